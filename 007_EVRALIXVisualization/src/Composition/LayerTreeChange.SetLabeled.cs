@@ -1,0 +1,9 @@
+namespace EVRALIX.Visualization.Composition;
+
+public abstract partial record LayerTreeChange
+{
+    /// <summary>
+    /// Target labelling state; equal id and value make equal changes.
+    /// </summary>
+    public sealed record SetLabeled(LayerNodeId Id, bool Value) : LayerTreeChange;
+}

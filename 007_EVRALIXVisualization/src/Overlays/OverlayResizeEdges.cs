@@ -1,0 +1,1 @@
+namespace EVRALIX.Visualization.Overlays;

@@ -1,0 +1,54 @@
+using System;
+using System.ComponentModel;
+
+
+namespace EVRALIX
+{
+    /// <summary>
+    /// How an axis maps values: linear, logarithmic or date and time.
+    /// </summary>
+    public enum TransformationType
+    {
+        [Description("Linear")]
+        Linear,
+        [Description("Logarithmic")]
+        Logarithmic,
+        [Description("DateTime")]
+        DateTime,
+    }
+
+    /// <summary>
+    /// Spacing unit of ticks on a date and time axis.
+    /// </summary>
+    public enum DateTickType
+    {
+        [Description("YearTick")]
+        YearTick,
+        [Description("MonthTick")]
+        MonthTick,
+        [Description("WeekTick")]
+        WeekTick,
+        [Description("DayTick")]
+        DayTick,
+        [Description("HourTick")]
+        HourTick,
+        [Description("MinTick")]
+        MinTick,
+        [Description("SecondTick")]
+        SecondTick
+    }
+
+
+    /// <summary>
+    /// Layout choice: none, apply the current settings, or load a saved layout.
+    /// </summary>
+    public enum ApplyLayoutOption
+    {
+        [Description("None")]
+        None,
+        [Description("ApplyCurrentSetting")]
+        CurrentSetting,
+        [Description("LoadLayout")]
+        LoadLayout
+    }
+}

@@ -1,0 +1,12 @@
+namespace EVRALIX.EEChart
+{
+   /// <summary>
+   /// How two series are combined, point by point.
+   /// </summary>
+   public enum SeriesOperation
+   {
+      Sum,
+      Difference,
+      Mean,
+   }
+}

@@ -1,0 +1,914 @@
+using EVRALIX.Common;
+using EVRALIX.Common.Geometry;
+using EVRALIX.Controls;
+using EVRALIX.EFDC;
+using EVRALIX.EFDC_Editor.Components;
+using EVRALIX.EFDC_Explorer.Dialog;
+using EVRALIX.EFDC_Explorer.Forms;
+using EVRALIX.Reports.EFDC_Input;
+using EVRALIX.Reports.EFDC_Output;
+using EVRALIX.Reports.EFDC_Output.Calibration;
+using EFDC.Export;
+using EFDC.IO;
+using EFDC.Reports.Calibration;
+using EFDC.Reports.Calibration.Profile;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+
+namespace EVRALIX.EE
+{
+    public partial class EE_Calibration
+    {
+        private static void SetChartVPTitles(Model model, List<Station> stations)
+        {
+            Cell cell = null;
+            // Titles are set only when there is exactly one chart per station. Otherwise chart i
+            // would not belong to station i, and titling is skipped entirely.
+            if (ChartVP.Count == stations.Count)
+            {
+                double x, y;
+                int i = 0;
+                foreach (Station station in stations)
+                {
+                    string substitle;
+                    cell = null;
+                    // This is a linear search over all grid cells for the first cell containing
+                    // the station point, costing one pass per station. The first match wins if
+                    // cells overlap.
+                    foreach (Cell cel in model.Grid.Cells)
+                    {
+                        x = station.X;
+                        y = station.Y;
+                        if (cel.Contains(x, y))
+                        {
+                            cell = cel;
+                            break;
+                        }
+                    }
+                    substitle = "Vertical Profile: " + station.Name;
+                    // The subtitle is written only when a containing cell is found. A station
+                    // outside the grid keeps whatever subtitle its chart already had, while the
+                    // main title is still set.
+                    if (cell != null)
+                    {
+                        substitle += ", Model Cell: " + cell.Col.ToString() + ", " + cell.Row.ToString();
+                        ChartVP[i].SubTitle.Text = substitle;
+                    }
+
+                    ChartVP[i].MainTitle.Text = model.Title;
+                    i++;
+                }
+            }
+        }
+
+
+
+        public static void ShowPlotCalibProfile(object sender, Model model, int idx, bool has_parent, Calibration calib, List<Station> stations, ComparisonType calibtype, IODiagnostic diag)
+        {
+            m_model = model;
+            Cruise = new Cruise(model);
+
+            // The model and cruise are stored before this check, so they are replaced even when
+            // the sender is not a form and nothing is shown.
+            if (!(sender is System.Windows.Forms.Form))
+                return;
+
+            Cruise.TypePlot = 2;
+            Calitype = calibtype;
+            if (calibtype == ComparisonType.CruisePlotLine && File.Exists(calib.CalTrackStationFile))
+            {
+                Cruise.GetStation(calib.CalTrackStationFile);
+            }
+
+            // With no groups there is nothing to page through, so the window is never created.
+            List<int> groupidx = Get_TSGroup(model, idx, calib, stations);
+            if (groupidx == null || groupidx.Count == 0)
+                return;
+
+            System.Windows.Forms.Form form = sender as System.Windows.Forms.Form;
+            frmPlotCalibVP frm;
+            if (has_parent)
+                frm = new frmPlotCalibVP((frmMain)form.ParentForm, m_model);
+            else frm = new frmPlotCalibVP(form, m_model);
+            frm.Groups = groupidx;
+            frm.LayoutOpts[0] = calib.LayoutOpts[0];
+            frm.LayoutOpts[1] = calib.LayoutOpts[1];
+            frm.LayoutOpts[2] = calib.LayoutOpts[2];
+            GroupsIdx = groupidx;
+            string filename = "";
+            // The chart list must be built here before the titles and saved layouts are applied.
+            // Both index ChartVP by station position.
+            InitCalChart(model, calib, calibtype, groupidx, frm, form, out filename);
+
+            SetChartVPTitles(model, stations);
+            frm.Calitype = calibtype;
+            // A saved layout is applied only when the calibration asks for it. OnReset clears that
+            // flag for later plots.
+            if (calib.isUseLayout == true)
+            {
+                UpdateLayoutVPfromfile(frm, calib, groupidx, ChartVP, filename, diag);
+            }
+            frm.ShowPage = true;
+
+            // A cruise plot stacks two charts vertically, two rows by one column, and hides the
+            // series selector.
+            if (calibtype == ComparisonType.CruisePlotLine)
+            {
+                frm.ShowCruise = true;
+                frm.MTChart.nRows = 2;
+                frm.MTChart.nCols = 1;
+                frm.ShowPage = true;
+                frm.ShowSeries = false;
+            }
+            else frm.ShowSeries = true;
+
+            // The paging events are bound to the plotter that matches the comparison type. Each
+            // handler re-reads GroupIdx from the form and redraws that page.
+            if (calibtype == ComparisonType.CruisePlotLine)
+            {
+                frm.OnPlotNextPage += new EventHandler(PlotCruiseProfiles);
+                frm.OnPlotPrevPage += new EventHandler(PlotCruiseProfiles);
+                frm.OncurPage += new EventHandler(PlotCruiseProfiles);
+                frm.OncurStation += new EventHandler(PlotCruiseProfiles);
+            }
+            else
+            {
+                frm.OnshowcurPage += new EventHandler(ShowcurPage);
+                frm.OnPlotNextPage += new EventHandler(Plot_VPGroup);
+                frm.OnPlotPrevPage += new EventHandler(Plot_VPGroup);
+                frm.OncurPage += new EventHandler(Plot_VPGroup);
+                frm.OncurStation += new EventHandler(Plot_VPGroup);
+            }
+            frm.OnPlotSave += new EventHandler(OnSaveLayout);
+            frm.OnPlotLoad += new EventHandler(OnLoadLayout);
+            frm.OnSize += new EventHandler(OnSize);
+            frm.OnClose += new EventHandler(OnClose);
+            frm.OnReset += new EventHandler(OnReset);
+            frm.OnApply += new EventHandler(OnApplyProfile);
+            if (calibtype == ComparisonType.CruisePlotLine)
+            {
+                // The first page is drawn before the window is shown, so it opens with content.
+                PlotCruiseProfiles(frm, null);
+            }
+            else
+            {
+                Plot_VPGroup(frm, null);
+            }
+            // A form without a parent is shown modally and centred on Parent. Otherwise it is
+            // shown modeless beside the main window.
+            if (frm.Parent == null)
+            {
+                Common.Utilities.SetControlCenter(Parent, frm);
+                frm.ShowDialog(Parent);
+            }
+            else frm.Show();
+        }
+
+        private static void PlotCruiseProfiles(Object sender, EventArgs e)
+        {
+            if (!(sender is frmPlotCalibVP))
+                return;
+
+            if (Parent != null)
+                Parent.Cursor = System.Windows.Forms.Cursors.WaitCursor;
+            frmPlotCalibVP frmTS = sender as frmPlotCalibVP;
+            int groupidx = frmTS.GroupIdx;
+            string filename = "";
+            // GroupIdx comes from the form's paging and can run past the group list. Any
+            // out-of-range page is clamped to the first group so that GroupsIdx and Stations are
+            // never indexed outside their bounds.
+            if (groupidx < 0 || groupidx >= GroupsIdx.Count())
+                groupidx = 0;
+
+            // GroupsIdx entries are treated as 1-based station numbers: a value of 3 gives
+            // stationidx 2, and 0 or a negative value falls back to 0. The index feeds only the
+            // layout suffix, so "VProfile_3" names the third station.
+            int stationidx = GroupsIdx[groupidx] > 0 ? GroupsIdx[groupidx] - 1 : 0;
+            MultiChart mainchart = frmTS.MTChart;
+            // UpdateSize is switched off so that redrawing does not resize the charts. It is set
+            // before the null check, so a null chart would throw here instead of returning.
+            mainchart.UpdateSize = false;
+            if (mainchart == null)
+                return;
+            if (Diag != null)
+                Diag.Text = "Plotting cruise profile data";
+
+
+              if (stationidx < 0)
+                stationidx = 0;
+
+            mainchart.ListCharts = new List<EFDCChart>();
+            Calibration calibration = m_model.Calibration;
+            // Model results are reloaded for every station on each page change, with -1 and -1 as
+            // the time bounds.
+            calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.CruisePlotLine, -1, -1, false);
+
+            // Stations is indexed by groupidx, not by stationidx. This assumes the group list and
+            // the station list run in the same order.
+            Station station = Stations[groupidx];
+            // The cruise comparison needs both the measured and the model side. If either is
+            // missing, the cursor and diagnostic are reset before returning, otherwise the wait
+            // cursor would stay on.
+            if (station.CruiseData == null||station.CruiseResult == null)
+            {
+                if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.Default;
+                System.Windows.Forms.Application.DoEvents();
+                if (Diag != null)
+                {
+                    Diag.Text = "";
+                    Diag.Done();
+                }
+
+                Common.SystemHelpers.DialogService.Show("Could not plot for this station (" + station.Name + "). Please check the input file.");
+                return;
+            }
+
+            mainchart.FileName = station.FileExport;
+            PlottingStationCRP(m_model, station, mainchart, frmTS, Cruise, groupidx, ref filename, Diag);
+            // The layout suffix pairs the plot kind with the 1-based station number. It keeps the
+            // VProfile prefix even for cruise pages.
+            string substituffix = string.Format("{0}_{1}", "VProfile", stationidx + 1);
+            string layoutfile = "";
+            if (calibration.isUseLayout == true)
+            {
+                // The default layout lives under the model work folder. A layout file already
+                // recorded for CalCRP takes precedence whenever that file exists on disk.
+                layoutfile = Path.Combine(FolderEE.CheckFolder(m_model.WorkPath, "#calib_plots\\",true),"CalCRP_Layout.crp");
+
+                string curlayoutfile=calibration.LayoutFile[(int)IODiagnostic.eDiaPlotType.CalCRP];
+                layoutfile = File.Exists(curlayoutfile) ? curlayoutfile : layoutfile;
+            }
+            UpdateLayout(calibration, mainchart, TS_General.CalCRP, layoutfile, substituffix, groupidx, frmTS, Parent, Diag);
+
+            if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.Default;
+            System.Windows.Forms.Application.DoEvents();
+            if (Diag != null)
+            {
+                Diag.Text = "";
+                Diag.Done();
+            }
+        }
+
+        private static void PlotCruiseLines(Object sender, EventArgs e)
+        {
+           
+                if (!(sender is frmPlotCalibTS))
+                    return;
+                frmPlotCalibTS frmTS = sender as frmPlotCalibTS;
+                int groupidx = frmTS.GroupIdx;
+                // The same clamping applies as on the profile pages, so an out-of-range page shows
+                // the first group.
+                if (groupidx < 0 || groupidx >= GroupsIdx.Count())
+                    groupidx = 0;
+
+                int stationidx = GroupsIdx[groupidx] > 0 ? GroupsIdx[groupidx] - 1 : 0;
+                frmTS.Calitype = ComparisonType.CruisePlotLine;
+
+                frmTS.LayoutFile = "CalCR_Layout.crl";
+                frmTS.LayoutFilter = "CalCR_Layout (*.crl)|*.crl";
+                string filename = "";
+                if (Parent != null)
+                    Parent.Cursor = System.Windows.Forms.Cursors.WaitCursor;
+                if (stationidx < 0)
+                    stationidx = 0;
+                string substituffix;
+                Calibration calibration = m_model.Calibration;
+                // The last argument here is true, whereas the cruise-profile page passes false for
+                // the same load.
+                calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.CruisePlotLine, -1, -1, true);
+
+                Station station = Stations[groupidx];
+
+                EFDCChart mainchart = frmTS.EFDC_Chart;
+                var bottomaxis = mainchart.BottomAxis;
+                var leftaxis = mainchart.LeftAxis;
+                mainchart.UpdateSize = false;
+                bottomaxis.Visible = true;
+                leftaxis.Visible = true;
+                // Both entries are day units, so the bottom axis shows time in days.
+                bottomaxis.Units = new Common.UnitConversion.Units[] { new Common.UnitConversion.UnitTimeDay(), new Common.UnitConversion.UnitTimeDay() };
+
+                bottomaxis.Title.Text = "Time";
+                if (Diag != null)
+                    Diag.Text = "Plotting Cruise Line";
+
+                // Series and comments are cleared before replotting so that nothing from the
+                // previous station remains.
+                mainchart.Series.Clear();
+                mainchart.Comments.Clear();
+                station.UpdateFileName(ComparisonType.CruisePlotLine, "");
+
+                mainchart.FileName = station.FileExport;
+
+
+                PlottingStationCR(m_model, station, mainchart, groupidx, ref filename, Diag);
+                // Picture comments are rebuilt only when a model result exists for the station.
+                if (station.Result != null)
+                {
+                    frmTS.RemovePicComments();
+                    mainchart.Invalidate();
+                    frmTS.InitPicComments();
+                }
+                mainchart.MainTitle.Text = m_model.Title;
+                mainchart.SubTitle.Text = "Calibration Results: Cruise Line Summary";
+                substituffix = string.Format("{0}_{1}", "TimeSeries", stationidx + 1);
+
+                frmTS.UpdateAxis(true, false, false);
+                UpdateLayoutTS(frmTS, m_model, mainchart, TS_General.CalCR, LayoutFile, substituffix, groupidx, Diag, false);
+                // A loaded setting for this group also restyles the series axes. The count check
+                // guards the CalCR index.
+                if (groupidx < TS_General.CalCR.Count && TS_General.CalCR[groupidx].IsSettingLoaded == true)
+                {
+                    frmTS.UpdateSeriesAxis();
+                }
+                if (calibration.isGenExported == true)
+                {
+                    // The export file name is the plotted file name with a .dat extension.
+                    string strfn = Path.GetFileNameWithoutExtension(filename) + ".dat";
+                    string path = FolderEE.CheckFolder(calibration.Calib_Paths[(int)Calibration.Calib_Time.VerticalProfile], "",true);
+                    bool hasdata = false;
+                    if (mainchart.Series != null || (mainchart.Series.Count > 0))
+                    {
+                        foreach (EFDCSeries series in mainchart.Series)
+                        {
+                            // A chart counts as having data only if some series has at least two
+                            // points. A lone point is not exported.
+                            if (series.Points.Count > 1)
+                            {
+                                hasdata = true;
+                                break;
+                            }
+                        }
+                    }
+                    if (hasdata == true)
+                    {
+                        // In multi-column mode every station is exported, each to its own image
+                        // name with a .dat extension. Otherwise only the current chart is written.
+                        if (calibration.isMultiColumn == true)
+                        {
+                            for (int i = 0; i < Stations.Count; i++)
+                            {
+                                Station station1 = Stations[i];
+
+                                strfn = System.IO.Path.ChangeExtension(station1.FileImage, ".dat");
+                                if (Diag != null)
+                                    Diag.Text = Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", i + 1, Stations.Count, strfn);
+                                station1.ExportCalibrationTimeSeries(Path.Combine(path, strfn));
+                            }
+                        }
+                        else
+                        {
+                            frmTS.ExportToFile(Path.Combine(path, strfn));
+                            if (Diag != null)
+                                Diag.Text = Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", groupidx + 1, GroupsIdx.Count, strfn);
+                        }
+                    }
+                }
+                if (Diag != null)
+                {
+                    Diag.Text = "";
+                    Diag.Done();
+                }
+                if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.Default;
+           
+        }
+
+        /// <summary>
+        /// The Title argument is not used: every series styled here takes the model label.
+        /// </summary>
+        private static void setstyle_series(EFDCSeries series, bool ShowSymbol, System.Drawing.Color linecolor, float width, string Title)
+        {
+            series.LineStyle = new Pen(linecolor,
+                                               width);
+            series.ShowSymbol = ShowSymbol;
+            series.Symbol.Style = SymbolStyle.Circle;
+            series.Symbol.FillColor = System.Drawing.Color.Yellow;
+            series.Symbol.Outline.Color = System.Drawing.Color.Black;
+            series.Symbol.Size = 5f;
+
+          series.Title = m_model.Calibration.ModelLabel;
+        }
+
+        private static void setstyle_modelanddataseries(EFDCSeries modelseries, EFDCSeries dseries)
+        {
+
+
+              // The model series is drawn red at 2 px with symbols, and the data series blue at 1
+              // px without. Both end up with the model label, which is why Plot_VPGroup relabels
+              // them afterwards.
+              setstyle_series(modelseries, true, System.Drawing.Color.Red, 2f, m_model.Calibration.ModelLabel);
+              setstyle_series(dseries, false, System.Drawing.Color.Blue, 1f, m_model.Calibration.DataLabel);
+
+
+
+        }
+        private static void Plot_VPGroup(Object sender, EventArgs e)
+        {
+           
+                if (!(sender is frmPlotCalibVP))
+                    return;
+
+                if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.WaitCursor;
+                frmPlotCalibVP frmTS = sender as frmPlotCalibVP;
+                int groupidx = frmTS.GroupIdx;
+                string filename = "";
+                if (groupidx < 0 || groupidx >= GroupsIdx.Count())
+                    groupidx = 0;
+
+                int stationidx = GroupsIdx[groupidx] > 0 ? GroupsIdx[groupidx] - 1 : 0;
+                MultiChart mainchart = frmTS.MTChart;
+                mainchart.UpdateSize = false;
+                EFDCSeries dataseries = new EFDCSeries();
+                EFDCSeries modelseries = new EFDCSeries();
+                EFDCSeries line1 = new EFDCSeries();
+                if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.WaitCursor;
+                if (Diag != null)
+                    Diag.Text = "Plotting vertical profile data";
+
+
+
+
+                // A single station lying outside the grid has nothing to compare, so the method
+                // returns early. In that case the wait cursor set above is not restored.
+                if (Stations.Count == 1 && m_model.Grid.isInside(Stations[0].X, Stations[0].Y) == false) return;
+                line1.LineStyle = new Pen(Color.Black, 1);
+                line1.ShowSymbol = false;
+                line1.Title = "Line1";
+
+                setstyle_modelanddataseries(modelseries, dataseries);
+
+                if (mainchart == null)
+                    return;
+
+                mainchart.nMajorTick = 8;
+
+                // These fallbacks apply only when a title is null or empty.
+                if (dataseries.Title == null || dataseries.Title == "") dataseries.Title = m_model.Calibration.DataLabel;
+                if (modelseries.Title == null || modelseries.Title == "") modelseries.Title = m_model.Calibration.ModelLabel;
+
+                Calibration calibration = m_model.Calibration;
+                // Vertical profiles load the model only within the calibration's TBegin to TEnd
+                // window.
+                calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.VerticalProfile, calibration.TBegin, calibration.TEnd);
+
+                Station station = Stations[groupidx];
+                mainchart.FileName = station.FileExport;
+                PlottingStationVP(m_model, station, mainchart, frmTS, groupidx, ref filename, Diag);
+                string substituffix = string.Format("{0}_{1}", "VProfile", stationidx + 1);
+                UpdateLayout(calibration, mainchart, ChartVP, LayoutFile, substituffix, groupidx, frmTS, Parent, Diag);
+                frmTS.FileName = filename;
+                if (calibration.isGenExported == true && mainchart.ListCharts != null && calibration.isGenExported == true)
+                {
+                    if (calibration.isMultiColumn == true)
+                    {
+                        filename = Path.ChangeExtension(station.FileImage, ".dat");
+                        if (Diag != null)
+                            Diag.Text = Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", groupidx + 1, Stations.Count, filename);
+                        station.ExportCalibrationTimeSeries(Path.Combine(calibration.Calib_Paths[(int)Calibration.Calib_Time.VerticalProfile], filename));
+                    }
+                    else
+                    {
+                        string strfn = Path.GetFileNameWithoutExtension(filename) + ".dat";
+                        frmTS.ExportToFile(Path.Combine(calibration.Calib_Paths[(int)Calibration.Calib_Time.VerticalProfile], strfn), false);
+
+                        if (Diag != null)
+                            Diag.Text = string.Format("Exported Data: {0}", strfn);
+                    }
+                }
+                if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.Default;
+                if (Diag != null)
+                {
+                    Diag.Text = "";
+                    Diag.Done();
+                }
+          
+            // The main window is told which page and station are now shown, so that its map
+            // follows the plot.
+            if ((Parent != null) && (Parent is frmMain))
+            {
+                ((frmMain)Parent).ShowCurStation(frmTS.curPage(), frmTS.GroupIdx);
+            }
+        }
+
+        private static void UpdateLayout(Object sender, EventArgs e)
+        {
+            try
+            {
+                if(sender is EVRALIX.frmPlotCalibTS)
+                { 
+               
+                 frmPlotCalibTS frmTS = sender as frmPlotCalibTS;
+                int groupidx = frmTS.GroupIdx;
+                int plusidx = 0;
+                    if (groupidx < 0 || groupidx >= GroupsIdx.Count())
+                        groupidx = 0;
+
+                    int stationidx = GroupsIdx[groupidx] > 0 ? GroupsIdx[groupidx] - 1 : 0;
+
+                        // The stored chart is padded with blank series until it has as many series
+                        // as the on-screen chart. Set_Properties can then copy each series by
+                        // position.
+                        if (ChartTS[groupidx].Series.Count < frmTS.EFDC_Chart.Series.Count)
+                        {
+                            plusidx = frmTS.EFDC_Chart.Series.Count - ChartTS[groupidx].Series.Count;
+                            for (int j = 0; j < plusidx; j++)
+                            {
+                                ChartTS[groupidx].Series.Add(new EFDCSeries());
+                            }
+                        }
+             
+                ChartTS[groupidx].Set_Properties(frmTS.EFDC_Chart, true, Calitype == ComparisonType.ProfilePlot, true, false, true);
+            }
+                else if (sender is frmPlotCalibVP)
+                {
+                    frmPlotCalibVP frmVP = sender as frmPlotCalibVP;
+                    int groupidx = frmVP.GroupIdx;
+                    if (groupidx < 0 || groupidx >= GroupsIdx.Count)
+                        groupidx = 0;
+                    // Settings are copied back only when the chart has sub-charts. The check uses
+                    // the raw GroupIdx while the index uses the clamped value.
+                    if (frmVP.GroupIdx < ChartVP.Count && frmVP.MTChart.ListCharts.Count > 0)
+                    {
+                        ChartVP[groupidx].SetSetting(frmVP.MTChart, 1, true, true, false, true);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                ErrorHelpers.Instance.GenericErrorHandler(ex);
+            }
+        }
+
+
+
+        private static void ShowcurPage(Object sender, EventArgs e)
+        {
+            if (!(sender is frmPlotCalibVP))
+                return;
+
+            if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.WaitCursor;
+            frmPlotCalibVP frmTS = sender as frmPlotCalibVP;
+            
+            if((Parent != null) && (Parent is frmMain))
+            {
+                ((frmMain)Parent).ShowCurStation(frmTS.curPage(), frmTS.GroupIdx);
+            }
+        }
+        private static void OnReset(Object sender, EventArgs e)
+        {
+            m_model.Calibration.isUseLayout = false;
+        }
+
+        private static void OnSaveLayout(Object sender, EventArgs e)
+        {
+
+            // The live chart state is pulled into the stored layouts first, so that the save
+            // dialog writes the latest edits.
+            UpdateLayout(sender, e);
+            if (sender is frmPlotCalibTS)
+            {
+                frmPlotCalibTS frmTS = sender as frmPlotCalibTS;
+
+
+                LayoutSettings.ShowDialog(frmTS, m_model, frmTS.LayoutFilter, false);
+                // IsChanged is cleared only when the dialog returns OK.
+                if (frmTS.DialogResult == System.Windows.Forms.DialogResult.OK)
+                {
+                    frmTS.EFDC_Chart.IsChanged = false;
+                }
+
+            }
+            else if (sender is frmPlotCalibVP)
+            {
+                frmPlotCalibVP frmVP = sender as frmPlotCalibVP;
+
+                LayoutSettings.ShowDialog(frmVP, m_model, frmVP.LayoutFilter, false);
+                if (frmVP.DialogResult == System.Windows.Forms.DialogResult.OK)
+                {
+                    frmVP.MTChart.IsChanged = false;
+                }
+            }
+        }
+
+        private static void OnLoadLayout(Object sender, EventArgs e)
+        {
+
+
+            if (sender is frmPlotCalibTS)
+            {
+                frmPlotCalibTS frmTS = sender as frmPlotCalibTS;
+                LayoutSettings.ShowDialog(frmTS, m_model, frmTS.LayoutFilter, true);
+
+
+            }
+            else if (sender is frmPlotCalibVP)
+            {
+                frmPlotCalibVP frmVP = sender as frmPlotCalibVP;
+
+
+                LayoutSettings.ShowDialog(frmVP, m_model, frmVP.LayoutFilter, true);
+
+
+            }
+        }
+
+
+        private static void OnSize(Object sender, EventArgs e)
+        {
+            if (sender is frmPlotCalibTS)
+            {
+                frmPlotCalibTS frmTS = sender as frmPlotCalibTS;
+                ApplySize(frmTS.EFDC_Chart.cWidth, frmTS.EFDC_Chart.cHeight, ChartTS);
+            }
+            else if (sender is frmPlotCalibVP)
+            {
+                frmPlotCalibVP frmVP = sender as frmPlotCalibVP;
+
+                ApplySizeMT(frmVP.MTChart.cWidth, frmVP.MTChart.cHeight, ChartVP);
+            }
+        }
+
+        private static void OnClose(Object sender, EventArgs e)
+        {
+            if (sender is frmPlotCalibTS)
+            {
+                frmPlotCalibTS frmTS = sender as frmPlotCalibTS;
+                // On close, the layouts of all stations are written. Time-series forms report to
+                // the form's own diagnostic, and profile forms to the shared one.
+                SaveLayoutToFile(sender, m_model, ChartTS, frmTS.LayoutFilter,
+                            "TimeSeries", frmTS.Diag, true);
+            }
+            else if (sender is frmPlotCalibVP)
+            {
+                frmPlotCalibVP frmTS = sender as frmPlotCalibVP;
+                SaveLayoutToFile(sender, m_model, ChartVP, frmTS.LayoutFilter,
+                            "VProfile", Diag, true);
+            }
+
+        }
+
+
+        /// <summary>
+        /// The stored layouts are replaced with copies of the template charts for the current
+        /// comparison type. Each chart is cloned, so editing a stored chart leaves the template
+        /// unchanged. Profile plots and cruise scans share the CalCP templates.
+        /// </summary>
+        private static void GetChartLayout()
+        {
+            switch (Calitype)
+            {
+                case ComparisonType.TimeSeries:
+                    ChartTS.Clear();
+                    foreach (EFDCChart chart in TS_General.CalTS)
+                    {
+                        EFDCChart newchart = new EFDCChart();
+
+                        newchart.CloneChart(chart);
+                        ChartTS.Add(newchart);
+                    }
+
+                    break;
+                case ComparisonType.ProfilePlot:
+                    ChartTS.Clear();
+                    foreach (EFDCChart chart in TS_General.CalCP)
+                    {
+                        EFDCChart newchart = new EFDCChart();
+
+                        newchart.CloneChart(chart);
+                        ChartTS.Add(newchart);
+                    }
+                    break;
+                case ComparisonType.DailyPlot:
+                    ChartTS.Clear();
+                    foreach (EFDCChart chart in TS_General.CalHF)
+                    {
+                        EFDCChart newchart = new EFDCChart();
+
+                        newchart.CloneChart(chart);
+                        ChartTS.Add(newchart);
+                    }
+                    break;
+                case ComparisonType.CruisePlotScan:
+                    ChartTS.Clear();
+                    foreach (EFDCChart chart in TS_General.CalCP)
+                    {
+                        EFDCChart newchart = new EFDCChart();
+
+                        newchart.CloneChart(chart);
+                        ChartTS.Add(newchart);
+                    }
+                    break;
+                case ComparisonType.VerticalProfile:
+                    ChartVP.Clear();
+                    foreach (MultiChart chart in TS_General.CalVP)
+                    {
+                        MultiChart newchart = new MultiChart();
+
+                        newchart.CloneChart(chart);
+                        ChartVP.Add(newchart);
+                    }
+                    break;
+                case ComparisonType.CruisePlotLine:
+                    ChartVP.Clear();
+                    foreach (MultiChart chart in TS_General.CalCRP)
+                    {
+                        MultiChart newchart = new MultiChart();
+                        newchart.CloneChart(chart);
+                        ChartVP.Add(newchart);
+                    }
+                    break;
+            }
+        }
+
+        private static void OnApply(Object sender, EventArgs e)
+        {
+            if (!(sender is frmPlotCalibTS))
+                return;
+            frmPlotCalibTS frmTS = sender as frmPlotCalibTS;
+            int groupidx = frmTS.GroupIdx;
+            int plusidx = 0;
+            if (groupidx < 0 || groupidx >= GroupsIdx.Count())
+                groupidx = 0;
+
+            int stationidx = GroupsIdx[groupidx] > 0 ? GroupsIdx[groupidx] - 1 : 0;
+            // SettingOpt 0 copies the layout to every other chart. 1 copies it to charts with the
+            // same parameter, and 2 also requires the same class ID.
+            int appFlag = frmTS.SettingOpt;
+            bool enable = false;
+            bool showpoint = (Calitype == ComparisonType.ProfilePlot);
+
+            if (appFlag > 0)
+            {
+                for (int i = 0; i < Stations.Count; i++)
+                {
+                    enable = i != groupidx && i < ChartTS.Count() && groupidx < Stations.Count && groupidx < ChartTS.Count() && Stations[i].Parameter.ID == Stations[groupidx].Parameter.ID;
+                    if (appFlag == 2)
+                    {
+                        enable = enable && (Stations[i].ClsID == Stations[groupidx].ClsID);
+                    }
+                    if (enable == true)
+                    {
+                        // The target is padded with blank series so that styles can be copied
+                        // series by series.
+                        if (ChartTS[i].Series.Count < ChartTS[groupidx].Series.Count)
+                        {
+                            plusidx = ChartTS[groupidx].Series.Count - ChartTS[i].Series.Count;
+                            for (int j = 0; j < plusidx; j++)
+                            {
+                                ChartTS[i].Series.Add(new EFDCSeries());
+                            }
+                        }
+                        // OnlyLayout restricts the copy to the layout, not the data.
+                        ChartTS[i].LayoutOpts = ApplyLayoutOption.OnlyLayout;
+                        ChartTS[i].Set_Properties(ChartTS[groupidx], true, showpoint, false, false, true);
+
+
+                        ChartTS[i].IsSettingLoaded = true;
+                    }
+
+                }
+            }
+            else if (appFlag == 0)
+            {
+
+                for (int i = 0; i < Stations.Count; i++)
+                {
+                    if (i != groupidx && groupidx < ChartTS.Count() && i < ChartTS.Count)
+                    {
+                        if (ChartTS[i].Series.Count < ChartTS[groupidx].Series.Count)
+                        {
+                            plusidx = ChartTS[groupidx].Series.Count - ChartTS[i].Series.Count;
+                            for (int j = 0; j < plusidx; j++)
+                            {
+                                ChartTS[i].Series.Add(new EFDCSeries());
+                            }
+                        }
+                        ChartTS[i].LayoutOpts = ApplyLayoutOption.OnlyLayout;
+                        ChartTS[i].Set_Properties(ChartTS[groupidx], true, showpoint, false, false, true);
+
+                        ChartTS[i].IsSettingLoaded = true;
+                    }
+                }
+            }
+            // The source chart is also flagged as loaded, so it keeps its settings on the next
+            // redraw.
+            ChartTS[groupidx].IsSettingLoaded = true;
+        }
+
+        private static void OnApplyProfile(Object sender, EventArgs e)
+        {
+            if (!(sender is frmPlotCalibVP))
+                return;
+            frmPlotCalibVP frmTS = sender as frmPlotCalibVP;
+
+            try
+            {
+                int groupidx = frmTS.GroupIdx;
+                if (groupidx < 0 || groupidx >= GroupsIdx.Count())
+                    groupidx = 0;
+
+                int stationidx = GroupsIdx[groupidx] > 0 ? GroupsIdx[groupidx] - 1 : 0;
+                bool enable = false;
+                int appFlag = frmTS.SettingOpt;
+                // This follows the same SettingOpt rule as OnApply: 0 copies to all, 1 to the same
+                // parameter, 2 to the same parameter and class.
+                if (appFlag > 0)
+                {
+                    for (int i = 0; i < Stations.Count; i++)
+                    {
+                        enable = i != groupidx && groupidx < Stations.Count && i < ChartVP.Count && groupidx < ChartVP.Count() && Stations[i].Parameter.ID == Stations[groupidx].Parameter.ID;
+                        if (appFlag == 2)
+                        {
+                            enable = enable && (Stations[i].ClsID == Stations[groupidx].ClsID);
+                        }
+                        if (enable == true)
+                        {
+                            // A target with no series gets one sub-chart holding property copies
+                            // of the source's first sub-chart series. This gives SetSetting a
+                            // shape to fill. Indexing ListCharts[0] assumes a non-null list has at
+                            // least one chart.
+                            if (ChartVP[i].ListCharts == null || ChartVP[i].ListCharts[0].Series.Count < 1)
+                            {
+                                ChartVP[i].ListCharts = new List<EFDCChart>();
+                                EFDCChart chart = new EFDCChart();
+                                chart.Series.Clear();
+                                if (ChartVP[groupidx].ListCharts != null)
+                                {
+                                    if (ChartVP[groupidx].ListCharts.Count > 0)
+                                    {
+                                        foreach (EFDCSeries series in ChartVP[groupidx].ListCharts[0].Series)
+                                        {
+
+                                            EFDCSeries seriestemp = new EFDCSeries();
+                                            seriestemp.Set_Properties(series, true, false);
+
+                                            chart.Series.Add(seriestemp);
+                                        }
+                                    }
+                                }
+                                ChartVP[i].ListCharts.Add(chart);
+
+                            }
+
+
+                            ChartVP[i].LayoutOpts = ApplyLayoutOption.OnlyLayout;
+                            // The number of sub-charts copied follows the source chart.
+                            ChartVP[i].SetSetting(ChartVP[groupidx],
+                                ChartVP[groupidx].ListCharts.Count, true, false, false, true);
+
+                            ChartVP[i].IsSettingLoaded = true;
+                        }
+                    }
+                }
+                else
+                {
+                    for (int i = 0; i < Stations.Count; i++)
+                    {
+                        if (i != groupidx && i < ChartVP.Count)
+                        {
+
+                            if (ChartVP[i].ListCharts == null || ChartVP[i].ListCharts[0].Series.Count < 1)
+                            {
+                                ChartVP[i].ListCharts = new List<EFDCChart>();
+                                EFDCChart chart = new EFDCChart();
+
+                                chart.Series.Clear();
+                                if (ChartVP[groupidx].ListCharts != null)
+                                {
+                                    if (ChartVP[groupidx].ListCharts.Count > 0)
+                                    {
+                                        foreach (EFDCSeries series in ChartVP[groupidx].ListCharts[0].Series)
+                                        {
+
+                                            EFDCSeries seriestemp = new EFDCSeries();
+                                            seriestemp.Set_Properties(series, true, false);
+                                            chart.Series.Add(seriestemp);
+                                        }
+                                    }
+                                }
+                                ChartVP[i].ListCharts.Add(chart);
+                            }
+
+                            ChartVP[i].LayoutOpts = ApplyLayoutOption.OnlyLayout;
+                            ChartVP[i].SetSetting(ChartVP[groupidx],
+                                ChartVP[groupidx].ListCharts.Count, true, false, false, true);
+
+                            ChartVP[i].IsSettingLoaded = true;
+                        }
+                    }
+
+                }
+                // The source chart is marked as loaded so that its own layout persists.
+                ChartVP[groupidx].IsSettingLoaded = true;
+            }
+            catch (Exception ex)
+            {
+                ErrorHelpers.Instance.GenericErrorHandler(ex);
+            }
+        }
+    }
+}

@@ -1,0 +1,804 @@
+using EVRALIX.Common;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.EE;
+using EVRALIX.EE.Helpers;
+using EVRALIX.EFDC;
+using EVRALIX.EFDC.BoundaryConditions;
+using EVRALIX.EFDC.Parameter;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace EVRALIX
+{
+    /// <summary>
+    /// Show window that is used to control the toxic input data.
+    /// It contains four tabs:
+    /// 1). General Control
+    /// 2). kinetic transformation
+    ///     bulk decay rate, volatilization and phase partition
+    /// 3). Boundary condition
+    ///     point source
+    ///     Dry and wet boundary
+    /// 4). Initial condition
+    ///     water column and bed
+    /// </summary>
+    public partial class frmToxicInput : frmBase
+    {
+        private void dgvToxic_0_MouseMove(object sender, MouseEventArgs e)
+        {
+
+        }
+
+        private void dgvToxic_0_MouseUp(object sender, MouseEventArgs e)
+        {
+
+        }
+
+        private void tbxnToxics_Leave(object sender, EventArgs e)
+        {
+            ChangeNTOX();
+        }
+
+        private void chkUseTemp_CheckedChanged(object sender, EventArgs e)
+        {
+            cbxTemp.Enabled = chkUseTemp.Checked;
+            // The temperature value is editable only when temperature is used and the first source
+            // option is selected.
+            txtTemp.Enabled = chkUseTemp.Checked && cbxTemp.SelectedIndex == 0;
+        }
+
+        private void cbxTemp_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            txtTemp.Enabled = cbxTemp.SelectedIndex == 0;
+        }
+
+        private void frmToxicInput_HelpButtonClicked(object sender, CancelEventArgs e)
+        {
+            CommonLib.ShowHelp(this);
+        }
+
+        private void frmToxicInput_HelpRequested(object sender, HelpEventArgs hlpevent)
+        {
+            Control ctl = (Control)sender;
+
+            CommonLib.ShowHelp(this);
+
+            hlpevent.Handled = true;
+        }
+
+        private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (tabControl1.Focused)
+            {
+
+                switch (tabControl1.SelectedIndex)
+                {
+                    case 0:
+                        {
+                            break;
+                        }
+                    case 1:
+                        {
+                            break;
+                        }
+                    case 2:
+                        {
+                            break;
+                        }
+                    case 3:
+                        {
+                            break;
+                        }
+                }
+            }
+        }
+
+        private void cbxDryDep_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            int sel = cbxDryDep.SelectedIndex;
+            // Index 0 turns deposition off, so the edit button is disabled and the average shows
+            // "NA". Index 1 is a constant value, so the single-value box is disabled, and any
+            // index above 0 allows editing the series.
+            if (sel == 1)    //Const
+            {
+                tbxDry.Enabled = false;
+            }
+            else
+            {
+                tbxDry.Enabled = true;
+            }
+            if (sel > 0)
+            {
+                btnDry.Enabled = true;
+                if (m_model.TXDRY != null && m_model.TXDRY.Count > 0)
+                {
+                    // Only the first series in TXDRY is averaged, taking the column of the current
+                    // contaminant.
+                    txtDryAvg.Text = m_model.TXDRY[0].AVGFunction(iTox).ToString(valFormat);
+                }
+            }
+            else
+            {
+                btnDry.Enabled = false;
+                txtDryAvg.Text = "NA";
+            }
+        }
+
+        //endprivate void cbxDryDep_SelectedIndexChanged(object sender, EventArgs e)
+
+        //wet
+        private void cbxWetDep_SelectedIndexChanged_1(object sender, EventArgs e)
+        {
+            int sel = cbxWetDep.SelectedIndex;
+            if (sel == 1)    //Const
+            {
+                tbxWet.Enabled = false;
+            }
+            else
+            {
+                tbxWet.Enabled = true;
+            }
+            if (sel > 0)
+            {
+                btnWet.Enabled = true;
+                if (m_model.TXWET != null && m_model.TXWET.Count > 0)
+                {
+                    // As for dry deposition, the shown average comes from the first TXWET series
+                    // at the current contaminant's column.
+                    txtWetAvg.Text = m_model.TXWET[0].AVGFunction(iTox).ToString(valFormat);
+                }
+            }
+            else
+            {
+                btnWet.Enabled = false;
+                txtWetAvg.Text = "NA";
+            }
+        }
+        //end private void cbxWetDep_SelectedIndexChanged(object sender, EventArgs e)
+
+        void ApplyChangeNTOX()
+        {
+            // A failed parse leaves ntox at 0. Text that is not a number is therefore read as a
+            // request for zero contaminants and goes through the confirmation below.
+            int ntox = 0;
+            int.TryParse(tbxnToxics.Text, out ntox);
+
+            // Check to see if we are making a change in the number of contaminants
+            if (ntox != m_model.NTOX)
+            {
+                // The count is changed only after the user confirms, and Cancel leaves both the
+                // model and the arrays untouched. ResizeArrays runs after NTOX is set, because it
+                // sizes the arrays from the new value.
+                var result = DialogService.Show("You have made a change in the number of contaminants. Attempting to reassign Contaminant boundary conditions and settings!  Continue?",
+                    "", MessageBoxButtons.OKCancel);
+                if (result == DialogResult.Cancel) return;
+
+                // We will automatically apply the changes for NTOX to current data
+                // This is an attempt to try and reduce confusion to the user over 
+                // needing to change out the NTOX and the apply it. 
+
+                // Apply new Toxics
+                m_NTOX = ntox;
+                m_model.NTOX = m_NTOX;
+                m_ToxMod.ResizeArrays();
+            }
+        }
+
+        // Edit drydep 
+        private void btnDry_Click(object sender, EventArgs e)
+        {
+            IsDataSeriesChanged = false;
+            if (m_model.ToxicModule == null) return;
+            if (m_model.TXDRY == null) return;
+
+            // Check to see if we are making a change in the number of contaminants
+            ApplyChangeNTOX();    // This seems correct place for this function call. 
+
+            // TXDRY is passed by ref because the editor may replace the list. The average is read
+            // from the returned reference, and again only if that list holds at least one entry.
+            EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(this.m_parent, this.m_model, ref this.m_model.TXDRY,
+                 DataSeriesType.ToxicDryDeposition1, 0, out IsDataSeriesChanged, iTox);
+            if (m_model.TXDRY != null && m_model.TXDRY.Count > 0)
+                txtDryAvg.Text = m_model.TXDRY[0].AVGFunction(iTox).ToString(valFormat);
+        }
+
+        //wet
+        private void btnWet_Click(object sender, EventArgs e)
+        {
+            IsDataSeriesChanged = false;
+            if (m_model.ToxicModule == null) return;
+            if (m_model.TXWET == null) return;
+
+            // Check to see if we are making a change in the number of contaminants
+            ApplyChangeNTOX();    // This seems correct place for this function call. 
+            EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(this.m_parent, this.m_model, ref this.m_model.TXWET,
+                DataSeriesType.ToxicWetDeposition1, 0, out IsDataSeriesChanged, iTox);
+            if (m_model.TXWET != null && m_model.TXWET.Count > 0)
+                txtWetAvg.Text = m_model.TXWET[0].AVGFunction(iTox).ToString(valFormat);
+
+        }
+
+        private void chkConstantWC_CheckedChanged(object sender, EventArgs e)
+        {
+            // Control states are not changed during load, so loading does not override the states
+            // the loader sets.
+            if (m_Loading) return;
+            if (chkConstantWC.Checked)
+            {
+                tbxWCIC.Enabled = true;
+                btnAssignWCIC.Enabled = false;
+            }
+            else
+            {
+                tbxWCIC.Enabled = false;
+                btnAssignWCIC.Enabled = true;
+            }
+        }
+
+        private void chkConstantBed_CheckedChanged(object sender, EventArgs e)
+        {
+            if (m_Loading)
+                return;
+
+            if (chkConstantBed.Checked)
+            {
+                // In constant bed mode, ICFLAG follows the water-column checkbox: 0 when it is
+                // constant, 1 when it is assigned spatially.
+                if (m_toxClass != null)
+                    m_toxClass.ICFLAG = chkConstantWC.Checked ? 0 : 1;
+
+                tbxBedIC.Enabled = true;
+                rbnUnitVolume.Enabled = true;
+                rbnToxSed.Enabled = true;
+                rbnUnitArea.Enabled = true;
+                btnAssignBedIC.Enabled = false;
+            }
+            else
+            {
+                tbxBedIC.Enabled = false;
+                rbnUnitVolume.Enabled = false;
+                rbnToxSed.Enabled = false;
+                rbnUnitArea.Enabled = false;
+                btnAssignBedIC.Enabled = true;
+            }
+        }
+
+        //signal change event
+
+        //part coef
+        private void rdbConstParWC_CheckedChanged(object sender, EventArgs e)
+        {
+            btnVaryParWC.Enabled = !rdbConstParWC.Checked;
+            m_ToxMod.IsVarParW = !rdbConstParWC.Checked;
+            if (!m_Loading)
+                SetPartitionControls();
+        }
+
+        //signal change event
+        private void rdbVaryParWC_CheckedChanged(object sender, EventArgs e)
+        {
+            btnVaryParWC.Enabled = rdbVaryParWC.Checked;
+            m_ToxMod.IsVarParW = rdbVaryParWC.Checked;
+            bool changeValue = false;
+            // The 3D array is filled from the per-class constant values only when it did not exist
+            // before. An existing field keeps its spatial values and is only resized.
+            if (m_ToxMod.TOXPARW == null) changeValue = true;
+            ArrayResize.Resize3D(ref m_ToxMod.TOXPARW, m_NTOX, m_LC, m_NSXD);
+            if (changeValue)
+            {
+                for (int i = 0; i < m_NTOX; i++)
+                    for (int j = 0; j < m_LC; j++)
+                        for (int k = 0; k < m_NSXD; k++)
+                            m_ToxMod.TOXPARW[i][j][k] = m_ToxMod.Classes[i].TOXPARW[k];
+            }
+            // The average is shown only when iTox is a valid index. The bed handler below has no
+            // such check.
+            if (this.iTox >= 0 && this.iTox < m_ToxMod.TOXPARW.Length)
+            {
+                txtAVGVaryParWC.Text = string.Format("{0:G6}", Toxic_AVG(m_ToxMod.TOXPARW[iTox], true));
+            }
+            if (!m_Loading)
+                SetPartitionControls();
+        }
+
+        //part coef
+        private void rdbConstParB_CheckedChanged(object sender, EventArgs e)
+        {
+            btnVaryParB.Enabled = !rdbConstParB.Checked;
+            m_ToxMod.IsVarParB = !rdbConstParB.Checked;
+            if (!m_Loading)
+                SetPartitionControls();
+        }
+
+        private void rdbVaryParB_CheckedChanged(object sender, EventArgs e)
+        {
+            btnVaryParB.Enabled = rdbVaryParB.Checked;
+            m_ToxMod.IsVarParB = rdbVaryParB.Checked;
+            bool changeValue = false;
+            if (m_ToxMod.TOXPARB == null) changeValue = true;
+            ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_NSXD);
+            if (changeValue)
+            {
+                for (int i = 0; i < m_NTOX; i++)
+                    for (int j = 0; j < m_LC; j++)
+                        for (int k = 0; k < m_NSXD; k++)
+                            m_ToxMod.TOXPARB[i][j][k] = m_ToxMod.Classes[i].TOXPARB[k];
+            }
+            txtAVGVaryParB.Text = string.Format("{0:G6}", Toxic_AVG(m_ToxMod.TOXPARB[iTox], true));
+
+            if (!m_Loading)
+                SetPartitionControls();
+        }
+
+        //EVRALIX: 3D bed control
+        //part coef water
+        private void btnVaryParWC_Click(object sender, EventArgs e)
+        {
+            List<string> lstLayers = new List<string>();
+            foreach (var tox in m_Classes)
+                lstLayers.Add(tox.ToString());
+
+            ArrayResize.Resize3D(ref m_ToxMod.TOXPARW, m_NTOX, m_LC, m_NSXD);
+            // The interpolation form edits the array passed in, and the array is replaced only
+            // when the form returns OK. On Cancel the resized array stays as it was.
+            frmInterpClass<string> frm = new frmInterpClass<string>(m_model.Grid, m_ToxMod.TOXPARW,
+                lstLayers, iTox, m_model.ToxicModule, this.m_Classes, m_NSXD);
+            frm.Text = string.Format("{0}: {1}", Constants.InterpolationFormTitle, @"Chemical Fate and Transport");
+            Utilities.SetControlCenter(this, frm);
+            if (frm.ShowDialog(this) == DialogResult.OK)
+            {
+                m_ToxMod.TOXPARW = frm.Results;
+                txtAVGVaryParWC.Text = string.Format("{0:G6}", Toxic_AVG(m_ToxMod.TOXPARW[iTox], true));
+            }
+
+        }
+
+        //part coef bulk
+        private void btnVaryParB_Click(object sender, EventArgs e)
+        {
+            List<string> lstLayers = new List<string>();
+            foreach (var tox in m_Classes)
+                lstLayers.Add(tox.ToString());
+
+            ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_NSXD);
+            frmInterpClass<string> frm = new frmInterpClass<string>(m_model.Grid, m_ToxMod.TOXPARB,
+                lstLayers, iTox, m_model.ToxicModule, this.m_Classes, m_NSXD);
+            frm.Text = string.Format("{0}: {1}", Constants.InterpolationFormTitle, "Chemical Fate and Transport");
+            Utilities.SetControlCenter(this, frm);
+            if (frm.ShowDialog(this) == DialogResult.OK)
+            {
+                m_ToxMod.TOXPARB = frm.Results;
+                txtAVGVaryParB.Text = string.Format("{0:G6}", Toxic_AVG(m_ToxMod.TOXPARB[iTox], true));
+            }
+
+        }
+
+        //part coef volatil module
+        private void cbxVolatile_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // Any volatilization option above index 0 enables every text box in the group.
+            txtVEL_MAX.Enabled = cbxVolatile.SelectedIndex > 0;
+            txtDEP_MIN.Enabled = cbxVolatile.SelectedIndex > 0;
+            foreach (Control ctl in grbVolatilization.Controls)
+            {
+                if (ctl is TextBox)
+                {
+                    ((TextBox)ctl).Enabled = cbxVolatile.SelectedIndex > 0;
+                }
+            }
+        }
+
+        private void chkUseBulk_CheckedChanged(object sender, EventArgs e)
+        {
+            foreach (Control ctl in grbBulk_Decay.Controls)
+            {
+                if (ctl is TextBox)
+                {
+                    ((TextBox)ctl).Enabled = chkUseBulk.Checked;
+                }
+            }
+        }
+
+        private void chkUseBio_CheckedChanged(object sender, EventArgs e)
+        {
+            foreach (Control ctl in grbBiodegradation.Controls)
+            {
+                if (ctl is TextBox)
+                {
+                    ((TextBox)ctl).Enabled = chkUseBio.Checked;
+                }
+            }
+        }
+
+        //change toxics number
+        private void btnToxAdd_Click(object sender, EventArgs e)
+        {
+            ChangeNTOX(1);
+        }
+
+        private void btnToxCopy_Click(object sender, EventArgs e)
+        {
+            ChangeNTOX(2);
+        }
+
+        private void btnToxDelete_Click(object sender, EventArgs e)
+        {
+            ChangeNTOX(3);
+        }
+
+        /// <summary>
+        /// Adds, copies or deletes a contaminant class: method 1 appends a new class, 2 appends a
+        /// deep copy of the selected one, 3 removes the selected one; any other value returns with
+        /// nothing changed. Every per-contaminant array is indexed by contaminant first, so each
+        /// branch must grow or shrink all of them together with m_Classes, or later indexing by
+        /// iTox goes out of range.
+        /// </summary>
+        void ChangeNTOX(int method)
+        {
+            // iTox is refreshed from the combo box first, because both the copy source and the
+            // deleted entry are chosen by it. If nothing is selected it becomes -1, and the copy
+            // branch would then index m_Classes[-1].
+            iTox = cbxToxic.SelectedIndex;
+            int selClassIndex = iTox;
+            switch (method)
+            {
+                case 1:  //add to the end
+                    {
+                        m_NTOX++;
+
+                        // The count is capped at 100. The increment is undone before returning, so
+                        // a refused add leaves m_NTOX and every array at the old size.
+                        if (m_NTOX > 100)
+                        {
+                            DialogService.Show("The number of Chemical Fate and Transport is too big!",
+                               "Number of Chemical Fate and Transport", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            m_NTOX--;
+                            return;
+                        }
+
+                        // Resize3D is called with the new count, so the arrays gain one trailing
+                        // contaminant slot. Existing slots keep their indices and only the new
+                        // last index needs filling.
+                        ArrayResize.Resize3D(ref FPOCW, m_NTOX, m_LC, m_KC);
+                        ArrayResize.Resize3D(ref FPOCB, m_NTOX, m_LC, m_KC);
+                        ArrayResize.Resize3D(ref ToxWC, m_NTOX, m_LC, m_KC);
+                        ArrayResize.Resize3D(ref SLayTox, m_NTOX, m_LC, m_model.KB);
+                        ArrayResize.Resize3D(ref m_ToxMod.TOXPARW, m_NTOX, m_LC, m_KC);
+                        ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_model.KB);
+
+                        //part coef
+                        ArrayResize.Resize3D(ref m_ToxMod.TOXPARW, m_NTOX, m_LC, m_KC);
+                        ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_model.KB);
+
+                        // The new class takes m_NTOX as its number, which after the increment is
+                        // the one-based position of the new last entry. Example: with 3
+                        // contaminants it becomes class 4 at index 3.
+                        m_Classes.Add(new ToxicClass(m_NTOX));
+                        m_Classes[m_NTOX - 1].ResizeArrays(m_model.NSED, m_model.NSND);
+                        selClassIndex = m_NTOX - 1;
+                        break;
+                    }
+                case 2:  //copy from the last one
+                    {
+                        m_NTOX++;
+
+                        if (m_NTOX > 100)
+                        {
+                            DialogService.Show("The number of Chemical Fate and Transport is too big!",
+                               "Number of Chemical Fate and Transport", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            m_NTOX--;
+                            return;
+                        }
+
+                        ArrayResize.Resize3D(ref FPOCW, m_NTOX, m_LC, m_KC);
+                        ArrayResize.Resize3D(ref FPOCB, m_NTOX, m_LC, m_KC);
+                        ArrayResize.Resize3D(ref ToxWC, m_NTOX, m_LC, m_KC);
+                        ArrayResize.Resize3D(ref SLayTox, m_NTOX, m_LC, m_model.KB);
+                        ArrayResize.Resize3D(ref m_ToxMod.TOXPARW, m_NTOX, m_LC, m_KC);
+                        ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_model.KB);
+
+                        m_Classes.Add(new ToxicClass(m_NTOX));
+                        // The placeholder added on the line above is replaced by a deep copy of
+                        // the selected class. Fields must be copied deeply so that editing the
+                        // copy leaves the source untouched.
+                        m_Classes[m_NTOX - 1] = m_Classes[iTox].DeepClone();
+
+                        // ID, NTOXN and Name are reset after the clone, because the clone carries
+                        // the source's identity. Example: copying "Benzene" when NTOX becomes 4
+                        // gives ID 4 and the name "Benzene Copy".
+                        m_Classes[m_NTOX - 1].ID = m_NTOX;
+                        m_Classes[m_NTOX - 1].NTOXN = m_NTOX;
+                        m_Classes[m_NTOX - 1].Name = m_Classes[iTox].Name + " Copy";
+                        m_Classes[m_NTOX - 1].ResizeArrays(m_model.NSED, m_model.NSND);
+                        // Water-column partition coefficients and initial concentrations are
+                        // copied layer by layer, from 0 to m_KC-1. Bed arrays follow in a separate
+                        // loop because they are sized by KB.
+                        for (int j = 0; j < m_LC; j++)
+                            for (int k = 0; k < m_KC; k++)
+                            {
+                                m_ToxMod.TOXPARW[m_NTOX - 1][j][k] = m_ToxMod.TOXPARW[iTox][j][k];
+                                ToxWC[m_NTOX - 1][j][k] = ToxWC[iTox][j][k];
+                            }
+
+                        for (int j = 0; j < m_LC; j++)
+                            for (int k = 0; k < m_model.KB; k++)
+                            {
+                                m_ToxMod.TOXPARB[m_NTOX - 1][j][k] = m_ToxMod.TOXPARB[iTox][j][k];
+                                SLayTox[m_NTOX - 1][j][k] = SLayTox[iTox][j][k];
+                            }
+                        selClassIndex = m_NTOX - 1;
+                        break;
+                    }
+                case 3:  //delete the selected one
+                    {
+                        // Delete refuses only when the count is already zero. Deleting the last
+                        // remaining contaminant is still allowed and leaves NTOX at 0.
+                        if (m_NTOX <= 0)
+                        {
+                            DialogService.Show("The number of Chemical Fate and Transport is zero!",
+                            "Number of Chemical Fate and Transport", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
+                        }
+
+                        m_NTOX--;
+                        // Each array is rebuilt without the row at iTox, and later rows shift down
+                        // by one. Example: deleting index 1 of [A,B,C] gives [A,C]. The class list
+                        // below is shifted the same way, so the two stay aligned.
+                        FPOCW = FPOCW.Where((source, index) => index != iTox).ToArray();
+                        FPOCB = FPOCB.Where((source, index) => index != iTox).ToArray();
+                        ToxWC = ToxWC.Where((source, index) => index != iTox).ToArray();
+                        SLayTox = SLayTox.Where((source, index) => index != iTox).ToArray();
+                        m_ToxMod.TOXPARW = m_ToxMod.TOXPARW.Where((source, index) => index != iTox).ToArray();
+                        m_ToxMod.TOXPARB = m_ToxMod.TOXPARB.Where((source, index) => index != iTox).ToArray();
+
+                        var varPrmTox = m_model.GetParameter(EVRALIX.EFDC.Parameters.JSTOX);
+                        if (iTox < m_Classes.Count)
+                            m_Classes.RemoveAt(iTox);
+                        // Selection returns to the first contaminant after a delete, since the old
+                        // index may no longer exist.
+                        selClassIndex = 0;
+                        break;
+                    }
+                default:
+                    return;
+            }
+
+            // The JSTOX and TOXVDEP parameters are kept in step with the new count. A null lookup
+            // is skipped, so a model without these parameters still works.
+            Parameter varParam = m_model.GetParameter(EVRALIX.EFDC.Parameters.JSTOX);
+            if (varParam != null)
+            {
+                varParam.Classes = m_NTOX;
+            }
+
+            varParam = m_model.GetParameter(EVRALIX.EFDC.Parameters.TOXVDEP);
+            if (varParam != null)
+            {
+                varParam.Classes = m_NTOX;
+            }
+
+            //will need for setting of class id, name
+            List<ToxicClass> classList = new List<ToxicClass>();
+            // Classes are renumbered 1..NTOX in list order, so IDs stay contiguous after a delete.
+            // The branch for i >= Count only builds a default "Contaminant n" class when the list
+            // is shorter than m_NTOX.
+            for (int i = 0; i < m_NTOX; i++)
+            {
+                m_Classes[i].ID = i + 1;
+                m_Classes[i].NTOXN = i + 1;
+                if (i >= m_Classes.Count)
+                {
+                    ToxicClass tox = new ToxicClass(i + 1);
+                    tox.ResizeArrays(m_NSED, m_NSND);
+                    tox.ID = i + 1;
+                    tox.Name = "Contaminant " + (i + 1).ToString();
+                    classList.Add(tox);
+                }
+                else
+                {
+                    classList.Add(m_Classes[i]);
+                }
+            }
+            m_Classes = classList;
+            // DataSource is cleared before it is set again. Assigning the same list instance would
+            // not refresh the displayed names or count.
+            cbxToxic.DataSource = null;
+            cbxToxic.DataSource = m_Classes;
+            cbxToxic.SelectedIndex = selClassIndex;
+            tbxnToxics.Text = m_NTOX.ToString();
+            // selClassIndex must be a valid index here. After deleting the only contaminant the
+            // list is empty, and this index is out of range.
+            m_toxClass = m_Classes[selClassIndex];
+        }
+        //end void ChangeNTOX(int method)
+
+        //change class name
+        private void cbxToxic_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                // Pressing Enter in the combo box renames the class at iTox, not the current
+                // selection. The list is then rebound so the new name shows, and the same entry is
+                // selected again.
+                m_Classes[iTox].Name = cbxToxic.Text;
+                cbxToxic.DataSource = null;
+                cbxToxic.DataSource = m_Classes;
+                cbxToxic.SelectedIndex = iTox;
+            }
+        }
+
+        //POC
+        private void rbPOC_CheckedChanged(object sender, EventArgs e)
+        {
+            foreach (Control ctl in grbPOCwc.Controls)
+            {
+                if (ctl is RadioButton && ((RadioButton)ctl).Checked)
+                {
+                    // ISTPOCW is taken from the Tag of the checked radio button. A Tag that does
+                    // not parse keeps the previous value.
+                    m_ToxMod.ISTPOCW = Utilities.ParseInt(((RadioButton)ctl).Tag.ToString(),
+                        m_ToxMod.ISTPOCW);
+                    break;
+                }
+            }
+
+            // If selected method supports setting field data enable btn;
+            btnAssignPOCW.Enabled = rdbPOCPVary.Checked || rdbPOCPwVaryfPOC.Checked;
+            // The single-value box and the field-average box are enabled opposite to each other,
+            // so only the input that belongs to the chosen mode can be edited.
+            tbxSTPOCWC.Enabled = !btnAssignPOCW.Enabled; // disable so user cant change
+            txtAvgPOCWC.Enabled = btnAssignPOCW.Enabled;
+
+
+            // refresh Single value from place value
+            if (m_ToxMod.ISTPOCW == 1 || m_ToxMod.ISTPOCW == 0)
+            {
+                // Modes 0 and 1 average the shared POCW field, while modes 2 and 3 average the
+                // selected contaminant's FPOCW. Only the first element of the returned average is
+                // shown.
+                var avgGrid = m_ToxMod.WCAverage(m_ToxMod.POCW);
+                this.txtAvgPOCWC.Text = Math.Round(avgGrid[0], 6).ToString();
+            }
+            else if (m_ToxMod.ISTPOCW == 3 || m_ToxMod.ISTPOCW == 2)
+            {
+                int indx = cbxToxic.SelectedIndex;
+                var avgGrid = m_ToxMod.WCAverage(m_ToxMod.FPOCW[indx]);
+                this.txtAvgPOCWC.Text = Math.Round(avgGrid[0], 6).ToString();
+            }
+
+
+            if (rdbPOCCons.Focused || rdbPOCPVary.Focused || rdbPOCPVaryfPOC.Focused || rdbPOCPwVaryfPOC.Focused || rdbPOCFunc.Focused)
+            {
+                switch (m_ToxMod.ISTPOCW)
+                {
+                    case 0:
+                        {
+                            break;
+                        }
+                    case 1:
+                        {
+                            break;
+                        }
+                    case 2:
+                        {
+                            break;
+                        }
+                    case 3:
+                        {
+                            break;
+                        }
+                }
+            }
+        }
+
+        //end void rbPOC_CheckedChanged(object sender, EventArgs e)
+        //POC in bed
+        private void rdPOCB_CheckedChanged(object sender, EventArgs e)
+        {
+            foreach (Control ctl in grbPOCbed.Controls)
+            {
+                if (ctl is RadioButton && ((RadioButton)ctl).Checked)
+                {
+                    m_ToxMod.ISTPOCB = Utilities.ParseInt(((RadioButton)ctl).Tag.ToString(),
+                        m_ToxMod.ISTPOCB);
+                    break;
+                }
+            }
+
+            // If selected method supports setting field data enable btn;
+            btnAssignPOCB.Enabled = rdbPOCBPVary.Checked || rdbPOCBPwVaryfPOC.Checked;
+            tbxSTPOCSedB.Enabled = !btnAssignPOCB.Enabled; // disable so user cant change
+            txtAvgPOCB.Enabled = btnAssignPOCB.Enabled;
+
+            // refresh Single value from place value
+            if (m_ToxMod.ISTPOCB == 1)
+            {
+                this.txtAvgPOCB.Text = string.Format("{0:G6}", ToxicIC_AVG(POCB));
+            }
+            else if (m_ToxMod.ISTPOCB == 3 || m_ToxMod.ISTPOCB == 2)
+            {
+                int indx = cbxToxic.SelectedIndex;
+                this.txtAvgPOCB.Text = string.Format("{0:G6}", ToxicIC_AVG(FPOCB[indx]));
+            }
+            else if (m_ToxMod.ISTPOCB == 4)
+            {
+                int indx = cbxToxic.SelectedIndex;
+                this.txtAvgPOCB.Text = string.Format("{0:G6}", ToxicIC_AVG(FOCB[indx]));
+            }
+
+            if (rdbPOCBCons.Focused || rdbPOCBPVary.Focused || rdbPOCBPVaryfPOC.Focused || rdbPOCBPwVaryfPOC.Focused || rdbPOCBFunc.Focused)
+            {
+                switch (m_ToxMod.ISTPOCB)
+                {
+                    case 0:
+                        {
+                            break;
+                        }
+                    case 1:
+                        {
+                            break;
+                        }
+                    case 2:
+                        {
+                            break;
+                        }
+                    case 3:
+                        {
+                            break;
+                        }
+                }
+            }
+        }
+
+        // DOC in bed
+        private void rdbWCDOCB_Const_CheckedChanged(object sender, EventArgs e)
+        {
+            btnAssignDOCB.Enabled = !rdbWCDOCB_Const.Checked;
+            tbxSTDOCSedB.Enabled = !btnAssignDOCB.Enabled; // disable so user cant change
+            txtAvgDOCB.Enabled = btnAssignDOCB.Enabled;
+            txtAvgDOCB.Text = string.Format("{0:G6}", ToxicIC_AVG(m_ToxMod.DOCB));
+
+            RadioButton rdb = (RadioButton)sender;
+            if (rdbWCDOCB_Const.Focused || rdbWCDOCB_PartialyVary.Focused)
+            {
+                if (rdb.Tag.ToString() == "0")
+                {
+
+                }
+                else if (rdb.Tag.ToString() == "1")
+                {
+
+                }
+            }
+        }
+
+        private void tbxnToxics_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+                ChangeNTOX();
+        }
+
+        private void radioButton16_CheckedChanged(object sender, EventArgs e)
+        {
+
+        }
+
+        private void cbxToxic_SelectedIndexChanged_1(object sender, EventArgs e)
+        {
+
+        }
+
+        private void chkActivate_CheckedChanged(object sender, EventArgs e)
+        {
+
+        }
+
+        private void groupBox1_Enter(object sender, EventArgs e)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using EVRALIX.Common;
+using EVRALIX.DatabaseProvider;
+using EVRALIX.EE.CSTypes;
+using EVRALIX.Interfaces;
+using EVRALIX.Utils;
+using EVRALIX.Visualization;
+using EVRALIX.Visualization.Elements;
+using EVRALIX.Visualization.Elements.VectorLayers;
+using EVRALIX.Visualization.Layers;
+using EVRALIX.Visualization.Rendering;
+using EVRALIX.Visualization.Styles;
+using EVRALIXChart;
+using EED.UI;
+using EFDC;
+
+
+namespace EVRALIX.EE
+{
+    public partial class frmCellMap : frmBase, IFormInputUpdater
+    {
+        #region Fields
+
+        /// <summary>
+        /// Static, so every cell-map window shares this one black, 1-pixel solid pen for drawing
+        /// the cursor.
+        /// </summary>
+        private static readonly PenStyle s_cursorPen = new PenStyle(Color.Black, 1f, LineDash.Solid);
+        /// <summary>
+        /// Fixed orange shared by all windows; readonly keeps it from being reassigned at run time.
+        /// </summary>
+        private static readonly Color CutWarningColor = Color.Orange;
+
+        #endregion
+    }
+}

@@ -1,0 +1,835 @@
+#region Usings
+using EVRALIX.Common;
+using EVRALIX.Common.Policy;
+using EVRALIX.Common.Settings;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.TimeSeries;
+using EVRALIX.Common.UnitConversion;
+using EVRALIX.Controls;
+using EVRALIX.EE;
+using EVRALIX.EE.ModelManagement;
+using EVRALIX.EFDC;
+using EVRALIX.EFDC.Constants.Enums;
+using EVRALIX.EFDC.Operations;
+using EVRALIX.EFDC.Sediment;
+using EVRALIX.EFDC.WaterQuality;
+using EVRALIXChart;
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using System.Windows.Forms.Layout;
+#endregion
+
+#pragma warning disable IDE1006 // Naming Styles
+
+namespace EVRALIX.EE
+{
+    /// <summary>
+    /// Main Form Object.
+    /// </summary>    
+    public partial class frmMain : Form
+    {
+        public void UpdateEditInputFilesMenu()
+        {
+            // The menu is cleared so repeated rebuilds do not duplicate items.
+            this.editInputFilesToolStripMenuItem.DropDownItems.Clear();
+            string Key = "";
+            string Value = "";
+
+            // With no selected model the menu stays empty, not even the separator or the setting
+            // item.
+            if (this.cbxActiveModel.ComboBox.SelectedItem != null)
+            {
+                Model m = (Model)this.cbxActiveModel.ComboBox.SelectedItem;
+                // A project version of 13 or above edits efdcplus.jnp, and lower versions edit
+                // efdc.inp.
+                string temp = (m.ProjEEVer >= 13 ? "efdcplus.jnp" : "efdc.inp");
+                // Required files always get an item, whether or not they exist. Optional files get
+                // one only if present in the work path.
+                string[] defaultInputFiles = new string[] { temp, "decomp.jnp", "dxdy.inp", "lxly.inp", "cell.inp", "sgzlayer.inp" };
+                string[] defaultOptionalInputFiles = new string[] { "qser.inp", "pser.inp", "aser.inp", "wser.inp" };
+
+                // Add default EFDC.INP, CELL.INP, DXDY.INP, etc. files menu items
+                AddDefaultInputFileMenuItems(m, defaultInputFiles, defaultOptionalInputFiles);
+
+                // Add "Others..." menu item
+                this.editInputFilesToolStripMenuItem.DropDownItems.Add(this.editOtherINPToolStripMenuItem);
+
+                // Check if user enabled the show custom input files setting
+                Value = CommonLib.GetSetting("ShowCustomInputFileSetting", "");
+                // Only the exact value "1" shows module menus. The empty default and any other
+                // value skip them.
+                if (Value == "1")
+                {
+                    // Each enabled module adds its own submenu in this fixed order. The module
+                    // description serves as settings key, menu text and Tag.
+                    if (m.IsSalinityOn)
+                    {
+                        Key = EnumHelper.GetDescription(EFDCModule.Salinity);
+                        Value = CommonLib.GetSetting(Key, "");
+                        // AddModuleInputFilesMenu builds the module parent and adds it only once a
+                        // listed file exists. The next call finds that parent by its Tag, clears
+                        // it and rebuilds the same entries. If no listed file exists, the parent
+                        // was never added, so the second call fills a detached item and nothing
+                        // shows.
+                        AddModuleInputFilesMenu(Value, Key);
+                        ShowEditInputFilesMenu(Value, Key);
+                    }
+                    if (m.IsTemperatureOn)
+                    {
+                        Key = EnumHelper.GetDescription(EFDCModule.Heat);
+                        Value = CommonLib.GetSetting(Key, "");
+                        AddModuleInputFilesMenu(Value, Key);
+                        ShowEditInputFilesMenu(Value, Key);
+                    }
+                    if (m.TracerModule.Enabled)
+                    {
+                        Key = EnumHelper.GetDescription(EFDCModule.MultiTracers);
+                        Value = CommonLib.GetSetting(Key, "");
+                        AddModuleInputFilesMenu(Value, Key);
+                        ShowEditInputFilesMenu(Value, Key);
+                    }
+                    if (m.IsSedimentOn)
+                    {
+                        Key = EnumHelper.GetDescription(EFDCModule.Sediments);
+                        Value = CommonLib.GetSetting(Key, "");
+                        AddModuleInputFilesMenu(Value, Key);
+                        ShowEditInputFilesMenu(Value, Key);
+                    }
+                    // If the SedZLJ model is enabled add the SEDZLJ menu item
+                    if (m.SedimentModule != null && m.SedimentModule.IsSedZLJ)
+                    {
+                        Key = EnumHelper.GetDescription(EFDCModule.SedZLJ);
+                        Value = CommonLib.GetSetting(Key, "");
+                        AddModuleInputFilesMenu(Value, Key);
+                        ShowEditInputFilesMenu(Value, Key);
+                    }
+                    
+                    if (m.ChemFate.Enabled)
+                    {
+                        Key = EnumHelper.GetDescription(EFDCModule.ChemicalFate);
+                        Value = CommonLib.GetSetting(Key, "");
+                        AddModuleInputFilesMenu(Value, Key);
+                        ShowEditInputFilesMenu(Value, Key);
+                    }
+                    if (m.IsWaterQualityOn)
+                    {
+                        Key = EnumHelper.GetDescription(EFDCModule.WaterQuality);
+                        Value = CommonLib.GetSetting(Key, "");
+                        AddModuleInputFilesMenu(Value, Key);
+                        ShowEditInputFilesMenu(Value, Key);
+                    }
+                    if (m.IsWaveOn)
+                    {
+                        Key = EnumHelper.GetDescription(EFDCModule.Wave);
+                        Value = CommonLib.GetSetting(Key, "");
+                        AddModuleInputFilesMenu(Value, Key);
+                        ShowEditInputFilesMenu(Value, Key);
+                    }
+                    if (m.IsLPTOn)
+                    {
+                        Key = EnumHelper.GetDescription(EFDCModule.LPT);
+                        Value = CommonLib.GetSetting(Key, "");
+                        AddModuleInputFilesMenu(Value, Key);
+                        ShowEditInputFilesMenu(Value, Key);
+                    }
+                    if (m.IsPropWashOn)
+                    {
+                        Key = EnumHelper.GetDescription(EFDCModule.PropWash);
+                        Value = CommonLib.GetSetting(Key, "");
+                        AddModuleInputFilesMenu(Value, Key);
+                        ShowEditInputFilesMenu(Value, Key);
+                    }
+                    if (m.IsMHKOn)
+                    {
+                        Key = EnumHelper.GetDescription(EFDCModule.MHK);
+                        Value = CommonLib.GetSetting(Key, "");
+                        AddModuleInputFilesMenu(Value, Key);
+                        ShowEditInputFilesMenu(Value, Key);
+                    }
+                    if (m.SFLModule.FarmEnabled)
+                    {
+                        Key = EnumHelper.GetDescription(EFDCModule.AquaFarm);
+                        Value = CommonLib.GetSetting(Key, "");
+                        AddModuleInputFilesMenu(Value, Key);
+                        ShowEditInputFilesMenu(Value, Key);
+                    }
+                    if (m.IsZooplanktonOn)
+                    {
+                        Key = EnumHelper.GetDescription(EFDCModule.ZooPlankton);
+                        Value = CommonLib.GetSetting(Key, "");
+                        AddModuleInputFilesMenu(Value, Key);
+                        ShowEditInputFilesMenu(Value, Key);
+                    }
+                }
+                
+                // The separator and the setting item always come last.
+                ToolStripSeparator tss = new ToolStripSeparator();
+                this.editInputFilesToolStripMenuItem.DropDownItems.Add(tss);
+                this.editInputFilesToolStripMenuItem.DropDownItems.Add(this.settingShowINPEditorToolStripMenuItem);
+
+            }
+        }
+
+        /// <summary>
+        /// The module parent carries its key in Tag so ShowEditInputFilesMenu can find it again
+        /// among the drop-down items.
+        /// </summary>
+        private void AddModuleInputFilesMenu(string Value, string MenuKey)
+        {
+            ToolStripMenuItem EditToolStrip = new ToolStripMenuItem();
+            EditToolStrip.Name = string.Format("editToolStripMenuModuleItem{0}", MenuKey);
+            EditToolStrip.Size = new System.Drawing.Size(178, 22);
+            EditToolStrip.Tag = MenuKey;
+            EditToolStrip.Text = MenuKey;
+            EditToolStrip.Image = Common.Graphics.Icons.Render("copy", menuStrip.ImageScalingSize);
+            ShowEditInputFilesMenu(Value, MenuKey, EditToolStrip);
+        }
+
+        private void AddDefaultInputFileMenuItems(Model model, string[] requiredFiles, string[] optionalFiles)
+        {
+            // Add menu items for required files
+            foreach (string fileName in requiredFiles)
+            {
+                editInputFilesToolStripMenuItem.DropDownItems.Add(CreateEditInputFileMenuItem(fileName));
+            }
+
+            // Add menu items for optional files that exist
+            foreach (string fileName in optionalFiles)
+            {
+                // The presence of the file is checked relative to the work path of the model, so a
+                // missing file gets no item.
+                if (System.IO.File.Exists(System.IO.Path.Combine(model.WorkPath, fileName)))
+                {
+                    editInputFilesToolStripMenuItem.DropDownItems.Add(CreateEditInputFileMenuItem(fileName));
+                }
+            }
+        }
+
+        private ToolStripMenuItem CreateEditInputFileMenuItem(string fileName)
+        {
+            ToolStripMenuItem menuItem = new ToolStripMenuItem();
+            // Name drops the extension, so "cell.inp" gives "editToolStripMenuItemcell". Files
+            // differing only by extension share a Name.
+            menuItem.Name = string.Format("editToolStripMenuItem{0}", Path.GetFileNameWithoutExtension(fileName));
+            menuItem.Size = new System.Drawing.Size(178, 22);
+            // All edit items share one click handler; Tag holds the file name relative to the work
+            // path.
+            menuItem.Tag = fileName;
+            menuItem.Text = string.Format("Edit {0}", fileName.ToUpper());
+            menuItem.Click += editEFDCINPToolStripMenuItem_Click;
+
+            LoadIconEditInputFileMenus(menuItem, fileName);
+
+            return menuItem;
+        }
+        
+        private void ShowEditInputFilesMenu(string InpFiles, string ModuleKey = "", ToolStripMenuItem ParentMenuItem=null)
+        {
+            // This uses the manager's active model, not the combo box selection, for the work
+            // path.
+            var Model = (Model)m_manager.ActiveModel;
+            if (Model == null)
+            {
+                return;
+            }
+
+            ToolStripMenuItem EditToolStripMenuModuleItem = new ToolStripMenuItem();
+            // The foreach casts every entry to ToolStripMenuItem, so the drop-down must hold only
+            // menu items while this runs. That is why UpdateEditInputFilesMenu adds its separator
+            // only after all module menus are built.
+            foreach (ToolStripMenuItem m in this.editInputFilesToolStripMenuItem.DropDownItems)
+            {
+                if (m.Tag != null && m.Tag.ToString() == ModuleKey)
+                {
+                    EditToolStripMenuModuleItem = m;
+                    break;
+                }
+            }
+            
+            // Entries are not trimmed, so "a.inp, b.inp" yields " b.inp" with a leading space. The
+            // Tag, the menu text and the File.Exists path all use it that way.
+            string[] files = InpFiles.Split(',');
+            EditToolStripMenuModuleItem.DropDownItems.Clear();
+            if (files != null && files.Length > 0)
+            {
+                for (int i = 0; i < files.Length; i++)
+                {
+                    // This is a case-insensitive substring test anywhere in the name, not an
+                    // extension check. "input.dat" passes because it contains "inp". An empty
+                    // entry from an empty setting fails and adds nothing.
+                    if (files[i].ToLower().Contains("inp") || files[i].ToLower().Contains("jnp") || files[i].ToLower().Contains("sdf"))
+                    {
+                        if (File.Exists(Path.Combine(Model.WorkPath, files[i])))
+                        {
+                            // The parent is added once, on the first existing file. Contains stops
+                            // a second copy on later files.
+                            if (ParentMenuItem != null && !this.editInputFilesToolStripMenuItem.DropDownItems.Contains(ParentMenuItem))
+                            {
+                                this.editInputFilesToolStripMenuItem.DropDownItems.Add(ParentMenuItem);
+                            }
+
+                            ToolStripMenuItem EditToolStripMenuItem = new ToolStripMenuItem();
+                            string name2 = string.Format("editToolStripMenuItem{0}", Path.GetFileNameWithoutExtension(files[i]));
+                            EditToolStripMenuItem.Name = name2;
+                            EditToolStripMenuItem.Size = new System.Drawing.Size(178, 22);
+                            EditToolStripMenuItem.Tag = files[i];
+                            EditToolStripMenuItem.Text = string.Format("Edit {0}", files[i].ToUpper());
+                            EditToolStripMenuItem.Click += editEFDCINPToolStripMenuItem_Click;
+
+                            LoadIconEditInputFileMenus(EditToolStripMenuItem, files[i]);
+                            // An empty module key puts items directly under the top menu rather
+                            // than under a module parent.
+                            if (ModuleKey == "")
+                            {
+                                this.editInputFilesToolStripMenuItem.DropDownItems.Add(EditToolStripMenuItem);
+                            }
+                            else
+                            {
+                                EditToolStripMenuModuleItem.DropDownItems.Add(EditToolStripMenuItem);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private void LoadIconEditInputFileMenus(ToolStripMenuItem item, string filename)
+        {
+            // Matching is on the lower-cased name. Names not listed, efdcplus.jnp among them, get
+            // the generic icon.
+            switch (filename.ToLower())
+            {
+                case "efdc.inp":
+                    item.Image = Common.Graphics.Icons.Render("efdc-logo", menuStrip.ImageScalingSize);
+                    break;
+                case "dxdy.inp":
+                    item.Image = Common.Graphics.Icons.Render("dxdy-file", menuStrip.ImageScalingSize);
+                    break;
+                case "lxly.inp":
+                    item.Image = Common.Graphics.Icons.Render("lxly-file", menuStrip.ImageScalingSize);
+                    break;
+                case "cell.inp":
+                    item.Image = Common.Graphics.Icons.Render("cell-file", menuStrip.ImageScalingSize);
+                    break;
+                case "aser.inp":
+                    item.Image = Common.Graphics.Icons.Render("aser-file", menuStrip.ImageScalingSize);
+                    break;
+                // WQ 
+                case "wq3dwc.inp":
+                    item.Image = Common.Graphics.Icons.Render("chemistry", menuStrip.ImageScalingSize);
+                    break;
+                case "wq3dsd.inp":
+                    item.Image = Common.Graphics.Icons.Render("sediment-diagenesis", menuStrip.ImageScalingSize);
+                    break;
+                default:
+                    item.Image = Common.Graphics.Icons.Render("edit-input-file", menuStrip.ImageScalingSize);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Get the form title.
+        /// </summary>
+        private void GetFormTitle()
+        {
+            // ForUser is appended with no separator, so any spacing comes from its value.
+            this.Text = Act_Program.ProdName + PelriRio.ActLicense.ForUser;
+            if (PelriRio.ActLicense.PMCBypass == true)
+            {
+                // The release tag is six digits, two each for year, month and day.
+                tslLicenseInfo.Text = string.Format("EE {0} {1} - R{2}", Act_Program.ProdVersion, m_lic.LicenseTitle(), m_lic.ReleaseDate.ToString("yyMMdd"));
+            }
+            else
+            {
+                tslLicenseInfo.Text = string.Format("EE {0} {1}", Act_Program.ProdVersion, m_lic.LicenseTitle());
+            }
+        }
+
+        public void ShowProgress(bool value)
+        {
+            this.toolStripProgressBar1.Visible = value;
+            // DoEvents lets the bar paint while the caller holds the UI thread. Other queued
+            // input, such as clicks, can also run here.
+            Application.DoEvents();
+        }
+
+        public void ChangeUnitSystem(UnitConversion.UnitSystem unit_system)
+        {
+            // An unchanged unit system returns without touching the manager or any view.
+            if (m_unit == unit_system)
+            {
+                return;
+            }
+
+            m_unit = unit_system;
+
+            if (m_manager != null)
+            {
+                m_manager.ChangeUnitSystem(unit_system);
+            }
+
+            // Only the view types listed below receive the new unit system.
+            foreach (Form form in this.MdiChildren)
+            {
+                if (form is frmView2D)
+                {
+                    (form as frmView2D).ChangeUnitSystem(unit_system);
+                }
+                else if (form is frmView3D)
+                {
+                    (form as frmView3D).ChangeUnitSystem(unit_system);
+                }
+                else if (form is frmPlotCalibTS)
+                {
+                    (form as frmPlotCalibTS).ChangeUnitSystem(unit_system);
+                }
+                else if (form is frmPlotLP)
+                {
+                    (form as frmPlotLP).ChangeUnitSystem(unit_system);
+                }
+                else if (form is frmPlotVP)
+                {
+                    (form as frmPlotVP).ChangeUnitSystem(unit_system);
+                }
+                else if (form is frmPlot2DVView)
+                {
+                    (form as frmPlot2DVView).ChangeUnitSystem(unit_system);
+                }
+                else if (form is frmPlotTS)
+                {
+                    (form as frmPlotTS).ChangeUnitSystem(unit_system);
+                }
+            }
+        }
+
+        // Changes time options
+        // -----------------------+------------
+        public void ChangeTimeOptions(object sender, EventArgs e)
+        {
+            var Model = (Model)m_manager.ActiveModel;
+            if (Model == null)
+            {
+                return;
+            }
+            
+            DateTime d = this.timeControl1.Value;
+
+            // The elapsed days since the base date are logged to six decimals, so 1.5 days logs as
+            // 1.500000.
+            EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Time: {0:F6}", d.Subtract(Model.JsonInputData.RunControl.Timing.BaseDate).TotalDays);
+
+            // 2D and 3D views get the whole time array. Profile and 2DV plots get only the current
+            // time, and other forms get nothing.
+            foreach (Form form in this.MdiChildren)
+            {
+                if (form is frmView2D)
+                {
+                    (form as frmView2D).UpdateTimeControl(this.timeControl1.TimeArray);
+                }
+                else if (form is frmView3D)
+                {
+                    (form as frmView3D).UpdateTimeControl(this.timeControl1.TimeArray);
+                }
+                else if (form is frmPlotLP)
+                {
+                    (form as frmPlotLP).OnChangeTime(d);
+                }
+                else if (form is frmPlotVP)
+                {
+                    (form as frmPlotVP).OnChangeTime(d);
+                }
+                else if (form is frmPlot2DVView)
+                {
+                    (form as frmPlot2DVView).OnChangeTime(d);
+                }
+            }
+        }
+
+        public void timeControl1_TimeSelelectedLayer(object sender, EventArgs e)
+        {
+            // The first call caches a copy of the manager's times. Later changes to the manager's
+            // array do not refresh it here.
+            if (m_TimesWS == null)
+            {
+                if (m_manager == null || m_manager.TimeArray == null || m_manager.TimeArray.Times == null) { return; }
+                
+                m_TimesWS = (DateTime[])m_manager.TimeArray.Times.Clone();
+            }
+            // In this mode the cached set is restored instead of the times of the selected layer.
+            if (timeControl1.TimeArray.IsTimeWS)
+            {
+                timeControl1.TimeArray.SetTimes(m_TimesWS);
+            }
+            else
+            {
+                // Set the Time Array based on selected 2D, 3D layer. 
+                if (this.ActiveMdiChild is frmView2D)
+                {
+                    double[] times = null;
+
+                    Model Model = (Model)m_manager.ActiveModel;
+                    var layer = (this.ActiveMdiChild as frmView2D).SelectedLayer;
+
+                    // With no selected layer, the time array is left as it was.
+                    if (layer == null) { return; }
+
+                    // For any other layer type, times stays null and is still passed to SetTimes.
+                    if (layer is EFDC_Layer)
+                    {
+                        times = Model.GetTimes((layer as EFDC_Layer).Parameter.ID, false, (layer as EFDC_Layer).ClassOption);
+                    }
+                    timeControl1.TimeArray.SetTimes(times, Model.JsonInputData.RunControl.Timing.BaseDate);
+                }
+                else if (this.ActiveMdiChild is frmView3D)
+                {
+                    double[] times = null;
+                    Model Model = (Model)m_manager.ActiveModel;
+                    var layer = (this.ActiveMdiChild as frmView3D).SelectedLayer;
+
+                    if (layer == null) { return; }
+
+                    if (layer is EFDC_Layer)
+                    {
+                        times = Model.GetTimes((layer as EFDC_Layer).Parameter.ID, false, (layer as EFDC_Layer).ClassOption);
+                    }
+                    timeControl1.TimeArray.SetTimes(times, Model.JsonInputData.RunControl.Timing.BaseDate);
+                }
+            }
+        }
+
+        public void timeControl1_TimeScroll(object sender, System.EventArgs e)
+        {
+            DateTime d = this.timeControl1.Value;
+            // The same time reported twice does not trigger another full update of every view.
+            if (m_lasttime == d) { return; }
+            EFDC.Model Model = (Model)m_manager.ActiveModel;
+            
+            m_lasttime = d;
+            // UpdateTime can stop early on Escape. This loop still runs ControlsIC on every 2D
+            // view.
+            this.UpdateTime(d);
+            foreach (Form form in this.MdiChildren)
+            {
+                if (form is frmView2D)
+                {
+                    // Update any IC/B layers to align with 2D view display channels
+                    (form as frmView2D).ControlsIC();
+                }
+            }
+        }
+        public void SetTime(DateTime timevalue)
+        {
+            timeControl1.SetTime(timevalue);
+            // Recording the value makes a later TimeScroll at this same time return early.
+            m_lasttime = timevalue;
+        }
+
+        public void StepTime(int steps)
+        {
+            timeControl1.Go(steps);
+        }
+
+        public void OnGoTime(object sender, EventArgs e)
+        {
+            // The time arrives boxed in sender. Any other sender type is ignored.
+            if (sender is DateTime)
+            {
+                DateTime d = (DateTime)sender;
+                timeControl1.SetTime(d);
+            }
+        }
+
+        public void UpdateTimeControl(TimeArray timeArray)
+        {
+            this.timeControl1.UpdateTimeArray(timeArray);
+        }
+
+        #region Other
+
+        public void ToggleJulianDates(bool isJulian)
+        {
+            foreach (Form form in this.MdiChildren)
+            {
+                if (form is frmView2D)
+                {
+                    (form as frmView2D).ToggleJulianDates(isJulian);
+                }
+                else if (form is frmView3D)
+                {
+                    (form as frmView3D).ToggleJulianDates(isJulian);
+                }
+                else if (form is EVRALIX.frmPlotEEChart)
+                {
+                    (form as EVRALIX.frmPlotEEChart).ToggleJulianDates(isJulian);
+                }
+            }
+        }
+
+        public void UpdateTime(DateTime time)
+        {
+            // The escape flag is reset before each pass. A break leaves the remaining views at
+            // their old time.
+            EVRALIX.Common.Utilities.isEscape = false;
+            foreach (Form form in this.MdiChildren)
+            {
+                if (EVRALIX.Common.Utilities.AskToESC("Loading Data"))
+                {
+                    break;
+                }
+
+                if (EVRALIX.Common.Utilities.isEscape)
+                {
+                    break;
+                }
+                // frmModelControl takes no time update.
+                if (form is EVRALIX.EE.frmModelControl)
+                {
+                }
+                else if (form is frmView2D)
+                {
+                    (form as frmView2D).UpdateTime(true, time, timeControl1.Play);
+                    (form as frmView2D).ControlsIC();
+                }
+                else if (form is frmView3D)
+                {
+                    (form as frmView3D).UpdateTime(true, time, timeControl1.Play);
+                }
+                else if (form is frmPlotLP)
+                {
+                    (form as frmPlotLP).UpdateTime(true, time);
+                }
+                else if (form is frmPlotVP)
+                {
+                    (form as frmPlotVP).UpdateTime(true, time);
+                }
+                else if (form is frmPlot2DVView)
+                {
+                    (form as frmPlot2DVView).UpdateTime(true, time);
+                }
+            }
+        }
+
+        public void UpdatePlots(object sender, EventArgs e)
+        {
+            // Redraw Plots
+            foreach (Form form in this.MdiChildren)
+            {
+                if (form is frmView2D)
+                {
+                    (form as frmView2D).ReDraw();
+                }
+                else if (form is frmView3D)
+                {
+                    (form as frmView3D).ReDraw(false);
+                }
+                else if (form is frmPlotCalibTS)
+                {
+                    (form as frmPlotCalibTS).Redraw();
+                }
+                else if (form is frmPlotLP)
+                {
+                    (form as frmPlotLP).Redraw();
+                }
+                else if (form is frmPlotVP)
+                {
+                    (form as frmPlotVP).Redraw();
+                }
+                else if (form is frmPlot2DVView)
+                {
+                    (form as frmPlot2DVView).Redraw();
+                }
+                else if (form is frmPlotTS)
+                {
+                    (form as frmPlotTS).Redraw();
+                }
+            }
+        }
+
+        #endregion
+
+        private void mnuExit_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+
+        /// <summary>
+        /// Docks the model control and log forms when docking is enabled.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void frm_Main_Resize(object sender, EventArgs e)
+        {
+            if (EVRALIX.EFDC.Settings.DockModelAndLogForms)
+            {
+                if (modelForm != null)
+                {
+                    // Position is kept equal to Location so the pinned spot at the top-left is
+                    // what the form stores.
+                    modelForm.Location = new System.Drawing.Point(0, 0);
+                    modelForm.Position = modelForm.Location;
+                    modelForm.ShowForm();
+                }
+                // This docks the log form at the bottom of the client area. Example: client height
+                // 900, log height 200 and topLog 50 give y = 650.
+                this.frmLogs.Location = new System.Drawing.Point(this.ClientRectangle.Left, this.ClientRectangle.Height - this.frmLogs.Height - this.topLog);
+                this.frmLogs.Position = this.frmLogs.Location;
+            }
+        }
+
+        private void frm_Main_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // A Task Manager close skips the prompt, the heartbeat stop, the timer stop and model
+            // disposal. e.Cancel stays false there, so settings are still saved below.
+            if (e.CloseReason != CloseReason.TaskManagerClosing)
+            {
+                DialogResult result = DialogService.Show($"Are you sure you want to exit EFDC+ Explorer?",
+                        this.Text, MessageBoxButtons.YesNo);
+                // Answering No cancels the close, and nothing else here runs, including
+                // SaveEESettings.
+                e.Cancel = result == DialogResult.No;
+                if (!e.Cancel)
+                {
+                    if (m_lic != null)
+                    {
+                        m_lic.StopHeartbeatService();
+                    }
+                    timerAutoGen.Stop();
+                    if (m_manager != null)
+                    {
+                        foreach(var m in m_manager.Models)
+                        {
+                            ((Model)m)?.Dispose();
+                        }                    
+                    }
+                }
+            }
+
+            if(!e.Cancel)
+            {
+                // Settings are saved on every close that is not cancelled.
+                SaveEESettings();
+            }
+        }
+        private void frm_Main_FormClosed(object sender, FormClosedEventArgs e) 
+        {           
+        }
+        /// <summary>
+        /// Iterating MdiChildren works on a copy of the child list, so closing forms inside the
+        /// loop does not disturb it. 2D, 3D and cell map views only drop the model and stay open.
+        /// Charts close when their CloseModel returns true, and calibration profile plots of the
+        /// model always close.
+        /// </summary>
+        private void CloseForms(Model model, bool keepModelControl = false)
+        {
+            foreach (Form form in this.MdiChildren)
+            {
+                if (!keepModelControl && form is frmModelControl modelcontrol && model == modelcontrol.Model)
+                {
+                    modelcontrol.Close();
+                    modelcontrol.Dispose();
+                }
+
+                if (form is frmView2D && model == (form as frmView2D).Model)
+                {
+                    (form as frmView2D).CloseModel(model);
+                }
+                if (form is frmView3D && model == (form as frmView3D).Model)
+                {
+                    (form as frmView3D).CloseModel(model);
+                }
+                if (form is frmCellMap && model == (form as frmCellMap).Model)
+                {
+                    (form as frmCellMap).CloseModel(model);
+                }
+                // CloseModel is called on every chart whatever its model, and its result decides
+                // whether the chart closes.
+                if (form is frmPlotEEChart && (form as frmPlotEEChart).CloseModel(model))
+                {
+                    (form as frmPlotEEChart).Close();
+                }
+                if (form is frmPlotCalibVP && model == (form as frmPlotCalibVP).Model)
+                {
+                    (form as frmPlotCalibVP).Close();
+                }
+
+            }
+        }
+
+        #region Model Management
+        public void UpdateActiveModelInfo()
+        {
+            Model modelactive = (Model)m_manager.ActiveModel;
+            if (modelactive != null)
+            {
+                this.txtActiveCells.TextBox.Text = modelactive.Grid.GetCellCnt().ToString();
+                this.txtActiveKC.TextBox.Text = modelactive.Grid.KC.ToString();
+                this.txtActiveKB.TextBox.Text = modelactive.KB.ToString();
+
+                UpdateModelWorkPath(modelactive.WorkPath);
+            }
+
+            //Span from the earliest model start time to the latest model end time
+            double StartTime = double.MaxValue;
+            // The sentinels stay untouched when no Model is loaded, so both boxes are left blank.
+            // Example: model A runs 0 to 10 and model B runs 5 to 30, giving From 0 and To 30.
+            double EndTime = double.MinValue;
+            foreach (var m in m_manager.Models)
+            {
+                var m3 = m as Model;
+                // Entries that are not Model are skipped here by the as-cast, unlike the direct
+                // cast used at close.
+                if (m3 != null)
+                {
+                    double startTime = m3.JsonInputData.RunControl.Timing.StartTime;
+                    double endTime = m3.JsonInputData.RunControl.Timing.EndTime;
+                    if (startTime < StartTime)
+                    {
+                        StartTime = startTime;
+                    } //Find the earliest model start time
+                    if (endTime > EndTime)
+                    {
+                        EndTime = endTime;
+                    } //Find the latest model end time
+                }
+            }
+            this.txtActiveFrom.TextBox.Text = StartTime < double.MaxValue ? StartTime.ToString() : string.Empty;
+            this.txtActiveTo.TextBox.Text = EndTime > double.MinValue ? EndTime.ToString() : string.Empty;
+        }
+        public void SetActiveModel(Model model)
+        {
+
+            // The current time is captured before switching so the new model's time array can be
+            // positioned near it.
+            DateTime  d = this.timeControl1.Value;
+
+            m_manager.SetActiveModel(model, this.timeControl1);
+            int nTime = 0;
+
+            var _times = m_manager.TimeArray;
+            // This picks the index nearest to the previous time by absolute day difference. A tie
+            // keeps the earlier index because the test is strict. Example: times at 0, 1 and 2
+            // days with d at 1.4 give index 1. With no times, index 0 is used.
+            if ((_times?.Times?.Length ?? 0) > 0)
+            {
+                DateTime[] times = _times.Times;
+                double diff = double.MaxValue;
+                for (int i = 0; i < times.Length; i++)
+                {
+                    double diffAbs = Math.Abs((times[i] - d).TotalDays);
+                    if (diffAbs < diff)
+                    {
+                        diff = diffAbs;
+                        nTime = i;
+                    }
+                }
+            }
+            timeControl1.SetTimeArray(model, m_manager.TimeArray, nTime);
+            // Setting d again after the array is replaced re-applies the exact prior time rather
+            // than only the nearest index.
+            timeControl1.SetTime(d);
+        }
+        #endregion
+    }
+}

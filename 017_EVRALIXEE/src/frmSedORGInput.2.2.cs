@@ -1,0 +1,652 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using EVRALIX.Common;
+using EVRALIX.Common.SystemHelpers;
+
+namespace EVRALIX.EE
+{
+    /// <summary>
+    /// Summary description for OrgInput.
+    /// </summary>
+    public partial class frmSedORGInput : frmBase
+    {
+        #region Methods
+        void SetToolTips()
+        {
+            var toolTip = new ToolTip();
+            toolTip.SetToolTip(this.txtSedimentTimeStep, "Time interval to compute sediment-water interactions.");
+            toolTip.SetToolTip(tbxTimeStart, "Julian date to begin sediment transport bed processes.");
+            toolTip.SetToolTip(this.cbxWriteDebugDiag, "Enables EFDC+ to write SED / SND diagnostic files.");
+            toolTip.SetToolTip(this.txtHSC, "Fully Smooth = 4, Fully Rough = 100");
+            toolTip.SetToolTip(this.txtKVSCS, "Used in Determining Cohesive Grain Stress");
+            toolTip.SetToolTip(this.chkVDiff0, "Apply Vertical Diffusion to the Cohesives.");
+            toolTip.SetToolTip(this.chkMud, "Include Cohesive Fluid Mud Viscous Effects Using Function CSEDVIS(SEDT)");
+            toolTip.SetToolTip(this.txtSettingFlag, "0 - Simple, 1 - Hindered");
+            toolTip.SetToolTip(this.cbxAVD, "Apply Vertical Diffusion to the Non - Cohesives.");
+            toolTip.SetToolTip(this.optEq4, "EQ Concentration computed from Sedflume without Critical Shear Stress");
+            toolTip.SetToolTip(this.optEq5, "EQ Concentration computed from Sedflume Data with Critical Shear Stress");
+            toolTip.SetToolTip(this.hsbNonCohesive, "Use to select the current non - cohesive class");
+            toolTip.SetToolTip(this.txtAlphaExp, "Exponent for (G1* Shields - G2* Shields_Crit) Term");
+            toolTip.SetToolTip(this.txtBetaExp, "Exponent for (G1* SQRT(Shields) - G2* SQRT(Shields_Crit)) Term");
+            toolTip.SetToolTip(this.txtGamma1, "Current Shields Factor(Gamma1* Shields-Gamma2* Shields_Critical)");
+            toolTip.SetToolTip(this.txtGamma2, "Critical Shields Factor(Gamma1* Shields-Gamma2* Shields_Critical)");
+            toolTip.SetToolTip(this.txtGamma3, "sqrt(Shields) Factor:  (Gamma3* SQRT(Shields)-Gamma4* SQRT(Shields_Critical))");
+            toolTip.SetToolTip(this.txtGamma4, "sqrt(Critical Shields) Factor:  (Gamma3* SQRT(Shields)-Gamma4* SQRT(Shields_Critical))");
+            toolTip.SetToolTip(this.txtMaxAVSB, "If BLBSNT>0 it will prevent bedload movement if cell to cell slope is > BLBSNT");
+            toolTip.SetToolTip(this.cmdBL_Init0, "Set bedload transport constants based on standard literature values.");
+            toolTip.SetToolTip(this.cmdBL_Init1, "Set all bedload settings for current class to all non-cohesive classes.");
+            toolTip.SetToolTip(this.cbxMorphology, "Check to turn on hydrodynamic feedback due to bed elevation changes.");
+            toolTip.SetToolTip(this.txtCC, "Hit F2 for more Details");
+            toolTip.SetToolTip(this.txtMinVR, "Only used if IBMECH > 0");
+            toolTip.SetToolTip(this.txtActiveLayerThickness, "Maximum allowable water depth to allow ''lost'' due to 'NEG DEPTH' morphological change.");
+            toolTip.SetToolTip(this.txtCoefficient1, "Maximum allowable water depth to allow ''lost'' due to 'NEG DEPTH' morphological change.");
+            toolTip.SetToolTip(this.txtCoefficient2, "Maximum allowable water depth to allow ''lost'' due to 'NEG DEPTH' morphological change.");
+            toolTip.SetToolTip(this.optIC0, "Concentrations and masses specified in Sediments");
+            toolTip.SetToolTip(this.optIC2, "Requires SEDB.INP and SNDB.INP");
+            toolTip.SetToolTip(this.optIC1, "Requires SEDW.INP and SNDW.INP");
+            toolTip.SetToolTip(this.optIC3, "Requires both SEDB.INP / SEDW.INP and SNDB.INP / SNDW.INP.");
+            toolTip.SetToolTip(this.rbSMF, "Required BEDLAY.INP as additional IC file");
+        }
+        private void cbxPhi_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            txtConstantPhi.Enabled = cbxPhi.SelectedIndex == 0;
+            // Non-cohesive classes follow the cohesive ones in m_Classes, and the scroll bar value
+            // starts at 1. With m_NSED = 2 and a scroll value of 1, the index is 2, the first
+            // non-cohesive class.
+            int iClass = m_NSED + this.hsbNonCohesive.Value - 1;
+            // The check stops an out-of-range write when the scroll bar points past the classes
+            // that are loaded, for example while the class counts are changing.
+            if (iClass < m_Classes.Count)
+                m_Classes[iClass].ISBDLD = cbxPhi.SelectedIndex;
+        }
+
+        private void btnOK_Click(object sender, System.EventArgs e)
+        {
+            // Every tab is validated before any control is read back, so a rejected entry leaves
+            // the model untouched and the dialog stays open on the tab that failed.
+            if (!ValidateGeneral()) return;
+            if (!ValidateCohesive()) return;
+            if (!ValidateNonCohesive()) return;
+            if (!ValidateMorph()) return;
+            if (!ValidateBedload()) return;
+            if (!ValidateBedProcess()) return;
+
+            if (this.m_model == null) return;
+
+            // Major settings are read first. If this fails, the dialog stays open and none of the
+            // per-tab values below are applied.
+            if (!GetControls_MajorSetting(true)) return; // 获取主要实始设置
+
+            // This runs before the per-tab reads so the class selected on the non-cohesive scroll
+            // bar is current when its values are collected.
+            Update_hsbNonConhesive();
+            GetControls_General();
+            GetControls_Cohesive();
+            GetControls_NonCohSusp();
+            GetControls_NonCohBedload();
+            GetControls_MorphConsol();
+            GetControls_BedProcesses();
+            GetControls_IC();
+
+            // The cross-class check runs on the values just collected. A failure keeps the dialog
+            // open, but the control values already copied above stay in place.
+            if (!m_sed.CheckSedimentTransport(m_Classes)) return;
+            GetValues_Sed();
+
+            m_sed.ClassMax = m_ClassMax;
+            // The class counts are pushed to the model only after all checks pass, and before
+            // ActivateQuantities, which then sees the new counts.
+            m_model.NSED = m_NSED;
+            m_model.NSND = m_NSND;
+            m_model.Parameters.ActivateQuantities();
+
+            // Listeners refresh before DialogResult closes the form.
+            OnRefreshData?.Invoke(sender, null);
+            this.DialogResult = DialogResult.OK;
+        }
+
+        /// <summary>
+        /// Validate General Tab.
+        /// </summary>
+        private bool ValidateGeneral()
+        {
+            // The first three fields are reported with tab index -1. The remaining fields belong
+            // to tab 0.
+            int errortab = -1;
+
+            if (!DataValid.NumericTextValid(errSed, txtKB, "# of Bank/Channel Pairs is invalid.", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
+            if (!DataValid.NumericTextValid(errSed, txtNSED, "# Cohesives is invalid.", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
+            if (!DataValid.NumericTextValid(errSed, txtNSND, "# Non-Cohesives is invalid.", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
+
+            errortab = 0;
+            if (!DataValid.NumericTextValid(errSed, txtPairs, "# of Bank/Channel Pairs is invalid.", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
+            if (!DataValid.NumericTextValid(errSed, txtNoTS, "# of Time Series is invalid.", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
+            if (!DataValid.NumericTextValid(errSed, txtSedimentTimeStep, "Sediment Timestep is invalid.", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
+            if (!DataValid.NumericTextValid(errSed, txtHSC, "Hydrodynamic Smoothness Coefficient is invalid.", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
+            if (!DataValid.NumericTextValid(errSed, txtKVSCS, "Kinematic Viscosity for Splitting Cohesive Stress is invalid.", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
+
+            return (true);
+        }
+
+        private void SetControls_General()
+        {
+            // ISTRAN[6] drives the cohesive switch and ISTRAN[7] the non-cohesive switch. Any
+            // positive value counts as on.
+            chkActivate0.Checked = m_model.ISTRAN[6] > 0;
+            chkActivate1.Checked = m_model.ISTRAN[7] > 0;
+
+            // m_Classes[m_NSED] is the first non-cohesive class. The guard avoids indexing past
+            // the list when there are no non-cohesives.
+            if (m_NSND > 0)
+                chkBedload.Checked = m_Classes[m_NSED].IBEDLD > 0;
+
+            // ISBKERO is clamped to 0–2 before it is used as SelectedIndex, because an index
+            // outside the item range throws.
+            if (m_org.ISBKERO < 0 || m_org.ISBKERO > 2) m_org.ISBKERO = 0;
+            cbBank.SelectedIndex = m_org.ISBKERO;
+
+            txtSedimentTimeStep.Text = m_bed.SEDSTEP.ToString();
+            tbxTimeStart.Text = m_bed.SEDSTART.ToString();
+            cbxWriteDebugDiag.Checked = m_org.ISDTXBUG > 0;
+
+            // An ISBEDSTR value outside 0–5 matches no case and leaves the radio buttons as they
+            // are.
+            switch (m_org.ISBEDSTR)
+            {
+                case 0: optBedShear0.Checked = true; break;
+                case 1: optBedShear1.Checked = true; break;
+                case 2: optBedShear2.Checked = true; break;
+                case 3: optBedShear3.Checked = true; break;
+                case 4: optBedShear4.Checked = true; break;
+                case 5: optBedShear5.Checked = true; break;
+            }
+
+            chkISBSDFUF.Checked = m_org.ISBSDFUF != 0;
+            txtHSC.Text = m_org.COEFTSBL.ToString();
+            txtKVSCS.Text = m_org.VISMUDST.ToString();
+            // ISBSDIAM is used directly as an index, so it must lie within the items of cmbD50.
+            cmbD50.SelectedIndex = m_org.ISBSDIAM;
+        }
+
+        private void chkActivate0_CheckedChanged(object sender, EventArgs e)
+        {
+            // isloading is set while the dialog fills its controls and while a box is switched
+            // back in code. This handler does nothing during either.
+            if (isloading) return;
+            // At least one of the two sediment types must stay active, so the box just cleared is
+            // checked again.
+            if (!chkActivate0.Checked && !chkActivate1.Checked)
+            {
+                DialogService.Show("Please select at least one of Cohesives and Non-Cohesives", "Sediment Transport");
+                // Setting Checked raises this event again. The flag makes that nested call return
+                // at once.
+                isloading = true;
+                chkActivate0.Checked = true;
+                isloading = false;
+                return;
+            }
+
+            if (chkActivate0.Checked && m_model.ISTRAN[6] > 0 && m_NSED > 0 && m_NSND > 0)
+            {
+                DialogResult res = DialogService.Show("Do you want to update the sediment bed based on the removal of Cohesives from the model?", "Sediment", MessageBoxButtons.YesNo);
+                if (res == DialogResult.Yes)
+                {
+                    // Bed masses are indexed [class][cell][layer], and cohesive classes occupy
+                    // indices 0 to m_NSED-1. Each cell's layer thickness is recomputed only after
+                    // all of its masses are zeroed.
+                    for (int l = 0; l < m_model.Grid.LC; l++)
+                    {
+                        // cohesives 
+                        for (int k = 0; k < m_KB; k++)
+                            for (int n = 0; n < m_NSED; n++)
+                            {
+                                m_sed.MassIC[n][l][k] = 0;
+                            }
+                        m_bed.UpdateLayerThickness(l);
+                    }
+                    // Bed cleanup runs once, after every cell has been updated.
+                    m_bed.CleanSedimentBeds(0.001f);
+                }
+            }
+        }
+
+        private void chkActivate1_CheckedChanged(object sender, EventArgs e)
+        {
+            if (isloading) return;
+            // This applies the same rule as the cohesive switch: the two boxes cannot both be
+            // cleared.
+            if (!chkActivate0.Checked && !chkActivate1.Checked)
+            {
+                DialogService.Show("Please select at least one of Cohesives and Non-Cohesives", "Sediment Transport");
+                isloading = true;
+                chkActivate1.Checked = true;
+                isloading = false;
+                return;
+            }
+
+            this.chkBedload.Enabled = chkActivate1.Checked ? true : false;
+            // Bedload exit is only editable when bedload is both enabled and checked.
+            this.chkBLExit.Enabled = this.chkBedload.Enabled && chkBedload.Checked;
+            if (chkActivate1.Checked && m_model.ISTRAN[7] > 0 && m_NSED > 0 && m_NSND > 0)
+            {
+                DialogResult res = DialogService.Show("Do you want to update the sediment bed based on the removal of Non-Cohesives from the model?", "Sediment", MessageBoxButtons.YesNo);
+                if (res == DialogResult.Yes)
+                {
+                    for (int l = 0; l < m_model.Grid.LC; l++)
+                    {
+                        // non-cohesive
+                        for (int k = 0; k < m_KB; k++)
+                            for (int n = 0; n < m_NSND; n++)
+                            {
+                                // Non-cohesive classes are offset by m_NSED. With m_NSED = 2,
+                                // classes 2 onward are zeroed.
+                                m_sed.MassIC[m_NSED + n][l][k] = 0;
+                            }
+                        m_bed.UpdateLayerThickness(l);
+                    }
+                    m_bed.CleanSedimentBeds(0.001f);
+                }
+            }
+
+        }
+        private void BedShear_CheckedChange()
+        {
+            // The ISBSDFUF option is offered only for bed-shear options 0–3.
+            chkISBSDFUF.Enabled = optBedShear0.Checked || optBedShear1.Checked ||
+                                  optBedShear2.Checked || optBedShear3.Checked;
+
+            // Bed-shear option 0 disables the roughness, grain diameter and viscosity inputs.
+            // Options 1–5 enable them.
+            bool enaled = !optBedShear0.Checked;
+            txtHSC.Enabled = enaled;
+            txtHSC.Enabled = enaled;
+            cmbD50.Enabled = enaled;
+            txtKVSCS.Enabled = enaled;
+        }
+
+        private void optBedShear0_CheckedChanged(object sender, EventArgs e)
+        {
+            BedShear_CheckedChange();
+        }
+        private void optBedShear1_CheckedChanged(object sender, EventArgs e)
+        {
+            BedShear_CheckedChange();
+        }
+        private void optBedShear2_CheckedChanged(object sender, EventArgs e)
+        {
+            BedShear_CheckedChange();
+        }
+        private void optBedShear3_CheckedChanged(object sender, EventArgs e)
+        {
+            BedShear_CheckedChange();
+        }
+        private void optBedShear4_CheckedChanged(object sender, EventArgs e)
+        {
+            BedShear_CheckedChange();
+        }
+        private void optBedShear5_CheckedChanged(object sender, EventArgs e)
+        {
+            BedShear_CheckedChange();
+        }
+
+        /// <summary>
+        /// Validate Cohesives tab.
+        /// </summary>
+        private bool ValidateCohesive()
+        {
+            int errortab = 1;
+            if (!DataValid.NumericTextValid(errSed, txtMin, "Cohesives Min is invalid.", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
+            if (!DataValid.NumericTextValid(errSed, txtMax, "Cohesives Max is invalid.", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
+
+            // validate grid
+            int n = Math.Min(m_NSED, m_NSED);
+            // Only the first 15 parameter rows are checked.
+            for (int i = 0; i < 15; i++)
+            {
+                for (int j = 0; j < n; j++)
+                {
+                    // Data columns start at 1 because column 0 holds the parameter label.
+                    if (!DataValid.CellValid(gridSed0.Rows[i].Cells[j + 1], "Invalid numeric", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
+                }
+            }
+            return (true);
+        }
+
+        private void SetControls_Cohesive()
+        {
+            txtCSFlag.Text = m_org.ISEDVW.ToString();
+
+            chkVDiff0.Checked = m_model.ISTOPT[6] > 0;
+            chkArmoring0.Checked = m_org.ISEDAL != 0;
+            chkMud.Checked = m_org.ISMUD > 0;
+            txtMin.Text = m_org.SEDMDMN.ToString();
+            txtMax.Text = m_org.SEDMDMX.ToString();
+            BindGridSed0();
+        }
+
+        void BindGridSed0()
+        {
+            // Each class becomes a column and each parameter a row. Column 0 holds the parameter
+            // name.
+            DataTable dt = new DataTable("gridSed0");
+
+            dt.Columns.Add("Parameter");
+            for (int i = 0; i < m_NSED; i++)
+                dt.Columns.Add(string.Format("Coh{0}", i + 1));
+
+            DataRow row = null;
+            // The 16 rows match the labels below. The row order is relied on by the F2 help and by
+            // gridSed0_Update, which rewrites rows 2, 3 and 14 by index.
+            for (int j = 0; j < 16; j++)
+            {
+                row = dt.NewRow();
+                dt.Rows.Add(row);
+            }
+
+            dt.Rows[0][0] = "IC WC Concentration (mg/L)";
+            dt.Rows[1][0] = "IC Bed Mass (g/m² per layer)";
+            dt.Rows[2][0] = "Specific Gravity";
+            dt.Rows[3][0] = "Specific Volume (m³/g)";
+            dt.Rows[4][0] = "Settling Velocity (m/s)";
+            dt.Rows[5][0] = "Tau Critical-Deposition (m²/s²)";
+            dt.Rows[6][0] = "Tau Critical-Erosion (m²/s²)";
+            dt.Rows[7][0] = "Reference Surface Erosion Rate (g/m²/s)";
+            dt.Rows[8][0] = "Erosion Exponent";
+            dt.Rows[9][0] = "Surface Erosion Option [IWRSP] (0-3)";
+            dt.Rows[10][0] = "Reference Void Ratio (IWRSP=2,3)";
+            dt.Rows[11][0] = "Cohesive Hiding Factor Exponent";
+            dt.Rows[12][0] = "Correct Bottom Layer Concentations (0-1)";
+            dt.Rows[13][0] = "Probability of Deposition (0-3)";
+            dt.Rows[14][0] = "Diameter (μm) [Viewing Only]";
+            dt.Rows[15][0] = "Transport Threshold (0.0 to Ignore) (mg/L)";
+
+            for (int k = 0; k < m_NSED; k++)
+            {
+                dt.Rows[0][k + 1] = m_Classes[k].SEDO.ToString();
+                dt.Rows[1][k + 1] = m_Classes[k].SEDBO.ToString();
+                dt.Rows[2][k + 1] = m_Classes[k].SSG.ToString();
+                // Specific volume is a small number, so G6 keeps six significant digits.
+                dt.Rows[3][k + 1] = m_Classes[k].SDEN.ToString("G6");
+
+                dt.Rows[4][k + 1] = m_Classes[k].WSEDO.ToString();
+                dt.Rows[5][k + 1] = m_Classes[k].TAUD.ToString();
+                dt.Rows[6][k + 1] = m_Classes[k].TAUR.ToString();
+                dt.Rows[7][k + 1] = m_Classes[k].WRSPO.ToString();
+                dt.Rows[8][k + 1] = m_Classes[k].TEXP.ToString();
+                dt.Rows[9][k + 1] = m_Classes[k].IWRSP.ToString();
+                dt.Rows[10][k + 1] = m_Classes[k].VDRRSPO.ToString();
+                dt.Rows[11][k + 1] = m_Classes[k].COSEDHID.ToString();
+                dt.Rows[12][k + 1] = m_Classes[k].ISEDSCOR.ToString();
+                dt.Rows[13][k + 1] = m_Classes[k].ISPROBDEP.ToString();
+                dt.Rows[14][k + 1] = m_Classes[k].SEDDIA.ToString();
+                dt.Rows[15][k + 1] = m_Classes[k].WCLimit.ToString();
+            }
+
+            gridSed0.SelectionMode = DataGridViewSelectionMode.CellSelect;
+            gridSed0.DataSource = dt;
+
+            int w = 90;
+            for (int i = 0; i < m_NSED; i++)
+            {
+                gridSed0.Columns[i + 1].Width = w; // 90
+                gridSed0.Columns[i + 1].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
+            }
+            // The label column is read-only so that only values can be edited.
+            gridSed0.Columns[0].ReadOnly = true;
+            gridSed0.Columns[0].Width = 300;
+
+            // 遍历每一列
+            gridSed0.Columns.Cast<DataGridViewColumn>().ToList()
+                .ForEach(f => f.SortMode = DataGridViewColumnSortMode.NotSortable); //禁止排序
+        }
+
+        private void gridSed0_KeyDown(object sender, KeyEventArgs e)
+        {
+            // F2 shows help for the selected row. Other keys go to the shared copy, paste and
+            // delete handler.
+            if (e.KeyCode == Keys.F2 && gridSed0.SelectedCells.Count > 0)
+            { gridSed0_F2(); return; };
+            //copy paste delete selected cells' value
+            EVRALIX.Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, gridSed0);
+        }
+
+        /// <summary>
+        /// Grid F2 Code.
+        /// </summary>
+        void gridSed0_F2()
+        {
+            string msg = "";
+            // Help is chosen by the row of the first selected cell. Rows with no case show no
+            // message.
+            switch (gridSed0.SelectedCells[0].RowIndex)
+            {
+                case 5:
+                    msg += "Boundary stress (TAUD) below which Deposition can occur\n\n";
+                    msg += "  Units:  (m/s)²,  This is computed from shear stess by\n";
+                    msg += "                   normalizing shear stress by water density,\n\n";
+                    msg += "                   (1 N/m²) / (1000 kg/m³) = 0.001 m²/s²\n";
+                    msg += "                   (1 dyne/cm²) / (1000 kg/m³) = 0.0001 m²/s²\n\n";
+                    msg += "  Used to compute the probility of deposition as\n";
+                    msg += "     PROBDEP = (TAUD-TAU)/TAUD\n";
+                    break;
+
+                case 6:
+                    msg += "Boundary stress (TAUR) above which surface Erosion occurs (m/s)²\n\n";
+                    msg += "  Units:  (m/s)²,  This is computed from shear stess by\n";
+                    msg += "                   normalizing shear stress by water density,\n\n";
+                    msg += "                   (1 N/m²) / (1000 kg/m³) = 0.001 m²/s²\n";
+                    msg += "                   (1 dyne/cm²) / (1000 kg/m³) = 0.0001 m²/s²\n";
+                    break;
+
+                case 7:
+                    msg += "Reference Surface Erosion Rate (WRSP0) in the Formula\n";
+                    msg += "  WRSP = WRSP0 * ((TAU-TAUR)/TAUR)**TEXP\n";
+                    break;
+
+                case 8:
+                    msg += "Erosion Exponent (TEXP) in the Formula\n";
+                    msg += "  WRSP = WRSP0 * ((TAU-TAUR)/TAUR)**TEXP\n";
+                    break;
+
+                case 9:
+                    msg += " 0  Use resuspension rate and critical stress based on parameters specified\n";
+                    msg += ">0  Use bed properties dependent resuspension rate and critical stress given by\n";
+                    msg += "      EFDC+ functions CSEDRESS, CSEDTAUS, CSEDTAUB using a Specific Method (see next)\n";
+                    msg += " 1  Hwang and Mehta - Lake Okeechobee\n";
+                    msg += " 2  Hamrick'S Modification of Sanford and Maa\n";
+                    msg += " 3  Same As 2 except void ratio of cohesive sediment fraction is used\n";
+                    msg += ">98 Site Specific.  User MUST change EFDC+ source code in CSEDTAUS function.\n";
+                    break;
+
+                case 11:
+                    msg += "Cohesive sediment hiding factor to reduce cohesive resuspension\n";
+                    msg += "  Factor = (Cohesive Fraction Of Sediment)**COSEDHID\n";
+                    msg += "     Only used if also modeling non-cohesives\n";
+                    break;
+
+                case 13:
+                    msg += "Probability of Deposition Approach\n";
+                    msg += "   0 Krone Probability Of Deposition Using Cohesive Grain Stress\n";
+                    msg += "   1 Krone Probability Of Deposition Using Total Bed Stress\n";
+                    msg += "   2 Partheniades Probability Of Deposition Using Cohesive Grain Stress\n";
+                    msg += "   3 Partheniades Probability Of Deposition Using Total Bed Stress\n\n";
+                    msg += "      Note: If using GRAIN stress, must turn on\n";
+                    msg += "            Shear Stress Separation Option\n";
+                    break;
+            }
+
+            // Nothing is shown for rows without help text.
+            if (msg != "") DialogService.Show(msg);
+        }
+        //update those read-only data biased from user settings
+        void gridSed0_Update()
+        {
+            if (m_NSED > 0)
+            {
+                // The count is limited to the columns actually present, so a grid built for fewer
+                // classes is not overrun.
+                int n = Math.Min(gridSed0.Columns.Count - 1, m_NSED);
+                for (int i = 0; i < n; i++)
+                {
+                    EVRALIX.EFDC.SedimentClass aclass = m_Classes[i];
+                    gridSed0.Rows[2].Cells[i + 1].Value = m_sed.SSG[i].ToString("G5");
+                    // Specific volume is 1 / SSG × 10⁶. For SSG = 2.65, that is 377358 at G6.
+                    gridSed0.Rows[3].Cells[i + 1].Value = (1d / m_sed.SSG[i] * 1000000).ToString("G6");
+                    gridSed0.Rows[14].Cells[i + 1].Value = aclass.SEDDIA.ToString();
+                }
+            }
+        }
+
+        private void grdSed0_CellStateChanged(object sender, DataGridViewCellStateChangedEventArgs e)
+        {
+            // Only selection changes are handled here. Other state changes are ignored.
+            if (e.Cell == null)  return;   //如果非选定就退出
+            if (e.StateChanged != DataGridViewElementStates.Selected) return;   //如果 e.StateChanged不是已选定则退出函数
+            //检查是否选中 第1列 Parameter
+            if (e.Cell.ColumnIndex == 0)
+                e.Cell.Selected = false;
+        }
+
+        private bool ValidateNonCohesive()
+        {
+            // validate settling flag
+            int errortab = 2;
+            if (!DataValid.NumericTextValid(errSed, txtSettingFlag, "Settling Flag is invalid.", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
+
+            // validate first sheet grid
+            for (int i = 0; i < 14; i++)
+            {
+                for (int j = 0; j < m_NSND; j++)
+                {
+                    if (!DataValid.CellValid(gridSed1.Rows[i].Cells[j + 1], "Invalid numeric", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
+                }
+            }
+            return (true);
+        }
+
+        /// <summary>
+        /// Non-Cohesive Suspended Load
+        /// </summary>
+        private void SetControls_NonCohSusp()
+        {
+            // Suspended-load settings are read from the first non-cohesive class and only when one
+            // exists. The grid is still rebuilt, and it has no class columns when m_NSND is 0.
+            if (m_NSND > 0)
+            {
+                cbxAVD.Checked = m_model.ISTOPT[7] > 0;
+                txtSettingFlag.Text = m_org.ISNDVW.ToString();
+
+                EVRALIX.EFDC.SedimentClass aclass = m_Classes[m_NSED];
+                // ISNDEQ bound
+                if (aclass.ISNDEQ < 0) aclass.ISNDEQ = 3;
+                if (aclass.ISNDEQ > 5) aclass.ISNDEQ = 3;
+
+                // Each equation radio button carries its ISNDEQ number in Tag. Controls without a
+                // Tag are skipped.
+                foreach (Control ctrl in grbEqu.Controls)
+                {
+                    if (ctrl is RadioButton && ctrl.Tag != null)
+                        if (aclass.ISNDEQ == Utilities.ParseInt(ctrl.Tag.ToString()))
+                        {
+                            ((RadioButton)ctrl).Checked = true;
+                            // Only one radio button can match, so the loop stops at the first
+                            // match.
+                            break;
+                        }
+                }
+            }
+
+            // build grid
+            BindGridSed1();
+        }
+
+        void BindGridSed1()
+        {
+            DataTable dt = new DataTable("gridSed1");
+
+            dt.Columns.Add("Parameter");
+            for (int i = 0; i < m_NSND; i++)
+                dt.Columns.Add(string.Format("NonCoh{0}", i + 1));
+
+            DataRow row = null;
+            // The 15 rows match the labels below. Validation covers rows 0–13.
+            for (int j = 0; j < 15; j++)
+            {
+                row = dt.NewRow();
+                dt.Rows.Add(row);
+            }
+
+            dt.Rows[0][0] = "Median Diameter (micron)";
+            dt.Rows[1][0] = "Settling Velocity (m/s) [< 0 - van Rijn]";
+            dt.Rows[2][0] = "Specific Gravity";
+            dt.Rows[3][0] = "Specific Volume (m³/g)";
+            dt.Rows[4][0] = "Critical Shear Stress (m²/s²) [< 0 - van Rijn]";
+            dt.Rows[5][0] = "Critical Shields Parameter";
+            dt.Rows[6][0] = "IC WC Concentration (mg/L)";
+            dt.Rows[7][0] = "IC Bed Mass (g/m² per layer)";
+            dt.Rows[8][0] = "Initiate Suspended Load for Garcia & Parker (1-3)";
+            dt.Rows[9][0] = "Initiate Bedload for Engelund-Hansen (1-3)";
+            dt.Rows[10][0] = "Rouse Number Calculation Option (0-1)";
+            dt.Rows[11][0] = "Bedload/Suspended Load Flux Options (0-4)";
+            dt.Rows[12][0] = "Bedload/Suspended Load Shear Options (0-1)";
+            dt.Rows[13][0] = "USTAR/SETTLING Ratio Trigger (dimensionless)";
+            dt.Rows[14][0] = "Transport Threshold (0.0 to Ignore) (mg/L)";
+
+            for (int k = 0; k < m_NSND; k++)
+            {
+                // Non-cohesive column k maps to class m_NSED + k.
+                EVRALIX.EFDC.SedimentClass aclass = m_Classes[m_NSED + k];
+                dt.Rows[0][k + 1] = aclass.SEDDIA.ToString();
+                dt.Rows[1][k + 1] = aclass.WSEDO.ToString();
+                dt.Rows[2][k + 1] = aclass.SSG.ToString();
+                dt.Rows[3][k + 1] = aclass.SDEN.ToString("G6");
+
+                dt.Rows[4][k + 1] = aclass.TAUR.ToString();
+                dt.Rows[5][k + 1] = aclass.TCSHIELDS.ToString();
+                dt.Rows[6][k + 1] = aclass.SEDO.ToString();
+                dt.Rows[7][k + 1] = aclass.SEDBO.ToString();
+                dt.Rows[8][k + 1] = aclass.ISLTAUC.ToString();
+                dt.Rows[9][k + 1] = aclass.IBLTAUC.ToString();
+                dt.Rows[10][k + 1] = aclass.IROUSE.ToString();
+                dt.Rows[11][k + 1] = aclass.ISNDM1.ToString();
+                dt.Rows[12][k + 1] = aclass.ISNDM2.ToString();
+                dt.Rows[13][k + 1] = aclass.RSNDM.ToString();
+                dt.Rows[14][k + 1] = aclass.WCLimit.ToString();
+            }
+
+            gridSed1.DataSource = dt;
+
+            int w = 90;
+            for (int i = 0; i < m_NSND; i++)
+            {
+                gridSed1.Columns[i + 1].Width = w; // 90
+                gridSed1.Columns[i + 1].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
+            }
+            gridSed1.Columns[0].ReadOnly = true;
+            // The label column is read-only and wider than in the cohesive grid to fit the longer
+            // labels.
+            gridSed1.Columns[0].Width = 340;
+            // 遍历每一列
+            gridSed1.Columns.Cast<DataGridViewColumn>().ToList()
+                .ForEach(f => f.SortMode = DataGridViewColumnSortMode.NotSortable); //禁止排序
+
+        }
+
+        private void gridSed1_KeyDown(object sender, KeyEventArgs e)
+        {
+            // F2 with a selection opens help and skips the shared key handler.
+            if (e.KeyCode == Keys.F2 && gridSed1.SelectedCells.Count > 0)
+            {
+                gridSed0_F1();
+
+                return;
+            };
+            // All other keys go to the shared copy, paste and delete handler for this grid.
+            EVRALIX.Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, gridSed1);
+        }
+        #endregion
+    }
+}

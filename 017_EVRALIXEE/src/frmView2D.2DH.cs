@@ -1,0 +1,659 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace EVRALIX.EE {
+
+	public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater {
+		#region "handle 2DH events and actions"
+
+		private void BindLayerData(EVRALIX.EFDC_Layer layer, double time, bool isAnimate = false) {
+			// Skips a refresh when the layer is hidden, pinned to a fixed time, or already bound
+			// to this time at a non-zero index, except for the PMC parameter, which always
+			// rebinds.
+			if ((!layer.IsVisible || layer.FixedTime || layer.TimeIdx != 0 && layer.Time == time) && layer.Parameter.ID != EVRALIX.EFDC.Parameters.PMC)
+			return;
+
+			int idx = 0;
+			double modelTime = m_model.Timing.TBEGIN;
+			// Only these time-varying layer types are re-read for a new time; any other EFDC layer
+			// passes the guard above but is left unchanged here.
+			if (layer is EVRALIX.EFDC.EE_Surface || layer is EVRALIX.EFDC.EE_Vector2D || layer is EVRALIX.EFDC.LPTLayer || layer is EVRALIX.EFDC.PropWashMeshLayer || layer is EVRALIX.EFDC.ShipTrackLayer || layer is EVRALIX.EFDC.TrackLayer<EVRALIX.EFDC.CycloneTrack>) {
+			// Converts the requested time into a result index and the matching model time; both
+			// start at index 0 and TBEGIN in case no times are found.
+			GetLayerTimes(layer, time, out idx, out modelTime);
+			if (layer.Level == null) { layer.Level = 0; }
+			// Track layers take the requested time directly, not the snapped model time.
+			if (layer is EVRALIX.EFDC.TrackLayer<EVRALIX.EFDC.CycloneTrack>) (layer as EVRALIX.EFDC.TrackLayer<EVRALIX.EFDC.CycloneTrack>).Time = time;
+			EVRALIX.EFDC.EFDC_Layers.ChangeViewOptions(layer.ID, layer.Model,
+			  layer.Parameter.ID, modelTime, idx, ref layer, null, diag, false, isAnimate);
+			// The viewer is attached before autoscaling and the color range so both act on the
+			// current view.
+			layer.Viewer = m_viewer;
+			AutoScaleView();
+			if (layer is EVRALIX.EFDC.EE_Surface) {
+			  // Color ranges are taken from the visible view box only, so the legend reflects what
+			  // is on screen rather than the whole grid.
+			  EVRALIX.Bounds bounds = m_viewer.ViewBox(_fromViewer);
+			  (layer as EVRALIX.EFDC.EE_Surface).SetViewColorRange(bounds.Min.X, bounds.Min.Y, bounds.Max.X, bounds.Max.Y);
+			} else if (layer is EVRALIX.EFDC.LPTLayer) {
+			  EVRALIX.Bounds bounds = m_viewer.ViewBox(_fromViewer);
+			  (layer as EVRALIX.EFDC.LPTLayer).SetViewColorRange(bounds.Min.X, bounds.Min.Y, bounds.Max.X, bounds.Max.Y);
+			}
+			// Redraw happens before the color bar is synced so the bar picks up the ramp that this
+			// binding produced.
+			layer.ReDraw();
+			if (layer.ColorBar != null) // keep color bar time in sync
+			  layer.ColorBar.ColorRamp = layer.ColorRamp;
+			}
+		}
+
+		private void OnGotoTime_Click(object sender, EventArgs e) {
+			// The sender carries the target time itself: a float is days from the model base date,
+			// for example 1.5 gives base date plus 36 hours.
+			if (sender is float) {
+				float xvalue = (float)sender;
+				DateTime nvalue = m_manager.ActiveModel.Timing.DateBase.AddDays(xvalue);
+				timeControl1.SetTime(nvalue);
+				UpdateTime(true, nvalue, timeControl1.Play);
+			} else if (sender is DateTime) {
+				DateTime nvalue = (DateTime)sender;
+				timeControl1.SetTime(nvalue);
+				UpdateTime(true, nvalue, timeControl1.Play);
+			}
+		}
+
+		public void UpdateTimeFrames(bool global, double time) {
+			foreach (EVRALIX.Controls.TimeFrame frame in m_frames) {
+				if (frame.IsNewlyCreated) {
+					bool bVisible = frame.Visible;
+					// A new frame is parented to the GL control only once; its Visible state is
+					// saved first and restored after the parent is set.
+					frame.AddToParent(glControl1, false);
+					frame.Visible = bVisible;
+					frame.BringToFront();
+					// Handlers are hooked only when the frame is first added, so later updates do
+					// not subscribe them twice.
+					if (GotoTimeClicked != null) {
+						frame.GotoTimeClicked += new EventHandler(GotoTimeClicked);
+					}
+					if (SettingTimeFrameClicked != null) {
+						frame.SettingTimeFrameClicked += new EventHandler(SettingTimeFrameClicked);
+					}
+					frame.IsNewlyCreated = false;
+				}
+				frame.UpdateTime(time);
+			}
+		}
+
+		public void RemoveTimingFrame(EVRALIX.Controls.TimeFrame frame) {
+			glControl1.Controls.Remove(frame);
+		}
+
+		public void RemoveRoseFrame(EVRALIX.Controls.RoseFrame frame) {
+			glControl1.Controls.Remove(frame);
+		}
+
+		/// <summary>
+		/// Converts between pixels and inches using the screen DPI, keeping the border and toolbar
+		/// size (cx, cy) fixed so only the GL area is resized.
+		/// </summary>
+		private void SetWindowSize() {
+			System.Drawing.SizeF ws;
+			SizeF ws1;
+			using (Graphics g = CreateGraphics()) {
+				ws = new SizeF(g.DpiX, g.DpiY);
+			}
+			// from control and form size
+			ws1 = glControl1.ClientSize;
+			float cx = (Width - ws1.Width);
+			float cy = (Height - ws1.Height);
+			// For example, a 960-pixel-wide GL area at 96 DPI shows as 10.00 inches.
+			float x = ws1.Width / ws.Width;
+			float y = ws1.Height / ws.Height;
+			var result = EVRALIX.Common.SystemHelpers.InputBox.Show(
+			  "Enter new window size (width, height) in inches:\n"
+			, "Set Window Size For View 2DH"
+			, String.Format("{0:F2}, {1:F2}", x, y)
+			);
+
+			if (result.ReturnCode == System.Windows.Forms.DialogResult.OK) {
+				var vals = result.Text.Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				// Input needs exactly two numbers split on commas or spaces, as in "8, 6"; any
+				// other count leaves the size unchanged.
+				if (vals.Length == 2) {
+					// A value that fails to parse becomes 0, which shrinks that side down to the
+					// border size alone.
+					float.TryParse(vals[0], out x);
+					float.TryParse(vals[1], out y);
+					x = x * ws.Width;
+					y = y * ws.Height;
+					Size = new System.Drawing.Size((int)(x + cx), (int)(y + cy));
+				}
+			}
+		}
+		private void GotoTime() {
+			double startJulian, endJulian;
+			DateTime startDate, endDate;
+
+			// In global mode the range comes from the model result times in Julian days; otherwise
+			// it comes from this window's own time list.
+			if (timeControl1.UseGlobal && m_model.Results.Times != null && m_model.Results.Times.Length > 0) {
+				startJulian = m_model.Results.Times[0];
+				endJulian = m_model.Results.Times[m_model.Results.Times.Length - 1];
+				startDate = m_model.Timing.DateBase.AddDays(startJulian);
+				endDate = m_model.Timing.DateBase.AddDays(endJulian);
+				ShowTimeInputDialog(startJulian, endJulian, startDate, endDate);
+			} else {
+				DateTime[] times = timeControl1.Times;
+				// With no local times the dialog is not shown.
+				if (times == null || times.Length == 0) return;
+
+				startDate = times[0];
+				endDate = times[times.Length - 1];
+				startJulian = (startDate - m_model.Timing.DateBase).TotalDays;
+				endJulian = (endDate - m_model.Timing.DateBase).TotalDays;
+				ShowTimeInputDialog(startJulian, endJulian, startDate, endDate);
+			}
+		}
+
+		private void ShowTimeInputDialog(double startJulian, double endJulian, DateTime startDate, DateTime endDate) {
+			var result = EVRALIX.Common.SystemHelpers.InputBox.Show(
+				$"Enter a valid date using either Julian or a Calendar format:\r\n" +
+				$"Julian days: {startJulian:F4} to {endJulian:F4}.\r\n" +
+				$"Calendar dates: {startDate:yyyy-MM-dd HH:mm} to {endDate:yyyy-MM-dd HH:mm}.\r\n" +
+				$"Military formats are supported.",
+				"Go to Date",
+				timeControl1.ToString()
+			);
+
+			if (result.ReturnCode == System.Windows.Forms.DialogResult.OK) {
+				// The text may be Julian days or a calendar date; it is read against the model
+				// base date and the current display format.
+				var ndate = EVRALIX.Common.Utilities.GetDateTime(result.Text, m_model.Timing.DateBase, timeControl1.TimeArray?.Format ?? "");
+				SetTime(ndate);
+			}
+		}
+		public void SetTime(DateTime timevalue) {
+			// In global mode the main form sets the time so that every view stays in step;
+			// otherwise only this window moves.
+			if (timeControl1.UseGlobal && MdiParent is frmMain) { // from GoTo
+			  (MdiParent as frmMain).SetTime(timevalue);
+			} else { // from Input Box
+			  timeControl1.SetTime(timevalue);
+			}
+		}
+
+		#endregion
+
+		#region "Other helper methods of 2DH"
+
+		public override string ToString() {
+			return Text;
+		}
+
+		private void lblCellInfo_MouseClick(object sender, MouseEventArgs e) {
+			switch (e.Button) {
+				case System.Windows.Forms.MouseButtons.Left:
+					break;
+
+				case System.Windows.Forms.MouseButtons.Right:
+					EVRALIX.Common.CommonLib.ClipboardSetText(lblCellInfo.Text);
+					break;
+				default:
+					break;
+			}
+		}
+		private void SetToolTip() {
+			System.Windows.Forms.ToolTip toolTip1 = new System.Windows.Forms.ToolTip();
+			toolTip1.SetToolTip(this.lblCellInfo, "Right Mouse Click to Copy Contents to Clipboard");
+		}
+
+		private void LayerControl_SelectLayer(object sender, EventArgs e) {
+			m_viewer.IsAnimate = timeControl1.Play;
+			// to avoid the repeat
+			if (m_selectedlayer != layerControl1.SelectedLayer) {
+				ControlsIC();
+				Update4OverlayLayer();
+				// Overlay layers keep their current mouse mode so their polyline editing stays
+				// active.
+				if (!(layerControl1.SelectedLayer is EVRALIX.Common.ViewLayers.OverlayLayer)) {
+					ChangeMouseModeState(EVRALIX.Common.OpenGL.MouseMode.Select);
+					tsslStatus.Text = "";  // when click on the Resize Column, reset the status bar msg
+				}
+				m_selectedlayer = layerControl1.SelectedLayer;
+			}
+		}
+
+		private EVRALIX.Common.TimeHelpers.TimeArray GetTimeArray(EVRALIX.EFDC.Parameters parId, int clsOpt) {
+			int count = 0;
+			return new EVRALIX.Common.TimeHelpers.TimeArray(m_parent
+			  , m_model.GetTimes(parId, double.NaN, out count, false, diag, clsOpt)
+			  , m_model.Timing.DateBase, m_model.Timing.TBEGIN, timeControl1.TimeArray.IsJulian
+			);
+		}
+		private void Update4OverlayLayer() {
+			var lyr = layerControl1.SelectedLayer;
+			bool isChanged = false;
+			if (lyr is EVRALIX.Common.ViewLayers.OverlayLayer) {
+				EVRALIX.Common.ViewLayers.OverlayLayer overlay = lyr as EVRALIX.Common.ViewLayers.OverlayLayer;
+				if (overlay.IsEditable) {
+					isChanged = true;
+					// Only the first object is edited, and only when it is a polyline; smooth
+					// overlays use Line and the rest use LineSeg.
+					if (overlay.Objects != null && overlay.Objects.Count > 0 && overlay.Objects[0] is EVRALIX.Common.Geometry.Polyline3D) {
+						m_poly = overlay.Objects[0] as EVRALIX.Common.Geometry.Polyline3D;
+						m_poly.Type = overlay.IsSmooth ? EVRALIX.Common.Geometry.PolylineType.Line : EVRALIX.Common.Geometry.PolylineType.LineSeg;
+						m_poly.IsEditable = true; // must be set
+						m_startdraw = true;
+						m_view_changed = true;
+					}
+				}
+			}
+			// Editing is turned off on the previous polyline once the selected layer is no longer
+			// an editable overlay.
+			if (!isChanged && m_poly != null) {
+				m_poly.IsEditable = isChanged;
+			}
+		}
+
+		private void LayerControlEditting(object sender, EventArgs e) {
+			if (sender is EVRALIX.Controls.LayerControl) {
+				EVRALIX.Controls.LayerControl lc = sender as EVRALIX.Controls.LayerControl;
+
+				// Ship track layers manage their own editing and skip the move-to-time-0 rule.
+				if (lc.EditingLayer is EVRALIX.EFDC.ShipTrackLayer) return;
+
+				var layer = lc.EditingLayer as EVRALIX.EFDC_Layer;
+				// Model edits are allowed only at the first time step; declining the move to time
+				// 0 removes the layer's editable state.
+				if (timeControl1.Times != null && timeControl1.Times.Length > 1 && timeControl1.Index > 0) {
+					if (EVRALIX.Common.SystemHelpers.DialogService.Show("In order to edit the model you must be at time 0.  Do you want to move to time 0?"
+						, "Confirmation"
+						, System.Windows.Forms.MessageBoxButtons.YesNo
+						, System.Windows.Forms.MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.Yes)
+					{
+						// The main form is updated too so that other views follow the jump to the
+						// first step.
+						timeControl1.GoFirst();
+						// update parent form for synchronize
+						if (m_parent is frmMain)
+							(m_parent as frmMain).SetTime(timeControl1.Value);
+					} else {
+						lc.SetLayerEditable(layer, false);
+					}
+				}
+
+				if (layer != null && layer.IsEditable) {
+					if (!layer.IsSelectable) layer.IsSelectable = true;
+					// change mouse mode for 2DH or 3D tool bars
+					ChangeMouseModeState(EVRALIX.Common.OpenGL.MouseMode.Editing);
+					// reset tool bars 2DH and 3D
+					ResetToolbars2DH();
+
+				}
+				// Edit buttons are refreshed only at time 0, because at any later step ControlsIC
+				// would disable them.
+				if (timeControl1.Index == 0)
+					ControlsIC(timeControl1.Index, layerControl1.SelectedLayer, m_selection.Objects.Count);
+
+			}
+		}
+
+		public void ResetToolbars2DH() {
+			ResetToolStripCheck(tspView2D);
+			ResetToolStripDropDownButtonCheck(btn2DHCellEdit);
+			ResetToolStripDropDownButtonCheck(btn2DHSelect);
+			ResetToolStripDropDownButtonCheck(btn2DHPolyTool);
+		}
+
+		/// <summary>
+		/// Cell edit tools are enabled only at time index 0 and in metric units; otherwise they are
+		/// disabled and the layer loses its editable state.
+		/// </summary>
+		public void ControlsIC(int timeIdx, object lyr, int selection = 0) {
+
+			if (lyr != null && lyr is EVRALIX.EFDC_Layer) {
+				EVRALIX.EFDC_Layer layer = (EVRALIX.EFDC_Layer)lyr;
+				if (layer.Parameter != null) {
+					btnGeneralStatisticsVolume.Enabled = layer.Parameter.Group == EVRALIX.EFDC.ParameterGrouping.Hydrodynamic
+					  || layer.Parameter.Group == EVRALIX.EFDC.ParameterGrouping.BedMorphology;
+					btnGeneralStatistics.Enabled = layer is EVRALIX.EFDC.EE_Surface || layer is EVRALIX.EFDC.LPTLayer || layer is EVRALIX.EFDC.EE_Vector2D;
+					// The combined statistics button is on whenever either kind of statistics
+					// applies.
+					btn2DHGeneralStatistics.Enabled = btnGeneralStatisticsVolume.Enabled || btnGeneralStatistics.Enabled;
+				}
+			}
+
+			if (timeIdx > 0 || m_unit != EVRALIX.Common.UnitConversion.UnitSystem.Metric) {
+				btn2DHCopyCell.Enabled = false;
+				btn2DHEditCell.Enabled = false;
+				btn2DHModifySelectedCells.Enabled = false;
+				btn2DHSmoothData.Enabled = false;
+				btn2DHDeleteSelectedValues.Enabled = false;
+				btn2DHFillMissingValues.Enabled = false;
+				btn2DHInterpData.Enabled = false;
+				btn2DHSetIJSlopes.Enabled = false;
+				btn2DHCopyCell.Checked = false;
+				btn2DHEditCell.Checked = false;
+				if (lyr != null && lyr is EVRALIX.EFDC_Layer) {
+					((EVRALIX.EFDC_Layer)lyr).IsEditable = false;
+					btn2DHCellEdit.Image = btn2DHCellInfo.Image;
+				}
+			} else {
+
+
+				bool isEditable = false, isCopying = false;
+				// for color presentation, with out parameter form not cell
+				if (lyr != null && lyr is EVRALIX.EFDC_Layer) {
+					EVRALIX.EFDC_Layer layer = (EVRALIX.EFDC_Layer)lyr;
+					// Copy and edit permissions come from EE_EditCell and are checked only for
+					// editable surface layers; every other layer leaves all cell tools disabled.
+					if (layer.Parameter != null && layer.IsEditable && lyr is EVRALIX.EFDC.EE_Surface) {
+						isEditable = EVRALIX.EFDC.EE_EditCell.IsEditable(lyr as EVRALIX.EFDC.EE_Surface, false);
+						isCopying = EVRALIX.EFDC.EE_EditCell.IsEditable(lyr as EVRALIX.EFDC.EE_Surface, true);
+					}
+				}
+				// add parameter read only state check
+				btn2DHCopyCell.Enabled = isCopying;
+				btn2DHEditCell.Enabled = isEditable;
+				btn2DHModifySelectedCells.Enabled = isEditable;
+				btn2DHSmoothData.Enabled = isEditable;
+				btn2DHDeleteSelectedValues.Enabled = isEditable;
+				btn2DHFillMissingValues.Enabled = isEditable;
+				btn2DHInterpData.Enabled = isEditable;
+				btn2DHSetIJSlopes.Enabled = isEditable;
+				if (!isEditable) {
+					btn2DHCellEdit.Image = btn2DHCellInfo.Image;
+				}
+			}
+		}
+
+		public void ControlsIC() {
+			// Skipped while animating so that playback is not slowed by toolbar and time array
+			// rebuilds.
+			if (m_viewer.IsAnimate)
+				return;
+			if (!(layerControl1.SelectedLayer is EVRALIX.EFDC_Layer))
+				return;
+			ControlsIC(timeControl1.Index, layerControl1.SelectedLayer, m_selection.Objects.Count);
+			EVRALIX.EFDC_Layer layer = (EVRALIX.EFDC_Layer)layerControl1.SelectedLayer;
+			if (layer == null) return;
+			layer.TimeArray = timeControl1.TimeArray;
+			m_GridEditing = layer is EVRALIX.EFDC.GridLayer && layer.IsEditable;
+			// A local time array is rebuilt only for visible, time-varying layers in a window that
+			// does not use global time.
+			if (!timeControl1.UseGlobal
+			  && layer.IsVisible && !layer.FixedTime
+			  && (layer is EVRALIX.EFDC.LPTLayer || layer is EVRALIX.EFDC.EE_Surface
+			   || layer is EVRALIX.EFDC.EE_Vector2D || layer is EVRALIX.EFDC.CompositeLayer
+			   || layer is EVRALIX.EFDC.PropWashMeshLayer || layer is EVRALIX.EFDC.ShipTrackLayer || layer is EVRALIX.EFDC.TrackLayer<EVRALIX.EFDC.CycloneTrack>)
+			) {
+				// Must be reset at the end of this block; an exception thrown before then leaves
+				// timer work disabled.
+				m_IsInProgress = true; // Disables Timer work when grp loading or changing.
+				layer.TimeIdx = timeControl1.Index;
+				// SetTimeArray replaces the array, so the Julian display choice is saved here and
+				// restored afterwards.
+				bool IsJulian = timeControl1.TimeArray.IsJulian; // save IsJulian status
+				// These layers load their own time lists and use them in place of the model
+				// parameter times.
+				if (layer is EVRALIX.EFDC.PropWashMeshLayer || layer is EVRALIX.EFDC.ShipTrackLayer) {
+					EVRALIX.Common.TimeHelpers.TimeArray ta = null;
+					if (layer is EVRALIX.EFDC.PropWashMeshLayer) {
+						(layer as EVRALIX.EFDC.PropWashMeshLayer).GetTimes(layer.ClassOption, true);
+						ta = new EVRALIX.Common.TimeHelpers.TimeArray(m_parent, layer.Times, m_model.Timing.DateBase, m_model.Timing.TBEGIN, timeControl1.TimeArray.IsJulian);
+					} else if (layer is EVRALIX.EFDC.ShipTrackLayer) {
+						(layer as EVRALIX.EFDC.ShipTrackLayer).GetTimes(layer.ClassOption, true);
+					}
+					ta = new EVRALIX.Common.TimeHelpers.TimeArray(m_parent, layer.Times, m_model.Timing.DateBase, m_model.Timing.TBEGIN, timeControl1.TimeArray.IsJulian);
+					timeControl1.SetTimeArray(m_manager, ta, layer.TimeIdx);
+				} else {
+					timeControl1.SetTimeArray(m_manager, GetTimeArray(layer.Parameter.ID, layer.ClassOption), layer.TimeIdx);
+				}
+				timeControl1.TimeArray.IsJulian = IsJulian;
+				// Model time is counted in days from the base date, for example 12 hours after it
+				// gives 0.5.
+				double modelTime = timeControl1.Value.Subtract(m_model.Timing.DateBase).TotalDays;
+				if (layer is EVRALIX.EFDC.CompositeLayer) {
+					GetCompareModels(layer as EVRALIX.EFDC.CompositeLayer, modelTime);
+				} else if (layer is EVRALIX.EFDC.CompositeVector) {
+					GetCompareModels(layer as EVRALIX.EFDC.CompositeVector, modelTime);
+				} else if (layer != null) {
+					BindLayerData(layer, modelTime);
+				}
+				m_IsInProgress = false; // Re-enables Timer work after grp loading or changing.
+			} else if (!layer.IsVisible) {
+				m_selection.Clear(false);
+				lblCellInfo.Visible = false;
+				SetTimeControlByLayerTimes();
+			}
+			// judge edit cell mode
+			m_editing_mode = IsCellEditingMode();
+			// hide copy cell panel on switching layer
+			if (!m_editing_mode && m_active_mode != EVRALIX.Common.OpenGL.MouseMode.CopyCell) {
+				plCopyCell.Visible = false;
+			}
+		}
+		private bool IsCellEditingMode() {
+			// Cell editing mode needs the EditCell mouse mode, time index 0, and a visible,
+			// editable surface layer.
+			bool mode = (m_active_mode == EVRALIX.Common.OpenGL.MouseMode.EditCell && timeControl1.Index == 0);
+			if (mode && layerControl1.SelectedLayer is EVRALIX.EFDC_Layer) {
+				EVRALIX.EFDC_Layer layer = (EVRALIX.EFDC_Layer)layerControl1.SelectedLayer;
+				if (layer != null) {
+					mode &= layer.IsVisible && layer.IsEditable && layer is EVRALIX.EFDC.EE_Surface;
+				}
+			} else {
+				mode = false;
+			}
+			// when switching layers, the objEditCell need to be hide while click on the screen
+			if (mode && m_selection.Count == 1 && layerControl1.SelectedLayer is EVRALIX.EFDC_Layer) {
+				objEditCell.Visible = mode;
+			}
+			return mode;
+		}
+		public void SetControlCenter(System.Windows.Forms.Form ctrl) {
+			EVRALIX.Common.Utilities.SetControlCenter(this, ctrl);
+		}
+
+		private void objEditCell_KeyDown(object sender, KeyEventArgs e) {
+		}
+
+		private void objEditCell_KeyPress(object sender, KeyPressEventArgs e) {
+			EVRALIX.Common.SystemHelpers.DialogService.Show(e.KeyChar.ToString()); // KeyPress reads msg but cannot get it in the multi-line TextBox 
+		}
+		private void objEditCell_MouseClick(object sender, MouseEventArgs e) {
+			objEditCell.Focus();
+		}
+		public virtual void ChangeUnitSystem(EVRALIX.Common.UnitConversion.UnitSystem unit_system) {
+			// Nothing is done when the unit system is unchanged, so the viewer and layers are not
+			// converted twice.
+			if (m_unit == unit_system) return;
+
+			m_unit = unit_system;
+			if (m_viewer != null) {
+				m_viewer.ChangeUnitSystem(unit_system);
+			}
+			if (m_layers != null) {
+				m_layers.ChangeUnitSystem(unit_system);
+			}
+			glControl1.Invalidate();
+		}
+
+		public string GetExportFileName() {
+			// The name comes from the first visible LPT, habitat, or surface layer in layer order;
+			// with none visible it stays "2DH_".
+			string fname = @"2DH_";
+			for (int i = 0; i < m_layers.Count; i++) {
+				if (m_layers[i] is EVRALIX.EFDC.LPTLayer) {
+					EVRALIX.EFDC.LPTLayer lyr = m_layers[i] as EVRALIX.EFDC.LPTLayer;
+					if (lyr.IsVisible) {
+						fname += @"" + lyr.Parameter.Name;
+						return fname;
+					}
+				} else if (m_layers[i] is EVRALIX.EFDC.HabitatLayer) {
+					EVRALIX.EFDC.HabitatLayer lyr = m_layers[i] as EVRALIX.EFDC.HabitatLayer;
+					if (lyr.IsVisible) {
+						fname += @"" + lyr.Name;
+						return fname;
+					}
+				} else if (m_layers[i] is EVRALIX.EFDC.EE_Surface) {
+					EVRALIX.EFDC.EE_Surface lyr = m_layers[i] as EVRALIX.EFDC.EE_Surface;
+					if (lyr.IsVisible) {
+						fname += @"" + lyr.Parameter.ID.ToString();
+						return fname;
+					}
+				}
+			}
+
+			return fname;
+		}
+
+		#endregion "Other helper methods of 2DH"
+
+		#region "ToolStrip Events of 2DH and Overriden OnPaint events of GLControl"
+
+		public void UpdateScaleBarValue() {
+			m_scalebar.UpdateValue();
+			// The scale bar value is updated before the view is reset and its scale afterwards, so
+			// the bar matches the new view extent.
+			m_viewer.SetView(glControl1.ClientRectangle, false);
+			m_scalebar.UpdateScale();
+			glControl1.Invalidate();
+		}
+
+		public void ChangeTimeOptions(object sender, EventArgs e) {
+			// In global mode the main form passes the new time format on to every view; the legend
+			// is refreshed in either mode.
+			if (timeControl1.UseGlobal) {
+				frmMain main = m_parent as frmMain;
+				if (main != null) {
+					//Make a call to set the time option for the whole form, which also sets all the other views.
+					main.UpdateTimeControl(timeControl1.TimeArray);
+				}
+			}
+
+			//Update the legend to apply new timing format
+			RefreshLegend();
+		}
+
+		public void UpdateTimeControl(EVRALIX.Common.TimeHelpers.TimeArray timeArray) {
+			// Arrays pushed from the main form are ignored by windows that use local time.
+			if (timeControl1.UseGlobal) {
+				timeControl1.UpdateTimeArray(timeArray);
+				m_legend.Refresh(m_model, m_layers, timeControl1.ToString(), m_viewer);
+				m_legend.Invalidate();
+				UpdateFormTitle();
+			}
+		}
+
+		private void glControl1_DragDrop(object sender, System.Windows.Forms.DragEventArgs e) {
+			layerControl1.lbxLayers_DragDrop(sender, e);
+		}
+
+		private void glControl1_DragEnter(object sender, System.Windows.Forms.DragEventArgs e) {
+			e.Effect = System.Windows.Forms.DragDropEffects.All;
+		}
+
+		private void glControl1_DragOver(object sender, System.Windows.Forms.DragEventArgs e) {
+			e.Effect = System.Windows.Forms.DragDropEffects.All;
+		}
+		/// <summary>
+		/// use the big workhorse for updating 2D results
+		/// </summary>
+		/// <param name="sender"></param>
+		/// <param name="e"></param>
+		private void LayerDataChanged(object sender, EventArgs e) {
+			// Edits to layer data only exist at time 0, so at any other step a rebind is skipped.
+			if (timeControl1.Index != 0)
+				return;
+			double modelTime = timeControl1.Value.Subtract(m_model.Timing.DateBase).TotalDays;
+			foreach (EVRALIX.Common.ViewLayers.Layer lyr in m_layers) {
+				if (lyr is EVRALIX.EFDC.CompositeLayer) {
+					GetCompareModels(lyr as EVRALIX.EFDC.CompositeLayer, modelTime);
+				} else if (lyr is EVRALIX.EFDC.CompositeVector) {
+					GetCompareModels(lyr as EVRALIX.EFDC.CompositeVector, modelTime);
+				} else if (lyr is EVRALIX.EFDC_Layer) {
+					BindLayerData(lyr as EVRALIX.EFDC_Layer, modelTime);
+				}
+				// Runs once per layer, so the model form may refresh several times for one change.
+				if (m_model.Form is frmModelControl) ((frmModelControl)m_model.Form).RefreshInfo(); // update status like running/dirty
+			}
+		}
+		/// <summary>
+		/// use the big workhorse for updating 2D results
+		/// </summary>
+		/// <param name="sender"></param>
+		/// <param name="e"></param>
+		private void LayerBindData(object sender, EventArgs e) {
+			if (timeControl1.Index != 0)
+				return;
+			double modelTime = timeControl1.Value.Subtract(m_model.Timing.DateBase).TotalDays;
+			foreach (EVRALIX.Common.ViewLayers.Layer lyr in m_layers) {
+				if (lyr is EVRALIX.EFDC.CompositeLayer) {
+					GetCompareModels(lyr as EVRALIX.EFDC.CompositeLayer, modelTime);
+				} else if (lyr is EVRALIX.EFDC.CompositeVector) {
+					GetCompareModels(lyr as EVRALIX.EFDC.CompositeVector, modelTime);
+				} else if (lyr is EVRALIX.EFDC_Layer) {
+					BindLayerData(lyr as EVRALIX.EFDC_Layer, modelTime);
+				}
+			}
+		}
+
+		private void PropertiesChanged(object sender, EventArgs e) {
+			var layer = layerControl1.SelectedLayer;
+			double modelTime = timeControl1.Value.Subtract(m_model.Timing.DateBase).TotalDays;
+			if (layer is EVRALIX.EFDC.ShipTrackLayer) {
+				EVRALIX.EFDC.ShipTrackLayer stly = (EVRALIX.EFDC.ShipTrackLayer)(layerControl1.SelectedLayer);
+				if (stly.IsActiveTrackChanged) {
+					// The selection is cleared without a redraw; glControl1.Invalidate at the end
+					// handles the redraw.
+					m_selection.Clear(false);   // don't refresh when clear selection
+					stly.IsActiveTrackChanged = false;
+				}
+				ControlsIC();
+			} else if (layer is EVRALIX.EFDC.CompositeLayer) {
+				GetCompareModels(layer as EVRALIX.EFDC.CompositeLayer, modelTime);
+			} else if (layer is EVRALIX.EFDC.CompositeVector) {
+				GetCompareModels(layer as EVRALIX.EFDC.CompositeVector, modelTime);
+			} else if (layer is EVRALIX.EFDC.PropWashMeshLayer) {
+				EVRALIX.EFDC.PropWashMeshLayer pwmly = (EVRALIX.EFDC.PropWashMeshLayer)(layerControl1.SelectedLayer);
+				BindLayerData(pwmly, modelTime);
+			} else if (layer is EVRALIX.Common.ViewLayers.ADCPLayer) {
+				(layer as EVRALIX.Common.ViewLayers.ADCPLayer).UpdateTime(timeControl1.Value, m_manager.TimeArray.Tolerance);
+			} else if (layer is EVRALIX.Common.ViewLayers.OverlayLayer) {
+				Update4OverlayLayer();
+			}
+			glControl1.Invalidate();
+		}
+
+		public void ChangeBaseDate(EVRALIX.EFDC.ModelManager manager) {
+			m_manager = manager;
+			// Rebuilt from the model result times against the new base date and reset to index 0,
+			// keeping the current Julian display choice.
+			EVRALIX.Common.TimeHelpers.TimeArray timeArray = new EVRALIX.Common.TimeHelpers.TimeArray(m_parent, m_model.Results.Times, m_model.Timing.DateBase, m_model.Timing.TBEGIN, timeControl1.TimeArray.IsJulian);
+			timeControl1.SetTimeArray(m_manager, timeArray, 0);
+		}
+
+		private void frmView2D_Activated(object sender, EventArgs e) {
+			glControl1.Focus();
+		}
+
+		private void btn2DHLayerControl_Click(object sender, EventArgs e) {
+			btn2DHLayerControl.Checked = ToggleLayerControl();
+		}
+
+		private void tsb2dZoomExtent_Click(object sender, EventArgs e) {
+			ViewFullExtent();
+		}
+
+
+		private void tsb2dZoomPrev_Click(object sender, EventArgs e) {
+			ViewPrevious();
+		}
+
+		#endregion "ToolStrip Events of 2DH and Overriden OnPaint events of GLControl"
+
+	}
+}

@@ -1,0 +1,700 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using EVRALIX.Common;
+using EVRALIX.Common.Geometry;
+using EVRALIX.EFDC;
+using EVRALIX.EFDC.BoundaryConditions;
+using EVRALIX.Interfaces;
+using ProjNet.CoordinateSystems.Transformations;
+using EVRALIX.Common.OpenGL;
+using EVRALIX.Common.ViewLayers;
+using EVRALIX.Common.SystemHelpers;
+
+namespace EVRALIX.EE
+{
+    /// <summary>
+    /// Class for managing 2D graphical views with layer and time control, and performing 
+    /// interactive operations such as selection, editing, and context menu handling for
+    /// model layers and viewers.
+    /// </summary>
+    public partial class frmView2D
+    {
+        /// <summary>
+        /// Undo the given edit operation at the specified level.
+        /// </summary>
+        /// <param name="level"></param>
+        private void Undo(int level)
+        {
+            // Without an undo manager this does nothing, and the view is not redrawn either.
+            if (m_UndoRedo is not null)
+            {
+                m_UndoRedo.Undo(level);
+                if (m_UndoRedo.Object is not null)
+                {
+                    // The selection is replaced rather than extended, so after an undo only the
+                    // object the undo manager reports as affected is selected.
+                    m_selection.Clear(false);
+                    m_selection.Add(m_UndoRedo.Object);
+                    // If the restored object is a selection more than two levels deep and its
+                    // third object is a ShipTrackPoint, it also becomes the moving object, so a
+                    // later drag acts on the restored track point. The Count check protects the
+                    // indexer in case Add did not store the object.
+                    if (m_selection.Count > 0 && m_selection[0] is EVRALIX.Common.SystemHelpers.SelectedObject && ((EVRALIX.Common.SystemHelpers.SelectedObject)m_selection[0]).Level > 2
+                        && ((SelectedObject)m_selection[0]).Objects[2] is EVRALIX.EFDC.ShipTrackPoint)
+                    {
+                        m_movingObject = (SelectedObject)m_selection[0];
+                    }
+                }
+                // The redraw runs even when the undo reports no object, because the model may
+                // still have changed.
+                glControl1.Invalidate();
+            }
+        }
+        /// <summary>
+        /// Redo menu item click event handler.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void RedoMenuItemClick(object sender, EventArgs e)
+        {
+            // The submenu item's Tag holds the redo level. A null Tag converts to 0, and a
+            // non-numeric string Tag throws FormatException.
+            int level = Convert.ToInt32(((ToolStripMenuItem)sender).Tag);
+            Redo(level);
+        }
+        /// <summary>
+        /// Redo the edit operation at the specified level.
+        /// </summary>
+        /// <param name="level"></param>
+        private void Redo(int level)
+        {
+            if (m_UndoRedo is not null)
+            {
+                m_UndoRedo.Redo(level);
+                if (m_UndoRedo.Object is not null)
+                {
+                    // As in Undo, the selection becomes just the object affected by the redo, with
+                    // no ship track moving-object handling.
+                    m_selection.Clear(false);
+                    m_selection.Add(m_UndoRedo.Object);
+                }
+                glControl1.Invalidate();
+            }
+        }
+        /// <summary>
+        /// Displays a context menu specific to ShipTrackLayer, allowing users to manage ship track properties
+        /// and edit operations based on the selected object and layer editability.
+        /// </summary>
+        /// <param name="layer">The ShipTrackLayer containing track point data to be managed.</param>
+        /// <param name="pt">The Point3D object representing the geographical coordinates for context menu actions.</param>
+        public void ShipTrackContextMenu(EVRALIX.EFDC.ShipTrackLayer layer, EVRALIX.Common.Geometry.Point3D pt)
+        {
+            // The ship menu is only built when the first selection entry is a SelectedObject,
+            // because every item below is tied to that object.
+            if (!m_selection.IsSelectionObject(0))
+            {
+                return;
+            }
+
+            SelectedObject currentSeletedObject = (SelectedObject)m_selection.Objects[0];
+
+            AddContextMenuItem("Ship Properties", EditOptions.EditShip, currentSeletedObject, pt);
+            AddContextMenuItem("Set Focusing Object", EditOptions.SetFocusShip, currentSeletedObject, pt);
+            if (layer.IsEditable)
+            {
+                AddContextMenuItem("Insert Single Track Point", EditOptions.InsertSingleTrackPoint, currentSeletedObject, pt);
+                AddContextMenuItem("Insert Multiple Track Points", EditOptions.InsertMutipleTrackPoints, currentSeletedObject, pt);
+
+                // The first selection entry is read again here and after the proximity check, so
+                // the Level test below sees whichever entry is current at that point.
+                currentSeletedObject = (SelectedObject)m_selection[0];
+
+                ShipTrackLayer editLayer = (ShipTrackLayer)currentSeletedObject.Layer;
+                ShipInfo shipInfo = (ShipInfo)currentSeletedObject.Objects[0];
+                // Converts the selection tolerance from pixels into map distance, so hit testing
+                // follows the zoom level.
+                var pixel_distance = m_viewer.Distance(m_sel_tol, _fromViewer);
+                if (shipInfo != null)
+                {
+                    // Layer time is counted in days after BaseDate. For example, Time 1.5 gives
+                    // BaseDate plus 36 hours, and that is where the ship's position is tested.
+                    DateTime dt = layer.BaseDate.AddDays(layer.Time);
+                    shipInfo.IsCloseTo(editLayer, pt.X, pt.Y, pixel_distance, dt: dt);
+                }
+
+                currentSeletedObject = (SelectedObject)m_selection[0];
+                // Level greater than 2 means a single track point is selected, not just a ship or
+                // track, so only then are point-level delete and break offered.
+                if (currentSeletedObject.Level > 2)
+                {
+                    AddContextMenuItem("Delete Selected Track Point", EditOptions.DeleteSelectedTrackPoint, currentSeletedObject, pt);
+                    AddContextMenuItem("Break Selected Track Point", EditOptions.BreakSelectedTrackPoint, currentSeletedObject, pt);
+                }
+                AddContextMenuItem("Delete Selected Ship Track", EditOptions.DeleteSelectedShipTrack, currentSeletedObject, pt);
+                AddContextMenuItem("Delete Selected Ship and Tracks", EditOptions.DeleteSelectedShipTracks, currentSeletedObject, pt);
+            }
+        }
+        /// <summary>
+        /// Adds context menu items based on the type of layer, including options for get 
+        /// coordinates with a specific point.
+        /// </summary>
+        /// <param name="layer">The type of layer for which to display context menu options.</param>
+        /// <param name="pt">The 3D point coordinates for context-sensitive actions.</param>
+        public void GeneralContextMenu(object layer, EVRALIX.Common.Geometry.Point3D pt)
+        {
+            // Offered with no target object, because it only needs the clicked point.
+            AddContextMenuItem("Get Coordinates", EditOptions.GetCoordinates, null, pt);
+        }
+        /// <summary>
+        /// Displays a context menu for EE_Surface layers with options for analysis, XYZ 
+        /// data manipulation, and editing.
+        /// </summary>
+        /// <param name="layer">The EE_Surface layer for which to display the context menu.</param>
+        /// <param name="pt">The Point3D object representing the location for the context menu.</param>
+        public void EE_SurfaceContextMenu(EVRALIX.EFDC.EE_Surface layer, EVRALIX.Common.Geometry.Point3D pt)
+        {
+            // Items depend on the layer selected in the layer control, not on the layer that was
+            // clicked. If that layer is not an EFDC_Layer, no items are added.
+            if (!(layerControl1.SelectedLayer is EFDC_Layer))
+                return;
+            EFDC_Layer selectedLayer = (EFDC_Layer)layerControl1.SelectedLayer;
+            var obj = layer.GetGridCellAtPoint(pt);
+            if (obj is Cell && selectedLayer is not null)
+            {
+                Cell selectedCell = (Cell)obj;
+                // Transport-function layers add rose plot and downstream projection. Time-series
+                // contours are offered for EE_Surface layers whether or not they are in that
+                // group.
+                if (selectedLayer.Group == EE_GroupEnum.TransportFunctions)
+                {
+                    AddContextMenuItem("View Rose Plot", EditOptions.ViewRosePlot, selectedCell, pt);
+                    AddContextMenuItem("DownStream Projection", EditOptions.DownstreamProjection, selectedCell, pt);
+                    if (selectedLayer is EE_Surface)
+                    {
+                        AddContextMenuItem("Show Time Series Contours", EditOptions.ShowTimeSeriesContours, selectedCell, pt);
+                    }
+                }
+                else if (selectedLayer is EE_Surface)
+                {
+                    AddContextMenuItem("Show Time Series Contours", EditOptions.ShowTimeSeriesContours, selectedCell, pt);
+                }
+
+                // The XYZ and polyline actions work on the whole current selection, while the
+                // clicked cell is passed along only as context.
+                if (m_selection is not null && m_selection.Objects.Count > 0)
+                {
+                    AddContextMenuItem("Interpolate XYZ Data to Selected Cells", EditOptions.InterpXYZToSelectedCells, selectedCell, pt);
+                    AddContextMenuItem("Export Selected Cells to XYZ File", EditOptions.ExportSelectToXYZFile, selectedCell, pt);
+                    AddContextMenuItem("Create Polylines from Selected Cells", EditOptions.CreateContoursFromSelectedCells, selectedCell, pt);
+                    // Per-cell editing and copying need exactly one selected object, an editable
+                    // layer, and the first time step (Index 0).
+                    if (m_selection.Objects.Count == 1 && selectedLayer.IsEditable && timeControl1.Index == 0)
+                    {
+                        AddContextMenuItem("Edit Cell properties", EditOptions.EditCellSurfaceProperty, selectedCell, pt);
+                        AddContextMenuItem("Copy Cell properties", EditOptions.CopyCellSurfaceProperty, selectedCell, pt);
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// Displays a context menu for EE_Velocity2D layers with options for velocity analysis,
+        /// including rose plots and downstream projections, using a 3D point location.
+        /// </summary>
+        /// <param name="layer">The EE_Velocity2D layer for which to display the context menu.</param>
+        /// <param name="pt">The Point3D object representing the location for the context menu.</param>
+        public void EE_Velocity2DContextMenu(EVRALIX.EFDC_Layer layer, EVRALIX.Common.Geometry.Point3D pt)
+        {
+            if (!(layerControl1.SelectedLayer is EFDC_Layer))
+                return;
+            EFDC_Layer selectedLayer = (EFDC_Layer)layerControl1.SelectedLayer;
+            var obj = layer.GetGridCellAtPoint(pt);
+            if (obj is Cell && selectedLayer is not null)
+            {
+                Cell selectedCell = (Cell)obj;
+                // Unlike the surface menu, velocity items need both a non-empty selection and the
+                // TransportFunctions group.
+                if (m_selection is not null && m_selection.Objects.Count > 0 && selectedLayer.Group == EE_GroupEnum.TransportFunctions)
+                {
+                    AddContextMenuItem("View Rose Plot", EditOptions.ViewRosePlot, selectedCell, pt);
+                    AddContextMenuItem("DownStream Projection", EditOptions.DownstreamProjection, selectedCell, pt);
+                }
+            }
+        }
+        /// <summary>
+        /// Displays a context menu for GridLayer with options for cell activation, deactivation,
+        /// rotation, reversal, and shape conversion.
+        /// </summary>
+        /// <param name="layer">The GridLayer for which the context menu is being displayed.</param>
+        /// <param name="pt">The 3D point location for context-specific actions.</param>
+        public void GridContextMenu(GridLayer layer, EVRALIX.Common.Geometry.Point3D pt)
+        {
+            // The conversion options below test the selected cells, so no grid menu is built
+            // without a selection.
+            if (m_selection is null || m_selection.Count == 0)
+                return;
+            var obj = ((EFDC_Layer)layer).GetGridCellAtPoint(pt);
+            if (obj is Cell)
+            {
+                Cell cell = (Cell)obj;
+                if (layer.IsEditable)
+                { // grid layer
+                    // Active cells offer removal and corner operations. Inactive cells only offer
+                    // activation.
+                    if (cell != null && cell.IsActive)
+                    { // need to delete item
+                        AddContextMenuItem("Remove/Deactivate Grid Cell", EditOptions.DeleteGridCell, cell, pt);
+                        AddContextMenuItem("Rotate Grid Cell Corners", EditOptions.RotateGridCellCorners, cell, pt);
+                        AddContextMenuItem("Auto Rotate Grid Cell Corners", EditOptions.AutoRotateGridCellCorners, cell, pt);
+                        AddContextMenuItem("Reverse Grid Cell Corners", EditOptions.ReverseGridCellCorners, cell, pt);
+                    }
+                    else
+                    {  // need to add cell
+                        AddContextMenuItem("Add/Active Grid Cell", EditOptions.AddGridCell, cell, pt);
+                    }
+                    // check for selected cell types
+                    int ttype = m_model.Grid.TriangularType(m_selection.AsGridCells());
+                    if (ttype == 0)
+                    {
+                        AddContextMenuItem("Change to Triangular Cells", EditOptions.ChangeToTriangularCells, cell, pt);
+                        AddContextMenuItem("Change to Quadrangular Cells", EditOptions.ChangeToQuadrangularCells, cell, pt);
+                    }
+                    else if (ttype == 1)
+                    {
+                        AddContextMenuItem("Change to Quadrangular Cells", EditOptions.ChangeToQuadrangularCells, cell, pt);
+                    }
+                    else if (ttype == 2)
+                    {
+                        AddContextMenuItem("Change to Triangular Cells", EditOptions.ChangeToTriangularCells, cell, pt);
+                    }
+                }
+
+
+            }
+        }
+        /// <summary>
+        /// Handles the construction of a context menu for a connection layer based on the 
+        /// position and connectivity of grid cells at a specified point.
+        /// </summary>
+        /// <param name="layer">The ConnectionLayer instance representing the grid connection 
+        /// layer being analyzed.</param>
+        /// <param name="pt">The Point3D object representing the location where the context 
+        /// menu should be displayed.</param>
+        public void ConnectionContextMenu(ConnectionLayer layer, EVRALIX.Common.Geometry.Point3D pt)
+        {
+            // The clicked cell is looked up through the EFDC_Layer base, and any non-cell hit
+            // yields no items.
+            var obj = ((EFDC_Layer)layer).GetGridCellAtPoint(pt);
+            if (obj is Cell)
+            {
+                Cell cell = (Cell)obj;
+                Cell cellNS = (Cell)layer.GetConnectorNS(cell.Col, cell.Row);
+                Cell cellEW = (Cell)layer.GetConnectorEW(cell.Col, cell.Row);
+                // Adding is offered only when the cell has no connector in either direction, and
+                // only for a direction where a North/South or East/West neighbour is missing.
+                if (cellNS == null && cellEW == null) // both single cells
+                {
+                    if (cell.North == null || cell.South == null)
+                    {
+                        AddContextMenuItem("Add N-S Connection for Current Cell", EditOptions.AddNSCell, cell, pt);
+                        AddContextMenuItem("Add N-S Connections for Selected Cells", EditOptions.AddNSCellSel, cell, pt);
+                    }
+                    if (cell.East == null || cell.West == null)
+                    {
+                        AddContextMenuItem("Add E-W Connection for Current Cell", EditOptions.AddEWCell, cell, pt);
+                        AddContextMenuItem("Add E-W Connections for Selected Cells", EditOptions.AddEWCellSel, cell, pt);
+                    }
+                }
+                else if (cellNS != null)
+                {
+                    AddContextMenuItem("Delete Current N-S Connection", EditOptions.DeleteNSCell, cell, pt);
+                    AddContextMenuItem("Delete Selected N-S Connections", EditOptions.DeleteNSCellSel, cell, pt);
+                    AddContextMenuItem("Delete All N-S Connections", EditOptions.DeleteAllNSCell, cell, pt);
+                }
+                else if (cellEW != null)
+                {
+                    AddContextMenuItem("Delete Current E-W Connection", EditOptions.DeleteEWCell, cell, pt);
+                    AddContextMenuItem("Delete Selected E-W Connections", EditOptions.DeleteEWCellSel, cell, pt);
+                    AddContextMenuItem("Delete All E-W Connections", EditOptions.DeleteAllEWCell, cell, pt);
+                }
+            }
+        }
+        /// <summary>
+        /// Determines the closest data station to a given point and returns it if found,
+        /// or null if none is within a certain distance.
+        /// </summary>
+        /// <param name="series">An enumerable collection of EFDC_DataSeries objects representing
+        /// data stations.</param>
+        /// <param name="pt">The point to compare against the data station locations.</param>
+        /// <returns>The EFDC_DataSeries object representing the closest data station to the
+        /// given point.</returns>
+        public EFDC_DataSeries WeightingStationContextMenu(IEnumerable<EFDC_DataSeries> series, EVRALIX.Common.Geometry.Point3D pt)
+        {
+            object obj = layerControl1.SelectedLayer;
+            // The hit tolerance is the pixel tolerance converted to map units, so a larger
+            // zoom-out accepts stations farther away.
+            float pixel_distance = m_viewer.Distance(m_sel_tol, _fromViewer);
+            foreach (EFDC_DataSeries sta in series)
+            {
+                // Plain Euclidean distance in map units, with a strict less-than. The first
+                // station in enumeration order within range is returned, which need not be the
+                // nearest one.
+                if (Math.Sqrt(Math.Pow(sta.X - pt.X, 2) + Math.Pow(sta.Y - pt.Y, 2)) < pixel_distance)
+                {
+                    AddContextMenuItem("View Data Series", EditOptions.ViewDataSeries, null, pt);
+                    AddContextMenuItem("Edit Data Series", EditOptions.EditDataSeries, null, pt);
+                    // Wind roses are offered only when the layer selected in the layer control is
+                    // a StationLayer.
+                    if (obj is StationLayer)
+                        AddContextMenuItem("Show Wind Roses", EditOptions.ShowWindRoses, null, pt);
+                    return sta;
+                }
+            }
+
+            // Null means no station was within tolerance, and in that case no items were added.
+            return null;
+        }
+        /// <summary>
+        /// Displays a context menu for a MaskLayer, allowing editing and deletion operations 
+        /// based on cell blockage status at the specified point.
+        /// </summary>
+        /// <param name="layer">The MaskLayer instance representing blocking constraints in a 
+        /// geographic layer.</param>
+        /// <param name="pt">The 3D point location (Point3D) used to identify the context menu
+        /// options.</param>
+        public void MaskContextMenu(MaskLayer layer, EVRALIX.Common.Geometry.Point3D pt)
+        {
+            // Mask editing needs the layer to be both visible and editable.
+            if (layer.IsVisible && layer.IsEditable)
+            {
+                var obj = ((EFDC_Layer)layer).GetGridCellAtPoint(pt);
+                if (obj is Cell)
+                {
+                    Cell cell = (Cell)obj;
+                    bool blocked_west = cell.MaskedWest;
+                    bool blocked_south = cell.MaskedSouth;
+                    // A face counts as partially blocked when sill plus draft on that face is
+                    // non-zero. U values describe the west face and V values the south face.
+                    bool partially_blocked_west = cell.BLSILLU + cell.BLDRAFTU != 0;
+                    bool partially_blocked_south = cell.BLSILLV + cell.BLDRAFTV != 0;
+                    AddContextMenuItem("Edit Cell Blocking Masks", EditOptions.EditCellMasks, cell, pt);
+                    // For the combined west-and-south item, partial masks are checked before
+                    // complete masks. The add item appears only when neither face has any mask.
+                    if (partially_blocked_west && partially_blocked_south)
+                        AddContextMenuItem("Delete Both West && South Partially Blocking Masks", EditOptions.DeleteBothWestSouthPBM, cell, pt);
+                    else if (blocked_west && blocked_south)
+                        AddContextMenuItem("Delete Both West && South Completely Blocking Masks", EditOptions.DeleteBothWestSouthCBM, cell, pt);
+                    else if (!blocked_west && !blocked_south && !partially_blocked_west && !partially_blocked_south)
+                        AddContextMenuItem("Add Both West && South Completely Blocking Masks", EditOptions.AddBothWestSouthCBM, cell, pt);
+                    // Each face gets exactly one item: delete partial, delete complete, or add
+                    // complete, in that order of priority.
+                    if (partially_blocked_west)
+                        AddContextMenuItem("Delete West Partially Blocking Mask", EditOptions.DeleteWestPBM, cell, pt);
+                    else if (blocked_west)
+                        AddContextMenuItem("Delete West Completely Blocking Mask", EditOptions.DeleteWestCBM, cell, pt);
+                    else
+                        AddContextMenuItem("Add West Completely Blocking Mask", EditOptions.AddWestCBM, cell, pt);
+                    if (partially_blocked_south)
+                        AddContextMenuItem("Delete South Partially Blocking Mask", EditOptions.DeleteSouthPBM, cell, pt);
+                    else if (blocked_south)
+                        AddContextMenuItem("Delete South Completely Blocking Mask", EditOptions.DeleteSouthCBM, cell, pt);
+                    else
+                        AddContextMenuItem("Add South Completely Blocking Mask", EditOptions.AddSouthCBM, cell, pt);
+                }
+            }
+        }
+        /// <summary>
+        /// Builds the boundary menu for the clicked cell, or label items when a text label is hit
+        /// on an editable layer.
+        /// </summary>
+        public void BoundaryContextMenu(BoundaryLayer layer, EVRALIX.Common.Geometry.Point3D pt)
+        {
+            var obj = ((EFDC_Layer)layer).GetGridCellAtPoint(pt);
+            if (obj is Cell)
+            {
+                Cell cell = (Cell)obj;
+                var obj1 = layer.GetElementAtCell(cell.Col, cell.Row);
+
+                // A new group can be added from any cell while the layer is editable, whether or
+                // not a boundary element is present.
+                if (layer.IsEditable)
+                {
+                    AddContextMenuItem("Add New Boundary Group", EditOptions.AddNewBoundaryGroup, cell, pt);
+                }
+
+                if (obj1 == null)
+                {
+                    // not boundary cell
+                    if (layer.IsEditable)
+                    {
+                        AddContextMenuItem("Delete Boundary Cell", EditOptions.DeleteBoundaryCell, cell, pt);
+                        AddContextMenuItem("Delete Entire Boundary Group", EditOptions.DeleteBoundaryGroup, cell, pt);
+                        AddContextMenuItem("Delete Entire Boundary Group and all associated series", EditOptions.DeleteBoundaryGroupSeries, cell, pt);
+
+                        // Checks all eight neighbours, including diagonals. Joining an adjacent
+                        // group is offered if any neighbour holds a boundary element.
+                        var obj11 = layer.GetElementAtCell(cell.Col + 1, cell.Row);
+                        var obj12 = layer.GetElementAtCell(cell.Col - 1, cell.Row);
+                        var obj13 = layer.GetElementAtCell(cell.Col, cell.Row + 1);
+                        var obj14 = layer.GetElementAtCell(cell.Col, cell.Row - 1);
+                        var obj15 = layer.GetElementAtCell(cell.Col + 1, cell.Row + 1);
+                        var obj16 = layer.GetElementAtCell(cell.Col - 1, cell.Row + 1);
+                        var obj17 = layer.GetElementAtCell(cell.Col + 1, cell.Row - 1);
+                        var obj18 = layer.GetElementAtCell(cell.Col - 1, cell.Row - 1);
+                        if (obj11 != null || obj12 != null || obj13 != null || obj14 != null
+                            || obj15 != null || obj16 != null || obj17 != null || obj18 != null)
+                        {
+                            AddContextMenuItem("Add Cell to Adjacent Boundary Group", EditOptions.AddCellToBoundaryGroup, cell, pt);
+                        }
+                    }
+                }
+                else
+                {
+                    if (layer.IsEditable)
+                    {
+                        AddContextMenuItem("Edit Boundary Group", EditOptions.EditBoundaryGroup, cell, pt);
+                        AddContextMenuItem("Edit Boundary Cell", EditOptions.EditBoundaryCell, cell, pt);
+                        AddContextMenuItem("Delete Boundary Cell", EditOptions.DeleteBoundaryCell, cell, pt);
+                        AddContextMenuItem("Delete Entire Boundary Group", EditOptions.DeleteBoundaryGroup, cell, pt);
+                        AddContextMenuItem("Delete Entire Boundary Group and all associated series", EditOptions.DeleteBoundaryGroupSeries, cell, pt);
+                    }
+                    bool showLookup = true;
+                    // For withdrawal/return cells the group view is offered only under time-series
+                    // control. Other boundary types always show it.
+                    if (obj1 is BcWRCell wrCell)
+                        showLookup = wrCell.Control.Type == EFDC.Control.ControlEnum.TimeSeries;
+                    if (showLookup)
+                        AddContextMenuItem("View Boundary Group", EditOptions.ViewBoundaryGroup, cell, pt);
+
+                    if (m_model.IsSedimentOn && !(obj1 is BcStructCell)) // SGC structures don't have sediment
+                    {
+                        AddContextMenuItem("View Boundary Group TSS", EditOptions.ViewBoundaryGroupTSS, cell, pt);
+                    }
+                    if (obj1 is BcLevelCell)
+                    {
+                        BcLevelCell bc = (BcLevelCell)obj1;
+                        if (bc.Model.Results.IsOutputBcReady)
+                        { // isferc.out loaded
+                            AddContextMenuItem("View Open Boundary Cell Flow", EditOptions.ViewBcCellFlow, cell, pt);
+                            AddContextMenuItem("View Open Boundary Group Flow", EditOptions.ViewBoundaryGroupFlow, cell, pt);
+                        }
+                    }
+                    else if (obj1 is BcFlowCell)
+                    {
+                        BcFlowCell bc = (BcFlowCell)obj1;
+                    }
+                    else if (obj1 is BcWRCell)
+                    {
+                        BcWRCell bc = (BcWRCell)obj1;
+                        if (bc.Model.Results.IsOutputBcReady)
+                        { // isferc.out loaded
+                            AddContextMenuItem("View Withdrawal/Return Cell Flow", EditOptions.ViewBcCellFlow, cell, pt);
+                            AddContextMenuItem("View Withdrawal/Return Group Flow", EditOptions.ViewBoundaryGroupFlow, cell, pt);
+                        }
+                    }
+                    else if (obj1 is BcStructCell)
+                    {
+                        BcStructCell bc = (BcStructCell)obj1;
+                        // A structure lookup table is offered only when the group's flow control
+                        // is not one of the four precalculated types.
+                        if (bc.Group.FlowControlType != FlowControlType.Precalculated
+                            && bc.Group.FlowControlType != FlowControlType.PrecalculatedBidirectional
+                            && bc.Group.FlowControlType != FlowControlType.PrecalculatedDirection
+                            && bc.Group.FlowControlType != FlowControlType.PrecalculatedBidirectionalDirection)
+                        {
+                            AddContextMenuItem("View Cell Lookup Table", EditOptions.ViewCellLookupTable, cell, pt);
+                        }
+                        if (bc.Model.Results.IsOutputBcReady)
+                        { // isferc.out loaded
+                            AddContextMenuItem("View Hydraulic Structure Cell Flow", EditOptions.ViewBcCellFlow, cell, pt);
+                            AddContextMenuItem("View Hydraulic Structure Group Flow", EditOptions.ViewBoundaryGroupFlow, cell, pt);
+                            // Opening and sill views need loaded boundary output and a
+                            // structure-type control. The null check covers structures with no
+                            // control.
+                            if (bc.Control is not null && bc.Control.Type == EFDC.Control.ControlEnum.Structure)
+                            {
+                                AddContextMenuItem("View Opening States", EditOptions.ViewOpeningStates, cell, pt);
+                                AddContextMenuItem("View Opening Heights", EditOptions.ViewOpeningHeights, cell, pt);
+                                AddContextMenuItem("View Opening Widths", EditOptions.ViewOpeningWidths, cell, pt);
+                                AddContextMenuItem("View Sill Level Changes", EditOptions.ViewSillLevelChanges, cell, pt);
+                            }
+                        }
+                    }
+                    else if (obj1 is BcJetPlumeCell)
+                    {
+                        BcJetPlumeCell bc = (BcJetPlumeCell)obj1;
+                        if (bc.Model.Results.IsOutputBcReady)
+                        { // isferc.out loaded
+                            AddContextMenuItem("View Jet/Plume Cell Flow", EditOptions.ViewBcCellFlow, cell, pt);
+                            AddContextMenuItem("View Jet/Plume Group Flow", EditOptions.ViewBoundaryGroupFlow, cell, pt);
+                        }
+                    }
+                    // The tidal data download needs a level boundary cell and a non-empty
+                    // selection.
+                    if (obj1 is BcLevelCell && m_selection.Objects.Count > 0) {
+                        AddContextMenuItem("Download Online Data for Tidal Level", EditOptions.DownloadStfsData, cell, pt);
+                    }
+                }
+            }
+            else if (obj is TextLabel && layer.IsEditable)
+            {
+                // The label becomes the only selected object, so the label actions below apply to
+                // it and not to previously selected grid cells.
+                m_selection.Clear(false); // remove grid selection
+
+                m_selection.Add(obj);
+
+                AddContextMenuItem("Flip Horizontal Alignment", EditOptions.FlipLabelHAlign, null, pt);
+                AddContextMenuItem("Flip Vertical Alignment", EditOptions.FlipLabelVAlign, null, pt);
+                AddContextMenuItem("Turn Label Off", EditOptions.TurnLabelOff, null, pt);
+            }
+        }
+        /// <summary>
+        /// Displays a context menu for BedCore objects, allowing users to manipulate bed core 
+        /// selections and layer editability.
+        /// </summary>
+        /// <param name="layer">The EE_BedCoreViewLayer instance associated with the current 
+        /// context of the context menu.</param>
+        /// <param name="pt">The Point3D representing the coordinates of the context menu 
+        /// location.</param>
+        public void BedCoreContextMenu(EE_BedCoreViewLayer layer, EVRALIX.Common.Geometry.Point3D pt)
+        {
+            // The edit, copy, move and delete items apply when the first selected object is a bed
+            // core. Otherwise the click offers creation only.
+            if (m_selection.Objects.Count > 0 && m_selection[0] is BedCore)
+            {
+                ToolStripMenuItem edit = AddContextMenuItem("Edit Bed Core", EditOptions.EditBedCore, null, pt);
+                ToolStripMenuItem copy = AddContextMenuItem("Copy Selected Bed Core Here", EditOptions.CopySelectedBedCoreHere, null, pt);
+                ToolStripMenuItem move = AddContextMenuItem("Move Selected Bed Core Here", EditOptions.MoveSelectedBedCoreHere, null, pt);
+                ToolStripMenuItem del = AddContextMenuItem("Delete Bed Core", EditOptions.DeleteBedCore, null, pt);
+
+                // With several cores selected, each top item gets one submenu entry per core,
+                // carrying the selection index i. Every entry is cast to BedCore, so a mixed
+                // selection throws InvalidCastException.
+                if (m_selection.Objects.Count > 1)
+                {
+                    for (int i = 0; i < m_selection.Objects.Count; i++)
+                    {
+                        BedCore bc = (BedCore)m_selection[i];
+                        // The label shows name and D50 rounded to whole micrometres. For example,
+                        // D50 125.6 gives "Name (126 μm)".
+                        string s = string.Format("{0} ({1:f0} μm)", bc.Name, bc.D50);
+
+                        AddContextSubMenuItem(edit, s, EditOptions.EditBedCore, null, pt, i);
+                        AddContextSubMenuItem(copy, s, EditOptions.CopySelectedBedCoreHere, null, pt, i);
+                        AddContextSubMenuItem(move, s, EditOptions.MoveSelectedBedCoreHere, null, pt, i);
+                        AddContextSubMenuItem(del, s, EditOptions.DeleteBedCore, null, pt, i);
+                    }
+                }
+            }
+            else
+            {  // node selection
+                AddContextMenuItem("Create New Bed Core", EditOptions.CreateNewBedCore, null, pt);
+            }
+        }
+        /// <summary>
+        /// Displays a context menu for a scatter layer with options for creating, copying, 
+        /// moving, and deleting data points based on the current selection.
+        /// </summary>
+        /// <param name="layer">The ScatterLayer object being right-clicked.</param>
+        /// <param name="pt">The Point3D representing the location where the context menu was 
+        /// invoked.</param>
+        public void ScatterLayerContextMenu(ScatterLayer layer, EVRALIX.Common.Geometry.Point3D pt)
+        {
+            // Point actions need exactly one selected Point3D. Creating a new point is always
+            // offered.
+            if (m_selection.Objects.Count == 1 && m_selection[0] is Point3D)
+            {
+                AddContextMenuItem("Edit Data Point", EditOptions.EditDataPoint, null, pt);
+                AddContextMenuItem("Copy Selected Data Point Here", EditOptions.CopyDataPointHere, null, pt);
+                AddContextMenuItem("Move Selected Data Point Here", EditOptions.MoveDataPointHere, null, pt);
+                AddContextMenuItem("Delete Data Point", EditOptions.DeleteDataPoint, null, pt);
+            }
+            AddContextMenuItem("Create New Data Point", EditOptions.CreateNewDataPoint, null, pt);
+        }
+        /// <summary>
+        /// Displays a context menu for label management on the specified layer.
+        /// </summary>
+        /// <param name="layer">The LabelLayer instance where the context menu should be displayed.</param>
+        /// <param name="pt">The 3D point location (Point3D) where the context menu should be opened.</param>
+        public void LabelContextMenu(LabelLayer layer, EVRALIX.Common.Geometry.Point3D pt)
+        {
+            // Read-only label layers get no menu at all.
+            if (!layer.IsEditable)
+                return;
+            // Edit and delete need exactly one selected label. Any other selection offers
+            // creation.
+            if (m_selection.Objects.Count == 1 && m_selection[0] is TextLabel)
+            {
+                AddContextMenuItem("Edit Label", EditOptions.EditLabel, null, pt);
+                AddContextMenuItem("Delete Label", EditOptions.DeleteLabel, null, pt);
+            }
+            else
+            {
+                AddContextMenuItem("Create New Label", EditOptions.CreateLabel, null, pt);
+            }
+        }
+        /// <summary>
+        /// Locates the boundary groups of the model that contain a boundary cell at the 
+        /// given grid cell.
+        /// </summary>
+        /// <param name="model">The EFDC model object containing the boundary groups.</param>
+        /// <param name="cell">The cell for which to find corresponding boundary groups.</param>
+        /// <returns>A list of BoundaryGroup objects that hold a boundary cell at the given 
+        /// cell.</returns>
+        public List<BoundaryGroup> FindBCCell(Model model, Cell cell)
+        {
+            int i_cell = cell.Col;
+            int j_cell = cell.Row;
+
+            // Each group list is checked only for its own cell type, so a cell found in groups of
+            // several kinds appears once per group. If no group matches, the list is empty.
+            List<BoundaryGroup> boundaryGroups = new List<BoundaryGroup>();
+
+            foreach (BoundaryGroup bc in model.BcGroupLevel)
+            {
+                BoundaryCell object_cell = bc.FindBcCell(i_cell, j_cell);
+                if (object_cell is BcLevelCell)
+                {
+                    boundaryGroups.Add(bc);
+                }
+            }
+            foreach (BoundaryGroup bc in model.BcGroupFlow)
+            {
+                BoundaryCell object_cell = bc.FindBcCell(i_cell, j_cell);
+                if (object_cell is BcFlowCell)
+                {
+                    boundaryGroups.Add(bc);
+                }
+            }
+            foreach (BoundaryGroup bc in model.BcGroupWR)
+            {
+                BoundaryCell object_cell = bc.FindBcCell(i_cell, j_cell);
+                if (object_cell is BcWRCell)
+                {
+                    boundaryGroups.Add(bc);
+                }
+            }
+            foreach (BoundaryGroup bc in model.BcGroupStruct)
+            {
+                BoundaryCell object_cell = bc.FindBcCell(i_cell, j_cell);
+                if (object_cell is BcStructCell)
+                {
+                    boundaryGroups.Add(bc);
+                }
+            }
+            foreach (BoundaryGroup bc in model.BcGroupJet)
+            {
+                BoundaryCell object_cell = bc.FindBcCell(i_cell, j_cell);
+                if (object_cell is BcJetPlumeCell)
+                {
+                    boundaryGroups.Add(bc);
+                }
+            }
+
+            return boundaryGroups;
+        }
+
+    }
+}

@@ -1,0 +1,674 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace EVRALIX.EE
+{
+    /// <summary>
+    /// 创建一个二维的display window
+    /// </summary>
+    public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater
+    {
+        /// <summary>
+        /// Builds a tide station from the selected cell, lets the user pick harmonics in a dialog,
+        /// then appends one water-level series per station to PSER and marks the model changed.
+        /// Nothing is added if the dialog is not confirmed with OK.
+        /// </summary>
+        public void GetHarmonicsData(object sender, EventArgs e)
+        {
+            Common.Mapping.Projection proj = new Common.Mapping.Projection();
+            proj.Zone = this.m_model.UTMZ;
+
+            List<TideStation> oABCs = new List<TideStation>();
+            foreach (object obj in m_selection.Objects)
+            {
+                if (obj is EFDC.Cell)
+                {
+                    EFDC.Cell cell = (EFDC.Cell)obj;
+                    TideStation oABC = new TideStation();
+                    oABC.Name = "I=" + cell.Col + ", J=" + cell.Row;
+                    oABC.X = cell.Xc;
+                    oABC.Y = cell.Yc;
+                    // Converts the cell center from UTM in the model's zone to longitude and
+                    // latitude, written straight into the station's fields.
+                    proj.UTM_2_Geo(cell.Xc, cell.Yc, ref oABC.Longitude, ref oABC.Latitude);
+                    oABC.TimeStart = this.m_model.Timing.TBEGIN;
+                    oABC.Duration = this.m_model.Timing.Length;
+                    // Predictions are requested every 60 seconds across the model's run length,
+                    // starting at TBEGIN.
+                    oABC.TimeStep = 60d;
+                    oABCs.Add(oABC);
+                    // The loop stops at the first Cell, so at most one station is built however
+                    // many cells are selected; the count checked below is therefore 0 or 1.
+                    break;
+                }
+            }
+            int num = oABCs.Count;
+            if (num == 0)
+            {
+                EVRALIX.Common.SystemHelpers.DialogService.Show("You should bring up a 2DH View and select cells at a model boundary\nto be able to generate a water level data series for these cells.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                return;
+            }
+
+            frmGetHarmonics frmGetHarmonics = new frmGetHarmonics(this.m_model, oABCs);
+            Common.Utilities.SetControlCenter(this, frmGetHarmonics);
+            if (frmGetHarmonics.ShowDialog(this) == DialogResult.OK)
+            {
+                double[] tt = null;
+                double[] ws = null;
+
+                double nowTime = 0;
+
+                // The dialog hands back its own station list, so the loop indexes that list with
+                // the count taken before the dialog; it relies on the dialog returning at least
+                // that many stations.
+                oABCs = frmGetHarmonics.Stations;
+                for (int i = 0; i < num; i++)
+                {
+                    // The new series is numbered one past the current PSER count, so each Add
+                    // inside the loop raises the number for the next station.
+                    EFDC.BoundaryConditions.WSELDataSeries wse = new EFDC.BoundaryConditions.WSELDataSeries(this.m_model.PSER.Count + 1);
+                    wse.Name = oABCs[i].Name;
+                    wse.Longitude = oABCs[i].Longitude;
+                    wse.Latitude = oABCs[i].Latitude;
+                    wse.X = oABCs[i].X;
+                    wse.Y = oABCs[i].Y;
+                    // tt and ws are passed by reference and refilled for each station before
+                    // SetData takes them.
+                    oABCs[i].PredictTides(this.m_model.Timing.DateBase, ref tt, ref ws, nowTime);
+                    wse.SetData(tt, ws);
+                    this.m_model.PSER.Add(wse);
+                }
+                // Raised once after all series are added, not once per series.
+                this.m_model.Changed(sender, e);
+            }
+        }
+        /// <summary>
+        /// Shows a velocity rose for the cell under the selected layer's option. A rose with the
+        /// same cell and option is reused, and made visible again if it was hidden, instead of
+        /// being duplicated. Option 0 is used when the selected layer is not an EFDC_Layer.
+        /// </summary>
+        private void VelocityRose_Plot(EFDC.Cell cell)
+        {
+            bool alreadyExist = false;
+            int option = (layerControl1.SelectedLayer as EFDC_Layer)?.LayerOption ?? 0;
+            foreach (EVRALIX.Controls.RoseFrame roseFrame in m_roses)
+            {
+                // 如果已经存在
+                if (roseFrame.RoseObject is EFDC.Cell
+                    && roseFrame.RoseObject as EFDC.Cell == cell
+                    && roseFrame.LayerOption == option)
+                {
+                    if (!roseFrame.Visible)
+                    {
+                        roseFrame.Visible = true;
+                        // Re-anchors the rose to the cell before the leader lines are redrawn,
+                        // since the frame may have moved while hidden.
+                        this.Rose_ClosestPoint(roseFrame);
+                        this.Rose_ConnectCell();
+                    }
+                    alreadyExist = true;
+                    break;
+                }
+            }
+
+            if (!alreadyExist)
+            {
+                EVRALIX.Controls.RoseFrame rose = new Controls.RoseFrame(this.m_model, cell, option, this.diag, this.m_manager.TimeArray.Tolerance);
+                // Only roses that report OK are kept and subscribed to moves; a failed rose is
+                // dropped without a message.
+                if (rose.OK)
+                {
+                    m_roses.Add(rose);
+                    // New roses always start at 100,100 in the GL control, so several new ones
+                    // stack on top of each other until moved.
+                    rose.Top = 100;
+                    rose.Left = 100;
+                    rose.AddToParent(glControl1, false);
+                    rose.RoseMoving += new EventHandler<EventArgs>(RoseMoving);
+                    rose.Invalidate();
+                }
+            }
+        }
+
+        private void RoseMoving(object sender, EventArgs e)
+        {
+            if (sender is EVRALIX.Controls.RoseFrame)
+                Rose_ClosestPoint(sender as EVRALIX.Controls.RoseFrame);
+        }
+
+        /// <summary>
+        /// Records the world point of the rose's subject (cell center or wind station) and the
+        /// world point under the middle of the rose frame, so a leader line can join them. Subjects
+        /// of any other type are ignored.
+        /// </summary>
+        private void Rose_ClosestPoint(EVRALIX.Controls.RoseFrame rose)
+        {
+            if (rose.RoseObject == null)
+                return;
+
+            Common.Geometry.Point3D cellLocation;
+            Common.Geometry.Point3D frameLocation;
+            if (rose.RoseObject is EFDC.Cell)
+            {
+                EFDC.Cell cell = rose.RoseObject as EFDC.Cell;
+                cellLocation = new Common.Geometry.Point3D(cell.Xc, cell.Yc, 0.0);
+                Common.Geometry.Point3D point3D = new Common.Geometry.Point3D(cell.Xc, cell.Yc, 0.0);
+                frameLocation = new Common.Geometry.Point3D(cell.Xc, cell.Yc, 0.0);
+            }
+            else if (rose.RoseObject is EFDC.BoundaryConditions.WindDataSeries)
+            {
+                EFDC.BoundaryConditions.WindDataSeries wind = rose.RoseObject as EFDC.BoundaryConditions.WindDataSeries;
+                cellLocation = new Common.Geometry.Point3D(wind.X, wind.Y, 0.0);
+                Common.Geometry.Point3D point3D = new Common.Geometry.Point3D(wind.X, wind.Y, 0.0);
+                frameLocation = new Common.Geometry.Point3D(wind.X, wind.Y, 0.0);
+            }
+            else
+                return;
+            // The frame's screen center is mapped to world coordinates; this replaces the
+            // placeholder set in the branches above.
+            frameLocation = m_viewer.ScreenToWorld(new PointF(rose.Left + rose.Width / 2, rose.Top + rose.Height / 2), this._fromViewer, 0f);
+            rose.PointCell = cellLocation;
+            rose.PointFrame = frameLocation;
+            glControl1.Invalidate();
+        }
+
+        /// <summary>
+        /// Draws a black leader from each visible rose to its subject. m_roses and RoseFrames are
+        /// read at the same index, so the two lists must stay in the same order.
+        /// </summary>
+        private void Rose_ConnectCell()
+        {
+            OpenTK.Graphics.OpenGL.GL.Color3(Color.Black);
+            for (int i = 0; i < m_roses.Count; i++)
+            {
+                if (m_roses[i].Visible)
+                {
+                    m_viewer.DrawLine(m_roses[i].PointCell, m_roses[i].PointFrame, this._toViewer);
+                    RoseFrames[i].Invalidate();
+                }
+            }
+        }
+        /// <summary>
+        /// Pans the view so the focused object's position at the current time sits at the center,
+        /// keeping the zoom. Nothing happens when no object is focused or it gives no position.
+        /// </summary>
+        private void FocusOnObject()
+        {
+            if (this.m_focusingObject == null)
+            {
+                return;
+            }
+            Common.Geometry.Point3D p = this.m_focusingObject.MoveSceneTo(this.timeControl1.Value, this.timeControl1.BaseDate);
+            if (p == null)
+            {
+                return;
+            }
+            // Panning is done in world coordinates, then the bounds are mapped back into viewer
+            // space.
+            Bounds bounds = this.m_viewer.Bounds.Transform(this._fromViewer);
+            Common.Geometry.Point3D center = bounds.Center;
+            double xOffset = p.X - center.X;
+            double inyOffset = p.Y - center.Y;
+            if (Math.Abs(xOffset) > -8 || Math.Abs(inyOffset) > -8)
+            {
+                bounds.Offset(xOffset, inyOffset, 0.0);
+                this.m_viewer.Bounds.Assign(bounds.Transform(this._toViewer));
+            }
+        }
+
+        /// <summary>
+        /// Removes the selected point from its track, records undo under code 4306, and then
+        /// reselects. The previous point is chosen, or the first point when the deleted one was
+        /// first. When the track ends up empty it is removed from the ship and the first point of
+        /// the ship's first remaining track is selected. Needs a selection at least three levels
+        /// deep: ship, track, point.
+        /// </summary>
+        private void DeleteTrackPoint(EFDC.ShipTrackLayer lyr, Common.SystemHelpers.SelectedObject sel)
+        {
+            if (sel.Level > 2)
+            {
+                EFDC.ShipInfo shipInfo = (EFDC.ShipInfo)sel.Objects[0];
+                EFDC.ShipTrack shipTrack = (EFDC.ShipTrack)sel.Objects[1];
+                EFDC.ShipTrackPoint shipTrackPoint = (EFDC.ShipTrackPoint)sel.Objects[2];
+                if (shipTrack == null || shipTrack.track == null)
+                {
+                    return;
+                }
+                // The description is built before removal so it keeps the original 1-based
+                // numbers.
+                string desc = string.Format("#{0} track #{1} of {2}", sel.Indices[2] + 1, sel.Indices[1] + 1, shipInfo.ToString());
+                shipTrack.track.Remove(shipTrackPoint);
+                if (this.m_UndoRedo != null)
+                {
+                    this.m_UndoRedo.SaveUndoRedo(lyr, sel.Indices, 4306, desc);
+                }
+                // Step back one point after deleting. Example: deleting point index 3 of 5 leaves
+                // 4 points and selects index 2.
+                int num = sel.Indices[2];
+                if (sel.Indices[2] > 0)
+                {
+                    sel.Indices[2]--;
+                    num = sel.Indices[2];
+                    if (shipTrack.track.Count > 0 && Common.Utilities.IsBetween((double)num, 0.0, (double)(shipTrack.track.Count - 1)))
+                    {
+                        sel.Objects[2] = shipTrack.track[num];
+                        shipTrackPoint = shipTrack.track[num];
+                    }
+                    else
+                    {
+                        shipTrackPoint = shipTrack.track[0];
+                        num = 0;
+                    }
+                }
+                else if (shipTrack.track.Count > 0)
+                {
+                    shipTrackPoint = shipTrack.track[0];
+                    num = 0;
+                }
+
+                if (shipTrack.track.Count > 0 && shipTrackPoint != null)
+                {
+                    sel = new Common.SystemHelpers.SelectedObject(Common.SystemHelpers.ObjectType.Cell, lyr, shipInfo, sel.Indices[0], shipTrack, sel.Indices[1], shipTrackPoint, num, 0.0, shipTrackPoint.x, shipTrackPoint.y);
+                    this.m_selection.Clear(false);
+                    this.m_selection.Add(sel);
+                }
+                else
+                {
+                    shipInfo.Tracks.Remove(shipTrack);
+                    if (shipInfo.Tracks.Count > 0)
+                    {
+                        shipTrack = shipInfo.Tracks[0];
+                        if (shipTrack.track.Count > 0)
+                        {
+                            shipTrackPoint = shipTrack.track[0];
+                            sel = new Common.SystemHelpers.SelectedObject(Common.SystemHelpers.ObjectType.Cell, lyr, shipInfo, sel.Indices[0], shipTrack, sel.Indices[1], shipTrackPoint, 0, 0.0, shipTrackPoint.x, shipTrackPoint.y);
+                            this.m_selection.Clear(false);
+                            this.m_selection.Add(sel);
+                        }
+                    }
+                }
+
+
+                lyr.ReDraw();
+                GetCellInfo(true);
+                this.glControl1.Invalidate();
+            }
+        }
+
+        /// <summary>
+        /// Splits the selected track at the selected point after a Yes. Undo under code 4309 is
+        /// saved before the split so it holds the unsplit track. The dialog shows the raw point
+        /// index, while the track number is shown 1-based.
+        /// </summary>
+        private void BreakShipTrack(EFDC.ShipTrackLayer lyr, Common.SystemHelpers.SelectedObject sel)
+        {
+            int num = 0;
+            EFDC.ShipTrackPoint shipTrackPoint = null;
+            if (sel.Level > 1)
+            {
+                EFDC.ShipInfo shipInfo = (EFDC.ShipInfo)sel.Objects[0];
+                EFDC.ShipTrack shipTrack = (EFDC.ShipTrack)sel.Objects[1];
+                if (sel.Objects.Length > 2 && sel.Objects[2] is EFDC.ShipTrackPoint)
+                {
+                    num = sel.Indices[2];
+                    shipTrackPoint = (EFDC.ShipTrackPoint)sel.Objects[2];
+                    if (Common.SystemHelpers.DialogService.Show(string.Format("Do you want to break ship track #{0} at track point #{1} of {2} (MMSI: {3})?", new object[]
+                    {
+                        sel.Indices[1] + 1,
+                        num,
+                        shipInfo.ToString(),
+                        shipInfo.mmsi
+                    }), "Break ship track", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question) == DialogResult.Yes)
+                    {
+                        if (shipTrackPoint != null)
+                        {
+                            if (this.m_UndoRedo != null)
+                            {
+                                string desc = string.Format("track #{0} of {1}", sel.Indices[1] + 1, shipInfo.ToString());
+                                this.m_UndoRedo.SaveUndoRedo(lyr, sel.Indices, 4309, desc);
+                            }
+                            shipInfo.BreakTrack(shipTrack, num);
+                        }
+
+                        this.glControl1.Invalidate();
+                        this.m_layers.UpdateData();
+                        GetCellInfo(true);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Removes the selected track after a Yes, with undo saved first under code 4307. The
+        /// removal is also applied to the PropWash ship list and the track data. A ship left with
+        /// no tracks is dropped from PropWash.
+        /// </summary>
+        private void DeleteShipTrack(EFDC.ShipTrackLayer lyr, Common.SystemHelpers.SelectedObject sel)
+        {
+            if (sel.Level > 1)
+            {
+                EFDC.ShipInfo shipInfo = (EFDC.ShipInfo)sel.Objects[0];
+                EFDC.ShipTrack shipTrack = (EFDC.ShipTrack)sel.Objects[1];
+                if (Common.SystemHelpers.DialogService.Show(string.Format("Do you want to delete ship track #{0} of {1} (MMSI: {2})?", sel.Indices[1] + 1, shipInfo.ToString(), shipInfo.mmsi), "Delete Ship", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question) == DialogResult.Yes)
+                {
+                    if (this.m_UndoRedo != null)
+                    {
+                        string desc = string.Format("track #{0} of {1}", sel.Indices[1] + 1, shipInfo.ToString());
+                        this.m_UndoRedo.SaveUndoRedo(lyr, sel.Indices, 4307, desc);
+                    }
+
+                    shipInfo.Tracks.Remove(shipTrack);
+                    // Moves the selection back one track, so it still points at an existing track
+                    // after removal.
+                    if (sel.Indices[1] > 0)
+                    {
+                        sel.Indices[1]--;
+                        int num = sel.Indices[1];
+                        if (shipInfo.Tracks.Count > 0 && Common.Utilities.IsBetween((double)num, 0.0, (double)(shipInfo.Tracks.Count - 1)))
+                        {
+                            sel.Objects[1] = shipInfo.Tracks[num];
+                        }
+                    }
+
+                    //这里是对model.PropWash的更新
+                    bool empty = false;
+                    foreach (EFDC.ShipInfo shipInfo2 in this.m_model.PropWash.Ships)
+                    {
+                        if (shipInfo == shipInfo2 && shipInfo.Tracks.Count < 1)
+                        {
+                            this.m_model.PropWash.Ships.Remove(shipInfo2);
+                            empty = true;
+                            break;
+                        }
+                    }
+                    foreach (EFDC.ShipTrackData shipTrackData in this.m_model.PropWash.Data.all_ship_tracks)
+                    {
+                        foreach (EFDC.ShipTrack shipTrack2 in shipTrackData.ship_tracks)
+                        {
+                            if (shipTrack2.track != shipTrack.track)
+                            {
+                                break;
+                            }
+                            shipTrackData.ship_tracks.Remove(shipTrack2);
+                            break;
+                        }
+                    }
+
+                    // A layer tied to a single ship (ActiveMSSI not 0) is removed when that ship
+                    // lost its last track; otherwise the layer is redrawn.
+                    if (lyr.ActiveMSSI != 0L && empty)
+                    {
+                        this.m_layers.Remove(lyr);
+                        this.lblCellInfo.Visible = false;
+                    }
+                    else
+                    {
+                        lyr.ReDraw();
+                        GetCellInfo(true);
+                    }
+
+                    this.m_selection.Clear(false);
+                    this.glControl1.Invalidate();
+                    this.m_layers.UpdateData();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Deletes the first selected ship and its track data after a Yes, with undo under code
+        /// 4308. It always reads m_selection[0] and ignores the sel argument.
+        /// </summary>
+        private void DeleteShip(EFDC.ShipTrackLayer lyr, Common.SystemHelpers.SelectedObject sel)
+        {
+            sel = (Common.SystemHelpers.SelectedObject)this.m_selection[0];
+            EFDC.ShipInfo shipInfo = (EFDC.ShipInfo)sel.Objects[0];
+            if (Common.SystemHelpers.DialogService.Show("Do you want to delete ship " + shipInfo.name + " (MMSI: " + shipInfo.mmsi.ToString() + ") and her track data?", "Delete Ship", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question) == DialogResult.Yes)
+            {
+                if (this.m_UndoRedo != null)
+                {
+                    this.m_UndoRedo.SaveUndoRedo(lyr, sel.Indices, 4308, shipInfo.ToString());
+                }
+
+                this.m_model.PropWash.Ships.Remove(shipInfo);
+                // Breaks after the first match, so the collection is not enumerated again after
+                // Remove.
+                foreach (EFDC.ShipTrackData shipTrackData2 in this.m_model.PropWash.Data.all_ship_tracks)
+                {
+                    if (shipTrackData2.Ship == shipInfo)
+                    {
+                        this.m_model.PropWash.Data.all_ship_tracks.Remove(shipTrackData2);
+                        break;
+                    }
+                }
+
+                lyr.ReDraw();
+                this.m_selection.Clear(false);
+                this.glControl1.Invalidate();
+
+                // A layer showing only this ship has nothing left to show and is removed.
+                if (lyr.ActiveMSSI != 0L)
+                {
+                    this.m_layers.Remove(lyr);
+                    GetCellInfo(true);
+                }
+                this.m_layers.UpdateData();
+            }
+        }
+
+        /// <summary>
+        /// Views, edits or shows a rose for the current weighting series, depending on its type.
+        /// Wind, atmospheric and ice series each use their own module list. IsDataSeriesChanged is
+        /// reset first, so it is true only after an edit that reports a change.
+        /// </summary>
+        private void ShowWeightingStation(EVRALIX.EditOptions opt)
+        {
+            this.IsDataSeriesChanged = false;
+            if (this.m_WeightingSeries == null)
+            {
+                return;
+            }
+            // View takes a 1-based id, so ID is shifted up by one here, while Edit below receives
+            // ID as is.
+            int lid = this.m_WeightingSeries.ID + 1;
+            if (opt == EVRALIX.EditOptions.View)
+            {
+                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Wind)
+                {
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.WindDataSeries>(this.m_parent, this.m_model, this.m_model.WindModule.WSER, EFDC.BoundaryConditions.DataSeriesType.Wind, lid, 0);
+                    return;
+                }
+                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Atm)
+                {
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.AtmosphericDataSeries>(this.m_parent, this.m_model, this.m_model.AtmModule.ASER, EFDC.BoundaryConditions.DataSeriesType.Atm, lid, 0);
+                    return;
+                }
+                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Ice)
+                {
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.IceDataSeries>(this.m_parent, this.m_model, this.m_model.IceModule.ISER, EFDC.BoundaryConditions.DataSeriesType.Ice, lid, 0);
+                    return;
+                }
+            }
+            else if (opt == EVRALIX.EditOptions.Edit)
+            {
+                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Wind)
+                {
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<EFDC.BoundaryConditions.WindDataSeries>(this.m_parent, this.m_model, ref this.m_model.WindModule.WSER, EFDC.BoundaryConditions.DataSeriesType.Wind, this.m_WeightingSeries.ID, out this.IsDataSeriesChanged);
+                    return;
+                }
+                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Atm)
+                {
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<EFDC.BoundaryConditions.AtmosphericDataSeries>(this.m_parent, this.m_model, ref this.m_model.AtmModule.ASER, EFDC.BoundaryConditions.DataSeriesType.Atm, this.m_WeightingSeries.ID, out this.IsDataSeriesChanged);
+                    return;
+                }
+                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Ice)
+                {
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<EFDC.BoundaryConditions.IceDataSeries>(this.m_parent, this.m_model, ref this.m_model.IceModule.ISER, EFDC.BoundaryConditions.DataSeriesType.Ice, this.m_WeightingSeries.ID, out this.IsDataSeriesChanged);
+                    return;
+                }
+            }
+            else if (opt == EVRALIX.EditOptions.Rose)
+            {
+                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Wind)
+                {
+                    // The rose looks up the series at ID - 1 and falls back to the first series
+                    // when that index is out of range.
+                    int ps = this.m_WeightingSeries.ID - 1;
+                    if (ps < 0 || ps > this.m_model.WindModule.WSER.Count - 1)
+                    {
+                        ps = 0;
+                    }
+                    EFDC.BoundaryConditions.WindDataSeries tmpdata = this.m_model.WindModule.WSER[ps];
+                    int option = (layerControl1.SelectedLayer as EFDC_Layer)?.LayerOption ?? 0;
+                    EVRALIX.Controls.RoseFrame rose = new EVRALIX.Controls.RoseFrame(this.m_model, tmpdata, option, this.diag, this.m_manager.TimeArray.Tolerance);
+                    if (rose.OK)
+                    {
+                        this.m_roses.Add(rose);
+                        rose.Top = 100;
+                        rose.Left = 100;
+                        rose.AddToParent(glControl1, false);
+                        rose.RoseMoving += new EventHandler<EventArgs>(RoseMoving);
+                        rose.Invalidate();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// get the time index from startTime and EndTime
+        /// </summary>
+        /// <param name="startTime">day</param>
+        /// <param name="endTime">day</param>
+        /// <param name="start">index of start TIme</param>
+        /// <param name="end">index of end time</param>
+        private void GetTimeIdx(double startTime, double endTime, ref int start, ref int end)
+        {
+            // Clamps the requested range to the stored output times. start becomes the last index
+            // whose time is at or before startTime, and end becomes the last index at or before
+            // endTime. Example: with times 0,1,2,3 and range 0.5 to 2.5, start is 0 and end is 2.
+            // Both are left unchanged when no time qualifies. Times must be ascending.
+            if (startTime < this.m_model.Results.Times[0])
+            {
+                startTime = this.m_model.Results.Times[0];
+            }
+            if (endTime > this.m_model.Results.Times[this.m_model.Results.Times.Length - 1])
+            {
+                endTime = this.m_model.Results.Times[this.m_model.Results.Times.Length - 1];
+            }
+            for (int i = 0; i < this.m_model.Results.Times.Length; i++)
+            {
+                if (this.m_model.Results.Times[i] <= startTime)
+                {
+                    start = i;
+                }
+                if (!(this.m_model.Results.Times[i] <= endTime))
+                {
+                    break;
+                }
+                end = i;
+            }
+        }
+
+        /// <summary>
+        /// Asks for a start and stop day, converts them to result indices, and opens a chart of the
+        /// depth-over-time contour at the cell for the layer's parameter.
+        /// </summary>
+        private void ShowTimeSeriesContour(EFDC.Cell cell, EFDC_Layer layer)
+        {
+            if ((this.m_model.Results.Times == null) || (this.m_model.Results.Times.Length < 1))
+            {
+                EVRALIX.Common.SystemHelpers.DialogService.Show("There is no Output result data to plot!");
+                return;
+            }
+            // These defaults remain only if GetTimeIdx matches no time.
+            int startTimeIdx = 1;
+            int endTimeIdx = 10;
+            string title = "Time Series Contour Start/Stop (i,j=" + cell.Col + "," + cell.Row + ")";
+            double startTime = this.m_model.Results.Times[0];
+            double endTime = this.m_model.Results.Times[this.m_model.Results.Times.Length - 1];
+            EE_General.GenOpts.Caption = title;
+            EE_General.GenOpts.nOpts = 2;
+            EE_General.GenOpts.Prompt = new string[EE_General.GenOpts.nOpts];
+            EE_General.GenOpts.Def = new string[EE_General.GenOpts.nOpts];
+            EE_General.GenOpts.DefToolTips = new string[EE_General.GenOpts.nOpts];
+            EE_General.GenOpts.Prompt[0] = "Start Extraction (day):";
+            EE_General.GenOpts.Prompt[1] = "Stop Extraction (day):";
+            EE_General.GenOpts.Def[0] = startTime.ToString("F3");
+            EE_General.GenOpts.Def[1] = endTime.ToString("F3");
+            EVRALIX.frmOptionView view = new EVRALIX.frmOptionView(null, false);
+            this.SetControlCenter(view);
+            // Closing the dialog any way other than OK or Cancel keeps the full output range. Text
+            // that does not parse as a number sets that time to 0, which the clamp then raises to
+            // the first output time.
+            if (view.ShowDialog(this) == DialogResult.OK)
+            {
+                double.TryParse(EE_General.GenOpts.Def[0], out startTime);
+                double.TryParse(EE_General.GenOpts.Def[1], out endTime);
+            }
+            else if (view.DialogResult == DialogResult.Cancel)
+            {
+                return;
+            }
+            GetTimeIdx(startTime, endTime, ref startTimeIdx, ref endTimeIdx);
+            this.Cursor = Cursors.WaitCursor;
+            EFDC.EE_TSContour ctr = new EFDC.EE_TSContour(startTimeIdx, endTimeIdx, cell, layer, this.m_model);
+            // No chart opens when the contour returns no values; only the wait cursor is reset.
+            if (ctr.RetValues == null || ctr.RetValues.Count == 0)
+            {
+                this.Cursor = Cursors.Default;
+                return;
+            }
+            frmPlotTS fr = new frmPlotTS(this.MdiParent, this.m_model);
+
+            if (this.m_parent is frmMain) (this.m_parent as frmMain).SetEventPlotEEChart(fr);
+
+            fr.ShowbtnCountour(true);
+            EFDCChart oChart = fr.EFDC_Chart;
+
+            oChart.BottomAxis.Title.Text = "Time";
+            EFDCSeries series = new EFDCSeries(oChart);
+
+            series.XAxis = new ChartAxis(oChart,
+                DockStyle.Bottom, true,
+                "Time",
+                new Common.UnitConversion.Units[] 
+                    { 
+                        new Common.UnitConversion.UnitTimeDay(),
+                        new Common.UnitConversion.UnitTimeDay()
+                    });
+            // These two points only span the axes, from the first time at height 0 to the last
+            // time at the maximum elevation; the contour itself supplies the plotted data.
+            series.Add(this.m_model.Results.Times[startTimeIdx], 0.0);
+            series.Add(this.m_model.Results.Times[endTimeIdx], ctr.ElevMax);
+            series.YAxis = new ChartAxis(oChart,
+                DockStyle.Left, true,
+                "Height Above Bottom",
+                new Common.UnitConversion.Units[] 
+                    { 
+                        new Common.UnitConversion.UnitLengthMeter(),
+                        new Common.UnitConversion.UnitLengthFoot()
+                    });
+            series.YAxis.ModelUnits = this.m_model.Parameters[EFDC.Parameters.Elevation].ModelUnits;
+            series.YAxis.DisplayUnits = this.m_model.Parameters[EFDC.Parameters.Elevation].DisplayUnits;
+            series.Title = layer.Parameter.Desc;
+            series.IsShowContour = true;
+            series.Contour = ctr;
+            oChart.Add(series);
+            fr.MdiParent = this.MdiParent;
+            fr.EFDC_Chart.MainTitle.Text = this.m_model.Title;
+            fr.EFDC_Chart.SubTitle.Visible = false;
+            fr.EFDC_Chart.Legend.Title.Text = layer.NameWithUnits;
+            fr.EFDC_Chart.Legend.SubTitle.Text = "i=" + cell.Col + ", j=" + cell.Row;
+            fr.UpdateAxis(true, false, false);
+            this.Cursor = Cursors.Default;
+            if (this.diag != null)
+            {
+                this.diag.Text = "Ready...";
+            }
+            Common.Utilities.SetControlCenter(this, fr);
+            fr.Show();
+        }
+
+    }
+}

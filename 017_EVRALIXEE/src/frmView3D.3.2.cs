@@ -1,0 +1,694 @@
+using EVRALIX.Common;
+using EVRALIX.Common.Data;
+using EVRALIX.Common.Drawing;
+using EVRALIX.Common.Geometry;
+using EVRALIX.Common.Geospatial;
+using EVRALIX.Common.Mapping;
+using EVRALIX.Common.OpenGL;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.TimeHelpers;
+using EVRALIX.Common.Tree;
+using EVRALIX.Common.Utils;
+using EVRALIX.Common.ViewLayers;
+using EVRALIX.Controls;
+using EVRALIX.EFDC;
+using EVRALIX.EFDC.Export;
+using EVRALIX.EFDC.ToolButtons;
+using EVRALIX.Interfaces;
+using EVRALIX.Windows.Forms.Charts;
+using EEChart.Components;
+using OpenTK.Mathematics;
+using ProjNet.CoordinateSystems;
+using ProjNet.CoordinateSystems.Transformations;
+using ProjNet.Geometries;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Wrapper;
+
+
+namespace EVRALIX.EE
+{
+    public partial class frmView3D : frmBase, IFormTimeUpdater
+    {
+        //==============================
+        // GetCompareModelsVolume
+        //
+        // Reads in the EFDC data for the updated compare model cell volume computations
+        //==============================
+        private void GetCompareModelsVolume(CompositeLayerVolume layer, double time)
+        {
+            // Fixed-time and hidden layers keep their current data, so nothing is reloaded for
+            // them.
+            if (layer.FixedTime || !layer.IsVisible) return;
+
+            double[] times;
+            TimeComparer tc = new TimeComparer(m_manager.TimeArray.Tolerance);
+            int idx = 0;
+            // Falls back to the model start time when the parameter has no time list.
+            double t = m_model.Timing.TBEGIN;
+            // idx comes back as the position in times that matches the requested time.
+            times = m_model.GetTimes(layer.Parameter.ID, time, out idx, false, diag, layer.ClassOption);
+            if (times != null)
+                t = times[idx];
+            // Skips the reload only when the layer already holds this time. An index of 0 always
+            // reloads, so the first record is bound again each time it is asked for.
+            if (idx != 0 && tc.Equals(layer.Time, time))
+                return;
+            if (times != null)
+            {
+                // A requested time before the first or after the last stored time is pinned to
+                // index 0. t, however, keeps the value read from times[idx] above.
+                if (tc.Compare(time, times[0]) == -1 || tc.Compare(times[times.Length - 1], time) == -1) idx = 0;
+            }
+            // The volume needs a level to build from, so a missing level defaults to layer 0.
+            if (layer.Level == null)
+                layer.Level = ((int)0);
+            EFDC_Layer baseLayer = layer.BaseLayer;
+            // The base and secondary layers get the same t and idx, so the compared volume is
+            // built from matching snapshots.
+            EFDC_Layers.ChangeViewOptions3D(m_viewer, baseLayer.ID, baseLayer.Model,
+                baseLayer.Parameter.ID, t, idx, ref baseLayer, null, diag, false);
+            EFDC_Layer subLayer = layer.SecondaryLayer;
+            EFDC_Layers.ChangeViewOptions3D(m_viewer, subLayer.ID, subLayer.Model,
+                subLayer.Parameter.ID, t, idx, ref subLayer, null, diag, false);
+            // Runs only after both layers are rebound, because it combines their data.
+            layer.AssignData_Volume();
+        }
+        //==============================
+        // timeControl2_ItemClicked
+        //
+        // 
+        //==============================
+        private void timeControl2_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
+        {
+            // Without a time list there is no time to step to.
+            if (timeControl1.TimeArray.Times == null)
+                return;
+            UpdateTime(true, timeControl1.Value, timeControl1.Play);
+        }
+        private void timerTracking_Tick(object sender, EventArgs e)
+        {
+            ReDraw();
+            // Stopping after the redraw makes this tick act as a one-shot delayed repaint.
+            timerTracking.Stop();
+        }
+
+        //==============================
+        // LayerControl_SelectLayer
+        //
+        // 
+        //==============================
+        private void LayerControl_SelectLayer(object sender, EventArgs e)
+        {
+            ControlsIC();
+        }
+
+        //==============================
+        // ControlsIC
+        //
+        // 
+        //==============================
+        public void ControlsIC()
+        {
+            OverlayLayer flight_layer = layerControl1.SelectedLayer as OverlayLayer;
+            // The camera path's visibility in the layer list drives whether the flight path is
+            // drawn.
+            if (flight_layer != null && flight_layer.Type == LayerType.CameraPath)
+            {
+                m_flight.ShowPath = flight_layer.IsVisible;
+            }
+
+            EFDC_Layer el=layerControl1.SelectedLayer as EFDC_Layer;
+            if (el == null)
+                return;
+
+            // && binds tighter than ||. PropWashMeshLayer and ShipTrackLayer therefore always take
+            // this branch, whatever the global-time setting, visibility or fixed time.
+            if (!timeControl1.UseGlobal && el.IsVisible && !el.FixedTime &&
+                (el is LPTLayer || el is EE_Surface || el is EE_Vector2D || el is EE_Layer3D) ||
+                (el is PropWashMeshLayer || el is ShipTrackLayer))
+            { // Use the layer times in favor of the Pre-Set Times
+                // This flag stays true while the time array is swapped and the layer data is
+                // rebound.
+                m_IsInProgress = true;
+                // The layer takes the control's current index before the control is given the
+                // layer's own times.
+                el.TimeIdx = timeControl1.Index;
+                // The Julian display setting is saved and restored, so swapping in the layer's
+                // time array does not change how times are shown.
+                bool isJ = timeControl1.TimeArray.IsJulian;
+                timeControl1.SetTimeArray(m_manager, GetTimeArray(el.Parameter.ID), el.TimeIdx);
+                timeControl1.TimeArray.IsJulian = isJ;
+
+                // Converts the control's date into days since the model base date. For example, 36
+                // hours after DateBase gives 1.5.
+                double time = timeControl1.Value.Subtract(m_model.Timing.DateBase).TotalDays;
+                BindLayerData(el, time, false);
+                m_IsInProgress = false;
+            }
+            else if (!el.IsVisible)
+            {   // added 11.28.17.. otherwise negative numbers show up.
+                // Hides the cell readout of a hidden layer, then falls back to the layer-based
+                // times.
+                lblCellInfo.Visible = false;
+                SetTimeControlByLayerTimes();
+            }
+
+            glControl1.Invalidate();
+        }
+
+        #region Method Bindings
+
+        //==============================
+        // Layer_ViewExtent
+        //
+        // event handler from each layer sent to the viewer in order to set the viewing
+        // bounds properly. called while loading each layer.
+        //==============================
+        public void Layer_ViewExtent(Object sender, EventArgs e)
+        {
+            EVRALIX.Bounds bounds;
+            // The sender is the new extent itself. A sender of any other type throws
+            // InvalidCastException.
+            bounds = (EVRALIX.Bounds)sender;
+            m_bounds = bounds;
+            ViewExtent();
+        }
+
+        //==============================
+        // OpenLayer_Click
+        //
+        // 
+        //==============================
+        private void OpenLayer_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                OpenFileDialog diag = new OpenFileDialog();
+                diag.Title = "Open External Layer";
+                diag.Filter = "Overlay Files (*.p2d;*.ldb;*.bln;*.xyz;*.dat;*.txt;*.shp;*.mif;*.kml;*.kmz)"
+                                + "|*.p2d;*.ldb;*.bln;*.xyz;*.dat;*.txt;*.shp;*.mif;*.kml;*.kmz"
+                                + "|Point Scatter (XYZ) Data (*.xyz, *.p2d, *.txt, *.dat)|*.xyz;*.p2d;*.txt;*.dat"
+                                + "|Label Files(*.lbl,*.xyz,*.dat,*.txt)|*.lbl;*.xyz;*.dat;*.txt"
+                                + "|ADCP Data|*.adcp;*.plt;*.txt"
+                                + "|Georeferenced Images|*.geo;*.jgw;*.jpgw;*.tfw;*.pgw;*.bpw;*.igw;*.j2w;*.sdw"
+                                + "|DEM Data|*.txt;*.asc;*.grd;*.tb2"
+                                + "|Grid+ (*.gpc;*.cvl)|*.gpc;*.cvl"
+                                + "|Delft3D RGF Grid (*.grd)|*.grd"
+                                + "|3D Overlay Objects|*.dae;*.obj;*.stl;*.ply;*.3mf";
+                diag.FilterIndex = 1;
+                diag.InitialDirectory = EVRALIX.Common.SystemHelpers.FolderSettings.GetWorkingFolder();
+                diag.RestoreDirectory = true;
+
+                if (m_model.UTMZ == 0)
+                    Projection.UtmZone(m_model.Longitude, m_model.Latitude);
+
+                if (diag.ShowDialog(this) == DialogResult.OK)
+                {
+                    // Stays 0 for filter 10 (3D overlay objects), which has no case below.
+                    LayerType type = 0;
+
+                    // FilterIndex is 1-based. Index 1, the combined overlay filter, loads as a 2D
+                    // polygon type.
+                    switch (diag.FilterIndex)
+                    {
+                        case 1:
+                            type = LayerType.Polygon2D;
+                            break;
+
+                        case 2:
+                            type = LayerType.Polyline;
+                            break;
+
+                        case 3:
+                            type = LayerType.Labels;
+                            break;
+
+                        case 4:
+                            type = LayerType.ADCP;
+                            break;
+
+                        case 5:
+                            type = LayerType.Raster;
+                            break;
+
+                        case 6:
+                            type = LayerType.DEM;
+                            break;
+
+                        case 7:
+                            type = LayerType.Tin;
+                            break;
+
+                        case 8:
+                            type = LayerType.Grid;
+                            break;
+
+                        case 9:
+                            type = LayerType.VectorMesh;
+                            break;
+                    }
+
+                    bool change_z = true;
+                    switch (diag.FilterIndex)
+                    {
+                        // Label files use their own loader. When a non-default projection is
+                        // active and the file has no spatial reference, the user is asked for its
+                        // coordinate system.
+                        case 3:
+                            Layer labelLayer = m_layers.LoadLabelFile(m_viewer, diag.FileName, _modelCoordSys, Layer_ViewExtent, change_z, true);
+                            if (!Projection.ProjectionDefault && !labelLayer.IsSpatialRef)
+                            {
+                                frmProjection frm = new frmProjection(_modelCoordSys, m_model.UTMZ, m_model.Grid.ISWGS84);
+                                Utilities.SetControlCenter(this, frm);
+                                if (frm.ShowDialog() == DialogResult.OK)
+                                    labelLayer.SetCoordSys(frm.CoordSys, false);
+                            }
+                            layerControl1.Layers = m_layers;
+                            glControl1.Invalidate();
+                            break;
+
+                        case 4:
+                            m_layers.LoadDataFileADCP(m_viewer, diag.FileName, Path.GetFileNameWithoutExtension(diag.FileName),
+                                _modelCoordSys, Layer_ViewExtent, change_z, add_neg_z: true);
+                            layerControl1.Layers = m_layers;
+                            glControl1.Invalidate();
+                            break;
+
+                        case 9: //VectorMesh
+                            // The model's start and end times are passed to the layer list before
+                            // the time-varying mesh is loaded.
+                            m_layers.TakeTime(m_model.Timing.TBEGIN, m_model.Timing.TEND);
+                            // The mesh is offset by the grid centroid, cast to float for OpenTK.
+                            var offsetIn = new Vector3((float)m_model.Grid.Centroid.X, (float)m_model.Grid.Centroid.Y, (float)m_model.Grid.Centroid.Z);
+                            m_layers.LoadVectorDAEFile(m_viewer, diag.FileName, Path.GetFileNameWithoutExtension(diag.FileName),
+                                LayerType.VectorMesh, _modelCoordSys, null, offsetIn, change_z, add_neg_z: true);
+                            layerControl1.Layers = m_layers;
+                            glControl1.Invalidate();
+                            break;
+
+                        // Covers filter indexes 1, 2 and 5 to 8, plus 10 with type 0.
+                        default:
+                            if (type == LayerType.DEM)
+                            {
+                                DemLayer lay;
+                                lay = (DemLayer)m_layers.LoadLayerFromFile(m_viewer, type, diag.FileName,
+                                    _modelCoordSys, Layer_ViewExtent, change_z, true, new Func<double, double, float>(m_model.GetBottom), true, null);
+                                // SinkDEM handles the DEM's sink event.
+                                lay.OnSink += new EventHandler(SinkDEM);
+                                if (!Projection.ProjectionDefault && !lay.IsSpatialRef)
+                                {
+                                    frmProjection frm = new frmProjection(_modelCoordSys, m_model.UTMZ, m_model.Grid.ISWGS84);
+                                    Utilities.SetControlCenter(this, frm);
+                                    if (frm.ShowDialog() == DialogResult.OK)
+                                        lay.SetCoordSys(frm.CoordSys, false);
+                                }
+
+                            }
+                            else
+                            {
+                                Layer lay = m_layers.LoadLayerFromFile(m_viewer, type, diag.FileName, _modelCoordSys,
+                                    Layer_ViewExtent, change_z, true, null, true, null);
+                                if (!Projection.ProjectionDefault && !lay.IsSpatialRef)
+                                {
+                                    frmProjection frm = new frmProjection(_modelCoordSys, m_model.UTMZ, m_model.Grid.ISWGS84);
+                                    Utilities.SetControlCenter(this, frm);
+                                    if (frm.ShowDialog() == DialogResult.OK)
+                                        lay.SetCoordSys(frm.CoordSys, false);
+                                }
+
+                            }
+                            layerControl1.Layers = m_layers;
+                            glControl1.Invalidate();
+                            break;
+                    }
+                    // The working folder is saved only after a load that did not throw. Any
+                    // exception skips this step.
+                    FolderSettings.SetWorkingFolder(Path.GetDirectoryName(diag.FileName));
+                }
+            }
+            catch (Exception ex)
+            {
+                // Every load or dialog error ends here as a message box. Nothing is rethrown.
+                DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+        #endregion
+
+
+        #region Viewer Method
+
+        //==============================
+        // ViewSide
+        //
+        // sets the viewing direction to face the model from above or from one of the 4 sides
+        // 0 = view from above
+        // 1 = see the left side
+        // 2 = see the right side
+        // 3 = see from one end
+        // 4 = see from opposite end
+        //==============================
+        public void ViewSide(int tag)
+        {
+            Vector3 loc = m_viewer.Camera.Position;
+            Vector3 cen = m_viewer.Camera.Reference;
+            // The current camera-to-reference distance is kept, so a preset view keeps the present
+            // zoom.
+            double dist = Vector3.Distance(loc, cen);
+
+            switch (tag)
+            {
+                // Unknown tags return before the invalidate, so the view is left unchanged.
+                default:
+                    return;
+
+                case 0: // View from above the reference point
+                    // The camera is placed straight above the reference point, at the same
+                    // distance as before.
+                    loc = cen + new Vector3(0, 0, (float)(dist));
+                    m_viewer.LookAt(cen, (Vector3)loc);
+                    break;
+
+                case 1: // Left Side = 90 about Z
+                    // The camera sits at -dist along X. The later vectors set the left-side
+                    // orientation described in the header.
+                    m_viewer.Camera.SetView(new Vector3((float)-dist, 0, 0), -Vector3.UnitY, Vector3.UnitZ, -Vector3.UnitX);
+                    break;
+
+                case 2: // Right Side = -90 about Z
+                    m_viewer.Camera.SetView(new Vector3((float)dist, 0, 0), Vector3.UnitY, Vector3.UnitZ, Vector3.UnitX);
+                    break;
+
+                case 3: // Min Side = 0 about Z (plus 180 about Y) Since top is flat this should be equal to 1/2 way between 0, -90
+                    m_viewer.Camera.SetView(new Vector3(0, (float)-dist, 0), Vector3.UnitX, Vector3.UnitZ, -Vector3.UnitY);
+                    break;
+
+                case 4: // Max Side = 180 about Z
+                    m_viewer.Camera.SetView(new Vector3(0, (float)dist, 0), -Vector3.UnitX, Vector3.UnitZ, Vector3.UnitY);
+                    break;
+            }
+            glControl1.Invalidate();
+        }
+        //==============================
+        // ViewFullExtent
+        //
+        // 
+        //==============================
+        public void ViewFullExtent()
+        {
+            // Resets the camera to look at the origin from +Z.
+            m_viewer.LookAt(new Vector3(0, 0, 0), new Vector3(0, 0, 1));
+            glControl1.Invalidate();
+            this.Cursor = Cursors.Default;
+        }
+
+        //==============================
+        // ViewExtent
+        //
+        // 
+        //==============================
+        public void ViewExtent()
+        {
+            // Before GL is loaded, the extent is only stored in m_bounds. InitializeView applies
+            // it later.
+            if (!gl_loaded)
+                return;
+            // m_bounds is in model coordinates and is transformed into viewer space before it is
+            // assigned.
+            m_viewer.Bounds.Assign(m_bounds.Transform(_toViewer));
+            // The GL context must be current before SetView touches the viewport.
+            glControl1.MakeCurrent();
+            m_viewer.SetView(glControl1.ClientRectangle, false);
+            glControl1.Invalidate();
+        }
+
+        //==============================
+        // InitializeView
+        //
+        // initialize the viewer once the GL is loaded with all
+        // options and positions set.
+        //==============================
+        public void InitializeView()
+        {
+            EVRALIX.Bounds bounds = m_bounds.Transform(_toViewer);
+            m_viewer.Bounds.Assign(bounds);
+            m_viewer.SetView(glControl1.ClientRectangle, false);
+
+            // Default layers are added between the first SetView and UpdateBounds, so their
+            // extents are included in the final bounds.
+            AddDefaultLayers();
+
+            m_viewer.UpdateBounds();
+            glControl1.Invalidate();
+
+            this.layerControl1.Location = new Point(5, 5);
+            this.lblCellInfo.Visible = false;
+            // The cell info label sits right of the layer control, with a 10 pixel gap from its
+            // edge.
+            this.lblCellInfo.Location = new Point(this.layerControl1.Width + 10, 5);
+
+        }
+        //==============================
+        // ChangeFormStyle
+        //
+        // 
+        //==============================
+        public void ChangeFormStyle(bool show)
+        {
+            this.FormBorderStyle = show ? FormBorderStyle.Sizable : FormBorderStyle.None;
+
+            timeControl1.Visible = show;
+            statusStrip1.Visible = show;
+            ReDraw();
+        }
+
+        //==============================
+        // ReDraw
+        //
+        // flags the layers to re-draw
+        //==============================
+        public void ReDraw(bool flag = false)
+        {
+            // true forces an immediate synchronous paint through Refresh. false instead recomputes
+            // the view for the current client size and queues a paint.
+            if (flag)
+            {
+                glControl1.Invalidate();
+                glControl1.Refresh();
+            }
+            else
+            {
+                m_viewer.SetView(glControl1.ClientRectangle, false);
+                glControl1.Invalidate();
+            }
+        }
+        //==============================
+        // ResetDrawLayers
+        //
+        // purpose: resets the layers to be redrawn.  viewport dimensions changed.
+        //==============================
+        private void ResetDrawLayers(bool reset = false)
+        {
+            for (int i = 0; i < m_layers.Count; i++)
+                if (m_layers[i] is Layer)
+                {
+                    Layer layer = (Layer)m_layers[i];
+                    // reset is written to every layer, so false clears IsReDrawn on all of them.
+                    layer.IsReDrawn = reset;
+                    if (reset)
+                        layer.ReDraw();
+                }
+        }
+
+        // in order to prevent the 3D space being populated by all the 2D data
+        // they will be held in a separate layer and rendered underneath and behind
+        // from a low to heigh sea level.  This is done in order to be visible to
+        // the viewer AND not to be influenced by the 3D depth buffers
+
+        //==============================
+        // DrawRasters
+        //
+        // 
+        //==============================
+        public void DrawRasters()
+        {
+            // Walking the list backwards draws the first-listed raster last, so it lands on top.
+            for (int i = m_layers.Count - 1; i >= 0; i--)
+            { // Reverse Order of Raster Images to ensure application
+                if(m_layers[i] is GeoImageLayer)
+                    (m_layers[i] as GeoImageLayer).Draw(m_viewer);
+                else if (m_layers[i] is DemLayer)
+                    (m_layers[i] as DemLayer).Draw3D(m_viewer); 
+                else if (m_layers[i] is RasterLayer)
+                    (m_layers[i] as RasterLayer).Draw(m_viewer);
+                else if (m_layers[i] is TinLayer)
+                    (m_layers[i] as TinLayer).Draw(m_viewer);
+            }
+
+        }
+
+        //==============================
+        // DrawVectors
+        //
+        // 
+        //==============================
+        public void DrawVectors()
+        {
+            for (int i = 0; i < m_layers.Count; i++)
+            {
+                object ly = m_layers[i];
+                // Every entry is cast to Layer, so a non-Layer entry would throw here.
+                if (!((Layer)ly).IsVisible) continue;
+                if(ly is EE_Volume)
+                    (ly as EE_Volume).Draw3D(m_viewer);
+                else if (ly is EE_Surface)
+                {
+                    // Bottom-parameter surfaces are left for the second pass.
+                    if ((int)(ly as EE_Surface).Parameter.ID != (int)OPTCONTOUR_IDC.BOTTOM)
+                        (ly as EE_Surface).Draw3D(m_viewer);
+                }
+                else if (ly is EE_Layer3D)
+                {
+                    if ((int)(ly as EE_Layer3D).Parameter.ID != (int)OPTCONTOUR_IDC.BOTTOM)
+                        (ly as EE_Layer3D).Draw3D(m_viewer);
+                }
+                else if (ly is OverlayLayer)
+                    (ly as OverlayLayer).Draw3D(m_viewer);
+                else if (ly is GridLayer)
+                    (ly as GridLayer).Draw3D(m_viewer);
+                else if (ly is MaskLayer)
+                    (ly as MaskLayer).Draw3D(m_viewer);
+                else if (ly is LPTLayer)
+                    (ly as LPTLayer).Draw3D(m_viewer);
+                else if (ly is EE_Vector3D)
+                    (ly as EE_Vector3D).Draw3D(m_viewer); // From 3D
+                else if (ly is EFDC_Layer)
+                    (ly as EFDC_Layer).Draw3D(m_viewer);
+                else if (ly is Layer &&
+                    !(ly is GeoImageLayer ||
+                      ly is DemLayer ||
+                      ly is RasterLayer ||
+                      ly is TinLayer))
+                    (ly as Layer).Draw3D(m_viewer);
+            }
+            // Display Bottom Layer Last for Transparency
+            for (int i = 0; i < m_layers.Count; i++)
+            {
+
+                object ly = m_layers[i];
+                if (!((Layer)ly).IsVisible) continue;
+                if (ly is EE_Surface)
+                {
+                    if ((int)(ly as EE_Surface).Parameter.ID == (int)OPTCONTOUR_IDC.BOTTOM)
+                        (ly as EE_Surface).Draw3D(m_viewer);
+                }
+                else if (ly is EE_Layer3D)
+                {
+                    if ((int)(ly as EE_Layer3D).Parameter.ID == (int)OPTCONTOUR_IDC.BOTTOM)
+                        (ly as EE_Layer3D).Draw3D(m_viewer);
+                }
+            }
+        }
+        //==============================
+        // GetFlightPathLayer
+        //
+        // 
+        //==============================
+        public OverlayLayer GetFlightPathLayer(out int cnt)
+        {
+            // If several camera-path layers exist, the last one in the list is returned.
+            OverlayLayer flightPath = null; // Ensure just one flight path...
+            for (int i = 0; i < m_layers.Count; i++)
+            {
+                object ly = m_layers[i];
+                if ((ly is OverlayLayer) && (ly as OverlayLayer).Type == LayerType.CameraPath)
+                    flightPath = (OverlayLayer)ly;
+            }
+            // cnt is the total number of layers, not the number of flight paths.
+            cnt = m_layers.Count;
+            return flightPath;
+        }
+        public void DrawFlightPath(View3D viewer, bool selectionMode = false)
+        {
+            // Nothing is drawn or created while the path is hidden.
+            if (!m_flight.ShowPath) return;
+
+            OverlayLayer flightPath = null; // Ensure just one flight path...
+            for (int i = 0; i < m_layers.Count; i++)
+            {
+                object ly = m_layers[i];
+                if (ly is OverlayLayer && (ly as OverlayLayer).Type == LayerType.CameraPath)
+                    flightPath = (OverlayLayer)ly;
+            }
+            // When no camera-path layer exists, one is built from the flight file and added to the
+            // layers.
+            if (flightPath == null)
+            {
+                flightPath = new OverlayLayer(m_viewer, true);
+                flightPath.SetCoordSys(_coordSys, false);
+                flightPath.ReadFromFile(m_flight.FileName, true);
+                flightPath.Name = String.Format("Flight Path ({0})", Path.GetFileName(m_flight.FileName));
+
+                flightPath.Type = LayerType.CameraPath;
+                // A file with no objects returns before the layer is added, so the file is read
+                // again on the next call.
+                if (flightPath.Objects == null || flightPath.Objects.Count <= 0) return;
+                List<Polyline3D> points = new List<Polyline3D>();
+                for (int i = 0; i < flightPath.Objects.Count; i++)
+                {
+                    object obj = flightPath.Objects[i];
+                    if (obj is Polyline3D)
+                    {
+                        Polyline3D path = obj as Polyline3D;
+                        if (path.PointCount > 2)
+                            points.Add(path);
+                    }
+                }
+                points.Add(m_flight.Path); // Add Camera Movement
+                flightPath.FileName = m_flight.FileName;
+                m_layers.AddLayer(flightPath);
+                // The path's extent is merged into the model bounds.
+                m_bounds.Check(flightPath.Bounds);
+            }
+            // Always true here, because of the early return at the top.
+            if (m_flight.ShowPath)
+            {
+                flightPath.IsVisible = m_flight.ShowPath;
+                // Any Smooth value above 0 turns smoothing on.
+                flightPath.IsSmooth = m_flight.Smooth > 0;
+                flightPath.Draw3D(m_viewer);
+            }
+        }
+
+        //==============================
+        // DrawTexts
+        //
+        // 
+        //==============================
+        public void DrawTexts()
+        {
+            // Label layers are drawn last-to-first, so the first-listed layer ends up on top.
+            for (int i = m_layers.Count - 1; i >= 0; i--)
+            { // Reverse Order of Label Layers
+                object ly = m_layers[i];
+                if (ly is LabelLayer)
+                { // Changed for Hydrographs to project into 3D Space 12.29.2016
+                    (ly as LabelLayer).IsView3D = true;
+                    (ly as LabelLayer).Draw(m_viewer);
+                    (ly as LabelLayer).IsView3D = false;
+                }
+            }
+            // 3D text is drawn through the model-to-viewer transform after the label layers, and
+            // the watermark is drawn last.
+            m_viewer.DrawText3D(_toViewer);
+            DrawWatermarkOverlay();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,852 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Timers;
+using OpenTK.Mathematics;
+using OpenTK.Graphics.OpenGL;
+using EVRALIX.Controls;
+using EVRALIX.EFDC;
+using EVRALIX.Common;
+using EVRALIX.Common.Graphics;
+using EVRALIX.Common.Graphics.Settings;
+using EVRALIX.Common.OpenGL;
+using EVRALIX.Common.OpenGL.Graphics;
+using EVRALIX.Common.ViewLayers;
+using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.SystemHelpers.Controls;
+using ProjNet.CoordinateSystems;
+using ProjNet.CoordinateSystems.Transformations;
+using System.Threading;
+
+namespace EVRALIX.EE
+{
+    /// <summary>
+    /// Summary description for frmView3D.
+    /// </summary>
+    public partial class frmView3D : frmBase, EVRALIX.Interfaces.IFormTimeUpdater
+    {
+        /// <summary>Name of form title bar.</summary>
+        protected string m_Name = "3D View";
+        /// <summary>List of TimeFrames</summary>
+        protected List<TimeFrame> m_frames;
+        /// <summary>True if isGeographic else false</summary>
+        protected bool _isGeographic = true;
+        /// <summary>Culture used for formatting.</summary>
+        protected System.Globalization.CultureInfo m_culture_info = new System.Globalization.CultureInfo("en");
+        /// <summary>Legend.</summary>
+        protected EE_Legend m_legend;
+        /// <summary>Mouse wheel/button flag.</summary>
+        protected bool m_mousewheel;
+        /// <summary>X screen position of mouse</summary>
+        protected int m_oldX;
+        /// <summary>Y screen position of mouse</summary>
+        protected int m_oldY;
+        /// <summary>Flag to determine to track mouse position.</summary>
+        protected bool m_MoveCellInfo;
+        /// <summary>Rectangle bounds of desire 3D view window.</summary>
+        protected System.Drawing.Size m_ResolutionSize = new Size();
+        /// <summary>Parent for this form.</summary>
+        protected Form m_parent;
+        /// <summary>EFDC manager.</summary>
+        protected ModelManager m_manager;
+        /// <summary>Layer manager.</summary>
+        protected EFDCLayerManager m_layers;
+        /// <summary>Viewable area within the graphics window.</summary>
+        protected Bounds m_bounds = new Bounds();
+        /// <summary>Defines the current viewing orientation including position, rotation angles,
+        /// center of rotation.</summary>
+        protected View3D m_viewer = new View3D();
+        /// <summary>Defines the coordinate system for display.</summary>
+        protected ProjNet.CoordinateSystems.CoordinateSystem _viewCoordSys;
+        /// <summary>Defines the coordinate system for the model.</summary>
+        protected ProjNet.CoordinateSystems.CoordinateSystem _modelCoordSys;
+        /// <summary>Coordinate system.</summary>
+        protected ProjNet.CoordinateSystems.CoordinateSystem _coordSys;
+        /// <summary>Defines the transformation to display in UTM.</summary>
+        protected ProjNet.CoordinateSystems.Transformations.ICoordinateTransformation _toUtm;
+        /// <summary>Defines the transformation to from the model to the viewer coordinate system.</summary>
+        protected ProjNet.CoordinateSystems.Transformations.ICoordinateTransformation _toViewer;
+        /// <summary>Defines the transformation to convert from the viewer back to the model.</summary>
+        protected ProjNet.CoordinateSystems.Transformations.ICoordinateTransformation _fromViewer;
+        /// <summary>Tolerance in pixels to select a cell.</summary>
+        protected int m_sel_tol = 4;
+        /// <summary>Previous point when processing a drag event.</summary>
+        protected System.Drawing.Point m_prev = System.Drawing.Point.Empty;
+        /// <summary>Last point when processing last event.</summary>
+        protected System.Drawing.Point m_last = System.Drawing.Point.Empty;
+        /// <summary>Current point.</summary>
+        protected System.Drawing.Point m_current = System.Drawing.Point.Empty;
+        protected object m_selectedLayer;
+        /// <summary>True if opengl is loaded else false.</summary>
+        protected bool gl_loaded;
+        /// <summary>Flag to determine if form is completely being loaded.</summary>
+        protected bool bLoading = true;
+        /// <summary>The EFDC model.</summary>
+        protected EVRALIX.EFDC.Model m_model;
+        /// <summary>True if loaded else false.</summary>
+        protected bool m_IsLoaded = false;
+        /// <summary>True if in progress else false.</summary>
+        protected bool m_IsInProgress = false;
+        protected bool m_selectObject;
+        /// <summary>Current selection.</summary>
+        protected EE_Selection m_selection = new EE_Selection();
+        /// <summary>Current unit system.</summary>
+        protected UnitSystem m_unit;
+        /// <summary>Current mouse operation mode.</summary>
+        protected MouseMode m_active_mode = MouseMode.Orbit;
+        /// <summary>Fly path paramters.</summary>
+        protected FlightOptions m_flight = new FlightOptions();
+        /// <summary>Blanking animation options.</summary>
+        protected AnimateBlankingOptions m_blank = new AnimateBlankingOptions();
+        /// <summary>Flag to verify changes made to view.</summary>
+        protected bool m_view_changed = false;
+        /// <summary>Flag to turn on off rotation about z axis.</summary>
+        protected bool m_IsRotateZ = false;
+        /// <summary>Rotation parameters.</summary>
+        protected AnimateRotationZOptions m_rotateZ = new AnimateRotationZOptions();
+        /// <summary>Timer to automate rotation about z axis.</summary>
+        protected System.Windows.Forms.Timer m_timer;
+
+        /// <summary>Flag to indiciated rotation about the Z axis should be top.</summary>
+        public EventHandler OnRotationZStop;
+        /// <summary>Event for fly path</summary>
+        public EventHandler OnFlyPath;
+        public System.Drawing.Bitmap bmp = null;
+        private System.Drawing.Bitmap _watermarkBmp = null;
+        private CancellationTokenSource tokenSource = new CancellationTokenSource();
+        private int _watermarkTexId = -1;
+        public EVRALIX.EFDC.IODiagnostic diag;
+        private string imgPath;
+        private int frameCount;
+        private System.Windows.Forms.Timer resizeTimer;
+        private System.ComponentModel.IContainer components;
+        private ToolStripContainer toolStripContainer1;
+        private StatusStrip statusStrip1;
+        private LayerControl layerControl1;
+        private Label lblCellInfo;
+        private TimeControl timeControl1;
+        private System.Windows.Forms.Timer timerTracking;
+        private ToolStrip tspView3D;
+        private ToolStripButton btnLayers3D;
+        private ToolStripSeparator toolStripSeparator21;
+        private ToolStripButton btnView3DSettings;
+        private ToolStripButton btnLightSettings;
+        private ToolStripSeparator toolStripSeparator45;
+        private ToolStripButton btnViewExtent3D;
+        private ToolStripButton btn2DHPan;
+        private ToolStripSeparator toolStripSeparator46;
+        private ToolStripButton btnViewXY3D;
+        private ToolStripButton btnViewWE3D;
+        private ToolStripButton btnViewEW3D;
+        private ToolStripButton btnViewSN3D;
+        private ToolStripButton btnViewNS3D;
+        private ToolStripSeparator toolStripSeparator47;
+        private ToolStripButton btnClipI3D;
+        private ToolStripButton btnClipJ3D;
+        private ToolStripButton btnClipK3D;
+        private ToolStripSeparator toolStripSeparator48;
+        private ToolStripButton btnClip3D;
+        private ToolStripButton btnRotateZ;
+        private ToolStripButton btnFly;
+        private ToolStripButton btnOpenLayout;
+        private ToolStripButton btnSaveLayout;
+        private ToolStripStatusLabel toolStripStatusLabel1;
+        private ToolStripProgressBar toolStripProgressBar1;
+        private ToolStripStatusLabel toolStripStatusLabel2;
+        private ToolStripSplitButton toolStripDropDownButton2;
+        private ToolStripMenuItem btn3DTimingFrames;
+        private ToolStripMenuItem btn3DOtherControls;
+        private ToolStripButton btnGraphics;
+        private OpenTK.WinForms.GLControl glControl1;
+
+        public EFDC.Model Model
+        {
+            get { return this.m_model; }
+            set { this.m_model = value; }
+        }
+        public List<EVRALIX.Controls.TimeFrame> TimeFrames
+        {
+            get { return this.m_frames; }
+            set { this.m_frames = value; }
+        }
+        public View3D Viewer
+        {
+            get { return this.m_viewer; }
+            set { this.m_viewer = value; }
+        }
+        public LayerControl LayerControl
+        {
+            get { return this.layerControl1; }
+            set { this.layerControl1 = value; }
+        }
+        public object SelectedLayer
+        {
+            get { return this.layerControl1.SelectedLayer; }
+        }
+        public EE_Selection Selection
+        {
+            get { return this.m_selection; }
+        }
+        public FlightOptions FlighPathOptions
+        {
+            get { return m_flight; }
+            set { m_flight = value; }
+        }
+        public AnimateBlankingOptions AnimateBlankingOptions
+        {
+            get { return m_blank; }
+            set { m_blank = value; }
+        }
+        public event EventHandler<EventArgs> GotoTimeClicked;
+
+        public event EventHandler<EventArgs> SettingTimeFrameClicked;
+        /// <summary>Constructor.</summary>
+        /// <param name="parent">Form that is this child's parent.</param>
+        /// <param name="manager">EFDC/ModelManager containing the selected model.</param>
+        public frmView3D(Form parent, ModelManager manager)
+        {
+            InitializeComponent();
+            this.AutoScaleMode = AutoScaleMode.Inherit;
+
+            this.m_layers = new EFDCLayerManager(this.m_viewer);
+
+            this.m_frames = new List<EVRALIX.Controls.TimeFrame>();
+
+            //Setup the time control for use
+            timeControl1.UseGlobal = true;
+            timeControl1.TimeScroll += new EventHandler(timeControl1_TimeScroll);
+            timeControl1.GlobalChecked += new EventHandler(this.timeControl1_GlobalCheck);
+            timeControl1.OnOption += new EventHandler(this.ChangeTimeOptions);
+            timeControl1.ShowReLoad = false;
+
+            this.layerControl1.OnSelect += new EventHandler(LayerControl_SelectLayer);
+            this.KeyPreview = true;
+            this.diag = new IODiagnostic();
+
+            m_parent = parent;
+
+            //Setup controls
+            this.ControlsIC();
+
+            if (parent.IsMdiContainer)
+            {
+                this.MdiParent = parent;
+            }
+            this.Manager = manager;
+            // The model is read back from the manager after the Manager setter has run, so the
+            // setter must already have set up bounds and coordinate systems.
+            this.m_model = (EFDC.Model)this.m_manager.ActiveModel;
+
+            if (m_parent != null && parent is frmMain)
+            {
+                // The culture comes from the main form only when the parent is that form;
+                // otherwise the "en" culture set on the field stays.
+                this.m_culture_info = ((frmMain)parent).CultureInfo;
+            }
+
+            //Setup title info
+            SetTitles(m_model.Title, m_model.RunTitle);
+            this.m_Name = string.Format("3D View ({0})", m_model.RunID);
+            this.Text = this.m_Name;
+            timeControl1.SetBaseDate(m_model.Timing.DateBase, m_model.Timing.TBEGIN);
+            InitTimer();
+
+            // Map drawing is active only when the model has a nonzero UTM zone.
+            m_viewer.WMP.Active = ( m_model.UTMZ != 0 );
+            _watermarkBmp = (this.m_parent is frmMain) ? ((frmMain)this.m_parent).WaterMark() : null;
+            SetTitles( m_model.ProjectTitle, m_model.RunTitle );
+        }
+        private void AddControls()
+        {
+            toolStripContainer1.Margin = new Padding(0);
+            toolStripContainer1.TopToolStripPanel.RowMargin = new Padding(0);
+            ToolStripPanel panel = this.toolStripContainer1.TopToolStripPanel;
+            int imgSize = this.FontHeight * 2 - toolStripContainer1.Margin.Vertical;
+            tspView3D.AutoSize = false;
+            tspView3D.Height = panel.Height;
+            tspView3D.ImageScalingSize = new Size(imgSize, imgSize);
+            tspView3D.ResumeLayout();
+            tspView3D.AutoSize = true;
+
+            timeControl1.AutoSize = false;
+            timeControl1.Height = panel.Height;
+            timeControl1.ImageScalingSize = new Size(imgSize, imgSize);
+            timeControl1.ResumeLayout();
+            timeControl1.AutoSize = true;
+
+            panel.Controls.Clear();
+            panel.Dock = DockStyle.Top;
+            ToolStripPanelRow row = new ToolStripPanelRow(panel);
+            row.Margin = new Padding(0, 2, 2, 0);
+            row.ToolStripPanel.Controls.Add(this.tspView3D);
+            row.ToolStripPanel.Controls.Add(this.timeControl1);
+            row.ToolStripPanel.Controls.SetChildIndex(this.tspView3D, 0);
+
+            this.tspView3D.Location = new Point(0, 0);
+            this.timeControl1.Location = new Point(this.tspView3D.Left + this.tspView3D.Width + this.tspView3D.Margin.Horizontal, this.tspView3D.Location.Y);
+            panel.Height = this.tspView3D.Height;
+        }
+        private void SetModelCoordSys()
+        {
+            CoordinateTransformationFactory ctFactory = new CoordinateTransformationFactory();
+
+            if (m_model != null)
+            {
+                // The model system is chosen from the UTM zone and the WGS84 flag; when none is
+                // returned, both transforms keep their earlier values.
+                _modelCoordSys = Cartography.GetCoordSys(m_model.UTMZ, (m_model.Grid.ISWGS84 == 1));
+                if (_modelCoordSys != null)
+                {
+                    this._toViewer = ctFactory.CreateFromCoordinateSystems(this._modelCoordSys, this.m_viewer.CoordSys);
+                    this._fromViewer = ctFactory.CreateFromCoordinateSystems(this.m_viewer.CoordSys, this._modelCoordSys);
+                }
+            }
+        }
+        private void SetDisplayCoordSys()
+        {
+            if (this._isGeographic)
+            {
+                this._viewCoordSys = ProjNet.CoordinateSystems.GeographicCoordinateSystem.WGS84;
+            }
+            else
+            {
+                // In projected mode the view uses the model's own system, and the geographic flag
+                // is set again from the grid's WGS84 setting, so the next call may take the other
+                // branch.
+                this._viewCoordSys = this._modelCoordSys;
+                this._isGeographic = (this.m_model.Grid.ISWGS84 == 1);
+            }
+            CoordinateTransformationFactory ctFactory = new CoordinateTransformationFactory();
+
+            if (m_model != null && this._modelCoordSys != null && this.m_model.Grid.ISWGS84 == 1)
+            {
+                int utmZone = m_model.Grid.UtmZone;
+                // A positive zone selects the northern hemisphere form of WGS84 UTM; zero or
+                // negative selects the southern.
+                ProjectedCoordinateSystem wgs84_UTM = ProjectedCoordinateSystem.WGS84_UTM(utmZone, utmZone > 0);
+                this._toUtm = ctFactory.CreateFromCoordinateSystems(this._modelCoordSys, wgs84_UTM);
+            }
+        }		
+
+		/// <summary>Sets overall focus of control.</summary>
+		public void SetFocus()
+		{
+			if(!gl_loaded) return;
+			glControl1.Focus();
+			glControl1.MakeCurrent();
+		}
+        private void InitTimer()
+        {
+            m_timer = new System.Windows.Forms.Timer();
+            m_timer.Interval = 10;
+            // The timer runs from construction, but each tick returns at once until rotation is
+            // switched on.
+            m_timer.Enabled = true;
+            m_timer.Tick += new EventHandler(Timer_Tick);
+        }
+        private void Timer_Tick(object sender, EventArgs e)
+        {
+            ProcessRotationZ();
+        }
+
+        ///<summary>Turns fly path on or off.</summary>
+        public void FlyPath(object sender, EventArgs e)
+        {
+            if (OnFlyPath != null)
+            {
+                OnFlyPath(sender, e);
+            }
+        }
+
+        /// <summary>Animates z rotation</summary>
+        /// <param name="flag">Flag to turn on (true) or off (false) animate rotationz.</param>
+        public bool AnimateRotationZ(bool flag)
+        {
+            if (flag)
+            {
+                using (frmAnimateRotationZ frm = new frmAnimateRotationZ(m_model, m_rotateZ))
+                {
+                    // Rotation starts only when the options dialog returns OK; any other result
+                    // stops the timer and reports false to the caller.
+                    this.m_IsRotateZ = (frm.ShowDialog() == DialogResult.OK);
+                }
+                if (m_IsRotateZ)
+                {
+                    InitializeRotationZ();
+                    m_timer.Start();
+                    return true;
+                }
+                this.RotationZStop(null, null);
+                return false;
+            }
+            else
+            {
+                this.FinalizeRotationZ();
+                return false;
+            }
+        }
+        private void InitializeRotationZ()
+        {
+            // The output size is fixed once per run from the current client size, so every frame
+            // in one video has the same dimensions even if the window is resized meanwhile.
+            m_ResolutionSize = m_rotateZ.VideoOptions.GetResolutionSize(glControl1.ClientSize);
+            m_rotateZ.Reset();
+            // The timer period becomes the rotation delay, so the time between frames follows the
+            // options rather than the 10 ms set in InitTimer.
+            m_timer.Interval = m_rotateZ.Delay;
+            if (m_rotateZ.ToAVI || m_rotateZ.ToMP4)
+            {
+                this.frameCount = 0;
+                this.imgPath = EVRALIX.Common.SystemHelpers.FolderSettings.GetWorkingFolderByGroup(m_model.Hash, EVRALIX.Common.SystemHelpers.FileType.IMG, "");
+                // A per-run subfolder named by the local time to the second keeps each run's
+                // frames apart; two runs started within the same second share a folder.
+                this.imgPath = System.IO.Path.Combine(this.imgPath, System.DateTime.Now.ToString("yyyyMMddHHmmss"));
+                EVRALIX.Common.CommonLib.CreateDirectory(this.imgPath);
+                this.bmp = GetBitmap(m_ResolutionSize, false);
+                // The first frame is written at setup as frame0001.png, so a run always starts
+                // with one image before any rotation step; frameCount stays 0 here.
+                bmp.Save(System.IO.Path.Combine(this.imgPath, "frame" + (this.frameCount + 1).ToString("D4") + ".png"));
+            }
+
+        }
+        private void ProcessRotationZ()
+        {
+            if (!this.m_IsRotateZ)
+            {
+                return;
+            }
+
+            // Rotate() returning false ends the animation: the flag is cleared and the timer
+            // stopped, but no video is built here; building only happens in FinalizeRotationZ.
+            if (m_rotateZ.Rotate())
+            {
+                m_viewer.Rotate(m_rotateZ.Angle, Vector3.UnitZ);
+                if (m_rotateZ.ToAVI || m_rotateZ.ToMP4)
+                {
+                    // The capture is taken after the view is rotated but before the control is
+                    // invalidated, so each saved frame holds the image at the new angle at the
+                    // chosen resolution, which may differ from the on-screen size.
+                    using (System.Drawing.Bitmap bmp = this.GetBitmap(m_ResolutionSize, false))
+                    {
+                        if (m_rotateZ.ToAVI || m_rotateZ.ToMP4)
+                        {
+                            this.frameCount++;
+                            // frameCount is incremented before the name is built and the name adds
+                            // one more, so the first rotated frame becomes frame0002.png and
+                            // follows the frame0001.png saved at setup. The D4 pad keeps names
+                            // sorted up to frame9999; past that the width grows to five digits.
+                            bmp.Save(System.IO.Path.Combine(this.imgPath, "frame" + (this.frameCount + 1).ToString("D4") + ".png"));
+                        }
+                    }
+                }
+                glControl1.Invalidate();
+            }
+            else
+            {
+                this.m_IsRotateZ = false;
+                this.RotationZStop(null, null);
+            }
+        }
+        private void FinalizeRotationZ()
+        {
+            // The video is built from whatever frames sit in imgPath before the timer stops and
+            // the angle resets, so turning rotation off is what turns the saved frames into a
+            // video.
+            m_rotateZ.VideoOptions.CreateVideoFromFrames(imgPath);
+            m_timer.Stop();
+            m_IsRotateZ = false;
+            m_rotateZ.Angle = 0f;
+            m_viewer.StopRotate();
+            this.RotationZStop(null, null);
+        }
+        private void RotationZStop(object sender, EventArgs e)
+        {
+            m_IsRotateZ = false;
+            m_timer.Stop();
+        }
+        public void UpdateTimeInput( DateTime tDatetime, bool play )
+        {
+            UpdateGridLayers();
+            UpdateTime( true, tDatetime, play );
+        }
+        private void GotoTime()
+        {
+            // A model with no result times cannot offer a range, so the dialog is not shown.
+            if (m_model.Results.Times == null) return;
+            if (m_model.Results.Times.Length == 0) return;
+            InputBoxResult result = 
+                InputBox.Show(
+                   "Enter a valid date using either Julian or a Calendar format:\n" +
+                   string.Format("Julian days: {0:F4} to {1:F4}.\nCalendar dates: {2:yyyy-MM-dd HH:mm} to {3:yyyy-MM-dd HH:mm}.\nMilitary formats are supported.\n", 
+                   m_model.Results.Times[0], 
+                   m_model.Results.Times[m_model.Results.Times.Length - 1], 
+                   m_model.Timing.DateBase.AddDays( m_model.Results.Times[0]), 
+                   m_model.Timing.DateBase.AddDays(m_model.Results.Times[m_model.Results.Times.Length-1])),
+                "Go to Date",  this.timeControl1.ToString())
+                ;     
+            if (result.ReturnCode == DialogResult.OK)
+            {
+                // The text is read as Julian days from the base date or as a calendar date, using
+                // the time control's format.
+                DateTime curtime = Utilities.GetDateTime(result.Text, m_model.Timing.DateBase, this.timeControl1.TimeArray.Format);
+                SetTime( curtime );
+            }
+        }
+        /// <summary>Update time property.</summary>
+        /// <param name="timevalue">New time value, with respect to this.TimeControl.TimeArray.DateBase.</param>
+        public void SetTime( DateTime timevalue )
+        {
+            // When global time is on and the main form is the MDI parent, the main form sets the
+            // time so all linked views move together; otherwise only this view's control changes.
+            if ( timeControl1.UseGlobal && this.MdiParent is frmMain )
+            {
+                ((frmMain)this.MdiParent).SetTime( timevalue );
+            }
+            else
+            {
+                timeControl1.SetTime(timevalue);
+            }
+        }
+
+        /// <summary>Makes a screen-coordinates rectangle of view 3D window</summary>
+        public EVRALIX.Common.SystemHelpers.Rect MakeRectangle()
+        {
+            Control owner = this.glControl1;
+            Point p = WinCapture.PointToCurrentScreen(owner, Point.Empty);
+            // The side border is taken as half the width difference; the rest of the height
+            // difference is treated as the top border. For example, a 4 px side border with a 30
+            // px height difference gives vBorder 26.
+            int hBorder = (owner.Width - owner.ClientSize.Width) / 2;
+            int vBorder = owner.Height - owner.ClientSize.Height - hBorder;
+            p.Offset(-hBorder, -vBorder);
+            Point p2 = new Point(p.X + owner.Width, p.Y + owner.Height);
+            return (Rect)new Rectangle(p.X, p.Y, p2.X - p.X, p2.Y - p.Y);
+        }
+
+        private void SetWindowSize()
+        {
+            float dpiX, dpiY, width, height;
+            using (Graphics gfx = this.CreateGraphics())
+            {
+                dpiX = gfx.DpiX; dpiY = gfx.DpiY;
+            }
+            SizeF cSize = this.glControl1.ClientSize;
+            // Window size minus client size is the frame and chrome, added back later so that the
+            // inches entered apply to the drawing area alone.
+            float hByte = this.Width - cSize.Width;
+            float vByte = this.Height - cSize.Height;
+            width = cSize.Width / dpiX; height = cSize.Height / dpiY;
+
+            // Call InputBox Class
+            InputBoxResult result = InputBox.Show(
+                "Enter new window size (width, height) in inches:\n",
+                "Set Window Size For View 3D", string.Format("{0:F2}, {1:F2}", width, height));
+
+            if (result.ReturnCode == DialogResult.OK)
+            {
+                // Commas and spaces both separate the values, so "6, 4", "6 4" and "6,4" all give
+                // two parts; any other count is ignored.
+                string[] parts = result.Text.Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length == 2)
+                {
+                    // A value that fails to parse becomes 0, which gives a drawing area of zero
+                    // size in that direction.
+                    float.TryParse(parts[0], out width);
+                    float.TryParse(parts[1], out height);
+
+                    // Inches times dots per inch gives pixels; for example 5 in at 96 dpi gives
+                    // 480 px, to which the chrome size is added.
+                    width *= dpiX; height *= dpiY; // To pixels
+
+                    this.Size = new Size((int)(width + hByte), (int)(height + vByte));
+                }
+            }
+        }
+
+        /// <summary> Updates the control in the layer manager for newly added layers.</summary>
+        public void UpdateLayerControl()
+        {
+            this.layerControl1.RefreshData();
+            ResetControl(this.layerControl1);
+        }
+        /// <summary>Shows or hides the layer control.</summary>
+        public bool ToggleLayerControl()
+        {
+            this.layerControl1.RefreshData();
+            this.layerControl1.Visible = !this.layerControl1.Visible;
+            ResetControl(this.layerControl1);
+            return this.layerControl1.Visible;
+        }
+
+        /// <summary>Changes the unit system.</summary>
+        public virtual void ChangeUnitSystem(UnitSystem unit_system)
+        {
+            // An unchanged unit system returns early so layers are not converted again and the
+            // control is not redrawn.
+            if (this.m_unit == unit_system)
+            {
+                return;
+            }
+            this.m_unit = unit_system;
+            if (this.m_layers != null)
+            {
+                this.m_layers.ChangeUnitSystem(unit_system);
+            }
+            glControl1.Invalidate();
+        }
+
+        /// <summary>Changes the base date from the manager.</summary>
+        public void ChangeBaseDate( ModelManager manager )
+        {
+            this.m_manager = manager;
+            timeControl1.SetTimeArray(this.m_manager, this.m_manager.TimeArray, 0);
+        }
+
+        private void SetTitles( string mainTitle, string subTitle )
+        {
+            this.m_viewer.MainTitle.Text = mainTitle;
+            this.m_viewer.MainTitle.Font = new System.Drawing.Font( StringConstants.FontName, 14 );
+            this.m_viewer.MainTitle.Visible = true;
+                
+            this.m_viewer.SubTitle.Text = subTitle;
+            this.m_viewer.SubTitle.Font = new System.Drawing.Font( StringConstants.FontName, 14 );
+            this.m_viewer.SubTitle.Visible = false;
+        }
+
+        /// <summary>Gets and sets the manager.</summary>
+        public ModelManager Manager
+        {
+            get { return this.m_manager; }
+            set
+            {
+                this.m_manager = value;
+                if ( this.m_manager != null && this.m_manager.ActiveModel != null )
+                {
+                    this.m_bounds.SetLimX( m_manager.Xmin, m_manager.Xmax );
+                    this.m_bounds.SetLimY( m_manager.Ymin, m_manager.Ymax );
+                    this.m_model = (EFDC.Model)this.m_manager.ActiveModel;
+                    SetModelCoordSys();
+                    // The display system depends on _modelCoordSys, so this call must come after
+                    // SetModelCoordSys.
+                    SetDisplayCoordSys();
+                    // The bounds are kept in model coordinates and converted to the viewer system
+                    // here, so SetModelCoordSys must run first to build _toViewer.
+                    this.m_viewer.Bounds.Assign( this.m_bounds.Transform( _toViewer ) );
+                }
+            }
+        }
+
+        #region Form events
+		private void frm_View3D_Load(object sender, System.EventArgs e)
+		{
+            this.AddControls();
+
+			// The GL setup is called by hand here; if it does not mark GL as loaded, the view,
+			// legend and event wiring after it are skipped.
+			glControl1_Load(sender, e);
+			if(!gl_loaded) return;
+			
+			//Initialize data and viewer settings
+			this.InitializeView();
+			//Calculate the full extent.
+			this.ViewFullExtent();
+			
+			//Make sure controls are in anchored positions.
+			this.layerControl1.LocateAnchor();
+			this.m_layers.OnAddLayer +=new EventHandler<EventArgs>(AddLayer_Click);
+			this.m_layers.OnOpenLayer +=new EventHandler<EventArgs>(OpenLayer_Click);
+            this.m_layers.OnUpdateLayerControl +=new EventHandler<EventArgs>(UpdateLayerControl);
+            this.layerControl1.Save3DLayoutEvent += new EventHandler(Save3DLayout_Event);
+            this.layerControl1.Load3DLayoutEvent += new EventHandler(Load3DLayout_Event);
+            this.layerControl1.ExportBitmapEvent += new EventHandler(ExportBitmap_Event);
+            this.layerControl1.ExportAVIEvent += new EventHandler(ExportAVI_Event);
+            this.layerControl1.ExportDEMEvent += new EventHandler(ExportDEM_Event);
+
+            // The legend needs the control, layers and viewer already set up, so it is built after
+            // InitializeView and ViewFullExtent.
+            this.m_legend = new EVRALIX.EE_Legend(glControl1, m_model, m_layers, timeControl1.ToString(), m_viewer);
+            this.m_legend.Location = new Point(lblCellInfo.Location.X + lblCellInfo.Width + 10, 5);
+            this.m_legend.MouseDown += new MouseEventHandler(legend_Click);
+
+			this.timeControl1.ShowGlobal = true;
+			this.timeControl1.UpdateGlobal(true);
+			
+			// Make sure controls are visible
+			layerControl1.Refresh();
+
+			if(this.m_model != null)
+			{
+				timeControl1.SetBaseDate(m_model.Timing.DateBase, m_model.Timing.TBEGIN);
+
+			}
+			// A window placed beyond the primary screen, such as after a monitor is removed, is
+			// moved back to the origin so it stays reachable.
+			if(Top > System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height)
+			{
+				Top = 0;
+			}
+			if(Left > System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width)
+			{
+				Left = 0;
+			}
+			// Widening by one pixel forces a resize pass so the view and anchors are laid out
+			// against the real client size.
+			Width += 1;
+			this.timerTracking.Interval = 1;
+			timerTracking.Start();
+			glControl1.Click += new EventHandler(Control_Click);
+
+            glControl1.MakeCurrent();
+            ResetDrawLayers(true);
+            glControl1.Invalidate();
+            glControl1.Tag = m_viewer;
+            this.m_ResolutionSize = new Size(glControl1.Width, glControl1.Height);
+        }
+
+        private void Control_Click(object sender, EventArgs e)
+        {
+            this.Activate();
+        }
+
+        private void frm_View3D_Resize(object sender, System.EventArgs e)
+		{
+			// A client area of one pixel or less, such as when minimized, is skipped so anchors
+			// and the projection are not computed for an empty area.
+			if (ClientSize.Width <= 1 || ClientSize.Height <= 1) return;
+			this.layerControl1.AdjustAnchor();
+            ResetControl(this.m_legend);
+        }
+        private void ApplyResize()
+        {
+            if (ClientSize.Width <= 1 || ClientSize.Height <= 1) return;
+            m_viewer.SetView(glControl1.ClientRectangle, false);
+            glControl1.Invalidate();
+            this.layerControl1.AdjustAnchor();
+        }
+		private void frmView3D_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+		{
+			glControl1_KeyDown(sender, e);
+		}
+
+        /// <summary>
+        /// Arrow keys are handled here because child controls would otherwise use them for focus
+        /// moves; they go to the viewer and are marked handled.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            switch (keyData)
+            {
+                case Keys.Left:
+                case Keys.Right:
+                case Keys.Up:
+                case Keys.Down:
+                    {
+                        m_viewer.OnKeyPress(keyData);
+                        glControl1.Invalidate();
+                        return true;
+                    }
+                default:
+                    {
+                        break;
+                    }
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+		#endregion
+ 
+        /// <summary>Sets legend settings.</summary>
+        private void legend_Click(object sender, System.Windows.Forms.MouseEventArgs e)
+        {
+            if (e.Button == System.Windows.Forms.MouseButtons.Right)	EditSettings();
+
+        }
+
+        /// <summary>Edits the 3D view settings.</summary>
+        public void EditSettings()
+        {
+            frmView3DSettings frm = new frmView3DSettings(this.m_viewer, m_legend );
+            Utilities.SetControlCenter( this, frm );
+            if (frm.ShowDialog(this) == DialogResult.OK)
+            {
+                // After the settings dialog is accepted, the bounds and draw layers are rebuilt
+                // before the projection is reset, so the new settings take effect on the next
+                // draw.
+                this.m_viewer.UpdateBounds();
+                glControl1.MakeCurrent();
+                ResetDrawLayers(true);
+                m_viewer.SetView(glControl1.ClientRectangle, false);
+                glControl1.Invalidate();
+            }
+        }
+        /// <summary>Turns on and off lighting.</summary>
+        public void TurnLightOnOff()
+		{
+            Light.LightOn = !Light.LightOn;
+            glControl1.Invalidate();
+		}
+        public void UpdateLight(object sender, System.EventArgs e)
+        {
+            glControl1.Invalidate();
+        }
+        public void ManageControls()
+        {
+            frmWinCtrl frm = new frmWinCtrl(glControl1);
+            Utilities.SetControlCenter(this, frm);
+            frm.ShowDialog(this);
+        }
+        private void ResetControl(Control ctl)
+        {
+            if (ctl == null) return;
+            if (ctl.Top < 0)
+            {
+                ctl.Top = 10;
+            }
+            if (ctl.Left < 0)
+            {
+                ctl.Left = 10;
+            }
+            // The right and bottom checks run after the top and left ones, so a control larger
+            // than the area ends up aligned to the right and bottom edges and may then start above
+            // or left of the area.
+            if (ctl.Right > glControl1.Right)
+            {
+                ctl.Left = glControl1.Right - ctl.Width - 10;
+            }
+            if (ctl.Bottom > glControl1.Bottom - this.statusStrip1.Height)
+            {
+                ctl.Top = glControl1.Bottom - this.statusStrip1.Height - ctl.Height - 10;
+            }
+        }
+
+        #region OpenGL functions
+        private void glControl1_Load(object sender, EventArgs e)
+        {
+            m_IsLoaded = true;
+            gl_loaded = true;
+            this.layerControl1.Control = glControl1;
+
+            glControl1.MakeCurrent();
+            // The clear colour is white with zero alpha, so captured frames have a transparent
+            // background wherever nothing is drawn.
+            GL.ClearColor(1f, 1f, 1f, 0f);
+            Light.LightOn = false;
+            GL.Enable(EnableCap.DepthTest);
+            GL.DepthFunc(DepthFunction.Less);
+            // Front faces are set as the cull side, but culling itself is not turned on here, so
+            // this only matters where culling is enabled elsewhere.
+            GL.CullFace(CullFaceMode.Front);
+            GL.ShadeModel(ShadingModel.Smooth);
+            GL.Enable(EnableCap.Dither);
+            GL.Enable(EnableCap.Blend);
+            // Standard alpha blending, paired with the depth test above, lets see-through layers
+            // mix with what is behind them.
+            GL.BlendFunc(BlendingFactor.SrcAlpha, BlendingFactor.OneMinusSrcAlpha);
+            m_viewer.LookAt(new Vector3(0, 0, 0), new Vector3(0, 0, 2), true);
+
+            ((OpenTK.WinForms.GLControl)this.glControl1).MouseWheel += glControl1_MouseWheel;
+        }        
+        #endregion
+    }
+} 

@@ -1,0 +1,501 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+
+namespace EVRALIX.EE
+{
+    public partial class frmZooplanktonGroup : frmBase
+    {
+        #region Regions
+        protected ZooplanktonClass m_grp;
+        protected ZooplanktonModule m_zoo;
+        protected WaterQualityModule tmp_wq;
+
+        protected List<ZooplanktonClass> tmp_classes;
+        protected bool isLoading, ischanged;
+        protected int m_nzoop, m_nalgae;
+
+        #endregion
+        private WaterQualityModule m_wq;
+        private WQData data;
+
+        private System.ComponentModel.IContainer components;
+        private Panel panel2;
+        private Button btnCancel;
+        private Button btnOK;
+        private Panel panel1;
+        private TextBox txtName;
+        private TabPage tabPageRespiration;
+        private TabPage tabPageGrazing;
+        private GroupBox groupBox5;
+        private TextBox txtTMZG1;
+        private Label label50;
+        private TextBox txtKTGZ2;
+        private TextBox txtKTGZ1;
+        private TextBox txtTMZG2;
+        private Label label51;
+        private Label label53;
+        private GroupBox groupBox3;
+        private Label label56;
+        private Label label17;
+        private TextBox txtLPOC;
+        private Label label18;
+        private TextBox txtURZ;
+        private TabPage tabPageGeneral;
+        private GroupBox groupBox1;
+        private TextBox txtASCZ;
+        private Label label4;
+        private TextBox txtAPCZ;
+        private Label label3;
+        private TextBox txtANCZ;
+        private Label label2;
+        private TabControl tabControlZooplanton;
+        private TabPage tabPagePedation;
+        private TabPage tabPageDeath;
+        private GroupBox groupBox10;
+        private TextBox txtFNIBZ;
+        private TextBox txtFPIBZ;
+        private Label label44;
+        private Label label43;
+        private TextBox txtFNDBZ;
+        private Label label42;
+        private TextBox txtFPDBZ;
+        private Label label47;
+        private GroupBox groupBox9;
+        private TextBox txtTRZB;
+        private TextBox txtBMRZ;
+        private Label label12;
+        private TextBox txtKTBZ;
+        private Label label11;
+        private Label label10;
+        private GroupBox groupBox2;
+        private TextBox txtTRZP;
+        private Label label15;
+        private Label label13;
+        private TextBox txtPRRZ;
+        private GroupBox groupBox7;
+        private TextBox txtFSAPZ;
+        private TextBox txtFPIPZ;
+        private TextBox txtFNIPZ;
+        private Label label23;
+        private Label label32;
+        private Label label28;
+        private Label lblAssimPOC;
+        private TextBox txtFSPPZ;
+        private TextBox txtFPDPZ;
+        private Label label20;
+        private TextBox txtFNDPZ;
+        private Label label31;
+        private Label label19;
+        private TextBox txtFPRPZ;
+        private TextBox txtFNRPZ;
+        private Label label30;
+        private Label label9;
+        private TextBox txtFPLPZ;
+        private Label label29;
+        private TextBox txtFNLPZ;
+        private Label label7;
+        private TextBox txtFCDPZ;
+        private Label label6;
+        private TextBox txtFCRPZ;
+        private Label label5;
+        private TextBox txtFCLPZ;
+        private GroupBox groupBox6;
+        private TextBox txtDOCRIT;
+        private Label lblAssimCHD;
+        private Label lblAssimCHG;
+        private TextBox txtDZEROZ;
+        private GroupBox groupBox8;
+        private TextBox txtFSADZ;
+        private TextBox txtFPIDZ;
+        private TextBox txtFNIDZ;
+        private Label label24;
+        private Label label25;
+        private Label label26;
+        private Label label27;
+        private TextBox txtFSPDZ;
+        private Label label33;
+        private TextBox txtFNDDZ;
+        private Label label34;
+        private Label label35;
+        private TextBox txtFPRDZ;
+        private TextBox txtFNRDZ;
+        private Label label36;
+        private Label label37;
+        private TextBox txtFPLDZ;
+        private Label label38;
+        private TextBox txtFNLDZ;
+        private Label label39;
+        private TextBox txtFCDDZ;
+        private Label label40;
+        private TextBox txtFCRDZ;
+        private Label label41;
+        private TextBox txtFCLDZ;
+        private GroupBox groupBox4;
+        private TextBox txtCTZ;
+        private Label label22;
+        private TextBox txtKHCZ;
+        private Label label21;
+        private Label label45;
+        private TextBox txtRMAXZ;
+        private Label label48;
+        private TextBox txtpredatorZPL;
+        private Label label46;
+        private TextBox txtDOC;
+        private Label label49;
+        private TextBox txtKTPZ;
+        private Label label14;
+        private Button btnModify;
+        private RadioButton rdbPreyFlag;
+        private RadioButton rdbPredatorFlag;
+        private Label label52;
+        private TextBox txtCarbonFraction;
+        private TextBox txtNitrogenCarbon;
+        private Label label54;
+        private TextBox txtPhosphorusFraction;
+        private Label label55;
+        private TextBox txtSilicaFraction;
+        private Label label57;
+        private ErrorProvider errorProviderZpl;
+        private TextBox txtFPDDZ;
+        private TextBox txtTotalMP;
+        private Label label16;
+        private TextBox txtTotalMN;
+        private Label label8;
+        private GroupBox groupBox11;
+        private GroupBox groupBox12;
+        private TextBox txtPTotalPhosphorus;
+        private TextBox txtPTotalSilica;
+        private TextBox txtPTotalNitrogen;
+        private TextBox txtPTotalCarbon;
+        private Label label71;
+        private Label label70;
+        private Label label72;
+        private Label label69;
+        private GroupBox groupBox14;
+        private Label label77;
+        private TextBox txtCODDecay;
+        private Label label80;
+        private NumericUpDown updownKineticZoneNum;
+        private Button btnKineticAlgalModify;
+        private TextBox txtKineticNumZones;
+        private Button btnKineticZoneSettingModify;
+        private Label label81;
+        private CheckBox chkKineticAlgal;
+        private CheckBox chkKineticZoneSetting;
+        private ComboBox cboKineticREaerationOpt;
+        private Label label82;
+        private Label label83;
+        private Button btnBioZones;
+        private TextBox txtKineticREserationConst;
+        private TextBox txtZooCount;
+        private Label label78;
+        private NumericUpDown nudZooIndex;
+        private ComboBox cbxZoo;
+        private Label label79;
+        private Label label58;
+        private Button btnRemoveZoo;
+        private ToolTip toolTip1;
+        private TabPage tabPageGrowth;
+        private Button btnAddNew;
+
+        public frmZooplanktonGroup(WaterQualityModule wq, ZooplanktonModule zoo, int nalgae = 0)
+        {
+            // Remove the growth tab right after the designer builds the form, so it is never
+            // shown; its controls still exist and can still be referenced.
+            InitializeComponent();
+            tabControlZooplanton.TabPages.Remove(tabPageGrowth);
+
+            m_wq = wq;
+            // Kinetic settings are edited on a copy made from the module passed in, so changes to
+            // the copy, such as the silica ratio change when a group is added, do not reach the
+            // caller's module from this form.
+            tmp_wq = new WaterQualityModule(wq.Model);
+            tmp_wq.GetDataFrom(wq);
+
+            data = new WQData(wq.Model);
+            // Keeps a backup of the zooplankton data, taken before any group is edited here.
+            data.BackupZoo();
+
+            // A nonzero algae count passed in blocks group removal, because btnRemoveZoo_Click
+            // returns at once when m_nalgae is above zero.
+            m_nalgae = nalgae;
+            m_nzoop = zoo.Classes.Count;
+
+            m_zoo = zoo;
+            // Groups are edited as copies. The caller's ZooplanktonModule.Classes list is never
+            // changed in this file, and each copy is renumbered from 0 in list order whatever ID
+            // the source had.
+            tmp_classes = new List<ZooplanktonClass>();
+            int nclass = 0;
+            foreach (ZooplanktonClass v in zoo.Classes)
+            {
+                ZooplanktonClass _v = new ZooplanktonClass(nclass++, 0, 0);
+                _v.GetSetting(v);
+
+                tmp_classes.Add(_v);
+            }
+            // Binding the list to the combo box fills it and may raise SelectedIndexChanged while
+            // the up-down range below is still at its designer limits.
+            cbxZoo.DataSource = tmp_classes;
+            txtZooCount.Text = tmp_classes.Count.ToString();
+
+            int n_predators = tmp_classes.Count;
+            // The index box is 1-based and tracks the list, so with 3 groups it runs from 1 to 3.
+            // With no groups both limits become 0 and the box is turned off.
+            this.nudZooIndex.Maximum = n_predators;
+            nudZooIndex.Enabled = n_predators > 0;
+            this.nudZooIndex.Minimum = n_predators > 0 ? 1 : 0;
+            if (this.nudZooIndex.Value > n_predators)
+            {
+                this.nudZooIndex.Value = n_predators;
+            }
+            // Moves the index to the first group when groups exist and the value is still 0; that
+            // raises ValueChanged, which selects the group and fills the controls.
+            if (this.nudZooIndex.Value == 0 && n_predators > 0)
+            {
+                this.nudZooIndex.Value = 1;
+            }
+            // m_grp is still null unless a ValueChanged event above has selected a group.
+            btnBioZones.Enabled = m_grp != null;
+        }
+
+
+        /// <summary>
+        /// Copies the selected group's values into the text boxes and recomputes the fraction
+        /// totals. It does nothing when no group is selected, so every caller may run it after any
+        /// change to the list.
+        /// </summary>
+        private void SetControls()
+        {
+            btnBioZones.Enabled = m_grp != null;
+
+            if (m_grp == null) return;
+
+            // An empty algae utilization list is filled with one zero for each algae group in the
+            // model, so there is one entry per algae group before editing.
+            if (m_grp.grazing.utilization_of_algae.Count == 0)
+            {
+                m_grp.grazing.utilization_of_algae = new List<float>();
+                for (int t = 0; t < m_wq.Model.NALGAE; t++)
+                    m_grp.grazing.utilization_of_algae.Add(0);
+            }
+                // The predator and prey choice only applies to groups in the module passed in, and
+                // is turned off while it holds a single group.
+                rdbPredatorFlag.Enabled = m_zoo.Classes.Count > 1;
+                rdbPreyFlag.Enabled = m_zoo.Classes.Count > 1;
+                rdbPredatorFlag.Checked = m_grp.predator_flag == 1;
+                rdbPreyFlag.Checked = m_grp.prey_flag == 1;
+
+                txtName.Text = m_grp.Name;
+                txtANCZ.Text = m_grp.stoichiometry.nitrogen_to_carbon_ratio.ToString();
+                txtAPCZ.Text = m_grp.stoichiometry.phosphorus_to_carbon_ratio.ToString();
+                txtASCZ.Text = m_grp.stoichiometry.silica_to_carbon_ratio.ToString();
+
+
+                txtLPOC.Text = m_grp.grazing.utilization_of_LPOC.ToString();
+                txtURZ.Text = m_grp.grazing.utilization_of_RPOC.ToString();
+                txtDOC.Text = m_grp.grazing.utilization_of_DOC.ToString();
+                txtCTZ.Text = m_grp.grazing.carbon_threshold.ToString();
+                txtKHCZ.Text = m_grp.grazing.halved_grazing_prey_density.ToString();
+                txtRMAXZ.Text = m_grp.grazing.maximum_ration.ToString();
+                txtTMZG1.Text = m_grp.grazing.optimal_grazing.lower_temperature.ToString();
+                txtTMZG2.Text = m_grp.grazing.optimal_grazing.upper_temperature.ToString();
+                txtKTGZ1.Text = m_grp.grazing.optimal_grazing.lower_coefficient.ToString();
+                txtKTGZ2.Text = m_grp.grazing.optimal_grazing.upper_coefficient.ToString();
+                txtpredatorZPL.Text = m_grp.grazing.utilization_of_ZOOPL.ToString();
+
+                txtTRZB.Text = m_grp.metabolism.reference_temperature.ToString();
+                txtKTBZ.Text = m_grp.metabolism.effect_of_temperature.ToString();
+                txtBMRZ.Text = m_grp.metabolism.reference_rate.ToString();
+
+                txtFNDBZ.Text = m_grp.metabolism.fraction_of_nitrogen.DON.ToString();
+                txtFNIBZ.Text = m_grp.metabolism.fraction_of_nitrogen.NH4.ToString();
+                txtFPDBZ.Text = m_grp.metabolism.fraction_of_phosphorus.DOP.ToString();
+                txtFPIBZ.Text = m_grp.metabolism.fraction_of_phosphorus.PO4.ToString();
+
+                txtTRZP.Text = m_grp.predation.reference_temperature.ToString();
+                txtKTPZ.Text = m_grp.predation.effect_of_temperature.ToString();
+                txtPRRZ.Text = m_grp.predation.reference_rate.ToString();
+
+                txtFCLPZ.Text = m_grp.predation.fraction_of_carbon.LPOC.ToString();
+                txtFCRPZ.Text = m_grp.predation.fraction_of_carbon.RPOC.ToString();
+                txtFCDPZ.Text = m_grp.predation.fraction_of_carbon.DOC.ToString();
+                txtFNLPZ.Text = m_grp.predation.fraction_of_nitrogen.LPON.ToString();
+                txtFNRPZ.Text = m_grp.predation.fraction_of_nitrogen.RPON.ToString();
+                txtFNDPZ.Text = m_grp.predation.fraction_of_nitrogen.DON.ToString();
+                txtFNIPZ.Text = m_grp.predation.fraction_of_nitrogen.NH4.ToString();
+                txtFPLPZ.Text = m_grp.predation.fraction_of_phosphorus.LPOP.ToString();
+                txtFPRPZ.Text = m_grp.predation.fraction_of_phosphorus.RPOP.ToString();
+                txtFPDPZ.Text = m_grp.predation.fraction_of_phosphorus.DOP.ToString();
+                txtFPIPZ.Text = m_grp.predation.fraction_of_phosphorus.PO4.ToString();
+                txtFSPPZ.Text = m_grp.predation.fraction_of_silica.SU.ToString();
+                txtFSAPZ.Text = m_grp.predation.fraction_of_silica.SA.ToString();
+
+                txtDOCRIT.Text = m_grp.death.critical_DO.ToString();
+                txtDZEROZ.Text = m_grp.death.zero_DO_rate.ToString();
+
+                txtFCLDZ.Text = m_grp.death.fraction_of_carbon.LPOC.ToString();
+                txtFCRDZ.Text = m_grp.death.fraction_of_carbon.RPOC.ToString();
+                txtFCDDZ.Text = m_grp.death.fraction_of_carbon.DOC.ToString();
+                txtFNLDZ.Text = m_grp.death.fraction_of_nitrogen.LPON.ToString();
+                txtFNRDZ.Text = m_grp.death.fraction_of_nitrogen.RPON.ToString();
+                txtFNDDZ.Text = m_grp.death.fraction_of_nitrogen.DON.ToString();
+                txtFNIDZ.Text = m_grp.death.fraction_of_nitrogen.NH4.ToString();
+                txtFPLDZ.Text = m_grp.death.fraction_of_phosphorus.LPOP.ToString();
+                txtFPRDZ.Text = m_grp.death.fraction_of_phosphorus.RPOP.ToString();
+                txtFPDDZ.Text = m_grp.death.fraction_of_phosphorus.DOP.ToString();
+                txtFPIDZ.Text = m_grp.death.fraction_of_phosphorus.PO4.ToString();
+                txtFSPDZ.Text = m_grp.death.fraction_of_silica.SU.ToString();
+                txtFSADZ.Text = m_grp.death.fraction_of_silica.SA.ToString();
+
+            // Each total is the plain sum of its fractions, shown unrounded. For example, DON 0.4
+            // plus NH4 0.6 shows 1, which lets the user check that the split adds up to one.
+            txtTotalMN.Text = string.Format("{0}", m_grp.metabolism.fraction_of_nitrogen.DON + m_grp.metabolism.fraction_of_nitrogen.NH4);
+            txtTotalMP.Text = string.Format("{0}", m_grp.metabolism.fraction_of_phosphorus.DOP + m_grp.metabolism.fraction_of_phosphorus.PO4);
+            txtPTotalCarbon
+                .Text = string.Format("{0}", m_grp.predation.fraction_of_carbon.LPOC + m_grp.predation.fraction_of_carbon.RPOC + m_grp.predation.fraction_of_carbon.DOC);
+            txtPTotalNitrogen
+                .Text = string.Format("{0}", m_grp.predation.fraction_of_nitrogen.LPON + m_grp.predation.fraction_of_nitrogen.RPON + m_grp.predation.fraction_of_nitrogen.DON + m_grp.predation.fraction_of_nitrogen.NH4);
+            txtPTotalPhosphorus.Text = string.Format("{0}", m_grp.predation.fraction_of_phosphorus.LPOP + m_grp.predation.fraction_of_phosphorus.RPOP + m_grp.predation.fraction_of_phosphorus.DOP + m_grp.predation.fraction_of_phosphorus.PO4);
+            txtPTotalSilica.Text = string.Format("{0}", m_grp.predation.fraction_of_silica.SA + m_grp.predation.fraction_of_silica.SU);
+            txtCarbonFraction
+                .Text = string.Format("{0}", m_grp.death.fraction_of_carbon.LPOC + m_grp.death.fraction_of_carbon.RPOC + m_grp.death.fraction_of_carbon.DOC);
+            txtNitrogenCarbon
+                .Text = string.Format("{0}", m_grp.death.fraction_of_nitrogen.LPON + m_grp.death.fraction_of_nitrogen.RPON + m_grp.death.fraction_of_nitrogen.DON + m_grp.death.fraction_of_nitrogen.NH4);
+            txtPhosphorusFraction.Text = string.Format("{0}", m_grp.death.fraction_of_phosphorus.LPOP + m_grp.death.fraction_of_phosphorus.RPOP + m_grp.death.fraction_of_phosphorus.DOP + m_grp.death.fraction_of_phosphorus.PO4);
+            txtSilicaFraction.Text = string.Format("{0}", m_grp.death.fraction_of_silica.SA + m_grp.death.fraction_of_silica.SU);
+
+
+            // Shows the zone count from the working copy of the water-quality module, not from the
+            // original.
+            txtKineticNumZones.Text = tmp_wq.NWQZ.ToString();
+        }
+        #region
+        private void txtKTBZ_TextChanged(object sender, EventArgs e)
+        {
+
+        }
+
+        /// <summary>
+        /// Mapping the chosen item back to the index box uses the group ID as a 1-based position.
+        /// For a freshly added group with ID n, which sits at index n in the list, this points to
+        /// the group before it.
+        /// </summary>
+        private void cbxZoo_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            ZooplanktonClass grp = cbxZoo.SelectedItem as ZooplanktonClass;
+            // Changing the value raises nudZooGroup_ValueChanged, which then selects the group.
+            nudZooIndex.Value = grp.ID;
+        }
+
+        private void nudZooGroup_ValueChanged(object sender, EventArgs e)
+        {
+            // The index box is 1-based, so value 1 picks the first combo box item. Out-of-range or
+            // empty cases return with the current group left as it is.
+            int index = (int)nudZooIndex.Value - 1;
+            if (cbxZoo.Items.Count == 0 || index >= cbxZoo.Items.Count || index < 0) return;
+            m_grp = cbxZoo.Items[(int)(nudZooIndex.Value - 1)] as ZooplanktonClass;
+            SetControls();
+        }
+        /// <summary>
+        /// Adds a group after the highest existing ID, copying the settings of the last group or,
+        /// when there is none, the ratios of the water-quality module.
+        /// </summary>
+        private void btnAddNew_Click(object sender, EventArgs e)
+        {
+            // Create a new group instance
+            int nc = 0;
+            // The new ID is one past the largest ID in use, not the list count. For IDs 0, 1 and 3
+            // this gives 4, which the limit below then refuses.
+            foreach (ZooplanktonClass c in tmp_classes)
+            {
+                if (c.ID >= nc) nc = c.ID + 1;
+            }
+
+            // IDs run from 0 to 3, so a fifth group is never created, even when the list holds
+            // fewer than four because of gaps in the IDs.
+            if (nc >= 4) return; //maximum number of zooplankton groups is 4
+
+            ZooplanktonClass class1 = new ZooplanktonClass(nc, 0, 0);
+            if (tmp_classes.Count > 0)
+            {
+                class1.GetSetting(tmp_classes[tmp_classes.Count - 1]);
+            }
+            else
+            {
+                class1.stoichiometry.carbon_fraction = tmp_wq.stoichiometry.carbon_fraction;
+                class1.stoichiometry.nitrogen_to_carbon_ratio = tmp_wq.stoichiometry.nitrogen_to_carbon_ratio;
+                class1.stoichiometry.phosphorus_to_carbon_ratio = tmp_wq.stoichiometry.phosphorus_to_carbon_ratio;
+                class1.stoichiometry.silica_to_carbon_ratio = tmp_wq.stoichiometry.silica_to_carbon_ratio;
+            }
+            tmp_classes.Add(class1);
+
+            if (tmp_wq != null)
+            {
+                // nc / 10 is integer division, which is 0 for every nc this line can reach (0 to
+                // 3), so the factor is 1.0 and the silica ratio keeps its value.
+                tmp_wq.stoichiometry.silica_to_carbon_ratio = Convert.ToSingle(((1.0 - nc / 10) * tmp_wq.stoichiometry.silica_to_carbon_ratio));
+            }
+
+            // Clearing the data source first makes the combo box rebuild its items from the
+            // changed list; binding the same list again would not refresh it.
+            cbxZoo.DataSource = null;
+            cbxZoo.DataSource = tmp_classes;
+            txtZooCount.Text = tmp_classes.Count.ToString();
+            btnAddNew.Enabled = tmp_classes.Count < 4;
+
+            // The index range is updated before m_grp is set, and a value lowered here can raise
+            // ValueChanged against the new list.
+            int n_predators = tmp_classes.Count;
+            this.nudZooIndex.Maximum = n_predators;
+            nudZooIndex.Enabled = n_predators > 0;
+            this.nudZooIndex.Minimum = n_predators > 0 ? 1 : 0;
+            if (this.nudZooIndex.Value > n_predators)
+            {
+                this.nudZooIndex.Value = n_predators;
+            }
+            // The new group becomes the one being edited, even though the index box may still show
+            // another position.
+            m_grp = tmp_classes[tmp_classes.Count - 1];
+            SetControls();
+        }
+
+        /// <summary>
+        /// Only the last group in the list can be removed, and at least one group always remains.
+        /// </summary>
+        private void btnRemoveZoo_Click(object sender, EventArgs e)
+        {
+            if (m_nalgae > 0) return;
+            if (tmp_classes.Count <= 1) return;
+
+            ZooplanktonClass tmp = tmp_classes[tmp_classes.Count - 1] as ZooplanktonClass;
+            if (MessageBox.Show(string.Format("Are you sure you want to remove zooplankton group [ {0} ]?", tmp.Name),
+                "Remove zooplankton group", MessageBoxButtons.YesNo) == DialogResult.No) return;
+
+            // The group is removed only after the user answers Yes. The caller's module is not
+            // changed by this.
+            tmp_classes.RemoveAt(tmp_classes.Count - 1);
+            cbxZoo.DataSource = null;
+            cbxZoo.DataSource = tmp_classes;
+            txtZooCount.Text = tmp_classes.Count.ToString();
+
+            int n_zoo = tmp_classes.Count;
+            nudZooIndex.Maximum = n_zoo;
+            nudZooIndex.Enabled = n_zoo > 0;
+            nudZooIndex.Minimum = n_zoo > 0 ? 1 : 0;
+            // A value above the new maximum is lowered, which raises ValueChanged and selects the
+            // new last group. Otherwise m_grp can keep pointing at the removed group until another
+            // one is chosen.
+            if (nudZooIndex.Value > n_zoo)
+            {
+                nudZooIndex.Value = n_zoo;
+            }
+            SetControls();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,10 @@
+using FluentValidation;
+
+namespace EVRALIX.Data.InputDataModels.Sediment;
+public class SedZLJShearsValidator : AbstractValidator<SedZLJClass.SedZLJShears>
+{
+    public SedZLJShearsValidator()
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using FluentValidation;
+
+namespace EVRALIX.Data.InputDataModels.Tracers;
+
+public class DaughterProductGroupValidator : AbstractValidator<DaughterProductGroup>
+{
+    public DaughterProductGroupValidator()
+    {
+    }
+}

@@ -1,0 +1,77 @@
+using System.ComponentModel;
+
+namespace EVRALIX.EFDC
+{
+	/// <summary>
+	/// Values step by 100, which leaves room for subgroup numbers in between. The step to 2500
+	/// skips 2400, and Cyclone and Calibration jump further; numbers must stay unique.
+	/// </summary>
+	public enum Group
+	{
+		[Description("Model Grid")]
+		Grid = 100,
+		[Description("Bottom")]
+		Bottom = 200,
+		[Description("Water Level")]
+		WaterLevel = 300,
+		[Description("Boundary Conditions")]
+		Boundaries = 400,
+		[Description("Fixed Parameters")]
+		FixedParams = 500,
+		[Description("Hydrodynamics")]
+		Hydrodynamics = 600,
+		[Description("Velocities")]
+		Velocities = 700,
+		[Description("Wind")]
+		Wind = 800,
+		[Description("Atmospheric")]
+		Atmospheric = 900,
+		[Description("Model Metrics")]
+		ModelMetrics = 1000,
+		[Description("Water Column")]
+		WaterColumn = 1100,
+		[Description("Thermal / Ice")]
+		Thermal = 1200,
+		[Description("Sediment Bed")]
+		SedimentBed = 1300,
+		[Description("Sediment Diagenesis")]
+		SedimentDiagenesis = 1400,
+		[Description("Wave Parameters")]
+		WaveParams = 1500,
+		[Description("LPT / Oilspill")]
+		LPT = 1600,
+		[Description("Water Quality")]
+		WaterQuality = 1700,
+		[Description("Chemical Fate and Transport")]
+		Toxics = 1800,
+		[Description("Cell Indices")]
+		CellIndices = 1900,
+		[Description("RPEM")]
+		RPEM = 2000,
+		[Description("Sediment Fluxes")]
+		SedimentFlux = 2100,
+		[Description("SEDZLJ Options")]
+		SEDZLJ = 2200,
+		[Description("Volumes")]
+		Volumes = 2300,
+		[Description("Forcing Fields")]
+		Fields = 2500,
+		/// <summary>
+		/// The Description has a trailing space, which is shown as is.
+		/// </summary>
+		[Description("Groundwater ")]
+		GroundWater = 2600,
+		[Description("Time Series")]
+		TimeSeries = 2700,
+		[Description("EFDC+ Arrays")]
+		EFDCArrays = 2800,
+		[Description("Shellfish Farm")]
+		ShellfishFarm = 2900,
+		[Description("Propeller Wash")]
+		PropWash = 3000,
+		[Description("Cyclone")]
+		Cyclone = 4000,
+		[Description("Calibration Locations")]
+		Calibration = 10000
+	}
+}

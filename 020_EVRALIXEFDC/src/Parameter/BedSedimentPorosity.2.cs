@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.SystemHelpers;
+
+namespace EVRALIX.EFDC.Parameter
+{
+    /// <summary>
+    /// Bed sediment porosity layers
+    /// </summary>
+    public class BedSedimentPorosity : BedSediment
+    {
+        /// <summary>
+        /// Bed porosity parameter with a single class; values are fractions and can be edited as
+        /// initial conditions.
+        /// </summary>
+        public BedSedimentPorosity(Model model)
+            : base(model, Parameters.Bed_Porosity)
+        {
+            Name = "Bed Porosity";
+            Desc = "Bed Porosity";
+            Abbr = "";
+            m_editable = true;
+            m_NC = 1;
+
+            m_units = new Units[] { new UnitFraction(), new UnitFraction() };
+        }
+        /// <summary>
+        /// Gets the initial conditions
+        /// </summary>
+        /// <param name="cellIdx">A stating index for the results; if null, assumes all cells are included</param>
+        /// <returns>Zero-centered grid</returns>
+        public override float[][][] GetIC(int[] cellIdx = null)
+        {
+            // With no cell list, the module's own porosity array is returned directly, so a caller
+            // that writes into the result changes the initial condition itself.
+            if (cellIdx == null)
+            {
+                return new float[][][] { m_model.SedimentModule.PorosityIC };
+            }
+            else
+            {
+                // With a cell list, a new [1][cell][layer] copy is built whose rows follow the
+                // order of cellIdx rather than grid order.
+                float[][][] val = new float[1][][];
+                int LC = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
+                ArrayResize.Resize3D<float>(ref val, 1, LC, m_NK);
+                for (int g = 0; g < LC; g++)
+                {
+                    int c = cellIdx == null ? g : cellIdx[g];
+                    for (int k = 0; k < m_NK; k++)
+                    {
+                        val[0][g][k] = CheckValue(m_model.SedimentModule.PorosityIC[c][k], 0, 0, c);
+                    }
+                }
+                return val;
+            }
+        }
+
+        /// <summary>
+        /// Sets the initial condition
+        /// </summary>
+        /// <param name="values">Values to set</param>
+        public override void SetIC(float[][][] values)
+        {
+            // Only the first class slice is kept; the array reference is stored rather than
+            // copied, so later edits by the caller show up in the model.
+            m_model.SedimentModule.PorosityIC = values[0];
+        }
+
+        /// <summary>
+        /// Updates initial condition specific parameter layer cell values for a given time to an input value
+        /// </summary>
+        /// <param name="value">New value</param>
+        /// <param name="clsIdx">Class index</param>
+        /// <param name="cellIdx">Cell index</param>
+        /// <param name="lyrIdx">Layer index</param>
+        public override void UpdateCellLayerIC(float value, int clsIdx, int cellIdx, int lyrIdx)
+        {
+            m_model.SedimentModule.PorosityIC[cellIdx][(int)lyrIdx] = value;
+        }
+
+        /// <summary>
+        /// Gets the aggregated values
+        /// </summary>
+        /// <param name="time">Time to load in days after initial condition; negative for initial condition</param>
+        /// <param name="timeIdx">Time Index to load; <0 assumes 0, then if time >=0 determines index from time</param>
+        /// <param name="lyrOpts">Layer options (aggregation)</param>
+        /// <param name="cellIdx">Cell index</param>
+        /// <returns>Agreegated values for ags times and cells (time, cell)</returns>
+        public override float[][] GetVerticallyAggregatedValues(double time, int timeIdx, LayerOptions lyrOpts, int[] cellIdx = null)
+        {
+            // Porosity has one class, so a class option above one has no data and gives null.
+            if (lyrOpts.ClassOption > m_NC)
+                return null;
+            timeIdx = GetTimeIdx(time, timeIdx);
+            float[][] val = base.GetVerticallyAggregatedValues(time, timeIdx, lyrOpts, cellIdx);
+            ProcessData(val, time, timeIdx, lyrOpts, cellIdx);
+            return val;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using EVRALIX.Common.Enums;
+using EVRALIX.Common.UnitConversion;
+
+namespace EVRALIX.EFDC.Parameter
+{
+    /// <summary>
+    /// RPOC in grams of carbon. It has a single value per cell rather than per layer (m_NK is 1).
+    /// </summary>
+    public class ShellfishRPOC : Shellfish
+    {
+        public ShellfishRPOC(Model model) : base(model, Parameters.WQSFRPOC)
+        {
+            Name = "Shellfish RPOC";
+            Desc = "Shellfish RPOC";
+            Abbr = "RPOC";
+            m_units = new Units[2] { new UnitWeightGramCarbon(), new UnitWeightGramCarbon() };
+            m_NK = 1;
+            ViewOpt = VIEW_TS | VIEW_LP | VIEW_2DH | VIEW_3D;
+        }
+    }
+}

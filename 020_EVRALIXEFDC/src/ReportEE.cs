@@ -1,0 +1,30 @@
+using EVRALIX.Data.InputDataModels.Reports;
+using EVRALIX.Data;
+
+namespace EVRALIX.EFDC
+{
+    /// <summary>
+    /// File names of the HTML report pages. Each is a bare name with the .htm extension and no
+    /// folder part.
+    /// </summary>
+    public static class ReportEE
+    {
+        public const string INDEX = "_index.htm";
+        public const string GRID = "grid.htm";
+        public const string DATA = "data_series.htm";
+        public const string BOUNDARY = "boundary.htm";
+        public const string HYDRO = "hydro.htm";
+        public const string SEDTRAN = "sedtran.htm";
+        public const string WQ = "water_quality.htm";
+        /// <summary>
+        /// The calibration pages share one naming pattern: calib, two letters, then _stats.htm.
+        /// </summary>
+        public const string CALIB_TS = "calibTS_stats.htm";
+        public const string CALIB_FX = "calibFX_stats.htm";
+        public const string CALIB_VP = "calibVP_stats.htm";
+        public const string CALIB_HF = "calibHF_stats.htm";
+        public const string CALIB_CR = "calibCR_stats.htm";
+        public const string CALIB_CP = "calibCP_stats.htm";
+        public const string CALIB_HS = "calibHS_stats.htm";
+    }
+}

@@ -1,0 +1,22 @@
+using System.ComponentModel;
+
+namespace EVRALIX.EFDC
+{
+    /// <summary>
+    /// Values are positional; the Description strings carry the unit labels, including the
+    /// superscript ².
+    /// </summary>
+    public enum WQBioUnitOptions
+    {
+        [Description("mg C/L")]
+        mg_C_Per_L,
+        [Description("ug Chl-a/L")]
+        ug_Chla_Per_L,
+        [Description("g C/m²")]
+        g_C_Per_m2,
+        [Description("mg Chl-a/m²")]
+        mg_Chla_Per_m2,
+        [Description("g Biomass/m²")]
+        g_Biomass_Per_m2
+    }
+}
