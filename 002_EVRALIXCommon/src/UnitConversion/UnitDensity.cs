@@ -79,6 +79,10 @@ namespace EVRALIX.Common.UnitConversion
     {
         public UnitDensityMicrogramPerLiter() : base(2204, "microgram/liter", "μg/L", 1e-6, 0) { }
     }
+    public class UnitDensityNanogramPerLiter : UnitDensity
+    {
+        public UnitDensityNanogramPerLiter() : base(0, "nanogram/liter", "ng/L", 1e-9, 0) { }
+    }
 
     public class UnitCarbonMilligramPerLiter : UnitDensity
     {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.Common.UnitConversion
 {
@@ -81,55 +82,55 @@ namespace EVRALIX.Common.UnitConversion
             switch (category)
             {
                 case UnitCategory.Length:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitLength>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitLength>(); break;
 
                 case UnitCategory.Area:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitArea>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitArea>(); break;
 
                 case UnitCategory.Volume:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitVolume>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitVolume>(); break;
 
                 case UnitCategory.Time:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitTime>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitTime>(); break;
 
                 case UnitCategory.Speed:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitSpeed>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitSpeed>(); break;
 
                 case UnitCategory.Flow:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitFlow>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitFlow>(); break;
 
                 case UnitCategory.Salinity:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitSalinity>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitSalinity>(); break;
 
                 case UnitCategory.Temperature:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitTemperature>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitTemperature>(); break;
 
                 case UnitCategory.Weight:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitWeight>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitWeight>(); break;
 
                 case UnitCategory.Density:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitDensity>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitDensity>(); break;
 
                 case UnitCategory.Force:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitForce>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitForce>(); break;
 
                 case UnitCategory.Pressure:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitPressure>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitPressure>(); break;
 
                 case UnitCategory.Power:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitPower>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitPower>(); break;
 
                 case UnitCategory.Energy:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitEnergy>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitEnergy>(); break;
 
                 case UnitCategory.Radiation:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitRadiation>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitRadiation>(); break;
 
                 case UnitCategory.Angle:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitAngle>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitAngle>(); break;
 
                 case UnitCategory.Flux:
-                    lsUnits = Utilities.GetEnumerableOfType<UnitFlux>(); break;
+                    lsUnits = ReflectionHelper.GetEnumerableOfType<UnitFlux>(); break;
             }
 
             // bind the list to UI combobox

@@ -373,7 +373,7 @@ namespace EVRALIX.Common.SystemHelpers
             {
                 // Errors go to the generic handler; the entries gathered so far are still
                 // returned.
-                ErrorHelpers.GenericErrorHandler(e);
+                ErrorHelpers.Instance.GenericErrorHandler(e);
             }
             return recentFiles;
         }

@@ -20,7 +20,7 @@ namespace EVRALIX.Common.SystemHelpers
     /// its Length, or a write made through this class in the same process, so edits made with other
     /// tools are still picked up.
     /// </summary>
-    public class IniFile : IDisposable
+    public partial class IniFile : IDisposable
     {
         /// <summary>
         /// Reads let StreamReader detect a byte-order mark, so files saved as UTF-16 or UTF-32 with

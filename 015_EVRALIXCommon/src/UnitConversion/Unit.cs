@@ -676,33 +676,3 @@ public class UnitTimeYear : UnitTime
     {
     }
 }
-
-/// <summary>
-/// Speed units use the meter per second as base.
-/// </summary>
-public abstract class UnitSpeed : Units
-{
-    public UnitSpeed()
-    {
-        m_Name = "Speed";
-    }
-
-    public UnitSpeed(int id, string name, string abbr, double scale, double offset) : base(UnitCategory.Speed, id,
-        name, abbr, scale, offset)
-    {
-    }
-}
-
-public class UnitSpeedMeterPerSecond : UnitSpeed
-{
-    public UnitSpeedMeterPerSecond() : base(2000, "meter per second", "m/s", 1, 0)
-    {
-    }
-}
-
-public class UnitSpeedCentimeterPerSecond : UnitSpeed
-{
-    public UnitSpeedCentimeterPerSecond() : base(2000, "centimeter per second", "cm/s", 0.01, 0)
-    {
-    }
-}
