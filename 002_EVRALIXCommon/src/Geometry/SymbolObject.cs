@@ -121,7 +121,7 @@ namespace EVRALIX.Common.Geometry
     /// <param name="g"></param>
     /// <param name="x"></param>
     /// <param name="y"></param>
-    public void DrawGDI(Graphics g, float x, float y)
+    public void DrawGDI(System.Drawing.Graphics g, float x, float y)
     {
       var brush = new SolidBrush(m_fillcolor);
       // Size passed on is already scaled; Bitmap and SymbolTexture below pass the unscaled m_size.

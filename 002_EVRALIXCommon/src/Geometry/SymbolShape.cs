@@ -847,7 +847,7 @@ public class SymbolShape
     /// and scaled, with y flipped for GDI's downward y axis. A null pen or brush skips the stroke
     /// or the fill.
     /// </summary>
-    public static void DrawGDI(Graphics grf, Pen pen, Brush brush,
+    public static void DrawGDI(System.Drawing.Graphics grf, Pen pen, Brush brush,
             SymbolStyle style, float x0, float y0, float Radius)
     {
         var pts = Shape(style, 0, 0, 1);
@@ -939,7 +939,7 @@ public class SymbolShape
     /// nothing. Values above 30 are drawn as text, and all other values are drawn as geometry from
     /// Shape.
     /// </summary>
-    public static void DrawShape(Graphics gfx, Pen? pen, Brush? brush, int idx, float x, float y, float size)
+    public static void DrawShape(System.Drawing.Graphics gfx, Pen? pen, Brush? brush, int idx, float x, float y, float size)
     {
         if (idx < 0) return;
         float scale, dx, dy;

@@ -489,7 +489,7 @@ public class VertList
         return new PointF(dx, dy);
     }
 
-    public void Draw(Graphics g, Pen pen, double scale = 1, double xoff = 0, double yoff = 0)
+    public void Draw(System.Drawing.Graphics g, Pen pen, double scale = 1, double xoff = 0, double yoff = 0)
     {
         int n = m_points.Count;
         if (n == 0)

@@ -15,7 +15,7 @@ namespace EVRALIX.Common.Numerical
         /// <summary>
         /// Drawing Taylor Map
         /// </summary>
-        public static void DrawTaylorDiagram(Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
+        public static void DrawTaylorDiagram(System.Drawing.Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
         {
             if (stats == null || settings == null)
                 return;
@@ -31,7 +31,7 @@ namespace EVRALIX.Common.Numerical
         /// <summary>
         /// Drawing Taylor Map
         /// </summary>
-        public static void DrawTaylorDiagram1(Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
+        public static void DrawTaylorDiagram1(System.Drawing.Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
         {
             if (stats.Count < 2)
                 return;
@@ -238,7 +238,7 @@ namespace EVRALIX.Common.Numerical
                 DrawLegend(g, rec, stats, settings);
         }
 
-        public static void DrawTaylorDiagram2(Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
+        public static void DrawTaylorDiagram2(System.Drawing.Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
         {
             if (stats.Count < 2)
                 return;
@@ -419,7 +419,7 @@ namespace EVRALIX.Common.Numerical
         /// The legend is right-aligned LegendMargin in from the right edge of rec. Each row
         /// advances by the height of its name plus LegendGap.
         /// </summary>
-        private static void DrawLegend(Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
+        private static void DrawLegend(System.Drawing.Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
         {
             float d = settings.LegendGap;
             float legendX = rec.Right - settings.LegendMargin;
@@ -455,7 +455,7 @@ namespace EVRALIX.Common.Numerical
         /// Characters are placed along a circle at the given radius. The angle is measured
         /// clockwise from straight up, so 0 is the top and PI/4 points up and to the right.
         /// </summary>
-        public static void DrawCurvedText(Graphics graphics, string text, Font font, Brush brush, Point centre, float distanceFromCentreToBaseOfText, float radiansToTextCentre)
+        public static void DrawCurvedText(System.Drawing.Graphics graphics, string text, Font font, Brush brush, Point centre, float distanceFromCentreToBaseOfText, float radiansToTextCentre)
         {
             //计算圆的周长.  
             float circumference = 2 * (float)Math.PI * distanceFromCentreToBaseOfText;
@@ -523,7 +523,7 @@ namespace EVRALIX.Common.Numerical
                 }
             }
         }
-        private static IEnumerable<float> GetCharacterWidths(Graphics graphics, string text, Font font, float spaceFactor = 0.8f)
+        private static IEnumerable<float> GetCharacterWidths(System.Drawing.Graphics graphics, string text, Font font, float spaceFactor = 0.8f)
         {
             // Use the width of a space character for the unusual characters  
             // that GraphicsPath.AddString doesn't like

@@ -122,7 +122,7 @@ namespace EVRALIX.Common.Numerics
 
     public class TaylorDiagram
     {
-        public static void DrawTaylorDiagram(Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
+        public static void DrawTaylorDiagram(System.Drawing.Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
         {
             if (stats == null || settings == null) return;
             // Any negative correlation switches to the half-circle layout, because acos of a
@@ -141,7 +141,7 @@ namespace EVRALIX.Common.Numerics
         /// Quarter-circle layout for correlations in 0..1. Each point's distance from the origin is
         /// Stdev times scl, and its angle from the horizontal axis is acos(Correl).
         /// </summary>
-        public static void DrawTaylorDiagram1(Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
+        public static void DrawTaylorDiagram1(System.Drawing.Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
         {
             // Needs the observation plus at least one model. With fewer entries nothing is drawn,
             // not even the white background.
@@ -379,7 +379,7 @@ namespace EVRALIX.Common.Numerics
         /// Half-circle layout for correlations from -1 to 1, with the observation at Stdev[0] on
         /// the right half of the axis.
         /// </summary>
-        public static void DrawTaylorDiagram2(Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
+        public static void DrawTaylorDiagram2(System.Drawing.Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
         {
             if (stats.Count < 2) return;
             //设置相关系数
@@ -607,7 +607,7 @@ namespace EVRALIX.Common.Numerics
         /// is the longest name plus the symbol and two gaps, and each row is as tall as its name
         /// plus LegendGap.
         /// </summary>
-        static void DrawLegend(Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
+        static void DrawLegend(System.Drawing.Graphics g, Rectangle rec, TaylorStats stats, TaylorDiagramSettings settings)
         {
             float eps = settings.LegendGap;
             float lx = rec.Right - settings.LegendMargin;
@@ -651,7 +651,7 @@ namespace EVRALIX.Common.Numerics
         /// </summary>
         /// <param name="graphics">画图句柄</param>
         /// <param name="centre">园中心的坐标位置</param>
-        public static void DrawCurvedText(Graphics graphics,string text, Font font, Brush brush, Point centre,
+        public static void DrawCurvedText(System.Drawing.Graphics graphics,string text, Font font, Brush brush, Point centre,
                                           float distanceFromCentreToBaseOfText, float radiansToTextCentre)
         {
             // Despite its name, this is the circumference at the text baseline, so a width divided
@@ -710,7 +710,7 @@ namespace EVRALIX.Common.Numerics
         /// Widths are scaled by spaceFactor to tighten the spacing along the curve. The sequence is
         /// lazy, so measuring happens only when it is enumerated.
         /// </summary>
-        static IEnumerable<float> GetCharacterWidths(Graphics graphics, string text, Font font, float spaceFactor = 0.8f)
+        static IEnumerable<float> GetCharacterWidths(System.Drawing.Graphics graphics, string text, Font font, float spaceFactor = 0.8f)
         {
             // A lone space measures near zero with GenericTypographic, so spaces use the width
             // from the default format.
