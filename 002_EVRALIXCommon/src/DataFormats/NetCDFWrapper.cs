@@ -634,7 +634,7 @@ namespace EVRALIX.Common.DataFormats
                 // byte count of the ANSI copy, and no terminating zero is counted, so the file
                 // stores exactly Length characters. A five-character string such as "hello" is
                 // written as a text attribute of length 5.
-                ret = nc_put_att_text(ncid, varid, name, len, s);
+                ret = nc_put_att_text(ncid, varid, name, (IntPtr)len, s);
                 // The unmanaged copy is freed right after the native call returns; the library has
                 // already copied the text into the dataset by then, so the buffer is not needed
                 // afterwards.
@@ -645,32 +645,32 @@ namespace EVRALIX.Common.DataFormats
                 // A scalar is wrapped in a one-element array because the native call always takes
                 // a pointer and a length; the attribute is stored with length 1.
                 int[] d = { (int)value };
-                ret = nc_put_att_int(ncid, varid, name, NcType.NC_INT, d.Length, d);
+                ret = nc_put_att_int(ncid, varid, name, NcType.NC_INT, (IntPtr)d.Length, d);
             }
             else if (type.Equals(typeof(int[])))
             {
                 int[] d = (int[])value;
-                ret = nc_put_att_int(ncid, varid, name, NcType.NC_INT, d.Length, d);
+                ret = nc_put_att_int(ncid, varid, name, NcType.NC_INT, (IntPtr)d.Length, d);
             }
             else if (type.Equals(typeof(float)))
             {
                 float[] d = { (float)value };
-                ret = nc_put_att_float(ncid, varid, name, NcType.NC_FLOAT, d.Length, d);
+                ret = nc_put_att_float(ncid, varid, name, NcType.NC_FLOAT, (IntPtr)d.Length, d);
             }
             else if (type.Equals(typeof(float[])))
             {
                 float[] d = (float[])value;
-                ret = nc_put_att_float(ncid, varid, name, NcType.NC_FLOAT, d.Length, d);
+                ret = nc_put_att_float(ncid, varid, name, NcType.NC_FLOAT, (IntPtr)d.Length, d);
             }
             else if (type.Equals(typeof(double)))
             {
                 double[] d = { (double)value };
-                ret = nc_put_att_double(ncid, varid, name, NcType.NC_DOUBLE, d.Length, d);
+                ret = nc_put_att_double(ncid, varid, name, NcType.NC_DOUBLE, (IntPtr)d.Length, d);
             }
             else if (type.Equals(typeof(double[])))
             {
                 double[] d = (double[])value;
-                ret = nc_put_att_double(ncid, varid, name, NcType.NC_DOUBLE, d.Length, d);
+                ret = nc_put_att_double(ncid, varid, name, NcType.NC_DOUBLE, (IntPtr)d.Length, d);
             }
 
             return ret;

@@ -1,0 +1,43 @@
+using System.Linq;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.UnitConversion;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.Common
+{
+    // The unit conversion dialog (frmUnitConvert) lists the units of a category through
+    // ReflectionHelper.GetEnumerableOfType and converts with input.ToBase then output.FromBase.
+    [TestFixture]
+    public class UnitConversionTests
+    {
+        static double Convert(double value, string from, string to)
+        {
+            var units = ReflectionHelper.GetEnumerableOfType<Units>().ToList();
+            Units input = units.First(u => u.Abbr == from);
+            Units output = units.First(u => u.Abbr == to);
+            return output.FromBase(input.ToBase(value));
+        }
+
+        [Test]
+        public void FiveKilometresAreAbout16404Feet()
+        {
+            var lengths = ReflectionHelper.GetEnumerableOfType<UnitLength>().ToList();
+            Units km = lengths.Single(u => u.Abbr == "km");
+            Units ft = lengths.Single(u => u.Abbr == "ft");
+            Assert.That(ft.FromBase(km.ToBase(5)), Is.EqualTo(16404.199).Within(0.001));
+        }
+
+        [Test]
+        public void TemperatureConversionUsesTheOffset()
+        {
+            Assert.That(Convert(212, "°F", "°C"), Is.EqualTo(100).Within(1e-9));
+            Assert.That(Convert(0, "°C", "°K"), Is.EqualTo(273.15).Within(1e-9));
+        }
+
+        [Test]
+        public void AQuartIsAQuarterOfAGallon()
+        {
+            Assert.That(Convert(4, "qt", "gal"), Is.EqualTo(1).Within(1e-12));
+        }
+    }
+}
