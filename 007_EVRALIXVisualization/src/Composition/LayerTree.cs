@@ -386,7 +386,7 @@ public sealed class LayerTree
             Version++;
             RaiseNotifications(pending);
             var transaction = new LayerTreeTransaction(batch, undo, before, Version);
-            Changed?.Invoke(this, new LayerTreeChangedEventArgs(transaction, isStructural: false));
+            Changed?.Invoke(this, new LayerTreeChangedEventArgs(transaction, structureChanged: false));
             return transaction;
         }
         finally

@@ -694,20 +694,20 @@ public sealed class LayerTreePresenter : IDisposable
             LayerGroupNode? group = child as LayerGroupNode;
             LayerLeafNode? leaf = child as LayerLeafNode;
             rows.Add(new LayerRow(
-                node: child,
-                depth: depth,
-                isGroup: group != null,
-                hasChildren: group != null && group.Children.Count > 0,
-                name: child.Name,
-                displayName: child.DisplayName,
-                iconKey: IconKeyFor(leaf),
-                mark: MarkFor(child, group),
-                isExpanded: child.IsExpanded,
-                isSelectable: leaf != null && leaf.IsSelectable,
-                isEditable: leaf != null && leaf.IsEditable,
-                isLabeled: leaf != null && leaf.IsLabeled,
-                isActive: ReferenceEquals(child, active),
-                isSelected: selected != null && selected.Contains(child)));
+                Node: child,
+                Depth: depth,
+                IsGroup: group != null,
+                HasChildren: group != null && group.Children.Count > 0,
+                Name: child.Name,
+                DisplayName: child.DisplayName,
+                IconKey: IconKeyFor(leaf),
+                Mark: MarkFor(child, group),
+                IsExpanded: child.IsExpanded,
+                IsSelectable: leaf != null && leaf.IsSelectable,
+                IsEditable: leaf != null && leaf.IsEditable,
+                IsLabeled: leaf != null && leaf.IsLabeled,
+                IsActive: ReferenceEquals(child, active),
+                IsSelected: selected != null && selected.Contains(child)));
 
             // A collapsed group is still listed, but its children are not. hasChildren reports
             // children whatever the expansion state.

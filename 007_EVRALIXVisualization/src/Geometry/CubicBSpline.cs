@@ -94,13 +94,13 @@ public static class CubicBSpline
         {
             // The uint cast also rejects indices beyond a shorter corners span, so the default
             // span pins only the two ends. The ends are pinned whatever the flags say.
-            bool corner = i == 0 || i == n - 1 || (uint)i < (uint)corners.Length && corners[i];
+            bool corner = i == 0 || i == n - 1 || (uint)i < (uint)corners.Length && corners.At(i);
             // Every row is diagonally dominant: 2/3 against 1/6 + 1/6, or 1 against 0. The Thomas
             // solve therefore does not meet a zero pivot for these coefficients.
             a[i] = corner ? 0.0 : OneSixth;
             b[i] = corner ? 1.0 : 2.0 / 3.0;
             c[i] = corner ? 0.0 : OneSixth;
-            r[i] = data[i];
+            r[i] = data.At(i);
         }
 
         var x = new double[n];
@@ -129,11 +129,11 @@ public static class CubicBSpline
         var r = new double[n];
         for (int i = 0; i < n; i++)
         {
-            bool corner = (uint)i < (uint)corners.Length && corners[i];
+            bool corner = (uint)i < (uint)corners.Length && corners.At(i);
             a[i] = corner ? 0.0 : OneSixth;
             b[i] = corner ? 1.0 : 2.0 / 3.0;
             c[i] = corner ? 0.0 : OneSixth;
-            r[i] = data[i];
+            r[i] = data.At(i);
         }
 
         var x = new double[n];
@@ -163,17 +163,17 @@ public static class CubicBSpline
         int n = b.Length;
         if (n == 0 || x.Length < n) return false;
         // The 1e-300 threshold rejects only pivots at or near exact zero, not merely small ones.
-        if (Math.Abs(b[0]) < 1e-300) return false;
+        if (Math.Abs(b.At(0)) < 1e-300) return false;
         var w = new double[n]; // modified super diagonal
         var g = new double[n]; // modified right-hand side
-        w[0] = c[0] / b[0];
-        g[0] = r[0] / b[0];
+        w[0] = c.At(0) / b.At(0);
+        g[0] = r.At(0) / b.At(0);
         for (int j = 1; j < n; j++)
         {
-            double m = b[j] - a[j] * w[j - 1];
+            double m = b.At(j) - a.At(j) * w[j - 1];
             if (Math.Abs(m) < 1e-300) return false;
-            w[j] = c[j] / m;
-            g[j] = (r[j] - a[j] * g[j - 1]) / m;
+            w[j] = c.At(j) / m;
+            g[j] = (r.At(j) - a.At(j) * g[j - 1]) / m;
         }
         // back substitution
         x[n - 1] = g[n - 1];
@@ -192,17 +192,17 @@ public static class CubicBSpline
         if (n < 3 || x.Length < n) return false;
         // a[0] and c[n-1] are the ring's wrap-around entries, which the plain tridiagonal solve
         // would ignore.
-        double u0 = a[0], un = c[n - 1];
+        double u0 = a.At(0), un = c.At(n - 1);
         // Sherman-Morrison with u = (gamma, 0, ..., 0, c[n-1]):
         // the main diagonal changes at both ends, the rest unchanged.
-        double gamma = -b[0];
+        double gamma = -b.At(0);
         if (Math.Abs(gamma) < 1e-300) return false;
         var bp = new double[n];
         b.CopyTo(bp);
         // gamma is -b[0], so subtracting it doubles b[0]. It is nonzero whenever b[0] is nonzero,
         // which makes the divisions by gamma valid.
-        bp[0] = b[0] - gamma;                 // = 2*b[0]
-        bp[n - 1] = b[n - 1] - u0 * un / gamma;
+        bp[0] = b.At(0) - gamma;                 // = 2*b[0]
+        bp[n - 1] = b.At(n - 1) - u0 * un / gamma;
         var z0 = new double[n];
         var v = new double[n];
         var qd = new double[n];

@@ -35,7 +35,7 @@ public static class NaturalCubicSpline
             u[i] = -0.5 / p;
             // The right-hand side is 3 times the second difference: values 0, 1, 4 have a second
             // difference of 2, giving 6.
-            z[i] = (6.0 * (values[i + 1] - values[i] - (values[i] - values[i - 1])) / 2.0
+            z[i] = (6.0 * (values.At(i + 1) - values.At(i) - (values.At(i) - values.At(i - 1))) / 2.0
                     - 0.5 * z[i - 1]) / p;
         }
         // Natural end condition S[n-1] = 0. With n = 2 the loop above is skipped and both entries
@@ -68,10 +68,10 @@ public static class NaturalCubicSpline
         double fraction = x - i;
         // Within SampleEpsilon above a knot the sample is returned directly: x = 3.000001 gives
         // values[3]. An x exactly on the last knot is answered here, before the range check below.
-        if (fraction < SampleEpsilon) return values[i];
+        if (fraction < SampleEpsilon) return values.At(i);
         if (i + 1 >= values.Length) return double.NaN; // x in (n-1, n): outside the last segment
         // i + 1 - x equals 1 - fraction, the weight of the lower sample.
         return InterpolateSegment(i + 1 - x, fraction,
-            values[i], values[i + 1], second[i], second[i + 1]);
+            values.At(i), values.At(i + 1), second.At(i), second.At(i + 1));
     }
 }

@@ -421,7 +421,7 @@ public static class SymbolGeometry
         // The table length is the largest non-negative SymbolShape value plus one; negative values
         // get no slot and go to Shape on each UnitRing call.
         int count = 0;
-        foreach (SymbolShape s in Enum.GetValues<SymbolShape>())
+        foreach (SymbolShape s in Enum.GetValues(typeof(SymbolShape)))
         {
             if ((int)s >= count) count = (int)s + 1;
         }

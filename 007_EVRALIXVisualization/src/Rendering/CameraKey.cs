@@ -30,7 +30,7 @@ public readonly record struct CameraKey(
     public static CameraKey For(IViewport view)
     {
         // Rejects null before the type test, so a null view never reaches the size fallback.
-        ArgumentNullException.ThrowIfNull(view);
+        if (view is null) throw new ArgumentNullException(nameof(view));
 
         // The fallback leaves the view box at its default. Any two non-camera viewports of the
         // same pixel size therefore give equal keys, whatever they show.

@@ -83,7 +83,7 @@ namespace EVRALIX.Visualization.Rendering
 			// vertex's color is never used. Example: 4 points draw 3 segments in colors[0..2].
 			// Zero or one point draws nothing.
 			for (var i = 0; i + 1 < pts.Length; i++)
-				DrawPolyline(pts.Slice(i, 2), new PenStyle(colors[i], style.Width, style.Dash));
+				DrawPolyline(pts.Slice(i, 2), new PenStyle(colors.At(i), style.Width, style.Dash));
 		}
 
 		/// <summary>
@@ -102,9 +102,9 @@ namespace EVRALIX.Visualization.Rendering
 			{
 				// The i == pts.Length test must come first; the short-circuit keeps colors[i] from
 				// reading past the end.
-				if (i == pts.Length || colors[i] != colors[start])
+				if (i == pts.Length || colors.At(i) != colors.At(start))
 				{
-					DrawPoints(pts.Slice(start, i - start), new SymbolStyle(colors[start], style.SizePx, style.Shape));
+					DrawPoints(pts.Slice(start, i - start), new SymbolStyle(colors.At(start), style.SizePx, style.Shape));
 					start = i;
 				}
 			}
@@ -141,7 +141,7 @@ namespace EVRALIX.Visualization.Rendering
 				throw new ArgumentException("One color per vertex required.", nameof(colors));
 			// Each pair uses its first vertex's color; the second vertex's color is never read.
 			for (var i = 0; i + 1 < pts.Length; i += 2)
-				DrawPolyline(pts.Slice(i, 2), new PenStyle(colors[i], style.Width, style.Dash));
+				DrawPolyline(pts.Slice(i, 2), new PenStyle(colors.At(i), style.Width, style.Dash));
 		}
 
 		/// <summary>Screen-space point sprites (the hot-path marker); the default draws white-styled circles in the per-point colors.</summary>

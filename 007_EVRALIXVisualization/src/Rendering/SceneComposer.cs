@@ -27,8 +27,8 @@ namespace EVRALIX.Visualization.Rendering
 		/// </summary>
 		public static void Compose(MapScene scene, Func<IViewport, IRenderContext> contextFor, IWorldPassCache? worldCache)
 		{
-			ArgumentNullException.ThrowIfNull(scene);
-			ArgumentNullException.ThrowIfNull(contextFor);
+			if (scene is null) throw new ArgumentNullException(nameof(scene));
+			if (contextFor is null) throw new ArgumentNullException(nameof(contextFor));
 			var camera = scene.Camera;
 			// No key is returned while a SceneStateProvider is set, so those scenes always render
 			// uncached.
