@@ -43,6 +43,6 @@ public static class WinFormsInput
         Keys.ShiftKey => Key.Shift,
         Keys.ControlKey => Key.Control,
         Keys.Menu => Key.Alt,
-        _ => Key.None,
+        _ => Key.Unknown,
     };
 }

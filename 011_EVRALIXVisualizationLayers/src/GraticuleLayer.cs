@@ -168,7 +168,7 @@ public sealed class GraticuleLayer : MapLayer
         // inside alignment.
         bool goOutside = !clamped && _labelPlacement == GraticuleLabelPlacement.Outside;
         // Inside placement aligns the low end Left and the high end Right; Outside swaps them.
-        TextAlign align = (atLow != goOutside) ? TextAlign.Left : TextAlign.Right;
+        TextAlign align = (atLow != goOutside) ? TextAlign.MiddleLeft : TextAlign.MiddleRight;
         // Labels of vertical lines are rotated by 90°.
         ctx.DrawText(line.Text, anchor, _labelStyle with { Align = align, RotationDegrees = line.Vertical ? 90 : 0 });
     }

@@ -76,7 +76,7 @@ public sealed class LabelSetLayer : MapLayer
 
     public void SetLabels(IEnumerable<Label> labels)
     {
-        ArgumentNullException.ThrowIfNull(labels);
+        if (labels is null) throw new ArgumentNullException(nameof(labels));
         // Copies the sequence once into a new array, so later changes to the caller's collection
         // never move labels. A null argument throws before the old set is replaced.
         _labels = [.. labels];
@@ -94,7 +94,7 @@ public sealed class LabelSetLayer : MapLayer
     /// </remarks>
     public static void Bake(List<ShapeSetLayer.Shape> shapes, in Label label, ICoordinateTransform2D? sourceToWorld)
     {
-        ArgumentNullException.ThrowIfNull(shapes);
+        if (shapes is null) throw new ArgumentNullException(nameof(shapes));
 
         var p = label.Position;
         // A null glyph, or a radius of zero or less, emits no marker. The text is still baked.
@@ -118,7 +118,7 @@ public sealed class LabelSetLayer : MapLayer
             // Starts from the source coordinates so a null transform passes them through
             // unchanged. Only X and Y are transformed; Z is kept as given.
             double x = p.X, y = p.Y;
-            sourceToWorld?.Transform(p.X, p.Y, ref x, ref y);
+            sourceToWorld?.Transform(p.X, p.Y, out x, out y);
             shapes.Add(new ShapeSetLayer.Label(new OpenTK.Mathematics.Vector3d(x, y, p.Z), label.Text, label.Style, label.Placed));
         }
     }

@@ -122,13 +122,13 @@ public sealed class MarkerLayer : MapLayer
     {
         if (batch.Count == 0) return;
 
-        if (Shape is SymbolShape.Circle or SymbolShape.Pixel)
+        if (Shape is SymbolShape.Circle)
         {
             // Native point or circle sprite.
             var symbolStyle = new SymbolStyle(color, sizePx, Shape);
             // The span views the list's own storage, so the batch must not change until DrawPoints
             // returns.
-            ctx.DrawPoints(System.Runtime.InteropServices.CollectionsMarshal.AsSpan(batch), ref symbolStyle);
+            ctx.DrawPoints(batch.ToArray(), ref symbolStyle);
         }
         else
         {

@@ -28,8 +28,8 @@ public static class SymbolGlyphBaker
         double stretchX = 1.0, double stretchY = 1.0)
     {
         var ax = x; var ay = y; var bx = x + radius; var by = y;
-        toView?.Transform(ax, ay, ref ax, ref ay);
-        toView?.Transform(bx, by, ref bx, ref by);
+        toView?.Transform(ax, ay, out ax, out ay);
+        toView?.Transform(bx, by, out bx, out by);
         var pts = SymbolGeometry.Shape(shape, (float)ax, (float)ay, (float)(bx - ax));
         // With fewer than two points there is no outline, so nothing is added.
         if (pts == null || pts.Length < 2)
@@ -78,7 +78,7 @@ public static class SymbolGlyphBaker
                 }
                 break;
 
-            case SymbolFamily.Radial:
+            case SymbolFamily.Ray:
                 if (pen.HasValue)
                 {
                     // Each point becomes a spoke from the centre. Fill is ignored for this family.
@@ -89,7 +89,7 @@ public static class SymbolGlyphBaker
                 }
                 break;
 
-            case SymbolFamily.Envelope:
+            case SymbolFamily.Strip:
                 // Envelopes are only stroked, never filled, and are skipped entirely when
                 // includeStrips is false.
                 if (includeStrips && pen.HasValue)

@@ -66,7 +66,7 @@ public sealed class AxesGizmoOverlay : Overlay
     public AxesGizmoOverlay()
     {
         // Default placement: north-east corner, inset 100/50 px.
-        Placement = OverlayPlacement.At(OverlayAnchor.NorthEast, 100, 50);
+        Placement = OverlayPlacement.At(OverlayAnchor.TopRight, 100, 50);
     }
 
     public override void Render(IRenderContext ctx, Rendering.IViewport view)

@@ -78,7 +78,7 @@ public sealed class ScaleBarOverlay : Overlay
         // Baseline sits half a margin below the bar; margin 10 and thickness 6 give 25.
         var labelY = margin + thickness + margin / 2;
         ctx.DrawText(c.Label, new Vector3d(x+labelX, y+labelY, 0), 
-            c.TextStyle with { Align = TextAlign.BaselineLeft });
+            c.TextStyle with { Align = TextAlign.TopLeft });
 
         if (c.ShowBorder)
         {

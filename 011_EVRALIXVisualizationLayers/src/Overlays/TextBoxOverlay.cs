@@ -51,7 +51,7 @@ public sealed class TextBoxOverlay : Overlay
         // measured size is fed back below.
         var origin = Placement.Resolve(view, MeasuredSize);        // top-left
         var quad = ctx.DrawTextPlaced(Text,
-            new Vector3d(origin.X, origin.Y, 0), Style with { Align = TextAlign.BaselineLeft });
+            new Vector3d(origin.X, origin.Y, 0), Style with { Align = TextAlign.TopLeft });
         // With no quad returned, the previous size is kept.
         if (quad is { } q)
         {

@@ -46,7 +46,7 @@ public sealed class TextOverlay : Overlay
         var position = new Vector3d(origin.X + measured.X / 2, origin.Y, 0);
 
         var quad = ctx.DrawTextPlaced(Text,
-            position, Style with { Align = TextAlign.BaselineCenter });
+            position, Style with { Align = TextAlign.TopCenter });
 
         if (quad is { } q)
         {
