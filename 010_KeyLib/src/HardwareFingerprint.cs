@@ -180,7 +180,7 @@ namespace KeyLib{
             if (fingerprint == null || fingerprint.Length != 22) { return false; }
             // The allowed set is exactly what GetShortHash emits: Base64 letters and digits, with
             // '+' and '/' swapped for '-' and '_'.
-            return fingerprint.All(c => char.IsAsciiLetterOrDigit(c) || c == '_' || c == '-');
+            return fingerprint.All(c => (c < 128 && char.IsLetterOrDigit(c)) || c == '_' || c == '-');
         }
 
         /// <summary>

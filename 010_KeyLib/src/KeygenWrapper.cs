@@ -1,4 +1,3 @@
-using System.Net.Http.Json;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Text;
@@ -1134,7 +1133,7 @@ namespace KeyLib
                 // PublicKeyHex must be 64 hex characters, giving the 32-byte raw Ed25519 key.
                 // Anything else throws here or in Import, and the outer catch turns that into
                 // null.
-                var publicKeyBytes = Convert.FromHexString(PublicKeyHex);
+                var publicKeyBytes = System.Runtime.Remoting.Metadata.W3cXsd2001.SoapHexBinary.Parse(PublicKeyHex).Value;
 
                 var publicKey = NSec.Cryptography.PublicKey.Import(
                             NSec.Cryptography.SignatureAlgorithm.Ed25519,

@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using Flexnet.Wrapper.Dongle;
 using Flexnet.WrapperDongle.Enums;
 using Flexnet.WrapperDongle.Helpers;
 using Flexnet.WrapperDongle.Objects;
@@ -1391,8 +1390,8 @@ namespace Flexnet.WrapperDongle
                     SentrySdk.CaptureMessage($"Invalid proxy URL: {m_proxyURL}", SentryLevel.Warning);
                     return false;
                 }
-                bool firstPort = EVRALIX.Common.NetHelpers.IsPortAccessible(m_proxyURL, 80);
-                bool secondPort = EVRALIX.Common.NetHelpers.IsPortAccessible(m_proxyURL, 443);
+                bool firstPort = EVRALIX.Common.SystemHelpers.NetHelpers.IsPortAccessible(m_proxyURL, 80);
+                bool secondPort = EVRALIX.Common.SystemHelpers.NetHelpers.IsPortAccessible(m_proxyURL, 443);
 
                 // Create HttpWebRequest
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(m_proxyURL);
