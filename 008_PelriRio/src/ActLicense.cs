@@ -38,6 +38,8 @@ namespace PelriRio
 
         public string ProdVersion { get { return _productVersion; } }
 
+        public string ProdSubVersion { get { return _productSubVersion; } }
+
         public string ProdRelease { get { return _productRelease; } }
         public string? Msg
         {

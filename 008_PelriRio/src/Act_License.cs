@@ -578,6 +578,7 @@ namespace PelriRio
             }
             else if (!GetHostId())
             {
+                LicInfo.IsActivated = false;
                 WriteLog(m_msg, true);
                 return;
             }

@@ -1,4 +1,5 @@
 using Auth0.OidcClient;
+using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using PelriRio;
 using IdentityModel.OidcClient;
@@ -81,6 +82,44 @@ namespace PelriRio
             }
 
 
+        }
+
+        public async Task<bool> SignIn(Act_License act)
+        {
+            if (!NetHelpers.IsNetworkAvailable())
+            {
+                DialogService.Show("Please check your internet connection and try again.", "EEMS",
+                    MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return false;
+            }
+
+            Cursor.Current = Cursors.WaitCursor;
+            try
+            {
+                clientOptions.PostLogoutRedirectUri = clientOptions.RedirectUri;
+                if (clientOptions.Browser == null)
+                {
+                    clientOptions.Browser = new WebBrowserBrowser("Authenticating...", 1024, 768);
+                }
+                var loginResult = await client.LoginAsync();
+                bool res = HandleResult(loginResult);
+
+                LicInfo.FeatFNO = FNO.FeatDEMO;
+                LicInfo.IsLoggedIn = res;
+                LicInfo.IsActivated = res;
+                LicInfo.WriteIniFile(FNO.Lic_Setting, "LicenseInfo");
+                return res;
+            }
+            catch (Exception ex)
+            {
+                Cursor.Current = Cursors.Default;
+                SentrySdk.CaptureException(ex);
+                act.WriteLog("Sign In error: " + ex.Message);
+
+                DialogService.Show("Demo mode encountered an error. " + ex.Message + "\nPlease close the application and try again.!",
+                             "EEMS", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            return false;
         }
 
         

@@ -215,6 +215,9 @@ namespace PelriRio
 
         public static bool IsVMWare()
         {
+            // Where WMI cannot answer (it throws NotImplementedException under Mono) the machine
+            // is not known to be virtual.
+            try {
             using var searcher = new ManagementObjectSearcher("Select * from Win32_ComputerSystem");
             using ManagementObjectCollection information = searcher.Get();
             foreach (var obj in information)
@@ -228,6 +231,7 @@ namespace PelriRio
                     return true;
                 }
             }
+            } catch (NotImplementedException) { }
             return false;
         }
 

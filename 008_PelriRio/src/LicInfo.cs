@@ -12,6 +12,7 @@ namespace PelriRio
         // --------------------------------------------------			
         public static bool IsActivated;
         public static bool IsOffline;
+        public static bool IsDongle;
 
         // LICENSER INFORMATION
         // --------------------------------------------------			
@@ -20,6 +21,14 @@ namespace PelriRio
         public static string Status;
         public static string ActivationID;
         public static string LicenseFile;
+        public static string FulfillmentID;
+        public static string UniqueId;
+        public static LicType type;
+
+        // FlexNet names of the product and feature (Act_License): the same record fields as
+        // Product and Policy.
+        public static string ProdFNO { get { return Product; } set { Product = value; } }
+        public static string FeatFNO { get { return Policy; } set { Policy = value; } }
 
         // DATE INFORMATION
         // --------------------------------------------------
@@ -29,6 +38,9 @@ namespace PelriRio
         /// </summary>
         public static double ExpirationDate;
         public static double LastDate;
+        public static double FulfillDate;
+        public static DateTime FulfillmentDateTrial; //Required to define first date of trial period.
+        public static double VersionDate;
 
         // LICENSE COPY INFO
         // --------------------------------------------------
@@ -138,6 +150,11 @@ namespace PelriRio
                     file.WriteDouble(Section, "LastDate", LastDate);
                     file.WriteInteger(Section, "TotalCopies", TotalCopies);
                     file.WriteInteger(Section, "RemainingCopies", RemainingCopies);
+                    file.WriteBoolean2(Section, "IsDongle", IsDongle);
+                    file.WriteString(Section, "FulfillmentID", FulfillmentID ?? string.Empty);
+                    file.WriteString(Section, "UniqueId", UniqueId ?? string.Empty);
+                    file.WriteDouble(Section, "FulfillDate", FulfillDate);
+                    file.WriteDouble(Section, "VersionDate", VersionDate);
 
                     // Empty host, text and machine id values are not written.
                     if (!string.IsNullOrEmpty(LicenseHost))
@@ -187,6 +204,11 @@ namespace PelriRio
                     LastDate = file.ReadDouble(Section, "LastDate", 0);
                     TotalCopies = file.ReadInteger(Section, "TotalCopies", 0);
                     RemainingCopies = file.ReadInteger(Section, "RemainingCopies", 0);
+                    IsDongle = file.ReadBoolean(Section, "IsDongle", false);
+                    FulfillmentID = file.ReadString(Section, "FulfillmentID", "");
+                    UniqueId = file.ReadString(Section, "UniqueId", "");
+                    FulfillDate = file.ReadDouble(Section, "FulfillDate", 0);
+                    VersionDate = file.ReadDouble(Section, "VersionDate", 0);
                     LicenseHost = file.ReadString(Section, "LicenseHost", "");
                     LicenseText = file.ReadString(Section, "LicenseText", "");
 

@@ -7,7 +7,6 @@ using System.Drawing;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using Wrapper1;
 
 namespace PelriRio
 {
@@ -82,6 +81,14 @@ namespace PelriRio
             m_act = act;
 
             LoadData();
+        }
+
+        /// <summary>
+        /// The program's ActLicense: the same window, over an Act_License for the same product.
+        /// </summary>
+        public frmLicMan(ActLicense act, bool expiredLicense = false)
+            : this(new Act_License(act.ProdName, act.ProdVersion, act.ProdSubVersion))
+        {
         }
 
         /// <summary>

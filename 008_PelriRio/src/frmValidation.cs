@@ -151,6 +151,15 @@ public class frmValidation : Form
         tabControl1.ItemSize = new Size(0, 1);
     }
 
+    /// <summary>
+    /// Activation asked for by Act_License (Grid+ and the license manager) goes through the same
+    /// licensing server as the program. ActiveType (license code or dongle) has no page here.
+    /// </summary>
+    public frmValidation(Act_License act, int ActiveType = 0)
+        : this(new ActLicense(act.ProdName, act.ProdVersion, act.ProdSubVersion))
+    {
+    }
+
     private void rdLicenseCode_CheckedChanged(object sender, EventArgs e)
     {
         ShowControls();
