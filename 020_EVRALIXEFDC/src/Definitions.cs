@@ -64,6 +64,7 @@ namespace EVRALIX.EFDC
                 /// Being 0, EEMS10 is what default(InputFormat) and an unset field hold.
                 /// </summary>
                 EEMS10 = 0, // "EE-MS10"
+                EEMS85 = 1,
             }
         }
 

@@ -60,43 +60,6 @@ namespace EVRALIX.EFDC
 
 
 
-    /// <summary>
-    /// The value chooses which quantity is shown; Dye is captioned "Generic Constituent" on screen.
-    /// </summary>
-    public enum DataType
-    {
-
-        [Description("Bottom Elevation")]
-        BottomElevation = 0,
-
-        [Description("Water Depth")]
-        WaterDepth = 1,
-
-        [Description("Water Surface Elevation")]
-        WaterSurfaceLevel = 2,
-        
-        [Description("Velocity")]
-        Velocity = 3,
-
-        [Description("Bed Shear Stress")]
-        BedShearStress = 4,
-
-        [Description("Salinity")]
-        Salinity = 5,
-       
-        [Description("Temperature")]
-        Temperature = 6,
-
-        [Description("Generic Constituent")]
-        Dye = 7,
-
-        [Description("Shellfish Larvae")]
-        ShellfishLarvae = 8,
-       
-       
-       
-    }
-
     public enum CrossSectionType
     {
 
@@ -126,44 +89,6 @@ namespace EVRALIX.EFDC
         
     }
 
-    public enum BedOption
-    {
-        /// <summary>
-        /// Every option except AvgLays is a negative sentinel, so a non-negative number can still
-        /// mean one real layer; AvgLays is 0.
-        /// </summary>
-        [Description("Specific Layer")]
-        SpecificLayer = -1,
-
-        [Description("All layers")]
-        AllLays = -3,
-
-        [Description("Top Layer")]
-        TopLay = -2,
-
-        [Description("Layer Averaged")]
-        AvgLays = 0,
-
-        [Description("Bottom Layer")]
-        BotLay = -4,
-
-        [Description("Min-Avg-Max")]
-        MinMaxAvg = -5,
-
-        [Description("Fixed Depth")]
-        FixedDepth = -6,
-
-        /// <summary>
-        /// FractionThickness and MassThickness both carry this caption, so the two cannot be told
-        /// apart by menu text.
-        /// </summary>
-        [Description("Specified Thickness from Top")]
-        FractionThickness = -7,
-
-        [Description("Specified Thickness from Top")]
-        MassThickness = -8,
-    }
-
     public enum TimeType
     {
         [Description("Dynamic Simulation Period")]
@@ -174,34 +99,6 @@ namespace EVRALIX.EFDC
 
         [Description("Custom Simulation Period")]
         CustomSimPeriod = 2,
-    }
-
-    public enum ComparisonType
-    {
-        /// <summary>
-        /// The short names appear in menus under the captions given here; HydraulicStructures, at
-        /// 7, is spelled out.
-        /// </summary>
-        [Description("Time Series Comparison")]
-        TS = 1,
-
-        [Description("Correlation Plot")]
-        CP = 2,
-
-        [Description("Vertical Profile Comparison")]
-        VP = 3,
-        
-        [Description("High Frequency Comparison")]
-        HF = 4,
-
-        [Description("Flux Comparison")]
-        FX = 5,
-
-        [Description("Cruise Profile Plot")]
-        CR = 6,
-
-        [Description("Hydraulic Structures")]
-        HydraulicStructures = 7
     }
 
     public enum ComposeType
@@ -234,21 +131,5 @@ namespace EVRALIX.EFDC
         /// </summary>
         [Description("√([Base Layer]² + [Secondary Layer]²)")]
         Hypot = 6
-    }
-
-    public enum CellMapAction
-    {
-        Add = 1,
-        Remove = 2
-    }
-
-    /// <summary>
-    /// ShowIJ labels cells by their I,J indices and ShowL by their L index; None shows no label.
-    /// </summary>
-    public enum CellIndices
-    {
-        None = 0,
-        ShowIJ = 1,
-        ShowL = 2
     }
 }

@@ -16,7 +16,7 @@ namespace EVRALIX.EFDC
   /// Converts user-defined phytoplankton input into the fixed four-group parameter layout that the
   /// water-quality solver reads.
   /// </summary>
-  public class InputWQ3DWC:IDisposable
+  public partial class InputWQ3DWC:IDisposable
   {
     /// <summary>
     /// Overwrites the four fixed algal groups in model.WQModule, and the matching sediment
