@@ -1,8 +1,6 @@
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.WaterColumn;
-using EVRALIX.EFDC.BoundaryConditions.IO.WctVelocity;
-using EVRALIX.EFDC.Dll;
 using System;
 
 namespace EVRALIX.EFDC

@@ -13,8 +13,6 @@ namespace EVRALIX.EFDC
     using EVRALIX.Data.InputDataModels.BoundaryConditions.WithdrawalReturnBoundary;
     using EVRALIX.EFDC.BoundaryConditions;
     using EVRALIX.EFDC.BoundaryConditions.Services;
-    using EVRALIX.EFDC.EEMeasure;
-    using EVRALIX.EFDC.EFDCFortran;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using System;

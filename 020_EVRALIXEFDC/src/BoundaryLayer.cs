@@ -10,7 +10,6 @@ using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.EFDC_Data;
 using Color = System.Drawing.Color;
 
 namespace EVRALIX.EFDC

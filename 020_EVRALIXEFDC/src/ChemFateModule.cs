@@ -1,7 +1,7 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Extensions;
-using EVRALIX.EFDC.Constants;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.Common.SystemHelpers;
 using System;
 using System.Collections.Generic;

@@ -68,6 +68,26 @@ namespace EVRALIX.EFDC
             }
         }
 
+        /// <summary>
+        /// Card names of efdc.inp, as the card readers write them in headers and check-in.
+        /// </summary>
+        public static class Tokens
+        {
+            public const string TokenC75 = "C75";
+            public const string TokenC76 = "C76";
+            public const string TokenC77 = "C77";
+            public const string TokenC78 = "C78";
+            public const string TokenC79 = "C79";
+            public const string TokenC80 = "C80";
+            public const string TokenC81 = "C81";
+            public const string TokenC82 = "C82";
+            public const string TokenC83 = "C83";
+            public const string TokenC84 = "C84";
+            public const string TokenC85 = "C85";
+            public const string TokenC86 = "C86";
+            public const string TokenC87 = "C87";
+        }
+
         public const float RHOWCPI = 2.393e-7f;
         public const float MaxHTBED2 = 0.00001f;
         public const string ProductVer = "10.3.0";

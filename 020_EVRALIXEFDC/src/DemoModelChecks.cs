@@ -1,7 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Meshing;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EFDC.Lpt3Cs;
 
 using Sentry;
 

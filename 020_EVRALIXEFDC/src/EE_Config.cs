@@ -1,5 +1,5 @@
-using Constants;
-using Constants.Enums;
+using static EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;

@@ -8,7 +8,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common;
 using EVRALIX.Data.InputDataModels;
-using EVRALIX.EFDC.Hydro;
 using EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EFDC;

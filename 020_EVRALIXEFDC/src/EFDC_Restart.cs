@@ -1,4 +1,4 @@
-using EVRALIX.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using System;
 using System.Collections.Generic;
 using Constants = EVRALIX.Constants;

@@ -8,8 +8,6 @@ using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.DST.PFW;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.EFDC.Reports;
-using EVRALIX.EFDC.VP;
 
 namespace EVRALIX.EFDC
 {

@@ -1,8 +1,8 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Data;
-using EVRALIX.EFDC.Constants;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants.Enums;
 using NetTopologySuite.Geometries;
 using System;
 using System.Collections.Generic;

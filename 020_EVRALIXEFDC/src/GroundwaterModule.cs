@@ -1,7 +1,7 @@
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions.IO.Groundwater;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.EFDC.Fields;
 using EVRALIX.EFDC.Modules.IO;
 using EVRALIX.EFDC.Modules.IO.Groundwater;

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using EVRALIX.Common;
-using EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants;
 
 namespace EVRALIX.EFDC
 {

@@ -9,10 +9,7 @@ using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.WithdrawalReturn;
 using EVRALIX.Data.InputDataModels.Constituents;
 using EVRALIX.Data.InputDataModels.Extensions;
-using EVRALIX.EFDC.Boundary;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Constituents;
-using EVRALIX.EFDC.Hydrodynamics;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,8 +18,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using EVRALIX.EFDC.Sediments;
-using EVRALIX.EFDC.GIS;
 
 namespace EVRALIX.EFDC
 {

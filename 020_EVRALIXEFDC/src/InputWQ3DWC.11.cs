@@ -3,7 +3,6 @@ using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.MonitoringData;
-using EVRALIX.EFDC.Utilities;
 using EVRALIX.Data.InputDataModels.ZBed;
 using EVRALIX.Data.InputDataModels.WaterQuality.Interfaces;
 using NetTopologySuite.Geometries;

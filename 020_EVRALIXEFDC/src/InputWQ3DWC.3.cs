@@ -11,7 +11,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Data.InputDataModels.WaterColumn;
 using EVRALIX.EFDC.BoundaryConditions.WaterQuality;
 using BoundaryCell = EVRALIX.Data.InputDataModels.BoundaryConditions.BoundaryCell;
-using EVRALIX.EFDC.Phytoplankton;
 
 
 namespace EVRALIX.EFDC

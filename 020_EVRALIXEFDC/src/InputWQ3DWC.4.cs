@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Constants;
+using static EVRALIX.EFDC.Constants;
 
 // Local Files
 using EVRALIX.EFDC.BoundaryConditions.WaterQuality;

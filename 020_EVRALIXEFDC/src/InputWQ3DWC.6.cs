@@ -4,7 +4,7 @@ using System.Linq;
 using EVRALIX.EFDC.BoundaryConditions.WaterQuality;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Common.Enums;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EFDC
 {

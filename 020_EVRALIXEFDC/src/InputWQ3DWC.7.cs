@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using EVRALIX.Common.Enums;
-using EVRALIX.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.DataAccessLayer.Queries;
 using EVRALIX.EFDC.BoundaryConditions.WaterQuality;
 using EVRALIX.UtilityLibrary;

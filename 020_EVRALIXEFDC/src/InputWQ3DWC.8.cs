@@ -12,20 +12,8 @@ using EVRALIX.Data.HDF;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.Metadata;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.BoundaryConditions.Hydrodynamic;
 using EVRALIX.EFDC.BoundaryConditions.WaterQuality;
-using EVRALIX.EFDC.CellData;
-using EVRALIX.EFDC.Enums;
-using EVRALIX.EFDC.InitialConditions;
-using EVRALIX.EFDC.Layers;
-using EVRALIX.EFDC.Layers.Cartesian;
-using EVRALIX.EFDC.Layers.Curvilinear;
 using EVRALIX.EFDC.Modules;
-using EVRALIX.EFDC.Results.Spatial;
-using EVRALIX.EFDC.Results.TimeSeries;
-using EVRALIX.EFDC.Results.Timeseries.Model.WeightedAverage;
-using EVRALIX.EFDC.Results.TimeSeries.Model.Differencing;
-using EVRALIX.EFDC.SpatialCellData;
 using TUFLOWFV_COMMON.Helpers;
 
 namespace EVRALIX.EFDC

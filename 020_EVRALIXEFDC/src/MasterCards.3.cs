@@ -1,4 +1,3 @@
-using COMMON;
 using OpenTK.Mathematics;
 using System.IO;
 using static EVRALIX.EFDC.Model;

@@ -1,4 +1,4 @@
-using EVRALIX.Constants;
+using static EVRALIX.EFDC.Constants;
 using System.IO;
 
 namespace EVRALIX.EFDC

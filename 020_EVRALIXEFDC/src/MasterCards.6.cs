@@ -2,8 +2,8 @@
 
 using System.IO;
 
-using Constants;
-using static Constants.Enums;
+using static EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants.Enums;
 
 #endregion
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.PostProcessor;
 
 namespace EVRALIX.EFDC

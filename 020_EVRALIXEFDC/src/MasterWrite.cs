@@ -1,4 +1,4 @@
-using Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;

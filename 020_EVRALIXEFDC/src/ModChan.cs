@@ -1,5 +1,5 @@
 using System.IO;
-using Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;

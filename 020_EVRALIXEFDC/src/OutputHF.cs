@@ -1,4 +1,3 @@
-using QuadTreeLib;
 using EVRALIX.Common;
 using EVRALIX.Common.Numerics;
 using EVRALIX.EFDC.Parameter;

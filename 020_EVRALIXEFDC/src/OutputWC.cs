@@ -3,18 +3,9 @@ using System.IO;
 using System.Data;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Enums;
-using EVRALIX.EFDC.Grid;
 using Common;
 using EVRALIX.Common;
-using EVRALIX.EFDC.Hydrodynamics;
-using EVRALIX.EFDC.Environmental;
-using EVRALIX.EFDC.Sediment;
-using EVRALIX.EFDC.Tox;
-using EVRALIX.EFDC.Groundwater;
-using EVRALIX.EFDC.FlowFace;
-using EVRALIX.EFDC.Atm;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.EFDC.FreeBarnacle;
 using EVRALIX.Common.Utilities;
 using EVRALIX.Scomp;
 

@@ -7,9 +7,7 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.Grid;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
-using EVRALIX.EFDC.ContourPlot;
 using EVRALIX.EFDC.Parameter.WaterQuality;
-using SysDataFunctions;
 
 namespace EVRALIX.EFDC
 {

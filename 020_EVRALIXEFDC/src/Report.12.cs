@@ -4,7 +4,6 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Data.InputDataModels.Shellfish;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.EFDC.FieldData.Readers;
 using EVRALIX.EFDC.Parameter;
 using System;
 using System.Collections.Generic;

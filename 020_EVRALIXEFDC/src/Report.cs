@@ -16,7 +16,6 @@ using EVRALIX.Data.InputDataModels.LagPartTrackModule;
 using EVRALIX.Data.InputDataModels.SHELLFISHbeta615;
 using EVRALIX.Data.InputDataModels.Waves;
 using EVRALIX.Data.InputDataModels.Wind;
-using EVRALIX.EFDC.Rendering;
 
 namespace EVRALIX.EFDC
 {

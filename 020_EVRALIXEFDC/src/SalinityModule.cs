@@ -7,10 +7,6 @@ using EVRALIX.Data.InputDataHelper;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions.IO.Transport;
-using EVRALIX.EFDC.Dll;
-using EVRALIX.EFDC.EFDC_Exports.Others;
-using EVRALIX.EFDC.EFDC_Exports.Writers;
-using EVRALIX.EFDC.EFDC_Exports.Writers.WASP.INP.WaterQuality;
 
 namespace EVRALIX.EFDC
 {

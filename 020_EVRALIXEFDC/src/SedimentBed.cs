@@ -9,7 +9,6 @@ using EVRALIX.Data.InputDataModels.HydroLink;
 using EVRALIX.Data.Serialization.FormatConverters;
 using EVRALIX.Spatial;
 using EVRALIX.EFDC.Modules;
-using EVRALIX.EFDC.Settings.Solvers;
 using System.Text.Json.Serialization;
 using EVRALIX.Data.Components;
 using System.Windows.Forms;

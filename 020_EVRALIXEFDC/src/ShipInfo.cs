@@ -10,7 +10,6 @@ using Newtonsoft.Json.Linq;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Numerics;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.EFDC.State;
 using EVRALIX.Data.InputDataModels.Propwash;
 
 using vec3 = OpenTK.Mathematics.Vector3;

@@ -9,7 +9,6 @@ using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.EFDC.Parameter.WaterQuality;
-using EVRALIX.EFDC.ParameterView;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using WinFormLib;
 using EVRALIX.Common;
 using EVRALIX.Common.TimeSeries;
 using EVRALIX.EFDC.Parameter;

@@ -5,8 +5,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.EFDC.Public;
-using EVRALIX.EFDC.WQ;
 
 namespace EVRALIX.EFDC;
 

@@ -1,4 +1,4 @@
-using EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -10,16 +10,14 @@ using EVRALIX.Modeling.Abstractions.Interfaces;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.EventArguments;
 using EVRALIX.EFDC.Fields;
 using EVRALIX.EFDC.Modules;
 using EVRALIX.EFDC.Modules.IO;
 using EVRALIX.EFDC.Modules.IO.WCTransport;
-using EVRALIX.EFDC.Solvers.CPU;
 
 using EVRALIX.Common.SystemHelpers;
 
-using static EVRALIX.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 using FastDeepCloner;
 

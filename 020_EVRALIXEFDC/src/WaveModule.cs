@@ -13,7 +13,7 @@ using EVRALIX.Common.Interfaces;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 
-using Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EFDC
 {

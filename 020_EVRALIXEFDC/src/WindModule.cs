@@ -14,7 +14,7 @@ using EVRALIX.EFDC.Modules.IO.Wind;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 
-using static EVRALIX.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using static EVRALIX.Common.IODiagnostic;
 using EVRALIX.EFDC.Fields;
 using System.Text.Json.Serialization;

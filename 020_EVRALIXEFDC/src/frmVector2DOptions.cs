@@ -3,7 +3,6 @@ using EVRALIX.Common.Gateways;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Graphics.Controls;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EFDC.IO;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,9 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Data;
-using EVRALIX.EFDC.Extensions;
-using EVRALIX.EFDC.Map;
-using EVRALIX.EFDC.Sediment;
 using System;
 using System.Collections;
 using System.Collections.Generic;

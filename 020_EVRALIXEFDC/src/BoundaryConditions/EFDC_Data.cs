@@ -14,12 +14,10 @@ using EVRALIX.EFDC.BoundaryConditions.IO.Open;
 using EVRALIX.EFDC.BoundaryConditions.IO.PointSource;
 using EVRALIX.EFDC.BoundaryConditions.IO.Transport;
 using EVRALIX.EFDC.BoundaryConditions.IO.WithdrawalReturn;
-using EVRALIX.EFDC.Constants.Enums;
-using EVRALIX.EFDC.Logging;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.EFDC.Modules.IO;
 using EVRALIX.EFDC.Modules.IO.GenCon;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.EFDC.TimeSeries;
 using Sentry;
 
 namespace EVRALIX.EFDC.BoundaryConditions

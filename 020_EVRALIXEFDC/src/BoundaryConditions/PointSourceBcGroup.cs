@@ -14,7 +14,7 @@ using EVRALIX.NativeModels.EFDC.W_Input.BC;
 using EVRALIX.NativeModels.EFDC.W_Input.BC.SurfaceBoundaries;
 using EVRALIX.NativeModels.EFDC.W_Input.BC.WithinDomain;
 using EVRALIX.VectorGraphicsLibrary;
-using static Constants;
+using static EVRALIX.EFDC.Constants;
 using System.Collections;
 
 namespace EVRALIX.EFDC.BoundaryConditions

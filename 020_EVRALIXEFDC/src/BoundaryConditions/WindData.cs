@@ -5,7 +5,7 @@ using System.Linq;
 
 using EVRALIX.Common;
 
-using EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants;
 
 namespace EVRALIX.EFDC.BoundaryConditions
 {

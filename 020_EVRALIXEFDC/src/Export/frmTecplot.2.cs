@@ -6,7 +6,6 @@ using EFDC.Export;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.EFDC.ParameterOLD;
 
 namespace EVRALIX.EFDC.Export
 {

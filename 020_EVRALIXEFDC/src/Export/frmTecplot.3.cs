@@ -4,7 +4,6 @@ namespace EVRALIX.EFDC.Export
    using EVRALIX.Common.ViewLayers;
    using EVRALIX.EFDC.Export;
    using EVRALIX.EFDC.Parameter;
-   using EVRALIX.EFDC.Utilities;
    using System;
    using System.Collections.Generic;
    using System.Linq;

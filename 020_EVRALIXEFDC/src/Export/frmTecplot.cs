@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.EFDC.Export.Tecplot;
 using EVRALIX.EFDC.Parameter;
 using OpenTK.Mathematics;
 using Sentry;

@@ -1,4 +1,3 @@
-using EVRALIX.EFDC.Displays;
 
 namespace EVRALIX.EFDC.FieldData;
 

@@ -1,4 +1,3 @@
-using EVRALIX.EFDC.Layouts;
 
 namespace EVRALIX.EFDC.FieldData;
 

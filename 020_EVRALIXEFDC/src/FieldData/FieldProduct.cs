@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using EVRALIX.EFDC.Displays;
 
 namespace EVRALIX.EFDC.FieldData;
 

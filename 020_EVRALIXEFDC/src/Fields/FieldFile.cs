@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using EVRALIX.EFDC.Utility;
 
 namespace EVRALIX.EFDC.Fields
 {

@@ -1,6 +1,6 @@
 using System.IO;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.EFDC.Modules.IO;
 using BoundaryCell = EVRALIX.Data.InputDataModels.BoundaryConditions.BoundaryCell;
 

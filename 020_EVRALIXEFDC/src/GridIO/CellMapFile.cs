@@ -5,7 +5,7 @@ using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.EFDC.Modules.IO;
 
 namespace EVRALIX.EFDC.GridIO;

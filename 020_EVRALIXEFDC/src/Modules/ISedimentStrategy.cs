@@ -1,4 +1,4 @@
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.EFDC.Modules;
 using System.Collections.Generic;

@@ -5,10 +5,7 @@ using EVRALIX.Data.Components;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.Data.InputDataModels.Water;
-using EVRALIX.EFDC.Modules.HydrodynamicModules;
 using EVRALIX.EFDC.Modules.IO;
-using EVRALIX.EFDC.Modules.IO.Bed;
-using EVRALIX.EFDC.ObjectProviders.Waves;
 using FastDeepCloner;
 
 namespace EVRALIX.EFDC.Modules

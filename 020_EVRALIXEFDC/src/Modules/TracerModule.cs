@@ -8,7 +8,6 @@ using EVRALIX.Common.Interfaces;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Tracers;
-using EVRALIX.EFDC.ExtensionMethods;
 using EVRALIX.EFDC.Modules.IO;
 using EVRALIX.EFDC.Modules.IO.GenCon;
 using Newtonsoft.Json;

@@ -4,7 +4,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC_IO.ByteData;
-using EVRALIX.EFDC.DataSources;
 
 namespace EVRALIX.EFDC.Parameter
 {

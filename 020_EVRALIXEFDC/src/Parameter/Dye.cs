@@ -5,7 +5,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.Components;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.EFDC.Interface;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -4,7 +4,6 @@ using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.EFDC.Utilities;
 using EVRALIX.Data.InputDataModels.Hydrodynamics;
 using System;
 

@@ -8,7 +8,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.DataProcessing;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.Numerics;
-using EVRALIX.EFDC.Interface;
 
 namespace EVRALIX.EFDC.Parameter
 {

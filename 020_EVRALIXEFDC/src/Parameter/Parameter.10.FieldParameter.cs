@@ -2,8 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Hydrodynamic;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.EFDC.Bathymetry;
-using EVRALIX.EFDC.Enums;
 using EVRALIX.EFDC.Fields;
 
 namespace EVRALIX.EFDC.Parameter

@@ -7,8 +7,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EFDC.Extensions;
-using EVRALIX.EFDC.Validation;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.Common.Numerics;

@@ -3,7 +3,6 @@ using EVRALIX.Common.Numerics;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Data;
-using EVRALIX.EFDC.Data.Parameters;
 using EVRALIX.EFDC.FieldData;
 
 namespace EVRALIX.EFDC.Parameter

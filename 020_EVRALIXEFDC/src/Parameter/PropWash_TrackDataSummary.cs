@@ -8,7 +8,6 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.InputDataModels.Propwash;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Data;
-using EVRALIX.EFDC.Data.Parameters;
 using EVRALIX.EFDC.FieldData;
 
 namespace EVRALIX.EFDC.Parameter

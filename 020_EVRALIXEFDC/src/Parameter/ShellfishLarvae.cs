@@ -2,7 +2,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using System.Linq.Expressions;
-using EVRALIX.EFDC.Interface;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -3,7 +3,6 @@ using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.EFDC.Interface;
 
 namespace EVRALIX.EFDC.Parameter
 {

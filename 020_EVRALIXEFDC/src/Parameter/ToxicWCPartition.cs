@@ -1,5 +1,4 @@
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.EFDC.Utility;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.Common.Enums;
 

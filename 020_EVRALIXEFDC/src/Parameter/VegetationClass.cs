@@ -1,6 +1,5 @@
 using EVRALIX.Common.Enums;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.EFDC.Results.References;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -1,7 +1,6 @@
 using System.Linq;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.EFDC.Results.References;
 using EVRALIX.EFDC.FieldData;
 using static EVRALIX.Common.Numerics.MathHelpers;
 

@@ -7,7 +7,6 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.Parameters;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.EFDC.RunControl;
 using System;
 using System.IO;
 using System.Windows.Forms;

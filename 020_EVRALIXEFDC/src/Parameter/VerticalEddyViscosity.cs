@@ -1,7 +1,6 @@
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.EFDC.Results.References;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -5,7 +5,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Time;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.EFDC.Parameter.Toolbox;
 using System;
 using System.Linq;
 

@@ -7,7 +7,6 @@ using System.IO;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.Numerics;
-using EVRALIX.EFDC.Interface;
 
 namespace EVRALIX.EFDC.Parameter
 {

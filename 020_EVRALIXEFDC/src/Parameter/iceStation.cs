@@ -1,8 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.EFDC.CommunicationModules;
-using EVRALIX.EFDC.Hydrodynamics;
 
 namespace EVRALIX.EFDC.Parameter
 {

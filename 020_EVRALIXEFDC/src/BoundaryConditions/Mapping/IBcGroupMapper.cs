@@ -1,5 +1,4 @@
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
-using EVRALIX.EFDC.Sediment;
 
 namespace EVRALIX.EFDC.BoundaryConditions.Mapping
 {

@@ -1,6 +1,5 @@
 using System.Linq;
 using EVRALIX.EFDC.BoundaryConditions.Mapping;
-using EVRALIX.EFDC.BoundaryConditions.Repository;
 using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.HydStructureBoundary;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using EVRALIX.EFDC.Cards;
 
 namespace EVRALIX.EFDC.Input.Cards
 {

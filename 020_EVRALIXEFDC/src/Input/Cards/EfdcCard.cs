@@ -1,7 +1,7 @@
 using EVRALIX.Common.Enums;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.Data.InputDataModels.Structures;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EFDC.Input.Cards;
 
@@ -27,6 +27,8 @@ public abstract class EfdcCard
 
     protected const string strSeparator = "------------------------------------------------------------------------------";
     protected const string strAsterisks = "******************************************************************************";
+    protected const string strCompLine = "*";
+    protected const string strEfdcInp = "efdc.inp";
 
     /// <summary>
     /// Builds the column line shared by transport cards: SAL, TEM, the dye columns, SFL, any TOX

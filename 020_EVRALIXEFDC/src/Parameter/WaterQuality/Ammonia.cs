@@ -1,4 +1,3 @@
-using EVRALIX.EFDC.WaterQuality;
 using M = EVRALIX.EFDC.Model;
 
 namespace EVRALIX.EFDC.Parameter.WaterQuality

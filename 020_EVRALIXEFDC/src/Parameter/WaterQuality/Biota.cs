@@ -14,12 +14,6 @@ using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.InputDataModels.Source.BoundaryConditions;
 using EVRALIX.Data.InputDataModels.WaterQuality.Export;
-using EVRALIX.EFDC.CellValue;
-using EVRALIX.EFDC.Targets;
-using EVRALIX.EFDC.UZ;
-using EVRALIX.EFDC.Validation;
-using EVRALIX.EFDC.Waterbody;
-using EVRALIX.EFDC.WaterQuality;
 using EVRALIX.EFDC.FieldData;
 
 namespace EVRALIX.EFDC.Parameter.WaterQuality

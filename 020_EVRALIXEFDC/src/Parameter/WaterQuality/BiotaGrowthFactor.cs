@@ -8,9 +8,6 @@ using EVRALIX.Common.Templates;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.EFDC.JSON;
-using EVRALIX.EFDC.Utils.ExecutionTraces;
-using EVRALIX.EFDC.Utils.ModelParser;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 
 namespace EVRALIX.EFDC.Parameter.WaterQuality

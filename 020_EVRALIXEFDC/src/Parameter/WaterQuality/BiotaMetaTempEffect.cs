@@ -1,7 +1,6 @@
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.EFDC.Extensions;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.EFDC.Parameter.WaterQuality;
 using Sentry;

@@ -1,7 +1,6 @@
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.WaterQualityConstituents;
 using EVRALIX.Common.WaterQualityConstituents.SubModules.Phyto;
-using EVRALIX.EFDC.Output;
 using System.Collections.Generic;
 using System.Linq;
 

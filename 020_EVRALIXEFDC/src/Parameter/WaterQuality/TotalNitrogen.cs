@@ -2,7 +2,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.WaterQualityConstituents;
 using EVRALIX.Common.WaterQualityConstituents.SubModules.Phyto;
-using EVRALIX.EFDC.Output;
 using System.Collections.Generic;
 using System.Linq;
 

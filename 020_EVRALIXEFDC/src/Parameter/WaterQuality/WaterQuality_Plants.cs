@@ -9,8 +9,6 @@ using EVRALIX.EFDC.FieldData;
 using System.Windows.Forms;
 using EVRALIX.Data.InputDataModels.InitialConditions;
 
-using EVRALIX.EFDC.Parameter.Density;
-using EVRALIX.EFDC.FieldData.RequestData;
 using Newtonsoft.Json.Linq;
 
 namespace EVRALIX.EFDC.Parameter.WaterQuality

@@ -5,8 +5,7 @@ using System.Linq;
 
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EFDC.BoundaryConditions.InputData;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.EFDC.Modules.IO;
 
 namespace EVRALIX.EFDC.BoundaryConditions.IO.PointSource

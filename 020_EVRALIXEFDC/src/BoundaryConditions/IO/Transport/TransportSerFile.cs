@@ -6,7 +6,7 @@ using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.EFDC.Modules.IO;
 
 namespace EVRALIX.EFDC.BoundaryConditions.IO.Transport

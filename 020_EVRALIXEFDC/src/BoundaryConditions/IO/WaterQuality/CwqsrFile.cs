@@ -8,7 +8,7 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.EFDC.Modules;
 
 namespace EVRALIX.EFDC.BoundaryConditions.IO.WaterQuality

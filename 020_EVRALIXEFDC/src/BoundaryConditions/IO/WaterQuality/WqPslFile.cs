@@ -8,7 +8,7 @@ using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 // ReSharper disable PossibleLossOfFraction
 

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EFDC.BoundaryConditions.IO.WaterQuality
 {

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Collections.Generic;
-using EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.EFDC.Modules.IO;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
 

@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.HydroGrids;
 
 namespace EVRALIX.EFDC.Input.Cards.C18_C35
 {

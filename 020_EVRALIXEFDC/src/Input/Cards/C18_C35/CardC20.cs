@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.HydroGrids;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 
 namespace EVRALIX.EFDC.Input.Cards.C18_C35

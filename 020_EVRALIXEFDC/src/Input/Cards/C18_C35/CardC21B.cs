@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.EFDC;
 
 namespace EVRALIX.EFDC.Input.Cards.C18_C35

@@ -1,15 +1,6 @@
 using System;
 using System.IO;
-using EVRALIX.EFDC.SalinityTransport;
-using EVRALIX.EFDC.TemperatureTransport;
-using EVRALIX.EFDC.Tracer;
-using EVRALIX.EFDC.ChemicalFate;
-using EVRALIX.EFDC.Constants;
-using EVRALIX.EFDC.Sediment;
-using EVRALIX.EFDC.Sediment.Bed;
-using EVRALIX.EFDC.Sediments;
-using EVRALIX.EFDC.Shellfish;
-using EVRALIX.EFDC.Sediment.SubModules;
+using static EVRALIX.EFDC.Constants;
 
 namespace EVRALIX.EFDC.Input.Cards.C18_C35
 {

@@ -1,5 +1,4 @@
 using System.IO;
-using EVRALIX.EFDC.Shellfish;
 
 namespace EVRALIX.EFDC.Input.Cards.C18_C35
 {

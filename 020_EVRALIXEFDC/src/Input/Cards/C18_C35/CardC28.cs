@@ -2,15 +2,12 @@ using System;
 using System.IO;
 using System.Linq;
 
-using Constants;
-using Constants.Enums;
+using static EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants.Enums;
 
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Extras;
-using EVRALIX.EFDC.Input.MasterWriting.Cards;
 
-using ProgressCallback;
 
 namespace EVRALIX.EFDC.Input.Cards.C18_C35
 {

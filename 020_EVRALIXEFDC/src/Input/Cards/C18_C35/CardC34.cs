@@ -4,7 +4,7 @@ using System.Linq;
 
 using EVRALIX.Common;
 
-using Constants;
+using static EVRALIX.EFDC.Constants;
 
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
 

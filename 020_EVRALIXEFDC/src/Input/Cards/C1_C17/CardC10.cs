@@ -3,7 +3,7 @@ using System.IO;
 
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Data.InputDataModels.Grid;
 
 namespace EVRALIX.EFDC.Input.Cards.C1_C17

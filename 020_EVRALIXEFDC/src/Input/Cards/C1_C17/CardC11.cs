@@ -2,7 +2,7 @@ using System;
 using System.IO;
 
 using EVRALIX.Common;
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Data.InputDataModels.Hydrodynamics;
 
 namespace EVRALIX.EFDC.Input.Cards.C1_C17

@@ -1,5 +1,5 @@
 using EVRALIX.Common;
-using EVRALIX.Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Data.InputDataModels.Hydrodynamics;
 using System;
 using System.IO;

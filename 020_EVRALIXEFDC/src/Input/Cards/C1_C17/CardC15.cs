@@ -1,5 +1,5 @@
 using EVRALIX.Common;
-using EVRALIX.Constants;
+using static EVRALIX.EFDC.Constants;
 using System.IO;
 using System.Text.RegularExpressions;
 

@@ -1,7 +1,7 @@
 using System.IO;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants;
 
 
 namespace EVRALIX.EFDC.Input.Cards.C1_C17;

@@ -8,8 +8,7 @@ using EVRALIX.Common.SpatialReference.Projection;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Grid;
-using EVRALIX.EFDC.Constants;
-using EVRALIX.EFDC.Input.Cards.Grid;
+using static EVRALIX.EFDC.Constants;
 
 namespace EVRALIX.EFDC.Input.Cards.C1_C17
 {

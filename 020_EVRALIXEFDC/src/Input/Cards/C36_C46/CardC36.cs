@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using EVRALIX.Data;
-using EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Data.InputDataModels;

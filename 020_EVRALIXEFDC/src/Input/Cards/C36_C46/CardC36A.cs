@@ -1,6 +1,6 @@
 using System.IO;
 using EVRALIX.Data;
-using EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common;
 
 namespace EVRALIX.EFDC.Input.Cards.C36_C46;

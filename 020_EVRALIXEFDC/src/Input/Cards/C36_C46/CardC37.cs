@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using EVRALIX.Common;
-using static EVRALIX.EFDC.Input.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EFDC.Input.Cards.C36_C46
 {

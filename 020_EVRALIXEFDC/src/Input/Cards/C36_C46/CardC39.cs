@@ -1,8 +1,7 @@
 using System;
 using EVRALIX.Common;
 using EVRALIX.Data.InputDataModels.Sediment;
-using EVRALIX.EFDC.Constants;
-using EVRALIX.EFDC.Input.Services;
+using static EVRALIX.EFDC.Constants;
 using System.IO;
 using EVRALIX.Domain;
 

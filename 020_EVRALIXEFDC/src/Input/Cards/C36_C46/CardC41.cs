@@ -1,7 +1,6 @@
 using System;
 using EVRALIX.Common;
-using EVRALIX.EFDC.Constants;
-using EVRALIX.EFDC.Input.Services;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Data.InputDataModels.Sediment;
 using System.IO;
 using System.Linq;

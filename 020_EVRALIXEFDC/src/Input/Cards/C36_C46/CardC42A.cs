@@ -5,7 +5,7 @@ using EVRALIX.EFDC.Input;
 using EVRALIX.Common;
 using FluentValidation;
 using Common;
-using static EVRALIX.EFDC.Input.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.Data.InputDataModels.Sediment;
 
 namespace EVRALIX.EFDC.Input.Cards.C36_C46;

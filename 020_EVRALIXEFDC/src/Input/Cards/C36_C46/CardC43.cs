@@ -2,11 +2,11 @@ using System;
 using System.Windows;
 
 using EVRALIX.EFDC.Input;
-using EVRALIX.EFDC.Input.Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common;
 using FluentValidation;
 using Common;
-using static EVRALIX.EFDC.Input.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.Data.InputDataModels.ChemFate;
 
 namespace EVRALIX.EFDC.Input.Cards.C36_C46;

@@ -5,8 +5,8 @@ using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.ChemFate;
 using EVRALIX.EFDC.Input;
-using EVRALIX.EFDC.Input.Constants;
-using static EVRALIX.EFDC.Input.MasterWrite;
+using static EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.MasterWrite;
 
 namespace EVRALIX.EFDC.Input.Cards.C36_C46
 {

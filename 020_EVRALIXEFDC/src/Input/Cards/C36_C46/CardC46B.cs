@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using Constants;
-using EVRALIX.EFDC.Input.Services;
-using EVRALIX.EFDC.Input.Services.Registry;
+using static EVRALIX.EFDC.Constants;
 
 namespace EVRALIX.EFDC.Input.Cards.C36_C46
 {

@@ -5,7 +5,7 @@ using System;
 
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.Common.Enums;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 /// <summary>
 /// South bottom-layer sediment concentrations. The layer 0 and offset 0 used on read must match the

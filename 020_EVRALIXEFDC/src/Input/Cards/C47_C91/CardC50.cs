@@ -5,7 +5,7 @@ using System;
 
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.Common.Enums;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 /// <summary>
 /// South surface-layer constant concentrations. Layer 1 marks surface and is passed on both read

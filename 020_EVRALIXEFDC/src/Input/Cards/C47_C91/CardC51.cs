@@ -5,7 +5,7 @@ using System;
 
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.Common.Enums;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 /// <summary>
 /// South surface-layer sediment concentrations, layer 1. The columns follow SedimentHeader, so they

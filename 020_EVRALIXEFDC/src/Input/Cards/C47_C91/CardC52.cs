@@ -5,7 +5,7 @@ using System;
 
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.Common.Enums;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 /// <summary>
 /// West boundary location rows. NPBW rows are read starting at offset NPBS, so the west entries are

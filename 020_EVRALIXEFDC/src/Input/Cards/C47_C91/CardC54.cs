@@ -5,7 +5,7 @@ using System;
 
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.Common.Enums;
-using EVRALIX.EFDC.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 /// <summary>
 /// West bottom-layer sediment concentrations at layer 0. West entries are offset past the NPBS

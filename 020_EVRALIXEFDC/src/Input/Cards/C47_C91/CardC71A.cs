@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using EVRALIX.Common;
-using Constants;
+using static EVRALIX.EFDC.Constants;
 
 namespace EVRALIX.EFDC.Input.Cards.C47_C91
 {

@@ -1,4 +1,4 @@
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using System;

@@ -1,6 +1,6 @@
 using System.IO;
 using EVRALIX.Common;
-using Constants;
+using static EVRALIX.EFDC.Constants;
 
 namespace EVRALIX.EFDC.Input.Cards.C47_C91
 {

@@ -1,10 +1,7 @@
-using EVRALIX.EFDC.Input.Constants;
-using static EVRALIX.EFDC.Input.Constants.Tokens;
+using static EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants.Tokens;
 using System;
 using System.IO;
-using EVRALIX.EFDC.Input.Support;
-using EVRALIX.EFDC.Input.Grid;
-using EVRALIX.EFDC.Input.Interfaces;
 
 namespace EVRALIX.EFDC.Input.Cards.C47_C91 {
     /// <summary>

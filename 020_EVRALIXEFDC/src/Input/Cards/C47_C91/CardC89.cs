@@ -2,8 +2,8 @@ using System;
 using System.IO;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data;
-using static EVRALIX.EFDC.Input.InputMaster;
-using static EVRALIX.EFDC.Input.MasterWrite;
+using static EVRALIX.EFDC.InputMaster;
+using static EVRALIX.EFDC.MasterWrite;
 
 namespace EVRALIX.EFDC.Input.Cards.C47_C91
 {

@@ -4,8 +4,8 @@ using System.Linq;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels;
-using static EVRALIX.EFDC.Input.InputMaster;
-using static EVRALIX.EFDC.Input.MasterWrite;
+using static EVRALIX.EFDC.InputMaster;
+using static EVRALIX.EFDC.MasterWrite;
 
 namespace EVRALIX.EFDC.Input.Cards.C47_C91
 {

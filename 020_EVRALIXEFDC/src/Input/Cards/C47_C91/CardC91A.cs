@@ -3,7 +3,7 @@ using EVRALIX.Common.Mapping;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels;
-using static EVRALIX.EFDC.Input.InputMaster;
+using static EVRALIX.EFDC.InputMaster;
 
 namespace EVRALIX.EFDC.Input.Cards.C47_C91
 {

@@ -1,7 +1,7 @@
 using System.IO;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data;
-using static EVRALIX.EFDC.Input.InputMaster;
+using static EVRALIX.EFDC.InputMaster;
 
 namespace EVRALIX.EFDC.Input.Cards.C47_C91
 {

@@ -1,6 +1,6 @@
 using System.IO;
 using EVRALIX.EFDC.BoundaryConditions;
-using static EVRALIX.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EFDC.Modules.IO.Atmospheric
 {

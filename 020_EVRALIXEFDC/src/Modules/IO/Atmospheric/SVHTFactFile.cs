@@ -5,7 +5,7 @@ using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
-using static EVRALIX.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EFDC.Modules.IO.Atmospheric
 {

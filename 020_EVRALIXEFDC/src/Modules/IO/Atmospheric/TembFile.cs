@@ -4,7 +4,7 @@ using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
-using static EVRALIX.Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using static EVRALIX.EFDC.BoundaryConditions.EFDC_Data;
 
 namespace EVRALIX.EFDC.Modules.IO.Atmospheric

@@ -3,8 +3,6 @@ using EVRALIX.Common.ModelHelpers;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.InputDataModels.ChemFate;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Services;
-using EVRALIX.EFDC.Utilities;
 using System;
 using System.IO;
 

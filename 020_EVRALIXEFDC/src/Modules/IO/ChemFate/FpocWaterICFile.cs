@@ -2,8 +2,6 @@ using EVRALIX.Common.ModelHelpers;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.InputDataModels.ChemFate;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Services;
-using EVRALIX.EFDC.Utilities;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,7 +1,7 @@
 using System.IO;
 using System.Text.RegularExpressions;
-using Constants;
-using Constants.Enums;
+using static EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common;
 using EVRALIX.EFDC.BoundaryConditions;

@@ -1,6 +1,6 @@
 using System.IO;
-using Constants;
-using Constants.Enums;
+using static EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.Common;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.Common.SystemHelpers;

@@ -1,8 +1,8 @@
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using System;
-using Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EFDC.Modules.IO.ChemFate;
 

@@ -1,6 +1,6 @@
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common.Enums;
-using Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EFDC.Modules.IO.ChemFate;
 

@@ -2,8 +2,6 @@ using EVRALIX.Common.Files;
 using EVRALIX.Common.ModelHelpers;
 using EVRALIX.Data.InputDataModels.Tracers;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Services;
-using EVRALIX.EFDC.Utilities;
 using System;
 using System.IO;
 using System.Linq;

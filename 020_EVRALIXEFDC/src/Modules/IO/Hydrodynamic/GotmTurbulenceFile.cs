@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
 using Newtonsoft.Json;

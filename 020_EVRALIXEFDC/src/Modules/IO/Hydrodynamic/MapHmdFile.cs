@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;

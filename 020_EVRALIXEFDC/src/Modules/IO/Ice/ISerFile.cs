@@ -5,7 +5,6 @@ using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Modules.Base;
 using EVRALIX.EFDC.Modules.IO;
 
 namespace EVRALIX.EFDC.Modules.IO.Ice;

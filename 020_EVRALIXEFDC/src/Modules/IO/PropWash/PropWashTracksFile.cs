@@ -1,4 +1,4 @@
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Data.InputDataModels.Propwash;
 using Newtonsoft.Json;
 using System.IO;

@@ -5,7 +5,7 @@ using EVRALIX.Common;
 using EVRALIX.Common.Containers;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.SystemHelpers;
-using Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EFDC.Modules.IO.SedZLJ
 {

@@ -10,7 +10,7 @@ namespace EVRALIX.EFDC.Modules.IO.SedZLJ
     using EVRALIX.Common.SystemHelpers;
     using EVRALIX.Data.InputDataModels.Sediment;
 
-    using Constants;
+    using static EVRALIX.EFDC.Constants;
 
     /// <summary>
     /// Reads erate.sdf, the SEDZLJ core file, into _module.ControlData. GetFormatErateSdf tells

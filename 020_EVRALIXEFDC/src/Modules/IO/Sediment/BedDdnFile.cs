@@ -10,7 +10,7 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
     using EVRALIX.Data.InputDataModels;
     using EVRALIX.EFDC.BoundaryConditions;
 
-    using Constants;
+    using static EVRALIX.EFDC.Constants;
 
     /// <summary>
     /// Per-cell initial bed porosity and void ratio, stored as PorosityIC and VoidRatioIC.

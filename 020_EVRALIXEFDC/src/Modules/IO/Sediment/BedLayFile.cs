@@ -6,7 +6,7 @@ using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels;
-using static Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EFDC.Modules.IO.Sediment
 {

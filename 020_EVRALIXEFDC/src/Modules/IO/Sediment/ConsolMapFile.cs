@@ -5,7 +5,7 @@ using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.Sediment;
-using Constants;
+using static EVRALIX.EFDC.Constants;
 
 namespace EVRALIX.EFDC.Modules.IO.Sediment
 {

@@ -7,7 +7,7 @@ using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.HydStructureBoundary;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.EFDC.BoundaryConditions;
-using static Constants.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 using FaceType = EVRALIX.Common.Enums.FaceType;
 
 namespace EVRALIX.EFDC.Modules.IO.Sediment

@@ -1,6 +1,6 @@
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Sediment;
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;

@@ -1,4 +1,4 @@
-using Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Modules.IO.Sediment
