@@ -1,5 +1,4 @@
 using System;
-using EVRALIX.Common.DataTypes;
 using System.Linq;
 using EVRALIX.Common.SystemHelpers;
 

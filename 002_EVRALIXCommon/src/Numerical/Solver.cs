@@ -1,4 +1,3 @@
-using EVRALIX.Manager;
 using System;
 using System.Windows.Forms;
 

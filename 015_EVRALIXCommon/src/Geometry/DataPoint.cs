@@ -1,6 +1,5 @@
 using System;
 
-using EVRALIX.Common.Model;
 
 namespace EVRALIX.Common.Geometry
 {
