@@ -1,0 +1,704 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using EVRALIX.Common.Geometry;
+using EVRALIX.Common.Graphics;
+using EVRALIX.Common.Mapping;
+using EVRALIX.Common.OpenGL;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.UnitConversion;
+using EVRALIX.Visualization.Layers;
+using EVRALIX.Visualization.Rendering;
+using MongoDB.Bson.IO;
+using OpenTK.Graphics.OpenGL;
+using ProjNet.CoordinateSystems;
+using ProjNet.CoordinateSystems.Transformations;
+
+namespace EVRALIX.Common.ViewLayers
+{
+	/// <summary>
+	/// Header of a layer record in a project or undo file: record size (header included), action,
+	/// time, layer type and the layer's GUID. The layer manager's record has an empty GUID.
+	/// </summary>
+	public class RecordHeader
+	{
+		public long Size;
+		public int ActionType;
+		public DateTime Time;
+		public int LayerType;
+		public Guid GUID;
+	}
+
+	/// <summary>
+	/// Base of the map layers: name, visibility and flags, bounds and coordinate system, context
+	/// menu, display lists, selection and editing hooks, and the settings and data the views save.
+	/// The derived layers draw themselves and override what they support.
+	/// </summary>
+	public class Layer
+	{
+		#region Fields
+		protected string m_name = "";
+		protected string m_layerType = "Layer";
+		protected LayerType m_type = LayerType.Undefined;
+		protected LayerType[] m_formats = new LayerType[0];
+		protected bool m_visible = true;
+		protected bool m_isView3D = false;
+		protected bool m_labeled = false;
+		protected bool m_legend = true;
+		protected bool m_savelabel = false;
+		protected bool m_smooth = false;
+		protected float m_size = 1.0f;
+		protected Pen m_line = new Pen(Color.Black);
+		protected ColorRamp m_colorramp;
+		protected ShadingStyle m_shading = ShadingStyle.Color;
+		protected Viewer m_viewer;
+		protected LayerManager m_manager;
+		protected List<object> m_objects = new List<object>();
+		protected LabelList m_label_list;
+		protected Bounds m_bounds = new Bounds();
+		protected string m_fileName = "";
+		protected ContextMenuStrip m_menu;
+		protected int m_gl_id = -1;
+		protected int m_gl_label = -1;
+
+		protected CoordinateSystem _coordSys;
+		protected string _coordSysInfo = "";
+		protected bool _spatialRef = false;
+		/// <summary>
+		/// Layer to viewer coordinates and back, set by UpdateTransformations; null when both use
+		/// the same system.
+		/// </summary>
+		protected ICoordinateTransformation _toViewer;
+		protected ICoordinateTransformation _fromViewer;
+		#endregion
+
+		#region Events
+		/// <summary>Raised with the layer's bounds in viewer coordinates as sender.</summary>
+		public event EventHandler OnViewExtent;
+		/// <summary>Raised with the bounds the view should pan to as sender.</summary>
+		public event EventHandler OnViewMoving;
+		public event EventHandler OnModifyData;
+		public event EventHandler OnToggleVisibility;
+		public event EventHandler PropertiesChanged;
+		#endregion
+
+		#region Construction
+		public Layer()
+		{
+			GUID = Guid.NewGuid();
+		}
+
+		public Layer(int id) : this()
+		{
+			ID = id;
+		}
+
+		public Layer(Viewer viewer, bool isView3D = false) : this()
+		{
+			m_viewer = viewer;
+			m_isView3D = isView3D;
+		}
+		#endregion
+
+		#region Properties
+		public int ID { get; set; }
+		public Guid GUID { get; set; }
+
+		public virtual string Name
+		{
+			get { return m_name; }
+			set { m_name = value; }
+		}
+
+		public LayerType Type
+		{
+			get { return m_type; }
+			set { m_type = value; }
+		}
+
+		public LayerType[] Formats { get { return m_formats; } }
+
+		public virtual bool IsVisible
+		{
+			get { return m_visible; }
+			set
+			{
+				if (m_visible == value) return;
+				m_visible = value;
+				OnToggleVisibility?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		public bool IsView3D
+		{
+			get { return m_isView3D; }
+			set { m_isView3D = value; }
+		}
+
+		public bool IsLabeled
+		{
+			get { return m_labeled; }
+			set { m_labeled = value; }
+		}
+
+		public bool IsLegendOn
+		{
+			get { return m_legend; }
+			set { m_legend = value; }
+		}
+
+		public bool IsSmooth
+		{
+			get { return m_smooth; }
+			set { m_smooth = value; }
+		}
+
+		public bool IsSelectable { get; set; } = true;
+		public bool IsEditable { get; set; } = false;
+		public bool IsModified { get; set; } = false;
+		/// <summary>Set once the layer has drawn; cleared by ReDraw.</summary>
+		public bool IsReDrawn { get; set; } = false;
+
+		/// <summary>Current model time and its index, as the view last set them.</summary>
+		public double Time { get; set; }
+		public int TimeIdx { get; set; }
+
+		/// <summary>Whether the layer takes the view's time when the view steps through time.</summary>
+		public virtual bool FollowsViewTime { get { return false; } }
+
+		public virtual Viewer Viewer
+		{
+			get { return m_viewer; }
+			set { m_viewer = value; }
+		}
+
+		public LayerManager Manager
+		{
+			get { return m_manager; }
+			set { m_manager = value; }
+		}
+
+		public List<object> Objects { get { return m_objects; } }
+
+		public LabelList Labels
+		{
+			get { return m_label_list; }
+			set { m_label_list = value; }
+		}
+
+		public virtual Bounds Bounds
+		{
+			get { return m_bounds; }
+			set { m_bounds = value; }
+		}
+
+		public string FileName
+		{
+			get { return m_fileName; }
+			set { m_fileName = value; }
+		}
+
+		public virtual CoordinateSystem CoordSys
+		{
+			get { return _coordSys; }
+			set { _coordSys = value; }
+		}
+
+		public string CoordSysInfo
+		{
+			get { return _coordSysInfo; }
+			set { _coordSysInfo = value; }
+		}
+
+		/// <summary>True when the layer's coordinates are known to be spatially referenced.</summary>
+		public bool IsSpatialRef
+		{
+			get { return _spatialRef; }
+			set { _spatialRef = value; }
+		}
+
+		/// <summary>UTM zone of the layer's data (negative south); 0 when it has none.</summary>
+		public int UtmZone { get; set; }
+
+		public ColorRamp ColorRamp
+		{
+			get { return m_colorramp; }
+			set { m_colorramp = value; }
+		}
+
+		public Pen LineStyle
+		{
+			get { return m_line; }
+			set { m_line = value; }
+		}
+
+		public ContextMenuStrip Menu
+		{
+			get { return m_menu ?? InitContexMenu(); }
+		}
+
+		/// <summary>Band of the layer list the layer is kept in.</summary>
+		public virtual ZBand ZBand { get { return ZBand.MapLayer; } }
+
+		/// <summary>3D pass the layer draws in.</summary>
+		public virtual ScenePass ScenePass { get { return ScenePass.Opaque; } }
+		#endregion
+
+		#region Naming
+		/// <summary>Name of the form "Overlay 3" from the layer kind and ID.</summary>
+		protected void SetDefaultName()
+		{
+			m_name = string.Format("{0} {1}", m_layerType, ID);
+		}
+
+		/// <summary>
+		/// Next free number of the layer kind: when the name is a default name with a number at or
+		/// above <paramref name="id"/>, the next one after it.
+		/// </summary>
+		protected int CheckID(int id)
+		{
+			string prefix = m_layerType + " ";
+			if (m_name != null && m_name.StartsWith(prefix) && int.TryParse(m_name.Substring(prefix.Length), out int n) && n >= id)
+				return n + 1;
+			return id;
+		}
+
+		public override string ToString()
+		{
+			return m_name;
+		}
+		#endregion
+
+		#region Drawing
+		public virtual void Draw(Viewer viewer)
+		{
+			m_viewer = viewer;
+			IsReDrawn = true;
+		}
+
+		public virtual void Draw3D(Viewer viewer, bool selectionMode = false)
+		{
+		}
+
+		public virtual void Update3D(Viewer viewer, double time, int timeIdx, object data = null, int[] cells = null)
+		{
+			Time = time;
+			TimeIdx = timeIdx;
+		}
+
+		/// <summary>Draws the layer into the 3D scene; false when the layer has no scene arm.</summary>
+		public virtual bool DrawScene(IRenderContext ctx, in SceneState state, IViewport view)
+		{
+			return false;
+		}
+
+		public virtual LegendContent GetLegend()
+		{
+			return null;
+		}
+
+		/// <summary>Marks the layer for drawing again on the next paint.</summary>
+		public virtual void ReDraw()
+		{
+			IsReDrawn = false;
+			ClearDisplayList();
+		}
+
+		public virtual void RedrawLabels()
+		{
+			if (m_gl_label > 0)
+				GL.DeleteLists(m_gl_label, 1);
+			m_gl_label = -1;
+		}
+
+		public virtual void ViewChanged()
+		{
+		}
+
+		public virtual void LoadTexture()
+		{
+		}
+
+		/// <summary>
+		/// Starts recording the layer's display list; false when the list is already recorded and
+		/// only needs to be called.
+		/// </summary>
+		protected bool BeginDisplayList()
+		{
+			if (m_gl_id > 0) return false;
+			m_gl_id = GL.GenLists(1);
+			GL.NewList(m_gl_id, ListMode.Compile);
+			return true;
+		}
+
+		protected void EndDisplayList()
+		{
+			GL.EndList();
+		}
+
+		protected void CallDisplayList()
+		{
+			if (m_gl_id > 0)
+				GL.CallList(m_gl_id);
+		}
+
+		public virtual void ClearDisplayList()
+		{
+			if (m_gl_id > 0)
+				GL.DeleteLists(m_gl_id, 1);
+			m_gl_id = -1;
+		}
+
+		/// <summary>
+		/// Sets the transformations between the layer's and the viewer's coordinate systems.
+		/// </summary>
+		public void UpdateTransformations(Viewer viewer)
+		{
+			if (viewer != null) m_viewer = viewer;
+			CoordinateSystem viewCs = m_viewer?.CoordSys;
+			if (_coordSys == null || viewCs == null || ReferenceEquals(_coordSys, viewCs) || _coordSys.EqualParams(viewCs))
+			{
+				_toViewer = null;
+				_fromViewer = null;
+				return;
+			}
+			_toViewer = Cartography.GetCoordTrans(_coordSys, viewCs);
+			_fromViewer = Cartography.GetCoordTrans(viewCs, _coordSys);
+		}
+		#endregion
+
+		#region Coordinate system
+		public virtual void SetCoordSys(CoordinateSystem coordSys, bool update = false)
+		{
+			_coordSys = coordSys;
+			_spatialRef = coordSys != null;
+			if (coordSys != null) _coordSysInfo = coordSys.WKT;
+			if (update) UpdateBounds();
+		}
+
+		/// <summary>Converts the layer's coordinates into <paramref name="coordSys"/>.</summary>
+		public virtual void ConvertToCoordSys(CoordinateSystem coordSys)
+		{
+			SetCoordSys(coordSys, true);
+		}
+
+		/// <summary>Reads the .prj file beside the data file, if there is one.</summary>
+		public void LoadProjectionFile(string fileName)
+		{
+			string prj = Path.ChangeExtension(fileName, ".prj");
+			if (!File.Exists(prj)) return;
+			_coordSysInfo = File.ReadAllText(prj);
+			_coordSys = Cartography.GetCoordSys(_coordSysInfo);
+			_spatialRef = _coordSys != null;
+		}
+
+		public virtual void UpdateBounds()
+		{
+		}
+
+		public virtual void ChangeUnitSystem(UnitSystem unit_system, bool change = true)
+		{
+		}
+		#endregion
+
+		#region Selection and editing
+		public virtual object GetObjectAt(Point3D point, float tolerance)
+		{
+			return null;
+		}
+
+		public virtual object GetObjectAt(Viewer viewer, Ray3D r_m, float tolerance)
+		{
+			return null;
+		}
+
+		public virtual object GetNodeAt(Point3D point, float tolerance)
+		{
+			return null;
+		}
+
+		public virtual SelectedObject GetSelectedObject(int[] indices)
+		{
+			return null;
+		}
+
+		public virtual void SelectByPoint(Selection selection, Point3D pt)
+		{
+			object obj = GetObjectAt(pt, 0.0f);
+			if (obj != null) selection.Add(obj);
+		}
+
+		public virtual void SelectByLine(Selection selection, Point3D pt1, Point3D pt2)
+		{
+		}
+
+		public virtual void SelectByRectangle(Selection selection, Point3D pt1, Point3D pt2)
+		{
+		}
+
+		public virtual void SelectByCirle(Selection selection, Point3D pt1, Point3D pt2)
+		{
+		}
+
+		public virtual void SelectByPolygon(Selection selection, Point3D[] polygon)
+		{
+		}
+
+		public virtual void SelectByPolyline(Selection selection, Point3D[] polyline)
+		{
+		}
+
+		public virtual void ClearSelection()
+		{
+		}
+
+		public virtual object AddPoint(Point3D pt, float tol, int flag = 0)
+		{
+			return null;
+		}
+
+		public virtual object AddLine(object polyline)
+		{
+			return null;
+		}
+
+		public virtual object FindPointAt(Point3D pt, float tol)
+		{
+			return null;
+		}
+
+		public virtual object DeleteNodeAt(Point3D pt, float tol)
+		{
+			return null;
+		}
+
+		public virtual object SplitAt(Point3D pt, float tol, bool addPoint = true)
+		{
+			return null;
+		}
+
+		public virtual object JoinAt(Point3D pt, float tol)
+		{
+			return null;
+		}
+
+		public virtual string GetInfo()
+		{
+			return m_name;
+		}
+		#endregion
+
+		#region Context menu
+		public virtual ContextMenuStrip InitContexMenu()
+		{
+			m_menu = new ContextMenuStrip();
+			AddMenuItem("Zoom to Layer", ViewExtentClick);
+			AddMenuItem("Properties ...", ChangePropertiesClick);
+			m_menu.Items.Add(new ToolStripSeparator());
+			AddMenuItem("Remove", RemoveLayerClick);
+			return m_menu;
+		}
+
+		protected ToolStripMenuItem AddMenuItem(string text, EventHandler handler)
+		{
+			if (m_menu == null) m_menu = new ContextMenuStrip();
+			ToolStripMenuItem item = new ToolStripMenuItem(text, null, handler);
+			m_menu.Items.Add(item);
+			return item;
+		}
+
+		/// <summary>Asks the view to zoom to the layer's bounds.</summary>
+		public virtual void ViewExtentClick(object sender, EventArgs e)
+		{
+			Bounds bounds = m_bounds;
+			if (bounds == null) return;
+			if (_toViewer != null) bounds = bounds.Transform(_toViewer);
+			OnViewExtent?.Invoke(bounds, e);
+		}
+
+		/// <summary>Asks the view to pan to the given bounds.</summary>
+		protected void ViewMoving(Bounds bounds, EventArgs e)
+		{
+			OnViewMoving?.Invoke(bounds, e);
+		}
+
+		public virtual void ChangePropertiesClick(object sender, EventArgs e)
+		{
+		}
+
+		public virtual void ModifyDataClick(object sender, EventArgs e)
+		{
+			OnModifyData?.Invoke(this, e);
+		}
+
+		public virtual void RefreshClick(object sender, EventArgs e)
+		{
+			ReDraw();
+			m_manager?.RefreshData(this);
+		}
+
+		public virtual void ExportDataClick(object sender, EventArgs e)
+		{
+		}
+
+		/// <summary>Removes the layer from its manager.</summary>
+		public virtual void RemoveLayerClick(object sender, EventArgs e)
+		{
+			m_manager?.Remove(this);
+		}
+
+		protected virtual void OnPropertiesChanged(object sender, EventArgs e)
+		{
+			IsReDrawn = false;
+			PropertiesChanged?.Invoke(sender, e);
+		}
+		#endregion
+
+		#region Files and settings
+		public virtual void LoadFromFile(string fileName, object options = null)
+		{
+			m_fileName = fileName;
+		}
+
+		public virtual void WriteToFile(string fileName, CoordinateSystem coordSys)
+		{
+		}
+
+		public virtual void ReadIniFile(IniFile fi, string Section)
+		{
+			m_name = fi.ReadString(Section, "Name", m_name);
+			m_visible = fi.ReadBoolean(Section, "Visible", m_visible);
+			m_legend = fi.ReadBoolean(Section, "LegendOn", m_legend);
+		}
+
+		public virtual void WriteIniFile(IniFile fi, string Section)
+		{
+			fi.WriteString(Section, "Name", m_name);
+			fi.WriteBoolean(Section, "Visible", m_visible);
+			fi.WriteBoolean(Section, "LegendOn", m_legend);
+		}
+
+		public virtual void WriteIniFile(StreamWriter fo, string Section)
+		{
+			fo.WriteLine("Name={0}", m_name);
+			fo.WriteLine("Visible={0}", m_visible);
+			fo.WriteLine("LegendOn={0}", m_legend);
+		}
+
+		public virtual void ReadSection(string FileName, string Section)
+		{
+			ReadIniFile(new IniFile(FileName), Section);
+		}
+
+		public virtual void WriteSection(string FileName, string Section)
+		{
+			WriteIniFile(new IniFile(FileName), Section);
+		}
+
+		public virtual void ReadData(IBsonReader reader)
+		{
+		}
+
+		public virtual void WriteData(IBsonWriter writer)
+		{
+		}
+
+		/// <summary>
+		/// Writes the layer's state. The base writes name, visibility and flags; a layer writing
+		/// its own data writes this first.
+		/// </summary>
+		public virtual void SaveData(BinaryWriter writer, bool saveSetting)
+		{
+			writer.Write(m_name ?? "");
+			writer.Write(m_visible);
+			writer.Write(m_legend);
+			writer.Write(m_labeled);
+			writer.Write(m_fileName ?? "");
+			writer.Write(_coordSysInfo ?? "");
+		}
+
+		public virtual void LoadData(BinaryReader reader, bool loadSetting)
+		{
+			m_name = reader.ReadString();
+			m_visible = reader.ReadBoolean();
+			m_legend = reader.ReadBoolean();
+			m_labeled = reader.ReadBoolean();
+			m_fileName = reader.ReadString();
+			_coordSysInfo = reader.ReadString();
+			_coordSys = string.IsNullOrEmpty(_coordSysInfo) ? null : Cartography.GetCoordSys(_coordSysInfo);
+		}
+
+		public virtual void WriteUndoRedo(BinaryWriter writer)
+		{
+			SaveData(writer, false);
+		}
+
+		public virtual void ReadUndoRedo(BinaryReader reader)
+		{
+			LoadData(reader, false);
+		}
+
+		/// <summary>
+		/// Writes one record: the header, then the data, then the record size over the header's
+		/// first field. Returns the position after the record.
+		/// </summary>
+		public virtual long Save(BinaryWriter writer, int actionType = 0)
+		{
+			long posBegin = writer.BaseStream.Position;
+			writer.Write(0L);
+			writer.Write(actionType);
+			writer.Write(DateTime.Now.ToOADate());
+			writer.Write((int)m_type);
+			byte[] id = GUID.ToByteArray();
+			writer.Write(id, 0, id.Length);
+			SaveData(writer, true);
+			long posEnd = writer.BaseStream.Position;
+			writer.BaseStream.Position = posBegin;
+			writer.Write(posEnd - posBegin);
+			writer.BaseStream.Position = posEnd;
+			return posEnd;
+		}
+
+		/// <summary>Writes an undo record of the layer's data, without its settings.</summary>
+		public virtual long SaveUndo(BinaryWriter writer, int actionType)
+		{
+			long posBegin = writer.BaseStream.Position;
+			writer.Write(0L);
+			writer.Write(actionType);
+			writer.Write(DateTime.Now.ToOADate());
+			writer.Write((int)m_type);
+			byte[] id = GUID.ToByteArray();
+			writer.Write(id, 0, id.Length);
+			WriteUndoRedo(writer);
+			long posEnd = writer.BaseStream.Position;
+			writer.BaseStream.Position = posBegin;
+			writer.Write(posEnd - posBegin);
+			writer.BaseStream.Position = posEnd;
+			return posEnd;
+		}
+
+		/// <summary>
+		/// Reads a record header. Files of the old format have no action field
+		/// (<paramref name="loadAction"/> false).
+		/// </summary>
+		public static RecordHeader LoadHeader(BinaryReader reader, bool loadAction)
+		{
+			RecordHeader h = new RecordHeader();
+			h.Size = reader.ReadInt64();
+			if (loadAction) h.ActionType = reader.ReadInt32();
+			h.Time = DateTime.FromOADate(reader.ReadDouble());
+			h.LayerType = reader.ReadInt32();
+			h.GUID = new Guid(reader.ReadBytes(16));
+			return h;
+		}
+
+		public virtual void Dispose()
+		{
+			ClearDisplayList();
+			m_menu?.Dispose();
+		}
+		#endregion
+	}
+}
