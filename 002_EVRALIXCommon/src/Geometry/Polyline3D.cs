@@ -10,13 +10,11 @@ using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.SystemHelpers.Controls;
-using EVRALIX.Common.SystemHelpers.Extensions;
 
 using OpenTK.Graphics.OpenGL;
 using OpenTK.Mathematics;
 
 using LabelLayer = EVRALIX.Common.ViewLayers.LabelLayer;
-using Parameter = EVRALIX.Common.SystemHelpers.Controls.Parameter;
 using ListViewItem = System.Windows.Forms.ListViewItem;
 using DataGridView = System.Windows.Forms.DataGridView;
 using ProjNet.CoordinateSystems.Transformations;

@@ -1,5 +1,4 @@
 using EVRALIX.Common.ViewLayers;
-using RazorDynamic.ReflectHelper;
 using System;
 using System.Collections.Generic;
 using System.IO;
