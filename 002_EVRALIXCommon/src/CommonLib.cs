@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common.Numerics;
+using EVRALIX.Common.OnlineHelp;
 using EVRALIX.Common.SystemHelpers;
 using Microsoft.Web.WebView2.Core;
 
@@ -127,6 +128,20 @@ namespace EVRALIX.Common
             statusStrip.Height = fontHeight * 2 - panel.Margin.Vertical;
             panel.Height = statusStrip.Height;
         }
+
+        /// <summary>
+        /// Opens the help page of a window, found by the help key in its Tag. A window without a
+        /// key opens nothing.
+        /// </summary>
+        public static void ShowHelp(Form form)
+        {
+            string key = form?.Tag as string;
+            if (string.IsNullOrWhiteSpace(key)) return;
+            NetHelpers.Open(HelpService.Resolve(key, form.Text).Url);
+        }
+
+        /// <summary>The help page of a help key. (showDirectLink is not used: the link is always the page.)</summary>
+        public static string HelpLink(string id, bool showDirectLink = false) => HelpService.Resolve(id, null).Url;
 
         public static bool isClose(double x1, double x2, double epsilon) => MathHelpers.IsClose(x1, x2, epsilon);
         public static string printOriginalHeader(List<string> header) => StringHelpers.printOriginalHeader(header);

@@ -239,7 +239,7 @@ public sealed class HelpCatalog
             // IsDefined is required because TryParse also accepts a numeric string that names no
             // member, such as "7".
             if (Enum.TryParse<HelpUnmappedPolicy>(unmappedText, ignoreCase: true, out var parsedPolicy)
-                && Enum.IsDefined(parsedPolicy))
+                && Enum.IsDefined(typeof(HelpUnmappedPolicy), parsedPolicy))
             {
                 unmapped = parsedPolicy;
             }

@@ -165,7 +165,7 @@ public sealed class HelpCatalogSource : IDisposable
             }
             response.EnsureSuccessStatusCode();
 
-            var json = await response.Content.ReadAsStringAsync(cancellationToken).ConfigureAwait(false);
+            var json = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
             var fresh = HelpCatalog.Parse(json);
             if (fresh == null)
             {
