@@ -90,13 +90,13 @@ public sealed class LegendOverlay : Overlay
         {
             y += L.Padding / 2.0f;
             float x = (_width - _titleSize.Width) / 2.0f;
-            ctx.DrawText(L.Title, new Vector3d(ox + x, oy + y, 0), L.TitleStyle with { Align = TextAlign.MiddleLeft });
+            ctx.DrawText(L.Title, new Vector3d(ox + x, oy + y, 0), L.TitleStyle with { Align = TextAlign.TopLeft });
             y += L.Gap + _titleSize.Height;
         }
         if (L.TimeText != "")
         {
             float x = (_width - _timeSize.Width) / 2.0f;
-            ctx.DrawText(L.TimeText, new Vector3d(ox + x, oy + y, 0), L.TimeStyle with { Align = TextAlign.MiddleLeft });
+            ctx.DrawText(L.TimeText, new Vector3d(ox + x, oy + y, 0), L.TimeStyle with { Align = TextAlign.TopLeft });
             y += L.Gap + _timeSize.Height;
             y += L.Gap;
         }
@@ -108,7 +108,7 @@ public sealed class LegendOverlay : Overlay
         for (int i = 0; i < L.Annotations.Count; i++)
         {
             var ann = L.Annotations[i];
-            ctx.DrawText(ann.Text, new Vector3d(ox + XRamp(L), oy + y, 0), L.RowStyle with { Align = TextAlign.MiddleLeft });
+            ctx.DrawText(ann.Text, new Vector3d(ox + XRamp(L), oy + y, 0), L.RowStyle with { Align = TextAlign.TopLeft });
             y += L.Gap + _annHeights[i];
         }
     }
@@ -289,7 +289,7 @@ public sealed class LegendOverlay : Overlay
     }
 
     private void DrawRowText(IRenderContext ctx, LegendPanelContent c, string text, double x, double y)
-        => ctx.DrawText(text, new Vector3d(x, y, 0), c.RowStyle with { Align = TextAlign.MiddleLeft });
+        => ctx.DrawText(text, new Vector3d(x, y, 0), c.RowStyle with { Align = TextAlign.TopLeft });
 
     private void PaintRamp(IRenderContext ctx, LegendPanelContent c, LegendRamp ramp, in RowMetrics m, double ox, double oy, ref float y)
     {
@@ -620,7 +620,7 @@ public sealed class LegendOverlay : Overlay
             // Only these text shapes draw here, as a fixed bold letter at size 10. Any other shape
             // outside the Solid and LineOnly families draws nothing.
             ctx.DrawText("A", new Vector3d(cx, cy, 0),
-                new TextStyle(glyph.FillColor, 10, TextAlign.MiddleLeft, 0, null, TextFontStyle.Bold, default, null, default, 0, 0));
+                new TextStyle(glyph.FillColor, 10, TextAlign.TopLeft, 0, null, TextFontStyle.Bold, default, null, default, 0, 0));
         }
     }
 
