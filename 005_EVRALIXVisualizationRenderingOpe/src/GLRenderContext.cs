@@ -527,11 +527,11 @@ public sealed partial class GLRenderContext : IRenderContext
     for (int i = 0; i < n; i++)
     {
       // Anchor-relative, like scene mesh buffers, so the float conversion keeps precision.
-      var d = pts[i] - scene.Anchor;
+      var d = pts.At(i) - scene.Anchor;
       posData[i * 3] = (float)d.X;
       posData[i * 3 + 1] = (float)d.Y;
       posData[i * 3 + 2] = (float)d.Z;
-      var c = colors[i];
+      var c = colors.At(i);
       colData[i * 4] = c.R / 255f;
       colData[i * 4 + 1] = c.G / 255f;
       colData[i * 4 + 2] = c.B / 255f;
