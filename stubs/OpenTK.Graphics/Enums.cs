@@ -1,5 +1,5 @@
 // Stand-in for OpenTK 4's OpenTK.Graphics.OpenGL enums: only the types and members the project
-// names (plus the shader ones GLShaderProgram of folder 005 uses). Their values are the OpenGL
+// names (plus what GLShaderProgram and GLMapRenderer of folder 005 use). Their values are the OpenGL
 // constants, so GL.cs hands them on to OpenTK 1.1 by number.
 namespace OpenTK.Graphics.OpenGL
 {
@@ -134,6 +134,7 @@ namespace OpenTK.Graphics.OpenGL
     public enum GetPName
     {
         MajorVersion = 0x821B,
+        MaxTextureSize = 0x0D33,
         MinorVersion = 0x821C,
         ModelviewMatrix = 0x0BA6,
         ProjectionMatrix = 0x0BA7,

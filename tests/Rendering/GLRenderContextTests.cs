@@ -13,8 +13,8 @@ using GLControl = OpenTK.WinForms.GLControl;
 namespace EVRALIX.Tests.Rendering
 {
     /// <summary>
-    /// The OpenGL backend draws the Visualization layers into a GLControl on a form (real GL: Mesa
-    /// under Xvfb); the frame is read back with ReadPixels. The world extent is 200 x 150 units on
+    /// The OpenGL backend (GLMapRenderer and its GLRenderContext) draws the Visualization layers into
+    /// a GLControl on a form (real GL: Mesa under Xvfb); the frame is read back with ReadPixels. The world extent is 200 x 150 units on
     /// 200 x 150 pixels, so world (x, y) lands on pixel (x, 150 - y).
     /// </summary>
     [TestFixture, Apartment(ApartmentState.STA)]
@@ -37,19 +37,12 @@ namespace EVRALIX.Tests.Rendering
         [OneTimeTearDown]
         public void CloseSurface() => _form?.Dispose();
 
-        /// <summary>Composes the scene with GLRenderContext in pixel space (y down) and returns the RGBA frame, bottom row first.</summary>
+        /// <summary>Renders the scene as the program's GL surface does and returns the RGBA frame, bottom row first.</summary>
         private byte[] Render(MapScene scene)
         {
             _surface.MakeCurrent();
-            GL.Viewport(0, 0, W, H);
-            GL.MatrixMode(MatrixMode.Projection);
-            GL.LoadIdentity();
-            GL.Ortho(0, W, H, 0, -1, 1);
-            GL.MatrixMode(MatrixMode.Modelview);
-            GL.LoadIdentity();
-            GL.ClearColor(Color.White);
-            GL.Clear(ClearBufferMask.ColorBufferBit);
-            SceneComposer.Compose(scene, view => new GLRenderContext(view, null));
+            using (var renderer = new GLMapRenderer(null))
+                renderer.RenderFrame(scene, Color.White);
             GL.Finish();
             var frame = new byte[W * H * 4];
             var pin = GCHandle.Alloc(frame, GCHandleType.Pinned);
