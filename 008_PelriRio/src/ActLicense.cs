@@ -78,7 +78,7 @@ namespace PelriRio
         /// Monotonic milliseconds at the moment _serverTime was sampled. Changing the wall clock
         /// does not affect it.
         /// </summary>
-        private long _serverTimeSampledTicks = Environment.TickCount64;
+        private long _serverTimeSampledTicks = System.Diagnostics.Stopwatch.GetTimestamp() * 1000 / System.Diagnostics.Stopwatch.Frequency;
         private readonly LicenseRuntimeConfig _runtimeConfig;
         /// <summary>
         /// The local clock may differ from projected server time by less than this, in either
@@ -579,7 +579,7 @@ namespace PelriRio
         /// does not shift it.
         /// </summary>
         private DateTime ProjectedServerTimeUtc =>
-            _serverTime.AddMilliseconds(Environment.TickCount64 - _serverTimeSampledTicks);
+            _serverTime.AddMilliseconds(System.Diagnostics.Stopwatch.GetTimestamp() * 1000 / System.Diagnostics.Stopwatch.Frequency - _serverTimeSampledTicks);
 
         public bool IsSystemDateValid(int connectionCount = 1)
         {
@@ -623,7 +623,7 @@ namespace PelriRio
             // skipping the server comparison rather than using a stale sample.
             _serverTimeKnown = false;
             _serverTime = DateTime.UtcNow;
-            _serverTimeSampledTicks = Environment.TickCount64;
+            _serverTimeSampledTicks = System.Diagnostics.Stopwatch.GetTimestamp() * 1000 / System.Diagnostics.Stopwatch.Frequency;
 
             try
             {
@@ -652,7 +652,7 @@ namespace PelriRio
                 _serverTime = serverDateTime.Value.UtcDateTime;
                 // Ticks are sampled after the response arrives, so the projection starts from when
                 // the header was received.
-                _serverTimeSampledTicks = Environment.TickCount64;
+                _serverTimeSampledTicks = System.Diagnostics.Stopwatch.GetTimestamp() * 1000 / System.Diagnostics.Stopwatch.Frequency;
                 _serverTimeKnown = true;
                 WriteLog($" Server time (UTC): {_serverTime:yyyy-MM-dd HH:mm}");
             }
@@ -2111,10 +2111,10 @@ namespace PelriRio
                 return true;
 
             // A random wait of 3 to 5 seconds (3 plus up to 2) before the single recheck.
-            await Task.Delay(TimeSpan.FromSeconds(3 + System.Random.Shared.NextDouble() * 2));
+            await Task.Delay(TimeSpan.FromSeconds(3 + new System.Random().NextDouble() * 2));
 
             var second = await TryCheckLicenseStatusAsync();
-            if (LicenseMonitorService.EvaluateFatalRecheck(second?.Status, second?.ErrorCode) != FatalRecheckOutcome.ConfirmedFatal)
+            if (LicenseMonitorService.EvaluateFatalRecheck(second?.Status, second?.ErrorCode) != FatalConfirmationOutcome.ConfirmedRevoked)
                 return true;
 
             // A confirmed expiry keeps the activation, so the renewal and expired-file flows can
@@ -2186,7 +2186,7 @@ namespace PelriRio
                 return;
             }
 
-            ArgumentNullException.ThrowIfNull(mainForm);
+            if (mainForm == null) throw new ArgumentNullException(nameof(mainForm));
 
             // Calling this again does nothing once a host exists.
             if (_licenseHost != null)

@@ -1,4 +1,3 @@
-using EVRALIX.Common.Core;
 using Microsoft.Win32;
 using System;
 using System.IO;

@@ -73,7 +73,7 @@ namespace PelriRio
             using var hmac = new HMACSHA256(Encoding.UTF8.GetBytes(key));
             var hash = hmac.ComputeHash(Encoding.UTF8.GetBytes(message.ToString()));
 
-            return Convert.ToHexString(hash);
+            return BitConverter.ToString(hash).Replace("-", "");
         }
     }
 }

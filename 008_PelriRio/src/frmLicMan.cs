@@ -532,7 +532,7 @@ namespace PelriRio
             DialogResult dlgResult = EVRALIX.Common.SystemHelpers.DialogService.Show(mesg, name, MessageBoxButtons.YesNo);
             if (dlgResult == DialogResult.Yes)
             {
-                EVRALIX.Common.NetHelpers.Open(m_act.buyUrl);
+                EVRALIX.Common.SystemHelpers.NetHelpers.Open(m_act.buyUrl);
             }
         }
 
@@ -551,7 +551,7 @@ namespace PelriRio
             {
                 this.lblEE.LinkVisited = true;
                 // Navigate to a URL.
-                EVRALIX.Common.NetHelpers.Open("https://www.vendor.example/efdc_explorer/whats-new");
+                EVRALIX.Common.SystemHelpers.NetHelpers.Open("https://www.vendor.example/efdc_explorer/whats-new");
             }
             catch (Exception)
             {
@@ -565,7 +565,7 @@ namespace PelriRio
             {
                 this.lblEFDC.LinkVisited = true;
                 // Navigate to a URL.
-                EVRALIX.Common.NetHelpers.Open("https://www.vendor.example/efdc-plus/whats-new");
+                EVRALIX.Common.SystemHelpers.NetHelpers.Open("https://www.vendor.example/efdc-plus/whats-new");
             }
             catch (Exception)
             {

@@ -592,25 +592,25 @@ namespace EVRALIX.EE {
             // no lock controller exists. Only Valid clears the footer label; the lock cases leave
             // the previous text in place.
             switch (e.Status) {
-                case PelriRio.LicenseMonitorStatus.Valid: // 0 - Valid
+                case PelriRio.LicenseMonitorStatus.Ok: // 0 - Valid
                     _licenseLockController?.Unlock();
                     toolStripStatusLabel1.Text = string.Empty;
                     break;
-                case PelriRio.LicenseMonitorStatus.GracePeriod: // 1 - Warning (grace window)
+                case PelriRio.LicenseMonitorStatus.OfflineGrace: // 1 - Warning (grace window)
                     toolStripStatusLabel1.Text = e.Message ?? "License is running in offline grace mode.";
                     break;
-                case PelriRio.LicenseMonitorStatus.TwoDayWarning: // 2 - Warning (non-modal)
+                case PelriRio.LicenseMonitorStatus.OfflineWarning: // 2 - Warning (non-modal)
                     toolStripStatusLabel1.Text = e.Message ?? "You have been offline for over a week. Please reconnect soon.";
                     DialogService.Show(e.Message ?? "You have been offline for over a week. Please reconnect soon to avoid losing access.", "License Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     break;
-                case PelriRio.LicenseMonitorStatus.HardLockout: // 3 - Hard lockout (LicenseLockController)
+                case PelriRio.LicenseMonitorStatus.OfflineExpired: // 3 - Hard lockout (LicenseLockController)
                     // Lock the UI hard; the app stays locked until the user reconnects / heartbeat succeeds.
                     _licenseLockController?.Lock(e.Status, e.Message ?? "The application has been offline for too long. Please reconnect to the Internet.");
                     break;
-                case PelriRio.LicenseMonitorStatus.OfflineGrace: // 4 - Offline but within the grace window
+                case PelriRio.LicenseMonitorStatus.CheckInWarning: // 4 - Offline but within the grace window
                     toolStripStatusLabel1.Text = e.Message ?? "Your license could not check in with the server. Please stay connected to the Internet.";
                     break;
-                case PelriRio.LicenseMonitorStatus.NeedsCheckIn: // 5 - Heartbeat failed (full lockout)
+                case PelriRio.LicenseMonitorStatus.CheckInOverdue: // 5 - Heartbeat failed (full lockout)
                     // Full lock, check-in required; app stays locked until the user renews / reconnects.
                     _licenseLockController?.Lock(e.Status, e.Message ?? "Your license needs to check in with the server. Please stay connected to the Internet and try again.");
                     break;

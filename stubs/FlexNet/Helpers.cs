@@ -37,6 +37,18 @@ namespace Flexnet.WrapperDongle.Helpers
         }
     }
 
+    public static class MessagesResource
+    {
+        public const string FNOError = "The licensing server could not process the request.";
+        public const string PhpError = "The licensing proxy could not process the request.";
+        public const string FailedActivation = "The activation failed.";
+        public const string FailedDeactivation = "The deactivation failed.";
+        public const string GetInfoError = "The license information could not be read.";
+    }
+}
+
+namespace Flexnet.WrapperDongle
+{
     /// <summary>Client information sent to the licensing proxy, and the licence file writer.</summary>
     public static class Internal
     {
@@ -78,14 +90,5 @@ namespace Flexnet.WrapperDongle.Helpers
             catch (Exception) { }
             return string.Empty;
         }
-    }
-
-    public static class MessagesResource
-    {
-        public const string FNOError = "The licensing server could not process the request.";
-        public const string PhpError = "The licensing proxy could not process the request.";
-        public const string FailedActivation = "The activation failed.";
-        public const string FailedDeactivation = "The deactivation failed.";
-        public const string GetInfoError = "The license information could not be read.";
     }
 }

@@ -37,6 +37,8 @@ namespace EVRALIX.Common.SystemHelpers
                 return _logicalCoreCount;
             }
         }
+        public string Hostname => Environment.MachineName;
+        public string Platform => Environment.OSVersion.VersionString;
 
         public HardwareInfo()
         {

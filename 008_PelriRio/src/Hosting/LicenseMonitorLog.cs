@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Common.Types;
 
 namespace PelriRio.Hosting
 {

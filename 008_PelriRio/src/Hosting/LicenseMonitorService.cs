@@ -209,7 +209,7 @@ public class LicenseMonitorService : BackgroundService
     public static TimeSpan ApplyJitter(TimeSpan interval)
     {
         // NextDouble 0.75 gives 1 + 0.5 × 0.10 = 1.05, i.e. 5% longer.
-        var jitter = 1 + ((Random.Shared.NextDouble() * 2 - 1) * JitterFraction);
+        var jitter = 1 + ((new Random().NextDouble() * 2 - 1) * JitterFraction);
         return TimeSpan.FromTicks((long)(interval.Ticks * jitter));
     }
 
@@ -313,7 +313,7 @@ public class LicenseMonitorService : BackgroundService
         // jittered 2–5 minute delay; only a failed recheck ends the session.
         var span = FatalRecheckDelayMax - FatalRecheckDelayMin;
         // NextDouble 0.5 gives 2 + 3 × 0.5 = 3.5 minutes.
-        var delay = FatalRecheckDelayMin + TimeSpan.FromTicks((long)(span.Ticks * Random.Shared.NextDouble()));
+        var delay = FatalRecheckDelayMin + TimeSpan.FromTicks((long)(span.Ticks * new Random().NextDouble()));
         try
         {
             await DelayAsync(delay, stoppingToken);
