@@ -3,7 +3,6 @@ using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.MonitoringData;
-using EVRALIX.EFDC.Utilities;
 using EVRALIX.Data.InputDataModels.ZBed;
 using EVRALIX.Data.InputDataModels.WaterQuality.Interfaces;
 using NetTopologySuite.Geometries;
@@ -16,7 +15,7 @@ namespace EVRALIX.EFDC
   /// Converts user-defined phytoplankton input into the fixed four-group parameter layout that the
   /// water-quality solver reads.
   /// </summary>
-  public class InputWQ3DWC:IDisposable
+  public partial class InputWQ3DWC:IDisposable
   {
     /// <summary>
     /// Overwrites the four fixed algal groups in model.WQModule, and the matching sediment
