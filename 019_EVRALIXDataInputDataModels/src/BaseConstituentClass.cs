@@ -1,5 +1,6 @@
 using System;
 using EVRALIX.Common.Enums;
+using EVRALIX.EFDC;
 using EVRALIX.Common.Interfaces;
 using EVRALIX.Data.Components;
 using FluentValidation;
@@ -92,7 +93,7 @@ public abstract class BaseConstituentClass : IConstituentClass, IIdentifiable
         {
             // Created on first access and then reused. The internal field lets code in this
             // assembly replace it.
-            return _cachedStatistics ?? (_cachedStatistics = new DescriptiveStatistics());
+            return _cachedStatistics ?? (_cachedStatistics = new DescriptiveStatistics(new double[0]));
         }
     }
 

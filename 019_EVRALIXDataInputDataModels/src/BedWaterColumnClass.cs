@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using EVRALIX.Common.Enums;
+using EVRALIX.EFDC;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.Components;
 using FluentValidation;

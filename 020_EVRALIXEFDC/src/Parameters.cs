@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Collections.Concurrent;
-using System.Text.Json;
-using System.Security.Cryptography;
 
 namespace EVRALIX.EFDC
 {

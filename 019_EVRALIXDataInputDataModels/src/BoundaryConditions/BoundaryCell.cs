@@ -1,10 +1,8 @@
 using Newtonsoft.Json;
-using EVRALIX.Common.Helpers;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.Converters;
 using Newtonsoft.Json.Converters;
 using System;
-using EVRALIX.Data.Attributes;
 using FluentValidation;
 
 namespace EVRALIX.Data.InputDataModels.BoundaryConditions;

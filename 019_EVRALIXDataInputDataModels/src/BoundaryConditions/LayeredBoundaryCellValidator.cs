@@ -1,5 +1,4 @@
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Utilities;
 using FluentValidation;
 using FluentValidation.Results;
 

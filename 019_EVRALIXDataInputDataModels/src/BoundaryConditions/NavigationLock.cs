@@ -1,5 +1,4 @@
 using System;
-using EVRALIX.Common.Utilities;
 using FluentValidation;
 using FluentValidation.Results;
 using Newtonsoft.Json;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using EVRALIX.Common.Utilities;
 using Newtonsoft.Json;
 using EVRALIX.Data.Converters;
 using FluentValidation;

@@ -1,5 +1,4 @@
 using System;
-using EVRALIX.Common.Utilities;
 using EVRALIX.Common.Enums;
 using FluentValidation;
 using FluentValidation.Results;

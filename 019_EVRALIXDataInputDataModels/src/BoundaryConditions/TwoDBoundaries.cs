@@ -1,6 +1,5 @@
 using System;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
-using EVRALIX.Common.Utilities;
 using EVRALIX.Common.Enums;
 using FluentValidation;
 using FluentValidation.Results;

@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using EVRALIX.Data.Converters;
 using Newtonsoft.Json.Converters;
 using System.Collections.Generic;
-using EVRALIX.Data.Attributes;
 
 namespace EVRALIX.Data.InputDataModels.ChemFate;
 

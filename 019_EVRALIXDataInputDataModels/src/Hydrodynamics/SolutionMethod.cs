@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
 using System.Runtime.Serialization;
-using EVRALIX.Common.Core;
-using EVRALIX.Common.Core.Interfaces;
 
 namespace EVRALIX.Data.InputDataModels.Hydrodynamics
 {

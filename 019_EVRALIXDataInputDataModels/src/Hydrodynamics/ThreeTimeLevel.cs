@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 
 namespace EVRALIX.Data.InputDataModels.Hydrodynamics;
 
+#if OTHER_VERSION // repeat of the record ThreeTimeLevelDynamicStepping (SolutionMethod.cs), which the callers use
 /// <summary>
 /// Numbering starts at 1. Without a string enum converter, Newtonsoft stores these integers, so
 /// renumbering breaks saved files.
@@ -18,6 +19,7 @@ public enum ThreeTimeLevelDynamicStepping
     [Description("Trial 3rd-level velocities remain unchanged and the code is halted.")]
     Halt = 3
 }
+#endif
 
 /// <summary>
 /// A record, so with { } gives a field-by-field copy.

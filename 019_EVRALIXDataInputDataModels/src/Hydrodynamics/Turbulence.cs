@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using System;
-using EVRALIX.Common.Core;
 
 namespace EVRALIX.Data.InputDataModels.Hydrodynamics
 {

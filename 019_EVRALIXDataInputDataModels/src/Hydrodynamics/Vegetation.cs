@@ -4,7 +4,6 @@ using System.Linq;
 using Newtonsoft.Json;
 
 using FluentValidation;
-using EVRALIX.Data.Models.ValidationErrors;
 
 
 namespace EVRALIX.Data.InputDataModels.Hydrodynamics;

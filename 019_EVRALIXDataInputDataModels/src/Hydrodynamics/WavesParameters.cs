@@ -1,4 +1,3 @@
-using EVRALIX.Common.Core;
 using Newtonsoft.Json;
 using FluentValidation;
 

@@ -1,4 +1,3 @@
-using EVRALIX.Data.Grids;
 using FluentValidation;
 using Newtonsoft.Json;
 

@@ -82,4 +82,12 @@ namespace EVRALIX.Data.InputDataModels.Linkages
             return results.IsValid;
         }
     }
+
+    public class NetcdfOutValidator : AbstractValidator<NetcdfOut>
+    {
+        public NetcdfOutValidator()
+        {
+
+        }
+    }
 }

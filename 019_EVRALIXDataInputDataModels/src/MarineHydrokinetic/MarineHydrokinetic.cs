@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using EVRALIX.Data.Shared;
 
 namespace EVRALIX.Data.InputDataModels.MarineHydrokinetic;
 

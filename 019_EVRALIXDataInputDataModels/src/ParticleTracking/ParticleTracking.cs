@@ -1,4 +1,3 @@
-using EVRALIX.Data.Modules;
 using Newtonsoft.Json;
 
 namespace EVRALIX.Data.InputDataModels.ParticleTracking;

@@ -1,4 +1,3 @@
-using EVRALIX.Data.Shared;
 using FluentValidation;
 using System;
 

@@ -1,4 +1,3 @@
-using EVRALIX.Common.Core;
 using System.Globalization;
 using System.Net;
 using System.Text;

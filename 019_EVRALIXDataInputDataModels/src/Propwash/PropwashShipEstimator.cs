@@ -1,4 +1,3 @@
-using EVRALIX.Data.Utils;
 
 namespace EVRALIX.Data.InputDataModels.Propwash;
 

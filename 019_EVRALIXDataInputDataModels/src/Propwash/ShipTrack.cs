@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using EVRALIX.Common;
-using EVRALIX.Common.CustomAttributes;
 using EVRALIX.Common.Geometry;
 using Newtonsoft.Json;
 using FluentValidation;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using EVRALIX.Common;
-using EVRALIX.Common.Core;
 using FluentValidation;
 using EVRALIX.Data;
 

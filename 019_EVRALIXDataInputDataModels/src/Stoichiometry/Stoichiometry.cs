@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Core;
 
 namespace EVRALIX.Data.InputDataModels.Stoichiometry
 {

@@ -1,4 +1,3 @@
-using EVRALIX.Common.Utility;
 
 namespace EVRALIX.Data.InputDataModels.Temperature;
 /// <summary>

@@ -1,7 +1,6 @@
 using EVRALIX.Data.Components;
 using EVRALIX.Data.InputDataModels.Restart;
 using EVRALIX.Data.InputDataModels.WaterColumn;
-using EVRALIX.Common.Core;
 using FluentValidation;
 using Newtonsoft.Json;
 using EVRALIX.Common.Repositories;

@@ -12,7 +12,7 @@ public class DyeUnits : IUnitProvider
     /// Builds a new list on each call, with the default units first and the age-of-water units
     /// after them.
     /// </summary>
-    static IEnumerable<IUnits> IUnitProvider.GetAllUnits() =>
+    IEnumerable<IUnits> IUnitProvider.GetAllUnits() =>
         DefaultUnits.Concat(AgeOfWaterUnits).ToList();
 
     private static readonly List<IUnits> DefaultUnits =

@@ -8,7 +8,6 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.DataView;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.Converters;
-using EVRALIX.Data.ValueObjects;
 using EVRALIX.Data.InputDataModels.WaterColumn;
 using Newtonsoft.Json;
 using System.Linq;

@@ -1,10 +1,5 @@
 using EVRALIX.Common;
-using EVRALIX.Common.AbstractClasses;
-using EVRALIX.Common.Attributes;
-using EVRALIX.Common.ComponentModelHelpers;
 using EVRALIX.Common.DataView;
-using EVRALIX.Common.Interface;
-using EVRALIX.Common.Struct;
 using EVRALIX.Data.Converters;
 using FluentValidation;
 using Newtonsoft.Json;

@@ -1,7 +1,5 @@
 using System;
 using EVRALIX.Common;
-using EVRALIX.Common.AbstractClasses;
-using EVRALIX.Common.Attributes;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.Converters;

@@ -1,6 +1,5 @@
 using System;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Utilities;
 using FluentValidation;
 using FluentValidation.Results;
 using Newtonsoft.Json;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Utilities;
 using FluentValidation;
 using FluentValidation.Results;
 using Newtonsoft.Json;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Utilities;
 using FluentValidation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

@@ -1,4 +1,3 @@
-using EVRALIX.Common.ControlData;
 using EVRALIX.Data.Converters;
 using Newtonsoft.Json;
 using System.Numerics;
@@ -10,7 +9,7 @@ namespace EVRALIX.Data.Components
     /// CellData is meant to hold one entry per cell in the same order.
     /// </summary>
     public class GridData<T> : ICloneable, INotifiable
-        where T : IConvertible, IFormattable, INumber<T>
+        where T : IConvertible, IFormattable
     {
         private Statistics<T> _statistics;
         /// <summary>

@@ -18,7 +18,7 @@ namespace EVRALIX.Data.Components
         /// <exception cref="ArgumentException">Thrown when no cells match the filter criteria</exception>
         public static (GridData<T> SubsetData, int[] OriginalIndices)
             CreateSubset<T>(this GridData<T> originalData, Func<ICellData, bool> cellFilter)
-            where T : IConvertible, IFormattable, INumber<T>
+            where T : IConvertible, IFormattable
         {
             // Parameter validation
             if (originalData == null)
@@ -85,7 +85,7 @@ namespace EVRALIX.Data.Components
         /// <param name="originalData">The original data to update</param>
         /// <param name="originalIndices">The array mapping subset indices to original indices</param>
         public static void ApplyToOriginal<T>(this GridData<T> subsetData, GridData<T> originalData, int[] originalIndices)
-            where T : IConvertible, IFormattable, INumber<T>
+            where T : IConvertible, IFormattable
         {
             // Only the listed cells and the layers common to both grids are written back. All
             // other original cells keep their values, and CellData is not touched.
@@ -128,7 +128,7 @@ namespace EVRALIX.Data.Components
         /// </summary>
         public static (GridData<T> SubsetData, int[] OriginalIndices)
             CreateSubsetRange<T>(this GridData<T> originalData, int startIndex, int endIndex)
-            where T : IConvertible, IFormattable, INumber<T>
+            where T : IConvertible, IFormattable
         {            // Parameter validation
             if (originalData == null)
                 throw new ArgumentNullException(nameof(originalData));

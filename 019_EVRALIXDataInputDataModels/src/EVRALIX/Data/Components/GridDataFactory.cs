@@ -3,7 +3,7 @@ using System.Numerics;
 namespace EVRALIX.Data.Components
 {
     public static class GridDataFactory<T>
-        where T : IConvertible, IFormattable, INumber<T>
+        where T : IConvertible, IFormattable
     {
         /// <summary>
         /// Creates an empty jagged array with uninitialized values.

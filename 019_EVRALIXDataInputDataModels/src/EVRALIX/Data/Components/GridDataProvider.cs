@@ -6,7 +6,7 @@ namespace EVRALIX.Data.Components
     /// Method selects the source. File reading is done by the delegates the caller assigns, not by
     /// this class.
     /// </summary>
-    public class GridDataProvider<T> where T : IConvertible, IFormattable, INumber<T>
+    public class GridDataProvider<T> where T : IConvertible, IFormattable
     {
         public DataSource Method { get; set; }
         public T ConstantValue { get; set; }

@@ -1,0 +1,75 @@
+using System.Collections;
+using System.Collections.Specialized;
+
+namespace EVRALIX.Common.Observables
+{
+    /// <summary>
+    /// A set (no repeated items) that raises CollectionChanged when its contents change. Adding
+    /// an item already in the set changes nothing and raises nothing.
+    /// </summary>
+    public class ObservableHashSet<T> : ICollection<T>, INotifyCollectionChanged
+    {
+        private readonly HashSet<T> _items;
+
+        public event NotifyCollectionChangedEventHandler CollectionChanged;
+
+        public ObservableHashSet()
+        {
+            _items = new HashSet<T>();
+        }
+
+        public ObservableHashSet(IEnumerable<T> items)
+        {
+            _items = new HashSet<T>(items);
+        }
+
+        public int Count => _items.Count;
+
+        public bool IsReadOnly => false;
+
+        public bool Add(T item)
+        {
+            if (!_items.Add(item))
+                return false;
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item));
+            return true;
+        }
+
+        void ICollection<T>.Add(T item) => Add(item);
+
+        /// <summary>
+        /// Adds the items not yet in the set, raising one Reset when any was added.
+        /// </summary>
+        public void UnionWith(IEnumerable<T> items)
+        {
+            int before = _items.Count;
+            _items.UnionWith(items);
+            if (_items.Count != before)
+                CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
+
+        public bool Remove(T item)
+        {
+            if (!_items.Remove(item))
+                return false;
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item));
+            return true;
+        }
+
+        public void Clear()
+        {
+            if (_items.Count == 0)
+                return;
+            _items.Clear();
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
+
+        public bool Contains(T item) => _items.Contains(item);
+
+        public void CopyTo(T[] array, int arrayIndex) => _items.CopyTo(array, arrayIndex);
+
+        public IEnumerator<T> GetEnumerator() => _items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+}

@@ -1,0 +1,10 @@
+namespace EVRALIX.Data.InputDataModels.ChemFate;
+
+/// <summary>
+/// Whether the POC values are given by the user or derived from the sediment classes.
+/// </summary>
+public enum PocValueSource
+{
+    UserSpecified = 0,
+    DerivedFromSediment = 1
+}
