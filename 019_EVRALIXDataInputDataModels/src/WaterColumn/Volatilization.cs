@@ -32,7 +32,7 @@ namespace EVRALIX.Data.InputDataModels.WaterColumn
         [JsonProperty("enabled")]
         private bool EnabledJson => KL_Opt != KineticOptions.IgnoreVolatilization;
         [JsonIgnore]
-        [UiElement("Enabled", "checkbox")] 
+        [UiElement("Enabled", "checkbox", 220, 30)] 
         public bool IsActive
         {
             get => _isActive;
@@ -63,7 +63,7 @@ namespace EVRALIX.Data.InputDataModels.WaterColumn
         [DisplayName("Liquid Film Coefficient Option")]
         [JsonProperty("kl_opt")]
         [JsonConverter(typeof(IntEnumConverter<KineticOptions>))]
-        [UiElement("Kinetic Options:", "ComboBox", type: typeof(KineticOptions))]
+        [UiElement("Kinetic Options:", "ComboBox", 220, 30, typeof(KineticOptions))]
         public KineticOptions KL_Opt
         {
            get => _klOpt;
@@ -86,19 +86,19 @@ namespace EVRALIX.Data.InputDataModels.WaterColumn
         }
         [Description("Atmospheric Concentration (μg/L)")]
         [JsonProperty("air_con")]
-        [UiElement("Atmospheric Concentration (μg/L):", "TextBox")] 
+        [UiElement("Atmospheric Concentration (μg/L):", "TextBox", 220, 30)] 
         public float AtmosphericCon { get; set; } 
         [Description("Molecular Weight (g/mole)")]
         [JsonProperty("mw")]
-        [UiElement("Molecular Weight (g/mole):", "TextBox")] 
+        [UiElement("Molecular Weight (g/mole):", "TextBox", 220, 30)] 
         public float MolecularWeight { get; set; }
         [Description("Henry's Constant (atm*m^3/mole)")]
         [JsonProperty("he")]
-        [UiElement("Henry's Constant (atm*m^3/mole):", "TextBox")] 
+        [UiElement("Henry's Constant (atm*m^3/mole):", "TextBox", 220, 30)] 
         public float HenrysConstant { get; set; } 
         [DisplayName("Temperature Coefficient")]
         [JsonProperty("tcoeff")]
-        [UiElement("Temperature Coefficient:", "TextBox")] 
+        [UiElement("Temperature Coefficient:", "TextBox", 220, 30)] 
         public float TempCoeff { get; set; } 
         [DisplayName("Multiplier")]
         [JsonProperty("mult")]
