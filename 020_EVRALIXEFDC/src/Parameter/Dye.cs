@@ -26,7 +26,7 @@ namespace EVRALIX.EFDC.Parameter
             m_NC = m_model.TracerModule.ClassCount;
         }
 
-        public override Float32[][][] GetIC(int[] cellIdx = null)
+        public override float[][][] GetIC(int[] cellIdx = null)
         {
 
             var nCells = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
@@ -62,7 +62,7 @@ namespace EVRALIX.EFDC.Parameter
             return IC;
         }
 
-        public override void SetIC(Float32[][][] values)
+        public override void SetIC(float[][][] values)
         {
             for (int iCls = 0; iCls < m_model.TracerModule.ClassCount; iCls++)
             {
@@ -123,7 +123,7 @@ namespace EVRALIX.EFDC.Parameter
             };
         }
 
-        public override Float32[][] GetLayeredValues(Double time, int timeIdx, FieldRequest lyrOpts, int[] cellIdx = null)
+        public override float[][] GetLayeredValues(Double time, int timeIdx, FieldRequest lyrOpts, int[] cellIdx = null)
         {
             // ClassOption 0 sums all classes, and any option above the class count gives null.
             if (lyrOpts.ClassOption > m_NC)
@@ -133,7 +133,7 @@ namespace EVRALIX.EFDC.Parameter
             values = GetData(lyrOpts, values, depth, cellIdx);
             int iC1;
             var nCells = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
-            Float32[][] values_ = null;
+            float[][] values_ = null;
             Cell c;
             ArrayResize.Resize2D(ref values_, nCells, m_NK);
             if (values != null)
@@ -210,16 +210,16 @@ namespace EVRALIX.EFDC.Parameter
             return values;
         }
 
-        public override Float32[][] GetVerticallyAggregatedValues(Double time, int timeIdx, FieldRequest lyrOpts, int[] cellIdx = null)
+        public override float[][] GetVerticallyAggregatedValues(Double time, int timeIdx, FieldRequest lyrOpts, int[] cellIdx = null)
         {
-            Float32[] depth = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx);
-            Float32[] BELV = null;
+            float[] depth = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx);
+            float[] BELV = null;
             // Layer option -3 is the only one that needs bottom elevations, so they are read only
             // then.
             if (lyrOpts.LegacyLayerOption() == -3)
                 BELV = m_model.Results.GetBottomElevation(time, timeIdx, cellIdx);
             timeIdx = GetTimeIdx(time, timeIdx);
-            Float32[][][] values_ = GetValues(time, timeIdx, cellIdx);
+            float[][][] values_ = GetValues(time, timeIdx, cellIdx);
             values_ = GetData(lyrOpts, values_, depth, cellIdx);
             if (values_ == null)
                 return null;
@@ -229,7 +229,7 @@ namespace EVRALIX.EFDC.Parameter
 
             for (int parIdx = 0; parIdx < m_NC; parIdx++)
             {
-                values[parIdx] = new Float32[nCells];
+                values[parIdx] = new float[nCells];
                 for (int icell = 0; icell < nCells; icell++)
                 {
                     iCell = cellIdx == null ? icell : cellIdx[icell];

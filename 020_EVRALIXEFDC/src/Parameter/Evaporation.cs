@@ -32,7 +32,7 @@ namespace EVRALIX.EFDC.Parameter
             ViewOpt = VIEW_TS | VIEW_LP | VIEW_2DH | VIEW_3D;
         }
 
-        public override Float32[][][] GetValues(Double time, Int32 timeIdx, int[] cellIdx = null)
+        public override float[][][] GetValues(Double time, Int32 timeIdx, int[] cellIdx = null)
         {
             var nCell = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             // Without an output file, the user is warned and no data is returned.
@@ -41,7 +41,7 @@ namespace EVRALIX.EFDC.Parameter
                 DialogService.Show("Could not get data from a model without outout.", "EEMS", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                 return null;
             }
-            Float32[][][] values = null;
+            float[][][] values = null;
             timeIdx = GetTimeIdx(time, timeIdx);
             values = m_out.ReadData(ID, timeIdx, cellIdx);
             if (values != null)
@@ -57,17 +57,17 @@ namespace EVRALIX.EFDC.Parameter
         /// Returns a [cell][time][3] array where only slot 0 holds evaporation, and dry cells get
         /// NaN in all three slots. cellIdx must not be null here because its Length is read.
         /// </summary>
-        public override Float32[][][] GetTimeSeriesValues(Int32 timeIdxBegin, ref Int32 timeIdxEnd, FieldRequest lyrOpts, int[] cellIdx)
+        public override float[][][] GetTimeSeriesValues(Int32 timeIdxBegin, ref Int32 timeIdxEnd, FieldRequest lyrOpts, int[] cellIdx)
         {
             if (m_out == null)
             {
                 DialogService.Show("Could not get data from a model without outout.", "EEMS", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                 return null;
             }
-            Float32[][][] values = null;
+            float[][][] values = null;
             var nCell = cellIdx.Length;
-            Float32[][] waterDZ = null;
-            Float32[] depth = null;
+            float[][] waterDZ = null;
+            float[] depth = null;
             float depth_;
             var WS = m_model.Results.OutputWS; //Output for cell information
             var times = m_model.GetTimes(ID);

@@ -32,7 +32,7 @@ namespace EVRALIX.EFDC.Parameter
             ViewOpt = VIEW_TS | VIEW_LP | VIEW_2DH | VIEW_3D;
         }
 
-        public override Float32[][][] GetValues(Double time, Int32 timeIdx, int[] cellIdx = null)
+        public override float[][][] GetValues(Double time, Int32 timeIdx, int[] cellIdx = null)
         {
             var nCell = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             // With no output file, a warning is shown and null is returned.
@@ -41,7 +41,7 @@ namespace EVRALIX.EFDC.Parameter
                 DialogService.Show("Could not get data from a model without outout.", "EEMS", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                 return null;
             }
-            Float32[][][] values = null;
+            float[][][] values = null;
             timeIdx = GetTimeIdx(time, timeIdx);
             values = m_out.ReadData(ID, timeIdx, cellIdx);
             if (values != null)
@@ -57,18 +57,18 @@ namespace EVRALIX.EFDC.Parameter
         /// The result is [cell][time][3] with rainfall in slot 0. Dry cells are NaN in every slot.
         /// cellIdx is required because its Length is read directly.
         /// </summary>
-        public override Float32[][][] GetTimeSeriesValues(Int32 timeIdxBegin, ref Int32 timeIdxEnd, FieldRequest lyrOpts, int[] cellIdx)
+        public override float[][][] GetTimeSeriesValues(Int32 timeIdxBegin, ref Int32 timeIdxEnd, FieldRequest lyrOpts, int[] cellIdx)
         {
             if (m_out == null)
             {
                 DialogService.Show("Could not get data from a model without outout.", "EEMS", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                 return null;
             }
-            Float32[][][] values = null;
+            float[][][] values = null;
             var nCell = cellIdx.Length;
             int iC;
-            Float32[][] WSWC = null;
-            Float32[] depth = null;
+            float[][] WSWC = null;
+            float[] depth = null;
             float depth_;
             var WS = m_model.Results.OutputWS; //Output for cell information
             var times = m_model.GetTimes(ID);

@@ -20,7 +20,7 @@ namespace EVRALIX.EFDC.Parameter
             m_NC = 1;
         }
 
-        public override Float32[][][] GetIC(int[] cellIdx = null)
+        public override float[][][] GetIC(int[] cellIdx = null)
         {
             // A null or empty IC array gives null instead of an empty result.
             if (m_model.SFLModule.IC == null || m_model.SFLModule.IC.Length == 0)
@@ -31,7 +31,7 @@ namespace EVRALIX.EFDC.Parameter
             if (cellIdx == null)
                 return m_model.SFLModule.IC;
 
-            Float32[][][] IC = new float[1][][];
+            float[][][] IC = new float[1][][];
             var nCells = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             ArrayResize.Resize3D(ref IC, 1, nCells, m_NK);
             for (int ci = 0; ci < nCells; ci++)
@@ -42,7 +42,7 @@ namespace EVRALIX.EFDC.Parameter
             return IC;
         }
 
-        public override void SetIC(Float32[][][] values)
+        public override void SetIC(float[][][] values)
         {
             m_model.SFLModule.IC = values;
         }

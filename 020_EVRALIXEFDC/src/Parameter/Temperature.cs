@@ -37,7 +37,7 @@ namespace EVRALIX.EFDC.Parameter
             m_ValidMax = 50f;
         }
 
-        public override Float32[][][] GetIC(int[] cellIdx = null)
+        public override float[][][] GetIC(int[] cellIdx = null)
         {
             // With no cell list the module's own IC array is returned, so writing through the
             // result changes the model's initial conditions.
@@ -61,7 +61,7 @@ namespace EVRALIX.EFDC.Parameter
             return IC;
         }
 
-        public override void SetIC(Float32[][][] values)
+        public override void SetIC(float[][][] values)
         {
             m_model.TempModule.IC = values;
         }

@@ -63,7 +63,7 @@ namespace EVRALIX.EFDC.Parameter
             return d with { Name = Name + " with Ice" };
         }
 
-        public override Float32[][][] GetValues(Double time, Int32 timeIdx, int[] cellIdx = null)
+        public override float[][][] GetValues(Double time, Int32 timeIdx, int[] cellIdx = null)
         {
             // Wraps the per-layer values in a single class slot, giving a [1][cells][KC] array.
             var wsLyr = GetLayeredValues(time, timeIdx, new FieldData.FieldRequest { ParameterId = ID }, cellIdx);
@@ -77,7 +77,7 @@ namespace EVRALIX.EFDC.Parameter
         /// <param name="timeIdx">time index</param>
         /// <param name="lyrOpts">layer or level options</param>
         /// <param name="cellIdx">cell index list</param>
-        public override Float32[][] GetLayeredValues(Double time, Int32 timeIdx, FieldRequest lyrOpts, int[] cellIdx = null)
+        public override float[][] GetLayeredValues(Double time, Int32 timeIdx, FieldRequest lyrOpts, int[] cellIdx = null)
         {
             // The depth-averaged request makes wsZ the total depth per cell, with NaN for dry
             // cells.
@@ -88,7 +88,7 @@ namespace EVRALIX.EFDC.Parameter
             var nCells = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             int kl;
             var nLayers = m_model.Grid.KC;
-            var values = new Float32[nCells][];
+            var values = new float[nCells][];
             for (var ci = 0; ci < nCells; ci++)
             {
                 iC = cellIdx == null ? ci : cellIdx[ci];
@@ -102,7 +102,7 @@ namespace EVRALIX.EFDC.Parameter
             return values;
         }
 
-        public override Float32[][] GetVerticallyAggregatedValues(Double time, Int32 timeIdx, FieldRequest lyrOpts, int[] cellIdx = null)
+        public override float[][] GetVerticallyAggregatedValues(Double time, Int32 timeIdx, FieldRequest lyrOpts, int[] cellIdx = null)
         {
             timeIdx = GetTimeIdx(time, timeIdx);
             // Ice is added to the depth only when the request asks for it.
@@ -124,12 +124,12 @@ namespace EVRALIX.EFDC.Parameter
         /// Returns [cell][time][1] depths with NaN for dry cells. timeIdxEnd is clamped and then
         /// shortened on cancel.
         /// </summary>
-        public override Float32[][][] GetTimeSeriesValues(Int32 timeIdxBegin, ref Int32 timeIdxEnd, FieldRequest lyrOpts, int[] cellIdx)
+        public override float[][][] GetTimeSeriesValues(Int32 timeIdxBegin, ref Int32 timeIdxEnd, FieldRequest lyrOpts, int[] cellIdx)
         {
-            Float32[][][] values = null;
+            float[][][] values = null;
 
             //Get empty matrix with appropriate dimensions
-            Float32[] valuesi = null;
+            float[] valuesi = null;
             double[] times;
 
             double timeb = 0, timen = 0;
@@ -253,7 +253,7 @@ namespace EVRALIX.EFDC.Parameter
             return values;
         }
 
-        public override Float32 GetPlanViewValuesHF(double time, int timeIdx, FieldRequest lyrOpts, int isub, int nPts, int iPt, Output outputHF, Cell cell)
+        public override float GetPlanViewValuesHF(double time, int timeIdx, FieldRequest lyrOpts, int isub, int nPts, int iPt, Output outputHF, Cell cell)
         {
             var values = outputHF.ReadDataHF(ID, timeIdx, nPts, iPt, cell);
             if (values == null)
@@ -302,7 +302,7 @@ namespace EVRALIX.EFDC.Parameter
             return values;
         }
 
-        public override Float32[][] GetTimeSeriesValuesHF(double timeBegin, double timeEnd, ref double[] times, float Tolerance, FieldRequest lyrOpts, Cell cell, Output outputHF, OutputHF_HYD outputHydHF)
+        public override float[][] GetTimeSeriesValuesHF(double timeBegin, double timeEnd, ref double[] times, float Tolerance, FieldRequest lyrOpts, Cell cell, Output outputHF, OutputHF_HYD outputHydHF)
         {
             float[][] values = null; //Values to be returned 
             ///Identifying the correct subset
