@@ -10,8 +10,6 @@ using System.Windows.Forms;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common;
 using EVRALIX.Data;
-using EVRALIX.Utilities;
-using EVRALIX.WaterQuality;
 using System.Linq;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Data.InputDataModels;

@@ -6,7 +6,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.DST.PFW;
 using EVRALIX.EFDC.Parameter;
 
 namespace EVRALIX.EFDC

@@ -1,4 +1,3 @@
-using Database.Models.Earth;
 using EVRALIX.Common;
 using EVRALIX.Common.FileFormats;
 using EVRALIX.Common.SystemHelpers;

@@ -7,10 +7,7 @@ using EVRALIX.Common.Enums;
 using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.DataAccessLayer.Queries;
 using EVRALIX.EFDC.BoundaryConditions.WaterQuality;
-using EVRALIX.UtilityLibrary;
-using EVRALIX.UI;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
-using EVRALIX.EvralixUtilityLibrary.Utilities;
 using EVRALIX.Data.InputDataModels.WaterColumn;
 
 namespace EVRALIX.EFDC

@@ -14,7 +14,6 @@ using EVRALIX.Data.Metadata;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions.WaterQuality;
 using EVRALIX.EFDC.Modules;
-using TUFLOWFV_COMMON.Helpers;
 
 namespace EVRALIX.EFDC
 {

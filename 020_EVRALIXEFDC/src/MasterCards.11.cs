@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 
-using EVRALIX.Generic.EFDC;
-using EVRALIX.Generic.EFDC.abstractions;
 
 namespace EVRALIX.EFDC
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using static EVRALIX.EFDC.Constants;
-using EVRALIX.PostProcessor;
 
 namespace EVRALIX.EFDC
 {

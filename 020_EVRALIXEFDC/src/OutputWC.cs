@@ -7,7 +7,6 @@ using Common;
 using EVRALIX.Common;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Common.Utilities;
-using EVRALIX.Scomp;
 
 namespace EVRALIX.EFDC
 {

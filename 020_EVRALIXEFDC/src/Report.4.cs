@@ -6,7 +6,6 @@ using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.WaterColumn;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Modules;
-using EVRALIX.FORTRAN;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -17,7 +17,6 @@ using EVRALIX.Data.InputDataModels;
 using Common;
 using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.Data.JSON;
-using EVRALIX.IO.Database;
 using SedzljActiveDeposited = EVRALIX.Data.InputDataModels.Sediment.SedzljActiveDeposited;
 
 namespace EVRALIX.EFDC

@@ -7,7 +7,6 @@ using EVRALIX.Data.Serialization;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.HydroLink;
 using EVRALIX.Data.Serialization.FormatConverters;
-using EVRALIX.Spatial;
 using EVRALIX.EFDC.Modules;
 using System.Text.Json.Serialization;
 using EVRALIX.Data.Components;

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.IO;
 using ProjNet.CoordinateSystems.Transformations;
 using ProjNet.CoordinateSystems;
-using Common.SystemHelpers;
 using Common;
 using EVRALIX.Common.OpenGL;
 using OpenTK.Graphics.OpenGL;

@@ -6,7 +6,6 @@ using System.Text.Json.Serialization;
 using System.Windows.Forms;
 
 using EVRALIX.Common.Repositories;
-using EVRALIX.Modeling.Abstractions.Interfaces;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.EFDC.BoundaryConditions;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 
 using Newtonsoft.Json;
 
-using EVRALIX.AE.Controls;
 using EVRALIX.Common;
 using EVRALIX.Common.Controls;
 using EVRALIX.Common.Data;

@@ -10,10 +10,6 @@ using System.Windows.Forms;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.Repositories;
-using EVRALIX.NativeModels.EFDC.W_Input.BC;
-using EVRALIX.NativeModels.EFDC.W_Input.BC.SurfaceBoundaries;
-using EVRALIX.NativeModels.EFDC.W_Input.BC.WithinDomain;
-using EVRALIX.VectorGraphicsLibrary;
 using static EVRALIX.EFDC.Constants;
 using System.Collections;
 

@@ -8,7 +8,6 @@ using EVRALIX.Common;
 using EFDC;
 using EFDC.Export;
 using EFDC.Export.Strategies;
-using EFDC.Formatters;
 
 namespace EVRALIX.EFDC.Export
 {

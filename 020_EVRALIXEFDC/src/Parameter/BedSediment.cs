@@ -9,7 +9,6 @@ using EVRALIX.Common.SystemHelpers.Help;
 using EVRALIX.Data;
 using EVRALIX.Data.Forms;
 using EVRALIX.EFDC;
-using EVRALIX.Graphics3D;
 using EVRALIX.Common.Entities;
 using EVRALIX.EFDC.Modules;
 using EVRALIX.EFDC.FieldData;

@@ -2,7 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.Spatial.GIS;
 using NetTopologySuite.Geometries;
 
 namespace EVRALIX.EFDC.Parameter

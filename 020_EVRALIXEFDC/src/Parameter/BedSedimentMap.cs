@@ -4,7 +4,6 @@ using EVRALIX.Common.IO;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.Spatial.GIS;
 using NetTopologySuite.Geometries;
 
 namespace EVRALIX.EFDC.Parameter

@@ -3,7 +3,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.JSON;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -2,7 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.Spatial.GIS;
 
 namespace EVRALIX.EFDC.Parameter
 {

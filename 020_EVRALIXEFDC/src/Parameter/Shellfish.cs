@@ -1,6 +1,5 @@
 using System;
 using EVRALIX.Common;
-using EVRALIX.SurfaceData;
 
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC;

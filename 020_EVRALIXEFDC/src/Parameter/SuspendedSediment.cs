@@ -6,7 +6,6 @@ using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.JSON;
 
 namespace EVRALIX.EFDC.Parameter
 {

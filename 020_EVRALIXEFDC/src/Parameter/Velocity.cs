@@ -1,4 +1,3 @@
-using EVRALIX.API.Messages.UIMessages;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Numerics;

@@ -3,7 +3,6 @@ using EVRALIX.Common;
 using EVRALIX.Data.InputDataModels.Sediment;
 using static EVRALIX.EFDC.Constants;
 using System.IO;
-using EVRALIX.Domain;
 
 namespace EVRALIX.EFDC.Input.Cards.C36_C46;
 

@@ -4,7 +4,6 @@ using static EVRALIX.EFDC.Constants;
 using EVRALIX.Data.InputDataModels.Sediment;
 using System.IO;
 using System.Linq;
-using EVRALIX.Domain;
 
 namespace EVRALIX.EFDC.Input.Cards.C36_C46;
 

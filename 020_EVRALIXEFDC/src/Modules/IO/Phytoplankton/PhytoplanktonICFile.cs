@@ -1,4 +1,3 @@
-using Constants.Extensions;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels;

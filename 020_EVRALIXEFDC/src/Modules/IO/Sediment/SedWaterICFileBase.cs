@@ -4,7 +4,6 @@ using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
-using Constants.Extensions;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
