@@ -1,6 +1,6 @@
 using System;
 using EVRALIX.Common.SystemHelpers;
-using static EVRALIX.Common.Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.EFDC;
 
 namespace EVRALIX.EFDC

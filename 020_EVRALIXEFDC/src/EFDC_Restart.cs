@@ -1,7 +1,7 @@
 using static EVRALIX.EFDC.Constants.Enums;
 using System;
 using System.Collections.Generic;
-using Constants = EVRALIX.Constants;
+using Constants = EVRALIX.EFDC.Constants;
 using T3D = Grid3;
 using RASVector = OpenTK.Mathematics.Vector3d;
 using EVRALIX.Data.InputDataModels.ChemFate;
@@ -216,7 +216,7 @@ namespace EVRALIX.EFDC
 
             // Everything above must be in place before this call. Everything below undoes it, so
             // the in-memory model ends with its original settings.
-            model.SaveASCII(folder, null, null, EVRALIX.Constants.Enums.InputFormat.EEMS10);
+            model.SaveASCII(folder, null, null, EVRALIX.EFDC.Constants.Enums.InputFormat.EEMS10);
 
             IODiagnostic.Instance.MoveForward(i++);
 

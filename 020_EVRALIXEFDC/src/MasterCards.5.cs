@@ -10,7 +10,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Card 23 - flow and withdrawal/return data
         /// </summary>
-        public static void CardHeader_C23(Model model, out string header, EVRALIX.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
+        public static void CardHeader_C23(Model model, out string header, EVRALIX.EFDC.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
             StringWriter writer = new StringWriter();
 
             // Each card header starts with the shared separator line, so the cards stay visually
@@ -64,7 +64,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Card 24 - volumetric source/sink locations
         /// </summary>
-        public static void CardHeader_C24(Model model, out string header, EVRALIX.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
+        public static void CardHeader_C24(Model model, out string header, EVRALIX.EFDC.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
             StringWriter writer = new StringWriter();
 
             writer.WriteLine(strSeparator);
@@ -132,7 +132,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Card 25 - time constant concentrations for time constant inflows
         /// </summary>
-        public static void CardHeader_C25(Model model, out string header, EVRALIX.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
+        public static void CardHeader_C25(Model model, out string header, EVRALIX.EFDC.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
             StringWriter writer = new StringWriter();
 
             writer.WriteLine(strSeparator);
@@ -163,7 +163,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Card 26 - time constant sediment concentrations for time constant inflows
         /// </summary>
-        public static void CardHeader_C26(Model model, out string header, EVRALIX.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
+        public static void CardHeader_C26(Model model, out string header, EVRALIX.EFDC.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
             StringWriter writer = new StringWriter();
 
             writer.WriteLine(strSeparator);
@@ -194,7 +194,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Card 27 - jet/plume source locations
         /// </summary>
-        public static void CardHeader_C27(Model model, out string header, EVRALIX.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
+        public static void CardHeader_C27(Model model, out string header, EVRALIX.EFDC.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
             StringWriter writer = new StringWriter();
 
             writer.WriteLine(strSeparator);
@@ -238,7 +238,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Card 28 - jet/plume solution and output control parameters
         /// </summary>
-        public static void CardHeader_C28(Model model, out string header, EVRALIX.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
+        public static void CardHeader_C28(Model model, out string header, EVRALIX.EFDC.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
             StringWriter writer = new StringWriter();
 
             writer.WriteLine(strSeparator);
@@ -290,7 +290,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Card 29 - jet/plume source parameters
         /// </summary>
-        public static void CardHeader_C29(Model model, out string header, EVRALIX.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
+        public static void CardHeader_C29(Model model, out string header, EVRALIX.EFDC.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
             StringWriter writer = new StringWriter();
 
             writer.WriteLine(strSeparator);
@@ -332,7 +332,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Card 30 - constant jet/plume discharge and concentrations
         /// </summary>
-        public static void CardHeader_C30(Model model, out string header, EVRALIX.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
+        public static void CardHeader_C30(Model model, out string header, EVRALIX.EFDC.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
             StringWriter writer = new StringWriter();
 
             writer.WriteLine(strSeparator);
@@ -360,7 +360,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Card 31 - constant jet/plume discharge and concentrations
         /// </summary>
-        public static void CardHeader_C31(Model model, out string header, EVRALIX.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
+        public static void CardHeader_C31(Model model, out string header, EVRALIX.EFDC.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
             StringWriter writer = new StringWriter();
 
             writer.WriteLine(strSeparator);
@@ -395,7 +395,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Card 32 - flow and withdrawal/return data
         /// </summary>
-        public static void CardHeader_C32(Model model, out string header, EVRALIX.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
+        public static void CardHeader_C32(Model model, out string header, EVRALIX.EFDC.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
             // EEMS85 output takes the older C32 layout and every other format takes the EEMS10
             // layout, so the choice of layout depends only on fileFormat here.
             if (fileFormat == Constants.Enums.InputFormat.EEMS85) {
@@ -410,7 +410,7 @@ namespace EVRALIX.EFDC
         }
 
 
-        public static void CardHeader_C32_EEMS10Format(Model model, out string header, EVRALIX.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
+        public static void CardHeader_C32_EEMS10Format(Model model, out string header, EVRALIX.EFDC.Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10) {
             StringWriter writer = new StringWriter();
 
             writer.WriteLine(strSeparator);

@@ -1,6 +1,6 @@
 using System.Threading;
 using EVRALIX.Common;
-using EVRALIX.Common.Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.IO;
 using EVRALIX.Common.Mapping;

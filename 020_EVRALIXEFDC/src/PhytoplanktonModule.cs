@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using EVRALIX.Common;
-using EVRALIX.Common.Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common.Interfaces;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions.IO;

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.Extensions;
-using EVRALIX.Common.Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.InputDataModels;

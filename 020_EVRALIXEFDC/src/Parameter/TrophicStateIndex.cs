@@ -1,6 +1,6 @@
 using EVRALIX.Common.UnitConversion;
 using System;
-using static EVRALIX.Common.Constants;
+using static EVRALIX.EFDC.Constants;
 
 namespace EVRALIX.EFDC.Parameter {
   /// <summary>

@@ -1,5 +1,5 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.IO;
 using EVRALIX.Common.Numerics;
