@@ -51,4 +51,18 @@ namespace EVRALIX
         [Description("LoadLayout")]
         LoadLayout
     }
+
+    /// <summary>
+    /// Tracking-cursor readout of the chart: off, the nearest data point, or every series' value
+    /// at the cursor.
+    /// </summary>
+    public enum ChartTrackingMode
+    {
+        [Description("None")]
+        None,
+        [Description("NearestPoint")]
+        NearestPoint,
+        [Description("AllSeries")]
+        AllSeries
+    }
 }

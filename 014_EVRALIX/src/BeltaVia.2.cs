@@ -12,7 +12,7 @@ using EVRALIX.Common.SystemHelpers;
 namespace EVRALIX
 {
     [Serializable]
-    public class BeltaVia : UserControl
+    public class EVRALIXChart : UserControl
     {
         private List<ChartSeries> m_series = new List<ChartSeries>();
         private Pen m_grid_pen = new Pen(Color.Gray, 0.1f);
@@ -57,7 +57,7 @@ namespace EVRALIX
         public bool ShowMarker = false;
         public bool IsSettingLoaded = false;
         public bool IsInit = false;
-        public EVRALIX.Common.Enums.ApplyLayoutOption LayoutOpts;
+        public ApplyLayoutOption LayoutOpts;
         public int nMajorTick = 10;
         public int nMarkers = 5;
         public bool[] LoadLayoutOpts;
@@ -87,7 +87,7 @@ namespace EVRALIX
         public event EventHandler<PaintEventArgs> PostPaint;
         public event EventHandler<ChartPointHoverEventArgs> PointHovered;
 
-        public BeltaVia()
+        public EVRALIXChart()
         {
 
             InitializeComponent();
@@ -998,7 +998,7 @@ namespace EVRALIX
 
         #endregion
 
-        public virtual void SetProperties(BeltaVia chart, bool islayout = true)
+        public virtual void SetProperties(EVRALIXChart chart, bool islayout = true)
         {
             if (chart == null)
                 return;
@@ -1316,9 +1316,9 @@ namespace EVRALIX
         // AccessibilityObject inner class implements the Chart AccessibleObject
         public class BeltaViaAccessibleObject : Control.ControlAccessibleObject
         {
-            private readonly BeltaVia _chart;
+            private readonly EVRALIXChart _chart;
 
-            public BeltaViaAccessibleObject(BeltaVia owner)
+            public BeltaViaAccessibleObject(EVRALIXChart owner)
                 : base(owner)
             {
                 this._chart = owner;

@@ -109,7 +109,7 @@ public class ChartTitle
             m_visible = value;
         }
     }
-    private BeltaVia m_parent;
+    private EVRALIXChart m_parent;
     private string m_text;
     private SizeF m_text_size;
     private RectangleF m_rect;
@@ -121,7 +121,7 @@ public class ChartTitle
     /// <summary>
     /// Creates ChartTitle object instance <see cref="ChartTitle(BeltaVia, DockStyle, bool, string)"/>
     /// </summary>
-    public ChartTitle(BeltaVia parent, DockStyle dock, bool isVisible, string text)
+    public ChartTitle(EVRALIXChart parent, DockStyle dock, bool isVisible, string text)
     {
         m_parent = parent;
         m_dock = dock;
@@ -472,7 +472,7 @@ public class Comments
     private Font m_font = new Font(StringConstants.FontName, 10, FontStyle.Regular);
     private Transformation m_trans = new Transformation();
     private RectangleF m_rect;
-    private BeltaVia m_parent;
+    private EVRALIXChart m_parent;
     private DataPoint m_begin, m_end;
     /// <summary>
     /// Only m_pmax is given a value; m_pmin starts at zero.
@@ -486,7 +486,7 @@ public class Comments
     public bool FillBG = true;
 
 
-    public Comments(BeltaVia parent)
+    public Comments(EVRALIXChart parent)
     {
         Location = new PointF(parent.Legend.Left, parent.Legend.Top);
         m_parent = parent;

@@ -1,7 +1,5 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Graphics2;
 using EVRALIX.Common.Numerics;
-using EVRALIX.Common.PageHeader;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using System;
@@ -41,7 +39,7 @@ namespace EVRALIX
         public bool ShowMinorGridLine = true;
         public DateAxis DateAxis = new DateAxis();
         private Transformation m_trans = new Transformation();
-        private BeltaVia m_parent;
+        private EVRALIXChart m_parent;
         private DockStyle m_type;
         private int[] m_c = new int[4] { 1, 0, 0, 1 };
         private string m_format = "#0.00";
@@ -244,7 +242,7 @@ namespace EVRALIX
         /// </summary>
         public bool Inprogress;
         //Constructors
-        public ChartAxis(BeltaVia parent, DockStyle dock, bool isVisible)
+        public ChartAxis(EVRALIXChart parent, DockStyle dock, bool isVisible)
         {
             m_parent = parent;
             m_visible = isVisible;
@@ -267,7 +265,7 @@ namespace EVRALIX
                     break;
             }
         }
-        public ChartAxis(BeltaVia parent, DockStyle dock, bool isVisible, string text, Units[] units = null) : this(parent, dock, isVisible)
+        public ChartAxis(EVRALIXChart parent, DockStyle dock, bool isVisible, string text, Units[] units = null) : this(parent, dock, isVisible)
         {
             // units must hold at least two entries. Each slot gets its own object, filled by
             // GetUnits, rather than holding the caller's instances.

@@ -25,7 +25,7 @@ namespace EVRALIX
         private Font m_fontHeader = new Font(StringConstants.FontName, 10.0f);
         private Font m_fontTime = new Font(StringConstants.FontName, 10.0f);
         protected Font m_fontText = new Font(StringConstants.FontName, 10.0f);
-        public BeltaVia Parent;
+        public EVRALIXChart Parent;
         public Font m_font = new Font(StringConstants.FontName, 10.0f, FontStyle.Regular);
         private DockStyle m_type;
         public int m_colcnt = 1;
@@ -193,7 +193,7 @@ namespace EVRALIX
                 Invalidate();
             }
         }
-        public ChartLegend(BeltaVia parent, PointF location, DockStyle dock)
+        public ChartLegend(EVRALIXChart parent, PointF location, DockStyle dock)
             : base()
         {
             Parent = parent;

@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Maths;
 using EVRALIX.Common.SystemHelpers;
 using System.Linq;
 
@@ -25,7 +24,7 @@ namespace EVRALIX
         private RectangleF m_rect;
         private System.Drawing.Pen m_border = new(System.Drawing.Color.Black, 1f);
         private System.Drawing.Pen m_line = new(System.Drawing.Color.Black, 1f);
-        private BeltaVia m_parent;
+        private EVRALIXChart m_parent;
         private DataPoint m_begin;
         private DataPoint m_end;
         private Transformation m_trans = new Transformation();
@@ -171,7 +170,7 @@ namespace EVRALIX
         /// and Max whenever it exists. The x axis is used only when the y axis is null. With a null
         /// parent or no axes, Min and Max stay 0 and 1.
         /// </summary>
-        public ChartMarker(BeltaVia parent)
+        public ChartMarker(EVRALIXChart parent)
         {
             m_parent = parent;
             if (m_parent != null)

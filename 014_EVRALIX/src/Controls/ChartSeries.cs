@@ -45,7 +45,7 @@ namespace EVRALIX.Controls
         protected bool m_showBar = false;
         
         protected bool m_isskipsymb = false;
-        protected BeltaVia m_parent;
+        protected EVRALIXChart m_parent;
         protected ChartAxis m_xaxis, m_yaxis;
 
         public string FilePath = "";
@@ -75,7 +75,7 @@ namespace EVRALIX.Controls
             set { m_nSkipPoints = value; }
         }
 
-        public BeltaVia Parent
+        public EVRALIXChart Parent
         {
             get { return m_parent; }
             set { m_parent = value; }
@@ -270,7 +270,7 @@ namespace EVRALIX.Controls
         /// both axes stay null. The dock types still hold their defaults here, so this always uses
         /// the left and bottom axes.
         /// </summary>
-        public ChartSeries(BeltaVia parent)
+        public ChartSeries(EVRALIXChart parent)
         {
             m_parent = parent;
             if (m_parent != null)
@@ -910,6 +910,15 @@ namespace EVRALIX.Controls
 
         }
 
+
+        /// <summary>
+        /// Gives the series one colour: its line and its symbol fill.
+        /// </summary>
+        public void SetSeriesColor(Color color)
+        {
+            m_line.Color = color;
+            m_symbol.FillColor = color;
+        }
 
         // Copies all properties from a ChartSeries object
         public void Set_Properties(ChartSeries tseries, bool islayout = true)
