@@ -160,7 +160,7 @@ namespace Common.Windows.DataView
                 throw new InvalidOperationException("Cannot create UI without an associated ParentControl.");
             
             // Set before CreateControls so the controls are built for the parent's DPI.
-            ControlProvider.DeviceDpi = ParentControl.DeviceDpi;
+            ControlProvider.DeviceDpi = (int)(96 * DynamicDataView.GetScalingRatio());
             var controlInfos = ControlProvider.CreateControls<object>(model);
             var table = ControlProvider.WrapControlsInTable(controlInfos, columns, offset);
             // Make the table containing the controls ALWAYS the full width of the parent
