@@ -92,5 +92,34 @@ namespace EVRALIX.Tests.Rendering
             Assert.That(PixelAtWorld(frame, 150, 120), Is.EqualTo(Color.FromArgb(255, 255, 0, 255)), "inside the mesh triangle");
             Assert.That(PixelAtWorld(frame, 120, 140), Is.EqualTo(Color.FromArgb(255, 255, 255, 255)), "beside the mesh triangle");
         }
+        [Test]
+        public void ScenePassDrawsMeshBuffersAndShadedPointSprites()
+        {
+            var scene = new MapScene(new Viewport2D(new Bounds2d(0, 0, W, H), W, H));
+            // Orthographic projection of world x 0..200, y 0..150 onto the whole surface, the scene
+            // anchored at the origin: world (x, y) lands on GL pixel (x, y) again.
+            var projection = new Matrix4d(2.0 / W, 0, 0, 0, 0, 2.0 / H, 0, 0, 0, 0, -1, 0, -1, -1, 0, 1);
+            scene.SceneStateProvider = () => new SceneState(Matrix4d.Identity, projection, Vector3d.Zero, new LightSettings());
+            var mesh = new MeshLayer { Material = new MaterialStyle(Color.Magenta) };
+            mesh.SetMesh(new MeshData(new[] { P(10, 10), P(90, 10), P(50, 80) }, new[] { 0, 1, 2 }));
+            var sprites = new ShapeSetLayer();
+            sprites.SetShapes(new ShapeSetLayer.Shape[]
+            {
+                new ShapeSetLayer.Sprites(new[] { P(150, 75) }, new[] { Color.Lime }, 20f),
+            });
+            scene.Layers.Add(mesh);
+            scene.Layers.Add(sprites);
+
+            var frame = Render(scene);
+
+            Assert.That(PixelAtWorld(frame, 50, 30), Is.EqualTo(Color.FromArgb(255, 255, 0, 255)), "inside the mesh triangle");
+            Assert.That(PixelAtWorld(frame, 50, 90), Is.EqualTo(Color.FromArgb(255, 255, 255, 255)), "above the mesh triangle");
+            // Half way out on the sprite's disc the sphere normal leans 30 degrees from the light:
+            // diffuse only, so the green is dimmed to about 0.87 and red and blue stay dark.
+            var halfway = PixelAtWorld(frame, 155, 75);
+            Assert.That(halfway.G, Is.InRange(200, 235), "lit sphere shading half way out");
+            Assert.That(halfway.R + halfway.B, Is.LessThan(20), "lit sphere shading half way out");
+            Assert.That(PixelAtWorld(frame, 150, 88), Is.EqualTo(Color.FromArgb(255, 255, 255, 255)), "outside the sprite's disc");
+        }
     }
 }
