@@ -121,5 +121,29 @@ namespace EVRALIX.Tests.Rendering
             Assert.That(halfway.R + halfway.B, Is.LessThan(20), "lit sphere shading half way out");
             Assert.That(PixelAtWorld(frame, 150, 88), Is.EqualTo(Color.FromArgb(255, 255, 255, 255)), "outside the sprite's disc");
         }
+
+        [Test]
+        public void ImageLayerFillsItsExtentWithTheTopRowUp()
+        {
+            var scene = new MapScene(new Viewport2D(new Bounds2d(0, 0, W, H), W, H));
+            // 2 x 2 RGBA, top row first: red, blue over green, yellow.
+            var image = new ImageBuffer(2, 2, new byte[]
+            {
+                255, 0, 0, 255,   0, 0, 255, 255,
+                0, 255, 0, 255,   255, 255, 0, 255,
+            });
+            var layer = new ImageLayer();
+            layer.SetImage(image);
+            layer.SetUnitToWorld(ImageLayer.UnitToWorldFromExtent(new Bounds2d(20, 20, 180, 130)));
+            scene.Layers.Add(layer);
+
+            var frame = Render(scene);
+
+            Assert.That(PixelAtWorld(frame, 23, 127), Is.EqualTo(Color.FromArgb(255, 255, 0, 0)), "top left");
+            Assert.That(PixelAtWorld(frame, 176, 127), Is.EqualTo(Color.FromArgb(255, 0, 0, 255)), "top right");
+            Assert.That(PixelAtWorld(frame, 23, 23), Is.EqualTo(Color.FromArgb(255, 0, 255, 0)), "bottom left");
+            Assert.That(PixelAtWorld(frame, 176, 23), Is.EqualTo(Color.FromArgb(255, 255, 255, 0)), "bottom right");
+            Assert.That(PixelAtWorld(frame, 100, 16), Is.EqualTo(Color.FromArgb(255, 255, 255, 255)), "below the extent");
+        }
     }
 }
