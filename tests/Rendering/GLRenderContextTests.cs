@@ -92,6 +92,7 @@ namespace EVRALIX.Tests.Rendering
             Assert.That(PixelAtWorld(frame, 150, 120), Is.EqualTo(Color.FromArgb(255, 255, 0, 255)), "inside the mesh triangle");
             Assert.That(PixelAtWorld(frame, 120, 140), Is.EqualTo(Color.FromArgb(255, 255, 255, 255)), "beside the mesh triangle");
         }
+
         [Test]
         public void ScenePassDrawsMeshBuffersAndShadedPointSprites()
         {
