@@ -1,17 +1,16 @@
 using System.Collections;
-using System.Collections.Specialized;
 
 namespace EVRALIX.Common.Observables
 {
     /// <summary>
     /// A set (no repeated items) that raises CollectionChanged when its contents change. Adding
-    /// an item already in the set changes nothing and raises nothing.
+    /// an item already in the set, or removing one not in it, changes nothing and raises nothing.
     /// </summary>
-    public class ObservableHashSet<T> : ICollection<T>, INotifyCollectionChanged
+    public class ObservableHashSet<T> : ICollection<T>
     {
         private readonly HashSet<T> _items;
 
-        public event NotifyCollectionChangedEventHandler CollectionChanged;
+        public event Action CollectionChanged;
 
         public ObservableHashSet()
         {
@@ -31,28 +30,28 @@ namespace EVRALIX.Common.Observables
         {
             if (!_items.Add(item))
                 return false;
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item));
+            CollectionChanged?.Invoke();
             return true;
         }
 
         void ICollection<T>.Add(T item) => Add(item);
 
         /// <summary>
-        /// Adds the items not yet in the set, raising one Reset when any was added.
+        /// Adds the items not yet in the set, raising CollectionChanged once when any was added.
         /// </summary>
         public void UnionWith(IEnumerable<T> items)
         {
             int before = _items.Count;
             _items.UnionWith(items);
             if (_items.Count != before)
-                CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+                CollectionChanged?.Invoke();
         }
 
         public bool Remove(T item)
         {
             if (!_items.Remove(item))
                 return false;
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item));
+            CollectionChanged?.Invoke();
             return true;
         }
 
@@ -61,7 +60,7 @@ namespace EVRALIX.Common.Observables
             if (_items.Count == 0)
                 return;
             _items.Clear();
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            CollectionChanged?.Invoke();
         }
 
         public bool Contains(T item) => _items.Contains(item);

@@ -15,9 +15,9 @@ public class BoundaryCell
     public BoundaryCell() { }
     public BoundaryCell(int col, int row) : this() { CellIndex = new(col, row); }
     [JsonProperty("row", Order = 1)]
-    public virtual int row_idx { get => CellIndex.J; set { var it = CellIndex; it.J = value; CellIndex = it; } }
+    public virtual int row_idx { get => CellIndex.J; set => CellIndex = CellIndex with { J = value }; }
     [JsonProperty("column", Order = 2)]
-    public virtual int column_idx { get => CellIndex.I; set { var it = CellIndex; it.I = value; CellIndex = it; } }
+    public virtual int column_idx { get => CellIndex.I; set => CellIndex = CellIndex with { I = value }; }
 
     public bool Validate()
     {

@@ -347,8 +347,8 @@ public static class PropwashFillHelp
     {
         // Requires at least one vessel group. On a tie, MinBy and MaxBy name the first group in
         // the order of All.Values.
-        VesselGroupDefaults lo = VesselGroupDefaults.All.Values.MinBy(value)!;
-        VesselGroupDefaults hi = VesselGroupDefaults.All.Values.MaxBy(value)!;
+        VesselGroupDefaults lo = VesselGroupDefaults.All.Values.OrderBy(value).First();
+        VesselGroupDefaults hi = VesselGroupDefaults.All.Values.OrderByDescending(value).First();
         return $"from {F(value(lo))} ({WebUtility.HtmlEncode(lo.Name)}) to {F(value(hi))} " +
             $"({WebUtility.HtmlEncode(hi.Name)}) — " + "<a href=\"#ref\">see Section 3</a>";
     }

@@ -243,7 +243,7 @@ public static class ShipParticulars
     private static bool IsCountry(string t) => IsNotPlaceholder(t) && t.Any(char.IsLetter) && !t.Equals("Unknown", System.StringComparison.OrdinalIgnoreCase);
 
     // A call sign has at least one letter; bare numbers are rejected.
-    private static bool IsCallSign(string t) => IsNotPlaceholder(t) && t.Any(char.IsAsciiLetter);
+    private static bool IsCallSign(string t) => IsNotPlaceholder(t) && t.Any(c => c is >= 'a' and <= 'z' or >= 'A' and <= 'Z');
 
     // Strips quote characters wrapped around a name, or a single stray one at either end.
     public static string NormalizeName(string raw)
@@ -267,13 +267,13 @@ public static class ShipParticulars
         : !double.TryParse(t, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _)
         && !System.Text.RegularExpressions.Regex.IsMatch(t, @"^Ship_\d+$");
 
-    internal static bool IsNumberName(string t) => !string.IsNullOrEmpty(t) && t.Trim().All(char.IsAsciiDigit);
+    internal static bool IsNumberName(string t) => !string.IsNullOrEmpty(t) && t.Trim().All(c => c is >= '0' and <= '9');
 
     private static bool IsImoNumber(string t) // 7 digits, the last a check digit over the first six weighted 7 down to 2; all zeros is a placeholder.
     {
         // "0000000" has to be rejected here because its weighted sum 0 would pass the check-digit
         // test.
-        if (t.Length != 7 || !t.All(char.IsAsciiDigit) || t == "0000000") return false;
+        if (t.Length != 7 || !t.All(c => c is >= '0' and <= '9') || t == "0000000") return false;
         // Worked example: "1234567" gives 1·7+2·6+3·5+4·4+5·3+6·2 = 77, and 77 % 10 = 7 matches
         // the last digit, so it is accepted.
         int sum = 0; for (int i = 0; i < 6; i++) sum += (t[i] - '0') * (7 - i);

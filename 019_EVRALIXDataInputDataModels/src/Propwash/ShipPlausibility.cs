@@ -100,7 +100,7 @@ public static class ShipPlausibility
     }
 
     /// <summary>Resolves contradictions between what different sources reported, keeping the partner reported on a higher-priority source and clearing what the lower one brought. Returns the cleared particulars so they can be requested from the user.</summary>
-    public static IReadOnlyList<ShipParticular> DropInconsistent( ShipInfoData ship, IDictionary<ShipParticular, string> filledBy, IReadOnlyList<string> priority, ICollection<string>? notes )
+    public static IReadOnlyList<ShipParticular> DropInconsistent( ShipInfoData ship, IDictionary<ShipParticular, string> filledBy, IReadOnlyList<string> priority, ICollection<string>? notes = null )
     {
         var cleared = new List<ShipParticular>();
 

@@ -255,7 +255,7 @@ public static class ShipSourceAnswers
         var digits = ShipParticulars.NormalizeImo( ( o[ "imo" ] )?.ToString() ?? "" );
         // Anything that is not seven ASCII digits after normalising gives null and matches
         // nothing.
-        return digits.Length == 7 && digits.All( char.IsAsciiDigit ) && digits != "0000000" ? digits : null;
+        return digits.Length == 7 && digits.All(c => c is >= '0' and <= '9') && digits != "0000000" ? digits : null;
     }
 
     /// <summary>Whether two entries are the same ship: the same call sign containing a letter, or IMOs that are equal or differ only by two neighbouring digits swapped.</summary>
@@ -264,7 +264,7 @@ public static class ShipSourceAnswers
         var callSignA = ( (string?) a[ "callsign" ] )?.Trim() ?? "";
         var callSignB = ( (string?) b[ "callsign" ] )?.Trim() ?? "";
         // A call sign made only of digits never links two entries.
-        var sameCs    = callSignA.Any( char.IsAsciiLetter ) && string.Equals( callSignA, callSignB, StringComparison.OrdinalIgnoreCase );
+        var sameCs    = callSignA.Any(c => c is >= 'a' and <= 'z' or >= 'A' and <= 'Z') && string.Equals( callSignA, callSignB, StringComparison.OrdinalIgnoreCase );
 
         if ( sameCs )
         {

@@ -81,7 +81,7 @@ namespace EVRALIX.Data.InputDataModels.Propwash
         {
             // Only ASCII digits are kept, and zeros are trimmed from both ends, so "0012300" gives
             // "123".
-            static string Digits(string s) => new string(s.Where(char.IsAsciiDigit).ToArray()).Trim('0');
+            static string Digits(string s) => new string(s.Where(c => c is >= '0' and <= '9').ToArray()).Trim('0');
             string n = Digits(row.OfficialNumber);
             if (n.Length == 0)
                 n = Digits(row.Imo);

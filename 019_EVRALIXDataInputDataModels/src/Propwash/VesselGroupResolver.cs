@@ -222,7 +222,7 @@ public static class VesselGroupResolver
   /// none, or stores a name that is not one of the propwash groups.
   /// </summary>
   public static PropwashVesselGroup? SelectedGroup(ShipInfoData ship) =>
-    Enum.TryParse(ship.vessel_group, out PropwashVesselGroup group) && Enum.IsDefined(group) ? group : null;
+    Enum.TryParse(ship.vessel_group, out PropwashVesselGroup group) && Enum.IsDefined(typeof(PropwashVesselGroup), group) ? group : null;
 
   /// <summary>
   /// Resolves a survey's ship as entered, honouring a group the user has selected: the

@@ -237,7 +237,7 @@ public class VesselTypeCatalog
         from = to = 0;
         // The separator must be " to " with single spaces, matched case-sensitively, so "15 TO 17"
         // and "15-17" are rejected.
-        var parts = text.Split(" to ", StringSplitOptions.TrimEntries);
+        var parts = text.Split(new[] { " to " }, StringSplitOptions.None).Select(p => p.Trim()).ToArray();
 
         if (parts.Length == 1)
         {

@@ -1,4 +1,5 @@
 using EVRALIX.Common;
+using EVRALIX.Common.ComponentModelHelpers;
 using EVRALIX.Common.DataView;
 using EVRALIX.Data.Converters;
 using FluentValidation;

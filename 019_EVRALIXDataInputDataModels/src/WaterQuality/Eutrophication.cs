@@ -140,7 +140,7 @@ namespace EVRALIX.Data.InputDataModels.WaterQuality
         public bool Validate()
         {
             var validator = new EutrophicationValidator();
-            ValidationResult results = validator.Validate(this);
+            FluentValidation.Results.ValidationResult results = validator.Validate(this);
 
             if (!results.IsValid)
             {

@@ -1,5 +1,6 @@
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Interfaces;
+using EVRALIX.Common.Observables;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;

@@ -8,8 +8,9 @@ using EVRALIX.Data.Components;
 namespace EVRALIX.Data.Converters
 {
   /// <summary>
-  /// Property-grid converter for a unit property: the drop-down lists the units the edited
-  /// object allows for its current type, shown by abbreviation.
+  /// Converter for a unit property: the drop-down lists the units the edited object allows for
+  /// its current type. A unit is read back from its abbreviation or from its ToString() text,
+  /// which is what a combo box hands back.
   /// </summary>
   public class UnitTypeConverter<TEnum> : TypeConverter where TEnum : struct, Enum
   {
@@ -30,10 +31,10 @@ namespace EVRALIX.Data.Converters
 
     public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
     {
-      if (value is string abbr)
+      if (value is string text)
       {
         var units = (context?.Instance as IHasUnitSelection<TEnum>)?.AvailableUnits;
-        return units?.FirstOrDefault(u => u.Abbr == abbr) ?? (IUnits)Units.GetUnits(abbr);
+        return units?.FirstOrDefault(u => u.Abbr == text || u.ToString() == text) ?? (IUnits)Units.GetUnits(text);
       }
       return base.ConvertFrom(context, culture, value);
     }
