@@ -1,6 +1,6 @@
 using System.Threading;
 using EVRALIX.Common;
-using EVRALIX.Common.Constants;
+using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.IO;
 using EVRALIX.Common.Mapping;
@@ -21,9 +21,6 @@ using EVRALIX.EFDC.Fields;
 using EVRALIX.EFDC.Modules;
 using EVRALIX.EFDC.Modules.IO;
 using EVRALIX.EFDC.Modules.IO.Hydrodynamic;
-using EVRALIX.Windows;
-using EE.Constants;
-using EE.Data.InputDataModels.Temperature;
 using FluentValidation;
 using Microsoft.Win32;
 using ProjNet.CoordinateSystems;

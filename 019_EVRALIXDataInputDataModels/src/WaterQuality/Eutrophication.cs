@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using EVRALIX.Common;
-using EVRALIX.Common.AbstractClasses;
-using EVRALIX.Common.Attributes;
 using EVRALIX.Common.DataView;
-using EVRALIX.Common.Interface;
 using EVRALIX.Common.Repositories;
-using EVRALIX.Common.Struct;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.Converters;
@@ -144,7 +140,7 @@ namespace EVRALIX.Data.InputDataModels.WaterQuality
         public bool Validate()
         {
             var validator = new EutrophicationValidator();
-            ValidationResult results = validator.Validate(this);
+            FluentValidation.Results.ValidationResult results = validator.Validate(this);
 
             if (!results.IsValid)
             {
