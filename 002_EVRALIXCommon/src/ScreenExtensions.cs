@@ -70,7 +70,7 @@ namespace EVRALIX.Common
         {
             // A Graphics made from the zero handle reflects the whole desktop, so DPI is the same
             // on every monitor.
-            using (var graphics = Graphics.FromHwnd(IntPtr.Zero))
+            using (var graphics = System.Drawing.Graphics.FromHwnd(IntPtr.Zero))
             {
                 // Casting truncates fractional DPI, for example 96.5 becomes 96.
                 dpiX = (uint)graphics.DpiX;

@@ -1213,7 +1213,7 @@ public class SymbolShape
 
 
         var img = new Bitmap((int)size, (int)size);
-        var gfx = Graphics.FromImage(img);
+        var gfx = System.Drawing.Graphics.FromImage(img);
             // White is the background that the following call makes transparent. Shapes drawn in
             // pure white would vanish together with it.
             gfx.Clear(Color.White);

@@ -874,7 +874,7 @@ namespace EVRALIX.Common.Graphics
         /// <param name="g">Graphics device.</param>
         /// <param name="points">Three point vertices.</param>
         /// <param name="values">Correponding values associated with the three vertices.</param>
-        public void FillTriangle(Graphics g, PointF[] points, float[] values)
+        public void FillTriangle(System.Drawing.Graphics g, PointF[] points, float[] values)
         {
             // Anything other than exactly three points and three values is ignored silently.
             if (points == null || values == null || points.Length != 3 || values.Length !=3)
@@ -990,7 +990,7 @@ namespace EVRALIX.Common.Graphics
         /// <param name="g">Graphics device.</param>
         /// <param name="points">Quad points.</param>
         /// <param name="values">Values corresponding to four vertices.</param>
-        public void FillQuadrilateral(Graphics g, PointF[] points, float[] values)
+        public void FillQuadrilateral(System.Drawing.Graphics g, PointF[] points, float[] values)
         {
             if (points == null || values == null || points.Length != 4 || values.Length != 4)
                 return;

@@ -47,8 +47,8 @@ public static class Icons
     /// <summary>Renders the icon at a logical size, scaled to the DPI of <paramref name="dpiSource"/>.</summary>
     public static Bitmap Render(string key, int logicalPx, Control dpiSource, Color? color = null)
     {
-        ArgumentNullException.ThrowIfNull(dpiSource);
-        var devicePx = ToDevicePx(logicalPx, dpiSource.DeviceDpi);
+        if (dpiSource == null) throw new ArgumentNullException(nameof(dpiSource));
+        var devicePx = ToDevicePx(logicalPx, DeviceDpi(dpiSource));
         return IsDesignTime ? new Bitmap(devicePx, devicePx) : IconRenderer.Render(key, devicePx, Resolve(color));
     }
 
@@ -67,12 +67,12 @@ public static class Icons
     /// <param name="hotY">Hot-spot Y as a fraction of the cursor image's height.</param>
     public static Cursor RenderCursor(string key, Control dpiSource, float hotX, float hotY)
     {
-        ArgumentNullException.ThrowIfNull(dpiSource);
+        if (dpiSource == null) throw new ArgumentNullException(nameof(dpiSource));
         if (IsDesignTime)
         {
             return Cursors.Default;
         }
-        var devicePx = ToDevicePx(CursorLogicalPx, dpiSource.DeviceDpi);
+        var devicePx = ToDevicePx(CursorLogicalPx, DeviceDpi(dpiSource));
         // Device size is part of the key, so every DPI gets its own cursor. Nothing removes
         // entries, so each cached cursor lives as long as the process.
         var cacheKey = new CursorCacheKey(key, devicePx, hotX, hotY);
@@ -128,7 +128,7 @@ public static class Icons
     /// </remarks>
     public static void Bind(Control host, params (Component Target, string Key, Color? Color)[] bindings)
     {
-        ArgumentNullException.ThrowIfNull(host);
+        if (host == null) throw new ArgumentNullException(nameof(host));
         if (bindings is null || bindings.Length == 0)
         {
             return;
@@ -197,7 +197,7 @@ public static class Icons
     /// </summary>
     public static void ApplyDialogIcon(Form form)
     {
-        ArgumentNullException.ThrowIfNull(form);
+        if (form == null) throw new ArgumentNullException(nameof(form));
         // The same instance is assigned to every form.
         form.Icon = DialogIcon;
     }
@@ -249,6 +249,13 @@ public static class Icons
     private static Color Resolve(Color? color) => color ?? IconPalette.Default;
 
     private static bool IsDesignTime => LicenseManager.UsageMode == LicenseUsageMode.Designtime;
+
+    // Mono's WinForms has no Control.DeviceDpi: the DPI is the screen's.
+    private static int DeviceDpi(Control control)
+    {
+        using (var g = System.Drawing.Graphics.FromHwnd(IntPtr.Zero))
+            return (int)Math.Round(g.DpiX);
+    }
 
     private static int ToDevicePx(int logicalPx, int deviceDpi)
     {
@@ -338,13 +345,8 @@ public static class Icons
         internal HostBindings(Control host)
         {
             _host = host;
-            // Controls are re-rendered after their parent's DPI change. A form also listens to its
-            // own DpiChanged.
-            host.DpiChangedAfterParent += OnDpiChanged;
-            if (host is Form form)
-            {
-                form.DpiChanged += OnFormDpiChanged;
-            }
+            // Mono's WinForms raises no DPI change events (DpiChangedAfterParent, Form.DpiChanged),
+            // so icons are rendered at the screen DPI once and on Refresh.
         }
 
         internal void Add(Component target, string key, Color color)
@@ -427,11 +429,6 @@ public static class Icons
         // Events
         // ------------------------------------------------------------------
 
-        private void OnFormDpiChanged(object sender, DpiChangedEventArgs e)
-        {
-            Apply();
-        }
-
         /// <summary>
         /// The device-pixel size to render the icon of <paramref name="target"/> at.
         /// </summary>
@@ -456,7 +453,7 @@ public static class Icons
                 // Padding larger than the client area makes this negative, which also lands on the
                 // smallest rung.
                 var availableDevicePx = Math.Min(client.Width - padding.Horizontal, client.Height - padding.Vertical);
-                var dpi = control.DeviceDpi;
+                var dpi = DeviceDpi(control);
                 // The control's own Padding is the only margin. A transient 0x0 layout lands on the smallest ladder size.
                 var availableLogicalPx = (int)Math.Floor(availableDevicePx * 96.0 / dpi);
                 return ToDevicePx(LadderSize(availableLogicalPx), dpi);

@@ -58,7 +58,7 @@ namespace EVRALIX.Common.SystemHelpers
             Bitmap bmp = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
             // The device context must be released before the graphics object is disposed; only
             // then does the bitmap hold the drawn pixels.
-            Graphics graphics = Graphics.FromImage(bmp);
+            System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bmp);
             IntPtr hdcBitmap = graphics.GetHdc();
 
             PrintWindow(hwnd, hdcBitmap, 0);
