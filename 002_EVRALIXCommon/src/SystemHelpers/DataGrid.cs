@@ -61,7 +61,7 @@ namespace EVRALIX.Common.SystemHelpers
         {
             // Uses the WPF keyboard state rather than the WinForms event, so this works from any
             // handler. Without Shift held, nothing changes.
-            if (System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.LeftShift) || System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.RightShift))
+            if ((Control.ModifierKeys & Keys.Shift) == Keys.Shift)
             {
 
                 if (dgv.SelectedCells.Count > 0)
@@ -1201,7 +1201,7 @@ namespace EVRALIX.Common.SystemHelpers
             {
                 isValid = TryParseHelper<T>.TryParse(dgvData.Rows[rowID].Cells[colID].EditedFormattedValue.ToString(), out ret);
                 // With IsPositive, negative values fail. Zero passes.
-                if (isValid == false || (IsPositive && Utilities.ParseDblSafe(ret.ToString()) < 0))
+                if (isValid == false || (IsPositive && Parse.ParseDblSafe(ret.ToString()) < 0))
                 {
                     DialogService.Show("Value is invalid", "EFDC+ Explorer 10", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     dgvData.ClearSelection();
@@ -1216,7 +1216,7 @@ namespace EVRALIX.Common.SystemHelpers
                 for (int i = 0; i < ColumnList.Length; i++)
                 {
                     isValid = TryParseHelper<T>.TryParse(dgvData.Rows[rowID].Cells[ColumnList[i]].EditedFormattedValue.ToString(), out ret);
-                    if (isValid == false || (IsPositive && Utilities.ParseDblSafe(ret.ToString()) < 0))
+                    if (isValid == false || (IsPositive && Parse.ParseDblSafe(ret.ToString()) < 0))
                     {
                         DialogService.Show("Value is invalid", "EFDC+ Explorer 10", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         dgvData.ClearSelection();
@@ -1261,7 +1261,7 @@ namespace EVRALIX.Common.SystemHelpers
                             {
                                 // Text that cannot be parsed is handled by ParseDblSafe, and the
                                 // catch falls back to 0.
-                                dblTmp = Utilities.ParseDblSafe(cell.Value.ToString());
+                                dblTmp = Parse.ParseDblSafe(cell.Value.ToString());
                             }
                         }
                         catch

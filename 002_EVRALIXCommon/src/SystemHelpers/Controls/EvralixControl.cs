@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using EVRALIX.Common.Numerics;
 
 namespace EVRALIX.Common.SystemHelpers.Controls
 {
@@ -148,7 +149,7 @@ namespace EVRALIX.Common.SystemHelpers.Controls
             if ((e.Y >= (Height - m_delta) || (e.X >= (Width - m_delta))) && m_resizable)
             {
                 Cursor = e.Y >= (Height - m_delta) ? Cursors.SizeNS : Cursors.SizeWE;
-                if (Utilities.IsClose(e.Y, Height, m_delta) && Utilities.IsClose(e.X, Width, m_delta))
+                if (MathHelpers.IsClose(e.Y, Height, m_delta) && MathHelpers.IsClose(e.X, Width, m_delta))
                     Cursor = Cursors.SizeNWSE;
             }
             else

@@ -1,0 +1,78 @@
+using System;
+using System.Windows.Forms;
+
+namespace EVRALIX.Common.SystemHelpers
+{
+    /// <summary>
+    /// Find and replace in a data grid (Ctrl+H or Ctrl+R): replaces the text in the selected cells,
+    /// or in every editable cell when fewer than two are selected.
+    /// </summary>
+    public class frmReplace : Form
+    {
+        private readonly DataGridView m_grid;
+        private readonly TextBox txtFind = new TextBox();
+        private readonly TextBox txtReplace = new TextBox();
+        private readonly Button btnReplaceAll = new Button();
+        private readonly Button btnClose = new Button();
+
+        public frmReplace(DataGridView grid)
+        {
+            m_grid = grid;
+            InitializeComponent();
+        }
+
+        /// <summary>Replaces every occurrence in the cells; returns how many cells changed.</summary>
+        public int ReplaceAll(string find, string replace)
+        {
+            if (string.IsNullOrEmpty(find)) return 0;
+            int count = 0;
+            var cells = new System.Collections.Generic.List<DataGridViewCell>();
+            if (m_grid.SelectedCells.Count > 1)
+                foreach (DataGridViewCell c in m_grid.SelectedCells) cells.Add(c);
+            else
+                foreach (DataGridViewRow r in m_grid.Rows)
+                    foreach (DataGridViewCell c in r.Cells) cells.Add(c);
+
+            foreach (DataGridViewCell c in cells)
+            {
+                string text = c.Value?.ToString();
+                if (c.ReadOnly || text == null || !text.Contains(find)) continue;
+                c.Value = text.Replace(find, replace);
+                count++;
+            }
+            return count;
+        }
+
+        private void btnReplaceAll_Click(object sender, EventArgs e)
+        {
+            int n = ReplaceAll(txtFind.Text, txtReplace.Text);
+            DialogService.Show(this, n + " cell(s) replaced.", Text);
+        }
+
+        private void InitializeComponent()
+        {
+            SuspendLayout();
+            var lblFind = new Label { Text = "Find what:", Left = 10, Top = 14, Width = 90 };
+            var lblReplace = new Label { Text = "Replace with:", Left = 10, Top = 44, Width = 90 };
+            txtFind.SetBounds(105, 10, 200, 22);
+            txtReplace.SetBounds(105, 40, 200, 22);
+            btnReplaceAll.Text = "Replace All";
+            btnReplaceAll.SetBounds(105, 75, 95, 25);
+            btnReplaceAll.Click += btnReplaceAll_Click;
+            btnClose.Text = "Close";
+            btnClose.SetBounds(210, 75, 95, 25);
+            btnClose.DialogResult = DialogResult.Cancel;
+            Controls.AddRange(new Control[] { lblFind, lblReplace, txtFind, txtReplace, btnReplaceAll, btnClose });
+            ClientSize = new System.Drawing.Size(320, 110);
+            AcceptButton = btnReplaceAll;
+            CancelButton = btnClose;
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.CenterParent;
+            Text = "Replace";
+            ResumeLayout(false);
+        }
+    }
+}
