@@ -2186,7 +2186,7 @@ namespace PelriRio
                 return;
             }
 
-            if (mainForm == null) throw new ArgumentNullException(nameof(mainForm));
+            ArgumentNullException.ThrowIfNull(mainForm);
 
             // Calling this again does nothing once a host exists.
             if (_licenseHost != null)
