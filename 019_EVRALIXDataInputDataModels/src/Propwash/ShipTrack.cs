@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using EVRALIX.Common;
+using static EVRALIX.Common.CustomAttributes;
 using EVRALIX.Common.Geometry;
 using Newtonsoft.Json;
 using FluentValidation;
