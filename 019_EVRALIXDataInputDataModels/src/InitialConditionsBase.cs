@@ -60,13 +60,13 @@ public class InitialConditionsBase : IDataViewContainer, INotifyPropertyChanged,
     /// Gets or sets data type for initial conditions.
     /// </summary>
     [JsonIgnore]
-    public GridData<float> Data { get; set; }
+    public GridData<float> Data { get; set; } = new();
 
     /// <summary>
     /// Gets or sets the data source provider for initial conditions.
     /// </summary>
     [JsonIgnore]
-    public GridDataProvider<float> Provider { get; set; }
+    public GridDataProvider<float> Provider { get; set; } = new();
 
     ///<summary>
     /// Gets average value for IC (initial condition), either a constant or averaged read IC file
