@@ -1,6 +1,5 @@
 using System;
 using EVRALIX.Common.Enums;
-using EVRALIX.EFDC;
 using EVRALIX.Common.Interfaces;
 using EVRALIX.Data.Components;
 using FluentValidation;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using EVRALIX.Common.Enums;
-using EVRALIX.EFDC;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.Components;
 using FluentValidation;

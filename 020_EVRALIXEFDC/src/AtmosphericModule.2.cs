@@ -9,6 +9,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 
 using EVRALIX.EFDC.BoundaryConditions;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -1,6 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Collections.Concurrent;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -7,6 +7,7 @@ using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Parameter;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC {
     public class Calibration {

@@ -8,6 +8,7 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.ViewLayers;
 using OpenTK.Graphics.OpenGL;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

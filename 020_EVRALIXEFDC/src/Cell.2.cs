@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using Color = System.Drawing.Color;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

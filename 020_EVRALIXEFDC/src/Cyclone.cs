@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Parameters = EVRALIX.Common.Enums.Parameters;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using EVRALIX.Common;
 using Newtonsoft.Json;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -10,6 +10,7 @@ using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using ProjNet.CoordinateSystems.Transformations;
+using EVRALIX.Common.Enums;
 
 
 

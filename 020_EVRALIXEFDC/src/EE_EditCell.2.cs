@@ -3,6 +3,7 @@ using EVRALIX.EFDC.Parameter;
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -17,6 +17,7 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.Graphics.Controls;
 using static EVRALIX.Common.CommonLib;
 using static EVRALIX.EFDC.EE_Map2D;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -5,6 +5,7 @@ using EVRALIX.EFDC.Parameter;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -4,6 +4,7 @@ using EVRALIX.Constants.Enums;
 using EVRALIX.EFDC.Parameter;
 using System;
 using System.Collections.Generic;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

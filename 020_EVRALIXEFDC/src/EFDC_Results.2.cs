@@ -9,6 +9,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.DBConnector;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.EFDC.Parameter.Sediment;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -22,6 +22,7 @@ using OpenTK.Mathematics;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
 using Sentry;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -8,6 +8,7 @@ using EVRALIX.Common.FileFormats;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.GridModeler.IO;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

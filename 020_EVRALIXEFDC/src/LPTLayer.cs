@@ -22,6 +22,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

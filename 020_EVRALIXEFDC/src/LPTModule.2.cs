@@ -17,6 +17,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using TMap;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -10,6 +10,7 @@ using System.IO.Compression;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Color = System.Drawing.Color;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -25,6 +25,7 @@ using EVRALIX.EFDCIO.Constants;
 using EVRALIX.EFDC.RemoteManagement;
 using EVRALIX.EFDC.Results;
 using Globals = EVRALIX.Common.SystemHelpers.Globals;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC;
 

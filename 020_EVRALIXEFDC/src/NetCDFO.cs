@@ -15,6 +15,7 @@ using EVRALIX.Common.DataFormats;
 using EVRALIX.Common.Mapping;
 
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

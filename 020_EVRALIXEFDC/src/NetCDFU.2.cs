@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

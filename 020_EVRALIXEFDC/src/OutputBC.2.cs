@@ -8,6 +8,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using EVRALIX.Common.Enums;
 
 
 ///Quantity of water exchanged with the open boundaries for 

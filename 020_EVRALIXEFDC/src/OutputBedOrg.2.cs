@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 //
 // A copy EEBED_LAY_L.OUT

@@ -2,6 +2,7 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using System;
 using System.Linq;
+using EVRALIX.Common.Enums;
 
 
 namespace EVRALIX.EFDC

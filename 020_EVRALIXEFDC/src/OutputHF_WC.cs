@@ -3,6 +3,7 @@ using EVRALIX.EFDC.Results;
 using EVRALIX.EFDC.WaterQuality;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

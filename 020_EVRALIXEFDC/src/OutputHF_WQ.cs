@@ -4,6 +4,7 @@ using EVRALIX.EFDC.WaterQuality;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using System.Linq;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -3,6 +3,7 @@ using EVRALIX.EFDC.Results;
 using EVRALIX.Hydrodynamics;
 using System;
 using static EVRALIX.Hydrodynamics.Time;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

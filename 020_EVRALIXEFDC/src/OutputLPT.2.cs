@@ -4,6 +4,7 @@ using OpenTK.Mathematics;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -1,6 +1,7 @@
 using EVRALIX.Common.SystemHelpers;
 using System;
 using System.IO;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

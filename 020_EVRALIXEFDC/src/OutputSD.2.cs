@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

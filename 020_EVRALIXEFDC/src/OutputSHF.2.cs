@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

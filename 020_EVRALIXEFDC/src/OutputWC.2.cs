@@ -1,4 +1,5 @@
 using System;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

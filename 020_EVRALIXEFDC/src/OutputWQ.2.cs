@@ -3,6 +3,7 @@ using EVRALIX.Common.SystemHelpers;
 using System;
 using System.IO;
 using System.Linq;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

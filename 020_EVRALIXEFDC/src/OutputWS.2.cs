@@ -2,6 +2,7 @@ using EVRALIX.EFDC.Parameter;
 using System;
 using System.IO;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

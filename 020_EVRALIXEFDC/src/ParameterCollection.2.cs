@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using EVRALIX.Common;
+using EVRALIX.Common.Enums;
 namespace EVRALIX.EFDC {
     public class ParameterCollection : IEnumerable<Parameter.Parameter>
     {

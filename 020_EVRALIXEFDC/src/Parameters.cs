@@ -2,8 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Collections.Concurrent;
+using EVRALIX.Common.Enums;
 
-namespace EVRALIX.EFDC
+namespace EVRALIX.Common.Enums
 {
     /// <summary>
     /// Each quantity's numeric code is fixed, so reordering, inserting or renaming members never

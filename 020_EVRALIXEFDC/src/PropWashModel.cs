@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Data;
+using EVRALIX.Common.Enums;
 
 
 // ReSharper disable once CheckNamespace

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -12,6 +12,7 @@ using static EVRALIX.Common.Globals;
 using GridLib;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.EFDC.Fields;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Data;
 using System.Runtime.CompilerServices;
+using EVRALIX.Common.Enums;
 
 
 namespace EVRALIX.EFDC

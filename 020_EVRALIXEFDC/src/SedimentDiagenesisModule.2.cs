@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using static EVRALIX.EFDC.Constants.Enums;
 using static EVRALIX.EFDC.Postprocess.TabularData;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC { 
     public class SedimentDiagenesisModule

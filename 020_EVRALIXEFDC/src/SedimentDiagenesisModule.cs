@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using static EVRALIX.Common.Enums;
 using static EVRALIX.EFDC.Constants.Enums;
 using System.Text.Json;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

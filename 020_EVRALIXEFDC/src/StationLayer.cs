@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using EVRALIX.Common.ViewLayers;
 using System.Windows.Forms;
 using EVRALIX.Common.Geometry;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -1,6 +1,7 @@
 using EVRALIX.EFDC.Parameter;
 using System;
 using System.Linq;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -13,6 +13,7 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

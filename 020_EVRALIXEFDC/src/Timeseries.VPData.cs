@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Geometry;
 using EVRALIX.EFDC.Parameter;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

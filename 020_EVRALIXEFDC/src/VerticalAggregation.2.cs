@@ -4,6 +4,7 @@ using EVRALIX.EFDC.Parameter;
 using Sentry;
 using System;
 using System.Linq;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -8,6 +8,7 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Graphics.Controls;
 using EVRALIX.Common.ViewLayers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

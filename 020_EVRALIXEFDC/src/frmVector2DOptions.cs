@@ -11,6 +11,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using OpenTK;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC
 {

@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using EVRALIX.Common;
 using EVRALIX.Common.DataView;
 using EVRALIX.Common.Enums;
-using EVRALIX.EFDC;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.Converters;

@@ -5,6 +5,7 @@ using EVRALIX.Common.Spatial;
 using EVRALIX.Common.SystemHelpers;
 using static EVRALIX.EFDC.Constants;
 using static EVRALIX.EFDC.Constants.Enums;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.BoundaryConditions
 {

@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.BoundaryConditions
 {

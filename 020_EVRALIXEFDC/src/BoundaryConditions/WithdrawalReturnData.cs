@@ -5,6 +5,7 @@ using System.Linq;
 using Constants;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.BoundaryConditions
 {

@@ -27,6 +27,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX
 {

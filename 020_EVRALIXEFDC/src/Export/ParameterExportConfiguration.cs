@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using IO = System.IO;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Export
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using EVRALIX.EFDC.Abstractions;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Export
 {

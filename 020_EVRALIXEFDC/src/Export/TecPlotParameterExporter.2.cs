@@ -7,6 +7,7 @@ using EVRALIX.Common.Utils;
 using EVRALIX.EFDC.Abstractions;
 using EVRALIX.EFDC.Export;
 using EFDC.Export.Strategies;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Export
 {

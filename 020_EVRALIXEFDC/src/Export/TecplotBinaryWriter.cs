@@ -5,6 +5,7 @@ using System.Linq;
 using EVRALIX.EFDC.Abstractions;
 using EFDC.Export.Strategies;
 using static EVRALIX.EFDC.Export.TecIOInterop;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Export
 {

@@ -6,6 +6,7 @@ using EFDC.Export;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Export
 {

@@ -6,6 +6,7 @@ using System.Linq;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Export
 {

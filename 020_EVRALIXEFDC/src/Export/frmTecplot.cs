@@ -8,6 +8,7 @@ using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC.Parameter;
 using OpenTK.Mathematics;
 using Sentry;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Export
 {

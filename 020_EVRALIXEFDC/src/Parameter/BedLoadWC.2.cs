@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

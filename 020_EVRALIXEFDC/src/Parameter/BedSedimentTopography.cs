@@ -1,3 +1,4 @@
+using EVRALIX.Common.Enums;
 namespace EVRALIX.EFDC.Parameter
 {
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter;
 

@@ -1,5 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -1,6 +1,7 @@
 using EVRALIX.Common.usEPASolution;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

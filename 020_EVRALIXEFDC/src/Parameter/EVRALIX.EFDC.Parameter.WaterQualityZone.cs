@@ -1,4 +1,5 @@
 using ArrayResize = EVRALIX.Common.SystemHelpers.ArrayResize;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -5,6 +5,7 @@ using ArrayResize = EVRALIX.Common.SystemHelpers.ArrayResize;
 using EVRALIX.Common.Graphics;
 using ED = EVRALIX.EFDC.Parameter;
 using System.Linq;
+using EVRALIX.Common.Enums;
 
 
 namespace EVRALIX.EFDC.Parameter

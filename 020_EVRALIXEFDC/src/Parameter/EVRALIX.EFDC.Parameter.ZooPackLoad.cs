@@ -1,5 +1,6 @@
 using System;
 using ArrayResize = EVRALIX.Common.SystemHelpers.ArrayResize;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

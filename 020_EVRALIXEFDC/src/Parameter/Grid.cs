@@ -1,4 +1,5 @@
 using EVRALIX.EFDC.Layer;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -2,6 +2,7 @@ using System;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

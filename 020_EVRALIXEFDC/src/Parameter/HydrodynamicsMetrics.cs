@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

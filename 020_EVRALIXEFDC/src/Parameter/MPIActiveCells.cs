@@ -1,4 +1,5 @@
 using EVRALIX.Common;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

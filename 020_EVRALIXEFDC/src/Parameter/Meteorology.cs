@@ -5,6 +5,7 @@ using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -3,6 +3,7 @@ using EVRALIX.EFDC.Logic;
 using EVRALIX.EFDC.Util;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -8,6 +8,7 @@ using System.Drawing;
 using EVRALIX.EFDC.Util;
 using EVRALIX.EFDC.Control;
 using EVRALIX.EFDC.Logic;
+using EVRALIX.Common.Enums;
 namespace EVRALIX.EFDC.Parameter
 {
     public class OilParams : LagrangianParticleTracking

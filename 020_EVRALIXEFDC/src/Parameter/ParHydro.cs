@@ -3,6 +3,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using System;
 using System.IO;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

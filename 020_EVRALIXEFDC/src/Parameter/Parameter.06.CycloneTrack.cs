@@ -8,6 +8,7 @@ using EVRALIX.EFDC.Enums;
 using EVRALIX.EFDC.Rasterization;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

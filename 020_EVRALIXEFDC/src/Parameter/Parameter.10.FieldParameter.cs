@@ -3,6 +3,7 @@ using EVRALIX.Common.Hydrodynamic;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.Fields;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

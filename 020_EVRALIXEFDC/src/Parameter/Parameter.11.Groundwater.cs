@@ -4,6 +4,7 @@ using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.Enums;
 using System;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -5,6 +5,7 @@ using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.Enums;
 using System.Windows.Forms;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -6,6 +6,7 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.Enums;
 using System;
 using System.Windows.Forms;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

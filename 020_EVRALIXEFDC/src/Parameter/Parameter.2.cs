@@ -17,6 +17,7 @@ using EVRALIX.EFDC.BoundaryConditions;
 
 using EVRALIX.Common.ArrayExtensions;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

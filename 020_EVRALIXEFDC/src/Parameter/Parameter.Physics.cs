@@ -1,5 +1,6 @@
 using System;
 using EVRALIX.EFDC.Module.Thermal;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -1,6 +1,7 @@
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.Fields;
 using System;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -2,6 +2,7 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.Util;
 using EVRALIX.EFDC.Control;
 using EVRALIX.EFDC.Logic;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

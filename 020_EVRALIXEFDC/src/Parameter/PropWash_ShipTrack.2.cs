@@ -11,6 +11,7 @@ using Sentry;
 using System;
 using System.Linq;
 using Point3D = EVRALIX.Common.Geometry.Point3D;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -4,6 +4,7 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.BitConverter;
 using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

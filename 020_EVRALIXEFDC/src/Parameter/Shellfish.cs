@@ -3,6 +3,7 @@ using EVRALIX.Common;
 
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

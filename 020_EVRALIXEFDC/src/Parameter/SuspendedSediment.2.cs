@@ -9,6 +9,7 @@ using EVRALIX.Common.UnitConversion;
 
 using EVRALIX.EFDC.Colors;
 using EVRALIX.EFDC.Layers;
+using EVRALIX.Common.Enums;
 
 
 namespace EVRALIX.EFDC.Parameter

@@ -3,6 +3,7 @@ using System.Data.Common;
 using System.IO;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -3,6 +3,7 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.SystemHelpers;
 using System.IO;
 using EVRALIX.EFDC;
+using EVRALIX.Common.Enums;
 
 
 namespace EVRALIX.EFDC.Parameter

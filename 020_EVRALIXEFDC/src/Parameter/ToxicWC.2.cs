@@ -5,6 +5,7 @@ using EVRALIX.Graphics;
 using OpenTK.WinForms;
 using System;
 using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -3,6 +3,7 @@ using EVRALIX.EFDC;
 using OpenTK.WinForms;
 using System;
 using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

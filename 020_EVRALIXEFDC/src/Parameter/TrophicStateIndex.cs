@@ -1,6 +1,7 @@
 using EVRALIX.Common.UnitConversion;
 using System;
 using static EVRALIX.EFDC.Constants;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter {
   /// <summary>

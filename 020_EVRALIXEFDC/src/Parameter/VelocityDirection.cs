@@ -4,6 +4,7 @@ using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Models;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.Parameter;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -8,6 +8,7 @@ using EVRALIX.Common.Graphics;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using UNITS = EVRALIX.Common.UnitConversion.Units;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -17,6 +17,7 @@ using EVRALIX.Common.DisplayManager;
 using EVRALIX.Common.Serialization;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ColorRamping;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -1,5 +1,6 @@
 using EVRALIX.Common.Networks;
 using System;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 
 using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -3,6 +3,7 @@ using System.Linq;
 
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

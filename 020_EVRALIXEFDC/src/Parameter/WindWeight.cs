@@ -1,5 +1,6 @@
 using EVRALIX.Common.UnitConversion;
 using EVRALIX;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

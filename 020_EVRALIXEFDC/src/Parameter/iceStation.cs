@@ -1,6 +1,7 @@
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {

@@ -3,6 +3,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.Hydrodynamics;
 using EVRALIX.EFDC.Vegetation;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.Parameter
 {
