@@ -66,6 +66,22 @@ namespace EVRALIX.EFDC
                 EEMS10 = 0, // "EE-MS10"
                 EEMS85 = 1,
             }
+
+            /// <summary>
+            /// The constituents by their EFDC ISTRAN number (1 salinity … 8 eutrophication), the index
+            /// Model.GetConstituentControl takes.
+            /// </summary>
+            public enum Constituent
+            {
+                Salinity = 1,
+                Temperature = 2,
+                Tracer = 3,
+                Shellfish = 4,
+                ChemicalFate = 5,
+                SedimentCohesive = 6,
+                SedimentNonCohesive = 7,
+                Eutrophication = 8,
+            }
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Generic = EVRALIX;
 
 
 namespace EVRALIX.EFDC

@@ -37,12 +37,11 @@ using System.Text.Json.Serialization;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Constituent = EE.Constants.Constituent;
+using Constituent = EVRALIX.EFDC.Constants.Enums.Constituent;
 using CoordinateSystem = ProjNet.CoordinateSystems.CoordinateSystem;
-using MaterialType = EE.Constants.MaterialType;
-using Palette = EE.Constants.Palette;
+using DataSeries = EVRALIX.EFDC.BoundaryConditions.DataSeries;
+using Projection = EVRALIX.Common.Mapping.Projection;
 using ParameterId = EVRALIX.Common.Enums.Parameters;
-using Units = EE.Constants.Units;
 
 namespace EVRALIX.EFDC
 {

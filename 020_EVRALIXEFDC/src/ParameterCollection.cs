@@ -12,7 +12,7 @@ using EVRALIX.EFDC.Parameter.WaterQuality;
 using EVRALIX.Data.InputDataModels.EFDC;
 using EVRALIX.Data.InputDataModels.WaterQuality;
 using EVRALIX.Common.Enums;
-using static EVRALIX.Data.InputDataModels.BoundaryConditions;
+using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using System.Drawing.Imaging;
 using System.Xml.Serialization;
 using EVRALIX.Data.InputDataModels.HEE;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using static EVRALIX.Common.Enums;
+using EVRALIX.Common.Enums;
 using static EVRALIX.EFDC.Constants.Enums;
 using System.Text.Json;
 using EVRALIX.Common.Enums;

@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using EVRALIX.Common.CustomAttributes;
+using static EVRALIX.Common.CustomAttributes;
 using EVRALIX.Common.FileFormats;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-using EVRALIX.Common.CustomAttributes;
+using static EVRALIX.Common.CustomAttributes;
 using EVRALIX.Common.FileFormats;
 using EVRALIX.Common.Geometry;
 using Newtonsoft.Json;

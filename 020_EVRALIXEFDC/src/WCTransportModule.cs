@@ -49,6 +49,7 @@ namespace EVRALIX.EFDC
 		/// The mediator.
 		/// </value>
 		public GridMediator Mediator { get; set; }
+		public virtual bool Enabled { get; set; }
 
 		protected virtual void OnClassAdded(object sender, EntityEventArgs<T> e)
 		{
@@ -222,6 +223,8 @@ namespace EVRALIX.EFDC
 			{
 			}
 		}
+
+		public virtual void ResizeArrays() => ResizeIcArrays();
 
 		public void ResizeIcArrays()
 		{

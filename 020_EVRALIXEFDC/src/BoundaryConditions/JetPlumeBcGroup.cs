@@ -256,7 +256,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 $@"{c.Options.column_idx} {c.Options.row_idx}");
         }
 
-        protected override (double Start, double End, IBaseBoundaryGroup Options, TimeConstantConcentrations Times) WriteBCGroupTimeSeriesInfo(System.IO.StringWriter sw)
+        protected override (double, double, IBaseBoundaryGroup, TimeConstantConcentrations) WriteBCGroupTimeSeriesInfo(System.IO.StringWriter sw)
         {
             var timeBeg = 0.0;
             var timeEnd = 0.0;

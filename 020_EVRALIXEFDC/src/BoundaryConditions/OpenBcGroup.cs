@@ -136,7 +136,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             }
         }
 
-        protected override (double time1, double time2, IBaseBoundaryGroup options, TimeConstantConcentrations concentrations) WriteBCGroupTimeSeriesInfo(StringWriter sw)
+        protected override (double, double, IBaseBoundaryGroup, TimeConstantConcentrations) WriteBCGroupTimeSeriesInfo(StringWriter sw)
         {
             // Nothing to report when the open BCs point at no level series (total 0).
             if (Model.PSER.Count == 0)

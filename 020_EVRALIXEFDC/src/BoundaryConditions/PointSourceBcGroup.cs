@@ -236,7 +236,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             fi.WriteDouble(subSection, "Conc_4", options.ConstantConcentration.ShellfishLarvae);
         }
 
-        protected override (double start, double end, IBaseBoundaryGroup options, TimeConstantConcentrations constant) WriteBCGroupTimeSeriesInfo(StringWriter sw)
+        protected override (double, double, IBaseBoundaryGroup, TimeConstantConcentrations) WriteBCGroupTimeSeriesInfo(StringWriter sw)
         {
             double start = 0.0;
             double end = 0.0;

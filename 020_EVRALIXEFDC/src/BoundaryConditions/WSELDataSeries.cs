@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using EVRALIX.Common;
-using EVRALIX.Common.Parse;
+using static EVRALIX.Common.Parse;
 using System.IO;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;

@@ -133,7 +133,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
         protected override string CellCountLabel => "Number of Cell Pairs";
         protected override string CellNounPlural => "pairs";
 
-        protected override (double firstTime, double lastTime, IBaseBoundaryGroup heading, TimeConstantConcentrations timeConc) WriteBCGroupTimeSeriesInfo(StringWriter sw)
+        protected override (double, double, IBaseBoundaryGroup, TimeConstantConcentrations) WriteBCGroupTimeSeriesInfo(StringWriter sw)
         {
             // Both times stay 0 unless Table control finds a series with times.
             double firstTime = 0, lastTime = 0;

@@ -1,7 +1,7 @@
 using System;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Parse;
+using static EVRALIX.Common.Parse;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.WaterQuality;
 using EVRALIX.EFDC.Modules;

@@ -18,6 +18,7 @@ public class BaseBedWaterModule<T, U> :  ControlDataContainer<U>, IEfdcModule
     where U : IConstituentControl<T>, new()
 {
     public GridMediator Mediator { get; set; }
+    public virtual bool Enabled { get; set; }
     private EntityRepository<T> _wiredClasses;
     private U _controlData;
     protected Model model;

@@ -22,6 +22,7 @@ namespace EVRALIX.EFDC.Modules
         where U : IConstituentControl<T>, new()
     {
         public GridMediator Mediator { get; set; }
+        public virtual bool Enabled { get; set; }
         private EntityRepository<T> _wiredClasses;
 
         public int ClassCount

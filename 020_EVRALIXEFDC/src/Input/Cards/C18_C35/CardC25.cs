@@ -6,7 +6,7 @@ using EVRALIX.Data.InputDataModels.BoundaryConditions.PointSourceBoundary;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.WeirBoundary;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.EmbeddedStructure;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.UniformFlow;
-using EVRALIX.Data.InputDataModels.BoundaryConditions.NavigationLock;
+using static EVRALIX.Data.InputDataModels.BoundaryConditions.NavigationLock;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 
 namespace EVRALIX.EFDC.Input.Cards.C18_C35

@@ -1,7 +1,7 @@
 using EVRALIX.EFDC.BoundaryConditions;
 using System;
 using System.IO;
-using static EVRALIX.Common.Enums;
+using EVRALIX.Common.Enums;
 using static EVRALIX.Common.Parse;
 
 namespace EVRALIX.EFDC.Input.Cards.C18_C35

@@ -3,7 +3,7 @@ using EVRALIX.EFDC.BoundaryConditions;
 using System;
 using System.IO;
 using System.Linq;
-using static EVRALIX.Common.Enums;
+using EVRALIX.Common.Enums;
 using static EVRALIX.Common.Parse;
 
 namespace EVRALIX.EFDC.Input.Cards.C18_C35

@@ -6,7 +6,7 @@ using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Input;
 using static EVRALIX.EFDC.Constants;
 using EVRALIX.Data;
-using static EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EFDC.Input.Cards.C1_C17
 {

@@ -1,12 +1,11 @@
 using static EVRALIX.EFDC.Constants;
-using EVRALIX.Common.Parse;
+using static EVRALIX.Common.Parse;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.Hydrodynamics;
 using System;
 using System.IO;
 using System.Linq;
 using static EVRALIX.EFDC.Constants.Enums;
-using static EVRALIX.EFDC.GridCell.EfdcCell;
 namespace EVRALIX.EFDC.Input.Cards.C1_C17
 {
     /// <summary>

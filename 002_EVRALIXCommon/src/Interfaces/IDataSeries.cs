@@ -1,0 +1,9 @@
+namespace EVRALIX.Common.Interfaces
+{
+    /// <summary>
+    /// A time series of boundary or forcing data (the EFDC DataSeries).
+    /// </summary>
+    public interface IDataSeries
+    {
+    }
+}
