@@ -602,7 +602,7 @@ namespace EVRALIX
     {
       Application.EnableVisualStyles();
       Application.SetCompatibleTextRenderingDefault(false);
-      Application.Run(new frmCoordConvert(48));
+      Application.Run(new frmHorizontal_Coordinate_Converter(48));
     }
   }
 }

@@ -305,7 +305,7 @@ namespace EVRALIX
 
         #region "ERDDAP"
 
-        public void GetAxis(string dataset, string component)
+        public void GetAxis(string dataset, string component = "")
         {
             // Only the component name is appended to the dataset URL; the component argument is
             // not placed into it.

@@ -7,7 +7,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Griding;
 using EVRALIX.Common.Mapping;
-using EVRALIX.Common.Sediments;
 using EVRALIX.Common.ViewLayers;
 
 using ProjNet.CoordinateSystems;

@@ -11,26 +11,9 @@ using System.Xml.XPath;
 
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Misc;
-using EVRALIX.Common.VB;
-using EVRALIX.Common.Core.Misc;
-using EVRALIX.Data.Defaults;
-using EVRALIX.GIS.SpatialAnalysis.ShapeFiles;
 using EVRALIX.Data;
-using EVRALIX.GIS.GeoReferenceing;
-using EVRALIX.GIS.FieldMapping;
-using EVRALIX.GIS.Projections;
-using EVRALIX.GIS.Datum;
-using EVRALIX.GIS.Dbf;
-using Utilities;
-using Utilities.Dialogs;
 using Sentry;
-using EVRALIX.Data.Core;
-using EFDC.Wave;
-using LCMGIS;
-using EVRALIX.GIS;
 using System.Xml.Serialization;
-using System.Diagnostics.Eventing.Reader;
 
 namespace EVRALIX
 {

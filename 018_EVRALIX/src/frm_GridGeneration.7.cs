@@ -1,10 +1,5 @@
 using System;
 using System.Windows.Forms;
-using EVRALIX.EVRALIX_Map_Plugin;
-using EVRALIX.Map;
-using EVRALIX.Sentry;
-using EVRALIX.Support;
-using State;
 using ProjNet.CoordinateSystems;
 
 namespace EVRALIX
