@@ -377,8 +377,8 @@ namespace EVRALIX
                     sw.WriteLine(" {0,6:D}", 1);
 
                     // Number of harmonics
-                    sw.WriteLine(" {0,6:D} {1,6:F3} {2,6:F2} {3,6:D} {4,6:F3} {5,6:F3} {6,6:F3} {7,6:F3} {8,6:F3} !{9}",
-                        tides.Count, Z0, 0.0, 1, 0.0, 30.0, 60.0, 1.0, 1.0, Station);
+                    sw.WriteLine(" {0,6:D} {1,6:F3} {2,6:F2} {3,6:D} {4,6:F3} {5,6:F3} {6,6:F3} {7,6:F3} {8,6:F3} {9,12:F6} {10,12:F6} !{11}",
+                        tides.Count, Z0, 0.0, 1, 0.0, 30.0, 60.0, 1.0, 1.0, 0.0, 0.0, Station);
                     // One line per constituent: table ID, name, amplitude and phase in degrees.
                     foreach (Constituent t in tides)
                     {

@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using EVRALIX.Common.SystemHelpers;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.Tools
+{
+    // DEM generation (frmGenerateDEM, opened from 017 frmMain, frmView2D and frmView3D): scatter files
+    // are read by UpdateFiles, gridded by GenerateDEM (inverse distance weighting of the points in the
+    // cells around each node) and written by WriteArcGIS, as btnAddPoint and btnInterp do.
+    [TestFixture]
+    public class GenerateDEMTests
+    {
+        class DemForm : frmGenerateDEM
+        {
+            public DemForm() : base(null) { }
+            public void AddFile(string path) => m_files.Add(new FileItem(path));
+        }
+
+        [Test]
+        public void ScatterPointsAreGriddedToAnArcGisFile()
+        {
+            string xyz = Path.Combine(Path.GetTempPath(), "dem-" + Guid.NewGuid() + ".xyz");
+            string asc = Path.ChangeExtension(xyz, ".asc");
+            try
+            {
+                // Points every 250 m over 1000 x 500 m with z = i + 10 j; the form's cell size is 250 m,
+                // so the 4 x 2 nodes fall on points and take their values.
+                using (var sw = new StreamWriter(xyz))
+                {
+                    sw.WriteLine("X Y Z");
+                    for (int j = 0; j <= 2; j++)
+                        for (int i = 0; i <= 4; i++)
+                            sw.WriteLine("{0},{1},{2}", 5000 + 250 * i, 8000 + 250 * j, i + 10 * j);
+                }
+                using (var frm = new DemForm())
+                {
+                    frm.AddFile(xyz);
+                    frm.UpdateFiles();
+                    frm.GenerateDEM();
+                    Assert.That(frm.WriteArcGIS(asc), Is.True);
+                }
+
+                var lines = File.ReadAllLines(asc);
+                Assert.That(lines[0], Is.EqualTo("NCOLS 4"));
+                Assert.That(lines[1], Is.EqualTo("NROWS 2"));
+                Assert.That(lines[2], Is.EqualTo("XLLCORNER 4875"));
+                Assert.That(lines[3], Is.EqualTo("YLLCORNER 7875"));
+                Assert.That(lines[4], Is.EqualTo("CELLSIZE 250"));
+                Assert.That(lines[5], Is.EqualTo("NODATA_VALUE -999"));
+                Assert.That(lines[6].Trim(), Is.EqualTo("10 11 12 13"));
+                Assert.That(lines[7].Trim(), Is.EqualTo("0 1 2 3"));
+            }
+            finally
+            {
+                File.Delete(xyz);
+                File.Delete(asc);
+            }
+        }
+
+        // Weights are d^-3: points at 1 and 2 with z 10 and 20 give (10 + 20 / 8) / (1 + 1 / 8) = 11.11;
+        // a point carrying the missing code adds nothing.
+        [Test]
+        public void NodeValuesAreInverseDistanceCubedAverages()
+        {
+            using (var frm = new DemForm())
+            {
+                float z = frm.InterpolateZValue(new[] { 1.0, 0.0, 3.0 }, new[] { 0.0, 2.0, 0.0 }, new[] { 10f, 20f, -999f }, 3, 0, 0);
+                Assert.That(z, Is.EqualTo(11.111f).Within(1e-3));
+            }
+        }
+    }
+}

@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using EVRALIX.Controls;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.Tools
+{
+    // The tidal analysis (frmTidalAnalysis, 017 frmCoTidalChart): a water level series is fitted by
+    // TidalAnalysis.ComputeHarmonics with the constituents of TideHarmonics, and the result is saved
+    // with ExportToFile and read back with ImportFromFile.
+    [TestFixture]
+    public class TidalAnalysisTests
+    {
+        static int Id(string name) => TideHarmonics.Tides.FindIndex(t => t.Name == name);
+
+        static readonly string[] Names = { "M2", "S2", "K1", "O1" };
+        static readonly double[] Amplitudes = { 1.2, 0.4, 0.3, 0.2 };
+        static readonly double[] Phases = { 40, 95, 210, 330 };
+
+        // 30 days of water levels every 30 minutes, predicted by a TideStation from known constituents
+        // on a mean level of 0.5 m.
+        static ChartSeries WaterLevels(DateTime t0)
+        {
+            var station = new TideStation { TimeStep = 30, Duration = 30 };
+            for (int i = 0; i < Names.Length; i++)
+                station.Tides.Add(new Constituent(Id(Names[i])) { Amplitude = Amplitudes[i], Phase = Phases[i] });
+            station.PredictTides(t0, out double[] times, out double[] values, 0.5);
+
+            var series = new ChartSeries();
+            for (int j = 0; j < times.Length; j++)
+                series.Add(t0.ToOADate() + times[j], values[j]);
+            return series;
+        }
+
+        [Test]
+        public void HarmonicsOfAWaterLevelSeriesComeBackWithTheirAmplitudesAndPhases()
+        {
+            var tides = new List<Constituent>();
+            foreach (var name in Names) tides.Add(new Constituent(Id(name)));
+
+            TidalAnalysis.ComputeHarmonics(tides, WaterLevels(new DateTime(2021, 3, 1)), out double z0);
+
+            Assert.That(z0, Is.EqualTo(0.5).Within(1e-3));
+            for (int i = 0; i < Names.Length; i++)
+            {
+                Assert.That(tides[i].Amplitude, Is.EqualTo(Amplitudes[i]).Within(1e-3), Names[i]);
+                Assert.That(tides[i].Phase, Is.EqualTo(Phases[i]).Within(0.1), Names[i]);
+            }
+        }
+
+        // M2 and S2 are 1.016 °/hr apart, so a record must last 180 / (24 * 1.016) = 7.38 days to
+        // tell them apart.
+        [Test]
+        public void ARecordTooShortToSeparateTwoConstituentsIsReported()
+        {
+            var tides = new List<Constituent> { new Constituent(Id("M2")), new Constituent(Id("S2")) };
+            var series = new ChartSeries();
+            series.Add(new DateTime(2021, 3, 1).ToOADate(), 0);
+            series.Add(new DateTime(2021, 3, 6).ToOADate(), 0);
+
+            var problems = TidalAnalysis.CheckHarmonics(tides, series);
+
+            Assert.That(problems, Has.Count.EqualTo(1));
+            Assert.That(problems[0][0], Is.EqualTo(0));
+            Assert.That(problems[0][1], Is.EqualTo(1));
+            Assert.That(problems[0][2], Is.EqualTo(7.38).Within(0.01));
+        }
+
+        [Test]
+        public void SavedHarmonicsAreReadBack()
+        {
+            var tides = new List<Constituent>();
+            for (int i = 0; i < Names.Length; i++)
+                tides.Add(new Constituent(Id(Names[i])) { Amplitude = Amplitudes[i], Phase = Phases[i] });
+            string file = Path.Combine(Path.GetTempPath(), "tides-" + Guid.NewGuid() + ".txt");
+            try
+            {
+                TidalAnalysis.ExportToFile("test", tides, file, "Station A", 0.5);
+                var stations = TidalAnalysis.ImportFromFile(file);
+
+                Assert.That(stations, Has.Count.EqualTo(1));
+                Assert.That(stations[0].Name, Is.EqualTo("Station A"));
+                Assert.That(stations[0].Datum, Is.EqualTo(0.5));
+                Assert.That(stations[0].Tides.ConvertAll(t => t.Name), Is.EqualTo(Names));
+                Assert.That(stations[0].Tides[0].Amplitude, Is.EqualTo(1.2).Within(1e-4));
+                Assert.That(stations[0].Tides[3].Phase, Is.EqualTo(330).Within(0.01));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+}
