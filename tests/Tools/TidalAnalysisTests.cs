@@ -67,6 +67,40 @@ namespace EVRALIX.Tests.Tools
             Assert.That(problems[0][2], Is.EqualTo(7.38).Within(0.01));
         }
 
+        // Nodal factors swing over the 18.6-year cycle of the Moon's node (Schureman's f formulas):
+        // at their extremes in mid-2006 (node at the vernal equinox) and late 2015 (node opposite).
+        [Test]
+        public void NodalFactorsFollowTheMoonsNode()
+        {
+            string[] names = { "M2", "K1", "O1" };
+            double[] in2006 = { 0.963, 1.113, 1.183 }, in2015 = { 1.038, 0.882, 0.806 };
+            var p2006 = TideHarmonics.Coefficients(new DateTime(2006, 7, 1));
+            var p2015 = TideHarmonics.Coefficients(new DateTime(2015, 10, 1));
+            for (int i = 0; i < names.Length; i++)
+            {
+                var tide = new Constituent(Id(names[i]));
+                tide.UpdateArgs(p2006);
+                Assert.That(tide.Factor, Is.EqualTo(in2006[i]).Within(0.002), names[i] + " 2006");
+                tide.UpdateArgs(p2015);
+                Assert.That(tide.Factor, Is.EqualTo(in2015[i]).Within(0.002), names[i] + " 2015");
+            }
+        }
+
+        // At J2000 (2000-01-01 12:00 UT) the Sun's mean longitude h is 280.466° and the Moon's s and
+        // perigee p are 218.316° and 83.353° (Meeus, Astronomical Algorithms): SA's argument is h and
+        // MM's is s - p.
+        [Test]
+        public void EquilibriumArgumentsFollowTheMeanLongitudes()
+        {
+            var p = TideHarmonics.Coefficients(new DateTime(2000, 1, 1, 12, 0, 0));
+            var sa = new Constituent(Id("SA"));
+            var mm = new Constituent(Id("MM"));
+            sa.UpdateArgs(p);
+            mm.UpdateArgs(p);
+            Assert.That(sa.V0u, Is.EqualTo(280.466).Within(0.03));
+            Assert.That(mm.V0u, Is.EqualTo(218.316 - 83.353).Within(0.03));
+        }
+
         [Test]
         public void SavedHarmonicsAreReadBack()
         {
