@@ -49,6 +49,11 @@ namespace EVRALIX.Controls
         }          
     }
 
+    /// <summary>
+    /// Raised by the header cell when its CheckBox is clicked: the column and its new state.
+    /// </summary>
+    public delegate void CheckBoxClickedHandler(int columnIndex, bool state);
+
     public class DataGridViewCheckBoxHeaderCellEventArgs : EventArgs
     {
         private Boolean _bChecked;

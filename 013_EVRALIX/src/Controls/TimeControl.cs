@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using EVRALIX.Common;
-using EVRALIX.Common.DateTime;
+using EVRALIX.Common.TimeHelpers;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.TimeSeries;
