@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using OpenTK.Graphics.OpenGL;
 
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Contour;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.SystemHelpers;

@@ -127,7 +127,7 @@ namespace EVRALIX.Common.OpenGL
 
         /// <summary>Typographic width of the string and the font's cell
         /// height (ascent + descent).</summary>
-        public (float widthPx, float roundHeightPx) Measure(string text, float sizePx)
+        public (float w, float h) Measure(string text, float sizePx)
         {
             using (Font font = CreateFont(sizePx))
             {
@@ -138,7 +138,7 @@ namespace EVRALIX.Common.OpenGL
 
         /// <summary>Style measure: the <c>MeasureString</c> size of the
         /// string in the style's font.</summary>
-        public (float widthPx, float roundHeightPx) Measure(string text, in TextStyle style)
+        public (float w, float h) Measure(string text, in TextStyle style)
         {
             // Same font and default-format MeasureString as the style Rasterize, but without its
             // padding.

@@ -1,4 +1,3 @@
-using EVRALIX.Common.Graphics.OpenGL;
 using BruTile;
 using ProjNet.CoordinateSystems;
 using System.Drawing;

@@ -1,7 +1,6 @@
 using EVRALIX.Common.DataFormats;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.Win32;
 using ProjNet.CoordinateSystems;
 using System;
 using System.Collections.Generic;
@@ -162,7 +161,7 @@ namespace EVRALIX.Common.ViewLayers
         /// m_width times the vector along its normal. Example: dx=100, dy=0, head 0.25, width 0.075
         /// gives a base 25 back and corners ±7.5.
         /// </summary>
-        public void DrawArrow(Graphics g, PointF pt1, PointF pt2) {
+        public void DrawArrow(System.Drawing.Graphics g, PointF pt1, PointF pt2) {
             float dx = pt2.X - pt1.X;
             float dy = pt2.Y - pt1.Y;
             float wx = m_width * dy;

@@ -5,6 +5,7 @@ using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Visualization.Styles;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
 using OpenTK.Mathematics;
 using EVRALIX.Visualization.Layers;
 

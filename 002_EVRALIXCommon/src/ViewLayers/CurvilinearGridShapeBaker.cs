@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using OpenTK.Mathematics;
 using ProjNet.CoordinateSystems.Transformations;
-using EVRALIX.Common.Graphics.OpenGLControl;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Styles;

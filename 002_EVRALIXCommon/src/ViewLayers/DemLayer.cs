@@ -14,6 +14,7 @@ using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Mapping;
+using Projection = EVRALIX.Common.Mapping.Projection;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers.Settings;

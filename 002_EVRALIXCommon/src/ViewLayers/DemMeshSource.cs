@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using OpenTK.Mathematics;
-using EVRALIX.Common.Graphics.OpenGLControl;
 using EVRALIX.Visualization.Geometry;
 using EVRALIX.Visualization.Rendering;
 

@@ -4,9 +4,7 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.IO;
 using System.Runtime;
-using System.Windows;
 using System.Windows.Forms;
-using System.Windows.Media.Imaging;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Mapping;
@@ -134,11 +132,11 @@ namespace EVRALIX.Common.ViewLayers
                         using (FileStream fs = new FileStream(S, FileMode.Open, FileAccess.Read,FileShare.ReadWrite))
                         {
                             // get information about existing image bands
-                            BitmapFrame front = BitmapFrame.Create(fs,
-                                BitmapCreateOptions.DelayCreation, BitmapCacheOption.None);
+                            Image front = Image.FromStream(fs, false, false);
 
-                            int width = front.PixelWidth;
-                            int height = front.PixelHeight;
+                            int width = front.Width;
+                            int height = front.Height;
+                            front.Dispose();
                             // pixel depending of image       
                             int depth = 32;
                             // gl texture required memory

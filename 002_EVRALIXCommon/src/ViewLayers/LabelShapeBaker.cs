@@ -5,7 +5,6 @@ using ProjNet.CoordinateSystems.Transformations;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.Graphics.Controls;
-using EVRALIX.Common.Graphics.OpenGLControl;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Styles;
 using EVRALIX.Visualization.Text;

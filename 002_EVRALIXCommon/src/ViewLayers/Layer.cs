@@ -694,10 +694,16 @@ namespace EVRALIX.Common.ViewLayers
 			return h;
 		}
 
-		public virtual void Dispose()
+		public void Dispose()
+		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		protected virtual void Dispose(bool disposing)
 		{
 			ClearDisplayList();
-			m_menu?.Dispose();
+			if (disposing) m_menu?.Dispose();
 		}
 		#endregion
 	}

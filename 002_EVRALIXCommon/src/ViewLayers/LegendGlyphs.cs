@@ -1,6 +1,5 @@
 using System.Drawing;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Visualization.Drawing;
 using EVRALIX.Visualization.Layers;
 
 namespace EVRALIX.Common.ViewLayers

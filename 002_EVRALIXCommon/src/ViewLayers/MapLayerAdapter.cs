@@ -5,6 +5,7 @@ using EVRALIX.Common.Graphics;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Styles;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
 using System;
 
 namespace EVRALIX.Common.ViewLayers

@@ -12,6 +12,7 @@ using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Rendering.OpenGL;
 using EVRALIX.Visualization.Styles;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
 using OpenTK.GLControl;
 using OpenTK.Mathematics;
 using ProjNet.CoordinateSystems.Transformations;

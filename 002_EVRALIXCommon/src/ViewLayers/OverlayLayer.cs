@@ -15,7 +15,6 @@ using EVRALIX.Common.ViewLayers.Serializers;
 using EVRALIX.Common.FileFormats;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Mapping;
-using EVRALIX.Common.Config;
 
 using OpenTK.Mathematics;
 using OpenTK.Graphics.OpenGL;

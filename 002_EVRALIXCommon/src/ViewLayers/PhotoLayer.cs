@@ -64,7 +64,7 @@ public class PhotoImage
         FileName = Path.GetFileName(fileName);
     }
 
-    public void Draw(Graphics g, Rectangle rect, Color backColor)
+    public void Draw(System.Drawing.Graphics g, Rectangle rect, Color backColor)
     {
         int rWidth = rect.Width;
         int rHeight = rect.Height;

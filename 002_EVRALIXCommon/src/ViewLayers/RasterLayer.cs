@@ -336,8 +336,9 @@ namespace EVRALIX.Common.ViewLayers
 
             using (FileStream fs = new FileStream(m_bmpfile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
-                var frame = System.Windows.Media.Imaging.BitmapFrame.Create(fs, System.Windows.Media.Imaging.BitmapCreateOptions.DelayCreation, System.Windows.Media.Imaging.BitmapCacheOption.None);
-                int width = frame.PixelWidth, height = frame.PixelHeight;
+                var frame = Image.FromStream(fs, false, false);
+                int width = frame.Width, height = frame.Height;
+                frame.Dispose();
                 // Estimated memory in MB for a 32-bit-per-pixel image, with a factor of 4 on top.
                 // Example: 10000 x 10000 px gives 32*1e8/1024/1024/8*4, about 1526 MB.
                 float size = 32f * width * height / 1024f / 1024f / 8f * 4f;//MB

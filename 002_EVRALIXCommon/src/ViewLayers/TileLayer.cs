@@ -173,7 +173,7 @@ namespace EVRALIX.Common.ViewLayers
         #endregion
         List<Tile<Image>> _drawn = new List<Tile<Image>>();
         DateTime m_lastDraw;
-        readonly Timer _refreshTimer;
+        readonly System.Windows.Forms.Timer _refreshTimer;
         double m_interval = 10;
         public TileLayer(Viewer viewer)
         {
@@ -186,7 +186,7 @@ namespace EVRALIX.Common.ViewLayers
 
             // 15 ms, just past the 10 ms throttle window, so a deferred redraw comes after the
             // window closes.
-            _refreshTimer = new Timer { Interval = (int)m_interval + 5 };
+            _refreshTimer = new System.Windows.Forms.Timer { Interval = (int)m_interval + 5 };
             _refreshTimer.Tick += RefreshTimerTick;
         }
 

@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using MongoDB.Bson.Serialization.Attributes;
 using OpenTK.Graphics.OpenGL;
 
-using EVRALIX.Common.Colors;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;

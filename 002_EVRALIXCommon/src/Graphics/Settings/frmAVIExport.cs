@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
-using EVRALIX.Common.Controls;
 using EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.Common.Graphics.Settings
