@@ -79,7 +79,7 @@ namespace EVRALIX.Common.OpenGL
         }
       }
 
-      m_bitmap = new Bitmap(m_width, m_height, PixelFormat.Format32bppArgb);
+      m_bitmap = new Bitmap(m_width, m_height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
       // The bitmap starts fully transparent, so only the pixels that get drawn cover the 3D scene.
       m_bitmap.MakeTransparent();
 

@@ -45,6 +45,44 @@ namespace EVRALIX.Common.OpenGL
             }
         }
 
+        /// <summary>Largest texture edge the current GL context takes.</summary>
+        public static int GetMaxTextureSize()
+        {
+            GL.GetInteger(GetPName.MaxTextureSize, out int max);
+            return max;
+        }
+
+        /// <summary>
+        /// Makes a texture of the whole bitmap (any pixel format, read as 32 bpp ARGB) and returns
+        /// its ID; 0 for no bitmap.
+        /// </summary>
+        public static int SetTextureData(Bitmap bitmap)
+        {
+            if (bitmap == null) return 0;
+            int id = GL.GenTexture();
+            GL.BindTexture(TextureTarget.Texture2D, id);
+            GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, (int)TextureMinFilter.Linear);
+            GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int)TextureMagFilter.Linear);
+            BitmapData data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadOnly,
+                System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            try
+            {
+                GL.TexImage2D(TextureTarget.Texture2D, 0, PixelInternalFormat.Rgba, bitmap.Width, bitmap.Height, 0,
+                    OpenTK.Graphics.OpenGL.PixelFormat.Bgra, PixelType.UnsignedByte, data.Scan0);
+            }
+            finally
+            {
+                bitmap.UnlockBits(data);
+            }
+            return id;
+        }
+
+        /// <summary>Texture of a map tile's image; see SetTextureData.</summary>
+        public static int CreateTexture(Bitmap bitmap)
+        {
+            return SetTextureData(bitmap);
+        }
+
         /// <summary>
         /// Draws the tile where its rectangle lies in a bitmap of the given height, the bitmap's
         /// top row at the top.

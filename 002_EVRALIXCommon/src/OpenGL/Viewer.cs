@@ -14,6 +14,7 @@ using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Graphics.Controls;
 using System.IO;
 using EVRALIX.Common.Mapping;
+using Projection = EVRALIX.Common.Mapping.Projection;
 using Point = System.Drawing.Point;
 
 namespace EVRALIX.Common.OpenGL
@@ -219,6 +220,19 @@ namespace EVRALIX.Common.OpenGL
             }
         }
         public WebMercator WMP { get; set; }
+        /// <summary>The native map renderer of this viewer's surface (MapLayerBridge.RendererFor).</summary>
+        public EVRALIX.Visualization.Rendering.OpenGL.GLMapRenderer SurfaceRenderer { get; set; }
+        /// <summary>
+        /// The plan view as the native renderer's 2D camera: the current extent in the viewport,
+        /// with the view's rotation and exaggerations; null in 3D or without a viewport.
+        /// </summary>
+        public EVRALIX.Visualization.Rendering.Camera2D Camera2DForBridge()
+        {
+            if (m_IsView3D || m_viewport.Width <= 0 || m_viewport.Height <= 0)
+                return null;
+            var box = new EVRALIX.Visualization.Geometry.Bounds2d(Extent.MinX, Extent.MinY, Extent.MaxX, Extent.MaxY);
+            return EVRALIX.Visualization.Rendering.Camera2D.CreateClamped(box, m_viewport.Width, m_viewport.Height, Angle, EastExaggeration, NorthExaggeration);
+        }
         public double UnitsPerPixel { get => _unitsPerPixel; set { _unitsPerPixel = value; UpdateExtent(); } }
         public Vector2d Center { get => _center; set { _center = value; UpdateExtent(); } }
         public double Width => this.m_viewport.Width;

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Mapping;
+using Projection = EVRALIX.Common.Mapping.Projection;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.UnitConversion;
 using MongoDB.Bson.IO;

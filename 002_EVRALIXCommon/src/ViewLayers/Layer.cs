@@ -13,6 +13,7 @@ using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Rendering;
 using MongoDB.Bson.IO;
 using OpenTK.Graphics.OpenGL;
+using OpenTK.Mathematics;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
 
@@ -50,6 +51,10 @@ namespace EVRALIX.Common.ViewLayers
 		protected bool m_savelabel = false;
 		protected bool m_smooth = false;
 		protected float m_size = 1.0f;
+		protected bool m_showmarker = false;
+		protected string m_label_format = "F2";
+		/// <summary>Set when the layer has new content to draw (tiles arrived); cleared once drawn.</summary>
+		protected bool _invalid = false;
 		protected Pen m_line = new Pen(Color.Black);
 		protected ColorRamp m_colorramp;
 		protected ShadingStyle m_shading = ShadingStyle.Color;
@@ -62,6 +67,20 @@ namespace EVRALIX.Common.ViewLayers
 		protected ContextMenuStrip m_menu;
 		protected int m_gl_id = -1;
 		protected int m_gl_label = -1;
+
+		// 3D mesh of the layers drawn as surfaces (DEM, TIN, model layers): vertex, colour, normal,
+		// index and texture coordinate arrays, and their buffers m_vbo: [0] index count,
+		// [1] vertices, [2] indices, [3] normals, [4] texture coordinates, [5] colours.
+		protected Vector3[] m_vertices;
+		protected Vector4[] m_colors;
+		protected Vector3[] m_normals;
+		protected int[] m_indices;
+		protected Vector2[] m_texcoords;
+		protected int m_texId = 0;
+		protected int[] m_vbo = new int[6];
+		protected bool m_wireframe = false;
+		protected PolygonMode m_frontmode = PolygonMode.Fill;
+		protected PolygonMode m_backmode = PolygonMode.Fill;
 
 		protected CoordinateSystem _coordSys;
 		protected string _coordSysInfo = "";
@@ -76,12 +95,14 @@ namespace EVRALIX.Common.ViewLayers
 
 		#region Events
 		/// <summary>Raised with the layer's bounds in viewer coordinates as sender.</summary>
-		public event EventHandler OnViewExtent;
+		public event EventHandler<EventArgs> OnViewExtent;
 		/// <summary>Raised with the bounds the view should pan to as sender.</summary>
 		public event EventHandler OnViewMoving;
 		public event EventHandler OnModifyData;
 		public event EventHandler OnToggleVisibility;
 		public event EventHandler PropertiesChanged;
+		/// <summary>Raised when the layer needs the view to repaint.</summary>
+		public EventHandler Invalidated;
 		#endregion
 
 		#region Construction
@@ -228,6 +249,16 @@ namespace EVRALIX.Common.ViewLayers
 			set { m_colorramp = value; }
 		}
 
+		/// <summary>Symbol drawn at the layer's points.</summary>
+		public SymbolObject Symbol { get; set; } = new SymbolObject();
+
+		/// <summary>Number format of the layer's labels.</summary>
+		public string LabelFormat
+		{
+			get { return m_label_format; }
+			set { m_label_format = value; }
+		}
+
 		public Pen LineStyle
 		{
 			get { return m_line; }
@@ -366,6 +397,144 @@ namespace EVRALIX.Common.ViewLayers
 			}
 			_toViewer = Cartography.GetCoordTrans(_coordSys, viewCs);
 			_fromViewer = Cartography.GetCoordTrans(viewCs, _coordSys);
+		}
+		#endregion
+
+		#region 3D mesh
+		public static Vector4 Color2Vector4(Color color)
+		{
+			return new Vector4(color.R / 255f, color.G / 255f, color.B / 255f, color.A / 255f);
+		}
+
+		/// <summary>
+		/// Unit normal of each vertex: the sum of the normals of the triangles around it, each
+		/// weighted by the triangle's area.
+		/// </summary>
+		public static Vector3d[] BuildVertexNormals(Vector3d[] positions, int[] triangles)
+		{
+			Vector3d[] normals = new Vector3d[positions.Length];
+			for (int t = 0; t + 2 < triangles.Length; t += 3)
+			{
+				int a = triangles[t], b = triangles[t + 1], c = triangles[t + 2];
+				Vector3d n = Vector3d.Cross(positions[b] - positions[a], positions[c] - positions[a]);
+				normals[a] += n;
+				normals[b] += n;
+				normals[c] += n;
+			}
+			for (int i = 0; i < normals.Length; i++)
+			{
+				double len = normals[i].Length;
+				normals[i] = len > 0 ? normals[i] / len : new Vector3d(0, 0, 1);
+			}
+			return normals;
+		}
+
+		/// <summary>Loads the mesh arrays into the buffers when the viewer's GL has them.</summary>
+		protected void UpdateVBO()
+		{
+			ClearVBO();
+			if (m_viewer != null && m_viewer.VersionGL >= Viewer.OpenGL15)
+				LoadVBO();
+		}
+
+		public virtual void LoadVBO()
+		{
+			m_vbo[0] = m_indices?.Length ?? 0;
+			if (m_vertices != null) m_vbo[1] = LoadBuffer(BufferTarget.ArrayBuffer, m_vertices, Vector3.SizeInBytes);
+			if (m_indices != null) m_vbo[2] = LoadBuffer(BufferTarget.ElementArrayBuffer, m_indices, sizeof(int));
+			if (m_normals != null) m_vbo[3] = LoadBuffer(BufferTarget.ArrayBuffer, m_normals, Vector3.SizeInBytes);
+			if (m_texcoords != null) m_vbo[4] = LoadBuffer(BufferTarget.ArrayBuffer, m_texcoords, 2 * sizeof(float));
+			if (m_colors != null) m_vbo[5] = LoadBuffer(BufferTarget.ArrayBuffer, m_colors, Vector4.SizeInBytes);
+			GL.BindBuffer(BufferTarget.ArrayBuffer, 0);
+			GL.BindBuffer(BufferTarget.ElementArrayBuffer, 0);
+		}
+
+		private static int LoadBuffer<T>(BufferTarget target, T[] data, int itemSize) where T : struct
+		{
+			GL.GenBuffers(1, out int id);
+			GL.BindBuffer(target, id);
+			GL.BufferData(target, data.Length * itemSize, data, BufferUsageHint.StaticDraw);
+			return id;
+		}
+
+		public virtual void ClearVBO()
+		{
+			for (int i = 1; i < m_vbo.Length; i++)
+			{
+				if (m_vbo[i] > 0) GL.DeleteBuffer(m_vbo[i]);
+				m_vbo[i] = 0;
+			}
+			m_vbo[0] = 0;
+		}
+
+		/// <summary>Draws the mesh from its buffers.</summary>
+		public virtual void DrawVBO(Viewer viewer, PrimitiveType type, bool texturing, bool selectionMode = false)
+		{
+			if (m_vbo[1] == 0 || m_vbo[2] == 0) return;
+			GL.EnableClientState(ArrayCap.VertexArray);
+			GL.BindBuffer(BufferTarget.ArrayBuffer, m_vbo[1]);
+			GL.VertexPointer(3, VertexPointerType.Float, 0, IntPtr.Zero);
+			if (m_vbo[3] > 0)
+			{
+				GL.EnableClientState(ArrayCap.NormalArray);
+				GL.BindBuffer(BufferTarget.ArrayBuffer, m_vbo[3]);
+				GL.NormalPointer(NormalPointerType.Float, 0, IntPtr.Zero);
+			}
+			if (m_vbo[5] > 0 && !selectionMode)
+			{
+				GL.EnableClientState(ArrayCap.ColorArray);
+				GL.BindBuffer(BufferTarget.ArrayBuffer, m_vbo[5]);
+				GL.ColorPointer(4, ColorPointerType.Float, 0, IntPtr.Zero);
+			}
+			if (texturing && m_vbo[4] > 0)
+			{
+				GL.EnableClientState(ArrayCap.TextureCoordArray);
+				GL.BindBuffer(BufferTarget.ArrayBuffer, m_vbo[4]);
+				GL.TexCoordPointer(2, TexCoordPointerType.Float, 0, IntPtr.Zero);
+			}
+			GL.BindBuffer(BufferTarget.ElementArrayBuffer, m_vbo[2]);
+			GL.DrawElements(type, m_vbo[0], DrawElementsType.UnsignedInt, 0);
+			GL.BindBuffer(BufferTarget.ElementArrayBuffer, 0);
+			GL.BindBuffer(BufferTarget.ArrayBuffer, 0);
+			DisableArrays();
+		}
+
+		/// <summary>Draws the mesh from client-side arrays.</summary>
+		public virtual void DrawVertexArrays(Viewer viewer, PrimitiveType type, bool texturing, bool selectionMode = false)
+		{
+			if (m_vertices == null || m_indices == null) return;
+			GL.EnableClientState(ArrayCap.VertexArray);
+			GL.VertexPointer(3, VertexPointerType.Float, 0, m_vertices);
+			if (m_colors != null && !selectionMode)
+			{
+				GL.EnableClientState(ArrayCap.ColorArray);
+				GL.ColorPointer(4, ColorPointerType.Float, 0, m_colors);
+			}
+			GL.DrawElements(type, m_indices.Length, DrawElementsType.UnsignedInt, m_indices);
+			DisableArrays();
+		}
+
+		/// <summary>Draws the mesh vertex by vertex.</summary>
+		public virtual void DrawImmediate(Viewer viewer, PrimitiveType type, bool texturing, bool selectionMode = false)
+		{
+			if (m_vertices == null || m_indices == null) return;
+			GL.Begin(type);
+			foreach (int i in m_indices)
+			{
+				if (m_colors != null && !selectionMode) GL.Color4(m_colors[i].X, m_colors[i].Y, m_colors[i].Z, m_colors[i].W);
+				if (m_normals != null) GL.Normal3(new[] { m_normals[i].X, m_normals[i].Y, m_normals[i].Z });
+				if (texturing && m_texcoords != null) GL.TexCoord2(m_texcoords[i].X, m_texcoords[i].Y);
+				GL.Vertex3(m_vertices[i].X, m_vertices[i].Y, m_vertices[i].Z);
+			}
+			GL.End();
+		}
+
+		private static void DisableArrays()
+		{
+			GL.DisableClientState(ArrayCap.VertexArray);
+			GL.DisableClientState(ArrayCap.NormalArray);
+			GL.DisableClientState(ArrayCap.ColorArray);
+			GL.DisableClientState(ArrayCap.TextureCoordArray);
 		}
 		#endregion
 
@@ -564,6 +733,12 @@ namespace EVRALIX.Common.ViewLayers
 
 		public virtual void WriteToFile(string fileName, CoordinateSystem coordSys)
 		{
+		}
+
+		/// <summary>Reads only the layer's name from its section.</summary>
+		public void GetIniLayerName(IniFile fi, string Section)
+		{
+			m_name = fi.ReadString(Section, "Name", m_name);
 		}
 
 		public virtual void ReadIniFile(IniFile fi, string Section)

@@ -1,5 +1,6 @@
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Mapping;
+using Projection = EVRALIX.Common.Mapping.Projection;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using MongoDB.Bson;
