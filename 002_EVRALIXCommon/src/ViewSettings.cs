@@ -6,6 +6,7 @@ using System.Drawing.Text;
 using System.IO;
 using System.Windows.Forms;
 using EVRALIX.Common.ViewLayers;
+using EVRALIX.Common.OpenGL;
 
 namespace EVRALIX.Common
 {

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using EVRALIX.Common.Numerics;
+using EVRALIX.Common.SystemHelpers;
+
+namespace EVRALIX.Common
+{
+    /// <summary>
+    /// The program-wide helpers the forms and readers call as Utilities.*: the parsing of Parse,
+    /// the escape and animation flags of long loops, dialog placement, and small math and text
+    /// helpers kept by MathHelpers, EnumHelper and ReflectionHelper.
+    /// </summary>
+    public class Utilities : Parse
+    {
+        public const double MILLION = 1e6;
+        public const double SECONDS_PER_DAY = 86400.0;
+
+        /// <summary>Set when the user stops a long run with Escape; loops reset it before starting.</summary>
+        public static bool isEscape;
+        /// <summary>Set while an animation or capture runs.</summary>
+        public static bool isAnimating;
+
+        /// <summary>
+        /// Lets pending window messages run (so an Escape key press reaches its handler) and, once
+        /// Escape was pressed, asks whether to stop. Returns true when the run is to stop.
+        /// </summary>
+        public static bool AskToESC(string msg)
+        {
+            Application.DoEvents();
+            if (!isEscape) return false;
+            if (DialogService.Show("Stop " + msg + "?", "Escape", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                return true;
+            isEscape = false;
+            return false;
+        }
+
+        /// <summary>Places a dialog over the middle of its parent (the screen's middle without one).</summary>
+        public static void SetControlCenter(Control parent, Form child)
+        {
+            if (child == null) return;
+            System.Drawing.Rectangle area = parent != null && parent.IsHandleCreated
+                ? parent.RectangleToScreen(parent.ClientRectangle)
+                : Screen.PrimaryScreen.WorkingArea;
+            child.StartPosition = FormStartPosition.Manual;
+            child.Location = new System.Drawing.Point(area.Left + (area.Width - child.Width) / 2,
+                                                      area.Top + (area.Height - child.Height) / 2);
+        }
+
+        /// <summary>Reports progress to a background worker; false when cancellation was asked for.</summary>
+        public static bool ReportProgress(string msg, int percent, BackgroundWorker bgw, DoWorkEventArgs e)
+        {
+            if (bgw != null && bgw.CancellationPending)
+            {
+                if (e != null) e.Cancel = true;
+                return false;
+            }
+            bgw?.ReportProgress(Math.Max(0, Math.Min(100, percent)), msg);
+            return true;
+        }
+
+        public static string GetDescription(Enum value) => EnumHelper.GetDescription(value);
+
+        public static List<string> GetDescriptionOfType(Type enumType) =>
+            Enum.GetValues(enumType).Cast<Enum>().Select(EnumHelper.GetDescription).ToList();
+
+        public static IEnumerable<T> GetEnumerableOfType<T>(params object[] constructorArgs) where T : class =>
+            ReflectionHelper.GetEnumerableOfType<T>(constructorArgs);
+
+        public static bool IsBetween(double x, double x1, double x2) => MathHelpers.IsBetween(x, x1, x2);
+        public static bool IsClose(double x1, double x2, double epsilon) => MathHelpers.IsClose(x1, x2, epsilon);
+        public static double HYPOT(double x, double y) => MathHelpers.HYPOT(x, y);
+
+        public static double Interpolate_Linear(double x, double x1, double y1, double x2, double y2) =>
+            x2 == x1 ? y1 : y1 + (y2 - y1) * (x - x1) / (x2 - x1);
+
+        public static void Swap<T>(ref T a, ref T b)
+        {
+            T t = a;
+            a = b;
+            b = t;
+        }
+
+        public static string TrimCRLF(string text) => text?.TrimEnd('\r', '\n');
+
+        /// <summary>Replaces the characters a file name may not hold.</summary>
+        public static string SanitizeFileName(string fileName, char replacement = '_')
+        {
+            char[] invalid = Path.GetInvalidFileNameChars();
+            return new string(fileName.Select(c => invalid.Contains(c) ? replacement : c).ToArray());
+        }
+
+        public static System.Drawing.Size GetTextSize(string text, System.Drawing.Font font) => TextRenderer.MeasureText(text, font);
+
+        /// <summary>Deletes a file if it exists; a failure is reported as a file error.</summary>
+        public static bool DeleteFile(string fileName)
+        {
+            try
+            {
+                if (File.Exists(fileName)) File.Delete(fileName);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                CommonLib.ShowReadWriteFileError(fileName, ex);
+                return false;
+            }
+        }
+    }
+}
