@@ -2,9 +2,8 @@ namespace EVRALIX.Common.Enums
 {
     /// <summary>
     /// Tracer (dye) class type, stored as the ITYPE code of card C46E: 0 conservative, 1
-    /// non-conservative with optional settling and/or decay, 2 age of water.
-    /// Concentration, Fraction and Density name the same codes by the units they take
-    /// (DyeUnits.UnitsByType).
+    /// non-conservative with optional settling and/or decay, 2 age of water. The names are also
+    /// the filter groups of the tracer view (Type.ToString()), so no code has two names.
     /// </summary>
     public enum DyeType
     {
@@ -14,9 +13,5 @@ namespace EVRALIX.Common.Enums
         Benthic = 3,
         Particulate = 4,
         OilandGrease = 5,
-
-        Concentration = Conservative,
-        Fraction = NonConservative,
-        Density = Benthic,
     }
 }

@@ -6,8 +6,5 @@ namespace EVRALIX.Data.InputDataModels.Decomposition;
 public enum FaceOrientation
 {
     IFace = 0,
-    JFace = 1,
-
-    I = IFace,
-    J = JFace
+    JFace = 1
 }

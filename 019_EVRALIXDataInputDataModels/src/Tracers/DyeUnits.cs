@@ -53,14 +53,16 @@ public class DyeUnits : IUnitProvider
 
     /// <summary>
     /// Must stay below DefaultUnits and AgeOfWaterUnits. Static initializers run in textual order,
-    /// so moving this up would store null lists. Concentration, Density and Fraction share one list
-    /// instance, so adding a unit to one adds it to all three.
+    /// so moving this up would store null lists. Every type but AgeOfWater shares one list
+    /// instance, so adding a unit to one adds it to all of them.
     /// </summary>
     public static readonly Dictionary<DyeType, List<IUnits>> UnitsByType = new()
     {
-        [DyeType.Concentration] = DefaultUnits,
-        [DyeType.Density] = DefaultUnits,
+        [DyeType.Conservative] = DefaultUnits,
+        [DyeType.NonConservative] = DefaultUnits,
         [DyeType.AgeOfWater] = AgeOfWaterUnits,
-        [DyeType.Fraction] = DefaultUnits,
+        [DyeType.Benthic] = DefaultUnits,
+        [DyeType.Particulate] = DefaultUnits,
+        [DyeType.OilandGrease] = DefaultUnits,
     };
 }
