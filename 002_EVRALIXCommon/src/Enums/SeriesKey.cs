@@ -1,11 +1,9 @@
-using System.Runtime.Serialization;
-
 namespace EVRALIX.Common.Enums
 {
     /// <summary>
     /// The concentration series a boundary group points at. The value is the series type less
     /// one (type 1 salinity … type 8 eutrophication), the order of the series columns of the
-    /// boundary cards.
+    /// boundary cards. Each code has one name: a boundary group keys its series by every member.
     /// </summary>
     public enum SeriesKey
     {
@@ -13,8 +11,7 @@ namespace EVRALIX.Common.Enums
         Temperature = 1,
         Tracer = 2,
         Shellfish = 3,
-        [EnumMember(Value = "toxic")]
-        Toxics = 4,
+        Toxic = 4,
         Cohesive = 5,
         NonCohesive = 6,
         Eutrophication = 7,

@@ -26,7 +26,7 @@ internal class BoundaryGroupValidator : AbstractValidator<IBaseBoundaryGroup>
         RuleFor(x => x.SeriesIndices[SeriesKey.Shellfish])
             .InclusiveBetween(0, 10000)
             .WithName("Shellfish boundary data series");
-        RuleFor(x => x.SeriesIndices[SeriesKey.Toxics])
+        RuleFor(x => x.SeriesIndices[SeriesKey.Toxic])
             .InclusiveBetween(0, 10000)
             .WithName("Toxics boundary data series");
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -10,7 +8,7 @@ namespace EVRALIX.Data.Converters
 {
   /// <summary>
   /// Writes a Dictionary&lt;TEnum, int&gt; as an object whose keys are the enum names in lower
-  /// case (or their EnumMember value). Reading matches keys without regard to case; each alias
+  /// case. Reading matches keys without regard to case; each alias
   /// "name:other" also reads the key "other" as "name". Keys that match no member are skipped,
   /// and members missing from the file keep 0, so every member has an entry after reading.
   /// </summary>
@@ -25,7 +23,6 @@ namespace EVRALIX.Data.Converters
       foreach (TEnum member in Enum.GetValues(typeof(TEnum)))
       {
         _byName[member.ToString()] = member;
-        _byName[KeyOf(member)] = member;
       }
       foreach (var alias in aliases ?? new string[0])
       {
@@ -35,11 +32,7 @@ namespace EVRALIX.Data.Converters
       }
     }
 
-    private static string KeyOf(TEnum member)
-    {
-      var field = typeof(TEnum).GetField(member.ToString());
-      return field?.GetCustomAttribute<EnumMemberAttribute>()?.Value ?? member.ToString().ToLowerInvariant();
-    }
+    private static string KeyOf(TEnum member) => member.ToString().ToLowerInvariant();
 
     public override bool CanConvert(Type objectType)
     {
