@@ -1,6 +1,5 @@
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels;
-using EVRALIX.Data.InputDataModels.BoundaryConditions.WaterColumn;
 using System;
 
 namespace EVRALIX.EFDC

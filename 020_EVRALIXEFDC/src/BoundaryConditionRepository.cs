@@ -2,8 +2,6 @@ namespace EVRALIX.EFDC
 {
     using EVRALIX.Common;
     using EVRALIX.Common.Enums;
-    using EVRALIX.Common.Extensions.DateAndDouble;
-    using EVRALIX.Common.Extensions.String;
     using EVRALIX.Common.Interfaces;
     using EVRALIX.Common.SystemHelpers;
     using EVRALIX.Data.InputDataModels.BoundaryConditions.HydStructureBoundary;

@@ -5,7 +5,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.Helpers;
 using EVRALIX.Common.TimeSeries;
 using EVRALIX.EFDC;
 namespace EVRALIX.EFDC

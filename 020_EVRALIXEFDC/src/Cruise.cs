@@ -5,7 +5,6 @@ using System.IO;
 
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Base;
 using EVRALIX.Common.Numerics;
 
 using ProjNet.CoordinateSystems;

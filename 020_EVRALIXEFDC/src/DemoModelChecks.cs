@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Meshing;
 using EVRALIX.Common.SystemHelpers;
 
 using Sentry;

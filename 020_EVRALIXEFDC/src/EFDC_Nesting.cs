@@ -1,6 +1,5 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Graph;
 using EVRALIX.Common.Numerical;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using EVRALIX.Common.SystemIO;
 using EVRALIX.EFDC.BoundaryConditions;
 using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.EFDC.Modules.IO.Ice;

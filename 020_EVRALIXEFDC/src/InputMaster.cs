@@ -1,14 +1,8 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.IO;
-using EVRALIX.Common.Import;
-using EVRALIX.Common.Parms;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Data.InputDataModels.BoundaryConditions.JetPlume;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
-using EVRALIX.Data.InputDataModels.BoundaryConditions.WithdrawalReturn;
 using EVRALIX.Data.InputDataModels.Constituents;
-using EVRALIX.Data.InputDataModels.Extensions;
 using EVRALIX.EFDC.BoundaryConditions;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,4 @@
-using EVRALIX.Data.InputDataModels.BenthicVegetation;
-using EVRALIX.Data.InputDataModels.MacroAlgae;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
-using EVRALIX.Data.InputDataModels.Shared;
-using EVRALIX.Data.InputDataModels.Water;
 using OpenTK.Mathematics;
 using System;
 using System.Text.Json.Serialization;

@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Strings.StringExtensions;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data;
 using EVRALIX.EFDC.BoundaryConditions;

@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Lib;
 using System;
 using System.IO;
 using System.Linq;

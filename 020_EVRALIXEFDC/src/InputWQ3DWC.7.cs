@@ -5,7 +5,6 @@ using System.Linq;
 using System.IO;
 using EVRALIX.Common.Enums;
 using static EVRALIX.EFDC.Constants.Enums;
-using EVRALIX.DataAccessLayer.Queries;
 using EVRALIX.EFDC.BoundaryConditions.WaterQuality;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.InputDataModels.WaterColumn;

@@ -4,7 +4,6 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.Common.ViewModels;
 using EVRALIX.EFDC;
 using System;
 using System.Collections.Generic;

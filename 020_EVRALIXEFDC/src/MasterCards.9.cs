@@ -1,11 +1,6 @@
 using System;
 using System.IO;
-using EVRALIX.Common.Models;
 
-using EVRALIX.Common.Caching;
-using EVRALIX.Common.Models.GridData.Matrix;
-using EVRALIX.Common.Models.Items;
-using EVRALIX.Common.Utilities;
 using static EVRALIX.EFDC.Constants.Enums;
 
 

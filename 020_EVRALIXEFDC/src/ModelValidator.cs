@@ -1,7 +1,6 @@
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
-using EVRALIX.Data.InputDataModels.Evaporation;
 using EVRALIX.Data.InputDataModels.Grid;
 using EVRALIX.Data.InputDataModels.RunControl;
 using EVRALIX.Data.InputDataModels.Sediment;

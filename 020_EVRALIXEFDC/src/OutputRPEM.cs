@@ -6,7 +6,6 @@ using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Numerics;
-using EVRALIX.Common.Numerics.Structures;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 

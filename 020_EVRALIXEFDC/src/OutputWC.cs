@@ -6,7 +6,6 @@ using EVRALIX.Common.Enums;
 using Common;
 using EVRALIX.Common;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.Common.Utilities;
 
 namespace EVRALIX.EFDC
 {

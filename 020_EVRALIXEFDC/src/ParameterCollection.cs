@@ -4,18 +4,14 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Linq;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.Common.Parallel;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Common.Resources;
 using EVRALIX.EFDC.Parameter.WaterQuality;
-using EVRALIX.Data.InputDataModels.EFDC;
 using EVRALIX.Data.InputDataModels.WaterQuality;
 using EVRALIX.Common.Enums;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using System.Drawing.Imaging;
 using System.Xml.Serialization;
-using EVRALIX.Data.InputDataModels.HEE;
 
 namespace EVRALIX.EFDC
 {

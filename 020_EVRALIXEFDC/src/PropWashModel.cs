@@ -12,10 +12,8 @@ namespace EVRALIX.EFDC
     using System.Windows.Forms;
     using Sentry;
     using EVRALIX.Common;
-    using EVRALIX.Common.Database;
     using EVRALIX.Common.Geometry;
     using EVRALIX.Common.SystemHelpers;
-    using EVRALIX.Common.SystemHelpers.Drawing;
     using EVRALIX.Common.ViewLayers;
 
     using EFDC.Parameter;

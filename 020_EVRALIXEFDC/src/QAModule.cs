@@ -1,10 +1,7 @@
 using EVRALIX.Common;
-using EVRALIX.Common.CurvilinearTools;
 using EVRALIX.Common.Numerics;
-using EVRALIX.Common.Spatial;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Data.InputDataHelper;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions;

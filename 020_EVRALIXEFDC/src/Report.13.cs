@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Constituents;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Zooplankton;

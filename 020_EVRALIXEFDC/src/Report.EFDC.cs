@@ -4,7 +4,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using EVRALIX.Common.Utilities.Configuration;
 using System.Text.RegularExpressions;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.Common.Mapping;

@@ -11,11 +11,6 @@ using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Hydrodynamics;
 using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.Data.InputDataModels.ChemFate;
-using EVRALIX.Data.InputDataModels.LowTrophBioteEutro;
-using EVRALIX.Data.InputDataModels.LagPartTrackModule;
-using EVRALIX.Data.InputDataModels.SHELLFISHbeta615;
-using EVRALIX.Data.InputDataModels.Waves;
-using EVRALIX.Data.InputDataModels.Wind;
 
 namespace EVRALIX.EFDC
 {

@@ -1,4 +1,3 @@
-using EVRALIX.Data.InputDataModels.Reports;
 using EVRALIX.Data;
 
 namespace EVRALIX.EFDC

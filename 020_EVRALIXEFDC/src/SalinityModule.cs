@@ -3,7 +3,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Data.InputDataHelper;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions.IO.Transport;

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.IO;
-using EVRALIX.Common.Extensions.Strings;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Data.Database;
 using static EVRALIX.EFDC.Constants;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Fields;
@@ -16,7 +14,6 @@ using EVRALIX.EFDC.Modules.IO.Sediment;
 using EVRALIX.Data.InputDataModels;
 using Common;
 using EVRALIX.Data.InputDataModels.Sediment;
-using EVRALIX.Data.JSON;
 using SedzljActiveDeposited = EVRALIX.Data.InputDataModels.Sediment.SedzljActiveDeposited;
 
 namespace EVRALIX.EFDC

@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Data.Serialization;
 using EVRALIX.Data.InputDataModels;
-using EVRALIX.Data.InputDataModels.HydroLink;
-using EVRALIX.Data.Serialization.FormatConverters;
 using EVRALIX.EFDC.Modules;
 using System.Text.Json.Serialization;
 using EVRALIX.Data.Components;
 using System.Windows.Forms;
-using EVRALIX.Data.ComponentsExtensibility;
 
 namespace EVRALIX.EFDC
 {

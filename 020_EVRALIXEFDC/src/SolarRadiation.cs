@@ -1,10 +1,8 @@
 using System;
 using System.Windows.Forms;
 using EVRALIX.Common;
-using EVRALIX.Common.Configuration;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.Utilities;
 
 namespace EVRALIX.EFDC
 {

@@ -10,7 +10,6 @@ using EVRALIX.Data;
 using EVRALIX.Common;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.CoordinateSystems;
 using EVRALIX.EFDC.BoundaryConditions;
 
 namespace EVRALIX.EFDC

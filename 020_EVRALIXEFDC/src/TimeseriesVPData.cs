@@ -1,5 +1,4 @@
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.PlotObjects;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.FieldData;

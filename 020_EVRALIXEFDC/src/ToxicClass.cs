@@ -1,4 +1,3 @@
-using EVRALIX.Common.DataObjects;
 using EVRALIX.Common.SystemHelpers;
 using System.Collections.Generic;
 using System.Xml.Serialization;

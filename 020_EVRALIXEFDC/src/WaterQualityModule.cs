@@ -16,7 +16,6 @@ using EVRALIX.Data.InputDataModels.WaterColumn;
 using EVRALIX.Data.InputDataModels.WaterQuality;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.InputDataModels.Zooplankton;
-using EVRALIX.Data.InputDataModels.Spatial;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions.IO.WaterQuality;
 using EVRALIX.EFDC.BoundaryConditions.WaterQuality;

@@ -8,7 +8,6 @@ using EVRALIX.Data.InputDataModels.Hydrodynamics;
 
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Mesh;
 using EVRALIX.Common.Interfaces;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using EVRALIX.Common;
-using EVRALIX.Common.CoordinateSystems;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Graphics.Controls;

@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Gateways;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Graphics.Controls;
 using EVRALIX.Common.SystemHelpers;

@@ -2,7 +2,6 @@ using System;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Geometry.EsriSwig;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;

@@ -1,4 +1,3 @@
-using EVRALIX.Common.Base;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.WithdrawalReturnBoundary;

@@ -11,7 +11,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 
 using Newtonsoft.Json;
-using EVRALIX.Common.Utilities;
 using FastDeepCloner;
 
 namespace EVRALIX.EFDC.BoundaryConditions

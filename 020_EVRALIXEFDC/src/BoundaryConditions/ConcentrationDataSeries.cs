@@ -6,11 +6,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 
 using EVRALIX.Common;
-using EVRALIX.Common.Controls;
-using EVRALIX.Common.Data;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.GeographyHelpers;
-using EVRALIX.Common.ProjectionSystems;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using EVRALIX.Common;
-using EVRALIX.Common.Data;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Repositories;

@@ -2,7 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Common.Utility;
 using EVRALIX.EFDC.Parameter;
 using Newtonsoft.Json;
 using System;

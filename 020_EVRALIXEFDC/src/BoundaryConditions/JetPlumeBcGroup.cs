@@ -3,7 +3,6 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.Text;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.JetPlumeBoundary;
 using System;

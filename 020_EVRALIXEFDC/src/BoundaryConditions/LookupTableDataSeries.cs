@@ -4,7 +4,6 @@ using System.IO;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.Services;
 using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EFDC.BoundaryConditions

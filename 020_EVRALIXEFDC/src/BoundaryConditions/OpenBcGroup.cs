@@ -4,9 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using EVRALIX.Data.InputDataModels.BoundaryConditions.FacetBoundary;
-using EVRALIX.Data.InputDataModels.BoundaryConditions.SourceSinkBoundary;
-using EVRALIX.Data.InputDataModels.BoundaryConditions.NPSLoadBoundary;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 
 namespace EVRALIX.EFDC.BoundaryConditions

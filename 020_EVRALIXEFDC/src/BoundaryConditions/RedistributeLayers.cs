@@ -1,4 +1,3 @@
-using EVRALIX.Common.SeriesTypes;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using System;

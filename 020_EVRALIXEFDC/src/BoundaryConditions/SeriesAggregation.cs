@@ -1,4 +1,3 @@
-using EVRALIX.Common.SeriesTypes;
 using System;
 using System.Collections.Generic;
 using System.Linq;

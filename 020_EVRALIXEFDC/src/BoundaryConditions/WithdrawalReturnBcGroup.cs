@@ -1,10 +1,8 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Geometry.Shapefiles;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.Repositories;
-using EVRALIX.Common.Selection;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.WithdrawalReturnBoundary;

@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Types;
 using EVRALIX.EFDC.BoundaryConditions.Open;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using Newtonsoft.Json;

@@ -3,7 +3,6 @@ using System.Linq;
 using EVRALIX.EFDC.BoundaryConditions.Open;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.Common;
-using EVRALIX.Common.Types;
 
 namespace EVRALIX.EFDC.Calculators
 {

@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Utils;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.Components;
-using EVRALIX.Common.Models;
 using EVRALIX.EFDC.Modules.IO;
 using Sentry;
 using EVRALIX.Common.SystemHelpers;

@@ -1,10 +1,8 @@
-using EVRALIX.Common.MathHelpers;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Sediment;
-using EVRALIX.Data.InputDataModels.Water;
 using EVRALIX.EFDC.Modules.IO;
 using FastDeepCloner;
 

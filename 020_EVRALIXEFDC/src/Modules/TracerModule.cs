@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Classes;
 using EVRALIX.Common.Interfaces;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Data.InputDataModels;

@@ -1,7 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Interfaces;
-using EVRALIX.Common.Refractions;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.Zooplankton;

@@ -2,14 +2,10 @@ using System;
 using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Resources;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Common.SystemHelpers.Help;
 using EVRALIX.Data;
-using EVRALIX.Data.Forms;
 using EVRALIX.EFDC;
-using EVRALIX.Common.Entities;
 using EVRALIX.EFDC.Modules;
 using EVRALIX.EFDC.FieldData;
 

@@ -1,6 +1,5 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.IO;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;

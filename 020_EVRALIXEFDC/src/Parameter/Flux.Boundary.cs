@@ -1,9 +1,5 @@
 using EVRALIX.Common;
-using EVRALIX.Common.FDataInterpolation;
-using EVRALIX.Common.UnitData;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Common.Utility;
-using EVRALIX.Data.InputDataModels.Boundary;
 using EVRALIX.EFDC.FieldData;
 
 namespace EVRALIX.EFDC.Parameter {

@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Hydrodynamic;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.Fields;

@@ -4,7 +4,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Common;
-using EVRALIX.Common.DataProcessing;
 using System.Linq;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.Numerics;

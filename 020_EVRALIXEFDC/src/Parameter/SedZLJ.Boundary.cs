@@ -4,8 +4,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Common.UnitData;
-using EVRALIX.Common.Utility;
 using EVRALIX.EFDC.FieldData;
 
 namespace EVRALIX.EFDC.Parameter {

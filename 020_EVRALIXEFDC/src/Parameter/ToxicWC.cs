@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.FileIO;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;

@@ -3,7 +3,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Data.Parameters;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.FieldData;
 using System;

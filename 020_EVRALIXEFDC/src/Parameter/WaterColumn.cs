@@ -2,7 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.Time;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;
 using System;

@@ -1,5 +1,4 @@
 using System;
-using EVRALIX.Common.Mesh.HorizontalGrid;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;

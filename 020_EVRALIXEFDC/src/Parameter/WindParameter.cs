@@ -1,7 +1,6 @@
 using System;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Mesh.HorizontalGrid;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;

@@ -1,6 +1,5 @@
 using EVRALIX.Common.Enums;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
-using EVRALIX.Data.InputDataModels.Structures;
 using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EFDC.Input.Cards;

@@ -1,6 +1,5 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Refractions;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions.IO.WaterQuality;

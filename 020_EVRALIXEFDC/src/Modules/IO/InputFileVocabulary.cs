@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Refractions;
 using EVRALIX.Common.SystemHelpers;
 using System;
 using System.Collections.Generic;

@@ -12,8 +12,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
-using EVRALIX.Data.InputDataModels.Source.BoundaryConditions;
-using EVRALIX.Data.InputDataModels.WaterQuality.Export;
 using EVRALIX.EFDC.FieldData;
 
 namespace EVRALIX.EFDC.Parameter.WaterQuality

@@ -1,10 +1,7 @@
 using System;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.IO;
-using EVRALIX.Common.Model;
 using EVRALIX.Common.Numerics;
-using EVRALIX.Common.Templates;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;

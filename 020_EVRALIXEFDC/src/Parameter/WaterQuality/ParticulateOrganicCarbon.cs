@@ -2,7 +2,6 @@ using System.IO;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Data.Extensions;
 
 namespace EVRALIX.EFDC.Parameter.WaterQuality
 {

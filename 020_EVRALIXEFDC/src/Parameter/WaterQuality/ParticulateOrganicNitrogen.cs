@@ -1,7 +1,6 @@
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Data.Extensions;
 
 namespace EVRALIX.EFDC.Parameter.WaterQuality
 {

@@ -1,6 +1,4 @@
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Common.WaterQualityConstituents;
-using EVRALIX.Common.WaterQualityConstituents.SubModules.Phyto;
 using System.Collections.Generic;
 using System.Linq;
 

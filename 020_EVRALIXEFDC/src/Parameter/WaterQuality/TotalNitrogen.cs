@@ -1,7 +1,5 @@
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.WaterQualityConstituents;
-using EVRALIX.Common.WaterQualityConstituents.SubModules.Phyto;
 using System.Collections.Generic;
 using System.Linq;
 

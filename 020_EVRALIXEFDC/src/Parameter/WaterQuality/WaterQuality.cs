@@ -1,7 +1,6 @@
 using EVRALIX.Common;
 using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.IO;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.SystemHelpers;

@@ -2,12 +2,10 @@ using System;
 using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Data.DataDictionary;
 using EVRALIX.Data.InputDataModels.WaterQuality;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.EFDC.FieldData;
 using System.Windows.Forms;
-using EVRALIX.Data.InputDataModels.InitialConditions;
 
 using Newtonsoft.Json.Linq;
 

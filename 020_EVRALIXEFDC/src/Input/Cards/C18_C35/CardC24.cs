@@ -3,7 +3,6 @@ using System.Linq;
 using System.IO;
 using System.Text.RegularExpressions;
 using EVRALIX.Common;
-using EVRALIX.Common.Core.Extensions;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;

@@ -3,9 +3,6 @@ using System.IO;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.PointSourceBoundary;
-using EVRALIX.Data.InputDataModels.BoundaryConditions.WeirBoundary;
-using EVRALIX.Data.InputDataModels.BoundaryConditions.EmbeddedStructure;
-using EVRALIX.Data.InputDataModels.BoundaryConditions.UniformFlow;
 using static EVRALIX.Data.InputDataModels.BoundaryConditions.NavigationLock;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 

@@ -3,11 +3,6 @@ using System.IO;
 using System.Windows.Forms;
 using Constants = EVRALIX.Common.Core.Constants;
 using EVRALIX.Common;
-using EVRALIX.Common.Core;
-using EVRALIX.Common.Drawing;
-using EVRALIX.Common.Log;
-using EVRALIX.Common.Range;
-using EVRALIX.Common.Validations;
 
 namespace EVRALIX.EFDC.Input.Cards.C1_C17
 {

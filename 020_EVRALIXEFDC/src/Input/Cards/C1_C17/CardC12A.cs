@@ -3,8 +3,6 @@ using System.IO;
 using System.Windows.Forms;
 using Constants = EVRALIX.Common.Core.Constants;
 using EVRALIX.Common;
-using EVRALIX.Common.Core;
-using EVRALIX.Common.Log;
 
 namespace EVRALIX.EFDC.Input.Cards.C1_C17
 {

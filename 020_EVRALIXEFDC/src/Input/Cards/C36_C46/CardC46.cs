@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using EVRALIX.Common;
-using EVRALIX.Common.Application_Specific;
 using EVRALIX.Data;
 
 namespace EVRALIX.EFDC.Input.Cards.C36_C46

@@ -1,5 +1,3 @@
-using EVRALIX.Common.Files;
-using EVRALIX.Common.ModelHelpers;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.InputDataModels.ChemFate;
 using EVRALIX.EFDC.BoundaryConditions;

@@ -1,4 +1,3 @@
-using EVRALIX.Common.ModelHelpers;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.InputDataModels.ChemFate;
 using EVRALIX.EFDC.BoundaryConditions;

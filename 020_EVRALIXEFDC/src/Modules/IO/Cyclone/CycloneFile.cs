@@ -1,4 +1,3 @@
-using EVRALIX.Common.ModelHelpers;
 using EVRALIX.EFDC.Modules.IO.GenCon;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,5 +1,3 @@
-using EVRALIX.Common.Files;
-using EVRALIX.Common.ModelHelpers;
 using EVRALIX.Data.InputDataModels.Tracers;
 using EVRALIX.EFDC.BoundaryConditions;
 using System;

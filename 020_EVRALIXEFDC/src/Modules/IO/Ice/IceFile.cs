@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using EVRALIX.Common;
-using EVRALIX.Data.InputDataModels.Ice;
 
 namespace EVRALIX.EFDC.Modules.IO.Ice;
 

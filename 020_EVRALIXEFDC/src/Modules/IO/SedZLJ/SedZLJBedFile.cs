@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using EVRALIX.Common;
-using EVRALIX.Common.Containers;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.SystemHelpers;
 using static EVRALIX.EFDC.Constants.Enums;
