@@ -166,46 +166,46 @@ namespace EVRALIX.EFDC
             // cnt keeps its span apart from the per-point offsets.
             if (this.HasSediment)
             {
-                cnt = base.AddParam(Enums.Parameters.BedElevation,
+                cnt = base.AddParam(Common.Enums.Parameters.BedElevation,
                     nPoints, 1, 1, 0, typeof(float), nPoints, cnt);
                 offset = cnt;
             }
             // The order of these AddParam calls must match the order ReadDataHF walks the buffer.
             if (this.HasSalinity)
             {
-                offset = this.AddParam(Enums.Parameters.Salinity,
+                offset = this.AddParam(Common.Enums.Parameters.Salinity,
                         1, this.m_KC, 1, 0, typeof(float), this.m_KC, offset);
             }
             if (this.HasTemperature)
             {
-                offset = this.AddParam(Enums.Parameters.Temperature,
+                offset = this.AddParam(Common.Enums.Parameters.Temperature,
                         1, this.m_KC, 1, 0, typeof(float), this.m_KC, offset);
             }
             if (this.HasDye)
             {
-                offset = this.AddParam(Enums.Parameters.Dye,
+                offset = this.AddParam(Common.Enums.Parameters.Dye,
                         this.m_NDYE, this.m_KC, 1, 0, typeof(float), this.m_NDYE * this.m_KC, offset);
             }
             if (this.HasShellfish)
             {
-                offset = this.AddParam(Enums.Parameters.Shellfish,
+                offset = this.AddParam(Common.Enums.Parameters.Shellfish,
                         1, this.m_KC, 1, 0, typeof(float), this.m_KC, offset);
             }
             if (this.HasToxics)
             {
-                offset = this.AddParam(Enums.Parameters.Toxic,
+                offset = this.AddParam(Common.Enums.Parameters.Toxic,
                         this.m_NTOX, this.m_KC, 1, 0, typeof(float), this.m_NTOX * this.m_KC, offset);
             }
             if (this.HasSediment)
             {
                 if (this.HasCohesive)
                 {
-                    offset = this.AddParam(Enums.Parameters.BedCohesiveSolids,
+                    offset = this.AddParam(Common.Enums.Parameters.BedCohesiveSolids,
                         this.m_NSED, KC, 1, 0, typeof(float), this.m_NSED * this.m_KC, offset);
                 }
                 if (this.HasNoncohesive)
                 {
-                    offset = this.AddParam(Enums.Parameters.BedNonCohesiveSolids,
+                    offset = this.AddParam(Common.Enums.Parameters.BedNonCohesiveSolids,
                         this.m_NSND, KC, 1, 0, typeof(float), this.m_NSND * this.m_KC, offset);
                 }
             }
@@ -223,7 +223,7 @@ namespace EVRALIX.EFDC
         /// Opens the file if it is closed and closes it at the end. Returns null for an unknown
         /// parameter or for a time index past the end of the stream.
         /// </summary>
-        public override float[][] ReadDataHF(Enums.Parameters parId, int timeIdx, int nPts, int iPt, Cell cell = null)
+        public override float[][] ReadDataHF(Common.Enums.Parameters parId, int timeIdx, int nPts, int iPt, Cell cell = null)
         {
             float[][] result = null;
 
@@ -264,7 +264,7 @@ namespace EVRALIX.EFDC
                 position += iPt * 4;
                 bufIdx += iPt * 4;
                 position = this.GetData(position, 0, 1, 1, buffer,ref bufIdx, ref result,
-                   useGridMask && (parId == Enums.Parameters.BedElevation), true);
+                   useGridMask && (parId == Common.Enums.Parameters.BedElevation), true);
                 position += (nPts - iPt - 1) * 4;
                 bufIdx += (nPts - iPt - 1) * 4;
             }
@@ -276,44 +276,44 @@ namespace EVRALIX.EFDC
             if (this.HasSalinity)
             {
                 position = this.GetData(position, 0, this.m_KC, 1, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Enums.Parameters.Salinity, true);
+                        useGridMask && parId == Common.Enums.Parameters.Salinity, true);
             }
             if (this.HasTemperature)
             {
                 position = this.GetData(position, 0, this.m_KC, 1, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Enums.Parameters.Temperature, true);
+                        useGridMask && parId == Common.Enums.Parameters.Temperature, true);
             }
             if (this.HasDye)
             {
                 // Version 100 files hold one dye class here; later versions hold m_NDYE classes.
                 if (m_ver > 100)
                     position = this.GetData(position, 0, this.m_KC, m_NDYE, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Enums.Parameters.Dye, true);
+                        useGridMask && parId == Common.Enums.Parameters.Dye, true);
                 else
                     position = this.GetData(position, 0, this.m_KC, 1, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Enums.Parameters.Dye, true);
+                        useGridMask && parId == Common.Enums.Parameters.Dye, true);
             }
             if (this.HasShellfish)
             {
                 position = this.GetData(position, 0, this.m_KC, 1, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Enums.Parameters.Shellfish, true);
+                        useGridMask && parId == Common.Enums.Parameters.Shellfish, true);
             }
             if (this.HasToxics)
             {
                 position = this.GetData(position, 0, this.m_KC, m_NTOX, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Enums.Parameters.BedToxic, true);
+                        useGridMask && parId == Common.Enums.Parameters.BedToxic, true);
             }
             if (this.HasSediment)
             {
                 if (this.HasCohesive)
                 {
                     position = this.GetData(position, 0, this.m_KC, m_NSED, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Enums.Parameters.CohesiveSillSolids, true);
+                        useGridMask && parId == Common.Enums.Parameters.CohesiveSillSolids, true);
                 }
                 if (this.HasNoncohesive)
                 {
                     position = this.GetData(position, 0, this.m_KC, m_NSND, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Enums.Parameters.NonCohesiveSillSolids, true);
+                        useGridMask && parId == Common.Enums.Parameters.NonCohesiveSillSolids, true);
                 }
             }
             if (!ret) this.Close();
@@ -453,7 +453,7 @@ namespace EVRALIX.EFDC
             {
                 if (m_IWQ[i] > 0)
                 {
-                    offset = AddParam((Enums.Parameters)((int)Enums.Parameters.WQ_1 + i + 1), 1, m_KC, 1, cnt++, typeof(float), 1, offset);
+                    offset = AddParam((Common.Enums.Parameters)((int)Common.Enums.Parameters.WQ_1 + i + 1), 1, m_KC, 1, cnt++, typeof(float), 1, offset);
                 }
             }
 
@@ -461,11 +461,11 @@ namespace EVRALIX.EFDC
             int zoopCnt = m_model.WQModule.SubModules.Zoop.Classes.Count;
             if (phytoCnt > 0)
             {
-                offset = AddParam(Enums.Parameters.WQ_Phyto, phytoCnt, m_KC, 1, 0, typeof(float), phytoCnt, offset);
+                offset = AddParam(Common.Enums.Parameters.WQ_Phyto, phytoCnt, m_KC, 1, 0, typeof(float), phytoCnt, offset);
             }
             if (m_model.IsZooplanktonOn && zoopCnt > 0)
             {
-                offset = AddParam(Enums.Parameters.WQ_Zoop, zoopCnt, m_KC, 1, 0, typeof(float), zoopCnt, offset);
+                offset = AddParam(Common.Enums.Parameters.WQ_Zoop, zoopCnt, m_KC, 1, 0, typeof(float), zoopCnt, offset);
             }
 
             // e.g. layer span 10, KC 5 and 3 points give a cell of 50, a field of 150 and a block
@@ -536,14 +536,14 @@ namespace EVRALIX.EFDC
             {
                 if (m_IWQ[i] > 0) cnt1++;
             }
-            offset = AddParam(Enums.Parameters.WQ_Phyto, cnt1, m_KC, 1, cnt++, typeof(float), 1, offset);
+            offset = AddParam(Common.Enums.Parameters.WQ_Phyto, cnt1, m_KC, 1, cnt++, typeof(float), 1, offset);
             for (int i = 3; i < m_NWQVAR; i++)
             {
                 if (m_IWQ[i] > 0)
                 {
                     // With iWQSaved = i - 3, this id equals WQ_1 + 4 + iWQSaved, which is the id
                     // ReadDataHF matches for a single variable.
-                    offset = AddParam((Enums.Parameters)((int)Enums.Parameters.WQ_1 + i + 1), 1, m_KC, 1, cnt++, typeof(float), 1, offset);
+                    offset = AddParam((Common.Enums.Parameters)((int)Common.Enums.Parameters.WQ_1 + i + 1), 1, m_KC, 1, cnt++, typeof(float), 1, offset);
                 }
             }
 
@@ -554,7 +554,7 @@ namespace EVRALIX.EFDC
             return true;
         }
 
-        public float[][] GetData(float[][] result, Cell cell, Enums.Parameters parId, int timeIdx, int DOOpt = 0, float DOCutOff = 2.0f)
+        public float[][] GetData(float[][] result, Cell cell, Common.Enums.Parameters parId, int timeIdx, int DOOpt = 0, float DOCutOff = 2.0f)
         {
             Single[][][] temp = null;
             m_LC = m_model.Grid.LC;
@@ -572,7 +572,7 @@ namespace EVRALIX.EFDC
         /// Unlike the water-column reader, this does not open the file: a closed file gives null.
         /// Only the bytes of point iPt are read.
         /// </summary>
-        public override float[][] ReadDataHF(Enums.Parameters parId, int timeIdx, int nPts, int iPt, Cell cell = null)
+        public override float[][] ReadDataHF(Common.Enums.Parameters parId, int timeIdx, int nPts, int iPt, Cell cell = null)
         {
             float[][] result = null;
 
@@ -598,23 +598,23 @@ namespace EVRALIX.EFDC
             // WQ_1 returns all saved variables, indexed by saved index. Phytoplankton and
             // zooplankton return one row per class, and any other id returns a single row. Rows
             // with no match stay null.
-            int classes = parId == Enums.Parameters.WQ_1 ? nWQSaved : 1;
-            if (parId == Enums.Parameters.WQ_Phyto) classes = m_model.WQModule.SubModules.Phyto.Classes.Count;
-            else if (parId == Enums.Parameters.WQ_Zoop) classes = m_model.WQModule.SubModules.Zoop.Classes.Count;
+            int classes = parId == Common.Enums.Parameters.WQ_1 ? nWQSaved : 1;
+            if (parId == Common.Enums.Parameters.WQ_Phyto) classes = m_model.WQModule.SubModules.Phyto.Classes.Count;
+            else if (parId == Common.Enums.Parameters.WQ_Zoop) classes = m_model.WQModule.SubModules.Zoop.Classes.Count;
             var r = new Single[classes][];
             var idx = 0;
             for (int i = 0; i < nWQSaved; i++)
             {
-                if ((parId == Enums.Parameters.WQ_1 || ((parId == Enums.Parameters.WQ_Phyto || parId == Enums.Parameters.WQ_Zoop) && iWQSaved[i] >= 19) || 
-                        parId == (Enums.Parameters)((int)Enums.Parameters.WQ_1 + 4 + iWQSaved[i]))) // zoop, phyto in 19
+                if ((parId == Common.Enums.Parameters.WQ_1 || ((parId == Common.Enums.Parameters.WQ_Phyto || parId == Common.Enums.Parameters.WQ_Zoop) && iWQSaved[i] >= 19) || 
+                        parId == (Common.Enums.Parameters)((int)Common.Enums.Parameters.WQ_1 + 4 + iWQSaved[i]))) // zoop, phyto in 19
                 {
-                    if (parId == Enums.Parameters.WQ_1)
+                    if (parId == Common.Enums.Parameters.WQ_1)
                     {
                         idx = iWQSaved[i];
                     }
                     else
                     {
-                        if ((parId == Enums.Parameters.WQ_Phyto || parId == Enums.Parameters.WQ_Zoop) && iWQSaved[i] >= 19)
+                        if ((parId == Common.Enums.Parameters.WQ_Phyto || parId == Common.Enums.Parameters.WQ_Zoop) && iWQSaved[i] >= 19)
                         {
                             // Saved indices from 19 up are classes; e.g. 20 becomes class 1.
                             idx = iWQSaved[i] - 19;
@@ -625,7 +625,7 @@ namespace EVRALIX.EFDC
                         }
                     }
                     if (MathHelpers.IsBetween(idx, 0, classes)) r[idx] = result[i];
-                    if (parId == (Enums.Parameters)((int)Enums.Parameters.WQ_1 + 4 + iWQSaved[i] + 1))
+                    if (parId == (Common.Enums.Parameters)((int)Common.Enums.Parameters.WQ_1 + 4 + iWQSaved[i] + 1))
                         break;
                 }
             }
@@ -764,7 +764,7 @@ namespace EVRALIX.EFDC
         /// iPt's cell and holds at most one field size. The two leading scalars come in order:
         /// surface elevation, then bottom shear.
         /// </summary>
-        public override float[][] ReadDataHF(Enums.Parameters parId, int timeIdx, int nPts, int iPt, Cell cell = null)
+        public override float[][] ReadDataHF(Common.Enums.Parameters parId, int timeIdx, int nPts, int iPt, Cell cell = null)
         {
 
             float[][] result = new float[3][];
@@ -791,7 +791,7 @@ namespace EVRALIX.EFDC
             int bufIdx = 0;
 
             useGridMask = true;
-            if (parId == Enums.Parameters.Velocity)
+            if (parId == Common.Enums.Parameters.Velocity)
             {
                 Single[][] u = null, v = null;
                 position = this.GetData(position, 0, 1, 1, buffer, ref bufIdx, ref u,
@@ -805,12 +805,12 @@ namespace EVRALIX.EFDC
             else
             {
                 position = this.GetData(position, 0, 1, 1, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Enums.Parameters.WaterSurfaceElevation, true);
+                        useGridMask && parId == Common.Enums.Parameters.WaterSurfaceElevation, true);
                 position = this.GetData(position, 0, 1, 1, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Enums.Parameters.BottomShearStress, true);
+                        useGridMask && parId == Common.Enums.Parameters.BottomShearStress, true);
                 // Velocity magnitude returns one row per component (three or two, by velocity
                 // version) starting at layer KL - 1 of the given cell, so cell must be supplied.
-                if (parId == Enums.Parameters.VelocityMagnitude)
+                if (parId == Common.Enums.Parameters.VelocityMagnitude)
                 {
                     if (m_Ver_VEL > 101)
                     {
@@ -826,13 +826,13 @@ namespace EVRALIX.EFDC
                 else
                 {
                     position = this.GetData(position, 1, this.m_KC, 1, buffer, ref bufIdx, ref result,
-                            useGridMask && parId == Enums.Parameters.Velocity_U, false);
+                            useGridMask && parId == Common.Enums.Parameters.Velocity_U, false);
                     position = this.GetData(position, 1, this.m_KC, 1, buffer, ref bufIdx, ref result,
-                            useGridMask && parId == Enums.Parameters.Velocity_V, false);
+                            useGridMask && parId == Common.Enums.Parameters.Velocity_V, false);
                     if (m_Ver_VEL > 101)
                     {
                         position = this.GetData(position, 1, this.m_KC, 1, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Enums.Parameters.Velocity_W, false);
+                        useGridMask && parId == Common.Enums.Parameters.Velocity_W, false);
                     }
                 }
             }

@@ -3,7 +3,7 @@ using System.IO;
 using System.Data;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Enums;
-using Common;
+using EVRALIX.Common;
 using EVRALIX.Common;
 using EVRALIX.EFDC.Parameter;
 

@@ -228,29 +228,29 @@ namespace EVRALIX.EFDC
             string levelName = "";
             string longLevelName = "";
             switch (par.ID) {
-                case Enums.Parameters.TSSTOT:
+                case Common.Enums.Parameters.TSSTOT:
                     if (lyrOpts.ClassOption != 0) {
                         return m_model.SedimentModule.Classes[lyrOpts.ClassOption - 1].Name;
                     }
                     else {
                         return "Total Suspended Sediments";
                     }
-                case Enums.Parameters.COHTOT:
+                case Common.Enums.Parameters.COHTOT:
                     if (lyrOpts.ClassOption != 0) {
                         return m_model.SedimentModule.Classes[lyrOpts.ClassOption - 1].Name;
                     }
                     else {
                         return "Total Cohesives";
                     }
-                case Enums.Parameters.NCSTOT:
+                case Common.Enums.Parameters.NCSTOT:
                     if (lyrOpts.ClassOption != 0) {
                         return m_model.SedimentModule.Classes[lyrOpts.ClassOption - 1].Name;
                     }
                     else {
                         return "Total Non-Cohesives";
                     }
-                case Enums.Parameters.CON:
-                case Enums.Parameters.CON_BED:
+                case Common.Enums.Parameters.CON:
+                case Common.Enums.Parameters.CON_BED:
                     if (lyrOpts.ClassOption == 0) {
                         return "Total Contaminant";
                     }
@@ -260,16 +260,16 @@ namespace EVRALIX.EFDC
                     // A negative ClassOption falls through and returns an empty name.
                     break;
                 // Compound Biota Parameters
-                case Enums.Parameters.WQ_PHY:
+                case Common.Enums.Parameters.WQ_PHY:
                     return Biota.GetLyrName(m_model, lyrOpts, isLegend, false);
                 
-                case Enums.Parameters.WQ_CB:
+                case Common.Enums.Parameters.WQ_CB:
                     return BiotaDensity.GetLyrName(m_model, lyrOpts.ClassOption, isLegend);
                 
-                case Enums.Parameters.WQ_CGROW:
+                case Common.Enums.Parameters.WQ_CGROW:
                     return BiotaGrowthFactor.GetLyrName(m_model, lyrOpts, isLegend, false, false);
 
-                case Enums.Parameters.WQ_ZOO:
+                case Common.Enums.Parameters.WQ_ZOO:
                     longLevelName = VerticalAggregation.LayerName(lyrOpts.LegacyLayerOption(), m_model.Grid.KC, lyrOpts.LegacyLevel());
                     // `with` shifts ClassOption on a copy, so the caller's request is unchanged.
                     // After the shift, option n > 1 reads Classes[n-1], and options 0 and 1 both
@@ -299,12 +299,12 @@ namespace EVRALIX.EFDC
                         }
                     }
                     else if (par.Group == Enums.Group.WaterQuality || par.Group == Enums.Group.Tracers || par.Group == Enums.Group.Velocities) {
-                        if (par.ID == Enums.Parameters.TR_CON) {
+                        if (par.ID == Common.Enums.Parameters.TR_CON) {
                             if (lyrOpts.ClassOption > 0) {
                                 return m_model.TracerModule.Classes[lyrOpts.ClassOption - 1].Name;
                             }
                         }
-                        else if (par.ID == Enums.Parameters.WQ_PHY) {
+                        else if (par.ID == Common.Enums.Parameters.WQ_PHY) {
                             if (lyrOpts.ClassOption == 0) {
                                 typeName = "Total Algae";
                             }
@@ -313,7 +313,7 @@ namespace EVRALIX.EFDC
                             }
                             return typeName;
                         }
-                        else if (par.ID == Enums.Parameters.WQ_ZOO) {
+                        else if (par.ID == Common.Enums.Parameters.WQ_ZOO) {
                             if (lyrOpts.ClassOption == 0) {
                                 typeName = "Total Zooplankton";
                             }
@@ -322,7 +322,7 @@ namespace EVRALIX.EFDC
                             }
                             return typeName;
                         }
-                        else if (par.ID == Enums.Parameters.WQ_MA) {
+                        else if (par.ID == Common.Enums.Parameters.WQ_MA) {
                             if (lyrOpts.ClassOption == 0) {
                                 typeName = "Total Macroalgae Biomass";
                             }

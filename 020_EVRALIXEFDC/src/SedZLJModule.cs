@@ -12,7 +12,7 @@ using EVRALIX.EFDC.Modules.IO;
 using EVRALIX.EFDC.Modules.IO.SedZLJ;
 using EVRALIX.EFDC.Modules.IO.Sediment;
 using EVRALIX.Data.InputDataModels;
-using Common;
+using EVRALIX.Common;
 using EVRALIX.Data.InputDataModels.Sediment;
 using SedzljActiveDeposited = EVRALIX.Data.InputDataModels.Sediment.SedzljActiveDeposited;
 

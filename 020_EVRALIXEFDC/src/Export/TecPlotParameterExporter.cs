@@ -98,7 +98,7 @@ namespace EVRALIX.EFDC.Export
             // Velocity yields three space-separated names, and ExtractVariableNames splits them so
             // each component gets its own variable. This return comes before the sanitizing below,
             // so these spaces are kept.
-            if (ID == Enums.Parameters.VEL)
+            if (ID == Common.Enums.Parameters.VEL)
                 return "VelX VelY VelZ";
 
             // A blank name falls back to ToString, and then to "Parameter" if that is null.
@@ -220,7 +220,7 @@ namespace EVRALIX.EFDC.Export
 
                 // Velocity expands to three arrays in X, Y, Z order, matching the "VelX VelY VelZ"
                 // names.
-                if (paramID == Enums.Parameters.VEL)
+                if (paramID == Common.Enums.Parameters.VEL)
                 {
                     // GET the [variable] [cell] [layer] 3 velocity components for the timestep
                     var velVectors = param.Parameter.GetValues(timestepId);

@@ -8,7 +8,7 @@ namespace EVRALIX.EFDC.Parameter
     public class AHO_MultiplicativeFactor : Parameter
     {
         
-        public AHO_MultiplicativeFactor(Model model) : base(model, Enums.Parameters.AHO_MF)
+        public AHO_MultiplicativeFactor(Model model) : base(model, Common.Enums.Parameters.AHO_MF)
         {
             Name = "Multiplicative Factor for AHO (AHO_MF)";
             Desc = "Cell Area Multiplier for Computing Background Eddy Viscosity";

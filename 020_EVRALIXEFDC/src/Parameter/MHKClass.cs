@@ -9,7 +9,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class MHKClass : Parameter
     { 
-        public MHKClass(Model model) : base(model, Enums.Parameters.MHK)
+        public MHKClass(Model model) : base(model, Common.Enums.Parameters.MHK)
         {            
             Name = "MHK";
             Desc = "MHK";

@@ -12,7 +12,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class NoncohesiveSedimentWC : SuspendedSediment
     {
-        public NoncohesiveSedimentWC(Model model) : base(model, Enums.Parameters.SND)
+        public NoncohesiveSedimentWC(Model model) : base(model, Common.Enums.Parameters.SND)
         {
             Name = "Non-cohesive Sediments";
             Desc = "Non-cohesive Sediment Concentration";
@@ -65,7 +65,7 @@ namespace EVRALIX.EFDC.Parameter
                 }
                 else
                 {
-                    data = m_out.ReadData(Enums.Parameters.SND, timeIdx, cellIdx);
+                    data = m_out.ReadData(Common.Enums.Parameters.SND, timeIdx, cellIdx);
                 }
 
                 // A failed read returns null rather than a zero-filled array.
@@ -108,7 +108,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class Thermal : WaterColumn
     {
-        public Thermal(Model model, Enums.Parameters parId) : base(model, parId)
+        public Thermal(Model model, Common.Enums.Parameters parId) : base(model, parId)
         {
             Group = Enums.Group.WATER_QUAL;
             m_NC = 1;
@@ -216,7 +216,7 @@ namespace EVRALIX.EFDC.Parameter
                 return null;
             }
 
-            Parameter param = m_model.GetParameter(Enums.Parameters.CONC);
+            Parameter param = m_model.GetParameter(Common.Enums.Parameters.CONC);
             if (param == null) return null;
             // ClassOption is forced to 0 so that total suspended concentration is returned
             // whatever class the caller asked for.
@@ -231,7 +231,7 @@ namespace EVRALIX.EFDC.Parameter
                 return null;
             }
 
-            Parameter param = m_model.GetParameter(Enums.Parameters.WQV) as WaterQuality.WaterQuality;
+            Parameter param = m_model.GetParameter(Common.Enums.Parameters.WQV) as WaterQuality.WaterQuality;
             if (param == null) return null;
             // iWQS maps the saved water quality variables at the resolved time index. It stays
             // null when water quality is off or absent.
@@ -246,7 +246,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class ExtinctionCoeff : Thermal
     {
-        public ExtinctionCoeff(Model model) : base(model, Enums.Parameters.Ke)
+        public ExtinctionCoeff(Model model) : base(model, Common.Enums.Parameters.Ke)
         {
             Name = "Extinction Coefficient";
             Desc = "Extinction Coefficient";
@@ -339,7 +339,7 @@ namespace EVRALIX.EFDC.Parameter
 	/// </summary>
 	public class BackgroundExtinctionCoeff : Thermal
     {
-        public BackgroundExtinctionCoeff(Model model) : base(model, Enums.Parameters.BACKE)
+        public BackgroundExtinctionCoeff(Model model) : base(model, Common.Enums.Parameters.BACKE)
         {
             Name = "Background Extinction Coefficient";
             Desc = "Background Extinction Coefficient";
@@ -380,7 +380,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class SecchiDepth : Thermal
     {
-        public SecchiDepth(Model model) : base(model, Enums.Parameters.SDEPTH)
+        public SecchiDepth(Model model) : base(model, Common.Enums.Parameters.SDEPTH)
         {
             Name = "Secchi Depth";
             Desc = "Secchi Depth";
@@ -430,7 +430,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class ThermalThickness : Thermal
     {
-        public ThermalThickness(Model model) : base(model, Enums.Parameters.TBEDIT)
+        public ThermalThickness(Model model) : base(model, Common.Enums.Parameters.TBEDIT)
         {
             Name = "Thermal Thickness";
             Desc = "Bed Thermal Thickness";
@@ -482,7 +482,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class SolarRadWater : Thermal
     {
-        public SolarRadWater(Model model) : base(model, Enums.Parameters.SLRPEN)
+        public SolarRadWater(Model model) : base(model, Common.Enums.Parameters.SLRPEN)
         {
             Name = "Solar Radiation (%) Attenuated";
             Desc = "Solar Radiation (%) Attenuated";
@@ -570,7 +570,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class SolarRadBed : Thermal
     {
-        public SolarRadBed(Model model) : base(model, Enums.Parameters.SLRBEN)
+        public SolarRadBed(Model model) : base(model, Common.Enums.Parameters.SLRBEN)
         {
             Name = "Solar Radiation at the Bed";
             Desc = "Solar Radiation at the Bed";
@@ -634,7 +634,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class BedTemperature : Thermal
     {
-        public BedTemperature(Model model) : base(model, Enums.Parameters.TEMB)
+        public BedTemperature(Model model) : base(model, Common.Enums.Parameters.TEMB)
         {
             Name = "Bed Temperature";
             Desc = "Bed Temperature";
@@ -693,7 +693,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class EvaporativeCoef : Thermal
     {
-        public EvaporativeCoef(Model model) : base(model, Enums.Parameters.REVC)
+        public EvaporativeCoef(Model model) : base(model, Common.Enums.Parameters.REVC)
         {
             Name = "Evaporative Coefficient";
             Desc = "Latent Heat Exchange Coefficient";
@@ -730,7 +730,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class ConvectiveCoef : Thermal
     {
-        public ConvectiveCoef(Model model) : base(model, Enums.Parameters.RCHC)
+        public ConvectiveCoef(Model model) : base(model, Common.Enums.Parameters.RCHC)
         {
             Name = "Convective Coefficient";
             Desc = "Sensible Heat Exchange Coefficient";
@@ -765,7 +765,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class TidalAmplitude : Parameter
     {
-        public TidalAmplitude(Model model) : base(model, Enums.Parameters.OceanTide)
+        public TidalAmplitude(Model model) : base(model, Common.Enums.Parameters.OceanTide)
         {
             Name = "Amplitude";
             Desc = "Tidal Amplitude";
@@ -788,7 +788,7 @@ namespace EVRALIX.EFDC.Parameter
     public class TimeVaryingField : Parameter
     {
         protected Fields.EfdcField m_field;
-        public TimeVaryingField(Model model, Enums.Parameters id) : base(model, id)
+        public TimeVaryingField(Model model, Common.Enums.Parameters id) : base(model, id)
         {
             Name = "Time and Space Varying Field";
             Desc = "Teporally and Spatially Varying Input Data";
@@ -912,7 +912,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class TopographyField : TimeVaryingField
     {
-        public TopographyField(Model model) : base(model, Enums.Parameters.TopographyField)
+        public TopographyField(Model model) : base(model, Common.Enums.Parameters.TopographyField)
         {
 
             Name = "Bathymetry";
@@ -936,7 +936,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class RoughnessField : TimeVaryingField
     {
-        public RoughnessField(Model model) : base(model, Enums.Parameters.RoughnessField)
+        public RoughnessField(Model model) : base(model, Common.Enums.Parameters.RoughnessField)
         {
             Name = "Roughness";
             Desc = "Bottom Roughness Field";
@@ -957,7 +957,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class VegetationField : TimeVaryingField
     {
-        public VegetationField(Model model) : base(model, Enums.Parameters.VegetationField)
+        public VegetationField(Model model) : base(model, Common.Enums.Parameters.VegetationField)
         {
             Name = "Vegetation";
             Desc = "Vegetation Field";
@@ -976,7 +976,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class GroundwaterField : TimeVaryingField
     {
-        public GroundwaterField(Model model) : base(model, Enums.Parameters.GroundwaterField)
+        public GroundwaterField(Model model) : base(model, Common.Enums.Parameters.GroundwaterField)
         {
             Name = "Groundwater";
             Desc = "Groundwater Field";
@@ -996,7 +996,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class WindField : TimeVaryingField
     {
-        public WindField(Model model) : base(model, Enums.Parameters.WindField)
+        public WindField(Model model) : base(model, Common.Enums.Parameters.WindField)
         {
             Name = "Wind Field";
             Desc = "Wind Field";
@@ -1023,7 +1023,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class PressureField : TimeVaryingField
     {
-        public PressureField(Model model) : base(model, Enums.Parameters.PressureField)
+        public PressureField(Model model) : base(model, Common.Enums.Parameters.PressureField)
         {
             Name = "Pressure";
             Desc = "Wind Field";

@@ -22,7 +22,7 @@ namespace EVRALIX.EFDC.Parameter
         /// parId picks the field that ReadData takes from OutputWC, so each subclass reads its own
         /// stored series.
         /// </summary>
-        public TotalBedShear(Model model, Enums.Parameters parId) : base(model, parId)
+        public TotalBedShear(Model model, Common.Enums.Parameters parId) : base(model, parId)
         {
             Name = "Total Bed Shear";
             Desc = "Total Bed Shear";
@@ -37,7 +37,7 @@ namespace EVRALIX.EFDC.Parameter
             m_3D = View3DType.BottomGradient;
         }
 
-        public TotalBedShear(Model model) : this(model, Enums.Parameters.TAUB)
+        public TotalBedShear(Model model) : this(model, Common.Enums.Parameters.TAUB)
         {
             
         }
@@ -61,7 +61,7 @@ namespace EVRALIX.EFDC.Parameter
 
             if (m_model.IsSalinityOn)
             {
-                Parameter par = m_model.GetParameter(Enums.Parameters.SAL);
+                Parameter par = m_model.GetParameter(Common.Enums.Parameters.SAL);
                 AggregatedData = par.GetVerticallyAggregatedValues(time, timeIdx, lyrOpts, cellIdx);
                 if (AggregatedData != null)
                 {
@@ -71,7 +71,7 @@ namespace EVRALIX.EFDC.Parameter
 
             if (m_model.IsTemperatureOn)
             {
-                Parameter par = m_model.GetParameter(Enums.Parameters.TEM);
+                Parameter par = m_model.GetParameter(Common.Enums.Parameters.TEM);
                 AggregatedData = par.GetVerticallyAggregatedValues(time, timeIdx, lyrOpts, cellIdx);
                 if (AggregatedData != null)
                 {
@@ -81,7 +81,7 @@ namespace EVRALIX.EFDC.Parameter
 
             if (m_model.IsSedimentOn)
             {
-                Parameter par = m_model.GetParameter(Enums.Parameters.TSEDCON);
+                Parameter par = m_model.GetParameter(Common.Enums.Parameters.TSEDCON);
                 AggregatedData = par.GetVerticallyAggregatedValues(time, timeIdx, lyrOpts, cellIdx);
                 if (AggregatedData != null)
                 {
@@ -223,7 +223,7 @@ namespace EVRALIX.EFDC.Parameter
             
             if (m_model.IsSalinityOn)
             {
-                Parameter par = m_model.GetParameter(Enums.Parameters.SAL);
+                Parameter par = m_model.GetParameter(Common.Enums.Parameters.SAL);
                 saltData = new float[m_NK][];
                 for (int i = 0; i < m_NK; i++)
                 {
@@ -233,7 +233,7 @@ namespace EVRALIX.EFDC.Parameter
 
             if (m_model.IsTemperatureOn)
             {
-                Parameter par = m_model.GetParameter(Enums.Parameters.TEM);
+                Parameter par = m_model.GetParameter(Common.Enums.Parameters.TEM);
                 tempData = new float[m_NK][];
                 for (int i = 0; i < m_NK; i++)
                 {
@@ -243,7 +243,7 @@ namespace EVRALIX.EFDC.Parameter
 
             if (m_model.IsSedimentOn)
             {
-                Parameter par = m_model.GetParameter(Enums.Parameters.TSEDCON);
+                Parameter par = m_model.GetParameter(Common.Enums.Parameters.TSEDCON);
                 sedimentData = new float[m_NK][];
                 for (int i = 0; i < m_NK; i++)
                 {
@@ -354,19 +354,19 @@ namespace EVRALIX.EFDC.Parameter
 
                 if (m_model.IsSalinityOn)
                 {
-                    Parameter par = m_model.GetParameter(Enums.Parameters.SAL);
+                    Parameter par = m_model.GetParameter(Common.Enums.Parameters.SAL);
                     saltArr = par.GetVerticallyAggregatedValues(time, ii,lyrOpts, cellIdx)[0];
                 }
 
                 if (m_model.IsTemperatureOn)
                 {
-                    Parameter par = m_model.GetParameter(Enums.Parameters.TEM);
+                    Parameter par = m_model.GetParameter(Common.Enums.Parameters.TEM);
                     tempArr = par.GetVerticallyAggregatedValues(time, ii,lyrOpts, cellIdx)[0];
                 }
 
                 if (m_model.IsSedimentOn)
                 {
-                    Parameter par = m_model.GetParameter(Enums.Parameters.TSEDCON);
+                    Parameter par = m_model.GetParameter(Common.Enums.Parameters.TSEDCON);
                     sedimentArr = par.GetVerticallyAggregatedValues(time, ii,lyrOpts, cellIdx)[0];
                 }
 
@@ -467,9 +467,9 @@ namespace EVRALIX.EFDC.Parameter
             float Temp=0f;
             float value = 0f;
             float valueDouble = 0f;
-            Parameter salinity = m_model.GetParameter(Enums.Parameters.SAL);
-            Parameter temp = m_model.GetParameter(Enums.Parameters.TEM);
-            Parameter sediment = m_model.GetParameter(Enums.Parameters.TSEDCON);
+            Parameter salinity = m_model.GetParameter(Common.Enums.Parameters.SAL);
+            Parameter temp = m_model.GetParameter(Common.Enums.Parameters.TEM);
+            Parameter sediment = m_model.GetParameter(Common.Enums.Parameters.TSEDCON);
           
 	        IODiagnostic.Instance.Reset(outFrameNum);
             Utilities.isEscape = false;
@@ -490,9 +490,9 @@ namespace EVRALIX.EFDC.Parameter
                 {
                     // Depth decides whether the cell is dry. The same HMP value is also passed to
                     // the aggregation as value and valueDouble.
-                    Depth = outputHydHF.ReadDataHF(Enums.Parameters.HMP, a, num, cellNum, cell)[0][0];
-                    value = outputHydHF.ReadDataHF(Enums.Parameters.HMP, a, num, cellNum, cell)[0][0];
-                    valueDouble = outputHydHF.ReadDataHF(Enums.Parameters.HMP, a, num, cellNum, cell)[0][0];
+                    Depth = outputHydHF.ReadDataHF(Common.Enums.Parameters.HMP, a, num, cellNum, cell)[0][0];
+                    value = outputHydHF.ReadDataHF(Common.Enums.Parameters.HMP, a, num, cellNum, cell)[0][0];
+                    valueDouble = outputHydHF.ReadDataHF(Common.Enums.Parameters.HMP, a, num, cellNum, cell)[0][0];
                     if (m_model.IsSalinityOn)
                     {
                         salityArr = salinity.GetValuesHF(times[a], a, fsubset, num, cellNum, outputHF);
@@ -552,7 +552,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class CohesiveGrainShear : TotalBedShear
     {
-	    public CohesiveGrainShear(Model model) : base(model, Enums.Parameters.TAUBSED)
+	    public CohesiveGrainShear(Model model) : base(model, Common.Enums.Parameters.TAUBSED)
         {
             Name = "Cohesive Grain Shear";
             Desc = "Cohesive Grain Size Stress";
@@ -567,7 +567,7 @@ namespace EVRALIX.EFDC.Parameter
 
     public class NoncohesiveGrainShear : TotalBedShear
     {
-		public NoncohesiveGrainShear(Model model) : base(model ,Enums.Parameters.TAUBSND)
+		public NoncohesiveGrainShear(Model model) : base(model ,Common.Enums.Parameters.TAUBSND)
         {
             Name = "Non-cohesive Grain Shear";
             Desc = "Non-cohesive Grain Size Stress";
@@ -583,7 +583,7 @@ namespace EVRALIX.EFDC.Parameter
     public class WaveShearStress : TotalBedShear
     {
       
-        public WaveShearStress(Model model) : base(model, Enums.Parameters.TAUBW)
+        public WaveShearStress(Model model) : base(model, Common.Enums.Parameters.TAUBW)
         {
             Name = "Wave-induced Shear Stress";
             Desc = "Wave-induced Bed Shear Stress";
@@ -599,7 +599,7 @@ namespace EVRALIX.EFDC.Parameter
     public class CurrentShearStress : TotalBedShear
     {
      
-        public CurrentShearStress(Model model) : base(model, Enums.Parameters.TAUBC)
+        public CurrentShearStress(Model model) : base(model, Common.Enums.Parameters.TAUBC)
         {    
             Name = "Current-induced Shear Stress";
             Desc = "Current-induced Bed Shear Stress";

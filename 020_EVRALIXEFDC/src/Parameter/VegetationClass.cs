@@ -8,7 +8,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class VegetationClass : Parameter
     {    
-        public VegetationClass(Model model) : base(model, Enums.Parameters.VEG)
+        public VegetationClass(Model model) : base(model, Common.Enums.Parameters.VEG)
         {  
             Name = "Vegetation Class";
             Desc = "Vegetation Class";

@@ -12,7 +12,7 @@ namespace EVRALIX.EFDC.Parameter
     /// </summary>
     public class VegetationDensity : Parameter
     {    
-        public VegetationDensity(Model model) : base(model, Enums.Parameters.RDLPSQ)
+        public VegetationDensity(Model model) : base(model, Common.Enums.Parameters.RDLPSQ)
         { 
             Name = "Vegetation Density";
             Desc = "Vegetation Density";

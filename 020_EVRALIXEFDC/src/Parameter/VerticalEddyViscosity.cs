@@ -7,7 +7,7 @@ namespace EVRALIX.EFDC.Parameter
     public class VerticalEddyViscosity : Parameter
     {
       
-        public VerticalEddyViscosity(Model model) : base(model, Enums.Parameters.AVO)
+        public VerticalEddyViscosity(Model model) : base(model, Common.Enums.Parameters.AVO)
         {
             
             Name = "Vertical Eddy Viscosity (AVO)";

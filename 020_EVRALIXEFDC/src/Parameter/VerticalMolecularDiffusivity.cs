@@ -7,7 +7,7 @@ namespace EVRALIX.EFDC.Parameter
     public class VerticalMolecularDiffusivity : Parameter
     {
         
-        public VerticalMolecularDiffusivity(Model model) : base(model, Enums.Parameters.ABO)
+        public VerticalMolecularDiffusivity(Model model) : base(model, Common.Enums.Parameters.ABO)
         {  
             Name = "Vertical Molecular Diffusivity (ABO)";
             Desc = "Vertical Background Molecular Diffusivity";

@@ -23,7 +23,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
         /// Canopy height per cell, from each plant class's layer values scaled by its layer
         /// threshold and by layer thickness.
         /// </summary>
-        public BiotaHeight(Model model) : base(model, Enums.Parameters.BiotaHeight)
+        public BiotaHeight(Model model) : base(model, Common.Enums.Parameters.BiotaHeight)
         {
             Name= "Canopy Height";
             Desc ="Canopy Height";
@@ -211,11 +211,11 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             // are read from the saved output.
             if (timeIdx > 0)
             {
-                result = m_out.ReadData(Enums.Parameters.CellWQV, timeIdx, cellList);
+                result = m_out.ReadData(Common.Enums.Parameters.CellWQV, timeIdx, cellList);
             }
             else
             {
-                result = GetWQIC(Enums.Parameters.CellWQV, cellList);
+                result = GetWQIC(Common.Enums.Parameters.CellWQV, cellList);
             }
             return result;
         } // GetValues()
@@ -234,11 +234,11 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             savewq = IndexWQSaved(timeIdx != 0 ? 1 : 0);
             if (timeIdx > 0)
             {
-                values = m_out.ReadData(Enums.Parameters.CellWQV, timeIdx, cellList);
+                values = m_out.ReadData(Common.Enums.Parameters.CellWQV, timeIdx, cellList);
             }
             else
             {
-                values = GetWQIC(Enums.Parameters.CellWQV, cellList);
+                values = GetWQIC(Common.Enums.Parameters.CellWQV, cellList);
             }
             return values;
         } // GetCellValues()
@@ -588,7 +588,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
         /// Same layout as BiotaHeight, but the value is a count of water layers where the class is
         /// present, so it has no units.
         /// </summary>
-        public BiotaLayersPenetrated(Model model) : base(model, Enums.Parameters.BiotaLayersPenetrated)
+        public BiotaLayersPenetrated(Model model) : base(model, Common.Enums.Parameters.BiotaLayersPenetrated)
         {
             Name = "Canopy layers penetrated";
             Desc ="Canopy layers penetrated";
@@ -758,11 +758,11 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             // Index 0 comes from the initial conditions, later indices from the saved output.
             if (timeIdx > 0)
             {
-                result = m_out.ReadData(Enums.Parameters.CellWQV, timeIdx, cellList);
+                result = m_out.ReadData(Common.Enums.Parameters.CellWQV, timeIdx, cellList);
             }
             else
             {
-                result = GetWQIC(Enums.Parameters.CellWQV, cellList);
+                result = GetWQIC(Common.Enums.Parameters.CellWQV, cellList);
             }
             return result;
         } // GetValues()
@@ -781,11 +781,11 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             savewq = IndexWQSaved(timeIdx != 0 ? 1 : 0);
             if (timeIdx > 0)
             {
-                values = m_out.ReadData(Enums.Parameters.CellWQV, timeIdx, cellList);
+                values = m_out.ReadData(Common.Enums.Parameters.CellWQV, timeIdx, cellList);
             }
             else
             {
-                values = GetWQIC(Enums.Parameters.CellWQV, cellList);
+                values = GetWQIC(Common.Enums.Parameters.CellWQV, cellList);
             }
             return values;
         } // GetCellValues()

@@ -4,7 +4,7 @@ using System.Windows;
 using EVRALIX.EFDC.Input;
 using EVRALIX.Common;
 using FluentValidation;
-using Common;
+using EVRALIX.Common;
 using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.Data.InputDataModels.Sediment;
 

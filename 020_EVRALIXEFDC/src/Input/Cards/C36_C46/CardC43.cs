@@ -5,7 +5,7 @@ using EVRALIX.EFDC.Input;
 using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common;
 using FluentValidation;
-using Common;
+using EVRALIX.Common;
 using static EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.Data.InputDataModels.ChemFate;
 
