@@ -2,7 +2,6 @@ using static EVRALIX.EFDC.Constants.Enums;
 using System;
 using System.Collections.Generic;
 using Constants = EVRALIX.EFDC.Constants;
-using T3D = Grid3;
 using RASVector = OpenTK.Mathematics.Vector3d;
 using EVRALIX.Data.InputDataModels.ChemFate;
 using EVRALIX.Data.InputDataModels.WaterQuality;

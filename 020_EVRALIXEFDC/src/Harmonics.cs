@@ -1,6 +1,5 @@
 using System;
 using EVRALIX.Common;
-using Range=EVRALIX.Common.Geometry.Range;
 namespace EVRALIX.EFDC {
     /// <summary>
     /// Definition of harmonic constituent components

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Constants = EVRALIX.EFDC.Constants;
-using EVRALIXException = EVRALIX.EFDC.EVRALIXException;
 
 namespace EVRALIX.EFDC
 {

@@ -5,7 +5,6 @@ using System.Linq;
 
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
-using static EVRALIX.EFDC.InputRegisterInputData;
 
 namespace EVRALIX.EFDC
 {

@@ -2,7 +2,6 @@ using OpenTK.Mathematics;
 using System.IO;
 using static EVRALIX.EFDC.Model;
 using static EVRALIX.EFDC.Constants;
-using static EVRALIX.EFDC.SubroutinesPrefHW.CMPRES;
 
  namespace EVRALIX.EFDC;
 

@@ -11,7 +11,6 @@ using EVRALIX.Common.Enums;
 //
 namespace EVRALIX.EFDC
 {
-    using static Formulas;
     using static ArrayResize;
     using static Solver.Constants;
 

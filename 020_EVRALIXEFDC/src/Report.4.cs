@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using static EVRALIX.EFDC.Modules.BaseEcologicalStatistics;
 
 namespace EVRALIX.EFDC;
 

@@ -7,7 +7,6 @@ using System;
 
 using EVRALIX.Common;
 using EVRALIX.EFDC;
-using static EVRALIX.Common.DateTimeFuncs;
 
 using EVRALIX.Common.SystemHelpers;
 

@@ -8,7 +8,6 @@ using static System.TimeSpan;
 
 using EVRALIX.Common;
 using EVRALIX.EFDC;
-using static EVRALIX.Common.DateTimeFuncs;
 
 using EVRALIX.Common.SystemHelpers;
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 
-using static EVRALIX.EFDC.DLLWrapper.Json.Module;
 
 using EVRALIX;
 using EVRALIX.Common;

@@ -6,7 +6,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Extensions;
 using EVRALIX.EFDC.Input;
 using EVRALIX.Data.InputDataModels;
-using static EVRALIX.Common.Mop.Constants.Enums;
 
 namespace EVRALIX.EFDC.Input.Cards.C1_C17
 {

@@ -4,7 +4,6 @@ using System.IO;
 using EVRALIX.Common;
 using EVRALIX.Common.Extensions;
 using EVRALIX.EFDC.Input;
-using static EVRALIX.Common.Mop.Constants.Enums;
 
 namespace EVRALIX.EFDC.Input.Cards.C1_C17
 {
