@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using Constants = EVRALIX.Common.Core.Constants;
+using Constants = EVRALIX.EFDC.Constants;
 using EVRALIX.Common;
 
 namespace EVRALIX.EFDC.Input.Cards.C1_C17

@@ -1,4 +1,4 @@
-namespace EVRALIX.Common.Interfaces
+namespace EVRALIX.Data.Components
 {
     /// <summary>
     /// A time series of boundary or forcing data (the EFDC DataSeries).
