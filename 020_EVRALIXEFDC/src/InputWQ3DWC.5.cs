@@ -1,7 +1,6 @@
 using System;
 using System.IO;
-using Constants = Common.Constants;
-using EVRALIXException = EVRALIX.EFDC.EVRALIXException;
+using Constants = EVRALIX.EFDC.Constants;
 
 namespace EVRALIX.EFDC
 {

@@ -3,10 +3,9 @@ using System.IO;
 using System.Data;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Enums;
-using Common;
+using EVRALIX.Common;
 using EVRALIX.Common;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.Common.Utilities;
 
 namespace EVRALIX.EFDC
 {

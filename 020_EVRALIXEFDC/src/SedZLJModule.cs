@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.IO;
-using EVRALIX.Common.Extensions.Strings;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Data.Database;
 using static EVRALIX.EFDC.Constants;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Fields;
@@ -14,9 +12,8 @@ using EVRALIX.EFDC.Modules.IO;
 using EVRALIX.EFDC.Modules.IO.SedZLJ;
 using EVRALIX.EFDC.Modules.IO.Sediment;
 using EVRALIX.Data.InputDataModels;
-using Common;
+using EVRALIX.Common;
 using EVRALIX.Data.InputDataModels.Sediment;
-using EVRALIX.Data.JSON;
 using SedzljActiveDeposited = EVRALIX.Data.InputDataModels.Sediment.SedzljActiveDeposited;
 
 namespace EVRALIX.EFDC

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 
-using static EVRALIX.EFDC.DLLWrapper.Json.Module;
 
 using EVRALIX;
 using EVRALIX.Common;
@@ -12,8 +11,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
-using EVRALIX.Data.InputDataModels.Source.BoundaryConditions;
-using EVRALIX.Data.InputDataModels.WaterQuality.Export;
 using EVRALIX.EFDC.FieldData;
 
 namespace EVRALIX.EFDC.Parameter.WaterQuality
