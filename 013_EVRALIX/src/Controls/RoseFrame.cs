@@ -6,7 +6,6 @@ using System.IO;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Core;
 using EVRALIX.Data;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;

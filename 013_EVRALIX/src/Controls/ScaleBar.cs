@@ -4,7 +4,6 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
-using global::Common.UI;
 using Microsoft.Web.WebView2.Core;
 using OpenTK.WinForms;
 using ProjNet.CoordinateSystems;
