@@ -11,18 +11,13 @@ using Image = System.Drawing.Image;
 
 namespace EVRALIX.Controls
 {
-	/// <summary>
-	/// Raised after the layer control has asked its view to redraw.
-	/// </summary>
-	public delegate void EvralixEventHandler(object sender);
-
 	public class LayerControl : UserControl
 	{
 		#region  Class data
 
 		// View storage
 		protected LayerManager m_layers;
-		protected Common.OpenGL.Viewer m_viewer; // the viewer may be changed in the control
+		protected Common.OpenGL.View2D m_viewer; // the viewer may be changed in the control
 
 		// GL Context
 		GLControl m_control;
@@ -733,7 +728,7 @@ namespace EVRALIX.Controls
 			}
             return asciiID;
         }
-		public void LoadLayerFromFile(string fileName, LayerType type = LayerType.Undefined)
+		public void LoadLayerFromFile(string fileName, LayerType type = LayerType.Default)
 		{
 			Cursor = Cursors.WaitCursor;
 			string ext = Path.GetExtension(fileName).ToLower();
@@ -888,9 +883,9 @@ namespace EVRALIX.Controls
 				// open the dialog
 				if (openFileDialog1.ShowDialog() == DialogResult.OK)
 				{
-					LayerType FileType = LayerType.Undefined;
+					LayerType FileType = LayerType.Default;
 
-					// FilterIndex is 1-based. Index 1, "All Files", keeps LayerType.Undefined, and
+					// FilterIndex is 1-based. Index 1, "All Files", keeps LayerType.Default, and
 					// each later filter maps to one type passed to LoadLayerFromFile.
 					switch (openFileDialog1.FilterIndex)
 					{
