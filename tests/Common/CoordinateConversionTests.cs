@@ -49,3 +49,24 @@ namespace EVRALIX.Tests.Common
         }
     }
 }
+
+namespace EVRALIX.Tests.Common
+{
+    // The coordinate system dialog (frmProjection) offers the zone it is given: OK on a southern
+    // zone gives WGS 84 / UTM in that zone, south.
+    [TestFixture]
+    public class CoordinateSystemDialogTests
+    {
+        [Test]
+        public void OkOnASouthernZoneGivesWgs84UtmSouth()
+        {
+            using (var dlg = new frmProjection(null, -33, 0))
+            {
+                typeof(frmProjection).GetMethod("btnOK_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(dlg, new object[] { null, System.EventArgs.Empty });
+                Assert.That(dlg.DialogResult, Is.EqualTo(System.Windows.Forms.DialogResult.OK));
+                Assert.That(dlg.CoordSys.Name, Is.EqualTo("WGS 84 / UTM zone 33S"));
+            }
+        }
+    }
+}

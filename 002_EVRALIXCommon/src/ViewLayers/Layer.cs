@@ -553,6 +553,28 @@ namespace EVRALIX.Common.ViewLayers
 			SetCoordSys(coordSys, true);
 		}
 
+		/// <summary>Asks for the coordinate system the layer's coordinates are in; true when one was set.</summary>
+		public bool DefineCoordinateSystemClick()
+		{
+			using (frmProjection frm = new frmProjection(_coordSys, UtmZone))
+			{
+				if (frm.ShowDialog() != DialogResult.OK) return false;
+				SetCoordSys(frm.CoordSys, true);
+				return true;
+			}
+		}
+
+		/// <summary>Asks for a coordinate system and converts the layer's coordinates into it; true when converted.</summary>
+		public bool ConvertCoordinatesClick()
+		{
+			using (frmProjection frm = new frmProjection(_coordSys, UtmZone))
+			{
+				if (frm.ShowDialog() != DialogResult.OK) return false;
+				ConvertToCoordSys(frm.CoordSys);
+				return true;
+			}
+		}
+
 		/// <summary>Reads the .prj file beside the data file, if there is one.</summary>
 		public void LoadProjectionFile(string fileName)
 		{
