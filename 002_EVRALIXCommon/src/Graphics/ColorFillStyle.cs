@@ -9,6 +9,7 @@ namespace EVRALIX.Common.Graphics
 		None = 0,
 		SingleColor = 1,
 		Gradient = 2,
+		Blended = Gradient,
 		Range = 3,
 	}
 }

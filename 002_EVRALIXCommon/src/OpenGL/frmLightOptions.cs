@@ -189,7 +189,7 @@ public partial class frmLightOptions : Form
     private void panel1_Paint(object sender, PaintEventArgs e)
     {
         string rumbo = "NESW";
-        Graphics g = e.Graphics;
+        System.Drawing.Graphics g = e.Graphics;
         Rectangle rect = panel1.ClientRectangle;
         Font f = Font;
 

@@ -31,6 +31,8 @@ public class LayerManager : IEnumerable<object>
 	public event EventHandler<EventArgs> OnUpdateLayerControl;
 
 	public event EventHandler<EventArgs> OnPropertiesChanged;
+	/// <summary>Raised when the layer list has changed (RenumberLayers runs after every change).</summary>
+	public event EventHandler OnLayerListChanged;
 	#endregion
 	#region Variables
 	protected List<object> m_layers = new ();
@@ -332,6 +334,7 @@ public class LayerManager : IEnumerable<object>
 			if ((Layer)m_layers[i] != null)
 				((Layer)m_layers[i]).ID = i + 1;
 		}
+		OnLayerListChanged?.Invoke(this, EventArgs.Empty);
 	}
 
 	/// <summary>
