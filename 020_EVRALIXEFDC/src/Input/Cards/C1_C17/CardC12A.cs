@@ -1,10 +1,8 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using Constants = EVRALIX.Common.Core.Constants;
+using Constants = EVRALIX.EFDC.Constants;
 using EVRALIX.Common;
-using EVRALIX.Common.Core;
-using EVRALIX.Common.Log;
 
 namespace EVRALIX.EFDC.Input.Cards.C1_C17
 {
