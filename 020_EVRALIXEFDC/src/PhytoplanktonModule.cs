@@ -30,7 +30,7 @@ namespace EVRALIX.EFDC
     /// This module handles the simulation of phytoplankton growth, mortality, and interactions with other
     /// components of the water column.
     /// </summary>
-    public class PhytoplanktonModule : WCTransportModule<PhytoplanktonClass, Data.InputDataModels.Phytoplankton.Phytoplankton>, IResizable
+    public class PhytoplanktonModule : WCTransportModule<PhytoplanktonClass, EVRALIX.Data.InputDataModels.Phytoplankton.Phytoplankton>, IResizable
     {
         public int initial_flag;
         public int growth_kinetic_flag;
@@ -182,7 +182,7 @@ namespace EVRALIX.EFDC
         /// The mobility flag to count matches for. Defaults to 0 if not specified.
         /// </param>
         /// <returns>
-        /// The number of classes whose <see cref="Data.InputDataModels.Phytoplankton"/> matches the given mobility flag.
+        /// The number of classes whose <see cref="EVRALIX.Data.InputDataModels.Phytoplankton"/> matches the given mobility flag.
         /// </returns>
         public int CountMobility(int mobility_flag = 0)
         {

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;
-using Common;
+using EVRALIX.Common;
 using EVRALIX.Data;
 using EVRALIX.Common;
 using EVRALIX.Common.Numerics;

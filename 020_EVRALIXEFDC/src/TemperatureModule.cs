@@ -14,7 +14,7 @@ namespace EVRALIX.EFDC
             FileIC = "temp.inp";
             FileBC = "tser.inp";
             m_prec = 3;
-            var atemp = new Data.InputDataModels.WaterColumn.WaterColumnClass(1);
+            var atemp = new EVRALIX.Data.InputDataModels.WaterColumn.WaterColumnClass(1);
             atemp.Name = "Temperature";
             atemp.Unit = new Common.UnitConversion.UnitTemperatureCelsius();
             Classes.Add(atemp);
@@ -22,7 +22,7 @@ namespace EVRALIX.EFDC
 
         public int ActiveSubModel { get; set; }
 
-        public override Data.InputDataModels.Temperature.Temperature ControlData
+        public override EVRALIX.Data.InputDataModels.Temperature.Temperature ControlData
         {
             get { return base.ControlData; }
             set
@@ -34,7 +34,7 @@ namespace EVRALIX.EFDC
                     // data's constant initial value.
                     if (value.Classes.Count == 0)
                     {
-                        var atemp = new Data.InputDataModels.WaterColumn.WaterColumnClass(1);
+                        var atemp = new EVRALIX.Data.InputDataModels.WaterColumn.WaterColumnClass(1);
                         atemp.Name = "Temperature";
                         atemp.Unit = new Common.UnitConversion.UnitTemperatureCelsius();
                         atemp.InitialConditions.IcConstant = value.InitialConditions.IcConstant;

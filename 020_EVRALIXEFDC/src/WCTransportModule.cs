@@ -20,7 +20,6 @@ using static EVRALIX.EFDC.Constants.Enums;
 
 using FastDeepCloner;
 
-using Extensions = EVRALIX.Common.Extensions.Extensions;
 
 namespace EVRALIX.EFDC
 {

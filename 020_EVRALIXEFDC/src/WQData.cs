@@ -119,8 +119,8 @@ namespace EVRALIX.EFDC
 
 
         protected Model m_model;
-        protected EVRALIX.EFDC.Modules.WaterQualityModule wq;
-        protected EVRALIX.EFDC.Modules.PhytoplanktonModule phyto;
+        protected EVRALIX.EFDC.WaterQualityModule wq;
+        protected EVRALIX.EFDC.PhytoplanktonModule phyto;
         protected EVRALIX.EFDC.Modules.ZooplanktonModule zooph;
 
         public WQData(Model model)

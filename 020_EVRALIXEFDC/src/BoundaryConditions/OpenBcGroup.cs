@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
+using EVRALIX.Common.Repositories;
 
 namespace EVRALIX.EFDC.BoundaryConditions
 {

@@ -15,7 +15,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using FDataByKeys = System.Collections.Generic.Dictionary<EVRALIX.Common.Enums.SeriesKey, int>;
-using IBoundaryGroup = EVRALIX.Common.Repositories.IBoundaryGroup;
 using Polyline3D = EVRALIX.Common.Geometry.Polyline3D;
 
 

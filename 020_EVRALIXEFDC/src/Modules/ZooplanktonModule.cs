@@ -17,7 +17,7 @@ namespace EVRALIX.EFDC.Modules
     /// Zooplanktons as a transported water-column constituent. It also resizes per-group arrays
     /// when the model's water-quality variable count or algae count changes.
     /// </summary>
-    public class ZooplanktonModule : EVRALIX.EFDC.Modules.WCTransportModule<ZooplanktonClass, EVRALIX.Data.InputDataModels.Zooplankton.Zooplankton>, IResizableWithKind
+    public class ZooplanktonModule : EVRALIX.EFDC.WCTransportModule<ZooplanktonClass, EVRALIX.Data.InputDataModels.Zooplankton.Zooplankton>, IResizableWithKind
     {
         #region Constantants
 

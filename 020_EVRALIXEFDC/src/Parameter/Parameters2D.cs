@@ -338,13 +338,13 @@ namespace EVRALIX.EFDC.Parameter
         {
             Dictionary<int, int> counts = new Dictionary<int, int>();
 
-            if (decomp.Method == Data.InputDataModels.Decomposition.DecompositionMethod.DomainCut)
+            if (decomp.Method == EVRALIX.Data.InputDataModels.Decomposition.DecompositionMethod.DomainCut)
             {
                 // A domain cut without subdomain definitions yields null. An empty list yields an
                 // empty map, and every cell then reads NaN.
                 if (decomp.Cut == null || decomp.Cut.Subdomains == null)
                     return null;
-                foreach (Data.InputDataModels.Decomposition.CutSubDomain sub in decomp.Cut.Subdomains)
+                foreach (EVRALIX.Data.InputDataModels.Decomposition.CutSubDomain sub in decomp.Cut.Subdomains)
                 {
                     if (sub == null) continue;
                     // Assigning through the indexer means a repeated subdomain Id overwrites the

@@ -150,7 +150,7 @@ namespace EVRALIX.EFDC.Parameter
                 // Input POC is used directly. Otherwise POC is built from suspended sediment times
                 // its POC fraction: one class when sedClassOpt > 0, the sum when it is 0, and the
                 // sum divided by NSNDA when it is negative.
-                if(wcMat.Representation == Data.InputDataModels.ChemFate.PocRepresentation.Input)
+                if(wcMat.Representation == EVRALIX.Data.InputDataModels.ChemFate.PocRepresentation.Input)
                 {
                     CPOC = wcMat.ValueAt(L, K); // POC in layer
                 }
@@ -230,7 +230,7 @@ namespace EVRALIX.EFDC.Parameter
             // With simulated POC this writes into the model's shared PocWater grid. The cell layer
             // is zeroed here and then rebuilt from sediment times fraction in the loops below, so
             // the reset must come first.
-            if(wcMat.Representation == Data.InputDataModels.ChemFate.PocRepresentation.Simulated)
+            if(wcMat.Representation == EVRALIX.Data.InputDataModels.ChemFate.PocRepresentation.Simulated)
                 ocOpts.PocWater.Data[L][K] = 0; // Reset
 
             double PRAT, PCKT;
@@ -239,7 +239,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 QPSS = sxdWC[sedClassOpt][cellIdx][K];
                 PCKT = QPSS * ValueAt(wcMat.Fraction, sedClassOpt);
-                if (wcMat.Representation == Data.InputDataModels.ChemFate.PocRepresentation.Simulated)
+                if (wcMat.Representation == EVRALIX.Data.InputDataModels.ChemFate.PocRepresentation.Simulated)
                     ocOpts.PocWater.Data[L][K] += (float)PCKT;
 
                 // A negative water-column coefficient means the per-cell value from TOXPARW is
@@ -272,7 +272,7 @@ namespace EVRALIX.EFDC.Parameter
                     // order follows sxdWC.
                     QPSS = sxdWC[i][cellIdx][K];
                     PCKT = QPSS * PQAS[i];
-                    if (wcMat.Representation == Data.InputDataModels.ChemFate.PocRepresentation.Simulated)
+                    if (wcMat.Representation == EVRALIX.Data.InputDataModels.ChemFate.PocRepresentation.Simulated)
                         ocOpts.PocWater.Data[L][K] += (float)PCKT;
 
                     PRAT = PAAS[i] < 0 ? PTAS[i] : PAAS[i];
@@ -395,7 +395,7 @@ namespace EVRALIX.EFDC.Parameter
         private double InputPocConcentration(int L, int k)
         {
             var opts = m_model.ChemFate.ControlData.OrganicCarbonOptions;
-            return opts.PocWater.Representation == Data.InputDataModels.ChemFate.PocRepresentation.Input
+            return opts.PocWater.Representation == EVRALIX.Data.InputDataModels.ChemFate.PocRepresentation.Input
                 ? opts.PocWater.ValueAt(L, k)
                 : 0f;
         }

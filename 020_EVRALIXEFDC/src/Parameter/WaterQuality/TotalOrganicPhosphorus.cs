@@ -214,7 +214,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
         /// state. A reader opened here is closed before returning, so callers can hold one open
         /// across many calls.
         /// </summary>
-        public override float[][] GetValuesHF(double time, int timeIdx, int isub, int nPts, int iPt, Output.Output outputHF, EVRALIX.EFDC.Cell cell = null)
+        public override float[][] GetValuesHF(double time, int timeIdx, int isub, int nPts, int iPt, Output outputHF, EVRALIX.EFDC.Cell cell = null)
         {
             string fileName = GetFileNameHF(isub);
             if (System.IO.File.Exists(fileName) == false)
@@ -262,7 +262,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
         /// Single-cell form of GetValues103, returning [1][m_NK]. cell must not be null: its KL
         /// bounds the layer loop and its ID selects the initial-condition cell.
         /// </summary>
-        public float[][] GetValuesHF10300(double time, int timeIdx, int nPts, int iPt, EVRALIX.EFDC.Output.Output outputHF, EVRALIX.EFDC.Cell cell = null)
+        public float[][] GetValuesHF10300(double time, int timeIdx, int nPts, int iPt, EVRALIX.EFDC.Output outputHF, EVRALIX.EFDC.Cell cell = null)
         {
             WaterQualityModule wqModule = m_model.WQModule;
             float[][] varQuery = null;
@@ -337,7 +337,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
         /// Single-cell form of GetValues102, with the same slot roles: 0..2 scaled, 3..5 added, 6
         /// used only for the ratio. cell must not be null.
         /// </summary>
-        public float[][] GetValuesHF102(double time, int timeIdx, int nPts, int iPt, EVRALIX.EFDC.Output.Output outputHF, EVRALIX.EFDC.Cell cell = null)
+        public float[][] GetValuesHF102(double time, int timeIdx, int nPts, int iPt, EVRALIX.EFDC.Output outputHF, EVRALIX.EFDC.Cell cell = null)
         {
             WaterQualityModule wqModule = m_model.WQModule;
             float[][] varQuery = null;

@@ -200,7 +200,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
         /// Returns null when the file for isub is missing. A reader opened here is closed again
         /// before returning, while one passed in keeps its state.
         /// </summary>
-        public override float[][] GetValuesHF(double time, int timeIdx, int isub, int nPts, int iPt, Output.Output outputHF, EVRALIX.EFDC.Cell cell = null)
+        public override float[][] GetValuesHF(double time, int timeIdx, int isub, int nPts, int iPt, Output outputHF, EVRALIX.EFDC.Cell cell = null)
         {
             string fileName = GetFileNameHF(isub);
             if (System.IO.File.Exists(fileName) == false)
@@ -238,7 +238,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
         /// Single-cell form of GetValues103, returning [1][m_NK]. cell must not be null, since its
         /// KL and ID are both used.
         /// </summary>
-        public float[][] GetValuesHF10300(double time, int timeIdx, int nPts, int iPt, EVRALIX.EFDC.Output.Output outputHF, EVRALIX.EFDC.Cell cell = null)
+        public float[][] GetValuesHF10300(double time, int timeIdx, int nPts, int iPt, EVRALIX.EFDC.Output outputHF, EVRALIX.EFDC.Cell cell = null)
         {
             WaterQualityModule wqModule = m_model.WQModule;
             float[][] varQuery = null;
@@ -312,7 +312,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
         /// Single-cell form of GetValues102: data[0..2] are scaled, and data[3..6] are added,
         /// including the ratio slot.
         /// </summary>
-        public float[][] GetValuesHF102(double time, int timeIdx, int nPts, int iPt, EVRALIX.EFDC.Output.Output outputHF, EVRALIX.EFDC.Cell cell = null)
+        public float[][] GetValuesHF102(double time, int timeIdx, int nPts, int iPt, EVRALIX.EFDC.Output outputHF, EVRALIX.EFDC.Cell cell = null)
         {
 
             WaterQualityModule wqModule = m_model.WQModule;
