@@ -144,6 +144,14 @@ namespace EVRALIX.EFDC.Modules
         }
 
         /// <summary>
+        /// The IEfdcModule hook: the IC arrays take the bed and class sizes, so SedimentBed and
+        /// SedimentModule size them through ResizeBedICArrays and ResizeWCICArrays.
+        /// </summary>
+        public void ResizeArrays()
+        {
+        }
+
+        /// <summary>
         /// Resize bed IC arrays (absorbed from SedimentBase).
         /// </summary>
         public void ResizeBedICArrays(int LC, int KB, int NSXD)

@@ -132,7 +132,7 @@ namespace EVRALIX.EFDC.Parameter
         /// <summary>
         /// Returns NaN when the high-frequency output has no value at this point.
         /// </summary>
-        public override float GetPlanViewValuesHF(double time, int timeIdx, FieldData.FieldRequest lyrOpts, int isub, int nPts, int iPt, Output outputHF, EVRALIX.Spatial.GIS.Cell cell)
+        public override float GetPlanViewValuesHF(double time, int timeIdx, FieldData.FieldRequest lyrOpts, int isub, int nPts, int iPt, Output outputHF, Cell cell)
         {
             float[][] value = outputHF.ReadDataHF(Parameters.BottomElevation, timeIdx, nPts, iPt, cell);
             if (value == null) return float.NaN;
