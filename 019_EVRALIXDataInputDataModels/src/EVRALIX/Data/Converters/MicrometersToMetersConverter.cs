@@ -5,8 +5,8 @@ using Newtonsoft.Json;
 namespace EVRALIX.Data.Converters
 {
   /// <summary>
-  /// The file holds the value in micrometers and the model in meters: reading divides by 1e6,
-  /// writing multiplies by 1e6 (e.g. 125 µm in the file is 0.000125 m in the model).
+  /// The model holds the value in micrometers and the file in meters: writing divides by 1e6,
+  /// reading multiplies by 1e6 (e.g. a 250 µm grain is written as 0.00025).
   /// </summary>
   public class MicrometersToMetersConverter : JsonConverter
   {
@@ -21,15 +21,14 @@ namespace EVRALIX.Data.Converters
     {
       if (reader.TokenType == JsonToken.Null)
         return Convert.ChangeType(0, objectType);
-      var micrometers = Convert.ToDouble(reader.Value, CultureInfo.InvariantCulture);
-      return Convert.ChangeType(micrometers / MicrometersPerMeter, objectType);
+      // Rounded to 10 significant digits so that 0.00025 m reads as 250, not 249.99999999999997.
+      var micrometers = Convert.ToDouble(reader.Value, CultureInfo.InvariantCulture) * MicrometersPerMeter;
+      return Convert.ChangeType(double.Parse(micrometers.ToString("G10", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture), objectType);
     }
 
     public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
     {
-      // Rounded to 10 significant digits so that 0.000125 m is written as 125, not 124.99999999999999.
-      var micrometers = Convert.ToDouble(value, CultureInfo.InvariantCulture) * MicrometersPerMeter;
-      writer.WriteValue(double.Parse(micrometers.ToString("G10", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture));
+      writer.WriteValue(Convert.ToDouble(value, CultureInfo.InvariantCulture) / MicrometersPerMeter);
     }
   }
 }
