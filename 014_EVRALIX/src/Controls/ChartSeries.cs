@@ -319,7 +319,7 @@ namespace EVRALIX.Controls
 
         public void SetBounds(float x1, float y1, float x2, float y2)
         {
-            m_rect = Utilities.RectangleF(x1, y1, x2, y2);
+            m_rect = GeometryHelpers.RectangleF(x1, y1, x2, y2);
         }
 
         /// <summary>
