@@ -12,6 +12,7 @@ using EVRALIX.Common.Mapping;
 using EVRALIX.EFDC;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
+using Projection = EVRALIX.Common.Mapping.Projection;
 
 namespace EVRALIX
 {
