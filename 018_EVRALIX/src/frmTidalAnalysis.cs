@@ -1134,7 +1134,6 @@ namespace EVRALIX
             // 
             // dgvTides
             // 
-            this.dgvTides.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.DisplayedCells;
             this.dgvTides.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dgvTides.Columns.AddRange(new DataGridViewColumn[] {
             this.ColName,
@@ -1145,6 +1144,7 @@ namespace EVRALIX
             this.ColSeconds,
             this.ColAmp,
             this.ColPha});
+            this.dgvTides.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.DisplayedCells;
             this.dgvTides.Dock = DockStyle.Fill;
             this.dgvTides.Location = new Point(4, 19);
             this.dgvTides.Margin = new Padding(4, 3, 4, 3);
