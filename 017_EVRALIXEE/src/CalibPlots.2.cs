@@ -3,7 +3,7 @@ using EVRALIX.EFDC;
 using EVRALIX.Common.SystemHelpers;
 namespace EVRALIX.EE 
 {
-    public class CalibPlots
+    public partial class CalibPlots
     {
         public static void PlotCalibrationSeries(Form parent, Model model, ToolStripMenuItem item, IODiagnostic diag)
         {            

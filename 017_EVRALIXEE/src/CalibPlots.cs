@@ -16,7 +16,7 @@ namespace EVRALIX.EE
     /// <summary>
     /// A class to run the calibration plot commands of the main menu
     /// </summary>
-    public class CalibPlots
+    public partial class CalibPlots
     {
         /// <summary>
         /// Main Execuction method for producing plots and running plotter commands

@@ -13,7 +13,7 @@ namespace EVRALIX.EE
     /// references held by boundary groups and cells. A reference of 0 means the cell or group uses
     /// no series.
     /// </summary>
-    public class EE_Boundary
+    public partial class EE_Boundary
     {
         /// <summary>
         /// Removes every flow series that a cell of this flow group points to through IQSERQ. It

@@ -34,7 +34,7 @@ namespace EVRALIX.EE
     /// Static helpers that fill an EFDCChart with boundary-condition series and open plot windows.
     /// Times are in days.
     /// </summary>
-    public class EE_Boundary
+    public partial class EE_Boundary
     {
         /// <summary>
         /// Adds constituent series in a fixed order: salinity, temperature, tracer, contaminant,

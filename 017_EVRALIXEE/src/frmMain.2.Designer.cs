@@ -81,6 +81,7 @@ namespace EVRALIX.EE
             fluxExtractionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             dataExtractionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             mnuModelMassBalance = new System.Windows.Forms.ToolStripMenuItem();
+            mnuModelStatistics = new System.Windows.Forms.ToolStripMenuItem();
             mnuWaterBalance = new System.Windows.Forms.ToolStripMenuItem();
             mnuMassLoading = new System.Windows.Forms.ToolStripMenuItem();
             mnuDownloadData = new System.Windows.Forms.ToolStripMenuItem();
@@ -96,6 +97,7 @@ namespace EVRALIX.EE
             mnuCVLGrid = new System.Windows.Forms.ToolStripMenuItem();
             toolStripSeparator9 = new System.Windows.Forms.ToolStripSeparator();
             conversionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            mnuConversionUtility = new System.Windows.Forms.ToolStripMenuItem();
             mnuUnitConversion = new System.Windows.Forms.ToolStripMenuItem();
             mnuCoordinateConversion = new System.Windows.Forms.ToolStripMenuItem();
             mnuCoordFileConvert = new System.Windows.Forms.ToolStripMenuItem();
@@ -711,7 +713,7 @@ namespace EVRALIX.EE
             // 
             // toolsToolStripMenuItem
             // 
-            toolsToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { editInputFilesToolStripMenuItem, toolStripMenuItem30, mnuToolNewBlankPlot, fluxExtractionToolStripMenuItem, dataExtractionToolStripMenuItem, mnuModelMassBalance, mnuWaterBalance, mnuMassLoading, mnuDownloadData, mnuToolTimeStep, mnuTimeStepStatistics, taylorDiagramToolStripMenuItem, mnuConvertTVF, mnuExportNetCDF, mnuTecplot, toolStripMenuItem32, mnuCVLGrid, toolStripSeparator9, conversionToolStripMenuItem, mnuImageGeoreference, mnuGenDEM, mnuColorRampEditor, toolStripMenuItem7, optionsToolStripMenuItem, toolBarsToolStripMenuItem });
+            toolsToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { editInputFilesToolStripMenuItem, toolStripMenuItem30, mnuToolNewBlankPlot, fluxExtractionToolStripMenuItem, dataExtractionToolStripMenuItem, mnuModelMassBalance, mnuModelStatistics, mnuWaterBalance, mnuMassLoading, mnuDownloadData, mnuToolTimeStep, mnuTimeStepStatistics, taylorDiagramToolStripMenuItem, mnuConvertTVF, mnuExportNetCDF, mnuTecplot, toolStripMenuItem32, mnuCVLGrid, toolStripSeparator9, conversionToolStripMenuItem, mnuImageGeoreference, mnuGenDEM, mnuColorRampEditor, toolStripMenuItem7, optionsToolStripMenuItem, toolBarsToolStripMenuItem });
             toolsToolStripMenuItem.Name = "toolsToolStripMenuItem";
             toolsToolStripMenuItem.Size = new System.Drawing.Size(46, 20);
             toolsToolStripMenuItem.Text = "&Tools";
@@ -829,6 +831,13 @@ namespace EVRALIX.EE
             mnuModelMassBalance.Text = "Mass Balance";
             mnuModelMassBalance.Click += mnuMassBalance_Click;
             // 
+            // mnuModelStatistics
+            // 
+            mnuModelStatistics.Name = "mnuModelStatistics";
+            mnuModelStatistics.Size = new System.Drawing.Size(225, 22);
+            mnuModelStatistics.Text = "Model Statistics";
+            mnuModelStatistics.Click += mnuModelStatistics_Click;
+            // 
             // mnuWaterBalance
             // 
             mnuWaterBalance.Image = (System.Drawing.Image)resources.GetObject("mnuWaterBalance.Image");
@@ -935,10 +944,17 @@ namespace EVRALIX.EE
             // 
             // conversionToolStripMenuItem
             // 
-            conversionToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { mnuUnitConversion, mnuCoordinateConversion, mnuCoordFileConvert, mnuDateConversion });
+            conversionToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { mnuConversionUtility, mnuUnitConversion, mnuCoordinateConversion, mnuCoordFileConvert, mnuDateConversion });
             conversionToolStripMenuItem.Name = "conversionToolStripMenuItem";
             conversionToolStripMenuItem.Size = new System.Drawing.Size(229, 26);
             conversionToolStripMenuItem.Text = "Conversion";
+            // 
+            // mnuConversionUtility
+            // 
+            mnuConversionUtility.Name = "mnuConversionUtility";
+            mnuConversionUtility.Size = new System.Drawing.Size(288, 22);
+            mnuConversionUtility.Text = "Conversion Utility";
+            mnuConversionUtility.Click += mnuConversionUtility_Click;
             // 
             // mnuUnitConversion
             // 

@@ -114,7 +114,7 @@ namespace EVRALIX.EE
                 (mnuModelGenerateReport,    "report"),
                 (mnuModelShowActive,        "show-active-cells"),
                 (exportBitmapToolStripMenuItem, "export-image"),
-                (exportAnimationToolStripMenuItem, "play"),
+                (exportAVIToolStripMenuItem, "play"),
                 (editInputFilesToolStripMenuItem, "edit-input-file"),
                 (conversionToolStripMenuItem,   "calculator"),
                 (mnuCoordinateConversion,       "globe"),
