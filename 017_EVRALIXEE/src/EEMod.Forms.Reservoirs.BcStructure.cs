@@ -4,10 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.EFDC.Boundary;
-using EVRALIX.EFDC.Edit;
-using EVRALIX.EFDC.Table;
-using EVRALIX.FORMS.Forms;
-using EVRALIX.Utilities.Forms.Forms;
 using EVRALIX.EFDC;
 using System.ComponentModel;
 

@@ -1,9 +1,7 @@
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Controls;
-using EVRALIX.EE.Legacy;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.ModelControl;
 using EVRALIX.EFDC.Parameter;
 using OpenTK.Mathematics;
 using System;

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using EEChart;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.Components;
-using EVRALIX.EE.Rendering;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.BoundaryConditions.HydStructureGroup;
 using EVRALIX.EFDC.BoundaryConditions.Open;
 using Sentry;
 using static EVRALIX.EFDC.Constants;
@@ -26,7 +23,6 @@ using EVRALIX.Data.InputDataModels.Temperature;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.EFDC.Calculators;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.ModelResults;
 
 namespace EVRALIX.EE
 {

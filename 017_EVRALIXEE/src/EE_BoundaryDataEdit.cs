@@ -8,17 +8,12 @@ namespace EVRALIX.EE
     using System.Linq;
     using System.Windows.Forms;
     using EVRALIX.Common;
-    using EVRALIX.Common.Data;
     using EVRALIX.Common.Helpers;
     using EVRALIX.Common.Numerics;
     using EVRALIX.Common.SystemHelpers;
-    using EVRALIX.Common.UserProfiles;
     using EVRALIX.EFDC;
     using EVRALIX.EFDC.BoundaryConditions;
     using EVRALIX.Visualization;
-    using EVRALIX.Visualization.Legend;
-    using EVRALIX.Visualization.AddInsCode;
-    using EVRALIX.EE.Attributes;
 
     public class EE_BoundaryDataEdit
     {

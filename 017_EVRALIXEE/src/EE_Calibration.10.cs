@@ -9,7 +9,6 @@ using EVRALIX.Common.Utilities;
 using EVRALIX.Controls;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EE
 {

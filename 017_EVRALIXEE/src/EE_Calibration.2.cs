@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using EVRALIX.EFDC;
 using System.Linq;
-using EVRALIX.EFDC.UI;
 using EVRALIX.Common.Enums;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Common.UnitConversion;

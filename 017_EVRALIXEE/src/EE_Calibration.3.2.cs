@@ -10,19 +10,13 @@ namespace EVRALIX.EE
 {
     using System.Collections.Generic;
     using System.Linq;
-    using EEChart;
     using EFDC;
-    using EVRALIX.Controls.Utility;
     using EFDC.Output;
     using System.Windows.Forms;
     using System;
     using Common;
-    using Common.SystemHelpers;
     using System.IO;
-    using Common.UnitConversion;
     using System.Drawing;
-    using Common.Graphics;
-    using Common.Geometry;
     using EFDC.Parameter;
 
     /// <summary>

@@ -1,7 +1,6 @@
 using EVRALIX;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
-using EVRALIX.Visualization.Core;
 using MongoDB.Bson;
 using Newtonsoft.Json;
 using Sentry;
@@ -11,8 +10,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using EVRALIX.Common.SystemHelpers.Abstractions;
-using EVRALIX.Common.Utilities.Extensions;
 using EVRALIX.Common;
 
 

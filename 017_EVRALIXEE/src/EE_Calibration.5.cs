@@ -15,7 +15,6 @@ using EVRALIX.Common.Numerics;
 using EVRALIX.Common.Transformation;
 using EVRALIX.Common.Enums;
 using EVRALIX.Controls;
-using EVRALIX.Visualization.Core;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.EFDC.FieldData;
 

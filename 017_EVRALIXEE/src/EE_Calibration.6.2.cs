@@ -1,14 +1,10 @@
 using EVRALIX.EE;
 using EVRALIX.Common;
-using EVRALIX.Common.MathTool;
 using EVRALIX.Common.Numerical;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Controls;
-using EVRALIX.ChartLib;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.ES;
-using EVRALIX.ES.Functions;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

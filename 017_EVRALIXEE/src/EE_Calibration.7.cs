@@ -1,10 +1,8 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Configuration;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.DataNamespace;
 using EVRALIX.EFDC;
 using EVRALIX.EEChart;
 using System;

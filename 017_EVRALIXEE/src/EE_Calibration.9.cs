@@ -10,9 +10,7 @@ using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using HtmlAgilityPack;
-using EVRALIX.Common.EVRALIXWindows;
 using EVRALIX;
-using EFDC_Explorer;
 using Font = System.Drawing.Font;
 
 namespace EVRALIX.EE

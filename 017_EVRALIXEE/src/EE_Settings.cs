@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using EVRALIX.Common;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Streamflow;
 
 namespace EVRALIX.EE
 {

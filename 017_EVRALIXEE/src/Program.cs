@@ -11,7 +11,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Utilities;
 using WinFormsDataViewFactory = Common.Windows.DataView.WinFormsDataViewFactory;
 using EVRALIX.EFDC;
-using EVRALIX.Common.IO;
 using Sentry;
 
 namespace EVRALIX.EE

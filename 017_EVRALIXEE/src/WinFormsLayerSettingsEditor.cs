@@ -13,7 +13,6 @@ using EVRALIX.EFDC;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.EFDC.ViewLayers;
 using EVRALIX.EE;
-using EVRALIX.EE.Export;
 using EVRALIX.Visualization.Contouring;
 
 namespace EVRALIX.EE

@@ -12,7 +12,6 @@ using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.InputDataModels.Parameters;
 using EVRALIX.Data.InputDataModels.Constituents;
 using Common;
-using Common.Charting;
 using Common.TimeSeries;
 using EVRALIX.Data.InputDataModels;
 using Color = System.Drawing.Color;

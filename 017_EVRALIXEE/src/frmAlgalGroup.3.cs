@@ -2,7 +2,6 @@ using EVRALIX.Common.Extensions;
 using EVRALIX.Data.InputDataModels;
 using System;
 using System.Windows.Forms;
-using EFDC_Explorer;
 
 namespace EVRALIX.EE
 {

@@ -3,10 +3,8 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EE.Errors;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.Graphics;
 
 namespace EVRALIX.EE
 {

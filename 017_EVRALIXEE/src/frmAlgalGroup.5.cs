@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Common.Windows.DataView;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Data.InputDataModels.BiologicalGroups.Benthic;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.InputDataModels.Tracers;
 using EVRALIX.Data.InputDataModels.WaterQuality;

@@ -7,27 +7,20 @@ using System.Linq;
 
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Extensions.Strings;
 using EVRALIX.Common.Graphics;
-using EVRALIX.Common.HtmlHelp;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.Repositories;
-using EVRALIX.Common.Utils.Extensions;
-using EVRALIX.Configuration;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.InputDataModels.Tracers;
 using EVRALIX.Data.InputDataModels.WaterQuality;
-using EVRALIX.Data.Presenter;
 using EVRALIX.Data.Utilities;
-using EVRALIX.Data.Utilities.Programs;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Modules;
 
 using EVRALIX.Visualization.Hosting.WinForms;
 using EVRALIX.Visualization.Layers;
 
-using ModelCalibrator.Calibrate.EFDC;
 
 using Common.Windows.DataView;
 using EVRALIX.EE.Properties;
@@ -40,7 +33,6 @@ using EVRALIX.EE.Properties;
 namespace EVRALIX.EE
 {
     using EVRALIX.Common.Repositories;
-    using EVRALIX.Visualization.Business;
 
     public partial class frmAlgalGroup : frmBase
     {

@@ -4,7 +4,6 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.Data.Interfaces;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using System.Collections.Generic;

@@ -7,15 +7,12 @@ using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.Forms;
 
-using EVRALIX.Common.DataTypes;
 
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 
 using EVRALIX.EE;
-using EVRALIX.EE.UI;
 
 namespace EVRALIX.EE
 {

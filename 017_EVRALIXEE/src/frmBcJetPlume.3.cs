@@ -7,7 +7,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Controls;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
-using EVRALIX.EE.UserControls;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 

@@ -14,8 +14,6 @@ using Cell = EVRALIX.EFDC.Cell;
 using Constants = EVRALIX.EFDC.Constants;
 using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
-using EVRALIX.Controls.Buttons;
-using EVRALIX.Data.Boundaries;
 
 #endregion
 

@@ -5,14 +5,10 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using EVRALIX.Common;
-using EVRALIX.Common.MetaData;
-using EVRALIX.Common.SharedUtilities;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EE_Common;
 using EVRALIX.EE_General;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.DataSet_Extensions;
 using OpenTK.Mathematics;
 
 #endregion

@@ -1,6 +1,3 @@
-using EVRALIX.EE.Controls.Map;
-using EVRALIX.EE.EditControls;
-using EVRALIX.Win.Controls;
 using System;
 
 namespace EVRALIX.EE

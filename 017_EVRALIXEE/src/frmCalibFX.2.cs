@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common;
-using EVRALIX.Common.CustomForms;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Properties;
 using EVRALIX.Common.SystemHelpers;

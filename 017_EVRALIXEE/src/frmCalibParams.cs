@@ -4,7 +4,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels;
-using EVRALIX.EE.Rendering;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Parameter;

@@ -8,7 +8,6 @@ using EVRALIX.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.EventHandlers;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
@@ -17,8 +16,6 @@ using EVRALIX.Common.Mapping;
 using EVRALIX.Common.Geometry;
 using EVRALIX.EFDC.Enums;
 using EVRALIX.Interfaces;
-using EVRALIX.Controls.GridPlus;
-using EVRALIX.Controls.GridPlus.Items;
 using EVRALIX.Visualization.Layers;
 
 namespace EVRALIX.EE

@@ -3,18 +3,12 @@ using System.Drawing.Drawing2D;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using EVRALIX.Common;
-using EVRALIX.DatabaseProvider;
-using EVRALIX.EE.CSTypes;
 using EVRALIX.Interfaces;
-using EVRALIX.Utils;
 using EVRALIX.Visualization;
-using EVRALIX.Visualization.Elements;
-using EVRALIX.Visualization.Elements.VectorLayers;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Styles;
 using EVRALIXChart;
-using EED.UI;
 using EFDC;
 
 

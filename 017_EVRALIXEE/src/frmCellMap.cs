@@ -9,7 +9,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.Windows;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.OpenGL;
-using EVRALIX.Data.StudyProperties;
 
 using EfdcModel = EVRALIX.EFDC.Model;
 

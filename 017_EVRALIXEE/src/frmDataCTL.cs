@@ -18,7 +18,6 @@ using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions.IO.HydraulicStructure;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.Common.Geometry;
 using DataGridViewCell = System.Windows.Forms.DataGridViewCell;
 using DataGridViewColumn = System.Windows.Forms.DataGridViewColumn;

@@ -7,8 +7,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using EVRALIX.EE.NRCS_Map;
-using EVRALIX.EE.Release;
 using EVRALIX.EE.Properties;
 using EVRALIX.Common.Constants;
 using EVRALIX.EFDC;

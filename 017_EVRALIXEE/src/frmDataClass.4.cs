@@ -7,14 +7,11 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.UnitConversion;
 
-using EVRALIX.ComponentLibrary;
 
 using EVRALIX.Controls;
-using EVRALIX.Export;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Locations;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Properties;
 

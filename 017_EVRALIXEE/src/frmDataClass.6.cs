@@ -5,7 +5,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.CSTM;
 using EVRALIX.EFDC.Parameter;
 using WatermarkTextBox = EVRALIX.Common.WatermarkTextBox;
 

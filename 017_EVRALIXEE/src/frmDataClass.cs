@@ -8,16 +8,11 @@ using EVRALIX.EE;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Parameter;
 using Sentry;
-using EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.EFDC;
 using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EE.Dialogs;
 using System.Linq;
-using EVRALIX.EE.Configurations.Controls;
-using EVRALIX.EE.Configurations.WrappedControls.GridPlusControls;
-using EVRALIX.EEControls;
 
 namespace EVRALIX.EE
 {

@@ -12,7 +12,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Constants;
-using EVRALIX.EFDC.DataFileSupport;
 using EVRALIX.Common.Graphics;
 
 namespace EVRALIX.EE

@@ -1,5 +1,4 @@
 using EVRALIX.Common.Enums;
-using EVRALIX.Data.InputDataModels.BoundaryConditions.BoundaryCommon;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.Data.InputDataModels.RunControl;
 

@@ -1,6 +1,4 @@
 using EVRALIX.EFDC;
-using EVRALIX.EE.Controls;
-using EVRALIX.EE.Rendering;
 using EVRALIX.Common;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.Graphics;
@@ -12,7 +10,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using EVRALIX.Common.Enums.Enum_Parameters;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Common.Enums;
 

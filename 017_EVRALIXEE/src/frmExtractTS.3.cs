@@ -1,16 +1,8 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Extensions.Control;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.Utility;
-using EVRALIX.EE.Utility;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Controls;
-using EVRALIX.EFDC.Diagenesis;
-using EVRALIX.EFDC.IO;
 using EVRALIX.EFDC.Utilities;
-using EVRALIX.HydroChart;
-using ProjNET.CoordinateSystems;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

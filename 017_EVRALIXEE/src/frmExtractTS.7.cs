@@ -2,7 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Controls;
-using EVRALIX.Controls.NetControls;
 using EVRALIX.EFDC;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EVRALIXChart;
 using EVRALIX.EE;
-using EVRALIX.Themes;
 
 namespace EVRALIX.EE
 {

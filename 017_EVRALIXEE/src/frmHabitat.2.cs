@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using System.IO;
 using EVRALIX.Common;
 using EVRALIX.EFDC;
-using EVRALIX.Data.Core;
 using EVRALIX.Visualization;
-using EVRALIX.Visualization.OxyPlot;
 using EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EE

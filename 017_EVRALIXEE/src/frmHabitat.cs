@@ -5,16 +5,12 @@ using System.Collections.Generic;
 
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Enums;
-using EVRALIX.EFDC.Modules.Sediment.Services;
 using EVRALIX.EFDC.Parameter.WaterQuality;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.Common.ViewLayers.SourceData;
-using EVRALIX.Common.SourceData.Shapefiles;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Style;
 namespace EVRALIX.EE
 {
     public partial class frmHabitat : frmBase

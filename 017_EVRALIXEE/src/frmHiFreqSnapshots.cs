@@ -2,7 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Constants.Enums;
 using EVRALIX.Data.InputDataModels.Linkages;
 using Sentry;
 using System;

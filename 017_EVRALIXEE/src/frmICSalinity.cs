@@ -11,8 +11,6 @@ using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Extensions;
-using EVRALIX.EE.Visualization;
 
 namespace EVRALIX.EE
 {

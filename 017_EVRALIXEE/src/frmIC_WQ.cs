@@ -2,7 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EE_General;
 using EVRALIX.EFDC.Parameter.WaterQuality;
-using EVRALIX.EFDC.Pollutant;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

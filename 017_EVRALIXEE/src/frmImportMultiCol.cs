@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
-using System.Reflection.Metadata;
 using System.ComponentModel;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.Controls;

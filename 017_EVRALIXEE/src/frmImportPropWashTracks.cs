@@ -4,7 +4,6 @@ using System.IO;
 using EVRALIX.EFDC;
 using EVRALIX.Common;
 using System.Collections.Generic;
-using EVRALIX.Common.Functions;
 using EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EE

@@ -6,10 +6,8 @@ using System.Windows.Forms;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Modules;
 using EVRALIX.EFDC.Modules.IO;
-using EVRALIX.Visualization.Maps;
 using System.Data;
 using EVRALIX.Common.SystemHelpers;
-using Wrapper;
 using EVRALIX.Common.Graphics;
 
 namespace EVRALIX.EE

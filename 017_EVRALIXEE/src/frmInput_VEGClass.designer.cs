@@ -8,8 +8,6 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Modules.IO;
-using EVRALIX.EFDC.Constants.Enums;
-using EVRALIX.EFDC.ModelModules.HydrodynamicInput;
 using EVRALIX.Data.InputDataModels.Hydrodynamics;
 using EVRALIX.Data.Components;
 

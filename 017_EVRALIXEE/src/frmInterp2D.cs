@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using System.IO;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
-using EVRALIX.Common.Sets;
-using EVRALIX.Plots;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.Numerical;
 

@@ -13,7 +13,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EE;
 using EVRALIX.EE_General;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Core;
 using EVRALIX.EFDC.BoundaryConditions;
 
 

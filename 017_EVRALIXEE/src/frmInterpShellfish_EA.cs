@@ -5,7 +5,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EE_General;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.EfdcProjectType;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -12,7 +12,6 @@ using EVRALIX.EE.Properties;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.EFDC.ViewLayers;
-using EVRALIX.EFDC.Visualization;
 
 namespace EVRALIX.EE
 {

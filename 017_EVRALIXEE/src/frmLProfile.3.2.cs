@@ -4,11 +4,8 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common;
-using EVRALIX.SettingsMgr;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.Document;
-using EVRALIX.Chart;
  
 
 namespace EVRALIX.EE

@@ -1,16 +1,11 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Expressions;
-using EVRALIX.Common.Models;
-using EVRALIX.Common.VectorData;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EE;
 using EVRALIX.EEChart;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.EFDC.VectorData;
-using EVRALIX.UICommon.Dialog;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

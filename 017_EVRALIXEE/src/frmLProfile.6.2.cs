@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Dialogs;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.ComponentModel;
-using EVRALIX.EFDC.Plug_Ins;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using Newtonsoft.Json;

@@ -1,7 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
-using EVRALIX.IO;
 using Sentry;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using EVRALIX.EE.Classes;
 using System.Linq;
 
 namespace EVRALIX.EE

@@ -10,13 +10,6 @@ namespace EVRALIX.EE
   using EVRALIX.Common;
   using EVRALIX.Common.Graphics;
   using EVRALIX.Common.SystemHelpers;
-  using EVRALIX.DataFiles;
-  using EVRALIX.EE.Common;
-  using EVRALIX.Wrapper;
-  using Common.Extensions;
-  using EFDC_SedZLJ_Classes;
-  using EFDC.IO;
-  using Common.VisualBasic;
 
   public partial class frmLinkageRestart : frmBase
   {

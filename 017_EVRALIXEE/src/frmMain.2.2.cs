@@ -2,7 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.TimeHelpers;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Constants.Enums;
 using PelriRio;
 using System;
 using System.Drawing;

@@ -1,17 +1,12 @@
 #region Usings
 using EVRALIX.Common;
-using EVRALIX.Common.Policy;
 using EVRALIX.Common.Settings;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.TimeSeries;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Controls;
 using EVRALIX.EE;
-using EVRALIX.EE.ModelManagement;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Constants.Enums;
-using EVRALIX.EFDC.Operations;
-using EVRALIX.EFDC.Sediment;
 using EVRALIX.EFDC.WaterQuality;
 using EVRALIXChart;
 using System;

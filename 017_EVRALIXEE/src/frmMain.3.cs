@@ -1,15 +1,10 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Mapping;
-using EVRALIX.Common.Security;
 using EVRALIX.Common.Settings;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.Utility;
 using EVRALIX.Data.Components;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Standards;
-using EVRALIX.Plugins;
-using EVRALIX.Plugins.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -6,17 +6,13 @@ using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Windows.Forms.Integration;
 
-using Controls;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EE;
-using EVRALIX.EE.Rendering;
 using EVRALIX.EEChart;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.HDF;
 using EVRALIXChart;
 using PelriRio;
 using HtmlAgilityPack;

@@ -14,28 +14,18 @@ namespace EVRALIX.EE
     using EVRALIX.TS_General;
     using EVRALIX.Common.OpenGL;
     using EVRALIX.EFDC.BoundaryConditions;
-    using EVRALIX.EFDC.HydroDynamics;
     using EVRALIX.EFDC.WaterQuality;
-    using EVRALIX.EFDC.Sediment;
-    using EVRALIX.EFDC.SAV;
-    using EVRALIX.EFDC.SimParameters;
-    using EVRALIX.EFDC.Spatially_Varying;
     using PelriRio;
     using Utilities;
     using System.Management;
-    using EVRALIX.EFDC.Toxics;
     using PostHog;
     using Sentry;
-    using Sentry.PostHog;
     using EVRALIX.Common.SystemHelpers;
     using Microsoft.Web.WebView2.Core;
     using Microsoft.Web.WebView2.WinForms;
     using Process = System.Diagnostics.Process;
     using Timer = System.Windows.Forms.Timer;
-    using EVRALIX.EFDC.Mesh_Editing;
-    using ProjNET.Converters.WellKnownText;
     
-    using Wrapper;
 
     public partial class frmMain : System.Windows.Forms.Form
     {

@@ -3,7 +3,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDCOffline;
 using PelriRio;
 using System;
 using System.Collections.Generic;
@@ -17,7 +16,6 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
-using System.Windows.Forms.Integration;
 using Sentry;
 
 namespace EVRALIX.EE

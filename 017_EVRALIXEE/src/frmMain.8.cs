@@ -1,16 +1,10 @@
 using EVRALIX.Common;
-using EVRALIX.Common.FrameworkStringEx;
 using EVRALIX.Common.Numerical;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Controls;
-using EVRALIX.EE.Email;
-using EVRALIX.EE.Email.EmailDialogs;
-using EVRALIX.EE.MTM;
-using EVRALIX.EE.Wrapper;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Export;
-using EVRALIX.REMS;
 using GridPlus;
 using MongoDB.Bson;
 using MongoDB.Driver;

@@ -3,10 +3,7 @@
 
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Fluent;
 using EVRALIX.Common.Graphics;
-using EVRALIX.Common.Rendering;
-using EVRALIX.Common.ResourceLoading;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.Common.Telemetry;
@@ -14,15 +11,10 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Controls;
 using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels.Hydrodynamics;
-using EVRALIX.Data.InputDataModels.Waterquality;
 using EVRALIX.EEChart;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.EFDC.Lic;
-using EVRALIX.Files;
 using Microsoft.Web.WebView2.WinForms;
-using Weifen.Win32;
-using Weifen.WinFormsUI.Docking;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ControlUtilities;
 using EVRALIX.Controls;
 using EVRALIX.EE.Notifications;
 

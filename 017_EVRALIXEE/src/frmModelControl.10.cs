@@ -3,8 +3,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.EFDC_Output;
-using EVRALIX.Extensions;
 using Microsoft.VisualBasic;
 using Microsoft.Web.WebView2.Core;
 using Sentry;

@@ -4,16 +4,11 @@ using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.Visualization.Hosting.WinForms;
 using EVRALIXChart;
-using EVRALIX.Utility;
-using EVRALIX.EFDC.OutputFiles;
 using System.Linq;
 using EVRALIX.Data;
-using EVRALIX.Data.Mapping;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.EFDC.Modules;
-using EVRALIX.EFDC.Advanced;
 using Sentry;
-using EVRALIX.Common.Core.Helpers;
 using Newtonsoft.Json.Linq;
 
 namespace EVRALIX.EE

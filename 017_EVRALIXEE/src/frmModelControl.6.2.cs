@@ -7,13 +7,10 @@ using Microsoft.Win32;
 using EVRALIX.EFDC;
 using GridPlus;
 
-using EVRALIX.PR_Net;
 
-using EVRALIX.EFDC.Trans;
 
 using EVRALIX.EVRALIXChart;
 using EVRALIX.Common;
-using EVRALIX.Common.Serializers;
 using EVRALIX.EFDC.BoundaryConditions;
 using System.Drawing.Printing;
 using System.Reflection.Metadata.Ecma335;

@@ -1,11 +1,9 @@
 using EVRALIX.Common;
-using EVRALIX.Common.RtfToHtmlConverter;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Input;
 using EVRALIX.EFDC.Output;
-using GridPlus.DotNetCharting;
 using Microsoft.Web.WebView2.WinForms;
 using MongoDB.Driver;
 using Newtonsoft.Json;
@@ -19,7 +17,6 @@ using System.Net.Http;
 using System.Net.Mail;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Windows;
 using System.Windows.Forms;
 
 namespace EVRALIX.EE

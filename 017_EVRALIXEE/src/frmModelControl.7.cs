@@ -1,26 +1,17 @@
 using System;
 using System.IO.Compression;
 using System.Windows.Forms;
-using Clean.Interfaces;
 using System.Security.Cryptography;
-using EVRALIX.Data.InputDataModels.Coordinates;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.ConstrainedExecution;
 using EVRALIX.Visualization;
-using EVRALIX.Visualization.Core;
 using EVRALIXChart;
-using EVRALIX.Visualization.Options.OptionTypes.Axis;
-using EVRALIX.Visualization.Options.OptionTypes.Data;
-using EVRALIX.Visualization.Options.OptionTypes.Label;
 using System.Xml.Serialization;
 using System.Net.Http;
-using EVRALIX.Data.InputDataModels.BoundaryConditions.EnumValues.StructureBc;
-using EVRALIX.Common.SystemHelpers.Dialogs;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
-using EVRALIX.BMD;
 using Microsoft.Web.WebView2.Core;
 using MathNet.Numerics.Statistics;
 
@@ -31,7 +22,6 @@ namespace EVRALIX.EE
     using EVRALIX.Common;
     using EVRALIX.Common.Enums;
     using EVRALIX.EFDC.BoundaryConditions;
-    using EVRALIX.Visualization.Core.Functions;
     using Microsoft.Web.WebView2.Core;
 
     

@@ -5,20 +5,10 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Net.Http;
 using EVRALIX;
-using EVRALIX.EE.Controls;
-using EVRALIX.EE.Data;
-using EVRALIX.EE.Visuals.Forms;
 using Newtonsoft.Json;
 using Results = EVRALIX.EFDC.Results;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.DXF;
-using EVRALIX.EFDC.DXY;
-using EVRALIX.EFDC.DXYZ;
-using EVRALIX.EFDC.E03;
-using EVRALIX.EFDC.EEMapping;
-using EVRALIX.EFDC.Linkage;
-using EVRALIX.Common.Controls.WaterMark;
 
 namespace EVRALIX.EE
 {

@@ -1,12 +1,7 @@
-using EVRALIX.Chart;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EE.EEMenu;
-using EVRALIX.EE.ToxicMenu;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.IO;
-using EVRALIX.EFDCplus;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -4,12 +4,10 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Parameters;
-using EVRALIX.EFDC.Water;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using System;
 using System.Windows.Forms;
-using EVRALIX.EFDC.Systems;
 
 #endregion
 

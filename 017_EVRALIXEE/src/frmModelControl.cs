@@ -14,19 +14,10 @@ using EVRALIX.Controls;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Numerics;
-using EVRALIX.Common.Numerics.Interpolation;
-using EVRALIX.Common.Numerics.Calculus;
-using EVRALIX.Common.StatisticalAnalysis;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Common.DataStructures;
-using EVRALIX.Common.DataStructures.Geometry;
-using EVRALIX.Common.DataStructures.Maps;
-using EVRALIX.Common.Dots;
-using EVRALIX.Common.Variable;
 using EVRALIX.Common.WaterQuality;
 using EVRALIX.Common.Calibration;
-using EVRALIX.Common.Collections;
 
 
 

@@ -1,7 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Controls;
 using HtmlAgilityPack;
 using MongoDB.Bson;
 using MongoDB.Driver;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using EVRALIX.Data.InputDataModels.Propwash;
 using EVRALIX.EFDC;
-using EVRALIX.Test;
 using System.Diagnostics;
 using EVRALIX.EE.BcDataSeries;
 using EVRALIX.Common;

@@ -1,6 +1,5 @@
 using EVRALIX.Common;
 using EVRALIX.EFDC;
-using EVRALIX.UserControls;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Windows.Forms;

@@ -1,15 +1,8 @@
-using EVRALIX.Arithmetic;
 using EVRALIX.Data.InputDataModels.Propwash;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.EFDCTypes;
-using EVRALIX.EFDC.Hydrodynamic;
-using EVRALIX.EFDC.PropWash;
-using EVRALIX.EFDC.WindowsPlotting;
-using EVRALIX.EFDC.WQ;
 using Microsoft.VisualBasic;
 using OpenTK.Mathematics;
 using Sentry;
-using Shipping.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Net;
 using EVRALIX.Data.InputDataModels.Propwash;
 using EVRALIX.EFDC;
-using EVRALIX.EFDCEditor;
-using EVRALIX.EFDC.TSeries;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using MongoDB.Driver;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using EVRALIX.Controls;
-using EVRALIX.EE.Main;
 using EVRALIX.EFDC;
 using EVRALIX.Common;
 using System.Linq;

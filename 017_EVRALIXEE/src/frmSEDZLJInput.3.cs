@@ -2,8 +2,6 @@ using EVRALIX.Common.Repositories;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Operators.SedimentModule;
-using EVRALIXUtilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -12,7 +10,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using EVRALIX.Common.Logging;
 
 namespace EVRALIX.EE
 {

@@ -7,18 +7,14 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Extensions;
-using EVRALIX.Common.ExtensionMethods;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Controls;
 using EVRALIX.Data;
 using EVRALIX.Data.InputData;
-using EVRALIX.Data.InputData.Bed;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.Data.InputDataModels.WaterColumn;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Tools;
-using EVRALIX.Gui.River;
 
 namespace EVRALIX.EE
 {

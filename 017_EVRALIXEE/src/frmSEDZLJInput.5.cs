@@ -10,16 +10,11 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Interps2D;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Fields;
-using EVRALIX.EFDC.Sediment;
-using EVRALIX.EFDC.SonisCommon.Forms.SelectListDialog;
-using EVRALIX.EFDCPlus.Forms.Selection;
-using EVRALIX.EFDCPlus.Interfaces;
 
 namespace EVRALIX.EE
 {

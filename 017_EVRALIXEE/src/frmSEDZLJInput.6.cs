@@ -1,11 +1,8 @@
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Data;
-using EVRALIX.EFDC.Sediment;
-using EVRALIX.EFDC.WriteControl;
 using System;
 using System.Windows.Forms;
 using MathNet.Numerics.Statistics;
-using EEDIOControl;
 using EVRALIX.Common;
 using EVRALIX.EFDC.Fields;
 

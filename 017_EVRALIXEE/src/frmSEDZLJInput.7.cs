@@ -4,13 +4,8 @@ using System;
 using System.Collections.Concurrent;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using EFDC.Windows;
-using EVRALIX.Common.Data;
 using EFDC;
-using EVRALIX.EE.Data;
 using EVRALIX.Common;
-using EVRALIX.EE.Rendering;
-using EFDC.Models;
 
 namespace EVRALIX.EE {
     public partial class frmSEDZLJInput : frmBase {

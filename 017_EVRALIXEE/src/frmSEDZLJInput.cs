@@ -9,15 +9,11 @@ namespace EVRALIX.EE
 	using System.Windows.Forms;
 	using EVRALIX.Common;
 	using EVRALIX.EFDC;
-	using EVRALIX.Common.Factories;
-	using EVRALIX.EFDC.FileImporters;
 	using EVRALIX.Data.Components;
-	using EVRALIX.Data.Database;
 	using EVRALIX.Data.InputDataModels.Sediment;
 	using EVRALIX.Common.Observables;
 	using EVRALIX.Common.Repositories;
 	using EVRALIX.Common.SystemHelpers;
-	using EVRALIX.Data.IO;
 
 
 

@@ -5,7 +5,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.ViewLayers;
 
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.Formatters;
 
 namespace EVRALIX.EE
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using OpenTK;
 using OpenTK.Graphics;
-using EVRALIX.Forms;
 using EVRALIX.Common;
 using EVRALIX.Data;
 using EVRALIX.EFDC;

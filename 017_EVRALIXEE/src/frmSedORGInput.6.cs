@@ -6,11 +6,9 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using EVRALIX.Charting;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
-using EVRALIXWin;
 
 #endregion
 

@@ -11,8 +11,6 @@ using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.Data.InputDataModels.Tracers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Modules;
-using EVRALIX.Visualization.HeatMap;
-using IO;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Data.Components;
 

@@ -13,7 +13,6 @@ using EVRALIX.Common.Mapping;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Data.InputDataModels.Temperature;
-using Common.Windows.Controls;
 using EVRALIX.Common.Enums;
 using System.Runtime.CompilerServices;
 using EVRALIX.EFDC.Tracer;

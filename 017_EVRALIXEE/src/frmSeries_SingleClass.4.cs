@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using EVRALIX.Common.Utilities.Extensions;
 
 
 using EVRALIX.EFDC;
@@ -13,7 +12,6 @@ using EVRALIX.EFDC.Modules.Utilities;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.UserControls;
 using EVRALIX.Common.SystemHelpers;
 
 using EVRALIX.Controls;

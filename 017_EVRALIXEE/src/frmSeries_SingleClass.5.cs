@@ -1,9 +1,7 @@
-using EVRALIX.Common.Definitions;
 using EVRALIX.Common.Enums;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Modules;
-using EVRALIX.EFDC.Modules.Components;
 using System;
 using System.Windows.Forms;
 

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
-using EVRALIX.Common.Log;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
@@ -19,11 +18,9 @@ using EVRALIX.Data.InputDataModels;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Data;
-using EVRALIX.EFDC.EVRALIXChartControl;
 using EVRALIX.EFDC.Modules;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Properties;
-using Density;
 
 namespace EVRALIX.EE
 {

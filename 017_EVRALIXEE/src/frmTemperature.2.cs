@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.ComplexSediment;
-using EVRALIX.EFDC.PlugInComponents;
 using EVRALIX.EFDC.WaterQuality;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;

@@ -8,17 +8,9 @@ using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EE.Common;
-using EVRALIX.EE.Rendering;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Parser;
-using EVRALIX.EFDC.Parser.Extensions;
 using EVRALIX.EFDC.Properties;
-using EVRALIX.EFDC.Rendering;
-using EVRALIX.Logic.EE;
-using EVRALIX.Rendering.Layers.Boundaries;
-using EVRALIX.Visualization.Layers.BorderLayers;
 
 using Environment = System.Environment;
 

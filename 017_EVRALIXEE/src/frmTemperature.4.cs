@@ -10,7 +10,6 @@ using EVRALIX.Data.InputDataModels.BoundaryConditions.PointSourceBoundary;
 using EVRALIX.Data.InputDataModels.Temperature;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.Forms;
 using Sentry;
 using System;
 using System.Collections.Generic;

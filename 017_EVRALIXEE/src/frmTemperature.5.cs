@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using EVRALIX.Common.DataTypes;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Data.InputDataModels.Temperature;
 using EVRALIX.EFDC;

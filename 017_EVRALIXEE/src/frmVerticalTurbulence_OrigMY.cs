@@ -1,6 +1,5 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Extensions;
-using EVRALIX.Common.GeneralUserControls;
 using EVRALIX.Common.Windows;
 using EVRALIX.Data.InputDataModels.Hydrodynamics;
 using EVRALIX.EE;

@@ -9,7 +9,6 @@ using Microsoft.Web.WebView2.WinForms;
 using Microsoft.Web.WebView2.Core;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
-using EVRALIX.EE.Raster_2d;
 using System.Runtime.Versioning;
 using System.Diagnostics;
 using static EVRALIX.Common.ViewLayers.Layer;

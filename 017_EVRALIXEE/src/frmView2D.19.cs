@@ -1,37 +1,22 @@
-using EVRALIX.Common.ModelProject;
 using EVRALIX.ControlAnchor;
 using EVRALIX.Controls;
 using System.ComponentModel;
-using EVRALIX.Utilities.File;                   //For FileNotExistDlg
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Extensions;
-using EVRALIX.Common.Extensions.GDAL;           //for GDALConfig
-using EVRALIX.Common.Extensions.Logging;        //for LogInformation()
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.IODiagnostics;
 using EVRALIX.Common.OpenGL;
-using EVRALIX.Common.Settings.ModelViews;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.Common.Files;                         //For ColorMapDictionary
-using EVRALIX.EFDC.Extensions;
 
 using EVRALIX.Interfaces;
-using EVRALIX.Enums.Common;
-using EVRALIX.Utilities.Strings;
 using EVRALIX.Data;
 using EVRALIX.EE;
-using EVRALIX.EE.Input;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Input;
 using EVRALIX.EFDC.Settings;
 using EVRALIX.EFDC.Utilities;
-using EVRALIX.Enums.Common.Enums;
-using EVRALIX.Mapping;
-using EVRALIX.Common.Projections;
-using EVRALIX.Utilities.Logger;
 
 namespace EVRALIX.EE
 {

@@ -12,21 +12,16 @@ using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.NG_Extensions;
-using EVRALIX.EFDC.UserControls;
 using EVRALIX.EFDC.ViewLayers;
-using EVRALIX.VectorMath;
 using EVRALIX.Common.Utilities;
 using EVRALIX.Controls;
 using OpenTK.Graphics.OpenGL;
 using HtmlAgilityPack;
-using Wrapper;
 using Point = System.Drawing.Point;
 using PointF = System.Drawing.PointF;
 using Timer = System.Windows.Forms.Timer;
 using Application = System.Windows.Forms.Application;
 using Rectangle = System.Drawing.Rectangle;
-using EVRALIX.Common.OpenGL.NetTopologySuiteSupport;
 using ProjNet.CoordinateSystems.Transformations;
 
 namespace EVRALIX.EE

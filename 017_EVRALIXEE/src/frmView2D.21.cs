@@ -11,13 +11,10 @@ using EVRALIX.EFDC;
 using EVRALIX.Controls;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.Enums;
-using EVRALIX.EE.Controls;
 using EVRALIX.Common.TimeSeries;
 using Utilities;
 using System.Drawing.Text;
-using EVRALIX.Common.Controls;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.CommandEvent;
 using EVRALIX.Visualization.Layers;
 
 namespace EVRALIX.EE

@@ -15,8 +15,6 @@ using ProjNet.CoordinateSystems.Transformations;
 using EVRALIXChart;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Layers;
-using EVRALIX.EFDC.Controls;
 using EVRALIX.Controls;
 using EVRALIX.Interfaces;
 using OpenTK;

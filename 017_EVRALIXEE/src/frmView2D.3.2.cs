@@ -2,7 +2,6 @@ using EVRALIX;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
-using EVRALIX.Graph;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
 using System;

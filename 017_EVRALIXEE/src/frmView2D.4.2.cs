@@ -3,8 +3,6 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDCModelStudio;
-using EVRALIX.EFDCPlus;
 using EVRALIX.Interfaces;
 using OpenTK.WinForms;
 using ProjNet.CoordinateSystems;

@@ -25,11 +25,7 @@ using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels.Propwash;
 
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Environment;
-using EVRALIX.EFDC.Results;
 
-using EVRALIX.EFDC.Observations;
-using EVRALIX.Tributaries;
 
 namespace EVRALIX.EE
 {

@@ -1,22 +1,9 @@
 #pragma warning disable CS8618 // Non-nullable field is uninitialized. Consider declaring as nullable.
-using EVRALIX.Common.Command;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Services;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.TMDL.SelectionItem;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.EE.Rendering;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.WaterQuality.Computation;
-using EVRALIX.EFDC.WaterQuality.Diagnostics;
-using EVRALIX.EFDC.Wind.ImportUtilities;
-using EVRALIX.Interfaces.Mouse;
-using EVRALIX.Maps;
-using EVRALIX.OpenTK.Controls;
-using EVRALIX.PostProcessViewModels.TextOutput;
-using EVRALIX.Spatial;
-using EEChart;
 using System;
 using System.Windows.Forms;
 using static System.Net.Mime.MediaTypeNames;

@@ -2,7 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.Interfaces;
-using EEChart;
 using Microsoft.Web.WebView2.Core;
 using OpenTK.Mathematics;
 using OpenTK.WinForms;

@@ -9,11 +9,7 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Legends;
 using EVRALIX.EFDC.Output;
-using EVRALIX.EFDC.Output.PDFOutput;
-using EVRALIX.EFDC.Output.PixelsOutput;
-using EVRALIX.EFDC.VelocityEvents;
 using EVRALIX.EFDC.ViewLayers;
 using OpenTK.Graphics.OpenGL;
 using ProjNet.CoordinateSystems;
@@ -26,12 +22,8 @@ using System.Drawing.Imaging;
 using System.Text;
 using System.Windows.Forms;
 using EVRALIX;
-using EVRALIX.EE.Stochastic;
-using EVRALIX.EFDC.COG;
 using EVRALIX.EFDC.FieldData;
-using EVRALIX.EFDC.WQcon;
 using EVRALIX.Visualization;
-using EVRALIX.Visualization.Core.Grids;
 using Utilities;
 
 

@@ -9,7 +9,6 @@ using System.Drawing;
 using System.Text.RegularExpressions;
 
 using EVRALIX.Common;
-using EVRALIX.UserControls;
 using EVRALIX.Controls;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.ViewLayers;

@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using EVRALIX.Common;
-using EVRALIX.Common.Application;
-using EVRALIX.Common.ApplicationModel;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Graphics;
@@ -12,7 +10,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Controls;
-using EVRALIX.Data.InputDataContracts;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.Interfaces;

@@ -18,7 +18,6 @@ using EVRALIX.Common.Mapping;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.OpenGL;
-using EVRALIX.GridPlus;
 using EVRALIX.EFDC.BoundaryConditions;
 
 using ParameterSource = EVRALIX.Interfaces.IFormInputUpdater.ParameterSource;

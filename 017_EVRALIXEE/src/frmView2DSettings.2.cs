@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using EVRALIX.Common.OpenGL;
-using EVRALIX.Common.Controls;
 
 
 #pragma warning disable 0219

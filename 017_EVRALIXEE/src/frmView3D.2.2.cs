@@ -13,15 +13,12 @@ using EVRALIX.EFDC.Parameter;
 using EVRALIX.Controls;
 using OpenTK.Graphics.OpenGL;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EFDC_Main;
 using OpenTK.Mathematics;
 using EVRALIX.Interfaces;
 using OpenTK.WinForms;
 using OpenTK.Windowing.Desktop;
-using EVRALIX.Common.SystemHelpers.StateHelpers;
 using EVRALIX.Common.TimeHelpers;
 using MongoDB.Driver.Core.Misc;
-using EVRALIX.Common.SystemHelpers.FileHelpers;
 
 namespace EVRALIX.EE
 {

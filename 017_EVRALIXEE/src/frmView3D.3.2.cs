@@ -1,22 +1,14 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Data;
-using EVRALIX.Common.Drawing;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Geospatial;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.TimeHelpers;
-using EVRALIX.Common.Tree;
-using EVRALIX.Common.Utils;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Export;
-using EVRALIX.EFDC.ToolButtons;
 using EVRALIX.Interfaces;
-using EVRALIX.Windows.Forms.Charts;
-using EEChart.Components;
 using OpenTK.Mathematics;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
@@ -28,7 +20,6 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Wrapper;
 
 
 namespace EVRALIX.EE

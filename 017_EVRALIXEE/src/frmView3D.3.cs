@@ -8,7 +8,6 @@ using ProjNet.CoordinateSystems.Transformations;
 using EVRALIX.Common.TimeSeries;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.Common.ToolStrip;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.FieldData;

@@ -15,7 +15,6 @@ using Sentry;
 
 using EVRALIX.EFDC; // IODiagnostic, Model, ModelManager, EFDCLayerManager
 using EVRALIX.Common;
-using EVRALIX.Common.Base;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers; // Layer, LayerManager

@@ -12,8 +12,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
-using EVRALIX.EE_ActionLibrary;
-using EVRALIX.EE_Rendering;
 using EVRALIX.Interfaces;
 using OpenTK.Graphics.OpenGL;
 using OpenTK.Mathematics;

@@ -4,11 +4,9 @@ using System.IO;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
-using EVRALIX.Common.GeometryUtilities;
 using OpenTK.Graphics.OpenGL;
 using System.Windows.Forms;
 using System.Drawing;
-using EVRALIX.Common.Global;
 using System.Linq;
 using Sentry.Protocol;
 
@@ -24,10 +22,8 @@ using OpenTK.Graphics;
 using OpenTK.Mathematics;
 using EVRALIX.Common.OpenGL.Helpers;
 using Color = System.Drawing.Color;
-using EVRALIX.Common.OpenGL.FlightHelpers;
 using static OpenTK.Graphics.OpenGL.GL;
 using Point = System.Drawing.Point;
-using EVRALIX.Common.Data;
 using EVRALIX.Common.Geometry;
 
 namespace EVRALIX.EE

@@ -1,14 +1,8 @@
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.OpenGL;
-using EVRALIX.Common.OpenGL.ComplexGlyphs;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EE.Rendering;
-using EVRALIX.Definition3D;
-using EVRALIX.EE.Legends;
-using EVRALIX.EE.Logging;
 using EVRALIX.EE.Properties;
-using EVRALIX.EE.Rendering;
 using EVRALIX.Interfaces;
 using OpenTK.Graphics.OpenGL;
 using System;

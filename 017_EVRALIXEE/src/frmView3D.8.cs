@@ -11,7 +11,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Graphics.Settings;
 using EVRALIX.Common.OpenGL;
-using EVRALIX.Common.OpenGL.Graphics;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.SystemHelpers;

@@ -1,6 +1,4 @@
-using EVRALIX.Common.Preferences;
 using EVRALIX.EE.Properties;
-using EVRALIX.Utilities.Controls;
 using MongoDB.Bson.Serialization.Serializers;
 using System;
 using System.CodeDom;
@@ -12,10 +10,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
-using System.Windows.Media;
 using System.Xml.Serialization;
-using WB.GUI.Forms;
-using WB.Utilities;
 using static System.Collections.Specialized.BitVector32;
 using Application = System.Windows.Forms.Application;
 using Brushes = System.Drawing.Brushes;

@@ -1,10 +1,7 @@
-using EVRALIX.Common.Core.Guards;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Graphics.Controls;
 using EVRALIX.Common.Graphics.Settings;
-using EVRALIX.Common.Licensing;
-using EVRALIX.Common.Logging;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
@@ -12,14 +9,8 @@ using EVRALIX.Common.SystemHelpers.Controls.frmWinCtrl;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Controls;
-using EVRALIX.Data.Extensions;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.EE;
-using EVRALIX.EE.UnitConveter;
-using EVRALIX.Rendering.Contracts;
-using EVRALIX.UI.Controls;
-using EVRALIX.UtilityLibrary.Windows.Tools.LayoutDesigner;
-using EVRALIX.UtilityLibrary.Windows.Tools.MapDesigner;
 using EVRALIX.Visualization.Composition;
 using EVRALIX.Visualization.Hosting.WinForms;
 using EVRALIX.Visualization.Input;
@@ -31,7 +22,6 @@ using EVRALIX.Visualization.Scene3D.Input;
 using EVRALIXChart;
 using Microsoft.VisualBasic;
 using OpenTK.Mathematics;
-using EVRALIX.Common.Plotting.Geometry;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
 using System;
@@ -45,10 +35,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.PostProcessing;
 using EVRALIX.EFDC.ViewLayers;
-using EVRALIX.EFDC.OpenGL;
-using EVRALIX.EFDC.Plotters;
 
 namespace EVRALIX.EE
 {

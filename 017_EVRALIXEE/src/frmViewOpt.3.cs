@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.EFDC;
-using GridPlus.UserControls;
 
 namespace EVRALIX.EE
 {

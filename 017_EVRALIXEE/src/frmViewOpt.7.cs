@@ -7,8 +7,6 @@ using EVRALIXChart;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Common;
-using EVRALIX.Common.Templates;
-using EVRALIX.LangResource;
 
 namespace EVRALIX.EE
 {

@@ -9,15 +9,12 @@ using EVRALIX.EFDC;
 using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels.Temperature;
 using EVRALIX.Data.InputDataModels.WaterQuality;
-using EVRALIX.Data.InputDataModels.Algae;
 using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.InputDataModels.Zooplankton;
 
-using EVRALIX.Common.Controls;
 using EVRALIX.EFDC.Modules;
 
-using EVRALIX.Data.DataModels.UnPivot;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.Components;

@@ -7,12 +7,9 @@ using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Repositories;
-using EVRALIX.Common.MiniFramework.Extensions;
 using EVRALIX.Common.Enums;
 
 using Microsoft.Win32;
-using Common.Controls;
-using Common.Controls.ColumnHeader;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.WaterQuality;
 using EVRALIX.Data;
@@ -22,10 +19,7 @@ using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.InputDataModels.Zooplankton;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Modules.WaterQuality;
-using EVRALIX.EFDC.Modules.Modules;
-using EVRALIX.EFDC.BoundaryConditions.ExternalLoading;
 using FluentValidation;
-using EVRALIX.Data.Validation;
 
 namespace EVRALIX.EE
 {

@@ -10,9 +10,7 @@ using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions.IO.WaterQuality;
-using EEModelUpdateHelpers;
 using Utilities;
-using WPF;
 namespace EVRALIX.EE
 {
     public partial class frmWQ : frmBase

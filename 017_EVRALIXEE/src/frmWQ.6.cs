@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Net.Http;
-using System.Net.Http.Json;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Forms;
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using EVRALIX.Common;
-using EVRALIX.Common.Forms;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Model;
 using EVRALIX.Common.Repositories;
@@ -10,8 +9,6 @@ using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.InputDataModels.WaterQuality;
 using EVRALIX.Data.InputDataModels.Zooplankton;
 using EVRALIX.EE;
-using EVRALIX.EE.Src.GridPlusControl;
-using EVRALIX.EE.Src.UI;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Modules;
 

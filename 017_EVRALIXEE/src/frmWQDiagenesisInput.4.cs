@@ -1,10 +1,8 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Interfaces;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIXChart.GUI;
 using System;
 using System.Linq;
-using System.Reflection.Metadata;
 using System.ComponentModel;
 using System.Windows.Forms;
 

@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 
-using EVRALIX.EE.Common.HelperControls;
 
 namespace EVRALIX.EE
 {

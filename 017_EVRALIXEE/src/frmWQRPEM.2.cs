@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
-using EVRALIX.WQClipboard;
 using Common;
 using EVRALIX.EFDC;
 using EVRALIX.Common;

@@ -3,7 +3,6 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
-using EVRALIX.Wrapper;
 using System;
 using System.Linq;
 using System.Windows.Forms;

@@ -1,4 +1,3 @@
-using EVRALIX.EE.UserControls;
 
 namespace EVRALIX.EE
 {

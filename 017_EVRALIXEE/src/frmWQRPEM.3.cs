@@ -4,27 +4,15 @@ using System.Linq;
 using System.Windows.Forms;
 
 using EVRALIXChart;
-using EVRALIXChart.Models.PlotModels;
-using EVRALIXChart.Models;
-using EVRALIXChart.Series;
-using EVRALIXChart.WinForms;
-using EVRALIXVisualization.Hosting.WinForms;
-using EVRALIXVisualization.Scene3D.WinForms;
 
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using System.IO;
 using EVRALIX.Utilities;
-using EVRALIX.Utilities.Chart;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.Geometry;
-using EVRALIX.EE.Rendering;
-using EVRALIX.EE.Rendering.World;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Layers;
 using SD = System.Drawing;
-using EVRALIX.EFDC.Structure;
-using EVRALIX.EFDC.Structure.Grid;
 
 namespace EVRALIX.EE
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Forms;
-using System.Data.OleDb;
 using EVRALIX;
 using EVRALIX.Common;
-using EVRALIX.EEMap;
 using Microsoft.VisualBasic.FileIO;
 
 namespace EVRALIX.EE

@@ -1,36 +1,14 @@
-using EVRALIX.EE.Performance;
-using EVRALIX.EE.Reporting;
-using EFDC.Controls;
 using System;
 using System.Windows.Forms;
-using EVRALIX.EE.UI;
 using EVRALIX.Common;
-using EVRALIX.EE.Project;
-using EVRALIX.EE.Performance.RPEM_Model;
 using EVRALIX.EE.Model;
-using EVRALIX.EE.UI.Utilities;
-using EVRALIX.EE.UI.Resource;
-using EVRALIX.EE.UI.Charts;
-using Utilities.WatershedAnalysis;
-using ProjNET;
 using EFDC;
 using EFDC.Utilities;
 using PostHog;
 using EVRALIX.Common.Numerics;
-using EVRALIX.Common.Logging;
-using EVRALIX.EE.Performance.Abstract;
-using EVRALIX.EE.UI.EEChart;
 using EVRALIX.EE.Utilities;
-using EVRALIX.EE.Project.Types;
-using EVRALIX.EE.Project.Types.RandT.Projects.ProjectManagers;
-using EVRALIX.EE.UI.ExtensionMethods;
-using EVRALIX.EE.HSPF;
-using EVRALIX.EE.Processing;
 using static EVRALIX.EE.EVRALIXStatic;
 using static System.Net.Mime.MediaTypeNames;
-using EVRALIX.EE.Utilities.Extensions;
-using EVRALIX.EE.HydraulicFormulas.Servers;
-using EVRALIX.EE.UI.Spreadsheets;
 
 namespace EVRALIX.EE
 {

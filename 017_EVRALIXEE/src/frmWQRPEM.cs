@@ -6,18 +6,8 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.LayerManager;
-using EVRALIX.Common.Dataview;
-using EVRALIX.Common.Dataview.Tools;
-using EVRALIX.Data.GIS.Grid;
-using EVRALIX.Common.Dataview.Dialogs;
 using EVRALIX.Common.Graphics;
 using EVRALIX.EFDC;
-using ProjNET.CoordinateSystems.Transformations;
-using ProjNET.CoordinateSystems;
-using HydroDynamicsGeneralTools;
-using EVRALIX.Common.ViewLayers.ViewControls;
-using EE.Documentation;
-using EVRALIX.Common.FileViewer;
 
 #endregion
 namespace EVRALIX.EE

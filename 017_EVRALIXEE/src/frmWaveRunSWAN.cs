@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using EVRALIX.Common;
 using EVRALIX.Common.Extensions;
-using EVRALIX.Common.UserControls;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EVRALIXChart;
 using EVRALIX.EFDC;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using EVRALIX.Common.Extensions;
 using EVRALIX.EE_General;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Constant;
 using EVRALIX.Data.InputDataModels.WaterQuality;
 using EVRALIX.Data.InputDataModels.Zooplankton;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.EFDC;
 using EVRALIX.Common;
-using EVRALIX.Forms.HelpProvider;
 // ReSharper disable once CheckNamespace
 
 namespace EVRALIX.EE

@@ -2,9 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using EVRALIX.Common;
-using EVRALIX.Common.DataHelpers;
 using EVRALIX.Common.Numerics;
-using EVRALIX.EE.EFDC;
 
 namespace EVRALIX.EE
 {

@@ -15,11 +15,6 @@ namespace EVRALIX.EE
     using System.Reflection;
     using System.Windows.Forms;
     using Common;
-    using Common.Extensions;
-    using Data;
-    using Data.InputDataModels.Tracers;
-    using Data.InputDataModels.Zooplankton;
-    using EFDC.Modules;
 
     using EVRALIX.Common.SystemHelpers;
     

@@ -1,4 +1,3 @@
-using EVRALIX.Cultures;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -8,7 +7,6 @@ using System.Drawing;
 using System.Xml.Serialization;
 using System.Security.Principal;
 using System.Management;
-using EVRALIX.Common.Mapper;
 using MathNet.Numerics.Interpolation;
 using System.Web;
 using EVRALIX.EFDC;

@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.UserControls;
-using EVRALIX.HelperForms;
 using EVRALIX.EFDC;
 
 namespace EVRALIX

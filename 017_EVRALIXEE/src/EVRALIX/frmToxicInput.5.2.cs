@@ -1,11 +1,6 @@
 using EFDC;
 using System.Windows.Forms;
-using EVRALIXControls;
-using Wrapper;
-using Mongo.BatchSpecific;
-using Mongo;
 using static EFDC.Modeling;
-using EVRALIX.PostHog;
 using Utilities;
 
 namespace EVRALIX

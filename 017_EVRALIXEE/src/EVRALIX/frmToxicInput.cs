@@ -1,6 +1,5 @@
 #region
 
-using EVRALIX.EEMS.Module.IO;
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -9,16 +8,12 @@ using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Repositories;
-using EVRALIX.Data.Extensions;
-using EVRALIX.TypeHelpers;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.VectorMath;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.Data.Components;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.ChemFate;
-using EVRALIX.Data.Serialization;
 using EVRALIX.EFDC;
 using Utilities = Utilities.Utilities;
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using EVRALIX.Common;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.EFDCIO;
 using System.Windows.Forms;
 
 namespace EVRALIX.EE.Hydrodynamics
