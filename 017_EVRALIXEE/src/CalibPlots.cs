@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Reporting;
 using EVRALIX.Common;
-using EVRALIX.Common.Algorithms;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Windows;
@@ -16,7 +14,7 @@ namespace EVRALIX.EE
     /// <summary>
     /// A class to run the calibration plot commands of the main menu
     /// </summary>
-    public class CalibPlots
+    public partial class CalibPlots
     {
         /// <summary>
         /// Main Execuction method for producing plots and running plotter commands
