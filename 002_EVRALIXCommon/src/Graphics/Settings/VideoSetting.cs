@@ -77,6 +77,19 @@ namespace EVRALIX.Common.Graphics.Settings
         public int CRF { get; set; } = 18;
 
         /// <summary>
+        /// The container the export dialogs offer: .mp4 when set, else .avi. The dialogs give
+        /// FileName the matching extension.
+        /// </summary>
+        [Browsable(false)]
+        public bool IsMP4 { get; set; }
+
+        /// <summary>
+        /// Length of a streamlet capture in seconds, as typed in the export dialog.
+        /// </summary>
+        [Browsable(false)]
+        public double DurationSeconds { get; set; }
+
+        /// <summary>
         /// Creates a video from frame images using ffmpeg.
         /// </summary>
         /// <param name="framesDir">Directory containing frame images.</param>
