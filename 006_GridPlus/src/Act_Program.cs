@@ -1,9 +1,5 @@
 using System.IO;
 using EVRALIX.Common;
-using EVRALIX.Common.Helpers;
-using EVRALIX.Common.Drawing;
-using EVRALIX.Common.LayerTree;
-using EVRALIX.Common.Models;
 
 
 namespace GridPlus

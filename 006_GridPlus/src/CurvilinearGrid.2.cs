@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using EVRALIX;
-using EVRALIX.Common.CoordSystems;
-using EVRALIX.Common.CoordTransforms;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.MapCanvas;
-using EVRALIX.TriangleNet;
 using TriangleNet.Geometry;
 
 namespace GridPlus

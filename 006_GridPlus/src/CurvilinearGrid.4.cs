@@ -19,66 +19,8 @@ namespace GridPlus
     /// Map layer holding a curvilinear grid as an m_NX by m_NY array of GridNode; cell (i,j) is the
     /// quad with corners (i,j), (i+1,j), (i+1,j+1) and (i,j+1).
     /// </summary>
-    public class CurvilinearGrid : Layer
+    public partial class CurvilinearGrid : Layer
     {
-        /// <summary>
-        /// Two dimensional ararys of grid nodes 
-        /// </summary>
-        protected GridNode[,] m_nodes;
-        /// <summary>
-        /// Unlike field element, CurvilinearGrid element has an NX which returns the m_NX values
-        /// used to allow other layer class to utilize the properties of NX as int to identify the rows and columns
-        /// </summary>
-        public int NX { get; set; }
-        /// <summary>
-        /// Name of the grid+ file
-        /// </summary>
-        public string Name { get; set; }
-        /// <summary>
-        /// number of rows
-        /// </summary>
-        protected int m_NX;
-        /// <summary>
-        /// number of columns
-        /// </summary>
-        protected int m_NY;
-        /// <summary>
-        /// Coordinate system type (0 - Cartesian, 1 - UTM)
-        /// </summary>
-        protected int m_coordsys;
-        /// <summary>
-        /// Scaling of the grid
-        /// </summary>
-        protected Point3D m_scale;
-        /// <summary>
-        /// Shifting of the vertices of the grid
-        /// </summary>
-        protected Point3D m_shift;
-        /// <summary>
-        /// A list of blocks for the grid (used for ECOM grid)
-        /// </summary>
-        public List<GridBlock> Blocks;
-
-        /// <summary>
-        /// Enumerator type for grid display
-        /// </summary>
-        public GridProperties PropertyType;
-
-        /// <summary>
-        /// Enumerator type for grid labels
-        /// </summary>
-        public GridLabels LabelType;
-
-        /// <summary>
-        /// An event handler to display the properties of the grid when it is been selected
-        /// </summary>
-        public EventHandler OnShowProperties;
-
-        /// <summary>
-        /// A flag to show the grid map when the attribute table is selected
-        /// </summary>
-        public EventHandler ShowCellMap;
-
         /// <summary>
         /// Generate curvilinear grid outline
         /// </summary>

@@ -1,11 +1,8 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Data;
 using EVRALIX.Common.Graphics.Serializers;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.CommonDialogs;
-using GridAlgorithm;
 using MongoDB.Bson.IO;
 using ProjNet.CoordinateSystems;
 using System;

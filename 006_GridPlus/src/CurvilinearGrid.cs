@@ -6,23 +6,16 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using EFDC;
 using EVRALIX.Common.OpenGL;
-using EVRALIX.Common.ColorRamps;
 using EVRALIX.Common;
 using EVRALIX;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.Common.Dialogs;
 using EVRALIX.Common.SystemHelpers;
 using OpenTK.Graphics;
 using OpenTK.Graphics.OpenGL;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
 using NetTopologySuite.Geometries;
-using GridPlusWinForm.Forms;
-using GridPlusWinForm;
-using UserControls;
-using GridPlus.Dialogs;
-using Utilities;
 
 namespace GridPlus
 {

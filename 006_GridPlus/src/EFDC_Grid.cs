@@ -9,7 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using Utilities;
 using static System.Windows.Forms.DataFormats;
 using ProjNet.CoordinateSystems.Transformations;
 using static EVRALIX.EFDC.EFDC_GIS;

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Models.BaseModels;
-using EVRALIX.Common.Helpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.OpenGL;
-using EVRALIX.Common.OpenGL.Primitives;
 
 namespace GridPlus
 {

@@ -1,10 +1,5 @@
-using EVRALIX.Common.Drawing;
-using EVRALIX.Common.LayerTree;
-using EVRALIX.Common.Helpers;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Utilities;
 using System.Windows.Forms;
-using WF.Drawing;
 
 namespace GridPlus
 {

@@ -14,7 +14,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.Common.ViewRenderers;
 
 namespace GridPlus
 {
@@ -349,12 +348,12 @@ namespace GridPlus
             }
             return count;
         }
-        private Layer GetActiveLayer(bool visible = true)
+        private Layer GetActiveLayer(bool isGraphicsLoaded = true)
         {
             Layer layer = (Layer)lbxLayers.SelectedItem;
-            // When visible is true, a hidden selected layer is treated as if nothing were
+            // When isGraphicsLoaded is true, a hidden selected layer is treated as if nothing were
             // selected. Callers then see null and do nothing.
-            if (layer == null || visible && !layer.IsVisible) return null;
+            if (layer == null || isGraphicsLoaded && !layer.IsVisible) return null;
 
             return layer;
         }

@@ -9,14 +9,9 @@ using MongoDB.Bson;
 using MongoDB.Bson.Serialization;
 using System.Security.Permissions;
 using EVRALIX;
-using EVRALIX.Forms;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.Common.TileService;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.OpenGL;
-using UserControls;
-using DSIC;
-using EVRALIX.Common.Dialogs;
 
 namespace GridPlus
 {

@@ -14,17 +14,14 @@ using System.Timers;
 
 using EVRALIX;
 using EVRALIX.Common;
-using EVRALIX.Common.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using SysIO = System.IO;
-using EVRALIX.PixelEditor;
 using ProjNet.CoordinateSystems;
 using PelriRio;
 using MongoDB.Bson;
-using EVRALIX.Common.Dialogs;
 using System.Management;
 
 namespace GridPlus {

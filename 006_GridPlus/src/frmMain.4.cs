@@ -3,8 +3,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Graphics.Controls;
-using EVRALIX.Common.Graphics.Legends;
-using EVRALIX.Common.Helpers;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;

@@ -1,10 +1,8 @@
 using EVRALIX;
-using EVRALIX.Bathymetry;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.Properties;
-using EVRALIX.Common.SatelliteImages;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using OpenTK.Mathematics;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Data;
 using System.Linq;
 using System.Drawing;
-using System.Windows;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using EVRALIX;
@@ -12,7 +11,6 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.FileFormats;
-using EVRALIX.Common.ViewAttributes;
 using EVRALIX.Common.Mapping;
 using ProjNet.CoordinateSystems;
 

@@ -4,23 +4,15 @@ using System.IO;
 using System.Windows.Forms;
 using System.Reflection;
 using EVRALIX.Common;
-using EVRALIX.Common.Config;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.Settings;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.Common.Computations;
 using EVRALIX.Common.OpenGL;
-using EVRALIX.Common.Style;
-using EVRALIX.Common.ApplicationHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
-using EVRALIX.Common.SystemHelpers.Math;
 using EVRALIX.Common.Mapping;
 using EVRALIX.EFDC;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Features;
-using NetTopologySuite.IO.ShapeFile;
 using NetTopologySuite;
-using EVRALIX.Common.Drawing;
 using ProjNet.CoordinateSystems;
 
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 using EVRALIX;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.GridTools;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.Common.UnitConversion;
