@@ -694,9 +694,9 @@ namespace EVRALIX.Common.Mapping
     }
     private void lbxImages_DragDrop(object sender, DragEventArgs e)
     {
-      if (e.Data.GetDataPresent(DataFormats.FileDrop))
+      if (e.Data.GetDataPresent(System.Windows.Forms.DataFormats.FileDrop))
       {
-        string[] files = (string[])e.Data.GetData(DataFormats.FileDrop);
+        string[] files = (string[])e.Data.GetData(System.Windows.Forms.DataFormats.FileDrop);
         foreach (string fileName in files)
         {
           string ext = Path.GetExtension(fileName).ToLower();
