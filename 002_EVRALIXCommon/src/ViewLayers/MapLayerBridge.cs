@@ -13,6 +13,7 @@ using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Rendering.OpenGL;
 using EVRALIX.Visualization.Styles;
 using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
+using TextAlign = EVRALIX.Visualization.Styles.TextAlign;
 using OpenTK.GLControl;
 using OpenTK.Mathematics;
 using ProjNet.CoordinateSystems.Transformations;
@@ -317,12 +318,12 @@ namespace EVRALIX.Common.ViewLayers
             TextAlign align = (row, column) switch
             {
                 (0, 0) => TextAlign.TopLeft,
-                (0, 1) => TextAlign.Top,
+                (0, 1) => TextAlign.TopCenter,
                 (0, 2) => TextAlign.TopRight,
-                (1, 0) => TextAlign.Left,
-                (1, 2) => TextAlign.Right,
+                (1, 0) => TextAlign.MiddleLeft,
+                (1, 2) => TextAlign.MiddleRight,
                 (2, 0) => TextAlign.BottomLeft,
-                (2, 1) => TextAlign.Bottom,
+                (2, 1) => TextAlign.BottomCenter,
                 (2, 2) => TextAlign.BottomRight,
                 _ => TextAlign.Center,
             };
@@ -337,16 +338,15 @@ namespace EVRALIX.Common.ViewLayers
                 && outline.DashStyle != DashStyle.Custom;
 
             TextStyle text = new TextStyle(style.TextColor, size, align, 0f, null, TextFontStyle.Regular, default, default(PenStyle?), default, 0f, 0f);
-            text.FontFamily = style.Font.Name;
-            text.FontStyle = style.Font.Style;
+            text = text with { FontFamily = style.Font.Name, FontStyle = (TextFontStyle)style.Font.Style };
             // A transparent fill is treated the same as no background.
-            text.BackgroundColor = style.IsBgFilled && style.FillColor != Color.Transparent
+            text = text with { BackgroundColor = style.IsBgFilled && style.FillColor != Color.Transparent
                 ? style.FillColor
-                : default;
-            text.BoxPen = boxVisible ? ToPenStyle(outline) : default(PenStyle?);
-            text.OutlineColor = style.IsOutlined && style.TextOutline != Color.Transparent
+                : default };
+            text = text with { BoxPen = boxVisible ? ToPenStyle(outline) : default(PenStyle?) };
+            text = text with { OutlineColor = style.IsOutlined && style.TextOutline != Color.Transparent
                 ? style.TextOutline
-                : default;
+                : default };
             return text;
         }
 
@@ -361,7 +361,7 @@ namespace EVRALIX.Common.ViewLayers
             return new TextStyle(color, size, TextAlign.Center, 0f, null, TextFontStyle.Regular, default, default(PenStyle?), default, 0f, 0f)
             {
                 FontFamily = font.Name,
-                FontStyle = font.Style
+                FontStyle = (TextFontStyle)font.Style
             };
         }
 

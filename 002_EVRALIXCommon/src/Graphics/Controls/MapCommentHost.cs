@@ -122,11 +122,11 @@ public sealed class MapCommentHost : IDisposable
     public static TextStyle ToTextStyle(MapComment comment)
     {
         var style = MapLayerBridge.ToTextStyle(comment.Font, comment.TextColor);
-        style.Align = TextAlign.TopLeft;
+        style = style with { Align = TextAlign.TopLeft };
         // The backdrop is always opaque whatever alpha BgColor carries; without FillBG the style
         // gets default(Color).
-        style.BackgroundColor = comment.FillBG ? Color.FromArgb(255, comment.BgColor) : default;
-        style.BoxPen = comment.Border ? new PenStyle(Color.Black, 1f) : null;
+        style = style with { BackgroundColor = comment.FillBG ? Color.FromArgb(255, comment.BgColor) : default };
+        style = style with { BoxPen = comment.Border ? new PenStyle(Color.Black, 1f) : null };
         return style;
     }
 
