@@ -178,12 +178,12 @@ namespace EVRALIX.Common.OpenGL
         /// (default font when unset) at the style's size, converted from
         /// 96-dpi screen pixels to points.</summary>
         private static Font CreateFont(in TextStyle style) =>
-            new Font(style.FontFamily ?? StringConstants.FontName, Math.Max(1f, style.SizePx) * 72f / 96f, style.FontStyle, GraphicsUnit.Point);
+            new Font(style.FontFamily ?? StringConstants.FontName, Math.Max(1f, style.SizePx) * 72f / 96f, (System.Drawing.FontStyle)style.FontStyle, GraphicsUnit.Point);
 
         /// <summary>A GDI+ pen with the <see cref="PenStyle"/>'s color, width
         /// and <see cref="PenStyle.Dash"/>.</summary>
         private static Pen ToGdiPen(PenStyle pen) =>
-            new Pen(pen.Color, pen.Width) { DashStyle = pen.Dash };
+            new Pen(pen.Color, pen.Width) { DashStyle = (System.Drawing.Drawing2D.DashStyle)pen.Dash };
 
         /// <summary>Premultiplied ARGB <see cref="Bitmap"/> (the
         /// <see cref="PixelFormat.Format32bppPArgb"/> the pipeline draws into)

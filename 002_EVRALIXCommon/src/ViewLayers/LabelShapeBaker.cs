@@ -7,6 +7,7 @@ using EVRALIX.Common.Mapping;
 using EVRALIX.Common.Graphics.Controls;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Styles;
+using TextAlign = EVRALIX.Visualization.Styles.TextAlign;
 using EVRALIX.Visualization.Text;
 
 namespace EVRALIX.Common.ViewLayers;
@@ -115,9 +116,9 @@ public sealed class LabelShapeBaker
             text = lbl.Text ?? string.Empty;
             style = MapLayerBridge.ToTextStyle(lbl.Style);
             // This negated angle is what LabelDragGeometry.Anchor undoes with -labelAngle.
-            style.RotationDegrees = -lbl.Angle;
-            style.OffsetXPx = lbl.Offset.X;
-            style.OffsetYPx = lbl.Offset.Y;
+            style = style with { RotationDegrees = -lbl.Angle };
+            style = style with { OffsetXPx = lbl.Offset.X };
+            style = style with { OffsetYPx = lbl.Offset.Y };
             var captured = lbl;
             onPlaced = quad => WriteBounds(captured, quad);
         }
@@ -179,9 +180,9 @@ public sealed class LabelShapeBaker
             var labels2 = labels;
             var anchor = new Vector3d(lbl.Position.X, lbl.Position.Y, 0);
             var text = "A";
-            var style = new TextStyle(s.FillColor, size: 10, align: TextAlign.BC, angleDeg: 0,
-                family: null, fontStyle: TextFontStyle.Regular) { FontStyle = TextFontStyle.Bold };
-            labels2.Add(new LabelSetLayer.Label(anchor, text, style, glyph: null, onPlaced: null));
+            var style = new TextStyle(s.FillColor, SizePx: 10, Align: TextAlign.BottomCenter, RotationDegrees: 0,
+                FontFamily: null, FontStyle: TextFontStyle.Regular) { FontStyle = TextFontStyle.Bold };
+            labels2.Add(new LabelSetLayer.Label(anchor, text, style, Glyph: null, Placed: null));
             return null;
         }
         // Pixel-sized glyphs get the reciprocal of the current exaggeration, and map-sized glyphs

@@ -34,7 +34,7 @@ namespace EVRALIX.Common.ViewLayers
             overlay.Visible = title.Visible && title.Text != "";
             overlay.Style = title.Style;
             overlay.Placement = OverlayPlacement.At(
-                OverlayAnchor.ViewportTop,
+                OverlayAnchor.TopCenter,
                 offsetX: 0,
                 offsetY: offsetY);
         }

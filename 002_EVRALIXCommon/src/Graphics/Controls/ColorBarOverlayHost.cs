@@ -163,8 +163,8 @@ public sealed class ColorBarOverlayHost : IColorBarHost
     /// </summary>
     private static OverlayResizeEdges ResizableEdges(ColorBar bar)
         => bar.Style == ColorBarStyle.Horizontal
-            ? OverlayResizeEdges.DisplayWidth
-            : OverlayResizeEdges.DisplayHeight;
+            ? OverlayResizeEdges.Right
+            : OverlayResizeEdges.Bottom;
 
     /// <summary>
     /// 把 overlay 尺寸反馈给 Bar：沿长度方向设 Bar.Width/Height（带最小长度约束），

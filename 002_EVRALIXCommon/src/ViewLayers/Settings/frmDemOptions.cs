@@ -140,7 +140,7 @@ namespace EVRALIX.Common.ViewLayers.Settings
             // The track bar maximum is 255, so the value fits a byte without wrapping.
             byte opaque = (byte)trackBarOpacity.Value;
             _layer.ColorRamp.Opacity = opaque;
-            _layer.ColorRamp.Type = chkSingleColor.Checked ? ColorFillStyle.SingleColor : ColorFillStyle.RampColors;
+            _layer.ColorRamp.Type = chkSingleColor.Checked ? ColorFillStyle.SingleColor : ColorFillStyle.Gradient;
             _layer.ColorRamp.SingleColor = cbxColor.Color;
 
             _layer.LabelFormat = txtFormat.Text;
