@@ -287,7 +287,7 @@ namespace EVRALIX.Common.Graphics.Serializers
                 return;
             }
             // The layout is defined by LabelStyle.Write and must match LabelStyle.Read.
-            value.Write(writer);
+            value.Write(writer, null);
         }
 
         public override LabelStyle Deserialize(BsonDeserializationContext context,
@@ -350,7 +350,7 @@ namespace EVRALIX.Common.Graphics.Serializers
                 return;
             }
             // The layout is defined by SymbolObject.Write and must match SymbolObject.Read.
-            value.Write(writer);
+            value.Write(writer, null);
         }
 
         /// <summary>
