@@ -12,6 +12,7 @@ using ProjNet.CoordinateSystems.Transformations;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Styles;
 using Layer = EVRALIX.Common.ViewLayers.Layer;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
 
 namespace GridPlus
 {

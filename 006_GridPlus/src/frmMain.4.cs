@@ -21,6 +21,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.IO;
 using Polyline3D = EVRALIX.Common.Geometry.Polyline3D;
+using Projection = EVRALIX.Common.Mapping.Projection;
 
 namespace GridPlus
 {

@@ -9,6 +9,7 @@ using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.Common.Mapping;
+using Projection = EVRALIX.Common.Mapping.Projection;
 using EVRALIX.EFDC;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Features;
