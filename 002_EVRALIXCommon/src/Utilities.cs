@@ -109,5 +109,52 @@ namespace EVRALIX.Common
                 return false;
             }
         }
+            /// <summary>A cursor drawn from the bitmap at its own size, with the hot spot at (hotX, hotY).</summary>
+        public static Cursor CreateCursorNoResize(System.Drawing.Bitmap bmp, int hotX, int hotY)
+        {
+            using (var icon = System.Drawing.Icon.FromHandle(bmp.GetHicon()))
+            using (var ms = new MemoryStream())
+            {
+                // A .cur file is an .ico file whose type word is 2 and whose planes/bit-count words hold the hot spot.
+                icon.Save(ms);
+                byte[] cur = ms.ToArray();
+                cur[2] = 2;
+                cur[10] = (byte)hotX; cur[11] = (byte)(hotX >> 8);
+                cur[12] = (byte)hotY; cur[13] = (byte)(hotY >> 8);
+                return new Cursor(new MemoryStream(cur));
+            }
+        }
+
+        public static Cursor CreateCursor(System.Drawing.Bitmap bmp, System.Drawing.Point hotSpot) => CreateCursorNoResize(bmp, hotSpot.X, hotSpot.Y);
+
+        // World file extensions (first and last letter of the image extension, then 'w'), by image extension.
+        static readonly string[,] worldFileExtensions =
+        {
+            { ".tif", ".tfw" }, { ".tiff", ".tfw" }, { ".jpg", ".jgw" }, { ".jpeg", ".jgw" }, { ".png", ".pgw" },
+            { ".bmp", ".bpw" }, { ".gif", ".gfw" }, { ".jp2", ".j2w" }, { ".sid", ".sdw" }, { ".img", ".igw" },
+        };
+
+        /// <summary>The world file extension that goes with an image file, e.g. ".jgw" for a .jpg.</summary>
+        public static string WorldFileExtension(string imageFileName)
+        {
+            string ext = Path.GetExtension(imageFileName).ToLowerInvariant();
+            for (int i = 0; i < worldFileExtensions.GetLength(0); i++)
+                if (worldFileExtensions[i, 0] == ext) return worldFileExtensions[i, 1];
+            return ext.Length > 2 ? "." + ext[1] + ext[ext.Length - 1] + "w" : ".wld";
+        }
+
+        /// <summary>The extension of the image a world file describes (the one found beside it first), or null if none is known.</summary>
+        public static string ImageFileExtension(string worldFileName)
+        {
+            string ext = Path.GetExtension(worldFileName).ToLowerInvariant();
+            string first = null;
+            for (int i = 0; i < worldFileExtensions.GetLength(0); i++)
+            {
+                if (worldFileExtensions[i, 1] != ext) continue;
+                first ??= worldFileExtensions[i, 0];
+                if (File.Exists(Path.ChangeExtension(worldFileName, worldFileExtensions[i, 0]))) return worldFileExtensions[i, 0];
+            }
+            return first;
+        }
     }
 }
