@@ -12,193 +12,6 @@ namespace EVRALIX.EE
 {
     public partial class frmMain : Form
     {
-        private void EnableMenuItems()
-        {
-            // A model counts as open only when the manager exists and holds at least one model.
-            // Every command that works on a model follows this single flag.
-            bool isopened = (m_manager != null && m_manager.Models != null && m_manager.Models.Count > 0);
-
-            this.mnuModelClose.Enabled = isopened;
-            this.mnuCloseAllModels.Enabled = isopened;
-            this.mnuModelSave.Enabled = isopened;
-            this.mnuModelSaveAs.Enabled = isopened;
-            this.mnuModelShowActive.Enabled = isopened;
-            this.mnuModelCellMap.Enabled = isopened;
-            this.mnuModelReScanOutput.Enabled = isopened;
-            this.mnuModelCreateWarmStart.Enabled = isopened;
-            this.mnuModelNesting.Enabled = isopened;
-            this.mnuModelGenerateReport.Enabled = isopened;
-            this.mnuSaveProject.Enabled = isopened;
-
-            this.view2DHToolStripMenuItem.Enabled = isopened;
-            this.dVViewToolStripMenuItem.Enabled = isopened;
-            this.View3DToolStripMenuItem.Enabled = isopened;
-            this.mnuTS.Enabled = isopened;
-            this.mnuVP.Enabled = isopened;
-            this.mnuLP.Enabled = isopened;
-            this.fluxExtractionToolStripMenuItem.Enabled = isopened;
-            this.dataExtractionToolStripMenuItem.Enabled = isopened;
-
-            this.mnuModelMassBalance.Enabled = isopened;
-            this.mnuWaterBalance.Enabled = isopened;
-            this.mnuMassLoading.Enabled = isopened;
-            this.mnuToolTimeStep.Enabled = isopened;
-            this.mnuTimeStepStatistics.Enabled = isopened;
-            this.mnuCVLGrid.Enabled = isopened;
-            this.verticalProfilesToolStripMenuItem.Enabled = isopened;
-            this.exportToolStripMenuItem.Enabled = isopened;
-
-            this.windowsMenu.Enabled = isopened;
-
-            this.saveToolStripButton.Enabled = isopened;
-            this.printToolStripButton.Enabled = isopened;
-            this.printPreviewToolStripButton.Enabled = isopened;
-            this.btnEFDCRun.Enabled = isopened;
-            this.btnCellMap.Enabled = isopened;
-            this.btn2DHNewView.Enabled = isopened;
-            this.btn2DVNewView.Enabled = isopened;
-            this.btn3DNewView.Enabled = isopened;
-            this.btn2DHExtractTS.Enabled = isopened;
-            this.btnLProfiles.Enabled = isopened;
-            this.btn2DHExtractVP.Enabled = isopened;
-            this.btnFlux.Enabled = isopened;
-            this.btnSetting.Enabled = isopened;
-            this.btnRefresh.Enabled = isopened;
-            this.timeControl1.Enabled = isopened;
-                
-            this.mnuExportNetCDF.Enabled = isopened;
-            this.mnuTecplot.Enabled = isopened;
-            
-            this.editInputFilesToolStripMenuItem.Enabled = isopened;
-            this.mnuProjectSettings.Enabled = isopened;
-            // The input-file menu is rebuilt on every enable pass so it follows the active model
-            // selection.
-            UpdateEditInputFilesMenu();
-        }
-
-        public void UpdateEditInputFilesMenu()
-        {
-            // The drop-down is rebuilt from scratch every time. The default files come first, then
-            // the "other" item, the module submenus, a separator and the editor setting item last.
-            this.editInputFilesToolStripMenuItem.DropDownItems.Clear();
-            string moduleKey = "";
-            String InitialInputfiles = "";
-            String InputFiles = "";
-
-            // With no active model selected, the edit menu is left empty after the clear above.
-            if(this.cbxActiveModel.ComboBox.SelectedItem != null)
-            {
-                EVRALIX.EFDC.Model _model = (EVRALIX.EFDC.Model)this.cbxActiveModel.ComboBox.SelectedItem;
-                InitialInputfiles = EVRALIX.Common.CommonLib.GetSetting("DefaultInputFileSetting", "efdc.inp, dxdy.inp, lxly.inp, cell.inp, aser.inp, wser.inp");
-                ShowEditInputFilesMenu(InitialInputfiles);
-                
-                this.editInputFilesToolStripMenuItem.DropDownItems.Add(this.editOtherINPToolStripMenuItem);
-
-                String flag = CommonLib.GetSetting("ShowCustomInputFileSetting");
-                // Per-module submenus are built only when the ShowCustomInputFileSetting value is
-                // exactly "1". Any other value, including a missing setting, shows only the
-                // default files.
-                if (flag == "1")
-                {
-                    if (_model.IsSalinityOn)
-                    {
-                        moduleKey = Utilities.GetDescription(EFDCModule.SAL);
-                        InputFiles = CommonLib.GetSetting(moduleKey);
-                        AddModuleInputFilesMenu(InputFiles, moduleKey);
-                        ShowEditInputFilesMenu(InputFiles, moduleKey);
-                    }
-                    if (_model.IsTemperatureOn)
-                    {
-                        moduleKey = Utilities.GetDescription(EFDCModule.TMP);
-                        InputFiles = CommonLib.GetSetting(moduleKey);
-                        AddModuleInputFilesMenu(InputFiles, moduleKey);
-                        ShowEditInputFilesMenu(InputFiles, moduleKey);
-                    }
-                    if (_model.IsDyeOn)
-                    {
-                        moduleKey = Utilities.GetDescription(EFDCModule.DYE);
-                        InputFiles = CommonLib.GetSetting(moduleKey);
-                        AddModuleInputFilesMenu(InputFiles, moduleKey);
-                        ShowEditInputFilesMenu(InputFiles, moduleKey);
-                    }
-                    if (_model.IsSedimentOn)
-                    {
-                        moduleKey = Utilities.GetDescription(EFDCModule.SED);
-                        InputFiles = CommonLib.GetSetting(moduleKey);
-                        AddModuleInputFilesMenu(InputFiles, moduleKey);
-                        ShowEditInputFilesMenu(InputFiles, moduleKey);
-                    }
-                    // This is checked separately from IsSedimentOn and guards against a null
-                    // SedimentModule before reading IsSedZLJ.
-                    if (_model.SedimentModule != null && _model.SedimentModule.IsSedZLJ )
-                    {
-                        moduleKey = Utilities.GetDescription(EFDCModule.SED_New);
-                        InputFiles = CommonLib.GetSetting(moduleKey);
-                        AddModuleInputFilesMenu(InputFiles, moduleKey);
-                        ShowEditInputFilesMenu(InputFiles, moduleKey);
-                    }
-                    if (_model.IsToxicsOn)
-                    {
-                        moduleKey = Utilities.GetDescription(EFDCModule.TOX);
-                        InputFiles = CommonLib.GetSetting(moduleKey);
-                        AddModuleInputFilesMenu(InputFiles, moduleKey);
-                        ShowEditInputFilesMenu(InputFiles, moduleKey);
-                    }
-                    if (_model.IsWaterQualityOn)
-                    {
-                        moduleKey = Utilities.GetDescription(EFDCModule.WQ);
-                        InputFiles = CommonLib.GetSetting(moduleKey);
-                        AddModuleInputFilesMenu(InputFiles, moduleKey);
-                        ShowEditInputFilesMenu(InputFiles, moduleKey);
-                    }
-                    if (_model.IsWaveOn)
-                    {
-                        moduleKey = Utilities.GetDescription(EFDCModule.WAV);
-                        InputFiles = CommonLib.GetSetting(moduleKey);
-                        AddModuleInputFilesMenu(InputFiles, moduleKey);
-                        ShowEditInputFilesMenu(InputFiles, moduleKey);
-                    }
-                    if (_model.IsLPTOn)
-                    {
-                        moduleKey = Utilities.GetDescription(EFDCModule.LPT);
-                        InputFiles = CommonLib.GetSetting(moduleKey);
-                        AddModuleInputFilesMenu(InputFiles, moduleKey);
-                        ShowEditInputFilesMenu(InputFiles, moduleKey);
-                    }
-                    if (_model.IsPropWashOn)
-                    {
-                        moduleKey = Utilities.GetDescription(EFDCModule.PWO);
-                        InputFiles = CommonLib.GetSetting(moduleKey);
-                        AddModuleInputFilesMenu(InputFiles, moduleKey);
-                        ShowEditInputFilesMenu(InputFiles, moduleKey);
-                    }
-                    if (_model.IsMHKOn)
-                    {
-                        moduleKey = Utilities.GetDescription(EFDCModule.MHK);
-                        InputFiles = CommonLib.GetSetting(moduleKey);
-                        AddModuleInputFilesMenu(InputFiles, moduleKey);
-                        ShowEditInputFilesMenu(InputFiles, moduleKey);
-                    }
-                    if (_model.IsShellfishFarmOn)
-                    {
-                        moduleKey = Utilities.GetDescription(EFDCModule.MSF);
-                        InputFiles = CommonLib.GetSetting(moduleKey);
-                        AddModuleInputFilesMenu(InputFiles, moduleKey);
-                        ShowEditInputFilesMenu(InputFiles, moduleKey);
-                    }
-                    if (_model.IsZooplanktonOn)
-                    {
-                        moduleKey = Utilities.GetDescription(EFDCModule.ZOO);
-                        InputFiles = CommonLib.GetSetting(moduleKey);
-                        AddModuleInputFilesMenu(InputFiles, moduleKey);
-                        ShowEditInputFilesMenu(InputFiles, moduleKey);
-                    }
-                }
-                ToolStripSeparator toolStripMenuItem = new System.Windows.Forms.ToolStripSeparator();
-                this.editInputFilesToolStripMenuItem.DropDownItems.Add(toolStripMenuItem);
-                this.editInputFilesToolStripMenuItem.DropDownItems.Add(this.settingShowINPEditorToolStripMenuItem);
-            }
-        }
 
         private void editEFDCModuleToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -302,60 +115,6 @@ namespace EVRALIX.EE
             }
         }
 
-        private void LoadIconEditInputFileMenus(ToolStripMenuItem item, string filename)
-        {
-            switch(filename.ToLower())
-            {
-                case "efdc.inp":
-                    LoadIcon(168, item);
-                    break;
-                case "dxdy.inp":
-                    LoadIcon(169, item);
-                    break;
-                case "lxly.inp":
-                    LoadIcon(170, item);
-                    break;
-                case "cell.inp":
-                    LoadIcon(171, item);
-                    break;
-                case "aser.inp":
-                    LoadIcon(173, item);
-                    break;
-                case "wq3dwc.inp":
-                    LoadIcon(172, item);
-                    break;
-                case "wq3dsd.inp":
-                    LoadIcon(174, item);
-                    break;
-                default:
-                    LoadIcon(146, item);
-                    break;
-            }
-        }
-
-        private void GetFormTitle()
-        {
-            this.Text = Act_Program.ProdName + Act_License.ForUser;
-            // Only in this branch does the status text also show the license release date as
-            // yyMMdd; for example, March 5, 2024 becomes "R240305".
-            if (Act_License.PMCBypass)
-            {
-                tslLicenseInfo.Text = String.Format("EE {0} {1} - R{2}",
-                    Act_Program.ProdVersion, m_lic.LicenseTitle(), m_lic.ReleaseDate.ToString("yyMMdd"));
-            }
-            else
-                tslLicenseInfo.Text = String.Format("EE {0} {1}", Act_Program.ProdVersion,
-                    m_lic.LicenseTitle());
-        }
-
-        public void ShowProgress(bool value)
-        {
-            this.toolStripProgressBar1.Visible = value;
-            // DoEvents lets the progress bar's visibility change paint right away while the caller
-            // keeps the UI thread busy.
-            Application.DoEvents();
-        }
-
         public void ChangeUnitSystem(UnitConversion.UnitSystem unit_system)
         {
             // Setting the same unit system again does nothing, so the views are not converted
@@ -428,75 +187,6 @@ namespace EVRALIX.EE
             
         }
 
-        public void timeControl1_TimeSelelectedLayer(object sender, EventArgs e)
-        {
-            // The wave-solution times are captured once from the manager's time array. They are
-            // cloned so that later SetTimes calls on the shared array cannot overwrite this copy.
-            if (this.m_TimesWS == null)  //record original times for WS quantity.
-            {
-                if (m_manager == null || m_manager.TimeArray == null || m_manager.TimeArray.Times == null)
-                    return;
-                m_TimesWS = (DateTime[])m_manager.TimeArray.Times.Clone();
-            }
-
-            // A wave-solution time array always gets the recorded times back and skips the
-            // per-layer lookup below.
-            if (timeControl1.TimeArray.IsTimeWS)
-            {
-                timeControl1.TimeArray.SetTimes(m_TimesWS);
-                return;
-            }
-
-            if (this.ActiveMdiChild is frmView2D)
-            {
-                double[] times = null;
-                Model model = (Model)m_manager.ActiveModel;
-                object layer = ( this.ActiveMdiChild as frmView2D ).SelectedLayer;
-                if (layer == null) return;
-
-                if (layer is EFDC_Layer)
-                {
-                    times = model.GetTimes((layer as EFDC_Layer).Parameter.ID, false, diag, (layer as EFDC_Layer).ClassOption);
-                }
-
-                // If the selected layer is not an EFDC_Layer, times stays null and is still handed
-                // to SetTimes.
-                timeControl1.TimeArray.SetTimes(times, model.Timing.DateBase);
-            }
-            else if (this.ActiveMdiChild is frmView3D)
-            {
-                double[] times = null;
-                Model model = (Model)m_manager.ActiveModel;
-                object layer = (this.ActiveMdiChild as frmView3D).SelectedLayer;
-                if (layer == null) return;
-
-                if (layer is EFDC_Layer)
-                {
-                    times = model.GetTimes(((layer as EFDC_Layer).Parameter.ID), false, diag, (layer as EFDC_Layer).ClassOption);
-                }
-
-                timeControl1.TimeArray.SetTimes(times, model.Timing.DateBase);
-            }
-        }
-
-        public void timeControl1_TimeScroll(object sender, EventArgs e)
-        {
-            DateTime time = this.timeControl1.Value; 
-            // Repeated scroll events at the same time are ignored, so views are not reloaded for a
-            // value they already show.
-            if (this.m_lasttime == time) return;
-
-            m_lasttime = time;
-
-            UpdateTime(time);
-
-            foreach (Form child in this.MdiChildren)
-            {
-                if (child is frmView2D)
-                    ((frmView2D)child).ControlsIC();
-            }
-        }
-
         public void SetTime(DateTime timevalue)
         {
             timeControl1.SetTime(timevalue);
@@ -513,24 +203,6 @@ namespace EVRALIX.EE
                 // Only a DateTime passed as the sender moves the time control; any other sender is
                 // ignored.
                 timeControl1.SetTime(gototime);
-            }
-        }
-
-        public void UpdateTimeControl(TimeArray timeArray)
-        {
-            timeControl1.UpdateTimeArray(timeArray);
-        }
-
-        public void ToggleJulianDates(bool isJulian)
-        {
-            foreach (Form form in this.MdiChildren)
-            {
-                if (form is frmView2D)
-                    (form as frmView2D).ToggleJulianDates(isJulian);
-                else if (form is frmView3D)
-                    (form as frmView3D).ToggleJulianDates(isJulian);
-                else if (form is EVRALIX.frmPlotEEChart)
-                    (form as EVRALIX.frmPlotEEChart).ToggleJulianDates(isJulian);
             }
         }
 
@@ -591,25 +263,6 @@ namespace EVRALIX.EE
         private void mnuExit_Click(object sender, EventArgs e)
         {
             this.Close();
-        }
-
-        private void frm_Main_Resize(object sender, EventArgs e)
-        {
-            if (Settings.DockModelAndLogForms)
-            {
-                // The model form is re-anchored at the top-left only when it exists. The log form
-                // is assumed to exist whenever docking is on.
-                if (modelForm != null)
-                {
-                    modelForm.Location = new Point(0, 0);
-                    modelForm.Position = modelForm.Location;
-                    modelForm.ShowForm();
-                }
-                // The log window is pinned to the bottom-left of the client area and kept topLog
-                // pixels above the bottom edge.
-                frmLogs.Location = new Point(this.ClientRectangle.Left, this.ClientRectangle.Height - frmLogs.Height - topLog);
-                frmLogs.Position = frmLogs.Location;
-            }
         }
 
         private void frm_Main_FormClosing(object sender, FormClosingEventArgs e)
@@ -688,33 +341,6 @@ namespace EVRALIX.EE
                     ((EVRALIX.frmPlotCalibVP)child).Close();
                 }
             }
-        }
-
-        public void UpdateActiveModelInfo()
-        {
-            EVRALIX.EFDC.Model oModel = (EVRALIX.EFDC.Model)m_manager.ActiveModel;
-            if (oModel != null)
-            {
-                // The active cell count is taken with argument 1.
-                this.txtActiveCells.TextBox.Text = oModel.Grid.NumberOfActiveCells(1).ToString();
-                this.txtActiveKC.TextBox.Text = oModel.Grid.KC.ToString();
-                this.txtActiveKB.TextBox.Text = oModel.KB.ToString();
-                this.txtActiveFrom.TextBox.Text = oModel.Timing.TBEGIN.ToString();
-                this.txtActiveTo.TextBox.Text = oModel.Timing.TEND.ToString();
-
-                UpdateModelWorkPath(oModel.WorkPath);
-            }
-        }
-
-        public void SetActiveModel(EVRALIX.EFDC.Model model)
-        {
-            // The current time is read before the switch because SetTimeArray replaces the
-            // control's times. It is then restored so the new active model opens at the same
-            // moment when that time exists.
-            DateTime curTime = this.timeControl1.Value;
-            m_manager.SetActiveModel(model, this.timeControl1);
-            this.timeControl1.SetTimeArray(model, this.m_manager.TimeArray, -1);
-            this.timeControl1.SetTime(curTime);
         }
 
         public void ShowActiveModel(bool isSet = true)

@@ -167,21 +167,6 @@ namespace EVRALIX.EE
             }
         }
 
-        /// <summary>
-        /// The module parent carries its key in Tag so ShowEditInputFilesMenu can find it again
-        /// among the drop-down items.
-        /// </summary>
-        private void AddModuleInputFilesMenu(string Value, string MenuKey)
-        {
-            ToolStripMenuItem EditToolStrip = new ToolStripMenuItem();
-            EditToolStrip.Name = string.Format("editToolStripMenuModuleItem{0}", MenuKey);
-            EditToolStrip.Size = new System.Drawing.Size(178, 22);
-            EditToolStrip.Tag = MenuKey;
-            EditToolStrip.Text = MenuKey;
-            EditToolStrip.Image = Common.Graphics.Icons.Render("copy", menuStrip.ImageScalingSize);
-            ShowEditInputFilesMenu(Value, MenuKey, EditToolStrip);
-        }
-
         private void AddDefaultInputFileMenuItems(Model model, string[] requiredFiles, string[] optionalFiles)
         {
             // Add menu items for required files
@@ -220,76 +205,6 @@ namespace EVRALIX.EE
             return menuItem;
         }
         
-        private void ShowEditInputFilesMenu(string InpFiles, string ModuleKey = "", ToolStripMenuItem ParentMenuItem=null)
-        {
-            // This uses the manager's active model, not the combo box selection, for the work
-            // path.
-            var Model = (Model)m_manager.ActiveModel;
-            if (Model == null)
-            {
-                return;
-            }
-
-            ToolStripMenuItem EditToolStripMenuModuleItem = new ToolStripMenuItem();
-            // The foreach casts every entry to ToolStripMenuItem, so the drop-down must hold only
-            // menu items while this runs. That is why UpdateEditInputFilesMenu adds its separator
-            // only after all module menus are built.
-            foreach (ToolStripMenuItem m in this.editInputFilesToolStripMenuItem.DropDownItems)
-            {
-                if (m.Tag != null && m.Tag.ToString() == ModuleKey)
-                {
-                    EditToolStripMenuModuleItem = m;
-                    break;
-                }
-            }
-            
-            // Entries are not trimmed, so "a.inp, b.inp" yields " b.inp" with a leading space. The
-            // Tag, the menu text and the File.Exists path all use it that way.
-            string[] files = InpFiles.Split(',');
-            EditToolStripMenuModuleItem.DropDownItems.Clear();
-            if (files != null && files.Length > 0)
-            {
-                for (int i = 0; i < files.Length; i++)
-                {
-                    // This is a case-insensitive substring test anywhere in the name, not an
-                    // extension check. "input.dat" passes because it contains "inp". An empty
-                    // entry from an empty setting fails and adds nothing.
-                    if (files[i].ToLower().Contains("inp") || files[i].ToLower().Contains("jnp") || files[i].ToLower().Contains("sdf"))
-                    {
-                        if (File.Exists(Path.Combine(Model.WorkPath, files[i])))
-                        {
-                            // The parent is added once, on the first existing file. Contains stops
-                            // a second copy on later files.
-                            if (ParentMenuItem != null && !this.editInputFilesToolStripMenuItem.DropDownItems.Contains(ParentMenuItem))
-                            {
-                                this.editInputFilesToolStripMenuItem.DropDownItems.Add(ParentMenuItem);
-                            }
-
-                            ToolStripMenuItem EditToolStripMenuItem = new ToolStripMenuItem();
-                            string name2 = string.Format("editToolStripMenuItem{0}", Path.GetFileNameWithoutExtension(files[i]));
-                            EditToolStripMenuItem.Name = name2;
-                            EditToolStripMenuItem.Size = new System.Drawing.Size(178, 22);
-                            EditToolStripMenuItem.Tag = files[i];
-                            EditToolStripMenuItem.Text = string.Format("Edit {0}", files[i].ToUpper());
-                            EditToolStripMenuItem.Click += editEFDCINPToolStripMenuItem_Click;
-
-                            LoadIconEditInputFileMenus(EditToolStripMenuItem, files[i]);
-                            // An empty module key puts items directly under the top menu rather
-                            // than under a module parent.
-                            if (ModuleKey == "")
-                            {
-                                this.editInputFilesToolStripMenuItem.DropDownItems.Add(EditToolStripMenuItem);
-                            }
-                            else
-                            {
-                                EditToolStripMenuModuleItem.DropDownItems.Add(EditToolStripMenuItem);
-                            }
-                        }
-                    }
-                }
-            }
-        }
-
         private void LoadIconEditInputFileMenus(ToolStripMenuItem item, string filename)
         {
             // Matching is on the lower-cased name. Names not listed, efdcplus.jnp among them, get
@@ -348,98 +263,6 @@ namespace EVRALIX.EE
             // DoEvents lets the bar paint while the caller holds the UI thread. Other queued
             // input, such as clicks, can also run here.
             Application.DoEvents();
-        }
-
-        public void ChangeUnitSystem(UnitConversion.UnitSystem unit_system)
-        {
-            // An unchanged unit system returns without touching the manager or any view.
-            if (m_unit == unit_system)
-            {
-                return;
-            }
-
-            m_unit = unit_system;
-
-            if (m_manager != null)
-            {
-                m_manager.ChangeUnitSystem(unit_system);
-            }
-
-            // Only the view types listed below receive the new unit system.
-            foreach (Form form in this.MdiChildren)
-            {
-                if (form is frmView2D)
-                {
-                    (form as frmView2D).ChangeUnitSystem(unit_system);
-                }
-                else if (form is frmView3D)
-                {
-                    (form as frmView3D).ChangeUnitSystem(unit_system);
-                }
-                else if (form is frmPlotCalibTS)
-                {
-                    (form as frmPlotCalibTS).ChangeUnitSystem(unit_system);
-                }
-                else if (form is frmPlotLP)
-                {
-                    (form as frmPlotLP).ChangeUnitSystem(unit_system);
-                }
-                else if (form is frmPlotVP)
-                {
-                    (form as frmPlotVP).ChangeUnitSystem(unit_system);
-                }
-                else if (form is frmPlot2DVView)
-                {
-                    (form as frmPlot2DVView).ChangeUnitSystem(unit_system);
-                }
-                else if (form is frmPlotTS)
-                {
-                    (form as frmPlotTS).ChangeUnitSystem(unit_system);
-                }
-            }
-        }
-
-        // Changes time options
-        // -----------------------+------------
-        public void ChangeTimeOptions(object sender, EventArgs e)
-        {
-            var Model = (Model)m_manager.ActiveModel;
-            if (Model == null)
-            {
-                return;
-            }
-            
-            DateTime d = this.timeControl1.Value;
-
-            // The elapsed days since the base date are logged to six decimals, so 1.5 days logs as
-            // 1.500000.
-            EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Time: {0:F6}", d.Subtract(Model.JsonInputData.RunControl.Timing.BaseDate).TotalDays);
-
-            // 2D and 3D views get the whole time array. Profile and 2DV plots get only the current
-            // time, and other forms get nothing.
-            foreach (Form form in this.MdiChildren)
-            {
-                if (form is frmView2D)
-                {
-                    (form as frmView2D).UpdateTimeControl(this.timeControl1.TimeArray);
-                }
-                else if (form is frmView3D)
-                {
-                    (form as frmView3D).UpdateTimeControl(this.timeControl1.TimeArray);
-                }
-                else if (form is frmPlotLP)
-                {
-                    (form as frmPlotLP).OnChangeTime(d);
-                }
-                else if (form is frmPlotVP)
-                {
-                    (form as frmPlotVP).OnChangeTime(d);
-                }
-                else if (form is frmPlot2DVView)
-                {
-                    (form as frmPlot2DVView).OnChangeTime(d);
-                }
-            }
         }
 
         public void timeControl1_TimeSelelectedLayer(object sender, EventArgs e)
@@ -514,26 +337,10 @@ namespace EVRALIX.EE
                 }
             }
         }
-        public void SetTime(DateTime timevalue)
-        {
-            timeControl1.SetTime(timevalue);
-            // Recording the value makes a later TimeScroll at this same time return early.
-            m_lasttime = timevalue;
-        }
 
         public void StepTime(int steps)
         {
             timeControl1.Go(steps);
-        }
-
-        public void OnGoTime(object sender, EventArgs e)
-        {
-            // The time arrives boxed in sender. Any other sender type is ignored.
-            if (sender is DateTime)
-            {
-                DateTime d = (DateTime)sender;
-                timeControl1.SetTime(d);
-            }
         }
 
         public void UpdateTimeControl(TimeArray timeArray)
@@ -562,93 +369,7 @@ namespace EVRALIX.EE
             }
         }
 
-        public void UpdateTime(DateTime time)
-        {
-            // The escape flag is reset before each pass. A break leaves the remaining views at
-            // their old time.
-            EVRALIX.Common.Utilities.isEscape = false;
-            foreach (Form form in this.MdiChildren)
-            {
-                if (EVRALIX.Common.Utilities.AskToESC("Loading Data"))
-                {
-                    break;
-                }
-
-                if (EVRALIX.Common.Utilities.isEscape)
-                {
-                    break;
-                }
-                // frmModelControl takes no time update.
-                if (form is EVRALIX.EE.frmModelControl)
-                {
-                }
-                else if (form is frmView2D)
-                {
-                    (form as frmView2D).UpdateTime(true, time, timeControl1.Play);
-                    (form as frmView2D).ControlsIC();
-                }
-                else if (form is frmView3D)
-                {
-                    (form as frmView3D).UpdateTime(true, time, timeControl1.Play);
-                }
-                else if (form is frmPlotLP)
-                {
-                    (form as frmPlotLP).UpdateTime(true, time);
-                }
-                else if (form is frmPlotVP)
-                {
-                    (form as frmPlotVP).UpdateTime(true, time);
-                }
-                else if (form is frmPlot2DVView)
-                {
-                    (form as frmPlot2DVView).UpdateTime(true, time);
-                }
-            }
-        }
-
-        public void UpdatePlots(object sender, EventArgs e)
-        {
-            // Redraw Plots
-            foreach (Form form in this.MdiChildren)
-            {
-                if (form is frmView2D)
-                {
-                    (form as frmView2D).ReDraw();
-                }
-                else if (form is frmView3D)
-                {
-                    (form as frmView3D).ReDraw(false);
-                }
-                else if (form is frmPlotCalibTS)
-                {
-                    (form as frmPlotCalibTS).Redraw();
-                }
-                else if (form is frmPlotLP)
-                {
-                    (form as frmPlotLP).Redraw();
-                }
-                else if (form is frmPlotVP)
-                {
-                    (form as frmPlotVP).Redraw();
-                }
-                else if (form is frmPlot2DVView)
-                {
-                    (form as frmPlot2DVView).Redraw();
-                }
-                else if (form is frmPlotTS)
-                {
-                    (form as frmPlotTS).Redraw();
-                }
-            }
-        }
-
         #endregion
-
-        private void mnuExit_Click(object sender, EventArgs e)
-        {
-            this.Close();
-        }
-
         /// <summary>
         /// Docks the model control and log forms when docking is enabled.
         /// </summary>
@@ -673,84 +394,6 @@ namespace EVRALIX.EE
             }
         }
 
-        private void frm_Main_FormClosing(object sender, FormClosingEventArgs e)
-        {
-            // A Task Manager close skips the prompt, the heartbeat stop, the timer stop and model
-            // disposal. e.Cancel stays false there, so settings are still saved below.
-            if (e.CloseReason != CloseReason.TaskManagerClosing)
-            {
-                DialogResult result = DialogService.Show($"Are you sure you want to exit EFDC+ Explorer?",
-                        this.Text, MessageBoxButtons.YesNo);
-                // Answering No cancels the close, and nothing else here runs, including
-                // SaveEESettings.
-                e.Cancel = result == DialogResult.No;
-                if (!e.Cancel)
-                {
-                    if (m_lic != null)
-                    {
-                        m_lic.StopHeartbeatService();
-                    }
-                    timerAutoGen.Stop();
-                    if (m_manager != null)
-                    {
-                        foreach(var m in m_manager.Models)
-                        {
-                            ((Model)m)?.Dispose();
-                        }                    
-                    }
-                }
-            }
-
-            if(!e.Cancel)
-            {
-                // Settings are saved on every close that is not cancelled.
-                SaveEESettings();
-            }
-        }
-        private void frm_Main_FormClosed(object sender, FormClosedEventArgs e) 
-        {           
-        }
-        /// <summary>
-        /// Iterating MdiChildren works on a copy of the child list, so closing forms inside the
-        /// loop does not disturb it. 2D, 3D and cell map views only drop the model and stay open.
-        /// Charts close when their CloseModel returns true, and calibration profile plots of the
-        /// model always close.
-        /// </summary>
-        private void CloseForms(Model model, bool keepModelControl = false)
-        {
-            foreach (Form form in this.MdiChildren)
-            {
-                if (!keepModelControl && form is frmModelControl modelcontrol && model == modelcontrol.Model)
-                {
-                    modelcontrol.Close();
-                    modelcontrol.Dispose();
-                }
-
-                if (form is frmView2D && model == (form as frmView2D).Model)
-                {
-                    (form as frmView2D).CloseModel(model);
-                }
-                if (form is frmView3D && model == (form as frmView3D).Model)
-                {
-                    (form as frmView3D).CloseModel(model);
-                }
-                if (form is frmCellMap && model == (form as frmCellMap).Model)
-                {
-                    (form as frmCellMap).CloseModel(model);
-                }
-                // CloseModel is called on every chart whatever its model, and its result decides
-                // whether the chart closes.
-                if (form is frmPlotEEChart && (form as frmPlotEEChart).CloseModel(model))
-                {
-                    (form as frmPlotEEChart).Close();
-                }
-                if (form is frmPlotCalibVP && model == (form as frmPlotCalibVP).Model)
-                {
-                    (form as frmPlotCalibVP).Close();
-                }
-
-            }
-        }
 
         #region Model Management
         public void UpdateActiveModelInfo()

@@ -651,34 +651,6 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// When the chart has no loaded layout, options from the extract dialog are applied and the
-        /// title and legend are reset. With a loaded layout, the title and legend are reset only if
-        /// option 4 of that layout is false. Options 4 and 6 are indexed directly, so a loaded
-        /// option array must have at least 7 entries.
-        /// </summary>
-        private void ConfigureChart(frmPlotTS tsForm, frmExtractTS extractForm, Model model)
-        {
-            var chart = tsForm.EFDC_Chart;
-            bool loadLayout = chart.IsSettingLoaded;
-            bool updateLegend = loadLayout && chart.LoadLayoutOpts != null && !chart.LoadLayoutOpts[4];
-
-            // This reads LoadLayoutOpts without the null check used on the line above, so a loaded
-            // layout needs the array set.
-            bool mouseOverable = loadLayout && chart.LoadLayoutOpts[6];
-
-            if (!loadLayout && extractForm.LoadLayoutOpt != null)
-                chart.Set_Properties(extractForm.EEChart, extractForm.LoadLayoutOpt[1], false, extractForm.LoadLayoutOpt[4], extractForm.LoadLayoutOpt[6]);
-
-            tsForm.UpdateAxis(!loadLayout | updateLegend, false, mouseOverable);
-            if (!loadLayout | updateLegend)
-            {
-                chart.MainTitle.Text = model.Title;
-                chart.SubTitle.Visible = false;
-                chart.Legend.Show();
-            }
-        }
-
-        /// <summary>
         /// Checks whether a layer may be added for time-series extraction. Returns false for a null
         /// layer only because the switch on a null group falls to default and then the duplicate
         /// scan dereferences it; callers pass a non-null layer. VPTS selects the vertical-profile

@@ -249,15 +249,6 @@ namespace EVRALIX.EE
             catch(Exception ex) { Console.WriteLine("Error: " + ex.Message); }
         }
 
-        private void mnuErrorLog_Click(object sender, EventArgs e)
-        {
-            // Show the error log at a reasonable location      
-            
-            frmLogs.Position = new Point(ClientRectangle.Left, ClientRectangle.Height - frmLogs.Height - topLog);
-            frmLogs.ShowForm();
-            frmLogs.Location = frmLogs.Position;
-        }
-
         public void mnuArrangeWindows_Click(object sender, EventArgs e)
         {
             // The arranged area is the client size less the menu, tool, info and status strips, so
@@ -295,17 +286,6 @@ namespace EVRALIX.EE
                 (ActiveMdiChild as frmPlotTS).ManageControls();
             else if (ActiveMdiChild is frmView3D)
                 (ActiveMdiChild as frmView3D).ManageControls();
-        }
-
-        private void mnuImageGeoreference_Click(object sender, EventArgs e)
-        {
-            Model model = m_manager.ActiveModel as Model;
-
-            // With no active model the dialog opens with zero zone and coordinates.
-            frmGeoRef frmGeoRef1 = model == null ? new frmGeoRef(0, 0, 0) : new frmGeoRef(model.UTMZ, model.Longitude, model.Latitude);
-
-            Utilities.SetControlCenter(this, frmGeoRef1);
-            frmGeoRef1.ShowDialog(this);
         }
 
         private void mnuColorRampEditor_Click(object sender, EventArgs e)
@@ -785,14 +765,5 @@ namespace EVRALIX.EE
             this.Cursor = System.Windows.Forms.Cursors.Default;
         }
 
-        private void btnFluxTool_Click(object sender, EventArgs e)
-        {
-            Model model = m_manager.ActiveModel as Model;
-            if (model == null) return;
-            frmFluxTools frmWiz = new frmFluxTools(this, model);
-            Utilities.SetControlCenter(this, frmWiz);
-            frmWiz.ShowDialog(this);
-            this.Cursor = System.Windows.Forms.Cursors.Default;
-        }
     }
 }

@@ -25,110 +25,6 @@ namespace EVRALIX.EE
 {
 	public partial class frmMain : Form
 	{
-        public void ShowPropeties(object sender, EventArgs e)
-        {
-            if (!(sender is frmPlotTS))
-                return;
-
-            EFDC.Model model = m_manager.ActiveModel as EFDC.Model;
-            this.Cursor = Cursors.WaitCursor;
-
-            frmPlot2DVView frm2DVView = sender as frmPlot2DVView;
-            // iProfile counts from 1. Values below 1 fall back to the first profile, and iProfile
-            // 3 selects index 2.
-            var pinx = frm2DVView.EFDC_Chart.iProfile < 1 ? 0 : frm2DVView.EFDC_Chart.iProfile - 1;
-            var profile = frm2DVView.EFDC_Chart.Profiles[pinx];
-            var binding = profile.Binding;
-            if (binding.Kind == ChartFieldKind.Raster)
-                ChartProfileSettingsDialogs.ShowMaskOptions(profile, frm2DVView);
-            else if (binding.Parameter.ID == EVRALIX.Common.Enums.Parameters.VELOCITY)
-                ChartProfileSettingsDialogs.ShowVectorOptions(profile, frm2DVView);
-            else if (binding.Parameter.ID == EVRALIX.Common.Enums.Parameters.GRID)
-            {
-                var gridDialog = new frmGridOptions_2DV(profile);
-                Utilities.SetControlCenter(frm2DVView, gridDialog);
-                if (gridDialog.ShowDialog() == DialogResult.OK)
-                {
-                }
-            }
-            else if (binding.Parameter.ID == EVRALIX.Common.Enums.Parameters.LPT_SEDIMENT)
-            {
-                if (ChartProfileSettingsDialogs.ShowLptOptions(profile, true, frm2DVView, out bool showGrid))
-                    profile.ShowGrid = showGrid;
-            }
-            else
-            {
-                var pForm = new frm2DVViewPropeties(profile);
-                bool isLptParam = binding.Parameter.Group == ParameterGroup.LPT_SEDIMENT || binding.Parameter.ID == Parameters.SEDLAYER;
-                if (isLptParam)
-                    pForm.SetnudSedLayer(model.KB, binding.Request.LegacyLayerOption());
-                Utilities.SetControlCenter(this, pForm);
-                if (pForm.ShowDialog(this) == DialogResult.OK)
-                {
-                    // The sediment layer picked in the dialog becomes a vertical mode in the
-                    // sediment domain. The current level is kept.
-                    if (isLptParam)
-                        binding.Request = binding.Request with
-                        {
-                            Vertical = FieldData.VerticalMode.FromLegacyLayerOption(
-                                pForm.GetnudSedLayer(),
-                                EFDC.FieldData.VerticalDomain.Sediment,
-                                binding.Request.Vertical.Level)
-                        };
-                    
-                    // For a fixed (non-auto) ramp the current limits are applied again. The under
-                    // and over colours are saved first and restored after SetOutOfRangeColors, so
-                    // the user's choices survive it.
-                    if (!profile.ColorRamp.IsAuto)
-                    {
-                        var underClr = profile.ColorRamp.UnderColor; var overClr = profile.ColorRamp.OverColor;
-                        profile.ColorRamp.SetLimits(profile.ColorRamp.MinValue, profile.ColorRamp.MaxValue);
-                        profile.ColorRamp.SetOutOfRangeColors();
-                        profile.ColorRamp.UnderColor = underClr; profile.ColorRamp.OverColor = overClr;
-                    }
-                    frm2DVView.SyncContourMenu();
-                }
-            }
-            frm2DVView.Redraw();
-            frm2DVView.Activate();
-            this.Cursor = Cursors.Default;
-        }
-
-        public void PlotLProfiles(object sender, System.EventArgs e)
-		{
-			if (!(sender is frmPlotTS))
-				return;
-
-			EFDC.Model model = m_manager.ActiveModel as EFDC.Model;
-			this.Cursor = Cursors.WaitCursor;
-
-			frmPlotLP plotProfilesWindow = sender as frmPlotLP;
-			if (plotProfilesWindow.showLPOpt)
-			{
-				plotProfilesWindow.EFDC_Chart.Profiles = GetProfiles(model, LProfiles, false);
-				var frm = new frmLProfile(model, m_manager, timeControl1.Index, plotProfilesWindow, false, plotProfilesWindow.ListCells)
-				{
-					Text = "Data Extraction for Longitudinal Profile",
-					Drapefile = model.DrapeFile,
-					LPOpt = model.LPOpt,
-					IJin = model.IJin
-				};
-				this.Cursor = Cursors.WaitCursor;
-				// Cleared before the dialog so the extraction dialog opens only once per request.
-				plotProfilesWindow.showLPOpt = false;
-				Utilities.SetControlCenter(this, frm);
-				if (frm.ShowDialog(this) == DialogResult.OK)
-				{
-					// Slice settings, cells and profiles are kept only when the dialog is
-					// confirmed.
-					model.LPOpt = frm.LPOpt;
-					model.IJin = frm.IJin;
-					plotProfilesWindow.ListCells = frm.ListCells;
-					LProfiles = frm.Profiles;
-				}
-			}
-			this.Cursor = Cursors.Default;
-		}
 
 		private void btnFluxTool_Click(object sender, EventArgs e)
 		{
@@ -144,20 +40,7 @@ namespace EVRALIX.EE
 		}
 
 		#region Menu Events
-
 		#region Server Menu Events
-
-		//Tide Stations
-		private void mnuDownloadTides_Click(object sender, EventArgs e)
-        {
-			// Tide data is generated from cells selected in a 2D view, so other windows only get
-			// the notice.
-			if (ActiveMdiChild is frmView2D frm) 
-				frm.GetHarmonicsData(sender, e);
-			else
-				DialogService.Show("You should bring up a 2DH View and select cells at a model boundary\n" +
-					"to be able to generate a water level data series for these cells.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-		}
 		private void mnuDownloadHarmonics_Click(object sender, EventArgs e)
         {
 			var model = m_manager.ActiveModel as EFDC.Model;
@@ -209,41 +92,7 @@ namespace EVRALIX.EE
         }
 
 		#endregion
-
 		#region Recent Models
-
-		private void menuStrip_ItemAdded(object sender, ToolStripItemEventArgs e)
-		{
-			// Items with empty text are hidden rather than shown as blank entries.
-			if (e.Item.Text == "")
-				e.Item.Visible = false;
-		}
-		public void UpdateRecentModels(string newest = "")
-		{
-			try
-			{
-				EE_Settings.AddFile(LayoutType.Proj, newest);
-				var listDirs = EE_Settings.GetHistory(LayoutType.Proj);
-				mnuRecentModels.DropDownItems.Clear();
-				// Walks the history from its last entry to its first, so the last-stored folder
-				// heads the menu. Index i - 1 keeps it zero-based.
-				for (int i = listDirs.Count; i > 0; i--)
-				{
-					ToolStripMenuItem item = new ToolStripMenuItem(listDirs[i - 1]);
-					item.Click += new System.EventHandler(menuRecentFile_Click);
-					item.MouseDown += new MouseEventHandler(menuRecentFile_MouseDown);
-					mnuRecentModels.DropDownItems.Add(item);
-				}
-				mnuRecentModels.Enabled = true;
-			}
-			catch (Exception ex)
-			{
-				// Failures are logged and reported but never shown. The menu keeps whatever it
-				// held before the failure.
-				LimitedLogger.Log(ex.ToString());
-				SentrySdk.CaptureException(ex);
-			}
-		}
 
 		// Returns true when the recent model folder still exists and holds a model input.
 		// A folder that no longer exists is removed from the list of recent models.
@@ -296,34 +145,7 @@ namespace EVRALIX.EE
 		}
 
 		#endregion
-
 		#region Model Settings Menu Events
-
-		public void UpdateModelInput(object sender, EventArgs e)
-		{
-			foreach (Form childForm in MdiChildren)
-			{
-				var model = m_manager.ActiveModel as EFDC.Model;
-
-				var childFormType = childForm.GetType();
-				string childFormTypeName = childFormType.Name;
-				if (childFormType.GetInterfaces().Contains(typeof(Interfaces.IFormInputUpdater)))
-					typeof(Interfaces.IFormInputUpdater).GetMethod("UpdateModelInput")?.Invoke(childForm, new object[] { model });
-
-				if (childFormType.GetInterfaces().Contains(typeof(Interfaces.IFormTimeUpdater)))
-				{
-					// Skips the child whose type name matches the sender's Name, so the form that
-					// changed the timing is not updated with its own change.
-					if (!(sender is Form) || (sender is Form && ((Form)sender).Name != childFormTypeName))
-						typeof(Interfaces.IFormTimeUpdater).GetMethod("UpdateTimeInput")?.Invoke(childForm, new object[] { model.JsonInputData.RunControl.Timing.DateBegin, timeControl1.Play });
-				}
-
-				// Cell maps redraw on every input change, except when a cell map sent it.
-				if (childForm is frmCellMap && !(sender is frmCellMap))
-					(childForm as frmCellMap).Redraw();
-			}
-		}
-
 		public void RefreshParameterData(object sender, EFDC.Model model, EVRALIX.Common.Enums.Parameters par)
 		{
 			if (model == null) return;
@@ -354,99 +176,7 @@ namespace EVRALIX.EE
 		}
 
 		#endregion
-
 		#region Time Settings Menu Events
-
-		private void btnRefresh_Click(object sender, EventArgs e)
-		{
-			try
-			{
-				var frm = ActiveMdiChild;
-				if (frm is frmModelControl ctrl)
-				{
-					RescanOutput(ctrl.Model);
-					ctrl.ShowReport(ctrl.Model, MainMenuItems.Output);
-				}
-				else
-					RescanOutput(ActiveModel);
-
-				var minTimeStep = ActiveModel.Results.GetMinTimeStep();
-				// The tolerance is half the smallest output step times 1440 (minutes per day). A
-				// step of 1/24 gives 1440 × 1/48 = 30. When the results yield no step (NaN), it
-				// falls back to 1.
-				m_manager.TimeArray.Tolerance = (!double.IsNaN(minTimeStep)) ? 1440.0 * (minTimeStep / 2) : 1;
-
-				var model = (EFDC.Model)cbxActiveModel.ComboBox.SelectedItem;
-				if (model != null)
-				{
-					m_manager.SetActiveModel(model, timeControl1);
-					ShowActiveModel();
-				}
-				ChangeTimeOptions(sender, e);
-			}
-			catch (System.Exception ex)
-			{
-				// Any failure during the refresh is reported and leaves the window as it is.
-				SentrySdk.CaptureException(ex);
-			}
-		}
-		//This opens frm_TimeFrame
-		private void btnFrames_Click(object sender, EventArgs e)
-		{
-			var model = m_manager.ActiveModel as EFDC.Model;
-			if (model == null) return;
-
-			EVRALIX.Controls.TimeFrame frame = null;
-			// A menu item's Tag carries an existing frame to edit. With no Tag, frame stays null.
-			if (sender is ToolStripMenuItem && (sender as ToolStripMenuItem).Tag != null)
-				frame = (sender as ToolStripMenuItem).Tag as EVRALIX.Controls.TimeFrame;
-
-				var bd = model.JsonInputData.RunControl.Timing.BaseDate;
-			// The current time is read before the dialog opens. Each view rebuilds its frames
-			// around this time after OK.
-			var curTime = timeControl1.GetTime(bd);
-			var frm = this.ActiveMdiChild;
-			if (frm is frmView2D)
-			{
-				var view2D = frm as frmView2D;
-				frm_TimeFrame frmTimeFrame = new frm_TimeFrame(view2D, model, view2D.TimeFrames, frame);
-				Utilities.SetControlCenter(view2D, frmTimeFrame);
-				if (frmTimeFrame.ShowDialog(this) == DialogResult.OK)
-					view2D.UpdateTimeFrames(true, curTime);
-			}
-			else if (frm is frmView3D)
-			{
-				var view3D = frm as frmView3D;
-				frm_TimeFrame frmTimeFrame = new frm_TimeFrame(view3D, model, view3D.TimeFrames, frame);
-				Utilities.SetControlCenter(view3D, frmTimeFrame);
-				if (frmTimeFrame.ShowDialog(this) == DialogResult.OK)
-					view3D.UpdateTimeFrames(true, curTime);
-			}
-			else if (frm is frmPlotLP)
-			{
-				var lpt = frm as frmPlotLP;
-				frm_TimeFrame frmTimeFrame = new frm_TimeFrame(lpt, model, lpt.TimeFrames, frame);
-				Utilities.SetControlCenter(lpt, frmTimeFrame);
-				if (frmTimeFrame.ShowDialog(this) == DialogResult.OK)
-					lpt.UpdateTimeFrames(true, curTime);
-			}
-			else if (frm is frmPlotVP)
-			{
-				var vp = frm as frmPlotVP;
-				frm_TimeFrame frmTimeFrame = new frm_TimeFrame(vp, model, vp.TimeFrames, frame);
-				Utilities.SetControlCenter(vp, frmTimeFrame);
-				if (frmTimeFrame.ShowDialog(this) == DialogResult.OK)
-					vp.UpdateTimeFrames(true, curTime);
-			}
-			else if (frm is frmPlot2DVView)
-			{
-				var plot2dv = frm as frmPlot2DVView;
-				frm_TimeFrame frmTimeFrame = new frm_TimeFrame(plot2dv, model, plot2dv.TimeFrames, frame);
-				Utilities.SetControlCenter(plot2dv, frmTimeFrame);
-				if (frmTimeFrame.ShowDialog(this) == DialogResult.OK)
-					plot2dv.UpdateTimeFrames(true, curTime);
-			}
-		}
 
 		// The linked 2D view windows other than `window`.
 		private IEnumerable<frmView2D> LinkedWindowsOtherThan(frmView2D window)
@@ -518,24 +248,7 @@ namespace EVRALIX.EE
 		}
 
 		#endregion
-
 		#region Window Menu Events
-		// Shows the time series window for the currently active viz window
-
-		private void tspTSeries_Click(object sender, EventArgs e)
-		{
-			var window = ActiveMdiChild;
-			var wnd = window as frmPlotEEChart;
-			if (wnd == null)
-				return;
-			else if (wnd is frmPlotTS)
-				wnd.GotoTimeClicked += OnGotoTime_Click;
-
-			if (wnd.Type == ChartType.Profile_2DV)
-				Properties2DV(wnd, e);
-			else
-				wnd.dataSeriesToolStripMenuItem_Click(sender, e);
-		}
 		// Explains a slice this layout cannot locate, naming the inputs it believes: which slice,
 		// which polyline, which dryness threshold. Without those the failure is only guessable.
 		private static string SliceLoadFailureMessage(EFDCChart chart)
@@ -603,62 +316,6 @@ namespace EVRALIX.EE
 			}
 			else
 				frm.Close();
-		}
-
-		private void LoadLayoutLP(object sender, System.EventArgs e)
-		{
-			var model = this.m_manager.ActiveModel as EFDC.Model;
-			if (model == null)
-				return;
-			int ti = timeControl1.Index;
-			frmPlotLP frm = new frmPlotLP(this, model, Manager);
-
-			SetEventLP(frm, sender, e);
-			var chart = frm.EFDC_Chart;
-			frm.Text = frm.ToString();
-
-			chart.Profiles = GetProfiles(model, LProfiles, true);
-			LoadLayoutDialog ld = new LoadLayoutDialog(frm, model, frm.LayoutFilter);
-			Utilities.SetControlCenter(this, ld);
-			if (ld.ShowDialog(this) == DialogResult.OK)
-			{
-				// The window is shown before the slice check, so it stays open after the failure
-				// message.
-				frm.Visible = true;
-				if (chart.Profiles.Count <= 0 || (chart.Profiles.Count > 0 && chart.Profiles[0].CellProfiles.Count <= 0))
-				{
-					LProfiles = chart.Profiles;
-					DialogService.Show(SliceLoadFailureMessage(chart));
-					return;
-				}
-				else
-				{
-					if (chart.Profiles != null && chart.Profiles.Count > 0)
-					{
-						this.Cursor = Cursors.WaitCursor;
-						LProfiles = chart.Profiles;
-						// PlotLProfiles handles this window's later profile requests.
-						frm.OnPlotLProfiles += PlotLProfiles;
-						frm.showLPOpt = false;
-						this.Cursor = Cursors.Default;
-					}
-				}
-				// With no layout file on disk, the layout, data-export and image-export paths
-				// default to the layout's folder. Export paths that are already set are kept.
-				if (!LayoutSettings.FileExists)
-				{
-					frm.LayoutFilePath = System.IO.Path.GetDirectoryName(LayoutSettings.LayoutSettingsFile);
-					if (frm.DataExportPath == null) frm.DataExportPath = frm.LayoutFilePath;
-					if (frm.ImageExportPath == null) frm.ImageExportPath = frm.LayoutFilePath;
-				}
-				frm.Show();
-				frm.Activate();
-			}
-			else
-				frm.Close();
-
-			// Restores the time index on every path except the early return after a failed slice.
-			timeControl1.Index = ti;
 		}
 
 		private void LoadLayoutVP(object sender, System.EventArgs e)

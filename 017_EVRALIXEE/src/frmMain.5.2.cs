@@ -36,56 +36,6 @@ namespace EVRALIX.EE
             }
         }
 
-        private void mnuDownloadHarmonics_Click(object sender, EventArgs e)
-        {
-            // A null active model is passed on to the harmonics dialog here as well. That dialog
-            // fills the tides list, which is then exported.
-            var model = (EFDC.Model)m_manager.ActiveModel;
-            var tides = new List<TideStation>();
-            var f = new frmGetHarmonics(model, tides);
-            Utilities.SetControlCenter(this, f);
-            if (f.ShowDialog(this) == DialogResult.OK)
-            {
-                try
-                {
-                    var d = new SaveFileDialog();
-                    d.Filter = "Harmonic data|*.*|All files|*.*";
-                    if (ActiveModel != null)
-                        d.InitialDirectory = ActiveModel.AnalysisPath;
-                    else
-                        d.InitialDirectory = FolderSettings.GetWorkingFolder();
-                    if (d.ShowDialog(this) == DialogResult.OK)
-                    {
-                        TidalAnalysis.ExportTideStationsToFile(model.EEVersion, tides, d.FileName);
-                        FolderSettings.SetWorkingFolder(Path.GetDirectoryName(d.FileName));
-                    }
-                    return;
-                }
-                catch (Exception ex)
-                {
-                    SystemHelpers.DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                }
-            }
-        }
-
-        private void mnuModelBCs_Click(object sender, EventArgs e)
-        {
-            var model = (EFDC.Model)m_manager.ActiveModel;
-            if (model != null)
-            {
-                var f = new frmDownloadData(model);
-                Utilities.SetControlCenter(this, f);
-                if (f.ShowDialog(this) == DialogResult.OK)
-                {
-                    // The cast throws if model.Form holds some other form type. A null form only
-                    // skips the menu update.
-                    var f2d = (frmModelControl)model.Form;
-                    if (f2d != null)
-                        (f2d).UpdateMenu();
-                }
-            }
-        }
-
         #endregion
 
         #endregion
@@ -130,25 +80,6 @@ namespace EVRALIX.EE
             }
         }
 
-        private void menuRecentFile_Click(object sender, EventArgs e)
-        {
-            var menuItem = (ToolStripMenuItem)sender;
-            // A menu entry is treated as a model root only if that folder holds efdc.inp.
-            // Otherwise the click does nothing.
-            if (File.Exists(Path.Combine(menuItem.Text, "efdc.inp")))
-            {
-                var modelRoot = menuItem.Text;
-                // A model that is already open is rescanned instead of loaded a second time.
-                var m = m_manager.FindModel(modelRoot);
-                if (m != null)
-                    RescanOutput(m);
-                else
-                {
-                    UpdateModelWorkPath(modelRoot);
-                    LoadModel(new EFDC.Model(Act_Program.ProdName + Act_Program.ProdVersion, m_lic.ReleaseDate), modelRoot, false, 1.0);
-                }
-            }
-        }
         #endregion
 
         #region Control Center
@@ -197,32 +128,6 @@ namespace EVRALIX.EE
             }
         }
         #region Control Center Toolbar : Page Index Code
-        /// <summary>
-        /// The sender carries the payload instead of the source control. A float is taken as days
-        /// after the model's base date. A DateTime is used as is. Any other type is ignored.
-        /// </summary>
-        public void OnGotoTime_Click(object sender, EventArgs e)
-        {
-            DateTime dtime;
-            if (sender is float)
-            {
-                var time = (float)sender;
-                dtime = ((EFDC.Model)m_manager.ActiveModel).Timing.DateBase.AddDays(time);
-                timeControl1.SetTime(dtime);
-                UpdateTime(dtime);
-            }
-            else if (sender is DateTime)
-            {
-                dtime = (DateTime)sender;
-                timeControl1.SetTime(dtime);
-                UpdateTime(dtime);
-            }
-        }
-
-        private void OnSettingTimeFrame_Click(object sender, EventArgs e)
-        {
-            btnFrames_Click(sender, e);
-        }
 
         #endregion
         #region Control Center Toolbar
@@ -658,60 +563,6 @@ namespace EVRALIX.EE
                 }
             }
         }
-        /// <summary>
-        /// Builds a 2DV section chart and shows it only if the layout dialog is accepted. If the
-        /// dialog is cancelled, the unshown form is closed.
-        /// </summary>
-        private void LoadLayout2DV(object sender, EventArgs e)
-        {
-            var model = (EFDC.Model)m_manager.ActiveModel;
-            if (model == null) return;
-            var curTimeIdx = timeControl1.Index;
-            var f = new EVRALIX.frmPlot2DVView(this, model, Manager, -1);
-            this.SetEvent2DV(f, sender, e);
-            // The time index is put back right after the events are wired, before the layout
-            // dialog opens.
-            timeControl1.Index = curTimeIdx;
-            var chart = f.EFDC_Chart;
-            chart.Profiles = GetProfiles(model, VSProfiles, true);
-            var lo = new LoadLayoutDialog(f, model, f.LayoutFilter, false);
-            Utilities.SetControlCenter(this, lo);
-            if (lo.ShowDialog(this) == DialogResult.OK)
-            {
-                // A layout with no profiles, or whose first profile has no cells, is rejected. The
-                // profiles are still stored so the next attempt starts from them. The chart form
-                // is left unshown and is not closed on this path.
-                if (chart.Profiles.Count <= 0 || (chart.Profiles.Count > 0 && chart.Profiles[0].CellProfiles.Count <= 0))
-                {
-                    VSProfiles = chart.Profiles;
-                    SystemHelpers.DialogService.Show("Bad Profile Definition! Try Again!");
-                    return;
-                }
-                if (chart.Profiles != null && chart.Profiles.Count > 0)
-                {
-                    this.Cursor = Cursors.WaitCursor;
-                    VSProfiles = chart.Profiles;
-                    f.HDRYView = (float)model.HydroModule.HDRY;
-                    f.showLPOpt = false;
-                    // Group 6 is the folder group used to remember where 2DV layouts are kept for
-                    // this model.
-                    FolderSettings.SetPlotWorkingFolderByGroup(model.Hash, 6, LayoutSettings.LayoutSettingsFile);
-                    // If the layout file was named but not yet written, the chart saves its layout
-                    // next to that path.
-                    if (!string.IsNullOrEmpty(LayoutSettings.LayoutSettingsFile) && !LayoutSettings.FileExists)
-                        (f as frmPlotEEChart).LayoutFilePath = Path.GetDirectoryName(LayoutSettings.LayoutSettingsFile);
-
-                    SetChildForm(f);
-                    f.Show();
-                    f.Activate();
-                    this.Cursor = Cursors.Default;
-                }
-            }
-            else
-            {
-                f.Close();
-            }
-        }
 
         /// <summary>
         /// Builds a longitudinal profile chart and shows it only if the layout dialog is accepted.
@@ -767,41 +618,6 @@ namespace EVRALIX.EE
             }
             // Restores the time index after the dialog, since building and loading the chart can
             // move it. This line is skipped on the bad-profile return.
-            timeControl1.Index = curTimeIdx;
-        }
-        /// <summary>
-        /// Builds a vertical profile chart. It has no profile check, so any accepted layout is
-        /// shown.
-        /// </summary>
-        private void LoadLayoutVP(object sender, EventArgs e)
-        {
-            var model = (EFDC.Model)m_manager.ActiveModel;
-            if (model == null) return;
-            var curTimeIdx = timeControl1.Index;
-            var f = new EVRALIX.frmPlotVP(this, model, Manager);
-            SetEventVP(f, sender, e);
-            var chart = f.EFDC_Chart;
-            f.Text = f.ToString();
-            var lo = new LoadLayoutDialog(f, model, f.LayoutFilter, false);
-            Utilities.SetControlCenter(this, lo);
-
-            if (lo.ShowDialog(this) == DialogResult.OK)
-            {
-                if (!LayoutSettings.FileExists)
-                {
-                    f.LayoutFilePath = Path.GetDirectoryName(LayoutSettings.LayoutSettingsFile);
-                    if (f.DataExportPath == null)
-                        f.DataExportPath = f.LayoutFilePath;
-                    if (f.ImageExportPath == null)
-                        f.ImageExportPath = f.LayoutFilePath;
-                }
-                f.Show();
-                f.Activate();
-            }
-            else
-            {
-                f.Close();
-            }
             timeControl1.Index = curTimeIdx;
         }
         #endregion

@@ -27,50 +27,6 @@ namespace EVRALIX.EE
 {
     public partial class frmMain : Form
     {
-        private void LoadLayoutTS(object sender, EventArgs e)
-        {
-            EFDC.Model activeModel = (EFDC.Model)m_manager.ActiveModel;
-            if (activeModel == null)
-                return;
-
-            // The time control index is saved before the plot and layout dialog are built and
-            // restored at the end, whether the layout is accepted or cancelled.
-            var index = timeControl1.Index;
-
-            EVRALIX.frmPlotTS frmPlotTS = new EVRALIX.frmPlotTS(this, activeModel, Manager);
-            SetEventPlotEEChart(frmPlotTS);
-
-            frmPlotTS.Text = frmPlotTS.ToString();
-
-            LoadLayoutDialog dlg = new LoadLayoutDialog(frmPlotTS, activeModel, frmPlotTS.LayoutFilter);
-
-            Utilities.SetControlCenter(this, dlg);
-            if (dlg.ShowDialog(this) == DialogResult.OK)
-            {
-                // Without an existing layout settings file, the plot's layout folder is taken from
-                // the settings file's directory. Export paths are filled from it only while they
-                // are still null.
-                if (!LayoutSettings.FileExists)
-                {
-                    if (!String.IsNullOrEmpty(LayoutSettings.LayoutSettingsFile))
-                        frmPlotTS.LayoutFilePath = Path.GetDirectoryName(LayoutSettings.LayoutSettingsFile);
-                    if (frmPlotTS.DataExportPath == null)
-                        frmPlotTS.DataExportPath = frmPlotTS.LayoutFilePath;
-                    if (frmPlotTS.ImageExportPath == null)
-                        frmPlotTS.ImageExportPath = frmPlotTS.LayoutFilePath;                        
-                }
-
-                SetChildForm(frmPlotTS);
-                frmPlotTS.Show();
-                frmPlotTS.Activate();
-            }
-            else
-            {
-                frmPlotTS.Close();
-            }
-
-            timeControl1.Index = index;
-        }
 
         /// <summary>
         /// Returning true consumes the key so the focused control never sees it. Escape is consumed
@@ -105,36 +61,6 @@ namespace EVRALIX.EE
             return base.ProcessCmdKey(ref msg, keyData);
         }
 
-        private void frm_Main_KeyDown(object sender, KeyEventArgs e)
-        {
-            Keys keyCode = e.KeyCode;
-        }
-
-        /// <summary>
-        /// An open report child tagged "Help" is reused rather than opening a second copy. The help
-        /// file is reloaded on every call.
-        /// </summary>
-        public void ShowShortcutKeys(string helpFile)
-        {
-            string key = "Help";
-            frmReport frmReport = null;
-            foreach (Form mdiChild in this.MdiChildren)
-            {
-                if ((mdiChild is frmReport) && ((mdiChild.Tag is string) && ((string)mdiChild.Tag == key)))
-                {
-                    frmReport = (frmReport)mdiChild;
-                    break;
-                }
-            }
-            if (frmReport == null)
-                frmReport = new frmReport(this, key);
-            frmReport.Tag = key;
-            frmReport.MdiParent = this;
-            frmReport.LoadFile(frmReport.DocPath(helpFile));
-            this.SetChildForm(frmReport);
-            frmReport.Show();
-        }
-
         private void cbxActiveModel_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button == System.Windows.Forms.MouseButtons.Right && this.ActiveModel != null)
@@ -158,16 +84,6 @@ namespace EVRALIX.EE
             ((ToolStripMenuItem)sender).MouseDown += new MouseEventHandler(this.menuRecentFile_MouseDown);
         }
 
-        private void mnuMassBalance_Click(object sender, EventArgs e)
-        {
-            if (m_manager != null && ActiveModel != null)
-            {
-                frmMassBalance dlg = new frmMassBalance(this, ActiveModel);
-                Utilities.SetControlCenter(this, dlg);
-                dlg.ShowDialog(this);
-            }
-        }
-
         private void mnuModelStatistics_Click(object sender, EventArgs e)
         {
             if (m_manager != null && ActiveModel != null)
@@ -178,44 +94,6 @@ namespace EVRALIX.EE
                 // balance and loading windows are modal.
                 dlg.Show(this);
             }
-        }
-
-        private void mnuWaterBalance_Click(object sender, EventArgs e)
-        {
-            if (m_manager != null && ActiveModel != null)
-            {
-                frmWaterBalance dlg = new frmWaterBalance(this, ActiveModel);
-                Utilities.SetControlCenter(this, dlg);
-                dlg.ShowDialog(this);
-            }
-        }
-
-        private void mnuMassLoading_Click(object sender, EventArgs e)
-        {
-            if (m_manager != null && ActiveModel != null)
-            {
-                frmMassLoading dlg = new frmMassLoading(this, ActiveModel);
-                Utilities.SetControlCenter(this, dlg);
-                dlg.ShowDialog(this);
-            }
-        }
-
-        private void mnuTsPlot_Click(object sender, EventArgs e)
-        {
-            frmPlotTS frmPlotTS = new EVRALIX.frmPlotTS(this, ActiveModel);
-            SetEventPlotEEChart(frmPlotTS);
-            // Opens the time series plot with every plot type selected.
-            frmPlotTS.TSPlotType = TimeSeriesPlotType.All;
-
-            Utilities.SetControlCenter(this, frmPlotTS);
-            SetChildForm(frmPlotTS);
-            frmPlotTS.ShowDialog(this);
-        }
-
-        private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            frmSplashScreen ss = new frmSplashScreen(m_lic, false);
-            ss.ShowDialog(this);
         }
 
         private void licenseManagerToolStripMenuItem_Click(object sender, EventArgs e)
@@ -236,29 +114,6 @@ namespace EVRALIX.EE
             GetFormTitle();
         }
 
-        /// <summary>
-        /// A missing file is ignored without a message. An empty editor setting falls back to
-        /// Notepad.
-        /// </summary>
-        private void editInputFile(string fileName)
-        {
-            if (System.IO.File.Exists(fileName))
-            {
-                string editor = EVRALIX.Common.CommonLib.GetSetting("textEditorPath", string.Empty);
-                
-                if (editor != string.Empty)
-                {
-                    // The path is wrapped in quotes so a path containing spaces reaches the editor
-                    // as one argument.
-                    Process.Start(editor, '"' + fileName + '"');
-                }
-                else
-                {
-                    Process.Start("notepad.exe", fileName);
-                }
-            }
-        }
-
         private void editEFDCINPToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // The menu Tag holds a file name relative to the active model's work path. Without an
@@ -268,40 +123,6 @@ namespace EVRALIX.EE
                 fileName = Path.Combine(ActiveModel.WorkPath, fileName);
 
             editInputFile(fileName);
-        }
-
-        private void showINPFileEditorToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            frmEditInputFileMenu frmEI = new frmEditInputFileMenu();
-            Utilities.SetControlCenter(this, frmEI);
-            if (frmEI.ShowDialog(this) == DialogResult.OK)
-                UpdateEditInputFilesMenu();
-        }
-
-        private void editOtherINPToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                OpenFileDialog dlg = new OpenFileDialog();
-                dlg.Title = "Edit EFDC+ files";
-                dlg.Filter = "EFDC+ files (*.inp,*.jnp,*.out,*.ee,*.sdf,*.log)|*.inp;*.jnp;*.out;*.ee;*.sdf;*.log;*.dia;*.bat|All Files (*.*)|*.*";
-                
-                if (ActiveModel != null)
-                    dlg.InitialDirectory = ActiveModel.WorkPath;
-                else
-                    dlg.InitialDirectory = EVRALIX.Common.SystemHelpers.FolderSettings.GetWorkingFolder("");
-
-                if (dlg.ShowDialog(this) == DialogResult.OK)
-                {
-                    editInputFile(dlg.FileName);
-                    // The folder is remembered only after a file was actually chosen.
-                    EVRALIX.Common.SystemHelpers.FolderSettings.SetWorkingFolder(Path.GetDirectoryName(dlg.FileName));
-                }
-            }
-            catch (Exception exp)
-            {
-                SystemHelpers.DialogService.Show(exp.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-            }
         }
 
         /// <summary>
@@ -426,44 +247,6 @@ namespace EVRALIX.EE
         }
 
         #region Window
-        private void cascadeToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            LayoutMdi(MdiLayout.Cascade);
-        }
-
-        private void tileVerticalToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            LayoutMdi(MdiLayout.TileVertical);
-
-        }
-
-        private void tileHorizontalToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            LayoutMdi(MdiLayout.TileHorizontal);
-        }
-
-
-        private void arrangeIconsToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            LayoutMdi(MdiLayout.ArrangeIcons);
-        }
-
-
-        private void mnuSaveWindow_Click(object sender, EventArgs e)
-        {
-            Form active = this.ActiveMdiChild;
-            if (active != null)
-            {
-                // Settings are keyed by the child's Name, so children sharing a Name share one
-                // saved position. With no active child, the main form is saved under "Main".
-                EVRALIX.Common.CommonLib.SaveSetting(active.Name, active);
-            }
-            else
-                EVRALIX.Common.CommonLib.SaveSetting("Main", this);
-
-            DialogService.Show($"Active window's position is saved successfully.", EVRALIX.EFDC.EE_Config.ApplicationName());
-        }
-
         private void mnuRestoreWindow_Click(object sender, EventArgs e)
         {
             Form active = this.ActiveMdiChild;
@@ -476,49 +259,7 @@ namespace EVRALIX.EE
                 CommonLib.GetSetting("Main", this);
         }
         #endregion
-       
         #region Model Time Frame
-        private void btnTimingFrame_Click(object sender, EventArgs e)
-        {
-            EFDC.Model model = (EFDC.Model)m_manager.ActiveModel;
-            if (model == null)
-                return;
-            // The base date number is computed before the dialog opens and passed to whichever
-            // plot takes the new frames.
-            double baseDateNumber = timeControl1.GetTime(model.JsonInputData.RunControl.Timing.BaseDate);
-            // Only line, vertical profile and 2D vertical plots carry time frames. Any other
-            // active child does nothing.
-            if (base.ActiveMdiChild is frmPlotLP)
-            {
-                frmPlotLP lp = base.ActiveMdiChild as frmPlotLP;
-                frm_TimeFrame frm = new frm_TimeFrame(lp, model, lp.TimeFrames);
-                Utilities.SetControlCenter(lp, frm);
-                if (frm.ShowDialog(this) == DialogResult.OK)
-                {
-                    lp.UpdateTimeFrames(true, baseDateNumber);
-                }
-            }
-            else if (base.ActiveMdiChild is frmPlotVP)
-            {
-                frmPlotVP vp = base.ActiveMdiChild as frmPlotVP;
-                frm_TimeFrame frm = new frm_TimeFrame(vp, model, vp.TimeFrames);
-                Utilities.SetControlCenter(vp, frm);
-                if (frm.ShowDialog(this) == DialogResult.OK)
-                {
-                    vp.UpdateTimeFrames(true, baseDateNumber);
-                }
-            }
-            else if (base.ActiveMdiChild is frmPlot2DVView)
-            {
-                frmPlot2DVView view = base.ActiveMdiChild as frmPlot2DVView;
-                frm_TimeFrame frm = new frm_TimeFrame(view, model, view.TimeFrames);
-                Utilities.SetControlCenter(view, frm);
-                if (frm.ShowDialog(this) == DialogResult.OK)
-                {
-                    view.UpdateTimeFrames(true, baseDateNumber);
-                }
-            }
-        }
         #endregion
 
         #region 3D Flow Utilities
@@ -527,90 +268,6 @@ namespace EVRALIX.EE
             RescanOutput(this.ActiveModel); 
         }
 
-        /// <summary>
-        /// Output is checked before quantities are activated. Global times are then recomputed
-        /// across all models and rebound to the time control at the manager's current index.
-        /// </summary>
-        public void RescanOutput(EFDC.Model model)
-        {
-            if (model is null)
-                return;
-
-            Cursor.Current = Cursors.WaitCursor;
-
-            model.CheckOutput();
-
-            model.ActivateQuantities();
-
-            m_manager.UpdateAllTimes();
-
-            this.timeControl1.SetTimeArray(m_manager, m_manager.TimeArray, m_manager.TimeArray.Index);
-
-            // Warm start is enabled only when the results report warm-start output as ready.
-            mnuModelCreateWarmStart.Enabled = model.Results.IsOutputWSReady; 
-
-            Cursor.Current = Cursors.Default;            
-        }
-
-        private void mnuView2DHLoadSettings_Click(object sender, EventArgs e)
-        {
-            if (m_manager == null ||
-                ActiveModel == null)
-                return;
-
-            frmView2D frm2D = new frmView2D(this, m_manager);
-            frm2D.timeControl1_GlobalCheck(null, null);
-
-            frm2D.GotoTimeClicked += OnGotoTime_Click;
-            frm2D.SettingTimeFrameClicked += OnSettingTimeFrame_Click;
-
-            // Manual start position lets OffsetFromMatchingChild set the location without Windows
-            // overriding it.
-            frm2D.StartPosition = FormStartPosition.Manual;
-            LoadLayoutDialog dlg = new LoadLayoutDialog(frm2D, ActiveModel, "2D Layout (*.2dl)|*.2dl|All Files (*.*)|*.*");
-
-            Utilities.SetControlCenter(this, dlg);
-            if (dlg.ShowDialog(this) == DialogResult.OK)
-            {
-                SetChildForm(frm2D);
-                OffsetFromMatchingChild(frm2D);
-                frm2D.Show();                                
-                frm2D.Activate();
-            }
-            else
-            {
-                // A cancelled layout discards the viewer built for it.
-                frm2D.Close();
-            }
-        }
-
-        private void mnuCreateWarmStart_Click(object sender, EventArgs e)
-        {
-            EFDC.Model efdc_Model;
-
-            efdc_Model = (EFDC.Model)m_manager.ActiveModel;
-            DateTime curTime = timeControl1.Value;
-
-            // At least two output times are required to build a warm start.
-            if (efdc_Model == null || efdc_Model.Results.Times == null || efdc_Model.Results.Times.Length < 2)
-            {
-                SystemHelpers.DialogService.Show("Warm Start can be generated only for a model with output", "Error Message", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                return;
-            }
-
-            // Demo levels above 2 block warm start creation, as the message states that saving is
-            // not allowed.
-            if (Act_Program.DemoLevel > 2)
-            {
-                SystemHelpers.DialogService.Show("You are currently using the Demo Mode of EFDC+ Explorer which does not allow saving the model.  The current model is limited to: " + Act_Program.DemoLimits + "Contact EVRALIX to obtain an unrestricted licensed version of EFDC+ Explorer");
-                return;
-            }
-
-            frmCreateWarmStart frm = new frmCreateWarmStart(this, efdc_Model, curTime);            
-
-            Utilities.SetControlCenter(this, frm);
-            frm.ShowDialog();
-        }
         #endregion
 
         public void LoadModel(EFDC.Model model, string strFolder, bool loadINI = false, double ConvCentroid = 1.0)
@@ -832,17 +489,6 @@ namespace EVRALIX.EE
             {
                 LayoutSettings.LayoutSettingsFile = "";
             }
-        }
-
-        private void DemoVersionChecking(EFDC.Model model, bool showMsg)
-        {
-            // The demo level is recalculated only for an activated demo licence without the
-            // bypass. Controls are refreshed in every case.
-            if (LicInfo.IsActivated && LicInfo.IsDemo &&!ActLicense.PMCBypass)
-            {
-                Act_Program.DemoLevel = model.DemoModelChecks.DemoVersion(ref Act_Program.DemoLimits, showMsg);
-            }
-            SetControls4DemoLicense();
         }
 
         private void backgroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)

@@ -381,30 +381,6 @@ namespace EVRALIX.EE
             _frm.Show();
         }
 
-        private void cbxActiveModel_MouseDown(object sender, MouseEventArgs e)
-        {
-            if (e.Button == MouseButtons.Right)
-            {
-                // Right click copies the active model's work path. This assumes ActiveModel is not
-                // null.
-                CommonLib.ClipboardSetText(this.ActiveModel.WorkPath);
-            }
-        }
-
-        //copy a file name to clipboard
-        private void menuRecentFile_MouseDown(object sender, MouseEventArgs e)
-        {
-            if (e.Button == MouseButtons.Right)
-            {
-                System.Windows.Forms.Clipboard.SetText((sender as ToolStripMenuItem).Text);
-            }
-        }
-
-        private void menuRecentFile_MouseMove(object sender, MouseEventArgs e)
-        {
-            (sender as ToolStripMenuItem).MouseDown += new MouseEventHandler(menuRecentFile_MouseDown);
-        }
-
         // model control: mass balance
         private void mnuMassBalance_Click(object sender, System.EventArgs e)
         {
@@ -458,22 +434,6 @@ namespace EVRALIX.EE
             frmAbout.ShowDialog(this);
         }
 
-        private void licenseManagerToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            frmLicMan frm = new frmLicMan(m_lic);
-            frm.UpdateTitle += UpdateTitle;
-            Utilities.SetControlCenter(this, frm);
-            frm.ShowDialog(this);
-            // The title, dongle check and demo restrictions are refreshed after the licence dialog
-            // closes, because the licence may have changed while it was open.
-            GetFormTitle();
-            CheckDongleWorker();
-            SetControls4DemoLicense();
-        }
-        public void UpdateTitle(object sender, EventArgs e)
-        {
-            GetFormTitle();
-        }
 
         private void editInputFile(string fileName)
         {
@@ -488,16 +448,6 @@ namespace EVRALIX.EE
                 else
                     Process.Start("notepad.exe", fileName);
             }
-        }
-
-        private void editEFDCINPToolStripMenuItem_Click(object sender, System.EventArgs e)
-        {
-            string _file = Convert.ToString((sender as ToolStripMenuItem).Tag);
-            // The Tag holds a file name relative to the model folder. With no active model it is
-            // used as given.
-            if (ActiveModel != null)
-                _file = Path.Combine(ActiveModel.WorkPath, _file);
-            editInputFile(_file);
         }
 
         private void showINPFileEditorToolStripMenuItem_Click(object sender, EventArgs e)
@@ -537,90 +487,7 @@ namespace EVRALIX.EE
         }
 
         #region toolbar
-
-        private void SetToolbar()
-        {
-            try
-            {
-                toolStripContainer1.Margin = new System.Windows.Forms.Padding(0);
-
-                toolStripContainer1.TopToolStripPanel.Visible = false;
-                toolStripContainer1.ContentPanel.Visible = true;
-                toolStripContainer1.ContentPanel.Margin = new System.Windows.Forms.Padding(0, 0, 0, 0);
-
-                toolStripContainer1.ContentPanel.Controls.Clear();
-                toolStripContainer1.ContentPanel.AutoSize = true;
-                toolStripContainer1.ContentPanel.Margin = new System.Windows.Forms.Padding(0, 0, 0, 0);
-
-                // The returned Graphics object is not used or disposed here.
-                CreateGraphics();
-                // Icon size is derived from the font height so the toolbar scales with DPI. For
-                // example, a 15 px font with no margin gives 28 px icons.
-                int _imageSize = FontHeight * 2 - toolStripContainer1.Margin.Vertical;
-
-                tspMain.ImageScalingSize = new Size(_imageSize, _imageSize);
-                timeControl1.ImageScalingSize = new Size(_imageSize, _imageSize);
-                tspInfo.ImageScalingSize = new Size(_imageSize, _imageSize);
-                tspInfo.AutoSize = true;
-                tspMain.Height = _imageSize + tspMain.Margin.Top + tspMain.Margin.Bottom;
-
-                timeControl1.ShowGlobal = false;
-                timeControl1.UpdateGlobal(false);
-                tspMain.AutoSize = true;
-                timeControl1.AutoSize = true;
-
-                tspMain.Location = new Point(0, 0);
-
-                pnlTop.Height = tspMain.Height;
-                pnlTop.Controls.Clear();
-                pnlTop.Controls.Add(tspMain);
-                pnlTop.Controls.Add(timeControl1);
-
-                toolStripContainer1.ContentPanel.Controls.Add(pnlToolbar);
-
-                timeControl1.Location = new Point(tspMain.Right, 0);
-                // AutoSize is switched off briefly so that the explicit height and width (1.2
-                // times the main strip) take effect before UpdateSize, then it is switched back
-                // on.
-                timeControl1.AutoSize = false;
-                timeControl1.Height = tspMain.Height;
-                timeControl1.Width = (int)(tspMain.Width * 1.2);
-                timeControl1.UpdateSize();
-                timeControl1.AutoSize = true;
-
-                tspInfo.AutoSize = false;
-                tspInfo.Location = new Point(0, 0);
-                tspInfo.Height = tspMain.Height;
-                tspInfo.AutoSize = true;
-
-                // The container is two toolbar rows high: the main strip with the time control,
-                // and the info strip.
-                toolStripContainer1.ContentPanel.Height = tspMain.Height * 2;
-                toolStripContainer1.Height = tspMain.Height * 2;
-
-                SetToolStripSize(menuStrip);
-                LoadIcons();
-                CommonLib.SetStatusBarSize(panel1, statusStrip, this.FontHeight);
-            }
-            catch(Exception ex)
-            {
-                // Layout failures are only reported and do not stop startup. The toolbar may be
-                // left partly laid out.
-                SentrySdk.CaptureException(ex);
-            }
-        }
-
-        private void mnuResetToolBars_Click(object sender, EventArgs e)
-        {
-            SetToolbar();
-        }
         #endregion
-        private void modelNestingToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            var frm = new frmModelNesting(m_manager);
-            Utilities.SetControlCenter(this, frm);
-            frm.ShowDialog(this);
-        }
         private void cascadeToolStripMenuItem_Click(object sender, EventArgs e)
         {
             this.LayoutMdi(MdiLayout.Cascade);
@@ -655,14 +522,6 @@ namespace EVRALIX.EE
             DialogService.Show("Active window's position is saved successfully.", EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
-        private void mnuRestoreWindow_Click(object sender, EventArgs e)
-        {
-            Form activeWin = this.ActiveMdiChild;
-            if (activeWin != null)
-                CommonLib.GetSetting(activeWin.Name, activeWin);
-            else
-                CommonLib.GetSetting("Main", this);
-        }
         private void btnTimingFrame_Click(object sender, EventArgs e)
         {
             EVRALIX.EFDC.Model _activeModel = (EVRALIX.EFDC.Model)m_manager.ActiveModel;
@@ -699,11 +558,6 @@ namespace EVRALIX.EE
                 if (fdlg.ShowDialog(this) == DialogResult.OK)
                     _frmPlot.UpdateTimeFrames(true, _cTime);
             }
-        }
-
-        private void mnuReScanOutput_Click(object sender, EventArgs e)
-        {
-            RescanOutput(ActiveModel);
         }
 
         public void RescanOutput(Model model)

@@ -167,11 +167,6 @@ namespace EVRALIX.EE {
             exportForm.ShowDialog();
         }
 
-        private void mnuCloseAllModels_Click(object sender, EventArgs e) {
-            if (DialogService.Show("Are you sure you want to close all models?", "Close all models", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes) {
-                CloseExistingModels();
-            }
-        }
         public void CloseExistingModels() {
             // Models are closed by index and the list is cleared only after the loop, so indices
             // stay valid while each model is disposed.
@@ -268,29 +263,6 @@ namespace EVRALIX.EE {
             if (ActiveModel == null) return new DateTime(DateTime.Now.Year, 1, 1);
             return ActiveModel.JsonInputData.RunControl.Timing.BaseDate;
         }
-        private void taylorDiagramToolStripMenuItem_Click(object sender, EventArgs e) {
-            frmTaylorDiagram frm = new frmTaylorDiagram();
-            // If the active child is not a calibration time-series plot, or the stats dialog is
-            // not confirmed, the Taylor diagram opens with no series.
-            if (ActiveMdiChild is frmPlotCalibTS) {
-                frmPlotCalibTS frm2 = (frmPlotCalibTS)ActiveMdiChild;
-                List<ChartSeries> series = new List<ChartSeries>();
-                // foreach casts every chart series to EFDCSeries. Any other series type throws
-                // InvalidCastException.
-                foreach (EFDCSeries item in frm2.EFDC_Chart.Series) {
-                    series.Add(item);
-                }
-                TaylorStats stats = new TaylorStats();
-                frmTaylorStats frm3 = new frmTaylorStats(stats, series, 0);
-                if (frm3.ShowDialog() == DialogResult.OK) {
-                    frm.Series = series;
-                    frm.Index = frm3.Index;
-                    frm.Stats = stats;
-                }
-            }
-            Utilities.SetControlCenter(this, frm);
-            frm.ShowDialog(this);
-        }
         #endregion
 
         #region Saved Settings
@@ -317,54 +289,8 @@ namespace EVRALIX.EE {
             }
 
         }
-        private void SaveEESettings() {
-            try {
-                eeSettings.WriteToFile();
-            } catch (Exception ex) {
-                SentrySdk.CaptureException(ex);
-                Console.Write(ex.ToString());
-                return;
-            }
-        }
 
-        private void mnuTSLoadSettings_Click(object sender, EventArgs e) {
-            if (ActiveMdiChild is frmPlotTS && (ActiveMdiChild as frmPlotTS).Type == ChartType.Profile) {
-                frmPlotTS frm = (frmPlotTS)ActiveMdiChild;
-                frm.GotoTimeClicked += OnGotoTime_Click;
-                frm.loadLayoutToolStripMenuItem_Click(sender, e);
-            } else if (ActiveMdiChild is frmPlotEEChart && (ActiveMdiChild as frmPlotEEChart).Type == ChartType.Map) {
-                (ActiveMdiChild as frmPlotEEChart).loadLayoutToolStripMenuItem_Click(sender, e);
-            } else if (sender is ToolStripMenuItem && sender == mnuTSLoadSettings) {
-                LoadLayoutTS(sender, e);
-            }
-        }
-        private void mnuVP_LoadLayout_Click(object sender, EventArgs e) {
-            if (ActiveMdiChild is frmPlotVP) {
-                frmPlotVP frmVP = (frmPlotVP)ActiveMdiChild;
-                frmVP.GotoTimeClicked += OnGotoTime_Click;
-                frmVP.loadLayoutToolStripMenuItem_Click(sender, e);
-            } else if (sender is ToolStripMenuItem && sender == mnuVP_LoadLayout) {
-                LoadLayoutVP(sender, e);
-            }
-        }
-        private void mnuLPLoadLayout_Click(object sender, EventArgs e) {
-            if (ActiveMdiChild is frmPlotLP) {
-                frmPlotLP frmLP = (frmPlotLP)ActiveMdiChild;
-                frmLP.GotoTimeClicked += OnGotoTime_Click;
-                frmLP.loadLayoutToolStripMenuItem_Click(sender, e);
-            } else if (sender is ToolStripMenuItem && sender == mnuLPLoadLayout) {
-                LoadLayoutLP(sender, e);
-            }
-        }
 
-        private void SetEventVP(frmPlotVP frm, object sender, EventArgs e) {
-            frm.timeControl1_GlobalCheck(sender, e);
-            SetEventTS(frm);
-        }
-        private void SetEventTimming(frmPlot2DVView frm, object sender, EventArgs e) {
-            frm.timeControl1_GlobalCheck(sender, e);
-            SetEventTS(frm);
-        }
         private void SetEvent2DV(frmPlot2DVView frm, object sender, EventArgs e) {
             frm.OnPropeties += new EventHandler(ShowPropeties);
             frm.OnPlot2DVView += new EventHandler(Plot2DVView);
@@ -395,16 +321,6 @@ namespace EVRALIX.EE {
             frmTS.OnToggleJulianDates += new EventHandler(OnToggleJulianDates);
             frmTS.EFDC_Chart.PostPaint += DemoWatermark.DrawWaterMark;
             frmTS.Text = frmTS.ToString();
-        }
-        public void LoadLayout_Click(object sender, EventArgs e) {
-            if (sender is frmPlotEEChart) {
-                LayoutSettings.ShowDialog((Form)sender, ActiveModel, (sender as frmPlotEEChart).LayoutFilter);
-            }
-        }
-        public void SaveLayout_Click(object sender, EventArgs e) {
-            if (sender is frmPlotEEChart) {
-                LayoutSettings.ShowDialog((Form)sender, ActiveModel, (sender as frmPlotEEChart).LayoutFilter, false);
-            }
         }
 
         public void GotoCell2DV(object sender, EventArgs e) {
@@ -501,30 +417,7 @@ namespace EVRALIX.EE {
             }
         }
         #endregion
-
         #region EHideTab
-        private void mnuEFDCTheory_Click(object sender, EventArgs e) {
-            string fileName = Path.Combine(Application.StartupPath, @"Documents\EFDC12_Theory_Document.pdf");
-            if (File.Exists(fileName)) OpenFile(sender as ToolStripMenuItem, fileName);
-        }
-        private void mnuEULA_Click(object sender, EventArgs e) {
-            string fileName = Path.Combine(Application.StartupPath, @"Documents\2026_EULA.pdf");
-            if (File.Exists(fileName)) OpenFile(sender as ToolStripMenuItem, fileName);
-        }
-        private void OpenFile(ToolStripMenuItem mnu, string defaultFile) {
-            string fileName = defaultFile;
-            // The menu item's Tag, relative to the startup folder, is tried only when the default
-            // file is missing.
-            if (!File.Exists(fileName)) {
-                fileName = Convert.ToString(mnu.Tag);
-                fileName = Path.Combine(Application.StartupPath, fileName);
-            }
-            if (File.Exists(fileName)) {
-                NetHelpers.Open(fileName);
-            } else {
-                DialogService.Show(string.Format(@"'{0}' does not exist!", fileName));
-            }
-        }
 
         private void mnuProjectSettings_Click(object sender, EventArgs e) {
             Model m = (Model)m_manager.ActiveModel;
@@ -568,9 +461,6 @@ namespace EVRALIX.EE {
             }
         }
 
-        private void mnuTecplot_Click(object sender, EventArgs e) {
-            new Export.frmTecplot((Model)m_manager.ActiveModel).ShowDialog();
-        }
         #endregion
 
         #region License

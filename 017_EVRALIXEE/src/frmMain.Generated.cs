@@ -47,18 +47,6 @@ namespace EVRALIX.EE
 
 
 
-        void SetToolStripSize(MenuStrip ctrl)
-        {
-            // Set toolstrip size
-
-            ctrl.AutoSize = false;
-
-            // The height is two text lines less the container's vertical margin. For example,
-            // FontHeight 15 with a 3+3 margin gives 24.
-            int Height = (FontHeight * 2) - toolStripContainer1.Margin.Vertical;
-            ctrl.Height = Height;
-        }
-
         public void TimeControlPlayOrStop(bool play)
         {
             timeControl1.PlayOrStop(play);
@@ -189,28 +177,12 @@ namespace EVRALIX.EE
         }
 
         #region HELP //=================================================================================
-
-        void ShowHelp(string Id, bool showDirectLink = false)
-        {
-            // A null or empty Id opens the local help index instead of an online topic link.
-            string url = string.IsNullOrEmpty(Id) ? frmReport.DocPath("index.htm") : CommonLib.HelpLink(Id, showDirectLink);
-            var form = new frmReport(this, "Help");
-            form.MdiParent = this;
-            form.LoadFile(url);
-            SetChildForm(form);
-            form.Show();
-        }
         #endregion //=================================================================================
 
 
         void contentsToolStripMenuItem_Click(object sender, EventArgs e)
         {
             EVRALIX.Common.SystemHelpers.NetHelpers.Open(EVRALIX.Common.OnlineHelp.HelpService.Resolve("ee.contents", null).Url);
-        }
-
-        void indexToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            ShowHelp("223051777");
         }
 
         void SetControls4DemoLicense()
@@ -243,21 +215,6 @@ namespace EVRALIX.EE
         }
 
 
-        void searchToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            ShowHelp("223051777");
-        }
-
-        void frmMain_HelpButtonClicked(object sender, CancelEventArgs e)
-        {
-            CommonLib.ShowHelp(this);
-        }
-
-        void frmMain_HelpRequested(object sender, HelpEventArgs hlpevent)
-        {
-            CommonLib.ShowHelp(this);
-        }
-
         void mnuToolNewBlankPlot_Click(object sender, EventArgs e)
         {
             var plot = new frmPlotEEChart(this, ActiveModel, false);
@@ -273,10 +230,6 @@ namespace EVRALIX.EE
         {
             // The time control's Julian setting decides which date mode every view switches to.
             ToggleJulianDates(timeControl1.TimeArray.IsJulian);
-
-        }
-        private void timerTracking_Tick(object sender, EventArgs e)
-        {
 
         }
 
@@ -434,66 +387,6 @@ namespace EVRALIX.EE
 
 
         [SupportedOSPlatform("windows")]
-        public void PlotGridElevationVolume_Click(object sender, VolumeElevationEventArgs e)
-        {
-            Cursor = Cursors.WaitCursor;
-
-            var model = e.Model;
-            // One factor does both conversions: m³ to million m³, and m² to km², since 1 km² = 1e6
-            // m². For example, 2,500,000 m³ plots as 2.5 and 3,000,000 m² plots as 3.
-            double mTOmm3 = 1e-06;
-
-            float[] level = e.Level;
-            double[] area = e.Area;
-            double[] vol = e.Volume;
-            // The point count comes from level, so Area and Volume must hold at least as many
-            // entries.
-            int nx = level.Length;
-
-            var form = new frmPlotTS(this, model);
-            SetEventPlotEEChart(form);
-            var chart = form.EFDC_Chart;
-            chart.BottomAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Volume", [new UnitVolumeMillionCubicMeter(), new UnitVolumeMillionCubicMeter()]);
-            chart.LeftAxis = new ChartAxis(chart, DockStyle.Left, true, "Elevation", [new UnitLengthMeter(), new UnitLengthMeter()]);
-            chart.TopAxis = new ChartAxis(chart, DockStyle.Top, true, "Area", [new UnitAreaSqKilometer(), new UnitAreaSqKilometer()]);
-
-            var evSeries = new EFDCSeries();
-            var eaSeries = new EFDCSeries();
-
-            evSeries.Title = "Elevation - Volume";
-            eaSeries.Title = "Elevation - Area";
-
-            evSeries.YAxis = chart.LeftAxis;
-            evSeries.XAxis = chart.BottomAxis;
-
-            // Both series share the elevation axis. Area runs along the top axis so the two curves
-            // can be read against the same elevations.
-            eaSeries.YAxis = chart.LeftAxis;
-            eaSeries.XAxis = chart.TopAxis;
-            eaSeries.XDockType = DockStyle.Top;
-            for (int i = 0;i < nx;i++)
-            {
-                evSeries.Add((float)(mTOmm3 * vol[i]), level[i]);
-                eaSeries.Add((float)(mTOmm3 * area[i]), level[i]);
-            }
-
-            // update plots
-            chart.Add(evSeries);
-            chart.Add(eaSeries);
-
-            form.MdiParent = this;
-            form.EFDC_Chart.MainTitle.Text = model.Title;
-            form.EFDC_Chart.SubTitle.Visible = false;
-            // The top axis is hidden unless this is set, so the area scale would not show.
-            chart.TopAxis.Visible = true;
-
-            EVRALIX.Common.Utilities.SetControlCenter(this, form);
-            SetChildForm(form);
-            form.Show();
-            Cursor = Cursors.Default;
-        }
-
-        [SupportedOSPlatform("windows")]
         void mnuConvertTVF_Click(object sender, EventArgs e)
         {
             // With no active model the converter gets an empty work path.
@@ -502,12 +395,6 @@ namespace EVRALIX.EE
             EVRALIX.Common.Utilities.SetControlCenter(this, form);
             form.ShowDialog();
         }
-
-        public void SetLogConsole()
-        {
-            this.frmLogs.SetLogConsole();
-        }
-
 
         private void timerAutoGen_Tick(object sender, EventArgs e)
         {
