@@ -561,21 +561,6 @@ namespace EVRALIX.EE
 			}
         }//end
 
-		// Review and edit cyclone tracks
-		private void EditCycloneTracksClick(object sender, EventArgs e)
-		{
-			// The tag is cast through the enum to int before taking the remainder, leaving only
-			// the index part.
-			int id = (int)(MainMenuItems)this.trvMenu.SelectedNode.Tag % 10000;
-			// A negative tag gives a negative remainder in C#, so such tags open nothing.
-			if (id < 0) return;
-
-			// With no cyclone object yet, model type 0 is passed to the dialog.
-			int cyctype = (m_model.Cyclone == null) ? 0 : m_model.Cyclone.CycloneModel;
-			frmCyclone fc = new frmCyclone(m_model, cyctype, id);
-			fc.ShowDialog();
-		}
-
 		/// <summary>
 		/// Add multiple boundary groups
 		/// </summary>
@@ -590,17 +575,6 @@ namespace EVRALIX.EE
         {
           this.UpdateMenu();
         }
-		}
-		/// <summary>
-		/// Add a boundary group
-		/// </summary>
-		private void AddBoundaryClick(object sender, EventArgs e)
-		{
-			MainMenuItems type = (MainMenuItems)(sender as ToolStripMenuItem).Tag;
-
-            // The menu is rebuilt unconditionally after a single add.
-            EE_Boundary.AddNewBcGroup(this, m_model, type);
-			this.UpdateMenu();
 		}
 
 		/// <summary>
@@ -620,112 +594,6 @@ namespace EVRALIX.EE
             this.SetUniformLayerFlow(m_model, type);
 		}
        
-		/// <summary>
-		/// Opens the viewer for one boundary group. The tag remainder is the 1-based position of
-		/// the group in its type's list, so id - 1 indexes the list.
-		/// </summary>
-		private void ViewGroupClick(object sender, EventArgs e)
-		{
-        BoundaryGroup group = null;
-			MainMenuItems selectedItem = (MainMenuItems)(sender as ToolStripMenuItem).Tag;
-			//Get a unique ID that references the item in the BC Group list (BCG_ID)
-			int id = (int)selectedItem % 10000;
-
-            int itemType = (int)selectedItem - id;
-
-			// Ids beyond the list count, and unknown types, leave group null, and nothing is
-			// shown.
-			switch ((MainMenuItems)itemType)
-			{
-				case MainMenuItems.LevelBC:
-					if (id <= m_model.BcGroupLevel.Count)
-						group = m_model.BcGroupLevel[id - 1];
-
-					break;
-
-				case MainMenuItems.FlowBC:
-					if (id <= m_model.BcGroupFlow.Count)
-						group = m_model.BcGroupFlow[id - 1];
-
-					break;
-
-                case MainMenuItems.WithdrawalReturnBC:
-                    if (id <= m_model.BcGroupWR.Count)
-                        group = m_model.BcGroupWR[id - 1];
-
-                    break;
-
-                case MainMenuItems.StructureBC:
-                    if (id <= m_model.BcGroupStruct.Count)
-                        group = m_model.BcGroupStruct[id - 1];
-
-                    break;
-
-                case MainMenuItems.JetPlumeBC:
-                    if (id <= m_model.BcGroupJet.Count)
-                        group = m_model.BcGroupJet[id - 1];
-
-                    break;
-
-				default:
-					break;
-			}
-        // false selects the plain group view; ViewGroupTSSClick passes true instead.
-        if (group != null)
-					EE_Boundary.View_BCGroups(m_parent, m_model, group, false);
-		}//end
-
-		/// <summary>
-		/// Same lookup as ViewGroupClick, but it opens the viewer with the flag set to true.
-		/// </summary>
-		private void ViewGroupTSSClick(object sender, EventArgs e)
-		{
-        BoundaryGroup group = null;
-			MainMenuItems selectedItem = (MainMenuItems)(sender as ToolStripMenuItem).Tag;
-			//Get a unique ID that references the item in the BC Group list (BCG_ID)
-			int id = (int)selectedItem % 10000;
-
-            int itemType = (int)selectedItem - id;
-
-			switch ((MainMenuItems)itemType)
-			{
-				case MainMenuItems.LevelBC:
-					if (id <= m_model.BcGroupLevel.Count)
-						group = m_model.BcGroupLevel[id - 1];
-
-					break;
-
-				case MainMenuItems.FlowBC:
-					if (id <= m_model.BcGroupFlow.Count)
-						group = m_model.BcGroupFlow[id - 1];
-
-					break;
-
-                case MainMenuItems.WithdrawalReturnBC:
-                    if (id <= m_model.BcGroupWR.Count)
-                        group = m_model.BcGroupWR[id - 1];
-
-                    break;
-
-                case MainMenuItems.StructureBC:
-                    if (id <= m_model.BcGroupStruct.Count)
-                        group = m_model.BcGroupStruct[id - 1];
-
-                    break;
-
-                case MainMenuItems.JetPlumeBC:
-                    if (id <= m_model.BcGroupJet.Count)
-                        group = m_model.BcGroupJet[id - 1];
-
-                    break;
-
-				default:
-					break;
-			}
-        if (group != null)
-				EE_Boundary.View_BCGroups(m_parent, m_model, group, true);
-        }//end
-
         /// <summary>
         /// Deletes one boundary group together with every series tied to it, after the user
         /// confirms.
