@@ -194,37 +194,6 @@ namespace EVRALIX.EE
 		}
 
 		/// <summary>
-		/// Prompts for a coordinate system only when projections are not left at the default and
-		/// the layer carries no spatial reference of its own. A null layer is ignored.
-		/// </summary>
-		private void UpdatedLayerBound(EVRALIX.Common.ViewLayers.Layer layer)
-		{
-			if (!EVRALIX.Common.Mapping.Projection.ProjectionDefault)
-			{
-				if (layer != null && !layer.IsSpatialRef)
-				{
-					EVRALIX.Common.Mapping.frmProjection dlg = new frmProjection(_modelCoordSys,
-						m_model.UTMZ, m_model.Grid.ISWGS84);
-
-					Utilities.SetControlCenter(this, dlg);
-					if (dlg.ShowDialog() == DialogResult.OK)
-					{
-						layer.SetCoordSys(dlg.CoordSys, false);
-						// A geo image layer keeps its own list of rasters, so each raster has to
-						// be given the chosen system as well.
-						if (layer is EVRALIX.Common.ViewLayers.GeoImageLayer)
-						{
-							foreach (EVRALIX.Common.ViewLayers.RasterLayer r in (layer as EVRALIX.Common.ViewLayers.GeoImageLayer).Images)
-							{
-								r.SetCoordSys(dlg.CoordSys);
-							}
-						}
-					}
-				}
-			}
-		}
-
-		/// <summary>
 		/// Returns the layer count after adding, which is the new layer's position only while the
 		/// collection appends at the end.
 		/// </summary>
@@ -333,59 +302,6 @@ namespace EVRALIX.EE
 			}
 		}
 
-		private void ViewModelBathymetry(EVRALIX.EFDC.Model model)
-		{
-			// The count is captured once so the constructor index and the ID set below stay equal.
-			int l = m_layers.Count + 1;
-			EVRALIX.EFDC.EE_Surface dem = new EVRALIX.EFDC.EE_Surface(l, model, model.GetParameter(EVRALIX.EFDC.Parameters.bel), model.Grid.BottomElevation);
-			dem.FixedLayer = true;
-			dem.Name = dem.Parameter.Name;
-			dem.LayerOption = 0;
-			// Unlike the other default layers, bathymetry is not fixed in time, yet it starts at
-			// step 0.
-			dem.FixedTime = false;
-			dem.TimeIdx = 0;
-			dem.ID = l;
-			dem.Bounds.SetLimX(model.Grid.Xmin, model.Grid.Xmax);
-			dem.Bounds.SetLimY(model.Grid.Ymin, model.Grid.Ymax);
-			dem.IsSelectable = true;
-			dem.OnModifyData += new EventHandler<EventArgs>(EditLayer_Click);
-			dem.DataSaving += new EventHandler<EVRALIX.EFDCDataEventArgs>(Bathymetry_DataSave);
-			dem.OnViewExtent += new System.EventHandler<System.EventArgs>(Layer_ViewExtent);
-
-			AddLayer(dem);
-		}
-
-		private void ViewBackgroundImage(EVRALIX.EFDC.Model model, bool isOrder=true)
-		{
-			// Non-geographic grids have no real-world position, so no map tiles can be placed
-			// under them.
-			if (model.Grid.IsNonGeographic) return;
-
-			int l = m_layers.Count + 1;
-			m_background = new TileLayer(m_viewer);
-			m_background.Name = "Online Background";
-			m_background.ID = l;
-			m_background.Bounds.SetLimX(model.Grid.Xmin, model.Grid.Xmax);
-			m_background.Bounds.SetLimY(model.Grid.Ymin, model.Grid.Ymax);
-			m_background.IsSelectable = false;
-			m_background.IsVisible = false;
-			m_background.IsLegendOn = false;
-			m_background.OnModifyData += new EventHandler<EventArgs>(EditLayer_Click);
-			m_background.OnViewExtent += new System.EventHandler<System.EventArgs>(Layer_ViewExtent);
-			m_background.Invalidated += new EventHandler(map_Invalidated);
-			m_background.OnToggleVisibility += new EventHandler<EventArgs>(BackgroundToggleVisibility);
-			m_background.InitContexMenu();
-
-			m_background.Type = LayerType.Tile;
-			// isOrder is passed through so a caller can re-add the background without reordering
-			// the stack.
-			m_layers.AddLayer(m_background, isOrder, true);
-			m_layers.RefreshData(null);
-			layerControl1.Layers = m_layers;
-			UpdateView(true);
-		}
-
 		/// <summary>
 		/// Tiles load asynchronously; the GL view is redrawn only while the background is shown, so
 		/// hidden tile downloads cost no redraws.
@@ -416,62 +332,6 @@ namespace EVRALIX.EE
 			System.Windows.Forms.Application.DoEvents();
 		}
 
-		/// <summary>
-		/// The changezoom argument is not read; a hidden or missing background makes this a no-op.
-		/// </summary>
-		public void UpdateView(bool changezoom = true)
-		{
-			if (m_background == null || !m_background.IsVisible)
-			{
-				return;
-			}
-			
-			m_background.ViewChanged();
-            glControl1.Invalidate();
-		}
-
-		/// <summary>
-		/// Applies only to the bathymetry surface at time step 0. Elevation edits recompute depth
-		/// from the stored water surface, and depth is floored at HOFF so an edited cell never
-		/// dries below the minimum.
-		/// </summary>
-		private void Bathymetry_DataSave(object sender, EVRALIX.EFDCDataEventArgs e)
-		{
-			if (!(sender is EVRALIX.EFDC.EE_Surface))
-				return;
-
-			if (e.Data == null)
-				return;
-			if (e.Model == null)
-				return;
-
-			if (e.TimeIndex != 0)
-				return;
-
-			float[] data = (float[])e.Data;
-			int[] selectedCells = e.SelectedCells;
-
-			EVRALIX.EFDC.Model model = e.Model;
-			EVRALIX.EFDC.Grid grid = model.Grid;
-			for (int i = 0; i < grid.LC; ++i)
-			{
-				// A null selection means every cell of the grid is updated.
-				if ((selectedCells == null) || (i == selectedCells[i]))
-				{
-					EVRALIX.EFDC.Cell c = grid.Cells[i];
-					float rd = c.SurfaceElevation;
-					// A NaN elevation is still stored, but depth keeps its old value.
-					c.BELV = data[i];
-					if (!float.IsNaN(data[i]))
-					{
-			      c.Depth = (float)(rd - c.BELV);
-			      if (c.Depth <= model.HOFF)
-			        c.Depth = (float)model.HOFF;
-					}
-				}
-			}
-		}
-
 		private void ViewModelBoundaries(EVRALIX.EFDC.Model model, bool forced = false)
 		{
 			EVRALIX.EFDC.BoundaryLayer bLayer = new EVRALIX.EFDC.BoundaryLayer(m_layers.Count + 1, model);
@@ -496,93 +356,5 @@ namespace EVRALIX.EE
 			}
 		}
 
-		/// <summary>
-		/// The user-created layers below start with the model grid extent as bounds, so a zoom to
-		/// extent works before any data is added. They also assume a model is loaded.
-		/// </summary>
-		private void AddScatterLayer()
-		{
-			int i = m_layers.Count + 1;
-			EVRALIX.Common.ViewLayers.ScatterLayer s = new EVRALIX.Common.ViewLayers.ScatterLayer(m_viewer,
-				i);
-			s.SetCoordSys(_modelCoordSys, false);
-			s.Bounds.SetLimX(m_model.Grid.Xmin, m_model.Grid.Xmax);
-			s.Bounds.SetLimY(m_model.Grid.Ymin, m_model.Grid.Ymax);			
-			s.Name = string.Format("XYZ Layer {0}", i);
-			s.Type = EVRALIX.Common.ViewLayers.LayerType.Scatter;
-			s.OnViewExtent += new System.EventHandler<EventArgs>(Layer_ViewExtent);
-			AddLayer(s);
-			layerControl1.ClearSelection();
-			// The new scatter layer is made the editable layer so points can be entered right
-			// away.
-			layerControl1.SetLayerEditable(s, true);
-		}
-
-		private void AddLabelLayer()
-		{
-			int i = m_layers.Count + 1;
-			EVRALIX.Common.ViewLayers.LabelLayer s =
-				new EVRALIX.Common.ViewLayers.LabelLayer(i);
-			s.SetCoordSys(_modelCoordSys, false);
-			s.Bounds.SetLimX(m_model.Grid.Xmin, m_model.Grid.Xmax);
-			s.Bounds.SetLimY(m_model.Grid.Ymin, m_model.Grid.Ymax);
-			s.Name = string.Format("Label Layer {0}", i);
-			s.Type = EVRALIX.Common.ViewLayers.LayerType.Label;
-			s.OnViewExtent += new System.EventHandler<EventArgs>(Layer_ViewExtent);
-			AddLayer(s);
-			layerControl1.SetLayerEditable(s, true);
-		}
-
-		private void AddPhotoLayer()
-		{
-			int i = m_layers.Count + 1;
-			EVRALIX.Common.ViewLayers.PhotoLayer s = new EVRALIX.Common.ViewLayers.PhotoLayer();
-			s.Bounds.SetLimX(m_model.Grid.Xmin, m_model.Grid.Xmax);
-			s.Bounds.SetLimY(m_model.Grid.Ymin, m_model.Grid.Ymax);
-			s.Name = string.Format("Photo Layer {0}", i);
-			s.Type = EVRALIX.Common.ViewLayers.LayerType.Photo;
-			s.OnViewExtent += new System.EventHandler<System.EventArgs>(Layer_ViewExtent);
-			AddLayer(s);
-			layerControl1.SetLayerEditable(s, true);
-		}
-
-		private void AddBedCoreLayer()
-		{
-			int i = m_layers.Count + 1;
-			EVRALIX.EFDC.EE_BedCoreViewLayer bc = new EVRALIX.EFDC.EE_BedCoreViewLayer(m_viewer, i);
-			bc.SetCoordSys(_modelCoordSys, false);
-			bc.Bounds.SetLimX(m_model.Grid.Xmin, m_model.Grid.Xmax);
-			bc.Bounds.SetLimY(m_model.Grid.Ymin, m_model.Grid.Ymax);
-			bc.Type = EVRALIX.Common.ViewLayers.LayerType.EE_BedCore;
-			bc.Name = "Sediment Bed Core";
-			bc.IsSelectable = true;
-			bc.IsEditable = true;
-			bc.OnModifyData += new System.EventHandler<System.EventArgs>(EditSedimentBedCore);
-			bc.OnViewExtent += new System.EventHandler<System.EventArgs>(Layer_ViewExtent);
-			// Added straight to the collection, without the refresh and layer-control update that
-			// AddLayer does.
-			m_layers.AddLayer(bc, true, true);
-
-
-			layerControl1.SelectedLayer = bc;
-            glControl1.Invalidate();
-        }
-
-		private void AddVectorLayer()
-		{
-			int i = m_layers.Count + 1;
-			EVRALIX.Common.ViewLayers.OverlayLayer s = new OverlayLayer(m_viewer);
-			s.Bounds.SetLimX(m_model.Grid.Xmin, m_model.Grid.Xmax);
-			s.Bounds.SetLimY(m_model.Grid.Ymin, m_model.Grid.Ymax);
-
-			s.Name = string.Format("Vector Layer {0}", i);
-			// A vector layer is typed as Scatter here, not as an overlay type.
-			s.Type = EVRALIX.Common.ViewLayers.LayerType.Scatter;
-			s.SetCoordSys(_modelCoordSys, false);
-			s.OnViewExtent += new System.EventHandler<EventArgs>(Layer_ViewExtent);
-			s.PropertiesChanged += new EventHandler<EventArgs>(PropertiesChanged);
-			AddLayer(s);
-			layerControl1.SetLayerEditable(s, true);
-		}
 	}
 }

@@ -99,22 +99,6 @@ namespace EVRALIX.EE
             this.glControl1.Invalidate();
         }
 
-        private void ViewModelBoundaries(EVRALIX.EFDC.Model model, bool forced = false)
-        {
-            int id = m_layers.Count + 1;
-            EFDC_Layer layer = EFDC.ViewLayerFactory.Create(EFDC.FieldData.ViewLayerKind.OpenBoundary, model, model.GetParameter(EVRALIX.Common.Enums.Parameters.GRID_NODE), id);
-            // Open boundaries start hidden.
-            layer.IsVisible = false;
-            layer.OnModifyData += new EventHandler<EventArgs>(this.EditLayer_Click);
-            layer.OnViewExtent += new EventHandler<EventArgs>(this.Layer_ViewExtent);
-
-            AddLayer(layer);
-            // The selection is cleared first. When forced, the new boundary layer is then made the
-            // editable one.
-            this.layerControl1.ClearSelection();
-            if (forced == true) this.layerControl1.SetLayerEditable(layer, true);
-        }
-
         private void AddScatterLayer()
         {
             int id = m_layers.Count + 1;

@@ -34,7 +34,6 @@ namespace EVRALIX.EE
 {
     public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, IViewLayoutHost, IView2DLayerFactory, IViewLayerFactory
     {
-        private ScreenOverlayLayer m_rubberBandLayer;
 
         // Add PropWash ship tracks to the plan view and refresh after editing in the ship editor.
         private void ImportShipTracks()
@@ -511,23 +510,6 @@ namespace EVRALIX.EE
             return false;
         }
 
-        /// <summary>
-        /// Takes an OMN file path as a string and sends it to Omn Reader module to search for polygon points  
-        /// Polygon created from OMN points are set to be IsEditable which updates XVals YVals, when cells are selected these cell corner IDS are pass to SetSelectedCells 
-        /// </summary>
-        /// <param name="fileName"></param>
-        public void SelectByPolygonFile(string fileName)
-        {
-            m_layers.SelectByPolygonFile(m_selection, fileName);
-        }
-        /// <summary>
-        /// Takes the path of a polyline file and passes it with the current selection to the layer manager.
-        /// </summary>
-        /// <param name="fileName"></param>
-        public void SelectByPolylineFile(string fileName)
-        {
-            m_layers.SelectByPolylineFile(m_selection, fileName);
-        }
 
         public void SelectByXyzFile(string fileName)
         {

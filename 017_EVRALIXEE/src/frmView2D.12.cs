@@ -364,30 +364,6 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// Load line objects
-        /// </summary>
-        /// <param name="filename"></param>
-        public void LoadPolylines(string filename)
-        {
-            // load the polyline
-            OverlayLayer overlaylayer = new OverlayLayer();
-            overlaylayer.ReadFromFile(filename);
-            // Loaded lines are shown without vertex markers.
-            overlaylayer.IsShowMarkers = false;
-
-
-            // update when change view
-            overlaylayer.OnViewExtent += Layer_ViewExtent;
-            overlaylayer.PropertiesChanged += PropertiesChanged;
-            overlaylayer.SetCoordSys(_modelCoordSys);
-
-            m_layers.AddLayer(overlaylayer);
-
-            // update the view
-            glControl1.Invalidate();
-        }
-
-        /// <summary>
         /// Save line objects in Ocean Source file
         /// </summary>
         public void SavePolylines()
@@ -582,31 +558,6 @@ namespace EVRALIX.EE
                             break;
 
                         Update4OverlayLayer(null);
-                        glControl1.Invalidate();
-                        return;
-                    }
-                }
-            }
-        }
-        /// <summary>
-        /// Delete a polyline near
-        /// </summary>
-        /// <param name="pt"></param>
-        private void DeletePolylineAt(Point3D pt)
-        {
-            // only on the selected one
-            foreach (object item in m_layers.Layers)
-            {
-                if (item is OverlayLayer)
-                {
-                    OverlayLayer layer = item as OverlayLayer;
-
-                    // only on the selected one
-                    if (IsPolylineEditTarget(layer))
-                    {
-                        // A failed removal stops the scan without a redraw.
-                        if (!layer.RemoveNear(pt, ModelEps))
-                            break;
                         glControl1.Invalidate();
                         return;
                     }

@@ -47,29 +47,9 @@ namespace EVRALIX.EE
         }
 
 
-        public void SetTime(DateTime timevalue)
-        {
-            if (timeControl1.UseGlobal && MdiParent is frmMain)
-                ((frmMain)MdiParent).SetTime(timevalue);
-            else
-                timeControl1.SetTime(timevalue);
-        }
-
         public override string ToString()
         {
             return m_Name;
-        }
-
-        void SetToolTip()
-        {
-            ToolTip tip = new ToolTip();
-            tip.SetToolTip(lblCellInfo, "Right Mouse Click to Copy Contents to Clipboard");
-        }
-
-        TimeArray GetTimeArray(Parameters parId, int clsOpt)
-        {
-            int size;
-            return new TimeArray(m_parent, m_model.GetTimes(parId, double.NaN, out size, false, clsOpt), m_model.JsonInputData.RunControl.Timing.BaseDate, m_model.JsonInputData.RunControl.Timing.StartTime, timeControl1.TimeArray.IsJulian);
         }
 
         private void Update4OverlayLayer(object? target = null)
@@ -284,77 +264,6 @@ namespace EVRALIX.EE
             // The copy panel stays visible only in cell-edit or copy-paste mode.
             if (!m_editing_mode && m_active_mode != MouseMode.CellCopyPaste) plCopyCell.Visible = false;
         }
-        bool IsCellEditingMode()
-        {
-           // Cell edit needs the cell-edit mouse mode, the initial-condition time and a visible
-           // EE_Surface as editing layer.
-           bool isCellEdit = m_active_mode == MouseMode.CellEdit && IsAtInitialConditionTime && EditingLayer is EE_Surface editSurface && editSurface.IsVisible;
-            // The edit panel is shown only for exactly one selected cell. It is never hidden here.
-            if (isCellEdit && m_selection.Count == 1)
-            {
-                objEditCell.Visible = isCellEdit;
-            }
-            return isCellEdit;
-        }
-        public void SetControlCenter(Form ctrl)
-        {
-            EVRALIX.Common.Utilities.SetControlCenter(this, ctrl);
-        }
-        public virtual void ChangeUnitSystem(UnitSystem unit_system)
-        {
-            // An unchanged unit system skips layer conversion and the redraw.
-            if (m_unit == unit_system)
-                return;
-
-            m_unit = unit_system;
-            if(m_layers != null) m_layers.ChangeUnitSystem(unit_system);
-
-            glControl1.Invalidate();
-        }
-        public string GetExportFileName()
-        {
-            // The first visible LPT, habitat or surface layer in layer order names the export.
-            // With none, the result is "2DH_".
-            for (int i = 0; i < m_layers.Count; i++)
-            {
-                if (m_layers[i] is LPTLayer)
-                {
-                    LPTLayer lyr = m_layers[i] as LPTLayer;
-                    if (lyr.IsVisible)
-                        return "2DH_" + lyr.Parameter.Name;
-                }
-                else if (m_layers[i] is HabitatLayer)
-                {
-                    HabitatLayer lyr = m_layers[i] as HabitatLayer;
-                    if (lyr.IsVisible)
-                        return "2DH_" + lyr.Name;
-                }
-                else if (m_layers[i] is EE_Surface)
-                {
-                    EE_Surface lyr = m_layers[i] as EE_Surface;
-                    if (lyr.IsVisible)
-                        return "2DH_" + lyr.Parameter.ID.ToString();
-                }
-            }
-            return "2DH_";
-        }
-        public void UpdateTimeControl(TimeArray timeArray)
-        {
-            // Ignored when the view runs on its own local time.
-            if (timeControl1.UseGlobal)
-            {
-                timeControl1.UpdateTimeArray(timeArray);
-                Decorations.MarkLegendDirty();
-                UpdateFormTitle();
-            }
-        }
-        public void ChangeBaseDate(ModelManager manager)
-        {
-            m_manager = manager;
-            TimeArray timeArray = new TimeArray(m_parent, m_model.Results.Times, m_model.JsonInputData.RunControl.Timing.BaseDate, m_model.JsonInputData.RunControl.Timing.StartTime, timeControl1.TimeArray.IsJulian);
-            // The rebuilt array starts at index 0.
-            timeControl1.SetTimeArray(m_manager, timeArray,0);
-        }
         void ResetToolStripCheck(ToolStrip control)
         {
             foreach(var ctrl in control.Items)
@@ -367,19 +276,6 @@ namespace EVRALIX.EE
                     if (Convert.ToInt32(btn.Tag) > 0) btn.Checked = false;
                 }
             }
-        }
-        public void ResetToolStripDropDownButtonCheck(ToolStripSplitButton control)
-        {
-            foreach (var ctrl in control.DropDownItems)
-            {
-               if (ctrl is ToolStripMenuItem) (ctrl as ToolStripMenuItem).Checked = false;
-            }
-            try
-            {
-                // The split button shows the first drop-down item's image again.
-                if(control.DropDownItems[0].Image !=null) control.Image = control.DropDownItems[0].Image;
-            }
-            catch { }// most likely no drop-down items in the control
         }
 
         void ChangeMenuState(object sender, ref MouseMode mode)
@@ -402,13 +298,6 @@ namespace EVRALIX.EE
             // Drawing is allowed with no overlay selected, or when the selected overlay is visible
             // and editable.
             return lyr == null || (((OverlayLayer)lyr).IsVisible && ((OverlayLayer)lyr).IsEditable);
-        }
-        public Tuple<Point, Point> GetExportPoints()
-        {
-            Point start = EVRALIX.Common.SystemHelpers.WinCapture.PointToCurrentScreen(this.glControl1, Point.Empty);
-            // Screen rectangle of the GL control, used for image capture.
-            Point end = new Point(start.X + glControl1.Width, start.Y + glControl1.Height);
-            return Tuple.Create(start, end);
         }
 
         private EVRALIX.Common.Graphics.Controls.OverlayDecorationHost Decorations
@@ -500,11 +389,6 @@ namespace EVRALIX.EE
         public void DecreaseScaleBarFont()
         {
             Decorations.DecreaseScaleBarFont();
-        }
-
-        public void UpdateScaleBarValue()
-        {
-            Decorations.UpdateScaleBarValue();
         }
 
         protected override void Dispose(bool disposing)

@@ -174,29 +174,7 @@ namespace EVRALIX.EE {
             }
         }
         #region Commands
-        public void SaveLayersSettings_Event(object sender, EventArgs e) {
-            LayoutSettings.ShowDialog(this, m_model, "Layers Settings (*.lys)|*.lys|All Files (*.*)|*.*", false);
-        }
 
-        public void LoadLayersSettings_Event(object sender, EventArgs e) {
-            LayoutSettings.ShowDialog(this, m_model, "Layers Settings (*.lys)|*.lys|All Files (*.*)|*.*", true);
-        }
-        /// <summary>
-        /// Save 2D LAyout
-        /// </summary>
-        /// <param name="sender">Item</param>
-        /// <param name="e">no parameter</param>
-        public void Save2DLayout_Event(object sender, EventArgs e) {
-            LayoutSettings.ShowDialog(this, m_model, "2D Layout (*.2dl)|*.2dl|All Files (*.*)|*.*", false);
-        }
-        /// <summary>
-        /// Restore 2D Layout
-        /// </summary>
-        /// <param name="sender">Item</param>
-        /// <param name="e">no parameter</param>
-        public void Load2DLayout_Event(object sender, EventArgs e) {
-            LayoutSettings.ShowDialog(this, m_model, "2D Layout (*.2dl)|*.2dl|All Files (*.*)|*.*", true);
-        }
 
         public void CopyCellValue(Point3D pt) {
             object obj = null;
@@ -303,12 +281,6 @@ namespace EVRALIX.EE {
             }
         }
 
-        private void plCopyCell_MouseMove(object sender, MouseEventArgs e) {
-            if (this.m_MoveCellCopy) {
-                this.plCopyCell.Location = new Point(plCopyCell.Location.X - (m_oldX - e.X), plCopyCell.Location.Y - (m_oldY - e.Y));
-            }
-        }
-
         private void plCopyCell_MouseUp(object sender, MouseEventArgs e) {
             this.m_MoveCellCopy = false;
         }
@@ -358,26 +330,6 @@ namespace EVRALIX.EE {
             }
         }
 
-        public void timeControl1_GlobalCheck(object sender, EventArgs e) {
-            // Built from the model's output times so both branches start from the same array and
-            // the manager's current index.
-            TimeArray tA = new TimeArray(m_parent, this.m_model.Results.Times, this.m_model.Timing.DateBase, this.m_model.Timing.TBEGIN, timeControl1.TimeArray.IsJulian);
-
-            if (timeControl1.UseGlobal) {
-                int ind = m_manager.TimeIndex;
-                timeControl1.SetTimeArray(m_manager, tA, ind);
-            }
-            else {
-                int ind = m_manager.TimeIndex;
-                timeControl1.CloneTimeArray(m_manager, tA, ind);
-                // In local mode the control is then narrowed to the selected layer's own times.
-                SetTimeControlByLayerTimes();
-            }
-
-            UpdateTimeFrames();
-            RefreshLegend();
-        }
-
         /// <summary>
         /// Set control times to match the available times within the Layer
         /// </summary>
@@ -405,29 +357,6 @@ namespace EVRALIX.EE {
             }
         }
 
-        public void timeControl1_TimeScroll(object sender, EventArgs e) {
-            // Ignores scroll events raised while an update or time array change is underway.
-            if (m_IsInProgress) return;
-            UpdateTime(false, timeControl1.Value, timeControl1.Play);
-        }
-
-        public void UpdateGridLayers() {
-            EFDC_Layer eLayer;
-
-            for (int i = 0; i < m_layers.Count; i++) {
-                Layer cLayer = (Layer)m_layers[i];
-                if (cLayer is EFDC_Layer) {
-                    eLayer = cLayer as EFDC_Layer;
-                    eLayer.ClearDisplayList();
-                    eLayer.UpdateCoordSys();
-                }
-                if (cLayer is BoundaryLayer) {
-                    BoundaryLayer bL = cLayer as BoundaryLayer;
-                    bL.GenerateLabels();
-                }
-            }
-        }
-
         public void UpdateLPTLayers() {
             for (int i = 0; i < m_layers.Count; i++) {
                 Layer cLayer = (Layer)m_layers[i];
@@ -438,106 +367,6 @@ namespace EVRALIX.EE {
             }
         }
 
-        public virtual void UpdateTime(bool global, DateTime timeValue, bool isAnimate) {
-            int timeIdx = 0;
-            
-            if (!m_IsLoaded) return;
-
-            // Global time changes are ignored while this view uses its own time control.
-            if (global && !timeControl1.UseGlobal) return;
-
-            try {
-                double time = timeValue.Subtract(m_model.Timing.DateBase).TotalDays;
-                double tol = m_manager.TimeArray.Tolerance;
-
-                // For global updates the time is clamped to the first and last result times so the
-                // layers always get valid output.
-                if (global && m_model.Results.Times != null) {
-                    if (time < m_model.Results.Times[0])
-                        time = m_model.Results.Times[0];
-                    else {
-                        if (time > m_model.Results.Times[m_model.Results.Times.Length - 1])
-                            time = m_model.Results.Times[m_model.Results.Times.Length - 1];
-                    }
-                }
-
-                if (m_active_mode == MouseMode.Select) {
-                    ControlsIC(timeControl1.Index, layerControl1.SelectedLayer, m_selection.Objects.Count);
-                    this.m_editing_mode = IsCellEditingMode();
-                }
-
-                if (m_active_mode != MouseMode.MoveCellValue) {
-                    this.plCopyCell.Visible = false;
-                }
-
-                this.Cursor = Cursors.WaitCursor;
-                m_viewer.IsAnimate = isAnimate;
-                m_IsInProgress = true;
-
-                if (timeControl1.UseGlobal)
-                    timeControl1.SetTime(timeValue);
-
-                m_model.GetTimes(Parameters.WS, time, out timeIdx, false);
-
-                // Depth and bottom elevation are refreshed first because the layers below draw
-                // from them; index 0 is skipped.
-                if (m_model.Results.IsOutputWSReady && (timeIdx > 0))
-                    m_model.Results.GetWaterDepth(time, timeIdx, null, false);
-                
-                if (m_model.IsMorphologyOn) {
-                    m_model.GetTimes(Parameters.BL, time, out timeIdx, false);
-
-                    if (m_model.Results.IsOutputWCReady && (timeIdx > 0))
-                        m_model.Results.GetBottomElevation(time, timeIdx, null, false);
-                }
-
-                for (int i = 0; i < m_layers.Count; i++) {
-                    Layer cLayer = (Layer)m_layers[i];
-
-                    if (cLayer is EVRALIX.Common.ViewLayers.ADCPLayer) {
-                        var aLayer = cLayer as EVRALIX.Common.ViewLayers.ADCPLayer;
-                        aLayer.UpdateTime(timeValue, tol);
-                    }
-                    else if (cLayer is EVRALIX.EFDC.CompositeLayer) {
-                        GetCompareModels(cLayer as EVRALIX.EFDC.CompositeLayer, time);
-                    }
-                    else if (cLayer is EVRALIX.EFDC.CompositeVector) {
-                        GetCompareModels(cLayer as EVRALIX.EFDC.CompositeVector, time);
-                    }
-                    else if (cLayer is EVRALIX.EFDC.HabitatLayer) {
-                        EVRALIX.EFDC.HabitatLayer hLayer = cLayer as EVRALIX.EFDC.HabitatLayer;
-                        hLayer.Time = time;
-                        hLayer.TimeIdx = timeIdx;
-                        hLayer.GetData();
-                        hLayer.ReDraw();
-                    }
-                    else if (cLayer is EFDC_Layer) {
-                        BindLayerData(cLayer as EFDC_Layer, time, isAnimate);
-                    }
-                    else continue;
-
-                    m_layers.Bounds.Check(cLayer.Bounds);
-
-                    if (cLayer is EE_Surface) AutoScaleView(cLayer as EE_Surface);
-                }
-
-                ReDraw();
-
-                UpdateTimeFrames(global, time);
-                GetCellInfo(true);
-                // The flag and cursors are reset in both paths so a failure does not leave
-                // scrolling blocked.
-                m_IsInProgress = false;
-                this.Cursor = Cursors.Default;
-                m_parent.Cursor = Cursors.Default;
-            }
-            catch (Exception ex) {
-                if (diag != null) diag.Text = ex.Message;
-                m_IsInProgress = false;
-                m_parent.Cursor = Cursors.Default;
-                this.Cursor = Cursors.Default;
-            }
-        }
         /// <summary>
         /// Compare two models (some for vectors).
         /// </summary>
@@ -684,72 +513,5 @@ namespace EVRALIX.EE {
             return timeIdx;
         }
 
-        /// <summary>
-        /// Gets the output time index and time of a layer for the given time.
-        /// </summary>
-        /// <param name="layer">Layer whose output times are searched.</param>
-        /// <param name="time">Time to fetch the Model output data.</param>
-        public void GetLayerTimes(EFDC_Layer layer, double time, out int timeIdx, out double curTime) {
-            double[] lTimes;
-            TimeComparer tC = new TimeComparer(this.m_manager.TimeArray.Tolerance);
-
-            timeIdx = 0;
-            curTime = m_model.Timing.TBEGIN;
-
-            if ((layer == null) || layer.FixedTime || !layer.IsVisible) return;
-
-            // Layers without their own time list take the model's output times for the parameter.
-            if ((layer.Times == null)||(layer.Times.Any() == false)) {
-                lTimes = m_model.GetTimes(layer.Parameter.ID, time, out timeIdx, false, this.diag, layer.ClassOption);
-            }
-            else {
-                lTimes = layer.Times;
-                timeIdx = GetTimeIdx(lTimes, time);
-            }
-
-            if ((lTimes != null) && !float.IsNaN((float)time)) {
-                // Prop-wash and ship-track layers keep the index from above and are not snapped
-                // with a tolerance of 1.
-                if ((layer is EVRALIX.EFDC.PropWashMeshLayer) || (layer is EVRALIX.EFDC.ShipTrackLayer)) {
-                    if ((lTimes != null) &&
-                        (lTimes.Length > 0) &&
-                        ((time < lTimes[0]) || (time > lTimes[lTimes.Length - 1]))) {
-                        // Do nothing.
-                    }
-                    else {
-                        if (layer is EVRALIX.EFDC.PropWashMeshLayer) {
-                            var ships = m_model.PropWash.GetShip(layer.ClassOption, true);
-
-                            if ((ships != null) && (ships.Count > 0)) {
-                                // Only the first ship of the class has its power state updated for
-                                // this time.
-                                ships[0].IsPowerOn(time);
-                            }
-                        }
-                    }
-                }
-                else
-                    timeIdx = m_model.Results.FindTime(lTimes, time, 1);
-            }
-
-            if (lTimes != null) {
-                if ((layer is EVRALIX.EFDC.LPTLayer) &&
-                    (time < m_model.LPTModule.DrifterBeg)) {
-                    // Set to use the 0th time step.
-                    timeIdx = 0;
-                }
-
-                // Prop-wash and ship-track layers use the requested time itself rather than an
-                // output time; an out-of-range index falls back to the model start.
-                if (timeIdx >= 0 && timeIdx < lTimes.Length)
-                    curTime = ((layer is EVRALIX.EFDC.PropWashMeshLayer) || (layer is EVRALIX.EFDC.ShipTrackLayer)) ? time : lTimes[timeIdx];
-                else
-                    curTime = m_model.Timing.TBEGIN;
-            }
-            else {
-                curTime = m_model.Timing.TBEGIN;
-                timeIdx = 0;
-            }
-        }
     }
 }

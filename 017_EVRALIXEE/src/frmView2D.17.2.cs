@@ -39,84 +39,13 @@ namespace EVRALIX.EE
             }
         }
 
-        private void mnuSetIJSlopes_Click(object sender, EventArgs e)
-        {
-            SetIJSlopes();
-            this.btn2DHCellEdit.Image = this.btn2DHSetIJSlopes.Image;
-            ChangeMenuState(sender, ref m_2dh_cell_edit_mode);
-        }
-
-        private void btnGeneralStatistics_Click(object sender, EventArgs e)
-        {
-            ResetToolStripDropDownButtonCheck(this.btn2DHGeneralStatistics);
-            this.btnGeneralStatistics.Checked = true;
-            GeneralStatistics();
-        }
         private void btnGeneralStatisticsVolume_Click(object sender, EventArgs e)
         {
             ResetToolStripDropDownButtonCheck(this.btn2DHGeneralStatistics);
             this.btnGeneralStatisticsVolume.Checked = true;
             GeneralStatisticsVolume();
         }
-        private void btnFrames_Click(object sender, EventArgs e)
-        {
-            if (m_manager.ActiveModel is not Model m) return;
-            TimeFrame? frame = null;
-            // When opened from a frame's menu item, the Tag carries that frame for editing.
-            // Otherwise frame stays null, and the dialog receives no existing frame.
-            if (sender is ToolStripMenuItem sMenuItem && sMenuItem.Tag != null)
-            {
-                frame = sMenuItem.Tag as TimeFrame;
-            }
-            // The current time is read before the dialog opens, so UpdateTimeFrames can restore it
-            // after the frames are rebuilt.
-            double time = this.timeControl1.GetTime(m.Timing.DateBase); //Save time
-            frm_TimeFrame frm = new frm_TimeFrame(this, m, TimeFrames, frame);
-            Utilities.SetControlCenter(this, frm);
-            if (frm.ShowDialog(this) == DialogResult.OK)
-            {
-                UpdateTimeFrames(true, time);
-                ResetToolStripDropDownButtonCheck(this.toolStripDropDownButton1);
-                this.btn2DHTimingFrames.Checked = true;
-                ChangeMenuState(sender, ref m_2dh_other_mode);
-                this.toolStripDropDownButton1.Image = this.btn2DHTimingFrames.Image;
-            }
-        }
-        private void mnuManageControls_Click(object sender, EventArgs e)
-        {
-            ManageControls();
-            ResetToolStripDropDownButtonCheck(this.toolStripDropDownButton1);
-            this.btn2DHOtherControls.Checked = true;
-            ChangeMenuState(sender, ref m_2dh_other_mode);
-            this.toolStripDropDownButton1.Image = this.btn2DHOtherControls.Image;
-        }
-        private void btnRoseFrame_Click(object sender, EventArgs e)
-        {
-            if (this.m_manager.ActiveModel is not Model activeModel) return;
 
-            frmRoseFrame frm = new frmRoseFrame(this, activeModel, RoseFrames);
-            Utilities.SetControlCenter(this, frm);
-            if (frm.ShowDialog(this) == DialogResult.OK)
-            {
-                ResetToolStripDropDownButtonCheck(this.toolStripDropDownButton1);
-                this.btnRoseFrame.Checked = true;
-                ChangeMenuState(sender, ref m_2dh_other_mode);
-                this.toolStripDropDownButton1.Image = this.btnRoseFrame.Image;
-            }
-        }
-        private void btnMeasure_Click(object sender, EventArgs e)
-        {
-            ResetToolStripCheck(this.tspView2D);
-            ResetToolStripDropDownButtonCheck(this.btn2DHCellEdit);
-            ResetToolStripDropDownButtonCheck(this.btn2DHSelect);
-            ResetToolStripDropDownButtonCheck(this.btn2DHPolyTool);
-            StartMeasurement();
-        }
-
-        private void btnView2DHSettings_Click(object sender, EventArgs e)
-        {
-            EditSetting();
-        }
         private void tsbPolyTool_DropDownOpening(object sender, EventArgs e)
         {
             // Polyline tools are disabled when the selected overlay is hidden or read-only. When
@@ -132,32 +61,12 @@ namespace EVRALIX.EE
             this.btn2DHDeletePolyline.Enabled = enable;
             this.btn2DHDrawPolyline.Enabled = enable;
         }
-        /// <summary>
-        /// A null selection, or a non-overlay layer, counts as drawable.
-        /// </summary>
-        private bool EnableDrawing()
-        {
-            OverlayLayer ol = this.layerControl1.SelectedLayer as OverlayLayer;
-            return (ol == null) || (ol.IsVisible && ol.IsEditable);
-        }
         private void OnSettingTimeFrame_Click(object sender, EventArgs e)
         {
             //Open a frame
             btnFrames_Click(sender, e);
         }
 
-        public void OnGoTime(object? sender, EventArgs? e)
-        {
-            if (sender is DateTime time)
-            {
-                this.timeControl1.SetTime(time);
-            }
-        }
-
-        public void OnToggleJulianDates(object? sender, EventArgs? e)
-        {
-            ToggleJulianDates(this.timeControl1.TimeArray.IsJulian);
-        }
         #endregion
 
         #region Method
@@ -284,15 +193,6 @@ namespace EVRALIX.EE
         {
             //Open layout and move on
             LayoutSettings.ShowDialog(this, m_model, "2D Layout (*.2dl)|*.2dl|All Files (*.*)|*.*", true);
-        }
-        private void btnSaveLayout_Click(object sender, EventArgs e)
-        {
-            LayoutSettings.ShowDialog(this, m_model, "2D Layout (*.2dl)|*.2dl|All Files (*.*)|*.*", false);
-        }
-
-        private void btn2DHGeneralStatistics_ButtonClick(object sender, EventArgs e)
-        {
-            GeneralStatistics();
         }
 
         private void btn2DHSelect_ButtonClick(object sender, EventArgs e)
@@ -488,16 +388,6 @@ namespace EVRALIX.EE
             }
         }
 
-        private void plCopyCell_MouseHover(object sender, EventArgs e)
-        {
-            Cursor.Current = Cursors.SizeAll;
-        }
-
-        private void plCopyCell_MouseLeave(object sender, EventArgs e)
-        {
-            Cursor.Current = Cursors.Default;
-        }
-
         public Tuple<Point, Point> GetExportPoints()
         {
             // Returns the screen rectangle of the GL control as its top-left and bottom-right
@@ -507,14 +397,6 @@ namespace EVRALIX.EE
             return Tuple.Create(pPoint, pMaxPoint);
         }
 
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
         #endregion
     }
 }

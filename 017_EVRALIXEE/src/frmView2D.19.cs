@@ -209,56 +209,6 @@ namespace EVRALIX.EE
                 return;
             glControl1.Focus();
         }
-        private void glControl1_Paint(object sender, PaintEventArgs e)
-        {
-            // Counted before the guard, so frames that draw nothing are still timed.
-            RenderTiming.NextFrame();
-
-            if (m_GlLoaded == false || m_scene == null)
-                return;
-
-            // Make sure the current thread is using this context
-            glControl1.MakeCurrent();
-
-            // The incoming linked view is applied before sync and render so this frame uses it.
-            // ShareLinkedView runs only after the swap, so other views get the camera that was
-            // drawn.
-            ApplyPendingLinkedView();
-
-            // While the overlay is being dragged, don't reconcile the scene
-            // (which would snap the viewer back mid-drag).
-            if (m_controller == null || !m_controller.IsOverlayDragging)
-                using (RenderTiming.Begin("Frame2D.Sync"))
-                    SyncScene();
-
-            using (RenderTiming.Begin("Frame2D.Render"))
-                MapLayerBridge.TryRenderFrame(m_viewer, m_scene, m_viewSettings.BackgroundColor);
-
-            using (RenderTiming.Begin("Frame2D.Swap"))
-                glControl1.SwapBuffers();
-
-            UpdateTimeFrames(m_viewer.Angle);
-
-            if (lblCellInfo.Visible)
-                lblCellInfo.Invalidate();
-
-            RefreshRoseFrames();
-            ShareLinkedView();
-            ShareLinkedSelection();
-        }
-        private void glControl1_MouseDown(object sender, MouseEventArgs e)
-        {
-            // Only act on mouse input when this view is the active MDI child. The view
-            // is considered active when: it has no MdiParent (standalone window), OR
-            // it IS the current MdiParent.ActiveMdiChild. This prevents a coincident
-            // window underneath the active one from receiving drags/clicks during
-            // MDI snap/drag.
-            if (MdiParent != null && MdiParent.ActiveMdiChild != this) return;
-
-            Select();
-
-            SyncCameraFromViewer();
-        }
         private void glControl1_MouseDoubleClick(object sender, MouseEventArgs e)
         {
             if (MdiParent != null && MdiParent.ActiveMdiChild != this) return;
@@ -291,53 +241,6 @@ namespace EVRALIX.EE
                     return;
                 }
             }
-        }
-
-        private void glControl1_MouseMove(object sender, MouseEventArgs e)
-        {
-            if (MdiParent != null && MdiParent.ActiveMdiChild != this) return;
-
-            if (m_GlLoaded == false)
-                return;
-
-            // While dragging a new overlay, setup keeps owning the mouse.
-            if (m_controller != null && m_controller.IsOverlayDragging)
-                return;
-
-            glControl1.MakeCurrent();
-            // The camera is synced before ScreenToWorld so the conversion uses the current pan and
-            // zoom.
-            SyncCameraFromViewer();
-
-            // Convert screen to world
-            Point3D screenPt = m_viewer.ScreenToWorld(e.Location, _fromViewer);
-            screenPt.Z = 0;
-
-            m_current.Assign(screenPt, true);
-            m_currentdraw.Assign(screenPt, true);
-
-            ShowPointerCoordinates(screenPt);
-
-            // Only a drag rectangle or an active draw mode needs a repaint. Otherwise the move
-            // only updates the pointer coordinates.
-            bool redraw =
-                (DragRectangleScreen() != null) ||
-                (m_draw != DrawMode.NoDraw);
-
-            if (redraw)
-                glControl1.Invalidate();
-        }
-
-        private void glControl1_MouseUp(object sender, MouseEventArgs e)
-        {
-            if (MdiParent != null && MdiParent.ActiveMdiChild != this) return;
-
-            // The background is told about the view change once, on mouse up, rather than on every
-            // move.
-            if (m_background != null)
-                m_background.ViewChanged();
-
-            m_moved = false;
         }
 
         /// <summary>

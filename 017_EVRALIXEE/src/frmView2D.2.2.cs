@@ -29,45 +29,6 @@ namespace EVRALIX.EE
   public partial class frmView2D : frmBase, IFormInputUpdater
   {
     #region - Events -
-    private void glControl1_Resize(object sender, EventArgs e)
-    {
-      if (!m_GlLoaded)
-        return;
-
-      // A minimised or collapsed control reports a zero size; setting the view with it would give
-      // a degenerate projection.
-      if (glControl1.ClientRectangle.Width < 1 || glControl1.ClientRectangle.Height < 1)
-        return;
-
-      glControl1.MakeCurrent();
-
-      m_viewer.SetView(glControl1.ClientRectangle, false);
-      glControl1.Invalidate();
-
-      if (m_scalebar != null) m_scalebar.UpdateScale();
-
-      // Child overlays pushed fully outside the control by the resize are pulled back in. Only the
-      // first matching edge is fixed per control, because the checks form one else-if chain.
-      foreach (Control c in glControl1.Controls)
-        if (c.Top <= -c.Height)
-          c.Top = 5;
-        else if (c.Top >= glControl1.Height)
-          c.Top = glControl1.Height - c.Height - 20;
-        else if (c.Left <= -c.Width)
-          c.Left = 5;
-        else if (c.Left >= glControl1.Width)
-          c.Left = glControl1.Width - c.Width - 5;
-
-      UpdateView(true);
-    }
-
-    private void glControl1_MouseEnter(object sender, EventArgs e)
-    {
-      if (!m_GlLoaded)
-        return;
-
-      glControl1.Focus();
-    }
 
     private void glControl1_Paint(object sender, PaintEventArgs e)
     {
@@ -454,81 +415,6 @@ namespace EVRALIX.EE
 
       // Toolbar state is synced after every click because several branches change the active mode.
       Active_Mode();
-    }
-
-    private void Active_Mode()
-    {
-      // Only check states are set here; items not named keep their state apart from the drop-down
-      // resets.
-      bool check = true;
-      switch (ActiveMode)
-      {
-        case Common.OpenGL.MouseMode.Pan:
-          btn2DHPan.Checked = check;
-          break;
-        case Common.OpenGL.MouseMode.DrawPolyline:
-          ResetToolStripDropDownButtonCheck(btn2DHPolyTool);
-          btn2DHDrawPolyline.Checked = check;
-          btn2DHPolyTool.Image = btn2DHDrawPolyline.Image;
-          break;
-        case Common.OpenGL.MouseMode.MovePoint:
-          ResetToolStripDropDownButtonCheck(btn2DHPolyTool);
-          btn2DHMovePoint.Checked = check;
-          btn2DHPolyTool.Image = btn2DHMovePoint.Image;
-          break;
-        case Common.OpenGL.MouseMode.InsertNode:
-          ResetToolStripDropDownButtonCheck(btn2DHPolyTool);
-          btn2DHInsertPoint.Checked = check;
-          btn2DHPolyTool.Image = btn2DHInsertPoint.Image;
-          break;
-        case Common.OpenGL.MouseMode.DeleteNode:
-          ResetToolStripDropDownButtonCheck(btn2DHPolyTool);
-          btn2DHDeletePoint.Checked = check;
-          btn2DHPolyTool.Image = btn2DHDeletePoint.Image;
-          break;
-        case Common.OpenGL.MouseMode.SelectCell:
-          ResetToolStripDropDownButtonCheck(btn2DHSelect);
-          btn2DHSelectCell.Checked = check;
-          btn2DHSelect.Image = btn2DHSelectCell.Image;
-          break;
-        case Common.OpenGL.MouseMode.SelectByLine:
-          ResetToolStripDropDownButtonCheck(btn2DHSelect);
-          btn2DHLineSelect.Checked = check;
-          btn2DHSelect.Image = btn2DHLineSelect.Image;
-          break;
-        case Common.OpenGL.MouseMode.SelectByRectangle:
-          ResetToolStripDropDownButtonCheck(btn2DHSelect);
-          btn2DHRectSelect.Checked = check;
-          btn2DHSelect.Image = btn2DHRectSelect.Image;
-          break;
-        case Common.OpenGL.MouseMode.SelectByPolygon:
-          ResetToolStripDropDownButtonCheck(btn2DHSelect);
-          btn2DHPolygonSelect.Checked = check;
-          btn2DHSelect.Image = btn2DHPolygonSelect.Image;
-          break;
-        case Common.OpenGL.MouseMode.SelectByCircle:
-          ResetToolStripDropDownButtonCheck(btn2DHSelect);
-          btn2DHCircleSelect.Checked = check;
-          btn2DHSelect.Image = btn2DHCircleSelect.Image;
-          break;
-        // These modes leave the toolbar untouched, so their buttons keep whatever state they had.
-        case Common.OpenGL.MouseMode.Zoom:
-        case Common.OpenGL.MouseMode.CellValue:
-        case Common.OpenGL.MouseMode.DrawSplinedPolyline:
-        case Common.OpenGL.MouseMode.DrawPolygon:
-        case Common.OpenGL.MouseMode.DrawCircle:
-        case Common.OpenGL.MouseMode.DrawRectangle:
-        case Common.OpenGL.MouseMode.SelectPointByRectangle:
-        case Common.OpenGL.MouseMode.SelectPointByCircle:
-          break;
-        default:
-          ResetToolStripDropDownButtonCheck(btn2DHPolyTool);
-          ResetToolStripDropDownButtonCheck(btn2DHSelect);
-          btn2DHSelectCell.Checked = check;
-          btn2DHSelect.Image = btn2DHSelectCell.Image;
-          btn2DHPolyTool.Image = Properties.Resources._120;
-          break;
-      }
     }
 
     private Point3D FindPointAt(Point3D pt)

@@ -391,14 +391,6 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
         SetToolTip();
     }
 
-    private void RefreshLegend()
-    {
-        if (m_legend != null && m_legend.Visible)
-        {
-            glControl1.Invalidate();
-        }
-    }
-
     private string GetLegendTimeString()
     {
         string text;

@@ -539,15 +539,6 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater, 
     }
 
     /// <summary>
-    /// A selected ID is usable only when it lies inside 0..PointCount-1 on a non-null, editable
-    /// polyline.
-    /// </summary>
-    private bool IsValidPoly_SelectedID()
-    {
-        return m_poly is not null && m_poly.SelectedID >= 0 && m_poly.SelectedID < m_poly.PointCount && m_poly.IsEditable;
-    }
-
-    /// <summary>
     /// Marks these navigation keys as input keys so glControl1 gets a KeyDown for them.
     /// </summary>
     private void glControl1_PreviewKeyDown(object sender, System.Windows.Forms.PreviewKeyDownEventArgs e)
@@ -586,63 +577,6 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater, 
         // ToolStripMenuItem.
         int index = System.Convert.ToInt32((sender as System.Windows.Forms.ToolStripMenuItem).Tag);
         Undo(index);
-    }
-
-    private void RedoMenuItemClick(object sender, System.EventArgs e)
-    {
-        int index = System.Convert.ToInt32((sender as System.Windows.Forms.ToolStripMenuItem).Tag);
-        Redo(index);
-    }
-
-    private void ContextMenuEditGroupClick(object sender, System.EventArgs e)
-    {
-        // Tag must hold a BoundaryGroupEditOptions, or the cast throws.
-        var data = (BoundaryGroupEditOptions)(sender as System.Windows.Forms.ToolStripMenuItem).Tag;
-        var group = data.Group;
-        int ii = data.Cell.Col;
-        int jj = data.Cell.Row;
-
-        EVRALIX.EFDC.BoundaryConditions.BoundaryCell selCell = group.FindBcCell(ii, jj);
-
-        switch (data.Option)
-        {
-            case EVRALIX.EditOptions.EditBCGroupProperty:
-            case EVRALIX.EditOptions.EditBCGroupPropertyAll:
-                BoundaryEdits.EditBcGroupDialog(this, m_model, group, selCell, false);
-                break;
-
-            case EVRALIX.EditOptions.DeleteBCGroup:
-                BoundaryEdits.DeleteBcGroup(m_model, data.Group, false);
-                this.glControl1.Invalidate();
-                break;
-
-            case EVRALIX.EditOptions.ViewAllBCGroup:
-                EE_Boundary.View_BCGroups(this.MdiParent, m_model, group, true);
-                break;
-
-            case EVRALIX.EditOptions.EditBCGroupGraph:
-                BoundaryEdits.EditBcGroupLabel(this.MdiParent, group);
-                this.glControl1.Invalidate();
-                break;
-
-            case EVRALIX.EditOptions.ViewBCCellDataForAll:
-                EE_Boundary.View_BC_Group_Flow(this.MdiParent, m_model, group);
-                break;
-
-            case EVRALIX.EditOptions.ViewBCCellSalinityForAll:
-            case EVRALIX.EditOptions.ViewBCCellTemperatureForAll:
-            case EVRALIX.EditOptions.ViewBCCellParametersForAll:
-            case EVRALIX.EditOptions.ViewBCCellToxicsForAll:
-                // The index is the option's offset from ViewBCCellSalinityForAll, so salinity
-                // gives 0 and the rest follow their enum values. Reordering these enum members
-                // changes the index passed.
-                EE_Boundary.View_BC_HSGroup(this.MdiParent, m_model, group, ((int)data.Option) - ((int)EVRALIX.EditOptions.ViewBCCellSalinityForAll));
-                break;
-
-            case EVRALIX.EditOptions.DeleteBCCell:
-                BoundaryEdits.DeleteBcCellBelongGroups(m_model, data.Group, ii, jj);
-                break;
-        }
     }
 
     private void ShowWorkingCell(object sender, System.EventArgs e)

@@ -71,220 +71,12 @@ namespace EVRALIX.EE
       }
     }
     #endregion
-
     #region AddNewLayer_Click (Layer Menu)
-    private void AddNewLayer_Click(object sender, EventArgs e)
-    {
-      // Tags 3 to 11 are handled, with no case for 8. A null or unmatched tag does nothing.
-      var type = Convert.ToInt16((sender as ToolStripMenuItem).Tag);
-      switch (type)
-      {
-        case 3: // graticule
-          AddGraticuleLayer();
-          break;
-        case 4: // XYZ scatter
-          AddScatterLayer();
-          break;
-        case 5: // 2D vector
-          AddVectorLayer();
-          break;
-        case 6: // labels
-          AddLabelLayer();
-          break;
-        case 7: // sediment bed cores
-          AddBedCoreLayer();
-          break;
-        case 9: // background image
-          ViewBackgroundImage(m_model, true);
-          break;
-        case 10: // ship tracks
-          ImportShipTracks();
-          break;
-        case 11: // photos
-          AddPhotoLayer();
-          break;
-      }
-    }
     #endregion
-
     #region OpenLayer_Click (Layer Menu)
-    private void OpenLayer_Click(object sender, EventArgs e)
-    {
-      try
-      {
-        OpenFileDialog dialog = new OpenFileDialog();
-        dialog.Title = "Open External Layer";
-        dialog.Filter = "Overlay Files (*.p2d;*.ldb;*.bln;*.xyz;*.dat;*.txt;*.shp;*.mif;*.kml;*.kmz)|*.p2d;*.ldb;*.bln;*.xyz;*.dat;*.txt;*.shp;*.mif;*.kml;*.kmz"
-        + "|Point Scatter (XYZ) Data (*.xyz, *.p2d, *.txt, *.dat)|*.xyz;*.p2d;*.txt;*.dat"
-              + "|Label Files(*.lbl,*.xyz,*.dat,*.txt)|*.lbl;*.xyz;*.dat;*.txt"
-              + "|ADCP Data|*.adcp;*.plt;*.txt"
-              + "|Georeferenced Images|*.geo;*.jgw;*.jpgw;*.tfw;*.pgw;*.bpw;*.igw;*.j2w;*.sdw"
-              + "|DEM Data|*.txt;*.asc;*.grd;*.tb2"
-              + "|Grid+ (*.gpc;*.cvl)|*.gpc;*.cvl"
-              + "|Delft3D RGF Grid (*.grd)|*.grd"
-              + "|Sediment Bed Cores (*.dat)|*.dat;*.txt"
-              + "|3D Overlay Objects|*.dae;*.obj;*.stl;*.ply;*.3mf"
-              + "|ShipTracks (*.csv,*.json,*.jnp)|*.csv;*.json;*.jnp";
-
-        dialog.FilterIndex = 1;
-        dialog.InitialDirectory = FolderSettings.ModelFolder;
-        dialog.RestoreDirectory = true;
-
-        Layer newLayer;
-
-        if (dialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
-        {
-          // Stays NotSpecified only if FilterIndex matches no case. The default branch below then
-          // passes NotSpecified to LoadLayerFromFile.
-          LayerType type =  LayerType.NotSpecified;
-          switch (dialog.FilterIndex)
-          {
-            case 1:
-              type = LayerType.OverlayLayer;
-              break;
-            case 2:
-              type = LayerType.XYZScatter;
-              break;
-            case 3:
-              type = LayerType.LabelLayer;
-              break;
-            case 4:
-              type = LayerType.ADCP;
-              break;
-            case 5:
-              type = LayerType.GeoreferencedImage;
-              break;
-            case 6:
-              type = LayerType.DEMData;
-              break;
-            case 7:
-              type = LayerType.GridPlus;
-              break;
-            case 8:
-              type = LayerType.GridRGF;
-              break;
-            case 9:
-              type = LayerType.BedCoreLayer;
-              break;
-            case 10:
-              type = LayerType.ThreeDeeOverlay;
-              break;
-            case 11:
-              type = LayerType.ShipTrackLayer;
-              break;
-          }
-
-          // The format is derived from the chosen filter, not the file extension, so a .dat picked
-          // under "Sediment Bed Cores" is counted as a bed core.
-          Telemetry.Capture("import_run", new Dictionary<string, object> { ["format"] = TelemetryEvents.LayerFormat(type) });
-
-          Cursor.Current = Cursors.WaitCursor;
-          switch (dialog.FilterIndex)
-          {
-            case 10:
-              // FilterIndex is 1-based and follows the order of the filter pairs above, so indices
-              // 1 to 11 map to those entries. Reordering or inserting a filter shifts every case
-              // here and in the type switch.
-              m_layers.LoadVectorDAEFile(m_viewer, dialog.FileName, Path.GetFileNameWithoutExtension(dialog.FileName), LayerType.ThreeDeeOverlay, _modelCoordSys, null, m_viewer.Bounds.Centroid,false,true);
-              layerControl1.Layers = m_layers;
-              break;
-
-            case 9:
-              EVRALIX.Common.ViewLayers.ScatterLayer sedimentBedCoreLayer;
-              sedimentBedCoreLayer = EVRALIX.BedSediment.ReadSedimentBedCores(_modelCoordSys, dialog.FileName);
-              sedimentBedCoreLayer.Type = LayerType.BedCoreLayer;
-              sedimentBedCoreLayer.Name = "Sediment Bed Core";
-              sedimentBedCoreLayer.IsSelectable = true;
-              sedimentBedCoreLayer.IsEditable = true;
-              sedimentBedCoreLayer.OnModifyData += EditSedimentBedCore;
-              sedimentBedCoreLayer.OnViewExtent += Layer_ViewExtent;
-              sedimentBedCoreLayer.OnToggleVisibility += Layer_OnToggleVisibility;
-              m_layers.AddLayer(sedimentBedCoreLayer);
-              layerControl1.SelectedLayer = sedimentBedCoreLayer;
-              UpdatedLayerBound(sedimentBedCoreLayer);
-              break;
-
-            case 3:
-              newLayer = m_layers.LoadLabelFile(m_viewer, dialog.FileName, _modelCoordSys, Layer_ViewExtent, false, true);
-              layerControl1.Layers = m_layers;
-              UpdatedLayerBound(newLayer);
-              break;
-
-            case 4:
-              m_layers.LoadDataFileADCP(m_viewer, dialog.FileName, Path.GetFileNameWithoutExtension(dialog.FileName), _modelCoordSys, Layer_ViewExtent, false, true).PropertiesChanged += PropertiesChanged;
-              layerControl1.Layers = m_layers;
-              break;
-            case 11:
-              // The layer id is one past the current layer count, e.g. 4 when three layers exist.
-              var shipTrackLayer = new EVRALIX.EFDC.ViewLayers.ShipTrackLayer(m_layers.Count + 1, m_model, dialog.FileName, m_model.JsonInputData.RunControl.Timing.BaseDate, false);
-              shipTrackLayer.Name = Path.GetFileNameWithoutExtension(dialog.FileName);
-              shipTrackLayer.IsVisible = true;
-              shipTrackLayer.IsSelectable = true;
-              shipTrackLayer.OnViewExtent += Layer_ViewExtent;
-              shipTrackLayer.OnGotoShipTime += ShipTrackLayer_OnGotoShipTime;
-              shipTrackLayer.FileName = dialog.FileName;
-
-              m_layers.AddLayer(shipTrackLayer);
-
-              newLayer = shipTrackLayer;
-              layerControl1.Layers = m_layers;
-              break;
-            default:
-              // Filters 1, 2, 5, 6, 7 and 8 all load here by the type mapped above.
-              // PropertiesChanged is only wired when the loader returns a layer.
-              newLayer = m_layers.LoadLayerFromFile(m_viewer, type, dialog.FileName, _modelCoordSys, Layer_ViewExtent, false, true, null, true);
-              if (newLayer != null)
-              {
-                  newLayer.PropertiesChanged += PropertiesChanged;
-              }
-              layerControl1.Layers = m_layers;
-              UpdatedLayerBound(newLayer);
-              break;
-          }
-
-          glControl1.Invalidate();
-          Cursor.Current = Cursors.Default;
-
-          // save last opened path
-          FolderSettings.SetWorkingFolder(Path.GetDirectoryName(dialog.FileName));
-        }
-      }
-      catch (System.Exception ex)
-      {
-        DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-      }
-    }
     #endregion
-
     #endregion
-
     #region Base Data
-
-    private void map_Invalidated(object sender, EventArgs e)
-    {
-      if (m_background != null && m_background.IsVisible)
-      {
-        glControl1.Invalidate();
-      }
-    }
-
-    // method referenced in MakeMap
-    private void BackgroundToggleVisibility(object sender, System.EventArgs e)
-    {
-      var layer = sender as TileLayer;
-
-      if (layer == null)
-        return;
-
-
-      // The view is refreshed only when the background becomes visible. The legend is refreshed
-      // either way.
-      if (layer.IsVisible)
-      {
-        UpdateView(true);
-      }
-      RefreshLegend();
-    }
 
     #endregion
 
@@ -348,15 +140,7 @@ namespace EVRALIX.EE
       }
     }
     #endregion
-
     #region Cell Info
-    // mouse DOWN event handle for label of cell info
-    private void lblCellInfo_MouseDown(object sender, MouseEventArgs e)
-    {
-      m_MoveCellInfo = true;
-      m_oldX = e.X;
-      m_oldY = e.Y;
-    }
 
     // mouse Move event handle for label of cell info
     private void lblCellInfo_MouseMove(object sender, MouseEventArgs e)
@@ -369,12 +153,6 @@ namespace EVRALIX.EE
         lblCellInfo.Location = new Point(lblCellInfo.Location.X - (m_oldX - e.X), lblCellInfo.Location.Y - (m_oldY - e.Y));
         lblCellInfo.Refresh();
       }
-    }
-
-    // mouse UP event handle for label cell info
-    private void lblCellInfo_MouseUp(object sender, MouseEventArgs e)
-    {
-      m_MoveCellInfo = false;
     }
 
     public void CellsPropertiesUpdated(object sender, System.EventArgs e)
@@ -416,20 +194,6 @@ namespace EVRALIX.EE
         // Same relative-offset drag as the cell info label, sharing m_oldX/m_oldY.
         plCopyCell.Location = new Point(plCopyCell.Location.X - (m_oldX - e.X), plCopyCell.Location.Y - (m_oldY - e.Y));
       }
-    }
-
-    // mouse up event handle for cell copy
-    private void plCopyCell_MouseUp(object sender, MouseEventArgs e)
-    {
-      m_MoveCellCopy = false;
-    }
-
-    // mouse down event handle for cell copy
-    private void plCopyCell_MouseDown(object sender, MouseEventArgs e)
-    {
-      m_MoveCellCopy = true;
-      m_oldX = e.X;
-      m_oldY = e.Y;
     }
 
     #endregion
@@ -495,21 +259,7 @@ namespace EVRALIX.EE
       }
     }
     #endregion
-
     #region Layer Control Event Handles
-
-    // mouse click event handle: a right click copies the cell info text to the clipboard
-    private void lblCellInfo_MouseClick(object sender, MouseEventArgs e)
-    {
-      switch (e.Button)
-      {
-        case MouseButtons.Left:
-          break;
-        case MouseButtons.Right:
-          CommonLib.ClipboardSetText(lblCellInfo.Text);
-          break;
-      }
-    }
 
     // layer control select a layer event handle
     private void LayerControl_SelectLayer(object sender, EventArgs e)
@@ -598,32 +348,11 @@ namespace EVRALIX.EE
     {
     }
 
-    private void objEditCell_KeyPress(object sender, KeyPressEventArgs e)
-    {
-      DialogService.Show(e.KeyChar.ToString());
-    }
-
     private void objEditCell_MouseClick(object sender, MouseEventArgs e)
     {
       objEditCell.Focus();
     }
     #endregion
-
-    /// <summary>
-    /// when time option changed(local/global), then recalc
-    /// </summary>
-    public void ChangeTimeOptions(object sender, System.EventArgs e)
-    {
-      // In global mode the local time array is pushed to the main form so all views share it.
-      if (timeControl1.UseGlobal)
-      {
-        frmMain main = m_parent as frmMain;
-        if (main != null)
-          main.UpdateTimeControl(timeControl1.TimeArray);
-      }
-
-      RefreshLegend();
-    }
 
     #region Drag/Drop events
 
@@ -659,58 +388,7 @@ namespace EVRALIX.EE
       e.Effect = DragDropEffects.All;
     }
 
-    private void glControl1_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
-    {
-      e.Effect = DragDropEffects.All;
-    }
-
     #endregion
-
-    private void LayerDataChanged(object sender, EventArgs e)
-    {
-      // Data is only rebound at the initial-conditions time, when model data is editable.
-      if (!IsAtInitialConditionTime)
-        return;
-
-      // Snapshot time is in days since the base date, e.g. 06:00 two days after a 00:00 base gives
-      // 2.25.
-      double time = (timeControl1.Value - m_model.JsonInputData.RunControl.Timing.BaseDate).TotalDays;
-
-      // composite
-      foreach (Layer layer in m_layers)
-      {
-        // The first matching type wins, so each layer is bound by one path only.
-        if (layer is CompositeLayer)
-          GetCompareModels(layer as CompositeLayer, time);
-        else if (layer is CompositeVector)
-          GetCompareModels(layer as CompositeVector, time);
-        else if (layer is EFDC_Layer)
-          BindLayerData(layer as EFDC_Layer, time, false);
-      }
-
-      var form = m_model.Form as frmModelControl;
-      if (form != null)
-        form.RefreshInfo();
-
-    }
-    private void LayerBindData(object sender, EventArgs e)
-    {
-      if (!IsAtInitialConditionTime)
-        return;
-
-      double time = (timeControl1.Value - m_model.JsonInputData.RunControl.Timing.BaseDate).TotalDays;
-
-      // composite
-      foreach (Layer layer in m_layers)
-      {
-        if (layer is CompositeLayer)
-          GetCompareModels(layer as CompositeLayer, time);
-        else if (layer is CompositeVector)
-          GetCompareModels(layer as CompositeVector, time);
-        else if (layer is EFDC_Layer)
-          BindLayerData(layer as EFDC_Layer, time, false);
-      }
-    }
 
     private void PropertiesChanged(object sender, EventArgs e)
     {
@@ -776,41 +454,5 @@ namespace EVRALIX.EE
     }
 
 
-    private void btn2DHPolyTool_ButtonClick(object sender, EventArgs e)
-    {
-      // The current mode is stored in the button's Tag before dispatching. EditShape runs only
-      // when EnableDrawing allows it.
-      btn2DHPolyTool.Tag = (int)m_poly_menu_mode;
-
-      switch (m_poly_menu_mode)
-      {
-        case MouseMode.EditShape:
-          if (EnableDrawing())
-            polyToolStripMenuItem_Click(sender, e);
-          break;
-        case MouseMode.PanA:
-        case MouseMode.Track:
-        case MouseMode.SelectPointsOfReference:
-        case MouseMode.SelctCellFragment:
-        case MouseMode.MovePointsOfReference:
-          polyToolStripMenuItem_Click(sender, e);
-          break;
-        case MouseMode.PolygonObj:
-          mnu2DHGenPolygon_Click(sender, e);
-          break;
-        case MouseMode.PolyLineObj:
-          mnu2DHGenPolyline_Click(sender, e);
-          break;
-        case MouseMode.ClearPline:
-          clearPolylinesToolStripMenuItem_Click(sender, e);
-          break;
-        case MouseMode.LoadPline:
-          loadPolylinesToolStripMenuItem_Click(sender, e);
-          break;
-        case MouseMode.SavePline:
-          savePolylinesToolStripMenuItem_Click(sender, e);
-          break;
-      }
-    }
   }
 }

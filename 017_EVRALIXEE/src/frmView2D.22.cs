@@ -169,54 +169,7 @@ namespace EVRALIX.EE
             ChangeMenuState(sender, ref m_poly_menu_mode);
         }
         #endregion
-
         #region Zoom To Rectangle
-        /// <summary>
-        /// There is no split-button branch and no ChangeMenuState call here. An unknown sender is
-        /// ignored, and the cell-edit dropdown is also cleared so zoom cannot stay checked
-        /// alongside an edit tool.
-        /// </summary>
-        private void stbZoomRect_Click(object sender, EventArgs e)
-        {
-            int mode = 0;
-            bool zooming = false;
-            if (sender is ToolStripButton)
-            {
-                ToolStripButton button = (ToolStripButton)sender;
-                mode = System.Convert.ToInt16(button.Tag);
-                zooming = button.Checked;
-            }
-            else if (sender is ToolStripMenuItem)
-            {
-                ToolStripMenuItem button = (ToolStripMenuItem)sender;
-                mode = System.Convert.ToInt16(button.Tag);
-                zooming = button.Checked;
-            }
-            else
-            {
-                return;
-            }
-
-            if (!zooming)
-            {
-                ResetToolStripCheck(tspView2D);
-                ResetToolStripDropDownButtonCheck(btn2DHCellEdit);
-                ResetToolStripDropDownButtonCheck(btn2DHSelect);
-                ResetToolStripDropDownButtonCheck(btn2DHPolyTool);
-
-                if (mode > 0)
-                {
-                    ChangeMouseModeState((MouseMode)mode);
-                }
-            }
-            else
-            {
-                ChangeMouseModeState(MouseMode.inspect);
-            }
-            //Are we checking or unchecking?
-            if (sender is ToolStripButton) { ((ToolStripButton)sender).Checked = !zooming; }
-            if (sender is ToolStripMenuItem) { ((ToolStripMenuItem)sender).Checked = !zooming; }
-        }
         #endregion
 
         #region Selection
@@ -384,16 +337,6 @@ namespace EVRALIX.EE
                 ChangeMenuState(sender, ref m_2dh_select_menu_mode);
             }
             m_selection.OnChanged += this.Selection_Changed;
-        }
-        private void showSelectedCellsToolStripMenuItem_Click(object sender, EventArgs e)
-        {
-            if (sender is ToolStripMenuItem)
-            {
-                ToolStripMenuItem btn = (ToolStripMenuItem)sender;
-                ShowSelectedCells(!btn.Checked);
-                this.btn2DHSelect.Image = this.btn2DHShowSelectedCells.Image;
-                ChangeMenuState(sender, ref m_2dh_select_menu_mode);
-            }
         }
 
         private void invertSelectionToolStripMenuItem_Click(object sender, EventArgs e)
@@ -582,30 +525,6 @@ namespace EVRALIX.EE
             ChangeMenuState(sender, ref m_2dh_cell_edit_mode);
         }
 
-        private void interpolateFromDataToolStripMenuItem_Click(object sender, System.EventArgs e)
-        {
-            var layer_mgr = LayerManager;
-            var editing_layer = this.EditingLayer;
-
-            // Interpolation applies only to an EE_Surface editing layer; for any other layer the
-            // click does nothing.
-            if (editing_layer is EE_Surface)
-            {
-                EE_Surface surf = editing_layer as EE_Surface;
-                var frm = new EFDC.frmInterpData(surf, layer_mgr, Selection);
-                EVRALIX.Common.Utilities.SetControlCenter(this, frm);
-                if (frm.ShowDialog(this) == DialogResult.OK)
-                {
-                    // The surface is redrawn before the form refresh so the interpolated values
-                    // are visible.
-                    surf.ReDraw();
-                    this.Refresh();
-                    this.btn2DHCellEdit.Image = this.btn2DHInterpData.Image;
-                    ChangeMenuState(sender, ref m_2dh_cell_edit_mode);
-                }
-            }
-        }
-
         private void mnuSetIJSlopes_Click(object sender, System.EventArgs e)
         {
             SetIJSlopes();
@@ -624,13 +543,6 @@ namespace EVRALIX.EE
             ResetToolStripDropDownButtonCheck(btn2DHGeneralStatistics);
             btnGeneralStatistics.Checked = true;
             GeneralStatistics();
-        }
-
-        private void btnGeneralStatisticsVolume_Click(object sender, EventArgs e)
-        {
-            ResetToolStripDropDownButtonCheck(btn2DHGeneralStatistics);
-            btnGeneralStatisticsVolume.Checked = true;
-            GeneralStatisticsVolume();
         }
 
         private void btnFrames_Click(object sender, EventArgs e)

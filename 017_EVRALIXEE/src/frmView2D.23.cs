@@ -93,29 +93,6 @@ public partial class frmView2D : EVRALIX.EE.Templates.frmBase, EVRALIX.Interface
     }
 
     #region //timeControl
-
-    /// <summary>
-    /// Enablement is recomputed on every opening, so the polyline items follow the current
-    /// EnableDrawing result rather than a cached one.
-    /// </summary>
-    private void tsbPolyTool_DropDownOpening(object sender, EventArgs e)
-    {
-        bool IsEnableDrawLinesOn = EnableDrawing();
-        btn2DHSavePolylines.Enabled = IsEnableDrawLinesOn;
-        btn2DHClearPolylines.Enabled = IsEnableDrawLinesOn;
-        btn2DHShowRiverMiles.Enabled = IsEnableDrawLinesOn;
-        btn2DHInsertPoint.Enabled = IsEnableDrawLinesOn;
-        btn2DHMovePoint.Enabled = IsEnableDrawLinesOn;
-        btn2DHDeletePoint.Enabled = IsEnableDrawLinesOn;
-        btn2DHDeletePolyline.Enabled = IsEnableDrawLinesOn;
-        btn2DHDrawPolyline.Enabled = IsEnableDrawLinesOn;
-    }
-
-    private void OnSettingTimeFrame_Click(object sender, EventArgs e)
-    {
-        this.btnFrames_Click(sender, e);
-    }
-
     /// <summary>
     /// The time arrives as the sender, not in the event args. Any sender that is not a DateTime is
     /// ignored.
@@ -137,15 +114,6 @@ public partial class frmView2D : EVRALIX.EE.Templates.frmBase, EVRALIX.Interface
     }
 
     #endregion
-
-    /// <summary>
-    /// Same filter as the save button. The last argument true opens a layout, and false saves one.
-    /// </summary>
-    private void btnOpenLayout_Click(object sender, EventArgs e)
-    {
-        LayoutSettings.ShowDialog(this, this.m_model, "2D Layout (*.2dl)|*.2dl|All Files (*.*)|*.*", true);
-    }
-
     private void btnSaveLayout_Click(object sender, EventArgs e)
     {
         LayoutSettings.ShowDialog(this, this.m_model, "2D Layout (*.2dl)|*.2dl|All Files (*.*)|*.*", false);
@@ -156,146 +124,7 @@ public partial class frmView2D : EVRALIX.EE.Templates.frmBase, EVRALIX.Interface
         this.GeneralStatistics();
     }
 
-    /// <summary>
-    /// Clicking the main part of the button replays the last selection mode. Tag keeps that mode as
-    /// an int. Modes not listed below do nothing.
-    /// </summary>
-    private void btn2DHSelect_ButtonClick(object sender, EventArgs e)
-    {
-        this.btn2DHSelect.Tag = (int)m_2dh_select_menu_mode;
-        // All five shape modes go through the same select-object handler.
-        switch ((MouseMode)m_2dh_select_menu_mode)
-        {
-            case MouseMode.SelectVertex:
-            case MouseMode.SelectByRectangle:
-            case MouseMode.SelectByCircle:
-            case MouseMode.SelectByLine:
-            case MouseMode.SelectByPolygon:
-                this.tsmnuSelectObject_Click(sender, e);
-                break;
-            case MouseMode.SelectPolyline:
-                this.tsmnuPolylineFile_Click(sender, e);
-                break;
-            case MouseMode.SelectFile:
-                this.tsmnuSelectFile_Click(sender, e);
-                break;
-            case MouseMode.SelectPoints:
-                this.mnu2DHPointFile_Click(sender, e);
-                break;
-            case MouseMode.SelectUsingCriteria:
-                this.usingCriteriaToolStripMenuItem_Click(sender, e);
-                break;
-            case MouseMode.SelectUsingCellList:
-                this.showSelectedCellsToolStripMenuItem_Click(sender, e);
-                break;
-            case MouseMode.SelectClearInvert:
-                this.invertSelectionToolStripMenuItem_Click(sender, e);
-                break;
-            case MouseMode.SelectClearAll:
-                this.tsmnuClearSelection_Click(sender, e);
-                break;
-            case MouseMode.SaveSelectLayer:
-                this.tsmnuSaveSelection_Click(sender, e);
-                break;
-            case MouseMode.LoadSelectLayer:
-                this.tsmnuLoadSelection_Click(sender, e);
-                break;
-        }
-    }
-
-    /// <summary>
-    /// Off falls into the cell-properties case, so with no mode picked the button shows cell
-    /// properties.
-    /// </summary>
-    private void btn2DHCellEdit_ButtonClick(object sender, EventArgs e)
-    {
-        this.btn2DHCellEdit.Tag = (int)m_2dh_cell_edit_mode;
-        switch ((MouseMode)m_2dh_cell_edit_mode)
-        {
-            case MouseMode.Off:
-            case MouseMode.ViewCellProperties:
-            case MouseMode.IJVectors:
-                this.mnuViewCellProperties_Click(sender, e);
-                break;
-            case MouseMode.ModifySelectedCells:
-                this.modifySelectedCellsToolStripMenuItem_Click(sender, e);
-                break;
-            case MouseMode.EditCell:
-                this.mnuDeleteSelectedValues_Click(sender, e);
-                break;
-            case MouseMode.FillCell:
-                this.mnuFillMissing_Click(sender, e);
-                break;
-            case MouseMode.InterploateFromData:
-                this.interpolateFromDataToolStripMenuItem_Click(sender, e);
-                break;
-            case MouseMode.IJSlopes:
-                this.mnuSetIJSlopes_Click(sender, e);
-                break;
-        }
-    }
-
-    /// <summary>
-    /// Replays the last "other" mode. Any mode other than these three does nothing.
-    /// </summary>
-    private void toolStripDropDownButton1_ButtonClick(object sender, EventArgs e)
-    {
-        this.toolStripDropDownButton1.Tag = (int)m_2dh_other_mode;
-        switch (m_2dh_other_mode)
-        {
-            case MouseMode.ManageViewLayers:
-                this.btnFrames_Click(sender, e);
-                break;
-            case MouseMode.ManageControlSystems:
-                this.mnuManageControls_Click(sender, e);
-                break;
-            case MouseMode.RoseFrame:
-                this.btnRoseFrame_Click(sender, e);
-                break;
-        }
-    }
-
     #region Overide U
-
-    private void btnGraphics_Click(object sender, EventArgs e)
-    {
-        this.ExportBitmap();
-    }
-
-    /// <summary>
-    /// Opens the smoothing dialog on the current selection. The layer ID stays null unless the
-    /// editing layer is an EFDC_Layer.
-    /// </summary>
-    private void btn2DHSmoothData_Click(object sender, EventArgs e)
-    {
-        var model = this.ActiveModel;//this is the current model
-        var selection = this.Selection;//current selection
-        var activeLayer = EditingLayer;
-        object layerID = null;
-        if (activeLayer is EFDC_Layer)
-        {
-            layerID = (activeLayer as EFDC_Layer).Parameter.ID;//paramter Id of the layer
-        }
-
-        var frmSmoothDialog = new frmSmoothOpt(model, selection, layerID);
-        frmSmoothDialog.OnDataUpdated += this.CellsPropertiesUpdated;
-        EVRALIX.Common.Utilities.SetControlCenter(this, frmSmoothDialog);
-        if (frmSmoothDialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
-        {
-            //now we need to make sure that when we close 2dh that the 
-            //changes for smoothing is saved to the model
-            if (model.IsSedimentOn == true)
-            {
-                // Only runs when sediment is on and the dialog returned OK.
-                model.SedimentBed.UpdateSedimentBeds();
-            }
-            this.Refresh();
-            // View and manager are refreshed only after an OK, never after Cancel.
-            m_manager.RefreshData();
-            ChangeMenuState(sender, ref m_2dh_cell_edit_mode);
-        }
-    }
-
     private void plCopyCell_MouseHover(object sender, EventArgs e)
     {
         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.SizeAll;
@@ -403,10 +232,6 @@ public partial class frmView2D : EVRALIX.EE.Templates.frmBase, EVRALIX.Interface
         public void WriteLegacyCtl(System.IO.StreamWriter fo)
             => EVRALIX.Common.SystemHelpers.IniWriter.WriteControl(fo, "Legend", L);
     }
-
-    // --- label move: pointer event + hit set ---
-
-    private readonly record struct SelectionKey(int Count, long Sum, long Mix);
 
     /// <summary>
     /// State for one label drag: the label and its layer, the offset and positions at the start,

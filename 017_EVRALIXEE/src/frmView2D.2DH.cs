@@ -48,21 +48,6 @@ namespace EVRALIX.EE {
 			}
 		}
 
-		private void OnGotoTime_Click(object sender, EventArgs e) {
-			// The sender carries the target time itself: a float is days from the model base date,
-			// for example 1.5 gives base date plus 36 hours.
-			if (sender is float) {
-				float xvalue = (float)sender;
-				DateTime nvalue = m_manager.ActiveModel.Timing.DateBase.AddDays(xvalue);
-				timeControl1.SetTime(nvalue);
-				UpdateTime(true, nvalue, timeControl1.Play);
-			} else if (sender is DateTime) {
-				DateTime nvalue = (DateTime)sender;
-				timeControl1.SetTime(nvalue);
-				UpdateTime(true, nvalue, timeControl1.Play);
-			}
-		}
-
 		public void UpdateTimeFrames(bool global, double time) {
 			foreach (EVRALIX.Controls.TimeFrame frame in m_frames) {
 				if (frame.IsNewlyCreated) {
@@ -84,10 +69,6 @@ namespace EVRALIX.EE {
 				}
 				frame.UpdateTime(time);
 			}
-		}
-
-		public void RemoveTimingFrame(EVRALIX.Controls.TimeFrame frame) {
-			glControl1.Controls.Remove(frame);
 		}
 
 		public void RemoveRoseFrame(EVRALIX.Controls.RoseFrame frame) {
@@ -132,48 +113,7 @@ namespace EVRALIX.EE {
 				}
 			}
 		}
-		private void GotoTime() {
-			double startJulian, endJulian;
-			DateTime startDate, endDate;
 
-			// In global mode the range comes from the model result times in Julian days; otherwise
-			// it comes from this window's own time list.
-			if (timeControl1.UseGlobal && m_model.Results.Times != null && m_model.Results.Times.Length > 0) {
-				startJulian = m_model.Results.Times[0];
-				endJulian = m_model.Results.Times[m_model.Results.Times.Length - 1];
-				startDate = m_model.Timing.DateBase.AddDays(startJulian);
-				endDate = m_model.Timing.DateBase.AddDays(endJulian);
-				ShowTimeInputDialog(startJulian, endJulian, startDate, endDate);
-			} else {
-				DateTime[] times = timeControl1.Times;
-				// With no local times the dialog is not shown.
-				if (times == null || times.Length == 0) return;
-
-				startDate = times[0];
-				endDate = times[times.Length - 1];
-				startJulian = (startDate - m_model.Timing.DateBase).TotalDays;
-				endJulian = (endDate - m_model.Timing.DateBase).TotalDays;
-				ShowTimeInputDialog(startJulian, endJulian, startDate, endDate);
-			}
-		}
-
-		private void ShowTimeInputDialog(double startJulian, double endJulian, DateTime startDate, DateTime endDate) {
-			var result = EVRALIX.Common.SystemHelpers.InputBox.Show(
-				$"Enter a valid date using either Julian or a Calendar format:\r\n" +
-				$"Julian days: {startJulian:F4} to {endJulian:F4}.\r\n" +
-				$"Calendar dates: {startDate:yyyy-MM-dd HH:mm} to {endDate:yyyy-MM-dd HH:mm}.\r\n" +
-				$"Military formats are supported.",
-				"Go to Date",
-				timeControl1.ToString()
-			);
-
-			if (result.ReturnCode == System.Windows.Forms.DialogResult.OK) {
-				// The text may be Julian days or a calendar date; it is read against the model
-				// base date and the current display format.
-				var ndate = EVRALIX.Common.Utilities.GetDateTime(result.Text, m_model.Timing.DateBase, timeControl1.TimeArray?.Format ?? "");
-				SetTime(ndate);
-			}
-		}
 		public void SetTime(DateTime timevalue) {
 			// In global mode the main form sets the time so that every view stays in step;
 			// otherwise only this window moves.
@@ -185,13 +125,7 @@ namespace EVRALIX.EE {
 		}
 
 		#endregion
-
 		#region "Other helper methods of 2DH"
-
-		public override string ToString() {
-			return Text;
-		}
-
 		private void lblCellInfo_MouseClick(object sender, MouseEventArgs e) {
 			switch (e.Button) {
 				case System.Windows.Forms.MouseButtons.Left:
@@ -207,22 +141,6 @@ namespace EVRALIX.EE {
 		private void SetToolTip() {
 			System.Windows.Forms.ToolTip toolTip1 = new System.Windows.Forms.ToolTip();
 			toolTip1.SetToolTip(this.lblCellInfo, "Right Mouse Click to Copy Contents to Clipboard");
-		}
-
-		private void LayerControl_SelectLayer(object sender, EventArgs e) {
-			m_viewer.IsAnimate = timeControl1.Play;
-			// to avoid the repeat
-			if (m_selectedlayer != layerControl1.SelectedLayer) {
-				ControlsIC();
-				Update4OverlayLayer();
-				// Overlay layers keep their current mouse mode so their polyline editing stays
-				// active.
-				if (!(layerControl1.SelectedLayer is EVRALIX.Common.ViewLayers.OverlayLayer)) {
-					ChangeMouseModeState(EVRALIX.Common.OpenGL.MouseMode.Select);
-					tsslStatus.Text = "";  // when click on the Resize Column, reset the status bar msg
-				}
-				m_selectedlayer = layerControl1.SelectedLayer;
-			}
 		}
 
 		private EVRALIX.Common.TimeHelpers.TimeArray GetTimeArray(EVRALIX.EFDC.Parameters parId, int clsOpt) {
@@ -255,56 +173,6 @@ namespace EVRALIX.EE {
 			if (!isChanged && m_poly != null) {
 				m_poly.IsEditable = isChanged;
 			}
-		}
-
-		private void LayerControlEditting(object sender, EventArgs e) {
-			if (sender is EVRALIX.Controls.LayerControl) {
-				EVRALIX.Controls.LayerControl lc = sender as EVRALIX.Controls.LayerControl;
-
-				// Ship track layers manage their own editing and skip the move-to-time-0 rule.
-				if (lc.EditingLayer is EVRALIX.EFDC.ShipTrackLayer) return;
-
-				var layer = lc.EditingLayer as EVRALIX.EFDC_Layer;
-				// Model edits are allowed only at the first time step; declining the move to time
-				// 0 removes the layer's editable state.
-				if (timeControl1.Times != null && timeControl1.Times.Length > 1 && timeControl1.Index > 0) {
-					if (EVRALIX.Common.SystemHelpers.DialogService.Show("In order to edit the model you must be at time 0.  Do you want to move to time 0?"
-						, "Confirmation"
-						, System.Windows.Forms.MessageBoxButtons.YesNo
-						, System.Windows.Forms.MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.Yes)
-					{
-						// The main form is updated too so that other views follow the jump to the
-						// first step.
-						timeControl1.GoFirst();
-						// update parent form for synchronize
-						if (m_parent is frmMain)
-							(m_parent as frmMain).SetTime(timeControl1.Value);
-					} else {
-						lc.SetLayerEditable(layer, false);
-					}
-				}
-
-				if (layer != null && layer.IsEditable) {
-					if (!layer.IsSelectable) layer.IsSelectable = true;
-					// change mouse mode for 2DH or 3D tool bars
-					ChangeMouseModeState(EVRALIX.Common.OpenGL.MouseMode.Editing);
-					// reset tool bars 2DH and 3D
-					ResetToolbars2DH();
-
-				}
-				// Edit buttons are refreshed only at time 0, because at any later step ControlsIC
-				// would disable them.
-				if (timeControl1.Index == 0)
-					ControlsIC(timeControl1.Index, layerControl1.SelectedLayer, m_selection.Objects.Count);
-
-			}
-		}
-
-		public void ResetToolbars2DH() {
-			ResetToolStripCheck(tspView2D);
-			ResetToolStripDropDownButtonCheck(btn2DHCellEdit);
-			ResetToolStripDropDownButtonCheck(btn2DHSelect);
-			ResetToolStripDropDownButtonCheck(btn2DHPolyTool);
 		}
 
 		/// <summary>
@@ -369,72 +237,6 @@ namespace EVRALIX.EE {
 			}
 		}
 
-		public void ControlsIC() {
-			// Skipped while animating so that playback is not slowed by toolbar and time array
-			// rebuilds.
-			if (m_viewer.IsAnimate)
-				return;
-			if (!(layerControl1.SelectedLayer is EVRALIX.EFDC_Layer))
-				return;
-			ControlsIC(timeControl1.Index, layerControl1.SelectedLayer, m_selection.Objects.Count);
-			EVRALIX.EFDC_Layer layer = (EVRALIX.EFDC_Layer)layerControl1.SelectedLayer;
-			if (layer == null) return;
-			layer.TimeArray = timeControl1.TimeArray;
-			m_GridEditing = layer is EVRALIX.EFDC.GridLayer && layer.IsEditable;
-			// A local time array is rebuilt only for visible, time-varying layers in a window that
-			// does not use global time.
-			if (!timeControl1.UseGlobal
-			  && layer.IsVisible && !layer.FixedTime
-			  && (layer is EVRALIX.EFDC.LPTLayer || layer is EVRALIX.EFDC.EE_Surface
-			   || layer is EVRALIX.EFDC.EE_Vector2D || layer is EVRALIX.EFDC.CompositeLayer
-			   || layer is EVRALIX.EFDC.PropWashMeshLayer || layer is EVRALIX.EFDC.ShipTrackLayer || layer is EVRALIX.EFDC.TrackLayer<EVRALIX.EFDC.CycloneTrack>)
-			) {
-				// Must be reset at the end of this block; an exception thrown before then leaves
-				// timer work disabled.
-				m_IsInProgress = true; // Disables Timer work when grp loading or changing.
-				layer.TimeIdx = timeControl1.Index;
-				// SetTimeArray replaces the array, so the Julian display choice is saved here and
-				// restored afterwards.
-				bool IsJulian = timeControl1.TimeArray.IsJulian; // save IsJulian status
-				// These layers load their own time lists and use them in place of the model
-				// parameter times.
-				if (layer is EVRALIX.EFDC.PropWashMeshLayer || layer is EVRALIX.EFDC.ShipTrackLayer) {
-					EVRALIX.Common.TimeHelpers.TimeArray ta = null;
-					if (layer is EVRALIX.EFDC.PropWashMeshLayer) {
-						(layer as EVRALIX.EFDC.PropWashMeshLayer).GetTimes(layer.ClassOption, true);
-						ta = new EVRALIX.Common.TimeHelpers.TimeArray(m_parent, layer.Times, m_model.Timing.DateBase, m_model.Timing.TBEGIN, timeControl1.TimeArray.IsJulian);
-					} else if (layer is EVRALIX.EFDC.ShipTrackLayer) {
-						(layer as EVRALIX.EFDC.ShipTrackLayer).GetTimes(layer.ClassOption, true);
-					}
-					ta = new EVRALIX.Common.TimeHelpers.TimeArray(m_parent, layer.Times, m_model.Timing.DateBase, m_model.Timing.TBEGIN, timeControl1.TimeArray.IsJulian);
-					timeControl1.SetTimeArray(m_manager, ta, layer.TimeIdx);
-				} else {
-					timeControl1.SetTimeArray(m_manager, GetTimeArray(layer.Parameter.ID, layer.ClassOption), layer.TimeIdx);
-				}
-				timeControl1.TimeArray.IsJulian = IsJulian;
-				// Model time is counted in days from the base date, for example 12 hours after it
-				// gives 0.5.
-				double modelTime = timeControl1.Value.Subtract(m_model.Timing.DateBase).TotalDays;
-				if (layer is EVRALIX.EFDC.CompositeLayer) {
-					GetCompareModels(layer as EVRALIX.EFDC.CompositeLayer, modelTime);
-				} else if (layer is EVRALIX.EFDC.CompositeVector) {
-					GetCompareModels(layer as EVRALIX.EFDC.CompositeVector, modelTime);
-				} else if (layer != null) {
-					BindLayerData(layer, modelTime);
-				}
-				m_IsInProgress = false; // Re-enables Timer work after grp loading or changing.
-			} else if (!layer.IsVisible) {
-				m_selection.Clear(false);
-				lblCellInfo.Visible = false;
-				SetTimeControlByLayerTimes();
-			}
-			// judge edit cell mode
-			m_editing_mode = IsCellEditingMode();
-			// hide copy cell panel on switching layer
-			if (!m_editing_mode && m_active_mode != EVRALIX.Common.OpenGL.MouseMode.CopyCell) {
-				plCopyCell.Visible = false;
-			}
-		}
 		private bool IsCellEditingMode() {
 			// Cell editing mode needs the EditCell mouse mode, time index 0, and a visible,
 			// editable surface layer.
@@ -457,14 +259,8 @@ namespace EVRALIX.EE {
 			EVRALIX.Common.Utilities.SetControlCenter(this, ctrl);
 		}
 
-		private void objEditCell_KeyDown(object sender, KeyEventArgs e) {
-		}
-
 		private void objEditCell_KeyPress(object sender, KeyPressEventArgs e) {
 			EVRALIX.Common.SystemHelpers.DialogService.Show(e.KeyChar.ToString()); // KeyPress reads msg but cannot get it in the multi-line TextBox 
-		}
-		private void objEditCell_MouseClick(object sender, MouseEventArgs e) {
-			objEditCell.Focus();
 		}
 		public virtual void ChangeUnitSystem(EVRALIX.Common.UnitConversion.UnitSystem unit_system) {
 			// Nothing is done when the unit system is unchanged, so the viewer and layers are not
@@ -548,14 +344,6 @@ namespace EVRALIX.EE {
 			}
 		}
 
-		private void glControl1_DragDrop(object sender, System.Windows.Forms.DragEventArgs e) {
-			layerControl1.lbxLayers_DragDrop(sender, e);
-		}
-
-		private void glControl1_DragEnter(object sender, System.Windows.Forms.DragEventArgs e) {
-			e.Effect = System.Windows.Forms.DragDropEffects.All;
-		}
-
 		private void glControl1_DragOver(object sender, System.Windows.Forms.DragEventArgs e) {
 			e.Effect = System.Windows.Forms.DragDropEffects.All;
 		}
@@ -601,56 +389,12 @@ namespace EVRALIX.EE {
 			}
 		}
 
-		private void PropertiesChanged(object sender, EventArgs e) {
-			var layer = layerControl1.SelectedLayer;
-			double modelTime = timeControl1.Value.Subtract(m_model.Timing.DateBase).TotalDays;
-			if (layer is EVRALIX.EFDC.ShipTrackLayer) {
-				EVRALIX.EFDC.ShipTrackLayer stly = (EVRALIX.EFDC.ShipTrackLayer)(layerControl1.SelectedLayer);
-				if (stly.IsActiveTrackChanged) {
-					// The selection is cleared without a redraw; glControl1.Invalidate at the end
-					// handles the redraw.
-					m_selection.Clear(false);   // don't refresh when clear selection
-					stly.IsActiveTrackChanged = false;
-				}
-				ControlsIC();
-			} else if (layer is EVRALIX.EFDC.CompositeLayer) {
-				GetCompareModels(layer as EVRALIX.EFDC.CompositeLayer, modelTime);
-			} else if (layer is EVRALIX.EFDC.CompositeVector) {
-				GetCompareModels(layer as EVRALIX.EFDC.CompositeVector, modelTime);
-			} else if (layer is EVRALIX.EFDC.PropWashMeshLayer) {
-				EVRALIX.EFDC.PropWashMeshLayer pwmly = (EVRALIX.EFDC.PropWashMeshLayer)(layerControl1.SelectedLayer);
-				BindLayerData(pwmly, modelTime);
-			} else if (layer is EVRALIX.Common.ViewLayers.ADCPLayer) {
-				(layer as EVRALIX.Common.ViewLayers.ADCPLayer).UpdateTime(timeControl1.Value, m_manager.TimeArray.Tolerance);
-			} else if (layer is EVRALIX.Common.ViewLayers.OverlayLayer) {
-				Update4OverlayLayer();
-			}
-			glControl1.Invalidate();
-		}
-
 		public void ChangeBaseDate(EVRALIX.EFDC.ModelManager manager) {
 			m_manager = manager;
 			// Rebuilt from the model result times against the new base date and reset to index 0,
 			// keeping the current Julian display choice.
 			EVRALIX.Common.TimeHelpers.TimeArray timeArray = new EVRALIX.Common.TimeHelpers.TimeArray(m_parent, m_model.Results.Times, m_model.Timing.DateBase, m_model.Timing.TBEGIN, timeControl1.TimeArray.IsJulian);
 			timeControl1.SetTimeArray(m_manager, timeArray, 0);
-		}
-
-		private void frmView2D_Activated(object sender, EventArgs e) {
-			glControl1.Focus();
-		}
-
-		private void btn2DHLayerControl_Click(object sender, EventArgs e) {
-			btn2DHLayerControl.Checked = ToggleLayerControl();
-		}
-
-		private void tsb2dZoomExtent_Click(object sender, EventArgs e) {
-			ViewFullExtent();
-		}
-
-
-		private void tsb2dZoomPrev_Click(object sender, EventArgs e) {
-			ViewPrevious();
 		}
 
 		#endregion "ToolStrip Events of 2DH and Overriden OnPaint events of GLControl"

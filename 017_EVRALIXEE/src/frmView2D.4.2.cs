@@ -59,180 +59,6 @@ namespace EVRALIX.EE
             }
         }
 
-        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
-        {
-            // Arrow and Delete keys must reach the copy text box as normal editing keys while it
-            // has focus.
-            if (txtCopyCell.Focused) return false;
-
-            Point3D ll, ur;
-            Point pt;
-            int wide = m_viewer.Viewport.Width;
-            int high = m_viewer.Viewport.Height;
-            // The time control takes key input first while it is active.
-            if (timeControl1.IsKeyActive) return false;
-
-            switch (keyData)
-            {
-                case Keys.Control | Keys.Up:
-                    // The zoom step is the world distance covered by 20% of the viewport along one
-                    // axis, measured from the far corner. For an 800-pixel-wide view, Ctrl+Right
-                    // compares pixel 800 with pixel 960; the sign sets the direction.
-                    pt = new Point(wide, high);
-                    ll = m_viewer.ScreenToWorld(pt, _fromViewer);
-                    pt = new Point(wide, (int)(high + m_viewer.Viewport.Height * -0.2));
-                    ur = m_viewer.ScreenToWorld(pt, _fromViewer);
-                    ChangeZoom(ur.X - ll.X, ur.Y - ll.Y); return true;
-
-                case Keys.Control | Keys.Down:
-                    pt = new Point(wide, high);
-                    ll = m_viewer.ScreenToWorld(pt, _fromViewer);
-                    pt = new Point(wide, (int)(high + m_viewer.Viewport.Height * .2));
-                    ur = m_viewer.ScreenToWorld(pt, _fromViewer);
-                    ChangeZoom(ur.X - ll.X, ur.Y - ll.Y); return true;
-
-                case Keys.Control | Keys.Left:
-                    pt = new Point(wide, high);
-                    ll = m_viewer.ScreenToWorld(pt, _fromViewer);
-                    pt = new Point((int)(wide + m_viewer.Viewport.Width * -.2), high);
-                    ur = m_viewer.ScreenToWorld(pt, _fromViewer);
-                    ChangeZoom(ur.X - ll.X, ur.Y - ll.Y); return true;
-
-                case Keys.Control | Keys.Right:
-                    pt = new Point(wide, high);
-                    ll = m_viewer.ScreenToWorld(pt, _fromViewer);
-                    pt = new Point((int)(wide + m_viewer.Viewport.Width * .2), high);
-                    ur = m_viewer.ScreenToWorld(pt, _fromViewer);
-                    ChangeZoom(ur.X - ll.X, ur.Y - ll.Y); return true;
-
-                case Keys.Up:
-                    MoveCell(0, 1); return true;
-
-                case Keys.Down:
-                    MoveCell(0, -1); return true;
-
-                case Keys.Left:
-                    MoveCell(-1, 0); return true;
-
-                case Keys.Right:
-                    MoveCell(1, 0); return true;
-
-                // Alt+Left/Right jumps to the first or last point of the selected ship track.
-                // These cases break instead of returning, so the key also passes on to
-                // base.ProcessCmdKey.
-                case Keys.Left | Keys.Alt:
-                    MoveCell(-999, 0);
-                    break;
-
-                case Keys.Right | Keys.Alt:
-                    MoveCell(999, 0);
-                    break;
-
-                // The ship-track edit keys report the key as handled even when nothing is deleted,
-                // so the layer-free default handling never sees them.
-                case Keys.Delete | Keys.Alt:
-                    if (layerControl1.SelectedLayer is ShipTrackLayer && m_selection.IsSelectionObject(0))
-                    {
-                        var layer = (ShipTrackLayer)layerControl1.SelectedLayer;
-
-                        if (layer.IsEditable)
-                            DeleteShip(layer, (SelectedObject)m_selection[0]);
-                    }
-                    return true;
-
-                case Keys.B | Keys.Control:
-                    if (layerControl1.SelectedLayer is ShipTrackLayer && m_selection.IsSelectionObject(0))
-                    {
-                        var layer = (ShipTrackLayer)layerControl1.SelectedLayer;
-
-                        if (layer.IsEditable)
-                            BreakShipTrack(layer, (SelectedObject)m_selection[0]);
-                    }
-                    return true;
-
-                case Keys.Delete | Keys.Control:
-                    if (layerControl1.SelectedLayer is ShipTrackLayer && m_selection.IsSelectionObject(0))
-                    {
-                        var layer = (ShipTrackLayer)layerControl1.SelectedLayer;
-
-                        if (layer.IsEditable)
-                            DeleteShipTrack(layer, (SelectedObject)m_selection[0]);
-                    }
-                    return true;
-
-                case Keys.Delete:
-                    if (layerControl1.SelectedLayer is ShipTrackLayer && m_selection.IsSelectionObject(0))
-                    {
-                        var layer = (ShipTrackLayer)layerControl1.SelectedLayer;
-
-                        if (layer.IsEditable)
-                            DeleteTrackPoint(layer, (SelectedObject)m_selection[0]);
-                    }
-                    return true;
-            }
-            return base.ProcessCmdKey(ref msg, keyData);
-        }
-
-        private void UpdateModelCoordSys()
-        {
-            var factory = new CoordinateTransformationFactory();
-            var geoCoordSys = GeographicCoordinateSystem.WGS84;
-
-            // ISWGS84 picks how model coordinates are read: 0 UTM, 1 geographic, 2 a coordinate
-            // system defined on the grid, 3 local.
-            switch (m_model.Grid.ISWGS84)
-            {
-                case 0:    //user selected UTM project
-                    // With UTMZ of 0 nothing is set here, and the check further down may then skip
-                    // building the viewer transforms.
-                    if (m_model.UTMZ != 0)
-                    {
-                        _isGeographic = false;
-                        // The sign of UTMZ picks the hemisphere: positive is north. The absolute
-                        // value is the zone number.
-                        _modelCoordSys = ProjectedCoordinateSystem.WGS84_UTM(Math.Abs(m_model.UTMZ), m_model.UTMZ > 0);
-                        _viewCoordSys = _modelCoordSys;
-                        _fromUtm = factory.CreateFromCoordinateSystems(_modelCoordSys, geoCoordSys);
-                    };
-                    break;
-
-                case 1:    //user has selected Geographic coordinates (Grid.UTMZ should be set to 0)
-                    _isGeographic = true;
-                    _modelCoordSys = geoCoordSys;
-                    _viewCoordSys = _modelCoordSys;
-                    var zone = m_model.Grid.UtmZone;
-                    ProjectedCoordinateSystem projCoordSys = ProjectedCoordinateSystem.WGS84_UTM(zone, zone > 0);
-                    // Geographic models keep a transform to UTM so the status bar can show easting
-                    // and northing as well.
-                    _toUtm = factory.CreateFromCoordinateSystems(_modelCoordSys, projCoordSys);
-                    break;
-
-                case 2:   //User has selected another coordinate system defined in SIGMA
-                    _modelCoordSys = m_model.Grid.CoordSys;
-                    _isGeographic = false;
-                    _viewCoordSys = _modelCoordSys;
-                    _fromUtm = factory.CreateFromCoordinateSystems(_modelCoordSys, geoCoordSys);
-                    break;
-
-                case 3: //Local coordinates
-                    m_model.UTMZ = 0;
-                    _isGeographic = false;
-                    // Local grids are treated as geographic only when the grid is flagged
-                    // geographic and its bounds fit longitude and latitude ranges.
-                    if (_modelCoordSys == null && IsGridBoundsGeographic())
-                        _modelCoordSys = geoCoordSys;
-                    break;
-            }
-
-            // The viewer transforms need both systems. Without them the old _toViewer and
-            // _fromViewer stay in place.
-            if (_modelCoordSys == null || m_viewer == null || m_viewer.CoordSys == null)
-                return;
-
-            _toViewer = factory.CreateFromCoordinateSystems(_modelCoordSys, m_viewer.CoordSys);
-            _fromViewer = factory.CreateFromCoordinateSystems(m_viewer.CoordSys, _modelCoordSys);
-        }
-
         private void ModelCoordSysChanged(object sender, EventArgs e)
         {
             var grid = (GridLayer)sender;
@@ -342,16 +168,7 @@ namespace EVRALIX.EE
             var cWs = new CaptureWindows(this, m_model, timeControl1, glControl1);
             cWs.ExportVideo(false, "2DH_");
         }
-        public void ExportBitmap_Event(object sender, EventArgs e)
-        {
-            ExportBitmap();
-        }
 
-        private void ExportBitmap()
-        {
-            var cWs = new CaptureWindows(this, m_model, timeControl1, glControl1);
-            cWs.ExportBitmap("2DH_");
-        }
         public void ExportDEM_Event(object sender, EventArgs e)
         {
             using (var frm = new frmGenerateDEM(m_model))
@@ -370,41 +187,6 @@ namespace EVRALIX.EE
             bm.Save(exportfile, saveFormat);
         }
 
-        public void ChangeFormStyle(bool show)
-        {
-            FormBorderStyle = show ? FormBorderStyle.Sizable : FormBorderStyle.None;
-            timeControl1.Visible = show;
-            statusStrip1.Visible = show;
-        }
-
-        private void SelectAllTracks()
-        {
-            // Only acts when a single ship object is selected; the selection is pointed at the
-            // ship's first track and every track is flagged for display.
-            if (m_selection.Count == 1 && m_selection.Objects[0] is SelectedObject)
-            {
-                var so = (SelectedObject)m_selection.Objects[0];
-                if (so.Type == ObjectType.PropWashShip)
-                {
-                    var ship = (ShipInfo)so.Objects[0];
-                    var shipIndex = so.Indices[0];
-                    if (shipIndex >= 0)
-                    {
-                        ship = m_model.PropWash.Ships[shipIndex];
-                        // Assumes the ship has at least one track.
-                        var track = ship.Tracks[0];
-                        so.Objects[0] = ship;
-                        so.Indices[0] = shipIndex;
-                        so.Indices[1] = 0;
-                        so.Objects[1] = track;
-                        ship.ShowAllTracks = true;
-                        glControl1.Invalidate();
-
-                        GetCellInfo(true);
-                    }
-                }
-            }
-        }
         public void MoveCell(int dirI, int dirJ)
         {
             // A selected grid cell takes priority over ship-track navigation.
@@ -671,29 +453,6 @@ namespace EVRALIX.EE
             if (m_menu.Items.Count > 0) m_menu.Show(glControl1, pos);
         }
 
-        private void AddUndoContextMenu()
-        {
-            // Only shown when more than one undo action exists; the last entry in UndoActions is
-            // never listed, so each item's Tag is its 1-based position among the first Count-1
-            // actions and is passed to Undo as the number of steps.
-            if (m_UndoRedo.UndoActions.Count > 1)
-            {
-                var mi = new ToolStripMenuItem("Undo...");
-                mi.Tag = (int)EditOptions.Undo;
-                m_menu.Items.Add(mi);
-                for (int i = 0; i < m_UndoRedo.UndoActions.Count - 1; i++)
-                {
-                    var act = m_UndoRedo.UndoActions.ElementAt(i);
-
-                    var mi2 = new ToolStripMenuItem(((EditOptions)act.Type).GetDescription() + " " + act.Name, null, UndoMenuItemClick);
-                    // Tag is the count of steps to undo, not the index: the first item undoes one
-                    // action, the second two, and so on.
-                    mi2.Tag = i + 1;
-                    mi.DropDownItems.Add(mi2);
-                }
-            }
-        }
-
         private void AddRedoContextMenu()
         {
             if (m_UndoRedo.RedoActions.Count == 0) return;
@@ -711,12 +470,6 @@ namespace EVRALIX.EE
                 mi2.Tag = i + 1;
                 mi.DropDownItems.Add(mi2);
             }
-        }
-
-        private void UndoMenuItemClick(object sender, EventArgs e)
-        {
-            var times = Convert.ToInt32(((ToolStripMenuItem)sender).Tag);
-            Undo(times);
         }
 
         #endregion Private Methods

@@ -356,55 +356,6 @@ namespace EVRALIX.EE
             return null;
         }
         /// <summary>
-        /// Displays a context menu for a MaskLayer, allowing editing and deletion operations 
-        /// based on cell blockage status at the specified point.
-        /// </summary>
-        /// <param name="layer">The MaskLayer instance representing blocking constraints in a 
-        /// geographic layer.</param>
-        /// <param name="pt">The 3D point location (Point3D) used to identify the context menu
-        /// options.</param>
-        public void MaskContextMenu(MaskLayer layer, EVRALIX.Common.Geometry.Point3D pt)
-        {
-            // Mask editing needs the layer to be both visible and editable.
-            if (layer.IsVisible && layer.IsEditable)
-            {
-                var obj = ((EFDC_Layer)layer).GetGridCellAtPoint(pt);
-                if (obj is Cell)
-                {
-                    Cell cell = (Cell)obj;
-                    bool blocked_west = cell.MaskedWest;
-                    bool blocked_south = cell.MaskedSouth;
-                    // A face counts as partially blocked when sill plus draft on that face is
-                    // non-zero. U values describe the west face and V values the south face.
-                    bool partially_blocked_west = cell.BLSILLU + cell.BLDRAFTU != 0;
-                    bool partially_blocked_south = cell.BLSILLV + cell.BLDRAFTV != 0;
-                    AddContextMenuItem("Edit Cell Blocking Masks", EditOptions.EditCellMasks, cell, pt);
-                    // For the combined west-and-south item, partial masks are checked before
-                    // complete masks. The add item appears only when neither face has any mask.
-                    if (partially_blocked_west && partially_blocked_south)
-                        AddContextMenuItem("Delete Both West && South Partially Blocking Masks", EditOptions.DeleteBothWestSouthPBM, cell, pt);
-                    else if (blocked_west && blocked_south)
-                        AddContextMenuItem("Delete Both West && South Completely Blocking Masks", EditOptions.DeleteBothWestSouthCBM, cell, pt);
-                    else if (!blocked_west && !blocked_south && !partially_blocked_west && !partially_blocked_south)
-                        AddContextMenuItem("Add Both West && South Completely Blocking Masks", EditOptions.AddBothWestSouthCBM, cell, pt);
-                    // Each face gets exactly one item: delete partial, delete complete, or add
-                    // complete, in that order of priority.
-                    if (partially_blocked_west)
-                        AddContextMenuItem("Delete West Partially Blocking Mask", EditOptions.DeleteWestPBM, cell, pt);
-                    else if (blocked_west)
-                        AddContextMenuItem("Delete West Completely Blocking Mask", EditOptions.DeleteWestCBM, cell, pt);
-                    else
-                        AddContextMenuItem("Add West Completely Blocking Mask", EditOptions.AddWestCBM, cell, pt);
-                    if (partially_blocked_south)
-                        AddContextMenuItem("Delete South Partially Blocking Mask", EditOptions.DeleteSouthPBM, cell, pt);
-                    else if (blocked_south)
-                        AddContextMenuItem("Delete South Completely Blocking Mask", EditOptions.DeleteSouthCBM, cell, pt);
-                    else
-                        AddContextMenuItem("Add South Completely Blocking Mask", EditOptions.AddSouthCBM, cell, pt);
-                }
-            }
-        }
-        /// <summary>
         /// Builds the boundary menu for the clicked cell, or label items when a text label is hit
         /// on an editable layer.
         /// </summary>
@@ -591,48 +542,6 @@ namespace EVRALIX.EE
             else
             {  // node selection
                 AddContextMenuItem("Create New Bed Core", EditOptions.CreateNewBedCore, null, pt);
-            }
-        }
-        /// <summary>
-        /// Displays a context menu for a scatter layer with options for creating, copying, 
-        /// moving, and deleting data points based on the current selection.
-        /// </summary>
-        /// <param name="layer">The ScatterLayer object being right-clicked.</param>
-        /// <param name="pt">The Point3D representing the location where the context menu was 
-        /// invoked.</param>
-        public void ScatterLayerContextMenu(ScatterLayer layer, EVRALIX.Common.Geometry.Point3D pt)
-        {
-            // Point actions need exactly one selected Point3D. Creating a new point is always
-            // offered.
-            if (m_selection.Objects.Count == 1 && m_selection[0] is Point3D)
-            {
-                AddContextMenuItem("Edit Data Point", EditOptions.EditDataPoint, null, pt);
-                AddContextMenuItem("Copy Selected Data Point Here", EditOptions.CopyDataPointHere, null, pt);
-                AddContextMenuItem("Move Selected Data Point Here", EditOptions.MoveDataPointHere, null, pt);
-                AddContextMenuItem("Delete Data Point", EditOptions.DeleteDataPoint, null, pt);
-            }
-            AddContextMenuItem("Create New Data Point", EditOptions.CreateNewDataPoint, null, pt);
-        }
-        /// <summary>
-        /// Displays a context menu for label management on the specified layer.
-        /// </summary>
-        /// <param name="layer">The LabelLayer instance where the context menu should be displayed.</param>
-        /// <param name="pt">The 3D point location (Point3D) where the context menu should be opened.</param>
-        public void LabelContextMenu(LabelLayer layer, EVRALIX.Common.Geometry.Point3D pt)
-        {
-            // Read-only label layers get no menu at all.
-            if (!layer.IsEditable)
-                return;
-            // Edit and delete need exactly one selected label. Any other selection offers
-            // creation.
-            if (m_selection.Objects.Count == 1 && m_selection[0] is TextLabel)
-            {
-                AddContextMenuItem("Edit Label", EditOptions.EditLabel, null, pt);
-                AddContextMenuItem("Delete Label", EditOptions.DeleteLabel, null, pt);
-            }
-            else
-            {
-                AddContextMenuItem("Create New Label", EditOptions.CreateLabel, null, pt);
             }
         }
         /// <summary>

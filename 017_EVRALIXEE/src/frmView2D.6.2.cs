@@ -263,17 +263,6 @@ namespace EVRALIX.EE
 
             return item;
         }
-        /// <summary>
-        /// Adds a submenu entry routed through the same click handler as top-level items; idx
-        /// travels in the Tag for handlers that need an index.
-        /// </summary>
-        private ToolStripMenuItem AddContextSubMenuItem(ToolStripMenuItem parent, string text, EditOptions opt, object obj, EVRALIX.Common.Geometry.Point3D point, int idx)
-        {
-            ToolStripMenuItem itemi = new ToolStripMenuItem(text, null, ContextMenuItemClick);
-            itemi.Tag = new ObjectEditOptions(opt, point, obj, m_selection, idx);
-            parent.DropDownItems.Add(itemi);
-            return itemi;
-        }
         #endregion
     }
 }

@@ -496,56 +496,6 @@ namespace EVRALIX.EE
         {
         }
 
-        public void ShowSelectedCells(bool visible)
-        {
-            objSelecteCells.Visible = visible;
-            objSelecteCells.BindGrid(m_model, m_selection);
-        }
-
-        public List<Cell> SelectedCells()
-        {
-            return m_selection.AsGridCells();
-        }
-
-        /// <summary>
-        /// Clicking a working cell replaces the whole selection with that one cell. The grid's own
-        /// selection flags are cleared first so only this cell is marked.
-        /// </summary>
-        private void ShowWorkingCell(object sender, EventArgs e)
-        {
-            if (sender is Cell)
-            {
-                Cell tag = (Cell)sender;
-                m_selection.Clear();
-                m_selection.Add(sender);
-
-                tag.Grid.ClearSelection();
-
-                tag.IsSelected = true;
-
-                glControl1.Invalidate();
-            }
-        }
-
-        private void EditSedimentBedCore(object sender, EventArgs e)
-        {
-            frmSedBedCores sedbed = new frmSedBedCores(sender is BedCore ? (BedCore)sender : null);
-            SetControlCenter(sedbed);
-            sedbed.ShowDialog(this);
-        }
-
-        public void ManageControls()
-        {
-            frmWinCtrl frm = new frmWinCtrl(glControl1);
-            frm.OnApply += new EventHandler(WinCtrl_OnApply);
-            SetControlCenter(frm);
-
-            if (frm.ShowDialog(this) == DialogResult.OK)
-            {
-                UpdateWinControls();
-            }
-        }
-
         private void UpdateWinControls()
         {
             if (m_compass != null && m_compass.Visible)
@@ -564,20 +514,6 @@ namespace EVRALIX.EE
         private void WinCtrl_OnApply(object sender, EventArgs e)
         {
             UpdateWinControls();
-        }
-
-        /// <summary>
-        /// This keeps a floating control inside the GL view, 10 px from the edges and above the
-        /// status strip. The left and top edges are checked before the right and bottom edges.
-        /// </summary>
-        private void ResetControl(System.Windows.Forms.Control ctl)
-        {
-            if (ctl == null) return;
-
-            if (ctl.Top < 0) ctl.Top = 10;
-            if (ctl.Left < 0) ctl.Left = 10;
-            if (ctl.Right > glControl1.Right) ctl.Left = glControl1.Right - ctl.Width - 10;
-            if (ctl.Bottom > glControl1.Bottom - statusStrip1.Height) ctl.Top = glControl1.Bottom - statusStrip1.Height - ctl.Height - 10;
         }
 
         /// <summary>
@@ -658,124 +594,6 @@ namespace EVRALIX.EE
             SaveView(false);
         }
 
-        /// <summary>
-        /// The first layer seeds the combined bounds, and Check then grows them to include every
-        /// layer. With no layers, the existing bounds are used unchanged.
-        /// </summary>
-        public void ViewFullExtent()
-        {
-            for (int i = 0; i < m_layers.Count; i++)
-            {
-                if (i == 0)
-                    m_layers.Bounds.Assign((m_layers[i] as Layer).Bounds);
-                m_layers.Bounds.Check((m_layers[i] as Layer).Bounds);
-            }
-
-            ViewExtent(m_layers.Bounds.Transform(_toViewer));
-            glControl1.Invalidate();
-
-            if (m_scalebar != null && m_scalebar.Visible)
-            {
-                // The scale bar is reset to a fixed 180×40 size before it recomputes.
-                m_scalebar.Width = 180;
-                m_scalebar.Height = 40;
-                m_scalebar.UpdateScale();
-            }
-            Cursor = Cursors.Default;
-        }
-
-        /// <summary>
-        /// The margin is added on every side as a fraction of the size. With a width of 200 and the
-        /// default 0.05, 10 is added to each of left and right.
-        /// </summary>
-        public void ViewExtent(Bounds bounds, bool ismoving = false, double margin = 0.05)
-        {
-            Bounds bb = new Bounds(bounds);
-
-            double dx = margin * bb.SizeX;
-            double dy = margin * bb.SizeY;
-
-            double left = bb.Min.X;
-            double bottom = bb.Min.Y;
-            double right = bb.Max.X;
-            double top = bb.Max.Y;
-
-            SaveView();
-
-            bb.Min.Assign(left - dx, bottom - dy);
-            bb.Max.Assign(right + dx, top + dy);
-
-            m_viewer.Bounds.Assign(bb);
-            SaveView(false);
-
-            AutoScaleView();
-            // While the view is moving, the resize and redraw step is skipped so repeated moves
-            // stay light.
-            if (!ismoving) glControl1_Resize(null, null);
-        }
-        public void Layer_ViewExtent(object sender, EventArgs e)
-        {
-            Bounds bd = (Bounds)sender;
-
-            ViewExtent(bd);
-        }
-
-        public void ShipTrackLayer_OnGotoShipTime(object sender, GotoShipTimeEventArgs e)
-        {
-            if (e != null)
-            {
-                DateTime dt = m_model.Timing.DateBase.AddDays(e.Time);
-                SetTime(dt);
-            }
-        }
-
-        public void Layer_ViewMoving(object sender, EventArgs e)
-        {
-            Bounds bd = (Bounds)sender;
-
-            ViewExtent(bd, true);
-        }
-
-        public void Layer_Remove(object sender, EventArgs e)
-        {
-            m_active_mode = MouseMode.Pan;
-        }
-
-        public void Layer_OnToggleVisibility(object sender, EventArgs e)
-        {
-            if (sender is EFDC_Layer)
-            {
-                // Times before the model's base date are clamped to day 0.
-                double d = timeControl1.Value.Subtract(m_model.Timing.DateBase).TotalDays;
-                if (d < 0) d = 0;
-
-                EFDC_Layer lyr = (EFDC_Layer)sender;
-
-                // Composite layers bind through their compared models, and other layers bind
-                // directly.
-                if (lyr is CompositeLayer)
-                {
-                    GetCompareModels(lyr as CompositeLayer, d);
-                }
-                else if (lyr is CompositeVector)
-                {
-                    GetCompareModels(lyr as CompositeVector, d);
-                }
-                else
-                {
-                    BindLayerData(lyr, d, false);
-                }
-                RefreshLegend();
-            }
-        }
-
-        /// <summary>
-        /// After mouse-wheel zooming, the current view is restored instead of the previous one.
-        /// </summary>
-        public void ViewPrevious()
-        {
-            RestoreView(!m_mousewheel);
-        }
 
         public void SaveView(bool previous = true)
         {

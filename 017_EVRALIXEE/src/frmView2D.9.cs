@@ -516,13 +516,6 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
 		}
 	}
 
-	protected void EnableEditable(Layer layer)
-	{
-		// An already editable layer is not passed to SetLayerEditable again.
-		if (layer.IsEditable) return;
-		layerControl1.SetLayerEditable(layer, true);
-	}
-
 	private void UpdatedLayerBound(Layer layer)
 	{
 		// The prompt appears only when a non-default projection is in use and the layer has no
@@ -551,95 +544,4 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
 		}
 	}
 
-	/// <summary>
-	/// Returns the layer count after adding. The new layer becomes the only selected one.
-	/// </summary>
-	public int AddLayer(Layer layer)
-	{
-		m_layers.AddLayer(layer, true, true);
-		m_layers.RefreshData(null);
-
-		layerControl1.Layers = m_layers;
-		layerControl1.ClearSelection();
-		layerControl1.SelectedLayer = layer;
-
-		return m_layers.Count;
-	}
-
-	private void AddDefaultLayers()
-	{
-		if (m_model != null)
-		{
-			ViewModelBoundaries(m_model, false);
-			ViewCellConnections(m_model, false);
-			ViewCellMasks(m_model, false);
-			ViewModelGrid(m_model);
-			ViewModelBathymetry(m_model);
-			ViewBackgroundImage(m_model, true);
-			m_selection.Model = m_model;
-		}
-	}
-
-	private void ViewModelGrid(Model model)
-	{
-		// Sequence numbers start at 1 and follow the order in which layers are added.
-		int seq = m_layers.Count + 1;
-		GridLayer mlayer = (GridLayer)ViewLayerFactory.Create(ViewLayerKind.Grid2D, model, model.GetParameter(Parameters.EFDC_Grids),
-			seq);
-
-		mlayer.ViewType = GridView.Grid;
-		mlayer.OnModifyData += EditLayer_Click;
-		mlayer.OnReloadAllLayerData += ReloadAllLayerData;
-		frmMain frmMain = this.m_parent as frmMain;
-
-		// The plot and input-refresh handlers are attached only when the parent is frmMain.
-		if (frmMain != null)
-		{
-			mlayer.OnPlotCurves += frmMain.PlotGridElevationVolume_Click;
-			mlayer.OnRefreshInput += new EventHandler(frmMain.UpdateModelInput);
-		}
-
-		mlayer.OnViewExtent += Layer_ViewExtent;
-		AddLayer(mlayer);
-	}
-
-	private void ViewCellConnections(Model model, bool forced = false)
-	{
-		int seq = m_layers.Count + 1;
-
-		EFDC_Layer layer = ViewLayerFactory.Create(ViewLayerKind.Grid2DCellClosure, model,
-			model.GetParameter(Parameters.EFDC_Connections), seq);
-
-		// Connection and mask layers are added hidden. With forced set they are made editable
-		// after they are added to the list.
-		layer.IsVisible = false;
-		layer.OnModifyData += EditLayer_Click;
-
-		layer.OnViewExtent += Layer_ViewExtent;
-		AddLayer(layer);
-
-		if (forced)
-		{
-			layerControl1.SetLayerEditable(layer, true);
-		}
-	}
-
-	private void ViewCellMasks(Model model, bool forced = false)
-	{
-		int seq = m_layers.Count + 1;
-
-		EFDC_Layer layer = ViewLayerFactory.Create(ViewLayerKind.Grid2DCellActivity, model,
-			model.GetParameter(Parameters.EFDC_Masks), seq);
-
-		layer.IsVisible = false;
-		layer.OnModifyData += EditLayer_Click;
-
-		layer.OnViewExtent += Layer_ViewExtent;
-		AddLayer(layer);
-
-		if (forced)
-		{
-			layerControl1.SetLayerEditable(layer, true);
-		}
-	}
 }

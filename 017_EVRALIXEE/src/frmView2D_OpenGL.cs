@@ -86,34 +86,12 @@ namespace EVRALIX.EE
             }
         }
 
-        private void ResetDrawLayers()
-        {
-            for (int k = 0; k < m_layers.Count; k++)
-            {
-                if (m_layers[k] is Layer)
-                {
-                    (m_layers[k] as Layer).IsReDrawn = false;
-                }
-            }
-        }
-
         public void DrawSelection(bool isGridEditing)
         {
             GL.LineWidth(2.0f);
             GL.Color3(Color.Black);
             m_selection.Draw(m_viewer, _toViewer, 0f, isGridEditing);
             GL.LineWidth(1.0f);
-        }
-
-        public void DrawBackground()
-        {
-            if (m_background != null)
-            {
-                if (m_background.IsVisible)
-                {
-                    m_background.Draw(m_viewer);
-                }
-            }
         }
 
         public void DrawRasters()
@@ -316,17 +294,6 @@ namespace EVRALIX.EE
             }
         }
 
-        private void SetTitles(string mainTitle, string subTitle)
-        {
-            m_viewer.MainTitle.Text = mainTitle;
-            m_viewer.MainTitle.Font = new Font(SystemHelpers.StringConstants.FontName, 14.0f);
-            m_viewer.MainTitle.Visible = true;
-
-            m_viewer.SubTitle.Text = subTitle;
-            m_viewer.SubTitle.Font = new Font(SystemHelpers.StringConstants.FontName, 14.0f);
-            m_viewer.SubTitle.Visible = false;
-        }
-
         public void DrawWeightingStations()
         {
             for (int i = m_layers.Count - 1; i >= 0; i--)
@@ -410,26 +377,6 @@ namespace EVRALIX.EE
             }
         }
 
-        public void ResetPolyTool()
-        {
-            if (layerControl1.SelectedLayer is OverlayLayer)
-            {
-                OverlayLayer overlay = layerControl1.SelectedLayer as OverlayLayer;
-
-                if (SystemHelpers.DialogService.Show("Do you want to clear all lines in selected layer?", "", MessageBoxButtons.YesNo) == DialogResult.Yes)
-                {
-                    overlay.ClearAll();
-                }
-
-                // The polygon tool is reset whether or not the user agreed to clear the lines.
-                m_poly.Clear();
-                m_polyindex = -1;
-                m_pointindex = -1;
-                m_startdraw = false;
-                glControl1.Invalidate();
-            }
-        }
-
         public void LoadPolylines(string filename)
         {
             OverlayLayer layer = new OverlayLayer();
@@ -442,108 +389,6 @@ namespace EVRALIX.EE
             layer.SetCoordSys(_modelCoordSys, false);
             m_layers.AddLayer(layer, true, true);
             glControl1.Invalidate();
-        }
-
-        public void SavePolylines()
-        {
-            if (layerControl1.SelectedLayer is OverlayLayer)
-            {
-                OverlayLayer layer = layerControl1.SelectedLayer as OverlayLayer;
-                try
-                {
-                    SaveFileDialog dlg = new SaveFileDialog();
-                    dlg.Title = "Export Data File";
-                    dlg.Filter = "P2D Files (*.p2d)|*.p2d|Land Boundary (*.ldb)|*.ldb|Point Scatter (XYZ) Data (*.xyz, *.p2d, *.txt, *.dat)|*.xyz;*.p2d;*.txt;*.dat|Data Files (*.dat)|*.dat|Text Files (*.txt)|*.txt|All Files (*.*)|*.*";
-                    dlg.InitialDirectory = SystemHelpers.FolderSettings.GetWorkingFolder("");
-                    if (dlg.ShowDialog(this) == DialogResult.OK)
-                    {
-                        if (layer.ExportToFile(dlg.FileName, _modelCoordSys))
-                        {
-                            SystemHelpers.DialogService.Show("Exported successfully to\n" + dlg.FileName);
-                        }
-                        SystemHelpers.FolderSettings.SetWorkingFolder(System.IO.Path.GetDirectoryName(dlg.FileName));
-                    }
-                }
-                catch (Exception ex)
-                {
-                    SystemHelpers.DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                }
-            }
-        }
-
-        public void ShowRiverMiles(Point3D pt)
-        {
-            foreach (object layer in m_layers.Layers)
-            {
-                if (layer is OverlayLayer)
-                {
-                    OverlayLayer overlay = layer as OverlayLayer;
-                    if (overlay.IsEditable)
-                    {
-                        // The pick tolerance is m_sel_tol converted from view units into world
-                        // distance, so picking feels the same at every zoom level.
-                        object ob = overlay.GetLineAt(pt, (float)m_viewer.Distance(m_sel_tol, _fromViewer));
-                        if (ob is Polyline3D)
-                        {
-                            Polyline3D p = ob as Polyline3D;
-                            double factor = 0.001;
-                            double interval = 1;
-                            frmPolyline3D frm = new frmPolyline3D(p, ExtentType.Length, CaptionType.RiverMile);
-                            SetControlCenter(frm);
-                            if (frm.ShowDialog(this) == DialogResult.OK)
-                            {
-                                factor = frm.Factor;
-                                interval = frm.Interval;
-                                p.CreateRiverMiles(p.Parent, null, interval, factor, false);
-                                overlay.IsLabeled = p.ShowRiverMiles;
-                            }
-                            ResetToolStripDropDownButtonCheck(btn2DHPolyTool);
-                            ChangeMouseModeState(MouseMode.Polyline);
-                            glControl1.Invalidate();
-                        }
-                        // Only the first editable overlay is tried, whether or not a line was hit.
-                        break;
-                    }
-                }
-            }
-        }
-
-        public bool ShowRiverMiles()
-        {
-            foreach (object layer in m_layers.Layers)
-            {
-                if (layer is OverlayLayer)
-                {
-                    OverlayLayer overlay = layer as OverlayLayer;
-                    if (overlay.IsEditable && m_selection.Objects != null && m_selection.Objects.Count > 0 && m_selection.Objects[0] is Polyline3D)
-                    {
-                        Polyline3D poly = m_selection.Objects[0] as Polyline3D;
-
-                        double factor = 0.001;
-                        double interval = 1;
-                        frmPolyline3D frm = new frmPolyline3D(poly, ExtentType.Length, CaptionType.RiverMile);
-                        SetControlCenter(frm);
-                        if (frm.ShowDialog(this) == DialogResult.OK)
-                        {
-                            factor = frm.Factor;
-                            interval = frm.Interval;
-                            // The first selected polyline sets the dialog values and the parent.
-                            // All selected polylines are then labelled with those same settings.
-                            foreach (object ob in m_selection.Objects)
-                            {
-                                if (ob is Polyline3D)
-                                {
-                                    (ob as Polyline3D).CreateRiverMiles(poly.Parent, null, interval, factor, false);
-                                }
-                            }
-                            overlay.IsLabeled = poly.ShowRiverMiles;
-                            glControl1.Invalidate();
-                        }
-                        return true;
-                    }
-                }
-            }
-            return false;
         }
 
         private void CreateNewPolylineAt(Point3D pt)
@@ -559,32 +404,6 @@ namespace EVRALIX.EE
                         // is searched, so the last hit found wins.
                         m_poly = new Polyline3D(ob as Polyline3D);
                         m_poly.IsEditable = true;
-                    }
-                }
-            }
-        }
-
-        private void AddPolylineNodeAt(Point3D pt)
-        {
-            foreach (object layer in m_layers.Layers)
-            {
-                if (layer is OverlayLayer)
-                {
-                    OverlayLayer overlay = layer as OverlayLayer;
-                    if (overlay.IsEditable)
-                    {
-                        // If the insert fails on the first editable overlay, the search stops and
-                        // other overlays are not tried.
-                        if (!overlay.InsertPoint(pt, m_viewer.Eps)) break;
-
-                        object ob = overlay.GetLineAt(pt, (float)m_viewer.Distance(m_sel_tol, _fromViewer));
-                        if (ob is Polyline3D)
-                        {
-                            m_poly = new Polyline3D(ob as Polyline3D);
-                            m_poly.IsEditable = true;
-                        }
-                        glControl1.Invalidate();
-                        break;
                     }
                 }
             }
@@ -646,24 +465,5 @@ namespace EVRALIX.EE
             }
         }
 
-        private void DeletePolylineNodeAt(Point3D pt)
-        {
-            foreach (object layer in m_layers.Layers)
-            {
-                if (layer is OverlayLayer)
-                {
-                    OverlayLayer overlay = layer as OverlayLayer;
-                    if (overlay.IsEditable)
-                    {
-                        // Nothing is refreshed unless a point near the cursor was actually
-                        // removed.
-                        if (!overlay.RemovePointNear(pt, m_viewer.Eps)) break;
-                        Update4OverlayLayer();
-                        glControl1.Invalidate();
-                        break;
-                    }
-                }
-            }
-        }
     }
 }
