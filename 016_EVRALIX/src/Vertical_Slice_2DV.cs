@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Drawing;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;

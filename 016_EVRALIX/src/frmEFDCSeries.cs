@@ -1,4 +1,3 @@
-using EVRALIX.EE.Classes;
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;

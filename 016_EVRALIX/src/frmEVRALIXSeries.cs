@@ -7,7 +7,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Parsing;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Controls;
 using Sentry;

@@ -7,7 +7,6 @@ using System.IO;
 using System.Drawing.Design;
 
 using EVRALIX.EE;
-using EVRALIX.Evolutionary_Plots;
 using EVRALIX.Common.Graphics.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.Common.SystemHelpers;

@@ -5,25 +5,17 @@ using System.Drawing.Imaging;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Controls;
-using MapWinGeoProc;
 using EVRALIX.EFDC;
 using EVRALIX.EE;
-using EVRALIX.Common.Controls;
-using EVRALIX.Common.Data.GridGen;
 using EVRALIX.Common.ViewLayers;
 using MathNet.Numerics;
 using Sentry;
 using System.Linq;
 using ProjNet;
 using ProjNet.CoordinateSystems;
-using EVRALIX.Common.Data.Geometry;
-using static EVRALIX.Common.OpenGL;
-using EVRALIX.Common.Data.Properties.Time_Series;
+using EVRALIX.Common.OpenGL;
 using ProjNet.CoordinateSystems.Transformations;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Common.Mvc;
-using static EVRALIX.Common.Common;
-using EVRALIX.Common.Data.FileReader;
 
 namespace EVRALIX
 {

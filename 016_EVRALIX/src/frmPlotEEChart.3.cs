@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Drawing.Printing;
 using System.Drawing.Imaging;
-using EVRALIX.Common.UtilitiesForm;
 using System.Linq;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;

@@ -3,7 +3,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
-using EVRALIX.Tools;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -10,13 +10,11 @@ using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.OpenGL;
-using EVRALIX.Common.OpenGL.ChartObjects;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EE;
 
 using EVRALIX.Controls;
-using EVRALIX.ImageLib;
 
 namespace EVRALIX
 {

@@ -1,7 +1,7 @@
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
-using static EVRALIX.Common.OpenGL;
+using EVRALIX.Common.OpenGL;
 using DrawMode = EVRALIX.Common.OpenGL.DrawMode;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;

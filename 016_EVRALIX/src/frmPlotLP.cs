@@ -10,7 +10,6 @@ using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.Controls;
 using EVRALIX.Interfaces;
-using EVRALIXChart;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.OpenGL;

@@ -1,7 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Graphics;
-using EVRALIX.Common.Research.RCP;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.ViewLayers;

@@ -2,8 +2,6 @@ using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.ViewLayers;
-using EVRALIXChart;
-using EVRALIX.Common.Render;
 using Layer = EVRALIX.Common.ViewLayers.Layer;
 
 namespace EVRALIX.EE
