@@ -158,7 +158,9 @@ namespace EVRALIX
         /// </summary>
         private int Spacing(int logical)
         {
-            return LogicalToDeviceUnits(logical);
+            // Mono's WinForms has no LogicalToDeviceUnits: the form's DPI is the screen's.
+            using (var g = System.Drawing.Graphics.FromHwnd(IntPtr.Zero))
+                return (int)Math.Round(logical * g.DpiX / 96.0);
         }
     }
 }
