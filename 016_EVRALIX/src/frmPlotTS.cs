@@ -9,7 +9,6 @@ using System.Text;
 using System.Windows.Forms;
 using EVRALIX.EFDC;
 using EVRALIX.EE;
-using EVRALIX.EE.Properties;
 
 namespace EVRALIX
 {

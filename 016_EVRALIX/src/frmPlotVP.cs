@@ -22,7 +22,7 @@ using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Interfaces;
 
-using DataPoint = EVRALIX.EE.DataPoint;
+using DataPoint = EVRALIX.DataPoint;
 
 namespace EVRALIX;
 
