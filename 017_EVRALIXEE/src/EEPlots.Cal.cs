@@ -13,10 +13,6 @@ namespace EVRALIX.EE
     {
         #region AutoGenerating plots
         private static EVRALIX.EFDC.Model m_model = null;
-        public static Form Parent = null;
-        public static List<EFDCChart> ChartTS = new List<EFDCChart>();
-        public static List<MultiChart> ChartVP = new List<MultiChart>();
-        public static string LayoutFile = "";
 
         static readonly CalibrationSeriesRole[] FluxRoles = { CalibrationSeriesRole.Primary, CalibrationSeriesRole.FluxComponent1, CalibrationSeriesRole.FluxComponent2 };
 

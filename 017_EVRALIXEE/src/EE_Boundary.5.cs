@@ -765,18 +765,6 @@ namespace EVRALIX.EE
             }
             
         }
-        /// <summary>
-        /// Checks whether a value lies in time1 to time2 inclusive, or whether the step from
-        /// timeprev to time crosses into or out of that range.
-        /// </summary>
-        public static bool TimeValidInRange(double timeprev, double time, double time1, double time2)
-        {
-            if ((time >= time1 && time <= time2)) return true;
-            if (timeprev < time1 && time > time1) return true;
-            if (time > time2 && timeprev < time2) return true;
-
-            return false;
-        }
         /// <summary>Generate a BC_Flow Series.</summary> 
         public static bool 
             GetBC_Series(EFDC.Model model ,

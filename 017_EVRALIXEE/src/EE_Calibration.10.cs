@@ -12,15 +12,13 @@ using EVRALIX.EFDC;
 
 namespace EVRALIX.EE
 {
-    public class EE_Calibration
+    public partial class EE_Calibration
     {
         public static List<Station> Stations = new List<Station>();
         public static ComparisonType Calitype;
         public static List<int> GroupsIdx = new List<int>();
 
         public static Cruise Cruise;
-        private static Model m_model;
-        public static string LayoutFile;
 
 
         public EE_Calibration(Model model)
@@ -211,93 +209,6 @@ namespace EVRALIX.EE
             TS_General.DataSeries.Add(sr);
         }
 
-        /// <summary>
-        /// Convert a path of a file contains '.' and '..' characters to the absolute path.
-        /// </summary>
-        public static string GetFullPath(string basePath, string filename)
-        {
-            // An empty or blank name returns the base path itself.
-            if (string.IsNullOrWhiteSpace(filename))
-            {
-                return basePath;
-            }
-
-            // Forward slashes are turned into backslashes so that "../a.dat" and "..\a.dat" are
-            // handled the same way.
-            filename = filename.Replace('/', '\\');
-            // Only one leading "..\" is resolved. "..\..\x" becomes the parent joined with "..\x",
-            // which Path.Combine leaves unresolved.
-            if (filename.StartsWith("..\\"))
-            {
-                DirectoryInfo parent = Directory.GetParent(basePath);
-                if (parent == null)
-                {
-                    // This throws when basePath has no parent, for example a drive root.
-                    throw new InvalidOperationException("Cannot go to parent directory of '" + basePath + "'.");
-                }
-
-                string relativeFileName = filename.Length > 3 ? filename.Substring(3) : string.Empty;
-                return Path.Combine(parent.FullName, relativeFileName);
-            }
-            if (filename.StartsWith(".\\"))
-            {
-                string relativeFileName = filename.Length > 2 ? filename.Substring(2) : string.Empty;
-                return Path.Combine(basePath, relativeFileName);
-            }
-
-            // A rooted name is returned unchanged, ignoring basePath.
-            if (Path.IsPathRooted(filename))
-            {
-                return filename;
-            }
-
-            return Path.Combine(basePath, filename);
-        }
-
-        public static List<Station> Read_EE_Calib(Model model, IniFile fi, string Section, string keyword, ComparisonType type)
-        {
-            int n;
-            Station station;
-            List<Station> lstStation = new List<Station>();
-
-            // A missing count key reads as 0 and gives an empty list.
-            n = fi.ReadInteger(Section, keyword, 0);
-            for (int i = 1; i <= n; i++)
-            {
-                station = new Station(0);
-                station.Type = type;
-                station.ReadFromFile(model, i, fi, type);
-                // Data-file and flux-line paths are made absolute against WorkPath after reading,
-                // so relative entries in the file depend on the project folder.
-                if (!string.IsNullOrEmpty(station.FileData))
-                {
-                    station.FileData = GetFullPath(model.WorkPath, station.FileData);
-                }
-                if (type == ComparisonType.CrossSection && !string.IsNullOrEmpty(station.FXLine))
-                    station.FXLine = GetFullPath(model.WorkPath, station.FXLine);
-                lstStation.Add(station);
-            }
-            return lstStation;
-        }
-        public static List<SavedPlot> Read_EE_SavePlot(Model model, IniFile fi, string Section, string keyword, string SubSection)
-        {
-            int n;
-            SavedPlot plot;
-            List<SavedPlot> lstStation = new List<SavedPlot>();
-
-            n = fi.ReadInteger(Section, keyword, 0);
-            for (int i = 1; i <= n; i++)
-            {
-                plot = new SavedPlot();
-                plot.ReadSavePlot(model, fi, SubSection, i);
-                if (!string.IsNullOrEmpty(plot.FileData))
-                {
-                    plot.FileData = GetFullPath(model.WorkPath, plot.FileData);
-                }
-                lstStation.Add(plot);
-            }
-            return lstStation;
-        }
 
         public static void Read_EE_Calibrations(Model model, IniFile fi, string section)
         {
@@ -590,14 +501,6 @@ namespace EVRALIX.EE
             }
             fo.WriteLine();
 
-        }
-
-        public static void Write_SavedPlots(StreamWriter fo, Model model, string Section)
-        {
-            Write_SavedPlot(fo, model.SavedPlots_2DH, "SP_2DH");
-            Write_SavedPlot(fo, model.SavedPlots_3D, "SP_3D");
-            Write_SavedPlot(fo, model.SavedPlots_2DV, "SP_2DV");
-            Write_SavedPlot(fo, model.SavedPlots_LP, "SP_LP");
         }
 
         public static string SetParams(Model m_model, int iParam, int iClass)

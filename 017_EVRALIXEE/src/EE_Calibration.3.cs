@@ -90,63 +90,6 @@ namespace EVRALIX.EE
             chart.IsInit = true;
         }
 
-        private static List<Int32> Get_TSGroup(Model model, Int32 idx, Calibration calib, List<Station> stations)
-        {
-            List<Int32> Gidx = new List<Int32>();
-            if (model == null) return null;
-            foreach (Station stn in stations)
-            {
-                // When ReloadResult is true, both loaded flags are cleared so results are read
-                // again.
-                stn.IsModelLoaded = calib.ReloadResult == true ? false : stn.IsModelLoaded;
-                stn.IsDataLoaded = calib.ReloadResult == true ? false : stn.IsModelLoaded;
-            }
-            // Outside the calibration view menu, idx is ignored and every used station is plotted.
-            if (!model.isCalViewMenu)
-            {
-                // Vertical profile and cruise charts get one page per station ID. Other types
-                // merge every station sharing a GrpID onto one chart; Distinct keeps one entry per
-                // group.
-                if (Calitype == ComparisonType.VP_Stations || Calitype == ComparisonType.CruisePlot || Calitype == ComparisonType.CruiseProfile)
-                    Gidx = stations.Where(s => s.IsUsed == true).Select(s => s.ID).Distinct().ToList();
-                else
-                    Gidx = stations.Where(s => s.IsUsed == true).Select(s => s.GrpID).Distinct().ToList();
-
-                Stations = stations.Where(s => s.IsUsed == true).ToList();
-            }
-            else
-            {
-                Gidx = new List<Int32>();
-                if (idx == 0)
-                {
-                    if (Calitype == ComparisonType.VP_Stations || Calitype == ComparisonType.CruisePlot || Calitype == ComparisonType.CruiseProfile)
-                        Gidx = stations.Where(s => s.IsUsed == true).Select(s => s.ID).Distinct().ToList();
-                    else
-                        Gidx = stations.Where(s => s.IsUsed == true).Select(s => s.GrpID).Distinct().ToList();
-                    Stations = stations.Where(s => s.IsUsed == true).ToList();
-                    idx = 1;
-                }
-                else if ((idx > 0) && (idx <= stations.Count))
-                {
-                    Stations = new List<Station>();
-                    Gidx.Add(idx);
-                    stations[idx - 1].IsUsed = true;
-                    Stations.Add(stations[idx - 1]);
-
-
-                }
-                else if ((idx < 0) || (idx > stations.Count))
-                {
-                    Stations = new List<Station>();
-                    idx = 1;
-                    Gidx.Add(idx);
-                    stations[idx - 1].IsUsed = true;
-                    Stations.Add(stations[idx - 1]);
-                }
-            }
-            return Gidx;
-        }
-
         private static void InitCalChart(Model model, Calibration Calib, ComparisonType calibtype, List<int> grpIdx,
                                   Form plotfrm, Form parentfrm, out string FileName)
         {
@@ -387,42 +330,6 @@ namespace EVRALIX.EE
 
         }
 
-        private static void SetChartVPTitles(Model model, List<Station> stations)
-        {
-            Cell cell = null;
-            // Titles are set only when there is exactly one chart per station, matched by
-            // position. Model cell coordinates are added only when a grid cell contains the
-            // station.
-            if (ChartVP.Count == stations.Count)
-            {
-                double x; double y;
-                int count = 0;
-                foreach (Station stn in stations)
-                {
-                    foreach (Cell cel in model.Grid.Cells)
-                    {
-                        x = stn.X;
-                        y = stn.Y;
-                        bool iscontain = cel.Contains(x, y,false);
-                        if (iscontain == true)
-                        {
-                            cell = cel;
-                            break;
-                        }
-                    }
-                    string title = "Vertical Profile: " + stn.Name;
-                    if (cell != null)
-                    {
-                        title += ", Model Cell: " + cell.Col.ToString() + ", " + cell.Row.ToString() ;
-                        ChartVP[count].SubTitle.Text = title;
-                    }
-                    
-                    ChartVP[count].MainTitle.Text = model.Title;
-                    count++;
-                }
-            }
-
-        }
         public static void ShowPlotCalibProfile(object sender, Model model, Int32 idx, bool has_parent, Calibration calib, List<Station> stations, ComparisonType calibtype)
         {
             m_model = model;
@@ -544,11 +451,6 @@ namespace EVRALIX.EE
             }
         }
 
-        private static void PlotCruiseProfiles(object sender, EventArgs e)
-        {
-            RunWithWaitCursor(sender, () => DrawCruiseProfiles(sender, e));
-        }
-
         private static void DrawCruiseProfiles(object sender, EventArgs e)
         {
             if (!(sender is frmPlotCalibVP)) return;
@@ -606,9 +508,5 @@ namespace EVRALIX.EE
             IODiagnostic.Instance.Done();
         }
 
-        private static void PlotCruiseLines(object sender, EventArgs e)
-        {
-            RunWithWaitCursor(sender, () => DrawCruiseLines(sender, e));
-        }
     }
 }

@@ -608,21 +608,6 @@ namespace EVRALIX.EE
         }
 
 
-        private static void OnSize(Object sender, EventArgs e)
-        {
-            if (sender is frmPlotCalibTS)
-            {
-                frmPlotCalibTS frmTS = sender as frmPlotCalibTS;
-                ApplySize(frmTS.EFDC_Chart.cWidth, frmTS.EFDC_Chart.cHeight, ChartTS);
-            }
-            else if (sender is frmPlotCalibVP)
-            {
-                frmPlotCalibVP frmVP = sender as frmPlotCalibVP;
-
-                ApplySizeMT(frmVP.MTChart.cWidth, frmVP.MTChart.cHeight, ChartVP);
-            }
-        }
-
         private static void OnClose(Object sender, EventArgs e)
         {
             if (sender is frmPlotCalibTS)

@@ -142,43 +142,10 @@ namespace EVRALIX.EE
             if (Parent != null) Parent.Cursor = Cursors.Default;
         }
         #endregion
-
-
         #region set style from setting
-        /// <summary>
-        /// default style for series
-        /// </summary>
-        /// <param name="series">set </param>
-        /// <param name="ShowSymbol">display symbol marker</param>
-        /// <param name="linecolor">line color</param>
-        /// <param name="width">line width</param>
-        /// <param name="Title">title of label</param>
-        private static void setstyle_series(EFDCSeries series, bool ShowSymbol, Color linecolor, float width, string Title)
-        {
-            series.LineStyle = new Pen(linecolor, width);
-            series.ShowSymbol = ShowSymbol;
-            series.Symbol.Style = SymbolStyle.Circle;
-            series.Symbol.FillColor = linecolor;
-            series.Symbol.Outline.Color = Color.Black;
-            series.Symbol.Size = 5;
-            series.Title = Title;
-        }
 
-        private static void setstyle_modelanddataseries(EFDCSeries modelseries, EFDCSeries dseries)
-        {
-            // The model series is red, width 2, with circle markers; the data series is blue,
-            // width 1, without markers.
-            setstyle_series(modelseries, true, System.Drawing.Color.Red, 2, m_model.Calibration.ModelLabel);
-            setstyle_series(dseries, false, System.Drawing.Color.Blue, 1, m_model.Calibration.DataLabel);
-        }
         #endregion
-
         #region vertical profile
-
-        private static void Plot_VPGroup(object sender, EventArgs e)
-        {
-            RunWithWaitCursor(sender, () => DrawVPGroup(sender, e));
-        }
 
         /// <summary>
         /// Draw Profile
@@ -264,93 +231,7 @@ namespace EVRALIX.EE
             IODiagnostic.Instance.Done();
         }
         #endregion
-
         #region auxialries
-        /// <summary>
-        /// last step to update all other plots all same style has selected
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private static void UpdateLayout(object sender, EventArgs e)
-        {
-            try
-            {
-                if (sender is frmPlotCalibTS)
-                {
-                    frmPlotCalibTS frm = sender as frmPlotCalibTS;
-                    int index = frm.GroupIdx;
-                    if (index < 0 || index >= GroupsIdx.Count) index = 0;
-                    ComparisonType c = Calitype;
-                    // The stored chart gets extra empty series until it matches the form's series
-                    // count, so Set_Properties has a target for each series.
-                    if (ChartTS[index].Series.Count < frm.EFDC_Chart.Series.Count)
-                    {
-                        int count = frm.EFDC_Chart.Series.Count - ChartTS[index].Series.Count;
-                        for (int i = 0; i < count; i++)
-                            ChartTS[index].Series.Add(new EFDCSeries());
-                    }
-                    ChartTS[index].Set_Properties(frm.EFDC_Chart, true, c == ComparisonType.CalCP, true, false, true, false);
-                    return;
-                }
-                if (sender is frmPlotCalibVP)
-                {
-                    frmPlotCalibVP frm = sender as frmPlotCalibVP;
-                    int index = frm.GroupIdx;
-                    if (index < 0 || index >= GroupsIdx.Count) index = 0;
-                    if (frm.GroupIdx < ChartVP.Count && frm.MTChart.ListCharts.Count > 0)
-                        ChartVP[index].SetSetting(frm.MTChart, 1, true, true, false, true);
-                }
-            }
-            catch (Exception ex)
-            {
-                ErrorHelpers.GenericErrorHandler(ex);
-            }
-        }
-
-        /// <summary>
-        /// show wait cursor for the current profile page
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private static void ShowcurPage(object sender, EventArgs e)
-        {
-            if (!(sender is frmPlotCalibVP)) return;
-            if (Parent != null) Parent.Cursor = Cursors.WaitCursor;
-        }
-
-        private static void OnSaveLayout(object sender, EventArgs e)
-        {
-            // The stored layout is first refreshed from the form, so the dialog saves the current
-            // edits.
-            UpdateLayout(sender, e);
-            if (sender is frmPlotCalibTS)
-            {
-                frmPlotCalibTS frm = sender as frmPlotCalibTS;
-                LayoutSettings.ShowDialog(frm, m_model, frm.LayoutFilter, false);
-                return;
-            }
-            if (sender is frmPlotCalibVP)
-            {
-                frmPlotCalibVP frm = sender as frmPlotCalibVP;
-                LayoutSettings.ShowDialog(frm, m_model, frm.LayoutFilter, false);
-            }
-        }
-
-        private static void OnLoadLayout(object sender, EventArgs e)
-        {
-            if (sender is frmPlotCalibTS)
-            {
-                frmPlotCalibTS frm = sender as frmPlotCalibTS;
-                LayoutSettings.ShowDialog(frm, m_model, frm.LayoutFilter, true);
-                return;
-            }
-            if (sender is frmPlotCalibVP)
-            {
-                frmPlotCalibVP frm = sender as frmPlotCalibVP;
-                LayoutSettings.ShowDialog(frm, m_model, frm.LayoutFilter, true);
-            }
-        }
-
 
         private static void OnSize(object sender, EventArgs e)
         {
@@ -366,59 +247,6 @@ namespace EVRALIX.EE
                 frmPlotCalibVP frm = sender as frmPlotCalibVP;
                 ApplySizeMT(frm.MTChart.cWidth, frm.MTChart.cHeight, ChartVP);
             }
-        }
-
-        /// <summary>
-        /// all plots layout will be updated when changed by useres selections day, axis
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private static void OnApply(object sender, EventArgs e)
-        {
-            frmPlotCalibTS frm = sender as frmPlotCalibTS;
-            if (frm == null) return;
-            int index = frm.GroupIdx;
-            if (index < 0 || index >= GroupsIdx.Count) index = 0;
-            if (index >= ChartTS.Count) return;
-            // Options changes stay on the current plot and are not spread to other groups.
-            if (frm.LayoutAction == CalibrationLayoutAction.Options) return;
-            bool isCP = Calitype == ComparisonType.CalCP;
-            EFDCChart source = ChartTS[index];
-            // Station builds a shared layout from the current group's stored chart, keeps it on
-            // the form so it can be saved, and pushes it to the other groups.
-            if (frm.LayoutAction == CalibrationLayoutAction.Station)
-            {
-                frm.SharedLayout = StationLayoutStyle.SharedFrom(source, isCP);
-                source = frm.SharedLayout;
-            }
-            else if (frm.LayoutAction == CalibrationLayoutAction.Axes && frm.SharedLayout != null)
-            {
-                ApplyLayoutPart(frm.SharedLayout, source, frm.LayoutAction, isCP);
-            }
-            Station sourceStation = GroupStation(index);
-            for (int i = 0; i < ChartTS.Count; i++)
-            {
-                if (i == index) continue;
-                // Parameter only reaches groups whose station has the same parameter ID and ClsID
-                // as the current group's station.
-                if (frm.LayoutAction == CalibrationLayoutAction.Parameter)
-                {
-                    if (sourceStation == null) continue;
-                    var target = GroupStation(i);
-                    if (target == null || !SameParameter(target, sourceStation)) continue;
-                }
-                var tg = ChartTS[i];
-                // Groups that were not plotted yet are plotted first so their layout can be applied.
-                if (tg.IsSettingLoaded || tg.IsInit || CaptureUnplottedLayout(frm, i))
-                {
-                    ApplyLayoutPart(tg, source, frm.LayoutAction, isCP);
-                    tg.LayoutOpts = ApplyLayoutOption.JustLayout;
-                    tg.IsSettingLoaded = true;
-                }
-            }
-            // The current group is marked loaded as well, so its layout is written on save and
-            // reapplied when it is drawn again.
-            ChartTS[index].IsSettingLoaded = true;
         }
 
         /// <summary>
@@ -623,63 +451,6 @@ namespace EVRALIX.EE
                 target.Series.Add(new EFDCSeries());
             }
             target.ApplyLayoutByRole(source, true, isCP, false, false, !isCP);
-        }
-
-        private static void OnApplyProfile(object sender, EventArgs e)
-        {
-            frmPlotCalibVP frm = sender as frmPlotCalibVP;
-            if (frm == null) return;
-            try
-            {
-                int index = frm.GroupIdx;
-                // Unlike the time-series path, an out-of-range index here returns rather than
-                // falling back to group 0.
-                if (index < 0 || index >= ChartVP.Count) return;
-                if (frm.LayoutAction == CalibrationLayoutAction.Options) return;
-                MultiChart source = ChartVP[index];
-                if (frm.LayoutAction == CalibrationLayoutAction.Station)
-                {
-                    frm.SharedLayout = StationLayoutStyle.SharedFrom(source);
-                    source = frm.SharedLayout;
-                }
-                for (int i = 0; i < ChartVP.Count; i++)
-                {
-                    if (i == index) continue;
-                    // Station spreads to every group. Other actions reach only groups whose
-                    // station, taken by position, has the same parameter as the current one.
-                    if (!(frm.LayoutAction == CalibrationLayoutAction.Station ||
-                          (i < Stations.Count && index < Stations.Count && SameParameter(Stations[i], Stations[index]))))
-                        continue;
-                    MultiChart target = ChartVP[i];
-                    bool unplotted = target.ListCharts == null || target.ListCharts.Count == 0 ||
-                                     target.ListCharts[0].Series.Count == 0;
-                    // A group with no charts or no series on its first chart takes the whole
-                    // setting, so it is drawn with this layout the first time.
-                    if (unplotted) //new plot will take same layout
-                    {
-                        target.SetSetting(source, 1, true, true, false, true);
-                        //do not override titles which are auto-generated
-                        target.MainTitle.TextUserSet = false;
-                        target.SubTitle.TextUserSet = false;
-                    }
-                    else if (frm.LayoutAction == CalibrationLayoutAction.Station)
-                    {
-                        //pick up new changes
-                        StationLayoutStyle.Apply(target, source);
-                    }
-                    else
-                    {
-                        target.ApplyLayoutByRole(source, true, false, false);
-                    }
-                    target.LayoutOpts = ApplyLayoutOption.JustLayout;
-                    target.IsSettingLoaded = true;
-                }
-                ChartVP[index].IsSettingLoaded = true;
-            }
-            catch (Exception ex)
-            {
-                ErrorHelpers.GenericErrorHandler(ex);
-            }
         }
 
         #endregion

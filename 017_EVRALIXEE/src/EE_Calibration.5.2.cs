@@ -153,29 +153,6 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// Picks the stations for one page. From the view menu it takes Stations[id] directly. When
-        /// used stations span more than one GrpID, it takes the group whose GrpID equals stnIdx +
-        /// 1, since GrpID is 1-based. Otherwise it takes every used station. It returns null rather
-        /// than an empty list.
-        /// </summary>
-        private static List<Station> GetStations(int stnIdx,int id)
-        {
-            List<Station> stations = new List<Station>();
-            if (m_model.isCalViewMenu)
-            {
-                stations.Add(Stations[id]);// plot selected station from viewmenu
-            }
-            else if (Stations.Where(s => s.IsUsed == true).Select(s => s.GrpID).Distinct().ToList().Count() > 1) // Search for grouped stations
-            {
-                stations = Stations.Where(s => s.IsUsed == true && s.GrpID == stnIdx + 1).ToList();
-            }
-            else stations = Stations.Where(s => s.IsUsed == true).ToList(); // Search for each individual stations
-            if (stations == null || stations.Count == 0)  
-                return null;
-            return stations;
-        }
-
-        /// <summary>
         /// Rebuilds the page's series list from the saved style templates. It uses MMASeries for
         /// layer-averaged stations and DataSeries otherwise, and one series per template entry.
         /// </summary>

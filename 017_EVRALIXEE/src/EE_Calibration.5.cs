@@ -43,11 +43,6 @@ namespace EVRALIX.EE
 			return usedStations;
 		}
 
-		public static void TimeseriesPlotGroup(object sender, EventArgs e)
-		{
-			RunWithWaitCursor(sender, () => { DrawTimeseriesGroup(sender, e); });
-		}
-
 		private static void DrawTimeseriesGroup(object sender, EventArgs e)
 		{
 			if (!(sender is frmPlotCalibTS plot)) return;
@@ -442,72 +437,6 @@ namespace EVRALIX.EE
 				}
 			}
 			SetGeneratedTitles(chart, model.Title, "Calibration Results: Flux Line Time Series Summary");
-		}
-
-		private static void FilterLine(EFDCChart chart, Station stn)
-		{
-			// The cutoff is the magnitude of Ravg, because its negative sign only selects this
-			// filter over the moving average. The series title reports the cutoff in hours.
-			float lowCutO = (float)Math.Abs(stn.Ravg);
-			foreach (EFDCSeries s in chart.Series)
-			{
-				// A filter needs at least two points, so hidden or single-point series are hidden
-				// and emptied instead.
-				if (s.Visible == false || s.Points.Count < 2)
-				{
-					s.Visible = false;
-					s.Points.Clear();
-					continue;
-				}
-				int nn = s.Points.Count;
-				double[] x = new double[nn];
-				double[] y = new double[nn];
-				for (int j = 0; j < nn; j++)
-				{
-					x[j] = s.Points[j].X;
-					y[j] = s.Points[j].Y;
-				}
-				double[] xnew = null, ynew = null;
-				FFTFilter filter = new FFTFilter(x, y, lowCutO, 1, ref xnew, ref ynew);
-				s.Title = string.Format("{0} ({1} hrs low-pass)", s.Title, lowCutO);
-				s.Points.Clear();
-				if (ynew != null)
-					for (int el = 0; el < ynew.Length; el++)
-					{
-						// Points with a NaN or infinite time or a NaN value are dropped. A result
-						// of -999 is stored as the series' InvalidFlag so it is treated as
-						// missing.
-						if (!Double.IsInfinity(xnew[el]) && !Double.IsNaN(xnew[el]) && !Double.IsNaN(ynew[el]))
-							s.Points.Add(new DataPoint(xnew[el], (ynew[el] == -999 ? s.InvalidFlag : ynew[el])));
-					}
-			}
-		}
-
-		private static void Moving_AvgDate(EFDCChart chart, Station stn, double MASlider)
-		{
-			List<System.Drawing.PointF> mypointf = new List<PointF>();
-			foreach (EFDCSeries s in chart.Series)
-			{
-				TimeSeriesData ts = new TimeSeriesData(chart.DateBase);
-				foreach (DataPoint dp in s.Points)
-					ts.Data.Add(dp);
-				// Series with one point or none are hidden and emptied rather than averaged.
-				if (s.Visible == true && s.Points.Count > 1)
-				{
-					TS_General.Moving_AvgDate(ts, MASlider, stn.Ravg, (float)s.InvalidFlag, ref mypointf);
-					s.Title = string.Format("{0} ({1} hrs MA)", s.Title, stn.Ravg);
-					s.Points.Clear();
-					foreach (PointF ptf in mypointf)
-					{
-						s.Points.Add(new DataPoint(ptf.X, ptf.Y));
-					}
-				}
-				else
-				{
-					s.Visible = false;
-					s.Points.Clear();
-				}
-			}
 		}
 
 		public static void PlottingStationCRP(Model model, Station stn, MultiChart Mcharts, Form parent, Cruise m_cruise, int n, ref string fileName)

@@ -20,37 +20,6 @@ namespace EVRALIX.EE
     {
         #region Plotting Results
 
-        //-----------------------------------------------
-        //add series for plotting
-        public static void AddSeries(Station sta, EFDCChart chart, List<DataPoint> data,
-            string title, EFDCSeries tseries, Parameter.Parameter Par = null)
-        {
-            // Empty or missing data adds no series, so a station without data still plots its
-            // other series.
-            if (data == null || data.Count == 0) return;
-
-            EFDCSeries ts = new EFDCSeries();
-            ts.Set_Properties(tseries, true, false);
-            ts.Title = title;
-            ts.XAxis = tseries.XAxis;
-            ts.YAxis = tseries.YAxis;
-            if (Par != null) ts.YQuantity = Par;
-            // A station with a parameter is drawn as a profile: the Y axis is titled "Elevation"
-            // and the X axis carries the parameter name.
-            if (sta.Parameter != null && tseries.YAxis != null)
-            {
-                ts.YAxis.Title.Visible = true;
-                ts.YAxis.Title.Text = "Elevation";
-                ts.XAxis.Title.Text = sta.Parameter.Name;
-                ts.XAxis.Title.Visible = true;
-            }
-            ts.Points.Clear();
-            ts.SetRange();
-            // Y is cast to double because the chart stores doubles.
-            for (int i = 0; i < data.Count; i++) ts.Add(data[i].X, (double)data[i].Y);
-            chart.Add(ts);
-        }
-
         /// <summary>
         /// update chart for station 
         /// </summary>

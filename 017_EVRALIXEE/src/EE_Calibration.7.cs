@@ -196,34 +196,6 @@ namespace EVRALIX.EE
             }
         }
 
-        public static void ApplySize(int cWidth, int cHeight, List<EFDCChart> CalLay)
-        {
-            // The prompt appears only with more than one chart; a single chart is not resized
-            // here.
-            if (CalLay.Count > 1 && DialogService.Show("Apply Window Size for all stations?", "Save Layout", MessageBoxButtons.YesNo) == DialogResult.Yes)
-            {
-                foreach (EFDCChart c in CalLay)
-                {
-                    c.cWidth = cWidth;
-                    c.cHeight = cHeight;
-                    c.Size = new Size(cWidth, cHeight);
-                    c.ClientSize = c.Size;
-                }
-            }
-        }
-        public static void ApplySizeMT(int cWidth, int cHeight, List<MultiChart> CalLay)
-        {
-            if (CalLay.Count > 1 && DialogService.Show("Apply Window Size for all stations?", "Save Layout", MessageBoxButtons.YesNo) == DialogResult.Yes)
-            {
-                foreach (MultiChart c in CalLay)
-                {
-                    c.cWidth = cWidth;
-                    c.cHeight = cHeight;
-                    c.Size = new Size(cWidth, cHeight);
-                    c.ClientSize = c.Size;
-                }
-            }
-        }
 
         public static void UpdateLayout(Calibration calib, MultiChart Mcharts, List<MultiChart> CalLayMT, string Calfilter, string Section, int Idx, frmPlotCalibVP form, Form parent)
         {

@@ -282,34 +282,6 @@ public partial class EE_Calibration
   }
 
   /// <summary>
-  /// Returns the number of Duration-long windows needed to cover a station's observed or model
-  /// span. The result is always at least 1.
-  /// </summary>
-  private static int GetNumberOfSteps(List<Station> stations, double duration)
-  {
-    int numSteps = 0;
-    foreach (Station station in stations)
-    {
-      double span = 0.0;
-      if (station.Data != null && station.Data.Data != null && station.Data.Data.Count > 0)
-      {
-        span = station.Data.Data.Last<DataPoint>().X - station.Data.Data.First<DataPoint>().X;
-        numSteps = (int) Math.Ceiling(span / duration);
-      }
-      if (station.Result != null && station.Result.Data != null && station.Result.Data.Count > 0)
-      {
-        span = station.Result.Data.Last<DataPoint>().X - station.Result.Data.First<DataPoint>().X;
-        numSteps = Math.Max(numSteps, (int) Math.Ceiling(span / duration));
-      }
-    }
-    // Missing data, a zero span, or a non-positive ratio would give zero, so one unsplit pass is
-    // still made.
-    if (numSteps <= 0)
-      return 1;
-    return numSteps;
-  }
-
-  /// <summary>
   /// Draws one correlation plot per station group from the used CalTS stations and optionally
   /// exports each one as an image. It makes no data files or statistics.
   /// </summary>
@@ -474,49 +446,4 @@ public partial class EE_Calibration
     diag.Done();
   }
 
-  /// <summary>
-  /// Creates each output folder that an enabled option writes to. isGen[0] uses FilePaths[0] for
-  /// images, isGen[1] uses FilePaths[1] for data, isGen[2] uses FilePaths[3] for extractions, and
-  /// isGen[3] uses FilePaths[2] for statistics.
-  /// </summary>
-  private static void CheckFolderAutoGen(bool[] isGen, string[] FilePaths)
-  {
-    if (isGen[0])
-      FolderEE.CheckFolder(FilePaths[0], "", true);
-    if (isGen[1])
-      FolderEE.CheckFolder(FilePaths[1], "", true);
-    if (isGen[2])
-      FolderEE.CheckFolder(FilePaths[3], "", true);
-    if (!isGen[3])
-      return;
-    FolderEE.CheckFolder(FilePaths[2], "", true);
-  }
-
-  /// <summary>
-  /// Looks up the model named by ModelPath in the given ini section. It returns true and replaces
-  /// m_model only when LoadData is set and a different model is found.
-  /// </summary>
-  public static bool UpdateModelPath(
-    IniFile fi,
-    string section,
-    bool LoadData,
-    ref ModelManager manager,
-    ref Model m_model)
-  {
-    Model m = (Model) null;
-    string path = fi.ReadString(section, "ModelPath", "");
-    // If the directory is missing, no lookup is made and the method returns false.
-    if (Directory.Exists(path))
-    {
-      // The manager is taken from the current model when the caller passes none, and the caller
-      // then receives it through ref.
-      if (manager == null)
-        manager = m_model.Manager;
-      m = manager.FindModel(path);
-    }
-    if (!LoadData || m == null || m == m_model)
-      return false;
-    m_model = m;
-    return true;
-  }
 }

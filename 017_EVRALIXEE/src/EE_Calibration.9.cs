@@ -21,7 +21,6 @@ namespace EVRALIX.EE
     public partial class EE_Calibration
     {
         #region Variables
-        private static Model m_model = null;
         public static string PlotExt = "emf";
         #endregion
         #region Properties

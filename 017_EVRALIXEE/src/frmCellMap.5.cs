@@ -23,10 +23,6 @@ namespace EVRALIX.EE
         /// the cursor.
         /// </summary>
         private static readonly PenStyle s_cursorPen = new PenStyle(Color.Black, 1f, LineDash.Solid);
-        /// <summary>
-        /// Fixed orange shared by all windows; readonly keeps it from being reassigned at run time.
-        /// </summary>
-        private static readonly Color CutWarningColor = Color.Orange;
 
         #endregion
     }

@@ -136,8 +136,6 @@ private readonly Pen m_selectionPen = new Pen(Color.Red, 2f);
         private const double CutHitTolerance = 0.5;   // cell units
         private const double CutGripTolerance = 0.75; // cell units
 
-        // Controls
-        private System.ComponentModel.IContainer components;
         private StatusStrip statusStrip1;
         private ToolStripContainer toolStripContainer1;
         private ViewLayerPanel layerControl1;

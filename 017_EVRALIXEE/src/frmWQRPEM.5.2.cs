@@ -903,18 +903,6 @@ namespace EVRALIX.EE
             }
         }
 
-        private void txtFNDrpr_TextChanged(object sender, EventArgs e)
-        {
-            if (!ValidateRespirationNRoot())
-            {
-                errorProviderRPEM.SetError(this.txtFNrprTotal, "Value is invalid! Total fraction not equal to 1.0");
-                this.txtFNDrpr.Focus();
-            }
-            else
-            {
-                errorProviderRPEM.SetError(this.txtFNrprTotal, "");
-            }
-        }
         #endregion
         #endregion
 
