@@ -179,48 +179,5 @@ namespace EVRALIX.EE
 			pnlActinobacteria.Visible = cbxActinobacteria1.Checked;
 		}
 
-		private void btnLoadDefaultValues_Click(object sender, EventArgs e)
-		{
-			if (m_grp == null)
-			{
-				return;
-			}
-
-			// group_index 0 means no type is chosen yet, so there are no defaults to load.
-			if (m_grp.group_index == 0)
-			{
-				DialogService.Show($"The type of '{m_grp.Name}' is not specified yet. Select the type of the group to load its default values.", EE_Config.ApplicationName());
-				cbxBiotaType.Focus();
-				return;
-			}
-
-			if (DialogService.Show($"Are you sure you want to overwrite current settings of '{m_grp.Name}' with the default values of its originally specified group?", EE_Config.ApplicationName(), MessageBoxButtons.OKCancel) == DialogResult.OK)
-			{
-				LoadDefaultValues();
-			}
-		}
-
-		private void btnCopyNew_Click(object sender, EventArgs e)
-		{
-			if (m_grp == null)
-			{
-				return;
-			}
-
-			if (DialogService.Show($"Are you sure you want to duplicate '{m_grp.Name}'?", EE_Config.ApplicationName(), MessageBoxButtons.OKCancel) == DialogResult.OK)
-			{
-				AddOrCopyNew(false, m_grp.group_index, "");
-			}
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && components != null)
-			{
-				components.Dispose();
-			}
-
-			base.Dispose(disposing);
-		}
 	}
 }

@@ -53,7 +53,6 @@ namespace EVRALIX.EE
         private readonly EntityRepository<TracerClass> _dyeEntities;
         private ControlContext _dpControlContext;
         protected int m_DPClass;
-        private bool isLoading;
         private bool ischanged, ischangedDP;
 
         private PhytoplanktonModule m_phyto;
@@ -591,28 +590,5 @@ namespace EVRALIX.EE
             return this.m_biotaTypes[i].group_index;
         }
 
-        /// <summary>
-        /// Rebuilds the biota type list and selects the entry whose group_index matches.
-        /// </summary>
-        private void SetBiotaTypeSelection(int group_index)
-        {
-            // The previous flag is saved and restored rather than cleared. Calling this during the
-            // constructor's loading phase therefore does not end that phase early.
-            var oldLoad = this.isLoading;
-            this.isLoading = true;
-            // If several types share a group_index, the first match wins.
-            var index = this.m_biotaTypes.FindIndex(g => g.group_index == group_index);
-            this.cbxBiotaType.BeginUpdate();
-            this.cbxBiotaType.Items.Clear();
-            // The placeholder is added only when the index is unknown, and always at position 0.
-            // SelectedBiotaType relies on that layout when it subtracts one.
-            if (index < 0) { this.cbxBiotaType.Items.Add(TYPE_NOT_SPECIFIED); }
-            foreach (var typ in this.m_biotaTypes) { this.cbxBiotaType.Items.Add(typ.Name); }
-            // This is set inside BeginUpdate while isLoading is true, so the selection change it
-            // raises counts as loading.
-            this.cbxBiotaType.SelectedIndex = (index < 0) ? 0 : index;
-            this.cbxBiotaType.EndUpdate();
-            this.isLoading = oldLoad;
-        }
     }
 }

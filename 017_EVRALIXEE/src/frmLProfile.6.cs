@@ -10,8 +10,6 @@ namespace EVRALIX.EE
 {
     public partial class frmLProfile : frmBase
     {     
-        //checking numeric input command
-        private static KeyPressEventHandler NumericCheckHandler = new KeyPressEventHandler(NumericCheck);
 
     }
 }

@@ -15,9 +15,6 @@ namespace EVRALIX.EE
     public partial class frmPropWash : frmBase
     {
 
-        protected Model m_model;
-        protected ShipInfo m_ship;
-        protected List<ShipInfo> m_ships;
 
         /// <summary>
         /// True while <see cref="BindShipList(IEnumerable{int})"/> rebinds the ship lists.
@@ -47,48 +44,6 @@ namespace EVRALIX.EE
         private System.Windows.Forms.Label lblShipSelection;
         private System.Windows.Forms.Label lblPWShipSelection;
         private System.Windows.Forms.Button btnDelete;
-        private ToolTip toolTip1;
-        private ContextMenuStrip contextMenuStrip1;
-        private ToolStripMenuItem removeToolStripMenuItem;
-        private ToolStripMenuItem removeAllItemsToolStripMenuItem;
-        private ToolStripMenuItem moveUpToolStripMenuItem;
-        private ToolStripMenuItem moveDownToolStripMenuItem;
-        private TabControl tabControl2;
-        private TabPage tabPageShipInfo;
-        private Label lblMaxHorsepower;
-        private Label label30;
-        private Label label26;
-        private Label label27;
-        private Label label23;
-        private Label label22;
-        private Label label17;
-        private Label label21;
-        private Label label14;
-        private Label label20;
-        private Label label16;
-        private Label label19;
-        private Label label13;
-        private Label label18;
-        private Label label15;
-        private Label label12;
-        private Label label11;
-        private Label label10;
-        private TextBox txtFreqOut;
-        private TextBox txtMaxHorsePower;
-        private TextBox txtAIS;
-        private TextBox txtTracks;
-        private TextBox txtDeadweight;
-        private TextBox txtGross;
-        private TextBox txtLOA;
-        private TextBox txtDepth;
-        private TextBox txtCallSign;
-        private TextBox txtMinDraught;
-        private TextBox txtYearBuilt;
-        private TextBox txtBreadth;
-        private TextBox txtMaxDraught;
-        private TextBox txtName;
-        private TextBox txtType;
-        private TextBox txtVesselGroup;
         private System.Windows.Forms.Label lblVesselGroup;
         private System.Windows.Forms.TextBox txtUSCG;
         private System.Windows.Forms.TextBox txtIMO;
@@ -112,7 +67,6 @@ namespace EVRALIX.EE
         private System.Windows.Forms.Label label43;
         private System.Windows.Forms.TextBox txtPitch;
         private System.Windows.Forms.TextBox txtBladeAreaRatio;
-        private ToolStripMenuItem addNewShipToolStripMenuItem;
         private ToolStripSeparator toolStripSeparatorShipAdd;
         private ToolStripSeparator toolStripSeparatorShipRemove;
         private ToolStripSeparator toolStripSeparatorShipMove;
@@ -122,61 +76,15 @@ namespace EVRALIX.EE
         private System.Windows.Forms.Label label47;
         private System.Windows.Forms.TextBox txtTotalTracks;
         private System.Windows.Forms.Label label48;
-        private TabPage tabPageTrackInfo;
-        private GroupBox groupBox10;
-        private NumericUpDown nudTrack;
-        private TextBox txtShipTracks;
-        private TextBox txtMissing;
-        private TextBox txtMaxDT;
-        private Label label50;
-        private Label label51;
-        private Label label52;
-        private TextBox txtTrackEnd;
-        private TextBox txtPoints;
-        private Label label53;
-        private Label label54;
-        private Label label58;
-        private Label label59;
-        private TextBox txtTrackBegin;
-        private Button btnAdd;
-        private TabPage tabPageEditParam;
-        private TextBox txtMaxDist;
-        private Label label55;
-        private Button btnSelect;
-        private GroupBox groupBox16;
         private GroupBox groupBoxFillMissing;
         private RadioButton rdbFillMissingOnly;
         private RadioButton rdbFillRecalculate;
         private Button btnFillMissing;
-        private TextBox txtDefaultValue;
-        private ComboBox cbxField;
-        private Button btnAssign;
-        private Label label62;
-        private Label label61;
-        private GroupBox groupBox15;
-        private Label lblSelected;
-        private Label label63;
-        private TextBox txtInvalid;
-        private Label label46;
-        private CheckBox chkUse;
-        private Panel panel3;
-        private Panel panel4;
-        private Button btnDelTrack;
-        private Label label67;
-        private TextBox txtDistFromStern;
-        private Label lblMaxRevolution;
-        private TextBox txtMaxRevolution;
-        private ToolStripMenuItem orderNameByAcessingToolStripMenuItem;
-        private ToolStripMenuItem orderNameByDescendingToolStripMenuItem;
         private ToolStripSeparator toolStripSeparatorShipFill;
         private ToolStripMenuItem fillMissingFieldsToolStripMenuItem;
-        private ErrorProvider errorProvider1;
         private System.Windows.Forms.Label label24;
         private System.Windows.Forms.TextBox txtFindText;
         private System.Windows.Forms.Button btnSearch;
-        private Label label68;
-        private TextBox txtEff_Mag_Factor;
-        private Button btnShift_Track;
         private System.Windows.Forms.Button btnFixedCells;
         private System.Windows.Forms.Label label73;
         private System.Windows.Forms.ToolTip toolTip2;
@@ -193,35 +101,9 @@ namespace EVRALIX.EE
         private System.Windows.Forms.TextBox txtMFEZ2;
         private System.Windows.Forms.TextBox txtMEZ;
         private System.Windows.Forms.GroupBox groupBox1;
-        private Label label4;
-        private Label label2;
-        private Label label3;
-        private Label label1;
-        private TextBox txtMeshWidth;
-        private TextBox txtNRE;
-        private TextBox txtMeshLength;
-        private TextBox txtNAE;
-        private Button btnImportShips;
-        private Label label29;
-        private Button btnDownload;
         private Button btnUpdateSelected;
         private Label lblDownloadStatus;
         private ProgressBar pbDownload;
-        private ComboBox cbxOnline;
-        private Label label64;
-        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
-        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
-        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;
-        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn4;
-        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn5;
-        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn6;
-        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn7;
-        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn8;
-        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn9;
-        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn10;
-        private TextBox txtTotalPoints;
-        private Label label32;
-        private TabPage tabPageTrack;
         private System.Windows.Forms.TextBox txtShipFindText;
         private System.Windows.Forms.Button btnShipSearch;
         private System.Windows.Forms.GroupBox grpSpecificTracks;
@@ -288,8 +170,6 @@ namespace EVRALIX.EE
         private Label lblPW_Mesh;
         private CheckBox chkDiablePW_Mesh;
         #region Members
-
-        private OverlayLayer m_polygons = new OverlayLayer();
 
         private string MongoDBURL = SystemHelpers.EncodeDecode.DecodeString("REPLACE_WITH_ENCODED_CONNECTION_STRING");
 
@@ -511,81 +391,6 @@ namespace EVRALIX.EE
             }
             txtTotalTracks.Text = total_tracks.ToString();
             txtTotalPoints.Text = trackPointTotal.ToString();
-        }
-
-        private void SetValues()
-        {
-
-            // Without a model the dialog keeps its designer defaults.
-            if (m_model == null)
-            {
-                return;
-            }
-
-            // A missing prop-wash module is created on demand, so the control data read below
-            // always exists. ActiveParameters runs only for a new module.
-            if (m_model.PropWash == null)
-            {
-                m_model.PropWash = new PropWashModule(m_model);
-                m_model.PropWash.ActiveParameters();
-            }
-
-            var model = m_model.PropWash;
-
-            // Work on copies of the model's ships.
-            m_ships = new List<ShipInfo>();
-            // The dialog edits these copies. model.Ships itself is not changed here.
-            foreach (var ship in model.Ships)
-            {
-                var copy = new ShipInfo(m_model);
-                copy.GetProperties(ship);
-                m_ships.Add(copy);
-            }
-
-            // Order the ships by name
-            m_ships = m_ships.OrderBy(s => s.ShipInfoData.name).ToList();
-
-            // With no indices passed, the first ship is selected when any exist.
-            BindShipList();
-
-            txtNAE.Text = model.ControlData.Mesh.NumAxialElems.ToString();
-            txtNRE.Text = model.ControlData.Mesh.NumRadialElems.ToString();
-            txtMeshLength.Text = model.ControlData.Mesh.Length.ToString();
-            txtMeshWidth.Text = model.ControlData.Mesh.Width.ToString();
-            txtMEZ.Text = model.ControlData.Parms.EffluxZoneMult.ToString();
-            txtMFEZ1.Text = model.ControlData.Parms.FlowEstZone1Mult.ToString();
-            txtMFEZ2.Text = model.ControlData.Parms.FlowEstZone2Mult.ToString();
-
-            txtTotalShips.Text = m_ships.Count.ToString();
-
-            int total_tracks = 0;
-            foreach (var item in m_ships)
-            {
-                total_tracks += item.Tracks.Count;
-            }
-            txtTotalTracks.Text = total_tracks.ToString();
-
-            DisplayTotalTracksAndPoints();
-
-            // Shown with three decimals, for example 0.5 as "0.500". Formatting and the later
-            // parsing both use the current culture.
-            txtEff_Mag_Factor.Text = model.ControlData.Parms.EffluxMagMult.ToString("f3");
-            chkDiablePW_Mesh.Checked = model.ControlData.Parms.DisablePwMesh;
-            // The snapshot button is enabled only while the prop-wash mesh is enabled.
-            btnCreateHFSnapshots.Enabled = !model.ControlData.Parms.DisablePwMesh;
-            txtFastFraction.Text = model.ControlData.Parms.FractionFast.ToString("f3");
-            txtFastMultiplier.Text = model.ControlData.Parms.FastMultiplier.ToString("f3");
-
-
-            //ship track filter values
-            cbxCriteria1.SelectedIndex = 0;
-            cbxCriteria2.SelectedIndex = 0;
-            cbxCriteria3.SelectedIndex = 0;
-
-            BindVesselType();
-
-            // The track info tab is taken out of the tab control, so it is not shown.
-            tabControl2.TabPages.Remove(tabPageTrackInfo);
         }
 
         private void GetValues()

@@ -213,42 +213,6 @@ namespace EVRALIX.EE
                 }
         }
 
-        private void btnExport_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                SaveFileDialog dlg2 = new SaveFileDialog();
-                dlg2.Title = "Export SEDFlume Labels";
-                dlg2.InitialDirectory = FolderSettings.GetWorkingFolder("");
-                dlg2.Filter = "Data Files|*.dat;*.txt|All Files (*.*)|*.*";
-
-                // Saves the core on screen so that its edited ID and coordinates are the ones
-                // exported.
-                cbxCore_SelectedIndexChanged(sender, e);
-
-                if (dlg2.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
-                {
-                    // The chosen folder becomes the working folder for later dialogs.
-                    FolderSettings.SetWorkingFolder(Path.GetDirectoryName(dlg2.FileName));
-                    try
-                    {
-                        using StreamWriter sw = new StreamWriter(dlg2.FileName);
-                        foreach (SedZLJCore core in this.m_Cores)
-                            sw.WriteLine("{0,12:F3} {1,11:F3} {2}", core.X, core.Y, core.ID);
-                    }
-                    catch (Exception ex)
-                    {
-                        // Write errors are reported here so they do not reach the outer general
-                        // error handler.
-                        CommonLib.ShowReadWriteFileError(dlg2.FileName, ex, true);
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-        }
         #endregion
      
         #region SEDFlume Initial Conditions
@@ -302,33 +266,7 @@ namespace EVRALIX.EE
 
         }
         #endregion
-
         #region DataGrid Events
-        private void dgvSed_KeyDown(object sender, KeyEventArgs e)
-        {
-            // After a paste or delete in the grid, class data is re-read and the dependent core
-            // and maximum tables are rebuilt from it.
-            Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, this.dgvSed, new DataTable());
-            GetDgvSed();
-            BindDgvCore0(m_core, m_SedClasses);
-            this.BindClassMax();
-        }
-        private void dgvSed1_KeyDown(object sender, KeyEventArgs e)
-        {
-            Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, this.dgvSed1, new DataTable());
-            GetDgvSed1();
-            this.BindDvgErosions();
-            BindDgvCore1(m_core);
-        }
-        private void dgvCore0_Scroll(object sender, ScrollEventArgs e)
-        {
-            Rectangle rtheader = dgvCore0.DisplayRectangle;
-
-            rtheader.Height = dgvCore0.ColumnHeadersHeight / 2;
-            for (int i = 0; i < m_NSXD; i++)
-                rtheader.Width = dgvCore0.Columns[i + 4].Width / 2;
-            dgvCore0.Invalidate(rtheader);
-        }
 
         private void dgvCore0_ColumnWidthChanged(object sender, DataGridViewColumnEventArgs e)
         {
@@ -341,26 +279,11 @@ namespace EVRALIX.EE
         }
 
 
-        private void dgvErosion_KeyDown(object sender, KeyEventArgs e)
-        {
-            Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, this.dgvErosion, new DataTable());
-            // Skipped during loading because the grid is still being filled.
-            if (isloading) return;
-            if (this.m_NSEDFLUME == 1) //sedFume
-                ErosionRates_QC(this.dgvErosion.CurrentCell.RowIndex, this.dgvErosion.CurrentCell.ColumnIndex, true);
-        }
-
         private void dgvCore0_KeyDown(object sender, KeyEventArgs e)
         {
             Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, this.dgvCore0, new DataTable());
         }
 
-        private void dgvCore1_KeyDown(object sender, KeyEventArgs e)
-        {
-            Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, this.dgvCore1, new DataTable());
-            GetCore(m_core,1);
-            this.BindDvgErosions();
-        }
         #endregion
 
         private void frmSEDZLJInput_Resize(object sender, EventArgs e)
@@ -373,11 +296,6 @@ namespace EVRALIX.EE
             grbCoreIC.Size = new System.Drawing.Size(tabSEDZLJ.Width - 33, tabSEDZLJ.Height - 50);
         }
 
-        private void txtNSXD_KeyDown(object sender, KeyEventArgs e)
-        {
-            if(e.KeyCode == Keys.Enter)
-                ChangeNSXD();
-        }
         void ChangeNSXD()
         {
             // Accepts 0 to 99 sediment classes. An unchanged count returns early, so no resize or
@@ -455,33 +373,6 @@ namespace EVRALIX.EE
 
         }
 
-        void ChangeNSED()
-        {
-            if (!DataValid.NumericTextValid(errSed, txtNSXD, "NSED is invalid.", null, -1, 0f, 99))
-                return;
-            int NSED = 0;
-            Int32.TryParse(txtNSXD.Text, out NSED);
-            if (NSED == this.m_NSED)
-                return;
-
-            this.m_NSED = NSED;
-
-            Common.SystemHelpers.ArrayResize.Resize1D<Single>(ref this.m_ClassMax, this.m_NSED + this.m_NSND);
-            SedimentModule.ResizeClasses(m_model, ref this.m_SedClasses, this.m_NSED, this.m_NSND, this.m_zlj.Bedload_Cutoff);
-            SedZLJModule.ResizeCores(ref this.m_Cores, this.m_INCORE, this.m_KB, this.m_NSXD, this.m_ITBM);
-
-            //resize grid
-            dgvSed.Rows.Clear();
-            int i = 1;
-            foreach (SedimentClass Class in this.m_SedClasses)
-                dgvSed.Rows.Add(new object[] { i++, Class.D50, Class.TCRE.ToString("F2"), Class.TCRSUS.ToString("F2"), Class.DWS, Class.WCLimit });
-            dgvSed.Columns[0].ReadOnly = true;
-            dgvSed.RowHeadersVisible = false;
-
-            this.BindDgvCore0(m_core, m_SedClasses);
-            this.BindClassMax();
-        }
-
         private void txtKB_KeyDown(object sender, KeyEventArgs e)
         {
             if (e == null || e.KeyCode != Keys.Enter)
@@ -489,94 +380,6 @@ namespace EVRALIX.EE
             ChangeKB();
         }
 
-        void ResizeKB(int k)
-        {
-            if (k != this.m_model.KB)
-            {
-                this.m_KB = k;
-                if (k != this.m_model.KB)
-                {
-                    // Cancel returns after m_KB has already been set. The model and module arrays
-                    // keep the old layer count.
-                    if (DialogService.Show("You have made a change in the number of sediment layers. Will need to reinitialize sediment bed!  Continue?", EE_Config.ApplicationName(),
-                          MessageBoxButtons.OKCancel) == System.Windows.Forms.DialogResult.Cancel)
-                        return;
-
-                    SedZLJModule.ResizeCores(ref this.m_Cores, this.m_INCORE, this.m_KB, this.m_NSXD, this.m_ITBM);
-                }
-                m_model.KB = this.m_KB;
-                this.m_zlj.KB = this.m_KB;
-
-                this.m_sed.ResizeArrays(this.m_model.Grid.LC, this.m_model.KB, this.m_model.NSED, this.m_model.NSND, this.m_model.SedZLJ.Bedload_Cutoff);
-
-                if (this.m_bed != null)
-                    this.m_bed.ResizeArrays(this.m_model.Grid.LC, this.m_model.KB, this.m_model.NSXD);
-
-                if (this.m_zlj != null)
-                    this.m_zlj.ResizeArray();
-            }
-        }
-        void ChangeKB()
-        {
-            if (!DataValid.NumericTextValid(errSed, txtKB, "KB is invalid.", null, -1, 0f, 99))
-                return;
-
-            int k = 0;
-
-            Int32.TryParse(txtKB.Text, out k);
-
-            if (k == this.m_KB)
-                return;
-
-            ResizeKB(k);
-
-            // Cores are resized to the new layer count here as well as inside ResizeKB.
-            SedZLJModule.ResizeCores(ref this.m_Cores, this.m_zlj.INCORE, k, this.m_NSXD, this.m_ITBM);
-            //reset initial values
-
-            if (k > this.m_KB && this.m_Cores != null)
-                foreach (SedZLJCore core in this.m_Cores)
-                {
-                    if (this.m_NSEDFLUME == 1)
-                    {
-                        this.ERate = new float[k, this.m_ITBM];
-                        // Existing measured rates are copied aligned to the end of the array, so
-                        // old layer i lands at the same distance from the last index. For example,
-                        // going from 2 to 4 layers, old [1] goes to new [3] and old [0] to new
-                        // [2].
-                        for (int i = 0; i < this.m_KB; i++)
-                            for (int j = 0; j < this.m_ITBM; j++)
-                                this.ERate[k - 1 - i, j] = core.ERate[this.m_KB - 1 - i, j];
-                        core.ERate = this.ERate;
-                    }
-                }
-            this.BindDvgErosions();
-
-
-            this.m_KB = k;
-
-            //update cores combobox
-            int index = (this.cbxCore.Items.Count > 0 && this.cbxCore.SelectedIndex >= 0) ? this.cbxCore.SelectedIndex : -1;
-            if (index >= 0 && index < this.m_Cores.Length)
-            {
-                k = index;
-                index = -1;
-                this.m_core = null;
-                // The combo box is rebound so it shows the resized core objects. isloading stops
-                // the rebind from saving the old selection over them.
-                this.isloading = true;
-                cbxCore.DataSource = null;
-                cbxCore.DataSource = this.m_Cores;
-                this.isloading = false;
-                index = k;
-                this.cbxCore.SelectedIndex = index;
-                // m_core is pointed at the new array element, so later reads write into the
-                // resized core.
-                this.m_core = this.m_Cores[index];
-                this.BindDgvCore0(m_core, m_SedClasses);
-                this.BindDgvCore1(m_core);
-            }
-        }
         //sediment-bed interaction function
         private void tbxSED203_KeyDown(object sender, KeyEventArgs e)
         {
@@ -614,41 +417,6 @@ namespace EVRALIX.EE
             }
         }
 
-        //core--list
-        private void txtnSedCore_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e == null || e.KeyCode == Keys.Enter)
-            {
-                int sedcore = this.cbxCore.SelectedIndex;
-                // An invalid or empty entry parses to 0 cores and disables the combo box.
-                Int32.TryParse(txtnSedCore.Text, out this.m_INCORE);
-                cbxCore.Enabled = (this.m_INCORE > 0);
-                SedZLJModule.ResizeCores(ref this.m_Cores, this.m_INCORE, this.m_KB, this.m_NSXD, this.m_ITBM);
-                if (this.m_Cores == null)
-                    return;
-
-
-                this.isloading = true;
-                cbxCore.DataSource = null;
-                this.isloading = false;
-                cbxCore.DataSource = this.m_Cores.ToList();
-                // With cores present and nothing selected, the first core is selected.
-                if (this.m_INCORE > 0 && sedcore < 0) sedcore = 0;
-                if (sedcore >= 0 && sedcore < this.m_Cores.Length)
-                    this.cbxCore.SelectedIndex = sedcore;
-
-                // A minimum of 0 when there are no cores keeps Minimum no greater than Maximum,
-                // which NumericUpDown requires.
-                this.nudCoreIdx.Minimum = this.m_Cores.Length == 0 ? 0 : 1;
-                this.nudCoreIdx.Maximum = this.m_Cores.Length;
-                if (sedcore + 1 <= this.nudCoreIdx.Maximum)
-                    this.nudCoreIdx.Value = sedcore + 1;
-                this.tbxCoreCnt.Text = this.m_Cores.Length.ToString();
-
-                BindDvgErosions();
-            }
-        }
-
         //Initial Shear Stress Categories
         private void tbxSED204_KeyDown(object sender, KeyEventArgs e)
         {
@@ -682,46 +450,6 @@ namespace EVRALIX.EE
                     this.BindDgvCore1(m_core);
                 }
             }
-        }
-        bool ErosionRates_QC(int i, int j, bool isMsg)
-        {
-            // Only columns from 2 on are checked. A negative row index comes from header painting.
-            if (j < 2 || i < 0)
-                return true;
-            float cv, rv, lv, av, bv;
-            string msg = "";
-            Single.TryParse(dgvErosion.Rows[i].Cells[j].Value.ToString(), out cv);
-            // Neighbours default to the cell's own value, so cells at the grid edges pass against
-            // missing neighbours.
-            lv = av = bv = rv = cv;
-            if (j >= 1) Single.TryParse(dgvErosion.Rows[i].Cells[j - 1].Value.ToString(), out lv);
-            if (j < dgvErosion.ColumnCount - 1) Single.TryParse(dgvErosion.Rows[i].Cells[j + 1].Value.ToString(), out rv);
-            if (i >= 1) Single.TryParse(dgvErosion.Rows[i - 1].Cells[j].Value.ToString(), out av);
-            if (i < dgvErosion.RowCount - 1) Single.TryParse(dgvErosion.Rows[i + 1].Cells[j].Value.ToString(), out bv);
-
-            DataGridViewCellStyle myStyle = dgvErosion.Rows[i].Cells[j].Style;
-            // Zero or negative rates are marked yellow without a message.
-            if (cv <= 0.0)
-            {
-                myStyle.BackColor = System.Drawing.Color.Yellow;
-                dgvErosion.Rows[i].Cells[j].Style = myStyle;
-                return false;
-            }
-            // A rate passes when it is at least its left neighbour and at most its right one, and
-            // at least the cell below and at most the cell above.
-            if (cv >= lv && cv <= rv && cv >= bv && cv <= av)
-            {
-                myStyle.BackColor = System.Drawing.Color.White;
-                dgvErosion.Rows[i].Cells[j].Style = myStyle;
-                return true;
-            }
-            myStyle.BackColor = System.Drawing.Color.Yellow;
-            dgvErosion.Rows[i].Cells[j].Style = myStyle;
-            msg = "Erosion Rates do not increase for each higher shear category Or Erosion Rates do not decrease for each higher grainsize.";
-
-            if (isMsg)
-                DialogService.Show(msg);
-            return false;
         }
         private void cbxCore_KeyDown(object sender, KeyEventArgs e)
         {
@@ -773,21 +501,6 @@ namespace EVRALIX.EE
                 this.cbxCore.SelectedIndex = (int)(this.nudCoreIdx.Value) - 1;
         }
 
-        private void dgvErosion_CellLeave(object sender, DataGridViewCellEventArgs e)
-        {
-            if (this.m_NSEDFLUME == 1) //sedFume
-                ErosionRates_QC(e.RowIndex, e.ColumnIndex, false);
-            
-        } 
-
-        /// <summary>
-        /// Running the check while painting keeps cell colours current without showing messages.
-        /// </summary>
-        private void dgvErosion_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
-        {
-            if (this.m_NSEDFLUME == 1) //sedFume
-                ErosionRates_QC(e.RowIndex, e.ColumnIndex, false);
-        }
         #region BedArmoring
         private void chkBedMap_CheckedChanged(object sender, EventArgs e)
         {

@@ -600,14 +600,6 @@ namespace EVRALIX.EE
         }
 
 
-        private void dvgErosion_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
-        {
-            if (e.RowIndex == 0)
-            {
-                //Dont overide for the constant rates
-                return;
-            }
-        }
         private void dvgErosion_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
             // Header cells are drawn into their lower half only. A 40-pixel header draws from 20

@@ -10,50 +10,7 @@ namespace EVRALIX.EE
 
 	public partial class frmSEDZLJInput : Common.frmBase
 	{
-		/// <summary>
-		/// The interpolation form works on a copy, so cancelling it leaves the map values as they
-		/// were. Either way, the result is snapped to 0 or 1 below.
-		/// </summary>
-		private void cmdBedMap_Click(object sender, System.EventArgs e)
-		{
-			var cellCount = m_model.Grid.Cells.Count;
 
-			var bedMap = new float[m_bed.BedMap.Length];
-			Array.Copy(m_bed.BedMap, bedMap, m_bed.BedMap.Length);
-
-			frmInterp2D frm = new frmInterp2D(m_model.Grid, bedMap);
-			frm.Text = $"{EFDC.Constants.InterpolationFormTitle}: {"BedMap - Hard Bottom Mapping"}";
-
-			Common.Utilities.SetControlCenter(this, frm);
-
-			if (frm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
-			{
-				bedMap = frm.Results;
-			}
-
-			for (int l = 0; l < m_model.Grid.LC; l++)
-			{
-				// Interpolated values fall between 0 and 1. Values under 0.5 become 0 and the rest
-				// become 1, so 0.4 becomes 0 and 0.5 becomes 1.
-				if (bedMap[l] < 0.5)
-					m_bed.BedMap[l] = 0;
-				else 
-					m_bed.BedMap[l] = 1;
-			}
-		}
-
-		/// <summary>
-		/// In table mode, the first erosion row mirrors the shear values taken from the core grid.
-		/// </summary>
-		private void dgvCore1_CellValueChanged(object sender, System.Windows.Forms.DataGridViewCellEventArgs e)
-		{
-			if (m_NSEDFLUME == 1)
-			{
-				var temp = GetCoreTau();
-				for (int i = 0; i < m_ITBM; i++)
-					dgvErosion.Rows[0].Cells[i + 1].Value = temp[i];
-			}
-		}
 		/// <summary>
 		/// Typing runs the same handler as a key press. Passing null for the key arguments means
 		/// that handler must tolerate a null argument.
@@ -73,17 +30,6 @@ namespace EVRALIX.EE
 			txtKB_KeyDown(sender, null);
 		}
 		#region Private Functions
-
-		/// <summary>
-		/// The order matters: the size classes are read first, so the erosion and core grids rebind
-		/// with the new values.
-		/// </summary>
-		private void dgvSed1_CellValueChanged(object sender, System.Windows.Forms.DataGridViewCellEventArgs e)
-		{
-			GetDgvSed1();
-			BindDvgErosions();
-			BindDgvCore1(m_core);
-		}
 
 		/// <summary>
 		/// The sediment classes are read before the core grid and class limits are rebuilt from
@@ -300,18 +246,6 @@ namespace EVRALIX.EE
 		}
 
 
-		/// <summary>
-		/// m_NSEDFLUME selects the erosion-rate form: 1 is a table by shear, and 2 or 3 are
-		/// equations. The shear-count box applies only to the table form.
-		/// </summary>
-		private void rbnERateTable_Click(object sender, System.EventArgs e)
-		{
-			m_NSEDFLUME = 1;
-			SetGrids();
-			lblShearCats.Visible = true;
-			tbxShearCats.Visible = true;
-			btnAssignIC.Enabled = rbnERateEq3.Checked;
-		}
 		private void rbnERateEq2_Click(object sender, System.EventArgs e)
 		{
 			m_NSEDFLUME = 2;
@@ -327,84 +261,6 @@ namespace EVRALIX.EE
 			lblShearCats.Visible = false;
 			tbxShearCats.Visible = false;
 			btnAssignIC.Enabled = rbnERateEq3.Checked;
-		}
-		/// <summary>
-		/// Equation columns need m_bed. Without it, the table form is shown even when an equation
-		/// type is selected.
-		/// </summary>
-		private void BindDvgErosions()
-		{
-			if (m_bed != null && m_NSEDFLUME > 1)
-				BindDvgErosionEq();
-			else
-				BindDvgErosionTab();
-		}
-		/// <summary>
-		/// Shear columns take their labels from the first core's Tau values when cores are defined,
-		/// otherwise from i*100. Only as many columns as that core has Tau values are created.
-		/// </summary>
-		private void BindDvgErosionTab()
-		{
-			System.Data.DataTable dt = new System.Data.DataTable("dvgErosion");
-			dt.Columns.Add("Size (μm)");
-			for (int i = 0; i < m_ITBM; i++)
-			{
-				if (i < m_Cores[0].Tau.Length)
-				{
-					if (m_INCORE > 0)
-						dt.Columns.Add("Shear_" + (i + 1) + ":\n" + m_Cores[0].Tau[i] + " (dynes/cm²)");
-					else
-						dt.Columns.Add("Shear_" + (i + 1) + ":\n" + (i * 100) + " (dynes/cm²)");
-				}
-			}
-
-			System.Data.DataRow nr = null;
-			for (int i = 0; i < m_NSICM; i++)
-			{
-				nr = dt.NewRow();
-				dt.Rows.Add(nr);
-			}
-
-			for (int i = 0; i < m_NSICM; i++)
-			{
-				dt.Rows[i][0] = SCND[i];
-				for (int j = 0; j < m_ITBM; j++)
-					if (j + 1 < dt.Columns.Count)
-						dt.Rows[i][j + 1] = ERATEND[j, i];
-			}
-
-			dgvErosion.AutoGenerateColumns = true;
-			dgvErosion.DataSource = dt;
-			if (dgvErosion.Columns.Count > 0)
-            {
-				dgvErosion.Columns[0].Width = 70;
-				dgvErosion.Columns[0].ReadOnly = true;
-			}
-			dgvErosion.RowHeadersVisible = false;
-			foreach (System.Windows.Forms.DataGridViewColumn col in dgvErosion.Columns)
-			{
-				col.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
-			}
-		}
-
-		private void btnAssignIC_Click(object sender, System.EventArgs e)
-		{
-			GetValues();
-			frmIC_SedBed frm = new frmIC_SedBed(m_model, m_KB, m_NSED, m_NSND, m_ClassMax);
-
-			Common.Utilities.SetControlCenter(this, frm);
-			frm.ShowDialog();
-		}
-
-		/// <summary>
-		/// Changing the shear count resizes the core arrays and ERate to match. Text that does not
-		/// parse sets the count to 0.
-		/// </summary>
-		private void tbxShearCats_TextChanged(object sender, System.EventArgs e)
-		{
-			Int32.TryParse(tbxShearCats.Text, out m_ITBM);
-			EFDC.SedZLJModule.ResizeCores(ref m_Cores, m_INCORE, m_KB, m_NSXD, m_ITBM);
-			EVRALIX.Common.SystemHelpers.ArrayResize.Resize2D<float>(ref ERate, m_KB, m_ITBM);
 		}
 
 		private void rbnERateEq3_CheckedChanged(object sender, System.EventArgs e)
@@ -436,67 +292,12 @@ namespace EVRALIX.EE
 			hlpevent.Handled = true;
 		}
 
-		private void cbxBank_SelectedIndexChanged(object sender, System.EventArgs e)
-		{
-			if (cbxBank.Focused)
-			{
-				switch(cbxBank.SelectedIndex)
-                {
-					case 0:
-						break;
-					case 1:
-						break;
-					case 2:
-						break;
-				}
-			}
-
-		}
-
 		private void dgvCore0_CellFormatting(object sender, System.Windows.Forms.DataGridViewCellFormattingEventArgs e)
 		{
 		}
 
 		private void SetZLJBed()
         {
-		}
-		/// <summary>
-		/// Each row's three columns come from ActDep[0..2], one array per parameter, indexed by
-		/// size class.
-		/// </summary>
-		private void BindDvgErosionEq()
-		{
-			System.Data.DataTable dt = new System.Data.DataTable("dvgErosion");
-			dt.Columns.Add("Size (μm)");
-			dt.Columns.Add("Erosion Multiplier (A)");
-			dt.Columns.Add("Erosion Exponent (n)");
-			dt.Columns.Add("Maximum Erosion Rate (cm/s)");
-
-			System.Data.DataRow nr = null;
-			for (int i = 0; i < m_NSICM; i++)
-			{
-				nr = dt.NewRow();
-				nr[0] = "Layer " + (i + 1);
-				dt.Rows.Add(nr);
-			}
-
-			for (int i = 0; i < m_NSICM; i++)
-			{
-				dt.Rows[i][0] = SCND[i];
-				dt.Rows[i][1] = ActDep[0][i];
-				dt.Rows[i][2] = ActDep[1][i];
-				dt.Rows[i][3] = ActDep[2][i];
-			}
-
-			dgvErosion.AutoGenerateColumns = true;
-			dgvErosion.DataSource = dt;
-			dgvErosion.Columns[0].Width = 70;
-			dgvErosion.Columns[0].ReadOnly = true;
-			dgvErosion.RowHeadersVisible = false;
-			foreach (System.Windows.Forms.DataGridViewColumn col in dgvErosion.Columns)
-			{
-				col.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
-			}
 		}
 
 		private void cbxFldERate_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -509,10 +310,6 @@ namespace EVRALIX.EE
 			btnFldERate.Enabled = m_model.TopoFlag > 0;
 		}
 
-		private void btnFldERate_Click(object sender, System.EventArgs e)
-		{
-			EditField(ref m_model.SedZLJ_ERate, ref m_model.SedZLJ_ERateFlag, EFDC.Fields.FieldDataType.Erosion);
-		}
 		/// <summary>
 		/// A field is created on first edit when none exists. The field and its file flag are
 		/// written back only when the dialog returns OK.
@@ -537,11 +334,5 @@ namespace EVRALIX.EE
 
         }
 
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && components != null)
-				components.Dispose();
-			base.Dispose(disposing);
-		}
     }
 }

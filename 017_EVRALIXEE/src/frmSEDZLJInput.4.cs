@@ -392,46 +392,6 @@ namespace EVRALIX.EE
             BindDgvCore1(core);
         }
 
-        private void cbxCore_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            if (isloading) {
-                return;
-            }
-            // The prior flag is kept so that isloading can be restored after the numeric box is
-            // updated from code.
-            var loading = isloading;
-
-            if (cbxCore.SelectedIndex < 0 || icore < 0) {
-                return;
-            }
-
-            if (cbxCore.Items.Count < 1) {
-                return;
-            }
-
-            // Save the current core
-            if (m_core != null) {
-                // The edits of the outgoing core must be saved before icore and m_core change.
-                // Otherwise they would be lost.
-                GetCore(m_core, 0);
-                BindDvgErosions();
-            }
-            icore = cbxCore.SelectedIndex;
-            isloading = true;
-            // The numeric box is only set when icore + 1 is below its Maximum.
-            if ((decimal)(icore + 1) < nudCoreIdx.Maximum) {
-                nudCoreIdx.Value = icore + 1;
-            }
-            isloading = loading;
-
-            // Select Core
-            if (m_Cores == null || icore >= m_Cores.Count) {
-                return;
-            }
-            m_core = m_Cores[icore];
-            SetCore(m_core);
-        }
-
         private void btnExport_Click(object sender, EventArgs e)
         {
             try {
@@ -460,50 +420,6 @@ namespace EVRALIX.EE
                     }
                 }
 
-            } catch (Exception ex) {
-                DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-        }
-
-        private void chkVarBed_CheckedChanged(object sender, EventArgs e)
-        {
-            grbCoreIC.Visible = chkVarBed.Checked;
-        }
-
-        private void rbnCoreIC1_CheckedChanged(object sender, EventArgs e)
-        {
-            bool vis = false;
-
-            // The file box and browse button show only when rbnCoreIC1 is not checked.
-            if (rbnCoreIC1.Checked) {
-                vis = false;
-            } else {
-                vis = true;
-            }
-            lblCore0.Visible = vis;
-            lblCore1.Visible = vis;
-            tbxDSM.Visible = vis;
-            btnBrowse.Visible = vis;
-        }
-
-        private void btnBrowse_Click(object sender, EventArgs e)
-        {
-            try {
-                var ofd = new OpenFileDialog {
-                    Filter = @"Polygon ID File (*.P2d)|*.p2d|All Files (*.*)|*.*",
-                    Title = @"Assigning SEDZLJ Core Numbers",
-                    InitialDirectory = FolderSettings.GetWorkingFolder(),
-                };
-                ofd.ShowDialog(this);
-                // Apply is disabled first, so a cancelled dialog (empty FileName) leaves it
-                // disabled.
-                btnApply.Enabled = false;
-                if (ofd.FileName != "") {
-                    tbxDSM.Text = ofd.FileName;
-                    // Apply needs both an existing file and the rbnCoreIC2 option.
-                    btnApply.Enabled = File.Exists(ofd.FileName) && rbnCoreIC2.Checked;
-                    Cursor = Cursors.Default;
-                }
             } catch (Exception ex) {
                 DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -548,19 +464,6 @@ namespace EVRALIX.EE
             dgvCore0.Invalidate(rect);
         }
 
-        /// <summary>
-        /// Forces dgvCore0 to be redrawn to match new column widths.
-        /// </summary>
-        private void dgvCore0_ColumnWidthChanged(object sender, DataGridViewColumnEventArgs e)
-        {
-            var rect = dgvCore0.DisplayRectangle;
-            rect.Height = dgvCore0.ColumnHeadersHeight / 2;
-            for (int k = 0; k < m_NSXD; k++) {
-                rect.Width += dgvCore0.Columns[k + 4].Width / 2;
-            }
-            dgvCore0.Invalidate(rect);
-        }
-
         private void dgvErosion_KeyDown(object sender, KeyEventArgs e)
         {
             var reset = new DataTable();
@@ -578,12 +481,6 @@ namespace EVRALIX.EE
             }
         }
 
-        private void dgvCore0_KeyDown(object sender, KeyEventArgs e)
-        {
-            var reset = new DataTable();
-            DataGrid.dgvData_KeyDown(sender, e, dgvCore0, reset);
-        }
-
         private void dgvCore1_KeyDown(object sender, KeyEventArgs e)
         {
             var reset = new DataTable();
@@ -594,103 +491,12 @@ namespace EVRALIX.EE
             BindDvgErosions();
         }
 
-        private void frmSEDZLJInput_Resize(object sender, EventArgs e)
-        {
-            grbSedbedErosion.Size = new Size(grbSedBed.Width - 237, grbSedBed.Height - 51);
-            dgvSed1.Size = new Size(grbSedbedErosion.Width - 20, grbSedbedErosion.Height - 53);
-            grbSedCoreDef.Size = new Size(tabSEDZLJ.Width - 14, tabSEDZLJ.Height - 62);
-            grbCoreIC.Size = new Size(tabSEDZLJ.Width - 33, tabSEDZLJ.Height - 50);
-        }
-
         private void txtNSXD_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode != Keys.Enter) {
                 return;
             }
             ChangeNSXD();
-        }
-
-        private void ChangeNSXD()
-        {
-            if (!DataValid.NumericTextValid(errSed, txtNSXD, $"the number of sediments is invalid.", null, -1, 0, 99)) {
-                return;
-            }
-
-            int.TryParse(txtNSXD.Text, out int nsxd);
-            if (nsxd == m_NSED) {
-                return;
-            }
-            // If nsxd differs from m_NSED but equals the model's NSED, nothing below runs.
-            if (nsxd != m_model.NSED) {
-                if (DialogService.Show("You have made a change in the number of sediments. " +
-                    "This will require EE to resize sediment boundary conditions and " +
-                    "reset initial conditions!  Continue?",
-                    EE_Config.ApplicationName(),
-                    MessageBoxButtons.YesNo) == DialogResult.No) {
-                    return;
-                }
-
-                // Sediment data is reloaded from files before resizing when IHTSTRT is above 0.
-                if (m_zlj.IHTSTRT > 0) {
-                    m_model.SedimentModule.ReadFromFiles(m_model, m_model.WorkPath);
-                }
-
-                m_NSED = nsxd;
-                // The sand count is zeroed, so the class total equals NSED.
-                m_NSND = 0;
-                ArrayResize.Resize1D<float>(ref m_ClassMax, m_NSXD);
-
-                // Resize Core Data
-                SedZLJModule.ResizeDataCores(m_Cores, m_INCORE, m_KB, m_NSXD, m_ITBM);
-
-                // Sediment dimensions.
-                m_model.NSED = m_NSED;
-                m_model.NSND = m_NSND;
-                // The model dimensions are set here because the resize calls below read m_model.KB
-                // and NSND.
-                m_model.KB = m_KB;
-
-                m_sed.ResizeArrays((int)m_model.Grid.LC, m_model.KB, m_NSED, m_model.NSND, m_model.SedimentModule.SedZLJ.ControlData.Bedload.SizeCutoff);
-                m_model.NSED2 = m_NSED;
-
-                if (m_bed != null) {
-                    m_bed.ResizeArrays((int)m_model.Grid.LC, m_model.KB, m_model.NSXD);
-                }
-
-                if (m_zlj != null) {
-                    m_zlj.ResizeArray();
-                }
-
-                // Action to resize the toxics arrays after changing the sediment solver
-                // NSED2 should be the sum of sands and cohesives, uses NSED2 for maneuvering between solvers
-                // Callback to Model.cs
-                m_model.ResizeModuleArrays(m_model.TracerModule.ClassCount, m_model.NSED, m_model.NSND, m_model.ChemFate.ClassCount, m_model.WQModule.NWQV);
-
-                // Resize the sediment classes
-                SedZLJModule.ResizeClasses(m_model, m_SedClasses, m_NSED+m_NSND, m_zlj.ControlData.Bedload.SizeCutoff);
-                dgvSed.Rows.Clear();
-                int row = 1;
-                foreach (var item in m_SedClasses) {
-                    dgvSed.Rows.Add(new object[] {
-                        row++,
-                        item.EffectiveDiameter.ToString("g7"),
-                        item.Shears.TauCritical.ToString("F2"),
-                        item.Shears.TauCriticalResusp.ToString("F2"),
-                        item.SettlingSpeed.ToString("g7"),
-                        item.WCLimit.ToString("g7")
-                    });
-                }
-                dgvSed.Columns[0].ReadOnly = true;
-                dgvSed.RowHeadersVisible = false;
-                BindDgvCore0(m_core, m_SedClasses.ClassList);
-                BindClassMax();
-
-                // Set the sediment initial conditons to a cold start
-                m_model.JsonInputData.RunControl.RestartOptions.Read = false;
-                m_model.JsonInputData.RunControl.RestartOptions.BathyOverwrite = false;
-                m_model.JsonInputData.RunControl.RestartOptions.Continuation = false;
-                m_model.SedimentModule.SedZLJ.IHTSTRT = 0;
-            }
         }
 
         private void ChangeNSED()
@@ -733,12 +539,5 @@ namespace EVRALIX.EE
             BindClassMax();
         }
 
-        private void txtKB_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e?.KeyCode != Keys.Enter) {
-                return;
-            }
-            ChangeKB();
-        }
     }
 }

@@ -9,11 +9,5 @@ using EVRALIX.Common;
 
 namespace EVRALIX.EE {
     public partial class frmSEDZLJInput : frmBase {
-        /// <summary>
-        /// CheckedChanged fires both when this button becomes checked and when it is cleared.
-        /// </summary>
-        private void rbnERateTable_CheckedChanged_1(object sender, EventArgs e)
-        {
-        }
     }
 }

@@ -22,179 +22,14 @@ namespace EVRALIX.EE
 	/// </summary>
 	public partial class frmSEDZLJInput : EVRALIX.EE.frmBase
 	{
-		protected Form m_parent;
-		private Model m_model;
-		private int m_KB;
-		private int m_NSED;
-		private int m_NSND;
-		private SedimentModule m_sed;
-		private SedimentBed m_bed;
-		private SedZLJModule m_zlj;
 
-		private SedzljCore m_core;
 		private IList<SedzljCore> m_Cores;
 		private EntityRepository<SedZLJClass> m_SedClasses;
 
 
-		int[] LCORENO;
-		int m_ITBM;
-		int m_NSICM;
-		int m_INCORE;
-		int icore;
-		bool isloading;
-		float[,] ERate;
-		int m_NSEDFLUME;
-		float[] m_ClassMax;
 
-		private IContainer components = null;
-		private GroupBox groupBox1;
-		private TabControl tabSEDZLJ;
-		private TabPage tabPageGeneral;
-		private TabPage tabPageSediment_Bed;
-		private Button btnCancel;
-		private Button btnOK;
-		private Label label2;
-		private TextBox txtKB;
-		private TextBox txtNSXD;
-		private Label label4;
-		private TabPage tabPageSedProperties;
-		private TabPage tabPageErosionRates;
-		private TabPage tabPageCoreDefinitions;
-		private TabPage tabPageCoreAssignment;
-		private TabPage tabPageWaveOptions;
-		private GroupBox groupBox2;
-		private CheckBox chkIMORPH;
-		private CheckBox chkAD;
-		private CheckBox chkBedSlope;
-		private TextBox txtStartSedTran;
-		private Label label5;
-		private TextBox txtDepWCLimit;
-		private Label label6;
-		private GroupBox groupBox4;
-		private TextBox txtMinHPUpdate;
-		private Label label8;
-		private GroupBox grbSedbedErosion;
-		private DataGridView dgvSed1;
-		private TextBox tbxShearCats;
-		private Label lblShearCats;
-		private GroupBox groupBox8;
-		private CheckBox chkBedload;
-		private TextBox txtSED214;
-		private Label label17;
-		private GroupBox groupBox11;
-		private Button btnSedParams1;
-		private Button btnSedParams0;
-		private GroupBox grbCoreIC;
-		private RadioButton rbnCoreIC1;
-		private RadioButton rbnCoreIC2;
-		private TextBox tbxDSM;
-		private Label label59;
-		private Label label61;
-		private Label label25;
-		private StatusStrip statusStrip1;
-		private ToolStripStatusLabel tsslStatusLabel;
-		private ToolStripStatusLabel tsslStatus;
-		private ToolStripStatusLabel tsslDescription;
-		private ToolStripProgressBar toolStripProgressBar1;
-		private ErrorProvider errSed;
-		private CheckBox chkHotstart;
-		private CheckBox chkActivate;
-		private TextBox txtSedStep;
-		private Label label3;
-		private GroupBox grbSedBed;
-		private GroupBox groupBox5;
-		private ComboBox cbxBank;
-		private Label label11;
-		private TextBox txtBanknPair;
-		private Label label9;
-		private CheckBox chkBLBCs;
-		private TextBox tbxSED203;
-		private Label label12;
-		private TextBox txtLayerActive;
-		private Label label7;
 		private TextBox txtMaxLayerThickness;
 		private Label lblMaxLayerThickness;
-		private Panel panel2;
-		private Panel panel1;
-		private GroupBox groupBox6;
-		private DataGridView dgvErosion;
-		private TabPage tabPageMiscellaneous;
-		private Panel panel4;
-		private GroupBox grbSedCoreDef;
-		private Panel panel6;
-		private TextBox txtNorthing;
-		private Button btnExport;
-		private Label label18;
-		private Label label19;
-		private TextBox txtEasting;
-		private Panel panel5;
-		private ComboBox cbxCore;
-		private TextBox txtCore_BedDensity;
-		private TextBox txtCore_WCDensity;
-		private Label label15;
-		private Label label14;
-		private Panel panel3;
-		private TextBox txtnSedCore;
-		private Label label16;
-		private CheckBox chkVarBed;
-		private TextBox txtDefaultCore;
-		private Button btnBrowse;
-		private Label lblCore1;
-		private Label lblCore0;
-		private Label label21;
-		private CheckBox chkDebug;
-		private Button btnApply;
-		private CheckBox chkEQ;
-		private CheckBox chkToxics;
-		private ComboBox cbxWave;
-		private GroupBox groupBox13;
-		private TextBox txtTauConst;
-		private Label label10;
-		private CheckBox chkTauConst;
-		private GroupBox groupBox12;
-		private TextBox txtSkinFiction;
-		private Label label1;
-		private CheckBox chkSkinFiction;
-		private DataGridViewTextBoxColumn dataGridViewTextBoxColumn6;
-		private DataGridViewTextBoxColumn dataGridViewTextBoxColumn7;
-		private DataGridViewTextBoxColumn dataGridViewTextBoxColumn8;
-		private GroupBox groupBox10;
-		private DataGridView dgvSed;
-		private GroupBox grbBedProperties;
-		private DataGridView dgvCore0;
-		private GroupBox grbSedFlume;
-		private DataGridView dgvCore1;
-		private SplitContainer splitContainer1;
-		private TextBox tbxCoreCnt;
-		private Label label20;
-		private NumericUpDown nudCoreIdx;
-		private GroupBox groupBox3;
-		private Button btnFldERate;
-		private ComboBox cbxFldERate;
-		private Label label22;
-		private GroupBox groupBox9;
-		private Button btnBedMap;
-		private CheckBox chkBedMap;
-		private GroupBox grbErateOpt;
-		private RadioButton rbnERateEq3;
-		private RadioButton rbnERateEq2;
-		private RadioButton rbnERateTable;
-		private Button btnAssignIC;
-		private Label label13;
-		private GroupBox groupBox7;
-		private ToolTip toolTipSedZLJ;
-		private TextBox txtMaxThickness;
-		private Label label23;
-		private DataGridViewTextBoxColumn colClass;
-		private DataGridViewTextBoxColumn colSize;
-		private DataGridViewTextBoxColumn colErosion;
-		private DataGridView gridSizes;
-		private DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
-		private DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
-		private DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;
-		private DataGridViewTextBoxColumn dataGridViewTextBoxColumn4;
-		private DataGridViewTextBoxColumn dataGridViewTextBoxColumn5;
-		private DataGridViewTextBoxColumn colThreshold;
 
 		public int m_NSXD
 		{
@@ -221,35 +56,6 @@ namespace EVRALIX.EE
 		private IList<SedzljCore> GetCores(IList<SedzljCore> cores)
 		{
 			return cores == null ? new ObservableList<SedzljCore>() : cores;
-		}
-
-		/// <summary>
-		/// Needs m_sed to be set first, or m_sed.Classes throws. SetControls assigns it before
-		/// calling here.
-		/// </summary>
-		public void SetValues_SEDZLJ(SedZLJModule sedzlj)
-		{
-			this.m_Cores = GetCores(sedzlj.ControlData?.Cores);
-			this.LCORENO = sedzlj.LCORENO.DeepClone();
-
-			// Builds a fresh repository of new class objects so edits in the dialog do not touch
-			// the model's classes. Only the properties below are carried over.
-			m_SedClasses = new EntityRepository<SedZLJClass>();
-			int id = 0;
-			foreach (SedZLJClass sedCls1 in m_sed.Classes)
-			{
-				// Ids run from 0 in the same order as m_sed.Classes, so an id is the class's
-				// position there.
-				SedZLJClass sedCls2 = new SedZLJClass(id);
-				sedCls2.EffectiveDiameter = sedCls1.EffectiveDiameter;
-				sedCls2.Shears.TauCritical = sedCls1.Shears.TauCritical;
-				sedCls2.Shears.TauCriticalResusp = sedCls1.Shears.TauCriticalResusp;
-				sedCls2.SettlingSpeed = sedCls1.SettlingSpeed;
-				sedCls2.WCLimit = sedCls1.WCLimit;
-				sedCls2.Name = sedCls1.Name;
-				m_SedClasses.Add(sedCls2);
-				id++;
-			}
 		}
 
 		/// <summary>

@@ -36,37 +36,6 @@ namespace EVRALIX.EE
             }
         }
 
-        private void grdSed0_CellStateChanged(object sender, DataGridViewCellStateChangedEventArgs e)
-        {
-            if (e.Cell == null
-                || e.StateChanged != DataGridViewElementStates.Selected)
-            {
-                return;
-            }
-
-            // The label column never keeps a selection, so selected cells are always data cells.
-            if (e.Cell.ColumnIndex == 0)
-            {
-                e.Cell.Selected = false;
-            }
-        }
-
-        private bool ValidateNonCohesive()
-        {
-            int tabIndex = 2;
-
-            // The first invalid cell stops the check and reports it on tab 2.
-            for (int i = 0; i < 14; i++)
-            {
-                for (int j = 0; j < m_NSND; j++)
-                {
-                    if (!DataValid.CellValid(gridSed1.Rows[i].Cells[j + 1], "Invalid numeric", tabSed, tabIndex)) { return false; }
-                }
-            }
-
-            return true;
-        }
-
         private void SetControls_NonCohSusp()
         {
             // set settling option
@@ -182,112 +151,6 @@ namespace EVRALIX.EE
             gridSed1.Columns.Cast<DataGridViewColumn>().ToList().ForEach(f => { f.SortMode = DataGridViewColumnSortMode.NotSortable; });
         }
 
-        private void gridSed1_KeyDown(object sender, KeyEventArgs e)
-        {
-            // help
-            if (e.KeyCode == Keys.F1 && this.gridSed1.SelectedCells.Count > 0)
-            {
-                gridSed0_F1();
-            }
-            else
-            {
-                EVRALIX.Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, this.gridSed1, null);
-            }
-        }
-
-        private void gridSed0_F1()
-        {
-            string s = "";
-            // Help is chosen by the row of the first selected cell. Rows without a case leave s
-            // empty, so no dialog appears.
-            switch (gridSed1.SelectedCells[0].RowIndex)
-            {
-                case 6:
-                    s += "Critical Shear Stress [TAUR] (m/s)²\n\n";
-                    s += "  Units:  (m/s)²,  This is computed from shear stess by\n";
-                    s += "                   normalizing shear stress by water density,\n\n";
-                    s += "                   (1 N/m²) / (1000 kg/m³) = 0.001 m²/s²\n";
-                    s += "                   (1 dyne/cm²) / (1000 kg/m³) = 0.0001 m²/s²\n\n";
-                    s += "  Note: If TAUR < 0, then TAUR is internally\n";
-                    s += "           computed using van Rijn's formulas.";
-                    break;
-                case 7:
-                    s += "Critical Shields Parameter [TCSHIELDS]\n\n";
-                    s += "  Note: If TAUR < 0, then TCSHIELDS is internally\n";
-                    s += "            computed using van Rijn's formulas";
-                    break;
-                case 8:
-                    s += "Garcia & Parker Resuspension Options:\n";
-                    s += "1 - Implement suspended load only when Shields exceeds TAUC for Each Class's Grainsize\n";
-                    s += "2 - Implement suspended load only when Shields exceeds TAUC for cell's d50\n";
-                    s += "3 - Implement suspended load only when Shields exceeds TAUC For Nonuniform Beds\n";
-                    break;
-                case 9:
-                    s += "Engelund-Hansen Bedload Options:\n";
-                    s += "1 - Implement suspended load only when Shields exceeds TAUC for Each Class's Grainsize\n";
-                    s += "2 - Implement suspended load only when Shields exceeds TAUC for cell's d50\n";
-                    s += "3 - Implement suspended load only when Shields exceeds TAUC For Nonuniform Beds\n";
-                    break;
-                case 10:
-                    s += "Rouse Number Calculation Options:\n";
-                    s += "0 - Use TOTAL Stress For Calculating Rouse Number (Default)\n";
-                    s += "1 - Use GRAIN Stress For Rouse Number\n\n";
-                    s += "      Note: If using GRAIN stress, the Shear Stress Separation option\n";
-                    s += "            must be activated\n";
-                    break;
-                case 11:
-                    s += "Bedload/Suspended Load Transport Fraction Options (ISNDM1):\n";
-                    s += "0 - Set Both Bedload And Suspended Load Fractions To 1.0 (Default)\n";
-                    s += "1 - Set Bedload Fraction To 1. Use Binary Relationship For Suspended\n";
-                    s += "2 - Set Bedload Fraction To 1, Use Linear Relationship For Suspended\n";
-                    s += "3 - Use Binary Relationship For Bedload And Suspended Load\n";
-                    s += "4 - Use Linear Relationship For Bedload And Suspended Load\n";
-                    break;
-                case 12:
-                    s += "Bedload/Suspended Load Transport Fraction Shear Options (ISNDM2):\n";
-                    s += "0 - Use TOTAL Shear Velocity In Ustar/Wset Ratio (Default)\n";
-                    s += "1 - Use GRAIN Shear Velocity In Ustar/Wset Ratio\n\n";
-                    s += "      Note: If using GRAIN stress, must turn on\n";
-                    s += "            Shear Stress Separation Option.\n";
-                    s += "            Only Used if ISNDM1>0.\n";
-                    break;
-                case 13:
-                    s += "Bedload/Suspended Load Transport Fraction Parameter (RSNDM):\n";
-                    s += "  This value is compared to the ratio of USTAR/WSET (Settling Velocity)\n";
-                    s += "  to activate the switch between Bedload and Suspended load.\n\n";
-                    s += "      Note: Only Used if ISNDM1>0.";
-                    break;
-                case 14:
-                    s += "Water column transport bypass (WCLIMIT):\n";
-                    s += "  > 0.0 - Maximum water column concentration allowed to bypass transport calculations.\n";
-                    s += "  = 0.0 - Disable bypass (always conduct transport).";
-                    break;
-            }
-            if (!string.IsNullOrEmpty(s))
-                DialogService.Show(s);
-        }
-
-        private void gridSed1_Update()
-        {
-            if (m_NSND > 0)
-            {
-                // Same bound as the cohesive grid: column 0 is the label column.
-                int n = Math.Min(this.gridSed1.Columns.Count - 1, m_NSND);
-                for (int i = 0; i < n; i++)
-                {
-                    DataModels.Sediment.NonCohesiveClass sedRehNonCoh = _mNonCohesiveClasses[i];
-
-                    // Non-cohesive entries sit after the m_NSED cohesive ones in SSG, so class i
-                    // reads index m_NSED + i. Example: SSG 2.65 gives 1 / 2.65E6 = 3.77358E-07
-                    // with G6.
-                    gridSed1.Rows[3].Cells[i + 1].Value = (1.0 / (m_sed.SSG[m_NSED + i] * 1.0E6)).ToString("G6");
-                    gridSed1.Rows[2].Cells[i + 1].Value = m_sed.SSG[m_NSED + i].ToString("G5");
-
-                    gridSed1.Rows[0].Cells[i + 1].Value = sedRehNonCoh.EffectiveDiameter.ToString();
-                }
-            }
-        }
-
         private void grdSed1_CellStateChanged(object sender, DataGridViewCellStateChangedEventArgs e)
         {
             if (e.Cell == null
@@ -301,61 +164,6 @@ namespace EVRALIX.EE
             {
                 e.Cell.Selected = false;
             }
-        }
-
-        private void cmdSedParams0_Click(object sender, EventArgs e)
-        {
-            string s = "";
-            string s1 = "";
-            int nTmp = 0;
-            double D = 0.0;
-            nTmp = txtNSND.Text.ParseTo<int>(0);
-            // The count comes from txtNSND, not m_NSND, so it follows the number typed on the
-            // form.
-            for (int ind = 0; ind < nTmp; ind++)
-            {
-                // Cell text is in microns; dividing by 1000 gives mm for the report line. Example:
-                // 250 micron becomes 0.25 mm, then 0.00025 m below.
-                D = gridSed1.Rows[0].Cells[ind + 1].Value.ToString().ParseTo<double>(0);
-                D = D / 1000; // mm;
-                s1 = string.Format("  NonCo({0})  Diameter: {1} (mm)\n", (ind + 1).ToString(), D.ToString());
-                if (D > 0)
-                {
-                    double SG;
-                    SG = gridSed1.Rows[2].Cells[ind + 1].Value.ToString().ParseTo<double>(0);
-                    // Specific gravity outside 1 to 4 is replaced by 2.65 for this report only;
-                    // the grid is not changed.
-                    if (SG < 1.0 || SG > 4.0) SG = 2.65;
-                    D = D / 1000; // mm > m;
-                    var sedStats = DataModels.Sediment.SedimentCalculator.Compute(D, SG);
-                    // N/m² = m²/s² times water density 1000 kg/m³. Example: 0.0002 m²/s² is 0.2
-                    // N/m².
-                    s1 += "       Critical Stress:" +
-                    string.Format("{0,25:F7} (m²/s²) {1,15:F7} (N/m²)\n", sedStats.CriticalShear, sedStats.CriticalShear * 1000.0);
-
-                    s1 += "     Critical Shields:" +
-                    string.Format("{0,25:F7} \n",
-                        sedStats.CriticalShields);
-
-                    s1 += "   Settling Velocity:" +
-                    string.Format("{0,25:F7} (m/s)\n\n\n",
-                        sedStats.SettlingVelocity);
-                }
-                else
-                {
-                    // A diameter of zero or less, or text that does not parse, gives this line
-                    // instead of computed values.
-                    s1 += " *** Invalid Inputs ***";
-                }
-
-                s += s1;
-            }
-            // display report
-            frmTextReport frm = new frmTextReport(s);
-            frm.Text = "Sediment Information";
-            Utilities.SetControlCenter(this, frm);
-            // The report is modal and owned by this form, so the form waits until it closes.
-            frm.ShowDialog(this);
         }
 
         private void cmdSedParams1_Click(object sender, EventArgs e)
@@ -541,46 +349,6 @@ namespace EVRALIX.EE
                     }
                     sedRehNonCoh.Bedload.SbdldG2 = 1;
                     sedRehNonCoh.Bedload.SbdldG4 = 1;
-                }
-            }
-        }
-
-        private void cmdBL_Init0_Click(object sender, EventArgs e)
-        {
-            EVRALIX.Common.SystemHelpers.InputBoxResult result = EVRALIX.Common.SystemHelpers.InputBox.Show(
-                "Enter the number of the approach desired:\n" +
-                "1 - van Rijn (1984)\n" +
-                "2 - Engelund & Hansen (1967)\n" +
-                "3 - Meyer-Peter & Mueller (1948)\n" +
-                "4 - Bagnold (1956)\n" +
-                "5 - Wu, Wang & Jia (2000)\n",
-                "Bedload Constants initialization", "1");
-
-            if (result.ReturnCode == DialogResult.OK)
-            {
-                // Text that does not parse gives 0, which falls outside 1 to 5 and is ignored.
-                int ret = result.Text.ParseTo<int>(0);
-
-                if (ret >= 1 && ret <= 5)
-                {
-                    switch (ret)
-                    {
-                        case 1:
-                            SetText_BedLoad("0", "2.1", "0", "1", "1", "0", "0", 1);
-                            break;
-                        case 2:
-                            SetText_BedLoad("0", "2.5", "0", "1", "0", "1", "0", 2);
-                            break;
-                        case 3:
-                            SetText_BedLoad("7.6", "1.5", "0", "1", "1", "0", "0", 0);
-                            break;
-                        case 4:
-                            SetText_BedLoad("0", "1", "1", "1", "1", "1", "1", 0);
-                            break;
-                        case 5:
-                            SetText_BedLoad("0", "2.2", "0", "1", "1", "0", "0", 3);
-                            break;
-                    }
                 }
             }
         }

@@ -122,7 +122,6 @@ namespace EVRALIX.EE
         private Label    label30;
         private Label    label29;
         private Label label23;
-        private HScrollBar hsbNonCohesive;
         private TextBox  txtBetaExp;
         private Label    label22;
         private TextBox  txtCurrentNonCoh;
@@ -193,13 +192,8 @@ namespace EVRALIX.EE
         private EVRALIX.EFDC.SedOrigModule    m_org;
         private EVRALIX.EFDC.SedimentBed      m_bed;
         private EVRALIX.EFDC.SedimentModule   m_sed;
-        private int                       m_KB;
-        private int                       m_NSED;
-        private int                       m_NSND;
 
         private int m_NSXD { get { return m_NSED + m_NSND; } }
-
-        private bool isloading;
 
         private List<EVRALIX.EFDC.SedimentClass> m_Classes;
 
@@ -217,16 +211,7 @@ namespace EVRALIX.EE
         #region Constructors
 
         private int hsbNonCohesivePrevIdx = -1;
-        public frmSedORGInput()
-        {
-            InitializeComponent();
-        }
 
-        public frmSedORGInput(EVRALIX.EFDC.Model model, EventHandler OnRefreshEventHandler): this()
-        {
-            SetControls(model);
-            OnRefreshData = OnRefreshEventHandler;
-        }
 
         #endregion
         #region Methods
@@ -242,12 +227,6 @@ namespace EVRALIX.EE
             m_sed.ClassMax = m_ClassMax;
         }
 
-        private void SetValues_Sed()
-        {
-            m_Classes   = m_sed.Classes.DeepClone();
-            m_ClassMax = m_sed.ClassMax.DeepClone();
-        }
-        
         #endregion
 
         #region Set Interface values.
@@ -406,144 +385,6 @@ namespace EVRALIX.EE
             return(true);
         }
 
-        private bool GetControls_MajorSetting(bool alert = true)
-        {
-            // The return value is ignored, so a declined or rejected resize still goes on to the
-            // settings below using the old counts.
-            ResizeModelArrays(alert);       
-
-            // With more than one layer and ISPPH on, entry 4 of the dummy ISSPH and NPSPH arrays
-            // is forced to 1.
-            if(m_KB > 1 && m_model.Linkage.ISPPH > 0) { m_model.Dummy.ISSPH[4] = 1; m_model.Dummy.NPSPH[4] = 1; }
-            m_model.SedimentBed.SetTopLayer();
-
-            return (true);
-        }       
-       
-        private void GetControls_IC()
-        {
-            if (this.optIC0.Checked)
-            {
-                m_org.ISEDINT = 0;
-                SedimentModule sed = m_model.SedimentModule;
-                // The IC option 0 fills every class, in every active cell and from each cell's
-                // lowest active layer KL up through KC, with that class's SEDO. It reads the
-                // module's own classes, so it sees only what was copied back before this call.
-                for (int j = 0; j < m_model.NSXD; j++)
-                {
-                    for (int cell = 0; cell < m_model.Grid.LC; cell++)
-                    {
-                        for (int k = m_model.Grid.Cells[cell].KL - 1; k < m_model.Grid.KC; k++)
-                        {
-                            sed.IC[j][cell][k] = (float)sed.Classes[j].SEDO;
-                        }
-                    }
-
-                }
-            }
-            else if (this.optIC1.Checked) { m_org.ISEDINT = 1; }
-            else if (this.optIC2.Checked) { m_org.ISEDINT = 2; }
-            else if (this.optIC3.Checked) { m_org.ISEDINT = 3; }
-
-            m_org.ISEDBINT = (this.rbSMA.Checked == true) ? 0 : 1;
-        }
-
-        private void GetControls_BedProcesses()
-        {
-            if (m_model.SedimentModule != null)
-            {
-                int temp = 0;
-                if (this.optArmor0.Checked) { temp = 0; }
-                else if (this.optArmor1.Checked) { temp = 1; }
-                else if (this.optArmor2.Checked) { temp = 2; }
-                m_org.ISNDAL = temp;
-
-                //Armoring thickness type.
-                if (optArmorT0.Checked) { m_org.IALTYP = 0; }
-                if (optArmorT1.Checked) { m_org.IALTYP = 1; }
-
-                temp = 0;
-                if (this.optResuspension0.Checked) { temp = 0; }
-                else if (this.optResuspension1.Checked) { temp = 1; }
-                else if (this.optResuspension2.Checked) { temp = 2; }
-                m_org.ISEDEFF = temp;                
-
-                Double.TryParse(this.txtCoefficient1.Text, out m_org.COEHEFF);
-                Double.TryParse(this.txtCoefficient2.Text, out m_org.COEHEFF2);
-
-                Double.TryParse(this.txtActiveLayerThickness.Text, out m_org.HBEDAL);
-                m_org.IALSTUP = (this.chkStartUp.Checked == true) ? 1 : 0;
-                m_bed.ISBEDMAP = (this.chkBedMap.Checked == true) ? 1 : 0;
-                // The earlier assignment already sets ISBEDMAP; this branch also creates the bed
-                // map on first use so that enabling it never leaves a null map.
-                if (this.chkBedMap.Checked)
-                {
-                    m_bed.ISBEDMAP = 1;
-                    if(m_bed.BedMap == null)
-                    {
-                        m_bed.Initialize_BedMap();
-                    }
-                }
-                else { m_bed.ISBEDMAP = 0; }
-            }
-        }        
-
-        private void GetControls_MorphConsol()
-        {
-            m_bed.IMORPH = (this.cbxMorphology.Checked == true) ? 1 : 0;
-
-            Double.TryParse(this.txtMaxLayerThickness.Text, out m_org.HBEDMAX);
-
-            //Bed Mechanics            
-            Double.TryParse(this.txtBedPorc.Text, out m_bed.BEDPORC);
-            if (this.rdbBedMechanics0.Checked) { m_org.IBMECH = 0; } else { m_org.IBMECH = 1; }
-            // The box holds a void fraction n; it is stored as a void ratio n/(1-n). Example: 0.4
-            // becomes 0.4/0.6 = 0.667. An entry of 1 divides by zero and gives infinity.
-            Double.TryParse(this.txtDepVR.Text, out m_org.SEDVDRD); m_org.SEDVDRD = m_org.SEDVDRD / (1 - m_org.SEDVDRD);
-            // Same fraction-to-ratio conversion as the deposited value: 0.3 is stored as 0.3/0.7 =
-            // 0.429.
-            Double.TryParse(this.txtMinVR.Text, out m_org.SEDVDRM); m_org.SEDVDRM = m_org.SEDVDRM / (1 - m_org.SEDVDRM);
-            Double.TryParse(this.txtCC.Text, out m_org.SEDVRDT);
-
-            GetGridSClassMax();
-        }
-
-        private void GetControls_NonCohBedload()
-        {
-            if (m_NSND > 0 && m_Classes != null)
-            {
-                // The bedload text for the class currently shown on the scrollbar is flushed
-                // first. Its Value is 1-based, so the index is Value-1.
-                this.UpdateText_BedLoad(save: false, idx: this.hsbNonCohesive.Value - 1);
-                int equation = 0;
-
-                if (optEq0.Checked) { equation = 0; }
-                else if (optEq1.Checked) { equation = 1; }
-                else if (optEq2.Checked) { equation = 2; }
-                else if (optEq3.Checked) { equation = 3; }
-                else if (optEq4.Checked) { equation = 4; }
-                else if (optEq5.Checked) { equation = 5; }
-
-                double avsb = 0.0;
-                Double.TryParse(txtMaxAVSB.Text, out avsb);
-                int bedLoad = this.GetIBedld();
-
-                // NCALC_BL is set to 1 when bedload is 1 but is never reset when it is not.
-                if (bedLoad == 1) { m_model.SedZLJ.NCALC_BL = 1; }
-                for (int j = 0; j < m_NSND; j++)
-                {
-                    SedimentClass sz = m_Classes[m_NSED + j];
-                    sz.ISNDEQ       = equation;
-                    sz.BLBSNT       = avsb;
-                    sz.ISBLFUC      = this.cbxTrans.SelectedIndex;
-                    sz.IBEDLD      = bedLoad;
-
-                }
-                
-                this.GetGridSed1();
-            }
-        }
-
         private void Update_hsbNonConhesive()
         {
             this.hsbNonCohesive.Minimum = 1;
@@ -553,185 +394,7 @@ namespace EVRALIX.EE
             if(this.hsbNonCohesive.Value > this.hsbNonCohesive.Maximum) { this.hsbNonCohesive.Value = this.hsbNonCohesive.Maximum; }
         }
 
-        private void GetControls_NonCohSusp()
-        {
-            if (this.chkActivate1.Checked == true)
-            {
-                if (m_NSND > 0)
-                {
-                    // Non-cohesive transport is enabled only when at least one non-cohesive class
-                    // exists; otherwise it is forced off with a message.
-                    m_model.ISTRAN[7] = 1;
-                }
-                else
-                {
-                    m_model.ISTRAN[7] = 0;
-                    EVRALIX.Common.SystemHelpers.DialogService.Show("Non-Cohesive sediment transport has been activated; however, no non-cohesive sediments have been defined. Non-Cohesive transport will automatically turn off.");
-                }
-            }
-            else
-            {
-                m_model.ISTRAN[7] = 0;
-            }
-
-            Int32.TryParse(this.txtSettingFlag.Text, out m_org.ISNDVW);
-            m_model.ISTOPT[7] = (this.cbxAVD.Checked == true) ? 1 : 0;
-
-            int equation = 0;
-            // The equation is read from the checked radio button's Tag. Buttons without a Tag
-            // leave it at 0.
-            foreach (Control c in this.grbEqu.Controls)
-            {
-                RadioButton rb = c as RadioButton;
-                if (rb != null && rb.Tag != null && rb.Checked) { equation = Utilities.ParseInt(rb.Tag.ToString()); break; }
-            }
-
-            int bedLoad = this.GetIBedld();
-
-            for (int j = 0; j < m_NSND; j++)
-            {
-                SedimentClass sz = m_Classes[m_NSED + j];
-                sz.ISNDEQ       = equation;
-                sz.IBEDLD       = bedLoad;
-                
-            }
-
-            this.GetGridSed1();
-        }
-
-        /// <summary>
-        /// Encodes bedload as follows: 0 when off, 1 when on with the exit option, and 2 when on
-        /// without it.
-        /// </summary>
-        private int GetIBedld()
-        {
-            int bedLoad = 0;
-            if (this.chkBedload.Checked == true) { if (this.chkBLExit.Checked) { bedLoad = 1; } else { bedLoad = 2; } }
-            return bedLoad;
-        }
-
-        private void GetControls_Cohesive()
-        {
-            if (this.chkActivate0.Checked == true)
-            {
-                if (m_NSED > 0)
-                {
-                    // Cohesive transport is enabled only when at least one cohesive class exists.
-                    m_model.ISTRAN[6] = 1;
-                }
-                else
-                {
-                    m_model.ISTRAN[6] = 0;
-                    EVRALIX.Common.SystemHelpers.DialogService.Show("Cohesive sediment transport has been activated; however, no cohesive sediments have been defined. Cohesive transport will automatically turn off.");
-                }
-            }
-            else
-            {
-                m_model.ISTRAN[6] = 0;
-            }
-
-            m_org.ISEDAL = (this.chkArmoring0.Checked == true) ? 1 : 0;
-            Int32.TryParse(this.txtCSFlag.Text, out m_org.ISEDVW);
-
-            Double.TryParse(this.txtMin.Text, out m_org.SEDMDMN);
-            Double.TryParse(this.txtMax.Text, out m_org.SEDMDMX);
-
-            GetGridSed0();
-        }
-
-        private void GetControls_General()
-        {
-            m_org.ISBKERO = this.cbBank.SelectedIndex;
-            
-            //Get Start Time and convert to TREF scale and DOUBLE value.
-            double time    = 0.0; 
-            // TREF is used as the divisor scale, so a zero or negative value would make the
-            // sediment step count meaningless.
-            double stepInc = m_model.Timing.TREF;
-            if(stepInc <= 0) { stepInc = 1; }
-
-            Double.TryParse(this.txtSedimentTimeStep.Text, out time);
-            // ISEDDT is the number of hydrodynamic steps per sediment step. The step length is
-            // TREF/NTSPTC, with TREF floored to 1 when it is not positive. Example: TREF 86400,
-            // NTSPTC 8640 gives 10 s steps, so 60 entered yields 6. The cast truncates, so any
-            // entry below one step gives 0.
-            m_bed.ISEDDT = (int) (time / (stepInc/ m_model.Timing.NTSPTC));
-
-            Double.TryParse(this.tbxTimeStart.Text, out m_bed.SEDSTART);
-
-            //Bottom Shear Stress Method.
-            int temp = 0;
-            if (this.optBedShear0.Checked) { temp = 0; }
-            else if (this.optBedShear1.Checked) { temp = 1; }
-            else if (this.optBedShear2.Checked) { temp = 2; }
-            else if (this.optBedShear3.Checked) { temp = 3; }
-            else if (this.optBedShear4.Checked) { temp = 4; }
-            else if (this.optBedShear5.Checked) { temp = 5; }
-            m_org.ISBEDSTR = temp;
-            
-            Double.TryParse(this.txtHSC.Text, out m_org.COEFTSBL);
-            Double.TryParse(this.txtKVSCS.Text, out m_org.VISMUDST);
-            m_org.ISBSDIAM = this.cmbD50.SelectedIndex;
-         
-
-            m_bed.SEDSTEP = time;
-            
-            if (this.chkISBSDFUF.Checked)
-            {
-                // A nonzero ISBSDFUF is kept as is; only a zero value is raised to 1 when the box
-                // is checked.
-                if (m_org.ISBSDFUF == 0) { m_org.ISBSDFUF = 1; }
-            }
-            else
-            {
-                m_org.ISBSDFUF = 0;
-            }            
-        }
-        
-
         #region Data Grids
-
-
-        private void GetGridSed1()
-        {
-            // Classes are laid out in columns, with column 0 holding the row labels, so class t
-            // sits at cell t+1. Non-cohesive classes follow the m_NSED cohesive ones in m_Classes,
-            // which is why the offset is added.
-            for (int i = Math.Min(this.gridSed1.Columns.Count - 1, m_NSND), t = 0; t < i; t++)
-            {
-                SedimentClass sz = m_Classes[m_NSED + t];
-                Double.TryParse(this.gridSed1.Rows[0].Cells[t + 1].Value.ToString(), out sz.SEDDIA);
-                Double.TryParse(this.gridSed1.Rows[1].Cells[t + 1].Value.ToString(), out sz.WSEDO);
-                Double.TryParse(this.gridSed1.Rows[2].Cells[t + 1].Value.ToString(), out sz.SSG);
-                Double.TryParse(this.gridSed1.Rows[3].Cells[t + 1].Value.ToString(), out sz.SDEN);
-
-                Double.TryParse(this.gridSed1.Rows[4].Cells[t + 1].Value.ToString(), out sz.TAUR); //TAUR
-                Double.TryParse(this.gridSed1.Rows[5].Cells[t + 1].Value.ToString(), out sz.TCSHIELDS); //TCSHIELDS
-                Double.TryParse(this.gridSed1.Rows[6].Cells[t + 1].Value.ToString(), out sz.SEDO);   //SEDO
-                Double.TryParse(this.gridSed1.Rows[7].Cells[t + 1].Value.ToString(), out sz.SEDBO); //SEDBO
-                // The non-cohesive grid has no TAUN row, so TAUN is kept equal to TAUR.
-                sz.TAUN = sz.TAUR;                    //Set TAUN = TAUR;
-
-                //Calculation flags
-                Int32.TryParse(this.gridSed1.Rows[8].Cells[t + 1].Value.ToString(), out sz.ISLTAUC); if (sz.ISLTAUC < 1 || sz.ISLTAUC > 3) { sz.ISLTAUC = 1; }
-                Int32.TryParse(this.gridSed1.Rows[9].Cells[t + 1].Value.ToString(), out sz.IBLTAUC); if (sz.IBLTAUC < 0 || sz.IBLTAUC > 1) { sz.IBLTAUC = 0; }
-                Int32.TryParse(this.gridSed1.Rows[10].Cells[t + 1].Value.ToString(), out sz.IROUSE); if (sz.IROUSE < 0 || sz.IROUSE > 1) { sz.IROUSE = 0; }
-
-                //Use Morton's A method.
-                Int32.TryParse(this.gridSed1.Rows[11].Cells[t + 1].Value.ToString(), out sz.ISNDM1); if (sz.ISNDM1 < 0 || sz.ISNDM1 > 4) { sz.ISNDM1 = 0; }
-
-                //Use Mahadevan's method
-                Int32.TryParse(this.gridSed1.Rows[12].Cells[t + 1].Value.ToString(), out sz.ISNDM2); if (sz.ISNDM2 < 0 || sz.ISNDM2 > 1) { sz.ISNDM2 = 0; }
-
-                Double.TryParse(this.gridSed1.Rows[13].Cells[t + 1].Value.ToString(), out sz.RSNDM);
-
-                Single.TryParse(this.gridSed1.Rows[14].Cells[t + 1].Value.ToString(), out sz.WCLimit);
-                
-            }
-
-           
-        }
-
         private void GetGridSed0()
         {
             List<int> errors = new List<int>();

@@ -21,191 +21,17 @@ namespace EVRALIX.EE
     /// </summary>
     public partial class frmSedORGInput : frmBase
     {
-        private int hsbNonCohesivePrevIdx = -1;
 
-        private EVRALIX.EFDC.Model m_model;
-        private SedOrgModule m_org;
-        private SedimentBed m_bed;
-        private SedimentModule m_sed;
         private int m_KB, m_NSED, m_NSND;
-        /// <summary>
-        /// Total class count. For example, 2 cohesive and 3 non-cohesive give 5.
-        /// </summary>
-        private int m_NSXD => m_NSED + m_NSND;
         private bool isloading = false;
 
         private EntityRepository<CohesiveClass> _mCohesiveClasses;
         private EntityRepository<NonCohesiveClass> _mNonCohesiveClasses;
-        private float[] m_ClassMax;
 
-        EventHandler OnRefreshData;
-
-        private IContainer components;
-        private GroupBox groupBox1;
-        private Button btnCancel;
-        private Button btnOK;
-        private Label label3;
-        private Label label2;
-        private TextBox txtKB;
-        private TextBox txtNSND;
-        private TextBox txtNSED;
-        private Label label4;
-        private Label label25;
-        private StatusStrip statusStrip1;
-        private ToolStripStatusLabel tsslStatusLabel;
-        private ToolStripStatusLabel tsslStatus;
-        private ToolStripStatusLabel tsslDescription;
-        private ToolStripProgressBar toolStripProgressBar1;
-        private ErrorProvider errSed;
-        private TabControl tabSed;
-        private TabPage tabPageGeneral;
-        private GroupBox groupBox5;
-        private GroupBox groupBox6;
-        private ComboBox cmbD50;
-        private TextBox txtKVSCS;
-        private CheckBox chkISBSDFUF;
-        private TextBox txtHSC;
-        private Label label9;
-        private Label label11;
-        private Label label12;
-        private RadioButton optBedShear5;
-        private RadioButton optBedShear4;
-        private RadioButton optBedShear3;
-        private RadioButton optBedShear2;
-        private RadioButton optBedShear1;
-        private RadioButton optBedShear0;
-        private GroupBox groupBox4;
-        private CheckBox cbxWriteDebugDiag;
-        private TextBox txtSedimentTimeStep;
-        private Label label8;
-        private GroupBox groupBox3;
-        private TextBox txtNoTS;
-        private TextBox txtPairs;
-        private ComboBox cbBank;
-        private Label label6;
-        private Label label5;
-        private GroupBox groupBox2;
-        private CheckBox chkBedload;
-        private CheckBox chkActivate1;
-        private CheckBox chkActivate0;
-        private TabPage tabPageCohesives;
-        private GroupBox groupBox7;
-        private DataGridView gridSed0;
-        private Panel panel2;
-        private GroupBox groupBox8;
-        private Label label20;
-        private Label label18;
-        private TextBox txtMax;
-        private Label label19;
-        private TextBox txtMin;
-        private Label label17;
-        private CheckBox chkMud;
-        private Label label13;
-        private CheckBox chkArmoring0;
         private ComboBox cmbCohSettling;
-        private CheckBox chkVDiff0;
-        private TabPage tabPageNonCohSusp;
-        private GroupBox groupBox10;
-        private DataGridView gridSed1;
-        private Panel panel3;
-        private Label label28;
-        private GroupBox groupBox11;
-        private Button btnSedParams1;
-        private Button btnSedParams0;
         private CheckBox chkHinderedSettling;
         private ComboBox cmbSndSettling;
-        private GroupBox grbEqu;
-        private RadioButton optEq5;
-        private RadioButton optEq4;
-        private RadioButton optEq2;
-        private RadioButton optEq3;
-        private RadioButton optEq1;
-        private RadioButton optEq0;
-        private CheckBox cbxAVD;
-        private TabPage tabPageNonCohBedload;
-        private TextBox txtMaxAVSB;
-        private Label label34;
-        private ComboBox cbxTrans;
-        private Label label33;
-        private GroupBox groupBox13;
-        private TextBox txtConstantPhi;
-        private ComboBox cbxPhi;
-        private Label label31;
-        private GroupBox groupBox12;
-        private Button cmdBL_Init0;
-        private Button cmdBL_Init1;
-        private TextBox txtGamma4;
-        private TextBox txtGamma2;
-        private TextBox txtGamma3;
-        private TextBox txtGamma1;
-        private Label label32;
-        private Label label24;
-        private Label label30;
-        private Label label29;
-        private Label label23;
         private EVRALIX.Controls.FlatScrollBar hsbNonCohesive;
-        private TextBox txtBetaExp;
-        private Label label22;
-        private TextBox txtCurrentNonCoh;
-        private TextBox txtAlphaExp;
-        private Label label21;
-        private TabPage tabPageMorphConsol;
-        private GroupBox groupBox16;
-        private TextBox txtCC;
-        private Label txtCCDesc;
-        private GroupBox groupBox15;
-        private TextBox txtMaxLayerThickness;
-        private Label label39;
-        private GroupBox groupBox14;
-        private TabPage tabPageBedProcesses;
-        private GroupBox groupBox20;
-        private RadioButton optResuspension2;
-        private RadioButton optResuspension1;
-        private RadioButton optResuspension0;
-        private Label label56;
-        private TextBox txtCoefficient2;
-        private Label label55;
-        private TextBox txtCoefficient1;
-        private GroupBox groupBox18;
-        private CheckBox chkStartUp;
-        private GroupBox frameArmor;
-        private RadioButton optArmorT1;
-        private TextBox txtActiveLayerThickness;
-        private RadioButton optArmorT0;
-        private Label label53;
-        private Label label52;
-        private RadioButton optArmor2;
-        private RadioButton optArmor1;
-        private RadioButton optArmor0;
-        private TabPage tabPageIC;
-        private GroupBox groupBox21;
-        private GroupBox groupBoxBedMassOptions;
-        private RadioButton rbSMF;
-        private RadioButton rbSMA;
-        private RadioButton optIC3;
-        private RadioButton optIC1;
-        private RadioButton optIC2;
-        private RadioButton optIC0;
-        private Panel panel1;
-        private TextBox tbxTimeStart;
-        private Label label7;
-        private ToolTip toolTip1;
-        private CheckBox chkBLExit;
-        private GroupBox groupBox9;
-        private Button cmdBedMap;
-        private CheckBox chkBedMap;
-        private CheckBox cbxMorphology;
-        private Button btnAssignIC;
-        private GroupBox groupBox19;
-        private DataGridView gridSizes;
-        private TextBox txtMinVR;
-        private Label txtMinVRDesc;
-        private RadioButton rdbBedMechanics0;
-        private RadioButton rdbBedMechanics1;
-        private TextBox txtDepVR;
-        private TextBox txtBedPorc;
-        private Label txtDepVRDesc;
-        private Label txtBedPorcDesc;
 
         public frmSedORGInput()
         {
@@ -219,15 +45,6 @@ namespace EVRALIX.EE
             OnRefreshData = OnRefreshEventHandler;
         }
 
-        private void GetValues_Sed()
-        {
-            // The form edits the _m repositories and m_ClassMax. This method hands them back to
-            // the sediment module.
-            m_sed.ControlData.SedOrg.Cohesives.Classes = _mCohesiveClasses.Clone();
-            m_sed.ControlData.SedOrg.NonCohesives.Classes = _mNonCohesiveClasses.Clone();
-            m_sed.ClassMax = m_ClassMax;
-        }
-
         private void SetValues_Sed()
         {
             // Loads the form's working repositories and class maxima from the sediment module.
@@ -236,173 +53,8 @@ namespace EVRALIX.EE
             m_ClassMax = m_sed.ClassMax.DeepClone();
         }
 
-        /// <summary>
-        /// Initializes the input form
-        /// </summary>
-        /// <param name="model"></param>
-        private void SetControls(EVRALIX.EFDC.Model model)
-        {
-
-            // A null model leaves every m_ field unset. The form then shows only designer
-            // defaults.
-            if (model == null)
-            {
-                return;
-            }
-
-            // isloading is true only while the controls below are being filled.
-            isloading = true;
-
-            m_model = model;
-            m_sed = m_model.SedimentModule;
-            m_org = m_model.SedimentModule.SedOrg;
-            m_bed = m_model.SedimentBed;
-           
-            m_ClassMax = m_sed.ClassMax.DeepClone();
-
-
-            m_KB = model.KB;
-            m_NSED = model.NSED;
-            m_NSND = model.NSND;
-
-            SetValues_Sed();
-
-            SetControls_General();
-
-            SetControls_MajorSetting();
-            SetControls_Cohesive();
-            SetControls_NonCohSusp();
-            SetControls_NonCohBedload();
-            SetControls_MorphConsol();
-            SetControls_BedProcesses();
-
-            SetControls_IC();
-            BindClassMax();
-
-            tabSed.SelectedIndex = 0;
-
-            isloading = false;
-        }
-
-        /// <summary>
-        /// Sets the select 1st level major options
-        /// </summary>
-        private void SetControls_MajorSetting()
-        {
-            // Negative counts are shown as "0".
-            txtNSED.Text = m_NSED > 0 ? m_NSED.ToString() : "0";
-            txtNSND.Text = m_NSND > 0 ? m_NSND.ToString() : "0";
-
-            txtKB.Text = m_KB.ToString();
-        }
-
         #region Initial and Surface 
-
-        private void BindClassMax()
-        {
-            if (m_ClassMax is null)
-            {
-                return;
-            }
-            var dt = new DataTable("gridSizes"); //set table name
-            dt.Columns.Add("No");
-            dt.Columns.Add("Max (μm)");
-            DataRow row = null;
-            for (var i = 0; i < m_ClassMax.Length; i++)
-            {
-                row = dt.NewRow();
-                // Row numbers shown to the user are 1-based, while the array index is 0-based.
-                row[0] = i + 1;
-                row[1] = m_ClassMax[i];
-                dt.Rows.Add(row);
-            }
-            gridSizes.DataSource = dt;
-            gridSizes.Columns[0].ReadOnly = true;
-            gridSizes.Columns[0].Width = 50;
-            gridSizes.Columns[0].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
-            gridSizes.Columns[1].Width = 100;
-            gridSizes.Columns[1].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
-
-            // Sorting is disabled so that grid row i always maps to m_ClassMax[i] when values are
-            // read back.
-            gridSizes.Columns.Cast<DataGridViewColumn>().ToList().ForEach(f => f.SortMode = DataGridViewColumnSortMode.NotSortable);
-        }
-
-        private void GetGridSClassMax()
-        {
-            // Copies only as many rows as both the grid and the array hold. After a class-count
-            // resize the two can differ in length until the grid is rebound.
-            var numRows = Math.Min(gridSizes.Rows.Count, m_ClassMax.Length);
-            for (int i = 0; i < numRows; i++)
-            {
-                // Text that does not parse is stored as 0.
-                m_ClassMax[i] = gridSizes.Rows[i].Cells[1].Value.ToString().ParseTo(0f);
-            }
-        }
-
-
-
         #endregion
-
-
-        private bool ResizeModelArrays(bool alert = true)
-        {
-            var oldKB = m_KB;
-            var oldNsed = m_NSED;
-            var oldNsnd = m_NSND;
-
-            var newKb = txtKB.Text.ParseTo(0);
-            var newNsed = txtNSED.Text.ParseTo(0);
-            var newNsnd = txtNSND.Text.ParseTo(0);
-
-            //if we are resizing and the layers are set to 0 and NSED = 0 and NSND = 0, give an warning
-            if (alert)
-            {
-                // With alert false this check is skipped, so zero layers or zero classes are
-                // accepted without a prompt.
-                if (newKb == 0 || (newNsed + newNsnd) == 0)
-                {
-                    DialogService.Show("Please define at least one sediment bed layer and one sediment class.");
-                    return false;
-                }
-            }
-
-            m_KB = newKb;
-            m_NSED = newNsed;
-            m_NSND = newNsnd;
-
-            //ARBITRARY > 0
-            if (m_KB > 0)
-            {
-                //ARBITRARY MAKE SURE THAT BETWEEN LAYERS IS 1 ON NON-ZERO LAYER COUNTS
-                m_model.JsonInputData.Linkages.Explorer.SedimentBedFrequency = 1;
-            }
-
-            //IF THE LAYERS ARE NOT EQUAL THEN RESIZE
-            if (m_KB != m_model.KB || m_NSED != m_model.NSED || m_NSND != m_model.NSND)
-            {
-                if (alert && DialogService.Show("You have made changes to the number of bed layers, cohesives, and/or non-cohesives. The system will attempt to reassign sediment boundary conditions and settings automatically. Do you wish to continue?", "Warning", MessageBoxButtons.YesNo) == DialogResult.No)
-                {
-                    return false;
-                }
-
-                // The per-class maximum array follows the class count only. A change to KB alone
-                // leaves its length as it is. Going from 2 cohesive and 3 non-cohesive classes to
-                // 2 and 4 grows it from 5 to 6 entries.
-                if (m_NSED != m_model.NSED || m_NSND != m_model.NSND)
-                {
-                    var nsed = m_NSED + m_NSND;
-                    ArrayResize.Resize1D(ref m_ClassMax, nsed);
-                }
-                // KB is written to the model before the resize call. The class counts reach it
-                // only as arguments.
-                m_model.KB = m_KB;
-                m_model.ResizeModuleArrays(m_model.TracerModule.ClassCount, m_NSED, m_NSND, m_model.ChemFate.ClassCount, m_model.WQModule.NWQV);
-            }
-
-            return true;
-        }
-
         private bool GetControls_MajorSetting(bool alert = true)
         {
             ResizeModelArrays(alert);
@@ -641,20 +293,6 @@ namespace EVRALIX.EE
                 GetGridSed1();
             }
 
-        }
-
-        private void Update_hsbNonConhesive()
-        {
-            //SELECTED ITEM
-            hsbNonCohesive.Minimum = 1;
-            // The scroll bar is 1-based. Its upper bound follows the non-cohesive count, and the
-            // current value is pulled back when the count shrinks.
-            hsbNonCohesive.Maximum = m_NSND;
-
-            if (hsbNonCohesive.Value > hsbNonCohesive.Maximum)
-            {
-                hsbNonCohesive.Value = hsbNonCohesive.Maximum;
-            }
         }
 
         private void GetControls_NonCohSusp()

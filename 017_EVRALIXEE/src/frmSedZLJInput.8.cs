@@ -21,8 +21,6 @@ namespace EVRALIX.EE
         private SedimentBed m_bed;
         private SedZLJModule m_zlj;
         private SedZLJCore m_core;
-        private SedZLJCore[] m_Cores;
-        private List<SedimentClass> m_SedClasses;
         private int[] LCORENO;
         private float[] SCND;
         private float[] TAUCRITE;
@@ -34,21 +32,9 @@ namespace EVRALIX.EE
         private bool isloading;
         private float[,] ERate;
 
-        /// <summary>
-        /// Total class count: cohesive classes (NSED) plus noncohesive classes (NSND).
-        /// </summary>
-        public int m_NSXD
-        {
-            get
-            {
-                return m_NSED + m_NSND;
-            }
-        }
-
         private int m_NSEDFLUME;
         private float[] m_ClassMax;
 
-        private System.ComponentModel.IContainer components;
         private System.Windows.Forms.GroupBox groupBox1;
         private System.Windows.Forms.TabControl tabSEDZLJ;
         private System.Windows.Forms.TabPage tabPageGeneral;
@@ -201,17 +187,6 @@ namespace EVRALIX.EE
         private System.Windows.Forms.DataGridViewTextBoxColumn colThreshold;
         #endregion
 
-        public frmSEDZLJInput(System.Windows.Forms.Form parent, EFDC.Model model)
-        {
-            //
-            // Required for Windows Form Designer support
-            //
-            InitializeComponent();
-            
-            this.m_parent = parent;
-            SetControls(model);
-        }
-
         #region Methods
 
         /// <summary>
@@ -279,77 +254,6 @@ namespace EVRALIX.EE
                 m_SedClasses.Add(sedClass);
                 ndx++;
             }
-        }
-
-        private void SetControls(EFDC.Model model)
-        {
-            
-            if (model == null) return;
-            this.isloading = true;
-
-            m_model = model;
-            m_sed = m_model.SedimentModule;
-            m_bed = m_model.SedimentBed;
-
-            m_zlj = m_model.SedZLJ;
-
-            // Working copy; written to the module only on OK.
-            m_ClassMax = Common.SystemHelpers.DeepCopyByExpressionTrees.DeepClone<float[]>(m_sed.ClassMax);
-            m_NSEDFLUME = m_bed.NSEDFLUME;
-            m_ITBM = m_zlj.ITBM;
-            m_NSICM = m_zlj.NSICM;
-            m_INCORE = m_zlj.INCORE;
-
-            this.m_KB = model.KB;
-            this.m_NSED = model.NSED;
-            this.m_NSND = model.NSND;
-
-            SetValues_SEDZLJ(m_zlj);
-
-            txtNSXD.Text = m_NSED.ToString();
-            txtKB.Text = m_KB.ToString();
-
-            SetValues(); //Bind data to GUI elements
-            BindClassMax();
-            tabSEDZLJ.SelectedIndex = 0;
-            SetToolTips();
-            // Set while isloading is still true, so the handler is not triggered during load; it
-            // is called once explicitly after the flag clears.
-            cbxFldERate.SelectedIndex = m_model.SedZLJ_ERateFlag;
-            isloading = false;
-            cbxFldERate_SelectedIndexChanged(null,null);
-            frmSEDZLJInput_Resize(null,null);
-
-        }
-
-        void BindClassMax()
-        {
-            if (m_ClassMax == null) return;
-            // Fits the limits to the class count before the grid is built, so row i maps to class
-            // i.
-            SedimentModule.CheckClassMax(ref m_ClassMax, m_SedClasses, m_NSED + m_NSND);
-
-            DataTable dt = new DataTable("gridSizes");
-            dt.Columns.Add("Class");
-            dt.Columns.Add("Max (μm)");
-            DataRow row = null;
-            for (int i = 0; i < m_ClassMax.Length; i++)
-            {
-                row = dt.NewRow();
-                // Class numbers are shown 1-based; the grid row index is 0-based.
-                row[0] = i + 1;
-                row[1] = m_ClassMax[i];
-                dt.Rows.Add(row);
-            }
-            gridSizes.DataSource = dt;
-            gridSizes.Columns[0].ReadOnly = true;
-            gridSizes.Columns[0].Width = 50;
-            gridSizes.Columns[0].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
-            gridSizes.Columns[1].Width = 100;
-            gridSizes.Columns[1].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
-            // Sorting is disabled so that row order keeps matching class order when the values are
-            // read back.
-            gridSizes.Columns.Cast<DataGridViewColumn>().ToList().ForEach(f => f.SortMode = DataGridViewColumnSortMode.NotSortable);
         }
 
         private void SetToolTips()

@@ -75,68 +75,7 @@ namespace EVRALIX.EE
 		
 	
 		#endregion
-
 		#region IView3DLayoutHost Members
-
-		public void UpdateLayerControl()
-		{
-			layerControl1.RefreshData();
-			ResetControl(layerControl1);
-		}
-
-		public bool ToggleLayerControl()
-		{
-			layerControl1.RefreshData();
-			layerControl1.Visible = !layerControl1.Visible;
-			ResetControl(layerControl1);
-			return layerControl1.Visible;
-		}
-
-		public virtual void ChangeUnitSystem(EVRALIX.Common.UnitConversion.UnitSystem unit_system)
-		{
-			// Returning on the same unit avoids converting every layer again.
-			if (m_unit == unit_system)
-				return;
-
-			m_unit = unit_system;
-			if (m_layers != null)
-				m_layers.ChangeUnitSystem(unit_system);
-			glControl1.Invalidate();
-		}
-
-		public EVRALIX.EFDC.ModelManager Manager
-		{
-			get { return m_manager; }
-			set
-			{
-				m_manager = value;
-
-				// Bounds are set only when an active model exists. An m_model already assigned is
-				// kept rather than replaced by the active one.
-				if (m_manager != null && m_manager.ActiveModel != null)
-				{
-					m_bounds.SetLimX(m_manager.Xmin, m_manager.Xmax);
-					m_bounds.SetLimY(m_manager.Ymin, m_manager.Ymax);
-
-					if (m_model == null)
-						m_model = (Model)m_manager.ActiveModel;
-
-					SetModelCoordSys();
-					SetDisplayCoordSys();
-					m_viewer.Bounds.Assign(m_bounds.Transform(_toViewer));
-				}
-			}
-		}
-
-		/// <summary>
-		/// Changes timeControl base date
-		/// </summary>
-		/// <param name="manager"></param>
-		public void ChangeBaseDate(ModelManager manager)
-		{
-			m_manager = manager;
-			timeControl1.SetTimeArray(m_manager, m_manager.TimeArray, 0);
-		}
 		#endregion
 
 		private void SetTitles(string mainTitle, string subTitle)
@@ -152,89 +91,11 @@ namespace EVRALIX.EE
 		}
 
 		#region Event Handlers
-		private void frm_View3D_Load(object sender, System.EventArgs e)
-		{
-			AddControls();
-			glControl1_Load(sender, e);
-			// The remaining setup needs the GL context. Layer and layout events are hooked only
-			// after the view is initialised.
-			if (!gl_loaded)
-				return;
-			InitializeView();
-			ViewFullExtent();
-
-			layerControl1.LocateAnchor();
-			m_layers.OnAddLayer += AddLayer_Click;
-			m_layers.OnOpenLayer += OpenLayer_Click;
-			m_layers.OnUpdateLayerControl += UpdateLayerControl;
-
-			layerControl1.Save3DLayoutEvent += Save3DLayout_Event;
-			layerControl1.Load3DLayoutEvent += Load3DLayout_Event;
-			layerControl1.ExportBitmapEvent += ExportBitmap_Event;
-			layerControl1.ExportAnimationEvent += ExportAnimation_Event;
-
-			m_legend = new EVRALIX.EE_Legend(m_model, m_layers, this.timeControl1.ToString(), m_viewer);
-			this.timeControl1.ShowGlobal = true;
-			timeControl1.UpdateGlobal(true);
-			layerControl1.Refresh();
-
-			if (m_model != null)
-			{
-				EVRALIX.Data.InputDataModels.RunControl.Timing timing = m_model.JsonInputData.RunControl.Timing;
-				
-				timeControl1.SetBaseDate(timing.BaseDate, timing.StartTime);
-			}
-
-			// Brings the window back when its top-left corner lies past the primary screen's right
-			// or bottom edge.
-			if(this.Top > System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height)
-				this.Top = 0;
-			if (this.Left > System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width)
-				this.Left = 0;
-
-			this.Width = this.Width + 1;// update the size to fix the Opengl issue (the vertical format)
 			#region FOR OPENTK MOUSE TRACKING
-			//Setting timer to track mouse position
-			timerTracking.Interval = 1;
-			timerTracking.Start();
 			#endregion
-			
-            glControl1.Click += new EventHandler(Control_Click);
-
-			glControl1.MakeCurrent();
-			ResetDrawLayers(true);
-			glControl1.Invalidate();
-			glControl1.Tag = m_viewer;
-			m_ResolutionSize = new Size(glControl1.Width, glControl1.Height); //Assuming that the when the form loaded, the OpenGL control width and height represent the resolution size.
-		}
-
 		private void Control_Click(object sender, EventArgs e)
 		{
 			this.Activate();
-		}
-
-		private void frm_View3D_Resize(object sender, System.EventArgs e)
-		{
-			// A minimised form reports a client size near 0, so layout is skipped then.
-			if (ClientSize.Width <= 1 || ClientSize.Height <= 1)
-				return;
-			layerControl1.AdjustAnchor();
-			ResetControl(m_legend);
-		}
-
-		private void ApplyResize()
-		{
-			if (ClientSize.Width <= 1 || ClientSize.Height <= 1)
-				return;
-			m_viewer.SetView(glControl1.ClientRectangle, false);
-			glControl1.Invalidate();
-			layerControl1.AdjustAnchor();
-		}
-
-		
-		private void frmView3D_KeyDown(object sender, KeyEventArgs e)
-		{
-			glControl1_KeyDown(sender, e);
 		}
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
@@ -276,22 +137,6 @@ namespace EVRALIX.EE
 		}
 		
 		#endregion
-
-		public void EditSettings()
-		{
-			EVRALIX.EE.frmView3DSettings frm = new EVRALIX.EE.frmView3DSettings(m_viewer, m_viewSettings, m_legend);
-			EVRALIX.Common.Utilities.SetControlCenter(this, frm);
-			if (frm.ShowDialog(this) == DialogResult.OK)
-			{
-				m_viewer.UpdateBounds();
-				glControl1.MakeCurrent();
-                ResetDrawLayers(true);
-				m_viewer.SetView(glControl1.ClientRectangle, false);
-				RefreshLegend3D();
-				glControl1.Invalidate();
-			}
-		}
-
 		public void TurnLightOnOff()
 		{
 			Light.LightOn = !Light.LightOn;
@@ -314,129 +159,9 @@ namespace EVRALIX.EE
 			dlg.ShowDialog(this);
 		}
 
-		private void ResetControl(Control ctl)
-		{
-			// Keeps the control inside the GL area with a 10 px margin and clear of the status
-			// strip. The right and bottom checks run last, so for a control larger than the area
-			// they win over the top and left ones.
-			if (ctl == null)
-				return;
-			if (ctl.Top < 0)
-				ctl.Top = 10;
-			if (ctl.Left < 0)
-				ctl.Left = 10;
-			if (ctl.Right > glControl1.Right)
-				ctl.Left = glControl1.Right - ctl.Width - 10;
-			if (ctl.Bottom > glControl1.Bottom - statusStrip1.Height)
-				ctl.Top = glControl1.Bottom - statusStrip1.Height - ctl.Height - 10;
-		}
-
-		private void glControl1_Load(object sender, System.EventArgs e)
-		{
-			m_IsLoaded = true;
-			gl_loaded = true;
-			layerControl1.Control = glControl1;
-
-			// because we're calling OpenGL methods before the form has been fully loaded, we have to explicitly
-			// make the control current.
-			glControl1.MakeCurrent();
-			// Attach the GL surface to the current context.
-			EVRALIX.Common.SystemHelpers.GLSurface.Attach(glControl1);
-			
-			//Enable depth testing
-			GL.Enable(EnableCap.DepthTest);
-			GL.DepthFunc(DepthFunction.Less);
-			
-			//Set the face culling mode
-			GL.CullFace(CullFaceMode.Front);
-			GL.ShadeModel(ShadingModel.Smooth);
-			
-			//Enable dithering and blending
-			GL.Enable(EnableCap.Dither);
-			GL.Enable(EnableCap.Blend);
-			GL.BlendFunc(BlendingFactor.SrcAlpha, BlendingFactor.OneMinusSrcAlpha);
-		}
-		
-		private void glControl1_Resize(object sender, System.EventArgs e)
-		{
-			if (!gl_loaded)
-				return;
-			
-			try
-			{
-				// A zero-sized client area gives no usable viewport, so nothing is resized.
-				if (glControl1.ClientRectangle.Width < 1 || glControl1.ClientRectangle.Height < 1)
-					return;
-				
-				glControl1.MakeCurrent();
-				m_viewer.SetResizeView(glControl1.ClientRectangle);
-				glControl1.Invalidate();
-				
-				foreach (Control ctl in glControl1.Controls)
-				{
-					// Only the first matching edge is corrected per resize, because the tests form
-					// an else-if chain. A control past both the top and left edges gets only its
-					// Top moved.
-					if (ctl.Top <= -ctl.Height)
-						ctl.Top = 5;
-					else if (ctl.Top >= glControl1.Height)
-						ctl.Top = glControl1.Height - ctl.Height - 20;
-					else if (ctl.Left <= -ctl.Width)
-						ctl.Left = 5;
-					else if (ctl.Left >= glControl1.Width)
-						ctl.Left = glControl1.Width - ctl.Width - 5;
-				}
-				
-				UpdateView();
-			}
-			catch (Exception ex) { var _ = ex.Message; }
-		}
-
 		public void UpdateView()
 		{
 			glControl1.Invalidate();
-		}
-
-		private void glControl1_Paint(object sender, PaintEventArgs e)
-		{
-			// Counted before the load check, so every paint call advances the frame counter, even
-			// ones that draw nothing.
-			RenderTiming.NextFrame();
-
-			if (!gl_loaded)
-				return;
-			
-			// GL calls go to whichever context is current on the thread, so this view's context is
-			// made current before any drawing.
-			glControl1.MakeCurrent();
-
-			using (var t = RenderTiming.Begin("Frame3D.Sync")) SyncScene3D();
-			if (m_scene3D == null)
-				return; // scene not yet constructed (empty map)
-
-			using (var t = RenderTiming.Begin("Frame3D.Render"))
-				EVRALIX.Common.ViewLayers.MapLayerBridge.RenderFrame(m_viewer, m_scene3D, m_viewSettings.BackgroundColor);
-			using (var t = RenderTiming.Begin("Frame3D.Swap")) glControl1.SwapBuffers();
-
-			PublishPickMatrices();
-
-			//refresh the timeframes and cell information so the graphs and information get displayed.
-			if (lblCellInfo.Visible)
-				lblCellInfo.Refresh();
-			foreach (EVRALIX.Controls.TimeFrame tf in m_frames)
-			{
-				if (tf.Visible)
-					tf.Refresh();
-			}
-		}
-
-		public void ToggleJulianDates(bool isJulian)
-		{
-			this.timeControl1.TimeArray.IsJulian = isJulian;
-			RefreshLegend3D();
-			timeControl1.UpdateTimeArray(timeControl1.TimeArray);
-			ChangeTimeOptions(null, null);
-			timeControl1.Invalidate();
 		}
 
 		public void IncreaseLegendFonts()

@@ -70,33 +70,11 @@ namespace EVRALIX.EE
             // Runs only after both layers are rebound, because it combines their data.
             layer.AssignData_Volume();
         }
-        //==============================
-        // timeControl2_ItemClicked
-        //
-        // 
-        //==============================
-        private void timeControl2_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
-        {
-            // Without a time list there is no time to step to.
-            if (timeControl1.TimeArray.Times == null)
-                return;
-            UpdateTime(true, timeControl1.Value, timeControl1.Play);
-        }
         private void timerTracking_Tick(object sender, EventArgs e)
         {
             ReDraw();
             // Stopping after the redraw makes this tick act as a one-shot delayed repaint.
             timerTracking.Stop();
-        }
-
-        //==============================
-        // LayerControl_SelectLayer
-        //
-        // 
-        //==============================
-        private void LayerControl_SelectLayer(object sender, EventArgs e)
-        {
-            ControlsIC();
         }
 
         //==============================
@@ -171,164 +149,6 @@ namespace EVRALIX.EE
             ViewExtent();
         }
 
-        //==============================
-        // OpenLayer_Click
-        //
-        // 
-        //==============================
-        private void OpenLayer_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                OpenFileDialog diag = new OpenFileDialog();
-                diag.Title = "Open External Layer";
-                diag.Filter = "Overlay Files (*.p2d;*.ldb;*.bln;*.xyz;*.dat;*.txt;*.shp;*.mif;*.kml;*.kmz)"
-                                + "|*.p2d;*.ldb;*.bln;*.xyz;*.dat;*.txt;*.shp;*.mif;*.kml;*.kmz"
-                                + "|Point Scatter (XYZ) Data (*.xyz, *.p2d, *.txt, *.dat)|*.xyz;*.p2d;*.txt;*.dat"
-                                + "|Label Files(*.lbl,*.xyz,*.dat,*.txt)|*.lbl;*.xyz;*.dat;*.txt"
-                                + "|ADCP Data|*.adcp;*.plt;*.txt"
-                                + "|Georeferenced Images|*.geo;*.jgw;*.jpgw;*.tfw;*.pgw;*.bpw;*.igw;*.j2w;*.sdw"
-                                + "|DEM Data|*.txt;*.asc;*.grd;*.tb2"
-                                + "|Grid+ (*.gpc;*.cvl)|*.gpc;*.cvl"
-                                + "|Delft3D RGF Grid (*.grd)|*.grd"
-                                + "|3D Overlay Objects|*.dae;*.obj;*.stl;*.ply;*.3mf";
-                diag.FilterIndex = 1;
-                diag.InitialDirectory = EVRALIX.Common.SystemHelpers.FolderSettings.GetWorkingFolder();
-                diag.RestoreDirectory = true;
-
-                if (m_model.UTMZ == 0)
-                    Projection.UtmZone(m_model.Longitude, m_model.Latitude);
-
-                if (diag.ShowDialog(this) == DialogResult.OK)
-                {
-                    // Stays 0 for filter 10 (3D overlay objects), which has no case below.
-                    LayerType type = 0;
-
-                    // FilterIndex is 1-based. Index 1, the combined overlay filter, loads as a 2D
-                    // polygon type.
-                    switch (diag.FilterIndex)
-                    {
-                        case 1:
-                            type = LayerType.Polygon2D;
-                            break;
-
-                        case 2:
-                            type = LayerType.Polyline;
-                            break;
-
-                        case 3:
-                            type = LayerType.Labels;
-                            break;
-
-                        case 4:
-                            type = LayerType.ADCP;
-                            break;
-
-                        case 5:
-                            type = LayerType.Raster;
-                            break;
-
-                        case 6:
-                            type = LayerType.DEM;
-                            break;
-
-                        case 7:
-                            type = LayerType.Tin;
-                            break;
-
-                        case 8:
-                            type = LayerType.Grid;
-                            break;
-
-                        case 9:
-                            type = LayerType.VectorMesh;
-                            break;
-                    }
-
-                    bool change_z = true;
-                    switch (diag.FilterIndex)
-                    {
-                        // Label files use their own loader. When a non-default projection is
-                        // active and the file has no spatial reference, the user is asked for its
-                        // coordinate system.
-                        case 3:
-                            Layer labelLayer = m_layers.LoadLabelFile(m_viewer, diag.FileName, _modelCoordSys, Layer_ViewExtent, change_z, true);
-                            if (!Projection.ProjectionDefault && !labelLayer.IsSpatialRef)
-                            {
-                                frmProjection frm = new frmProjection(_modelCoordSys, m_model.UTMZ, m_model.Grid.ISWGS84);
-                                Utilities.SetControlCenter(this, frm);
-                                if (frm.ShowDialog() == DialogResult.OK)
-                                    labelLayer.SetCoordSys(frm.CoordSys, false);
-                            }
-                            layerControl1.Layers = m_layers;
-                            glControl1.Invalidate();
-                            break;
-
-                        case 4:
-                            m_layers.LoadDataFileADCP(m_viewer, diag.FileName, Path.GetFileNameWithoutExtension(diag.FileName),
-                                _modelCoordSys, Layer_ViewExtent, change_z, add_neg_z: true);
-                            layerControl1.Layers = m_layers;
-                            glControl1.Invalidate();
-                            break;
-
-                        case 9: //VectorMesh
-                            // The model's start and end times are passed to the layer list before
-                            // the time-varying mesh is loaded.
-                            m_layers.TakeTime(m_model.Timing.TBEGIN, m_model.Timing.TEND);
-                            // The mesh is offset by the grid centroid, cast to float for OpenTK.
-                            var offsetIn = new Vector3((float)m_model.Grid.Centroid.X, (float)m_model.Grid.Centroid.Y, (float)m_model.Grid.Centroid.Z);
-                            m_layers.LoadVectorDAEFile(m_viewer, diag.FileName, Path.GetFileNameWithoutExtension(diag.FileName),
-                                LayerType.VectorMesh, _modelCoordSys, null, offsetIn, change_z, add_neg_z: true);
-                            layerControl1.Layers = m_layers;
-                            glControl1.Invalidate();
-                            break;
-
-                        // Covers filter indexes 1, 2 and 5 to 8, plus 10 with type 0.
-                        default:
-                            if (type == LayerType.DEM)
-                            {
-                                DemLayer lay;
-                                lay = (DemLayer)m_layers.LoadLayerFromFile(m_viewer, type, diag.FileName,
-                                    _modelCoordSys, Layer_ViewExtent, change_z, true, new Func<double, double, float>(m_model.GetBottom), true, null);
-                                // SinkDEM handles the DEM's sink event.
-                                lay.OnSink += new EventHandler(SinkDEM);
-                                if (!Projection.ProjectionDefault && !lay.IsSpatialRef)
-                                {
-                                    frmProjection frm = new frmProjection(_modelCoordSys, m_model.UTMZ, m_model.Grid.ISWGS84);
-                                    Utilities.SetControlCenter(this, frm);
-                                    if (frm.ShowDialog() == DialogResult.OK)
-                                        lay.SetCoordSys(frm.CoordSys, false);
-                                }
-
-                            }
-                            else
-                            {
-                                Layer lay = m_layers.LoadLayerFromFile(m_viewer, type, diag.FileName, _modelCoordSys,
-                                    Layer_ViewExtent, change_z, true, null, true, null);
-                                if (!Projection.ProjectionDefault && !lay.IsSpatialRef)
-                                {
-                                    frmProjection frm = new frmProjection(_modelCoordSys, m_model.UTMZ, m_model.Grid.ISWGS84);
-                                    Utilities.SetControlCenter(this, frm);
-                                    if (frm.ShowDialog() == DialogResult.OK)
-                                        lay.SetCoordSys(frm.CoordSys, false);
-                                }
-
-                            }
-                            layerControl1.Layers = m_layers;
-                            glControl1.Invalidate();
-                            break;
-                    }
-                    // The working folder is saved only after a load that did not throw. Any
-                    // exception skips this step.
-                    FolderSettings.SetWorkingFolder(Path.GetDirectoryName(diag.FileName));
-                }
-            }
-            catch (Exception ex)
-            {
-                // Every load or dialog error ends here as a message box. Nothing is rethrown.
-                DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
-        }
         #endregion
 
 
@@ -444,19 +264,6 @@ namespace EVRALIX.EE
             this.lblCellInfo.Location = new Point(this.layerControl1.Width + 10, 5);
 
         }
-        //==============================
-        // ChangeFormStyle
-        //
-        // 
-        //==============================
-        public void ChangeFormStyle(bool show)
-        {
-            this.FormBorderStyle = show ? FormBorderStyle.Sizable : FormBorderStyle.None;
-
-            timeControl1.Visible = show;
-            statusStrip1.Visible = show;
-            ReDraw();
-        }
 
         //==============================
         // ReDraw
@@ -477,23 +284,6 @@ namespace EVRALIX.EE
                 m_viewer.SetView(glControl1.ClientRectangle, false);
                 glControl1.Invalidate();
             }
-        }
-        //==============================
-        // ResetDrawLayers
-        //
-        // purpose: resets the layers to be redrawn.  viewport dimensions changed.
-        //==============================
-        private void ResetDrawLayers(bool reset = false)
-        {
-            for (int i = 0; i < m_layers.Count; i++)
-                if (m_layers[i] is Layer)
-                {
-                    Layer layer = (Layer)m_layers[i];
-                    // reset is written to every layer, so false clears IsReDrawn on all of them.
-                    layer.IsReDrawn = reset;
-                    if (reset)
-                        layer.ReDraw();
-                }
         }
 
         // in order to prevent the 3D space being populated by all the 2D data

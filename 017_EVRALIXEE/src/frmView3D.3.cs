@@ -486,37 +486,6 @@ namespace EVRALIX.EE
             layer.AssignData();
         }
 
-        /// <summary>
-        /// Same flow as GetCompareModels, for volume layers.
-        /// </summary>
-        private void GetCompareModelsVolume(EFDC.CompositeLayerVolume layer, double time)
-        {
-            if (layer.FixedTime || !layer.IsVisible) return;
-
-            double[] times;
-            TimeComparer comparer = new TimeComparer(m_manager.TimeArray.Tolerance);
-            int timeIdx = 0;
-            double actualTime = m_model.JsonInputData.RunControl.Timing.StartTime;
-
-            times = m_model.GetTimes(layer.Parameter.ID, time, out timeIdx, false, layer.ClassOption);
-            if (times != null)
-                actualTime = times[timeIdx];
-            // if the layer is already at this time there is nothing to update
-            if (timeIdx != 0 && comparer.Equals(layer.Time, time)) return;
-
-            // if the time is out of bounds reset the time index
-            if (times != null && (comparer.Compare(time, times[0]) == -1 || comparer.Compare(times[times.Length - 1], time) == -1))
-                timeIdx = 0;
-
-            if (layer.Level == null) layer.Level = 0;
-
-            var bl = layer.BaseLayer;
-            layer.BaseLayer = (EE_Volume)RebindComparisonSide(bl, new TimeRef(actualTime, timeIdx));
-            var sl = layer.SecondaryLayer;
-            layer.SecondaryLayer = (EE_Volume)RebindComparisonSide(sl, new TimeRef(actualTime, timeIdx));
-            layer.AssignData_Volume();
-        }
-
         // When a time scroll item is clicked
         private void timeControl2_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
@@ -525,64 +494,10 @@ namespace EVRALIX.EE
             UpdateTime(true, timeControl1.Value, timeControl1.Play);
         }
 
-        private void timerTracking_Tick(object sender, EventArgs e)
-        {
-            ReDraw();
-            // The timer is one-shot: it stops after the first redraw.
-            timerTracking.Stop();
-        }
-
         //synch chart back with layers when selected layer is changed in layer manager
         private void LayerControl_SelectLayer(object sender, EventArgs e)
         {
             ControlsIC();
-        }
-
-        /// <summary>
-        /// Set control information for lpt layers when layers are selected.
-        /// </summary>
-        public void ControlsIC()
-        {
-            // Selecting a layer that is not an EFDC layer leaves the clock and the view alone.
-            if (!(layerControl1.SelectedLayer is EVRALIX.EFDC_Layer)) {
-                return;
-            }
-            var layer = (EFDC_Layer)layerControl1.SelectedLayer;
-            if (layer == null) return;
-            // && binds tighter than ||. Prop-wash and ship-track layers therefore enter this
-            // branch whatever the clock, visibility or fixed-time state.
-            if (!timeControl1.UseGlobal && layer.IsVisible && !layer.FixedTime
-                && ((layer is LPTLayer) || (layer is EE_Surface) || (layer is EE_Vector2D))
-                || (layer is PropWashMeshLayer) || (layer is ShipTrackLayer))
-            {
-                m_IsInProgress = true;
-                layer.TimeIdx = timeControl1.Index;
-
-                bool current = timeControl1.TimeArray.IsJulian;
-                timeControl1.SetTimeArray(m_manager, GetTimeArray(layer.Parameter.ID), layer.TimeIdx);
-                timeControl1.TimeArray.IsJulian = current;
-
-                // The control's time is converted to days after BaseDate, the unit the layers bind
-                // with.
-                double time = timeControl1.Value.Subtract(m_model.JsonInputData.RunControl.Timing.BaseDate).TotalDays;
-                BindLayerData(layer, time, false);
-                m_IsInProgress = false;
-            }
-            else if (!layer.IsVisible)
-            {
-                lblCellInfo.Visible = false;
-                SetTimeControlByLayerTimes();
-            }
-            glControl1.Invalidate();
-        }
-
-        //Set extent in Layer Manager
-        public void Layer_ViewExtent(object sender, EventArgs e)
-        {
-            // The sender is the bounds to show, not a control.
-            EVRALIX.Bounds bounds = (EVRALIX.Bounds)sender;
-            m_bounds = bounds;
-            ViewExtent();
         }
 
         /// <summary>
@@ -751,49 +666,7 @@ namespace EVRALIX.EE
         }
 
 #region Standard View -------------------------------------------------------
-		      public void ViewSide(int tag)
-		      {
-		          SetStandardView3D(tag);
-		          glControl1.Invalidate();
-		      }
-
-		      public void ViewFullExtent()
-		      {
-		          FitCamera3D();
-		          glControl1.Invalidate();
-		          Cursor = Cursors.Default;
-		      }
-
-		      public void ViewExtent()
-		      {
-		          if(!gl_loaded) return;
-		          // The bounds are moved into viewer space before the camera is fitted. SetView
-		          // needs the current GL context.
-		          m_viewer.Bounds.Assign(m_bounds.Transform(_toViewer));
-		          glControl1.MakeCurrent();
-		          m_viewer.SetView(glControl1.ClientRectangle);
-		          FitCamera3D();
-		          glControl1.Invalidate();
-		      }
 #endregion
-
-        public void InitializeView()
-        {
-            EVRALIX.Bounds m_extents = m_bounds.Transform(_toViewer);
-
-            // Order matters: bounds and viewport come first, then the default layers, then
-            // UpdateBounds, then interaction.
-            m_viewer.Bounds.Assign(m_extents);
-            m_viewer.SetView(glControl1.ClientRectangle);
-            AddDefaultLayers();
-            m_viewer.UpdateBounds();
-            EnsureInteraction3D();
-            glControl1.Invalidate();
-            layerControl1.Location = new Point(5, 5);
-            lblCellInfo.Visible = false;
-            // The cell info label sits 10 px to the right of the layer control.
-            lblCellInfo.Location = new Point(layerControl1.Width + 10, 5);
-        }
 
         public void ChangeFormStyle(bool show)
         {
@@ -804,27 +677,6 @@ namespace EVRALIX.EE
             // recomputed.
             ReDraw(false);
         }
-
-        /// <summary>
-        /// Re-arrange view when resize form
-        /// </summary>
-        public void ReDraw(bool flag = false)
-        {
-            // true forces a synchronous repaint and keeps the viewport. false recomputes the
-            // viewport from the client rectangle, as after a resize.
-            if (flag)
-            {
-                glControl1.Invalidate();
-                glControl1.Refresh();
-            }
-            else
-            {
-                m_viewer.SetView(glControl1.ClientRectangle);
-                glControl1.Invalidate();
-            }
-        }
-
-
 
     }
 }

@@ -367,14 +367,6 @@ namespace EVRALIX.EE
         }
 
 #endregion
-
-        private void lblCellInfo_MouseDown(object sender, MouseEventArgs e)
-        {
-            m_MoveCellInfo = true;
-            m_oldX = e.X;
-            m_oldY = e.Y;
-        }
-
         private void lblCellInfo_MouseMove(object sender, MouseEventArgs e)
         {
             if (!m_MoveCellInfo) return;
@@ -387,30 +379,11 @@ namespace EVRALIX.EE
             lblCellInfo.Refresh();
         }
 
-        private void lblCellInfo_MouseUp(object sender, MouseEventArgs e)
-        {
-            m_MoveCellInfo = false;
-        }
-
         private void UpdateLayerControl(object sender, EventArgs e)
         {
             // Reassigning Layers makes the layer control pick up changes to the list.
             layerControl1.Layers = m_layers;
             glControl1.Invalidate();
-        }
-
-
-        /// <summary>
-        /// Adds a layer to the lib.
-        /// </summary>
-        /// <param name="layer">The layer to add.</param>
-        public int AddLayer(Layer layer)
-        {
-            // This returns the layer count after adding, not the new layer's index.
-            m_layers.AddLayer(layer,true,true);
-            m_layers.RefreshData();
-            layerControl1.Layers = m_layers;
-            return m_layers.Count;
         }
 
 
@@ -451,85 +424,6 @@ namespace EVRALIX.EE
 
             if (layerInfo.ShowDialog(this) == DialogResult.OK)
                 RefreshLegend3D();
-        }
-
-        public void GetLayerTimes(EFDC_Layer layer, double time, out int timeIdx, out double curTime)
-        {
-            // Times are compared with a tolerance of 1 in the comparer's units.
-            TimeComparer equaler = new TimeComparer(1);
-
-            bool needSetTime = false;
-            // These defaults (index 0, the run's start time) are what the caller receives for
-            // fixed-time or hidden layers.
-            timeIdx = 0;
-            curTime = m_model.JsonInputData.RunControl.Timing.StartTime;
-            if (layer.FixedTime)
-                return;
-
-            if (!layer.IsVisible)
-                return;
-
-            double[] times = m_model.GetTimes(layer.Parameter.ID, time, out timeIdx, false, layer.ClassOption);
-
-              // The NaN test goes through a float cast, so a NaN time skips the lookup.
-              if (times != null && !float.IsNaN((float)time))
-              {
-                  // Prop-wash and ship-track layers use their own time lists instead of the
-                  // model's result times.
-                  if (layer is PropWashMeshLayer || layer is ShipTrackLayer)
-                  {
-                  if (layer is PropWashMeshLayer)
-                  {
-                      ((PropWashMeshLayer)layer).GetTimes(layer.ClassOption);
-                      times = layer.Times;
-                  }
-                  else
-                  {
-                      ((ShipTrackLayer)layer).GetTimes(layer.ClassOption);
-                      times = layer.Times;
-                  }
-                  // A time outside the layer's own time span resets the layer to index -1 at the
-                  // run start time.
-                  needSetTime = times != null && times.Length != 0 && (time < times[0] || time > times[times.Length - 1]);
-                  // Inside the span, a prop-wash layer is also reset when its first ship reports
-                  // power on at that time.
-                  if (!needSetTime && layer is PropWashMeshLayer)
-                  {
-                      var ships = m_model.PropWash.GetShip(layer.ClassOption, true);
-                      if (ships != null && ships.Count > 0)
-                          needSetTime = ships[0].IsPowerOn(time);
-                  }
-                  if (needSetTime)
-                  {
-                      timeIdx = -1;
-                      curTime = m_model.JsonInputData.RunControl.Timing.StartTime;
-                      layer.TimeIdx = timeIdx;
-                      layer.Time = curTime;
-                  }
-                  else
-                      timeIdx = m_model.Results.FindTimeForPropwash(times, time);
-              }
-                  else
-                      timeIdx = m_model.Results.FindTime(times, time, 1);
-              }
-
-            if (times != null)
-              {
-                  // Before the drifter start time, LPT layers use index 0.
-                  if (layer is LPTLayer && time < m_model.LPTModule.DrifterBeg)
-                      timeIdx = 0;
-
-                  if (MathHelpers.IsBetween(timeIdx, 0, times.Length))
-                      curTime = times[timeIdx];
-              }
-              else
-              {
-                  curTime = m_model.JsonInputData.RunControl.Timing.StartTime;
-                  timeIdx = 0;
-              }
-
-              if (timeIdx != 0 && equaler.Equals(layer.Time, time))
-                  return;
         }
 
         private void BindLayerData(EFDC_Layer layer, double time, bool isAnimate = false)
@@ -614,96 +508,6 @@ namespace EVRALIX.EE
             return layers;
         }
 
-        private void AddDefaultLayers()
-        {
-            if (m_model != null)
-            {
-                Model model = m_model;
-                var g = model.Grid;
-                var looMin = new Vector3((float)g.Xmin, (float)g.Ymin, (float)g.Zmin);
-                var looMax = new Vector3((float)g.Xmax, (float)g.Ymax, (float)g.Zmax);
-                m_bounds = new Bounds(looMin, looMax);
-
-                // The order here sets each default layer's ID from the current layer count: water
-                // surface, then bathymetry, then grid mask, then grid.
-                ViewWaterSurface(model);
-                ViewModelBathymetry(model);
-                ViewGridMask(model);
-                ViewModelGrid(model);
-
-                // The bounds are built in model coordinates from the grid extents and must be
-                // mapped into viewer space before the viewer takes them.
-                EVRALIX.Bounds bounds = m_bounds.Transform(_toViewer);   // map bounds → viewer space
-
-                m_viewer.Bounds.Assign(bounds);
-
-                base.UpdateBounds();
-            }
-        }
-
-        private void ViewModelGrid(Model model)
-        {
-            int id = m_layers.Count + 1;
-
-            GridLayer gridLayer = (GridLayer)ViewLayerFactory.Create(
-                ViewLayerKind.Grid, model, model.GetParameter(Parameters.GRD), id);
-
-            gridLayer.ViewType = GridView.Quads;
-
-            gridLayer.Time = timeControl1.GetTime(model.JsonInputData.RunControl.Timing.BaseDate);
-
-            // Grid depths and bottom elevations are taken at the time control's current time and
-            // index, not from the static grid arrays.
-            float[] waterDepth = m_model.Results.GetWaterDepth(gridLayer.Time, timeControl1.Index, null);
-            float[] bottomEle = m_model.Results.GetBottomElevation(gridLayer.Time, timeControl1.Index, null);
-            gridLayer.SetData3D(m_viewer, waterDepth, bottomEle, null);
-
-            gridLayer.ID = m_layers.Count;
-
-            gridLayer.OnModifyData += EditLayer_Click;
-            gridLayer.OnViewExtent += Layer_ViewExtent;
-            // The grid and mask layers are added hidden; the user turns them on.
-            gridLayer.IsVisible = false;
-
-            if (m_parent is frmMain)
-                gridLayer.OnPlotCurves += (m_parent as frmMain).PlotGridElevationVolume_Click;
-
-            AddLayer(gridLayer);
-        }
-
-        private void ViewModelBathymetry(Model model)
-        {
-            int id = m_layers.Count + 1;
-
-            var data = model.GetParameter(Parameters.XYZ);
-
-            float[] bot = model.Grid.BottomElevation;
-
-            EE_Surface bathyLayer = new EE_Surface(id, model, data, null,
-                                                   true, View3DType.Bathymetry);
-
-            bathyLayer.UpdateData3D(bot, bathyLayer.ColorRamp);
-
-            bathyLayer.Update3D(m_viewer, 0);
-
-            bathyLayer.IsView3D = true;    //  Has to be, otherwise they won;t be drawn
-
-            bathyLayer.Parameter = data;
-            FieldLayerNaming.ApplyGeneratedName(bathyLayer, data.Desc);
-            bathyLayer.FixedLayer = true;  //There is only one option for this layer, so set this to true to avoid the layer item dialog to show up
-            bathyLayer.LayerOption = 0;
-            bathyLayer.Group = data.Group;
-
-            bathyLayer.TimeIdx = 0;
-            bathyLayer.ID = id;
-
-            bathyLayer.BackMode = PolygonMode.Fill;
-            bathyLayer.WireFrame = false;
-            bathyLayer.OnModifyData += EditLayer_Click;
-            bathyLayer.OnViewExtent += Layer_ViewExtent;
-            AddLayer(bathyLayer);
-        }
-
         private void ViewWaterSurface(Model model)
         {
             int id = m_layers.Count + 1;
@@ -749,54 +553,6 @@ namespace EVRALIX.EE
 
             AddLayer(waterSurfLayer);
 
-        }
-
-
-        /// <summary>
-        /// Views the grid mask.
-        /// </summary>
-        /// <param name="model">The model.</param>
-        private void ViewGridMask(Model model)
-        {
-            int id = m_layers.Count + 1;
-
-            MaskLayer gridMaskLayer = (MaskLayer)ViewLayerFactory.Create(
-                ViewLayerKind.GridMask, model, model.GetParameter(Parameters.GRID), id);
-
-            gridMaskLayer.SetDataMask(m_viewer, null, null);
-
-            gridMaskLayer.ID = id;
-            gridMaskLayer.OnModifyData += EditLayer_Click;
-            gridMaskLayer.OnViewExtent += Layer_ViewExtent;
-            gridMaskLayer.IsVisible = false;
-
-            AddLayer(gridMaskLayer);
-
-        }
-
-        public void CloseModel(Model model)
-        {
-            bool allGone = true;
-            for (int i = m_layers.Count - 1; i >= 0;)
-            {
-                if (m_layers[i] is EFDC_Layer)
-                {
-                    if (((EFDC_Layer)m_layers[i]).Model == model)
-                        m_layers.RemoveAt(i);
-                    else
-                    {
-                        i--;
-                        allGone = false;
-                    }
-                }
-                else
-                    i--;
-            }
-
-            // The window closes only when no layer of another model remains; non-EFDC layers do
-            // not keep it open.
-            if (allGone)
-                Close();
         }
 
 

@@ -26,28 +26,6 @@ namespace EVRALIX.EE
     public partial class frmView3D : frmBase, IFormTimeUpdater
     {
         #region Event Handlers
-         
-        
- 
-
-        public void EditLayer_Click(object sender, EventArgs e)
-        {
-            double time = timeControl1.GetTime(m_model.Timing.DateBase);
-            frmViewOpt frm = new frmViewOpt(this, 
-                m_manager, time, m_model, 
-                layerControl1, m_layers, false, true);
-            
-            frm.Text = "3D View Option";
-            frm.Icon = this.Icon;
-            
-            frm.EditLayer_Click();
-            EVRALIX.Common.Utilities.SetControlCenter(this, frm);
-            
-            if (frm.ShowDialog(this) == DialogResult.OK)
-            {
-                m_legend.Refresh(m_model, m_layers, timeControl1.ToString(), m_viewer);
-            }
-        }
  
         /// <summary>
         /// Picks the result index and time a layer should show for the requested time. Fixed-time
@@ -160,58 +138,7 @@ namespace EVRALIX.EE
                 return;
             }
         }
-        /// <summary>
-        /// Pushes the data for the given time into a layer of one of the time-driven 3D types;
-        /// fixed-time and hidden layers are left as they are.
-        /// </summary>
-        private void BindLayerData(EFDC_Layer layer, double time, bool isAnimate = false)
-        {
-            if (layer.FixedTime || !layer.IsVisible)
-            {
-                return;
-            }
 
-            int timeIdx = 0;
-            double curTime = m_model.Timing.TBEGIN;
-
-            if (layer is EE_Surface || layer is EE_Vector2D || layer is LPTLayer ||
-                layer is EE_Layer3D || layer is GridLayer || layer is PropWashMeshLayer || layer is ShipTrackLayer)
-            {
-                GetLayerTimes(layer, time, out timeIdx, out curTime);
-                // A null Level becomes 0 before the view options are changed.
-                layer.Level ??= 0;
-                // The layer is passed by ref, so ChangeViewOptions3D may swap in another object;
-                // the redraw and colour bar steps below act on that result.
-                EFDC_Layers.ChangeViewOptions3D(m_viewer, layer.ID, 
-                   layer.Model, layer.Parameter.ID, curTime, timeIdx,  ref layer, null, diag, forceRedraw: false, isAnimating: isAnimate);
-                layer.ReDraw();
-                m_manager.RefreshData();
-                if (layer.ColorBar != null)
-                {
-                    // The colour bar gets the layer's ramp again after the rebind, so the legend
-                    // matches the new data.
-                    layer.ColorBar.ColorRamp = layer.ColorRamp;
-                }
-            }
-        }
-
-        /// <summary>
-        /// Only volume, grid and 3D vector layers count as animatable here; surfaces and the mask
-        /// are not returned.
-        /// </summary>
-        public List<EFDC_Layer> GetAnimatableLayers()
-        {
-            List<EFDC_Layer> animatableLayers = new List<EFDC_Layer>();
-            for (int i = 0; i <m_layers.Count; i++)
-            {
-                if ((m_layers[i] is EE_Volume || m_layers[i] is GridLayer || m_layers[i] is EE_Vector3D))
-                { 
-                    animatableLayers.Add(m_layers[i] as EFDC_Layer);
-                }
-            }
-            return animatableLayers;
-        }
-       
         /// <summary>
         /// Builds the fixed layers for the active model in order: water surface, bathymetry, mask,
         /// then grid. Each builder takes its id from the current layer count, so this order fixes
@@ -319,50 +246,6 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// Generate 3D Model Water Surface
-        /// </summary>
-        /// <param name="model"></param>
-        private void ViewWaterSurface(Model model)
-        {
-            int id = m_layers.Count + 1;
-            // The alpha of 127 and the opacity of 50 make the surface half see-through, so the
-            // bottom shows through it.
-            System.Drawing.Color color = System.Drawing.Color.FromArgb(127, 0, 250, 255);
-            OneColorScheme colorRamp = new OneColorScheme(color);
-            colorRamp.Type = ColorFillStyle.SingleColor;
-            colorRamp.SingleColor = color;
-            colorRamp.Opacity = 50;
-            Parameter parameter = model.GetParameter(Parameters.TransSURFACELEV_FT__WSEL);
-
-            float[] wd = model.Grid.WaterDepth;
-            float[] topPt = model.Grid.BottomElevation;
-            float[] dataRet = new float[model.Grid.LC];
-            for (int i = 0; i < model.Grid.LC; i++)
-            {
-                // Dry cells, where depth is not above HOFF, get NaN so no surface is drawn there.
-                // A wet cell shows bottom plus depth, for example -3.0 + 1.2 = -1.8.
-                dataRet[i] = wd[i] > model.HOFF ? topPt[i] + wd[i] : float.NaN;
-            } 
-            EE_Surface WaterSurface = new EE_Surface(id, model, parameter, null, true, View3DType.Water);            
-            WaterSurface.UpdateData3D(dataRet, colorRamp);
-            WaterSurface.Update3D(m_viewer, 0);
-            WaterSurface.IsView3D = true;
-            WaterSurface.IsReDrawn = true;
-            WaterSurface.FrontMode = OpenTK.Graphics.OpenGL.PolygonMode.Fill;
-            WaterSurface.BackMode = OpenTK.Graphics.OpenGL.PolygonMode.Fill;
-            WaterSurface.Parameter = parameter;
-            WaterSurface.Name = parameter.Desc;
-            WaterSurface.FixedLayer = true;
-            WaterSurface.LayerOption = 0;
-            WaterSurface.FixedTime = false;
-            WaterSurface.TimeIdx = 0;
-            WaterSurface.ID = id;
-            WaterSurface.OnModifyData += new EventHandler<EventArgs>(EditLayer_Click);
-            WaterSurface.OnViewExtent += new EventHandler<EventArgs>(Layer_ViewExtent);
-            this.AddLayer(WaterSurface);
-        }
-               
-        /// <summary>
         /// Generate 3D Model Grid Mask
         /// </summary>
         /// <param name="model"></param>
@@ -420,22 +303,6 @@ namespace EVRALIX.EE
  
 
         #region Sinking DEM
-        /// <summary>
-        /// Sink DEM Event
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        public void SinkDEM(object sender, EventArgs e)
-        {
-            Model model = m_manager.ActiveModel as Model;
-            if (model != null && sender is DemLayer)
-            {
-                if ((sender as DemLayer).SinkDEM(model.GetBottom))
-                {
-                    glControl1.Invalidate();
-                } 
-            }
-        }
         #endregion
 
         private Bitmap BitmapFromControls(Control ctl, System.Drawing.Rectangle rect)
@@ -477,40 +344,6 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// Get current view screen
-        /// </summary>
-        /// <param name="size"></param>
-        /// <param name="border"></param>
-        /// <returns></returns>
-        public Bitmap GetBitmap(Size? size, bool border = false)
-        { 
-            // Captures only the GL view; with border set, the capture is drawn onto a shot of the
-            // whole window.
-            Bitmap viewerShotOnly = new ControlsCapture(glControl1).Capture(size);
-            if (!border)
-            {
-                return viewerShotOnly;
-            };
-            Bitmap desktopImage = Common.SystemHelpers.WinCapture.PrintWindow(this.Handle);
-
-            using (Graphics g = Graphics.FromImage(desktopImage))
-            {
-                g.DrawImage(viewerShotOnly,
-                      (desktopImage.Width - viewerShotOnly.Width) / 2f,
-                      (desktopImage.Height - viewerShotOnly.Height) * 3 / 4f);
-            }
-            return desktopImage;
-        }
-
-        public void AutoExport(string exportfile)
-        {
-            Bitmap bmp = GetBitmap(m_ResolutionSize);
-
-            ImageFormat format = EVRALIX.Common.FileFormats.ImageLib.GetImageFormat(exportfile);
-            bmp.Save(exportfile, format);
-            return;
-        }
-        /// <summary>
         /// Export AVI File
         /// </summary>
         /// <param name="sender"></param>
@@ -519,25 +352,6 @@ namespace EVRALIX.EE
         {
             CaptureWindows cw = new CaptureWindows(this, m_model, timeControl1, glControl1);
             cw.ExportVideo(false, "3D_");
-        }
-
-        /// <summary>
-        /// Export Bitmap
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        public void ExportBitmap_Event(object sender, EventArgs e)
-        {
-            ExportBitmap();
-        }
-
-        /// <summary>
-        /// Export Bitmap
-        /// </summary>
-        private void ExportBitmap()
-        {
-            CaptureWindows cw = new CaptureWindows(this, m_model, timeControl1, glControl1);
-            cw.ExportBitmap("3D_");
         }
 
         /// <summary>
@@ -732,13 +546,6 @@ namespace EVRALIX.EE
         }
 
 
-        // Reset sizes and locations of all controls in this form after resize
-        private void ResetControls()
-        {
-            ResetControl(layerControl1);
-            ResetControl(m_legend);
-            ResetControl(lblCellInfo);
-        }
         #endregion
     }
 }

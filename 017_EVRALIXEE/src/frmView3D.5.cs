@@ -37,44 +37,6 @@ public partial class frmView3D : frmBase, IFormTimeUpdater, IView3DLayoutHost, I
 		captureWindows.ExportBitmap("3D_");
 	}
 
-	public void Save3DLayout_Event(object sender, EventArgs e)
-	{
-		LayoutSettings.ShowDialog(this, m_model, "3D Layout (*.3dl)|*.3dl|All Files (*.*)|*.*", load: false);
-	}
-
-	public void Load3DLayout_Event(object sender, EventArgs e)
-	{
-		LayoutSettings.ShowDialog(this, m_model, "3D Layout (*.3dl)|*.3dl|All Files (*.*)|*.*", load: true);
-	}
-
-	public void WriteIniFile(StreamWriter fo, string Section, int type = 3)
-	{
-		LayoutSerializer.WriteIniFile(fo, Section, type);
-	}
-
-	public void ReadIniFile(IniFile fi, string section, bool isLocation = true, bool isShow = true)
-	{
-		LayoutSerializer.ReadIniFile(fi, section, isLocation, isShow);
-	}
-
-	private void QA_CheckLayerControlPosition()
-	{
-		int num = 5;
-		int num2 = 5;
-		int width = glControl1.Width;
-		int height = glControl1.Height;
-		// A margin of 5 pixels from the top and left is allowed, and the panel must fit inside the
-		// GL control. Otherwise it goes back to 10,10 at half the control size, so an 800x600 view
-		// gives a 400x300 panel.
-		if (layerControl1.Left < num || layerControl1.Top < num2 || layerControl1.Width <= 0 || layerControl1.Width > width || layerControl1.Height <= 0 || layerControl1.Height > height)
-		{
-			layerControl1.Left = 10;
-			layerControl1.Top = 10;
-			layerControl1.Width = width / 2;
-			layerControl1.Height = height / 2;
-		}
-	}
-
 	public bool LoadIniFile(IniFile fi, string section, bool isLocation = true, bool isShow = true)
 	{
 		return LayoutSerializer.LoadIniFile(fi, section, isLocation, isShow);
@@ -85,20 +47,6 @@ public partial class frmView3D : frmBase, IFormTimeUpdater, IView3DLayoutHost, I
 		ResetControl(layerControl1);
 		ResetControl(m_legend);
 		ResetControl(lblCellInfo);
-	}
-
-	private void frmView3D_Activated(object sender, EventArgs e)
-	{
-		glControl1.Focus();
-		// The context is made current before SetView so the view is set against this window's GL
-		// context.
-		glControl1.MakeCurrent();
-		m_viewer.SetView(glControl1.ClientRectangle, false);
-	}
-
-	private void btnLayers3D_Click(object sender, EventArgs e)
-	{
-		btnLayers3D.Checked = ToggleLayerControl();
 	}
 
 	private void mnu3DSettings_Click(object sender, EventArgs e)
@@ -119,32 +67,6 @@ public partial class frmView3D : frmBase, IFormTimeUpdater, IView3DLayoutHost, I
 	private void btnViewExtent3D_Click(object sender, EventArgs e)
 	{
 		ViewFullExtent();
-	}
-
-	private void btnViewXY3D_Click(object sender, EventArgs e)
-	{
-		int num = 0;
-		if (sender is ToolStripButton)
-		{
-			// The Tag holds the side index. Any other sender type gives side 0.
-			num = Convert.ToInt16((sender as ToolStripButton).Tag);
-		}
-		else if (sender is ToolStripMenuItem)
-		{
-			num = Convert.ToInt16((sender as ToolStripMenuItem).Tag);
-		}
-		ViewSide(num);
-	}
-
-	private void btnClipI3D_Click(object sender, EventArgs e)
-	{
-		int num = Convert.ToInt16((sender as ToolStripButton).Tag);
-		frmAnimateBlanking frmAnimateBlanking = new frmAnimateBlanking(this, m_model, num);
-		Utilities.SetControlCenter(this, frmAnimateBlanking);
-		if (frmAnimateBlanking.ShowDialog() == DialogResult.OK)
-		{
-			AnimateBlanking();
-		}
 	}
 
 	private void btnClip3D_Click(object sender, EventArgs e)
@@ -180,18 +102,6 @@ public partial class frmView3D : frmBase, IFormTimeUpdater, IView3DLayoutHost, I
 		{
 			DialogService.Show("Clipping/Blanking is not available for the selected layer! ", "Clipping/Blanking", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 		}
-	}
-
-	private void btnRotateZ_Click(object sender, EventArgs e)
-	{
-		// The handler is added only once, so repeated clicks do not stack subscriptions.
-		if (OnRotationZStop == null)
-		{
-			OnRotationZStop += RotationZStop;
-		}
-		AnimateRotationZ(btnRotateZ.Checked);
-		// The button mirrors m_IsRotateZ after the call, not the clicked state.
-		btnRotateZ.Checked = m_IsRotateZ;
 	}
 
 	private void btnFrames_Click(object sender, EventArgs e)
@@ -282,70 +192,9 @@ public partial class frmView3D : frmBase, IFormTimeUpdater, IView3DLayoutHost, I
 		}
 	}
 
-	private void btn3DPan_Click(object sender, EventArgs e)
-	{
-		int num = 0;
-		bool flag;
-		if (sender is ToolStripButton)
-		{
-			ToolStripButton toolStripButton = (ToolStripButton)sender;
-			num = Convert.ToInt16(toolStripButton.Tag);
-			flag = toolStripButton.Checked;
-		}
-		else
-		{
-			return;
-		}
-		// flag is the state before this click, because the button is toggled by hand at the end.
-		// Clicking an active mode button drops back to ZOOMBOX.
-		if (flag)
-		{
-			ChangeMouseModeState(MouseMode.ZOOMBOX);
-		}
-		else
-		{
-			ResetToolStripCheck(tspView3D);
-			// The button Tag is cast straight to MouseMode, so the tags must match the enum
-			// values.
-			if (num > 0)
-			{
-				ChangeMouseModeState((MouseMode)num);
-			}
-		}
-		if (sender is ToolStripButton)
-		{
-			((ToolStripButton)sender).Checked = !flag;
-		}
-	}
-
 	public override string ToString()
 	{
 		return "View 3D";
-	}
-
-	public void UpdateGridLayers()
-	{
-		for (int i = 0; i < m_layers.Count; i++)
-		{
-			Layer obj = (Layer)(object)m_layers[i];
-			if (obj is EFDC_Layer)
-			{
-				((Layer)(obj as EFDC_Layer)).ClearDisplayList();
-				(obj as EFDC_Layer).UpdateCoordSys();
-			}
-			if (obj is BoundaryLayer)
-			{
-				(obj as BoundaryLayer).GenerateLabels();
-			}
-		}
-	}
-
-	public Tuple<Point, Point> GetExportPoints()
-	{
-		Point point = WinCapture.PointToCurrentScreen(glControl1, Point.Empty);
-		// The second point is the top-left corner plus the control's size, in screen coordinates.
-		Point point2 = new Point(point.X + glControl1.Width, point.Y + glControl1.Height);
-		return Tuple.Create(point, point2);
 	}
 
 	private void frmView3D_FormClosed(object sender, FormClosedEventArgs e)
@@ -378,12 +227,4 @@ public partial class frmView3D : frmBase, IFormTimeUpdater, IView3DLayoutHost, I
 		((Component)(object)this).Dispose();
 	}
 
-	protected override void Dispose(bool disposing)
-	{
-		if (disposing && components != null)
-		{
-			components.Dispose();
-		}
-		base.Dispose(disposing);
-	}
 }

@@ -327,37 +327,6 @@ namespace EVRALIX.EE
 		}
 
 		/// <summary>
-		/// The timer is stopped first so no tick can redraw through the viewer after it is
-		/// disposed.
-		/// </summary>
-		private void frmView3D_FormClosed(object sender, FormClosedEventArgs e)
-		{
-			m_timer.Stop();
-			m_timer.Dispose();
-			m_viewer.Dispose();
-			m_legend.Dispose();
-			m_selection.Dispose();
-
-			// Only layers that implement IDisposable hold resources to release; the list is then
-			// emptied.
-			foreach (var layer in m_layers)
-			{
-				if (layer is IDisposable)
-				{
-					IDisposable d = layer as IDisposable;
-					d.Dispose();
-				}
-			}
-			m_layers.Clear();
-            tokenSource.Dispose();
-            glControl1.Dispose();
-            layerControl1.Dispose();
-            timeControl1.Dispose();
-            statusStrip1.Dispose();
-			Dispose();
-		}
-
-		/// <summary>
 		/// Activation can arrive after the GL control is gone, so a disposed or missing control is
 		/// skipped.
 		/// </summary>
@@ -390,26 +359,6 @@ namespace EVRALIX.EE
             this.btnLayers3D.Checked = ToggleLayerControl();
         }
 
-        private void mnu3DSettings_Click(object sender, EventArgs e)
-        {
-            EditSettings();
-        }
-
-        private void mnuLightSettings_Click(object sender, EventArgs e)
-        {
-            frmLightOptions frmForm = new frmLightOptions();
-            frmForm.UpdateLight += UpdateLight;
-            if (frmForm.ShowDialog() == DialogResult.OK)
-            {
-                UpdateLight(sender, e);
-            }
-        }
-
-        private void btnViewExtent3D_Click(object sender, EventArgs e)
-        {
-            ViewFullExtent();
-        }
-
         private void btnViewXY3D_Click(object sender, EventArgs e)
         {
             // The button or menu Tag holds the side to view. A sender of any other type views side
@@ -436,44 +385,6 @@ namespace EVRALIX.EE
             if (frm3DClipI.ShowDialog() == DialogResult.OK)
             {
                 AnimateBlanking();
-            }
-        }
-
-        private void btnClip3D_Click(object sender, EventArgs e)
-        {
-            // Only grid, volume and surface layers support clipping. After an accepted dialog the
-            // layer is rebuilt at its current time and time index.
-            var layer = SelectedLayer;
-            if (layer is GridLayer)
-            {
-                GridLayer gl = (GridLayer)layer;
-                var frm3DClip = new frmClip3D(gl as EVRALIX.EFDC_Layer, false);
-                if (frm3DClip.ShowDialog() == DialogResult.OK)
-                {
-                    gl.Update3D(null, gl.Time, gl.TimeIdx);
-                }
-            }
-            else if (layer is EE_Volume)
-            {
-                EE_Volume vol = (EE_Volume)layer;
-                var frm3DClip = new frmClip3D(vol as EVRALIX.EFDC_Layer, true);
-                if (frm3DClip.ShowDialog() == DialogResult.OK)
-                {
-                    vol.Update3D(null, vol.Time, vol.TimeIdx);
-                }
-            }
-            else if (layer is EE_Surface)
-            {
-                EE_Surface surf = (EE_Surface)layer;
-                var frm3DClip = new frmClip3D(surf as EVRALIX.EFDC_Layer, false);
-                if (frm3DClip.ShowDialog() == DialogResult.OK)
-                {
-                    surf.Update3D(null, surf.Time, surf.TimeIdx);
-                }
-            }
-            else
-            {
-                DialogService.Show("Clipping/Blanking is not available for the selected layer! ", "Clipping/Blanking", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -615,102 +526,7 @@ namespace EVRALIX.EE
             }
         }
 
-        private void btnFrames_Click(object sender, EventArgs e)
-        {
-            var bm = m_manager.ActiveModel as Model;
-            if (bm == null) return;
-
-            TimeFrame selectedframe = null;
-
-            if (sender is ToolStripMenuItem && (sender as ToolStripMenuItem).Tag != null)
-            {
-                selectedframe = (sender as ToolStripMenuItem).Tag as TimeFrame;
-            }
-
-            // The time is read before the dialog opens, so edited frames are synced to the moment
-            // shown when it was opened.
-            var time = timeControl1.GetTime(bm.Timing.DateBase);
-            var frmTimeFrame = new frm_TimeFrame(this, bm, TimeFrames, selectedframe);
-            EVRALIX.Common.Utilities.SetControlCenter(this, frmTimeFrame);
-            if (frmTimeFrame.ShowDialog(this) == DialogResult.OK)
-            {
-                this.UpdateTimeFrames(true, time);
-            }
-        }
-
-        private void mnuManageControls_Click(object sender, EventArgs e)
-        {
-            ManageControls();
-
-        }
-
-        private void btnOpenLayout_Click(object sender, EventArgs e)
-        {
-            LayoutSettings.ShowDialog(this, m_model, "3D Layout (*.3dl)|*.3dl|All Files (*.*)|*.*", true);
-        }
-
-        private void btnSaveLayout_Click(object sender, EventArgs e)
-        {   
-            LayoutSettings.ShowDialog(this, m_model, "3D Layout (*.3dl)|*.3dl|All Files (*.*)|*.*", false);
-        }
-
-        private void btnGraphics_Click(object sender, EventArgs e)
-        {   
-            ExportBitmap();
-        }
-
-        private void ResetToolStripCheck(ToolStrip control)
-        {
-            foreach (var item in control.Items)
-            {
-                if (item is ToolStripButton)
-                {
-                    var tsb = (ToolStripButton)item;
-                    // Only buttons with a positive Tag, which are the mouse-mode buttons, are
-                    // unchecked. A null or missing Tag converts to 0 and is left alone.
-                    if (Convert.ToInt32(tsb.Tag) > 0)
-                    {
-                        tsb.Checked = false;
-                    }
-                }
-            }
-        }
-
         #region Mouse Mode Fly Path Drag
-
-        /// <summary>
-        /// The cursor changes only for Flight and Grab; other modes keep the current cursor.
-        /// </summary>
-        public void ChangeMouseModeState(MouseMode mode)
-        {
-            m_active_mode = mode;
-
-            switch (m_active_mode)
-            {
-                case MouseMode.Flight:
-                    this.Cursor = Cursors.Cross;
-                    break;
-                case MouseMode.Grab:
-                    this.Cursor = Cursors.SizeAll;
-                    break;
-                default:
-                    break;                
-            }
-        }
-
-        void Active_Mode()
-        {
-            bool check = true;
-            switch (m_active_mode)
-            {
-                case MouseMode.Flight:
-                    break;
-                case MouseMode.Grab:
-                    this.btn2DHPan.Checked = check;
-                    break;
-            }
-        }
-
         private void btn3DPan_Click(object sender, EventArgs e)
         {
             int iTag = 0;
@@ -751,16 +567,8 @@ namespace EVRALIX.EE
 
 
         #endregion
-
         #endregion
-
         #region "Other Functions"
-
-        public override string ToString()
-        {
-            return "View 3D";
-        }
-
         public void UpdateGridLayers()
         {
             for (int i = 0; i < m_layers.Count; i++)

@@ -26,37 +26,12 @@ namespace EVRALIX.EE
     /// </summary>
     public partial class frmView3D : frmBase, EVRALIX.Interfaces.IFormTimeUpdater
     {
-        /// <summary>Name of form title bar.</summary>
-        protected string m_Name = "3D View";
-        /// <summary>List of TimeFrames</summary>
-        protected List<TimeFrame> m_frames;
-        /// <summary>True if isGeographic else false</summary>
-        protected bool _isGeographic = true;
         /// <summary>Culture used for formatting.</summary>
         protected System.Globalization.CultureInfo m_culture_info = new System.Globalization.CultureInfo("en");
-        /// <summary>Legend.</summary>
-        protected EE_Legend m_legend;
-        /// <summary>Mouse wheel/button flag.</summary>
-        protected bool m_mousewheel;
-        /// <summary>X screen position of mouse</summary>
-        protected int m_oldX;
-        /// <summary>Y screen position of mouse</summary>
-        protected int m_oldY;
-        /// <summary>Flag to determine to track mouse position.</summary>
-        protected bool m_MoveCellInfo;
         /// <summary>Rectangle bounds of desire 3D view window.</summary>
         protected System.Drawing.Size m_ResolutionSize = new Size();
-        /// <summary>Parent for this form.</summary>
-        protected Form m_parent;
-        /// <summary>EFDC manager.</summary>
-        protected ModelManager m_manager;
         /// <summary>Layer manager.</summary>
         protected EFDCLayerManager m_layers;
-        /// <summary>Viewable area within the graphics window.</summary>
-        protected Bounds m_bounds = new Bounds();
-        /// <summary>Defines the current viewing orientation including position, rotation angles,
-        /// center of rotation.</summary>
-        protected View3D m_viewer = new View3D();
         /// <summary>Defines the coordinate system for display.</summary>
         protected ProjNet.CoordinateSystems.CoordinateSystem _viewCoordSys;
         /// <summary>Defines the coordinate system for the model.</summary>
@@ -69,95 +44,33 @@ namespace EVRALIX.EE
         protected ProjNet.CoordinateSystems.Transformations.ICoordinateTransformation _toViewer;
         /// <summary>Defines the transformation to convert from the viewer back to the model.</summary>
         protected ProjNet.CoordinateSystems.Transformations.ICoordinateTransformation _fromViewer;
-        /// <summary>Tolerance in pixels to select a cell.</summary>
-        protected int m_sel_tol = 4;
         /// <summary>Previous point when processing a drag event.</summary>
         protected System.Drawing.Point m_prev = System.Drawing.Point.Empty;
         /// <summary>Last point when processing last event.</summary>
         protected System.Drawing.Point m_last = System.Drawing.Point.Empty;
         /// <summary>Current point.</summary>
         protected System.Drawing.Point m_current = System.Drawing.Point.Empty;
-        protected object m_selectedLayer;
-        /// <summary>True if opengl is loaded else false.</summary>
-        protected bool gl_loaded;
-        /// <summary>Flag to determine if form is completely being loaded.</summary>
-        protected bool bLoading = true;
         /// <summary>The EFDC model.</summary>
         protected EVRALIX.EFDC.Model m_model;
         /// <summary>True if loaded else false.</summary>
         protected bool m_IsLoaded = false;
         /// <summary>True if in progress else false.</summary>
         protected bool m_IsInProgress = false;
-        protected bool m_selectObject;
-        /// <summary>Current selection.</summary>
-        protected EE_Selection m_selection = new EE_Selection();
-        /// <summary>Current unit system.</summary>
-        protected UnitSystem m_unit;
         /// <summary>Current mouse operation mode.</summary>
         protected MouseMode m_active_mode = MouseMode.Orbit;
         /// <summary>Fly path paramters.</summary>
         protected FlightOptions m_flight = new FlightOptions();
-        /// <summary>Blanking animation options.</summary>
-        protected AnimateBlankingOptions m_blank = new AnimateBlankingOptions();
         /// <summary>Flag to verify changes made to view.</summary>
         protected bool m_view_changed = false;
         /// <summary>Flag to turn on off rotation about z axis.</summary>
         protected bool m_IsRotateZ = false;
-        /// <summary>Rotation parameters.</summary>
-        protected AnimateRotationZOptions m_rotateZ = new AnimateRotationZOptions();
-        /// <summary>Timer to automate rotation about z axis.</summary>
-        protected System.Windows.Forms.Timer m_timer;
 
-        /// <summary>Flag to indiciated rotation about the Z axis should be top.</summary>
-        public EventHandler OnRotationZStop;
         /// <summary>Event for fly path</summary>
         public EventHandler OnFlyPath;
         public System.Drawing.Bitmap bmp = null;
         private System.Drawing.Bitmap _watermarkBmp = null;
-        private CancellationTokenSource tokenSource = new CancellationTokenSource();
         private int _watermarkTexId = -1;
-        public EVRALIX.EFDC.IODiagnostic diag;
-        private string imgPath;
-        private int frameCount;
-        private System.Windows.Forms.Timer resizeTimer;
-        private System.ComponentModel.IContainer components;
-        private ToolStripContainer toolStripContainer1;
-        private StatusStrip statusStrip1;
-        private LayerControl layerControl1;
-        private Label lblCellInfo;
-        private TimeControl timeControl1;
-        private System.Windows.Forms.Timer timerTracking;
-        private ToolStrip tspView3D;
-        private ToolStripButton btnLayers3D;
-        private ToolStripSeparator toolStripSeparator21;
-        private ToolStripButton btnView3DSettings;
-        private ToolStripButton btnLightSettings;
-        private ToolStripSeparator toolStripSeparator45;
-        private ToolStripButton btnViewExtent3D;
-        private ToolStripButton btn2DHPan;
-        private ToolStripSeparator toolStripSeparator46;
-        private ToolStripButton btnViewXY3D;
-        private ToolStripButton btnViewWE3D;
-        private ToolStripButton btnViewEW3D;
-        private ToolStripButton btnViewSN3D;
-        private ToolStripButton btnViewNS3D;
-        private ToolStripSeparator toolStripSeparator47;
-        private ToolStripButton btnClipI3D;
-        private ToolStripButton btnClipJ3D;
-        private ToolStripButton btnClipK3D;
-        private ToolStripSeparator toolStripSeparator48;
-        private ToolStripButton btnClip3D;
-        private ToolStripButton btnRotateZ;
         private ToolStripButton btnFly;
-        private ToolStripButton btnOpenLayout;
-        private ToolStripButton btnSaveLayout;
-        private ToolStripStatusLabel toolStripStatusLabel1;
-        private ToolStripProgressBar toolStripProgressBar1;
-        private ToolStripStatusLabel toolStripStatusLabel2;
-        private ToolStripSplitButton toolStripDropDownButton2;
-        private ToolStripMenuItem btn3DTimingFrames;
-        private ToolStripMenuItem btn3DOtherControls;
-        private ToolStripButton btnGraphics;
         private OpenTK.WinForms.GLControl glControl1;
 
         public EFDC.Model Model
@@ -193,14 +106,7 @@ namespace EVRALIX.EE
             get { return m_flight; }
             set { m_flight = value; }
         }
-        public AnimateBlankingOptions AnimateBlankingOptions
-        {
-            get { return m_blank; }
-            set { m_blank = value; }
-        }
-        public event EventHandler<EventArgs> GotoTimeClicked;
 
-        public event EventHandler<EventArgs> SettingTimeFrameClicked;
         /// <summary>Constructor.</summary>
         /// <param name="parent">Form that is this child's parent.</param>
         /// <param name="manager">EFDC/ModelManager containing the selected model.</param>
@@ -257,98 +163,7 @@ namespace EVRALIX.EE
             _watermarkBmp = (this.m_parent is frmMain) ? ((frmMain)this.m_parent).WaterMark() : null;
             SetTitles( m_model.ProjectTitle, m_model.RunTitle );
         }
-        private void AddControls()
-        {
-            toolStripContainer1.Margin = new Padding(0);
-            toolStripContainer1.TopToolStripPanel.RowMargin = new Padding(0);
-            ToolStripPanel panel = this.toolStripContainer1.TopToolStripPanel;
-            int imgSize = this.FontHeight * 2 - toolStripContainer1.Margin.Vertical;
-            tspView3D.AutoSize = false;
-            tspView3D.Height = panel.Height;
-            tspView3D.ImageScalingSize = new Size(imgSize, imgSize);
-            tspView3D.ResumeLayout();
-            tspView3D.AutoSize = true;
 
-            timeControl1.AutoSize = false;
-            timeControl1.Height = panel.Height;
-            timeControl1.ImageScalingSize = new Size(imgSize, imgSize);
-            timeControl1.ResumeLayout();
-            timeControl1.AutoSize = true;
-
-            panel.Controls.Clear();
-            panel.Dock = DockStyle.Top;
-            ToolStripPanelRow row = new ToolStripPanelRow(panel);
-            row.Margin = new Padding(0, 2, 2, 0);
-            row.ToolStripPanel.Controls.Add(this.tspView3D);
-            row.ToolStripPanel.Controls.Add(this.timeControl1);
-            row.ToolStripPanel.Controls.SetChildIndex(this.tspView3D, 0);
-
-            this.tspView3D.Location = new Point(0, 0);
-            this.timeControl1.Location = new Point(this.tspView3D.Left + this.tspView3D.Width + this.tspView3D.Margin.Horizontal, this.tspView3D.Location.Y);
-            panel.Height = this.tspView3D.Height;
-        }
-        private void SetModelCoordSys()
-        {
-            CoordinateTransformationFactory ctFactory = new CoordinateTransformationFactory();
-
-            if (m_model != null)
-            {
-                // The model system is chosen from the UTM zone and the WGS84 flag; when none is
-                // returned, both transforms keep their earlier values.
-                _modelCoordSys = Cartography.GetCoordSys(m_model.UTMZ, (m_model.Grid.ISWGS84 == 1));
-                if (_modelCoordSys != null)
-                {
-                    this._toViewer = ctFactory.CreateFromCoordinateSystems(this._modelCoordSys, this.m_viewer.CoordSys);
-                    this._fromViewer = ctFactory.CreateFromCoordinateSystems(this.m_viewer.CoordSys, this._modelCoordSys);
-                }
-            }
-        }
-        private void SetDisplayCoordSys()
-        {
-            if (this._isGeographic)
-            {
-                this._viewCoordSys = ProjNet.CoordinateSystems.GeographicCoordinateSystem.WGS84;
-            }
-            else
-            {
-                // In projected mode the view uses the model's own system, and the geographic flag
-                // is set again from the grid's WGS84 setting, so the next call may take the other
-                // branch.
-                this._viewCoordSys = this._modelCoordSys;
-                this._isGeographic = (this.m_model.Grid.ISWGS84 == 1);
-            }
-            CoordinateTransformationFactory ctFactory = new CoordinateTransformationFactory();
-
-            if (m_model != null && this._modelCoordSys != null && this.m_model.Grid.ISWGS84 == 1)
-            {
-                int utmZone = m_model.Grid.UtmZone;
-                // A positive zone selects the northern hemisphere form of WGS84 UTM; zero or
-                // negative selects the southern.
-                ProjectedCoordinateSystem wgs84_UTM = ProjectedCoordinateSystem.WGS84_UTM(utmZone, utmZone > 0);
-                this._toUtm = ctFactory.CreateFromCoordinateSystems(this._modelCoordSys, wgs84_UTM);
-            }
-        }		
-
-		/// <summary>Sets overall focus of control.</summary>
-		public void SetFocus()
-		{
-			if(!gl_loaded) return;
-			glControl1.Focus();
-			glControl1.MakeCurrent();
-		}
-        private void InitTimer()
-        {
-            m_timer = new System.Windows.Forms.Timer();
-            m_timer.Interval = 10;
-            // The timer runs from construction, but each tick returns at once until rotation is
-            // switched on.
-            m_timer.Enabled = true;
-            m_timer.Tick += new EventHandler(Timer_Tick);
-        }
-        private void Timer_Tick(object sender, EventArgs e)
-        {
-            ProcessRotationZ();
-        }
 
         ///<summary>Turns fly path on or off.</summary>
         public void FlyPath(object sender, EventArgs e)
@@ -460,39 +275,6 @@ namespace EVRALIX.EE
             m_viewer.StopRotate();
             this.RotationZStop(null, null);
         }
-        private void RotationZStop(object sender, EventArgs e)
-        {
-            m_IsRotateZ = false;
-            m_timer.Stop();
-        }
-        public void UpdateTimeInput( DateTime tDatetime, bool play )
-        {
-            UpdateGridLayers();
-            UpdateTime( true, tDatetime, play );
-        }
-        private void GotoTime()
-        {
-            // A model with no result times cannot offer a range, so the dialog is not shown.
-            if (m_model.Results.Times == null) return;
-            if (m_model.Results.Times.Length == 0) return;
-            InputBoxResult result = 
-                InputBox.Show(
-                   "Enter a valid date using either Julian or a Calendar format:\n" +
-                   string.Format("Julian days: {0:F4} to {1:F4}.\nCalendar dates: {2:yyyy-MM-dd HH:mm} to {3:yyyy-MM-dd HH:mm}.\nMilitary formats are supported.\n", 
-                   m_model.Results.Times[0], 
-                   m_model.Results.Times[m_model.Results.Times.Length - 1], 
-                   m_model.Timing.DateBase.AddDays( m_model.Results.Times[0]), 
-                   m_model.Timing.DateBase.AddDays(m_model.Results.Times[m_model.Results.Times.Length-1])),
-                "Go to Date",  this.timeControl1.ToString())
-                ;     
-            if (result.ReturnCode == DialogResult.OK)
-            {
-                // The text is read as Julian days from the base date or as a calendar date, using
-                // the time control's format.
-                DateTime curtime = Utilities.GetDateTime(result.Text, m_model.Timing.DateBase, this.timeControl1.TimeArray.Format);
-                SetTime( curtime );
-            }
-        }
         /// <summary>Update time property.</summary>
         /// <param name="timevalue">New time value, with respect to this.TimeControl.TimeArray.DateBase.</param>
         public void SetTime( DateTime timevalue )
@@ -506,61 +288,6 @@ namespace EVRALIX.EE
             else
             {
                 timeControl1.SetTime(timevalue);
-            }
-        }
-
-        /// <summary>Makes a screen-coordinates rectangle of view 3D window</summary>
-        public EVRALIX.Common.SystemHelpers.Rect MakeRectangle()
-        {
-            Control owner = this.glControl1;
-            Point p = WinCapture.PointToCurrentScreen(owner, Point.Empty);
-            // The side border is taken as half the width difference; the rest of the height
-            // difference is treated as the top border. For example, a 4 px side border with a 30
-            // px height difference gives vBorder 26.
-            int hBorder = (owner.Width - owner.ClientSize.Width) / 2;
-            int vBorder = owner.Height - owner.ClientSize.Height - hBorder;
-            p.Offset(-hBorder, -vBorder);
-            Point p2 = new Point(p.X + owner.Width, p.Y + owner.Height);
-            return (Rect)new Rectangle(p.X, p.Y, p2.X - p.X, p2.Y - p.Y);
-        }
-
-        private void SetWindowSize()
-        {
-            float dpiX, dpiY, width, height;
-            using (Graphics gfx = this.CreateGraphics())
-            {
-                dpiX = gfx.DpiX; dpiY = gfx.DpiY;
-            }
-            SizeF cSize = this.glControl1.ClientSize;
-            // Window size minus client size is the frame and chrome, added back later so that the
-            // inches entered apply to the drawing area alone.
-            float hByte = this.Width - cSize.Width;
-            float vByte = this.Height - cSize.Height;
-            width = cSize.Width / dpiX; height = cSize.Height / dpiY;
-
-            // Call InputBox Class
-            InputBoxResult result = InputBox.Show(
-                "Enter new window size (width, height) in inches:\n",
-                "Set Window Size For View 3D", string.Format("{0:F2}, {1:F2}", width, height));
-
-            if (result.ReturnCode == DialogResult.OK)
-            {
-                // Commas and spaces both separate the values, so "6, 4", "6 4" and "6,4" all give
-                // two parts; any other count is ignored.
-                string[] parts = result.Text.Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length == 2)
-                {
-                    // A value that fails to parse becomes 0, which gives a drawing area of zero
-                    // size in that direction.
-                    float.TryParse(parts[0], out width);
-                    float.TryParse(parts[1], out height);
-
-                    // Inches times dots per inch gives pixels; for example 5 in at 96 dpi gives
-                    // 480 px, to which the chrome size is added.
-                    width *= dpiX; height *= dpiY; // To pixels
-
-                    this.Size = new Size((int)(width + hByte), (int)(height + vByte));
-                }
             }
         }
 
@@ -601,17 +328,6 @@ namespace EVRALIX.EE
         {
             this.m_manager = manager;
             timeControl1.SetTimeArray(this.m_manager, this.m_manager.TimeArray, 0);
-        }
-
-        private void SetTitles( string mainTitle, string subTitle )
-        {
-            this.m_viewer.MainTitle.Text = mainTitle;
-            this.m_viewer.MainTitle.Font = new System.Drawing.Font( StringConstants.FontName, 14 );
-            this.m_viewer.MainTitle.Visible = true;
-                
-            this.m_viewer.SubTitle.Text = subTitle;
-            this.m_viewer.SubTitle.Font = new System.Drawing.Font( StringConstants.FontName, 14 );
-            this.m_viewer.SubTitle.Visible = false;
         }
 
         /// <summary>Gets and sets the manager.</summary>
@@ -704,11 +420,6 @@ namespace EVRALIX.EE
             this.m_ResolutionSize = new Size(glControl1.Width, glControl1.Height);
         }
 
-        private void Control_Click(object sender, EventArgs e)
-        {
-            this.Activate();
-        }
-
         private void frm_View3D_Resize(object sender, System.EventArgs e)
 		{
 			// A client area of one pixel or less, such as when minimized, is skipped so anchors
@@ -729,30 +440,6 @@ namespace EVRALIX.EE
 			glControl1_KeyDown(sender, e);
 		}
 
-        /// <summary>
-        /// Arrow keys are handled here because child controls would otherwise use them for focus
-        /// moves; they go to the viewer and are marked handled.
-        /// </summary>
-        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
-        {
-            switch (keyData)
-            {
-                case Keys.Left:
-                case Keys.Right:
-                case Keys.Up:
-                case Keys.Down:
-                    {
-                        m_viewer.OnKeyPress(keyData);
-                        glControl1.Invalidate();
-                        return true;
-                    }
-                default:
-                    {
-                        break;
-                    }
-            }
-            return base.ProcessCmdKey(ref msg, keyData);
-        }
 		#endregion
  
         /// <summary>Sets legend settings.</summary>
@@ -778,22 +465,6 @@ namespace EVRALIX.EE
                 m_viewer.SetView(glControl1.ClientRectangle, false);
                 glControl1.Invalidate();
             }
-        }
-        /// <summary>Turns on and off lighting.</summary>
-        public void TurnLightOnOff()
-		{
-            Light.LightOn = !Light.LightOn;
-            glControl1.Invalidate();
-		}
-        public void UpdateLight(object sender, System.EventArgs e)
-        {
-            glControl1.Invalidate();
-        }
-        public void ManageControls()
-        {
-            frmWinCtrl frm = new frmWinCtrl(glControl1);
-            Utilities.SetControlCenter(this, frm);
-            frm.ShowDialog(this);
         }
         private void ResetControl(Control ctl)
         {

@@ -51,7 +51,6 @@ namespace EVRALIX.EE
         /// true makes SetDisplayCoordSys choose WGS84 for the view.
         /// </summary>
         protected bool _isGeographic = true;//Used to turn off and on UTM projection.
-        protected CultureInfo m_culture_info = new CultureInfo("en");
 
         protected Bounds m_bounds = new Bounds();
 
@@ -61,7 +60,6 @@ namespace EVRALIX.EE
         protected EE_Selection m_selection = new EE_Selection();
         protected int m_sel_tol = 4;
         protected bool bLoading = true;
-        protected MouseMode m_active_mode = MouseMode.Pan;
         protected AnimateBlankingOptions m_blank = new AnimateBlankingOptions();
         protected AnimateRotationZOptions m_rotateZ = new AnimateRotationZOptions();
 
@@ -75,43 +73,24 @@ namespace EVRALIX.EE
         protected int m_oldX;
         protected int m_oldY;
         protected bool m_MoveCellInfo;
-        protected Size m_ResolutionSize;
         protected Form m_parent;
         protected EFDC.ModelManager m_manager;
-        protected LayerManager m_layers;
         private LayerTree m_layerTree;
         private LayerTreeSelection m_treeSelection;
         private LayerTreeProjection m_treeProjection;
-        protected CoordinateSystem _viewCoordSys;
-        protected CoordinateSystem _modelCoordSys;
-        protected CoordinateSystem _coordSys;
-        protected ICoordinateTransformation _toUtm;
-        protected ICoordinateTransformation _toViewer;
-        protected ICoordinateTransformation _fromViewer;
-        protected Point m_prev;
-        protected Point m_last;
-        protected Point m_current;
         private SelectionHighlightRenderer m_selectionHighlight;
         protected object m_selectedLayer;
         protected bool gl_loaded;
-        protected EFDC.Model m_model;
-        protected bool m_IsLoaded;
-        protected bool m_IsInProgress;
         protected bool m_selectObject;
         protected UnitSystem m_unit;
-        protected bool m_IsRotateZ;
         protected System.Windows.Forms.Timer m_timer;
         public EventHandler OnRotationZStop;
-        public Bitmap bmp;
         public EVRALIX.Common.IODiagnostic diag;
         private string imgPath;
         private int frameCount;
         private System.Windows.Forms.Timer resizeTimer;
         #endregion
-
         #region " Controls "
-
-        private IContainer components;
         private ToolStripContainer toolStripContainer1;
         private StatusStrip statusStrip1;
         private ViewLayerPanel layerControl1;
@@ -149,7 +128,6 @@ namespace EVRALIX.EE
         private ToolStripMenuItem btn3DTimingFrames;
         private ToolStripMenuItem btn3DOtherControls;
         private ToolStripButton btnGraphics;
-        private SafeGLControl glControl1;
         #endregion
 
         #region " Construction and destruction "
@@ -322,27 +300,6 @@ namespace EVRALIX.EE
             // The renderer is created on first use, and it reads from the same m_selection
             // instance for the life of the form.
             get => m_selectionHighlight ??= new SelectionHighlightRenderer(m_selection);
-        }
-        public EFDC.Model Model
-        {
-            get { return m_model; }
-            set { m_model = value; }
-        }
-        public List<TimeFrame> TimeFrames
-        {
-            get { return m_frames; }
-            set { m_frames = value; }
-        }
-        public View3D Viewer
-        {
-            get { return m_viewer; }
-            set { m_viewer = value; }
-        }
-        public ViewLayerPanel LayerControl { get { return layerControl1; } }
-        public object SelectedLayer { get { return layerControl1.SelectedLayer; } }
-        public EE_Selection Selection
-        {
-            get { return m_selection; }
         }
         public AnimateBlankingOptions AnimateBlankingOptions
         {
@@ -552,105 +509,6 @@ namespace EVRALIX.EE
         {
             ProcessRotationZ();
         }
-        public bool AnimateRotationZ(bool flag)
-        {
-            if (flag)
-            {
-                frmAnimateRotationZ frm = new frmAnimateRotationZ(this.m_model, this.m_rotateZ);
-                using (frm)
-                {
-                    m_IsRotateZ = frm.ShowDialog() == DialogResult.OK;
-                }
-
-                if (m_IsRotateZ)
-                {
-                    InitializeRotationZ();
-                    m_timer.Start();
-                    return true;
-                }
-                else
-                {
-                    // A cancelled options dialog leaves the rotation stopped and the timer halted.
-                    RotationZStop(null, null);
-                    return false;
-                }
-            }
-            else
-            {
-                FinalizeRotationZ();
-                return false;
-            }
-        }
-        private void InitializeRotationZ()
-        {
-            // The capture size is fixed once at start from the current client size. Frames stay
-            // the same size even if the window is resized during recording.
-            m_ResolutionSize = m_rotateZ.VideoOptions.GetResolutionSize(glControl1.ClientSize);
-
-            m_rotateZ.Reset();
-            // A WinForms Timer throws when Interval is zero or negative, so a Delay of 0 or less
-            // runs at 1 ms instead.
-            m_timer.Interval = Math.Max(1, m_rotateZ.Delay);
-
-            //On Start: add the first image to the frames.
-            if (m_rotateZ.ToAVI || m_rotateZ.ToMP4)
-            {
-                frameCount = 0;
-                imgPath = FolderEE.CreateFramesFolder(m_model.WorkPath);
-                bmp = GetBitmap(m_ResolutionSize);
-                // The first frame is written as frame0001 while frameCount is still 0, so a file's
-                // number is always frameCount + 1. Later ticks raise frameCount before saving, so
-                // a recording starts frame0001, frame0002 and so on with no gaps.
-                bmp.Save(Path.Combine(imgPath, "frame" + (frameCount + 1).ToString("D4") + ".png"));
-            }
-        }
-
-        private void ProcessRotationZ()
-        {
-            if (!m_IsRotateZ)
-            {
-                return;
-            }
-
-            bool recording = m_rotateZ.ToAVI || m_rotateZ.ToMP4;
-
-            // Stop at the 9999-frame limit of the video encoder.
-            if (recording && frameCount + 1 >= 9999)
-            {
-                // The check runs before the next frame is captured. Once frameCount is 9998,
-                // frame9999 is already on disk, so every file name stays four digits wide under
-                // the "D4" format.
-                FinalizeRotationZ(
-                    $"The recording reached the 9999-frame limit " +
-                    $"and was stopped.");
-                // The toolbar toggle is cleared here so it matches the stopped state.
-                btnRotateZ.Checked = false;
-                return;
-            }
-
-            if (m_rotateZ.Rotate())
-            {
-                m_camera3D.Orbit(m_rotateZ.SignedStep, 0);
-                if (recording)
-                {
-                    // Each per-tick bitmap is disposed after saving. Only the first frame's bitmap
-                    // is kept in the public bmp field.
-                    using (Bitmap curr = GetBitmap(m_ResolutionSize))
-                    {
-                        frameCount++;
-                        // frameCount is raised before the save, so this file gets the next number
-                        // after the last one. When frameCount reaches 5, the file is frame0006.
-                        curr.Save(Path.Combine(imgPath, "frame" + (frameCount + 1).ToString("D4") + ".png"));
-                    }
-                }
-                glControl1.Invalidate();
-            }
-            else
-            {
-                FinalizeRotationZ();
-                btnRotateZ.Checked = false;
-            }
-        }
 
         // Encodes the captured frames into the video and tells the user when the
         // video could not be created or the recording was stopped at the frame limit.
@@ -770,20 +628,6 @@ namespace EVRALIX.EE
             }
         }
 
-        public void SetTime(DateTime timevalue)
-        {
-            // With global time on and a main form as MDI parent, the time is set through the main
-            // form instead of only this window's control. Otherwise only the local time control
-            // moves.
-            if (this.timeControl1.UseGlobal && MdiParent is frmMain main)
-            {
-                main.SetTime(timevalue);
-            }
-            else
-            {
-                this.timeControl1.SetTime(timevalue);
-            }
-        }
         #endregion
 
         #region " Printing "

@@ -436,17 +436,6 @@ namespace EVRALIX.EE
                 errorProviderZpl.Clear();
         }
 
-        private void txtFSADZ_TextChanged(object sender, EventArgs e)
-        {
-            if (!ValidateSilicaFraction())
-            {
-                errorProviderZpl.SetError(this.txtSilicaFraction, "Value is invalid! Total fraction not equal to 1.0");
-                this.txtFSADZ.Focus();
-            }
-            else
-                errorProviderZpl.Clear();
-        }
-
         /// <summary>
         /// These two handlers call ValidatePSilicaFraction and mark txtPTotalSilica, not
         /// txtSilicaFraction.
@@ -491,56 +480,6 @@ namespace EVRALIX.EE
             }
             else
                 errorProviderZpl.Clear();
-        }
-
-        /// <summary>
-        /// Phosphorus split over the four ...PZ boxes. The total goes to txtPTotalPhosphorus, the
-        /// box its handlers mark.
-        /// </summary>
-        bool ValidatePPhosphorusFraction()
-        {
-            float PRB = 0f;
-            float PLB = 0f;
-            float PDB = 0f;
-            float PIB = 0f;
-            if (this.txtFPRPZ.Text.Trim() != "" && !float.TryParse(this.txtFPRPZ.Text, out PRB))
-            {
-                errorProviderZpl.SetError(this.txtFPRPZ, "Value is invalid.");
-                this.txtFPRPZ.Focus();
-            }
-            else
-            {
-                errorProviderZpl.SetError(this.txtFPRPZ, "");
-            }
-            if (this.txtFPLPZ.Text.Trim() != "" && !float.TryParse(this.txtFPLPZ.Text, out PLB))
-            {
-                errorProviderZpl.SetError(this.txtFPLPZ, "Value is invalid.");
-                this.txtFPLPZ.Focus();
-            }
-            else
-            {
-                errorProviderZpl.SetError(this.txtFPLPZ, "");
-            }
-            if (this.txtFPDPZ.Text.Trim() != "" && !float.TryParse(this.txtFPDPZ.Text, out PDB))
-            {
-                errorProviderZpl.SetError(this.txtFPDPZ, "Value is invalid.");
-                this.txtFPDPZ.Focus();
-            }
-            else
-            {
-                errorProviderZpl.SetError(this.txtFPDPZ, "");
-            }
-            if (this.txtFPIPZ.Text.Trim() != "" && !float.TryParse(this.txtFPIPZ.Text, out PIB))
-            {
-                errorProviderZpl.SetError(this.txtFPIPZ, "Value is invalid.");
-                this.txtFPIPZ.Focus();
-            }
-            else
-            {
-                errorProviderZpl.SetError(this.txtFPIPZ, "");
-            }
-            this.txtPTotalPhosphorus.Text = string.Format("{0}", PRB + PLB + PDB + PIB);
-            return MathHelpers.IsClose(1.0, PRB + PLB + PDB + PIB);
         }
 
         private void txtFPDPZ_TextChanged(object sender, EventArgs e)
@@ -653,63 +592,6 @@ namespace EVRALIX.EE
                 errorProviderZpl.Clear();
         }
 
-        /// <summary>
-        /// Two-part split over txtFNDBZ and txtFNIBZ, with the total in txtTotalMN. 0.5 and 0.5
-        /// pass.
-        /// </summary>
-        bool ValidateMNFraction()
-        {
-            float PM = 0f;
-            float PI = 0f;
-            if (this.txtFNDBZ.Text.Trim() != "" && !float.TryParse(this.txtFNDBZ.Text, out PM))
-            {
-                errorProviderZpl.SetError(this.txtFNDBZ, "Value is invalid.");
-                this.txtFNDBZ.Focus();
-            }
-            else
-            {
-                errorProviderZpl.SetError(this.txtFNDBZ, "");
-            }
-            if (this.txtFNIBZ.Text.Trim() != "" && !float.TryParse(this.txtFNIBZ.Text, out PI))
-            {
-                errorProviderZpl.SetError(this.txtFNIBZ, "Value is invalid.");
-                this.txtFNIBZ.Focus();
-            }
-            else
-            {
-                errorProviderZpl.SetError(this.txtFNIBZ, "");
-            }
-            this.txtTotalMN.Text = string.Format("{0}", PM + PI);
-            return MathHelpers.IsClose(1.0, (PM + PI));
-        }
-        /// <summary>
-        /// Two-part split over txtFPDBZ and txtFPIBZ, with the total in txtTotalMP.
-        /// </summary>
-        bool ValidateMPFraction()
-        {
-            float PM = 0f;
-            float PI = 0f;
-            if (this.txtFPDBZ.Text.Trim() != "" && !float.TryParse(this.txtFPDBZ.Text, out PM))
-            {
-                errorProviderZpl.SetError(this.txtFPDBZ, "Value is invalid.");
-                this.txtFPDBZ.Focus();
-            }
-            else
-            {
-                errorProviderZpl.SetError(this.txtFPDBZ, "");
-            }
-            if (this.txtFPIBZ.Text.Trim() != "" && !float.TryParse(this.txtFPIBZ.Text, out PI))
-            {
-                errorProviderZpl.SetError(this.txtFPIBZ, "Value is invalid.");
-                this.txtFPIBZ.Focus();
-            }
-            else
-            {
-                errorProviderZpl.SetError(this.txtFPIBZ, "");
-            }
-            this.txtTotalMP.Text = string.Format("{0}", PM + PI);
-            return MathHelpers.IsClose(1.0, PM + PI);
-        }
 
         /// <summary>
         /// The MN and MP handlers mark txtTotalMN and txtTotalMP respectively.

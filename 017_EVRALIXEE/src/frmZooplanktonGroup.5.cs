@@ -9,8 +9,6 @@ namespace EVRALIX.EE
     public partial class frmZooplanktonGroup : frmBase
     {
         #region Regions
-        protected ZooplanktonClass m_grp;
-        protected ZooplanktonModule m_zoo;
         protected WaterQualityModule tmp_wq;
 
         protected List<ZooplanktonClass> tmp_classes;
@@ -263,116 +261,6 @@ namespace EVRALIX.EE
         }
 
 
-        /// <summary>
-        /// Copies the selected group's values into the text boxes and recomputes the fraction
-        /// totals. It does nothing when no group is selected, so every caller may run it after any
-        /// change to the list.
-        /// </summary>
-        private void SetControls()
-        {
-            btnBioZones.Enabled = m_grp != null;
-
-            if (m_grp == null) return;
-
-            // An empty algae utilization list is filled with one zero for each algae group in the
-            // model, so there is one entry per algae group before editing.
-            if (m_grp.grazing.utilization_of_algae.Count == 0)
-            {
-                m_grp.grazing.utilization_of_algae = new List<float>();
-                for (int t = 0; t < m_wq.Model.NALGAE; t++)
-                    m_grp.grazing.utilization_of_algae.Add(0);
-            }
-                // The predator and prey choice only applies to groups in the module passed in, and
-                // is turned off while it holds a single group.
-                rdbPredatorFlag.Enabled = m_zoo.Classes.Count > 1;
-                rdbPreyFlag.Enabled = m_zoo.Classes.Count > 1;
-                rdbPredatorFlag.Checked = m_grp.predator_flag == 1;
-                rdbPreyFlag.Checked = m_grp.prey_flag == 1;
-
-                txtName.Text = m_grp.Name;
-                txtANCZ.Text = m_grp.stoichiometry.nitrogen_to_carbon_ratio.ToString();
-                txtAPCZ.Text = m_grp.stoichiometry.phosphorus_to_carbon_ratio.ToString();
-                txtASCZ.Text = m_grp.stoichiometry.silica_to_carbon_ratio.ToString();
-
-
-                txtLPOC.Text = m_grp.grazing.utilization_of_LPOC.ToString();
-                txtURZ.Text = m_grp.grazing.utilization_of_RPOC.ToString();
-                txtDOC.Text = m_grp.grazing.utilization_of_DOC.ToString();
-                txtCTZ.Text = m_grp.grazing.carbon_threshold.ToString();
-                txtKHCZ.Text = m_grp.grazing.halved_grazing_prey_density.ToString();
-                txtRMAXZ.Text = m_grp.grazing.maximum_ration.ToString();
-                txtTMZG1.Text = m_grp.grazing.optimal_grazing.lower_temperature.ToString();
-                txtTMZG2.Text = m_grp.grazing.optimal_grazing.upper_temperature.ToString();
-                txtKTGZ1.Text = m_grp.grazing.optimal_grazing.lower_coefficient.ToString();
-                txtKTGZ2.Text = m_grp.grazing.optimal_grazing.upper_coefficient.ToString();
-                txtpredatorZPL.Text = m_grp.grazing.utilization_of_ZOOPL.ToString();
-
-                txtTRZB.Text = m_grp.metabolism.reference_temperature.ToString();
-                txtKTBZ.Text = m_grp.metabolism.effect_of_temperature.ToString();
-                txtBMRZ.Text = m_grp.metabolism.reference_rate.ToString();
-
-                txtFNDBZ.Text = m_grp.metabolism.fraction_of_nitrogen.DON.ToString();
-                txtFNIBZ.Text = m_grp.metabolism.fraction_of_nitrogen.NH4.ToString();
-                txtFPDBZ.Text = m_grp.metabolism.fraction_of_phosphorus.DOP.ToString();
-                txtFPIBZ.Text = m_grp.metabolism.fraction_of_phosphorus.PO4.ToString();
-
-                txtTRZP.Text = m_grp.predation.reference_temperature.ToString();
-                txtKTPZ.Text = m_grp.predation.effect_of_temperature.ToString();
-                txtPRRZ.Text = m_grp.predation.reference_rate.ToString();
-
-                txtFCLPZ.Text = m_grp.predation.fraction_of_carbon.LPOC.ToString();
-                txtFCRPZ.Text = m_grp.predation.fraction_of_carbon.RPOC.ToString();
-                txtFCDPZ.Text = m_grp.predation.fraction_of_carbon.DOC.ToString();
-                txtFNLPZ.Text = m_grp.predation.fraction_of_nitrogen.LPON.ToString();
-                txtFNRPZ.Text = m_grp.predation.fraction_of_nitrogen.RPON.ToString();
-                txtFNDPZ.Text = m_grp.predation.fraction_of_nitrogen.DON.ToString();
-                txtFNIPZ.Text = m_grp.predation.fraction_of_nitrogen.NH4.ToString();
-                txtFPLPZ.Text = m_grp.predation.fraction_of_phosphorus.LPOP.ToString();
-                txtFPRPZ.Text = m_grp.predation.fraction_of_phosphorus.RPOP.ToString();
-                txtFPDPZ.Text = m_grp.predation.fraction_of_phosphorus.DOP.ToString();
-                txtFPIPZ.Text = m_grp.predation.fraction_of_phosphorus.PO4.ToString();
-                txtFSPPZ.Text = m_grp.predation.fraction_of_silica.SU.ToString();
-                txtFSAPZ.Text = m_grp.predation.fraction_of_silica.SA.ToString();
-
-                txtDOCRIT.Text = m_grp.death.critical_DO.ToString();
-                txtDZEROZ.Text = m_grp.death.zero_DO_rate.ToString();
-
-                txtFCLDZ.Text = m_grp.death.fraction_of_carbon.LPOC.ToString();
-                txtFCRDZ.Text = m_grp.death.fraction_of_carbon.RPOC.ToString();
-                txtFCDDZ.Text = m_grp.death.fraction_of_carbon.DOC.ToString();
-                txtFNLDZ.Text = m_grp.death.fraction_of_nitrogen.LPON.ToString();
-                txtFNRDZ.Text = m_grp.death.fraction_of_nitrogen.RPON.ToString();
-                txtFNDDZ.Text = m_grp.death.fraction_of_nitrogen.DON.ToString();
-                txtFNIDZ.Text = m_grp.death.fraction_of_nitrogen.NH4.ToString();
-                txtFPLDZ.Text = m_grp.death.fraction_of_phosphorus.LPOP.ToString();
-                txtFPRDZ.Text = m_grp.death.fraction_of_phosphorus.RPOP.ToString();
-                txtFPDDZ.Text = m_grp.death.fraction_of_phosphorus.DOP.ToString();
-                txtFPIDZ.Text = m_grp.death.fraction_of_phosphorus.PO4.ToString();
-                txtFSPDZ.Text = m_grp.death.fraction_of_silica.SU.ToString();
-                txtFSADZ.Text = m_grp.death.fraction_of_silica.SA.ToString();
-
-            // Each total is the plain sum of its fractions, shown unrounded. For example, DON 0.4
-            // plus NH4 0.6 shows 1, which lets the user check that the split adds up to one.
-            txtTotalMN.Text = string.Format("{0}", m_grp.metabolism.fraction_of_nitrogen.DON + m_grp.metabolism.fraction_of_nitrogen.NH4);
-            txtTotalMP.Text = string.Format("{0}", m_grp.metabolism.fraction_of_phosphorus.DOP + m_grp.metabolism.fraction_of_phosphorus.PO4);
-            txtPTotalCarbon
-                .Text = string.Format("{0}", m_grp.predation.fraction_of_carbon.LPOC + m_grp.predation.fraction_of_carbon.RPOC + m_grp.predation.fraction_of_carbon.DOC);
-            txtPTotalNitrogen
-                .Text = string.Format("{0}", m_grp.predation.fraction_of_nitrogen.LPON + m_grp.predation.fraction_of_nitrogen.RPON + m_grp.predation.fraction_of_nitrogen.DON + m_grp.predation.fraction_of_nitrogen.NH4);
-            txtPTotalPhosphorus.Text = string.Format("{0}", m_grp.predation.fraction_of_phosphorus.LPOP + m_grp.predation.fraction_of_phosphorus.RPOP + m_grp.predation.fraction_of_phosphorus.DOP + m_grp.predation.fraction_of_phosphorus.PO4);
-            txtPTotalSilica.Text = string.Format("{0}", m_grp.predation.fraction_of_silica.SA + m_grp.predation.fraction_of_silica.SU);
-            txtCarbonFraction
-                .Text = string.Format("{0}", m_grp.death.fraction_of_carbon.LPOC + m_grp.death.fraction_of_carbon.RPOC + m_grp.death.fraction_of_carbon.DOC);
-            txtNitrogenCarbon
-                .Text = string.Format("{0}", m_grp.death.fraction_of_nitrogen.LPON + m_grp.death.fraction_of_nitrogen.RPON + m_grp.death.fraction_of_nitrogen.DON + m_grp.death.fraction_of_nitrogen.NH4);
-            txtPhosphorusFraction.Text = string.Format("{0}", m_grp.death.fraction_of_phosphorus.LPOP + m_grp.death.fraction_of_phosphorus.RPOP + m_grp.death.fraction_of_phosphorus.DOP + m_grp.death.fraction_of_phosphorus.PO4);
-            txtSilicaFraction.Text = string.Format("{0}", m_grp.death.fraction_of_silica.SA + m_grp.death.fraction_of_silica.SU);
-
-
-            // Shows the zone count from the working copy of the water-quality module, not from the
-            // original.
-            txtKineticNumZones.Text = tmp_wq.NWQZ.ToString();
-        }
         #region
         private void txtKTBZ_TextChanged(object sender, EventArgs e)
         {
@@ -460,39 +348,6 @@ namespace EVRALIX.EE
             // The new group becomes the one being edited, even though the index box may still show
             // another position.
             m_grp = tmp_classes[tmp_classes.Count - 1];
-            SetControls();
-        }
-
-        /// <summary>
-        /// Only the last group in the list can be removed, and at least one group always remains.
-        /// </summary>
-        private void btnRemoveZoo_Click(object sender, EventArgs e)
-        {
-            if (m_nalgae > 0) return;
-            if (tmp_classes.Count <= 1) return;
-
-            ZooplanktonClass tmp = tmp_classes[tmp_classes.Count - 1] as ZooplanktonClass;
-            if (MessageBox.Show(string.Format("Are you sure you want to remove zooplankton group [ {0} ]?", tmp.Name),
-                "Remove zooplankton group", MessageBoxButtons.YesNo) == DialogResult.No) return;
-
-            // The group is removed only after the user answers Yes. The caller's module is not
-            // changed by this.
-            tmp_classes.RemoveAt(tmp_classes.Count - 1);
-            cbxZoo.DataSource = null;
-            cbxZoo.DataSource = tmp_classes;
-            txtZooCount.Text = tmp_classes.Count.ToString();
-
-            int n_zoo = tmp_classes.Count;
-            nudZooIndex.Maximum = n_zoo;
-            nudZooIndex.Enabled = n_zoo > 0;
-            nudZooIndex.Minimum = n_zoo > 0 ? 1 : 0;
-            // A value above the new maximum is lowered, which raises ValueChanged and selects the
-            // new last group. Otherwise m_grp can keep pointing at the removed group until another
-            // one is chosen.
-            if (nudZooIndex.Value > n_zoo)
-            {
-                nudZooIndex.Value = n_zoo;
-            }
             SetControls();
         }
 

@@ -22,19 +22,8 @@ namespace EVRALIX.EE
         protected ZooplanktonClass m_grp = null;
         protected ZooplanktonModule m_zoo = null;
 
-        /// <summary>
-        /// Working copies of the water quality settings and the zooplankton groups that the dialog
-        /// edits.
-        /// </summary>
-        protected WaterQualityModule tmp_wq;
         protected EntityRepository<ZooplanktonClass> TmpEntities;
 
-        protected bool isLoading = false;
-        protected bool ischanged = false;
-        protected int m_nzoop = 0;
-        protected int m_nalgae = 0;
-
-        private WaterQualityModule m_wq;
 
         #region Daughter Product
 
@@ -54,8 +43,6 @@ namespace EVRALIX.EE
         private ControlFilter _dpFilter;
         private bool ischangedDP;
         protected int m_DPClass;
-
-        private WQData data;
 
         private ZooplanktonClass ActiveItem
         {
@@ -87,85 +74,6 @@ namespace EVRALIX.EE
         }
 
         #endregion
-
-        public frmZooplanktonGroup(WaterQualityModule wq, ZooplanktonModule zoo, int nalgae = 0)
-        {
-            InitializeComponent();
-            this.ApplyDialogIcon();
-
-            m_wq = wq;
-            // A second module filled from wq; the dialog works on this copy, and wq stays as
-            // passed in.
-            tmp_wq = new WaterQualityModule(wq.Model);
-            // Tracer entities for the collection view come from ControlData.Classes. The linkage
-            // combos list TracerModule.Classes instead.
-            _dyeEntities = m_wq.Model.TracerModule.ControlData.Classes;
-
-            tmp_wq.GetDataFrom(wq);
-
-            data = new WQData(wq.Model);
-            data.BackupZoo();
-
-            // Must run after m_wq is assigned, because it reads the tracer classes from
-            // m_wq.Model.
-            AddDPLinkage();
-            m_nalgae = nalgae;
-            // Counts the groups as passed in, not the working copies in TmpEntities.
-            m_nzoop = zoo.Classes.Count;
-            
-
-            m_zoo = zoo;
-            TmpEntities = new EntityRepository<ZooplanktonClass>();
-            // Each copy is numbered from 0 in list order and filled through GetSetting. Edits go
-            // to TmpEntities, not to zoo.Classes.
-            int j = 0;
-            foreach (ZooplanktonClass o in zoo.Classes)
-            {
-                ZooplanktonClass a = new ZooplanktonClass(j++, 0, 0);
-                a.GetSetting(o);
-                TmpEntities.Add(a);
-            }
-
-            collectionView = new CollectionViewManager<TracerClass>(
-                "DpTab",
-                _dyeEntities,
-                null,
-                true,
-                ZooplanktonDaughterProducts
-                );
-
-            collectionView.AddFilter(DaughterProductControlFilter);
-
-            cbxZoo.DataSource = TmpEntities.ClassList;
-            txtZooCount.Text = TmpEntities.Count.ToString();
-
-            // The index box is 1-based. With no groups the range is 0 to 0 and the box is
-            // disabled. With 3 groups the range is 1 to 3, and a value of 5 becomes 3.
-            var count = TmpEntities.Count;
-            nudZooIndex.Maximum = count;
-            nudZooIndex.Enabled = count > 0;
-            nudZooIndex.Minimum = count > 0 ? 1 : 0;
-            if (nudZooIndex.Value > count)
-            {
-                nudZooIndex.Value = count;
-            }
-            if (nudZooIndex.Value == 0)
-            {
-                if (count > 0)
-                {
-                    nudZooIndex.Value = 1;
-                }
-            }
-
-            // m_grp is still null here, so the bio zones button always starts disabled.
-            btnBioZones.Enabled = m_grp != null;
-
-            // The handler is called directly with null sender and args to do the first load, so it
-            // must not use either.
-            cbxAlgae_SelectedIndexChanged(null, null);
-
-        }
-
         /// <summary>
         /// AddDPLinkage.
         /// </summary>
@@ -347,182 +255,11 @@ namespace EVRALIX.EE
             return m_wq.Model.TracerModule.Classes[selectedIndex];
         }
 
-        private IContainer components;
-        private Panel panel2;
-        private Button btnCancel;
-        private Button btnOK;
-        private Panel panel1;
-        private TextBox txtName;
         private TabPage tabRespiration;
         private TabPage tabGrazing;
-        private GroupBox groupBox5;
-        private TextBox txtTMZG1;
-        private Label label50;
-        private TextBox txtKTGZ2;
-        private TextBox txtKTGZ1;
-        private TextBox txtTMZG2;
-        private Label label51;
-        private Label label53;
-        private GroupBox groupBox3;
-        private Label label56;
-        private Label label17;
-        private TextBox txtLPOC;
-        private Label label18;
-        private TextBox txtURZ;
         private TabPage tabGeneral;
-        private GroupBox groupBox1;
-        private TextBox txtASCZ;
-        private Label label4;
-        private TextBox txtAPCZ;
-        private Label label3;
-        private TextBox txtANCZ;
-        private Label label2;
-        private TabControl tabControlZooplanton;
         private TabPage tabPedation;
         private TabPage tabDeath;
-        private GroupBox groupBox10;
-        private TextBox txtFNIBZ;
-        private TextBox txtFPIBZ;
-        private Label label44;
-        private Label label43;
-        private TextBox txtFNDBZ;
-        private Label label42;
-        private TextBox txtFPDBZ;
-        private Label label47;
-        private GroupBox groupBox9;
-        private TextBox txtTRZB;
-        private TextBox txtBMRZ;
-        private Label label12;
-        private TextBox txtKTBZ;
-        private Label label11;
-        private Label label10;
-        private GroupBox groupBox2;
-        private TextBox txtTRZP;
-        private Label label15;
-        private Label label13;
-        private TextBox txtPRRZ;
-        private GroupBox groupBox7;
-        private TextBox txtFSAPZ;
-        private TextBox txtFPIPZ;
-        private TextBox txtFNIPZ;
-        private Label label23;
-        private Label label32;
-        private Label label28;
-        private Label lblAssimPOC;
-        private TextBox txtFSPPZ;
-        private TextBox txtFPDPZ;
-        private Label label20;
-        private TextBox txtFNDPZ;
-        private Label label31;
-        private Label label19;
-        private TextBox txtFPRPZ;
-        private TextBox txtFNRPZ;
-        private Label label30;
-        private Label label9;
-        private TextBox txtFPLPZ;
-        private Label label29;
-        private TextBox txtFNLPZ;
-        private Label label7;
-        private TextBox txtFCDPZ;
-        private Label label6;
-        private TextBox txtFCRPZ;
-        private Label label5;
-        private TextBox txtFCLPZ;
-        private GroupBox groupBox6;
-        private TextBox txtDOCRIT;
-        private Label lblAssimCHD;
-        private Label lblAssimCHG;
-        private TextBox txtDZEROZ;
-        private GroupBox groupBox8;
-        private TextBox txtFSADZ;
-        private TextBox txtFPIDZ;
-        private TextBox txtFNIDZ;
-        private Label label24;
-        private Label label25;
-        private Label label26;
-        private Label label27;
-        private TextBox txtFSPDZ;
-        private Label label33;
-        private TextBox txtFNDDZ;
-        private Label label34;
-        private Label label35;
-        private TextBox txtFPRDZ;
-        private TextBox txtFNRDZ;
-        private Label label36;
-        private Label label37;
-        private TextBox txtFPLDZ;
-        private Label label38;
-        private TextBox txtFNLDZ;
-        private Label label39;
-        private TextBox txtFCDDZ;
-        private Label label40;
-        private TextBox txtFCRDZ;
-        private Label label41;
-        private TextBox txtFCLDZ;
-        private GroupBox groupBox4;
-        private TextBox txtCTZ;
-        private Label label22;
-        private TextBox txtKHCZ;
-        private Label label21;
-        private Label label45;
-        private TextBox txtRMAXZ;
-        private Label label48;
-        private TextBox txtpredatorZPL;
-        private Label label46;
-        private TextBox txtDOC;
-        private Label label49;
-        private TextBox txtKTPZ;
-        private Label label14;
-        private Button btnModify;
-        private Label label52;
-        private TextBox txtCarbonFraction;
-        private TextBox txtNitrogenCarbon;
-        private Label label54;
-        private TextBox txtPhosphorusFraction;
-        private Label label55;
-        private TextBox txtSilicaFraction;
-        private Label label57;
-        private ErrorProvider errorProviderZpl;
-        private TextBox txtFPDDZ;
-        private TextBox txtTotalMP;
-        private Label label16;
-        private TextBox txtTotalMN;
-        private Label label8;
-        private GroupBox groupBox11;
-        private GroupBox groupBox12;
-        private TextBox txtPTotalPhosphorus;
-        private TextBox txtPTotalSilica;
-        private TextBox txtPTotalNitrogen;
-        private TextBox txtPTotalCarbon;
-        private Label label71;
-        private Label label70;
-        private Label label72;
-        private Label label69;
-        private GroupBox groupBox14;
-        private Label label77;
-        private TextBox txtCODDecay;
-        private Label label80;
-        private NumericUpDown updownKineticZoneNum;
-        private Button btnKineticAlgalModify;
-        private TextBox txtKineticNumZones;
-        private Button btnKineticZoneSettingModify;
-        private Label label81;
-        private CheckBox chkKineticAlgal;
-        private CheckBox chkKineticZoneSetting;
-        private ComboBox cboKineticREaerationOpt;
-        private Label label82;
-        private Label label83;
-        private Button btnBioZones;
-        private TextBox txtKineticREserationConst;
-        private TextBox txtZooCount;
-        private Label label78;
-        private NumericUpDown nudZooIndex;
-        private ComboBox cbxZoo;
-        private Label label79;
-        private Label label58;
-        private Button btnRemoveZoo;
-        private ToolTip toolTip1;
-        private Button btnAddNew;
         private TextBox txtSettlingVelocity;
         private Label label1;
         private Label label59;

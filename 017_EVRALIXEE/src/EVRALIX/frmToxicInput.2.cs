@@ -311,46 +311,6 @@ namespace EVRALIX
             m_Loading = false;
         }
 
-        private void GetBulkDecay()
-        {
-            m_toxClass.UseBulkDecay = chkUseBulk.Checked;
-            foreach (Control control in grbBulk_Decay.Controls)
-            {
-                if (control is TextBox textBox && textBox.Tag != null)
-                {
-                    var val1 = 0;
-                    val1 = textBox.Tag.ToString().ParseTo<int>(0);
-
-                    // Tags 12 to 14 must match those in SetBulkDecay and on the text boxes. Any
-                    // other tag is ignored, and unparsable text keeps the old value.
-                    switch (val1)
-                    {
-                        case 12:
-                            {
-                                float result;
-                                if (float.TryParse(textBox.Text, out result))
-                                    m_toxClass.DegradationWater.BulkRate = result;
-                                break;
-                            }
-                        case 13:
-                            {
-                                float result1;
-                                if (float.TryParse(textBox.Text, out result1))
-                                    m_toxClass.DegradationBed.BulkRate = result1;
-                                break;
-                            }
-                        case 14:
-                            {
-                                float result2;
-                                if (float.TryParse(textBox.Text, out result2))
-                                    m_toxClass.DegradationBed.BulkMaxDepth = result2;
-                                break;
-                            }
-                    }
-                }
-            }
-        }
-
         private void GetVolatilization()
         {
             // Index 0 means volatilization is off. KL_Opt is the index cast directly, so the combo
@@ -445,102 +405,6 @@ namespace EVRALIX
                             float result6;
                             if (float.TryParse(textBox.Text, out result6))
                                 m_toxClass.DegradationWater.BioReferenceTemp = result6;
-                            break;
-                    }
-                }
-            }
-        }
-
-        private void SetBulkDecay()
-        {
-            this.chkUseBulk.Checked = m_toxClass.UseBulkDecay;
-            foreach (Control control in this.grbBulk_Decay.Controls)
-            {
-                if (control is TextBox textBox && textBox.Tag != null)
-                {
-                    var val1 = 0;
-                    val1 = textBox.Tag.ToString().ParseTo<int>(0);
-
-                    switch (val1)
-                    {
-                        case 12:
-                            textBox.Text = m_toxClass.DegradationWater.BulkRate.ToString();
-                            break;
-                        case 13:
-                            textBox.Text = m_toxClass.DegradationBed.BulkRate.ToString();
-                            break;
-                        case 14:
-                            textBox.Text = m_toxClass.DegradationBed.BulkMaxDepth.ToString();
-                            break;
-                    }
-                }
-            }
-        }
-
-        private void SetVolatilization()
-        {
-            this.cbxVolatile.SelectedIndex = (int)m_toxClass.Volatilization.KL_Opt;
-            foreach (Control control in this.grbVolatilization.Controls)
-            {
-                if (control is TextBox textBox && textBox.Tag != null)
-                {
-                    var val1 = 0;
-                    val1 = textBox.Tag.ToString().ParseTo<int>(0);
-
-                    switch (val1)
-                    {
-                        case 22:
-                            textBox.Text = m_toxClass.Volatilization.TempCoeff.ToString();
-                            break;
-                        case 23:
-                            textBox.Text = m_toxClass.Volatilization.MolecularWeight.ToString();
-                            break;
-                        case 24:
-                            textBox.Text = m_toxClass.Volatilization.HenrysConstant.ToString();
-                            break;
-                        case 25:
-                            textBox.Text = m_toxClass.Volatilization.AtmosphericCon.ToString();
-                            break;
-                        case 26:
-                            textBox.Text = m_toxClass.Volatilization.Multiplier.ToString();
-                            break;
-                    }
-                }
-            }
-        }
-
-        private void SetBiodegradation()
-        {
-            this.chkUseBio.Checked = m_toxClass.UseBioDecay;
-            foreach (Control control in this.grbBiodegradation.Controls)
-            {
-                if (control is TextBox textBox && textBox.Tag != null)
-                {
-                    var val1 = 0;
-                    val1 = textBox.Tag.ToString().ParseTo<int>(0);
-
-                    switch (val1)
-                    {
-                        case 15:
-                            textBox.Text = m_toxClass.DegradationBed.BioMaxDepth.ToString();
-                            break;
-                        case 16:
-                            textBox.Text = m_toxClass.DegradationBed.BioRate.ToString();
-                            break;
-                        case 17:
-                            textBox.Text = m_toxClass.DegradationWater.BioRate.ToString();
-                            break;
-                        case 18:
-                            textBox.Text = m_toxClass.DegradationBed.BioTempCoeff.ToString();
-                            break;
-                        case 19:
-                            textBox.Text = m_toxClass.DegradationWater.BioTempCoeff.ToString();
-                            break;
-                        case 20:
-                            textBox.Text = m_toxClass.DegradationBed.BioReferenceTemp.ToString();
-                            break;
-                        case 21:
-                            textBox.Text = m_toxClass.DegradationWater.BioReferenceTemp.ToString();
                             break;
                     }
                 }
@@ -695,42 +559,5 @@ namespace EVRALIX
             }
         }
 
-        /// <summary>
-        /// Copies the checked sorption option to every class. If no sorption radio button is
-        /// checked, num2 stays 0 and every class gets ISTOC 0.
-        /// </summary>
-        private void btnAll_Click(object sender, EventArgs e)
-        {
-            var result = 0;
-            var num1 = 0;
-            var num2 = 0;
-            int.TryParse(this.tbxnToxics.Text, out result);
-            foreach (Control control in this.grbBedSpec.Controls)
-            {
-                if (control is RadioButton radioButton && radioButton.Checked)
-                {
-                    num1 = Parse.ParseInt(radioButton.Tag.ToString(), num1, "");
-                    break;
-                }
-            }
-
-            foreach (Control control in this.grbSorption.Controls)
-            {
-                if (control is RadioButton radioButton && radioButton.Checked)
-                {
-                    num2 = Parse.ParseInt(radioButton.Tag.ToString(), num2, "");
-                    break;
-                }
-            }
-
-            // result is reused here as the loop index.
-            result = 0;
-            while (result < _mEntities.Count)
-                this._mEntities[result++].Partitioning.ISTOC = num2;
-        }
-
-        private void tbxnToxics_TextChanged(object sender, EventArgs e)
-        {
-        }
     }
 }

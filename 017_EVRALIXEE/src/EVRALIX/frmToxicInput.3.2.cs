@@ -50,25 +50,6 @@ namespace EVRALIX
             txtTemp.Enabled = chkUseTemp.Checked && cbxTemp.SelectedIndex == 0;
         }
 
-        private void cbxTemp_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            txtTemp.Enabled = cbxTemp.SelectedIndex == 0;
-        }
-
-        private void frmToxicInput_HelpButtonClicked(object sender, CancelEventArgs e)
-        {
-            CommonLib.ShowHelp(this);
-        }
-
-        private void frmToxicInput_HelpRequested(object sender, HelpEventArgs hlpevent)
-        {
-            Control ctl = (Control)sender;
-
-            CommonLib.ShowHelp(this);
-
-            hlpevent.Handled = true;
-        }
-
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (tabControl1.Focused)
@@ -221,23 +202,6 @@ namespace EVRALIX
 
         }
 
-        private void chkConstantWC_CheckedChanged(object sender, EventArgs e)
-        {
-            // Control states are not changed during load, so loading does not override the states
-            // the loader sets.
-            if (m_Loading) return;
-            if (chkConstantWC.Checked)
-            {
-                tbxWCIC.Enabled = true;
-                btnAssignWCIC.Enabled = false;
-            }
-            else
-            {
-                tbxWCIC.Enabled = false;
-                btnAssignWCIC.Enabled = true;
-            }
-        }
-
         private void chkConstantBed_CheckedChanged(object sender, EventArgs e)
         {
             if (m_Loading)
@@ -266,96 +230,6 @@ namespace EVRALIX
             }
         }
 
-        //signal change event
-
-        //part coef
-        private void rdbConstParWC_CheckedChanged(object sender, EventArgs e)
-        {
-            btnVaryParWC.Enabled = !rdbConstParWC.Checked;
-            m_ToxMod.IsVarParW = !rdbConstParWC.Checked;
-            if (!m_Loading)
-                SetPartitionControls();
-        }
-
-        //signal change event
-        private void rdbVaryParWC_CheckedChanged(object sender, EventArgs e)
-        {
-            btnVaryParWC.Enabled = rdbVaryParWC.Checked;
-            m_ToxMod.IsVarParW = rdbVaryParWC.Checked;
-            bool changeValue = false;
-            // The 3D array is filled from the per-class constant values only when it did not exist
-            // before. An existing field keeps its spatial values and is only resized.
-            if (m_ToxMod.TOXPARW == null) changeValue = true;
-            ArrayResize.Resize3D(ref m_ToxMod.TOXPARW, m_NTOX, m_LC, m_NSXD);
-            if (changeValue)
-            {
-                for (int i = 0; i < m_NTOX; i++)
-                    for (int j = 0; j < m_LC; j++)
-                        for (int k = 0; k < m_NSXD; k++)
-                            m_ToxMod.TOXPARW[i][j][k] = m_ToxMod.Classes[i].TOXPARW[k];
-            }
-            // The average is shown only when iTox is a valid index. The bed handler below has no
-            // such check.
-            if (this.iTox >= 0 && this.iTox < m_ToxMod.TOXPARW.Length)
-            {
-                txtAVGVaryParWC.Text = string.Format("{0:G6}", Toxic_AVG(m_ToxMod.TOXPARW[iTox], true));
-            }
-            if (!m_Loading)
-                SetPartitionControls();
-        }
-
-        //part coef
-        private void rdbConstParB_CheckedChanged(object sender, EventArgs e)
-        {
-            btnVaryParB.Enabled = !rdbConstParB.Checked;
-            m_ToxMod.IsVarParB = !rdbConstParB.Checked;
-            if (!m_Loading)
-                SetPartitionControls();
-        }
-
-        private void rdbVaryParB_CheckedChanged(object sender, EventArgs e)
-        {
-            btnVaryParB.Enabled = rdbVaryParB.Checked;
-            m_ToxMod.IsVarParB = rdbVaryParB.Checked;
-            bool changeValue = false;
-            if (m_ToxMod.TOXPARB == null) changeValue = true;
-            ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_NSXD);
-            if (changeValue)
-            {
-                for (int i = 0; i < m_NTOX; i++)
-                    for (int j = 0; j < m_LC; j++)
-                        for (int k = 0; k < m_NSXD; k++)
-                            m_ToxMod.TOXPARB[i][j][k] = m_ToxMod.Classes[i].TOXPARB[k];
-            }
-            txtAVGVaryParB.Text = string.Format("{0:G6}", Toxic_AVG(m_ToxMod.TOXPARB[iTox], true));
-
-            if (!m_Loading)
-                SetPartitionControls();
-        }
-
-        //EVRALIX: 3D bed control
-        //part coef water
-        private void btnVaryParWC_Click(object sender, EventArgs e)
-        {
-            List<string> lstLayers = new List<string>();
-            foreach (var tox in m_Classes)
-                lstLayers.Add(tox.ToString());
-
-            ArrayResize.Resize3D(ref m_ToxMod.TOXPARW, m_NTOX, m_LC, m_NSXD);
-            // The interpolation form edits the array passed in, and the array is replaced only
-            // when the form returns OK. On Cancel the resized array stays as it was.
-            frmInterpClass<string> frm = new frmInterpClass<string>(m_model.Grid, m_ToxMod.TOXPARW,
-                lstLayers, iTox, m_model.ToxicModule, this.m_Classes, m_NSXD);
-            frm.Text = string.Format("{0}: {1}", Constants.InterpolationFormTitle, @"Chemical Fate and Transport");
-            Utilities.SetControlCenter(this, frm);
-            if (frm.ShowDialog(this) == DialogResult.OK)
-            {
-                m_ToxMod.TOXPARW = frm.Results;
-                txtAVGVaryParWC.Text = string.Format("{0:G6}", Toxic_AVG(m_ToxMod.TOXPARW[iTox], true));
-            }
-
-        }
-
         //part coef bulk
         private void btnVaryParB_Click(object sender, EventArgs e)
         {
@@ -374,43 +248,6 @@ namespace EVRALIX
                 txtAVGVaryParB.Text = string.Format("{0:G6}", Toxic_AVG(m_ToxMod.TOXPARB[iTox], true));
             }
 
-        }
-
-        //part coef volatil module
-        private void cbxVolatile_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            // Any volatilization option above index 0 enables every text box in the group.
-            txtVEL_MAX.Enabled = cbxVolatile.SelectedIndex > 0;
-            txtDEP_MIN.Enabled = cbxVolatile.SelectedIndex > 0;
-            foreach (Control ctl in grbVolatilization.Controls)
-            {
-                if (ctl is TextBox)
-                {
-                    ((TextBox)ctl).Enabled = cbxVolatile.SelectedIndex > 0;
-                }
-            }
-        }
-
-        private void chkUseBulk_CheckedChanged(object sender, EventArgs e)
-        {
-            foreach (Control ctl in grbBulk_Decay.Controls)
-            {
-                if (ctl is TextBox)
-                {
-                    ((TextBox)ctl).Enabled = chkUseBulk.Checked;
-                }
-            }
-        }
-
-        private void chkUseBio_CheckedChanged(object sender, EventArgs e)
-        {
-            foreach (Control ctl in grbBiodegradation.Controls)
-            {
-                if (ctl is TextBox)
-                {
-                    ((TextBox)ctl).Enabled = chkUseBio.Checked;
-                }
-            }
         }
 
         //change toxics number
@@ -613,22 +450,6 @@ namespace EVRALIX
             // list is empty, and this index is out of range.
             m_toxClass = m_Classes[selClassIndex];
         }
-        //end void ChangeNTOX(int method)
-
-        //change class name
-        private void cbxToxic_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e.KeyCode == Keys.Enter)
-            {
-                // Pressing Enter in the combo box renames the class at iTox, not the current
-                // selection. The list is then rebound so the new name shows, and the same entry is
-                // selected again.
-                m_Classes[iTox].Name = cbxToxic.Text;
-                cbxToxic.DataSource = null;
-                cbxToxic.DataSource = m_Classes;
-                cbxToxic.SelectedIndex = iTox;
-            }
-        }
 
         //POC
         private void rbPOC_CheckedChanged(object sender, EventArgs e)
@@ -749,28 +570,6 @@ namespace EVRALIX
                         {
                             break;
                         }
-                }
-            }
-        }
-
-        // DOC in bed
-        private void rdbWCDOCB_Const_CheckedChanged(object sender, EventArgs e)
-        {
-            btnAssignDOCB.Enabled = !rdbWCDOCB_Const.Checked;
-            tbxSTDOCSedB.Enabled = !btnAssignDOCB.Enabled; // disable so user cant change
-            txtAvgDOCB.Enabled = btnAssignDOCB.Enabled;
-            txtAvgDOCB.Text = string.Format("{0:G6}", ToxicIC_AVG(m_ToxMod.DOCB));
-
-            RadioButton rdb = (RadioButton)sender;
-            if (rdbWCDOCB_Const.Focused || rdbWCDOCB_PartialyVary.Focused)
-            {
-                if (rdb.Tag.ToString() == "0")
-                {
-
-                }
-                else if (rdb.Tag.ToString() == "1")
-                {
-
                 }
             }
         }

@@ -15,66 +15,9 @@ namespace EVRALIX
     {
 
         #region Private methods
-
-        private void BindDgvToxic_1()
-        {
-            System.Data.DataTable dt = new System.Data.DataTable("dgvToxic_1");
-            System.Data.DataRow dr = null;
-
-            dt.Columns.Add("FOC's");
-            for (int i = 0; i < m_NSXD; i++)
-            {
-                if (i > m_model.NSED - 1)
-                {
-                    dt.Columns.Add(String.Format("NCo{0}", i - m_model.NSED + 1));
-                }
-                else
-                {
-                    dt.Columns.Add(String.Format("Co{0}", i + 1));
-                }
-            }
-            for (int i = 0; i < 2; i++)
-            {
-                dr = dt.NewRow();
-                dt.Rows.Add(dr);
-            }
-
-            dt.Rows[0][0] = "Water Column ";
-            dt.Rows[1][0] = "Sediment Bed ";
-            for (int i = 0; i < m_NSXD; i++)
-            {
-                if (i < m_toxClass.FPOCWC.Length || i < m_toxClass.FPOCSB.Length)
-                {
-                    dt.Rows[0][i + 1] = string.Format(" {0:G6}", m_toxClass.FPOCWC[i]);
-
-                    dt.Rows[1][i + 1] = string.Format(" {0:G6}", m_toxClass.FPOCSB[i]);
-                }
-            }
-            dgvToxic_1.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
-            dgvToxic_1.DataSource = dt;
-            dgvToxic_1.Columns[0].ReadOnly = true;
-            for (int i = 1; i <= m_NSED + m_NSND; i++)
-            {
-                dgvToxic_1.Columns[i].MinimumWidth = 50;
-            }
-            dgvToxic_1.RowHeadersDefaultCellStyle.BackColor = System.Windows.Forms.Control.DefaultBackColor;
-            dgvToxic_1.Columns.Cast<DataGridViewColumn>().ToList().ForEach(f => f.SortMode = DataGridViewColumnSortMode.NotSortable);
-            this.dgvToxic_1.SelectionMode = DataGridViewSelectionMode.ColumnHeaderSelect;
-        }
-
         private void rdbSorpOpt_CheckedChanged(object sender, EventArgs e)
         {
             Set_SorptionModel();
-        }
-
-        private void tbxWCIC_TextChanged(object sender, EventArgs e)
-        {
-            double.TryParse(this.tbxWCIC.Text, out m_Classes[iTox].TOXINTW);
-        }
-
-        private void tbxBedIC_TextChanged(object sender, EventArgs e)
-        {
-            double.TryParse(this.tbxBedIC.Text, out m_Classes[iTox].TOXINTB);
         }
 
         private void rdbBedMass_CheckedChanged(object sender, EventArgs e)
@@ -90,46 +33,6 @@ namespace EVRALIX
                     }
                 }
             }
-        }
-
-        private void SetICTab()
-        {
-            m_Loading = true;
-            foreach (var v in this.grbBedSpec.Controls)
-            {
-                if (v is RadioButton)
-                {
-                    if ((v as RadioButton).Tag != null)
-                    {
-                        if (m_toxClass.ITXBDUT == EVRALIX.Common.Utilities.ParseInt((v as RadioButton).Tag.ToString(), 0, ""))
-                        {
-                            (v as RadioButton).Checked = true;
-                            break;
-                        }
-                    }
-                }
-            }
-            m_Loading = false;
-
-            if (m_toxClass.ICFLAG == 1 || m_toxClass.ICFLAG == 3)
-            {
-                this.chkConstantWC.Checked = false;
-            }
-            else
-            {
-                this.chkConstantWC.Checked = true;
-            }
-            this.chkConstantWC_CheckedChanged(null, null);
-
-            if (m_toxClass.ICFLAG == 0 || m_toxClass.ICFLAG == 1)
-            {
-                this.chkConstantBed.Checked = true;
-            }
-            else
-            {
-                this.chkConstantBed.Checked = false;
-            }
-            this.chkConstantBed_CheckedChanged(null, null);
         }
 
         private void GetICTab()
@@ -169,88 +72,6 @@ namespace EVRALIX
             double.TryParse(this.tbxWCIC.Text, out m_toxClass.TOXINTW);
         }
 
-        private void tbxSTDOCWC_TextChanged(object sender, EventArgs e)
-        {
-            double.TryParse(this.tbxSTDOCWC.Text, out m_ToxMod.STDOCWC);
-        }
-
-        private void tbxSTDOCSedB_TextChanged(object sender, EventArgs e)
-        {
-            double.TryParse(this.tbxSTDOCSedB.Text, out m_ToxMod.STDOCBC);
-        }
-
-        private void tbxSTPOCWC_TextChanged(object sender, EventArgs e)
-        {
-            double.TryParse(this.tbxSTPOCWC.Text, out m_ToxMod.STPOCWC);
-        }
-
-        private void tbxSTPOCSedB_TextChanged(object sender, EventArgs e)
-        {
-            double.TryParse(this.tbxSTPOCSedB.Text, out m_ToxMod.STPOCBC);
-        }
-
-        private void rdbWCDOC_CheckedChanged(object sender, EventArgs e)
-        {
-            this.btnAssignDOCW.Enabled = (!this.rdbWCDOC_Const.Checked);
-            this.tbxSTDOCWC.Enabled = (!this.btnAssignDOCW.Enabled);
-            this.txtAvgDOCWC.Enabled = this.btnAssignDOCW.Enabled;
-
-            float[] tmp = m_ToxMod.WCAverage(m_ToxMod.DOCW, -1, null, null);
-            this.txtAvgDOCWC.Text = Math.Round(tmp[0], 6).ToString();
-        }
-
-        private void dgvToxic_0_CellValueChanged(object sender, DataGridViewCellEventArgs e)
-        {
-            if (m_Loading)
-            {
-                return;
-            }
-            ToxicClass toxClass = m_Classes[iTox];
-            if (toxClass.ISTOC == 0 || toxClass.ISTOC == 3 || toxClass.ISTOC == 2)
-            {
-                for (int i = 0; i < m_NSED; i++)
-                {
-                    float.TryParse(dgvToxic_0.Rows[0].Cells[i + 1].Value.ToString(), out toxClass.TOXPARW[i]);
-                    int.TryParse(dgvToxic_0.Rows[1].Cells[i + 1].Value.ToString(), out toxClass.ITXPARW[i]);
-                    float.TryParse(dgvToxic_0.Rows[2].Cells[i + 1].Value.ToString(), out toxClass.CONPARW[i]);
-
-                    float.TryParse(dgvToxic_0.Rows[3].Cells[i + 1].Value.ToString(), out toxClass.TOXPARB[i]);
-                    toxClass.ITXPARB[i] = 0;
-                    toxClass.CONPARB[i] = 0.0f;
-                }
-
-                if (toxClass.ISTOC == 2)
-                {
-                    //using the General model, we have 3 columns.  We need to ignore the first column and use the last.
-                    float.TryParse(dgvToxic_0.Rows[0].Cells[m_NSED].Value.ToString(), out toxClass.TOXPARWC[0]);
-                    float.TryParse(dgvToxic_0.Rows[3].Cells[m_NSED].Value.ToString(), out toxClass.TOXPARBC[0]);
-                }
-            }
-            else
-            {
-                for (int i = 0; i < 2; i++)
-                {
-                    float.TryParse(dgvToxic_0.Rows[0].Cells[i + 1].Value.ToString(), out toxClass.TOXPARWC[i]);
-                    int.TryParse(dgvToxic_0.Rows[1].Cells[i + 1].Value.ToString(), out toxClass.ITXPARWC[i]);
-                    float.TryParse(dgvToxic_0.Rows[2].Cells[i + 1].Value.ToString(), out toxClass.CONPARWC[i]);
-
-                    float.TryParse(dgvToxic_0.Rows[3].Cells[i + 1].Value.ToString(), out toxClass.TOXPARBC[i]);
-                    toxClass.ITXPARBC[i] = 0;
-                    toxClass.CONPARBC[i] = 0.0f;
-                }
-            }
-
-            if (toxClass.ISTOC >= 2)
-            {
-                toxClass.TOXPARWC[1] = toxClass.TOXPARWC[0];
-                toxClass.ITXPARWC[1] = toxClass.ITXPARWC[0];
-                toxClass.CONPARWC[1] = toxClass.CONPARWC[0];
-                toxClass.TOXPARBC[1] = toxClass.TOXPARBC[0];
-                toxClass.ITXPARBC[1] = toxClass.ITXPARBC[0];
-                toxClass.CONPARBC[1] = toxClass.CONPARBC[0];
-            }
-        }
-
         private void dgvToxic_1_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             if (m_Loading)
@@ -265,47 +86,9 @@ namespace EVRALIX
             }
         }
 
-        private void dgvToxic_1_KeyDown(object sender, KeyEventArgs e)
-        {
-            m_Loading = true;
-            EVRALIX.Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvToxic_1, null);
-            m_Loading = false;
-        }
-
-        private void dgvToxic_0_KeyDown(object sender, KeyEventArgs e)
-        {
-            m_Loading = true;
-            EVRALIX.Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvToxic_0, null);
-            m_Loading = false;
-        }
-
         private void dgvToxic_1_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
         {
             EVRALIX.Common.Graphics.CustomDraw.DataGridViewRowID((DataGridView)sender, e);
-        }
-
-        private void btnOK_Click(object sender, EventArgs e)
-        {
-            GetValues(m_ToxMod);
-            m_model.Parameters.ActivateQuantities();
-
-            if (OnRefreshData != null)
-            {
-                OnRefreshData(sender, null);
-            }
-        }
-
-        void GetIC_DOC_POC()
-        {
-            m_ToxMod.ToxWC = ToxWC;
-            m_ToxMod.BedToxicIC = SLayTox;
-            m_ToxMod.POCW = POCW;
-            m_ToxMod.POCB = POCB;
-            m_ToxMod.DOCW = DOCW;
-            m_ToxMod.DOCB = DOCB;
-            m_ToxMod.FPOCW = FPOCW;
-            m_ToxMod.FPOCB = FPOCB;
-            m_ToxMod.FOCB = FOCB;
         }
 
         private void GetValues(ToxicModule toxmod)

@@ -100,87 +100,6 @@ namespace EVRALIX
         }
 
         /// <summary>
-        /// Reads ISTOC from the Tag of the checked sorption radio, rebuilds both grids, then
-        /// enables groups. Initial-condition groups are on for ISTOC 0 or above 1. DOC controls are
-        /// on only for 1 or 2. POC controls are on for 1 and above.
-        /// </summary>
-        private void Set_SorptionModel()
-        {
-            if (m_toxClass == null)
-                return;
-
-            foreach (Control ctrl in grbSorption.Controls)
-            {
-                if (ctrl is RadioButton && ((RadioButton)ctrl).Checked)
-                {
-                    // A Tag that does not parse keeps the current ISTOC.
-                    m_toxClass.Partitioning.ISTOC = Parse.ParseInt(ctrl.Tag.ToString(), m_toxClass.Partitioning.ISTOC);
-                    break;
-                }
-            }
-
-            // The grids are rebuilt after ISTOC is set because their column layout depends on it.
-            BindDgvToxic_0();
-            UpdateFractionalPocGrid();
-
-            if (m_toxClass.Partitioning.ISTOC > 1)
-            {
-                this.grbParICWC.Enabled = true;
-                this.grbParICB.Enabled = true;
-            }
-            else if (m_toxClass.Partitioning.ISTOC == 0)
-            {
-                this.grbParICWC.Enabled = true;
-                this.grbParICB.Enabled = true;
-            }
-            else
-            {
-                grbParICWC.Enabled = false;
-                grbParICB.Enabled = false;
-
-            }
-
-            foreach (Control ctrl in grbDOCwc.Controls)
-            {
-                if (m_toxClass.Partitioning.ISTOC == 1 || m_toxClass.Partitioning.ISTOC == 2)
-                {
-                    ctrl.Enabled = true;
-                }
-                else
-                {
-                    ctrl.Enabled = false;
-                }
-            }
-
-            foreach (Control ctrl in grbDOCbed.Controls)
-            {
-                if (m_toxClass.Partitioning.ISTOC == 1 || m_toxClass.Partitioning.ISTOC == 2)
-                {
-                    ctrl.Enabled = true;
-                }
-                else
-                {
-                    ctrl.Enabled = false;
-                }
-            }
-
-            var flag = m_toxClass.Partitioning.ISTOC >= 1;
-            foreach (var item in grbPOCwc.Controls)
-            {
-                ((Control)item).Enabled = flag;
-            }
-            foreach (var item2 in grbPOCbed.Controls)
-            {
-                ((Control)item2).Enabled = flag;
-            }
-
-            if (flag)
-            {
-                ApplyPocOptionEnableRules();
-            }
-        }
-
-        /// <summary>
         /// Applies per-option POC control enable rules based on selected POC sorption model.
         /// </summary>
         private void ApplyPocOptionEnableRules()
@@ -382,11 +301,6 @@ namespace EVRALIX
             dgvToxic_1.SelectionMode = DataGridViewSelectionMode.ColumnHeaderSelect;
         }
 
-        private void rdbSorpOpt_CheckedChanged(object sender, EventArgs e)
-        {
-            Set_SorptionModel();
-        }
-
         private void tbxWCIC_TextChanged(object sender, EventArgs e)
         {
             // Text that does not parse leaves the stored value as it was, so partial input such as
@@ -399,18 +313,6 @@ namespace EVRALIX
         {
             if (float.TryParse(tbxBedIC.Text, out float value))
                 _mEntities[iTox].InitialConditionsBed.IcConstant = value;
-        }
-
-        private void rdbBedMass_CheckedChanged(object sender, EventArgs e)
-        {
-            foreach (Control ctrl in grbBedSpec.Controls)
-            {
-                if (ctrl is RadioButton && ((RadioButton)ctrl).Checked)
-                {
-                    m_ToxMod.ControlData.BedInputUnits = Parse.ParseInt(ctrl.Tag.ToString(), m_ToxMod.ControlData.BedInputUnits);
-                    break;
-                }
-            }
         }
 
         /// <summary>
@@ -460,30 +362,6 @@ namespace EVRALIX
             toolTip1.SetToolTip(chkConstantBed, "No sediment bed layers (Sediment Layers = 0). Spatial bed values cannot be stored.");
             toolTip1.SetToolTip(btnAssignBedIC, "No sediment bed layers (Sediment Layers = 0). Spatial bed values cannot be stored.");
             toolTip1.SetToolTip(txtAvg, "No sediment bed layers (Sediment Layers = 0). Spatial bed values cannot be stored.");
-        }
-
-        /// <summary>
-        /// Sets values updated in "C-9.  Initial Bed and Water Column Concentrations: dialog elements from Toxic Model
-        /// </summary>
-        private void GetICTab()
-        {
-            m_toxClass.InitialConditionsBed.Icflag = !chkConstantBed.Checked ? 1 : 0;
-            m_toxClass.InitialConditionsWater.Icflag = !chkConstantWC.Checked ? 1 : 0;
-
-            foreach (Control ctrl in grbBedSpec.Controls)
-            {
-                if (ctrl is RadioButton && ctrl.Tag != null && ((RadioButton)ctrl).Checked)
-                {
-                    m_ToxMod.ControlData.BedInputUnits = Parse.ParseInt(ctrl.Tag.ToString(), m_ToxMod.ControlData.BedInputUnits);
-                    break;
-                }
-            }
-
-            // Constants are stored only when the text parses. Otherwise the previous value stays.
-            if (float.TryParse(tbxBedIC.Text, out var bedIc))
-                m_toxClass.InitialConditionsBed.IcConstant = bedIc;
-            if (float.TryParse(tbxWCIC.Text, out var wcIc))
-                m_toxClass.InitialConditionsWater.IcConstant = wcIc;
         }
 
         private void tbxSTDOCWC_TextChanged(object sender, EventArgs e)
@@ -597,12 +475,6 @@ namespace EVRALIX
             }
         }
 
-        private void dgvToxic_1_CellValueChanged(object sender, DataGridViewCellEventArgs e)
-        {
-            if (m_Loading)
-                return;
-        }
-
         private void dgvToxic_1_KeyDown(object sender, KeyEventArgs e)
         {
             // m_Loading stays true while the key handler edits cells, so CellValueChanged returns
@@ -622,11 +494,6 @@ namespace EVRALIX
         }
 
         #endregion
-
-        private void dgvToxic_1_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
-        {
-            EVRALIX.Common.Graphics.CustomDraw.DataGridViewRowID((DataGridView)sender, e);
-        }
         private void btnOK_Click(object sender, EventArgs e)
         {
             // Toxic Tab

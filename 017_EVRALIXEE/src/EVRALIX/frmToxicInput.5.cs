@@ -20,20 +20,6 @@ namespace EVRALIX
 {
   public partial class frmToxicInput : EVRALIX.frmBase
   {
-    private void chkConstantBed_CheckedChanged(object sender, EventArgs e)
-    {
-      // While the form is loading, the model flag is left alone so that populating the checkbox
-      // does not write back into the model.
-      if (m_Loading)
-        return;
-
-      // Icflag is 1 when the bed initial condition varies in space and 0 when it is constant. The
-      // text box is for the constant value, and the assign button is only for the spatially
-      // varying case.
-      this.m_toxClass.InitialConditionsBed.Icflag = (!chkConstantBed.Checked) ? 1 : 0;
-      tbxBedIC.Enabled = chkConstantBed.Checked;
-      btnAssignBedIC.Enabled = !chkConstantBed.Checked;
-    }
 
     private void rdbConstParWC_CheckedChanged(object sender, EventArgs e)
     {
@@ -116,22 +102,6 @@ namespace EVRALIX
       }
     }
 
-    private void btnVaryParB_Click(object sender, EventArgs e)
-    {
-      List<string> DisplayList = new List<string>();
-      foreach (var item in _mEntities)
-        DisplayList.Add(item.ToString());
-      ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_NSXD);
-      var interp = new frmInterpClass<string>(m_model.Grid, m_ToxMod.TOXPARB, DisplayList, iTox, m_model.ChemFate, _mEntities, m_NSXD);
-      interp.Text = $"{Constants.InterpolationFormTitle}: {"Chemical Fate and Transport"}";
-      EVRALIX.Common.Utilities.SetControlCenter(this, interp);
-      if (interp.ShowDialog(this) == DialogResult.OK)
-      {
-        m_ToxMod.TOXPARB = interp.Results;
-        txtAVGVaryParB.Text = string.Format("{0:G6}", Toxic_AVG(m_ToxMod.TOXPARB[iTox], true));
-      }
-    }
-
     private void cbxVolatile_SelectedIndexChanged(object sender, EventArgs e)
     {
       //Volatile
@@ -170,154 +140,6 @@ namespace EVRALIX
       }
     }
 
-    private void btnToxAdd_Click(object sender, EventArgs e)
-    {
-      ChangeNTOX(1);
-    }
-
-    private void btnToxCopy_Click(object sender, EventArgs e)
-    {
-      ChangeNTOX(2);
-    }
-
-    private void btnToxDelete_Click(object sender, EventArgs e)
-    {
-      ChangeNTOX(3);
-    }
-
-    /// <summary>
-    /// method 1 adds, 2 copies the selected class, 3 deletes it. Any other value returns with
-    /// nothing changed.
-    /// </summary>
-    private void ChangeNTOX(int method)
-    {
-      iTox = cbxToxic.SelectedIndex;
-      int ntoxtempind = iTox;
-      Parameter param;
-      switch (method)
-      {
-        case 1: //add                  
-          m_NTOX++;
-          // At most 100 classes are allowed. The increment is undone so the count stays the same
-          // when the cap is hit.
-          if (m_NTOX > 100)
-          {
-            DialogService.Show("The number of Chemical Fate and Transport is too big!", "Number of Chemical Fate and Transport", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            m_NTOX--;
-            return;
-          }
-
-          ArrayResize.Resize3D(ref ToxWC, m_NTOX, m_LC, m_KC);
-          ArrayResize.Resize3D(ref SLayTox, m_NTOX, m_LC, m_model.KB);
-          ArrayResize.Resize3D(ref m_ToxMod.TOXPARW, m_NTOX, m_LC, m_KC);
-          ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_model.KB);
-          this._mEntities.Add(new ChemFateClass(m_NTOX));
-          this._mEntities[m_NTOX - 1].Resize(ResizeKind.CsdArrays, new int[] { m_model.NSED, m_model.NSND });
-          ntoxtempind = m_NTOX - 1;
-
-          break;
-        case 2: //copy
-          m_NTOX++;
-          if (m_NTOX > 100)
-          {
-            DialogService.Show("The number of Chemical Fate and Transport is too big!", "Number of Chemical Fate and Transport", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            m_NTOX--;
-            return;
-          }
-
-          ArrayResize.Resize3D(ref ToxWC, m_NTOX, m_LC, m_KC);
-          ArrayResize.Resize3D(ref SLayTox, m_NTOX, m_LC, m_model.KB);
-          ArrayResize.Resize3D(ref m_ToxMod.TOXPARW, m_NTOX, m_LC, m_KC);
-          ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_model.KB);
-          this._mEntities.Add(new ChemFateClass(m_NTOX));
-          // The new slot is overwritten with a deep clone so the copy shares no objects with its
-          // source. Its NTOXN is then set to its new 1-based position.
-          this._mEntities[m_NTOX - 1] = _mEntities[iTox].DeepClone<ChemFateClass>();
-          this._mEntities[m_NTOX - 1].NTOXN = m_NTOX;
-          this._mEntities[m_NTOX - 1].Name = _mEntities[iTox].Name + " Copy";
-          this._mEntities[m_NTOX - 1].Resize(ResizeKind.CsdArrays, new int[] { m_model.NSED, m_model.NSND });
-
-          // The spatial water-column and bed values of the source class are copied into the new
-          // last slot.
-          for (int ij = 0; ij < m_LC; ij++)
-          {
-            for (int ik = 0; ik < m_KC; ik++)
-            {
-              m_ToxMod.TOXPARW[m_NTOX - 1][ij][ik] = m_ToxMod.TOXPARW[iTox][ij][ik];
-              ToxWC[m_NTOX - 1][ij][ik] = ToxWC[iTox][ij][ik];
-            }
-          }
-          for (int ij = 0; ij < m_LC; ij++)
-          {
-            for (int ik = 0; ik < m_model.KB; ik++)
-            {
-              m_ToxMod.TOXPARB[m_NTOX - 1][ij][ik] = m_ToxMod.TOXPARB[iTox][ij][ik];
-              SLayTox[m_NTOX - 1][ij][ik] = SLayTox[iTox][ij][ik];
-            }
-          }
-          ntoxtempind = m_NTOX - 1;
-          break;
-        case 3: //delete
-          if (m_NTOX <= 0)
-          {
-            DialogService.Show("The number of Chemical Fate and Transport is zero!", "Number of Chemical Fate and Transport", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            return;
-          }
-
-          m_NTOX--;
-
-          // The outer slice at iTox is filtered out, so later classes shift down by one. This
-          // keeps every per-class array aligned with _mEntities.
-          ToxWC = ToxWC.Where((source, index) => index != iTox).ToArray();
-          SLayTox = SLayTox.Where((source, index) => index != iTox).ToArray();
-          m_ToxMod.TOXPARW = m_ToxMod.TOXPARW.Where((source, index) => index != iTox).ToArray();
-          m_ToxMod.TOXPARB = m_ToxMod.TOXPARB.Where((source, index) => index != iTox).ToArray();
-
-          _ = m_model.GetParameter(Parameters.NTOX);
-
-          if (iTox < _mEntities.Count)
-            _mEntities.RemoveAt(iTox);
-          // After a delete, the selection moves to the first class.
-          ntoxtempind = 0;
-          break;
-        default:
-          return;
-      }
-      // Both the NTOX and NTXBED class counts follow m_NTOX. A parameter that is not found is
-      // skipped.
-      param = m_model.GetParameter(Parameters.NTOX);
-      if (param != null)
-        param.Classes = m_NTOX;
-      param = m_model.GetParameter(Parameters.NTXBED);
-      if (param != null)
-        param.Classes = m_NTOX;
-      // The repository is rebuilt with NTOXN renumbered as i + 1. For example, after deleting
-      // class 2 of 3, the remaining classes become 1 and 2.
-      var tempEntities = new EntityRepository<ChemFateClass>();
-      for (int i = 0; i < m_NTOX; i++)
-      {
-        this._mEntities[i].NTOXN = i + 1;
-        if (i >= _mEntities.Count)
-        {
-          var tempmTOX = new ChemFateClass(i + 1);
-          tempmTOX.Resize(ResizeKind.CsdArrays, new int[] { m_NSED, m_NSND });
-          tempmTOX.Name = "Contaminant " + (i + 1).ToString();
-          tempEntities.Add(tempmTOX);
-        }
-        else
-          tempEntities.Add(this._mEntities[i]);
-      }
-      this._mEntities = tempEntities;
-      // Clearing DataSource before assigning it again makes the combo rebind and show the updated
-      // names and count.
-      this.cbxToxic.DataSource = null;
-      this.cbxToxic.DataSource = _mEntities.ClassList;
-      this.cbxToxic.SelectedIndex = ntoxtempind;
-      this.tbxnToxics.Text = m_NTOX.ToString();
-      // m_toxClass must follow the new selection so later edits go to the right class.
-      this.m_toxClass = _mEntities[ntoxtempind];
-    }
-
     private void cbxToxic_KeyDown(object sender, KeyEventArgs e)
     {
       if (e.KeyCode != Keys.Enter)
@@ -345,70 +167,6 @@ namespace EVRALIX
       ActiveControl = null;
     }
 
-    private void rbPOC_CheckedChanged(object sender, EventArgs e)
-    {
-      // CheckedChanged fires for the radio button being unchecked as well as the one being
-      // checked. Returning on the unchecked one makes the update run once per change.
-      if (sender is RadioButton rb0 && !rb0.Checked)
-        return;
-
-      var wc = m_ToxMod.ControlData.OrganicCarbonOptions;
-      foreach (Control ctrl in grbPOCwc.Controls)
-      {
-        if (ctrl is RadioButton rb && rb.Checked)
-        {
-          // Each option's Icflag is stored in its radio button's Tag. If the Tag does not parse,
-          // the current flag is kept.
-          wc.PocWater.Icflag = Parse.ParseInt(rb.Tag.ToString(), wc.PocWater.Icflag, "");
-          break;
-        }
-      }
-      ApplyPocOptionEnableRules();
-      UpdateFractionalPocGrid();
-      UpdatePocAverages();
-
-      if (rdbPOCCons.Focused || rdbPOCPVary.Focused
-         || rdbPOCPVaryfPOC.Focused || rdbPOCPwVaryfPOC.Focused
-         || rdbPOCFunc.Focused)
-      {
-        switch (wc.PocWater.Icflag)
-        {
-          case 0: break;
-          case 1: break;
-          case 2: break;
-          case 3: break;
-        }
-      }
-    }
-
-    private void rdPOCB_CheckedChanged(object sender, EventArgs e)
-    {
-      if (sender is RadioButton rb1 && !rb1.Checked)
-        return;
-
-      var wc = m_ToxMod.ControlData.OrganicCarbonOptions;
-      foreach (Control ctrl in grbPOCbed.Controls)
-      {
-        if (ctrl is RadioButton rb && rb.Checked)
-        {
-          wc.PocBed.Icflag = Parse.ParseInt(rb.Tag.ToString(), wc.PocBed.Icflag, "");
-          break;
-        }
-      }
-      ApplyPocOptionEnableRules();
-      UpdateFractionalPocGrid();
-      UpdatePocAverages();
-      // The message appears only when option 4 is clicked by the user (the button has focus), not
-      // when it is set in code.
-      if (wc.PocBed.Icflag == 4 && rdbPOCBFunc.Focused)
-      {
-        DialogService.Show(
-            FuncSpecificationNotSupported,
-            "Chemical Fate and Transport",
-            MessageBoxButtons.OK,
-            MessageBoxIcon.Information);
-      }
-    }
     private void rdbWCDOCB_Const_CheckedChanged(object sender, EventArgs e)
     {
       if (sender is RadioButton rbSkip && !rbSkip.Checked)
@@ -434,22 +192,6 @@ namespace EVRALIX
       }
     }
 
-    private void tbxnToxics_KeyDown(object sender, KeyEventArgs e)
-    {
-      if (e.KeyCode == Keys.Enter)
-        ChangeNTOX();
-    }
-
-    private void radioButton16_CheckedChanged(object sender, EventArgs e) { }
-
-    private void cbxToxic_SelectedIndexChanged_1(object sender, EventArgs e)
-    {
-    }
-
-    private void chkActivate_CheckedChanged(object sender, EventArgs e) { }
-
-    private void groupBox1_Enter(object sender, EventArgs e) { }
-
     private void UpdateToxicsIC(ChemFateModule toxmod)
     {
     }
@@ -462,17 +204,5 @@ namespace EVRALIX
 
     private void btnParticleMixingSpatially_Click(object sender, EventArgs e) { }
 
-    /// <summary>
-    /// Clean up any resources being used.
-    /// </summary>
-    /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
-    protected override void Dispose(bool disposing)
-    {
-      if (disposing && (components != null))
-      {
-        components.Dispose();
-      }
-      base.Dispose(disposing);
-    }
   }
 }
