@@ -10,56 +10,15 @@ using EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EE
 {
-    public class EE_Settings
+    public partial class EE_Settings
     {
         #region Company Name and Logo Members
-        string[] Company = new string[] { "Example Company, LLC", "P.O. Box 0000", "Anytown, ST 00000, USA", "www.company.example" };
-        bool UseLogo = true;
-        double LogoWidth = 0.5;
         #endregion Company Name and Logo Members
         #region Date Axis Default
-        DateAxis DefaultDateAxis = new DateAxis();
         #endregion Date Axis Default
-
         #region History
-        private static int MaxHistory = 30;
-        /// <summary>
-        /// Keyed by LayoutType.ToString(), so the keys match the INI key prefixes such as Proj1.
-        /// The dictionary is static, so every instance shares it.
-        /// </summary>
-        private static Dictionary<string, List<string>> m_history = new Dictionary<string, List<string>>();
         private List<string> activeDrives = new List<string>();
 
-        /// <summary>
-        /// Returns the stored list itself, so changes made by the caller change the shared history.
-        /// An unknown type gets a new empty list that is not stored.
-        /// </summary>
-        public static List<string> GetHistory(LayoutType type)
-        {
-            string key = type.ToString();
-            if (!m_history.ContainsKey(key))
-            {
-                return new List<string>();
-            }
-            return m_history[key];
-
-        }
-
-        /// <summary>
-        /// Replaces any existing list for the key instead of merging, so a reload discards entries
-        /// added earlier in the session.
-        /// </summary>
-        private void UpdateHistory(string key, List<string> list)
-        {
-            if (m_history.ContainsKey(key))
-            {
-                m_history[key] = list;
-            }
-            else
-            {
-                m_history.Add(key, list);
-            }
-        }
         #endregion History
         #region Changeable Running EE Plot Defaults
         private void SetPlotDefault()
@@ -68,179 +27,22 @@ namespace EVRALIX.EE
             TS_General.ChartVP.cWidth = 1300;
         }
         #endregion Changeable Running EE Plot Defaults
-
         #region Read and Write to EEMS_Settings.ini file
-        public async Task ReadFromFile()
-        {
-            // Sets the viewport chart size before the file is read, so these values stay in place
-            // when the file is missing or has no ChartVP values.
-            SetPlotDefault();
-            string eemssettingfile = string.Empty;
-            if (CommonLib.GetSettingFile(ref eemssettingfile))
-            {
-                // Must run before GetFiles, which filters entries by this drive list. The call
-                // waits at most 2000 ms for the list of drives.
-                activeDrives = await DriveHelper.GetAvailableDrivesWithTimeout(2000);
-                using (IniFile fi = new IniFile(eemssettingfile))
-                {
-                    string Section, Prefix;
 
-                    Section = "Projection";
-                    if (fi.ReadSection(Section).Count > 0)
-                    {
-                        ReadProjection(fi, Section);
-                    }
-
-                    Section = "PriorProjects";
-                    Prefix = LayoutType.Proj.ToString();
-                    if (fi.ReadSection(Section).Count > 0)
-                    {
-                        // MaxHistory is static and shared by both sections. When both sections are
-                        // present, the value read from PriorLayouts is the one left in effect.
-                        ReadMaxHistory(fi, Section);
-                        List<string> hist = GetFiles(fi, Section, Prefix, true);
-                        UpdateHistory(Prefix, hist);
-                    }
-                    else
-                    {
-                        // With no PriorProjects section the project history is reset to empty. A
-                        // missing PriorLayouts section, by contrast, leaves any existing layout
-                        // histories unchanged.
-                        UpdateHistory(Prefix, new List<string>());
-                    }
-
-                    Section = "PriorLayouts";
-                    if (fi.ReadSection(Section).Count > 0)
-                    {
-                        ReadMaxHistory(fi, Section);
-                        int NLayoutTypes = Enum.GetValues(typeof(LayoutType)).Length;
-                        // Index 0 of LayoutType is Proj, which lives in PriorProjects, so only
-                        // values from 1 upward are read from PriorLayouts. With 4 enum values this
-                        // reads types 1, 2 and 3.
-                        for (int n = 1; n < NLayoutTypes; n++)
-                        {
-                            Prefix = ((LayoutType)n).ToString();
-                            List<string> hist = GetFiles(fi, Section, Prefix, false);
-                            UpdateHistory(Prefix, hist);
-                        }
-                    }
-                    // The array has one slot per LoadLayoutOptions value, and it is indexed by
-                    // enum value. Slots not set here stay false.
-                    bool[] options = new bool[Enum.GetValues(typeof(LoadLayoutOptions)).Length];
-                    options[(int)LoadLayoutOptions.NoAutowrap] = true;
-                    options[(int)LoadLayoutOptions.Header] = false;
-                    options[(int)LoadLayoutOptions.LayoutTMP] = false;
-
-                    TS_General.ChartTS.ReadIniFile(fi, "ChartTS", options);
-                    TS_General.ChartVP.ReadIniFile(fi, "ChartVP", options);
-                    TS_General.ChartLP.ReadIniFile(fi, "ChartLP", options);
-                    TS_General.Chart2DV.ReadIniFile(fi, "Chart2DV", options);
-                    // The legend subtitle is forced visible after loading, whatever the file held
-                    // for it.
-                    TS_General.Chart2DV.Legend.SubTitle.Visible = true;
-                }
-            }
-        }
-
-        public void WriteToFile()
-        {
-            string eemssettingfile = Path.Combine(CommonLib.APPDATA_LOCAL,CommonLib.EEMS_SETTING_FILE);
-            string section, type;
-            // An existing file is updated key by key, so values not written here are kept.
-            // Otherwise a new file is written in full, section by section, as UTF-16.
-            if (File.Exists(eemssettingfile))
-            {
-                using (IniFile fi = new IniFile(eemssettingfile))
-                {
                     #region Write General
-                    WriteCompanyData(fi, "CompanyData");
-                    WriteDateAxisDefaults(fi, "DateAxisDefaults");
-                    fi.WriteString("Projection", "ProjectionDefault", Projection.ProjectionDefault.ToString().ToString());
                     #endregion
-
                     #region Write Prior Plot and DAta Files
-                    section = "PriorProjects";
-                    fi.WriteString(section, "MaxHistory", MaxHistory.ToString());
-                    WriteList(fi, section, LayoutType.Proj);
-
-                    section = "PriorLayouts";
-                    fi.WriteString(section, "MaxHistory", MaxHistory.ToString());
-                    int NLayoutTypes = Enum.GetValues(typeof(LayoutType)).Length;
-                    // Starts at 1 to match the reader: Proj is written under PriorProjects, and
-                    // the other layout types go under PriorLayouts.
-                    for (int n = 1; n < NLayoutTypes; n++)
-                    {
-                        WriteList(fi, section, (LayoutType)n);
-                    }
                     #endregion
-
                     #region Write Charts
-                    TS_General.ChartTS.UpdateIniFile("ChartTS", true);
-                    TS_General.ChartVP.UpdateIniFile("ChartVP", true);
-                    TS_General.ChartLP.UpdateIniFile("ChartLP", true);
-                    TS_General.Chart2DV.UpdateIniFile("Chart2DV", true);
-
                     #endregion
-                }
-            }
-            else
-            {
-                // Encoding.Unicode writes a byte order mark, and the IniFile reader opens this
-                // same file afterwards.
-                StreamWriter fo = new StreamWriter(eemssettingfile, false, Encoding.Unicode);
-                try
-                {
                     #region Write General
-                    WriteCompanyData(fo, "CompanyData");
-                    WriteDateAxisDefaults(fo, "DateAxisDefaults");
-                    WriteProjection(fo, "Projection");
                     #endregion
-
                     #region Write Prior Projects
-                    section = "PriorProjects";
-                    fo.WriteLine("[{0}]", section);
-                    type = LayoutType.Proj.ToString();
-                    fo.WriteLine("MaxHistory={0}", MaxHistory.ToString());
-                    if (m_history.ContainsKey(type))
-                    {
-                        WriteFiles(m_history[type], fo, type);
-                    }
                     #endregion
                     #region Write Plot Files
-                    section = "PriorLayouts";
-                    fo.WriteLine("[{0}]", section);
-                    fo.WriteLine("MaxHistory={0}", MaxHistory.ToString());
-                    {
-                        int NLayoutTypes = Enum.GetValues(typeof(LayoutType)).Length;
-                        // Same rule as the IniFile branch: Proj (index 0) is skipped here because
-                        // it was already written under PriorProjects.
-                        for (int n = 1; n < NLayoutTypes; n++)
-                        {
-                            type = ((LayoutType)n).ToString();
-                            if (m_history.ContainsKey(type))
-                            {
-                                WriteFiles(m_history[type], fo, type);
-                            }
-                        }
-                    }
                     #endregion
-
                     #region Write Charts
-                    TS_General.ChartTS.WriteIniFile(fo, "ChartTS", true);
-                    TS_General.ChartVP.WriteIniFile(fo, "ChartVP", true);
-                    TS_General.ChartLP.WriteIniFile(fo, "ChartLP", true);
-                    TS_General.Chart2DV.WriteIniFile(fo, "Chart2DV", true);
                     #endregion
-                }
-                finally
-                {
-                    if (fo != null)
-                        fo.Dispose();
-                }
-            }
-            return;
-        }
-
         private void WriteCompanyData(IniFile fi, string section)
         {
             // Exactly four letterhead lines are written, Line1..Line4, so Company must hold at
@@ -355,49 +157,6 @@ namespace EVRALIX.EE
                 }
             }
             return np;
-        }
-
-        public static void AddFile(LayoutType type, string newest = "")
-        {
-            // A null or empty path is ignored and the file is left unchanged.
-            if (string.IsNullOrEmpty(newest))
-            {
-                return;
-            }
-            // Proj goes to PriorProjects and every other type to PriorLayouts. This matches the
-            // sections that ReadFromFile reads.
-            string Section = type == LayoutType.Proj ? "PriorProjects" : "PriorLayouts";
-
-            if (!m_history.ContainsKey(type.ToString()))
-            {
-                m_history.Add(type.ToString(), new List<string>());
-            }
-            List<string> files = m_history[type.ToString()];
-
-            // A path already in the list is removed first so it moves to the end instead of
-            // appearing twice.
-            int ii = files.IndexOf(newest);
-            if (ii >= 0)
-            {
-                files.RemoveAt(ii);
-            }
-            // Oldest entries sit at index 0, so trimming from the front keeps the newest. With
-            // MaxHistory 30 and 30 entries, adding a new path drops the first one and appends the
-            // new one, which leaves 30.
-            if (files.Count >= MaxHistory)
-            {
-                files.RemoveAt(0);
-            }
-            files.Add(newest);  // Add it to the end where it will end up the most recent.
-            using (IniFile fi = new IniFile(Path.Combine(CommonLib.APPDATA_LOCAL,CommonLib.EEMS_SETTING_FILE)))
-            {
-                // Keys are renumbered from 1 on every add, e.g. Proj1..ProjN. Keys beyond the new
-                // count are not removed by this loop.
-                for (int n = 0; n < files.Count; n++)
-                {
-                    fi.WriteString(Section, string.Format("{0}{1}", type, n + 1), files[n]);
-                }
-            }
         }
 
         public void ReadMaxHistory(IniFile fi, string Section)

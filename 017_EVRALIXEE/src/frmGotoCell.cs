@@ -279,7 +279,7 @@ namespace EVRALIX.EE
   /// <summary>
 /// Stores EE Window Settings
 /// </summary>
-public class EE_Settings
+public partial class EE_Settings
 {
         const int DefaultMaxHistory = 30;
 
