@@ -86,6 +86,16 @@ namespace EVRALIX.Common
 
         public static string TrimCRLF(string text) => text?.TrimEnd('\r', '\n');
 
+        /// <summary>Round axis limits and step for a range (AxisScaling's).</summary>
+        public static void AutoScaling(float min_value, float max_value, float min_interval, out float auto_min, out float auto_max, out float auto_interval, out int auto_count)
+            => AxisScaling.AutoScaling(min_value, max_value, min_interval, out auto_min, out auto_max, out auto_interval, out auto_count);
+
+        /// <summary>The tile level whose resolution is nearest to unitsPerPixel (BruTile's).</summary>
+        public static int GetNearestLevel(IDictionary<int, BruTile.Resolution> resolutions, double unitsPerPixel)
+            => BruTile.Utilities.GetNearestLevel(resolutions, unitsPerPixel);
+
+        public static string HexColor(System.Drawing.Color c, bool isWebcolor = false) => Graphics.ColorHelpers.HexColor(c, isWebcolor);
+
         /// <summary>Replaces the characters a file name may not hold.</summary>
         public static string SanitizeFileName(string fileName, char replacement = '_')
         {

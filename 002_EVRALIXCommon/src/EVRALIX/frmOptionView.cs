@@ -425,7 +425,7 @@ namespace EVRALIX
 
         private void gridOptions_KeyDown(object sender, KeyEventArgs e)
         {
-            DataGrid.dgvData_KeyDown(sender, e, this.gridOptions, null);
+            Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, this.gridOptions, null);
         }
 
         private void frmOptionView_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)

@@ -55,7 +55,7 @@ namespace EVRALIX.Common.Geometry
         /// </summary>
         public void BuildMesh(object? data = null, double tol = 1e-6)
         {
-            Polygon polygon = GetVertices(data, tol);
+            TriangleNet.Geometry.Polygon polygon = GetVertices(data, tol);
             if (polygon.Count < 3) 
                 return;
 
@@ -99,9 +99,9 @@ namespace EVRALIX.Common.Geometry
         /// duplicate check scans every kept point, so the cost grows with the square of the point
         /// count.
         /// </summary>
-        private Polygon GetVertices(object? data = null, double tol = 1e-6)
+        private TriangleNet.Geometry.Polygon GetVertices(object? data = null, double tol = 1e-6)
         {
-            Polygon polygon = new Polygon(); 
+            TriangleNet.Geometry.Polygon polygon = new TriangleNet.Geometry.Polygon(); 
             m_bounds.Reset();
 
             m_points = new List<Point3D>();
@@ -162,12 +162,12 @@ namespace EVRALIX.Common.Geometry
         /// Flattens the triangulation into m_triangles, three vertex IDs per triangle. Triangle i
         /// occupies entries 3*i to 3*i+2.
         /// </summary>
-        private void BuildTriangles(Polygon polygon)
+        private void BuildTriangles(TriangleNet.Geometry.Polygon polygon)
         {
             ConstraintOptions constraintOptions = new ConstraintOptions();
             QualityOptions qualityOptions = new QualityOptions();
 
-            Mesh mesh = (Mesh)polygon.Triangulate(constraintOptions, qualityOptions);
+            TriangleNet.Mesh mesh = (TriangleNet.Mesh)polygon.Triangulate(constraintOptions, qualityOptions);
             List<Triangle> lTri = mesh.Triangles.ToList();
             m_ntriangles = lTri.Count;
             m_vertices = mesh.Vertices.ToList();

@@ -139,7 +139,7 @@ namespace EVRALIX.Common.Geometry
             // Callers need at least one point here, since an empty list makes points[n - 1] throw
             // before any check runs.
             int n = points.Count;
-            Polygon plg = new Polygon(n);
+            TriangleNet.Geometry.Polygon plg = new TriangleNet.Geometry.Polygon(n);
             // v1 starts at the last point so that, for a closed polyline, the first segment joins
             // the last point back to the first.
             Vertex v1 = points[n - 1];
@@ -169,7 +169,7 @@ namespace EVRALIX.Common.Geometry
             ConstraintOptions constr = new ConstraintOptions();
             QualityOptions qual = new QualityOptions();
 
-            Mesh mesh = (Mesh)plg.Triangulate(constr, qual);
+            TriangleNet.Mesh mesh = (TriangleNet.Mesh)plg.Triangulate(constr, qual);
 
             CreateMeshTopology(mesh);
         }
@@ -186,7 +186,7 @@ namespace EVRALIX.Common.Geometry
             Vertex v1;
             Vertex v;
 
-            Polygon plg = new Polygon();
+            TriangleNet.Geometry.Polygon plg = new TriangleNet.Geometry.Polygon();
             foreach (Spline s in splines)
             {
                 n = s.ID;
@@ -231,7 +231,7 @@ namespace EVRALIX.Common.Geometry
             ConstraintOptions constr = new ConstraintOptions();
             QualityOptions qual = new QualityOptions();
 
-            Mesh mesh = (Mesh)plg.Triangulate(constr, qual);
+            TriangleNet.Mesh mesh = (TriangleNet.Mesh)plg.Triangulate(constr, qual);
 
             CreateMeshTopology(mesh);
         }
@@ -239,7 +239,7 @@ namespace EVRALIX.Common.Geometry
         /// <summary>
         /// Creates mesh tpology
         /// </summary>
-        private void CreateMeshTopology(Mesh mesh)
+        private void CreateMeshTopology(TriangleNet.Mesh mesh)
         {
             //Extract topology
 

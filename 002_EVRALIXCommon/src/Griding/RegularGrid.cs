@@ -156,14 +156,14 @@ namespace EVRALIX.Common.Griding {
         public virtual void UpdateControlPoints() {
             // The corners run counter-clockwise from node (0,0), with the midpoints between them.
             // DrawControl labels the midpoints P1 to P4.
-            this.Controls[1].Assign( this.X[0, 0], this.Y[0, 0] );
-            this.Controls[2].Assign( 0.5 * (this.X[0, 0] + this.X[NX, 0]), 0.5 * (this.Y[0, 0] + this.Y[NX, 0]) );
-            this.Controls[3].Assign( this.X[NX, 0], this.Y[NX, 0] );
-            this.Controls[4].Assign( 0.5 * (this.X[NX, 0] + this.X[NX, NY]), 0.5 * (this.Y[NX, 0] + this.Y[NX, NY]) );
-            this.Controls[5].Assign( this.X[NX, NY], this.Y[NX, NY] );
-            this.Controls[6].Assign( 0.5 * (this.X[NX, NY] + this.X[0, NY]), 0.5 * (this.Y[NX, NY] + this.Y[0, NY]) );
-            this.Controls[7].Assign( this.X[0, NY], this.Y[0, NY] );
-            this.Controls[8].Assign( 0.5 * (this.X[0, NY] + this.X[0, 0]), 0.5 * (this.Y[0, NY] + this.Y[0, 0]) );
+            this.Controls[1].Assign( this.X[0, 0], this.Y[0, 0] , false );
+            this.Controls[2].Assign( 0.5 * (this.X[0, 0] + this.X[NX, 0]), 0.5 * (this.Y[0, 0] + this.Y[NX, 0]) , false );
+            this.Controls[3].Assign( this.X[NX, 0], this.Y[NX, 0] , false );
+            this.Controls[4].Assign( 0.5 * (this.X[NX, 0] + this.X[NX, NY]), 0.5 * (this.Y[NX, 0] + this.Y[NX, NY]) , false );
+            this.Controls[5].Assign( this.X[NX, NY], this.Y[NX, NY] , false );
+            this.Controls[6].Assign( 0.5 * (this.X[NX, NY] + this.X[0, NY]), 0.5 * (this.Y[NX, NY] + this.Y[0, NY]) , false );
+            this.Controls[7].Assign( this.X[0, NY], this.Y[0, NY] , false );
+            this.Controls[8].Assign( 0.5 * (this.X[0, NY] + this.X[0, 0]), 0.5 * (this.Y[0, NY] + this.Y[0, 0]) , false );
         }
 
         //update grid points based on the locations of control points

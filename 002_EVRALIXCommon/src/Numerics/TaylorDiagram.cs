@@ -285,7 +285,7 @@ namespace EVRALIX.Common.Numerics
             // The clip is the part of the outer circle inside crec, so rings centred on the
             // observation stay within the quarter circle.
             path.AddEllipse(new Rectangle(cx - radius, cy - radius, 2 * radius, 2 * radius));
-            Region eRegion = new Region(path);
+            System.Drawing.Region eRegion = new System.Drawing.Region(path);
             eRegion.Intersect(crec);//求交集
             g.Clip = eRegion;//裁剪
             // This is the direction from the observation point to the top of the vertical axis. cs
@@ -528,7 +528,7 @@ namespace EVRALIX.Common.Numerics
             SolidBrush solidBrush = new SolidBrush(crmsdPN.Color);
             GraphicsPath path = new GraphicsPath();
             path.AddEllipse(new Rectangle(cx - radius, cy - radius, 2 * radius, 2 * radius));
-            Region eRegion = new Region(path);
+            System.Drawing.Region eRegion = new System.Drawing.Region(path);
             eRegion.Intersect(crec);//求交集
             g.Clip = eRegion;//裁剪
             // Ring labels lie on a fixed line running from the observation point up and to the

@@ -319,7 +319,7 @@ namespace EVRALIX.Common.ViewLayers
                                 // Every point in a zone shares the one time taken from the zone
                                 // title.
                                 var ens = new EnsembleData() { Time = time, X = lst_x[i], Y = lst_y[i], MeanEast = lst_e[i], MeanNorth = lst_n[i] };
-                                Bounds.Check(ens.X, ens.Y);
+                                Bounds.Check(ens.X, ens.Y, 0);
                                 dd.Ensembles.Add(ens);
                             }
                             // Zones with no valid points are not added.

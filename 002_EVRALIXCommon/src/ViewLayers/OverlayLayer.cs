@@ -32,6 +32,7 @@ namespace EVRALIX.Common.ViewLayers
 		protected bool m_is_close;
 		protected int m_count;
 		protected int m_line_id = -1;
+		protected SymbolObject m_marker = new SymbolObject();
         protected bool m_show_rm = true;
         protected bool m_readyVBO;
 		public bool isObject;
@@ -1647,7 +1648,7 @@ namespace EVRALIX.Common.ViewLayers
 
 			DataTable dataTable = LoadFromFileDBF(strFileName, createLabels);
 			GIS_Project prj = new GIS_Project();
-			Projection p = new Projection();
+			Mapping.Projection p = new Mapping.Projection();
 			prj = LoadFromFilePRJ(strFileName);
 
 			this.Bounds = new Bounds();
@@ -2583,7 +2584,7 @@ namespace EVRALIX.Common.ViewLayers
 				// Otherwise the layer's own WKT is written.
 				if (UtmZone != 0 && UtmZone >= -60 && UtmZone <= 60)
 				{
-					Projection.WriteProjectionFile(fileName, UtmZone);
+					Mapping.Projection.WriteProjectionFile(fileName, UtmZone);
 				}
 				else if (_coordSys != null)
 				{

@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using OpenTK.Mathematics;
+
+namespace EVRALIX.Common.Geometry
+{
+    /// <summary>
+    /// Plane geometry used by the layers, splines and grids: distances, hit tests, segment
+    /// intersections, point in polygon and polygon areas.
+    /// </summary>
+    public static class Geometry
+    {
+        public static double Distance(double x1, double y1, double x2, double y2)
+        {
+            double dx = x2 - x1, dy = y2 - y1;
+            return Math.Sqrt(dx * dx + dy * dy);
+        }
+
+        /// <summary>True when the two points are within tolerance of each other (in X/Y).</summary>
+        public static bool IsClosed(Point3D p1, Point3D p2, double tolerance)
+        {
+            return Distance(p1.X, p1.Y, p2.X, p2.Y) <= tolerance;
+        }
+
+        /// <summary>
+        /// The fraction (0..1) along the segment (x1,y1)-(x2,y2) of the foot of the point
+        /// (x,y) when the point lies within tolerance of the segment; -1 otherwise.
+        /// </summary>
+        public static double IsNearBy(double x, double y, double x1, double y1, double x2, double y2, double tolerance)
+        {
+            double dx = x2 - x1, dy = y2 - y1;
+            double len2 = dx * dx + dy * dy;
+            if (len2 == 0)
+                return Distance(x, y, x1, y1) <= tolerance ? 0 : -1;
+            double u = ((x - x1) * dx + (y - y1) * dy) / len2;
+            if (u < 0 || u > 1) return -1;
+            return Distance(x, y, x1 + u * dx, y1 + u * dy) <= tolerance ? u : -1;
+        }
+
+        /// <summary>
+        /// Distance from (x,y) to the line through (x1,y1)-(x2,y2). With isSegment, a foot outside
+        /// the segment gives NaN.
+        /// </summary>
+        public static double PointToLineDistance(double x, double y, double x1, double y1, double x2, double y2, bool isSegment)
+        {
+            double dx = x2 - x1, dy = y2 - y1;
+            double len2 = dx * dx + dy * dy;
+            if (len2 == 0) return Distance(x, y, x1, y1);
+            double u = ((x - x1) * dx + (y - y1) * dy) / len2;
+            if (isSegment && (u < 0 || u > 1)) return double.NaN;
+            return Distance(x, y, x1 + u * dx, y1 + u * dy);
+        }
+
+        /// <summary>
+        /// Intersection of the lines through (x1,y1)-(x2,y2) and (x3,y3)-(x4,y4): the point and the
+        /// fractions u1, u2 along each. Returns false (outputs NaN) for parallel lines.
+        /// </summary>
+        public static bool Intersect(double x1, double y1, double x2, double y2, double x3, double y3, double x4, double y4,
+                                     out double xi, out double yi, out double u1, out double u2)
+        {
+            double d = (y4 - y3) * (x2 - x1) - (x4 - x3) * (y2 - y1);
+            if (d == 0)
+            {
+                xi = yi = u1 = u2 = double.NaN;
+                return false;
+            }
+            u1 = ((x4 - x3) * (y1 - y3) - (y4 - y3) * (x1 - x3)) / d;
+            u2 = ((x2 - x1) * (y1 - y3) - (y2 - y1) * (x1 - x3)) / d;
+            xi = x1 + u1 * (x2 - x1);
+            yi = y1 + u1 * (y2 - y1);
+            return true;
+        }
+
+        /// <summary>The same for points; pt gets the crossing point.</summary>
+        public static bool Intersect(Point3D p1, Point3D p2, Point3D p3, Point3D p4, out Point3D pt, out double u1, out double u2)
+        {
+            bool ok = Intersect(p1.X, p1.Y, p2.X, p2.Y, p3.X, p3.Y, p4.X, p4.Y, out double x, out double y, out u1, out u2);
+            pt = new Point3D(x, y, ok ? p1.Z + u1 * (p2.Z - p1.Z) : 0);
+            return ok;
+        }
+
+        /// <summary>True when the segments p1-p2 and p3-p4 cross (ends included).</summary>
+        public static bool LinesIntersect(Point3D p1, Point3D p2, Point3D p3, Point3D p4)
+        {
+            if (!Intersect(p1.X, p1.Y, p2.X, p2.Y, p3.X, p3.Y, p4.X, p4.Y, out _, out _, out double u1, out double u2))
+                return false;
+            return u1 >= 0 && u1 <= 1 && u2 >= 0 && u2 <= 1;
+        }
+
+        /// <summary>True when the polyline (x,y) crosses the polyline (xc,yc) anywhere.</summary>
+        public static bool LinesIntersect(IList<double> x, IList<double> y, IList<double> xc, IList<double> yc)
+        {
+            for (int i = 0; i < x.Count - 1; i++)
+                for (int j = 0; j < xc.Count - 1; j++)
+                    if (Intersect(x[i], y[i], x[i + 1], y[i + 1], xc[j], yc[j], xc[j + 1], yc[j + 1],
+                                  out _, out _, out double u1, out double u2)
+                        && u1 >= 0 && u1 <= 1 && u2 >= 0 && u2 <= 1)
+                        return true;
+            return false;
+        }
+
+        /// <summary>Crossing number test of (x,y) against the first n+1 corners (xp, yp); the ring closes itself.</summary>
+        public static bool InsidePolygon(double x, double y, IList<double> xp, IList<double> yp, int n)
+        {
+            int count = Math.Min(n + 1, Math.Min(xp.Count, yp.Count));
+            bool inside = false;
+            for (int i = 0, j = count - 1; i < count; j = i++)
+            {
+                if (((yp[i] > y) != (yp[j] > y)) &&
+                    (x < (xp[j] - xp[i]) * (y - yp[i]) / (yp[j] - yp[i]) + xp[i]))
+                    inside = !inside;
+            }
+            return inside;
+        }
+
+        public static bool InsidePolygon(double x, double y, IList<Point3D> polygon)
+        {
+            if (polygon == null) return false;
+            bool inside = false;
+            int count = polygon.Count;
+            for (int i = 0, j = count - 1; i < count; j = i++)
+            {
+                Point3D a = polygon[i], b = polygon[j];
+                if (((a.Y > y) != (b.Y > y)) && (x < (b.X - a.X) * (y - a.Y) / (b.Y - a.Y) + a.X))
+                    inside = !inside;
+            }
+            return inside;
+        }
+
+        public static bool InsidePolygon(Point3D pt, IList<Point3D> polygon)
+        {
+            return InsidePolygon(pt.X, pt.Y, polygon);
+        }
+
+        public static bool InsidePolygon(double x, double y, Polyline3D polygon)
+        {
+            return polygon != null && InsidePolygon(x, y, polygon.Points);
+        }
+
+        /// <summary>Signed area (shoelace) of the ring (x, y); positive counter-clockwise.</summary>
+        public static double PolyArea(IList<double> x, IList<double> y)
+        {
+            double a = 0;
+            int n = Math.Min(x.Count, y.Count);
+            for (int i = 0, j = n - 1; i < n; j = i++)
+                a += (x[j] + x[i]) * (y[j] - y[i]);
+            return -a / 2;
+        }
+
+        /// <summary>The same, from index start on.</summary>
+        public static double PolyArea(IList<double> x, IList<double> y, int start)
+        {
+            var xs = new List<double>();
+            var ys = new List<double>();
+            for (int i = start; i < Math.Min(x.Count, y.Count); i++) { xs.Add(x[i]); ys.Add(y[i]); }
+            return PolyArea(xs, ys);
+        }
+
+        public static double PolyArea(IList<(double, double)> nodes, int start = 0)
+        {
+            var xs = new List<double>();
+            var ys = new List<double>();
+            for (int i = start; i < nodes.Count; i++) { xs.Add(nodes[i].Item1); ys.Add(nodes[i].Item2); }
+            return PolyArea(xs, ys);
+        }
+
+        /// <summary>Twice the signed area of a, b, c: positive when they turn counter-clockwise.</summary>
+        public static double CCW(Point3D a, Point3D b, Point3D c)
+        {
+            return (b.X - a.X) * (c.Y - a.Y) - (b.Y - a.Y) * (c.X - a.X);
+        }
+
+        /// <summary>Direction of p1→p2 in degrees, counter-clockwise from the X axis.</summary>
+        public static double GetAngle(Point3D p1, Point3D p2)
+        {
+            return Math.Atan2(p2.Y - p1.Y, p2.X - p1.X) * 180.0 / Math.PI;
+        }
+
+        /// <summary>Unit normal of the triangle a, b, c ((b-a)×(c-a)).</summary>
+        public static Vector3 NormalVector(Point3D a, Point3D b, Point3D c)
+        {
+            Vector3 u = new Vector3((float)(b.X - a.X), (float)(b.Y - a.Y), (float)(b.Z - a.Z));
+            Vector3 v = new Vector3((float)(c.X - a.X), (float)(c.Y - a.Y), (float)(c.Z - a.Z));
+            Vector3 n = Vector3.Cross(u, v);
+            if (n.Length > 0) n.Normalize();
+            return n;
+        }
+
+        public static float[] NormalVector(float[] a, float[] b, float[] c)
+        {
+            Vector3 n = NormalVector(new Point3D(a[0], a[1], a[2]), new Point3D(b[0], b[1], b[2]), new Point3D(c[0], c[1], c[2]));
+            return new float[] { n.X, n.Y, n.Z };
+        }
+
+        /// <summary>(x, y) turned by the angle whose cosine and sine are given.</summary>
+        public static void Rotate(double cosA, double sinA, double x, double y, ref double xr, ref double yr)
+        {
+            xr = x * cosA - y * sinA;
+            yr = x * sinA + y * cosA;
+        }
+
+        /// <summary>Sides of the box LL-UR measured along axes turned by rotation degrees.</summary>
+        public static void Rotate(double rotation, Point3D LL, Point3D UR, out double sizeX, out double sizeY)
+        {
+            double a = rotation * Math.PI / 180.0;
+            double xr = 0, yr = 0;
+            Rotate(Math.Cos(a), -Math.Sin(a), UR.X - LL.X, UR.Y - LL.Y, ref xr, ref yr);
+            sizeX = xr;
+            sizeY = yr;
+        }
+
+        /// <summary>Longitude/latitude (degrees) to metres on a local plane at refLatitude.</summary>
+        public static (double, double) LatLonToMeters(double lon, double lat, double refLatitude)
+        {
+            const double metersPerDegree = 6378137.0 * Math.PI / 180.0;
+            return (lon * metersPerDegree * Math.Cos(refLatitude * Math.PI / 180.0), lat * metersPerDegree);
+        }
+    }
+}
