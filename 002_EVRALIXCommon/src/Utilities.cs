@@ -16,7 +16,7 @@ namespace EVRALIX.Common
     /// </summary>
     public class Utilities : Parse
     {
-        public const double MILLION = 1e6;
+        public const int MILLION = 1000 * 1000;
         public const double SECONDS_PER_DAY = 86400.0;
 
         /// <summary>Set when the user stops a long run with Escape; loops reset it before starting.</summary>

@@ -99,7 +99,7 @@ namespace EVRALIX.Common
         public int Height => m_height ??= Math.Max(
             LegacyLabelHeight,
             (int)Math.Ceiling(MapLayerBridge.TextRasterizer.Measure(
-                string.IsNullOrEmpty(m_text) ? "Ag" : m_text, Style).height) + StackGapPx);
+                string.IsNullOrEmpty(m_text) ? "Ag" : m_text, Style).h) + StackGapPx);
     }
 
     /// <summary>

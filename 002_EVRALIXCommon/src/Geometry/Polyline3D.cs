@@ -1397,7 +1397,6 @@ namespace EVRALIX.Common.Geometry
         public void CreateRiverMiles(Layer parent, LabelLayer layer, double delta, double scale = 1.0, bool revert=false)
         {
             TextLabel label;
-            TextLabelSet labels;
             // The first existing label serves as the style template for the new ones, so it is
             // taken before the list is cleared.
             if (m_rm_labels.Count > 0)

@@ -340,7 +340,7 @@ namespace EVRALIX.Common.Geometry
 				for (int i = 0; i < m_nodes.Count; i++)
 				{
 					var label = new TextLabel(m_nodes[i].X, m_nodes[i].Y, 0, string.Format("{0}", i + 1));
-					viewer.WriteLabel(label, trans, screenConst: false);
+					viewer.WriteLabel(label, trans, isView3D: false);
 				}
 			}
 		}

@@ -15,7 +15,7 @@ namespace EVRALIX.Common.Geometry
         /// <param name="style">The legacy enum value.</param>
         /// <returns>The matching library shape.</returns>
         /// <exception cref="ArgumentOutOfRangeException">If the style is a defined member that has no library shape.</exception>
-        public static EVRALIX.Visualization.Styles.SymbolShape ToLibrary(SymbolStyle style) => style switch
+        public static EVRALIX.Visualization.Styles.SymbolShape ToLibrary(this SymbolStyle style) => style switch
         {
             SymbolStyle.None             => EVRALIX.Visualization.Styles.SymbolShape.None,
             SymbolStyle.Circle           => EVRALIX.Visualization.Styles.SymbolShape.Circle,

@@ -71,7 +71,7 @@ public sealed class LabelShapeBaker
     /// With no converter and no viewer, meters pass through unchanged.
     /// </summary>
     double RadiusUnits(Point3D pt, float meters, bool geographic) => MetersToUnits != null
-        ? MetersToUnits(pt, meters, geographic) : (Viewer != null ? Cartography.Radius(pt, meters, geographic) : meters);
+        ? MetersToUnits(pt, meters, geographic) : (Viewer != null ? Mapping.Cartography.Radius(pt, meters, geographic) : meters);
 
     /// <summary>Projection of label positions into the view, created on first use from
     /// <see cref="ToViewer"/>.</summary>
@@ -188,8 +188,8 @@ public sealed class LabelShapeBaker
         // Pixel-sized glyphs get the reciprocal of the current exaggeration, and map-sized glyphs
         // get 1.
         return new LabelSetLayer.LabelGlyph(SymbolStyleMap.ToLibrary(s.Style), scale,
-            MapLayerBridge.ToPenStyle(s.Outline), s.FillColor, legacy: !noStyle,
-            exaggerationX: pixelSized ? 1d / ExX : 1d,
-            exaggerationY: pixelSized ? 1d / ExY : 1d);
+            MapLayerBridge.ToPenStyle(s.Outline), s.FillColor, IncludeStrips: !noStyle,
+            StretchX: pixelSized ? 1d / ExX : 1d,
+            StretchY: pixelSized ? 1d / ExY : 1d);
     }
 }

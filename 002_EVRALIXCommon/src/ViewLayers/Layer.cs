@@ -314,6 +314,9 @@ namespace EVRALIX.Common.ViewLayers
 		{
 		}
 
+		/// <summary>Update3D at the layer's current time.</summary>
+		public void Update3D(Viewer viewer) => Update3D(viewer, Time, TimeIdx);
+
 		public virtual void Update3D(Viewer viewer, double time, int timeIdx, object data = null, int[] cells = null)
 		{
 			Time = time;

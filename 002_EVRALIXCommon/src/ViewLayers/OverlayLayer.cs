@@ -33,6 +33,9 @@ namespace EVRALIX.Common.ViewLayers
 		protected int m_count;
 		protected int m_line_id = -1;
 		protected SymbolObject m_marker = new SymbolObject();
+
+		/// <summary>Number of objects of the layer.</summary>
+		public int Count => m_objects.Count;
         protected bool m_show_rm = true;
         protected bool m_readyVBO;
 		public bool isObject;

@@ -740,7 +740,7 @@ namespace EVRALIX.Common.ViewLayers
                         else if (name == "coordSys")
                         {
                             _coordSysInfo = reader.ReadString();
-                            _coordSys = EVRALIX.Common.Cartography.GetCoordSys(_coordSysInfo);
+                            _coordSys = EVRALIX.Common.Mapping.Cartography.GetCoordSys(_coordSysInfo);
                         }
 
                         break;

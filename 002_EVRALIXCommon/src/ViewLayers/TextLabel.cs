@@ -126,6 +126,9 @@ namespace EVRALIX.Common.ViewLayers
         /// Bounds have to be build dynamically and be deep copied with mongodb write/read
         /// </summary>
         public List<Point3D> Bounds;
+        /// <summary>The label's quad in pixels where the label layer last placed it; null before.</summary>
+        [MongoDB.Bson.Serialization.Attributes.BsonIgnore]
+        public EVRALIX.Visualization.Text.TextQuad? PlacedQuadPx;
 
         /// <summary>
         /// Position of the label: label is drawn on a view, in case of OpenGL onto a

@@ -8,6 +8,7 @@ using MongoDB.Bson.Serialization.Attributes;
 using OpenTK.Graphics.OpenGL;
 
 using EVRALIX.Common.Geometry;
+using EVRALIX.Common.Graphics;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers.Serializers;

@@ -438,7 +438,7 @@ public static class Splines
                 XIJ[2] = XJ[JP]; YIJ[2] = YJ[JP];
                 XIJ[3] = XJ[JP + 1]; YIJ[3] = YJ[JP + 1];
                 CRP = -1234.0;
-                Cartography.CROSS(XIJ[0], YIJ[0], XIJ[1], YIJ[1], XIJ[2], YIJ[2], XIJ[3], YIJ[3], out IT, out IERI, out IERJ, out XPT, out YPT, ref CRP, opt, double.NaN);
+                Mapping.Cartography.CROSS(XIJ[0], YIJ[0], XIJ[1], YIJ[1], XIJ[2], YIJ[2], XIJ[3], YIJ[3], out IT, out IERI, out IERJ, out XPT, out YPT, ref CRP, opt, double.NaN);
                 if (IT == 1)
                 {
                     double RPP;
@@ -491,7 +491,7 @@ public static class Splines
                         XIJ[3] = XJ[JP + 1]; YIJ[3] = YJ[JP + 1];
                         IERI = double.NaN;
                         IERJ = double.NaN;
-                        Cartography.CROSS(XIJ[0], YIJ[0], XIJ[1], YIJ[1], XIJ[2], YIJ[2], XIJ[3], YIJ[3], out IT, out IERI, out IERJ, out XPT, out YPT, ref CRP, opt, double.NaN);
+                        Mapping.Cartography.CROSS(XIJ[0], YIJ[0], XIJ[1], YIJ[1], XIJ[2], YIJ[2], XIJ[3], YIJ[3], out IT, out IERI, out IERJ, out XPT, out YPT, ref CRP, opt, double.NaN);
                         if (IERI > -0.2 && IERI < 1.2 && IERJ > -0.2 && IERJ < 1.2)
                         {
                             NUMCRO++;
@@ -575,7 +575,7 @@ public static class Splines
             IERI = double.NaN;
             IERJ = double.NaN;
             RR = -1234;
-            Cartography.CROSS(XIJ[0], YIJ[0], XIJ[1], YIJ[1], XIJ[2], YIJ[2], XIJ[3], YIJ[3], out IT, out IERI, out IERJ, out XPT, out YPT, ref RR, opt, double.NaN);
+            Mapping.Cartography.CROSS(XIJ[0], YIJ[0], XIJ[1], YIJ[1], XIJ[2], YIJ[2], XIJ[3], YIJ[3], out IT, out IERI, out IERJ, out XPT, out YPT, ref RR, opt, double.NaN);
 
             // A result more than about two window widths outside the window is rejected. iterate
             // stays false, so the search ends there.
@@ -601,7 +601,7 @@ public static class Splines
                 {
                     if (Math.Abs(TIV1 - TI1) > TER || Math.Abs(TJV1 - TJ1) > TER)
                     {
-                        if (Cartography.dbdistance(XPJ, YPJ, XPT, YPT, opt, isGeo3D) > XDIST)
+                        if (Mapping.Cartography.dbdistance(XPJ, YPJ, XPT, YPT, opt, isGeo3D) > XDIST)
                             iterate = true;
                     }
                 }

@@ -349,7 +349,7 @@ namespace EVRALIX.Common.Mapping {
 		}
 
 		// Calculate distance between two points
-		public static double dbdistance(double x1, double y1, double x2, double y2, CoordSysOpt opt, bool jasfer3D, double DMISS) {
+		public static double dbdistance(double x1, double y1, double x2, double y2, CoordSysOpt opt, bool jasfer3D, double DMISS = double.NaN) {
 			// A NaN coordinate yields 0, not NaN.
 			if (double.IsNaN(x1) || double.IsNaN(x2) || double.IsNaN(y1) || double.IsNaN(y2))
 				return 0.0;

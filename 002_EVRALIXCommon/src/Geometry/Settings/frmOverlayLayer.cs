@@ -105,7 +105,7 @@ namespace EVRALIX.Common.Geometry.Settings
                 this.chkShowLegend.Checked = _layer.IsLegendOn;
                 this.chkShowPoints.Checked = _layer.IsShowMarkers;
                 this.chkLine.Checked = _layer.IsShowLines;
-                this.chkSeletable.Checked = _layer.IsSelected;
+                this.chkSeletable.Checked = _layer.IsSelectable;
                 this.chkEditable.Checked = _layer.IsEditable;
                 this.chkClose.Checked = _layer.IsClose;
                 this.chkLabels.Checked = _layer.IsLabeled;
@@ -349,7 +349,7 @@ namespace EVRALIX.Common.Geometry.Settings
                     }
                 }
             }
-            frmLabelOptions form = new frmLabelOptions(list);
+            frmLabelOptions form = new frmLabelOptions(list, null, null);
             // Coordinate units are "m" only when the layer's WKT equals the WGS84 WKT. A null or
             // any other coordinate system gives "deg.".
             form.CoordUnits = _coordSys != null && _coordSys.WKT == GeographicCoordinateSystem.WGS84.WKT ? "m" : "deg.";
@@ -413,7 +413,7 @@ namespace EVRALIX.Common.Geometry.Settings
                 }
             }
 
-            frmLabelOptions form = new frmLabelOptions(LblList);
+            frmLabelOptions form = new frmLabelOptions(LblList, null, null);
             form.CoordUnits = _coordSys != null && _coordSys.WKT == GeographicCoordinateSystem.WGS84.WKT ? "m" : "deg.";
             Utilities.SetControlCenter(_layer.Manager.Parent, form);
             if (form.ShowDialog(_layer.Manager.Parent) == System.Windows.Forms.DialogResult.OK)
@@ -554,7 +554,7 @@ namespace EVRALIX.Common.Geometry.Settings
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
-            System.Resources.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmOverlayLayer));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmOverlayLayer));
             SymbolObject symbolObject1 = new SymbolObject();
             this.txtName = new System.Windows.Forms.TextBox();
             this.label1 = new System.Windows.Forms.Label();
@@ -739,7 +739,7 @@ namespace EVRALIX.Common.Geometry.Settings
             symbolObject1.IsPixels = true;
             symbolObject1.NoStyle = false;
             symbolObject1.Size = 10F;
-            symbolObject1.Style = EVRALIX.Common.Graphics.SymbolStyle.Circle;
+            symbolObject1.Style = EVRALIX.Common.Geometry.SymbolStyle.Circle;
             this.PolyLineMarkerSettings.Symbol = symbolObject1;
             this.PolyLineMarkerSettings.TabIndex = 2;
             // 

@@ -206,7 +206,7 @@ public sealed class MapCommentHost : IDisposable
         // preselect it by id.
         var comment = new MapComment { Title = NextTitle() };
         comment.Text = comment.Title;
-        AddComment(comment, OverlayPlacement.At(OverlayAnchor.Absolute, surfacePoint.X, surfacePoint.Y));
+        AddComment(comment, OverlayPlacement.At(OverlayAnchor.TopLeft, surfacePoint.X, surfacePoint.Y));
         _surface.Invalidate();
         using var dlg = new frmMapComments(
             _comments.Select(c => c.Clone()).ToList(), comment.Id);

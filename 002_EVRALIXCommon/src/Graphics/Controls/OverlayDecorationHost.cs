@@ -117,7 +117,7 @@ namespace EVRALIX.Common.Graphics.Controls
             _controller = controller;
             // Visibility comes from the stored flag, so SetScaleBarVisible calls made before
             // Attach carry over.
-            _scaleBarOverlay = new ScaleBarOverlay { Visible = _scaleBarVisible, ResizableEdges = OverlayResizeEdges.Horizontal };
+            _scaleBarOverlay = new ScaleBarOverlay { Visible = _scaleBarVisible, ResizableEdges = OverlayResizeEdges.Right };
             _scaleBarOverlay.ResizeRequested += OnScaleBarResizeRequested;
             // A placement restored from ini before Attach takes precedence. Otherwise the default
             // is computed from the current canvas size.
@@ -134,7 +134,7 @@ namespace EVRALIX.Common.Graphics.Controls
             {
                 Draggable = true,
                 Visible = _northArrowVisible,
-                ResizableEdges = OverlayResizeEdges.Horizontal | OverlayResizeEdges.Vertical
+                ResizableEdges = OverlayResizeEdges.Right | OverlayResizeEdges.Bottom
             };
             _northArrowOverlay.ResizeRequested += (s, e) =>
             {
@@ -221,7 +221,7 @@ namespace EVRALIX.Common.Graphics.Controls
             // While the label is a value the user typed (SetScaleBarValue), it is kept as long
             // as the ground distance under the bar is unchanged.
             var center = _viewer.Bounds.Center;
-            ScaleBarMath.CreateTransforms(_viewer.CoordSys, center.X, center.Y, ref _sbFromViewer, ref _sbToViewer);
+            ScaleBarMath.CreateTransforms(_viewer.CoordSys, center.X, center.Y, out _sbFromViewer, out _sbToViewer);
             int offered = ScaleBarOfferedLength();
             _scaleBarDistance = _viewer.Distance(offered, _sbFromViewer);
             if (_scaleBarPinned)
@@ -456,7 +456,7 @@ namespace EVRALIX.Common.Graphics.Controls
                 return;
 
             var viewCenter = _viewer.Bounds.Center;
-            ScaleBarMath.CreateTransforms(_viewer.CoordSys, viewCenter.X, viewCenter.Y, ref _sbFromViewer, ref _sbToViewer);
+            ScaleBarMath.CreateTransforms(_viewer.CoordSys, viewCenter.X, viewCenter.Y, out _sbFromViewer, out _sbToViewer);
             int offered = ScaleBarOfferedLength();
             _scaleBarDistance = _viewer.Distance(offered, _sbFromViewer);
             if (_scaleBarDistance <= 0)
@@ -522,7 +522,7 @@ namespace EVRALIX.Common.Graphics.Controls
                 return;
 
             var center = _viewer.Bounds.Center;
-            ScaleBarMath.CreateTransforms(_viewer.CoordSys, center.X, center.Y, ref _sbFromViewer, ref _sbToViewer);
+            ScaleBarMath.CreateTransforms(_viewer.CoordSys, center.X, center.Y, out _sbFromViewer, out _sbToViewer);
             _scaleBarBarLength = ScaleBarOfferedLength();
             _scaleBarDistance = _viewer.Distance(_scaleBarBarLength, _sbFromViewer);
             double oldGroundWidth = _scaleBarDistance;
