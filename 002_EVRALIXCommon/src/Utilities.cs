@@ -16,7 +16,7 @@ namespace EVRALIX.Common
     /// </summary>
     public class Utilities : Parse
     {
-        public const double MILLION = 1e6;
+        public const int MILLION = 1000 * 1000;
         public const double SECONDS_PER_DAY = 86400.0;
 
         /// <summary>Set when the user stops a long run with Escape; loops reset it before starting.</summary>
@@ -85,6 +85,16 @@ namespace EVRALIX.Common
         }
 
         public static string TrimCRLF(string text) => text?.TrimEnd('\r', '\n');
+
+        /// <summary>Round axis limits and step for a range (AxisScaling's).</summary>
+        public static void AutoScaling(float min_value, float max_value, float min_interval, out float auto_min, out float auto_max, out float auto_interval, out int auto_count)
+            => AxisScaling.AutoScaling(min_value, max_value, min_interval, out auto_min, out auto_max, out auto_interval, out auto_count);
+
+        /// <summary>The tile level whose resolution is nearest to unitsPerPixel (BruTile's).</summary>
+        public static int GetNearestLevel(IDictionary<int, BruTile.Resolution> resolutions, double unitsPerPixel)
+            => BruTile.Utilities.GetNearestLevel(resolutions, unitsPerPixel);
+
+        public static string HexColor(System.Drawing.Color c, bool isWebcolor = false) => Graphics.ColorHelpers.HexColor(c, isWebcolor);
 
         /// <summary>Replaces the characters a file name may not hold.</summary>
         public static string SanitizeFileName(string fileName, char replacement = '_')

@@ -52,6 +52,7 @@ namespace EVRALIX.Common.ViewLayers
 		protected bool m_smooth = false;
 		protected float m_size = 1.0f;
 		protected bool m_showmarker = false;
+		protected bool m_showline = true;
 		protected string m_label_format = "F2";
 		/// <summary>Set when the layer has new content to draw (tiles arrived); cleared once drawn.</summary>
 		protected bool _invalid = false;
@@ -312,6 +313,9 @@ namespace EVRALIX.Common.ViewLayers
 		public virtual void Draw3D(Viewer viewer, bool selectionMode = false)
 		{
 		}
+
+		/// <summary>Update3D at the layer's current time.</summary>
+		public void Update3D(Viewer viewer) => Update3D(viewer, Time, TimeIdx);
 
 		public virtual void Update3D(Viewer viewer, double time, int timeIdx, object data = null, int[] cells = null)
 		{
