@@ -1,7 +1,3 @@
-// Kept out of the build until 019 builds whole: GridData, InitialConditionsBase and the models
-// under them wait on EVRALIX.Common.FileFormats.InlineArrayJsonConverter (Common's JSON.cs).
-// Remove the #if and #endif lines once EVRALIX.Data.InputDataModels.csproj has no "not compiling yet" lines.
-#if DATA_MODELS_BUILT
 using System.Collections.Generic;
 using EVRALIX.Data.Components;
 using NUnit.Framework;
@@ -44,4 +40,3 @@ namespace EVRALIX.Tests.Data
         }
     }
 }
-#endif

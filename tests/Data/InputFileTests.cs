@@ -1,7 +1,3 @@
-// Kept out of the build until 019 builds whole: GridData, InitialConditionsBase and the models
-// under them wait on EVRALIX.Common.FileFormats.InlineArrayJsonConverter (Common's JSON.cs).
-// Remove the #if and #endif lines once EVRALIX.Data.InputDataModels.csproj has no "not compiling yet" lines.
-#if DATA_MODELS_BUILT
 using System;
 using System.IO;
 using EVRALIX.Common.Enums;
@@ -73,4 +69,3 @@ namespace EVRALIX.Tests.Data
         }
     }
 }
-#endif

@@ -1,7 +1,3 @@
-// Kept out of the build until 019 builds whole: GridData, InitialConditionsBase and the models
-// under them wait on EVRALIX.Common.FileFormats.InlineArrayJsonConverter (Common's JSON.cs).
-// Remove the #if and #endif lines once EVRALIX.Data.InputDataModels.csproj has no "not compiling yet" lines.
-#if DATA_MODELS_BUILT
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.InputDataModels.Tracers;
@@ -31,4 +27,3 @@ namespace EVRALIX.Tests.Data
         }
     }
 }
-#endif
