@@ -11,12 +11,13 @@ using EVRALIX.Common.Mapping;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.EE;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Styles;
 using OpenTK.Mathematics;
 using EVRALIX.Common;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
+using SymbolStyle = EVRALIX.Visualization.Styles.SymbolStyle;
 
 namespace EVRALIX.EFDC
 {

@@ -8,6 +8,8 @@ using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Styles;
 using OpenTK.Mathematics;
 using Common=EVRALIX.Common;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
+using SymbolStyle = EVRALIX.Visualization.Styles.SymbolStyle;
 
 namespace EVRALIX.EFDC {
     

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using EVRALIX.Visualization.Renderer;
 using EVRALIX.Visualization.Styles;
 
 namespace EVRALIX.EFDC;

@@ -10,8 +10,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.Models;
-using static EVRALIX.Common.MathHelpers;
 
 namespace EVRALIX.EFDC
 {

@@ -2,8 +2,6 @@ using System;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
-using EVRALIX.Models;
-using static EVRALIX.Common.MathHelpers;
 
 namespace EVRALIX.EFDC
 {

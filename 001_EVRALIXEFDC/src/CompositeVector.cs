@@ -8,8 +8,6 @@ using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
-using EVRALIX.Models;
-using static EVRALIX.Common.MathHelpers;
 
 namespace EVRALIX.EFDC
 {

@@ -2,6 +2,7 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Visualization.Styles;
 using System.Drawing;
+using TextAlign = EVRALIX.Common.Geometry.TextAlign;
 
 namespace EVRALIX.EFDC
 {

@@ -1,9 +1,6 @@
-using Common.Graphics;
-using Common.OpenGL;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Graphics;
-using EVRALIX.Common.Layers;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
@@ -172,7 +169,7 @@ namespace EVRALIX.EFDC
         /// </summary>
         private NativeLayerSet Native => m_native ??= new NativeLayerSet("BedCore labels", new MapLayer[] { m_shapeLayer });
 
-        public override IReadOnlyList<MapLayer> NativeLayers => Native.Layers;
+        public IReadOnlyList<MapLayer> NativeLayers => Native.Layers;
 
         /// <summary>Count of label re-derivations this layer performed.</summary>
         public int LabelBakes => Native.LabelBakes;
@@ -189,7 +186,7 @@ namespace EVRALIX.EFDC
         /// transformations, re-bakes the points if their stamp changed, and syncs
         /// the labels when the layer is labeled.
         /// </summary>
-        public override void SyncNative(Viewer viewer)
+        public void SyncNative(Viewer viewer)
         {
             if (!Native.Gate(m_visible, viewer, m_labeled))
                 return;

@@ -1,14 +1,11 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Graphics;
-using EVRALIX.Common.Interpolation;
 using EVRALIX.Common.Mapping;
-using EVRALIX.Common.Rendering;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.EFDC.Wasp.Habitat;
 using EVRALIX.Visualization.Layers;
 using System;
 using System.Collections.Generic;

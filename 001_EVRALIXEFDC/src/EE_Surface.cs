@@ -15,7 +15,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.Data.Excel;
 using EVRALIX.Visualization.Contouring;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Rendering;
@@ -115,7 +114,7 @@ namespace EVRALIX.EFDC
 
         public float MaxVal { get { return et; } }
 
-        public EE_Surface(int id, Model model, Parameter par, float[] data, bool interp, View3DType type3D,int[] cellIdx=null) : base(id, model, par)
+        public EE_Surface(int id, Model model, Parameter.Parameter par, float[] data, bool interp, View3DType type3D,int[] cellIdx=null) : base(id, model, par)
         {
             m_type = LayerType.Ee_Surface;
             if (type3D != View3DType.View2D)
@@ -410,7 +409,7 @@ namespace EVRALIX.EFDC
 
         // Parameters that are also meaningful over dry cells; all others are only used where
         // the cell is wet (depth above HOFF).
-        public static bool IncludesDryCells(Parameter par)
+        public static bool IncludesDryCells(Parameter.Parameter par)
         {
             // Without a parameter, values count only over wet cells.
             if (par == null) return false;

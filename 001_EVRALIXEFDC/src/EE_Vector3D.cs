@@ -150,7 +150,7 @@ namespace EVRALIX.EFDC
             SetAutoColorRange();
         }
 
-        public override void ChangeUnitSystem(UnitConversion.UnitSystem unit_system, bool change = true)
+        public override void ChangeUnitSystem(Common.UnitConversion.UnitSystem unit_system, bool change = true)
         {
         }
 

@@ -10,6 +10,7 @@ using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Styles;
 using OpenTK.Mathematics;
 using DrawingPen = System.Drawing.Pen;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
 
 namespace EVRALIX.EFDC
 {

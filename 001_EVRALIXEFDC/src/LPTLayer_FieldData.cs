@@ -4,6 +4,7 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC.FieldData;
+using EVRALIX.Common.OpenGL;
 
 namespace EVRALIX.EFDC
 {

@@ -12,7 +12,6 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.OpenGL;
-using EVRALIX.Common.Parameters;
 using EVRALIX.Common.SystemHelpers;
 
 using EVRALIX.EFDC.FieldData;

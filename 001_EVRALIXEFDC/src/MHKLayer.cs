@@ -14,7 +14,6 @@ using System.Linq;
 using System.Drawing;
 using EVRALIX.Common.SystemHelpers;
 using OpenTK.Mathematics;
-using EVRALIX.Common.GIS;
 using System.Windows.Forms;
 
 namespace EVRALIX.EFDC

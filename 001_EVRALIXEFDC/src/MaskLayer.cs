@@ -10,13 +10,11 @@ using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.SharedAssets.DataStructures.Rendering;
 using EVRALIX.Visualization.Geometry;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Styles;
 using OpenTK.Mathematics;
-using ProjNET.CoordinateSystems.Transformations;
 
 namespace EVRALIX.EFDC
 {

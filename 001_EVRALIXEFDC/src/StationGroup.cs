@@ -1,4 +1,3 @@
-using EVRALIX.Common.Data;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Design;

@@ -55,7 +55,7 @@ public static class ViewLayerFactory
                                     Model model,
                                     Parameter.Parameter par,
                                     int id = 0,
-                                    View3DType view3D = View3DType.NONE,
+                                    View3DType view3D = View3DType.None,
                                     bool interpolated = false,
                                     int classOption = 0,
                                     bool isView3D = false,

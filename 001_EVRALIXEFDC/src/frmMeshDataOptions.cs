@@ -1,7 +1,6 @@
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Graphics.Controls;
-using EVRALIX.Common.Serialization;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.ViewLayers.Settings;
 using System;

@@ -9,7 +9,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Graphics.Controls;
 using EVRALIX.Common.OpenGL;
-using EVRALIX.Common.CommonVisual;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.Parameter;

@@ -895,7 +895,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
         return true;
     }
 
-    CellIndex ICellMap.Resolve(CellIndex index)
+    EVRALIX.Data.Components.CellIndex ICellMap.Resolve(EVRALIX.Data.Components.CellIndex index)
     {
         var cellId = Sub2Ind(index.I, index.J);
         // Inactive or out-of-grid positions return the index unchanged instead of with a cell
@@ -946,7 +946,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
         }
     }
 
-    public Cell Cell(CellIndex index)
+    public Cell Cell(EVRALIX.Data.Components.CellIndex index)
     {
         return this.Cell(index.I, index.J);
     }

@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using static EVRALIX.Common.CustomAttributes;
 using EVRALIX.Common.FileFormats;
 using System.Collections.Generic;
+using EVRALIX.EFDC.ViewLayers;
 
 namespace EVRALIX.EFDC
 {

@@ -4,7 +4,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
-using EVRALIX.Visualization.Core;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Layers.Overlays;
 using EVRALIX.Visualization.Styles;

@@ -12,23 +12,21 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.Common;
 using EVRALIX.Common.OpenGL;
-using EVRALIX.Common.Interop;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.Enums;
 using EVRALIX.EFDC.Parameter.WaterQuality;
-using EVRALIX.EFDC.Parameter.Hydrodynamic;
 using EVRALIX.Data.InputDataModels;
 using System.Xml;
-using EVRALIX.Common.Collections;
 using System.Drawing;
-using EVRALIX.Common.Param;
 using EVRALIX.Common.Geometry;
 using ProjNet.CoordinateSystems.Transformations;
 using EVRALIX.Data.InputDataModels.Tracers;
 using EVRALIX.EFDC.Modules;
 using EVRALIX.Visualization.Contouring;
 using EVRALIX.Visualization.Layers;
-using static EVRALIX.Common.ProxyStructures.LPT;
+using Parameter = EVRALIX.EFDC.Parameter.Parameter;
+using EE_Contour = EVRALIX.Visualization.Contouring.EE_Contour;
+using CoordinateSystem = ProjNet.CoordinateSystems.CoordinateSystem;
 
 namespace EVRALIX
 {

@@ -18,6 +18,7 @@ using EVRALIX.Data.InputDataModels.Propwash;
 using EVRALIX.EFDC.FieldData;
 using Newtonsoft.Json;
 using OpenTK.Mathematics;
+using EVRALIX.Visualization.Layers;
 
 namespace EVRALIX.EFDC.ViewLayers
 {

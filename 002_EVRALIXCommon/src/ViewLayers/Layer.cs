@@ -614,6 +614,14 @@ namespace EVRALIX.Common.ViewLayers
 			return null;
 		}
 
+		/// <summary>
+		/// Picks this layer's object at the point into sel; a layer with nothing to pick returns false.
+		/// </summary>
+		public virtual bool SelectObjectAt<T>(ref T sel, Point3D pt, float tolerance, bool reset = false)
+		{
+			return false;
+		}
+
 		public virtual SelectedObject GetSelectedObject(int[] indices)
 		{
 			return null;
