@@ -323,7 +323,7 @@ namespace EVRALIX.EFDC
             }
         }
 
-        public void LoadBoundaryConditions(boundary_conditions boundary_conditions)
+        public void LoadBoundaryConditions(EVRALIX.Data.InputDataModels.boundary_conditions boundary_conditions)
         {
             _loadSaveService.Load(boundary_conditions);
         }
@@ -346,7 +346,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// 把内存中编辑过的边界数据保存为 boundary_conditions
         /// </summary>
-        internal boundary_conditions SaveBoundaryConditions() => _loadSaveService.Save();
+        internal EVRALIX.Data.InputDataModels.boundary_conditions SaveBoundaryConditions() => _loadSaveService.Save();
 
         public double Get_CurSeriesHead(WSELDataSeries pser, double time)
         {

@@ -14,6 +14,8 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using EVRALIX.Data.InputDataModels.Hydrodynamics;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
+using BoundaryType = EVRALIX.EFDC.BoundaryConditions.BoundaryType;
+using BoundaryCell = EVRALIX.EFDC.BoundaryConditions.BoundaryCell;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.HydStructureBoundary;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.WithdrawalReturnBoundary;
 using System.Reflection;

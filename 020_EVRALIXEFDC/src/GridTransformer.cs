@@ -288,7 +288,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Map a BoundaryType after flip (e.g. West → East for horizontal flip).
         /// </summary>
-        public delegate BoundaryType BoundaryTypeMapper(BoundaryType type);
+        public delegate BoundaryConditions.BoundaryType BoundaryTypeMapper(BoundaryConditions.BoundaryType type);
 
         /// <summary>
         /// Update every spatially-referenced cell in the model after a transform.

@@ -2,7 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
-using EVRALIX.Data.InputDataModels.Constituents;
 using EVRALIX.EFDC.BoundaryConditions;
 using System;
 using System.Collections.Generic;

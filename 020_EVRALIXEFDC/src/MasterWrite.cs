@@ -43,7 +43,7 @@ public class MasterWrite
 
     public static void WriteLevelBoundaryGroup(StreamWriter fo,
         Model model,
-        BoundaryType type,
+        BoundaryConditions.BoundaryType type,
         string fmtInt1st,
         string fmtInt,
         InputFormat fileFormat = InputFormat.EEMS10)

@@ -4,6 +4,7 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.InputDataModels;
+using EVRALIX.Data.InputDataModels.WaterColumn;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions.IO.Transport;
 

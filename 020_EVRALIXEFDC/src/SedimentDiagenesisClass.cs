@@ -1,3 +1,4 @@
+using EVRALIX.Data.InputDataModels.WaterColumn;
 using System.Windows.Forms;
 
 namespace EVRALIX.EFDC

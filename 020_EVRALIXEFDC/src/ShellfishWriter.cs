@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using EVRALIX.Data.InputDataModels.Shellfish;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.GIS.Contouring;
-using EVRALIX.Data.Support;
 
 namespace EVRALIX.EFDC
 {

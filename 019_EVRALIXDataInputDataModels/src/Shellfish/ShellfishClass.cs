@@ -34,6 +34,9 @@ public class ShellfishClass : WaterColumnClass, IResizable
         this.eggs = new ShellfishEggs();
         this.larvae = new ShellfishLarvae();
     }
+    public ShellfishClass() : this(1)
+    {
+    }
     /// <summary>
     /// Takes the group's component objects by reference, so the class and the group share them and
     /// an edit to one shows in the other. density_ratio keeps its default.
