@@ -1,3 +1,4 @@
+using EVRALIX.Common.Enums;
 using System;
 using System.IO;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace EVRALIX.EFDC.BoundaryConditions
+namespace EVRALIX.Common.Enums
 {
     /// <summary>
     /// Notset is 0, so a default-initialized field is unset. Members without a Description have no

@@ -1,3 +1,4 @@
+using EVRALIX.Common.Enums;
 using EVRALIX.Common;
 using System;
 using System.Collections.Generic;

@@ -22,7 +22,7 @@ namespace EVRALIX.EFDC.Parameter
             Name = "Shellfish";
             Desc = "Shellfish";
             Abbr = "SHF";
-            this.Group = EFDC.Group.ShellfishFarm;
+            this.Group = Common.Enums.Group.ShellfishFarm;
 
             m_NC = model.SFLModule.NSF;         // Number of shellfish classes
             m_NK = model.Grid.KC;               // Number of layers

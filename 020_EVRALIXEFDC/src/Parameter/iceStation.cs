@@ -15,7 +15,7 @@ namespace EVRALIX.EFDC.Parameter
             Name = "Ice Station";
             Desc = "Ice Station";
             Abbr = "";
-            Group = EVRALIX.EFDC.Group.Thermal;
+            Group = EVRALIX.Common.Enums.Group.Thermal;
             m_NC = 1;
             m_NK = 1;
             m_3D = View3DType.SurfaceGradient;
