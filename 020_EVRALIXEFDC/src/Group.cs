@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace EVRALIX.EFDC
+namespace EVRALIX.Common.Enums
 {
 	/// <summary>
 	/// Values step by 100, which leaves room for subgroup numbers in between. The step to 2500

@@ -18,6 +18,7 @@ namespace EVRALIX.EFDC
         public string WorkPath = null;
         public string WorkingFile = null;
         public string Prefix = "";
+        public static Common.IODiagnostic Instance => Common.IODiagnostic.Instance;
 
         public bool CheckFileExist = true;
         public bool isWriteLog = true;

@@ -5,7 +5,7 @@ namespace EVRALIX.Common.SystemHelpers
 {
     public static class StringHelpers
     {
-        public static string TrimCRLF(string header)
+        public static string TrimCRLF(this string header)
         {
             // Strips any run of trailing CR and LF, so "abc\r\n\n" becomes "abc". A null header
             // throws.

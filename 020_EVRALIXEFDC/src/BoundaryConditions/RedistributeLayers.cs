@@ -106,7 +106,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             return false;
         }
         private static void RedistributeFlowSeries(Model model,
-            EVRALIX.Common.SeriesTypes.FlowDataSeries ser, int series_index,
+            FlowDataSeries ser, int series_index,
             int newKC, int[] newKL, float[] newDZC, float[][] cellDZC,
             int[] cellIdx)
         {
@@ -172,7 +172,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             Model model, EVRALIX.Common.Enums.SeriesKey key, T ser,
             int series_index, int newKC, int[] newKL, float[] newDZC,
             float[][] cellDZC, int[] cellIdx)
-            where T : EVRALIX.Common.SeriesTypes.DataSeries
+            where T : DataSeries
         {
             int l = 0;
             Cell maxcell = null;
@@ -252,7 +252,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
         }
         private static void RedistributeWQSeries(
-            Model model, EVRALIX.Common.SeriesTypes.ConcentrationDataSeries ser, int series_index,
+            Model model, ConcentrationDataSeries ser, int series_index,
             int newKC, int[] newKL, float[] newDZC, float[][] cellDZC,
             int[] cellIdx)
         {

@@ -1,6 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Data.InputDataModels.Sediment;
-using DataSeriesType = EVRALIX.Common.Enums.DataSeriesType;
+using DataSeriesType = EVRALIX.EFDC.BoundaryConditions.DataSeriesType;
 
 namespace EVRALIX.EFDC.Modules.IO.Sediment
 {

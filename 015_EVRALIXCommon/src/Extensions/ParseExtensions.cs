@@ -1,0 +1,13 @@
+namespace EVRALIX.Common
+{
+    /// <summary>
+    /// The Parse conversions called on the text itself (text.ParseInt(default), as the EFDC readers
+    /// call them); each hands on to Parse.
+    /// </summary>
+    public static class ParseExtensions
+    {
+        public static int ParseInt(this string input, int value = 0, string alert = "") => Parse.ParseInt(input, value, alert);
+        public static float ParseFltSafe(this string input, float value = 0.0f, string alert = "") => Parse.ParseFltSafe(input, value, alert);
+        public static double ParseDblSafe(this string input, double value = 0.0, string alert = "") => Parse.ParseDblSafe(input, value, alert);
+    }
+}
