@@ -5,6 +5,7 @@ using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using static EVRALIX.EFDC.Constants.Enums;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EFDC.BoundaryConditions
 {

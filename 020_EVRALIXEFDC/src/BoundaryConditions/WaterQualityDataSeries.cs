@@ -1,6 +1,7 @@
 using System;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EFDC.BoundaryConditions
 {

@@ -2,6 +2,7 @@ using System;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.UnitConversion;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EFDC.Parameter.WaterQuality
 {

@@ -1,6 +1,7 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.UnitConversion;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EFDC.Parameter.WaterQuality
 {

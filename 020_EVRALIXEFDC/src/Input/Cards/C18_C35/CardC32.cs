@@ -3,6 +3,7 @@ using System.IO;
 using EVRALIX.Common;
 using EVRALIX.Common.Numerics;
 using EVRALIX.EFDC.BoundaryConditions;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EFDC.Input.Cards.C18_C35
 {

@@ -6,6 +6,7 @@ using System;
 using System.IO;
 using System.Linq;
 using static EVRALIX.EFDC.Constants.Enums;
+using EVRALIX.Common;
 namespace EVRALIX.EFDC.Input.Cards.C1_C17
 {
     /// <summary>

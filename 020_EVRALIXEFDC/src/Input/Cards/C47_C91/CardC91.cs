@@ -4,6 +4,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels;
 using static EVRALIX.EFDC.InputMaster;
+using EVRALIX.Common;
 
 namespace EVRALIX.EFDC.Input.Cards.C47_C91
 {

@@ -3,6 +3,7 @@ using System.IO;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data;
 using static EVRALIX.EFDC.InputMaster;
+using EVRALIX.Common;
 
 namespace EVRALIX.EFDC.Input.Cards.C47_C91
 {

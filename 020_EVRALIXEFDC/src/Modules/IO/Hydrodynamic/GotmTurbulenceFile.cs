@@ -4,6 +4,7 @@ using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
 using Newtonsoft.Json;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic;
 

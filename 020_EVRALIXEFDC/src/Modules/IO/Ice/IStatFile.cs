@@ -6,6 +6,7 @@ using static EVRALIX.EFDC.Constants;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EFDC.Modules.IO.Ice;
 

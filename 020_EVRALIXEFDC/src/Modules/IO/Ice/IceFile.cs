@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using EVRALIX.Common;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EFDC.Modules.IO.Ice;
 
