@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using EVRALIX.Common.Enums;
 using static EVRALIX.Common.Parse;
+using EVRALIX.Common;
 
 namespace EVRALIX.EFDC.Input.Cards.C18_C35
 {

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using EVRALIX.Common.Enums;
 using static EVRALIX.Common.Parse;
+using EVRALIX.Common;
 
 namespace EVRALIX.EFDC.Input.Cards.C18_C35
 {

@@ -2,6 +2,7 @@ using EVRALIX.EFDC.BoundaryConditions;
 using System;
 using System.IO;
 using static EVRALIX.Common.Parse;
+using EVRALIX.Common;
 
 namespace EVRALIX.EFDC.Input.Cards.C18_C35;
 

@@ -63,7 +63,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
             {
                 for (k = 0; k < model.LegacyData.NQWR; k++)
                 {
-                    retVal = Input.InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out temp, out curCol, true);
+                    retVal = InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out temp, out curCol, true);
 
                     // The minimum token count covers salinity, temperature and shellfish larvae
                     // plus one per tracer and chem-fate class. With 2 tracer classes and 3

@@ -68,7 +68,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
             {
                 for (k = 0; k < model.LegacyData.NQWR; k++)
                 {
-                    retVal = Input.InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out temp, out curCol, true);
+                    retVal = InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out temp, out curCol, true);
 
                     if (retVal >= model.NSXD)
                     {

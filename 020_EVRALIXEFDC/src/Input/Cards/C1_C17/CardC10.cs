@@ -93,7 +93,7 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
             // Reads exactly KC lines. Layer k is taken from line position, not from the K column.
             for (int k = 0; k < model.Grid.KC; k++)
             {
-                retVal = Input.InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out temp, out curCol, true);
+                retVal = InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out temp, out curCol, true);
 
                 // At least two tokens are needed: the layer number and its thickness.
                 if (retVal > 1)

@@ -60,7 +60,7 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
             string strCard = ctx.Lines[ctx.Index];
 
 
-            retVal = Input.InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out temp, out curCol, true);
+            retVal = InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out temp, out curCol, true);
             errorOccurred = 0;
             // Thirteen tokens are required. The fourteenth, HDRYMOVE, is optional, so a line
             // without it still reads and MoveDepth keeps its current value.

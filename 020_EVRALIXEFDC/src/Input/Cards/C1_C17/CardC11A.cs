@@ -55,7 +55,7 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
 
             string strCard = ctx.Lines[ctx.Index];
 
-            retVal = Input.InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out temp, out curCol, true);
+            retVal = InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out temp, out curCol, true);
             errorOccurred = 0;
             // All nine columns are required: the option plus eight factors.
             if (retVal >= 9)

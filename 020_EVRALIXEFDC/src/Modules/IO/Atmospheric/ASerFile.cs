@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using EVRALIX.Common;
+using EVRALIX.Common.Extensions;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
