@@ -13,6 +13,7 @@ using EVRALIX.Common.OpenGL;
 using OpenTK.Mathematics;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Styles;
+using SymbolShape = EVRALIX.Visualization.Styles.SymbolShape;
 
 namespace EVRALIX.EFDC
 {

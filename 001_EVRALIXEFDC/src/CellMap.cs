@@ -14,6 +14,7 @@ using ProjNet.CoordinateSystems.Transformations;
 
 using System.Drawing;
 using System;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
 namespace EVRALIX.EFDC
 {
     // Spatial-decomposition cell map.

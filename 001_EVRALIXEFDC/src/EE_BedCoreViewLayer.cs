@@ -12,6 +12,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using SymbolStyle = EVRALIX.Visualization.Styles.SymbolStyle;
+using SymbolShape = EVRALIX.Visualization.Styles.SymbolShape;
 
 namespace EVRALIX.EFDC
 {

@@ -26,6 +26,7 @@ using EVRALIX.Visualization.Geometry;
 using OpenTK.Mathematics;
 using Vector3 = OpenTK.Mathematics.Vector3;
 using Color = System.Drawing.Color;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
 
 namespace EVRALIX.EFDC
 {

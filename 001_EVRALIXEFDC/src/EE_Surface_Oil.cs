@@ -10,6 +10,7 @@ using EVRALIX.EFDC.FieldData;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Styles;
 using OpenTK.Mathematics;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
 
 namespace EVRALIX.EFDC
 {

@@ -378,7 +378,7 @@ namespace EVRALIX.EFDC
                                 // Interpolates between the adjusted bed and surface copies.
                                 // Example: bed -10, surface 0 and delo 0.25 give -7.5.
                                 var zpt = pt1[i1v].Z + delz * delo;
-                                Fd(cell.Nodes[idx].x, cell.Nodes[idx].y, zpt, _toViewer); // layer interfaces
+                                Fd(cell.Nodes[idx].Item1, cell.Nodes[idx].Item2, zpt, _toViewer); // layer interfaces
                                 indx4[idx] = indx0++;
                             }
 
@@ -411,11 +411,11 @@ namespace EVRALIX.EFDC
                                 // 1-based positions in botz and elvc.
                                 i1 = cell.ID - 1;
                                 var zpt = botz[i1][n] + delo * (elvc[i1][n] - botz[i1][n]);
-                                Fd(cell.Nodes[n].x, cell.Nodes[n].y, zpt, _toViewer);
+                                Fd(cell.Nodes[n].Item1, cell.Nodes[n].Item2, zpt, _toViewer);
                                 indices.Add(indx0++);
 
                                 za1 = botz[cell.ID - 1][n] + delz2 * (elvc[cell.ID - 1][n] - botz[cell.ID - 1][n]);
-                                Fd(cell.Nodes[n].x, cell.Nodes[n].y, za1, _toViewer);
+                                Fd(cell.Nodes[n].Item1, cell.Nodes[n].Item2, za1, _toViewer);
                                 indices.Add(indx0++);
                             }
                         }
@@ -486,7 +486,7 @@ namespace EVRALIX.EFDC
                     var zpt = za1;
                     for (idx = 0; idx < 4; idx++)
                     {
-                        Fd((float)cell.Nodes[idx].x, (float)cell.Nodes[idx].y, zpt, _toViewer);
+                        Fd((float)cell.Nodes[idx].Item1, (float)cell.Nodes[idx].Item2, zpt, _toViewer);
                         indx1[idx] = indx0++;
                     }
 
@@ -505,7 +505,7 @@ namespace EVRALIX.EFDC
 
                         for (idx = 0; idx < 4; idx++)
                         {
-                            Fd((float)cell.Nodes[idx].x, (float)cell.Nodes[idx].y, zpt, _toViewer);
+                            Fd((float)cell.Nodes[idx].Item1, (float)cell.Nodes[idx].Item2, zpt, _toViewer);
                             indx1[idx + 4] = indx0++;
                         }
 
@@ -548,10 +548,10 @@ namespace EVRALIX.EFDC
                     // depth. The indices below draw the twelve edges of a box per cell.
                     for (idx = 0; idx < 4; idx++)
                     {
-                        Fd((float)cell.Nodes[idx].x, (float)cell.Nodes[idx].y, za1, _toViewer);
+                        Fd((float)cell.Nodes[idx].Item1, (float)cell.Nodes[idx].Item2, za1, _toViewer);
                         indx1[idx + 0] = indx0++;
 
-                        Fd((float)cell.Nodes[idx].x, (float)cell.Nodes[idx].y, za1 + depth, _toViewer);
+                        Fd((float)cell.Nodes[idx].Item1, (float)cell.Nodes[idx].Item2, za1 + depth, _toViewer);
                         indx1[idx + 4] = indx0++;
                     }
 
@@ -853,7 +853,7 @@ namespace EVRALIX.EFDC
 
                                 for (idx = 0; idx < 4; idx++)
                                 {
-                                    Fd((float)cell.Nodes[idx].x, (float)cell.Nodes[idx].y, za, _toViewer);
+                                    Fd((float)cell.Nodes[idx].Item1, (float)cell.Nodes[idx].Item2, za, _toViewer);
                                     indx1[idx + 0] = indx0++;
                                 }
 
@@ -872,7 +872,7 @@ namespace EVRALIX.EFDC
 
                                         for (idx = 0; idx < 4; idx++)
                                         {
-                                            Fd((float)cell.Nodes[idx].x, (float)cell.Nodes[idx].y, za, _toViewer);
+                                            Fd((float)cell.Nodes[idx].Item1, (float)cell.Nodes[idx].Item2, za, _toViewer);
                                             indx1[idx + 4] = indx0++;
                                         }
 
@@ -892,7 +892,7 @@ namespace EVRALIX.EFDC
 
                                         for (idx = 0; idx < 4; idx++)
                                         {
-                                            Fd((float)cell.Nodes[idx].x, (float)cell.Nodes[idx].y, za, _toViewer);
+                                            Fd((float)cell.Nodes[idx].Item1, (float)cell.Nodes[idx].Item2, za, _toViewer);
                                             indx1[idx + 4] = indx0++;
                                         }
 
@@ -933,7 +933,7 @@ namespace EVRALIX.EFDC
 
                                 for (idx = 0; idx < 4; idx++)
                                 {
-                                    Fd((float)cell.Nodes[idx].x, (float)cell.Nodes[idx].y, za, _toViewer);
+                                    Fd((float)cell.Nodes[idx].Item1, (float)cell.Nodes[idx].Item2, za, _toViewer);
                                     indx1[idx + 0] = indx0++;
                                 }
 
@@ -955,7 +955,7 @@ namespace EVRALIX.EFDC
 
                                 for (idx = 0; idx < 4; idx++)
                                 {
-                                    Fd((float)cell.Nodes[idx].x, (float)cell.Nodes[idx].y, za, _toViewer);
+                                    Fd((float)cell.Nodes[idx].Item1, (float)cell.Nodes[idx].Item2, za, _toViewer);
                                     indx1[idx + 4] = indx0++;
                                 }
 
@@ -1127,7 +1127,7 @@ namespace EVRALIX.EFDC
                     if (cell != null)
                         for (int k = 0; k < 4; k++)
                         {
-                            var key = (cell.Nodes[k].x, cell.Nodes[k].y);
+                            var key = (cell.Nodes[k].Item1, cell.Nodes[k].Item2);
                             if (pass == 0)
                             {
                                 int ni = NodeIndex(cell, k);
@@ -1813,7 +1813,7 @@ namespace EVRALIX.EFDC
                                 for (int q = 0; q < 5; q++)
                                 {
                                     int index = q % 4;
-                                    fo.WriteLine(fmt, cell.Nodes[index].x, cell.Nodes[index].y);
+                                    fo.WriteLine(fmt, cell.Nodes[index].Item1, cell.Nodes[index].Item2);
                                 }
                             }
                             break;
@@ -1823,10 +1823,10 @@ namespace EVRALIX.EFDC
                             {
                                 Cell cell = m_model.Grid.Cells[u];
                                 for (int q = 0; q < 4; q++)
-                                    fo.WriteLine(fmt, cell.Nodes[q].x, cell.Nodes[q].y, cell.BELV, q + 1);
+                                    fo.WriteLine(fmt, cell.Nodes[q].Item1, cell.Nodes[q].Item2, cell.BELV, q + 1);
                                 // The fourth column is the corner number 1 to 4. Node 0 is
                                 // repeated with number 1 to close the ring.
-                                fo.WriteLine(fmt, cell.Nodes[0].x, cell.Nodes[0].y, cell.BELV, 1);
+                                fo.WriteLine(fmt, cell.Nodes[0].Item1, cell.Nodes[0].Item2, cell.BELV, 1);
                             }
                             break;
                         default: // P2D Files (*.p2d)
@@ -1840,7 +1840,7 @@ namespace EVRALIX.EFDC
                                     int i = q % 4;
                                     // Points are numbered 1 to 5, where 5 repeats node 0. A "*"
                                     // line ends each cell.
-                                    fo.WriteLine(fmt, cell.Nodes[i].x, cell.Nodes[i].y, q + 1);
+                                    fo.WriteLine(fmt, cell.Nodes[i].Item1, cell.Nodes[i].Item2, q + 1);
                                 }
                                 fo.WriteLine(@"*");
                             }
@@ -1886,7 +1886,7 @@ namespace EVRALIX.EFDC
                         Cell cell = m_model.Grid.Cells[u];
                         fob.WriteLine("Region  1\r\n  {0}", 4);
                         for (int q = 0; q < 4; q++)
-                            fob.WriteLine("{0:F3} {1:F3}", cell.Nodes[q].x, cell.Nodes[q].y);
+                            fob.WriteLine("{0:F3} {1:F3}", cell.Nodes[q].Item1, cell.Nodes[q].Item2);
                         fob.WriteLine(@"    Pen (1,2,43775)" + "\r\n    Brush (1,0,16777215)");
                         foa.WriteLine(@"{0},{1},{2},{3:F3},{4:F3},{5:F3},{6:F3},{7:F3}", cell.Col, cell.Row, cell.ID, cell.Xc, cell.Yc, cell.BELV, cell.DX, cell.DY);
                     }

@@ -19,6 +19,9 @@ using EVRALIX.Visualization.Geometry;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Styles;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
+using SymbolStyle = EVRALIX.Visualization.Styles.SymbolStyle;
+using SymbolShape = EVRALIX.Visualization.Styles.SymbolShape;
 
 namespace EVRALIX.EFDC
 {

@@ -21,6 +21,7 @@ using EVRALIX.Visualization.Styles;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Features;
 using NetTopologySuite.IO;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
 
 namespace EVRALIX.EFDC
 {

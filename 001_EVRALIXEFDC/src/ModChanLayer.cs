@@ -16,6 +16,8 @@ using EVRALIX.Visualization.Geometry;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Styles;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
+using SymbolStyle = EVRALIX.Common.Geometry.SymbolStyle;
 
 namespace EVRALIX.EFDC
 {

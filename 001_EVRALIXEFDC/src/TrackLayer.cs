@@ -11,6 +11,9 @@ using ProjNet.CoordinateSystems.Transformations;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
+using SymbolStyle = EVRALIX.Common.Geometry.SymbolStyle;
+using SymbolShape = EVRALIX.Visualization.Styles.SymbolShape;
 
 
 namespace EVRALIX.EFDC

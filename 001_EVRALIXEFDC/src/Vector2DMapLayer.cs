@@ -8,6 +8,7 @@ using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Styles;
 using OpenTK.Mathematics;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
 
 namespace EVRALIX.EFDC;
 
