@@ -169,7 +169,7 @@ namespace EVRALIX.EFDC
                 else EEDrifter.ShowTrack = true;
 
                 // Color range per group when coloring by release time
-                if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByReleaseTime))
+                if (LayerOption == Convert.ToInt32(LPTColorBy.byTime))
                 {
                     // Each group's own window is used, so m_min/m_max are overwritten per group
                     // and end up holding the last visible group's range.
@@ -358,7 +358,7 @@ namespace EVRALIX.EFDC
                 int ss = UseOpacity ? j * 255 / timelength : 255;
 
                 // Force Track Colors for Layering Options
-                if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByAll) || LayerOption == Convert.ToInt32(LPTLayerColorBy.ByGroup))
+                if (LayerOption == Convert.ToInt32(LPTColorBy.None) || LayerOption == Convert.ToInt32(LPTColorBy.byGrp))
                     clr = Color.FromArgb(ss, dgroup.DrifterTrace.Color);
                 else
                     clr = Color.FromArgb(ss, symb.FillColor);
@@ -680,7 +680,7 @@ namespace EVRALIX.EFDC
 
                 Color baseCol = SetColorBy3D(symb, drf, j);
                 int ss = UseOpacity ? j * 255 / timelength : 255;
-                if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByAll) || LayerOption == Convert.ToInt32(LPTLayerColorBy.ByGroup)) baseCol = dgroup.DrifterTrace.Color;
+                if (LayerOption == Convert.ToInt32(LPTColorBy.None) || LayerOption == Convert.ToInt32(LPTColorBy.byGrp)) baseCol = dgroup.DrifterTrace.Color;
 
                 pts.Add(ToView3D(drf.X[j], drf.Y[j], drf.Z[j]));
                 colors.Add(Color.FromArgb(ss, baseCol));
@@ -712,7 +712,7 @@ namespace EVRALIX.EFDC
 
                 Color baseCol = SetColorBy3D(symb, drf, j);
                 int ss = UseOpacity ? j * 255 / timelength : 255;
-                Color col = LayerOption == Convert.ToInt32(LPTLayerColorBy.ByAll) || LayerOption == Convert.ToInt32(LPTLayerColorBy.ByGroup)
+                Color col = LayerOption == Convert.ToInt32(LPTColorBy.None) || LayerOption == Convert.ToInt32(LPTColorBy.byGrp)
                     ? Color.FromArgb(ss, dgroup.DrifterTrace.Color)
                     : Color.FromArgb(ss, baseCol);
 
@@ -742,7 +742,7 @@ namespace EVRALIX.EFDC
             float value = 0;
             Color newColor = symb.FillColor;
 
-            if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByElevation))
+            if (LayerOption == Convert.ToInt32(LPTColorBy.byElev))
             {
                 Cell c = m_model.Grid.Cell(drf.L[tIdx]);
                 if (c != null)
@@ -760,7 +760,7 @@ namespace EVRALIX.EFDC
                     symb.FillColor = Color.FromArgb((int)m_colorramp.Opacity, newColor);
                 }
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByDepth))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byDepth))
             {
                 Cell c = m_model.Grid.Cell(drf.L[tIdx]);
                 if (c != null)
@@ -776,7 +776,7 @@ namespace EVRALIX.EFDC
                     symb.FillColor = Color.FromArgb((int)m_colorramp.Opacity, newColor);
                 }
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByLayer))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byLayer))
             {
                 k = 1;
                 Cell c = m_model.Grid.Cell(drf.L[tIdx]);
@@ -822,7 +822,7 @@ namespace EVRALIX.EFDC
                 newColor = m_colorramp.Interpolate(k, false);
                 symb.FillColor = Color.FromArgb((int)m_colorramp.Opacity, newColor);
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByReleaseTime))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byTime))
             {
                 // Elapsed-time colour uses the layer's current step, not the slot, so every slot
                 // of a track shares it.
@@ -850,7 +850,7 @@ namespace EVRALIX.EFDC
         /// </summary>
         private void SetColorByGroup(SymbolObject symb, int timeIdx, EEDrifterGroup dgroup)
         {
-            if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByReleaseTime))
+            if (LayerOption == Convert.ToInt32(LPTColorBy.byTime))
             {
                 if (UseTimeRelease)
                     symb.FillColor = m_colorramp.Interpolate((float)dgroup.DayStart, false);
@@ -871,7 +871,7 @@ namespace EVRALIX.EFDC
             float value = 0;
             Color newColor = symb.FillColor;
 
-            if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByElevation))
+            if (LayerOption == Convert.ToInt32(LPTColorBy.byElev))
             {
                 Cell c = m_model.Grid.Cell(drf.L[timeIdx]);
                 if (c != null)
@@ -886,7 +886,7 @@ namespace EVRALIX.EFDC
                     if (!symb.IsOutline) symb.Outline.Color = symb.FillColor;
                 }
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByDepth))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byDepth))
             {
                 Cell c = m_model.Grid.Cell(drf.L[timeIdx]);
                 if (c != null)
@@ -901,7 +901,7 @@ namespace EVRALIX.EFDC
                     if (!symb.IsOutline) symb.Outline.Color = symb.FillColor;
                 }
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByLayer))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byLayer))
             {
                 k = 1;
                 Cell c = m_model.Grid.Cell(drf.L[timeIdx]);
@@ -948,7 +948,7 @@ namespace EVRALIX.EFDC
                 symb.FillColor = Color.FromArgb((int)m_colorramp.Opacity, newColor);
                 if (!symb.IsOutline) symb.Outline.Color = symb.FillColor;
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByReleaseTime))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byTime))
             {
                 if (UseTimeRelease)
                 {

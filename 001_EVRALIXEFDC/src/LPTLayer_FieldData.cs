@@ -5,6 +5,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.Common.OpenGL;
+using EVRALIX.Common.Numerics;
 
 namespace EVRALIX.EFDC
 {
@@ -338,17 +339,17 @@ namespace EVRALIX.EFDC
         /// </summary>
         private void SetColorBy()
         {
-            if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByLayer))
+            if (LayerOption == Convert.ToInt32(LPTColorBy.byLayer))
             {
                 m_min = 1.0f;
                 m_max = m_kc;
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByGroup))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byGrp))
             {
                 m_min = 1.0f;
                 m_max = m_driftergroup.Count;
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByReleaseTime))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byTime))
             {
                 if (UseTimeRelease)
                 {
@@ -375,7 +376,7 @@ namespace EVRALIX.EFDC
 
             try
             {
-                if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByLayer))
+                if (LayerOption == Convert.ToInt32(LPTColorBy.byLayer))
                 {
                     int k = 1;
                     Cell c = m_model.Grid.Cell(drf.L[0]);
@@ -437,7 +438,7 @@ namespace EVRALIX.EFDC
 
                     valid = MathHelpers.IsBetween(k, ColorRamp.MinValue, ColorRamp.MaxValue);
                 }
-                else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByElevation))
+                else if (LayerOption == Convert.ToInt32(LPTColorBy.byElev))
                 {
                     Cell c = m_model.Grid.Cell(drf.L[0]);
                     if (c != null)
@@ -454,7 +455,7 @@ namespace EVRALIX.EFDC
                     }
 
                 }
-                else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByDepth))
+                else if (LayerOption == Convert.ToInt32(LPTColorBy.byDepth))
                 {
                     Cell c = m_model.Grid.Cell(drf.L[0]);
                     if (c != null)
@@ -471,7 +472,7 @@ namespace EVRALIX.EFDC
                         valid = MathHelpers.IsBetween(value, ColorRamp.MinValue, ColorRamp.MaxValue);
                     }
                 }
-                else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByGroup))
+                else if (LayerOption == Convert.ToInt32(LPTColorBy.byGrp))
                 {
                     // Group numbers are 1-based. idx is the zero-based list index, and that index
                     // is what is tested against the ramp.
@@ -481,7 +482,7 @@ namespace EVRALIX.EFDC
                         valid = MathHelpers.IsBetween(idx, ColorRamp.MinValue, ColorRamp.MaxValue);
                     }
                 }
-                else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByReleaseTime))
+                else if (LayerOption == Convert.ToInt32(LPTColorBy.byTime))
                 {
                     if (UseTimeRelease)
                     {
@@ -510,12 +511,12 @@ namespace EVRALIX.EFDC
         /// </summary>
         private void SetColorByDrifter(DrifterPosition drf, int li, int i = 0)
         {
-            if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByElevation))
+            if (LayerOption == Convert.ToInt32(LPTColorBy.byElev))
             {
                 m_min = (float)Math.Min(m_min, drf.Z[i + 1]);
                 m_max = (float)Math.Max(m_max, drf.Z[i + 1]);
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByDepth))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byDepth))
             {
                 Cell c = m_model.Grid.Cell(drf.L[i + 1]);
                 if (c == null) return;
@@ -539,12 +540,12 @@ namespace EVRALIX.EFDC
         /// </summary>
         private void SetColorByDrifterbyView(DrifterPosition drf, int li, int i = 0)
         {
-            if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByElevation))
+            if (LayerOption == Convert.ToInt32(LPTColorBy.byElev))
             {
                 m_minView = (float)Math.Min(m_minView, drf.Z[i + 1]);
                 m_maxView = (float)Math.Max(m_maxView, drf.Z[i + 1]);
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByDepth))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byDepth))
             {
                 Cell c = m_model.Grid.Cell(drf.L[i + 1]);
                 if (li == -1) li = c.ID - 1;
@@ -557,7 +558,7 @@ namespace EVRALIX.EFDC
                     m_maxView = (float)Math.Max(m_maxView, d);
                 }
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByLayer))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byLayer))
             {
                 int k = 1;
                 Cell c = m_model.Grid.Cell(drf.L[i + 1]);
@@ -597,12 +598,12 @@ namespace EVRALIX.EFDC
                 m_minView = (float)Math.Min((double)m_minView, k);
                 m_maxView = (float)Math.Max(m_maxView, k);
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByGroup))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byGrp))
             {
                 m_minView = (float)Math.Min(m_minView, drf.Group);
                 m_maxView = (float)Math.Max(m_maxView, drf.Group);
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByReleaseTime))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byTime))
             {
                 if (UseTimeRelease)
                 {
@@ -628,12 +629,12 @@ namespace EVRALIX.EFDC
         private void SetColorByDrifterIC(DrifterPosition drf)
         {
             int i = 0;
-            if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByElevation))
+            if (LayerOption == Convert.ToInt32(LPTColorBy.byElev))
             {
                 m_min = (float)Math.Min(m_min, drf.Z[i]);
                 m_max = (float)Math.Max(m_max, drf.Z[i]);
             }
-            else if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByDepth))
+            else if (LayerOption == Convert.ToInt32(LPTColorBy.byDepth))
             {
                 Cell c = m_model.Grid.Cell(drf.L[i]);
                 if (c != null)

@@ -107,7 +107,7 @@ namespace EVRALIX.EFDC
             string fmt = Format;
 
             // Group or no coloring shows drifter markers; every other coloring shows a ramp.
-            bool continuous = par.ID != Parameters.DrifterMap || (LayerOption != -999 && LayerOption != (int)LPTLayerColorBy.ByAll && LayerOption != (int)LPTLayerColorBy.ByGroup);
+            bool continuous = par.ID != Parameters.DrifterMap || (LayerOption != -999 && LayerOption != (int)LPTColorBy.None && LayerOption != (int)LPTColorBy.byGrp);
 
             var items = new List<LegendItem>();
             // For the drifter map parameter, LayerOption -999 also shows markers. Any other
@@ -117,7 +117,7 @@ namespace EVRALIX.EFDC
                 var stops = ColorRampConverter.ToRectStops(ramp);
                 // Absolute release-time colouring gives each group its own ramp. In auto mode the
                 // labels are the group's DayStart and DayEnd.
-                if (LayerOption == (int)LPTLayerColorBy.ByReleaseTime && UseTimeRelease)
+                if (LayerOption == (int)LPTColorBy.byTime && UseTimeRelease)
                 {
                     for (int i = 0; i < DrifterGroup.Count; i++)
                     {
@@ -140,13 +140,13 @@ namespace EVRALIX.EFDC
             {
                 // Markers are one per group for ByGroup; otherwise a single entry is built from
                 // the first group.
-                int n = LayerOption == (int)LPTLayerColorBy.ByGroup ? DrifterGroup.Count : 1;
+                int n = LayerOption == (int)LPTColorBy.byGrp ? DrifterGroup.Count : 1;
                 bool allTimesteps = TimeOption == 0;
                 for (int i = 0; i < n; i++)
                 {
                     if (i >= DrifterGroup.Count) break;
                     EEDrifterGroup grp = DrifterGroup[i];
-                    if (LayerOption == (int)LPTLayerColorBy.ByGroup && !grp.IsVisible) continue; // hidden groups are skipped
+                    if (LayerOption == (int)LPTColorBy.byGrp && !grp.IsVisible) continue; // hidden groups are skipped
 
                     // No track sample is shown for the current-time option or for a group without
                     // an ID.
@@ -163,7 +163,7 @@ namespace EVRALIX.EFDC
         private string LptTimeReleaseCaption(EEDrifterGroup grp)
         {
             string s = string.Format("{0}", grp.ID);
-            if (LayerOption == (int)LPTLayerColorBy.ByReleaseTime)
+            if (LayerOption == (int)LPTColorBy.byTime)
                 s += UseTimeRelease ? " [Date Released]" : " [Elapsed Time]";
             else if (TimeOption == 1)
                 s = s + ", Track: Last " + TimeLen.ToString() + " hrs";
@@ -207,11 +207,11 @@ namespace EVRALIX.EFDC
         private string LptDrifterCaption(EEDrifterGroup grp)
         {
             string s;
-            if (LayerOption == (int)LPTLayerColorBy.ByGroup) s = grp.ID;
+            if (LayerOption == (int)LPTColorBy.byGrp) s = grp.ID;
             else
             {
                 s = Name;
-                if (LayerOption == (int)LPTLayerColorBy.ByReleaseTime)
+                if (LayerOption == (int)LPTColorBy.byTime)
                     s += UseTimeRelease ? " [Date Released]" : " [Elapsed Time]";
                 else if (TimeOption == 1)
                     s = "Particles: Last " + TimeLen.ToString() + " hrs";
@@ -400,7 +400,7 @@ namespace EVRALIX.EFDC
             m_max = float.MinValue;
             int t = 0;
             SetColorBy();
-            if (LayerOption == Convert.ToInt32(LPTLayerColorBy.ByElevation) || LayerOption == Convert.ToInt32(LPTLayerColorBy.ByDepth))
+            if (LayerOption == Convert.ToInt32(LPTColorBy.byElev) || LayerOption == Convert.ToInt32(LPTColorBy.byDepth))
             {
                 foreach (DrifterPosition drf in Drifters)
                 {

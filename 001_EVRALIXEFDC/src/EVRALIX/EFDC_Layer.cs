@@ -48,6 +48,12 @@ namespace EVRALIX
         public string Format { get; set; } = "F3";
         public string LayerUnits { get; set; } = "";
         public string AutoName { get; set; } = "";
+        /// <summary>Set once the user has edited the layer's settings, so automatic changes leave them be.</summary>
+        public bool IsUserChanged { get; set; }
+        /// <summary>Whether the layer name carries its units, e.g. "Depth (m)".</summary>
+        public bool ShowUnit { get; set; } = true;
+        /// <summary>Whether the layer draws its station markers (and shows them in its legend).</summary>
+        public bool IsMarkerVisible { get; set; }
 
         public EVRALIX.EFDC.FieldData.FieldRequest Request
         {

@@ -14,7 +14,7 @@ namespace EVRALIX.Common.SystemHelpers
         public static Color ReadColor(IniFile fi, string section, string key, string color = "ff000000")
             => fi.ReadColor(section, key, color);
 
-        public static void WriteColor(StreamWriter fo, string key, Color color)
+        public static void WriteColor(this StreamWriter fo, string key, Color color)
             => IniFile.WriteColor(fo, key, color);
 
         public static void UpdateColor(string section, string key, Color color)
@@ -26,7 +26,7 @@ namespace EVRALIX.Common.SystemHelpers
         public static void WriteFont(IniFile fi, string section, string prefix, Font font)
             => fi.WriteFont(section, prefix, font);
 
-        public static void WriteFont(StreamWriter fo, string prefix, Font font)
+        public static void WriteFont(this StreamWriter fo, string prefix, Font font)
             => IniFile.WriteFont(fo, prefix, font);
 
         public static void UpdateFont(string section, string prefix, Font font)
@@ -39,7 +39,7 @@ namespace EVRALIX.Common.SystemHelpers
         public static void WritePen(IniFile fi, string section, string prefix, Pen pen)
             => fi.WritePen(section, prefix, pen);
 
-        public static void WritePen(StreamWriter fo, string prefix, Pen pen)
+        public static void WritePen(this StreamWriter fo, string prefix, Pen pen)
             => IniFile.WritePen(fo, prefix, pen);
 
         public static void UpdatePen(string section, string prefix, Pen pen)

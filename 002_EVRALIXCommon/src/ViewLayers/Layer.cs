@@ -92,6 +92,8 @@ namespace EVRALIX.Common.ViewLayers
 		/// </summary>
 		protected ICoordinateTransformation _toViewer;
 		protected ICoordinateTransformation _fromViewer;
+		/// <summary>The colour bar the layer shows on its view; null when it has none.</summary>
+		protected Graphics.Controls.ColorBar m_colorbar;
 		#endregion
 
 		#region Events
@@ -189,6 +191,15 @@ namespace EVRALIX.Common.ViewLayers
 
 		/// <summary>Whether the layer takes the view's time when the view steps through time.</summary>
 		public virtual bool FollowsViewTime { get { return false; } }
+
+		/// <summary>The date the layer's times count days from (Time 1.5 is 36 hours after it).</summary>
+		public DateTime BaseDate { get; set; }
+
+		public Graphics.Controls.ColorBar ColorBar
+		{
+			get { return m_colorbar; }
+			set { m_colorbar = value; }
+		}
 
 		public virtual Viewer Viewer
 		{

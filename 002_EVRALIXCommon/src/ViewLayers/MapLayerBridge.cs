@@ -287,7 +287,7 @@ namespace EVRALIX.Common.ViewLayers
             return image;
         }
 
-        public static PenStyle ToPenStyle(Pen pen)
+        public static PenStyle ToPenStyle(this Pen pen)
         {
             if (pen is null)
                 return new PenStyle(Color.Black, 1f, LineDash.Solid);
@@ -350,7 +350,7 @@ namespace EVRALIX.Common.ViewLayers
             return text;
         }
 
-        public static TextStyle ToTextStyle(Font font, Color color)
+        public static TextStyle ToTextStyle(this Font font, Color color)
         {
             if (font is null)
                 return new TextStyle(color, 13.3f, TextAlign.Center, 0f, null, TextFontStyle.Regular, default, default(PenStyle?), default, 0f, 0f);
