@@ -40,8 +40,8 @@ namespace EVRALIX.EE
         protected EVRALIX.Common.Geometry.Point3D m_current = new EVRALIX.Common.Geometry.Point3D(0, 0, 0);  // current mouse origin in viewer coordinates
         protected EVRALIX.Common.Geometry.Point3D m_prev = new EVRALIX.Common.Geometry.Point3D(0, 0, 0);     // previous mouse location in viewer coordinates
 
-        protected EVRALIX.Common.Enums.MouseMode m_active_mode = EVRALIX.Common.Enums.MouseMode.Select;          // current active mode
-        protected EVRALIX.Common.Enums.MouseMode m_temp_mode = EVRALIX.Common.Enums.MouseMode.Select;            // temporary mode
+        protected EVRALIX.Common.OpenGL.MouseMode m_active_mode = EVRALIX.Common.OpenGL.MouseMode.Select;          // current active mode
+        protected EVRALIX.Common.OpenGL.MouseMode m_temp_mode = EVRALIX.Common.OpenGL.MouseMode.Select;            // temporary mode
 
         protected EVRALIX.Common.OpenGL.View2D m_viewer = new EVRALIX.Common.OpenGL.View2D();
         protected EVRALIX.Bounds m_bounds = new EVRALIX.Bounds();

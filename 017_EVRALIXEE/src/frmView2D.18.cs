@@ -259,9 +259,9 @@ namespace EVRALIX.EE
 			{
 				if (any)
 				{
-					if (m_active_mode == EVRALIX.Common.Enums.MouseMode.LabelSelect)
-						ChangeMouseModeState(EVRALIX.Common.Enums.MouseMode.LabelSelect);
-					if (m_temp_mode == EVRALIX.Common.Enums.MouseMode.Select && m_selection.Count > 0)
+					if (m_active_mode == EVRALIX.Common.OpenGL.MouseMode.LabelSelect)
+						ChangeMouseModeState(EVRALIX.Common.OpenGL.MouseMode.LabelSelect);
+					if (m_temp_mode == EVRALIX.Common.OpenGL.MouseMode.Select && m_selection.Count > 0)
 						GetCellInfo(true);
 				}
 				else

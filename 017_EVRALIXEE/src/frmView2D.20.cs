@@ -50,7 +50,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater, 
                 {
                     // A point is nudged only in movepoint mode and only when the polyline's
                     // selected point is valid and editable.
-                    if (m_active_mode == EVRALIX.Common.Enums.MouseMode.movepoint && IsValidPoly_SelectedID())
+                    if (m_active_mode == EVRALIX.Common.OpenGL.MouseMode.movepoint && IsValidPoly_SelectedID())
                     {
                         float x = (float)m_viewer.Distance(movevalue, _fromViewer);
                         var point = this.m_poly.Points[this.m_poly.SelectedID];
@@ -89,7 +89,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater, 
                 }
                 else if (e.Control == true)
                 {
-                    if (m_active_mode == EVRALIX.Common.Enums.MouseMode.movepoint && IsValidPoly_SelectedID())
+                    if (m_active_mode == EVRALIX.Common.OpenGL.MouseMode.movepoint && IsValidPoly_SelectedID())
                     {
                         float x = (float)m_viewer.Distance(movevalue, _fromViewer);
                         var point = this.m_poly.Points[this.m_poly.SelectedID];
@@ -132,7 +132,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater, 
                 else if (e.Control == true)
                 {
                     MoveCell(0, 9999);
-                    if (m_active_mode == EVRALIX.Common.Enums.MouseMode.movepoint && IsValidPoly_SelectedID())
+                    if (m_active_mode == EVRALIX.Common.OpenGL.MouseMode.movepoint && IsValidPoly_SelectedID())
                     {
                         float x = (float)m_viewer.Distance(movevalue, _fromViewer);
                         var point = this.m_poly.Points[this.m_poly.SelectedID];
@@ -169,7 +169,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater, 
                 }
                 else if (e.Control == true)
                 {
-                    if (m_active_mode == EVRALIX.Common.Enums.MouseMode.movepoint && IsValidPoly_SelectedID())
+                    if (m_active_mode == EVRALIX.Common.OpenGL.MouseMode.movepoint && IsValidPoly_SelectedID())
                     {
                         float x = (float)m_viewer.Distance(movevalue, _fromViewer);
                         var point = this.m_poly.Points[this.m_poly.SelectedID];
@@ -244,14 +244,14 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater, 
             case System.Windows.Forms.Keys.Escape:
                 // Escape cancels a measurement and returns to pointer mode. During polyline
                 // drawing it ends the edit through EditPolylineAt(null).
-                if (m_active_mode == EVRALIX.Common.Enums.MouseMode.measuredis)
+                if (m_active_mode == EVRALIX.Common.OpenGL.MouseMode.measuredis)
                 {
                     ResetMeasurement();
-                    ChangeMouseModeState(EVRALIX.Common.Enums.MouseMode.pointer);
+                    ChangeMouseModeState(EVRALIX.Common.OpenGL.MouseMode.pointer);
                     btnMeasure.Checked = false;
                     glControl1.Invalidate();
                 }
-                else if (m_startdraw == true && m_active_mode == EVRALIX.Common.Enums.MouseMode.modifypoly)
+                else if (m_startdraw == true && m_active_mode == EVRALIX.Common.OpenGL.MouseMode.modifypoly)
                 {
                     EditPolylineAt(null);
                 }
@@ -285,7 +285,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater, 
             case System.Windows.Forms.Keys.S:
                 if (e.Control == true)
                 {
-                    this.ChangeMouseModeState(EVRALIX.Common.Enums.MouseMode.selectpoly);
+                    this.ChangeMouseModeState(EVRALIX.Common.OpenGL.MouseMode.selectpoly);
                 }
                 break;
             case System.Windows.Forms.Keys.T:
@@ -627,7 +627,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater, 
 
     public void Layer_Remove(object sender, System.EventArgs e)
     {
-        this.m_active_mode = EVRALIX.Common.Enums.MouseMode.pointer;
+        this.m_active_mode = EVRALIX.Common.OpenGL.MouseMode.pointer;
     }
 
     public void Layer_OnToggleVisibility(object sender, System.EventArgs e)

@@ -91,7 +91,7 @@ namespace EVRALIX.EE
 
       m_editing_mode = IsCellEditingMode();
       // Fragment info is requested in every mode except SelctCellFragment.
-      bool bGetFragment = !(m_active_mode == EVRALIX.Common.Enums.MouseMode.SelctCellFragment);
+      bool bGetFragment = !(m_active_mode == EVRALIX.Common.OpenGL.MouseMode.SelctCellFragment);
       // While editing, the edited cells are applied first, then info is fetched without fragments.
       if (m_editing_mode)
       {
@@ -108,13 +108,13 @@ namespace EVRALIX.EE
 
       objSelecteCells.UpdateSelectedCells(m_model, m_selection);
 
-      if (m_active_mode != EVRALIX.Common.Enums.MouseMode.ReferencePoints)
+      if (m_active_mode != EVRALIX.Common.OpenGL.MouseMode.ReferencePoints)
       {
         // In ReferencePoints mode the status text is left untouched.
         if (m_selection.Count > 0)
         {
           // only check these modes because area is only defined for them
-          if (m_active_mode == EVRALIX.Common.Enums.MouseMode.SelectObject || m_active_mode == EVRALIX.Common.Enums.MouseMode.Zoom)
+          if (m_active_mode == EVRALIX.Common.OpenGL.MouseMode.SelectObject || m_active_mode == EVRALIX.Common.OpenGL.MouseMode.Zoom)
           {
             foreach (object obj in m_selection.Objects)
             {
@@ -277,7 +277,7 @@ namespace EVRALIX.EE
           // so an active edit keeps its mouse mode.
           if (layerControl1.SelectedLayer == null || layerControl1.SelectedLayer != layerControl1.EditingLayer)
           {
-            ChangeMouseModeState(EVRALIX.Common.Enums.MouseMode.Zoom);
+            ChangeMouseModeState(EVRALIX.Common.OpenGL.MouseMode.Zoom);
             tsslStatus.Text = "";
           }
         }
@@ -333,7 +333,7 @@ namespace EVRALIX.EE
           if (layer.IsSelectable == false)
             layer.IsSelectable = true;
 
-          ChangeMouseModeState(EVRALIX.Common.Enums.MouseMode.SelectObject);
+          ChangeMouseModeState(EVRALIX.Common.OpenGL.MouseMode.SelectObject);
           // only 2DH mode should be selectable
           ResetToolbars2DH();
         }

@@ -138,7 +138,7 @@ namespace EVRALIX.EE
 
         private bool m_IsInProgress = false;
 
-        public EVRALIX.Common.Enums.MouseMode ActiveMode
+        public EVRALIX.Common.OpenGL.MouseMode ActiveMode
         {
             get { return m_active_mode; }
             set { m_active_mode = value; }

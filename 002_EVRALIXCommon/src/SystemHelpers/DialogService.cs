@@ -4,12 +4,14 @@ using System.Windows.Forms;
 namespace EVRALIX.Common.SystemHelpers
 {
     /// <summary>
-    /// The program's message box: the MessageBox.Show forms the callers use. Without an owner the
-    /// active form owns the box, as in WinFormsDialogService, so it does not open behind the
-    /// program's windows.
+    /// The program's message box: the MessageBox.Show forms the callers use, handed on to Impl. The
+    /// program installs its implementation at start (Program.Main); until then the WinForms one shows
+    /// the box, owned by the active form when no owner is given.
     /// </summary>
     public static class DialogService
     {
+        public static IDialogService Impl { get; set; } = new WinFormsDialogService();
+
         public static DialogResult Show(string text, string caption = "", MessageBoxButtons buttons = MessageBoxButtons.OK, MessageBoxIcon icon = MessageBoxIcon.None)
         {
             return Show(null, text, caption, buttons, icon);
@@ -17,12 +19,8 @@ namespace EVRALIX.Common.SystemHelpers
 
         public static DialogResult Show(IWin32Window owner, string text, string caption = "", MessageBoxButtons buttons = MessageBoxButtons.OK, MessageBoxIcon icon = MessageBoxIcon.None)
         {
-            Form active = Form.ActiveForm;
-            if (active != null && active.InvokeRequired)
-            {
-                return (DialogResult)active.Invoke(new Func<DialogResult>(() => Show(owner, text, caption, buttons, icon)));
-            }
-            return MessageBox.Show(owner ?? active, text, caption, buttons, icon);
+            // MsgButtons, MsgIcon and MsgResult hold the WinForms values, so they convert by cast.
+            return (DialogResult)Impl.Show(text, caption, (MsgButtons)buttons, (MsgIcon)icon, owner);
         }
     }
 }

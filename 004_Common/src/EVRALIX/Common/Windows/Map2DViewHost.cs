@@ -15,7 +15,7 @@ using OpenTK.GLControl;
 using OpenTK.Mathematics;
 using ProjNet.CoordinateSystems.Transformations;
 using Bounds2d = EVRALIX.Visualization.Geometry.Bounds2d;
-using MouseMode = EVRALIX.Common.Enums.MouseMode;
+using MouseMode = EVRALIX.Common.OpenGL.MouseMode;
 
 namespace EVRALIX.Common.Windows
 {
@@ -138,7 +138,7 @@ namespace EVRALIX.Common.Windows
         /// Null is ignored. Before Initialize only the viewer bounds change, because there is no
         /// camera to update yet.
         /// </summary>
-        public void SetViewerBounds(EVRALIX.Common.OpenGL.Bounds bounds)
+        public void SetViewerBounds(EVRALIX.Bounds bounds)
         {
             if (bounds == null)
                 return;
