@@ -461,7 +461,7 @@ namespace GridPlus
 			Point3D pt = this.m_viewer.Bounds.Center;
 			// The UTM zone for the conversion form comes from the centre of the current view.
 			int zone = Cartography.GetZone(pt.X, pt.Y);
-			var frm = new frmCoordConvert(zone);
+			var frm = new frmHorizontal_Coordinate_Converter(zone);
 			EVRALIX.Common.Utilities.SetControlCenter(this, frm);
 			frm.ShowDialog(this);
 		}

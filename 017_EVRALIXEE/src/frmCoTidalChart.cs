@@ -381,9 +381,9 @@ namespace EVRALIX.EE
                 tides[i] = m_tides.DeepClone();
 
                 var Z0 = 0.0;
-                TidalAnalysis.ComputeHarmonics(tides[i], wl, ref Z0);
+                TidalAnalysis.ComputeHarmonics(tides[i], wl, out Z0);
                 var RMSE = 0.0;
-                TidalAnalysis.ComputeError(tides[i], wl, "", Z0, ref RMSE);
+                TidalAnalysis.ComputeError(tides[i], wl, "", Z0, out RMSE);
                 m_data[0][i] = (float)Z0;
                 m_data[1][i] = (float)RMSE;
                 for (int j = 0; j < NH; j++)

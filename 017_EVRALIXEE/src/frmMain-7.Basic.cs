@@ -288,7 +288,7 @@ namespace EVRALIX.EE
             // Prepare build release info
             string sReleaseNote_base = Act_Program.ProdSubVersion + " Release " + m_lic.ReleaseDate.ToString("yyMMdd");
 
-            var frm = new frm_GridGen(sReleaseNote_base);
+            var frm = new frm_GridGeneration(sReleaseNote_base);
             frm.Icon = Icon.ExtractAssociatedIcon(Application.ExecutablePath);
             frm.ShowIcon = true;
             Utilities.SetControlCenter(this, frm);
