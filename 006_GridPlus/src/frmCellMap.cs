@@ -14,7 +14,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.Geometry;
 using ProjNet.CoordinateSystems.Transformations;
-using DrawMode = EVRALIX.Common.OpenGL.DrawMode;
+using DrawMode = EVRALIX.Common.Enums.DrawMode;
 
 namespace GridPlus
 {

@@ -2,7 +2,7 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using EVRALIX.Common.OpenGL;
-using DrawMode = EVRALIX.Common.OpenGL.DrawMode;
+using DrawMode = EVRALIX.Common.Enums.DrawMode;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 

@@ -29,7 +29,7 @@ namespace EVRALIX.Controls
         protected bool m_tranform = true;
         protected int m_nSkipPoints = 1;
         protected Pen m_line = new Pen(Color.Black);
-        protected SymbolObject m_symbol = new SymbolObject(SymbolStyle.Circle2, Color.Yellow);
+        protected SymbolObject m_symbol = new SymbolObject(SymbolStyle.Circle, Color.Yellow);
         protected List<DataPoint> m_points = new List<DataPoint>();
         /// <summary>
         /// Min/max start as NaN so the first valid value checked replaces them.
@@ -928,7 +928,7 @@ namespace EVRALIX.Controls
             m_line = new Pen(tseries.LineStyle.Color, tseries.LineStyle.Width);
             m_line.DashStyle = tseries.LineStyle.DashStyle;
             m_line.Brush = tseries.LineStyle.Brush;
-            m_symbol = new SymbolObject(SymbolStyle.Circle2, Color.Yellow);
+            m_symbol = new SymbolObject(SymbolStyle.Circle, Color.Yellow);
             m_symbol.Style = tseries.Symbol.Style;
             m_symbol.FillColor = tseries.Symbol.FillColor;
             m_symbol.Outline = tseries.Symbol.Outline;

@@ -44,7 +44,7 @@ namespace EVRALIX.EE
             // While a mouse rectangle is being dragged, the previous rectangle is drawn in white
             // over the bitmap and the current one in black, straight onto the screen, so the
             // bitmap itself never holds the selection frame.
-            if (this.DrawMode == Common.OpenGL.DrawMode.MouseRec)
+            if (this.DrawMode == Common.Enums.DrawMode.MouseRec)
             {
                 e.Graphics.DrawRectangle(new Pen(Color.White), Rectangle.Round(this.PrevRec));
                 e.Graphics.DrawRectangle(new Pen(Color.Black), Rectangle.Round(this.LastRec));
