@@ -37,6 +37,33 @@ namespace EVRALIX.Common.ViewLayers
 		[Description("CVL Grid")] Grid_CVL,
 		[Description("Delft3D Grid")] Grid_Delft3D,
 		[Description("3D Object")] Object3D,
+		// Names the other files give layer kinds (the grid editor, the views, the EFDC layers and
+		// their saved layouts); appended so the numbers stored above keep their meaning.
+		ADCPViewer, ActiveZone, ArcGISAsciiGrid, Area, AreaLayer, Attrib3D, Attribute, BEDCORE, BEDCORES,
+		BED_CORE, BNA, Background, BackgroundImage, Bed, Boundary, BoundaryCondition, CADFile, CELLS,
+		CE_Habitat, CVLGrid, Calibration, CalibrationMap, CameraPath, CellMap, Comparison, Composite,
+		CompositeArrow, CompositeBase, CompositeLayer, CompositeMesh2D, CompositeModel, CompositeVector,
+		CompositeVector2D, Contour, CurvGrid, CurvilinearGrid, CurvilinearRGF, CycloneTrack, DEM_ASCII_ESRI,
+		DEM_ASCII_SURFER, DEM_Binary_SURFER6, DEM_Binary_SURFER7, DEM_Binary_TB2, DataGrid, Default,
+		DemByte, DemImage, DemInt, DemLayer, DemShort, DemSparse, DemSynth, DemTIN, E3DSurface, EE_BedCore,
+		EE_Sal, EE_Surface_Oil, EE_TBModel, EFDC, EFDCGrid, EFDCLDB, EFDCLogPropWashMesh, EFDCLogPropWashShipTracks,
+		EFDCP2D, EFDCSPL, EFDC_grid, ESRI_ShapeFile, Ee_Surface, Filled3D, Generic, Geo, GeoFile, GeoImage,
+		GeoTiff, Grid, GridCellCenters, GridCellCorners, GridElements, GridFile, GridLayer, GridPlusOverlay,
+		GridPlusPointFile, Grid_GPC, Grid_VersaPLOT, HAB2D, HDC_DOS_EE, Habitat, Image, KML, KML_OGC,
+		LABELS, LDB, LINES, LP_Scalar, LP_Vector, LTComposite, LTVectorComposite, Label, LabelFile,
+		LdbLayer, LidarLayer, Line, Line3D, LineLayer, MASK, MGDemLayer, MGHighResDemLayer, MGHighResTinLayer,
+		MGTinLayer, Map, MapImage, MapPoints3D, Marker3D, Markers, Mesh2D, NotSpecified, Overlay, Overlay3D,
+		P2dLayer, PHOTOS, Particle, PathwaysCumulativeExposure, PathwaysCurrentSpeed, PathwaysDispersion2D,
+		PathwaysDispersion3D, PathwaysExtremeConditions, PathwaysPathlines, PathwaysWaterDepth, PhotoOverlay,
+		Polygon, Profile, PropWash, PropWashMesh, RADIAL_GRID, REGULAR_GRID, REND_3D_VOLUME, REND_VOLUME,
+		RGFGRID, RGFGrid, Radial, RadialGird, RasterLayer, Regular, RegularGrid, SURFACEVECTOR_LAYER,
+		Salinity, ScatterLayer, SedimentBedCore, ShapeFile, ShapeLDB, ShapeP2D, ShapeXYZ, ShapefileLayer,
+		Ship, ShipTrack, Simple, Solar, Spline, SplineLayer, StaticOverlayImage, Station, SurferASCIIGrid,
+		SurferGrid6, SurferGrid7, TILE, TecplotBLN, Temperature, Text3D, TextLabels, TidalPower, Tile,
+		TileLayer, TimeSeriesLayer, TinLayer, TopActive, TrackLayer, Transect, Transect_layer, Tvc_Plane,
+		Unknown, VECTOR3D, Vector, Vector2D, VectorOverlay, Vector_Field_2D, Vector_Polygon, Vector_Polygon_Z,
+		Vector_Polyline, Vector_Polyline_Z, Velocity, VerticalMapper, View3DMesh, Volume, WaterDepth,
+		WaterLevel, WaveDirection, Wind, WindMap, WindPowerHi, WindPowerLo, XYZLayer, ee_surface, ee_vector_2d,
 	}
 
 	/// <summary>
