@@ -400,7 +400,7 @@ namespace GridPlus
             return m_nodes[i, j] != null && m_nodes[i, j].Code > 0 && NodeActive(i, j) && NodeActive(i + 1, j) && NodeActive(i + 1, j + 1) && NodeActive(i, j + 1);
         }
 
-        public void ActiveCell(int i, int j, bool flag)
+        public void ActiveCell(int i, int j, bool flag = true)
         {
             if (i < 0 || i >= m_NX - 1 || j < 0 || j >= m_NY - 1) return;
             GridNode node = m_nodes[i, j];

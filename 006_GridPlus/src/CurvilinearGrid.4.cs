@@ -586,7 +586,7 @@ namespace GridPlus
                             // A cell hit returns a SelectedObject keyed by its lower-left node,
                             // while a node hit returns the GridNode itself. Callers must handle
                             // both types, or null.
-                            SelectedObject obj = new SelectedObject(ObjectType.Cell, this, quad[0]);
+                            SelectedObject obj = new SelectedObject(ObjectType.Cell, this, quad[0], 0);
                             return obj;
                         }
                     }
@@ -988,7 +988,7 @@ namespace GridPlus
             }
 
             // store the scatter layer information if count is not null
-            if (layer.Count > 0)
+            if (layer.Objects.Count > 0)
             {
                 // The layer is added only when at least one node had valid X, Y and Z. Otherwise
                 // nothing is added and no message is shown.

@@ -486,7 +486,7 @@ namespace GridPlus
                     // fifth coordinate.
                     coords[4] = new CoordinateZ(X[0], Y[0], Z[0]);
                     var gRing = new LinearRing(coords);
-                    var polygon = new Polygon(gRing);
+                    var polygon = new NetTopologySuite.Geometries.Polygon(gRing);
 
                     // 创建属性表并添加属性
                     var attributes = new AttributesTable();

@@ -125,7 +125,7 @@ namespace GridPlus
                     GridNode node = m_grd.Node(i, j);
                     if (node != null && node.Flag != 0)
                     {
-                        m_trans[ix, jx].Transform(node.X, node.Y, ref x, ref y);
+                        m_trans[ix, jx].Transform(node.X, node.Y, out x, out y);
                         node.X = x;
                         node.Y = y;
                     }
@@ -153,7 +153,7 @@ namespace GridPlus
                         vals[i1, j1] = new double[] { node.X, node.Y };
                         if (i > m_i1 && i < m_i2 && j > m_j1 && j < m_j2)
                         {
-                            m_trans[ix, jy].Transform(node.X, node.Y, ref x, ref y);
+                            m_trans[ix, jy].Transform(node.X, node.Y, out x, out y);
                             vals[i1, j1][0] = x;
                             vals[i1, j1][1] = y;
                         }

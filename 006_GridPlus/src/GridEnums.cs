@@ -41,6 +41,26 @@ namespace GridPlus
     }
 
     /// <summary>
+    /// Cell codes kept in GridNode.Code, as in EFDC's cell.inp: 0 no cell, 5 a Cartesian water
+    /// cell; codes from 1 to 8 are active cells, 9 and above are not.
+    /// </summary>
+    public static class BCType
+    {
+        public const byte NONE = 0;
+        public const byte CartesianInterior = 5;
+    }
+
+    /// <summary>
+    /// Bounds of the cell codes a generated grid gives its nodes (GridNode.Code).
+    /// </summary>
+    public static class HasProperties
+    {
+        public const byte Empty = 0;
+        public const byte Property2D = 5;
+        public const byte Property9 = 9;
+    }
+
+    /// <summary>
     /// What dragging a grid's ControlPoint does: move the grid (Focal), turn it or resize it.
     /// </summary>
     public enum ControlType

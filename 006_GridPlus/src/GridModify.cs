@@ -763,7 +763,7 @@ namespace GridPlus
                     }
                 }
 
-                EVRALIX.Splines.NUMS(data.XC, MMAX, NMAX, ref MC, ref NC);
+                EVRALIX.Splines.NUMS(data.XC, MMAX, NMAX, out MC, out NC);
             }
 
             data.SetGrid(ref g, MC, NC);
@@ -848,8 +848,8 @@ namespace GridPlus
                 // XPL/YPL.
                 if (JAINVIEW == 2)
                 {
-                    EVRALIX.Cartography.PINPOK(xx1, yy1, NPL, XPL, YPL, ref INPOL, jins, double.NaN);
-                    EVRALIX.Cartography.PINPOK(xx2, yy2, NPL, XPL, YPL, ref IOUT, jins, double.NaN);
+                    EVRALIX.Cartography.PINPOK(xx1, yy1, NPL, XPL, YPL, out INPOL, jins, double.NaN);
+                    EVRALIX.Cartography.PINPOK(xx2, yy2, NPL, XPL, YPL, out IOUT, jins, double.NaN);
 
                     if (INPOL == 1 && IOUT == 1)
                     {
@@ -863,7 +863,7 @@ namespace GridPlus
 
                 if (istrue)
                 {
-                    EVRALIX.Cartography.dLINEDIS3(XX, YY, xx1, yy1, xx2, yy2, ref IFINE, ref DIST, ref XV1, ref YV1, ref THETA, isGeo, isGeo3D);
+                    EVRALIX.Cartography.dLINEDIS3(XX, YY, xx1, yy1, xx2, yy2, out IFINE, out DIST, out XV1, out YV1, out THETA, isGeo, isGeo3D);
 
                     // length of the intercept in relative scale
                     double RL = THETA;
@@ -1016,13 +1016,13 @@ namespace GridPlus
                             continue;
                         }
 
-                        EVRALIX.Cartography.PINPOK(XL, YL, 4, XP, YP, ref INSIDE, jins, double.NaN);
+                        EVRALIX.Cartography.PINPOK(XL, YL, 4, XP, YP, out INSIDE, jins, double.NaN);
                         if (INSIDE != 1)
                         {
                             continue;
                         }
 
-                        EVRALIX.Cartography.BILIN5(XP, YP, XL, YL, ref WF, ref IND);
+                        EVRALIX.Cartography.BILIN5(XP, YP, XL, YL, out WF, out IND);
                         IMBSI = i;
                         JMBSI = j;
                         MV = i;
@@ -1044,7 +1044,7 @@ namespace GridPlus
                             YT[1] = YP[M];
                             XT[2] = XG9;
                             YT[2] = YG9;
-                            EVRALIX.Cartography.PINPOK(XL, YL, 3, XT, YT, ref ILSTM, jins, double.NaN);
+                            EVRALIX.Cartography.PINPOK(XL, YL, 3, XT, YT, out ILSTM, jins, double.NaN);
 
                             if (ILSTM == 1)
                             {

@@ -109,7 +109,7 @@ namespace GridPlus
             this.Y = y;
         }
 
-        public void SetGridNode(GridNode node, bool activeCell, ICoordinateTransformation trans)
+        public void SetGridNode(GridNode node, bool activeCell, ICoordinateTransformation trans = null)
         {
             // Source nodes with Flag 0 are ignored, so the target keeps its current values.
             if (node == null || node.Flag <= 0)

@@ -81,7 +81,7 @@ namespace GridPlus
 
             // NUMS recomputes MC and NC from the NaN-padded XC array before the grid is rebuilt at
             // the new size.
-            EVRALIX.Splines.NUMS(gData.XC, PMAX, QMAX, ref MC, ref NC);
+            EVRALIX.Splines.NUMS(gData.XC, PMAX, QMAX, out MC, out NC);
             gData.SetGrid(ref g, MC, NC);
             return 0;
         }

@@ -13,7 +13,7 @@ namespace GridPlus
             IBsonWriter writer = context.Writer;
             // A null grid is written as BSON null, which mirrors the null branch in Deserialize.
             if (grid is null) { writer.WriteNull(); return; }
-            grid.Write(writer);
+            grid.WriteData(writer);
         }
 
         public override CurvilinearGrid? Deserialize(BsonDeserializationContext context, BsonDeserializationArgs args)
@@ -24,7 +24,7 @@ namespace GridPlus
             if (t == BsonType.Document)
             {
                 grid = new CurvilinearGrid();
-                grid.Read(reader);
+                grid.ReadData(reader);
             }
             else if (t == BsonType.Null) reader.ReadNull();
             return grid;

@@ -54,7 +54,7 @@ namespace GridPlus
         {
             _coordSys = gridCoordSys;
             _viewCoordSys = viewCoordSys;
-            Controls[0].Assign(x0, y0);
+            Controls[0].SetPosition(x0, y0);
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace GridPlus
         }
         public override void Draw(Viewer viewer)
         {
-            if (!Visible) return;
+            if (!IsVisible) return;
             base.Draw(viewer);
 
             GL.Color3(Color.Red);

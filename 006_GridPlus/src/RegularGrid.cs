@@ -98,7 +98,7 @@ namespace GridPlus
 
         public override void Draw(Viewer viewer)
         {
-            if (!Visible) return;
+            if (!IsVisible) return;
             base.Draw(viewer);
 
             GL.Color3(Color.Red);

@@ -71,8 +71,8 @@ public readonly record struct SelectionPalette (CasedPen StripI, CasedPen StripJ
         // Strips always use a different dash from the grid: solid grids get rounded strips, and
         // all other grids get solid strips. The drag preview then takes a dash that differs from
         // the strips.
-        var altDash = gridDash == LineDash.Solid ? LineDash.Rounded : LineDash.Solid;
-        var invDash = altDash == LineDash.Rounded ? LineDash.Dashed : LineDash.Rounded;
+        var altDash = gridDash == LineDash.Solid ? LineDash.Dot : LineDash.Solid;
+        var invDash = altDash == LineDash.Dot ? LineDash.Dash : LineDash.Dot;
 
         // The drag preview reuses the block edge colour, but it is drawn thinner and has no
         // casing.

@@ -136,7 +136,7 @@ namespace GridPlus
             Array.Clear(SP, 0, SP.Length);
             Array.Clear(SPLEVEL, 0, SPLEVEL.Length);
             int BIGSP = 0, NSPLN = 0, NSPCN = 0;
-            int code = EVRALIX.Splines.SECTR(xsp, ysp, zsp, NRZ, NX, DIM, ref BIGSP, ref NSPLN, ref NSPCN, ref SPLEVEL, ref SP, ref X2, ref Y2,
+            int code = EVRALIX.Splines.SECTR(xsp, ysp, zsp, NRZ, NX, DIM, out BIGSP, out NSPLN, out NSPCN, ref SPLEVEL, out SP, ref X2, ref Y2,
                 ref X3, ref Y3, g.ISWGS84, g.isGeo3D);
             int XSPMAX, YSPMAX;
             if (code != 0)
@@ -164,7 +164,7 @@ namespace GridPlus
                     EVRALIX.Splines.GETIJ(xsp, ref XS, L, L, 0, NSPCN - 1);
                     EVRALIX.Splines.GETIJ(ysp, ref YS, L, L, 0, NSPCN - 1);
 
-                    EVRALIX.Splines.NUMPold(xsp, NX, L, ref NXS);
+                    EVRALIX.Splines.NUMPold(xsp, NX, L, out NXS);
 
                     PAKTIJ(zsp, ref T, L, L, 0, NSPLN - 1, out var NUM);
                     int NDIV, I2;
@@ -743,13 +743,13 @@ namespace GridPlus
                     // comp_curv at the step midpoint. MAKESPL passes H = 0, so plain chord length
                     // is used there.
                     if (CURVEFLAG)
-                        EVRALIX.Cartography.comp_curv(N, X, Y, X2, Y2, 0.5 * (T1 + T2), ref TL, ref THET, ref PSIJ1, ref PSJ1, ref PSJ2, isGeo, isGeo3D);
+                        EVRALIX.Cartography.comp_curv(N, X, Y, X2, Y2, 0.5 * (T1 + T2), out TL, out THET, out PSIJ1, out PSJ1, out PSJ2, isGeo, isGeo3D);
                 }
                 else
                 {
                     SPLINTXY(X, Y, X2, Y2, N, TS, out XX, out YY);
                     if (CURVEFLAG)
-                        EVRALIX.Cartography.comp_curv(N, X, Y, X2, Y2, 0.5 * (T1 + TS), ref TL, ref THET, ref PSIJ1, ref PSJ1, ref PSJ2, isGeo, isGeo3D);
+                        EVRALIX.Cartography.comp_curv(N, X, Y, X2, Y2, 0.5 * (T1 + TS), out TL, out THET, out PSIJ1, out PSJ1, out PSJ2, isGeo, isGeo3D);
                 }
 
                 if (!CURVEFLAG)

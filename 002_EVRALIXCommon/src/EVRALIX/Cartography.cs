@@ -594,7 +594,7 @@ namespace EVRALIX
             x2 = x2 + (int)((xref - x2) / 360) * 360;
         }
         // distance between two data points, assuming flat or appr. spherical earth.
-        public static double dbdistance(double x1, double y1, double x2, double y2, int isGeo, int jasfer3D, double DMISS)
+        public static double dbdistance(double x1, double y1, double x2, double y2, int isGeo, int jasfer3D, double DMISS = double.NaN)
         {
             // Any NaN coordinate gives a distance of 0, not NaN.
             if (Double.IsNaN(x1) || Double.IsNaN(x2) || Double.IsNaN(y1) || Double.IsNaN(y2)) return 0;

@@ -68,7 +68,7 @@ namespace EVRALIX.Common.FileFormats
             return style;
         }
 
-        public static XmlElement CreatePolyStyle(XmlDocument doc, XmlNode parent, System.Drawing.Color color, bool isFill, bool isOutline)
+        public static XmlElement CreatePolyStyle(XmlDocument doc, XmlNode parent, System.Drawing.Color color, bool isFill, bool isOutline = true)
         {
             XmlElement style = doc.CreateElement("PolyStyle");
 

@@ -215,5 +215,50 @@ namespace EVRALIX.Common.Geometry
             const double metersPerDegree = 6378137.0 * Math.PI / 180.0;
             return (lon * metersPerDegree * Math.Cos(refLatitude * Math.PI / 180.0), lat * metersPerDegree);
         }
+
+        /// <summary>
+        /// Projects (x, y) on the line through (x1, y1)-(x2, y2): (xp, yp) is the foot, fraction
+        /// its place from the first point (0) to the second (1), dist the distance to it (by
+        /// Cartography.dbdistance when isGeo is not 0). True when the foot lies on the segment.
+        /// </summary>
+        public static bool ProjectPointOnLine(double x, double y, double x1, double y1, double x2, double y2,
+            ref double xp, ref double yp, ref double dist, ref double fraction, int isGeo)
+        {
+            double dx = x2 - x1, dy = y2 - y1;
+            double len2 = dx * dx + dy * dy;
+            fraction = len2 > 0 ? ((x - x1) * dx + (y - y1) * dy) / len2 : 0.0;
+            xp = x1 + fraction * dx;
+            yp = y1 + fraction * dy;
+            dist = isGeo != 0 ? EVRALIX.Cartography.dbdistance(x, y, xp, yp, isGeo, 0)
+                              : Math.Sqrt((x - xp) * (x - xp) + (y - yp) * (y - yp));
+            return fraction >= 0.0 && fraction <= 1.0;
+        }
+
+        /// <summary>
+        /// The smallest rectangle turned by angle degrees that holds every point of the polylines
+        /// (or points) given, as its four corners in turn: lower left, lower right, upper right,
+        /// upper left in the turned frame. Null when there is no point.
+        /// </summary>
+        public static Point3D[] ComputeRotatedBound(IEnumerable<object> objects, double angle)
+        {
+            if (objects == null) return null;
+            double a = angle * Math.PI / 180.0, c = Math.Cos(a), s = Math.Sin(a);
+            double umin = double.MaxValue, vmin = double.MaxValue, umax = double.MinValue, vmax = double.MinValue;
+            void Take(Point3D p)
+            {
+                if (p == null || double.IsNaN(p.X) || double.IsNaN(p.Y)) return;
+                double u = p.X * c + p.Y * s, v = -p.X * s + p.Y * c;
+                umin = Math.Min(umin, u); umax = Math.Max(umax, u);
+                vmin = Math.Min(vmin, v); vmax = Math.Max(vmax, v);
+            }
+            foreach (object o in objects)
+            {
+                if (o is Polyline3D pl && pl.Points != null) foreach (Point3D p in pl.Points) Take(p);
+                else if (o is Point3D pt) Take(pt);
+            }
+            if (umin > umax) return null;
+            Point3D Back(double u, double v) => new Point3D(u * c - v * s, u * s + v * c, 0.0);
+            return new[] { Back(umin, vmin), Back(umax, vmin), Back(umax, vmax), Back(umin, vmax) };
+        }
     }
 }

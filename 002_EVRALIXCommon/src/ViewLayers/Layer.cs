@@ -58,6 +58,8 @@ namespace EVRALIX.Common.ViewLayers
 		protected bool _invalid = false;
 		protected Pen m_line = new Pen(Color.Black);
 		protected ColorRamp m_colorramp;
+		protected EVRALIX.Common.Graphics.Controls.ColorBar m_colorbar;
+		protected int _utmZone;
 		protected ShadingStyle m_shading = ShadingStyle.Color;
 		protected Viewer m_viewer;
 		protected LayerManager m_manager;
@@ -242,7 +244,7 @@ namespace EVRALIX.Common.ViewLayers
 		}
 
 		/// <summary>UTM zone of the layer's data (negative south); 0 when it has none.</summary>
-		public int UtmZone { get; set; }
+		public int UtmZone { get { return _utmZone; } set { _utmZone = value; } }
 
 		public ColorRamp ColorRamp
 		{
