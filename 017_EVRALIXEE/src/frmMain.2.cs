@@ -8,6 +8,7 @@ using EVRALIX.Controls;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.WaterQuality;
+using EFDCModule = EVRALIX.EFDC.Constants.Enums.EFDCModule;
 using EVRALIXChart;
 using System;
 using System.Drawing;
@@ -73,21 +74,21 @@ namespace EVRALIX.EE
                     }
                     if (m.IsTemperatureOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.Heat);
+                        Key = EnumHelper.GetDescription(EFDCModule.Temperature);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.TracerModule.Enabled)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.MultiTracers);
+                        Key = EnumHelper.GetDescription(EFDCModule.Dye);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.IsSedimentOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.Sediments);
+                        Key = EnumHelper.GetDescription(EFDCModule.SedimentTransportEFDC);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
@@ -95,7 +96,7 @@ namespace EVRALIX.EE
                     // If the SedZLJ model is enabled add the SEDZLJ menu item
                     if (m.SedimentModule != null && m.SedimentModule.IsSedZLJ)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.SedZLJ);
+                        Key = EnumHelper.GetDescription(EFDCModule.SedimentTransportSEDZLJ);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
@@ -103,7 +104,7 @@ namespace EVRALIX.EE
                     
                     if (m.ChemFate.Enabled)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.ChemicalFate);
+                        Key = EnumHelper.GetDescription(EFDCModule.ChemicalFateAndTransport);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
@@ -117,42 +118,42 @@ namespace EVRALIX.EE
                     }
                     if (m.IsWaveOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.Wave);
+                        Key = EnumHelper.GetDescription(EFDCModule.Waves);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.IsLPTOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.LPT);
+                        Key = EnumHelper.GetDescription(EFDCModule.LagrangianParticleTracking);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.IsPropWashOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.PropWash);
+                        Key = EnumHelper.GetDescription(EFDCModule.PropellerWash);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.IsMHKOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.MHK);
+                        Key = EnumHelper.GetDescription(EFDCModule.MarineHydrokineticDevices);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.SFLModule.FarmEnabled)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.AquaFarm);
+                        Key = EnumHelper.GetDescription(EFDCModule.ShellfishFarm);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.IsZooplanktonOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.ZooPlankton);
+                        Key = EnumHelper.GetDescription(EFDCModule.Zooplankton);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);

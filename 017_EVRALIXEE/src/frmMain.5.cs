@@ -316,7 +316,7 @@ namespace EVRALIX.EE
             //************************************************************************
             //***** Read model
             //************************************************************************
-            model.LoadASCII(strFolder);            
+            model.LoadASCII(strFolder, null, null, true);            
 
             // Check if model still exists in current directory (i.e. it wasn't moved in the background during read).
 
