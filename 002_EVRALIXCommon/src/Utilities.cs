@@ -50,6 +50,16 @@ namespace EVRALIX.Common
                                                       area.Top + (area.Height - child.Height) / 2);
         }
 
+        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SetProcessDPIAware")]
+        private static extern bool NativeSetProcessDPIAware();
+
+        /// <summary>Marks the process DPI-aware (user32), so Windows does not scale its windows; false where user32 lacks it (Mono on Linux).</summary>
+        public static bool SetProcessDPIAware()
+        {
+            try { return NativeSetProcessDPIAware(); }
+            catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException) { return false; }
+        }
+
         /// <summary>Reports progress to a background worker; false when cancellation was asked for.</summary>
         public static bool ReportProgress(string msg, int percent, BackgroundWorker bgw, DoWorkEventArgs e)
         {

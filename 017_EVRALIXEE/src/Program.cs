@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.Utilities;
+using static EVRALIX.Common.Utilities;
 using WinFormsDataViewFactory = Common.Windows.DataView.WinFormsDataViewFactory;
 using EVRALIX.EFDC;
 using Sentry;

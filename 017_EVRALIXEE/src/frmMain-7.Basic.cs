@@ -2,7 +2,7 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants;
 using PelriRio;
 using System;
 using System.Collections.Generic;
@@ -12,7 +12,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Sentry;
-using static EVRALIX.EFDC.EFDC_File;
 
 namespace EVRALIX.EE
 {

@@ -115,7 +115,7 @@ namespace EVRALIX.EE
             }
         }
 
-        public void ChangeUnitSystem(UnitConversion.UnitSystem unit_system)
+        public void ChangeUnitSystem(EVRALIX.Common.UnitConversion.UnitSystem unit_system)
         {
             // Setting the same unit system again does nothing, so the views are not converted
             // twice.

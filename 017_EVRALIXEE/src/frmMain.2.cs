@@ -1,15 +1,13 @@
 #region Usings
 using EVRALIX.Common;
-using EVRALIX.Common.Settings;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.TimeSeries;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Controls;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.WaterQuality;
+using static EVRALIX.EFDC.WaterQuality;
 using EFDCModule = EVRALIX.EFDC.Constants.Enums.EFDCModule;
-using EVRALIXChart;
 using System;
 using System.Drawing;
 using System.IO;

@@ -1,7 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Mapping;
-using EVRALIX.Common.Settings;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.Components;
 using EVRALIX.EFDC;

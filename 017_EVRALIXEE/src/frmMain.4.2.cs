@@ -4,16 +4,13 @@ using EVRALIX.Common.Mapping;
 using EVRALIX.Common.Properties;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.TimeSeries;
 using EVRALIX.Controls;
-using EVRALIX.Controls.TimeControl;
-using EVRALIX.Controls.Utilities;
+using static EVRALIX.Controls.TimeControl;
 using OpenTK.WinForms;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Triggers = EVRALIX.Controls.Wizard.Triggers;
 
 
 namespace EVRALIX.EE

@@ -13,7 +13,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EE;
 using EVRALIX.EEChart;
 using EVRALIX.EFDC;
-using EVRALIXChart;
 using PelriRio;
 using HtmlAgilityPack;
 using Newtonsoft.Json;

@@ -11,12 +11,11 @@ namespace EVRALIX.EE
     using System.Net.Http;
     using EVRALIX.Common;
     using EVRALIX.EFDC;
-    using EVRALIX.TS_General;
+    using static EVRALIX.TS_General;
     using EVRALIX.Common.OpenGL;
     using EVRALIX.EFDC.BoundaryConditions;
-    using EVRALIX.EFDC.WaterQuality;
+    using static EVRALIX.EFDC.WaterQuality;
     using PelriRio;
-    using Utilities;
     using System.Management;
     using PostHog;
     using Sentry;

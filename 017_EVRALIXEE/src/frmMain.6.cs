@@ -13,7 +13,6 @@ using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
 using Sentry;
 using static EVRALIX.Common.CommonLib;
-using static EVRALIX.Common.Numerics.Statistics;
 using static EVRALIX.Common.Parse;
 using static PelriRio.LicenseLockController;
 using static System.Windows.Forms.ToolStripItemDisplayStyle;

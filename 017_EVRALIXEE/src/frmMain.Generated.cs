@@ -6,7 +6,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
-using EVRALIX.Common.Telemetry;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Controls;
 using EVRALIX.Data;
