@@ -2,50 +2,44 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
+using EVRALIX.Common.Geometry;
+
 namespace EVRALIX.Common.SystemHelpers
 {
     /// <summary>
-    /// The settings helpers for fonts, pens, colours and control placement, named as their
-    /// callers (charts, controls, contour settings) call them; each hands on to
-    /// <see cref="IniFile"/>, which holds the reading and writing.
+    /// The IniFile helpers in the forms the callers use: as extensions of the layout writer
+    /// (fo.WriteColor("Color={0}", c)), of the section name (section.UpdatePen(...)), and as
+    /// static calls taking the IniFile first. Each hands on to the IniFile method of that name.
     /// </summary>
     public static class IniFileExtensions
     {
-        public static Color ReadColor(IniFile fi, string section, string key, string color = "ff000000")
-            => fi.ReadColor(section, key, color);
+        public static void WriteColor(this StreamWriter fo, string Key, Color color) => IniFile.WriteColor(fo, Key, color);
 
-        public static void WriteColor(this StreamWriter fo, string key, Color color)
-            => IniFile.WriteColor(fo, key, color);
+        public static void WritePen(this StreamWriter fo, string Prefix, Pen pen) => IniFile.WritePen(fo, Prefix, pen);
 
-        public static void UpdateColor(string section, string key, Color color)
-            => IniFile.UpdateColor(section, key, color);
+        public static void WriteFont(this StreamWriter fo, string Prefix, Font fnt) => IniFile.WriteFont(fo, Prefix, fnt);
 
-        public static Font ReadFont(IniFile fi, string section, string prefix)
-            => fi.ReadFont(section, prefix);
+        public static void WriteSymbol(this StreamWriter fo, string Prefix, SymbolObject sym) => IniFile.WriteSymbol(fo, Prefix, sym);
 
-        public static void WriteFont(IniFile fi, string section, string prefix, Font font)
-            => fi.WriteFont(section, prefix, font);
+        public static void UpdateColor(this string Section, string Key, Color color) => IniFile.UpdateColor(Section, Key, color);
 
-        public static void WriteFont(this StreamWriter fo, string prefix, Font font)
-            => IniFile.WriteFont(fo, prefix, font);
+        public static void UpdatePen(this string Section, string Prefix, Pen pen) => IniFile.UpdatePen(Section, Prefix, pen);
 
-        public static void UpdateFont(string section, string prefix, Font font)
-            => IniFile.UpdateFont(section, prefix, font);
+        public static void UpdateFont(this string Section, string Prefix, Font fnt) => IniFile.UpdateFont(Section, Prefix, fnt);
 
-        /// <summary>A pen passed in supplies the defaults and is changed in place.</summary>
-        public static Pen ReadPen(IniFile fi, string section, string prefix, Pen pen = null)
-            => fi.ReadPen(section, prefix, pen);
+        public static void UpdateSymbol(this string Section, string Prefix, SymbolObject sym) => IniFile.UpdateSymbol(Section, Prefix, sym);
 
-        public static void WritePen(IniFile fi, string section, string prefix, Pen pen)
-            => fi.WritePen(section, prefix, pen);
+        public static Color ReadColor(IniFile fi, string Section, string Key, string color = "ff000000") => fi.ReadColor(Section, Key, color);
 
-        public static void WritePen(this StreamWriter fo, string prefix, Pen pen)
-            => IniFile.WritePen(fo, prefix, pen);
+        public static Pen ReadPen(IniFile fi, string Section, string Prefix, Pen pen = null) => fi.ReadPen(Section, Prefix, pen);
 
-        public static void UpdatePen(string section, string prefix, Pen pen)
-            => IniFile.UpdatePen(section, prefix, pen);
+        public static Font ReadFont(IniFile fi, string Section, string Prefix) => fi.ReadFont(Section, Prefix);
 
-        public static void ReadControl(IniFile fi, Control ctl, string section, string key, bool isLocation = true, bool isShow = true)
-            => fi.ReadControl(ctl, section, key, isLocation, isShow);
+        public static void WritePen(IniFile fi, string Section, string Prefix, Pen pen) => fi.WritePen(Section, Prefix, pen);
+
+        public static void WriteFont(IniFile fi, string Section, string Prefix, Font fnt) => fi.WriteFont(Section, Prefix, fnt);
+
+        public static void ReadControl(IniFile fi, Control ctl, string Section, string Key, bool isLocation = true, bool isShow = true)
+            => fi.ReadControl(ctl, Section, Key, isLocation, isShow);
     }
 }

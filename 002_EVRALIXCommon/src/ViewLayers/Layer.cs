@@ -58,6 +58,8 @@ namespace EVRALIX.Common.ViewLayers
 		protected bool _invalid = false;
 		protected Pen m_line = new Pen(Color.Black);
 		protected ColorRamp m_colorramp;
+		protected EVRALIX.Common.Graphics.Controls.ColorBar m_colorbar;
+		protected int _utmZone;
 		protected ShadingStyle m_shading = ShadingStyle.Color;
 		protected Viewer m_viewer;
 		protected LayerManager m_manager;
@@ -92,8 +94,6 @@ namespace EVRALIX.Common.ViewLayers
 		/// </summary>
 		protected ICoordinateTransformation _toViewer;
 		protected ICoordinateTransformation _fromViewer;
-		/// <summary>The colour bar the layer shows on its view; null when it has none.</summary>
-		protected Graphics.Controls.ColorBar m_colorbar;
 		#endregion
 
 		#region Events
@@ -253,7 +253,7 @@ namespace EVRALIX.Common.ViewLayers
 		}
 
 		/// <summary>UTM zone of the layer's data (negative south); 0 when it has none.</summary>
-		public int UtmZone { get; set; }
+		public int UtmZone { get { return _utmZone; } set { _utmZone = value; } }
 
 		public ColorRamp ColorRamp
 		{
