@@ -667,7 +667,7 @@ namespace EVRALIX.EFDC
             linePen = MapLayerBridge.ToPenStyle(pen);
             symbolPen = linePen;
             // Symbols are always drawn solid; only the line geometry keeps the group's dash.
-            symbolPen.Dash = LineDash.Solid;
+            symbolPen = symbolPen with { Dash = LineDash.Solid };
             // The per-group symbol toggle gates each point marker; line geometry and labels are
             // untouched. A fully transparent pen also hides the symbols.
             symbolsVisible = display.ShowSymbol && pen.Color != Color.Transparent;

@@ -57,7 +57,7 @@ namespace EVRALIX.EFDC {
         /// Symbols take the line pen's colour and width but no dash, so their outlines draw as
         /// closed shapes even when the group's lines are dashed.
         /// </summary>
-        private static PenStyle Solid(PenStyle pen) { var s = pen; s.Dash = LineDash.None; return s; }
+        private static PenStyle Solid(PenStyle pen) { var s = pen with { Dash = LineDash.Solid }; return s; }
         
         /// <summary>Geometry + grid-vs-geographic context shared by every group renderer.</summary>
         private readonly record struct Frame(Grid Grid, bool IsBottom, float Offset, bool Geographic);

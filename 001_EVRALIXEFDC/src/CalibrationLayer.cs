@@ -24,6 +24,8 @@ namespace EVRALIX.EFDC
         /// changing it forces a rebake on the next sync.
         /// </summary>
         public double GrouppingTolerance = 0.000001;
+        /// <summary>The station marker symbol (fill colour and size) drawn when IsMarkerVisible.</summary>
+        protected SymbolObject m_marker = new SymbolObject();
         public List<StationGroup> Groups = new List<StationGroup>();
         private List<Station> m_groupedList;
 

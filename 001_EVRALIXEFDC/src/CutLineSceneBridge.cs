@@ -398,7 +398,7 @@ public sealed class CutLineSceneBridge
 
 		// An inactive cut gates nothing, so it is drawn dashed.
 		if (cut.Active != true)
-			pen.Dash = LineDash.Dash;
+			pen = pen with { Dash = LineDash.Dash };
 
 		return pen;
 	}

@@ -2044,8 +2044,8 @@ namespace EVRALIX.EFDC
                     var lines = GridNodes.GetGridLines(m_model.Grid);
                     foreach (var line in lines)
                     {
-                        Polyline3D.ExportMif(fob, line.line, string.Format(@"L{0},{1}", line.i, line.j));
-                        foa.WriteLine(@"{0},{1}", line.i, line.j);
+                        Polyline3D.ExportMif(fob, line.line, string.Format(@"L{0},{1}", line.I, line.J));
+                        foa.WriteLine(@"{0},{1}", line.I, line.J);
                     }
                 }
             }

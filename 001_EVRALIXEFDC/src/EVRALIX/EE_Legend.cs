@@ -223,8 +223,8 @@ namespace EVRALIX
 
             // Each note carries the number of rows added so far, which ties it to the rows of its
             // own layer. The exaggeration note passes 0.
-            content.Rows = rows;
-            content.Annotations = annotations;
+            content = content with { Rows = rows };
+            content = content with { Annotations = annotations };
             return content;
         }
 

@@ -54,6 +54,21 @@ namespace EVRALIX
         public bool ShowUnit { get; set; } = true;
         /// <summary>Whether the layer draws its station markers (and shows them in its legend).</summary>
         public bool IsMarkerVisible { get; set; }
+        /// <summary>The units text the layer carries over when copied from another layer.</summary>
+        public string UnitsLabel { get; set; } = "";
+        /// <summary>Whether the cell outlines are drawn over the layer.</summary>
+        public bool ShowGrid { get; set; }
+        /// <summary>How back faces are drawn in 3-D: filled (SetSolidFill) or as lines.</summary>
+        public PolygonMode BackMode { get; set; } = PolygonMode.Fill;
+        /// <summary>Whether the 3-D surface is drawn as a wire frame.</summary>
+        public bool WireFrame { get; set; }
+        /// <summary>The lighting material of the 3-D surface; null uses the default lighting.</summary>
+        public Material Material { get { return m_material; } set { m_material = value; } }
+        protected Material m_material;
+        /// <summary>Whether the 3-D mesh carries vertex normals (and so is lit).</summary>
+        protected bool m_usenormals;
+        /// <summary>The unit system the layer's values were last converted to.</summary>
+        protected Common.UnitConversion.UnitSystem m_unit;
 
         public EVRALIX.EFDC.FieldData.FieldRequest Request
         {
@@ -154,15 +169,15 @@ namespace EVRALIX
         {
             get
             {
-                var field = m_request.Vertical;
+                var @field = m_request.Vertical;
                 // m_hasLevel can hide a level while Vertical is still set: assigning Level = null
                 // keeps the vertical mode but makes this getter return null.
-                if (field == null || !m_hasLevel) return null;
+                if (@field == null || !m_hasLevel) return null;
                 // Weights take precedence over Level. They are returned as the same float[] when
                 // already an array, otherwise copied into a new one.
-                return field.LayerWeights != null
-                    ? (object)field.LayerWeights as float[] ?? field.LayerWeights.ToArray()
-                    : field.Level;
+                return @field.LayerWeights != null
+                    ? (object)@field.LayerWeights as float[] ?? @field.LayerWeights.ToArray()
+                    : @field.Level;
             }
 
             set
@@ -663,7 +678,7 @@ namespace EVRALIX
             else if (this is EE_Volume)
             {
                 // The optional override shifts the shown number, not the data.
-                var src = par.UnitSystem == EVRALIX.Common.UnitConversion.UnitSystem.METRIC
+                var src = par.UnitSystem == EVRALIX.Common.UnitConversion.UnitSystem.Metric
                     ? par.DisplayUnits
                     : GetModelUnits();
                 // Volume bounds convert only when an override is set; metric parameters convert

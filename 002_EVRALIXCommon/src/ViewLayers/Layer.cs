@@ -715,10 +715,16 @@ namespace EVRALIX.Common.ViewLayers
 			return m_menu;
 		}
 
-		protected ToolStripMenuItem AddMenuItem(string text, EventHandler handler)
+		/// <summary>Adds an item (its Tag set to tag); the text "-" adds a separator and returns null.</summary>
+		protected ToolStripMenuItem AddMenuItem(string text, EventHandler handler = null, object tag = null)
 		{
 			if (m_menu == null) m_menu = new ContextMenuStrip();
-			ToolStripMenuItem item = new ToolStripMenuItem(text, null, handler);
+			if (text == "-")
+			{
+				m_menu.Items.Add(new ToolStripSeparator());
+				return null;
+			}
+			ToolStripMenuItem item = new ToolStripMenuItem(text, null, handler) { Tag = tag };
 			m_menu.Items.Add(item);
 			return item;
 		}
