@@ -69,7 +69,7 @@ namespace EVRALIX.EFDC
             var textStyle = new TextStyle(m_layer.BridgeLabelColor, LabelSizePx);
 
             // Index text grid
-            if (mode == CellIndices.ID)
+            if (mode == CellIndices.ShowL)
             {
                 // Indices are 1-based and inclusive of JC and IC. The stride is skip + 1, so SkipJ
                 // = 2 labels rows 1, 4, 7 and so on.
@@ -86,7 +86,7 @@ namespace EVRALIX.EFDC
                     }
                 }
             }
-            else if (mode == CellIndices.Loc)
+            else if (mode == CellIndices.ShowIJ)
             {
                 for (int j = 1; j <= grid.JC; j += skipJ + 1)
                 {

@@ -40,22 +40,22 @@ public sealed record CellMapLegendContent
 
         // The size follows 1 dos pt = 1.33 px, so 10 pt × 1.33 = 13.3 px.
         TitleStyle = new TextStyle(
-            fillColor: Color.Black,
-            sizePx: 13.3f,           // 10 dos pt.
-            align: TextAlign.Left | TextAlign.Middle,
-            rotateDeg: 0f,
-            fontFamily: null,
-            fontStyle: TextFontStyle.None,
-            outlineColor: default,
-            outlinePen: null,
-            shadowColor: default,
-            shadowOffsetX: 0f,
-            shadowOffsetY: 0f);
+            Color: Color.Black,
+            SizePx: 13.3f,           // 10 dos pt.
+            Align: TextAlign.MiddleLeft,
+            RotationDegrees: 0f,
+            FontFamily: null,
+            FontStyle: TextFontStyle.Regular,
+            BackgroundColor: default,
+            BoxPen: null,
+            OutlineColor: default,
+            OffsetXPx: 0f,
+            OffsetYPx: 0f);
 
         RowStyle = new RowStyleSet();
 
         BackgroundColor = Color.White;
-        BorderPen = new PenStyle(Color.Black, width: 1.000f, LineDash.Solid);
+        BorderPen = new PenStyle(Color.Black, Width: 1.000f, LineDash.Solid);
 
         SwatchWidth  = 32;
         RowHeight    = 16;
@@ -171,6 +171,6 @@ public readonly record struct RowStyleSet : IEquatable<RowStyleSet>
     public string FontFamily { get; init; }
 
     /// <summary>Expands the row style into a full <see cref="TextStyle"/> with left-middle alignment.</summary>
-    public TextStyle AsTextStyle() => new(Color, SizePx, TextAlign.Left | TextAlign.Middle,
-                                          0f, FontFamily, TextFontStyle.None, default, null, default, 0f, 0f);
+    public TextStyle AsTextStyle() => new(Color, SizePx, TextAlign.MiddleLeft,
+                                          0f, FontFamily, TextFontStyle.Regular, default, null, default, 0f, 0f);
 }

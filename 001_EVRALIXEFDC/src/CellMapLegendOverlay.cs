@@ -120,7 +120,7 @@ namespace EVRALIX.EFDC
             // Title and per-row metrics.
             _titleSize = c.Title != "" ? t.Measure(c.Title, c.TitleStyle) : default;
             // The height of "H" centres swatch-fitting labels vertically in PaintRows.
-            _rowTextH = t.Measure("H", rowStyle).Height;
+            _rowTextH = t.Measure("H", rowStyle).h;
 
             // Per-row metrics and the label column's width.
             _labelWidths = new float[c.Rows.Count];
@@ -131,7 +131,7 @@ namespace EVRALIX.EFDC
             for (int i = 0; i < c.Rows.Count; i++)
             {
                 CellMapLegendRow r = c.Rows[i];
-                _labelWidths[i] = t.Measure(r.Label, rowStyle).Width;
+                _labelWidths[i] = t.Measure(r.Label, rowStyle).w;
                 if (_labelWidths[i] > maxLabel)
                     maxLabel = _labelWidths[i];
                 // Only labels wider than the swatch widen the label column, because narrower
@@ -142,20 +142,20 @@ namespace EVRALIX.EFDC
                 {
                     anyCount = true;
                     // Rows without a count keep width 0 and are never right-aligned.
-                    _countWidths[i] = t.Measure(count.ToString(), rowStyle).Width;
+                    _countWidths[i] = t.Measure(count.ToString(), rowStyle).w;
                 }
             }
 
             // The column layout: right-aligned counts, one space, "cells" unit.
             float reserve = c.CountReserveText != ""
-                ? t.Measure(c.CountReserveText, rowStyle).Width
+                ? t.Measure(c.CountReserveText, rowStyle).w
                 : 0f;
             // This is the count column's right edge, relative to the cell's x. For example, swatch
             // 20, gap 4, label column 0 and reserve 30 give 54.
             _countRight = swatch + gap + _labelColumn + reserve;
-            _spaceWidth = t.Measure(" ", rowStyle).Width;
+            _spaceWidth = t.Measure(" ", rowStyle).w;
             // The unit is measured only when some row has a count. Otherwise it takes no room.
-            _cellsWidth = anyCount ? t.Measure("cells", rowStyle).Width : 0f;
+            _cellsWidth = anyCount ? t.Measure("cells", rowStyle).w : 0f;
 
             // The grid fits this many columns of this width within the cap.
             int cellW = anyCount
@@ -183,7 +183,7 @@ namespace EVRALIX.EFDC
                 foreach (CellMapLegendKey k in c.Keys)
                 {
                     // This is the width one key needs: left gap, swatch, gap, text, right gap.
-                    float needed = gap + swatch + gap + t.Measure(k.Text, rowStyle).Width + gap;
+                    float needed = gap + swatch + gap + t.Measure(k.Text, rowStyle).w + gap;
                     if (width < needed)
                         width = needed;
                 }

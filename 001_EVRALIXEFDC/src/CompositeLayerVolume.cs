@@ -2,6 +2,7 @@ using System;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
+using EVRALIX.Common.ViewLayers;
 
 namespace EVRALIX.EFDC
 {

@@ -239,10 +239,10 @@ namespace EVRALIX.EFDC
             // The style is built once per call and passed by ref to every DrawText call, so all
             // labels share it.
             TextStyle style = new TextStyle(m_brush.Color, 13.3f,
-                EVRALIX.Visualization.Styles.TextAlign.Middle, 0.0f, null,
+                EVRALIX.Visualization.Styles.TextAlign.Center, 0.0f, null,
                 EVRALIX.Visualization.Styles.TextFontStyle.Regular, default, default, default, 0, 0);
 
-            if (m_mode == CellIndices.CellIndex)
+            if (m_mode == CellIndices.ShowL)
             {
                 // The loop step is skip + 1, so SkipJ 0 visits every row and SkipJ 2 visits rows
                 // 1, 4, 7 and so on; rows always start at 1.
@@ -264,7 +264,7 @@ namespace EVRALIX.EFDC
                     } // end for
                 } // end for
             } // end
-            else if (m_mode == CellIndices.RowColPair)
+            else if (m_mode == CellIndices.ShowIJ)
             {
                 for (int j = 1; j <= m_grid.JC; j += m_skip_j + 1)
                 {

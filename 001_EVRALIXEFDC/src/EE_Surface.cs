@@ -386,7 +386,7 @@ namespace EVRALIX.EFDC
 
         protected EE_Contour NewContour()
         {
-            ContourCells cells = ContourCells.FromModel(m_model, TimeIdx, eu, m_values,
+            ContourCell[] cells = ContourCells.FromModel(m_model, TimeIdx, eu, m_values,
                 IncludesDryCells(Parameter), UseIce, out float min, out float max);
             var contour = new EE_Contour(cells, min, max);
             ContourRampSync.SyncLimits(m_colorramp, contour);
@@ -398,7 +398,7 @@ namespace EVRALIX.EFDC
         /// </summary>
         protected void RefreshContour()
         {
-            ContourCells cells = ContourCells.FromModel(m_model, TimeIdx, eu, m_values,
+            ContourCell[] cells = ContourCells.FromModel(m_model, TimeIdx, eu, m_values,
                 IncludesDryCells(Parameter), UseIce, out float min, out float max);
             m_contour.UpdateValues(cells, min, max);
             ContourRampSync.SyncLimits(m_colorramp, m_contour);

@@ -139,7 +139,7 @@ namespace EVRALIX.EFDC
             // covers the four head vertices per particle written later into the same buffers.
             // Example: 1000 particles with trail 20 gives max(38000, 4000).
             EnsureCapacity(Math.Max(particles * (trailLen - 1) * 2, particles * 4));
-            bool bySource = ColorBySource != StreamColorBySource.Off;
+            bool bySource = ColorBySource != StreamColorBySource.Uniform;
             // With denom = trailLen - 1, the oldest possible sample gets zero alpha in Fade.
             double denom = trailLen - 1;
             int v = 0;
@@ -183,7 +183,7 @@ namespace EVRALIX.EFDC
             // 3–4.
             Span<Vector3d> head = stackalloc Vector3d[5];
             int v = 0;
-            bool bySource = ColorBySource != StreamColorBySource.Off;
+            bool bySource = ColorBySource != StreamColorBySource.Uniform;
 
             for (int i = 0; i < particles; i++)
             {

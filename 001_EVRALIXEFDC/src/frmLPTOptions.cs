@@ -560,7 +560,7 @@ namespace EVRALIX.EFDC
             // This handler is attached here, not in the designer file.
             colorbxLineColor.ColorChanged += new System.EventHandler(cbxLineColor_ColorChanged);
 
-            cbxType.DataSource = SystemHelpers.EnumHelper.GetDescriptionOfType(typeof(SymbolStyle));
+            cbxType.DataSource = Utilities.GetDescriptionOfType(typeof(SymbolStyle));
         }
 
         private void chkSkipSymb_CheckedChanged(object sender, EventArgs e)
@@ -655,7 +655,7 @@ namespace EVRALIX.EFDC
 
         public void GroupStyleSettings()
         {
-            this.cbxType.DataSource = SystemHelpers.EnumHelper.GetDescriptionOfType(typeof(SymbolStyle));
+            this.cbxType.DataSource = Utilities.GetDescriptionOfType(typeof(SymbolStyle));
             Init_Linesettings();
         }
 

@@ -18,7 +18,7 @@ namespace EVRALIX.EFDC
 		protected EFDC_Layer m_base;
 		protected EFDC_Layer m_layer;
 		protected double m_timeBegin = 0.0, m_timeEnd = 0.0;
-		protected TimeAggregationOption m_timeOpt = TimeAggregationOption.mean;
+		protected TimeAggregationOption m_timeOpt = TimeAggregationOption.Average;
 		protected Model m_model;
 		protected Parameter.Parameter m_par;
 		protected int m_clsIdx, m_lyrIdx;
@@ -59,7 +59,7 @@ namespace EVRALIX.EFDC
 
 			BindLayers();
 
-			cbxOption.DataSource = GetDescriptionOfType(typeof(TimeAggregationOption));
+			cbxOption.DataSource = Utilities.GetDescriptionOfType(typeof(TimeAggregationOption));
             // An option value past the end of the list is ignored, leaving the combo box
             // unselected.
             try { cbxOption.SelectedIndex = (int)m_timeOpt; } catch { }

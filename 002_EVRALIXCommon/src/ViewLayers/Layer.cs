@@ -213,7 +213,7 @@ namespace EVRALIX.Common.ViewLayers
 			set { m_manager = value; }
 		}
 
-		public List<object> Objects { get { return m_objects; } }
+		public List<object> Objects { get { return m_objects; } set { m_objects = value; } }
 
 		public LabelList Labels
 		{
