@@ -364,7 +364,7 @@ namespace EVRALIX.EFDC
 				//translate corners to utm
 				for (int i = 0; i < 4; i++)
 				{
-					proj.Geo_2_UTM(Nodes[i].Item1, Nodes[i].Item2, ref utm[0][i], ref utm[1][i]);
+					proj.Geo_2_UTM(Nodes[i].Item1, Nodes[i].Item2, out utm[0][i], out utm[1][i]);
 				}
 			}
 			else
@@ -395,7 +395,7 @@ namespace EVRALIX.EFDC
 				// The zone is chosen from the cell centre, so every corner is converted in the
 				// same zone and back again.
 				proj.Zone = EVRALIX.Common.Mapping.Projection.UtmZone(this.Xc, this.Yc);
-				proj.Geo_2_UTM(Xc, Yc, ref Xc, ref Yc);
+				proj.Geo_2_UTM(Xc, Yc, out Xc, out Yc);
 			}
 
 			// At angle 0 (CUE=CVN=1, CUN=CVE=0) with DX=10 and DY=4, this produces SW (Xc-5,Yc-2),

@@ -370,35 +370,35 @@ namespace EVRALIX.EFDC
             return -1;
           }
           
-          err = NetCDFWrapper.nc_def_dim(id, "time", time_len, ref time_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "row", row_len, ref row_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "col", col_len, ref col_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "lyr", lyr_len, ref lyr_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "time", time_len, out time_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "row", row_len, out row_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "col", col_len, out col_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "lyr", lyr_len, out lyr_dim);
           
-          err = NetCDFWrapper.nc_def_dim(id, "cnr", cnr_len, ref cnr_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "cnr", cnr_len, out cnr_dim);
           err = NetCDFWrapper.nc_def_dim(id, "ndye", m_model.NDYE, ref dye_dim);
           err = NetCDFWrapper.nc_def_dim(id, "ntox", m_model.NTOX, ref tox_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "nsed", m_model.NSED, ref sed_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "nsnd", m_model.NSND, ref snd_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "nsxd", m_model.NSXD, ref sxd_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "nwqv", m_model.WQModule.NWQV, ref cwq_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "nalg", m_model.NALGAE, ref alg_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "nzoo", m_model.NZOOP, ref zoo_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "nsed", m_model.NSED, out sed_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "nsnd", m_model.NSND, out snd_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "nsxd", m_model.NSXD, out sxd_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "nwqv", m_model.WQModule.NWQV, out cwq_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "nalg", m_model.NALGAE, out alg_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "nzoo", m_model.NZOOP, out zoo_dim);
           
           // The npd dimension exists only when drifters are loaded. DefineVariableLPT refuses
           // otherwise.
           if (m_model.LPTModule.Drifters != null)
-            err = NetCDFWrapper.nc_def_dim(id, "npd", m_model.LPTModule.Drifters.Count, ref lpt_dim);
+            err = NetCDFWrapper.nc_def_dim(id, "npd", m_model.LPTModule.Drifters.Count, out lpt_dim);
 
-          err = NetCDFWrapper.nc_def_dim(id, "kb", m_model.KB, ref kb_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "kb", m_model.KB, out kb_dim);
 
           // wave_len is the number of wave cells and must be set before the wave dimension is
           // defined.
           if (Flags[2] > 0)  // Wave
           {
             wave_len = m_model.WaveModule.WaveCells.Length;
-            err = NetCDFWrapper.nc_def_dim(id, "timewave", timew_len, ref timew_dim);
-            err = NetCDFWrapper.nc_def_dim(id, "nwavecell", wave_len, ref wave_dim);
+            err = NetCDFWrapper.nc_def_dim(id, "timewave", timew_len, out timew_dim);
+            err = NetCDFWrapper.nc_def_dim(id, "nwavecell", wave_len, out wave_dim);
           }
 
           if (IsError(err, "Could define dimensions of NetCDF file.", diag))
@@ -408,7 +408,7 @@ namespace EVRALIX.EFDC
           ids[0] = 0;
           // "crs" is a scalar variable that carries only grid-mapping attributes. The data
           // variables point to it through grid_mapping.
-          err = NetCDFWrapper.nc_def_var(id, "crs", NcType.NC_BYTE, 0, ids, ref nc_crs);
+          err = NetCDFWrapper.nc_def_var(id, "crs", NcType.NC_BYTE, 0, ids, out nc_crs);
           if (DEFLEV > 0)  // Chunking
             err = NetCDFWrapper.nc_def_var_deflate(id, nc_crs, 1, 1, DEFLEV);
 
@@ -425,7 +425,7 @@ namespace EVRALIX.EFDC
           ids[1] = col_dim;
           // Cell-centre coordinates are stored as 2-D [row,col] arrays so curvilinear grids are
           // described exactly.
-          err = NetCDFWrapper.nc_def_var(id, "lonc", NcType.NC_DOUBLE, 2, ids, ref nc_xc);
+          err = NetCDFWrapper.nc_def_var(id, "lonc", NcType.NC_DOUBLE, 2, ids, out nc_xc);
           if (DEFLEV > 0)  // Chunking
             err = NetCDFWrapper.nc_def_var_deflate(id, nc_xc, 1, 1, DEFLEV);
 
@@ -440,7 +440,7 @@ namespace EVRALIX.EFDC
           ids = new int[2];
           ids[0] = row_dim;
           ids[1] = col_dim;
-          err = NetCDFWrapper.nc_def_var(id, "latc", NcType.NC_DOUBLE, 2, ids, ref nc_yc);
+          err = NetCDFWrapper.nc_def_var(id, "latc", NcType.NC_DOUBLE, 2, ids, out nc_yc);
           if (DEFLEV > 0)  // Chunking
             err = NetCDFWrapper.nc_def_var_deflate(id, nc_yc, 1, 1, DEFLEV);
 
@@ -458,7 +458,7 @@ namespace EVRALIX.EFDC
           ids[0] = row_dim;
           ids[1] = col_dim;
           ids[2] = cnr_dim;
-          err = NetCDFWrapper.nc_def_var(id, "lon_bnds", NcType.NC_DOUBLE, 3, ids, ref nc_xb);
+          err = NetCDFWrapper.nc_def_var(id, "lon_bnds", NcType.NC_DOUBLE, 3, ids, out nc_xb);
           if (DEFLEV > 0)  // Chunking
             err = NetCDFWrapper.nc_def_var_deflate(id, nc_xb, 1, 1, DEFLEV);
 
@@ -466,7 +466,7 @@ namespace EVRALIX.EFDC
           if (IsError(err, "Could define longitude corners of NetCDF file.", diag))
             return err;
 
-          err = NetCDFWrapper.nc_def_var(id, "lat_bnds", NcType.NC_DOUBLE, 3, ids, ref nc_yb);
+          err = NetCDFWrapper.nc_def_var(id, "lat_bnds", NcType.NC_DOUBLE, 3, ids, out nc_yb);
           if (DEFLEV > 0)  // Chunking
             err = NetCDFWrapper.nc_def_var_deflate(id, nc_yb, 1, 1, DEFLEV);
 
@@ -481,7 +481,7 @@ namespace EVRALIX.EFDC
             ids = new int[2];
             ids[0] = row_dim;
             ids[1] = col_dim;
-            err = NetCDFWrapper.nc_def_var(id, "layers", NcType.NC_INT, 2, ids, ref nc_kc);
+            err = NetCDFWrapper.nc_def_var(id, "layers", NcType.NC_INT, 2, ids, out nc_kc);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, nc_kc, 1, 1, DEFLEV);
             err = NetCDFWrapper.putAtt(id, nc_kc, "long_name", "number of vertical layers");
@@ -492,7 +492,7 @@ namespace EVRALIX.EFDC
             ids[0] = row_dim;
             ids[1] = col_dim;
             ids[2] = lyr_dim;
-            err = NetCDFWrapper.nc_def_var(id, "sigma", NcType.NC_FLOAT, 3, ids, ref nc_sig);
+            err = NetCDFWrapper.nc_def_var(id, "sigma", NcType.NC_FLOAT, 3, ids, out nc_sig);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, nc_sig, 1, 1, DEFLEV);
 
@@ -509,7 +509,7 @@ namespace EVRALIX.EFDC
           {
             ids = new int[1];
             ids[0] = lyr_dim;
-            err = NetCDFWrapper.nc_def_var(id, "sigma", NcType.NC_FLOAT, 1, ids, ref nc_sig);
+            err = NetCDFWrapper.nc_def_var(id, "sigma", NcType.NC_FLOAT, 1, ids, out nc_sig);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, nc_sig, 1, 1, DEFLEV);
 
@@ -523,7 +523,7 @@ namespace EVRALIX.EFDC
 
           ids = new int[1];
           ids[0] = time_dim;
-          err = NetCDFWrapper.nc_def_var(id, "time", NcType.NC_FLOAT, 1, ids, ref nc_tim);
+          err = NetCDFWrapper.nc_def_var(id, "time", NcType.NC_FLOAT, 1, ids, out nc_tim);
           if (DEFLEV > 0)  // Chunking
             err = NetCDFWrapper.nc_def_var_deflate(id, nc_tim, 1, 1, DEFLEV);
 
@@ -540,7 +540,7 @@ namespace EVRALIX.EFDC
           {
             ids[0] = timew_dim;
 
-            err = NetCDFWrapper.nc_def_var(id, "timew", NcType.NC_FLOAT, 1, ids, ref nc_timw);
+            err = NetCDFWrapper.nc_def_var(id, "timew", NcType.NC_FLOAT, 1, ids, out nc_timw);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, nc_timw, 1, 1, DEFLEV);
 
@@ -699,7 +699,7 @@ namespace EVRALIX.EFDC
 
         varDims = new int[2];
         varDims[0] = time_dim; varDims[1] = lpt_dim;
-        err = NetCDFWrapper.nc_def_var(id, "trk_lat", NcType.NC_DOUBLE, 2, varDims, ref nc_trk_yc);
+        err = NetCDFWrapper.nc_def_var(id, "trk_lat", NcType.NC_DOUBLE, 2, varDims, out nc_trk_yc);
         if (DEFLEV > 0)  // Chunking
           err = NetCDFWrapper.nc_def_var_deflate(id, nc_trk_yc, 1, 1, DEFLEV);
 
@@ -714,7 +714,7 @@ namespace EVRALIX.EFDC
 
         varDims = new int[2];
         varDims[0] = time_dim; varDims[1] = lpt_dim;
-        err = NetCDFWrapper.nc_def_var(id, "trk_lon", NcType.NC_DOUBLE, 2, varDims, ref nc_trk_xc);
+        err = NetCDFWrapper.nc_def_var(id, "trk_lon", NcType.NC_DOUBLE, 2, varDims, out nc_trk_xc);
         if (DEFLEV > 0)  // Chunking
           err = NetCDFWrapper.nc_def_var_deflate(id, nc_trk_xc, 1, 1, DEFLEV);
 
@@ -729,7 +729,7 @@ namespace EVRALIX.EFDC
 
         varDims = new int[2];
         varDims[0] = time_dim; varDims[1] = lpt_dim;
-        err = NetCDFWrapper.nc_def_var(id, "trk_sigma", NcType.NC_FLOAT, 2, varDims, ref nc_trk_sig);
+        err = NetCDFWrapper.nc_def_var(id, "trk_sigma", NcType.NC_FLOAT, 2, varDims, out nc_trk_sig);
         if (DEFLEV > 0)  // Chunking
           err = NetCDFWrapper.nc_def_var_deflate(id, nc_trk_sig, 1, 1, DEFLEV);
 
@@ -743,7 +743,7 @@ namespace EVRALIX.EFDC
 
         varDims = new int[2];
         varDims[0] = time_dim; varDims[1] = lpt_dim;
-        err = NetCDFWrapper.nc_def_var(id, "trk_vol", NcType.NC_FLOAT, 2, varDims, ref nc_trk_vol);
+        err = NetCDFWrapper.nc_def_var(id, "trk_vol", NcType.NC_FLOAT, 2, varDims, out nc_trk_vol);
         if (DEFLEV > 0)  // Chunking
           err = NetCDFWrapper.nc_def_var_deflate(id, nc_trk_vol, 1, 1, DEFLEV);
 
@@ -772,126 +772,126 @@ namespace EVRALIX.EFDC
           case 0: //timew, wave cell
             varDims = new int[2];
             varDims[0] = timew_dim; varDims[1] = wave_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 2, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 2, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 1: //time
             varDims = new int[1];
             varDims[0] = time_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 1, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 1, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 2: //x, y
             varDims = new int[2];
             varDims[0] = row_dim; varDims[1] = col_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 2, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 2, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 3: //time x, y
             varDims = new int[3];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 3, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 3, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 4: //time x, y, lyr
             varDims = new int[4];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim; varDims[3] = lyr_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 4, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 4, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 5: //time x, y, lyr, sed
             varDims = new int[5];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim; varDims[3] = lyr_dim; varDims[4] = sed_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 6: //time x, y, lyr, snd
             varDims = new int[5];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim; varDims[3] = lyr_dim; varDims[4] = snd_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 7: //time x, y, lyr, tox
             varDims = new int[5];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim; varDims[3] = lyr_dim; varDims[4] = tox_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 8: //time x, y, lyr, cwq
             varDims = new int[5];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim; varDims[3] = lyr_dim; varDims[4] = cwq_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 9: //time, drifter
             varDims = new int[2];
             varDims[0] = time_dim; varDims[1] = lpt_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 2, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 2, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 10:
             varDims = new int[5];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim; varDims[3] = lyr_dim; varDims[4] = dye_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 11:
             varDims = new int[4];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim; varDims[3] = kb_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 4, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 4, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 12:
             varDims = new int[5];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim; varDims[3] = kb_dim; varDims[4] = sxd_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 13:
             varDims = new int[4];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim; varDims[3] = sxd_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 4, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 4, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 14:
             varDims = new int[5];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim; varDims[3] = kb_dim; varDims[4] = tox_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 15:
             varDims = new int[4];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim; varDims[3] = tox_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 4, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 4, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 16: //time x, y, lyr, alg
             varDims = new int[5];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim; varDims[3] = lyr_dim; varDims[4] = alg_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;
           case 17: //time x, y, lyr, zoo
             varDims = new int[5];
             varDims[0] = time_dim; varDims[1] = row_dim; varDims[2] = col_dim; varDims[3] = lyr_dim; varDims[4] = zoo_dim;
-            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, ref varid);
+            err = NetCDFWrapper.nc_def_var(id, var.Name, NcType.NC_FLOAT, 5, varDims, out varid);
             if (DEFLEV > 0)  // Chunking
               err = NetCDFWrapper.nc_def_var_deflate(id, varid, 1, 1, DEFLEV);
             break;

@@ -317,35 +317,35 @@ namespace EVRALIX.EFDC
             {
                 case 1://time
                     dimid = new int[] { nc.time_dim };
-                    if (!check_err(NETCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
                     break;
                 case TWO:  //node,cell,cnr
                     dimid = new int[] { nc.cell_dim };
-                    if (!check_err(NETCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
                     break;
                 case THREE:
                     dimid = new int[] { nc.time_dim, nc.cell_dim };
-                    if (!check_err(NETCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
                     break;
                 case FOUR:
                     dimid = new int[] { nc.time_dim, nc.cell_dim, ncvar[irec].layer_dim };
-                    if (!check_err(NETCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
                     break;
                 case 5:
                     dimid = new int[] { nc.time_dim, ncvar[irec].comp_dim, nc.cell_dim };
-                    if (!check_err(NETCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
                     break;
                 case 6:
                     dimid = new int[] { nc.time_dim, ncvar[irec].comp_dim, nc.cell_dim, ncvar[irec].layer_dim };
-                    if (!check_err(NETCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
                     break;
                 case 7:
                     dimid = new int[] { nc.time_dim, ncvar[irec].comp_dim };
-                    if (!check_err(NETCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
                     break;
                 case 8:
                     dimid = new int[] { nc.time_dim, ncvar[irec].comp_dim, ncvar[irec].layer_dim };
-                    if (!check_err(NETCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
                     break;
                 default:
                     return false;
@@ -357,10 +357,10 @@ namespace EVRALIX.EFDC
             {
                 //set the deflate level
 
-                if (!check_err(NETCDFWrapper.nc_def_var_deflate(nc.id, varidtmp, 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev), errmsg)) return false;
+                if (!check_err(NetCDFWrapper.nc_def_var_deflate(nc.id, varidtmp, 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev), errmsg)) return false;
             }
-            if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "long_name", ncvar[irec].long_name), errmsg)) return false;
-            if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "units", ncvar[irec].units), errmsg)) return false;
+            if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "long_name", ncvar[irec].long_name), errmsg)) return false;
+            if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "units", ncvar[irec].units), errmsg)) return false;
 
             // The coordinates attribute names the lat/lon and sigma variables defined in
             // DefineVars, so those variables must exist in the same file for readers to resolve
@@ -368,42 +368,42 @@ namespace EVRALIX.EFDC
             switch (ncvar[irec].dim_type)
             {
                 case 1:
-                    if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time"), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time"), errmsg)) return false;
                     break;
                 case TWO:
-                    if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "latc lonc"), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "latc lonc"), errmsg)) return false;
                     break;
                 case THREE:
-                    if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time latc lonc"), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time latc lonc"), errmsg)) return false;
                     break;
                 case FOUR:
-                    if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time sigma latc lonc"), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time sigma latc lonc"), errmsg)) return false;
                     break;
                 case 5:
-                    if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time latc lonc"), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time latc lonc"), errmsg)) return false;
                     break;
                 case 6:
-                    if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time sigma latc lonc"), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time sigma latc lonc"), errmsg)) return false;
                     break;
                 case 7:
-                    if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time"), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time"), errmsg)) return false;
                     break;
                 case 8:
-                    if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time sigma"), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "coordinates", "time sigma"), errmsg)) return false;
                     break;
 
             }
             // Types 2 to 8 are tagged as living on the mesh faces.
             if (ncvar[irec].dim_type >= 2 && ncvar[irec].dim_type <= 8)
             {
-                if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "mesh", "mesh"), errmsg)) return false;
-                if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "location", "cell"), errmsg)) return false;
+                if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "mesh", "mesh"), errmsg)) return false;
+                if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "location", "cell"), errmsg)) return false;
             }
             // Stores the layout code so a reader can tell how the dimensions are ordered.
-            if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "type", ncvar[irec].dim_type), errmsg)) return false;
+            if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "type", ncvar[irec].dim_type), errmsg)) return false;
             // Cells and layers that a writer sets to missing_value, or never writes, read back as
             // fill.
-            if (!check_err(NETCDFWrapper.putAtt(nc.id, varidtmp, "_FillValue", missing_value), errmsg)) return false;
+            if (!check_err(NetCDFWrapper.putAtt(nc.id, varidtmp, "_FillValue", missing_value), errmsg)) return false;
 
             //flags not saved
             nc.idx[irec] = varidtmp;
@@ -432,18 +432,18 @@ namespace EVRALIX.EFDC
 
             // Each status overwrites the previous one; the final result of the method compares
             // only the last assignment with 0.
-            status = NETCDFWrapper.nc_def_var(nc.id, "time", NcType.NC_DOUBLE, dimids.Length, dimids, ref nc.nc_time);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_time, "long_name", "time");
+            status = NetCDFWrapper.nc_def_var(nc.id, "time", NcType.NC_DOUBLE, dimids.Length, dimids, ref nc.nc_time);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_time, "long_name", "time");
             // Units are "days since" the run's base date, so the time values written for each
             // snapshot are read as day offsets from that date.
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_time, "units", "days since " + m_model.JsonInputData.RunControl.Timing.BaseDateString);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_time, "calendar", "julian");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_time, "axis", "T");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_time, "format", "modified julian day (MJD)");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_time, "units", "days since " + m_model.JsonInputData.RunControl.Timing.BaseDateString);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_time, "calendar", "julian");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_time, "axis", "T");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_time, "format", "modified julian day (MJD)");
             if (m_model.JsonInputData.Linkages.NetcdfOut.Deflev > 0)
             {
                 //set the deflate level
-                status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_time, 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+                status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_time, 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             }
 
 
@@ -692,7 +692,7 @@ namespace EVRALIX.EFDC
         /// </summary>
         public bool check_err(int status, string msg)
         {
-            if (status != NETCDFWrapper.NOERR)
+            if (status != NetCDFWrapper.NOERR)
             {
                 LimitedLogger.Log($"{msg}: {NetCdfErrorException.GetError(status)}");
                 return false;
@@ -722,35 +722,35 @@ namespace EVRALIX.EFDC
             int status;
             int[] dimarray = new int[0];
             //status == 0 means no error.
-            status = NETCDFWrapper.nc_def_dim(nc.id, "time", (IntPtr)timecnt, ref nc.time_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NODE", (IntPtr)nc.nodecnt, ref nc.node_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "time", (IntPtr)timecnt, ref nc.time_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NODE", (IntPtr)nc.nodecnt, ref nc.node_dim);
             // The length is the number of cells in the list. The writers use Grid.LC as their cell
             // count, so LC must not exceed this length.
-            status = NETCDFWrapper.nc_def_dim(nc.id, "CELL", (IntPtr)nc.cellcnt, ref nc.cell_dim);         //ref DT.1904 Diferentiate this from the current active cells
+            status = NetCDFWrapper.nc_def_dim(nc.id, "CELL", (IntPtr)nc.cellcnt, ref nc.cell_dim);         //ref DT.1904 Diferentiate this from the current active cells
             // Four corners per quadrilateral cell, used by nv, CUV and RSSBC.
-            status = NETCDFWrapper.nc_def_dim(nc.id, "FOUR", 4, ref nc.cnr_dim);                           //Define corners
-            status = NETCDFWrapper.nc_def_dim(nc.id, "LCM", compcnt - 1, ref nc.lcm_dim);                  //Max cell plus boundary
-            status = NETCDFWrapper.nc_def_dim(nc.id, "IC", nc.colcnt, ref nc.col_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "JC", nc.rowcnt, ref nc.row_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "KC", kcnt, ref nc.kc_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "KB", m_model.KB, ref nc.kb_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "FOUR", 4, ref nc.cnr_dim);                           //Define corners
+            status = NetCDFWrapper.nc_def_dim(nc.id, "LCM", compcnt - 1, ref nc.lcm_dim);                  //Max cell plus boundary
+            status = NetCDFWrapper.nc_def_dim(nc.id, "IC", nc.colcnt, ref nc.col_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "JC", nc.rowcnt, ref nc.row_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "KC", kcnt, ref nc.kc_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "KB", m_model.KB, ref nc.kb_dim);
             // The component lengths come from class counts. A count of 0 makes that dimension
             // unlimited, since NetCDF treats length 0 that way.
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NDYE", m_model.TracerModule.ClassCount, ref nc.dye_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NTOX", m_model.ChemFate.ClassCount, ref nc.tox_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NSED", m_model.NSED, ref nc.sed_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NSED2", m_model.NSED2, ref nc.sed_dim2);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NSND", m_model.NSND, ref nc.snd_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NSXD", m_model.SedimentModule.SedOrg.TotalClassCount, ref nc.sxd_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NSXD2", m_model.SedimentModule.SedOrg.TotalClassCount, ref nc.sxd_dim2);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NALG", m_model.NALGAE, ref nc.nalg_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NZOO", m_model.NZOOP, ref nc.nzoo_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NDYE", m_model.TracerModule.ClassCount, ref nc.dye_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NTOX", m_model.ChemFate.ClassCount, ref nc.tox_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSED", m_model.NSED, ref nc.sed_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSED2", m_model.NSED2, ref nc.sed_dim2);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSND", m_model.NSND, ref nc.snd_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSXD", m_model.SedimentModule.SedOrg.TotalClassCount, ref nc.sxd_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSXD2", m_model.SedimentModule.SedOrg.TotalClassCount, ref nc.sxd_dim2);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NALG", m_model.NALGAE, ref nc.nalg_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NZOO", m_model.NZOOP, ref nc.nzoo_dim);
             // NSHF is defined only when the shellfish module exists, and NPD only when a drifter
             // list exists.
-            if (m_model.SFLModule != null) status = NETCDFWrapper.nc_def_dim(nc.id, "NSHF", m_model.SFLModule.NSF, ref nc.nshf_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NQCTL", ((Boundary<StructureBoundaryGroup>)m_model.JsonInputData.boundary_conditions.structurebc).CellCount, ref nc.nqctl_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NQWR", ((Boundary<WRBoundaryGroup>)m_model.JsonInputData.boundary_conditions.wrbc).CellCount, ref nc.NQWR_Dim);
-            if (m_model.LPTModule.Drifters != null) status = NETCDFWrapper.nc_def_dim(nc.id, "NPD", m_model.LPTModule.Drifters.Count, ref nc.lpt_dim);
+            if (m_model.SFLModule != null) status = NetCDFWrapper.nc_def_dim(nc.id, "NSHF", m_model.SFLModule.NSF, ref nc.nshf_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NQCTL", ((Boundary<StructureBoundaryGroup>)m_model.JsonInputData.boundary_conditions.structurebc).CellCount, ref nc.nqctl_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NQWR", ((Boundary<WRBoundaryGroup>)m_model.JsonInputData.boundary_conditions.wrbc).CellCount, ref nc.NQWR_Dim);
+            if (m_model.LPTModule.Drifters != null) status = NetCDFWrapper.nc_def_dim(nc.id, "NPD", m_model.LPTModule.Drifters.Count, ref nc.lpt_dim);
 
 
             // IsError sees only the status of the last dimension call.
@@ -758,64 +758,64 @@ namespace EVRALIX.EFDC
 
             // A scalar mesh-topology variable (empty dimension list) that holds attributes only.
             // The "mesh" attribute of the cell variables points to it.
-            status = NETCDFWrapper.nc_def_var(nc.id, "mesh", NcType.NC_INT, dimarray.Length, dimarray, ref nc.nc_msh[0]);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "standard_name", "");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "cf_role", "mesh_topology");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "topology_dimension", 2);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "node_coordinates", "lon lat");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "face_coordinates", "lonc latc");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "face_node_connectivity", "nv");
+            status = NetCDFWrapper.nc_def_var(nc.id, "mesh", NcType.NC_INT, dimarray.Length, dimarray, ref nc.nc_msh[0]);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "standard_name", "");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "cf_role", "mesh_topology");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "topology_dimension", 2);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "node_coordinates", "lon lat");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "face_coordinates", "lonc latc");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "face_node_connectivity", "nv");
 
 
 
             // The face-node table holds four 1-based node numbers per cell, as the start_index
             // attribute states.
             dimarray = new int[] { nc.cell_dim, nc.cnr_dim };
-            status = NETCDFWrapper.nc_def_var(nc.id, "nv", NcType.NC_INT, dimarray.Length, dimarray, ref nc.nc_msh[1]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[1], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[1], "long_name", "nodes surrounding element");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[1], "cf_role", "face_node_connnectivity");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[1], "start_index", "1");
+            status = NetCDFWrapper.nc_def_var(nc.id, "nv", NcType.NC_INT, dimarray.Length, dimarray, ref nc.nc_msh[1]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[1], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[1], "long_name", "nodes surrounding element");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[1], "cf_role", "face_node_connnectivity");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[1], "start_index", "1");
 
             dimarray = new int[] { nc.node_dim };
-            status = NETCDFWrapper.nc_def_var(nc.id, "lon", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[2]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[2], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[2], "standard_name", "longitude");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[2], "long_name", "nodal longitude");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[2], "units", "degrees_east");
+            status = NetCDFWrapper.nc_def_var(nc.id, "lon", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[2]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[2], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[2], "standard_name", "longitude");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[2], "long_name", "nodal longitude");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[2], "units", "degrees_east");
 
-            status = NETCDFWrapper.nc_def_var(nc.id, "lat", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[3]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[3], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "standard_name", "latitude");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "long_name", "nodal latitude");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "units", "degrees_north");
+            status = NetCDFWrapper.nc_def_var(nc.id, "lat", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[3]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[3], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "standard_name", "latitude");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "long_name", "nodal latitude");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "units", "degrees_north");
 
             // Cell centres and the cell, col and row indices use the CELL dimension.
             dimarray = new int[] { nc.cell_dim };                         /*cell index for corners*/
-            status = NETCDFWrapper.nc_def_var(nc.id, "lonc", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[4]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[4], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "standard_name", "longitude");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "long_name", "zonal longitude");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "units", "degrees_east");
+            status = NetCDFWrapper.nc_def_var(nc.id, "lonc", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[4]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[4], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "standard_name", "longitude");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "long_name", "zonal longitude");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "units", "degrees_east");
 
-            status = NETCDFWrapper.nc_def_var(nc.id, "latc", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[5]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[5], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "standard_name", "latitude");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "long_name", "zonal latitude");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "units", "degrees_north");
+            status = NetCDFWrapper.nc_def_var(nc.id, "latc", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[5]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[5], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "standard_name", "latitude");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "long_name", "zonal latitude");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "units", "degrees_north");
 
             // modified below to writing col, row and cell index variables. These are not used in CF, but are valuable in conjunction with EFDC"s binary cell index
-            status = NETCDFWrapper.nc_def_var(nc.id, "cell", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[6]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[6], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[6], "long_name", "cell index");
+            status = NetCDFWrapper.nc_def_var(nc.id, "cell", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[6]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[6], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[6], "long_name", "cell index");
 
-            status = NETCDFWrapper.nc_def_var(nc.id, "col", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[7]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[7], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[7], "long_name", "cell column index");
+            status = NetCDFWrapper.nc_def_var(nc.id, "col", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[7]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[7], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[7], "long_name", "cell column index");
 
-            status = NETCDFWrapper.nc_def_var(nc.id, "row", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[8]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[8], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[8], "long_name", "cell row index");
+            status = NetCDFWrapper.nc_def_var(nc.id, "row", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[8]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[8], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[8], "long_name", "cell row index");
 
             // With a uniform global sigma grid, sigma and layer thickness form one column shared
             // by all cells. Otherwise each cell gets its own column, plus its layer count and
@@ -825,66 +825,66 @@ namespace EVRALIX.EFDC
                 dimarray = new int[] { nc.cell_dim };       //can't do this if unstructured since cells are defined by column,row pairs
                 // NC_BYTE holds -128 to 127, so the layer counts and bottom indices stored here
                 // must stay within that range.
-                status = NETCDFWrapper.nc_def_var(nc.id, "layers", NcType.NC_BYTE, dimarray.Length, dimarray, ref nc.nc_kc);
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_kc, "long_name", "number of vertical layers");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_kc, "coordinates", "latc lonc");
+                status = NetCDFWrapper.nc_def_var(nc.id, "layers", NcType.NC_BYTE, dimarray.Length, dimarray, ref nc.nc_kc);
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_kc, "long_name", "number of vertical layers");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_kc, "coordinates", "latc lonc");
 
-                status = NETCDFWrapper.nc_def_var(nc.id, "bottom_layer", NcType.NC_BYTE, dimarray.Length, dimarray, ref nc.nc_kl);
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_kl, "long_name", "index of bottom layers");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_kl, "coordinates", "latc lonc");
+                status = NetCDFWrapper.nc_def_var(nc.id, "bottom_layer", NcType.NC_BYTE, dimarray.Length, dimarray, ref nc.nc_kl);
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_kl, "long_name", "index of bottom layers");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_kl, "coordinates", "latc lonc");
 
                 dimarray = new int[] { nc.cell_dim, nc.kc_dim };
-                status = NETCDFWrapper.nc_def_var(nc.id, "sigma", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_sig);
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "standard_name", "ocean_sigma_coordinate");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "long_name", "sigma at layer midpoints");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "units", "sigma_level");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "positive", "up");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "formula_terms", "sigma: sigma eta: WSEL depth: Bottom");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "coordinates", "latc lonc");
+                status = NetCDFWrapper.nc_def_var(nc.id, "sigma", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_sig);
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "standard_name", "ocean_sigma_coordinate");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "long_name", "sigma at layer midpoints");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "units", "sigma_level");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "positive", "up");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "formula_terms", "sigma: sigma eta: WSEL depth: Bottom");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "coordinates", "latc lonc");
 
-                status = NETCDFWrapper.nc_def_var(nc.id, "layer_thickness", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lyr);
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lyr, "long_name", "water layer thickness");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lyr, "units", "fraction");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lyr, "coordinates", "latc lonc");
+                status = NetCDFWrapper.nc_def_var(nc.id, "layer_thickness", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lyr);
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lyr, "long_name", "water layer thickness");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lyr, "units", "fraction");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lyr, "coordinates", "latc lonc");
             }
             else
             {
                 dimarray = new int[] { nc.kc_dim };
-                status = NETCDFWrapper.nc_def_var(nc.id, "sigma", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_sig);
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "standard_name", "ocean_sigma_coordinate");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "long_name", "sigma at layer midpoints");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "units", "sigma_level");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "positive", "up");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "formula_terms", "sigma: sigma eta: WSEL depth: Bottom");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "_CoordinateZisPositive", "up");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "_CoordinateTransformType", "Vertical");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "_CoordinateAxisType", "GeoZ");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_sig, "_CoordinateAxes", "sigma");
+                status = NetCDFWrapper.nc_def_var(nc.id, "sigma", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_sig);
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "standard_name", "ocean_sigma_coordinate");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "long_name", "sigma at layer midpoints");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "units", "sigma_level");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "positive", "up");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "formula_terms", "sigma: sigma eta: WSEL depth: Bottom");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "_CoordinateZisPositive", "up");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "_CoordinateTransformType", "Vertical");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "_CoordinateAxisType", "GeoZ");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "_CoordinateAxes", "sigma");
 
-                status = NETCDFWrapper.nc_def_var(nc.id, "layer_thickness", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lyr);
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lyr, "long_name", "water layer thickness");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lyr, "units", "fraction");
+                status = NetCDFWrapper.nc_def_var(nc.id, "layer_thickness", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lyr);
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lyr, "long_name", "water layer thickness");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lyr, "units", "fraction");
             }
 
             // Rotation coefficients per cell, in the order CUE, CVE, CUN, CVN.
             dimarray = new int[] { nc.cell_dim, nc.cnr_dim };
-            status = NETCDFWrapper.nc_def_var(nc.id, "CUV", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_cuv);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_cuv, 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_cuv, "long_name", "cell rotation");
+            status = NetCDFWrapper.nc_def_var(nc.id, "CUV", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_cuv);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_cuv, 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_cuv, "long_name", "cell rotation");
 
             // Edge weights over the LCM rows, in the order east, west, north, south.
             dimarray = new int[] { nc.lcm_dim, nc.cnr_dim };
-            status = NETCDFWrapper.nc_def_var(nc.id, "RSSBC", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_rssbc);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_rssbc, 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_rssbc, "long_name", "velocity edge weighting");
+            status = NetCDFWrapper.nc_def_var(nc.id, "RSSBC", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_rssbc);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_rssbc, 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_rssbc, "long_name", "velocity edge weighting");
 
             // One grain size per class, sized by the total class count. nc_create_file fills only
             // the first NSED entries.
             dimarray = new int[] { nc.sxd_dim };
-            status = NETCDFWrapper.nc_def_var(nc.id, "SEDDIA", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_seddia);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_seddia, 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_seddia, "long_name", "sediment grain size");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_seddia, "units", "micrometers");
+            status = NetCDFWrapper.nc_def_var(nc.id, "SEDDIA", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_seddia);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_seddia, 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_seddia, "long_name", "sediment grain size");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_seddia, "units", "micrometers");
 
 
             //time vars variables//
@@ -901,38 +901,38 @@ namespace EVRALIX.EFDC
                 // elevation and 3 oil volume, as WriteLPT expects.
                 dimarray = new int[] { nc.time_dim, nc.lpt_dim };
 
-                status = NETCDFWrapper.nc_def_var(nc.id, "trk_lat", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lpt[1]);
-                status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_lpt[1], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "standard_name", "");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "long_name", "drifter latitude");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "units", "degrees_north");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "valid_min", "-90");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "valid_max", "90");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "grid_mapping", "crs");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "_FillValue", missing_value);
+                status = NetCDFWrapper.nc_def_var(nc.id, "trk_lat", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lpt[1]);
+                status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_lpt[1], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "standard_name", "");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "long_name", "drifter latitude");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "units", "degrees_north");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "valid_min", "-90");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "valid_max", "90");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "grid_mapping", "crs");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "_FillValue", missing_value);
 
-                status = NETCDFWrapper.nc_def_var(nc.id, "trk_lon", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lpt[0]);
-                status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_lpt[0], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "standard_name", "");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "long_name", "drifter longitude");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "units", "degrees_east");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "valid_min", "-180");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "valid_max", "180");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "grid_mapping", "crs");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "_FillValue", missing_value);
+                status = NetCDFWrapper.nc_def_var(nc.id, "trk_lon", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lpt[0]);
+                status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_lpt[0], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "standard_name", "");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "long_name", "drifter longitude");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "units", "degrees_east");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "valid_min", "-180");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "valid_max", "180");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "grid_mapping", "crs");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "_FillValue", missing_value);
 
-                status = NETCDFWrapper.nc_def_var(nc.id, "trk_lev", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lpt[2]);
-                status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_lpt[2], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "standard_name", "");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "long_name", "drifter elevation");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "units", "m");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "grid_mapping", "crs");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "coordinates", "trk_lat trk_lon");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "_CoordinateZisPositive", "up");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "_CoordinateTransformType", "Vertical");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "_CoordinateAxisType", "GeoZ");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "_CoordinateAxes", "lev");
-                status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "_FillValue", missing_value);
+                status = NetCDFWrapper.nc_def_var(nc.id, "trk_lev", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lpt[2]);
+                status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_lpt[2], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "standard_name", "");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "long_name", "drifter elevation");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "units", "m");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "grid_mapping", "crs");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "coordinates", "trk_lat trk_lon");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "_CoordinateZisPositive", "up");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "_CoordinateTransformType", "Vertical");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "_CoordinateAxisType", "GeoZ");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "_CoordinateAxes", "lev");
+                status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "_FillValue", missing_value);
 
                 // Oil mass (id 155) and drifter volume exist only for oil tracking. WriteLPT
                 // writes the volume under the same test.
@@ -941,37 +941,37 @@ namespace EVRALIX.EFDC
                     //ref DT.1856 modified an IF condition.
                     if (!def_var(nc, ncvar, 155)) return false;
                     //DVOL
-                    status = NETCDFWrapper.nc_def_var(nc.id, "trk_vol", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lpt[3]);
-                    status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_lpt[3], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-                    status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "standard_name", "");
-                    status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "long_name", "drifter oil volume");
-                    status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "units", "m3");
-                    status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "grid_mapping", "crs");
-                    status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "coordinates", "trk_lat trk_lon");
-                    status = NETCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "_FillValue", missing_value);
+                    status = NetCDFWrapper.nc_def_var(nc.id, "trk_vol", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lpt[3]);
+                    status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_lpt[3], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+                    status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "standard_name", "");
+                    status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "long_name", "drifter oil volume");
+                    status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "units", "m3");
+                    status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "grid_mapping", "crs");
+                    status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "coordinates", "trk_lat trk_lon");
+                    status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "_FillValue", missing_value);
                 }
             }
 
             // Global attributes use varid -1, the NetCDF global id.
-            status = NETCDFWrapper.putAtt(nc.id, -1, "Conventions", "CF-1.4");
-            status = NETCDFWrapper.putAtt(nc.id, -1, "Base_date", m_model.JsonInputData.RunControl.Timing.BaseDateString);
+            status = NetCDFWrapper.putAtt(nc.id, -1, "Conventions", "CF-1.4");
+            status = NetCDFWrapper.putAtt(nc.id, -1, "Base_date", m_model.JsonInputData.RunControl.Timing.BaseDateString);
 
 
-            status = NETCDFWrapper.putAtt(nc.id, -1, "Project", m_model.ProjectTitle);
+            status = NetCDFWrapper.putAtt(nc.id, -1, "Project", m_model.ProjectTitle);
 
             // Coordinate systems
             string utm_zone = $"UTM Zone {Math.Abs(m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone)}" + (m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone > 0 ? " Northern Hemisphere" : " Southern Hemisphere");
             // A positive zone reads as northern and zero or a negative zone as southern: -33 gives
             // "UTM Zone 33 Southern Hemisphere".
-            status = NETCDFWrapper.putAtt(nc.id, -1, "utm_zone", utm_zone);
+            status = NetCDFWrapper.putAtt(nc.id, -1, "utm_zone", utm_zone);
 
             if (IsError(status, "Could put global atrribute of NetCDF file.")) return false;
 
             // Leaves define mode. Data can only be written after this, and no more variables or
             // attributes can be added.
-            NETCDFWrapper.EndDef(nc.id);
+            NetCDFWrapper.EndDef(nc.id);
 
-            return status == NETCDFWrapper.NOERR;
+            return status == NetCDFWrapper.NOERR;
         }
 
         #endregion
@@ -986,11 +986,11 @@ namespace EVRALIX.EFDC
             int cellcnt = m_model.Grid.Cells.Count;
             int kcnt = m_model.Grid.KC;
 
-            nc.id = NETCDFWrapper.Create(filename, EVRALIX.Common.DataFormats.CreateMode.NetCDF4);
+            nc.id = NetCDFWrapper.Create(filename, EVRALIX.Common.DataFormats.CreateMode.NetCDF4);
             // Create returns a negative id on failure.
             if (nc.id < 0)
             {
-                IODiagnostic.Instance.SetText($"Could not create netcdf file. {NETCDFWrapper.ErrorMessage}", true);
+                IODiagnostic.Instance.SetText($"Could not create netcdf file. {NetCDFWrapper.ErrorMessage}", true);
                 return false;
             }
 
@@ -1123,13 +1123,13 @@ namespace EVRALIX.EFDC
             // Written at start {0,0} as Grid.LC rows of four entries.
             if (!write_cell_1d(nc.id, nc.nc_msh[1], nv, 4, "nv")) return false;
 
-            if (!check_err(NETCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[2], lons), "lon")) return false;
-            if (!check_err(NETCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[3], lats), "lat")) return false;
-            if (!check_err(NETCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[4], lonc), "lonc")) return false;
-            if (!check_err(NETCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[5], latc), "latc")) return false;
-            if (!check_err(NETCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[6], els), "L")) return false;
-            if (!check_err(NETCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[7], cls), "I")) return false;
-            if (!check_err(NETCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[8], rls), "J")) return false;
+            if (!check_err(NetCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[2], lons), "lon")) return false;
+            if (!check_err(NetCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[3], lats), "lat")) return false;
+            if (!check_err(NetCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[4], lonc), "lonc")) return false;
+            if (!check_err(NetCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[5], latc), "latc")) return false;
+            if (!check_err(NetCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[6], els), "L")) return false;
+            if (!check_err(NetCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[7], cls), "I")) return false;
+            if (!check_err(NetCDFWrapper.nc_put_var_float(nc.id, nc.nc_msh[8], rls), "J")) return false;
 
 
             // Uses the same branch test as DefineVars, so the variables written here exist.
@@ -1168,8 +1168,8 @@ namespace EVRALIX.EFDC
                     }
                 }
 
-                if (!check_err(NETCDFWrapper.nc_put_var_float(nc.id, nc.nc_kl, kls), "kl")) return false;
-                if (!check_err(NETCDFWrapper.nc_put_var_float(nc.id, nc.nc_kc, kcs), "kc")) return false;
+                if (!check_err(NetCDFWrapper.nc_put_var_float(nc.id, nc.nc_kl, kls), "kl")) return false;
+                if (!check_err(NetCDFWrapper.nc_put_var_float(nc.id, nc.nc_kc, kcs), "kc")) return false;
                 if (!write_cell_2d(nc.id, nc.nc_sig, dzc, kcnt, "dz")) return false;
                 if (!write_cell_2d(nc.id, nc.nc_lyr, dzk, kcnt, "lyr")) return false;
             }
@@ -1185,8 +1185,8 @@ namespace EVRALIX.EFDC
                     sigma[i] = dzc - (0.5f * m_model.Grid.ControlData.GridVertical.GlobalDzc[i]);
                 }
 
-                if (!check_err(NETCDFWrapper.nc_put_var_float(nc.id, nc.nc_sig, sigma), "sig")) return false;
-                if (!check_err(NETCDFWrapper.nc_put_var_float(nc.id, nc.nc_lyr, m_model.Grid.ControlData.GridVertical.GlobalDzc), "lyr")) return false;
+                if (!check_err(NetCDFWrapper.nc_put_var_float(nc.id, nc.nc_sig, sigma), "sig")) return false;
+                if (!check_err(NetCDFWrapper.nc_put_var_float(nc.id, nc.nc_lyr, m_model.Grid.ControlData.GridVertical.GlobalDzc), "lyr")) return false;
             }
 
             float[][] value2d = null;
@@ -1245,77 +1245,77 @@ namespace EVRALIX.EFDC
             // Creates a flux file holding only the component dimensions, cell index and coordinate
             // variables, and the catalog variables. Returns the file id on success, -1 if the file
             // cannot be created, or the failing status after the dimension or attribute check.
-            nc.id = NETCDFWrapper.Create(filename, EVRALIX.Common.DataFormats.CreateMode.NetCDF4);
+            nc.id = NetCDFWrapper.Create(filename, EVRALIX.Common.DataFormats.CreateMode.NetCDF4);
             if (nc.id < 0)
             {
-                IODiagnostic.Instance.SetText($"Could not create netcdf file. {NETCDFWrapper.ErrorMessage}", true);
+                IODiagnostic.Instance.SetText($"Could not create netcdf file. {NetCDFWrapper.ErrorMessage}", true);
                 return -1;
             }
             // The time dimension is named "TIME" here and "time" in DefineVars.
-            int status = NETCDFWrapper.nc_def_dim(nc.id, "TIME", (IntPtr)timecnt, ref nc.time_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "KC", m_model.Grid.KC, ref nc.kc_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "KB", m_model.KB, ref nc.kb_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NDYE", m_model.TracerModule.ClassCount, ref nc.dye_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NTOX", m_model.ChemFate.ClassCount, ref nc.tox_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NSED", m_model.NSED, ref nc.sed_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NSED2", m_model.NSED2, ref nc.sed_dim2);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NSND", m_model.NSND, ref nc.snd_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NSXD", m_model.SedimentModule.SedOrg.TotalClassCount, ref nc.sxd_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NSXD2", m_model.SedimentModule.SedOrg.TotalClassCount, ref nc.sxd_dim2);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NALG", m_model.NALGAE, ref nc.nalg_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NZOO", m_model.NZOOP, ref nc.nzoo_dim);
-            if (m_model.SFLModule != null) status = NETCDFWrapper.nc_def_dim(nc.id, "NSHF", m_model.SFLModule.NSF, ref nc.nshf_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NQCTL", ((Boundary<StructureBoundaryGroup>)m_model.JsonInputData.boundary_conditions.structurebc).CellCount, ref nc.nqctl_dim);
-            status = NETCDFWrapper.nc_def_dim(nc.id, "NQWR", ((Boundary<WRBoundaryGroup>)m_model.JsonInputData.boundary_conditions.wrbc).CellCount, ref nc.NQWR_Dim);
+            int status = NetCDFWrapper.nc_def_dim(nc.id, "TIME", (IntPtr)timecnt, ref nc.time_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "KC", m_model.Grid.KC, ref nc.kc_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "KB", m_model.KB, ref nc.kb_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NDYE", m_model.TracerModule.ClassCount, ref nc.dye_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NTOX", m_model.ChemFate.ClassCount, ref nc.tox_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSED", m_model.NSED, ref nc.sed_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSED2", m_model.NSED2, ref nc.sed_dim2);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSND", m_model.NSND, ref nc.snd_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSXD", m_model.SedimentModule.SedOrg.TotalClassCount, ref nc.sxd_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSXD2", m_model.SedimentModule.SedOrg.TotalClassCount, ref nc.sxd_dim2);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NALG", m_model.NALGAE, ref nc.nalg_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NZOO", m_model.NZOOP, ref nc.nzoo_dim);
+            if (m_model.SFLModule != null) status = NetCDFWrapper.nc_def_dim(nc.id, "NSHF", m_model.SFLModule.NSF, ref nc.nshf_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NQCTL", ((Boundary<StructureBoundaryGroup>)m_model.JsonInputData.boundary_conditions.structurebc).CellCount, ref nc.nqctl_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NQWR", ((Boundary<WRBoundaryGroup>)m_model.JsonInputData.boundary_conditions.wrbc).CellCount, ref nc.NQWR_Dim);
 
             if (IsError(status, "Could define dimensions of NetCDF file.")) return status;
 
             int[] dimid = new int[] { nc.cell_dim };
-            status = NETCDFWrapper.nc_def_var(nc.id, "cell", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[0]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[0], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "long_name", "cell index");
+            status = NetCDFWrapper.nc_def_var(nc.id, "cell", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[0]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[0], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "long_name", "cell index");
 
-            status = NETCDFWrapper.nc_def_var(nc.id, "col", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[1]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[1], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[1], "long_name", "cell column index");
+            status = NetCDFWrapper.nc_def_var(nc.id, "col", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[1]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[1], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[1], "long_name", "cell column index");
 
-            status = NETCDFWrapper.nc_def_var(nc.id, "row", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[2]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[2], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[2], "long_name", "cell row index");
+            status = NetCDFWrapper.nc_def_var(nc.id, "row", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[2]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[2], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[2], "long_name", "cell row index");
 
-            status = NETCDFWrapper.nc_def_var(nc.id, "lon", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[3]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[3], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "standard_name", "longitude");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "long_name", "longitude");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "units", "degrees_east");
+            status = NetCDFWrapper.nc_def_var(nc.id, "lon", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[3]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[3], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "standard_name", "longitude");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "long_name", "longitude");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "units", "degrees_east");
 
-            status = NETCDFWrapper.nc_def_var(nc.id, "lat", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[4]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[4], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "standard_name", "latitude");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "long_name", "latitude");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "units", "degrees_north");
+            status = NetCDFWrapper.nc_def_var(nc.id, "lat", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[4]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[4], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "standard_name", "latitude");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "long_name", "latitude");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "units", "degrees_north");
 
             dimid = new int[] { nc.cell_dim, nc.name_dim };             //Index for the cell and name of the flux source
-            status = NETCDFWrapper.nc_def_var(nc.id, "name", NcType.NC_CHAR, dimid.Length, dimid, ref nc.nc_msh[5]);
-            status = NETCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[5], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "standard_name", "name");
-            status = NETCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "long_name", "name");
+            status = NetCDFWrapper.nc_def_var(nc.id, "name", NcType.NC_CHAR, dimid.Length, dimid, ref nc.nc_msh[5]);
+            status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[5], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "standard_name", "name");
+            status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "long_name", "name");
 
             ncvar = define_nc_vars();
             def_time_vars(ref nc, 0, ncvar);
-            status = NETCDFWrapper.putAtt(nc.id, -1, "Conventions", "CF-1.4");
+            status = NetCDFWrapper.putAtt(nc.id, -1, "Conventions", "CF-1.4");
             // The base date is formatted with StringConstants.FormatDate here, not with
             // BaseDateString as in DefineVars.
-            status = NETCDFWrapper.putAtt(nc.id, -1, "Base_date", m_model.JsonInputData.RunControl.Timing.BaseDate.ToString(StringConstants.FormatDate));
-            status = NETCDFWrapper.putAtt(nc.id, -1, "Project", m_model.ProjectTitle);
+            status = NetCDFWrapper.putAtt(nc.id, -1, "Base_date", m_model.JsonInputData.RunControl.Timing.BaseDate.ToString(StringConstants.FormatDate));
+            status = NetCDFWrapper.putAtt(nc.id, -1, "Project", m_model.ProjectTitle);
 
             // Coordinate systems
             string utm_zone = $"UTM Zone {Math.Abs(m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone)}" + (m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone > 0 ? " Northern Hemisphere" : " Southern Hemisphere");
-            status = NETCDFWrapper.putAtt(nc.id, -1, "utm_zone", utm_zone);
+            status = NetCDFWrapper.putAtt(nc.id, -1, "utm_zone", utm_zone);
 
             if (IsError(status, "Could put global atrribute of NetCDF file.")) return status;
 
-            NETCDFWrapper.EndDef(nc.id);
+            NetCDFWrapper.EndDef(nc.id);
             return nc.id;
         }
 
@@ -1408,7 +1408,7 @@ namespace EVRALIX.EFDC
             int[] cnt = new int[1];
             st[0] = nc.time_idx;
             cnt[0] = 1;
-            status = NETCDFWrapper.PutVar(nc.id, varid, st, cnt, value);
+            status = NetCDFWrapper.PutVar(nc.id, varid, st, cnt, value);
             return check_err(status, "Error " + msg);
         }
 
@@ -1422,7 +1422,7 @@ namespace EVRALIX.EFDC
             // Start and count for layout (time, cell): one snapshot, values.Length cells.
             int[] st = new int[] { nc.time_idx, 0 };
             int[] cnt = new int[] { 1, cellcnt };
-            int status = NETCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
         }
@@ -1434,7 +1434,7 @@ namespace EVRALIX.EFDC
 
             int[] st = new int[] { nc.time_idx, 0 };
             int[] cnt = new int[] { 1, cellcnt };
-            int status = NETCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
         }
@@ -1447,7 +1447,7 @@ namespace EVRALIX.EFDC
             int[] st = new int[] { nc.time_idx, 0 };
             int[] cnt = new int[] { 1, cellcnt };
 
-            int status = NETCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
         }
@@ -1469,7 +1469,7 @@ namespace EVRALIX.EFDC
 
             int[] st = new int[] { 0, 0 };
             int[] cnt = new int[] { cellcnt, nk };
-            int status = NETCDFWrapper.PutVar(id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
 
@@ -1491,7 +1491,7 @@ namespace EVRALIX.EFDC
 
             int[] st = new int[] { nc.time_idx, 0 };
             int[] cnt = new int[] { 1, cellcnt };
-            int status = NETCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
         }
@@ -1511,7 +1511,7 @@ namespace EVRALIX.EFDC
 
             int[] st = new int[] { nc.time_idx, 0 };
             int[] cnt = new int[] { 1, cellcnt };
-            int status = NETCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
         }
@@ -1533,7 +1533,7 @@ namespace EVRALIX.EFDC
 
             int[] st = new int[] { 0, 0 };
             int[] cnt = new int[] { cellcnt, nk };
-            int status = NETCDFWrapper.PutVar(id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
 
@@ -1557,7 +1557,7 @@ namespace EVRALIX.EFDC
             int[] st = new int[] { nc.time_idx, 0, 0 };
             int[] cnt = new int[] { 1, cellcnt, nk };
 
-            int status = NETCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
         }
@@ -1578,7 +1578,7 @@ namespace EVRALIX.EFDC
             int[] st = new int[] { nc.time_idx, 0, 0 };
             int[] cnt = new int[] { 1, cellcnt, nk };
 
-            int status = NETCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
         }
@@ -1605,7 +1605,7 @@ namespace EVRALIX.EFDC
             int[] st = new int[] { nc.time_idx, 0, 0 };
             int[] cnt = new int[] { 1, cellcnt, nk };
 
-            int status = NETCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
         }
@@ -1634,7 +1634,7 @@ namespace EVRALIX.EFDC
             int[] st = new int[] { nc.time_idx, 0, 0, 0 };
             int[] cnt = new int[] { 1, ncmp, cellcnt, nk };
 
-            int status = NETCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
         }
@@ -1663,7 +1663,7 @@ namespace EVRALIX.EFDC
             int[] st = new int[] { nc.time_idx, 0, 0, 0 };
             int[] cnt = new int[] { 1, ncmp, cellcnt, nk };
 
-            int status = NETCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
         }
@@ -1686,7 +1686,7 @@ namespace EVRALIX.EFDC
             }
             int[] st = new int[] { nc.time_idx, 0 };
             int[] cnt = new int[] { 1, cellcnt };
-            int status = NETCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
         }
@@ -1716,7 +1716,7 @@ namespace EVRALIX.EFDC
             int[] st = new int[] { nc.time_idx, 0, 0, 0 };
             int[] cnt = new int[] { 1, ncmp, cellcnt, KB };
 
-            int status = NETCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
+            int status = NetCDFWrapper.PutVar(nc.id, varid, st, cnt, values);
 
             return check_err(status, "Error " + msg);
         }

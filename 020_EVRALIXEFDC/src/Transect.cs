@@ -361,7 +361,7 @@ namespace EVRALIX.EFDC
                     int cnt = 0;
                     for (int k = 0; k < pl.PointCount - 1; k++)
                     {
-                        EVRALIX.Common.Geometry.Geometry.Intersect(m_line.Points[j], m_line.Points[j + 1], pl.Points[k], pl.Points[k + 1], ref pt, ref line1, ref line2);
+                        EVRALIX.Common.Geometry.Geometry.Intersect(m_line.Points[j], m_line.Points[j + 1], pl.Points[k], pl.Points[k + 1], out pt, out line1, out line2);
                         // Both intersection parameters must lie in 0..1 so that the crossing falls
                         // on the line leg and on the cell edge itself, not on their extensions.
                         if (line1 >= 0 && line1 <= 1 && line2 >= 0 && line2 <= 1)
