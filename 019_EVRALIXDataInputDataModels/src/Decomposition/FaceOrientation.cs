@@ -6,5 +6,11 @@ namespace EVRALIX.Data.InputDataModels.Decomposition;
 public enum FaceOrientation
 {
     IFace = 0,
-    JFace = 1
+    JFace = 1,
+
+    I = IFace,
+    J = JFace,
+    Row = JFace,
+    Vertical = JFace,
+    Horizontal = IFace
 }
