@@ -55,7 +55,7 @@ public partial class InputWQ3DWC : IDisposable
                     WQPMLR.Title[t] = titleArray[t].ToString();
             }
 
-            JSON.ToInt(efdc, "kinetics_option", ref WQPMLR.IWQLVL);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "kinetics_option", ref WQPMLR.IWQLVL);
 
             if (efdc.ContainsKey("number_of_kinetic_zones"))
             {
@@ -66,20 +66,20 @@ public partial class InputWQ3DWC : IDisposable
                 ArrayResize.Resize2D(ref WQPMLR.KineticZones, 11, WQPMLR.NWQZ);
             }
 
-            JSON.ToInt(efdc, "number_of_point_sources", ref WQPMLR.NWQPS);
-            JSON.ToInt(efdc, "temperature_lookup_table_size", ref WQPMLR.NWQTD);
-            JSON.ToInt(efdc, "number_of_time_series_output_locations", ref WQPMLR.NWQTS);
-            JSON.ToInt(efdc, "number_of_time_series_output_variables", ref WQPMLR.NTSWQV);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "number_of_point_sources", ref WQPMLR.NWQPS);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "temperature_lookup_table_size", ref WQPMLR.NWQTD);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "number_of_time_series_output_locations", ref WQPMLR.NWQTS);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "number_of_time_series_output_variables", ref WQPMLR.NTSWQV);
 
             // NSMZ keeps its current value if the text does not parse. It later decides whether
             // the sediment temperature factor is range-checked.
             if (efdc.ContainsKey("number_of_sediment_zones"))
                 WQPMLR.NSMZ = Parse.ParseInt(efdc["number_of_sediment_zones"].ToString(), WQPMLR.NSMZ);
 
-            JSON.ToInt(efdc, "number_of_sediment_time_series_output_variables", ref WQPMLR.NTSSMV);
-            JSON.ToInt(efdc, "max_number_of_time_series_output_locations", ref WQPMLR.NSMTS);
-            JSON.ToFlt(efdc, "kinetic_update_time_step", ref WQPMLR.WQKDPT);
-            JSON.ToInt(efdc, "rpem_activate", ref WQPMLR.ISRPEM);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "number_of_sediment_time_series_output_variables", ref WQPMLR.NTSSMV);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "max_number_of_time_series_output_locations", ref WQPMLR.NSMTS);
+            EVRALIX.Common.FileFormats.JSON.ToFlt(efdc, "kinetic_update_time_step", ref WQPMLR.WQKDPT);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "rpem_activate", ref WQPMLR.ISRPEM);
 
             //Update Model Counts, Update Zoop Phyto Class Counts First
             var nzoop = 0;
@@ -87,12 +87,12 @@ public partial class InputWQ3DWC : IDisposable
             // initial conditions are read, because those steps index Classes[a] by the same
             // counts. A missing count leaves 0, which empties the list.
             var nalg = 0;
-            JSON.ToInt(efdc, "number_of_zooplankton_groups", ref nzoop);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "number_of_zooplankton_groups", ref nzoop);
             ZOO.Classes.Clear();
             for (var a = 0; a < nzoop; a++)
                 ZOO.Classes.Add(new ZooplanktonClass(a + 1, 0, 0));
 
-            JSON.ToInt(efdc, "number_of_algae_groups", ref nalg);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "number_of_algae_groups", ref nalg);
             PHY.Classes.Clear();
             for (var a = 0; a < nalg; a++)
                 PHY.Classes.Add(new PhytoplanktonClass(a + 1, 0));
@@ -128,41 +128,41 @@ public partial class InputWQ3DWC : IDisposable
                 }
             }
 
-            JSON.ToInt(efdc, "silica_activate", ref WQPMLR.IWQSI);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "silica_activate", ref WQPMLR.IWQSI);
             // The flag is seeded from the current farm state, so that state is what gets written
             // back when the key does not change it.
             var ISTOC = model.SFLModule.FarmEnabled ? 1 : 0;
-            JSON.ToInt(efdc, "shellfish_farm_activate", ref ISTOC);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "shellfish_farm_activate", ref ISTOC);
             model.SFLModule.FarmEnabled = ISTOC > 0;
 
             // The seed comes from model.IsZooplanktonOn, but the result is stored in Zoop.Enabled.
             var ISTOC2 = model.IsZooplanktonOn ? 1 : 0;
-            JSON.ToInt(efdc, "zooplankton_activate", ref ISTOC2);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "zooplankton_activate", ref ISTOC2);
             model.WQModule.SubModules.Zoop.Enabled = ISTOC2 > 0;
-            JSON.ToInt(efdc, "number_of_macroalgae", ref WQPMLR.IDNOTRVA);
-            JSON.ToInt(efdc, "po4_sorption_option", ref WQPMLR.IWQSRP);
-            JSON.ToInt(efdc, "cyanobacteria_salinity_toxicity", ref WQPMLR.IWQSTOX);
-            JSON.ToInt(efdc, "macroalgae_growth_velocity_limit", ref WQPMLR.IWQVLIM);
-            JSON.ToInt(efdc, "formulation_for_DO_saturation", ref WQPMLR.IDOSFRM);
-            JSON.ToInt(efdc, "elevation_adjustment_for_DO_saturation", ref WQPMLR.IDOSELE);
-            JSON.ToFlt(efdc, "elevation_offset_for_DO_saturation", ref WQPMLR.DOELEV);
-            JSON.ToFlt(efdc, "number_of_hours_averaging_DO", ref WQPMLR.WQHRAVG);
-            JSON.ToInt(efdc, "log_negative_concentrations", ref WQPMLR.IWQNC);
-            JSON.ToInt(efdc, "write_restart", ref WQPMLR.IWQRST);
-            JSON.ToInt(efdc, "decomposition_subdomains", ref WQPMLR.NDMWQ);
-            JSON.ToInt(efdc, "subdomain_cells", ref WQPMLR.LDMWQ);
-            JSON.ToInt(efdc, "initial_condition_option", ref WQPMLR.IWQICI);
-            JSON.ToInt(efdc, "point_source_load_option", ref WQPMLR.IWQPSL);
-            JSON.ToInt(efdc, "use_atmospheric_dry_deposition", ref WQPMLR.IWQNPL);
-            JSON.ToInt(efdc, "use_kinetic_zones", ref WQPMLR.IWQZONES);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "number_of_macroalgae", ref WQPMLR.IDNOTRVA);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "po4_sorption_option", ref WQPMLR.IWQSRP);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "cyanobacteria_salinity_toxicity", ref WQPMLR.IWQSTOX);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "macroalgae_growth_velocity_limit", ref WQPMLR.IWQVLIM);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "formulation_for_DO_saturation", ref WQPMLR.IDOSFRM);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "elevation_adjustment_for_DO_saturation", ref WQPMLR.IDOSELE);
+            EVRALIX.Common.FileFormats.JSON.ToFlt(efdc, "elevation_offset_for_DO_saturation", ref WQPMLR.DOELEV);
+            EVRALIX.Common.FileFormats.JSON.ToFlt(efdc, "number_of_hours_averaging_DO", ref WQPMLR.WQHRAVG);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "log_negative_concentrations", ref WQPMLR.IWQNC);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "write_restart", ref WQPMLR.IWQRST);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "decomposition_subdomains", ref WQPMLR.NDMWQ);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "subdomain_cells", ref WQPMLR.LDMWQ);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "initial_condition_option", ref WQPMLR.IWQICI);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "point_source_load_option", ref WQPMLR.IWQPSL);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "use_atmospheric_dry_deposition", ref WQPMLR.IWQNPL);
+            EVRALIX.Common.FileFormats.JSON.ToInt(efdc, "use_kinetic_zones", ref WQPMLR.IWQZONES);
 
             if (efdc.ContainsKey("solar_radiation"))
             {
                 var solar_radiation = JObject.Parse(efdc["solar_radiation"].ToString());
-                JSON.ToInt(solar_radiation, "source_option", ref WQPMLR.IWQSUN);
-                JSON.ToFlt(solar_radiation, "initial_optimal_sr", ref WQPMLR.I0);
-                JSON.ToFlt(solar_radiation, "minimum_optimal_sr", ref WQPMLR.IsMIN);
-                JSON.ToFlt(solar_radiation, "fraction_of_daylight", ref WQPMLR.FD);
+                EVRALIX.Common.FileFormats.JSON.ToInt(solar_radiation, "source_option", ref WQPMLR.IWQSUN);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(solar_radiation, "initial_optimal_sr", ref WQPMLR.I0);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(solar_radiation, "minimum_optimal_sr", ref WQPMLR.IsMIN);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(solar_radiation, "fraction_of_daylight", ref WQPMLR.FD);
                 if (solar_radiation.ContainsKey("daily_weighting_factors"))
                 {
                     var factors = JArray.Parse(solar_radiation["daily_weighting_factors"].ToString());
@@ -179,8 +179,8 @@ public partial class InputWQ3DWC : IDisposable
                         WQPMLR.CIm = Parse.ParseFltSafe(factors[3].ToString(), WQPMLR.CIm);
                 }
 
-                JSON.ToFlt(solar_radiation, "photoactive_radiation_fraction", ref WQPMLR.PARadj);
-                JSON.ToFlt(solar_radiation, "ice_transmitted_fraction", ref WQPMLR.SIceAdj);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(solar_radiation, "photoactive_radiation_fraction", ref WQPMLR.PARadj);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(solar_radiation, "ice_transmitted_fraction", ref WQPMLR.SIceAdj);
             }
 
             //Light extinction
@@ -191,12 +191,12 @@ public partial class InputWQ3DWC : IDisposable
                 WQPMLR.KeChle = 1.0f;
                 WQPMLR.KeDOC = 0f;
                 var light_extinction = JObject.Parse(efdc["light_extinction"].ToString());
-                JSON.ToInt(light_extinction, "light_extinction_diagnostics", ref WQPMLR.NDLTAVG);
-                JSON.ToFlt(light_extinction, "chlorophyll_coefficient", ref WQPMLR.KeChl);
-                JSON.ToFlt(light_extinction, "chlorophyll_exponent", ref WQPMLR.KeChle);
-                JSON.ToFlt(light_extinction, "particular_organic_matter_coeff", ref WQPMLR.KePOC);
-                JSON.ToFlt(light_extinction, "dissolved_organic_carbon_coeff", ref WQPMLR.KeDOC);
-                JSON.ToFlt(light_extinction, "background_coeff", ref WQPMLR.Keb);
+                EVRALIX.Common.FileFormats.JSON.ToInt(light_extinction, "light_extinction_diagnostics", ref WQPMLR.NDLTAVG);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(light_extinction, "chlorophyll_coefficient", ref WQPMLR.KeChl);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(light_extinction, "chlorophyll_exponent", ref WQPMLR.KeChle);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(light_extinction, "particular_organic_matter_coeff", ref WQPMLR.KePOC);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(light_extinction, "dissolved_organic_carbon_coeff", ref WQPMLR.KeDOC);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(light_extinction, "background_coeff", ref WQPMLR.Keb);
 
             } //End light extinction
 
@@ -204,29 +204,29 @@ public partial class InputWQ3DWC : IDisposable
             if (efdc.ContainsKey("reaeration"))
             {
                 var reaeration = JObject.Parse(efdc["reaeration"].ToString());
-                JSON.ToInt(reaeration, "reaeration_option", ref WQPMLR.IWQKA);
+                EVRALIX.Common.FileFormats.JSON.ToInt(reaeration, "reaeration_option", ref WQPMLR.IWQKA);
                 // This sets zone 0 of row 0 at once. The same cell is rewritten from IWQKA after
                 // the resize further down.
                 WQPMLR.KineticZones[0, 0] = WQPMLR.IWQKA;
-                JSON.ToFlt(reaeration, "reaeration_constant", ref WQPMLR.KRO);
-                JSON.ToFlt(reaeration, "temperature_rate_const", ref WQPMLR.KTR);
-                JSON.ToFlt(reaeration, "adjustment_factor", ref WQPMLR.ReaAdj);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(reaeration, "reaeration_constant", ref WQPMLR.KRO);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(reaeration, "temperature_rate_const", ref WQPMLR.KTR);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(reaeration, "adjustment_factor", ref WQPMLR.ReaAdj);
             } //End reaeration
 
             // Nutrient sorption
             if (efdc.ContainsKey("nutrient_sorption"))
             {
                 var nutrient_sorption = JObject.Parse(efdc["nutrient_sorption"].ToString());
-                JSON.ToFlt(nutrient_sorption, "partition_coeff_for_sorbed_dissolved_PO4", ref WQPMLR.KPO4p);
-                JSON.ToFlt(nutrient_sorption, "partition_coeff_for_sorbed_dissolved_SA", ref WQPMLR.KSAp);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(nutrient_sorption, "partition_coeff_for_sorbed_dissolved_PO4", ref WQPMLR.KPO4p);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(nutrient_sorption, "partition_coeff_for_sorbed_dissolved_SA", ref WQPMLR.KSAp);
             } //End Nutrient sorption
 
             //Hydrolosis
             if (efdc.ContainsKey("hydrolysis"))
             {
                 var hydrolysis = JObject.Parse(efdc["hydrolysis"].ToString());
-                JSON.ToFlt(hydrolysis, "reference_temperature", ref WQPMLR.TRHDR);
-                JSON.ToFlt(hydrolysis, "effect_of_temperature", ref WQPMLR.KTHDR);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(hydrolysis, "reference_temperature", ref WQPMLR.TRHDR);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(hydrolysis, "effect_of_temperature", ref WQPMLR.KTHDR);
 
                 if (hydrolysis.ContainsKey("carbon"))
                 {
@@ -234,24 +234,24 @@ public partial class InputWQ3DWC : IDisposable
                     if (carbon.ContainsKey("minimum_rate"))
                     {
                         var minimum_rate = JObject.Parse(carbon["minimum_rate"].ToString());
-                        JSON.ToFlt(minimum_rate, "RPOC", ref WQPMLR.KRC);
-                        JSON.ToFlt(minimum_rate, "LPOC", ref WQPMLR.KLC);
-                        JSON.ToFlt(minimum_rate, "DOC", ref WQPMLR.KDC);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(minimum_rate, "RPOC", ref WQPMLR.KRC);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(minimum_rate, "LPOC", ref WQPMLR.KLC);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(minimum_rate, "DOC", ref WQPMLR.KDC);
                     }
 
                     if (carbon.ContainsKey("constant_relating_to_algae"))
                     {
                         var constant_relating_to_algae = JObject.Parse(carbon["constant_relating_to_algae"].ToString());
-                        JSON.ToFlt(constant_relating_to_algae, "RPOC", ref WQPMLR.KRCalg);
-                        JSON.ToFlt(constant_relating_to_algae, "LPOC", ref WQPMLR.KLCalg);
-                        JSON.ToFlt(constant_relating_to_algae, "DOC", ref WQPMLR.KDCalg);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "RPOC", ref WQPMLR.KRCalg);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "LPOC", ref WQPMLR.KLCalg);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "DOC", ref WQPMLR.KDCalg);
                     }
 
                     if (carbon.ContainsKey("constant_relating_to_macroalgae"))
                     {
                         var constant_relating_to_algae =
                             JObject.Parse(carbon["constant_relating_to_macroalgae"].ToString());
-                        JSON.ToFlt(constant_relating_to_algae, "DOC", ref WQPMLR.KDCalgm);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "DOC", ref WQPMLR.KDCalgm);
                     }
                 }
 
@@ -261,18 +261,18 @@ public partial class InputWQ3DWC : IDisposable
                     if (phosphorus.ContainsKey("minimum_rate"))
                     {
                         var minimum_rate = JObject.Parse(phosphorus["minimum_rate"].ToString());
-                        JSON.ToFlt(minimum_rate, "RPOP", ref WQPMLR.KRP);
-                        JSON.ToFlt(minimum_rate, "LPOP", ref WQPMLR.KLP);
-                        JSON.ToFlt(minimum_rate, "DOP", ref WQPMLR.KDP);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(minimum_rate, "RPOP", ref WQPMLR.KRP);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(minimum_rate, "LPOP", ref WQPMLR.KLP);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(minimum_rate, "DOP", ref WQPMLR.KDP);
                     }
 
                     if (phosphorus.ContainsKey("constant_relating_to_algae"))
                     {
                         var constant_relating_to_algae =
                             JObject.Parse(phosphorus["constant_relating_to_algae"].ToString());
-                        JSON.ToFlt(constant_relating_to_algae, "RPOP", ref WQPMLR.KRPalg);
-                        JSON.ToFlt(constant_relating_to_algae, "LPOP", ref WQPMLR.KLPalg);
-                        JSON.ToFlt(constant_relating_to_algae, "DOP", ref WQPMLR.KDPalg);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "RPOP", ref WQPMLR.KRPalg);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "LPOP", ref WQPMLR.KLPalg);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "DOP", ref WQPMLR.KDPalg);
                     }
 
                     if (phosphorus.ContainsKey("carbon_to_phosphorus_ratio"))
@@ -297,18 +297,18 @@ public partial class InputWQ3DWC : IDisposable
                     if (nitrogen.ContainsKey("minimum_rate"))
                     {
                         var minimum_rate = JObject.Parse(nitrogen["minimum_rate"].ToString());
-                        JSON.ToFlt(minimum_rate, "RPON", ref WQPMLR.KRN);
-                        JSON.ToFlt(minimum_rate, "LPON", ref WQPMLR.KLN);
-                        JSON.ToFlt(minimum_rate, "DON", ref WQPMLR.KDN);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(minimum_rate, "RPON", ref WQPMLR.KRN);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(minimum_rate, "LPON", ref WQPMLR.KLN);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(minimum_rate, "DON", ref WQPMLR.KDN);
                     }
 
                     if (nitrogen.ContainsKey("constant_relating_to_algae"))
                     {
                         var constant_relating_to_algae =
                             JObject.Parse(nitrogen["constant_relating_to_algae"].ToString());
-                        JSON.ToFlt(constant_relating_to_algae, "RPON", ref WQPMLR.KRNalg);
-                        JSON.ToFlt(constant_relating_to_algae, "LPON", ref WQPMLR.KLNalg);
-                        JSON.ToFlt(constant_relating_to_algae, "DON", ref WQPMLR.KDNalg);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "RPON", ref WQPMLR.KRNalg);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "LPON", ref WQPMLR.KLNalg);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "DON", ref WQPMLR.KDNalg);
                     }
                 }
             } //End hydrolysis
@@ -320,8 +320,8 @@ public partial class InputWQ3DWC : IDisposable
                 // KDCalg, KDCalgm, KDP, KDPalg, KDN, KDNalg. It is read second, so its values win
                 // when both sections give them.
                 var mineralization = JObject.Parse(efdc["mineralization"].ToString());
-                JSON.ToFlt(mineralization, "reference_temperature", ref WQPMLR.TRMNL);
-                JSON.ToFlt(mineralization, "effect_of_temperature", ref WQPMLR.KTMNL);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(mineralization, "reference_temperature", ref WQPMLR.TRMNL);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(mineralization, "effect_of_temperature", ref WQPMLR.KTMNL);
 
                 if (mineralization.ContainsKey("carbon"))
                 {
@@ -329,20 +329,20 @@ public partial class InputWQ3DWC : IDisposable
                     if (carbon.ContainsKey("minimum_rate"))
                     {
                         var minimum_rate = JObject.Parse(carbon["minimum_rate"].ToString());
-                        JSON.ToFlt(minimum_rate, "DOC", ref WQPMLR.KDC);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(minimum_rate, "DOC", ref WQPMLR.KDC);
                     }
 
                     if (carbon.ContainsKey("constant_relating_to_algae"))
                     {
                         var constant_relating_to_algae = JObject.Parse(carbon["constant_relating_to_algae"].ToString());
-                        JSON.ToFlt(constant_relating_to_algae, "DOC", ref WQPMLR.KDCalg);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "DOC", ref WQPMLR.KDCalg);
                     }
 
                     if (carbon.ContainsKey("constant_relating_to_macroalgae"))
                     {
                         var constant_relating_to_algae =
                             JObject.Parse(carbon["constant_relating_to_macroalgae"].ToString());
-                        JSON.ToFlt(constant_relating_to_algae, "DOC", ref WQPMLR.KDCalgm);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "DOC", ref WQPMLR.KDCalgm);
                     }
                 }
 
@@ -352,14 +352,14 @@ public partial class InputWQ3DWC : IDisposable
                     if (phosphorus.ContainsKey("minimum_rate"))
                     {
                         var minimum_rate = JObject.Parse(phosphorus["minimum_rate"].ToString());
-                        JSON.ToFlt(minimum_rate, "DOP", ref WQPMLR.KDP);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(minimum_rate, "DOP", ref WQPMLR.KDP);
                     }
 
                     if (phosphorus.ContainsKey("constant_relating_to_algae"))
                     {
                         var constant_relating_to_algae =
                             JObject.Parse(phosphorus["constant_relating_to_algae"].ToString());
-                        JSON.ToFlt(constant_relating_to_algae, "DOP", ref WQPMLR.KDPalg);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "DOP", ref WQPMLR.KDPalg);
                     }
                 }
 
@@ -369,14 +369,14 @@ public partial class InputWQ3DWC : IDisposable
                     if (nitrogen.ContainsKey("minimum_rate"))
                     {
                         var minimum_rate = JObject.Parse(nitrogen["minimum_rate"].ToString());
-                        JSON.ToFlt(minimum_rate, "DON", ref WQPMLR.KDN);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(minimum_rate, "DON", ref WQPMLR.KDN);
                     }
 
                     if (nitrogen.ContainsKey("constant_relating_to_algae"))
                     {
                         var constant_relating_to_algae =
                             JObject.Parse(nitrogen["constant_relating_to_algae"].ToString());
-                        JSON.ToFlt(constant_relating_to_algae, "DON", ref WQPMLR.KDNalg);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(constant_relating_to_algae, "DON", ref WQPMLR.KDNalg);
                     }
                 }
             } //Mineralization end
@@ -385,71 +385,71 @@ public partial class InputWQ3DWC : IDisposable
             if (efdc.ContainsKey("nitrification"))
             {
                 var nitrification = JObject.Parse(efdc["nitrification"].ToString());
-                JSON.ToFlt(nitrification, "mass_NO3_reduces_per_DOC_oxidized", ref WQPMLR.ANDC);
-                JSON.ToFlt(nitrification, "max_rate", ref WQPMLR.rNitM);
-                JSON.ToFlt(nitrification, "half_sat_const_for_DO", ref WQPMLR.KHNitDO);
-                JSON.ToFlt(nitrification, "half_sat_const_for_NH4", ref WQPMLR.KHNitN);
-                JSON.ToFlt(nitrification, "reference_temperature", ref WQPMLR.TNit);
-                JSON.ToFlt(nitrification, "suboptimal_temperature_effect_const", ref WQPMLR.KNit1);
-                JSON.ToFlt(nitrification, "superoptimal_temperature_effect_const", ref WQPMLR.Knit2);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(nitrification, "mass_NO3_reduces_per_DOC_oxidized", ref WQPMLR.ANDC);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(nitrification, "max_rate", ref WQPMLR.rNitM);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(nitrification, "half_sat_const_for_DO", ref WQPMLR.KHNitDO);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(nitrification, "half_sat_const_for_NH4", ref WQPMLR.KHNitN);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(nitrification, "reference_temperature", ref WQPMLR.TNit);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(nitrification, "suboptimal_temperature_effect_const", ref WQPMLR.KNit1);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(nitrification, "superoptimal_temperature_effect_const", ref WQPMLR.Knit2);
             } //End Nitrification
 
             //Denitrification
             if (efdc.ContainsKey("denitrification"))
             {
                 var denitrification = JObject.Parse(efdc["denitrification"].ToString());
-                JSON.ToFlt(denitrification, "oxic_respiration_half_sat_const_for_DO", ref WQPMLR.KHORDO);
-                JSON.ToFlt(denitrification, "half_sat_const", ref WQPMLR.KHDNN);
-                JSON.ToFlt(denitrification, "ratio_to_oxic_DOC_respiration", ref WQPMLR.AANOX);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(denitrification, "oxic_respiration_half_sat_const_for_DO", ref WQPMLR.KHORDO);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(denitrification, "half_sat_const", ref WQPMLR.KHDNN);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(denitrification, "ratio_to_oxic_DOC_respiration", ref WQPMLR.AANOX);
             } //End Denitrification
 
             //Silica dissolution
             if (efdc.ContainsKey("silica_dissolution"))
             {
                 var silica_dissolution = JObject.Parse(efdc["silica_dissolution"].ToString());
-                JSON.ToFlt(silica_dissolution, "dissolution_rate", ref WQPMLR.KSU);
-                JSON.ToFlt(silica_dissolution, "reference_temperature", ref WQPMLR.TRSUA);
-                JSON.ToFlt(silica_dissolution, "effect_of_temperature", ref WQPMLR.KTSUA);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(silica_dissolution, "dissolution_rate", ref WQPMLR.KSU);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(silica_dissolution, "reference_temperature", ref WQPMLR.TRSUA);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(silica_dissolution, "effect_of_temperature", ref WQPMLR.KTSUA);
             } //End silica dissolution
 
             //TAM release
             if (efdc.ContainsKey("TAM_release"))
             {
                 var TAM_release = JObject.Parse(efdc["TAM_release"].ToString());
-                JSON.ToFlt(TAM_release, "half_anoxic_rate_DO", ref WQPMLR.KHbmf);
-                JSON.ToFlt(TAM_release, "anoxic_release_rate", ref WQPMLR.BFTAM);
-                JSON.ToFlt(TAM_release, "reference_temperature", ref WQPMLR.Ttam);
-                JSON.ToFlt(TAM_release, "effect_of_temperature", ref WQPMLR.Ktam);
-                JSON.ToFlt(TAM_release, "solubility_at_anoxic_conditions", ref WQPMLR.TAMdmx);
-                JSON.ToFlt(TAM_release, "solubility_to_DO_const", ref WQPMLR.Kdotam);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(TAM_release, "half_anoxic_rate_DO", ref WQPMLR.KHbmf);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(TAM_release, "anoxic_release_rate", ref WQPMLR.BFTAM);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(TAM_release, "reference_temperature", ref WQPMLR.Ttam);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(TAM_release, "effect_of_temperature", ref WQPMLR.Ktam);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(TAM_release, "solubility_at_anoxic_conditions", ref WQPMLR.TAMdmx);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(TAM_release, "solubility_to_DO_const", ref WQPMLR.Kdotam);
             } //End TAM release
 
             // Coliform decay rate
             if (efdc.ContainsKey("coliform_decay_rate"))
             {
                 var hold = JObject.Parse(efdc["coliform_decay_rate"].ToString());
-                JSON.ToFlt(hold, "first_order_decay_rate", ref WQPMLR.KFCB);
-                JSON.ToFlt(hold, "temperature_effect_const", ref WQPMLR.TFCB);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(hold, "first_order_decay_rate", ref WQPMLR.KFCB);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(hold, "temperature_effect_const", ref WQPMLR.TFCB);
             } //End Coliform decay rate
 
             // COD decay
             if (efdc.ContainsKey("COD_decay"))
             {
                 var hold = JObject.Parse(efdc["COD_decay"].ToString());
-                JSON.ToFlt(hold, "oxygen_half_sat_const_for_COD_decay", ref WQPMLR.KHCOD);
-                JSON.ToFlt(hold, "COD_decay_rate", ref WQPMLR.KCD);
-                JSON.ToFlt(hold, "reference_temperature", ref WQPMLR.TRCOD);
-                JSON.ToFlt(hold, "effect_of_temperature", ref WQPMLR.KTCOD);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(hold, "oxygen_half_sat_const_for_COD_decay", ref WQPMLR.KHCOD);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(hold, "COD_decay_rate", ref WQPMLR.KCD);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(hold, "reference_temperature", ref WQPMLR.TRCOD);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(hold, "effect_of_temperature", ref WQPMLR.KTCOD);
             } //End COD Decay
 
             //Settling velocity
             if (efdc.ContainsKey("settling_velocity"))
             {
                 var settling_velocity = JObject.Parse(efdc["settling_velocity"].ToString());
-                JSON.ToInt(settling_velocity, "settling_velocity_option", ref WQPMLR.IWQSTL);
-                JSON.ToFlt(settling_velocity, "refractory_POM", ref WQPMLR.WSrp);
-                JSON.ToFlt(settling_velocity, "labile_POM", ref WQPMLR.WSlp);
-                JSON.ToFlt(settling_velocity, "particles_sorbed_to_TAM", ref WQPMLR.WSs);
+                EVRALIX.Common.FileFormats.JSON.ToInt(settling_velocity, "settling_velocity_option", ref WQPMLR.IWQSTL);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(settling_velocity, "refractory_POM", ref WQPMLR.WSrp);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(settling_velocity, "labile_POM", ref WQPMLR.WSlp);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(settling_velocity, "particles_sorbed_to_TAM", ref WQPMLR.WSs);
                 // Rows 8 to 10 of zone 0 hold the settling velocities. They are rewritten after
                 // the resize as well.
                 WQPMLR.KineticZones[8, 0] = WQPMLR.WSrp;
@@ -461,19 +461,19 @@ public partial class InputWQ3DWC : IDisposable
             if (efdc.ContainsKey("sediment_diagenesis"))
             {
                 var sediment_diagenesis = JObject.Parse(efdc["sediment_diagenesis"].ToString());
-                JSON.ToInt(sediment_diagenesis, "benthic_flux_option", ref WQPMLR.IWQBEN);
-                JSON.ToInt(sediment_diagenesis, "number_of_reactive_classes", ref WQPMLR.NSMG);
+                EVRALIX.Common.FileFormats.JSON.ToInt(sediment_diagenesis, "benthic_flux_option", ref WQPMLR.IWQBEN);
+                EVRALIX.Common.FileFormats.JSON.ToInt(sediment_diagenesis, "number_of_reactive_classes", ref WQPMLR.NSMG);
 
                 if (sediment_diagenesis.ContainsKey("benthic_flux_rates"))
                 {
                     var benthic_flux_rates = JObject.Parse(sediment_diagenesis["benthic_flux_rates"].ToString());
-                    JSON.ToFlt(benthic_flux_rates, "phosphate", ref WQPMLR.FPO4);
-                    JSON.ToFlt(benthic_flux_rates, "ammonia", ref WQPMLR.FNH4);
-                    JSON.ToFlt(benthic_flux_rates, "nitrate", ref WQPMLR.FNO3);
-                    JSON.ToFlt(benthic_flux_rates, "silica", ref WQPMLR.FSAD);
-                    JSON.ToFlt(benthic_flux_rates, "COD", ref WQPMLR.FCOD);
-                    JSON.ToFlt(benthic_flux_rates, "SOD", ref WQPMLR.SOD);
-                    JSON.ToFlt(benthic_flux_rates, "temperature_factor", ref WQPMLR.STEMFAC);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(benthic_flux_rates, "phosphate", ref WQPMLR.FPO4);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(benthic_flux_rates, "ammonia", ref WQPMLR.FNH4);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(benthic_flux_rates, "nitrate", ref WQPMLR.FNO3);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(benthic_flux_rates, "silica", ref WQPMLR.FSAD);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(benthic_flux_rates, "COD", ref WQPMLR.FCOD);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(benthic_flux_rates, "SOD", ref WQPMLR.SOD);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(benthic_flux_rates, "temperature_factor", ref WQPMLR.STEMFAC);
                 }
 
                 if (sediment_diagenesis.ContainsKey("benthic_organic"))
@@ -583,7 +583,7 @@ public partial class InputWQ3DWC : IDisposable
                 var dry_atmospheric_deposition = JObject.Parse(efdc["dry_atmospheric_deposition"].ToString());
                 // DSQ goes to the scalar XDSQ. The per-constituent dry loads in the same section
                 // go to XDSL.
-                JSON.ToFlt(dry_atmospheric_deposition, "DSQ", ref WQPMLR.XDSQ);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(dry_atmospheric_deposition, "DSQ", ref WQPMLR.XDSQ);
                 WQPMLR.XDSL = GetWaterQualityConstituentValues(model, dry_atmospheric_deposition);
             }
 
@@ -607,11 +607,11 @@ public partial class InputWQ3DWC : IDisposable
                                 model.NetCDFBase.Flags[a + 25]);
                 }
 
-                JSON.ToInt(netcdf_output, "phytoplankton", ref model.NetCDFBase.Flags[44]);
-                JSON.ToInt(netcdf_output, "zooplankton", ref model.NetCDFBase.Flags[45]);
-                JSON.ToInt(netcdf_output, "rpem", ref model.NetCDFBase.Flags[46]);
-                JSON.ToInt(netcdf_output, "shellfish", ref model.NetCDFBase.Flags[47]);
-                JSON.ToInt(netcdf_output, "sediment_fluxes", ref model.NetCDFBase.Flags[48]);
+                EVRALIX.Common.FileFormats.JSON.ToInt(netcdf_output, "phytoplankton", ref model.NetCDFBase.Flags[44]);
+                EVRALIX.Common.FileFormats.JSON.ToInt(netcdf_output, "zooplankton", ref model.NetCDFBase.Flags[45]);
+                EVRALIX.Common.FileFormats.JSON.ToInt(netcdf_output, "rpem", ref model.NetCDFBase.Flags[46]);
+                EVRALIX.Common.FileFormats.JSON.ToInt(netcdf_output, "shellfish", ref model.NetCDFBase.Flags[47]);
+                EVRALIX.Common.FileFormats.JSON.ToInt(netcdf_output, "sediment_fluxes", ref model.NetCDFBase.Flags[48]);
             }
         }
         catch (Exception e)

@@ -735,21 +735,21 @@ namespace EVRALIX.EFDC {
         private SubDomain ReadNode(JObject json,int id) {
             SubDomain subDomain=new SubDomain(Grid);
             // The default ID is the position in the file. A missing index defaults to 0.
-            subDomain.ID=JSON.ToInt(json,"id",id);
-            subDomain.index=JSON.ToInt(json,"index",0);
-            var jsonrows=JSON.ToInt(json,"rows",null);
+            subDomain.ID=EVRALIX.Common.FileFormats.JSON.ToInt(json,"id",id);
+            subDomain.index=EVRALIX.Common.FileFormats.JSON.ToInt(json,"index",0);
+            var jsonrows=EVRALIX.Common.FileFormats.JSON.ToInt(json,"rows",null);
             // Rows and columns are applied only when exactly two values are present. Otherwise the
             // bounds stay 0.
             if(jsonrows!=null&&jsonrows.Length==2) {
                 subDomain.J1=jsonrows[0];
                 subDomain.J2=jsonrows[1];
             }
-            var jsoncols=JSON.ToInt(json,"columns",null);
+            var jsoncols=EVRALIX.Common.FileFormats.JSON.ToInt(json,"columns",null);
             if(jsoncols!=null&&jsoncols.Length==2) {
                 subDomain.I1=jsoncols[0];
                 subDomain.I2=jsoncols[1];
             }
-            var jsoncells = JSON.ToInt(json,"cells",null);
+            var jsoncells = EVRALIX.Common.FileFormats.JSON.ToInt(json,"cells",null);
             if(jsoncells!=null) {
                 subDomain.Cells=jsoncells;
                 subDomain.Count=jsoncells.Length;
@@ -778,11 +778,11 @@ namespace EVRALIX.EFDC {
             link.ID1=nodeId;
             // Count is not read from the file and stays 0. A missing send or receive array leaves
             // the field null.
-            link.ID=JSON.ToInt(json,"id",nedges++);
-            link.Type=JSON.ToInt(json,"type",0);
-            link.ID2=JSON.ToInt(json,"node",-1);
-            link.Send=JSON.ToInt(json,"send",link.Send);
-            link.Recv=JSON.ToInt(json,"receive",link.Recv);
+            link.ID=EVRALIX.Common.FileFormats.JSON.ToInt(json,"id",nedges++);
+            link.Type=EVRALIX.Common.FileFormats.JSON.ToInt(json,"type",0);
+            link.ID2=EVRALIX.Common.FileFormats.JSON.ToInt(json,"node",-1);
+            link.Send=EVRALIX.Common.FileFormats.JSON.ToInt(json,"send",link.Send);
+            link.Recv=EVRALIX.Common.FileFormats.JSON.ToInt(json,"receive",link.Recv);
             return link;
         }
     }

@@ -166,7 +166,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
         /// nser of -1 reads every series. A positive nser stops after that many have been stored. A
         /// value of 0 or any other negative value reads none.
         /// </summary>
-        public static void ReadFromFile(List<WSELDataSeries> Data, int LayerCount, string filePath, IODiagnostic diag, int nser = -1)
+        public static void ReadFromFile(List<WSELDataSeries> Data, int LayerCount, string filePath, EVRALIX.Common.IODiagnostic diag, int nser = -1)
         {
             filePath = EFDC_Data.CheckFilePath(filePath, Constants.InputFile.WSEL, null);
             m_filename = Constants.InputFile.WSEL;
@@ -377,7 +377,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             }
         }
 
-        public static void WriteToFile(Model model, List<WSELDataSeries> data, string filePath, IODiagnostic diag, Constants.Enums.InputFormat format = Constants.Enums.InputFormat.EEMS10)
+        public static void WriteToFile(Model model, List<WSELDataSeries> data, string filePath, EVRALIX.Common.IODiagnostic diag, Constants.Enums.InputFormat format = Constants.Enums.InputFormat.EEMS10)
         {
             // Returns early only for an empty list. A null list skips this check, and data[0] then
             // throws inside the try.

@@ -160,7 +160,7 @@ public class PhytoplanktonJsonFile : IModuleFile
                             var s = JObject.Parse(g["stoichiometry"].ToString());
                             if (s.ContainsKey("factor_to_modify_phosphorus_to_carbon_ratio"))
                             {
-                                JSON.ToFlt(s, "factor_to_modify_phosphorus_to_carbon_ratio", ref factor);
+                                EVRALIX.Common.FileFormats.JSON.ToFlt(s, "factor_to_modify_phosphorus_to_carbon_ratio", ref factor);
                                 phyto.groups[i].stoichiometry.factor_to_modify_C_to_P_ratio = factor;
                             }
                         }
