@@ -2,7 +2,7 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Constants;
+using static EVRALIX.EFDC.Constants;
 using PelriRio;
 using System;
 using System.Collections.Generic;
@@ -12,7 +12,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Sentry;
-using static EVRALIX.EFDC.EFDC_File;
 
 namespace EVRALIX.EE
 {
@@ -288,7 +287,7 @@ namespace EVRALIX.EE
             // Prepare build release info
             string sReleaseNote_base = Act_Program.ProdSubVersion + " Release " + m_lic.ReleaseDate.ToString("yyMMdd");
 
-            var frm = new frm_GridGen(sReleaseNote_base);
+            var frm = new frm_GridGeneration(sReleaseNote_base);
             frm.Icon = Icon.ExtractAssociatedIcon(Application.ExecutablePath);
             frm.ShowIcon = true;
             Utilities.SetControlCenter(this, frm);
