@@ -132,7 +132,7 @@ namespace EVRALIX.EFDC
 		/// The model's horizontal option decides when a model exists. Otherwise the grid's
 		/// coordinate system type decides.
 		/// </summary>
-		private bool IsGeographic => Grid?.Model != null? Grid.Model.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.SphericalGeographic : Grid?.CoordSys is GeographicCoordinateSystem;
+		private bool IsGeographic => Grid?.Model != null? Grid.Model.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.Geographic : Grid?.CoordSys is GeographicCoordinateSystem;
 
 		public bool IsActive
 		{

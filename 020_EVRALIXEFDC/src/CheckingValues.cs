@@ -144,7 +144,7 @@ namespace EVRALIX.EFDC
                 }
                 catch (Exception e)
                 {
-                    ErrorHelpers.GenericErrorHandler(e);
+                    ErrorHelpers.Instance.GenericErrorHandler(e);
                 }
                 return null;
             }

@@ -43,7 +43,7 @@ namespace EVRALIX.EFDC
             }
             catch (Exception e)
             {
-                EVRALIX.Common.SystemHelpers.ErrorHelpers.GenericErrorHandler(e);
+                EVRALIX.Common.ErrorHelpers.Instance.GenericErrorHandler(e);
             }
 
             return null;

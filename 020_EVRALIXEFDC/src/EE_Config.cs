@@ -1328,7 +1328,7 @@ namespace EVRALIX.EFDC
             }
             catch (UnauthorizedAccessException e)
             {
-                ErrorHelpers.GenericErrorHandler(e);
+                ErrorHelpers.Instance.GenericErrorHandler(e);
             }
 
             return Run_Log;

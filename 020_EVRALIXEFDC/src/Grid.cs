@@ -478,9 +478,9 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
                 var cY = 0.5 * (Ymin + Ymax);
                 if (Model.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.UTM)
                 {
-                    var Projection = new Projection();
+                    var Projection = new EVRALIX.Common.Mapping.Projection();
                     Projection.Zone = Projection.UtmZone(cX, cY);
-                    Projection.Geo_2_UTM(cX, cY, ref cX, ref cY);
+                    Projection.Geo_2_UTM(cX, cY, out cX, out cY);
                 }
 
                 m_centroid = new Point3D(cX, cY, 0);
@@ -688,14 +688,14 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
         for (var l = 0; l < ControlData.GridHorizontal.ActiveCellsCount; l++)
         {
             cell = m_Cells[l];
-            dnx_2 = 0.5 * (Cartography.getdx(cell.Nodes[1].Item1, cell.Nodes[1].Item2, cell.Nodes[2].Item1, cell.Nodes[2].Item2, projection) +
-                           Cartography.getdx(cell.Nodes[0].Item1, cell.Nodes[0].Item2, cell.Nodes[3].Item1, cell.Nodes[3].Item2, projection));
-            dny_2 = 0.5 * (Cartography.getdy(cell.Nodes[1].Item1, cell.Nodes[1].Item2, cell.Nodes[2].Item1, cell.Nodes[2].Item2, projection) +
-                           Cartography.getdy(cell.Nodes[0].Item1, cell.Nodes[0].Item2, cell.Nodes[3].Item1, cell.Nodes[3].Item2, projection));
-            dnx_4 = 0.5 * (Cartography.getdx(cell.Nodes[3].Item1, cell.Nodes[3].Item2, cell.Nodes[2].Item1, cell.Nodes[2].Item2, projection) +
-                           Cartography.getdx(cell.Nodes[0].Item1, cell.Nodes[0].Item2, cell.Nodes[1].Item1, cell.Nodes[1].Item2, projection));
-            dny_4 = 0.5 * (Cartography.getdy(cell.Nodes[3].Item1, cell.Nodes[3].Item2, cell.Nodes[2].Item1, cell.Nodes[2].Item2, projection) +
-                           Cartography.getdy(cell.Nodes[0].Item1, cell.Nodes[0].Item2, cell.Nodes[1].Item1, cell.Nodes[1].Item2, projection));
+            dnx_2 = 0.5 * (EVRALIX.Common.Mapping.Cartography.getdx(cell.Nodes[1].Item1, cell.Nodes[1].Item2, cell.Nodes[2].Item1, cell.Nodes[2].Item2, projection) +
+                           EVRALIX.Common.Mapping.Cartography.getdx(cell.Nodes[0].Item1, cell.Nodes[0].Item2, cell.Nodes[3].Item1, cell.Nodes[3].Item2, projection));
+            dny_2 = 0.5 * (EVRALIX.Common.Mapping.Cartography.getdy(cell.Nodes[1].Item1, cell.Nodes[1].Item2, cell.Nodes[2].Item1, cell.Nodes[2].Item2, projection) +
+                           EVRALIX.Common.Mapping.Cartography.getdy(cell.Nodes[0].Item1, cell.Nodes[0].Item2, cell.Nodes[3].Item1, cell.Nodes[3].Item2, projection));
+            dnx_4 = 0.5 * (EVRALIX.Common.Mapping.Cartography.getdx(cell.Nodes[3].Item1, cell.Nodes[3].Item2, cell.Nodes[2].Item1, cell.Nodes[2].Item2, projection) +
+                           EVRALIX.Common.Mapping.Cartography.getdx(cell.Nodes[0].Item1, cell.Nodes[0].Item2, cell.Nodes[1].Item1, cell.Nodes[1].Item2, projection));
+            dny_4 = 0.5 * (EVRALIX.Common.Mapping.Cartography.getdy(cell.Nodes[3].Item1, cell.Nodes[3].Item2, cell.Nodes[2].Item1, cell.Nodes[2].Item2, projection) +
+                           EVRALIX.Common.Mapping.Cartography.getdy(cell.Nodes[0].Item1, cell.Nodes[0].Item2, cell.Nodes[1].Item1, cell.Nodes[1].Item2, projection));
             maxAngle = dnx_2 * dnx_2 + dny_2 * dny_2; //np.dot(dn, dn)
             dmx      = dnx_4 * dnx_4 + dny_4 * dny_4;
             dot      = dnx_2 * dnx_4 + dny_2 * dny_4; //& np.dot(dn, dm)
@@ -960,7 +960,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
         }
         catch (Exception exception)
         {
-            ErrorHelpers.GenericErrorHandler(exception);
+            ErrorHelpers.Instance.GenericErrorHandler(exception);
             LimitedLogger.Log($"Unable to retrieve cell at position I:{i} J:{j}");
         }
 
@@ -977,7 +977,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
         }
         catch (Exception exception)
         {
-            ErrorHelpers.GenericErrorHandler(exception);
+            ErrorHelpers.Instance.GenericErrorHandler(exception);
             LimitedLogger.Log($"Unable to retrieve cell at coordinates X:{x} Y:{y}");
         }
 

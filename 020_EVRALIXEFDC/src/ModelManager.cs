@@ -77,7 +77,7 @@ namespace EVRALIX.EFDC
         public ModelManager()
         {
             //Set up the global time array for models
-            m_times = new TimeArray(this);
+            m_times = new TimeArray(this, null, DateTime.MinValue.Date, 0);
             // A rescan reloads output for every model and rebuilds the merged timeline.
             m_times.ReScanTimes += new EventHandler(Models_ReScanTimes);
         }

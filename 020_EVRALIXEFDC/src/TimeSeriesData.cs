@@ -810,7 +810,7 @@ namespace EVRALIX.EFDC
             }
             catch (Exception ex)
             {
-                ErrorHelpers.GenericErrorHandler(ex);
+                ErrorHelpers.Instance.GenericErrorHandler(ex);
             }
             return retval;
         }

@@ -704,7 +704,7 @@ namespace EVRALIX.EFDC
             }
             catch (Exception ex)
             {
-                ErrorHelpers.GenericErrorHandler(ex);
+                ErrorHelpers.Instance.GenericErrorHandler(ex);
 
                 return double.NaN;
             }

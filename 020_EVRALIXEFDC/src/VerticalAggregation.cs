@@ -909,7 +909,7 @@ public static class VerticalAggregation
         catch (Exception ex)
         {
             // Errors are reported and also sent to Sentry, and the method then returns null.
-            ErrorHelpers.GenericErrorHandler(ex);
+            ErrorHelpers.Instance.GenericErrorHandler(ex);
             Sentry.SentrySdk.CaptureException(ex);
         }
 

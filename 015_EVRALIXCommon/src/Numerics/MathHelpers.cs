@@ -5,6 +5,7 @@ namespace EVRALIX.Common.Numerics
     public static class MathHelpers
     {
         public static int MILLION = (1000 * 1000);
+        public const double Rad2Deg = 180.0 / c.PI;
 
         public static bool IsBetween(double x, double x1, double x2)
         {

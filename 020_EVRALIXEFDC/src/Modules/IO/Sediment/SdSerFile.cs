@@ -1,6 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Data.InputDataModels.Sediment;
-using DataSeriesType = EVRALIX.EFDC.BoundaryConditions.DataSeriesType;
+using DataSeriesType = EVRALIX.Common.Enums.DataSeriesType;
 
 namespace EVRALIX.EFDC.Modules.IO.Sediment
 {
