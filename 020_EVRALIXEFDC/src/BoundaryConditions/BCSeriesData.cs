@@ -215,7 +215,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     {
                         ConcentrationDataSeries series = new ConcentrationDataSeries(type,
                                                                        layerCount, classCount, idx++);
-                        SetFormats(series, format);
+                        series.SetFormats(format);
                         int n = series.ColCnt;
 
                         //* read the data series configuration
@@ -535,7 +535,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     fo.WriteLine(FileHeader(model, data, data[0].Type, format));
 
                     if (format != InputFormat.EEMS85)
-                        WriteSeriesFormats(fo, data[0]);
+                        data[0].WriteSeriesFormats(fo);
 
                     foreach (ConcentrationDataSeries ser in data)
                         ser.WriteToFile(fo);

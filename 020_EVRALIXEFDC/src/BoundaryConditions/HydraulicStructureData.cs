@@ -145,7 +145,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         ++curSeriesCnt;
                         LookupTableDataSeries series = new LookupTableDataSeries(lyrCnt, curCnt++);
 
-                        SetFormats(series, formats);
+                        series.SetFormats(formats);
                         ReadSeriesHeader(fi, inputLine, series, curSeriesCnt);
 
                         //read the structures in
@@ -195,7 +195,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     fo.WriteLine(str);
 
                     if (format != Constants.Enums.InputFormat.EEMS85)
-                        WriteSeriesFormats(fo, data[0]);
+                        data[0].WriteSeriesFormats(fo);
 
                     foreach(LookupTableDataSeries series in data)
                     {

@@ -227,7 +227,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 while (!fi.EndOfStream && !string.IsNullOrWhiteSpace(strData) && (nser == -1 || (nser > 0 && Data.Count < nser)))
                 {
                     WSELDataSeries series = new(idx++);
-                    SetFormats(series, fmts);
+                    series.SetFormats(fmts);
 
                     ReadSeriesConfig(fi, strData, PSerNew, series);
 
@@ -394,7 +394,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 // taken from the first series.
                 if (format != Constants.Enums.InputFormat.EEMS85)
                 {
-                    WriteSeriesFormats(ts, data[0]);
+                    data[0].WriteSeriesFormats(ts);
                 }
                 foreach (WSELDataSeries series in data)
                 {

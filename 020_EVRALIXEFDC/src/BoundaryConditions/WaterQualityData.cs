@@ -706,7 +706,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             }
             catch (System.Exception ex)
             {
-                ErrorHelpers.GenericErrorHandler(ex);
+                ErrorHelpers.Instance.GenericErrorHandler(ex);
                 return false;
             }
         }

@@ -154,7 +154,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     for (; !sr.EndOfStream && !string.IsNullOrWhiteSpace(section); section = sr.ReadLine())
                     {
                         var series = new WindDataSeries(c++);
-                        SetFormats(series, formats);
+                        series.SetFormats(formats);
 
                         series.WIND_HEIGHT = WIND_HEIGHT;
                         series.ICE_START = ICE_PERIOD_START;
@@ -271,7 +271,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     fo.WriteLine(str);
                     // The EEMS85 layout has no per-column format lines.
                     if (format != Enums.InputFormat.EEMS85)
-                        WriteSeriesFormats(fo, data[0]);
+                        data[0].WriteSeriesFormats(fo);
 
                     foreach (var series in data)
                     {

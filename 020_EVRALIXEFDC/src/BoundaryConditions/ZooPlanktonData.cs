@@ -138,7 +138,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         if (data.Count < model.WQModule.CWQSR.Count)  // Add new header
                         {
                             WaterQualityDataSeries series = new WaterQualityDataSeries(layerCount, classCount, idx + 1, 2);
-                            SetFormats(series, fmts);
+                            series.SetFormats(fmts);
 
                             ReadSeriesConfig(fi, strData, series); // Read the header
                             ReadOneClass(model, fi, series, clsId + namesOffset - 1);
@@ -314,7 +314,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     //Print Time Series Output created by from EEMS
                     using var fo = new StreamWriter(fileName.ToLower());
                     WriteZOOSRFileHeader(model, fo, m_filename, format);
-                    WriteSeriesFormats(fo, data[0]);
+                    data[0].WriteSeriesFormats(fo);
 
                     for (int kk = 0; kk < model.WQModule.CWQSR.Count; kk++)  //File only lists time series in order of control file - sorting helps keep that order
                     {
