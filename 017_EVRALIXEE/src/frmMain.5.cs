@@ -5,8 +5,7 @@ using EVRALIX.Data;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Output;
-using EVRALIX.Waves;
+using static EVRALIX.EFDC.Output;
 using PelriRio;
 using Microsoft.VisualBasic.CompilerServices;
 using OpenTK.GLControl;
@@ -316,7 +315,7 @@ namespace EVRALIX.EE
             //************************************************************************
             //***** Read model
             //************************************************************************
-            model.LoadASCII(strFolder);            
+            model.LoadASCII(strFolder, null, null, true);            
 
             // Check if model still exists in current directory (i.e. it wasn't moved in the background during read).
 
