@@ -14,6 +14,7 @@ using System.Linq;
 using ProjNet;
 using ProjNet.CoordinateSystems;
 using EVRALIX.Common.OpenGL;
+using DrawMode = EVRALIX.Common.Enums.DrawMode;
 using ProjNet.CoordinateSystems.Transformations;
 using EVRALIX.Common.UnitConversion;
 
@@ -452,7 +453,7 @@ namespace EVRALIX
                     for (int i = 0; i < prof.CellProfiles.Count; i++)
                     {
                         isSearch = false;
-                        if (prof.Type == ModeType.Layered)
+                        if (prof.Type == ProfileType.Layered)
                         {
                             // In layered profiles, only cells whose depth reaches HDRYView are
                             // searched.

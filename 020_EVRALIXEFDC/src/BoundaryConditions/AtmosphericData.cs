@@ -299,7 +299,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     {
 
                         AtmosphericDataSeries series = new AtmosphericDataSeries(index++);
-                        series.SetFormats(fmts);
+                        SetFormats(series, fmts);
                         // A null fmts means no "FORMAT:" line was seen in the header.
                         var bExplicit = fmts == null;
 
@@ -509,7 +509,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     // The EEMS85 layout has no format line; other layouts take the formats from
                     // the first series only, so all series are assumed to share them.
                     if (format != Constants.Enums.InputFormat.EEMS85)
-                        series[0].WriteSeriesFormats(outfile);
+                        WriteSeriesFormats(outfile, series[0]);
 
                     foreach (AtmosphericDataSeries s in series)
                     {

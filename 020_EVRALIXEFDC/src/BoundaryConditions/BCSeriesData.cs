@@ -216,7 +216,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     {
                         ConcentrationDataSeries series = new ConcentrationDataSeries(type,
                                                                        layerCount, classCount, idx++);
-                        series.SetFormats(format);
+                        SetFormats(series, format);
                         int n = series.ColCnt;
 
                         //* read the data series configuration
@@ -536,7 +536,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     fo.WriteLine(FileHeader(model, data, data[0].Type, format));
 
                     if (format != InputFormat.EEMS85)
-                        data[0].WriteSeriesFormats(fo);
+                        WriteSeriesFormats(fo, data[0]);
 
                     foreach (ConcentrationDataSeries ser in data)
                         ser.WriteToFile(fo);

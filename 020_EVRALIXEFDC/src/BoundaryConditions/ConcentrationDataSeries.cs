@@ -829,7 +829,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             }
             catch (Exception ex)
             {
-                ErrorHelpers.Instance.GenericErrorHandler(ex);
+                ErrorHelpers.GenericErrorHandler(ex);
             }
         }
 
@@ -987,7 +987,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             }
             catch (Exception ex)
             {
-                ErrorHelpers.Instance.GenericErrorHandler(ex);
+                ErrorHelpers.GenericErrorHandler(ex);
             }
         }
 

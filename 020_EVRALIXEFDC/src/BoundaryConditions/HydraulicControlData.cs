@@ -151,7 +151,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     {
                         ControlDataSeries series = new ControlDataSeries(curCnt++);
 
-                        series.SetFormats(formats);
+                        SetFormats(series, formats);
 
                         int lenSplit = InputUtilities.ParseDataLine(inputline, out data, out errStr, true);
                         // The text left over after the numeric fields is used as the series name.
@@ -219,7 +219,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     string str = Utilities.TrimCRLF(FileHeader(model, format));
                     fo.WriteLine(str);
                     if (format != Constants.Enums.InputFormat.EEMS85)
-                        data[0].WriteSeriesFormats(fo);
+                        WriteSeriesFormats(fo, data[0]);
                     foreach (ControlDataSeries series in data)
                     {
                         series.WriteToFile(fo);

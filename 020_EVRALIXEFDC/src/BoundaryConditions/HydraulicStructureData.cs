@@ -145,7 +145,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         ++curSeriesCnt;
                         LookupTableDataSeries series = new LookupTableDataSeries(lyrCnt, curCnt++);
 
-                        series.SetFormats(formats);
+                        SetFormats(series, formats);
                         ReadSeriesHeader(fi, inputLine, series, curSeriesCnt);
 
                         //read the structures in
@@ -195,7 +195,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     fo.WriteLine(str);
 
                     if (format != Constants.Enums.InputFormat.EEMS85)
-                        data[0].WriteSeriesFormats(fo);
+                        WriteSeriesFormats(fo, data[0]);
 
                     foreach(LookupTableDataSeries series in data)
                     {

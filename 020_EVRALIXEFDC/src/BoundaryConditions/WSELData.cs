@@ -227,7 +227,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 while (!fi.EndOfStream && !string.IsNullOrWhiteSpace(strData) && (nser == -1 || (nser > 0 && Data.Count < nser)))
                 {
                     WSELDataSeries series = new(idx++);
-                    series.SetFormats(fmts);
+                    SetFormats(series, fmts);
 
                     ReadSeriesConfig(fi, strData, PSerNew, series);
 
@@ -394,7 +394,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 // taken from the first series.
                 if (format != Constants.Enums.InputFormat.EEMS85)
                 {
-                    data[0].WriteSeriesFormats(ts);
+                    WriteSeriesFormats(ts, data[0]);
                 }
                 foreach (WSELDataSeries series in data)
                 {

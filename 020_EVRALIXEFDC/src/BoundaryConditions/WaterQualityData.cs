@@ -706,7 +706,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             }
             catch (System.Exception ex)
             {
-                ErrorHelpers.Instance.GenericErrorHandler(ex);
+                ErrorHelpers.GenericErrorHandler(ex);
                 return false;
             }
         }

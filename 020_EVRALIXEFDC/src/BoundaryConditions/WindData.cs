@@ -154,7 +154,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     for (; !sr.EndOfStream && !string.IsNullOrWhiteSpace(section); section = sr.ReadLine())
                     {
                         var series = new WindDataSeries(c++);
-                        series.SetFormats(formats);
+                        SetFormats(series, formats);
 
                         series.WIND_HEIGHT = WIND_HEIGHT;
                         series.ICE_START = ICE_PERIOD_START;
@@ -271,7 +271,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     fo.WriteLine(str);
                     // The EEMS85 layout has no per-column format lines.
                     if (format != Enums.InputFormat.EEMS85)
-                        data[0].WriteSeriesFormats(fo);
+                        WriteSeriesFormats(fo, data[0]);
 
                     foreach (var series in data)
                     {

@@ -139,7 +139,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         if (data.Count < model.WQModule.CWQSR.Count)  // Add new header
                         {
                             WaterQualityDataSeries series = new WaterQualityDataSeries(layerCount, classCount, idx + 1, 2);
-                            series.SetFormats(fmts);
+                            SetFormats(series, fmts);
 
                             ReadSeriesConfig(fi, strData, series); // Read the header
                             ReadOneClass(model, fi, series, clsId + namesOffset - 1);
@@ -315,7 +315,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     //Print Time Series Output created by from EEMS
                     using var fo = new StreamWriter(fileName.ToLower());
                     WriteZOOSRFileHeader(model, fo, m_filename, format);
-                    data[0].WriteSeriesFormats(fo);
+                    WriteSeriesFormats(fo, data[0]);
 
                     for (int kk = 0; kk < model.WQModule.CWQSR.Count; kk++)  //File only lists time series in order of control file - sorting helps keep that order
                     {

@@ -1049,7 +1049,7 @@ namespace EVRALIX.EFDC.Fields
             }
             catch (Exception ex)
             {
-                ErrorHelpers.Instance.GenericErrorHandler(ex);
+                ErrorHelpers.GenericErrorHandler(ex);
             }
         }
 
@@ -1223,7 +1223,7 @@ namespace EVRALIX.EFDC.Fields
                 }
                 catch (Exception ex)
                 {
-                    ErrorHelpers.Instance.GenericErrorHandler(ex);
+                    ErrorHelpers.GenericErrorHandler(ex);
                 }
             }
             return Task.CompletedTask;
