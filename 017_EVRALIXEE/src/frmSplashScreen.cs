@@ -2,7 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
 using PelriRio;
-using EFDC;
 using Microsoft.Web.WebView2.Core;
 using Sentry;
 using System;
