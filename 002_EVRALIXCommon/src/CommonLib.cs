@@ -44,6 +44,24 @@ namespace EVRALIX.Common
         public static int GetSetting(string key, int value) => AppSettings.GetSetting(key, value);
         public static string GetPlotSetting(string key, string value) => AppSettings.GetPlotSetting(key, value);
         public static void SaveSetting(string key, string value) => AppSettings.SaveSetting(key, value);
+
+        /// <summary>Stores a window's normal bounds and state under key ("left,top,width,height,state").</summary>
+        public static void SaveSetting(string key, Form form)
+        {
+            System.Drawing.Rectangle b = form.WindowState == FormWindowState.Normal ? form.Bounds : form.RestoreBounds;
+            SaveSetting(key, string.Join(",", b.X, b.Y, b.Width, b.Height, (int)form.WindowState));
+        }
+
+        /// <summary>Restores the bounds and state SaveSetting(key, form) stored; nothing when none is stored. A minimized window comes back normal.</summary>
+        public static void GetSetting(string key, Form form)
+        {
+            string[] v = GetSetting(key, "").Split(',');
+            int[] n = new int[5];
+            if (v.Length != 5 || v.Where((s, i) => !int.TryParse(s, out n[i])).Any() || n[2] <= 0 || n[3] <= 0) return;
+            form.StartPosition = FormStartPosition.Manual;
+            form.Bounds = new System.Drawing.Rectangle(n[0], n[1], n[2], n[3]);
+            form.WindowState = n[4] == (int)FormWindowState.Maximized ? FormWindowState.Maximized : FormWindowState.Normal;
+        }
         public static void SaveSettingSession(string section, string key, string value) => AppSettings.SaveSettingSession(section, key, value);
         public static List<string> GetRecentLayoutSetting(string ext) => AppSettings.GetRecentLayoutSetting(ext);
         public static AppSettings.SessionBatchScope BeginSessionBatch() => AppSettings.BeginSessionBatch();

@@ -29,7 +29,7 @@ namespace EVRALIX.EE
 			// The demo level is computed only for an activated demo licence without the PMC
 			// bypass. In every case SetControls4DemoLicense then sets the controls from the
 			// current DemoLevel.
-			if (LicInfo.IsActivated && m_lic.IsFeatDemo() && !Act_License.PMCBypass)
+			if (LicInfo.IsActivated && LicInfo.IsDemo && !ActLicense.PMCBypass)
 			{
 				Act_Program.DemoLevel = model.DemoVersion(out Act_Program.DemoLimits, showMsg);
 			}
@@ -326,7 +326,7 @@ namespace EVRALIX.EE
 
 		public Bitmap WaterMark()
 		{
-			if (LicInfo.IsActivated && m_lic.IsFeatDemo() && !Act_License.PMCBypass)
+			if (LicInfo.IsActivated && LicInfo.IsDemo && !ActLicense.PMCBypass)
 			{
 				const string group_Forms = "EVRALIX.EE.Resources.{0}.png";
 				const string id = "watermark";
