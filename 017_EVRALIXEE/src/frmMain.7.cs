@@ -31,7 +31,7 @@ namespace EVRALIX.EE
 			// current DemoLevel.
 			if (LicInfo.IsActivated && LicInfo.IsDemo && !ActLicense.PMCBypass)
 			{
-				Act_Program.DemoLevel = model.DemoVersion(out Act_Program.DemoLimits, showMsg);
+				Act_Program.DemoLevel = model.DemoModelChecks.DemoVersion(out Act_Program.DemoLimits, showMsg);
 			}
 			SetControls4DemoLicense();
 		}
