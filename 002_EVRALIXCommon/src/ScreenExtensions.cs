@@ -9,6 +9,9 @@ namespace EVRALIX.Common
 {
     public static class ScreenExtensions
     {
+        /// <summary>Places a dialog over the middle of this control (Utilities.SetControlCenter).</summary>
+        public static void SetControlCenter(this Control parent, Form child) => Utilities.SetControlCenter(parent, child);
+
         [DllImport("User32.dll")]
         private static extern IntPtr MonitorFromPoint([In]System.Drawing.Point pt, [In]uint dwFlags);
 

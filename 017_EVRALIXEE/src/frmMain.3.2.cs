@@ -432,7 +432,7 @@ namespace EVRALIX.EE
         {
             if (m_manager == null || ActiveModel == null)
                 return;
-            CaptureWindows captureWindows = new CaptureWindows(this, ActiveModel, timeControl1);
+            CaptureWindows captureWindows = new CaptureWindows(this, ActiveModel, timeControl1, null);
             using (frmWinCapt frm = new frmWinCapt(this, m_manager.ActiveModel, timeControl1.TimeArray)) {
                 this.SetControlCenter(frm);
                 if (frm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK) {
@@ -468,7 +468,7 @@ namespace EVRALIX.EE
             // times.
             m_manager.GetTimes(model);
 
-            CaptureWindows captureWindows = new CaptureWindows(this, ActiveModel, timeControl1);
+            CaptureWindows captureWindows = new CaptureWindows(this, ActiveModel, timeControl1, null);
             Telemetry.Capture("export_run", new Dictionary<string, object> { ["format"] = "animation" });
             captureWindows.ExportVideo(true, "Main_");
         }

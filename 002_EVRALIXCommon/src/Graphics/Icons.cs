@@ -195,7 +195,7 @@ public static class Icons
     /// <summary>
     /// Assigns the shared dialog icon to a form. Every call hands out the same <see cref="Icon"/> instance.
     /// </summary>
-    public static void ApplyDialogIcon(Form form)
+    public static void ApplyDialogIcon(this Form form)
     {
         if (form == null) throw new ArgumentNullException(nameof(form));
         // The same instance is assigned to every form.
