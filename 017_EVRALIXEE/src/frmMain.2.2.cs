@@ -17,7 +17,7 @@ namespace EVRALIX.EE
         {
             // The menu Tag holds the module key that was set in AddModuleInputFilesMenu.
             String moduleKey = Convert.ToString((sender as ToolStripMenuItem).Tag);
-            String InputFiles = CommonLib.GetSetting(moduleKey);
+            String InputFiles = CommonLib.GetSetting(moduleKey, "");
             ShowEditInputFilesMenu(InputFiles, moduleKey);
         }
 

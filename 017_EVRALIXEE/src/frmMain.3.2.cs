@@ -330,7 +330,7 @@ namespace EVRALIX.EE
         {
             if (this.ActiveMdiChild is frmView3D)
             {
-                LayoutSettings.ShowDialog((frmView3D)this.ActiveMdiChild, ActiveModel, "3D Layout (*.3dl)|*.3dl|All Files (*.*)|*.*");
+                LayoutSettings.ShowDialog((frmView3D)this.ActiveMdiChild, ActiveModel, "3D Layout (*.3dl)|*.3dl|All Files (*.*)|*.*", true);
                 return;
             }
             if (m_manager == null || ActiveModel == null)

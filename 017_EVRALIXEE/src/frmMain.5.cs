@@ -340,10 +340,10 @@ namespace EVRALIX.EE
             CFG.ReadFromFile(fileEE);
             using (EVRALIX.Common.SystemHelpers.IniFile ini = new EVRALIX.Common.SystemHelpers.IniFile(fileEE))
             {
-                EE_Calibration.Read_EE_Calibrations(model, ini);
+                EE_Calibration.Read_EE_Calibrations(model, ini, "General");
 
                 //***** read History and Favorite Plots
-                EE_Calibration.Read_EE_SavedPlots(model, ini);
+                EE_Calibration.Read_EE_SavedPlots(model, ini, "General");
             }
 
             // Quantities are activated a second time after calibrations and saved plots are read
