@@ -651,7 +651,7 @@ namespace EVRALIX.EE
                 //Set up for Vector option for 2DV view
                 frmOp.ShowDialog();
             }
-            else if (layer.Parameter.ID == EFDC.Parameters.GRIDEDITOR)
+            else if (layer.Parameter.ID == EFDC.Parameters.Grid)
             {
                 frmGridOptions_2DV frmGridOption = new frmGridOptions_2DV(profile);
                 Utilities.SetControlCenter(frmPlot, frmGridOption);

@@ -219,7 +219,7 @@ namespace EVRALIX.EE {
         private void mnuCVLGrid_Click(object sender, EventArgs e) {
             if (ActiveModel != null) {
                 // ask user if UTM zone is zero as grid is in lon/lat and map might appear upside down
-                if (ActiveModel.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.GEOGRAPHI &&
+                if (ActiveModel.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.Geographic &&
                     ActiveModel.JsonInputData.CoordinateSystems.Horizontal.UtmZone == 0)
                 {
                     // No and Cancel both abort opening the grid editor.

@@ -185,13 +185,13 @@ namespace EVRALIX.EE
         {
             // A TS chart or a user chart loads its layout directly. Otherwise the layout dialog
             // opens only when the call came from the menu item itself.
-            if (this.ActiveMdiChild is EVRALIX.frmPlotTS && ((this.ActiveMdiChild as EVRALIX.frmPlotTS).Type == ChartType.TS) && sender == mnuTSLoadSettings)
+            if (this.ActiveMdiChild is EVRALIX.frmPlotTS && ((this.ActiveMdiChild as EVRALIX.frmPlotTS).Type == ChartType.TimeSeries) && sender == mnuTSLoadSettings)
             {
                 var frm = (EVRALIX.frmPlotTS)this.ActiveMdiChild;
                 frm.GotoTimeClicked += OnGotoTime_Click;
                 LoadIconSingleChart(frm, sender, e);
             }
-            else if (this.ActiveMdiChild is EVRALIX.frmPlotEEChart && (this.ActiveMdiChild as EVRALIX.frmPlotEEChart).Type == ChartType.USER)
+            else if (this.ActiveMdiChild is EVRALIX.frmPlotEEChart && (this.ActiveMdiChild as EVRALIX.frmPlotEEChart).Type == ChartType.BlankPlot)
             {
                 var frm = (EVRALIX.frmPlotEEChart)this.ActiveMdiChild;
                 LoadIconSingleChart(frm, sender, e);

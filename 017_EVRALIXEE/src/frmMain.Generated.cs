@@ -250,7 +250,7 @@ namespace EVRALIX.EE
                 var binding = new ChartFieldBinding()
                 {
                     Model = model,
-                    Request = new FieldRequest(){ParameterId = Parameters.SIGT},
+                    Request = new FieldRequest(){ParameterId = Parameters.TimeStep},
                     Name = "EFDC+ Time Step"
                 };
                 // A null Parameter means the model has no SIGT data, so the user gets a message
@@ -288,7 +288,7 @@ namespace EVRALIX.EE
                 tsLayer.Name = "EFDC+ Time Step";
                 laySel.Add(tsLayer);
 
-                tsLayer.Parameter = model.GetParameter(Parameters.SIGT);
+                tsLayer.Parameter = model.GetParameter(Parameters.TimeStep);
 
 
                 // With no output times there is nothing to scan. The wait cursor must be reset
