@@ -19,6 +19,7 @@ namespace EVRALIX.EE
     {
         protected Form m_parent;
         protected List<RoseFrame> m_roses;
+        private RoseFrameHost m_host;
         private System.ComponentModel.IContainer components;
         private GroupBox groupBox3;
         private Button btnCancel;
@@ -45,6 +46,17 @@ namespace EVRALIX.EE
             InitializeComponent();
             m_roses = roses;
             m_parent = parent;
+
+            BindGridViewRoses();
+        }
+
+        /// <summary>
+        /// The frames a 2DH view's RoseFrameHost holds; a removed frame leaves the view through the host.
+        /// </summary>
+        public frmRoseFrame(RoseFrameHost host) : this()
+        {
+            m_host = host;
+            m_roses = new List<RoseFrame>(host.Frames);
 
             BindGridViewRoses();
         }
@@ -134,7 +146,9 @@ namespace EVRALIX.EE
                 {
                     // The parent is told before the list entry is removed. The removal applies at
                     // once to the shared list, so Cancel does not bring the frame back.
-                    if (m_parent is frmView2D)
+                    if (m_host != null)
+                        m_host.Remove(m_roses[e.RowIndex]);
+                    else if (m_parent is frmView2D)
                     {
                         (m_parent as frmView2D).RemoveRoseFrame(m_roses[e.RowIndex]);
                     }
