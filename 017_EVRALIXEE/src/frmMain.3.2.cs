@@ -627,7 +627,7 @@ namespace EVRALIX.EE
                     // one is skipped with continue.
                     if (lptL != null && model.LPTModule.IsOil())
                     {
-                        if (lptL.IsVisible && lptL.IsSelected)
+                        if (lptL.IsVisible && frm.SelectedLayer == plyr)
                         {
                             validLayer = lptL;
                             break;
@@ -636,7 +636,7 @@ namespace EVRALIX.EE
                     }
 
                     EE_Surface srfL = plyr as EE_Surface;
-                    if (srfL != null && srfL.IsVisible && srfL.IsSelected)
+                    if (srfL != null && srfL.IsVisible && frm.SelectedLayer == plyr)
                     {
                         validLayer = srfL;
                         break;
