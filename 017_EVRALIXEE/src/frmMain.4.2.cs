@@ -628,7 +628,7 @@ namespace EVRALIX.EE
 
             // Mask layers are matched by type and then by parameter ID; only the mask editor
             // parameter opens the mask options dialog.
-            if (maskLayer != null && maskLayer.Parameter.ID == Parameters.MASK_EDITOR)
+            if (maskLayer != null && maskLayer.Parameter.ID == Parameters.GridMask)
             {
                 frmMaskOptions frmOp = new frmMaskOptions(maskLayer);
                 Utilities.SetControlCenter(frmPlot, frmOp);
@@ -643,7 +643,7 @@ namespace EVRALIX.EE
                     }
                 }
             }
-            else if (layer.Parameter.ID == EFDC.Parameters.VECTOR_2D)
+            else if (layer.Parameter.ID == EFDC.Parameters.VelVec)
             {
                 frmVector2DOptions frmOp = new frmVector2DOptions(profile);
                 Utilities.SetControlCenter(frmPlot, frmOp);
