@@ -676,11 +676,11 @@ namespace EVRALIX.EE
             else
             {
                 frm2DVViewPropeties frmOp = new frm2DVViewPropeties(profile);
-                EFDC.EFDC_Params cParam = layer.Parameter;
+                EFDC.Parameter.Parameter cParam = layer.Parameter;
 
                 // Sediment parameters are stacked in bed layers, so the dialog gets the model's KB
                 // and the layer's current choice to offer a bed layer selector.
-                if (cParam.Group == EFDC_GroupNames.Sediment || cParam.ID == EFDC.Parameters.SEDLAY)
+                if (cParam.Group == EVRALIX.Common.Enums.Group.SedimentBed || cParam.ID == EFDC.Parameters.SEDLAY)
                     frmOp.SetnudSedLayer(model.KB, layer.LayerOption);
 
                 Utilities.SetControlCenter(this, frmOp);
@@ -688,7 +688,7 @@ namespace EVRALIX.EE
                 {
                     // The bed layer choice is read back only for the same sediment test, so other
                     // parameters keep their LayerOption.
-                    if (cParam.Group == EFDC_GroupNames.Sediment || cParam.ID == EFDC.Parameters.SEDLAY)
+                    if (cParam.Group == EVRALIX.Common.Enums.Group.SedimentBed || cParam.ID == EFDC.Parameters.SEDLAY)
                         layer.LayerOption = frmOp.GetnudSedLayer();
 
                     if (!profile.ColorRamp.IsAuto)
