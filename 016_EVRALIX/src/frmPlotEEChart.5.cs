@@ -443,6 +443,98 @@ namespace EVRALIX
         }
 
         /// <summary>
+        /// The owner loads the layout (LoadLayout_Click), as it saves it; the plot windows override
+        /// this with their own loading.
+        /// </summary>
+        public virtual void loadLayoutToolStripMenuItem_Click(object sender, System.EventArgs e)
+        {
+            if (LoadLayout_Click != null)
+            {
+                LoadLayout_Click(this, e);
+            }
+        }
+
+        /// <summary>
+        /// Asks for the image file and its size, then exports the chart at that size.
+        /// </summary>
+        public virtual void btnGraphics_Click(object sender, System.EventArgs e)
+        {
+            string outfile = Path.Combine(ImageExportPath ?? "", Path.GetFileNameWithoutExtension(EEChart1.FileExport) + ".png");
+            var fGraphics = new Common.Graphics.Settings.frmGraphicsExport(outfile, EEChart1, -1, -1, true);
+            fGraphics.Text = "Export Graphic to File";
+            if (fGraphics.ShowDialog(this) == DialogResult.OK)
+            {
+                EEChart1.FileName = fGraphics.FileName;
+                ImageExportPath = Path.GetDirectoryName(fGraphics.FileName);
+                ExportImage(fGraphics.FileName, fGraphics.BitmapSize);
+            }
+        }
+
+        /// <summary>
+        /// Writes the chart image at the chart's own size: see ExportImage(string, Size, bool, bool).
+        /// </summary>
+        public void ExportImage(string filename, bool showerr = true, bool showmsg = false)
+        {
+            ExportImage(filename, EEChart1.ClientSize, showerr, showmsg);
+        }
+
+        /// <summary>
+        /// An .emf file gets the vector metafile; any other name a bitmap of the given size in the
+        /// format its extension names (png when unknown). An error is shown only with showerr, and
+        /// the written file is reported only with showmsg.
+        /// </summary>
+        public void ExportImage(string filename, Size size, bool showerr = true, bool showmsg = false)
+        {
+            try
+            {
+                if (Path.GetExtension(filename).ToLower() == ".emf")
+                {
+                    if (CreateMetafile(filename, false, showerr) == null)
+                        return;
+                }
+                else
+                {
+                    using (Bitmap bmp = GetBitmap(size.Width, size.Height))
+                    {
+                        bmp.Save(filename, Common.FileFormats.ImageLib.GetImageFormat(filename));
+                    }
+                }
+                if (showmsg)
+                    DialogService.Show("Image saved to " + filename);
+            }
+            catch (Exception err)
+            {
+                if (showerr)
+                    DialogService.Show(err.Message);
+            }
+        }
+
+        /// <summary>
+        /// Writes the window and its chart as one layout section.
+        /// </summary>
+        public virtual void WriteIniFile(StreamWriter fo, string Section)
+        {
+            fo.WriteLine(@"[{0}]", Section);
+            IniWriter.WriteControl(fo, @"Form", this);
+            EEChart1.WriteIniFile(fo, Section, false);
+        }
+
+        /// <summary>
+        /// Reads a chart layout section (as WriteIniFile writes it) into the chart, then rebuilds
+        /// the legend and comment boxes over it.
+        /// </summary>
+        public void ReadIniFile(IniFile fi, string Section, bool[] layoutOpts)
+        {
+            EEChart1.ReadIniFile(fi, Section, layoutOpts);
+            EEChart1.IsSettingLoaded = true;
+            RemovePicComments();
+            picLegend.Location = EEChart1.Legend.Location;
+            InitPicComments();
+            EEChart1.Invalidate();
+            picLegend.Invalidate();
+        }
+
+        /// <summary>
         /// Draw the legend on the picture box on a 2D graphics object
         /// </summary>
         /// <param name="g"></param>
