@@ -394,7 +394,7 @@ namespace EVRALIX
                     break;
 
                 ChartProfile chartprof = chart.Profiles[n];
-                chartprof.Type = SeriesTypes.LINE;
+                chartprof.Type = ProfileType.LINE;
                 // A profile with no cells ends binding for all the remaining profiles, not only
                 // this one.
                 if (chartprof.CellProfiles.Count <= 0)

@@ -452,7 +452,7 @@ namespace EVRALIX
                     for (int i = 0; i < prof.CellProfiles.Count; i++)
                     {
                         isSearch = false;
-                        if (prof.Type == ModeType.Layered)
+                        if (prof.Type == ProfileType.Layered)
                         {
                             // In layered profiles, only cells whose depth reaches HDRYView are
                             // searched.
