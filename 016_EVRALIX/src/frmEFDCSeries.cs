@@ -17,7 +17,7 @@ using System.Runtime.Versioning;
 
 namespace EVRALIX
 {
-    public partial class frmEFDCSeries : frmBase
+    public partial class frmEFDCSeries : Common.frmBase
     {
         public enum MathOperator { Assignment = 1, Addition = 2, Subtraction = 3, Multiply = 4, Division = 5 };
         /// <summary>

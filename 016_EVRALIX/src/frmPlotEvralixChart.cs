@@ -24,7 +24,7 @@ namespace EVRALIX
         protected bool MouseDown;
         private bool dsichart_loaded;
         public EventHandler? parent;
-        protected UnitConversion.UnitSystem m_unit;
+        protected Common.UnitConversion.UnitSystem m_unit;
         protected MouseMode m_active_mode = MouseMode.RubberBox;
         protected MouseMode m_prev_mode = MouseMode.RubberBox;
         /// <summary>
