@@ -75,6 +75,17 @@ namespace EVRALIX
         public double m_vmin = 0, m_vmax = 1;
         public double Xmin = double.MaxValue, Xmax = -double.MaxValue;
         public double Ymin = double.MaxValue, Ymax = -double.MaxValue;
+        /// <summary>Fill of single-colour quantities (isSingleColor).</summary>
+        public Color Color = Color.SteelBlue;
+        public ColorRamp ContourRamp;
+        public ContourStyle ContourStyle = new ContourStyle();
+        public ProjNet.CoordinateSystems.CoordinateSystem CoordSys;
+        public bool IsInterpolated = false;
+        public bool IsShowMacSymb = false;
+        public bool is2DVPlot = false;
+        public int IJin;
+        /// <summary>The layer object that draws this profile's particles or lines, when it has one.</summary>
+        public object RenderCarrier;
 
         public event EventHandler Redraw;
 
@@ -91,6 +102,64 @@ namespace EVRALIX
             if (chart is EFDCChart efdcChart)
                 LPOpt = efdcChart.LPOpt;
             VelProfile = new VelocityProfile(model);
+        }
+
+        /// <summary>
+        /// Takes the display settings and the layer of another profile (the one being edited or
+        /// replaced); the cells and values stay this profile's.
+        /// </summary>
+        public void ApplySetting(ChartProfile other)
+        {
+            if (other == null)
+                return;
+            Title = other.Title;
+            ViewLayer = other.ViewLayer;
+            Binding = other.Binding;
+            RenderCarrier = other.RenderCarrier;
+            Type = other.Type;
+            ColorRamp = other.ColorRamp;
+            ColorBar = other.ColorBar;
+            Contour = other.Contour;
+            ContourRamp = other.ContourRamp;
+            ContourStyle = other.ContourStyle;
+            CoordSys = other.CoordSys;
+            LineStyle = other.LineStyle;
+            Color = other.Color;
+            Precision = other.Precision;
+            ShowGrid = other.ShowGrid;
+            IsShowContour = other.IsShowContour;
+            IsAutoScaleView = other.IsAutoScaleView;
+            IsInterpolated = other.IsInterpolated;
+            IsShowMacSymb = other.IsShowMacSymb;
+            isSingleColor = other.isSingleColor;
+            is2DVPlot = other.is2DVPlot;
+            ThickFactor = other.ThickFactor;
+            m_vmin = other.m_vmin;
+            m_vmax = other.m_vmax;
+            VelProfile = other.VelProfile;
+        }
+
+        /// <summary>
+        /// Title of the profile: its quantity's name, and for a comparison of two models how the
+        /// second model's values combine with it.
+        /// </summary>
+        public string GetName(ChartCompareOp kind, bool is2DV, Model model)
+        {
+            string name = Binding != null && Binding.Parameter != null ? Binding.Parameter.Name
+                : ViewLayer is EFDC_Layer layer && layer.Parameter != null ? layer.Parameter.Name : ToString();
+            if (Binding == null || Binding.CompareModel == null)
+                return name;
+            string other = Binding.CompareModel.RunID;
+            switch (kind)
+            {
+                case ChartCompareOp.Addition: return string.Format("{0} + {1}", name, other);
+                case ChartCompareOp.Minuend: return string.Format("{0} - {1}", name, other);
+                case ChartCompareOp.Subtrahend: return string.Format("{1} - {0}", name, other);
+                case ChartCompareOp.Multiplication: return string.Format("{0} * {1}", name, other);
+                case ChartCompareOp.Dividend: return string.Format("{0} / {1}", name, other);
+                case ChartCompareOp.Divisor: return string.Format("{1} / {0}", name, other);
+                default: return string.Format("{0} ({1}, {2})", name, kind, other);
+            }
         }
 
         /// <summary>Extent of the boxes in data units.</summary>
@@ -300,7 +369,7 @@ namespace EVRALIX
                     RectangleF rec = Tranform(cprf.Boxs[j]);
                     if (cprf.data != null && j < cprf.data.Length && !float.IsNaN(cprf.data[j]))
                     {
-                        Color clr = isSingleColor ? LineStyle.Color : ColorRamp.Interpolate(cprf.data[j]);
+                        Color clr = isSingleColor ? Color : ColorRamp.Interpolate(cprf.data[j]);
                         using (SolidBrush brush = new SolidBrush(clr))
                             g.FillRectangle(brush, rec);
                     }
@@ -389,6 +458,9 @@ namespace EVRALIX
             fo.WriteLine("{0}.IsShowContour={1}", prefix, IsShowContour);
             fo.WriteLine("{0}.IsAutoScaleView={1}", prefix, IsAutoScaleView);
             fo.WriteLine("{0}.IsSingleColor={1}", prefix, isSingleColor);
+            fo.WriteLine("{0}.IsInterpolated={1}", prefix, IsInterpolated);
+            fo.WriteLine("{0}.IsShowMacSymb={1}", prefix, IsShowMacSymb);
+            IniFile.WriteColor(fo, prefix + ".Color={0}", Color);
             fo.WriteLine("{0}.ThickFactor={1}", prefix, ThickFactor);
             fo.WriteLine("{0}.VMin={1}", prefix, m_vmin);
             fo.WriteLine("{0}.VMax={1}", prefix, m_vmax);
@@ -414,6 +486,9 @@ namespace EVRALIX
             IsShowContour = fi.ReadBoolean(Section, key + "IsShowContour", IsShowContour);
             IsAutoScaleView = fi.ReadBoolean(Section, key + "IsAutoScaleView", IsAutoScaleView);
             isSingleColor = fi.ReadBoolean(Section, key + "IsSingleColor", isSingleColor);
+            IsInterpolated = fi.ReadBoolean(Section, key + "IsInterpolated", IsInterpolated);
+            IsShowMacSymb = fi.ReadBoolean(Section, key + "IsShowMacSymb", IsShowMacSymb);
+            Color = fi.ReadColor(Section, key + "Color", string.Format("{0:x8}", Color.ToArgb()));
             ThickFactor = fi.ReadDouble(Section, key + "ThickFactor", ThickFactor);
             m_vmin = fi.ReadDouble(Section, key + "VMin", m_vmin);
             m_vmax = fi.ReadDouble(Section, key + "VMax", m_vmax);
