@@ -15,6 +15,12 @@ namespace EVRALIX
         Logarithmic,
         [Description("DateTime")]
         DateTime,
+        // The names other callers give the same kinds.
+        Numeric = Linear,
+        Time = DateTime,
+        Date = DateTime,
+        Datetime = DateTime,
+        Temporal = DateTime,
     }
 
     /// <summary>
@@ -35,7 +41,14 @@ namespace EVRALIX
         [Description("MinTick")]
         MinTick,
         [Description("SecondTick")]
-        SecondTick
+        SecondTick,
+        // The names the chart options dialog gives the same spacings.
+        Yearly = YearTick,
+        Monthly = MonthTick,
+        Weekly = WeekTick,
+        Daily = DayTick,
+        Hourly = HourTick,
+        MinuteTick = MinTick,
     }
 
 

@@ -37,6 +37,8 @@ namespace EVRALIX
         public double FittedMax { get; private set; } = double.NaN;
         public bool ShowMajorGridLine = true;
         public bool ShowMinorGridLine = true;
+        /// <summary>Both grids of this axis, major and minor, shown or hidden together.</summary>
+        public bool ShowGridLine { get { return ShowMajorGridLine || ShowMinorGridLine; } set { ShowMajorGridLine = ShowMinorGridLine = value; } }
         public DateAxis DateAxis = new DateAxis();
         private Transformation m_trans = new Transformation();
         private EVRALIXChart m_parent;
@@ -242,7 +244,7 @@ namespace EVRALIX
         /// </summary>
         public bool Inprogress;
         //Constructors
-        public ChartAxis(EVRALIXChart parent, DockStyle dock, bool isVisible)
+        public ChartAxis(EVRALIXChart parent, DockStyle dock, bool isVisible = true)
         {
             m_parent = parent;
             m_visible = isVisible;
@@ -278,6 +280,13 @@ namespace EVRALIX
             // Replaces the title built by the other constructor with one that is always visible.
             m_title = new ChartTitle(parent, dock, true, text);
             m_title.Font = new Font(m_font.Name, 12, FontStyle.Bold, GraphicsUnit.Point);
+        }
+        /// <summary>
+        /// The model and display units given one by one.
+        /// </summary>
+        public ChartAxis(EVRALIXChart parent, DockStyle dock, bool isVisible, string text, Units modelUnits, Units displayUnits)
+            : this(parent, dock, isVisible, text, new Units[] { modelUnits, displayUnits })
+        {
         }
         //I/O
         public Pen UpdatePen(Pen pen) { Pen newPen = new Pen(pen.Color, pen.Width); newPen.DashStyle = pen.DashStyle; return newPen; }

@@ -404,10 +404,10 @@ namespace EVRALIX
             }
         }
 
-        private Common.TimeHelpers.TimeArray GetTimeArray(Parameters parId)
+        private Common.TimeSeries.TimeArray GetTimeArray(Common.Enums.Parameters parId)
         {
             int nCnt = 0;
-            Common.TimeHelpers.TimeArray ta = new Common.TimeHelpers.TimeArray(this.m_parent,
+            Common.TimeSeries.TimeArray ta = new Common.TimeSeries.TimeArray(this.m_parent,
                 this.m_model.GetTimes(parId, double.NaN, ref nCnt, false, null, -1),
                 this.m_model.Timing.DateBase, this.m_model.Timing.TBEGIN, this.timeControl1.TimeArray.IsJulian);
 

@@ -14,6 +14,7 @@ using System.Linq;
 using ProjNet;
 using ProjNet.CoordinateSystems;
 using EVRALIX.Common.OpenGL;
+using DrawMode = EVRALIX.Common.Enums.DrawMode;
 using ProjNet.CoordinateSystems.Transformations;
 using EVRALIX.Common.UnitConversion;
 

@@ -10,6 +10,7 @@ using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.OpenGL;
+using DrawMode = EVRALIX.Common.Enums.DrawMode;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EE;

@@ -10,6 +10,7 @@ using System.ComponentModel;
 
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
+using LoadLayoutOptions = EVRALIX.Common.Enums.LoadLayoutOptions;
 
 namespace EVRALIX.EE
 {
