@@ -54,26 +54,26 @@ public static class ViewLayerBinding
         switch (par.LayerKind2DH)
         {
             case ViewLayerKind.Grid:
-            case ViewLayerKind.Mask:
-            case ViewLayerKind.Connection:
-            case ViewLayerKind.ModChan:
+            case ViewLayerKind.GridMask:
+            case ViewLayerKind.GridConnections:
+            case ViewLayerKind.ChannelModifiers:
             case ViewLayerKind.CellIndices:
-            case ViewLayerKind.Boundary:
-            case ViewLayerKind.Station:
-            case ViewLayerKind.MHK:
+            case ViewLayerKind.Boundaries:
+            case ViewLayerKind.Stations:
+            case ViewLayerKind.Mhk:
             case ViewLayerKind.Calibration:
-            case ViewLayerKind.SubDomainBoundary:
+            case ViewLayerKind.SubDomainBoundaries:
                 // These kinds ignore time and request. An existing layer comes back unchanged, and
                 // only a missing one is created.
                 return layer ?? ViewLayerFactory.Create(par.LayerKind2DH, model, par, id);
-            case ViewLayerKind.CycloneTrack:
+            case ViewLayerKind.CycloneTracks:
                 return BindCycloneTracks(id, model, par, layer, ResolveTimeIndex(model, par, time), isView3D: false);
-            case ViewLayerKind.Field:
-            case ViewLayerKind.Oil:
+            case ViewLayerKind.Surface:
+            case ViewLayerKind.SurfaceOil:
             case ViewLayerKind.Vector2D:
             case ViewLayerKind.Drifters:
-            case ViewLayerKind.ShipTracks:
-            case ViewLayerKind.ShipMesh:
+            case ViewLayerKind.ShipTrack:
+            case ViewLayerKind.PropWashMesh:
                 // The kind is bound in plan view only when the parameter has the VIEW_2DH bit.
                 if ((par.ViewOpt & Parameter.Parameter.VIEW_2DH) == 0)
                     return layer;
@@ -88,14 +88,14 @@ public static class ViewLayerBinding
                 // kind resolves its own output index and is forced to a non-averaged time.
                 var productTime = par.LayerKind2DH == ViewLayerKind.Vector2D
                     ? time
-                    : new TimeRef(time.Time, ResolveTimeIndex(model, par, time), isAverage: false);
+                    : new TimeRef(time.Time, ResolveTimeIndex(model, par, time));
                 var planRequest = request with { CellSubset = null };
                 product = par.LayerKind2DH switch
                 {
                     ViewLayerKind.Vector2D => FieldProviders.BuildVector2DH(model, planRequest, productTime),
                     ViewLayerKind.Drifters => FieldProviders.BuildDrifters(model, planRequest, productTime),
-                    ViewLayerKind.ShipTracks => FieldProviders.BuildShipTracks(model, planRequest, productTime),
-                    ViewLayerKind.ShipMesh => FieldProviders.BuildShipMesh(model, planRequest, productTime),
+                    ViewLayerKind.ShipTrack => FieldProviders.BuildShipTracks(model, planRequest, productTime),
+                    ViewLayerKind.PropWashMesh => FieldProviders.BuildShipMesh(model, planRequest, productTime),
                     _ => FieldProviders.Build2DH(model, planRequest, productTime)
                 };
 
@@ -126,7 +126,7 @@ public static class ViewLayerBinding
                 ApplyDescription(layer, product.Description);
                 ApplyLabels(layer, product);
                 layer.Push(product);
-                LayerPresentation.Apply(par.ID, layer, created, is3D: false);
+                LayerPresentation.Apply(par.ID, layer, created, isView3D: false);
                 AnnounceParticleCount(par, layer, time, announceParticleCount);
                 return layer;
                 }
@@ -171,12 +171,12 @@ public static class ViewLayerBinding
             return carrier;
 
         // Profile products are built for VP vectors and LPT transect rows.
-        if (par.LayerKind2DH != ViewLayerKind.Drifters && par.LayerKind2DH != ViewLayerKind.Oil)
+        if (par.LayerKind2DH != ViewLayerKind.Drifters && par.LayerKind2DH != ViewLayerKind.SurfaceOil)
             return carrier;
         if ((par.ViewOpt & Parameter.Parameter.VIEW_2DV) == 0)
             return carrier;
 
-        var productTime = new TimeRef(time.Time, ResolveTimeIndex(model, par, time), isAverage: false);
+        var productTime = new TimeRef(time.Time, ResolveTimeIndex(model, par, time));
         // A null cell list leaves the request, and any CellSubset it already carries, unchanged.
         var profileRequest = cells != null ? request with { CellSubset = CellIndices(cells) } : request;
         product = par.LayerKind2DH == ViewLayerKind.Drifters
@@ -440,7 +440,7 @@ public static class ViewLayerBinding
         {
             // The viewer is reassigned and devices are reloaded on every bind. A passed-in layer
             // must be an MHKLayer or the cast throws.
-            case ViewLayerKind.MHK:
+            case ViewLayerKind.Mhk:
                 if (layer == null)
                     layer = ViewLayerFactory.Create(par.LayerKind3D, model, par, id,
                                                     isView3D: true);
@@ -457,14 +457,14 @@ public static class ViewLayerBinding
                 var bot = model.Results.GetBottomElevation(time.Time, time.Index, cellIdxs, false);
                 ((GridLayer)layer).SetData3D(viewer, wse, bot, cellIdxs);
                 break;
-            case ViewLayerKind.Mask:
-            case ViewLayerKind.Connection:
-            case ViewLayerKind.ModChan:
+            case ViewLayerKind.GridMask:
+            case ViewLayerKind.GridConnections:
+            case ViewLayerKind.ChannelModifiers:
             case ViewLayerKind.CellIndices:
-            case ViewLayerKind.Boundary:
+            case ViewLayerKind.Boundaries:
                 return layer ?? ViewLayerFactory.Create(par.LayerKind3D, model, par, id,
                                                         isView3D: true);
-            case ViewLayerKind.CycloneTrack:
+            case ViewLayerKind.CycloneTracks:
                 return BindCycloneTracks(id, model, par, layer, ResolveTimeIndex(model, par, time), isView3D: true);
             default:
                 // Every kind not listed above reaches here and needs the VIEW_3D bit.
@@ -473,13 +473,13 @@ public static class ViewLayerBinding
 
                 var productTime = par.LayerKind3D is ViewLayerKind.Vector2D or ViewLayerKind.Vector3D
                                     ? time
-                                    : new TimeRef(time.Time, ResolveTimeIndex(model, par, time), isAverage: false);
+                                    : new TimeRef(time.Time, ResolveTimeIndex(model, par, time));
                 var product = par.LayerKind3D switch
                 {
                     ViewLayerKind.Drifters => FieldProviders.BuildDrifters(model,
                                                  request with { CellSubset = null }, productTime),
-                    ViewLayerKind.ShipTracks => FieldProviders.BuildShipTracks(model, request, productTime),
-                    ViewLayerKind.ShipMesh => FieldProviders.BuildShipMesh(model, request, productTime),
+                    ViewLayerKind.ShipTrack => FieldProviders.BuildShipTracks(model, request, productTime),
+                    ViewLayerKind.PropWashMesh => FieldProviders.BuildShipMesh(model, request, productTime),
                     _ => FieldProviders.Build3D(model, request, productTime)
                 };
 
@@ -488,7 +488,7 @@ public static class ViewLayerBinding
                 // Field, and no layer is created.
                 if (product == null || !product.HasValues)
                 {
-                    if (kind == ViewLayerKind.Field)
+                    if (kind == ViewLayerKind.Surface)
                         DialogService.Show("No data to create layer!");
                     AnnounceParticleCount(par, layer, time, announceParticleCount);
                     return layer;
@@ -497,10 +497,10 @@ public static class ViewLayerBinding
                 float[] watElev = null;
                 // Ship kinds are placed on the water surface, so missing elevations return before
                 // any layer is created or changed.
-                if (kind == ViewLayerKind.ShipTracks || kind == ViewLayerKind.ShipMesh)
+                if (kind == ViewLayerKind.ShipTrack || kind == ViewLayerKind.PropWashMesh)
                 {
                     watElev = model.Results.GetWaterElevation(productTime.Time, productTime.Index,
-                                                              isAveraged: false, useIce: false);
+                                                              force: false, useIce: false);
                     if (watElev == null)
                         return layer;
                 }
@@ -520,10 +520,10 @@ public static class ViewLayerBinding
                 StampRequest(layer, par, product, productTime, BindView.ThreeD);
                 ApplyDescription(layer, product.Description);
                 // Ship tracks take no labels in 3D.
-                if (kind != ViewLayerKind.ShipTracks)
+                if (kind != ViewLayerKind.ShipTrack)
                     ApplyLabels(layer, product);
                 layer.Push(product);
-                LayerPresentation.Apply(par.ID, layer, created, is3D: true);
+                LayerPresentation.Apply(par.ID, layer, created, isView3D: true);
                 // This is set after presentation so a 3D layer is always flagged as such, whatever
                 // StampRequest wrote.
                 layer.IsView3D = true;
@@ -549,7 +549,7 @@ public static class ViewLayerBinding
             return layer;
 
         if (layer == null)
-            layer = ViewLayerFactory.Create(ViewLayerKind.CycloneTrack, model, par, id,
+            layer = ViewLayerFactory.Create(ViewLayerKind.CycloneTracks, model, par, id,
                                             isView3D: isView3D);
 
         // The time index is set before the refresh so the track reloads for the resolved time. A

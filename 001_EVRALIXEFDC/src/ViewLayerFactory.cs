@@ -36,7 +36,7 @@ public static class ViewLayerFactory
     public static EFDC_Layer CreateCarrier(int id)
     {
         // Passing no model or parameter yields a layer holding only its id.
-        return Create(ViewLayerKind.Generic, null, null, id);
+        return Create(ViewLayerKind.Base, null, null, id);
     }
 
     /// <summary>
@@ -68,13 +68,13 @@ public static class ViewLayerFactory
         {
             // A Generic layer takes the constructor matching what is supplied: an id only, a
             // model, or a model and parameter.
-            case ViewLayerKind.Generic:
+            case ViewLayerKind.Base:
                 if (model is null)
                     return new EFDC_Layer(id);
                 return par is not null ? new EFDC_Layer(id, model, par) : new EFDC_Layer(id, model);
-            case ViewLayerKind.Field:
+            case ViewLayerKind.Surface:
                 return new EE_Surface(id, model, par, data, interpolated, view3D);
-            case ViewLayerKind.Oil:
+            case ViewLayerKind.SurfaceOil:
                 return new EE_Surface_Oil(id, model, par, data, interpolated);
             case ViewLayerKind.Vector2D:
                 return new EE_Vector2D(id, model, par, null, view3D);
@@ -84,31 +84,31 @@ public static class ViewLayerFactory
                 return new EE_Volume(id, model, par);
             case ViewLayerKind.Drifters:
                 return new LPTLayer(id, model);
-            case ViewLayerKind.ShipTracks:
+            case ViewLayerKind.ShipTrack:
                 return new ShipTrackLayer(id, model, isView3D, classOption);
-            case ViewLayerKind.ShipMesh:
+            case ViewLayerKind.PropWashMesh:
                 return new PropWashMeshLayer(id, model, classOption);
-            case ViewLayerKind.CycloneTrack:
+            case ViewLayerKind.CycloneTracks:
                 return new TrackLayer<CycloneTrack>(id, model, par, isView3D);
             case ViewLayerKind.Grid:
                 return new GridLayer(id, model, par, isView3D);
-            case ViewLayerKind.Mask:
+            case ViewLayerKind.GridMask:
                 return new MaskLayer(id, model, par, isView3D);
-            case ViewLayerKind.Connection:
+            case ViewLayerKind.GridConnections:
                 return new ConnectionLayer(id, model, par, isView3D);
-            case ViewLayerKind.ModChan:
+            case ViewLayerKind.ChannelModifiers:
                 return new ModChanLayer(id, model, par, isView3D);
             case ViewLayerKind.CellIndices:
                 return new EE_CellIndices(id, model, par, isView3D);
-            case ViewLayerKind.Boundary:
+            case ViewLayerKind.Boundaries:
                 return new BoundaryLayer(id, model, par, isView3D);
-            case ViewLayerKind.Station:
+            case ViewLayerKind.Stations:
                 return new StationLayer(id, model, par);
-            case ViewLayerKind.MHK:
+            case ViewLayerKind.Mhk:
                 return new MHKLayer(id, model, isView3D);
             case ViewLayerKind.Calibration:
                 return new CalibrationLayer(id, model, par);
-            case ViewLayerKind.SubDomainBoundary:
+            case ViewLayerKind.SubDomainBoundaries:
                 return new SubDomainBoundaryLayer(id, model, par, isView3D);
             // Volume and vector kinds are registered, but any kind without a branch here throws
             // instead of returning null.
