@@ -93,7 +93,7 @@ namespace EVRALIX.EFDC
         private void RenderFills(IRenderContext ctx, float[] levels)
         {
             int n = levels.Length;
-            IReadOnlyList<ContourRegion> regions = m_contour.CRegions;
+            IReadOnlyList<Visualization.Contouring.ContourRegion> regions = m_contour.CRegions;
 
             for (int i = 0; i < regions.Count; i++)
             {
