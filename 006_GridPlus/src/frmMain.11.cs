@@ -196,7 +196,7 @@ namespace GridPlus {
 			// Reached on success and after any error, so the status line is always reset.
 			lblStatus.Text = "Ready";
 		}
-		void UpdateAppTitle(EFDC.Model model = null)
+		void UpdateAppTitle(EVRALIX.EFDC.Model model = null)
         {
 			Assembly thisApp = Assembly.GetExecutingAssembly();
 			AssemblyTitleAttribute titleAttr = (AssemblyTitleAttribute)Attribute.GetCustomAttribute(thisApp, typeof(AssemblyTitleAttribute));

@@ -19,7 +19,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Numerical;
 using System.Text.RegularExpressions;
 using MongoDB.Bson.IO;
-using static GridPlus.GridTool;
 using MongoDB.Bson;
 
 namespace GridPlus
