@@ -106,7 +106,7 @@ namespace GridPlus
             MB.Add(i);
             NB.Add(j);
         }
-        public void Update(GridNode node, bool forced)
+        public void Update(GridNode node, bool forced = false)
         {
             Update(node.I, node.J, forced);
         }

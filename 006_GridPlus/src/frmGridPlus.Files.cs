@@ -139,7 +139,7 @@ namespace GridPlus
             layer.OnShowProperties += UpdateProperties;
             layer.SetCoordSys(_coordSys);
             layer.ImportDataClick(this, e);
-            if (layer.Count > 0)
+            if (layer.Objects.Count > 0)
             {
                 // Save Grid SpatialRef prior to Projection Formulation
                 if (!layer.IsSpatialRef)
@@ -156,7 +156,7 @@ namespace GridPlus
                 layer.AddSpline(m_points, null); // Segment Spline into LineStrings
                 layer.LineStyle.Color = Color.LightGreen;
 
-                m_layers.AddLayer(layer, refresh: true, center: true);
+                m_layers.AddLayer(layer, true, true);
                 AddLayerHandlers(layer);
                 UpdateLayers(null, null);
                 SelectLayer(layer);
@@ -211,7 +211,7 @@ namespace GridPlus
                         }
                     }
 
-                    m_layers.AddLayer(layer, refresh: true, center: true);
+                    m_layers.AddLayer(layer, true, true);
                     AddLayerHandlers(layer);
                 }
                 else
@@ -235,7 +235,7 @@ namespace GridPlus
                         }
                     }
 
-                    m_layers.AddLayer(layer, refresh: true, center: true);
+                    m_layers.AddLayer(layer, true, true);
                     AddLayerHandlers(layer);
                 }
                 UpdateLayers(null, null);
@@ -367,7 +367,7 @@ namespace GridPlus
         private void AddLayerHandlers(Layer layer)
         {
             layer.OnViewExtent += new EventHandler<EventArgs>(Layer_ViewExtent);
-            layer.PropertiesChanged += new EventHandler<EventArgs>(map_Invalidated);
+            layer.PropertiesChanged += new EventHandler(map_Invalidated);
             layer.LayerRemoved += new EventHandler<EventArgs>(RemoveActiveLayer_Click);
 
             if (layer is SplineLayer)

@@ -149,7 +149,7 @@ namespace GridPlus
                 writer.WriteInt32("utm_zone", m_UtmZone);
 
                 writer.WriteStartArray("layers");
-                foreach (var lay in m_layers.Layers)
+                foreach (Layer lay in m_layers.Layers)
                 {
                     lblStatus.Text = string.Format("Saving layers {0}/{1}", i++, n);
                     // DoEvents lets the status label repaint. It also lets other UI events run

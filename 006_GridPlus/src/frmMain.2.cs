@@ -788,7 +788,7 @@ namespace GridPlus {
             double k = (e.Delta > 0 ? (1 - delta) : (1 / (1 + delta)));
 
             glControl1.MakeCurrent();
-            var pos = m_viewer.ScreenToWorld(e.Location);
+            var pos = m_viewer.ScreenToWorld(e.Location, null);
             m_viewer.ZoomAt(pos, k);
             m_viewer.UpdateBounds();
             UpdateView(true);

@@ -22,6 +22,7 @@ using System.Windows.Forms;
 using System.IO;
 using Polyline3D = EVRALIX.Common.Geometry.Polyline3D;
 using Projection = EVRALIX.Common.Mapping.Projection;
+using Cartography = EVRALIX.Cartography;
 
 namespace GridPlus
 {
@@ -431,7 +432,7 @@ namespace GridPlus
 					{
 						// A grid's colour bar shows only while the grid is visible and its
 						// property type is not Fixed.
-						cb.Visible = clg.IsVisible && clg.PropertyType != GridPropertyType.Fixed;
+						cb.Visible = clg.IsVisible && clg.PropertyType != GridProperties.None;
 					}
 				}
 			}
@@ -597,7 +598,7 @@ namespace GridPlus
 				ViewExtent(m_viewer.Bounds.Transform(_fromViewer), false);
 				glControl1.Invalidate();
 				if (m_layers.Count > 0)
-					SelectLayer(m_layers[m_layers.Count - 1]);
+					SelectLayer((Layer)m_layers[m_layers.Count - 1]);
 				Cursor = Cursors.Default;
 			}
 		}

@@ -110,7 +110,7 @@ namespace GridPlus
             return pt;
         }
 
-        private Object GetSnapObject(Point3D pt, bool endNodeOnly, Object currentLine)
+        private Object GetSnapObject(Point3D pt, bool endNodeOnly, Object currentLine = null)
         {
             double x = pt.X;
             double y = pt.Y;
@@ -472,7 +472,7 @@ namespace GridPlus
         {
             var layer = GetActiveLayer(true);
             // Intersections need at least four splines; fewer means no closed boundary can exist.
-            if (!(layer is SplineLayer) || layer.Count < 4) return;
+            if (!(layer is SplineLayer) || layer.Objects.Count < 4) return;
             var shp = (SplineLayer)layer;
             shp.GetSplineIntersections(1e-9f);
             glControl1.Invalidate();

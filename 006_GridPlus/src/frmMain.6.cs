@@ -678,7 +678,6 @@ namespace GridPlus
                 colorBar = new global::EVRALIX.Common.Graphics.Controls.ColorBar(glControl1, false, new global::EVRALIX.Common.Graphics.ColorRamp(), "", "", null, "F2", 0, 0f);
                 colorBar.Style = global::EVRALIX.Common.Graphics.Controls.ColorBarStyle.Static;
                 colorBar.Width = 320;
-                colorBar.Caption = new global::System.Windows.Forms.Label();
                 colorBar.Visible = false;
                 colorBar.Left = clientRectangle.Left + 8;
                 colorBar.Top = clientRectangle.Top + 24;

@@ -117,7 +117,7 @@ namespace GridPlus
                         // FindNearest reports distance through dist. minDist keeps the overall
                         // best across all visible overlays, and each winner's coordinate system is
                         // carried with it so the fit can convert coordinates.
-                        Polyline3D poly = overlay.FindNearest(coords[0], coords[1], ref pointNum, ref dist);
+                        Polyline3D poly = overlay.FindNearest(coords[0], coords[1], out pointNum, out dist);
                         if (minDist > dist)
                         {
                             minDist = dist;
@@ -177,7 +177,7 @@ namespace GridPlus
                     {
                         // Only visible spline layers are searched. The nearest spline and its
                         // layer's coordinate system are tracked together.
-                        Spline spline = splLayer.FindNearest(coords[0], coords[1], ref pointNum, ref dist);
+                        Spline spline = splLayer.FindNearest(coords[0], coords[1], out pointNum, out dist);
                         if (minDist > dist)
                         {
                             minDist = dist;

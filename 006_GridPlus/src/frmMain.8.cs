@@ -587,7 +587,7 @@ namespace GridPlus
                 SplineLayer sl = (SplineLayer)activeLayer;
                 // The spline layer needs more than three splines before grid generation is
                 // offered.
-                if (sl.Count > 3)
+                if (sl.Objects.Count > 3)
                 {
                     AddMenuItem(cMenu, "Generate Grid from Splines", new EventHandler(GenerateGridFromSplines_Click), 0);                  
                 }

@@ -12,6 +12,7 @@ using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.FileFormats;
 using EVRALIX.Common.Mapping;
+using Cartography = EVRALIX.Cartography;
 using ProjNet.CoordinateSystems;
 
 namespace GridPlus
@@ -461,7 +462,7 @@ namespace GridPlus
 			Point3D pt = this.m_viewer.Bounds.Center;
 			// The UTM zone for the conversion form comes from the centre of the current view.
 			int zone = Cartography.GetZone(pt.X, pt.Y);
-			var frm = new frmCoordConvert(zone);
+			var frm = new frmHorizontal_Coordinate_Converter(zone);
 			EVRALIX.Common.Utilities.SetControlCenter(this, frm);
 			frm.ShowDialog(this);
 		}

@@ -123,7 +123,7 @@ namespace GridPlus
                     break;
                 case MouseMode.Delete:
                     glControl1.Invalidate();
-                    glControl1.Cursor = EVRALIX.Common.Utilities.CreateCursor(LoadResources("cursorDelete.png"), new System.Drawing.Point(10, 10));
+                    glControl1.Cursor = EVRALIX.Common.Utilities.CreateCursor(new System.Drawing.Bitmap(LoadResources("cursorDelete.png")), new System.Drawing.Point(10, 10));
                     lblMode.Text = "Delete node";
                     lblStatus.Text = "Select node to delete";
                     break;
@@ -520,7 +520,7 @@ namespace GridPlus
             // The spline layer has already imported its lines from the file; m_points holds
             // whatever nodes were being drawn when the drop happened and is added as one more
             // spline.
-            if (success && (spline.Count > 0))
+            if (success && (spline.Objects.Count > 0))
             {
                 spline.AddSpline(m_points);
                 spline.LineStyle.Color = System.Drawing.Color.LightGreen;

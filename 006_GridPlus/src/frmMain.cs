@@ -174,7 +174,7 @@ namespace GridPlus
         protected EVRALIX.Controls.NorthArrow m_compass = null;
 
         //this is the unit system
-        protected EVRALIX.Common.UnitConversion.UnitSystem m_unit = null;
+        protected EVRALIX.Common.UnitConversion.UnitSystem m_unit = default;
 
         //this is the legend
         protected EVRALIX.GridLegend m_legend = null;

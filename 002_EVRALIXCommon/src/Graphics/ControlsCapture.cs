@@ -73,7 +73,7 @@ namespace EVRALIX.Common.Graphics
         /// off-screen and letterboxed into the exact output size. The caller owns the returned
         /// bitmap.
         /// </summary>
-        public Bitmap Capture(Size? outputSize)
+        public Bitmap Capture(Size? outputSize = null)
         {
             if (_disposed)
             {

@@ -308,7 +308,7 @@ namespace EVRALIX.Common.Numerical
         /// count as no-data and are skipped.
         /// </summary>
         public static float Interpolate_XYZ(double Xp, double Yp, double[] X, double[] Y, float[] Z,
-                                            float defaultvalue, double power, int neighbors)
+                                            float defaultvalue, double power = 3.0, int neighbors = 3)
         {
             int nP = Z.Length;
             // With no points the result is 0, not defaultvalue. With exactly one point its Z is

@@ -30,6 +30,9 @@ namespace EVRALIX.Common.ViewLayers
 		public DateTime Time;
 		public int LayerType;
 		public Guid GUID;
+		/// <summary>Name and visibility, which a project record (Layer.Write) also carries.</summary>
+		public string Name;
+		public bool Visible = true;
 	}
 
 	/// <summary>
@@ -104,6 +107,8 @@ namespace EVRALIX.Common.ViewLayers
 		public event EventHandler OnModifyData;
 		public event EventHandler OnToggleVisibility;
 		public event EventHandler PropertiesChanged;
+		/// <summary>Raised, with the layer as sender, when its Remove menu item has taken it out of its manager.</summary>
+		public event EventHandler<EventArgs> LayerRemoved;
 		/// <summary>Raised when the layer needs the view to repaint.</summary>
 		public EventHandler Invalidated;
 		#endregion
@@ -245,6 +250,21 @@ namespace EVRALIX.Common.ViewLayers
 
 		/// <summary>UTM zone of the layer's data (negative south); 0 when it has none.</summary>
 		public int UtmZone { get { return _utmZone; } set { _utmZone = value; } }
+
+		/// <summary>Whether the layer draws its lines (a grid its grid lines).</summary>
+		public bool IsLineVisible { get { return m_showline; } set { m_showline = value; } }
+
+		/// <summary>What shows the layer in a layer list (a TreeNode), if anything does.</summary>
+		public object Parent { get; set; }
+
+		/// <summary>The colour bar shown for the layer in its view; null when it has none.</summary>
+		public EVRALIX.Common.Graphics.Controls.ColorBar ColorBar { get { return m_colorbar; } set { m_colorbar = value; } }
+
+		/// <summary>Sets the limits of the layer's colour ramp (when it has one).</summary>
+		public virtual void SetColorRamp(double zmin, double zmax)
+		{
+			m_colorramp?.SetLimits(zmin, zmax);
+		}
 
 		public ColorRamp ColorRamp
 		{
@@ -744,6 +764,7 @@ namespace EVRALIX.Common.ViewLayers
 		public virtual void RemoveLayerClick(object sender, EventArgs e)
 		{
 			m_manager?.Remove(this);
+			LayerRemoved?.Invoke(this, EventArgs.Empty);
 		}
 
 		protected virtual void OnPropertiesChanged(object sender, EventArgs e)
@@ -806,6 +827,46 @@ namespace EVRALIX.Common.ViewLayers
 
 		public virtual void WriteData(IBsonWriter writer)
 		{
+		}
+
+		/// <summary>
+		/// Writes the layer as one document of a project file: the header (type, GUID, time,
+		/// name, visibility) and then the layer's own data (WriteData).
+		/// </summary>
+		public virtual void Write(IBsonWriter writer)
+		{
+			writer.WriteStartDocument();
+			writer.WriteInt32("type", (int)m_type);
+			writer.WriteString("guid", GUID.ToString());
+			writer.WriteDouble("time", DateTime.Now.ToOADate());
+			writer.WriteString("name", m_name ?? "");
+			writer.WriteBoolean("visible", m_visible);
+			WriteData(writer);
+			writer.WriteEndDocument();
+		}
+
+		/// <summary>
+		/// Reads the header that Write puts at the start of a layer document, leaving the reader
+		/// on the layer's data (for ReadData).
+		/// </summary>
+		public static RecordHeader ReadHeader(IBsonReader reader)
+		{
+			RecordHeader h = new RecordHeader();
+			h.LayerType = reader.ReadInt32("type");
+			h.GUID = Guid.Parse(reader.ReadString("guid"));
+			h.Time = DateTime.FromOADate(reader.ReadDouble("time"));
+			h.Name = reader.ReadString("name");
+			h.Visible = reader.ReadBoolean("visible");
+			return h;
+		}
+
+		/// <summary>Gives the layer the type, GUID, name and visibility of a record header.</summary>
+		public virtual void UpdateHeader(RecordHeader header)
+		{
+			m_type = (LayerType)header.LayerType;
+			GUID = header.GUID;
+			if (header.Name != null) m_name = header.Name;
+			m_visible = header.Visible;
 		}
 
 		/// <summary>

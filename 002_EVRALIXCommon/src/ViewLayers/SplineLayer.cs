@@ -551,7 +551,7 @@ namespace EVRALIX.Common.ViewLayers
             return null;
         }
 
-        public object GetSplineAt(Point3D point, float tolerance, bool endNodeOnly, object currentSpline)
+        public object GetSplineAt(Point3D point, float tolerance, bool endNodeOnly = false, object currentSpline = null)
         {
             for (int i = 0; i < m_objects.Count; ++i)
             {
