@@ -1,14 +1,13 @@
 #region Usings
 using EVRALIX.Common;
-using EVRALIX.Common.Settings;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.TimeSeries;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Controls;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.WaterQuality;
-using EVRALIXChart;
+using static EVRALIX.EFDC.WaterQuality;
+using EFDCModule = EVRALIX.EFDC.Constants.Enums.EFDCModule;
 using System;
 using System.Drawing;
 using System.IO;
@@ -73,21 +72,21 @@ namespace EVRALIX.EE
                     }
                     if (m.IsTemperatureOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.Heat);
+                        Key = EnumHelper.GetDescription(EFDCModule.Temperature);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.TracerModule.Enabled)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.MultiTracers);
+                        Key = EnumHelper.GetDescription(EFDCModule.Dye);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.IsSedimentOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.Sediments);
+                        Key = EnumHelper.GetDescription(EFDCModule.SedimentTransportEFDC);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
@@ -95,7 +94,7 @@ namespace EVRALIX.EE
                     // If the SedZLJ model is enabled add the SEDZLJ menu item
                     if (m.SedimentModule != null && m.SedimentModule.IsSedZLJ)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.SedZLJ);
+                        Key = EnumHelper.GetDescription(EFDCModule.SedimentTransportSEDZLJ);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
@@ -103,7 +102,7 @@ namespace EVRALIX.EE
                     
                     if (m.ChemFate.Enabled)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.ChemicalFate);
+                        Key = EnumHelper.GetDescription(EFDCModule.ChemicalFateAndTransport);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
@@ -117,42 +116,42 @@ namespace EVRALIX.EE
                     }
                     if (m.IsWaveOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.Wave);
+                        Key = EnumHelper.GetDescription(EFDCModule.Waves);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.IsLPTOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.LPT);
+                        Key = EnumHelper.GetDescription(EFDCModule.LagrangianParticleTracking);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.IsPropWashOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.PropWash);
+                        Key = EnumHelper.GetDescription(EFDCModule.PropellerWash);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.IsMHKOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.MHK);
+                        Key = EnumHelper.GetDescription(EFDCModule.MarineHydrokineticDevices);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.SFLModule.FarmEnabled)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.AquaFarm);
+                        Key = EnumHelper.GetDescription(EFDCModule.ShellfishFarm);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
                     }
                     if (m.IsZooplanktonOn)
                     {
-                        Key = EnumHelper.GetDescription(EFDCModule.ZooPlankton);
+                        Key = EnumHelper.GetDescription(EFDCModule.Zooplankton);
                         Value = CommonLib.GetSetting(Key, "");
                         AddModuleInputFilesMenu(Value, Key);
                         ShowEditInputFilesMenu(Value, Key);
