@@ -226,7 +226,7 @@ namespace GridPlus
             {
                 // Only points that are not cells are highlighted, each as a red box at its X and
                 // Y.
-                if (!(c is Cell) && c is Point3D p)
+                if (c is Point3D p)
                 {
                     GL.Color4(Color.Red);
 
