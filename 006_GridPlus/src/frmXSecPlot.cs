@@ -19,6 +19,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.Linq;
+using DataPoint = EVRALIX.DataPoint;
 using System.Security;
 
 
@@ -89,8 +90,8 @@ public partial class frmXSecPlot : System.Windows.Forms.Form
 
         int n = this.m_xsec.Length;
 
-        this.evralixChart1.BottomAxis = new EVRALIX.ChartAxis(this.evralixChart1, DockStyle.Bottom, true, "Distance", new UnitLengthMeter(), new UnitLengthMeter());
-        this.evralixChart1.LeftAxis = new EVRALIX.ChartAxis(this.evralixChart1, DockStyle.Left, true, "Elevation", new UnitLengthMeter(), new UnitLengthMeter());
+        this.evralixChart1.BottomAxis = new EVRALIX.ChartAxis(this.evralixChart1, DockStyle.Bottom, true, "Distance", new Units[] { new UnitLengthMeter(), new UnitLengthMeter() });
+        this.evralixChart1.LeftAxis = new EVRALIX.ChartAxis(this.evralixChart1, DockStyle.Left, true, "Elevation", new Units[] { new UnitLengthMeter(), new UnitLengthMeter() });
 
         EVRALIX.ChartAxis xa = evralixChart1.BottomAxis;
         EVRALIX.ChartAxis ya = evralixChart1.LeftAxis;
@@ -495,7 +496,7 @@ public partial class frmXSecPlot : System.Windows.Forms.Form
             // failure clears the readout.
             EVRALIX.DataPoint dataPt = evralixChart1.DataCoords(Xa, Ya, e.Location);
             string txt = "";
-            if (Xa != null && Xa.AxisType == EVRALIX.TransformationType.DateTimeAxis)
+            if (Xa != null && Xa.AxisType == EVRALIX.TransformationType.DateTime)
             {
                 // Date axes store X as days from DateBase, so the value is turned back into a date
                 // before display.
