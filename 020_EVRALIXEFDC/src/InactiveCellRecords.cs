@@ -55,7 +55,7 @@ namespace EVRALIX.EFDC
         /// Reports any active cell that this file never addressed as a single summary line,
         /// additionally raised as a read error when requested.
         /// </summary>
-        public void ReportUncovered(Grid grid, bool asError)
+        public void ReportUncovered(Grid grid, bool asError = false)
         {
             // With nothing resolved, every active cell would be reported, so the audit is skipped.
             if (grid is null || _covered.Count == 0)

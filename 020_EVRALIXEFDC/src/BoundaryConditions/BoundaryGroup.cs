@@ -195,9 +195,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
             RemoveConcentrationSeries(m_model.IsTemperatureOn, SeriesKey.Temperature   , boundaryIdx, m_model.TSER);
             RemoveConcentrationSeries(m_model.TracerModule.Enabled, SeriesKey.Tracer        , boundaryIdx, m_model.TracerModule.DataSeries);
             RemoveConcentrationSeries(m_model.IsShellfishOn, SeriesKey.Shellfish     , boundaryIdx, m_model.SFLSR);
-            RemoveConcentrationSeries(m_model.ChemFate.Enabled, SeriesKey.Toxics         , boundaryIdx, m_model.TXSER);
-            RemoveConcentrationSeries(m_model.SedimentModule.SedZLJ.Enabled || m_model.SedimentModule.SedOrg.Cohesives.Enabled, SeriesKey.Cohesives      , boundaryIdx, m_model.SDSER);
-            RemoveConcentrationSeries(m_model.SedimentModule.SedOrg.NonCohesives.Enabled, SeriesKey.Noncohesives   , boundaryIdx, m_model.SNSER);
+            RemoveConcentrationSeries(m_model.ChemFate.Enabled, SeriesKey.Toxic         , boundaryIdx, m_model.TXSER);
+            RemoveConcentrationSeries(m_model.SedimentModule.SedZLJ.Enabled || m_model.SedimentModule.SedOrg.Cohesives.Enabled, SeriesKey.Cohesive      , boundaryIdx, m_model.SDSER);
+            RemoveConcentrationSeries(m_model.SedimentModule.SedOrg.NonCohesives.Enabled, SeriesKey.NonCohesive   , boundaryIdx, m_model.SNSER);
             RemoveConcentrationSeries(m_model.IsWaterQualityOn, SeriesKey.Eutrophication, boundaryIdx, m_model.WQModule.CWQSR);
         }
 
@@ -994,7 +994,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             var bcCell = (BoundaryCell)Cells[0];
             if (this.Model.SedimentModule.SedZLJ.Enabled || this.Model.SedimentModule.SedOrg.Cohesives.Enabled)
             {
-                var key = SeriesKey.Cohesives;
+                var key = SeriesKey.Cohesive;
                 var desc = sedMod.IsSedZLJ ? "Sediment Series" : "Cohesives Series";
                 var isUsed = IsQSERUsed();
                 if (isUsed && boundaryIdx.TryGetValue(key, out int idx) && idx > 0 && idx <= this.Model.SDSER.Count)
@@ -1038,7 +1038,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             }
             if (this.Model.SedimentModule.SedOrg.NonCohesives.Enabled)
             {
-                var key = SeriesKey.Noncohesives;
+                var key = SeriesKey.NonCohesive;
                 var isUsed = IsQSERUsed();
                 if (isUsed && boundaryIdx.TryGetValue(key, out int idx) && idx > 0 && idx <= this.Model.SNSER.Count)
                 {
@@ -1086,7 +1086,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             var boundaryIdx = Options.SeriesIndices;
             if (this.Model.ChemFate.Enabled)
             {
-                var key = SeriesKey.Toxics;
+                var key = SeriesKey.Toxic;
                 var bcCell = (BoundaryCell)Cells[0];
                 var isUsed = IsQSERUsed();
                 if (isUsed && boundaryIdx.TryGetValue(key, out int idx) && idx > 0 && idx <= this.Model.TXSER.Count)

@@ -690,8 +690,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
                 if (Model.TracerModule.Enabled && Model.TracerModule != null && Model.TracerModule.DataSeries != null)
                 {
-                    if (Model.TracerModule.DataSeries.Count > 0 && Cells.Count > 0 && _tmp[SeriesKey.Dye] > 0 && _tmp[SeriesKey.Dye] <= Model.TracerModule.DataSeries.Count && Cells.Count > 0 && _tmp[SeriesKey.Dye] > 0)
-                        SerIdx = _tmp[SeriesKey.Dye] - 1;
+                    if (Model.TracerModule.DataSeries.Count > 0 && Cells.Count > 0 && _tmp[SeriesKey.Tracer] > 0 && _tmp[SeriesKey.Tracer] <= Model.TracerModule.DataSeries.Count && Cells.Count > 0 && _tmp[SeriesKey.Tracer] > 0)
+                        SerIdx = _tmp[SeriesKey.Tracer] - 1;
                     Tser = null;
                     if (SerIdx < 0 && SerIdx >= Model.TracerModule.DataSeries.Count - 1)
                         SerIdx = 0;
@@ -814,8 +814,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
             if (Model.TracerModule.Enabled && Model.TracerModule != null && Model.TracerModule.DataSeries != null)
             {
-                if (Model.TracerModule.DataSeries.Count > 0 && Cells.Count > 0 && _tmp[SeriesKey.Dye] > 0 && _tmp[SeriesKey.Dye] <= Model.TracerModule.DataSeries.Count && Cells.Count > 0 && _tmp[SeriesKey.Dye] > 0)
-                    SerIdx = _tmp[SeriesKey.Dye] - 1;
+                if (Model.TracerModule.DataSeries.Count > 0 && Cells.Count > 0 && _tmp[SeriesKey.Tracer] > 0 && _tmp[SeriesKey.Tracer] <= Model.TracerModule.DataSeries.Count && Cells.Count > 0 && _tmp[SeriesKey.Tracer] > 0)
+                    SerIdx = _tmp[SeriesKey.Tracer] - 1;
                 Tser = null;
                 if (SerIdx < 0 && SerIdx >= Model.TracerModule.DataSeries.Count - 1)
                     SerIdx = 0;

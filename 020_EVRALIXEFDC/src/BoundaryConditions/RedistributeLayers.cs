@@ -35,36 +35,36 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 // Redistribute the SSER used by Conc Transport
                 for (int ser_idx = 0; ser_idx < model.SSER.Count; ser_idx++)
                 {
-                    RedistributeTransportSeries<TransportDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.S, model.SSER[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
+                    RedistributeTransportSeries<TransportDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.Salinity, model.SSER[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
                 }
                 // Redistribute the TSER used by Fecal modules
                 for (int ser_idx = 0; ser_idx < model.TSER.Count; ser_idx++)
                 {
-                    RedistributeTransportSeries<TransportDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.T, model.TSER[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
+                    RedistributeTransportSeries<TransportDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.Temperature, model.TSER[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
                 }
                 // Redistribute the TracerModule Dataseries currently limited to Conc Series
                 for (int ser_idx = 0; model.TracerModule != null && ser_idx < model.TracerModule.DataSeries.Count; ser_idx++)
                 {
-                    RedistributeTransportSeries<ConcentrationDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.C, model.TracerModule.DataSeries[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
+                    RedistributeTransportSeries<ConcentrationDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.Tracer, model.TracerModule.DataSeries[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
                 }
 
                 // Redistribute the Sediment and Chem Fate Dataseries currently limited to Conc Series
                 for (int ser_idx = 0; ser_idx < model.SFLSR.Count; ser_idx++)
                 {
-                    RedistributeTransportSeries<ConcentrationDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.SFL, model.SFLSR[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
+                    RedistributeTransportSeries<ConcentrationDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.Shellfish, model.SFLSR[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
                 }
                 // Redistribute the Tox Dataseries currently limited to Conc Series
                 for (int ser_idx = 0; ser_idx < model.TXSER.Count; ser_idx++)
                 {
-                    RedistributeTransportSeries<ConcentrationDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.TX, model.TXSER[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
+                    RedistributeTransportSeries<ConcentrationDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.Toxic, model.TXSER[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
                 }
                 for (int ser_idx = 0; ser_idx < model.SDSER.Count; ser_idx++)
                 {
-                    RedistributeTransportSeries<ConcentrationDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.SD, model.SDSER[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
+                    RedistributeTransportSeries<ConcentrationDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.Cohesive, model.SDSER[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
                 }
                 for (int ser_idx = 0; ser_idx < model.SNSER.Count; ser_idx++)
                 {
-                    RedistributeTransportSeries<ConcentrationDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.SN, model.SNSER[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
+                    RedistributeTransportSeries<ConcentrationDataSeries>(model, EVRALIX.Common.Enums.SeriesKey.NonCohesive, model.SNSER[ser_idx], ser_idx, newKC, newKL, newDZC, cellDZC, cellIdx);
                 }
 
                 if (model.WQModule != null)

@@ -130,7 +130,7 @@ public class CornersFile : ModuleFileBase
         if (_grid.MinDxDy() < 2.0f) { lenFmt = "F4"; }
 
         // Decimal coordinates get ten decimals; all other systems get four.
-        string fmt = _model.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.Decimal ? " {0,14:F10} {1,14:F10}" : " {0,14:F4} {1,14:F4}";
+        string fmt = _model.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.Geographic ? " {0,14:F10} {1,14:F10}" : " {0,14:F4} {1,14:F4}";
         using (StreamWriter writer = new StreamWriter(filePath.ToLower()))
         {
             writer.WriteLine("* {0} - CELL CORNER COORDINATES USED BY EVRALIX'S EFDC+ Explorer FOR PLOTTING - Version: {1}",

@@ -174,7 +174,7 @@ public class LxLyFile : ModuleFileBase
         string text = " {0,5:D} {1,6:D} ";
         // WGS84 coordinates are in degrees and get 10 decimals. Other systems get 4, because one
         // degree spans many kilometres.
-        text += _model.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.CS_WGS84 
+        text += _model.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.Geographic 
                     ? "{2,14:F10} {3,14:F10}" 
                     : "{2,14:F4} {3,14:F4}";
         text += " {4,9:F5} {5,9:F5} {6,9:F5} {7,9:F5}";

@@ -32,7 +32,7 @@ namespace EVRALIX.EFDC.GridIO
         public override bool ShouldRead => _model.ProjEEVer < 13;
 
         public override bool ShouldWrite => _grid.CoordSys != null || 
-                                            _model.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.CS_WKT && !string.IsNullOrEmpty(_model.JsonInputData.CoordinateSystems.Horizontal.Wkt);
+                                            _model.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.UserDefined && !string.IsNullOrEmpty(_model.JsonInputData.CoordinateSystems.Horizontal.Wkt);
 
         #endregion
 
@@ -54,18 +54,18 @@ namespace EVRALIX.EFDC.GridIO
             hCS.Wkt = _grid.CoordSys == null ? ci : "";
 
             // CoordSys and Wkt have already been updated even when this early return is taken.
-            if (hCS.Option != CoordSysOpt.CS_NONE)
+            if (hCS.Option != CoordSysOpt.Cartesian)
             {
                 return; // We already know which data to load. Don't overwrite anything.
             }
 
             if (_grid.CoordSys is ProjNet.CoordinateSystems.GeographicCoordinateSystem)
             {
-                hCS.Option = CoordSysOpt.CS_WGS84;
+                hCS.Option = CoordSysOpt.Geographic;
             }
             else if (_grid.CoordSys is ProjNet.CoordinateSystems.ProjectedCoordinateSystem)
             {
-                hCS.Option = CoordSysOpt.CS_UTM;
+                hCS.Option = CoordSysOpt.UTM;
                 // The UTM zone is derived from the parsed system, with the current zone passed in.
                 hCS.UtmZone = Cartography.GetUtmZone(hCS.UtmZone, _grid.CoordSys);
             }
@@ -73,7 +73,7 @@ namespace EVRALIX.EFDC.GridIO
             {
                 // Text that is neither geographic nor projected, or does not parse at all, is kept
                 // as plain WKT.
-                hCS.Option = CoordSysOpt.CS_WKT;
+                hCS.Option = CoordSysOpt.UserDefined;
             }
         }
 

@@ -29,7 +29,7 @@ public class SgzLayerDiaFile : ModuleFileBase
 
     public override bool ShouldRead => false;
 
-    public override bool ShouldWrite => _grid.IsReady && _grid.ControlData.GridVertical.Option != Constants.Enums.VerticalGridOptions.Uniform;
+    public override bool ShouldWrite => _grid.IsReady && _grid.ControlData.GridVertical.Option != EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.Standard;
 
     #endregion
     

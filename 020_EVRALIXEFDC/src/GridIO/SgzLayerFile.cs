@@ -16,7 +16,7 @@ public class SgzLayerFile(Grid grid, Model model) : ModuleFileBase
 {
     public override string FileName => "sgzlayer.inp";
 
-    public override bool ShouldWrite => grid.IsReady && grid.ControlData.GridVertical.Option != VerticalGridOptions.Uniform;
+    public override bool ShouldWrite => grid.IsReady && grid.ControlData.GridVertical.Option != EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.Standard;
 
     protected override void ReadCore(string filePath)
     {
@@ -96,7 +96,7 @@ public class SgzLayerFile(Grid grid, Model model) : ModuleFileBase
 
                         // With this option the fields after KL are thicknesses for every layer,
                         // starting at layer 1.
-                        if (grid.ControlData.GridVertical.Option >= VerticalGridOptions.ComputeAllLayers)
+                        if (grid.ControlData.GridVertical.Option >= EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.SigmaZedEqualThickness)
                         {
                             // Read in all layer thickness data
                             for (int L=3; L<grid.KC+3 && L < stringComponents.Length; L++) // use stringComponents.Length so we don't over read the S double string
@@ -158,7 +158,7 @@ public class SgzLayerFile(Grid grid, Model model) : ModuleFileBase
         sw.Write("C      I       J      KL");
         // Thickness columns are written only for options that the reader interprets as full
         // per-layer data.
-        if (grid.ControlData.GridVertical.Option >= VerticalGridOptions.ComputeAllLayers)
+        if (grid.ControlData.GridVertical.Option >= EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.SigmaZedEqualThickness)
         {
             // Purposefully commented to account for file read capabilities.  Only if the option
             // is greater than or equal to 2 will layer thickness data be written to the file
@@ -172,7 +172,7 @@ public class SgzLayerFile(Grid grid, Model model) : ModuleFileBase
             if (!cell.IsActive || cell.KL <= 0)
                 continue;
             sw.Write(" {0,7:D} {1,7:D} {2,7:D}", cell.Col, cell.Row, cell.KL);
-            if (grid.ControlData.GridVertical.Option >= VerticalGridOptions.ComputeAllLayers)
+            if (grid.ControlData.GridVertical.Option >= EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.SigmaZedEqualThickness)
             {
                 // Purposefully commented to account for file read capabilities.  Only if the option
                 // is greater than or equal to 2 will layer thickness data be written to the file

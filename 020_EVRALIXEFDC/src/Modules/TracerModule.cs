@@ -60,7 +60,7 @@ namespace EVRALIX.EFDC.Modules
         /// Until a model is set, this returns an empty list and caches nothing. After that, the
         /// list is built once and kept, so later calls reuse the files built with the first model.
         /// </summary>
-        public override IReadOnlyList<IModuleFile> Files => (_files ??= _model is null ? null : CreateFiles()) ?? Array.Empty<IModuleFile>();
+        public override IReadOnlyList<IModuleFile> Files => (_files ??= _model is null ? null : CreateFiles()) ?? new List<IModuleFile>();
         #endregion
 
         //=========================================================================

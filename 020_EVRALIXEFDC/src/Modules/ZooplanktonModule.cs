@@ -184,7 +184,7 @@ namespace EVRALIX.EFDC.Modules
             {
                 // The series file is written on every call after the module files. Its data comes
                 // from the water-quality module's CWQSR, with KC layers and NWQV variables.
-                new ZoopSrFile(m_model).WriteToFile(m_model.WQModule.CWQSR, DataSeriesType.zooplankton, m_model.Grid.KC, m_model.WQModule.NWQV, strPath, Constants.Enums.InputFormat.EEMS10);
+                new ZoopSrFile(m_model).WriteToFile(m_model.WQModule.CWQSR, DataSeriesType.Zooplankton, m_model.Grid.KC, m_model.WQModule.NWQV, strPath, Constants.Enums.InputFormat.EEMS10);
             }
         }
 

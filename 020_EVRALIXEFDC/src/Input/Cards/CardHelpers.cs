@@ -396,13 +396,13 @@ namespace EVRALIX.EFDC.Input.Cards
                             var indicies = existCell.Group.Options.SeriesIndices;
 
                             // Set the boundary type indices for the cell
-                            indicies[SeriesKey.SAL] = ParseInt(strValues[3], indicies[SeriesKey.SAL]);
-                            indicies[SeriesKey.TEMP] = ParseInt(strValues[4], indicies[SeriesKey.TEMP]);
-                            indicies[SeriesKey.TRAC] = ParseInt(strValues[5], indicies[SeriesKey.TRAC]);
-                            indicies[SeriesKey.SFL] = ParseInt(strValues[6], indicies[SeriesKey.SFL]);
-                            indicies[SeriesKey.CHEM] = ParseInt(strValues[7], indicies[SeriesKey.CHEM]);
-                            indicies[SeriesKey.SSED] = ParseInt(strValues[8], indicies[SeriesKey.SSED]);
-                            indicies[SeriesKey.NSED] = ParseInt(strValues[9], indicies[SeriesKey.NSED]);
+                            indicies[SeriesKey.Salinity] = ParseInt(strValues[3], indicies[SeriesKey.Salinity]);
+                            indicies[SeriesKey.Temperature] = ParseInt(strValues[4], indicies[SeriesKey.Temperature]);
+                            indicies[SeriesKey.Tracer] = ParseInt(strValues[5], indicies[SeriesKey.Tracer]);
+                            indicies[SeriesKey.Shellfish] = ParseInt(strValues[6], indicies[SeriesKey.Shellfish]);
+                            indicies[SeriesKey.Toxic] = ParseInt(strValues[7], indicies[SeriesKey.Toxic]);
+                            indicies[SeriesKey.Cohesive] = ParseInt(strValues[8], indicies[SeriesKey.Cohesive]);
+                            indicies[SeriesKey.NonCohesive] = ParseInt(strValues[9], indicies[SeriesKey.NonCohesive]);
 
                             if (existGroup.Options.Face == FaceType.South) tableType = "South ";
                             else if (existGroup.Options.Face == FaceType.West) tableType = "West ";

@@ -18,8 +18,8 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
         // The static order of the ICSER parameters, mapped to their internal SeriesKeys
         private static readonly SeriesKey[] IcserOrder = new[]
         {
-            SeriesKey.Salt, SeriesKey.Temperature, SeriesKey.Dye, SeriesKey.FIB,
-            SeriesKey.ToxicContaminant, SeriesKey.Cohesive, SeriesKey.NonCohesive
+            SeriesKey.Salinity, SeriesKey.Temperature, SeriesKey.Tracer, SeriesKey.Shellfish,
+            SeriesKey.Toxic, SeriesKey.Cohesive, SeriesKey.NonCohesive
         };
 
         public override string GetHeader(Model model, Constants.Enums.InputFormat fileFormat)
@@ -154,7 +154,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                             {
                                 // n counts data rows from zero, so the first row gets Index 0 and
                                 // ID 1.
-                                psrc = new BcPtSrcCell(m_DataModel) { Index = n, ID = n + 1, Type = BoundaryType.Volume };
+                                psrc = new BcPtSrcCell(m_DataModel) { Index = n, ID = n + 1, Type = EVRALIX.EFDC.BoundaryConditions.BoundaryType.Flow };
                             }
 
                             psrc.SetCellIndices(m_DataModel, iql, jql);
@@ -201,7 +201,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                                 // groups. With 3 groups, the new one gets index 4 and the default
                                 // name "Flow_4".
                                 int groupIndex = m_DataModel.BoundaryConditionRepository.BcGroupPointSource.Count + 1;
-                                group = new PointSourceBcGroup(m_DataModel, groupIndex) { Type = BoundaryType.Volume };
+                                group = new PointSourceBcGroup(m_DataModel, groupIndex) { Type = EVRALIX.EFDC.BoundaryConditions.BoundaryType.Flow };
 
                                 if (group.Cells.Contains(psrc))
                                 {
@@ -385,14 +385,14 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
         {
             switch (key)
             {
-                case SeriesKey.Salt: return model.SaltModule.ControlData.NumberOfTimeSeries;
+                case SeriesKey.Salinity: return model.SaltModule.ControlData.NumberOfTimeSeries;
                 case SeriesKey.Temperature: return model.TempModule.ControlData.NumberOfTimeSeries;
-                case SeriesKey.Dye: return model.TracerModule.ControlData.NumberOfTimeSeries;
-                case SeriesKey.FIB: return model.SFLModule.ControlData.NumberOfTimeSeries;
-                case SeriesKey.ToxicContaminant: return model.ChemFate.ControlData.NumberOfTimeSeries;
+                case SeriesKey.Tracer: return model.TracerModule.ControlData.NumberOfTimeSeries;
+                case SeriesKey.Shellfish: return model.SFLModule.ControlData.NumberOfTimeSeries;
+                case SeriesKey.Toxic: return model.ChemFate.ControlData.NumberOfTimeSeries;
                 case SeriesKey.Cohesive: return model.SedimentModule.ControlData.SedOrg.Cohesives.NumberOfTimeSeries;
                 case SeriesKey.NonCohesive: return model.SedimentModule.ControlData.SedOrg.NonCohesives.NumberOfTimeSeries;
-                case SeriesKey.WaterQuality: return model.WQModule.ControlData.NumberOfTimeSeries;
+                case SeriesKey.Eutrophication: return model.WQModule.ControlData.NumberOfTimeSeries;
                 default: return 0;
             }
         }

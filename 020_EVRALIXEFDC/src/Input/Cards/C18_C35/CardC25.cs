@@ -73,7 +73,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                             {
                                 // Rows map to cells by position: row nqs goes to the point-source
                                 // cell with ID nqs + 1, not to the group ID at the end of the row.
-                                BcPtSrcCell pobj = BoundaryConditionHelpers.FindBcCellByID(pThis.BoundaryConditionRepository.BcGroupPointSource, EVRALIX.Common.Enums.BoundaryType.PointSource, nqs + 1);
+                                BcPtSrcCell pobj = BoundaryConditionHelpers.FindBcCellByID<PointSourceBcGroup, BcPtSrcCell>(pThis.BoundaryConditionRepository.BcGroupPointSource, EVRALIX.EFDC.BoundaryConditions.BoundaryType.Flow, nqs + 1);
 
                                 if (pobj != null)
                                 {

@@ -66,7 +66,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                         {
                             try
                             {
-                                BcPtSrcCell pobj = BoundaryConditionHelpers.FindBcCellByID(pThis.BoundaryConditionRepository.BcGroupPointSource, EVRALIX.Common.Enums.BoundaryType.PointSource, nqs + 1);
+                                BcPtSrcCell pobj = BoundaryConditionHelpers.FindBcCellByID<PointSourceBcGroup, BcPtSrcCell>(pThis.BoundaryConditionRepository.BcGroupPointSource, EVRALIX.EFDC.BoundaryConditions.BoundaryType.Flow, nqs + 1);
                                 if (pobj != null)
                                 {
                                     // Use loops to iterate as many times as needed for every sediment element due to user defined values or no values are needed

@@ -110,7 +110,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                             pBC.Index = nqjp;
                             pBC.ID = nqjp + 1;
                             pBC.Group = pBCGroup;
-                            pBC.Type = EVRALIX.Common.Enums.BoundaryType.JetPlume;
+                            pBC.Type = EVRALIX.EFDC.BoundaryConditions.BoundaryType.JetPlume;
 
                             pBC.SetDownstreamCellIndices(column_dsd, row_dsd);
                             (pBC.Options.layer_idx) = fourPhi_con;

@@ -85,7 +85,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                         {
                             // The cell is found by row position (jj + 1); the ID in field 0 is
                             // ignored.
-                            var BcCell = BoundaryConditionHelpers.FindBcCellByID<JetPlumeBcGroup, BcJetPlumeCell>(m.BoundaryConditionRepository.BcGroupJet, Common.Enums.BoundaryType.JetPlume, jj + 1);
+                            var BcCell = BoundaryConditionHelpers.FindBcCellByID<JetPlumeBcGroup, BcJetPlumeCell>(m.BoundaryConditionRepository.BcGroupJet, EVRALIX.EFDC.BoundaryConditions.BoundaryType.JetPlume, jj + 1);
                             if (BcCell != null)
                             {
                                 // These settings live on the group, so when several cells share a

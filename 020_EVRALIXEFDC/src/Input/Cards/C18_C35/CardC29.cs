@@ -68,7 +68,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                         {
                             // Lookup is by row position (j + 1), as on C28, so rows must stay in
                             // cell order.
-                            var BcCell = BoundaryConditionHelpers.FindBcCellByID<JetPlumeBcGroup, BcJetPlumeCell>(m.BoundaryConditionRepository.BcGroupJet, Common.Enums.BoundaryType.JetPlume, j + 1);
+                            var BcCell = BoundaryConditionHelpers.FindBcCellByID<JetPlumeBcGroup, BcJetPlumeCell>(m.BoundaryConditionRepository.BcGroupJet, EVRALIX.EFDC.BoundaryConditions.BoundaryType.JetPlume, j + 1);
                             if (BcCell != null)
                             {
 
@@ -83,7 +83,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                                 int startIndex = 4;
 
                                 // Iterate through each SeriesKey enum value
-                                foreach (Common.Enums.SeriesKey key in Enum.GetValues<Common.Enums.SeriesKey>())
+                                foreach (Common.Enums.SeriesKey key in Enum.GetValues(typeof(Common.Enums.SeriesKey)))
                                 {
 
                                     // Missing keys are added with 0 before parsing, so after the

@@ -65,7 +65,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                     {
                         try
                         {
-                            var BcCell = BoundaryConditionHelpers.FindBcCellByID<JetPlumeBcGroup, BcJetPlumeCell>(m.BoundaryConditionRepository.BcGroupJet, Common.Enums.BoundaryType.JetPlume, j + 1);
+                            var BcCell = BoundaryConditionHelpers.FindBcCellByID<JetPlumeBcGroup, BcJetPlumeCell>(m.BoundaryConditionRepository.BcGroupJet, EVRALIX.EFDC.BoundaryConditions.BoundaryType.JetPlume, j + 1);
                             if (BcCell != null)
                             {
                                 TimeConstantConcentrations TimeConstantConcentrationss = BcCell.Group.Options.ConstantConcentration;

@@ -68,10 +68,10 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
 
                         try
                         {
-                            var BcCell = BoundaryConditionHelpers.FindBcCellByID<JetPlumeBcGroup, BcJetPlumeCell>(m.BoundaryConditionRepository.BcGroupJet, Common.Enums.BoundaryType.JetPlume, j + 1);
+                            var BcCell = BoundaryConditionHelpers.FindBcCellByID<JetPlumeBcGroup, BcJetPlumeCell>(m.BoundaryConditionRepository.BcGroupJet, EVRALIX.EFDC.BoundaryConditions.BoundaryType.JetPlume, j + 1);
                             if (BcCell != null)
                             {
-                                TimeConstantConcentrations tcc = BcCell.Group.Options.ConstantConcentration;
+                                EVRALIX.Data.InputDataModels.BoundaryConditions.TimeConstantConcentrations tcc = BcCell.Group.Options.ConstantConcentration;
                                 for (k = 0; k < m.NSED; k++)
                                 {
                                     // Cohesive values occupy fields 0 to NSED-1, and non-cohesive
@@ -156,7 +156,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                 {
                     // The indent is written once, since there is no ID column to carry it.
                     w.Write(MasterWrite.formatIndent);
-                    TimeConstantConcentrations tcc = c.Group.Options.ConstantConcentration;
+                    EVRALIX.Data.InputDataModels.BoundaryConditions.TimeConstantConcentrations tcc = c.Group.Options.ConstantConcentration;
                     // Write cohesive sediment concentrations
                     for (int i = 0; i < m.NSED; i++)
                     {

@@ -122,7 +122,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                             bcCell.ID = idx + 1;
                             bcCell.Group = gr;
 
-                            bcCell.Type = BoundaryType.WITHDRAWL_RETURN;
+                            bcCell.Type = BoundaryType.WR;
 
                             bcCell.SetUpstreamCellIndices(iwrui, jwrui);
                             bcCell.SetDownstreamCellIndices(iwrdi, jwrdi);

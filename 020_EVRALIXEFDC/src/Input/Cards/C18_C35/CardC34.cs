@@ -74,8 +74,8 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                         {
                             // k is zero-based while cell IDs start at 1, so the k-th data line is
                             // looked up as ID k + 1.
-                            var bcCell = BoundaryConditionHelpers.FindBcCellByID(model.BoundaryConditionRepository.BcGroupWR,
-                                Common.Enums.BoundaryType.ConstantFlow,
+                            var bcCell = BoundaryConditionHelpers.FindBcCellByID<WithdrawalReturnBcGroup, BcWRPair>(model.BoundaryConditionRepository.BcGroupWR,
+                                EVRALIX.EFDC.BoundaryConditions.BoundaryType.WR,
                                 k + 1
                             );
 

@@ -75,8 +75,8 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                         try
                         {
                             // The k-th data line maps to boundary cell ID k + 1.
-                            var bcCell = BoundaryConditionHelpers.FindBcCellByID(model.BoundaryConditionRepository.BcGroupWR,
-                                Common.Enums.BoundaryType.ConstantFlow,
+                            var bcCell = BoundaryConditionHelpers.FindBcCellByID<WithdrawalReturnBcGroup, BcWRPair>(model.BoundaryConditionRepository.BcGroupWR,
+                                EVRALIX.EFDC.BoundaryConditions.BoundaryType.WR,
                                 k + 1
                             );
 

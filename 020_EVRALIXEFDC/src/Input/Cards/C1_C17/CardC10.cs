@@ -30,19 +30,19 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
 
             // Header wording follows the vertical grid option. The sigma options describe
             // dimensionless fractions, while CustomLayer describes thicknesses in metres.
-            if (model.Grid.ControlData.GridVertical.Option == VerticalGridOption.SigmaGrid)
+            if (model.Grid.ControlData.GridVertical.Option == VerticalGridOption.SigmaZedUserLayers)
             {
                 output.WriteLine("*  DZC:  DIMENSIONLESS LAYER THICKNESS (THICKNESSES MUST SUM TO 1.0)");
                 output.WriteLine("*         FOR IGRIDV=1, THE LAYERS ABOVE THE BOTTOM ACTIVE SGZ LAYER ARE ");
                 output.WriteLine("*         PROPORTIONATELY RESCALED TO A TOTAL OF 1.0  SIGMA-ZED (SGZ)");
             }
-            else if (model.Grid.ControlData.GridVertical.Option == VerticalGridOption.SigmaProportUnifGrad)
+            else if (model.Grid.ControlData.GridVertical.Option == VerticalGridOption.SigmaZedEqualThickness)
             {
                 output.WriteLine("*  DZC:  DIMENSIONLESS LAYER THICKNESS (THICKNESSES MUST SUM TO 1.0)");
                 output.WriteLine("*         FOR IGRIDV=2, THE LAYER THICKNESSES ARE SCALED BY EFDC+ TO GENERATE A");
                 output.WriteLine("*         NEARLY UNIFORM VERTICAL GRID STRUCTURE ACROSS CELLS.  SIGMA-ZED (SGZ)");
             }
-            else if (model.Grid.ControlData.GridVertical.Option == VerticalGridOption.CustomLayer) // SigmaUserDefinedGrid
+            else if (model.Grid.ControlData.GridVertical.Option == VerticalGridOption.SigmaZedUserThicknesses) // SigmaUserDefinedGrid
             {
                 output.WriteLine("*  DZC:  USER SPECIFIED LAYER THICKNESSES, SPECIFIED IN METERS");
                 output.WriteLine("*         FOR IGRIDV=3, THE DZC'S FOR EACH CELL ARE CALCULATED FROM THE SPCIFIED");
@@ -134,7 +134,7 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
 
             // This relies on enum order: options below CustomLayer are sigma-type fractions that
             // should sum to 1. CustomLayer and later hold metres and are not normalised.
-            if (Grid.ControlData.GridVertical.Option < VerticalGridOption.CustomLayer )
+            if (Grid.ControlData.GridVertical.Option < VerticalGridOption.SigmaZedUserThicknesses )
             {
                 var sum = 0f;
                 for (var i = 0; i < Grid.KC; i++)

@@ -172,7 +172,7 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
                     // Old 2 becomes 4, with roughness defaulting to 0.002 when not positive, and
                     // any other nonzero value becomes 1. This runs after NormalizeOption so it
                     // sees the normalized value.
-                    if (model.IsEFDC_GVC || (model.ProjVersion < EVRALIX.Versions.V20190611))
+                    if (model.IsEFDC_GVC || (model.ProjVersion < Versions.V20190611))
                     {
                         if (model.HydroModule.ControlData.Turbulence.Horizontal.Option == 2)
                         {

@@ -104,7 +104,7 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
                         // The oldest layout carries only the solution method, in column 4. The
                         // vertical grid is forced to TwoD and MINKV to 0.
                         _m.Grid.MINKV = 0;
-                        _m.Grid.ControlData.GridVertical.Option = VerticalGridOption.TwoD;
+                        _m.Grid.ControlData.GridVertical.Option = VerticalGridOption.Standard;
                         _m.HydroModule.ControlData.SolutionMethod.Option = Parse.ParseInt(f[3], _m.HydroModule.ControlData.SolutionMethod.Option);
                         _m.JsonInputData.CoordinateSystems.Horizontal.Option = CoordSysOpt.Cartesian;
                     }
@@ -147,7 +147,7 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
                 return (CoordSysOpt)value;
             }
 
-            return value == 0 ? CoordSysOpt.Cartesian : value == 1 ? CoordSysOpt.WGS84Geog : value == 2 ? CoordSysOpt.WKT : CoordSysOpt.Cartesian;
+            return value == 0 ? CoordSysOpt.Cartesian : value == 1 ? CoordSysOpt.Geographic : value == 2 ? CoordSysOpt.UserDefined : CoordSysOpt.Cartesian;
         }
 
         #endregion
@@ -168,7 +168,7 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
             // counted as KC - KL + 1. For example, with KC = 10 and a largest KL of 4, MINKV = 7.
             // With no cells, MINKV stays KC. Writing therefore changes MINKV and
             // SigmaZed.MinimumLayers on the model.
-            if (grid.ControlData.GridVertical.Option != VerticalGridOption.TwoD)
+            if (grid.ControlData.GridVertical.Option != VerticalGridOption.Standard)
             {
                 // Calculate minimum layers for cards that do no use it (all sigma layers should be the same min, everything else receives 1)
                 grid.MINKV = grid.KC;
@@ -211,11 +211,11 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
             {
                 case CoordSysOpt.Cartesian:
                     return 0;
-                case CoordSysOpt.WGS84Geog:
+                case CoordSysOpt.Geographic:
                     return 1;
                 case CoordSysOpt.UTM:
                     return 2;
-                case CoordSysOpt.WKT:
+                case CoordSysOpt.UserDefined:
                     return 3;
                 default:
                     return 0;

@@ -69,7 +69,7 @@ public class CardC43 : EfdcCard
     public override bool ShouldRead(CardReadContext ctx)
     {
         var cheater = ctx.Model.ProjEEVer >= 8.3
-            && ctx.Model.ProjVersion >= Constants.Enums.Versions.V20170914;
+            && ctx.Model.ProjVersion >= Versions.V20170914;
         return !cheater || ctx.Model.IsEFDC_GVC;
     }
 

@@ -6,6 +6,7 @@ using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels;
 using static EVRALIX.EFDC.InputMaster;
 using static EVRALIX.EFDC.MasterWrite;
+using Linkages = EVRALIX.Data.InputDataModels.Linkages;
 
 namespace EVRALIX.EFDC.Input.Cards.C47_C91
 {

@@ -5,6 +5,7 @@ using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels;
 using static EVRALIX.EFDC.InputMaster;
 using EVRALIX.Common;
+using Linkages = EVRALIX.Data.InputDataModels.Linkages;
 
 namespace EVRALIX.EFDC.Input.Cards.C47_C91
 {
@@ -71,7 +72,7 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
 					// A zone with a magnitude from 1 to 60 switches a lat/long horizontal system
 					// to UTM. Southern zones count too, since -33 gives 33. A zone of 0 or out of
 					// range leaves the option unchanged.
-					if (horizontal.Option == CoordSysOpt.LAT_LONG && abs >= 1 && abs <= 60) horizontal.Option = CoordSysOpt.UTM;
+					if (horizontal.Option == CoordSysOpt.Geographic && abs >= 1 && abs <= 60) horizontal.Option = CoordSysOpt.UTM;
 					model.JsonInputData.RunControl.Timing.BaseDate = Parse.ParseTime(values[6], model.JsonInputData.RunControl.Timing.BaseDate);
 					// A string ignores the T format, so the time token is stored exactly as
 					// written.

@@ -5,6 +5,7 @@ using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels;
 using static EVRALIX.EFDC.InputMaster;
 using EVRALIX.Common;
+using Linkages = EVRALIX.Data.InputDataModels.Linkages;
 
 namespace EVRALIX.EFDC.Input.Cards.C47_C91
 {

@@ -246,7 +246,7 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
 
                     station.IEvap = model.TempModule.ControlData.EvaporativeLosses.Option;
 
-                    values = InputUtilities.ParseDataLine(inputBuffer, out splitBuffer, out comments, GetNameValue: true);
+                    values = InputUtilities.ParseDataLine(inputBuffer, out splitBuffer, out comments, use_apostrophe: true);
                     if (!string.IsNullOrWhiteSpace(comments))
                         station.Name = comments.Trim();
 

@@ -147,7 +147,7 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
             {
                 // The writer always uses the non-GVC layout, with one temperature and one
                 // thickness per cell.
-                writer.WriteLine("C  {0} - BED TEMPERATURE DATA - Version: {1}", "temb.inp", Version);
+                writer.WriteLine("C  {0} - BED TEMPERATURE DATA - Version: {1}", "temb.inp", EFDC_Data.Version);
                 writer.WriteLine("C  Project: " + _model.ProjectTitle);
                 writer.WriteLine("C");
                 writer.WriteLine("C      I    J    TEMB TBEDTHK");

@@ -42,17 +42,17 @@ public class TxDryFile : DataFileBase
 
     public override string FileHeader(InputFormat format = InputFormat.EEMS10)
     {
-        return BuildDataSeriesHeader(_model, FileName, _model.TXDRY, DataSeriesType.ChemFateDryDeposition, format);
+        return BuildDataSeriesHeader(_model, FileName, _model.TXDRY, DataSeriesType.ToxDry, format);
     }
 
     protected override void ReadCore(string filePath)
     {
         // Passes 1 where TxSerFile passes KC, together with the class count m_NC.
-        ReadDataSeriesFile(FileName, _model.TXDRY, DataSeriesType.ChemFateDryDeposition, 1, _module.m_NC, filePath);
+        ReadDataSeriesFile(FileName, _model.TXDRY, DataSeriesType.ToxDry, 1, _module.m_NC, filePath);
     }
 
     protected override void WriteCore(string filePath, InputFormat format)
     {
-        WriteDataSeriesFile(_model, FileName, _model.TXDRY, DataSeriesType.ChemFateDryDeposition, filePath, format);
+        WriteDataSeriesFile(_model, FileName, _model.TXDRY, DataSeriesType.ToxDry, filePath, format);
     }
 }

@@ -31,13 +31,13 @@ public class TxSerFile : DataFileBase
 
     public override string FileHeader(InputFormat format = InputFormat.EEMS10)
     {
-        return BuildDataSeriesHeader(_model, FileName, _model.TXSER, DataSeriesType.ChemFateTimeSeries, format);
+        return BuildDataSeriesHeader(_model, FileName, _model.TXSER, DataSeriesType.Toxics, format);
     }
 
     protected override void ReadCore(string filePath)
     {
         // Passes KC and the class count m_NC, plus the number of series the control data expects.
-        ReadDataSeriesFile(FileName, _model.TXSER, DataSeriesType.ChemFateTimeSeries, _model.Grid.KC, _module.m_NC, filePath, _model.ChemFate.ControlData.NumberOfTimeSeries);
+        ReadDataSeriesFile(FileName, _model.TXSER, DataSeriesType.Toxics, _model.Grid.KC, _module.m_NC, filePath, _model.ChemFate.ControlData.NumberOfTimeSeries);
 
         // The series actually read take precedence. If NCSER5 says 3 but 2 are read, the control
         // value becomes 2 and a warning is logged.
@@ -50,6 +50,6 @@ public class TxSerFile : DataFileBase
 
     protected override void WriteCore(string filePath, InputFormat format)
     {
-        WriteDataSeriesFile(_model, FileName, _model.TXSER, DataSeriesType.ChemFateTimeSeries, filePath, format);
+        WriteDataSeriesFile(_model, FileName, _model.TXSER, DataSeriesType.Toxics, filePath, format);
     }
 }

@@ -42,17 +42,17 @@ public class TxWetFile : DataFileBase
 
     public override string FileHeader(InputFormat format = InputFormat.EEMS10)
     {
-        return BuildDataSeriesHeader(_model, FileName, _model.TXWET, DataSeriesType.ChemFateWetDeposition, format);
+        return BuildDataSeriesHeader(_model, FileName, _model.TXWET, DataSeriesType.ToxWet, format);
     }
 
     protected override void ReadCore(string filePath)
     {
         // Passes 1 where TxSerFile passes KC, together with the class count m_NC.
-        ReadDataSeriesFile(FileName, _model.TXWET, DataSeriesType.ChemFateWetDeposition, 1, _module.m_NC, filePath);
+        ReadDataSeriesFile(FileName, _model.TXWET, DataSeriesType.ToxWet, 1, _module.m_NC, filePath);
     }
 
     protected override void WriteCore(string filePath, InputFormat format)
     {
-        WriteDataSeriesFile(_model, FileName, _model.TXWET, DataSeriesType.ChemFateWetDeposition, filePath, format);
+        WriteDataSeriesFile(_model, FileName, _model.TXWET, DataSeriesType.ToxWet, filePath, format);
     }
 }

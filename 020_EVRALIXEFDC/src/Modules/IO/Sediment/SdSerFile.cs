@@ -1,6 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Data.InputDataModels.Sediment;
-using DataSeriesType = EVRALIX.EFDC.BoundaryConditions.DataSeriesType;
+using DataSeriesType = EVRALIX.Common.Enums.DataSeriesType;
 
 namespace EVRALIX.EFDC.Modules.IO.Sediment
 {
@@ -28,19 +28,19 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
 
         public override string FileHeader(Constants.Enums.InputFormat format = Constants.Enums.InputFormat.EEMS10)
         {
-            return BuildDataSeriesHeader(_model, FileName, _model.SDSER, DataSeriesType.SDSER, format);
+            return BuildDataSeriesHeader(_model, FileName, _model.SDSER, DataSeriesType.Cohesive, format);
         }
         protected override void ReadCore(string filePath)
         {
             // Each series carries KC layers by NSED classes, and the expected number of series
             // comes from the cohesive control data.
-            ReadDataSeriesFile(FileName, _model.SDSER, DataSeriesType.SDSER, _model.Grid.KC, _model.NSED,
+            ReadDataSeriesFile(FileName, _model.SDSER, DataSeriesType.Cohesive, _model.Grid.KC, _model.NSED,
                 filePath, _sedModule.ControlData.SedOrg.Cohesives.NumberOfTimeSeries);
         }
 
         protected override void WriteCore(string filePath, Constants.Enums.InputFormat format)
         {
-            WriteDataSeriesFile(_model, FileName, _model.SDSER, DataSeriesType.SDSER, filePath, format);
+            WriteDataSeriesFile(_model, FileName, _model.SDSER, DataSeriesType.Cohesive, filePath, format);
         }
     }
 }
