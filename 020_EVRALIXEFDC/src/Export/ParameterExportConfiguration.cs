@@ -107,7 +107,7 @@ namespace EVRALIX.EFDC.Export
                 throw new ArgumentException("MaxTimesteps must be at least 1", nameof(MaxTimesteps));
 
             // Validate output path extension
-            if ( IO.Path.EndsInDirectorySeparator(OutputPath) || ! IO.Path.HasExtension(OutputPath))
+            if ( OutputPath.EndsWith(IO.Path.DirectorySeparatorChar.ToString()) || OutputPath.EndsWith(IO.Path.AltDirectorySeparatorChar.ToString()) || ! IO.Path.HasExtension(OutputPath))
                 throw new ArgumentException("Output file must be a valid file");
 
             // Validate each parameter configuration

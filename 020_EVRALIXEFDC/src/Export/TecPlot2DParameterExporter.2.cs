@@ -411,8 +411,8 @@ namespace EVRALIX.EFDC.Export
             // DTO-based paths can be used.
             return format switch
             {
-                TecplotFormat.Ascii => new TecplotAsciiWriter(new EFDC.Export.Strategies.FeQuadrilateralFormatStrategy()),
-                TecplotFormat.Binary => new TecplotBinaryWriter(new EFDC.Export.Strategies.FeQuadrilateralFormatStrategy()),
+                TecplotFormat.Ascii => new TecplotAsciiWriter(new global::EFDC.Export.Strategies.FeQuadrilateralFormatStrategy()),
+                TecplotFormat.Binary => new TecplotBinaryWriter(new global::EFDC.Export.Strategies.FeQuadrilateralFormatStrategy()),
                 _ => throw new NotSupportedException($"Tecplot format '{format}' is not supported")
             };
         }

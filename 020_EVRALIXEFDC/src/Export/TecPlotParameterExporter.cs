@@ -570,7 +570,7 @@ namespace EVRALIX.EFDC.Export
             // ExtractConnectivity.
             return format switch
             {
-                TecplotFormat.ASCII => new TecplotAsciiWriter(new FeBrickFormatStrategy()),
+                TecplotFormat.Ascii => new TecplotAsciiWriter(new FeBrickFormatStrategy()),
                 TecplotFormat.Binary => new TecplotBinaryWriter(new FeBrickFormatStrategy()),
                 _ => throw new NotSupportedException($"Tecplot format '{format}' is not supported")
             };

@@ -25,11 +25,11 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             // West boundaries are stored after the south ones, so this face's entries start at
             // NPBS. iOC 1 selects the surface layer and 0 the bottom.
             CardHelpers.ReadOpenBoundarySediments(ref model, ref lineIndex, lines,
-                iOC: 1,
-                count: model.LegacyData.NPBW,
-                index: model.LegacyData.NPBS,
-                location: FaceType.WEST,
-                cardId: ctx.CardId);
+                1,
+                model.LegacyData.NPBW,
+                model.LegacyData.NPBS,
+                FaceType.WEST,
+                ctx.CardId);
 
             // The helper advances a local copy by ref. Writing it back makes the next card start
             // after the lines this card consumed.
@@ -39,7 +39,7 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
         public override void Write(CardWriteContext ctx)
         {
             OpenBoundaries obc = ctx.Model.JsonInputData.boundary_conditions.openbc;
-            MasterWrite.WriteOpenBcSedimentFromJson(ctx.Writer, ctx.Model, obc, FaceType.WEST, iOC: 1);
+            MasterWrite.WriteOpenBcSedimentFromJson(ctx.Writer, ctx.Model, obc, FaceType.WEST, 1);
         }
     }
 }

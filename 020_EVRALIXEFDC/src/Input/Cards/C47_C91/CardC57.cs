@@ -25,10 +25,10 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             // Boundaries are stored in the order south, west, east, north, so east starts after
             // NPBW + NPBS. For example, NPBS 3 and NPBW 2 put the first east boundary at index 5.
             CardHelpers.ReadOpenBoundaryConditions(ref model, ref lineIndex, lines,
-                count: model.LegacyData.NPBE,
-                index: model.LegacyData.NPBW + model.LegacyData.NPBS,
-                location: FaceType.EAST,
-                cardId: ctx.CardId);
+                model.LegacyData.NPBE,
+                model.LegacyData.NPBW + model.LegacyData.NPBS,
+                FaceType.EAST,
+                ctx.CardId);
 
             // Copy the advanced index back so the next card starts past these lines.
             ctx.Index = lineIndex;

@@ -25,11 +25,11 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             // iOC 0 selects the bottom layer, matching the header. East entries start after the
             // south and west ones (NPBW + NPBS).
             CardHelpers.ReadOpenBoundaryTransports(ref model, ref lineIndex, lines,
-                iOC: 0,
-                count: model.LegacyData.NPBE,
-                index: model.LegacyData.NPBW + model.LegacyData.NPBS,
-                location: FaceType.EAST,
-                cardId: ctx.CardId);
+                0,
+                model.LegacyData.NPBE,
+                model.LegacyData.NPBW + model.LegacyData.NPBS,
+                FaceType.EAST,
+                ctx.CardId);
 
             // Without this write-back, the next card would reread the lines consumed here.
             ctx.Index = lineIndex;
@@ -40,7 +40,7 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             OpenBoundaries obc = ctx.Model.JsonInputData.boundary_conditions.openbc;
             // Must pass the same iOC as Read so the bottom-layer values round-trip through this
             // card.
-            MasterWrite.WriteOpenBcTransportFromJson(ctx.Writer, ctx.Model, obc, FaceType.EAST, iOC: 0);
+            MasterWrite.WriteOpenBcTransportFromJson(ctx.Writer, ctx.Model, obc, FaceType.EAST, 0);
         }
     }
 }

@@ -25,11 +25,11 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             // iOC 0 is the bottom layer. The east offset skips the south and west boundaries, e.g.
             // NPBS 3 + NPBW 2 gives 5.
             CardHelpers.ReadOpenBoundarySediments(ref model, ref lineIndex, lines,
-                iOC: 0,
-                count: model.LegacyData.NPBE,
-                index: model.LegacyData.NPBW + model.LegacyData.NPBS,
-                location: FaceType.EAST,
-                cardId: ctx.CardId);
+                0,
+                model.LegacyData.NPBE,
+                model.LegacyData.NPBW + model.LegacyData.NPBS,
+                FaceType.EAST,
+                ctx.CardId);
 
             // Hand the advanced position back, or the following card would start on this card's
             // data lines.
@@ -41,7 +41,7 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             OpenBoundaries obc = ctx.Model.JsonInputData.boundary_conditions.openbc;
             // The iOC here must equal the one used in Read so bottom sediment values land in the
             // same slot.
-            MasterWrite.WriteOpenBcSedimentFromJson(ctx.Writer, ctx.Model, obc, FaceType.EAST, iOC: 0);
+            MasterWrite.WriteOpenBcSedimentFromJson(ctx.Writer, ctx.Model, obc, FaceType.EAST, 0);
         }
     }
 }

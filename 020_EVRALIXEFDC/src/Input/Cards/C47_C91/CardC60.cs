@@ -25,11 +25,11 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             // iOC 1 selects the surface layer. East entries follow the south and west ones, so the
             // offset is NPBW + NPBS.
             CardHelpers.ReadOpenBoundaryTransports(ref model, ref lineIndex, lines,
-                iOC: 1,
-                count: model.LegacyData.NPBE,
-                index: model.LegacyData.NPBW + model.LegacyData.NPBS,
-                location: FaceType.EAST,
-                cardId: ctx.CardId);
+                1,
+                model.LegacyData.NPBE,
+                model.LegacyData.NPBW + model.LegacyData.NPBS,
+                FaceType.EAST,
+                ctx.CardId);
 
             // Store the advanced index so the next card does not reread the transport lines just
             // consumed.
@@ -41,7 +41,7 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             OpenBoundaries obc = ctx.Model.JsonInputData.boundary_conditions.openbc;
             // Keep iOC in step with Read so surface transport values are written back to this card
             // and not to C58.
-            MasterWrite.WriteOpenBcTransportFromJson(ctx.Writer, ctx.Model, obc, FaceType.EAST, iOC: 1);
+            MasterWrite.WriteOpenBcTransportFromJson(ctx.Writer, ctx.Model, obc, FaceType.EAST, 1);
         }
     }
 }

@@ -25,11 +25,11 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             // iOC 1 is the surface layer. The start offset NPBW + NPBS places east entries after
             // all south and west ones.
             CardHelpers.ReadOpenBoundarySediments(ref model, ref lineIndex, lines,
-                iOC: 1,
-                count: model.LegacyData.NPBE,
-                index: model.LegacyData.NPBW + model.LegacyData.NPBS,
-                location: FaceType.EAST,
-                cardId: ctx.CardId);
+                1,
+                model.LegacyData.NPBE,
+                model.LegacyData.NPBW + model.LegacyData.NPBS,
+                FaceType.EAST,
+                ctx.CardId);
 
             // Store the advanced index, otherwise the next card would start on this card's
             // sediment lines.
@@ -40,7 +40,7 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
         {
             OpenBoundaries obc = ctx.Model.JsonInputData.boundary_conditions.openbc;
             // Same iOC as Read, so surface sediment values round-trip here and not into C59.
-            MasterWrite.WriteOpenBcSedimentFromJson(ctx.Writer, ctx.Model, obc, FaceType.EAST, iOC: 1);
+            MasterWrite.WriteOpenBcSedimentFromJson(ctx.Writer, ctx.Model, obc, FaceType.EAST, 1);
         }
     }
 }

@@ -25,10 +25,10 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             // North comes last in storage, so its entries start after all south, west and east
             // ones. For example, NPBS 3, NPBW 2 and NPBE 4 give a first north index of 9.
             CardHelpers.ReadOpenBoundaryConditions(ref model, ref lineIndex, lines,
-                count: model.LegacyData.NPBN,
-                index: model.LegacyData.NPBE + model.LegacyData.NPBW + model.LegacyData.NPBS,
-                location: FaceType.NORTH,
-                cardId: ctx.CardId);
+                model.LegacyData.NPBN,
+                model.LegacyData.NPBE + model.LegacyData.NPBW + model.LegacyData.NPBS,
+                FaceType.NORTH,
+                ctx.CardId);
 
             // Return the advanced index so the following card starts past these location lines.
             ctx.Index = lineIndex;

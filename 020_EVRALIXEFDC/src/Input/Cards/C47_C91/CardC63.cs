@@ -25,11 +25,11 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             // iOC 0 is the bottom layer. North entries follow south, west and east, so the offset
             // sums NPBE, NPBW and NPBS, e.g. 4 + 2 + 3 = 9.
             CardHelpers.ReadOpenBoundaryTransports(ref model, ref lineIndex, lines,
-                iOC: 0,
-                count: model.LegacyData.NPBN,
-                index: model.LegacyData.NPBE + model.LegacyData.NPBW + model.LegacyData.NPBS,
-                location: FaceType.NORTH,
-                cardId: ctx.CardId);
+                0,
+                model.LegacyData.NPBN,
+                model.LegacyData.NPBE + model.LegacyData.NPBW + model.LegacyData.NPBS,
+                FaceType.NORTH,
+                ctx.CardId);
 
             // Write the advanced position back, or the next card would parse this card's transport
             // lines.
@@ -41,7 +41,7 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             OpenBoundaries obc = ctx.Model.JsonInputData.boundary_conditions.openbc;
             // iOC must match Read so bottom transport values for the north face round-trip to this
             // card.
-            MasterWrite.WriteOpenBcTransportFromJson(ctx.Writer, ctx.Model, obc, FaceType.NORTH, iOC: 0);
+            MasterWrite.WriteOpenBcTransportFromJson(ctx.Writer, ctx.Model, obc, FaceType.NORTH, 0);
         }
     }
 }

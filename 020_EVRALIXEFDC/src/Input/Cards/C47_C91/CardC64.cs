@@ -25,11 +25,11 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             // iOC 0 selects the bottom layer. The offset NPBE + NPBW + NPBS skips every south,
             // west and east boundary, e.g. 4 + 2 + 3 = 9.
             CardHelpers.ReadOpenBoundarySediments(ref model, ref lineIndex, lines,
-                iOC: 0,
-                count: model.LegacyData.NPBN,
-                index: model.LegacyData.NPBE + model.LegacyData.NPBW + model.LegacyData.NPBS,
-                location: FaceType.NORTH,
-                cardId: ctx.CardId);
+                0,
+                model.LegacyData.NPBN,
+                model.LegacyData.NPBE + model.LegacyData.NPBW + model.LegacyData.NPBS,
+                FaceType.NORTH,
+                ctx.CardId);
 
             // Write the advanced index back so the next card begins after the sediment lines
             // consumed here.
@@ -41,7 +41,7 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             OpenBoundaries obc = ctx.Model.JsonInputData.boundary_conditions.openbc;
             // Same iOC as Read, so bottom sediment values for the north face are written back to
             // this card.
-            MasterWrite.WriteOpenBcSedimentFromJson(ctx.Writer, ctx.Model, obc, FaceType.NORTH, iOC: 0);
+            MasterWrite.WriteOpenBcSedimentFromJson(ctx.Writer, ctx.Model, obc, FaceType.NORTH, 0);
         }
     }
 }

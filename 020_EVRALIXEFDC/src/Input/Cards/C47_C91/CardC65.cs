@@ -25,11 +25,11 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             // iOC 1 selects the surface layer. North entries come after all south, west and east
             // ones, e.g. NPBS 3, NPBW 2 and NPBE 4 give 9.
             CardHelpers.ReadOpenBoundaryTransports(ref model, ref lineIndex, lines,
-                iOC: 1,
-                count: model.LegacyData.NPBN,
-                index: model.LegacyData.NPBE + model.LegacyData.NPBW + model.LegacyData.NPBS,
-                location: FaceType.NORTH,
-                cardId: ctx.CardId);
+                1,
+                model.LegacyData.NPBN,
+                model.LegacyData.NPBE + model.LegacyData.NPBW + model.LegacyData.NPBS,
+                FaceType.NORTH,
+                ctx.CardId);
 
             // Without copying the index back, the following card would reread these transport
             // lines.
@@ -41,7 +41,7 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             OpenBoundaries obc = ctx.Model.JsonInputData.boundary_conditions.openbc;
             // Keep iOC equal to Read so north surface transport values round-trip here and not
             // into C63.
-            MasterWrite.WriteOpenBcTransportFromJson(ctx.Writer, ctx.Model, obc, FaceType.NORTH, iOC: 1);
+            MasterWrite.WriteOpenBcTransportFromJson(ctx.Writer, ctx.Model, obc, FaceType.NORTH, 1);
         }
     }
 }

@@ -25,11 +25,11 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             // iOC 1 is the surface layer. The start offset sums the south, west and east counts,
             // since north entries are stored last.
             CardHelpers.ReadOpenBoundarySediments(ref model, ref lineIndex, lines,
-                iOC: 1,
-                count: model.LegacyData.NPBN,
-                index: model.LegacyData.NPBE + model.LegacyData.NPBW + model.LegacyData.NPBS,
-                location: FaceType.NORTH,
-                cardId: ctx.CardId);
+                1,
+                model.LegacyData.NPBN,
+                model.LegacyData.NPBE + model.LegacyData.NPBW + model.LegacyData.NPBS,
+                FaceType.NORTH,
+                ctx.CardId);
 
             // Copy the advanced index back so the next card does not start on this card's sediment
             // lines.
@@ -41,7 +41,7 @@ namespace EVRALIX.EFDC.Input.Cards.C47_C91
             OpenBoundaries obc = ctx.Model.JsonInputData.boundary_conditions.openbc;
             // The iOC must match Read so north surface sediment values are written to this card
             // and not to C64.
-            MasterWrite.WriteOpenBcSedimentFromJson(ctx.Writer, ctx.Model, obc, FaceType.NORTH, iOC: 1);
+            MasterWrite.WriteOpenBcSedimentFromJson(ctx.Writer, ctx.Model, obc, FaceType.NORTH, 1);
         }
     }
 }
