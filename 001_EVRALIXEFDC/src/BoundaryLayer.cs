@@ -11,12 +11,13 @@ using EVRALIX.Common.Mapping;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.EE;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Styles;
 using OpenTK.Mathematics;
 using EVRALIX.Common;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
+using SymbolStyle = EVRALIX.Visualization.Styles.SymbolStyle;
 
 namespace EVRALIX.EFDC
 {
@@ -666,7 +667,7 @@ namespace EVRALIX.EFDC
             linePen = MapLayerBridge.ToPenStyle(pen);
             symbolPen = linePen;
             // Symbols are always drawn solid; only the line geometry keeps the group's dash.
-            symbolPen.Dash = LineDash.Solid;
+            symbolPen = symbolPen with { Dash = LineDash.Solid };
             // The per-group symbol toggle gates each point marker; line geometry and labels are
             // untouched. A fully transparent pen also hides the symbols.
             symbolsVisible = display.ShowSymbol && pen.Color != Color.Transparent;

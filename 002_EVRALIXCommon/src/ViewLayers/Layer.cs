@@ -192,6 +192,15 @@ namespace EVRALIX.Common.ViewLayers
 		/// <summary>Whether the layer takes the view's time when the view steps through time.</summary>
 		public virtual bool FollowsViewTime { get { return false; } }
 
+		/// <summary>The date the layer's times count days from (Time 1.5 is 36 hours after it).</summary>
+		public DateTime BaseDate { get; set; }
+
+		public Graphics.Controls.ColorBar ColorBar
+		{
+			get { return m_colorbar; }
+			set { m_colorbar = value; }
+		}
+
 		public virtual Viewer Viewer
 		{
 			get { return m_viewer; }
@@ -616,6 +625,14 @@ namespace EVRALIX.Common.ViewLayers
 			return null;
 		}
 
+		/// <summary>
+		/// Picks this layer's object at the point into sel; a layer with nothing to pick returns false.
+		/// </summary>
+		public virtual bool SelectObjectAt<T>(ref T sel, Point3D pt, float tolerance, bool reset = false)
+		{
+			return false;
+		}
+
 		public virtual SelectedObject GetSelectedObject(int[] indices)
 		{
 			return null;
@@ -698,10 +715,16 @@ namespace EVRALIX.Common.ViewLayers
 			return m_menu;
 		}
 
-		protected ToolStripMenuItem AddMenuItem(string text, EventHandler handler)
+		/// <summary>Adds an item (its Tag set to tag); the text "-" adds a separator and returns null.</summary>
+		protected ToolStripMenuItem AddMenuItem(string text, EventHandler handler = null, object tag = null)
 		{
 			if (m_menu == null) m_menu = new ContextMenuStrip();
-			ToolStripMenuItem item = new ToolStripMenuItem(text, null, handler);
+			if (text == "-")
+			{
+				m_menu.Items.Add(new ToolStripSeparator());
+				return null;
+			}
+			ToolStripMenuItem item = new ToolStripMenuItem(text, null, handler) { Tag = tag };
 			m_menu.Items.Add(item);
 			return item;
 		}
