@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common;
-using EVRALIX.EFDC.Boundary;
 using EVRALIX.EFDC;
 using System.ComponentModel;
 

@@ -9,12 +9,9 @@ using EVRALIX.Common;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EFDLL = EVRALIX.EFDC.EFDLL;
 // do not clash with System.IO
-using FileTools = EVRALIX.Common.Utilities.FileTools;
 
 using static System.Linq.Enumerable;
-using static EVRALIX.EE.EE_HelperMethods;
 
 namespace EVRALIX.EE
 {

@@ -10,7 +10,6 @@ using EVRALIX.Controls;
 using EVRALIX.Common;
 using EVRALIX;
 using EVRALIX.EE;
-using EVRALIX.EFDC.Utilities;
 
 namespace EVRALIX.EE
 {

@@ -17,7 +17,7 @@ namespace EVRALIX.EE
         private static bool  
                 GetBC_JPSeries(EVRALIX.EFDC.Model   model   ,
                                EFDCChart        chart   ,
-                               BoundaryConditions.BoundaryGroup group   , 
+                               EFDC.BoundaryConditions.BoundaryGroup group   , 
                                ref double       T1      , 
                                ref double       T2      )
         {
@@ -343,7 +343,7 @@ namespace EVRALIX.EE
         private static bool  
                 GetBC_OpenSeries(EVRALIX.EFDC.Model model,
                              EFDCChart  chart,
-                             BoundaryConditions.BoundaryGroup   group ,
+                             EFDC.BoundaryConditions.BoundaryGroup   group ,
                              bool         isTSS ,
                              ref double   T1    ,
                              ref double   T2    )
@@ -769,7 +769,7 @@ namespace EVRALIX.EE
         public static bool 
             GetBC_Series(EFDC.Model model ,
                          EFDCChart chart, 
-                         BoundaryConditions.BoundaryGroup group, 
+                         EFDC.BoundaryConditions.BoundaryGroup group, 
                          bool isTSS,
                          ref double   T1,
                          ref double   T2)

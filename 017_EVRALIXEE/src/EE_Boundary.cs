@@ -17,7 +17,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using EVRALIX.Data.InputDataModels.Tracers;
 using EVRALIX.Data.InputDataModels.ChemFate;
-using EVRALIX.Data.InputDataModels.Salinity;
+using static EVRALIX.Data.InputDataModels.Salinity;
 using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.Data.InputDataModels.Temperature;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;

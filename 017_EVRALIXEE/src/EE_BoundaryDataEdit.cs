@@ -8,7 +8,6 @@ namespace EVRALIX.EE
     using System.Linq;
     using System.Windows.Forms;
     using EVRALIX.Common;
-    using EVRALIX.Common.Helpers;
     using EVRALIX.Common.Numerics;
     using EVRALIX.Common.SystemHelpers;
     using EVRALIX.EFDC;

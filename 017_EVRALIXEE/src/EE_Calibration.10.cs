@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Utilities;
+using static EVRALIX.Common.Utilities;
 using EVRALIX.Controls;
 using EVRALIX.EE;
 using EVRALIX.EFDC;

@@ -12,7 +12,6 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.Numerics;
-using EVRALIX.Common.Transformation;
 using EVRALIX.Common.Enums;
 using EVRALIX.Controls;
 using EVRALIX.EFDC.Parameter;

@@ -9,7 +9,6 @@ using System.Drawing;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Enums;
-using EVRALIX.EFDC.SurfaceHeatExchange;
 
 namespace EVRALIX.EE
 {

@@ -816,7 +816,7 @@ namespace EVRALIX.EE
         }
 
         /// <summary>A row of a data series, linearly interpolated, held at the ends.</summary>
-        private static double ValueAt(BoundaryConditions.DataSeries s, int col, double t)
+        private static double ValueAt(EFDC.BoundaryConditions.DataSeries s, int col, double t)
         {
             int rows = s.RowCnt;
             // An empty series or a missing column gives 0.

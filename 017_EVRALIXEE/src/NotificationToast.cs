@@ -1,4 +1,5 @@
 using System;
+using Timer = System.Windows.Forms.Timer;
 using System.Drawing;
 using System.Windows.Forms;
 using EVRALIX.EE.Notifications;

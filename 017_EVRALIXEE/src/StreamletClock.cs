@@ -1,4 +1,5 @@
 using System;
+using Timer = System.Windows.Forms.Timer;
 using System.Diagnostics;
 using System.Windows.Forms;
 

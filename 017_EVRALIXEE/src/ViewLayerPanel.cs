@@ -610,7 +610,7 @@ namespace EVRALIX.EE
 			{
 				case EVRALIX.Visualization.Composition.LayerToggleKind.Selectable: this.ToggleLayerSelectable(Legacy); break;
 				case EVRALIX.Visualization.Composition.LayerToggleKind.Editable: this.ToggleLayerEditable(Legacy); break;
-				case EVRALIX.Visualization.Composition.LayerToggleKind.Labels: this.ToggleLayerLabels(Legacy); break;
+				case EVRALIX.Visualization.Composition.LayerToggleKind.Labeled: this.ToggleLayerLabels(Legacy); break;
 			}
 		} // Panel_ToggleRequested
 
@@ -1223,7 +1223,7 @@ namespace EVRALIX.EE
 		}
 
 		// Given a layer file it will infer the correct type to create and load a layer with the associated data.
-		public void LoadLayerFromFile(string fileName, EVRALIX.Common.ViewLayers.LayerType type = EVRALIX.Common.ViewLayers.LayerType.Unknown)
+		public void LoadLayerFromFile(string fileName, EVRALIX.Common.ViewLayers.LayerType type = EVRALIX.Common.ViewLayers.LayerType.Undefined)
 		{
 			if (m_layers == null)
 				return;

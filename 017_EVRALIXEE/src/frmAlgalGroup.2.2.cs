@@ -11,7 +11,7 @@ using EVRALIX.EFDC;
 
 namespace EVRALIX.EE
 {
-    public partial class frmAlgalGroup : Form
+    public partial class frmAlgalGroup : EVRALIX.Common.frmBase
     {
         private void SetControls(PhytoplanktonClass cls)
         {

@@ -9,10 +9,8 @@ using EVRALIX.Common.Extensions;
 using EVRALIX.EFDC;
 using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
-using EVRALIX.Data.InputDataModels.Parameters;
-using EVRALIX.Data.InputDataModels.Constituents;
+using static EVRALIX.Data.InputDataModels.Constituents;
 using Common;
-using Common.TimeSeries;
 using EVRALIX.Data.InputDataModels;
 using Color = System.Drawing.Color;
 

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace EVRALIX.EE
 {
-    public partial class frmAlgalGroup : Form
+    public partial class frmAlgalGroup : EVRALIX.Common.frmBase
     {
         ///<summary>
         ///Copies all the data from the controls on the form to member variables in this

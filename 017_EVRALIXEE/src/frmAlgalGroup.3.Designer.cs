@@ -1,6 +1,6 @@
 namespace EVRALIX.EE
 {
-    public partial class frmAlgalGroup : System.Windows.Forms.Form
+    public partial class frmAlgalGroup : EVRALIX.Common.frmBase
     {
         private void InitializeComponentPart3()
         {

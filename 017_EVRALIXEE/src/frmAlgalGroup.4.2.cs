@@ -8,7 +8,7 @@ using EVRALIX.EFDC.BoundaryConditions;
 
 namespace EVRALIX.EE
 {
-    public partial class frmAlgalGroup : Form
+    public partial class frmAlgalGroup : EVRALIX.Common.frmBase
     {
         private void GetValues()
         {

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace EVRALIX.EE
 {
-    public partial class frmAlgalGroup : Form
+    public partial class frmAlgalGroup : EVRALIX.Common.frmBase
     {
 	}
 }

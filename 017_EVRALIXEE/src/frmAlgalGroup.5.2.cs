@@ -11,7 +11,7 @@ using EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EE
 {
-	public partial class frmAlgalGroup : Form
+	public partial class frmAlgalGroup : EVRALIX.Common.frmBase
 	{
 		private void btnRemoveBiota_Click(object sender, EventArgs e)
 		{

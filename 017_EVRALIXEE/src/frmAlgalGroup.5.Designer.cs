@@ -4,6 +4,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-public partial class frmAlgalGroup : Form
+public partial class frmAlgalGroup : EVRALIX.Common.frmBase
 {
 }

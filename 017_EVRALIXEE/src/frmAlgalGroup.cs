@@ -14,7 +14,6 @@ using EVRALIX.Data.Components;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.InputDataModels.Tracers;
 using EVRALIX.Data.InputDataModels.WaterQuality;
-using EVRALIX.Data.Utilities;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Modules;
 

@@ -12,7 +12,7 @@ namespace EVRALIX.EE
 	/// Edits the initial gate state of one structure cell in place; the caller owns the cell and
 	/// sees changes once OK is pressed.
 	/// </summary>
-	public class frmBcStrCtrlIC : EVRALIX.EE.frmBase
+	public class frmBcStrCtrlIC : EVRALIX.Common.frmBase
 	{
 		#region Member Variables
 

@@ -14,7 +14,7 @@ using EVRALIX.EFDC.BoundaryConditions;
 
 namespace EVRALIX.EE
 {
-    public partial class frmBcStructure : EVRALIX.EE.frmBase
+    public partial class frmBcStructure : EVRALIX.Common.frmBase
     {
 
         private void BindLockWRGroups()

@@ -4,7 +4,7 @@ using EVRALIX.Common;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.HydStructureBoundary;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using FluentValidation;

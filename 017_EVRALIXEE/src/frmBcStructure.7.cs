@@ -11,7 +11,7 @@ using EVRALIX.EVRALIXChart;
 
 namespace EVRALIX.EE
 {
-    public partial class frmBcStructure : EVRALIX.EE.frmBase
+    public partial class frmBcStructure : EVRALIX.Common.frmBase
     {
         #region variables
         private bool isSerialTotalOrNameChanged = false;

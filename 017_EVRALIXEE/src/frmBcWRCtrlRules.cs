@@ -10,7 +10,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
 namespace EVRALIX.EE
 {
-    public partial class frmBcWRCtrlRules : EVRALIX.EE.frmBase
+    public partial class frmBcWRCtrlRules : EVRALIX.Common.frmBase
     {
 
         protected EVRALIX.EFDC.BoundaryConditions.WithdrawalReturnBcGroup grp;

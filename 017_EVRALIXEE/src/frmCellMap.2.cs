@@ -11,7 +11,6 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
-using EVRALIX.Common.Constants;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.Geometry;
 using EVRALIX.EFDC.Enums;

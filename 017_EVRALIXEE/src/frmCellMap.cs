@@ -14,7 +14,7 @@ using EfdcModel = EVRALIX.EFDC.Model;
 
 namespace EVRALIX.EE
 {
-    public partial class frmCellMap : EVRALIX.EE.frmBase, EVRALIX.Interfaces.IFormInputUpdater
+    public partial class frmCellMap : EVRALIX.Common.frmBase, EVRALIX.Interfaces.IFormInputUpdater
     {
         //
         // Private declarations

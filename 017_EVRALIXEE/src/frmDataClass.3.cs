@@ -8,11 +8,9 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.EE.Properties;
-using EVRALIX.Common.Constants;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Constants;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Utilities;
 
 namespace EVRALIX.EE
 {

@@ -6,7 +6,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Controls;
 using EVRALIX.Common;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using EVRALIX.EFDC;
 
 namespace EVRALIX.EE

@@ -6,7 +6,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Parameter;
-using WatermarkTextBox = EVRALIX.Common.WatermarkTextBox;
 
 namespace EVRALIX.EE
 {

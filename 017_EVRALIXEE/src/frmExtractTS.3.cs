@@ -2,7 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

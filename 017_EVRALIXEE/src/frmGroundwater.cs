@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using EVRALIX.EFDC;
 using EVRALIX.Common;
 using EVRALIX.Common.Graphics;

@@ -9,7 +9,7 @@ using EVRALIX.EEChart;
 
 namespace EVRALIX.EE
 {
-    public partial class frmHabitat : EVRALIX.EE.frmBase
+    public partial class frmHabitat : EVRALIX.Common.frmBase
     {
         private void btnCGenerateInitialTimeSeries_Click(object sender, EventArgs e)
         {

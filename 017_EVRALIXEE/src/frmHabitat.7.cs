@@ -10,9 +10,7 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
-using STh = EVRALIX.EFDC.StringHelper;
 using SystemIO = System.IO;
-using Util = EVRALIX.EE.Utility;
 
 #endregion
 

@@ -14,7 +14,7 @@ namespace EVRALIX.EE
     /// <summary>
     /// The form to define the high frequency time windows used to populate explorer output for EFDC simulations (high frequency output)
     /// </summary>
-    public class frmHiFreqSnapshots : EVRALIX.Common.Windows.Forms.frmBase
+    public class frmHiFreqSnapshots : EVRALIX.Common.frmBase
     {
         /// <summary>
         /// The parent form

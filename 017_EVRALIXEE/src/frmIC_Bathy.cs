@@ -4,7 +4,6 @@ using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Utilities;
 using EVRALIX.Common.Graphics;
 
 namespace EVRALIX.EE

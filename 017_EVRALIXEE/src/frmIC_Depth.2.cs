@@ -18,7 +18,7 @@ namespace EVRALIX.EE
     /// surface elevations or interpolated depths. Whichever source was assigned last is the one OK
     /// applies.
     /// </summary>
-    public class frmIC_Depth : EE.frmBase
+    public class frmIC_Depth : EVRALIX.Common.frmBase
     {
         private Button btnCancel;
         private Button btnOK;

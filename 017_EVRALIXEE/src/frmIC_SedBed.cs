@@ -16,7 +16,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 
-using GenOpts = EVRALIX.EE_General.GenOpts;
+using static EVRALIX.EE_General;
 
 namespace EVRALIX.EE {
 

@@ -1,6 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using EVRALIX.EFDC.Parameter.WaterQuality;
 using System;
 using System.Collections.Generic;

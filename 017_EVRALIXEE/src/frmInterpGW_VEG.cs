@@ -11,7 +11,7 @@ using EVRALIX.Common.Numerical;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EE;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 

@@ -13,7 +13,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.Geometry;
 using EVRALIX.EE;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using EVRALIX.EFDC;
 
 namespace EVRALIX.EE

@@ -3,7 +3,7 @@ using EVRALIX.Common.Numerical;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using EVRALIX.EFDC;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,7 @@ using System.IO;
 using System.Windows.Forms;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using EVRALIX.EFDC;
 
 namespace EVRALIX.EE {

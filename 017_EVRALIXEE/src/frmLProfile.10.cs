@@ -15,7 +15,7 @@ namespace EVRALIX.EE
     /// <summary>
     /// Long View Profile class derived from frmBase
     /// </summary>
-    public partial class frmLProfile : EE.frmBase
+    public partial class frmLProfile : EVRALIX.Common.frmBase
     {
         private List<EFDC.Cell> m_listCells;
         private EFDC_Layer m_layer;

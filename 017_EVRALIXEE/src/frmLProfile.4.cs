@@ -18,7 +18,7 @@ namespace EVRALIX.EE
 	/// <summary>
 	/// Form for Profiles
 	/// </summary>
-	public partial class frmLProfile : EVRALIX.frmBase
+	public partial class frmLProfile : EVRALIX.Common.frmBase
 	{
 			#region Options
 			#endregion

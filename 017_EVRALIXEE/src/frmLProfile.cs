@@ -18,7 +18,7 @@ using EVRALIX.Data;
 
 using EVRALIX.EEChart;
 using EVRALIX.EFDC;
-using EFDCChart = EVRALIX.EEChart.EFDCChart;
+using EFDCChart = EVRALIX.EE.EFDCChart;
 
 namespace EVRALIX.EE
 {

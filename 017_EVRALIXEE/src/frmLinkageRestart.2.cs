@@ -3,7 +3,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Hydrodynamics;
 using EVRALIX.EFDC.Modules;
 using EVRALIX.EFDC.WaterQuality;
 using System;

@@ -7,7 +7,6 @@ using EVRALIX.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.Common;
-using OptionTypes = EVRALIX.EFDC.BoundaryConditions.OptionTypes;
 
 namespace EVRALIX.EE
 {

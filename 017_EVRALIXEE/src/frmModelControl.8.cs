@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Net.Http;
 using EVRALIX;
 using Newtonsoft.Json;
-using Results = EVRALIX.EFDC.Results;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 

@@ -16,8 +16,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.Common.WaterQuality;
-using EVRALIX.Common.Calibration;
 
 
 

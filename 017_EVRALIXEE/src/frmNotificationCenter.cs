@@ -1,4 +1,5 @@
 using System;
+using Timer = System.Windows.Forms.Timer;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;

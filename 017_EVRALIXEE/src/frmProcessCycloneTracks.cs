@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace EVRALIX.EE
 {
-    public partial class frmProcessCycloneTracks : EVRALIX.EE.frmBase
+    public partial class frmProcessCycloneTracks : EVRALIX.Common.frmBase
     {
         EVRALIX.EFDC.Model m_model;
         EVRALIX.EFDC.CycloneTrack m_track = null;

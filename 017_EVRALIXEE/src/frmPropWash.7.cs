@@ -12,7 +12,7 @@ using MongoDB.Driver;
 
 namespace EVRALIX.EE
 {
-    public partial class frmPropWash : EVRALIX.EE.frmBase
+    public partial class frmPropWash : EVRALIX.Common.frmBase
     {
         protected EVRALIX.EFDC.Model m_model;
         protected EVRALIX.EFDC.ShipInfo m_ship;

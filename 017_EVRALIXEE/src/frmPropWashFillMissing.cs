@@ -340,9 +340,8 @@ namespace EVRALIX.EE
             RefitGrids();   // sizes are right once the form is at its final DPI and DataGridView.Scale has run
         }
 
-        protected override void OnDpiChanged(DpiChangedEventArgs e)
+        protected virtual void OnDpiChanged(DpiChangedEventArgs e)
         {
-            base.OnDpiChanged(e);
             RefitGrids();
         }
 

@@ -20,7 +20,7 @@ namespace EVRALIX.EE
 	/// <summary>
 	/// SEDZLJ sediment transport input dialog
 	/// </summary>
-	public partial class frmSEDZLJInput : EVRALIX.EE.frmBase
+	public partial class frmSEDZLJInput : EVRALIX.Common.frmBase
 	{
 
 		private IList<SedzljCore> m_Cores;

@@ -18,7 +18,7 @@ namespace EVRALIX.EE
     /// section and count keyword used by import and export. On OK the edited rows are left in
     /// SavedPlots for the caller to read.
     /// </summary>
-    public class frmSavedPlots : EVRALIX.EE.frmBase
+    public class frmSavedPlots : EVRALIX.Common.frmBase
     {
         protected System.Windows.Forms.Form m_parent;
         protected EVRALIX.EFDC.Model m_model;

@@ -8,7 +8,6 @@ using EVRALIX.Data;
 using EVRALIX.EFDC;
 using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.Common.Repositories;
-using EVRALIX.Common.Parameter;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.ViewLayers;

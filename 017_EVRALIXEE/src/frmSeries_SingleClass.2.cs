@@ -15,7 +15,6 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Data.InputDataModels.Temperature;
 using EVRALIX.Common.Enums;
 using System.Runtime.CompilerServices;
-using EVRALIX.EFDC.Tracer;
 
 namespace EVRALIX.EE
 {

@@ -16,7 +16,7 @@ using EVRALIX.Common.SystemHelpers;
 
 using EVRALIX.Controls;
 
-using GenOpts = EVRALIX.EE_General.GenOpts;
+using static EVRALIX.EE_General;
 
 namespace EVRALIX.EE
 {

@@ -1,7 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Graphics;
-using EVRALIX.Common.Helpers;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using EVRALIX.Common;
-using EVRALIX.Common.Constituents;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Numerics;

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Collections.Generic;
 using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
-using EVRALIX.Common.Utilities;
+using static EVRALIX.Common.Utilities;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 

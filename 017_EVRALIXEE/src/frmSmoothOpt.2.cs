@@ -5,7 +5,6 @@ using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Common.SystemHelpers;
-using System.Text.RegularExpressions;
 using EVRALIX.Properties;
 
 namespace EVRALIX.EE

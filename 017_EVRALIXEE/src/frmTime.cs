@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using EVRALIX.EFDC;
-using EEMessageBox = EVRALIX.Common.EEMessageBox;
 using DataTable = System.Data.DataTable;
 using EVRALIX.Common;
 using Cell = EVRALIX.EFDC.Cell;

@@ -17,7 +17,7 @@ using ProjNet.CoordinateSystems;
 
 namespace EVRALIX.EE
 {
-	public partial class frmView2D : EVRALIX.Common.Forms.frmBase, EVRALIX.Interfaces.IFormInputUpdater
+	public partial class frmView2D : EVRALIX.Common.frmBase, EVRALIX.Interfaces.IFormInputUpdater
 	{
 		private void OpenLayer_Click(object sender, System.EventArgs e)
 		{

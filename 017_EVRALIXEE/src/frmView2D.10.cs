@@ -12,7 +12,6 @@ using ProjNet.CoordinateSystems.Transformations;
 using System.Runtime.Versioning;
 using System.Diagnostics;
 using static EVRALIX.Common.ViewLayers.Layer;
-using static EVRALIX.EE.ModelEventArgs;
 using System.Runtime.InteropServices;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Common;

@@ -20,7 +20,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Tools = EVRALIX.Common.Tools;
 
 namespace EVRALIX.EE
 {

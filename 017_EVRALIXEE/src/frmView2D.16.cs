@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Resources;
 using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
 using System.Windows.Forms.VisualStyles;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
@@ -36,7 +35,7 @@ using UInt64 = System.UInt64;
 
 namespace EVRALIX.EE;
 
-public partial class frmView2D : global::EVRALIX.EE.frmBase, EVRALIX.Interfaces.IFormInputUpdater, IView2DLayoutHost, IViewLayoutHost, IView2DLayerFactory, IViewLayerFactory
+public partial class frmView2D : EVRALIX.Common.frmBase, EVRALIX.Interfaces.IFormInputUpdater, IView2DLayoutHost, IViewLayoutHost, IView2DLayerFactory, IViewLayerFactory
 {
     // ------------------------------------------------------------------
     // Label move
@@ -272,7 +271,7 @@ public partial class frmView2D : global::EVRALIX.EE.frmBase, EVRALIX.Interfaces.
     System.Windows.Forms.Form IViewLayoutHost.Window => this;
     ViewLayerPanel IViewLayoutHost.LayerControl => layerControl1;
     EVRALIX.Common.ViewLayers.LayerManager IViewLayoutHost.Layers => m_layers;
-    EVRALIX.Common.OpenGL.ViewSettings IViewLayoutHost.ViewSettings => m_viewSettings;
+    EVRALIX.Common.ViewSettings IViewLayoutHost.ViewSettings => m_viewSettings;
     EVRALIX.Common.OpenGL.Viewer IViewLayoutHost.Viewer => m_viewer;
     System.Windows.Forms.Control IViewLayoutHost.ViewSurface => glControl1;
     EVRALIX.Controls.TimeControl IViewLayoutHost.TimeControl => timeControl1;

@@ -18,7 +18,6 @@ using OpenTK.GLControl;
 using Point3D = EVRALIX.Common.Geometry.Point3D;
 using Polygon = EVRALIX.Common.Geometry.Polygon;
 using OpenTK.Graphics.OpenGL;
-using EVRALIX.Common.Geometry.Projection;
 using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Input.Tools;
 using EVRALIX.Common.Graphics.Controls;

@@ -17,7 +17,6 @@ using Microsoft.VisualBasic;
 using OpenTK.Graphics.OpenGL;  
 using OpenTK.Mathematics;  
 using OpenTK.WinForms;  
-using LayerOpacityForm = EVRALIX.Common.ViewLayers.LayerOpacityForm;
 public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater
 {
 	/// <summary>

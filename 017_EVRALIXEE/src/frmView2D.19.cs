@@ -1,4 +1,4 @@
-using EVRALIX.ControlAnchor;
+using static EVRALIX.ControlAnchor;
 using EVRALIX.Controls;
 using System.ComponentModel;
 using EVRALIX.Common;
@@ -15,8 +15,7 @@ using EVRALIX.Data;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Input;
-using EVRALIX.EFDC.Settings;
-using EVRALIX.EFDC.Utilities;
+using static EVRALIX.EFDC.Settings;
 
 namespace EVRALIX.EE
 {

@@ -13,7 +13,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.ViewLayers;
-using EVRALIX.Common.Utilities;
+using static EVRALIX.Common.Utilities;
 using EVRALIX.Controls;
 using OpenTK.Graphics.OpenGL;
 using HtmlAgilityPack;

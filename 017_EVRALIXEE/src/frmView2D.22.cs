@@ -5,14 +5,12 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using OpenTK.Mathematics;
-using static EVRALIX.Common.Animation;
 using Color = System.Drawing.Color;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
-using ExceptionLogging = EVRALIX.Common.ExceptionLogging;
 
 namespace EVRALIX.EE
 {

@@ -13,7 +13,6 @@ using EVRALIX.Common.OpenGL;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions.WaterQuality;
-using EVRALIX.EFDC.BoundaryConditions.WaterQuality.Enums;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.Graphics.Controls;
@@ -28,12 +27,12 @@ using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Scene3D;
 using EVRALIX.Visualization.Styles;
 using OpenTK.Mathematics;
-using ILayerProperties = EVRALIX.Common.ViewLayers.ILayerProperties;
 using H = EVRALIX.Common.OpenGL.Viewer;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
 
 namespace EVRALIX.EE;
 
-public partial class frmView2D : EVRALIX.EE.Templates.frmBase, EVRALIX.Interfaces.IFormInputUpdater, IView2DLayoutHost, IViewLayoutHost, IView2DLayerFactory, IViewLayerFactory
+public partial class frmView2D : EVRALIX.Common.frmBase, EVRALIX.Interfaces.IFormInputUpdater, IView2DLayoutHost, IViewLayoutHost, IView2DLayerFactory, IViewLayerFactory
 {
     /// <summary>
     /// Opens the rose-frame dialog. Only an OK result switches the "other" drop-down to rose-frame

@@ -15,7 +15,7 @@ using OpenTK.WinForms;
 
 namespace EVRALIX.EE
 {
-    public partial class frmView2D : EVRALIX.Controls.frmBase, EVRALIX.Interfaces.IFormInputUpdater
+    public partial class frmView2D : EVRALIX.Common.frmBase, EVRALIX.Interfaces.IFormInputUpdater
     {
         #region Control events - mouse, key
         #region MouseUp

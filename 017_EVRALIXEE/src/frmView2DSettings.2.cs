@@ -10,7 +10,7 @@ using EVRALIX.Common.OpenGL;
 
 namespace EVRALIX.EE
 {
-	public class frmView2DSettings : EVRALIX.EE.frmBase
+	public class frmView2DSettings : EVRALIX.Common.frmBase
 	{
 		protected View2D m_viewer = null;
 		protected EE_Legend m_legend = null;

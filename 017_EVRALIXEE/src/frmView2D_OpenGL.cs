@@ -2,7 +2,7 @@ using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Griding;
 using EVRALIX.Common.OpenGL;
-using EVRALIX.Common.Utilities;
+using static EVRALIX.Common.Utilities;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Interfaces;
 using ProjNet.CoordinateSystems;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Drawing;
-using Art = EVRALIX.Visualization.Types;
 using OpenTK.Mathematics;
 using EVRALIX.Visualization.Input;
 using EVRALIX.Visualization.Query;

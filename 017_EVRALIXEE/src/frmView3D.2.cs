@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using EVRALIX.Bounds;
+using static EVRALIX.Bounds;
 using EVRALIX.Common.Graphics.Controls;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
@@ -18,17 +18,14 @@ using EVRALIX.Visualization.Scene3D.Input;
 using OpenTK.Graphics.OpenGL;
 using OpenTK.Mathematics;
 
-using DataInfo = EVRALIX.EFDC.Data.DataInfo;
 using Parameters = EVRALIX.Common.Enums.Parameters;
 using Grid = EVRALIX.EFDC.Grid;
 using Model = EVRALIX.EFDC.Model;
 using Label = System.Windows.Forms.Label;
-using TimeBlocks = EVRALIX.Common.TimeBlocks;
-using TimeBlockInfo = EVRALIX.Common.TimeBlockInfo;
 
 namespace EVRALIX.EE
 {
-	public partial class frmView3D : EVRALIX.Controls.frmBase, IFormTimeUpdater, IView3DLayoutHost, IViewLayoutHost, IView3DLayerFactory, IViewLayerFactory
+	public partial class frmView3D : EVRALIX.Common.frmBase, IFormTimeUpdater, IView3DLayoutHost, IViewLayoutHost, IView3DLayerFactory, IViewLayerFactory
 	{	
 		#region Initialization Methods
 

@@ -13,7 +13,6 @@ using EVRALIX.EFDC;
 using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.ViewLayers;
-using static EVRALIX.Common.Graphics.Graph;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.TimeSeries;
 using EVRALIX.Data.InputDataModels.RunControl;

@@ -20,7 +20,6 @@ using OpenTK.WinForms;
 using OpenTK.Windowing.Common;
 using OpenTK.Graphics;
 using OpenTK.Mathematics;
-using EVRALIX.Common.OpenGL.Helpers;
 using Color = System.Drawing.Color;
 using static OpenTK.Graphics.OpenGL.GL;
 using Point = System.Drawing.Point;

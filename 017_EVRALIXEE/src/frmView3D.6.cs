@@ -16,7 +16,6 @@ using EVRALIX.Controls;
 using EVRALIX.EE;
 using EVRALIX.Interfaces;
 using ProjNet.CoordinateSystems;
-using EVRALIX.Common.LogFile;
 using EVRALIX.Common.OpenGL;
 using System.Threading;
 using EVRALIX.Visualization.Hosting.WinForms;
@@ -30,7 +29,6 @@ using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Layers.Overlays;
 using EVRALIX.Visualization.Overlays;
-using static EVRALIX.Common.ViewLayers.Interactive3D.Interactive3DLayerExtensions;
 
 using Timer = System.Windows.Forms.Timer;
 
@@ -230,7 +228,7 @@ namespace EVRALIX.EE
         Form IViewLayoutHost.Window => this;
         ViewLayerPanel IViewLayoutHost.LayerControl => layerControl1;
         LayerManager IViewLayoutHost.Layers => m_layers;
-        EVRALIX.Common.OpenGL.ViewSettings IViewLayoutHost.ViewSettings => m_viewSettings;
+        EVRALIX.Common.ViewSettings IViewLayoutHost.ViewSettings => m_viewSettings;
         EVRALIX.Common.OpenGL.Viewer IViewLayoutHost.Viewer => m_viewer;
         Control IViewLayoutHost.ViewSurface => glControl1;
         TimeControl IViewLayoutHost.TimeControl => timeControl1;

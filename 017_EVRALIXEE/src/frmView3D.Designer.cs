@@ -18,7 +18,6 @@ using Color = System.Drawing.Color;
 using Control = System.Windows.Forms.Control;
 using Cursor = System.Windows.Forms.Cursor;
 using Cursors = System.Windows.Forms.Cursors;
-using DashStyle = EVRALIX.EE.DashStyle;
 using Exception = System.Exception;
 using File = System.IO.File;
 using Image = System.Drawing.Image;

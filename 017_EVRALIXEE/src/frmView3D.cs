@@ -5,7 +5,7 @@ using EVRALIX.Common.Graphics.Settings;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.SystemHelpers.Controls.frmWinCtrl;
+using static EVRALIX.Common.SystemHelpers.Controls.frmWinCtrl;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Controls;

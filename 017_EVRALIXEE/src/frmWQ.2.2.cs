@@ -1,6 +1,6 @@
 namespace EVRALIX.EE;
 
-public partial class frmWQ : EVRALIX.EE.frmBase
+public partial class frmWQ : EVRALIX.Common.frmBase
 {
   #region btnEvents
   /// <summary>

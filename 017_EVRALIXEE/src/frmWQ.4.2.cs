@@ -10,11 +10,11 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using GenOpts = EVRALIX.EE_General.GenOpts;
+using static EVRALIX.EE_General;
 
 namespace EVRALIX.EE
 {
-    public partial class frmWQ : EVRALIX.EE.frmBase//Form
+    public partial class frmWQ : EVRALIX.Common.frmBase//Form
     {
         #region Kinetics
         /// <summary>

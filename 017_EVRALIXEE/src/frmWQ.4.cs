@@ -18,9 +18,8 @@ using EVRALIX.Visualization;
 namespace EVRALIX.EE
 {
     using Eutrophication = EVRALIX.Data.InputDataModels.WaterQuality.Eutrophication;
-    using EutrophicationChlA = EVRALIX.Data.InputDataModels.WaterQuality.EutrophicationChlA;
     using WaterQualityClass = EVRALIX.Data.InputDataModels.WaterQuality.WaterQualityClass;
-    using GenOpts = EVRALIX.EE_General.GenOpts;
+    using static EVRALIX.EE_General;
 
     public partial class frmWQ : frmBase
     {

@@ -1,6 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using Newtonsoft.Json;

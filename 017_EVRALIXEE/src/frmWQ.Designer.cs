@@ -6,7 +6,7 @@ namespace EVRALIX.EE
     using System.Text.RegularExpressions;
     using System.Windows.Forms;
 
-    public partial class frmWQ : EVRALIX.EE.frmBase
+    public partial class frmWQ : EVRALIX.Common.frmBase
     {
 
         private void InitializeComponent()

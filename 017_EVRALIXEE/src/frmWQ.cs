@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
-using EVRALIX.Common.Model;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.InputDataModels.WaterQuality;

@@ -5,7 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using EVRALIX.EFDC;
 
 namespace EVRALIX.EE

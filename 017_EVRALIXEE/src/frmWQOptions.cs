@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using EEConfig = EVRALIX.EFDC.EE_Config;
 
-using TE = EVRALIX.EFDC.WaterTemperatureModule;
 using WQ = EVRALIX.EFDC.WaterQualityModule;
 using WD = EVRALIX.EFDC.WQData;
 using EEModel = EVRALIX.EFDC.Model;

@@ -12,7 +12,7 @@ namespace EVRALIX.EE
     /// <summary>
     /// Water Quality>>RPEM
     /// </summary>
-    public partial class frmWQRPEM : EVRALIX.EE.frmBase
+    public partial class frmWQRPEM : EVRALIX.Common.frmBase
     {
         #region RPEM fuctions
         private void GetEpiphyteFactorsControls()

@@ -1,5 +1,5 @@
 using EVRALIX.EFDC.Parameter.WaterQuality;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using System;
 using System.Drawing;
 using System.Linq;

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using static EVRALIX.frmViewSeriesOptions;
+using static EVRALIX.EE.frmViewSeriesOptions;
 using ComponentModel = System.ComponentModel;
 using Point = System.Drawing.Point;
 

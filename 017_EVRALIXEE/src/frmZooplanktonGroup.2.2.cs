@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using EVRALIX.EFDC;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using EVRALIX.Common;
 
 namespace EVRALIX.EE

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using EVRALIX.Common.Extensions;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using EVRALIX.EFDC;
 using EVRALIX.Data.InputDataModels.WaterQuality;
 using EVRALIX.Data.InputDataModels.Zooplankton;

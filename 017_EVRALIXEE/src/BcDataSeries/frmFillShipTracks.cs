@@ -15,7 +15,7 @@ namespace EVRALIX.EE.BcDataSeries {
     /// criteria, and optionally a polygon. It edits the ShipInfo objects passed in directly, so
     /// changes show up in the caller's list without any copy-back.
     /// </summary>
-    public class frmFillShipTracks : EVRALIX.frmBase {
+    public class frmFillShipTracks : EVRALIX.Common.frmBase {
 
         #region Form Variables
 

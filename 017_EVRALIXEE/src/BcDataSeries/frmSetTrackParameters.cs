@@ -9,7 +9,7 @@ using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.Propwash;
-using EVRALIX.EE_General;
+using static EVRALIX.EE_General;
 using EVRALIX.Common.Graphics;
 
 namespace EVRALIX.EE.BcDataSeries

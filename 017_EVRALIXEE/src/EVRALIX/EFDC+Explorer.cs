@@ -122,7 +122,7 @@ namespace EVRALIX.EE
         Form Window { get; }
         ViewLayerPanel LayerControl { get; }
         EVRALIX.Common.ViewLayers.LayerManager Layers { get; }
-        EVRALIX.Common.OpenGL.ViewSettings ViewSettings { get; }
+        EVRALIX.Common.ViewSettings ViewSettings { get; }
         EVRALIX.Common.OpenGL.Viewer Viewer { get; }
         Control ViewSurface { get; }
         Controls.TimeControl TimeControl { get; }

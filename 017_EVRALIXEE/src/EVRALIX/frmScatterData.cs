@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using EVRALIX.Utilities;
 using System.Windows.Forms;
 using EVRALIX.EFDC;
-using EVRALIX.Common.Utilities;
+using static EVRALIX.Common.Utilities;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;

@@ -2,7 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.Repositories;
-using EVRALIX.Common.Settings;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.ChemFate;
 using EVRALIX.EFDC.Parameter;

@@ -1,6 +1,5 @@
 using EFDC;
 using System.Windows.Forms;
-using static EFDC.Modeling;
 using Utilities;
 
 namespace EVRALIX

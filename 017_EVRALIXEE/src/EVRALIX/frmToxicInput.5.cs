@@ -1,5 +1,4 @@
 using EVRALIX.Common;
-using EVRALIX.Common.Constants;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Common.SystemHelpers;
@@ -18,7 +17,7 @@ using System.Windows.Forms;
 
 namespace EVRALIX
 {
-  public partial class frmToxicInput : EVRALIX.frmBase
+  public partial class frmToxicInput : EVRALIX.Common.frmBase
   {
 
     private void rdbConstParWC_CheckedChanged(object sender, EventArgs e)
