@@ -1,15 +1,16 @@
 namespace EVRALIX.Data.InputDataModels.Decomposition;
 
 /// <summary>
-/// How the grid is split into subdomains for a parallel run: the structured NH x NV domain
-/// blocks, or the subdomains grown from seeds inside cut lines (CutDecomposition).
+/// How the grid is split into MPI subdomains: the strip layout of column widths and row heights
+/// (the default, also what an absent "decomposition_method" reads as), the domain number each
+/// cell carries, or the cut lines of a <see cref="CutDecomposition"/>.
 /// </summary>
 public enum DecompositionMethod
 {
-    Domain = 0,
-    CutDecomposition = 1,
+    Structured = 0,
+    Domain = 1,
+    CutDecomposition = 2,
 
-    Structured = Domain,
     CutLines = CutDecomposition,
     DomainCut = CutDecomposition
 }
