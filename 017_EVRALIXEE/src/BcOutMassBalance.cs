@@ -405,13 +405,13 @@ namespace EVRALIX.EE
 					case Parameters.BC_TEMPERATURE:
 						key = SeriesKey.Temperature; series = model.TSER?.Cast<DataSeries>().ToList(); break;
 					case Parameters.BC_TRACERS:
-						key = SeriesKey.Tracers; series = model.TracerModule?.DataSeries?.Cast<DataSeries>().ToList(); break;
+						key = SeriesKey.Tracer; series = model.TracerModule?.DataSeries?.Cast<DataSeries>().ToList(); break;
 					case Parameters.BC_COHESIVE:
-						key = SeriesKey.CohesiveSediment; series = model.SDSER?.Cast<DataSeries>().ToList(); break;
+						key = SeriesKey.Cohesive; series = model.SDSER?.Cast<DataSeries>().ToList(); break;
 					case Parameters.BC_NONCOHESIVE:
-						key = SeriesKey.NonCohesiveSediment; series = model.SNSER?.Cast<DataSeries>().ToList(); break;
+						key = SeriesKey.NonCohesive; series = model.SNSER?.Cast<DataSeries>().ToList(); break;
 					case Parameters.BC_CHEMFATE:
-						key = SeriesKey.Chemfate; series = model.TXSER?.Cast<DataSeries>().ToList(); break;
+						key = SeriesKey.Toxic; series = model.TXSER?.Cast<DataSeries>().ToList(); break;
 					default:
 						return null;
 				}

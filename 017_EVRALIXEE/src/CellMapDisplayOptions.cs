@@ -74,7 +74,7 @@ namespace EVRALIX.EE
         public SymbolStyle Grip = new SymbolStyle(Color.Black, 6f, SymbolShape.Square);
         public PenStyle CutLine = new PenStyle(Color.Red, 2f, LineDash.Solid);
         public PenStyle SelectedCutLine = new PenStyle(Color.Cyan, 3f, LineDash.Solid);
-        public SymbolStyle Seed = new SymbolStyle(Color.Black, 8f, SymbolShape.Plus);
+        public SymbolStyle Seed = new SymbolStyle(Color.Black, 8f, SymbolShape.Cross);
 
         /// <summary>Push every setting into the <see cref="CellMap"/> layer, then redraw it.</summary>
         public void ApplyTo(CellMap layer)

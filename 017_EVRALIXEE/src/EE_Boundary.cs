@@ -158,12 +158,12 @@ namespace EVRALIX.EE
 
             if (model.ChemFate.Enabled)
             {
-                if (SI[SeriesKey.Contaminant] > 0 &&
-                    SI[SeriesKey.Contaminant] <= model.ChemFate.ControlData.NumberOfTimeSeries)
+                if (SI[SeriesKey.Toxic] > 0 &&
+                    SI[SeriesKey.Toxic] <= model.ChemFate.ControlData.NumberOfTimeSeries)
                 {
                     if (group.CellCnt() > 0)
-                        if (SI[SeriesKey.Contaminant] > 0)
-                            iSer = SI[SeriesKey.Contaminant] - 1;
+                        if (SI[SeriesKey.Toxic] > 0)
+                            iSer = SI[SeriesKey.Toxic] - 1;
                     if (iSer < 0 && iSer >= model.TXSER.Count)
                         iSer = 0;
 
@@ -191,12 +191,12 @@ namespace EVRALIX.EE
             {
                 // Cohesives
                 iSed = chart.Series.Count;
-                if (SI[SeriesKey.Cohesives] > 0 &&
-                    SI[SeriesKey.Cohesives] <= model.SedimentModule.ControlData.SedOrg.Cohesives.NumberOfTimeSeries)
+                if (SI[SeriesKey.Cohesive] > 0 &&
+                    SI[SeriesKey.Cohesive] <= model.SedimentModule.ControlData.SedOrg.Cohesives.NumberOfTimeSeries)
                 {
                     if (group.CellCnt() > 0)
-                        if (SI[SeriesKey.Cohesives] > 0)
-                            iSer = SI[SeriesKey.Cohesives] - 1;
+                        if (SI[SeriesKey.Cohesive] > 0)
+                            iSer = SI[SeriesKey.Cohesive] - 1;
                     if (iSer < 0 && iSer >= model.SDSER.Count)
                         iSer = 0;
 
@@ -223,13 +223,13 @@ namespace EVRALIX.EE
                 // at the earliest sediment series.
                 if (iSed == -1)
                     iSed = chart.Series.Count;
-                if (SI[SeriesKey.NonCohesives] > 0 &&
-                    SI[SeriesKey.NonCohesives] <=
+                if (SI[SeriesKey.NonCohesive] > 0 &&
+                    SI[SeriesKey.NonCohesive] <=
                     model.SedimentModule.ControlData.SedOrg.NonCohesives.NumberOfTimeSeries)
                 {
                     if (group.CellCnt() > 0)
-                        if (SI[SeriesKey.NonCohesives] > 0)
-                            iSer = SI[SeriesKey.NonCohesives] - 1;
+                        if (SI[SeriesKey.NonCohesive] > 0)
+                            iSer = SI[SeriesKey.NonCohesive] - 1;
                     if (iSer < 0 && iSer >= model.SNSER.Count)
                         iSer = 0;
 
@@ -319,17 +319,17 @@ namespace EVRALIX.EE
                 model.TSER,
                 s => s.Times, ref T1, ref T2);
 
-            ProcessSeries(model.ChemFate.Enabled, SeriesKey.Contaminant,
+            ProcessSeries(model.ChemFate.Enabled, SeriesKey.Toxic,
                 model.ChemFate.ControlData.NumberOfTimeSeries,
                 model.TXSER,
                 s => s.Times, ref T1, ref T2);
 
-            ProcessSeries(model.IsSedimentOn, SeriesKey.Cohesives,
+            ProcessSeries(model.IsSedimentOn, SeriesKey.Cohesive,
                 model.SedimentModule.ControlData.SedOrg.Cohesives.NumberOfTimeSeries,
                 model.SDSER,
                 s => s.Times, ref T1, ref T2);
 
-            ProcessSeries(model.SedimentModule.SedOrg.NonCohesives.Enabled, SeriesKey.NonCohesives,
+            ProcessSeries(model.SedimentModule.SedOrg.NonCohesives.Enabled, SeriesKey.NonCohesive,
                 model.SedimentModule.ControlData.SedOrg.NonCohesives.NumberOfTimeSeries,
                 model.SNSER,
                 s => s.Times, ref T1, ref T2);

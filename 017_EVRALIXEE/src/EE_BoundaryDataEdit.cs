@@ -883,9 +883,9 @@ namespace EVRALIX.EE
                 case Common.Enums.SeriesKey.Temperature: return model.IsSalinityOn ? 1 : 0;
                 case Common.Enums.SeriesKey.Tracer: return (model.IsSalinityOn ? 1 : 0) + (model.IsTemperatureOn ? 1 : 0);
                 case Common.Enums.SeriesKey.Shellfish: return (model.IsSalinityOn ? 1 : 0) + (model.IsTemperatureOn ? 1 : 0) + (model.TracerModule.Enabled ? 1 : 0);
-                case Common.Enums.SeriesKey.ChemFate: return (model.IsSalinityOn ? 1 : 0) + (model.IsTemperatureOn ? 1 : 0) + (model.TracerModule.Enabled ? 1 : 0) + (model.IsShellfishOn ? 1 : 0);
+                case Common.Enums.SeriesKey.Toxic: return (model.IsSalinityOn ? 1 : 0) + (model.IsTemperatureOn ? 1 : 0) + (model.TracerModule.Enabled ? 1 : 0) + (model.IsShellfishOn ? 1 : 0);
                 case Common.Enums.SeriesKey.Cohesive: return (model.IsSalinityOn ? 1 : 0) + (model.IsTemperatureOn ? 1 : 0) + (model.TracerModule.Enabled ? 1 : 0) + (model.IsShellfishOn ? 1 : 0) + (model.ChemFate.Enabled ? 1 : 0);
-                case Common.Enums.SeriesKey.Noncohesive: return (model.IsSalinityOn ? 1 : 0) + (model.IsTemperatureOn ? 1 : 0) + (model.TracerModule.Enabled ? 1 : 0) + (model.IsShellfishOn ? 1 : 0) + (model.ChemFate.Enabled ? 1 : 0)
+                case Common.Enums.SeriesKey.NonCohesive: return (model.IsSalinityOn ? 1 : 0) + (model.IsTemperatureOn ? 1 : 0) + (model.TracerModule.Enabled ? 1 : 0) + (model.IsShellfishOn ? 1 : 0) + (model.ChemFate.Enabled ? 1 : 0)
                             + (model.SedimentModule.SedZLJ.Enabled || model.SedimentModule.SedOrg.Cohesives.Enabled ? 1 : 0);
                 case Common.Enums.SeriesKey.Eutrophication: return (model.IsSalinityOn ? 1 : 0) + (model.IsTemperatureOn ? 1 : 0) + (model.TracerModule.Enabled ? 1 : 0) + (model.IsShellfishOn ? 1 : 0) + (model.ChemFate.Enabled ? 1 : 0)
                             + (model.SedimentModule.SedZLJ.Enabled || model.SedimentModule.SedOrg.Cohesives.Enabled ? 1 : 0) + (model.SedimentModule.SedOrg.NonCohesives.Enabled ? 1 : 0);
@@ -1349,7 +1349,7 @@ namespace EVRALIX.EE
             }
             if (model.ChemFate.Enabled)
             {
-                BindDataSeriesComboBox("Chemical Fate and Transport", model.TXSER, Common.Enums.SeriesKey.ChemFate, ref result);
+                BindDataSeriesComboBox("Chemical Fate and Transport", model.TXSER, Common.Enums.SeriesKey.Toxic, ref result);
             }
             if (model.SedimentModule.SedZLJ.Enabled || model.SedimentModule.SedOrg.Cohesives.Enabled)
             {
@@ -1363,7 +1363,7 @@ namespace EVRALIX.EE
             }
             if (model.SedimentModule.SedOrg.NonCohesives.Enabled)
             {
-                BindDataSeriesComboBox("Non-Cohesive Sediments", model.SNSER, Common.Enums.SeriesKey.Noncohesive, ref result);
+                BindDataSeriesComboBox("Non-Cohesive Sediments", model.SNSER, Common.Enums.SeriesKey.NonCohesive, ref result);
             }
             if (model.IsWaterQualityOn)
             {
@@ -1780,7 +1780,7 @@ namespace EVRALIX.EE
                         series = EditBoundaryClassDataSeries(parent, model, ref model.TXSER, Common.Enums.DataSeriesType.BC_STRUCT_CHEMFATE, seriesIdx, out isSerialTotalOrNameChanged);
                         if (model.ChemFate.Enabled)
                         {
-                            BindDataSeriesComboBoxByRow("Chemical Fate and Transport", model.TXSER, Common.Enums.SeriesKey.ChemFate, ref isTimeVarying);
+                            BindDataSeriesComboBoxByRow("Chemical Fate and Transport", model.TXSER, Common.Enums.SeriesKey.Toxic, ref isTimeVarying);
                         }
                         if (series != null)
                         {
@@ -1826,7 +1826,7 @@ namespace EVRALIX.EE
                         series = EditBoundaryClassDataSeries(parent, model, ref model.SNSER, Common.Enums.DataSeriesType.BC_NONCOHESIVE, seriesIdx, out isSerialTotalOrNameChanged);
                         if (model.SedimentModule.SedOrg.NonCohesives.Enabled)
                         {
-                            BindDataSeriesComboBoxByRow("Non-Cohesive Sediments", model.SNSER, Common.Enums.SeriesKey.Noncohesive, ref isTimeVarying);
+                            BindDataSeriesComboBoxByRow("Non-Cohesive Sediments", model.SNSER, Common.Enums.SeriesKey.NonCohesive, ref isTimeVarying);
                         }
                         if (series != null)
                         {

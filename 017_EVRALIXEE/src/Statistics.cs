@@ -395,15 +395,15 @@ namespace EVRALIX.EE
                                 totLoading = Integrate<DataSeries>(model, qser, null, 0, 0, beginTime, endTime, flowFrac, botC, botC, klz, KL, true, 86400.0, DZCK, (int)cw.Type);
                                 break;
                             case 1001: // Salinity
-                                totLoading = Integrate(model, qser, model.SSER, map[SeriesKey.SSER], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
+                                totLoading = Integrate(model, qser, model.SSER, map[SeriesKey.Salinity], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
                                 break;
                             case 1002: // Temperature
                                 // Temperature passes 1.0 instead of 86400, so its integral is not
                                 // multiplied by seconds per day.
-                                totLoading = Integrate(model, qser, model.TSER, map[SeriesKey.TSER], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 1.0, DZCK, (int)cw.Type);
+                                totLoading = Integrate(model, qser, model.TSER, map[SeriesKey.Temperature], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 1.0, DZCK, (int)cw.Type);
                                 break;
                             case 1003: // Tracer
-                                totLoading = Integrate(model, qser, model.TracerModule.DataSeries, map[SeriesKey.TRSER], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
+                                totLoading = Integrate(model, qser, model.TracerModule.DataSeries, map[SeriesKey.Tracer], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
                                 break;
                             case 1005: // Sed Total
                                 // Each cohesive class 1..NSED and each non-cohesive class 1..NSND
@@ -411,21 +411,21 @@ namespace EVRALIX.EE
                                 totLoading = 0;
                                 for (int i = 0; i < model.NSED; i++)
                                 {
-                                    totLoading += Integrate(model, qser, model.SDSER, map[SeriesKey.SDSER], i + 1, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
+                                    totLoading += Integrate(model, qser, model.SDSER, map[SeriesKey.Cohesive], i + 1, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
                                 }
                                 for (int i = 0; i < model.NSND; i++)
                                 {
-                                    totLoading += Integrate(model, qser, model.SNSER, map[SeriesKey.SNSER], i + 1, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
+                                    totLoading += Integrate(model, qser, model.SNSER, map[SeriesKey.NonCohesive], i + 1, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
                                 }
                                 break;
                             case 1006: // Cohesive
-                                totLoading = Integrate(model, qser, model.SDSER, map[SeriesKey.SDSER], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
+                                totLoading = Integrate(model, qser, model.SDSER, map[SeriesKey.Cohesive], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
                                 break;
                             case 1007: // Non-cohesive
-                                totLoading = Integrate(model, qser, model.SNSER, map[SeriesKey.SNSER], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
+                                totLoading = Integrate(model, qser, model.SNSER, map[SeriesKey.NonCohesive], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
                                 break;
                             case 1009: // Toxic
-                                totLoading = Integrate(model, qser, model.TXSER, map[SeriesKey.TXSER], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
+                                totLoading = Integrate(model, qser, model.TXSER, map[SeriesKey.Toxic], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
                                 break;
                             case 1700: // EUTRO
                             case 1704:
@@ -455,7 +455,7 @@ namespace EVRALIX.EE
                                 if (model.IsWaterQualityOn && model.WQModule != null)
                                 {
                                     loadClassId = (int)(parId);
-                                    totLoading = Integrate(model, qser, model.WQModule.CWQSR, map[SeriesKey.CWQSR], loadClassId, beginTime, endTime, flowFrac,
+                                    totLoading = Integrate(model, qser, model.WQModule.CWQSR, map[SeriesKey.Eutrophication], loadClassId, beginTime, endTime, flowFrac,
                                         topC, topC, klz, KL, false, 86400, DZCK, (int)cw.Type);
                                 }
                                 break;

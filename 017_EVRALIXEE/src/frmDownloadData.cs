@@ -511,7 +511,7 @@ namespace EVRALIX.EE
         case SeriesKey.Shellfish:
           m_model.SFLModule.ControlData.NumberOfTimeSeries = data.Count;
           break;
-        case SeriesKey.ChemFate:
+        case SeriesKey.Toxic:
           m_model.ChemFate.ControlData.NumberOfTimeSeries = data.Count;
           break;
         case SeriesKey.Cohesive:
@@ -522,7 +522,7 @@ namespace EVRALIX.EE
         case SeriesKey.NonCohesive:
           m_model.SedimentModule.ControlData.SedOrg.NonCohesives.NumberOfTimeSeries = data.Count;
           break;
-        case SeriesKey.WaterQuality:
+        case SeriesKey.Eutrophication:
           m_model.WQModule.ControlData.NumberOfTimeSeries = data.Count;
           break;
       }

@@ -592,7 +592,7 @@ namespace EVRALIX.EE
                         var boundary = new EVRALIX.EFDC.BoundaryConditions.WaterQuality.WQ_PointSource();
                         boundary.IPS = cell.Options.column_idx;
                         boundary.JPS = cell.Options.row_idx;
-                        boundary.ICSER8 = cell.Group.Options.SeriesIndices[Common.Enums.SeriesKey.WQPsc];
+                        boundary.ICSER8 = cell.Group.Options.SeriesIndices[Common.Enums.SeriesKey.Eutrophication];
                         int WQV = this.wq.NWQV;
                         ArrayResize.Resize1D<float>(ref boundary.ConWQ, WQV);
                         this.wq.psCells.Add(boundary);

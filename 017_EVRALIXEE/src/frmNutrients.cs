@@ -485,7 +485,7 @@ namespace EVRALIX.EE
                         psi.JPS = cell.Options.row_idx;
                         // The point source takes its series index from the cell's group, so every
                         // cell in a group shares the same WaterQuality series.
-                        psi.ICSER8 = cell.Group.Options.SeriesIndices[EVRALIX.Common.Enums.SeriesKey.WaterQuality];
+                        psi.ICSER8 = cell.Group.Options.SeriesIndices[EVRALIX.Common.Enums.SeriesKey.Eutrophication];
 
                         int length_0 = wq.NWQV;
                         // ConWQ gets one slot per WQ variable (NWQV). It therefore has the same

@@ -626,8 +626,8 @@ namespace EVRALIX.EE
                     p.IPS = pscell.Options.column_idx;
                     p.JPS = pscell.Options.row_idx;
 
-                    p.ICSER8 = pscell.Group.Options.SeriesIndices[SeriesKey.WQ_POINTSOURCE];
-                    p.CSeries = pscell.Group.Options.SeriesIndices[SeriesKey.WQ_POINTSOURCE];
+                    p.ICSER8 = pscell.Group.Options.SeriesIndices[SeriesKey.Eutrophication];
+                    p.CSeries = pscell.Group.Options.SeriesIndices[SeriesKey.Eutrophication];
 
                     int n = wq.NWQV;
                     ArrayResize.Resize1D(ref p.ConWQ, n);
