@@ -414,7 +414,7 @@ namespace EVRALIX.EE
             }
         }
 
-        public static void Write_EE_Calibrations(StreamWriter fo, Model model, string Section, InputFormat format = InputFormat.Old)
+        public static void Write_EE_Calibrations(StreamWriter fo, Model model, string Section, Constants.Enums.InputFormat format = Constants.Enums.InputFormat.EEMS10)
         {
             int kc = model.Grid.KC;
             Write_EE_Calibration(fo, model, Section);
@@ -434,7 +434,7 @@ namespace EVRALIX.EE
 
 
             Write_EE_File(fo, model.CalTS, kc, "TSCalib", ComparisonType.TimeSeries);
-            if (format == InputFormat.Universum)
+            if (format == Constants.Enums.InputFormat.EEMS85)
             {
                 // In the Universum format the time-series list is written a second time under the
                 // CPCalib keyword.

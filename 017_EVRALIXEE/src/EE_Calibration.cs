@@ -137,7 +137,7 @@ namespace EVRALIX.EE
 			}
 		}
 		
-		public static void Write_EE_Calibrations(StreamWriter fo, Model model, string Section, string eeFolder, EVRALIX.EFDC.Constants.Enums.InputFormat format = EVRALIX.EFDC.Constants.Enums.InputFormat.text)
+		public static void Write_EE_Calibrations(StreamWriter fo, Model model, string Section, string eeFolder, EVRALIX.EFDC.Constants.Enums.InputFormat format = EVRALIX.EFDC.Constants.Enums.InputFormat.EEMS10)
 		{
 			int kc = model.Grid.KC;
 

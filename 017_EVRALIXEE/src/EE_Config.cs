@@ -1293,11 +1293,11 @@ namespace EVRALIX.EE
         /// Groups are numbered continuously across the types in the order level, flow, jet, struct,
         /// withdrawal/return. The number restarts at 1 for each file.
         /// </summary>
-        private void Write_EE_Boundaries(StreamWriter fo, Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.Text)
+        private void Write_EE_Boundaries(StreamWriter fo, Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10)
         {
             int i = 1;
 
-            if (fileFormat == Constants.Enums.InputFormat.Text)
+            if (fileFormat == Constants.Enums.InputFormat.EEMS10)
             {
                 foreach (BoundaryGroup group in m_model.BcGroupLevel)
                 {
@@ -1674,7 +1674,7 @@ namespace EVRALIX.EE
                 Write_EE_Series<WaterQualityDataSeries>(fo, m_model.WQModule.CWQSR, "WQSer");
         }
 
-        private void WriteEESetting(StreamWriter fo, string Section, Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.Text)
+        private void WriteEESetting(StreamWriter fo, string Section, Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10)
         {
 
 
@@ -1794,7 +1794,7 @@ namespace EVRALIX.EE
         /// Writes the full settings file as UTF-16 (Encoding.Unicode). General comes first,
         /// followed by the other sections. Errors are shown to the user rather than thrown.
         /// </summary>
-        public void WriteToFile(string strFileName, Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.Text)
+        public void WriteToFile(string strFileName, Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10)
         {
             Console.WriteLine("Writing EFDC.EE");
             try
@@ -1889,7 +1889,7 @@ namespace EVRALIX.EE
                     EE_Calibration.Write_SavedPlots(fo, m_model, "SavedPlots");
                     // Precision is written only for binary format. For text format the Setting
                     // section carries the same values.
-                    if (fileFormat == Constants.Enums.InputFormat.Binary)
+                    if (fileFormat == Constants.Enums.InputFormat.EEMS85)
                     {
                         WriteEEPrecition(fo, "Precision");
                     }
@@ -2062,7 +2062,7 @@ namespace EVRALIX.EE
         /// Writes only the Setting block (boundaries, harmonics, series) and the chart layouts,
         /// always as text.
         /// </summary>
-        public void WriteToFileIni(string strFileName, Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.Text)
+        public void WriteToFileIni(string strFileName, Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10)
         {
             string tt = "EFDC+ Explorer";
             try
@@ -2071,7 +2071,7 @@ namespace EVRALIX.EE
                 {
                     tt = "Setting";
 
-                    WriteEESetting(fo, tt, Constants.Enums.InputFormat.Text);
+                    WriteEESetting(fo, tt, Constants.Enums.InputFormat.EEMS10);
                     EVRALIX.TS_General.Write_EE_TSLayout(fo, "TSLayout");
                     EVRALIX.TS_General.Write_EE_Chart_CalLayouts(fo, "CalLayouts");
 

@@ -12,7 +12,7 @@ using GridPlus;
 namespace EVRALIX.EE
 {
     public partial class frmAlgalGroup
-        : System.Windows.Forms.Form
+        : EVRALIX.Common.frmBase
     {
 
         /// <summary>
