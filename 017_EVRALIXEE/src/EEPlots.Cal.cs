@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Linq;
-using EVRALIXChart;
 
 
 namespace EVRALIX.EE

@@ -8,7 +8,6 @@ using EVRALIX.Visualization;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Styles;
-using EVRALIXChart;
 using EFDC;
 
 

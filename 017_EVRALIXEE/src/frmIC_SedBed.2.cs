@@ -14,7 +14,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EE_General;
 using EVRALIX.EFDC;
-using EVRALIXChart;
 
 using ProjNet.CoordinateSystems;
 

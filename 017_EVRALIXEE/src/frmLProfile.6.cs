@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using EVRALIX.Common.Numerics;
 using EVRALIX.EFDC;
-using EVRALIXChart;
 using MathNet.Numerics.Statistics;
 using static EVRALIX.DataSource.MongoDBService;
 

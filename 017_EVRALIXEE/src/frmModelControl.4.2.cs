@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIXChart;
 using Microsoft.VisualBasic;
 using Newtonsoft.Json;
 using Control = System.Windows.Forms.Control;

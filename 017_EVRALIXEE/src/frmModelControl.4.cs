@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.Visualization.Hosting.WinForms;
-using EVRALIXChart;
 using System.Linq;
 using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels;

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.ConstrainedExecution;
 using EVRALIX.Visualization;
-using EVRALIXChart;
 using System.Xml.Serialization;
 using System.Net.Http;
 using EVRALIX.Common.SystemHelpers;

@@ -1,5 +1,4 @@
 using Utilities;
-using EVRALIXChart;
 using System;
 using System.Collections.Concurrent;
 using System.Drawing.Imaging;

@@ -12,7 +12,6 @@ using System.Drawing.Design;
 using System.Drawing.Drawing2D;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
-using EVRALIXChart;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.Controls;

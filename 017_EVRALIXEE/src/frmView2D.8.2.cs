@@ -4,7 +4,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.Interfaces;
-using EVRALIXChart;
 using OpenTK.Graphics.OpenGL;
 using OpenTK.Mathematics;
 using ProjNet.CoordinateSystems.Transformations;

@@ -19,7 +19,6 @@ using EVRALIX.Visualization.Overlays;
 using EVRALIX.Visualization.Rendering;
 using EVRALIX.Visualization.Scene3D;
 using EVRALIX.Visualization.Scene3D.Input;
-using EVRALIXChart;
 using Microsoft.VisualBasic;
 using OpenTK.Mathematics;
 using ProjNet.CoordinateSystems;

@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 
-using EVRALIXChart;
 
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;

@@ -14,7 +14,6 @@ using CheckBox = System.Windows.Forms.CheckBox;
 using @file = System.IO.File;
 using directory = System.IO.Directory;
 using System.Windows.Forms;
-using EVRALIXChart;
 
 public partial class frmToxicInput : frmBase
 {
