@@ -364,7 +364,7 @@ namespace EVRALIX.EE
         {
             // The zone editor shows velocity limits only for a mobile group that has a velocity
             // limitation option chosen; all other groups show growth zones.
-            WQZones zonetype = cboVel_Limit.SelectedIndex > 0 && chkMobility.Checked ? WQZones.Limits : WQZones.Growth;
+            WQZones zonetype = cboVel_Limit.SelectedIndex > 0 && chkMobility.Checked ? WQZones.Bio_Vel_Limit : WQZones.Bio_No_Vel_Limit;
             frmWQZones z = new frmWQZones(tmp_wq, m_phyto, m_grp, zonetype);
             this.SetControlCenter(z);
             // The zone count may change in the editor, so the displayed count is refreshed after

@@ -335,7 +335,7 @@ namespace EVRALIX.EE
         {
             // Null when there is no phyto class, so the zone form gets no default class.
             var phyto_0 = phyto != null && phyto.Classes != null && phyto.Classes.Count > 0 ? phyto.Classes[0] : null;
-            var form = new frmWQZones(wq, phyto, phyto_0, Common.Enums.WQZones.Kinetics);
+            var form = new frmWQZones(wq, phyto, phyto_0, WQZones.Kinetic);
             Utilities.SetControlCenter(this, form);
             // If the zone form is cancelled, nothing is resized.
             if (form.ShowDialog(this) != DialogResult.OK) return;
