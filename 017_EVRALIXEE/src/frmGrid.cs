@@ -1,4 +1,3 @@
-using EVRALIX.Common;
 using EVRALIX.EFDC;
 
 namespace EVRALIX.EE
@@ -8,7 +7,7 @@ namespace EVRALIX.EE
     {
         private readonly int m_kc;
 
-        public frmGrid(Model model, System.EventHandler refresh, MainMenuItems item, IODiagnostic diag)
+        public frmGrid(Model model, System.EventHandler refresh, MainMenuItems item, object diag)
             : base(item == MainMenuItems.Layers ? "Layers" : "Grid", model, refresh)
         {
             m_kc = model.Grid.KC;

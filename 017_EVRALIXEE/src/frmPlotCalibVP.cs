@@ -184,7 +184,7 @@ namespace EVRALIX
             StoreLayout();
             isClosing = true;
             if (m_model != null && m_model.Calibration.isUseLayout && MTChart.IsChanged
-                && SystemHelpers.DialogService.Show("The Plot settings will be lost before closing window. Do you want to save these settings to file?", "", MessageBoxButtons.YesNo) == DialogResult.Yes)
+                && EVRALIX.Common.SystemHelpers.DialogService.Show("The Plot settings will be lost before closing window. Do you want to save these settings to file?", "", MessageBoxButtons.YesNo) == DialogResult.Yes)
                 OnPlotSave?.Invoke(this, e);
             if (SettingOpt < 0) OnReset?.Invoke(this, e);
         }
@@ -231,7 +231,7 @@ namespace EVRALIX
             }
             catch (Exception ex)
             {
-                if (showError) SystemHelpers.DialogService.Show(ex.Message);
+                if (showError) EVRALIX.Common.SystemHelpers.DialogService.Show(ex.Message);
             }
         }
 
