@@ -1229,7 +1229,7 @@ namespace EVRALIX.EE
         private void btnEditFlowSeries_Click(object sender, EventArgs e)
         {
             var selectedFlowSeries = EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<EFDC.BoundaryConditions.FlowDataSeries>(m_parent, m_model,
-                ref m_model.QSER, EFDC.BoundaryConditions.DataSeriesType.Flow, this.cbxFlowSeries.SelectedIndex, out this.isSerialTotalOrNameChanged);
+                ref m_model.QSER, Common.Enums.DataSeriesType.Flow, this.cbxFlowSeries.SelectedIndex, out this.isSerialTotalOrNameChanged);
             if (selectedFlowSeries != null)
             {
                 BindFlowSeriesCombobox();

@@ -885,8 +885,8 @@ namespace EVRALIX.EE
                 if (stations[i].ParID == 0)
                 {
                     // select all mms as default
-                    stations[i].VarID = EVRALIX.EFDC.Parameters.MMS;
-                    stations[i].Parameter = m_model.GetParameter(EVRALIX.EFDC.Parameters.MMS);
+                    stations[i].VarID = EVRALIX.Common.Enums.Parameters.MMS;
+                    stations[i].Parameter = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.MMS);
                 }
             }
 

@@ -89,11 +89,11 @@ namespace EVRALIX.EE
                         {
                             XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time", [new UnitTimeDay(), new UnitTimeDay()]),
                         };
-                        if (m_data[j].Type == EFDC.BoundaryConditions.DataSeriesType.SedimentFluxes)
+                        if (m_data[j].Type == Common.Enums.DataSeriesType.SedimentFluxes)
                         {
                             if (m_type == DataSeriesType.SedimentFluxes && IWQPSL == 1 && m_class == 16)
                                 m_units = new Units[] { new UnitMassFluxKiloMolPerDay(), new UnitMassFluxKiloMolPerDay() };
-                            else if (m_type == EFDC.BoundaryConditions.DataSeriesType.SedimentFluxes && IWQPSL == 1 && m_class == 17)
+                            else if (m_type == Common.Enums.DataSeriesType.SedimentFluxes && IWQPSL == 1 && m_class == 17)
                                 m_units = new Units[] { new UnitMassFluxMPNPerDay(), new UnitMassFluxMPNPerDay() };
 
                             // For SedimentFluxes the axis title depends only on IWQPSL; 1 means
@@ -109,12 +109,12 @@ namespace EVRALIX.EE
 
                         titleS = (ClsOpt == 0) ? "Total Classes" : "Averaged Class";
                         s.Title = "";
-                        if (m_data[j].Type == EFDC.BoundaryConditions.DataSeriesType.CohesiveSediment)
+                        if (m_data[j].Type == Common.Enums.DataSeriesType.CohesiveSediment)
                         {
                             titleS = (ClsOpt == 0) ? "Total Cohesive Classes" : "Averaged Cohesive Class";
                             s.Title = string.Format("{0}, {1}", titleS, m_data[j].Name);
                         }
-                        else if (m_data[j].Type == EFDC.BoundaryConditions.DataSeriesType.NonCohesiveSediment)
+                        else if (m_data[j].Type == Common.Enums.DataSeriesType.NonCohesiveSediment)
                         {
                             titleS = (ClsOpt == 0) ? "Total Non-Cohesive Classes" : "Averaged Non-Cohesive Class";
                             s.Title = string.Format("{0}, {1}", titleS, m_data[j].Name);
@@ -208,11 +208,11 @@ namespace EVRALIX.EE
                                 {
                                     XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time", [new UnitTimeDay(), new UnitTimeDay()]),
                                 };
-                                if (m_data[j].Type == EFDC.BoundaryConditions.DataSeriesType.SedimentFluxes)
+                                if (m_data[j].Type == Common.Enums.DataSeriesType.SedimentFluxes)
                                 {
                                     if (m_type == DataSeriesType.SedimentFluxes && IWQPSL == 1 && m_class == 16)
                                         m_units = new Units[] { new UnitMassFluxKiloMolPerDay(), new UnitMassFluxKiloMolPerDay() };
-                                    else if (m_type == EFDC.BoundaryConditions.DataSeriesType.SedimentFluxes && IWQPSL == 1 && m_class == 17)
+                                    else if (m_type == Common.Enums.DataSeriesType.SedimentFluxes && IWQPSL == 1 && m_class == 17)
                                         m_units = new Units[] { new UnitMassFluxMPNPerDay(), new UnitMassFluxMPNPerDay() };
 
                                     if (IWQPSL == 1)
@@ -226,12 +226,12 @@ namespace EVRALIX.EE
 
                                 titleS = (ClsOpt == 0) ? "Total Classes" : "Averaged Class";
                                 s.Title = "";
-                                if (m_data[j].Type == EFDC.BoundaryConditions.DataSeriesType.CohesiveSediment)
+                                if (m_data[j].Type == Common.Enums.DataSeriesType.CohesiveSediment)
                                 {
                                     titleS = (ClsOpt == 0) ? "Total Cohesive Classes" : "Averaged Cohesive Class";
                                     s.Title = string.Format("{0}, {1}", titleS, m_data[j].Name);
                                 }
-                                else if (m_data[j].Type == EFDC.BoundaryConditions.DataSeriesType.NonCohesiveSediment)
+                                else if (m_data[j].Type == Common.Enums.DataSeriesType.NonCohesiveSediment)
                                 {
                                     titleS = (ClsOpt == 0) ? "Total Non-Cohesive Classes" : "Averaged Non-Cohesive Class";
                                     s.Title = string.Format("{0}, {1}", titleS, m_data[j].Name);
@@ -300,11 +300,11 @@ namespace EVRALIX.EE
                                 {
                                     XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time", [new UnitTimeDay(), new UnitTimeDay()]),
                                 };
-                                if (m_data[j].Type == EFDC.BoundaryConditions.DataSeriesType.SedimentFluxes)
+                                if (m_data[j].Type == Common.Enums.DataSeriesType.SedimentFluxes)
                                 {
                                     if (m_type == DataSeriesType.SedimentFluxes && IWQPSL == 1 && m_class == 16)
                                         m_units = new Units[] { new UnitMassFluxKiloMolPerDay(), new UnitMassFluxKiloMolPerDay() };
-                                    else if (m_type == EFDC.BoundaryConditions.DataSeriesType.SedimentFluxes && IWQPSL == 1 && m_class == 17)
+                                    else if (m_type == Common.Enums.DataSeriesType.SedimentFluxes && IWQPSL == 1 && m_class == 17)
                                         m_units = new Units[] { new UnitMassFluxMPNPerDay(), new UnitMassFluxMPNPerDay() };
 
                                     if (IWQPSL == 1)
@@ -318,11 +318,11 @@ namespace EVRALIX.EE
 
                                 titleS = "Class " + (k+1).ToString();
                                 s.Title = "";
-                                if (m_data[j].Type == EFDC.BoundaryConditions.DataSeriesType.CohesiveSediment)
+                                if (m_data[j].Type == Common.Enums.DataSeriesType.CohesiveSediment)
                                 {
                                     s.Title = string.Format("Cohesive Class {0}, {1}", k + 1, m_data[j].Name);
                                 }
-                                else if (m_data[j].Type == EFDC.BoundaryConditions.DataSeriesType.NonCohesiveSediment)
+                                else if (m_data[j].Type == Common.Enums.DataSeriesType.NonCohesiveSediment)
                                 {
                                     s.Title = string.Format("Non-Cohesive Class {0}, {1}", k + 1, m_data[j].Name);
                                 }
@@ -396,11 +396,11 @@ namespace EVRALIX.EE
                                         {
                                             XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time", [new UnitTimeDay(), new UnitTimeDay()]),
                                         };
-                                        if (m_data[j].Type == EFDC.BoundaryConditions.DataSeriesType.SedimentFluxes)
+                                        if (m_data[j].Type == Common.Enums.DataSeriesType.SedimentFluxes)
                                         {
                                             if (m_type == DataSeriesType.SedimentFluxes && IWQPSL == 1 && m_class == 16)
                                                 m_units = new Units[] { new UnitMassFluxKiloMolPerDay(), new UnitMassFluxKiloMolPerDay() };
-                                            else if (m_type == EFDC.BoundaryConditions.DataSeriesType.SedimentFluxes && IWQPSL == 1 && m_class == 17)
+                                            else if (m_type == Common.Enums.DataSeriesType.SedimentFluxes && IWQPSL == 1 && m_class == 17)
                                                 m_units = new Units[] { new UnitMassFluxMPNPerDay(), new UnitMassFluxMPNPerDay() };
 
                                             if (IWQPSL == 1)
@@ -413,11 +413,11 @@ namespace EVRALIX.EE
                                         s.YQuantity = m_par;
 
 
-                                        if (m_data[j].Type == EFDC.BoundaryConditions.DataSeriesType.CohesiveSediment)
+                                        if (m_data[j].Type == Common.Enums.DataSeriesType.CohesiveSediment)
                                         {
                                             s.Title = string.Format("Cohesive Class {0}, Series {1}, Layer {2}", k + 1, m_data[j].Name, (l + 1));
                                         }
-                                        else if (m_data[j].Type == EFDC.BoundaryConditions.DataSeriesType.NonCohesiveSediment)
+                                        else if (m_data[j].Type == Common.Enums.DataSeriesType.NonCohesiveSediment)
                                         {
                                             s.Title = string.Format("Non-Cohesive Class {0}, Series {1}, Layer {2}", k + 1, m_data[j].Name, (l + 1));
                                         }

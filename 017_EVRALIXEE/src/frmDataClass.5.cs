@@ -41,32 +41,32 @@ namespace EVRALIX.EE
                     break;
                 case DataSeriesType.CohesiveSediments:
                     m_active = new ConcentrationDataSeries(m_type, m_model.Grid.KC, m_model.NSED, m_index + 1);
-                    m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.SEDO);
+                    m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.SEDO);
                     break;
                 case DataSeriesType.SandSediments:
                     m_active = new ConcentrationDataSeries(m_type, m_model.Grid.KC, m_model.NSND, m_index + 1);
-                    m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.SNDO);
+                    m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.SNDO);
                     break;
                 case DataSeriesType.Toxicants:
                     m_active = new ConcentrationDataSeries(m_type, m_model.Grid.KC, m_model.NTOX, m_index + 1);
-                    m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.TOXO);
+                    m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TOXO);
                     break;
                 case DataSeriesType.WQTox_H2O:
                     // Both WQTox types use a single layer instead of KC.
                     m_active = new ConcentrationDataSeries(m_type, 1, m_model.NTOX, m_index + 1);
-                    m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.TOXO);
+                    m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TOXO);
                     break;
                 case DataSeriesType.WQTox_SED:
                     m_active = new ConcentrationDataSeries(m_type, 1, m_model.NTOX, m_index + 1);
-                    m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.TOXO);
+                    m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TOXO);
                     break;
                 case DataSeriesType.Dye:
                     m_active = new ConcentrationDataSeries(m_type, m_model.Grid.KC, m_model.NDYE, m_index + 1);
-                    m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.DYEO);
+                    m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.DYEO);
                     break;
                 case DataSeriesType.ZoopWC:
                     m_active = new ConcentrationDataSeries(m_type, m_model.Grid.KC, m_model.NZOOP, m_index + 1);
-                    m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.ZOOPO);
+                    m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.ZOOPO);
                     break;
                 // A User type creates no series, so m_active keeps the previous series.
                 case DataSeriesType.User:
@@ -373,31 +373,31 @@ namespace EVRALIX.EE
                             break;
                         case DataSeriesType.CohesiveSediments:
                             cSeries = new ConcentrationDataSeries(m_type, m_model.Grid.KC, m_model.NSED, n++);
-                            m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.SEDO);
+                            m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.SEDO);
                             break;
                         case DataSeriesType.SandSediments:
                             cSeries = new ConcentrationDataSeries(m_type, m_model.Grid.KC, m_model.NSND, n++);
-                            m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.SNDO);
+                            m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.SNDO);
                             break;
                         case DataSeriesType.Toxicants:
                             cSeries = new ConcentrationDataSeries(m_type, m_model.Grid.KC, m_model.NTOX, n++);
-                            m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.TOXO);
+                            m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TOXO);
                             break;
                         case DataSeriesType.WQTox_H2O:
                             cSeries = new ConcentrationDataSeries(m_type, 1, m_model.NTOX, n++);
-                            m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.TOXO);
+                            m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TOXO);
                             break;
                         case DataSeriesType.WQTox_SED:
                             cSeries = new ConcentrationDataSeries(m_type, 1, m_model.NTOX, n++);
-                            m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.TOXO);
+                            m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TOXO);
                             break;
                         case DataSeriesType.Dye:
                             cSeries = new ConcentrationDataSeries(m_type, m_model.Grid.KC, m_model.NDYE, n++);
-                            m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.DYEO);
+                            m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.DYEO);
                             break;
                         case DataSeriesType.ZoopWC:
                             cSeries = new ConcentrationDataSeries(m_type, m_model.Grid.KC, m_model.NZOOP, n++);
-                            m_par = m_model.GetParameter(EVRALIX.EFDC.Parameters.ZOOPO);
+                            m_par = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.ZOOPO);
                             break;
                         case DataSeriesType.User:
                             break;

@@ -44,9 +44,9 @@ namespace EVRALIX.EE
             // This check uses m_par rather than the selected parameter, so callers must set m_par
             // first. For biota parameters the option holds the unit or biota choice and replaces
             // any DO value set above.
-            if (m_par.ID == EVRALIX.EFDC.Parameters.BIO || m_par.ID == EVRALIX.EFDC.Parameters.BIO_DENSITY)
+            if (m_par.ID == EVRALIX.Common.Enums.Parameters.BIO || m_par.ID == EVRALIX.Common.Enums.Parameters.BIO_DENSITY)
                 wqOpt = (int) GetSelectedUnitOption();
-            else if (m_par.ID == EVRALIX.EFDC.Parameters.BIO_GROWTH)
+            else if (m_par.ID == EVRALIX.Common.Enums.Parameters.BIO_GROWTH)
                 wqOpt = (int) GetSelectedBioOption();
 
         }
@@ -105,14 +105,14 @@ namespace EVRALIX.EE
             layer.Parameter = m_par;
             layer.Model = m_model;
             float value = 0;
-            if (m_par.Group == EFDC.Group.WC)
+            if (m_par.Group == Common.Enums.Group.WC)
             {
                 // The parsed cutoff is passed to GetWQOpt, which overwrites it with 0 unless the
                 // anoxic-volume option is checked.
                 layer.DOCutoff = Utilities.ParseFltSafe(txtDOCutoff.Text, layer.DOCutoff);
                 GetWQOpt(out layer.WQOption, out layer.DOCutoff);
             }
-            if (m_par.Group == EFDC.Group.HYDRO_INPUT)
+            if (m_par.Group == Common.Enums.Group.HYDRO_INPUT)
                 float.TryParse(txtIrradianceDepth.Text, out m_model.IrradianceDepth);
             GetLayerIdx(ref layer.LayerOption, ref value);
             layer.ClassOption = GetClassIdx();
@@ -207,7 +207,7 @@ namespace EVRALIX.EE
                 }
                 cbxGroups.SelectedValue = m_par.Group;
                 bloading = false;
-                if (GetSelectedGroup() == EVRALIX.EFDC.Group.CLASS)
+                if (GetSelectedGroup() == EVRALIX.Common.Enums.Group.CLASS)
                 {
                     // Class-group entries store the class index in ClassOption. If no combo item
                     // matches, loading stops and m_layer is cleared.
@@ -393,7 +393,7 @@ namespace EVRALIX.EE
         /// </summary>
         private Parameter GetSelectedParameter()
         {
-            if (GetSelectedGroup() != EVRALIX.EFDC.Group.CLASS)
+            if (GetSelectedGroup() != EVRALIX.Common.Enums.Group.CLASS)
                 return (Parameter)cbxParameters.SelectedItem;
             return m_model.GetParameter(Parameters.Arrays);
         }
@@ -412,7 +412,7 @@ namespace EVRALIX.EE
             float value = 0;
             if (cbxCompareOptions.SelectedIndex >= 0)
                 m_kind = (ComposeType)cbxCompareOptions.SelectedIndex;
-            if (m_par.Group == EFDC.Group.WC)
+            if (m_par.Group == Common.Enums.Group.WC)
             {
                 m_layer.DOCutoff = Utilities.ParseFltSafe(txtDOCutoff.Text, m_layer.DOCutoff);
                 // As in adding, the cutoff parsed here is replaced by GetWQOpt unless anoxic
@@ -719,12 +719,12 @@ namespace EVRALIX.EE
                 default:
                     // Sediment names replace any "Avg Cells" prefix, and the helper may change
                     // ClassOption through ref.
-                    if (layer.Parameter.Group == EFDC.Group.SEDIMENT) // layer option must be 2D option , bed parameter will assign bed index
+                    if (layer.Parameter.Group == Common.Enums.Group.SEDIMENT) // layer option must be 2D option , bed parameter will assign bed index
                         lyrName = VerticalAggregation.SedimentLayerName(m_model, layer.Parameter, m_model.KB,
                             layer.LayerOption, ref layer.ClassOption, layer.Level, bVPTS || (!bVPTS && par.Layers <= 1));
-                    else if (par.Group == EFDC.Group.BEDSTRATA)
+                    else if (par.Group == Common.Enums.Group.BEDSTRATA)
                         lyrName += par.Name + $", {cbxSedSD.Text}";
-                    else if (par.Group == EFDC.Group.HYDRO_OUTPUT || par.Group == EFDC.Group.WC || par.Group == EFDC.Group.GP)
+                    else if (par.Group == Common.Enums.Group.HYDRO_OUTPUT || par.Group == Common.Enums.Group.WC || par.Group == Common.Enums.Group.GP)
                     {
                         if ((int) par.ID == 1003 && layer.ClassOption > 0) // dye with sorbed dye in array [][][]
                         {
@@ -758,7 +758,7 @@ namespace EVRALIX.EE
         /// </summary>
         private Group GetSelectedGroup()
         {
-            EVRALIX.EFDC.Group grp = Group.GRID;
+            EVRALIX.Common.Enums.Group grp = Group.GRID;
             if (cbxGroups.SelectedItem != null && cbxGroups.Items.Count > 0)
             {
                 try

@@ -93,7 +93,7 @@ namespace EVRALIX.EE
 
     private void cbxGroups_SelectedIndexChanged(object sender, EventArgs e)
     {
-      EVRALIX.EFDC.Group gp = GetSelectedGroup();
+      EVRALIX.Common.Enums.Group gp = GetSelectedGroup();
 
       if (cbxGroups.SelectedItem != null)
       {
@@ -104,7 +104,7 @@ namespace EVRALIX.EE
 
         // Custom arrays are keyed by their index in ListArray, not by a running count, because
         // only some arrays are kept. The selected value therefore indexes straight into ListArray.
-        if (gp == EFDC.Group.CUS50)
+        if (gp == Common.Enums.Group.CUS50)
         {
           var parms = new Dictionary<int, string>();
 
@@ -142,12 +142,12 @@ namespace EVRALIX.EE
         cbxParameters.DataSource = null;
       }
 
-      cbxParameters.GetAbbrWidth(gp == EFDC.Group.WC);
+      cbxParameters.GetAbbrWidth(gp == Common.Enums.Group.WC);
     }
 
     private void cbxLayerOpt_SelectedIndexChanged_1(object sender, EventArgs e)
     {
-      EVRALIX.EFDC.Group gp = GetSelectedGroup();
+      EVRALIX.Common.Enums.Group gp = GetSelectedGroup();
 
       nudLayer.Visible = false;
       lblLayer.Visible = false;
@@ -155,17 +155,17 @@ namespace EVRALIX.EE
 
       switch (gp)
       {
-        case EFDC.Group.Benthic:
-        case EFDC.Group.ECO:
-        case EFDC.Group.EProc:
-        case EFDC.Group.GCBalance:
-        case EFDC.Group.Sediment:
-        case EFDC.Group.Spreadsheet:
-        case EFDC.Group.WC:
-        case EFDC.Group.CUS50:
+        case Common.Enums.Group.Benthic:
+        case Common.Enums.Group.ECO:
+        case Common.Enums.Group.EProc:
+        case Common.Enums.Group.GCBalance:
+        case Common.Enums.Group.Sediment:
+        case Common.Enums.Group.Spreadsheet:
+        case Common.Enums.Group.WC:
+        case Common.Enums.Group.CUS50:
           // Sediment falls through to the bed-option test even when a WCOption is selected. Other
           // groups stop at the break once a water-column option has been handled.
-          if (gp != EFDC.Group.Sediment && cbxLayerOpt.SelectedValue is EVRALIX.EFDC.WCOption)
+          if (gp != Common.Enums.Group.Sediment && cbxLayerOpt.SelectedValue is EVRALIX.EFDC.WCOption)
           {
             EVRALIX.EFDC.WCOption wc = (EVRALIX.EFDC.WCOption)cbxLayerOpt.SelectedValue;
             if (wc == EVRALIX.EFDC.WCOption.WC_LAYER)

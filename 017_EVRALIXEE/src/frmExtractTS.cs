@@ -608,7 +608,7 @@ namespace EVRALIX.EE
         /// Sets the layer choices allowed for the given group. Groups not listed keep the previous
         /// data source.
         /// </summary>
-        public void BindLayerOption(EFDC.Group group)
+        public void BindLayerOption(Common.Enums.Group group)
         {
             //---------
             cbxLayerOpt.DisplayMember = "Value";
@@ -619,12 +619,12 @@ namespace EVRALIX.EE
             // surface.
             switch (group)
             {
-                case EFDC.Group.Group_11_Salinity:
-                case EFDC.Group.Group_17_Inorganic_Carbon:
-                case EFDC.Group.Group_12_Eutrophication_1:
-                case EFDC.Group.Group_6_Temperature:
-                case EFDC.Group.Group_16_Eutrophication_2:
-                case EFDC.Group.Group_28_Selenium:
+                case Common.Enums.Group.Group_11_Salinity:
+                case Common.Enums.Group.Group_17_Inorganic_Carbon:
+                case Common.Enums.Group.Group_12_Eutrophication_1:
+                case Common.Enums.Group.Group_6_Temperature:
+                case Common.Enums.Group.Group_16_Eutrophication_2:
+                case Common.Enums.Group.Group_28_Selenium:
                     Dictionary<WCOption, string> dic = new Dictionary<WCOption, string>();
                     dic.Add(WCOption.All, Common.Utilities.GetDescription(WCOption.All));
                     dic.Add(WCOption.Surface, Common.Utilities.GetDescription(WCOption.Surface));
@@ -633,14 +633,14 @@ namespace EVRALIX.EE
                     dic.Add(WCOption.Fixed, Common.Utilities.GetDescription(WCOption.Fixed));
                     cbxLayerOpt.DataSource = new BindingSource( dic, null);
                     break;
-                case EFDC.Group.Group_13_SedimentDiagenesis:
+                case Common.Enums.Group.Group_13_SedimentDiagenesis:
                     Dictionary<BedOption, string> dic3 = new Dictionary<BedOption, string>();
                     dic3.Add(BedOption.Layers1_NSDL, Common.Utilities.GetDescription(BedOption.Layers1_NSDL));
                     dic3.Add(BedOption.Layers1_NSDM, Common.Utilities.GetDescription(BedOption.Layers1_NSDM));
                     dic3.Add(BedOption.Layers6_KBT, Common.Utilities.GetDescription(BedOption.Layers6_KBT));
                     cbxLayerOpt.DataSource = new BindingSource(dic3, null);
                     break;
-                case EFDC.Group.Group_7_DyeArrivalTime:
+                case Common.Enums.Group.Group_7_DyeArrivalTime:
                     Dictionary<WCOption, string> dic4 = new Dictionary<WCOption, string>();
                     dic4.Add(WCOption.All, Common.Utilities.GetDescription(WCOption.All));
                     dic4.Add(WCOption.Surface, Common.Utilities.GetDescription(WCOption.Surface));

@@ -160,7 +160,7 @@ namespace EVRALIX.EE
                 case Parameters.GotmWaterColumnBuoyancy:
                     // BODMass has no total checkbox. The other parameters in this group show it
                     // and check it when ClassOption is 0.
-                    if (layer.Parameter.ID == EVRALIX.EFDC.Parameters.BODMass)
+                    if (layer.Parameter.ID == EVRALIX.Common.Enums.Parameters.BODMass)
                     {
                         chkTotalClasses.Visible = false;
                     }

@@ -47,7 +47,7 @@ namespace EVRALIX.EE
                     {
                         // The title is reset only for mask parameters, even though the mask editor
                         // is shown for any MaskLayer.
-                        if (m_profile != null && layer.Parameter.ID == EVRALIX.EFDC.Parameters.Mask)
+                        if (m_profile != null && layer.Parameter.ID == EVRALIX.Common.Enums.Parameters.Mask)
                         {
                             m_profile.Title = layer.Name;
                             m_profile.ViewLayer = m_masklayer;
@@ -78,7 +78,7 @@ namespace EVRALIX.EE
 
                     }
                 }
-                else if (layer.Parameter.ID == EVRALIX.EFDC.Parameters.LPT)
+                else if (layer.Parameter.ID == EVRALIX.Common.Enums.Parameters.LPT)
                 {
                     EVRALIX.EFDC.frmLPTOptions lpt = new EVRALIX.EFDC.frmLPTOptions((LPTLayer)m_profile.ViewLayer, true, m_profile.ShowGrid);
                     Utilities.SetControlCenter(this, lpt);
@@ -91,13 +91,13 @@ namespace EVRALIX.EE
                 else
                 {
                     // Vector components are drawn in a single colour.
-                    if (layer.Parameter.ID == EVRALIX.EFDC.Parameters.Vector_XY || layer.Parameter.ID == EVRALIX.EFDC.Parameters.Vector_U ||
-                        layer.Parameter.ID == EVRALIX.EFDC.Parameters.Vector_U || layer.Parameter.ID == EVRALIX.EFDC.Parameters.Vector_W)
+                    if (layer.Parameter.ID == EVRALIX.Common.Enums.Parameters.Vector_XY || layer.Parameter.ID == EVRALIX.Common.Enums.Parameters.Vector_U ||
+                        layer.Parameter.ID == EVRALIX.Common.Enums.Parameters.Vector_U || layer.Parameter.ID == EVRALIX.Common.Enums.Parameters.Vector_W)
                     {
                         m_profile.isSingleColor = true;
                     }
                     EVRALIX.EFDC.frm2DVViewPropeties props_current = new EVRALIX.EFDC.frm2DVViewPropeties((ChartProfile)m_profile);
-                    if (layer.Parameter.Group == Groups.SED || layer.Parameter.ID == EVRALIX.EFDC.Parameters.SED_Dep)
+                    if (layer.Parameter.Group == Groups.SED || layer.Parameter.ID == EVRALIX.Common.Enums.Parameters.SED_Dep)
                     {
 
                         // Sediment layers get a bed-layer selector bounded by the model's KB.
@@ -505,7 +505,7 @@ namespace EVRALIX.EE
                 }
             }
             ((EFDC_Layer)m_profile.ViewLayer).Name = m_profile.Title;
-            if (((EFDC_Layer)m_profile.ViewLayer).Parameter.ID == EVRALIX.EFDC.Parameters.Vector)
+            if (((EFDC_Layer)m_profile.ViewLayer).Parameter.ID == EVRALIX.Common.Enums.Parameters.Vector)
             {
                 // Vector series also load the velocity profile settings.
                 m_profile.VelProfile.GetProfileSettings(m_model, m_profile);

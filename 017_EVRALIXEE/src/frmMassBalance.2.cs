@@ -58,16 +58,16 @@ namespace EVRALIX.EE
             {
                 if (model.Results.IsOutputWSReady && model.Results.IsOutputVelReady)
                 {
-                    list.Add(new ComboboxItem("Water", EFDC.Parameters.WATERVOLUME));
-                    if (model.IsSalinityOn) list.Add(new ComboboxItem("Salinity", EFDC.Parameters.SALT));
-                    if (model.IsTemperatureOn) list.Add(new ComboboxItem("Temperature", EFDC.Parameters.TEMP));
-                    if (model.IsDyeOn) list.Add(new ComboboxItem("Dye", EFDC.Parameters.DYE));
-                    if (model.IsSedimentOn) list.Add(new ComboboxItem("Total Suspended Sediments", EFDC.Parameters.SEDIMENT));
+                    list.Add(new ComboboxItem("Water", Common.Enums.Parameters.WATERVOLUME));
+                    if (model.IsSalinityOn) list.Add(new ComboboxItem("Salinity", Common.Enums.Parameters.SALT));
+                    if (model.IsTemperatureOn) list.Add(new ComboboxItem("Temperature", Common.Enums.Parameters.TEMP));
+                    if (model.IsDyeOn) list.Add(new ComboboxItem("Dye", Common.Enums.Parameters.DYE));
+                    if (model.IsSedimentOn) list.Add(new ComboboxItem("Total Suspended Sediments", Common.Enums.Parameters.SEDIMENT));
 
-                    if (model.IsCohesiveOn) list.Add(new ComboboxItem("Cohesive Sediments", EFDC.Parameters.SED));
-                    if (model.IsNoncohesiveOn) list.Add(new ComboboxItem("Non-cohesive Sediments", EFDC.Parameters.SND));
-                    if (model.IsToxicsOn) list.Add(new ComboboxItem("Chemical Fate and Transport", EFDC.Parameters.TOX));
-                    if (model.IsWaterQualityOn) list.Add(new ComboboxItem("Water Quality", EFDC.Parameters.WQ));
+                    if (model.IsCohesiveOn) list.Add(new ComboboxItem("Cohesive Sediments", Common.Enums.Parameters.SED));
+                    if (model.IsNoncohesiveOn) list.Add(new ComboboxItem("Non-cohesive Sediments", Common.Enums.Parameters.SND));
+                    if (model.IsToxicsOn) list.Add(new ComboboxItem("Chemical Fate and Transport", Common.Enums.Parameters.TOX));
+                    if (model.IsWaterQualityOn) list.Add(new ComboboxItem("Water Quality", Common.Enums.Parameters.WQ));
                 }
             }
             this.cbxParam.DataSource = list;
@@ -199,7 +199,7 @@ namespace EVRALIX.EE
         /// </summary>
         private void cbxParam_SelectedIndexChanged(object sender, EventArgs e)
         {
-            EFDC.Parameters parId = (EFDC.Parameters)((cbxParam.SelectedItem as ComboboxItem)).Value;
+            Common.Enums.Parameters parId = (Common.Enums.Parameters)((cbxParam.SelectedItem as ComboboxItem)).Value;
 
             int count = 0;
             switch(parId)
@@ -429,7 +429,7 @@ namespace EVRALIX.EE
             ComboboxItem item = (ComboboxItem)cbxParam.SelectedItem;
             if (item == null) return null;
 
-            EFDC.Parameters parId = (EFDC.Parameters)item.Value;
+            Common.Enums.Parameters parId = (Common.Enums.Parameters)item.Value;
 
             this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
 

@@ -501,7 +501,7 @@ namespace EVRALIX.EE
             IsDataSeriesChangedOrIceEnabled = true;
             // The flag is set before the edit. The editor then overwrites it through its out
             // argument with its own changed result.
-            EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<EFDC.BoundaryConditions.AtmosphericDataSeries>(m_parent, m_model, ref m_model.AtmModule.ASER, EFDC.BoundaryConditions.DataSeriesType.Atmospheric, 0, out IsDataSeriesChangedOrIceEnabled);
+            EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<EFDC.BoundaryConditions.AtmosphericDataSeries>(m_parent, m_model, ref m_model.AtmModule.ASER, Common.Enums.DataSeriesType.Atmospheric, 0, out IsDataSeriesChangedOrIceEnabled);
             txtNASER.Text = m_model.AtmModule.ASER.Count.ToString();
         }
 

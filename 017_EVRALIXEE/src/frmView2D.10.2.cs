@@ -232,7 +232,7 @@ namespace EVRALIX.EE
 		{
 			EVRALIX.EFDC.GridLayer gLayer = new EVRALIX.EFDC.GridLayer(m_layers.Count + 1, model);
 			gLayer.ViewType = EVRALIX.EFDC.GridView.Visible;
-			gLayer.Parameter = model.GetParameter(EVRALIX.EFDC.Parameters.grd);
+			gLayer.Parameter = model.GetParameter(EVRALIX.Common.Enums.Parameters.grd);
 			gLayer.Group = gLayer.Parameter.Group;
 			gLayer.FixedLayer = true;
 			gLayer.Name = gLayer.Parameter.Name;
@@ -260,7 +260,7 @@ namespace EVRALIX.EE
 		private void ViewCellConnections(EVRALIX.EFDC.Model model, bool forced = false)
 		{
 			EVRALIX.EFDC.ConnectionLayer cLayer = new EVRALIX.EFDC.ConnectionLayer(m_layers.Count + 1, model);
-			cLayer.Parameter = model.GetParameter(EVRALIX.EFDC.Parameters.cxx);
+			cLayer.Parameter = model.GetParameter(EVRALIX.Common.Enums.Parameters.cxx);
 			cLayer.Group = cLayer.Parameter.Group;
 			cLayer.FixedLayer = true;
 			cLayer.Name = cLayer.Parameter.Name;
@@ -283,7 +283,7 @@ namespace EVRALIX.EE
 		private void ViewCellMasks(EVRALIX.EFDC.Model model, bool forced = false)
 		{
 			EVRALIX.EFDC.MaskLayer mLayer = new EVRALIX.EFDC.MaskLayer(m_layers.Count + 1, model);
-			mLayer.Parameter = model.GetParameter(EVRALIX.EFDC.Parameters.mask);
+			mLayer.Parameter = model.GetParameter(EVRALIX.Common.Enums.Parameters.mask);
 			mLayer.Group = mLayer.Parameter.Group;
 			mLayer.FixedLayer = true;
 			mLayer.Name = mLayer.Parameter.Name;
@@ -335,7 +335,7 @@ namespace EVRALIX.EE
 		private void ViewModelBoundaries(EVRALIX.EFDC.Model model, bool forced = false)
 		{
 			EVRALIX.EFDC.BoundaryLayer bLayer = new EVRALIX.EFDC.BoundaryLayer(m_layers.Count + 1, model);
-			bLayer.Parameter = model.GetParameter(EVRALIX.EFDC.Parameters.bnd);
+			bLayer.Parameter = model.GetParameter(EVRALIX.Common.Enums.Parameters.bnd);
 			bLayer.Group = bLayer.Parameter.Group;
 			bLayer.FixedLayer = true;
 			bLayer.Name = bLayer.Parameter.Name;

@@ -11,7 +11,7 @@ namespace EVRALIX.EE {
 			// Skips a refresh when the layer is hidden, pinned to a fixed time, or already bound
 			// to this time at a non-zero index, except for the PMC parameter, which always
 			// rebinds.
-			if ((!layer.IsVisible || layer.FixedTime || layer.TimeIdx != 0 && layer.Time == time) && layer.Parameter.ID != EVRALIX.EFDC.Parameters.PMC)
+			if ((!layer.IsVisible || layer.FixedTime || layer.TimeIdx != 0 && layer.Time == time) && layer.Parameter.ID != EVRALIX.Common.Enums.Parameters.PMC)
 			return;
 
 			int idx = 0;
@@ -143,7 +143,7 @@ namespace EVRALIX.EE {
 			toolTip1.SetToolTip(this.lblCellInfo, "Right Mouse Click to Copy Contents to Clipboard");
 		}
 
-		private EVRALIX.Common.TimeHelpers.TimeArray GetTimeArray(EVRALIX.EFDC.Parameters parId, int clsOpt) {
+		private EVRALIX.Common.TimeHelpers.TimeArray GetTimeArray(EVRALIX.Common.Enums.Parameters parId, int clsOpt) {
 			int count = 0;
 			return new EVRALIX.Common.TimeHelpers.TimeArray(m_parent
 			  , m_model.GetTimes(parId, double.NaN, out count, false, diag, clsOpt)

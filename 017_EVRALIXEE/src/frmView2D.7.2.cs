@@ -328,43 +328,43 @@ namespace EVRALIX.EE
             int lid = this.m_WeightingSeries.ID + 1;
             if (opt == EVRALIX.EditOptions.View)
             {
-                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Wind)
+                if (this.m_WeightingSeries.Type == Common.Enums.DataSeriesType.Wind)
                 {
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.WindDataSeries>(this.m_parent, this.m_model, this.m_model.WindModule.WSER, EFDC.BoundaryConditions.DataSeriesType.Wind, lid, 0);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.WindDataSeries>(this.m_parent, this.m_model, this.m_model.WindModule.WSER, Common.Enums.DataSeriesType.Wind, lid, 0);
                     return;
                 }
-                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Atm)
+                if (this.m_WeightingSeries.Type == Common.Enums.DataSeriesType.Atm)
                 {
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.AtmosphericDataSeries>(this.m_parent, this.m_model, this.m_model.AtmModule.ASER, EFDC.BoundaryConditions.DataSeriesType.Atm, lid, 0);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.AtmosphericDataSeries>(this.m_parent, this.m_model, this.m_model.AtmModule.ASER, Common.Enums.DataSeriesType.Atm, lid, 0);
                     return;
                 }
-                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Ice)
+                if (this.m_WeightingSeries.Type == Common.Enums.DataSeriesType.Ice)
                 {
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.IceDataSeries>(this.m_parent, this.m_model, this.m_model.IceModule.ISER, EFDC.BoundaryConditions.DataSeriesType.Ice, lid, 0);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.IceDataSeries>(this.m_parent, this.m_model, this.m_model.IceModule.ISER, Common.Enums.DataSeriesType.Ice, lid, 0);
                     return;
                 }
             }
             else if (opt == EVRALIX.EditOptions.Edit)
             {
-                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Wind)
+                if (this.m_WeightingSeries.Type == Common.Enums.DataSeriesType.Wind)
                 {
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<EFDC.BoundaryConditions.WindDataSeries>(this.m_parent, this.m_model, ref this.m_model.WindModule.WSER, EFDC.BoundaryConditions.DataSeriesType.Wind, this.m_WeightingSeries.ID, out this.IsDataSeriesChanged);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<EFDC.BoundaryConditions.WindDataSeries>(this.m_parent, this.m_model, ref this.m_model.WindModule.WSER, Common.Enums.DataSeriesType.Wind, this.m_WeightingSeries.ID, out this.IsDataSeriesChanged);
                     return;
                 }
-                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Atm)
+                if (this.m_WeightingSeries.Type == Common.Enums.DataSeriesType.Atm)
                 {
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<EFDC.BoundaryConditions.AtmosphericDataSeries>(this.m_parent, this.m_model, ref this.m_model.AtmModule.ASER, EFDC.BoundaryConditions.DataSeriesType.Atm, this.m_WeightingSeries.ID, out this.IsDataSeriesChanged);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<EFDC.BoundaryConditions.AtmosphericDataSeries>(this.m_parent, this.m_model, ref this.m_model.AtmModule.ASER, Common.Enums.DataSeriesType.Atm, this.m_WeightingSeries.ID, out this.IsDataSeriesChanged);
                     return;
                 }
-                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Ice)
+                if (this.m_WeightingSeries.Type == Common.Enums.DataSeriesType.Ice)
                 {
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<EFDC.BoundaryConditions.IceDataSeries>(this.m_parent, this.m_model, ref this.m_model.IceModule.ISER, EFDC.BoundaryConditions.DataSeriesType.Ice, this.m_WeightingSeries.ID, out this.IsDataSeriesChanged);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<EFDC.BoundaryConditions.IceDataSeries>(this.m_parent, this.m_model, ref this.m_model.IceModule.ISER, Common.Enums.DataSeriesType.Ice, this.m_WeightingSeries.ID, out this.IsDataSeriesChanged);
                     return;
                 }
             }
             else if (opt == EVRALIX.EditOptions.Rose)
             {
-                if (this.m_WeightingSeries.Type == EFDC.BoundaryConditions.DataSeriesType.Wind)
+                if (this.m_WeightingSeries.Type == Common.Enums.DataSeriesType.Wind)
                 {
                     // The rose looks up the series at ID - 1 and falls back to the first series
                     // when that index is out of range.
@@ -503,8 +503,8 @@ namespace EVRALIX.EE
                         new Common.UnitConversion.UnitLengthMeter(),
                         new Common.UnitConversion.UnitLengthFoot()
                     });
-            series.YAxis.ModelUnits = this.m_model.Parameters[EFDC.Parameters.Elevation].ModelUnits;
-            series.YAxis.DisplayUnits = this.m_model.Parameters[EFDC.Parameters.Elevation].DisplayUnits;
+            series.YAxis.ModelUnits = this.m_model.Parameters[Common.Enums.Parameters.Elevation].ModelUnits;
+            series.YAxis.DisplayUnits = this.m_model.Parameters[Common.Enums.Parameters.Elevation].DisplayUnits;
             series.Title = layer.Parameter.Desc;
             series.IsShowContour = true;
             series.Contour = ctr;

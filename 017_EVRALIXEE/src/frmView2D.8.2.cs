@@ -11,7 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using static System.Math;
-using Parameters = EVRALIX.EFDC.Parameters;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 using SystemHelpers = EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EE
@@ -148,7 +148,7 @@ namespace EVRALIX.EE
 
             switch (layer.Parameter.Group)
             {
-                case EFDC.Parameters.Groups.sediment_flux_cohesive:
+                case Common.Enums.Parameters.Groups.sediment_flux_cohesive:
                     AggregationOptions opt = layer.LayerOption;
 
                     // The top of the band comes from "To" and the bottom from "From". The earlier
@@ -156,8 +156,8 @@ namespace EVRALIX.EE
                     float top_frac = f_to / 100;
                     float bot_frac = f_from / 100;
 
-                    Parameter.VelocityMagnitude v_mag = m_model.GetParameter(EFDC.Parameters.VelocityMagnitude) as Parameter.VelocityMagnitude;
-                    Parameter.VelocityDirection v_dir = m_model.GetParameter(EFDC.Parameters.VelocityDirection) as Parameter.VelocityDirection;
+                    Parameter.VelocityMagnitude v_mag = m_model.GetParameter(Common.Enums.Parameters.VelocityMagnitude) as Parameter.VelocityMagnitude;
+                    Parameter.VelocityDirection v_dir = m_model.GetParameter(Common.Enums.Parameters.VelocityDirection) as Parameter.VelocityDirection;
 
                     // Magnitude and direction are extracted over the same index range. eidx is
                     // passed by ref, so it can come back shorter than requested.

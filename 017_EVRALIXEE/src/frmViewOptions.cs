@@ -22,7 +22,7 @@ namespace EVRALIX.EE
 		protected bool m_update;
 		protected EFDC.Model m_model;
 		protected EFDC.Model m_modelCompare;
-		protected EFDC.Group m_group;
+		protected Common.Enums.Group m_group;
 		protected EFDC.Parameter.Parameter m_par;
 		private bool m_isView3D;
 		public double[] TimeArray;
@@ -262,7 +262,7 @@ namespace EVRALIX.EE
 		{
 		}
 
-		private void GetTimes(EFDC.Parameters parId)
+		private void GetTimes(Common.Enums.Parameters parId)
 		{
 		}
 
@@ -290,7 +290,7 @@ namespace EVRALIX.EE
 
 			// LPT parameters reload the time list each time the parameter changes; other groups
 			// load it only when the group changes.
-			if (m_group == EFDC.Group.LPT)
+			if (m_group == Common.Enums.Group.LPT)
 			{
 				Cursor = Cursors.WaitCursor;
 				//Get the Time Possibilities. This is called up ried for some groups.
@@ -324,7 +324,7 @@ namespace EVRALIX.EE
 
 			switch (m_group)
 			{
-				case EFDC.Group.SEDIMENTS:
+				case Common.Enums.Group.SEDIMENTS:
 					if (cbxLayerOpt.SelectedValue is EFDC.BedOption)
 					{
 						EFDC.BedOption wcop = (EFDC.BedOption)cbxLayerOpt.SelectedValue;
@@ -348,14 +348,14 @@ namespace EVRALIX.EE
 						}
 					}
 					break;
-				case EFDC.Group.WATERQUAL:
-				case EFDC.Group.DYE:
-				case EFDC.Group.WATER_VEL:
-				case EFDC.Group.METALS:
-				case EFDC.Group.EUTROPHICATION:
-				case EFDC.Group.PHYSCHEM:
-				case EFDC.Group.ZOOPLANCTON:
-				case EFDC.Group.OUTPUT:
+				case Common.Enums.Group.WATERQUAL:
+				case Common.Enums.Group.DYE:
+				case Common.Enums.Group.WATER_VEL:
+				case Common.Enums.Group.METALS:
+				case Common.Enums.Group.EUTROPHICATION:
+				case Common.Enums.Group.PHYSCHEM:
+				case Common.Enums.Group.ZOOPLANCTON:
+				case Common.Enums.Group.OUTPUT:
 					// Water-column groups can list either water-column or bed options, so both
 					// enum types are handled here.
 					if (cbxLayerOpt.SelectedValue is EFDC.WCOption)
@@ -415,7 +415,7 @@ namespace EVRALIX.EE
 			bool include = false;
 			if (m_model.IsIceOn)
 			{
-				if (m_par.ID == EFDC.Parameters.WL || m_par.ID == EFDC.Parameters.WD)
+				if (m_par.ID == Common.Enums.Parameters.WL || m_par.ID == Common.Enums.Parameters.WD)
 				{
 					include = chkIncludeIce.Checked;
 				}
@@ -431,7 +431,7 @@ namespace EVRALIX.EE
 		{
 			if (m_model.IsIceOn)
 			{
-				if (m_par.ID == EFDC.Parameters.WL || m_par.ID == EFDC.Parameters.WD)
+				if (m_par.ID == Common.Enums.Parameters.WL || m_par.ID == Common.Enums.Parameters.WD)
 				{
 					chkIncludeIce.Checked = layer.UseIce;
 				}

@@ -207,9 +207,9 @@ namespace EVRALIX.EE
             bk.GetDataFrom(m_model.PhytoModule);
             // The last argument is 1 when solar series already exist and 0 when there are none.
             if (wq.CWQSR.Count > 0)
-                EE_BoundaryDataEdit.EditBoundaryClassWQDataSeries(this.m_parent, m_model, ref wq.CWQSR, EVRALIX.EFDC.BoundaryConditions.DataSeriesType.SolarRad, 1, out refreshMainMenu);
+                EE_BoundaryDataEdit.EditBoundaryClassWQDataSeries(this.m_parent, m_model, ref wq.CWQSR, EVRALIX.Common.Enums.DataSeriesType.SolarRad, 1, out refreshMainMenu);
             else
-                EE_BoundaryDataEdit.EditBoundaryClassWQDataSeries(this.m_parent, m_model, ref wq.CWQSR, EVRALIX.EFDC.BoundaryConditions.DataSeriesType.SolarRad, 0, out refreshMainMenu);
+                EE_BoundaryDataEdit.EditBoundaryClassWQDataSeries(this.m_parent, m_model, ref wq.CWQSR, EVRALIX.Common.Enums.DataSeriesType.SolarRad, 0, out refreshMainMenu);
             // The series counts are deep-copied from the model, so later edits to wq do not change
             // the model's array.
             wq.NWQCSR = DeepCopyByExpressionTrees.DeepClone<int[]>(m_model.WQModule.NWQCSR);

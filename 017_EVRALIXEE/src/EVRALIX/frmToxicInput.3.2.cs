@@ -390,7 +390,7 @@ namespace EVRALIX
                         m_ToxMod.TOXPARW = m_ToxMod.TOXPARW.Where((source, index) => index != iTox).ToArray();
                         m_ToxMod.TOXPARB = m_ToxMod.TOXPARB.Where((source, index) => index != iTox).ToArray();
 
-                        var varPrmTox = m_model.GetParameter(EVRALIX.EFDC.Parameters.JSTOX);
+                        var varPrmTox = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.JSTOX);
                         if (iTox < m_Classes.Count)
                             m_Classes.RemoveAt(iTox);
                         // Selection returns to the first contaminant after a delete, since the old
@@ -404,13 +404,13 @@ namespace EVRALIX
 
             // The JSTOX and TOXVDEP parameters are kept in step with the new count. A null lookup
             // is skipped, so a model without these parameters still works.
-            Parameter varParam = m_model.GetParameter(EVRALIX.EFDC.Parameters.JSTOX);
+            Parameter varParam = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.JSTOX);
             if (varParam != null)
             {
                 varParam.Classes = m_NTOX;
             }
 
-            varParam = m_model.GetParameter(EVRALIX.EFDC.Parameters.TOXVDEP);
+            varParam = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TOXVDEP);
             if (varParam != null)
             {
                 varParam.Classes = m_NTOX;
