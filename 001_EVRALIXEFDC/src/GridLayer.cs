@@ -1522,7 +1522,7 @@ namespace EVRALIX.EFDC
                         if (fileDlg.FilterIndex == 3)
                             result = ExportKML(fileDlg.FileName, null, null, null, false);
                         else if (fileDlg.FilterIndex == 4)
-                            result = ExportShapefile(fileDlg.FileName);
+                            result = ExportShapefile(fileDlg.FileName, null);
                         else if (fileDlg.FilterIndex == 5)
                             result = ExportGridCellsMIF(fileDlg.FileName);
                         else

@@ -1520,7 +1520,7 @@ public class frmVector2DLayerOptions : Form
             //
             cbxColorRamp.ColorPalette = null;
             cbxColorRamp.ColorRamp = null;
-            cbxColorRamp.DrawMode = DrawMode.OwnerDrawFixed;
+            cbxColorRamp.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
             cbxColorRamp.DropDownStyle = ComboBoxStyle.DropDownList;
             cbxColorRamp.FormattingEnabled = true;
             cbxColorRamp.Location = new Point(125, 47);

@@ -645,7 +645,7 @@ namespace EVRALIX.Common.ViewLayers
 		/// <summary>
 		/// Picks this layer's object at the point into sel; a layer with nothing to pick returns false.
 		/// </summary>
-		public virtual bool SelectObjectAt<T>(ref T sel, Point3D pt, float tolerance, bool reset = false)
+		public virtual bool SelectObjectAt<T>(ref T sel, Point3D pt, float tolerance, bool reset = false) where T : Selection
 		{
 			return false;
 		}
