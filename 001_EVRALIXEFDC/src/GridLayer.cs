@@ -55,6 +55,9 @@ namespace EVRALIX.EFDC
         public int LabelSkipJ = 1;
         public event EventHandler<VolumeElevationEventArgs> OnPlotCurves;
         public EventHandler OnRefreshInput;
+        /// <summary>Raised after an edit of the grid (flip, rotate …) so the view reloads every layer's data.</summary>
+        public event EventHandler<EventArgs> OnReloadAllLayerData;
+        private void ReloadAllLayerData(object sender, EventArgs e) => OnReloadAllLayerData?.Invoke(sender, e);
 
         private int[,] m_map;
         private Vector3[] m_bed;

@@ -37,6 +37,9 @@ namespace EVRALIX.EFDC.ViewLayers
 {
 	public class ShipTrackLayer : EFDC_Layer, EVRALIX.Common.ViewLayers.ILayerNativeRender, IShipTrackFieldLayer
 	{
+		/// <summary>The view's undo history, which track-point inserts are recorded in; null records nothing.</summary>
+		public UndoRedo UndoRedo { get { return m_UndoRedo; } set { m_UndoRedo = value; } }
+		protected UndoRedo m_UndoRedo;
 		protected Pen m_past_line = new Pen(Color.Gray);
 		protected Pen m_future_line = new Pen(Color.Silver);
 		
