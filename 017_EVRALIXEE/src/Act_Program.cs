@@ -22,8 +22,8 @@ namespace EVRALIX.EE
         // The licence's product and version ("EEMS", "13.0"); a model's EEVersion is ProdName + ProdVersion ("EEMS10" before).
         public static string ProdName = LicSetting.EEMS_PRODUCT;
         public static string ProdVersion = LicSetting.EEMS_VERSION;
-        // Two letters before the full release ("EE13.0.0"): the release text reads ProdSubVersion.Substring(2).
-        public static string ProdSubVersion = "EE" + LicSetting.EEMS_VERSION_FULL;
+        // Product and full release ("EEMS13.0.0"), as the reports' default ProdRelease ("EEMS10.3.0") reads.
+        public static string ProdSubVersion = ProdName + LicSetting.EEMS_VERSION_FULL;
 
         public static string ProdNameVersion = ProdName + " " + ProdVersion;
         public static string BetaText = "";
