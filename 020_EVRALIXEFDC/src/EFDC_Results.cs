@@ -492,7 +492,7 @@ namespace EVRALIX.EFDC
                 // The subset number is isub+1 padded to three digits, so isub 0 gives
                 // FileNameHRHYD followed by 001.OUT under #output.
                 string outFile = System.IO.Path.Combine(m_model.WorkPath,
-                    "#output" + "\\" + $"{Constants.FileNameHRHYD}{(isub + 1).ToString("000")}.OUT");
+                    "#output" + "\\" + $"{FileHF.HYD}{(isub + 1).ToString("000")}.OUT");
                 if (System.IO.File.Exists(outFile) == false)
                 {
                     // With no HF file, the static grid value is returned instead of failing.
@@ -553,7 +553,7 @@ namespace EVRALIX.EFDC
             else
             {
                 string outFile = System.IO.Path.Combine(m_model.WorkPath,
-                    "#output" + "\\" + $"{Constants.FileNameHRHYD}{(isub + 1).ToString("000")}.OUT");
+                    "#output" + "\\" + $"{FileHF.HYD}{(isub + 1).ToString("000")}.OUT");
                 if (System.IO.File.Exists(outFile) == false)
                 {
                     return m_model.Grid.Cells[cell.ID-1].Depth;
@@ -1640,7 +1640,7 @@ namespace EVRALIX.EFDC
             var outputPath = "#output" + "\\";
 
             // test wether the working path has "#output" folder
-            var outFileTest = System.IO.Path.Combine(Model.WorkPath, "#output" + "\\" + Constants.FileNameWS);
+            var outFileTest = System.IO.Path.Combine(Model.WorkPath, "#output" + "\\" + FileOut.Out_WS);
             // The presence of the WS file alone decides whether every output is looked up in
             // #output or in the work path itself. No output is searched in both places.
             IsOutputWSReady = System.IO.File.Exists(outFileTest);
@@ -1650,19 +1650,19 @@ namespace EVRALIX.EFDC
             }
 
 
-            var outFile = System.IO.Path.Combine(Model.WorkPath, outputPath + Constants.FileNameWS);
-            var outFileVel = System.IO.Path.Combine(Model.WorkPath, outputPath + Constants.FileNameVel);
-            var outFileWC = System.IO.Path.Combine(Model.WorkPath, outputPath + Constants.FileNameWC);
-            var outFileWQ = System.IO.Path.Combine(Model.WorkPath, outputPath + Constants.FileNameWQ);
-            var outFileBC = System.IO.Path.Combine(Model.WorkPath, outputPath + Constants.FileNameBC);
-            var outFileBed = System.IO.Path.Combine(Model.WorkPath, outputPath + Constants.FileNameBED);
-            var outFileSD = System.IO.Path.Combine(Model.WorkPath, outputPath + Constants.FileNameSD);
-            var outFileRPEM = System.IO.Path.Combine(Model.WorkPath, outputPath + Constants.FileNameRPEM);
-            var outFileSedZLJ = System.IO.Path.Combine(Model.WorkPath, outputPath + Constants.FileNameSEDZLJ);
-            var outFileWCRST = System.IO.Path.Combine(Model.WorkPath, outputPath + Constants.FileNameWQWCRST);
-            var outFileSHF = System.IO.Path.Combine(Model.WorkPath, outputPath + Constants.FileNameSHF);
-            var outFileDrifter = System.IO.Path.Combine(Model.WorkPath, outputPath + Constants.FileNameDRIFTER);
-            var outFileArray = System.IO.Path.Combine(Model.WorkPath, outputPath + Constants.FileNameArray);
+            var outFile = System.IO.Path.Combine(Model.WorkPath, outputPath + FileOut.Out_WS);
+            var outFileVel = System.IO.Path.Combine(Model.WorkPath, outputPath + FileOut.Out_VEL);
+            var outFileWC = System.IO.Path.Combine(Model.WorkPath, outputPath + FileOut.Out_WC);
+            var outFileWQ = System.IO.Path.Combine(Model.WorkPath, outputPath + FileOut.Out_WQ);
+            var outFileBC = System.IO.Path.Combine(Model.WorkPath, outputPath + FileOut.Out_BC);
+            var outFileBed = System.IO.Path.Combine(Model.WorkPath, outputPath + FileOut.Out_BED);
+            var outFileSD = System.IO.Path.Combine(Model.WorkPath, outputPath + FileOut.Out_SD);
+            var outFileRPEM = System.IO.Path.Combine(Model.WorkPath, outputPath + FileOut.Out_RPEM);
+            var outFileSedZLJ = System.IO.Path.Combine(Model.WorkPath, outputPath + FileOut.Out_SEDZLJ);
+            var outFileWCRST = System.IO.Path.Combine(Model.WorkPath, outputPath + FileOut.Out_WQWCRST);
+            var outFileSHF = System.IO.Path.Combine(Model.WorkPath, outputPath + FileOut.Out_SHF);
+            var outFileDrifter = System.IO.Path.Combine(Model.WorkPath, outputPath + FileOut.Out_DRIFTER);
+            var outFileArray = System.IO.Path.Combine(Model.WorkPath, outputPath + FileOut.Out_ARRAYS);
             // Checked again so the flag matches the folder chosen above.
             IsOutputWSReady = System.IO.File.Exists(outFile);
             IsOutputVelReady = System.IO.File.Exists(outFileVel);
@@ -1838,17 +1838,17 @@ namespace EVRALIX.EFDC
             
             for (int isub = 0; isub < count; isub++)
             {
-                if (IsOutputHFReady(model, isub, Constants.FileNameHRHYD, out filename))
+                if (IsOutputHFReady(model, isub, FileHF.HYD, out filename))
                 {
                     OutputHFHYDs.Add(new OutputHF_HYD(model, filename));
                 }
 
-                if (IsOutputHFReady(model, isub, Constants.FileNameHRWC, out filename))
+                if (IsOutputHFReady(model, isub, FileHF.WC, out filename))
                 {
                     OutputHFWCs.Add(new OutputHF_WC(model, filename));
                 }
 
-                if (IsOutputHFReady(model, isub, Constants.FileNameHRWQ, out filename))
+                if (IsOutputHFReady(model, isub, FileHF.WQ, out filename))
                 {
                     OutputHFWQs.Add(new OutputHF_WQ(model, filename));
                 }
@@ -1882,7 +1882,7 @@ namespace EVRALIX.EFDC
                 // OutputHFHYDs[isub] as well.
                 if (MathHelpers.IsBetween(isub,0, OutputHFHYDs.Count-1))
                 {
-                    if (stn.Parameter.PrefixNameHF == Constants.FileNameHRHYD
+                    if (stn.Parameter.PrefixNameHF == FileHF.HYD
                         && isub < OutputHFHYDs.Count)
                     {
                         stn.OutputHF = OutputHFHYDs[isub];
@@ -1890,14 +1890,14 @@ namespace EVRALIX.EFDC
                     }
 
 
-                    if (stn.Parameter.PrefixNameHF == Constants.FileNameHRWC 
+                    if (stn.Parameter.PrefixNameHF == FileHF.WC 
                         && isub < OutputHFWCs.Count)
                     {
                         stn.OutputHF = OutputHFWCs[isub];
                         stn.OutputHydHF = OutputHFHYDs[isub];
                     }
 
-                    if (stn.Parameter.PrefixNameHF == Constants.FileNameHRWQ
+                    if (stn.Parameter.PrefixNameHF == FileHF.WQ
                         && isub < OutputHFWQs.Count)
                     {
                         stn.OutputHF = OutputHFWQs[isub];
