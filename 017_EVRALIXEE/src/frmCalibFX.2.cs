@@ -111,7 +111,7 @@ namespace EVRALIX.EE
         private System.Windows.Forms.Button btnOK;
         private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.CheckBox chkReLoad;
-        private frmViewSeriesOptions.GridViewCheckBoxColumn gridViewCheckBoxColumn1;
+        private EVRALIX.Controls.GridViewCheckBoxColumn gridViewCheckBoxColumn1;
         private System.Windows.Forms.TextBox tbxStartDate;
         private System.Windows.Forms.TextBox tbxEndDate;
         private System.Windows.Forms.TextBox tbxTimeStart;
@@ -1732,7 +1732,7 @@ namespace EVRALIX.EE
             this.dataGridViewTextBoxColumn5 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn6 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn7 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.gridViewCheckBoxColumn1 = new EVRALIX.EE.frmViewSeriesOptions.GridViewCheckBoxColumn();
+            this.gridViewCheckBoxColumn1 = new EVRALIX.EE.EVRALIX.Controls.GridViewCheckBoxColumn();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.statusStrip.SuspendLayout();
             this.panel2.SuspendLayout();

@@ -88,7 +88,7 @@ namespace EVRALIX.EE
             this.dataGridViewTextBoxColumn3 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn4 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn5 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.gridViewCheckBoxColumn1 = new EVRALIX.EE.frmViewSeriesOptions.GridViewCheckBoxColumn();
+            this.gridViewCheckBoxColumn1 = new EVRALIX.EE.EVRALIX.Controls.GridViewCheckBoxColumn();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.ColID = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.ColUSGS = new System.Windows.Forms.DataGridViewCheckBoxColumn();
@@ -796,7 +796,7 @@ namespace EVRALIX.EE
         private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;
         private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn4;
         private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn5;
-        private frmViewSeriesOptions.GridViewCheckBoxColumn gridViewCheckBoxColumn1;
+        private EVRALIX.Controls.GridViewCheckBoxColumn gridViewCheckBoxColumn1;
         private System.Windows.Forms.ToolStripButton btnInfo;
 
 

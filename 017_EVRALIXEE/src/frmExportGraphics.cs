@@ -46,7 +46,7 @@ namespace EVRALIX.EE
         private System.Windows.Forms.TextBox tbxStartDate;
         private System.Windows.Forms.TextBox tbxStopDate;
         private System.Windows.Forms.DataGridViewTextBoxColumn Column1;
-        private frmViewSeriesOptions.GridViewCheckBoxColumn Column2;
+        private EVRALIX.Controls.GridViewCheckBoxColumn Column2;
         private System.Windows.Forms.RadioButton chkMP4;
         private System.Windows.Forms.RadioButton chkAVI;
         private System.Windows.Forms.Label lblFormat;
@@ -637,7 +637,7 @@ namespace EVRALIX.EE
             this.grpWindows = new System.Windows.Forms.GroupBox();
             this.dataGridView1 = new System.Windows.Forms.DataGridView();
             this.Column1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.Column2 = new frmViewSeriesOptions.GridViewCheckBoxColumn();
+            this.Column2 = new EVRALIX.Controls.GridViewCheckBoxColumn();
             this.btnCancel = new System.Windows.Forms.Button();
             this.btnOK = new System.Windows.Forms.Button();
             this.btnArrange = new System.Windows.Forms.Button();

@@ -27,12 +27,12 @@ namespace EVRALIX.EE
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;
-        private frmViewSeriesOptions.GridViewCheckBoxColumn gridViewCheckBoxColumn1;
+        private EVRALIX.Controls.GridViewCheckBoxColumn gridViewCheckBoxColumn1;
         private DataGridViewButtonColumn dataGridViewButtonColumn1;
         private DataGridViewTextBoxColumn ColID;
         private DataGridViewTextBoxColumn ColBegin;
         private DataGridViewTextBoxColumn ColEnd;
-        private frmViewSeriesOptions.GridViewCheckBoxColumn ColShow;
+        private EVRALIX.Controls.GridViewCheckBoxColumn ColShow;
         private DataGridViewImageColumn imgRemove;
         private DataGridView dgvFrames;
 
@@ -176,14 +176,14 @@ namespace EVRALIX.EE
             ColID = new DataGridViewTextBoxColumn();
             ColBegin = new DataGridViewTextBoxColumn();
             ColEnd = new DataGridViewTextBoxColumn();
-            ColShow = new frmViewSeriesOptions.GridViewCheckBoxColumn();
+            ColShow = new EVRALIX.Controls.GridViewCheckBoxColumn();
             imgRemove = new DataGridViewImageColumn();
             btnCancel = new Button();
             btnOK = new Button();
             dataGridViewTextBoxColumn1 = new DataGridViewTextBoxColumn();
             dataGridViewTextBoxColumn2 = new DataGridViewTextBoxColumn();
             dataGridViewTextBoxColumn3 = new DataGridViewTextBoxColumn();
-            gridViewCheckBoxColumn1 = new frmViewSeriesOptions.GridViewCheckBoxColumn();
+            gridViewCheckBoxColumn1 = new EVRALIX.Controls.GridViewCheckBoxColumn();
             dataGridViewButtonColumn1 = new DataGridViewButtonColumn();
             groupBox3.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)dgvFrames).BeginInit();

@@ -48,7 +48,7 @@ namespace EVRALIX.EE
             grpWindows = new System.Windows.Forms.GroupBox();
             dataGridView1 = new System.Windows.Forms.DataGridView();
             Column1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            Column2 = new frmViewSeriesOptions.GridViewCheckBoxColumn();
+            Column2 = new EVRALIX.Controls.GridViewCheckBoxColumn();
             btnCancel = new System.Windows.Forms.Button();
             btnOK = new System.Windows.Forms.Button();
             btnArrange = new System.Windows.Forms.Button();
@@ -399,7 +399,7 @@ namespace EVRALIX.EE
         private System.Windows.Forms.TextBox tbxStartDate;
         private System.Windows.Forms.TextBox tbxStopDate;
         private System.Windows.Forms.DataGridViewTextBoxColumn Column1;
-        private frmViewSeriesOptions.GridViewCheckBoxColumn Column2;
+        private EVRALIX.Controls.GridViewCheckBoxColumn Column2;
         private System.Windows.Forms.RadioButton chkMP4;
         private System.Windows.Forms.RadioButton chkAVI;
         private System.Windows.Forms.Label lblFormat;

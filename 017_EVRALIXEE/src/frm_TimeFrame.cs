@@ -41,7 +41,7 @@ namespace EVRALIX.EE
         private DataGridViewCheckBoxColumn dataGridViewCheckBoxColumn2;
 
         private DataGridViewComboBoxColumn dataGridViewComboBoxColumn1;
-        frmViewSeriesOptions.GridViewCheckBoxColumn gridViewCheckBoxColumn1;
+        EVRALIX.Controls.GridViewCheckBoxColumn gridViewCheckBoxColumn1;
         private MultiSelectTreeview trvSources;
         private CheckBox chkSortByName;
 
@@ -896,7 +896,7 @@ namespace EVRALIX.EE
             dataGridViewComboBoxColumn1 = new DataGridViewComboBoxColumn();
             dataGridViewCheckBoxColumn1 = new DataGridViewCheckBoxColumn();
             dataGridViewCheckBoxColumn2 = new DataGridViewCheckBoxColumn();
-            gridViewCheckBoxColumn1 = new frmViewSeriesOptions.GridViewCheckBoxColumn();
+            gridViewCheckBoxColumn1 = new EVRALIX.Controls.GridViewCheckBoxColumn();
             this.ColID = new DataGridViewTextBoxColumn();
             this.ColGroup = new DataGridViewTextBoxColumn();
             this.ColBegin = new DataGridViewTextBoxColumn();
