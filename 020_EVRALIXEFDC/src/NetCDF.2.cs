@@ -251,11 +251,25 @@ namespace EVRALIX.EFDC
 		/// Any non-zero return code counts as an error; the message is stored on diag only in that
 		/// case.
 		/// </summary>
-		protected bool IsError(int ret, string message, IODiagnostic diag)
+		protected bool IsError(int ret, string message, EVRALIX.Common.IODiagnostic diag)
 		{
 			if (ret == 0) return false;
 
-			diag.Text = message;
+			diag.SetText(message);
+			return true;
+		}
+
+		/// <summary>
+		/// Returns false and reports nothing when ret is NC_NOERR; any other code shows the message
+		/// as an error and returns true.
+		/// </summary>
+		protected bool IsError(int ret, string message)
+		{
+			if (ret == 0)
+			{
+				return false;
+			}
+			EVRALIX.Common.IODiagnostic.Instance.SetText(message, true);
 			return true;
 		}
 

@@ -371,26 +371,26 @@ namespace EVRALIX.EFDC
           }
           
           err = NetCDFWrapper.nc_def_dim(id, "time", time_len, out time_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "row", row_len, out row_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "col", col_len, out col_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "lyr", lyr_len, out lyr_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "row", (IntPtr)(row_len), out row_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "col", (IntPtr)(col_len), out col_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "lyr", (IntPtr)(lyr_len), out lyr_dim);
           
-          err = NetCDFWrapper.nc_def_dim(id, "cnr", cnr_len, out cnr_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "cnr", (IntPtr)(cnr_len), out cnr_dim);
           err = NetCDFWrapper.nc_def_dim(id, "ndye", m_model.NDYE, ref dye_dim);
           err = NetCDFWrapper.nc_def_dim(id, "ntox", m_model.NTOX, ref tox_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "nsed", m_model.NSED, out sed_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "nsnd", m_model.NSND, out snd_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "nsxd", m_model.NSXD, out sxd_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "nwqv", m_model.WQModule.NWQV, out cwq_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "nalg", m_model.NALGAE, out alg_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "nzoo", m_model.NZOOP, out zoo_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "nsed", (IntPtr)(m_model.NSED), out sed_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "nsnd", (IntPtr)(m_model.NSND), out snd_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "nsxd", (IntPtr)(m_model.NSXD), out sxd_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "nwqv", (IntPtr)(m_model.WQModule.NWQV), out cwq_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "nalg", (IntPtr)(m_model.NALGAE), out alg_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "nzoo", (IntPtr)(m_model.NZOOP), out zoo_dim);
           
           // The npd dimension exists only when drifters are loaded. DefineVariableLPT refuses
           // otherwise.
           if (m_model.LPTModule.Drifters != null)
-            err = NetCDFWrapper.nc_def_dim(id, "npd", m_model.LPTModule.Drifters.Count, out lpt_dim);
+            err = NetCDFWrapper.nc_def_dim(id, "npd", (IntPtr)(m_model.LPTModule.Drifters.Count), out lpt_dim);
 
-          err = NetCDFWrapper.nc_def_dim(id, "kb", m_model.KB, out kb_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "kb", (IntPtr)(m_model.KB), out kb_dim);
 
           // wave_len is the number of wave cells and must be set before the wave dimension is
           // defined.
@@ -398,7 +398,7 @@ namespace EVRALIX.EFDC
           {
             wave_len = m_model.WaveModule.WaveCells.Length;
             err = NetCDFWrapper.nc_def_dim(id, "timewave", timew_len, out timew_dim);
-            err = NetCDFWrapper.nc_def_dim(id, "nwavecell", wave_len, out wave_dim);
+            err = NetCDFWrapper.nc_def_dim(id, "nwavecell", (IntPtr)(wave_len), out wave_dim);
           }
 
           if (IsError(err, "Could define dimensions of NetCDF file.", diag))

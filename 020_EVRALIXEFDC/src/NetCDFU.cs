@@ -317,35 +317,35 @@ namespace EVRALIX.EFDC
             {
                 case 1://time
                     dimid = new int[] { nc.time_dim };
-                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, out varidtmp), errmsg)) return false;
                     break;
                 case TWO:  //node,cell,cnr
                     dimid = new int[] { nc.cell_dim };
-                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, out varidtmp), errmsg)) return false;
                     break;
                 case THREE:
                     dimid = new int[] { nc.time_dim, nc.cell_dim };
-                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, out varidtmp), errmsg)) return false;
                     break;
                 case FOUR:
                     dimid = new int[] { nc.time_dim, nc.cell_dim, ncvar[irec].layer_dim };
-                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, out varidtmp), errmsg)) return false;
                     break;
                 case 5:
                     dimid = new int[] { nc.time_dim, ncvar[irec].comp_dim, nc.cell_dim };
-                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, out varidtmp), errmsg)) return false;
                     break;
                 case 6:
                     dimid = new int[] { nc.time_dim, ncvar[irec].comp_dim, nc.cell_dim, ncvar[irec].layer_dim };
-                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, out varidtmp), errmsg)) return false;
                     break;
                 case 7:
                     dimid = new int[] { nc.time_dim, ncvar[irec].comp_dim };
-                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, out varidtmp), errmsg)) return false;
                     break;
                 case 8:
                     dimid = new int[] { nc.time_dim, ncvar[irec].comp_dim, ncvar[irec].layer_dim };
-                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, ref varidtmp), errmsg)) return false;
+                    if (!check_err(NetCDFWrapper.nc_def_var(nc.id, ncvar[irec].name, NcType.NC_FLOAT, dimid.Length, dimid, out varidtmp), errmsg)) return false;
                     break;
                 default:
                     return false;
@@ -432,7 +432,7 @@ namespace EVRALIX.EFDC
 
             // Each status overwrites the previous one; the final result of the method compares
             // only the last assignment with 0.
-            status = NetCDFWrapper.nc_def_var(nc.id, "time", NcType.NC_DOUBLE, dimids.Length, dimids, ref nc.nc_time);
+            status = NetCDFWrapper.nc_def_var(nc.id, "time", NcType.NC_DOUBLE, dimids.Length, dimids, out nc.nc_time);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_time, "long_name", "time");
             // Units are "days since" the run's base date, so the time values written for each
             // snapshot are read as day offsets from that date.
@@ -722,35 +722,35 @@ namespace EVRALIX.EFDC
             int status;
             int[] dimarray = new int[0];
             //status == 0 means no error.
-            status = NetCDFWrapper.nc_def_dim(nc.id, "time", (IntPtr)timecnt, ref nc.time_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NODE", (IntPtr)nc.nodecnt, ref nc.node_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "time", (IntPtr)timecnt, out nc.time_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NODE", (IntPtr)nc.nodecnt, out nc.node_dim);
             // The length is the number of cells in the list. The writers use Grid.LC as their cell
             // count, so LC must not exceed this length.
-            status = NetCDFWrapper.nc_def_dim(nc.id, "CELL", (IntPtr)nc.cellcnt, ref nc.cell_dim);         //ref DT.1904 Diferentiate this from the current active cells
+            status = NetCDFWrapper.nc_def_dim(nc.id, "CELL", (IntPtr)nc.cellcnt, out nc.cell_dim);         //ref DT.1904 Diferentiate this from the current active cells
             // Four corners per quadrilateral cell, used by nv, CUV and RSSBC.
-            status = NetCDFWrapper.nc_def_dim(nc.id, "FOUR", 4, ref nc.cnr_dim);                           //Define corners
-            status = NetCDFWrapper.nc_def_dim(nc.id, "LCM", compcnt - 1, ref nc.lcm_dim);                  //Max cell plus boundary
-            status = NetCDFWrapper.nc_def_dim(nc.id, "IC", nc.colcnt, ref nc.col_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "JC", nc.rowcnt, ref nc.row_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "KC", kcnt, ref nc.kc_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "KB", m_model.KB, ref nc.kb_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "FOUR", (IntPtr)(4), out nc.cnr_dim);                           //Define corners
+            status = NetCDFWrapper.nc_def_dim(nc.id, "LCM", (IntPtr)(compcnt - 1), out nc.lcm_dim);                  //Max cell plus boundary
+            status = NetCDFWrapper.nc_def_dim(nc.id, "IC", (IntPtr)(nc.colcnt), out nc.col_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "JC", (IntPtr)(nc.rowcnt), out nc.row_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "KC", (IntPtr)(kcnt), out nc.kc_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "KB", (IntPtr)(m_model.KB), out nc.kb_dim);
             // The component lengths come from class counts. A count of 0 makes that dimension
             // unlimited, since NetCDF treats length 0 that way.
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NDYE", m_model.TracerModule.ClassCount, ref nc.dye_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NTOX", m_model.ChemFate.ClassCount, ref nc.tox_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NSED", m_model.NSED, ref nc.sed_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NSED2", m_model.NSED2, ref nc.sed_dim2);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NSND", m_model.NSND, ref nc.snd_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NSXD", m_model.SedimentModule.SedOrg.TotalClassCount, ref nc.sxd_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NSXD2", m_model.SedimentModule.SedOrg.TotalClassCount, ref nc.sxd_dim2);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NALG", m_model.NALGAE, ref nc.nalg_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NZOO", m_model.NZOOP, ref nc.nzoo_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NDYE", (IntPtr)(m_model.TracerModule.ClassCount), out nc.dye_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NTOX", (IntPtr)(m_model.ChemFate.ClassCount), out nc.tox_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSED", (IntPtr)(m_model.NSED), out nc.sed_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSED2", (IntPtr)(m_model.NSED2), out nc.sed_dim2);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSND", (IntPtr)(m_model.NSND), out nc.snd_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSXD", (IntPtr)(m_model.SedimentModule.SedOrg.TotalClassCount), out nc.sxd_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSXD2", (IntPtr)(m_model.SedimentModule.SedOrg.TotalClassCount), out nc.sxd_dim2);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NALG", (IntPtr)(m_model.NALGAE), out nc.nalg_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NZOO", (IntPtr)(m_model.NZOOP), out nc.nzoo_dim);
             // NSHF is defined only when the shellfish module exists, and NPD only when a drifter
             // list exists.
-            if (m_model.SFLModule != null) status = NetCDFWrapper.nc_def_dim(nc.id, "NSHF", m_model.SFLModule.NSF, ref nc.nshf_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NQCTL", ((Boundary<StructureBoundaryGroup>)m_model.JsonInputData.boundary_conditions.structurebc).CellCount, ref nc.nqctl_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NQWR", ((Boundary<WRBoundaryGroup>)m_model.JsonInputData.boundary_conditions.wrbc).CellCount, ref nc.NQWR_Dim);
-            if (m_model.LPTModule.Drifters != null) status = NetCDFWrapper.nc_def_dim(nc.id, "NPD", m_model.LPTModule.Drifters.Count, ref nc.lpt_dim);
+            if (m_model.SFLModule != null) status = NetCDFWrapper.nc_def_dim(nc.id, "NSHF", (IntPtr)(m_model.SFLModule.NSF), out nc.nshf_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NQCTL", (IntPtr)(((Boundary<StructureBoundaryGroup>)m_model.JsonInputData.boundary_conditions.structurebc).CellCount), out nc.nqctl_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NQWR", (IntPtr)(((Boundary<WRBoundaryGroup>)m_model.JsonInputData.boundary_conditions.wrbc).CellCount), out nc.NQWR_Dim);
+            if (m_model.LPTModule.Drifters != null) status = NetCDFWrapper.nc_def_dim(nc.id, "NPD", (IntPtr)(m_model.LPTModule.Drifters.Count), out nc.lpt_dim);
 
 
             // IsError sees only the status of the last dimension call.
@@ -758,7 +758,7 @@ namespace EVRALIX.EFDC
 
             // A scalar mesh-topology variable (empty dimension list) that holds attributes only.
             // The "mesh" attribute of the cell variables points to it.
-            status = NetCDFWrapper.nc_def_var(nc.id, "mesh", NcType.NC_INT, dimarray.Length, dimarray, ref nc.nc_msh[0]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "mesh", NcType.NC_INT, dimarray.Length, dimarray, out nc.nc_msh[0]);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "standard_name", "");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "cf_role", "mesh_topology");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "topology_dimension", 2);
@@ -771,20 +771,20 @@ namespace EVRALIX.EFDC
             // The face-node table holds four 1-based node numbers per cell, as the start_index
             // attribute states.
             dimarray = new int[] { nc.cell_dim, nc.cnr_dim };
-            status = NetCDFWrapper.nc_def_var(nc.id, "nv", NcType.NC_INT, dimarray.Length, dimarray, ref nc.nc_msh[1]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "nv", NcType.NC_INT, dimarray.Length, dimarray, out nc.nc_msh[1]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[1], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[1], "long_name", "nodes surrounding element");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[1], "cf_role", "face_node_connnectivity");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[1], "start_index", "1");
 
             dimarray = new int[] { nc.node_dim };
-            status = NetCDFWrapper.nc_def_var(nc.id, "lon", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[2]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "lon", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_msh[2]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[2], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[2], "standard_name", "longitude");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[2], "long_name", "nodal longitude");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[2], "units", "degrees_east");
 
-            status = NetCDFWrapper.nc_def_var(nc.id, "lat", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[3]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "lat", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_msh[3]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[3], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "standard_name", "latitude");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "long_name", "nodal latitude");
@@ -792,28 +792,28 @@ namespace EVRALIX.EFDC
 
             // Cell centres and the cell, col and row indices use the CELL dimension.
             dimarray = new int[] { nc.cell_dim };                         /*cell index for corners*/
-            status = NetCDFWrapper.nc_def_var(nc.id, "lonc", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[4]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "lonc", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_msh[4]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[4], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "standard_name", "longitude");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "long_name", "zonal longitude");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "units", "degrees_east");
 
-            status = NetCDFWrapper.nc_def_var(nc.id, "latc", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[5]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "latc", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_msh[5]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[5], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "standard_name", "latitude");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "long_name", "zonal latitude");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "units", "degrees_north");
 
             // modified below to writing col, row and cell index variables. These are not used in CF, but are valuable in conjunction with EFDC"s binary cell index
-            status = NetCDFWrapper.nc_def_var(nc.id, "cell", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[6]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "cell", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_msh[6]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[6], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[6], "long_name", "cell index");
 
-            status = NetCDFWrapper.nc_def_var(nc.id, "col", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[7]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "col", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_msh[7]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[7], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[7], "long_name", "cell column index");
 
-            status = NetCDFWrapper.nc_def_var(nc.id, "row", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_msh[8]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "row", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_msh[8]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[8], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[8], "long_name", "cell row index");
 
@@ -825,16 +825,16 @@ namespace EVRALIX.EFDC
                 dimarray = new int[] { nc.cell_dim };       //can't do this if unstructured since cells are defined by column,row pairs
                 // NC_BYTE holds -128 to 127, so the layer counts and bottom indices stored here
                 // must stay within that range.
-                status = NetCDFWrapper.nc_def_var(nc.id, "layers", NcType.NC_BYTE, dimarray.Length, dimarray, ref nc.nc_kc);
+                status = NetCDFWrapper.nc_def_var(nc.id, "layers", NcType.NC_BYTE, dimarray.Length, dimarray, out nc.nc_kc);
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_kc, "long_name", "number of vertical layers");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_kc, "coordinates", "latc lonc");
 
-                status = NetCDFWrapper.nc_def_var(nc.id, "bottom_layer", NcType.NC_BYTE, dimarray.Length, dimarray, ref nc.nc_kl);
+                status = NetCDFWrapper.nc_def_var(nc.id, "bottom_layer", NcType.NC_BYTE, dimarray.Length, dimarray, out nc.nc_kl);
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_kl, "long_name", "index of bottom layers");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_kl, "coordinates", "latc lonc");
 
                 dimarray = new int[] { nc.cell_dim, nc.kc_dim };
-                status = NetCDFWrapper.nc_def_var(nc.id, "sigma", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_sig);
+                status = NetCDFWrapper.nc_def_var(nc.id, "sigma", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_sig);
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "standard_name", "ocean_sigma_coordinate");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "long_name", "sigma at layer midpoints");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "units", "sigma_level");
@@ -842,7 +842,7 @@ namespace EVRALIX.EFDC
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "formula_terms", "sigma: sigma eta: WSEL depth: Bottom");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "coordinates", "latc lonc");
 
-                status = NetCDFWrapper.nc_def_var(nc.id, "layer_thickness", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lyr);
+                status = NetCDFWrapper.nc_def_var(nc.id, "layer_thickness", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_lyr);
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lyr, "long_name", "water layer thickness");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lyr, "units", "fraction");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lyr, "coordinates", "latc lonc");
@@ -850,7 +850,7 @@ namespace EVRALIX.EFDC
             else
             {
                 dimarray = new int[] { nc.kc_dim };
-                status = NetCDFWrapper.nc_def_var(nc.id, "sigma", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_sig);
+                status = NetCDFWrapper.nc_def_var(nc.id, "sigma", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_sig);
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "standard_name", "ocean_sigma_coordinate");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "long_name", "sigma at layer midpoints");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "units", "sigma_level");
@@ -861,27 +861,27 @@ namespace EVRALIX.EFDC
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "_CoordinateAxisType", "GeoZ");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_sig, "_CoordinateAxes", "sigma");
 
-                status = NetCDFWrapper.nc_def_var(nc.id, "layer_thickness", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lyr);
+                status = NetCDFWrapper.nc_def_var(nc.id, "layer_thickness", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_lyr);
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lyr, "long_name", "water layer thickness");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lyr, "units", "fraction");
             }
 
             // Rotation coefficients per cell, in the order CUE, CVE, CUN, CVN.
             dimarray = new int[] { nc.cell_dim, nc.cnr_dim };
-            status = NetCDFWrapper.nc_def_var(nc.id, "CUV", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_cuv);
+            status = NetCDFWrapper.nc_def_var(nc.id, "CUV", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_cuv);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_cuv, 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_cuv, "long_name", "cell rotation");
 
             // Edge weights over the LCM rows, in the order east, west, north, south.
             dimarray = new int[] { nc.lcm_dim, nc.cnr_dim };
-            status = NetCDFWrapper.nc_def_var(nc.id, "RSSBC", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_rssbc);
+            status = NetCDFWrapper.nc_def_var(nc.id, "RSSBC", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_rssbc);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_rssbc, 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_rssbc, "long_name", "velocity edge weighting");
 
             // One grain size per class, sized by the total class count. nc_create_file fills only
             // the first NSED entries.
             dimarray = new int[] { nc.sxd_dim };
-            status = NetCDFWrapper.nc_def_var(nc.id, "SEDDIA", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_seddia);
+            status = NetCDFWrapper.nc_def_var(nc.id, "SEDDIA", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_seddia);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_seddia, 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_seddia, "long_name", "sediment grain size");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_seddia, "units", "micrometers");
@@ -901,7 +901,7 @@ namespace EVRALIX.EFDC
                 // elevation and 3 oil volume, as WriteLPT expects.
                 dimarray = new int[] { nc.time_dim, nc.lpt_dim };
 
-                status = NetCDFWrapper.nc_def_var(nc.id, "trk_lat", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lpt[1]);
+                status = NetCDFWrapper.nc_def_var(nc.id, "trk_lat", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_lpt[1]);
                 status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_lpt[1], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "standard_name", "");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "long_name", "drifter latitude");
@@ -911,7 +911,7 @@ namespace EVRALIX.EFDC
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "grid_mapping", "crs");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[1], "_FillValue", missing_value);
 
-                status = NetCDFWrapper.nc_def_var(nc.id, "trk_lon", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lpt[0]);
+                status = NetCDFWrapper.nc_def_var(nc.id, "trk_lon", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_lpt[0]);
                 status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_lpt[0], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "standard_name", "");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "long_name", "drifter longitude");
@@ -921,7 +921,7 @@ namespace EVRALIX.EFDC
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "grid_mapping", "crs");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[0], "_FillValue", missing_value);
 
-                status = NetCDFWrapper.nc_def_var(nc.id, "trk_lev", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lpt[2]);
+                status = NetCDFWrapper.nc_def_var(nc.id, "trk_lev", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_lpt[2]);
                 status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_lpt[2], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "standard_name", "");
                 status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[2], "long_name", "drifter elevation");
@@ -941,7 +941,7 @@ namespace EVRALIX.EFDC
                     //ref DT.1856 modified an IF condition.
                     if (!def_var(nc, ncvar, 155)) return false;
                     //DVOL
-                    status = NetCDFWrapper.nc_def_var(nc.id, "trk_vol", NcType.NC_FLOAT, dimarray.Length, dimarray, ref nc.nc_lpt[3]);
+                    status = NetCDFWrapper.nc_def_var(nc.id, "trk_vol", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_lpt[3]);
                     status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_lpt[3], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
                     status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "standard_name", "");
                     status = NetCDFWrapper.putAtt(nc.id, nc.nc_lpt[3], "long_name", "drifter oil volume");
@@ -1252,51 +1252,51 @@ namespace EVRALIX.EFDC
                 return -1;
             }
             // The time dimension is named "TIME" here and "time" in DefineVars.
-            int status = NetCDFWrapper.nc_def_dim(nc.id, "TIME", (IntPtr)timecnt, ref nc.time_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "KC", m_model.Grid.KC, ref nc.kc_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "KB", m_model.KB, ref nc.kb_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NDYE", m_model.TracerModule.ClassCount, ref nc.dye_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NTOX", m_model.ChemFate.ClassCount, ref nc.tox_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NSED", m_model.NSED, ref nc.sed_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NSED2", m_model.NSED2, ref nc.sed_dim2);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NSND", m_model.NSND, ref nc.snd_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NSXD", m_model.SedimentModule.SedOrg.TotalClassCount, ref nc.sxd_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NSXD2", m_model.SedimentModule.SedOrg.TotalClassCount, ref nc.sxd_dim2);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NALG", m_model.NALGAE, ref nc.nalg_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NZOO", m_model.NZOOP, ref nc.nzoo_dim);
-            if (m_model.SFLModule != null) status = NetCDFWrapper.nc_def_dim(nc.id, "NSHF", m_model.SFLModule.NSF, ref nc.nshf_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NQCTL", ((Boundary<StructureBoundaryGroup>)m_model.JsonInputData.boundary_conditions.structurebc).CellCount, ref nc.nqctl_dim);
-            status = NetCDFWrapper.nc_def_dim(nc.id, "NQWR", ((Boundary<WRBoundaryGroup>)m_model.JsonInputData.boundary_conditions.wrbc).CellCount, ref nc.NQWR_Dim);
+            int status = NetCDFWrapper.nc_def_dim(nc.id, "TIME", (IntPtr)timecnt, out nc.time_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "KC", (IntPtr)(m_model.Grid.KC), out nc.kc_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "KB", (IntPtr)(m_model.KB), out nc.kb_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NDYE", (IntPtr)(m_model.TracerModule.ClassCount), out nc.dye_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NTOX", (IntPtr)(m_model.ChemFate.ClassCount), out nc.tox_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSED", (IntPtr)(m_model.NSED), out nc.sed_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSED2", (IntPtr)(m_model.NSED2), out nc.sed_dim2);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSND", (IntPtr)(m_model.NSND), out nc.snd_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSXD", (IntPtr)(m_model.SedimentModule.SedOrg.TotalClassCount), out nc.sxd_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NSXD2", (IntPtr)(m_model.SedimentModule.SedOrg.TotalClassCount), out nc.sxd_dim2);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NALG", (IntPtr)(m_model.NALGAE), out nc.nalg_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NZOO", (IntPtr)(m_model.NZOOP), out nc.nzoo_dim);
+            if (m_model.SFLModule != null) status = NetCDFWrapper.nc_def_dim(nc.id, "NSHF", (IntPtr)(m_model.SFLModule.NSF), out nc.nshf_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NQCTL", (IntPtr)(((Boundary<StructureBoundaryGroup>)m_model.JsonInputData.boundary_conditions.structurebc).CellCount), out nc.nqctl_dim);
+            status = NetCDFWrapper.nc_def_dim(nc.id, "NQWR", (IntPtr)(((Boundary<WRBoundaryGroup>)m_model.JsonInputData.boundary_conditions.wrbc).CellCount), out nc.NQWR_Dim);
 
             if (IsError(status, "Could define dimensions of NetCDF file.")) return status;
 
             int[] dimid = new int[] { nc.cell_dim };
-            status = NetCDFWrapper.nc_def_var(nc.id, "cell", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[0]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "cell", NcType.NC_INT, dimid.Length, dimid, out nc.nc_msh[0]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[0], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[0], "long_name", "cell index");
 
-            status = NetCDFWrapper.nc_def_var(nc.id, "col", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[1]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "col", NcType.NC_INT, dimid.Length, dimid, out nc.nc_msh[1]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[1], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[1], "long_name", "cell column index");
 
-            status = NetCDFWrapper.nc_def_var(nc.id, "row", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[2]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "row", NcType.NC_INT, dimid.Length, dimid, out nc.nc_msh[2]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[2], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[2], "long_name", "cell row index");
 
-            status = NetCDFWrapper.nc_def_var(nc.id, "lon", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[3]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "lon", NcType.NC_INT, dimid.Length, dimid, out nc.nc_msh[3]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[3], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "standard_name", "longitude");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "long_name", "longitude");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[3], "units", "degrees_east");
 
-            status = NetCDFWrapper.nc_def_var(nc.id, "lat", NcType.NC_INT, dimid.Length, dimid, ref nc.nc_msh[4]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "lat", NcType.NC_INT, dimid.Length, dimid, out nc.nc_msh[4]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[4], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "standard_name", "latitude");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "long_name", "latitude");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[4], "units", "degrees_north");
 
             dimid = new int[] { nc.cell_dim, nc.name_dim };             //Index for the cell and name of the flux source
-            status = NetCDFWrapper.nc_def_var(nc.id, "name", NcType.NC_CHAR, dimid.Length, dimid, ref nc.nc_msh[5]);
+            status = NetCDFWrapper.nc_def_var(nc.id, "name", NcType.NC_CHAR, dimid.Length, dimid, out nc.nc_msh[5]);
             status = NetCDFWrapper.nc_def_var_deflate(nc.id, nc.nc_msh[5], 1, 1, m_model.JsonInputData.Linkages.NetcdfOut.Deflev);
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "standard_name", "name");
             status = NetCDFWrapper.putAtt(nc.id, nc.nc_msh[5], "long_name", "name");

@@ -1273,7 +1273,6 @@ namespace EVRALIX.Common.Enums
         FRSBED = 6106,
         FRTBED = 6107,
         FRTOTB = 6108,
-        GetDescription = 6109,
         GreenStandingCrop = 6110,
         GrowthLimFacRNitrogen = 6123,
         GrowthLimitationNitrogen = 6124,

@@ -31,7 +31,7 @@ namespace EVRALIX.Common.SystemHelpers
         /// </summary>
         /// <param name="value"></param>
         /// <returns>The enum's description or ToString() if no Description attribute is found.</returns>
-        public static string GetDescription(Enum value)
+        public static string GetDescription(this Enum value)
         {
             // The explicit null check gives an ArgumentNullException instead of a failure inside
             // reflection.
