@@ -111,6 +111,9 @@ namespace EVRALIX.EFDC
             return (doCheck);
         } // function CheckVariableWCPartitioning ends
 
+        // The model the base module holds, under the name this module reads it by.
+        private Model pl { get => model; set => model = value; }
+
         // Temporary function to get model instance. Model object should be passed into functions.
         public Model GetModel()
         {

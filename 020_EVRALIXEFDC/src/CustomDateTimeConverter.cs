@@ -7,7 +7,7 @@ namespace EVRALIX.EFDC {
     /// </summary>
     public class CustomDateTimeConverter : IsoDateTimeConverter {
         public CustomDateTimeConverter() {
-            DateTimeFormat = SystemHelpers.StringConstants.FormatDateTime;
+            DateTimeFormat = EVRALIX.Common.SystemHelpers.StringConstants.FormatDateTime;
         }
     }
 }

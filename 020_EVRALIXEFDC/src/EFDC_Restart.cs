@@ -90,7 +90,7 @@ namespace EVRALIX.EFDC
                 return false;
 
             int numOfSteps = 0;
-            this.m_folder = SystemHelpers.FolderSettings.ModelFolder;
+            this.m_folder = EVRALIX.Common.SystemHelpers.FolderSettings.ModelFolder;
             this.m_title = model.RunTitle;
             this.m_start = model.JsonInputData.RunControl.Timing.StartTime;
             // Start time, length, title and folder are saved here and written back after the files
@@ -120,7 +120,7 @@ namespace EVRALIX.EFDC
                 EVRALIX.Common.IODiagnostic.Instance.Done();
 
                 model.RunTitle = this.m_title;
-                SystemHelpers.FolderSettings.ModelFolder = this.m_folder;
+                EVRALIX.Common.SystemHelpers.FolderSettings.ModelFolder = this.m_folder;
                 return false;
             }
 
@@ -286,7 +286,7 @@ namespace EVRALIX.EFDC
                 }
             }
 
-            SystemHelpers.FolderSettings.ModelFolder = this.m_folder;
+            EVRALIX.Common.SystemHelpers.FolderSettings.ModelFolder = this.m_folder;
 
             return result;
         }
@@ -558,7 +558,7 @@ namespace EVRALIX.EFDC
             // getRS only adds a log line here; no further data is read.
             if (getRS)
             {
-                SystemHelpers.LimitedLogger.Log("Extracting hot start data...");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Extracting hot start data...");
             }
             return true;
         }

@@ -37,7 +37,7 @@ namespace EVRALIX.EFDC
             string path = Path.Combine(workPath, fileName);
             if (!File.Exists(path))
             {
-                SystemHelpers.LimitedLogger.Log("Error: File {0} does not exist!", fileName);
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Error: File {0} does not exist!", fileName);
                 return;
             }
 
@@ -382,7 +382,7 @@ namespace EVRALIX.EFDC
             {
                 // Missing cards are only reported. Reading still ends normally and no exception is
                 // raised, so the model keeps whatever values it had for those cards.
-                SystemHelpers.LimitedLogger.Log("Warning: Cards " + InputCard.ListCards(missingCards) + " are missing or have not been read!");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: Cards " + InputCard.ListCards(missingCards) + " are missing or have not been read!");
             }
             // The phytoplankton module is written back only after the whole file is read. If C04
             // never appears, this stores the same object taken from the model at the start.

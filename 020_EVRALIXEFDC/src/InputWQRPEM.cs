@@ -1434,14 +1434,14 @@ namespace EVRALIX.EFDC
             // exception reaches the caller.
             if (!File.Exists(path))
             {
-                SystemHelpers.LimitedLogger.Log("Error: File {0} does not exist!", new object[1]
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Error: File {0} does not exist!", new object[1]
                 {
           fileName
                 });
             }
             else
             {
-                SystemHelpers.LimitedLogger.Log("Reading " + fileName);
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Reading " + fileName);
                 string str2 = "";
                 string str3;
                 int num1 = 0;
@@ -1579,96 +1579,96 @@ namespace EVRALIX.EFDC
             // A warning is logged when an upper temperature limit is below its lower one. Equal
             // limits do not warn.
             if (wqModule.SubModules.RPEM.TR2RPE < wqModule.SubModules.RPEM.TR1RPE)
-                SystemHelpers.LimitedLogger.Log("Warning: Temperature Effects: Upper Limit < Lower Limit for Epiphyte Respiration.");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: Temperature Effects: Upper Limit < Lower Limit for Epiphyte Respiration.");
             if (wqModule.SubModules.RPEM.TP2RPE < wqModule.SubModules.RPEM.TP1RPE)
-                SystemHelpers.LimitedLogger.Log("Warning: Temperature Effects: Upper Limit < Lower Limit for Epiphyte Growth.");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: Temperature Effects: Upper Limit < Lower Limit for Epiphyte Growth.");
             if (wqModule.SubModules.RPEM.TR2RPS < wqModule.SubModules.RPEM.TR1RPS)
-                SystemHelpers.LimitedLogger.Log("Warning: TemperaturFCRLrps FCLLrps FCDLrpse Effects: Upper Limit < Lower Limit for Shoot Respiration.");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: TemperaturFCRLrps FCLLrps FCDLrpse Effects: Upper Limit < Lower Limit for Shoot Respiration.");
             if (wqModule.SubModules.RPEM.TR2RPR < wqModule.SubModules.RPEM.TR1RPR)
-                SystemHelpers.LimitedLogger.Log("Warning: Temperature Effects: Upper Limit < Lower Limit for Root Respiration.");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: Temperature Effects: Upper Limit < Lower Limit for Root Respiration.");
             if (wqModule.SubModules.RPEM.TP2RPS < wqModule.SubModules.RPEM.TP1RPS)
-                SystemHelpers.LimitedLogger.Log("Warning: Temperature Effects: Upper Limit < Lower Limit for Shoot Growth.");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: Temperature Effects: Upper Limit < Lower Limit for Shoot Growth.");
             // Each group of fractions is summed in float and must land within 0.0001 of 1. For
             // example, 0.2 + 0.3 + 0.5 passes, while 0.33 + 0.33 + 0.33 = 0.99 warns. Float
             // rounding of three fractions is around 1e-7, well inside the tolerance.
             float num1 = wqModule.SubModules.RPEM.FCRrps + wqModule.SubModules.RPEM.FCLrps + wqModule.SubModules.RPEM.FCDrps;
             if (num1 < 0.9999 || num1 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C13  ERROR!  Sum of FCRrps + FCLrps + FCDrps should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C13  ERROR!  Sum of FCRrps + FCLrps + FCDrps should = 1.0");
             // The non-respired triple is a separate partition and is checked on its own. A card
             // passes only if both of its triples sum to 1.
             float num2 = wqModule.SubModules.RPEM.FCRLrps + wqModule.SubModules.RPEM.FCLLrps + wqModule.SubModules.RPEM.FCDLrps;
             if (num2 < 0.9999 || num2 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C13  ERROR!  Sum of FCRLrps + FCLLrps + FCDLrps should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C13  ERROR!  Sum of FCRLrps + FCLLrps + FCDLrps should = 1.0");
             float num3 = wqModule.SubModules.RPEM.FCRrpr + wqModule.SubModules.RPEM.FCLrpr + wqModule.SubModules.RPEM.FCDrpr;
             if (num3 < 0.9999 || num3 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C14  ERROR!  Sum of FCRrpr + FCLrpr + FCDrpr should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C14  ERROR!  Sum of FCRrpr + FCLrpr + FCDrpr should = 1.0");
             float num4 = wqModule.SubModules.RPEM.FCRLrpr + wqModule.SubModules.RPEM.FCLLrpr + wqModule.SubModules.RPEM.FCDLrpr;
             if (num4 < 0.9999 || num4 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C14  ERROR!  Sum of FCRLrpr + FCLLrpr + FCDLrpr should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C14  ERROR!  Sum of FCRLrpr + FCLLrpr + FCDLrpr should = 1.0");
             float num5 = wqModule.SubModules.RPEM.FCRrpe + wqModule.SubModules.RPEM.FCLrpe + wqModule.SubModules.RPEM.FCDrpe;
             if (num5 < 0.9999 || num5 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C15  ERROR!  Sum of FCRrpe + FCLrpe + FCDrpe should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C15  ERROR!  Sum of FCRrpe + FCLrpe + FCDrpe should = 1.0");
             float num6 = wqModule.SubModules.RPEM.FCRLrpe + wqModule.SubModules.RPEM.FCLLrpe + wqModule.SubModules.RPEM.FCDLrpe;
             if (num6 < 0.9999 || num6 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C15  ERROR!  Sum of FCRLrpe + FCLLrpe + FCDLrpe should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C15  ERROR!  Sum of FCRLrpe + FCLLrpe + FCDLrpe should = 1.0");
             float num7 = wqModule.SubModules.RPEM.FCRLrpd + wqModule.SubModules.RPEM.FCLLrpd + wqModule.SubModules.RPEM.FCDLrpd;
             if (num7 < 0.9999 || num7 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C16  ERROR!  Sum of FCRLrpd + FCLLrpd + FCDLrpd should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C16  ERROR!  Sum of FCRLrpd + FCLLrpd + FCDLrpd should = 1.0");
             // Phosphorus groups have four parts, and the fourth, FPI…, is the inorganic share. For
             // example, 0.1 + 0.2 + 0.3 + 0.4 passes, while leaving FPIrps at 0 with the other
             // three summing to 0.6 warns.
             float num8 = wqModule.SubModules.RPEM.FPRrps + wqModule.SubModules.RPEM.FPLrps + wqModule.SubModules.RPEM.FPDrps + wqModule.SubModules.RPEM.FPIrps;
             if (num8 < 0.9999 || num8 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C17  ERROR!  Sum of FPRrps + FPLrps + FPDrps + FPIrps should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C17  ERROR!  Sum of FPRrps + FPLrps + FPDrps + FPIrps should = 1.0");
             float num9 = wqModule.SubModules.RPEM.FPRLrps + wqModule.SubModules.RPEM.FPLLrps + wqModule.SubModules.RPEM.FPDLrps + wqModule.SubModules.RPEM.FPILrps;
             if (num9 < 0.9999 || num9 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C17  ERROR!  Sum of FPRLrps + FPLLrps + FPDLrps + FPILrps should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C17  ERROR!  Sum of FPRLrps + FPLLrps + FPDLrps + FPILrps should = 1.0");
             float num10 = wqModule.SubModules.RPEM.FPRrpr + wqModule.SubModules.RPEM.FPLrpr + wqModule.SubModules.RPEM.FPDrpr + wqModule.SubModules.RPEM.FPIrpr;
             if (num10 < 0.9999 || num10 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C18  ERROR!  Sum of FPRrpr + FPLrpr + FPDrpr + FPIrpr should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C18  ERROR!  Sum of FPRrpr + FPLrpr + FPDrpr + FPIrpr should = 1.0");
             float num11 = wqModule.SubModules.RPEM.FPRLrpr + wqModule.SubModules.RPEM.FPLLrpr + wqModule.SubModules.RPEM.FPDLrpr + wqModule.SubModules.RPEM.FPILrpr;
             if (num11 < 0.9999 || num11 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C18  ERROR!  Sum of FPRLrpr + FPLLrpr + FPDLrpr + FPILrpr should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C18  ERROR!  Sum of FPRLrpr + FPLLrpr + FPDLrpr + FPILrpr should = 1.0");
             float num12 = wqModule.SubModules.RPEM.FPRLrpr + wqModule.SubModules.RPEM.FPLLrpr + wqModule.SubModules.RPEM.FPDLrpr + wqModule.SubModules.RPEM.FPILrpr;
             if (num12 < 0.9999 || num12 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C18  ERROR!  Sum of FPRLrpr + FPLLrpr + FPDLrpr + FPILrpr should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C18  ERROR!  Sum of FPRLrpr + FPLLrpr + FPDLrpr + FPILrpr should = 1.0");
             float num13 = wqModule.SubModules.RPEM.FPRrpe + wqModule.SubModules.RPEM.FPLrpe + wqModule.SubModules.RPEM.FPDrpe + wqModule.SubModules.RPEM.FPIrpe;
             if (num13 < 0.9999 || num13 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C19  ERROR!  Sum of FPRrpe + FPLrpe + FPDrpe + FPIrpe should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C19  ERROR!  Sum of FPRrpe + FPLrpe + FPDrpe + FPIrpe should = 1.0");
             float num14 = wqModule.SubModules.RPEM.FPRLrpe + wqModule.SubModules.RPEM.FPLLrpe + wqModule.SubModules.RPEM.FPDLrpe + wqModule.SubModules.RPEM.FPILrpe;
             if (num14 < 0.9999 || num14 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C19  ERROR!  Sum of FPRLrpe + FPLLrpe + FPDLrpe + FPILrpe should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C19  ERROR!  Sum of FPRLrpe + FPLLrpe + FPDLrpe + FPILrpe should = 1.0");
             float num15 = wqModule.SubModules.RPEM.FPRLrpd + wqModule.SubModules.RPEM.FPLLrpd + wqModule.SubModules.RPEM.FPDLrpd + wqModule.SubModules.RPEM.FPILrpd;
             if (num15 < 0.9999 || num15 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C20  ERROR!  Sum of FPRLrpd + FPLLrpd + FPDLrpd + FPILrpd should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C20  ERROR!  Sum of FPRLrpd + FPLLrpd + FPDLrpd + FPILrpd should = 1.0");
             // Nitrogen groups likewise include the inorganic share FNI… as their fourth part.
             float num16 = wqModule.SubModules.RPEM.FNRrps + wqModule.SubModules.RPEM.FNLrps + wqModule.SubModules.RPEM.FNDrps + wqModule.SubModules.RPEM.FNIrps;
             if (num16 < 0.9999 || num16 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C21  ERROR!  Sum of FNRrps + FNLrps + FNDrps + FNIrps should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C21  ERROR!  Sum of FNRrps + FNLrps + FNDrps + FNIrps should = 1.0");
             float num17 = wqModule.SubModules.RPEM.FNRLrps + wqModule.SubModules.RPEM.FNLLrps + wqModule.SubModules.RPEM.FNDLrps + wqModule.SubModules.RPEM.FNILrps;
             if (num17 < 0.9999 || num17 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C21  ERROR!  Sum of FNRLrps + FNLLrps + FNDLrps + FNILrps should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C21  ERROR!  Sum of FNRLrps + FNLLrps + FNDLrps + FNILrps should = 1.0");
             float num18 = wqModule.SubModules.RPEM.FNRrpr + wqModule.SubModules.RPEM.FNLrpr + wqModule.SubModules.RPEM.FNDrpr + wqModule.SubModules.RPEM.FNIrpr;
             if (num18 < 0.9999 || num18 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C22  ERROR!  Sum of FNRrpr + FNLrpr + FNDrpr + FNIrpr should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C22  ERROR!  Sum of FNRrpr + FNLrpr + FNDrpr + FNIrpr should = 1.0");
             float num19 = wqModule.SubModules.RPEM.FNRLrpr + wqModule.SubModules.RPEM.FNLLrpr + wqModule.SubModules.RPEM.FNDLrpr + wqModule.SubModules.RPEM.FNILrpr;
             if (num19 < 0.9999 || num19 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C22  ERROR!  Sum of FNRLrpr + FNLLrpr + FNDLrpr + FNILrpr should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C22  ERROR!  Sum of FNRLrpr + FNLLrpr + FNDLrpr + FNILrpr should = 1.0");
             float num20 = wqModule.SubModules.RPEM.FNRrpe + wqModule.SubModules.RPEM.FNLrpe + wqModule.SubModules.RPEM.FNDrpe + wqModule.SubModules.RPEM.FNIrpe;
             if (num20 < 0.9999 || num20 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C23  ERROR!  Sum of FNRrpe + FNLrpe + FNDrpe + FNIrpe should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C23  ERROR!  Sum of FNRrpe + FNLrpe + FNDrpe + FNIrpe should = 1.0");
             float num21 = wqModule.SubModules.RPEM.FNRLrpe + wqModule.SubModules.RPEM.FNLLrpe + wqModule.SubModules.RPEM.FNDLrpe + wqModule.SubModules.RPEM.FNILrpe;
             if (num21 < 0.9999 || num21 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C23  ERROR!  Sum of FNRLrpe + FNLLrpe + FNDLrpe + FNILrpe should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C23  ERROR!  Sum of FNRLrpe + FNLLrpe + FNDLrpe + FNILrpe should = 1.0");
             float num22 = wqModule.SubModules.RPEM.FNRLrpd + wqModule.SubModules.RPEM.FNLLrpd + wqModule.SubModules.RPEM.FNDLrpd + wqModule.SubModules.RPEM.FNILrpd;
             if (num22 < 0.9999 || num22 > 1.0001)
-                SystemHelpers.LimitedLogger.Log("Warning: C24  ERROR!  Sum of FNRLrpd + FNLLrpd + FNDLrpd + FNILrpd should = 1.0");
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C24  ERROR!  Sum of FNRLrpd + FNLLrpd + FNDLrpd + FNILrpd should = 1.0");
             // The C25 check is turned into an early return, so the last warning is reached only
             // when FRPRRPG1 + FRPRRPG2 + FRPRRPG3 falls outside 0.9999 to 1.0001.
             float num23 = wqModule.SubModules.RPEM.FRPRRPG1 + wqModule.SubModules.RPEM.FRPRRPG2 + wqModule.SubModules.RPEM.FRPRRPG3;
             if (num23 >= 0.9999 && num23 <= 1.0001)
                 return;
-            SystemHelpers.LimitedLogger.Log("Warning: C25  ERROR!  Sum of FRPRRPG1 + FRPRRPG2 + FRPRRPG3 should = 1.0");
+            EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C25  ERROR!  Sum of FRPRRPG1 + FRPRRPG2 + FRPRRPG3 should = 1.0");
         }
 
         /// <summary>
@@ -1724,7 +1724,7 @@ namespace EVRALIX.EFDC
                         path = Path.Combine(strWorkPath, "rpemsic.inp");
                         if (!File.Exists(path))
                         {
-                            SystemHelpers.LimitedLogger.Log("Error: File {0} does not exist!", new object[1]
+                            EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Error: File {0} does not exist!", new object[1]
                             {
                 fileName
                             });
@@ -1733,7 +1733,7 @@ namespace EVRALIX.EFDC
                     }
                 }
                 // This message names fileName even when one of the fallback files was opened.
-                SystemHelpers.LimitedLogger.Log("Reading " + fileName);
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Reading " + fileName);
                 string line1 = "";
                 try
                 {
@@ -1756,7 +1756,7 @@ namespace EVRALIX.EFDC
                         // The first non-comment line is consumed here, whatever it holds. If it is
                         // a single token, it is taken as NDATA. Anything else leaves the count at
                         // 0, so cell rows have to start on the line after this one.
-                        data = line1.Split(SystemHelpers.StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
+                        data = line1.Split(EVRALIX.Common.SystemHelpers.StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                         if (data != null && data.Length == 1)
                             rpem.nRPEMCells = EVRALIX.Common.Parse.ParseInt(data[0], rpem.nRPEMCells, "");
                         // line1 does not change inside the loop and holds the first non-comment
@@ -1791,7 +1791,7 @@ namespace EVRALIX.EFDC
                         // the warning and sets nRPEMCells to 8.
                         if (rpem.nRPEMCells != index)
                         {
-                            SystemHelpers.LimitedLogger.Log("Warning: Number of specified RPEM cells (" + rpem.nRPEMCells.ToString() + ") does not match the number of valid entries (" + index.ToString() + ").  Resetting to number of valid entries.");
+                            EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: Number of specified RPEM cells (" + rpem.nRPEMCells.ToString() + ") does not match the number of valid entries (" + index.ToString() + ").  Resetting to number of valid entries.");
                             rpem.nRPEMCells = index;
                         }
                     }
@@ -1821,7 +1821,7 @@ namespace EVRALIX.EFDC
                         path = Path.Combine(strWorkPath, "rpemrst.inp");
                         if (!File.Exists(path))
                         {
-                            SystemHelpers.LimitedLogger.Log("Error: File {0} does not exist!", new object[1]
+                            EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Error: File {0} does not exist!", new object[1]
                             {
                 fileName
                             });
@@ -1829,7 +1829,7 @@ namespace EVRALIX.EFDC
                         }
                     }
                 }
-                SystemHelpers.LimitedLogger.Log("Reading " + fileName);
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Reading " + fileName);
                 string line1 = "";
                 try
                 {
@@ -2896,8 +2896,8 @@ namespace EVRALIX.EFDC
                 return;
             // The arrays are sized to ISRPEMTILC, whether that value came from this file or was
             // already held.
-            SystemHelpers.ArrayResize.Resize1D(ref subModules.IRPEMTS, subModules.ISRPEMTILC);
-            SystemHelpers.ArrayResize.Resize1D(ref subModules.JRPEMTS, subModules.ISRPEMTILC);
+            EVRALIX.Common.SystemHelpers.ArrayResize.Resize1D(ref subModules.IRPEMTS, subModules.ISRPEMTILC);
+            EVRALIX.Common.SystemHelpers.ArrayResize.Resize1D(ref subModules.JRPEMTS, subModules.ISRPEMTILC);
             JArray jarray1 = JArray.Parse(jobject34["output_locations"].ToString());
             // The loop is bounded by both the count and the array length. Extra pairs are ignored,
             // and slots after the last given pair keep what Resize1D left in them.
@@ -3135,7 +3135,7 @@ namespace EVRALIX.EFDC
             }
             catch (Exception ex)
             {
-                SystemHelpers.LimitedLogger.Log(Constants.ErrorPrefix + string.Format("Failed to write {0} file ", (object)"wq_rpem.jnp") + ex.Message);
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log(Constants.ErrorPrefix + string.Format("Failed to write {0} file ", (object)"wq_rpem.jnp") + ex.Message);
             }
         }
 

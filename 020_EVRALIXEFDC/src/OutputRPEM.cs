@@ -223,7 +223,7 @@ namespace EVRALIX.EFDC
                 byte[] tBytes = m_Reader.ReadBytes(nLen * 4); // assume all floats
 
                 // allocate for size - the fill will be NAN in all the empty spaces
-                SystemHelpers.ArrayResize.Resize3D(ref result, 1, size, 1);
+                EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref result, 1, size, 1);
                 bufIdx = 0;   // start at the beginning of the read array, before snaking to fill in values as they need to be assigned.
                 for (int l = 0; l < size; l++)
                 {
@@ -249,7 +249,7 @@ namespace EVRALIX.EFDC
             if (isRead)
             {
                 int size = cellIdx == null ? m_LC : cellIdx.Length;
-                SystemHelpers.ArrayResize.Resize3D(ref result, 1, size, 1);
+                EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref result, 1, size, 1);
                 bufIdx = 0;   // start at the beginning of the read array, before snaking to fill in values as they need to be assigned.
                 for (int l = 0; l < size; l++)
                 {
@@ -303,7 +303,7 @@ namespace EVRALIX.EFDC
         {
             int kc = cellIdx == null ? m_LC : cellIdx.Length;
             float[][][] result = null;
-            SystemHelpers.ArrayResize.Resize3D(ref result, 1, kc, 1);
+            EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref result, 1, kc, 1);
 
             long position = m_HeaderSize + timeIdx * m_BlockSize + m_FieldOffset;
             position = GetData084(position, ref result, cellIdx, parId == Parameters.RPEM_1_SED_DEP);
@@ -318,14 +318,14 @@ namespace EVRALIX.EFDC
         {
             int kc = cellIdx == null || cellIdx.Length == 0 ? m_LC : cellIdx.Length;
             float[][][] result = new float[1][][];
-            SystemHelpers.ArrayResize.Resize3D(ref result, 1, kc, 1);
+            EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref result, 1, kc, 1);
 
             long position = m_HeaderSize + timeIdx * m_BlockSize + m_FieldOffset;
             if (!m_items.ContainsKey(parId))
                 return null;
             OutputItem item = m_items[parId];
             position += item.Offset;
-            SystemHelpers.ArrayResize.Resize3D(ref result, 1, kc, 1);
+            EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref result, 1, kc, 1);
             bool rpemLeToZero = false;
             int bufIdx = 0;
             long pos = 0;
@@ -402,7 +402,7 @@ namespace EVRALIX.EFDC
             bool readCell;
             int kc = cellIdx == null || cellIdx.Length == 0 ? m_LC : cellIdx.Length;
             float[][][] result = new float[1][][]; // default for no data asked for
-            SystemHelpers.ArrayResize.Resize3D(ref result, 1, kc, 1); // This initializes the null array
+            EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref result, 1, kc, 1); // This initializes the null array
 
             long position = m_HeaderSize + timeIdx * m_BlockSize + m_FieldOffset;
 
@@ -435,7 +435,7 @@ namespace EVRALIX.EFDC
         {
             int kc = cellIdx == null ? m_LC : cellIdx.Length;
             float[][][] result = new float[1][][];
-            SystemHelpers.ArrayResize.Resize3D(ref result, 1, kc, 1);
+            EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref result, 1, kc, 1);
 
 
             long position = m_HeaderSize + timeIdx * m_BlockSize + m_FieldOffset;
