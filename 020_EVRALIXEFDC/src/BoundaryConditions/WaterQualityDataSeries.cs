@@ -2,6 +2,7 @@ using System;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using SystemHelpers = EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EFDC.BoundaryConditions
 {
