@@ -24,6 +24,9 @@ namespace EVRALIX
         protected float m_width = 0.075f;
         protected float m_min;
         protected float m_max;
+        /// <summary>Range of the vector magnitudes of the last BuildVector.</summary>
+        public float Min => m_min;
+        public float Max => m_max;
         /// <summary>
         /// Indexed [cell][component, layer]: component 0 is magnitude, 1 the horizontal in-plane
         /// value, 2 the vertical value.

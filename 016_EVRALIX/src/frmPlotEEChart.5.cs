@@ -455,6 +455,59 @@ namespace EVRALIX
         }
 
         /// <summary>
+        /// The move buttons and arrow keys slide the chart's view by a tenth of its width (left and
+        /// right the horizontal axes, up and down the vertical ones); the zoom buttons and -/+ keys
+        /// scale the zoomable axes about their middle by one mouse-wheel notch (0.9). Like the
+        /// wheel, they turn AutoScale off so the next UpdateAxis keeps the range.
+        /// </summary>
+        public virtual void btnMoveLeft_Click(object sender, System.EventArgs e) { MoveLeft(EEChart1); UpdateLegend_AutoScaleView(); }
+        public virtual void btnMoveRight_Click(object sender, System.EventArgs e) { MoveRight(EEChart1); UpdateLegend_AutoScaleView(); }
+        public virtual void btnMoveUp_Click(object sender, System.EventArgs e) { MoveUp(EEChart1); UpdateLegend_AutoScaleView(); }
+        public virtual void btnMoveDown_Click(object sender, System.EventArgs e) { MoveDown(EEChart1); UpdateLegend_AutoScaleView(); }
+        public virtual void btnZoomIn_Click(object sender, System.EventArgs e) { ScaleView(0.9); }
+        public virtual void btnZoomOut_Click(object sender, System.EventArgs e) { ScaleView(1 / 0.9); }
+
+        protected void MoveLeft(EVRALIXChart chart) { ShiftView(chart.BottomAxis, chart.TopAxis, -0.1); chart.Invalidate(); }
+        protected void MoveRight(EVRALIXChart chart) { ShiftView(chart.BottomAxis, chart.TopAxis, 0.1); chart.Invalidate(); }
+        protected void MoveUp(EVRALIXChart chart) { ShiftView(chart.LeftAxis, chart.RightAxis, 0.1); chart.Invalidate(); }
+        protected void MoveDown(EVRALIXChart chart) { ShiftView(chart.LeftAxis, chart.RightAxis, -0.1); chart.Invalidate(); }
+
+        /// <summary>Redraws the chart and the legend box over it.</summary>
+        protected void Redraw()
+        {
+            EEChart1.Invalidate();
+            picLegend.Invalidate();
+        }
+
+        private static void ShiftView(ChartAxis axis1, ChartAxis axis2, double fraction)
+        {
+            foreach (ChartAxis axis in new[] { axis1, axis2 })
+            {
+                if (double.IsInfinity(axis.MinVal) || double.IsInfinity(axis.MaxVal))
+                    continue;
+                double step = (axis.MaxVal - axis.MinVal) * fraction;
+                axis.MinVal += step;
+                axis.MaxVal += step;
+                axis.AutoScale = false;
+            }
+        }
+
+        private void ScaleView(double scale)
+        {
+            foreach (ChartAxis axis in new[] { EEChart1.BottomAxis, EEChart1.TopAxis, EEChart1.LeftAxis, EEChart1.RightAxis })
+            {
+                if (!axis.Zoomable || double.IsInfinity(axis.MinVal) || double.IsInfinity(axis.MaxVal))
+                    continue;
+                double mid = (axis.MinVal + axis.MaxVal) / 2;
+                axis.MinVal = mid + (axis.MinVal - mid) * scale;
+                axis.MaxVal = mid + (axis.MaxVal - mid) * scale;
+                axis.AutoScale = false;
+            }
+            EEChart1.Invalidate();
+            UpdateLegend_AutoScaleView();
+        }
+
+        /// <summary>
         /// Asks for the image file and its size, then exports the chart at that size.
         /// </summary>
         public virtual void btnGraphics_Click(object sender, System.EventArgs e)

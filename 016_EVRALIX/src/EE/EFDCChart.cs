@@ -73,6 +73,12 @@ namespace EVRALIX.EE
             set { this.m_profiles = value; }
         }
 
+        /// <summary>The profiles whose view layer is shown.</summary>
+        public List<ChartProfile> ValidProfiles
+        {
+            get { return m_profiles.Where(p => p.ViewLayer is EFDC_Layer layer && layer.IsVisible).ToList(); }
+        }
+
         public bool IsChanged
         {
             get { return m_IsChanged; }

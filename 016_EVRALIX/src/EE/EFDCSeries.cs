@@ -21,6 +21,10 @@ namespace EVRALIX.EE
         public int CellIdx = -1;
         private EFDCChart m_parent;
         public int LayerIdx = -1;
+        /// <summary>What the series is on a calibration plot, and its station: kept in the layout,
+        /// where they match the saved series to the plotted ones (CalibrationSeries.Match).</summary>
+        public CalibrationSeriesRole Role = CalibrationSeriesRole.None;
+        public string StationName;
         private object m_layer;
         private EVRALIX.EFDC.Parameter.Parameter xQuantity;
         private EVRALIX.EFDC.Parameter.Parameter yQuantity;
@@ -998,12 +1002,16 @@ namespace EVRALIX.EE
             // names, and stores LayerIdx too.
             this.CellIdx = fi.ReadInteger(Section + "." + Prefix, "CellIdx", -1);
             this.LayerIdx = fi.ReadInteger(Section + "." + Prefix, "LayerIdx", -1);
+            this.Role = (CalibrationSeriesRole)fi.ReadInteger(Section + "." + Prefix, "Role", 0);
+            this.StationName = fi.ReadString(Section + "." + Prefix, "StationName", "");
             base.ReadIniFile11(fi, Section, Prefix, LoadTitle, ignoreYaxes);
         }
         public override void WriteIniFile11(StreamWriter fo)
         {
             fo.WriteLine("CellIdx={0}", this.CellIdx);
             fo.WriteLine("LayerIdx={0}", this.LayerIdx);
+            fo.WriteLine("Role={0}", (int)this.Role);
+            fo.WriteLine("StationName={0}", this.StationName);
             base.WriteIniFile11(fo);
         }
     }
