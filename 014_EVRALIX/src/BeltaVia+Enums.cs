@@ -49,6 +49,13 @@ namespace EVRALIX
         Daily = DayTick,
         Hourly = HourTick,
         MinuteTick = MinTick,
+        // The names the date axis dialog gives them.
+        YEARS = YearTick,
+        MONTHS = MonthTick,
+        WEEKS = WeekTick,
+        DAYS = DayTick,
+        HOURS = HourTick,
+        MINUTES = MinTick,
     }
 
 

@@ -909,7 +909,7 @@ namespace EVRALIX
         private void btnAxisOption_Click(object sender, EventArgs e)
         {
             m_axis.AxisType = (TransformationType)this.cbxAxisType.SelectedIndex;
-            frmChartAxis frm = new frmChartAxis(m_chart_org, m_axis);
+            frmDateAxis frm = new frmDateAxis(m_chart_org, m_axis);
             Utilities.SetControlCenter(this, frm);
             if (frm.ShowDialog(this) == DialogResult.OK)
             {

@@ -34,7 +34,7 @@ namespace EVRALIX
         private CheckBox chkApplyAll;
         private ToolTip toolTip1;
 
-        public frmChartTitle(ChartTitle title, string caption)
+        public frmChartTitle(ChartTitle title, string caption = "")
         {
             InitializeComponent();
             

@@ -107,7 +107,7 @@ namespace EVRALIX
 
         private void Fill_Date_Formats()
         {
-            cboFormatList.DataSource = new BindingSource(Utilities.GetDateFormats(), null);
+            cboFormatList.DataSource = new BindingSource(Common.SystemHelpers.DateTimeHelpers.GetDateFormats(), null);
             cboFormatList.ValueMember = "Key";
             cboFormatList.DisplayMember = "Value";
 

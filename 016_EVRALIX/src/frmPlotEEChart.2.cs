@@ -863,7 +863,7 @@ namespace EVRALIX
                 object selection = this.EEChart1.Selection;
                 if (selection is ChartAxis)
                 {
-                    frmChartAxis f = new frmChartAxis(this.EEChart1, selection as ChartAxis);
+                    frmDateAxis f = new frmDateAxis(this.EEChart1, selection as ChartAxis);
                     Utilities.SetControlCenter(this, f);
                     if (f.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
                     {

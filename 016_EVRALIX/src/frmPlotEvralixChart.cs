@@ -560,7 +560,7 @@ namespace EVRALIX
                 object o = evralixChart1.Selection;
                 if (o is ChartAxis)
                 {
-                    frmChartAxis fca = new frmChartAxis(evralixChart1, (o as ChartAxis)!);
+                    frmDateAxis fca = new frmDateAxis(evralixChart1, (o as ChartAxis)!);
                     Utilities.SetControlCenter(this, fca);
 
                     if (fca.ShowDialog(this) == DialogResult.OK)
