@@ -989,7 +989,7 @@ namespace EVRALIX.EE
                 }
 
                 pIndx = 0;
-                if (this.ChartType != (int)ChartTypes.Profile)
+                if (this.ChartType != (int)EVRALIX.ChartType.View2DV)
                 {
                     int nSeries = fi.ReadInteger(section, "nSeries", 0);
                     // With isClearData set, the series list is rebuilt as blank series, one per
@@ -1108,7 +1108,7 @@ namespace EVRALIX.EE
             // A profile chart writes no series count and no series blocks, which matches
             // ReadIniFile skipping series for profile charts.
             cIndx = 0;
-            if (this.ChartType != (int)ChartTypes.Profile)
+            if (this.ChartType != (int)EVRALIX.ChartType.View2DV)
             {
                 fo.WriteLine("nSeries={0}", this.Series.Count);
                 foreach (EFDCSeries s in this.Series)
@@ -1171,7 +1171,7 @@ namespace EVRALIX.EE
 
             fo.WriteLine("Markers={0}", this.Markers.Count);
             fo.WriteLine("Comments={0}", this.Comments.Count);
-            if (ChartType != (int)ChartTypes.Profile)
+            if (ChartType != (int)EVRALIX.ChartType.View2DV)
             {
                 fo.WriteLine("nSeries={0}", this.Series.Count);
             }
@@ -1236,7 +1236,7 @@ namespace EVRALIX.EE
 
 
             cIndx = 0;
-            if (ChartType != (int)ChartTypes.Profile)
+            if (ChartType != (int)EVRALIX.ChartType.View2DV)
             {
                 // nSeries was already written in the header above. This second line is emitted
                 // just before the per-series sub-sections.
@@ -1302,7 +1302,7 @@ namespace EVRALIX.EE
                 }
                 CommonLib.SaveSettingSession(section, "Markers", this.Markers.Count.ToString());
                 CommonLib.SaveSettingSession(section, "Comments", this.Comments.Count.ToString());
-                if (ChartType != (int)ChartTypes.Profile)
+                if (ChartType != (int)EVRALIX.ChartType.View2DV)
                 {
                     CommonLib.SaveSettingSession(section, "nSeries", this.Series.Count.ToString());
 
@@ -1366,7 +1366,7 @@ namespace EVRALIX.EE
 
 
                 cIndx = 0;
-                if (ChartType != (int)ChartTypes.Profile)
+                if (ChartType != (int)EVRALIX.ChartType.View2DV)
                 {
                     CommonLib.SaveSettingSession(section, "nSeries", this.Series.Count.ToString());
                     foreach (EFDCSeries s in this.Series)
@@ -1429,7 +1429,7 @@ namespace EVRALIX.EE
                     RectangleF r = this.m_rect;
                     // For cruise charts, the plot area is narrowed to leave room for the colour
                     // bar and its widest label, which is either the min or the max text.
-                    if (this.ChartType == (int)ChartTypes.Cruise && this.m_cruise != null)
+                    if (this.ChartType == (int)EVRALIX.ChartType.CruiseProfile && this.m_cruise != null)
                     {
                         String min = m_cruise.ColorRamp.MinValue.ToString(m_cruise.LabelFormat);
                         String max = this.m_cruise.ColorRamp.MaxValue.ToString(m_cruise.LabelFormat);
@@ -1527,7 +1527,7 @@ namespace EVRALIX.EE
             EFDC_Layer layer = null;
             // This relies on the ChartTypes order: any type below Profile is treated as a series
             // chart.
-            if (this.ChartType < (int)ChartTypes.Profile && m_efdc_series != null)
+            if (this.ChartType < (int)EVRALIX.ChartType.View2DV && m_efdc_series != null)
             {
                 if (m_efdc_series.Count > 0)
                 {
@@ -1570,7 +1570,7 @@ namespace EVRALIX.EE
                 }
 
             }
-            else if (this.ChartType == (int)ChartTypes.Profile)
+            else if (this.ChartType == (int)EVRALIX.ChartType.View2DV)
             {
 
                 for (int i = 0; i < this.m_profiles.Count; i++)
@@ -1631,7 +1631,7 @@ namespace EVRALIX.EE
                     }
                 }
             }
-            else if (this.ChartType == (int)ChartTypes.Cruise)
+            else if (this.ChartType == (int)EVRALIX.ChartType.CruiseProfile)
             {
                 RectangleF r = this.m_rect;
                 r = this.m_rect;
