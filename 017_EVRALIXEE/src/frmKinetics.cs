@@ -335,7 +335,7 @@ namespace EVRALIX.EE
         {
             // Null when there is no phyto class, so the zone form gets no default class.
             var phyto_0 = phyto != null && phyto.Classes != null && phyto.Classes.Count > 0 ? phyto.Classes[0] : null;
-            var form = new frmWQZones(wq, phyto, phyto_0, Common.Enums.WQZones.Kinetics);
+            var form = new frmWQZones(wq, phyto, phyto_0, WQZones.Kinetic);
             Utilities.SetControlCenter(this, form);
             // If the zone form is cancelled, nothing is resized.
             if (form.ShowDialog(this) != DialogResult.OK) return;
@@ -592,7 +592,7 @@ namespace EVRALIX.EE
                         var boundary = new EVRALIX.EFDC.BoundaryConditions.WaterQuality.WQ_PointSource();
                         boundary.IPS = cell.Options.column_idx;
                         boundary.JPS = cell.Options.row_idx;
-                        boundary.ICSER8 = cell.Group.Options.SeriesIndices[Common.Enums.SeriesKey.WQPsc];
+                        boundary.ICSER8 = cell.Group.Options.SeriesIndices[Common.Enums.SeriesKey.Eutrophication];
                         int WQV = this.wq.NWQV;
                         ArrayResize.Resize1D<float>(ref boundary.ConWQ, WQV);
                         this.wq.psCells.Add(boundary);

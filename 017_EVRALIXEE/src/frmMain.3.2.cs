@@ -330,7 +330,7 @@ namespace EVRALIX.EE
         {
             if (this.ActiveMdiChild is frmView3D)
             {
-                LayoutSettings.ShowDialog((frmView3D)this.ActiveMdiChild, ActiveModel, "3D Layout (*.3dl)|*.3dl|All Files (*.*)|*.*");
+                LayoutSettings.ShowDialog((frmView3D)this.ActiveMdiChild, ActiveModel, "3D Layout (*.3dl)|*.3dl|All Files (*.*)|*.*", true);
                 return;
             }
             if (m_manager == null || ActiveModel == null)
@@ -432,7 +432,7 @@ namespace EVRALIX.EE
         {
             if (m_manager == null || ActiveModel == null)
                 return;
-            CaptureWindows captureWindows = new CaptureWindows(this, ActiveModel, timeControl1);
+            CaptureWindows captureWindows = new CaptureWindows(this, ActiveModel, timeControl1, null);
             using (frmWinCapt frm = new frmWinCapt(this, m_manager.ActiveModel, timeControl1.TimeArray)) {
                 this.SetControlCenter(frm);
                 if (frm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK) {
@@ -468,7 +468,7 @@ namespace EVRALIX.EE
             // times.
             m_manager.GetTimes(model);
 
-            CaptureWindows captureWindows = new CaptureWindows(this, ActiveModel, timeControl1);
+            CaptureWindows captureWindows = new CaptureWindows(this, ActiveModel, timeControl1, null);
             Telemetry.Capture("export_run", new Dictionary<string, object> { ["format"] = "animation" });
             captureWindows.ExportVideo(true, "Main_");
         }
@@ -627,7 +627,7 @@ namespace EVRALIX.EE
                     // one is skipped with continue.
                     if (lptL != null && model.LPTModule.IsOil())
                     {
-                        if (lptL.IsVisible && lptL.IsSelected)
+                        if (lptL.IsVisible && frm.SelectedLayer == plyr)
                         {
                             validLayer = lptL;
                             break;
@@ -636,7 +636,7 @@ namespace EVRALIX.EE
                     }
 
                     EE_Surface srfL = plyr as EE_Surface;
-                    if (srfL != null && srfL.IsVisible && srfL.IsSelected)
+                    if (srfL != null && srfL.IsVisible && frm.SelectedLayer == plyr)
                     {
                         validLayer = srfL;
                         break;

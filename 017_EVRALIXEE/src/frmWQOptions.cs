@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using EEConfig = EVRALIX.EFDC.EE_Config;
 
-using TE = EVRALIX.EFDC.WaterTemperatureModule;
 using WQ = EVRALIX.EFDC.WaterQualityModule;
 using WD = EVRALIX.EFDC.WQData;
 using EEModel = EVRALIX.EFDC.Model;
@@ -627,8 +626,8 @@ namespace EVRALIX.EE
                     p.IPS = pscell.Options.column_idx;
                     p.JPS = pscell.Options.row_idx;
 
-                    p.ICSER8 = pscell.Group.Options.SeriesIndices[SeriesKey.WQ_POINTSOURCE];
-                    p.CSeries = pscell.Group.Options.SeriesIndices[SeriesKey.WQ_POINTSOURCE];
+                    p.ICSER8 = pscell.Group.Options.SeriesIndices[SeriesKey.Eutrophication];
+                    p.CSeries = pscell.Group.Options.SeriesIndices[SeriesKey.Eutrophication];
 
                     int n = wq.NWQV;
                     ArrayResize.Resize1D(ref p.ConWQ, n);
