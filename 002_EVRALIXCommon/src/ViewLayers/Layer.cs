@@ -60,7 +60,7 @@ namespace EVRALIX.Common.ViewLayers
 		/// <summary>Set when the layer has new content to draw (tiles arrived); cleared once drawn.</summary>
 		protected bool _invalid = false;
 		protected Pen m_line = new Pen(Color.Black);
-		protected ColorRamp m_colorramp;
+		protected ColorRamp m_colorramp = new ColorRamp();
 		protected EVRALIX.Common.Graphics.Controls.ColorBar m_colorbar;
 		protected int _utmZone;
 		protected ShadingStyle m_shading = ShadingStyle.Color;
@@ -70,7 +70,8 @@ namespace EVRALIX.Common.ViewLayers
 		protected LabelList m_label_list;
 		protected Bounds m_bounds = new Bounds();
 		protected string m_fileName = "";
-		protected ContextMenuStrip m_menu;
+		// Made with the layer: the layers' InitContexMenu overrides clear and fill it.
+		protected ContextMenuStrip m_menu = new ContextMenuStrip();
 		protected int m_gl_id = -1;
 		protected int m_gl_label = -1;
 
@@ -290,7 +291,7 @@ namespace EVRALIX.Common.ViewLayers
 
 		public ContextMenuStrip Menu
 		{
-			get { return m_menu ?? InitContexMenu(); }
+			get { return m_menu != null && m_menu.Items.Count > 0 ? m_menu : InitContexMenu(); }
 		}
 
 		/// <summary>Band of the layer list the layer is kept in.</summary>
