@@ -267,9 +267,6 @@ namespace EVRALIX.Common.ViewLayers
 		/// <summary>What shows the layer in a layer list (a TreeNode), if anything does.</summary>
 		public object Parent { get; set; }
 
-		/// <summary>The colour bar shown for the layer in its view; null when it has none.</summary>
-		public EVRALIX.Common.Graphics.Controls.ColorBar ColorBar { get { return m_colorbar; } set { m_colorbar = value; } }
-
 		/// <summary>Sets the limits of the layer's colour ramp (when it has one).</summary>
 		public virtual void SetColorRamp(double zmin, double zmax)
 		{
