@@ -115,6 +115,12 @@ namespace EVRALIX.Common
 
         public static System.Drawing.Size GetTextSize(string text, System.Drawing.Font font) => TextRenderer.MeasureText(text, font);
 
+        /// <summary>The value rounded to the given number of decimals (0: a whole number).</summary>
+        public static double Round(double value, int digits)
+        {
+            return Math.Round(value, digits);
+        }
+
         /// <summary>Deletes a file if it exists; a failure is reported as a file error.</summary>
         public static bool DeleteFile(string fileName)
         {

@@ -613,7 +613,7 @@ namespace EVRALIX.Controls
         {
             // The mode is reset before StartChange, so a press never carries on a change from an
             // earlier drag.
-            m_mode = ChangeMode.None;
+            m_mode = (int)EnumMouseMode.None;
             StartChange(sender, e);
             if (e.Button == MouseButtons.Right) m_menu.Show(this, e.Location);
         }
