@@ -995,7 +995,7 @@ namespace EVRALIX.EFDC
                         fo.WriteLine("Shading={0}", (int)m_shading);
                         fo.WriteLine("Type={0}", (int)m_type);
                         fo.WriteLine("Active={0}", m_active);
-                        fo.WriteLine("Editable={0}", m_editable);
+                        fo.WriteLine("Editable={0}", IsEditable);
                         fo.WriteLine("Labeled={0}", m_labeled);
                         fo.WriteLine("Legend={0}", m_legend);
                         fo.WriteLine("Marker={0}", m_showmarker);

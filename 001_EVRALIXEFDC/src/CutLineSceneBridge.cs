@@ -196,8 +196,8 @@ public sealed class CutLineSceneBridge
 		return new ShapeSetLayer.Label(at, side.Text, new TextStyle(Color.Black, NameSizePx,
 			jface ? (low ? TextAlign.BottomRight : TextAlign.TopRight) : (low ? TextAlign.BottomLeft : TextAlign.TopLeft))
 		{
-			OffsetX = jface ? 0f : along,
-			OffsetY = jface ? along : 0f,
+			OffsetXPx = jface ? 0f : along,
+			OffsetYPx = jface ? along : 0f,
 		});
 	}
 
@@ -228,7 +228,7 @@ public sealed class CutLineSceneBridge
 		// Clear off the line.
 		shapes.Add(new ShapeSetLayer.Label(mid, cut.Name,
 			new TextStyle(pen.Color, NameSizePx, jface ? TextAlign.TopRight : TextAlign.TopLeft)
-			{ OffsetX = jface ? 0f : NameOffsetPx, OffsetY = jface ? NameOffsetPx : 0f }));
+			{ OffsetXPx = jface ? 0f : NameOffsetPx, OffsetYPx = jface ? NameOffsetPx : 0f }));
 	}
 
 	/// <summary>The two ends of a gate or a ghost.</summary>

@@ -246,7 +246,7 @@ namespace EVRALIX.EFDC
             {
                 foreach (BedCore bedcore in m_objects)
                 {
-                    view.Add(ToView(bedcore.X, bedcore.Y));
+                    view.Add(PolylineShapeBridge.ToView(_toViewer, bedcore.X, bedcore.Y));
                     // Colors stay parallel to positions, one per core in the same order.
                     colors!.Add(m_colorramp!.Interpolate(bedcore.D50, false));
                 }
@@ -254,7 +254,7 @@ namespace EVRALIX.EFDC
             else
             {
                 foreach (Point3D point in m_objects)
-                    view.Add(ToView(point.X, point.Y));
+                    view.Add(PolylineShapeBridge.ToView(_toViewer, point.X, point.Y));
             }
             // With no cores the shape layer is set to an empty list rather than to an empty Marks.
             if (view.Count > 0)

@@ -1641,7 +1641,7 @@ namespace EVRALIX.EFDC
             // Items[5] is the "Cell Map Editing" entry in both menus. Exactly one of Zoom to Layer
             // (2D) and Clipping (3D) comes before it, so the count ahead of it is the same. Adding
             // an item above it shifts this index.
-            m_menu.Items[5].Visible = m_editable;
+            m_menu.Items[5].Visible = IsEditable;
         }
 
         public bool ExportGridPlus(string fileName)
