@@ -1,5 +1,6 @@
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.OpenGL;
+using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
 using System;
