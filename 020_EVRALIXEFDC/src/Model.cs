@@ -3085,9 +3085,9 @@ namespace EVRALIX.EFDC
 			ParameterId.WNDSSPD
 		};
 
-		if (par.Group == Group.GROUP_WC || par.Group == Group.GROUP_BASIC)
+		if (par.Group == Common.Enums.Group.GROUP_WC || par.Group == Common.Enums.Group.GROUP_BASIC)
 			tm = Results.GetTimes(Results.OutputWC, forced);
-		else if (par.Group == Group.GROUP_LINKAGE)
+		else if (par.Group == Common.Enums.Group.GROUP_LINKAGE)
 		{
 			if (par.ID == ParameterId.FREETIME)
 			{
@@ -3106,13 +3106,13 @@ namespace EVRALIX.EFDC
 			else if (par.ID == ParameterId.RESIDTIME)
 				tm = Results.GetTimes(Results.OutputWC, forced);
 		}
-		else if (par.Group == Group.GROUP_WQ)
+		else if (par.Group == Common.Enums.Group.GROUP_WQ)
 			tm = Results.GetTimes(Results.OutputWQ, forced);
-		else if (par.Group == Group.GROUP_WQSD)
+		else if (par.Group == Common.Enums.Group.GROUP_WQSD)
 			tm = WQModule.SubModules.SD.BenTimes;
-		else if (par.Group == Group.GROUP_VELOCITY)
+		else if (par.Group == Common.Enums.Group.GROUP_VELOCITY)
 			tm = Results.GetTimes(Results.OutputVel, forced);
-		else if (par.Group == Group.GROUP_WAVES)
+		else if (par.Group == Common.Enums.Group.GROUP_WAVES)
 		{
 			if (HydroModule.ControlData.Waves.Option == 1 || HydroModule.ControlData.Waves.Option == 2)
 			{
@@ -3120,11 +3120,11 @@ namespace EVRALIX.EFDC
 					tm = WaveModule.Times;
 			}
 		}
-		else if (par.Group == Group.GROUP_RPEM)
+		else if (par.Group == Common.Enums.Group.GROUP_RPEM)
 			tm = Results.GetTimes(Results.OutputRPEM, forced);
-		else if (par.Group == Group.GROUP_SD && SedimentModule != null)
+		else if (par.Group == Common.Enums.Group.GROUP_SD && SedimentModule != null)
 			tm = Results.GetTimes(Results.OutputSD, forced);
-		else if (par.Group == Group.GROUP_SEDIMENT)
+		else if (par.Group == Common.Enums.Group.GROUP_SEDIMENT)
 		{
 			if (par.ID == ParameterId.BEDTOP)
 			{
@@ -3158,7 +3158,7 @@ namespace EVRALIX.EFDC
 			if (tm == null && Results.IsOutputWCReady)
 				tm = Results.GetTimes(Results.OutputWC, forced);
 		}
-		else if (par.Group == Group.GROUP_LPT)
+		else if (par.Group == Common.Enums.Group.GROUP_LPT)
 			tm = Results.GetTimes(Results.OutputLPT, forced);
 		else if (par.ID == ParameterId.PW_MESHVEL && PropWash != null)
 		{
@@ -3191,7 +3191,7 @@ namespace EVRALIX.EFDC
 		}
 		else
 		{
-			if (par.Group == Group.GROUP_LAYERPROPERTIES)
+			if (par.Group == Common.Enums.Group.GROUP_LAYERPROPERTIES)
 			{
 				switch (parId)
 				{

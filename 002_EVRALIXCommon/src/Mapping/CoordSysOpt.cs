@@ -9,5 +9,17 @@ namespace EVRALIX.Common.Mapping
 		Geographic = 1,
 		UTM = 2,
 		UserDefined = 3,
+
+		// Other names the callers use.
+		None = Cartesian,
+		CS_NONE = Cartesian,
+		SphericalGeographic = Geographic,
+		WGS84Geog = Geographic,
+		LAT_LONG = Geographic,
+		CS_WGS84 = Geographic,
+		CS_UTM = UTM,
+		WKT = UserDefined,
+		CS_WKT = UserDefined,
+		Projected = UserDefined,
 	}
 }
