@@ -2,8 +2,7 @@ using System;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
-using EVRALIX.Models;
-using static EVRALIX.Common.MathHelpers;
+using EVRALIX.Common.ViewLayers;
 
 namespace EVRALIX.EFDC
 {

@@ -443,6 +443,151 @@ namespace EVRALIX
         }
 
         /// <summary>
+        /// The owner loads the layout (LoadLayout_Click), as it saves it; the plot windows override
+        /// this with their own loading.
+        /// </summary>
+        public virtual void loadLayoutToolStripMenuItem_Click(object sender, System.EventArgs e)
+        {
+            if (LoadLayout_Click != null)
+            {
+                LoadLayout_Click(this, e);
+            }
+        }
+
+        /// <summary>
+        /// The move buttons and arrow keys slide the chart's view by a tenth of its width (left and
+        /// right the horizontal axes, up and down the vertical ones); the zoom buttons and -/+ keys
+        /// scale the zoomable axes about their middle by one mouse-wheel notch (0.9). Like the
+        /// wheel, they turn AutoScale off so the next UpdateAxis keeps the range.
+        /// </summary>
+        public virtual void btnMoveLeft_Click(object sender, System.EventArgs e) { MoveLeft(EEChart1); UpdateLegend_AutoScaleView(); }
+        public virtual void btnMoveRight_Click(object sender, System.EventArgs e) { MoveRight(EEChart1); UpdateLegend_AutoScaleView(); }
+        public virtual void btnMoveUp_Click(object sender, System.EventArgs e) { MoveUp(EEChart1); UpdateLegend_AutoScaleView(); }
+        public virtual void btnMoveDown_Click(object sender, System.EventArgs e) { MoveDown(EEChart1); UpdateLegend_AutoScaleView(); }
+        public virtual void btnZoomIn_Click(object sender, System.EventArgs e) { ScaleView(0.9); }
+        public virtual void btnZoomOut_Click(object sender, System.EventArgs e) { ScaleView(1 / 0.9); }
+
+        protected void MoveLeft(EVRALIXChart chart) { ShiftView(chart.BottomAxis, chart.TopAxis, -0.1); chart.Invalidate(); }
+        protected void MoveRight(EVRALIXChart chart) { ShiftView(chart.BottomAxis, chart.TopAxis, 0.1); chart.Invalidate(); }
+        protected void MoveUp(EVRALIXChart chart) { ShiftView(chart.LeftAxis, chart.RightAxis, 0.1); chart.Invalidate(); }
+        protected void MoveDown(EVRALIXChart chart) { ShiftView(chart.LeftAxis, chart.RightAxis, -0.1); chart.Invalidate(); }
+
+        /// <summary>Redraws the chart and the legend box over it.</summary>
+        protected void Redraw()
+        {
+            EEChart1.Invalidate();
+            picLegend.Invalidate();
+        }
+
+        private static void ShiftView(ChartAxis axis1, ChartAxis axis2, double fraction)
+        {
+            foreach (ChartAxis axis in new[] { axis1, axis2 })
+            {
+                if (double.IsInfinity(axis.MinVal) || double.IsInfinity(axis.MaxVal))
+                    continue;
+                double step = (axis.MaxVal - axis.MinVal) * fraction;
+                axis.MinVal += step;
+                axis.MaxVal += step;
+                axis.AutoScale = false;
+            }
+        }
+
+        private void ScaleView(double scale)
+        {
+            foreach (ChartAxis axis in new[] { EEChart1.BottomAxis, EEChart1.TopAxis, EEChart1.LeftAxis, EEChart1.RightAxis })
+            {
+                if (!axis.Zoomable || double.IsInfinity(axis.MinVal) || double.IsInfinity(axis.MaxVal))
+                    continue;
+                double mid = (axis.MinVal + axis.MaxVal) / 2;
+                axis.MinVal = mid + (axis.MinVal - mid) * scale;
+                axis.MaxVal = mid + (axis.MaxVal - mid) * scale;
+                axis.AutoScale = false;
+            }
+            EEChart1.Invalidate();
+            UpdateLegend_AutoScaleView();
+        }
+
+        /// <summary>
+        /// Asks for the image file and its size, then exports the chart at that size.
+        /// </summary>
+        public virtual void btnGraphics_Click(object sender, System.EventArgs e)
+        {
+            string outfile = Path.Combine(ImageExportPath ?? "", Path.GetFileNameWithoutExtension(EEChart1.FileExport) + ".png");
+            var fGraphics = new Common.Graphics.Settings.frmGraphicsExport(outfile, EEChart1, -1, -1, true);
+            fGraphics.Text = "Export Graphic to File";
+            if (fGraphics.ShowDialog(this) == DialogResult.OK)
+            {
+                EEChart1.FileName = fGraphics.FileName;
+                ImageExportPath = Path.GetDirectoryName(fGraphics.FileName);
+                ExportImage(fGraphics.FileName, fGraphics.BitmapSize);
+            }
+        }
+
+        /// <summary>
+        /// Writes the chart image at the chart's own size: see ExportImage(string, Size, bool, bool).
+        /// </summary>
+        public void ExportImage(string filename, bool showerr = true, bool showmsg = false)
+        {
+            ExportImage(filename, EEChart1.ClientSize, showerr, showmsg);
+        }
+
+        /// <summary>
+        /// An .emf file gets the vector metafile; any other name a bitmap of the given size in the
+        /// format its extension names (png when unknown). An error is shown only with showerr, and
+        /// the written file is reported only with showmsg.
+        /// </summary>
+        public void ExportImage(string filename, Size size, bool showerr = true, bool showmsg = false)
+        {
+            try
+            {
+                if (Path.GetExtension(filename).ToLower() == ".emf")
+                {
+                    if (CreateMetafile(filename, false, showerr) == null)
+                        return;
+                }
+                else
+                {
+                    using (Bitmap bmp = GetBitmap(size.Width, size.Height))
+                    {
+                        bmp.Save(filename, Common.FileFormats.ImageLib.GetImageFormat(filename));
+                    }
+                }
+                if (showmsg)
+                    DialogService.Show("Image saved to " + filename);
+            }
+            catch (Exception err)
+            {
+                if (showerr)
+                    DialogService.Show(err.Message);
+            }
+        }
+
+        /// <summary>
+        /// Writes the window and its chart as one layout section.
+        /// </summary>
+        public virtual void WriteIniFile(StreamWriter fo, string Section)
+        {
+            fo.WriteLine(@"[{0}]", Section);
+            IniWriter.WriteControl(fo, @"Form", this);
+            EEChart1.WriteIniFile(fo, Section, false);
+        }
+
+        /// <summary>
+        /// Reads a chart layout section (as WriteIniFile writes it) into the chart, then rebuilds
+        /// the legend and comment boxes over it.
+        /// </summary>
+        public void ReadIniFile(IniFile fi, string Section, bool[] layoutOpts)
+        {
+            EEChart1.ReadIniFile(fi, Section, layoutOpts);
+            EEChart1.IsSettingLoaded = true;
+            RemovePicComments();
+            picLegend.Location = EEChart1.Legend.Location;
+            InitPicComments();
+            EEChart1.Invalidate();
+            picLegend.Invalidate();
+        }
+
+        /// <summary>
         /// Draw the legend on the picture box on a 2D graphics object
         /// </summary>
         /// <param name="g"></param>

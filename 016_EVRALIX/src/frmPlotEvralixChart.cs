@@ -24,7 +24,7 @@ namespace EVRALIX
         protected bool MouseDown;
         private bool dsichart_loaded;
         public EventHandler? parent;
-        protected UnitConversion.UnitSystem m_unit;
+        protected Common.UnitConversion.UnitSystem m_unit;
         protected MouseMode m_active_mode = MouseMode.RubberBox;
         protected MouseMode m_prev_mode = MouseMode.RubberBox;
         /// <summary>
@@ -560,7 +560,7 @@ namespace EVRALIX
                 object o = evralixChart1.Selection;
                 if (o is ChartAxis)
                 {
-                    frmChartAxis fca = new frmChartAxis(evralixChart1, (o as ChartAxis)!);
+                    frmDateAxis fca = new frmDateAxis(evralixChart1, (o as ChartAxis)!);
                     Utilities.SetControlCenter(this, fca);
 
                     if (fca.ShowDialog(this) == DialogResult.OK)

@@ -1,10 +1,12 @@
 using System;
+using Timer = System.Windows.Forms.Timer;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using EVRALIX.EE.Notifications;
+using Timer = System.Windows.Forms.Timer;
 
 namespace EVRALIX.EE
 {

@@ -4,7 +4,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
-using EVRALIX.Visualization.Core;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Layers.Overlays;
 using EVRALIX.Visualization.Styles;
@@ -224,8 +223,8 @@ namespace EVRALIX
 
             // Each note carries the number of rows added so far, which ties it to the rows of its
             // own layer. The exaggeration note passes 0.
-            content.Rows = rows;
-            content.Annotations = annotations;
+            content = content with { Rows = rows };
+            content = content with { Annotations = annotations };
             return content;
         }
 
