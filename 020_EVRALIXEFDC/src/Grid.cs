@@ -479,7 +479,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
                 if (Model.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.UTM)
                 {
                     var Projection = new EVRALIX.Common.Mapping.Projection();
-                    Projection.Zone = Projection.UtmZone(cX, cY);
+                    Projection.Zone = EVRALIX.Common.Mapping.Projection.UtmZone(cX, cY);
                     Projection.Geo_2_UTM(cX, cY, out cX, out cY);
                 }
 
