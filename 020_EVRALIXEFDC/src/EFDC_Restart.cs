@@ -13,6 +13,7 @@ using System.Linq;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Sediment;
+using Force.DeepCloner;
 
 namespace EVRALIX.EFDC
 {

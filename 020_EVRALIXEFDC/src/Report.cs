@@ -1004,13 +1004,13 @@ namespace EVRALIX.EFDC
                 // Roughness is rounded to 6 decimals and then printed with default formatting, so
                 // 0.0200000004 shows as "0.02". These rows are always labelled in meters, whatever
                 // model.Units is.
-                report.WriteTableRow("Average (m)", double.Round(model.Grid.Stats[(int)GridStatsRow.Roughness, (int)GridStatsColumn.Mean], 6).ToString(), true);
-                report.WriteTableRow("Minimum (m)", double.Round(model.Grid.Stats[(int)GridStatsRow.Roughness, (int)GridStatsColumn.Min], 6).ToString(), true);
-                report.WriteTableRow("Maximum (m)", double.Round(model.Grid.Stats[(int)GridStatsRow.Roughness, (int)GridStatsColumn.Max], 6).ToString(), true);
+                report.WriteTableRow("Average (m)", Math.Round(model.Grid.Stats[(int)GridStatsRow.Roughness, (int)GridStatsColumn.Mean], 6).ToString(), true);
+                report.WriteTableRow("Minimum (m)", Math.Round(model.Grid.Stats[(int)GridStatsRow.Roughness, (int)GridStatsColumn.Min], 6).ToString(), true);
+                report.WriteTableRow("Maximum (m)", Math.Round(model.Grid.Stats[(int)GridStatsRow.Roughness, (int)GridStatsColumn.Max], 6).ToString(), true);
             }
             else
             {
-                report.WriteTableRow("Constant (m)", double.Round(br.Constant, 6).ToString(), true);
+                report.WriteTableRow("Constant (m)", Math.Round(br.Constant, 6).ToString(), true);
             }
 
             // Any positive count of time-varying roughness fields is shown as Enabled.

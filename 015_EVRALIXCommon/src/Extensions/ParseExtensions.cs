@@ -10,5 +10,6 @@ namespace EVRALIX.Common
         public static float ParseFltSafe(this string input, float value = 0.0f, string alert = "") => Parse.ParseFltSafe(input, value, alert);
         public static double ParseDblSafe(this string input, double value = 0.0, string alert = "") => Parse.ParseDblSafe(input, value, alert);
         public static double ParseDbl(this string input, double value = 0.0) => Parse.ParseDbl(input, value);
+        public static bool ParseBool(this string input, bool value = false, string alert = "") => Parse.ParseBool(input, value, alert);
     }
 }

@@ -7,7 +7,7 @@ namespace EVRALIX.Common.Numerics
         public static int MILLION = (1000 * 1000);
         public const double Rad2Deg = 180.0 / c.PI;
 
-        public static bool IsBetween(double x, double x1, double x2)
+        public static bool IsBetween(this double x, double x1, double x2)
         {
             if (x1 < x2)
                 return (x >= x1 && x <= x2);
