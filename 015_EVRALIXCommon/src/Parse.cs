@@ -237,7 +237,7 @@ public class Parse
     /// <param name="value">Default value</param>
     /// <param name="alert">Optional alert, or no alert will be shown if conversion fails</param>
     /// <returns>Converted string, or default value if conversion fails</returns>
-    public static DateTime ParseTime(string input, DateTime value, string alert = "")
+    public static DateTime ParseTime(string input, DateTime value = default, string alert = "")
     {
         var time_val = value;
         // Parsed with the current culture. Date-only text yields midnight of that date.
