@@ -607,12 +607,12 @@ namespace EVRALIX
                             tS[0] = m_count;
                             // Stat_StdDev_S returns the value shown as Std Dev and fills tS[1]
                             // through ref with the value shown as tAvg.
-                            tS[2] = Utilities.Stat_StdDev_S(vals.ToArray(), m_count, f.InvalidFlag, ref tS[1]);
+                            tS[2] = Common.Numerics.StatHelpers.Stat_StdDev_S(vals.ToArray(), m_count, f.InvalidFlag, ref tS[1]);
 
-                            Utilities.Stat_BoxWhsk(vals.ToArray(), m_count, ref qTiles, true);
+                            Common.Numerics.StatHelpers.Stat_BoxWhsk(vals.ToArray(), m_count, ref qTiles, true);
 
 
-                            tS[3] = Utilities.Stat_StdErr(tS[2], m_count);
+                            tS[3] = Common.Numerics.StatHelpers.Stat_StdErr(tS[2], m_count);
                             // Reported as the 95% confidence interval, twice the standard error:
                             // 0.5 gives 1.0.
                             tS[4] = tS[3] * 2;
@@ -698,7 +698,7 @@ namespace EVRALIX
                     {
                         pct = i / 1000f;
                         // The count passed is the last index, one less than the number of points.
-                        tX = Utilities.Stat_GetPCT(XVals.Count - 1, pct, yTmp, false);
+                        tX = Common.Numerics.StatHelpers.Stat_GetPCT(XVals.Count - 1, pct, yTmp, false);
                         // A negative axis minimum shifts every value up by its size, so a minimum
                         // of -2 adds 2. Show_CDFs reports this shift.
                         if (xaxis.MinVal < 0)
@@ -708,7 +708,7 @@ namespace EVRALIX
                     for (i = 1; i <= 99; i++)
                     {
                         pct = i / 100f;
-                        tX = Utilities.Stat_GetPCT(XVals.Count - 1, pct, yTmp, false);
+                        tX = Common.Numerics.StatHelpers.Stat_GetPCT(XVals.Count - 1, pct, yTmp, false);
                         if (xaxis.MinVal < 0)
                             tX -= xaxis.MinVal;
 
@@ -717,7 +717,7 @@ namespace EVRALIX
                     for (i = 1; i <= 9; i++)
                     {
                         pct = 0.99f + i / 1000f;
-                        tX = Utilities.Stat_GetPCT(XVals.Count - 1, pct, yTmp, false);
+                        tX = Common.Numerics.StatHelpers.Stat_GetPCT(XVals.Count - 1, pct, yTmp, false);
                         if (xaxis.MinVal < 0)
                             tX -= xaxis.MinVal;
 

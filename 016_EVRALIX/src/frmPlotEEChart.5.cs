@@ -163,7 +163,7 @@ namespace EVRALIX
                     // filled blocks.
                     if (work_1D.Count > 0)
                     {
-                        Utilities.Stat_BoxWhsk(work_1D.ToArray(), work_1D.Count, ref fiveNum, true);
+                        Common.Numerics.StatHelpers.Stat_BoxWhsk(work_1D.ToArray(), work_1D.Count, ref fiveNum, true);
                         // The box is centred in its block. A block ending at day 60 with XStep 30
                         // is centred at day 45.
                         t_next = t_next_ - this.XStep / 2;
@@ -754,7 +754,7 @@ namespace EVRALIX
             if (dlg_res.ReturnCode == DialogResult.OK)
             {
                 // Cancel leaves CurTime and the time control unchanged.
-                CurTime = Utilities.GetDateTime(dlg_res.Text, m_model.Timing.DateBase, timeControl1.TimeArray.Format);
+                CurTime = Common.SystemHelpers.DateTimeHelpers.GetDateTime(dlg_res.Text, m_model.Timing.DateBase, timeControl1.TimeArray.Format);
                 SetTime(isGlobal, CurTime);
             }
         }
