@@ -396,7 +396,7 @@ namespace EVRALIX
 	    {
 	        try
 	        {
-	            using( TextWriter myFile = new StreamWriter(fileName))
+	            using( StreamWriter myFile = new StreamWriter(fileName))
 	            {
 	                string iniSection;
 	                iniSection = "ChartMarker";

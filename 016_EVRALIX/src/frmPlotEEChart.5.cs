@@ -466,6 +466,14 @@ namespace EVRALIX
         public virtual void btnMoveDown_Click(object sender, System.EventArgs e) { MoveDown(EEChart1); UpdateLegend_AutoScaleView(); }
         public virtual void btnZoomIn_Click(object sender, System.EventArgs e) { ScaleView(0.9); }
         public virtual void btnZoomOut_Click(object sender, System.EventArgs e) { ScaleView(1 / 0.9); }
+        protected void zoomInToolStripMenuItem_Click(object sender, System.EventArgs e) { btnZoomIn_Click(sender, e); }
+        protected void zoomOutToolStripMenuItem_Click(object sender, System.EventArgs e) { btnZoomOut_Click(sender, e); }
+
+        /// <summary>Once the window is on screen the chart and its legend box are drawn.</summary>
+        protected void frm_PlotTimeSeries_Shown(object sender, System.EventArgs e)
+        {
+            Redraw();
+        }
 
         protected void MoveLeft(EVRALIXChart chart) { ShiftView(chart.BottomAxis, chart.TopAxis, -0.1); chart.Invalidate(); }
         protected void MoveRight(EVRALIXChart chart) { ShiftView(chart.BottomAxis, chart.TopAxis, 0.1); chart.Invalidate(); }
