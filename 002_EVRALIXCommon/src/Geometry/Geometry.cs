@@ -260,5 +260,64 @@ namespace EVRALIX.Common.Geometry
             Point3D Back(double u, double v) => new Point3D(u * c - v * s, u * s + v * c, 0.0);
             return new[] { Back(umin, vmin), Back(umax, vmin), Back(umax, vmax), Back(umin, vmax) };
         }
+        /// <summary>
+        /// Clips the segment from pts[j] to pts[i] to the box (xmin, ymin)-(xmax, ymax) and gives in
+        /// (x, y) where it crosses the box edge: where it enters the box going from pts[j], or, with
+        /// pts[j] inside, where it leaves it (with exit set, always where it leaves). False when the
+        /// segment misses the box or lies wholly inside it.
+        /// </summary>
+        public static bool ClipLine(global::EVRALIX.DataPoint[] pts, int i, int j, double xmin, double ymin, double xmax, double ymax,
+            ref double x, ref double y, bool exit)
+        {
+            double x0 = pts[j].X, y0 = pts[j].Y, dx = pts[i].X - x0, dy = pts[i].Y - y0;
+            if (!ClipParameters(x0, y0, dx, dy, xmin, ymin, xmax, ymax, out double t0, out double t1))
+                return false;
+            if (t0 <= 0 && t1 >= 1)
+                return false;
+            double t = !exit && t0 > 0 ? t0 : t1;
+            x = x0 + t * dx;
+            y = y0 + t * dy;
+            return true;
+        }
+
+        /// <summary>
+        /// The part of the segment from pts[i] to pts[j] inside the box, as its two ends in
+        /// (segX[0], segY[0]) and (segX[1], segY[1]). False when the segment misses the box.
+        /// </summary>
+        public static bool ClipLineSegment(global::EVRALIX.DataPoint[] pts, int i, int j, double xmin, double ymin, double xmax, double ymax,
+            ref double[] segX, ref double[] segY)
+        {
+            double x0 = pts[i].X, y0 = pts[i].Y, dx = pts[j].X - x0, dy = pts[j].Y - y0;
+            if (!ClipParameters(x0, y0, dx, dy, xmin, ymin, xmax, ymax, out double t0, out double t1))
+                return false;
+            segX = new[] { x0 + t0 * dx, x0 + t1 * dx };
+            segY = new[] { y0 + t0 * dy, y0 + t1 * dy };
+            return true;
+        }
+
+        /// <summary>
+        /// Liang-Barsky: the parameters t0 &lt;= t1 in [0, 1] of the part of (x0 + t dx, y0 + t dy)
+        /// inside the box; false when no part is.
+        /// </summary>
+        private static bool ClipParameters(double x0, double y0, double dx, double dy, double xmin, double ymin, double xmax, double ymax,
+            out double t0, out double t1)
+        {
+            t0 = 0;
+            t1 = 1;
+            double[] p = { -dx, dx, -dy, dy };
+            double[] q = { x0 - xmin, xmax - x0, y0 - ymin, ymax - y0 };
+            for (int k = 0; k < 4; k++)
+            {
+                if (p[k] == 0)
+                {
+                    if (q[k] < 0) return false;
+                    continue;
+                }
+                double r = q[k] / p[k];
+                if (p[k] < 0) { if (r > t1) return false; if (r > t0) t0 = r; }
+                else { if (r < t0) return false; if (r < t1) t1 = r; }
+            }
+            return true;
+        }
     }
 }
