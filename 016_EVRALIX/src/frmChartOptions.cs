@@ -72,7 +72,7 @@ namespace EVRALIX
         {
             try
             {
-                this.cboFormatList.DataSource = new BindingSource(Utilities.GetDateFormats(), null);
+                this.cboFormatList.DataSource = new BindingSource(Common.SystemHelpers.DateTimeHelpers.GetDateFormats(), null);
                 this.cboFormatList.ValueMember = "Key";
                 this.cboFormatList.DisplayMember = "Value";
 
