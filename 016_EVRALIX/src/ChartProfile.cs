@@ -520,7 +520,7 @@ namespace EVRALIX
         /// <summary>
         /// Gives every profile of the chart the cells of its section, in order along it: the
         /// column I = IJin (LPOpt 1), the row J = IJin (LPOpt 2), or else the cells the plot
-        /// window holds. RM is the distance along the section from the first cell.
+        /// window holds. RM is the distance of each cell centre along the section.
         /// </summary>
         public static void GetCellProfiles(Form form, Model model, EFDCChart chart, ref List<ChartProfile> profiles)
         {
@@ -544,7 +544,12 @@ namespace EVRALIX
                 Cell prev = null;
                 foreach (Cell cell in cells)
                 {
-                    if (prev != null)
+                    // The first centre lies half a cell from the start of the section (the half
+                    // width Vertical_Slice_2DV gives a cell's box); the others follow at the
+                    // distance between centres.
+                    if (prev == null)
+                        rm = (chart.LPOpt != 2 ? cell.DX : cell.DY) / 2;
+                    else
                         rm += Math.Sqrt((cell.Xc - prev.Xc) * (cell.Xc - prev.Xc) + (cell.Yc - prev.Yc) * (cell.Yc - prev.Yc));
                     profile.CellProfiles.Add(new CellProfile
                     {
