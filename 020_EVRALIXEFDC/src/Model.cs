@@ -356,6 +356,12 @@ namespace EVRALIX.EFDC
 	{
 		get { return WQModule?.SubModules?.Phyto?.Classes?.Count ?? 0; }
 	}
+
+	/// <summary>Number of dyes (tracers) in a model </summary>
+	public int NDYE => TracerModule?.Classes?.Count ?? 0;
+
+	/// <summary>Number of toxics (chemical fate classes) in a model </summary>
+	public int NTOX => ChemFate?.Classes?.Count ?? 0;
 	#endregion
 	#endregion
 

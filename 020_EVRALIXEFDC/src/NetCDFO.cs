@@ -16,6 +16,7 @@ using EVRALIX.Common.Mapping;
 
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Enums;
+using EVRALIX.EFDC.FieldData;
 
 namespace EVRALIX.EFDC
 {
@@ -307,7 +308,7 @@ namespace EVRALIX.EFDC
           try { File.Delete(filename); }
           catch
           {
-            diag.Text = "Could not delete " + filename + " .Maybe this file is in use by another program.";
+            diag.SetText("Could not delete " + filename + " .Maybe this file is in use by another program.");
             return false;
           }
         }
@@ -366,18 +367,18 @@ namespace EVRALIX.EFDC
           int id = NetCDFWrapper.Create(filename, Common.DataFormats.CreateMode.CLOBBER);
           if (id < 0)
           {
-            diag.Text = "Could not create netcdf file. " + NetCDFWrapper.ErrorMessage;
+            diag.SetText("Could not create netcdf file. " + NetCDFWrapper.ErrorMessage, false);
             return -1;
           }
           
-          err = NetCDFWrapper.nc_def_dim(id, "time", time_len, out time_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "time", (IntPtr)time_len, out time_dim);
           err = NetCDFWrapper.nc_def_dim(id, "row", (IntPtr)(row_len), out row_dim);
           err = NetCDFWrapper.nc_def_dim(id, "col", (IntPtr)(col_len), out col_dim);
           err = NetCDFWrapper.nc_def_dim(id, "lyr", (IntPtr)(lyr_len), out lyr_dim);
           
           err = NetCDFWrapper.nc_def_dim(id, "cnr", (IntPtr)(cnr_len), out cnr_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "ndye", m_model.NDYE, ref dye_dim);
-          err = NetCDFWrapper.nc_def_dim(id, "ntox", m_model.NTOX, ref tox_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "ndye", (IntPtr)(m_model.NDYE), out dye_dim);
+          err = NetCDFWrapper.nc_def_dim(id, "ntox", (IntPtr)(m_model.NTOX), out tox_dim);
           err = NetCDFWrapper.nc_def_dim(id, "nsed", (IntPtr)(m_model.NSED), out sed_dim);
           err = NetCDFWrapper.nc_def_dim(id, "nsnd", (IntPtr)(m_model.NSND), out snd_dim);
           err = NetCDFWrapper.nc_def_dim(id, "nsxd", (IntPtr)(m_model.NSXD), out sxd_dim);
@@ -397,7 +398,7 @@ namespace EVRALIX.EFDC
           if (Flags[2] > 0)  // Wave
           {
             wave_len = m_model.WaveModule.WaveCells.Length;
-            err = NetCDFWrapper.nc_def_dim(id, "timewave", timew_len, out timew_dim);
+            err = NetCDFWrapper.nc_def_dim(id, "timewave", (IntPtr)timew_len, out timew_dim);
             err = NetCDFWrapper.nc_def_dim(id, "nwavecell", (IntPtr)(wave_len), out wave_dim);
           }
 
@@ -476,7 +477,7 @@ namespace EVRALIX.EFDC
 
           // With variable layering, each cell has its own layer count and its own sigma profile.
           // Otherwise one sigma column is shared by all cells.
-          if (m_model.Grid.IGRIDV > 0)
+          if (m_model.Grid.ControlData.GridVertical.Option > 0)
           {
             ids = new int[2];
             ids[0] = row_dim;
@@ -561,7 +562,7 @@ namespace EVRALIX.EFDC
           err = NetCDFWrapper.putAtt(id, -1, "Project", m_model.ProjectTitle);
           // A positive UTMZ is reported as the northern hemisphere and a negative one as the
           // southern, using its absolute value as the zone.
-          string zone = string.Format("UTM Zone {0}",Math.Abs(m_model.UTMZ))+ (m_model.UTMZ> 0 ? " Northern Hemisphere" : " Southern Hemisphere");
+          string zone = string.Format("UTM Zone {0}",Math.Abs(m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone))+ (m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone> 0 ? " Northern Hemisphere" : " Southern Hemisphere");
           err = NetCDFWrapper.putAtt(id, -1, "utm_zone", zone);
           if (IsError(err, "Could put global atrribute of NetCDF file.", diag))
             return err;
@@ -573,7 +574,7 @@ namespace EVRALIX.EFDC
         }
         catch (Exception ex)
         {
-          diag.Text = ex.Message;
+          diag.SetText(ex.Message, false);
           return -1;
         }
       }
@@ -999,7 +1000,7 @@ namespace EVRALIX.EFDC
         int stat = 0;
         float sig, dz;
         float total = 0f;
-        if (m_model.Grid.IGRIDV > 0)
+        if (m_model.Grid.ControlData.GridVertical.Option > 0)
         {
           float[] kc = ArrayResize.Assign<float>(col_len * row_len, missing_value);
           float[] three = ArrayResize.Assign<float>(col_len * row_len * lyr_len, missing_value);
@@ -1047,11 +1048,11 @@ namespace EVRALIX.EFDC
           total = 0;
           for (int n = 0; n < lyr_len; n++)
           {
-            total += m_model.Grid.GetDZC(n);
+            total += m_model.Grid.ControlData.GridVertical.GlobalDzc[n];
             // The midpoint is shifted by -1 so sigma runs from near -1 at the bottom towards 0 at
             // the surface. With four layers of 0.25, layer 0 gives 0.25 - 0.125 - 1 = -0.875 and
             // layer 3 gives -0.125.
-            sigma[n] = (float)(total - 0.5 * m_model.Grid.GetDZC(n) - 1);
+            sigma[n] = (float)(total - 0.5 * m_model.Grid.ControlData.GridVertical.GlobalDzc[n] - 1);
           }
           stat = NetCDFWrapper.nc_put_var_float(id, nc_sig, sigma);
         }
@@ -1090,7 +1091,6 @@ namespace EVRALIX.EFDC
         // 0..3.
         int snapshots = (iEnd - iStart + 1) / m_OutStep;
         diag.Reset(snapshots);
-        diag.isWriteLog = false;
         for (int iT = iStart; iT <= iEnd;)
         {
           // A cancel stops the loop between snapshots. Records already written stay in the file.
@@ -1112,7 +1112,7 @@ namespace EVRALIX.EFDC
             msg = string.Format("Complete: {0:F1}%", (float)n / (float)snapshots * 100);
             msg += String.Format(" Loading Snapshot: {0} of {1}, Time: {2:F6} of {3:F6}", n.ToString("F0"), snapshots.ToString("F0"), timeValue, m_model.Results.Times[iEnd]);
           }
-          diag.Text = msg;
+          diag.SetText(msg, false);
           diag.MoveForward(n);
 
           m_error = "";
@@ -1186,7 +1186,7 @@ namespace EVRALIX.EFDC
           {
             // Index 0 of the vertically aggregated result is the x component, and index 1 is the y
             // component.
-            aggregateValues = param.GetVerticallyAggregatedValues(timeValue, iT);
+            aggregateValues = param.GetVerticallyAggregatedValues(timeValue, iT, new FieldRequest());
             int ntime = (iT - iStart) / m_OutStep;
 
             if (aggregateValues != null)
@@ -1245,7 +1245,7 @@ namespace EVRALIX.EFDC
           var param = m_model.GetParameter(Parameters.Temperature) as Parameter.Temperature;
           if (param != null)
           {
-            aggregateValues = param.GetLayeredValues(timeValue, iT);
+            aggregateValues = param.GetLayeredValues(timeValue, iT, new FieldRequest());
             PutValues3D(nv, count, aggregateValues, depth);
             err = WriteScalar3D(id, Vars[nv].ID, Vars[nv].Values, count, n);
             if (IsError(err, "Could not write values for Temperature.", diag))
@@ -1259,7 +1259,7 @@ namespace EVRALIX.EFDC
           var param = m_model.GetParameter(Parameters.Salinity) as Parameter.Salinity;
           if (param != null)
           {
-            aggregateValues = param.GetLayeredValues(timeValue, iT);
+            aggregateValues = param.GetLayeredValues(timeValue, iT, new FieldRequest());
             PutValues3D(nv, count, aggregateValues, depth);
             err = WriteScalar3D(id, Vars[nv].ID, Vars[nv].Values, count, n);
             if (IsError(err, "Could not write values for Salt.", diag))
@@ -1569,7 +1569,7 @@ namespace EVRALIX.EFDC
         }
         if (Flags[41] > 0)  // TAM
         {
-          var param = m_model.GetParameter(Parameters.WQ_TAM) as Parameter.TotalActiveMetal;
+          var param = m_model.GetParameter(Parameters.WQ_TAM) as Parameter.WaterQuality.TotalActiveMetal;
           if (param != null)
           {
             data = param.GetValues(timeValue, iT);
@@ -1582,7 +1582,7 @@ namespace EVRALIX.EFDC
         }
         if (Flags[42] > 0)  // FCB
         {
-          var param = m_model.GetParameter(Parameters.WQ_FCB) as Parameter.FecalColiform;
+          var param = m_model.GetParameter(Parameters.WQ_FCB) as Parameter.WaterQuality.FecalColiform;
           if (param != null)
           {
             data = param.GetValues(timeValue, iT);
@@ -1596,7 +1596,7 @@ namespace EVRALIX.EFDC
         // Both conditions are needed. An NALGAE of zero gives an empty nalg dimension.
         if (Flags[44] > 0 && m_model.NALGAE > 0)  // phytoplankton
         {
-          var param = m_model.GetParameter(Parameters.WQ_Bio) as Parameter.Biota;
+          var param = m_model.GetParameter(Parameters.WQ_Bio) as Parameter.WaterQuality.Biota;
           if (param != null)
           {
             data = param.GetValues(timeValue, iT);
@@ -1609,7 +1609,7 @@ namespace EVRALIX.EFDC
         }
         if (Flags[45] > 0 && m_model.NZOOP > 0)  // zooplankton
         {
-          var param = m_model.GetParameter(Parameters.WQ_Zoo) as Parameter.ZooPL;
+          var param = m_model.GetParameter(Parameters.WQ_Zoo) as Parameter.WaterQuality.ZooPL;
           if (param != null)
           {
             data = param.GetValues(timeValue, iT);
@@ -1645,7 +1645,7 @@ namespace EVRALIX.EFDC
 
         float[][][] data = null;
         int n = (iT - iStart) / m_OutStep;
-        var param = m_model.GetParameter(Parameters.WaterQuality) as Parameter.WaterQuality;
+        var param = m_model.GetParameter(Parameters.WaterQuality) as Parameter.WaterQuality.WaterQuality;
         if (param != null)
         {
           data = param.GetValues(timeValue, iT);
@@ -1681,7 +1681,7 @@ namespace EVRALIX.EFDC
             // 0 is used.
             for (int i = 0; i < m_model.NALGAE; i++)
             {
-              if (m_model.PhytoModule.Classes[i].mobility_flag == 0)
+              if (m_model.WQModule.SubModules.Phyto.Classes[i].mobility_flag == 0)
               {
                 jMac = i; break;
               }
@@ -1731,7 +1731,7 @@ namespace EVRALIX.EFDC
           var param = m_model.GetParameter(Parameters.ShearTot) as Parameter.TotalBedShear;
           if (param != null)
           {
-            aggregateValues = param.GetVerticallyAggregatedValues(timeValue, iT);
+            aggregateValues = param.GetVerticallyAggregatedValues(timeValue, iT, new FieldRequest());
             if (aggregateValues != null && aggregateValues.Length > 0 && aggregateValues[0] != null)
               PutValues2D(nv, aggregateValues[0], depth);
             // The write happens even when no values came back, in which case the zero-filled
@@ -1794,7 +1794,7 @@ namespace EVRALIX.EFDC
           var param1 = m_model.GetParameter(Parameters.Bed_Thick) as Parameter.BedSedimentThickness;
           if (param1 != null)
           {
-            aggregateValues = param1.GetLayeredValues(timeValue, iT);
+            aggregateValues = param1.GetLayeredValues(timeValue, iT, new FieldRequest());
             if (aggregateValues != null)
               PutValues3D(nv, kbCount, aggregateValues, depth);
 
@@ -1808,7 +1808,7 @@ namespace EVRALIX.EFDC
           var param2 = m_model.GetParameter(Parameters.Bed_WetDensity) as Parameter.BedSedimentDensity;
           if (param2 != null)
           {
-            aggregateValues = param2.GetLayeredValues(timeValue, iT);
+            aggregateValues = param2.GetLayeredValues(timeValue, iT, new FieldRequest());
             if (aggregateValues != null)
               PutValues3D(nv, kbCount, aggregateValues, depth);
             err = WriteScalar3D(id, Vars[nv].ID, Vars[nv].Values, kbCount, ntime);
@@ -1821,7 +1821,7 @@ namespace EVRALIX.EFDC
           var param3 = m_model.GetParameter(Parameters.Bed_Porosity) as Parameter.BedSedimentPorosity;
           if (param3 != null)
           {
-            aggregateValues = param3.GetLayeredValues(timeValue, iT);
+            aggregateValues = param3.GetLayeredValues(timeValue, iT, new FieldRequest());
             if (aggregateValues != null)
               PutValues3D(nv, kbCount, aggregateValues, depth);
             err = WriteScalar3D(id, Vars[nv].ID, Vars[nv].Values, kbCount, ntime);
@@ -1849,7 +1849,7 @@ namespace EVRALIX.EFDC
             var param = m_model.GetParameter(Parameters.Bed_D50) as Parameter.BedSedimentD50;
             if (param != null)
             {
-              aggregateValues = param.GetVerticallyAggregatedValues(timeValue, iT);
+              aggregateValues = param.GetVerticallyAggregatedValues(timeValue, iT, new FieldRequest());
               if (aggregateValues != null && aggregateValues.Length > 0 && aggregateValues[0] != null)
               {
                 PutValues2D(nv, aggregateValues[0], depth);
@@ -1885,7 +1885,7 @@ namespace EVRALIX.EFDC
           nv = (int)NCIndex.SedZLJ_FLUX;
           if (m_model.GetParameter(Parameters.Bed_LoadFlux) is Parameter.SedZLJBedloadFlux bedloadFlux)
           {
-            aggregateValues = bedloadFlux.GetVerticallyAggregatedValues(timeValue, iT);
+            aggregateValues = bedloadFlux.GetVerticallyAggregatedValues(timeValue, iT, new FieldRequest());
             if (aggregateValues != null && aggregateValues[0] != null)
             {
               PutValues2D(nv, aggregateValues[0], depth);
@@ -1899,7 +1899,7 @@ namespace EVRALIX.EFDC
           nv = (int)NCIndex.SedZLJ_BEDLOADMASS;
           if (m_model.GetParameter(Parameters.Bed_LoadMass) is Parameter.SedZLJBedLoadMass bedloadMass)
           {
-            aggregateValues = bedloadMass.GetVerticallyAggregatedValues(timeValue, iT);
+            aggregateValues = bedloadMass.GetVerticallyAggregatedValues(timeValue, iT, new FieldRequest());
             if (aggregateValues != null && aggregateValues[0] != null)
             {
               PutValues2D(nv, aggregateValues[0], depth);
@@ -1930,7 +1930,7 @@ namespace EVRALIX.EFDC
           nv = (int)NCIndex.SedZLJ_CoreID;
           if (m_model.GetParameter(Parameters.Bed_CoreZone) is Parameter.SedZLJCoreZone bedCoreZone)
           {
-            aggregateValues = bedCoreZone.GetVerticallyAggregatedValues(timeValue, iT);
+            aggregateValues = bedCoreZone.GetVerticallyAggregatedValues(timeValue, iT, new FieldRequest());
             if (aggregateValues != null && aggregateValues[0] != null)
             {
               PutValues2D(nv, aggregateValues[0], depth);
@@ -1943,7 +1943,7 @@ namespace EVRALIX.EFDC
           nv = (int)NCIndex.SedZLJ_D50;
           if (m_model.GetParameter(Parameters.Bed_D50Active) is Parameter.SEDZLJD50Active d50active)
           {
-            aggregateValues = d50active.GetVerticallyAggregatedValues(timeValue, iT);
+            aggregateValues = d50active.GetVerticallyAggregatedValues(timeValue, iT, new FieldRequest());
             if (aggregateValues != null && aggregateValues[0] != null)
             {
               PutValues2D(nv, aggregateValues[0], depth);
@@ -1957,7 +1957,7 @@ namespace EVRALIX.EFDC
           nv = (int)NCIndex.SedZLJ_DEPOSITION_RATE;
           if (m_model.GetParameter(Parameters.Bed_DepositionRate) is Parameter.SedZLJDepositionRate depositionRate)
           {
-            aggregateValues = depositionRate.GetVerticallyAggregatedValues(timeValue, iT);
+            aggregateValues = depositionRate.GetVerticallyAggregatedValues(timeValue, iT, new FieldRequest());
             if (aggregateValues != null && aggregateValues[0] != null)
             {
               PutValues2D(nv, aggregateValues[0], depth);
@@ -1971,7 +1971,7 @@ namespace EVRALIX.EFDC
           nv = (int)NCIndex.SedZLJ_EROSION_RATE;
           if (m_model.GetParameter(Parameters.Bed_ErosionRate) is Parameter.SedZLJErosionRate erosionRate)
           {
-            aggregateValues = erosionRate.GetVerticallyAggregatedValues(timeValue, iT);
+            aggregateValues = erosionRate.GetVerticallyAggregatedValues(timeValue, iT, new FieldRequest());
             if (aggregateValues != null && aggregateValues[0] != null)
             {
               PutValues2D(nv, aggregateValues[0], depth);
@@ -1984,7 +1984,7 @@ namespace EVRALIX.EFDC
           nv = (int)NCIndex.SedZLJ_Friction;
           if (m_model.GetParameter(Parameters.Bed_TAU) is Parameter.SEDZLJShearStress shearStress)
           {
-            aggregateValues = shearStress.GetVerticallyAggregatedValues(timeValue, iT);
+            aggregateValues = shearStress.GetVerticallyAggregatedValues(timeValue, iT, new FieldRequest());
             if (aggregateValues != null && aggregateValues[0] != null)
             {
               PutValues2D(nv, aggregateValues[0], depth);
@@ -2020,7 +2020,7 @@ namespace EVRALIX.EFDC
           {
             int err = 0;
             Projection prj = new Projection();
-            prj.Zone = m_model.UTMZ;
+            prj.Zone = m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone;
 
             int nd = m_model.LPTModule.Drifters.Count;
             // With no drifters the npd dimension is zero, so nothing is written.
@@ -2063,7 +2063,7 @@ namespace EVRALIX.EFDC
               var param = m_model.GetParameter(Parameters.LPT_Count) as Parameter.ParticleCount;
               if (param != null)
               {
-                var data = param.GetData(timeValue);
+                var data = param.GetData(timeValue, 0, 0);
                 if (data != null && data[0] != null && data[0][0] != null)
                   for (int i = 0; i < data[0].Count; i++)
                   {
@@ -2366,7 +2366,6 @@ namespace EVRALIX.EFDC
 
         int snapshots = (iEnd - iStart + 1) / m_OutStep;
         diag.Reset(snapshots);
-        diag.isWriteLog = false;
         for (int iT = iStart; iT <= iEnd;)
         {
           int ntime = (iT - iStart) / m_OutStep;
@@ -2384,14 +2383,14 @@ namespace EVRALIX.EFDC
             msg = string.Format("Complete: {0:F1}%", (float)ntime / (float)snapshots * 100);
             msg += String.Format(" Loading Snapshot: n = {0} of {1}, Time: {2:F6} of {3:F6}", ntime.ToString("F0"), snapshots.ToString("F0"), timeValue, times[iEnd]);
           }
-          diag.Text = msg;
+          diag.SetText(msg, false);
           diag.MoveForward(ntime);
 
           n = (int)NCIndex.Wave_H;
           var paramH = m_model.GetParameter(Parameters.WaveHeight) as Parameter.WaveHeight;
           if (paramH != null)
           {
-            aggregateValues = paramH.GetLayeredValues(timeValue, iT);
+            aggregateValues = paramH.GetLayeredValues(timeValue, iT, new FieldRequest());
             // The layer count comes from each wave parameter.
             PutValues3D(n, paramH.Layers, aggregateValues, depth);
             err = WriteScalar3D(id, Vars[n].ID, Vars[n].Values, paramH.Layers, ntime);
@@ -2403,7 +2402,7 @@ namespace EVRALIX.EFDC
           var paramD = m_model.GetParameter(Parameters.WaveDirection) as Parameter.WaveDirection;
           if (paramD != null)
           {
-            aggregateValues = paramD.GetLayeredValues(timeValue, iT);
+            aggregateValues = paramD.GetLayeredValues(timeValue, iT, new FieldRequest());
             PutValues3D(n, paramD.Layers, aggregateValues, depth);
             err = WriteScalar3D(id, Vars[n].ID, Vars[n].Values, paramD.Layers, ntime);
             if (IsError(err, "Could not write values for Wave Direction.", diag))
@@ -2414,7 +2413,7 @@ namespace EVRALIX.EFDC
           var paramP = m_model.GetParameter(Parameters.WavePeriod) as Parameter.WavePeriod;
           if (paramP != null)
           {
-            aggregateValues = paramP.GetLayeredValues(timeValue, iT);
+            aggregateValues = paramP.GetLayeredValues(timeValue, iT, new FieldRequest());
             PutValues3D(n, paramP.Layers, aggregateValues, depth);
             err = WriteScalar3D(id, Vars[n].ID, Vars[n].Values, paramP.Layers, ntime);
             if (IsError(err, "Could not write values for Wave Period.", diag))

@@ -692,7 +692,7 @@ namespace EVRALIX.EFDC
         /// </summary>
         public bool check_err(int status, string msg)
         {
-            if (status != NetCDFWrapper.NOERR)
+            if (status != (int)NcResult.NC_NOERR)
             {
                 LimitedLogger.Log($"{msg}: {NetCdfErrorException.GetError(status)}");
                 return false;
@@ -820,7 +820,7 @@ namespace EVRALIX.EFDC
             // With a uniform global sigma grid, sigma and layer thickness form one column shared
             // by all cells. Otherwise each cell gets its own column, plus its layer count and
             // bottom layer index.
-            if (m_model.Grid.ControlData.GridVertical.Option != VerticalGridOption.GlobalSigma_Uniform)
+            if (m_model.Grid.ControlData.GridVertical.Option != VerticalGridOption.Standard)
             {
                 dimarray = new int[] { nc.cell_dim };       //can't do this if unstructured since cells are defined by column,row pairs
                 // NC_BYTE holds -128 to 127, so the layer counts and bottom indices stored here
@@ -971,7 +971,7 @@ namespace EVRALIX.EFDC
             // attributes can be added.
             NetCDFWrapper.EndDef(nc.id);
 
-            return status == NetCDFWrapper.NOERR;
+            return status == (int)NcResult.NC_NOERR;
         }
 
         #endregion
@@ -1133,7 +1133,7 @@ namespace EVRALIX.EFDC
 
 
             // Uses the same branch test as DefineVars, so the variables written here exist.
-            if (m_model.Grid.ControlData.GridVertical.Option != VerticalGridOption.GlobalSigma_Uniform)
+            if (m_model.Grid.ControlData.GridVertical.Option != VerticalGridOption.Standard)
             {
 
                 float[] kls = new float[cellcnt];
@@ -2753,7 +2753,7 @@ namespace EVRALIX.EFDC
                     ParticleCount data = (ParticleCount)m_model.GetParameter(Parameters.COUNT);
                     if (data != null)
                     {
-                        List<DrifterPosition>[] positions = data.GetData(timeValue);
+                        List<DrifterPosition>[] positions = data.GetData(timeValue, 0, 0);
                         // Only list 0 of the result is used.
                         if (positions != null && positions[0] != null && positions[0][0] != null)
                         {
@@ -2789,7 +2789,7 @@ namespace EVRALIX.EFDC
 
             for (int i = 0; i <= 8; i++)
             {
-                if (m_model.GetConstituentControl(i)?.IsActive == true)
+                if (((dynamic)m_model.GetConstituentControl(i))?.IsActive == true)
                 {
                     ISSPH8 = 1;
                     break;
