@@ -21,6 +21,17 @@ namespace EVRALIX.EFDC
         [Description("Nitrogen Limitation")]
         Nitrogen_Limitation,
         [Description("Density Limitation")]
-        Density_Limitation
+        Density_Limitation,
+        // The names Parameter/WaterQuality/BiotaGrowthFactor uses: the factors above, and three appended
+        [Description("Net Growth Factor")] TOTAL_LIMITATION = Net_Growth_Factor,
+        [Description("Light Limitation")] ALGAE_LIMITATION_FACTOR_LIGHT = Light_Limitation,
+        [Description("Temperature Limitation")] ALGAE_LIMITATION_FACTOR_TEMP = Temperature_Limitation,
+        [Description("Limiting Nutrient: P or N")] MIN_OVERALL_LIMITATION = Limiting_Nutrient_PorN,
+        [Description("Phosphorous Limitation")] ALGAE_LIMITATION_FACTOR_PO4 = Phosphorous_Limitation,
+        [Description("Nitrogen Limitation")] ALGAE_LIMITATION_FACTOR = Nitrogen_Limitation,
+        [Description("Density Limitation")] ALGAE_LIMITATION_FACTOR_PHYTO_DENSITY = Density_Limitation,
+        [Description("Silica Limitation")] ALGAE_LIMITATION_FACTOR_SI,
+        [Description("DOC Limitation")] ALGAE_LIMITATION_FACTOR_DOC,
+        [Description("POC Limitation")] ALGAE_LIMITATION_FACTOR_POC
     }
 }

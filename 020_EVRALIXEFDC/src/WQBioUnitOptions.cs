@@ -17,6 +17,11 @@ namespace EVRALIX.EFDC
         [Description("mg Chl-a/m²")]
         mg_Chla_Per_m2,
         [Description("g Biomass/m²")]
-        g_Biomass_Per_m2
+        g_Biomass_Per_m2,
+        // The names Parameter/WaterQuality/Biota and BiotaDensity use
+        [Description("ug Chl-a/L")] MicrogramChlaPerLiter = ug_Chla_Per_L,
+        [Description("g C/m²")] GramCarbonPerSquareMeter = g_C_Per_m2,
+        [Description("mg Chl-a/m²")] MilligramChlaPerSquareMeter = mg_Chla_Per_m2,
+        [Description("g Biomass/m²")] GramBiomassPerSquareMeter = g_Biomass_Per_m2
     }
 }

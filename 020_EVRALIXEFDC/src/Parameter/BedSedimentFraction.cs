@@ -308,7 +308,7 @@ namespace EVRALIX.EFDC.Parameter
 
             // compute each layer fraction
             int nc = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
-            float[][] values2 = ArrayResize.New(nc, m_NK);
+            float[][] values2 = ArrayResize.New<float>(nc, m_NK);
 
             // get bottom cell for later filling missing areas
             var fieldData2D = (BedSedimentTop)m_model.GetParameter(Common.Enums.Parameters.BedSedimentLevel);

@@ -110,7 +110,7 @@ namespace EVRALIX.EFDC.Parameter
     {
         public Thermal(Model model, Common.Enums.Parameters parId) : base(model, parId)
         {
-            Group = Enums.Group.WATER_QUAL;
+            Group = Common.Enums.Group.WaterQuality;
             m_NC = 1;
             // Thermal outputs default to one class over all grid layers. Single-value subclasses
             // reset m_NK to 1.
@@ -197,7 +197,7 @@ namespace EVRALIX.EFDC.Parameter
                     }
                 }
 
-                IODiagnostic.Instance.UpdateProgress(len_Time, t, timeBegin, timeEnd, true, "Reading ...", true);
+                IODiagnostic.Instance.UpdateProgress(len_Time, t, timeBegin, timeEnd, true);
             }
             if (m_out != null && !opened) m_out.Close();
             if (wsModel != null && !wsOpend) wsModel.Close();
@@ -771,7 +771,7 @@ namespace EVRALIX.EFDC.Parameter
             Desc = "Tidal Amplitude";
             Abbr = "H";
 
-            Group = Enums.Group.TIDES;
+            Group = Common.Enums.Group.WaterLevel;
             m_NC = 1;
             m_NK = 1;
             m_units = [new Common.UnitConversion.UnitLengthMeter(), new Common.UnitConversion.UnitLengthFoot()];
@@ -794,7 +794,7 @@ namespace EVRALIX.EFDC.Parameter
             Desc = "Teporally and Spatially Varying Input Data";
             Abbr = "";
 
-            Group = Enums.Group.TIMEVARYING;
+            Group = Common.Enums.Group.Fields;
             Format = "G";
             m_NC = 1;
             m_NK = 1;

@@ -70,7 +70,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             else
             {
                 LyrName = "";
-                string type = EnumHelper.GetDescription<WQBioGrowthFactorOptions>((WQBioGrowthFactorOptions)lyrOpts.WQOption);
+                string type = EnumUtils<WQBioGrowthFactorOptions>.GetDescription((WQBioGrowthFactorOptions)lyrOpts.WQOption);
                 if (model.WQModule.SubModules.Phyto.Classes[ClsId].Name.ToLower().IndexOf("biota") == -1)
                 {
                     if (isshort)
@@ -1028,8 +1028,8 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                             depth1 = depth != null ? depth[L] : c.Depth;
                             elev = elevation != null ? elevation[L] : c.BELV;
                             data[L][i] = VerticalAggregation.AggregationWCbyCell(m_model, c,
-                                lyrOpts,
-                                value[0][L], depth1, elev
+                                lyrOpts.LegacyLayerOption(),
+                                value[0][L], depth1, elev, lyrOpts.LegacyLevel()
                                 );
                             for (int k = 0; k < data[L][i].Length; k++)
                             {
@@ -1040,7 +1040,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                             }
                         }
                     }
-                    IODiagnostic.Instance.UpdateProgress(snapShots, i, curT, TTime, diagIsUpdate: true);
+                    IODiagnostic.Instance.UpdateProgress(snapShots, i, curT, TTime, skipUpdates: true);
                 }
 
                 if (m_out != null && !openedOut)
@@ -1182,15 +1182,15 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                             elevation = depth != null ? depth[0][0] : cell.BELV;
                         }
                         data[i] = VerticalAggregation.AggregationWCbyCell(m_model, cell,
-                            lyrOpts,
-                            value[0], depth1, elevation
+                            lyrOpts.LegacyLayerOption(),
+                            value[0], depth1, elevation, lyrOpts.LegacyLevel()
                             );
                     }
                     else
                     {
                         data[i] = VerticalAggregation.AggregationWCbyCell(m_model, cell,
-                            lyrOpts,
-                            value[0], 0, 0
+                            lyrOpts.LegacyLayerOption(),
+                            value[0], 0, 0, lyrOpts.LegacyLevel()
                             );
                     }
                     xCnt++;
@@ -1198,7 +1198,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 // Progress is reported only while i indexes a stored time.
                 if (outputHF.Times !=null && i < outputHF.Times.Length)
                 IODiagnostic.Instance.UpdateProgress(snapShots, i, outputHF.Times[i],
-                    m_model.JsonInputData.RunControl.Timing.EndTime, diagIsUpdate: true);
+                    m_model.JsonInputData.RunControl.Timing.EndTime, skipUpdates: true);
             }
 
             // close the output

@@ -1,4 +1,5 @@
 using EVRALIX.Common.Enums;
+using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.EFDC.Parameter.WaterQuality;
@@ -269,7 +270,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
         }
         public override FieldDescription Describe3D(FieldRequest request)
         {
-            return DescribeWQ(request.LegacyLayerOption(), request.LegacyLevel(), request.WQOption, request.DOCutoff) with { Units = DisplayUnits?.Abbr ?? "" };
+            return DescribeWQ(request.LegacyLayerOption(), request.LegacyLevel(), request.WQOption, request.DOCutoff, true) with { Units = DisplayUnits?.Abbr ?? "" };
         }
 
 

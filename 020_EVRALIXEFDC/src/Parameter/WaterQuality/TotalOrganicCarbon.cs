@@ -68,7 +68,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
 
             // The array starts at zero, so layers below a cell's KL and any missing components
             // contribute 0.
-            values = EVRALIX.Common.SystemHelpers.ArrayResize.New(1, LC, m_NK);
+            values = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(1, LC, m_NK);
             for (int c = 0; c < LC; ++c)
             {
                 // c is the position in cellList and indexes the read arrays. id is the grid index
@@ -141,7 +141,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 if (values != null) conts[5] = values[0];
             }
 
-            values = EVRALIX.Common.SystemHelpers.ArrayResize.New(1, LC, m_NK);
+            values = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(1, LC, m_NK);
             for (int c = 0; c < LC; ++c)
             {
                 int id = cellList == null ? c : cellList[c];
@@ -228,7 +228,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             }
 
             // One cell, so the result is 1 x m_NK, zero below KL.
-            values = EVRALIX.Common.SystemHelpers.ArrayResize.New(1, m_NK);
+            values = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(1, m_NK);
             for (int k = cell.KL - 1; k < m_NK; ++k)
             {
                 for (int n = 0; n < 3; ++n)
@@ -297,7 +297,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 if (vals != null) conts[5] = vals[0][0];
             }
 
-            values = EVRALIX.Common.SystemHelpers.ArrayResize.New(1, m_NK);
+            values = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(1, m_NK);
             for (int k = cell.KL - 1; k < m_NK; ++k)
             {
                 for (int n = 0; n < 6; ++n)

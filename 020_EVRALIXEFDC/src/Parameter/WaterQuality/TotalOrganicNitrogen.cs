@@ -64,7 +64,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
 
             // The array starts at zero; layers below KL and components that could not be read stay
             // 0.
-            values = EVRALIX.Common.SystemHelpers.ArrayResize.New(1, LC, m_NK);
+            values = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(1, LC, m_NK);
             for (int c = 0; c < LC; ++c)
             {
                 int id = cellList == null ? c : cellList[c];
@@ -137,7 +137,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 if (values != null) conts[5] = values[0];
             }
 
-            values = EVRALIX.Common.SystemHelpers.ArrayResize.New(1, LC, m_NK);
+            values = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(1, LC, m_NK);
             for (int c = 0; c < LC; ++c)
             {
                 int id = cellList == null ? c : cellList[c];
@@ -228,7 +228,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             }
 
             // One cell, so the result is 1 x m_NK, zero below KL.
-            values = EVRALIX.Common.SystemHelpers.ArrayResize.New(1, m_NK);
+            values = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(1, m_NK);
             for (int k = cell.KL - 1; k < m_NK; ++k)
             {
                 for (int n = 0; n < 3; ++n)
@@ -294,7 +294,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 if (vals != null) conts[5] = vals[0][0];
             }
 
-            values = EVRALIX.Common.SystemHelpers.ArrayResize.New(1, m_NK);
+            values = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(1, m_NK);
             for (int k = cell.KL - 1; k < m_NK; ++k)
             {
                 // Algae group carbon is converted to nitrogen with ANCc, ANCd and ANCg. The

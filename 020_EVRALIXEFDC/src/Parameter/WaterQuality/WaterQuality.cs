@@ -861,7 +861,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 {
                     // Option -4 computes one withdrawal value from the boundary cells and puts it
                     // in slot 0 of every requested cell.
-                    int[] BCCells = EVRALIX.EFDC.BCGroup.GetBCCells(m_model);
+                    int[] BCCells = BCGroup.GetBCCells(m_model);
                     float[][] WD = GetLayeredValues(-1, jj, lyrOpts, BCCells);
                     float WITHDRAWAL = GetValue_Withdrawal(m_model, time, BCGroup, jj, WD);
                     if (WD == null)

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
+using Enums = EVRALIX.Common.Enums;
 using EVRALIX.Data.InputDataModels.WaterQuality;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.EFDC.FieldData;
@@ -314,7 +315,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             int NAC = cellList == null ? m_model.Grid.LC : cellList.Length;
             int NC = values.Length;
             // Resize to include temporarily phyto values
-            float[][] rvalues = ArrayResize.New(1, NAC);
+            float[][] rvalues = ArrayResize.New<float>(1, NAC);
 
             if (clsOpt > 0)
             {
@@ -402,7 +403,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
 
             int NAC = cellList == null ? m_model.Grid.LC : cellList.Length;
             // Resize to include temporarily phyto values
-            float[][][] rvalues = ArrayResize.New(1, NAC, m_NK);
+            float[][][] rvalues = ArrayResize.New<float>(1, NAC, m_NK);
 
             Cell cell = null;
             int ii= 0;
@@ -570,7 +571,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                         result[k][i][0] = values[0][0][k];
                     }
                 }
-                IODiagnostic.Instance.UpdateProgress((long)NT, i, cTime, eTime);
+                IODiagnostic.Instance.UpdateProgress(NT, i, cTime, eTime);
             }
             if (m_out != null && !ismOut)
                 m_out.Close();
@@ -865,7 +866,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             int NAC = cellList == null ? m_model.Grid.LC : cellList.Length;
             int NC = values.Length;
             // Resize to include temporarily phyto values
-            float[][] rvalues = ArrayResize.New(1, NAC);
+            float[][] rvalues = ArrayResize.New<float>(1, NAC);
 
             if (clsOpt > 0)
             {
@@ -946,7 +947,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
 
             int NAC = cellList == null ? m_model.Grid.LC : cellList.Length;
             // Resize to include temporarily phyto values
-            float[][][] rvalues = ArrayResize.New(1, NAC, m_NK);
+            float[][][] rvalues = ArrayResize.New<float>(1, NAC, m_NK);
 
             Cell cell = null;
             int ii = 0;
@@ -1101,7 +1102,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                         result[k][i][0] = values[0][0][k];
                     }
                 }
-                IODiagnostic.Instance.UpdateProgress((long)NT, i, cTime, eTime);
+                IODiagnostic.Instance.UpdateProgress(NT, i, cTime, eTime);
             }
             if (m_out != null && !ismOut)
                 m_out.Close();

@@ -199,7 +199,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
         {
 
             var exposureTempSer =
-                (SolarRadiation)model.GetParameter<ISpatialSeries>(Parameters.SolarRadiation);
+                (SolarRadiation)model.GetParameter(Parameters.SolarRadiation);
             var vals = exposureTempSer.GetVerticallyAggregatedValues(time, 0,
                 new() { ParameterId = exposureTempSer.ID });
             var hasNaN = false;
