@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Mapping;
 
 namespace EVRALIX.EFDC.BoundaryConditions
 {
@@ -206,17 +207,17 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         {
                             // Override model lat, lon with value in the file (Older versions of model)
                             dSlat = Utilities.ParseDblSafe(sv.Substring(sv.IndexOf(":") + 1), dSlat);
-                            model.Latitude = dSlat;
+                            model.AtmModule.ControlData.Latitude = dSlat;
                         }
                         if (sv.Contains("EFDC_DS_LONGITUDE"))
                         {
                             // Override model lat, lon with value in the file (Older versions of model)
                             dSlon = Utilities.ParseDblSafe(sv.Substring(sv.IndexOf(":") + 1), dSlon);
-                            model.Longitude = dSlon;
+                            model.AtmModule.ControlData.Longitude = dSlon;
                         }
                         if (sv.Contains("EFDC_DS_USESHADE"))
                         {
-                            model.AtmModule.IsUseShade = sv.Contains("TRUE");
+                            model.TempModule.ControlData.SolarRadiation.UseShading = sv.Contains("TRUE");
                         }
                         if (sv.Contains("$ASER"))
                         {
@@ -257,14 +258,14 @@ namespace EVRALIX.EFDC.BoundaryConditions
                             // leaves the current setting unchanged rather than clearing it.
                             if (sv == ".TRUE." || sv == "TRUE" || sv == "YES" || sv == "1")
                             {
-                                ameet.IsComputeSolRad = true;
+                                ameet.ControlData.ComputeSolarRad = true;
                             }
                             sv = pieces[3].ToUpper();
                             if (sv == ".TRUE." || sv == "TRUE" || sv == "YES" || sv == "1")
                             {
-                                ameet.IsUseShade = true;
+                                model.TempModule.ControlData.SolarRadiation.UseShading = true;
                             }
-                            model.AtmModule.IEvap = Utilities.ParseInt(pieces[4], model.AtmModule.IEvap);
+                            model.TempModule.ControlData.EvaporativeLosses.Option = Utilities.ParseInt(pieces[4], model.TempModule.ControlData.EvaporativeLosses.Option);
                         }
                         for (int i = 0; i < 4; i++)
                         {
@@ -303,9 +304,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         // A null fmts means no "FORMAT:" line was seen in the header.
                         var bExplicit = fmts == null;
 
-                        series.Latitude = dSlat;
-                        series.Longitude = dSlon;
-                        series.IEvap = model.AtmModule.IEvap;
+                        series.Station = dSlon == 0 && dSlat == 0 ? GeoreferencedCoordinate.Empty : GeoreferencedCoordinate.FromGeographic(dSlon, dSlat, model.JsonInputData.CoordinateSystems.Horizontal.UtmZone);
+                        series.IEvap = model.TempModule.ControlData.EvaporativeLosses.Option;
 
 
                         count = InputUtilities.ParseDataLine(sv, out pieces, out name);
@@ -353,18 +353,18 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         // m/day to m/s factor, and sets the option to 2.
                         if (series.EVAPCVT > 0) // UNDER NORMAL circumstances the used EVAP isn't scaled unless there is a conversion needed
                         {
-                            if (ameet.IEvap == -1)
+                            if (model.TempModule.ControlData.EvaporativeLosses.Option == -1)
                             {
-                                ameet.IEvap = 1;
+                                model.TempModule.ControlData.EvaporativeLosses.Option = 1;
                             }
 
                         }
                         else
                         {
                             series.EVAPCVT = (1.0 / 86400.0); // CONVERT TO METER/SEC;
-                            if (ameet.IEvap == -1)
+                            if (model.TempModule.ControlData.EvaporativeLosses.Option == -1)
                             {
-                                ameet.IEvap = 2;
+                                model.TempModule.ControlData.EvaporativeLosses.Option = 2;
                             }
 
                         }
@@ -386,17 +386,17 @@ namespace EVRALIX.EFDC.BoundaryConditions
                             if (count > 9)
                             {
                                 int ival = 0;
-                                if (Int32.TryParse(pieces[0], out ival)) ameet.IASWRAD = ival;
+                                if (Int32.TryParse(pieces[0], out ival)) model.TempModule.ControlData.SolarRadiation.Option = ival;
 
-                                ameet.REVC0 = Utilities.ParseFltSafe(pieces[1], ameet.REVC0);
-                                ameet.RCHC0 = Utilities.ParseFltSafe(pieces[2], ameet.RCHC0);
-                                ameet.SWRATNF = Utilities.ParseFltSafe(pieces[3], ameet.SWRATNF);
-                                ameet.SWRATNS = Utilities.ParseFltSafe(pieces[4], ameet.SWRATNS);
-                                ameet.FSWRATF = Utilities.ParseFltSafe(pieces[5], ameet.FSWRATF);
-                                ameet.TEMTHKO = Utilities.ParseFltSafe(pieces[6], ameet.TEMTHKO);
-                                ameet.TEMBO = Utilities.ParseFltSafe(pieces[7], ameet.TEMBO);
-                                ameet.HTBED1 = Utilities.ParseFltSafe(pieces[8], ameet.HTBED1);
-                                ameet.HTBED2 = Utilities.ParseFltSafe(pieces[9], ameet.HTBED2);
+                                model.TempModule.ControlData.SurfaceHeat.Evaporative.CoefficientCompat = Utilities.ParseFltSafe(pieces[1], model.TempModule.ControlData.SurfaceHeat.Evaporative.CoefficientCompat);
+                                model.TempModule.ControlData.SurfaceHeat.Convective.CoefficientCompat = Utilities.ParseFltSafe(pieces[2], model.TempModule.ControlData.SurfaceHeat.Convective.CoefficientCompat);
+                                model.TempModule.ControlData.SolarRadiation.ExtinctionFast = Utilities.ParseFltSafe(pieces[3], model.TempModule.ControlData.SolarRadiation.ExtinctionFast);
+                                model.TempModule.ControlData.SolarRadiation.ExtinctionSlow = Utilities.ParseFltSafe(pieces[4], model.TempModule.ControlData.SolarRadiation.ExtinctionSlow);
+                                model.TempModule.ControlData.SolarRadiation.FractionFast = Utilities.ParseFltSafe(pieces[5], model.TempModule.ControlData.SolarRadiation.FractionFast);
+                                model.TempModule.ControlData.BedHeat.TEMTHKOCompat = Utilities.ParseFltSafe(pieces[6], model.TempModule.ControlData.BedHeat.TEMTHKOCompat);
+                                model.TempModule.ControlData.BedHeat.TEMBOCompat = Utilities.ParseFltSafe(pieces[7], model.TempModule.ControlData.BedHeat.TEMBOCompat);
+                                model.TempModule.ControlData.BedHeat.HeatExConvective = Utilities.ParseFltSafe(pieces[8], model.TempModule.ControlData.BedHeat.HeatExConvective);
+                                model.TempModule.ControlData.BedHeat.HeatEx = Utilities.ParseFltSafe(pieces[9], model.TempModule.ControlData.BedHeat.HeatEx);
                                 if (Int32.TryParse(pieces[0], out ival)) ameet.MiscData[0] = ival;
                                 ameet.MiscData[1] = Utilities.ParseFltSafe(pieces[1], ameet.MiscData[1]);
                                 ameet.MiscData[2] = Utilities.ParseFltSafe(pieces[2], ameet.MiscData[2]);
@@ -411,27 +411,27 @@ namespace EVRALIX.EFDC.BoundaryConditions
                                 // A negative TEMTHKO marks a constant bed temperature: the
                                 // thickness is stored as its absolute value and ISBEDTEMI is set
                                 // to 0.
-                                if (ameet.TEMTHKO < 0.0f)
+                                if (model.TempModule.ControlData.BedHeat.TEMTHKOCompat < 0.0f)
                                 {
-                                    ameet.TEMTHKO = Math.Abs(ameet.TEMTHKO);
-                                    model.ISBEDTEMI = 0;
+                                    model.TempModule.ControlData.BedHeat.ThermalThickness = Math.Abs(model.TempModule.ControlData.BedHeat.ThermalThickness);
+                                    model.LegacyData.ISBEDTEMI = 0;
                                 }
                                 else
                                 {
-                                    model.ISBEDTEMI = 1;
+                                    model.LegacyData.ISBEDTEMI = 1;
                                 }
 
-                                if (model.ISTOPT[2] == 1 && (model.ProjVersion < Versions.V20190611))
+                                if (model.TempModule.ControlData.TransportOption == 1 && (model.ProjVersion < Versions.V20190611))
                                 {
                                     // For ISTOPT(2)=1 in projects before V20190611, HTBED2 is
                                     // multiplied by 2.393e-7; values from newer projects are left
                                     // as read.
-                                    ameet.HTBED2 = ameet.HTBED2 * 2.393e-7f;
+                                    model.TempModule.ControlData.BedHeat.HeatEx = model.TempModule.ControlData.BedHeat.HeatEx * 2.393e-7f;
                                 }
-                                else if (model.ISTOPT[2] == 4)
+                                else if (model.TempModule.ControlData.TransportOption == 4)
                                 {
-                                    ameet.MiscData[11] = ameet.SWRATNF; // SWRATF
-                                    ameet.MiscData[12] = ameet.SWRATNS; // SWRATS
+                                    ameet.MiscData[11] = model.TempModule.ControlData.SolarRadiation.ExtinctionFast; // SWRATF
+                                    ameet.MiscData[12] = model.TempModule.ControlData.SolarRadiation.ExtinctionSlow; // SWRATS
                                     // For ISTOPT(2)=4, attenuation values below 0.01 fall back to
                                     // 0.45 (fast) and 0.052 (slow) in MiscData[11] and
                                     // MiscData[12].

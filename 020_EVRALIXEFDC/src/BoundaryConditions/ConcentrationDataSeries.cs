@@ -1319,7 +1319,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
                 string timeFmt = JulianTimeFormat();
                 if (!m_massloading)
-                    ConfirmWeighting();
+                    ConfirmWeighting(Type == DataSeriesType.TimeSeriesOfUniformFlowsWithSpecifiedFlowPattern);
 
                 // Mass loading series are never written as weighted.
                 bool weight = !m_massloading && IsWeighting;

@@ -424,7 +424,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             {
                 if (X == 0 || Y == 0)
                 {
-                    proj.Geo_2_UTM(Longitude, Latitude, ref X, ref Y);
+                    proj.Geo_2_UTM(Longitude, Latitude, out X, out Y);
                     X = (int)X;
                     Y = (int)Y;
                 }
@@ -585,7 +585,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             int cntCheck = m_RowCnt > 100 ? 100 : m_RowCnt;
             int decLen = 0;
             int decE = 0;
-            float[,,] conValues = this is ConcentrationDataSeries ? (this as ConcentrationDataSeries).Values : null;
+            float[,,] conValues = (this as object) is ConcentrationDataSeries cds ? cds.Values : null;
             for (int i = 0; i < cntCheck; i++)
             {
 

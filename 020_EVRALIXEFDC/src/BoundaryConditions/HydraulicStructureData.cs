@@ -160,7 +160,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         inputLine = fi.ReadLine();
                     }
                     // NQCTLT counts every series header read, including empty ones.
-                    model.NQCTLT = curSeriesCnt;
+                    model.JsonInputData.boundary_conditions.structurebc.RatingTables.NumberOfTables = curSeriesCnt;
 
                     // This drops the first series header line from the stored header. The call is
                     // inside the try block, so an exception here is reported rather than thrown to

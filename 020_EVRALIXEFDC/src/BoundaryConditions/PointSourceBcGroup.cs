@@ -208,7 +208,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
         /// <summary>
         /// Polyline to represent point source group on the map.
         /// </summary>
-        public override List<Polyline3D> Location(Grid grid) => BuildMarkerPolyline(grid, SymbolStyle.PointSource);
+        public override List<Polyline3D> Location(Grid grid) => BuildMarkerPolyline(grid, SymbolStyle.Flow);
 
         protected override void ApplyFlowMultiplier(int val)
         {
@@ -764,7 +764,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 return retVal;
             }
 
-            if (Options == null || Options.SeriesIndices[SeriesKey.QSERWQ] <= 0) return false;
+            if (Options == null || Options.SeriesIndices[SeriesKey.Eutrophication] <= 0) return false;
 
             foreach (var cell in Cells)
             {

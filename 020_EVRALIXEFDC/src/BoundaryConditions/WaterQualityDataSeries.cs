@@ -17,7 +17,10 @@ namespace EVRALIX.EFDC.BoundaryConditions
             {
                 return;
             }
-            CloneSeries(serIn);
+            serIn.CopyBaseTo(this);
+            Values = (float[,,])serIn.Values?.Clone();
+            ValueScale = (float[])serIn.ValueScale?.Clone();
+            ValueOffset = (float[])serIn.ValueOffset?.Clone();
             IWQPSL = serIn.IWQPSL;
         }
 

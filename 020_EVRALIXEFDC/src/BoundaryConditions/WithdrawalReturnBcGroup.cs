@@ -142,7 +142,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
             Report.WriteTableRow(sw, "Time Control", EnumHelper.GetDescription(control), true);
 
-            if (control == WRControlType.Table)
+            if (control == WRControlType.TimeSeries)
             {
                 // Summarize the W/R time-series assignments by flow-series id.
                 CellSeriesSummary flow = SummarizeCellSeries(c => c.Options.FlowSeriesId,
@@ -332,7 +332,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             foreach (var cell in Cells)
             {
                 // Only the W/R time series type renumbers the pairs' flow ids.
-                if (sertype == (int)SeriesKey.WR_TIME)
+                if (sertype == 9)
                 {
                     RenumberWRSeries(cell.Options, idx);
                 }

@@ -117,7 +117,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.Services
                     Remove(item.HarmonicForcing1.Amplitudes);
                     Remove(item.HarmonicForcing1.Phases);
                 }
-                if (_model.JsonInputData.boundary_conditions.openbc.ForcingType > ForcingTypes.TangentialPlusConstituent && item.HarmonicForcing2 != null)
+                if (_model.JsonInputData.boundary_conditions.openbc.ForcingType > (int)ForcingType.LinearVariation && item.HarmonicForcing2 != null)
                 {
                     Remove(item.HarmonicForcing2.Amplitudes);
                     Remove(item.HarmonicForcing2.Phases);
@@ -270,12 +270,12 @@ namespace EVRALIX.EFDC.BoundaryConditions.Services
                         double afce = 0;
                         switch (_model.JsonInputData.boundary_conditions.openbc.ForcingType)
                         {
-                            case ForcingTypes.No_Constituent_Forcing:
+                            case (int)ForcingType.NoVariation:
                                 ctmp = tid.HarmonicForcing0?.Amplitudes?.ElementAtOrDefault(iend) ?? 0;
                                 afce = ctmp * Math.Cos(cftmp);
                                 dza2 = ctmp * Math.Sin(cftmp);
                                 break;
-                            case ForcingTypes.TangentialPlusConstituent:
+                            case (int)ForcingType.LinearVariation:
                                 ctmp = tid.HarmonicForcing0?.Amplitudes?.ElementAtOrDefault(iend) ?? 0;
                                 ctmp1 = tid.HarmonicForcing1?.Amplitudes?.ElementAtOrDefault(iend) ?? 0;
                                 ctmp2 = tid.HarmonicForcing2?.Amplitudes?.ElementAtOrDefault(iend) ?? 0;
@@ -284,7 +284,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.Services
                                 afce = (ctmp * Math.Cos(cftmp) + ctmp1 * tanfac * Math.Cos(cftmp) + ctmp2 * tanfac * tanfac * Math.Cos(cftmp));
                                 dza2 = (ctmp * Math.Sin(cftmp) + ctmp1 * tanfac * Math.Sin(cftmp) + ctmp2 * tanfac * tanfac * Math.Sin(cftmp));
                                 break;
-                            case ForcingTypes.DepthPowerForcing:
+                            case (int)ForcingType.QuadraticVariation:
                                 en4 = tid.HarmonicForcing2?.Pfxs?.ElementAtOrDefault(iend) ?? 0;
                                 // Weights from the Pfxs value e: level 1 is t·e·(t−e)/(e(1−e)) and
                                 // level 2 is t(1−t)/(e(1−e)). When e is 0 or 1 they fall back to t
