@@ -103,7 +103,7 @@ namespace EVRALIX.EFDC
             return v =>
             {
                 if (float.IsNaN(v)) return noData;
-                var color = ramp.Interpolate(v, spreadEnds: false);
+                var color = ramp.Interpolate(v);
                 // Opacity is applied to every colour except an under or over colour that is itself
                 // transparent, which stays fully hidden.
                 if (!(color == ramp.UnderColor || color == ramp.OverColor) || color.ToArgb() != Color.Transparent.ToArgb())

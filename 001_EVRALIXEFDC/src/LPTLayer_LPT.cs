@@ -530,7 +530,7 @@ namespace EVRALIX.EFDC
 
                     if (Drifters[i].X[1] != 0 && Drifters[i].Y[1] != 0)
                     {
-                        bool inIJ = m_model.LPTModule.GetEFDCIndex(Drifters[i].X[1], Drifters[i].Y[1], ref c);
+                        bool inIJ = m_model.LPTModule.GetEFDCIndex(Drifters[i].X[1], Drifters[i].Y[1], out c);
                         int li = inIJ ? c.ID + 1 : 0;
 
                         counter++;
@@ -573,7 +573,7 @@ namespace EVRALIX.EFDC
                 double y = Drifters[i].Y[1];
                 if (x != 0 || y != 0)
                 {
-                    bool inIJ = m_model.LPTModule.GetEFDCIndex(x, y, ref c);
+                    bool inIJ = m_model.LPTModule.GetEFDCIndex(x, y, out c);
                     int cellId = inIJ ? c.ID + 1 : 0;
 
                     var point = geometryFactory.CreatePoint(new NetTopologySuite.Geometries.CoordinateZ(x, y, Drifters[i].Z[1]));

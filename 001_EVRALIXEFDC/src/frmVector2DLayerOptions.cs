@@ -559,7 +559,7 @@ public class frmVector2DLayerOptions : Form
     private void txtColor_Click(object sender, EventArgs e)
     {
         var c = default(Color);
-        if (ColorPicker.TryPick(this, ((TextBox)sender).BackColor, ref c))
+        if (ColorPicker.TryPick(this, ((TextBox)sender).BackColor, out c))
         {
             ChangePenColor(c);
         }
