@@ -1000,7 +1000,7 @@ namespace EVRALIX.EFDC
                         fo.WriteLine("Legend={0}", m_legend);
                         fo.WriteLine("Marker={0}", m_showmarker);
                         fo.WriteLine("ShowLine={0}", m_showline);
-                        fo.WriteLine("Selectable={0}", m_selectable);
+                        fo.WriteLine("Selectable={0}", IsSelectable);
                         fo.WriteLine("Selected={0}", m_selected);
                         fo.WriteLine("Smooth={0}", m_smooth);
                         fo.WriteLine("Visible={0}", m_visible);
