@@ -22,6 +22,36 @@ namespace EVRALIX.EFDC.BoundaryConditions
         [Description("Withdrawal/Return Structure")]
         WR = 7,
         [Description("Jet/Plume Boundary")]
-        JetPlume = 8
+        JetPlume = 8,
+        [Description("Open Boundary")]
+        OpenBC = 9,
+
+        // Other names the callers give the types above; each carries its type's label.
+        None = 0,
+        [Description("Flow Boundary")] PointSource = Flow,
+        [Description("Flow Boundary")] point_source = Flow,
+        [Description("Flow Boundary")] POINT_SOURCE = Flow,
+        [Description("Flow Boundary")] PTSRC = Flow,
+        [Description("Flow Boundary")] FlowBC = Flow,
+        [Description("Hydraulic Structure/Rating Curves")] Structure = Struct,
+        [Description("Hydraulic Structure/Rating Curves")] STRUCTURE = Struct,
+        [Description("Hydraulic Structure/Rating Curves")] HydrStructure = Struct,
+        [Description("Hydraulic Structure/Rating Curves")] CellPair = Struct,
+        [Description("Withdrawal/Return Structure")] WithdrawalReturn = WR,
+        [Description("Withdrawal/Return Structure")] BC_WITHDRAWAL_RETURN = WR,
+        [Description("Withdrawal/Return Structure")] WITHDRAW_RETURN = WR,
+        [Description("Withdrawal/Return Structure")] WithdrawalReturnBC = WR,
+        [Description("Withdrawal/Return Structure")] W = WR,
+        [Description("Jet/Plume Boundary")] JetPlumeBC = JetPlume,
+        [Description("Jet/Plume Boundary")] JET_PLUME = JetPlume,
+        [Description("Open Boundary")] OpenBc = OpenBC,
+        [Description("Open Boundary")] OpenBoundary = OpenBC,
+        [Description("Open Boundary")] Open = OpenBC,
+        [Description("Open Boundary")] LEV = OpenBC,
+
+        // Types the callers name that have none above, each with a code of its own.
+        Withdrawal = 10,
+        WithdrawalNoInflow = 11,
+        atmospheric = 12,
     }
 }

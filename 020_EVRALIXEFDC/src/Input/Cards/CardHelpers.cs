@@ -135,7 +135,7 @@ namespace EVRALIX.EFDC.Input.Cards
                             };
 
                             existCell = existCell ?? new BcLevelCell(model);
-                            existCell.Type = BoundaryType.OpenBC;
+                            existCell.Type = EVRALIX.EFDC.BoundaryConditions.BoundaryType.OpenBC;
                             // Index is the position within this card, not a global cell number.
                             existCell.Index = i;
                             existCell.SetCellIndices(model, ParseInt(strValues[0], 0), ParseInt(strValues[1], 0)); //cells can be bridges
