@@ -12,6 +12,7 @@ using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.FileFormats;
 using EVRALIX.Common.Mapping;
+using Cartography = EVRALIX.Cartography;
 using ProjNet.CoordinateSystems;
 
 namespace GridPlus

@@ -628,7 +628,7 @@ namespace EVRALIX.EE
 
             // Mask layers are matched by type and then by parameter ID; only the mask editor
             // parameter opens the mask options dialog.
-            if (maskLayer != null && maskLayer.Parameter.ID == Parameters.MASK_EDITOR)
+            if (maskLayer != null && maskLayer.Parameter.ID == Parameters.GridMask)
             {
                 frmMaskOptions frmOp = new frmMaskOptions(maskLayer);
                 Utilities.SetControlCenter(frmPlot, frmOp);
@@ -643,7 +643,7 @@ namespace EVRALIX.EE
                     }
                 }
             }
-            else if (layer.Parameter.ID == EFDC.Parameters.VECTOR_2D)
+            else if (layer.Parameter.ID == EFDC.Parameters.VelVec)
             {
                 frmVector2DOptions frmOp = new frmVector2DOptions(profile);
                 Utilities.SetControlCenter(frmPlot, frmOp);
@@ -651,7 +651,7 @@ namespace EVRALIX.EE
                 //Set up for Vector option for 2DV view
                 frmOp.ShowDialog();
             }
-            else if (layer.Parameter.ID == EFDC.Parameters.GRIDEDITOR)
+            else if (layer.Parameter.ID == EFDC.Parameters.Grid)
             {
                 frmGridOptions_2DV frmGridOption = new frmGridOptions_2DV(profile);
                 Utilities.SetControlCenter(frmPlot, frmGridOption);
@@ -676,11 +676,11 @@ namespace EVRALIX.EE
             else
             {
                 frm2DVViewPropeties frmOp = new frm2DVViewPropeties(profile);
-                EFDC.EFDC_Params cParam = layer.Parameter;
+                EFDC.Parameter.Parameter cParam = layer.Parameter;
 
                 // Sediment parameters are stacked in bed layers, so the dialog gets the model's KB
                 // and the layer's current choice to offer a bed layer selector.
-                if (cParam.Group == EFDC_GroupNames.Sediment || cParam.ID == EFDC.Parameters.SEDLAY)
+                if (cParam.Group == EVRALIX.Common.Enums.Group.SedimentBed || cParam.ID == EFDC.Parameters.SEDLAY)
                     frmOp.SetnudSedLayer(model.KB, layer.LayerOption);
 
                 Utilities.SetControlCenter(this, frmOp);
@@ -688,7 +688,7 @@ namespace EVRALIX.EE
                 {
                     // The bed layer choice is read back only for the same sediment test, so other
                     // parameters keep their LayerOption.
-                    if (cParam.Group == EFDC_GroupNames.Sediment || cParam.ID == EFDC.Parameters.SEDLAY)
+                    if (cParam.Group == EVRALIX.Common.Enums.Group.SedimentBed || cParam.ID == EFDC.Parameters.SEDLAY)
                         layer.LayerOption = frmOp.GetnudSedLayer();
 
                     if (!profile.ColorRamp.IsAuto)

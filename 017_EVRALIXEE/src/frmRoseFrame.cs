@@ -19,6 +19,7 @@ namespace EVRALIX.EE
     {
         protected Form m_parent;
         protected List<RoseFrame> m_roses;
+        private RoseFrameHost m_host;
         private System.ComponentModel.IContainer components;
         private GroupBox groupBox3;
         private Button btnCancel;
@@ -26,12 +27,12 @@ namespace EVRALIX.EE
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;
-        private frmViewSeriesOptions.GridViewCheckBoxColumn gridViewCheckBoxColumn1;
+        private EVRALIX.Controls.GridViewCheckBoxColumn gridViewCheckBoxColumn1;
         private DataGridViewButtonColumn dataGridViewButtonColumn1;
         private DataGridViewTextBoxColumn ColID;
         private DataGridViewTextBoxColumn ColBegin;
         private DataGridViewTextBoxColumn ColEnd;
-        private frmViewSeriesOptions.GridViewCheckBoxColumn ColShow;
+        private EVRALIX.Controls.GridViewCheckBoxColumn ColShow;
         private DataGridViewImageColumn imgRemove;
         private DataGridView dgvFrames;
 
@@ -45,6 +46,17 @@ namespace EVRALIX.EE
             InitializeComponent();
             m_roses = roses;
             m_parent = parent;
+
+            BindGridViewRoses();
+        }
+
+        /// <summary>
+        /// The frames a 2DH view's RoseFrameHost holds; a removed frame leaves the view through the host.
+        /// </summary>
+        public frmRoseFrame(RoseFrameHost host) : this()
+        {
+            m_host = host;
+            m_roses = new List<RoseFrame>(host.Frames);
 
             BindGridViewRoses();
         }
@@ -134,7 +146,9 @@ namespace EVRALIX.EE
                 {
                     // The parent is told before the list entry is removed. The removal applies at
                     // once to the shared list, so Cancel does not bring the frame back.
-                    if (m_parent is frmView2D)
+                    if (m_host != null)
+                        m_host.Remove(m_roses[e.RowIndex]);
+                    else if (m_parent is frmView2D)
                     {
                         (m_parent as frmView2D).RemoveRoseFrame(m_roses[e.RowIndex]);
                     }
@@ -162,14 +176,14 @@ namespace EVRALIX.EE
             ColID = new DataGridViewTextBoxColumn();
             ColBegin = new DataGridViewTextBoxColumn();
             ColEnd = new DataGridViewTextBoxColumn();
-            ColShow = new frmViewSeriesOptions.GridViewCheckBoxColumn();
+            ColShow = new EVRALIX.Controls.GridViewCheckBoxColumn();
             imgRemove = new DataGridViewImageColumn();
             btnCancel = new Button();
             btnOK = new Button();
             dataGridViewTextBoxColumn1 = new DataGridViewTextBoxColumn();
             dataGridViewTextBoxColumn2 = new DataGridViewTextBoxColumn();
             dataGridViewTextBoxColumn3 = new DataGridViewTextBoxColumn();
-            gridViewCheckBoxColumn1 = new frmViewSeriesOptions.GridViewCheckBoxColumn();
+            gridViewCheckBoxColumn1 = new EVRALIX.Controls.GridViewCheckBoxColumn();
             dataGridViewButtonColumn1 = new DataGridViewButtonColumn();
             groupBox3.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)dgvFrames).BeginInit();
