@@ -430,6 +430,12 @@ namespace EVRALIX.Common.SystemHelpers
         }
 
         /// <summary>
+        /// New 2D and 3D clear float arrays, the form the parameter classes call without a type.
+        /// </summary>
+        public static float[][] New(int dim1, int dim2) => New<float>(dim1, dim2);
+        public static float[][][] New(int dim1, int dim2, int dim3) => New<float>(dim1, dim2, dim3);
+
+        /// <summary>
         /// New 1D assigned array methode
         /// </summary>
         /// <typeparam name="T">arbitrary type</typeparam>

@@ -76,7 +76,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
 
             // Starts at zero, so layers below KL-1 stay 0 and the += below accumulates onto a
             // clean sum.
-            float[][][] vals = ArrayResize.New<float>(aryDim: [1, LC, m_NK]);
+            float[][][] vals = ArrayResize.New<float>(1, LC, m_NK);
 
 
             for (int i = 0; i < LC; i++)
@@ -160,7 +160,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 if (tmpOut != null) tmpVals[4] = tmpOut[0];
             }
 
-            float[][][] vals = ArrayResize.New<float>(aryDim: [1, LC, m_NK]);
+            float[][][] vals = ArrayResize.New<float>(1, LC, m_NK);
 
             for (int i = 0; i < LC; i++)
             {
@@ -255,7 +255,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             }
 
             // Zero-filled, so layers below cell.KL-1 report 0.
-            float[][] vals = ArrayResize.New<float>(aryDim: [1, m_NK]);
+            float[][] vals = ArrayResize.New<float>(1, m_NK);
 
             // water column q2w2
             for (int k = cell.KL - 1; k < m_NK; k++)
@@ -328,7 +328,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 if (wqic != null) tmpVals[4] = wqic[0][0];
             }
 
-            float[][] vals = ArrayResize.New<float>(aryDim: [1, m_NK]);
+            float[][] vals = ArrayResize.New<float>(1, m_NK);
 
             // water column q2w2
             for (int k = cell.KL - 1; k < m_NK; k++)

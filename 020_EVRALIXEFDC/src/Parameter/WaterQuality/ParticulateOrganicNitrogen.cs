@@ -68,7 +68,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 phytoPOCWC = GetWQIC(Parameters.WQ_PHYTO_C, cellList);
             }
 
-            float[][][] vals = ArrayResize.New<float>(aryDim: [1, LC, m_NK]);
+            float[][][] vals = ArrayResize.New<float>(1, LC, m_NK);
 
 
             for (int i = 0; i < LC; i++)
@@ -150,7 +150,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 if (tmpOut != null) tmpVals[4] = tmpOut[0];
             }
 
-            float[][][] vals = ArrayResize.New<float>(aryDim: [1, LC, m_NK]);
+            float[][][] vals = ArrayResize.New<float>(1, LC, m_NK);
 
             for (int i = 0; i < LC; i++)
             {
@@ -222,7 +222,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 if (wqic != null) phytoPOCWC = wqic[0];
             }
 
-            float[][] vals = ArrayResize.New<float>(aryDim: [1, m_NK]);
+            float[][] vals = ArrayResize.New<float>(1, m_NK);
 
             // water column q2w2
             for (int k = cell.KL - 1; k < m_NK; k++)
@@ -294,7 +294,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 if (wqic != null) tmpVals[4] = wqic[0][0];
             }
 
-            float[][] vals = ArrayResize.New<float>(aryDim: [1, m_NK]);
+            float[][] vals = ArrayResize.New<float>(1, m_NK);
 
             // water column q2w2
             for (int k = cell.KL - 1; k < m_NK; k++)
