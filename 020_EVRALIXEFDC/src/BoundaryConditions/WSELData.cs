@@ -48,7 +48,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             {
                 if (model.IsEFDC_GVC)
                 {
-                    tw.WriteLine("* {0} - WATER SURFACE ELEVATION/PRESSURE TIME SERIES - Version: {1}", Constants.InputFile.WSEL, EFDC_Data.Version);
+                    tw.WriteLine("* {0} - WATER SURFACE ELEVATION/PRESSURE TIME SERIES - Version: {1}", FileInp.PSER, EFDC_Data.Version);
                     tw.WriteLine("* Project: " + model.ProjectTitle);
                     tw.WriteLine("* Time series repeats NPSER times");
                     tw.WriteLine("* ");
@@ -62,7 +62,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 }
                 else
                 {
-                    tw.WriteLine("* {0} - WATER SURFACE ELEVATION/PRESSURE TIME SERIES - Version: {1}", Constants.InputFile.WSEL, EFDC_Data.Version);
+                    tw.WriteLine("* {0} - WATER SURFACE ELEVATION/PRESSURE TIME SERIES - Version: {1}", FileInp.PSER, EFDC_Data.Version);
                     tw.WriteLine("* Project: " + model.ProjectTitle);
                     tw.WriteLine("*");
                     tw.WriteLine("*   ITYP:     0 - SINGLE VALUE, WITH 1 HEADER LINE");
@@ -168,13 +168,13 @@ namespace EVRALIX.EFDC.BoundaryConditions
         /// </summary>
         public static void ReadFromFile(List<WSELDataSeries> Data, int LayerCount, string filePath, EVRALIX.Common.IODiagnostic diag, int nser = -1)
         {
-            filePath = EFDC_Data.CheckFilePath(filePath, Constants.InputFile.WSEL, null);
-            m_filename = Constants.InputFile.WSEL;
+            filePath = EFDC_Data.CheckFilePath(filePath, FileInp.PSER, null);
+            m_filename = FileInp.PSER;
 
             // A missing file returns early and leaves Data and header as they were.
             if (!File.Exists(filePath))
             {
-                Console.WriteLine("Error: File {0} does not exist!", Constants.InputFile.WSEL);
+                Console.WriteLine("Error: File {0} does not exist!", FileInp.PSER);
                 return;
             }
 
@@ -382,7 +382,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             // Returns early only for an empty list. A null list skips this check, and data[0] then
             // throws inside the try.
             if (data?.Count == 0) { return; }
-            filePath = CheckFilePath(filePath, Constants.InputFile.WSEL, null);
+            filePath = CheckFilePath(filePath, FileInp.PSER, null);
             try
             {
                 // The path is lowercased, which matters on case-sensitive file systems.

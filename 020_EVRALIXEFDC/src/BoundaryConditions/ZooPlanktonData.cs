@@ -72,7 +72,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
         public static void ReadFromFile(Model model, List<WaterQualityDataSeries> data, DataSeriesType type, int layerCount, int classCount, string workPath, IODiagnostic diag, bool import = false)
         {
-            ZooplanktonModule zpmodule = model.ZoopModule;
+            var zpmodule = model.WQModule.SubModules.Zoop;
             WaterQualityModule wqmodule = model.WQModule;
 
             if (zpmodule.source_load_option == 2)
@@ -252,7 +252,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             // selects the class whose name goes in the title line.
             var nameDetail = fileName.Split(new string[] { "zoosr" }, StringSplitOptions.None);
             int loadingClass = Common.Utilities.ParseInt(nameDetail[1].Substring(0, 2));
-            string clsName = m_model.ZoopModule.Classes[loadingClass - 1].Name;
+            string clsName = m_model.WQModule.SubModules.Zoop.Classes[loadingClass - 1].Name;
 
             fo.WriteLine("*  {0} - {1} - Version: {2}", fileName.ToUpper(), clsName, EFDC_Data.Version);
             fo.WriteLine("*  Project: " + m_model.ProjectTitle);
@@ -280,7 +280,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
         public static void WriteZOOPPSLFileHeader(Model model, StreamWriter fo, string fileName, Constants.Enums.InputFormat fileFormat = Constants.Enums.InputFormat.EEMS10)
         {
-            fo.WriteLine("*  {0} - POINT SOURCE LOADING CONCENTRATION DATA - Version: {1}", Constants.InputFile.ZooPSL, EFDC_Data.Version);
+            fo.WriteLine("*  {0} - POINT SOURCE LOADING CONCENTRATION DATA - Version: {1}", FileInp.ZOOPSL, EFDC_Data.Version);
             fo.WriteLine("*  Project: " + model.ProjectTitle);
             fo.WriteLine("*");
             fo.WriteLine("*  READ IN TIME VARYING POINT SOURCE INPUT (UNIT INWQPSL).");
@@ -304,9 +304,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
             string timeFormat = "{0,14:" + Settings.TimeFormat + "}";
             // Zooplankton classes take up the last entries of the class dimension. For example,
             // with classCount 10 and 2 classes, class 0 is stored at index 8.
-            int baseclassidx = classCount - model.ZoopModule.Classes.Count;
+            int baseclassidx = classCount - model.WQModule.SubModules.Zoop.Classes.Count;
 
-            for (int clsId = 0; clsId < model.ZoopModule.Classes.Count; clsId++)
+            for (int clsId = 0; clsId < model.WQModule.SubModules.Zoop.Classes.Count; clsId++)
             {
                 m_filename = string.Format("wqzoosr{0:D2}.inp", clsId + 1);
                 string fileName = Path.Combine(strFolder, m_filename);

@@ -241,7 +241,7 @@ namespace EVRALIX.EFDC.Parameter
                                             // Wraps the last edge back to node 0 so all four sides
                                             // of the cell are tested.
                                             int m = (k + 1) % 4;
-                                            Common.Geometry.Geometry.Intersect(shipTrackPoint.x, shipTrackPoint.y, preditem.x, preditem.y, cell.Nodes[k].Item1, cell.Nodes[k].Item2, cell.Nodes[m].Item1, cell.Nodes[m].Item2, ref X11, ref Y11, ref X12, ref Y12);
+                                            Common.Geometry.Geometry.Intersect(shipTrackPoint.x, shipTrackPoint.y, preditem.x, preditem.y, cell.Nodes[k].Item1, cell.Nodes[k].Item2, cell.Nodes[m].Item1, cell.Nodes[m].Item2, out X11, out Y11, out X12, out Y12);
                                             // A crossing counts only when X12 and Y12 from
                                             // Intersect both lie within 0..1. The hit[i] check
                                             // keeps further edges from counting again for this

@@ -179,7 +179,7 @@ namespace EVRALIX.EFDC.Parameter
                                 Geometry.Intersect(a.x, a.y, b.x, b.y,
                                     r.Nodes[k].Item1, r.Nodes[k].Item2,
                                     r.Nodes[l].Item1, r.Nodes[l].Item2,
-                                    ref px, ref py, ref rx, ref ry);
+                                    out px, out py, out rx, out ry);
 
                                 // rx is used as the fraction along segment a→b and ry as the
                                 // fraction along the edge. Both within 0 to 1 means the crossing
@@ -240,7 +240,7 @@ namespace EVRALIX.EFDC.Parameter
                                 Geometry.Intersect(a.x, a.y, b.x, b.y,
                                     r.Nodes[k].Item1, r.Nodes[k].Item2,
                                     r.Nodes[l].Item1, r.Nodes[l].Item2,
-                                    ref px, ref py, ref rx, ref ry);
+                                    out px, out py, out rx, out ry);
 
                                 if (rx >= 0 && rx <= 1 && ry >= 0 && ry <= 1)
                                 {
@@ -313,7 +313,7 @@ namespace EVRALIX.EFDC.Parameter
                                 Geometry.Intersect(a.x, a.y, b.x, b.y,
                                     r.Nodes[k].Item1, r.Nodes[k].Item2,
                                     r.Nodes[l].Item1, r.Nodes[l].Item2,
-                                    ref px, ref py, ref rx, ref ry);
+                                    out px, out py, out rx, out ry);
 
                                 if (rx >= 0 && rx <= 1 && ry >= 0 && ry <= 1)
                                 {
@@ -381,7 +381,7 @@ namespace EVRALIX.EFDC.Parameter
                                 Geometry.Intersect(a.x, a.y, b.x, b.y,
                                     r.Nodes[k].Item1, r.Nodes[k].Item2,
                                     r.Nodes[l].Item1, r.Nodes[l].Item2,
-                                    ref px, ref py, ref rx, ref ry);
+                                    out px, out py, out rx, out ry);
 
                                 if (rx >= 0 && rx <= 1 && ry >= 0 && ry <= 1)
                                 {
@@ -451,7 +451,7 @@ namespace EVRALIX.EFDC.Parameter
                                 Geometry.Intersect(a.x, a.y, b.x, b.y,
                                     r.Nodes[k].Item1, r.Nodes[k].Item2,
                                     r.Nodes[l].Item1, r.Nodes[l].Item2,
-                                    ref px, ref py, ref rx, ref ry);
+                                    out px, out py, out rx, out ry);
 
                                 if (rx >= 0 && rx <= 1 && ry >= 0 && ry <= 1)
                                 {
@@ -518,7 +518,7 @@ namespace EVRALIX.EFDC.Parameter
                                 Geometry.Intersect(a.x, a.y, b.x, b.y,
                                     r.Nodes[k].Item1, r.Nodes[k].Item2,
                                     r.Nodes[l].Item1, r.Nodes[l].Item2,
-                                    ref px, ref py, ref rx, ref ry);
+                                    out px, out py, out rx, out ry);
 
                                 if (rx >= 0 && rx <= 1 && ry >= 0 && ry <= 1)
                                 {
