@@ -45,7 +45,7 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
             int num = 0;
             string directoryName = Path.GetDirectoryName(filePath);
 
-            Vegetation vegData = _module.ControlData.Vegetation;
+            var vegData = _module.ControlData.Vegetation;
             // Cleared first so that reading the file again replaces the classes instead of adding
             // to them.
             vegData.Classes.Clear();
@@ -185,7 +185,7 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
         /// </summary>
         public void ReadCompanionFiles(string directory)
         {
-            Vegetation vegData = _module.ControlData.Vegetation;
+            var vegData = _module.ControlData.Vegetation;
             if (vegData.NumberOfTimeSeries > 0)
                 ReadVegser(_module.VEGSER, directory);
 
@@ -206,7 +206,7 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
 
         protected override void WriteCore(string filePath, Constants.Enums.InputFormat format)
         {
-            Vegetation vegData = _module.ControlData.Vegetation;
+            var vegData = _module.ControlData.Vegetation;
 
             string directoryName = Path.GetDirectoryName(filePath);
             // vegser.inp is written even when the legacy flag stops vege.inp from being written.
