@@ -27,6 +27,12 @@ namespace EVRALIX.Common.SystemHelpers
     public static class EnumHelper
     {
         /// <summary>
+        /// The description of an enum value named with its type (GetDescription&lt;T&gt;(value)), as
+        /// GetDescription(Enum) gives it.
+        /// </summary>
+        public static string GetDescription<T>(T value) where T : Enum => GetDescription((Enum)value);
+
+        /// <summary>
         /// A simple way to retrieve an enum's description
         /// </summary>
         /// <param name="value"></param>

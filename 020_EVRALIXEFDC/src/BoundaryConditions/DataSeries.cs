@@ -1466,7 +1466,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             if (this != null)
             {
                 idx = InputUtilities.ParseDataLine(strData, out Val, out cmtLine, true);	// This must not return a comment line, otherwise an exception
-                if (!cmtLine.IsNullOrWhiteSpace())
+                if (!string.IsNullOrWhiteSpace(cmtLine))
                 {
                     Name = cmtLine;
                 }
@@ -1562,7 +1562,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             string cmtLine;
             int idx = 0;
             idx = InputUtilities.ParseDataLine(strData, out Val, out cmtLine, true);	// This must not return a comment line, otherwise an exception
-            if (!cmtLine.IsNullOrWhiteSpace())
+            if (!string.IsNullOrWhiteSpace(cmtLine))
             {
                 Name = cmtLine;
             }

@@ -130,7 +130,7 @@ public class FlowDataSeries : DataSeries
         Weights = new double[ColCnt];
         if (ValueScale == 0)
         {
-            LimitedLogger.Log("Warning value scale is zero for {0} series '{1}'", EnumHelper.GetDescription<DataSeriesType>(Type), Name);
+            LimitedLogger.Log("Warning value scale is zero for {0} series '{1}'", EnumHelper.GetDescription(Type), Name);
         }
         // Default to an even split, e.g. 4 layers give 0.25 each; kept if the weight line is
         // missing or empty.

@@ -49,7 +49,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             int tCnt = this.Tides.Length;
             for (sum = 0.0, i = 0; i < tCnt; i++)
             {
-                double radHr = 2 * Parse.PI / Tides[i].Period;
+                double radHr = 2 * Math.PI / Tides[i].Period;
                 // Reducing the elapsed seconds modulo the period leaves cos and sin unchanged but
                 // keeps the angle small for long runs. For example, a 43200 s period at 1.25 days
                 // gives 108000 % 43200 = 21600 s, an angle of π.
