@@ -173,12 +173,12 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
             GetFileName(type);
             header[m_filename] = "";
-            if (diag != null) diag.Text = "Reading " + m_filename;
+            if (diag != null) diag.SetText("Reading " + m_filename);
             filePath = CheckFilePath(filePath, m_filename);
 
             if (!File.Exists(filePath))
             {
-                if (diag != null) diag.Text = "File Not Found: " + m_filename;
+                if (diag != null) diag.SetText("File Not Found: " + m_filename);
                 return;
             }
 

@@ -136,7 +136,7 @@ public class BcJetPlumeCell : PairedBoundaryCell, Common.Repositories.IOptionsDa
         annotations[0].Data = this;
 
         annotations[1] = grid.Location(Options.column_idx, Options.row_idx);
-        annotations[1].Symbol = new SymbolObject(SymbolStyle.InletOutlet, System.Drawing.Color.Cyan);
+        annotations[1].Symbol = new SymbolObject(SymbolStyle.JetPlume, System.Drawing.Color.Cyan);
         annotations[1].Data = this;
 
         return annotations;

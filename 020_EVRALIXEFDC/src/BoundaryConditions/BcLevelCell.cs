@@ -130,16 +130,16 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 switch (Group.Options.Face)
                 {
                     case FaceType.North:
-                        annotation.Symbol = new SymbolObject(SymbolStyle.SOUTH_ARROW, System.Drawing.Color.Red);
+                        annotation.Symbol = new SymbolObject(SymbolStyle.South, System.Drawing.Color.Red);
                         break;
                     case FaceType.East:
-                        annotation.Symbol = new SymbolObject(SymbolStyle.WEST_ARROW, System.Drawing.Color.Red);
+                        annotation.Symbol = new SymbolObject(SymbolStyle.West, System.Drawing.Color.Red);
                         break;
                     case FaceType.South:
-                        annotation.Symbol = new SymbolObject(SymbolStyle.NORTH_ARROW, System.Drawing.Color.Red);
+                        annotation.Symbol = new SymbolObject(SymbolStyle.North, System.Drawing.Color.Red);
                         break;
                     case FaceType.West:
-                        annotation.Symbol = new SymbolObject(SymbolStyle.EAST_ARROW, System.Drawing.Color.Red);
+                        annotation.Symbol = new SymbolObject(SymbolStyle.East, System.Drawing.Color.Red);
                         break;
                 }
 

@@ -988,7 +988,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             var location = grid.Location(Options.column_idx, Options.row_idx);
             if (location != null)
             {
-                location.Symbol = new SymbolObject(SymbolStyle.FlowInOut, System.Drawing.Color.Green);
+                location.Symbol = new SymbolObject(SymbolStyle.Structure, System.Drawing.Color.Green);
                 location.Data = this;
                 location.IsVisible = true;
                 location.IsMarkerVisible = true;
@@ -1009,11 +1009,11 @@ namespace EVRALIX.EFDC.BoundaryConditions
             // symbol. Neither location is null-checked here.
             var locations = new Annotation[2];
             locations[0] = grid.Location(Options.column_idx, Options.row_idx);
-            locations[0].Symbol = new SymbolObject(SymbolStyle.FlowInOut, Color.Green);
+            locations[0].Symbol = new SymbolObject(SymbolStyle.Structure, Color.Green);
             locations[0].Data = this;
 
             locations[1] = grid.Location(Options.Downstream.Column, Options.Downstream.Row);
-            locations[1].Symbol = new SymbolObject(SymbolStyle.Default, Color.Green);
+            locations[1].Symbol = new SymbolObject(SymbolStyle.Circle, Color.Green);
             locations[1].Data = this;
 
             return locations;

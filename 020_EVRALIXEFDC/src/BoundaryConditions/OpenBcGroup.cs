@@ -51,16 +51,16 @@ namespace EVRALIX.EFDC.BoundaryConditions
             switch (Options.Face)
             {
                 case FaceType.North:
-                    symbol = Common.Geometry.SymbolStyle.Up;
+                    symbol = Common.Geometry.SymbolStyle.North;
                     break;
                 case FaceType.East:
-                    symbol = Common.Geometry.SymbolStyle.Right;
+                    symbol = Common.Geometry.SymbolStyle.East;
                     break;
                 case FaceType.South:
-                    symbol = Common.Geometry.SymbolStyle.Down;
+                    symbol = Common.Geometry.SymbolStyle.South;
                     break;
                 default:
-                    symbol = Common.Geometry.SymbolStyle.Left;
+                    symbol = Common.Geometry.SymbolStyle.West;
                     break;
             }
             return BuildMarkerPolyline(grid, symbol);

@@ -208,7 +208,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
         /// <summary>
         /// Polyline to represent point source group on the map.
         /// </summary>
-        public override List<Polyline3D> Location(Grid grid) => BuildMarkerPolyline(grid, SymbolStyle.PointSource);
+        public override List<Polyline3D> Location(Grid grid) => BuildMarkerPolyline(grid, SymbolStyle.Flow);
 
         protected override void ApplyFlowMultiplier(int val)
         {

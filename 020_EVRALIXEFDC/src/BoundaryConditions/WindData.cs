@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 
 using EVRALIX.Common;
+using EVRALIX.Common.SystemHelpers;
 
 using static EVRALIX.EFDC.Constants;
 
