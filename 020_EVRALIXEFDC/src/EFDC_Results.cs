@@ -634,7 +634,7 @@ namespace EVRALIX.EFDC
             Utilities.isEscape = false;
             for (int i = 0; i < npts; i++)
             {
-                if (Utilities.AskToESC() || Utilities.isEscape)
+                if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)
                 {
                     // On escape, values keeps its full allocated length, and rows from i onward
                     // stay null.
@@ -795,7 +795,7 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < npts; i++)
                     {
                         var time = timeIdxBegin + i;
-                        if (Utilities.AskToESC() || Utilities.isEscape)
+                        if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)
                         {
                             npts = i;
                             // After an escape, rows from i onward are not filled.
@@ -891,7 +891,7 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < npts; i++)
                     {
                         var time = timeIdxBegin + i;
-                        if (Utilities.AskToESC() || Utilities.isEscape)
+                        if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)
                         {
                             npts = i;
                             timeIdxEnd = time - 1;
@@ -1055,7 +1055,7 @@ namespace EVRALIX.EFDC
             for (int i = 0; i < npts; i++)
             {
                 index = timeIdxBegin + i;
-                if (Utilities.AskToESC() || Utilities.isEscape)
+                if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)
                 {
                     npts = i;
                     timeIdxEnd = index - 1;

@@ -94,18 +94,18 @@ namespace EVRALIX.EFDC
             m_FieldOffset = 8; // Drifter Id - x, y, z, (volume)
 
             int fs = 0;
-            fs = AddParam(Parameters.DRIFTER_1_ID, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-            fs = AddParam(Parameters.DRIFTER_2_X, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-            fs = AddParam(Parameters.DRIFTER_3_Y, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-            fs = AddParam(Parameters.DRIFTER_4_Z, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-            fs = AddParam(Parameters.DRIFTER_5_L, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
+            fs = AddParam(Parameters.DRIFTER_1_ID, 1, 1, 1, 0, typeof(int), 1, fs);
+            fs = AddParam(Parameters.DRIFTER_2_X, 1, 1, 1, 0, typeof(int), 1, fs);
+            fs = AddParam(Parameters.DRIFTER_3_Y, 1, 1, 1, 0, typeof(int), 1, fs);
+            fs = AddParam(Parameters.DRIFTER_4_Z, 1, 1, 1, 0, typeof(int), 1, fs);
+            fs = AddParam(Parameters.DRIFTER_5_L, 1, 1, 1, 0, typeof(int), 1, fs);
             if (m_IsOil == 1)
             {
-                fs = AddParam(Parameters.DRIFTER_8_TBP_VOL, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-                AddParam(Parameters.DRIFTER_6_DENS, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-                AddParam(Parameters.DRIFTER_7_EMULSIFICATION, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-                AddParam(Parameters.DRIFTER_10_VISCOSITY, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-                AddParam(Parameters.DRIFTER_9_MASS, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
+                fs = AddParam(Parameters.DRIFTER_8_TBP_VOL, 1, 1, 1, 0, typeof(int), 1, fs);
+                AddParam(Parameters.DRIFTER_6_DENS, 1, 1, 1, 0, typeof(int), 1, fs);
+                AddParam(Parameters.DRIFTER_7_EMULSIFICATION, 1, 1, 1, 0, typeof(int), 1, fs);
+                AddParam(Parameters.DRIFTER_10_VISCOSITY, 1, 1, 1, 0, typeof(int), 1, fs);
+                AddParam(Parameters.DRIFTER_9_MASS, 1, 1, 1, 0, typeof(int), 1, fs);
             }
             return true;
         }
@@ -136,18 +136,18 @@ namespace EVRALIX.EFDC
 
             // setup the fields for the timesteps
             int fs = 0;
-            fs = AddParam(Parameters.DRIFTER_1_ID, 1, 1, 1, cellSize:0, typeof(int), 1, fs);
-            fs = AddParam(Parameters.DRIFTER_2_X, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-            fs = AddParam(Parameters.DRIFTER_3_Y, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-            fs = AddParam(Parameters.DRIFTER_4_Z, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-            fs = AddParam(Parameters.DRIFTER_5_L, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
+            fs = AddParam(Parameters.DRIFTER_1_ID, 1, 1, 1, 0, typeof(int), 1, fs);
+            fs = AddParam(Parameters.DRIFTER_2_X, 1, 1, 1, 0, typeof(int), 1, fs);
+            fs = AddParam(Parameters.DRIFTER_3_Y, 1, 1, 1, 0, typeof(int), 1, fs);
+            fs = AddParam(Parameters.DRIFTER_4_Z, 1, 1, 1, 0, typeof(int), 1, fs);
+            fs = AddParam(Parameters.DRIFTER_5_L, 1, 1, 1, 0, typeof(int), 1, fs);
             if (m_model.LPTModule.IsOil())
             {
-                fs = AddParam(Parameters.DRIFTER_8_TBP_VOL, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-                AddParam(Parameters.DRIFTER_6_DENS, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-                AddParam(Parameters.DRIFTER_7_EMULSIFICATION, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-                AddParam(Parameters.DRIFTER_10_VISCOSITY, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
-                AddParam(Parameters.DRIFTER_9_MASS, 1, 1, 1, cellSize: 0, typeof(int), 1, fs);
+                fs = AddParam(Parameters.DRIFTER_8_TBP_VOL, 1, 1, 1, 0, typeof(int), 1, fs);
+                AddParam(Parameters.DRIFTER_6_DENS, 1, 1, 1, 0, typeof(int), 1, fs);
+                AddParam(Parameters.DRIFTER_7_EMULSIFICATION, 1, 1, 1, 0, typeof(int), 1, fs);
+                AddParam(Parameters.DRIFTER_10_VISCOSITY, 1, 1, 1, 0, typeof(int), 1, fs);
+                AddParam(Parameters.DRIFTER_9_MASS, 1, 1, 1, 0, typeof(int), 1, fs);
             }
             return true;
         }

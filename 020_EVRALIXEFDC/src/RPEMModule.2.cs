@@ -35,7 +35,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// HIGHEST LAYER OF C-SHAPED CONCENTRATION TIME SERIES
         /// </summary>
-        public int HRPEMIC = 9;
+        public float HRPEMIC = 9;
         /// <summary>
         /// RPSO, FRACTION OF OXYGEN PRODUCTION USED TO SUPPORT ROOT GROWTH
         /// </summary>

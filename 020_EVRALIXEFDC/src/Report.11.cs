@@ -290,7 +290,7 @@ namespace EVRALIX.EFDC
                     return typeName;
 
                 default:
-                    if (par.Group == Enums.Group.Toxics) {
+                    if (par.Group == Group.Toxics) {
                         if (lyrOpts.ClassOption == 0) {
                             return "Total Sediments";
                         }
@@ -298,7 +298,7 @@ namespace EVRALIX.EFDC
                             return "#" + lyrOpts.ClassOption.ToString() + ": " + m_model.SedimentModule.Classes[lyrOpts.ClassOption - 1].Name;
                         }
                     }
-                    else if (par.Group == Enums.Group.WaterQuality || par.Group == Enums.Group.Tracers || par.Group == Enums.Group.Velocities) {
+                    else if (par.Group == Group.WaterQuality || par.Group == Group.Tracers || par.Group == Group.Velocities) {
                         if (par.ID == Common.Enums.Parameters.TR_CON) {
                             if (lyrOpts.ClassOption > 0) {
                                 return m_model.TracerModule.Classes[lyrOpts.ClassOption - 1].Name;
@@ -549,7 +549,7 @@ namespace EVRALIX.EFDC
             // The layer must implement IFieldLayer. Velocity parameters use their own statistics
             // routine.
             Parameter.Parameter par = ((IFieldLayer)layer).Parameter;
-            if (par.Group == Enums.Group.Velocities) return Stats_Velocities(model, selection, timeIdx, timevalue, layer, isSeparated);
+            if (par.Group == Group.Velocities) return Stats_Velocities(model, selection, timeIdx, timevalue, layer, isSeparated);
             return Stats_Model(model, selection, timeIdx, timevalue, layer, isSeparated);
         }
 

@@ -697,7 +697,7 @@ namespace EVRALIX.EFDC
             sw.WriteLine("<table><tr><th style=\"text-align:center\">Layer</th><th style=\"text-align:center\">Minimum<br>({0})</th><th style=\"text-align:center\">Mean<br>({0})</th><th style=\"text-align:center\">Maximum<br>({0})</th></tr>", unit);
             // A Recordset provider means one constant value, repeated for every layer. A null ic,
             // or one with no data values, yields rows of zeros.
-            bool isConstant = ic?.Provider?.Method == DataSource.Recordset;
+            bool isConstant = ic?.Provider?.Method == DataSource.Constant;
             float[][] data = isConstant ? null : (ic?.Data?.Values?.Length > 0 ? ic.Data.Values : null);
             for (int kk = kc - 1; kk >= 0; kk--)
             {

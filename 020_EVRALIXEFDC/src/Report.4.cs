@@ -34,7 +34,7 @@ public static partial class Report
                 return HydStrStructureType.Culvert;
             case (int)StructureType.Orifice:
                 return HydStrStructureType.Orifice;
-            case (int)StructureType.SluiceGate:
+            case (int)StructureType.Sluice:
                 return HydStrStructureType.SluiceGate;
             case (int)StructureType.Weir:
                 // A weir is split by its cross-section geometry. Only the broad-crested geometry

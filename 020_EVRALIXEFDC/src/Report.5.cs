@@ -337,7 +337,7 @@ namespace EVRALIX.EFDC
             WriteTableCategoryRow(sw, "Surface Heat Exchange");
             // The integer option is cast to the HeatExchange enum so its description text can be
             // shown.
-            WriteTableRow(sw, "Module", EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription<HeatExchange>((HeatExchange)seh.Option), true);
+            WriteTableRow(sw, "Module", EVRALIX.Common.SystemHelpers.EnumUtils<HeatExchange>.GetDescription((HeatExchange)seh.Option), true);
             WriteTableRow(sw, "Spatially Varying", isSpatial ? "Yes" : "No", isSpatial);
             
             if (isSE)
@@ -364,7 +364,7 @@ namespace EVRALIX.EFDC
             var isSR_F = sr.Option == 2;
             var isSR_E = sr.Option == 3;
             WriteTableCategoryRow(sw, "Solar Radiation");
-            WriteTableRow(sw, "Option", EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription<Solar_Radiation>((Solar_Radiation)sr.Option));
+            WriteTableRow(sw, "Option", EVRALIX.Common.SystemHelpers.EnumUtils<Solar_Radiation>.GetDescription((Solar_Radiation)sr.Option));
 
             if (sr.Option > 0)
             {
@@ -499,7 +499,7 @@ namespace EVRALIX.EFDC
             WriteTableCategoryRow(sw, "Heat/Temperature");
             // The submodel label here is taken from TransportOption, not from SurfaceHeat.Option
             // as in TemperatureReport.
-            WriteTableRow(sw, "Surface Heat Exchange Submodel", EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription<HeatExchange>((HeatExchange)model.TempModule.ControlData.TransportOption));
+            WriteTableRow(sw, "Surface Heat Exchange Submodel", EVRALIX.Common.SystemHelpers.EnumUtils<HeatExchange>.GetDescription((HeatExchange)model.TempModule.ControlData.TransportOption));
 
             string eva = "";
             // An option not listed leaves eva empty, and the row is written with a blank value.
@@ -585,7 +585,7 @@ namespace EVRALIX.EFDC
             sw.WriteLine("<table>");
 
             WriteTableCategoryRow(sw, "Heat/Temperature");
-            WriteTableRow(sw, "Surface Heat Exchange Submodel", EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription<HeatExchange>((HeatExchange)model.TempModule.ControlData.TransportOption));
+            WriteTableRow(sw, "Surface Heat Exchange Submodel", EVRALIX.Common.SystemHelpers.EnumUtils<HeatExchange>.GetDescription((HeatExchange)model.TempModule.ControlData.TransportOption));
             // Both halves require TransportOption 1, so this is true only for TransportOption 1
             // with solar option 2 or 3.
             var isWind = (model.TempModule.ControlData.TransportOption == 1 && model.TempModule.ControlData.SolarRadiation.Option == 2)

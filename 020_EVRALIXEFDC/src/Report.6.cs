@@ -297,7 +297,7 @@ namespace EVRALIX.EFDC
             WriteTableCategoryRow(writer, "Kinetics");
             // The raw level is cast to the enum, so the shown text depends on the description
             // attached to that value.
-            WriteTableRow(writer, "Option", EnumHelper.GetDescription<WQKineticOption>((WQKineticOption)model.WQModule.IWQLVL));
+            WriteTableRow(writer, "Option", EnumUtils<WQKineticOption>.GetDescription((WQKineticOption)model.WQModule.IWQLVL));
 
             var models = 0;
             var biota = 0;

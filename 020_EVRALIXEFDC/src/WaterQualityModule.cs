@@ -342,7 +342,7 @@ namespace EVRALIX.EFDC
         public int IWQSUN = 2;
         public int IWQPSL = 2;
         public int WQDIUDT = 24;
-        public List<Cell> WQTS_Cells = new List<EVRALIX.Data.InputDataModels.Spatial.Cell>();
+        public List<Cell> WQTS_Cells = new List<Cell>();
         public int[] WQGroupsN = new int[100];
         public float KHNc = 0.01F;
         public float KHNd = 0.01F;
@@ -1797,7 +1797,7 @@ namespace EVRALIX.EFDC
 
                 // Projects older than this version kept the fast extinction coefficient in Keb.
                 // With solar option 3 it is moved into the temperature module's settings.
-                if (model.ProjVersion < Constants.Versions.V20240108)
+                if (model.ProjVersion < Versions.V20240108)
                 {
                     if (model.TempModule.ControlData.SolarRadiation.Option == 3)
                         model.TempModule.ControlData.SolarRadiation.ExtinctionFast = model.WQModule.Keb;

@@ -187,7 +187,7 @@ namespace EVRALIX.EE.BcDataSeries {
                                 // The criteria see the previous selected point, so difference-type
                                 // criteria compare against the last point in the selection rather
                                 // than always the track neighbour.
-                                bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prevTrack, iCriteria1, fCriteria1, iOperator1);
+                                bool bFirstCond = EFDC.PropWashModule.CheckCriteria(pt, prevTrack, iCriteria1, fCriteria1, iOperator1);
                                 bCond2 = EFDC.PropWashModel.CheckCriteria(pt, prevTrack, iCriteria2, fCriteria2, iOperator2);
                                 bCond3 = EFDC.PropWashModel.CheckCriteria(pt, prevTrack, iCriteria3, fCriteria3, iOperator3);
                                 if (bFirstCond && bCond2 && bCond3)

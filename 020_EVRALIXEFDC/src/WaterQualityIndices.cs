@@ -1,0 +1,42 @@
+namespace EVRALIX.EFDC
+{
+    /// <summary>
+    /// Positions in PhytoplanktonModule.Classes. WQ-102 builds the four classes in this order
+    /// (group_index 1 to 4): cyanobacteria, diatoms, green algae and macrophytes.
+    /// </summary>
+    public enum PhytoType
+    {
+        Cyanobacteria = 0,
+        Diatom = 1,
+        GreenMacroAlgae = 2,
+        NitrogenFixingAlgae = 3,
+    }
+
+    /// <summary>
+    /// Slots of the C51 file names in WaterQualityModule.WQC51 (see InputWQ3DWC's card writer):
+    /// slot 2 is the algal growth file (wqalgg.inp by default), slot 3 the settling file
+    /// (wqsetl.inp).
+    /// </summary>
+    public enum WQC51Index
+    {
+        WQALGGR = 2,
+        WQSETLR = 3,
+    }
+
+    /// <summary>
+    /// Rows of WaterQualityModule.WQALGMP, in the column order of macalgmp.inp: the two
+    /// velocity-limitation values, the plant density, then the other five velocity-limitation
+    /// values (velocity_limitation_zone takes rows 0, 1, 3, 4, 5, 6 and 7).
+    /// </summary>
+    public enum WQALGMPIndex
+    {
+        KD = 0,
+        FI = 1,
+        PDENS = 2,
+        VLIMITNW = 3,
+        KHR = 4,
+        VMINNW = 5,
+        VELMU2 = 6,
+        VELTHRS = 7,
+    }
+}
