@@ -747,7 +747,7 @@ namespace GridPlus
                         cell.Angle = angle;
                         // The corner order returned here must match the node offsets below: (0,0),
                         // (0,1), (1,1), (1,0).
-                        var con = cell.CellCornersRect(true);
+                        var con = cell.ComputeNodes(true);
                         for (int i = 0; i < 4; i++)
                         {
                             cell.Nodes[i] = (con[0][i], con[1][i]);

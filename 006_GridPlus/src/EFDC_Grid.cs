@@ -38,7 +38,7 @@ namespace GridPlus
         /// True only for a model whose grid is not WGS84 (ISWGS84 == 0) and whose UTM zone is 0, so
         /// no coordinate system applies.
         /// </summary>
-        public bool IsNonGeographic => ( m_model != null && m_model.Grid.ISWGS84 == 0 && m_model.UTMZ == 0);
+        public bool IsNonGeographic => ( m_model != null && m_model.Grid.ISWGS84 == 0 && m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone == 0);
 
         public EFDC_Grid(Model model)
         {
@@ -51,7 +51,7 @@ namespace GridPlus
                 switch (model.Grid.ISWGS84)
                 {
                     case 0:
-                        _coordSys = ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(Math.Abs(model.UTMZ), model.UTMZ > 0 ? true : false);
+                        _coordSys = ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(Math.Abs(model.JsonInputData.CoordinateSystems.Horizontal.UtmZone), model.JsonInputData.CoordinateSystems.Horizontal.UtmZone > 0 ? true : false);
                         break;
                     case 1:
                         _coordSys = ProjNet.CoordinateSystems.GeographicCoordinateSystem.WGS84;
@@ -507,7 +507,7 @@ namespace GridPlus
                 cell.Yc = sy / 4;
                 cell.BELV = (float)(belv / 4);
                 cell.ComputeDXDY();
-                cell.CellCornersRect(ISWGS84 == 1);
+                cell.ComputeNodes(ISWGS84 == 1);
                 return true;
             }
             else
@@ -633,7 +633,7 @@ namespace GridPlus
                 {
                     // Uses CellCornersRect(true) here no matter what isGeographic is. Only
                     // AutoRotate receives the flag.
-                    var XY = cell.CellCornersRect(true);
+                    var XY = cell.ComputeNodes(true);
                     for (int i = 0; i < 4; i++)
                     {
                         cell.Nodes[i] = (XY[0][i], XY[1][i]);
@@ -1070,7 +1070,7 @@ namespace GridPlus
                     cell = kp.Value;
                     if (cell.Nodes == null || cell.Nodes.Length == 0 || (cell.Nodes[0].Item1 == 0 && cell.Nodes[0].Item2 == 0 && cell.Nodes[1].Item1 == 0 && cell.Nodes[1].Item2 == 0))
                     {
-                        XY = cell.CellCornersRect(isGeographic);
+                        XY = cell.ComputeNodes(isGeographic);
                         for (int i = 0; i < 4; i++)
                         {
                             cell.Nodes[i] = (XY[0][i], XY[1][i]);

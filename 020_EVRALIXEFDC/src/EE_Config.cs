@@ -684,9 +684,9 @@ namespace EVRALIX.EFDC
                                         // The salinity series index is stored under the key
                                         // CSeries_{n}, with n one above the position of
                                         // Salt_Oceanic in the series keys.
-                                        GetKeyValue(dic, string.Format("CSeries_{0}", ((int)SeriesKey.Salt_Oceanic+1)), ref iser);
+                                        GetKeyValue(dic, string.Format("CSeries_{0}", ((int)SeriesKey.Salinity+1)), ref iser);
 
-                                        bc.Options.SeriesIndices[SeriesKey.Salt_Oceanic] = (iser);
+                                        bc.Options.SeriesIndices[SeriesKey.Salinity] = (iser);
                                         //Concentration values are not set if the boundary doesn't have eutrophication. 
                                         if (m_model.IsWaterQualityOn)
                                         {
@@ -729,7 +729,7 @@ namespace EVRALIX.EFDC
                                                         // In newer projects, the first number is fixed and
                                                         // the variable index comes last, for example
                                                         // Conc_{w}_0_0 and then Conc_{w}_0_1.
-                                                        GetKeyValue(dic, string.Format("Conc_{0}_{1}_{2}", ((int)SeriesKey.WaterQuality + (int)WQVariable.BOD_C_Slow) + 1, mz, nn), ref kIzw);
+                                                        GetKeyValue(dic, string.Format("Conc_{0}_{1}_{2}", ((int)SeriesKey.Eutrophication + (int)WQVariable.BOD_C_Slow) + 1, mz, nn), ref kIzw);
 
                                                         if (mz == 0)
                                                         {

@@ -39,4 +39,14 @@ namespace EVRALIX.EFDC
         VELMU2 = 6,
         VELTHRS = 7,
     }
+
+    /// <summary>
+    /// Positions of the eutrophication state variables (0 to NWQV - 1) in a boundary group's
+    /// concentrations: the slow (refractory) organic carbon comes first, so SeriesKey.Eutrophication
+    /// plus it plus one is series type 8, the fixed first number of EE_Config's Conc_8_m_n keys.
+    /// </summary>
+    public enum WQVariable
+    {
+        BOD_C_Slow = 0,
+    }
 }
