@@ -64,7 +64,7 @@ public static class CalibrationSeries
 
       if (markers)
       {
-         series.Symbol.Style = SymbolStyle.Solid;
+         series.Symbol.Style = SymbolStyle.Circle;
          series.Symbol.Outline.Color = Color.Black;
          series.Symbol.Size = 6;
       }

@@ -1016,7 +1016,7 @@ namespace EVRALIX.EE
                                         symObj.Size = 8;
                                         if (pLptLayer.NoSymStyle)
                                         {
-                                            symObj.Style = SymbolStyle.Solid;
+                                            symObj.Style = SymbolStyle.Circle;
                                             symObj.Outline.Color = symObj.FillColor;
                                         }
 
@@ -1038,7 +1038,7 @@ namespace EVRALIX.EE
 
                                     if (pLptLayer.NoSymStyle)
                                     {
-                                        trackSym.Style = SymbolStyle.Solid;
+                                        trackSym.Style = SymbolStyle.Circle;
                                         trackSym.Outline.Color = trackSym.FillColor;
                                     }
 
@@ -1284,7 +1284,7 @@ namespace EVRALIX.EE
                                         symObj.Size = drfSize;
                                         if (lptLayer.NoSymStyle)
                                         {
-                                            symObj.Style = SymbolStyle.Solid;
+                                            symObj.Style = SymbolStyle.Circle;
                                             symObj.Outline.Color = symObj.FillColor;
                                         }
                                         symObj.DrawGDI(g, left + 2 * m_gap, x + sf.Height / 2);
@@ -1297,7 +1297,7 @@ namespace EVRALIX.EE
 
                                     if (lptLayer.NoSymStyle)
                                     {
-                                        symObjt.Style = SymbolStyle.Solid;
+                                        symObjt.Style = SymbolStyle.Circle;
                                         symObjt.Outline.Color = symObjt.FillColor;
                                     }
                                     symObjt.DrawGDI(g, left + m_line_length - m_gap - symObjt.Size / 2, x + sf.Height / 2);

@@ -180,7 +180,7 @@ namespace EVRALIX.EE
             this.m_line.DashStyle = tseries.LineStyle.DashStyle;
             this.m_line.Brush = tseries.LineStyle.Brush;
 
-            this.m_symbol = new SymbolObject(SymbolStyle.XSYMB, Color.Yellow);
+            this.m_symbol = new SymbolObject(SymbolStyle.XCross, Color.Yellow);
             this.m_symbol.Style = tseries.Symbol.Style;
             this.m_symbol.FillColor = tseries.Symbol.FillColor;
             this.m_symbol.Outline = tseries.Symbol.Outline;
