@@ -10,6 +10,7 @@ using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.EE;
 using Sentry;
+using DataSeriesType = EVRALIX.Common.Enums.DataSeriesType;
 
 namespace EVRALIX
 {
@@ -866,8 +867,8 @@ namespace EVRALIX
                 {
                     EFDCSeries line = new EFDCSeries(m_chart);
                     line.XAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, "Time", new UnitTimeDay[] { new UnitTimeDay(), new UnitTimeDay() });
-                    line.YAxis = new ChartAxis(m_chart, DockStyle.Left, true, m_model.Parameters[EVRALIX.EFDC.Parameters.TIME_SERIES_DATA].Name, null);
-                    line.YQuantity = m_model.GetParameter(EVRALIX.EFDC.Parameters.TIME_SERIES_DATA);
+                    line.YAxis = new ChartAxis(m_chart, DockStyle.Left, true, m_model.Parameters[EVRALIX.Common.Enums.Parameters.TIME_SERIES_DATA].Name, null);
+                    line.YQuantity = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TIME_SERIES_DATA);
                     line.Title = m_model.HARSER[i].Name;
                     double tideDuration = end - strt;
                     // Runs longer than 50 days are sampled hourly (24 per day) and shorter ones
@@ -975,8 +976,8 @@ namespace EVRALIX
 
             EFDCSeries line = new EFDCSeries(m_chart);
             line.XAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, "Time", new UnitTimeDay[] { new UnitTimeDay(), new UnitTimeDay() });
-            line.YAxis = new ChartAxis(m_chart, DockStyle.Left, true, m_model.Parameters[EVRALIX.EFDC.Parameters.TIME_SERIES_DATA].Name, null);
-            line.YQuantity = m_model.GetParameter(EVRALIX.EFDC.Parameters.TIME_SERIES_DATA);
+            line.YAxis = new ChartAxis(m_chart, DockStyle.Left, true, m_model.Parameters[EVRALIX.Common.Enums.Parameters.TIME_SERIES_DATA].Name, null);
+            line.YQuantity = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TIME_SERIES_DATA);
             line.Title = m_model.HARSER[iser].Name;
 
 
@@ -1165,9 +1166,9 @@ namespace EVRALIX
                             if (j == 1 && m_item.Type == DataSeriesType.WIND_TIME_SERIES_DATA)//Type
                             {
                                 line.YDockType = DockStyle.Right;
-                                tmpPar = m_model.GetParameter(EVRALIX.EFDC.Parameters.CONSTITUENTS_CONCEN_FOR_ENTRAINMENT_SWWR);
+                                tmpPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.CONSTITUENTS_CONCEN_FOR_ENTRAINMENT_SWWR);
                                 Unit = tmpPar != null ? tmpPar.Units : new Units[] { new UnitArcDegree(), new UnitArcDegree() };
-                                line.YAxis = new ChartAxis(m_chart, DockStyle.Right, true, Utilities.GetDescription(EVRALIX.EFDC.Parameters.CONSTITUENTS_CONCEN_FOR_ENTRAINMENT_SWWR), Unit);
+                                line.YAxis = new ChartAxis(m_chart, DockStyle.Right, true, Utilities.GetDescription(EVRALIX.Common.Enums.Parameters.CONSTITUENTS_CONCEN_FOR_ENTRAINMENT_SWWR), Unit);
                                 line.YQuantity = tmpPar;
                             }
                             else if (j == 1 && m_item.Type == DataSeriesType.GROUNDWATER_TIME_SERIES_DATA)//Type
@@ -1189,7 +1190,7 @@ namespace EVRALIX
                                 if (j == 0)
                                 {
                                     //Scale back to original input unit
-                                    tmpPar = m_model.GetParameter(EVRALIX.EFDC.Parameters.WITHDRAW_RETURN_FLOWS_SWWR);
+                                    tmpPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.WITHDRAW_RETURN_FLOWS_SWWR);
                                     Unit = tmpPar != null ? tmpPar.Units : new Units[] { new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond() };
 
                                     line.YAxis = new ChartAxis(m_chart, DockStyle.Left, true, "WithDraw/Return Flows", Unit);
@@ -1214,7 +1215,7 @@ namespace EVRALIX
                             
                             // Shortwave radiation is titled by column, like the cases without a
                             // parameter, so its columns can be told apart.
-                            if (tmpPar != null && tmpPar.ID != EVRALIX.EFDC.Parameters.SHORTWAVE_RADIATION_SWVC)
+                            if (tmpPar != null && tmpPar.ID != EVRALIX.Common.Enums.Parameters.SHORTWAVE_RADIATION_SWVC)
                             {
                                 line.Title = m_data[i].Name + ", " + tmpPar.Name;
                             }
@@ -1415,15 +1416,15 @@ namespace EVRALIX
             double flw = 0;
 
             EFDCSeries line = new EFDCSeries(m_chart);
-            EVRALIX.EFDC.Parameter.Parameter tmpPar = m_model.GetParameter(EVRALIX.EFDC.Parameters.WITHDRAW_RETURN_FLOWS_SWWR);
+            EVRALIX.EFDC.Parameter.Parameter tmpPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.WITHDRAW_RETURN_FLOWS_SWWR);
             Unit = tmpPar != null ? tmpPar.Units : new Units[] { new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond() };
-            line.XAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, Utilities.GetDescription(EVRALIX.EFDC.Parameters.WITHDRAW_RETURN_FLOWS_SWWR), Unit);
+            line.XAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, Utilities.GetDescription(EVRALIX.Common.Enums.Parameters.WITHDRAW_RETURN_FLOWS_SWWR), Unit);
             // The chart's own axes are replaced as well as the line's, so the chart shows flow on
             // x even before any line is added.
-            m_chart.BottomAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, Utilities.GetDescription(EVRALIX.EFDC.Parameters.WITHDRAW_RETURN_FLOWS_SWWR), Unit);
+            m_chart.BottomAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, Utilities.GetDescription(EVRALIX.Common.Enums.Parameters.WITHDRAW_RETURN_FLOWS_SWWR), Unit);
             line.XQuantity = tmpPar;
             line.XAxis.Title.Text = xName;
-            tmpPar = m_model.GetParameter(EVRALIX.EFDC.Parameters.TIME_SERIES_DATA);
+            tmpPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TIME_SERIES_DATA);
             Unit = tmpPar != null ? tmpPar.Units : new Units[] { new UnitLengthMeter(), new UnitLengthFoot() };
             line.YAxis = new ChartAxis(m_chart, DockStyle.Left, true, tmpPar.Name, Unit);
             m_chart.LeftAxis = new ChartAxis(m_chart, DockStyle.Left, true, tmpPar.Name, Unit);
@@ -1441,12 +1442,12 @@ namespace EVRALIX
                     if (tmp.InType > 1)
                     {
                         line = new EFDCSeries(m_chart);
-                        tmpPar = m_model.GetParameter(EVRALIX.EFDC.Parameters.WITHDRAW_RETURN_FLOWS_SWWR);
+                        tmpPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.WITHDRAW_RETURN_FLOWS_SWWR);
                         Unit = tmpPar != null ? tmpPar.Units : new Units[] { new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond() };
-                        line.XAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, Utilities.GetDescription(EVRALIX.EFDC.Parameters.WITHDRAW_RETURN_FLOWS_SWWR), Unit);
+                        line.XAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, Utilities.GetDescription(EVRALIX.Common.Enums.Parameters.WITHDRAW_RETURN_FLOWS_SWWR), Unit);
                         line.XQuantity = tmpPar;
                         line.XAxis.Title.Text = xName;
-                        tmpPar = m_model.GetParameter(EVRALIX.EFDC.Parameters.TIME_SERIES_DATA);
+                        tmpPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TIME_SERIES_DATA);
                         Unit = tmpPar != null ? tmpPar.Units : new Units[] { new UnitLengthMeter(), new UnitLengthFoot() };
                         line.YAxis = new ChartAxis(m_chart, DockStyle.Left, true, tmpPar.Name, Unit);
                         line.YQuantity = tmpPar;

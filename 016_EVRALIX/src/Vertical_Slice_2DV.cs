@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 namespace EVRALIX
 {

@@ -16,6 +16,7 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Controls;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 
 namespace EVRALIX

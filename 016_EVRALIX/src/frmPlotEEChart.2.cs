@@ -445,7 +445,7 @@ namespace EVRALIX
                 prof.Info = "";
                 lyr = prof.ViewLayer is EFDC_Layer ? (EFDC_Layer)prof.ViewLayer : null;
                 // UVEL layers are never searched.
-                if (lyr != null && lyr.IsVisible && lyr.Parameter.ID != EVRALIX.EFDC.Parameters.UVEL)
+                if (lyr != null && lyr.IsVisible && lyr.Parameter.ID != EVRALIX.Common.Enums.Parameters.UVEL)
                 {
                     // Profile ends as the last eligible profile scanned, even if the point lies in
                     // none of its cells.
@@ -481,7 +481,7 @@ namespace EVRALIX
                             // not VELOCITY. Otherwise keep scanning, so a later hit can replace
                             // this one. With a single profile any hit ends the search, and
                             // GetCellInfo is not called.
-                            if ((data != null && lyr.Parameter.ID != EVRALIX.EFDC.Parameters.VELOCITY) &&
+                            if ((data != null && lyr.Parameter.ID != EVRALIX.Common.Enums.Parameters.VELOCITY) &&
                                 this.EEChart1.Profiles.Count > 1)
                             {
                                 return;

@@ -11,6 +11,7 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 
 namespace EVRALIX

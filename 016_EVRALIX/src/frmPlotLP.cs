@@ -13,6 +13,7 @@ using EVRALIX.Interfaces;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.OpenGL;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 namespace EVRALIX
 {
@@ -272,8 +273,8 @@ namespace EVRALIX
             Units unit_viewLayer_first = new UnitDimensionless();
             Units unit_viewLayer = new UnitDimensionless();
 
-            const int TOXIC_WC = (int)EVRALIX.EFDC.Parameters.TOX1;//# (1009)
-            const int TOXIC_BED = (int)EVRALIX.EFDC.Parameters.TOX1_BED;//# (1317)
+            const int TOXIC_WC = (int)EVRALIX.Common.Enums.Parameters.TOX1;//# (1009)
+            const int TOXIC_BED = (int)EVRALIX.Common.Enums.Parameters.TOX1_BED;//# (1317)
             EFDC.Parameter.Parameter param = null;
             #region with ViewLayer
             // Setting YAxis and YQuantity
@@ -564,7 +565,7 @@ namespace EVRALIX
                         XAxisUnits[1].GetUnits(unit_option[1]);
                         es.XAxis.Units = XAxisUnits;
 
-                        es.XQuantity = model.Grid.GetParameter(EVRALIX.EFDC.Parameters.PX);
+                        es.XQuantity = model.Grid.GetParameter(EVRALIX.Common.Enums.Parameters.PX);
                     }
 
                     // Series made here or found missing are added once. Series that already exist

@@ -9,6 +9,7 @@ using System.Text;
 using System.Windows.Forms;
 using EVRALIX.EFDC;
 using EVRALIX.EE;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 namespace EVRALIX
 {
@@ -18,7 +19,7 @@ namespace EVRALIX
         private int m_timeId = -1;
         public List<Cell> ListCells;
         public EFDC.BoundaryConditions.TimeSeriesPlotType TSPlotType;
-        public EFDC.BoundaryConditions.DataSeriesType bcSeriesGrpType;
+        public Common.Enums.DataSeriesType bcSeriesGrpType;
         public int idxBC = 0;
         public int TSType = 0;
         public int LyrOpt = 0;
@@ -860,7 +861,7 @@ namespace EVRALIX
                     
                     if (firstqnty != null)
                     {
-                        if (firstqnty.ID == EFDC.Parameters.WQV1)
+                        if (firstqnty.ID == Common.Enums.Parameters.WQV1)
                         {
                             EFDC.Parameter.ToxicWC.GetToxOpt(((EFDC_Layer)TSLayers.Layers[0]).ToxicOption, out firstunits);
 
@@ -1408,7 +1409,7 @@ namespace EVRALIX
                     ts.clsOpt = fi.ReadInteger(Section, "clsOpt", 0);
                     ts.LyrOpt = fi.ReadInteger(Section, "LyrOpt", 0);
                     ts.idxBC = fi.ReadInteger(Section, "idxBC", 0);
-                    ts.bcGroup = (EVRALIX.EFDC.BoundaryConditions.DataSeriesType)fi.ReadInteger(Section, "bcGroup", 0);
+                    ts.bcGroup = (EVRALIX.Common.Enums.DataSeriesType)fi.ReadInteger(Section, "bcGroup", 0);
                     ts.TSType = fi.ReadInteger(Section, "TSType", 0);
 
                     var nBCLayers = fi.ReadInteger(Section, "nbcLayers", 0);

@@ -23,6 +23,7 @@ using EVRALIX.EFDC.Parameter;
 using EVRALIX.Interfaces;
 
 using DataPoint = EVRALIX.DataPoint;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 namespace EVRALIX;
 

@@ -10,6 +10,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common.ViewLayers;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 namespace EVRALIX.EE
 {

@@ -15,6 +15,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using LoadLayoutOptions = EVRALIX.Common.Enums.LoadLayoutOptions;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 namespace EVRALIX.EE
 {

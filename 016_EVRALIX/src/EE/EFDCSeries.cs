@@ -11,6 +11,7 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.EFDC;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.Parameter;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 namespace EVRALIX.EE
 {
