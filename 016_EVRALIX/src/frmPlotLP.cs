@@ -261,7 +261,7 @@ namespace EVRALIX
 
             string lyrDesc = "";
 
-            if (diag != null) diag.Text = "Loading data...";
+            if (diag != null) diag.SetText("Loading data...");
             ChartAxis XAxis = chart.PrimaryXAxis();
             XAxis.MinView = 0.0;
 
@@ -403,7 +403,7 @@ namespace EVRALIX
                     es.Title = layer.Name;
                 }
 
-                if (diag != null) diag.Text = "Loading Time data...";
+                if (diag != null) diag.SetText("Loading Time data...");
 
                 double[] tt = model.GetAdjTimes(layer.Parameter.ID, time, ref m_time);
                 // GetAdjTimes can return a negative index. It is clamped to the first step so that
@@ -413,7 +413,7 @@ namespace EVRALIX
 
                 float[][,,] data = new float[m_selcells.Count][,,];
                 if (diag != null) diag.isWriteLog = false;
-                if (diag != null) diag.Text = String.Format("Extracting data at {0}...", time);
+                if (diag != null) diag.SetText(String.Format("Extracting data at {0}...", time));
 
                 #region LOAD DATA
                 data = layer.Model.LoadData3D(m_selcells, layer.Parameter.ID, tt,
@@ -686,7 +686,7 @@ namespace EVRALIX
             int nc;
             int nSeries = 0;
             if (diag != null) diag.isWriteLog = false;
-            if (diag != null) diag.Text = "Loading data...";
+            if (diag != null) diag.SetText("Loading data...");
 
             this.m_series = EEChart1.Series;
             if (this.m_series == null) return;
@@ -769,7 +769,7 @@ namespace EVRALIX
                     }
                 }
             }
-            if (diag != null) diag.Text = "Ready";
+            if (diag != null) diag.SetText("Ready");
             if (diag != null) diag.isWriteLog = true;
             UpdateAxis();
             if (nSeries > 0)

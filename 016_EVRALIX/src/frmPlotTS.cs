@@ -986,7 +986,7 @@ namespace EVRALIX
                      
                         if (diag != null)
                         {
-                            diag.Text = "Binding '" + layer.Name + "' TS data...";
+                            diag.SetText("Binding '" + layer.Name + "' TS data...");
                         }
                         if (layer.Parameter.ID == Parameters.WL)
                         {

@@ -606,7 +606,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
         EFDC_Chart.LeftAxis.Title.Text = !isLoadSetting || EFDC_Chart.LoadLayoutOpts != null && !EFDC_Chart.LoadLayoutOpts[4] ? "Elevation" : EFDC_Chart.LeftAxis.Title.Text; //default title 
 
         if (diag != null)
-            diag.Text = "Loading data...";
+            diag.SetText("Loading data...");
 
         // One flag per layer, in the same order as VPLayers.Layers.
         IsDataLoaded = new bool[VPLayers.Layers.Count];
@@ -1261,7 +1261,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
     public void LoadVeticalProfileData(Model model, ref TimeseriesVPData VPData, string FileData, ref bool IsDataLoaded, IODiagnostic diag = null)
     {
         if (diag != null)
-            diag.Text = diag.Prefix + "Loading from file for " + Name;
+            diag.SetText(diag.Prefix + "Loading from file for " + Name);
 
         VPData = new TimeseriesVPData(model.Timing.DateBase);
         VPData.ReadVPFile(model, FileData, diag);
