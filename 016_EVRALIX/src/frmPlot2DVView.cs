@@ -475,7 +475,7 @@ namespace EVRALIX
 
             tsslStatus.Visible = true;       
             if (diag == null)
-                diag = new IODiagnostic(this.statusStrip1, this.tsslStatus, this.toolStripProgressBar1.ProgressBar);
+                diag = IODiagnostic.Instance; diag.LinkToForm(this, this.statusStrip1, this.tsslStatus, this.toolStripProgressBar1.ProgressBar);
             Vertical_Slice_2DV.UpdateTimes(EEChart1, this.picLegend, m_model, dbl, diag);
 
             UpdateTimeFrames(global, dbl);

@@ -51,7 +51,7 @@ namespace EVRALIX
 			
             this.btnAnimation.Visible = false;
             this.Text = this.ToString();
-            m_diag = new IODiagnostic(this.statusStrip1, this.tsslStatus, this.toolStripProgressBar1.ProgressBar);
+            m_diag = IODiagnostic.Instance; m_diag.LinkToForm(this, this.statusStrip1, this.tsslStatus, this.toolStripProgressBar1.ProgressBar);
             // A missing or unreadable icon file is ignored and the default icon stays.
             try
             {
@@ -70,7 +70,7 @@ namespace EVRALIX
             btnNextSeries.Visible = true;
             this.btnAnimation.Visible = false;
             this.Text = this.ToString();
-            m_diag = new IODiagnostic(this.statusStrip1, this.tsslStatus, this.toolStripProgressBar1.ProgressBar);
+            m_diag = IODiagnostic.Instance; m_diag.LinkToForm(this, this.statusStrip1, this.tsslStatus, this.toolStripProgressBar1.ProgressBar);
             try
             {
                 string imgfile = System.IO.Path.Combine(Application.StartupPath + string.Format("/Images/{0}.ico", 79));

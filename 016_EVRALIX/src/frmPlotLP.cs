@@ -62,7 +62,7 @@ namespace EVRALIX
             this.EEChart1.ChartType = (int)this.m_type;
             this.EEChart1.Invalidate();
 
-            m_diag = new IODiagnostic(statusStrip1, tsslStatus, toolStripProgressBar1.ProgressBar);
+            m_diag = IODiagnostic.Instance; m_diag.LinkToForm(this, statusStrip1, tsslStatus, toolStripProgressBar1.ProgressBar);
             this.Text = this.ToString();
             this.LayoutFilter = "Longitudinal Profile Layout (*.lpl)|*.lpl|All Files (*.*)|*.*";
 
@@ -237,7 +237,7 @@ namespace EVRALIX
 
             if (diag == null)
             {
-                diag = new IODiagnostic(statusStrip1, tsslStatus, toolStripProgressBar1.ProgressBar);
+                diag = IODiagnostic.Instance; diag.LinkToForm(this, statusStrip1, tsslStatus, toolStripProgressBar1.ProgressBar);
             }
 
             // Update chart

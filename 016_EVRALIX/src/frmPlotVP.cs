@@ -59,7 +59,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
         TimeFrames = new List<TimeFrame>();
         Text = ToString();
 
-        diag = new IODiagnostic(statusStrip1, tsslStatus, toolStripProgressBar1.ProgressBar);
+        diag = IODiagnostic.Instance; diag.LinkToForm(this, statusStrip1, tsslStatus, toolStripProgressBar1.ProgressBar);
         Text = ToString();
 
 
