@@ -36,7 +36,7 @@ namespace EVRALIX
         /// paging keeps the user's styling.
         /// </summary>
         private EE.EFDCChart m_CalTSInterval = new EE.EFDCChart();   // purpose for combining the data in same page
-        private EFDC.IODiagnostic m_diag;
+        private Common.IODiagnostic m_diag;
         public List<Station> Stations;
         public int SettingOpt;
 
