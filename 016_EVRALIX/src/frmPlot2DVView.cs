@@ -450,7 +450,7 @@ namespace EVRALIX
                 IsProcess = false;
             }
             double tolerance = this.m_manager.TimeArray.Tolerance;
-            TimeComparer comparer = new TimeComparer(tolerance);
+            Common.TimeSeries.TimeComparer comparer = new Common.TimeSeries.TimeComparer(tolerance);
             if (this.m_model.Results.Times != null)
             {
                 // A time outside the stored result range (compared within the manager's tolerance)

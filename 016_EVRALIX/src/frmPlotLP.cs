@@ -203,7 +203,7 @@ namespace EVRALIX
             double time = timeValue.Subtract(this.m_model.Timing.DateBase).TotalDays;
 
             double tolerance = m_model.Manager.TimeArray.Tolerance;
-            Common.TimeHelpers.TimeComparer comparer = new Common.TimeHelpers.TimeComparer(tolerance);
+            Common.TimeSeries.TimeComparer comparer = new Common.TimeSeries.TimeComparer(tolerance);
 
             if (this.m_model.Results.Times != null)
             {

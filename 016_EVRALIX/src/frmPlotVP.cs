@@ -185,7 +185,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
         // get time for current view
         double time = timeControl1.GetTime(m_model.Timing.DateBase);
         double tol = m_manager.TimeArray.Tolerance;
-        TimeHelpers.TimeComparer comp = new(tol);
+        Common.TimeSeries.TimeComparer comp = new(tol);
 
         UpdateTimeFrames(global, time);
 
