@@ -107,7 +107,7 @@ namespace EVRALIX
             isClosing = true;
             if (m_model != null && m_model.Calibration.isUseLayout && EEChart1.IsChanged)
             {                
-                DialogResult dr = SystemHelpers.DialogService.Show("The Plot settings will be lost before closing window. Do you want to save these settings to file?", "", MessageBoxButtons.YesNo);
+                DialogResult dr = Common.SystemHelpers.DialogService.Show("The Plot settings will be lost before closing window. Do you want to save these settings to file?", "", MessageBoxButtons.YesNo);
                 if (dr == DialogResult.Yes)
                 {
                     if (OnPlotSave != null)
@@ -246,7 +246,7 @@ namespace EVRALIX
             // no stays on the first.
             if (GroupIdx < 0)
             {
-                DialogResult dr = SystemHelpers.DialogService.Show("This is the first ploting series.\nDo you want to plot the last series?", "Time-series Plotting", MessageBoxButtons.YesNo);
+                DialogResult dr = Common.SystemHelpers.DialogService.Show("This is the first ploting series.\nDo you want to plot the last series?", "Time-series Plotting", MessageBoxButtons.YesNo);
                 if (dr == System.Windows.Forms.DialogResult.Yes)
                     GroupIdx = Groups.Count - 1;
                 else
@@ -421,7 +421,7 @@ namespace EVRALIX
             if (GroupIdx > Groups.Count - 1 && Groups.Count >= 1)
             {
                 GroupIdx = Groups.Count - 1;
-                DialogResult dr = SystemHelpers.DialogService.Show("This is the last ploting series.\nDo you want to plot the first series?", "Time-series Plotting", MessageBoxButtons.YesNo);
+                DialogResult dr = Common.SystemHelpers.DialogService.Show("This is the last ploting series.\nDo you want to plot the first series?", "Time-series Plotting", MessageBoxButtons.YesNo);
                 if (dr == System.Windows.Forms.DialogResult.Yes)
                     GroupIdx = 0;
                 else
@@ -441,7 +441,7 @@ namespace EVRALIX
                 {
                     Filter = LayoutFilter,
                     Title = "Save an Layout File",
-                    InitialDirectory = System.IO.Path.Combine(SystemHelpers.FolderSettings.ModelFolder, "#analysis\\")
+                    InitialDirectory = System.IO.Path.Combine(Common.SystemHelpers.FolderSettings.ModelFolder, "#analysis\\")
                 };
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                 {
@@ -472,13 +472,13 @@ namespace EVRALIX
                     }
                     // The working folder follows the chosen file even when writing failed, since
                     // the write error is caught above.
-                    SystemHelpers.FolderSettings.SetWorkingFolder(Path.GetDirectoryName(dlg.FileName));
+                    Common.SystemHelpers.FolderSettings.SetWorkingFolder(Path.GetDirectoryName(dlg.FileName));
                     this.Cursor = System.Windows.Forms.Cursors.Default;
                 }
             }
             catch (Exception ex)
             {
-                SystemHelpers.DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                Common.SystemHelpers.DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }        
         public override void saveLayoutToolStripMenuItem_Click(object sender, EventArgs e)
