@@ -995,12 +995,12 @@ namespace EVRALIX.EFDC
                         fo.WriteLine("Shading={0}", (int)m_shading);
                         fo.WriteLine("Type={0}", (int)m_type);
                         fo.WriteLine("Active={0}", m_active);
-                        fo.WriteLine("Editable={0}", m_editable);
+                        fo.WriteLine("Editable={0}", IsEditable);
                         fo.WriteLine("Labeled={0}", m_labeled);
                         fo.WriteLine("Legend={0}", m_legend);
                         fo.WriteLine("Marker={0}", m_showmarker);
                         fo.WriteLine("ShowLine={0}", m_showline);
-                        fo.WriteLine("Selectable={0}", m_selectable);
+                        fo.WriteLine("Selectable={0}", IsSelectable);
                         fo.WriteLine("Selected={0}", m_selected);
                         fo.WriteLine("Smooth={0}", m_smooth);
                         fo.WriteLine("Visible={0}", m_visible);

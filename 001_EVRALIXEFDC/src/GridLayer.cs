@@ -55,6 +55,9 @@ namespace EVRALIX.EFDC
         public int LabelSkipJ = 1;
         public event EventHandler<VolumeElevationEventArgs> OnPlotCurves;
         public EventHandler OnRefreshInput;
+        /// <summary>Raised after an edit of the grid (flip, rotate …) so the view reloads every layer's data.</summary>
+        public event EventHandler<EventArgs> OnReloadAllLayerData;
+        private void ReloadAllLayerData(object sender, EventArgs e) => OnReloadAllLayerData?.Invoke(sender, e);
 
         private int[,] m_map;
         private Vector3[] m_bed;
@@ -1522,7 +1525,7 @@ namespace EVRALIX.EFDC
                         if (fileDlg.FilterIndex == 3)
                             result = ExportKML(fileDlg.FileName, null, null, null, false);
                         else if (fileDlg.FilterIndex == 4)
-                            result = ExportShapefile(fileDlg.FileName);
+                            result = ExportShapefile(fileDlg.FileName, null);
                         else if (fileDlg.FilterIndex == 5)
                             result = ExportGridCellsMIF(fileDlg.FileName);
                         else
@@ -1638,7 +1641,7 @@ namespace EVRALIX.EFDC
             // Items[5] is the "Cell Map Editing" entry in both menus. Exactly one of Zoom to Layer
             // (2D) and Clipping (3D) comes before it, so the count ahead of it is the same. Adding
             // an item above it shifts this index.
-            m_menu.Items[5].Visible = m_editable;
+            m_menu.Items[5].Visible = IsEditable;
         }
 
         public bool ExportGridPlus(string fileName)

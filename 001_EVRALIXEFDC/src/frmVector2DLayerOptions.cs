@@ -559,7 +559,7 @@ public class frmVector2DLayerOptions : Form
     private void txtColor_Click(object sender, EventArgs e)
     {
         var c = default(Color);
-        if (ColorPicker.TryPick(this, ((TextBox)sender).BackColor, ref c))
+        if (ColorPicker.TryPick(this, ((TextBox)sender).BackColor, out c))
         {
             ChangePenColor(c);
         }
@@ -1520,7 +1520,7 @@ public class frmVector2DLayerOptions : Form
             //
             cbxColorRamp.ColorPalette = null;
             cbxColorRamp.ColorRamp = null;
-            cbxColorRamp.DrawMode = DrawMode.OwnerDrawFixed;
+            cbxColorRamp.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
             cbxColorRamp.DropDownStyle = ComboBoxStyle.DropDownList;
             cbxColorRamp.FormattingEnabled = true;
             cbxColorRamp.Location = new Point(125, 47);
