@@ -6,5 +6,10 @@ namespace EVRALIX.Data.InputDataModels.ChemFate;
 public enum PocRepresentation
 {
     Poc = 0,
-    Fpoc = 1
+    Fpoc = 1,
+    // Other names the chemical-fate parameters use: POC given as input, or computed (simulated) from the sediment fractions
+    Input = Poc,
+    Manual = Poc,
+    Simulated = Fpoc,
+    Computed = Fpoc
 }

@@ -6,5 +6,7 @@ namespace EVRALIX.Data.InputDataModels.ChemFate;
 public enum PocValueSource
 {
     UserSpecified = 0,
-    DerivedFromSediment = 1
+    DerivedFromSediment = 1,
+    // The name ToxicBed uses
+    Manual = UserSpecified
 }

@@ -28,6 +28,11 @@ namespace EVRALIX.EFDC.FieldData
         /// <summary>
         /// Last member; adding new kinds after it keeps existing numbers unchanged.
         /// </summary>
-        SubDomainBoundaries // SubDomainBoundaryLayer
+        SubDomainBoundaries, // SubDomainBoundaryLayer
+        // The legacy layer-option codes (FieldRequest.LegacyLayerOption) that the velocity parameters test for
+        Sigma = -2,               // at a depth below the surface
+        Layer = -3,               // at an elevation, read against the bottom elevation
+        Withdrawal = -4,          // the withdrawal value of the boundary group's cells
+        VerticalIntegration = -5  // every layer
     }
 }

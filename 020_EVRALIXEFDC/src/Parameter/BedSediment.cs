@@ -84,7 +84,7 @@ namespace EVRALIX.EFDC.Parameter
             }
 
             m_ValidMin = 0;
-            m_3D = m_model.SedimentModule.IsSedZLJ? View3DType.BottomConc : View3DType.Bottom;
+            m_3D = m_model.SedimentModule.IsSedZLJ? View3DType.VolumeZLJ : View3DType.VolumeBed;
 
 
             ViewOpt = VIEW_TS | VIEW_VP | VIEW_LP | VIEW_2DV | VIEW_2DH | VIEW_3D;

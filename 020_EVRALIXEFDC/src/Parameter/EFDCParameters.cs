@@ -82,7 +82,7 @@ namespace EVRALIX.EFDC.Parameter
                 Format = "0.000e-0";
                 if(m_NK > 1)
                 {
-                    this.m_3D = (m_variable.Type == 3) ? View3DType.ArrayReal3D : View3DType.ArrayInt3D;
+                    this.m_3D = (m_variable.Type == 3) ? View3DType.VolumeBed : View3DType.VolumeWC;
                 }
                 else
                 {

@@ -190,7 +190,7 @@ namespace EVRALIX.EFDC.Parameter
                 timeLabel = "Entire Track";
             }
 
-            description.Name = timeLabel;
+            description = description with { Name = timeLabel };
 
             return description;
         }

@@ -343,7 +343,7 @@ namespace EVRALIX.EFDC.Parameter
             if (m_uid == 0)
                 return value;
             else
-                return Units.Convert(value, m_units[0], m_units[m_uid]);
+                return Common.UnitConversion.Units.Convert(value, m_units[0], m_units[m_uid]);
         }
 
         public float DisplayValue(float value)
@@ -354,7 +354,7 @@ namespace EVRALIX.EFDC.Parameter
             if (m_uid == 0)
                 return value;
             else
-                return (float)Units.Convert(value, m_units[0], m_units[m_uid]);
+                return (float)Common.UnitConversion.Units.Convert(value, m_units[0], m_units[m_uid]);
         }
 
 

@@ -100,7 +100,7 @@ namespace EVRALIX.EFDC.Parameter {
       // of 80 give 49. The result is sized after this clamp.
       timeIdxEnd = times != null ? Math.Min(timeIdxEnd, times.Length - 1) : timeIdxEnd;
       int timeIdxLen = (timeIdxEnd - timeIdxBegin) + 1;
-      ArrayResize.Resize3D(ref result, CL, timeIdxLen);
+      ArrayResize.Resize3D(ref result, CL, timeIdxLen, 1);
 
       // Without stored times, start and end fall back to the run timing and only feed the progress
       // display.

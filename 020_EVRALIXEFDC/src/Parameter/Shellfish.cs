@@ -207,7 +207,7 @@ namespace EVRALIX.EFDC.Parameter
                         float ic = SHF.Cells[shfID].initial_conditions.individuals[c];
 
                         // Convert individuals to cell carbon
-                        value[c][L][0] = ic * SHF.Classes[c].IC_Constant;
+                        value[c][L][0] = ic * SHF.Classes[c].InitialConditions.IcConstant;
                     }
                 }
             }
@@ -264,7 +264,7 @@ namespace EVRALIX.EFDC.Parameter
 
             // The time index is resolved again against the output. A negative result means no
             // matching record, and the method returns null.
-            timeIdx = m_out.TimeIndex(time, timeIdx, m_diag);
+            timeIdx = m_out.TimeIndex(time, timeIdx);
             float[][][] data = timeIdx < 0 ? null : m_out.ReadData(Parameters.SHF_INDI_C, timeIdx, cellIdx);
             if (data == null) return null;
 

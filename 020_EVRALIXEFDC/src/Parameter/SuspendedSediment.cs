@@ -35,7 +35,7 @@ namespace EVRALIX.EFDC.Parameter
             Desc = "Total Suspended Sediments";
             Abbr = "TSS";
 
-            Group = Groups.SEDIMENT_SORTED;
+            Group = Common.Enums.Group.WaterColumn;
             m_editable = true;
             m_NC = m_model.NSXD;
             m_NK = model.Grid.KC;
