@@ -82,6 +82,36 @@ namespace EVRALIX.EFDC
                 SedimentNonCohesive = 7,
                 Eutrophication = 8,
             }
+
+            /// <summary>
+            /// Bottom drag approach of card C14 (ICALTB): xyLog for EFDC+ 10.0 and later, xyz for
+            /// the 8.X CALTBXY approach of older projects, xyLogadhoc for the legacy one.
+            /// </summary>
+            public enum BottomDragOption
+            {
+                xyLog = 0,
+                xyz = 1,
+                xyLogadhoc = 2,
+            }
+
+            /// <summary>
+            /// A module option at or above optONSet turns the module on (e.g. the wave option of
+            /// card C14A).
+            /// </summary>
+            public enum CalculationOption
+            {
+                optONSet = 1,
+            }
+
+            /// <summary>
+            /// The codes InputMaster.AddToErrorLog takes: ScanData for a line with too few values,
+            /// Read for a line that fails to parse.
+            /// </summary>
+            public enum MsgType
+            {
+                ScanData = 1,
+                Read = 2,
+            }
         }
 
         /// <summary>

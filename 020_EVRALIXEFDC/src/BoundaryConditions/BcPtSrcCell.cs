@@ -117,7 +117,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             var loc = grid.Location(Options.column_idx, Options.row_idx);
             if (loc != null)
             {
-                loc.Symbol = new SymbolObject(SymbolStyle.Flow, Color.Yellow);
+                loc.Symbol = new SymbolObject(SymbolStyle.XCross, Color.Yellow);
                 loc.Data = this;
                 loc.IsVisible = true;
                 loc.IsMarkerVisible = true;

@@ -167,7 +167,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             var ln = grid.Location(Options.Withdrawal.column_idx, Options.Withdrawal.row_idx);
             if (ln != null)
             {
-                ln.Symbol = new SymbolObject(SymbolStyle.WithdrawalW, Color.Blue);
+                ln.Symbol = new SymbolObject(SymbolStyle.Square, Color.Blue);
                 ln.Data = this;
                 ln.IsVisible = true;
                 ln.IsMarkerVisible = true;
@@ -181,13 +181,13 @@ namespace EVRALIX.EFDC.BoundaryConditions
             var lns = new Annotation[2];
 
             lns[0] = grid.Location(Options.Withdrawal.column_idx, Options.Withdrawal.row_idx);
-            lns[0].Symbol = new SymbolObject(SymbolStyle.WithdrawalW, Color.Blue);
+            lns[0].Symbol = new SymbolObject(SymbolStyle.Square, Color.Blue);
             // Both markers carry this pair as Data, so selecting either one leads to the same
             // boundary. The square marks withdrawal and the circle marks return.
             lns[0].Data = this;
 
             lns[1] = grid.Location(Options.Return.column_idx, Options.Return.row_idx);
-            lns[1].Symbol = new SymbolObject(SymbolStyle.ReturnR, Color.Blue);
+            lns[1].Symbol = new SymbolObject(SymbolStyle.Circle, Color.Blue);
             lns[1].Data = this;
 
             return lns;

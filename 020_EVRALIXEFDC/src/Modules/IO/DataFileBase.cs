@@ -195,7 +195,7 @@ namespace EVRALIX.EFDC.Modules.IO
                         //apply the file format
                         temp.ApplyFileFormats(format, ctr == 1);
 
-                        bool good = temp.ReadSeriesHeader(reader, line, recordName: true);
+                        bool good = temp.ReadSeriesHeader(reader, line, isUpdateName: true);
 
                         if (!good)
                         {

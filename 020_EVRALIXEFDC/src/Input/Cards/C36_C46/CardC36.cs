@@ -245,7 +245,7 @@ public class CardC36 : EfdcCard
                         model.SedimentModule.ResizeArrays(model.Grid.LC, model.KB, nsed, nsnd, 
                             model.SedimentModule.SedZLJ.ControlData.Bedload.SizeCutoff);
                     else
-                        model.SedimentModule.ResizeArrays(model.Grid.LC, model.KB, nsed, nsnd);
+                        model.SedimentModule.ResizeArrays(model.Grid.LC, model.KB, nsed, nsnd, 0f);
 
                     model.SedimentBed?.ResizeArrays(model.Grid.LC, model.KB, model.NSXD);
 
