@@ -23,6 +23,11 @@ namespace EVRALIX.EFDC.Export
         public string OutputPath { get; set; }
 
         /// <summary>
+        /// Parameter whose vertically aggregated values give the node elevations (Z) of a 2D export
+        /// </summary>
+        public ParameterConfiguration ZParameter { get; set; }
+
+        /// <summary>
         /// First timestep to export.
         /// </summary>
         public int StartTimestep { get; set; } = 0;
@@ -229,6 +234,7 @@ namespace EVRALIX.EFDC.Export
             {
                 Parameters = this.Parameters,
                 OutputPath = this.OutputPath,
+                ZParameter = this.ZParameter,
                 StartTimestep = this.StartTimestep,
                 EndTimestep = this.EndTimestep,
                 TimestepIncrement = this.TimestepIncrement,

@@ -205,12 +205,12 @@ namespace EVRALIX.EFDC.Export
             );
 
             // Update node elevations from the Z parameter and copy them into the node data
-            _mesh2D.UpdateNodeElevations(cellCenterData);
+            var nodeZ = _mesh2D.InterpolateCellDataToNodes(cellCenterData);
             // _nodeData.Z is refilled in place for each timestep. exportData holds the same
             // object, so it sees the new values.
             for (int i = 0; i < _mesh2D.NodeCount; i++)
             {
-                _nodeData.Z[i] = _mesh2D.Nodes[i].Z;
+                _nodeData.Z[i] = nodeZ[i];
             }
 
             // Retrieve values for requested layer options
@@ -313,10 +313,10 @@ namespace EVRALIX.EFDC.Export
                 ? parConfig.Parameter.ToString() ?? "Parameter"
                 : parConfig.Parameter.Name;
 
-            LayerOptions opts = parConfig.LayerOptions;
+            var opts = parConfig.LayerOptions;
             int classOption = opts?.ClassOption ?? 0;
-            int lyrOpt = opts?.LayerOption ?? 0;
-            object level = opts?.Level;
+            int lyrOpt = opts?.LegacyLayerOption() ?? 0;
+            object level = opts?.LegacyLevel();
             int KC = m_model?.Grid?.KC ?? 0;
 
             string GetLayerSuffix()

@@ -208,7 +208,7 @@ namespace EVRALIX.EFDC.Export
             float[] depth = m_model.Results.GetWaterDepth(time, timestepId, null, false, false);
 
             // Retrieve bottom elevation ===============================================================================================||
-            float[] bottomElevation = m_model.Results.GetBottomElevation(time, timestepId, null, isWC: false);
+            float[] bottomElevation = m_model.Results.GetBottomElevation(time, timestepId, null, false);
 
             // Retrieve parameter values for each configured parameter over time ===============================================================
             var cellDataArrays = new List<float[][]>();

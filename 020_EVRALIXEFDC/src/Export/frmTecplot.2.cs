@@ -63,7 +63,7 @@ namespace EVRALIX.EFDC.Export
 
             // Updates are not marshalled to the UI thread, so the export has to run on the thread
             // that owns the progress bar.
-            progressReporter = new CombinedProgressReporter(progressBar1, useThreadSafeUpdates: false);
+            progressReporter = new CombinedProgressReporter(progressBar1);
             exporter = new TecPlotParameterExporter(m_model, progressReporter);
             result = exporter.Export(config);
 
@@ -120,7 +120,7 @@ namespace EVRALIX.EFDC.Export
                         {
                             Parameter = _lay.Parameter,
                             ClassId = (_lay.ClassOption > 0) ? _lay.ClassOption - 1 : 0,
-                            LayerOptions = new LayerOptions(_lay)
+                            LayerOptions = EVRALIX.EFDC.FieldData.FieldRequest.FromLayer(_lay, _lay.Parameter.ID, EVRALIX.EFDC.FieldData.VerticalMode.DomainFor(_lay.Parameter))
                         });
                     }
                 }
@@ -135,7 +135,7 @@ namespace EVRALIX.EFDC.Export
 
                 config.Parameters = reparsPPs;
 
-                progressReporter = new CombinedProgressReporter(progressBar1, useThreadSafeUpdates: false);
+                progressReporter = new CombinedProgressReporter(progressBar1);
                 exporter2D = new TecPlot2DParameterExporter(m_model, progressReporter);
                 exportResult = exporter2D.Export(config);
 
