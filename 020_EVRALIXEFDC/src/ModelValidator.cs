@@ -233,11 +233,11 @@ namespace EVRALIX.EFDC {
         /// Check Atmospheric NASER Values
         /// </summary>
         public CheckEFDCDataResult CheckASER() {
-            ATMWeathering atm = _model.AtmModule;
+            AtmosphericModule atm = _model.AtmModule;
             EFDC_Weight weights = atm.AtmMap;
 
             CheckEFDCDataResult ret = CheckEFDCDataResult.OK;
-            Timing timing = _model.JsonInputData.RunControl.Timing;
+            var timing = _model.JsonInputData.RunControl.Timing;
 
             // Map coverage is checked only when there are two or more atmospheric series.
             if (atm.NASER >= 2) {
@@ -273,7 +273,7 @@ namespace EVRALIX.EFDC {
         /// </summary>
         public CheckEFDCDataResult CheckWSER() {
             CheckEFDCDataResult ret = CheckEFDCDataResult.OK;
-            Timing timing = _model.JsonInputData.RunControl.Timing;
+            var timing = _model.JsonInputData.RunControl.Timing;
 
             //Check that each series has an anemometer height
             for (int i = 0; i < _model.WindModule.WSER.Count; i++) {
@@ -785,7 +785,7 @@ namespace EVRALIX.EFDC {
         public CheckEFDCDataResult CheckEFDCData(bool CheckAllTimeSeries = false) {
             CheckEFDCDataResult retVal = CheckEFDCDataResult.OK;
             CheckEFDCDataResult retVal2 = CheckEFDCDataResult.OK;
-            Timing timing = _model.JsonInputData.RunControl.Timing;
+            var timing = _model.JsonInputData.RunControl.Timing;
             //------------------------------------
             //>>> Check Input data for isues since crash can cause with Bad models since this is external
             //------------------------------------
