@@ -5,6 +5,7 @@ namespace EVRALIX.EFDC.Export
    using EVRALIX.Common.ViewLayers;
    using EVRALIX.EFDC.Export;
    using EVRALIX.EFDC.Parameter;
+   using EVRALIX.EFDC.Parameter.WaterQuality;
    using System;
    using System.Collections.Generic;
    using System.Linq;
@@ -189,7 +190,9 @@ namespace EVRALIX.EFDC.Export
          {
             float.TryParse(this.txtIrradianceDepth.Text, out m_model.IrradianceDepth);
          }
-         GetLayerIdx(ref layer.LayerOption, ref d);
+         int lyrOpt = layer.LayerOption;
+         GetLayerIdx(ref lyrOpt, ref d);
+         layer.LayerOption = lyrOpt;
          layer.ClassOption = GetClassIdx();
          layer.ToxicOption = this.cbxToxOpt.SelectedIndex;
          // The level depends on the layer option. Non-negative options (fixed layers) get 0, the
@@ -434,7 +437,9 @@ namespace EVRALIX.EFDC.Export
          m_layer.Model = m_model;
 
          float f = 0f;
-         GetLayerIdx(ref m_layer.LayerOption, ref f);
+         int lyrOpt = m_layer.LayerOption;
+         GetLayerIdx(ref lyrOpt, ref f);
+         m_layer.LayerOption = lyrOpt;
          m_layer.ClassOption = GetClassIdx();
          m_layer.ToxicOption = this.cbxToxOpt.SelectedIndex;
          if (m_layer.LayerOption >= 0)
@@ -518,7 +523,7 @@ namespace EVRALIX.EFDC.Export
          string name = "";
          string sAvgCELL = "";
          Parameter p = layer.Parameter;
-         LayerOptions layerOption = new LayerOptions(layer);
+         var layerOption = FieldData.FieldRequest.FromLayer(layer, layer.Parameter.ID, FieldData.VerticalMode.DomainFor(layer.Parameter));
 
          if (!bVPTS && layer.isAvgcells)
          { name = "Avg Cells, "; }
@@ -621,8 +626,10 @@ namespace EVRALIX.EFDC.Export
                {
                   // Sediment-bed names replace, rather than extend, any "Avg Cells, " prefix.
                   // ClassOption is passed by ref and may be changed by the call.
-                  name = VerticalAggregation.SedimentLayerName(m_model, layer.Parameter, m_model.KB, layer.LayerOption, ref layer.ClassOption,
+                  int clsOpt = layer.ClassOption;
+                  name = VerticalAggregation.SedimentLayerName(m_model, layer.Parameter, m_model.KB, layer.LayerOption, ref clsOpt,
                        layer.Level, bVPTS || (!bVPTS && p.Layers <= 1));
+                  layer.ClassOption = clsOpt;
                }
                else if (p.Group == Group.SedimentDiagenesis)
                {
@@ -632,7 +639,7 @@ namespace EVRALIX.EFDC.Export
                {
                   if (p.ID == Parameters.Dye && layer.ClassOption > 0)
                   {
-                     name += m_model.DyeModule.Classes[layer.ClassOption - 1].Name;
+                     name += m_model.TracerModule.Classes[layer.ClassOption - 1].Name;
                      name += bVPTS ? "" : VerticalAggregation.LayerName(layer.LayerOption, m_model.Grid.KC, layer.Level);
                   }
                   else if (p.ID == Parameters.WQ_DOX && layer.WQOption == 1)//%DO saturation

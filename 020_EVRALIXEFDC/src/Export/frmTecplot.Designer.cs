@@ -318,8 +318,8 @@ namespace EVRALIX.EFDC.Export
 
             if (m_model.NSXD > 0 && m_model.SedimentModule != null)
             {
-                List<SedimentClass> flc = new();
-                var classes = m_model.SedimentModule.Classes ?? new List<SedimentClass>();
+                List<EVRALIX.Data.InputDataModels.Sediment.SedimentBase> flc = new();
+                var classes = m_model.SedimentModule.Classes ?? new List<EVRALIX.Data.InputDataModels.Sediment.SedimentBase>();
 
                 if (m_model.SedimentModule.IsSedZLJ || m_model.isAQModel)
                 {
@@ -329,11 +329,11 @@ namespace EVRALIX.EFDC.Export
                 {
                     for (var i = 0; i < classes.Count; i++)
                     {
-                        if (m_model.IsCohesiveOn && !classes[i].IsNonCohesive)
+                        if (m_model.SedimentModule.SedOrg.Cohesives.Enabled && !(classes[i] is EVRALIX.Data.InputDataModels.Sediment.NonCohesiveClass))
                         {
                             flc.Add(classes[i]);
                         }
-                        else if (m_model.IsNoncohesiveOn && classes[i].IsNonCohesive)
+                        else if (m_model.SedimentModule.SedOrg.NonCohesives.Enabled && classes[i] is EVRALIX.Data.InputDataModels.Sediment.NonCohesiveClass)
                         {
                             flc.Add(classes[i]);
                         }
@@ -368,9 +368,9 @@ namespace EVRALIX.EFDC.Export
                     cbxLayerOpt.ValueMember = "Key";
                     nudLayer.Maximum = (decimal)m_model.Grid.KC;
                     _ = cbxToxOpt.SelectedIndex = 0;
-                    if (m_model.NTOX > 0 && m_model.ToxicModule != null)
+                    if (m_model.NTOX > 0 && m_model.ChemFate != null)
                     {
-                        cbxClass.DataSource = m_model.ToxicModule.Classes;
+                        cbxClass.DataSource = m_model.ChemFate.Classes;
                     }
                     break;
 
@@ -389,9 +389,9 @@ namespace EVRALIX.EFDC.Export
                     cbxLayerOpt.ValueMember = "Key";
                     nudLayer.Maximum = (decimal)m_model.KB;
                     _ = cbxToxOpt.SelectedIndex = 0;
-                    if (m_model.NTOX > 0 && m_model.ToxicModule != null)
+                    if (m_model.NTOX > 0 && m_model.ChemFate != null)
                     {
-                        cbxClass.DataSource = m_model.ToxicModule.Classes;
+                        cbxClass.DataSource = m_model.ChemFate.Classes;
                     }
                     break;
 
@@ -460,9 +460,9 @@ namespace EVRALIX.EFDC.Export
 
                 case Parameters.Dye:
                     nudLayer.Maximum = (decimal)m_model.Grid.KC;
-                    if (m_model.NDYE > 0 && m_model.DyeModule != null)
+                    if (m_model.NDYE > 0 && m_model.TracerModule != null)
                     {
-                        cbxClass.DataSource = m_model.DyeModule.Classes;
+                        cbxClass.DataSource = m_model.TracerModule.Classes;
                     }
                     break;
 
@@ -480,7 +480,7 @@ namespace EVRALIX.EFDC.Export
                     }
                     else
                     {
-                        cbxClass.DataSource = m_model.SedimentModule.FastSettlingClasses.ToList();
+                        cbxClass.DataSource = m_model.SedimentModule.CohesiveClassesWithFastSettling;
                     }
                     break;
 
@@ -578,9 +578,9 @@ namespace EVRALIX.EFDC.Export
 
                 case Parameters.WQ_Zoo:
                     nudLayer.Maximum = (decimal)m_model.Grid.KC;
-                    if (m_model.NZOOP > 0 && m_model.ZoopModule != null)
+                    if (m_model.NZOOP > 0 && m_model.WQModule.SubModules.Zoop != null)
                     {
-                        cbxClass.DataSource = m_model.ZoopModule.Classes;
+                        cbxClass.DataSource = m_model.WQModule.SubModules.Zoop.Classes;
                     }
                     break;
                 case Parameters.WQ_MAC:
@@ -600,7 +600,7 @@ namespace EVRALIX.EFDC.Export
 
         private void Bind_AlgClass(int mobility_flag = -1)
         {
-            if (m_model?.PhytoModule is null || m_model.NALGAE <= 0)
+            if (m_model?.WQModule?.SubModules?.Phyto is null || m_model.NALGAE <= 0)
                 return;
 
             cbxAlgClass.DataSource = null;
@@ -618,7 +618,7 @@ namespace EVRALIX.EFDC.Export
         {
             var algList = new Dictionary<int, string>();
 
-            var pc = m_model?.PhytoModule?.Classes;
+            var pc = m_model?.WQModule?.SubModules?.Phyto?.Classes;
             if (pc is null)
                 return algList;
 

@@ -579,7 +579,7 @@ namespace EVRALIX.EFDC.Export
 				StartTimestep = startTimeStep,
 				MaxTimesteps = endTimeStep - startTimeStep + 1,
 				TimestepIncrement = timeInterval,
-				Format = rdBinaryFormat.Checked ? TecplotFormat.Binary : TecplotFormat.ASCII,
+				Format = rdBinaryFormat.Checked ? TecplotFormat.Binary : TecplotFormat.Ascii,
 				UpdateElevations = true,
 				ContinueOnError = false,
 				OutputPath = outputPath
