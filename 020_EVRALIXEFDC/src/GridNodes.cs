@@ -74,23 +74,23 @@ namespace EVRALIX.EFDC
 				J = cell.Row - 1;
 
 				// capture all 4 nodes from each cell
-				XYC[I, J, 0] += cell.Nodes[0].X;
-				XYC[I, J, 1] += cell.Nodes[0].Y;
+				XYC[I, J, 0] += cell.Nodes[0].Item1;
+				XYC[I, J, 1] += cell.Nodes[0].Item2;
 				XYC[I, J, 2] += cell.BELV;
 				XYC[I, J, 3] += 1;
 
-				XYC[I, J + 1, 0] += cell.Nodes[1].X;
-				XYC[I, J + 1, 1] += cell.Nodes[1].Y;
+				XYC[I, J + 1, 0] += cell.Nodes[1].Item1;
+				XYC[I, J + 1, 1] += cell.Nodes[1].Item2;
 				XYC[I, J + 1, 2] += cell.BELV;
 				XYC[I, J + 1, 3] += 1;
 
-				XYC[I + 1, J + 1, 0] += cell.Nodes[2].X;
-				XYC[I + 1, J + 1, 1] += cell.Nodes[2].Y;
+				XYC[I + 1, J + 1, 0] += cell.Nodes[2].Item1;
+				XYC[I + 1, J + 1, 1] += cell.Nodes[2].Item2;
 				XYC[I + 1, J + 1, 2] += cell.BELV;
 				XYC[I + 1, J + 1, 3] += 1;
 
-				XYC[I + 1, J, 0] += cell.Nodes[3].X;
-				XYC[I + 1, J, 1] += cell.Nodes[3].Y;
+				XYC[I + 1, J, 0] += cell.Nodes[3].Item1;
+				XYC[I + 1, J, 1] += cell.Nodes[3].Item2;
 				XYC[I + 1, J, 2] += cell.BELV;
 				XYC[I + 1, J, 3] += 1;
 			}

@@ -26,8 +26,8 @@ namespace EVRALIX.EFDC
 			wq.psCells = new List<WQ_PointSource>();
 			JObject root = JObject.Parse(json["mass_loading_point_sources"].ToString());
 
-			root.ToInt("number_of_point_sources", ref wq.NWQPS);
-			root.ToInt("number_of_time_series", ref wq.NPSTMSR);
+			EVRALIX.Common.FileFormats.JSON.ToInt(root, "number_of_point_sources", ref wq.NWQPS);
+			EVRALIX.Common.FileFormats.JSON.ToInt(root, "number_of_time_series", ref wq.NPSTMSR);
 
 			if (root.ContainsKey("constant_point_sources"))
 			{
@@ -45,11 +45,11 @@ namespace EVRALIX.EFDC
 					{
 						ps.Name = objPs["name"].ToString();
 					}
-					objPs.ToInt("I", ref ps.IPS);
-					objPs.ToInt("J", ref ps.JPS);
-					objPs.ToInt("K", ref ps.KPS);
-					objPs.ToInt("NSR", ref ps.ICSER8);
-					objPs.ToFlt("PSQ", ref ps.ConQ);
+					EVRALIX.Common.FileFormats.JSON.ToInt(objPs, "I", ref ps.IPS);
+					EVRALIX.Common.FileFormats.JSON.ToInt(objPs, "J", ref ps.JPS);
+					EVRALIX.Common.FileFormats.JSON.ToInt(objPs, "K", ref ps.KPS);
+					EVRALIX.Common.FileFormats.JSON.ToInt(objPs, "NSR", ref ps.ICSER8);
+					EVRALIX.Common.FileFormats.JSON.ToFlt(objPs, "PSQ", ref ps.ConQ);
 					ps.QConst = (float)ps.ConQ;
 
 					if (objPs.ContainsKey("concentrations"))
@@ -229,7 +229,7 @@ namespace EVRALIX.EFDC
 			{
 				var property = obj.Properties().FirstOrDefault(p => string.Equals(p.Name, key, StringComparison.OrdinalIgnoreCase));
 				if (property != null)
-					return (property.Value?.ToString()).ParseFlt(defaultValue);
+					return Parse.ParseFlt(property.Value?.ToString(), defaultValue);
 			}
 			return defaultValue;
 		}
@@ -432,7 +432,7 @@ namespace EVRALIX.EFDC
 			StringWriter writer = new StringWriter();
 			// The name is sanitized in place, so writing also changes the stored name. ps.Name
 			// must be non-null.
-			ps.Name = ps.Name.SanitizeFileName('_');
+			ps.Name = Utilities.SanitizeFileName(ps.Name, '_');
 			writer.WriteLine(lineBreak + tabs3 + "{");
 			writer.WriteLine(tabs4 + @"""name"": ""{0}"",", ps.Name);
 			writer.WriteLine(tabs4 + @"""I"": {0},", ps.IPS);

@@ -115,7 +115,7 @@ namespace EVRALIX.EFDC
 			{
 				// These files carry no vertical-grid flag that is read here, so the model's own
 				// grid option chooses between the SGZ layout and the 0109 layout.
-				if (this.m_model.Grid.ControlData.GridVertical.Option == EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.SGZ)
+				if (this.m_model.Grid.ControlData.GridVertical.Option != EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.Standard)
 				{
 					this.m_IsScanned = this.ScanDataWC_v08_3_0();
 				}
@@ -505,7 +505,7 @@ namespace EVRALIX.EFDC
 		  {
 			// DYE has NDYE classes, each over Cell3D values. Example: NDYE = 2 and Cell3D = 5000
 			// give 10000 values, 40000 bytes.
-			pos = AddParam(Parameters.DYE, NDYE, m_KC, 1, 0, typeof(float), NDYE * m_Cell3D, pos);
+			pos = AddParam(Parameters.DYE, m_NDYE, m_KC, 1, 0, typeof(float), m_NDYE * m_Cell3D, pos);
 		  }
 
 		  if (HasShellfish)
@@ -734,7 +734,7 @@ namespace EVRALIX.EFDC
 
 			if (this.HasDye)
 			{
-				pos = AddParam(Parameters.DYE, NDYE, m_KC, 1, 0, typeof(float), NDYE * m_Cell3D, pos);
+				pos = AddParam(Parameters.DYE, m_NDYE, m_KC, 1, 0, typeof(float), m_NDYE * m_Cell3D, pos);
 			}
 
 			if (this.HasShellfish)
@@ -876,7 +876,7 @@ namespace EVRALIX.EFDC
 
 			if (this.HasDye)
 			{
-				pos = AddParam(Parameters.DYE, NDYE, m_KC, 1, 0, typeof(float), NDYE * m_Cell3D, pos);
+				pos = AddParam(Parameters.DYE, m_NDYE, m_KC, 1, 0, typeof(float), m_NDYE * m_Cell3D, pos);
 			}
 
 			if (this.HasShellfish)

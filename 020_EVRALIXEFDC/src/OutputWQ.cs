@@ -1063,7 +1063,7 @@ namespace EVRALIX.EFDC
             //if lookup failed, get it from the IC.
             if (result == null)
             {
-                var icWQ = (WaterQuality)m_model.GetParameter(parId);
+                var icWQ = (Parameter.WaterQuality.WaterQuality)m_model.GetParameter(parId);
                 if (icWQ != null)
                     result = icWQ.GetIC(cellIdx);
             }

@@ -203,7 +203,7 @@ namespace EVRALIX.EFDC
       // log takes their place.
       if (isSeparated)
       {
-        var projName = Cartography.GetCoordSysType(model.JsonInputData.CoordinateSystems.Horizontal.Option, model.JsonInputData.CoordinateSystems.Horizontal.UtmZone, model.Grid.CoordSys);
+        var projName = EVRALIX.Common.Mapping.Cartography.GetCoordSysType(model.JsonInputData.CoordinateSystems.Horizontal.Option, model.JsonInputData.CoordinateSystems.Horizontal.UtmZone, model.Grid.CoordSys);
         WriteTableRow(sr, "Coordinate System", projName,true);
         WriteTableRow(sr, "Model Area", $"<b>{units.FromBase(model.Grid.Area):F6}</b> {units.Abbr}",false);
         WriteTableRow(sr, "Easting Size", $"<b>{unitsLength.FromBase(model.Grid.Width):F2}</b> {unitsLength.Abbr}",false);
@@ -537,7 +537,7 @@ namespace EVRALIX.EFDC
 
       #region Grid Section
       var sr = new StringWriter();
-      var projName = Cartography.GetCoordSysType(model.JsonInputData.CoordinateSystems.Horizontal.Option, model.JsonInputData.CoordinateSystems.Horizontal.UtmZone, model.Grid.CoordSys);
+      var projName = EVRALIX.Common.Mapping.Cartography.GetCoordSysType(model.JsonInputData.CoordinateSystems.Horizontal.Option, model.JsonInputData.CoordinateSystems.Horizontal.UtmZone, model.Grid.CoordSys);
       WriteReportHeader(sr, "Model Domain", isSeparated);
       
       sr.WriteLine("<h2>Grid</h2>");
@@ -638,7 +638,7 @@ namespace EVRALIX.EFDC
       var dataFmt = "F3";
       
       var sr = new StringWriter();
-      var projName = Cartography.GetCoordSysType(model.JsonInputData.CoordinateSystems.Horizontal.Option, model.JsonInputData.CoordinateSystems.Horizontal.UtmZone, model.Grid.CoordSys);
+      var projName = EVRALIX.Common.Mapping.Cartography.GetCoordSysType(model.JsonInputData.CoordinateSystems.Horizontal.Option, model.JsonInputData.CoordinateSystems.Horizontal.UtmZone, model.Grid.CoordSys);
       WriteReportHeader(sr, "Horizontal Grid", isSeparated);
       
       sr.WriteLine("<h2>Grid</h2>");

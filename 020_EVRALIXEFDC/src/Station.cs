@@ -771,14 +771,14 @@ namespace EVRALIX.EFDC
             if (Calitype == ComparisonType.CP)
             {
                 FileExport = string.Format("{0}{1:D3}_{2}_{3}{4}", "TS", ID, Name, name, ".dat");
-                FileExport = FileExport.SanitizeFileName();
+                FileExport = Utilities.SanitizeFileName(FileExport);
                 FileImage = string.Format("{0}{1:D3}_{2}_{3}{4}", Prefix, ID, Name, name, FileEE.PlotExtention);
-                FileImage = FileImage.SanitizeFileName();
+                FileImage = Utilities.SanitizeFileName(FileImage);
             }
             else
             {
                 FileImage = string.Format("{0}{1:D3}_{2}_{3}{4}", Prefix, ID, Name, name, FileEE.PlotExtention);
-                FileImage = FileImage.SanitizeFileName();
+                FileImage = Utilities.SanitizeFileName(FileImage);
                 // The export name is the already sanitized image name with a ".dat" extension.
                 FileExport = Path.ChangeExtension(FileImage, ".dat");
             }
@@ -1379,12 +1379,12 @@ namespace EVRALIX.EFDC
                 else if (stn.Parameter.ID == Common.Enums.Parameters.PhytoSolAvailFrac)
                 {
                     Title = clsName;
-                    Biota.GetUnits((Common.Enums.WQBioUnitOptions)stn.SubOpt, out uc); ;
+                    Biota.GetUnits((WQBioUnitOptions)stn.SubOpt, out uc); ;
                 }
                 else if (stn.Parameter.ID == Common.Enums.Parameters.GrowthLimitationNitrogen)
                 {
                     Title = clsName;
-                    BiotaDensity.GetUnits((Common.Enums.WQBioUnitOptions)stn.SubOpt, out uc); 
+                    BiotaDensity.GetUnits((WQBioUnitOptions)stn.SubOpt, out uc); 
                 }
                 else if (stn.Parameter.ID == Common.Enums.Parameters.LnkXDH)
                 {
@@ -1395,7 +1395,7 @@ namespace EVRALIX.EFDC
                     Title = "Growth Factor";
                     uc = par.Units;
                 }
-                else if (par.ID == Common.Enums.Parameters.ToxicSediment || (int)stn.Parameter.Group == (int)Common.Enums.Groups.STATE_VARIABLES_SED_BED)
+                else if (par.ID == Common.Enums.Parameters.ToxicSediment || (int)stn.Parameter.Group == (int)Common.Enums.Group.SedimentBed)
                 {
                     Title = par.Name;
                     uc = par.Units;
@@ -3477,11 +3477,11 @@ Layer.SetCoordSys(coordinateSystem);
             {
                 dlname += ", Layer " + K;
             }
-            else if(K == (int)LayerOption.FixDepth)
+            else if(K == (int)Aggregate.Fixed)
             {
                 dlname += ", Fixed Depth " + $"{Z:F2} m";
             }
-            else if(K == (int)LayerOption.FixElev)
+            else if(K == (int)Aggregate.FixedZ)
 			{
 				dlname += ", Fixed Elev. " + $"{Z:F2} m";
             }

@@ -130,10 +130,10 @@ namespace EVRALIX.EFDC
                   
                     // Height starts at 0, and H carries the WGS84 height into the destination
                     // system.
-                    projIn.BLH2WGS84(east, north, 0, ref LG, ref LN, ref H);
+                    projIn.BLH2WGS84(east, north, 0, out LG, out LN, out H);
                     //geo coordinates of destination coordinate system
-                    projOut.WGS842BLH(LG, LN, H, ref WGSA[1], ref WGSA[2], ref WGSA[3]);
-                    projOut.Geo_2_UTM(WGSA[1], WGSA[2], ref east, ref north);
+                    projOut.WGS842BLH(LG, LN, H, out WGSA[1], out WGSA[2], out WGSA[3]);
+                    projOut.Geo_2_UTM(WGSA[1], WGSA[2], out east, out north);
 
                      // Update cell value
                     cell.Nodes[i] = ((float)(east * iOutFeet), (float)(north * iOutFeet));

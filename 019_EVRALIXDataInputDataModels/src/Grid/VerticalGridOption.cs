@@ -19,5 +19,10 @@ public enum VerticalGridOption
     SigmaZee = SigmaZedUserLayers,
     SigmaZedIs2 = SigmaZedEqualThickness,
     SigmaMixed = SigmaZedUserThicknesses,
-    SgzSpecifiedLayerThickness = SigmaZedUserThicknesses
+    SgzSpecifiedLayerThickness = SigmaZedUserThicknesses,
+    SIGMA = Standard,
+    UniformAndSigma = Standard,
+    Stretched_Sigma = Standard,
+    TraditionalSigmaLayers = Standard,
+    SigmaZedLayers = SigmaZedUserLayers
 }
