@@ -10,6 +10,7 @@ using EVRALIX.Common.Numerics;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
 using EVRALIX.EFDC.FieldData;
+using Geometry = EVRALIX.Common.Geometry;
 namespace EVRALIX.EFDC
 {
     /// <summary>
@@ -702,7 +703,7 @@ namespace EVRALIX.EFDC
                 for (int j = 1; j < crDatas[i].Z.Count; j++)
                 {
                     A++;
-                    Cell c = new Cell(null, A, i, j);
+                    Cell c = new Cell(null, A, i, j, 5);
                     c.Nodes[0] = (crDatas[i - 1].X, crDatas[i - 1].Z[j]);
                     c.Zn[0] = crDatas[i - 1].Data[j];
                     c.Nodes[1] = (crDatas[i - 1].X, crDatas[i - 1].Z[j - 1]);
@@ -714,7 +715,7 @@ namespace EVRALIX.EFDC
                     c.Zn[3] = crDatas[i].Data[j];
                     data.Add(c);
                     // The model quad shares the observed quad's node positions.
-                    Cell r = new Cell(null, A, i, j);
+                    Cell r = new Cell(null, A, i, j, 5);
                     for (int k = 0; k < 4; k++)
                     {
                         r.Nodes[k] = c.Nodes[k];

@@ -96,7 +96,7 @@ namespace EVRALIX.EFDC
                     } while (string.IsNullOrEmpty(szBuf) || Parse.Comments.Contains(szBuf[0]));
 
                     //---  first line of input
-                    szBufArray = Parse.SplitAt(szBuf);
+                    szBufArray = szBuf.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                     NTmp = szBufArray.Length;
 
                     nSnapshots = Parse.ParseInt(szBufArray[0]);
@@ -105,7 +105,7 @@ namespace EVRALIX.EFDC
                     {
                         try
                         {
-                            szBufArray = Parse.SplitAt(szBuf);
+                            szBufArray = szBuf.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                             NTmp = szBufArray.Length;
 
                             // Each of the nSnapshots period lines is read in turn. A line with
@@ -120,7 +120,7 @@ namespace EVRALIX.EFDC
                                         if (file.EndOfStream) break;
                                     } while (string.IsNullOrEmpty(szBuf) || Parse.Comments.Contains(szBuf[0]));
 
-                                    szBufArray = Parse.SplitAt(szBuf);
+                                    szBufArray = szBuf.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                                     NTmp = szBufArray.Length;
 
                                     //---  second line of input
@@ -232,7 +232,7 @@ namespace EVRALIX.EFDC
 
                         try
                         {
-                            szBufArray = Parse.SplitAt(szBuf.Trim());
+                            szBufArray = szBuf.Trim().Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                             NTmp = szBufArray.Length;
 
                             if (NTmp == 0) continue;
@@ -392,7 +392,7 @@ namespace EVRALIX.EFDC
                     if (string.IsNullOrEmpty(szBuf)) return;
 
                     //---  first line of input
-                    szBufArray = Parse.SplitAt(szBuf);
+                    szBufArray = szBuf.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                     NTmp = szBufArray.Length;
                     if (NTmp < 1) return;
 
@@ -410,7 +410,7 @@ namespace EVRALIX.EFDC
 
                         if (string.IsNullOrEmpty(szBuf)) break;
 
-                        szBufArray = Parse.SplitAt(szBuf);
+                        szBufArray = szBuf.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                         NTmp = szBufArray.Length;
 
                         TimeSeriesSubset subset = new TimeSeriesSubset();

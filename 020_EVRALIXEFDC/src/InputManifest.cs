@@ -89,7 +89,7 @@ namespace EVRALIX.EFDC
                 using var stream = File.OpenRead(path);
                 // ToHexString gives upper-case hex, and Compare matches fingerprints ignoring
                 // case.
-                return Convert.ToHexString(hash.ComputeHash(stream));
+                return BitConverter.ToString(hash.ComputeHash(stream)).Replace("-", "");
             }
 
             var read = new StringBuilder();
@@ -99,7 +99,7 @@ namespace EVRALIX.EFDC
                 // change the fingerprint. Spacing inside a line still does.
                 read.Append(line).Append('\n');
             }
-            return Convert.ToHexString(hash.ComputeHash(Encoding.UTF8.GetBytes(read.ToString())));
+            return BitConverter.ToString(hash.ComputeHash(Encoding.UTF8.GetBytes(read.ToString()))).Replace("-", "");
         }
 
         /// <summary>

@@ -296,7 +296,7 @@ namespace EVRALIX.EFDC
                 string BufferStr = "";
 
                 //---Adjust time data
-                double[] atmp = model.GetTimes(station.Parameter.ID, 0, out timeOutputCount, false, stationIndex: -1);
+                double[] atmp = model.GetTimes(station.Parameter.ID, 0, out timeOutputCount, false, clsOpt: -1);
 
                 if (atmp == null || atmp.Length == 0) return;
 
@@ -351,7 +351,7 @@ namespace EVRALIX.EFDC
                     double loadTime = atmp[timeOutputCount];
                     IODiagnostic.Instance.SetText($"Station: {Name}, Times: {loadTime}");
                     IODiagnostic.Instance.Prefix = $"Station '{station.Name}': ";
-                    var timeRef = new TimeRef(loadTime, timeOutputCount, isStart: timeOutputCount == 0);
+                    var timeRef = new TimeRef(loadTime, timeOutputCount, IsInitialCondition: timeOutputCount == 0);
                     var colField = FieldProviders.BuildVP(model, fieldRequest, tCellList, timeRef);
                     ctemp = colField?.Values;
                     IODiagnostic.Instance.Prefix = "";

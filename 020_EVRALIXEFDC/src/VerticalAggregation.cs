@@ -643,7 +643,7 @@ public static class VerticalAggregation
         {
             // Cohesive drying and bulk density index the class list that includes fast-settling
             // classes. Out-of-range indices leave the name unchanged.
-            if (Numerics.MathHelpers.IsBetween(clsIdx, 1, model.SedimentModule.AllClassesWithFastSettling.Count))
+            if (Common.Numerics.MathHelpers.IsBetween(clsIdx, 1, model.SedimentModule.AllClassesWithFastSettling.Count))
             {
                 parName = par.Name + " #" + clsIdx + " - " +
                           model.SedimentModule.AllClassesWithFastSettling[clsIdx - 1].Name;
@@ -651,7 +651,7 @@ public static class VerticalAggregation
         }
         else
         {
-            if (Numerics.MathHelpers.IsBetween(clsIdx, 1, model.SedimentModule.Classes.Count))
+            if (Common.Numerics.MathHelpers.IsBetween(clsIdx, 1, model.SedimentModule.Classes.Count))
             {
                 parName = par.Name + " #" + clsIdx + " - " + model.SedimentModule.Classes[clsIdx - 1].Name;
             }

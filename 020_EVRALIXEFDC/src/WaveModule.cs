@@ -1366,7 +1366,7 @@ namespace EVRALIX.EFDC
 
             if (model.HydroModule.ControlData.Waves.Option > 0)
             {
-                if (model.HydroModule.ControlData.Waves.Option == (int)WaveModelType.LinearWave
+                if (model.HydroModule.ControlData.Waves.Option == (int)WaveOption.LinearWave
                     && model.HydroModule.ControlData.Waves.Parameters.WaveInputs != 1)
                 {
                     if (!bWaveNewF)
@@ -1409,7 +1409,7 @@ namespace EVRALIX.EFDC
                         }
                     }
                 }
-                else if (model.HydroModule.ControlData.Waves.Option == (int)WaveModelType.NormalWave && model.HydroModule.ControlData.Waves.Parameters.WaveInputs != 1)
+                else if (model.HydroModule.ControlData.Waves.Option == (int)WaveOption.NormalWave && model.HydroModule.ControlData.Waves.Parameters.WaveInputs != 1)
                 {
                     ReadWaves(Path.Combine(folder, "wave.inp"));
 
@@ -1430,7 +1430,7 @@ namespace EVRALIX.EFDC
                 }
                 else
                 {
-                    if ((model.HydroModule.ControlData.Waves.Option == (int)WaveModelType.LinearWave || model.HydroModule.ControlData.Waves.Option == (int)WaveModelType.NormalWave)
+                    if ((model.HydroModule.ControlData.Waves.Option == (int)WaveOption.LinearWave || model.HydroModule.ControlData.Waves.Option == (int)WaveOption.NormalWave)
                         && model.HydroModule.ControlData.Waves.Parameters.WaveInputs == 1)
                     {
                         // For SWAN output, wavetime.inp sets nBlocks before the SWAN files are

@@ -11,6 +11,11 @@ namespace EVRALIX.EFDC
         ExternalOverWrite = 2,
         ExternalForcesCurrents = 3,
         Both = 4,
+
+        // The names WaveModule gives the two external options, by the files it reads for them:
+        // wavebl.inp and WVnnn.INP for 1, wave.inp for 2.
+        LinearWave = ExternalTransfer,
+        NormalWave = ExternalOverWrite,
     }
 
     /// <summary>
