@@ -555,45 +555,8 @@ namespace EVRALIX
                 }
                 else
                 {
-                    // Drawn straight onto the bitmap, in the order CreateMetafile draws: Mono's
-                    // GDI+ records a metafile but does not play it back, so GetBitmap's metafile
-                    // route would give a blank image.
-                    using (Bitmap bmp = new Bitmap(size.Width, size.Height))
-                    using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
+                    using (Bitmap bmp = GetBitmap(size.Width, size.Height))
                     {
-                        RectangleF rect = new RectangleF(0, 0, size.Width, size.Height);
-                        g.Clear(EEChart1.BackgroundColor);
-                        EEChart1.Draw(g, rect, true, true);
-                        if (EEChart1.Legend.Visible)
-                        {
-                            // The legend is kept inside the image, as in the metafile export.
-                            EEChart1.Legend.UpdateSize();
-                            float left = Math.Max(0, Math.Min(EEChart1.Legend.Left, rect.Width - EEChart1.Legend.Width));
-                            float top = Math.Max(0, Math.Min(EEChart1.Legend.Top, rect.Height - EEChart1.Legend.Height));
-                            EEChart1.Legend.Rect = new RectangleF(left, top, EEChart1.Legend.Width, EEChart1.Legend.Height);
-                            EEChart1.Legend.Draw(g, false);
-                        }
-                        foreach (Comments comment in EEChart1.Comments)
-                        {
-                            if (comment.Visible)
-                                comment.Draw(g, rect);
-                        }
-                        if (TimeFrames != null)
-                        {
-                            foreach (var tframe in TimeFrames)
-                                if (tframe.Visible)
-                                    tframe.Draw(g, new Rectangle(tframe.Left, tframe.Top, tframe.Width, tframe.Height));
-                        }
-                        foreach (ChartProfile profile in EEChart1.Profiles)
-                        {
-                            if (profile?.ColorBar != null && profile.ColorBar.Visible)
-                            {
-                                var state = g.Save();
-                                g.TranslateTransform(profile.ColorBar.Left, profile.ColorBar.Top);
-                                profile.ColorBar.Render(g, new Rectangle(0, 0, profile.ColorBar.Width, profile.ColorBar.Height));
-                                g.Restore(state);
-                            }
-                        }
                         bmp.Save(filename, Common.FileFormats.ImageLib.GetImageFormat(filename));
                     }
                 }
@@ -604,6 +567,45 @@ namespace EVRALIX
             {
                 if (showerr)
                     DialogService.Show(err.Message);
+            }
+        }
+
+        /// <summary>
+        /// Draws the chart as the metafile export does (CreateMetafile's order): the chart laid out
+        /// to rect, the legend kept inside it, the comments, time frames and colour bars.
+        /// </summary>
+        protected void DrawChartImage(System.Drawing.Graphics g, RectangleF rect)
+        {
+            g.Clear(EEChart1.BackgroundColor);
+            EEChart1.Draw(g, rect, true, true);
+            if (EEChart1.Legend.Visible)
+            {
+                EEChart1.Legend.UpdateSize();
+                float left = Math.Max(0, Math.Min(EEChart1.Legend.Left, rect.Width - EEChart1.Legend.Width));
+                float top = Math.Max(0, Math.Min(EEChart1.Legend.Top, rect.Height - EEChart1.Legend.Height));
+                EEChart1.Legend.Rect = new RectangleF(left, top, EEChart1.Legend.Width, EEChart1.Legend.Height);
+                EEChart1.Legend.Draw(g, false);
+            }
+            foreach (Comments comment in EEChart1.Comments)
+            {
+                if (comment.Visible)
+                    comment.Draw(g, rect);
+            }
+            if (TimeFrames != null)
+            {
+                foreach (var tframe in TimeFrames)
+                    if (tframe.Visible)
+                        tframe.Draw(g, new Rectangle(tframe.Left, tframe.Top, tframe.Width, tframe.Height));
+            }
+            foreach (ChartProfile profile in EEChart1.Profiles)
+            {
+                if (profile?.ColorBar != null && profile.ColorBar.Visible)
+                {
+                    var state = g.Save();
+                    g.TranslateTransform(profile.ColorBar.Left, profile.ColorBar.Top);
+                    profile.ColorBar.Render(g, new Rectangle(0, 0, profile.ColorBar.Width, profile.ColorBar.Height));
+                    g.Restore(state);
+                }
             }
         }
 

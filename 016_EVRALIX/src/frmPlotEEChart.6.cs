@@ -558,19 +558,15 @@ namespace EVRALIX
             {
                 bmp = new Bitmap(w, h, PixelFormat.Format32bppArgb);
             }
-            var mf = CreateMetafile("", true, false);
-            if (mf != null)
+            // Drawn straight onto the bitmap: Mono's GDI+ records a metafile (CreateMetafile) but
+            // does not play it back, which left the bitmap blank.
+            using (Graphics g = Graphics.FromImage(bmp))
             {
-                using (Graphics g = Graphics.FromImage(bmp))
-                {
-                    g.Clear(Color.Transparent);
-                    g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-                    g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
-                    g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+                g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+                g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
+                g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
-                    g.DrawImage(mf, new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height));
-                }
-
+                DrawChartImage(g, new RectangleF(0, 0, bmp.Width, bmp.Height));
             }
             return bmp;
         }
