@@ -16,14 +16,18 @@ using EVRALIX.EEChart;
 namespace EVRALIX
 {
     /// <summary>
-    /// How a profile's cell boxes are laid out: one line of boxes, water-column layers, or the
-    /// depth profile.
+    /// What a profile's cell boxes stand for: a line, the water column's layers (boxes stacked by
+    /// the depth's layer fractions; dry cells are not picked), or the bed's layers (boxes of the
+    /// bed layer thicknesses). Vertical_Slice_2DV sets it as it builds the boxes.
     /// </summary>
     public enum ProfileType
     {
         LINE,
-        Layered,
-        Depth,
+        BOXVALS,
+        BARVALS,
+        // The names other callers give the water-column kind.
+        Layered = BOXVALS,
+        Depth = BOXVALS,
     }
 
     /// <summary>

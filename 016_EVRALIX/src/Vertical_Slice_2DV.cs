@@ -71,7 +71,7 @@ namespace EVRALIX
         {
             int j = 0;
 
-            chartprof.Type = SeriesTypes.BOXVALS;
+            chartprof.Type = ProfileType.BOXVALS;
             prf.Boxs.Clear();
 
             // 2D // Layers % Z0 to LAYKC+1
@@ -214,7 +214,7 @@ namespace EVRALIX
         {
             if(IceThk == null) return;
 
-            chartprof.Type = SeriesTypes.BOXVALS;
+            chartprof.Type = ProfileType.BOXVALS;
             prf.Boxs.Clear();
 
             int j = 0;
@@ -488,12 +488,12 @@ namespace EVRALIX
 
 
                         if (IsBed)
-                            chartprof.Type = SeriesTypes.BARVALS;
+                            chartprof.Type = ProfileType.BARVALS;
                         else
                             if (IsIce)
-                                chartprof.Type = SeriesTypes.BOXVALS;
+                                chartprof.Type = ProfileType.BOXVALS;
                             else
-                                chartprof.Type = SeriesTypes.BOXVALS;
+                                chartprof.Type = ProfileType.BOXVALS;
 
                         viz = chartprof.CellProfiles[i].visible && chartprof.CellProfiles[i].cell != null;
 
