@@ -13,6 +13,7 @@ using EVRALIX.Interfaces;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.OpenGL;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 namespace EVRALIX
 {
@@ -61,7 +62,7 @@ namespace EVRALIX
             this.EEChart1.ChartType = (int)this.m_type;
             this.EEChart1.Invalidate();
 
-            m_diag = new IODiagnostic(statusStrip1, tsslStatus, toolStripProgressBar1.ProgressBar);
+            m_diag = IODiagnostic.Instance; m_diag.LinkToForm(this, statusStrip1, tsslStatus, toolStripProgressBar1.ProgressBar);
             this.Text = this.ToString();
             this.LayoutFilter = "Longitudinal Profile Layout (*.lpl)|*.lpl|All Files (*.*)|*.*";
 
@@ -202,7 +203,7 @@ namespace EVRALIX
             double time = timeValue.Subtract(this.m_model.Timing.DateBase).TotalDays;
 
             double tolerance = m_model.Manager.TimeArray.Tolerance;
-            Common.TimeHelpers.TimeComparer comparer = new Common.TimeHelpers.TimeComparer(tolerance);
+            Common.TimeSeries.TimeComparer comparer = new Common.TimeSeries.TimeComparer(tolerance);
 
             if (this.m_model.Results.Times != null)
             {
@@ -236,7 +237,7 @@ namespace EVRALIX
 
             if (diag == null)
             {
-                diag = new IODiagnostic(statusStrip1, tsslStatus, toolStripProgressBar1.ProgressBar);
+                diag = IODiagnostic.Instance; diag.LinkToForm(this, statusStrip1, tsslStatus, toolStripProgressBar1.ProgressBar);
             }
 
             // Update chart
@@ -260,7 +261,7 @@ namespace EVRALIX
 
             string lyrDesc = "";
 
-            if (diag != null) diag.Text = "Loading data...";
+            if (diag != null) diag.SetText("Loading data...");
             ChartAxis XAxis = chart.PrimaryXAxis();
             XAxis.MinView = 0.0;
 
@@ -272,8 +273,8 @@ namespace EVRALIX
             Units unit_viewLayer_first = new UnitDimensionless();
             Units unit_viewLayer = new UnitDimensionless();
 
-            const int TOXIC_WC = (int)EVRALIX.EFDC.Parameters.TOX1;//# (1009)
-            const int TOXIC_BED = (int)EVRALIX.EFDC.Parameters.TOX1_BED;//# (1317)
+            const int TOXIC_WC = (int)EVRALIX.Common.Enums.Parameters.TOX1;//# (1009)
+            const int TOXIC_BED = (int)EVRALIX.Common.Enums.Parameters.TOX1_BED;//# (1317)
             EFDC.Parameter.Parameter param = null;
             #region with ViewLayer
             // Setting YAxis and YQuantity
@@ -402,7 +403,7 @@ namespace EVRALIX
                     es.Title = layer.Name;
                 }
 
-                if (diag != null) diag.Text = "Loading Time data...";
+                if (diag != null) diag.SetText("Loading Time data...");
 
                 double[] tt = model.GetAdjTimes(layer.Parameter.ID, time, ref m_time);
                 // GetAdjTimes can return a negative index. It is clamped to the first step so that
@@ -412,7 +413,7 @@ namespace EVRALIX
 
                 float[][,,] data = new float[m_selcells.Count][,,];
                 if (diag != null) diag.isWriteLog = false;
-                if (diag != null) diag.Text = String.Format("Extracting data at {0}...", time);
+                if (diag != null) diag.SetText(String.Format("Extracting data at {0}...", time));
 
                 #region LOAD DATA
                 data = layer.Model.LoadData3D(m_selcells, layer.Parameter.ID, tt,
@@ -564,7 +565,7 @@ namespace EVRALIX
                         XAxisUnits[1].GetUnits(unit_option[1]);
                         es.XAxis.Units = XAxisUnits;
 
-                        es.XQuantity = model.Grid.GetParameter(EVRALIX.EFDC.Parameters.PX);
+                        es.XQuantity = model.Grid.GetParameter(EVRALIX.Common.Enums.Parameters.PX);
                     }
 
                     // Series made here or found missing are added once. Series that already exist
@@ -685,7 +686,7 @@ namespace EVRALIX
             int nc;
             int nSeries = 0;
             if (diag != null) diag.isWriteLog = false;
-            if (diag != null) diag.Text = "Loading data...";
+            if (diag != null) diag.SetText("Loading data...");
 
             this.m_series = EEChart1.Series;
             if (this.m_series == null) return;
@@ -768,7 +769,7 @@ namespace EVRALIX
                     }
                 }
             }
-            if (diag != null) diag.Text = "Ready";
+            if (diag != null) diag.SetText("Ready");
             if (diag != null) diag.isWriteLog = true;
             UpdateAxis();
             if (nSeries > 0)
