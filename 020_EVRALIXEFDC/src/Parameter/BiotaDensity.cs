@@ -34,7 +34,7 @@ namespace EVRALIX.EFDC.Parameter
                 m_NC =  m_model.WQModule.SubModules.Phyto != null && m_model.WQModule.SubModules.Phyto.Classes != null ? m_model.WQModule.SubModules.Phyto.Classes.Count : 0;
 
                 ViewOpt = Parameter.VIEW_TS | Parameter.VIEW_VP | Parameter.VIEW_LP | Parameter.VIEW_2DH | Parameter.VIEW_3D;
-                UnitOption = WQBioUnitOptions.MilligramChlaPerSquareMeter;
+                UnitOption = WQBioUnitOptions.mg_Chla_Per_m2;
             }
 
             public override FieldDescription Describe(FieldRequest request)
@@ -228,13 +228,13 @@ namespace EVRALIX.EFDC.Parameter
                 units = null;
                 // Any option outside the carbon-to-biomass range is treated as grams of carbon per
                 // square meter.
-                if (!MathHelpers.IsBetween((int)UnitOption, (int)WQBioUnitOptions.GramCarbonPerSquareMeter, (int)WQBioUnitOptions.GramBiomassPerSquareMeter))
+                if (!MathHelpers.IsBetween((int)UnitOption, (int)WQBioUnitOptions.g_C_Per_m2, (int)WQBioUnitOptions.g_Biomass_Per_m2))
                 {
-                    UnitOption = WQBioUnitOptions.GramCarbonPerSquareMeter;
+                    UnitOption = WQBioUnitOptions.g_C_Per_m2;
                 }
                 switch (UnitOption)
                 {
-                    case WQBioUnitOptions.GramCarbonPerSquareMeter:
+                    case WQBioUnitOptions.g_C_Per_m2:
                         // Both entries hold the same unit, and the callers shown read only the
                         // first.
                         units = new Units[] {
@@ -242,13 +242,13 @@ namespace EVRALIX.EFDC.Parameter
                             new GramCarbonPerSquareMeter()
                         };
                         break;
-                    case WQBioUnitOptions.MilligramChlaPerSquareMeter:
+                    case WQBioUnitOptions.mg_Chla_Per_m2:
                         units = new Units[] {
                             new UnitMilligramChlaPerSquareMeter(),
                             new UnitMilligramChlaPerSquareMeter()
                         };
                         break;
-                    case WQBioUnitOptions.GramBiomassPerSquareMeter:
+                    case WQBioUnitOptions.g_Biomass_Per_m2:
                         units = new Units[] {
                             new GramBiomassPerSquareMeter(),
                             new GramBiomassPerSquareMeter()

@@ -815,7 +815,7 @@ namespace EVRALIX.EFDC.Parameter
             for (int t = 0; t < nOutputTimes; t++)
             {
                 timeIdx = timeIdxBegin + t;
-                if (Utilities.AskToESC() || Utilities.isEscape)
+                if (Utilities.AskToESC(TextStatusMessage.LoadingData) || Utilities.isEscape)
                 {
                     // On escape the range is cut to the times already filled. For example, begin
                     // 10, end 20 and escape at t = 3 give nOutputTimes 3 and timeIdxEnd 12.

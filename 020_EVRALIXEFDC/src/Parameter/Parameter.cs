@@ -343,7 +343,7 @@ namespace EVRALIX.EFDC.Parameter
             if (m_uid == 0)
                 return value;
             else
-                return Units.Convert(value, m_units[0], m_units[m_uid]);
+                return EVRALIX.Common.UnitConversion.Units.Convert(value, m_units[0], m_units[m_uid]);
         }
 
         public float DisplayValue(float value)
@@ -354,7 +354,7 @@ namespace EVRALIX.EFDC.Parameter
             if (m_uid == 0)
                 return value;
             else
-                return (float)Units.Convert(value, m_units[0], m_units[m_uid]);
+                return (float)EVRALIX.Common.UnitConversion.Units.Convert(value, m_units[0], m_units[m_uid]);
         }
 
 
@@ -1149,7 +1149,7 @@ namespace EVRALIX.EFDC.Parameter
                 // Only snapshots inside [timeBegin, timeEnd] are aggregated. They are stored
                 // contiguously from row 0 through saveidx, so row numbers do not match snapshot
                 // indices.
-                if (outputHF.Times[idx].IsBetween(timeBegin, timeEnd))
+                if (EVRALIX.Common.Utilities.IsBetween(outputHF.Times[idx], timeBegin, timeEnd))
                 {
 
                     if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)  //temporarily task-cancel code implemented.

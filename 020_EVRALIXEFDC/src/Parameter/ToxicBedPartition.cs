@@ -28,7 +28,7 @@ namespace EVRALIX.EFDC.Parameter
             m_units = new EVRALIX.Common.UnitConversion.Units[2] { new EVRALIX.Common.UnitConversion.UnitDimensionless(), new EVRALIX.Common.UnitConversion.UnitDimensionless() };
             m_out = null;
             m_ValidMin = 0f;
-            m_3D = EVRALIX.Common.View3DType.BottomGradient;
+            m_3D = View3DType.BottomGradient;
             ViewOpt = VIEW_2DH | VIEW_3D;
         }
 

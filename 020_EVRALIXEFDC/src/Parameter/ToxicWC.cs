@@ -64,7 +64,7 @@ namespace EVRALIX.EFDC.Parameter
             m_out = model.Results.OutputWC;
             m_prefixNameHF = "HFRE_WC_";
             m_ValidMin = 0f;
-            m_3D = EVRALIX.Common.View3DType.VolumeWC;
+            m_3D = View3DType.VolumeWC;
             ViewOpt = VIEW_TS | VIEW_VP | VIEW_LP | VIEW_2DV | VIEW_2DH | VIEW_3D;
         }
 

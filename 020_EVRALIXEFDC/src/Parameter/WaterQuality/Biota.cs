@@ -53,20 +53,20 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
         {
             switch (UnitOption)
             {
-                case WQBioUnitOptions.MicrogramChlaPerLiter:
+                case WQBioUnitOptions.ug_Chla_Per_L:
                     // A zero ratio leaves the volumetric value unconverted rather than dividing by
                     // zero.
                     if (carbonToChla == 0.0f) return value;
                     return value / carbonToChla;
-                case WQBioUnitOptions.MilligramChlaPerSquareMeter:
+                case WQBioUnitOptions.mg_Chla_Per_m2:
                     // For the areal chlorophyll unit, a zero ratio gives 0 instead of an
                     // unconverted value, so the two chlorophyll options handle a missing ratio
                     // differently.
                     if (carbonToChla == 0.0f) return 0.0f;
                     return value / carbonToChla * thickness;
-                case WQBioUnitOptions.GramCarbonPerSquareMeter:
+                case WQBioUnitOptions.g_C_Per_m2:
                     return value * thickness;
-                case WQBioUnitOptions.GramBiomassPerSquareMeter:
+                case WQBioUnitOptions.g_Biomass_Per_m2:
                     return value * carbonToBiomass* thickness;
                 default: return value;
             }
@@ -248,16 +248,16 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 case 0:
                     units = new Units[] {  new UnitCarbonMilligramPerLiter(), new UnitCarbonMilligramPerLiter() };
                     break;
-                case WQBioUnitOptions.MicrogramChlaPerLiter:
+                case WQBioUnitOptions.ug_Chla_Per_L:
                     units = new Units[] { new UnitMicrogramChlaPerLiter(), new UnitMicrogramChlaPerLiter() };
                     break;
-                case WQBioUnitOptions.MilligramChlaPerSquareMeter:
+                case WQBioUnitOptions.mg_Chla_Per_m2:
                     units = new Units[] { new UnitMilligramChlaPerSquareMeter(), new UnitMilligramChlaPerSquareMeter() };
                     break;
-                case WQBioUnitOptions.GramCarbonPerSquareMeter:
+                case WQBioUnitOptions.g_C_Per_m2:
                     units = new Units[] { new GramCarbonPerSquareMeter(), new GramCarbonPerSquareMeter() };
                     break;
-                case WQBioUnitOptions.GramBiomassPerSquareMeter:
+                case WQBioUnitOptions.g_Biomass_Per_m2:
                     units = new Units[] { new GramBiomassPerSquareMeter(), new GramBiomassPerSquareMeter() };
                     break;
                 default:

@@ -1,5 +1,6 @@
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.EFDC.Parameter.WaterQuality;
 
