@@ -721,7 +721,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             // This changes the series itself, not only the output.
             if (TimeScale < Constants.EPSILON9)
             {
-                TimeScale = Constants.SecondsPerDay;
+                TimeScale = 86400;
             }
 
             // A value scale that is zero or negative is stored and written as 1.

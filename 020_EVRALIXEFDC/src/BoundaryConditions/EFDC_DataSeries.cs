@@ -424,7 +424,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             {
                 if (X == 0 || Y == 0)
                 {
-                    proj.Geo_2_UTM(Longitude, Latitude, ref X, ref Y);
+                    proj.Geo_2_UTM(Longitude, Latitude, out X, out Y);
                     X = (int)X;
                     Y = (int)Y;
                 }

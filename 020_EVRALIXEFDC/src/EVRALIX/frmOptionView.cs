@@ -375,7 +375,7 @@ namespace EVRALIX
 
         private void gridOptions_KeyDown(object sender, KeyEventArgs e)
         {
-            DataGrid.dgvData_KeyDown(sender, e, this.gridOptions);
+            EVRALIX.Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, this.gridOptions);
         }
 
         private void frmOptionView_HelpButtonClicked(object sender, CancelEventArgs e)

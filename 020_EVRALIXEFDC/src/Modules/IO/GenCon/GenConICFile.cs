@@ -85,7 +85,7 @@ namespace EVRALIX.EFDC.Modules.IO.GenCon
                             n++;
                             if (isaltyp == 1)
                             {
-                                writer.Write(" {0,8:D} {1,5:D} {2,5:D} ", n, icData.Data.CellData[i].Col, icData.Data.CellData[i].Row);
+                                writer.Write(" {0,8:D} {1,5:D} {2,5:D} ", n, ((Cell)icData.Data.CellData[i]).Col, ((Cell)icData.Data.CellData[i]).Row);
                             }
 
                             float[] values = icData.Data.Values[i];
