@@ -21,6 +21,21 @@ namespace EVRALIX.EFDC
         [Description("Nitrogen Limitation")]
         Nitrogen_Limitation,
         [Description("Density Limitation")]
-        Density_Limitation
+        Density_Limitation,
+        [Description("Silica Limitation")]
+        ALGAE_LIMITATION_FACTOR_SI,
+        [Description("POC Limitation")]
+        ALGAE_LIMITATION_FACTOR_POC,
+        [Description("DOC Limitation")]
+        ALGAE_LIMITATION_FACTOR_DOC,
+
+        // Other names the water-quality growth factor (Parameter/WaterQuality/BiotaGrowthFactor) uses.
+        TOTAL_LIMITATION = Net_Growth_Factor,
+        ALGAE_LIMITATION_FACTOR_LIGHT = Light_Limitation,
+        ALGAE_LIMITATION_FACTOR_TEMP = Temperature_Limitation,
+        MIN_OVERALL_LIMITATION = Limiting_Nutrient_PorN,
+        ALGAE_LIMITATION_FACTOR_PO4 = Phosphorous_Limitation,
+        ALGAE_LIMITATION_FACTOR = Nitrogen_Limitation,
+        ALGAE_LIMITATION_FACTOR_PHYTO_DENSITY = Density_Limitation,
     }
 }
