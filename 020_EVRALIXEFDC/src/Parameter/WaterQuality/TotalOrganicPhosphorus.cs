@@ -57,7 +57,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             if (timeIdx > 0)
             {
 
-                Output.OutputWQ outputWQ = m_model.Results.OutputWQ;
+                OutputWQ outputWQ = m_model.Results.OutputWQ;
                 // varQuery is reused as a read buffer. data keeps the component-0 row of each
                 // read, so reassigning varQuery does not lose earlier rows. AC is kept whole
                 // because its first index runs over algae classes.
@@ -142,7 +142,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             timeIdx = GetTimeIdx(time, timeIdx);
             if (timeIdx > 0)
             {
-                Output.OutputWQ outputWQ = m_model.Results.OutputWQ;
+                OutputWQ outputWQ = m_model.Results.OutputWQ;
                 varQuery = m_out.ReadData(EVRALIX.Common.Enums.Parameters.LDOMDZ, timeIdx, cellList);
                 if (varQuery != null) data[0] = varQuery[0];
                 varQuery = m_out.ReadData(EVRALIX.Common.Enums.Parameters.RDOMDZ, timeIdx, cellList);
@@ -225,15 +225,15 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             // accepts the HYD, WC and WQ prefixes.
             if (outputHF == null && m_prefixNameHF == "HFRE_HYD_")
             {
-                outputHF = new Output.OutputHF_HYD(m_model, fileName);
+                outputHF = new OutputHF_HYD(m_model, fileName);
             }
             if (outputHF == null && m_prefixNameHF == "HFRE_WC_")
             {
-                outputHF = new Output.OutputHF_WC(m_model, fileName);
+                outputHF = new OutputHF_WC(m_model, fileName);
             }
             if (outputHF == null && m_prefixNameHF == "HFRE_WQ_")
             {
-                outputHF = new Output.OutputHF_WQ(m_model, fileName);
+                outputHF = new OutputHF_WQ(m_model, fileName);
             }
             // The open state is recorded first so that only a reader opened by this call gets
             // closed.

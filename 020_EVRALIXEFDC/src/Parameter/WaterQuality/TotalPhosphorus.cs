@@ -210,7 +210,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             // Only the WQ prefix gets a reader built here when none is passed in.
             if (outputHF == null && m_prefixNameHF == "HFRE_WQ_")
             {
-                outputHF = new Output.OutputHF_WQ(m_model, fileName);
+                outputHF = new OutputHF_WQ(m_model, fileName);
             }
             // Recording the state first ensures only a reader opened by this call is closed.
             bool alreadyOpen = outputHF.IsOpened;
