@@ -163,7 +163,7 @@ namespace EVRALIX
                     // filled blocks.
                     if (work_1D.Count > 0)
                     {
-                        Utilities.Stat_BoxWhsk(work_1D.ToArray(), work_1D.Count, ref fiveNum, true);
+                        Common.Numerics.StatHelpers.Stat_BoxWhsk(work_1D.ToArray(), work_1D.Count, ref fiveNum, true);
                         // The box is centred in its block. A block ending at day 60 with XStep 30
                         // is centred at day 45.
                         t_next = t_next_ - this.XStep / 2;
@@ -466,6 +466,14 @@ namespace EVRALIX
         public virtual void btnMoveDown_Click(object sender, System.EventArgs e) { MoveDown(EEChart1); UpdateLegend_AutoScaleView(); }
         public virtual void btnZoomIn_Click(object sender, System.EventArgs e) { ScaleView(0.9); }
         public virtual void btnZoomOut_Click(object sender, System.EventArgs e) { ScaleView(1 / 0.9); }
+        protected void zoomInToolStripMenuItem_Click(object sender, System.EventArgs e) { btnZoomIn_Click(sender, e); }
+        protected void zoomOutToolStripMenuItem_Click(object sender, System.EventArgs e) { btnZoomOut_Click(sender, e); }
+
+        /// <summary>Once the window is on screen the chart and its legend box are drawn.</summary>
+        protected void frm_PlotTimeSeries_Shown(object sender, System.EventArgs e)
+        {
+            Redraw();
+        }
 
         protected void MoveLeft(EVRALIXChart chart) { ShiftView(chart.BottomAxis, chart.TopAxis, -0.1); chart.Invalidate(); }
         protected void MoveRight(EVRALIXChart chart) { ShiftView(chart.BottomAxis, chart.TopAxis, 0.1); chart.Invalidate(); }
@@ -547,8 +555,45 @@ namespace EVRALIX
                 }
                 else
                 {
-                    using (Bitmap bmp = GetBitmap(size.Width, size.Height))
+                    // Drawn straight onto the bitmap, in the order CreateMetafile draws: Mono's
+                    // GDI+ records a metafile but does not play it back, so GetBitmap's metafile
+                    // route would give a blank image.
+                    using (Bitmap bmp = new Bitmap(size.Width, size.Height))
+                    using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
                     {
+                        RectangleF rect = new RectangleF(0, 0, size.Width, size.Height);
+                        g.Clear(EEChart1.BackgroundColor);
+                        EEChart1.Draw(g, rect, true, true);
+                        if (EEChart1.Legend.Visible)
+                        {
+                            // The legend is kept inside the image, as in the metafile export.
+                            EEChart1.Legend.UpdateSize();
+                            float left = Math.Max(0, Math.Min(EEChart1.Legend.Left, rect.Width - EEChart1.Legend.Width));
+                            float top = Math.Max(0, Math.Min(EEChart1.Legend.Top, rect.Height - EEChart1.Legend.Height));
+                            EEChart1.Legend.Rect = new RectangleF(left, top, EEChart1.Legend.Width, EEChart1.Legend.Height);
+                            EEChart1.Legend.Draw(g, false);
+                        }
+                        foreach (Comments comment in EEChart1.Comments)
+                        {
+                            if (comment.Visible)
+                                comment.Draw(g, rect);
+                        }
+                        if (TimeFrames != null)
+                        {
+                            foreach (var tframe in TimeFrames)
+                                if (tframe.Visible)
+                                    tframe.Draw(g, new Rectangle(tframe.Left, tframe.Top, tframe.Width, tframe.Height));
+                        }
+                        foreach (ChartProfile profile in EEChart1.Profiles)
+                        {
+                            if (profile?.ColorBar != null && profile.ColorBar.Visible)
+                            {
+                                var state = g.Save();
+                                g.TranslateTransform(profile.ColorBar.Left, profile.ColorBar.Top);
+                                profile.ColorBar.Render(g, new Rectangle(0, 0, profile.ColorBar.Width, profile.ColorBar.Height));
+                                g.Restore(state);
+                            }
+                        }
                         bmp.Save(filename, Common.FileFormats.ImageLib.GetImageFormat(filename));
                     }
                 }
@@ -754,7 +799,7 @@ namespace EVRALIX
             if (dlg_res.ReturnCode == DialogResult.OK)
             {
                 // Cancel leaves CurTime and the time control unchanged.
-                CurTime = Utilities.GetDateTime(dlg_res.Text, m_model.Timing.DateBase, timeControl1.TimeArray.Format);
+                CurTime = Common.SystemHelpers.DateTimeHelpers.GetDateTime(dlg_res.Text, m_model.Timing.DateBase, timeControl1.TimeArray.Format);
                 SetTime(isGlobal, CurTime);
             }
         }

@@ -68,7 +68,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             {
                 sw.WriteLine(FileHeader(model, type, fileFormat));
                 if ((data != null) && (data.Count > 0))
-                    sw.Write(data[0].ColumnHeaders(model));
+                    sw.Write(Modules.IO.DataFileBase.BuildDataSeriesColumnHeaders(data[0]));
 
                 return sw.ToString();
             }

@@ -721,7 +721,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             // This changes the series itself, not only the output.
             if (TimeScale < Constants.EPSILON9)
             {
-                TimeScale = 86400;
+                TimeScale = 86400.0;
             }
 
             // A value scale that is zero or negative is stored and written as 1.

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.Common.Repositories;
+using EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EFDC.BoundaryConditions
 {

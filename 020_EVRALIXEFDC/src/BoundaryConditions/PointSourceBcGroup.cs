@@ -764,7 +764,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 return retVal;
             }
 
-            if (Options == null || Options.SeriesIndices[SeriesKey.QSERWQ] <= 0) return false;
+            if (Options == null || Options.SeriesIndices[SeriesKey.Eutrophication] <= 0) return false;
 
             foreach (var cell in Cells)
             {

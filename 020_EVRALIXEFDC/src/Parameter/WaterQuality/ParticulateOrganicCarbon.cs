@@ -200,7 +200,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             {
                 // Opened here only for this call; the matching Close below runs under the same
                 // condition.
-                outputHF.Open(fileHF, magicCheck: true);
+                outputHF.Open(fileHF, true);
             }
 
             float[][] vals = IsVer103()
