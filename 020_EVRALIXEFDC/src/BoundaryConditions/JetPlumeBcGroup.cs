@@ -169,7 +169,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             {
                 // Series ids are one-based. A zero or out-of-range id marks nothing and deletes
                 // nothing.
-                if (IsBetween(c.Group.Options.FlowSeriesId, 1, used.Length))
+                if (MathHelpers.IsBetween(c.Group.Options.FlowSeriesId, 1, used.Length))
                 {
                     used[c.Group.Options.FlowSeriesId - 1] = true;
                 }
@@ -194,7 +194,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             var used = new bool[m_model.QWRSR.Count];
             foreach (var c in Cells)
             {
-                if (IsBetween(c.Group.Options.WRSeriesId, 1, used.Length))
+                if (MathHelpers.IsBetween(c.Group.Options.WRSeriesId, 1, used.Length))
                 {
                     used[c.Group.Options.WRSeriesId - 1] = true;
                 }

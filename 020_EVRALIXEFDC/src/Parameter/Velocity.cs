@@ -330,7 +330,7 @@ namespace EVRALIX.EFDC.Parameter
 
         public override float[][][] GetTimeSeriesValues(int timeIdxBegin, ref int timeIdxEnd, EVRALIX.EFDC.FieldData.FieldRequest lyrOpts, int[] cellIdx)
         {
-            double[] model_times = m_model.GetTimes(m_ID);
+            double[] model_times = m_model.GetTimes(ID);
 
             // The end index is clamped to the last model time and passed back through the ref. The
             // same happens on escape or missing data.

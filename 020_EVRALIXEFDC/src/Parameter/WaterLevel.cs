@@ -106,7 +106,7 @@ namespace EVRALIX.EFDC.Parameter
         {
             timeIdx = GetTimeIdx(time, timeIdx);
             // Ice is added to the depth only when the request asks for it.
-            var depths = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx, includeIce: lyrOpts.UseIce);
+            var depths = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx, useIce: lyrOpts.UseIce);
             if (depths == null)
                 return null;
             var nCells = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
@@ -181,7 +181,7 @@ namespace EVRALIX.EFDC.Parameter
                         timeIdxEnd = ti - 1;
                         break;
                     }
-                    valuesi = m_model.Results.GetWaterDepth(-1, ti, cellIdx, includeIce: lyrOpts.UseIce);
+                    valuesi = m_model.Results.GetWaterDepth(-1, ti, cellIdx, useIce: lyrOpts.UseIce);
                     // After the depth is read, ti is replaced by the OutputWC index for the same
                     // time.
                     ti = times == null ? 0 : OWC.TimeIndex(times[ti], ti);
@@ -235,7 +235,7 @@ namespace EVRALIX.EFDC.Parameter
                     ti = times == null ? 0 : ti;
 
                     // This branch runs only with ice off, so ice is never included here.
-                    valuesi = m_model.Results.GetWaterDepth(-1, ti, cellIdx, includeIce: false);
+                    valuesi = m_model.Results.GetWaterDepth(-1, ti, cellIdx, useIce: false);
                     for (int ci = 0; ci < nCells; ci++)
                     {
                         iC = cellIdx == null ? ci : cellIdx[ci];
