@@ -50,7 +50,7 @@ namespace EVRALIX.EFDC.Modules.IO.Cyclone
             {
 
                 // The track list is replaced as a whole, not merged.
-                _module.Tracks = JsonConvert.DeserializeObject<System.Collections.Generic.List<EVRALIX.Data.InputDataModels.Cyclone.CycloneTrack>>(o_j["tracks"].ToString());
+                _module.Tracks = JsonConvert.DeserializeObject<System.Collections.Generic.List<EVRALIX.EFDC.CycloneTrack>>(o_j["tracks"].ToString());
             }
         }
 

@@ -122,7 +122,7 @@ namespace EVRALIX.EFDC.Modules.IO.Zooplankton
             var zooplanktonData = new ZooplanktonData(_model);
 
             zooplanktonData.ToJsonFile(fileName, null, null,
-                new DistributionConverter("G", 1f), new DaughterProductGroupConverter());
+                [new DistributionConverter("G", 1f), new DaughterProductGroupConverter()]);
         }
     }
 }
