@@ -612,7 +612,7 @@ namespace EVRALIX.EFDC.Calculators
             // the other two arguments of WaterDensity set to zero.
             if(WDensity < 800)
             {
-                WDensity = WaterScience.WaterDensity(temp, 0, 0); // NOT USING Total Dissolved Solids
+                WDensity = WaterScience.WaterDensity(temp, 0, 0, true); // NOT USING Total Dissolved Solids
             }
 
             double DViscosity = Absolute_Viscosity(temp) / WDensity;

@@ -65,7 +65,7 @@ namespace EVRALIX.EFDC.FieldData
             var paramGroup = par.Group;
             
             // SBDLAYER counts as a bed parameter by its ID, whatever group it belongs to.
-            if (paramGroup == Common.Enums.ParameterGroups.BedLayer ||
+            if (paramGroup == Common.Enums.Group.SedimentBed ||
                 par.ID == Common.Enums.Parameters.SBDLAYER)
             {
                 return VerticalDomain.SedimentBed;
