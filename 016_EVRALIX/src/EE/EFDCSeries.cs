@@ -11,6 +11,7 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.EFDC;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC.Parameter;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 namespace EVRALIX.EE
 {
@@ -180,7 +181,7 @@ namespace EVRALIX.EE
             this.m_line.DashStyle = tseries.LineStyle.DashStyle;
             this.m_line.Brush = tseries.LineStyle.Brush;
 
-            this.m_symbol = new SymbolObject(SymbolStyle.XSYMB, Color.Yellow);
+            this.m_symbol = new SymbolObject(SymbolStyle.XCross, Color.Yellow);
             this.m_symbol.Style = tseries.Symbol.Style;
             this.m_symbol.FillColor = tseries.Symbol.FillColor;
             this.m_symbol.Outline = tseries.Symbol.Outline;
