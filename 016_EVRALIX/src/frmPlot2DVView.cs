@@ -16,6 +16,7 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Controls;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 
 namespace EVRALIX
@@ -449,7 +450,7 @@ namespace EVRALIX
                 IsProcess = false;
             }
             double tolerance = this.m_manager.TimeArray.Tolerance;
-            TimeComparer comparer = new TimeComparer(tolerance);
+            Common.TimeSeries.TimeComparer comparer = new Common.TimeSeries.TimeComparer(tolerance);
             if (this.m_model.Results.Times != null)
             {
                 // A time outside the stored result range (compared within the manager's tolerance)
@@ -474,7 +475,7 @@ namespace EVRALIX
 
             tsslStatus.Visible = true;       
             if (diag == null)
-                diag = new IODiagnostic(this.statusStrip1, this.tsslStatus, this.toolStripProgressBar1.ProgressBar);
+                diag = IODiagnostic.Instance; diag.LinkToForm(this, this.statusStrip1, this.tsslStatus, this.toolStripProgressBar1.ProgressBar);
             Vertical_Slice_2DV.UpdateTimes(EEChart1, this.picLegend, m_model, dbl, diag);
 
             UpdateTimeFrames(global, dbl);
