@@ -21,6 +21,10 @@ namespace EVRALIX
         Date = DateTime,
         Datetime = DateTime,
         Temporal = DateTime,
+        // Cumulative distribution: the percentile axis the chart window sets for its probability
+        // (exceedance) plots.
+        [Description("CDF")]
+        CDF = 3,
     }
 
     /// <summary>
@@ -69,7 +73,11 @@ namespace EVRALIX
         [Description("ApplyCurrentSetting")]
         CurrentSetting,
         [Description("LoadLayout")]
-        LoadLayout
+        LoadLayout,
+        // The names the plot windows (016) give a stored layout that is to be applied: a
+        // calibration station's layout (Yes) and the chart titles it gives each chart (EachChart).
+        [Description("LoadLayout")] Yes = LoadLayout,
+        [Description("LoadLayout")] EachChart = LoadLayout
     }
 
     /// <summary>

@@ -32,5 +32,10 @@ namespace EVRALIX{
         CruiseProfile = 4,
         [Description("Calibration Plot")]
         CalibrationPlot = 5,
+        /// <summary>
+        /// A chart of the chart library's own (frmPlotEvralixChart), with no model behind it.
+        /// </summary>
+        [Description("Internal Plot")]
+        InternalPlot = 6,
     }
 }

@@ -786,7 +786,7 @@ namespace EVRALIX
         {
             if (ChartTS != null)
             {
-                ChartTS.WriteIniFile(fo, Section, bAllBaseColors: true);
+                ChartTS.WriteIniFile(fo, Section);
             }
         }
 

@@ -315,7 +315,7 @@ namespace EVRALIX
                 if (LayThicks != null && i < bterms.Length)
                 {
                     prf.LayThick[i] = bterms[i];
-                    lth = (prf.LayThick[i]) * chartprof.ThickFactor;
+                    lth = (float)((prf.LayThick[i]) * chartprof.ThickFactor);
 
                     if (Single.IsNaN(lth) == false)
                     {
@@ -333,7 +333,7 @@ namespace EVRALIX
                         prf.Boxs.Add(lrec);
                         // The thickness and rectangle are recomputed from the same values as
                         // above, so the box that is range-checked matches the one added.
-                        lth = (prf.LayThick[i]) * chartprof.ThickFactor;
+                        lth = (float)((prf.LayThick[i]) * chartprof.ThickFactor);
                         if (Single.IsNaN(lth) == false)
                         {
                             Ypt[j] = Ypt[j - 1] - lth;
@@ -359,7 +359,7 @@ namespace EVRALIX
         /// </summary>
         private static bool IsBedOn(Model model, Parameter par)
         {
-            return model.IsSedimentOn && par != null && (par.Group == Groups.BEDSEDS || par.ID == Parameters.SETL);
+            return model.IsSedimentOn && par != null && (par.Group == Common.Enums.Group.SedimentBed || par.ID == Parameters.SETL);
         }
 
         /// <summary>
@@ -641,7 +641,7 @@ namespace EVRALIX
                             double iint = chartprof.XAxis.MajorInterval;
                             // Distance autoscaling never starts below zero.
                             if (mn < 0) mn = 0;
-                            Utilities.SmartMaxMin(ref mn, ref mx, ref iint);
+                            Common.Numerics.AxisScaling.SmartMaxMin(ref mn, ref mx, ref iint);
                             chartprof.XAxis.MinVal = mn;
                             chartprof.XAxis.MaxVal = mx;
                             chartprof.XAxis.MajorInterval = iint;
@@ -733,7 +733,7 @@ namespace EVRALIX
                             curtime = modtimes[k];
                         }
 
-                        if (pard.Group == Groups.BEDSEDS)
+                        if (pard.Group == Common.Enums.Group.SedimentBed)
                         {
                             BedSedimentTop tb = (BedSedimentTop)model.GetParameter(Parameters.CSX_AX_TopM);
                             Toplayer = tb.GetBedTop(time, k, cellIdx);
@@ -741,7 +741,7 @@ namespace EVRALIX
 
                         if (pard.ID == Parameters.VEL_U || pard.ID == Parameters.VEL_V)
                         {
-                            if (NewL.Type == FileTypes.COMPOSITELAYER)
+                            if (NewL.Type == LayerType.CompositeLayer)
                             {
                                 CompositeLayer cl1 = (CompositeLayer)NewL;
                                 VelocityVector p;
@@ -911,7 +911,7 @@ namespace EVRALIX
                                         // Drifter values fill only the layer matching InLayers for
                                         // this cell and leave the other layers NaN. Without
                                         // InLayers the layer index is 0.
-                                        if (pard.Group == Groups.GROUP1600)   //Drifting
+                                        if (pard.Group == Common.Enums.Group.LPT)   //Drifting
                                         {
                                             layk = cpu.cell.KL - 1;
                                             iindex = 0;

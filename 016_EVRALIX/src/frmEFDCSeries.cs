@@ -1527,7 +1527,7 @@ namespace EVRALIX
                     double[] _Yvals = Yvals.ToArray();
                     double[] numArray1 = null;
                     double[] numArray2 = null;
-                    EVRALIX.Common.Numerical.FFTFilter fFTFilter = new EVRALIX.Common.Numerical.FFTFilter(_Xvals, _Yvals, hours, typeF, ref numArray1, ref numArray2);
+                    EVRALIX.Common.Numerical.FFTFilter fFTFilter = new EVRALIX.Common.Numerical.FFTFilter(_Xvals, _Yvals, hours, typeF, out numArray1, out numArray2);
                     // A new series is created only when the filter returns output values. Selected
                     // series that yield nothing are skipped silently.
                     if (numArray2 != null && numArray2.Length != 0)
@@ -1833,7 +1833,7 @@ namespace EVRALIX
                         // Series 2 is interpolated at each X of series 1, so the result keeps
                         // series 1's X grid and point count. For example, series 1 point (2, 5)
                         // with series 2 interpolating to 3 at X = 2 gives 8 for "+" and 2 for "-".
-                        rr = (float)SysUtil.Interpolate_Array_DS(serie1.Points[i].X, xval, yval, serie2.Points.Count - 1,
+                        rr = (float)Common.Numerics.Interpolation1D.Interpolate_Array_DS(serie1.Points[i].X, xval, yval, serie2.Points.Count - 1,
                             0, false, (float)serie2.InvalidFlag);
                         // When the interpolated value equals series 1's invalid flag, series 1's
                         // own Y is kept unchanged.

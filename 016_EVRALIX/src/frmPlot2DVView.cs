@@ -1143,7 +1143,7 @@ namespace EVRALIX
                                     z0 += (float)(profCell.Depth * (float)(Common.Vertical_Slice_2DV.DZCK(m_model, profCell.cell, i) * 0.5));
                                 else
                                     z0 -= (float)(profCell.LayThick[i] * (float)(Common.Vertical_Slice_2DV.DZCK(m_model, profCell.cell, i) * 0.5));
-                                if (profile.YQuantity.Group == QuantityGroup.VELOCITY_2DV)
+                                if (profile.YQuantity.Group == Common.Enums.Group.Velocities)
                                 {
                                     // For rows (LPOpt 2) the second velocity part is written;
                                     // otherwise the first.
@@ -1254,7 +1254,7 @@ namespace EVRALIX
             foreach (ChartProfile profile in this.EFDC_Chart.Profiles)
             {
                 EFDC_Layer layer = profile != null && profile.ViewLayer != null && profile.ViewLayer is EFDC_Layer ? (EFDC_Layer)profile.ViewLayer : null;
-                bool isQ0 = layer != null && layer.Parameter != null && (layer.Parameter.Group == QuantityGroup.VELOCITY_2DV ||
+                bool isQ0 = layer != null && layer.Parameter != null && (layer.Parameter.Group == Common.Enums.Group.Velocities ||
                                 layer.Parameter.ID == Parameters.U);
                 // For velocity and U layers the vertical direction is flipped, so Up and Down move
                 // the same way on screen as for scalar layers.
@@ -1291,7 +1291,7 @@ namespace EVRALIX
             EFDC_Layer layer = profile != null && profile.ViewLayer != null && profile.ViewLayer is EFDC_Layer ? (EFDC_Layer)profile.ViewLayer : null;
 
             int ij = 0;
-            bool isQ0 = layer != null && layer.Parameter != null && (layer.Parameter.Group == QuantityGroup.VELOCITY_2DV ||
+            bool isQ0 = layer != null && layer.Parameter != null && (layer.Parameter.Group == Common.Enums.Group.Velocities ||
                             layer.Parameter.ID == Parameters.U);
 
             // Selection is cleared on profiles of the same kind, then the cell is found at layer 0
@@ -1305,7 +1305,7 @@ namespace EVRALIX
                 foreach (ChartProfile profile1 in this.EFDC_Chart.Profiles)
                 {
                     layer = profile1 != null && profile1.ViewLayer != null && profile1.ViewLayer is EFDC_Layer ? (EFDC_Layer)profile1.ViewLayer : null;
-                    bool isQ1 = layer != null && layer.Parameter != null && (layer.Parameter.Group == QuantityGroup.VELOCITY_2DV ||
+                    bool isQ1 = layer != null && layer.Parameter != null && (layer.Parameter.Group == Common.Enums.Group.Velocities ||
                                     layer.Parameter.ID == Parameters.U);
 
                     if (isQ1 == isQ0)
@@ -1317,7 +1317,7 @@ namespace EVRALIX
                 foreach (ChartProfile profile2 in this.EFDC_Chart.Profiles)
                 {
                     layer = profile2 != null && profile2.ViewLayer != null && profile2.ViewLayer is EFDC_Layer ? (EFDC_Layer)profile2.ViewLayer : null;
-                    bool isQ2 = layer != null && layer.Parameter != null && (layer.Parameter.Group == QuantityGroup.VELOCITY_2DV ||
+                    bool isQ2 = layer != null && layer.Parameter != null && (layer.Parameter.Group == Common.Enums.Group.Velocities ||
                                     layer.Parameter.ID == Parameters.U);
 
                     if (isQ2 != isQ0)

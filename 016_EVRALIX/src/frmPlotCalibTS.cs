@@ -164,12 +164,12 @@ namespace EVRALIX
                             {
                                 CalTS[j].Series.Add(new EFDCSeries());
                             }
-                            CalTS[j].Set_Properties(this.TS_General.ChartTS, true, this.Calitype == ComparisonType.Flow, false, false, true);
+                            CalTS[j].Set_Properties(TS_General.ChartTS, true, this.Calitype == ComparisonType.Flow, false, false, true);
                             // IsSettingLoaded false marks the station as using defaults rather
                             // than a stored custom layout.
                             CalTS[j].IsSettingLoaded = false;
                         }                                       
-                        this.EFDC_Chart.Set_Properties(this.TS_General.ChartTS, true, this.Calitype == ComparisonType.Flow, false, false, true);
+                        this.EFDC_Chart.Set_Properties(TS_General.ChartTS, true, this.Calitype == ComparisonType.Flow, false, false, true);
                         EFDC_Chart.Invalidate();
                         picLegend.Invalidate();
                         if (OnReset != null)

@@ -35,6 +35,7 @@ namespace EVRALIX
 
         #region Private Fields
         private int m_timeId = -1;
+        private int m_time, m_nextTime;
         public bool bloading = false;
         #endregion
 
@@ -417,7 +418,7 @@ namespace EVRALIX
 
                 #region LOAD DATA
                 data = layer.Model.LoadData3D(m_selcells, layer.Parameter.ID, tt,
-                                                  m_Temperature, m_time, ref m_nextTime, diag);
+                                                  model.TemperatureScale, m_time, ref m_nextTime, diag);
                 #endregion
                 #region ADD SERIES
 

@@ -1504,7 +1504,7 @@ namespace EVRALIX
                         // A composite layer is read a second time as a CompositeLayer, and the ID
                         // saved in the file replaces the one given by AddLayer, so FindSeries can
                         // match the loaded series.
-                        if (aLayer.Type == Common.ModelCommon.LayerType.Composite)
+                        if (aLayer.Type == Common.ViewLayers.LayerType.Composite)
                         {
                             var cLayer = new EFDC.CompositeLayer(lyr);
                             cLayer.Model = m_model;

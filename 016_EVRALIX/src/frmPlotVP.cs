@@ -311,7 +311,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
 
                 // Bed parameters are stacked downward from the bed top using the bed layer
                 // thicknesses, not upward through the water column.
-                bool isBedParameter = vpLayer.Parameter.Group == Parameters.Group.BedSediment || vpLayer.Parameter.ID == Parameters.eToxic_Sed;
+                bool isBedParameter = vpLayer.Parameter.Group == Common.Enums.Group.SedimentBed || vpLayer.Parameter.ID == Parameters.eToxic_Sed;
 
                 if (isBedParameter)
                 {
@@ -745,7 +745,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
                 data = null;
           
 
-            bool isBedParameter = Layer.Parameter != null && (Layer.Parameter.Group == Parameters.Group.BedSediment || Layer.Parameter.ID == Parameters.eToxic_Sed);
+            bool isBedParameter = Layer.Parameter != null && (Layer.Parameter.Group == Common.Enums.Group.SedimentBed || Layer.Parameter.ID == Parameters.eToxic_Sed);
             if (isBedParameter)
             {
                 Layer.LayerOption = m_model.KB;

@@ -71,7 +71,14 @@ namespace EVRALIX.EFDC
         CR = 6,
 
         [Description("Hydraulic Structures")]
-        HydraulicStructures = 7
+        HydraulicStructures = 7,
+
+        // The names the calibration time series window (016) gives: no comparison picked yet,
+        // and the flow (flux) series.
+        [Description("All")]
+        All = 0,
+        [Description("Flux Comparison")]
+        Flow = FX
     }
     public enum CutSide
     {

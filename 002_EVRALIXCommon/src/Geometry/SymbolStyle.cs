@@ -51,6 +51,10 @@ namespace EVRALIX.Common.Geometry
         Structure,
         JetPlume,
         WithdrawalW,
-        ReturnR
+        ReturnR,
+        // The names the charts (016) give the styles above: the cross that marks a picked point,
+        // and the plain symbol of observed profile data.
+        Death = XCross,
+        PropertyStyle = Circle
     }
 }

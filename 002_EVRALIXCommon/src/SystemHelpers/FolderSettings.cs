@@ -88,6 +88,15 @@ namespace EVRALIX.Common.SystemHelpers
 
     public class FolderSettings
     {
+        /// <summary>
+        /// Folder group numbers by name: Plot is the group the plot windows remember their
+        /// exported images under (2).
+        /// </summary>
+        public enum FolderGroup
+        {
+            Plot = 2
+        }
+
         public static string WorkingFolder = "";
         public static Dictionary<string, string> WorkingFolderByGroup = new Dictionary<string, string>();
 

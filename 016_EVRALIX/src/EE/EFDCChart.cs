@@ -798,7 +798,7 @@ namespace EVRALIX.EE
             if (series.YAxis == null)
                 series.YAxis = yAxis;
 
-            series.Parent = (EVRALIXChart)this;
+            series.Parent = this;
 
             this.Series.Add(series);
             m_colors.IDx--;
@@ -1492,7 +1492,7 @@ namespace EVRALIX.EE
 
 
                     // Later series and profile drawing is clipped to the plot box.
-                    Region rg = new Region(r);
+                    System.Drawing.Region rg = new System.Drawing.Region(r);
                     g.Clip = rg;
 
 

@@ -93,7 +93,7 @@ namespace EVRALIX.EEChart
             endIndex = ts.EndIndex;
             // Only sediment diagenesis parameters get a class-and-layer name; every other binding
             // keeps its name.
-            if (param.Group == ParameterGroup.SedimentDiagenesis && param is SedimentDiagenesis sd)
+            if (param.Group == Group.SedimentDiagenesis && param is SedimentDiagenesis sd)
                 binding.Name = sd.NameWithLayer(binding.Request.ClassOption, binding.Request.LegacyLayerOption());
             return ts.Values;
         }
@@ -104,7 +104,7 @@ namespace EVRALIX.EEChart
         private static void UpdateLayerName(EFDC_Layer layer, Parameter par, FieldRequest request)
         {
             // The sediment diagenesis chart labels with the class and layer.
-            if (layer != null && par.Group == ParameterGroup.SedimentDiagenesis)
+            if (layer != null && par.Group == Group.SedimentDiagenesis)
             {
                 if (par is SedimentDiagenesis sd)
                     layer.Name = sd.NameWithLayer(request.ClassOption, request.LegacyLayerOption());
