@@ -627,11 +627,11 @@ namespace EVRALIX.EFDC
                     var indices = cell.Group?.Options.SeriesIndices;
                     indices[Common.Enums.SeriesKey.Salinity] = Parse.ParseInt(strA[3], indices[Common.Enums.SeriesKey.Salinity]);
                     indices[Common.Enums.SeriesKey.Temperature] = Parse.ParseInt(strA[4], indices[Common.Enums.SeriesKey.Temperature]);
-                    indices[Common.Enums.SeriesKey.Tracers] = Parse.ParseInt(strA[5], indices[Common.Enums.SeriesKey.Tracers]);
-                    indices[Common.Enums.SeriesKey.Larvae] = Parse.ParseInt(strA[6], indices[Common.Enums.SeriesKey.Larvae]);
-                    indices[Common.Enums.SeriesKey.ChemFate] = Parse.ParseInt(strA[7], indices[Common.Enums.SeriesKey.ChemFate]);
-                    indices[Common.Enums.SeriesKey.Sediments] = Parse.ParseInt(strA[8], indices[Common.Enums.SeriesKey.Sediments]);
-                    indices[Common.Enums.SeriesKey.WQ] = Parse.ParseInt(strA[9], indices[Common.Enums.SeriesKey.WQ]);
+                    indices[Common.Enums.SeriesKey.Tracer] = Parse.ParseInt(strA[5], indices[Common.Enums.SeriesKey.Tracer]);
+                    indices[Common.Enums.SeriesKey.Shellfish] = Parse.ParseInt(strA[6], indices[Common.Enums.SeriesKey.Shellfish]);
+                    indices[Common.Enums.SeriesKey.Toxic] = Parse.ParseInt(strA[7], indices[Common.Enums.SeriesKey.Toxic]);
+                    indices[Common.Enums.SeriesKey.Cohesive] = Parse.ParseInt(strA[8], indices[Common.Enums.SeriesKey.Cohesive]);
+                    indices[Common.Enums.SeriesKey.NonCohesive] = Parse.ParseInt(strA[9], indices[Common.Enums.SeriesKey.NonCohesive]);
 
                     if (face == EVRALIX.Common.Enums.FaceType.South) FaceDescription = "South ";
                     else if (face == EVRALIX.Common.Enums.FaceType.West) FaceDescription = "West ";

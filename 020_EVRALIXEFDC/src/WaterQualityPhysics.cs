@@ -213,14 +213,14 @@ namespace EVRALIX.EFDC
                         // Algae classes are stored from constituent index 19 on.
                         int qi = i + 19;
 
-                        if (model.PhytoModule.Classes[i].mobility_flag > 0)
+                        if (model.WQModule.SubModules.Phyto.Classes[i].mobility_flag > 0)
                         {
                             // The 1E-09 keeps a zero carbon-to-Chl ratio from dividing by zero.
-                            mychl += WQValue(model, WQ, qi, IWQ, L, index, k) / (model.PhytoModule.Classes[i].carbon_to_chla_ratio + 1E-09);
+                            mychl += WQValue(model, WQ, qi, IWQ, L, index, k) / (model.WQModule.SubModules.Phyto.Classes[i].carbon_to_chla_ratio + 1E-09);
                         }
                         else
                         {
-                            tempbackE += model.PhytoModule.Classes[i].light_extinction_due_to_shading * WQValue(model, WQ, qi, IWQ, L, index, k);
+                            tempbackE += model.WQModule.SubModules.Phyto.Classes[i].light_extinction_due_to_shading * WQValue(model, WQ, qi, IWQ, L, index, k);
                         }
                     }
 
