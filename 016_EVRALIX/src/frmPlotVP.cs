@@ -23,6 +23,7 @@ using EVRALIX.EFDC.Parameter;
 using EVRALIX.Interfaces;
 
 using DataPoint = EVRALIX.DataPoint;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 namespace EVRALIX;
 
@@ -58,7 +59,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
         TimeFrames = new List<TimeFrame>();
         Text = ToString();
 
-        diag = new IODiagnostic(statusStrip1, tsslStatus, toolStripProgressBar1.ProgressBar);
+        diag = IODiagnostic.Instance; diag.LinkToForm(this, statusStrip1, tsslStatus, toolStripProgressBar1.ProgressBar);
         Text = ToString();
 
 
@@ -184,7 +185,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
         // get time for current view
         double time = timeControl1.GetTime(m_model.Timing.DateBase);
         double tol = m_manager.TimeArray.Tolerance;
-        TimeHelpers.TimeComparer comp = new(tol);
+        Common.TimeSeries.TimeComparer comp = new(tol);
 
         UpdateTimeFrames(global, time);
 
@@ -605,7 +606,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
         EFDC_Chart.LeftAxis.Title.Text = !isLoadSetting || EFDC_Chart.LoadLayoutOpts != null && !EFDC_Chart.LoadLayoutOpts[4] ? "Elevation" : EFDC_Chart.LeftAxis.Title.Text; //default title 
 
         if (diag != null)
-            diag.Text = "Loading data...";
+            diag.SetText("Loading data...");
 
         // One flag per layer, in the same order as VPLayers.Layers.
         IsDataLoaded = new bool[VPLayers.Layers.Count];
@@ -1260,7 +1261,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
     public void LoadVeticalProfileData(Model model, ref TimeseriesVPData VPData, string FileData, ref bool IsDataLoaded, IODiagnostic diag = null)
     {
         if (diag != null)
-            diag.Text = diag.Prefix + "Loading from file for " + Name;
+            diag.SetText(diag.Prefix + "Loading from file for " + Name);
 
         VPData = new TimeseriesVPData(model.Timing.DateBase);
         VPData.ReadVPFile(model, FileData, diag);
