@@ -1660,7 +1660,7 @@ namespace EVRALIX.EFDC
 			if (pointSource?.Options == null || !parsed.TryGetValue(pointSource.Options.Name, out var wq))
 				continue;
 
-			pointSource.Options.SeriesIndices[SeriesKey.Wq] = wq.SeriesId;
+			pointSource.Options.SeriesIndices[SeriesKey.Eutrophication] = wq.SeriesId;
 
 			var euConstants = pointSource.Options.ConstantConcentration.Eutrophication;
 			// The sidecar constants are used only when the count matches exactly. Any other length

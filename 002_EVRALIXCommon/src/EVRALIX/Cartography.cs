@@ -256,6 +256,15 @@ namespace EVRALIX
             return new Envelope(left, right, false_northing, left48);
         }
 
+        /// <summary>
+        /// Whether an extent lies where UTM eastings/northings can: eastings 100,000 to 900,000 m
+        /// and northings 0 to 10,000,000 m. A local (laboratory) grid near the origin does not.
+        /// </summary>
+        public static bool IsUtmRange(double xmin, double ymin, double xmax, double ymax)
+        {
+            return xmin >= 100000 && xmax <= 900000 && ymin >= 0 && ymax <= 10000000;
+        }
+
         public static bool ValidateCoordinates(double[] coordinates, Envelope envelope)
         {
             // The bounds are inclusive. coordinates[0] is x and coordinates[1] is y, so the array

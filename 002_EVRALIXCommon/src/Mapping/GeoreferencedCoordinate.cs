@@ -100,6 +100,35 @@ namespace EVRALIX.Common.Mapping
 			}
 		}
 
+		/// <summary>
+		/// This station with its missing part computed in the model's zone; a station with neither
+		/// part takes the fallback longitude/latitude (e.g. the model's own).
+		/// </summary>
+		public GeoreferencedCoordinate CompleteOrFallback(int utmZone, double fallbackLongitude, double fallbackLatitude)
+		{
+			if (Longitude.HasValue && Latitude.HasValue)
+				return X.HasValue && Y.HasValue && UtmZone == utmZone ? this : FromGeographic(Longitude.Value, Latitude.Value, utmZone);
+			if (X.HasValue && Y.HasValue)
+				return FromUtm(X.Value, Y.Value, UtmZone != 0 ? UtmZone : utmZone);
+			return FromGeographic(fallbackLongitude, fallbackLatitude, utmZone);
+		}
+
+		/// <summary>
+		/// This station in another UTM zone: from its longitude/latitude where known, else from its
+		/// easting/northing in the zone zoneBefore they were given in.
+		/// </summary>
+		public GeoreferencedCoordinate ReprojectToZone(int zoneBefore, int zone)
+		{
+			if (Longitude.HasValue && Latitude.HasValue)
+				return FromGeographic(Longitude.Value, Latitude.Value, zone);
+			if (X.HasValue && Y.HasValue && zoneBefore != 0)
+			{
+				Projection.ForUtmZone(zoneBefore).UTM_2_Geo(X.Value, Y.Value, out double lon, out double lat);
+				return FromGeographic(lon, lat, zone);
+			}
+			return this;
+		}
+
 		private static GeoreferencedCoordinate FromUtm(double x, double y, int utmZone)
 		{
 			if (utmZone == 0)
