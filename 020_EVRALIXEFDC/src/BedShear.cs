@@ -65,7 +65,7 @@ namespace EVRALIX.EFDC
 
             if (m_output.HasSediment) salinity = float.IsNaN(m_SedWC[cellIdx]) ? 0 : m_SedWC[cellIdx];
 
-            return Science.WaterScience.WaterDensity(temp, densWC, salinity, isFresh);
+            return WaterScience.WaterDensity(temp, densWC, salinity, isFresh);
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace EVRALIX.EFDC
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return (new ac<int, int, int, int, int, int>(
+			return (new ValueTuple<int, int, int, int, int, int>(
 				IMDCHH, JMDCHH,
 				IMDCHU, JMDCHU,
 				IMDCHV, JMDCHV

@@ -352,7 +352,7 @@ namespace EVRALIX.EFDC
             sw.WriteLine(tab2x + @"},");//end of benthic_flux_rates
             // benthic_flux_rates closes with a comma, so the text returned here has to supply at
             // least one more member of sediment_diagenesis.
-            sw.WriteLine(tab2x + model.SubModules.SD.BenthicOrganicToJson());
+            sw.WriteLine(tab2x + model.WQModule.SubModules.SD.BenthicOrganicToJson());
 
             //json end of sediment diagensis
             sw.WriteLine(tab1x + @"},");

@@ -48,7 +48,7 @@ namespace EVRALIX.EFDC
                 this.m_Stream.Position = pos;
                 this.m_Times[cnt - 1] = this.m_Reader.ReadDouble();
                 Utilities.isEscape = false;
-                this.ReadTimeColumn(this.m_Times, true);
+                this.ReadTimeColumn(this.m_Times, true, false);
                 IODiagnostic.Instance.SetText("Complete reading output times.");
                 IODiagnostic.Instance.Done();
                 if (ret) this.Close();
