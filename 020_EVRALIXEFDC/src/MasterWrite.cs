@@ -153,14 +153,14 @@ public class MasterWrite
 
                         // A series kind missing from SeriesIndices is written as 0, so every line
                         // keeps the same column count.
-                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.ConstantStage, 0));
-                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.DataSeries, 0));
+                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.Salinity, 0));
+                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.Temperature, 0));
 
-                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.StageFlow, 0));
-                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.Wave, 0));
-                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.Velocity, 0));
-                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.VerticalProfile, 0));
-                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.Harmonic, 0));
+                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.Tracer, 0));
+                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.Shellfish, 0));
+                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.Toxic, 0));
+                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.Cohesive, 0));
+                        fo.Write(fmtInt1st, ss.GetValueOrDefault(SeriesKey.NonCohesive, 0));
 
 
                         fo.WriteLine(" {0,10:D} ! {1}", gidx, group.Name);

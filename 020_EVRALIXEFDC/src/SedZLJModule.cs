@@ -241,7 +241,7 @@ namespace EVRALIX.EFDC
                 {
                     _files = CreateFiles();
                 }
-                return _files ?? Array.Empty<IModuleFile>();
+                return (IReadOnlyList<IModuleFile>)_files ?? Array.Empty<IModuleFile>();
             }
         }
 
@@ -423,12 +423,12 @@ namespace EVRALIX.EFDC
 
         // called by ActiveDeposited.Classes.CollectionChanged so active-deposited
         // class count changes automatically resize the erosion rates and core layers.
-        private void OnActiveDepositedClassesChanged()
+        private void OnActiveDepositedClassesChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             ResizeErosionRatesAndCores();
         }
 
-        private void OnCoresChanged()
+        private void OnCoresChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             ResizeCoreInnerArrays(ControlData.Cores, m_model.KB, ClassCount, ControlData.NumberShearCategories);
         }

@@ -97,7 +97,7 @@ namespace EVRALIX.EFDC
             m_min = double.NaN; m_max = double.NaN;
             this.LineColor = Color.Blue;
             this.Symbol = new SymbolObject();
-            this.Symbol.Style = SymbolStyle.CIRCLE;
+            this.Symbol.Style = SymbolStyle.Circle;
             this.Symbol.Size = 9;
             this.Width = 1;
             this.Fill = new SolidBrush(Color.Transparent);
@@ -111,7 +111,7 @@ namespace EVRALIX.EFDC
             BaseDate = basedate;
             this.LineColor = Color.Blue;
             this.Symbol = new SymbolObject();
-            this.Symbol.Style = SymbolStyle.CIRCLE;
+            this.Symbol.Style = SymbolStyle.Circle;
             this.Symbol.Size = 9;
             this.Width = 1;
             this.Fill = new SolidBrush(Color.Transparent);
