@@ -1,6 +1,7 @@
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
+using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.EFDC.Parameter.WaterQuality;
 
