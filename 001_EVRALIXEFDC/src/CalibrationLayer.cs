@@ -72,7 +72,7 @@ namespace EVRALIX.EFDC
             UpdateGroups();
 
             // Flux and track layers get no marker symbol, so they are drawn as lines only.
-            if ((this.Parameter.ID != Parameters.C_FLUX) && (this.Parameter.ID != Parameters.C_TRACKLINE))
+            if ((this.Parameter.ID != Parameters.CalibXS) && (this.Parameter.ID != Parameters.CalibTracks))
             {
                 this.Symbol = new SymbolObject(EVRALIX.Common.Geometry.SymbolStyle.Circle, Color.Black);
                 IsMarkerVisible = true;
@@ -137,12 +137,12 @@ namespace EVRALIX.EFDC
             // labels.
             return this.Parameter.ID switch
             {
-                Parameters.C_TIMESERIES => m_model.CalTS,
-                Parameters.C_CONCPROFILE => m_model.CalCP,
-                Parameters.C_HF => m_model.CalHF,
-                Parameters.C_STATION => m_model.CalVP,
-                Parameters.C_FLUX => m_model.CalFlux,
-                Parameters.C_TRACKLINE => m_model.CalTrack,
+                Parameters.CalibTS => m_model.CalTS,
+                Parameters.CalibCR => m_model.CalCP,
+                Parameters.CalibHF => m_model.CalHF,
+                Parameters.CalibVP => m_model.CalVP,
+                Parameters.CalibXS => m_model.CalFlux,
+                Parameters.CalibTracks => m_model.CalTrack,
                 _ => null,
             };
         }
@@ -218,7 +218,7 @@ namespace EVRALIX.EFDC
         {
             var firstance = true;
 
-            if (this.Parameter.ID == Parameters.C_TRACKLINE)
+            if (this.Parameter.ID == Parameters.CalibTracks)
             {
                 if (m_model.Calibration.Cruise is null)
                 {
@@ -241,7 +241,7 @@ namespace EVRALIX.EFDC
                 StationGroup stationGroup = null;
 
                 //if flux and track, do not group
-                if (this.Parameter.ID != Parameters.C_TRACKLINE && this.Parameter.ID != Parameters.C_FLUX)
+                if (this.Parameter.ID != Parameters.CalibTracks && this.Parameter.ID != Parameters.CalibXS)
                 {
                     //find group to assign station
                     foreach (var grp in Groups)
@@ -263,7 +263,7 @@ namespace EVRALIX.EFDC
                     Groups.Add(stationGroup);
                 }
 
-                if (this.Parameter.ID == Parameters.C_FLUX)
+                if (this.Parameter.ID == Parameters.CalibXS)
                 {
                     if (station.FluxPoly is null)
                     {
@@ -289,7 +289,7 @@ namespace EVRALIX.EFDC
                         }
                     }
                 }
-                else if (this.Parameter.ID == Parameters.C_TRACKLINE)
+                else if (this.Parameter.ID == Parameters.CalibTracks)
                 {
                     m_model.Calibration.Cruise.LoadObservationData(station);
 
@@ -356,7 +356,7 @@ namespace EVRALIX.EFDC
         public override EVRALIX.Visualization.Layers.LegendContent GetLegend()
         {
             var flow = this.Parameter is not null
-                && (this.Parameter.ID == Parameters.C_FLUX || this.Parameter.ID == Parameters.C_TRACKLINE);
+                && (this.Parameter.ID == Parameters.CalibXS || this.Parameter.ID == Parameters.CalibTracks);
             if (!flow)
             {
                 return this.BuildSymbolLegend();
@@ -479,12 +479,12 @@ namespace EVRALIX.EFDC
             var shapes = new List<ShapeSetLayer.Shape>();
             switch (this.Parameter.ID)
             {
-                case Parameters.C_TIMESERIES:
-                case Parameters.C_CONCPROFILE:
-                case Parameters.C_HF:
-                case Parameters.C_STATION:
-                case Parameters.C_FLUX:
-                case Parameters.C_TRACKLINE:
+                case Parameters.CalibTS:
+                case Parameters.CalibCR:
+                case Parameters.CalibHF:
+                case Parameters.CalibVP:
+                case Parameters.CalibXS:
+                case Parameters.CalibTracks:
                 {
                     if (IsMarkerVisible)
                     {
@@ -501,7 +501,7 @@ namespace EVRALIX.EFDC
                             shapes.Add(new ShapeSetLayer.Marks(points, style));
                         }
                     }
-                    if (this.Parameter.ID == Parameters.C_FLUX || this.Parameter.ID == Parameters.C_TRACKLINE)
+                    if (this.Parameter.ID == Parameters.CalibXS || this.Parameter.ID == Parameters.CalibTracks)
                     {
                         for (int g = 0; g < Groups.Count; g++)
                         {
@@ -550,10 +550,10 @@ namespace EVRALIX.EFDC
             // the Station whose polyline was hit.
             switch (this.Parameter.ID)
             {
-                case Parameters.C_TIMESERIES:
-                case Parameters.C_CONCPROFILE:
-                case Parameters.C_HF:
-                case Parameters.C_STATION:
+                case Parameters.CalibTS:
+                case Parameters.CalibCR:
+                case Parameters.CalibHF:
+                case Parameters.CalibVP:
                 {
                     for (int i = 0; i < Groups.Count; i++)
                     {
@@ -566,8 +566,8 @@ namespace EVRALIX.EFDC
                     }
                 }
                 break;
-                case Parameters.C_FLUX:
-                case Parameters.C_TRACKLINE:
+                case Parameters.CalibXS:
+                case Parameters.CalibTracks:
                 {
                     for (int i = 0; i < Groups.Count; i++)
                     {
@@ -608,10 +608,10 @@ namespace EVRALIX.EFDC
             var retValue = false;
             switch (this.Parameter.ID)
             {
-                case Parameters.C_TIMESERIES:
-                case Parameters.C_CONCPROFILE:
-                case Parameters.C_HF:
-                case Parameters.C_STATION:
+                case Parameters.CalibTS:
+                case Parameters.CalibCR:
+                case Parameters.CalibHF:
+                case Parameters.CalibVP:
                 {
                     for (int i = 0; i < Groups.Count; i++)
                     {
@@ -624,8 +624,8 @@ namespace EVRALIX.EFDC
                     }
                 }
                 break;
-                case Parameters.C_FLUX:
-                case Parameters.C_TRACKLINE:
+                case Parameters.CalibXS:
+                case Parameters.CalibTracks:
                 {
                     for (int i = 0; i < Groups.Count; i++)
                     {

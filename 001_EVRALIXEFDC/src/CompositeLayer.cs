@@ -238,13 +238,13 @@ namespace EVRALIX.EFDC
 
             // For these groups and parameters, cells with depth at or below m_model.HOFF count as
             // dry and become NaN. Other parameters keep their values in dry cells.
-            bool hasDepth = primary.Group == EFDC_DataGroup.WaterQuality ||
-                         primary.Group == EFDC_DataGroup.Toxics_Eco ||
-                         primary.Group == EFDC_DataGroup.Toxics ||
-                         primary.Group == EFDC_DataGroup.SandLayers ||
-                         primary.Group == EFDC_DataGroup.SandParticles ||
-                         primary.Group == EFDC_DataGroup.Sediment ||
-                         primary.Group == EFDC_DataGroup.Dye;
+            bool hasDepth = primary.Group == Common.Enums.Group.WaterQuality ||
+                         primary.Group == Common.Enums.Group.Toxics_Eco ||
+                         primary.Group == Common.Enums.Group.Toxics ||
+                         primary.Group == Common.Enums.Group.SandLayers ||
+                         primary.Group == Common.Enums.Group.SandParticles ||
+                         primary.Group == Common.Enums.Group.Sediment ||
+                         primary.Group == Common.Enums.Group.Dye;
             hasDepth = hasDepth || primary.Parameter is SedZLJParameter ||
                          primary.Parameter is ToxicWC;
             // Worked example with primary 5 and secondary 2: Addition 7, Minuend 3, Subtrahend -3,

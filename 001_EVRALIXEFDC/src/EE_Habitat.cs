@@ -299,11 +299,11 @@ namespace EVRALIX.EFDC
             attenTSS = null;
             iNumCls = 0;
 
-            // Each call allocates a new array. m_vals points at that same array so class counts
+            // Each call allocates a new array. eu points at that same array so class counts
             // see these values.
             habitat = new double[nCells];
             this.Parameter.Values = new float[nCells];
-            m_vals = this.Parameter.Values; // that's for GetClassCount
+            eu = this.Parameter.Values; // that's for GetClassCount
 
             // The limits start inverted so the first value replaces both. If no cell qualifies
             // they stay inverted and are reset to 0 below.
@@ -416,7 +416,7 @@ namespace EVRALIX.EFDC
             depthAvg = new double[nCells];
             attenTSS = new float[nCells];
             this.Parameter.Values = new float[nCells];
-            m_vals = this.Parameter.Values; // that's for GetClassCount
+            eu = this.Parameter.Values; // that's for GetClassCount
 
             WQ_C1 = m_model.HabitatModule.HabitatCriteria_Series(m_Time[TimeIdx], TimeIdx, bottomType, ref wsedZ,
                 ref depthAvg, ref iNumCls, ref attenTSS);
@@ -471,7 +471,7 @@ namespace EVRALIX.EFDC
 
         /// <summary>
         /// Runs two passes: the first uses Dur2 and the second Dur1. A duration of 0 or less skips
-        /// its pass. m_vals is reallocated on each pass, so when both passes run, the Dur1 pass
+        /// its pass. eu is reallocated on each pass, so when both passes run, the Dur1 pass
         /// replaces the Dur2 result.
         /// </summary>
         public void GetData01()
@@ -557,7 +557,7 @@ namespace EVRALIX.EFDC
                     // Without a tideline file, flag is set as well.
                     flag = true;
                 }
-                m_vals = new float[nCells];
+                eu = new float[nCells];
                 for (int k = 0; k < nCells; k++)
                 {
                     iV = -1;
@@ -588,18 +588,18 @@ namespace EVRALIX.EFDC
 
                     if (iV > iN)
                     {
-                        m_vals[k] = 1;
+                        eu[k] = 1;
                     }
                     else if (Critical.Dur2 == 0)
                     {
-                        m_vals[k] = float.NaN;
+                        eu[k] = float.NaN;
                     }
                 }
                 
             }
 
             // NaN cells are left out of the limits. If every cell is NaN, both limits are 0.
-            var filteredValues = m_vals.Where(x => !(float.IsNaN(x)));
+            var filteredValues = eu.Where(x => !(float.IsNaN(x)));
             if (filteredValues.Any())
             {
                 m_min = filteredValues.Min();
@@ -616,7 +616,7 @@ namespace EVRALIX.EFDC
             if (m_colorramp.IsAuto)
                 m_colorramp.SetLimits(m_min, m_max);
             if (m_interp)
-                m_values = m_model.Grid.GetCornerValues(m_vals, false);
+                m_values = m_model.Grid.GetCornerValues(eu, false);
 
             ClearDisplayList();
 

@@ -136,8 +136,8 @@ namespace EVRALIX.EFDC
             UpdateCoordSys();
             if (data != null)
             {
-                if (Type3D == View3DType.View3DWSveAvg || Type3D == View3DType.View3DWSveInterALL ||
-                    Type3D == View3DType.View3DBottomAvg || Type3D == View3DType.View3DBottomInter)
+                if (Type3D == View3DType.SurfaceShade || Type3D == View3DType.SurfaceGradient ||
+                    Type3D == View3DType.BottomShade || Type3D == View3DType.BottomGradient)
                 {
                     UpdateData3D(data, ColorRamp, cellIdx);
                 }
@@ -418,9 +418,9 @@ namespace EVRALIX.EFDC
             return par.Group == Group.Hydrodynamic
                 || par.Group == Group.Hydrodynamic_EngUnit
                 || par.Group == Group.StateVar
-                || par.ID == Parameters.SURFACE_ELEVATION
-                || par.ID == Parameters.WATER_DEPTH
-                || par.ID == Parameters.VELOCITY_MAG
+                || par.ID == Parameters.WaterElevation
+                || par.ID == Parameters.WaterDepth
+                || par.ID == Parameters.VelMag
                 || par.ID == Parameters.SALINITY
                 || par.ID == Parameters.TEMPERATURE;
         }
@@ -499,8 +499,8 @@ namespace EVRALIX.EFDC
                 // Dry cells count toward the view range only for these parameters; all others need
                 // depth above HOFF.
                 bool includesDry = Parameter.ID == Parameters.SALINITY
-                    || Parameter.ID == Parameters.WATER_DEPTH
-                    || Parameter.ID == Parameters.VELOCITY_MAG
+                    || Parameter.ID == Parameters.WaterDepth
+                    || Parameter.ID == Parameters.VelMag
                     || Parameter.Group == Group.Hydrodynamic_EngUnit
                     || Parameter.Group == Group.StateVar;
 
@@ -1227,8 +1227,8 @@ namespace EVRALIX.EFDC
 
         /// <summary>Z bias of the scene mesh: water-surface views, bed views, or neutral.</summary>
         protected int SceneDepthBias() =>
-            Type3D == View3DType.View3DWSveInterALL || Type3D == View3DType.View3DWSveAvg ? RankWaterSurface
-            : Type3D == View3DType.View3DBottomInter || Type3D == View3DType.View3DBottomAvg ? RankBed
+            Type3D == View3DType.SurfaceGradient || Type3D == View3DType.SurfaceShade ? RankWaterSurface
+            : Type3D == View3DType.BottomGradient || Type3D == View3DType.BottomShade ? RankBed
             : RankNeutral;
 
         /// <summary>Per-vertex mask of the top faces to split into their own mesh; null for a
@@ -1339,7 +1339,7 @@ namespace EVRALIX.EFDC
 
             // Averaged view types get one flat color per cell; the rest get values interpolated at
             // the nodes.
-            if (Type3D == View3DType.View3DBottomAvg || Type3D == View3DType.View3DWSveAvg)
+            if (Type3D == View3DType.BottomShade || Type3D == View3DType.SurfaceShade)
                 FlatShading(viewer, time, timeIdx, data);
             else
                 InterpolateCorners(viewer, time, timeIdx, data);
@@ -1439,10 +1439,10 @@ namespace EVRALIX.EFDC
                 float zCoord;
                 switch (Type3D)
                 {
-                    case View3DType.View3DBottomInter:
-                    case View3DType.View3DBottomAvg: zCoord = elevb[i]; break;
-                    case View3DType.View3DWSveInterALL:
-                    case View3DType.View3DWSveAvg: zCoord = elevw[i]; break;
+                    case View3DType.BottomGradient:
+                    case View3DType.BottomShade: zCoord = elevb[i]; break;
+                    case View3DType.SurfaceGradient:
+                    case View3DType.SurfaceShade: zCoord = elevw[i]; break;
                     // Outside the bed and water-surface views the averaged value itself is the
                     // height, so a NaN node also gets a NaN z.
                     default: zCoord = totalValue[i]; break;
@@ -1490,7 +1490,7 @@ namespace EVRALIX.EFDC
              float[] elevw = surfaceMesh.NodeWselZ;
 
             // Bed views sit on the bed, water-surface views on the water surface.
-            bool openDomain = Type3D == View3DType.View3DBottomAvg || Type3D == View3DType.View3DBottomInter;
+            bool openDomain = Type3D == View3DType.BottomShade || Type3D == View3DType.BottomGradient;
             float[] floorElev = openDomain ? elevb : elevw;
 
             int C = grid.Cells.Count;
@@ -1829,13 +1829,13 @@ namespace EVRALIX.EFDC
                 Parameters.HEAVY_METALS_AIR,
                 Parameters.HEAVY_METALS_BURIED,
                 Parameters.HEAVY_METALS_KPART_BIOTA,
-                Parameters.WATER_QUALITY,
+                Parameters.WaterQuality,
                 Parameters.DIFFUSIVITY,
-                Parameters.DISSOLVED_OXYGEN,
+                Parameters.WQ_DOX,
                 Parameters.CBOD,
                 Parameters.TOTAL_BACKGROUND_LOAD,
                 Parameters.TKN_BACKGROUND_LOAD,
-                Parameters.SURFACE_ELEVATION
+                Parameters.WaterElevation
             ];
             Parameters[] interpolatable18xx =
             [
@@ -2063,17 +2063,17 @@ namespace EVRALIX.EFDC
             if (m_interp)
             {
                 // Match the 3D view type to the interpolation setting.
-                if (Type3D == View3DType.View3DBottomAvg)
-                    Type3D = View3DType.View3DBottomInter;
-                else if (Type3D == View3DType.View3DWSveAvg)
-                    Type3D = View3DType.View3DWSveInterALL;
+                if (Type3D == View3DType.BottomShade)
+                    Type3D = View3DType.BottomGradient;
+                else if (Type3D == View3DType.SurfaceShade)
+                    Type3D = View3DType.SurfaceGradient;
             }
             else
             {
-                if (Type3D == View3DType.View3DWSveInterALL)
-                    Type3D = View3DType.View3DWSveAvg;
-                else if (Type3D == View3DType.View3DBottomInter)
-                    Type3D = View3DType.View3DBottomAvg;
+                if (Type3D == View3DType.SurfaceGradient)
+                    Type3D = View3DType.SurfaceShade;
+                else if (Type3D == View3DType.BottomGradient)
+                    Type3D = View3DType.BottomShade;
             }
 
             ReDraw();

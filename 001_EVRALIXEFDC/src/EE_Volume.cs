@@ -1026,8 +1026,8 @@ namespace EVRALIX.EFDC
 			if (KB <= 0)
 				return false;
 
-			var botPar = m_model.GetParameter(Parameters.BEDSEDT) as BedSedimentTop;
-			var thkPar = m_model.GetParameter(Parameters.BEDSEDTHICK) as BedSedimentThickness;
+			var botPar = m_model.GetParameter(Parameters.Bed_Top) as BedSedimentTop;
+			var thkPar = m_model.GetParameter(Parameters.Bed_Thick) as BedSedimentThickness;
 			if (botPar == null || thkPar == null)
 				return false;
 

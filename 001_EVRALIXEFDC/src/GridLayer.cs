@@ -610,7 +610,7 @@ namespace EVRALIX.EFDC
             if (m_model.IsSedimentOn)
             {
                 var m_bedTop = (BedSedimentTop)m_model.GetParameter(Common.Enums.Parameters.SEDZLJ);
-                var m_bedThk = (BedSedimentThickness)m_model.GetParameter(Common.Enums.Parameters.BDTHIK);
+                var m_bedThk = (BedSedimentThickness)m_model.GetParameter(Common.Enums.Parameters.Bed_Thick);
                 if (m_bedTop != null && m_bedThk != null)
                 {
                     var bedTop = m_bedTop.GetBedTop(Time, TimeIdx);

@@ -647,7 +647,7 @@ namespace EVRALIX.EFDC
         /// </summary>
         public void ExportAllDriftersClick(object sender, EventArgs e)
         {
-            var m_par = (ParticlePosition)Model.GetParameter(Parameters.Drifter);
+            var m_par = (ParticlePosition)Model.GetParameter(Parameters.LPT_LLA);
             var m_drifters = Model.LPTModule.Drifters;
             try
             {
@@ -792,7 +792,7 @@ namespace EVRALIX.EFDC
             if (objs == null) return;
             if (objs.Count < 1) return;
 
-            var m_par = (ParticlePosition)Model.GetParameter(Parameters.Drifter);
+            var m_par = (ParticlePosition)Model.GetParameter(Parameters.LPT_LLA);
             var m_drifters = Model.LPTModule.Drifters;
 
             try

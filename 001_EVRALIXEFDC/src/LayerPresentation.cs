@@ -53,7 +53,7 @@ namespace EVRALIX.EFDC
                         ramp.UnderColor = System.Drawing.Color.LightGray;
                     }
                     break;
-                case Parameters.HEAD:
+                case Parameters.TotalHead:
                     // A fresh ramp replaces the old one on every call, even after user edits. Its
                     // limits are taken from the layer's own MinVal and MaxVal.
                     if (layer is IScalarFieldLayer surfaceLayer)
@@ -98,7 +98,7 @@ namespace EVRALIX.EFDC
                         layer.ColorRamp.SetLimits(0, 1);
                     }
                     break;
-                case Parameters.DISSOLVED_OXYGEN:
+                case Parameters.WQ_DOX:
                     // Shared with the 3D path so both views pick the same direction.
                     ApplyDissolvedOxygenDirection(layer);
                     break;
@@ -110,7 +110,7 @@ namespace EVRALIX.EFDC
                     // Fixed here unconditionally. In 3D these parameters get solid fill instead.
                     layer.FixedLayer = true;
                     break;
-                case Parameters.AIRTEMPERATURE:
+                case Parameters.AT:
                     // Set only on creation, so a scale the user picks later survives
                     // re-parameterization.
                     if (created && layer is IVectorFieldLayer vectorLayer)
@@ -132,7 +132,7 @@ namespace EVRALIX.EFDC
         {
             switch (parameter)
             {
-                case Parameters.PARTICLE_POSITION:
+                case Parameters.ParticlePosition:
                     if (layer is IScalarFieldLayer particleLayer)
                     {
                         // Alpha 127 of 255 is about 50%, matching the Opacity of 50 set on
@@ -156,11 +156,11 @@ namespace EVRALIX.EFDC
                         layer.SetSolidFill();
                     }
                     break;
-                case Parameters.WATER_ELEVATION:
+                case Parameters.WaterElevation:
                     // Surface elevation is fixed to the top layer.
                     layer.FixedLayer = true;
                     break;
-                case Parameters.DISSOLVED_OXYGEN:
+                case Parameters.WQ_DOX:
                     ApplyDissolvedOxygenDirection(layer);
                     break;
                 case Parameters.SEDIMENT_BFRAC1:

@@ -333,7 +333,7 @@ namespace EVRALIX.EFDC
 
             // Water temperature values never move the ramp limits. Every other parameter widens
             // min and max to include the new value.
-            if (m_layer.Parameter.ID != Common.Enums.Parameters.WATER_TEMP)
+            if (m_layer.Parameter.ID != Common.Enums.Parameters.Temperature)
             {
                 if (min > m_layer.Data[cellIdx]) min = m_layer.Data[cellIdx];
                 if (max < m_layer.Data[cellIdx]) max = m_layer.Data[cellIdx];

@@ -845,7 +845,7 @@ namespace EVRALIX
             // m_model must be set before reading. An undefined ID, or one the model lacks, returns
             // before anything is read, base settings included.
             var parID = (Common.Enums.Parameters)fi.ReadInteger(Section, "ParameterID", 0);
-            if (parID == Common.Enums.Parameters.UNDEFINED) return;
+            if (parID == Common.Enums.Parameters.None) return;
 
             m_par = m_model.GetParameter(parID);
             if (m_par == null) return;

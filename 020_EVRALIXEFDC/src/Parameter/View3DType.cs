@@ -21,7 +21,10 @@ namespace EVRALIX.EFDC.Parameter
         VectorWC,
         VectorBed,
         SurfaceTrack,            // 3d feature tracks on water surface
-        BottomTrack             // 3d feature tracks on water column bottom
+        BottomTrack,            // 3d feature tracks on water column bottom
+        // names the 001 view layers use
+        View2D, Layer3D, SurfaceLayer, Selection, Bottom, BottomLayer, BottomCell, BottomCenter, WaterColumn, WaterColumnCenter,
+        Surface, Bed, TopBottom, Grid, SEDIMENT, WATERQUALITY
     }
 
 }
