@@ -73,6 +73,17 @@ namespace EVRALIX.Common.Enums
 		Cyclone = 4000,
 		[Description("Calibration Locations")]
 		Calibration = 10000,
+		// Groups the 001 view layers name that no group above means (5001 on); Dye is the tracer group.
+		UNDEFINED = 0,
+		MAXIMUM = 5001,
+		MINIMUM = 5002,
+		EXTREM_MAX_Z = 5003,
+		StateVar = 5004,
+		Hydrodynamic_EngUnit = 5005,
+		Toxics_Eco = 5006,
+		SandLayers = 5007,
+		SandParticles = 5008,
+		[Description("Water Column")]Dye = Tracer,
 		// Groups the callers name besides the ones above: the same group under another spelling, or a
 		// subgroup numbered inside the range of the group it belongs to.
 		[Description("Hydrodynamics")]Hydrodynamic = 601,

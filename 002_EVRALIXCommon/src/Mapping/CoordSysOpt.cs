@@ -21,5 +21,8 @@ namespace EVRALIX.Common.Mapping
 		WKT = UserDefined,
 		CS_WKT = UserDefined,
 		Projected = UserDefined,
+		StateplaneFIPS = Geographic,
+		SphericalLatLon = Geographic,
+		CRS = Geographic,
 	}
 }

@@ -64,6 +64,7 @@ namespace EVRALIX.EFDC.Parameter
 		public Common.Enums.Group Group;
 		public Common.Enums.Parameters ID;
 		public string Name;
+		public float[] Values;                   // cell values a layer computes for this parameter (HabitatLayer)
 		public string Desc;
 		public string Abbr;
 		public int Index;
