@@ -319,5 +319,62 @@ namespace EVRALIX.Common.Geometry
             }
             return true;
         }
+
+        /// <summary>
+        /// Index i of the segment (pts[i], pts[i+1]) of a polyline nearest to (x,y), measured to
+        /// the nearest point of each segment; -1 for fewer than two points.
+        /// </summary>
+        public static int PolyFindClosestSegment(IList<global::EVRALIX.DataPoint> pts, double x, double y)
+        {
+            int best = -1;
+            double bestDist = double.MaxValue;
+            for (int i = 0; pts != null && i < pts.Count - 1; i++)
+            {
+                double dx = pts[i + 1].X - pts[i].X, dy = pts[i + 1].Y - pts[i].Y;
+                double len2 = dx * dx + dy * dy;
+                double u = len2 == 0 ? 0 : Math.Max(0, Math.Min(1, ((x - pts[i].X) * dx + (y - pts[i].Y) * dy) / len2));
+                double d = Distance(x, y, pts[i].X + u * dx, pts[i].Y + u * dy);
+                if (d < bestDist) { bestDist = d; best = i; }
+            }
+            return best;
+        }
+
+        /// <summary>
+        /// Fills the derived fields of a segment from its ends: slope and intercepts (Vertical when
+        /// x1 == x2), length, angle from the x axis and its cosine and sine, and the general form
+        /// genA x + genB y + genC = 0.
+        /// </summary>
+        public static void LineStructureInitialize(ref LineStructure seg)
+        {
+            double dx = seg.x2 - seg.x1, dy = seg.y2 - seg.y1;
+            seg.Vertical = dx == 0;
+            seg.Slope = seg.Vertical ? double.NaN : dy / dx;
+            seg.Intercept = seg.Vertical ? double.NaN : seg.y1 - seg.Slope * seg.x1;
+            seg.InterceptX = dy == 0 ? double.NaN : seg.x1 - dx / dy * seg.y1;
+            seg.Hypotenuse = Math.Sqrt(dx * dx + dy * dy);
+            seg.Angle = Math.Atan2(dy, dx);
+            seg.CosA = (float)Math.Cos(seg.Angle);
+            seg.SinA = (float)Math.Sin(seg.Angle);
+            seg.genA = (float)dy;
+            seg.genB = (float)-dx;
+            seg.genC = dx * seg.y1 - dy * seg.x1;
+        }
+
+        /// <summary>
+        /// Projects the horizontal velocities (xs, ys) of n layers onto the direction of a segment
+        /// set up by LineStructureInitialize: prjvel gets the signed component along the segment,
+        /// positive from (x1,y1) toward (x2,y2), and prjdir the same component, the one the section
+        /// view takes a vector's direction from.
+        /// </summary>
+        public static void VelocityProjection(LineStructure seg, float[] xs, float[] ys, int n, ref float[] prjvel, ref float[] prjdir)
+        {
+            if (prjvel == null || prjvel.Length < n) prjvel = new float[n];
+            if (prjdir == null || prjdir.Length < n) prjdir = new float[n];
+            for (int k = 0; k < n; k++)
+            {
+                prjvel[k] = xs[k] * seg.CosA + ys[k] * seg.SinA;
+                prjdir[k] = prjvel[k];
+            }
+        }
     }
 }

@@ -8,6 +8,7 @@ namespace EVRALIX.Common.Graphics
 	{
 		None = 0,
 		SingleColor = 1,
+		Single = SingleColor,
 		Gradient = 2,
 		Blended = Gradient,
 		Range = 3,

@@ -17,6 +17,12 @@ namespace EVRALIX.Controls
         EQC = TimeSeries,
         OCEAN = OpenBCTS,
         WIND = WindVector,
-        OA = ATM
+        OA = ATM,
+        // The names the chart window (016) reads saved frames by: the boundary series frames
+        // (flow and level groups), wind and atmosphere.
+        FlowSource = TimeSeries,
+        WQSource = OpenBCTS,
+        Wind = WindVector,
+        Atmo = ATM
     }
 }

@@ -48,6 +48,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
         [Description("Open Boundary")] OpenBoundary = OpenBC,
         [Description("Open Boundary")] Open = OpenBC,
         [Description("Open Boundary")] LEV = OpenBC,
+        [Description("Open Boundary")] WaterLevel = OpenBC,
+        [Description("Open Boundary")] OTPS = OpenBC,
 
         // Types the callers name that have none above, each with a code of its own.
         Withdrawal = 10,
