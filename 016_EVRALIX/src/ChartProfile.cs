@@ -189,6 +189,20 @@ namespace EVRALIX
             Ymax = Math.Max(Ymax, pt.Y);
         }
 
+        /// <summary>
+        /// Takes the values of a cell's boxes into the value range (Vmin, Vmax) the colours are
+        /// spread over; NaN values are left out.
+        /// </summary>
+        public void CheckValue(float[] values)
+        {
+            foreach (float v in values)
+            {
+                if (float.IsNaN(v)) continue;
+                if (double.IsNaN(Vmin) || v < Vmin) Vmin = v;
+                if (double.IsNaN(Vmax) || v > Vmax) Vmax = v;
+            }
+        }
+
         /// <summary>Takes both corners of a box into the extent.</summary>
         public void CheckValue(RectangleD box)
         {

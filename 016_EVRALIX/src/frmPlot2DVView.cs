@@ -1140,9 +1140,9 @@ namespace EVRALIX
                                 // so each row sits at the layer centre. Example: elevation 10,
                                 // thickness 2 written at 9, next starts at 8.
                                 if (profile.Type == ProfileType.Depth)
-                                    z0 += (float)(profCell.Depth * (float)(Common.Vertical_Slice_2DV.DZCK(m_model, profCell.cell, i) * 0.5));
+                                    z0 += (float)(profCell.Depth * (float)(Vertical_Slice_2DV.DZCK(m_model, profCell.cell, i) * 0.5));
                                 else
-                                    z0 -= (float)(profCell.LayThick[i] * (float)(Common.Vertical_Slice_2DV.DZCK(m_model, profCell.cell, i) * 0.5));
+                                    z0 -= (float)(profCell.LayThick[i] * (float)(Vertical_Slice_2DV.DZCK(m_model, profCell.cell, i) * 0.5));
                                 if (profile.YQuantity.Group == Common.Enums.Group.Velocities)
                                 {
                                     // For rows (LPOpt 2) the second velocity part is written;
@@ -1159,9 +1159,9 @@ namespace EVRALIX
 
 
                                 if (profile.Type == ProfileType.Depth)
-                                    z0 += (float)(profCell.Depth * (float)(Common.Vertical_Slice_2DV.DZCK(m_model, profCell.cell, i) * 0.5));
+                                    z0 += (float)(profCell.Depth * (float)(Vertical_Slice_2DV.DZCK(m_model, profCell.cell, i) * 0.5));
                                 else
-                                    z0 -= (float)(profCell.LayThick[i] * (float)(Common.Vertical_Slice_2DV.DZCK(m_model, profCell.cell, i) * 0.5));
+                                    z0 -= (float)(profCell.LayThick[i] * (float)(Vertical_Slice_2DV.DZCK(m_model, profCell.cell, i) * 0.5));
 
                             }
                         }

@@ -44,6 +44,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
         [Description("Withdrawal/Return Structure")] W = WR,
         [Description("Jet/Plume Boundary")] JetPlumeBC = JetPlume,
         [Description("Jet/Plume Boundary")] JET_PLUME = JetPlume,
+        [Description("Jet/Plume Boundary")] Jet = JetPlume,
         [Description("Open Boundary")] OpenBc = OpenBC,
         [Description("Open Boundary")] OpenBoundary = OpenBC,
         [Description("Open Boundary")] Open = OpenBC,
