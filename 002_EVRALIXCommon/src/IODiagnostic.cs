@@ -25,6 +25,12 @@ namespace EVRALIX.Common
         private ToolStripStatusLabel currentToolStripLabel;
         private Form currentForm;
 
+        /// <summary>
+        /// Off while a long loop reports its steps: SetText then shows them on the status label
+        /// only and writes nothing to the log.
+        /// </summary>
+        public bool isWriteLog = true;
+
         public string Prefix { get; set; } = "";
         public string WorkPath { get; set; } = string.Empty;
         public string WorkingFile { get; set; } = string.Empty;
@@ -285,7 +291,7 @@ namespace EVRALIX.Common
 
             // Console and label are exclusive. A logged message goes only to the console unless
             // Utilities.isAnimating is set, in which case it goes to the label.
-            if (writeLog && text != "" && Utilities.isAnimating == false)
+            if (writeLog && isWriteLog && text != "" && Utilities.isAnimating == false)
             {
                 Console.WriteLine(text);
             }
