@@ -347,7 +347,7 @@ namespace EVRALIX.EFDC
                 status[0] = "Extracting initial salinity...";
                 EVRALIX.Common.IODiagnostic.Instance.SetText(status[0],true);
                 EVRALIX.Common.IODiagnostic.Instance.MoveForward(step++);
-                Salinity sal = (Salinity)model.GetParameter((EVRALIX.Common.Enums.Parameters.Sal));
+                Parameter.Salinity sal = (Parameter.Salinity)model.GetParameter((EVRALIX.Common.Enums.Parameters.Sal));
                 tmp = sal.GetValues(timeValue, timeIndex);
                 // Each null read returns at once. Groups already assigned stay overwritten until
                 // the caller runs RestoreIC.

@@ -44,7 +44,7 @@ namespace EVRALIX.EFDC
                 // Corners are re-oriented before the bounds are read, so the extent uses the final
                 // corner order.
                 cell.AutoRotate(
-                    _grid.Model.JsonInputData.CoordinateSystems.Horizontal.Option == EVRALIX.Common.Mapping.CoordSysOpt.COORD_SHPERICAL,
+                    _grid.Model.JsonInputData.CoordinateSystems.Horizontal.Option == EVRALIX.Common.Mapping.CoordSysOpt.Geographic,
                     updateDxDy);
 
                 for (int n = 0; n < 4; n++)

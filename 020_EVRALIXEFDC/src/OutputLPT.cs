@@ -136,7 +136,7 @@ namespace EVRALIX.EFDC
 
             // setup the fields for the timesteps
             int fs = 0;
-            fs = AddParam(Parameters.DRIFTER_1_ID, 1, 1, 1, cellSize:0, typeof(int), 1, fs);
+            fs = AddParam(Parameters.DRIFTER_1_ID, 1, 1, 1, index:0, typeof(int), 1, fs);
             fs = AddParam(Parameters.DRIFTER_2_X, 1, 1, 1, index: 0, typeof(int), 1, fs);
             fs = AddParam(Parameters.DRIFTER_3_Y, 1, 1, 1, index: 0, typeof(int), 1, fs);
             fs = AddParam(Parameters.DRIFTER_4_Z, 1, 1, 1, index: 0, typeof(int), 1, fs);

@@ -298,7 +298,7 @@ namespace EVRALIX.EFDC
                             return "#" + lyrOpts.ClassOption.ToString() + ": " + m_model.SedimentModule.Classes[lyrOpts.ClassOption - 1].Name;
                         }
                     }
-                    else if (par.Group == Group.WaterQuality || par.Group == Group.Tracers || par.Group == Group.Velocities) {
+                    else if (par.Group == Group.WaterQuality || par.Group == Group.Tracer || par.Group == Group.Velocities) {
                         if (par.ID == Common.Enums.Parameters.TR_CON) {
                             if (lyrOpts.ClassOption > 0) {
                                 return m_model.TracerModule.Classes[lyrOpts.ClassOption - 1].Name;
