@@ -193,7 +193,7 @@ namespace EVRALIX.EFDC
             times = null;
             WQ = null;
 
-            diag.Text = string.Format("Extracting water quality output for {0} locations", stations.Count);
+            diag.SetText(string.Format("Extracting water quality output for {0} locations", stations.Count));
 
             // Open water quality output 
             OutputWQ wq = model.Results.OutputWQ;
@@ -220,7 +220,7 @@ namespace EVRALIX.EFDC
                     continue;
                 }
 
-                diag.Text = "Extracting water quality for " + sts.Name;
+                diag.SetText("Extracting water quality for " + sts.Name);
                 WQ[i] = new float[T][,];
                 int x;
                 
