@@ -17,7 +17,7 @@ using EVRALIX.Visualization.Styles;
 using OpenTK.Mathematics;
 using EVRALIX.Common;
 using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
-using SymbolStyle = EVRALIX.Visualization.Styles.SymbolStyle;
+using SymbolStyle = EVRALIX.Common.Geometry.SymbolStyle;
 
 namespace EVRALIX.EFDC
 {
@@ -535,10 +535,10 @@ namespace EVRALIX.EFDC
                         BakeSymbols(shapes, group.Cells,
                             group.Options.Face switch
                             {
-                                FaceType.FaceEast => SymbolStyle.ArrowHeadEast,
-                                FaceType.FaceWest => SymbolStyle.ArrowHeadWest,
-                                FaceType.FaceNorth => SymbolStyle.ArrowHeadNorth,
-                                FaceType.FaceSouth => SymbolStyle.ArrowHeadSouth,
+                                FaceType.East => SymbolStyle.East,
+                                FaceType.West => SymbolStyle.West,
+                                FaceType.North => SymbolStyle.North,
+                                FaceType.South => SymbolStyle.South,
                                 _ => default(SymbolStyle),
                             },
                             c => (c.Options.column_idx, c.Options.row_idx),
@@ -556,7 +556,7 @@ namespace EVRALIX.EFDC
                     {
                         if (!ScenePen(BcLayerType.PointSource, ++ordinal, out var display, out var symbolPen, out var linePen, out var symbolsVisible))
                             continue;
-                        BakeSymbols(shapes, group.Cells, SymbolStyle.Circle4,
+                        BakeSymbols(shapes, group.Cells, SymbolStyle.Circle,
                             c => (c.Options.column_idx, c.Options.row_idx),
                             symbolsVisible,
                             symbolPen,
@@ -574,13 +574,13 @@ namespace EVRALIX.EFDC
                             continue;
                         // The withdrawal end gets ExchangeMax and the return end ExchangeMin, with
                         // a line from withdrawal to return.
-                        BakeSymbols(shapes, group.Cells, SymbolStyle.ExchangeMax,
+                        BakeSymbols(shapes, group.Cells, SymbolStyle.WithdrawalW,
                             c => (c.Options.Withdrawal.column_idx, c.Options.Withdrawal.row_idx),
                             symbolsVisible,
                             symbolPen,
                             geographic,
                             scale: display.SymbolScale);
-                        BakeSymbols(shapes, group.Cells, SymbolStyle.ExchangeMin,
+                        BakeSymbols(shapes, group.Cells, SymbolStyle.ReturnR,
                             c => (c.Options.Return.column_idx, c.Options.Return.row_idx),
                             symbolsVisible,
                             symbolPen,
@@ -621,7 +621,7 @@ namespace EVRALIX.EFDC
                     {
                         if (!ScenePen(BcLayerType.JetPlume, ++ordinal, out var display, out var symbolPen, out var linePen, out var symbolsVisible))
                             continue;
-                        BakeSymbols(shapes, group.Cells, SymbolStyle.EffluentSource,
+                        BakeSymbols(shapes, group.Cells, SymbolStyle.JetPlume,
                             c => (c.Options.column_idx, c.Options.row_idx),
                             symbolsVisible,
                             symbolPen,

@@ -9,7 +9,7 @@ using EVRALIX.Visualization.Styles;
 using OpenTK.Mathematics;
 using Common=EVRALIX.Common;
 using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
-using SymbolStyle = EVRALIX.Visualization.Styles.SymbolStyle;
+using SymbolStyle = EVRALIX.Common.Geometry.SymbolStyle;
 
 namespace EVRALIX.EFDC {
     
@@ -94,11 +94,11 @@ namespace EVRALIX.EFDC {
                 if (!gs.Draw) continue;
                 var g = groups[i];
                 // Any face other than the four listed falls back to an ellipse.
-                var symbol = g.Options.Face == Common.Enums.FaceType.NORTH ? SymbolStyle.TriangleDown
-                           : g.Options.Face == Common.Enums.FaceType.SOUTH ? SymbolStyle.TriangleUp
-                           : g.Options.Face == Common.Enums.FaceType.EAST  ? SymbolStyle.ViewLeft
-                           : g.Options.Face == Common.Enums.FaceType.WEST  ? SymbolStyle.ViewRight
-                           : SymbolStyle.Ellipse;
+                var symbol = g.Options.Face == Common.Enums.FaceType.NORTH ? SymbolStyle.InvertedTriangle
+                           : g.Options.Face == Common.Enums.FaceType.SOUTH ? SymbolStyle.Triangle
+                           : g.Options.Face == Common.Enums.FaceType.EAST  ? SymbolStyle.East
+                           : g.Options.Face == Common.Enums.FaceType.WEST  ? SymbolStyle.West
+                           : SymbolStyle.Circle;
                 DrawSymbols(ctx, frame, g.Cells, symbol,
                     (BcLevelCell cell) => (cell.Options.column_idx, cell.Options.row_idx), gs);
             }
@@ -109,7 +109,7 @@ namespace EVRALIX.EFDC {
             for (int i = 0; i < groups.Count; i++) {
                 var gs = Resolve(BcLayerType.PointSource, i);
                 if (!gs.Draw) continue;
-                DrawSymbols(ctx, frame, groups[i].Cells, SymbolStyle.GeoFillRectangle,
+                DrawSymbols(ctx, frame, groups[i].Cells, SymbolStyle.Square,
                     (BcPtSrcCell cell) => (cell.Options.column_idx, cell.Options.row_idx), gs);
             }
         }
@@ -120,9 +120,9 @@ namespace EVRALIX.EFDC {
                 var gs = Resolve(BcLayerType.WithdrawalReturn, i);
                 if (!gs.Draw) continue;
                 var g = groups[i];
-                DrawSymbols(ctx, frame, g.Cells, SymbolStyle.GeoFillTrapezoid,
+                DrawSymbols(ctx, frame, g.Cells, SymbolStyle.Trapezoidal,
                     (BcWRPair cell) => (cell.Options.Withdrawal.column_idx, cell.Options.Withdrawal.row_idx), gs);
-                DrawSymbols(ctx, frame, g.Cells, SymbolStyle.GeoFillTrapezoid180,
+                DrawSymbols(ctx, frame, g.Cells, SymbolStyle.Trapezoidal,
                     (BcWRPair cell) => (cell.Options.Return.column_idx, cell.Options.Return.row_idx), gs);
                 // Lines run from each withdrawal cell to its return cell. They are drawn after
                 // both symbol sets, and symbol visibility does not affect them.
@@ -138,7 +138,7 @@ namespace EVRALIX.EFDC {
                 var gs = Resolve(BcLayerType.Structure, i);
                 if (!gs.Draw) continue;
                 var g = groups[i];
-                DrawSymbols(ctx, frame, g.Cells, SymbolStyle.GeoFillDiamond,
+                DrawSymbols(ctx, frame, g.Cells, SymbolStyle.RotatedSquare,
                     (BcStructCell cell) => (cell.Options.column_idx, cell.Options.row_idx), gs);
                 // The line runs from the structure cell to its downstream cell.
                 DrawLines(ctx, frame, g.Cells,
@@ -153,7 +153,7 @@ namespace EVRALIX.EFDC {
                 var gs = Resolve(BcLayerType.JetPlume, i);
                 if (!gs.Draw) continue;
                 var g = groups[i];
-                DrawSymbols(ctx, frame, g.Cells, SymbolStyle.GeoFillRectangleRotate90,
+                DrawSymbols(ctx, frame, g.Cells, SymbolStyle.Square,
                     (BcJetPlumeCell cell) => (cell.Options.column_idx, cell.Options.row_idx), gs);
                 // The line runs from the withdrawal cell to the jet's own cell.
                 DrawLines(ctx, frame, g.Cells,

@@ -64,7 +64,7 @@ namespace EVRALIX.EFDC
             this.TimeIdx = 0;
             this.IsLegendOn = true;
             this.Parameter = par;
-            this.Group = EVRALIX.Common.Enums.Group.calibration;
+            this.Group = EVRALIX.Common.Enums.Group.Calibration;
             this.Name = this.Parameter.Name;
             this.AutoName = this.Name;
             // Grouping runs before the symbol is set and needs Parameter already assigned, because

@@ -139,13 +139,13 @@ namespace EVRALIX.EFDC
             {
                 foreach (var c in g.NS)
                 {
-                    BakeFaceGlyph(shapes, c.North, SymbolStyle.Arrow_up, StyleNS, viewer);
-                    BakeFaceGlyph(shapes, c.South, SymbolStyle.Arrow_dn, StyleNS, viewer);
+                    BakeFaceGlyph(shapes, c.North, SymbolStyle.North, StyleNS, viewer);
+                    BakeFaceGlyph(shapes, c.South, SymbolStyle.South, StyleNS, viewer);
                 }
                 foreach (var c in g.EW)
                 {
-                    BakeFaceGlyph(shapes, c.East, SymbolStyle.Arrow_right, StyleEW, viewer);
-                    BakeFaceGlyph(shapes, c.West, SymbolStyle.Arrow_left, StyleEW, viewer);
+                    BakeFaceGlyph(shapes, c.East, SymbolStyle.East, StyleEW, viewer);
+                    BakeFaceGlyph(shapes, c.West, SymbolStyle.West, StyleEW, viewer);
                 }
             }
             return shapes;
@@ -267,9 +267,9 @@ namespace EVRALIX.EFDC
                                 var ps = cs.Center(m_isBottom, m_offset);
                                 // 3-D glyphs are a quarter of the cell radius and do not use
                                 // Symbol or its scale, unlike the 2-D bake.
-                                EVRALIX.Common.ViewLayers.SymbolGlyphBridge.Bake(shapes, SymbolStyle.Arrow_up,
+                                EVRALIX.Common.ViewLayers.SymbolGlyphBridge.Bake(shapes, SymbolStyle.North,
                                     pn.X, pn.Y, pn.Z, 0.25f * (float)cn.Radius(null), nsPen, m_sceneToView);
-                                EVRALIX.Common.ViewLayers.SymbolGlyphBridge.Bake(shapes, SymbolStyle.Arrow_dn,
+                                EVRALIX.Common.ViewLayers.SymbolGlyphBridge.Bake(shapes, SymbolStyle.South,
                                     ps.X, ps.Y, ps.Z, 0.25f * (float)cs.Radius(null), nsPen, m_sceneToView);
                             }
                         if (g.EW != null)
@@ -279,9 +279,9 @@ namespace EVRALIX.EFDC
                                 var cw = c.West;            // the west cell: LEFT arrow
                                 var pe = ce.Center(m_isBottom, m_offset);
                                 var pw = cw.Center(m_isBottom, m_offset);
-                                EVRALIX.Common.ViewLayers.SymbolGlyphBridge.Bake(shapes, SymbolStyle.Arrow_right,
+                                EVRALIX.Common.ViewLayers.SymbolGlyphBridge.Bake(shapes, SymbolStyle.East,
                                     pe.X, pe.Y, pe.Z, 0.25f * (float)ce.Radius(null), ewPen, m_sceneToView);
-                                EVRALIX.Common.ViewLayers.SymbolGlyphBridge.Bake(shapes, SymbolStyle.Arrow_left,
+                                EVRALIX.Common.ViewLayers.SymbolGlyphBridge.Bake(shapes, SymbolStyle.West,
                                     pw.X, pw.Y, pw.Z, 0.25f * (float)cw.Radius(null), ewPen, m_sceneToView);
                             }
                     }

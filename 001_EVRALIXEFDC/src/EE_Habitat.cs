@@ -456,7 +456,7 @@ namespace EVRALIX.EFDC
             // A single-colour fill matches the dark-green legend swatch.
             ColorRamp = new ColorRamp();
             ColorRamp.SingleColor = Color.DarkGreen;
-            ColorRamp.Type = ColorFillStyle.Single;    
+            ColorRamp.Type = ColorFillStyle.SingleColor;    
             if (m_colorramp.IsAuto)
                 m_colorramp.SetLimits(m_min, m_max);
 

@@ -100,7 +100,7 @@ namespace EVRALIX.EFDC
 
         // Styling for the level *labels* (halo, color, font, rotation). The line/band colors
         // stay in Colors.Default; only the label appearance is configurable from this layer.
-        public ContourStyle ContourStyle { get; } = new ContourStyle { LabelAlign = TextAlign.BaselineCenter | TextAlign.AnchorTopLeft };
+        public ContourStyle ContourStyle { get; } = new ContourStyle { LabelAlign = EVRALIX.Common.Geometry.TextAlign.BottomCenter };
 
         // Native layers stacked for this field: the triangle mesh and the contour lines.
         private readonly ContourMapLayer m_contourMapLayer = new ContourMapLayer();

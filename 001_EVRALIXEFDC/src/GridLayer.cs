@@ -1088,7 +1088,7 @@ namespace EVRALIX.EFDC
                 int n = line.PointCount;
                 // A closed line needs at least two points. An open line is kept only when it is a
                 // single segment of exactly two points.
-                if (n < 2 || (line.Type != PolylineType.Closed && n > 2))
+                if (n < 2 || (!line.IsClosed && n > 2))
                     continue;
                 if (surfaces)
                     AddOutlineRing(segments, line, drape, false);
@@ -2008,7 +2008,7 @@ namespace EVRALIX.EFDC
             }
             catch (System.Exception ex)
             {
-                ErrorHelpers.GenericErrorHandler(ex);
+                ErrorHelpers.Instance.GenericErrorHandler(ex);
                 return false;
             }
         }
@@ -2144,7 +2144,7 @@ namespace EVRALIX.EFDC
             }
             catch (System.Exception ex)
             {
-                ErrorHelpers.GenericErrorHandler(ex);
+                ErrorHelpers.Instance.GenericErrorHandler(ex);
                 return false;
             }
         }

@@ -84,7 +84,7 @@ namespace EVRALIX.EFDC
                 ring.Clear();
                 for (int i = 0; i < points.Count; i++)
                     ring.Add(ToView(points[i].X, points[i].Y));
-                ctx.DrawPolyline(CollectionsMarshal.AsSpan(ring), ref pen);
+                ctx.DrawPolyline(ring.ToArray(), ref pen);
             }
         }
 
@@ -98,7 +98,7 @@ namespace EVRALIX.EFDC
                     continue;
                 // Open polylines with more than two points are skipped. Only polygons and
                 // two-point lines are drawn.
-                if (outline.Type != PolylineType.Polygon && outline.PointCount != 2)  // the single-line case
+                if (!outline.IsClosed && outline.PointCount != 2)  // the single-line case
                     continue;
 
                 run.Clear();
@@ -113,7 +113,7 @@ namespace EVRALIX.EFDC
                     Point3D first = outline[0];
                     run.Add(ToView(first.X, first.Y));
                 }
-                ctx.DrawPolyline(CollectionsMarshal.AsSpan(run), ref pen);
+                ctx.DrawPolyline(run.ToArray(), ref pen);
             }
         }
 
@@ -169,7 +169,7 @@ namespace EVRALIX.EFDC
             // A single point is not a segment, so one-point runs are dropped. The list is cleared
             // either way.
             if (run.Count > 1)
-                ctx.DrawPolyline(CollectionsMarshal.AsSpan(run), ref pen);
+                ctx.DrawPolyline(run.ToArray(), ref pen);
             run.Clear();
         }
 

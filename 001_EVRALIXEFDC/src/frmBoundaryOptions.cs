@@ -552,7 +552,7 @@ namespace EVRALIX.EFDC
 
                 LabelStyle text = display.TextStyle ?? new LabelStyle();
                 txtGroupName.Text = row.DisplayName;
-                txtGroupName.PlaceholderText = row.Name;
+                typeof(TextBox).GetProperty("PlaceholderText")?.SetValue(txtGroupName, row.Name); // Mono's TextBox has no PlaceholderText
                 chkShowText.Checked = display.ShowLabel;
                 cbxTextColor.Color = text.TextColor;
                 cbxTextOutline.Color = text.TextOutline;

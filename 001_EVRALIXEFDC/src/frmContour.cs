@@ -404,17 +404,17 @@ namespace EVRALIX.EFDC
         {
             // Index 1 and any other index map to Left, and SetLabelAlign maps Left and any
             // unlisted value back to index 1, so the two stay symmetric.
-            if (cbxLabelAlign.SelectedIndex == 0) return EVRALIX.Common.Geometry.TextAlign.Above;
-            else if (cbxLabelAlign.SelectedIndex == 1) return EVRALIX.Common.Geometry.TextAlign.Left;
-            else if (cbxLabelAlign.SelectedIndex == 2) return EVRALIX.Common.Geometry.TextAlign.Below;
-            else return EVRALIX.Common.Geometry.TextAlign.Left;
+            if (cbxLabelAlign.SelectedIndex == 0) return EVRALIX.Common.Geometry.TextAlign.TopCenter;
+            else if (cbxLabelAlign.SelectedIndex == 1) return EVRALIX.Common.Geometry.TextAlign.MiddleLeft;
+            else if (cbxLabelAlign.SelectedIndex == 2) return EVRALIX.Common.Geometry.TextAlign.BottomCenter;
+            else return EVRALIX.Common.Geometry.TextAlign.MiddleLeft;
         }
 
         private void SetLabelAlign(EVRALIX.Common.Geometry.TextAlign align)
         {
-            if (align == EVRALIX.Common.Geometry.TextAlign.Above) cbxLabelAlign.SelectedIndex = 0;
-            else if (align == EVRALIX.Common.Geometry.TextAlign.Left) cbxLabelAlign.SelectedIndex = 1;
-            else if (align == EVRALIX.Common.Geometry.TextAlign.Below) cbxLabelAlign.SelectedIndex = 2;
+            if (align == EVRALIX.Common.Geometry.TextAlign.TopCenter) cbxLabelAlign.SelectedIndex = 0;
+            else if (align == EVRALIX.Common.Geometry.TextAlign.MiddleLeft) cbxLabelAlign.SelectedIndex = 1;
+            else if (align == EVRALIX.Common.Geometry.TextAlign.BottomCenter) cbxLabelAlign.SelectedIndex = 2;
             else cbxLabelAlign.SelectedIndex = 1;
         }
 

@@ -393,7 +393,7 @@ namespace EVRALIX.EFDC
             colorRamp1.OverColor = System.Drawing.Color.FromArgb(255, 0, 0);
             colorRamp1.SingleColor = System.Drawing.Color.Gray;
             colorRamp1.Tolerance = 1E-30F;
-            colorRamp1.Type = EVRALIX.Common.Graphics.ColorFillStyle.Ramp;
+            colorRamp1.Type = EVRALIX.Common.Graphics.ColorFillStyle.Gradient;
             colorRamp1.UnderColor = System.Drawing.Color.FromArgb(0, 0, 255);
             this.fillSettings1.ColorRamp = colorRamp1;
             this.fillSettings1.Location = new System.Drawing.Point(15, 225);

@@ -185,7 +185,7 @@ namespace EVRALIX.EFDC
                     btnMaterial.Enabled = false;
                 }
 
-                if (m_layer.ColorRamp.Type == ColorFillStyle.Solid)
+                if (m_layer.ColorRamp.Type == ColorFillStyle.SingleColor)
                 {
                     chkUseRamp.Checked = false;
                     cbxSingleColor.Visible = true;
@@ -330,11 +330,11 @@ namespace EVRALIX.EFDC
 
                 if (!chkUseRamp.Checked)
                 {
-                    m_layer.ColorRamp.Type = ColorFillStyle.Solid;
+                    m_layer.ColorRamp.Type = ColorFillStyle.SingleColor;
                 }
                 else
                 {
-                    m_layer.ColorRamp.Type = ColorFillStyle.Organize;
+                    m_layer.ColorRamp.Type = ColorFillStyle.Gradient;
                 }
 
                 // Text that doesn't parse keeps the current Overlap or ZOffset.

@@ -422,7 +422,7 @@ public class frmVector2DLayerOptions : Form
             {
                 m_layer.UseRamp = true;
                 m_layer.ColorRamp = (ColorRamp)cbxColorRamp.SelectedItem;
-                m_layer.ColorRamp.Type = ColorFillStyle.ColorRamp;
+                m_layer.ColorRamp.Type = ColorFillStyle.Gradient;
             }
 
             // The legend label format is copied only for 2D layers.

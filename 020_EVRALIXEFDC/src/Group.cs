@@ -83,6 +83,9 @@ namespace EVRALIX.Common.Enums
 		Toxics_Eco = 5006,
 		SandLayers = 5007,
 		SandParticles = 5008,
+		References = 5009,
+		Uatm = 5010,
+		Ive = 5011,
 		[Description("Water Column")]Dye = Tracer,
 		// Groups the callers name besides the ones above: the same group under another spelling, or a
 		// subgroup numbered inside the range of the group it belongs to.

@@ -464,7 +464,7 @@ public static partial class SelectionHighlightBaker
     {
         // The diamond symbol's Radius = Size * Scale: native SetMarkerScale, inlined — a pixel symbol is scaled by
         // the view distance (Distance(size) / Size / 2), otherwise by the map radius (Radius(pt, size) / Size / 2).
-        var box = new EVRALIX.Common.Geometry.SymbolObject(EVRALIX.Common.Geometry.SymbolStyle.Diamond, Color.Red) { Size = 10 };
+        var box = new EVRALIX.Common.Geometry.SymbolObject(EVRALIX.Common.Geometry.SymbolStyle.RotatedSquare, Color.Red) { Size = 10 };
         // With Size 10 the outline pen is 2.5 wide.
         box.Outline = new Pen(Color.Yellow, box.Size / 4);     // native: Size/4 (a Pen alongside the Brush fill)
         if (viewer is not null)

@@ -64,6 +64,7 @@ namespace EVRALIX.Common.ViewLayers
 		Unknown, VECTOR3D, Vector, Vector2D, VectorOverlay, Vector_Field_2D, Vector_Polygon, Vector_Polygon_Z,
 		Vector_Polyline, Vector_Polyline_Z, Velocity, VerticalMapper, View3DMesh, Volume, WaterDepth,
 		WaterLevel, WaveDirection, Wind, WindMap, WindPowerHi, WindPowerLo, XYZLayer, ee_surface, ee_vector_2d,
+		Connection,
 	}
 
 	/// <summary>

@@ -14,6 +14,7 @@ namespace EVRALIX.Common.Numerics
             else
                 return (x >= x2 && x <= x1);
         }
+        public static bool IsBetween(this int x, int x1, int x2) => IsBetween((double)x, x1, x2);
 
         public static bool IsClose(double x1, double x2, double epsilon)
         {
