@@ -638,7 +638,7 @@ namespace EVRALIX.EFDC
         }
 
         /// <summary>DPI of the colorbar control (96 when unknown) — legend inches and pixels convert through it.</summary>
-        private float LegendDpi => m_colorbar?.DeviceDpi > 0 ? (float)m_colorbar.DeviceDpi : 96f;
+        private float LegendDpi { get { if (m_colorbar == null) return 96f; using (var g = m_colorbar.CreateGraphics()) return g.DpiX; } } // Mono's Control has no DeviceDpi
 
         /// <summary>
         /// Add colorbar controls values.

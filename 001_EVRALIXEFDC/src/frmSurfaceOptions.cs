@@ -221,17 +221,17 @@ namespace EVRALIX.EFDC
 
                 if (m_layer is EE_Surface_Oil)
                 {
-                    EE_Surface_Oil layer = (EE_Surface_Oil)m_layer;
-                    chkShowOutLine.Checked = layer.showDomain_outline;
+                    EE_Surface_Oil oil = (EE_Surface_Oil)m_layer;
+                    chkShowOutLine.Checked = oil.showDomain_outline;
                     // For oil layers the single-colour box starts from BGColor instead of the
                     // ramp's SingleColor. Left untouched, that is the colour btnOK stores as
                     // SingleColor.
-                    cbxSingleColor.Color = layer.BGColor;
+                    cbxSingleColor.Color = oil.BGColor;
                     outlineSettings.Enabled = chkShowOutLine.Checked;
-                    outlineSettings.Style = layer.DomainOutLine;
-                    outlineSettings.ColorBox.BackColor = layer.DomainOutLine.Color;
+                    outlineSettings.Style = oil.DomainOutLine;
+                    outlineSettings.ColorBox.BackColor = oil.DomainOutLine.Color;
                     outlineSettings.Invalidate();
-                    colorboxBGColor.Color = layer.BGColor;
+                    colorboxBGColor.Color = oil.BGColor;
 
                     // An oil layer takes this branch even if it is also a 3D view, so the View 3D
                     // panel stays hidden for it.

@@ -40,7 +40,7 @@ namespace EVRALIX.Common.Graphics.Controls
         /// Copies colour, width and dash style into the control's own pen instead of keeping the
         /// caller's pen, so later edits to the caller's pen do not change the preview.
         /// </summary>
-        public void SetLine(Pen line, bool visible)
+        public void SetLine(Pen line, bool visible = true)
         {
             m_pen.Color = line.Color;
             m_pen.Width = line.Width;
