@@ -1,4 +1,5 @@
 using EVRALIX.Common;
+using EVRALIX.Common.Extensions;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Numerics;
@@ -260,7 +261,7 @@ namespace EVRALIX.EFDC
                             stn.Parameter.Output.Times = null;
                         }
                     }
-                    else if (stn.Parameter != null && stn.Parameter.Group == ParameterGroup.HereWaterQualityCO2)
+                    else if (stn.Parameter != null && stn.Parameter.Group == Group.Derived)
                     {
                         OpenDerivedThermalSources(model);
                     }
@@ -326,7 +327,7 @@ namespace EVRALIX.EFDC
                         if (stn.Parameter.ID == Parameters.VCTRWQ && model.Results.OutputWC != null && model.Results.OutputWC.IsOpened) { model.Results.OutputWC.Close(); }
                         if (CaliType== ComparisonType.FX && model.Results.OutputVel != null && model.Results.OutputVel.IsOpened) { model.Results.OutputVel.Close(); }
                     }
-                    else if (stn.Parameter != null && stn.Parameter.Group == ParameterGroup.HereWaterQualityCO2)
+                    else if (stn.Parameter != null && stn.Parameter.Group == Group.Derived)
                     {
                         CloseDerivedThermalSources(model);
                     }
@@ -822,7 +823,7 @@ namespace EVRALIX.EFDC
 
             for (int j = 0; j < FluxPoly.Count; j++)
             {
-                List<DataPoint> pts = FluxPoly[j].DataPoints(2);
+                var pts = FluxPoly[j].DataPoints(2);
                 TLine = FluxPoly[j].Length;
                 // The step has to be well below the cell size so no cell crossed by the line is
                 // missed.
@@ -2256,14 +2257,14 @@ namespace EVRALIX.EFDC
                 case Parameters.SFZMDGFCT:
                     return BiotaGrowthFactor.GetLyrName(m_model, lyrOpts, isLegend, !isLegend, true);
                 default:
-                    if (par.Group == ParameterGroup.GroupSediment)
+                    if (par.Group == Group.SedimentBed)
                     {
                         if (lyrOpts.ClassOption == 0)
                             return "Total Sediments";
                         else if (lyrOpts.ClassOption > 0)
                             return "#" + lyrOpts.ClassOption + " - " + m_model.SedimentModule.Classes[lyrOpts.ClassOption - 1].Name;
                     }
-                    else if (par.Group == ParameterGroup.GroupToxicContaminant)
+                    else if (par.Group == Group.Toxics)
                     {
                         // A total label is shown only when the parameter has more than one class.
                         // A multi-layer parameter then replaces it with the layer label.
@@ -2299,7 +2300,7 @@ namespace EVRALIX.EFDC
 
                         return str;
                     }
-                    else if (par.Group == ParameterGroup.GroupWaterQuality || par.Group == ParameterGroup.GroupPonding || par.Group == ParameterGroup.GroupBiota)
+                    else if (par.Group == Group.WaterQuality || par.Group == Group.Tracer || par.Group == Group.ShellfishFarm)
                     {
                         if (par.ID == Parameters.TRCR && lyrOpts.ClassOption > 0) // Tracer
                             return m_model.TracerModule.Classes[lyrOpts.ClassOption - 1].Name;

@@ -1128,8 +1128,8 @@ namespace EVRALIX.EFDC
 			}
 
 			// The repeated closing point is dropped.
-			float[] xc = new float[cp.Count - 1];
-			float[] yc = new float[cp.Count - 1];
+			double[] xc = new double[cp.Count - 1];
+			double[] yc = new double[cp.Count - 1];
 			for (int i = 0; i < cp.Count - 1; i++)
 			{
 				xc[i] = (float)cp[i].X;
@@ -1151,7 +1151,7 @@ namespace EVRALIX.EFDC
 			m_cell = (Cell)obj;
 
 			var dg = (DataGridView)control.Data;
-			m_EditCell.BindCell(dg, m_cell);
+			m_EditCell.BindCell(dg, m_cell, null, m_cell.Grid.Model, null);
 			control.Source = obj;
 			control.ClearHandler();
 			control.Update += new EventHandler(PropertiesUpdate);
@@ -1163,7 +1163,7 @@ namespace EVRALIX.EFDC
 			if (sender is EvralixControl)
 			{
 				var dg = (DataGridView)((EvralixControl)sender).Data;
-				m_EditCell.UpdateCell(dg, m_cell);      //Update range, etc
+				m_EditCell.UpdateCell(dg, m_cell, m_cell.Grid.Model);      //Update range, etc
 			}
 		}
 		#endregion

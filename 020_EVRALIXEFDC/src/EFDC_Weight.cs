@@ -169,6 +169,19 @@ namespace EVRALIX.EFDC
         }
 
         /// <summary>
+        /// Reorders every period's and station's weights to the grid's current cell indices after
+        /// a grid change; added cells get the even share 1/stnCnt that the constructor starts with.
+        /// </summary>
+        public void UpdateCellIndices()
+        {
+            float ave = 1.0f / m_StnCnt;
+            for (int i = 0; i < m_Weights.GetLength(0); i++)
+                for (int j = 0; j < m_Weights.GetLength(1); j++)
+                    m_Grid.UpdateCellArray(ref m_Weights[i, j], ave);
+            m_CellCnt = m_Grid.LC;
+        }
+
+        /// <summary>
         /// Returns null for an out-of-range index; stnId 0 gives slot 0, the per-cell sum once a
         /// map is computed or read.
         /// </summary>

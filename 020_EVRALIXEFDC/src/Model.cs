@@ -1272,7 +1272,7 @@ namespace EVRALIX.EFDC
 			fileList.Add("pocw.inp");
 			fileList.Add("fpocw.inp");
 			fileList.Add("fpocb.inp");
-			if (ChemFate.ControlData.OrganicCarbonOptions.PocBed.ValueSource == PocValueSource.Map)
+			if (ChemFate.ControlData.OrganicCarbonOptions.PocBed.ValueSource == EVRALIX.Data.InputDataModels.ChemFate.PocValueSource.Map)
 			{
 				fileList.Add("focb.inp");
 				fileList.Add("pseudo_focb.inp");

@@ -2368,7 +2368,7 @@ Layer.SetCoordSys(coordinateSystem);
                 // value a face calculation needs.
                 for (int i = 0; i < FluxPoly.Count; i++)
                 {
-                    List<DataPoint> pts2 = FluxPoly[i].DataPoints(2);
+                    var pts2 = FluxPoly[i].DataPoints(2);
                     dl = FluxPoly[i].Length;
                     // The sampling step is a tenth of the smallest cell size: MinDxDy = 50 m
                     // samples every 5 m. This keeps narrow cells from being skipped.
@@ -2380,7 +2380,7 @@ Layer.SetCoordSys(coordinateSystem);
                     xe = 0.0;
                     while (xe < dl)
                     {
-                        Geometry.PolySlider(pts2, xe, ref px, ref py, 0.0, 0, 0.0);
+                        Geometry.PolySlider(pts2, xe, ref px, ref py);
                         foreach (Cell wwc in model.Grid.Cells)
                         {
                             if (wwc.IsPointInside(px, py))

@@ -296,6 +296,25 @@ namespace EVRALIX.Common.Geometry
         }
 
         /// <summary>
+        /// The point (x, y) at the distance dist along the polyline pts, measured in X/Y from its
+        /// first point; a distance past either end gives that end.
+        /// </summary>
+        public static void PolySlider(IList<DataPoint> pts, double dist, ref double x, ref double y)
+        {
+            if (pts == null || pts.Count == 0) return;
+            x = pts[0].X;
+            y = pts[0].Y;
+            for (int i = 1; i < pts.Count && dist > 0; i++)
+            {
+                double len = Distance(pts[i - 1].X, pts[i - 1].Y, pts[i].X, pts[i].Y);
+                double t = len > 0 ? Math.Min(dist / len, 1.0) : 1.0;
+                x = pts[i - 1].X + t * (pts[i].X - pts[i - 1].X);
+                y = pts[i - 1].Y + t * (pts[i].Y - pts[i - 1].Y);
+                dist -= len;
+            }
+        }
+
+        /// <summary>
         /// Liang-Barsky: the parameters t0 &lt;= t1 in [0, 1] of the part of (x0 + t dx, y0 + t dy)
         /// inside the box; false when no part is.
         /// </summary>

@@ -24,5 +24,6 @@ namespace EVRALIX.Common.Mapping
 		StateplaneFIPS = Geographic,
 		SphericalLatLon = Geographic,
 		CRS = Geographic,
+		StateCoordinatePlane = Geographic,
 	}
 }

@@ -6,6 +6,25 @@ namespace EVRALIX.Common.Extensions
     {
 
         /// <summary>
+        /// True when both paths name the same folder: full paths compared without case and
+        /// without trailing separators. Null or empty paths are never the same folder.
+        /// </summary>
+        public static bool SameFolder(this string path, string other)
+        {
+            if (string.IsNullOrEmpty(path) || string.IsNullOrEmpty(other))
+                return false;
+            try
+            {
+                return string.Equals(System.IO.Path.GetFullPath(path).TrimEnd('\\', '/'),
+                    System.IO.Path.GetFullPath(other).TrimEnd('\\', '/'), StringComparison.OrdinalIgnoreCase);
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Whitespace-only input returns fallbackValue without attempting a conversion.
         /// Convert.ChangeType parses using the current culture.
         /// </summary>

@@ -8,5 +8,7 @@ public enum PocValueSource
     UserSpecified = 0,
     DerivedFromSediment = 1,
     // The name ToxicBed uses
-    Manual = UserSpecified
+    Manual = UserSpecified,
+    // The name Model uses for flag 4 (focb.inp map read)
+    Map = DerivedFromSediment
 }
