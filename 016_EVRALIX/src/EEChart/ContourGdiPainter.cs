@@ -267,7 +267,7 @@ namespace EVRALIX.EEChart
 
             // Regions are filled in list order, so a later region paints over an earlier one where
             // they overlap.
-            IReadOnlyList<ContourRegion> regions = m_contour.CRegions;
+            IReadOnlyList<EVRALIX.Visualization.Contouring.ContourRegion> regions = m_contour.CRegions;
             for (int i = 0; i < regions.Count; i++)
             {
                 float zvalue = regions[i].Value;
