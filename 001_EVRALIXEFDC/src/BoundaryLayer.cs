@@ -704,7 +704,7 @@ namespace EVRALIX.EFDC
                 float radius = 0.5f * (float)gridCell.Radius(null);
                 // Without a viewer, a geographic model falls back to the raw grid radius.
                 double metric = geographic && m_viewer != null
-                    ? Cartography.Radius(center, radius, true)
+                    ? Common.Mapping.Cartography.Radius(center, radius, true)
                     : radius;
                 SymbolGlyphBridge.Bake(shapes, style,
                     center.X, center.Y, center.Z,

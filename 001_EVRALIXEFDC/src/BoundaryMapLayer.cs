@@ -74,7 +74,7 @@ namespace EVRALIX.EFDC {
             // The grid counts as geographic only when JSON input exists and its horizontal option
             // is GEO.
             var frame = new Frame(model.Grid, m_layer.BridgeIsBottom, m_layer.BridgeOffset,
-                model.JsonInputData != null && model.JsonInputData.CoordinateSystems.Horizontal.Option == Common.Mapping.CoordSysOpt.GEO);
+                model.JsonInputData != null && model.JsonInputData.CoordinateSystems.Horizontal.Option == Common.Mapping.CoordSysOpt.Geographic);
 
             var vis = m_layer.VisibleBcTypes;
             // Types are drawn in this order, so later types paint over earlier ones.
@@ -174,8 +174,8 @@ namespace EVRALIX.EFDC {
                 var bcCell = frame.Grid.Cell(pos.Value.column, pos.Value.row);
                 if (bcCell == null) continue;
                 var center = bcCell.Center(frame.IsBottom, frame.Offset);
-                float screenRadius = 0.5f * (float)bcCell.Radius();
-                double radius = frame.Geographic ? Common.Mapping.Cartography.Radius(new Point3D(center.X, center.Y, 0.0), screenRadius, useMeters: true) : screenRadius;
+                float screenRadius = 0.5f * (float)bcCell.Radius(null);
+                double radius = frame.Geographic ? Common.Mapping.Cartography.Radius(new Point3D(center.X, center.Y, 0.0), screenRadius, geographic: true) : screenRadius;
                 // Symbol radius is gs.Scale × 0.5 × radius, which is a quarter of the cell's
                 // Radius() at scale 1. For example, Radius() 100 gives screenRadius 50, radius 50
                 // and symbol radius 25. On geographic grids the half-radius first goes through

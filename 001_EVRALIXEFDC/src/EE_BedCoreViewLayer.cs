@@ -259,7 +259,7 @@ namespace EVRALIX.EFDC
             // With no cores the shape layer is set to an empty list rather than to an empty Marks.
             if (view.Count > 0)
             {
-                var symbol = new SymbolStyle(m_point_color, m_size, m_smooth ? SymbolShape.Ring : SymbolShape.Square);
+                var symbol = new SymbolStyle(m_point_color, m_size, m_smooth ? SymbolShape.Circle : SymbolShape.Square);
                 shapes.Add(new ShapeSetLayer.Marks(view.ToArray(), symbol, colors?.ToArray()));
             }
             return shapes;

@@ -200,7 +200,7 @@ namespace EVRALIX.EFDC
                 return null;
 
             // Labels are off here because the native overlay already draws the time labels.
-            m_sceneLayer ??= new MarkerLayer { Name = "Track3D", SizePx = 10f, Shape = SymbolShape.Disc, Labeled = false };
+            m_sceneLayer ??= new MarkerLayer { Name = "Track3D", SizePx = 10f, Shape = SymbolShape.Circle, Labeled = false };
 
             // The tracks and the transform are compared by reference. Editing points in place
             // without changing their number or the list does not trigger a rebuild.

@@ -56,6 +56,7 @@ namespace EVRALIX.Common.ViewLayers
 		protected float m_size = 1.0f;
 		protected bool m_showmarker = false;
 		protected bool m_showline = true;
+		protected bool m_active = true, m_selected = false;   // written to the layer files (BoundaryLayer)
 		protected string m_label_format = "F2";
 		/// <summary>Set when the layer has new content to draw (tiles arrived); cleared once drawn.</summary>
 		protected bool _invalid = false;
