@@ -1272,7 +1272,7 @@ namespace EVRALIX.EFDC
 			fileList.Add("pocw.inp");
 			fileList.Add("fpocw.inp");
 			fileList.Add("fpocb.inp");
-			if (ChemFate.ControlData.OrganicCarbonOptions.PocBed.ValueSource == PocValueSource.Map)
+			if (ChemFate.ControlData.OrganicCarbonOptions.PocBed.ValueSource == EVRALIX.Data.InputDataModels.ChemFate.PocValueSource.Map)
 			{
 				fileList.Add("focb.inp");
 				fileList.Add("pseudo_focb.inp");
@@ -1660,7 +1660,7 @@ namespace EVRALIX.EFDC
 			if (pointSource?.Options == null || !parsed.TryGetValue(pointSource.Options.Name, out var wq))
 				continue;
 
-			pointSource.Options.SeriesIndices[SeriesKey.Wq] = wq.SeriesId;
+			pointSource.Options.SeriesIndices[SeriesKey.Eutrophication] = wq.SeriesId;
 
 			var euConstants = pointSource.Options.ConstantConcentration.Eutrophication;
 			// The sidecar constants are used only when the count matches exactly. Any other length
