@@ -65,15 +65,15 @@ namespace EVRALIX.EFDC
             if (!File.Exists(filePath))
             {
                 Console.WriteLine("Error reading hydraulic control rules! File not found: " + filePath);
-                model.NQCTRULES = 0;
+                model.JsonInputData.boundary_conditions.structurebc.NumberOfRules = 0;
                 return null;
             }
             // Rules are loaded only when there is at least one control structure or one
             // withdrawal/return pair; otherwise the count is cleared and null is returned even
             // though the file exists.
-            if (model.NQCTL < 1 && model.NQWR < 1)
+            if (model.JsonInputData.boundary_conditions.structurebc.CellCount < 1 && model.JsonInputData.boundary_conditions.wrbc.CellCount < 1)
             {
-                model.NQCTRULES = 0;
+                model.JsonInputData.boundary_conditions.structurebc.NumberOfRules = 0;
                 return null;
             }
             Int32 i, nTriggers, c;

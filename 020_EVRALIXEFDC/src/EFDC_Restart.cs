@@ -550,7 +550,7 @@ namespace EVRALIX.EFDC
                 EVRALIX.Common.IODiagnostic.Instance.SetText(status[0], true);
                 EVRALIX.Common.IODiagnostic.Instance.MoveForward(step++);
                 ParticlePosition part = (ParticlePosition ) model.GetParameter(Parameters.LPTPos);
-                var values = part.GetData(timeValue,0);
+                var values = part.GetData(timeValue,0,0);
                 if (values == null)
                     return false;
                 part.SetICDrifters(values[0], model.LPTModule.Drifters);

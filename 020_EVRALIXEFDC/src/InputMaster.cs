@@ -220,7 +220,7 @@ namespace EVRALIX.EFDC
                                     ? EVRALIX.Common.Enums.FaceType.North
                                     : group.Options.Face;
                     cell = cell ?? new EVRALIX.EFDC.BoundaryConditions.BcLevelCell(model);
-                    cell.Type = EVRALIX.Common.Enums.BoundaryType.Level;
+                    cell.Type = EVRALIX.EFDC.BoundaryConditions.BoundaryType.OpenBc;
                     // Index is the line's position within this card, starting at 0.
                     cell.Index = i;
                     cell.SetCellIndices(model, Parse.ParseInt(strA[0]), Parse.ParseInt(strA[1]));

@@ -546,7 +546,7 @@ namespace EVRALIX.EFDC
 
 	#region WaterProperties Function ---
 
-	public object GetConstituentControl(int i)
+	public IConstituentControl GetConstituentControl(int i)
 	{
 		switch (i)
 		{

@@ -901,7 +901,7 @@ namespace EVRALIX.EFDC
             // The aggregation uses m_TopLayer and m_Thickness, which only a full-field read
             // refreshes. When a cell list is given, they still hold the last full step.
             var otherBeds = VerticalAggregation.AggregationBed(m_model, lyrIdx, dist, m_TopLayer, m_Thickness, bedVars, cellIdx);
-            var otherArr = VerticalAggregation.AggregationByClass(otherBeds);
+            var otherArr = VerticalAggregation.AggregationByClass(otherBeds, clsIdx);
 
             return otherArr;
         }
@@ -941,7 +941,7 @@ namespace EVRALIX.EFDC
             else
             {
                 var porosities = VerticalAggregation.AggregationBed(m_model, lyrIdx, dist, m_TopLayer, m_Thickness, porosity, cellIdx);
-                result = VerticalAggregation.AggregationByClass(porosities);
+                result = VerticalAggregation.AggregationByClass(porosities, 1);
             }
 
             return result;

@@ -727,7 +727,7 @@ namespace EVRALIX.EFDC
                 AddParameter(Parameters.AevapATM, new AtmEvaporation(m_model));
 
             if (!ActivateQuantity(Parameters.SOLRAD, active))
-                AddParameter(Parameters.SOLRAD, new SolarRadiation(m_model));
+                AddParameter(Parameters.SOLRAD, new Parameter.SolarRadiation(m_model));
 
             if (!ActivateQuantity(Parameters.CLOUD, active))
                 AddParameter(Parameters.CLOUD, new CloudCover(m_model));
@@ -1342,7 +1342,7 @@ namespace EVRALIX.EFDC
 
             active = m_model.IsCycloneOn;
             if (!ActivateQuantity(Parameters.CyclonePath, active))
-                AddParameter(Parameters.CyclonePath, new CycloneTrack(m_model));
+                AddParameter(Parameters.CyclonePath, new Parameter.CycloneTrack(m_model));
 
             if (!ActivateQuantity(Parameters.CyclonePressure, active))
                 AddParameter(Parameters.CyclonePressure, new CyclonePressure(m_model));
@@ -1533,7 +1533,7 @@ namespace EVRALIX.EFDC
             AddParameter(Parameters.Grid, new ModelGrid(m_model));
             AddParameter(Parameters.CMSpecial, new GridMask(m_model));
             AddParameter(Parameters.DXDY, new GridConnection(m_model));
-            AddParameter(Parameters.DXYP, new ChannelModifier(m_model));
+            AddParameter(Parameters.DXYP, new Parameter.ChannelModifier(m_model));
             AddParameter(Parameters.ORCYOR, new GridOrthogonal(m_model));
             AddParameter(Parameters.EFDC, new GridCellRotation(m_model));
 
@@ -1569,7 +1569,7 @@ namespace EVRALIX.EFDC
                 AddParameter(Parameters.APRESS, new AirPressure(m_model));
                 AddParameter(Parameters.AIRTEMP, new AirTemperature(m_model));
                 AddParameter(Parameters.VAPPRESS, new RelativeHumidity(m_model));
-                AddParameter(Parameters.SOLRAD, new SolarRadiation(m_model));
+                AddParameter(Parameters.SOLRAD, new Parameter.SolarRadiation(m_model));
                 AddParameter(Parameters.CLOUD, new CloudCover(m_model));
                 AddParameter(Parameters.ASER, new Parameter.ASER(m_model));
             }

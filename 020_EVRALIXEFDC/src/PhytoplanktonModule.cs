@@ -251,7 +251,7 @@ namespace EVRALIX.EFDC
                         // File numbers are 1-based on the group position: group 0 reads
                         // wqalgsr01.inp, group 1 reads wqalgsr02.inp.
                         strFile = $"wqalgsr{(n + 1):D2}.inp";
-                        new CwqsrFile(model).ReadFromCWQSRFile(data, DataSeriesType.nwqsr, nLC, wq.NWQV, strPath, strFile);
+                        new CwqsrFile(model).ReadFromCWQSRFile(data, EVRALIX.Common.Enums.DataSeriesType.CWQSR, nLC, wq.NWQV, strPath, strFile);
                     }
                 }
             }

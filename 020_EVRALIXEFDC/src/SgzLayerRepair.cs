@@ -87,7 +87,7 @@ namespace EVRALIX.EFDC
 		public List<Cell> ChangedCells { get; } = new List<Cell>();
 
 		/// <summary>Cells whose thin bottom layer was merged into the layer above.</summary>
-		public HashSet<Cell> MergedThinCells { get; } = new HashSet<Cell>(System.Collections.Generic.ReferenceEqualityComparer.Instance);
+		public HashSet<Cell> MergedThinCells { get; } = new HashSet<Cell>(EVRALIX.Common.ViewLayers.ReferenceEqualityComparer.Instance);
 
 		/// <summary>Thin bottom layers found before repair.</summary>
 		public List<Cell> ThinCells { get; } = new List<Cell>();
@@ -118,7 +118,7 @@ namespace EVRALIX.EFDC
 			var n = Math.Min(kl.Length, dzc.Length);
 			KL = new int[n];
 			DZC = new float[n][];
-			_slot = new Dictionary<Cell, int>(n, System.Collections.Generic.ReferenceEqualityComparer.Instance);
+			_slot = new Dictionary<Cell, int>(n, EVRALIX.Common.ViewLayers.ReferenceEqualityComparer.Instance);
 			for (var i = 0; i < n; i++)
 			{
 				KL[i] = kl[i];

@@ -93,6 +93,11 @@ namespace EVRALIX.EFDC
         public bool[]
             Used = new bool[10];
         public bool IsSteady = true, IsPause = true;
+        /// <summary>
+        /// Per-cell polygon mask (index cell ID - 1): a zero leaves the cell out of the wave
+        /// interpolation; null interpolates every cell.
+        /// </summary>
+        public int[] Grid_PolyMask;
 
         public string Executable = "";
 

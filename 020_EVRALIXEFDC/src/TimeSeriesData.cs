@@ -440,7 +440,7 @@ namespace EVRALIX.EFDC
             float[][][] val;
             int cls = station.ClsID;
             // Load-type parameter groups always use class 0.
-            if (lyr.Parameter.Group == Constant.PARGROUPS.LOADS || lyr.Parameter.Group == Constant.PARGROUPS.NPS || lyr.Parameter.Group == Constant.PARGROUPS.PS)
+            if (lyr.Parameter.Group == EVRALIX.Common.Enums.Group.Boundaries || lyr.Parameter.Group == EVRALIX.Common.Enums.Group.Boundary || lyr.Parameter.Group == EVRALIX.Common.Enums.Group.BoundaryConditions)
                 cls = 0;
             lyr.LayerOption = station.K;
             lyr.ToxicOption = station.SubOpt;
@@ -569,7 +569,7 @@ namespace EVRALIX.EFDC
             lyr.Parameter = station.Parameter;
             if (lyr.Parameter == null) return;
             int cls = station.ClsID;
-            if (lyr.Parameter.Group == Constant.PARGROUPS.LOADS || lyr.Parameter.Group == Constant.PARGROUPS.NPS || lyr.Parameter.Group == Constant.PARGROUPS.PS)
+            if (lyr.Parameter.Group == EVRALIX.Common.Enums.Group.Boundaries || lyr.Parameter.Group == EVRALIX.Common.Enums.Group.Boundary || lyr.Parameter.Group == EVRALIX.Common.Enums.Group.BoundaryConditions)
                 cls = 0;
             lyr.LayerOption = station.K;
             lyr.ToxicOption = station.SubOpt;
@@ -587,7 +587,7 @@ namespace EVRALIX.EFDC
                 int layOpt = lyr.LayerOption;
                 // Only sediment parameters derive a layer from the option. All others keep layer
                 // 0.
-                if (par.Group == Constant.PARGROUPS.SED)
+                if (par.Group == EVRALIX.Common.Enums.Group.SedimentBed)
                 {
                     if (layOpt >= 0)
                         layer = 0.0f;

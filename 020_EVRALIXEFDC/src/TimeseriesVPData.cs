@@ -303,10 +303,10 @@ namespace EVRALIX.EFDC
                 double atimSEC = 0;
 
                 // These groups request class option 0; other groups use the station's ClsID.
-                if (station.Parameter.Group == StationParameterGroup.Temperature ||
-                    station.Parameter.Group == StationParameterGroup.EFDC ||
-                    station.Parameter.Group == StationParameterGroup.Sediment ||
-                    station.Parameter.Group == StationParameterGroup.WQ)
+                if (station.Parameter.Group == EVRALIX.Common.Enums.Group.Temperature ||
+                    station.Parameter.Group == EVRALIX.Common.Enums.Group.EFDCArrays ||
+                    station.Parameter.Group == EVRALIX.Common.Enums.Group.Sediment ||
+                    station.Parameter.Group == EVRALIX.Common.Enums.Group.WQ)
                 {
                     ID = 0;
                 }

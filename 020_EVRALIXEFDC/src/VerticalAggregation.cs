@@ -120,7 +120,7 @@ public static class VerticalAggregation
 
         if (clsOpt > 0)
         {
-            if (par.Group == Parameters.COLS)
+            if (par.ID == Parameters.COLS)
             {
                 parName = par.Name;
             }
@@ -132,7 +132,7 @@ public static class VerticalAggregation
 
         parName += LayerSuffix(par, lyrOpt, level, noLayer);
 
-        if (clsOpt == 0 && par.Classes > 1 && par.Group != Parameters.Sediments)
+        if (clsOpt == 0 && par.Classes > 1 && par.ID != Parameters.Sediments)
         {
             parName += " (All Classes)";
         }

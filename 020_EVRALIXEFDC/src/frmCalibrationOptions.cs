@@ -103,7 +103,7 @@ namespace EVRALIX.EFDC
                 // With no label settings on the layer the button does nothing.
                 if (m_layer.Labels != null)
                 {
-                    EVRALIX.Common.ViewLayers.Settings.frmLabelOptions frm = new EVRALIX.Common.ViewLayers.Settings.frmLabelOptions(m_layer.Labels);
+                    EVRALIX.Common.ViewLayers.Settings.frmLabelOptions frm = new EVRALIX.Common.ViewLayers.Settings.frmLabelOptions(m_layer.Labels, null, null);
                     if (frm.ShowDialog(this) == DialogResult.OK)
                     {
                         m_layer.Labels = frm.Labels;

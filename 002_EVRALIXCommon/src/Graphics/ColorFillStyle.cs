@@ -10,6 +10,7 @@ namespace EVRALIX.Common.Graphics
 		SingleColor = 1,
 		Gradient = 2,
 		Blended = Gradient,
+		ColorRamp = Gradient,
 		Range = 3,
 	}
 }

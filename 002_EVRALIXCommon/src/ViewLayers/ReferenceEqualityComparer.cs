@@ -7,7 +7,7 @@ namespace EVRALIX.Common.ViewLayers
     /// Compares by reference (the layer projections key their adapters by layer instance).
     /// .NET 5 has this type public; Mono's is internal, so Common keeps its own.
     /// </summary>
-    internal sealed class ReferenceEqualityComparer : IEqualityComparer<object>
+    public sealed class ReferenceEqualityComparer : IEqualityComparer<object>
     {
         public static ReferenceEqualityComparer Instance { get; } = new ReferenceEqualityComparer();
 

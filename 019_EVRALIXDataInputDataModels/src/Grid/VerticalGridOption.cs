@@ -24,5 +24,7 @@ public enum VerticalGridOption
     UniformAndSigma = Standard,
     Stretched_Sigma = Standard,
     TraditionalSigmaLayers = Standard,
-    SigmaZedLayers = SigmaZedUserLayers
+    SigmaZedLayers = SigmaZedUserLayers,
+    Uniform = Standard,
+    ModifiedSigmaZedLayers = SigmaZedEqualThickness
 }
