@@ -11,6 +11,7 @@ namespace EVRALIX.Common.Graphics
 		Single = SingleColor,
 		Gradient = 2,
 		Blended = Gradient,
+		ColorRamp = Gradient,
 		Range = 3,
 	}
 }
