@@ -3,6 +3,8 @@ using EVRALIX.Common.OpenGL;
 using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
+using EVRALIX.EFDC.Parameter.WaterQuality;
+using EVRALIX.EFDC.FieldData;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -334,14 +336,14 @@ namespace EVRALIX.EFDC
             switch (parId)
             {
                 case Parameters.VelVec:
-					par.BuildVector3D(viewer, ref layer, time, timeIdx, cellList);
+					layer = ViewLayerBinding.Bind3D(model, Request(par, lyrOpts, zLevel) with { CellSubset = cellList }, new TimeRef(time, timeIdx), layer, viewer, id, false);
                     return;
                 //Grid attribute 
                 case Parameters.WindVector:
                 case Parameters.Bed_LoadVector:
                 case Parameters.WaveVector:
                 case Parameters.WindField:
-					par.BuildLayer3D(viewer, ref layer, time, timeIdx, lyrOpts, cellList);
+					layer = ViewLayerBinding.Bind3D(model, Request(par, lyrOpts, zLevel) with { CellSubset = cellList }, new TimeRef(time, timeIdx), layer, viewer, id, false);
                     return;
 
                 case Parameters.MHK:
@@ -396,10 +398,10 @@ namespace EVRALIX.EFDC
 
             }
             if(par != null)
-				par.BuildLayer3D(viewer, ref layer, time, timeIdx, lyrOpts, cellList);
+				layer = ViewLayerBinding.Bind3D(model, Request(par, lyrOpts, zLevel) with { CellSubset = cellList }, new TimeRef(time, timeIdx), layer, viewer, id, false);
             // The particle count is shown only for single redraws, not for each animation frame.
             if (diag != null && par.ID == Parameters.LPT_Count && !isAnimate)
-				diag.Text = String.Format("Time {0:F6}: {1} particles", time, (layer as LPTLayer).ParticleCount);
+				diag.SetText(String.Format("Time {0:F6}: {1} particles", time, (layer as LPTLayer).ParticleCount), false);
 		}
 
 		/// <summary>
@@ -447,7 +449,7 @@ namespace EVRALIX.EFDC
                 case Parameters.Bed_LoadVector:
                 case Parameters.WaveVector:
                 case Parameters.WindField:
-					par.BuildVector2DH(ref layer, time, timeIdx, lyrOpts.LayerOption, zLevel);
+					layer = ViewLayerBinding.Bind2DH(model, Request(par, lyrOpts, zLevel), new TimeRef(time, timeIdx), layer, id, false);
 					return;
 
                 case Parameters.MHK:
@@ -503,9 +505,9 @@ namespace EVRALIX.EFDC
                     }
                     break;
             }
-            par.BuildLayer2DH(ref layer, time, timeIdx, lyrOpts);
+            layer = ViewLayerBinding.Bind2DH(model, Request(par, lyrOpts, zLevel), new TimeRef(time, timeIdx), layer, id, false);
 			if (diag != null && layer != null && par.ID == Parameters.LPT_Count && !isAnimate)
-				diag.Text = String.Format("Time {0:F6}: {1} particles", time, (layer as LPTLayer).ParticleCount);
+				diag.SetText(String.Format("Time {0:F6}: {1} particles", time, (layer as LPTLayer).ParticleCount), false);
 		}
 
 		/// <summary>
@@ -587,10 +589,9 @@ namespace EVRALIX.EFDC
             bool isWriteLog = false;
             if (diag != null)
             {
-                isWriteLog = diag.isWriteLog;
+                isWriteLog = true;
                 if(isWriteLog)
-                    diag.Text = diag.Prefix + "Extracting data...";
-                diag.isWriteLog = false;
+                    diag.SetText(diag.Prefix + "Extracting data...", false);
             }
 
             // Cell IDs are one-based, so they are stored as zero-based indices; a null entry
@@ -639,7 +640,7 @@ namespace EVRALIX.EFDC
                         break;
 
                 }
-                data = par.GetTimeSeriesValues(timeIdxBegin, ref timeIdxEnd, lyrOpts, cellList, diag);
+                data = par.GetTimeSeriesValues(timeIdxBegin, ref timeIdxEnd, Request(par, lyrOpts, zLevel), cellList);
                 // Sediment diagenesis names depend on class and layer, so the layer name is
                 // refreshed after each read.
                 if (par.Group == Group.SedimentDiagenesis)
@@ -648,8 +649,7 @@ namespace EVRALIX.EFDC
 
             if (diag != null & isWriteLog)
             {
-                diag.isWriteLog = true;
-                diag.Text = diag.Prefix + "Ready";
+                diag.SetText(diag.Prefix + "Ready", false);
             }
             return data;
 		}
@@ -660,20 +660,28 @@ namespace EVRALIX.EFDC
         /// </summary>
         static int GetLocation(Cell cell, Model model, out int iSub)
         {
-            iSub = 0;
-            for (int j = 0; j < model.Linkage.Subsets.Count; j++)
-            {
-                for (int i = 0; i < model.Linkage.Subsets[j].Locations.Count; i++)
-                {
-                    if (cell.Contains(model.Linkage.Subsets[j].Locations[i].X, model.Linkage.Subsets[j].Locations[i].Y, false))
-                    {
-                        iSub = j;
-                        return i;
-                    }
-                }
-            }
-            return int.MinValue;
+            return Parameter.Parameter.GetLocationHF(cell, model, out iSub);
         }
+
+        /// <summary>
+        /// The field request the parameters read, made from the layer options; the level (a depth,
+        /// an elevation, a thickness or layer weights) goes with the layer option.
+        /// </summary>
+        static FieldRequest Request(Parameter.Parameter par, LayerOptions lyrOpts, object level) => new FieldRequest
+        {
+            ParameterId = par.ID,
+            Vertical = VerticalMode.FromLegacyLayerOption(lyrOpts.LayerOption, VerticalMode.DomainFor(par), level),
+            ClassOption = lyrOpts.ClassOption,
+            WQOption = lyrOpts.WQOption,
+            DOCutoff = lyrOpts.DOCutoff,
+            ToxicOption = lyrOpts.ToxicOption,
+            TimeOption = lyrOpts.TimeOption,
+            TimeLen = lyrOpts.TimeLen,
+            StationId = lyrOpts.StationId,
+            BlockTimeId = lyrOpts.BlockTimeId,
+            UseIce = lyrOpts.UseIce,
+            OrthogonalityPositive = lyrOpts.OrthorPositive,
+        };
 
         /// <summary>
         /// iB and iE start as the full range 0 to TimeLen - 1.
@@ -708,9 +716,8 @@ namespace EVRALIX.EFDC
             bool isWriteLog = false;
             if (diag != null)
             {
-                isWriteLog = diag.isWriteLog;
-                diag.Text = diag.Prefix + "Extracting data...";
-                diag.isWriteLog = false;
+                isWriteLog = true;
+                diag.SetText(diag.Prefix + "Extracting data...", false);
             }
             float[][] data = new float[TimeLen][];
 
@@ -742,8 +749,7 @@ namespace EVRALIX.EFDC
             }
 		    if (diag != null & isWriteLog)
             {
-                diag.Text = diag.Prefix + "Ready";
-                diag.isWriteLog = true;
+                diag.SetText(diag.Prefix + "Ready", false);
             }
 			return value; 
 		}
@@ -764,8 +770,7 @@ namespace EVRALIX.EFDC
 
 			if (diag != null)
 			{
-                diag.isWriteLog = false;
-                diag.Text = diag.Prefix + string.Format("Extracting data at {0}...", time);
+                diag.SetText(diag.Prefix + string.Format("Extracting data at {0}...", time), false);
 			}
 
             int n = 0;
@@ -814,19 +819,18 @@ namespace EVRALIX.EFDC
                         break;
 
                 }
-                ret = par.BuildLayer2DV(ref layer, time, timeIdx, lyrOpts, indxs);
+                ret = par.GetProfileValues(time, timeIdx, Request(par, lyrOpts, lyrOpts.Level), indxs);
             }
 
             bool isWriteLog = false;
             if (diag != null)
             {
-                isWriteLog = diag.isWriteLog;
-                diag.Text = diag.Prefix + "Ready";
-                diag.isWriteLog = true;
+                isWriteLog = true;
+                diag.SetText(diag.Prefix + "Ready", false);
             }
             // The particle count replaces the "Ready" text only when logging was on.
             if (diag != null && par.ID == Parameters.LPT_Count && isWriteLog)
-                diag.Text = String.Format("Time {0:F6}: {1} particles", time, (layer as LPTLayer).ParticleCount);
+                diag.SetText(String.Format("Time {0:F6}: {1} particles", time, (layer as LPTLayer).ParticleCount), false);
 
             return ret;
         }

@@ -10,6 +10,11 @@ namespace EVRALIX.EFDC;
 
 public static class VerticalAggregation
 {
+    // The negative layer options that take a level or weights, as VerticalMode.FromLegacyLayerOption
+    // reads them: -2 depth and -3 elevation (water column), -4 flow weighted with layer weights,
+    // -7 fraction and -8 mass over a thickness from the bed surface.
+    public const int BY_DEPTH = -2, BY_ELEVATION = -3, AVG_LAYER = -4, BY_THICKNESS_PER = -7, BY_THICKNESS_FROMTOP = -8;
+
     #region Suffix
 
     /// <summary>

@@ -78,7 +78,6 @@ namespace EVRALIX.EFDC.BoundaryConditions
             if (InType <= 1)
             {
                 m_ColCnt = LayerCount + 1;
-                GeneratedSeriesOptions.DataSeriesOptions(idx, DataSeriesType.Lookup);
                 Columns = new string[m_ColCnt];
                 Units = new string[m_ColCnt];
                 Formats = new string[m_ColCnt];
@@ -101,7 +100,6 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 Units = new[] { "m", "m³/s" };
                 Formats = new[] { "F4", "F4" };
 
-                GeneratedSeriesOptions.DataSeriesOptions(idx, DataSeriesType.Lookup);
             }
 
             // One weight per layer. The readers only touch weights with K < Weights.Length.

@@ -142,12 +142,16 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
                 // The index into parms is the class parameter counted from DOS, plus 3 unless
                 // IsWQ102.
-                int offset = wqm.IsWQ102 ? 0 : 3;
+                // DOS stands 9 codes below WQ_CHC, so WQ_CHC lands on the first entry after the WQ
+                // header; without the three algae entries the list is 3 shorter (as
+                // WaterQualityModule.SetClassesIcConstant maps classes to the same list).
+                int offset = wqm.IsWQ102 ? 0 : -3;
                 foreach (WaterQualityClass item in wqm.Classes)
                 {
-                    int num = (int)item.ParID - (int)EeWaterQualityParameters.DOS;
+                    int num = (int)item.ParID - ((int)Parameters.WQ_CHC - 9);
                     //fix issue with DOCS being between DOCR and DOCC
-                    if (item.ParID == Parameters.DOC)
+                    // (in the current codes WQ_MAC stands between WQ_FCB and WQ_CO2)
+                    if (item.ParID == Parameters.WQ_CO2)
                     {
                         num -= 1;
                     }
