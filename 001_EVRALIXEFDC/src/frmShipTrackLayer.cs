@@ -122,7 +122,7 @@ namespace EVRALIX.EFDC
                 this.lineSettings2.Style = m_layer.StyleFuture;
 
                 // Labels
-                List<TextLabel> labels = m_layer.Labels;
+                LabelList labels = m_layer.Labels;
 
                 // Collect the ships
                 List<ShipInfo> ships = new List<ShipInfo>();
@@ -442,12 +442,12 @@ namespace EVRALIX.EFDC
             try
             {
                 // Get the labels
-                List<TextLabel> labels = m_layer.Labels;
+                LabelList labels = m_layer.Labels;
 
                 // With no label list the Format button does nothing.
                 if (labels != null)
                 {
-                    frmLabelOptions dlg = new frmLabelOptions(labels);
+                    frmLabelOptions dlg = new frmLabelOptions(labels, null, null);
 
                     // The labels are replaced only when the label dialog is confirmed.
                     if (dlg.ShowDialog(this) == DialogResult.OK)

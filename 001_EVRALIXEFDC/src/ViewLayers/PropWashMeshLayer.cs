@@ -147,7 +147,7 @@ namespace EVRALIX.EFDC.ViewLayers
         {
             bool ret = false;
             if (ship == null) return ret;
-            ret = LayerSettingsEditor.Current.EditShipTrack(ship);
+            ret = LayerSettingsEditor.Current.EditShipTrack(ship, Manager?.Parent);
             return ret;
         }
 

@@ -385,7 +385,7 @@ namespace EVRALIX.EFDC.ViewLayers
 
         /// <summary>Tracks actually drawn; <see cref="ShipTrackSet"/> when present.</summary>
         internal IReadOnlyList<ShipInfo> DrawnShips =>
-            m_tracks?.Ships ?? m_model?.PropWash?.Ships ?? Array.Empty<ShipInfo>();
+            m_tracks?.Ships ?? m_model?.PropWash?.Ships ?? (IReadOnlyList<ShipInfo>)Array.Empty<ShipInfo>();
 
         public override void Push(FieldProduct product)
         {
@@ -892,7 +892,7 @@ namespace EVRALIX.EFDC.ViewLayers
             bool isChanged = false;
             if (ship == null) return isChanged;
 
-            isChanged = LayerSettingsEditor.Current.EditShipTrack(ship);
+            isChanged = LayerSettingsEditor.Current.EditShipTrack(ship, Manager?.Parent);
             
             return isChanged;
         }
@@ -904,7 +904,7 @@ namespace EVRALIX.EFDC.ViewLayers
             fraction = 0;
 
             if (ship == null) return -1;
-            double trkPos = ship.IsCloseTo(this, point.X, point.Y, tol, null); // returns 0 if not close, otherwise position
+            double trkPos = ship.IsCloseTo(this, point.X, point.Y, tol, null, DateTime.MinValue); // returns 0 if not close, otherwise position
 
             int ptIdx = -1;
             // Only a point-level hit can be split. The point index must leave a following point
@@ -946,7 +946,7 @@ namespace EVRALIX.EFDC.ViewLayers
 
                 // write undo record 
                 string undoDescr = $"#{trkId+1} of {ship.ToString()}";
-                if (m_UndoRedo != null) m_UndoRedo.SaveUndoRedo(this, indices, (int)UndoRedo.UndoType.InsertPoint, undoDescr);
+                if (m_UndoRedo != null) m_UndoRedo.SaveUndoRedo(this, indices, (int)EVRALIX.EditOptions.InsertSingleTrackPoint, undoDescr);
                 
                 return newpoint;
             }
@@ -963,7 +963,7 @@ namespace EVRALIX.EFDC.ViewLayers
             string undoDescr = $"track #{trkId+1} of {ship.ToString()}";
             // The undo record is written before the list changes, so it holds the tracks without
             // the new points.
-            if (m_UndoRedo != null) m_UndoRedo.SaveUndoRedo(this, indices, (int)UndoRedo.UndoType.InsertMultiplePoints, undoDescr);
+            if (m_UndoRedo != null) m_UndoRedo.SaveUndoRedo(this, indices, (int)EVRALIX.EditOptions.InsertMultipleTrackPoints, undoDescr);
 
             // Both endpoints are captured before any insertion. Inserting shifts indices, but each
             // fraction is still measured between the original pair.

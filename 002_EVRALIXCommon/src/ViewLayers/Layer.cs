@@ -265,6 +265,9 @@ namespace EVRALIX.Common.ViewLayers
 		/// <summary>Whether the layer draws its lines (a grid its grid lines).</summary>
 		public bool IsLineVisible { get { return m_showline; } set { m_showline = value; } }
 
+		/// <summary>The layer's point/marker size (m_size).</summary>
+		public float Size { get { return m_size; } set { m_size = value; } }
+
 		/// <summary>What shows the layer in a layer list (a TreeNode), if anything does.</summary>
 		public object Parent { get; set; }
 
