@@ -53,7 +53,7 @@ namespace EVRALIX.EFDC
         }
 
         public EE_Surface_Oil(int id, EFDC.Model model, Parameter.Parameter par, float[] data, bool interp)
-            : base(id, model, par, data, interp, Parameter.View3DType.Layer3D, null) { }
+            : base(id, model, par, data, interp, EVRALIX.EFDC.Parameter.View3DType.Layer3D, null) { }
 
         public override void Push(FieldProduct product)
         {
@@ -111,7 +111,7 @@ namespace EVRALIX.EFDC
             {
                 // With no grid or no cells, both source and mesh are cleared so a previous grid's
                 // backdrop does not stay on screen.
-                m_bgMesh.SetSource(null);
+                m_bgMesh.SetSource(null, null);
                 m_bgMesh.SetMesh(null);
             }
 

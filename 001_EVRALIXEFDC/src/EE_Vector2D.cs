@@ -1853,7 +1853,7 @@ namespace EVRALIX.EFDC
             {
                 m_scalarStamp = state;
                 var data = FieldProviders.Build2DH(m_model, request, time);
-                m_scalarRaster.Build(grid, data?.Primary);
+                m_scalarRaster.Build(grid, data?.Primary, 1.0); // Build2DH gives model units
             }
 
             // Re-size the per-layer ramp to this field's own value range. Auto-only, and at most

@@ -174,7 +174,7 @@ namespace EVRALIX.EFDC
 
             if (grid.VertexCount == 0 || grid.VertexMap == null)
             {
-                grid.BuildVertexMap(0);
+                grid.BuildVertexMap(0, null, null, true);
             }
 
             if (grid.VertexIndex == null)

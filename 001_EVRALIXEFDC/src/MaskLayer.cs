@@ -220,7 +220,7 @@ namespace EVRALIX.EFDC
 
             // The map is built on demand when absent or when the grid has no vertices yet.
             if (grid.VertexCount == 0 || grid.VertexMap == null)
-                grid.BuildVertexMap();
+                grid.BuildVertexMap(0, null, null, true);
             var vm = grid.VertexMap;
             var bed = grid.VertexBed;
             var wsel = grid.VertexWSEL;

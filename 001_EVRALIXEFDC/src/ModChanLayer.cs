@@ -45,7 +45,7 @@ namespace EVRALIX.EFDC
       InitContexMenu();
 
       // Set the layer type.
-      this.m_type = EVRALIX.Extensions.ModChan;
+      this.m_type = EVRALIX.Common.ViewLayers.LayerType.ModChan;
     }
 
     public ModChanLayer(Int32 id, Model model)

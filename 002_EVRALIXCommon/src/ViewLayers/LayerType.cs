@@ -65,6 +65,7 @@ namespace EVRALIX.Common.ViewLayers
 		Vector_Polyline, Vector_Polyline_Z, Velocity, VerticalMapper, View3DMesh, Volume, WaterDepth,
 		WaterLevel, WaveDirection, Wind, WindMap, WindPowerHi, WindPowerLo, XYZLayer, ee_surface, ee_vector_2d,
 		Connection,
+		ModChan,
 	}
 
 	/// <summary>

@@ -85,6 +85,14 @@ namespace EVRALIX.Common.Graphics.Controls
 			set { m_ramp = value; Changed(); }
 		}
 
+		/// <summary>Sets the ramp and repaints without raising TickUpdate (a layer handing its ramp back).</summary>
+		public void SetColorRampSilent(ColorRamp ramp)
+		{
+			m_ramp = ramp;
+			ContentVersion++;
+			Invalidate();
+		}
+
 		public ColorBarStyle Style
 		{
 			get { return m_style; }
