@@ -143,12 +143,12 @@ namespace EVRALIX.EFDC
             if (Opt == 1)
             {
                 // Binary 0/1 — a single fixed dark-green swatch, no gradient.
-                item = new LegendRamp(name, DarkGreenStop, 0, 1, "F4", isDiscrete: false, emptyLabel: "", lastLabel: ">=3.000");
+                item = new LegendRamp(name, DarkGreenStop, 0, 1, "F4", MinimumText: "", MaximumText: ">=3.000");
             }
             else if (Opt == 2 && File.Exists(Critical.TideLine))
             {
                 name += " ID:" + Path.GetFileNameWithoutExtension(Critical.TideLine);
-                item = new LegendRamp(name, DarkGreenStop, 0, 1, "F4", isDiscrete: false, emptyLabel: "", lastLabel: "");
+                item = new LegendRamp(name, DarkGreenStop, 0, 1, "F4", MinimumText: "", MaximumText: "");
             }
             else if (Opt == 3 && File.Exists(Critical.TideLine))
             {
@@ -158,7 +158,7 @@ namespace EVRALIX.EFDC
                 // Falls back to a text-only entry when either the ramp or the parameter is
                 // missing.
                 item = ramp != null && par != null
-                    ? new LegendRamp(name, ramp.ToStops(), par.DisplayValue(ramp.MinValue), par.DisplayValue(ramp.MaxValue), Format)
+                    ? new LegendRamp(name, Common.ViewLayers.ColorRampConverter.ToStops(ramp), par.DisplayValue(ramp.MinValue), par.DisplayValue(ramp.MaxValue), Format)
                     : new LegendText(name);
             }
             else

@@ -123,12 +123,12 @@ namespace EVRALIX.EFDC.ViewLayers
 
         public string GetParName()
         {
-            return Parameter.PropWash_Mesh.GetParName(LayerOption);
+            return EVRALIX.EFDC.Parameter.PropWash_Mesh.GetParName(LayerOption);
         }
 
         public string GetParUnits()
         {
-            return Parameter.PropWash_Mesh.GetParUnits(LayerOption);
+            return EVRALIX.EFDC.Parameter.PropWash_Mesh.GetParUnits(LayerOption);
         }
 
         public override void Push(FieldProduct product)

@@ -187,7 +187,10 @@ namespace EVRALIX.Common.ViewLayers
 		}
 
 		public bool IsSelectable { get; set; } = true;
-		public bool IsEditable { get; set; } = false;
+		public bool IsEditable { get { return m_editable; } set { if (m_editable == value) return; m_editable = value; OnEditableChanged?.Invoke(this, EventArgs.Empty); } }
+		private bool m_editable = false;
+		/// <summary>Raised when IsEditable changes (the grid layer shows its cell-map editing item by it).</summary>
+		public event EventHandler OnEditableChanged;
 		public bool IsModified { get; set; } = false;
 		/// <summary>Set once the layer has drawn; cleared by ReDraw.</summary>
 		public bool IsReDrawn { get; set; } = false;
