@@ -79,6 +79,18 @@ namespace EVRALIX.Common.Geometry
             return ok;
         }
 
+        /// <summary>
+        /// Where the line p1-p3 meets the line p2-p4 over the same plan path (the grid layer's water
+        /// surface wsel_a-wsel_b against its bed bed_a-bed_b along a cell side): the point of p1-p3
+        /// at which the two Z profiles cross. Profiles that never cross (parallel) give p1.
+        /// </summary>
+        public static Vector3 IntersectLines_3D(Vector3 p1, Vector3 p2, Vector3 p3, Vector3 p4)
+        {
+            float d1 = p1.Z - p2.Z, d3 = p3.Z - p4.Z;
+            if (d1 == d3) return p1;
+            return p1 + d1 / (d1 - d3) * (p3 - p1);
+        }
+
         /// <summary>True when the segments p1-p2 and p3-p4 cross (ends included).</summary>
         public static bool LinesIntersect(Point3D p1, Point3D p2, Point3D p3, Point3D p4)
         {
