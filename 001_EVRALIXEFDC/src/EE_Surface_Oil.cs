@@ -154,6 +154,19 @@ namespace EVRALIX.EFDC
             m_bgBaked = false;
         }
 
+        // Rebakes the backdrop and outline when ReDrawBG has marked them stale (counted in
+        // BGBakes); true once they are baked, so SyncNative shows them.
+        private bool BakeBGDomain()
+        {
+            if (!m_bgBaked)
+            {
+                SyncBGDomain();
+                m_bgBaked = true;
+                BGBakes++;
+            }
+            return true;
+        }
+
         // The backdrop and outline layers followed by the base layers, built once.
         public override IReadOnlyList<MapLayer> NativeLayers =>
             m_oilNativeLayers ??= new MapLayer[] { m_bgMesh, m_bgShapes }.Concat(base.NativeLayers).ToArray();

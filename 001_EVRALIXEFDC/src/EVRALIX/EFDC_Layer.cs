@@ -1008,7 +1008,7 @@ namespace EVRALIX
                 foreach (var o in m_objects)
                 {
                     if (o is Polyline3D gn)
-                        shapes.AddRange(gn.BuildShapes(viewer, _toViewer));
+                        Common.ViewLayers.PolylineShapeBridge.Bake(shapes, gn, (x, y) => Common.ViewLayers.PolylineShapeBridge.ToView(_toViewer, x, y));
                 }
             }
 
