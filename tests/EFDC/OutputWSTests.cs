@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using EVRALIX.EFDC;
+using EVRALIX.Common.Enums;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EFDC
+{
+    // The water surface output EE_WS.OUT (version 8400: header of version, header size, block size,
+    // IC, JC, LC; then per snapshot a word, the time as a double, DT, LMIN and one value per cell)
+    // read back through OutputWS into the times and cell values written.
+    [TestFixture]
+    public class OutputWSTests
+    {
+        [Test]
+        public void AnEE_WSFileReadsIntoItsTimesAndCellValues()
+        {
+            int n = 3, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 100 * i; y[i, j] = 100 * j; code[i, j] = 5; }
+            var model = new Model(DateTime.Today);
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, null, code);
+            model.Grid = grid;
+            grid.Model = model;
+            int lc = grid.LC;
+
+            string file = Path.Combine(Path.GetTempPath(), "efdc-t7-EE_WS-" + Guid.NewGuid().ToString("N") + ".OUT");
+            int blockSize = 20 + 4 * lc;
+            using (var w = new BinaryWriter(File.Create(file)))
+            {
+                w.Write(8400); w.Write(24); w.Write(blockSize); w.Write(grid.IC); w.Write(grid.JC); w.Write(lc);
+                for (int t = 0; t < 2; t++)
+                {
+                    w.Write(0); w.Write(1.5 + t); w.Write(30f); w.Write(1);
+                    for (int l = 0; l < lc; l++) w.Write(2f + t + 0.25f * l);
+                }
+            }
+            try
+            {
+                var ws = new OutputWS(model, file);
+                ws.Open(file, true);
+                double[] times = ws.ReadTimes();
+                float[][][] second = ws.ReadData(Parameters.ZW, 1);
+                ws.Close();
+
+                Assert.That(ws.SnapShots, Is.EqualTo(2));
+                Assert.That(times, Is.EqualTo(new[] { 1.5, 2.5 }));
+                Assert.That(second[0].Length, Is.EqualTo(lc));
+                Assert.That(second[0][lc - 1][0], Is.EqualTo(3f + 0.25f * (lc - 1)));
+            }
+            finally { File.Delete(file); }
+        }
+    }
+}
