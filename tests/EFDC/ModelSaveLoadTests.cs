@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using EVRALIX.EFDC;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EFDC
+{
+    // A new model (the grid frm_GridGeneration.EFDC_Grid builds, put on a Model as New Model does)
+    // saved by Model.SaveASCII and opened again by Model.LoadASCII, as frmMain's Save and LoadModel do.
+    [TestFixture]
+    public class ModelSaveLoadTests
+    {
+        [Test]
+        public void ASavedNewModelLoadsWithTheSameGridAndSettings()
+        {
+            // 3 x 2 quad cells of 100 m, bottom at -5 m.
+            int n = 4, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            grid.CheckCellMap();
+            grid.CheckNeighbourConnections();
+
+            var model = new Model(DateTime.Today);
+            model.Grid = grid;
+            model.Grid.Model = model;
+            model.Grid.IsReady = model.Grid.LC > 0;
+            model.WindModule.InitWindSheltering();
+            model.Parameters.AddParameters();
+            model.HydroModule.ControlData.SolutionMethod.TimeStep = 7.5f;
+
+            string folder = Path.Combine(Path.GetTempPath(), "efdc-t7-model-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                model.WorkPath = folder;
+                model.SaveASCII(folder, null, null);
+
+                var loaded = new Model(DateTime.Today);
+                loaded.WorkPath = folder;
+                loaded.SetEFDC_Type();
+                loaded.LoadASCII(folder, null, null, true);
+
+                Assert.That(loaded.Grid.LC, Is.EqualTo(grid.LC));
+                Assert.That(loaded.Grid.IC, Is.EqualTo(grid.IC));
+                Assert.That(loaded.Grid.JC, Is.EqualTo(grid.JC));
+                Assert.That(loaded.Grid.KC, Is.EqualTo(grid.KC));
+                Cell cell = loaded.Grid.Cell(4, 3);
+                Assert.That(cell, Is.Not.Null);
+                Assert.That(cell.BELV, Is.EqualTo(-5f));
+                Assert.That(loaded.HydroModule.ControlData.SolutionMethod.TimeStep, Is.EqualTo(7.5f));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
+    }
+}
