@@ -30,6 +30,8 @@ namespace EVRALIX.EFDC
         protected float m_max;
         protected float m_minVal;
         protected float m_maxVal;
+        public float MinVal { get { return m_minVal; } }
+        public float MaxVal { get { return m_maxVal; } }
         protected float m_scale = 96.0F;
         protected float m_position = 0.5F;
         protected float m_head = (float)0.25;

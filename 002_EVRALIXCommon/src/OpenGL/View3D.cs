@@ -28,6 +28,16 @@ namespace EVRALIX.Common.OpenGL
             SetupPerpective();
         }
 
+        /// <summary>The eye's distance to the point over its distance to the reference it looks at.</summary>
+        public override double SceneDepthScale(Vector3d point)
+        {
+            var eye = new Vector3d(m_camera.Position.X, m_camera.Position.Y, m_camera.Position.Z);
+            double focus = m_camera.Distance;
+            return focus > 0 ? (point - eye).Length / focus : 1.0;
+        }
+
+        public override object SceneDepthKey => (m_camera.Position, m_camera.Reference);
+
         public void FlightCam(Matrix4 cam) => m_camera.FlightCam(cam);
 
         public void Rotate(float angle, Vector3 axis) => m_camera.Rotate(angle, axis);

@@ -336,6 +336,15 @@ namespace EVRALIX.Common.OpenGL
         /// viewport centre. The screen points are unprojected through the current GL matrices, so
         /// the result depends on the last projection set up.
         /// </summary>
+        /// <summary>
+        /// Factor by which a size given at the viewer's focus grows at a scene point, so that it keeps
+        /// its size on screen under a perspective projection: 1 in the plan views.
+        /// </summary>
+        public virtual double SceneDepthScale(Vector3d point) => 1.0;
+
+        /// <summary>What SceneDepthScale depends on, for the layers' bake stamps; null when it is constant.</summary>
+        public virtual object SceneDepthKey => null;
+
         public virtual double Distance(float delta, ICoordinateTransformation trans)
         {
             var pC = new PointF(m_viewport.X + m_viewport.Width / 2, m_viewport.Y + m_viewport.Height / 2);
