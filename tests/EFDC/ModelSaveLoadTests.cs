@@ -30,6 +30,7 @@ namespace EVRALIX.Tests.EFDC
             model.WindModule.InitWindSheltering();
             model.Parameters.AddParameters();
             model.HydroModule.ControlData.SolutionMethod.TimeStep = 7.5f;
+            model.Grid.Cell(4, 3).Depth = 2.5f;
 
             string folder = Path.Combine(Path.GetTempPath(), "efdc-t7-model-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -50,6 +51,7 @@ namespace EVRALIX.Tests.EFDC
                 Cell cell = loaded.Grid.Cell(4, 3);
                 Assert.That(cell, Is.Not.Null);
                 Assert.That(cell.BELV, Is.EqualTo(-5f));
+                Assert.That(cell.Depth, Is.EqualTo(2.5f));
                 Assert.That(loaded.HydroModule.ControlData.SolutionMethod.TimeStep, Is.EqualTo(7.5f));
             }
             finally { Directory.Delete(folder, true); }
