@@ -53,7 +53,7 @@ namespace EVRALIX.EFDC
         }
 
         public EE_Surface_Oil(int id, EFDC.Model model, Parameter.Parameter par, float[] data, bool interp)
-            : base(id, model, par, data, interp, Parameter.View3DType.Layer3D, null) { }
+            : base(id, model, par, data, interp, EVRALIX.EFDC.Parameter.View3DType.Layer3D, null) { }
 
         public override void Push(FieldProduct product)
         {
@@ -111,7 +111,7 @@ namespace EVRALIX.EFDC
             {
                 // With no grid or no cells, both source and mesh are cleared so a previous grid's
                 // backdrop does not stay on screen.
-                m_bgMesh.SetSource(null);
+                m_bgMesh.SetSource(null, null);
                 m_bgMesh.SetMesh(null);
             }
 
@@ -152,6 +152,19 @@ namespace EVRALIX.EFDC
             // Only marks the backdrop as stale; the rebake happens in BakeBGDomain on the next
             // SyncNative.
             m_bgBaked = false;
+        }
+
+        // Rebakes the backdrop and outline when ReDrawBG has marked them stale (counted in
+        // BGBakes); true once they are baked, so SyncNative shows them.
+        private bool BakeBGDomain()
+        {
+            if (!m_bgBaked)
+            {
+                SyncBGDomain();
+                m_bgBaked = true;
+                BGBakes++;
+            }
+            return true;
         }
 
         // The backdrop and outline layers followed by the base layers, built once.

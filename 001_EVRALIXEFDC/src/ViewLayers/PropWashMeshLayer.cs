@@ -123,12 +123,12 @@ namespace EVRALIX.EFDC.ViewLayers
 
         public string GetParName()
         {
-            return Parameter.PropWash_Mesh.GetParName(LayerOption);
+            return EVRALIX.EFDC.Parameter.PropWash_Mesh.GetParName(LayerOption);
         }
 
         public string GetParUnits()
         {
-            return Parameter.PropWash_Mesh.GetParUnits(LayerOption);
+            return EVRALIX.EFDC.Parameter.PropWash_Mesh.GetParUnits(LayerOption);
         }
 
         public override void Push(FieldProduct product)
@@ -147,7 +147,7 @@ namespace EVRALIX.EFDC.ViewLayers
         {
             bool ret = false;
             if (ship == null) return ret;
-            ret = LayerSettingsEditor.Current.EditShipTrack(ship);
+            ret = LayerSettingsEditor.Current.EditShipTrack(ship, Manager?.Parent);
             return ret;
         }
 

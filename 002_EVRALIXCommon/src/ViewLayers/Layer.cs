@@ -187,7 +187,10 @@ namespace EVRALIX.Common.ViewLayers
 		}
 
 		public bool IsSelectable { get; set; } = true;
-		public bool IsEditable { get; set; } = false;
+		public bool IsEditable { get { return m_editable; } set { if (m_editable == value) return; m_editable = value; OnEditableChanged?.Invoke(this, EventArgs.Empty); } }
+		private bool m_editable = false;
+		/// <summary>Raised when IsEditable changes (the grid layer shows its cell-map editing item by it).</summary>
+		public event EventHandler OnEditableChanged;
 		public bool IsModified { get; set; } = false;
 		/// <summary>Set once the layer has drawn; cleared by ReDraw.</summary>
 		public bool IsReDrawn { get; set; } = false;
@@ -264,6 +267,9 @@ namespace EVRALIX.Common.ViewLayers
 
 		/// <summary>Whether the layer draws its lines (a grid its grid lines).</summary>
 		public bool IsLineVisible { get { return m_showline; } set { m_showline = value; } }
+
+		/// <summary>The layer's point/marker size (m_size).</summary>
+		public float Size { get { return m_size; } set { m_size = value; } }
 
 		/// <summary>What shows the layer in a layer list (a TreeNode), if anything does.</summary>
 		public object Parent { get; set; }
