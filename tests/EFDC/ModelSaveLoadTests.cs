@@ -31,6 +31,7 @@ namespace EVRALIX.Tests.EFDC
             model.Parameters.AddParameters();
             model.HydroModule.ControlData.SolutionMethod.TimeStep = 7.5f;
             model.Grid.Cell(4, 3).Depth = 2.5f;
+            model.Grid.SetUniformDZC(3);
 
             string folder = Path.Combine(Path.GetTempPath(), "efdc-t7-model-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -52,6 +53,7 @@ namespace EVRALIX.Tests.EFDC
                 Assert.That(cell, Is.Not.Null);
                 Assert.That(cell.BELV, Is.EqualTo(-5f));
                 Assert.That(cell.Depth, Is.EqualTo(2.5f));
+                Assert.That(loaded.Grid.KC, Is.EqualTo(3));
                 Assert.That(loaded.HydroModule.ControlData.SolutionMethod.TimeStep, Is.EqualTo(7.5f));
             }
             finally { Directory.Delete(folder, true); }
