@@ -11,7 +11,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using static System.Windows.Forms.DataFormats;
 using ProjNet.CoordinateSystems.Transformations;
-using static EVRALIX.EFDC.EFDC_GIS;
 
 namespace GridPlus
 {
