@@ -55,6 +55,10 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
     public int                             KSig;
     public double                          OrthogonalMean = 0;
     public CoordinateSystem                CoordSys;
+    /// <summary>
+    /// Use the WGS-84 datum; 0 = no; 1 = yes utm; 2 = yes lat long in m; 3 = yes in degrees (nonconformal)
+    /// </summary>
+    public int                             ISWGS84              = 0;
 
     public const float SgzDegenerateDzc = 5e-05f;
 

@@ -67,6 +67,7 @@ namespace EVRALIX.EFDC
 	/// </summary>
 	public float ProjEEVer = EFDC_Data.Version;
 	public DateTime ProjVersion; // date
+	public string EEVersion = "EEMS10";
 
 	/// <summary>
 	/// Flag to use the legacy Lat-Lon (True) or Cartesian (False) coordinates for model boundaries.
@@ -776,6 +777,8 @@ namespace EVRALIX.EFDC
 		("wser.inp",      m => m.WindModule?.WSER?.Count ?? 0),
 		("wndmap.inp",    m => 0),
 	};
+
+	public Model(string eeVersion, DateTime releaseDate) : this(releaseDate) => EEVersion = eeVersion;
 
 	public Model(DateTime releaseDate)
 	{

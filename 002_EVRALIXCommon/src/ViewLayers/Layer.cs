@@ -280,6 +280,8 @@ namespace EVRALIX.Common.ViewLayers
 			m_colorramp?.SetLimits(zmin, zmax);
 		}
 
+		public ShadingStyle ShadingStyle { get { return m_shading; } set { m_shading = value; } }
+
 		public ColorRamp ColorRamp
 		{
 			get { return m_colorramp; }

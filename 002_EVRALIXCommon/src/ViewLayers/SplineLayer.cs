@@ -432,6 +432,38 @@ namespace EVRALIX.Common.ViewLayers
 
         #region Intersect
 
+        /// <summary>
+        /// Adds each crossing of two splines to both as a control node (unless a node lies within
+        /// tolerance of it already), then triangulates again so the areas they close can be picked.
+        /// </summary>
+        public void GetSplineIntersections(float tolerance)
+        {
+            List<Spline> splines = m_objects.OfType<Spline>().ToList();
+            if (!SplinesIntersect(splines)) return;
+            for (int i = 0; i < splines.Count - 1; ++i)
+            {
+                for (int j = i + 1; j < splines.Count; ++j)
+                {
+                    // point, index into splines[j] and index into splines[i]
+                    double[] pt = splines[i].Intersect(splines[j]);
+                    if (pt == null) continue;
+                    InsertIntersection(splines[j], pt, pt[2], tolerance);
+                    InsertIntersection(splines[i], pt, pt[3], tolerance);
+                }
+            }
+            m_collections.Clear();
+            Triangulate();
+            IsModified = true;
+            ReDraw();
+        }
+        private void InsertIntersection(Spline spline, double[] pt, double index, float tolerance)
+        {
+            int k = Math.Min((int)index, spline.Controls.Count - 2);
+            if (Geometry.Geometry.Distance(spline.Controls[k].X, spline.Controls[k].Y, pt[0], pt[1]) <= tolerance ||
+                Geometry.Geometry.Distance(spline.Controls[k + 1].X, spline.Controls[k + 1].Y, pt[0], pt[1]) <= tolerance) return;
+            spline.Insert(k + 1, new Point3D(pt[0], pt[1], 0));
+        }
+
         private bool SplinesIntersect(List<Spline> splines)
         {
             int max = splines.Count;

@@ -154,7 +154,7 @@ namespace EVRALIX
         private void Legend_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             // Start moving
-            m_mode = LegendGrip.Dragging;
+            m_mode = 1;
             StartChange(sender, e);
 
             //Context Menu
@@ -225,11 +225,11 @@ namespace EVRALIX
                             else if (lyr is ScatterLayer)
                             {
                                 ScatterLayer scatterlayer = lyr as ScatterLayer;
-                                if (scatterlayer.ShadingStyle == ShadingStyle.ColorRampByZ || scatterlayer.ShadingStyle == ShadingStyle.ColorRampByParameter)
+                                if (scatterlayer.ShadingStyle == ShadingStyle.NodeGradient || scatterlayer.ShadingStyle == ShadingStyle.FaceGradient)
                                 {
                                     UpdateSize4ColorRamp(g, scatterlayer);
                                 }
-                                else if (scatterlayer.ShadingStyle == ShadingStyle.ColorBySpecifiedColor)
+                                else if (scatterlayer.ShadingStyle == ShadingStyle.Color)
                                 {
                                     UpdateSize4Title(g, lyr, "", scatterlayer.Name);
                                 }
@@ -473,11 +473,11 @@ namespace EVRALIX
                     // Helpers that take y draw from the current row top plus one gap.
                     y = r.Top + m_gap;
                     ScatterLayer scatterlayer = (ScatterLayer)obj;
-                    if (scatterlayer.ShadingStyle == ShadingStyle.ColorRampByZ || scatterlayer.ShadingStyle == ShadingStyle.ColorRampByParameter)
+                    if (scatterlayer.ShadingStyle == ShadingStyle.NodeGradient || scatterlayer.ShadingStyle == ShadingStyle.FaceGradient)
                     {
                         DrawColorRamp(g, brush, scatterlayer, ref y);
                     }
-                    else if (scatterlayer.ShadingStyle == ShadingStyle.ColorBySpecifiedColor)
+                    else if (scatterlayer.ShadingStyle == ShadingStyle.Color)
                     {
                         DrawScatter(g, brush, (ScatterLayer)obj, ref y);
                     }
@@ -684,7 +684,7 @@ namespace EVRALIX
             // Any parameter other than Particle, or a particle option other than -999, 0 or 5,
             // goes to the colour bar branch. Particle with -999, 0 or 5 goes to the symbol and
             // trace rows.
-            if (pmt.ID != Parameter.IntEnum.Particle || (lyr.LayerOption != -999 && lyr.LayerOption != 0 && lyr.LayerOption != 5))
+            if (pmt.ID != Common.Enums.Parameters.LPT_Count || (lyr.LayerOption != -999 && lyr.LayerOption != 0 && lyr.LayerOption != 5))
             {
                 // Option 4 with time release draws one colour bar per drifter group and returns.
                 // With an automatic ramp each bar's labels are that group's DayStart and DayEnd.
@@ -761,7 +761,7 @@ namespace EVRALIX
                 x = m_padding + itemWidth[0] + m_gap + m_colorrangeWidth + m_gap + (itemWidth[1] - size.Width);
                 g.DrawString(vmax, m_fontText, brush, x, y);
                 //draw legend text
-                if (pmt.ID == Parameter.IntEnum.Particle)
+                if (pmt.ID == Common.Enums.Parameters.LPT_Count)
                 {
                     if (lyr.LayerOption == 1)
                     {
@@ -1120,7 +1120,7 @@ namespace EVRALIX
             Parameter pmt = lyr.Parameter;
             if (pmt is null) return;
             // The Ng_, Pg_ and Zg_ parameters are labelled "N" and "P" instead of numbers.
-            bool isng = pmt.ID == Parameter.IntEnum.Ng_ || pmt.ID == Parameter.IntEnum.Pg_ || pmt.ID == Parameter.IntEnum.Zg_;
+            bool isng = pmt.ID == Common.Enums.Parameters.WQ_LimNPC || pmt.ID == Common.Enums.Parameters.WQ_LimNPD || pmt.ID == Common.Enums.Parameters.WQ_LimNPG;
             if (isng)
             {
                 vmin = "N"; vmax = "P";
@@ -1182,7 +1182,7 @@ namespace EVRALIX
             g.DrawString(vmax, m_fontText, brush, x, y);
             string name = lyr.NameWithUnits;
             // Chla with a non-zero WQOption shows the plain name, without units.
-            if (pmt.ID == Parameter.IntEnum.Chla && lyr.WQOption != 0)
+            if (pmt.ID == Common.Enums.Parameters.WQ_Chla && lyr.WQOption != 0)
             {
                 name = lyr.Name;
             }
