@@ -1649,7 +1649,7 @@ namespace EVRALIX.EFDC
             return total;
         }
 
-        public void ReadHydStrFlow(int idx, out double[] times, out float[,] values)
+        public void ReadHydStrFlow(int idx, ref double[] times, ref float[,] values)
         {
             times = null;
             values = null;

@@ -56,5 +56,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
         Withdrawal = 10,
         WithdrawalNoInflow = 11,
         atmospheric = 12,
+        WaterQuality = 13,
+        Sediment = 14,
     }
 }
