@@ -309,6 +309,12 @@ namespace EVRALIX.Common.SystemHelpers.Controls
                 // Resize deltas are incremental, so the reference point advances on every step.
                 m_last = e.Location;
             }
+            else if (m_mode == StretchMode.controlheight)
+            {
+                var nh = Height + e.Y - m_last.Y;
+                if (nh >= 50) Height = nh;
+                m_last = e.Location;
+            }
         }
 
 
