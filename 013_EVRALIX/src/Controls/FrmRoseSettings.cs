@@ -16,7 +16,7 @@ namespace EVRALIX.Controls
     /// </summary>
     public class frmRoseSettings : Form
     {
-        protected frmRose m_parent;
+        protected IRoseChart m_parent;
         protected List<Break> m_breaks;
         protected ColorRamp m_colors = new ColorRamp();
         protected bool m_ready;
@@ -101,7 +101,7 @@ namespace EVRALIX.Controls
             InitializeComponent();
         }
 
-        public frmRoseSettings(frmRose parent)
+        public frmRoseSettings(IRoseChart parent)
         {
             InitializeComponent();
 
@@ -401,27 +401,27 @@ namespace EVRALIX.Controls
         {
             // The field is passed by ref, so a confirmed font goes straight into the parent. That
             // change stays even if the dialog is cancelled.
-            SelectFont(ref m_parent.FontSector);
+            var f = m_parent.FontSector; SelectFont(ref f); m_parent.FontSector = f;
         }
 
         private void btnFontDirection_Click(object sender, EventArgs e)
         {
-            SelectFont(ref m_parent.FontDirection);
+            var f = m_parent.FontDirection; SelectFont(ref f); m_parent.FontDirection = f;
         }
 
         private void btnFontCalm_Click(object sender, EventArgs e)
         {
-            SelectFont(ref m_parent.FontCalm);
+            var f = m_parent.FontCalm; SelectFont(ref f); m_parent.FontCalm = f;
         }
 
         private void btnFontRange_Click(object sender, EventArgs e)
         {
-            SelectFont(ref m_parent.FontRange);
+            var f = m_parent.FontRange; SelectFont(ref f); m_parent.FontRange = f;
         }
 
         private void btnFontLegend_Click(object sender, EventArgs e)
         {
-            SelectFont(ref m_parent.FontLegend);
+            var f = m_parent.FontLegend; SelectFont(ref f); m_parent.FontLegend = f;
         }
 
         private void SelectFont(ref Font font)

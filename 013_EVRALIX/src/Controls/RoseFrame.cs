@@ -59,7 +59,7 @@ namespace EVRALIX.Controls
       // image is never shown.
       SetStyle(ControlStyles.ResizeRedraw, true);
       //initial size 400x420 scaled to device DPI
-      float s  = DeviceDpi / 96f;
+      float s  = this.DeviceDpi / 96f;
       // At 144 DPI, s is 1.5 and the frame starts at 600x630 pixels.
       Size = new Size((int)(400 * s), (int)(420 * s));
 

@@ -17,7 +17,7 @@ namespace EVRALIX.Controls
 	/// readings in the time window, and draws them as a rose. BindData must run before drawing, and
 	/// Draw does nothing until at least two breaks exist.
 	/// </summary>
-	public class RosePlot
+	public class RosePlot : IRoseChart
 	{
 		protected RoseType m_type = RoseType.Wind;
 		protected RoseDirection m_dir = RoseDirection.Sixteen;
@@ -112,19 +112,19 @@ namespace EVRALIX.Controls
 		protected TextLabel m_MainTitle = new TextLabel();
 		protected TextLabel m_SubTitle = new TextLabel();
 		///Sector Label Font
-		public Font FontSector = new Font(StringConstants.FontName, 10, System.Drawing.FontStyle.Bold);
+		public Font FontSector { get; set; } = new Font(StringConstants.FontName, 10, System.Drawing.FontStyle.Bold);
 
 		///White Ring Label Font
-		public Font FontCalm = new Font(StringConstants.FontName, 9);
+		public Font FontCalm { get; set; } = new Font(StringConstants.FontName, 9);
 
 		///Legend Title Font
-		public Font FontLegend = new Font(StringConstants.FontName, 10, System.Drawing.FontStyle.Bold);
+		public Font FontLegend { get; set; } = new Font(StringConstants.FontName, 10, System.Drawing.FontStyle.Bold);
 
 		///Color Legend Range Label Font
-		public Font FontRange = new Font(StringConstants.FontName, 9);
+		public Font FontRange { get; set; } = new Font(StringConstants.FontName, 9);
 
 		///Direction Legend Labels Font
-		public Font FontDirection = new Font(StringConstants.FontName, 9);
+		public Font FontDirection { get; set; } = new Font(StringConstants.FontName, 9);
 		
 		///Controls whether to display angular direction text.
 		public bool ShowDirectionLabels

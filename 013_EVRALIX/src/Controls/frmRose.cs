@@ -18,7 +18,7 @@ namespace EVRALIX.Controls
     /// <summary>
     /// Summary description for frmRose.
     /// </summary>
-    public partial class frmRose : Form
+    public partial class frmRose : Form, IRoseChart
     {
         #region Protected variables
 
@@ -78,11 +78,11 @@ namespace EVRALIX.Controls
         protected bool m_show_directionlabels = true;
         protected bool m_RemoveSmallPercen;
 
-        public System.Drawing.Font FontCalm = new System.Drawing.Font(StringConstants.FontName, 9 );
-        public System.Drawing.Font FontDirection = new System.Drawing.Font(StringConstants.FontName, 9 );
-        public System.Drawing.Font FontLegend = new System.Drawing.Font(StringConstants.FontName, 10, System.Drawing.FontStyle.Bold );
-        public System.Drawing.Font FontRange = new System.Drawing.Font(StringConstants.FontName, 9 );
-        public System.Drawing.Font FontSector = new System.Drawing.Font(StringConstants.FontName, 10, System.Drawing.FontStyle.Bold );
+        public System.Drawing.Font FontCalm { get; set; } = new System.Drawing.Font(StringConstants.FontName, 9 );
+        public System.Drawing.Font FontDirection { get; set; } = new System.Drawing.Font(StringConstants.FontName, 9 );
+        public System.Drawing.Font FontLegend { get; set; } = new System.Drawing.Font(StringConstants.FontName, 10, System.Drawing.FontStyle.Bold );
+        public System.Drawing.Font FontRange { get; set; } = new System.Drawing.Font(StringConstants.FontName, 9 );
+        public System.Drawing.Font FontSector { get; set; } = new System.Drawing.Font(StringConstants.FontName, 10, System.Drawing.FontStyle.Bold );
 
         private ContextMenuStrip contextMenuStrip1;
         private ToolStripMenuItem mnuSettings;
