@@ -122,36 +122,36 @@ namespace EVRALIX
             cbxLayerOpt.ValueMember = "Key";
             switch (group)
             {
-                case Group.Chemical:
+                case Group.Toxics:
                 case Group.WaterQuality:
-                case Group.Light:
-                case Group.Forcings:
-                case Group.SimpSediment:
-                case Group.Custom:
+                case Group.Thermal:
+                case Group.Atmospheric:
+                case Group.LPT:
+                case Group.EFDCArrays:
                     Dictionary<WCOption, string> dictionary = new Dictionary<WCOption, string>
                     {
-                        { WCOption.Total, EnumHelper.GetDescription(WCOption.Total) },
-                        { WCOption.By_Layer, EnumHelper.GetDescription(WCOption.By_Layer) },
-                        { WCOption.Fixed_Depth, EnumHelper.GetDescription(WCOption.Fixed_Depth) },
-                        { WCOption.Fixed_Elevation, EnumHelper.GetDescription(WCOption.Fixed_Elevation) },
-                        { WCOption.Bottom_Thickness, EnumHelper.GetDescription(WCOption.Bottom_Thickness) }
+                        { WCOption.DepthAveraged, EnumHelper.GetDescription(WCOption.DepthAveraged) },
+                        { WCOption.SpecificLayer, EnumHelper.GetDescription(WCOption.SpecificLayer) },
+                        { WCOption.FixedDepth, EnumHelper.GetDescription(WCOption.FixedDepth) },
+                        { WCOption.FixedElevation, EnumHelper.GetDescription(WCOption.FixedElevation) },
+                        { WCOption.BotLay, EnumHelper.GetDescription(WCOption.BotLay) }
                     };
                     cbxLayerOpt.DataSource = new BindingSource(dictionary, null);
                     break;
-                case Group.Bed:
+                case Group.SedimentBed:
                     Dictionary<BedOption, string> dictionary3 = new Dictionary<BedOption, string>
                     {
-                        { BedOption.By_Layer, EnumHelper.GetDescription(BedOption.By_Layer) },
-                        { BedOption.Fixed_Elevation, EnumHelper.GetDescription(BedOption.Fixed_Elevation) },
-                        { BedOption.Total_All_Layers, EnumHelper.GetDescription(BedOption.Total_All_Layers) },
+                        { BedOption.SpecificLayer, EnumHelper.GetDescription(BedOption.SpecificLayer) },
+                        { BedOption.AllLays, EnumHelper.GetDescription(BedOption.AllLays) },
+                        { BedOption.TopLay, EnumHelper.GetDescription(BedOption.TopLay) },
                     };
                     cbxLayerOpt.DataSource = new BindingSource(dictionary3, null);
                     break;
-                case Group.BedGenSediment:
+                case Group.Velocities:
                     Dictionary<WCOption, string> dictionary4 = new Dictionary<WCOption, string>
                     {
-                        { WCOption.Total, EnumHelper.GetDescription(WCOption.Total) },
-                        { WCOption.By_Layer, EnumHelper.GetDescription(WCOption.By_Layer) }
+                        { WCOption.DepthAveraged, EnumHelper.GetDescription(WCOption.DepthAveraged) },
+                        { WCOption.SpecificLayer, EnumHelper.GetDescription(WCOption.SpecificLayer) }
                     };
                     cbxLayerOpt.DataSource = new BindingSource(dictionary4, null);
                     break;
@@ -210,15 +210,15 @@ namespace EVRALIX
             int top = 0;
             switch (par.ID)
             {
-                case Parameters.SHEAR:
-                case Parameters.PRESS:
+                case Parameters.WaterElevation:
+                case Parameters.WaterDepth:
                     // Outside vertical plots, only shear and pressure get the ice group here.
                     // Vertical plots get it after the switch from CheckIncludedIce.
                     if (!IsVPPlot && (_model?.IsIceOn ?? false))
                         top = StackPanel(grpIceOption, top);
                     break;
 
-                case Parameters.WIND:
+                case Parameters.WSER:
                     if (!IsVPPlot && (_model?.WindModule?.WSER != null && _model.WindModule.WSER.Count > 0))
                     {
                         // Cleared first so the previous series list is dropped. The new binding
@@ -228,23 +228,23 @@ namespace EVRALIX
                         cbxSeries.DataSource = new BindingSource(_model.WindModule.WSER, null);
                         // An explicit call so the parameter list is filled even when binding
                         // raises no index change.
-                        BindSeriesParams(Parameters.WIND);
+                        BindSeriesParams(Parameters.WSER);
                         top = StackPanel(grbSeries, top);
                     }
                     break;
 
-                case Parameters.ATMOS:
+                case Parameters.ASER:
                     if (!IsVPPlot && (_model?.AtmModule?.ASER != null && _model.AtmModule.ASER.Count > 0))
                     {
                         cbxSeries.DataSource = null;
                         cbxSeries.DataSource = new BindingSource(_model.AtmModule.ASER, null);
-                        BindSeriesParams(Parameters.ATMOS);
+                        BindSeriesParams(Parameters.ASER);
                         top = StackPanel(grbSeries, top);
                     }
                     break;
 
-                case Parameters.TOX:
-                case Parameters.BTOX:
+                case Parameters.Toxics:
+                case Parameters.Bed_Toxics:
                     cbxToxOpt.Visible = true;
                     lblToxOpt.Visible = true;
                     ResizeControlGrpClass(true);
@@ -254,16 +254,16 @@ namespace EVRALIX
                     BindForParameter(par.ID);
                     break;
 
-                case Parameters.VOLSED:
-                case Parameters.DRYTHICK:
-                case Parameters.DRYSANDBED:
-                case Parameters.CBEDHP:
+                case Parameters.Bed_WetDensity:
+                case Parameters.Bed_Porosity:
+                case Parameters.Bed_D50:
+                case Parameters.Bed_Thick:
                 // Relational patterns on an enum compare its underlying values. Every ID declared
                 // between UVB and BUVBK matches here, so the enum's declaration order decides
                 // membership.
-                case >= Parameters.UVB and <= Parameters.BUVBK:
-                case Parameters.SAL:
-                case Parameters.TWATER:
+                case >= Parameters.VelVec and <= Parameters.VelMagXYZ:
+                case Parameters.Salinity:
+                case Parameters.Temperature:
                 case Parameters.TVSSP:
                 case Parameters.TSSEV:
                     if (!IsVPPlot)
@@ -287,10 +287,10 @@ namespace EVRALIX
                 // Matches every ID declared between WQFIRST and WQLAST. An explicit case for such
                 // an ID placed below would be rejected as already handled, so the WQUNIT group
                 // further down lies outside this range.
-                case >= Parameters.WQFIRST and <= Parameters.WQLAST:
-                case Parameters.WQSURF:
+                case >= Parameters.WQ_CHC and <= Parameters.WQ_Zone:
+                case Parameters.WaterQuality:
                     BindForParameter(par.ID);
-                    if (par.ID == Parameters.DOX)
+                    if (par.ID == Parameters.WQ_DOX)
                     {
                         if (!IsVPPlot)
                             top = StackPanel(grpLayer, top);
@@ -302,34 +302,34 @@ namespace EVRALIX
                             top = StackPanel(grpLayer, top);
                     }
                     break;
-                case Parameters.WQUNIT:
-                case Parameters.BMASS:
-                case Parameters.CHLA:
-                case Parameters.WQUNITG:
-                case Parameters.ALG:
+                case Parameters.WQ_Growth_Factor:
+                case Parameters.WQ_Bio_Density:
+                case Parameters.WQ_Bio_MetaTempEff:
+                case Parameters.WQ_Bio_PredTempEff:
+                case Parameters.WQ_Bio:
                     BindForParameter(par.ID);
                     top = StackPanel(grpBioOptions, top);
                     // BMASS never gets a layer group, and vertical plots never do.
-                    if ( IsVPPlot ||  par.ID == Parameters.BMASS) break;
+                    if ( IsVPPlot ||  par.ID == Parameters.WQ_Bio_Density) break;
                     top = StackPanel(grpLayer, top);
                     break;
-                case Parameters.SURFCOVER:
-                case Parameters.SURFTHICK:
+                case Parameters.WQ_Bio_Layers:
+                case Parameters.WQ_Bio_Height:
                     BindForParameter(par.ID);
                     top = StackPanel(grpBioOptions, top);
                     break;
-                case Parameters.ZOOP:
+                case Parameters.WQ_Zoo:
                     BindForParameter(par.ID);
                     ResizeControlGrpClass(false);
                     top = StackPanel(grpLayer, top);
                     top = StackPanel(grpClass, top);
                     break;
-                case Parameters.SEDPOC:
-                case Parameters.SEDPON:
-                case Parameters.SEDPOP:
-                case Parameters.JPOC:
-                case Parameters.JPON:
-                case Parameters.JPOP:
+                case Parameters.SD_SMPOC:
+                case Parameters.SD_SMPON:
+                case Parameters.SD_SMPOP:
+                case Parameters.SD_SMDFC:
+                case Parameters.SD_SMDFN:
+                case Parameters.SD_SMDFP:
                     lblSedSD.Text = "Sed Class:";
                     cbxSedSD.Items.Clear();
                     cbxSedSD.Items.Add("Total");
@@ -339,10 +339,10 @@ namespace EVRALIX
                     cbxSedSD.SelectedIndex = 0;
                     top = StackPanel(groupDiagenesis, top);
                     break;
-                case Parameters.PORSED:
-                case Parameters.SEDNH4:
-                case Parameters.SEDNO3:
-                case Parameters.SEDPO4:
+                case Parameters.SD_SM_H2S:
+                case Parameters.SD_SM_NH4:
+                case Parameters.SD_SM_NO3:
+                case Parameters.SD_SM_PO4:
                     // For the Diagenesis and PropWash groups, GetLayerIdx reads this position back
                     // as the layer code, so 0 is the average.
                     lblSedSD.Text = "Layer:";
@@ -353,7 +353,7 @@ namespace EVRALIX
                     cbxSedSD.SelectedIndex = 0;
                     top = StackPanel(groupDiagenesis, top);
                     break;
-                case Parameters.SIGPSIDT:
+                case Parameters.SD_SM_SI:
                     lblSedSD.Text = "Layer:";
                     cbxSedSD.Items.Clear();
                     cbxSedSD.Items.Add("P Bio Si");
@@ -362,7 +362,7 @@ namespace EVRALIX
                     cbxSedSD.SelectedIndex = 0;
                     top = StackPanel(groupDiagenesis, top);
                     break;
-                case Parameters.VFRBDNEW:
+                case Parameters.SD_SM_SOD:
                     lblSedSD.Text = "Oxygen Option:";
                     cbxSedSD.Items.Clear();
                     cbxSedSD.Items.Add("Total");
@@ -371,16 +371,16 @@ namespace EVRALIX
                     cbxSedSD.SelectedIndex = 0;
                     top = StackPanel(groupDiagenesis, top);
                     break;
-                case Parameters.SIGSEDF:
-                case Parameters.SIGSEDS:
-                case Parameters.SIGSEDD:
-                case Parameters.DXB:
-                case Parameters.BFLUX:
-                case Parameters.BDC1:
-                case Parameters.BDC2:
-                case Parameters.BDC3:
-                case Parameters.BDC4:
-                case Parameters.BDC5:
+                case Parameters.Bed_LoadX:
+                case Parameters.Bed_LoadY:
+                case Parameters.Bed_DryDensity:
+                case Parameters.Bed_LoadFlux:
+                case Parameters.Bed_CoreZone:
+                case Parameters.Bed_NetRate:
+                case Parameters.Bed_ErosionRate:
+                case Parameters.Bed_DepositionRate:
+                case Parameters.Bed_ToxicLoad:
+                case Parameters.Bed_TAU:
                     // Layer and class groups appear only when the parameter has more than one
                     // layer or class. With neither there is nothing to bind.
                     if (par.Layers > 1) top = StackPanel(grpLayer, top);
@@ -393,7 +393,7 @@ namespace EVRALIX
                     if (par.Layers <= 1 && par.Classes <= 1) break;
                     BindForParameter(par.ID);
                     break;
-                case Parameters.SURFCHEM:
+                case Parameters.ExtinctionCoeff:
                     if (IsVPPlot) break;
                     top = StackPanel(grpLayer, top);
                     break;
@@ -405,39 +405,39 @@ namespace EVRALIX
                     BindForParameter(par.ID);
                     top = StackPanel(grpLayer, top);
                     break;
-                case Parameters.FLUX1:
-                case Parameters.BEDEG:
+                case Parameters.Bed_Mass:
+                case Parameters.Bed_Frac:
                     ResizeControlGrpClass(false);
                     if (!IsVPPlot)
                         top = StackPanel(grpLayer, top);
                     top = StackPanel(grpClass, top);
                     BindForParameter(par.ID);
                     break;
-                case Parameters.FLUX2:
-                case Parameters.FLUX3:
-                case Parameters.VDRBED:
-                case Parameters.SEDF:
+                case Parameters.Bed_MassSed:
+                case Parameters.Bed_MassSnd:
+                case Parameters.Bed_FracSed:
+                case Parameters.Bed_FracSnd:
                     ResizeControlGrpClass(false);
                     if (!IsVPPlot)
                         top = StackPanel(grpLayer, top);
                     top = StackPanel(grpClass, top);
                     BindForParameter(par.ID);
                     break;
-                case Parameters.IRRAD:
+                case Parameters.IrradWater:
                     top = StackPanel(grpIrrad, top);
                     // Without a model the box shows 21, the same value GetIrradianceDepth falls
                     // back to.
                     txtIrradianceDepth.Text = _model?.IrradianceDepth.ToString() ?? "21";
                     break;
-                case Parameters.TRACEPARAM:
+                case Parameters.Dye:
                     BindForParameter(par.ID);
                     ResizeControlGrpClass(false);
                     if (!IsVPPlot)
                         top = StackPanel(grpLayer, top);
                     top = StackPanel(grpClass, top);
                     break;
-                case Parameters.PROPWASH:
-                case Parameters.TIME:
+                case Parameters.Ship_Track:
+                case Parameters.ShipCount:
                     ResizeControlGrpClass(false);
                     // LoadClassOption may have hidden this box for a tracer parameter, so it is
                     // shown again here.
@@ -445,7 +445,7 @@ namespace EVRALIX
                     top = StackPanel(grpClass, top);
                     BindForParameter(par.ID);
                     break;
-                case Parameters.POSITION:
+                case Parameters.PropWashMesh:
                     groupDiagenesis.Text = "Sub-Grid Values";
                     lblSedSD.Text = "Type:";
                     cbxSedSD.Items.Clear();
@@ -465,7 +465,7 @@ namespace EVRALIX
                     if (cbxClass.Items.Count > 0)
                         top = StackPanel(grpClass, top);
                     break;
-                case Parameters.TRACKSUMMARY:
+                case Parameters.TrackDataSummary:
                     groupDiagenesis.Text = "Track Data Summary";
                     lblSedSD.Text = "Type:";
                     cbxSedSD.Items.Clear();
@@ -508,7 +508,7 @@ namespace EVRALIX
             // the user's selection.
             if (!(cbxLayerOpt.DataSource is BindingSource bs) ||
                 !(bs.DataSource is Dictionary<WCOption, string> dict) ||
-                !dict.TryGetValue(WCOption.Total, out var current) ||
+                !dict.TryGetValue(WCOption.DepthAveraged, out var current) ||
                 current == TotalAllLayersText)
             {
                 return;
@@ -518,7 +518,7 @@ namespace EVRALIX
             // text. Binding it selects the first entry again.
             var renamed = new Dictionary<WCOption, string>(dict)
             {
-                [WCOption.Total] = TotalAllLayersText
+                [WCOption.DepthAveraged] = TotalAllLayersText
             };
 
             cbxLayerOpt.DataSource = new BindingSource(renamed, null);
@@ -548,7 +548,7 @@ namespace EVRALIX
             // plots.
             if (!IsVPPlot && arrayLayerCount > 1)
             {
-                BindForParameter(Parameters.BYLAYER);
+                BindForParameter(Parameters.EFDCArrays);
                 top = StackPanel(grpLayer, top);
             }
 
@@ -566,14 +566,14 @@ namespace EVRALIX
 
             switch (parId)
             {
-                case Parameters.DRYTHICK:
-                case Parameters.DRYSANDBED:
+                case Parameters.Bed_Porosity:
+                case Parameters.Bed_D50:
                     BindSedimentClass();
                     Dictionary<BedOption, string> layerOption1 = new Dictionary<BedOption, string>
                     {
-                        { BedOption.Total, EnumHelper.GetDescription(BedOption.Total) },
-                        { BedOption.By_Layer, EnumHelper.GetDescription(BedOption.By_Layer) },
-                        { BedOption.Total_All_Layers, EnumHelper.GetDescription(BedOption.Total_All_Layers) }
+                        { BedOption.AvgLays, EnumHelper.GetDescription(BedOption.AvgLays) },
+                        { BedOption.SpecificLayer, EnumHelper.GetDescription(BedOption.SpecificLayer) },
+                        { BedOption.TopLay, EnumHelper.GetDescription(BedOption.TopLay) }
                     };
                     cbxLayerOpt.DataSource = new BindingSource(layerOption1, null);
                     cbxLayerOpt.DisplayMember = "Value";
@@ -586,21 +586,21 @@ namespace EVRALIX
                     cbxToxOpt.SelectedIndex = 0;
                     break;
 
-                case Parameters.BEDELEV:
-                case Parameters.VOLSED:
-                case Parameters.CBEDHP:
-                case Parameters.BEDEG:
-                case Parameters.VDRBED:
-                case Parameters.SEDF:
+                case Parameters.Bed_Change:
+                case Parameters.Bed_WetDensity:
+                case Parameters.Bed_Thick:
+                case Parameters.Bed_Frac:
+                case Parameters.Bed_FracSed:
+                case Parameters.Bed_FracSnd:
                     BindSedimentClass();
                     Dictionary<BedOption, string> layerOption2 = new Dictionary<BedOption, string>
                     {
-                        { BedOption.Fixed_Elevation, EnumHelper.GetDescription(BedOption.Fixed_Elevation) },
-                        { BedOption.By_Layer, EnumHelper.GetDescription(BedOption.By_Layer) },
-                        { BedOption.Total_All_Layers, EnumHelper.GetDescription(BedOption.Total_All_Layers) }
+                        { BedOption.AllLays, EnumHelper.GetDescription(BedOption.AllLays) },
+                        { BedOption.SpecificLayer, EnumHelper.GetDescription(BedOption.SpecificLayer) },
+                        { BedOption.TopLay, EnumHelper.GetDescription(BedOption.TopLay) }
                     };
                     // BEDEG alone adds the bottom-thickness option.
-                    if (parId == Parameters.BEDEG) layerOption2.Add(BedOption.Bottom_Thickness,EnumHelper.GetDescription(BedOption.Bottom_Thickness));
+                    if (parId == Parameters.Bed_Frac) layerOption2.Add(BedOption.FractionThickness,EnumHelper.GetDescription(BedOption.FractionThickness));
                     cbxLayerOpt.DataSource = new BindingSource(layerOption2, null);
                     cbxLayerOpt.DisplayMember = "Value";
                     cbxLayerOpt.ValueMember = "Key";
@@ -608,16 +608,16 @@ namespace EVRALIX
                     cbxToxOpt.SelectedIndex = 0;
                     break;
 
-                case Parameters.FLUX1:
-                case Parameters.FLUX2:
-                case Parameters.FLUX3:
+                case Parameters.Bed_Mass:
+                case Parameters.Bed_MassSed:
+                case Parameters.Bed_MassSnd:
                     BindSedimentClass();
                     Dictionary<BedOption, string> layerOption3 = new Dictionary<BedOption, string>
                     {
-                        { BedOption.Fixed_Elevation, EnumHelper.GetDescription(BedOption.Fixed_Elevation) },
-                        { BedOption.By_Layer, EnumHelper.GetDescription(BedOption.By_Layer) },
-                        { BedOption.Total_All_Layers, EnumHelper.GetDescription(BedOption.Total_All_Layers) },
-                        { BedOption.Bottom_Thickness_Check, EnumHelper.GetDescription(BedOption.Bottom_Thickness_Check) }
+                        { BedOption.AllLays, EnumHelper.GetDescription(BedOption.AllLays) },
+                        { BedOption.SpecificLayer, EnumHelper.GetDescription(BedOption.SpecificLayer) },
+                        { BedOption.TopLay, EnumHelper.GetDescription(BedOption.TopLay) },
+                        { BedOption.MassThickness, EnumHelper.GetDescription(BedOption.MassThickness) }
                     };
                     cbxLayerOpt.DataSource = new BindingSource(layerOption3, null);
                     cbxLayerOpt.DisplayMember = "Value";
@@ -626,14 +626,14 @@ namespace EVRALIX
                     cbxToxOpt.SelectedIndex = 0;
                     break;
 
-                case Parameters.BTOX:
+                case Parameters.Bed_Toxics:
                     Dictionary<BedOption, string> layerOption5 = new Dictionary<BedOption, string>
                     {
-                        { BedOption.Fixed_Elevation, EnumHelper.GetDescription(BedOption.Fixed_Elevation) },
-                        { BedOption.Total_All_Layers, EnumHelper.GetDescription(BedOption.Total_All_Layers) },
-                        { BedOption.By_Layer, EnumHelper.GetDescription(BedOption.By_Layer) },
-                        { BedOption.Bottom_Thickness, EnumHelper.GetDescription(BedOption.Bottom_Thickness) },
-                        { BedOption.Fixed_Depth, EnumHelper.GetDescription(BedOption.Fixed_Depth)}
+                        { BedOption.AllLays, EnumHelper.GetDescription(BedOption.AllLays) },
+                        { BedOption.TopLay, EnumHelper.GetDescription(BedOption.TopLay) },
+                        { BedOption.SpecificLayer, EnumHelper.GetDescription(BedOption.SpecificLayer) },
+                        { BedOption.FractionThickness, EnumHelper.GetDescription(BedOption.FractionThickness) },
+                        { BedOption.FixedDepth, EnumHelper.GetDescription(BedOption.FixedDepth)}
                     };
                     cbxLayerOpt.DataSource = new BindingSource(layerOption5, null);
                     cbxLayerOpt.DisplayMember = "Value";
@@ -643,12 +643,12 @@ namespace EVRALIX
                     // Without chemical classes the class list keeps whatever was bound before.
                     if (_model.ChemFate != null && _model.ChemFate.ClassCount > 0) cbxClass.DataSource = _model.ChemFate.Classes.ToList();
                     break;
-                case Parameters.TOX:
+                case Parameters.Toxics:
                     Dictionary<WCOption, string> layerOption6 = new Dictionary<WCOption, string>
                     {
-                        { WCOption.Total, EnumHelper.GetDescription(WCOption.Total) },
-                        { WCOption.Bottom_Thickness, EnumHelper.GetDescription(WCOption.Bottom_Thickness) },
-                        { WCOption.By_Layer, EnumHelper.GetDescription(WCOption.By_Layer) },
+                        { WCOption.DepthAveraged, EnumHelper.GetDescription(WCOption.DepthAveraged) },
+                        { WCOption.BotLay, EnumHelper.GetDescription(WCOption.BotLay) },
+                        { WCOption.SpecificLayer, EnumHelper.GetDescription(WCOption.SpecificLayer) },
                     };
                     cbxLayerOpt.DataSource = new BindingSource(layerOption6, null);
                     cbxLayerOpt.DisplayMember = "Value";
@@ -657,8 +657,8 @@ namespace EVRALIX
                     cbxToxOpt.SelectedIndex = 0;
                     if (_model.ChemFate != null && _model.ChemFate.ClassCount > 0) cbxClass.DataSource = _model.ChemFate.Classes.ToList();
                     break;
-                case Parameters.SAL:
-                case Parameters.TWATER:
+                case Parameters.Salinity:
+                case Parameters.Temperature:
                     nudLayer.Maximum = _model.Grid.KC;
                     break;
 
@@ -666,8 +666,8 @@ namespace EVRALIX
                 case Parameters.TSSEV:
                     Dictionary<WCOption, string> layerOption7 = new Dictionary<WCOption, string>
                     {
-                        { WCOption.Total, "Total (All Layers)" },
-                        { WCOption.By_Layer, "By Layer" }
+                        { WCOption.DepthAveraged, "Total (All Layers)" },
+                        { WCOption.SpecificLayer, "By Layer" }
                     };
                     cbxLayerOpt.DataSource = new BindingSource(layerOption7, null);
                     cbxLayerOpt.DisplayMember = "Value";
@@ -693,22 +693,22 @@ namespace EVRALIX
                     cbxClass.DataSource = _model.SedimentModule.Classes.Skip(_model.NSED).ToList();
                     break;
 
-                case >= Parameters.UVB and <= Parameters.BUVBK:
+                case >= Parameters.VelVec and <= Parameters.VelMagXYZ:
                     nudLayer.Maximum = _model.Grid.KC;
                     break;
 
-                case >= Parameters.WQFIRST and <= Parameters.WQLAST:
-                case Parameters.WQSURF:
+                case >= Parameters.WQ_CHC and <= Parameters.WQ_Zone:
+                case Parameters.WaterQuality:
                     nudLayer.Maximum = _model.Grid.KC;
                     break;
 
-                case Parameters.WQUNIT:
-                case Parameters.CHLA:
-                case Parameters.WQUNITG:
+                case Parameters.WQ_Growth_Factor:
+                case Parameters.WQ_Bio_MetaTempEff:
+                case Parameters.WQ_Bio_PredTempEff:
                     Bind_AlgClass();
                     chkTolPhyto.Visible = false;
                     chkTolAttached.Visible = false;
-                    if (parId == Parameters.WQUNIT)
+                    if (parId == Parameters.WQ_Growth_Factor)
                     {
                         lblWQUnitOpt.Text = "Option:";
                         // The checkboxes are hidden for WQUNIT, so the option row moves up into
@@ -731,8 +731,8 @@ namespace EVRALIX
                     }
                     break;
 
-                case Parameters.BMASS:
-                case Parameters.ALG:
+                case Parameters.WQ_Bio_Density:
+                case Parameters.WQ_Bio:
                     Bind_AlgClass();
                     chkTolPhyto.Visible = true;
                     chkTolAttached.Visible = true;
@@ -746,11 +746,11 @@ namespace EVRALIX
                     grpBioOptions.Height = (lblWQUnitOpt.Top + lblWQUnitOpt.Height + 6);
                     // ALG takes the concentration unit set and BMASS the other set. The checkbox
                     // handlers repeat this choice when they rebind.
-                    BindWQUnitOpt(parId == Parameters.ALG ? 0 : 1);
+                    BindWQUnitOpt(parId == Parameters.WQ_Bio ? 0 : 1);
                     break;
 
-                case Parameters.SURFCOVER:
-                case Parameters.SURFTHICK:
+                case Parameters.WQ_Bio_Layers:
+                case Parameters.WQ_Bio_Height:
                     // Only classes with mobility_flag 0 are listed. Their keys keep their
                     // full-list positions for GetPhytoClassIdx.
                     Bind_AlgClass(0);
@@ -762,21 +762,21 @@ namespace EVRALIX
                     grpBioOptions.Height = (chkTolPhyto.Top + chkTolPhyto.Height + 6);
                     break;
 
-                case Parameters.ZOOP:
+                case Parameters.WQ_Zoo:
                     nudLayer.Maximum = _model.Grid.KC;
                     if (_model.NZOOP > 0 && _model.WQModule?.SubModules?.Zoop != null) cbxClass.DataSource = _model.WQModule.SubModules.Zoop.Classes.ToList();
                     break;
 
-                case Parameters.SIGSEDF:
-                case Parameters.SIGSEDS:
-                case Parameters.BDC1:
-                case Parameters.BDC2:
-                case Parameters.BDC3:
-                case Parameters.BDC4:
-                case Parameters.BDC5:
-                case Parameters.SIGSEDD:
-                case Parameters.DXB:
-                case Parameters.BFLUX:
+                case Parameters.Bed_LoadX:
+                case Parameters.Bed_LoadY:
+                case Parameters.Bed_NetRate:
+                case Parameters.Bed_ErosionRate:
+                case Parameters.Bed_DepositionRate:
+                case Parameters.Bed_ToxicLoad:
+                case Parameters.Bed_TAU:
+                case Parameters.Bed_DryDensity:
+                case Parameters.Bed_LoadFlux:
+                case Parameters.Bed_CoreZone:
                     // Each part is bound only when the parameter has more than one class or layer,
                     // matching what DisplayForParameter shows.
                     if (_currentPar?.Classes > 1)
@@ -786,9 +786,9 @@ namespace EVRALIX
                         nudLayer.Maximum = _model.KB;
                         Dictionary<BedOption, string> bedOptions = new Dictionary<BedOption, string>
                         {
-                            { BedOption.Fixed_Elevation, EnumHelper.GetDescription(BedOption.Fixed_Elevation) },
-                            { BedOption.By_Layer, EnumHelper.GetDescription(BedOption.By_Layer) },
-                            { BedOption.Total_All_Layers, EnumHelper.GetDescription(BedOption.Total_All_Layers) }
+                            { BedOption.AllLays, EnumHelper.GetDescription(BedOption.AllLays) },
+                            { BedOption.SpecificLayer, EnumHelper.GetDescription(BedOption.SpecificLayer) },
+                            { BedOption.TopLay, EnumHelper.GetDescription(BedOption.TopLay) }
                         };
 
                         cbxLayerOpt.DataSource = new BindingSource(bedOptions, null);
@@ -811,35 +811,35 @@ namespace EVRALIX
                         nudLayer.Minimum = 2;
                     Dictionary<WCOption, string> wcOptions = new Dictionary<WCOption, string>
                     {
-                        { WCOption.Total, EnumHelper.GetDescription(WCOption.Total) }
+                        { WCOption.DepthAveraged, EnumHelper.GetDescription(WCOption.DepthAveraged) }
                     };
                     if (hasLayers)
-                        wcOptions.Add(WCOption.By_Layer, EnumHelper.GetDescription(WCOption.By_Layer));
+                        wcOptions.Add(WCOption.SpecificLayer, EnumHelper.GetDescription(WCOption.SpecificLayer));
                     cbxLayerOpt.DataSource = new BindingSource(wcOptions, null);
                     cbxLayerOpt.DisplayMember = "Value";
                     cbxLayerOpt.ValueMember = "Key";
                     break;
 
-                case Parameters.TRACEPARAM:
+                case Parameters.Dye:
                     nudLayer.Maximum = _model.Grid.KC;
                     if (_model.TracerModule != null && _model.TracerModule.ClassCount > 0) cbxClass.DataSource = _model.TracerModule.Classes.ToList();
                     break;
 
-                case Parameters.PROPWASH:
+                case Parameters.Ship_Track:
                     if (_model.IsPropWashOn)
                         cbxClass.DataSource = _model.PropWash.Ships.Where(s => s.ShipInfoData.active_flag > 0).OrderBy(s => s.ToString()).ToList();
                     if (cbxClass.Items.Count == 0)
                         grpClass.Enabled = false;
                     break;
 
-                case Parameters.TIME:
+                case Parameters.ShipCount:
                     if (_model.IsPropWashOn)
                         cbxClass.DataSource = _model.PropWash.Ships.Where(s => s.ShipInfoData.active_flag > 0).OrderBy(s => s.ToString()).ToList();
                     if (cbxClass.Items.Count == 0)
                         grpClass.Enabled = false;
                     break;
 
-                case Parameters.POSITION:
+                case Parameters.PropWashMesh:
                     // Without prop wash the data source is cleared, the list is empty and the
                     // group below is disabled.
                     cbxClass.DataSource = _model.IsPropWashOn ? _model.PropWash.GetShipsWithOutputMesh() : null;
@@ -856,14 +856,14 @@ namespace EVRALIX
 
             switch (par.ID)
             {
-                case Parameters.TRACEPARAM:
+                case Parameters.Dye:
                 case Parameters.TSS:
                 case Parameters.SED:
                 case Parameters.SND:
-                case Parameters.ZOOP:
+                case Parameters.WQ_Zoo:
                     // LoadClassOption hides the total box for tracers. The PROPWASH, TIME and
                     // POSITION branches of DisplayForParameter show it again explicitly.
-                    if (par.ID == Parameters.TRACEPARAM)
+                    if (par.ID == Parameters.Dye)
                         chkTotalClasses.Visible = false;
                     else
                         chkTotalClasses.Visible = true;
@@ -875,9 +875,9 @@ namespace EVRALIX
                         cbxClass.SelectedIndex = classIdx - 1;
                     break;
 
-                case Parameters.WQUNIT:
-                case Parameters.CHLA:
-                case Parameters.WQUNITG:
+                case Parameters.WQ_Growth_Factor:
+                case Parameters.WQ_Bio_MetaTempEff:
+                case Parameters.WQ_Bio_PredTempEff:
                     chkTotalClasses.Checked = classIdx == 0;
                     // Sets by key, so classIdx - 1 must be a position in the full class list. This
                     // matches GetClassIndex because Bind_AlgClass() with no filter makes every key
@@ -886,9 +886,9 @@ namespace EVRALIX
                         cbxAlgClass.SelectedValue = classIdx - 1;
                     break;
 
-                case Parameters.SURFCOVER:
-                case Parameters.SURFTHICK:
-                case Parameters.ALG:
+                case Parameters.WQ_Bio_Layers:
+                case Parameters.WQ_Bio_Height:
+                case Parameters.WQ_Bio:
                     chkTolPhyto.Checked = classIdx == 0;
                     // -1 means total attached classes and 0 means total phytoplankton;
                     // GetClassIndex produces the same codes.
@@ -900,55 +900,55 @@ namespace EVRALIX
                     cbxAlgClass.Enabled = classIdx > 0;
                     break;
 
-                case Parameters.BMASS:
+                case Parameters.WQ_Bio_Density:
                     chkTolPhyto.Checked = classIdx == 0;
                     chkTolAttached.Checked = classIdx == -1;
                     if (classIdx > 0) cbxAlgClass.SelectedValue = classIdx - 1;
                     cbxAlgClass.Enabled = classIdx > 0;
                     break;
 
-                case Parameters.TOX:
-                case Parameters.FLUX1:
-                case Parameters.BEDEG:
-                case Parameters.BTOX:
+                case Parameters.Toxics:
+                case Parameters.Bed_Mass:
+                case Parameters.Bed_Frac:
+                case Parameters.Bed_Toxics:
                     chkTotalClasses.Checked = classIdx == 0;
                     if (classIdx > 0 && classIdx <= cbxClass.Items.Count)
                         cbxClass.SelectedIndex = classIdx - 1;
                     break;
 
-                case Parameters.SEDPOC:
-                case Parameters.SEDPON:
-                case Parameters.SEDPOP:
-                case Parameters.JPOC:
-                case Parameters.JPON:
-                case Parameters.JPOP:
+                case Parameters.SD_SMPOC:
+                case Parameters.SD_SMPON:
+                case Parameters.SD_SMPOP:
+                case Parameters.SD_SMDFC:
+                case Parameters.SD_SMDFN:
+                case Parameters.SD_SMDFP:
                     // Index 0 is Total and 1 to 3 are the G-classes, as listed in
                     // DisplayForParameter. GetClassIndex returns the same position.
                     if (classIdx < cbxSedSD.Items.Count)
                         cbxSedSD.SelectedIndex = classIdx;
                     break;
 
-                case Parameters.SIGSEDF:
-                case Parameters.SIGSEDS:
-                case Parameters.BDC1:
-                case Parameters.BDC2:
-                case Parameters.BDC3:
-                case Parameters.BDC4:
-                case Parameters.BDC5:
-                case Parameters.DXB:
-                case Parameters.BFLUX:
+                case Parameters.Bed_LoadX:
+                case Parameters.Bed_LoadY:
+                case Parameters.Bed_NetRate:
+                case Parameters.Bed_ErosionRate:
+                case Parameters.Bed_DepositionRate:
+                case Parameters.Bed_ToxicLoad:
+                case Parameters.Bed_TAU:
+                case Parameters.Bed_LoadFlux:
+                case Parameters.Bed_CoreZone:
                     chkTotalClasses.Checked = classIdx == 0;
                     if (classIdx > 0)
                         cbxClass.SelectedIndex = classIdx - 1;
                     break;
 
-                case Parameters.PROPWASH:
-                case Parameters.POSITION:
+                case Parameters.Ship_Track:
+                case Parameters.PropWashMesh:
                     // 0-based, the inverse of GetClassIndex for these IDs. Out-of-range values
                     // leave the selection as it was.
                     if (classIdx >= 0 && classIdx < cbxClass.Items.Count)
                         cbxClass.SelectedIndex = classIdx;
-                    if (par.ID == Parameters.PROPWASH)
+                    if (par.ID == Parameters.Ship_Track)
                         chkTotalClasses.Checked = classIdx == -1;
                     break;
             }
@@ -968,24 +968,24 @@ namespace EVRALIX
                     option = 0;
                     break;
 
-                case Parameters.TRACEPARAM:
-                case Parameters.ZOOP:
+                case Parameters.Dye:
+                case Parameters.WQ_Zoo:
                     option = cbxClass.SelectedIndex + 1;
                     break;
 
-                case Parameters.WQUNIT:
-                case Parameters.WQUNITG:
-                case Parameters.CHLA:
+                case Parameters.WQ_Growth_Factor:
+                case Parameters.WQ_Bio_PredTempEff:
+                case Parameters.WQ_Bio_MetaTempEff:
                     // The list is unfiltered for these parameters, so SelectedIndex + 1 equals key
                     // + 1. With nothing selected this is 0, the same code as a total.
                     option = cbxAlgClass.SelectedIndex + 1;
                     break;
 
                 //Descr: For Bio property
-                case Parameters.BMASS:
-                case Parameters.SURFCOVER:
-                case Parameters.SURFTHICK:
-                case Parameters.ALG:
+                case Parameters.WQ_Bio_Density:
+                case Parameters.WQ_Bio_Layers:
+                case Parameters.WQ_Bio_Height:
+                case Parameters.WQ_Bio:
                     // Total attached is tested first, so it wins when both boxes are checked. A
                     // specific class is returned as key + 1, giving 1-based codes.
                     if (chkTolAttached.Visible && chkTolAttached.Checked)
@@ -999,12 +999,12 @@ namespace EVRALIX
                     }
                     break;
 
-                case Parameters.SEDPOC:
-                case Parameters.SEDPON:
-                case Parameters.SEDPOP:
-                case Parameters.JPOC:
-                case Parameters.JPON:
-                case Parameters.JPOP:
+                case Parameters.SD_SMPOC:
+                case Parameters.SD_SMPON:
+                case Parameters.SD_SMPOP:
+                case Parameters.SD_SMDFC:
+                case Parameters.SD_SMDFN:
+                case Parameters.SD_SMDFP:
                     // The position in the sediment class list is the class code itself, so 0 is
                     // Total.
                     option = cbxSedSD.SelectedIndex;
@@ -1012,31 +1012,31 @@ namespace EVRALIX
 
                 case Parameters.SED:
                 case Parameters.SND:
-                case Parameters.TOX:
-                case Parameters.FLUX1:
-                case Parameters.FLUX2:
-                case Parameters.FLUX3:
-                case Parameters.BEDEG:
-                case Parameters.SIGSEDF:
-                case Parameters.SIGSEDS:
-                case Parameters.BTOX:
-                case Parameters.BDC1:
-                case Parameters.BDC2:
-                case Parameters.BDC3:
-                case Parameters.BDC4:
-                case Parameters.BDC5:
-                case Parameters.DXB:
-                case Parameters.BFLUX:
+                case Parameters.Toxics:
+                case Parameters.Bed_Mass:
+                case Parameters.Bed_MassSed:
+                case Parameters.Bed_MassSnd:
+                case Parameters.Bed_Frac:
+                case Parameters.Bed_LoadX:
+                case Parameters.Bed_LoadY:
+                case Parameters.Bed_Toxics:
+                case Parameters.Bed_NetRate:
+                case Parameters.Bed_ErosionRate:
+                case Parameters.Bed_DepositionRate:
+                case Parameters.Bed_ToxicLoad:
+                case Parameters.Bed_TAU:
+                case Parameters.Bed_LoadFlux:
+                case Parameters.Bed_CoreZone:
                     // 0 means all classes, otherwise the 1-based class number. With nothing
                     // selected and Total unchecked, this also yields 0.
                     option = chkTotalClasses.Checked ? 0 : cbxClass.SelectedIndex + 1;
                     break;
 
-                case Parameters.PROPWASH:
-                case Parameters.POSITION:
+                case Parameters.Ship_Track:
+                case Parameters.PropWashMesh:
                     // Unlike the other class parameters, these use 0-based ship positions. Only
                     // PROPWASH uses -1, for "All".
-                    option = par.ID == Parameters.PROPWASH ? (chkTotalClasses.Checked ? -1 : cbxClass.SelectedIndex) : cbxClass.SelectedIndex;
+                    option = par.ID == Parameters.Ship_Track ? (chkTotalClasses.Checked ? -1 : cbxClass.SelectedIndex) : cbxClass.SelectedIndex;
                     break;
             }
 
@@ -1055,10 +1055,10 @@ namespace EVRALIX
 
             switch (par.Group)
             {
-                case Group.Bed:
-                case Group.Constituent:
+                case Group.SedimentBed:
+                case Group.SEDZLJ:
                     // Always reports layer 1, whatever the layer list shows.
-                    if (par.ID == Parameters.SEDTAU)
+                    if (par.ID == Parameters.Bed_Top)
                     {
                         layIdx = 1;
                         break;
@@ -1067,24 +1067,24 @@ namespace EVRALIX
                     // By_Layer returns the spinner's layer number. Every other option returns its
                     // enum value cast to int as the layer code, so the enum's numeric values are
                     // part of what callers receive.
-                    layIdx = beOption == BedOption.By_Layer ? (int)nudLayer.Value : (int)beOption;
+                    layIdx = beOption == BedOption.SpecificLayer ? (int)nudLayer.Value : (int)beOption;
                     // float.TryParse writes 0 to depth when the text does not parse. An unparsable
                     // box therefore overwrites the caller's depth with 0 rather than leaving it.
                     float.TryParse(txtFixedDepth.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out depth);
                     break;
 
-                case Group.Diagenesis:
+                case Group.SedimentDiagenesis:
                 case Group.PropWash:
                     switch (par.ID)
                     {
-                        case Parameters.PORSED:
-                        case Parameters.SEDNH4:
-                        case Parameters.SEDNO3:
-                        case Parameters.SEDPO4:
-                        case Parameters.SIGPSIDT:
-                        case Parameters.VFRBDNEW:
-                        case Parameters.POSITION:
-                        case Parameters.TRACKSUMMARY:
+                        case Parameters.SD_SM_H2S:
+                        case Parameters.SD_SM_NH4:
+                        case Parameters.SD_SM_NO3:
+                        case Parameters.SD_SM_PO4:
+                        case Parameters.SD_SM_SI:
+                        case Parameters.SD_SM_SOD:
+                        case Parameters.PropWashMesh:
+                        case Parameters.TrackDataSummary:
                             // The position in the shared cbxSedSD list is the code for these IDs,
                             // so the order of the lists in DisplayForParameter is part of the
                             // result.
@@ -1093,31 +1093,85 @@ namespace EVRALIX
                     }
                     break;
 
-                case Group.SimpSediment:
+                case Group.LPT:
                     break;
 
                 default:
                     switch (par.ID)
                     {
-                        case Parameters.TOX:
+                        case Parameters.Toxics:
                             WCOption vWqOption = GetSelectedWCOption();
-                            layIdx = vWqOption == WCOption.By_Layer ? (int)nudLayer.Value : (int)vWqOption;
+                            layIdx = vWqOption == WCOption.SpecificLayer ? (int)nudLayer.Value : (int)vWqOption;
                             break;
-                        case Parameters.BTOX:
+                        case Parameters.Bed_Toxics:
                             BedOption beOption1 = GetSelectedBEDOption();
-                            layIdx = beOption1 == BedOption.By_Layer ? (int)nudLayer.Value : (int)beOption1;
+                            layIdx = beOption1 == BedOption.SpecificLayer ? (int)nudLayer.Value : (int)beOption1;
                             float.TryParse(txtFixedDepth.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out depth);
                             break;
-                        case Parameters.COHBEDLADJ:
-                        case Parameters.SNDBEDLADJ:
+                        case Parameters.ToxicsPartition:
+                        case Parameters.Bed_ToxicsPartition:
                             // Returns the 1-based position in the layer list rather than an option
                             // code.
                             layIdx = cbxLayerOpt.SelectedIndex + 1;
                             break;
                         default:
                             WCOption wqOption = GetSelectedWCOption();
-                            layIdx = wqOption == WCOption.By_Layer ? (int)nudLayer.Value : (int)wqOption;
+                            layIdx = wqOption == WCOption.SpecificLayer ? (int)nudLayer.Value : (int)wqOption;
                             float.TryParse(txtFixedDepth.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out depth);
+                            break;
+                    }
+                    break;
+            }
+        }
+
+        // Descr: Load layer option for parameter, the inverse of GetLayerIdx
+        public void LoadLayerOption(Parameter par, int layerIdx, object depth)
+        {
+            if (par == null) return;
+
+            switch (par.Group)
+            {
+                case Group.SedimentBed:
+                case Group.SEDZLJ:
+                    SedLayerIdxBed(layerIdx, depth);
+                    break;
+
+                case Group.SedimentDiagenesis:
+                case Group.PropWash:
+                    switch (par.ID)
+                    {
+                        case Parameters.SD_SM_H2S:
+                        case Parameters.SD_SM_NH4:
+                        case Parameters.SD_SM_NO3:
+                        case Parameters.SD_SM_PO4:
+                        case Parameters.SD_SM_SI:
+                        case Parameters.SD_SM_SOD:
+                        case Parameters.PropWashMesh:
+                        case Parameters.TrackDataSummary:
+                            // -999 (nothing chosen) and positions past the list leave the selection.
+                            if (layerIdx >= 0 && layerIdx < cbxSedSD.Items.Count)
+                                cbxSedSD.SelectedIndex = layerIdx;
+                            break;
+                    }
+                    break;
+
+                case Group.LPT:
+                    break;
+
+                default:
+                    switch (par.ID)
+                    {
+                        case Parameters.Bed_Toxics:
+                            // The bed toxics list has no layer average, so 0 reads as all bed layers.
+                            SedLayerIdxBed(layerIdx == 0 ? (int)BedOption.AllLays : layerIdx, depth);
+                            break;
+                        case Parameters.ToxicsPartition:
+                        case Parameters.Bed_ToxicsPartition:
+                            if (layerIdx > 0 && layerIdx <= cbxLayerOpt.Items.Count)
+                                cbxLayerOpt.SelectedIndex = layerIdx - 1;
+                            break;
+                        default:
+                            SedLayerIdxWC(layerIdx, depth);
                             break;
                     }
                     break;
@@ -1143,7 +1197,7 @@ namespace EVRALIX
         public void LoadIceOption(Parameters? parameterId, bool useIce)
         {
             // Descr: Usge ice only need for shell velocity and shell press
-            if ((_model?.IsIceOn ?? false) && IsVPPlot || (!IsVPPlot && (parameterId == Parameters.SHEAR || parameterId == Parameters.PRESS)))
+            if ((_model?.IsIceOn ?? false) && IsVPPlot || (!IsVPPlot && (parameterId == Parameters.WaterElevation || parameterId == Parameters.WaterDepth)))
                 chkIncludeIce.Checked = useIce;
         }
         // Descr: Get ice include/exclude option
@@ -1153,7 +1207,7 @@ namespace EVRALIX
             // Mirrors the condition in LoadIceOption: && binds tighter than ||, so it reads as
             // (ice on and vertical plot) or (not vertical and shear or pressure). Both methods
             // must change together or a saved choice will not round-trip.
-            if ((_model?.IsIceOn ?? false) && IsVPPlot || !IsVPPlot && (_currentPar?.ID == Parameters.SHEAR || _currentPar?.ID == Parameters.PRESS))
+            if ((_model?.IsIceOn ?? false) && IsVPPlot || !IsVPPlot && (_currentPar?.ID == Parameters.WaterElevation || _currentPar?.ID == Parameters.WaterDepth))
                 useIce = chkIncludeIce.Checked;
             return useIce;
         }
@@ -1187,16 +1241,16 @@ namespace EVRALIX
             bool isNeedIce;
             switch (group)
             {
-                case Group.DynSystem:
-                case Group.SimpParameters:
-                case Group.TideForcing:
+                case Group.Grid:
+                case Group.Hydrodynamics:
+                case Group.Boundaries:
                     // These groups never offer ice. Every other group follows the model's ice
                     // flag, and without a model it is false.
                     isNeedIce = false;
                     break;
-                case Group.Forcings:
-                case Group.DataSeries:
-                case Group.SimpSediment:
+                case Group.Atmospheric:
+                case Group.TimeSeries:
+                case Group.LPT:
                 case Group.Derived:
                     isNeedIce = false;
                     break;
@@ -1213,7 +1267,7 @@ namespace EVRALIX
             try
             {
                 if (!cbxWQUnitOpt.Visible || cbxWQUnitOpt.SelectedItem == null)
-                    return WQBioUnitOptions.g_DM3;
+                    return WQBioUnitOptions.mg_C_Per_L;
                 // cbxWQUnitOpt also holds growth-factor items for WQUNIT. Unboxing one of those as
                 // a unit pair throws, and the catch turns that into the g_DM3 default.
                 KeyValuePair<WQBioUnitOptions, string> cbxWQUnitOptKeyValue = (KeyValuePair<WQBioUnitOptions, string>)cbxWQUnitOpt.SelectedItem;
@@ -1221,7 +1275,7 @@ namespace EVRALIX
             }
             catch
             {
-                return WQBioUnitOptions.g_DM3;
+                return WQBioUnitOptions.mg_C_Per_L;
             }
         }
 
@@ -1231,7 +1285,7 @@ namespace EVRALIX
             try
             {
                 if (!cbxWQUnitOpt.Visible || cbxWQUnitOpt.SelectedItem == null)
-                    return WQBioGrowthFactorOptions.Salinity;
+                    return WQBioGrowthFactorOptions.Net_Growth_Factor;
                 // When the shared combo holds unit options instead, this unboxing throws and the
                 // catch falls back to Salinity.
                 KeyValuePair<WQBioGrowthFactorOptions, string> cbxWQUnitOptKeyValue = (KeyValuePair<WQBioGrowthFactorOptions, string>)cbxWQUnitOpt.SelectedItem;
@@ -1239,7 +1293,7 @@ namespace EVRALIX
             }
             catch
             {
-                return WQBioGrowthFactorOptions.Salinity;
+                return WQBioGrowthFactorOptions.Net_Growth_Factor;
             }
         }
 
@@ -1256,9 +1310,9 @@ namespace EVRALIX
             if (_currentPar == null) return;
             // ALG and BMASS store a unit option and WQUNIT stores a growth factor. Other
             // parameters leave the combo untouched.
-            if (_currentPar.ID == Parameters.ALG || _currentPar.ID == Parameters.BMASS )
+            if (_currentPar.ID == Parameters.WQ_Bio || _currentPar.ID == Parameters.WQ_Bio_Density )
                 cbxWQUnitOpt.SelectedValue = (WQBioUnitOptions)wqOption;
-            else if (_currentPar.ID == Parameters.WQUNIT)
+            else if (_currentPar.ID == Parameters.WQ_Growth_Factor)
                 cbxWQUnitOpt.SelectedValue = (WQBioGrowthFactorOptions)wqOption;
         }
 
@@ -1478,24 +1532,24 @@ namespace EVRALIX
 
             switch (_currentGroup)
             {
-                case Group.Bed:
+                case Group.SedimentBed:
                     // The selection may be null or a WCOption here, and then all layer controls
                     // stay hidden.
                     if (!(cbxLayerOpt.SelectedValue is BedOption)) break;
                     var layerOption = (BedOption)cbxLayerOpt.SelectedValue;
-                    if (layerOption == BedOption.By_Layer)
+                    if (layerOption == BedOption.SpecificLayer)
                     {
                         lblLayer.Visible = true;
                         lblLayer.Text = "Layer:";
                         nudLayer.Visible = true;
                     }
-                    else if (layerOption == BedOption.Fixed_Depth)
+                    else if (layerOption == BedOption.FixedDepth)
                     {
                         lblLayer.Visible = true;
                         lblLayer.Text = "Depth (m):";
                         txtFixedDepth.Visible = true;
                     }
-                    else if (layerOption == BedOption.Bottom_Thickness || layerOption == BedOption.Bottom_Thickness_Check)
+                    else if (layerOption == BedOption.FractionThickness || layerOption == BedOption.MassThickness)
                     {
                         lblLayer.Visible = true;
                         lblLayer.Text = "Thickness (m):";
@@ -1503,34 +1557,34 @@ namespace EVRALIX
                     }
                     break;
 
-                case Group.SimpParameters:
-                case Group.Forcings:
-                case Group.BedGenSediment:
-                case Group.Water:
-                case Group.Chemical:
-                case Group.Light:
+                case Group.Hydrodynamics:
+                case Group.Atmospheric:
+                case Group.Velocities:
+                case Group.WaterColumn:
+                case Group.Toxics:
+                case Group.Thermal:
                 case Group.WaterQuality:
-                case Group.Biota:
-                case Group.Custom:
+                case Group.RPEM:
+                case Group.EFDCArrays:
 
                     // A bed-option list can be bound while the group is one of these, so both item
                     // types are handled.
                     if (cbxLayerOpt.SelectedValue is WCOption wqOption)
                     {
-                        if (wqOption == WCOption.By_Layer)
+                        if (wqOption == WCOption.SpecificLayer)
                         {
                             lblLayer.Visible = true;
                             lblLayer.Text = "Layer:";
                             nudLayer.Visible = true;
                         }
-                        else if (wqOption == WCOption.Fixed_Depth)
+                        else if (wqOption == WCOption.FixedDepth)
                         {
                             lblLayer.Visible = true;
                             lblLayer.Text = "Depth (m):";
                             txtFixedDepth.Visible = true;
 
                         }
-                        else if (wqOption == WCOption.Fixed_Elevation)
+                        else if (wqOption == WCOption.FixedElevation)
                         {
                             lblLayer.Visible = true;
                             lblLayer.Text = "Elevation (m):";
@@ -1539,19 +1593,19 @@ namespace EVRALIX
                     }
                     else if (cbxLayerOpt.SelectedValue is BedOption bedOption)
                     {
-                        if (bedOption == BedOption.By_Layer)
+                        if (bedOption == BedOption.SpecificLayer)
                         {
                             lblLayer.Visible = true;
                             lblLayer.Text = "Layer:";
                             nudLayer.Visible = true;
                         }
-                        else if (bedOption == BedOption.Fixed_Depth)
+                        else if (bedOption == BedOption.FixedDepth)
                         {
                             lblLayer.Visible = true;
                             lblLayer.Text = "Depth (m):";
                             txtFixedDepth.Visible = true;
                         }
-                        else if (bedOption == BedOption.Bottom_Thickness || bedOption == BedOption.Bottom_Thickness_Check)
+                        else if (bedOption == BedOption.FractionThickness || bedOption == BedOption.MassThickness)
                         {
                             lblLayer.Visible = true;
                             lblLayer.Text = "Thickness (m):";
@@ -1581,46 +1635,46 @@ namespace EVRALIX
                 // The value is clamped into the spinner's range before assignment, because
                 // NumericUpDown throws on a Value outside Minimum..Maximum. With Maximum 5, a
                 // saved layer 8 becomes 5.
-                cbxLayerOpt.SelectedValue = WCOption.By_Layer;
+                cbxLayerOpt.SelectedValue = WCOption.SpecificLayer;
                 nudLayer.Value = layerIdx;
             }
             else if (layerIdx == 0) //0: total
             {
-                cbxLayerOpt.SelectedValue = WCOption.Total;
+                cbxLayerOpt.SelectedValue = WCOption.DepthAveraged;
             }
             else if (layerIdx == -2) //-2: fixed depth, show depth text
             {
                 lblLayer.Visible = true;
                 lblLayer.Text = "Depth:";
-                cbxLayerOpt.SelectedValue = WCOption.Fixed_Depth;
+                cbxLayerOpt.SelectedValue = WCOption.FixedDepth;
                 txtFixedDepth.Text = (depth == null ? "" : depth.ToString());
             }
             else if (layerIdx == -3) //-3: fixed elevation, show elevation text
             {
                 lblLayer.Visible = true;
                 lblLayer.Text = "Elevation (m): ";
-                cbxLayerOpt.SelectedValue = WCOption.Fixed_Elevation;
+                cbxLayerOpt.SelectedValue = WCOption.FixedElevation;
                 txtFixedDepth.Text = (depth == null ? "" : depth.ToString());
             }
             else if (layerIdx == -4) //-4: max
             {
-                cbxLayerOpt.SelectedValue = WCOption.MaxConc;
+                cbxLayerOpt.SelectedValue = WCOption.WithdrawalReturn;
             }
             else if (layerIdx == -1) //-1: returns layer number
             {
-                cbxLayerOpt.SelectedValue = WCOption.By_Layer;
+                cbxLayerOpt.SelectedValue = WCOption.SpecificLayer;
             }
             else if (layerIdx == -7) //-7: Bottom Thickness
             {
-                cbxLayerOpt.SelectedValue = WCOption.Bottom_Thickness;
+                cbxLayerOpt.SelectedValue = WCOption.BotLay;
             }
             else if (layerIdx == -6) //-6: Layers 1 to 5
             {
-                cbxLayerOpt.SelectedValue = WCOption.Layer1_5;
+                cbxLayerOpt.SelectedValue = WCOption.MinMaxAvg;
             }
             else if (layerIdx == -5) //-5: Total of all layers
             {
-                cbxLayerOpt.SelectedValue = WCOption.Total_All_Layers;
+                cbxLayerOpt.SelectedValue = WCOption.AllLayers;
             }
 
             // Recomputes visibility and labels from the selected option, replacing those set
@@ -1639,41 +1693,41 @@ namespace EVRALIX
                 lblLayer.Visible = true;
                 lblLayer.Text = "Layer:";
                 nudLayer.Visible = true;
-                cbxLayerOpt.SelectedValue = BedOption.By_Layer;
+                cbxLayerOpt.SelectedValue = BedOption.SpecificLayer;
             }
             else if (layerIdx == -3) //-3: fixed elevation
             {
-                cbxLayerOpt.SelectedValue = BedOption.Fixed_Elevation;
+                cbxLayerOpt.SelectedValue = BedOption.AllLays;
             }
             else if (layerIdx == 0) //0: total
             {
-                cbxLayerOpt.SelectedValue = BedOption.Total;
+                cbxLayerOpt.SelectedValue = BedOption.AvgLays;
             }
             else if (layerIdx == -2) //-2: total of all layers
             {
-                cbxLayerOpt.SelectedValue = BedOption.Total_All_Layers;
+                cbxLayerOpt.SelectedValue = BedOption.TopLay;
             }
             else if (layerIdx == -4)
             {
-                cbxLayerOpt.SelectedValue = BedOption.Disabled_There;
+                cbxLayerOpt.SelectedValue = BedOption.BotLay;
             }
             else if (layerIdx == -6)
             {
-                cbxLayerOpt.SelectedValue = BedOption.Fixed_Depth;
+                cbxLayerOpt.SelectedValue = BedOption.FixedDepth;
                 lblLayer.Visible = true;
                 lblLayer.Text = "Depth (m):";
                 txtFixedDepth.Text = (layerLevel == null ? "" : layerLevel.ToString());
             }
             else if (layerIdx == -8)
             {
-                cbxLayerOpt.SelectedValue = BedOption.Bottom_Thickness_Check;
+                cbxLayerOpt.SelectedValue = BedOption.MassThickness;
                 lblLayer.Visible = true;
                 lblLayer.Text = "Thickness (m):";
                 txtFixedDepth.Text = (layerLevel == null ? "" : layerLevel.ToString());
             }
             else if (layerIdx == -7)
             {
-                cbxLayerOpt.SelectedValue = BedOption.Bottom_Thickness;
+                cbxLayerOpt.SelectedValue = BedOption.FractionThickness;
                 lblLayer.Visible = true;
                 lblLayer.Text = "Thickness (m):";
                 txtFixedDepth.Text = (layerLevel == null ? "" : layerLevel.ToString());
@@ -1688,14 +1742,14 @@ namespace EVRALIX
                 // never stacked, or that IsLayerVisible hides, yields Fixed_Elevation. A list of
                 // WCOption items also falls through to that default.
                 if (!cbxLayerOpt.Visible || cbxLayerOpt.SelectedItem == null)
-                    return BedOption.Fixed_Elevation;
+                    return BedOption.AllLays;
                 if (!(cbxLayerOpt.SelectedItem is KeyValuePair<BedOption, string> cbxLayerOptKeyValue))
-                    return BedOption.Fixed_Elevation;
+                    return BedOption.AllLays;
                 return cbxLayerOptKeyValue.Key;
             }
             catch
             {
-                return BedOption.Fixed_Elevation;
+                return BedOption.AllLays;
             }
         }
         // Descr: Get WC option
@@ -1707,14 +1761,14 @@ namespace EVRALIX
                 // Total. A combo holding BedOption items also yields Total rather than a cast
                 // failure.
                 if (!cbxLayerOpt.Visible || cbxLayerOpt.SelectedItem == null)
-                    return WCOption.Total;
+                    return WCOption.DepthAveraged;
                 if (!(cbxLayerOpt.SelectedItem is KeyValuePair<WCOption, string> cbxWQLayerOptKeyValue))
-                    return WCOption.Total;
+                    return WCOption.DepthAveraged;
                 return cbxWQLayerOptKeyValue.Key;
             }
             catch
             {
-                return WCOption.Total;
+                return WCOption.DepthAveraged;
             }
         }
 
@@ -1765,7 +1819,7 @@ namespace EVRALIX
             // LoadClassOption.
             cbxAlgClass.Enabled = !chkTolPhyto.Checked;
             if (_currentPar != null)
-                BindWQUnitOpt(_currentPar.ID == Parameters.ALG ? 0 : 1);
+                BindWQUnitOpt(_currentPar.ID == Parameters.WQ_Bio ? 0 : 1);
         }
 
         // Descr: Toggle Algae Class dropdown on Total Attached checkbox change and rebind wqUnitOpt
@@ -1775,7 +1829,7 @@ namespace EVRALIX
             // decides whether the class combo is enabled.
             cbxAlgClass.Enabled = !chkTolAttached.Checked;
             if (_currentPar != null)
-                BindWQUnitOpt(_currentPar.ID == Parameters.ALG ? 0 : 1);
+                BindWQUnitOpt(_currentPar.ID == Parameters.WQ_Bio ? 0 : 1);
         }
 
         // Descr: Rebind growth factor options when selected plant class changes (WQUNIT parameter)
@@ -1784,7 +1838,7 @@ namespace EVRALIX
         {
             // Only WQUNIT fills cbxWQUnitOpt with growth factors, and those depend on the selected
             // class's flags.
-            if (_currentPar?.ID == Parameters.WQUNIT)
+            if (_currentPar?.ID == Parameters.WQ_Growth_Factor)
             {
                 BindWQBioGrowthFactorOptions(GetActinobacteriaFlag());
             }
@@ -1813,14 +1867,14 @@ namespace EVRALIX
             // BMASS.
             if (iOpt == 0)
             {
-                dictionary.Add(WQBioUnitOptions.g_DM3, EnumHelper.GetDescription(WQBioUnitOptions.g_DM3));
-                dictionary.Add(WQBioUnitOptions.g_M3, EnumHelper.GetDescription(WQBioUnitOptions.g_M3));
+                dictionary.Add(WQBioUnitOptions.mg_C_Per_L, EnumHelper.GetDescription(WQBioUnitOptions.mg_C_Per_L));
+                dictionary.Add(WQBioUnitOptions.ug_Chla_Per_L, EnumHelper.GetDescription(WQBioUnitOptions.ug_Chla_Per_L));
             }
             else
             {
-                dictionary.Add(WQBioUnitOptions.g_M2, EnumHelper.GetDescription(WQBioUnitOptions.g_M2));
-                dictionary.Add(WQBioUnitOptions.kg_m2, EnumHelper.GetDescription(WQBioUnitOptions.kg_m2));
-                dictionary.Add(WQBioUnitOptions.kg_m3, EnumHelper.GetDescription(WQBioUnitOptions.kg_m3));
+                dictionary.Add(WQBioUnitOptions.g_C_Per_m2, EnumHelper.GetDescription(WQBioUnitOptions.g_C_Per_m2));
+                dictionary.Add(WQBioUnitOptions.mg_Chla_Per_m2, EnumHelper.GetDescription(WQBioUnitOptions.mg_Chla_Per_m2));
+                dictionary.Add(WQBioUnitOptions.g_Biomass_Per_m2, EnumHelper.GetDescription(WQBioUnitOptions.g_Biomass_Per_m2));
             }
             // Cleared before rebinding because the combo can hold growth-factor items of a
             // different type.
@@ -1832,19 +1886,19 @@ namespace EVRALIX
         private void BindWQBioGrowthFactorOptions(bool actinobacteria_flag)
         {
             Dictionary<WQBioGrowthFactorOptions, string> dictionary = new Dictionary<WQBioGrowthFactorOptions, string>();
-            dictionary.Add(WQBioGrowthFactorOptions.Salinity, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Salinity));
-            dictionary.Add(WQBioGrowthFactorOptions.Temperature, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Temperature));
+            dictionary.Add(WQBioGrowthFactorOptions.Net_Growth_Factor, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Net_Growth_Factor));
+            dictionary.Add(WQBioGrowthFactorOptions.Temperature_Limitation, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Temperature_Limitation));
             if (actinobacteria_flag)
             {
-                dictionary.Add(WQBioGrowthFactorOptions.Carbon, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Carbon));
-                dictionary.Add(WQBioGrowthFactorOptions.Ammonia, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Ammonia));
+                dictionary.Add(WQBioGrowthFactorOptions.ALGAE_LIMITATION_FACTOR_POC, EnumHelper.GetDescription(WQBioGrowthFactorOptions.ALGAE_LIMITATION_FACTOR_POC));
+                dictionary.Add(WQBioGrowthFactorOptions.ALGAE_LIMITATION_FACTOR_DOC, EnumHelper.GetDescription(WQBioGrowthFactorOptions.ALGAE_LIMITATION_FACTOR_DOC));
             }
             else
             {
-                dictionary.Add(WQBioGrowthFactorOptions.Nitrogen, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Nitrogen));
-                dictionary.Add(WQBioGrowthFactorOptions.Phosphorous, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Phosphorous));
-                dictionary.Add(WQBioGrowthFactorOptions.Light, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Light));
-                dictionary.Add(WQBioGrowthFactorOptions.NL, EnumHelper.GetDescription(WQBioGrowthFactorOptions.NL));
+                dictionary.Add(WQBioGrowthFactorOptions.Nitrogen_Limitation, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Nitrogen_Limitation));
+                dictionary.Add(WQBioGrowthFactorOptions.Phosphorous_Limitation, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Phosphorous_Limitation));
+                dictionary.Add(WQBioGrowthFactorOptions.Light_Limitation, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Light_Limitation));
+                dictionary.Add(WQBioGrowthFactorOptions.Limiting_Nutrient_PorN, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Limiting_Nutrient_PorN));
             }
 
             // Descr: Add Limitation option for plants with mobility_flag 0 and Silica for silica active plants
@@ -1853,11 +1907,11 @@ namespace EVRALIX
                 var selectedClass = _model.WQModule.SubModules.Phyto.Classes[cbxAlgClass.SelectedIndex];
                 if (selectedClass.mobility_flag == 0)
                 {
-                    dictionary.Add(WQBioGrowthFactorOptions.Limitation, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Limitation));
+                    dictionary.Add(WQBioGrowthFactorOptions.Density_Limitation, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Density_Limitation));
                 }
                 if (selectedClass.silica_active_flag == 1)
                 {
-                    dictionary.Add(WQBioGrowthFactorOptions.Silica, EnumHelper.GetDescription(WQBioGrowthFactorOptions.Silica));
+                    dictionary.Add(WQBioGrowthFactorOptions.ALGAE_LIMITATION_FACTOR_SI, EnumHelper.GetDescription(WQBioGrowthFactorOptions.ALGAE_LIMITATION_FACTOR_SI));
                 }
             }
 
@@ -1893,7 +1947,7 @@ namespace EVRALIX
             if (cbxSeries.SelectedIndex < 0)
                 return;
 
-            if (parId == Parameters.WIND)
+            if (parId == Parameters.WSER)
             {
                 // An index past the end of the wind series list leaves the list empty.
                 if (_model?.WindModule?.WSER == null || cbxSeries.SelectedIndex >= _model.WindModule.WSER.Count)
@@ -1902,7 +1956,7 @@ namespace EVRALIX
                 for (int i = 0; i < series.Columns.Length; i++)
                     cbxSeriesParams.Items.Add(series.Columns[i]);
             }
-            else if (parId == Parameters.ATMOS)
+            else if (parId == Parameters.ASER)
             {
                 if (_model?.AtmModule?.ASER == null || cbxSeries.SelectedIndex >= _model.AtmModule.ASER.Count)
                     return;
