@@ -15,5 +15,10 @@ namespace EVRALIX
         public const string SEAGRID = "SEAGRID";
         public const string CH3D = "CH3D";
         public const string Corners4 = "Corners(4)";
+
+        // The generator's grid kinds, as a .gridsettings file stores them ("Type")
+        public const int Uniform = 0;
+        public const int Polar = 1;
+        public const int Expanding = 2;
     }
 }

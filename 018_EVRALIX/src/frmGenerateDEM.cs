@@ -205,12 +205,12 @@ namespace EVRALIX
                 dlg.Multiselect = true;
                 dlg.InitialDirectory = FolderSettings.GetWorkingFolder();
 
-                int utmz = m_model.UTMZ;
+                int utmz = m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone;
                 // A zone of 0 means the model uses the default projection, so the zone is derived
                 // from the model's longitude and latitude.
                 if (utmz == 0) // model's projection default
                 {
-                    utmz = Projection.UtmZone(m_model.Longitude, m_model.Latitude);
+                    utmz = Projection.UtmZone(m_model.JsonInputData.boundary_conditions.TwoDBoundaries.Atmospheric.Longitude, m_model.JsonInputData.boundary_conditions.TwoDBoundaries.Atmospheric.Latitude);
                 }
                 CoordinateSystem cc;
 
@@ -233,7 +233,7 @@ namespace EVRALIX
                 // accepted.
                 if (!Projection.ProjectionDefault) // ask for project if needed
                 {
-                    frmProjection frmProj = new frmProjection(cc, m_model.UTMZ, m_model.Grid.ISWGS84);
+                    frmProjection frmProj = new frmProjection(cc, m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone, m_model.Grid.ISWGS84);
                     Utilities.SetControlCenter(this, frmProj);
                     if (frmProj.ShowDialog() == DialogResult.OK)
                     {
@@ -323,7 +323,7 @@ namespace EVRALIX
             {
                 try
                 {
-                    CoordinateSystem cs = Cartography.GetCoordSys(m_model.UTMZ, m_model.Grid.ISWGS84 == 1);
+                    CoordinateSystem cs = Cartography.GetCoordSys(m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone, m_model.Grid.ISWGS84 == 1);
                     // A transform is built only when the model's coordinate system differs from
                     // _coordSys. If creating it throws, t stays null and coordinates are passed to
                     // Transform unchanged by this code.

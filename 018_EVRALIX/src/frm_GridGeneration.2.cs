@@ -428,9 +428,9 @@ namespace EVRALIX
             {
                 return (1.0, 1.0);
             }
-            var origin = Cartography.Transform(trans, reference2.X, reference2.Y);
-            var shiftX = Cartography.Transform(trans, reference2.X + 0.01, reference2.Y);
-            var shiftY = Cartography.Transform(trans, reference2.X, reference2.Y + 0.01);
+            (double X, double Y) origin = Cartography.Transform(trans, reference2.X, reference2.Y);
+            (double X, double Y) shiftX = Cartography.Transform(trans, reference2.X + 0.01, reference2.Y);
+            (double X, double Y) shiftY = Cartography.Transform(trans, reference2.X, reference2.Y + 0.01);
             // The scale is found by finite difference over 0.01 degree. If that step moves the
             // easting by 1113 m, scaleX is 111300 units per degree, and a 500 m cell becomes 500 /
             // 111300 ≈ 0.00449 degrees in the model.

@@ -49,6 +49,10 @@ namespace EVRALIX
         // Gives access to the collection of imported grids
         public List<Common.Griding.RegularGrid> Grids => m_grids;
 
+        // The file each grid of Grids was read from
+        public List<string> FileNames => m_fileNames;
+        private List<string> m_fileNames = new List<string>();
+
         /// <summary>
         /// In single-file mode this list is replaced rather than cleared, so a list taken from
         /// Grids before a browse keeps the old grids.
@@ -299,6 +303,7 @@ namespace EVRALIX
                     if (!chkMulti.Checked)
                     {
                         m_grids = new List<Common.Griding.RegularGrid>();
+                        m_fileNames = new List<string>();
                     }
 
                     // Add one grid at a time or all the grids at one time
@@ -376,6 +381,7 @@ namespace EVRALIX
             if (grid is not null)
             {
                 m_grids.Add(grid);
+                m_fileNames.Add(fileName);
             }
         }
 

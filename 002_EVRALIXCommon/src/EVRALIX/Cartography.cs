@@ -233,6 +233,17 @@ namespace EVRALIX
             return "Laboratory Model without Map Projection";
         }
 
+        /// <summary>
+        /// The same text for a coordinate system option: geographic as code 1, a system given by
+        /// its definition (no zone) as code 2, a zone as code 0.
+        /// </summary>
+        public static string GetCoordSysType(EVRALIX.Common.Mapping.CoordSysOpt opt, int utmz, CoordinateSystem _coordSys)
+        {
+            int code = opt == EVRALIX.Common.Mapping.CoordSysOpt.Geographic ? 1
+                : (opt == EVRALIX.Common.Mapping.CoordSysOpt.UserDefined && utmz == 0 ? 2 : 0);
+            return GetCoordSysType(code, utmz, _coordSys);
+        }
+
         // 计算指定UTM投影带的边界
         public static Envelope CalculateUTMEnvelope(int utmZoneNumber)
         {

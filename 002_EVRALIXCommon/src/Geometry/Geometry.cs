@@ -188,6 +188,32 @@ namespace EVRALIX.Common.Geometry
             return Math.Atan2(p2.Y - p1.Y, p2.X - p1.X) * 180.0 / Math.PI;
         }
 
+        /// <summary>
+        /// Compass bearing of p1→p2 in degrees (clockwise from +Y, as the polar grid measures its
+        /// arcs), wrapped into [min, min + 360).
+        /// </summary>
+        public static double GetAngle(Point3D p1, Point3D p2, double min)
+        {
+            double a = Math.Atan2(p2.X - p1.X, p2.Y - p1.Y) * 180.0 / Math.PI;
+            while (a < min) a += 360;
+            while (a >= min + 360) a -= 360;
+            return a;
+        }
+
+        /// <summary>Midpoint of p1 and p2.</summary>
+        public static Point3D MidPoint(Point3D p1, Point3D p2)
+        {
+            return new Point3D(0.5 * (p1.X + p2.X), 0.5 * (p1.Y + p2.Y), 0.5 * (p1.Z + p2.Z));
+        }
+
+        /// <summary>The point typed in two text boxes; null when either does not parse.</summary>
+        public static Point3D GetPoint(string x, string y)
+        {
+            if (double.TryParse(x, out double px) && double.TryParse(y, out double py))
+                return new Point3D(px, py, 0);
+            return null;
+        }
+
         /// <summary>Unit normal of the triangle a, b, c ((b-a)×(c-a)).</summary>
         public static Vector3 NormalVector(Point3D a, Point3D b, Point3D c)
         {
@@ -209,6 +235,15 @@ namespace EVRALIX.Common.Geometry
         {
             xr = x * cosA - y * sinA;
             yr = x * sinA + y * cosA;
+        }
+
+        /// <summary>(x, y) measured along axes turned by rotation degrees.</summary>
+        public static void Rotate(double rotation, double x, double y, out double xr, out double yr)
+        {
+            double a = rotation * Math.PI / 180.0;
+            xr = 0;
+            yr = 0;
+            Rotate(Math.Cos(a), -Math.Sin(a), x, y, ref xr, ref yr);
         }
 
         /// <summary>Sides of the box LL-UR measured along axes turned by rotation degrees.</summary>
@@ -251,7 +286,7 @@ namespace EVRALIX.Common.Geometry
         /// (or points) given, as its four corners in turn: lower left, lower right, upper right,
         /// upper left in the turned frame. Null when there is no point.
         /// </summary>
-        public static Point3D[] ComputeRotatedBound(IEnumerable<object> objects, double angle)
+        public static Point3D[] ComputeRotatedBound(this IEnumerable<object> objects, double angle)
         {
             if (objects == null) return null;
             double a = angle * Math.PI / 180.0, c = Math.Cos(a), s = Math.Sin(a);

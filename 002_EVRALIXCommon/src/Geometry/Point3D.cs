@@ -86,6 +86,11 @@ namespace EVRALIX.Common.Geometry
             Y = ptY;
             Z = ptZ;
         }
+        public void Assign(double ptX, double ptY)
+        {
+            X = ptX;
+            Y = ptY;
+        }
         public void Assign(double ptX, double ptY, double ptZ)
         {
             X = ptX;

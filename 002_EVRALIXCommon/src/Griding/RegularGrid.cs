@@ -44,6 +44,7 @@ namespace EVRALIX.Common.Griding {
         //the coordinate system
         //Easting, Northing, WGS84
         public CoordinateSystem CoordSys;
+        public EVRALIX.Common.Mapping.CoordSysOpt CoordSysOpt;
         public bool IsSpatialRef = false;
 
         public virtual CVL_Grid CVLGrid {

@@ -25,5 +25,10 @@ namespace EVRALIX.Common.Mapping
 		SphericalLatLon = Geographic,
 		CRS = Geographic,
 		StateCoordinatePlane = Geographic,
+		StatePlane = Geographic,
+		LongLat = Geographic,
+		LatLong = Geographic,
+		Custom = UserDefined,
+		Unknown = Cartesian,
 	}
 }

@@ -19,6 +19,8 @@ namespace EVRALIX.Common.Mapping
 		private RadioButton rdbNorth;
 		private RadioButton rdbSouth;
 		private TextBox txtWkt;
+		private Label lblTop;
+		private bool m_topLabelVisible;
 		private Button btnLoad;
 		private Button btnOK;
 		private Button btnCancel;
@@ -47,8 +49,43 @@ namespace EVRALIX.Common.Mapping
 			UpdateControls(this, EventArgs.Empty);
 		}
 
+		/// <param name="opt">The kind of system; Geographic selects longitude/latitude.</param>
+		public frmProjection(CoordinateSystem coordSys, int utmZone, CoordSysOpt opt)
+			: this(coordSys, utmZone, opt == CoordSysOpt.Geographic ? 1 : 0)
+		{
+		}
+
 		/// <summary>The chosen coordinate system.</summary>
 		public CoordinateSystem CoordSys { get; private set; }
+
+		/// <summary>The chosen UTM zone, negative south of the equator; 0 when UTM is not chosen.</summary>
+		public int UtmZone => rdbUtm.Checked ? (rdbSouth.Checked ? -1 : 1) * (int)nudZone.Value : 0;
+
+		/// <summary>The kind of the chosen system.</summary>
+		public CoordSysOpt CoordSysOpt => rdbGeographic.Checked ? CoordSysOpt.Geographic : rdbUtm.Checked ? CoordSysOpt.UTM : CoordSysOpt.UserDefined;
+
+		/// <summary>A note shown above the choices (why the dialog asks), when TopLabelVisible.</summary>
+		public string TopLabel
+		{
+			get { return lblTop.Text; }
+			set { lblTop.Text = value; }
+		}
+
+		public bool TopLabelVisible
+		{
+			get { return m_topLabelVisible; }
+			set
+			{
+				if (value == m_topLabelVisible) return;
+				m_topLabelVisible = value;
+				lblTop.Visible = value;
+				// The choices move down below the note, and back.
+				int dy = (value ? 1 : -1) * (lblTop.Height + 8);
+				foreach (Control c in Controls)
+					if (c != lblTop) c.Top += dy;
+				ClientSize = new System.Drawing.Size(ClientSize.Width, ClientSize.Height + dy);
+			}
+		}
 
 		private void InitializeComponent()
 		{
@@ -62,6 +99,7 @@ namespace EVRALIX.Common.Mapping
 			txtWkt = new TextBox { Left = 12, Top = 96, Width = 360, Height = 120, Multiline = true, ScrollBars = ScrollBars.Vertical };
 			btnOK = new Button { Text = "OK", Left = 216, Top = 228, Width = 75 };
 			btnCancel = new Button { Text = "Cancel", Left = 297, Top = 228, Width = 75, DialogResult = DialogResult.Cancel };
+			lblTop = new Label { Left = 12, Top = 8, Width = 360, Height = 56, Visible = false };
 
 			// The hemisphere buttons are grouped apart from the kind buttons.
 			GroupBox grpHemisphere = new GroupBox { Left = 210, Top = 30, Width = 150, Height = 32, FlatStyle = FlatStyle.Flat, Text = "" };
@@ -83,7 +121,7 @@ namespace EVRALIX.Common.Mapping
 			ClientSize = new System.Drawing.Size(384, 262);
 			AcceptButton = btnOK;
 			CancelButton = btnCancel;
-			Controls.AddRange(new Control[] { rdbGeographic, rdbUtm, nudZone, grpHemisphere, rdbWkt, btnLoad, txtWkt, btnOK, btnCancel });
+			Controls.AddRange(new Control[] { rdbGeographic, rdbUtm, nudZone, grpHemisphere, rdbWkt, btnLoad, txtWkt, btnOK, btnCancel, lblTop });
 		}
 
 		private void UpdateControls(object sender, EventArgs e)
