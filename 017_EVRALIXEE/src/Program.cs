@@ -56,7 +56,7 @@ namespace EVRALIX.EE
             }
             catch (Exception ex)
             {
-                EVRALIX.Common.SystemHelpers.ErrorHelpers.GenericErrorHandler(ex);
+                EVRALIX.Common.ErrorHelpers.Instance.GenericErrorHandler(ex);
             }
 
             Act_Program.Init();
@@ -80,7 +80,7 @@ namespace EVRALIX.EE
                 // GL context errors return above, before this, so they are neither logged nor
                 // shown to the user.
                 Console.WriteLine($"[Unhandled] {e.Exception.GetType().Name}: {e.Exception.Message}");
-                EVRALIX.Common.SystemHelpers.ErrorHelpers.GenericErrorHandler(e.Exception);
+                EVRALIX.Common.ErrorHelpers.Instance.GenericErrorHandler(e.Exception);
                 DialogService.Show("An unexpected error occurred. Details have been written to the Work Log.", "EEMS", MessageBoxButtons.OK, MessageBoxIcon.Error);
             };
 

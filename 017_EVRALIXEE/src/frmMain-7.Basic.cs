@@ -54,7 +54,7 @@ namespace EVRALIX.EE
                 this.ActiveModel = model;
                 this.isLoading = false;
             }
-            this.diag = new EVRALIX.EFDC.IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar);
+            this.diag = EVRALIX.Common.IODiagnostic.Instance;
             if (this.modelForm?.Model != model)
             {
                 var frm = new frmModelControl(this, model, ref this.diag);
@@ -89,7 +89,7 @@ namespace EVRALIX.EE
         public void ChangeBaseDate()
         {
             this.m_manager.UpdateAllTimes();
-            m_manager.SetActiveModel(this.m_manager.ActiveModel, this.timeControl1);
+            m_manager.SetActiveModel(this.ActiveModel, this.timeControl1);
             timeControl1.SetTimeArray(m_manager, this.m_manager.TimeArray);
 
             foreach (var childForm in this.MdiChildren)
@@ -183,7 +183,7 @@ namespace EVRALIX.EE
                 btnTSImportData.Visible = true;
                 btnTSExportData.Visible = true;
 
-                if ((this.ActiveMdiChild as frmPlotTS).Type == EVRALIX.ChartType.Wave)
+                if ((this.ActiveMdiChild as frmPlotTS).Type == EVRALIX.ChartType.View2DV)
                 {
                     btnTSContours.Visible = true;
                     toolStripSeparator18.Visible = false;
@@ -347,7 +347,7 @@ namespace EVRALIX.EE
         {
             var history = EE_Settings.GetHistory(LayoutType.Proj);
             string selectedPath = history.Count() > 0 ? history[history.Count() - 1] : "";
-            if (diag == null) diag = new EVRALIX.EFDC.IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar);
+            if (diag == null) diag = EVRALIX.Common.IODiagnostic.Instance;
             var frm = new frmModelLoadSave(selectedPath, this.diag, true, null);
             frm.Tag = "246777441";
             Utilities.SetControlCenter(this, frm);
@@ -472,7 +472,7 @@ namespace EVRALIX.EE
             if (savePath == null) return;
 
             var model = (Model)this.m_manager.ActiveModel;
-            var diag = new EVRALIX.EFDC.IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar);
+            var diag = EVRALIX.Common.IODiagnostic.Instance;
             Cursor.Current = Cursors.WaitCursor;
 
             // When the model already has a work path and the target folder name differs from its
@@ -517,7 +517,7 @@ namespace EVRALIX.EE
                 }
             }
 
-            model.SaveASCII(savePath, diag, null, null, fileFormat);
+            model.SaveASCII(savePath, null, null, fileFormat);
 
             // A save-as is the only case where the model moves. Its forms are closed, and RunID
             // and WorkPath are reset to the new folder name. Outputs are then rescanned there and

@@ -292,7 +292,7 @@ namespace EVRALIX.EE
                 // The models are disposed only after the user has confirmed the exit.
                 for(int i = 0; i < m_manager.Models.Count; i++)
                 {
-                    m_manager.Models[i].Dispose();
+                    ((Model)m_manager.Models[i]).Dispose();
                 }
             }
         }

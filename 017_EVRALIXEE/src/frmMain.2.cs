@@ -6,7 +6,7 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Controls;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
-using static EVRALIX.EFDC.WaterQuality;
+using static EVRALIX.EFDC.Parameter.WaterQuality.WqParamHelpers;
 using EFDCModule = EVRALIX.EFDC.Constants.Enums.EFDCModule;
 using System;
 using System.Drawing;

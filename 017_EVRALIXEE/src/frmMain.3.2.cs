@@ -14,6 +14,7 @@ using EVRALIX.EFDC;
 using System.Runtime.CompilerServices;
 using System.Diagnostics;
 using Newtonsoft.Json;
+using Group = EVRALIX.Common.Enums.Group;
 
 
 
@@ -556,7 +557,7 @@ namespace EVRALIX.EE
                 // Plot TS
                 var frmPlot = new frmPlotTS(this, ActiveModel, m_manager);
                 SetEventTS(frmPlot);
-                frmPlot.TSPlotType = EVRALIX.EFDC.BoundaryConditions.TimeSeriesPlotType.Normal;
+                frmPlot.TSPlotType = EVRALIX.EFDC.BoundaryConditions.TimeSeriesPlotType.ExtractResult;
 
                 var chart = new EFDCChart();
                 var frmExtract = new frmExtractTS(frmPlot, m_manager, ActiveModel, ActiveModel.TSLayers, chart, selCells, false);

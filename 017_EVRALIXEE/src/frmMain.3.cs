@@ -9,6 +9,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using LayoutSection = EVRALIX.Common.Enums.LoadLayoutOptions;
+using LayoutOpt = EVRALIX.Common.Enums.LoadLayoutOptions;
+using LayerType = EVRALIX.Common.ViewLayers.LayerType;
 
 namespace EVRALIX.EE
 {

@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using Parameters = EVRALIX.Common.Enums.Parameters;
 
 
 namespace EVRALIX.EE
@@ -357,7 +358,7 @@ namespace EVRALIX.EE
                     if (frmPlot.EFDC_Chart.Profiles.Count > 0)
                     {
                         // Load the HDRY value from the input
-                        frmPlot.HDRYView = model.HydroModule.HDRY;
+                        frmPlot.HDRYView = (float)model.HydroModule.ControlData.WettingDrying.DryDepth;
 
                         frmPlot.showLPOpt = false;
 
@@ -526,7 +527,7 @@ namespace EVRALIX.EE
                 frmWiz.SelPrf = frmPlot.EFDC_Chart.iProfile - 1;
                 frmWiz.setSelectedProfile();
                 frmPlot.showLPOpt = false;
-                frmPlot.HDRYView = model.HydroModule.HDRY;
+                frmPlot.HDRYView = (float)model.HydroModule.ControlData.WettingDrying.DryDepth;
 
                 Utilities.SetControlCenter(this, frmWiz);
 
@@ -643,7 +644,7 @@ namespace EVRALIX.EE
                     }
                 }
             }
-            else if (layer.Parameter.ID == EFDC.Parameters.VelVec)
+            else if (layer.Parameter.ID == Parameters.VelVec)
             {
                 frmVector2DOptions frmOp = new frmVector2DOptions(profile);
                 Utilities.SetControlCenter(frmPlot, frmOp);
@@ -651,7 +652,7 @@ namespace EVRALIX.EE
                 //Set up for Vector option for 2DV view
                 frmOp.ShowDialog();
             }
-            else if (layer.Parameter.ID == EFDC.Parameters.Grid)
+            else if (layer.Parameter.ID == Parameters.Grid)
             {
                 frmGridOptions_2DV frmGridOption = new frmGridOptions_2DV(profile);
                 Utilities.SetControlCenter(frmPlot, frmGridOption);
@@ -680,7 +681,7 @@ namespace EVRALIX.EE
 
                 // Sediment parameters are stacked in bed layers, so the dialog gets the model's KB
                 // and the layer's current choice to offer a bed layer selector.
-                if (cParam.Group == EVRALIX.Common.Enums.Group.SedimentBed || cParam.ID == EFDC.Parameters.SEDLAY)
+                if (cParam.Group == EVRALIX.Common.Enums.Group.SedimentBed || cParam.ID == Parameters.SEDLAY)
                     frmOp.SetnudSedLayer(model.KB, layer.LayerOption);
 
                 Utilities.SetControlCenter(this, frmOp);
@@ -688,7 +689,7 @@ namespace EVRALIX.EE
                 {
                     // The bed layer choice is read back only for the same sediment test, so other
                     // parameters keep their LayerOption.
-                    if (cParam.Group == EVRALIX.Common.Enums.Group.SedimentBed || cParam.ID == EFDC.Parameters.SEDLAY)
+                    if (cParam.Group == EVRALIX.Common.Enums.Group.SedimentBed || cParam.ID == Parameters.SEDLAY)
                         layer.LayerOption = frmOp.GetnudSedLayer();
 
                     if (!profile.ColorRamp.IsAuto)

@@ -299,7 +299,7 @@ namespace EVRALIX.EE
 						frm.showLPOpt = false;
 						// Records the layout's folder as the working folder for this model's 2D
 						// vertical plots.
-						FolderSettings.SetPlotWorkingFolderByGroup(model.Hash, PlotGroup.Vertical_2D, LayoutSettings.LayoutSettingsFile);
+						FolderSettings.SetPlotWorkingFolderByGroup(model.Hash, (int)LayoutType.View2DV, LayoutSettings.LayoutSettingsFile);
 						// A layout file that is named but not on disk still gives the window its
 						// folder as the layout path.
 						if (!string.IsNullOrEmpty(LayoutSettings.LayoutSettingsFile) && !LayoutSettings.FileExists)

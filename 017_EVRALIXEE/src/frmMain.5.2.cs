@@ -32,7 +32,7 @@ namespace EVRALIX.EE
             {
                 var msg = "You should bring up a 2DH View and select cells at a model boundary\n" +
                     "to be able to generate a water level data series for these cells.";
-                SystemHelpers.DialogService.Show(msg, "Information", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                Common.SystemHelpers.DialogService.Show(msg, "Information", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -324,7 +324,7 @@ namespace EVRALIX.EE
                     ResetToolStripTS(form);
                     // Profile charts use their own 2DV properties dialog instead of the generic
                     // data-series dialog.
-                    if (form.Type == EVRALIX.ChartType.Profile)
+                    if (form.Type == EVRALIX.ChartType.View2DV)
                         Properties2DV(form, e);
                     else
                         form.dataSeriesToolStripMenuItem_Click(sender, e);
@@ -587,7 +587,7 @@ namespace EVRALIX.EE
                 if (chart.Profiles.Count <= 0 || (chart.Profiles.Count > 0 && chart.Profiles[0].CellProfiles.Count <= 0))
                 {
                     LProfiles = chart.Profiles;
-                    SystemHelpers.DialogService.Show("Bad Profile Definition! Try Again!");
+                    Common.SystemHelpers.DialogService.Show("Bad Profile Definition! Try Again!");
                     return;
                 }
                 if (chart.Profiles != null && chart.Profiles.Count > 0)

@@ -322,7 +322,7 @@ namespace EVRALIX.EE
             if (!Directory.Exists(model.WorkPath))
             {
                 LimitedLogger.Log(string.Format("Error: Model '{0}' does not exist!", FolderSettings.ModelFolder));
-                SystemHelpers.DialogService.Show(string.Format("Model: '{0}' does not exist!", FolderSettings.ModelFolder));
+                Common.SystemHelpers.DialogService.Show(string.Format("Model: '{0}' does not exist!", FolderSettings.ModelFolder));
                 return;
             }                
 
@@ -413,7 +413,7 @@ namespace EVRALIX.EE
             }
             catch (Exception exp)
             {
-                SystemHelpers.ErrorHelpers.GenericErrorHandler(exp);
+                ErrorHelpers.Instance.GenericErrorHandler(exp);
             }
 
             UpdateEditInputFilesMenu();
@@ -446,7 +446,7 @@ namespace EVRALIX.EE
             // Only errors raise the dialog. Warnings alone are only written to the log.
             if (errorCt > 0)
             {
-                SystemHelpers.DialogService.Show("Warnings and/or errors were found with this model. Please review the log file before proceeding", 
+                Common.SystemHelpers.DialogService.Show("Warnings and/or errors were found with this model. Please review the log file before proceeding", 
                     EVRALIX.EFDC.EE_Config.ApplicationName(),
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
@@ -543,7 +543,7 @@ namespace EVRALIX.EE
                 {
                     Clipboard.SetText(this.txtActiveFolder.Text);
 
-                    SystemHelpers.DialogService.Show(this.txtActiveFolder.Text + "\nhas been copied to clipboard.", EVRALIX.EFDC.EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    Common.SystemHelpers.DialogService.Show(this.txtActiveFolder.Text + "\nhas been copied to clipboard.", EVRALIX.EFDC.EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
             catch(Exception exc)

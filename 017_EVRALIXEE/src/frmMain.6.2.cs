@@ -14,7 +14,7 @@ namespace EVRALIX.EE
     using static EVRALIX.TS_General;
     using EVRALIX.Common.OpenGL;
     using EVRALIX.EFDC.BoundaryConditions;
-    using static EVRALIX.EFDC.WaterQuality;
+    using static EVRALIX.EFDC.Parameter.WaterQuality.WqParamHelpers;
     using PelriRio;
     using System.Management;
     using PostHog;
@@ -418,7 +418,7 @@ namespace EVRALIX.EE
         {
             frmPlotTS frmPlot = new frmPlotTS(this, this.ActiveModel);
             SetEventPlotEEChart(frmPlot);
-            frmPlot.TSPlotType = TimeSeriesPlotType.FlowWaterLevel;
+            frmPlot.TSPlotType = TimeSeriesPlotType.BlankTSPlot;
             EVRALIX.Common.Utilities.SetControlCenter(this, frmPlot);
 
             SetChildForm(frmPlot);
@@ -565,7 +565,7 @@ namespace EVRALIX.EE
             Cursor.Current = Cursors.WaitCursor;
             // Order matters: the model output is rescanned first, then the manager merges all
             // model times, and only then is the time control refilled from the merged array.
-            model.CheckOutput(diag);
+            model.CheckOutput();
             m_manager.UpdateAllTimes();
             timeControl1.SetTimeArray((object)m_manager, m_manager.TimeArray);
             // Warm start is enabled only when the rescanned output supports it.

@@ -239,7 +239,7 @@ namespace EVRALIX.EE
                 var model = (Model)m_manager.ActiveModel;
 
                 var form = new frmPlotTS(this, model, m_manager);
-                form.TSPlotType = EFDC.BoundaryConditions.TimeSeriesPlotType.Boundary;
+                form.TSPlotType = EFDC.BoundaryConditions.TimeSeriesPlotType.ExtractResult;
                 SetEventPlotEEChart(form);
                 // The plot is bounded by the configured start and end times from the run control,
                 // not by the saved output times.

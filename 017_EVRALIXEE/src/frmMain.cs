@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+using EVRALIX.Common;
 using EVRALIX.EE.Notifications;
 using Microsoft.Web.WebView2.Core;
 using Sentry;
@@ -36,7 +37,7 @@ namespace EVRALIX.EE
         private IContainer components = null;
         private StatusStrip statusStrip;
         private ToolStripStatusLabel toolStripStatusLabel;
-        private ToolTip toolTip;
+        private System.Windows.Forms.ToolTip toolTip;
         private ToolStripButton newToolStripButton;
         private ToolStripButton openToolStripButton;
         private ToolStripButton saveToolStripButton;

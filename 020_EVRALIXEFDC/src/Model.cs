@@ -670,6 +670,17 @@ namespace EVRALIX.EFDC
 	#endregion
 	public string RunFolder = "";
 	public List<Cell> ListSelCells = new List<Cell>();
+	// The layers last chosen for the time-series, vertical-profile, longitudinal-profile and 2DV plots.
+	public EFDCLayerManager TSLayers = new EFDCLayerManager(null);
+	public EFDCLayerManager VPLayers = new EFDCLayerManager(null);
+	public EFDCLayerManager LPLayers = new EFDCLayerManager(null);
+	public EFDCLayerManager VSLayers = new EFDCLayerManager(null);
+	// The UTM zone of the coordinate system (the sign carries the hemisphere), 0 when none.
+	public int UTMZ
+	{
+		get { return JsonInputData.CoordinateSystems.Horizontal.UtmZone; }
+		set { JsonInputData.CoordinateSystems.Horizontal.UtmZone = value; }
+	}
 
 	public float SecchiFactor = 1.8f; // m
 	public float IrradianceDepth = 2; // m

@@ -44,6 +44,7 @@ namespace EVRALIX.Common.Enums
         LoadSeries = Titles,
         Layout = Titles,
         UpdatingSeries = Titles,
+        Marker = Titles,
 
         IsNewMap = IgnoreYaxes,
         CenterPosition = IgnoreYaxes,
@@ -53,6 +54,8 @@ namespace EVRALIX.Common.Enums
         LoadLegend = IgnoreYaxes,
         Interval = IgnoreYaxes,
         ChangeSeries = IgnoreYaxes,
+        AxisScale = IgnoreYaxes,
+        Scale = IgnoreYaxes,
 
         LoadEtc = Position,
         Branding = Position,
