@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using EVRALIX.Common.ViewLayers;
 
 namespace EVRALIX.EE;
 

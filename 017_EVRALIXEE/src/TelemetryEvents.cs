@@ -186,9 +186,9 @@ namespace EVRALIX.EE
             switch (gridVerticalOption)
             {
                 case EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.Sigma: return "sigma";
-                case EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.SGZVariableLayers: return "sgz_variable_layers";
-                case EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.SGZConstantThickness: return "sgz_uniform_thickness";
-                case EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.SGZSpecifiedThickness: return "sgz_specified_thickness";
+                case EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.SigmaZedUserLayers: return "sgz_variable_layers";
+                case EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.SigmaZedEqualThickness: return "sgz_uniform_thickness";
+                case EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.SigmaZedUserThicknesses: return "sgz_specified_thickness";
                 default: return "other";
             }
         }

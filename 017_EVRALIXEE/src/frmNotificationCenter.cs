@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using EVRALIX.EE.Notifications;
-using Timer = System.Windows.Forms.Timer;
 
 namespace EVRALIX.EE
 {

@@ -3,6 +3,7 @@ using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Graphics.Settings;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.TimeHelpers;
+using EVRALIX.Common.TimeSeries;
 using EVRALIX.EFDC;
 using System;
 using System.Collections.Generic;

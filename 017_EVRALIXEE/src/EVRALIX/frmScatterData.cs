@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using EVRALIX.Utilities;
 using System.Windows.Forms;
 using EVRALIX.EFDC;
 using static EVRALIX.Common.Utilities;

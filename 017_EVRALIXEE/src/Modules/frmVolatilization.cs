@@ -82,7 +82,7 @@ public class frmVolatilization : Form
         else
         {
             cbxVolatile.SelectedIndex = 0;
-            Data.KL_Opt = KineticOptions.None;
+            Data.KL_Opt = KineticOptions.IgnoreVolatilization;
         }
 
     }
@@ -95,7 +95,7 @@ public class frmVolatilization : Form
     {
         // An active class with no method would show "Ignore Volatilization" beside a ticked box,
         // so O'Connor is picked instead. This write happens even if the dialog is then cancelled.
-        if (Data.IsActive && Data.KL_Opt == KineticOptions.None)
+        if (Data.IsActive && Data.KL_Opt == KineticOptions.IgnoreVolatilization)
             Data.KL_Opt = KineticOptions.OConnor;
 
         // The combo index is the KineticOptions value, so the item order must match the enum, with
