@@ -46,7 +46,7 @@ namespace EVRALIX.EFDC
 
                 chkInterpolateMesh.Checked = m_layer.IsInterp;
 
-                LabelSettings lbls = m_layer.Labels;
+                LabelList lbls = m_layer.Labels;
             }
         }
 
@@ -97,7 +97,7 @@ namespace EVRALIX.EFDC
 
                 m_layer.IsInterp = chkInterpolateMesh.Checked;
 
-                LabelSettings lbls = m_layer.Labels;
+                LabelList lbls = m_layer.Labels;
             }
         }
 
@@ -399,7 +399,7 @@ namespace EVRALIX.EFDC
             this.fillSettings1.Location = new System.Drawing.Point(15, 225);
             this.fillSettings1.Margin = new System.Windows.Forms.Padding(7, 10, 7, 10);
             this.fillSettings1.Name = "fillSettings1";
-            this.fillSettings1.ShadingStyle = EVRALIX.Common.Graphics.ShadingStyle.Smooth;
+            this.fillSettings1.ShadingStyle = EVRALIX.Common.Graphics.ShadingStyle.NodeGradient;
             this.fillSettings1.Size = new System.Drawing.Size(565, 294);
             this.fillSettings1.TabIndex = 15;
             // 

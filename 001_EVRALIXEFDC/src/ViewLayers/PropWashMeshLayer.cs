@@ -380,14 +380,14 @@ namespace EVRALIX.EFDC.ViewLayers
             UpdateTransformations(m_viewer);
             // With no shading or no data, both scene layers are emptied so no old geometry stays
             // on screen.
-            if (m_shading == ShadingStyle.None || m_data == null)
+            if (m_shading == ShadingStyle.NoShading || m_data == null)
             {
                 m_sceneMeshLayer?.SetMesh(null);
                 m_sceneVectorLayer?.SetShapes(System.Array.Empty<ShapeSetLayer.Shape>());
                 return false;
             }
             bool drew = false;
-            if (m_shading == ShadingStyle.Surface)
+            if (m_shading == ShadingStyle.NodeGradient)
             {
                 MeshLayer mesh = SyncSceneMesh();
                 if (mesh != null)
@@ -427,7 +427,7 @@ namespace EVRALIX.EFDC.ViewLayers
                 // is not rebuilt.
                 if (m_sceneMeshSource == null || !key.Equals(m_sceneMeshSourceKey))
                 {
-                    m_sceneMeshSource = new PropWashMeshSource(m_data, m_x0, m_y0, ClassOption, interpolate: true);
+                    m_sceneMeshSource = new PropWashMeshSource(m_data, m_x0, m_y0, ClassOption, keepZ: true);
                     m_sceneMeshSourceKey = key;
                     m_sceneMeshLayer.SetSource(m_sceneMeshSource, v => PropWashMeshSource.ColorFor(m_colorramp, m_point_color, v));
                 }
@@ -459,7 +459,7 @@ namespace EVRALIX.EFDC.ViewLayers
                 List<ShapeSetLayer.Shape> shapes = new List<ShapeSetLayer.Shape>();
                 // In Surface mode the mesh layer draws the field, so only the hulls are baked
                 // here.
-                if (m_shading != ShadingStyle.Surface)
+                if (m_shading != ShadingStyle.NodeGradient)
                     BakePointCloud(shapes);
                 BakeShipHulls(shapes);
                 if (m_sceneVectorLayer == null)
@@ -476,7 +476,7 @@ namespace EVRALIX.EFDC.ViewLayers
                 return;
             // Points take ramp colors only above Wireframe shading. Otherwise they all use
             // m_point_color.
-            bool rampColors = m_colorramp != null && m_shading > ShadingStyle.Wireframe;
+            bool rampColors = m_colorramp != null && m_shading > ShadingStyle.Color;
             EVRALIX.Visualization.Styles.SymbolStyle style = new EVRALIX.Visualization.Styles.SymbolStyle(m_point_color, m_size, m_smooth ? EVRALIX.Visualization.Styles.SymbolShape.Circle : EVRALIX.Visualization.Styles.SymbolShape.Square);
             // A negative class draws every snapshot. Any other class draws only the first.
             if (ClassOption < 0)
@@ -507,7 +507,7 @@ namespace EVRALIX.EFDC.ViewLayers
             if (ships == null || ships.Count == 0)
                 return;
             DateTime date = BaseDate.AddDays(Time);
-            bool flat = m_shading == ShadingStyle.Surface;
+            bool flat = m_shading == ShadingStyle.NodeGradient;
             foreach (ShipInfo ship in ships)
             {
                 ShipTrackPoint pos = ship.GetPosition(date, BaseDate);

@@ -70,11 +70,11 @@ public sealed class PropWashMeshMapLayer : MapLayer
         // Exactly the native early-outs: hidden when not wanted, a freshly loaded model not yet bridged, or data absent.
         var data = m_layer.BridgeData;
         // Mesh mode also needs both bridge origin arrays, not just the data.
-        if (m_layer.ShadingStyle == ShadingStyle.None || data is null
+        if (m_layer.ShadingStyle == ShadingStyle.NoShading || data is null
             || m_layer.BridgeX0 is null || m_layer.BridgeY0 is null) return;
 
         // Every style other than None and Mesh falls through to the points path.
-        if (m_layer.ShadingStyle == ShadingStyle.Mesh)
+        if (m_layer.ShadingStyle == ShadingStyle.NodeGradient)
             RenderMesh(ctx, view, data);
         else                                                   // every other style → the mesh points
             RenderPoints(ctx, data);
@@ -110,7 +110,7 @@ public sealed class PropWashMeshMapLayer : MapLayer
         var ramp = m_layer.ColorRamp;
         // This relies on enum order: only styles declared after Dot get per-cell ramp colours.
         // Dot, or any style without a ramp, draws every point in ColorPoint.
-        bool rampColors = ramp is not null && m_layer.ShadingStyle > ShadingStyle.Dot;
+        bool rampColors = ramp is not null && m_layer.ShadingStyle > ShadingStyle.Color;
         var pts = new List<Vector3d>();
         var colors = rampColors ? new List<Color>() : null;
         // pts and colors grow in lockstep, one entry each per accepted cell, so DrawPoints can

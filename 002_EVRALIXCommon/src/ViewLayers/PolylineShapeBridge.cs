@@ -37,5 +37,17 @@ namespace EVRALIX.Common.ViewLayers
             if (poly.IsClosed) pts.Add(pts[0]);
             shapes.Add(new ShapeSetLayer.Stroke(pts.ToArray(), MapLayerBridge.ToPenStyle(poly.Style)));
         }
+
+        /// <summary>
+        /// A symbol with no style, drawn as two dots at the position: one of the outline colour
+        /// and, on top of it, a smaller one of the fill colour (sizes in pixels).
+        /// </summary>
+        public static void BakeTwoDotMarker(List<ShapeSetLayer.Shape> shapes, SymbolObject symbol, Vector3d at)
+        {
+            if (shapes == null || symbol == null) return;
+            float outline = symbol.Outline?.Width ?? 0f;
+            SelectionShapeBridge.BakeMarks(shapes, new[] { at }, symbol.Outline?.Color ?? symbol.FillColor, symbol.Size + 2 * outline);
+            SelectionShapeBridge.BakeMarks(shapes, new[] { at }, symbol.FillColor, symbol.Size);
+        }
     }
 }

@@ -244,8 +244,8 @@ namespace EVRALIX.Common.Graphics.Controls
         private System.Windows.Forms.ComboBox cbxFillStyle;
         private System.Windows.Forms.Label label5;
         private ColorBox colorBox1;
-        private System.Windows.Forms.Button btnNumberFormat;
-        private System.Windows.Forms.TextBox txtFormat;
+        public System.Windows.Forms.Button btnNumberFormat;
+        public System.Windows.Forms.TextBox txtFormat;
         private System.Windows.Forms.Label label1;
     }
 }
