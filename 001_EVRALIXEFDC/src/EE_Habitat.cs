@@ -273,7 +273,7 @@ namespace EVRALIX.EFDC
             // whose levels fall outside it become NaN.
             for (int i = 0; i < m_model.HabitatModule.nHab; i++)
             {
-                if (m_model.HabitatModule.HabHSC[i].iParam == HabitatModule._NONE_)
+                if (m_model.HabitatModule.HabHSC[i].iParam == -3)
                 {
                     for (int j = 0; j < m_model.HabitatModule.HabHSC[i].HSC.Data.Count; j++)
                     {
@@ -391,7 +391,7 @@ namespace EVRALIX.EFDC
 
             for (int i = 0; i < m_model.HabitatModule.nHab; i++)
             {
-                if (m_model.HabitatModule.HabitatCriteria[i].iParam == HabitatModule._NONE_)
+                if (m_model.HabitatModule.HabitatCriteria[i].iParam == -3)
                 {
                     minHSC = m_model.HabitatModule.HabitatCriteria[i].vMin;
                     maxHSC = m_model.HabitatModule.HabitatCriteria[i].vMin;

@@ -282,6 +282,7 @@ namespace EVRALIX.EFDC
 	public WaterQualityModule WQModule;
 	public WaveModule WaveModule;
 	public HabitatModule HabitatModule;
+	public Input564 input564 = new Input564();
 	public Dummy Dummy;
 	public EFDC_Linkage Linkage;
 	public NetCDF NetCDFBase;
