@@ -62,7 +62,7 @@ namespace EVRALIX
                 {
                     // The argument is the negation of IsWQ102, so the parameter table matches the
                     // kinetics mode in use.
-                    EEParameter[] pars = WaterQuality.GetParametersWQ(!m_model.WQModule.IsWQ102);
+                    EEParameter[] pars = EVRALIX.EFDC.Parameter.WaterQuality.WqParamHelpers.GetParametersWQ(!m_model.WQModule.IsWQ102);
 
                     int nKin;
                     if (m_model.WQModule.IsWQ102)
@@ -76,10 +76,9 @@ namespace EVRALIX
                     for (int i = 0; i < nKin; i++)
                         actToBind.Add(pars[i + 9].Desc);
 
-                    PhytoplanktonModule m_phyto = m_model.PhytoModule;
-                    ZooplanktonModule m_zoop = m_model.ZoopModule;
+                    var m_phyto = m_model.WQModule.SubModules.Phyto;
+                    var m_zoop = m_model.WQModule.SubModules.Zoop;
 
-                    m_model.NALGAE = m_phyto.NALGAE;
                     // Phytoplankton names are only added outside WQ102 mode. They follow the
                     // kinetic names, so class indices past nKin refer to algae.
                     if (m_phyto != null && !m_model.WQModule.IsWQ102)
@@ -88,9 +87,9 @@ namespace EVRALIX
 
                     // Zooplankton names come last and use NZOOP from the module, not
                     // Classes.Count.
-                    if (m_model != null && m_model.ZoopModule != null)
-                        for (int i = 0; i < m_zoop.NZOOP; i++)
-                            actToBind.Add(m_model.ZoopModule.Classes[i].Name);
+                    if (m_model != null && m_model.WQModule.SubModules.Zoop != null)
+                        for (int i = 0; i < m_model.NZOOP; i++)
+                            actToBind.Add(m_model.WQModule.SubModules.Zoop.Classes[i].Name);
                 }
             }
             else if (
@@ -99,10 +98,10 @@ namespace EVRALIX
                 (m_type == DataSeriesType.NEUTRAL_MAPPING_DATA)
                 )
             {
-                if (m_model != null && m_model.ToxicModule != null)
+                if (m_model != null && m_model.ChemFate != null)
                 {
-                    for (int i = 0; i < m_model.ToxicModule.NTOX; i++)
-                        actToBind.Add(m_model.ToxicModule.Classes[i].Name);
+                    for (int i = 0; i < m_model.NTOX; i++)
+                        actToBind.Add(m_model.ChemFate.Classes[i].Name);
                 }
             }
             else if (m_type == DataSeriesType.SEDIMENT_COHESIVE_TIME_SERIES_DATA)
@@ -111,7 +110,7 @@ namespace EVRALIX
                 {
                     // The sediment class list keeps the cohesive classes first. The first NSED
                     // entries are the cohesive ones.
-                    List<SedimentClass> csedClass = m_model.SedimentModule.Classes.Take(m_model.NSED).ToList();
+                    var csedClass = m_model.SedimentModule.Classes.Take(m_model.NSED).ToList();
                     for (int i = 0; i < csedClass.Count; i++)
                         actToBind.Add(csedClass[i].Name);
                 }
@@ -128,10 +127,10 @@ namespace EVRALIX
             }
             else if (m_type == DataSeriesType.ZOOPLANKTON_TIME_SERIES_DATA)
             {
-                if (m_model != null && m_model.ZoopModule != null && m_model.ZoopModule.Classes != null)
+                if (m_model != null && m_model.WQModule.SubModules.Zoop != null && m_model.WQModule.SubModules.Zoop.Classes != null)
                 {
                     for (int i = 0; i < m_model.NZOOP; i++)
-                        actToBind.Add(m_model.ZoopModule.Classes[i].Name);
+                        actToBind.Add(m_model.WQModule.SubModules.Zoop.Classes[i].Name);
                 }
             }
             return actToBind;
@@ -300,7 +299,7 @@ namespace EVRALIX
                         // limit dest shares the source object, so edits through dest change the
                         // model data.
                         if (size < CommonLib.MAX_TIME_SERIES_FILE_SIZE)
-                            tmp.CloneSeries(item);
+                            tmp = (ConcentrationDataSeries)item.Clone();
                         else
                             tmp = item;
                     }
@@ -321,15 +320,15 @@ namespace EVRALIX
         /// </summary>
         /// <param name="source">Source List of EFDC data series</param>
         /// <param name="dest">Destination List of EFDC data series</param>
-        public void CopyData<T>(List<T> source, ref List<EFDC_DataSeries> dest)
-            where T : EFDC_DataSeries
+        public void CopyData<T>(List<T> source, ref List<DataSeries> dest)
+            where T : DataSeries
         {
 
-            dest = new List<EFDC_DataSeries>();
+            dest = new List<DataSeries>();
             foreach (T item in source)
             {
 
-                EFDC_DataSeries tmp = item;
+                DataSeries tmp = item;
 
                 dest.Add(tmp);
             }
@@ -374,12 +373,12 @@ namespace EVRALIX
                 return;
             // The window is checked against the model timing before any point is placed, and time1
             // and time2 may be changed by this call.
-            EE_General.CheckTimeModel(m_model, ref time1, ref time2, ref tscontituityCheckStr);
+            EE_General.CheckTimeModel(m_model, ref time1, ref time2, out tscontituityCheckStr);
 
             float value = 0, tempV = 0, V = 0;
             // Axis quantity, units and title come from the series at idxBC. They are applied to
             // every plotted series, so all of them are assumed to share one type.
-            EVRALIX.EFDC.Parameter.Parameter tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, dataSeries.Type, ref TSItem, ref Unit);
+            EVRALIX.EFDC.Parameter.Parameter tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, dataSeries.Type, out TSItem, out Unit);
             TSItem = tmpPar != null ? tmpPar.Name : TSItem;
 
             for (int i = 0; i < m_data.Count; i++)
@@ -469,8 +468,8 @@ namespace EVRALIX
                                                     // DZC. For values 2 and 4 in layers with DZC 0.3 and
                                                     // 0.7, the result is (0.6 + 2.8) / 1.0 = 3.4. With
                                                     // LyrOpt 2 the plain sum, 6, is kept.
-                                                    float t = m_data[i].Values[m, n, k] * m_model.Grid.DZC[k];
-                                                    V += m_model.Grid.DZC[k];
+                                                    float t = m_data[i].Values[m, n, k] * m_model.Grid.ControlData.GridVertical.GlobalDzc[k];
+                                                    V += m_model.Grid.ControlData.GridVertical.GlobalDzc[k];
                                                     tempV += t;
                                                 }
                                                 else
@@ -591,9 +590,9 @@ namespace EVRALIX
                                                 // to a plain mean over the valid classes.
                                                 if (ClsOpt == 1)
                                                 {
-                                                    float z = m_data[i].Values[m, n, k] * m_model.Grid.DZC[k];
+                                                    float z = m_data[i].Values[m, n, k] * m_model.Grid.ControlData.GridVertical.GlobalDzc[k];
                                                     value += z;
-                                                    V += m_model.Grid.DZC[k];
+                                                    V += m_model.Grid.ControlData.GridVertical.GlobalDzc[k];
                                                 }
                                                 else
                                                 {
@@ -695,9 +694,9 @@ namespace EVRALIX
                                                 flgInvalid = true;
                                                 if (LyrOpt == 1)
                                                 {
-                                                    float z = m_data[i].Values[m, n, k] * m_model.Grid.DZC[k];
+                                                    float z = m_data[i].Values[m, n, k] * m_model.Grid.ControlData.GridVertical.GlobalDzc[k];
                                                     value += z;
-                                                    V += m_model.Grid.DZC[k];
+                                                    V += m_model.Grid.ControlData.GridVertical.GlobalDzc[k];
                                                 }
                                                 else
                                                 {
@@ -853,7 +852,7 @@ namespace EVRALIX
 
             //Note always run Water Level plots first, so that has the PSER to set the max and min
             //Get max and min from available TimeSeries
-            for (int i = 0; i < m_model.NPSER; i++)
+            for (int i = 0; i < m_model.PSER.Count; i++)
             {
                 // Times[0] and the last Times entry are taken as each PSER series' start and end,
                 // so the PSER times must be ascending and non-empty.
@@ -908,7 +907,7 @@ namespace EVRALIX
                     // points.
                     while (t < end)
                     {
-                        wse = BoundaryLayer.Get_CurBCHead(m_model, null, ((HarmonicDataSeries)m_model.HARSER[i]), t, true);
+                        wse = m_model.BoundaryConditionRepository.Get_CurBCHead(null, ((HarmonicDataSeries)m_model.HARSER[i]), t, true);
                         line.Add(t, wse);
                         t += deltT;
                     }
@@ -968,7 +967,7 @@ namespace EVRALIX
 
             //Note always run Water Level plots first, so that has the PSER to set the max and min
             //Get max and min from available TimeSeries
-            for (int i = 0; i < m_model.NPSER; i++)
+            for (int i = 0; i < m_model.PSER.Count; i++)
             {
                 strt = Math.Min(strt, m_model.PSER[i].Times[0]);
                 end = Math.Max(end, m_model.PSER[i].Times[m_model.PSER[i].Times.Length - 1]);
@@ -1012,7 +1011,7 @@ namespace EVRALIX
             double t = strt;
             while (t < end)
             {
-                wse = BoundaryLayer.Get_CurBCHead(m_model, null, ((HarmonicDataSeries)m_model.HARSER[iser]), t, true);
+                wse = m_model.BoundaryConditionRepository.Get_CurBCHead(null, ((HarmonicDataSeries)m_model.HARSER[iser]), t, true);
                 line.Add(t, wse);
                 t += deltT;
             }
@@ -1057,7 +1056,7 @@ namespace EVRALIX
             string TSItem = "";
             string tscontituityCheckStr = "";
 
-            EVRALIX.EFDC.Parameter.Parameter tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, dataSeries.Type, ref TSItem, ref Unit);
+            EVRALIX.EFDC.Parameter.Parameter tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, dataSeries.Type, out TSItem, out Unit);
             TSItem = tmpPar != null ? tmpPar.Name : TSItem;
 
             for (int j = 0; j < dataSeries.ColCnt; j++)
@@ -1130,12 +1129,12 @@ namespace EVRALIX
         /// one line per column. Some forcing types put a second column on a right-hand axis.
         /// </summary>
         public void LoadTS<T>(Form parent, List<T> m_data, bool[] isSeries, bool[] isLayer, double time1 = 0, double time2 = 0)
-            where T : EFDC_DataSeries
+            where T : DataSeries
         {
-            EFDC_DataSeries m_item = null;
+            DataSeries m_item = null;
             int idx = idxBC < 0 || idxBC >= m_data.Count ? 0 : idxBC;
             if (idx < m_data.Count)
-                m_item = (EFDC_DataSeries)m_data[idx];
+                m_item = (DataSeries)m_data[idx];
 
             Units[] Unit = null;
             frmPlotTS pt = (frmPlotTS)parent;
@@ -1157,7 +1156,7 @@ namespace EVRALIX
                             line.XAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, "Time", new UnitTimeDay[] { new UnitTimeDay(), new UnitTimeDay() });
                             // SeriesQuantity is called again for every line because TSItem and
                             // Unit are passed by reference and are changed by the branches below.
-                            EVRALIX.EFDC.Parameter.Parameter tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_data[i].Type, ref TSItem, ref Unit);
+                            EVRALIX.EFDC.Parameter.Parameter tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_data[i].Type, out TSItem, out Unit);
                             TSItem = tmpPar != null ? tmpPar.Name : TSItem;
                             Unit = tmpPar != null ? tmpPar.Units : Unit;
 
@@ -1277,12 +1276,12 @@ namespace EVRALIX
         /// idxBC.
         /// </summary>
         public void LoadTSSingleAll<T>(Form parent, Model m_model, List<T> m_data, DataSeriesType type)
-            where T : EFDC_DataSeries
+            where T : DataSeries
         {
-            EFDC_DataSeries m_item = null;
+            DataSeries m_item = null;
             int idx = idxBC < 0 || idxBC >= m_data.Count ? 0 : idxBC;
             if (idx < m_data.Count)
-                m_item = (EFDC_DataSeries)m_data[idx];
+                m_item = (DataSeries)m_data[idx];
 
             Units[] Unit = null;
             frmPlotTS pt = (frmPlotTS)parent;
@@ -1307,7 +1306,7 @@ namespace EVRALIX
                 string TSItem = "";
                 List<EFDCSeries> m_lines = new List<EFDCSeries>();
                 // The axis quantity is kept in m_par, so it stays on this object after the load.
-                m_par = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_item.Type, ref TSItem, ref Unit);
+                m_par = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_item.Type, out TSItem, out Unit);
                 TSItem = m_par != null ? m_par.Name : TSItem;
                 for (int i = 0; i < m_data.Count; i++)
                 {
@@ -1335,9 +1334,9 @@ namespace EVRALIX
                                     {
                                         if (AVG)
                                         {
-                                            float t = m_data[i].Values[k, j] * m_model.Grid.DZC[j];
+                                            float t = m_data[i].Values[k, j] * m_model.Grid.ControlData.GridVertical.GlobalDzc[j];
                                             value += t;
-                                            sum += m_model.Grid.DZC[j];
+                                            sum += m_model.Grid.ControlData.GridVertical.GlobalDzc[j];
                                         }
                                         else
                                         {
@@ -1400,10 +1399,10 @@ namespace EVRALIX
         {
             string yName = "Water Level";
             string xName = "Flow";
-            EFDC_DataSeries m_item = null;
+            DataSeries m_item = null;
             int idx = idxBC < 0 || idxBC >= m_data.Count ? 0 : idxBC;
             if (idx < m_data.Count)
-                m_item = (EFDC_DataSeries)m_data[idx];
+                m_item = (DataSeries)m_data[idx];
 
             Units[] Unit = null;
 
@@ -1510,12 +1509,12 @@ namespace EVRALIX
         /// axes taken from the series at idxBC.
         /// </summary>
         public void LoadTS<T>(Form parent, List<T> m_data, bool[] Series, bool[] layers)
-            where T : EFDC_DataSeries
+            where T : DataSeries
         {
-            EFDC_DataSeries m_item = null;
+            DataSeries m_item = null;
             int idx = idxBC < 0 || idxBC >= m_data.Count ? 0 : idxBC;
             if (idx < m_data.Count)
-                m_item = (EFDC_DataSeries)m_data[idx];
+                m_item = (DataSeries)m_data[idx];
             Units[] Unit = null;
             frmPlotTS pt = (frmPlotTS)parent;
             EFDCChart m_chart = pt.EFDC_Chart;
@@ -1529,7 +1528,7 @@ namespace EVRALIX
             TSItem = m_item.Name;
 
             m_chart.BottomAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, "Time", new UnitTimeDay[] { new UnitTimeDay(), new UnitTimeDay() });
-            EVRALIX.EFDC.Parameter.Parameter tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_item.Type, ref TSItem, ref Unit);
+            EVRALIX.EFDC.Parameter.Parameter tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_item.Type, out TSItem, out Unit);
             TSItem = tmpPar != null ? tmpPar.Name : TSItem;
             m_chart.LeftAxis = new ChartAxis(m_chart, DockStyle.Left, true, TSItem, Unit);
             m_chart.LeftAxisQuantity = tmpPar;
@@ -1543,7 +1542,7 @@ namespace EVRALIX
                         {
                             EFDCSeries line = new EFDCSeries(m_chart);
                             line.XAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, "Time", new UnitTimeDay[] { new UnitTimeDay(), new UnitTimeDay() });
-                            tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_data[i].Type, ref TSItem, ref Unit);
+                            tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_data[i].Type, out TSItem, out Unit);
                             TSItem = tmpPar != null ? tmpPar.Name : TSItem;
 
                             line.Title = TSItem + ", " + m_data[i].Name + ", " + m_data[i].Columns[j];
@@ -1605,7 +1604,7 @@ namespace EVRALIX
         /// line per series. lyrOpt 2 is handed to the per-layer overload.
         /// </summary>
         public void LoadTS<T>(Form parent, List<T> m_data, int lyrOpt, bool[] Series, bool[] layers)
-            where T : EFDC_DataSeries
+            where T : DataSeries
         {
             if (lyrOpt == 2)// Show total layers
             {
@@ -1613,10 +1612,10 @@ namespace EVRALIX
             }
             else
             {
-                EFDC_DataSeries m_item = null;
+                DataSeries m_item = null;
                 int idx = idxBC < 0 || idxBC >= m_data.Count ? 0 : idxBC;
                 if (idx < m_data.Count)
-                    m_item = (EFDC_DataSeries)m_data[idx];
+                    m_item = (DataSeries)m_data[idx];
 
                 Units[] Unit = null;
                 frmPlotTS pt = (frmPlotTS)parent;
@@ -1632,7 +1631,7 @@ namespace EVRALIX
                 TSItem = m_item.Name;
 
                 m_chart.BottomAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, "Time", new UnitTimeDay[] { new UnitTimeDay(), new UnitTimeDay() });
-                EVRALIX.EFDC.Parameter.Parameter tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_item.Type, ref TSItem, ref Unit);
+                EVRALIX.EFDC.Parameter.Parameter tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_item.Type, out TSItem, out Unit);
                 TSItem = tmpPar != null ? tmpPar.Name : TSItem;
                 m_chart.LeftAxis = new ChartAxis(m_chart, DockStyle.Left, true, TSItem, Unit);
                 m_chart.LeftAxisQuantity = tmpPar;
@@ -1650,7 +1649,7 @@ namespace EVRALIX
                         flgInvalid = false;
                         EFDCSeries line = new EFDCSeries(m_chart);
                         line.XAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, "Time", new UnitTimeDay[] { new UnitTimeDay(), new UnitTimeDay() });
-                        tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_data[i].Type, ref TSItem, ref Unit);
+                        tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_data[i].Type, out TSItem, out Unit);
                         TSItem = tmpPar != null ? tmpPar.Name : TSItem;
 
                         line.Title = TSItem + ", " + m_data[i].Name;
@@ -1677,9 +1676,9 @@ namespace EVRALIX
                                         flgInvalid = true;
                                         if (lyrOpt == 1)//average
                                         {
-                                            float t = m_data[i].Values[j, k] * m_model.Grid.DZC[k];
+                                            float t = m_data[i].Values[j, k] * m_model.Grid.ControlData.GridVertical.GlobalDzc[k];
                                             value += t;
-                                            V += m_model.Grid.DZC[k];
+                                            V += m_model.Grid.ControlData.GridVertical.GlobalDzc[k];
                                         }
                                         else
                                         {
@@ -1743,12 +1742,12 @@ namespace EVRALIX
         /// series, depending on the isAVG and isSUM flags on the form.
         /// </summary>
         public void LoadTSLayer<T>(Form parent, Model m_model, List<T> m_data)
-           where T : EFDC_DataSeries
+           where T : DataSeries
         {
-            EFDC_DataSeries m_item = null;
+            DataSeries m_item = null;
             int idx = idxBC < 0 || idxBC >= m_data.Count ? 0 : idxBC;
             if (idx < m_data.Count)
-                m_item = (EFDC_DataSeries)m_data[idx];
+                m_item = (DataSeries)m_data[idx];
 
             Units[] Unit = null;
 
@@ -1775,7 +1774,7 @@ namespace EVRALIX
                 EFDCChart m_chart = pt.EFDC_Chart;
                 string TSItem = "";
                 List<EFDCSeries> m_lines = new List<EFDCSeries>();
-                EVRALIX.EFDC.Parameter.Parameter tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_item.Type, ref TSItem, ref Unit);
+                EVRALIX.EFDC.Parameter.Parameter tmpPar = EVRALIX.EFDC.BoundaryConditions.EFDC_DataSeries.SeriesQuantity(m_model, m_item.Type, out TSItem, out Unit);
                 TSItem = tmpPar != null ? tmpPar.Name : TSItem;
                 for (int i = 0; i < m_data.Count; i++)
                 {
@@ -1798,9 +1797,9 @@ namespace EVRALIX
                                     {
                                         if (AVG)
                                         {
-                                            float t = m_data[i].Values[k, j] * m_model.Grid.DZC[j];
+                                            float t = m_data[i].Values[k, j] * m_model.Grid.ControlData.GridVertical.GlobalDzc[j];
                                             value += t;
-                                            sum += m_model.Grid.DZC[j];
+                                            sum += m_model.Grid.ControlData.GridVertical.GlobalDzc[j];
                                         }
                                         else
                                         {
@@ -1891,7 +1890,7 @@ namespace EVRALIX
                     LoadTSLayer(m_parent, model, model.TSER);
                     break;
                 case DataSeriesType.DYE_TIME_SERIES_DATA:
-                    LoadTS(m_parent, model, model.DSER, false);
+                    LoadTS(m_parent, model, model.TracerModule.DataSeries, false);
                     break;
                 case DataSeriesType.SEDIMENT_COHESIVE_TIME_SERIES_DATA:
                     LoadTS(m_parent, model, model.SDSER, false);

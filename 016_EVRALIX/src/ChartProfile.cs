@@ -12,6 +12,7 @@ using EVRALIX.Controls;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.EEChart;
+using EVRALIX.Visualization.Contouring;
 
 namespace EVRALIX
 {
@@ -451,7 +452,7 @@ namespace EVRALIX
             List<Cell> cells = CellProfiles.Where(c => c.cell != null).Select(c => c.cell).ToList();
             if (cells.Count == 0)
                 return;
-            Contour = new EE_Contour(cells, ColorRamp, true);
+            Contour = new EE_Contour(ContourCells.FromCells(cells), true);
             Contour.UpdateCruiseLevels((float)m_vmin, (float)m_vmax);
         }
 
@@ -528,7 +529,7 @@ namespace EVRALIX
             {
                 BuildContour(Rect);
                 if (Contour != null)
-                    Contour.ReadIniFile(fi, sec + ".Contour");
+                    ContourIniSerializer.ReadIniFile(fi, sec + ".Contour", Contour, ContourStyle);
             }
             if (ColorBar != null && fi.ReadSection(sec + ".ColorBar").Count > 0)
                 ColorBar.ReadIniFile(fi, sec + ".ColorBar");

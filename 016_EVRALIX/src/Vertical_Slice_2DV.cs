@@ -41,7 +41,7 @@ namespace EVRALIX
             if (tb == null)
                 tb = new BedSedimentThickness(model);
 
-            LayerOptions op = new LayerOptions();
+            var op = new EVRALIX.EFDC.FieldData.FieldRequest();
             return tb.GetLayeredValues(time, timeIdx, op, cellIdx);
         }
 
@@ -54,7 +54,7 @@ namespace EVRALIX
             float[] thks = new float[cnt];
 
             Parameter par = model.GetParameter(Parameters.ICEH);
-            double[] times = model.GetTimes(par.ID, false, null);
+            double[] times = model.GetTimes(par.ID, false);
             float[][][] load1 = par.GetValues(time, timeIdx, cellIdx);
 
             if (load1 == null) return null;
@@ -460,7 +460,7 @@ namespace EVRALIX
                         if (tbb == null)
                             tbb = new BedSedimentThickness(model);
 
-                        LayerOptions op = new LayerOptions();
+                        var op = new EVRALIX.EFDC.FieldData.FieldRequest();
 
                         LayThicks = tbb.GetLayeredValues(time, timeIdx, op, cellIdx);
 
@@ -669,7 +669,7 @@ namespace EVRALIX
             // own DZC uses the grid-wide value.
             if (k < cell.KL - 1) return 0;
             if (cell.DZC == null)
-                return model.Grid.GetDZC(k);
+                return model.Grid.ControlData.GridVertical.GlobalDzc[k];
             else
                 return cell.DZC[k];
 
@@ -721,7 +721,7 @@ namespace EVRALIX
 
                         // k receives the time index matching the requested time. curtime is
                         // snapped to that stored time when times exist.
-                        modtimes = model.GetTimes(pard.ID, time, ref k);
+                        modtimes = model.GetTimes(pard.ID, time, out k);
 
                         // Drifter release before drifter start, or no times at all, uses index 0.
                         if (modtimes == null || pard.ID == Parameters.DriftRel && time < model.LPTModule.DrifterBeg)
@@ -796,21 +796,21 @@ namespace EVRALIX
                         {
                             profl.VelProfile = null;
                             if (NewL != null && NewL is LPTLayer)
-                                ((LPTLayer)NewL).ExtractLine = profl.GetLine();
+                                NewL.Request = NewL.Request with { ToleranceLine = profl.GetLine() };
 
 
                             if (NewL is CompositeLayer)
                             {
                                 // k == 0 is passed as the flag, so the first time index is treated
                                 // specially by GetDataVP.
-                                float[][] vals1 = EFDC_Layers.GetDataVP(m_cells, ref vels, ((CompositeLayer)NewL).BaseLayer.Model, pard.ID, curtime, k, k == 0, ref NewL, null, diag);
-                                float[][] vals2 = EFDC_Layers.GetDataVP(m_cells, ref vels, ((CompositeLayer)NewL).SecondaryLayer.Model, pard.ID, curtime, k, k == 0, ref NewL, null, diag);
+                                float[][] vals1 = EFDC_Layers.GetDataVP(m_cells, out vels, ((CompositeLayer)NewL).BaseLayer.Model, pard.ID, curtime, k, k == 0, ref NewL, null, diag);
+                                float[][] vals2 = EFDC_Layers.GetDataVP(m_cells, out vels, ((CompositeLayer)NewL).SecondaryLayer.Model, pard.ID, curtime, k, k == 0, ref NewL, null, diag);
                                 values = ((CompositeLayer)NewL).AssignData2D(vals1, vals2);
                             }
                             else
                             {
                                 
-                                values = EFDC_Layers.GetDataVP(m_cells, ref vels, model, pard.ID, curtime, k, k == 0, ref NewL, null, diag);
+                                values = EFDC_Layers.GetDataVP(m_cells, out vels, model, pard.ID, curtime, k, k == 0, ref NewL, null, diag);
                             }
 
                         }

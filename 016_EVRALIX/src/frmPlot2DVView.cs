@@ -409,7 +409,7 @@ namespace EVRALIX
         {
             int nCnt = 0;
             Common.TimeSeries.TimeArray ta = new Common.TimeSeries.TimeArray(this.m_parent,
-                this.m_model.GetTimes(parId, double.NaN, ref nCnt, false, null, -1),
+                this.m_model.GetTimes(parId, double.NaN, out nCnt, false, -1),
                 this.m_model.Timing.DateBase, this.m_model.Timing.TBEGIN, this.timeControl1.TimeArray.IsJulian);
 
             // Only for output intervals under 360 seconds: the tolerance is half the interval in
@@ -915,7 +915,7 @@ namespace EVRALIX
                     ((EFDC_Layer)profile.ViewLayer).WriteIniFile(fo, Section + ".Layer_" + k.ToString("D2") + ".ViewLayer");
 
                 if (profile.Contour != null)
-                    profile.Contour.WriteIniFile(fo, Section + ".Layer_" + k.ToString("D2") + ".Contour");
+                    ContourIniSerializer.WriteIniFile(fo, Section + ".Layer_" + k.ToString("D2") + ".Contour", profile.Contour, profile.ContourStyle);
                 if (profile.ColorBar != null)
                     profile.ColorBar.WriteIniFile(fo, Section + ".Layer_" + k.ToString("D2") + ".ColorBar");
 

@@ -794,7 +794,7 @@ namespace EVRALIX
         private void CheckImportSeries(List<EFDCSeries> Lseries, string filename)
         {
             if (Lseries.Count == 0) { return; }
-            Common.Generic_Options Opts = EE_General.GenOpts;
+            Generic_Options Opts = EE_General.GenOpts;
             Opts.Caption = "Import data into series index (0 or blank to ignore)";
             Opts.nOpts = Lseries.Count;
             Opts.Prompt = new string[Opts.nOpts];

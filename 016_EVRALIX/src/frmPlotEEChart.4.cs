@@ -874,7 +874,7 @@ namespace EVRALIX
                 if (m_series.Count > 1)
                 {
 
-                    Common.Generic_Options d = EE_General.GenOpts;
+                    Generic_Options d = EE_General.GenOpts;
                     d.Caption = "Box & Whisker Plot Selection:";
                     // Lists every series, hidden ones included, so BoxWisker indexes match series
                     // positions. Cancel ends without drawing.

@@ -377,7 +377,7 @@ namespace EVRALIX
             }
             if (p.Contour != null)
             {
-                frmContour frm = new frmContour(p.Contour, p.ColorBar);
+                frmContour frm = new frmContour(p.Contour, p.ColorRamp, p.ContourStyle, p.ColorBar);
                 Common.Utilities.SetControlCenter(this, frm);
                 if (frm.ShowDialog(this) == DialogResult.OK)
                 {

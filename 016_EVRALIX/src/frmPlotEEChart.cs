@@ -286,9 +286,9 @@ namespace EVRALIX
                                 if (n1 == BoundaryType.WaterLevel || n1 == BoundaryType.OTPS ||
                                     n1 == BoundaryType.PointSource || n1 == BoundaryType.None)
                                 {
-                                    foreach (var t in m_model.BcGroupLevel)
+                                    foreach (var t in m_model.BoundaryConditionRepository.BcGroupLevel)
                                     {
-                                        if (t.ID == tf.SourceID)
+                                        if (t.Index == tf.SourceID)
                                         {
                                             tf.Source = t;
                                             tf.ID = t.Name;
@@ -296,7 +296,7 @@ namespace EVRALIX
                                             // reads PSER[2]. Zero, negative or past-the-end ids
                                             // assign null data, but the frame still keeps the
                                             // matched Source and name.
-                                            if (t.PrimaryId > 0 && t.PrimaryId - 1 < m_model.NPSER)
+                                            if (t.PrimaryId > 0 && t.PrimaryId - 1 < m_model.PSER.Count)
                                                 tf.AssignData(m_model.PSER[t.PrimaryId - 1]);
                                             else
                                                 tf.AssignData(null);
@@ -306,13 +306,13 @@ namespace EVRALIX
                                 }
                                 else if (n1 == BoundaryType.Flow)
                                 {
-                                    foreach (var t in m_model.BcGroupFlow)
+                                    foreach (var t in m_model.BoundaryConditionRepository.BcGroupPointSource)
                                     {
-                                        if (t.ID == tf.SourceID)
+                                        if (t.Index == tf.SourceID)
                                         {
                                             tf.Source = t;
                                             tf.ID = t.Name;
-                                            if (t.PrimaryId > 0 && t.PrimaryId - 1 < m_model.NQSER)
+                                            if (t.PrimaryId > 0 && t.PrimaryId - 1 < m_model.QSER.Count)
                                                 tf.AssignData(m_model.QSER[t.PrimaryId - 1]);
                                             else
                                                 tf.AssignData(null);
@@ -322,16 +322,16 @@ namespace EVRALIX
                                 }
                                 else if (n1 == BoundaryType.WithdrawalReturn)
                                 {
-                                    foreach (var t in m_model.BcGroupWR)
+                                    foreach (var t in m_model.BoundaryConditionRepository.BcGroupWR)
                                     {
                                         // Only groups whose PrimaryId indexes QWRSR can match
                                         // here. A group with a matching ID but an out-of-range
                                         // PrimaryId is passed over, and the frame keeps no Source.
-                                        if (t.ID == tf.SourceID && t.PrimaryId > 0 && t.PrimaryId - 1 < m_model.NQWRSR)
+                                        if (t.Index == tf.SourceID && t.PrimaryId > 0 && t.PrimaryId - 1 < m_model.QWRSR.Count)
                                         {
                                             tf.Source = t;
                                             tf.ID = t.Name;
-                                            if (t.PrimaryId > 0 && t.PrimaryId - 1 < m_model.NQWRSR)
+                                            if (t.PrimaryId > 0 && t.PrimaryId - 1 < m_model.QWRSR.Count)
                                                 tf.AssignData(m_model.QWRSR[t.PrimaryId - 1]);
                                             else
                                                 tf.AssignData(null);
@@ -341,9 +341,9 @@ namespace EVRALIX
                                 }
                                 else if (n1 == BoundaryType.Structure)
                                 {
-                                    foreach (var t in m_model.BcGroupStruct)
+                                    foreach (var t in m_model.BoundaryConditionRepository.BcGroupStruct)
                                     {
-                                        if (t.ID == tf.SourceID)
+                                        if (t.Index == tf.SourceID)
                                         {
                                             tf.Source = t;
                                             tf.ID = t.Name;
@@ -357,9 +357,9 @@ namespace EVRALIX
                                 }
                                 else if (n1 == BoundaryType.Jet)
                                 {
-                                    foreach (var t in m_model.BcGroupJet)
+                                    foreach (var t in m_model.BoundaryConditionRepository.BcGroupJet)
                                     {
-                                        if (t.ID == tf.SourceID)
+                                        if (t.Index == tf.SourceID)
                                         {
                                             tf.Source = t;
                                             tf.ID = t.Name;

@@ -297,12 +297,12 @@ namespace EVRALIX
                 }
                 else if ((int)param.ID == (int)Parameters.WC_BIOTA)
                 {
-                    EFDC.Parameter.Biota.GetUnits((WQBioUnitOptions)refProfile.WQOption, out unit_option_first);
+                    EFDC.Parameter.WaterQuality.Biota.GetUnits((WQBioUnitOptions)refProfile.WQOption, out unit_option_first);
 
                 }
                 else if ((int)param.ID == (int)Parameters.WC_BIO_AVAIL)
                 {
-                    EFDC.Parameter.BiotaDensity.GetUnits((WQBioUnitOptions)refProfile.WQOption, out unit_option_first);
+                    EFDC.Parameter.WaterQuality.BiotaDensity.GetUnits((WQBioUnitOptions)refProfile.WQOption, out unit_option_first);
 
                 }
                 // The first profile's unit for its own unit system is the reference for deciding
@@ -324,11 +324,11 @@ namespace EVRALIX
                     }
                     else if ((int)viewLayerTemp.Parameter.ID == (int)Parameters.WC_BIOTA)
                     {
-                        EFDC.Parameter.Biota.GetUnits((WQBioUnitOptions)viewLayerTemp.WQOption, out unit_option);
+                        EFDC.Parameter.WaterQuality.Biota.GetUnits((WQBioUnitOptions)viewLayerTemp.WQOption, out unit_option);
                     }
                     else if ((int)viewLayerTemp.Parameter.ID == (int)Parameters.WC_BIO_AVAIL)
                     {
-                        EFDC.Parameter.BiotaDensity.GetUnits((WQBioUnitOptions)viewLayerTemp.WQOption, out unit_option);
+                        EFDC.Parameter.WaterQuality.BiotaDensity.GetUnits((WQBioUnitOptions)viewLayerTemp.WQOption, out unit_option);
                     }
                     else
                     {
@@ -406,19 +406,19 @@ namespace EVRALIX
 
                 if (diag != null) diag.SetText("Loading Time data...");
 
-                double[] tt = model.GetAdjTimes(layer.Parameter.ID, time, ref m_time);
+                double[] tt = model.GetTimes(layer.Parameter.ID, time, out m_time);
                 // GetAdjTimes can return a negative index. It is clamped to the first step so that
                 // LoadData3D gets a valid start index.
                 m_time = m_time < 0 ? 0 : m_time;
                 m_nextTime = m_time;
 
-                float[][,,] data = new float[m_selcells.Count][,,];
+                float[][][] data = new float[m_selcells.Count][][];
                 if (diag != null) diag.isWriteLog = false;
                 if (diag != null) diag.SetText(String.Format("Extracting data at {0}...", time));
 
                 #region LOAD DATA
-                data = layer.Model.LoadData3D(m_selcells, layer.Parameter.ID, tt,
-                                                  model.TemperatureScale, m_time, ref m_nextTime, diag);
+                data = EVRALIX.EEChart.ChartFieldExtraction.BuildTimeSeries(layer.Model, layer, layer.Parameter.ID, m_selcells, tt,
+                                                  m_time, ref m_nextTime);
                 #endregion
                 #region ADD SERIES
 
@@ -429,7 +429,7 @@ namespace EVRALIX
                     if (cInfo.cell != null)
                     {
                         Cell c0 = null;
-                        c0 = model.Geometry.Cell(cInfo.cell.Col, cInfo.cell.Row);
+                        c0 = model.Grid.Cell(cInfo.cell.Col, cInfo.cell.Row);
                         double val = 0.0;
                         // If no data is returned, every point is plotted at zero, so the line
                         // still spans the full distance.
@@ -441,7 +441,7 @@ namespace EVRALIX
                         {
                             // idx counts only cells that are not null. It stays aligned with
                             // m_selcells, which holds the same non-null cells in the same order.
-                            val = (double)data[idx][0, 0, 0];
+                            val = (double)data[idx][0][0];
                         }
                         // A cell missing from the model grid is plotted with the series invalid
                         // flag, which breaks the line at that distance.
@@ -490,26 +490,26 @@ namespace EVRALIX
                     else if ((int)layer.Parameter.ID == (int)Parameters.WC_BIOTA)
                     {
 
-                        LayerOptions info = new LayerOptions(layer);
-                        lyrDesc = EFDC.Parameter.Biota.GetLyrName(m_model, info);
-                        EFDC.Parameter.Biota.GetUnits((WQBioUnitOptions)layer.WQOption, out unit_option);
+                        var info = layer.Request;
+                        lyrDesc = EFDC.Parameter.WaterQuality.Biota.GetLyrName(m_model, info);
+                        EFDC.Parameter.WaterQuality.Biota.GetUnits((WQBioUnitOptions)layer.WQOption, out unit_option);
                     }
                     else if ((int)layer.Parameter.ID == (int)Parameters.WC_BIO_GFAC)
                     {
-                        LayerOptions info = new LayerOptions(layer);
-                        lyrDesc = EFDC.Parameter.BiotaGrowthFactor.GetLyrName(m_model, info, true, false, false);
+                        var info = layer.Request;
+                        lyrDesc = EFDC.Parameter.WaterQuality.BiotaGrowthFactor.GetLyrName(m_model, info, true, false, false);
                         unit_option = layer.Parameter.Units;
                     }
                     else if ((int)layer.Parameter.ID == (int)Parameters.WC_BIO_AVAIL)
                     {
                         // 1768
-                        lyrDesc = EFDC.Parameter.BiotaDensity.GetLyrName(m_model, layer.ClassOption);
-                        EFDC.Parameter.BiotaDensity.GetUnits((WQBioUnitOptions)layer.WQOption, out unit_option);
+                        lyrDesc = EFDC.Parameter.WaterQuality.BiotaDensity.GetLyrName(m_model, layer.ClassOption);
+                        EFDC.Parameter.WaterQuality.BiotaDensity.GetUnits((WQBioUnitOptions)layer.WQOption, out unit_option);
                     }
                     else if ((int)layer.Parameter.ID == (int)Parameters.WC_ZOO_PL) // 1010
                     {
-                        LayerOptions info = new LayerOptions(layer);
-                        lyrDesc = EFDC.Parameter.ZooPL.GetLyrName(m_model, info);
+                        var info = layer.Request;
+                        lyrDesc = EFDC.Parameter.WaterQuality.ZooPL.GetLyrName(m_model, info);
                         unit_option = layer.Parameter.Units;
                     }
                     else
@@ -566,7 +566,7 @@ namespace EVRALIX
                         XAxisUnits[1].GetUnits(unit_option[1]);
                         es.XAxis.Units = XAxisUnits;
 
-                        es.XQuantity = model.Grid.GetParameter(EVRALIX.Common.Enums.Parameters.PX);
+                        es.XQuantity = model.GetParameter(EVRALIX.Common.Enums.Parameters.PX);
                     }
 
                     // Series made here or found missing are added once. Series that already exist
@@ -691,7 +691,7 @@ namespace EVRALIX
 
             this.m_series = EEChart1.Series;
             if (this.m_series == null) return;
-            float[][,,] data;
+            float[][][] data;
 
             int m_time = 0; int m_nextTime = 0;
             nSeries = 0;
@@ -717,24 +717,24 @@ namespace EVRALIX
                     var validLayer = ValidLayer(es);
                     if (validLayer != null)
                     {
-                        if (viewLayer.Type == Layers.Composite)
+                        if (viewLayer.Type == EVRALIX.Common.ViewLayers.LayerType.Composite)
                         {
                             CompositeLayer clayer = (CompositeLayer)validLayer;
 
                             // A composite layer loads the same cells and time steps from both its
                             // base model and its secondary model, then combines the two arrays.
-                            float[][,,] data1 = clayer.BaseLayer.Model.LoadData3D(m_selcells, viewLayer.Parameter.ID, times
-                                                , viewLayer.Model.TemperatureScale, m_time, ref m_nextTime, diag);
-                            float[][,,] data2 = clayer.SecondaryLayer.Model.LoadData3D(m_selcells, viewLayer.Parameter.ID, times
-                                                , viewLayer.Model.TemperatureScale, m_time, ref m_nextTime, diag);
+                            float[][][] data1 = EVRALIX.EEChart.ChartFieldExtraction.BuildTimeSeries(clayer.BaseLayer.Model, viewLayer, viewLayer.Parameter.ID, m_selcells, times
+                                                , m_time, ref m_nextTime);
+                            float[][][] data2 = EVRALIX.EEChart.ChartFieldExtraction.BuildTimeSeries(clayer.SecondaryLayer.Model, viewLayer, viewLayer.Parameter.ID, m_selcells, times
+                                                , m_time, ref m_nextTime);
 
                             data = clayer.AssignData3D(data1, data2);
 
                         }
                         else
                         {
-                            data = viewLayer.Model.LoadData3D(m_selcells, param.ID, times
-                                , viewLayer.Model.TemperatureScale, m_time, ref m_nextTime, diag);
+                            data = EVRALIX.EEChart.ChartFieldExtraction.BuildTimeSeries(viewLayer.Model, viewLayer, param.ID, m_selcells, times
+                                , m_time, ref m_nextTime);
                         }
                         nc = -1;
                         Cell c0 = null;
@@ -752,16 +752,16 @@ namespace EVRALIX
                                 // of the data, or any point when the data is empty, are left out.
                                 if (data != null && nc < data.Length && data[0] != null)
                                 {
-                                    c0 = m_model.Geometry.Cell(cInfo.cell.Col, cInfo.cell.Row);
+                                    c0 = m_model.Grid.Cell(cInfo.cell.Col, cInfo.cell.Row);
                                     if (c0 == null)
                                     {
                                         es.Add((double)((float)cInfo.RM), es.InvalidFlag);
                                     }
                                     else if (idC == 0)
                                     {
-                                        es.Add(0.0, (double)data[nc][0, 0, 0]);
+                                        es.Add(0.0, (double)data[nc][0][0]);
                                     }
-                                    es.Add(cInfo.RM, (double)data[nc][0, 0, 0]);
+                                    es.Add(cInfo.RM, (double)data[nc][0][0]);
                                 }
                             }
                             idC++;
@@ -935,9 +935,9 @@ namespace EVRALIX
                         // folders exist. Otherwise it is kept as read.
                         if (Directory.Exists(clayer.BasePath) && Directory.Exists(clayer.SecondPath))
                         {
-                            clayer.BaseLayer = new EE_Surface();
+                            clayer.BaseLayer = new EE_Surface(0);
                             clayer.BaseLayer.Model = m_manager.FindModel(clayer.BasePath);
-                            clayer.SecondaryLayer = new EE_Surface();
+                            clayer.SecondaryLayer = new EE_Surface(0);
                             clayer.SecondaryLayer.Model = m_manager.FindModel(clayer.SecondPath);
                             pr.ViewLayer = clayer;
                         }

@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.EE;
 using Parameters = EVRALIX.Common.Enums.Parameters;
@@ -253,7 +254,7 @@ namespace EVRALIX
             }
             if (data[cellIdx].Length != 0)
             {
-                var times = m_model.GetTimes(layer.Parameter.ID, false, diag);
+                var times = m_model.GetTimes(layer.Parameter.ID, false);
                 if (times == null) return;
                 // The index window is inclusive at both ends. For example, timeBg 10 and timeEnd
                 // 14 give 5 steps.
@@ -389,29 +390,29 @@ namespace EVRALIX
                 else if (param.ID == Parameters.RBIOMASS)
                 {
                     
-                    var option = new LayerOptions(layer);
-                    layerName = EFDC.Parameter.Biota.GetLyrName(m_model, option, true, false);
-                    EFDC.Parameter.Biota.GetUnits((EFDC.WQBioUnitOptions)(layer.WQOption), out units);
+                    var option = layer.Request;
+                    layerName = EFDC.Parameter.WaterQuality.Biota.GetLyrName(m_model, option, true, false);
+                    EFDC.Parameter.WaterQuality.Biota.GetUnits((EFDC.WQBioUnitOptions)(layer.WQOption), out units);
 
                 }
                 else if (param.ID == Parameters.RZBF)
                 {
 
-                    var option = new LayerOptions(layer);
-                    layerName = EFDC.Parameter.BiotaGrowthFactor.GetLyrName(m_model, option, true, false, false);
+                    var option = layer.Request;
+                    layerName = EFDC.Parameter.WaterQuality.BiotaGrowthFactor.GetLyrName(m_model, option, true, false, false);
                     units = param.Units;
 
                 }
                 else if (param.ID == Parameters.RBIODENS)
                 {
-                    layerName = EFDC.Parameter.BiotaDensity.GetLyrName(m_model, layer.ClassOption, true);
-                    EFDC.Parameter.BiotaDensity.GetUnits((EFDC.WQBioUnitOptions)(layer.WQOption), out units);
+                    layerName = EFDC.Parameter.WaterQuality.BiotaDensity.GetLyrName(m_model, layer.ClassOption, true);
+                    EFDC.Parameter.WaterQuality.BiotaDensity.GetUnits((EFDC.WQBioUnitOptions)(layer.WQOption), out units);
 
                 }
                 else if (param.ID == Parameters.ZBIOMASS)
                 {
-                    var option = new LayerOptions(layer);
-                    layerName = EFDC.Parameter.ZooPL.GetLyrName(m_model, option, true, false);
+                    var option = layer.Request;
+                    layerName = EFDC.Parameter.WaterQuality.ZooPL.GetLyrName(m_model, option, true, false);
 
                     units = param.Units;
 
@@ -494,7 +495,7 @@ namespace EVRALIX
                         }
                         if (data[i].Length != 0)
                         {
-                            var times = m_model.GetTimes(layer.Parameter.ID, false, diag);
+                            var times = m_model.GetTimes(layer.Parameter.ID, false);
                             if (times == null) return;
 
                             int ncell = timeEnd - timeBg + 1;
@@ -609,7 +610,7 @@ namespace EVRALIX
                 
                 if (data[i].Length != 0)
                 {
-                    var times = m_model.GetTimes(layer.Parameter.ID, false, diag);
+                    var times = m_model.GetTimes(layer.Parameter.ID, false);
                     if (times == null)
                         return;
                     // Water depth is read for the same time-index window as the layer data, and
@@ -873,12 +874,12 @@ namespace EVRALIX
                         }
                         else if (firstqnty.ID == Parameters.RBIOMASS)
                         {
-                            EFDC.Parameter.Biota.GetUnits((EFDC.WQBioUnitOptions)(((EFDC_Layer)TSLayers.Layers[0]).WQOption), out firstunits);
+                            EFDC.Parameter.WaterQuality.Biota.GetUnits((EFDC.WQBioUnitOptions)(((EFDC_Layer)TSLayers.Layers[0]).WQOption), out firstunits);
 
                         }
                         else if (firstqnty.ID == Parameters.RBIODENS)
                         {
-                            EFDC.Parameter.BiotaDensity.GetUnits((EFDC.WQBioUnitOptions)(((EFDC_Layer)TSLayers.Layers[0]).WQOption), out firstunits);
+                            EFDC.Parameter.WaterQuality.BiotaDensity.GetUnits((EFDC.WQBioUnitOptions)(((EFDC_Layer)TSLayers.Layers[0]).WQOption), out firstunits);
 
                         }
                         else
@@ -906,17 +907,17 @@ namespace EVRALIX
                             }
                             else if (layer.Parameter.ID == Parameters.RBIOMASS)
                             {
-                                EFDC.Parameter.Biota.GetUnits((EFDC.WQBioUnitOptions)(layer.WQOption), out units);
+                                EFDC.Parameter.WaterQuality.Biota.GetUnits((EFDC.WQBioUnitOptions)(layer.WQOption), out units);
 
                             }
                             else if (layer.Parameter.ID == Parameters.RBIODENS)
                             {
-                                EFDC.Parameter.BiotaDensity.GetUnits((EFDC.WQBioUnitOptions)(layer.WQOption), out units);
+                                EFDC.Parameter.WaterQuality.BiotaDensity.GetUnits((EFDC.WQBioUnitOptions)(layer.WQOption), out units);
 
                             }
-                            else if (layer.Parameter.ID == Parameters.DYE && Model.IsDyeOn && Model.DyeModule.NDYE > 0)
+                            else if (layer.Parameter.ID == Parameters.DYE && Model.TracerModule.Enabled && Model.TracerModule.ClassCount > 0)
                             {
-                                var unitop = (layer.ClassOption == 0) ? layer.Parameter.DisplayUnits.Abbr : Model.DyeModule.Classes[layer.ClassOption - 1].UnitLabel;
+                                var unitop = (layer.ClassOption == 0) ? layer.Parameter.DisplayUnits.Abbr : Model.TracerModule.Classes[layer.ClassOption - 1].UnitLabel;
                                 units = layer.Parameter.Units;
                             }
                             else
@@ -969,7 +970,7 @@ namespace EVRALIX
                             diag.MoveForward(numplots);
                         }
 
-                        var dataTime = m_model.GetTimes(layer.Parameter.ID, false, diag);
+                        var dataTime = m_model.GetTimes(layer.Parameter.ID, false);
 
                         // Each layer has its own time array, so start and end are found per layer.
                         // The end is clamped to the last index, and end is never below start.
@@ -1398,7 +1399,7 @@ namespace EVRALIX
             var isLoadOutput = false;
             if (isInternalCall)
             {
-                TSPlotType = (EFDC.BoundaryConditions.TimeSeriesPlotType)fi.ReadInteger(Section, "TSPlotType", (int)EFDC.BoundaryConditions.TimeSeriesPlotType.Results);
+                TSPlotType = (EFDC.BoundaryConditions.TimeSeriesPlotType)fi.ReadInteger(Section, "TSPlotType", (int)EFDC.BoundaryConditions.TimeSeriesPlotType.ExtractResult);
                 isBoundaryForceData = fi.ReadBoolean(Section, "LoadBCTSData", false);
                 isLoadOutput = fi.ReadBoolean(Section, "LoadOutput", false);
                 if (isBoundaryForceData)
@@ -1465,7 +1466,7 @@ namespace EVRALIX
 
             if (isInternalCall)
             {
-                if (TSPlotType == EFDC.BoundaryConditions.TimeSeriesPlotType.Results)
+                if (TSPlotType == EFDC.BoundaryConditions.TimeSeriesPlotType.ExtractResult)
                 {
 
                     // Defaults for TBegin and TEnd are the first and last result times, so the

@@ -20,6 +20,7 @@ using EVRALIX.Controls;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
+using EVRALIX.EFDC.Parameter.WaterQuality;
 using EVRALIX.Interfaces;
 
 using DataPoint = EVRALIX.DataPoint;
@@ -286,7 +287,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
                 if (idx >= EEChart1.Series.Count)
                     break;
 
-                times = m_model.GetTimes(selectedPar.ID, time, ref k);
+                times = m_model.GetTimes(selectedPar.ID, time, out k);
                 double fndTime = time;
                 // With no parameter-specific times the first record is read, and the requested
                 // time itself is passed on.
@@ -297,14 +298,14 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
                 if (vpLayer.Type == EVRALIX.Common.ViewLayers.LayerType.Composite)
                 {
                     CompositeLayer clayer = (CompositeLayer)layers[i];
-                    float[][] data_1 = EFDC_Layers.GetDataVP(UsedCells, ref baseData, clayer.BaseLayer.Model, selectedPar.ID,
+                    float[][] data_1 = EFDC_Layers.GetDataVP(UsedCells, out baseData, clayer.BaseLayer.Model, selectedPar.ID,
                          fndTime, k, k == 0, ref vpLayer, null, diag);
-                    float[][] data_2 = EFDC_Layers.GetDataVP(UsedCells, ref baseData, clayer.SecondaryLayer.Model, selectedPar.ID,
+                    float[][] data_2 = EFDC_Layers.GetDataVP(UsedCells, out baseData, clayer.SecondaryLayer.Model, selectedPar.ID,
                          fndTime, k, k == 0, ref vpLayer, null, diag);
                     data = clayer.AssignData2D(data_1, data_2);
                 }
                 else
-                    data = EFDC_Layers.GetDataVP(UsedCells, ref baseData, m_model, selectedPar.ID,
+                    data = EFDC_Layers.GetDataVP(UsedCells, out baseData, m_model, selectedPar.ID,
                         fndTime, k, k == 0, ref vpLayer, null, diag);
 
 
@@ -641,7 +642,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
                 }
                 else if (baseParam.ID == Parameters.eBiota) // Biota name
                 {
-                    parName = Biota.NameWithUnit((WQBioUnitOptions)lyr1.WQOption, m_model, new LayerOptions(lyr1), false);///Biota name
+                    parName = Biota.NameWithUnit((WQBioUnitOptions)lyr1.WQOption, m_model, lyr1.Request, false);///Biota name
                     Biota.GetUnits((WQBioUnitOptions)lyr1.WQOption, out Basepar_U);
                 }
                 else if (baseParam.ID == Parameters.eBiotaDensity) // Biota name
@@ -720,7 +721,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
             double[] times = null;
 
 
-            if (Layer.Parameter != null) { times = m_model.GetTimes(Layer.Parameter.ID, time, ref iTime); }
+            if (Layer.Parameter != null) { times = m_model.GetTimes(Layer.Parameter.ID, time, out iTime); }
 
             // iTime is used as given by GetTimes as an index into times; if GetTimes leaves it
             // outside the array this throws.
@@ -734,13 +735,13 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
 
                 // Composite data is read only when both models are set; AssignData2D then combines
                 // the two.
-                if (clayer.BaseLayer?.Model != null && Layer.Parameter != null) { data_1 = EFDC_Layers.GetDataVP(m_selcells, ref baseData, clayer.BaseLayer.Model, Layer.Parameter.ID, time, iTime, iTime == 0, ref Layer, null, diag); }
-                if (clayer.SecondaryLayer?.Model != null) { data_2 = EFDC_Layers.GetDataVP(m_selcells, ref baseData, clayer.SecondaryLayer.Model, Layer.Parameter.ID,
+                if (clayer.BaseLayer?.Model != null && Layer.Parameter != null) { data_1 = EFDC_Layers.GetDataVP(m_selcells, out baseData, clayer.BaseLayer.Model, Layer.Parameter.ID, time, iTime, iTime == 0, ref Layer, null, diag); }
+                if (clayer.SecondaryLayer?.Model != null) { data_2 = EFDC_Layers.GetDataVP(m_selcells, out baseData, clayer.SecondaryLayer.Model, Layer.Parameter.ID,
                             time, iTime, iTime == 0, ref Layer, null, diag); }
                 data = clayer.AssignData2D(data_1, data_2);
             }
             else if (Layer.Parameter != null)
-                data = EFDC_Layers.GetDataVP(m_selcells, ref baseData, Layer.Model, Layer.Parameter.ID, time, iTime, iTime == 0, ref Layer, null, diag);
+                data = EFDC_Layers.GetDataVP(m_selcells, out baseData, Layer.Model, Layer.Parameter.ID, time, iTime, iTime == 0, ref Layer, null, diag);
             else
                 data = null;
           
@@ -1220,25 +1221,25 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
         }
         else if (layer.Parameter.ID == Parameters.eBiota) // Biota name
         {
-            LayerOptions LayerOption = new LayerOptions(layer);
+            var LayerOption = layer.Request;
             w = Biota.GetLyrName(m_model, LayerOption, true);///Biota name
             Biota.GetUnits((WQBioUnitOptions)layer.WQOption, out yunits);
         }
         else if (layer.Parameter.ID == Parameters.eBiotaGFactor)
         {
-            LayerOptions LayerOption = new LayerOptions(layer);
+            var LayerOption = layer.Request;
             w = BiotaGrowthFactor.GetLyrName(m_model, LayerOption, true);///Biota Growth name
             yunits = layer.Parameter.Units;
         }
         else if (layer.Parameter.ID == Parameters.eBiotaDensity) // Biota Density
         {
-            LayerOptions LayerOption = new LayerOptions(layer);
+            var LayerOption = layer.Request;
             w = Biota.GetLyrName(m_model, LayerOption, true);///Biota name
             BiotaDensity.GetUnits((WQBioUnitOptions)layer.WQOption, out yunits);
         }
         else if (layer.Parameter.ID == Parameters.eZooP) // Zoo Plankton
         {
-            LayerOptions LayerOption = new LayerOptions(layer);
+            var LayerOption = layer.Request;
             w = ZooPL.GetLyrName(m_model, LayerOption, true);///Zoo Plankton name
             yunits = layer.Parameter.Units;
         }
@@ -1264,7 +1265,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
             diag.SetText(diag.Prefix + "Loading from file for " + Name);
 
         VPData = new TimeseriesVPData(model.Timing.DateBase);
-        VPData.ReadVPFile(model, FileData, diag);
+        VPData.ReadVPFile(model, FileData);
         IsDataLoaded = true;
     }
 

@@ -69,6 +69,7 @@ namespace EVRALIX.EFDC
         public double TBegin;
         public double TEnd;
         public bool[] LayoutOpts;
+        public bool isUseLayout = true;
         public float Duration;
         public bool[] GeneralOpts;
         public bool[] CalTypes;
@@ -153,6 +154,7 @@ namespace EVRALIX.EFDC
             newCalib.isEntireModelSeries = calib.isEntireModelSeries;
             newCalib.isMultiColumn = calib.isMultiColumn;
             newCalib.isSplit = calib.isSplit;
+            newCalib.isUseLayout = calib.isUseLayout;
             newCalib.LayoutFile = calib.LayoutFile.DeepClone();
             newCalib.LayoutOpts = calib.LayoutOpts.DeepClone();
             newCalib.Calib_Paths = calib.Calib_Paths.DeepClone();

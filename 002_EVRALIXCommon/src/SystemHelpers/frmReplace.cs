@@ -21,10 +21,47 @@ namespace EVRALIX.Common.SystemHelpers
             InitializeComponent();
         }
 
+        private readonly ListBox m_list;
+
+        /// <summary>
+        /// Find and replace in a list's item titles (the text the list shows, its DisplayMember or
+        /// else the items' Title): the selected items, or every item when fewer than two are
+        /// selected. The caller rebinds the list to show the new titles.
+        /// </summary>
+        public frmReplace(ListBox list)
+        {
+            m_list = list;
+            InitializeComponent();
+        }
+
+        private int ReplaceInList(string find, string replace)
+        {
+            int count = 0;
+            var items = new System.Collections.Generic.List<object>();
+            if (m_list.SelectedItems.Count > 1)
+                foreach (object o in m_list.SelectedItems) items.Add(o);
+            else
+                foreach (object o in m_list.Items) items.Add(o);
+
+            string member = string.IsNullOrEmpty(m_list.DisplayMember) ? "Title" : m_list.DisplayMember;
+            foreach (object o in items)
+            {
+                var prop = o?.GetType().GetProperty(member);
+                var field = prop == null ? o?.GetType().GetField(member) : null;
+                string text = (prop?.GetValue(o) ?? field?.GetValue(o)) as string;
+                if (text == null || !text.Contains(find) || (prop != null && !prop.CanWrite)) continue;
+                if (prop != null) prop.SetValue(o, text.Replace(find, replace));
+                else field.SetValue(o, text.Replace(find, replace));
+                count++;
+            }
+            return count;
+        }
+
         /// <summary>Replaces every occurrence in the cells; returns how many cells changed.</summary>
         public int ReplaceAll(string find, string replace)
         {
             if (string.IsNullOrEmpty(find)) return 0;
+            if (m_list != null) return ReplaceInList(find, replace);
             int count = 0;
             var cells = new System.Collections.Generic.List<DataGridViewCell>();
             if (m_grid.SelectedCells.Count > 1)
@@ -46,7 +83,7 @@ namespace EVRALIX.Common.SystemHelpers
         private void btnReplaceAll_Click(object sender, EventArgs e)
         {
             int n = ReplaceAll(txtFind.Text, txtReplace.Text);
-            DialogService.Show(this, n + " cell(s) replaced.", Text);
+            DialogService.Show(this, n + (m_list != null ? " item(s) replaced." : " cell(s) replaced."), Text);
         }
 
         private void InitializeComponent()

@@ -337,7 +337,7 @@ namespace EVRALIX.EE
                             {
                                 // ClassOption is used as a 1-based index into the dye classes, so
                                 // it must be at least 1.
-                                slabel = profile.Title + " (" + layer.Model.DyeModule.Classes[layer.ClassOption - 1].UnitLabel + ")";
+                                slabel = profile.Title + " (" + layer.Model.TracerModule.Classes[layer.ClassOption - 1].UnitLabel + ")";
                             }
                             else if ((int)layer.Parameter.ID == 1768 || (int)layer.Parameter.ID == 1830)
                             {
@@ -1111,7 +1111,7 @@ namespace EVRALIX.EE
                         }
                         else if (layer.Parameter != null && (int)layer.Parameter.ID == 1003)
                         {
-                            parmName = profile.Title + " (" + layer.Model.DyeModule.Classes[layer.ClassOption - 1].UnitLabel + ")";
+                            parmName = profile.Title + " (" + layer.Model.TracerModule.Classes[layer.ClassOption - 1].UnitLabel + ")";
                         }
                         else if ((int)layer.Parameter.ID == 1768 || (int)layer.Parameter.ID == 1830)
                         {

@@ -7,6 +7,8 @@ using EVRALIX.Common.ViewLayers;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
+using EVRALIX.EEChart;
+using EVRALIX.Visualization.Contouring;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -136,6 +138,7 @@ namespace EVRALIX.EE
 
         protected EE_TSContour m_contour;
         protected EE_Contour m_cruise;
+        protected ColorRamp m_cruiseRamp = new ColorRamp();
         public EE_Contour Cruise
         {
             get { return m_cruise; }
@@ -480,7 +483,7 @@ namespace EVRALIX.EE
             {
                 // The new cell has no parent grid and layer 0. It is assumed to size Nodes and Zn
                 // to hold as many entries as the source cell.
-                Cell a = new Cell(parent: null, index: index, col: this.cruiseCells[i].Col, row: this.cruiseCells[i].Row, layer: 0);
+                Cell a = new Cell(grid: null, id: index, i: this.cruiseCells[i].Col, j: this.cruiseCells[i].Row, type: 0);
                 for (int j = 0; j < this.cruiseCells[i].Nodes.Length; j++)
                 {
                     DataPoint p = new DataPoint();
@@ -498,21 +501,21 @@ namespace EVRALIX.EE
             // ramp and label settings made on it survive later redraws.
             if (m_cruise == null)
             {
-                m_cruise = new EE_Contour(newCruiseCells, null, true);
+                m_cruise = new EE_Contour(ContourCells.FromCells(newCruiseCells), true);
             }
             else
             {
-                m_cruise.UpdateCruiseCells(newCruiseCells, false);
+                m_cruise.UpdateCruiseCells(ContourCells.FromCells(newCruiseCells), false);
             }
 
             m_cruise.FillColor = true;
             m_cruise.ShowLines = false;
-            m_cruise.Draw(g, r);
+            new ContourGdiPainter(m_cruise, m_cruiseRamp, null).Draw(g);
         }
 
         void DrawCruiseLegend(Graphics g, Rectangle rect)
         {
-            ColorRamp cr = this.m_cruise.ColorRamp;
+            ColorRamp cr = this.m_cruiseRamp;
             if (cr == null)
                 cr = new ColorRamp();
 
@@ -1432,8 +1435,8 @@ namespace EVRALIX.EE
                     // bar and its widest label, which is either the min or the max text.
                     if (this.ChartType == (int)EVRALIX.ChartType.CruiseProfile && this.m_cruise != null)
                     {
-                        String min = m_cruise.ColorRamp.MinValue.ToString(m_cruise.LabelFormat);
-                        String max = this.m_cruise.ColorRamp.MaxValue.ToString(m_cruise.LabelFormat);
+                        String min = m_cruiseRamp.MinValue.ToString(m_cruise.LabelFormat);
+                        String max = this.m_cruiseRamp.MaxValue.ToString(m_cruise.LabelFormat);
 
                         SizeF minSize = Utilities.GetTextSize(min, this.Font);
                         SizeF maxSize = Utilities.GetTextSize(max, this.Font);
@@ -1642,8 +1645,8 @@ namespace EVRALIX.EE
                 g.ResetClip();
                 if (this.m_cruise != null)
                 {
-                    String min = m_cruise.ColorRamp.MinValue.ToString(m_cruise.LabelFormat);
-                    String max = this.m_cruise.ColorRamp.MaxValue.ToString(m_cruise.LabelFormat);
+                    String min = m_cruiseRamp.MinValue.ToString(m_cruise.LabelFormat);
+                    String max = this.m_cruiseRamp.MaxValue.ToString(m_cruise.LabelFormat);
 
                     SizeF minSize = Utilities.GetTextSize(min, this.Font);
                     SizeF maxSize = Utilities.GetTextSize(max, this.Font);

@@ -220,7 +220,7 @@ namespace EVRALIX.EEChart
                 return null;
             }
             Units[] doUnits = null;
-            EVRALIX.EFDC.Parameter.WaterQuality.DissolvedOxygen.GetDoOpt(Request.WQOption, Request.DOCutoff, ref doUnits);
+            EVRALIX.EFDC.Parameter.WaterQuality.DissolvedOxygen.GetDoOpt(Request.WQOption, Request.DOCutoff, out doUnits);
             // A null or empty unit array yields null, so callers fall through to their next unit
             // source.
             return (doUnits?.Length ?? 0) > 0 ? doUnits[0] : null;
@@ -854,7 +854,7 @@ namespace EVRALIX.EEChart
                 // A missing secondary layer leaves CompareModel null. The binding then counts as a
                 // pending comparison only through the stored SecondPath or the layer type.
                 binding.CompareModel = composite.SecondaryLayer?.Model;
-                binding.CompareOp = composite.Kind;
+                binding.CompareOp = (ChartCompareOp)composite.Kind;
                 binding.CompareSameGrid = composite.SameGrid;
                 binding.BaseModelPath = composite.BasePath;
                 binding.CompareModelPath = composite.SecondPath;

@@ -232,14 +232,14 @@ namespace EVRALIX.EEChart
             xx = label.Position.X;
             yy = label.Position.Y;
 
-            if (label.Style.Align == (int)TextAlign.Left)
+            if (label.Style.Align == (int)EVRALIX.Common.Geometry.TextAlign.TopCenter)
             {
                 // Left and Right shift the anchor half a text height perpendicular to the line, to
                 // opposite sides; any other alignment keeps it on the line.
                 xx = xx + size.Height * Math.Sin(angle) / 2;
                 yy = yy - size.Height * Math.Cos(angle) / 2;
             }
-            else if (label.Style.Align == (int)TextAlign.Right)
+            else if (label.Style.Align == (int)EVRALIX.Common.Geometry.TextAlign.BottomCenter)
             {
                 xx = xx - size.Height * Math.Sin(angle) / 2;
                 yy = yy + size.Height * Math.Cos(angle) / 2;
