@@ -39,11 +39,11 @@ namespace EVRALIX.Common
             // One pixel inside the top-left corner, so the point lies on this screen rather than
             // on its edge.
             var pnt = new System.Drawing.Point(screen.Bounds.Left + 1, screen.Bounds.Top + 1);
-            // Nearest-monitor mode always returns a monitor handle, even when the point is off
-            // every display.
-            var mon = MonitorFromPoint(pnt, 2/*MONITOR_DEFAULTTONEAREST*/);
             try
             {
+                // Nearest-monitor mode always returns a monitor handle, even when the point is off
+                // every display.
+                var mon = MonitorFromPoint(pnt, 2/*MONITOR_DEFAULTTONEAREST*/);
                 // GetDpiForMonitor comes from Shcore.dll, which exists only from Windows 8.1, so a
                 // missing entry point is handled below too.
                 if (IsWindows8OrNewer())
