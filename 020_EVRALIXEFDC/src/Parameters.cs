@@ -1142,7 +1142,7 @@ namespace EVRALIX.Common.Enums
         TPOCA = 1811,
         TPOCL = 1812,
         TPOCR = 1813,
-        WQ = 1814,
+        WQ = WaterQuality,
         WQ3DPhytoBenthic = 1815,
         WQ_1 = 1816,
         WQ_CB = 1817,

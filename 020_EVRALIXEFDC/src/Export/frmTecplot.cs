@@ -128,7 +128,6 @@ namespace EVRALIX.EFDC.Export
 				case Parameters.Froude:
 				case Parameters.Richardson:
 				case Parameters.Density:
-				case Parameters.WQ:
 				case Parameters.WQ_AOC:
 				case Parameters.WQ_AN:
 				case Parameters.WQ_AP:
