@@ -424,6 +424,7 @@ namespace EVRALIX
                     BindForParameter(par.ID);
                     break;
                 case Parameters.IrradWater:
+                case Parameters.IrradBed:
                     top = StackPanel(grpIrrad, top);
                     // Without a model the box shows 21, the same value GetIrradianceDepth falls
                     // back to.
