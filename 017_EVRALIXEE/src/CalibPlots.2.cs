@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using EVRALIX.EFDC;
+using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 namespace EVRALIX.EE 
 {

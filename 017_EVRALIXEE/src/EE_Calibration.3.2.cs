@@ -11,13 +11,14 @@ namespace EVRALIX.EE
     using System.Collections.Generic;
     using System.Linq;
     using EFDC;
-    using EFDC.Output;
+    using static EFDC.Output;
     using System.Windows.Forms;
     using System;
     using Common;
     using System.IO;
     using System.Drawing;
     using EFDC.Parameter;
+    using Calibration = EFDC.Calibration;
 
     /// <summary>
     /// EE_Calibration class.

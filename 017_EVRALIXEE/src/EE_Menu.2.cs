@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Enums;
+using static EVRALIX.EFDC.Constants.Enums;
 
 namespace EVRALIX.EE
 {

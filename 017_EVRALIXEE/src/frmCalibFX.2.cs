@@ -14,7 +14,7 @@ using Microsoft.Web.WebView2.Core;
 using Sentry;
 using static EVRALIX.Common.CommonLib;
 using static EVRALIX.Common.SystemHelpers.StringConstants;
-using static EVRALIX.Constants;
+using static EVRALIX.EFDC.Constants;
 using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 using DataGridView = System.Windows.Forms.DataGridView;
 using DataGridViewCell = System.Windows.Forms.DataGridViewCell;
@@ -64,7 +64,7 @@ namespace EVRALIX.EE
         protected System.Collections.Generic.List<int> m_tsgroups;
         protected System.Windows.Forms.BindingSource m_bs = new System.Windows.Forms.BindingSource();
         protected System.ComponentModel.BindingList<EVRALIX.EFDC.Station> m_CalFlux = new System.ComponentModel.BindingList<EVRALIX.EFDC.Station>();
-        private EVRALIX.EFDC.IODiagnostic m_diag;
+        private EVRALIX.Common.IODiagnostic m_diag;
         private string title = "";
         protected int idx = 1;
         private EVRALIX.EFDC.ComparisonType CalType = EVRALIX.EFDC.ComparisonType.FXCalib;
@@ -203,7 +203,7 @@ namespace EVRALIX.EE
             chkEntireSeries.Checked = m_calibration.isEntireDataSeries;
             chkEntireModel.Checked = m_calibration.isEntireModelSeries;
 
-            m_diag = new EVRALIX.EFDC.IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, "");
+            m_diag = new EVRALIX.Common.IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, "");
 
             dgvData.SelectionMode = DataGridViewSelectionMode.ColumnHeaderSelect;
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common;
+using EVRALIX.Common.Enums;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
 

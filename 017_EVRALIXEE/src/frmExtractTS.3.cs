@@ -1,4 +1,5 @@
 using EVRALIX.Common;
+using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;

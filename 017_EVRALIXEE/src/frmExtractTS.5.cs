@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using EVRALIX.Common;
+using EVRALIX.Common.Enums;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Common.ViewLayers;

@@ -1,4 +1,5 @@
 using EVRALIX.Common;
+using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Controls;
@@ -23,7 +24,7 @@ namespace EVRALIX.EE
         protected double m_begin;
         protected double m_end;
 
-        protected EVRALIX.EFDC.IODiagnostic m_diag;
+        protected EVRALIX.Common.IODiagnostic m_diag;
 
         private delegate void AddItemFunc(Parameters id);
 
@@ -105,7 +106,7 @@ namespace EVRALIX.EE
             else if (timeOpt == 2) { this.rdbTime.Checked = true; }
             // The diagnostic object drives this form's status label and progress bar while
             // FluxTool runs.
-            this.m_diag = new EVRALIX.EFDC.IODiagnostic(this.statusStrip, this.lblStatus_Text, this.toolStripProgressBar1.ProgressBar, "");
+            this.m_diag = new EVRALIX.Common.IODiagnostic(this.statusStrip, this.lblStatus_Text, this.toolStripProgressBar1.ProgressBar, "");
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common;
+using EVRALIX.Common.Enums;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Controls;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using EVRALIX.Common.Numerics;
 using EVRALIX.EFDC;
 using MathNet.Numerics.Statistics;
-using static EVRALIX.DataSource.MongoDBService;
 
 namespace EVRALIX.EE
 {

@@ -7,6 +7,7 @@ using System.IO;
 
 using EVRALIX.EFDC;
 using EVRALIX.Common;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EE
 {

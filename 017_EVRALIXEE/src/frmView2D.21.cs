@@ -12,7 +12,6 @@ using EVRALIX.Controls;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.TimeSeries;
-using Utilities;
 using System.Drawing.Text;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Visualization.Layers;

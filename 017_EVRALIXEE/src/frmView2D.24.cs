@@ -35,7 +35,7 @@ namespace EVRALIX.EE
 
 
 
-    public EVRALIX.EFDC.IODiagnostic diag;
+    public EVRALIX.Common.IODiagnostic diag;
     private bool _wasActiveOnNcButtonDown;
 
     #endregion

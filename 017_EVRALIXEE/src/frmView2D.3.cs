@@ -9,7 +9,6 @@ using EVRALIX.Common.Mapping;
 using EVRALIX.Common.Geometry;
 using System.Drawing;
 using System.Drawing.Imaging;
-using Utilities;
 using OpenTK;
 using OpenTK.Graphics.OpenGL;
 using EVRALIX.Common.OpenGL;

@@ -9,7 +9,7 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Output;
+using static EVRALIX.EFDC.Output;
 using EVRALIX.EFDC.ViewLayers;
 using OpenTK.Graphics.OpenGL;
 using ProjNet.CoordinateSystems;
@@ -24,7 +24,6 @@ using System.Windows.Forms;
 using EVRALIX;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.Visualization;
-using Utilities;
 
 
 #endregion // Using Directives

@@ -10,7 +10,7 @@ using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
 using EVRALIX.Common;
-using EVRALIX.LayerOptions;
+using static EVRALIX.LayerOptions;
 using EVRALIX.Interfaces;
 using EVRALIX.Controls;
 using EVRALIX.EFDC.Parameter;
