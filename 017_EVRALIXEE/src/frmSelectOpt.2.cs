@@ -1,7 +1,6 @@
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
-using EVRALIX.Common.Enums;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

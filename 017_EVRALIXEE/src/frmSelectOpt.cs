@@ -4,9 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using EVRALIX.EE_SystemHelper;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.DotSpatial.Data;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Common.Enums;
