@@ -36,9 +36,14 @@ public static partial class SelectionHighlightBaker
                     SelectionShapeBridge.BakeMarks(shapes, new[] { ring[0] }, Color.Red, 6f);
                 break;
             case BedCore core:
-                // Bed cores are boxed in their own transform, not the viewer's.
-                SelectionShapeBridge.BakeBoxMarker(shapes, core.X, core.Y, viewer.Distance(6, Cartography.GetInvCoordTrans(core.Trans)),
-                    sceneFactory(core.Trans), Color.Red, new PenStyle(Color.Red));
+                // Bed cores are outlined by a red box in their own transform, not the viewer's.
+                double r = viewer.Distance(6, Cartography.GetInvCoordTrans(core.Trans));
+                SelectionShapeBridge.ToScene coreScene = sceneFactory(core.Trans);
+                shapes.Add(new ShapeSetLayer.Stroke(new[]
+                {
+                    coreScene(core.X - r, core.Y - r, 0), coreScene(core.X + r, core.Y - r, 0), coreScene(core.X + r, core.Y + r, 0),
+                    coreScene(core.X - r, core.Y + r, 0), coreScene(core.X - r, core.Y - r, 0),
+                }, new PenStyle(Color.Red)));
                 break;
             case Point3D pt:
                 BakePointMarker(shapes, pt, viewer, trans, toScene);
