@@ -8,7 +8,6 @@ namespace EVRALIX.Common.Graphics
 	{
 		NoShading = 0,
 		Color = 1,
-		SingleColor = Color,
 		NodeGradient = 2,
 		FaceGradient = 3,
 	}

@@ -68,7 +68,7 @@ namespace EVRALIX.Common.ViewLayers
             // NoShading hides both lines and markers.
             if (m_shading == ShadingStyle.NoShading) return;
             // With no ramp, or with SingleColor, one colour is set once rather than per vertex.
-            bool colorInterpolation = m_colorramp != null && m_shading != ShadingStyle.SingleColor;
+            bool colorInterpolation = m_colorramp != null && m_shading != ShadingStyle.Color;
 
             if(m_showline)
             {
