@@ -233,7 +233,7 @@ namespace EVRALIX.EE
                 case BoundaryType.WithdrawalReturn:
                     subTitle = string.Format("Time Series Withdrawal/Return Plot, Group ID: {0}", grp.Name);
                     break;
-                case BoundaryType.Open:
+                case BoundaryType.JetPlume:
                     subTitle = string.Format("Open Boundary, Group: {0}", grp.Name);
                     break;
                 default:
@@ -501,7 +501,7 @@ namespace EVRALIX.EE
                 case BoundaryType.FluxInOut: repo.BcGroupPointSource.RemoveAll(g => g.Index == grp.Index); break;
                 case BoundaryType.WithdrawalReturn: repo.BcGroupWR.RemoveAll(g => g.Index == grp.Index); break;
                 case BoundaryType.Structure: repo.BcGroupStruct.RemoveAll(g => g.Index == grp.Index); break;
-                case BoundaryType.Open: repo.BcGroupJet.RemoveAll(g => g.Index == grp.Index); break;
+                case BoundaryType.JetPlume: repo.BcGroupJet.RemoveAll(g => g.Index == grp.Index); break;
             }
             UpdateModelControlMenu(grp.Model);
             grp.Clear();
@@ -634,7 +634,7 @@ namespace EVRALIX.EE
                     EVRALIX.Common.Utilities.SetControlCenter(parent, frmBcWR1);
                     frmBcWR1.OnShowCell += _showCell;
                     return frmBcWR1.ShowDialog(parent) == System.Windows.Forms.DialogResult.OK;
-                case BoundaryType.Open:
+                case BoundaryType.JetPlume:
                     var bcJetPlume = bcr.BcGroupJet[bcr.BcGroupJet.Count - 1];
                     var frmBcJetPlume1 = new frmBcJetPlume(parent!, model!, bcJetPlume, (BcJetPlumeCell)bcCell, true);
                     EVRALIX.Common.Utilities.SetControlCenter(parent, frmBcJetPlume1);

@@ -122,8 +122,8 @@ namespace EVRALIX.EE
             {
                 // The West end is taken first so that the needed range reads from that side to the
                 // other.
-                CutEndSeal chordA = seal.Ends[0].Side == CutSide.West ? seal.Ends[0] : seal.Ends[1];
-                CutEndSeal chordB = seal.Ends[0].Side == CutSide.West ? seal.Ends[1] : seal.Ends[0];
+                CutEndSeal chordA = seal.Ends[0].Side == CutSide.Low ? seal.Ends[0] : seal.Ends[1];
+                CutEndSeal chordB = seal.Ends[0].Side == CutSide.Low ? seal.Ends[1] : seal.Ends[0];
 
                 // If either end has no needed run, the line is reported as on land before open
                 // faces are looked at.

@@ -11,7 +11,6 @@ using EVRALIX.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Parameter;
-using EVRALIX.GridView;
 
 namespace EVRALIX.EE
 {

@@ -5,6 +5,7 @@ using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.ViewLayers.Settings;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EE
 {

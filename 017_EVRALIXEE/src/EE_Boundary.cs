@@ -1641,5 +1641,301 @@ namespace EVRALIX.EE
                 frmTS.Show(parent);
         }
 
+        // Joined from EE_Boundary.3.cs, whose other members are another version of the ones above.
+        private static void GetTS_TransportDataSeries(Model model, EFDCChart chart, System.Windows.Forms.DockStyle type,
+            string title, TransportDataSeries cser, EFDC.Parameter.Parameter par, int iOpt, bool[] isLayers, double T1, double T2)
+        {
+            EFDCSeries ser = new (chart)
+            {
+                YDockType = type,
+                XAxis = new EVRALIX.ChartAxis(chart, System.Windows.Forms.DockStyle.Bottom, true, "Time", new Units[] { new UnitTimeDay(), new UnitTimeDay() }),
+                YAxis = new EVRALIX.ChartAxis(chart, type, true, par == null ? title : par.Name, par.Units),
+                YQuantity = par
+            };
+            double value = 0;
+            double dz;
+            int cnt;
+            int KC = model.Grid.KC;
+
+            // Only times that TimeValidInRange accepts are plotted; times outside T1..T2 are
+            // clamped onto the nearest end, so the line reaches the chart edge.
+            for (int n = 0; n < cser.Times.Length; n++)
+            {
+                if (EFDC_DataSeries.TimeValidInRange(cser.Times, n, cser.Times.Length, T1, T2))
+                {
+                    if (iOpt == 1) // Depth Average
+                    {
+                        value = 0;
+                        dz = 0;
+                        cnt = 0;
+                        for (int k = 0; k < KC; k++)
+                        {
+                            // A value of -999 marks a missing layer and is skipped, as are layers
+                            // not selected in isLayers.
+                            if (cser.Values[n, k] != -999f && isLayers[k])
+                            {
+                                value += cser.Values[n, k] * model.Grid.GetDZC(k);
+                                cnt++;
+                                dz += model.Grid.GetDZC(k);
+                            }
+                        }
+                        // With no usable layer dz stays 0, so the average is left at 0 instead of
+                        // dividing by zero.
+                        if (dz > 0)
+                            value /= dz;
+                    }
+                    else if (iOpt != 0) // Bottom
+                    {
+                        value = 0;
+                        dz = 0;
+                        cnt = 0;
+                        for (int k = 0; k < KC; k++)
+                        {
+                            if (cser.Values[n, k] != -999f && isLayers[k] && cnt < 1)
+                            {
+                                value = ser.InvalidFlag;
+                            }
+                        }
+                    }
+
+                    // These branches keep a point just outside the range but pin its X to T1 or
+                    // T2.
+                    if (cser.Times[n] < T1)
+                    {
+                        ser.Add(T1, value);
+                    }
+                    else if (cser.Times[n] > T2)
+                    {
+                        ser.Add(T2, value);
+                    }
+                    else
+                    {
+                        ser.Add(cser.Times[n], value);
+                    }
+                }
+            }
+
+            ser.Title = string.Format("{0}, {1}", title, cser.Name);
+            chart.Add(ser);
+        }
+
+        /// <summary>
+        /// Sums the class series from index iSed up to the last series into one total; all of those
+        /// series must have the same number of points and matching X values, because the loop
+        /// counts on the last series and reads X from series iSed.
+        /// </summary>
+        private static void GetTSS(Model model, EFDCChart chart, string title, int iSed, double T1, double T2)
+        {
+            EFDCSeries ser = new (chart)
+            {
+                YDockType = System.Windows.Forms.DockStyle.Right,
+                XAxis = new EVRALIX.ChartAxis(chart, System.Windows.Forms.DockStyle.Bottom, true, "Time", new Units[] { new UnitTimeDay(), new UnitTimeDay() })
+            };
+            EFDC.Parameter.Parameter par = model.GetParameter(Parameters.TSS);
+            ser.YAxis = new EVRALIX.ChartAxis(chart, System.Windows.Forms.DockStyle.Right, true, par == null ? title : par.Name, par.Units);
+            ser.YQuantity = par;
+            double t1 = 0, t2 = 0;
+            double value = 0;
+            bool hit = false;
+
+            for (int n = 0; n < chart.Series[chart.Series.Count - 1].Points.Count; n++)
+            {
+                t1 = chart.Series[iSed].Points[n].X;
+                if (t1 >= T1 && t1 <= T2)
+                {
+                    hit = true;
+                }
+                else if (t1 < T1 && n < chart.Series[chart.Series.Count - 1].Points.Count - 1 && chart.Series[iSed].Points[n + 1].X > T1)
+                {
+                    hit = true;
+                }
+                else if (t1 > T2 && n > 0 && chart.Series[iSed].Points[n - 1].X < T2)
+                {
+                    hit = true;
+                }
+                else
+                {
+                    hit = false;
+                }
+
+                if (hit)
+                {
+                    value = 0f;
+                    // Each summed class series is hidden so only the total stays visible.
+                    for (int i = iSed; i < chart.Series.Count; i++)
+                    {
+                        value = value + chart.Series[i].Points[n].Y;
+                        chart.Series[i].Visible = false;
+                    }
+                    // The total is added at its raw time first and then again, clamped to T1 or
+                    // T2, so points inside the range appear twice.
+                    ser.Add(t1, (float)value);
+
+                    if (t1 < T1)
+                    {
+                        ser.Add(T1, value);
+                    }
+                    else if (t1 > T2)
+                    {
+                        ser.Add(T2, value);
+                    }
+                    else
+                    {
+                        ser.Add(t1, value);
+                    }
+                }
+            }
+
+            ser.Title = "Total Suspended Sediments";
+            chart.Add(ser);
+        }
+
+
+        // Joined from EE_Boundary.6.cs, whose other members are another version of the ones above and of BoundaryEditor's.
+        /// <summary>
+        /// Plots the model-computed flow through one boundary cell over all output times.
+        /// </summary>
+        public static void View_BC_Flow_Cell(Form parent, Model model, Cell cell)
+        {
+            // Make sure Cell is in an BC
+            BoundaryCell bccell = model.FindBCCell(cell);
+            if (bccell == null)
+            {
+                DialogService.Show("Could not find BC cell.");
+                return;
+            }
+
+            // When boundary output is not ready, this returns with no message and no form.
+            if (!model.Results.IsOutputBcReady)
+            {
+                return;
+            }
+
+            var output = model.Results.OutputBC;
+            output.Open();
+
+            EVRALIX.frmPlotTS frm3 = new frmPlotTS(parent, model);
+            if (parent is frmMain) (parent as frmMain).SetEventPlotEEChart(frm3);
+
+            EFDCChart chart = frm3.EFDC_Chart;
+            EFDCSeries t = new EFDCSeries(chart);
+            // Computed here but never passed on; Load_BC_Cell takes only the time index and cell.
+            bool weakAsInflow = ((model.NQCTL > 0 && bccell.Group.Type == BoundaryType.HeadControl) ||
+                                 model.NQWR > 0 && bccell.Group.Type == BoundaryType.WaterWithdrawal);
+
+            //---- Add model data
+            if (model.Results.Times != null)
+            {
+                // One point per output time. A failed load stops the loop after a message, so the
+                // chart keeps only the points loaded before the failure.
+                for (int j = 0; j < model.Results.Times.Length; j++)
+                {
+                    if (!output.Load_BC_Cell(j, cell))
+                    {
+                        DialogService.Show(string.Format("Could not load output data. {0}", output.ErrorMessage));
+                        break;
+                    }
+
+                    t.Add(model.Results.Times[j], output.SumData(1));
+                }
+            }
+            // Closed before any chart setup, so the output stays open only while data is read.
+            output.Close();
+
+            // Both unit choices for the time axis are days.
+            t.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time", new Units[] { new UnitTimeDay(), new UnitTimeDay() });
+            t.YDockType = DockStyle.Left;
+
+            string title = Utilities.GetDescription(Parameters.Flow);
+            Parameter parameter = model.GetParameter(Parameters.Flow);
+            // Falls back to cubic metres and cubic feet per second when the model defines no flow
+            // parameter.
+            var selections = parameter != null
+                                 ? parameter.Units
+                                 : new Units[] { new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond() };
+
+            t.YAxis = new ChartAxis(chart, DockStyle.Left, true, title, selections);
+            t.YQuantity = parameter;
+            t.YAxis.Title.Text = "Flow";
+            t.Title = string.Format("{0}, Flow [{1},{2}]", bccell.Group.Name, cell.Col, cell.Row);
+
+            chart.Add(t);
+            chart.LeftAxis.Title.Text = t.YAxis.Title.Text;
+            chart.BottomAxis.Title.Text = t.XAxis.Title.Text;
+
+            frm3.EFDC_Chart.MainTitle.Text = model.Title;
+            frm3.EFDC_Chart.SubTitle.Text = string.Format("Time Series Inflow/ Outflow Plot, {0}", bccell.Group.Name);
+
+            Utilities.SetControlCenter(parent, frm3);
+
+            // With no parent the form is shown modal, so this call blocks until the chart is
+            // closed.
+            if (parent == null)
+                frm3.ShowDialog();
+            else
+                frm3.Show();
+        }
+
+        /// <summary>
+        /// Matches each model tide to the global constituent table by trimmed name, or by period
+        /// within 0.1 s. The reference ID, period and speed terms are then copied into the model
+        /// tide and into matching HARSER entries.
+        /// </summary>
+        public static void SetHarmonics(Model model)
+        {
+            // Returns early when tides are off (MTIDE or NPFOR is 0) or the tide list is null or
+            // empty.
+            if (model.MTIDE == 0 || model.NPFOR == 0 || model.Tides == null || model.Tides.Count == 0) return;
+            Console.WriteLine("Matching harmonics...");
+            for (int i = 0; i < model.Tides.Count; i++)
+            {
+                double speed, days, hours, minutes, seconds;
+                // Takes the first table entry that matches either test, so a period match can win
+                // over a later exact name match.
+                var harmonic = TideHarmonics.Tides
+                                   .Where(t => t.Name.Trim().Equals(model.Tides[i].SYMBOL.Trim()) ||Math.Abs(t.Seconds - model.Tides[i].PERIOD) < 0.1)
+                                   .FirstOrDefault();
+                if (harmonic != null)
+                {
+                    speed = harmonic.Speed;
+                    days = harmonic.Days;
+                    hours = harmonic.Hours;
+                    minutes = harmonic.Minutes;
+                    seconds = harmonic.Seconds;
+
+                    //---- Tides[i]
+                    model.Tides[i].ID = harmonic.ID;
+                    // The model period is overwritten with the table value. A model period of
+                    // 44712.05 becomes the table's seconds for that entry.
+                    model.Tides[i].PERIOD = seconds;
+                    model.Tides[i].Speed = speed;
+                    model.Tides[i].Days = days;
+                    model.Tides[i].Hours = hours;
+                    model.Tides[i].Minutes = minutes;
+
+                    //---- HARSER[j].Tides[i]
+                    for (int j = 0; j < model.HARSER.Count; j++)
+                    {
+                        // Only the HARSER tide at the same index i is updated. Its symbol must
+                        // match the table name once backticks are removed and it is trimmed;
+                        // indexes past a series' length are skipped.
+                        if ((i < model.HARSER[j].Tides.Length) && (model.HARSER[j].Tides[i].SYMBOL != null) && model.HARSER[j].Tides[i].SYMBOL.Replace("`", "").Trim().Equals(harmonic.Name.Trim()))
+                        {
+                            model.HARSER[j].Tides[i].ID = harmonic.ID;
+                            model.HARSER[j].Tides[i].PERIOD = seconds;
+                            model.HARSER[j].Tides[i].Speed = speed;
+                            model.HARSER[j].Tides[i].Days = days;
+                            model.HARSER[j].Tides[i].Hours = hours;
+                            model.HARSER[j].Tides[i].Minutes = minutes;
+                        }
+                    }
+                }
+                else
+                {
+                    Console.WriteLine("Warning: Harmonic {0} could not be found in global constituents!", model.Tides[i].SYMBOL);
+                }
+            }
+        }
+
     }
 }

@@ -5,6 +5,7 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
+using EVRALIX.Data.InputDataModels.Phytoplankton;
 
 namespace EVRALIX.EE
 {

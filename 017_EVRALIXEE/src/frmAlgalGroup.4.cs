@@ -12,7 +12,6 @@ using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions.WaterQuality;
-using EVRALIX.EFDC.WaterQuality;
 using OpenTK.Graphics.OpenGL;
 
 namespace EVRALIX.EE

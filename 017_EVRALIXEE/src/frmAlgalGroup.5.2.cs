@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Data.InputDataModels.Phytoplankton;
 
 namespace EVRALIX.EE
 {

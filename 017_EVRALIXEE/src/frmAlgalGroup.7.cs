@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using EVRALIX.EFDC;
 using EVRALIX.Common;
 using GridPlus;
+using EVRALIX.Data.InputDataModels.Phytoplankton;
 
 namespace EVRALIX.EE
 {

@@ -50,7 +50,7 @@ namespace EVRALIX.EE
             cbxBoundaryType.Enabled = selectedItem == MainMenuItems.None || selectedItem == MainMenuItems.Boundaries || selectedItem == MainMenuItems.LevelBC;
             // The shown list comes from the BoundaryType descriptions, so combo positions follow
             // that enum's order.
-            cbxBoundaryType.DataSource = EnumHelper.GetDescriptionOfType(typeof(BoundaryType)).ToList();
+            cbxBoundaryType.DataSource = Utilities.GetDescriptionOfType(typeof(BoundaryType)).ToList();
             SetBoundaryType(selectedItem);
         }
 

@@ -48,7 +48,7 @@ public class frmBcAddGroup : frmBase
         cbxBoundaryType.Enabled = selectedItem is MainMenuItems.Boundaries or MainMenuItems.None or MainMenuItems.LevelBC;
 
         // Populate combo box
-        cbxBoundaryType.DataSource = EnumHelper.GetDescriptionOfType(typeof(BoundaryType)).ToList();
+        cbxBoundaryType.DataSource = Utilities.GetDescriptionOfType(typeof(BoundaryType)).ToList();
 
         // Set default type based on menu item
         SetBoundaryType(selectedItem);

@@ -9,6 +9,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EE
 {

@@ -4,9 +4,9 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using EVRALIX.Common;
-using Utilities;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
+using ControlType = EVRALIX.EFDC.BoundaryConditions.ControlType;
 
 namespace EVRALIX.EE
 {

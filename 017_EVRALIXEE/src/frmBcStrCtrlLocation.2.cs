@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.Common;
+using ControlType = EVRALIX.EFDC.BoundaryConditions.ControlType;
 
 namespace EVRALIX.EE
 {

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using EVRALIX.Common.Extensions;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
+using ControlType = EVRALIX.EFDC.BoundaryConditions.ControlType;
 
 namespace EVRALIX.EE
 {

@@ -9,6 +9,8 @@ using EVRALIX.Common;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Graphics;
+using ControlType = EVRALIX.EFDC.BoundaryConditions.ControlType;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 namespace EVRALIX.EE {
     public partial class frmBcStrCtrlRules : frmBase {

@@ -7,7 +7,6 @@ using System.Linq;
 using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EVRALIXChart;
 
 namespace EVRALIX.EE
 {

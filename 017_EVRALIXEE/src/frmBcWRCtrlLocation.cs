@@ -4,6 +4,7 @@ using EVRALIX.EFDC.BoundaryConditions;
 
 using System;
 using System.Windows.Forms;
+using WRControlType = EVRALIX.EFDC.BoundaryConditions.WRControlType;
 
 namespace EVRALIX.EE
 {

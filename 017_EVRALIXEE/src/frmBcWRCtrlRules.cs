@@ -8,6 +8,8 @@ using EVRALIX.Common.Numerics;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC.BoundaryConditions;
+using EVRALIX.EFDC;
+using WRControlType = EVRALIX.EFDC.BoundaryConditions.WRControlType;
 namespace EVRALIX.EE
 {
     public partial class frmBcWRCtrlRules : EVRALIX.Common.frmBase

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
+using WRControlType = EVRALIX.EFDC.BoundaryConditions.WRControlType;
 
 namespace EVRALIX.EE
 {

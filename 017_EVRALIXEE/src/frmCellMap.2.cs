@@ -13,7 +13,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.Geometry;
-using EVRALIX.EFDC.Enums;
 using EVRALIX.Interfaces;
 using EVRALIX.Visualization.Layers;
 

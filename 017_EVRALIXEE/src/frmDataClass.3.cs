@@ -9,7 +9,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.EE.Properties;
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Constants;
 using EVRALIX.EFDC.BoundaryConditions;
 
 namespace EVRALIX.EE

@@ -13,6 +13,7 @@ using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
 using System.Linq;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EE
 {

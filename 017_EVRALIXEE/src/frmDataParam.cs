@@ -6,6 +6,7 @@ using EVRALIX.EFDC.BoundaryConditions;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 
 namespace EVRALIX.EE

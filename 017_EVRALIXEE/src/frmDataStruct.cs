@@ -11,7 +11,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Constants;
 using EVRALIX.Common.Graphics;
 
 namespace EVRALIX.EE

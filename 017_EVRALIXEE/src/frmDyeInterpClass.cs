@@ -10,7 +10,6 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Graphics;
 using System.Runtime.CompilerServices;
 using EVRALIX.Common.SystemHelpers;
-using Utilities;
 using EVRALIX.Common.Numerics;
 using EVRALIX.Data.InputDataModels.ChemFate;
 using EVRALIX.Common.Repositories;

@@ -7,6 +7,7 @@ using System.Drawing;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 namespace EVRALIX.EE
 {

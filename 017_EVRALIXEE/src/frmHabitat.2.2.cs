@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EVRALIXChart;
 using EVRALIX.EE;
 
 namespace EVRALIX.EE

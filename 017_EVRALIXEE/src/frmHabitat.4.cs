@@ -4,7 +4,6 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Controls;
-using EVRALIX.EVRALIXChart;
 using EVRALIX.EFDC;
 using EVRALIX.EE;
 using System;

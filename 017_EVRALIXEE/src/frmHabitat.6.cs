@@ -5,7 +5,6 @@ using System.IO;
 using System.Text.RegularExpressions;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common;
-using EVRALIX.Common.Resources;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Enums;
 using EVRALIX.EFDC.Parameter.WaterQuality;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
+using CrossSectionType = EVRALIX.EFDC.BoundaryConditions.CrossSectionType;
 
 
 namespace EVRALIX.EE
@@ -46,7 +47,7 @@ namespace EVRALIX.EE
 
             // The shape list must be filled before SetControls runs. SetControls assigns
             // cbxXsShape.SelectedIndex, and assigning an index to a list that is too short throws.
-            cbxXsShape.DataSource = EnumHelper.GetDescriptionOfType(typeof(CrossSectionType));
+            cbxXsShape.DataSource = Utilities.GetDescriptionOfType(typeof(CrossSectionType));
 
             GroupDownstreamBottomElev = DownstreamBottomElev;
             GroupUpstreamBottomElev = UpstreamBottomElev;
@@ -998,7 +999,7 @@ namespace EVRALIX.EE
 
                 }
 
-                cbxXsShape.DataSource = EnumHelper.GetDescriptionOfType(typeof(CrossSectionType));
+                cbxXsShape.DataSource = Utilities.GetDescriptionOfType(typeof(CrossSectionType));
 
 
 

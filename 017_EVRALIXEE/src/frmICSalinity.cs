@@ -471,7 +471,7 @@ namespace EVRALIX.EE
             this.btnAssign = new System.Windows.Forms.Button();
             this.txtAvg = new System.Windows.Forms.TextBox();
             this.label22 = new System.Windows.Forms.Label();
-            this.toolTipSalinity = new System.Windows.Forms.ToolTip(this.components);
+            this.toolTipSalinity = new ToolTip(this.components);
             this.groupBox2.SuspendLayout();
             this.SuspendLayout();
             // 

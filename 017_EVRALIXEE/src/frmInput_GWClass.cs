@@ -40,7 +40,7 @@ namespace EVRALIX.EE
 
             // Edits go to a deep copy, so the model's Classes list is not changed by this form.
             // The edited list is exposed through GWClasses.
-            GWClasses = SystemHelpers.DeepCopyByExpressionTrees.DeepClone<List<GWSeepage>>(m_model.GroundwaterModule.Classes);
+            GWClasses = Common.SystemHelpers.DeepCopyByExpressionTrees.DeepClone<List<GWSeepage>>(m_model.GroundwaterModule.Classes);
 
             txtnClasses.Text = GWClasses.Count.ToString();
 
@@ -71,7 +71,7 @@ namespace EVRALIX.EE
 
                     // Re-cloning after the read replaces any unsaved grid edits with the loaded
                     // classes.
-                    GWClasses = SystemHelpers.DeepCopyByExpressionTrees.DeepClone<List<GWSeepage>>(m_model.GroundwaterModule.Classes);
+                    GWClasses = Common.SystemHelpers.DeepCopyByExpressionTrees.DeepClone<List<GWSeepage>>(m_model.GroundwaterModule.Classes);
 
                     txtnClasses.Text = GWClasses.Count.ToString();
 
@@ -82,7 +82,7 @@ namespace EVRALIX.EE
             }
             catch (Exception ex)
             {
-                SystemHelpers.DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                Common.SystemHelpers.DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -206,7 +206,7 @@ namespace EVRALIX.EE
             }
             catch (Exception ex)
             {
-                SystemHelpers.DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                Common.SystemHelpers.DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -233,7 +233,7 @@ namespace EVRALIX.EE
 
         private void dgvGWSeaPage_KeyDown(object sender, KeyEventArgs e)
         {
-            SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvGWSeaPage);
+            Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvGWSeaPage);
         }
 
         protected override void Dispose(bool disposing)

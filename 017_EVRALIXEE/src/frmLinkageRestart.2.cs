@@ -4,11 +4,9 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Modules;
-using EVRALIX.EFDC.WaterQuality;
 using System;
 using System.IO;
 using System.Windows.Forms;
-using EVRALIX.EFDC.Salinity;
 
 namespace EVRALIX.EE
 {

@@ -11,7 +11,6 @@ using EVRALIX.EE.Hydrodynamics;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Modules;
-using EVRALIX.EFDC.Modules.Hydrodynamics;
 
 namespace EVRALIX.EE
 {

@@ -9,7 +9,6 @@ using GridPlus;
 
 
 
-using EVRALIX.EVRALIXChart;
 using EVRALIX.Common;
 using EVRALIX.EFDC.BoundaryConditions;
 using System.Drawing.Printing;
@@ -600,7 +599,7 @@ namespace EVRALIX.EE
         /// </summary>
         private void DeleteAllSeriesClick(object sender, EventArgs e)
         {
-            BoundaryGroup group = null;
+            BoundaryGroupBase group = null;
             MainMenuItems selectedItem = (MainMenuItems)(sender as ToolStripMenuItem).Tag;
             //Get a unique ID that references the item in the BC Group list (BCG_ID)
             int id = (int)selectedItem % 10000;
@@ -614,43 +613,43 @@ namespace EVRALIX.EE
                 switch ((MainMenuItems)itemType)
                 {
                     case MainMenuItems.LevelBC:
-                        if (id <= m_model.BcGroupLevel.Count)
+                        if (id <= m_model.BoundaryConditionRepository.BcGroupLevel.Count)
                         {
-                            group = m_model.BcGroupLevel[id - 1];
+                            group = m_model.BoundaryConditionRepository.BcGroupLevel[id - 1];
                             // The false flag is passed for all group kinds.
-                            EE_Boundary.DeleteBCSandSeries(m_model, group, false);
+                            group.DeleteBCSandSeries(m_model, group.Name, false);
                         }
                         break;
 
                     case MainMenuItems.FlowBC:
-                        if (id <= m_model.BcGroupFlow.Count)
+                        if (id <= m_model.BoundaryConditionRepository.BcGroupPointSource.Count)
                         {
-                            group = m_model.BcGroupFlow[id - 1];
-                            EE_Boundary.DeleteBCSandSeries(m_model, group, false);
+                            group = m_model.BoundaryConditionRepository.BcGroupPointSource[id - 1];
+                            group.DeleteBCSandSeries(m_model, group.Name, false);
                         }
                         break;
 
                     case MainMenuItems.WithdrawalReturnBC:
-                        if (id <= m_model.BcGroupWR.Count)
+                        if (id <= m_model.BoundaryConditionRepository.BcGroupWR.Count)
                         {
-                            group = m_model.BcGroupWR[id - 1];
-                            EE_Boundary.DeleteBCSandSeries(m_model, group, false);
+                            group = m_model.BoundaryConditionRepository.BcGroupWR[id - 1];
+                            group.DeleteBCSandSeries(m_model, group.Name, false);
                         }
                         break;
 
                     case MainMenuItems.StructureBC:
-                        if (id <= m_model.BcGroupStruct.Count)
+                        if (id <= m_model.BoundaryConditionRepository.BcGroupStruct.Count)
                         {
-                            group = m_model.BcGroupStruct[id - 1];
-                            EE_Boundary.DeleteBCSandSeries(m_model, group, false);
+                            group = m_model.BoundaryConditionRepository.BcGroupStruct[id - 1];
+                            group.DeleteBCSandSeries(m_model, group.Name, false);
                         }
                         break;
 
                     case MainMenuItems.JetPlumeBC:
-                        if (id <= m_model.BcGroupJet.Count)
+                        if (id <= m_model.BoundaryConditionRepository.BcGroupJet.Count)
                         {
-                            group = m_model.BcGroupJet[id - 1];
-                            EE_Boundary.DeleteBCSandSeries(m_model, group, false);
+                            group = m_model.BoundaryConditionRepository.BcGroupJet[id - 1];
+                            group.DeleteBCSandSeries(m_model, group.Name, false);
                         }
                         break;
 

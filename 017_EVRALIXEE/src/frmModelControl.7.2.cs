@@ -2,8 +2,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Input;
-using EVRALIX.EFDC.Output;
 using Microsoft.Web.WebView2.WinForms;
 using MongoDB.Driver;
 using Newtonsoft.Json;
@@ -27,7 +25,7 @@ namespace EVRALIX.EE
         
         private void DeleteBoundaryClick(object sender, EventArgs e)
         {
-            BoundaryGroup bc_group = null;
+            BoundaryGroupBase bc_group = null;
             MainMenuItems menuItem = (MainMenuItems)(((sender as ToolStripMenuItem).Tag));
 
             // Same tag packing as above: the remainder is the 1-based group number and the rest is
@@ -44,36 +42,36 @@ namespace EVRALIX.EE
                 switch ((MainMenuItems)MenuIndex)
                 {
                     case MainMenuItems.LevelBC:
-                        if (group_index <= m_model.BcGroupLevel.Count)
+                        if (group_index <= m_model.BoundaryConditionRepository.BcGroupLevel.Count)
                         {
-                            bc_group = m_model.BcGroupLevel[group_index - 1];
+                            bc_group = m_model.BoundaryConditionRepository.BcGroupLevel[group_index - 1];
                         }
                         break;
 
                     case MainMenuItems.FlowBC:
-                        if (group_index <= m_model.BcGroupFlow.Count)
+                        if (group_index <= m_model.BoundaryConditionRepository.BcGroupPointSource.Count)
                         {
-                            bc_group = m_model.BcGroupFlow[group_index - 1];
+                            bc_group = m_model.BoundaryConditionRepository.BcGroupPointSource[group_index - 1];
                         }
                         break;
                     case MainMenuItems.WithdrawalReturnBC:
-                        if (group_index <= m_model.BcGroupWR.Count)
+                        if (group_index <= m_model.BoundaryConditionRepository.BcGroupWR.Count)
                         {
-                            bc_group = m_model.BcGroupWR[group_index - 1];
+                            bc_group = m_model.BoundaryConditionRepository.BcGroupWR[group_index - 1];
                         }
                         break;
 
                     case MainMenuItems.StructureBC:
-                        if (group_index <= m_model.BcGroupStruct.Count)
+                        if (group_index <= m_model.BoundaryConditionRepository.BcGroupStruct.Count)
                         {
-                            bc_group = m_model.BcGroupStruct[group_index - 1];
+                            bc_group = m_model.BoundaryConditionRepository.BcGroupStruct[group_index - 1];
                         }
                         break;
 
                     case MainMenuItems.JetPlumeBC:
-                        if (group_index <= m_model.BcGroupJet.Count)
+                        if (group_index <= m_model.BoundaryConditionRepository.BcGroupJet.Count)
                         {
-                            bc_group = m_model.BcGroupJet[group_index - 1];
+                            bc_group = m_model.BoundaryConditionRepository.BcGroupJet[group_index - 1];
                         }
                         break;
                 }
@@ -88,49 +86,6 @@ namespace EVRALIX.EE
             }
 
             
-        }
-
-        /// <summary>
-        /// The target list is chosen from the group's BoundaryType, not from the menu it came from.
-        /// All four level types share one list. A null group is ignored.
-        /// </summary>
-        private void DeleteBoundary(BoundaryGroup group)
-        {
-            if (group != null)
-            {
-                switch (group.Type)
-                {
-                    case BoundaryType.Flow:
-                        m_model.BcGroupFlow.RemoveAt(m_model.BcGroupFlow.FindIndex(item => item.ID.Equals(group.ID)));
-                        break;
-
-                    case BoundaryType.Hydraulic:
-                        m_model.BcGroupStruct.RemoveAt(m_model.BcGroupStruct.FindIndex(item => item.ID.Equals(group.ID)));
-                        // Hydraulic structures also keep a separate counter, which is decremented
-                        // so it stays in step with the list.
-                        m_model.NHYDST--;
-                        break;
-
-                    case BoundaryType.SSH:
-                    case BoundaryType.SSHC:
-                    case BoundaryType.WSEL:
-                    case BoundaryType.WSELC:
-                        m_model.BcGroupLevel.RemoveAt(m_model.BcGroupLevel.FindIndex(item => item.ID.Equals(group.ID)));
-                        break;
-
-                    case BoundaryType.WaterWithdrawalReturn:
-                        m_model.BcGroupWR.RemoveAt(m_model.BcGroupWR.FindIndex(item => item.ID.Equals(group.ID)));
-                        break;
-
-                    case BoundaryType.Pressure:
-                        m_model.BcGroupJet.RemoveAt(m_model.BcGroupJet.FindIndex(item => item.ID.Equals(group.ID)));
-                        break;
-                }
-
-
-            }
-            return;
-
         }
 
         /// <summary>
@@ -158,13 +113,13 @@ namespace EVRALIX.EE
 
             string InvalidMsg = "Invalid boundary group index {0} for {1}!";
 
-            BoundaryGroup group = null;
+            BoundaryGroupBase group = null;
             switch ((MainMenuItems)MenuIndex)
             {
                 case MainMenuItems.LevelBC:
-                    if (group_index <= m_model.BcGroupLevel.Count)
+                    if (group_index <= m_model.BoundaryConditionRepository.BcGroupLevel.Count)
                     {
-                        group = m_model.BcGroupLevel[group_index - 1];
+                        group = m_model.BoundaryConditionRepository.BcGroupLevel[group_index - 1];
                         // The trailing true is passed to the open-boundary editor along with the
                         // group's own type.
                         frmBcOpen bc_open  = new frmBcOpen(m_parent, m_model, group, group.Type, true);
@@ -188,9 +143,9 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.FlowBC:
-                    if (group_index <= m_model.BcGroupFlow.Count)
+                    if (group_index <= m_model.BoundaryConditionRepository.BcGroupPointSource.Count)
                     {
-                        group = m_model.BcGroupFlow[group_index - 1];
+                        group = m_model.BoundaryConditionRepository.BcGroupPointSource[group_index - 1];
                         frmBcFlow bc_flwo = new frmBcFlow(m_parent, m_model, group);
                         Utilities.SetControlCenter(m_parent, bc_flwo);
                         DialogResult bcResult = bc_flwo.ShowDialog(m_parent);
@@ -208,9 +163,9 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.WithdrawalReturnBC:
-                    if (group_index <= m_model.BcGroupWR.Count)
+                    if (group_index <= m_model.BoundaryConditionRepository.BcGroupWR.Count)
                     {
-                        group = m_model.BcGroupWR[group_index - 1];
+                        group = m_model.BoundaryConditionRepository.BcGroupWR[group_index - 1];
                         frmBcWR bc_wr = new frmBcWR(m_parent, m_model, group);
                         Utilities.SetControlCenter(m_parent, bc_wr);
                         DialogResult bcResult = bc_wr.ShowDialog(m_parent);
@@ -227,9 +182,9 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.StructureBC:
-                    if (group_index <= m_model.BcGroupStruct.Count)
+                    if (group_index <= m_model.BoundaryConditionRepository.BcGroupStruct.Count)
                     {
-                        group = m_model.BcGroupStruct[group_index - 1];
+                        group = m_model.BoundaryConditionRepository.BcGroupStruct[group_index - 1];
                         frmBcStructure bc_struct = new frmBcStructure(m_parent, m_model, group);
                         Utilities.SetControlCenter(m_parent, bc_struct);
                         DialogResult bcResult = bc_struct.ShowDialog(m_parent);
@@ -246,9 +201,9 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.JetPlumeBC:
-                    if (group_index <= m_model.BcGroupJet.Count)
+                    if (group_index <= m_model.BoundaryConditionRepository.BcGroupJet.Count)
                     {
-                        group = m_model.BcGroupJet[group_index - 1];
+                        group = m_model.BoundaryConditionRepository.BcGroupJet[group_index - 1];
                         frmBcJetPlume bc_jet = new frmBcJetPlume(m_parent, m_model, group);
                         Utilities.SetControlCenter(m_parent, bc_jet);
                         DialogResult bcResult = bc_jet.ShowDialog(m_parent);

@@ -842,7 +842,7 @@ namespace EVRALIX.EE
             this.txtEndTime = new System.Windows.Forms.TextBox();
             this.btnCancel = new System.Windows.Forms.Button();
             this.btnOK = new System.Windows.Forms.Button();
-            this.toolTipTiming = new System.Windows.Forms.ToolTip(this.components);
+            this.toolTipTiming = new ToolTip(this.components);
             this.txtTimeStep = new System.Windows.Forms.TextBox();
             this.txtTREF = new System.Windows.Forms.TextBox();
             this.txtNTC = new System.Windows.Forms.TextBox();

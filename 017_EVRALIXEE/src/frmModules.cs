@@ -498,33 +498,33 @@ namespace EVRALIX.EE
                 {
                     if (srcObj.FractionIC != null && srcObj.FractionIC[m] != null && srcObj.FractionIC[m][l] != null)
                     {
-                        dscObj.FractionIC[m][l] = ((float[])srcObj.FractionIC[m][l].Clone()).Reverse().ToArray();
+                        dscObj.FractionIC[m][l] = ((float[])srcObj.FractionIC[m][l].Clone()).AsEnumerable().Reverse().ToArray();
                     }
 
                     if (srcObj.MassIC != null && srcObj.MassIC[m] != null && srcObj.MassIC[m][l] != null)
                     {
-                        dscObj.MassIC[m][l] = ((float[])srcObj.MassIC[m][l].Clone()).Reverse().ToArray();
+                        dscObj.MassIC[m][l] = ((float[])srcObj.MassIC[m][l].Clone()).AsEnumerable().Reverse().ToArray();
                     }
                 }
 
                 if (srcObj.ThicknessIC != null && srcObj.ThicknessIC[l] != null)
                 {
-                    dscObj.ThicknessIC[l] = ((float[])srcObj.ThicknessIC[l].Clone()).Reverse().ToArray();
+                    dscObj.ThicknessIC[l] = ((float[])srcObj.ThicknessIC[l].Clone()).AsEnumerable().Reverse().ToArray();
                 }
 
                 if (srcObj.WetDensityIC != null && srcObj.WetDensityIC[l] != null)
                 {
-                    dscObj.WetDensityIC[l] = ((float[])srcObj.WetDensityIC[l].Clone()).Reverse().ToArray();
+                    dscObj.WetDensityIC[l] = ((float[])srcObj.WetDensityIC[l].Clone()).AsEnumerable().Reverse().ToArray();
                 }
 
                 if (srcObj.PorosityIC != null && srcObj.PorosityIC[l] != null)
                 {
-                    dscObj.PorosityIC[l] = ((float[])srcObj.PorosityIC[l].Clone()).Reverse().ToArray();
+                    dscObj.PorosityIC[l] = ((float[])srcObj.PorosityIC[l].Clone()).AsEnumerable().Reverse().ToArray();
                 }
 
                 if (srcObj.VoidRatioIC != null && srcObj.VoidRatioIC[l] != null)
                 {
-                    dscObj.VoidRatioIC[l] = ((float[])srcObj.VoidRatioIC[l].Clone()).Reverse().ToArray();
+                    dscObj.VoidRatioIC[l] = ((float[])srcObj.VoidRatioIC[l].Clone()).AsEnumerable().Reverse().ToArray();
                 }
             }
         }

@@ -10,7 +10,6 @@ using EVRALIX.Common.Extensions;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Controls;
 using EVRALIX.Data;
-using EVRALIX.Data.InputData;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.Data.InputDataModels.WaterColumn;

@@ -1,4 +1,3 @@
-using Utilities;
 using System;
 using System.Collections.Concurrent;
 using System.Drawing.Imaging;

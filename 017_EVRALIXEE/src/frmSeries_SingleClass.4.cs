@@ -8,7 +8,6 @@ using System.Windows.Forms;
 
 
 using EVRALIX.EFDC;
-using EVRALIX.EFDC.Modules.Utilities;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.EFDC.BoundaryConditions;

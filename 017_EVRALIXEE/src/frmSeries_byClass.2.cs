@@ -13,7 +13,6 @@ using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.UnitConversion;
-using EVRALIX.EFDC.WaterQuality;
 using EVRALIX.Data.InputDataModels.Zooplankton;
 using EVRALIX.Data.InputDataModels.Tracers;
 

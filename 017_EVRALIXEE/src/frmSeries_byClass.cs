@@ -18,7 +18,6 @@ using EVRALIX.Data.InputDataModels.Zooplankton;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Constants;
 using EVRALIX.EFDC.Modules;
 using EVRALIX.EFDC.Parameter;
 using Sentry;

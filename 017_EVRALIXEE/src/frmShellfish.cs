@@ -15,9 +15,9 @@ namespace EVRALIX.EE
             /// The species object is edited in place. Edits from GetControls or a rescale stay in
             /// it even if the caller treats the form result as cancelled.
             /// </summary>
-            EVRALIX.EFDC.ShellfishClass m_shf = null;
+            EVRALIX.Data.InputDataModels.Shellfish.ShellfishClass m_shf = null;
             EVRALIX.EFDC.Model m_model;
-            public frmShellfish(EVRALIX.EFDC.Model model, EVRALIX.EFDC.ShellfishClass shf)
+            public frmShellfish(EVRALIX.EFDC.Model model, EVRALIX.Data.InputDataModels.Shellfish.ShellfishClass shf)
             {
                 InitializeComponent();   
                 m_shf = shf;

@@ -9,6 +9,7 @@ using EVRALIX.Common.Graphics;
 using static EVRALIX.Common.Utilities;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
+using EVRALIX.Data.InputDataModels.Shellfish;
 
 namespace EVRALIX.EE
 {

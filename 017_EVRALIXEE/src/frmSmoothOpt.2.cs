@@ -6,6 +6,7 @@ using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Properties;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EE
 {

@@ -80,12 +80,12 @@ namespace EVRALIX.EE
                 m_hyd.ControlData.Turbulence.Vertical.MaxValue.Enabled = true;//we are using it in the model calculation
                 if (m_hyd.ControlData.Turbulence.Vertical.MaxValue.Diffusivity < m_hyd.ControlData.Turbulence.Vertical.Background.ConstantDiffusivity)//If the diffusivity is SMALLER than the background
                 {
-                    SystemHelpers.DialogService.Show("You have activated maximum Vertical Molecular Diffusuvities but the Max specified is < Background/Constant.  Please correct.", EE_Config.ApplicationName(), MessageBoxButtons.OK);
+                    Common.SystemHelpers.DialogService.Show("You have activated maximum Vertical Molecular Diffusuvities but the Max specified is < Background/Constant.  Please correct.", EE_Config.ApplicationName(), MessageBoxButtons.OK);
                 }
                 
                 if (m_hyd.ControlData.Turbulence.Vertical.MaxValue.Viscosity < m_hyd.ControlData.Turbulence.Vertical.Background.ConstantViscosity)//if the viscosity is SMALLER than the background
                 {
-                    SystemHelpers.DialogService.Show("You have activated maximum Vertical Viscosities but the Max specified is < Background/Constant.  Please correct.", EE_Config.ApplicationName(), MessageBoxButtons.OK);
+                    Common.SystemHelpers.DialogService.Show("You have activated maximum Vertical Viscosities but the Max specified is < Background/Constant.  Please correct.", EE_Config.ApplicationName(), MessageBoxButtons.OK);
                     return;
                 }
             }

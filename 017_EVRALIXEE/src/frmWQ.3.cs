@@ -18,7 +18,6 @@ using System.Data.Common;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.Data.InputDataModels.Zooplankton;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.Modules.WaterQuality;
 using FluentValidation;
 
 namespace EVRALIX.EE

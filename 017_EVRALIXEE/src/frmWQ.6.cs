@@ -8,6 +8,8 @@ using System.ComponentModel;
 using System.Net.Http;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Forms;
+using EVRALIX.Data.InputDataModels.Phytoplankton;
+using EVRALIX.Data.InputDataModels.Zooplankton;
 
 
 namespace EVRALIX.EE

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using EVRALIX.EFDC;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 namespace EVRALIX.EE
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.EVRALIXChart;
 using EVRALIX.EFDC;
 
 namespace EVRALIX.EE

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
+using EVRALIX.Data.InputDataModels.Zooplankton;
+using EVRALIX.EFDC.Modules;
 
 namespace EVRALIX.EE
 {

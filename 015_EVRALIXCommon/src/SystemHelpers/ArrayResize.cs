@@ -380,6 +380,22 @@ namespace EVRALIX.Common.SystemHelpers
         }
 
         /// <summary>
+        /// The memory the program holds now, in KB: the reading taken before a resize.
+        /// </summary>
+        public static double GetKB()
+        {
+            return GC.GetTotalMemory(false) / 1024.0;
+        }
+
+        /// <summary>
+        /// Writes how much memory the resize of the named array took since the reading t0 (KB).
+        /// </summary>
+        public static void CalcKB(double t0, string name)
+        {
+            System.Diagnostics.Debug.WriteLine(string.Format("{0}: {1:0.0} KB", name, GetKB() - t0));
+        }
+
+        /// <summary>
         /// New 1D clear array methode
         /// </summary>
         /// <typeparam name="T">arbitrary type</typeparam>

@@ -1,6 +1,5 @@
 using EFDC;
 using System.Windows.Forms;
-using Utilities;
 
 namespace EVRALIX
 {

@@ -6,7 +6,6 @@ using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.Graphics;
-using EVRALIX.EE.Resources;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Fields;

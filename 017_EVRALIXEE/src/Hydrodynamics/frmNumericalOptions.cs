@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Utilities;
 using EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EE.Hydrodynamics

@@ -33,6 +33,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
         [Description("Flow Boundary")] POINT_SOURCE = Flow,
         [Description("Flow Boundary")] PTSRC = Flow,
         [Description("Flow Boundary")] FlowBC = Flow,
+        [Description("Flow Boundary")] Discharge = Flow,
+        [Description("Flow Boundary")] FluxInOut = Flow,
         [Description("Hydraulic Structure/Rating Curves")] Structure = Struct,
         [Description("Hydraulic Structure/Rating Curves")] STRUCTURE = Struct,
         [Description("Hydraulic Structure/Rating Curves")] HydrStructure = Struct,
@@ -42,6 +44,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
         [Description("Withdrawal/Return Structure")] WITHDRAW_RETURN = WR,
         [Description("Withdrawal/Return Structure")] WithdrawalReturnBC = WR,
         [Description("Withdrawal/Return Structure")] W = WR,
+        [Description("Withdrawal/Return Structure")] WithdrawlReturn = WR,
         [Description("Jet/Plume Boundary")] JetPlumeBC = JetPlume,
         [Description("Jet/Plume Boundary")] JET_PLUME = JetPlume,
         [Description("Jet/Plume Boundary")] Jet = JetPlume,
@@ -51,6 +54,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
         [Description("Open Boundary")] LEV = OpenBC,
         [Description("Open Boundary")] WaterLevel = OpenBC,
         [Description("Open Boundary")] OTPS = OpenBC,
+        [Description("Open Boundary")] Level = OpenBC,
 
         // Types the callers name that have none above, each with a code of its own.
         Withdrawal = 10,
