@@ -26,7 +26,7 @@ namespace EVRALIX.EE
       if (model.Grid == null) return null;
       OverlayLayer oLayer = new();
 
-      foreach (EVRALIX.EFDC.BoundaryConditions.BoundaryGroup BC in model.BcGroupLevel)
+      foreach (var BC in model.BoundaryConditionRepository.BcGroupLevel)
       {
         List<Polyline3D> l = BC.Location(model.Grid);
         // Lists of one and of many polylines both end up in Objects. An empty list adds nothing.
@@ -48,35 +48,35 @@ namespace EVRALIX.EE
 
       // Groups are appended in the order level, flow, WR, struct, jet, so the layer's object order
       // follows that sequence.
-      foreach (EVRALIX.EFDC.BoundaryConditions.BoundaryGroup BC in model.BcGroupLevel)
+      foreach (var BC in model.BoundaryConditionRepository.BcGroupLevel)
       {
         List<Polyline3D> l = BC.Location(model.Grid);
         if (l.Count == 1) oLayer.Objects.Add(l[0]);
         if (l.Count > 1) oLayer.Objects.AddRange(l);
       }
 
-      foreach (EVRALIX.EFDC.BoundaryConditions.BoundaryGroup BC in model.BcGroupFlow)
+      foreach (var BC in model.BoundaryConditionRepository.BcGroupPointSource)
       {
         List<Polyline3D> l = BC.Location(model.Grid);
         if (l.Count == 1) oLayer.Objects.Add(l[0]);
         if (l.Count > 1) oLayer.Objects.AddRange(l);
       }
 
-      foreach (EVRALIX.EFDC.BoundaryConditions.BoundaryGroup BC in model.BcGroupWR)
+      foreach (var BC in model.BoundaryConditionRepository.BcGroupWR)
       {
         List<Polyline3D> l = BC.Location(model.Grid);
         if (l.Count == 1) oLayer.Objects.Add(l[0]);
         if (l.Count > 1) oLayer.Objects.AddRange(l);
       }
 
-      foreach (EVRALIX.EFDC.BoundaryConditions.BoundaryGroup BC in model.BcGroupStruct)
+      foreach (var BC in model.BoundaryConditionRepository.BcGroupStruct)
       {
         List<Polyline3D> l = BC.Location(model.Grid);
         if (l.Count == 1) oLayer.Objects.Add(l[0]);
         if (l.Count > 1) oLayer.Objects.AddRange(l);
       }
 
-      foreach (EVRALIX.EFDC.BoundaryConditions.BoundaryGroup BC in model.BcGroupJet)
+      foreach (var BC in model.BoundaryConditionRepository.BcGroupJet)
       {
         List<Polyline3D> l = BC.Location(model.Grid);
         if (l.Count == 1) oLayer.Objects.Add(l[0]);

@@ -10,6 +10,7 @@ using EVRALIX.Controls;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
+using BoundaryType = EVRALIX.EFDC.BoundaryConditions.BoundaryType;
 
 namespace EVRALIX.EE
 {
@@ -153,8 +154,8 @@ namespace EVRALIX.EE
                     {
                         switch (timeFrame.Type)
                         {
-                            case FrameType.WaterLevel:
-                            case FrameType.Flux:
+                            case FrameType.OpenBCTS:
+                            case FrameType.TimeSeries:
                                 BindFrameSource(timeFrame, model);
                                 break;
 
@@ -175,7 +176,7 @@ namespace EVRALIX.EE
                                 }
                                 break;
 
-                            case FrameType.Atmospheric:
+                            case FrameType.ATM:
                                 {
                                     AtmosphericDataSeries aser = model.AtmModule.ASER[timeFrame.SourceID];
                                     timeFrame.Source = aser;

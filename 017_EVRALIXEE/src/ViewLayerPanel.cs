@@ -105,7 +105,7 @@ namespace EVRALIX.EE
 		private EVRALIX.Common.ViewLayers.LayerTreeProjection _projection;
 		private EVRALIX.Visualization.Composition.LayerTreePresenter _presenter;
 		private EVRALIX.Common.ViewLayers.LayerManager m_layers;
-		private OpenTK.GLControl.GLControl m_control;
+		private OpenTK.WinForms.GLControl m_control;
 		private object m_editLayer; // the layer shown as editable
 
 		/// <summary>
@@ -221,7 +221,7 @@ namespace EVRALIX.EE
 		public bool SingleView { get => m_singleView; set { m_singleView = value; this._panel.ShowToggles = !value; } }
 
 		// The GLControl used for rendering
-		public OpenTK.GLControl.GLControl Control { get => m_control; set { m_control = value; if (m_layers != null) m_layers.Control = value; } }
+		public OpenTK.WinForms.GLControl Control { get => m_control; set { m_control = value; if (m_layers != null) m_layers.Control = value; } }
 
 		// The managed layers
 		public EVRALIX.Common.ViewLayers.LayerManager Layers
@@ -993,7 +993,7 @@ namespace EVRALIX.EE
 			// Reference comparison means a layer reached twice is removed only once, for example
 			// one selected both alone and through its group. Layers whose Equals treats distinct
 			// objects as equal are still kept apart.
-			System.Collections.Generic.HashSet<object> Seen = new(System.Collections.Generic.ReferenceEqualityComparer.Instance);
+			System.Collections.Generic.HashSet<object> Seen = new(EVRALIX.Common.ViewLayers.ReferenceEqualityComparer.Instance);
 
 			// Layers leave the manager before any group node is dropped. Find guards the group
 			// removal: a group nested in another selected group is already gone once its parent
@@ -1081,7 +1081,7 @@ namespace EVRALIX.EE
 
 			// Manager side first, then the tree node.
 			System.Collections.Generic.List<EVRALIX.Common.ViewLayers.Layer> Victims = new();
-			System.Collections.Generic.HashSet<object> Seen = new(System.Collections.Generic.ReferenceEqualityComparer.Instance);
+			System.Collections.Generic.HashSet<object> Seen = new(EVRALIX.Common.ViewLayers.ReferenceEqualityComparer.Instance);
 
 			this.CollectLegacyLayers(group, Victims, Seen);
 			foreach (EVRALIX.Common.ViewLayers.Layer Victim in Victims)

@@ -5,11 +5,13 @@ using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Graphics.Controls;
 using EVRALIX.Common.Graphics.Settings;
+using EVRALIX.Common.Griding;
 using EVRALIX.Common.Mapping;
 using EVRALIX.Common.TimeSeries;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
+using EVRALIX.EFDC.Export;
 using EVRALIX.EFDC.FieldData;
 using EVRALIX.EFDC.ViewLayers;
 using EVRALIX.EE;
@@ -47,7 +49,7 @@ namespace EVRALIX.EE
                 case GridLayer grid:                 return Show(new frmGridOptions(grid) { StartPosition = FormStartPosition.CenterParent }, parent);
                 case LPTLayer lpt:
                     // An LPT surface gets its own options form; any other LPT layer uses the surface form.
-                    if (lpt.Parameter != null && lpt.Parameter.ID == FieldNumbers.LPT_LAYER)
+                    if (lpt.Parameter != null && lpt.Parameter.ID == EVRALIX.Common.Enums.Parameters.LPT)
                         return Show(new frmLPTOptions(lpt, false, false), parent);
                     return Show(new frmSurfaceOptions(), parent);
                 case MaskLayer mask:                 return Show(new frmMaskOptions(mask), parent);

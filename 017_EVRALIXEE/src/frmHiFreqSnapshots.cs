@@ -1,6 +1,7 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 using EVRALIX.EFDC;
 using EVRALIX.Data.InputDataModels.Linkages;
 using Sentry;
@@ -452,7 +453,7 @@ namespace EVRALIX.EE
 
                 if (saveFileDialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    m_model.Linkage.WriteSnapshot(saveFileDialog.FileName, InputFormat.NA);
+                    m_model.Linkage.WriteSnapshot(saveFileDialog.FileName);
                     // The working folder is remembered only after the write succeeds.
                     FolderSettings.SetWorkingFolder(System.IO.Path.GetDirectoryName(saveFileDialog.FileName));
                 }

@@ -9,6 +9,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using EVRALIX.Common;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EE
 {
@@ -516,7 +517,7 @@ namespace EVRALIX.EE
                 if (saveFileDialog1.ShowDialog(this) == DialogResult.OK)
                 {
                     // The file is written with InputFormat.JSON whatever extension is chosen.
-                    m_model.Linkage.WriteSubset(saveFileDialog1.FileName, InputFormat.JSON);
+                    m_model.Linkage.WriteSubset(saveFileDialog1.FileName);
                     SystemHelpers.FolderSettings.SetWorkingFolder(Path.GetDirectoryName(saveFileDialog1.FileName));
                 }
             }

@@ -292,10 +292,10 @@ namespace EVRALIX.EE
                 var ds2 = ds;
                 ds2.Station = EVRALIX.Common.Mapping.GeoreferencedCoordinateText.ApplyEdits(
                     ds2.Station,
-                    longitudeText: cells[6].Value?.ToString(),
-                    latitudeText: cells[7].Value?.ToString(),
-                    eastingText: cells[4].Value?.ToString(),
-                    northingText: cells[5].Value?.ToString(),
+                    longitude: cells[6].Value?.ToString(),
+                    latitude: cells[7].Value?.ToString(),
+                    x: cells[4].Value?.ToString(),
+                    y: cells[5].Value?.ToString(),
                     lengthFormat: EVRALIX.EFDC.Settings.LengthFormat,
                     utmZone: m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone);
                 ds.Station = ds.Station.Complete(m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone);

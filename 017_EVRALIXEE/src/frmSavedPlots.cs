@@ -26,7 +26,7 @@ namespace EVRALIX.EE
         public BindingList<EVRALIX.EFDC.SavedPlot> m_Plots = new BindingList<EVRALIX.EFDC.SavedPlot>();
         public string EEFilter = "";
         public string Section = "";
-        SavedPlotType Type = SavedPlotType._2DH_SavedPlot;
+        SavedPlotType Type = SavedPlotType.View2DH;
         protected CheckBox headerCheckBox = new CheckBox();
         string section = "";
         string keyword = "";
@@ -516,22 +516,22 @@ namespace EVRALIX.EE
             string frm = "";
             switch (type)
             {
-                case SavedPlotType._2DH_SavedPlot:
+                case SavedPlotType.View2DH:
                     Section = "SP_2DH";
                     keyword = "nSP_2DH";
                     frm = "2DH View";
                     break;
-                case SavedPlotType._2DV_SavedPlot:
+                case SavedPlotType.View2DV:
                     Section = "SP_2DV";
                     keyword = "nSP_2DV";
                     frm = "2DV View";
                     break;
-                case SavedPlotType._3D_SavedPlot:
+                case SavedPlotType.View3D:
                     Section = "SP_3D";
                     keyword = "nSP_3D";
                     frm = "3D View";
                     break;
-                case SavedPlotType._EE_SavedPlot_PointGroup:
+                case SavedPlotType.LongitudinalProfile:
                     Section = "SP_LP";
                     keyword = "nSP_LP";
                     frm = "Longitudinal Profile";

@@ -251,7 +251,7 @@ namespace EVRALIX.EE
                     {
                         // rhs is compared against the base series. The X fields of stat describe
                         // the base, and the Y fields describe rhs.
-                        rhs.ErrorStatistics(series, ref stat, optInterp);
+                        rhs.ErrorStatistics(series, out stat, optInterp);
 
                         // k is advanced before the point-count test, so a series with no
                         // overlapping points still uses up its slot. Its slot keeps whatever

@@ -102,6 +102,15 @@ namespace EVRALIX.Common.Mapping
 
 		/// <summary>
 		/// This station with its missing part computed in the model's zone; a station with neither
+		/// part stays as it is.
+		/// </summary>
+		public GeoreferencedCoordinate Complete(int utmZone)
+		{
+			return Longitude.HasValue && Latitude.HasValue || X.HasValue && Y.HasValue ? CompleteOrFallback(utmZone, 0, 0) : this;
+		}
+
+		/// <summary>
+		/// This station with its missing part computed in the model's zone; a station with neither
 		/// part takes the fallback longitude/latitude (e.g. the model's own).
 		/// </summary>
 		public GeoreferencedCoordinate CompleteOrFallback(int utmZone, double fallbackLongitude, double fallbackLatitude)

@@ -14,6 +14,12 @@ namespace EVRALIX.Common.Mapping
 			return degrees.HasValue ? degrees.Value.ToString("F6") : "";
 		}
 
+		/// <summary>X/Y in metres in the given length format, an unknown value as 0.</summary>
+		public static string FormatUtm(double? value, string lengthFormat)
+		{
+			return FormatLength(value, lengthFormat);
+		}
+
 		/// <summary>
 		/// The station after an edit of its four cells. The pair whose text changed gives the new
 		/// location and the other pair is computed from it in the UTM zone (geographic wins when
