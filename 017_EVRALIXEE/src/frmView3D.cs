@@ -1,4 +1,5 @@
 using EVRALIX.Common.Enums;
+using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Graphics.Controls;
 using EVRALIX.Common.Graphics.Settings;
