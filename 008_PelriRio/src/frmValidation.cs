@@ -731,7 +731,9 @@ public class frmValidation : Form
         {
             e.Cancel = true;
         }
-        else if (!LicInfo.IsActivated)
+        // A close that Application.Exit makes is already the shutdown: Mono's Exit, unlike
+        // .NET's, raises FormClosing again when called from it.
+        else if (!LicInfo.IsActivated && e.CloseReason != CloseReason.ApplicationExitCall)
         {
             // Any close without an activated license shuts down the whole application.
             Application.Exit();
