@@ -637,7 +637,7 @@ namespace EVRALIX.EE
                 //Set up for Mask option for 2DV view
                 if (frmOp.ShowDialog() == DialogResult.OK)
                 {
-                    if (profile != null && profile.ViewLayer.IsVisible)
+                    if (profile != null && maskLayer.IsVisible)
                     {
                         layer = maskLayer;
                         profile.Title = maskLayer.Name;
@@ -646,7 +646,7 @@ namespace EVRALIX.EE
             }
             else if (layer.Parameter.ID == Parameters.VelVec)
             {
-                frmVector2DOptions frmOp = new frmVector2DOptions(profile);
+                frmVector2DOptions frmOp = new frmVector2DOptions(layer as EE_Vector2D);
                 Utilities.SetControlCenter(frmPlot, frmOp);
 
                 //Set up for Vector option for 2DV view
@@ -709,8 +709,8 @@ namespace EVRALIX.EE
 
                     // The contour ramp is given the same limits as the fill ramp so the contour
                     // levels follow the user's manual range.
-                    if (profile.Contour != null)
-                        profile.Contour.ColorRamp.SetLimits(profile.ColorRamp.MinValue, profile.ColorRamp.MaxValue);
+                    if (profile.ContourRamp != null)
+                        profile.ContourRamp.SetLimits(profile.ColorRamp.MinValue, profile.ColorRamp.MaxValue);
                 }
             }
 
