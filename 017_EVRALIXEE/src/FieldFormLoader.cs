@@ -41,34 +41,34 @@ namespace EVRALIX.EE
             switch (menuItem)
             {
                 case MainMenuItems.BathymetryField:
-                    BathymetryFieldForm(EVRALIX.EFDC.Fields.FieldDataType.BATHYMETRY);
+                    BathymetryFieldForm(EVRALIX.EFDC.Fields.FieldDataType.Topography);
                     break;
                 case MainMenuItems.RoughnessField:
-                    RoughnessFieldForm(EVRALIX.EFDC.Fields.FieldDataType.BOTTOMROUGH);
+                    RoughnessFieldForm(EVRALIX.EFDC.Fields.FieldDataType.Roughness);
                     break;
                 case MainMenuItems.EvaporationField:
-                    EvaporationFieldForm(EVRALIX.EFDC.Fields.FieldDataType.EVAP);
+                    EvaporationFieldForm(EVRALIX.EFDC.Fields.FieldDataType.Evaporation);
                     break;
                 case MainMenuItems.PrecipitationField:
-                    PrecipitationFieldForm(EVRALIX.EFDC.Fields.FieldDataType.RAIN);
+                    PrecipitationFieldForm(EVRALIX.EFDC.Fields.FieldDataType.Rainfall);
                     break;
                 case MainMenuItems.PressureField:
-                    PressureFieldForm(EVRALIX.EFDC.Fields.FieldDataType.PRESSURE);
+                    PressureFieldForm(EVRALIX.EFDC.Fields.FieldDataType.Pressure);
                     break;
                 case MainMenuItems.ShadingField:
-                    ShadingFieldForm(EVRALIX.EFDC.Fields.FieldDataType.SHADING);
+                    ShadingFieldForm(EVRALIX.EFDC.Fields.FieldDataType.AtmShading);
                     break;
                 case MainMenuItems.GroundwaterField:
-                    GroundwaterFieldForm(EVRALIX.EFDC.Fields.FieldDataType.SEEPAGE);
+                    GroundwaterFieldForm(EVRALIX.EFDC.Fields.FieldDataType.Groundwater);
                     break;
                 case MainMenuItems.VegetationField:
-                    VegetationFieldForm(EVRALIX.EFDC.Fields.FieldDataType.VEGETATION);
+                    VegetationFieldForm(EVRALIX.EFDC.Fields.FieldDataType.Vegetation);
                     break;
                 case MainMenuItems.WindVelocityField:
-                    WindVelocityFieldForm(EVRALIX.EFDC.Fields.FieldDataType.WIND);
+                    WindVelocityFieldForm(EVRALIX.EFDC.Fields.FieldDataType.Wind);
                     break;
                 case MainMenuItems.WindShelterField:
-                    WindShelterFieldForm(EVRALIX.EFDC.Fields.FieldDataType.WINDSHELQ);
+                    WindShelterFieldForm(EVRALIX.EFDC.Fields.FieldDataType.WindShelter);
                     break;
             }
         }

@@ -135,10 +135,10 @@ public class frmReportsOpts : frmBase
             string name;
             switch (m_caliType)
             {
-                case ComparisonType.Timeseries:
+                case ComparisonType.TS:
                     name = "Time Series Statistics";
                     break;
-                case ComparisonType.Correlation:
+                case ComparisonType.CP:
                     name = "Correlation Statistics";
                     break;
                 case ComparisonType.HF:
@@ -153,7 +153,7 @@ public class frmReportsOpts : frmBase
                 case ComparisonType.CR:
                     name = "Cruise Statistics";
                     break;
-                case ComparisonType.HS:
+                case ComparisonType.HydraulicStructures:
                     name = "Hydraulic Structure Statistics";
                     break;
                 default:
@@ -183,10 +183,10 @@ public class frmReportsOpts : frmBase
             CommonLib.CreateDirectory(m_FileName);
             switch (caliType)
             {
-                case ComparisonType.Timeseries:
+                case ComparisonType.TS:
                     m_FileName = Path.Combine(m_FileName, @"calibTS_stats.htm");
                     break;
-                case ComparisonType.Correlation:
+                case ComparisonType.CP:
                     m_FileName = Path.Combine(m_FileName, @"calibCP_stats.htm");
                     break;
                 case ComparisonType.HF:
@@ -201,7 +201,7 @@ public class frmReportsOpts : frmBase
                 case ComparisonType.CR:
                     m_FileName = Path.Combine(m_FileName, @"calibCR_stats.htm");
                     break;
-                case ComparisonType.HS:
+                case ComparisonType.HydraulicStructures:
                     m_FileName = Path.Combine(m_FileName, @"calibHS_stats.htm");
                     break;
             }
@@ -543,7 +543,7 @@ public class frmReportsOpts : frmBase
                         Units[] units = null;
                         switch (stn.Parameter.ID)
                         {
-                            case Parameters.FLOW:
+                            case Parameters.Flow:
                                 units = new Units[] { new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond() };
                                 break;
                             case Parameters.HEAT:
@@ -1164,7 +1164,7 @@ public class frmReportsOpts : frmBase
     {
         components = new System.ComponentModel.Container();
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmReportsOpts));
-        toolTip1 = new System.Windows.Forms.ToolTip(components);
+        toolTip1 = new ToolTip(components);
         toolStrip1 = new System.Windows.Forms.ToolStrip();
         btnOptions = new System.Windows.Forms.ToolStripButton();
         toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();

@@ -68,6 +68,8 @@ namespace EVRALIX.Common.Enums
         BC_QPBW = 405,
         BC_QPBE = 406,
         BC_QPBN = 407,
+        /// <summary>Flow through a hydraulic structure: the quantity of the structure stations that the calibration reports group by class.</summary>
+        [Description("Hydraulic Structure Flow")]EXTT = 411,
 
         //5 - Atmosphere and Forcing
         [Description("Wind Weighting")]WindWeight = 501,
@@ -221,6 +223,7 @@ namespace EVRALIX.Common.Enums
         [Description("Convective Coefficient")]RCHC = 1207,
         [Description("Background Extinction Coefficient")]BACKE = 1208,
         [Description("Thermal Thick")]Thermal_Thick = 1209,
+        [Description("Heat Flux")]HEAT = 1220,
         /// <summary>
         /// IceThickness (1211) and IceThicknessField (5013) share the label "Ice Thickness" but
         /// have distinct codes.

@@ -27,7 +27,7 @@ namespace EVRALIX
             for (int i = 0; i < LC; i++)
             {
                 Cell cell = grid.Cells[i];
-                model.ModelToGeo(cell.Xc, cell.Yc, ref xLon, ref yLat);
+                model.ModelToGeo(cell.Xc, cell.Yc, out xLon, out yLat);
                 xLons[i] = (float)xLon;
                 yLats[i] = (float)yLat;
             }
