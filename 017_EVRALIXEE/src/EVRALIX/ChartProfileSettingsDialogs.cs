@@ -105,7 +105,7 @@ internal static class ChartProfileSettingsDialogs
         {
             Vertical = VerticalMode.FromLegacyLayerOption(
                 layer.LayerOption,
-                VerticalDomain.Layer,
+                VerticalMode.DomainFor(binding.Parameter),
                 binding.Request.Vertical.Level)
         };
         profile.IsAutoScaleView = layer.IsAutoScaleView;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Parallel;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
 using MathNet.Numerics;
