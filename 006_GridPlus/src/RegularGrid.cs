@@ -79,6 +79,11 @@ namespace GridPlus
             ICoordinateTransformation toGrid = factory.CreateFromCoordinateSystems(coordSys, _coordSys);
             (x, y) = Cartography.Transform(toGrid, ctr.X, ctr.Y);
             ctr = new(x, y);
+            // The half sizes are taken in the grid's system too (the bounds may be in degrees).
+            var (x1, y1) = Cartography.Transform(toGrid, bounds.Min.X, bounds.Min.Y);
+            var (x2, y2) = Cartography.Transform(toGrid, bounds.Max.X, bounds.Max.Y);
+            W = 0.5 * Math.Abs(x2 - x1);
+            H = 0.5 * Math.Abs(y2 - y1);
             Center.Assign(ctr, true);
             Controls[0].Assign(Center, true);
 

@@ -309,6 +309,8 @@ namespace GridPlus
                                             case LayerType.Attribute:
                                             case LayerType.Attrib3D:
                                             case LayerType.ActiveZone:
+                                            // The types the editor gives the grids it makes and imports (their records hold the curvilinear data only)
+                                            case LayerType.Grid: case LayerType.GridFile: case LayerType.CurvilinearGrid: case LayerType.CurvilinearRGF: case LayerType.CurvGrid: case LayerType.RGFGrid: case LayerType.EFDC_grid:
                                                 CurvilinearGrid curvilinearGrid = new CurvilinearGrid();
                                                 curvilinearGrid.SetCoordSys(_coordSys, false);
                                                 curvilinearGrid.ReadData(reader);

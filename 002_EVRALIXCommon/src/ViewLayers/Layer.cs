@@ -68,7 +68,7 @@ namespace EVRALIX.Common.ViewLayers
 		protected Viewer m_viewer;
 		protected LayerManager m_manager;
 		protected List<object> m_objects = new List<object>();
-		protected LabelList m_label_list;
+		protected LabelList m_label_list = new LabelList();
 		protected Bounds m_bounds = new Bounds();
 		protected string m_fileName = "";
 		// Made with the layer: the layers' InitContexMenu overrides clear and fill it.
