@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.Common.Geometry;
+using EVRALIX.Common.ViewLayers;
+using GridPlus;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.GridPlus
+{
+    // Grid+ (GridPlus.frmMain): a regular grid made from the toolbar's Regular Grid (CreateRegularGrid,
+    // its dialog confirmed with OK) is saved in a .gpp project (SaveProject) and comes back node for
+    // node when the project is opened in a new window (LoadProject). The windows are not shown: the
+    // undo store their Load makes, after the standalone licence check, is made here.
+    [TestFixture]
+    public class GridProjectTests
+    {
+        [Test]
+        public void ARegularGridSavedInAProjectOpensAgain()
+        {
+            string gpp = Path.Combine(Path.GetTempPath(), "grid-" + Guid.NewGuid() + ".gpp");
+            try
+            {
+                global::GridPlus.RegularGrid made;
+                using (var frm = Window())
+                {
+                    // OK on the Regular Grid dialog as soon as it is up.
+                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    timer.Tick += (s, e) =>
+                    {
+                        var dlg = Application.OpenForms.OfType<frmRegularGrid>().FirstOrDefault();
+                        if (dlg != null) { timer.Stop(); ((Button)dlg.AcceptButton).PerformClick(); }
+                    };
+                    timer.Start();
+                    typeof(frmMain).GetMethod("CreateRegularGrid", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(frm, new object[] { new Point3D(105.8, 21.0) });
+                    timer.Dispose();
+
+                    made = Layers(frm).OfType<global::GridPlus.RegularGrid>().Single();
+                    Assert.That(made.NX, Is.GreaterThan(1));
+                    frm.SaveProject(gpp);
+                }
+
+                using (var frm = Window())
+                {
+                    frm.LoadProject(gpp);
+                    var grids = Layers(frm).OfType<CurvilinearGrid>().ToList();
+                    Assert.That(grids, Has.Count.EqualTo(1));
+                    var opened = grids[0];
+                    Assert.That(opened.NX, Is.EqualTo(made.NX));
+                    Assert.That(opened.NY, Is.EqualTo(made.NY));
+                    for (int i = 0; i < made.NX; i++)
+                        for (int j = 0; j < made.NY; j++)
+                        {
+                            Assert.That(opened.Nodes[i, j].X, Is.EqualTo(made.Nodes[i, j].X).Within(1e-6));
+                            Assert.That(opened.Nodes[i, j].Y, Is.EqualTo(made.Nodes[i, j].Y).Within(1e-6));
+                        }
+                }
+            }
+            finally
+            {
+                File.Delete(gpp);
+            }
+        }
+
+        private static frmMain Window()
+        {
+            var frm = new frmMain();
+            // The view's GL context, current as when the window is up.
+            var gl = (OpenTK.WinForms.GLControl)typeof(frmMain).GetField("glControl1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
+            _ = gl.Handle;
+            gl.MakeCurrent();
+            typeof(frmMain).GetField("m_Undo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(frm, new UndoRedo(Layers(frm), "Grid"));
+            return frm;
+        }
+
+        private static LayerManager Layers(frmMain frm)
+        {
+            return (LayerManager)typeof(frmMain).GetField("m_layers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
+        }
+    }
+}
