@@ -12,8 +12,9 @@ namespace EVRALIX.Tests.GridPlus
 {
     // Grid+ (GridPlus.frmMain): a regular grid made from the toolbar's Regular Grid (CreateRegularGrid,
     // its dialog confirmed with OK) is saved in a .gpp project (SaveProject) and comes back node for
-    // node when the project is opened in a new window (LoadProject). The windows are not shown: the
-    // undo store their Load makes, after the standalone licence check, is made here.
+    // node when the project is opened in a new window (LoadProject), and it comes back the same from
+    // an export to EFDC input files. The windows are not shown: the undo store their Load makes,
+    // after the standalone licence check, is made here.
     [TestFixture]
     public class GridProjectTests
     {
@@ -26,20 +27,10 @@ namespace EVRALIX.Tests.GridPlus
                 global::GridPlus.RegularGrid made;
                 using (var frm = Window())
                 {
-                    // OK on the Regular Grid dialog as soon as it is up.
-                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
-                    timer.Tick += (s, e) =>
-                    {
-                        var dlg = Application.OpenForms.OfType<frmRegularGrid>().FirstOrDefault();
-                        if (dlg != null) { timer.Stop(); ((Button)dlg.AcceptButton).PerformClick(); }
-                    };
-                    timer.Start();
-                    typeof(frmMain).GetMethod("CreateRegularGrid", BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Invoke(frm, new object[] { new Point3D(105.8, 21.0) });
-                    timer.Dispose();
-
-                    made = Layers(frm).OfType<global::GridPlus.RegularGrid>().Single();
-                    Assert.That(made.NX, Is.GreaterThan(1));
+                    made = MakeRegularGrid(frm);
+                    // 10 km at 100 m: 100 cells, 101 nodes each way.
+                    Assert.That(made.NX, Is.EqualTo(101));
+                    Assert.That(made.NY, Is.EqualTo(101));
                     frm.SaveProject(gpp);
                 }
 
@@ -62,6 +53,56 @@ namespace EVRALIX.Tests.GridPlus
             finally
             {
                 File.Delete(gpp);
+            }
+        }
+
+        // Grid+'s Regular Grid at 105.8 E, 21 N: 10 x 10 km in UTM 48N with 100 m cells (its dialog
+        // confirmed with OK as soon as it is up).
+        private static global::GridPlus.RegularGrid MakeRegularGrid(frmMain frm)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var dlg = Application.OpenForms.OfType<frmRegularGrid>().FirstOrDefault();
+                if (dlg != null) { timer.Stop(); ((Button)dlg.AcceptButton).PerformClick(); }
+            };
+            timer.Start();
+            typeof(frmMain).GetMethod("CreateRegularGrid", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(frm, new object[] { new Point3D(105.8, 21.0) });
+            timer.Dispose();
+            return Layers(frm).OfType<global::GridPlus.RegularGrid>().Single();
+        }
+
+        // Export To EFDC (CurvilinearGrid.WriteToFileEFDC, after its folder dialog) writes dxdy.inp,
+        // lxly.inp and corners.inp; the EFDC grid import (EFDC_Grid.LoadEFDCGrid) reads them back as
+        // the same cells.
+        [Test]
+        public void ARegularGridExportedToEfdcIsImportedWithTheSameCells()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "efdc-" + Guid.NewGuid());
+            Directory.CreateDirectory(folder);
+            try
+            {
+                using (var frm = Window())
+                {
+                    var made = MakeRegularGrid(frm);
+                    made.WriteToFileEFDC(Path.Combine(folder, "Select Folder"), made.CoordSys);
+
+                    var imported = new EFDC_Grid(null);
+                    imported.LoadEFDCGrid(Path.Combine(folder, "dxdy.inp"), false);
+                    Assert.That(imported.NX, Is.EqualTo(made.NX));
+                    Assert.That(imported.NY, Is.EqualTo(made.NY));
+                    for (int i = 0; i < made.NX; i++)
+                        for (int j = 0; j < made.NY; j++)
+                        {
+                            Assert.That(imported.Nodes[i, j].X, Is.EqualTo(made.Nodes[i, j].X).Within(1e-3), "X " + i + "," + j);
+                            Assert.That(imported.Nodes[i, j].Y, Is.EqualTo(made.Nodes[i, j].Y).Within(1e-3), "Y " + i + "," + j);
+                        }
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
 
