@@ -106,6 +106,45 @@ namespace EVRALIX.Tests.GridPlus
             }
         }
 
+        // Create Grid from Splines: four straight splines crossing in a 0.05 x 0.05 degree square,
+        // drawn in a new spline layer, give a curvilinear grid (the Grid Points dialog confirmed as
+        // it opens) whose corner nodes are the splines' four crossings.
+        [Test]
+        public void FourSplinesGiveAGridCorneredAtTheirCrossings()
+        {
+            using (var frm = Window())
+            {
+                Invoke(frm, "CreateNewSplineLayerClick");
+                var splines = Layers(frm).OfType<SplineLayer>().Single();
+                foreach (var (x1, y1, x2, y2) in new[] { (105.79, 21.00, 105.86, 21.00), (105.79, 21.05, 105.86, 21.05),
+                                                         (105.80, 20.99, 105.80, 21.06), (105.85, 20.99, 105.85, 21.06) })
+                    splines.AddSpline(new System.Collections.Generic.List<Point3D> {
+                        new Point3D(x1, y1), new Point3D(0.5 * (x1 + x2), 0.5 * (y1 + y2)), new Point3D(x2, y2) });
+
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    var dlg = Application.OpenForms.OfType<frmFactors>().FirstOrDefault();
+                    if (dlg != null) { timer.Stop(); ((Button)dlg.AcceptButton).PerformClick(); }
+                };
+                timer.Start();
+                Invoke(frm, "GenerateCurvilinearGrid_Click");
+                timer.Dispose();
+
+                var grid = Layers(frm).OfType<CurvilinearGrid>().Single();
+                Assert.That(grid.NX, Is.GreaterThan(2));
+                Assert.That(grid.NY, Is.GreaterThan(2));
+                var corners = new[] { grid.Nodes[0, 0], grid.Nodes[grid.NX - 1, 0], grid.Nodes[0, grid.NY - 1], grid.Nodes[grid.NX - 1, grid.NY - 1] }
+                    .Select(n => (Math.Round(n.X, 6), Math.Round(n.Y, 6))).OrderBy(c => c).ToArray();
+                Assert.That(corners, Is.EqualTo(new[] { (105.80, 21.00), (105.80, 21.05), (105.85, 21.00), (105.85, 21.05) }));
+            }
+        }
+
+        private static void Invoke(frmMain frm, string handler)
+        {
+            typeof(frmMain).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, new object[] { null, EventArgs.Empty });
+        }
+
         private static frmMain Window()
         {
             var frm = new frmMain();
