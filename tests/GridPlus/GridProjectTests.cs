@@ -60,22 +60,15 @@ namespace EVRALIX.Tests.GridPlus
         // confirmed with OK as soon as it is up).
         private static global::GridPlus.RegularGrid MakeRegularGrid(frmMain frm)
         {
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                var dlg = Application.OpenForms.OfType<frmRegularGrid>().FirstOrDefault();
-                if (dlg != null) { timer.Stop(); ((Button)dlg.AcceptButton).PerformClick(); }
-            };
-            timer.Start();
+            ConfirmWhenUp<frmRegularGrid>();
             typeof(frmMain).GetMethod("CreateRegularGrid", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(frm, new object[] { new Point3D(105.8, 21.0) });
-            timer.Dispose();
             return Layers(frm).OfType<global::GridPlus.RegularGrid>().Single();
         }
 
-        // Export To EFDC (CurvilinearGrid.WriteToFileEFDC, after its folder dialog) writes dxdy.inp,
-        // lxly.inp and corners.inp; the EFDC grid import (EFDC_Grid.LoadEFDCGrid) reads them back as
-        // the same cells.
+        // Refined, then exported by Export To EFDC (CurvilinearGrid.WriteToFileEFDC, after its folder
+        // dialog: dxdy.inp, lxly.inp, corners.inp), the grid is read back by the EFDC grid import
+        // (EFDC_Grid.LoadEFDCGrid) node for node.
         [Test]
         public void ARegularGridExportedToEfdcIsImportedWithTheSameCells()
         {
@@ -86,6 +79,13 @@ namespace EVRALIX.Tests.GridPlus
                 using (var frm = Window())
                 {
                     var made = MakeRegularGrid(frm);
+                    // Refine Grid on the whole grid, by 2 each way (the factors offered as the
+                    // dialog opens).
+                    GridRefine.MFAC = GridRefine.NFAC = 2;
+                    ConfirmWhenUp<frmFactors>();
+                    Invoke(frm, "RefineGridBlock_Click");
+                    Assert.That(made.NX, Is.EqualTo(201));
+                    Assert.That(made.NY, Is.EqualTo(201));
                     made.WriteToFileEFDC(Path.Combine(folder, "Select Folder"), made.CoordSys);
 
                     var imported = new EFDC_Grid(null);
@@ -121,15 +121,8 @@ namespace EVRALIX.Tests.GridPlus
                     splines.AddSpline(new System.Collections.Generic.List<Point3D> {
                         new Point3D(x1, y1), new Point3D(0.5 * (x1 + x2), 0.5 * (y1 + y2)), new Point3D(x2, y2) });
 
-                var timer = new System.Windows.Forms.Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
-                {
-                    var dlg = Application.OpenForms.OfType<frmFactors>().FirstOrDefault();
-                    if (dlg != null) { timer.Stop(); ((Button)dlg.AcceptButton).PerformClick(); }
-                };
-                timer.Start();
+                ConfirmWhenUp<frmFactors>();
                 Invoke(frm, "GenerateCurvilinearGrid_Click");
-                timer.Dispose();
 
                 var grid = Layers(frm).OfType<CurvilinearGrid>().Single();
                 Assert.That(grid.NX, Is.GreaterThan(2));
@@ -138,6 +131,18 @@ namespace EVRALIX.Tests.GridPlus
                     .Select(n => (Math.Round(n.X, 6), Math.Round(n.Y, 6))).OrderBy(c => c).ToArray();
                 Assert.That(corners, Is.EqualTo(new[] { (105.80, 21.00), (105.80, 21.05), (105.85, 21.00), (105.85, 21.05) }));
             }
+        }
+
+        // OK on the first dialog of type T to come up (the timer runs in the dialog's own loop).
+        private static void ConfirmWhenUp<T>() where T : Form
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var dlg = Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (dlg != null) { timer.Stop(); timer.Dispose(); ((Button)dlg.AcceptButton).PerformClick(); }
+            };
+            timer.Start();
         }
 
         private static void Invoke(frmMain frm, string handler)
