@@ -9,7 +9,6 @@ namespace EVRALIX.EE
     {
         public frmDye(Form parent, EventHandler refresh, Model model) : base("Dye", model, refresh)
         {
-            AddFields("Dye", model.DyeModule, false);
             AddFields("Tracers", model.TracerModule, false);
         }
 

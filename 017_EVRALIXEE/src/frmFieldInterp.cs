@@ -170,7 +170,7 @@ namespace EVRALIX.EE
                     Interpolate(m_model.Grid, progressBar1);
                     timerWatch.Stop();
                     _ = DialogService.Show(string.Format("Data has been generated for {0} cells in a time (HH:MM:SS) of {1:hh\\:mm\\:ss\\.fff}!", TimeStepCount, timerWatch.Elapsed), EE_Config.ApplicationName());
-                    Field.CurrentFileType = FieldFileType.Txt02;
+                    Field.CurrentFileType = FieldFileType.Ascii;
                 }
                 SetSeriesValues();
                 progressBar1.Visible = false;
@@ -593,7 +593,7 @@ namespace EVRALIX.EE
             string step = txtStep.Text;
             try
             {
-                double stepTime = Utilities.ParseDblSafe(txtStep.Text, 0);
+                double stepTime = EVRALIX.Common.Parse.ParseDblSafe(txtStep.Text, 0);
                 TimeStepCount = (int)(Duration / stepTime) + 1;
                 txtNT.Text = TimeStepCount.ToString();
             }

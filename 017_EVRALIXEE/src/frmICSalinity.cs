@@ -39,7 +39,7 @@ namespace EVRALIX.EE
         public frmICSalinity()
         {
             InitializeComponent();
-            Graphics.Icons.ApplyDialogIcon(this);
+            Common.Graphics.Icons.ApplyDialogIcon(this);
         }
 
         /// <summary>Initializes a new instance of the <see cref="frmICSalinity"/> class.</summary>
@@ -313,7 +313,7 @@ namespace EVRALIX.EE
                     // Series indices are 1-based: index tsIndex is read from SSER[tsIndex - 1].
                     if (tsIndex > 0 && tsIndex < m_model.SSER.Count)
                     {
-                        double[] concs = ((DataSeries)m_model.SSER[tsIndex - 1]).Interpolate(targetTimeStep);
+                        double[] concs = ((DataSeries)m_model.SSER[tsIndex - 1]).Interpolate(targetTimeStep, 0);
                         // A series is used only when it returns one value per layer. Otherwise the
                         // constant fallback below applies.
                         valid = concs != null && concs.Length == layersCount; // Vol. variable series;
@@ -355,7 +355,7 @@ namespace EVRALIX.EE
                     bool valid = false;
                     if (tsIndex > 0 && tsIndex < m_model.SSER.Count)
                     {
-                        double[] concs = ((DataSeries)m_model.SSER[tsIndex - 1]).Interpolate(targetTimeStep);
+                        double[] concs = ((DataSeries)m_model.SSER[tsIndex - 1]).Interpolate(targetTimeStep, 0);
                         valid = concs != null && concs.Length == layersCount;
                         if (valid)
                         {

@@ -539,7 +539,7 @@ namespace EVRALIX.EE
                                             point.Lat = (float)y;
                                             // Lng and Lat keep the file values as float, and
                                             // GeoToModel replaces x and y with model coordinates.
-                                            m_model.GeoToModel(point.Lng, point.Lat, ref x, ref y);
+                                            m_model.GeoToModel(point.Lng, point.Lat, out x, out y);
                                         }
                                         point.x = x;
                                         point.y = y;

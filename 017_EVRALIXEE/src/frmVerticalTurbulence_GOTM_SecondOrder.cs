@@ -68,8 +68,8 @@ namespace EVRALIX.EE
         /// </summary>
         private void GetCoeffParams(int eq, out float[] cc, out float[] ct)
         {
-            cc = SystemHelpers.DeepCopyByExpressionTrees.DeepClone<float[]>(m_hyd.GOTM.cc);
-            ct = SystemHelpers.DeepCopyByExpressionTrees.DeepClone<float[]>(m_hyd.GOTM.ct);
+            cc = Common.SystemHelpers.DeepCopyByExpressionTrees.DeepClone<float[]>(m_hyd.GOTM.cc);
+            ct = Common.SystemHelpers.DeepCopyByExpressionTrees.DeepClone<float[]>(m_hyd.GOTM.ct);
 
             switch (eq)
             {
@@ -229,7 +229,7 @@ namespace EVRALIX.EE
 
         private void dgvCoeffParams_KeyDown(object sender, KeyEventArgs e)
         {
-            SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvCoeffParams);
+            Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvCoeffParams);
         }
         private void dgvCoeffParams_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
         {

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.EFDC;
 
 namespace EVRALIX.EE
 {
@@ -170,7 +171,7 @@ namespace EVRALIX.EE
             // drawing.
             if (errors != string.Empty)
             {
-                SystemHelpers.DialogService.Show(errors);
+                Common.SystemHelpers.DialogService.Show(errors);
                 return;
             }
             // A line needs at least two points, which matches the guard in PlotData.
@@ -286,7 +287,7 @@ namespace EVRALIX.EE
 
             if (xrange == 0)
             {
-                SystemHelpers.DialogService.Show("Bad Scale", EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                Common.SystemHelpers.DialogService.Show("Bad Scale", EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
                 return;
             }
@@ -391,7 +392,7 @@ namespace EVRALIX.EE
             // is drawn and the user gets a warning. This happens on every repaint.
             if (xrange == 0)
             {
-                SystemHelpers.DialogService.Show("Bad Scale", EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                Common.SystemHelpers.DialogService.Show("Bad Scale", EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
@@ -508,7 +509,7 @@ namespace EVRALIX.EE
         {
             // The shared grid key handling runs first, so the point list and chart pick up any
             // cells it has changed.
-            SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvData);
+            Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvData);
 
             GetData();
             panelDraw.Invalidate();

@@ -240,7 +240,7 @@ namespace EVRALIX.EE
         private void dgvClass_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
             // Cancelling keeps the cell in edit mode until it holds a valid float.
-            if (!dgvClass.ValidateNumericDataGridView<float>(e.RowIndex, e.ColumnIndex))
+            if (!Common.SystemHelpers.DataGrid.ValidateNumericDataGridView<float>(dgvClass, e.RowIndex, e.ColumnIndex))
             {
                 e.Cancel = true;
             }
@@ -250,7 +250,7 @@ namespace EVRALIX.EE
         {
             // Row 0 holds group names, so it is not checked as a number.
             if (e.RowIndex > 0)
-                dgvClass.ValidateNumericDataGridView<float>(e.RowIndex, e.ColumnIndex);
+                Common.SystemHelpers.DataGrid.ValidateNumericDataGridView<float>(dgvClass, e.RowIndex, e.ColumnIndex);
         }
 
         private void dgvClass_KeyDown(object sender, KeyEventArgs e)
@@ -258,7 +258,7 @@ namespace EVRALIX.EE
             // The first row (group names) is left out of the shared key handling.
             if (dgvClass.CurrentRow != null && dgvClass.CurrentRow.Index != 0)
             {
-                var result = Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvClass);
+                Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvClass);
             }
         }
 

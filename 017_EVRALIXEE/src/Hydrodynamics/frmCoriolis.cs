@@ -260,7 +260,7 @@ namespace EVRALIX.EE.Hydrodynamics
           var cell = cells[i];
 
           if (projection is not null)
-            projection.UTM_2_Geo(cell.Xc, cell.Yc, ref lon, ref latitude);
+            projection.UTM_2_Geo(cell.Xc, cell.Yc, out lon, out latitude);
           else
             latitude = cell.Yc;
 
