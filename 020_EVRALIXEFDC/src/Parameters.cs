@@ -68,6 +68,8 @@ namespace EVRALIX.Common.Enums
         BC_QPBW = 405,
         BC_QPBE = 406,
         BC_QPBN = 407,
+        /// <summary>Flow through a hydraulic structure: the quantity of the structure stations that the calibration reports group by class.</summary>
+        [Description("Hydraulic Structure Flow")]EXTT = 411,
 
         //5 - Atmosphere and Forcing
         [Description("Wind Weighting")]WindWeight = 501,
@@ -221,6 +223,7 @@ namespace EVRALIX.Common.Enums
         [Description("Convective Coefficient")]RCHC = 1207,
         [Description("Background Extinction Coefficient")]BACKE = 1208,
         [Description("Thermal Thick")]Thermal_Thick = 1209,
+        [Description("Heat Flux")]HEAT = 1220,
         /// <summary>
         /// IceThickness (1211) and IceThicknessField (5013) share the label "Ice Thickness" but
         /// have distinct codes.
@@ -879,7 +882,7 @@ namespace EVRALIX.Common.Enums
         HP = 310,
         HPBOT = 311,
         [Description("Amplitude")]OceanTide = TidalAmplitude,
-        [Description("Water Column Contaminants Partition")]WQCTPARW = 315,
+        [Description("Water Column Contaminants Partition")]WQCTPARW = ToxicsPartition,
         [Description("Air Pressure")]AP = AtmPressure,
         [Description("Air Temperature")]AT = AtmTemp,
         AtmosphericShadingField = 522,
@@ -972,7 +975,7 @@ namespace EVRALIX.Common.Enums
         WTMP = 769,
         Shear = 806,
         TauTotal = 807,
-        [Description("Sediment Bed Contaminants")]BedContaminant = 1008,
+        [Description("Sediment Bed Contaminants")]BedContaminant = Bed_Toxics,
         DYE = 1011,
         SAL = 1012,
         TEM = 1013,
@@ -980,7 +983,7 @@ namespace EVRALIX.Common.Enums
         TEMPERATURE = 1015,
         TOX_SEDAVG = 1016,
         TOX_WC = 1017,
-        [Description("Sediment Bed Contaminants Partition")]TOXBP = 1018,
+        [Description("Sediment Bed Contaminants Partition")]TOXBP = Bed_ToxicsPartition,
         TOXCW = 1019,
         Toxic = 1021,
         ToxicBed = 1022,
@@ -989,7 +992,7 @@ namespace EVRALIX.Common.Enums
         ToxicConstituents = 1025,
         ToxicSediment = 1026,
         ToxicWC = 1027,
-        [Description("Water Column Contaminants")]TOXWC = 1028,
+        [Description("Water Column Contaminants")]TOXWC = Toxics,
         Ice = 1210,
         ICE_COVER = 1215,
         ICE_THICK = 1216,
@@ -1142,7 +1145,7 @@ namespace EVRALIX.Common.Enums
         TPOCA = 1811,
         TPOCL = 1812,
         TPOCR = 1813,
-        WQ = 1814,
+        WQ = WaterQuality,
         WQ3DPhytoBenthic = 1815,
         WQ_1 = 1816,
         WQ_CB = 1817,
