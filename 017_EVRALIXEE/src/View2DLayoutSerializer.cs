@@ -330,7 +330,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
                 ApplyViewerBoundsToScreen();
 
                 Host.Decorations.ReadIni(fi, section);
-                Host.Comments.ReadIniFile(fi, section);
+                Host.Comments.ReadIniFile(fi, section, true);
                 LoadIniTimeFrame(fi, section);
                 LoadIniRose(fi, section);
                 ReadEditPanels(fi, section);
@@ -659,19 +659,19 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
 
                     // Biota units depend on the layer's WQ unit option; only the first unit's
                     // abbreviation is shown.
-                    if (dataLayer.Parameter.ID == ParameterID.Biota)
+                    if (dataLayer.Parameter.ID == Parameters.Biota)
                     {
                         Units[] units = null;
-                        Biota.GetUnits((WQBioUnitOptions)efdcLayer.WQOption, ref units);
+                        Biota.GetUnits((WQBioUnitOptions)efdcLayer.WQOption, out units);
                         if (units != null)
                         {
                             dataLayer.LayerUnits = units[0].Abbr;
                         }
                     }
-                    else if (dataLayer.Parameter.ID == ParameterID.BiotaDensity)
+                    else if (dataLayer.Parameter.ID == Parameters.WQ_Bio_Density)
                     {
                         Units[] units = null;
-                        BiotaDensity.GetUnits((WQBioUnitOptions)efdcLayer.WQOption, ref units);
+                        BiotaDensity.GetUnits((WQBioUnitOptions)efdcLayer.WQOption, out units);
                         if (units != null)
                         {
                             dataLayer.LayerUnits = units[0].Abbr;
@@ -842,7 +842,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             return false;
         }
 
-        if (lyr.Group == FieldGroupID.Sediment)
+        if (lyr.Group == Group.Sediment)
         {
             if (!model.IsSedimentOn)
             {
@@ -862,24 +862,24 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             }
         }
 
-        if (lyr.Group == FieldGroupID.Diagenesis && !model.IsDiagenesisOn)
+        if (lyr.Group == Group.Diagenesis && !model.IsDiagenesisOn)
         {
             return false;
         }
 
-        if (lyr.Group == FieldGroupID.SedimentFlux && !model.IsFluxOn)
+        if (lyr.Group == Group.SedimentFlux && !model.IsFluxOn)
         {
             return false;
         }
 
-        if (lyr.Group == FieldGroupID.SedimentTransport && !model.IsSedimentOn)
+        if (lyr.Group == Group.SEDZLJ && !model.IsSedimentOn)
         {
             return false;
         }
 
         // Chemical fate layers need the chemical fate module enabled and a
         // class index within the model's class list.
-        if (lyr.Group == FieldGroupID.ChemFate)
+        if (lyr.Group == Group.Toxics)
         {
             if (!model.ChemFate.Enabled)
             {
@@ -888,14 +888,14 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
 
             // Water-column chemical fate caps at Grid.KC; bed chemical fate
             // caps at KB.
-            if (lyr.Parameter.ID == ParameterID.ChemFate)
+            if (lyr.Parameter.ID == Parameters.Toxics)
             {
                 if (lyr.LayerOption > model.Grid.KC)
                 {
                     return false;
                 }
             }
-            else if (lyr.Parameter.ID == ParameterID.ChemFateBedstate)
+            else if (lyr.Parameter.ID == Parameters.Bed_Toxics)
             {
                 if (lyr.LayerOption > model.KB)
                 {
@@ -916,7 +916,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             }
         }
 
-        if (lyr.Group == FieldGroupID.Tracer)
+        if (lyr.Group == Group.Tracer)
         {
             // Layer index caps at Grid.KC; the class index caps at the
             // tracer class count or the matching sediment class count.
@@ -925,7 +925,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
                 return false;
             }
 
-            if (lyr.Parameter.ID == ParameterID.Tracer)
+            if (lyr.Parameter.ID == Parameters.Dye)
             {
                 if (model.TracerModule.Classes == null)
                 {
@@ -937,7 +937,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
                     return false;
                 }
             }
-            else if (lyr.Parameter.ID == ParameterID.TracerSed1)
+            else if (lyr.Parameter.ID == Parameters.TSS)
             {
                 if (!model.IsSedimentOn)
                 {
@@ -949,7 +949,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
                     return false;
                 }
             }
-            else if (lyr.Parameter.ID == ParameterID.TracerSed2)
+            else if (lyr.Parameter.ID == Parameters.SED)
             {
                 if (!model.IsSedimentOn)
                 {
@@ -961,7 +961,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
                     return false;
                 }
             }
-            else if (lyr.Parameter.ID == ParameterID.TracerSedF)
+            else if (lyr.Parameter.ID == Parameters.SND)
             {
                 if (!model.IsSedimentOn)
                 {
@@ -975,7 +975,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             }
         }
 
-        if (lyr.Group == FieldGroupID.Hydrodynamics)
+        if (lyr.Group == Group.Hydrodynamics)
         {
             if (lyr.LayerOption > model.Grid.KC)
             {
@@ -989,7 +989,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             }
         }
 
-        if (lyr.Group == FieldGroupID.WaterQuality)
+        if (lyr.Group == Group.WaterQuality)
         {
             if (!model.IsWaterQualityOn)
             {
@@ -1007,7 +1007,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             }
         }
 
-        if (lyr.Group == FieldGroupID.SpatialWq)
+        if (lyr.Group == Group.WaterQuality)
         {
             if (!model.IsWaterQualityOn)
             {
@@ -1020,7 +1020,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             }
         }
 
-        if (lyr.Group == FieldGroupID.Lpt)
+        if (lyr.Group == Group.LPT)
         {
             if (!model.IsLPTOn)
             {
@@ -1028,7 +1028,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             }
         }
 
-        if (lyr.Group == FieldGroupID.Waves)
+        if (lyr.Group == Group.Waves)
         {
             if (!model.IsWaveOn)
             {
@@ -1036,7 +1036,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             }
         }
 
-        if (lyr.Group == FieldGroupID.Shellfish)
+        if (lyr.Group == Group.Shellfish)
         {
             if (!model.IsShellfishFarmOn)
             {
@@ -1044,7 +1044,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             }
         }
 
-        if (lyr.Group == FieldGroupID.Propwash)
+        if (lyr.Group == Group.PropWash)
         {
             if (!model.IsPropWashOn)
             {
@@ -1054,7 +1054,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             // Ship layers are bound per ship (ClassOption carries the ship
             // index) -- the layout entry is stale once the prop-wash output
             // changed the ship set.
-            if (lyr.Parameter.ID == ParameterID.Shiptau)
+            if (lyr.Parameter.ID == Parameters.PropWashMesh)
             {
                 // A model with no PropWash object yields null here, and the layer is rejected the
                 // same way as with an empty ship list.
@@ -1073,7 +1073,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             }
         }
 
-        if (lyr.Group == FieldGroupID.Cyclone)
+        if (lyr.Group == Group.Cyclone)
         {
             if (!model.IsCycloneOn)
             {
@@ -1187,7 +1187,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
         object firstPhysics = null;
         foreach (var candidate in Host.Layers.Layers)
         {
-            if (roseObject is Cell && candidate is EFDC_Layer layer && layer.Group == FieldGroupID.Hydrodynamics)
+            if (roseObject is Cell && candidate is EFDC_Layer layer && layer.Group == Group.Hydrodynamics)
             {
                 if (layer.LayerOption == layerOption)
                 {
@@ -1202,7 +1202,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             // first wind layer in the open-layers list.
             else if (roseObject is EVRALIX.EFDC.BoundaryConditions.WindDataSeries
                      && candidate is StationLayer station
-                     && station.Parameter?.ID == ParameterID.WindSpeedDirection)
+                     && station.Parameter?.ID == Parameters.WindStation)
             {
                 return station;
             }

@@ -305,11 +305,11 @@ public partial class frmView2D : EVRALIX.Common.frmBase, EVRALIX.Interfaces.IFor
     // The layers' pickers expect the grid model coordinate system.
     ProjNet.CoordinateSystems.CoordinateSystem IViewLayerFactory.ModelCoordSys => _modelCoordSys;
     System.EventHandler<System.EventArgs> IViewLayerFactory.ViewExtentHandler => Layer_ViewExtent;
-    System.EventHandler<System.EventArgs> IViewLayerFactory.EditLayerHandler => EditLayer_Click;
+    System.EventHandler IViewLayerFactory.EditLayerHandler => EditLayer_Click;
 
-    System.EventHandler<System.EventArgs> IView2DLayerFactory.ViewMovingHandler => Layer_ViewMoving;
-    System.EventHandler<System.EventArgs> IView2DLayerFactory.ToggleVisibilityHandler => Layer_OnToggleVisibility;
-    System.EventHandler<System.EventArgs> IView2DLayerFactory.EditSedimentBedCoreHandler => EditSedimentBedCore;
+    System.EventHandler IView2DLayerFactory.ViewMovingHandler => Layer_ViewMoving;
+    System.EventHandler IView2DLayerFactory.ToggleVisibilityHandler => Layer_OnToggleVisibility;
+    System.EventHandler IView2DLayerFactory.EditSedimentBedCoreHandler => EditSedimentBedCore;
     System.EventHandler<EVRALIX.EFDC.GotoShipTimeEventArgs> IView2DLayerFactory.GotoShipTimeHandler => ShipTrackLayer_OnGotoShipTime;
     EVRALIX.Common.ViewLayers.TileLayer IView2DLayerFactory.Background
     {

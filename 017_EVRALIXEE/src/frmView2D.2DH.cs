@@ -143,9 +143,9 @@ namespace EVRALIX.EE {
 			toolTip1.SetToolTip(this.lblCellInfo, "Right Mouse Click to Copy Contents to Clipboard");
 		}
 
-		private EVRALIX.Common.TimeHelpers.TimeArray GetTimeArray(EVRALIX.Common.Enums.Parameters parId, int clsOpt) {
+		private EVRALIX.Common.TimeSeries.TimeArray GetTimeArray(EVRALIX.Common.Enums.Parameters parId, int clsOpt) {
 			int count = 0;
-			return new EVRALIX.Common.TimeHelpers.TimeArray(m_parent
+			return new EVRALIX.Common.TimeSeries.TimeArray(m_parent
 			  , m_model.GetTimes(parId, double.NaN, out count, false, diag, clsOpt)
 			  , m_model.Timing.DateBase, m_model.Timing.TBEGIN, timeControl1.TimeArray.IsJulian
 			);
@@ -334,7 +334,7 @@ namespace EVRALIX.EE {
 			RefreshLegend();
 		}
 
-		public void UpdateTimeControl(EVRALIX.Common.TimeHelpers.TimeArray timeArray) {
+		public void UpdateTimeControl(EVRALIX.Common.TimeSeries.TimeArray timeArray) {
 			// Arrays pushed from the main form are ignored by windows that use local time.
 			if (timeControl1.UseGlobal) {
 				timeControl1.UpdateTimeArray(timeArray);
@@ -393,7 +393,7 @@ namespace EVRALIX.EE {
 			m_manager = manager;
 			// Rebuilt from the model result times against the new base date and reset to index 0,
 			// keeping the current Julian display choice.
-			EVRALIX.Common.TimeHelpers.TimeArray timeArray = new EVRALIX.Common.TimeHelpers.TimeArray(m_parent, m_model.Results.Times, m_model.Timing.DateBase, m_model.Timing.TBEGIN, timeControl1.TimeArray.IsJulian);
+			EVRALIX.Common.TimeSeries.TimeArray timeArray = new EVRALIX.Common.TimeSeries.TimeArray(m_parent, m_model.Results.Times, m_model.Timing.DateBase, m_model.Timing.TBEGIN, timeControl1.TimeArray.IsJulian);
 			timeControl1.SetTimeArray(m_manager, timeArray, 0);
 		}
 

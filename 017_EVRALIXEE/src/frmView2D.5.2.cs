@@ -89,7 +89,7 @@ namespace EVRALIX.EE
         /// </summary>
         /// <param name="layer">The ShipTrackLayer containing track point data to be managed.</param>
         /// <param name="pt">The Point3D object representing the geographical coordinates for context menu actions.</param>
-        public void ShipTrackContextMenu(EVRALIX.EFDC.ShipTrackLayer layer, EVRALIX.Common.Geometry.Point3D pt)
+        public void ShipTrackContextMenu(EVRALIX.EFDC.ViewLayers.ShipTrackLayer layer, EVRALIX.Common.Geometry.Point3D pt)
         {
             // The ship menu is only built when the first selection entry is a SelectedObject,
             // because every item below is tied to that object.
@@ -552,16 +552,16 @@ namespace EVRALIX.EE
         /// <param name="cell">The cell for which to find corresponding boundary groups.</param>
         /// <returns>A list of BoundaryGroup objects that hold a boundary cell at the given 
         /// cell.</returns>
-        public List<BoundaryGroup> FindBCCell(Model model, Cell cell)
+        public List<BoundaryGroupBase> FindBCCell(Model model, Cell cell)
         {
             int i_cell = cell.Col;
             int j_cell = cell.Row;
 
             // Each group list is checked only for its own cell type, so a cell found in groups of
             // several kinds appears once per group. If no group matches, the list is empty.
-            List<BoundaryGroup> boundaryGroups = new List<BoundaryGroup>();
+            List<BoundaryGroupBase> boundaryGroups = new List<BoundaryGroupBase>();
 
-            foreach (BoundaryGroup bc in model.BcGroupLevel)
+            foreach (BoundaryGroupBase bc in model.BoundaryConditionRepository.BcGroupLevel)
             {
                 BoundaryCell object_cell = bc.FindBcCell(i_cell, j_cell);
                 if (object_cell is BcLevelCell)
@@ -569,23 +569,23 @@ namespace EVRALIX.EE
                     boundaryGroups.Add(bc);
                 }
             }
-            foreach (BoundaryGroup bc in model.BcGroupFlow)
+            foreach (BoundaryGroupBase bc in model.BoundaryConditionRepository.BcGroupPointSource)
             {
                 BoundaryCell object_cell = bc.FindBcCell(i_cell, j_cell);
-                if (object_cell is BcFlowCell)
+                if (object_cell is BcPtSrcCell)
                 {
                     boundaryGroups.Add(bc);
                 }
             }
-            foreach (BoundaryGroup bc in model.BcGroupWR)
+            foreach (BoundaryGroupBase bc in model.BoundaryConditionRepository.BcGroupWR)
             {
                 BoundaryCell object_cell = bc.FindBcCell(i_cell, j_cell);
-                if (object_cell is BcWRCell)
+                if (object_cell is BcWRPair)
                 {
                     boundaryGroups.Add(bc);
                 }
             }
-            foreach (BoundaryGroup bc in model.BcGroupStruct)
+            foreach (BoundaryGroupBase bc in model.BoundaryConditionRepository.BcGroupStruct)
             {
                 BoundaryCell object_cell = bc.FindBcCell(i_cell, j_cell);
                 if (object_cell is BcStructCell)
@@ -593,7 +593,7 @@ namespace EVRALIX.EE
                     boundaryGroups.Add(bc);
                 }
             }
-            foreach (BoundaryGroup bc in model.BcGroupJet)
+            foreach (BoundaryGroupBase bc in model.BoundaryConditionRepository.BcGroupJet)
             {
                 BoundaryCell object_cell = bc.FindBcCell(i_cell, j_cell);
                 if (object_cell is BcJetPlumeCell)

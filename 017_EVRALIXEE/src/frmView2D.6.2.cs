@@ -202,13 +202,13 @@ namespace EVRALIX.EE
                     if (m_selection.Objects.Count == 1)
                     {
                         Cell c = (Cell)obj;
-                        List<BoundaryGroup> bcs = FindBCCell(m_model, c);
+                        List<BoundaryGroupBase> bcs = FindBCCell(m_model, c);
                         // Per-group submenu items are added only when the cell belongs to more
                         // than one boundary group; with one or no group the top item stays a plain
                         // entry handled by ContextMenuItemClick.
                         if (bcs.Count > 1)
                         {
-                            foreach (BoundaryGroup bc in bcs)
+                            foreach (BoundaryGroupBase bc in bcs)
                             {
                                 ToolStripMenuItem bcItem = new ToolStripMenuItem(bc.Name, null, ContextMenuEditGroupClick);
                                 // Each group entry carries the clicked cell, the group and the

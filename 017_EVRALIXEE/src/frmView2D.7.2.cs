@@ -198,7 +198,7 @@ namespace EVRALIX.EE
         /// the ship's first remaining track is selected. Needs a selection at least three levels
         /// deep: ship, track, point.
         /// </summary>
-        private void DeleteTrackPoint(EFDC.ShipTrackLayer lyr, Common.SystemHelpers.SelectedObject sel)
+        private void DeleteTrackPoint(EFDC.ViewLayers.ShipTrackLayer lyr, Common.SystemHelpers.SelectedObject sel)
         {
             if (sel.Level > 2)
             {
@@ -274,7 +274,7 @@ namespace EVRALIX.EE
         /// Deletes the first selected ship and its track data after a Yes, with undo under code
         /// 4308. It always reads m_selection[0] and ignores the sel argument.
         /// </summary>
-        private void DeleteShip(EFDC.ShipTrackLayer lyr, Common.SystemHelpers.SelectedObject sel)
+        private void DeleteShip(EFDC.ViewLayers.ShipTrackLayer lyr, Common.SystemHelpers.SelectedObject sel)
         {
             sel = (Common.SystemHelpers.SelectedObject)this.m_selection[0];
             EFDC.ShipInfo shipInfo = (EFDC.ShipInfo)sel.Objects[0];

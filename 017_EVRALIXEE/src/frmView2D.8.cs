@@ -30,7 +30,7 @@ using EVRALIX.Visualization;
 
 namespace EVRALIX.EE
 {
-    public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater, EVRALIX.EE.IView2DLayoutHost, EVRALIX.EFDC.ViewLayers.IView2DLayerFactory
+    public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater, EVRALIX.EE.IView2DLayoutHost, EVRALIX.EE.IView2DLayerFactory
     {
             #region GenOptDialogBox
             #endregion GenOptDialogBox

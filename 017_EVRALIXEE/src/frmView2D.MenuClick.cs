@@ -20,7 +20,6 @@ using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.EFDC.BoundaryConditions;
 
-using ParameterSource = EVRALIX.Interfaces.IFormInputUpdater.ParameterSource;
 using Encoder = System.Drawing.Imaging.Encoder;
 using Cartography = EVRALIX.Cartography;
 

@@ -262,7 +262,7 @@ namespace EVRALIX.EE
         // concrete form's surface.
         CoordinateSystem? IViewLayerFactory.ModelCoordSys => _modelCoordSys;
         EventHandler<EventArgs> IViewLayerFactory.ViewExtentHandler => Layer_ViewExtent;
-        EventHandler<EventArgs> IViewLayerFactory.EditLayerHandler => EditLayer_Click;
+        EventHandler IViewLayerFactory.EditLayerHandler => EditLayer_Click;
         EVRALIX.Bounds IView3DLayerFactory.ModelBounds => m_bounds;
 
         #endregion

@@ -820,6 +820,16 @@ namespace EVRALIX.Common.ViewLayers
 			m_name = fi.ReadString(Section, "Name", m_name);
 		}
 
+		/// <summary>
+		/// Reads the layer's type (the Type each layer writes in its section) and its common
+		/// fields; a layout loader builds the real layer from this type.
+		/// </summary>
+		public void ReadIniType(IniFile fi, string Section)
+		{
+			m_type = (LayerType)fi.ReadInteger(Section, "Type", (int)m_type);
+			ReadIniFile(fi, Section);
+		}
+
 		public virtual void ReadIniFile(IniFile fi, string Section)
 		{
 			m_name = fi.ReadString(Section, "Name", m_name);

@@ -53,9 +53,9 @@ namespace EVRALIX.EE
 
         void AddBackgroundLayer();
 
-        EventHandler<EventArgs> ViewMovingHandler { get; }
-        EventHandler<EventArgs> ToggleVisibilityHandler { get; }
-        EventHandler<EventArgs> EditSedimentBedCoreHandler { get; }
+        EventHandler ViewMovingHandler { get; }
+        EventHandler ToggleVisibilityHandler { get; }
+        EventHandler EditSedimentBedCoreHandler { get; }
         EventHandler<EFDC.GotoShipTimeEventArgs> GotoShipTimeHandler { get; }
     }
 
@@ -113,7 +113,7 @@ namespace EVRALIX.EE
     {
         CoordinateSystem ModelCoordSys { get; }
         EventHandler<EventArgs> ViewExtentHandler { get; }
-        EventHandler<EventArgs> EditLayerHandler { get; }
+        EventHandler EditLayerHandler { get; }
     }
 
     public interface IViewLayoutHost
