@@ -481,7 +481,7 @@ namespace EVRALIX
         protected void MoveDown(EVRALIXChart chart) { ShiftView(chart.LeftAxis, chart.RightAxis, -0.1); chart.Invalidate(); }
 
         /// <summary>Redraws the chart and the legend box over it.</summary>
-        protected void Redraw()
+        public void Redraw()
         {
             EEChart1.Invalidate();
             picLegend.Invalidate();

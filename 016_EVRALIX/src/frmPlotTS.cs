@@ -796,6 +796,16 @@ namespace EVRALIX
             }
         }
 
+        /// <summary> Fits the time (bottom) axis again to the times of the series. </summary>
+        public void RescaleTimeAxis()
+        {
+            EEChart1.BottomAxis.AutoScale = true;
+            EEChart1.BottomAxis.MinVal = double.NaN;
+            EEChart1.BottomAxis.MaxVal = double.NaN;
+            UpdateAxis(false);
+            EEChart1.Invalidate();
+        }
+
         public void TimeseriesPlot(EFDC.EFDCLayerManager TSLayers, List<Cell> lcells, double TStart, double TEnd, IODiagnostic diag, bool isShow = true)
         {
             layerMangager = TSLayers;

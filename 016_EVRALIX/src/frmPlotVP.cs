@@ -118,6 +118,15 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
         UpdateTime(true, tDatetime, play);
     }
 
+    /// <summary> The profile keeps its own time, starting at the given one (a 2D view's frame), instead of following the main window's. </summary>
+    public void UseLocalTime(DateTime time)
+    {
+        timeControl1.UseGlobal = false;
+        timeControl1_GlobalCheck(this, EventArgs.Empty);
+        timeControl1.SetTime(time);
+        UpdateTime(false, time);
+    }
+
     //recheck the global time array box
     public void timeControl1_GlobalCheck(object sender, EventArgs e)
     {

@@ -220,29 +220,29 @@ namespace EVRALIX.EE
                 SetEventVP(VPForm, this, EventArgs.Empty); 
 
                 timeControl1.Index = saveIndex;
-                List<EEChart.ChartFieldBinding> Layers;
+                EFDCLayerManager Layers;
                 List<Cell> listCell;
                 bool bLoadLayout = false;
 
                 if (askOptions)
                 {
-                    // The layer set is committed with Accept only after the dialog returns OK. A
-                    // cancelled dialog never reaches Accept.
-                    Layers = m_vpLayers.Draft(model);
-                    if (layer != null) CheckingValidLayer(Layers, layer, true);
+                    // The plot windows take the model's vertical-profile layer set (as the menu's
+                    // Vertical Profiles does).
+                    Layers = model.VPLayers;
+                    if (layer != null) CheckingValidLayer(Layers, layer);
                     frmExtractTS extractForm = new frmExtractTS(VPForm, m_manager, model, Layers, VPForm.EFDC_Chart, cells, true);
                     Utilities.SetControlCenter(this, extractForm);
                     // On cancel the unshown plot form is closed.
                     if (extractForm.ShowDialog(this) != DialogResult.OK) { VPForm.Close(); return; }
                     listCell = extractForm.ListCell;
                     bLoadLayout = extractForm.isLoadLayout;
-                    m_vpLayers.Accept(model, Layers);
                 }
                 else
                 {
                     // This path needs a non-null layer. PlotVerticalProfileAt rejects a null layer
                     // before calling.
-                    Layers = new List<EEChart.ChartFieldBinding> { EEChart.ChartFieldBinding.FromLayer(layer) };
+                    Layers = new EFDCLayerManager(null);
+                    CheckingValidLayer(Layers, layer);
                     listCell = cells;
                 }
 
@@ -258,7 +258,7 @@ namespace EVRALIX.EE
                 if (!bLoadLayout)
                 {
                     VPForm.UpdateSeriesAxis();
-                    VPForm.VerticalProfilesPlot(TimeStamp);
+                    VPForm.VerticalProfilesPlot(diag, TimeStamp);
                     VPForm.UpdateAxis(true, false, false);
                     VPForm.UpdateSize();
                 }

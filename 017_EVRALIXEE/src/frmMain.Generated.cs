@@ -261,7 +261,10 @@ namespace EVRALIX.EE
                 }
                 else
                 {
-                    form.TimeseriesPlot(new List<ChartFieldBinding>() { binding }, model.ListSelCells, timeStart, timeEnd, true);
+                    // The plot window takes its series as an EFDCLayerManager of the parameter's layer.
+                    var layers = new EFDCLayerManager(null);
+                    layers.AddLayer(new EFDC_Layer(1, model, binding.Parameter, binding.Name));
+                    form.TimeseriesPlot(layers, model.ListSelCells, timeStart, timeEnd, diag, true);
                 }
                 Cursor = Cursors.Default;
             }
