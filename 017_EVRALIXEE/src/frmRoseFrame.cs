@@ -130,7 +130,7 @@ namespace EVRALIX.EE
                         rf.Visible = Utilities.ParseBool(dgr.Cells[3].EditedFormattedValue == null ? "0" : dgr.Cells[3].EditedFormattedValue.ToString(), rf.Visible);
 
                     if (changed)
-                        rf.ShowVelocityRose(null);
+                        rf.Reload();
                     m_roses.Add(rf);
                 }                
             }

@@ -311,7 +311,7 @@ namespace EVRALIX.EE
 
                 // DragEventArgs carries screen coordinates. Subtracting the panel's screen origin
                 // gives panel-relative pixels before dividing by the cell size.
-                var p = EVRALIX.Common.SystemHelpers.WinCapture.PointToCurrentScreen(pnlPreview);
+                var p = EVRALIX.Common.SystemHelpers.WinCapture.PointToCurrentScreen(pnlPreview, Point.Empty);
 
                 int r = (e.Y - p.Y) / m_size.Height;
                 int c = (e.X - p.X) / m_size.Width;

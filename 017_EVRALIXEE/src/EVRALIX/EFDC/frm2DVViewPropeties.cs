@@ -242,11 +242,11 @@ namespace EVRALIX.EFDC
                 if (binding.Parameter.Group == Constant.ParamGroup.SedBalan || binding.Parameter.ID == Constant.ParamID.Burialvel)
                 {
                     // TryParse writes 0 into ThickFactor when the text does not parse.
-                    float.TryParse(txtThickess_Factor.Text, out m_profile.ThickFactor);
+                    double.TryParse(txtThickess_Factor.Text, out m_profile.ThickFactor);
                 }
                 else if (binding.Parameter.ID == Constant.ParamID.RMSWAVE || binding.Parameter.ID == Constant.ParamID.RMSORBITAL || binding.Parameter.ID == Constant.ParamID.BOTSTRESS)
                 {
-                    float.TryParse(txtThickess_Factor.Text, out m_profile.ThickFactor);
+                    double.TryParse(txtThickess_Factor.Text, out m_profile.ThickFactor);
                 }
                 
                 m_profile.isSingleColor = !rdbColorRamp.Checked;
