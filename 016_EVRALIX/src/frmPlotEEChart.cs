@@ -249,6 +249,13 @@ namespace EVRALIX
                 tf.UpdateTime(time);
             }
         }
+
+        public void RemoveTimingFrame(TimeFrame frame)
+        {
+            // Takes the frame off the chart (or, not yet attached, the form) it sits on;
+            // frm_TimeFrame takes it out of TimeFrames.
+            frame.Parent?.Controls.Remove(frame);
+        }
         public void LoadIniTimeFrame(EVRALIX.Common.SystemHelpers.IniFile fi, string Section)
         {
             try
