@@ -377,7 +377,7 @@ namespace EVRALIX.EE
         private void btnFldSeepage_Click(object sender, System.EventArgs e)
         {
 
-            FieldDataType field_type = FieldDataType.GWSeepage;
+            FieldDataType field_type = FieldDataType.Groundwater;
 
             var tvf = m_model.JsonInputData.boundary_conditions.TwoDBoundaries.TimeVaryingFields;
 

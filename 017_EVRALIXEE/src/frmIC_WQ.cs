@@ -378,7 +378,7 @@ namespace EVRALIX.EE
             }
             catch (Exception ex)
             {
-                ErrorHelpers.GenericErrorHandler(ex);
+                ErrorHelpers.Instance.GenericErrorHandler(ex);
 
                 DialogService.Show("The eutrophication initial conditions could not be displayed for this option:" + Environment.NewLine +
                           Environment.NewLine + ex.Message + Environment.NewLine + Environment.NewLine +

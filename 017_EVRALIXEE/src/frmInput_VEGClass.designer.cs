@@ -196,7 +196,7 @@ namespace EVRALIX.EE
                     m_model.HydroModule.ControlData.Vegetation.Classes = VGClasses;
 
                     IModuleFile f = m_model.HydroModule.Files.FirstOrDefault(f => f.FileName == "vege.inp");
-                    f?.Write(System.IO.Path.GetDirectoryName(dlg.FileName), InputFormat.TEXT);
+                    f?.Write(System.IO.Path.GetDirectoryName(dlg.FileName));
                 }
             }
             catch (Exception ex)

@@ -43,7 +43,7 @@ namespace EVRALIX.EE
         protected Model m_model;
 
         protected List<EVRALIX.EFDC.GWSeepage> SeeP_Classes;
-        protected List<Vegetation> Veg_Classes = new List<Vegetation>();
+        protected List<EVRALIX.Data.InputDataModels.Hydrodynamics.VegetationClass> Veg_Classes = new List<EVRALIX.Data.InputDataModels.Hydrodynamics.VegetationClass>();
         protected List<GroundwaterDataSeries> series;
         protected List<VegDataSeries> VEGSER = new List<VegDataSeries>();
 
@@ -72,12 +72,12 @@ namespace EVRALIX.EE
 
             if (isGW)
             {
-                if (m_model.ISGWIT == 3)
+                if (m_model.JsonInputData.boundary_conditions.TwoDBoundaries.Groundwater.Option == 3)
                 {
                     SeeP_Classes = m_model.GroundwaterModule.Classes;
                     cbxClass.DataSource = SeeP_Classes;
                 }
-                else if (m_model.ISGWIT == 2)
+                else if (m_model.JsonInputData.boundary_conditions.TwoDBoundaries.Groundwater.Option == 2)
                 {
                     series = m_model.GWSER;
                     cbxClass.DataSource = series;
@@ -85,7 +85,7 @@ namespace EVRALIX.EE
             }
             else
             {
-                Veg_Classes = m_model.HydroModule.VegClasses;
+                Veg_Classes = m_model.HydroModule.ControlData.Vegetation.Classes;
                 cbxClass.DataSource = Veg_Classes;
                 txtFactor.Visible = false;
                 lblFactor.Visible = false;
@@ -314,7 +314,7 @@ namespace EVRALIX.EE
                                 Polyline3D line = obj as Polyline3D;
                                 if (m_isGW)
                                 {
-                                    if (m_model.ISGWIT == 3)
+                                    if (m_model.JsonInputData.boundary_conditions.TwoDBoundaries.Groundwater.Option == 3)
                                         for (int p = 0; p < SeeP_Classes.Count; p++)
                                         {
                                             // A polygon's name picks the class by trimmed,
@@ -328,7 +328,7 @@ namespace EVRALIX.EE
                                                 break;
                                             }
                                         }
-                                    else if (m_model.ISGWIT == 2)
+                                    else if (m_model.JsonInputData.boundary_conditions.TwoDBoundaries.Groundwater.Option == 2)
                                         for (int p = 0; p < series.Count; p++)
                                         {
                                             if (line.Name.Trim() == series[p].Name.Trim())
@@ -420,12 +420,12 @@ namespace EVRALIX.EE
             {
                 for (int i = 0; i < olay.Labels.Count; i++)
                 {
-                    if (m_model.ISGWIT == 3)
+                    if (m_model.JsonInputData.boundary_conditions.TwoDBoundaries.Groundwater.Option == 3)
                         for (int j = 0; j < SeeP_Classes.Count; j++)
                         {
                             if (olay.Labels[i].Text == SeeP_Classes[j].Name) return j + 1;
                         }
-                    else if (m_model.ISGWIT == 2)
+                    else if (m_model.JsonInputData.boundary_conditions.TwoDBoundaries.Groundwater.Option == 2)
                         for (int j = 0; j < series.Count; j++)
                         {
                             if (olay.Labels[i].Text == series[j].Name) return j + 1;
@@ -478,7 +478,7 @@ namespace EVRALIX.EE
                     lost = Interpolations.Interpolate(m_grid, ref Z, m_files, list, progressBar1, m_quads, m_neighbours, m_power);
                     break;
                 case 1: // Closest Data Point
-                    lost = Interpolation2D.SetValue(m_X, m_Y, ref Z, list, progressBar1, level);
+                    lost = Interpolation2D.SetValue(m_X, m_Y, ref Z, list, progressBar1, level, 0);
                     break;
                 case 2: // Closest Data Point xy
                     lost = Interpolation2D.SetValue(m_X, m_Y, ref Z, list, progressBar1, level, 1);

@@ -360,7 +360,7 @@ namespace EVRALIX.EE
             row.Cells[ColShipWarning].Value = string.Join(" ", entry.Estimate.Warnings.Select(Capitalize));
             // The tug arrangement only applies to the tug/azimuth group, and non-propelled
             // handling only to non-propelled vessels.
-            SetOptionCell(row.Cells[ColTug], group.Group == PropwashVesselGroup.TugOrAzimuthString);
+            SetOptionCell(row.Cells[ColTug], group.Group == PropwashVesselGroup.Tugboat);
             SetOptionCell(row.Cells[ColNonPropelled], group.IsNonPropelled);
         }
 

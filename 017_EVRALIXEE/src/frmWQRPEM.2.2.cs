@@ -308,7 +308,7 @@ namespace EVRALIX.EE
             // TryParse writes its default into the out field when parsing fails, so blank or
             // invalid text stores 0 here rather than keeping the previous value. The same applies
             // to every TryParse below.
-            int.TryParse(txtDepthBelow.Text, out RPEM.HRPEMIC);
+            float.TryParse(txtDepthBelow.Text, out RPEM.HRPEMIC);
             float.TryParse(txtISCB.Text, out RPEM.RPSO);
             float.TryParse(txtIRCB.Text, out RPEM.RPRO);
             float.TryParse(txtIECB.Text, out RPEM.RPEO);

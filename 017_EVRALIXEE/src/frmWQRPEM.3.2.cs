@@ -332,7 +332,7 @@ namespace EVRALIX.EE
 
                     // The cell total is stored in the model as well as shown. enableICControls
                     // reads nRPEMCells to decide whether the interpolation buttons can be used.
-                    EVRALIX.EFDC.RPEM.nRPEMCells = count;
+                    RPEM.nRPEMCells = count;
                     txtRPEMCellNum.Text = count.ToString();
                     DialogService.Show($"Found {count} EFDC+ cells inside {m_polygons.Count} polygons contained in the cell selection file", EE_Config.ApplicationName());
                     // This runs after IRPEM is rebuilt so that cells which dropped out of the

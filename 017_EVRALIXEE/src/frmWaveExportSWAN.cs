@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
+using Timing = EVRALIX.Data.InputDataModels.RunControl.Timing;
 
 #endregion
 

@@ -9,6 +9,8 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
+using EVRALIX.EFDC;
 
 namespace EVRALIX.EE
 {

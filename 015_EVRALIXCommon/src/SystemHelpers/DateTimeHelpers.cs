@@ -191,7 +191,7 @@ namespace EVRALIX.Common.SystemHelpers
             return true;
         }
 
-        public static bool TryAddDays(DateTime baseDate, double days, out DateTime date)
+        public static bool TryAddDays(this DateTime baseDate, double days, out DateTime date)
         {
             date = baseDate;
             if (!IsValidDayOffset(baseDate, days))
