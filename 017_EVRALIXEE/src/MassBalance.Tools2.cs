@@ -162,7 +162,7 @@ namespace EVRALIX.EE
 		{
 			// The comparer treats near-equal Julian times as one. Both series are interpolated on
 			// the merged grid, and sign −1 subtracts.
-			var comparer = new TimeHelpers.JulianComparer();
+			var comparer = new Common.TimeSeries.JulianComparer();
 			List<double> times = m_times.Union(sr.Times, comparer).ToList();
 			times.Sort();
 			int n = times.Count;

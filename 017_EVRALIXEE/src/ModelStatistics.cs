@@ -694,11 +694,11 @@ namespace EVRALIX.EE
         private static SurfaceFluxSeries[] FromAser(EFDC.Model model, double timeBegin, double timeEnd, int column,
                                                     System.Collections.Generic.IReadOnlyList<BalanceRegion> regions)
         {
-            System.Collections.Generic.List<BoundaryConditions.AtmosphericDataSeries> rows = model.AtmModule.ASER;
+            System.Collections.Generic.List<EFDC.BoundaryConditions.AtmosphericDataSeries> rows = model.AtmModule.ASER;
             // The SortedSet sorts the times and drops exact duplicates. The window bounds are
             // always included, and data times only when strictly inside.
             System.Collections.Generic.SortedSet<double> timeSet = new System.Collections.Generic.SortedSet<double> {timeBegin, timeEnd};
-            foreach (BoundaryConditions.AtmosphericDataSeries series in rows)
+            foreach (EFDC.BoundaryConditions.AtmosphericDataSeries series in rows)
             {
                 for (int i = 0; i < series.RowCnt; i++)
                 {
@@ -733,7 +733,7 @@ namespace EVRALIX.EE
                             continue;
                         }
 
-                        BoundaryConditions.AtmosphericDataSeries series = rows[k];
+                        EFDC.BoundaryConditions.AtmosphericDataSeries series = rows[k];
                         // Each station has its own conversion factor for rainfall or evaporation.
                         double factor = column == ASER_RAIN ? series.RAINCVT : series.EVAPCVT;
                         sum += share[k] * factor * ValueAt(series, column, times[i]);
@@ -852,7 +852,7 @@ namespace EVRALIX.EE
             error = 0;
             EFDC.EFDC_Results results = model.Results;
             OutputWC output = results != null ? results.OutputWC : null;
-            if (output == null || !results.IsOutputWCReady || !output.Items.ContainsKey(Parameters.EVAPORATION))
+            if (output == null || !results.IsOutputWCReady || !output.Items.ContainsKey(Parameters.Evaporation))
             {
                 error = WaterBalanceError.NoEvaporationOutput;
                 return null;
@@ -901,7 +901,7 @@ namespace EVRALIX.EE
                 for (int t = 0; t < count; t++)
                 {
                     outTimes[t] = times[first + t];
-                    float[][][] data = output.ReadData(Parameters.EVAPORATION, first + t);
+                    float[][][] data = output.ReadData(Parameters.Evaporation, first + t);
                     // A missing record leaves zero rates at that time, while its time is still
                     // kept.
                     if (data == null || data.Length == 0 || data[0] == null)
