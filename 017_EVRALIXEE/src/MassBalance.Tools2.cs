@@ -212,6 +212,29 @@ namespace EVRALIX.EE
 			}
 		}
 
+		/// <summary>Add volumes from binned rate series after scaling by conversion</summary>
+		/// <param name="times">Time values</param>
+		/// <param name="rates">Constant rate value per interval</param>
+		/// <param name="intervals">Duration values</param>
+		/// <param name="factor">Conversion factor</param>
+		public void AddBinnedVolume(double[] times, float[] rates, double[] intervals, double factor)
+		{
+			if (times == null || rates == null || intervals == null || m_count < 2) return;
+			int j = 0;
+			// Only as many bins as the shortest of the three arrays are used. Zero or negative
+			// durations are skipped.
+			for (int i = 0; i < times.Length && i < rates.Length && i < intervals.Length; i++)
+			{
+				if (intervals[i] <= 0) continue;
+				// j only moves forward, so times must be ascending. It stops at m_count - 2: bins
+				// before the first time go to index 0, and bins past the end go to the last
+				// interval.
+				while (j < m_count - 2 && m_times[j + 1] < times[i])
+					j++;
+				m_values[j] += (float)(factor * rates[i] * intervals[i]);
+			}
+		}
+
 		public TimeSeries Interpolate(double[] times)
 		{
 			var sr = new TimeSeries(times);

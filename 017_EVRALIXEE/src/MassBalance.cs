@@ -1801,21 +1801,21 @@ namespace EVRALIX.EE
                             case Parameters.TSS:
                                 // Total sediment adds the cohesive series and then the
                                 // non-cohesive series into the same allValues.
-                                Interpolate(model, bcdata, model.SDSER, group[SeriesKey.CohesiveSediment], clsId, times, ref allValues, time1,
+                                Interpolate(model, bcdata, model.SDSER, group[SeriesKey.Cohesive], clsId, times, ref allValues, time1,
                                     time2, flowFract, botC, topC, botKl, KC, false, DZCK, bcType: (int) bg.Type);
-                                Interpolate(model, bcdata, model.SNSER, group[SeriesKey.NonCohesiveSediment], clsId, times, ref allValues,
+                                Interpolate(model, bcdata, model.SNSER, group[SeriesKey.NonCohesive], clsId, times, ref allValues,
                                     time1, time2, flowFract, botC, topC, botKl, KC, false, DZCK, bcType: (int) bg.Type);
                                 break;
                             case Parameters.COH:
-                                Interpolate(model, bcdata, model.SDSER, group[SeriesKey.CohesiveSediment], clsId, times, ref allValues, time1,
+                                Interpolate(model, bcdata, model.SDSER, group[SeriesKey.Cohesive], clsId, times, ref allValues, time1,
                                     time2, flowFract, botC, topC, botKl, KC, false, DZCK, bcType: (int) bg.Type);
                                 break;
                             case Parameters.NCO:
-                                Interpolate(model, bcdata, model.SNSER, group[SeriesKey.NonCohesiveSediment], clsId, times, ref allValues,
+                                Interpolate(model, bcdata, model.SNSER, group[SeriesKey.NonCohesive], clsId, times, ref allValues,
                                     time1, time2, flowFract, botC, topC, botKl, KC, false, DZCK, bcType: (int) bg.Type);
                                 break;
                             case Parameters.TOX:
-                                Interpolate(model, bcdata, model.TXSER, group[SeriesKey.Chemfate], clsId, times, ref allValues, time1,
+                                Interpolate(model, bcdata, model.TXSER, group[SeriesKey.Toxic], clsId, times, ref allValues, time1,
                                     time2, flowFract, botC, topC, botKl, KC, false, DZCK, bcType: (int) bg.Type);
                                 break;
                             case Parameters.NH4:
@@ -1998,7 +1998,7 @@ namespace EVRALIX.EE
             // 5.
             int cnt = ie - ib + 1;
 
-            FlowDataSeries bcData = new FlowDataSeries(KC);
+            FlowDataSeries bcData = new FlowDataSeries(KC, 0);
             bcData.RowCnt = cnt;
             bcData.Values = null;
 
@@ -2465,7 +2465,7 @@ namespace EVRALIX.EE
                 return result;
 
             int NBCS = bOut.NBCS;
-            int IBC = bOut.BcCells;
+            int IBC = bOut.BcCells?.Length ?? 0;
             int[] LBCS = bOut.LBCS;
 
             float[][][] QCTUS = bOut.QCTUS;
@@ -2543,7 +2543,7 @@ namespace EVRALIX.EE
                 // the next time after "time1" during writer 
                 float[][][] vals = null;
                 Parameter thisPar = null;
-                var water_depths = model.Results.GetWaterDepth(STime);
+                var water_depths = model.Results.GetWaterDepth(STime, -1);
 
                 if ((int) parId != (int) Parameters.WAT)
                 {
@@ -2973,7 +2973,7 @@ namespace EVRALIX.EE
                     if (times[L2] < time1 || times[L2] > time2)
                         continue;
 
-                    var WaterDepth = model.Results.GetWaterDepth(times[L2]);
+                    var WaterDepth = model.Results.GetWaterDepth(times[L2], -1);
                     if (WaterDepth != null)
                     {
                         var ppQpatm = qpatmp.GetValues(times[L2], L2);
