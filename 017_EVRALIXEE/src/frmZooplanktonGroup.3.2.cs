@@ -4,6 +4,8 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.EFDC;
 using EVRALIX.Common;
+using EVRALIX.Data.InputDataModels.Zooplankton;
+using EVRALIX.EFDC.Modules;
 // ReSharper disable once CheckNamespace
 
 namespace EVRALIX.EE
@@ -148,72 +150,6 @@ namespace EVRALIX.EE
             //Calculate Sums  SPM=FPDBZ+FPIBZ
             txtTotalMP.Text = string.Format("{0}", (FDB + FIB));
             return Utilities.IsClose(1.0, (double)(FDB + FIB),0.000001);
-        }
-
-        /// <summary>
-        /// Zooplankton count shave changed
-        /// </summary>
-        /// <param name="sender">sender notification</param>
-        /// <param name="e">arguments</param>
-        private void txtZooCount_Leave(object sender, EventArgs e)
-        {
-            int count = 0;
-            // A non-numeric or negative count is ignored and leaves the groups untouched. A count
-            // of zero empties the list.
-            if (int.TryParse(txtZooCount.Text,out count) && count >=0)
-            {
-                // The list may not exist yet, so it is created before any resize.
-                tmp_classes = tmp_classes ?? new List<ZooplanktonClass>();
-                int numclass = tmp_classes.Count;
-                // numclass starts at the current count. After this loop it never exceeds count, so
-                // the growth loop below only runs when the list was shorter than requested.
-                for (; numclass > count; numclass--)
-                {
-                    tmp_classes.RemoveAt(numclass - 1);
-                    // Shrinking removes entries from the tail of the list one at a time. Each
-                    // removed class also drops its matching entry in tmp_wq, at offset 19 +
-                    // m_nalgae + zero-based class position. The index is taken before the loop
-                    // decrements numclass, so it points at the class just removed.
-                    tmp_wq.RemoveAt(19+m_nalgae+numclass-1); 
-                }
-                while (numclass < count)
-                {
-                    numclass++;
-                    // Grown classes are numbered from one, so going from 2 to 4 adds "Zoo 3" and
-                    // "Zoo 4". Each new class is sized by the current zone count and the model's
-                    // algae count.
-                    ZooplanktonClass newgrp = new ZooplanktonClass(numclass, tmp_wq.NWQZ,m_wq.Model.NALGAE) { Name = string.Format("Zoo {0}", numclass) };
-                    tmp_classes.Add(newgrp);
-                }
-                int classIndex = cbxZoo.SelectedIndex;
-                isLoading = true;
-                // The data source is cleared first so that rebinding to the same list refreshes
-                // the displayed items. isLoading stays set during the rebind so the selection
-                // handler does not push controls into a group while the list is changing.
-                cbxZoo.DataSource = null;
-                cbxZoo.DataSource = tmp_classes;
-                isLoading = false;
-                if (tmp_classes.Count > 0)
-                {
-                    // The previous selection is clamped to the new last index so that it stays in
-                    // range after shrinking.
-                    cbxZoo.SelectedIndex = Math.Min(classIndex, tmp_classes.Count - 1);
-                }
-                // The spinner range follows the count. Its value is pulled back into range, and it
-                // is set to one whenever groups exist but the value sits at zero.
-                nudZooIndex.Maximum = count;
-                nudZooIndex.Enabled = count > 0;
-                if (nudZooIndex.Value > count)
-                {
-                    nudZooIndex.Value = count;
-                }
-                if (nudZooIndex.Value == 0 && count > 0)
-                {
-                    nudZooIndex.Value = 1;
-                }
-                // need to create an kinetics
-                if (m_zoo == null) { m_zoo = new ZooplanktonModule(m_wq.Model); }
-            }
         }
 
         /// <summary>

@@ -8,6 +8,8 @@ namespace EVRALIX.EE
 {
     public partial class frmZooplanktonGroup : frmBase
     {
+        /// <summary>Positions in tabControlZooplanton of the predation (…PZ) and death (…DZ) fraction pages.</summary>
+        private enum Tabs { mnp_Fractions = 3, mnp_Fractions2 = 4 }
 
         #region Zooplankton Fraction Handling
 

@@ -17,9 +17,82 @@ namespace EVRALIX.EE
     using Common;
 
     using EVRALIX.Common.SystemHelpers;
+    using EVRALIX.Data.InputDataModels.Tracers;
+    using EVRALIX.Data.InputDataModels.Zooplankton;
+    using EVRALIX.EFDC.Modules;
     
     public partial class frmZooplanktonGroup : frmBase
     {
+
+        private void txtZooCount_Leave(object sender, EventArgs e)
+        {
+            //validate the entry in the textbox
+            int new_n = 0;
+            // Non-numeric or negative input is ignored, and the groups stay as they are.
+            if (int.TryParse(txtZooCount.Text, out new_n) &&
+                new_n >= 0)
+            {
+                this.TmpEntities = this.TmpEntities ?? new EntityRepository<ZooplanktonClass>();
+
+                //remove groups from the collection of groups
+                int i = this.TmpEntities.Count;
+                // Groups above the new count are dropped, starting with the last one.
+                while (i > new_n)
+                {
+                    this.TmpEntities.RemoveAt(i - 1);
+                    // Each group owns one tmp_wq entry at offset 19 + m_nalgae + (group number -
+                    // 1). With m_nalgae = 3, removing group 2 removes entry 23. Groups are removed
+                    // from the end, so lower entries keep their positions.
+                    this.tmp_wq.RemoveAt(19 + this.m_nalgae + i - 1);
+                    --i;
+                }
+
+                //add groups to the collection of groups
+                while (i < new_n)
+                {
+                    ++i;
+                    // New groups are numbered after the existing ones, so going from 2 to 4 adds
+                    // "Zoo 3" and "Zoo 4".
+                    ZooplanktonClass g = new ZooplanktonClass(i, tmp_wq.NWQZ, m_wq.Model.NALGAE) { Name = string.Format("Zoo {0}", i) };
+                    this.TmpEntities.Add(g);
+                }
+
+                int idx = cbxZoo.SelectedIndex;
+
+                // While isLoading is set, handlers that check it, such as
+                // nudZooIndex_ValueChanged, ignore the rebinding.
+                this.isLoading = true;
+                {
+                    // DataSource is cleared first so the combo reloads even if ClassList returns
+                    // the same list object.
+                    this.cbxZoo.DataSource = null;
+                    this.cbxZoo.DataSource = this.TmpEntities.ClassList;
+                }
+                this.isLoading = false;
+
+                if (this.TmpEntities.Count > 0)
+                {
+                    // The previous selection is restored only when there is at least one group to
+                    // select.
+                    this.cbxZoo.SelectedIndex = idx;
+                }
+
+                //limit the zplanktonindex upper limit to the model ncworder
+                this.nudZooIndex.Maximum = new_n;
+                // With zero groups the index selector is disabled.
+                this.nudZooIndex.Enabled = new_n > 0;
+
+                //set the zplanktonindex value to the upper limit if it is greater
+                if (this.nudZooIndex.Value > new_n) this.nudZooIndex.Value = new_n;
+
+                //set the order index to 1, if ncworder > 0
+                if (this.nudZooIndex.Value == 0 && new_n > 0) this.nudZooIndex.Value = 1;
+
+                //create a new zooplankton module, if necessary
+                if (this.m_zoo == null) this.m_zoo = new ZooplanktonModule(m_wq.Model);
+
+            }
+        }
 
         //commit changes for the specified jth object in the current object list
         private void nudZooIndex_ValueChanged(object sender, EventArgs e)
@@ -103,6 +176,56 @@ namespace EVRALIX.EE
                     this.tmp_wq.RemoveAt(19 + this.m_nalgae + idx);
                 }
             }
+        }
+
+        //add a new zooplankton group
+        private void btnAddNew_Click(object sender, EventArgs e)
+        {
+            //instantiate the temporary storage (if necessary)
+            this.TmpEntities = this.TmpEntities ?? new EntityRepository<ZooplanktonClass>();
+
+            //add a new zooplankton group
+            int n = this.TmpEntities.Count;
+
+            ++n;
+            // The new group is sized from the current NWQZ and algae count and is named after its
+            // number.
+            ZooplanktonClass g = new ZooplanktonClass(n, tmp_wq.NWQZ, tmp_wq.Model.NALGAE) { Name = string.Format("Zoo {0}", n) };
+            this.TmpEntities.Add(g);
+
+            //modify the zooplankton display
+            this.txtZooCount.Text = n.ToString();
+
+            //update the group combo box
+            int idx = this.cbxZoo.SelectedIndex;
+
+            this.isLoading = true;
+            {
+                this.cbxZoo.DataSource = null;
+                this.cbxZoo.DataSource = this.TmpEntities.ClassList;
+            }
+            this.isLoading = false;
+
+            if (this.TmpEntities.Count > 0)
+            {
+                this.cbxZoo.SelectedIndex = idx;
+            }
+
+            //set the upper limit of zooplankton index
+            this.nudZooIndex.Maximum = n;
+            // Enabled whenever at least one group exists. After an add this is always true.
+            this.nudZooIndex.Enabled = n > 0;
+
+            this.nudZooIndex.Minimum = n > 0 ? 1 : 0;
+
+            //set the group index to the upper limit if it is greater
+            if (this.nudZooIndex.Value > n) this.nudZooIndex.Value = n;
+
+            //set the group index to 1, if ncworder > 0
+            if (this.nudZooIndex.Value == 0 && n > 0) this.nudZooIndex.Value = 1;
+
+            //create a new zooplankton module, if necessary
+            if (this.m_zoo == null) this.m_zoo = new ZooplanktonModule(m_wq.Model);
         }
 
         private void ResetLinkageControls()

@@ -197,70 +197,9 @@ namespace EVRALIX.EE
         private Label label79;
         private Label label58;
         private Button btnRemoveZoo;
-        private ToolTip toolTip1;
+        private System.Windows.Forms.ToolTip toolTip1;
         private TabPage tabPageGrowth;
         private Button btnAddNew;
-
-        public frmZooplanktonGroup(WaterQualityModule wq, ZooplanktonModule zoo, int nalgae = 0)
-        {
-            // Remove the growth tab right after the designer builds the form, so it is never
-            // shown; its controls still exist and can still be referenced.
-            InitializeComponent();
-            tabControlZooplanton.TabPages.Remove(tabPageGrowth);
-
-            m_wq = wq;
-            // Kinetic settings are edited on a copy made from the module passed in, so changes to
-            // the copy, such as the silica ratio change when a group is added, do not reach the
-            // caller's module from this form.
-            tmp_wq = new WaterQualityModule(wq.Model);
-            tmp_wq.GetDataFrom(wq);
-
-            data = new WQData(wq.Model);
-            // Keeps a backup of the zooplankton data, taken before any group is edited here.
-            data.BackupZoo();
-
-            // A nonzero algae count passed in blocks group removal, because btnRemoveZoo_Click
-            // returns at once when m_nalgae is above zero.
-            m_nalgae = nalgae;
-            m_nzoop = zoo.Classes.Count;
-
-            m_zoo = zoo;
-            // Groups are edited as copies. The caller's ZooplanktonModule.Classes list is never
-            // changed in this file, and each copy is renumbered from 0 in list order whatever ID
-            // the source had.
-            tmp_classes = new List<ZooplanktonClass>();
-            int nclass = 0;
-            foreach (ZooplanktonClass v in zoo.Classes)
-            {
-                ZooplanktonClass _v = new ZooplanktonClass(nclass++, 0, 0);
-                _v.GetSetting(v);
-
-                tmp_classes.Add(_v);
-            }
-            // Binding the list to the combo box fills it and may raise SelectedIndexChanged while
-            // the up-down range below is still at its designer limits.
-            cbxZoo.DataSource = tmp_classes;
-            txtZooCount.Text = tmp_classes.Count.ToString();
-
-            int n_predators = tmp_classes.Count;
-            // The index box is 1-based and tracks the list, so with 3 groups it runs from 1 to 3.
-            // With no groups both limits become 0 and the box is turned off.
-            this.nudZooIndex.Maximum = n_predators;
-            nudZooIndex.Enabled = n_predators > 0;
-            this.nudZooIndex.Minimum = n_predators > 0 ? 1 : 0;
-            if (this.nudZooIndex.Value > n_predators)
-            {
-                this.nudZooIndex.Value = n_predators;
-            }
-            // Moves the index to the first group when groups exist and the value is still 0; that
-            // raises ValueChanged, which selects the group and fills the controls.
-            if (this.nudZooIndex.Value == 0 && n_predators > 0)
-            {
-                this.nudZooIndex.Value = 1;
-            }
-            // m_grp is still null unless a ValueChanged event above has selected a group.
-            btnBioZones.Enabled = m_grp != null;
-        }
 
 
         #region
@@ -278,7 +217,7 @@ namespace EVRALIX.EE
         {
             ZooplanktonClass grp = cbxZoo.SelectedItem as ZooplanktonClass;
             // Changing the value raises nudZooGroup_ValueChanged, which then selects the group.
-            nudZooIndex.Value = grp.ID;
+            nudZooIndex.Value = cbxZoo.SelectedIndex; // the position the group's old numeric ID held (copies were numbered from 0 in list order)
         }
 
         private void nudZooGroup_ValueChanged(object sender, EventArgs e)
@@ -288,68 +227,6 @@ namespace EVRALIX.EE
             int index = (int)nudZooIndex.Value - 1;
             if (cbxZoo.Items.Count == 0 || index >= cbxZoo.Items.Count || index < 0) return;
             m_grp = cbxZoo.Items[(int)(nudZooIndex.Value - 1)] as ZooplanktonClass;
-            SetControls();
-        }
-        /// <summary>
-        /// Adds a group after the highest existing ID, copying the settings of the last group or,
-        /// when there is none, the ratios of the water-quality module.
-        /// </summary>
-        private void btnAddNew_Click(object sender, EventArgs e)
-        {
-            // Create a new group instance
-            int nc = 0;
-            // The new ID is one past the largest ID in use, not the list count. For IDs 0, 1 and 3
-            // this gives 4, which the limit below then refuses.
-            foreach (ZooplanktonClass c in tmp_classes)
-            {
-                if (c.ID >= nc) nc = c.ID + 1;
-            }
-
-            // IDs run from 0 to 3, so a fifth group is never created, even when the list holds
-            // fewer than four because of gaps in the IDs.
-            if (nc >= 4) return; //maximum number of zooplankton groups is 4
-
-            ZooplanktonClass class1 = new ZooplanktonClass(nc, 0, 0);
-            if (tmp_classes.Count > 0)
-            {
-                class1.GetSetting(tmp_classes[tmp_classes.Count - 1]);
-            }
-            else
-            {
-                class1.stoichiometry.carbon_fraction = tmp_wq.stoichiometry.carbon_fraction;
-                class1.stoichiometry.nitrogen_to_carbon_ratio = tmp_wq.stoichiometry.nitrogen_to_carbon_ratio;
-                class1.stoichiometry.phosphorus_to_carbon_ratio = tmp_wq.stoichiometry.phosphorus_to_carbon_ratio;
-                class1.stoichiometry.silica_to_carbon_ratio = tmp_wq.stoichiometry.silica_to_carbon_ratio;
-            }
-            tmp_classes.Add(class1);
-
-            if (tmp_wq != null)
-            {
-                // nc / 10 is integer division, which is 0 for every nc this line can reach (0 to
-                // 3), so the factor is 1.0 and the silica ratio keeps its value.
-                tmp_wq.stoichiometry.silica_to_carbon_ratio = Convert.ToSingle(((1.0 - nc / 10) * tmp_wq.stoichiometry.silica_to_carbon_ratio));
-            }
-
-            // Clearing the data source first makes the combo box rebuild its items from the
-            // changed list; binding the same list again would not refresh it.
-            cbxZoo.DataSource = null;
-            cbxZoo.DataSource = tmp_classes;
-            txtZooCount.Text = tmp_classes.Count.ToString();
-            btnAddNew.Enabled = tmp_classes.Count < 4;
-
-            // The index range is updated before m_grp is set, and a value lowered here can raise
-            // ValueChanged against the new list.
-            int n_predators = tmp_classes.Count;
-            this.nudZooIndex.Maximum = n_predators;
-            nudZooIndex.Enabled = n_predators > 0;
-            this.nudZooIndex.Minimum = n_predators > 0 ? 1 : 0;
-            if (this.nudZooIndex.Value > n_predators)
-            {
-                this.nudZooIndex.Value = n_predators;
-            }
-            // The new group becomes the one being edited, even though the index box may still show
-            // another position.
-            m_grp = tmp_classes[tmp_classes.Count - 1];
             SetControls();
         }
 

@@ -74,6 +74,84 @@ namespace EVRALIX.EE
         }
 
         #endregion
+        public frmZooplanktonGroup(WaterQualityModule wq, ZooplanktonModule zoo, int nalgae = 0)
+        {
+            InitializeComponent();
+            this.ApplyDialogIcon();
+
+            m_wq = wq;
+            // A second module filled from wq; the dialog works on this copy, and wq stays as
+            // passed in.
+            tmp_wq = new WaterQualityModule(wq.Model);
+            // Tracer entities for the collection view come from ControlData.Classes. The linkage
+            // combos list TracerModule.Classes instead.
+            _dyeEntities = m_wq.Model.TracerModule.ControlData.Classes;
+
+            tmp_wq.GetDataFrom(wq);
+
+            data = new WQData(wq.Model);
+            data.BackupZoo();
+
+            // Must run after m_wq is assigned, because it reads the tracer classes from
+            // m_wq.Model.
+            AddDPLinkage();
+            m_nalgae = nalgae;
+            // Counts the groups as passed in, not the working copies in TmpEntities.
+            m_nzoop = zoo.Classes.Count;
+            
+
+            m_zoo = zoo;
+            TmpEntities = new EntityRepository<ZooplanktonClass>();
+            // Each copy is numbered from 0 in list order and filled through GetSetting. Edits go
+            // to TmpEntities, not to zoo.Classes.
+            int j = 0;
+            foreach (ZooplanktonClass o in zoo.Classes)
+            {
+                ZooplanktonClass a = new ZooplanktonClass(j++, 0, 0);
+                a.GetSetting(o);
+                TmpEntities.Add(a);
+            }
+
+            collectionView = new CollectionViewManager<TracerClass>(
+                "DpTab",
+                _dyeEntities,
+                null,
+                true,
+                ZooplanktonDaughterProducts
+                );
+
+            collectionView.AddFilter(DaughterProductControlFilter);
+
+            cbxZoo.DataSource = TmpEntities.ClassList;
+            txtZooCount.Text = TmpEntities.Count.ToString();
+
+            // The index box is 1-based. With no groups the range is 0 to 0 and the box is
+            // disabled. With 3 groups the range is 1 to 3, and a value of 5 becomes 3.
+            var count = TmpEntities.Count;
+            nudZooIndex.Maximum = count;
+            nudZooIndex.Enabled = count > 0;
+            nudZooIndex.Minimum = count > 0 ? 1 : 0;
+            if (nudZooIndex.Value > count)
+            {
+                nudZooIndex.Value = count;
+            }
+            if (nudZooIndex.Value == 0)
+            {
+                if (count > 0)
+                {
+                    nudZooIndex.Value = 1;
+                }
+            }
+
+            // m_grp is still null here, so the bio zones button always starts disabled.
+            btnBioZones.Enabled = m_grp != null;
+
+            // The handler is called directly with null sender and args to do the first load, so it
+            // must not use either.
+            cbxAlgae_SelectedIndexChanged(null, null);
+
+        }
+
         /// <summary>
         /// AddDPLinkage.
         /// </summary>

@@ -16,7 +16,7 @@ namespace EVRALIX.Common.Numerics
         }
         public static bool IsBetween(this int x, int x1, int x2) => IsBetween((double)x, x1, x2);
 
-        public static bool IsClose(double x1, double x2, double epsilon)
+        public static bool IsClose(double x1, double x2, double epsilon = 0.000001)
         {
             return c.Abs(x1 - x2) <= c.Abs(epsilon);
         }
