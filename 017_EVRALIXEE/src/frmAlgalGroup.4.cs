@@ -48,6 +48,46 @@ namespace EVRALIX.EE
             return MathHelpers.IsClose(1.0, frr + rrr + drr + irr);
         }
 
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            // ParseFltSafe falls back to 0, so an empty or unparseable ratio is rejected the same
+            // way as a typed zero.
+            if (m_grp != null && Parse.ParseFltSafe(txtCChlaR.Text, 0) == 0)
+            {
+                DialogService.Show($"Carbon to Chlorophyll Ratio of {m_grp.Name} group should not be zero!",
+                    "Invalid value");
+                txtCChlaR.Focus();
+                // Setting DialogResult to None keeps the form open after the OK button has already
+                // set a result.
+                this.DialogResult = DialogResult.None;
+                return;
+            }
+
+            // Form values must be copied into m_grp before validation, or the nitrogen fixation
+            // check would see the values from before the edit.
+            GetControls();
+            if (!CheckNitrogenFixation())
+            {
+                this.DialogResult = DialogResult.None;
+                return;
+            }
+
+            if (TmpEntities != null && nudAlgaeIndex.Value > 0 && nudAlgaeIndex.Value < TmpEntities.Count)
+            {
+                TmpEntities[(int)nudAlgaeIndex.Value - 1] = m_grp;
+            }
+
+            m_phyto.Classes = TmpEntities;
+            UpdateDP(ActiveGroupName);
+
+            // m_wq must take tmp_wq's data before GetValues, which resizes m_wq and builds point
+            // sources from its NWQV.
+            m_wq.GetDataFrom(tmp_wq);
+            GetValues();
+
+            this.DialogResult = DialogResult.OK;
+        }
+
         /// <summary>
         /// Checks every class, not only the one on screen. Stops at the first class with a fixation
         /// error and returns false. When TmpEntities is null, only m_grp is checked.
@@ -85,6 +125,61 @@ namespace EVRALIX.EE
             }
 
             return true;
+        }
+
+        private void GetValues()
+        {
+            Model m = tmp_wq.Model;
+            if (m_phyto != null && m_phyto.Classes != null)
+            {
+                // The initial-condition arrays follow the class count, so they are resized after
+                // any add or remove.
+                m_phyto.ResizeIcArrays();
+
+                // \NOTE: reseting IWQSI to zero
+                if (tmp_wq.Classes[13].IsActive) // silica is simulated
+                {
+                    m.WQModule.IWQSI = 0;
+                    foreach (var x in m_phyto.Classes)
+                    {
+                        if (x.silica_active_flag == 1)
+                        {
+                            m.WQModule.IWQSI = 1;
+                        }
+                    }
+                }
+            }
+
+            m_zoo?.ResizeIcArrays();
+
+            // whenever add or remove cwq we need to resize variables and send to WQC. i.e. call GetValues
+            m_wq.SubModules.SD.ResizeISMTSArrays(m_wq.SubModules.SD.ISMTS, m_wq.NTSSMV);
+
+            // The resize must come before WQModule copies from m_wq, so the module gets arrays
+            // sized to the current NWQV.
+            m_wq.Resize(ResizeKind.SmallScale, m_wq.NWQV, m_wq.NSMZ, m_wq.NWQZ);
+
+            // new WQC 
+            m.WQModule.GetDataFrom(m_wq);
+
+            m.WQModule.ControlData.NumberOfTimeSeries = m.WQModule.CWQSR.Count;
+            // One WQ_PointSource per cell of every point-source group. Its ConWQ is sized to NWQV
+            // so it has one slot per water-quality variable.
+            foreach (var ps_group in m.BoundaryConditionRepository.BcGroupPointSource)
+            {
+                foreach (var boundaryCell in ps_group.Cells)
+                {
+                    var psCell = new WQ_PointSource
+                    {
+                        IPS = boundaryCell.Options.column_idx,
+                        JPS = boundaryCell.Options.row_idx,
+                        ICSER8 = boundaryCell.Group.Options.SeriesIndices[SeriesKey.WQconstituent]
+                    };
+                    var nwqv = m_wq.NWQV;
+                    ArrayResize.Resize1D(ref psCell.ConWQ, nwqv);
+                    m_wq.psCells.Add(psCell);
+                }
+            }
         }
 
         private void txtFCLP_TextChanged(object sender, EventArgs e)
@@ -327,6 +422,108 @@ namespace EVRALIX.EE
                 return;
             }
             this.errorProvider.SetError(this.txtBMTotalSilica, "");
+        }
+
+        private void txtAlgaeCount_Leave(object sender, EventArgs e)
+        {
+            int cnt = 0;
+            // Text that is not an integer, or is negative, leaves the class list untouched. A
+            // count of 0 is allowed and empties the list.
+            if (!int.TryParse(txtAlgaeCount.Text, out cnt) || cnt < 0) return;
+
+            TmpEntities = TmpEntities ?? new EntityRepository<PhytoplanktonClass>();
+
+            int tmpInt = TmpEntities.Count;
+            // Each removal drops the last class and its column in every zooplankton grazing list,
+            // keeping the list indexes aligned. For example, going from 3 to 2 removes class index
+            // 2, grazing index 2, then tmp_wq entry 20, because tmpInt is 2 by then and 2 - 1 + 19
+            // = 20.
+            while (tmpInt > cnt)
+            {
+                TmpEntities.RemoveAt(tmpInt - 1);
+                if (m_zoo != null && m_zoo.Classes != null)
+                {
+                    foreach (var group in m_zoo.Classes)
+                    {
+                        group.grazing.utilization_of_algae.RemoveAt(tmpInt - 1);
+                    }
+                }
+                tmpInt--;
+                tmp_wq.RemoveAt(tmpInt - 1 + 19);
+            }
+
+            // New classes are numbered after the existing ones. Growing from 2 to 4 adds "Algae 3"
+            // and "Algae 4".
+            while (tmpInt < cnt)
+            {
+                tmpInt++;
+                TmpEntities.Add(new PhytoplanktonClass(tmpInt, tmp_wq.NWQZ) { Name = $"Algae {tmpInt}" });
+            }
+
+            var tmp_activeitem = cbxAlgae.SelectedIndex;
+            // isLoading stops cbxAlgae_SelectedIndexChanged from acting while the list is rebound,
+            // so GetControls never runs against a half-built binding.
+            isLoading = true;
+            cbxAlgae.DataSource = null;
+            cbxAlgae.DataSource = TmpEntities.ClassList;
+            isLoading = false;
+
+            // The earlier selection is restored only if it still exists after shrinking.
+            if (TmpEntities.Count > 0 && tmp_activeitem < TmpEntities.Count)
+            {
+                cbxAlgae.SelectedIndex = tmp_activeitem;
+            }
+            // The index box is kept within 1..cnt. When cnt is 0 it drops to 0 and is disabled.
+            nudAlgaeIndex.Maximum = cnt;
+            nudAlgaeIndex.Enabled = cnt > 0;
+            if (nudAlgaeIndex.Value > cnt) nudAlgaeIndex.Value = cnt;
+            if (nudAlgaeIndex.Value == 0 && cnt > 0) nudAlgaeIndex.Value = 1;
+
+            if (m_phyto == null)
+            {
+                // there is no new module created yet. So create a new module (used for sending to IWQ module later)
+                m_phyto = new PhytoplanktonModule(m_wq.Model);
+            }
+        }
+
+        private void nudAlgaeIndex_ValueChanged(object sender, EventArgs e)
+        {
+            if (isLoading) return;
+            // The index box is 1-based and the combo box is 0-based.
+            int n = (int)nudAlgaeIndex.Value - 1;
+            if (TmpEntities.Count > 0 && MathHelpers.IsBetween(n, 0, TmpEntities.Count - 1))
+                cbxAlgae.SelectedIndex = n;
+        }
+
+        private void cbxAlgae_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (isLoading) return;
+            if (m_grp != null && Parse.ParseFlt(txtCChlaR.Text) == 0)
+            {
+                DialogService.Show($"Carbon to Chlorophyll Ratio of {m_grp.Name} group should not be zero!",
+                    "Invalid value");
+                txtCChlaR.Focus();
+                return;
+            }
+
+            // Saves the edits for the group being left before m_grp changes.
+            GetControls();
+            previousGroupName = string.Empty;
+
+            var n = cbxAlgae.SelectedIndex;
+            if (n < 0) return;
+
+            if (TmpEntities.Count > 0 && MathHelpers.IsBetween(n, 0, TmpEntities.Count - 1))
+            {
+                // isLoading stops the index box from re-selecting the combo box. It also makes the
+                // fraction validators return true while SetControls fills the boxes.
+                isLoading = true;
+                nudAlgaeIndex.Value = n + 1;
+                m_grp = TmpEntities[n];
+                SetControls(m_grp);
+                SetToolTips();
+                isLoading = false;
+            }
         }
 
 

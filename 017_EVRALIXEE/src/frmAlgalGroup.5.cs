@@ -93,6 +93,56 @@ namespace EVRALIX.EE
 			};
 		}
 
+		// The daughter-product members below are called by this form (Designer, Part5, GetControls,
+		// btnOK_Click, BindDaughterProducts, GetDaughterProduct) and written as frmZooplanktonGroup has them.
+		private TracerClass GetSelectedClass(int selectedIndex)
+		{
+			// -1 is "None" in the linkage combos.
+			return selectedIndex < 0 ? null : m_wq.Model.TracerModule.Classes[selectedIndex];
+		}
+
+		private void UpdateDP(string groupName)
+		{
+			if (m_grp == null || string.IsNullOrEmpty(groupName)) return;
+			if (m_grp.DaughterProducts.Groups.ContainsKey(groupName))
+			{
+				m_grp.DaughterProducts.Groups[groupName] = GetDaughterProduct();
+			}
+		}
+
+		private void SetDPControls()
+		{
+			if (ActiveItem?.DaughterProducts == null || string.IsNullOrWhiteSpace(ActiveGroupName)) return;
+			if (ActiveItem.DaughterProducts.Groups.TryGetValue(ActiveGroupName, out var dpGroup))
+			{
+				txtDaughterProductName.Text = ActiveGroupName;
+				txtDPStoichiometry.Text = dpGroup.Stoichiometry.ToString();
+				txtDPParticulateFraction.Text = dpGroup.ParticulateFraction.ToString();
+				txtDPMetabolismFactor.Text = dpGroup.MetabolismFactor.ToString();
+				// Slot 0 of Classes is the dissolved phase, slot 1 the particulate phase (GetDaughterProduct).
+				if (dpGroup.Classes.Count > 0)
+					cmbDPDissolvePhaseLinkage.SelectedIndex = cmbDPDissolvePhaseLinkage.FindStringExact(GetClassNameById(dpGroup.Classes[0]));
+				if (dpGroup.Classes.Count > 1)
+					cmbDPParticulatePhaseLinkage.SelectedIndex = cmbDPParticulatePhaseLinkage.FindStringExact(GetClassNameById(dpGroup.Classes[1]));
+			}
+		}
+
+		private void chkDaughterProduct_CheckedChanged(object sender, EventArgs e)
+		{
+			if (ActiveItem == null) return;
+			ActiveItem.DaughterProducts.Enabled = chkDaughterProduct.Checked;
+			SetDaughterProductControls();
+		}
+
+		private void cbxDaughterProduct_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (previousGroupName == ActiveGroupName) return;
+			// Edits go to the product the user leaves; a selection made by code only reloads the controls.
+			if (cmbDaughterProduct.Focused) UpdateDP(previousGroupName);
+			SetDPControls();
+			previousGroupName = ActiveGroupName;
+		}
+
 		private void SetDaughterProductControls()
 		{
 			if (chkDaughterProduct.Checked)

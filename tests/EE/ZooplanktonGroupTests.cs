@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE
+{
+    // The zooplankton group editor (frmZooplanktonGroup, as frmZooplankton's Edit button opens it on
+    // the model's water-quality module): a group added and its grazing rate typed in, OK pressed,
+    // the module then holds the group, and the module's input file written and read back holds it.
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class ZooplanktonGroupTests
+    {
+        private static void Invoke(object form, string handler) =>
+            form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(form, new object[] { form, EventArgs.Empty });
+
+        private static Control Find(Form form, string name) => form.Controls.Find(name, true)[0];
+
+        [Test]
+        public void AGroupAddedInTheEditorIsWrittenToTheZooplanktonInput()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-zoo-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var model = new Model(DateTime.Today) { WorkPath = folder };
+                var zoo = model.WQModule.SubModules.Zoop;
+                int before = zoo.Classes.Count;
+                using (var frm = new frmZooplanktonGroup(model.WQModule, zoo, 0))
+                {
+                    Invoke(frm, "btnAddNew_Click");
+                    ((NumericUpDown)Find(frm, "nudZooIndex")).Value = before + 1;
+                    Find(frm, "txtRMAXZ").Text = "0.37";
+                    Invoke(frm, "btnOK_Click");
+                    Assert.That(frm.DialogResult, Is.EqualTo(DialogResult.OK));
+                }
+                Assert.That(zoo.Classes.Count, Is.EqualTo(before + 1));
+                Assert.That(zoo.Classes[before].grazing.maximum_ingestion_rate, Is.EqualTo(0.37f));
+
+                zoo.WriteToFiles(model, folder);
+                var loaded = new Model(DateTime.Today) { WorkPath = folder };
+                loaded.WQModule.SubModules.Zoop.ReadFromFiles(loaded, folder);
+                Assert.That(loaded.WQModule.SubModules.Zoop.Classes.Count, Is.EqualTo(before + 1));
+                Assert.That(loaded.WQModule.SubModules.Zoop.Classes[before].grazing.maximum_ingestion_rate, Is.EqualTo(0.37f));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
+    }
+}
