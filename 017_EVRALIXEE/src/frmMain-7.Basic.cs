@@ -100,7 +100,7 @@ namespace EVRALIX.EE
                 else if (childForm is frmPlotLP) (childForm as frmPlotLP).ChangeBaseDate(m_manager);
                 else if (childForm is frmPlotVP) (childForm as frmPlotVP).ChangeBaseDate(m_manager);
                 else if (childForm is frmPlotCalibTS) (childForm as frmPlotCalibTS).ChangeBaseDate(m_manager);
-                else if (childForm is frmPlotCalibVP) (childForm as frmPlotCalibVP).ChangeBaseDate(m_manager.ActiveModel);
+                else if (childForm is frmPlotCalibVP) (childForm as frmPlotCalibVP).ChangeBaseDate(this.ActiveModel);
                 else if (childForm is frmPlotTS) (childForm as frmPlotTS).ChangeBaseDate(m_manager);
             }
         }
