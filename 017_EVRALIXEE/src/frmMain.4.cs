@@ -43,7 +43,7 @@ namespace EVRALIX.EE
 		private void mnuDownloadHarmonics_Click(object sender, EventArgs e)
         {
 			var model = m_manager.ActiveModel as EFDC.Model;
-			var stationsList = new List<EFDC.BoundaryConditions.Open.TideStation>();
+			var stationsList = new List<EVRALIX.TideStation>();
 
 			frmGetHarmonics frm = new frmGetHarmonics(model, stationsList) { };
 			Utilities.SetControlCenter(this, frm);
