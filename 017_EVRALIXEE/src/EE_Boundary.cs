@@ -23,6 +23,8 @@ using EVRALIX.Data.InputDataModels.Temperature;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using EVRALIX.EFDC.Calculators;
 using EVRALIX.EFDC.Parameter;
+using BoundaryType = EVRALIX.EFDC.BoundaryConditions.BoundaryType;
+using BoundaryCell = EVRALIX.EFDC.BoundaryConditions.BoundaryCell;
 
 namespace EVRALIX.EE
 {
@@ -142,12 +144,12 @@ namespace EVRALIX.EE
                             iSer = 0;
 
                         cser1 = model.TracerModule.DataSeries[iSer];
-                        GetTS_Classes(model, group, chart, ydtype, "Tracer", model.GetParameter(Parameters.TRC),
+                        GetTS_Classes(model, group, chart, ydtype, "Tracer", model.GetParameter(Parameters.TRAC),
                             model.TracerModule.ClassCount, cser1, false, 1, isLayers, T1, T2);
                     }
                     else
                         GetTS_Const(model, group, cons, chart, ydtype,
-                            $"Tracer", model.GetParameter(Parameters.TRC),
+                            $"Tracer", model.GetParameter(Parameters.TRAC),
                             3,
                             T1, T2);
 
@@ -172,12 +174,12 @@ namespace EVRALIX.EE
                     if (iSer < model.TXSER.Count)
                         cser1 = model.TXSER[iSer];
 
-                    GetTS_Classes(model, group, chart, ydtype, "Contaminant", model.GetParameter(Parameters.TXC),
+                    GetTS_Classes(model, group, chart, ydtype, "Contaminant", model.GetParameter(Parameters.Toxic),
                         model.ChemFate.ClassCount, cser1, false, 1, isLayers, T1, T2);
                 }
                 else
                     GetTS_Const(model, group, cons, chart, ydtype,
-                        $"Contaminant", model.GetParameter(Parameters.TXC),
+                        $"Contaminant", model.GetParameter(Parameters.Toxic),
                         5,
                         T1, T2);
 
@@ -237,12 +239,12 @@ namespace EVRALIX.EE
                     if (iSer < model.SNSER.Count)
                         cser1 = model.SNSER[iSer];
 
-                    GetTS_Classes(model, group, chart, ydtype, "Non-Cohesives", model.GetParameter(Parameters.NSD),
+                    GetTS_Classes(model, group, chart, ydtype, "Non-Cohesives", model.GetParameter(Parameters.NonCohesive),
                         model.NSND, cser1, isTSS, 1,
                         isLayers, T1, T2);
                 }
                 else
-                    GetTS_Const(model, group, cons, chart, ydtype, "Solids", model.GetParameter(Parameters.NSD),
+                    GetTS_Const(model, group, cons, chart, ydtype, "Solids", model.GetParameter(Parameters.NonCohesive),
                         7,
                         T1, T2, isTSS);
 
@@ -502,7 +504,7 @@ namespace EVRALIX.EE
             tser.YAxis = new ChartAxis(chart, DockStyle.Left, true, "Flow",
                 new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond());
             tser.Title = $"Flow, {title}";
-            tser.YQuantity = model.GetParameter(Parameters.FLOW);
+            tser.YQuantity = model.GetParameter(Parameters.Flow);
             return tser;
         }
 
@@ -575,7 +577,7 @@ namespace EVRALIX.EE
             for (int i = 0; i < iTime; i++)
             {
                 double iTimeValue = times[i];
-                float y = (float)group.GetBC_Flow(model, iTimeValue, ref testBC_Flow);
+                float y = (float)group.GetBC_Flow(model, iTimeValue, out testBC_Flow);
                 isShow |= y > 0;
                 series.Add(iTimeValue, y);
             }
@@ -701,15 +703,15 @@ namespace EVRALIX.EE
             EFDCSeries series = new EFDCSeries(chart);
             series.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time",
                 new UnitTimeDay(), new UnitTimeDay());
-            series.YAxis = new ChartAxis(chart, DockStyle.Left, true, Parameters.FLOW.GetDescription(),
-                model.GetParameter(Parameters.FLOW)?.Units ?? [new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond()]);
-            series.YQuantity = model.GetParameter(Parameters.FLOW);
+            series.YAxis = new ChartAxis(chart, DockStyle.Left, true, Parameters.Flow.GetDescription(),
+                model.GetParameter(Parameters.Flow)?.Units ?? [new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond()]);
+            series.YQuantity = model.GetParameter(Parameters.Flow);
             series.Title = $"Flow, {title}";
 
             // Handle constant flow case
             if (numSeries == 1)
             {
-                var initialFlow = group.GetConstantFlowAndSetLayers(model, ref isLayerUsed, ref isShow);
+                var initialFlow = group.GetConstantFlowAndSetLayers(model, out isLayerUsed, out isShow);
                 var cell = group.Cells[firstNonZeroSeriesId];
                 // A null cell gives -1, which selects the constant-flow branch. That branch
                 // redraws over the full run from StartTime to EndTime.
@@ -748,9 +750,9 @@ namespace EVRALIX.EE
             {
                 int timeCount = 0;
                 double[][] testBC_Flow = null;
-                foreach (double uniqueTime in group.GetUniqueTimes(model, tStart, tEnd, ref timeCount))
+                foreach (double uniqueTime in group.GetUniqueTimes(model, tStart, tEnd, out timeCount))
                 {
-                    float qValue = (float)group.GetBC_Flow(model, uniqueTime, ref testBC_Flow);
+                    float qValue = (float)group.GetBC_Flow(model, uniqueTime, out testBC_Flow);
                     isShow |= qValue > 0;
                     series.Add(uniqueTime, qValue);
                 }
@@ -853,9 +855,9 @@ namespace EVRALIX.EE
             EFDCSeries tser = new EFDCSeries(chart);
             tser.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time", new UnitTimeDay(),
                 new UnitTimeDay());
-            tser.YAxis = new ChartAxis(chart, DockStyle.Left, true, Parameters.FLOW.GetDescription(),
-                model.GetParameter(Parameters.FLOW)?.Units ?? [new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond()]);
-            tser.YQuantity = model.GetParameter(Parameters.FLOW);
+            tser.YAxis = new ChartAxis(chart, DockStyle.Left, true, Parameters.Flow.GetDescription(),
+                model.GetParameter(Parameters.Flow)?.Units ?? [new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond()]);
+            tser.YQuantity = model.GetParameter(Parameters.Flow);
             tser.Title = $"Flow, {title}";
             seriesId = group.Options.FlowSeriesId - 1;
 
@@ -900,7 +902,7 @@ namespace EVRALIX.EE
 
             if (numSeries == 1)
             {
-                constFlow = group.GetConstantFlowAndSetLayers(model, ref isLayerUsed, ref isShow);
+                constFlow = group.GetConstantFlowAndSetLayers(model, out isLayerUsed, out isShow);
                 seriesId = group.Options.FlowSeriesId - 1;
                 if (seriesId < 0)
                 {
@@ -917,7 +919,7 @@ namespace EVRALIX.EE
                             if (numRaw < 0.1 && Q.Times[i] >= tStart && Q.Times[i] <= tEnd || numRaw >= 0.1)
                             {
                                 float flow = constFlow;
-                                flow += group.GetFlowValueAndSetLayers(model, Q, i, ref isLayerUsed);
+                                flow += group.GetFlowValueAndSetLayers(model, Q, i, out isLayerUsed);
 
                                 if (flow > 0)
                                     isShow = true;
@@ -933,10 +935,10 @@ namespace EVRALIX.EE
                 List<double> TimesList = new List<double>();
                 int numTimeSteps = 0;
                 numTimeSteps = 0;
-                TimesList = group.GetUniqueTimes(model, tStart, tEnd, ref numTimeSteps);
+                TimesList = group.GetUniqueTimes(model, tStart, tEnd, out numTimeSteps);
                 for (i = 0; i < numTimeSteps; i++)
                 {
-                    dVal = group.GetBC_Flow(model, TimesList[i], ref testBC_Flow);
+                    dVal = group.GetBC_Flow(model, TimesList[i], out testBC_Flow);
                     if ((float)dVal > 0)
                         isShow = true;
                     tser.Add((float)TimesList[i], (float)dVal);
@@ -1197,15 +1199,15 @@ namespace EVRALIX.EE
                 EFDCSeries tser = new EFDCSeries(chart);
                 double[] aTimeHS = null;
                 float[,] applBottomSSCMudMass = null;
-                string flowDesc = Parameters.FLOW.GetDescription();
-                Parameter flowParam = model.GetParameter(Parameters.FLOW);
+                string flowDesc = Parameters.Flow.GetDescription();
+                Parameter flowParam = model.GetParameter(Parameters.Flow);
                 var flowUnits = flowParam?.Units ?? [new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond()];
 
                 if (model.Results.IsOutputBcReady)
                 {
                     tser.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time", new UnitTimeDay(), new UnitTimeDay());
                     tser.YAxis = new ChartAxis(chart, DockStyle.Left, true, flowDesc, flowUnits);
-                    tser.YQuantity = model.GetParameter(Parameters.FLOW);
+                    tser.YQuantity = model.GetParameter(Parameters.Flow);
                     model.Results.OutputBC.Open();
                     // The structure index passed here is 0-based.
                     model.Results.OutputBC.ReadHydStrFlow(grp.PrimaryId - 1, ref aTimeHS, ref applBottomSSCMudMass);
@@ -1220,7 +1222,7 @@ namespace EVRALIX.EE
                 {
                     tser.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, flowDesc, flowUnits);
                     tser.XQuantity = flowParam;
-                    Parameter headParam = model.GetParameter(Parameters.HEAD_CL);
+                    Parameter headParam = model.GetParameter(Parameters.TotalHead);
                     tser.YAxis = new ChartAxis(chart, DockStyle.Left, true, headParam.Name,
                         headParam?.Units ?? [new UnitLengthMeter(), new UnitLengthFoot()]);
                     tser.YQuantity = headParam;
@@ -1411,7 +1413,7 @@ namespace EVRALIX.EE
                 foreach (EFDCSeries s in theChart.Series)
                     s.isBcTSData = true;
 
-                frmTS.TSPlotType = TimeSeriesPlotType.BC;
+                frmTS.TSPlotType = TimeSeriesPlotType.BCTimeseriesData;
                 frmTS.TimeStart = T1;
                 frmTS.TimeEnd = T2;
                 frmTS.EFDC_Chart.SubTitle.Text = BoundaryConditionTimeSeries;
@@ -1617,8 +1619,8 @@ namespace EVRALIX.EE
 
             tser.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time", new UnitTimeDay(), new UnitTimeDay());
             tser.YDockType = DockStyle.Left;
-            string desc = Parameters.FLOW.GetDescription();
-            var p = model.GetParameter(Parameters.FLOW);
+            string desc = Parameters.Flow.GetDescription();
+            var p = model.GetParameter(Parameters.Flow);
             var unit = p?.Units ?? [new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond()];
             tser.YAxis = new ChartAxis(chart, DockStyle.Left, true, desc, unit);
             tser.YQuantity = p;
@@ -1788,153 +1790,6 @@ namespace EVRALIX.EE
 
             ser.Title = "Total Suspended Sediments";
             chart.Add(ser);
-        }
-
-
-        // Joined from EE_Boundary.6.cs, whose other members are another version of the ones above and of BoundaryEditor's.
-        /// <summary>
-        /// Plots the model-computed flow through one boundary cell over all output times.
-        /// </summary>
-        public static void View_BC_Flow_Cell(Form parent, Model model, Cell cell)
-        {
-            // Make sure Cell is in an BC
-            BoundaryCell bccell = model.FindBCCell(cell);
-            if (bccell == null)
-            {
-                DialogService.Show("Could not find BC cell.");
-                return;
-            }
-
-            // When boundary output is not ready, this returns with no message and no form.
-            if (!model.Results.IsOutputBcReady)
-            {
-                return;
-            }
-
-            var output = model.Results.OutputBC;
-            output.Open();
-
-            EVRALIX.frmPlotTS frm3 = new frmPlotTS(parent, model);
-            if (parent is frmMain) (parent as frmMain).SetEventPlotEEChart(frm3);
-
-            EFDCChart chart = frm3.EFDC_Chart;
-            EFDCSeries t = new EFDCSeries(chart);
-            // Computed here but never passed on; Load_BC_Cell takes only the time index and cell.
-            bool weakAsInflow = ((model.NQCTL > 0 && bccell.Group.Type == BoundaryType.HeadControl) ||
-                                 model.NQWR > 0 && bccell.Group.Type == BoundaryType.WaterWithdrawal);
-
-            //---- Add model data
-            if (model.Results.Times != null)
-            {
-                // One point per output time. A failed load stops the loop after a message, so the
-                // chart keeps only the points loaded before the failure.
-                for (int j = 0; j < model.Results.Times.Length; j++)
-                {
-                    if (!output.Load_BC_Cell(j, cell))
-                    {
-                        DialogService.Show(string.Format("Could not load output data. {0}", output.ErrorMessage));
-                        break;
-                    }
-
-                    t.Add(model.Results.Times[j], output.SumData(1));
-                }
-            }
-            // Closed before any chart setup, so the output stays open only while data is read.
-            output.Close();
-
-            // Both unit choices for the time axis are days.
-            t.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time", new Units[] { new UnitTimeDay(), new UnitTimeDay() });
-            t.YDockType = DockStyle.Left;
-
-            string title = Utilities.GetDescription(Parameters.Flow);
-            Parameter parameter = model.GetParameter(Parameters.Flow);
-            // Falls back to cubic metres and cubic feet per second when the model defines no flow
-            // parameter.
-            var selections = parameter != null
-                                 ? parameter.Units
-                                 : new Units[] { new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond() };
-
-            t.YAxis = new ChartAxis(chart, DockStyle.Left, true, title, selections);
-            t.YQuantity = parameter;
-            t.YAxis.Title.Text = "Flow";
-            t.Title = string.Format("{0}, Flow [{1},{2}]", bccell.Group.Name, cell.Col, cell.Row);
-
-            chart.Add(t);
-            chart.LeftAxis.Title.Text = t.YAxis.Title.Text;
-            chart.BottomAxis.Title.Text = t.XAxis.Title.Text;
-
-            frm3.EFDC_Chart.MainTitle.Text = model.Title;
-            frm3.EFDC_Chart.SubTitle.Text = string.Format("Time Series Inflow/ Outflow Plot, {0}", bccell.Group.Name);
-
-            Utilities.SetControlCenter(parent, frm3);
-
-            // With no parent the form is shown modal, so this call blocks until the chart is
-            // closed.
-            if (parent == null)
-                frm3.ShowDialog();
-            else
-                frm3.Show();
-        }
-
-        /// <summary>
-        /// Matches each model tide to the global constituent table by trimmed name, or by period
-        /// within 0.1 s. The reference ID, period and speed terms are then copied into the model
-        /// tide and into matching HARSER entries.
-        /// </summary>
-        public static void SetHarmonics(Model model)
-        {
-            // Returns early when tides are off (MTIDE or NPFOR is 0) or the tide list is null or
-            // empty.
-            if (model.MTIDE == 0 || model.NPFOR == 0 || model.Tides == null || model.Tides.Count == 0) return;
-            Console.WriteLine("Matching harmonics...");
-            for (int i = 0; i < model.Tides.Count; i++)
-            {
-                double speed, days, hours, minutes, seconds;
-                // Takes the first table entry that matches either test, so a period match can win
-                // over a later exact name match.
-                var harmonic = TideHarmonics.Tides
-                                   .Where(t => t.Name.Trim().Equals(model.Tides[i].SYMBOL.Trim()) ||Math.Abs(t.Seconds - model.Tides[i].PERIOD) < 0.1)
-                                   .FirstOrDefault();
-                if (harmonic != null)
-                {
-                    speed = harmonic.Speed;
-                    days = harmonic.Days;
-                    hours = harmonic.Hours;
-                    minutes = harmonic.Minutes;
-                    seconds = harmonic.Seconds;
-
-                    //---- Tides[i]
-                    model.Tides[i].ID = harmonic.ID;
-                    // The model period is overwritten with the table value. A model period of
-                    // 44712.05 becomes the table's seconds for that entry.
-                    model.Tides[i].PERIOD = seconds;
-                    model.Tides[i].Speed = speed;
-                    model.Tides[i].Days = days;
-                    model.Tides[i].Hours = hours;
-                    model.Tides[i].Minutes = minutes;
-
-                    //---- HARSER[j].Tides[i]
-                    for (int j = 0; j < model.HARSER.Count; j++)
-                    {
-                        // Only the HARSER tide at the same index i is updated. Its symbol must
-                        // match the table name once backticks are removed and it is trimmed;
-                        // indexes past a series' length are skipped.
-                        if ((i < model.HARSER[j].Tides.Length) && (model.HARSER[j].Tides[i].SYMBOL != null) && model.HARSER[j].Tides[i].SYMBOL.Replace("`", "").Trim().Equals(harmonic.Name.Trim()))
-                        {
-                            model.HARSER[j].Tides[i].ID = harmonic.ID;
-                            model.HARSER[j].Tides[i].PERIOD = seconds;
-                            model.HARSER[j].Tides[i].Speed = speed;
-                            model.HARSER[j].Tides[i].Days = days;
-                            model.HARSER[j].Tides[i].Hours = hours;
-                            model.HARSER[j].Tides[i].Minutes = minutes;
-                        }
-                    }
-                }
-                else
-                {
-                    Console.WriteLine("Warning: Harmonic {0} could not be found in global constituents!", model.Tides[i].SYMBOL);
-                }
-            }
         }
 
     }

@@ -45,6 +45,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
         [Description("Withdrawal/Return Structure")] WithdrawalReturnBC = WR,
         [Description("Withdrawal/Return Structure")] W = WR,
         [Description("Withdrawal/Return Structure")] WithdrawlReturn = WR,
+        [Description("Withdrawal/Return Structure")] WITHDRAWAL = WR,
+        [Description("Withdrawal/Return Structure")] RETURN = WR,
         [Description("Jet/Plume Boundary")] JetPlumeBC = JetPlume,
         [Description("Jet/Plume Boundary")] JET_PLUME = JetPlume,
         [Description("Jet/Plume Boundary")] Jet = JetPlume,
@@ -55,6 +57,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
         [Description("Open Boundary")] WaterLevel = OpenBC,
         [Description("Open Boundary")] OTPS = OpenBC,
         [Description("Open Boundary")] Level = OpenBC,
+        [Description("Open Boundary")] OPEN_BOUNDARY = OpenBC,
 
         // Types the callers name that have none above, each with a code of its own.
         Withdrawal = 10,
