@@ -34,7 +34,7 @@ namespace EVRALIX.EE
         /// Replaced by the radio handlers, so later code sees the filter the user switched to.
         /// </summary>
         private string m_filter;            // file dialog filter of the layout type being loaded
-        private ComparisonType m_type = ComparisonType.Timeseries; // used with calibration to determine what plot type we are loading
+        private ComparisonType m_type = ComparisonType.TS; // used with calibration to determine what plot type we are loading
         private EVRALIX.EFDC.Model m_model;
         private LayoutType m_calibHistory = LayoutType.CalTS;
         private LayoutType m_plotHistory = LayoutType.TS;
@@ -295,7 +295,7 @@ namespace EVRALIX.EE
                             defaultValue: TS_General.LayoutSettingsFile);
                     break;
                 case "CalTS_Layout (*.cts)|*.cts":
-                    m_type = ComparisonType.Timeseries;
+                    m_type = ComparisonType.TS;
                     iscalib = true;
                     @default = "CalTS_Layout.cts";
                     rbnCalib.Checked = true;
@@ -312,7 +312,7 @@ namespace EVRALIX.EE
                             defaultValue: TS_General.LayoutSettingsFile);
                     break;
                 case "CalCP_Layout (*.ccp)|*.ccp":
-                    m_type = ComparisonType.Correlation;
+                    m_type = ComparisonType.CP;
                     iscalib = true;
                     @default = "CalCP_Layout.ccp";
                     m_filterIdx = 1;
@@ -328,7 +328,7 @@ namespace EVRALIX.EE
                             defaultValue: TS_General.LayoutSettingsFile);
                     break;
                 case "CalHF_Layout (*.chf)|*.chf":
-                    m_type = ComparisonType.HighFrequency;
+                    m_type = ComparisonType.HF;
                     iscalib = true;
                     @default = "CalHF_Layout.chf";
                     m_filterIdx = 1;
@@ -344,7 +344,7 @@ namespace EVRALIX.EE
                             defaultValue: TS_General.LayoutSettingsFile);
                     break;
                 case "CalVP_Layout (*.cvp)|*.cvp":
-                    m_type = ComparisonType.VerticalProfile;
+                    m_type = ComparisonType.VP;
                     iscalib = true;
                     @default = "CalVP_Layout.cvp";
                     m_filterIdx = 1;
@@ -361,7 +361,7 @@ namespace EVRALIX.EE
                             defaultValue: TS_General.LayoutSettingsFile);
                     break;
                 case "CalFX_Layout (*.cfx)|*.cfx":
-                    m_type = ComparisonType.Flux;
+                    m_type = ComparisonType.FX;
                     iscalib = true;
                     @default = "CalFX_Layout.cfx";
                     m_filterIdx = 1;
@@ -377,7 +377,7 @@ namespace EVRALIX.EE
                             defaultValue: TS_General.LayoutSettingsFile);
                     break;
                 case "CalCRP_Layout (*.crp)|*.crp":
-                    m_type = ComparisonType.CrossRiverProfile;
+                    m_type = ComparisonType.CR;
                     iscalib = true;
                     @default = "CalCRP_Layout.crp";
                     rbnCalib.Visible = true;
@@ -493,15 +493,15 @@ namespace EVRALIX.EE
             // calibration VP filter.
             switch (m_type)
             {
-                case ComparisonType.Correlation:
+                case ComparisonType.CP:
                     return LayoutType.CalCP;
-                case ComparisonType.HighFrequency:
+                case ComparisonType.HF:
                     return LayoutType.CalHF;
-                case ComparisonType.Flux:
+                case ComparisonType.FX:
                     return LayoutType.CalFX;
-                case ComparisonType.VerticalProfile:
+                case ComparisonType.VP:
                     return LayoutType.VP;
-                case ComparisonType.CrossRiverProfile:
+                case ComparisonType.CR:
                     return LayoutType.CalCRP;
                 default:
                     return LayoutType.CalTS;
@@ -913,35 +913,35 @@ namespace EVRALIX.EE
                         // owner and reads the file into m_parent. Profile is forced to true here.
                         layoutOpts[(int)LoadLayoutOptions.Profile] = true;
 
-                        if (frmCalTS.Calitype == ComparisonType.Timeseries)
+                        if (frmCalTS.Calitype == ComparisonType.TS)
                         {
                             frmCalibTS frm = new frmCalibTS(this, m_model);
                             frm.ReadIniFile(openfile, "TimeSeries", m_parent, layoutOpts, false);
                             savedDir = (int)WorkingFolderType.CalTimePlotLayout;
                             EE_Settings.AddFile(FiledUnder(), filepath);
                         }
-                        else if (frmCalTS.Calitype == ComparisonType.Correlation)
+                        else if (frmCalTS.Calitype == ComparisonType.CP)
                         {
                             frmCalibTS frm = new frmCalibTS(this, m_model);
                             frm.ReadIniFile(openfile, "TimeSeries", m_parent, layoutOpts, true);
                             savedDir = (int)WorkingFolderType.CalCorrPlotLayout;
                             EE_Settings.AddFile(FiledUnder(), filepath);
                         }
-                        else if (frmCalTS.Calitype == ComparisonType.Flux)
+                        else if (frmCalTS.Calitype == ComparisonType.FX)
                         {
                             frmCalibFX frm = new frmCalibFX(this, m_model);
                             frm.ReadIniFile(openfile, "TimeSeries", m_parent, layoutOpts);
                             savedDir = (int)WorkingFolderType.CalFlux3DPlotLayout;
                             EE_Settings.AddFile(FiledUnder(), filepath);
                         }
-                        else if (frmCalTS.Calitype == ComparisonType.HighFrequency)
+                        else if (frmCalTS.Calitype == ComparisonType.HF)
                         {
                             frmCalibHF frm = new frmCalibHF(this, m_model);
                             frm.ReadIniFile(openfile, "TimeSeries", m_parent, layoutOpts);
                             savedDir = (int)WorkingFolderType.CalHiFreqLayout;
                             EE_Settings.AddFile(FiledUnder(), filepath);
                         }
-                        else if (frmCalTS.Calitype == ComparisonType.CrossRiverProfile)
+                        else if (frmCalTS.Calitype == ComparisonType.CR)
                         {
                             frmCalibTrack frm = new frmCalibTrack(this, m_model);
                             frm.ReadIniFile(openfile, "TimeSeries", m_parent, layoutOpts, true);
@@ -954,14 +954,14 @@ namespace EVRALIX.EE
                     }
                     else if (m_parent is frmPlotCalibVP frmCalVP)
                     {
-                        if (frmCalVP.Calitype == ComparisonType.VerticalProfile)
+                        if (frmCalVP.Calitype == ComparisonType.VP)
                         {
                             frmCalibVP frm = new frmCalibVP(this, m_model);
                             frm.ReadIniFile(openfile, "VProfile", m_parent, layoutOpts);
                             savedDir = (int)WorkingFolderType.CalVertPlotLayout;
                             EE_Settings.AddFile(FiledUnder(), filepath);
                         }
-                        else if (frmCalVP.Calitype == ComparisonType.CrossRiverProfile)
+                        else if (frmCalVP.Calitype == ComparisonType.CR)
                         {
                             frmCalibTrack frm = new frmCalibTrack(this, m_model);
                             frm.ReadIniFile(openfile, "VProfile", m_parent, layoutOpts, false);
@@ -1262,27 +1262,27 @@ namespace EVRALIX.EE
                 string ext = ".tsl";
                 switch (m_type)
                 {
-                    case ComparisonType.Timeseries:
+                    case ComparisonType.TS:
                         ext = ".cts";
                         m_filter = "CalTS_Layout (*.cts)|*.cts";
                         break;
-                    case ComparisonType.Correlation:
+                    case ComparisonType.CP:
                         ext = ".ccp";
                         m_filter = "CalCP_Layout (*.ccp)|*.ccp";
                         break;
-                    case ComparisonType.HighFrequency:
+                    case ComparisonType.HF:
                         ext = ".chf";
                         m_filter = "CalHF_Layout (*.chf)|*.chf";
                         break;
-                    case ComparisonType.Flux:
+                    case ComparisonType.FX:
                         ext = ".cfx";
                         m_filter = "CalFX_Layout (*.cfx)|*.cfx";
                         break;
-                    case ComparisonType.VerticalProfile:
+                    case ComparisonType.VP:
                         ext = ".cvp";
                         m_filter = "CalVP_Layout (*.cvp)|*.cvp";
                         break;
-                    case ComparisonType.CrossRiverProfile:
+                    case ComparisonType.CR:
                         m_filter = "CalCRP_Layout (*.crp)|*.crp";
                         ext = ".crp";
                         break;

@@ -42,7 +42,7 @@ namespace EVRALIX.EE
         /// <summary>
         /// The m_type.
         /// </summary>
-        private ComparisonType m_type = ComparisonType.WaterLevel;
+        private ComparisonType m_type = ComparisonType.TS;
 
         /// <summary>
         /// The m_calib history.
@@ -175,7 +175,7 @@ namespace EVRALIX.EE
                     break;
                 case "CalTS_Layout (*.cts)|*.cts":
 
-                    this.m_type = ComparisonType.WaterLevel;
+                    this.m_type = ComparisonType.TS;
                     iscalibration = true;
                     file = "CalTS_Layout.cts";
                     this.m_filterIdx = 1;
@@ -186,7 +186,7 @@ namespace EVRALIX.EE
                     break;
 
                 case "CalCP_Layout (*.ccp)|*.ccp":
-                    this.m_type = ComparisonType.ComparisonPlot;
+                    this.m_type = ComparisonType.CP;
 
                     iscalibration = true;
                     file = "CalCP_Layout.ccp";
@@ -198,7 +198,7 @@ namespace EVRALIX.EE
                     break;
 
                 case "CalHF_Layout (*.chf)|*.chf":
-                    this.m_type = ComparisonType.Frequency;
+                    this.m_type = ComparisonType.HF;
 
                     iscalibration = true;
                     file = "CalHF_Layout.chf";
@@ -210,7 +210,7 @@ namespace EVRALIX.EE
                     break;
 
                 case "CalVP_Layout (*.cvp)|*.cvp":
-                    this.m_type = ComparisonType.VPComparison;
+                    this.m_type = ComparisonType.VP;
                     iscalibration = true;
                     file = "CalVP_Layout.cvp";
                     this.m_filterIdx = 1;
@@ -225,7 +225,7 @@ namespace EVRALIX.EE
                     break;
 
                 case "CalFX_Layout (*.cfx)|*.cfx":
-                    this.m_type = ComparisonType.FlowComparison;
+                    this.m_type = ComparisonType.FX;
 
                     iscalibration = true;
                     file = "CalFX_Layout.cfx";
@@ -239,7 +239,7 @@ namespace EVRALIX.EE
                     break;
                 case "CalCRP_Layout (*.crp)|*.crp":
 
-                    this.m_type = ComparisonType.StationDataPlot;
+                    this.m_type = ComparisonType.CR;
                     iscalibration = true;
                     file = "CalCRP_Layout.crp";
                     this.rbnTS.Text = "VP Layout";
@@ -421,15 +421,15 @@ namespace EVRALIX.EE
             // shares the plain VP list.
             switch (this.m_type)
             {
-                case ComparisonType.ComparisonPlot:
+                case ComparisonType.CP:
                     return LayoutType.CalCP;
-                case ComparisonType.Frequency:
+                case ComparisonType.HF:
                     return LayoutType.CalHF;
-                case ComparisonType.FlowComparison:
+                case ComparisonType.FX:
                     return LayoutType.CalFX;
-                case ComparisonType.VPComparison:
+                case ComparisonType.VP:
                     return LayoutType.VP;
-                case ComparisonType.StationDataPlot:
+                case ComparisonType.CR:
                     return LayoutType.CalCRP;
                 default:
                     return LayoutType.CalTS;
@@ -726,7 +726,7 @@ namespace EVRALIX.EE
                     case frmPlotCalibTS plotCalibTS:
                         switch (plotCalibTS.Calitype)
                         {
-                            case ComparisonType.WaterLevel:
+                            case ComparisonType.TS:
                                 layoutGroup = 11;
                                 // A new frmCalibTS, owned by this dialog, writes the section from
                                 // the plot's state and groups.
@@ -740,7 +740,7 @@ namespace EVRALIX.EE
                                                      true);
                                 EE_Settings.AddFile(this.FiledUnder(), path);
                                 break;
-                            case ComparisonType.ComparisonPlot:
+                            case ComparisonType.CP:
                                 layoutGroup = 12;
                                 frmCalibTS calibCP = new frmCalibTS(this, this.m_model);
                                 calibCP.WriteIniFile(
@@ -752,7 +752,7 @@ namespace EVRALIX.EE
                                                      true);
                                 EE_Settings.AddFile(this.FiledUnder(), path);
                                 break;
-                            case ComparisonType.FlowComparison:
+                            case ComparisonType.FX:
                                 layoutGroup = 15;
                                 frmCalibFX calibFX = new frmCalibFX(this, this.m_model);
                                 calibFX.WriteIniFile(
@@ -763,7 +763,7 @@ namespace EVRALIX.EE
                                                      true);
                                 EE_Settings.AddFile(this.FiledUnder(), path);
                                 break;
-                            case ComparisonType.Frequency:
+                            case ComparisonType.HF:
                                 layoutGroup = 13;
                                 frmCalibHF calibHF = new frmCalibHF(this, this.m_model);
                                 calibHF.WriteIniFile(
@@ -774,8 +774,8 @@ namespace EVRALIX.EE
                                                      true);
                                 EE_Settings.AddFile(this.FiledUnder(), path);
                                 break;
-                            case ComparisonType.StationDataPlot:
-                                if (plotCalibTS.Calitype == ComparisonType.StationDataPlot)
+                            case ComparisonType.CR:
+                                if (plotCalibTS.Calitype == ComparisonType.CR)
                                 {
                                     layoutGroup = 14;
                                 }
@@ -800,7 +800,7 @@ namespace EVRALIX.EE
                     case frmPlotCalibVP plotCalibVP:
                         switch (plotCalibVP.Calitype)
                         {
-                            case ComparisonType.VPComparison:
+                            case ComparisonType.VP:
                                 layoutGroup = 16;
                                 frmCalibVP calibVP = new frmCalibVP(this, this.m_model);
                                 calibVP.WriteIniFile(
@@ -811,7 +811,7 @@ namespace EVRALIX.EE
                                                      true);
                                 EE_Settings.AddFile(this.FiledUnder(), path);
                                 break;
-                            case ComparisonType.DataPlot:
+                            case ComparisonType.CR:
                                 layoutGroup = 14;
                                 frmCalibTrack calibTrack = new frmCalibTrack(this, this.m_model);
                                 calibTrack.WriteIniFile(
@@ -1075,27 +1075,27 @@ namespace EVRALIX.EE
                 string extension = ".tsl";
                 switch (this.m_type)
                 {
-                    case ComparisonType.WaterLevel:
+                    case ComparisonType.TS:
                         extension = ".cts";
                         this.m_filter = "CalTS_Layout (*.cts)|*.cts";
                         break;
-                    case ComparisonType.ComparisonPlot:
+                    case ComparisonType.CP:
                         extension = ".ccp";
                         this.m_filter = "CalCP_Layout (*.ccp)|*.ccp";
                         break;
-                    case ComparisonType.Frequency:
+                    case ComparisonType.HF:
                         extension = ".chf";
                         this.m_filter = "CalHF_Layout (*.chf)|*.chf";
                         break;
-                    case ComparisonType.FlowComparison:
+                    case ComparisonType.FX:
                         extension = ".cfx";
                         this.m_filter = "CalFX_Layout (*.cfx)|*.cfx";
                         break;
-                    case ComparisonType.VPComparison:
+                    case ComparisonType.VP:
                         extension = ".cvp";
                         this.m_filter = "CalVP_Layout (*.cvp)|*.cvp";
                         break;
-                    case ComparisonType.StationDataPlot:
+                    case ComparisonType.CR:
                         this.m_filter = "CalCRP_Layout (*.crp)|*.crp";
                         extension = ".crp";
                         break;
