@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Geometry;
-using EVRALIX.Common.Parallel;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
 using MathNet.Numerics;
@@ -27,7 +26,7 @@ namespace EVRALIX
             for (int i = 0; i < LC; i++)
             {
                 Cell cell = grid.Cells[i];
-                model.ModelToGeo(cell.Xc, cell.Yc, ref xLon, ref yLat);
+                model.ModelToGeo(cell.Xc, cell.Yc, out xLon, out yLat);
                 xLons[i] = (float)xLon;
                 yLats[i] = (float)yLat;
             }
