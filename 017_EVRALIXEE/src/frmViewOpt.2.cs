@@ -1,4 +1,5 @@
 using EVRALIX.Common;
+using EVRALIX.Common.Enums;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common;
+using EVRALIX.Common.Enums;
 using EVRALIX.EFDC;
 
 namespace EVRALIX.EE

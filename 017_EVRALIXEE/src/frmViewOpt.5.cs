@@ -3,6 +3,7 @@ using System.Windows.Forms;
 
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EE
 {
