@@ -8,14 +8,8 @@ using System.Reflection;
 using System.Globalization;
 using EVRALIX.EFDC;
 using System.Windows.Forms.Design;
-using Common.Structures;
-using EVRALIX.Utility;
-using EVRALIX.EE.Controls;
 using System.Drawing;
 using EVRALIX.Visualization.Layers;
-using EVRALIX.EE.Controls.CSC;
-using EVRALIX.GUI;
-using EVRALIX.EFDC.INPGeoObjects;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.ChemFate;
 using EVRALIX.Data.InputDataModels.Sediment;
@@ -25,7 +19,6 @@ using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Modules;
 using System.Reflection.Metadata;
 using GridPlus;
-using System.Threading.Channels;
 
 namespace EVRALIX.EE
 {
