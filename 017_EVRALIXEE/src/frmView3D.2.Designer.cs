@@ -21,7 +21,7 @@ namespace EVRALIX.EE
             this.toolStripStatusLabel1 = new System.Windows.Forms.ToolStripStatusLabel();
             this.toolStripProgressBar1 = new System.Windows.Forms.ToolStripProgressBar();
             this.toolStripStatusLabel2 = new System.Windows.Forms.ToolStripStatusLabel();
-            this.layerControl1 = new EVRALIX.Controls.LayerControl();
+            this.layerControl1 = new ViewLayerPanel();
             this.lblCellInfo = new System.Windows.Forms.Label();
             this.glControl1 = new OpenTK.WinForms.GLControl();
             this.tspView3D = new System.Windows.Forms.ToolStrip();

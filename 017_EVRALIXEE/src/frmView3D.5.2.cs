@@ -9,7 +9,9 @@ using System.Windows.Forms;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
+using EVRALIX.EFDC.ViewLayers;
 using EVRALIX.Common;
+using EVRALIX.Common.Enums;
 using static EVRALIX.LayerOptions;
 using EVRALIX.Interfaces;
 using EVRALIX.Controls;
@@ -20,6 +22,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.SystemHelpers.Controls;
 using EVRALIX.Common.FileFormats;
 using EVRALIX.Common.TimeHelpers;
+using TimeComparer = EVRALIX.Common.TimeSeries.TimeComparer;
 using Vector3 = OpenTK.Mathematics.Vector3;
 namespace EVRALIX.EE
 {

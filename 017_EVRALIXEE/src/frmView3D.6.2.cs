@@ -67,11 +67,11 @@ namespace EVRALIX.EE
                                 // For boundary frames SourceType holds the boundary type, which
                                 // decides which boundary group list is searched for the matching
                                 // ID.
-                                var type = (BoundaryConditions.BoundaryType)frame.SourceType;
-                                if (type == BoundaryConditions.BoundaryType.WATER_LEVEL ||
-                                    type == BoundaryConditions.BoundaryType.TEMPERATURE ||
-                                    type == BoundaryConditions.BoundaryType.SALINITY ||
-                                    type == BoundaryConditions.BoundaryType.TURBULENCE)
+                                var type = (EFDC.BoundaryConditions.BoundaryType)frame.SourceType;
+                                if (type == EFDC.BoundaryConditions.BoundaryType.WATER_LEVEL ||
+                                    type == EFDC.BoundaryConditions.BoundaryType.TEMPERATURE ||
+                                    type == EFDC.BoundaryConditions.BoundaryType.SALINITY ||
+                                    type == EFDC.BoundaryConditions.BoundaryType.TURBULENCE)
                                 {
                                     // Groups are matched by their ID value, not by position. The
                                     // first match wins and the search stops.
@@ -112,7 +112,7 @@ namespace EVRALIX.EE
                                         }
                                     }
                                 }
-                                else  if (type == BoundaryConditions.BoundaryType.FLOW)
+                                else  if (type == EFDC.BoundaryConditions.BoundaryType.FLOW)
                                 {
                                     foreach (BoundaryGroup b in m_model.BcGroupFlow)
                                     {
@@ -147,7 +147,7 @@ namespace EVRALIX.EE
                                         }
                                     }
                                 }
-                                else if (type == BoundaryConditions.BoundaryType.WR_FLOW)
+                                else if (type == EFDC.BoundaryConditions.BoundaryType.WR_FLOW)
                                 {
                                     foreach (BoundaryGroup b in m_model.BcGroupWR)
                                     {
@@ -182,9 +182,9 @@ namespace EVRALIX.EE
                                         }
                                     }
                                 }
-                                else if (type == BoundaryConditions.BoundaryType.STRUCTURE)
+                                else if (type == EFDC.BoundaryConditions.BoundaryType.STRUCTURE)
                                 {
-                                    foreach (BoundaryConditions.BoundaryGroup b in m_model.BcGroupStruct)
+                                    foreach (EFDC.BoundaryConditions.BoundaryGroup b in m_model.BcGroupStruct)
                                     {
                                         if (b.ID == frame.SourceID)
                                         {
@@ -218,9 +218,9 @@ namespace EVRALIX.EE
                                         }
                                     }
                                 }
-                                else if (type == BoundaryConditions.BoundaryType.WEAK_CURRENTS)
+                                else if (type == EFDC.BoundaryConditions.BoundaryType.WEAK_CURRENTS)
                                 {
-                                    foreach (BoundaryConditions.BoundaryGroup b in m_model.BcGroupJet)
+                                    foreach (EFDC.BoundaryConditions.BoundaryGroup b in m_model.BcGroupJet)
                                     {
                                         if (b.ID == frame.SourceID)
                                         {

@@ -88,7 +88,7 @@ namespace EVRALIX.EE
             get { return this.m_viewer; }
             set { this.m_viewer = value; }
         }
-        public LayerControl LayerControl
+        public ViewLayerPanel LayerControl
         {
             get { return this.layerControl1; }
             set { this.layerControl1 = value; }
@@ -107,62 +107,6 @@ namespace EVRALIX.EE
             set { m_flight = value; }
         }
 
-        /// <summary>Constructor.</summary>
-        /// <param name="parent">Form that is this child's parent.</param>
-        /// <param name="manager">EFDC/ModelManager containing the selected model.</param>
-        public frmView3D(Form parent, ModelManager manager)
-        {
-            InitializeComponent();
-            this.AutoScaleMode = AutoScaleMode.Inherit;
-
-            this.m_layers = new EFDCLayerManager(this.m_viewer);
-
-            this.m_frames = new List<EVRALIX.Controls.TimeFrame>();
-
-            //Setup the time control for use
-            timeControl1.UseGlobal = true;
-            timeControl1.TimeScroll += new EventHandler(timeControl1_TimeScroll);
-            timeControl1.GlobalChecked += new EventHandler(this.timeControl1_GlobalCheck);
-            timeControl1.OnOption += new EventHandler(this.ChangeTimeOptions);
-            timeControl1.ShowReLoad = false;
-
-            this.layerControl1.OnSelect += new EventHandler(LayerControl_SelectLayer);
-            this.KeyPreview = true;
-            this.diag = new IODiagnostic();
-
-            m_parent = parent;
-
-            //Setup controls
-            this.ControlsIC();
-
-            if (parent.IsMdiContainer)
-            {
-                this.MdiParent = parent;
-            }
-            this.Manager = manager;
-            // The model is read back from the manager after the Manager setter has run, so the
-            // setter must already have set up bounds and coordinate systems.
-            this.m_model = (EFDC.Model)this.m_manager.ActiveModel;
-
-            if (m_parent != null && parent is frmMain)
-            {
-                // The culture comes from the main form only when the parent is that form;
-                // otherwise the "en" culture set on the field stays.
-                this.m_culture_info = ((frmMain)parent).CultureInfo;
-            }
-
-            //Setup title info
-            SetTitles(m_model.Title, m_model.RunTitle);
-            this.m_Name = string.Format("3D View ({0})", m_model.RunID);
-            this.Text = this.m_Name;
-            timeControl1.SetBaseDate(m_model.Timing.DateBase, m_model.Timing.TBEGIN);
-            InitTimer();
-
-            // Map drawing is active only when the model has a nonzero UTM zone.
-            m_viewer.WMP.Active = ( m_model.UTMZ != 0 );
-            _watermarkBmp = (this.m_parent is frmMain) ? ((frmMain)this.m_parent).WaterMark() : null;
-            SetTitles( m_model.ProjectTitle, m_model.RunTitle );
-        }
 
 
         ///<summary>Turns fly path on or off.</summary>
