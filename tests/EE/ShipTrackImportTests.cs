@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE
+{
+    [TestFixture]
+    public class ShipTrackImportTests
+    {
+        // Import Ship Tracks: the columns are guessed from the file's header (MMSI, NAME, TIME,
+        // X/Y in model metres, a speed in knots), each MMSI becomes a ship with one track, and a
+        // track's points are put in time order, timed in days from the model's base date.
+        [Test]
+        public void TracksAreGroupedByMmsiAndTimedFromTheBaseDate()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "ee-views-tracks-" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllLines(file, new[]
+            {
+                "MMSI,NAME,TIME,X,Y,SPEED KNOTS",
+                "111,Alpha,2024-01-01 12:00,100,200,10",
+                "222,Beta,2024-01-01 06:00,300,400,5",
+                "111,Alpha,2024-01-01 06:00,50,60,8",
+            });
+            try
+            {
+                var model = new Model(DateTime.Today);
+                model.JsonInputData.RunControl.Timing.BaseDate = new DateTime(2024, 1, 1);
+
+                using (var frm = new frmImportPropWashTracks(model))
+                {
+                    const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+                    // What Browse does after the file is chosen.
+                    typeof(frmImportPropWashTracks).GetField("m_fileName", Private).SetValue(frm, file);
+                    typeof(frmImportPropWashTracks).GetMethod("Preview", Private).Invoke(frm, null);
+                    typeof(frmImportPropWashTracks).GetMethod("ShowValues", Private).Invoke(frm, null);
+                    typeof(frmImportPropWashTracks).GetMethod("btnOK_Click", Private).Invoke(frm, new object[] { frm, EventArgs.Empty });
+
+                    Assert.That(frm.TracksImported, Is.True);
+                }
+
+                var ships = model.PropWash.Ships;
+                Assert.That(ships.Select(s => s.ShipInfoData.mmsi), Is.EqualTo(new long[] { 111, 222 }));
+                Assert.That(ships[0].ShipInfoData.name, Is.EqualTo("Alpha"));
+                var alpha = ships[0].Tracks.Single().track;
+                Assert.That(alpha.Select(p => p.t), Is.EqualTo(new[] { 0.25, 0.5 }).Within(1e-9));
+                Assert.That(alpha.Select(p => p.x), Is.EqualTo(new[] { 50.0, 100.0 }));
+                Assert.That(alpha.Select(p => p.y), Is.EqualTo(new[] { 60.0, 200.0 }));
+                Assert.That(alpha[0].s, Is.EqualTo(8 * 0.5144445f).Within(1e-5));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+}
