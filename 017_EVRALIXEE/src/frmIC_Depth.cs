@@ -13,7 +13,6 @@ using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using EVRALIX.Data.InputDataModels.Hydrodynamics;
 using EVRALIX.EE;
-using EVRALIX.EE.Rendering.Layers;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC;
 

@@ -223,11 +223,11 @@ namespace EVRALIX.EE
                         // the fixed name wq3dsd.inp, regardless of which file was picked.
                         if (( Path.GetExtension(open.FileName)!).ToLower() == ".jnp")
                         {
-                            InputWQ3DSD.ReadFromFileJSON(m_model, open.FileName, null);
+                            InputWQ3DSD.ReadFromFileJSON(m_model, open.FileName);
                         }
                         else
                         {
-                            InputWQ3DSD.ReadFromFile(WQ, sPathName, "wq3dsd.inp", null);
+                            InputWQ3DSD.ReadFromFile(WQ, sPathName, "wq3dsd.inp");
                         }
 
                         // The working folder is remembered only after a successful read, because

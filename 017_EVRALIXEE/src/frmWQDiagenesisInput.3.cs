@@ -400,7 +400,7 @@ namespace EVRALIX.EE
             {
                 // frmWQZone edits the zone map held in WQ.SD, so the result is copied back into
                 // the SD field this form works on.
-                SD.WQSedZn = WQ.SD.WQSedZn;
+                SD.WQSedZn = WQ.SubModules.SD.WQSedZn;
             }
         }
 

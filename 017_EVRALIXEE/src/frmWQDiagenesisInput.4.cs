@@ -1,6 +1,7 @@
 using EVRALIX.Common;
 using EVRALIX.Common.Interfaces;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.EFDC;
 using System;
 using System.Linq;
 using System.ComponentModel;

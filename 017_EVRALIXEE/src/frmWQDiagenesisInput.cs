@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
+using PhytoplanktonClass = EVRALIX.Data.InputDataModels.Phytoplankton.PhytoplanktonClass;
 
 namespace EVRALIX.EE
 {
@@ -161,7 +162,7 @@ namespace EVRALIX.EE
         private Button btnSVNF;
         private ComboBox cbxZoneType;
         private TextBox txtBlockTime;
-        private ToolTip toolTipWQDiagInput;
+        private System.Windows.Forms.ToolTip toolTipWQDiagInput;
         private ErrorProvider errorProviderSD;
         private Button btnAddNew;
         private Button btnRemoveZoo;
@@ -291,7 +292,7 @@ namespace EVRALIX.EE
             // the results pushed back into the model's own modules, so Cancel leaves the model
             // unchanged.
             m_model.WQModule.GetDataFrom(WQ);
-            m_model.WQModule.SD.GetDataFrom(SD);
+            m_model.WQModule.SubModules.SD.GetDataFrom(SD);
         }
 
         /// <summary>
