@@ -512,13 +512,13 @@ namespace EVRALIX.EE
             switch (this.m_method)
             {
                 case 0:
-                    cnts = Interpolation2D.SetValue(this.m_X, this.m_Y, ref Z, polygons, progressBar1, level);
+                    cnts = Interpolation2D.SetValue(this.m_X, this.m_Y, ref Z, polygons, progressBar1, level, 0);
                     break;
                 case 1:
-                    cnts = Interpolation2D.SetValue(this.m_X, this.m_Y, ref Z, polygons, progressBar1, level, DataSetType.Max);
+                    cnts = Interpolation2D.SetValue(this.m_X, this.m_Y, ref Z, polygons, progressBar1, level, 2);
                     break;
                 case 2:
-                    cnts = Interpolation2D.SetValue(this.m_X, this.m_Y, ref Z, polygons, progressBar1, level, DataSetType.Min);
+                    cnts = Interpolation2D.SetValue(this.m_X, this.m_Y, ref Z, polygons, progressBar1, level, 1);
                     break;
             }
 
@@ -548,10 +548,10 @@ namespace EVRALIX.EE
                     cnts = Interpolations.Interpolate(this.m_grid, ref data, this.m_files, polygons, progressBar1, this.m_quads, this.m_neighbours, this.m_power);
                     break;
                 case 1:
-                    cnts = Interpolation2D.SetValue(this.m_X, this.m_Y, ref data, polygons, progressBar1, level, DataSetType.Max);
+                    cnts = Interpolation2D.SetValue(this.m_X, this.m_Y, ref data, polygons, progressBar1, level, 2);
                     break;
                 case 2:
-                    cnts = Interpolation2D.SetValue(this.m_X, this.m_Y, ref data, polygons, progressBar1, level, DataSetType.Min);
+                    cnts = Interpolation2D.SetValue(this.m_X, this.m_Y, ref data, polygons, progressBar1, level, 1);
                     break;
             }
 
@@ -583,7 +583,7 @@ namespace EVRALIX.EE
                 {
                     if (cell.Contains(profile.X, profile.Y, false))
                     {
-                        if (this.m_grid.IGRIDV == 0)
+                        if (this.m_grid.ControlData.GridVertical.Option == EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.Standard)
                         {
                             data.AddUses(profile, this.m_grid, cell.ID - 1, cell.Depth);
                             break;
@@ -744,7 +744,7 @@ namespace EVRALIX.EE
                             // When IGRIDV is 0, profiles are mapped by the 0-based cell index and
                             // the cell depth. Otherwise the cell and the grid's KC layer count are
                             // used.
-                            if (this.m_grid.IGRIDV == 0)
+                            if (this.m_grid.ControlData.GridVertical.Option == EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.Standard)
                             {
                                 data.AddUses(prf, this.m_grid, cell.ID - 1, cell.Depth);
                             }

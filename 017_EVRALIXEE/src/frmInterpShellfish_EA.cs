@@ -324,15 +324,15 @@ namespace EVRALIX.EE {
             switch (m_method) {
                 case 0: // Replacement
                     idxList = Interpolation2D.SetValue(
-                        m_X, m_Y, ref Z, regions, progressBar1, level, Interpolation2D.ReplaceType.Replace);
+                        m_X, m_Y, ref Z, regions, progressBar1, level, 0);
                     break;
                 case 1: // Maximum
                     idxList = Interpolation2D.SetValue(
-                        m_X, m_Y, ref Z, regions, progressBar1, level, Interpolation2D.ReplaceType.Maximum);
+                        m_X, m_Y, ref Z, regions, progressBar1, level, 2);
                     break;
                 case 2: // Minimum
                     idxList = Interpolation2D.SetValue(
-                        m_X, m_Y, ref Z, regions, progressBar1, level, Interpolation2D.ReplaceType.Minimum);
+                        m_X, m_Y, ref Z, regions, progressBar1, level, 1);
                     break;
             }
             sw.Stop();
@@ -352,11 +352,11 @@ namespace EVRALIX.EE {
                     break;
                 case 1: // Maximum
                     idxList = Interpolation2D.SetValue(
-                        m_X, m_Y, ref data, regions, progressBar1, level, Interpolation2D.ReplaceType.Maximum);
+                        m_X, m_Y, ref data, regions, progressBar1, level, 2);
                     break;
                 case 2: // Minimum
                     idxList = Interpolation2D.SetValue(
-                        m_X, m_Y, ref data, regions, progressBar1, level, Interpolation2D.ReplaceType.Minimum);
+                        m_X, m_Y, ref data, regions, progressBar1, level, 1);
                     break;
             }
             return idxList;
@@ -416,7 +416,7 @@ namespace EVRALIX.EE {
                         // When IGRIDV is 0, the cell is passed by index (ID - 1, so IDs are
                         // 1-based) together with its depth. Otherwise the cell and the layer count
                         // KC are passed.
-                        if (m_grid.IGRIDV == 0) {
+                        if (m_grid.ControlData.GridVertical.Option == EVRALIX.Data.InputDataModels.Grid.VerticalGridOption.Standard) {
                             profileData.AddUses(profile, m_grid, cell.ID - 1, cell.Depth);
                         } else {
                             profileData.AddUses(profile, m_grid, cell, m_grid.KC);

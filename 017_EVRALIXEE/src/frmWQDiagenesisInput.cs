@@ -3,6 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Extensions;
 using EVRALIX.EFDC;
 using PhytoplanktonClass = EVRALIX.Data.InputDataModels.Phytoplankton.PhytoplanktonClass;
 
@@ -540,15 +541,15 @@ namespace EVRALIX.EE
                 EE_General.GenOpts.Prompt[Z + 6] = string.Format("Fraction of POC from {0} Routed to G1 Class:", p.Name);
                 EE_General.GenOpts.Prompt[Z + 7] = string.Format("Fraction of POC from {0} Routed to G2 Class:", p.Name);
                 EE_General.GenOpts.Prompt[Z + 8] = string.Format("Fraction of POC from {0} Routed to G3 Class:", p.Name);
-                EE_General.GenOpts.Def[Z] = p.death.fraction_to_sediment_diagenesis.PON[0].ToString();
-                EE_General.GenOpts.Def[Z + 1] = p.death.fraction_to_sediment_diagenesis.PON[1].ToString();
-                EE_General.GenOpts.Def[Z + 2] = p.death.fraction_to_sediment_diagenesis.PON[2].ToString();
-                EE_General.GenOpts.Def[Z + 3] = p.death.fraction_to_sediment_diagenesis.POP[0].ToString();
-                EE_General.GenOpts.Def[Z + 4] = p.death.fraction_to_sediment_diagenesis.POP[1].ToString();
-                EE_General.GenOpts.Def[Z + 5] = p.death.fraction_to_sediment_diagenesis.POP[2].ToString();
-                EE_General.GenOpts.Def[Z + 6] = p.death.fraction_to_sediment_diagenesis.POC[0].ToString();
-                EE_General.GenOpts.Def[Z + 7] = p.death.fraction_to_sediment_diagenesis.POC[1].ToString();
-                EE_General.GenOpts.Def[Z + 8] = p.death.fraction_to_sediment_diagenesis.POC[2].ToString();
+                EE_General.GenOpts.Def[Z] = p.fraction_to_sediment_diagenesis.PON[0].ToString();
+                EE_General.GenOpts.Def[Z + 1] = p.fraction_to_sediment_diagenesis.PON[1].ToString();
+                EE_General.GenOpts.Def[Z + 2] = p.fraction_to_sediment_diagenesis.PON[2].ToString();
+                EE_General.GenOpts.Def[Z + 3] = p.fraction_to_sediment_diagenesis.POP[0].ToString();
+                EE_General.GenOpts.Def[Z + 4] = p.fraction_to_sediment_diagenesis.POP[1].ToString();
+                EE_General.GenOpts.Def[Z + 5] = p.fraction_to_sediment_diagenesis.POP[2].ToString();
+                EE_General.GenOpts.Def[Z + 6] = p.fraction_to_sediment_diagenesis.POC[0].ToString();
+                EE_General.GenOpts.Def[Z + 7] = p.fraction_to_sediment_diagenesis.POC[1].ToString();
+                EE_General.GenOpts.Def[Z + 8] = p.fraction_to_sediment_diagenesis.POC[2].ToString();
                 Z = Z + 9;
             }
             frmOptionView frm = new frmOptionView(null, false);
@@ -564,33 +565,33 @@ namespace EVRALIX.EE
                 for (int i = 0; i < phytoTmp.Classes.Count; i++)
                 {
                     PhytoplanktonClass p = phytoTmp.Classes[i];
-                    float.TryParse(
-                        EE_General.GenOpts.Def[Z],
-                        out p.death.fraction_to_sediment_diagenesis.PON[0]);
-                    float.TryParse(
-                        EE_General.GenOpts.Def[Z + 1],
-                        out p.death.fraction_to_sediment_diagenesis.PON[1]);
-                    float.TryParse(
-                        EE_General.GenOpts.Def[Z + 2],
-                        out p.death.fraction_to_sediment_diagenesis.PON[2]);
-                    float.TryParse(
-                        EE_General.GenOpts.Def[Z + 3],
-                        out p.death.fraction_to_sediment_diagenesis.POP[0]);
-                    float.TryParse(
-                        EE_General.GenOpts.Def[Z + 4],
-                        out p.death.fraction_to_sediment_diagenesis.POP[1]);
-                    float.TryParse(
-                        EE_General.GenOpts.Def[Z + 5],
-                        out p.death.fraction_to_sediment_diagenesis.POP[2]);
-                    float.TryParse(
-                        EE_General.GenOpts.Def[Z + 6],
-                        out p.death.fraction_to_sediment_diagenesis.POC[0]);
-                    float.TryParse(
-                        EE_General.GenOpts.Def[Z + 7],
-                        out p.death.fraction_to_sediment_diagenesis.POC[1]);
-                    float.TryParse(
-                        EE_General.GenOpts.Def[Z + 8],
-                        out p.death.fraction_to_sediment_diagenesis.POC[2]);
+                    p.fraction_to_sediment_diagenesis.PON[0] =
+                        EE_General.GenOpts.Def[Z]
+                        .ParseTo(0f);
+                    p.fraction_to_sediment_diagenesis.PON[1] =
+                        EE_General.GenOpts.Def[Z + 1]
+                        .ParseTo(0f);
+                    p.fraction_to_sediment_diagenesis.PON[2] =
+                        EE_General.GenOpts.Def[Z + 2]
+                        .ParseTo(0f);
+                    p.fraction_to_sediment_diagenesis.POP[0] =
+                        EE_General.GenOpts.Def[Z + 3]
+                        .ParseTo(0f);
+                    p.fraction_to_sediment_diagenesis.POP[1] =
+                        EE_General.GenOpts.Def[Z + 4]
+                        .ParseTo(0f);
+                    p.fraction_to_sediment_diagenesis.POP[2] =
+                        EE_General.GenOpts.Def[Z + 5]
+                        .ParseTo(0f);
+                    p.fraction_to_sediment_diagenesis.POC[0] =
+                        EE_General.GenOpts.Def[Z + 6]
+                        .ParseTo(0f);
+                    p.fraction_to_sediment_diagenesis.POC[1] =
+                        EE_General.GenOpts.Def[Z + 7]
+                        .ParseTo(0f);
+                    p.fraction_to_sediment_diagenesis.POC[2] =
+                        EE_General.GenOpts.Def[Z + 8]
+                        .ParseTo(0f);
                     Z = Z + 9;
                 }
             }
