@@ -60,12 +60,12 @@ namespace EVRALIX.EE {
             {
                 for (int nx = 0; nx < this.m_model.NSXD; nx++)
                 {
-                    sedModule.MassIC[nx][l] = sedModule.MassIC[nx][l].Reverse<float>().ToArray<float>();
+                    sedModule.MassIC[nx][l] = sedModule.MassIC[nx][l].AsEnumerable().Reverse().ToArray();
                 }
-                sedModule.ThicknessIC[l] = sedModule.ThicknessIC[l].Reverse<float>().ToArray<float>();
-                sedModule.WetDensityIC[l] = sedModule.WetDensityIC[l].Reverse<float>().ToArray<float>();
-                sedModule.PorosityIC[l] = sedModule.PorosityIC[l].Reverse<float>().ToArray<float>();
-                sedModule.VoidRatioIC[l] = sedModule.VoidRatioIC[l].Reverse<float>().ToArray<float>();
+                sedModule.ThicknessIC[l] = sedModule.ThicknessIC[l].AsEnumerable().Reverse().ToArray();
+                sedModule.WetDensityIC[l] = sedModule.WetDensityIC[l].AsEnumerable().Reverse().ToArray();
+                sedModule.PorosityIC[l] = sedModule.PorosityIC[l].AsEnumerable().Reverse().ToArray();
+                sedModule.VoidRatioIC[l] = sedModule.VoidRatioIC[l].AsEnumerable().Reverse().ToArray();
             }
         }
         #endregion
@@ -286,7 +286,7 @@ namespace EVRALIX.EE {
                 return;
             }
 
-            InputBoxResult result = InputBox.Show("Enter the Percent Finer (e.g. 50 for d50's, 85 for d85):", "Sedimemt Bed");
+            InputBoxResult result = EVRALIX.Common.SystemHelpers.InputBox.Show("Enter the Percent Finer (e.g. 50 for d50's, 85 for d85):", "Sedimemt Bed");
             if (result.ReturnCode == DialogResult.OK)
             {
                 // Unreadable text parses as 0, which is inside the accepted 0–100 range.
@@ -300,7 +300,7 @@ namespace EVRALIX.EE {
                 if (optSedInit0.Checked)
                 {
 
-                    BedSediment.ReadDSM(txtDSM.Text, ref Polylines, ref Layers);
+                    BedSediment.ReadDSM(txtDSM.Text, out Polylines, out Layers);
                 }
                 else
                 {
@@ -516,7 +516,7 @@ namespace EVRALIX.EE {
             EE_BedCoreViewLayer cores = null;
             if (optSedInit0.Checked)
             {
-                BedSediment.ReadDSM(txtDSM.Text, ref Polylines, ref Layers);
+                BedSediment.ReadDSM(txtDSM.Text, out Polylines, out Layers);
                 if (Polylines == null || Layers == null)
                 {
                     this.Cursor = Cursors.Default;
@@ -628,14 +628,14 @@ namespace EVRALIX.EE {
                 {
                     if (m_cells == null || m_cells[i])
                     {
-                        m_sed.ThicknessIC[i] = m_sed.ThicknessIC[i].Reverse<float>().ToArray<float>();
-                        m_sed.WetDensityIC[i] = m_sed.WetDensityIC[i].Reverse<float>().ToArray<float>();
-                        m_sed.PorosityIC[i] = m_sed.PorosityIC[i].Reverse<float>().ToArray<float>();
-                        m_sed.VoidRatioIC[i] = m_sed.VoidRatioIC[i].Reverse<float>().ToArray<float>();
+                        m_sed.ThicknessIC[i] = m_sed.ThicknessIC[i].AsEnumerable().Reverse().ToArray();
+                        m_sed.WetDensityIC[i] = m_sed.WetDensityIC[i].AsEnumerable().Reverse().ToArray();
+                        m_sed.PorosityIC[i] = m_sed.PorosityIC[i].AsEnumerable().Reverse().ToArray();
+                        m_sed.VoidRatioIC[i] = m_sed.VoidRatioIC[i].AsEnumerable().Reverse().ToArray();
                         for (int fraction = 0; fraction < m_model.NSXD; fraction++)
                         {
-                            m_sed.MassIC[fraction][i] = m_sed.MassIC[fraction][i].Reverse<float>().ToArray<float>();
-                            m_sed.FractionIC[fraction][i] = m_sed.FractionIC[fraction][i].Reverse<float>().ToArray<float>();
+                            m_sed.MassIC[fraction][i] = m_sed.MassIC[fraction][i].AsEnumerable().Reverse().ToArray();
+                            m_sed.FractionIC[fraction][i] = m_sed.FractionIC[fraction][i].AsEnumerable().Reverse().ToArray();
                         }
 
                         for (int k = 0; k < 2; k++)

@@ -207,6 +207,7 @@ namespace EVRALIX.Common.ViewLayers
 
         public void AddPoint(Point3D pt) { m_bounds.Add(pt.X, pt.Y, pt.Z); m_objects.Add(pt); }
         public void Remove(Point3D pt) { m_objects.Remove(pt); }
+        public int Count => m_objects.Count;
 
         public override void UpdateBounds()
         {
