@@ -68,7 +68,7 @@ namespace EVRALIX.Common.ViewLayers
 		protected Viewer m_viewer;
 		protected LayerManager m_manager;
 		protected List<object> m_objects = new List<object>();
-		protected LabelList m_label_list;
+		protected LabelList m_label_list = new LabelList();
 		protected Bounds m_bounds = new Bounds();
 		protected string m_fileName = "";
 		// Made with the layer: the layers' InitContexMenu overrides clear and fill it.
@@ -818,6 +818,16 @@ namespace EVRALIX.Common.ViewLayers
 		public void GetIniLayerName(IniFile fi, string Section)
 		{
 			m_name = fi.ReadString(Section, "Name", m_name);
+		}
+
+		/// <summary>
+		/// Reads the layer's type (the Type each layer writes in its section) and its common
+		/// fields; a layout loader builds the real layer from this type.
+		/// </summary>
+		public void ReadIniType(IniFile fi, string Section)
+		{
+			m_type = (LayerType)fi.ReadInteger(Section, "Type", (int)m_type);
+			ReadIniFile(fi, Section);
 		}
 
 		public virtual void ReadIniFile(IniFile fi, string Section)
