@@ -65,6 +65,9 @@ namespace EVRALIX.EE
 				l = m_count - 1;
 			if (r >= m_count)
 				r = m_count - 1;
+			// Past the last sample both ends clamp to it: its value is held (no 0/0).
+			if (l == r)
+				return m_values[l];
 			return m_values[l] + (m_values[r] - m_values[l]) * (time - m_times[l]) / (m_times[r] - m_times[l]);
 		}
 
