@@ -65,8 +65,7 @@ namespace EVRALIX.EE
 				l = m_count - 1;
 			if (r >= m_count)
 				r = m_count - 1;
-			// Past the last sample both ends clamp to it: its value is held (no 0/0).
-			if (l == r)
+			if (r == l)
 				return m_values[l];
 			return m_values[l] + (m_values[r] - m_values[l]) * (time - m_times[l]) / (m_times[r] - m_times[l]);
 		}
@@ -212,6 +211,29 @@ namespace EVRALIX.EE
 				var c2 = sr.Interpolate(m_times[i + 1]);
 				var dt = (m_times[i + 1] - m_times[i]) * 86400.0;
 				m_values[i] += (float)(factor * 0.5 * (c1 + c2) * dt);
+			}
+		}
+
+		/// <summary>Add volumes from binned rate series after scaling by conversion</summary>
+		/// <param name="times">Time values</param>
+		/// <param name="rates">Constant rate value per interval</param>
+		/// <param name="intervals">Duration values</param>
+		/// <param name="factor">Conversion factor</param>
+		public void AddBinnedVolume(double[] times, float[] rates, double[] intervals, double factor)
+		{
+			if (times == null || rates == null || intervals == null || m_count < 2) return;
+			int j = 0;
+			// Only as many bins as the shortest of the three arrays are used. Zero or negative
+			// durations are skipped.
+			for (int i = 0; i < times.Length && i < rates.Length && i < intervals.Length; i++)
+			{
+				if (intervals[i] <= 0) continue;
+				// j only moves forward, so times must be ascending. It stops at m_count - 2: bins
+				// before the first time go to index 0, and bins past the end go to the last
+				// interval.
+				while (j < m_count - 2 && m_times[j + 1] < times[i])
+					j++;
+				m_values[j] += (float)(factor * rates[i] * intervals[i]);
 			}
 		}
 
