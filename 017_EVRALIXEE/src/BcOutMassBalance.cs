@@ -230,7 +230,7 @@ namespace EVRALIX.EE
 
 			private static int InwardSign(BoundaryGroupBase group)
 			{
-				if (group.Type != BoundaryType.Open)
+				if (group.Type != EFDC.BoundaryConditions.BoundaryType.Open)
 					return 1;
 				var open = group as OpenBcGroup;
 				var face = open?.Options?.Face;
@@ -495,7 +495,7 @@ namespace EVRALIX.EE
 			private static int InteriorCell(Model model, BoundaryGroupBase group, int cellId)
 			{
 				var cell = model.Grid.Cell(cellId + 1);
-				if (cell == null || group.Type != BoundaryType.Open)
+				if (cell == null || group.Type != EFDC.BoundaryConditions.BoundaryType.Open)
 					return cellId;
 				var open = group as OpenBcGroup;
 				Cell inner;

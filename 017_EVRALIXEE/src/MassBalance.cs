@@ -173,7 +173,7 @@ namespace EVRALIX.EE
                 case Parameters.SU:
                 case Parameters.NH4:
                 case Parameters.NO3:
-                case Parameters.PO4D:
+                // PO4D is PO4 (WQ_P4D) in Parameters: the PO4 label above takes it.
                 case Parameters.B_TSS:
                 case Parameters.B_TOX:
                 case Parameters.B_NH4:
@@ -943,8 +943,7 @@ namespace EVRALIX.EE
                     return conv;
                 case Parameters.NO3: // Nitrates
                     return conv;
-                case Parameters.PO4D: // Phosphate
-                    return conv;
+                // PO4D (Phosphate) is PO4 (WQ_P4D) in Parameters: the PO4 case above takes it.
                 case Parameters.B_TSS: // Sediment Bed
                     return conv;
                 case Parameters.B_TOX: // Sediment Bed
@@ -1479,7 +1478,7 @@ namespace EVRALIX.EE
             // True when the inflow concentration comes from the EEOUT snapshots
             // (water quality, PSICWQ). Bottom layer only.
             bool physicsEutrophication = par != null
-                && MathHelpers.IsBetween(par.ID, (int)Parameters.EutroNH4, (int)Parameters.A_DRC)
+                && MathHelpers.IsBetween((int)par.ID, (int)Parameters.EutroNH4, (int)Parameters.A_DRC)
                 && model.IsWaterQualityOn && model.WQModule != null;
 
             // allCellIds is filled in the same order the point-source loop below visits the cells,
@@ -2069,7 +2068,7 @@ namespace EVRALIX.EE
 
             var allCellIds = new List<int>();
 
-            if (par != null && MathHelpers.IsBetween(par.ID, (int)Parameters.EutroNH4, (int)Parameters.A_DRC) && model.IsWaterQualityOn && model.WQModule != null)
+            if (par != null && MathHelpers.IsBetween((int)par.ID, (int)Parameters.EutroNH4, (int)Parameters.A_DRC) && model.IsWaterQualityOn && model.WQModule != null)
             {
                 foreach (OpenBcGroup bg in model.BoundaryConditionRepository.BcGroupLevel)
                 {
