@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
+using EVRALIX.Common.Enums;
 using EVRALIX.EFDC;
 using EVRALIX.Common;
 using EVRALIX.EFDC.Parameter;

@@ -1,3 +1,4 @@
+using EVRALIX.Common.Enums;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
 using Newtonsoft.Json.Linq;
