@@ -98,7 +98,7 @@ namespace EVRALIX.EE
 		{
             // A null result means the defaults file holds no entry for this type, and the group is
             // left as it was.
-            PhytoplanktonClass grp = m_wq.LoadBiotaDefaultsFromJson(m_grp.group_index, "Data\\biota_defaults.jnp");
+            PhytoplanktonClass grp = PhytoModule.LoadBiotaDefaultsFromJson(m_grp.group_index, "Data\\biota_defaults.jnp");
             if (grp == null)
             {
                 DialogService.Show($"No default parameters are available for the type of '{m_grp.Name}'.", EE_Config.ApplicationName());
@@ -109,7 +109,7 @@ namespace EVRALIX.EE
             grp.ID = m_grp.ID;
             grp.Name = m_grp.Name;
             grp.IsActive = m_grp.IsActive;
-            grp.IC_Constant = m_grp.IC_Constant;
+            grp.InitialConditions.IcConstant = m_grp.InitialConditions.IcConstant;
 
             // Default zone arrays are sized to the model's current zone count before the current
             // group's zone data replaces them.
@@ -169,7 +169,7 @@ namespace EVRALIX.EE
                 int i = cbxAlgae.SelectedIndex;
                 isLoading = true;
                 cbxAlgae.DataSource = null;
-                cbxAlgae.DataSource = tmp_classes;
+                cbxAlgae.DataSource = TmpEntities.ClassList;
                 cbxAlgae.SelectedIndex = i;
                 isLoading = false;
             }

@@ -173,7 +173,7 @@ namespace EVRALIX.EE
                     {
                         IPS = boundaryCell.Options.column_idx,
                         JPS = boundaryCell.Options.row_idx,
-                        ICSER8 = boundaryCell.Group.Options.SeriesIndices[SeriesKey.WQconstituent]
+                        ICSER8 = boundaryCell.Group.Options.SeriesIndices[SeriesKey.Eutrophication]
                     };
                     var nwqv = m_wq.NWQV;
                     ArrayResize.Resize1D(ref psCell.ConWQ, nwqv);

@@ -9,6 +9,7 @@ using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
+using EVRALIX.Data.InputDataModels.Zooplankton;
 
 namespace EVRALIX.EE
 {
@@ -19,11 +20,11 @@ namespace EVRALIX.EE
 			// The spinner is 1-based, while tmp_classes is 0-based.
 			int idx		= (int) nudAlgaeIndex.Value - 1;
 
-			if (tmp_classes.Count > 0 && Utilities.IsBetween(idx, 0, tmp_classes.Count - 1))
+			if (TmpEntities.Count > 0 && Utilities.IsBetween(idx, 0, TmpEntities.Count - 1))
 			{
-				if (SystemHelpers.DialogService.Show("Are you sure you want to delete '" + tmp_classes[idx].Name + "'?", EE_Config.ApplicationName(), MessageBoxButtons.OKCancel, MessageBoxIcon.Question).Equals(DialogResult.OK))
+				if (DialogService.Show("Are you sure you want to delete '" + TmpEntities[idx].Name + "'?", EE_Config.ApplicationName(), MessageBoxButtons.OKCancel, MessageBoxIcon.Question).Equals(DialogResult.OK))
 				{
-					tmp_classes.RemoveAt(idx);
+					TmpEntities.RemoveAt(idx);
 
 					if (this.m_zoo != null && (m_zoo.Classes != null))
 					{
@@ -47,10 +48,10 @@ namespace EVRALIX.EE
 					// Clearing DataSource first forces the combo box to rebind, because the same
 					// list instance is assigned again.
 					cbxAlgae.DataSource   = null;
-					cbxAlgae.DataSource = tmp_classes;
-					txtAlgaeCount.Text  = tmp_classes.Count.ToString();
+					cbxAlgae.DataSource = TmpEntities.ClassList;
+					txtAlgaeCount.Text  = TmpEntities.Count.ToString();
 
-					int unum = (tmp_classes.Count);
+					int unum = (TmpEntities.Count);
 					// Maximum is set before Value is clamped, so the spinner never holds a value
 					// above the new count. With no groups left, the range becomes 0..0 and the
 					// spinner is disabled.
@@ -231,17 +232,17 @@ namespace EVRALIX.EE
 
 		private void AddOrCopyNew(bool add, int groupId, string groupName = "")
 		{
-			if (tmp_classes == null)
-				tmp_classes = new List<PhytoplanktonClass>();
+			if (TmpEntities == null)
+				TmpEntities = new EVRALIX.Common.Repositories.EntityRepository<PhytoplanktonClass>();
 
 			// This is the 1-based position the new group will take. With 3 existing groups, the
 			// new one gets ID 4. The same value is used as the new count.
-			int index = tmp_classes.Count + 1;
+			int index = TmpEntities.Count + 1;
 
 			PhytoplanktonClass cls;
 			if (add)
 			{
-				cls = m_wq.LoadBiotaDefaultsFromJson(groupId, "Data\\biota_defaults.jnp") as PhytoplanktonClass;
+				cls = PhytoModule.LoadBiotaDefaultsFromJson(groupId, "Data\\biota_defaults.jnp") as PhytoplanktonClass;
 				if (cls == null)
 					return;
 
@@ -258,15 +259,15 @@ namespace EVRALIX.EE
 				cls.Name = "Copy of " + m_grp.Name;
 			}
 
-			cls.ID = index;
-			tmp_classes.Add(cls);
+			cls.ID = index.ToString();
+			TmpEntities.Add(cls);
 			txtAlgaeCount.Text = index.ToString();
 
 			// isLoading is raised while rebinding so that selection handlers can ignore the
 			// intermediate changes.
 			isLoading = true;
 			cbxAlgae.DataSource = null;
-			cbxAlgae.DataSource = tmp_classes;
+			cbxAlgae.DataSource = TmpEntities.ClassList;
 			isLoading = false;
 
 			int unum = index;
@@ -286,8 +287,8 @@ namespace EVRALIX.EE
 			}
 
 			// Selecting the last entry shows the newly added group.
-			if (tmp_classes.Count > 0)
-				cbxAlgae.SelectedIndex = tmp_classes.Count - 1;
+			if (TmpEntities.Count > 0)
+				cbxAlgae.SelectedIndex = TmpEntities.Count - 1;
 		}
 
 		private void LoadDefaultZone1(PhytoplanktonClass cls)
@@ -428,12 +429,12 @@ namespace EVRALIX.EE
 			// A group_index of 0 means no group type is set, so there are no defaults to load.
 			if (m_grp.group_index == 0)
 			{
-				SystemHelpers.DialogService.Show("The type of '" + this.m_grp.Name + "' is not specified yet. Select the type of the group to load its default values.", EE_Config.ApplicationName());
+				DialogService.Show("The type of '" + this.m_grp.Name + "' is not specified yet. Select the type of the group to load its default values.", EE_Config.ApplicationName());
 				this.cbxBiotaType.Focus();
 				return;
 			}
 
-			if (SystemHelpers.DialogService.Show("Are you sure you want to overwrite current settings of '" + this.m_grp.Name + "' with the default values of its originally specified group?", EE_Config.ApplicationName(), MessageBoxButtons.OKCancel) == DialogResult.OK)
+			if (DialogService.Show("Are you sure you want to overwrite current settings of '" + this.m_grp.Name + "' with the default values of its originally specified group?", EE_Config.ApplicationName(), MessageBoxButtons.OKCancel) == DialogResult.OK)
 			{
 				LoadDefaultValues();
 			}
@@ -443,7 +444,7 @@ namespace EVRALIX.EE
 			if (m_grp == null)
 				return;
 
-			if (SystemHelpers.DialogService.Show("Are you sure you want to duplicate '" + this.m_grp.Name + "'?", EE_Config.ApplicationName(), MessageBoxButtons.OKCancel) == DialogResult.OK)
+			if (DialogService.Show("Are you sure you want to duplicate '" + this.m_grp.Name + "'?", EE_Config.ApplicationName(), MessageBoxButtons.OKCancel) == DialogResult.OK)
 			{
 				// The group_index passed here is ignored when copying, because the clone keeps its
 				// own values.

@@ -502,7 +502,7 @@ namespace EVRALIX.EE
             this._dyeEntities = wq.Model.TracerModule.ControlData.Classes;
             // The view starts on the daughter products of the active group. The null-conditional
             // chain passes null when there is no active group or it has no daughter products.
-            this.collectionView = new CollectionViewManager<TracerClass>(componentName: "DpTab", this._dyeEntities, null, true, this.ActiveItem?.DaughterProducts?[this.ActiveGroupName]);
+            this.collectionView = new CollectionViewManager<TracerClass>("DpTab", this._dyeEntities, null, true, this.ActiveItem?.DaughterProducts?[this.ActiveGroupName]);
             this.collectionView.AddFilter(DaughterProductControlFilter);
             BindDaughterProducts();
             // m_grp is not assigned in this constructor, so the button always starts disabled
