@@ -327,22 +327,13 @@ namespace EVRALIX.EE
 
 		private void cboVel_Limit_SelectedIndexChanged_1(object sender, EventArgs e)
 		{
-			panel3.Visible = false;
-			panel4.Visible = false;
-
-			// Index 1 and index 2 each show one panel, and any other index hides both.
-			if (cboVel_Limit.SelectedIndex == 1)
-			{
-
-				panel4.Visible = true;
-				// panel4 is moved to panel3's position, so either option appears in the same
-				// place.
-				panel4.Left = this.panel3.Left;
-			}
-			else if (cboVel_Limit.SelectedIndex == 2)
-			{
-				panel3.Visible = true;
-			}
+			// Index 1 shows the half-saturation and minimum velocity boxes, index 2 the parameters
+			// A to E, any other index neither. The older designer held the two sets in panel4 and
+			// panel3; this one holds them in groupBox6 (its panel3 is the daughter-product panel).
+			foreach (Control c in new Control[] { lblVelocity_Half_Sat, txtVelocity_Half_Sat, lblVelocity_Min, txtVelocity_Min })
+				c.Visible = cboVel_Limit.SelectedIndex == 1;
+			foreach (Control c in new Control[] { lbl_A, txt_A, lbl_B, txt_B, lbl_C, txt_C, lbl_D, txt_D, lbl_E, txt_E })
+				c.Visible = cboVel_Limit.SelectedIndex == 2;
 		}
 
 		private void groupBox13_Enter(object sender, EventArgs e)

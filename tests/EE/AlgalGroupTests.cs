@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.Data.InputDataModels.Phytoplankton;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE
+{
+    // The algal group editor (frmAlgalGroup on the model's water-quality, phytoplankton and
+    // zooplankton modules): a group's name and winter-bloom setting changed, OK pressed, the
+    // phytoplankton module then holds them, and its input files written and read back hold them.
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class AlgalGroupTests
+    {
+        private static Control Find(Form form, string name) => form.Controls.Find(name, true)[0];
+
+        [Test]
+        public void AGroupEditedInTheEditorIsWrittenToThePhytoplanktonInput()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-algae-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var model = new Model(DateTime.Today) { WorkPath = folder };
+                var phyto = model.WQModule.SubModules.Phyto;
+                if (phyto.Classes.Count == 0)
+                    phyto.Classes.Add(new PhytoplanktonClass(1, 0) { Name = "Algae 1" });
+                using (var frm = new frmAlgalGroup(model.WQModule, phyto, model.WQModule.SubModules.Zoop))
+                {
+                    ((NumericUpDown)Find(frm, "nudAlgaeIndex")).Value = 1;
+                    Find(frm, "txtName").Text = "Diatoms";
+                    ((CheckBox)Find(frm, "chkWinter")).Checked = true;
+                    frm.GetType().GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(frm, new object[] { frm, EventArgs.Empty });
+                    Assert.That(frm.DialogResult, Is.EqualTo(DialogResult.OK));
+                }
+                Assert.That(phyto.Classes[0].Name, Is.EqualTo("Diatoms"));
+                Assert.That(phyto.Classes[0].winter_bloom_flag, Is.EqualTo(1));
+
+                phyto.WriteToFiles(model, folder);
+                var loaded = new Model(DateTime.Today) { WorkPath = folder };
+                loaded.WQModule.SubModules.Phyto.ReadFromFiles(loaded, folder);
+                Assert.That(loaded.WQModule.SubModules.Phyto.Classes[0].Name, Is.EqualTo("Diatoms"));
+                Assert.That(loaded.WQModule.SubModules.Phyto.Classes[0].winter_bloom_flag, Is.EqualTo(1));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
+    }
+}
