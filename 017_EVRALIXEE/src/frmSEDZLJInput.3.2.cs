@@ -380,43 +380,6 @@ namespace EVRALIX.EE
             ChangeKB();
         }
 
-        //sediment-bed interaction function
-        private void tbxSED203_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e == null || e.KeyCode == Keys.Enter)
-            {
-                // NSICM accepts 0 to 1000. The arrays sized by it are then resized to match.
-                if (!DataValid.NumericTextValid(errSed, tbxSED203, "NSICM is invalid.", null, -1, 0f, 1000))
-                    return;
-
-                int SEDNUM = 0;
-                Int32.TryParse(tbxSED203.Text, out SEDNUM);
-
-                if (SEDNUM == this.m_NSICM)
-                    return;
-
-                this.m_NSICM = SEDNUM;
-
-                Common.SystemHelpers.ArrayResize.Resize1D<float>(ref TAUCRITE, this.m_NSICM);
-                Common.SystemHelpers.ArrayResize.Resize1D<float>(ref this.SCND, this.m_NSICM);
-                // Active-depth data (3 rows) is used when m_NSEDFLUME > 1. Otherwise erosion rates
-                // per shear category and class are used.
-                if (this.m_NSEDFLUME > 1)
-                    Common.SystemHelpers.ArrayResize.Resize2D(ref this.ActDep, 3, this.m_NSICM);
-                else
-                    Common.SystemHelpers.ArrayResize.Resize2D(ref this.ERATEND, this.m_ITBM, this.m_NSICM);
-
-                //resize grid
-                dgvSed1.Rows.Clear();
-                for (int i = 0; i < this.m_NSICM; i++)
-                    dgvSed1.Rows.Add(new object[] { i + 1, SCND[i], TAUCRITE[i] });
-                dgvSed1.Columns[0].ReadOnly = true;
-                dgvSed1.RowHeadersVisible = false;
-
-                this.BindDvgErosions();
-            }
-        }
-
         //Initial Shear Stress Categories
         private void tbxSED204_KeyDown(object sender, KeyEventArgs e)
         {
@@ -450,21 +413,6 @@ namespace EVRALIX.EE
                     this.BindDgvCore1(m_core);
                 }
             }
-        }
-        private void cbxCore_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e.KeyCode == Keys.Enter && icore < m_Cores.Length)
-            {
-                // The text typed into the combo box becomes the selected core's ID. Rebinding
-                // makes the list show the new name.
-                this.m_Cores[icore].ID = this.cbxCore.Text;
-                this.isloading = true;
-                this.cbxCore.DataSource = null;
-                this.cbxCore.DataSource = this.m_Cores;
-                this.isloading = false;
-                this.cbxCore.SelectedIndex = icore;
-            }
-
         }
 
         private void tbxGenSed2_KeyDown(object sender, KeyEventArgs e)

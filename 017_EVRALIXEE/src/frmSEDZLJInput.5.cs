@@ -135,6 +135,34 @@ namespace EVRALIX.EE
             }
         }
 
+        //Number of Sediment Classes
+        private void tbxSED203_KeyDown(object sender, KeyEventArgs e)
+        {
+            // A null e means a TextChanged call, so this runs on every edit as well as on Enter.
+            if ((e == null) || (e.KeyCode == Keys.Enter))
+            {
+                // Accepts 0 to 1000 classes.
+                if (!DataValid.NumericTextValid(errSed, tbxSED203, @"NSICM is invalid.", null, -1, 0f, 1000f)) return;
+                var nsicm = tbxSED203.Text.ParseTo(0);
+
+                if (nsicm == m_NSICM) return;
+
+                m_NSICM = nsicm;
+                dgvSed1.Rows.Clear();
+                for (int i = 0; i < m_NSICM; i++)
+                {
+                    // Reads Classes[i] for every i below NSICM, so Classes must hold at least that
+                    // many entries.
+                    dgvSed1.Rows.Add(new object[] { i + 1, m_zlj.ControlData.ActiveDeposited.Classes[i].EffectiveDiameter.ToString("g7"), m_zlj.ControlData.ActiveDeposited.Classes[i].TauCritical.ToString("g7") });
+                }
+
+                dgvSed1.Columns[0].ReadOnly = true;
+                dgvSed1.RowHeadersVisible = false;
+
+                BindDvgErosions();
+            }
+        }
+
         private void txtnSedCore_KeyDown(object sender, KeyEventArgs e)
         {
             if ((e == null) || (e.KeyCode == Keys.Enter))
@@ -241,6 +269,21 @@ namespace EVRALIX.EE
             }
 
             return ok;
+        }
+
+        private void cbxCore_KeyDown(object sender, KeyEventArgs e)
+        {
+            if ((e.KeyCode == Keys.Enter) && icore < m_Cores.Count)
+            {
+                // Enter renames the selected core. The rebind makes the combo show the new ID.
+                m_Cores[icore].ID = cbxCore.Text;
+                isloading = true;
+                cbxCore.DataSource = null;
+                cbxCore.DisplayMember = nameof(SedzljCore.ID);
+                cbxCore.DataSource = m_Cores.ToList();
+                isloading = false;
+                cbxCore.SelectedIndex = icore;
+            }
         }
 
         private void dgvErosion_CellLeave(object sender, DataGridViewCellEventArgs e)
