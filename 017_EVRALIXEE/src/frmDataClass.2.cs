@@ -39,10 +39,10 @@ namespace EVRALIX.EE {
                 // Row 0 is the time column. Dye and zooplankton data columns take their unit label
                 // from the selected class instead of the grid.
                 if (j > 0) {
-                    if (((EFDC_DataSeries)m_active).Type == DataSeriesType.DYE) {
+                    if (((DataSeries)m_active).Type == DataSeriesType.DYE) {
                         unit = ((WaterColumnClass)m_model.DyeModule.Classes[m_class]).UnitLabel;
                     }
-                    else if (((EFDC_DataSeries)m_active).Type == DataSeriesType.ZOOP) {
+                    else if (((DataSeries)m_active).Type == DataSeriesType.ZOOP) {
                         // With no zooplankton classes the method stops here, leaving the headers
                         // and formats unfinished.
                         if (m_model.ZoopModule.Classes.Count == 0) {
@@ -86,15 +86,15 @@ namespace EVRALIX.EE {
             // The last grid column holds the row average, and it takes the format of the last row
             // processed.
             int c = dgvData.ColumnCount - 1;
-            if (((EFDC_DataSeries)m_active).Type == DataSeriesType.DYE) {
+            if (((DataSeries)m_active).Type == DataSeriesType.DYE) {
                 DyeClass dc = m_model.DyeModule.Classes[m_class];
                 dgvData.Columns[c].HeaderCell.Value = "Average\n(" + ((WaterColumnClass)dc).UnitLabel + ")";
             }
-            else if (((EFDC_DataSeries)m_active).Type == DataSeriesType.ZOOP) {
+            else if (((DataSeries)m_active).Type == DataSeriesType.ZOOP) {
                 ZooplanktonClass dc = m_model.ZoopModule.Classes[m_class];
                 dgvData.Columns[c].HeaderCell.Value = "Average\n(" + ((WaterColumnClass)dc).UnitLabel + ")";
             }
-            else if (((EFDC_DataSeries)m_active).Type == DataSeriesType.WQINOLN && m_model.WQModule.IWQPSL == 1) {
+            else if (((DataSeries)m_active).Type == DataSeriesType.WQINOLN && m_model.WQModule.IWQPSL == 1) {
             }
             else {
                 dgvData.Columns[c].HeaderCell.Value = "Average\n(" + unit + ")";
@@ -453,7 +453,7 @@ namespace EVRALIX.EE {
             GetData(m_active);
 
             // An empty series produces no chart form at all.
-            if (((EFDC_DataSeries)m_active).RowCnt == 0) {
+            if (((DataSeries)m_active).RowCnt == 0) {
                 return;
             }
 
@@ -481,9 +481,9 @@ namespace EVRALIX.EE {
 
             e = "";
             String qName = "";
-            if (((EFDC_DataSeries)m_active).Times.Length > 1) {
-                t1 = ((EFDC_DataSeries)m_active).Times[0];
-                t2 = ((EFDC_DataSeries)m_active).Times[((EFDC_DataSeries)m_active).RowCnt - 1];
+            if (((DataSeries)m_active).Times.Length > 1) {
+                t1 = ((DataSeries)m_active).Times[0];
+                t2 = ((DataSeries)m_active).Times[((DataSeries)m_active).RowCnt - 1];
             }
 
             if (double.IsNaN(t1) || double.IsNaN(t2)) {
@@ -502,19 +502,19 @@ namespace EVRALIX.EE {
                 m_units = new Units[] { new UnitMassFluxKgPerDay(), new UnitMassFluxKgPerDay() };
             }
             else {
-                m_par = EFDC_DataSeries.SeriesQuantity(m_model, ((EFDC_DataSeries)m_active).Type, ref qName, ref m_units);
+                m_par = EFDC_DataSeries.SeriesQuantity(m_model, ((DataSeries)m_active).Type, ref qName, ref m_units);
             }
 
             qName = m_par == null ? qName : m_par.Name;
 
             // One chart series is made per data column. The values are taken from the slice of the
             // current class m_class.
-            for (int k = 0; k < ((EFDC_DataSeries)m_active).ColCnt; k++) {
+            for (int k = 0; k < ((DataSeries)m_active).ColCnt; k++) {
                 var series = new EFDCSeries(ee);
                 series.XAxis = new ChartAxis(ee, DockStyle.Bottom, true,
                     "Time", new Units[] { new UnitTimeDay(), new UnitTimeDay() });
 
-                if (((EFDC_DataSeries)m_active).Type == DataSeriesType.WQINOLN) {
+                if (((DataSeries)m_active).Type == DataSeriesType.WQINOLN) {
                     // Point-source mass loads for class 16 use kmol/day and class 17 uses MPN/day.
                     // Otherwise class 17 is plotted as MPN per 100 ml, and any other class keeps
                     // the units chosen above.
@@ -536,42 +536,42 @@ namespace EVRALIX.EE {
 
                 series.YQuantity = m_par;
 
-                if (((EFDC_DataSeries)m_active).Type == DataSeriesType.COHS) {
-                    series.Title = $"Cohesive ({cbxClass.SelectedIndex + 1}), Series: {((EFDC_DataSeries)m_active).Name}, {((EFDC_DataSeries)m_active).Columns[k]}";
+                if (((DataSeries)m_active).Type == DataSeriesType.COHS) {
+                    series.Title = $"Cohesive ({cbxClass.SelectedIndex + 1}), Series: {((DataSeries)m_active).Name}, {((DataSeries)m_active).Columns[k]}";
                 }
-                else if (((EFDC_DataSeries)m_active).Type == DataSeriesType.NCOHS) {
-                    series.Title = $"Non-Cohesive ({cbxClass.SelectedIndex + 1}), Series: {((EFDC_DataSeries)m_active).Name}, {((EFDC_DataSeries)m_active).Columns[k]}";
+                else if (((DataSeries)m_active).Type == DataSeriesType.NCOHS) {
+                    series.Title = $"Non-Cohesive ({cbxClass.SelectedIndex + 1}), Series: {((DataSeries)m_active).Name}, {((DataSeries)m_active).Columns[k]}";
                 }
                 else if (!String.IsNullOrEmpty(qName)) {
-                    series.Title = qName + ", " + ((EFDC_DataSeries)m_active).Name + ", " +
-                                   cbxClass.Text + ", " + ((EFDC_DataSeries)m_active).Columns[k];
+                    series.Title = qName + ", " + ((DataSeries)m_active).Name + ", " +
+                                   cbxClass.Text + ", " + ((DataSeries)m_active).Columns[k];
                 }
                 else {
-                    series.Title = $"{((EFDC_DataSeries)m_active).Name}, {cbxClass.Text}, {((EFDC_DataSeries)m_active).Columns[k]}";
+                    series.Title = $"{((DataSeries)m_active).Name}, {cbxClass.Text}, {((DataSeries)m_active).Columns[k]}";
                 }
 
-                for (int i = 0; i < ((EFDC_DataSeries)m_active).RowCnt; i++) {
-                    if (!EFDC_DataSeries.TimeValidInRange(((EFDC_DataSeries)m_active).Times, i, ((EFDC_DataSeries)m_active).RowCnt, t1, t2)) {
+                for (int i = 0; i < ((DataSeries)m_active).RowCnt; i++) {
+                    if (!EFDC_DataSeries.TimeValidInRange(((DataSeries)m_active).Times, i, ((DataSeries)m_active).RowCnt, t1, t2)) {
                         continue;
                     }
 
                     // Points that pass the range test but fall outside the window are pinned to
                     // its nearest edge, so the plotted line reaches the window boundary.
-                    if (((EFDC_DataSeries)m_active).Times[i] < t1) {
+                    if (((DataSeries)m_active).Times[i] < t1) {
                         series.Add(t1, m_active.Values[m_class, i, k]);
                     }
-                    else if (((EFDC_DataSeries)m_active).Times[i] > t2) {
+                    else if (((DataSeries)m_active).Times[i] > t2) {
                         series.Add(t2, m_active.Values[m_class, i, k]);
                     }
                     else {
-                        series.Add(((EFDC_DataSeries)m_active).Times[i], m_active.Values[m_class, i, k]);
+                        series.Add(((DataSeries)m_active).Times[i], m_active.Values[m_class, i, k]);
                     }
                 }
 
                 ee.Add(series);
                 // The file name is rebuilt on every column, so it ends up naming the last column.
                 // Characters that are invalid in file names are removed.
-                ee.FileName = $"{qName}_{k + 1:D3}_{((EFDC_DataSeries)m_active).Name}_{cbxClass.Text}.dat";
+                ee.FileName = $"{qName}_{k + 1:D3}_{((DataSeries)m_active).Name}_{cbxClass.Text}.dat";
                 foreach (var c in Path.GetInvalidFileNameChars()) {
                     ee.FileName = ee.FileName.Replace(c.ToString(), "");
                 }
