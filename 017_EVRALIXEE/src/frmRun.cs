@@ -826,7 +826,7 @@ namespace EVRALIX.EE
                 m_model.Grid.SubDomainTopology(m_decomp.Widths.ToArray(), m_decomp.Heights.ToArray(), true);
 
              string data_msg = "";
-             if (m_model.ModelValidator.CheckMPIRestrictions( ref data_msg ) == false)
+             if (m_model.ModelValidator.CheckMPIRestrictions( out data_msg ) == false)
              {
                 DialogService.Show( data_msg, "Run Error", MessageBoxButtons.OK, MessageBoxIcon.Error );
                 cancel = true;
@@ -887,7 +887,7 @@ namespace EVRALIX.EE
           if(!chkBypassQC.Checked)
          {
             // If data check is successful or user clicked OK to run EFDC+, proceed with run.
-            if(m_model.ModelValidator.CheckEFDCData(chkAllTimeSeriesForTiming.Checked) == EVRALIX.EFDC.ModelValidator.CheckEFDCDataResult.Pass)
+            if(m_model.ModelValidator.CheckEFDCData(chkAllTimeSeriesForTiming.Checked) == EVRALIX.EFDC.ModelValidator.CheckEFDCDataResult.OK)
             {
                RunEFDCPlus(chkUseMPI.Checked);
             }

@@ -1,0 +1,98 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE
+{
+    // The SWAN export dialog (frmWaveExportSWAN): its checks of the export window and time step,
+    // and what Export hands back to the model's SWAN settings.
+    [TestFixture]
+    public class WaveExportSwanTests
+    {
+        private class Answer : IDialogService
+        {
+            public string Text;
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null)
+            {
+                Text = text;
+                return MsgResult.Ok;
+            }
+        }
+
+        // A 3 x 2 cell model whose run lasts two days from day 0.
+        private static Model SmallModel()
+        {
+            int n = 4, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            var model = new Model(DateTime.Today);
+            model.Grid = grid;
+            model.Grid.Model = model;
+            var timing = model.JsonInputData.RunControl.Timing;
+            timing.StartTime = 0;
+            timing.Length = 2;
+            return model;
+        }
+
+        private static void Type(frmWaveExportSWAN frm, string box, string text)
+        {
+            ((TextBox)typeof(frmWaveExportSWAN).GetField(box, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm)).Text = text;
+        }
+
+        private static void Export(frmWaveExportSWAN frm)
+        {
+            typeof(frmWaveExportSWAN).GetMethod("btnExport_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(frm, new object[] { frm, EventArgs.Empty });
+        }
+
+        [Test]
+        public void ExportStoresTheWindowStepAndFolderOnTheModelsSwanSettings()
+        {
+            var model = SmallModel();
+            using (var frm = new frmWaveExportSWAN(model))
+            {
+                Type(frm, "txtDayBegin", "0.5");
+                Type(frm, "txtDayEnd", "1.5");
+                Type(frm, "tbxTStep", "6");
+                Type(frm, "tbxWorkingPath", "/tmp/swan-export");
+                Export(frm);
+            }
+            var swan = model.WaveModule.SwanModel;
+            Assert.That(swan.TimeBegin, Is.EqualTo(0.5));
+            Assert.That(swan.TimeEnd, Is.EqualTo(1.5));
+            Assert.That(swan.TimeStep, Is.EqualTo(6.0));
+            Assert.That(swan.FilePath, Is.EqualTo("/tmp/swan-export"));
+        }
+
+        [Test]
+        public void AStepLongerThanTheWindowIsRefusedAndTheModelKeepsItsStep()
+        {
+            var model = SmallModel();
+            IDialogService saved = DialogService.Impl;
+            var answer = new Answer();
+            DialogService.Impl = answer;
+            try
+            {
+                using (var frm = new frmWaveExportSWAN(model))
+                {
+                    double before = model.WaveModule.SwanModel.TimeStep;
+                    Type(frm, "txtDayBegin", "0.5");
+                    Type(frm, "txtDayEnd", "1.5");
+                    Type(frm, "tbxTStep", "30");
+                    Export(frm);
+                    Assert.That(answer.Text, Does.Contain("time step"));
+                    Assert.That(frm.DialogResult, Is.EqualTo(DialogResult.None));
+                    Assert.That(model.WaveModule.SwanModel.TimeStep, Is.EqualTo(before));
+                }
+            }
+            finally { DialogService.Impl = saved; }
+        }
+    }
+}
