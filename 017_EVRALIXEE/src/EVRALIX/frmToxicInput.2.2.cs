@@ -148,39 +148,6 @@ namespace EVRALIX
             }
         }
 
-        /// <summary>
-        /// This copies the selected bed option and sorption option to every class. Each value comes
-        /// from the Tag of the checked radio button in its group, and stays 0 if no button is
-        /// checked.
-        /// </summary>
-        private void btnAll_Click(object sender, EventArgs e)
-        {
-            int nTox = 0, iBed = 0, iDen = 0;
-            int.TryParse(tbxnToxics.Text, out nTox);
-            foreach (Control ctrl in grbBedSpec.Controls)
-            {
-                if (ctrl is RadioButton && ((RadioButton)ctrl).Checked)
-                {
-                    iBed = Utilities.ParseInt(ctrl.Tag.ToString(), iBed, "");
-                    break;
-                }
-            }
-            foreach (Control ctrl in grbSorption.Controls)
-            {
-                if (ctrl is RadioButton && ((RadioButton)ctrl).Checked)
-                {
-                    iDen = Utilities.ParseInt(ctrl.Tag.ToString(), iDen, "");
-                    break;
-                }
-            }
-            // nTox is reused here as the loop index. The count parsed into it above is not used.
-            for (nTox = 0; nTox < m_Classes.Count; nTox++)
-            {
-                m_Classes[nTox].ITXBDUT = iBed;
-                m_Classes[nTox].ISTOC = iDen;
-            }
-        }
-
         void SetToolTips()
         {
             ToolTip toolTip1 = new ToolTip();

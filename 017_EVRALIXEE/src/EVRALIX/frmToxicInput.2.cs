@@ -559,5 +559,39 @@ namespace EVRALIX
             }
         }
 
+        /// <summary>
+        /// Copies the checked sorption option to every class. If no sorption radio button is
+        /// checked, num2 stays 0 and every class gets ISTOC 0.
+        /// </summary>
+        private void btnAll_Click(object sender, EventArgs e)
+        {
+            var result = 0;
+            var num1 = 0;
+            var num2 = 0;
+            int.TryParse(this.tbxnToxics.Text, out result);
+            foreach (Control control in this.grbBedSpec.Controls)
+            {
+                if (control is RadioButton radioButton && radioButton.Checked)
+                {
+                    num1 = Parse.ParseInt(radioButton.Tag.ToString(), num1, "");
+                    break;
+                }
+            }
+
+            foreach (Control control in this.grbSorption.Controls)
+            {
+                if (control is RadioButton radioButton && radioButton.Checked)
+                {
+                    num2 = Parse.ParseInt(radioButton.Tag.ToString(), num2, "");
+                    break;
+                }
+            }
+
+            // result is reused here as the loop index.
+            result = 0;
+            while (result < _mEntities.Count)
+                this._mEntities[result++].Partitioning.ISTOC = num2;
+        }
+
     }
 }

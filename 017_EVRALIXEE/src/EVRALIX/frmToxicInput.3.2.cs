@@ -167,40 +167,6 @@ namespace EVRALIX
             }
         }
 
-        // Edit drydep 
-        private void btnDry_Click(object sender, EventArgs e)
-        {
-            IsDataSeriesChanged = false;
-            if (m_model.ToxicModule == null) return;
-            if (m_model.TXDRY == null) return;
-
-            // Check to see if we are making a change in the number of contaminants
-            ApplyChangeNTOX();    // This seems correct place for this function call. 
-
-            // TXDRY is passed by ref because the editor may replace the list. The average is read
-            // from the returned reference, and again only if that list holds at least one entry.
-            EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(this.m_parent, this.m_model, ref this.m_model.TXDRY,
-                 DataSeriesType.ToxicDryDeposition1, 0, out IsDataSeriesChanged, iTox);
-            if (m_model.TXDRY != null && m_model.TXDRY.Count > 0)
-                txtDryAvg.Text = m_model.TXDRY[0].AVGFunction(iTox).ToString(valFormat);
-        }
-
-        //wet
-        private void btnWet_Click(object sender, EventArgs e)
-        {
-            IsDataSeriesChanged = false;
-            if (m_model.ToxicModule == null) return;
-            if (m_model.TXWET == null) return;
-
-            // Check to see if we are making a change in the number of contaminants
-            ApplyChangeNTOX();    // This seems correct place for this function call. 
-            EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(this.m_parent, this.m_model, ref this.m_model.TXWET,
-                DataSeriesType.ToxicWetDeposition1, 0, out IsDataSeriesChanged, iTox);
-            if (m_model.TXWET != null && m_model.TXWET.Count > 0)
-                txtWetAvg.Text = m_model.TXWET[0].AVGFunction(iTox).ToString(valFormat);
-
-        }
-
         private void chkConstantBed_CheckedChanged(object sender, EventArgs e)
         {
             if (m_Loading)
@@ -227,26 +193,6 @@ namespace EVRALIX
                 rbnUnitArea.Enabled = false;
                 btnAssignBedIC.Enabled = true;
             }
-        }
-
-        //part coef bulk
-        private void btnVaryParB_Click(object sender, EventArgs e)
-        {
-            List<string> lstLayers = new List<string>();
-            foreach (var tox in m_Classes)
-                lstLayers.Add(tox.ToString());
-
-            ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_NSXD);
-            frmInterpClass<string> frm = new frmInterpClass<string>(m_model.Grid, m_ToxMod.TOXPARB,
-                lstLayers, iTox, m_model.ToxicModule, this.m_Classes, m_NSXD);
-            frm.Text = string.Format("{0}: {1}", Constants.InterpolationFormTitle, "Chemical Fate and Transport");
-            Utilities.SetControlCenter(this, frm);
-            if (frm.ShowDialog(this) == DialogResult.OK)
-            {
-                m_ToxMod.TOXPARB = frm.Results;
-                txtAVGVaryParB.Text = string.Format("{0:G6}", Toxic_AVG(m_ToxMod.TOXPARB[iTox], true));
-            }
-
         }
 
         //change toxics number
@@ -448,129 +394,6 @@ namespace EVRALIX
             // selClassIndex must be a valid index here. After deleting the only contaminant the
             // list is empty, and this index is out of range.
             m_toxClass = m_Classes[selClassIndex];
-        }
-
-        //POC
-        private void rbPOC_CheckedChanged(object sender, EventArgs e)
-        {
-            foreach (Control ctl in grbPOCwc.Controls)
-            {
-                if (ctl is RadioButton && ((RadioButton)ctl).Checked)
-                {
-                    // ISTPOCW is taken from the Tag of the checked radio button. A Tag that does
-                    // not parse keeps the previous value.
-                    m_ToxMod.ISTPOCW = Utilities.ParseInt(((RadioButton)ctl).Tag.ToString(),
-                        m_ToxMod.ISTPOCW);
-                    break;
-                }
-            }
-
-            // If selected method supports setting field data enable btn;
-            btnAssignPOCW.Enabled = rdbPOCPVary.Checked || rdbPOCPwVaryfPOC.Checked;
-            // The single-value box and the field-average box are enabled opposite to each other,
-            // so only the input that belongs to the chosen mode can be edited.
-            tbxSTPOCWC.Enabled = !btnAssignPOCW.Enabled; // disable so user cant change
-            txtAvgPOCWC.Enabled = btnAssignPOCW.Enabled;
-
-
-            // refresh Single value from place value
-            if (m_ToxMod.ISTPOCW == 1 || m_ToxMod.ISTPOCW == 0)
-            {
-                // Modes 0 and 1 average the shared POCW field, while modes 2 and 3 average the
-                // selected contaminant's FPOCW. Only the first element of the returned average is
-                // shown.
-                var avgGrid = m_ToxMod.WCAverage(m_ToxMod.POCW);
-                this.txtAvgPOCWC.Text = Math.Round(avgGrid[0], 6).ToString();
-            }
-            else if (m_ToxMod.ISTPOCW == 3 || m_ToxMod.ISTPOCW == 2)
-            {
-                int indx = cbxToxic.SelectedIndex;
-                var avgGrid = m_ToxMod.WCAverage(m_ToxMod.FPOCW[indx]);
-                this.txtAvgPOCWC.Text = Math.Round(avgGrid[0], 6).ToString();
-            }
-
-
-            if (rdbPOCCons.Focused || rdbPOCPVary.Focused || rdbPOCPVaryfPOC.Focused || rdbPOCPwVaryfPOC.Focused || rdbPOCFunc.Focused)
-            {
-                switch (m_ToxMod.ISTPOCW)
-                {
-                    case 0:
-                        {
-                            break;
-                        }
-                    case 1:
-                        {
-                            break;
-                        }
-                    case 2:
-                        {
-                            break;
-                        }
-                    case 3:
-                        {
-                            break;
-                        }
-                }
-            }
-        }
-
-        //end void rbPOC_CheckedChanged(object sender, EventArgs e)
-        //POC in bed
-        private void rdPOCB_CheckedChanged(object sender, EventArgs e)
-        {
-            foreach (Control ctl in grbPOCbed.Controls)
-            {
-                if (ctl is RadioButton && ((RadioButton)ctl).Checked)
-                {
-                    m_ToxMod.ISTPOCB = Utilities.ParseInt(((RadioButton)ctl).Tag.ToString(),
-                        m_ToxMod.ISTPOCB);
-                    break;
-                }
-            }
-
-            // If selected method supports setting field data enable btn;
-            btnAssignPOCB.Enabled = rdbPOCBPVary.Checked || rdbPOCBPwVaryfPOC.Checked;
-            tbxSTPOCSedB.Enabled = !btnAssignPOCB.Enabled; // disable so user cant change
-            txtAvgPOCB.Enabled = btnAssignPOCB.Enabled;
-
-            // refresh Single value from place value
-            if (m_ToxMod.ISTPOCB == 1)
-            {
-                this.txtAvgPOCB.Text = string.Format("{0:G6}", ToxicIC_AVG(POCB));
-            }
-            else if (m_ToxMod.ISTPOCB == 3 || m_ToxMod.ISTPOCB == 2)
-            {
-                int indx = cbxToxic.SelectedIndex;
-                this.txtAvgPOCB.Text = string.Format("{0:G6}", ToxicIC_AVG(FPOCB[indx]));
-            }
-            else if (m_ToxMod.ISTPOCB == 4)
-            {
-                int indx = cbxToxic.SelectedIndex;
-                this.txtAvgPOCB.Text = string.Format("{0:G6}", ToxicIC_AVG(FOCB[indx]));
-            }
-
-            if (rdbPOCBCons.Focused || rdbPOCBPVary.Focused || rdbPOCBPVaryfPOC.Focused || rdbPOCBPwVaryfPOC.Focused || rdbPOCBFunc.Focused)
-            {
-                switch (m_ToxMod.ISTPOCB)
-                {
-                    case 0:
-                        {
-                            break;
-                        }
-                    case 1:
-                        {
-                            break;
-                        }
-                    case 2:
-                        {
-                            break;
-                        }
-                    case 3:
-                        {
-                            break;
-                        }
-                }
-            }
         }
 
         private void tbxnToxics_KeyDown(object sender, KeyEventArgs e)

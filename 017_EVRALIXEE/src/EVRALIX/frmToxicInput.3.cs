@@ -314,6 +314,18 @@ namespace EVRALIX
                 _mEntities[iTox].InitialConditionsBed.IcConstant = value;
         }
 
+        private void rdbBedMass_CheckedChanged(object sender, EventArgs e)
+        {
+            foreach (Control ctrl in grbBedSpec.Controls)
+            {
+                if (ctrl is RadioButton && ((RadioButton)ctrl).Checked)
+                {
+                    m_ToxMod.ControlData.BedInputUnits = Parse.ParseInt(ctrl.Tag.ToString(), m_ToxMod.ControlData.BedInputUnits);
+                    break;
+                }
+            }
+        }
+
         /// <summary>
         /// Sets "C-9.  Initial Bed and Water Column Concentrations: dialog elements from Toxic Model
         /// </summary>
@@ -361,6 +373,30 @@ namespace EVRALIX
             toolTip1.SetToolTip(chkConstantBed, "No sediment bed layers (Sediment Layers = 0). Spatial bed values cannot be stored.");
             toolTip1.SetToolTip(btnAssignBedIC, "No sediment bed layers (Sediment Layers = 0). Spatial bed values cannot be stored.");
             toolTip1.SetToolTip(txtAvg, "No sediment bed layers (Sediment Layers = 0). Spatial bed values cannot be stored.");
+        }
+
+        /// <summary>
+        /// Sets values updated in "C-9.  Initial Bed and Water Column Concentrations: dialog elements from Toxic Model
+        /// </summary>
+        private void GetICTab()
+        {
+            m_toxClass.InitialConditionsBed.Icflag = !chkConstantBed.Checked ? 1 : 0;
+            m_toxClass.InitialConditionsWater.Icflag = !chkConstantWC.Checked ? 1 : 0;
+
+            foreach (Control ctrl in grbBedSpec.Controls)
+            {
+                if (ctrl is RadioButton && ctrl.Tag != null && ((RadioButton)ctrl).Checked)
+                {
+                    m_ToxMod.ControlData.BedInputUnits = Parse.ParseInt(ctrl.Tag.ToString(), m_ToxMod.ControlData.BedInputUnits);
+                    break;
+                }
+            }
+
+            // Constants are stored only when the text parses. Otherwise the previous value stays.
+            if (float.TryParse(tbxBedIC.Text, out var bedIc))
+                m_toxClass.InitialConditionsBed.IcConstant = bedIc;
+            if (float.TryParse(tbxWCIC.Text, out var wcIc))
+                m_toxClass.InitialConditionsWater.IcConstant = wcIc;
         }
 
         private void tbxSTDOCWC_TextChanged(object sender, EventArgs e)
@@ -472,6 +508,12 @@ namespace EVRALIX
                 tc.Partitioning.OrganicCarbonBased.Exponent[1] = tc.Partitioning.OrganicCarbonBased.Exponent[0];
                 tc.Partitioning.OrganicCarbonBased.BedCoefficient[1] = tc.Partitioning.OrganicCarbonBased.BedCoefficient[0];
             }
+        }
+
+        private void dgvToxic_1_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            if (m_Loading)
+                return;
         }
 
         private void dgvToxic_1_KeyDown(object sender, KeyEventArgs e)

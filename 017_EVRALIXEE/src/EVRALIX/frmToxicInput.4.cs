@@ -175,6 +175,58 @@ namespace EVRALIX
             }
         }
 
+        private void btnAssignWCIC_Click(object sender, EventArgs e)
+        {
+            var entities = new List<string>();
+            foreach (ChemFateClass toxic in _mEntities)
+            {
+                entities.Add(toxic.ToString());
+            }
+
+            // Entity names come from _mEntities in order, one label per contaminant.
+            var editor = new frmInterpClass<string>(m_model.Grid, ToxWC, entities, iTox);
+            editor.Text = $"{Constants.InterpolationFormTitle}: Chemical Fate and Transport";
+            this.SetControlCenter(editor);
+            if (editor.ShowDialog(this) == DialogResult.OK)
+            {
+                ToxWC = editor.Results;
+                isAssignedTOXWC = true;
+                UpdateWaterAverage();
+            }
+        }
+
+        private void btnAssignBedIC_Click(object sender, EventArgs e)
+        {
+            var entities = new List<string>();
+            foreach (ChemFateClass metal in _mEntities)
+            {
+                entities.Add(metal.ToString());
+            }
+
+            var editor = new frmInterpClass<string>(m_model.Grid, SLayTox, entities, iTox, m_model.ChemFate, _mEntities);
+            editor.Text = $"{Constants.InterpolationFormTitle}: Chemical Fate and Transport";
+            // Bed ICs span the KB sediment layers.
+            editor.LyrCnt = m_model.KB;
+            this.SetControlCenter(editor);
+            if (editor.ShowDialog(this) == DialogResult.OK)
+            {
+                SLayTox = editor.Results;
+                foreach (var c in grbBedSpec.Controls)
+                {
+                    // The radio button whose Tag matches BedInputUnits is selected again, so the
+                    // shown units follow the module after editing.
+                    if (c is RadioButton && ((RadioButton)c).Tag != null && m_ToxMod.ControlData.BedInputUnits == EVRALIX.Common.Parse.ParseInt(((RadioButton)c).Tag.ToString(), 0))
+                    {
+                        ((RadioButton)c).Checked = true;
+                        break;
+                    }
+                }
+
+                isAssignedTOXB = true;
+                UpdateBedAverage();
+            }
+        }
+
         private bool EnsureOcGrid(GridData<float> data, ref float[][] values, bool isBed, string what)
         {
             var nSize = m_model.Grid.LC;
@@ -268,6 +320,150 @@ namespace EVRALIX
             return true;
         }
 
+        private void btnAssignDOCW_Click(object sender, EventArgs e)
+        {
+            var info = m_ToxMod.ControlData.OrganicCarbonOptions;
+            if (!EnsureOcGrid(info.DocWater.Data, ref DOCW, false, "Water column DOC"))
+            {
+                return;
+            }
+            var editor = new frmInterpLayer(m_model.Grid, DOCW);
+            editor.Text = $"{Constants.InterpolationFormTitle}: Chemical Fate and Transport";
+            this.SetControlCenter(editor);
+            if (editor.ShowDialog(this) == DialogResult.OK)
+            {
+                DOCW = editor.Results;
+                isAssignedDOCWC = true;
+
+                UpdateDocAverages();
+            }
+        }
+
+        private void btnAssignDOCB_Click(object sender, EventArgs e)
+        {
+            var info = m_ToxMod.ControlData.OrganicCarbonOptions;
+            if (!EnsureOcGrid(info.DocBed.Data, ref DOCB, true, "Sediment bed DOC"))
+            {
+                return;
+            }
+            var editor = new frmInterpLayer(m_model.Grid, DOCB);
+            editor.Text = $"{Constants.InterpolationFormTitle}: Chemical Fate and Transport";
+            this.SetControlCenter(editor);
+            if (editor.ShowDialog(this) == DialogResult.OK)
+            {
+                DOCB = editor.Results;
+                isAssignedDOCB = true;
+
+                UpdateDocAverages();
+            }
+        }
+
+        private void btnAssignPOCW_Click(object sender, EventArgs e)
+        {
+            var info = m_ToxMod.ControlData.OrganicCarbonOptions;
+            foreach (var c in grbPOCwc.Controls)
+            {
+                if (c is RadioButton && ((RadioButton)c).Checked)
+                {
+                    // The flag is read again from the radio buttons because the user may have
+                    // changed it since the last save. The choice of editor below depends on it.
+                    info.PocWater.Icflag = ((RadioButton)c).Tag.ToString().ParseInt(info.PocWater.Icflag);
+                    break;
+                }
+            }
+
+            // Flag 3 edits one fraction grid per sediment class, and flag 1 edits a single spatial
+            // POC grid. Any other flag opens nothing here.
+            if (info.PocWater.Icflag == 3)
+            {
+                if (!EnsureFractionGrids(info.SpatialFractionalPOCWater, ref FPOCW, false,
+                        "Water column fPOC", out var entities))
+                {
+                    return;
+                }
+                var editor = new frmInterpClass<string>(m_model.Grid, FPOCW, entities);
+                editor.Text = $"{Constants.InterpolationFormTitle}: Chemical Fate and Transport";
+                this.SetControlCenter(editor);
+                if (editor.ShowDialog(this) == DialogResult.OK)
+                {
+                    FPOCW = editor.Results;
+                    UpdatePocAverages();
+                }
+            }
+            else if (info.PocWater.Icflag == 1)
+            {
+                if (!EnsureOcGrid(info.PocWater.Data, ref POCW, false, "Water column POC"))
+                {
+                    return;
+                }
+                var editor = new frmInterpLayer(m_model.Grid, POCW);
+                editor.Text = $"{Constants.InterpolationFormTitle}: Chemical Fate and Transport";
+                this.SetControlCenter(editor);
+                if (editor.ShowDialog(this) == DialogResult.OK)
+                {
+                    POCW = editor.Results;
+                    isAssignedPOCWC = true;
+
+                    UpdatePocAverages();
+                }
+            }
+        }
+
+        private void btnAssignPOCB_Click(object sender, EventArgs e)
+        {
+            var info = m_ToxMod.ControlData.OrganicCarbonOptions;
+
+            foreach (Control c in grbPOCbed.Controls)
+            {
+                if (c is RadioButton && ((RadioButton)c).Checked)
+                {
+                    info.PocBed.Icflag = ((RadioButton)c).Tag.ToString().ParseInt(info.PocBed.Icflag);
+                    break;
+                }
+            }
+
+            if (info.PocBed.Icflag == 3)
+            {
+                if (!EnsureFractionGrids(info.SpatialFractionalPOCBed, ref FPOCB, true,
+                        "Sediment bed fPOC", out var entities))
+                {
+                    return;
+                }
+                var editor = new frmInterpClass<string>(m_model.Grid, FPOCB, entities);
+                // The bed editor is given KB layers instead of the water column count.
+                editor.LyrCnt = m_model.KB;
+                editor.Text = $"{Constants.InterpolationFormTitle}: Chemical Fate and Transport";
+                this.SetControlCenter(editor);
+                if (editor.ShowDialog(this) == DialogResult.OK)
+                {
+                    FPOCB = editor.Results;
+                    UpdatePocAverages();
+                }
+            }
+            else if (info.PocBed.Icflag == 4)
+            {
+                // Flag 4 is only reported as not supported.
+                DialogService.Show(FuncSpecificationNotSupported, "Chemical Fate and Transport", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            else if (info.PocBed.Icflag == 1)
+            {
+                if (!EnsureOcGrid(info.PocBed.Data, ref POCB, true, "Sediment bed POC"))
+                {
+                    return;
+                }
+                var editor = new frmInterpLayer(m_model.Grid, POCB);
+                editor.Text = $"{Constants.InterpolationFormTitle}: Chemical Fate and Transport";
+                this.SetControlCenter(editor);
+                if (editor.ShowDialog(this) == DialogResult.OK)
+                {
+                    POCB = editor.Results;
+                    isAssignedPOCB = true;
+
+                    UpdatePocAverages();
+                }
+            }
+        }
+
         private void cbxTemp_SelectedIndexChanged(object sender, EventArgs e)
         {
             txtTemp.Enabled = (cbxTemp.SelectedIndex == 0);
@@ -284,6 +480,43 @@ namespace EVRALIX
             CommonLib.ShowHelp(this);
             // Marking the request handled stops it from reaching parent controls.
             hlpevent.Handled = true;
+        }
+
+        private void btnDry_Click(object sender, EventArgs e)
+        {
+            // The flag is reset first so it reads false when the editor is skipped.
+            IsDataSeriesChanged = false;
+
+            // The cast to object compares by reference and bypasses any overloaded == on the
+            // module type.
+            if ((object)m_model.ChemFate != null && m_model.TXDRY != null)
+            {
+                // The contaminant count is applied before the series editor opens, so the editor
+                // works with the current count.
+                ApplyChangeNTOX();
+
+                EE.EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, ref m_model.TXDRY, DataSeriesType.ConDryDepTf, 0, out IsDataSeriesChanged, iTox);
+                if (m_model.TXDRY != null && m_model.TXDRY.Count > 0)
+                {
+                    txtDryAvg.Text = m_model.TXDRY[0].AVGFunction(iTox).ToString(valFormat);
+                }
+            }
+        }
+
+        private void btnWet_Click(object sender, EventArgs e)
+        {
+            IsDataSeriesChanged = false;
+
+            if ((object)m_model.ChemFate != null && m_model.TXWET != null)
+            {
+                ApplyChangeNTOX();
+
+                EE.EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, ref m_model.TXWET, DataSeriesType.ConWetDepTf, 0, out IsDataSeriesChanged, iTox);
+                if (m_model.TXWET != null && m_model.TXWET.Count > 0)
+                {
+                    txtWetAvg.Text = m_model.TXWET[0].AVGFunction(iTox).ToString(valFormat);
+                }
+            }
         }
 
         private void chkConstantWC_CheckedChanged(object sender, EventArgs e)

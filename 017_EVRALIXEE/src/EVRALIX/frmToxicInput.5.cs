@@ -101,6 +101,22 @@ namespace EVRALIX
       }
     }
 
+    private void btnVaryParB_Click(object sender, EventArgs e)
+    {
+      List<string> DisplayList = new List<string>();
+      foreach (var item in _mEntities)
+        DisplayList.Add(item.ToString());
+      ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_NSXD);
+      var interp = new frmInterpClass<string>(m_model.Grid, m_ToxMod.TOXPARB, DisplayList, iTox, m_model.ChemFate, _mEntities, m_NSXD);
+      interp.Text = $"{Constants.InterpolationFormTitle}: {"Chemical Fate and Transport"}";
+      EVRALIX.Common.Utilities.SetControlCenter(this, interp);
+      if (interp.ShowDialog(this) == DialogResult.OK)
+      {
+        m_ToxMod.TOXPARB = interp.Results;
+        txtAVGVaryParB.Text = string.Format("{0:G6}", Toxic_AVG(m_ToxMod.TOXPARB[iTox], true));
+      }
+    }
+
     private void cbxVolatile_SelectedIndexChanged(object sender, EventArgs e)
     {
       //Volatile
@@ -164,6 +180,71 @@ namespace EVRALIX
       cbxToxic.SelectedIndex = iTox;
       // Clearing the active control ends text editing in the combo.
       ActiveControl = null;
+    }
+
+    private void rbPOC_CheckedChanged(object sender, EventArgs e)
+    {
+      // CheckedChanged fires for the radio button being unchecked as well as the one being
+      // checked. Returning on the unchecked one makes the update run once per change.
+      if (sender is RadioButton rb0 && !rb0.Checked)
+        return;
+
+      var wc = m_ToxMod.ControlData.OrganicCarbonOptions;
+      foreach (Control ctrl in grbPOCwc.Controls)
+      {
+        if (ctrl is RadioButton rb && rb.Checked)
+        {
+          // Each option's Icflag is stored in its radio button's Tag. If the Tag does not parse,
+          // the current flag is kept.
+          wc.PocWater.Icflag = Parse.ParseInt(rb.Tag.ToString(), wc.PocWater.Icflag, "");
+          break;
+        }
+      }
+      ApplyPocOptionEnableRules();
+      UpdateFractionalPocGrid();
+      UpdatePocAverages();
+
+      if (rdbPOCCons.Focused || rdbPOCPVary.Focused
+         || rdbPOCPVaryfPOC.Focused || rdbPOCPwVaryfPOC.Focused
+         || rdbPOCFunc.Focused)
+      {
+        switch (wc.PocWater.Icflag)
+        {
+          case 0: break;
+          case 1: break;
+          case 2: break;
+          case 3: break;
+        }
+      }
+    }
+
+    private void rdPOCB_CheckedChanged(object sender, EventArgs e)
+    {
+      if (sender is RadioButton rb1 && !rb1.Checked)
+        return;
+
+      var wc = m_ToxMod.ControlData.OrganicCarbonOptions;
+      foreach (Control ctrl in grbPOCbed.Controls)
+      {
+        if (ctrl is RadioButton rb && rb.Checked)
+        {
+          wc.PocBed.Icflag = Parse.ParseInt(rb.Tag.ToString(), wc.PocBed.Icflag, "");
+          break;
+        }
+      }
+      ApplyPocOptionEnableRules();
+      UpdateFractionalPocGrid();
+      UpdatePocAverages();
+      // The message appears only when option 4 is clicked by the user (the button has focus), not
+      // when it is set in code.
+      if (wc.PocBed.Icflag == 4 && rdbPOCBFunc.Focused)
+      {
+        DialogService.Show(
+            FuncSpecificationNotSupported,
+            "Chemical Fate and Transport",
+            MessageBoxButtons.OK,
+            MessageBoxIcon.Information);
+      }
     }
 
     private void rdbWCDOCB_Const_CheckedChanged(object sender, EventArgs e)

@@ -15,7 +15,7 @@ using EVRALIX.Data.Components;
 using EVRALIX.Data.InputDataModels;
 using EVRALIX.Data.InputDataModels.ChemFate;
 using EVRALIX.EFDC;
-using Utilities = Utilities.Utilities;
+using Utilities = EVRALIX.Common.Utilities;
 
 #endregion
 
@@ -350,6 +350,173 @@ namespace EVRALIX
 
                 i++;
             }
+        }
+
+        /// <summary>
+        ///     Binds this form's controls to current values in the model
+        /// </summary>
+        public void SetControls()
+        {
+            chkActivate.Checked = m_model.ChemFate.ControlData.IsActive ? true : false;
+
+            // Setting SelectedIndex to 0 on an empty combo throws ArgumentOutOfRangeException,
+            // hence the count check.
+            if (cboParticleMixingOption.Items.Count > 0)
+            {
+                cboParticleMixingOption.SelectedIndex = 0;
+            }
+
+            // Both deposition combos are cleared before filling, so calling SetControls again does
+            // not duplicate entries. The item order fixes the meaning of each index and must stay
+            // the same in both lists.
+            cbxDryDep.Items.Clear();
+            cbxDryDep.Items.Add("Only Constant Flux");
+            cbxDryDep.Items.Add("Only Temporally Varying");
+            cbxDryDep.Items.Add("Both Constant and Varying");
+            cbxWetDep.Items.Clear();
+            cbxWetDep.Items.Add("Only Constant Flux");
+            cbxWetDep.Items.Add("Only Temporally Varying");
+            cbxWetDep.Items.Add("Both Constant and Varying");
+
+            // The combo is bound to the working class list, not to the model's classes.
+            cbxToxic.DataSource = _mEntities.ClassList;
+
+            tbxnToxics.Text = m_NTOX.ToString();
+            tbxTOXSTEPW.Text = m_ToxMod.ControlData.KineticTimeStep.ToString();
+            tbxTOXSTEPB.Text = m_ToxMod.ControlData.DiffusiveTimeStep.ToString();
+
+            var vol = m_model.JsonInputData.Constituents.Volatilization;
+            txtVEL_MAX.Text = vol.QuiescentConditions.VolatilizationMaxVelocity.ToString();
+            txtDEP_MIN.Text = vol.QuiescentConditions.VolatilizationMinDepth.ToString();
+
+            var docOpts = m_ToxMod.ControlData.OrganicCarbonOptions;
+            // These range checks write the reset flag back into the model's OrganicCarbonOptions,
+            // so opening the form changes an out-of-range flag even if the dialog is later
+            // cancelled.
+            if (docOpts.DocWater.Icflag is < 0 or > 1)
+            {
+                docOpts.DocWater.Icflag = 0;
+            }
+            // Exactly one of the two radios is checked. Any nonzero flag that survived the range
+            // check means spatially varying.
+            rdbWCDOC_Const.Checked = docOpts.DocWater.Icflag == 0;
+            rdbWCDOC_Partialy_Vary.Checked = docOpts.DocWater.Icflag != 0;
+            tbxSTDOCWC.Text = docOpts.DocWater.IcConstant.ToString();
+
+            if (docOpts.DocBed.Icflag is < 0 or > 1)
+            {
+                docOpts.DocBed.Icflag = 0;
+            }
+            rdbWCDOCB_Const.Checked = docOpts.DocBed.Icflag == 0;
+            rdbWCDOCB_PartialyVary.Checked = docOpts.DocBed.Icflag != 0;
+            tbxSTDOCSedB.Text = docOpts.DocBed.IcConstant.ToString();
+
+            if (docOpts.PocWater.Icflag is < 0 or > 4)
+            {
+                docOpts.PocWater.Icflag = 0;
+            }
+            foreach (var c in grbPOCwc.Controls)
+            {
+                // Every RadioButton in this group needs a non-null Tag holding its flag number as
+                // text, because Tag.ToString() is called on each one until a match. If no Tag
+                // matches, no button is checked.
+                if (c is RadioButton radioButton && radioButton.Tag.ToString() == docOpts.PocWater.Icflag.ToString())
+                {
+                    radioButton.Checked = true;
+                    break;
+                }
+            }
+            tbxSTPOCWC.Text = docOpts.PocWater.IcConstant.ToString();
+
+            if (docOpts.PocBed.Icflag is < 0 or > 4)
+            {
+                docOpts.PocBed.Icflag = 0;
+            }
+            foreach (var c in grbPOCbed.Controls)
+            {
+                if (c is RadioButton radioButton && radioButton.Tag.ToString() == docOpts.PocBed.Icflag.ToString())
+                {
+                    radioButton.Checked = true;
+                    break;
+                }
+            }
+            tbxSTPOCSedB.Text = docOpts.PocBed.IcConstant.ToString();
+
+            // Only flags 1 and 3 have spatial data to assign, and only flag 0 uses the constant
+            // text box. Flags 2 and 4 leave both the assign button and the constant box disabled.
+            btnAssignPOCB.Enabled = docOpts.PocBed.Icflag is 1 or 3;
+            btnAssignPOCW.Enabled = docOpts.PocWater.Icflag is 1 or 3;
+            btnAssignDOCB.Enabled = docOpts.DocBed.Icflag == 1;
+            btnAssignDOCW.Enabled = docOpts.DocWater.Icflag == 1;
+            tbxSTDOCWC.Enabled = !btnAssignDOCW.Enabled;
+            tbxSTDOCSedB.Enabled = !btnAssignDOCB.Enabled;
+            tbxSTPOCWC.Enabled = docOpts.PocWater.Icflag == 0;
+            tbxSTPOCSedB.Enabled = docOpts.PocBed.Icflag == 0;
+
+            txtAvgDOCWC.Enabled = btnAssignDOCW.Enabled;
+            txtAvgDOCB.Enabled = btnAssignDOCB.Enabled;
+            txtAvgPOCWC.Enabled = btnAssignPOCW.Enabled;
+            txtAvgPOCB.Enabled = btnAssignPOCB.Enabled;
+            UpdateDocAverages();
+            UpdatePocAverages();
+
+            // m_Loading stays true from here to the end of the method, covering partition setup
+            // and the temperature combo changes. The DOC/POC averages above are filled before it
+            // is raised.
+            m_Loading = true;
+            SetPartitionControls();
+
+            // Index 0 is always "Fixed". Time series follow in TSER order, so series i sits at
+            // index i + 1.
+            cbxTemp.Items.Clear();
+            cbxTemp.Items.Add("Fixed");
+            for (var i = 0; i < m_model.TSER.Count; i++)
+            {
+                cbxTemp.Items.Add(m_model.TSER[i].Name);
+            }
+
+            chkUseTemp.Checked = false;
+            var tempVol = m_model.JsonInputData.Constituents.Volatilization;
+            // Valid range is 0 to NumberOfTimeSeries + 1 from the temperature module, not the TSER
+            // list that fills the combo. Anything outside is reset to 0 on the model's
+            // volatilization settings.
+            if (tempVol.TemperatureOption < 0 || tempVol.TemperatureOption > m_model.TempModule.ControlData.NumberOfTimeSeries + 1)
+            {
+                tempVol.TemperatureOption = 0;
+            }
+            // Option 0 and 1 both land on "Fixed": option 1 selects index 0, option 2 selects
+            // index 1, which is TSER[0]. The Items.Count guard keeps the index in range even when
+            // TSER.Count and NumberOfTimeSeries differ; with 3 series there are 4 items, so option
+            // 5 would ask for index 4 and falls to the else branch instead.
+            if (tempVol.TemperatureOption > 0 && tempVol.TemperatureOption - 1 < cbxTemp.Items.Count)
+            {
+                chkUseTemp.Checked = true;
+                cbxTemp.SelectedIndex = tempVol.TemperatureOption - 1;
+            }
+            else
+            {
+                cbxTemp.SelectedIndex = 0;
+            }
+            txtTemp.Text = m_model.TempModule.ControlData.InitialConditions.IcConstant.ToString();
+
+            // When the temperature module is on, all three controls are disabled no matter which
+            // option is stored.
+            if (m_model.IsTemperatureOn)
+            {
+                chkUseTemp.Enabled = false;
+                cbxTemp.Enabled = false;
+                txtTemp.Enabled = false;
+            }
+            else
+            {
+                chkUseTemp.Enabled = !m_model.IsTemperatureOn;
+                cbxTemp.Enabled = chkUseTemp.Checked;
+                // The fixed-temperature box is editable only when "Fixed" (index 0) or nothing
+                // (index -1) is selected.
+                txtTemp.Enabled = cbxTemp.SelectedIndex <= 0;
+            }
+
+            m_Loading = false;
         }
 
         /// <summary>
