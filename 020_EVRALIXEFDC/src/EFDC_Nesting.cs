@@ -185,7 +185,7 @@ namespace EVRALIX.EFDC
                     else
                         baseIC = coarse.Results.ReadWaterColumn(Parameters.Salinity, idxTime, null);
                     // Sets the fine model's ISTOPT[1] flag to 1 before its salinity IC is filled.
-                    fine.ISTOPT[1] = 1;
+                    fine.SaltModule.ControlData.TransportOption = 1;
                     GenerateClassIC(coarse, fine, cellmap, baseIC, ref fine.SaltModule.IC, 1);
                 }
 
@@ -198,7 +198,7 @@ namespace EVRALIX.EFDC
                         baseIC = coarse.Results.ReadWaterColumn(Parameters.Temperature, idxTime, null);
                     // Sets the fine model's TEMO to a value that is not positive before its
                     // temperature IC is filled.
-                    if (fine.TEMO > 0d) fine.TEMO = -1d * fine.TEMO;
+                    if (fine.TempModule.ControlData.TEMOCompat > 0d) fine.TempModule.ControlData.TEMOCompat = -1f * fine.TempModule.ControlData.TEMOCompat;
                     GenerateClassIC(coarse, fine, cellmap, baseIC, ref fine.TempModule.IC, 1);
                 }
 
@@ -212,24 +212,28 @@ namespace EVRALIX.EFDC
                     GenerateClassIC(coarse, fine, cellmap, baseIC, ref fine.SFLModule.IC, 1);
                 }
 
-                if (coarse.IsDyeOn && fine.IsDyeOn)
+                if (coarse.TracerModule.Enabled && fine.TracerModule.Enabled)
                 {
                     Console.WriteLine("Extracting initial dye...");
-                    if (idxTime == 0) baseIC = coarse.DyeModule.IC;
+                    if (idxTime == 0) baseIC = coarse.TracerModule.IC;
                     else baseIC = coarse.Results.ReadWaterColumn(Parameters.Dye, idxTime, null);
                     // Sets the fine model's ISTOPT[3] flag to 1 before its dye IC is filled. NDYE
                     // is used as the class count, so the coarse source must hold at least that
                     // many dye classes.
-                    fine.ISTOPT[3] = 1;
-                    GenerateClassIC(coarse, fine, cellmap, baseIC, ref fine.DyeModule.IC, fine.NDYE);
+                    fine.TracerModule.ControlData.TransportOption = 1;
+                    var dyeIC = fine.TracerModule.IC;
+                    GenerateClassIC(coarse, fine, cellmap, baseIC, ref dyeIC, fine.NDYE);
+                    fine.TracerModule.SetIC(dyeIC);
                 }
 
-                if (coarse.IsToxicsOn && fine.IsToxicsOn)
+                if (coarse.ChemFate.Enabled && fine.ChemFate.Enabled)
                 {
                     Console.WriteLine("Extracting initial contaminants...");
-                    if (idxTime == 0) baseIC = coarse.ToxicModule.ToxWC;
+                    if (idxTime == 0) baseIC = coarse.ChemFate.ICWater;
                     else baseIC = coarse.Results.ReadWaterColumn(Parameters.Toxics, idxTime, null);
-                    GenerateClassIC(coarse, fine, cellmap, baseIC, ref fine.ToxicModule.IC, fine.NTOX);
+                    var toxIC = fine.ChemFate.ICWater;
+                    GenerateClassIC(coarse, fine, cellmap, baseIC, ref toxIC, fine.NTOX);
+                    fine.ChemFate.SetWaterInitialConditions(toxIC);
                 }
 
                 if (coarse.IsSedimentOn && fine.IsSedimentOn)
@@ -254,14 +258,16 @@ namespace EVRALIX.EFDC
                             baseIC[i + coarse.NSED] = snd[i];
                         }
                     }
-                    GenerateClassIC(coarse, fine, cellmap, baseIC, ref fine.SedimentModule.IC, clsCnt);
+                    var sedIC = fine.SedimentModule.IC;
+                    GenerateClassIC(coarse, fine, cellmap, baseIC, ref sedIC, clsCnt);
+                    fine.SedimentModule.IC = sedIC;
                 }
 
                 if (coarse.IsWaterQualityOn && fine.IsWaterQualityOn)
                 {
                     Console.WriteLine("Extracting initial water quality...");
                     // read all output
-                    var wqParam = (WaterQuality)coarse.GetParameter(Parameters.WaterQuality);
+                    var wqParam = (Parameter.WaterQuality.WaterQuality)coarse.GetParameter(Parameters.WaterQuality);
                     // Water-quality values come through the parameter object rather than
                     // ReadWaterColumn. The class count is whatever that call returns.
                     baseIC = wqParam.GetValues(bctime, idxTime);
@@ -322,8 +328,8 @@ namespace EVRALIX.EFDC
             int KCC = nestedModel.Grid.KC;
             int K;
             int pL;
-            float[] baseDZC = baseModel.Grid.DZC;
-            float[] nestedDZC = nestedModel.Grid.DZC;
+            float[] baseDZC = baseModel.Grid.ControlData.GridVertical.GlobalDzc;
+            float[] nestedDZC = nestedModel.Grid.ControlData.GridVertical.GlobalDzc;
             float[] nestedCellDZC;
 
             if (nestedIC == null) nestedIC = new float[LCC][];
@@ -367,7 +373,7 @@ namespace EVRALIX.EFDC
                         {
                             // The fine layer's DZC entry is the lookup abscissa against the padded
                             // coarse DZC/value pairs.
-                            nestedIC[i][K] = Interpolation1D.Interpolate(Dx, Fx, nestedCellDZC[K]);
+                            nestedIC[i][K] = Interpolation1D.Interpolate(Dx, Fx, nestedCellDZC[K], false);
                         }
                     }
                 }
@@ -395,16 +401,16 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Find the open face of a flow boundary group from the adjacent flow boundary groups
         /// </summary>
-        private static BoundaryType FindFlowBoundaryGroupType(BoundaryGroup grp, List<BoundaryGroup> flowBCs)
+        private static BoundaryType FindFlowBoundaryGroupType(PointSourceBcGroup grp, List<PointSourceBcGroup> flowBCs)
         {
-            BcFlowCell first = (BcFlowCell)grp.Cells[0];
+            BcPtSrcCell first = grp.Cells[0];
             foreach (var other in flowBCs)
             {
                 if (other.Type == BoundaryType.Flow) continue;
-                foreach (BcFlowCell bc in other.Cells)
+                foreach (BcPtSrcCell bc in other.Cells)
                 {
-                    bool adjacentJ = bc.IPS == first.IPS && (bc.JPS == first.JPS - 1 || bc.JPS == first.JPS + 1);
-                    bool adjacentI = bc.JPS == first.JPS && (bc.IPS == first.IPS - 1 || bc.IPS == first.IPS + 1);
+                    bool adjacentJ = bc.Options.column_idx == first.Options.column_idx && (bc.Options.row_idx == first.Options.row_idx - 1 || bc.Options.row_idx == first.Options.row_idx + 1);
+                    bool adjacentI = bc.Options.row_idx == first.Options.row_idx && (bc.Options.column_idx == first.Options.column_idx - 1 || bc.Options.column_idx == first.Options.column_idx + 1);
                     if (adjacentJ || adjacentI)
                     {
                         grp.Type = other.Type;
@@ -416,46 +422,39 @@ namespace EVRALIX.EFDC
         }
 
         /// <summary>
-        /// Points one boundary cell and its group at concentration series idx for each enabled
+        /// Points a boundary group's series indices at concentration series idx for each enabled
         /// constituent. Slots are salinity 1, temperature 2, dye 3, shellfish 4, toxics 5, cohesive
         /// 6 and non-cohesive 7. Slot 8 is not touched here.
         /// </summary>
-        private static void SetICSER(Model model, BoundaryCell cellBc, int idx)
+        private static void SetICSER(Model model, Dictionary<SeriesKey, int> seriesIndices, int idx)
         {
             if (model.IsSalinityOn)
             {
-                cellBc.ICSER[1] = idx;
-                cellBc.Group.ICSER[1] = idx;
+                seriesIndices[SeriesKey.Salinity] = idx;
             }
             if (model.IsTemperatureOn)
             {
-                cellBc.ICSER[2] = idx;
-                cellBc.Group.ICSER[2] = idx;
+                seriesIndices[SeriesKey.Temperature] = idx;
             }
-            if (model.IsDyeOn)
+            if (model.TracerModule.Enabled)
             {
-                cellBc.ICSER[3] = idx;
-                cellBc.Group.ICSER[3] = idx;
+                seriesIndices[SeriesKey.Tracer] = idx;
             }
             if (model.IsShellfishOn)
             {
-                cellBc.ICSER[4] = idx;
-                cellBc.Group.ICSER[4] = idx;
+                seriesIndices[SeriesKey.Shellfish] = idx;
             }
-            if (model.IsToxicsOn)
+            if (model.ChemFate.Enabled)
             {
-                cellBc.ICSER[5] = idx;
-                cellBc.Group.ICSER[5] = idx;
+                seriesIndices[SeriesKey.Toxic] = idx;
             }
-            if (model.IsCohesiveOn)
+            if ((model.SedimentModule.SedZLJ.Enabled || model.SedimentModule.SedOrg.Cohesives.Enabled))
             {
-                cellBc.ICSER[6] = idx;
-                cellBc.Group.ICSER[6] = idx;
+                seriesIndices[SeriesKey.Cohesive] = idx;
             }
-            if (model.IsNoncohesiveOn)
+            if (model.SedimentModule.SedOrg.NonCohesives.Enabled)
             {
-                cellBc.ICSER[7] = idx;
-                cellBc.Group.ICSER[7] = idx;
+                seriesIndices[SeriesKey.NonCohesive] = idx;
             }
         }
 
@@ -527,31 +526,31 @@ namespace EVRALIX.EFDC
             List<int> uaws = new List<int>();
             List<int> lcv = new List<int>();
             List<int> seaws = new List<int>();
-            List<BoundaryGroup> lstFlowBCs = new List<BoundaryGroup>();
+            List<PointSourceBcGroup> lstFlowBCs = new List<PointSourceBcGroup>();
+            List<float> lstFlowWidth = new List<float>();
             List<FlowDataSeries> lstFlowSeries = new List<FlowDataSeries>();
             List<bool> lstFlowBndry = new List<bool>();
             int f = 0;
             // Every mapped flow boundary cell becomes its own group and series, numbered f from 1.
             // Cells whose grid index is out of range or that map to no coarse cell are dropped.
-            foreach (var bcFlow in fine.BcGroupFlow)
+            foreach (var bcFlow in fine.BoundaryConditionRepository.BcGroupPointSource)
             {
                 bool findSeries = false;
                 // The open face is determined per original group and applied to each of its cells
                 // for width and velocity projection.
                 BoundaryType type = bcFlow.FindOpenFace();
 
-                foreach (BcFlowCell bcCell in bcFlow.Cells)
+                foreach (BcPtSrcCell bcCell in bcFlow.Cells)
                 {
-                    var L = fine.Grid.Sub2Ind(bcCell.IPS, bcCell.JPS);
+                    var L = fine.Grid.Sub2Ind(bcCell.Options.column_idx, bcCell.Options.row_idx);
                     if (L > 0 && L <= fine.Grid.LC && cellmap[L - 1] >= 0)
                     {
                         int pL = cellmap[L - 1];
                         uaws.Add(L);
                         f++;
-                        bcCell.IQSERQ = f;
-                        SetICSER(fine, bcCell, f);
-                        bcCell.QWidth = CellFlowWidth( fine.Grid.Cells[L - 1], type);
-                        bcCell.QSFACTOR = 1f;
+                        bcCell.Options.FlowSeriesId = f;
+                        float qWidth = CellFlowWidth( fine.Grid.Cells[L - 1], type);
+                        bcCell.Options.FlowFraction = 1f;
                         FlowDataSeries ser = null;
                         // When the coarse model already has a flow boundary at the mapped cell,
                         // the coarse series object and QSFACTOR are reused, and the series is
@@ -560,7 +559,7 @@ namespace EVRALIX.EFDC
                         var baseBC = FindFlowBoundaryCell(coarse, pL);
                         if (baseBC != null)
                         {
-                            bcCell.QSFACTOR = baseBC.QSFACTOR;
+                            bcCell.Options.FlowFraction = baseBC.Options.FlowFraction;
                             ser = coarse.QSER[baseBC.Group.PrimaryId - 1];
                             findSeries = true;
                         }
@@ -568,7 +567,7 @@ namespace EVRALIX.EFDC
                         {
                             ser = new FlowDataSeries(fine.Grid.KC, f)
                             {
-                                Name = string.Format("Q_{0:D3}_{1:D3}", bcCell.IPS, bcCell.JPS),
+                                Name = string.Format("Q_{0:D3}_{1:D3}", bcCell.Options.column_idx, bcCell.Options.row_idx),
                                 RowCnt = LCT,
                             };
                         }
@@ -576,13 +575,13 @@ namespace EVRALIX.EFDC
                         // taken from the coarse model.
                         ser.ColCnt = fine.Grid.KC;
                         lstFlowSeries.Add(ser);
-                        var bcGrp = new BoundaryGroup(fine, f);
+                        var bcGrp = new PointSourceBcGroup(fine, f);
                         bcGrp.Name = ser.Name;
-                        bcGrp.PrimaryId = f;
-                        bcGrp.Primary = ser;
                         bcGrp.Type = type;
                         bcGrp.Cells.Add(bcCell);
+                        SetICSER(fine, bcGrp.Options.SeriesIndices, f);
                         lstFlowBCs.Add(bcGrp);
+                        lstFlowWidth.Add(qWidth);
 
 
                         if (pL >= 0 && pL < coarse.Grid.LC)
@@ -652,18 +651,18 @@ namespace EVRALIX.EFDC
             int BCCountFlow = seaws.Count;
             List<int> aws = new List<int>();
 
-            var lstLevelBCs = new List<BoundaryGroup>();
+            var lstLevelBCs = new List<OpenBcGroup>();
             var lstLevelSeries = new List<WSELDataSeries>();
             // Level cells continue numbering after the flow cells in the depth and water-quality
             // read lists. f is reused as the position in aws.
             int f2 = f;
             f = 0;
             
-            foreach (var bcLvl in fine.BcGroupLevel)
+            foreach (var bcLvl in fine.BoundaryConditionRepository.BcGroupLevel)
             {
                 foreach (BcLevelCell bcCell in bcLvl.Cells)
                 {
-                    var L = fine.Grid.Sub2Ind(bcCell.IBBC, bcCell.JBBC);
+                    var L = fine.Grid.Sub2Ind(bcCell.Options.column_idx, bcCell.Options.row_idx);
                     if (L > 0 && L <= fine.Grid.LC && cellmap[L - 1] >= 0)
                     {
                         int pL = cellmap[L - 1];
@@ -685,15 +684,14 @@ namespace EVRALIX.EFDC
                             aws.Add(pL);
                             var ser = new WSELDataSeries(f + 1)
                             {
-                                Name = string.Format("P_{0:D3}_{1:D3}", bcCell.IBBC, bcCell.JBBC),
+                                Name = string.Format("P_{0:D3}_{1:D3}", bcCell.Options.column_idx, bcCell.Options.row_idx),
                                 RowCnt = LCT
                             };
                             lstLevelSeries.Add(ser);
-                            var bcGrp = new BoundaryGroup(fine, f + 1);
+                            var bcGrp = new OpenBcGroup(fine, f + 1);
                             bcGrp.Name = ser.Name;
-                            bcGrp.Primary = ser;
-                            bcGrp.PrimaryId = f + 1;
                             bcGrp.Type = bcCell.Type;
+                            bcGrp.Options.Face = bcLvl.Options.Face;
                             bcGrp.Cells.Add(bcCell);
                             lstLevelBCs.Add(bcGrp);
                         }
@@ -704,11 +702,11 @@ namespace EVRALIX.EFDC
                         }
 
                         // pressure boundary conditions
-                        bcCell.NPSER[0] = f + 1;
+                        bcCell.Options.PrimaryId = f + 1;
                         // Concentration series for level boundaries come after all flow series,
                         // hence the offset. Example: with 3 flow series, level series 1 uses
                         // concentration series 4.
-                        SetICSER(fine, bcCell, f + BCCountFlow + 1);
+                        SetICSER(fine, lstLevelBCs[f].Options.SeriesIndices, f + BCCountFlow + 1);
                     }
                 }
             }
@@ -775,7 +773,7 @@ namespace EVRALIX.EFDC
                 hasSFL = true;
             }
 
-            if (coarse.IsDyeOn && fine.IsDyeOn)
+            if (coarse.TracerModule.Enabled && fine.TracerModule.Enabled)
             {
                 for (int i = 0; i < BCTotal; i++)
                 {
@@ -794,7 +792,7 @@ namespace EVRALIX.EFDC
                 hasDye = coarse.NDYE == fine.NDYE;
             }
 
-            if (coarse.IsToxicsOn && fine.IsToxicsOn)
+            if (coarse.ChemFate.Enabled && fine.ChemFate.Enabled)
             {
                 for (int i = 0; i < BCTotal; i++)
                 {
@@ -808,7 +806,7 @@ namespace EVRALIX.EFDC
                 hasToxic = coarse.NTOX == fine.NTOX;
             }
 
-            if (coarse.IsCohesiveOn && fine.IsCohesiveOn)
+            if ((coarse.SedimentModule.SedZLJ.Enabled || coarse.SedimentModule.SedOrg.Cohesives.Enabled) && (fine.SedimentModule.SedZLJ.Enabled || fine.SedimentModule.SedOrg.Cohesives.Enabled))
             {
                 for (int i = 0; i < BCTotal; i++)
                 {
@@ -822,7 +820,7 @@ namespace EVRALIX.EFDC
                 hasSediment = coarse.NSED == fine.NSED;
             }
 
-            if (coarse.IsNoncohesiveOn && fine.IsNoncohesiveOn)
+            if (coarse.SedimentModule.SedOrg.NonCohesives.Enabled && fine.SedimentModule.SedOrg.NonCohesives.Enabled)
             {
                 for (int i = 0; i < BCTotal; i++)
                 {
@@ -908,7 +906,7 @@ namespace EVRALIX.EFDC
                     // class count passed when building flow points.
                     loadata = vel.ReadCellData(Parameters.VelVec, baseTimeStartIdx + k, indexWC);
                     var flowData = GetDataPoints(coarse, indexUA, depth, loadata, loadata.Length);
-                    UpdateFlowBCs(fine, cellmap, lstFlowBCs, lstFlowSeries, depth, flowData, k, t);
+                    UpdateFlowBCs(fine, cellmap, lstFlowBCs, lstFlowWidth, lstFlowSeries, depth, flowData, k, t);
                     #endregion
                 }
 
@@ -1017,111 +1015,72 @@ namespace EVRALIX.EFDC
             {
                 // The fine model's flow series, groups and counts are replaced wholesale.
                 // Afterwards each group's type is reset from its first cell's Type.
-                fine.NQSER = BCCountFlow;
                 fine.QSER = lstFlowSeries;
-                fine.BcGroupFlow = lstFlowBCs;
-                foreach (var gp in fine.BcGroupFlow) gp.Type = gp.Cells[0].Type;
+                fine.BoundaryConditionRepository.BcGroupPointSource = lstFlowBCs;
+                foreach (var gp in fine.BoundaryConditionRepository.BcGroupPointSource) gp.Type = gp.Cells[0].Type;
             }
 
             if (BCCountLevel > 0)
             {
-                fine.NPSER = BCCountLevel;
                 fine.PSER = lstLevelSeries;
-                fine.BcGroupLevel = lstLevelBCs;
+                fine.BoundaryConditionRepository.BcGroupLevel = lstLevelBCs;
             }
 
             if (hasSal)
             {
-                // NCSER slot numbers match the ICSER slots set earlier. Water quality uses slot 8.
-                fine.NCSER[1] = BCTotal;
                 fine.SSER = lstSal;
             }
 
             if (hasTemp)
             {
-                fine.NCSER[2] = BCTotal;
                 fine.TSER = lstTemp;
             }
 
             if (hasSFL)
             {
-                fine.NCSER[4] = BCTotal;
                 fine.SFLSR = lstSFL;
             }
 
             if (hasDye)
             {
-                fine.NCSER[3] = BCTotal;
-                fine.DSER = lstDYE;
+                fine.TracerModule.DataSeries = lstDYE;
             }
 
             if (hasToxic)
             {
-                fine.NCSER[5] = BCTotal;
                 fine.TXSER = lstTOX;
             }
 
             if (hasSediment)
             {
-                fine.NCSER[6] = BCTotal;
                 fine.SDSER = lstSDS;
             }
 
             if (hasSNDS)
             {
-                fine.NCSER[7] = BCTotal;
                 fine.SNSER = lstSNS;
             }
 
             if (hasWQ)
             {
-                fine.NCSER[8] = BCTotal;
-                fine.WQModule.CWQSR = lstWQ;
+                fine.WQModule.CWQSR = new List<ConcentrationDataSeries>(lstWQ);
             }
 
-            int itn = 0;
-            int ite = 0;
-            int itw = 0;
-            int itns = 0;
-            // Counts level cells per open side. Note that North is stored in NPBN through itns and
-            // South in NPBS through itn.
-            foreach (var bcLevel in fine.BcGroupLevel)
-            {
-                switch (bcLevel.Type)
-                {
-                    case BoundaryType.East:
-                        ite += bcLevel.Cells.Count;
-                        break;
-                    case BoundaryType.West:
-                        itw += bcLevel.Cells.Count;
-                        break;
-                    case BoundaryType.North:
-                        itns += bcLevel.Cells.Count;
-                        break;
-                    case BoundaryType.South:
-                        itn += bcLevel.Cells.Count;
-                        break;
-                    default:
-                        break;
-                }
-            }
-            fine.NPBE = ite;
-            fine.NPBW = itw;
-            fine.NPBN = itns;
-            fine.NPBS = itn;
+            // The series counts of the control data follow the new series lists.
+            fine.UpdateNCSER();
         }
 
         /// <summary>
         /// Find the flow boundary cell of the coarse model located at the given cell
         /// </summary>
-        private static BcFlowCell FindFlowBoundaryCell(Model coarse, int L)
+        private static BcPtSrcCell FindFlowBoundaryCell(Model coarse, int L)
         {
             if (L < 0 || L >= coarse.Grid.LC) return null;
-            foreach (var bcGroup in coarse.BcGroupFlow)
+            foreach (var bcGroup in coarse.BoundaryConditionRepository.BcGroupPointSource)
             {
-                foreach (BcFlowCell bcCell in bcGroup.Cells)
+                foreach (BcPtSrcCell bcCell in bcGroup.Cells)
                 {
-                    int bcL = coarse.Grid.Sub2Ind(bcCell.IPS, bcCell.JPS);
+                    int bcL = coarse.Grid.Sub2Ind(bcCell.Options.column_idx, bcCell.Options.row_idx);
                     if (bcL == L + 1) return bcCell;
                 }
             }
@@ -1133,15 +1092,15 @@ namespace EVRALIX.EFDC
         /// zero. Each active layer uses the coarse velocity interpolated at its mid-depth, starting
         /// from the fine bed.
         /// </summary>
-        private static void UpdateFlowBCs(Model fine, int[] cellmap, List<BoundaryGroup> flowBCs, List<FlowDataSeries> QSER,
+        private static void UpdateFlowBCs(Model fine, int[] cellmap, List<PointSourceBcGroup> flowBCs, List<float> flowWidths, List<FlowDataSeries> QSER,
             float[][][] depth, List<float[]> data, int i, double time)
         {
             int serCnt = QSER.Count;
             for (int n = 0; n < serCnt; n++)
             {
                 BoundaryType type = flowBCs[n].Type;
-                BcFlowCell bcCell = (BcFlowCell)flowBCs[n].Cells[0];
-                int L = fine.Grid.Sub2Ind(bcCell.IPS, bcCell.JPS);
+                BcPtSrcCell bcCell = flowBCs[n].Cells[0];
+                int L = fine.Grid.Sub2Ind(bcCell.Options.column_idx, bcCell.Options.row_idx);
                 Cell cell = fine.Grid.Cells[L - 1];
                 int pL = cellmap[L - 1];
                 FlowDataSeries ser = QSER[n];
@@ -1188,7 +1147,7 @@ namespace EVRALIX.EFDC
                     }
                     // Layer discharge is width × thickness × speed. Example: width 100, dz 0.5 and
                     // speed 0.2 give 10.
-                    ser.Values[i, k] = (float)(bcCell.QWidth * dz * speed);
+                    ser.Values[i, k] = (float)(flowWidths[n] * dz * speed);
                     z += dz;
                 }
             }
@@ -1330,11 +1289,11 @@ namespace EVRALIX.EFDC
         {
             Cell cell;
             List<int> indexWS = new List<int>();
-            foreach (var bcLvl in fine.BcGroupLevel)
+            foreach (var bcLvl in fine.BoundaryConditionRepository.BcGroupLevel)
             {
                 foreach (BcLevelCell bcCell in bcLvl.Cells)
                 {
-                    var L = fine.Grid.Sub2Ind(bcCell.IBBC, bcCell.JBBC);
+                    var L = fine.Grid.Sub2Ind(bcCell.Options.column_idx, bcCell.Options.row_idx);
                     if (L > 0 && L <= fine.Grid.LC && cellmap[L - 1] >= 0)
                     {
                         int pL = cellmap[L - 1];
@@ -1345,7 +1304,6 @@ namespace EVRALIX.EFDC
 
 
             int BCCountLevel = indexWS.Count;
-            fine.NPSER = BCCountLevel;
             fine.PSER = new List<WSELDataSeries>();
             for (int i = 0; i < BCCountLevel; i++)
             {
@@ -1354,11 +1312,11 @@ namespace EVRALIX.EFDC
             }
 
 
-            foreach (var bcLvl in fine.BcGroupLevel)
+            foreach (var bcLvl in fine.BoundaryConditionRepository.BcGroupLevel)
             {
                 foreach (BcLevelCell bcCell in bcLvl.Cells)
                 {
-                    var L = fine.Grid.Sub2Ind(bcCell.IBBC, bcCell.JBBC);
+                    var L = fine.Grid.Sub2Ind(bcCell.Options.column_idx, bcCell.Options.row_idx);
                     if (L > 0 && L <= fine.Grid.LC && cellmap[L - 1] >= 0)
                     {
                         int pL = cellmap[L - 1];
@@ -1367,9 +1325,8 @@ namespace EVRALIX.EFDC
                         int ind = indexWS.IndexOf(pL) + 1;
                         if (ind > 0 && ind <= BCCountLevel)
                         {
-                            bcCell.NPSER[0] = ind;
-                            bcCell.Group.PrimaryId = ind;
-                            SetICSER(fine, bcCell, ind);
+                            bcCell.Options.PrimaryId = ind;
+                            SetICSER(fine, bcCell.Group.Options.SeriesIndices, ind);
                         }
                     }
                 }
@@ -1417,12 +1374,12 @@ namespace EVRALIX.EFDC
             int[] cells = new int[0];
             int L1 = 0;
             int L2 = 0;
-            foreach (var bcGroup in fine.BcGroupFlow)
+            foreach (var bcGroup in fine.BoundaryConditionRepository.BcGroupPointSource)
             {
                 List<Cell> lst = new List<Cell>();
-                foreach (BcFlowCell bc in bcGroup.Cells)
+                foreach (BcPtSrcCell bc in bcGroup.Cells)
                 {
-                    int lfine = fine.Grid.Sub2Ind(bc.IPS, bc.JPS);
+                    int lfine = fine.Grid.Sub2Ind(bc.Options.column_idx, bc.Options.row_idx);
                     if (lfine > 0 && lfine <= fine.Grid.LC && cellmap[lfine - 1] >= 0)
                     {
                         L2++;
@@ -1442,28 +1399,13 @@ namespace EVRALIX.EFDC
                     L1++;
                     // Every cell of the group, including unmapped ones, is pointed at transect L1
                     // for flow and for all eight concentration slots.
-                    foreach (BcFlowCell bc in bcGroup.Cells)
+                    foreach (BcPtSrcCell bc in bcGroup.Cells)
                     {
                         // add transect to group
-                        bc.IQSERQ = L1;
-                        bc.Group.PrimaryId = L1;
+                        bc.Options.FlowSeriesId = L1;
 
-                        bc.ICSER[1] = L1;
-                        bc.Group.ICSER[1] = L1;
-                        bc.ICSER[2] = L1;
-                        bc.Group.ICSER[2] = L1;
-                        bc.ICSER[3] = L1;
-                        bc.Group.ICSER[3] = L1;
-                        bc.ICSER[4] = L1;
-                        bc.Group.ICSER[4] = L1;
-                        bc.ICSER[5] = L1;
-                        bc.Group.ICSER[5] = L1;
-                        bc.ICSER[6] = L1;
-                        bc.Group.ICSER[6] = L1;
-                        bc.ICSER[7] = L1;
-                        bc.Group.ICSER[7] = L1;
-                        bc.ICSER[8] = L1;
-                        bc.Group.ICSER[8] = L1;
+                        foreach (var key in bc.Group.Options.SeriesIndices.Keys.ToList())
+                            bc.Group.Options.SeriesIndices[key] = L1;
                     }
 
                 }
@@ -1495,7 +1437,6 @@ namespace EVRALIX.EFDC
             int LC = fine.Grid.KC;
 
             Console.WriteLine("Extracting flow boundary conditions...");
-            fine.NQSER = lines.Count;
             Parameters par;
             for (int k = 0; k < lines.Count; k++)
             {
@@ -1602,10 +1543,10 @@ namespace EVRALIX.EFDC
                 }
             }
 
-            if (coarse.IsDyeOn && fine.IsDyeOn)
+            if (coarse.TracerModule.Enabled && fine.TracerModule.Enabled)
             {
                 Console.WriteLine("Extracting dye series for flow boundary conditions...");
-                int ibc = fine.DSER.Count;
+                int ibc = fine.TracerModule.DataSeries.Count;
                 float[][][][] conc;
                 par = Parameters.Dye;
                 conc = GetConcentrationTimeSeries(coarse, par, 0, LCB - 1, cells, prog);
@@ -1615,7 +1556,7 @@ namespace EVRALIX.EFDC
                     float[][] values = ComputeConcentrationTimeSeries(coarse, par, t, depth, vel, conc, 0, LCB - 1, -1, prog);
                     ConcentrationDataSeries ser = 
                         new ConcentrationDataSeries(DataSeriesType.Dye, fine.Grid.KC, fine.NDYE, ibc + 1);
-                    fine.DSER.Add(ser);
+                    fine.TracerModule.DataSeries.Add(ser);
                     ser.RowCnt = LCB;
 
                     for (int i = 0; i < LCB; i++)
@@ -1628,7 +1569,7 @@ namespace EVRALIX.EFDC
                 }
             }
 
-            if (coarse.IsToxicsOn && fine.IsToxicsOn)
+            if (coarse.ChemFate.Enabled && fine.ChemFate.Enabled)
             {
                 Console.WriteLine("Extracting contaminant series for flow boundary conditions...");
                 int ibc = fine.TXSER.Count;
@@ -1654,7 +1595,7 @@ namespace EVRALIX.EFDC
                 }
             }
 
-            if (coarse.IsCohesiveOn && fine.IsCohesiveOn)
+            if ((coarse.SedimentModule.SedZLJ.Enabled || coarse.SedimentModule.SedOrg.Cohesives.Enabled) && (fine.SedimentModule.SedZLJ.Enabled || fine.SedimentModule.SedOrg.Cohesives.Enabled))
             {
                 Console.WriteLine("Extracting cohesive sediment series for flow boundary conditions...");
                 int ibc = fine.SDSER.Count;
@@ -1679,7 +1620,7 @@ namespace EVRALIX.EFDC
                     }
                 }
             }
-            if (coarse.IsNoncohesiveOn && fine.IsNoncohesiveOn)
+            if (coarse.SedimentModule.SedOrg.NonCohesives.Enabled && fine.SedimentModule.SedOrg.NonCohesives.Enabled)
             {
                 Console.WriteLine("Extracting non-cohesive sediment series for flow boundary conditions...");
                 int ibc = fine.SNSER.Count;

@@ -294,6 +294,117 @@ namespace EVRALIX.EFDC.BoundaryConditions
             }
         }
 
+        /// <summary>
+        /// The open face of the group: the side on which most of its cells have no neighbour.
+        /// </summary>
+        public BoundaryType FindOpenFace()
+        {
+            // The side indices are 0 = South, 1 = West, 2 = North and 3 = East. The neighbour
+            // arithmetic below depends on this order, so that i ± 2 gives the opposite side.
+            int[] grpSideCnts = new int[4];
+            System.Array.Clear(grpSideCnts, 0, grpSideCnts.Length);
+
+            // A cell's column and row must name a grid cell; a missing grid cell is skipped and
+            // counts toward no side.
+            foreach (BcPtSrcCell cell in Cells)
+            {
+                Cell grid = m_model.Grid.Cell(cell.Options.column_idx, cell.Options.row_idx);
+                if (grid != null)
+                {
+                    if (grid.South == null)
+                        grpSideCnts[0] += 1;
+
+                    if (grid.West == null)
+                        grpSideCnts[1] += 1;
+
+                    if (grid.North == null)
+                        grpSideCnts[2] += 1;
+
+                    if (grid.East == null)
+                        grpSideCnts[3] += 1;
+                }
+            }
+
+            // Start values 4 and -1 only have to lose to the first real count. A count can exceed
+            // 4, so on its own 4 is not a safe upper bound, but index 0 always replaces it because
+            // the comparison is strict and a count is never negative. Ties keep the earlier index,
+            // in the order South, West, North, East.
+            int smallestSide = 4;
+            int greatestSide = -1;
+            int smallestIdx = -1;
+            int greatestIdx = -1;
+            for (int i = 0; i < 4; i++)
+            {
+                if (smallestSide > grpSideCnts[i])
+                {
+                    smallestSide = grpSideCnts[i];
+                    smallestIdx = i;
+                }
+                if (greatestSide < grpSideCnts[i])
+                {
+                    greatestSide = grpSideCnts[i];
+                    greatestIdx = i;
+                }
+            }
+
+            // Without any open sides the group stays a flow boundary.
+            BoundaryType grpType = BoundaryType.Flow;
+            // No cell has a missing neighbour, either because the group is empty or because every
+            // cell is interior, so the group keeps the Flow type.
+            if (greatestSide == 0)
+                return grpType;
+
+            // If one side has distinctly more boundary cells than the other sides
+            // then it is assigned to the type of boundary indicated by the direction index.
+            if (grpSideCnts[(greatestIdx - 2 + 4) % 4] < greatestSide
+                && grpSideCnts[(greatestIdx - 1 + 4) % 4] < greatestSide
+                && grpSideCnts[(greatestIdx + 1 + 4) % 4] < greatestSide
+                && grpSideCnts[(greatestIdx + 2 + 4) % 4] < greatestSide)
+            {
+                switch (greatestIdx)
+                {
+                    case 0:
+                        grpType = BoundaryType.South;
+                        return grpType;
+                    case 1:
+                        grpType = BoundaryType.West;
+                        return grpType;
+                    case 2:
+                        grpType = BoundaryType.North;
+                        return grpType;
+                    case 3:
+                        grpType = BoundaryType.East;
+                        return grpType;
+                }
+            }
+
+            // If one side has distinctly fewer boundary cells than the other sides,
+            // then the group is assigned the boundary type of the opposite direction.
+            if (grpSideCnts[(smallestIdx - 2 + 4) % 4] > smallestSide
+                && grpSideCnts[(smallestIdx - 1 + 4) % 4] > smallestSide
+                && grpSideCnts[(smallestIdx + 1 + 4) % 4] > smallestSide
+                && grpSideCnts[(smallestIdx + 2 + 4) % 4] > smallestSide)
+            {
+                switch (smallestIdx)
+                {
+                    case 0:
+                        grpType = BoundaryType.North;
+                        return grpType;
+                    case 1:
+                        grpType = BoundaryType.East;
+                        return grpType;
+                    case 2:
+                        grpType = BoundaryType.South;
+                        return grpType;
+                    case 3:
+                        grpType = BoundaryType.West;
+                        return grpType;
+                }
+            }
+
+            return grpType;
+        }
+
         public IList GetBoundaryCells() => GetGroupCells();
 
         public void CloneOption(IBaseBoundaryGroup options)
