@@ -213,7 +213,7 @@ namespace EVRALIX.EE
         var c = m_model.Grid.Cell(bn.Options.column_idx, bn.Options.row_idx);
 
         // Cell centres are converted from the model projection to geographic coordinates.
-        EVRALIX.Common.Mapping.Projection.ToGeo(projection, c.Xc, c.Yc, ref lon, ref lat);
+        EVRALIX.Common.Mapping.Projection.ToGeo(projection, c.Xc, c.Yc, out lon, out lat);
         lons[i] = (float)lon;
         lats[i] = (float)lat;
       }
