@@ -689,7 +689,7 @@ namespace EVRALIX
 
         #region
 
-        private void btnOpen_Click(object sender, EventArgs e)
+        public void btnOpen_Click(object sender, EventArgs e)
         {
             loadLayoutToolStripMenuItem_Click(sender, e);
         }

@@ -62,6 +62,6 @@ if(isnullEFDC_Chart){if(EEChart1.RightAxis.nSeries<1&&EEChart1.RightAxis.Visible
 /// Each chart repaint also invalidates the legend and comment boxes so their overlays stay in step
 /// with the chart. The legend mouse-down stores the start point that later drag moves measure from.
 /// </summary>
-public virtual void EEChart1_Paint(object sender,PaintEventArgs e){picLegend.Invalidate();picComment.Invalidate();}protected void picLegend_MouseDown(object sender,MouseEventArgs e){m_mouseDown=true;m_prev=e.Location;}protected void picLegend_MouseUp(object sender,MouseEventArgs e){m_mouseDown=false;}protected void btnSaveAll_Click(object sender,EventArgs e){btnSaveAllLayout_Click(sender,e);}protected void btnSave_Click(object sender,EventArgs e){saveLayoutToolStripMenuItem_Click(sender,e);}
+public virtual void EEChart1_Paint(object sender,PaintEventArgs e){picLegend.Invalidate();picComment.Invalidate();}protected void picLegend_MouseDown(object sender,MouseEventArgs e){m_mouseDown=true;m_prev=e.Location;}protected void picLegend_MouseUp(object sender,MouseEventArgs e){m_mouseDown=false;}protected void btnSaveAll_Click(object sender,EventArgs e){btnSaveAllLayout_Click(sender,e);}public void btnSave_Click(object sender,EventArgs e){saveLayoutToolStripMenuItem_Click(sender,e);}
 }
 }

@@ -158,6 +158,21 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
+        /// Whether the window left differs from the one the dialog opens with (the whole output,
+        /// or the model's begin and end time when it has none): the main window then fits the
+        /// plot's time axis again.
+        /// </summary>
+        public bool TimeRangeChanged
+        {
+            get
+            {
+                double[] times = m_model.Results.Times;
+                bool hasTimes = times != null && times.Length > 0;
+                return TimeStart != (hasTimes ? times[0] : m_model.Timing.TBEGIN) || TimeEnd != (hasTimes ? times[times.Length - 1] : m_model.Timing.TEND);
+            }
+        }
+
+        /// <summary>
         /// The checkbox maps to layer Level 1 when checked and 0 when not. It is applied only to a
         /// vertical profile layer that already exists.
         /// </summary>

@@ -82,6 +82,21 @@ namespace EVRALIX
         /// <summary>The page shown, one-based: the station GroupIdx.</summary>
         public int curPage() => GroupIdx + 1;
 
+        /// <summary>The number of pages: one per station.</summary>
+        public int nPages() => Groups == null ? 0 : Groups.Count;
+
+        /// <summary>The main window's data item: the data series settings (the window's Data button).</summary>
+        public void btnData_Click(object sender, EventArgs e) => dataSeriesToolStripMenuItem_Click(sender, e);
+
+        /// <summary>The main window's layout item: the calibration applies the stations' layout (OnLayout).</summary>
+        public void btnLayout_Click(object sender, EventArgs e) => OnLayout?.Invoke(this, e);
+
+        // The main window's move items slide every profile chart of the page.
+        public void MoveLeft() { foreach (EFDCChart chart in MTChart.ListCharts) MoveLeft(chart); }
+        public void MoveRight() { foreach (EFDCChart chart in MTChart.ListCharts) MoveRight(chart); }
+        public void MoveUp() { foreach (EFDCChart chart in MTChart.ListCharts) MoveUp(chart); }
+        public void MoveDown() { foreach (EFDCChart chart in MTChart.ListCharts) MoveDown(chart); }
+
         private void PageChanged(EventHandler plot, EventArgs e)
         {
             plot?.Invoke(this, e);

@@ -156,6 +156,27 @@ namespace EVRALIX.Common.Enums
 		[Description("Velocities")]Velocity = Velocities,
 		[Description("Velocities")]GROUP_VELOCITY = Velocities,
 		[Description("RPEM")]GROUP_RPEM = RPEM,
-		[Description("Forcing Fields")]GROUP_LAYERPROPERTIES = Fields
+		[Description("Forcing Fields")]GROUP_LAYERPROPERTIES = Fields,
+		// Groups the main window's two isValidLayer switches (017 frmMain.3.cs, frmMain.3.2.cs) name:
+		// the same group under another spelling, or a subgroup of its own inside the group's range
+		// (names that share a switch keep distinct values).
+		[Description("Hydrodynamics")]Global = 610,
+		[Description("Hydrodynamics")]Turbulence = 611,
+		[Description("Hydrodynamics")]HydroEnergy = 612,
+		[Description("Boundary Conditions")]Structure = 402,
+		[Description("Boundary Conditions")]HydStruct = Structure,
+		[Description("Thermal / Ice")]Ice = 1202,
+		[Description("Thermal / Ice")]Heat = Thermal,
+		[Description("Atmospheric")]Evapor = Evaporation,
+		[Description("Sediment Bed")]Cohesive = Cohesives,
+		[Description("Wave Parameters")]WaveTopography = 1501,
+		[Description("LPT / Oilspill")]LaggrangianTracers = Lagrangian,
+		[Description("LPT / Oilspill")]Particle = 1601,
+		[Description("LPT / Oilspill")]Oil = OilSpill,
+		[Description("Water Quality")]Bacteria = 1701,
+		[Description("Water Quality")]MacroAlgae = 1702,
+		ToxicEco = Toxics_Eco,
+		User = 5012,
+		UnitsConv = 5013
 	}
 }

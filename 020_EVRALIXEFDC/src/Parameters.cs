@@ -1738,6 +1738,9 @@ namespace EVRALIX.Common.Enums
         [Description("Biota Density")]RBIODENS = WQ_Bio_Density,
         [Description("Density")]RBIOMASS = Biota,
         [Description("Growth Factor")]RZBF = WQ_Growth_Factor,
+        // The bed's chemical: held in bed layers, outside the Sediment Bed group (frmMain's 2DV
+        // layer properties give it the bed layer selector).
+        [Description("Bed Chemical Fate and Transport")]SEDLAY = Bed_Toxics,
         [Description("Solar Radiation")]SHORTWAVE_RADIATION_SWVC = AtmSolarRadiation,
         SimulatedTracers = Tracer,
         [Description("Bed Thickness")]Thick = Bed_Thick,
