@@ -16,7 +16,7 @@ namespace EVRALIX.EE
         /// </summary>
         public int Delay = 333;
         public float Step = 1.0f;
-        public int Index, ToIndex;
+        public int Index, FromIndex, ToIndex;
         public bool Reverse, Cyclic;
         public bool ToAVI, ToMP4;
 

@@ -14,6 +14,7 @@ using EVRALIX.EFDC;
 using EVRALIX.Interfaces;
 using OpenTK.Graphics.OpenGL;
 using ProjNet.CoordinateSystems;
+using EVRALIX.EFDC.ViewLayers;
 
 namespace EVRALIX.EE
 {
@@ -94,9 +95,9 @@ namespace EVRALIX.EE
 								beds.Name = "Sediment Bed Core";
 								beds.IsSelectable = true;
 								beds.IsEditable = true;
-								beds.OnModifyData += new System.EventHandler<System.EventArgs>(EditSedimentBedCore);;
+								beds.OnModifyData += new System.EventHandler(EditSedimentBedCore);;
 								beds.OnViewExtent += new System.EventHandler<System.EventArgs>(Layer_ViewExtent);
-								beds.OnToggleVisibility += new System.EventHandler<System.EventArgs>(Layer_OnToggleVisibility); ;
+								beds.OnToggleVisibility += new System.EventHandler(Layer_OnToggleVisibility); ;
 								m_layers.AddLayer(beds, true, true);
 								layerControl1.SelectedLayer = beds;
 								UpdatedLayerBound(beds);
@@ -113,7 +114,7 @@ namespace EVRALIX.EE
 							break;
 						case 4:
 							var l = m_layers.LoadDataFileADCP(m_viewer, open.FileName, System.IO.Path.GetFileNameWithoutExtension(open.FileName), _modelCoordSys, Layer_ViewExtent, false, true);
-							l.PropertiesChanged += new EventHandler<EventArgs>(PropertiesChanged);
+							l.PropertiesChanged += new EventHandler(PropertiesChanged);
 							layerControl1.Layers = m_layers;
 							break;
 						// Ship tracks need the model's base date and UTM zone to turn their
@@ -138,7 +139,7 @@ namespace EVRALIX.EE
 								Layer_ViewExtent, false, true);
 							if (layer != null)
 								layer.PropertiesChanged +=
-									new EventHandler<EventArgs>(PropertiesChanged);
+									new EventHandler(PropertiesChanged);
 							layerControl1.Layers = m_layers;
 							UpdatedLayerBound(layer);
 							break;
@@ -240,7 +241,7 @@ namespace EVRALIX.EE
 			gLayer.FixedTime = true;
 			gLayer.TimeIdx = 0;
 			gLayer.IsLegendOn = true;
-			gLayer.OnModifyData += new System.EventHandler<System.EventArgs>(EditLayer_Click);
+			gLayer.OnModifyData += new System.EventHandler(EditLayer_Click);
 			gLayer.OnReloadAllLayerData += new System.EventHandler<System.EventArgs>(ReloadAllLayerData);
 			gLayer.OnCoordSysChanged += new System.EventHandler(this.ModelCoordSysChanged);
 
@@ -270,7 +271,7 @@ namespace EVRALIX.EE
 			cLayer.TimeIdx = 0;
 			cLayer.IsLegendOn = false;
 			cLayer.IsVisible = false;
-			cLayer.OnModifyData += new System.EventHandler<System.EventArgs>(EditLayer_Click);
+			cLayer.OnModifyData += new System.EventHandler(EditLayer_Click);
 			cLayer.OnViewExtent += new System.EventHandler<System.EventArgs>(Layer_ViewExtent);
 			AddLayer(cLayer);
 
@@ -292,7 +293,7 @@ namespace EVRALIX.EE
 			mLayer.FixedTime = true;
 			mLayer.TimeIdx = 0;
 			mLayer.IsVisible = false;
-			mLayer.OnModifyData += new System.EventHandler<System.EventArgs>(EditLayer_Click);
+			mLayer.OnModifyData += new System.EventHandler(EditLayer_Click);
 			mLayer.OnViewExtent += new System.EventHandler<System.EventArgs>(Layer_ViewExtent);
 			AddLayer(mLayer);
 
@@ -344,7 +345,7 @@ namespace EVRALIX.EE
 			bLayer.TimeIdx = 0;
 			bLayer.IsLegendOn = false;
 			bLayer.IsVisible = false;
-			bLayer.OnModifyData += new System.EventHandler<System.EventArgs>(EditLayer_Click);
+			bLayer.OnModifyData += new System.EventHandler(EditLayer_Click);
 			bLayer.OnViewExtent += new System.EventHandler<System.EventArgs>(Layer_ViewExtent);
 			AddLayer(bLayer);
 			// Clearing the selection here keeps the boundary layer from staying selected after

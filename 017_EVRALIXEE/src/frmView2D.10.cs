@@ -41,7 +41,7 @@ namespace EVRALIX.EE
             layer.Bounds.SetLimX(model.Grid.Xmin, model.Grid.Xmax);
             layer.Bounds.SetLimY(model.Grid.Ymin, model.Grid.Ymax);
             layer.IsSelectable = true;
-            layer.OnModifyData += new EventHandler<EventArgs>(this.EditLayer_Click);
+            layer.OnModifyData += new EventHandler(this.EditLayer_Click);
             // Edits saved on this layer are written to the model grid's bed elevations and depths.
             layer.DataSaving += new EventHandler<EVRALIX.EFDCDataEventArgs>(this.Bathymetry_DataSave);
             layer.OnViewExtent += new EventHandler<EventArgs>(this.Layer_ViewExtent);
@@ -53,7 +53,7 @@ namespace EVRALIX.EE
         {
             // A model with no horizontal coordinate system gets no tile background, and
             // m_background keeps its previous value.
-            if (model.JsonInputData.CoordinateSystems.Horizontal.Option == EVRALIX.Common.Mapping.CoordSysOpt.NONE)
+            if (model.JsonInputData.CoordinateSystems.Horizontal.Option == EVRALIX.Common.Mapping.CoordSysOpt.None)
                 return;
 
             int id = m_layers.Count + 1;
@@ -72,10 +72,10 @@ namespace EVRALIX.EE
             m_background.IsLegendOn = false;
 
             // Bind events
-            m_background.OnModifyData += new EventHandler<EventArgs>(EditLayer_Click);
+            m_background.OnModifyData += new EventHandler(EditLayer_Click);
             m_background.OnViewExtent += new EventHandler<EventArgs>(Layer_ViewExtent);
             m_background.Invalidated += new EventHandler(map_Invalidated);
-            m_background.OnToggleVisibility += new EventHandler<EventArgs>(BackgroundToggleVisibility);
+            m_background.OnToggleVisibility += new EventHandler(BackgroundToggleVisibility);
 
             m_background.InitContexMenu();
             m_background.Type = EVRALIX.Common.ViewLayers.LayerType.TILE;
@@ -554,7 +554,7 @@ namespace EVRALIX.EE
             layer.Type = EVRALIX.Common.ViewLayers.LayerType.LINES;
             layer.IsSelectable = true;
             layer.SetCoordSys(_modelCoordSys, false);
-            layer.OnModifyData += new EventHandler<EventArgs>(this.EditLayer_Click);
+            layer.OnModifyData += new EventHandler(this.EditLayer_Click);
             layer.OnViewExtent += new EventHandler<EventArgs>(this.Layer_ViewExtent);
             layer.OnGotoShipTime += new EventHandler<EVRALIX.EFDC.GotoShipTimeEventArgs>(this.ShipTrackLayer_OnGotoShipTime);
             AddLayer(layer);

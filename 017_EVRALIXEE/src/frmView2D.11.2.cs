@@ -22,7 +22,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater
         layer.IsLegendOn = false;
         layer.IsVisible = false;
         layer.SetCoordSys(_modelCoordSys, false);
-        layer.OnModifyData += new EventHandler<EventArgs>(EditLayer_Click);
+        layer.OnModifyData += new EventHandler(EditLayer_Click);
         layer.OnViewExtent += new EventHandler<EventArgs>(Layer_ViewExtent);
         AddLayer(layer);
         if (forced)
@@ -104,7 +104,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater
                     m_layers.SelectByPolygon(m_selection, m_poly.ToArray());
                 }
                 m_poly.Clear();
-                m_draw = EVRALIX.Common.OpenGL.DrawMode.none;
+                m_draw = EVRALIX.Common.Enums.DrawMode.None;
                 m_active_mode = EVRALIX.Common.OpenGL.MouseMode.Selection;
                 tsslStatusLabel.Text = "";
                 break;

@@ -18,6 +18,10 @@ using OpenTK.WinForms;
 using OpenTK.Mathematics;
 using OpenTK.Graphics;
 using EVRALIX.Common.Geometry;
+using EVRALIX.Common.Enums;
+using EVRALIX.EFDC.ViewLayers;
+using EVRALIX.Data.InputDataModels.Propwash;
+using Parameter = EVRALIX.EFDC.Parameter.Parameter;
 
 namespace EVRALIX.EE
 {

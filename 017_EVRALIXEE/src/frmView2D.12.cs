@@ -21,6 +21,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DrawMode = EVRALIX.Common.Enums.DrawMode;
+using SymbolStyle = EVRALIX.Common.Geometry.SymbolStyle;
 
 namespace EVRALIX.EE
 {

@@ -5,6 +5,8 @@ using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EFDC;
+using EVRALIX.EFDC.ViewLayers;
+using UnitConversion = EVRALIX.Common.UnitConversion;
 
 namespace EVRALIX.EE
 {

@@ -15,6 +15,7 @@ using EVRALIX.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.Interfaces;
+using EVRALIX.Common.TimeSeries;
 
 namespace EVRALIX.EE {
     public partial class frmView2D:frmBase, IFormInputUpdater {
@@ -170,7 +171,7 @@ namespace EVRALIX.EE {
                 UpdateTimeFrames(true, v);
             }
             catch (Exception ex) {
-                diag.Text = "Loading Timming Frame... " + ex.Message;
+                diag.SetText("Loading Timming Frame... " + ex.Message, false);
             }
         }
         #region Commands

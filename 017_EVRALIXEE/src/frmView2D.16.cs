@@ -32,6 +32,7 @@ using OpenTK.Mathematics;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
 using UInt64 = System.UInt64;
+using SymbolStyle = EVRALIX.Common.Geometry.SymbolStyle;
 
 namespace EVRALIX.EE;
 
@@ -205,7 +206,7 @@ public partial class frmView2D : EVRALIX.Common.frmBase, EVRALIX.Interfaces.IFor
 
         // Four screen pixels in world units, so the X keeps its on-screen size at any zoom.
         double x = m_viewer.Distance(4, _fromViewer);
-        EVRALIX.Common.ViewLayers.SymbolShapeBridge.Bake(shapes, SymbolStyle.X, anchorWorld.X, anchorWorld.Y, x, m_cursorToView, s_cursorPen, Color.Red);
+        EVRALIX.Common.ViewLayers.SymbolShapeBridge.Bake(shapes, SymbolStyle.XCross, anchorWorld.X, anchorWorld.Y, x, m_cursorToView, s_cursorPen, Color.Red);
     }
 
     // Label of a boundary group opens the group's dialog.

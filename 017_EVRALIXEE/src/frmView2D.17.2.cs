@@ -8,6 +8,7 @@ using EVRALIX.Interfaces;
 using OpenTK.Graphics.OpenGL;
 using OpenTK.WinForms;
 using System.Drawing.Imaging;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EE
 {

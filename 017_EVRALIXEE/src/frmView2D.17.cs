@@ -27,6 +27,7 @@ using GdiBitmap = System.Drawing.Bitmap;
 using GdiColor = System.Drawing.Color;
 
 using EVRALIX.Visualization.Input;
+using DrawMode = EVRALIX.Common.Enums.DrawMode;
 
 namespace EVRALIX.EE
 {
@@ -63,7 +64,7 @@ namespace EVRALIX.EE
           // t1 is the world point under the previous pointer position and t2 the one under the
           // current position. Offsetting by t1 - t2 keeps the grabbed point under the cursor: t1.X
           // = 100 and t2.X = 105 give Offset(-5), so the view shifts 5 units west.
-          Point3D t1 = m_viewer.ScreenToWorld(m_lastLoc), t2 = m_viewer.ScreenToWorld(location);
+          Point3D t1 = m_viewer.ScreenToWorld(m_lastLoc, _fromViewer), t2 = m_viewer.ScreenToWorld(location, _fromViewer);
           m_viewer.Bounds.Offset(t1.X - t2.X, t1.Y - t2.Y, 0);
           // Updated only after both conversions, so the next move measures its delta from this
           // position rather than from the drag start.
@@ -388,7 +389,7 @@ namespace EVRALIX.EE
 
     void SyncTitleOverlays()
     {
-      EVRALIX.Common.OpenGL.TitleOverlaySync.Sync(m_titleOverlay, m_subTitleOverlay, m_viewSettings);
+      EVRALIX.Common.ViewLayers.TitleOverlaySync.Sync(m_titleOverlay, m_subTitleOverlay, m_viewSettings);
     }
 
     // Keep the demo watermark centered on the world area, sized to fit the viewport

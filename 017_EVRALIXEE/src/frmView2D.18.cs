@@ -306,7 +306,7 @@ namespace EVRALIX.EE
 						Visualization.Query.SelectionChange.Add);
 				else if ((mods & Visualization.Input.InputModifiers.Alt) != 0)
 					m_controller.Selection.Apply(new[] { hit },
-						Visualization.Query.SelectionChange.Subtract);
+						Visualization.Query.SelectionChange.Remove);
 				else
 					m_controller.Selection.Apply(new[] { hit },
 						Visualization.Query.SelectionChange.Replace);
@@ -381,7 +381,7 @@ namespace EVRALIX.EE
 			{
 				// Alt: remove just this cell.
 				m_controller.Selection.Apply(new[] { hit },
-					Visualization.Query.SelectionChange.Subtract);
+					Visualization.Query.SelectionChange.Remove);
 				cell.IsSelected = false;
 			}
 			else

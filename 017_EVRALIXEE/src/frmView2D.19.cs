@@ -16,6 +16,7 @@ using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Input;
 using static EVRALIX.EFDC.Settings;
+using DrawMode = EVRALIX.Common.Enums.DrawMode;
 
 namespace EVRALIX.EE
 {
@@ -278,13 +279,13 @@ namespace EVRALIX.EE
             // with a different spline flag changes m_draw but not the line type.
             if (!m_startdraw)
             {
-                m_poly = new Polyline3D(spline ? PolylineType.Catmull : PolylineType.Linear);
+                m_poly = new Polyline3D(spline ? PolylineType.Spline : PolylineType.Linear);
                 m_poly.ShowMarkers = true;
                 m_poly.IsEditable = true;
                 m_startdraw = true;
             }
 
-            m_draw = spline ? DrawMode.Spline : DrawMode.DrawPolyline;
+            m_draw = spline ? DrawMode.Spline : DrawMode.Polyline;
             m_poly.Add(curpt);
 
             glControl1.Invalidate();

@@ -168,7 +168,7 @@ namespace EVRALIX.EE
             break;
           case Common.OpenGL.MouseMode.Zoom:
             SaveView(); 
-            m_draw = Common.OpenGL.DrawMode.DrawRectangle;
+            m_draw = Common.Enums.DrawMode.DrawRectangle;
             m_view_changed = true;
             break;
           case Common.OpenGL.MouseMode.Pan:
@@ -250,10 +250,10 @@ namespace EVRALIX.EE
             glControl1.Invalidate();
             break;
           case Common.OpenGL.MouseMode.SelectByLine:
-            m_draw = Common.OpenGL.DrawMode.DrawLine;
+            m_draw = Common.Enums.DrawMode.Line;
             break;
           case Common.OpenGL.MouseMode.SelectByRectangle:
-            m_draw = Common.OpenGL.DrawMode.DrawRectangle;
+            m_draw = Common.Enums.DrawMode.DrawRectangle;
             break;
           case Common.OpenGL.MouseMode.SelectByPolygon:
           case Common.OpenGL.MouseMode.DrawPolyline:
@@ -268,7 +268,7 @@ namespace EVRALIX.EE
               };
               m_startdraw = true;
             }
-            m_draw = Common.OpenGL.DrawMode.DrawPolyline;
+            m_draw = Common.Enums.DrawMode.Polyline;
             m_poly.Add(pos);
             glControl1.Invalidate();
             break;
@@ -278,12 +278,12 @@ namespace EVRALIX.EE
               m_poly = new Polyline3D(PolylineType.Spline) { ShowMarkers = true, IsEditable = true };
               m_startdraw = true;
             }
-            m_draw = Common.OpenGL.DrawMode.DrawSplinedPolygon;
+            m_draw = Common.Enums.DrawMode.DrawSplinedPolygon;
             m_poly.Add(pos);
             glControl1.Invalidate();
             break;
           case Common.OpenGL.MouseMode.SelectByCircle:
-            m_draw = Common.OpenGL.DrawMode.DrawPolygon;
+            m_draw = Common.Enums.DrawMode.Polygon;
             break;
 
           case Common.OpenGL.MouseMode.InsertNode:
@@ -353,7 +353,7 @@ namespace EVRALIX.EE
             m_temp_mode = Common.OpenGL.MouseMode.Zoom;
             Cursor = Cursors.Cross;
             m_view_changed = true;
-            m_draw = Common.OpenGL.DrawMode.DrawRectangle;
+            m_draw = Common.Enums.DrawMode.DrawRectangle;
           }
 
           else
@@ -370,7 +370,7 @@ namespace EVRALIX.EE
                 {
                   // While a selection polygon is being drawn, the middle button finishes it;
                   // without Shift the selection is replaced instead of extended.
-                  if (m_draw == Common.OpenGL.DrawMode.DrawPolyline)
+                  if (m_draw == Common.Enums.DrawMode.Polyline)
                   {
                     MultiSelectTool((ModifierKeys & Keys.Shift) == 0);
                     glControl1.Invalidate();
@@ -560,8 +560,8 @@ namespace EVRALIX.EE
           // Both points go through the viewer before the bounds move, so the offset is in world
           // units. Dragging 10 px right where 1 px is 2 world units gives curr.X - prev.X = 20,
           // and the bounds shift by -20 so the content follows the mouse.
-          var prev = m_viewer.ScreenToWorld(m_lastLoc);
-          var curr = m_viewer.ScreenToWorld(mp);
+          var prev = m_viewer.ScreenToWorld(m_lastLoc, _fromViewer);
+          var curr = m_viewer.ScreenToWorld(mp, _fromViewer);
           m_viewer.Bounds.Offset(prev.X - curr.X, prev.Y - curr.Y, 0);
           // m_lastLoc must advance on every move; otherwise each event would re-add the whole drag
           // distance since mouse-down and the pan would accelerate.
@@ -591,7 +591,7 @@ namespace EVRALIX.EE
           Cursor = Cursors.Cross;
         }
 
-        if (m_view_changed || m_draw != Common.OpenGL.DrawMode.DrawNone || (m_startdraw && m_active_mode == Common.OpenGL.MouseMode.MovePoint))
+        if (m_view_changed || m_draw != Common.Enums.DrawMode.None || (m_startdraw && m_active_mode == Common.OpenGL.MouseMode.MovePoint))
         {
           glControl1.Invalidate();
         }

@@ -235,7 +235,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater, 
                 // lat/lon, then refreshes the pointer coordinates and the cell info in the new
                 // system.
                 if (m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone == 0) break;
-                m_model.JsonInputData.CoordinateSystems.Horizontal.Option = (m_model.JsonInputData.CoordinateSystems.Horizontal.Option == EVRALIX.Common.Mapping.CoordSysOpt.Utm) ? EVRALIX.Common.Mapping.CoordSysOpt.LatLon : EVRALIX.Common.Mapping.CoordSysOpt.Utm;
+                m_model.JsonInputData.CoordinateSystems.Horizontal.Option = (m_model.JsonInputData.CoordinateSystems.Horizontal.Option == EVRALIX.Common.Mapping.CoordSysOpt.UTM) ? EVRALIX.Common.Mapping.CoordSysOpt.Geographic : EVRALIX.Common.Mapping.CoordSysOpt.UTM;
                 ShowPointerCoordinates(m_current);
                 this.GetCellInfo(lblCellInfo.Visible);
                 glControl1.Invalidate();

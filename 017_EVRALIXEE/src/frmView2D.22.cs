@@ -11,6 +11,7 @@ using EVRALIX.Common.Enums;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.EFDC;
 
 namespace EVRALIX.EE
 {

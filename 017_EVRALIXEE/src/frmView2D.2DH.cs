@@ -18,7 +18,7 @@ namespace EVRALIX.EE {
 			double modelTime = m_model.Timing.TBEGIN;
 			// Only these time-varying layer types are re-read for a new time; any other EFDC layer
 			// passes the guard above but is left unchanged here.
-			if (layer is EVRALIX.EFDC.EE_Surface || layer is EVRALIX.EFDC.EE_Vector2D || layer is EVRALIX.EFDC.LPTLayer || layer is EVRALIX.EFDC.PropWashMeshLayer || layer is EVRALIX.EFDC.ShipTrackLayer || layer is EVRALIX.EFDC.TrackLayer<EVRALIX.EFDC.CycloneTrack>) {
+			if (layer is EVRALIX.EFDC.EE_Surface || layer is EVRALIX.EFDC.EE_Vector2D || layer is EVRALIX.EFDC.LPTLayer || layer is EVRALIX.EFDC.ViewLayers.PropWashMeshLayer || layer is EVRALIX.EFDC.ViewLayers.ShipTrackLayer || layer is EVRALIX.EFDC.TrackLayer<EVRALIX.EFDC.CycloneTrack>) {
 			// Converts the requested time into a result index and the matching model time; both
 			// start at index 0 and TBEGIN in case no times are found.
 			GetLayerTimes(layer, time, out idx, out modelTime);
@@ -60,10 +60,10 @@ namespace EVRALIX.EE {
 					// Handlers are hooked only when the frame is first added, so later updates do
 					// not subscribe them twice.
 					if (GotoTimeClicked != null) {
-						frame.GotoTimeClicked += new EventHandler(GotoTimeClicked);
+						frame.GotoTimeClicked += new EventHandler<EventArgs>(GotoTimeClicked);
 					}
 					if (SettingTimeFrameClicked != null) {
-						frame.SettingTimeFrameClicked += new EventHandler(SettingTimeFrameClicked);
+						frame.SettingTimeFrameClicked += new EventHandler<EventArgs>(SettingTimeFrameClicked);
 					}
 					frame.IsNewlyCreated = false;
 				}
@@ -161,7 +161,7 @@ namespace EVRALIX.EE {
 					// overlays use Line and the rest use LineSeg.
 					if (overlay.Objects != null && overlay.Objects.Count > 0 && overlay.Objects[0] is EVRALIX.Common.Geometry.Polyline3D) {
 						m_poly = overlay.Objects[0] as EVRALIX.Common.Geometry.Polyline3D;
-						m_poly.Type = overlay.IsSmooth ? EVRALIX.Common.Geometry.PolylineType.Line : EVRALIX.Common.Geometry.PolylineType.LineSeg;
+						m_poly.Type = overlay.IsSmooth ? EVRALIX.Common.Geometry.PolylineType.Spline : EVRALIX.Common.Geometry.PolylineType.Linear;
 						m_poly.IsEditable = true; // must be set
 						m_startdraw = true;
 						m_view_changed = true;

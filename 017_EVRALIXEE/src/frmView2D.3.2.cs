@@ -86,7 +86,7 @@ namespace EVRALIX.EE
             }
             else if (m_active_mode == Common.OpenGL.MouseMode.SelectCell)
             {
-                if (m_draw == EVRALIX.Common.OpenGL.DrawMode.RubberLine)
+                if (m_draw == EVRALIX.Common.Enums.DrawMode.RubberLine)
                 {
                     // Shift held adds to the current selection; without Shift the selection is
                     // replaced. The same rule applies to the other selection modes below.
@@ -95,14 +95,14 @@ namespace EVRALIX.EE
             }
             else if (m_active_mode == Common.OpenGL.MouseMode.SelectElement)
             {
-                if (m_draw == EVRALIX.Common.OpenGL.DrawMode.RubberRectangle)
+                if (m_draw == EVRALIX.Common.Enums.DrawMode.RubberRectangle)
                 {
                     MultiSelectTool((ModifierKeys & Keys.Shift) == 0);
                 }
             }
             else if (m_active_mode == Common.OpenGL.MouseMode.SelectContour)
             {
-                if (m_draw == EVRALIX.Common.OpenGL.DrawMode.RubberPolygon)
+                if (m_draw == EVRALIX.Common.Enums.DrawMode.RubberPolygon)
                 {
                     MultiSelectTool((ModifierKeys & Keys.Shift) == 0);
                 }
@@ -117,7 +117,7 @@ namespace EVRALIX.EE
                 if (m_active_mode == EVRALIX.Common.OpenGL.MouseMode.Measure && e.Button == MouseButtons.Right)
                 {
                     // In Measure mode only a right-button release finishes a spline measurement.
-                    if (m_draw == Common.OpenGL.DrawMode.LinesPolyspline) MultiSelectTool((ModifierKeys & Keys.Shift) == 0);
+                    if (m_draw == Common.Enums.DrawMode.LinesPolyspline) MultiSelectTool((ModifierKeys & Keys.Shift) == 0);
                 }
             }
             if (m_active_mode == Common.OpenGL.MouseMode.MovePoint)
@@ -125,13 +125,13 @@ namespace EVRALIX.EE
                 m_selectObject = false;
             }
 
-            if (m_draw != EVRALIX.Common.OpenGL.DrawMode.None)
+            if (m_draw != EVRALIX.Common.Enums.DrawMode.None)
             {
                 // Polyline, spline and floor-polyline drawing stay active across releases because
                 // they take several clicks. Every other rubber shape ends here.
-                if (m_draw != EVRALIX.Common.OpenGL.DrawMode.LinesPolyline && m_draw != EVRALIX.Common.OpenGL.DrawMode.LinesPolyspline && m_draw != EVRALIX.Common.OpenGL.DrawMode.PolylineOnFloor)
+                if (m_draw != EVRALIX.Common.Enums.DrawMode.LinesPolyline && m_draw != EVRALIX.Common.Enums.DrawMode.LinesPolyspline && m_draw != EVRALIX.Common.Enums.DrawMode.PolylineOnFloor)
                 {
-                    m_draw = Common.OpenGL.DrawMode.None;
+                    m_draw = Common.Enums.DrawMode.None;
                 }
                 glControl1.Invalidate();
             }
@@ -167,7 +167,7 @@ namespace EVRALIX.EE
 
             Point pt = e.Location;
 
-            Common.Geometry.Point3D p = m_viewer.ScreenToWorld(pt);
+            Common.Geometry.Point3D p = m_viewer.ScreenToWorld(pt, _fromViewer);
 
             double factor;
             // Wheel-up gives a factor below 1 and wheel-down a factor above 1. One standard notch

@@ -235,7 +235,7 @@ namespace EVRALIX.EE
             m_bounds.SetLimX(m_model.Grid.Xmin, m_model.Grid.Xmax);
             m_bounds.SetLimY(m_model.Grid.Ymin, m_model.Grid.Ymax);
 
-            _isGeographic = coordSys.Option == CoordSysOpt.LON_LAT;
+            _isGeographic = coordSys.Option == CoordSysOpt.LAT_LONG;
             // Every transform is cleared before the switch, so none from a previous coordinate
             // option survives a change of option.
             _modelCoordSys = null;
@@ -258,7 +258,7 @@ namespace EVRALIX.EE
 						_fromUtm = ctFactory.CreateFromCoordinateSystems(_modelCoordSys, wgs84);
 					}
 					break;
-				case CoordSysOpt.LON_LAT:
+				case CoordSysOpt.LAT_LONG:
 					_modelCoordSys = wgs84;
 					_viewCoordSys = _modelCoordSys;
 					// The UTM transform for lon/lat models uses the grid's zone, not the zone
@@ -275,7 +275,7 @@ namespace EVRALIX.EE
 						_fromUtm = ctFactory.CreateFromCoordinateSystems(_modelCoordSys, wgs84);
 					}
 					break;
-				case CoordSysOpt.NONE:
+				case CoordSysOpt.None:
 					// Zeroing the zone makes ShowPointerCoordinates fall through to plain X/Y
 					// output.
 					coordSys.UtmZone = 0;

@@ -11,6 +11,8 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using EVRALIX.EFDC.ViewLayers;
+using EVRALIX.Data.InputDataModels.Propwash;
 
 namespace EVRALIX.EE
 {
@@ -49,7 +51,7 @@ namespace EVRALIX.EE
                     hLayer.IsUserChanged = true;
 
                     hLayer.OnViewExtent += new System.EventHandler<EventArgs>(Layer_ViewExtent);
-                    hLayer.OnToggleVisibility += new EventHandler<EventArgs>(Layer_OnToggleVisibility);
+                    hLayer.OnToggleVisibility += new EventHandler(Layer_OnToggleVisibility);
                     m_layers.AddLayer(hLayer, true, true);
                     // Selection is cleared first so that setting the new layer counts as a change.
                     layerControl1.SelectedLayer = null;

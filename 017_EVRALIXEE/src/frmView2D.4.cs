@@ -143,7 +143,7 @@ namespace EVRALIX.EE
         {
             if (layer.IsVisible && layer.IsEditable)
             {
-                object o = layer.GetGridCellAtPoint(pt);
+                object o = layer.GetGridCellAtPoint(pt, (float)m_viewer.Distance(m_sel_tol, _fromViewer));
                 if (o is Cell)
                 {
                     Cell cell = (Cell)o;

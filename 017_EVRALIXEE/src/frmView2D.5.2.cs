@@ -11,6 +11,7 @@ using ProjNet.CoordinateSystems.Transformations;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.EFDC.ViewLayers;
 
 namespace EVRALIX.EE
 {
@@ -42,7 +43,7 @@ namespace EVRALIX.EE
                     // later drag acts on the restored track point. The Count check protects the
                     // indexer in case Add did not store the object.
                     if (m_selection.Count > 0 && m_selection[0] is EVRALIX.Common.SystemHelpers.SelectedObject && ((EVRALIX.Common.SystemHelpers.SelectedObject)m_selection[0]).Level > 2
-                        && ((SelectedObject)m_selection[0]).Objects[2] is EVRALIX.EFDC.ShipTrackPoint)
+                        && ((SelectedObject)m_selection[0]).Objects[2] is EVRALIX.Data.InputDataModels.Propwash.ShipTrackPoint)
                     {
                         m_movingObject = (SelectedObject)m_selection[0];
                     }
@@ -160,7 +161,7 @@ namespace EVRALIX.EE
             if (!(layerControl1.SelectedLayer is EFDC_Layer))
                 return;
             EFDC_Layer selectedLayer = (EFDC_Layer)layerControl1.SelectedLayer;
-            var obj = layer.GetGridCellAtPoint(pt);
+            var obj = layer.GetGridCellAtPoint(pt, (float)m_viewer.Distance(m_sel_tol, _fromViewer));
             if (obj is Cell && selectedLayer is not null)
             {
                 Cell selectedCell = (Cell)obj;
@@ -209,7 +210,7 @@ namespace EVRALIX.EE
             if (!(layerControl1.SelectedLayer is EFDC_Layer))
                 return;
             EFDC_Layer selectedLayer = (EFDC_Layer)layerControl1.SelectedLayer;
-            var obj = layer.GetGridCellAtPoint(pt);
+            var obj = layer.GetGridCellAtPoint(pt, (float)m_viewer.Distance(m_sel_tol, _fromViewer));
             if (obj is Cell && selectedLayer is not null)
             {
                 Cell selectedCell = (Cell)obj;
@@ -234,7 +235,7 @@ namespace EVRALIX.EE
             // without a selection.
             if (m_selection is null || m_selection.Count == 0)
                 return;
-            var obj = ((EFDC_Layer)layer).GetGridCellAtPoint(pt);
+            var obj = ((EFDC_Layer)layer).GetGridCellAtPoint(pt, (float)m_viewer.Distance(m_sel_tol, _fromViewer));
             if (obj is Cell)
             {
                 Cell cell = (Cell)obj;
@@ -285,7 +286,7 @@ namespace EVRALIX.EE
         {
             // The clicked cell is looked up through the EFDC_Layer base, and any non-cell hit
             // yields no items.
-            var obj = ((EFDC_Layer)layer).GetGridCellAtPoint(pt);
+            var obj = ((EFDC_Layer)layer).GetGridCellAtPoint(pt, (float)m_viewer.Distance(m_sel_tol, _fromViewer));
             if (obj is Cell)
             {
                 Cell cell = (Cell)obj;
@@ -361,7 +362,7 @@ namespace EVRALIX.EE
         /// </summary>
         public void BoundaryContextMenu(BoundaryLayer layer, EVRALIX.Common.Geometry.Point3D pt)
         {
-            var obj = ((EFDC_Layer)layer).GetGridCellAtPoint(pt);
+            var obj = ((EFDC_Layer)layer).GetGridCellAtPoint(pt, (float)m_viewer.Distance(m_sel_tol, _fromViewer));
             if (obj is Cell)
             {
                 Cell cell = (Cell)obj;
@@ -413,7 +414,7 @@ namespace EVRALIX.EE
                     bool showLookup = true;
                     // For withdrawal/return cells the group view is offered only under time-series
                     // control. Other boundary types always show it.
-                    if (obj1 is BcWRCell wrCell)
+                    if (obj1 is BcWRPair wrCell)
                         showLookup = wrCell.Control.Type == EFDC.Control.ControlEnum.TimeSeries;
                     if (showLookup)
                         AddContextMenuItem("View Boundary Group", EditOptions.ViewBoundaryGroup, cell, pt);
@@ -431,13 +432,13 @@ namespace EVRALIX.EE
                             AddContextMenuItem("View Open Boundary Group Flow", EditOptions.ViewBoundaryGroupFlow, cell, pt);
                         }
                     }
-                    else if (obj1 is BcFlowCell)
+                    else if (obj1 is BcPtSrcCell)
                     {
-                        BcFlowCell bc = (BcFlowCell)obj1;
+                        BcPtSrcCell bc = (BcPtSrcCell)obj1;
                     }
-                    else if (obj1 is BcWRCell)
+                    else if (obj1 is BcWRPair)
                     {
-                        BcWRCell bc = (BcWRCell)obj1;
+                        BcWRPair bc = (BcWRPair)obj1;
                         if (bc.Model.Results.IsOutputBcReady)
                         { // isferc.out loaded
                             AddContextMenuItem("View Withdrawal/Return Cell Flow", EditOptions.ViewBcCellFlow, cell, pt);

@@ -61,7 +61,7 @@ namespace EVRALIX.EE
                     }
                     else if (obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Flows)
                     {
-                        var frmBcFlow = new frmBcFlow(this, m_model, obj.Group, bcCell as BcFlowCell);
+                        var frmBcFlow = new frmBcFlow(this, m_model, obj.Group, bcCell as BcPtSrcCell);
                         frmBcFlow.OnShowCell += ShowWorkingCell;
                         SetControlCenter(frmBcFlow);
                         frmBcFlow.ShowDialog(this);
@@ -69,7 +69,7 @@ namespace EVRALIX.EE
                     }
                     else if (obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Withdrawal_Return)
                     {
-                        var frmBcWR = new frmBcWR(this, m_model, obj.Group, bcCell as EVRALIX.EFDC.BoundaryConditions.BcWRCell);
+                        var frmBcWR = new frmBcWR(this, m_model, obj.Group, bcCell as EVRALIX.EFDC.BoundaryConditions.BcWRPair);
                         frmBcWR.OnShowCell += ShowWorkingCell;
                         SetControlCenter(frmBcWR);
                         frmBcWR.ShowDialog(this);

@@ -18,6 +18,7 @@ using EVRALIX.EFDC.FieldData;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions.WaterQuality;
 using EVRALIX.EFDC.ViewLayers;
+using DrawMode = EVRALIX.Common.Enums.DrawMode;
 
 namespace EVRALIX.EE
 {
@@ -44,7 +45,7 @@ namespace EVRALIX.EE
             Cell cell = null;
             SelectedObject selectedObject = null;
             bool modelIsUpdated = false;
-            Layer current = layerControl1.SelectedLayer;
+            Layer current = layerControl1.SelectedLayer as Layer;
             Station station = null;
             // Every item wired to this handler must be a ToolStripMenuItem with ObjectEditOptions
             // in Tag. Otherwise the cast or opt.Index throws.
@@ -206,7 +207,7 @@ namespace EVRALIX.EE
                         ConnectionLayer cl = ((ConnectionLayer)current);
                         m_active_mode = MouseMode.CONNECT_CELLS;
                         this.m_PtNE = new Point3D(cell.Xc, cell.Yc);
-                        m_draw = DrawMode.LINE;
+                        m_draw = DrawMode.Line;
                         cl.ReDraw();
                         // Every add-connection option sets CellConnections to 3.
                         m_model.Grid.ControlData.CellConnections = 3;
@@ -219,7 +220,7 @@ namespace EVRALIX.EE
                         ((ConnectionLayer)current).AddConnectorE(cell.Col, cell.Row);
                         ConnectionLayer cl = ((ConnectionLayer)current);
                         m_active_mode = MouseMode.CONNECT_CELLS;
-                        m_draw = DrawMode.LINE;
+                        m_draw = DrawMode.Line;
                         this.m_PtNE = new Point3D(cell.Xc, cell.Yc);
                         cl.ReDraw();
                         m_model.Grid.ControlData.CellConnections = 3;
@@ -742,7 +743,7 @@ namespace EVRALIX.EE
                                     bcv.Name = "Sediment Bed Core";
                                     bcv.IsSelectable = true;
                                     bcv.IsEditable = true;
-                                    bcv.OnModifyData += new EventHandler<EventArgs>(EditSedimentBedCore);
+                                    bcv.OnModifyData += new EventHandler(EditSedimentBedCore);
                                     bcv.OnViewExtent += new EventHandler<EventArgs>(Layer_ViewExtent);
                                     // When the session projection is not the default and the file
                                     // has no spatial reference, the user picks a coordinate

@@ -203,8 +203,8 @@ namespace EVRALIX.EE
             if (sel.Level > 2)
             {
                 EFDC.ShipInfo shipInfo = (EFDC.ShipInfo)sel.Objects[0];
-                EFDC.ShipTrack shipTrack = (EFDC.ShipTrack)sel.Objects[1];
-                EFDC.ShipTrackPoint shipTrackPoint = (EFDC.ShipTrackPoint)sel.Objects[2];
+                EVRALIX.Data.InputDataModels.Propwash.ShipTrack shipTrack = (EVRALIX.Data.InputDataModels.Propwash.ShipTrack)sel.Objects[1];
+                EVRALIX.Data.InputDataModels.Propwash.ShipTrackPoint shipTrackPoint = (EVRALIX.Data.InputDataModels.Propwash.ShipTrackPoint)sel.Objects[2];
                 if (shipTrack == null || shipTrack.track == null)
                 {
                     return;
@@ -288,7 +288,7 @@ namespace EVRALIX.EE
                 this.m_model.PropWash.Ships.Remove(shipInfo);
                 // Breaks after the first match, so the collection is not enumerated again after
                 // Remove.
-                foreach (EFDC.ShipTrackData shipTrackData2 in this.m_model.PropWash.Data.all_ship_tracks)
+                foreach (EVRALIX.Data.InputDataModels.Propwash.ShipTrackData shipTrackData2 in this.m_model.PropWash.Data.all_ship_tracks)
                 {
                     if (shipTrackData2.Ship == shipInfo)
                     {
@@ -518,7 +518,7 @@ namespace EVRALIX.EE
             this.Cursor = Cursors.Default;
             if (this.diag != null)
             {
-                this.diag.Text = "Ready...";
+                this.diag.SetText("Ready...", false);
             }
             Common.Utilities.SetControlCenter(this, fr);
             fr.Show();

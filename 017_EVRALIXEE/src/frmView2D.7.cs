@@ -127,7 +127,7 @@ namespace EVRALIX.EE
             // sync and redraw.
             if (Math.Abs(dx) > 1e-9 || Math.Abs(dy) > 1e-9)
             {
-                scene.Offset(dx, dy);
+                scene.Offset(dx, dy, 0);
 
                 this.m_viewer.Bounds.Assign(scene.Transform(_toViewer));
                 this.SyncCameraFromViewer();

@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using static System.Math;
 using Parameters = EVRALIX.Common.Enums.Parameters;
 using SystemHelpers = EVRALIX.Common.SystemHelpers;
+using EVRALIX.EFDC.Parameter;
 
 namespace EVRALIX.EE
 {
@@ -486,7 +487,7 @@ namespace EVRALIX.EE
             Cursor = Cursors.Default;
 
             if (diag != null)
-                diag.Text = "Ready...";
+                diag.SetText("Ready...", false);
 
             Utilities.SetControlCenter(this, frmTS);
             frmTS.Show();
@@ -579,7 +580,7 @@ namespace EVRALIX.EE
 
             Bounds vbBounds = m_viewer.Bounds.Transform(_fromViewer);
 
-            vbBounds.Offset(dx, dy);
+            vbBounds.Offset(dx, dy, 0);
             m_viewer.Bounds.Assign(vbBounds.Transform(_toViewer));
             m_viewer.SetView(glControl1.ClientRectangle, false);
 

@@ -15,6 +15,7 @@ using EVRALIX.EFDC.FieldData;
 using EVRALIX.Interfaces;
 using EVRALIX.Visualization.Input;
 using EVRALIX.Visualization.Input.Tools;
+using DrawMode = EVRALIX.Common.Enums.DrawMode;
 
 namespace EVRALIX.EE;
 

@@ -11,6 +11,7 @@ using OpenTK.Graphics.OpenGL;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using DrawMode = EVRALIX.Common.Enums.DrawMode;
 
 namespace EVRALIX.EE
 {
@@ -383,7 +384,7 @@ namespace EVRALIX.EE
             layer.ReadFromFile(filename, true);
             layer.IsShowMarkers = false;
             layer.OnViewExtent += new EventHandler<EventArgs>(Layer_ViewExtent);
-            layer.PropertiesChanged += new EventHandler<EventArgs>(PropertiesChanged);
+            layer.PropertiesChanged += new EventHandler(PropertiesChanged);
             // The layer is given the model coordinate system before it is added, so that it is
             // placed in the same coordinates as the model.
             layer.SetCoordSys(_modelCoordSys, false);
@@ -426,7 +427,7 @@ namespace EVRALIX.EE
                             if (ob is Polyline3D)
                             {
                                 m_poly = new Polyline3D(ob as Polyline3D);
-                                m_poly.Type = overlay.IsSmooth ? PolylineType.Smooth : PolylineType.Normal;
+                                m_poly.Type = overlay.IsSmooth ? PolylineType.Smooth : PolylineType.Linear;
                                 Point3D p = m_poly.GetPointAt(pt, (float)m_viewer.Distance(m_sel_tol, _fromViewer));
                                 if (p != null)
                                 {

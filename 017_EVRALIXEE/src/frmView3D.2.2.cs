@@ -67,7 +67,7 @@ namespace EVRALIX.EE
 			GL.ClearColor(m_viewer.BackgroundColor);
 			GL.Clear(ClearBufferMask.ColorBufferBit | ClearBufferMask.DepthBufferBit);
 
-			var viewMatrix = m_viewer.ViewMatrix;
+			var viewMatrix = m_viewer.Camera.View;
 			GL.LoadMatrix(ref viewMatrix);
 
 			// Rasters are drawn before the layers. Vectors, selection, flight path and text come
@@ -235,7 +235,7 @@ namespace EVRALIX.EE
 					if (m_view_changed && m_active_mode == MouseMode.RotateMouse)
 					{
 						Cursor = Cursors.SizeAll;
-						m_viewer.OnMouseMove_LMC(e.X - m_last.X, e.Y - m_last.Y);
+						m_viewer.Camera.OnMouseMove_LMC(e.X - m_last.X, e.Y - m_last.Y);
 						m_last = e.Location;
 						glControl1.Invalidate();
 					}
@@ -245,7 +245,7 @@ namespace EVRALIX.EE
 					if (ModifierKeys == Keys.Control)
 					{
 						Cursor = Cursors.SizeAll;
-						m_viewer.OnMouseMove_LMC(e.X - m_last.X, e.Y - m_last.Y);
+						m_viewer.Camera.OnMouseMove_LMC(e.X - m_last.X, e.Y - m_last.Y);
 					}
 					else
 					{
@@ -258,7 +258,7 @@ namespace EVRALIX.EE
 				else if (e.Button == System.Windows.Forms.MouseButtons.Middle)
 				{
 					Cursor = Cursors.SizeAll;
-					m_viewer.OnMouseMove_LMC(e.X - m_last.X, e.Y - m_last.Y);
+					m_viewer.Camera.OnMouseMove_LMC(e.X - m_last.X, e.Y - m_last.Y);
 					m_last = e.Location;
 					glControl1.Invalidate();
 				}
@@ -275,11 +275,11 @@ namespace EVRALIX.EE
 						// Both mouse rays are mapped back to model space and cut with the plane z
 						// = 0. The object moves by the difference between the two hits, so a drag
 						// follows the ground plane.
-						Vector3 v = m_viewer.Backward(before.End);
-						Ray3D r2 = new Ray3D(m_viewer.Backward(before.Start), v);
+						Vector3 v = m_viewer.Backward(before.End, _fromViewer);
+						Ray3D r2 = new Ray3D(m_viewer.Backward(before.Start, _fromViewer), v);
 
-						v = m_viewer.Backward(after.End);
-						Ray3D r3 = new Ray3D(m_viewer.Backward(after.Start), v);
+						v = m_viewer.Backward(after.End, _fromViewer);
+						Ray3D r3 = new Ray3D(m_viewer.Backward(after.Start, _fromViewer), v);
 
 						Vector3 n = new Vector3(0, 0, 1);
 						Vector3 p = new Vector3(0, 0, 0);

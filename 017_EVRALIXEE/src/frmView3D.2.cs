@@ -104,22 +104,22 @@ namespace EVRALIX.EE
 			switch (keyData)
 			{
 				case Keys.Up:
-					FlyByKey(FlyDirection.FORWARD);
+					FlyByKey(FlyDirection.Forward);
 					flyby = true;
 					break;
 
 				case Keys.Down:
-					FlyByKey(FlyDirection.BACKWARD);
+					FlyByKey(FlyDirection.Backward);
 					flyby = true;
 					break;
 
 				case Keys.Left:
-					FlyByKey(FlyDirection.STRAFELEFT);
+					FlyByKey(FlyDirection.Left);
 					flyby = true;
 					break;
 
 				case Keys.Right:
-					FlyByKey(FlyDirection.STRAFERIGHT);
+					FlyByKey(FlyDirection.Right);
 					flyby = true;
 					break;
 			}
@@ -360,13 +360,13 @@ namespace EVRALIX.EE
 				}
 				case Keys.R:
 				{
-					FlyByKey(FlyDirection.UP);
+					FlyByKey(FlyDirection.Up);
 					glControl1.Invalidate();
 					break;
 				}
 				case Keys.F:
 				{
-					FlyByKey(FlyDirection.DOWN);
+					FlyByKey(FlyDirection.Down);
 					glControl1.Invalidate();
 					break;
 				}

@@ -184,7 +184,7 @@ namespace EVRALIX.EE
                     // The camera is placed straight above the reference point, at the same
                     // distance as before.
                     loc = cen + new Vector3(0, 0, (float)(dist));
-                    m_viewer.LookAt(cen, (Vector3)loc);
+                    m_viewer.LookAt(cen, (Vector3)loc, true);
                     break;
 
                 case 1: // Left Side = 90 about Z
@@ -215,7 +215,7 @@ namespace EVRALIX.EE
         public void ViewFullExtent()
         {
             // Resets the camera to look at the origin from +Z.
-            m_viewer.LookAt(new Vector3(0, 0, 0), new Vector3(0, 0, 1));
+            m_viewer.LookAt(new Vector3(0, 0, 0), new Vector3(0, 0, 1), true);
             glControl1.Invalidate();
             this.Cursor = Cursors.Default;
         }

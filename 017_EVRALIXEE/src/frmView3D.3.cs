@@ -125,10 +125,10 @@ namespace EVRALIX.EE
                         Ray3D beginPlane = m_viewer.GetMousePosition(m_last.X, m_last.Y);
                         Ray3D endPlane = m_viewer.GetMousePosition(e.X, e.Y);
 
-                        Vector3 start = m_viewer.Backward(beginPlane.End);
-                        Ray3D beginRay = new Ray3D(m_viewer.Backward(beginPlane.Start), start);
-                        start = m_viewer.Backward(endPlane.End);
-                        Ray3D endRay = new Ray3D(m_viewer.Backward(endPlane.Start), start);
+                        Vector3 start = m_viewer.Backward(beginPlane.End, _fromViewer);
+                        Ray3D beginRay = new Ray3D(m_viewer.Backward(beginPlane.Start, _fromViewer), start);
+                        start = m_viewer.Backward(endPlane.End, _fromViewer);
+                        Ray3D endRay = new Ray3D(m_viewer.Backward(endPlane.Start, _fromViewer), start);
 
                         // Both rays are intersected with the plane through the origin with normal
                         // +Z. The drag delta is the difference of those two hits.

@@ -253,7 +253,7 @@ namespace EVRALIX.EE
 
 
             // Apply smoothing if needed
-            m_flight.Path.Type = (m_flight.Smooth > 0) ? PolylineType.B_Spline : PolylineType.Normal;
+            m_flight.Path.Type = (m_flight.Smooth > 0) ? PolylineType.Spline : PolylineType.Linear;
 
             if (m_flight.ShowPath)
             {
@@ -287,7 +287,7 @@ namespace EVRALIX.EE
                 {
                     if (step>0 && step%100==0)
                     {
-                        diag.Text = string.Format("Flight Path Loop: {0}", step);
+                        diag.SetText(string.Format("Flight Path Loop: {0}", step), false);
                     }
                     if (Utilities.AskToESC("Animation") || Utilities.isEscape)
                     {
@@ -376,7 +376,7 @@ namespace EVRALIX.EE
                 this.Cursor = Cursors.WaitCursor;
 
                 // Apply smoothing if needed
-                m_flight.Path.Type = (m_flight.Smooth > 0) ? PolylineType.B_Spline : PolylineType.Normal;
+                m_flight.Path.Type = (m_flight.Smooth > 0) ? PolylineType.Spline : PolylineType.Linear;
                 m_flight.Path.SmoothingProcess();
                 
                 OpenTK.Mathematics.Vector3 cameraPosition;

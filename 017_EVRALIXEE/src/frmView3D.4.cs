@@ -388,7 +388,7 @@ namespace EVRALIX.EE
 
         private void AddLayer_Click(object sender, EventArgs e)
         {
-            Timing timing = this.m_model.JsonInputData.RunControl.Timing;
+            EVRALIX.Data.InputDataModels.RunControl.Timing timing = this.m_model.JsonInputData.RunControl.Timing;
             double time = this.timeControl1.GetTime(timing.BaseDate);
 
             frmViewOpt layerInfo = new frmViewOpt(this, m_manager, time, m_model, this.layerControl1, m_layers,false,true);
@@ -408,7 +408,7 @@ namespace EVRALIX.EE
 
         public void EditLayer_Click(object sender, EventArgs e)
         {
-            Timing timing = this.m_model.JsonInputData.RunControl.Timing;
+            EVRALIX.Data.InputDataModels.RunControl.Timing timing = this.m_model.JsonInputData.RunControl.Timing;
             double time = this.timeControl1.GetTime(timing.BaseDate);
 
             frmViewOpt layerInfo = new frmViewOpt(this, m_manager, time, m_model, this.layerControl1, m_layers,false,true);

@@ -203,7 +203,7 @@ namespace EVRALIX.EE
             gridLayer.FixedTime = false;
             gridLayer.TimeIdx = 0;
             gridLayer.ID = m_layers.Count;
-            gridLayer.OnModifyData += new EventHandler<EventArgs>(EditLayer_Click);
+            gridLayer.OnModifyData += new EventHandler(EditLayer_Click);
             gridLayer.OnViewExtent += new EventHandler<EventArgs>(Layer_ViewExtent);
             // The grid starts hidden and is shown from the layer control.
             gridLayer.IsVisible = false;
@@ -243,7 +243,7 @@ namespace EVRALIX.EE
             // Both faces are filled and culling is off, so the bottom can still be seen from below
             // the surface.
             ee_Bottom.CullFace = false;
-            ee_Bottom.OnModifyData += new EventHandler<EventArgs>(EditLayer_Click);
+            ee_Bottom.OnModifyData += new EventHandler(EditLayer_Click);
             ee_Bottom.OnViewExtent += new EventHandler<EventArgs>(Layer_ViewExtent);
             this.AddLayer(ee_Bottom);
         }
@@ -265,7 +265,7 @@ namespace EVRALIX.EE
             maskLayer.FixedTime = true;
             maskLayer.TimeIdx = 0;
             maskLayer.ID = id;
-            maskLayer.OnModifyData += new EventHandler<EventArgs>(EditLayer_Click);
+            maskLayer.OnModifyData += new EventHandler(EditLayer_Click);
             maskLayer.OnViewExtent += new EventHandler<EventArgs>(Layer_ViewExtent);
             maskLayer.IsVisible = false;
             this.AddLayer(maskLayer);

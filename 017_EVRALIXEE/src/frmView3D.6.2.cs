@@ -321,7 +321,7 @@ namespace EVRALIX.EE
 			{
 				// Any failure is only reported in the status text. Frames added before the failure
 				// stay in the list.
-				diag.Text = "Loading Timming Frame... " + ex.Message;
+				diag.SetText("Loading Timming Frame... " + ex.Message, false);
 			}
 		}
 

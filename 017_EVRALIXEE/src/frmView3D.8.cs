@@ -157,7 +157,7 @@ namespace EVRALIX.EE
             if (m_rotateZ.ToAVI || m_rotateZ.ToMP4)
             {
                 this.frameCount = 0;
-                this.imgPath = EVRALIX.Common.SystemHelpers.FolderSettings.GetWorkingFolderByGroup(m_model.Hash, EVRALIX.Common.SystemHelpers.FileType.IMG, "");
+                this.imgPath = EVRALIX.Common.SystemHelpers.FolderSettings.GetWorkingFolderByGroup(m_model.Hash, 3, "");
                 // A per-run subfolder named by the local time to the second keeps each run's
                 // frames apart; two runs started within the same second share a folder.
                 this.imgPath = System.IO.Path.Combine(this.imgPath, System.DateTime.Now.ToString("yyyyMMddHHmmss"));
