@@ -19,7 +19,7 @@ namespace EVRALIX.EE
         private void interpolateFromDataToolStripMenuItem_Click(object sender, EventArgs e)
         {
             //Interpolate Data From Another Layer
-            EFDCLayerManager layerManager = LayerManager;
+            EFDCLayerManager layerManager = LayerManager as EFDCLayerManager;
             // Only surface layers can be interpolation targets. For any other editing layer the
             // click does nothing.
             object lyr = EditingLayer;

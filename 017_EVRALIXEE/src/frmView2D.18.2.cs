@@ -39,7 +39,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater
 		toolStripStatusLabel2 = new System.Windows.Forms.ToolStripStatusLabel();
 		objSelecteCells = new EVRALIX.Controls.SelectedCells();
 		objEditCell = new EVRALIX.Controls.ObjectProperties();
-		layerControl1 = new EVRALIX.Controls.LayerControl();
+		layerControl1 = new ViewLayerPanel();
 		plCopyCell = new System.Windows.Forms.Panel();
 		lblCopyCell = new System.Windows.Forms.Label();
 		rdValue_Devide = new System.Windows.Forms.RadioButton();
@@ -49,7 +49,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater
 		rdValue_Equal = new System.Windows.Forms.RadioButton();
 		txtCopyCell = new System.Windows.Forms.TextBox();
 		lblCellInfo = new System.Windows.Forms.Label();
-		glControl1 = new OpenTK.WinForms.GLControl();
+		glControl1 = new EVRALIX.Common.OpenGL.SafeGLControl();
 		tspView2D = new System.Windows.Forms.ToolStrip();
 		btnOpenLayout = new System.Windows.Forms.ToolStripButton();
 		btnSaveLayout = new System.Windows.Forms.ToolStripButton();

@@ -160,7 +160,7 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
 
         AutoScaleMode = AutoScaleMode.Inherit;
 
-        m_layers = new LayerManager(m_viewer, true);
+        m_layers = new EFDCLayerManager(m_viewer);
 
         m_frames = new List<TimeFrame>();
 
@@ -380,12 +380,12 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
         layerControl1.Location = new Point(5, 5);
         // A separator goes at index 0. All the "Add New" entries share one handler.
         layerControl1.AddContextMenuItem("-", null, 0);
-        layerControl1.AddContextMenuItem(text: "Add New Graticule/Grid Layer", myEventHandler: AddNewLayer_Click, 3);
-        layerControl1.AddContextMenuItem(text: "Add New XYZ Scatter Layer", myEventHandler: AddNewLayer_Click, 4);
-        layerControl1.AddContextMenuItem(text: "Add New Label Layer", myEventHandler: AddNewLayer_Click, 6);
-        layerControl1.AddContextMenuItem(text: "Add New Overlay Layer", myEventHandler: AddNewLayer_Click, 5);
-        layerControl1.AddContextMenuItem(text: "Add New Photo Layer", myEventHandler: AddNewLayer_Click, 11);
-        layerControl1.AddContextMenuItem(text: "Add New Sediment Bed Core Layer", myEventHandler: AddNewLayer_Click, 7);
+        layerControl1.AddContextMenuItem(text: "Add New Graticule/Grid Layer", handler: AddNewLayer_Click, 3);
+        layerControl1.AddContextMenuItem(text: "Add New XYZ Scatter Layer", handler: AddNewLayer_Click, 4);
+        layerControl1.AddContextMenuItem(text: "Add New Label Layer", handler: AddNewLayer_Click, 6);
+        layerControl1.AddContextMenuItem(text: "Add New Overlay Layer", handler: AddNewLayer_Click, 5);
+        layerControl1.AddContextMenuItem(text: "Add New Photo Layer", handler: AddNewLayer_Click, 11);
+        layerControl1.AddContextMenuItem(text: "Add New Sediment Bed Core Layer", handler: AddNewLayer_Click, 7);
         SetToolTip();
     }
 

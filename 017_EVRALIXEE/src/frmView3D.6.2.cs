@@ -572,7 +572,7 @@ namespace EVRALIX.EE
         {
             for (int i = 0; i < m_layers.Count; i++)
             {
-                Layer l = m_layers[i];
+                Layer l = m_layers[i] as Layer;
                 // The display list is cleared before the coordinate system is updated, so the
                 // layer is rebuilt with the new coordinates.
                 if (l is EFDC_Layer)

@@ -207,11 +207,11 @@ namespace EVRALIX.EE
             Vector3d* pts = stackalloc Vector3d[2];
             pts[0] = new Vector3d(d.AnchorScreen.X, d.AnchorScreen.Y, 0);
             pts[1] = new Vector3d(center.X, center.Y, 0);
-            ctx.DrawPolyline(new ReadOnlySpan<Vector3d>(pts, 2), ref s_labelGuidePen3D);
+            ctx.DrawPolyline(new ReadOnlySpan<Vector3d>(pts, 2), in s_labelGuidePen3D);
 
             Vector3d* a = stackalloc Vector3d[1];
             a[0] = new Vector3d(d.AnchorScreen.X, d.AnchorScreen.Y, 0);
-            ctx.DrawPoints(new ReadOnlySpan<Vector3d>(a, 1), ref s_labelAnchorDot3D);
+            ctx.DrawPoints(new ReadOnlySpan<Vector3d>(a, 1), in s_labelAnchorDot3D);
         }
 
         #endregion
@@ -704,7 +704,7 @@ namespace EVRALIX.EE
             }
             else
             {
-                realPerPixel = m_viewer.Distance(1f);   // legacy base metres/px
+                realPerPixel = m_viewer.Distance(1f, null);   // legacy base metres/px
             }
             // The negated test also rejects NaN, not only zero and negative values.
             if (!(realPerPixel > 0d) || double.IsInfinity(realPerPixel)) return 0f;

@@ -170,7 +170,7 @@ namespace EVRALIX.EE
 
             AutoScaleMode = AutoScaleMode.Inherit;
 
-            m_layers = new LayerManager(m_viewer, true);
+            m_layers = new EFDCLayerManager(m_viewer);
             // The tree and its selection must exist before the projection and Bind, which take
             // them as arguments.
             m_layerTree = new LayerTree();
@@ -655,7 +655,7 @@ namespace EVRALIX.EE
                 bottomRight.X - ptControlScreenLocation.X,
                 bottomRight.Y - ptControlScreenLocation.Y
             );
-            return (EVRALIX.Common.SystemHelpers.Rect)rect;
+            return new EVRALIX.Common.SystemHelpers.Rect { Left = rect.Left, Top = rect.Top, Right = rect.Right, Bottom = rect.Bottom };
         }
         #endregion
     }
