@@ -1,4 +1,5 @@
 using EVRALIX.EFDC;
+using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using System;
@@ -123,7 +124,7 @@ namespace EVRALIX.EE
         {
             int iClass = cbxClass.SelectedIndex;
 
-            frmInterpClass<SedimentClass> mapDlg = new frmInterpClass<SedimentClass>(m_model.Grid, m_values, m_model.SedimentModule.Classes, iClass, 6);
+            frmInterpClass<SedimentBase> mapDlg = new frmInterpClass<SedimentBase>(m_model.Grid, m_values, m_model.SedimentModule.Classes, iClass, 6);
             mapDlg.Text = string.Format("{0}: {1}", Constants.InterpolationFormTitle, "Sediments");
 
             Utilities.SetControlCenter(this, mapDlg);
@@ -141,9 +142,8 @@ namespace EVRALIX.EE
                 SedWCIC_QAQCCheck(result[0]);
 
                 //increment changes
-                if (m_model.SedORG.ISEDINT == 0) m_model.SedORG.ISEDINT = 1;
-                else
-                    if (m_model.SedORG.ISEDINT == 2) m_model.SedORG.ISEDINT = 3;
+                // (ISEDINT is no longer stored: the model writes it from the classes' water/bed
+                // Icflag, which SedWCIC_QAQCCheck below turns on.)
             }
         }
 
@@ -168,32 +168,33 @@ namespace EVRALIX.EE
 
         void SedWCIC_QAQCCheck(double AvgSedWCIC)
         {
-            List<SedimentClass> Classes = m_model.SedimentModule.Classes;
+            List<SedimentBase> Classes = m_model.SedimentModule.Classes;
 
             // Class 0 follows the same 0 to 1, 2 to 3 step as ISEDINT, and every other class then
             // copies its flag so all classes share one value.
-            if (Classes[0].ICFLAG == 0)
+            if (Classes[0].InitialConditionsWater.Icflag == 0)
             {
-                Classes[0].ICFLAG = 1;
+                Classes[0].InitialConditionsWater.Icflag = 1;
             }
-            else if (Classes[0].ICFLAG == 2)
+            else if (Classes[0].InitialConditionsWater.Icflag == 2)
             {
-                Classes[0].ICFLAG = 3;
+                Classes[0].InitialConditionsWater.Icflag = 3;
             }
 
             //check if other Classes using spatial varying initial condition
             for (int num = 1; num < Classes.Count; num++)
             {
-                Classes[num].ICFLAG = Classes[0].ICFLAG;
+                Classes[num].InitialConditionsWater.Icflag = Classes[0].InitialConditionsWater.Icflag;
             }
 
             //check if water column IC has changed, if so disable the restart and restart options
-            if (m_model.Restart.ISRESTI > 0 && (m_model.Restart.ISCI[6] > 0) && Math.Abs(AvgSedWCIC - OriginalSedWCIC) > 0.0001)
+            if (m_model.JsonInputData.RunControl.RestartOptions.Read && (m_model.SedimentModule.ControlData.Restart.InFlag > 0) && Math.Abs(AvgSedWCIC - OriginalSedWCIC) > 0.0001)
             {
                 DialogService.Show(
                     "You have changed the sediments but the model uses a restart file. Disabling Restart", EE_Config.ApplicationName());
-                m_model.Restart.ISRESTI = 0;
-                m_model.Restart.ICONTINUE = 0;
+                m_model.JsonInputData.RunControl.RestartOptions.Read = false;
+                m_model.JsonInputData.RunControl.RestartOptions.BathyOverwrite = false;
+                m_model.JsonInputData.RunControl.RestartOptions.Continuation = false;
             }
 
         }

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.SystemHelpers;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 using EVRALIX.Controls;
 using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels;
@@ -391,6 +392,46 @@ namespace EVRALIX.EE
             BindDgvCore1(core);
         }
 
+        private void cbxCore_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (isloading) {
+                return;
+            }
+            // The prior flag is kept so that isloading can be restored after the numeric box is
+            // updated from code.
+            var loading = isloading;
+
+            if (cbxCore.SelectedIndex < 0 || icore < 0) {
+                return;
+            }
+
+            if (cbxCore.Items.Count < 1) {
+                return;
+            }
+
+            // Save the current core
+            if (m_core != null) {
+                // The edits of the outgoing core must be saved before icore and m_core change.
+                // Otherwise they would be lost.
+                GetCore(m_core, 0);
+                BindDvgErosions();
+            }
+            icore = cbxCore.SelectedIndex;
+            isloading = true;
+            // The numeric box is only set when icore + 1 is below its Maximum.
+            if ((decimal)(icore + 1) < nudCoreIdx.Maximum) {
+                nudCoreIdx.Value = icore + 1;
+            }
+            isloading = loading;
+
+            // Select Core
+            if (m_Cores == null || icore >= m_Cores.Count) {
+                return;
+            }
+            m_core = m_Cores[icore];
+            SetCore(m_core);
+        }
+
         private void btnExport_Click(object sender, EventArgs e)
         {
             try {
@@ -496,6 +537,89 @@ namespace EVRALIX.EE
                 return;
             }
             ChangeNSXD();
+        }
+
+        private void ChangeNSXD()
+        {
+            if (!DataValid.NumericTextValid(errSed, txtNSXD, $"the number of sediments is invalid.", null, -1, 0, 99)) {
+                return;
+            }
+
+            int.TryParse(txtNSXD.Text, out int nsxd);
+            if (nsxd == m_NSED) {
+                return;
+            }
+            // If nsxd differs from m_NSED but equals the model's NSED, nothing below runs.
+            if (nsxd != m_model.NSED) {
+                if (DialogService.Show("You have made a change in the number of sediments. " +
+                    "This will require EE to resize sediment boundary conditions and " +
+                    "reset initial conditions!  Continue?",
+                    EE_Config.ApplicationName(),
+                    MessageBoxButtons.YesNo) == DialogResult.No) {
+                    return;
+                }
+
+                // Sediment data is reloaded from files before resizing when IHTSTRT is above 0.
+                if (m_zlj.IHTSTRT > 0) {
+                    m_model.SedimentModule.ReadFromFiles(m_model, m_model.WorkPath);
+                }
+
+                m_NSED = nsxd;
+                // The sand count is zeroed, so the class total equals NSED.
+                m_NSND = 0;
+                ArrayResize.Resize1D<float>(ref m_ClassMax, m_NSXD);
+
+                // Resize Core Data
+                SedZLJModule.ResizeDataCores(m_Cores, m_INCORE, m_KB, m_NSXD, m_ITBM);
+
+                // Sediment dimensions.
+                m_model.NSED = m_NSED;
+                m_model.NSND = m_NSND;
+                // The model dimensions are set here because the resize calls below read m_model.KB
+                // and NSND.
+                m_model.KB = m_KB;
+
+                m_sed.ResizeArrays((int)m_model.Grid.LC, m_model.KB, m_NSED, m_model.NSND, m_model.SedimentModule.SedZLJ.ControlData.Bedload.SizeCutoff);
+                m_model.NSED2 = m_NSED;
+
+                if (m_bed != null) {
+                    m_bed.ResizeArrays((int)m_model.Grid.LC, m_model.KB, m_model.NSXD);
+                }
+
+                if (m_zlj != null) {
+                    m_zlj.ResizeArray();
+                }
+
+                // Action to resize the toxics arrays after changing the sediment solver
+                // NSED2 should be the sum of sands and cohesives, uses NSED2 for maneuvering between solvers
+                // Callback to Model.cs
+                m_model.ResizeModuleArrays(m_model.TracerModule.ClassCount, m_model.NSED, m_model.NSND, m_model.ChemFate.ClassCount, m_model.WQModule.NWQV);
+
+                // Resize the sediment classes
+                SedZLJModule.ResizeClasses(m_model, m_SedClasses, m_NSED+m_NSND, m_zlj.ControlData.Bedload.SizeCutoff);
+                dgvSed.Rows.Clear();
+                int row = 1;
+                foreach (var item in m_SedClasses) {
+                    dgvSed.Rows.Add(new object[] {
+                        row++,
+                        item.EffectiveDiameter.ToString("g7"),
+                        item.Shears.TauCritical.ToString("F2"),
+                        item.Shears.TauCriticalResusp.ToString("F2"),
+                        item.SettlingSpeed.ToString("g7"),
+                        item.WCLimit.ToString("g7")
+                    });
+                }
+                dgvSed.Columns[0].ReadOnly = true;
+                dgvSed.RowHeadersVisible = false;
+                BindDgvCore0(m_core, m_SedClasses.ClassList);
+                BindClassMax();
+
+                // Set the sediment initial conditons to a cold start
+                m_model.JsonInputData.RunControl.RestartOptions.Read = false;
+                m_model.JsonInputData.RunControl.RestartOptions.BathyOverwrite = false;
+                m_model.JsonInputData.RunControl.RestartOptions.Continuation = false;
+                m_model.SedimentModule.SedZLJ.IHTSTRT = 0;
+            }
         }
 
         private void ChangeNSED()

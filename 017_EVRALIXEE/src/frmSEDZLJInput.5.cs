@@ -11,6 +11,7 @@ using EVRALIX.Common;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.SystemHelpers;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Data.InputDataModels.Sediment;
 using EVRALIX.EFDC;
@@ -207,6 +208,41 @@ namespace EVRALIX.EE
             }
         }
 
+        private void tbxSED204_KeyDown(object sender, KeyEventArgs e)//Shear Cats
+        {
+            if ((e == null) || (e.KeyCode == Keys.Enter))
+            {
+                // Accepts 0 to 1000 shear categories.
+                if (!DataValid.NumericTextValid(errSed, tbxShearCats, @"ITBM is invalid.", null, -1, 0f, 1000f)) return;
+                var crs = tbxShearCats.Text.ParseTo(0);
+
+                if (crs == m_ITBM) return;
+
+                m_ITBM = crs;
+
+                SedZLJModule.ResizeDataCores(m_Cores, m_INCORE, m_KB, m_NSXD, m_ITBM);
+
+                BindDvgErosions();
+
+                var icore = cbxCore.SelectedIndex;
+
+                if (icore >= 0 && icore <= m_Cores.Count)
+                {
+                    isloading = true;
+                    cbxCore.DataSource = null;
+                    cbxCore.DisplayMember = nameof(SedzljCore.ID);
+                    cbxCore.DataSource = m_Cores.ToList();
+                    isloading = false;
+
+                    cbxCore.SelectedIndex = icore;
+                    m_core = m_Cores[icore];
+
+                    BindDvgErosions();
+                    BindDgvCore1(m_core);
+                }
+            }
+        }
+
         //Flume
         private bool ErosionRates_QC(int i, int j, bool isMsg)
         {
@@ -286,6 +322,17 @@ namespace EVRALIX.EE
             }
         }
 
+        private void nudCoreIdx_ValueChanged(object sender, EventArgs e)
+        {
+            if (isloading) return;
+
+            // The spinner is 1-based and the combo index is 0-based.
+            if ((int)nudCoreIdx.Value <= m_Cores.Count)
+            {
+                cbxCore.SelectedIndex = (int)nudCoreIdx.Value - 1;
+            }
+        }
+
         private void dgvErosion_CellLeave(object sender, DataGridViewCellEventArgs e)
         {
             // Messages are off here, so leaving a cell only recolours it.
@@ -340,6 +387,254 @@ namespace EVRALIX.EE
             GetDgvSed1(); //on change of effective size, recalc hiding
             BindDvgErosions();
             BindDgvCore1(m_core); //as effective diameter changes the hiding calc changes and that forces an update of core mass.
+        }
+
+        private void dgvSed_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            GetDgvSed();
+            BindDgvCore0(m_core, m_SedClasses?.ClassList);
+            BindClassMax();
+        }
+
+        private void btnApply_Click(object sender, EventArgs e)
+        {
+            int ncnt = 0;
+            if (m_Cores == null) return;
+
+            if (m_core != null)
+            {
+                // Saves the edits of the core on screen before assigning, so they are included.
+                GetCore(m_core, 0);
+            }
+
+            m_zlj.SNL_CoreAssignment = rbnCoreIC1.Checked ? 0 : 1;
+
+            if (m_zlj.SNL_CoreAssignment > 1)
+            {
+                SystemHelpers.DialogService.Show("Assignment method not selected.  ");
+                return;
+            }
+
+            m_zlj.SNL_CoreICFile = tbxDSM.Text;
+            int.TryParse(txtDefaultCore.Text, out m_zlj.SNL_DefaultCore);
+
+            rbnCoreIC1.Checked = m_zlj.SNL_CoreAssignment == 0;
+
+            try
+            {
+                if (m_zlj.SNL_CoreAssignment == 0) // Core assigment based on nearest X and Y coordinates of the core
+                {
+                    foreach (var core in m_Cores)
+                    {
+                        // A core counts as located only if both X and Y are non-zero. A core with
+                        // either coordinate at exactly 0 is never a candidate.
+                        if (core.X != 0.0 && core.Y != 0.0) ncnt += 1;
+                    }
+
+                    if (ncnt < 1)
+                    {
+                        SystemHelpers.DialogService.Show(@"No valid core coordinates were found, i.e. all X and Y coordinates are zero.  Aborting Assignment.");
+                        return;
+                    }
+                    else
+                    {
+                        var disibf = double.MaxValue; //initial number
+                        var jmin = 0;
+                        var n = 0;
+                        var n2 = 0;
+                        LCORENO = new int[m_model.Grid.LC];
+
+                        double disloc = 0;
+
+                        foreach (Cell cell in m_model.Grid.Cells)
+                        {
+                            n = 0;
+                            // Reset for each cell. At least one located core exists (ncnt >= 1),
+                            // so jmin is always set for this cell.
+                            disibf = double.MaxValue;
+
+                            foreach (var core in m_Cores)
+                            {
+                                if (core.X != 0.0 && core.Y != 0.0)
+                                {
+                                    // Straight-line distance from the cell centre. The strict <
+                                    // keeps the earlier core on a tie.
+                                    disloc = Math.Sqrt(Math.Pow(cell.Xc - core.X, 2) + Math.Pow(cell.Yc - core.Y, 2));
+
+                                    if (disloc < disibf)
+                                    {
+                                        disibf = disloc;
+                                        jmin = n;
+                                    }
+                                }
+
+                                n = n + 1;
+                            }
+
+                            // LCORENO holds 1-based core numbers, filled in the order Grid.Cells
+                            // enumerates.
+                            LCORENO[n2] = jmin + 1;
+                            n2 = n2 + 1;
+                        }
+                    }
+                }
+                else //Polygon based assignment
+                {
+                    if (File.Exists(m_zlj.SNL_CoreICFile))
+                    {
+                        var olay = new OverlayLayer()
+                        {
+                            Type = LayerType.Polygon
+                        };
+
+                        olay.LoadFromFile(m_zlj.SNL_CoreICFile);
+
+                        if (olay.Objects.Count < 1)
+                        {
+                            SystemHelpers.DialogService.Show(@"No Valid Polygons found!  Aborting.");
+                            return;
+                        }
+
+                        int idx = -1;
+
+                        //NOTE: we are allowing mulitple polygon names to be the same and using all the polygons with the same name
+                        //..... to assign the same core number.  This could be different to the CMS vesion that neglects repeated names?
+                        string name = "";
+                        var list = new List<string>();
+                        var lstngr = new List<int>();
+                        int n = 0;
+                        int nmatched = 0;
+
+                        var lst = new List<Polyline3D>();
+
+
+                        foreach (var O in olay.Objects)
+                        {
+                            if (O is Polyline3D poly)
+                            {
+                                lst.Add(O as Polyline3D);
+
+                                // An unnamed polygon gets Core_{n+1}, where n counts only
+                                // polygons, so it can still resolve by number.
+                                name = string.IsNullOrWhiteSpace(poly.Name) ? $@"Core_{n + 1}" : poly.Name;
+                                list.Add(name);
+
+                                idx = -1;
+                                //Try to match the name of the polygon to the core ID
+                                for (int i = 0; i < m_Cores.Count; i++)
+                                {
+                                    // Case-insensitive match of the polygon name against the core
+                                    // ID takes priority over parsing a number out of the name.
+                                    if ((O as Polyline3D).Name.ToLower() == m_Cores[i].ID.ToLower())
+                                    {
+                                        nmatched = nmatched + 1;
+                                        idx = i;
+                                        // Core numbers are stored 1-based, the same as LCORENO.
+                                        lstngr.Add(i + 1);
+                                        break;
+                                    }
+                                }
+
+                                if (idx == -1)
+                                {
+                                    // These separators become spaces before splitting on
+                                    // whitespace and commas. The first token that parses to
+                                    // 1..core count is the core number, e.g. "Core: 3" becomes
+                                    // "Core  3" and yields 3.
+                                    list[n] = list[n].Replace(@":", @" ");
+                                    list[n] = list[n].Replace(@"-", @" ");
+                                    list[n] = list[n].Replace(@";", @" ");
+                                    list[n] = list[n].Replace(@">", @" ");
+
+                                    string[] split = Regex.Split(list[n].Trim(), @"[\s,]+");
+
+                                    for (int i = 0; i < split.Length; i++)
+                                    {
+                                        int.TryParse(split[i], out idx);
+
+                                        if (idx > 0 && idx <= m_Cores.Count)
+                                        {
+                                            nmatched = nmatched + 1;
+                                            lstngr.Add(idx);
+                                            break;
+                                        }
+                                        else if (split[i].ToLower().IndexOf(@"core") > 0 && split[i].Length > 10)
+                                        {
+                                            int.TryParse(split[i].Substring(5, 10), out idx);
+
+                                            if (idx > 0 && idx <= m_Cores.Count)
+                                            {
+                                                nmatched = nmatched + 1;
+                                                lstngr.Add(idx);
+                                                break;
+                                            }
+                                        }
+                                    }
+                                }
+
+                                n++;
+                            }
+                        }
+
+                        // At least one polygon must resolve to a core, or no assignment is made.
+                        if (nmatched < 1)
+                        {
+                            SystemHelpers.DialogService.Show("The Core ID's contained in the file could not be interpreted as a core number. Change the ID to just the core number or a simple ID, e.g. 'Core 2'");
+                            return;
+                        }
+
+                        idx = m_zlj.SNL_DefaultCore;
+
+                        if (idx < 1 || idx > m_Cores.Count)
+                        {
+                            SystemHelpers.DialogService.Show("Bad Default SEDZLJ Core!");
+                            return;
+                        }
+                        else
+                        {
+                            // Every cell starts on the default core. Only cells inside a resolved
+                            // polygon are overridden.
+                            LCORENO = new int[m_model.Grid.Cells.Count];
+
+                            for (int i = 0; i < m_model.Grid.LC; i++)
+                            {
+                                LCORENO[i] = m_zlj.SNL_DefaultCore;
+                            }
+
+                            for (int j = 0; j < m_model.Grid.LC; j++)
+                            {
+                                var cell = m_model.Grid.Cells[j];
+
+                                for (int i = 0; i < lst.Count; i++)
+                                {
+                                    if (Geometry.InsidePolygon(cell.Xc, cell.Yc, lst[i]))
+                                    {
+                                        // lstngr gets an entry only for a polygon whose name
+                                        // resolved, so this bound keeps the lookup inside lstngr.
+                                        // The first polygon that contains the cell centre wins.
+                                        if (i < lstngr.Count)
+                                        {
+                                            LCORENO[j] = lstngr[i];
+                                            break;
+                                        }
+                                    }
+
+                                }
+                            }
+
+                        }
+                    }
+                }
+
+
+                SystemHelpers.DialogService.Show(@"Finished Core Cell Assignments");
+            }
+
+            catch (Exception ex)
+            {
+                // Any exception ends the assignment. LCORENO may already be partly filled.
+                SystemHelpers.DialogService.Show(@"Failed Core Cell Assignments! " + ex.Message);
+            }
         }
 
         private void rbnERateTable_Click(object sender, EventArgs e)
@@ -431,7 +726,7 @@ namespace EVRALIX.EE
             // Collects current form values before frmIC_SedBed reads KB, NSED, NSND and ClassMax.
             GetValues();
 
-            var frm = new frmIC_SedBed(m_model, m_KB, m_NSED, m_NSND, m_ClassMax);
+            var frm = new frmIC_SedBed(m_model, m_KB, m_NSED, m_NSND, m_ClassMax, null);
 
             Utilities.SetControlCenter(this, frm);
 
@@ -509,12 +804,18 @@ namespace EVRALIX.EE
             }
         }
 
+        private void cbxFldERate_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // Index 0 leaves the field editor disabled.
+            btnFldERate.Enabled = cbxFldERate.SelectedIndex > 0;
+        }
+
         private void btnFldERate_Click(object sender, EventArgs e)
         {
             var fieldnum = m_model.JsonInputData.boundary_conditions.TwoDBoundaries.TimeVaryingFields.SedzljErosionRate;
             // The field number goes through a local by ref and is written back, so an edited
             // number reaches the JSON input data.
-            EditField(ref m_model.SedZLJ_ERate, ref fieldnum, FieldDataType.sedzljerate);
+            EditField(ref m_model.SedZLJ_ERate, ref fieldnum, FieldDataType.SedZLJ);
 
             m_model.JsonInputData.boundary_conditions.TwoDBoundaries.TimeVaryingFields.SedzljErosionRate = fieldnum;
         }

@@ -23,6 +23,7 @@ namespace EVRALIX.EE
 	public partial class frmSEDZLJInput : EVRALIX.Common.frmBase
 	{
 
+		private SedzljCore m_core;
 		private IList<SedzljCore> m_Cores;
 		private EntityRepository<SedZLJClass> m_SedClasses;
 
@@ -56,6 +57,35 @@ namespace EVRALIX.EE
 		private IList<SedzljCore> GetCores(IList<SedzljCore> cores)
 		{
 			return cores == null ? new ObservableList<SedzljCore>() : cores;
+		}
+
+		/// <summary>
+		/// Needs m_sed to be set first, or m_sed.Classes throws. SetControls assigns it before
+		/// calling here.
+		/// </summary>
+		public void SetValues_SEDZLJ(SedZLJModule sedzlj)
+		{
+			this.m_Cores = GetCores(sedzlj.ControlData?.Cores);
+			this.LCORENO = sedzlj.LCORENO.DeepClone();
+
+			// Builds a fresh repository of new class objects so edits in the dialog do not touch
+			// the model's classes. Only the properties below are carried over.
+			m_SedClasses = new EntityRepository<SedZLJClass>();
+			int id = 0;
+			foreach (SedZLJClass sedCls1 in m_sed.Classes)
+			{
+				// Ids run from 0 in the same order as m_sed.Classes, so an id is the class's
+				// position there.
+				SedZLJClass sedCls2 = new SedZLJClass(id);
+				sedCls2.EffectiveDiameter = sedCls1.EffectiveDiameter;
+				sedCls2.Shears.TauCritical = sedCls1.Shears.TauCritical;
+				sedCls2.Shears.TauCriticalResusp = sedCls1.Shears.TauCriticalResusp;
+				sedCls2.SettlingSpeed = sedCls1.SettlingSpeed;
+				sedCls2.WCLimit = sedCls1.WCLimit;
+				sedCls2.Name = sedCls1.Name;
+				m_SedClasses.Add(sedCls2);
+				id++;
+			}
 		}
 
 		/// <summary>

@@ -248,7 +248,7 @@ namespace EVRALIX.EE
             int c = 0;
             // Classes are matched by position. Model classes past the end of m_SedClasses are left
             // unchanged.
-            foreach (var sed1 in m_sed.Classes)
+            foreach (SedZLJClass sed1 in m_sed.Classes)
             {
                 if (c < m_SedClasses.Count)
                 {
@@ -280,7 +280,7 @@ namespace EVRALIX.EE
             // With NSEDFLUME 3, the bed setup call is skipped.
             if (m_bed.NSEDFLUME != 3)
             {
-                m_zlj.SetSEDZLJ_EE_Bed(-1);
+                m_zlj.SetSEDZLJ_EE_Bed(-1, false);
             }
             m_model.Parameters.ActivateQuantities();
 

@@ -20,7 +20,6 @@ namespace EVRALIX.EE
         private SedimentModule m_sed;
         private SedimentBed m_bed;
         private SedZLJModule m_zlj;
-        private SedZLJCore m_core;
         private int[] LCORENO;
         private float[] SCND;
         private float[] TAUCRITE;
@@ -188,73 +187,6 @@ namespace EVRALIX.EE
         #endregion
 
         #region Methods
-
-        /// <summary>
-        /// Builds new cores sized by the current KB, class total and ITBM, and fills them from the
-        /// model's cores through UpdateCore. IDs are renumbered by position, Core_1 upward. Returns
-        /// null when the model has none.
-        /// </summary>
-        private SedZLJCore[] GetCores(SedZLJCore[] Cores)
-        {
-            List<SedZLJCore> cores = new List<SedZLJCore>();
-            if (Cores != null)
-            {
-                for (int i = 0; i < Cores.Length; i++)
-                {
-                    SedZLJCore core = new SedZLJCore(m_KB, m_NSXD, m_ITBM);
-                    core.ID = "Core_" + (i + 1).ToString();
-                    core.UpdateCore(Cores[i]);
-                    cores.Add(core);
-
-                }
-                return cores.ToArray();
-            }
-            else return null;
-
-        }
-
-        /// <summary>
-        /// Loads working copies of the ZLJ arrays and classes, so edits reach the model only
-        /// through GetValues.
-        /// </summary>
-        public void SetValues_SEDZLJ(EFDC.SedZLJModule sedzlj)
-        {
-            m_Cores = GetCores(sedzlj.Cores);
-            // Deep clones keep the model's arrays unchanged until the values are written back.
-            TAUCRITE = Common.SystemHelpers.DeepCopyByExpressionTrees.DeepClone<float[]>(sedzlj.TAUCRITE);
-            SCND = Common.SystemHelpers.DeepCopyByExpressionTrees.DeepClone<float[]>(sedzlj.SCND);
-            LCORENO = Common.SystemHelpers.DeepCopyByExpressionTrees.DeepClone<int[]>(sedzlj.LCORENO);
-            ERATEND = Common.SystemHelpers.DeepCopyByExpressionTrees.DeepClone<float[,]>(sedzlj.ERATEND);
-            // ActDep has three rows of NSICM: index 0 holds ActDepA, 1 holds ActDepN and 2 holds
-            // ActDepMax.
-            Common.SystemHelpers.ArrayResize.Resize2D(ref ActDep, 3, m_NSICM);
-            // ERATEND is allocated as ITBM by NSICM only when the model has none.
-            if (ERATEND == null)
-                Common.SystemHelpers.ArrayResize.Resize2D(ref ERATEND, m_ITBM, m_NSICM);
-            for (int i = 0; i < m_NSICM; i++)
-            {
-                ActDep[0][i] = sedzlj.ActDepA[i];
-                ActDep[1][i] = sedzlj.ActDepN[i];
-                ActDep[2][i] = sedzlj.ActDepMax[i];
-            }
-
-            m_SedClasses = new List<SedimentClass>();
-            int ndx = 0;
-            foreach (SedimentClass _class in m_sed.Classes)
-            {
-                // Working classes are renumbered from 0 in model order; GetDgvSed reads grid rows
-                // in the same order.
-                SedimentClass sedClass = new SedimentClass(ndx);
-                sedClass.D50 = _class.D50;
-                sedClass.TCRE = _class.TCRE;
-                sedClass.TCRSUS = _class.TCRSUS;
-                sedClass.DWS = _class.DWS;
-                sedClass.WCLimit = _class.WCLimit;
-                sedClass.Name = _class.Name;
-                m_SedClasses.Add(sedClass);
-                ndx++;
-            }
-        }
 
         private void SetToolTips()
         {

@@ -510,6 +510,13 @@ public class SedimentModule : ControlDataContainer<Sediments> {
         return p;
     }
 
+    /// <summary>
+    /// Volume weighted statistics of one class's water column field, as every transport module
+    /// gives them (the grid's layer volumes).
+    /// </summary>
+    public float[] WCAverage(float[][] data, int lyrcnt = -1, bool[] selectedCells = null, bool[] selectedLayers = null, bool isToxPar = false) =>
+        m_model.SaltModule.WCAverage(data, lyrcnt, selectedCells, selectedLayers, isToxPar);
+
     public void ResizeIcArrays(int NSXD) {
         ActiveStrategy.ResizeWCICArrays(NSXD, m_model.Grid.LC, m_model.Grid.KC);
     }
