@@ -129,6 +129,64 @@ namespace EVRALIX.EE
    }
   }
 
+  private void GetGridSed0()
+  {
+   CohesiveErosion erosion = m_model.SedimentModule.ControlData.SedOrg.Cohesives.Erosion;
+   int tmpNSED = Math.Min(gridSed0.Columns.Count - 1, m_NSED);
+   for (int i = 0; i < tmpNSED; i++)
+   {
+    CohesiveClass cohClass = _mCohesiveClasses[i];
+    {
+     cohClass.InitialConditionsWater.IcConstant = gridSed0.Rows[0].Cells[i + 1].Value.ToString().ParseTo<float>();
+     cohClass.InitialConditionsBed.IcConstant = gridSed0.Rows[1].Cells[i + 1].Value.ToString().ParseTo<float>();
+     cohClass.SpecificGravity = gridSed0.Rows[2].Cells[i + 1].Value.ToString().ParseTo<double>();
+     // Row 3 (specific volume) is read-only and is not read back.
+     cohClass.SettlingSpeed = gridSed0.Rows[4].Cells[i + 1].Value.ToString().ParseTo<double>();
+     cohClass.Deposition.ShearDeposition = gridSed0.Rows[5].Cells[i + 1].Value.ToString().ParseTo<double>();
+     cohClass.ClassErosion.CriticalShear = gridSed0.Rows[6].Cells[i + 1].Value.ToString().ParseTo<double>();
+     // This is only a warning; both stresses are still stored and saving continues.
+     if (cohClass.Deposition.ShearDeposition > cohClass.ClassErosion.CriticalShear)
+     {
+      DialogService.Show("Warning!\n Critical Stress for Deposition is > Critical Stress for Resuspension for SED" + (i + 1) + "!");
+     }
+     // These erosion fields are shared by all cohesive classes, so each column overwrites them and
+     // the last cohesive column's values are the ones kept.
+     erosion.ReferenceRate = gridSed0.Rows[7].Cells[i + 1].Value.ToString().ParseTo<double>();
+     cohClass.ClassErosion.Texp = gridSed0.Rows[8].Cells[i + 1].Value.ToString().ParseTo<double>();
+     erosion.Option = gridSed0.Rows[9].Cells[i + 1].Value.ToString().ParseTo<int>();
+     erosion.ReferenceVoidRatio = gridSed0.Rows[10].Cells[i + 1].Value.ToString().ParseTo<double>();
+     erosion.HidingFactorExp = gridSed0.Rows[11].Cells[i + 1].Value.ToString().ParseTo<double>();
+     cohClass.ISEDSCOR = gridSed0.Rows[12].Cells[i + 1].Value.ToString().ParseTo<int>();
+     cohClass.Deposition.IsProbDep = gridSed0.Rows[13].Cells[i + 1].Value.ToString().ParseTo<int>();
+     cohClass.EffectiveDiameter = gridSed0.Rows[14].Cells[i + 1].Value.ToString().ParseTo<double>();
+     cohClass.WCLimit = gridSed0.Rows[15].Cells[i + 1].Value.ToString().ParseTo<float>();
+    }
+   }
+  }
+
+  private void cbxPhi_SelectedIndexChanged(object sender, EventArgs e)
+  {
+   // Index 0 is the constant option, the only one that uses the constant value box.
+   txtConstantPhi.Enabled = (cbxPhi.SelectedIndex == 0);//constant
+
+   // The scroll bar is 1-based, so its value 1 maps to class 0.
+   int ibl = hsbNonCohesive.Value - 1;
+   if (ibl < _mNonCohesiveClasses.Count)
+   {
+    _mNonCohesiveClasses[ibl].Bedload.PhiOption = cbxPhi.SelectedIndex;
+   }
+  }
+
+  private void btnOK_Click(object sender, EventArgs e)
+  {
+   // OK skips the parameter check; on any failure the dialog stays open and OnRefreshData is not
+   // raised.
+   if (!ApplyFormToModel(false)) return;
+   if (OnRefreshData != null)
+    OnRefreshData(sender, null);
+   this.DialogResult = DialogResult.OK;
+  }
+
   private bool ApplyFormToModel(bool runQC)
   {
    // With no model loaded nothing is validated or written.
@@ -184,6 +242,122 @@ namespace EVRALIX.EE
    //----------------------------------------
    m_model.Parameters.ActivateQuantities();
    return true;
+  }
+
+  private void SetControls_General()
+  {
+   #region variables
+
+   Sediments module = m_model.SedimentModule.ControlData;
+   SedOrg sed = module.SedOrg;
+
+   #endregion
+
+   chkActivate0.Checked = m_model.SedimentModule.SedOrg.Cohesives.ControlData.IsActive;
+   chkActivate1.Checked = m_model.SedimentModule.SedOrg.NonCohesives.ControlData.IsActive;
+   // With no non-cohesive classes the bedload box keeps its current state.
+   if (m_NSND > 0)
+   {
+    chkBedload.Checked = m_model.SedimentModule.ControlData.BedloadOption > 0;
+   }
+
+   // Bank erosion must be 0 to 2 to be a valid combo index; anything else is reset to 0 first.
+   if (sed.IsBkEro < 0 || sed.IsBkEro > 2) sed.IsBkEro = 0;
+   cbBank.SelectedIndex = sed.IsBkEro;
+
+   txtSedimentTimeStep.Text = module.BedInteractionTimestep.ToString();
+   tbxTimeStart.Text = module.SedtranStart.ToString();
+   cbxWriteDebugDiag.Checked = m_org.ISDTXBUG > 0;
+
+   // A value outside 0 to 5 leaves the radio buttons unchanged.
+   switch (sed.IsBedStr)
+   {
+    case 0: optBedShear0.Checked = true; break;
+    case 1: optBedShear1.Checked = true; break;
+    case 2: optBedShear2.Checked = true; break;
+    case 3: optBedShear3.Checked = true; break;
+    case 4: optBedShear4.Checked = true; break;
+    case 5: optBedShear5.Checked = true; break;
+   }
+
+   chkISBSDFUF.Checked = (sed.IsBsDfuf != 0);
+   txtHSC.Text = sed.CoefTsBl.ToString();
+   txtKVSCS.Text = sed.VisMudSt.ToString();
+   cmbD50.SelectedIndex = sed.IsBsDiam;
+  }
+
+  private void chkActivate0_CheckedChanged(object sender, EventArgs e)
+  {
+   if (isloading) return;
+   // At least one sediment type must stay active. The box is re-checked with isloading set, so the
+   // CheckedChanged raised by that re-check returns at once instead of looping.
+   if (chkActivate0.Checked == false && chkActivate1.Checked == false)
+   {
+    DialogService.Show("Please select at least one of Cohesives and Non-Cohesives", "Sediment Transport");
+    isloading = true;
+    chkActivate0.Checked = true;
+    isloading = false;
+    return;
+   }
+   // The prompt appears only when the type was active in the model and both types have classes;
+   // otherwise bed mass is left untouched.
+   if ((chkActivate0.Checked == false) && m_model.SedimentModule.SedOrg.Cohesives.ControlData.IsActive &&
+    (m_NSED > 0) && (m_NSND > 0))
+   {
+    if (DialogService.Show("Do you want to update the sediment bed based on the removal of Cohesives from the model?",
+     "Sediment", MessageBoxButtons.YesNo) == DialogResult.Yes)
+    {
+     for (int np = 0; np < m_model.Grid.LC; np++)
+     {
+      for (int kb = 0; kb < m_KB; kb++)
+      {
+       for (int ns = 0; ns < m_NSED; ns++)
+        m_sed.MassIC[ns][np][kb] = 0;
+      }
+      // Layer thickness is recomputed once per cell, after all its layers have had the class mass
+      // removed.
+      m_bed.UpdateLayerThickness(np);
+     }
+     // This runs once, after every cell has been updated.
+     m_bed.CleanSedimentBeds(0.001f);
+    }
+   }
+  }
+
+  private void chkActivate1_CheckedChanged(object sender, EventArgs e)
+  {
+   if (isloading) return;
+   if (chkActivate0.Checked == false && chkActivate1.Checked == false)
+   {
+    DialogService.Show("Please select at least one of Cohesives and Non-Cohesives", "Sediment Transport");
+    isloading = true;
+    chkActivate1.Checked = true;
+    isloading = false;
+    return;
+   }
+   // Bedload can be edited only with non-cohesives active, and the bedload exit option needs
+   // bedload both enabled and checked.
+   chkBedload.Enabled = ((chkActivate1.Checked == true) ? true : false);
+   chkBLExit.Enabled = (chkBedload.Enabled && chkBedload.Checked);
+
+   if ((chkActivate1.Checked == false) && m_model.SedimentModule.SedOrg.NonCohesives.ControlData.IsActive &&
+    (m_NSED > 0) && (m_NSND > 0))
+   {
+    if (DialogService.Show("Do you want to update the sediment bed based on the removal of Non-Cohesives from the model?",
+     "Sediment", MessageBoxButtons.YesNo) == DialogResult.Yes)
+    {
+     for (int np = 0; np < m_model.Grid.LC; np++)
+     {
+      for (int kb = 0; kb < m_KB; kb++)
+      {
+       for (int ns = 0; ns < m_NSND; ns++)
+        m_sed.MassIC[m_NSED + ns][np][kb] = 0;
+      }
+      m_bed.UpdateLayerThickness(np);
+     }
+     m_bed.CleanSedimentBeds(0.001f);
+    }
+   }
   }
 
    #region variables

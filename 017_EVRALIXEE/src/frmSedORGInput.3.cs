@@ -151,6 +151,27 @@ namespace EVRALIX.EE
             gridSed1.Columns.Cast<DataGridViewColumn>().ToList().ForEach(f => { f.SortMode = DataGridViewColumnSortMode.NotSortable; });
         }
 
+        private void gridSed1_Update()
+        {
+            if (m_NSND > 0)
+            {
+                // Same bound as the cohesive grid: column 0 is the label column.
+                int n = Math.Min(this.gridSed1.Columns.Count - 1, m_NSND);
+                for (int i = 0; i < n; i++)
+                {
+                    DataModels.Sediment.NonCohesiveClass sedRehNonCoh = _mNonCohesiveClasses[i];
+
+                    // Non-cohesive entries sit after the m_NSED cohesive ones in SSG, so class i
+                    // reads index m_NSED + i. Example: SSG 2.65 gives 1 / 2.65E6 = 3.77358E-07
+                    // with G6.
+                    gridSed1.Rows[3].Cells[i + 1].Value = (1.0 / (m_sed.SSG[m_NSED + i] * 1.0E6)).ToString("G6");
+                    gridSed1.Rows[2].Cells[i + 1].Value = m_sed.SSG[m_NSED + i].ToString("G5");
+
+                    gridSed1.Rows[0].Cells[i + 1].Value = sedRehNonCoh.EffectiveDiameter.ToString();
+                }
+            }
+        }
+
         private void grdSed1_CellStateChanged(object sender, DataGridViewCellStateChangedEventArgs e)
         {
             if (e.Cell == null
@@ -164,6 +185,61 @@ namespace EVRALIX.EE
             {
                 e.Cell.Selected = false;
             }
+        }
+
+        private void cmdSedParams0_Click(object sender, EventArgs e)
+        {
+            string s = "";
+            string s1 = "";
+            int nTmp = 0;
+            double D = 0.0;
+            nTmp = txtNSND.Text.ParseTo<int>(0);
+            // The count comes from txtNSND, not m_NSND, so it follows the number typed on the
+            // form.
+            for (int ind = 0; ind < nTmp; ind++)
+            {
+                // Cell text is in microns; dividing by 1000 gives mm for the report line. Example:
+                // 250 micron becomes 0.25 mm, then 0.00025 m below.
+                D = gridSed1.Rows[0].Cells[ind + 1].Value.ToString().ParseTo<double>(0);
+                D = D / 1000; // mm;
+                s1 = string.Format("  NonCo({0})  Diameter: {1} (mm)\n", (ind + 1).ToString(), D.ToString());
+                if (D > 0)
+                {
+                    double SG;
+                    SG = gridSed1.Rows[2].Cells[ind + 1].Value.ToString().ParseTo<double>(0);
+                    // Specific gravity outside 1 to 4 is replaced by 2.65 for this report only;
+                    // the grid is not changed.
+                    if (SG < 1.0 || SG > 4.0) SG = 2.65;
+                    D = D / 1000; // mm > m;
+                    var sedStats = DataModels.Sediment.SedimentCalculator.Compute(D, SG);
+                    // N/m² = m²/s² times water density 1000 kg/m³. Example: 0.0002 m²/s² is 0.2
+                    // N/m².
+                    s1 += "       Critical Stress:" +
+                    string.Format("{0,25:F7} (m²/s²) {1,15:F7} (N/m²)\n", sedStats.CriticalShear, sedStats.CriticalShear * 1000.0);
+
+                    s1 += "     Critical Shields:" +
+                    string.Format("{0,25:F7} \n",
+                        sedStats.CriticalShields);
+
+                    s1 += "   Settling Velocity:" +
+                    string.Format("{0,25:F7} (m/s)\n\n\n",
+                        sedStats.SettlingVelocity);
+                }
+                else
+                {
+                    // A diameter of zero or less, or text that does not parse, gives this line
+                    // instead of computed values.
+                    s1 += " *** Invalid Inputs ***";
+                }
+
+                s += s1;
+            }
+            // display report
+            frmTextReport frm = new frmTextReport(s);
+            frm.Text = "Sediment Information";
+            Utilities.SetControlCenter(this, frm);
+            // The report is modal and owned by this form, so the form waits until it closes.
+            frm.ShowDialog(this);
         }
 
         private void cmdSedParams1_Click(object sender, EventArgs e)
@@ -206,8 +282,8 @@ namespace EVRALIX.EE
 
         private bool ValidateBedload()
         {
-            RichTextBox err = this.errSed;
-            string tab = this.tabSed;
+            ErrorProvider err = this.errSed;
+            TabControl tab = this.tabSed;
             int tabIndex = 3;
 
             // Checks run in this order and the first failure returns, so only one error is
@@ -380,8 +456,8 @@ namespace EVRALIX.EE
 
         private bool ValidateMorph()
         {
-            RichTextBox err = this.errSed;
-            string tab = this.tabSed;
+            ErrorProvider err = this.errSed;
+            TabControl tab = this.tabSed;
             int tabIndex = 4;
 
             // The first failing field ends the check and reports on tab 4.
@@ -452,8 +528,8 @@ namespace EVRALIX.EE
 
         private bool ValidateBedProcess()
         {
-            RichTextBox err = this.errSed;
-            string tab = this.tabSed;
+            ErrorProvider err = this.errSed;
+            TabControl tab = this.tabSed;
             int tabIndex = 5;
 
             // The first failing field ends the check and reports on tab 5.

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.Common;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
 
@@ -11,39 +12,6 @@ namespace EVRALIX.EE
 {
     public partial class frmSedORGInput : frmBase
     {
-        /// <summary>
-        /// Fills FractionIC for model layer k by inverse-distance interpolation of each size class
-        /// from the core positions in xData and yData within dRadius. llayer must have the same
-        /// object count as layer, since indices are shared.
-        /// </summary>
-        private void InterpolateDomainFraction(EVRALIX.Common.ViewLayers.ScatterLayer layer, EVRALIX.Common.ViewLayers.ScatterLayer llayer,
-             int tKB, int k, double[] xData, double[] yData, double dRadius)
-        {
-            int NSXD = m_model.NSXD;
-            float[] fractionValues = new float[layer.Count];
-            tsslDescription.Text = string.Format("Layer: {0} , Interpolating Model Layers for Fractions.", k);
-            System.Windows.Forms.Application.DoEvents();
-            for (int jfrac = 0; jfrac < NSXD; jfrac++)
-            {
-                for (int iIndex = 0; iIndex < layer.Count; iIndex++)
-                {
-                    BedCore pCore = (BedCore)llayer.Objects[iIndex];
-                    fractionValues[iIndex] = pCore.Fractions[jfrac, k];
-                }
-
-                for (int Lseg = 0; Lseg < m_model.Grid.LC; Lseg++)
-                {
-                    // Cell numbering starts at 1 while Lseg starts at 0, which is why Lseg + 1 is
-                    // passed.
-                    Cell cell = m_model.Grid.Cell(Lseg + 1);
-                    double x = cell.Xc;
-                    double y = cell.Yc;
-                    m_sed.FractionIC[jfrac][Lseg][k] = (float)Numerical.Interpolation2D.Interpolate_XYZ_Field(x, y, xData, yData, fractionValues, 0, dRadius, Numerical.Interpolation2D.PowerInvDist, 0, Numerical.Interpolation2D.nQuads);
-                } // enf of segments
-
-            } // end of sediment size classes
-        }
-
 
         #region txtKB events
         private void txtKB_Leave(object sender, System.EventArgs e)
@@ -56,16 +24,6 @@ namespace EVRALIX.EE
         #endregion
         #region HardBottom methods
         #endregion HardBottom methods
-
-        private void txtConstantPhi_TextChanged(object sender, EventArgs e)
-        {
-            // The scroll bar value starts at 1, and the non-cohesive classes follow the m_NSED
-            // cohesive classes in m_Classes. The class to update is therefore at m_NSED + value −
-            // 1.
-            SedimentClass sc = m_Classes[m_NSED + hsbNonCohesive.Value - 1];
-            // If the text does not parse, TryParse sets SBDLDP to 0.
-            double.TryParse(txtConstantPhi.Text, out sc.SBDLDP );
-        }
 
         #region gridSizes Stuff
         private void gridSizes_KeyDown(object sender, KeyEventArgs e)
@@ -138,7 +96,7 @@ namespace EVRALIX.EE
                 GetControls_MorphConsol();
                 GetControls_BedProcesses();
                 GetControls_IC();
-                if (!m_sed.CheckSedimentTransport(m_Classes))
+                if (!m_sed.CheckSedimentTransport(_mCohesiveClasses.ClassList, _mNonCohesiveClasses.ClassList))
                 {
                     return;
                 }

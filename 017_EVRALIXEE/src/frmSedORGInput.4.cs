@@ -419,6 +419,108 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
+        /// Interpolates the domain item.
+        /// </summary>
+        /// <param name="layer">The layer.</param>
+        /// <param name="tKB">The t kb.</param>
+        /// <param name="type">The type.</param>
+        /// <param name="k">The k.</param>
+        /// <param name="xData">The x data.</param>
+        /// <param name="yData">The y data.</param>
+        /// <param name="dRadius">The d radius.</param>
+        private void InterpolateDomainItem(ScatterLayer layer, ScatterLayer llayer, int tKB, int type, int k, double[] xData, double[] yData, double dRadius)
+        {
+            // Sample values are read from llayer by the same index as layer. llayer must therefore
+            // hold at least layer.Count BedCore objects, in the same order as xData and yData.
+            float[] zData = new float[layer.Count];
+
+            if (type == 1) tsslDescription.Text = string.Format("Layer: {0} , Interpolating Model Layers for Thickness.", k);
+            else if (type == 2) tsslDescription.Text = string.Format("Layer: {0} , Interpolating Model Layers for Porosity.", k);
+            else if (type == 3) tsslDescription.Text = string.Format("Layer: {0} , Interpolating Model Layers for Wet Density.", k);
+            // Lets the status label repaint during the long interpolation. Other UI events can
+            // also run here.
+            Application.DoEvents();
+
+            for (int b = 0; b < layer.Count; b++)
+            {
+                BedCore core = (BedCore)llayer.Objects[b];
+                if (type == 1) zData[b] = core.Layers[k].Thickness;
+                else if (type == 2) zData[b] = core.Layers[k].Porosity;
+                else if (type == 3) zData[b] = core.Layers[k].BulkDen;
+            }
+
+            // Grid cells are numbered from 1 while the IC arrays start at 0, hence Cell(c + 1)
+            // feeds slot c.
+            for (int c = 0; c < m_model.Grid.LC; c++)
+            {
+                EVRALIX.EFDC.Cell cell = m_model.Grid.Cell(c + 1);
+                double x = cell.Xc;
+                double y = cell.Yc;
+
+                //Thickness
+                if (type == 1)
+                {
+                    // Every cell gets tKB as its top layer during the thickness pass, whatever
+                    // thickness is interpolated there.
+                    m_sed.TopLayerIC[c] = tKB;
+                    // Inverse-distance weighting within dRadius, using the power and quadrant
+                    // settings from Interpolation2D.
+                    m_sed.ThicknessIC[c][k] = (float)Interpolation2D.Interpolate_XYZ_Field(x, y, xData, yData, zData, 0, dRadius, Interpolation2D.PowerInvDist, 0, Interpolation2D.nQuads);
+                }
+                //Porosity        
+                else if (type == 2)
+                {
+                    m_sed.PorosityIC[c][k] = (float)Interpolation2D.Interpolate_XYZ_Field(x, y, xData, yData, zData, 0, dRadius, Interpolation2D.PowerInvDist, 0, Interpolation2D.nQuads);
+                }
+                //Wet Density
+                else if (type == 3)
+                {
+                    m_sed.WetDensityIC[c][k] = (float)Interpolation2D.Interpolate_XYZ_Field(x, y, xData, yData, zData, 0, dRadius, Interpolation2D.PowerInvDist, 0, Interpolation2D.nQuads);
+                }
+            }
+
+
+        }
+
+        /// <summary>
+        /// Interpolates the domain fraction.
+        /// </summary>
+        /// <param name="layer">The layer.</param>
+        /// <param name="tKB">The t kb.</param>
+        /// <param name="k">The k.</param>
+        /// <param name="xData">The x data.</param>
+        /// <param name="yData">The y data.</param>
+        /// <param name="dRadius">The d radius.</param>
+        private void InterpolateDomainFraction(ScatterLayer layer, ScatterLayer llayer, int tKB, int k, double[] xData, double[] yData, double dRadius)
+        {
+            int tNSXD = m_model.NSXD;
+            float[] zData = new float[layer.Count];
+
+            tsslDescription.Text = string.Format("Layer: {0} , Interpolating Model Layers for Fractions.", k);
+            Application.DoEvents();
+
+            // One interpolation pass is run per sediment class, so zData is refilled with that
+            // class's fraction at layer k before each pass.
+            for (int i = 0; i < tNSXD; i++)
+            {
+                for (int b = 0; b < layer.Count; b++)
+                {
+                    BedCore core = (BedCore)llayer.Objects[b];
+                    zData[b] = core.Fractions[i, k];
+                }
+
+                for (int c = 0; c < m_model.Grid.LC; c++)
+                {
+                    EVRALIX.EFDC.Cell cell = m_model.Grid.Cell(c + 1);
+                    double x = cell.Xc;
+                    double y = cell.Yc;
+                    //Fraction interpolation
+                    m_sed.FractionIC[i][c][k] = (float)Interpolation2D.Interpolate_XYZ_Field(x, y, xData, yData, zData, 0, dRadius, Interpolation2D.PowerInvDist, 0, Interpolation2D.nQuads);
+                }
+            }    //Fractions--
+        }
+
+        /// <summary>
         /// Cleanups the layers.
         /// </summary>
         /// <param name="MinThick">The min thick.</param>
@@ -914,10 +1016,10 @@ namespace EVRALIX.EE
 
                 // The BEDMAP parameter is registered once, the first time a map is accepted. Later
                 // edits reuse it.
-                if (m_model.GetParameter(EVRALIX.Common.Enums.Parameters.BEDMAP) == null)
+                if (m_model.GetParameter(EVRALIX.Common.Enums.Parameters.BedSedimentMap) == null)
                 {
                     EVRALIX.EFDC.Parameter.Parameter parameter = new BedSedimentMap(m_model);
-                    m_model.Parameters.AddParameter(EVRALIX.Common.Enums.Parameters.BEDMAP, parameter);
+                    m_model.Parameters.AddParameter(EVRALIX.Common.Enums.Parameters.BedSedimentMap, parameter);
                 }
             }
 
@@ -946,6 +1048,11 @@ namespace EVRALIX.EE
         {
             // The map can be edited only while the hard-bottom option is checked.
             cmdBedMap.Enabled = chkBedMap.Checked;
+        }
+
+        void txtConstantPhi_TextChanged(object sender, EventArgs e)
+        {
+            _mNonCohesiveClasses[m_NSED + hsbNonCohesive.Value - 1].Bedload.Phi = ((EVRALIX.Common.Extensions.StringExtensions.ParseTo<Double>(txtConstantPhi.Text, 0)));
         }
 
         #endregion

@@ -167,7 +167,7 @@ namespace EVRALIX.EE
         private Panel panel1;
         private TextBox tbxTimeStart;
         private Label label7;
-        private ToolTip toolTip1;
+        private System.Windows.Forms.ToolTip toolTip1;
         private CheckBox chkBLExit;
         private GroupBox  groupBox9;
         private Button    cmdBedMap;
@@ -189,13 +189,13 @@ namespace EVRALIX.EE
         #region Others
 
         private EVRALIX.EFDC.Model            m_model;
-        private EVRALIX.EFDC.SedOrigModule    m_org;
+        private EVRALIX.EFDC.Modules.SedOrgModule    m_org;
         private EVRALIX.EFDC.SedimentBed      m_bed;
         private EVRALIX.EFDC.SedimentModule   m_sed;
 
         private int m_NSXD { get { return m_NSED + m_NSND; } }
 
-        private List<EVRALIX.EFDC.SedimentClass> m_Classes;
+        private List<EVRALIX.Data.InputDataModels.Sediment.SedimentBase> m_Classes;
 
         private float[] m_ClassMax;
 
@@ -218,58 +218,9 @@ namespace EVRALIX.EE
 
         #region Set model values from the graphical interface.
 
-        private void GetValues_Sed()
-        {
-            // The form edits its own deep copy, and it replaces the module's classes only here.
-            // Cancelling therefore leaves the model's classes unchanged.
-            m_sed.Classes = m_Classes.DeepClone();
-            // The array is assigned by reference, so later edits to m_ClassMax reach the module.
-            m_sed.ClassMax = m_ClassMax;
-        }
-
         #endregion
 
         #region Set Interface values.
-
-        private void SetControls(EVRALIX.EFDC.Model model)
-        {
-            if (model == null) { return; }
-            
-            // isloading is held true while the controls are filled, so change handlers can tell
-            // programmatic updates from user edits.
-            this.isloading = true;
-            
-            m_model            = model;
-            m_sed              = m_model.SedimentModule;
-            m_org              = m_model.SedORG;
-            m_bed              = m_model.SedimentBed;
-
-            // SetValues_Sed clones ClassMax again on the next line, so this first clone is
-            // replaced.
-            m_ClassMax = m_sed.ClassMax.DeepClone();
-            m_KB       = model.KB;
-            m_NSED     = model.NSED;
-            m_NSND     = model.NSND;
-
-            SetValues_Sed();
-
-            SetControls_General();
-            SetControls_MajorSetting();
-            SetControls_Cohesive();
-            SetControls_NonCohSusp();
-            SetControls_NonCohBedload();
-            SetControls_MorphConsol();
-            SetControls_BedProcesses();
-            SetControls_IC();
-
-            BindClassMax();
-
-            tabSed.SelectedIndex = 0;
-
-            SetToolTips();
-
-            this.isloading = false;
-        }
 
         private void SetControls_MajorSetting()
         {
@@ -322,69 +273,6 @@ namespace EVRALIX.EE
             }
         }
         
-        /// <summary>
-        /// Reads the layer and class counts from the text boxes and resizes the model only when
-        /// they differ from the model's current counts. It returns false when the user declines or,
-        /// with alerting on, when a count is zero. Unparsable text reads as 0, because TryParse
-        /// overwrites the preset defaults.
-        /// </summary>
-        private bool ResizeModelArrays(bool alert = true)
-        {
-            int    KB_New  = m_KB;
-            int    NSED_New = m_NSED;
-            int    NSND_New = m_NSND;
-
-            Int32.TryParse(this.txtKB.Text, out KB_New);
-            Int32.TryParse(this.txtNSED.Text, out NSED_New);
-            Int32.TryParse(this.txtNSND.Text, out NSND_New);
-
-            if (alert)
-            {
-                //Warn user in case they don't have any.
-                if (KB_New == 0 || NSED_New + NSND_New == 0)
-                {
-                    DialogService.Show("Please define at least one sediment bed layer and one sediment class.");
-                    return(false);
-                }                
-            }
-            // Any bed layer count above zero switches on ISBEXP; it is never switched off here.
-            if (KB_New > 0) { m_model.Linkage.ISBEXP = 1; }
-
-            //Determine if user is making changes to the existing number of sediments.
-            //If so, update arrays.
-            if (KB_New != m_model.KB || NSED_New != m_model.NSED || NSND_New != m_model.NSND)
-            {
-                //Warn user that changing number of sediment types will reset values.
-                if (alert && DialogService.Show("You have made changes to the number of bed layers, cohesives, and/or non-cohesives. The system will attempt to reassign sediment boundary conditions and settings automatically. Do you wish to continue?") == DialogResult.No)
-                {
-                    return(false);
-                }
-  
-                //Don't reinitialize when changing bed layers. Only classes. 
-                if (NSED_New != m_model.NSED || NSND_New != m_model.NSND)
-                {
-                    EVRALIX.EFDC.SedimentModule.ResizeClasses(m_model, ref m_Classes, NSED_New, NSND_New);
-
-                    //Get total number of sediment classes and resize SED array.
-                    int NSX_New = NSED_New + NSND_New;
-                    // m_ClassMax must stay one entry per class in total, cohesive plus
-                    // non-cohesive, to match what BindClassMax and GetGridSClassMax iterate over.
-                    ArrayResize.Resize1D(ref m_ClassMax, NSX_New);
-                }
-                
-                m_NSED = NSED_New;
-                m_NSND = NSND_New;
-                m_KB   = KB_New;
-                m_model.NSED = m_NSED;
-                m_model.NSND = m_NSND;
-                m_model.KB   = m_KB;
-                // The module arrays are sized from the model's counts, so those counts have to be
-                // assigned first.
-                m_model.ResizeModuleArrays(m_model.NDYE, m_model.NSED, m_model.NSND, m_model.NTOX);
-            }
-            return(true);
-        }
-
         private void Update_hsbNonConhesive()
         {
             this.hsbNonCohesive.Minimum = 1;
@@ -395,55 +283,6 @@ namespace EVRALIX.EE
         }
 
         #region Data Grids
-        private void GetGridSed0()
-        {
-            List<int> errors = new List<int>();
-
-            // Cohesive classes occupy the first m_NSED entries of m_Classes, so no offset is
-            // needed here.
-            for (int i = Math.Min(this.gridSed0.Columns.Count - 1, m_NSED), t = 0; t < i; t++)
-            {
-                SedimentClass sz = m_Classes[t];
-                // The null-conditional lets an empty cell parse as failure, which stores 0 rather
-                // than throwing.
-                Double.TryParse(this.gridSed0.Rows[0].Cells[t + 1].Value?.ToString(), out sz.SEDO);
-                Double.TryParse(this.gridSed0.Rows[1].Cells[t + 1].Value?.ToString(), out sz.SEDBO);
-                Double.TryParse(this.gridSed0.Rows[2].Cells[t + 1].Value?.ToString(), out sz.SSG);
-                Double.TryParse(this.gridSed0.Rows[3].Cells[t + 1].Value?.ToString(), out sz.SDEN);
-
-                Double.TryParse(this.gridSed0.Rows[4].Cells[t + 1].Value?.ToString(), out sz.WSEDO);
-                Double.TryParse(this.gridSed0.Rows[5].Cells[t + 1].Value?.ToString(), out sz.TAUD);
-
-                Double.TryParse(this.gridSed0.Rows[6].Cells[t + 1].Value?.ToString(), out sz.TAUR);
-
-                // Out-of-order values are collected and reported after the loop, but they are
-                // still stored. The save continues even with the warning.
-                if (sz.TAUD > sz.TAUR) { errors.Add(t + 1); }
-
-                Double.TryParse(this.gridSed0.Rows[7].Cells[t + 1].Value?.ToString(), out sz.WRSPO);
-                Double.TryParse(this.gridSed0.Rows[8].Cells[t + 1].Value?.ToString(), out sz.TEXP);
-                Int32.TryParse(this.gridSed0.Rows[9].Cells[t + 1].Value?.ToString(), out sz.IWRSP);
-                Double.TryParse(this.gridSed0.Rows[10].Cells[t + 1].Value?.ToString(), out sz.VDRRSPO);
-                Double.TryParse(this.gridSed0.Rows[11].Cells[t + 1].Value?.ToString(), out sz.COSEDHID);
-
-                Int32.TryParse(this.gridSed0.Rows[12].Cells[t + 1].Value?.ToString(), out sz.ISEDSCOR);
-                Int32.TryParse(this.gridSed0.Rows[13].Cells[t + 1].Value?.ToString(), out sz.ISPROBDEP);
-
-                Double.TryParse(this.gridSed0.Rows[14].Cells[t + 1].Value?.ToString(), out sz.SEDDIA);
-
-                Single.TryParse(this.gridSed0.Rows[15].Cells[t + 1].Value?.ToString(), out sz.WCLimit);
-
-                // Cohesive classes always get TAUN of 0, unlike the non-cohesive grid, which
-                // copies TAUR.
-                sz.TAUN = 0;
-            }
-
-            if (errors.Count > 0)
-            {
-                EVRALIX.Common.SystemHelpers.DialogService.Show($"Warning: Tau Critical-Deposition exceeds Tau Critical-Erosion for Cohesive class(es): {string.Join(", ", errors)}." +
-                                                            $"\r\n\r\nPlease correct these values before proceeding.");
-            }
-        }
         #endregion
 
         #endregion

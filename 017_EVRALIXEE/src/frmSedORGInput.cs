@@ -39,6 +39,15 @@ namespace EVRALIX.EE
             Icons.ApplyDialogIcon(this);
         }
 
+        private void GetValues_Sed()
+        {
+            // The form edits the _m repositories and m_ClassMax. This method hands them back to
+            // the sediment module.
+            m_sed.ControlData.SedOrg.Cohesives.Classes = _mCohesiveClasses.Clone();
+            m_sed.ControlData.SedOrg.NonCohesives.Classes = _mNonCohesiveClasses.Clone();
+            m_sed.ClassMax = m_ClassMax;
+        }
+
         public frmSedORGInput(EVRALIX.EFDC.Model model, EventHandler OnRefreshEventHandler) : this()
         {
             SetControls(model);
@@ -51,6 +60,112 @@ namespace EVRALIX.EE
             _mCohesiveClasses = m_sed.ControlData.SedOrg.Cohesives.Classes.Clone();
             _mNonCohesiveClasses = m_sed.ControlData.SedOrg.NonCohesives.Classes.Clone();
             m_ClassMax = m_sed.ClassMax.DeepClone();
+        }
+
+        /// <summary>
+        /// Initializes the input form
+        /// </summary>
+        /// <param name="model"></param>
+        private void SetControls(EVRALIX.EFDC.Model model)
+        {
+
+            // A null model leaves every m_ field unset. The form then shows only designer
+            // defaults.
+            if (model == null)
+            {
+                return;
+            }
+
+            // isloading is true only while the controls below are being filled.
+            isloading = true;
+
+            m_model = model;
+            m_sed = m_model.SedimentModule;
+            m_org = m_model.SedimentModule.SedOrg;
+            m_bed = m_model.SedimentBed;
+           
+            m_ClassMax = m_sed.ClassMax.DeepClone();
+
+
+            m_KB = model.KB;
+            m_NSED = model.NSED;
+            m_NSND = model.NSND;
+
+            SetValues_Sed();
+
+            SetControls_General();
+
+            SetControls_MajorSetting();
+            SetControls_Cohesive();
+            SetControls_NonCohSusp();
+            SetControls_NonCohBedload();
+            SetControls_MorphConsol();
+            SetControls_BedProcesses();
+
+            SetControls_IC();
+            BindClassMax();
+
+            tabSed.SelectedIndex = 0;
+
+            isloading = false;
+        }
+
+        private bool ResizeModelArrays(bool alert = true)
+        {
+            var oldKB = m_KB;
+            var oldNsed = m_NSED;
+            var oldNsnd = m_NSND;
+
+            var newKb = txtKB.Text.ParseTo(0);
+            var newNsed = txtNSED.Text.ParseTo(0);
+            var newNsnd = txtNSND.Text.ParseTo(0);
+
+            //if we are resizing and the layers are set to 0 and NSED = 0 and NSND = 0, give an warning
+            if (alert)
+            {
+                // With alert false this check is skipped, so zero layers or zero classes are
+                // accepted without a prompt.
+                if (newKb == 0 || (newNsed + newNsnd) == 0)
+                {
+                    DialogService.Show("Please define at least one sediment bed layer and one sediment class.");
+                    return false;
+                }
+            }
+
+            m_KB = newKb;
+            m_NSED = newNsed;
+            m_NSND = newNsnd;
+
+            //ARBITRARY > 0
+            if (m_KB > 0)
+            {
+                //ARBITRARY MAKE SURE THAT BETWEEN LAYERS IS 1 ON NON-ZERO LAYER COUNTS
+                m_model.JsonInputData.Linkages.Explorer.SedimentBedFrequency = 1;
+            }
+
+            //IF THE LAYERS ARE NOT EQUAL THEN RESIZE
+            if (m_KB != m_model.KB || m_NSED != m_model.NSED || m_NSND != m_model.NSND)
+            {
+                if (alert && DialogService.Show("You have made changes to the number of bed layers, cohesives, and/or non-cohesives. The system will attempt to reassign sediment boundary conditions and settings automatically. Do you wish to continue?", "Warning", MessageBoxButtons.YesNo) == DialogResult.No)
+                {
+                    return false;
+                }
+
+                // The per-class maximum array follows the class count only. A change to KB alone
+                // leaves its length as it is. Going from 2 cohesive and 3 non-cohesive classes to
+                // 2 and 4 grows it from 5 to 6 entries.
+                if (m_NSED != m_model.NSED || m_NSND != m_model.NSND)
+                {
+                    var nsed = m_NSED + m_NSND;
+                    ArrayResize.Resize1D(ref m_ClassMax, nsed);
+                }
+                // KB is written to the model before the resize call. The class counts reach it
+                // only as arguments.
+                m_model.KB = m_KB;
+                m_model.ResizeModuleArrays(m_model.TracerModule.ClassCount, m_NSED, m_NSND, m_model.ChemFate.ClassCount, m_model.WQModule.NWQV);
+            }
+
+            return true;
         }
 
         #region Initial and Surface 
