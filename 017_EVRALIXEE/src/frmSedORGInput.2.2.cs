@@ -225,23 +225,6 @@ namespace EVRALIX.EE
                 e.Cell.Selected = false;
         }
 
-        private bool ValidateNonCohesive()
-        {
-            // validate settling flag
-            int errortab = 2;
-            if (!DataValid.NumericTextValid(errSed, txtSettingFlag, "Settling Flag is invalid.", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
-
-            // validate first sheet grid
-            for (int i = 0; i < 14; i++)
-            {
-                for (int j = 0; j < m_NSND; j++)
-                {
-                    if (!DataValid.CellValid(gridSed1.Rows[i].Cells[j + 1], "Invalid numeric", tabSed, errortab, float.MinValue, float.MaxValue)) return (false);
-                }
-            }
-            return (true);
-        }
-
         private void gridSed1_KeyDown(object sender, KeyEventArgs e)
         {
             // F2 with a selection opens help and skips the shared key handler.

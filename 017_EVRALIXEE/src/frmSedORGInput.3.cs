@@ -36,6 +36,22 @@ namespace EVRALIX.EE
             }
         }
 
+        private bool ValidateNonCohesive()
+        {
+            int tabIndex = 2;
+
+            // The first invalid cell stops the check and reports it on tab 2.
+            for (int i = 0; i < 14; i++)
+            {
+                for (int j = 0; j < m_NSND; j++)
+                {
+                    if (!DataValid.CellValid(gridSed1.Rows[i].Cells[j + 1], "Invalid numeric", tabSed, tabIndex)) { return false; }
+                }
+            }
+
+            return true;
+        }
+
         private void SetControls_NonCohSusp()
         {
             // set settling option
