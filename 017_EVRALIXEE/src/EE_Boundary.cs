@@ -1643,6 +1643,49 @@ namespace EVRALIX.EE
                 frmTS.Show(parent);
         }
 
+        /// <summary>
+        /// Matches each model tide to the global constituent table by trimmed name, or by period
+        /// within 0.1 s. The reference ID, period and speed are then copied into the model
+        /// tide and into matching HARSER entries.
+        /// Joined from EE_Boundary.6.cs (another version, on Model.Tides/MTIDE), on the tides of
+        /// BoundaryConditionRepository and the TideConstants table.
+        /// </summary>
+        public static void SetHarmonics(Model model)
+        {
+            var tides = model.BoundaryConditionRepository.Tides;
+            if (tides == null || tides.Count == 0) return;
+            Console.WriteLine("Matching harmonics...");
+            for (int i = 0; i < tides.Count; i++)
+            {
+                // Takes the first table entry that matches either test, so a period match can win
+                // over a later exact name match.
+                var harmonic = TideConstants.Tides
+                                   .FirstOrDefault(t => t.Name.Trim().Equals(tides[i].Name.Trim()) || Math.Abs(t.Seconds - tides[i].Period) < 0.1);
+                if (harmonic != null)
+                {
+                    tides[i].ID = harmonic.ID;
+                    tides[i].Period = harmonic.Seconds;
+                    tides[i].Speed = harmonic.Speed;
+
+                    // Only the HARSER tide at the same index i is updated, when its name matches.
+                    for (int j = 0; j < model.HARSER.Count; j++)
+                    {
+                        var tide = (model.HARSER[j].Tides != null && i < model.HARSER[j].Tides.Length) ? model.HARSER[j].Tides[i] : null;
+                        if (tide?.Name != null && tide.Name.Replace("`", "").Trim().Equals(harmonic.Name.Trim()))
+                        {
+                            tide.ID = harmonic.ID;
+                            tide.Period = harmonic.Seconds;
+                            tide.Speed = harmonic.Speed;
+                        }
+                    }
+                }
+                else
+                {
+                    Console.WriteLine("Warning: Harmonic {0} could not be found in global constituents!", tides[i].Name);
+                }
+            }
+        }
+
         // Joined from EE_Boundary.3.cs, whose other members are another version of the ones above.
         private static void GetTS_TransportDataSeries(Model model, EFDCChart chart, System.Windows.Forms.DockStyle type,
             string title, TransportDataSeries cser, EFDC.Parameter.Parameter par, int iOpt, bool[] isLayers, double T1, double T2)
@@ -1676,9 +1719,9 @@ namespace EVRALIX.EE
                             // not selected in isLayers.
                             if (cser.Values[n, k] != -999f && isLayers[k])
                             {
-                                value += cser.Values[n, k] * model.Grid.GetDZC(k);
+                                value += cser.Values[n, k] * model.Grid.ControlData.GridVertical.GlobalDzc[k];
                                 cnt++;
-                                dz += model.Grid.GetDZC(k);
+                                dz += model.Grid.ControlData.GridVertical.GlobalDzc[k];
                             }
                         }
                         // With no usable layer dz stays 0, so the average is left at 0 instead of

@@ -151,7 +151,7 @@ namespace EVRALIX.EE
                 EE_BoundaryDataEdit.AddConstants(dgvConst, "Temperature (°C)", top.Temperature, bot.Temperature, ConstituentType.Temperature);
             if (m.TracerModule.Enabled)
                 for (int n = 0; n < m.TracerModule.ClassCount; n++)
-                    EE_BoundaryDataEdit.AddConstants(dgvConst, m.TracerModule.Classes[n].NameWithUnits(), top.Tracers[n], bot.Tracers[n], ConstituentType.Tracers, n);
+                    EE_BoundaryDataEdit.AddConstants(dgvConst, m.TracerModule.Classes[n].NameWithUnits(), top.Tracers[n], bot.Tracers[n], ConstituentType.Dye, n);
             if (m.IsShellfishOn)
                 EE_BoundaryDataEdit.AddConstants(dgvConst, "Shellfish larvae (mg/L)", top.ShellfishLarvae, bot.ShellfishLarvae, ConstituentType.Zooplankton);
             if (m.SedimentModule.SedZLJ.Enabled || m.SedimentModule.SedOrg.Cohesives.Enabled)
@@ -169,16 +169,16 @@ namespace EVRALIX.EE
                     }
                     else
                         label = $"Cohesive sediment class {n + 1} (mg/L)";
-                    EE_BoundaryDataEdit.AddConstants(dgvConst, label, top.CohesiveSediment[n], bot.CohesiveSediment[n], ConstituentType.CohesiveSediment, n);
+                    EE_BoundaryDataEdit.AddConstants(dgvConst, label, top.CohesiveSediment[n], bot.CohesiveSediment[n], ConstituentType.Cohesive, n);
                 }
             }
             if (m.SedimentModule.SedOrg.NonCohesives.Enabled)
                 for (int ns = 0; ns < m.NSND; ns++)
-                    EE_BoundaryDataEdit.AddConstants(dgvConst, $"Non-cohesive sediment class {ns + 1} (mg/L)", top.NonCohesiveSediment[ns], bot.NonCohesiveSediment[ns], ConstituentType.NonCohesiveSediment, ns);
+                    EE_BoundaryDataEdit.AddConstants(dgvConst, $"Non-cohesive sediment class {ns + 1} (mg/L)", top.NonCohesiveSediment[ns], bot.NonCohesiveSediment[ns], ConstituentType.NonCohesive, ns);
             if (m.ChemFate.Enabled)
             {
                 for (int n = 0; n < m.ChemFate.ClassCount; n++)
-                    EE_BoundaryDataEdit.AddConstants(dgvConst, $"Contaminant {n + 1} (mg/L)", top.Chemfate[n], bot.Chemfate[n], ConstituentType.ChemicalFate, n);
+                    EE_BoundaryDataEdit.AddConstants(dgvConst, $"Contaminant {n + 1} (mg/L)", top.Chemfate[n], bot.Chemfate[n], ConstituentType.Toxic, n);
             }
             if (m.IsWaterQualityOn && m.WQModule != null)
             {
@@ -215,7 +215,7 @@ namespace EVRALIX.EE
                         // that have no name.
                         for (int n = 0; n < m.WQModule.NWQV + 1; n++)
                             if (n < lst.Count)
-                                EE_BoundaryDataEdit.AddConstants(dgvConst, $"{lst[n]}", top.Eutrophication[n], bot.Eutrophication[n], ConstituentType.Eutrophication, n);
+                                EE_BoundaryDataEdit.AddConstants(dgvConst, $"{lst[n]}", top.Eutrophication[n], bot.Eutrophication[n], ConstituentType.WQ, n);
                     }
                     else
                     {
@@ -225,12 +225,12 @@ namespace EVRALIX.EE
                         for (int n = 0; n < basicWqvCount; n++)
                         {
                             if (n + 3 < lst.Count)
-                                EE_BoundaryDataEdit.AddConstants(dgvConst, $"{lst[n + 3]}", top.Eutrophication[n], bot.Eutrophication[n], ConstituentType.Eutrophication, n + 3);
+                                EE_BoundaryDataEdit.AddConstants(dgvConst, $"{lst[n + 3]}", top.Eutrophication[n], bot.Eutrophication[n], ConstituentType.WQ, n + 3);
                         }
                         // last 3
                         for (int n = 0; n < 3; n++)
                             if (n < lst.Count)
-                                EE_BoundaryDataEdit.AddConstants(dgvConst, $"{lst[n]}", top.Eutrophication[n + basicWqvCount], bot.Eutrophication[n + basicWqvCount], ConstituentType.Eutrophication, n + basicWqvCount);
+                                EE_BoundaryDataEdit.AddConstants(dgvConst, $"{lst[n]}", top.Eutrophication[n + basicWqvCount], bot.Eutrophication[n + basicWqvCount], ConstituentType.WQ, n + basicWqvCount);
                     }
                 }
                 else
@@ -239,7 +239,7 @@ namespace EVRALIX.EE
                     // matching Eutrophication entry.
                     for (int n = 0; n < basicWqvCount; n++)
                         if (n < lst.Count && n < top.Eutrophication.Count)
-                            EE_BoundaryDataEdit.AddConstants(dgvConst, $"{lst[n]}", top.Eutrophication[n], bot.Eutrophication[n], ConstituentType.Eutrophication, n);
+                            EE_BoundaryDataEdit.AddConstants(dgvConst, $"{lst[n]}", top.Eutrophication[n], bot.Eutrophication[n], ConstituentType.WQ, n);
                     // Phytoplankton rows follow the basic block. For example, class 0 uses
                     // Eutrophication[19].
                     for (int n = 0; n < m.WQModule.SubModules.Phyto.Classes.Count; n++)
@@ -247,7 +247,7 @@ namespace EVRALIX.EE
                         if (n < lst.Count && n + basicWqvCount < top.Eutrophication.Count)
                         {
                             string name = m.WQModule.SubModules.Phyto.Classes[n].NameWithUnits();
-                            EE_BoundaryDataEdit.AddConstants(dgvConst, $"{name}", top.Eutrophication[n + basicWqvCount], bot.Eutrophication[n + basicWqvCount], ConstituentType.Eutrophication, n + basicWqvCount);
+                            EE_BoundaryDataEdit.AddConstants(dgvConst, $"{name}", top.Eutrophication[n + basicWqvCount], bot.Eutrophication[n + basicWqvCount], ConstituentType.WQ, n + basicWqvCount);
                         }
                     }
                 }
@@ -258,7 +258,7 @@ namespace EVRALIX.EE
                         // NALGAE = 3, the first zooplankton class uses index 22.
                         int index = basicWqvCount + m.NALGAE + i;
                         string name = (m.WQModule.SubModules.Zoop.Classes[i]).NameWithUnits();
-                        EE_BoundaryDataEdit.AddConstants(dgvConst, name, top.Eutrophication[index], bot.Eutrophication[index], ConstituentType.Eutrophication, index);
+                        EE_BoundaryDataEdit.AddConstants(dgvConst, name, top.Eutrophication[index], bot.Eutrophication[index], ConstituentType.WQ, index);
                     }
             }
             EE_BoundaryDataEdit.AdjustColumnWidths(dgvConst);

@@ -42,26 +42,26 @@ namespace EVRALIX.EE
         {
             switch (group)
             {
-                case MainMenuItems.WindData:             return DataSeriesType.WindSeries;
-                case MainMenuItems.ControlData:          return DataSeriesType.FlowControlSeries;
-                case MainMenuItems.AtmosphericData:      return DataSeriesType.AtmosphericSeries;
+                case MainMenuItems.WindData:             return DataSeriesType.Wind;
+                case MainMenuItems.ControlData:          return DataSeriesType.Control;
+                case MainMenuItems.AtmosphericData:      return DataSeriesType.Atmospheric;
                 case MainMenuItems.LevelData:            return DataSeriesType.Level;
                 case MainMenuItems.HarmonicData:         return DataSeriesType.Harmonic;
                 case MainMenuItems.FlowData:             return DataSeriesType.Flow;
                 case MainMenuItems.WithdrawalReturnData: return DataSeriesType.WithdrawalReturn;
-                case MainMenuItems.RatingCurveData:      return DataSeriesType.RatingCurve;
-                case MainMenuItems.SalinityData:         return DataSeriesType.SalinityForcing;
-                case MainMenuItems.TemperatureData:      return DataSeriesType.TemperatureForcing;
-                case MainMenuItems.DyeData:              return DataSeriesType.DyeForcing;
-                case MainMenuItems.CohesiveData:         return DataSeriesType.CohesiveSedimentForcing;
-                case MainMenuItems.NoncohesiveData:      return DataSeriesType.NonCohesiveSedimentForcing;
-                case MainMenuItems.ToxicData:            return DataSeriesType.ToxicForcing;
-                case MainMenuItems.ToxicDry:             return DataSeriesType.ToxicDry;
-                case MainMenuItems.ToxicWet:             return DataSeriesType.ToxicWet;
-                case MainMenuItems.WaterQualityData:     return DataSeriesType.WaterQualityforcing;
-                case MainMenuItems.IceData:              return DataSeriesType.IceForcing;
-                case MainMenuItems.GroundWaterData:      return DataSeriesType.GroundWaterForcing;
-                default:                                 return DataSeriesType.Unknown;
+                case MainMenuItems.RatingCurveData:      return DataSeriesType.RatingCurveData;
+                case MainMenuItems.SalinityData:         return DataSeriesType.Salinity;
+                case MainMenuItems.TemperatureData:      return DataSeriesType.Temp;
+                case MainMenuItems.DyeData:              return DataSeriesType.Dye;
+                case MainMenuItems.CohesiveData:         return DataSeriesType.Cohesive;
+                case MainMenuItems.NoncohesiveData:      return DataSeriesType.NonCohesive;
+                case MainMenuItems.ToxicData:            return DataSeriesType.Toxics;
+                case MainMenuItems.ToxicDry:             return DataSeriesType.ToxDry;
+                case MainMenuItems.ToxicWet:             return DataSeriesType.ToxWet;
+                case MainMenuItems.WaterQualityData:     return DataSeriesType.WaterQuality;
+                case MainMenuItems.IceData:              return DataSeriesType.Ice;
+                case MainMenuItems.GroundWaterData:      return DataSeriesType.GroundWater;
+                default:                                 return DataSeriesType.Notset;
             }
         }
 

@@ -76,7 +76,7 @@ namespace EVRALIX.EE
                 _form.ExportGraphic(grfx_path, sz);
                 if (File.Exists(grfx_path))
                 {
-                    SystemHelpers.DialogService.Show("Rating curve image written to\n" + grfx_path);
+                    Common.SystemHelpers.DialogService.Show("Rating curve image written to\n" + grfx_path);
                 }
             }
 

@@ -193,7 +193,7 @@ namespace EVRALIX.EE
                             // returns. A failed read therefore leaves the module's existing series
                             // in place.
                             var lTracers = new List<ConcentrationDataSeries>();
-                            DataFileBase.ReadDataSeriesFile("dser.inp", lTracers, DataSeriesType.Tracers, m_model.Grid.KC, m_model.TracerModule.ClassCount, aFolderName);
+                            DataFileBase.ReadDataSeriesFile("dser.inp", lTracers, DataSeriesType.Dye, m_model.Grid.KC, m_model.TracerModule.ClassCount, aFolderName);
                             m_model.TracerModule.DataSeries = lTracers;
                             m_model.TracerModule.ControlData.NumberOfTimeSeries = m_model.TracerModule.DataSeries.Count;
                             break;
@@ -215,11 +215,11 @@ namespace EVRALIX.EE
                         case MainMenuItems.ToxicDry:
                             m_model.TXDRY = new List<ConcentrationDataSeries>();
                             // Deposition series are read with 1 in place of m_model.Grid.KC.
-                            DataFileBase.ReadDataSeriesFile("txdry.inp", m_model.TXDRY, DataSeriesType.ToxicDry, 1, m_model.ChemFate.ClassCount, aFolderName);
+                            DataFileBase.ReadDataSeriesFile("txdry.inp", m_model.TXDRY, DataSeriesType.ToxDry, 1, m_model.ChemFate.ClassCount, aFolderName);
                             break;
                         case MainMenuItems.ToxicWet:
                             m_model.TXWET = new List<ConcentrationDataSeries>();
-                            DataFileBase.ReadDataSeriesFile("txwet.inp", m_model.TXWET, DataSeriesType.ToxicWet, 1, m_model.ChemFate.ClassCount, aFolderName);
+                            DataFileBase.ReadDataSeriesFile("txwet.inp", m_model.TXWET, DataSeriesType.ToxWet, 1, m_model.ChemFate.ClassCount, aFolderName);
                             break;
                         case MainMenuItems.WaterQualityData:
                             // The match is case-insensitive through ToLower. The Substring(0, 5)
@@ -227,7 +227,7 @@ namespace EVRALIX.EE
                             // that exception ends in the error dialog.
                             if (Path.GetFileName(aOpenFileDialog.FileName).ToLower() == "wqpsl.inp")
                             {
-                                new WqPslFile(m_model).ReadWqPsl(m_model.WQModule.CWQSR, m_model.WQModule, DataSeriesType.WQParameter, 1, m_model.WQModule.NWQV, aOpenFileDialog.FileName, 1, ref aFactor);
+                                new WqPslFile(m_model).ReadWqPsl(m_model.WQModule.CWQSR, m_model.WQModule, DataSeriesType.WaterQuality, 1, m_model.WQModule.NWQV, aOpenFileDialog.FileName, 1, ref aFactor);
                             }
                             else if (Path.GetFileNameWithoutExtension(aOpenFileDialog.FileName).ToLower().Substring(0, 5) == "wqcsr" || (Path.GetFileNameWithoutExtension(aOpenFileDialog.FileName).ToLower().Substring(0, 5) == "cwqsr"))
                             {
@@ -238,7 +238,7 @@ namespace EVRALIX.EE
                                 // A "cwqsr" prefix turns the flag on and a "wqcsr" prefix turns it
                                 // off. The two branches below depend on this value.
                                 m_model.WQModule.IsWQ102 = (Path.GetFileNameWithoutExtension(aOpenFileDialog.FileName).ToLower().Substring(0, 5) == "cwqsr");
-                                new CwqsrFile(m_model).ReadFromFile(m_model.WQModule.CWQSR, DataSeriesType.WQParameter, m_model.Grid.KC, m_model.WQModule.NWQV + 1, aFolderName, "allfiles", true);
+                                new CwqsrFile(m_model).ReadFromFile(m_model.WQModule.CWQSR, DataSeriesType.WaterQuality, m_model.Grid.KC, m_model.WQModule.NWQV + 1, aFolderName, "allfiles", true);
 
                                 // The wqcsr path also reads the phytoplankton and zooplankton
                                 // series into CWQSR. The cwqsr path instead rebuilds the algae
@@ -251,7 +251,7 @@ namespace EVRALIX.EE
                                     }
                                     if (m_model.IsZooplanktonOn)
                                     {
-                                        new ZoopSrFile(m_model).ReadFromFile(m_model.WQModule.CWQSR, DataSeriesType.WQParameter, m_model.Grid.KC, m_model.WQModule.NWQV, aFolderName, true);
+                                        new ZoopSrFile(m_model).ReadFromFile(m_model.WQModule.CWQSR, DataSeriesType.WaterQuality, m_model.Grid.KC, m_model.WQModule.NWQV, aFolderName, true);
                                     }
                                 }
                                 else

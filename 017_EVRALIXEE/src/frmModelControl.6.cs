@@ -37,7 +37,7 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.ControlData:
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle(m_parent, m_model, m_model.QCTLSER, DataSeriesType.RuleControlData, iselect, request);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle(m_parent, m_model, m_model.QCTLSER, DataSeriesType.Control, iselect, request);
                     break;
 
                 case MainMenuItems.AtmosphericData:
@@ -45,7 +45,7 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.LevelData:
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle(m_parent, m_model, m_model.PSER, DataSeriesType.Surface_Elevation, iselect, request);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle(m_parent, m_model, m_model.PSER, DataSeriesType.Level, iselect, request);
                     break;
 
                 case MainMenuItems.HarmonicData:
@@ -53,11 +53,11 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.FlowData:
-                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries(m_parent, m_model, m_model.QSER, DataSeriesType.InflowFlow, iselect, request);
+                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries(m_parent, m_model, m_model.QSER, DataSeriesType.Flow, iselect, request);
                     break;
 
                 case MainMenuItems.WithdrawalReturnData:
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle(m_parent, m_model, m_model.QWRSR, DataSeriesType.WithDrawalReturn, iselect, request);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle(m_parent, m_model, m_model.QWRSR, DataSeriesType.WithdrawReturn, iselect, request);
                     break;
 
                 case MainMenuItems.RatingCurveData:
@@ -66,7 +66,7 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.SalinityData:
-                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries(m_parent, m_model, m_model.SSER, DataSeriesType.Salitity, iselect, request);
+                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries(m_parent, m_model, m_model.SSER, DataSeriesType.Salinity, iselect, request);
                     break;
 
                 case MainMenuItems.TemperatureData:
@@ -78,11 +78,11 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.CohesiveData:
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries(m_parent, m_model, m_model.SDSER, DataSeriesType.CohesiveSediment, iselect, request);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries(m_parent, m_model, m_model.SDSER, DataSeriesType.Cohesive, iselect, request);
                     break;
 
                 case MainMenuItems.NoncohesiveData:
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries(m_parent, m_model, m_model.SNSER, DataSeriesType.NonCohesiveSediment, iselect, request);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries(m_parent, m_model, m_model.SNSER, DataSeriesType.NonCohesive, iselect, request);
                     break;
 
                 case MainMenuItems.ToxicData:
@@ -90,11 +90,11 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.ToxicDry:
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries(m_parent, m_model, m_model.TXDRY, DataSeriesType.DryAtmosphericLoads, iselect, request);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries(m_parent, m_model, m_model.TXDRY, DataSeriesType.ToxDry, iselect, request);
                     break;
 
                 case MainMenuItems.ToxicWet:
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries(m_parent, m_model, m_model.TXWET, DataSeriesType.WetAtmosphericLoads, iselect, request);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries(m_parent, m_model, m_model.TXWET, DataSeriesType.ToxWet, iselect, request);
                     break;
 
                 case MainMenuItems.WaterQualityData:
@@ -104,7 +104,7 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.IceData:
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle(m_parent, m_model, m_model.IceModule.ISER, DataSeriesType.SurfaceHeatExchange, iselect, request);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle(m_parent, m_model, m_model.IceModule.ISER, DataSeriesType.Ice, iselect, request);
                     break;
 
                 case MainMenuItems.GroundWaterData:

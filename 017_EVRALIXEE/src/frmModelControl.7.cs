@@ -514,5 +514,12 @@ namespace EVRALIX.EE
             // opens as a new navigation.
             wbReport.CoreWebView2.Navigate($"{LargeReportUri}?v={++m_largeReportVersion}");
         }
+
+        // Answers the browser's request for LargeReportUri with the report NavigateReport kept.
+        private void ServeLargeReport(object sender, CoreWebView2WebResourceRequestedEventArgs e)
+        {
+            var content = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(m_largeReportHtml ?? string.Empty));
+            e.Response = wbReport.CoreWebView2.Environment.CreateWebResourceResponse(content, 200, "OK", "Content-Type: text/html; charset=utf-8");
+        }
     }
 }

@@ -212,6 +212,13 @@ public partial class frmModelControl : Form
     ///     https://stackoverflow.com/questions/2219642/how-come-my-window-non-client-area-is-white-instead-of-dark-gray
     /// </summary>
     /// <param name="m"></param>
+    // The window messages and hit-test code WndProc reads (winuser.h).
+    private static class NativeConstants
+    {
+        public const int WM_NCLBUTTONDOWN = 0xA1;
+        public const int HTCAPTION = 2;
+    }
+
     protected override void WndProc(ref Message m)
     {
         // When the non-client button goes down on the caption we note whether

@@ -506,8 +506,8 @@ namespace EVRALIX.EE
 
             Image img = Common.Graphics.Icons.Render(
                 m_compact ? "chevron-double-right" : "chevron-double-left",
-                size: 16,
-                ownerControl: pictureBox1);
+                logicalPx: 16,
+                dpiSource: pictureBox1);
 
             int x = (e.ClipRectangle.Width - img.Width) / 2;
             int y = (e.ClipRectangle.Height - img.Height) / 2;
