@@ -112,7 +112,7 @@ namespace EVRALIX.EE
                     ratingSeries = model.FLOWTABLE[0];
                 }
             }
-            var fileSize = GetTimeSeriesFileSize(model, Common.Enums.DataSeriesType.BC_STRUCT_FLOW_CONTROL);
+            var fileSize = GetTimeSeriesFileSize(model, Common.Enums.DataSeriesType.Structure);
             List<T> z = null;
             if (fileSize < CommonLib.MAX_TIME_SERIES_FILE_SIZE)
             {
@@ -210,63 +210,63 @@ namespace EVRALIX.EE
             // directory, and File.Exists returns false for it, so the size is 0.
             switch (type)
             {
-                case Common.Enums.DataSeriesType.BC_LEVEL: //wind
+                case Common.Enums.DataSeriesType.Wind: //wind
                     dataTimeFilePath = (string)"wser.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_ATMOSPHERIC: //atm
+                case Common.Enums.DataSeriesType.Atmospheric: //atm
                     dataTimeFilePath = (string)"aser.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_OPEN: //open
+                case Common.Enums.DataSeriesType.Level: //open
                     dataTimeFilePath = (string)"pser.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_WITHDRAWAL_RETURN:
+                case Common.Enums.DataSeriesType.WithdrawReturn:
                     dataTimeFilePath = (string)"qwrs.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_STRUCT_FLOW_CONTROL:
+                case Common.Enums.DataSeriesType.Structure:
                     dataTimeFilePath = (string)"qctl.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_STRUCT_FLOW:
+                case Common.Enums.DataSeriesType.Flow:
                     dataTimeFilePath = (string)"qser.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_COHESIVE:
+                case Common.Enums.DataSeriesType.Cohesive:
                     dataTimeFilePath = (string)"sdser.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_NONCOHESIVE:
+                case Common.Enums.DataSeriesType.NonCohesive:
                     dataTimeFilePath = (string)"snser.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_TRACER:
+                case Common.Enums.DataSeriesType.Dye:
                     dataTimeFilePath = (string)"dser.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_GROUNDWATER:
+                case Common.Enums.DataSeriesType.GroundWater:
                     dataTimeFilePath = (string)"gwser.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_ICE:
+                case Common.Enums.DataSeriesType.Ice:
                     dataTimeFilePath = (string)"iser.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_STRUCT_SALINITY:
+                case Common.Enums.DataSeriesType.Salinity:
                     dataTimeFilePath = (string)"sser.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_CONTROL_STRUCT:
+                case Common.Enums.DataSeriesType.Control:
                     dataTimeFilePath = (string)"qctlser.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_STRUCT_TEMPERATURE:
+                case Common.Enums.DataSeriesType.Temp:
                     dataTimeFilePath = (string)"tser.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_STRUCT_CHEMFATE:
+                case Common.Enums.DataSeriesType.Toxics:
                     dataTimeFilePath = (string)"txser.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_DRY:
+                case Common.Enums.DataSeriesType.ToxDry:
                     dataTimeFilePath = (string)"txdry.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_WET:
+                case Common.Enums.DataSeriesType.ToxWet:
                     dataTimeFilePath = (string)"txwet.inp";
                     break;
-                case Common.Enums.DataSeriesType.BC_VEGETATION:
+                case Common.Enums.DataSeriesType.Vegetation:
                     dataTimeFilePath = (string)"vegser.inp";
                     break;
             }
             // A null WorkPath gives 0 for every type.
-            if (type != Common.Enums.DataSeriesType.BC_EUTROPHICATION && model.WorkPath != null)
+            if (type != Common.Enums.DataSeriesType.WaterQuality && model.WorkPath != null)
             {
                 return GetFileSize(Path.Combine(model.WorkPath, dataTimeFilePath));
             }
@@ -352,7 +352,7 @@ namespace EVRALIX.EE
                 // Refills the caller's list instance with clones of the form's series, in the same
                 // order.
                 CloneDataSeries(model, form.Data.OfType<T>().ToList(), data, type);
-                if (type == Common.Enums.DataSeriesType.BC_LEVEL)
+                if (type == Common.Enums.DataSeriesType.Wind)
                 {
                     // The station count and wind activation are touched only when the number of
                     // series changed.
@@ -363,7 +363,7 @@ namespace EVRALIX.EE
                         model.Parameters.ActiveWind();
                     }
                 }
-                else if (type == Common.Enums.DataSeriesType.BC_ATMOSPHERIC)
+                else if (type == Common.Enums.DataSeriesType.Atmospheric)
                 {
                     if (model.AtmModule.NASER != data.Count)
                     {
@@ -372,7 +372,7 @@ namespace EVRALIX.EE
                         model.Parameters.ActiveAtmospheric();
                     }
                 }
-                else if (type == Common.Enums.DataSeriesType.BC_ICE)
+                else if (type == Common.Enums.DataSeriesType.Ice)
                 {
                     // For ice, the control data count is updated before the map's station count.
                     if (model.TempModule.ControlData.Ice.NumberOfTimeSeries != data.Count)
@@ -382,13 +382,13 @@ namespace EVRALIX.EE
                             model.IceModule.IceMap.StationCount = data.Count;
                     }
                 }
-                else if (type == Common.Enums.DataSeriesType.BC_OPEN)
+                else if (type == Common.Enums.DataSeriesType.Level)
                 {
                     // The open and withdrawal/return series totals are always overwritten, changed
                     // or not.
                     model.JsonInputData.boundary_conditions.openbc.NumberOfTimeSeries = data.Count;
                 }
-                else if (type == Common.Enums.DataSeriesType.BC_WITHDRAWAL_RETURN)
+                else if (type == Common.Enums.DataSeriesType.WithdrawReturn)
                 {
                     model.JsonInputData.boundary_conditions.wrbc.NumberOfTimeSeries = data.Count;
                 }
@@ -401,8 +401,8 @@ namespace EVRALIX.EE
                 // boundary groups after a deletion.
                 int bcType = type switch
                 {
-                    var v when v == Common.Enums.DataSeriesType.BC_WITHDRAWAL_RETURN => 9,
-                    var v when v == Common.Enums.DataSeriesType.BC_OPEN => 11,
+                    var v when v == Common.Enums.DataSeriesType.WithdrawReturn => 9,
+                    var v when v == Common.Enums.DataSeriesType.Level => 11,
                     _ => -1,
                 };
 
@@ -517,7 +517,7 @@ namespace EVRALIX.EE
             }
 
             // Default to showing first layer only
-            if (type != Common.Enums.DataSeriesType.BC_STRUCT_FLOW)
+            if (type != Common.Enums.DataSeriesType.Flow)
             {
                 // The options dialog starts with the first layer only. This needs at least one
                 // column.
@@ -533,7 +533,7 @@ namespace EVRALIX.EE
                 isLayers = y,
                 isSeries = x
             };
-            if (type != Common.Enums.DataSeriesType.BC_STRUCT_FLOW)
+            if (type != Common.Enums.DataSeriesType.Flow)
                 frm.iLyrOpt = 2;
             frm.m_lstseries = form.Data;
             frm.ShowClassTab(false);
@@ -571,14 +571,14 @@ namespace EVRALIX.EE
 
                 switch (type)
                 {
-                    case Common.Enums.DataSeriesType.BC_STRUCT_FLOW:
+                    case Common.Enums.DataSeriesType.Flow:
                         model.JsonInputData.boundary_conditions.psbc.NumberOfTimeSeries = data.Count;
                         break;
-                    case Common.Enums.DataSeriesType.BC_OPEN: //open
+                    case Common.Enums.DataSeriesType.Level: //open
                         break;
-                    case Common.Enums.DataSeriesType.BC_STRUCT_TEMPERATURE:
+                    case Common.Enums.DataSeriesType.Temp:
                         break;
-                    case Common.Enums.DataSeriesType.BC_STRUCT_SALINITY:
+                    case Common.Enums.DataSeriesType.Salinity:
                         break;
                 }
                 model.UpdateNCSER();
@@ -624,7 +624,7 @@ namespace EVRALIX.EE
             }
 
             // Default to showing first layer only
-            if (type != Common.Enums.DataSeriesType.BC_STRUCT_FLOW)
+            if (type != Common.Enums.DataSeriesType.Flow)
             {
                 y = Enumerable.Repeat(false, form.m_active.ColCnt).ToArray();
                 y[0] = true;
@@ -636,7 +636,7 @@ namespace EVRALIX.EE
                 isLayers = y,
                 isSeries = x
             };
-            if (type != Common.Enums.DataSeriesType.BC_STRUCT_FLOW)
+            if (type != Common.Enums.DataSeriesType.Flow)
                 frm.iLyrOpt = 2;
             frm.m_lstseries = form.Data;
             frm.ShowClassTab(false);
@@ -704,17 +704,17 @@ namespace EVRALIX.EE
 
             string message = type switch
             {
-                Common.Enums.DataSeriesType.BC_TRACER
+                Common.Enums.DataSeriesType.Dye
                     => "No tracer classes are defined. Add at least one class in the Custom Tracers module before defining a time series.",
-                Common.Enums.DataSeriesType.BC_COHESIVE
+                Common.Enums.DataSeriesType.Cohesive
                     => "No cohesive sediment classes are defined. Add at least one class in the Sediment module before defining a time series.",
-                Common.Enums.DataSeriesType.BC_NONCOHESIVE
+                Common.Enums.DataSeriesType.NonCohesive
                     => "No non-cohesive sediment classes are defined. Add at least one class in the Sediment module before defining a time series.",
-                Common.Enums.DataSeriesType.BC_STRUCT_CHEMFATE
-                or Common.Enums.DataSeriesType.BC_WET
-                or Common.Enums.DataSeriesType.BC_DRY
+                Common.Enums.DataSeriesType.Toxics
+                or Common.Enums.DataSeriesType.ToxWet
+                or Common.Enums.DataSeriesType.ToxDry
                     => "No contaminant classes are defined. Add at least one class in the Chemical Fate module before defining a time series.",
-                Common.Enums.DataSeriesType.BC_EUTROPHICATION
+                Common.Enums.DataSeriesType.WaterQuality
                     => "No water quality variables are active. Activate at least one variable in the Water Quality module before defining a time series.",
                 _ => "No classes are defined for this series type. Add at least one class in the module before defining a time series."
             };
@@ -794,7 +794,7 @@ namespace EVRALIX.EE
             }
 
             // Default to showing first layer only
-            if (type != Common.Enums.DataSeriesType.BC_STRUCT_FLOW)
+            if (type != Common.Enums.DataSeriesType.Flow)
             {
                 // Same first-layer default as the single and layer viewers.
                 y = Enumerable.Repeat(false, form.m_active.ColCnt).ToArray();
@@ -808,7 +808,7 @@ namespace EVRALIX.EE
                 m_series = form.m_active,
                 m_lstcseries = form.Data,
             };
-            if (type != Common.Enums.DataSeriesType.BC_STRUCT_FLOW)
+            if (type != Common.Enums.DataSeriesType.Flow)
                 frm.iClsOpt = 2;
             frm.ShowClasses(model, 0, "Class");
             frm.ShowValue("Layer");
@@ -1490,10 +1490,10 @@ namespace EVRALIX.EE
                     if (resetData)
                     {
                         result = false;
-                        AddConstant(model.TracerModule.Classes[idx].NameWithUnits(), 0, ConstituentType.Tracer, idx);
+                        AddConstant(model.TracerModule.Classes[idx].NameWithUnits(), 0, ConstituentType.Dye, idx);
                     }
                     else
-                        AddConstant(model.TracerModule.Classes[idx].NameWithUnits(), (double)opt.Tracers[idx], ConstituentType.Tracer, idx);
+                        AddConstant(model.TracerModule.Classes[idx].NameWithUnits(), (double)opt.Tracers[idx], ConstituentType.Dye, idx);
                 }
             }
 
@@ -1506,10 +1506,10 @@ namespace EVRALIX.EE
                 if (resetData)
                 {
                     result = false;
-                    AddConstant(paramName, 0, ConstituentType.Shellfish, i);
+                    AddConstant(paramName, 0, ConstituentType.SFL, i);
                 }
                 else
-                    AddConstant(paramName, (double)opt.ShellfishLarvae, ConstituentType.Shellfish, i);
+                    AddConstant(paramName, (double)opt.ShellfishLarvae, ConstituentType.SFL, i);
             }
             if (model.SedimentModule.SedZLJ.Enabled || model.SedimentModule.SedOrg.Cohesives.Enabled)
             {
@@ -1576,10 +1576,10 @@ namespace EVRALIX.EE
                     if (resetData)
                     {
                         result = false;
-                        AddConstant(string.Format("Contaminant {0} (" + units + ")", (idx + 1)), 0, ConstituentType.CFchemical, idx);
+                        AddConstant(string.Format("Contaminant {0} (" + units + ")", (idx + 1)), 0, ConstituentType.Toxic, idx);
                     }
                     else
-                        AddConstant(string.Format("Contaminant {0} (" + units + ")", (idx + 1)), (double)opt.Chemfate[idx], ConstituentType.CFchemical, idx);
+                        AddConstant(string.Format("Contaminant {0} (" + units + ")", (idx + 1)), (double)opt.Chemfate[idx], ConstituentType.Toxic, idx);
                 }
             }
 
@@ -1611,7 +1611,7 @@ namespace EVRALIX.EE
                         for (int idx = 0; idx < model.WQModule.NWQV + 1; idx++)
                         {
                             if (idx < names.Count)
-                                AddConstants(dgvConst, string.Format("{0}", names[idx]), (double)opt.Eutrophication[idx], ConstituentType.Eutrophication, idx);
+                                AddConstants(dgvConst, string.Format("{0}", names[idx]), (double)opt.Eutrophication[idx], ConstituentType.WQ, idx);
                         }
                     }
                     else
@@ -1622,12 +1622,12 @@ namespace EVRALIX.EE
                         for (int idx = 0; idx < j; idx++) //wq parameters
                         {
                             if (idx + 3 < names.Count)
-                                AddConstants(dgvConst, string.Format("{0}", names[idx + 3]), (double)opt.Eutrophication[idx], ConstituentType.Eutrophication, idx + 3);
+                                AddConstants(dgvConst, string.Format("{0}", names[idx + 3]), (double)opt.Eutrophication[idx], ConstituentType.WQ, idx + 3);
                         }
                         for (int idx = 0; idx < 3; idx++) //3d phyto parameters 
                         {
                             if (idx < names.Count)
-                                AddConstants(dgvConst, string.Format("{0}", names[idx]), (double)opt.Eutrophication[idx + j], ConstituentType.Eutrophication, idx + j);
+                                AddConstants(dgvConst, string.Format("{0}", names[idx]), (double)opt.Eutrophication[idx + j], ConstituentType.WQ, idx + j);
                         }
                     }
                 }
@@ -1636,7 +1636,7 @@ namespace EVRALIX.EE
                     for (int idx = 0; idx < j; idx++) //wq parameters
                     {
                         if (idx < names.Count)
-                            AddConstants(dgvConst, string.Format("{0}", names[idx]), (double)opt.Eutrophication[idx], ConstituentType.Eutrophication, idx);
+                            AddConstants(dgvConst, string.Format("{0}", names[idx]), (double)opt.Eutrophication[idx], ConstituentType.WQ, idx);
                     }
 
                     // Names here come from the phyto classes themselves. names.Count only bounds
@@ -1646,7 +1646,7 @@ namespace EVRALIX.EE
                         if (idx < names.Count)
                         {
                             string name = model.WQModule.SubModules.Phyto.Classes[idx].NameWithUnits();
-                            AddConstants(dgvConst, string.Format("{0}", name), (double)opt.Eutrophication[idx + j], ConstituentType.Eutrophication, idx + j);
+                            AddConstants(dgvConst, string.Format("{0}", name), (double)opt.Eutrophication[idx + j], ConstituentType.WQ, idx + j);
                         }
                     }
                 }
@@ -1659,7 +1659,7 @@ namespace EVRALIX.EE
                         // slot 22.
                         int i = 19 + model.NALGAE + idx; ;
                         var name = model.WQModule.SubModules.Zoop.Classes[idx].NameWithUnits();
-                        AddConstants(dgvConst, name, (double)opt.Eutrophication[i], ConstituentType.Eutrophication, i);
+                        AddConstants(dgvConst, name, (double)opt.Eutrophication[i], ConstituentType.WQ, i);
                     }
                 }
 
@@ -1705,7 +1705,7 @@ namespace EVRALIX.EE
                 switch (dgvitem.Value.ToString())
                 {
                     case "Salinity":
-                        series = EditBoundaryLayerDataSeries(parent, model, ref model.SSER, Common.Enums.DataSeriesType.BC_STRUCT_SALINITY, seriesIdx, out isSerialTotalOrNameChanged);
+                        series = EditBoundaryLayerDataSeries(parent, model, ref model.SSER, Common.Enums.DataSeriesType.Salinity, seriesIdx, out isSerialTotalOrNameChanged);
                         if (model.IsSalinityOn)
                         {
                             BindDataSeriesComboBoxByRow("Salinity", model.SSER, Common.Enums.SeriesKey.Salinity, ref isTimeVarying);
@@ -1724,7 +1724,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     case "Temperature":
-                        series = EditBoundaryLayerDataSeries(parent, model, ref model.TSER, Common.Enums.DataSeriesType.BC_STRUCT_TEMPERATURE, seriesIdx, out isSerialTotalOrNameChanged);
+                        series = EditBoundaryLayerDataSeries(parent, model, ref model.TSER, Common.Enums.DataSeriesType.Temp, seriesIdx, out isSerialTotalOrNameChanged);
                         if (model.IsTemperatureOn)
                         {
                             BindDataSeriesComboBoxByRow("Temperature", model.TSER, Common.Enums.SeriesKey.Temperature, ref isTimeVarying);
@@ -1743,7 +1743,7 @@ namespace EVRALIX.EE
                         // A property cannot be passed by ref, so the list goes through a local and
                         // is written back if the editor replaced it.
                         List<ConcentrationDataSeries> dtaSeries = model.TracerModule.DataSeries;
-                        series = EditBoundaryClassDataSeries(parent, model, ref dtaSeries, Common.Enums.DataSeriesType.BC_TRACER, seriesIdx, out isSerialTotalOrNameChanged);
+                        series = EditBoundaryClassDataSeries(parent, model, ref dtaSeries, Common.Enums.DataSeriesType.Dye, seriesIdx, out isSerialTotalOrNameChanged);
                         if (model.TracerModule.DataSeries != dtaSeries)
                             model.TracerModule.DataSeries = dtaSeries;
                         if (model.TracerModule.Enabled)
@@ -1761,7 +1761,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     case "Shellfish":
-                        series = EditBoundaryLayerDataSeries(parent, model, ref model.SFLSR, Common.Enums.DataSeriesType.BC_SHELLFISH, seriesIdx, out isSerialTotalOrNameChanged);
+                        series = EditBoundaryLayerDataSeries(parent, model, ref model.SFLSR, Common.Enums.DataSeriesType.SFL, seriesIdx, out isSerialTotalOrNameChanged);
                         if (model.IsShellfishOn)
                         {
                             BindDataSeriesComboBoxByRow("Shellfish", model.SFLSR, Common.Enums.SeriesKey.Shellfish, ref isTimeVarying);
@@ -1777,7 +1777,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     case "Chemical Fate and Transport":
-                        series = EditBoundaryClassDataSeries(parent, model, ref model.TXSER, Common.Enums.DataSeriesType.BC_STRUCT_CHEMFATE, seriesIdx, out isSerialTotalOrNameChanged);
+                        series = EditBoundaryClassDataSeries(parent, model, ref model.TXSER, Common.Enums.DataSeriesType.Toxics, seriesIdx, out isSerialTotalOrNameChanged);
                         if (model.ChemFate.Enabled)
                         {
                             BindDataSeriesComboBoxByRow("Chemical Fate and Transport", model.TXSER, Common.Enums.SeriesKey.Toxic, ref isTimeVarying);
@@ -1796,7 +1796,7 @@ namespace EVRALIX.EE
                     // captions lead here.
                     case "Sediments"://label can be Sediments/Cohesive Sediments/Non-Cohesive Sediments
                     case "Cohesive Sediments":
-                        series = EditBoundaryClassDataSeries(parent, model, ref model.SDSER, Common.Enums.DataSeriesType.BC_COHESIVE, seriesIdx, out isSerialTotalOrNameChanged);
+                        series = EditBoundaryClassDataSeries(parent, model, ref model.SDSER, Common.Enums.DataSeriesType.Cohesive, seriesIdx, out isSerialTotalOrNameChanged);
                         string paramCaption = "";
                         if (model.SedimentModule.SedZLJ.Enabled || model.SedimentModule.SedOrg.Cohesives.Enabled)
                         {
@@ -1823,7 +1823,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     case "Non-Cohesive Sediments":
-                        series = EditBoundaryClassDataSeries(parent, model, ref model.SNSER, Common.Enums.DataSeriesType.BC_NONCOHESIVE, seriesIdx, out isSerialTotalOrNameChanged);
+                        series = EditBoundaryClassDataSeries(parent, model, ref model.SNSER, Common.Enums.DataSeriesType.NonCohesive, seriesIdx, out isSerialTotalOrNameChanged);
                         if (model.SedimentModule.SedOrg.NonCohesives.Enabled)
                         {
                             BindDataSeriesComboBoxByRow("Non-Cohesive Sediments", model.SNSER, Common.Enums.SeriesKey.NonCohesive, ref isTimeVarying);
@@ -1842,7 +1842,7 @@ namespace EVRALIX.EE
                         // seriesIdx is 1-based, so a value equal to Count is still valid.
                         if (seriesIdx <= model.WQModule.CWQSR.Count)
                         {
-                            series = EditBoundaryClassWQDataSeries(parent, model, ref model.WQModule.CWQSR, Common.Enums.DataSeriesType.BC_EUTROPHICATION, seriesIdx, out isSerialTotalOrNameChanged);
+                            series = EditBoundaryClassWQDataSeries(parent, model, ref model.WQModule.CWQSR, Common.Enums.DataSeriesType.WaterQuality, seriesIdx, out isSerialTotalOrNameChanged);
                             if (model.IsWaterQualityOn)
                             {
                                 BindDataSeriesComboBoxByRow("Eutrophication", model.WQModule.CWQSR, Common.Enums.SeriesKey.Eutrophication, ref isTimeVarying);
@@ -1896,6 +1896,16 @@ namespace EVRALIX.EE
             }
             return true;
         }
+
+        /// <summary>
+        /// Brings the boundary groups up to date after one was added, edited or deleted: the cells of
+        /// every group are indexed again on the grid.
+        /// </summary>
+        public static void UpdateBC(Model model)
+        {
+            model.BoundaryConditionRepository.UpdateCellIndices();
+        }
+
         #region UpdateBCCellSER
 
         /// <summary>

@@ -18,6 +18,9 @@ namespace EVRALIX.EE
         /// <summary>True when the editor changed the bathymetry of the cells (it never does).</summary>
         public bool BathymetryModified { get; protected set; }
 
+        /// <summary>True after OK: the settings written back may hold a new group name, so the tree is rebuilt.</summary>
+        public bool SeriesTotalOrNameChanged => DialogResult == DialogResult.OK;
+
         protected frmBcGroupEditor(string title, Form parent, Model model, object group, object cell, bool addBCGrp)
             : base(title + (addBCGrp ? " - New Group" : ""), model, null)
         {

@@ -48,7 +48,7 @@ namespace EVRALIX.EE
                         }
                         break;
 
-                    case MainMenuItems.FlowBC:
+                    case MainMenuItems.PointSourceBC:
                         if (group_index <= m_model.BoundaryConditionRepository.BcGroupPointSource.Count)
                         {
                             bc_group = m_model.BoundaryConditionRepository.BcGroupPointSource[group_index - 1];
@@ -122,7 +122,7 @@ namespace EVRALIX.EE
                         group = m_model.BoundaryConditionRepository.BcGroupLevel[group_index - 1];
                         // The trailing true is passed to the open-boundary editor along with the
                         // group's own type.
-                        frmBcOpen bc_open  = new frmBcOpen(m_parent, m_model, group, group.Type, true);
+                        frmBcOpen bc_open  = new frmBcOpen(m_parent, m_model, (OpenBcGroup)group, group.Type, true);
                         Utilities.SetControlCenter(m_parent, bc_open);
                         DialogResult bcResult = bc_open.ShowDialog(m_parent);
                         if(bcResult == DialogResult.OK)
@@ -142,7 +142,7 @@ namespace EVRALIX.EE
                     }
                     break;
 
-                case MainMenuItems.FlowBC:
+                case MainMenuItems.PointSourceBC:
                     if (group_index <= m_model.BoundaryConditionRepository.BcGroupPointSource.Count)
                     {
                         group = m_model.BoundaryConditionRepository.BcGroupPointSource[group_index - 1];
@@ -185,7 +185,7 @@ namespace EVRALIX.EE
                     if (group_index <= m_model.BoundaryConditionRepository.BcGroupStruct.Count)
                     {
                         group = m_model.BoundaryConditionRepository.BcGroupStruct[group_index - 1];
-                        frmBcStructure bc_struct = new frmBcStructure(m_parent, m_model, group);
+                        frmBcStructure bc_struct = new frmBcStructure(m_parent, m_model, (StructureBcGroup)group, null);
                         Utilities.SetControlCenter(m_parent, bc_struct);
                         DialogResult bcResult = bc_struct.ShowDialog(m_parent);
                         if (bcResult == DialogResult.OK)
@@ -204,7 +204,7 @@ namespace EVRALIX.EE
                     if (group_index <= m_model.BoundaryConditionRepository.BcGroupJet.Count)
                     {
                         group = m_model.BoundaryConditionRepository.BcGroupJet[group_index - 1];
-                        frmBcJetPlume bc_jet = new frmBcJetPlume(m_parent, m_model, group);
+                        frmBcJetPlume bc_jet = new frmBcJetPlume(m_parent, m_model, (JetPlumeBcGroup)group);
                         Utilities.SetControlCenter(m_parent, bc_jet);
                         DialogResult bcResult = bc_jet.ShowDialog(m_parent);
                         if (bcResult == DialogResult.OK)

@@ -342,7 +342,7 @@ namespace EVRALIX.EE
             {
                 case MainMenuItems.SalinityModule:
                     EE_BoundaryDataEdit.EditBoundaryLayerDataSeries(m_parent, m_model, ref m_model.SSER,
-                        DataSeriesType.Salt, 0, out cl);
+                        DataSeriesType.Salinity, 0, out cl);
                     break;
                 case MainMenuItems.TemperatureModule:
                     EE_BoundaryDataEdit.EditBoundaryLayerDataSeries(m_parent, m_model, ref m_model.TSER,
@@ -362,12 +362,12 @@ namespace EVRALIX.EE
                         DataSeriesType.Toxic, 0, out cl, -1);
                     break;
                 case MainMenuItems.SedimentModule:
-                    EE_BoundaryDataEdit.EditBoundaryClassDataSeries(m_parent, m_model, ref m_model.SDSER, DataSeriesType.sediment,
+                    EE_BoundaryDataEdit.EditBoundaryClassDataSeries(m_parent, m_model, ref m_model.SDSER, DataSeriesType.Cohesive,
                         0, out cl, -1);
                     break;
                 case MainMenuItems.WaterQualityModule:
                     EE_BoundaryDataEdit.EditBoundaryClassWQDataSeries(m_parent, m_model, ref m_model.WQModule.CWQSR,
-                        DataSeriesType.WQ, 0, out cl, -1);
+                        DataSeriesType.WaterQuality, 0, out cl, -1);
                     break;
                 case MainMenuItems.Zooplankton:
                     break;
@@ -486,7 +486,7 @@ namespace EVRALIX.EE
             // example, low part 3 gives CalTS[2].
             int iIndex = (int)tag % 10000 - 1;
             m_model.isCalViewMenu = (iIndex != -1);
-            ComparisonType cType = ComparisonType.TimeSeriesPlot;
+            ComparisonType cType = ComparisonType.TS;
             var vList = new System.Collections.Generic.List<Station>();
 
             try
@@ -496,7 +496,7 @@ namespace EVRALIX.EE
                 switch ((MainMenuItems)iType)
                 {
                     case MainMenuItems.TimeSeriesCalibration:
-                        cType = ComparisonType.TimeSeriesPlot;
+                        cType = ComparisonType.TS;
                         // For a single station the flag is forced on, and this change stays on the
                         // model's station object. A low part beyond the list's count throws and
                         // lands in the catch below.
@@ -513,10 +513,10 @@ namespace EVRALIX.EE
                         }
 
                         cal.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, vList,
-                            ComparisonType.TimeSeriesPlot, false, iIndex, cal.TBegin, cal.TEnd);
+                            ComparisonType.TS, false, iIndex, cal.TBegin, cal.TEnd);
                         break;
                     case MainMenuItems.HiFreqCalibration:
-                        cType = ComparisonType.HiFreqPlot;
+                        cType = ComparisonType.HF;
                         if (m_model.isCalViewMenu)
                         {
                             vList.Add(m_model.CalHF[iIndex]);
@@ -527,11 +527,11 @@ namespace EVRALIX.EE
                             vList = m_model.CalHF.Where(s => s.IsUsed).ToList();
                         }
 
-                        cal.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, vList, ComparisonType.HiFreqPlot,
+                        cal.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, vList, ComparisonType.HF,
                             false, iIndex, cal.TBegin, cal.TEnd);
                         break;
                     case MainMenuItems.TransectCalibration:
-                        cType = ComparisonType.FluxGroups;
+                        cType = ComparisonType.FX;
                         if (m_model.isCalViewMenu)
                         {
                             vList.Add(m_model.CalFlux[iIndex]);
@@ -542,11 +542,11 @@ namespace EVRALIX.EE
                             vList = m_model.CalFlux.Where(s => s.IsUsed).ToList();
                         }
 
-                        cal.CalibrationStatistics_FX(ViewLayerFactory.Source, m_model, vList, ComparisonType.FluxGroups,
+                        cal.CalibrationStatistics_FX(ViewLayerFactory.Source, m_model, vList, ComparisonType.FX,
                             false, iIndex, cal.TBegin, cal.TEnd);
                         break;
                     case MainMenuItems.VProfilePlot:
-                        cType = ComparisonType.VertProfile;
+                        cType = ComparisonType.VP;
                         if (m_model.isCalViewMenu)
                         {
                             vList.Add(m_model.CalVP[iIndex]);
@@ -557,11 +557,11 @@ namespace EVRALIX.EE
                             vList = m_model.CalVP.Where(s => s.IsUsed).ToList();
                         }
 
-                        cal.CalibrationStatistics_VP(m_model, vList, ComparisonType.VertProfile, false, iIndex,
+                        cal.CalibrationStatistics_VP(m_model, vList, ComparisonType.VP, false, iIndex,
                             cal.TBegin, cal.TEnd);
                         break;
                     case MainMenuItems.CruiseTracks:
-                        cType = ComparisonType.CruiseTrack;
+                        cType = ComparisonType.CR;
                         // The station file is optional. When it is absent, the statistics run on a
                         // cruise with no stations loaded from file.
                         var cruise = new Cruise(m_model, 1);
@@ -580,7 +580,7 @@ namespace EVRALIX.EE
                             vList = m_model.CalTrack.Where(s => s.IsUsed).ToList();
                         }
 
-                        cal.CalibrationCruiseStatistics(m_model, vList, cruise, ComparisonType.CruiseTrack, false, 0);
+                        cal.CalibrationCruiseStatistics(m_model, vList, cruise, ComparisonType.CR, false, 0);
 
                         break;
                     // vList stays empty here, and the report options form still opens with it.
@@ -601,7 +601,7 @@ namespace EVRALIX.EE
             catch (Exception ex)
             {
                 Cursor = Cursors.Default;
-                ErrorHelpers.GenericErrorHandler(ex);
+                ErrorHelpers.Instance.GenericErrorHandler(ex);
             }
         }
 
@@ -663,21 +663,21 @@ namespace EVRALIX.EE
         {
             var iIndex = sender is ToolStripMenuItem ? (int)(sender as ToolStripMenuItem).Tag % 10000 : 0;
             EE_Calibration.ShowPlotCalibTS((frmMain)m_parent, m_model, iIndex, true, m_model.Calibration,
-                m_model.CalTS, ComparisonType.Correlation);
+                m_model.CalTS, ComparisonType.CP);
         }
 
         private void PlotCruseProfile(object sender, EventArgs e)
         {
             var iIndex = sender is ToolStripMenuItem ? (int)(sender as ToolStripMenuItem).Tag % 10000 : 0;
             EE_Calibration.ShowPlotCalibProfile((frmMain)m_parent, m_model, iIndex, true, m_model.Calibration,
-                m_model.CalTrack, ComparisonType.CruiseTrack);
+                m_model.CalTrack, ComparisonType.CR);
         }
 
         private void PlotCruseLine(object sender, EventArgs e)
         {
             var iIndex = sender is ToolStripMenuItem ? (int)(sender as ToolStripMenuItem).Tag % 10000 : 0;
             EE_Calibration.ShowPlotCalibTS((frmMain)m_parent, m_model, iIndex, true, m_model.Calibration,
-                m_model.CalTrack, ComparisonType.CruiseTrack);
+                m_model.CalTrack, ComparisonType.CR);
         }
 
         private void PlotCalibrationSeriesClick(object sender, EventArgs e)
