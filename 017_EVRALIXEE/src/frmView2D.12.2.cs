@@ -274,7 +274,7 @@ namespace EVRALIX.EE
                     trackIdx = trackPointIdx = -1;
 
                     // gross info
-                    sb.AppendFormat("\nGross Tonnage: {0}", ship.gross_tonnage);
+                    sb.AppendFormat("\nGross Tonnage: {0}", ship.ShipInfoData.gross_tonnage);
 
                     // track
                     track = (sel.Objects as object[])[1] as ShipTrack;

@@ -35,7 +35,7 @@ namespace EVRALIX.EE
                     OverlayLayer overlay = layer as OverlayLayer;
                     if (overlay.IsEditable)
                     {
-                        if (overlay.RemoveNear(pt, m_viewer.Eps))
+                        if (overlay.RemoveNear(pt, m_viewer.Distance(m_sel_tol, _fromViewer)))
                         {
                             glControl1.Invalidate();
                         }

@@ -143,7 +143,7 @@ namespace EVRALIX.EE
       AddUserDefinedLabel();
       // A click without a real drag leaves m_prev within Eps of m_current, and zooming to that
       // degenerate box is skipped.
-      if (m_temp_mode == MouseMode.Zoom && !m_prev.NearPoint(m_current, m_viewer.Eps))
+      if (m_temp_mode == MouseMode.Zoom && !m_prev.NearPoint(m_current, m_viewer.Distance(m_sel_tol, _fromViewer)))
       {
         ZoomToBand(m_prev, m_current);
       }

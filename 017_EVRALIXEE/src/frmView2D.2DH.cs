@@ -7,47 +7,6 @@ namespace EVRALIX.EE {
 	public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater {
 		#region "handle 2DH events and actions"
 
-		private void BindLayerData(EVRALIX.EFDC_Layer layer, double time, bool isAnimate = false) {
-			// Skips a refresh when the layer is hidden, pinned to a fixed time, or already bound
-			// to this time at a non-zero index, except for the PMC parameter, which always
-			// rebinds.
-			if ((!layer.IsVisible || layer.FixedTime || layer.TimeIdx != 0 && layer.Time == time) && layer.Parameter.ID != EVRALIX.Common.Enums.Parameters.PMC)
-			return;
-
-			int idx = 0;
-			double modelTime = m_model.Timing.TBEGIN;
-			// Only these time-varying layer types are re-read for a new time; any other EFDC layer
-			// passes the guard above but is left unchanged here.
-			if (layer is EVRALIX.EFDC.EE_Surface || layer is EVRALIX.EFDC.EE_Vector2D || layer is EVRALIX.EFDC.LPTLayer || layer is EVRALIX.EFDC.ViewLayers.PropWashMeshLayer || layer is EVRALIX.EFDC.ViewLayers.ShipTrackLayer || layer is EVRALIX.EFDC.TrackLayer<EVRALIX.EFDC.CycloneTrack>) {
-			// Converts the requested time into a result index and the matching model time; both
-			// start at index 0 and TBEGIN in case no times are found.
-			GetLayerTimes(layer, time, out idx, out modelTime);
-			if (layer.Level == null) { layer.Level = 0; }
-			// Track layers take the requested time directly, not the snapped model time.
-			if (layer is EVRALIX.EFDC.TrackLayer<EVRALIX.EFDC.CycloneTrack>) (layer as EVRALIX.EFDC.TrackLayer<EVRALIX.EFDC.CycloneTrack>).Time = time;
-			EVRALIX.EFDC.EFDC_Layers.ChangeViewOptions(layer.ID, layer.Model,
-			  layer.Parameter.ID, modelTime, idx, ref layer, null, diag, false, isAnimate);
-			// The viewer is attached before autoscaling and the color range so both act on the
-			// current view.
-			layer.Viewer = m_viewer;
-			AutoScaleView();
-			if (layer is EVRALIX.EFDC.EE_Surface) {
-			  // Color ranges are taken from the visible view box only, so the legend reflects what
-			  // is on screen rather than the whole grid.
-			  EVRALIX.Bounds bounds = m_viewer.ViewBox(_fromViewer);
-			  (layer as EVRALIX.EFDC.EE_Surface).SetViewColorRange(bounds.Min.X, bounds.Min.Y, bounds.Max.X, bounds.Max.Y);
-			} else if (layer is EVRALIX.EFDC.LPTLayer) {
-			  EVRALIX.Bounds bounds = m_viewer.ViewBox(_fromViewer);
-			  (layer as EVRALIX.EFDC.LPTLayer).SetViewColorRange(bounds.Min.X, bounds.Min.Y, bounds.Max.X, bounds.Max.Y);
-			}
-			// Redraw happens before the color bar is synced so the bar picks up the ramp that this
-			// binding produced.
-			layer.ReDraw();
-			if (layer.ColorBar != null) // keep color bar time in sync
-			  layer.ColorBar.ColorRamp = layer.ColorRamp;
-			}
-		}
-
 		public void UpdateTimeFrames(bool global, double time) {
 			foreach (EVRALIX.Controls.TimeFrame frame in m_frames) {
 				if (frame.IsNewlyCreated) {

@@ -75,7 +75,7 @@ namespace EVRALIX.EE
             {
                 // A box smaller than the viewer tolerance is treated as a click and does not zoom,
                 // which avoids a degenerate extent.
-                if (!m_prev.NearPoint(m_current, m_viewer.Eps))
+                if (!m_prev.NearPoint(m_current, m_viewer.Distance(m_sel_tol, _fromViewer)))
                 {
                     EVRALIX.Bounds bounds = new EVRALIX.Bounds(m_prev, m_current);
 

@@ -72,7 +72,7 @@ namespace EVRALIX.EE
             var cells = PlotCells(cell);
             // For example, three selected cells that include the clicked one give "3 Selected
             // Cells"; otherwise the label names the single cell.
-            var locName = cells.Count > 1 ? "{0} Selected Cells".GetFormat(cells.Count) : "Cell {0}".GetFormat(cell);
+            var locName = cells.Count > 1 ? string.Format("{0} Selected Cells", cells.Count) : string.Format("Cell {0}", cell);
 
             // The leading separator is added only when the menu already has items, so the menu
             // never opens with a separator.

@@ -93,7 +93,7 @@ namespace EVRALIX.EE
                             pickedCell.IsActive = false;
                             // Point sources are matched by Col/Row, not by reference. Any entry
                             // for the same cell position is dropped.
-                            m_model.WQModule.psCells.RemoveAll(x => pickedCell.Col == x.Col && pickedCell.Row == x.Row);
+                            m_model.WQModule.psCells.RemoveAll(x => pickedCell.Col == x.IPS && pickedCell.Row == x.JPS);
                             BoundaryEdits.DeleteBcCell(m_model, pickedCell);
 
                             // This removes the first N-S link with either end at this cell. The
@@ -1034,7 +1034,7 @@ namespace EVRALIX.EE
                         // On success, InsertSingleTrackPoint fills fTrack and fPoint. A null point
                         // or track means nothing was inserted, and the handler leaves the
                         // selection as it was.
-                        ShipTrackPoint tp = stl.InsertSingleTrackPoint(ship, pt, dist, selectedObject.Indices, ref fTrack, ref fPoint);
+                        ShipTrackPoint tp = stl.InsertSingleTrackPoint(ship, pt, dist, selectedObject.Indices, out fTrack, out fPoint);
                         if (tp == null || fTrack == null) break;
                         // The selection is rebuilt around the inserted point. Its position in the
                         // track is looked up with IndexOf because insertion shifts later points.
@@ -1070,7 +1070,7 @@ namespace EVRALIX.EE
                         // pt and fills fTrack and fPoint. The next point, fPoint2 + 1, is read as
                         // the segment end, so the returned index is expected to start a segment.
                         // rotAngle is passed only because the ref parameter needs a variable.
-                        int fPoint2 = stl.FindTrackPoint(ship, pt, dist, ref fTrack, ref fPoint, ref rotAngle); //rotAngle is not used here
+                        int fPoint2 = stl.FindTrackPoint(ship, pt, dist, out fTrack, out fPoint, out rotAngle); //rotAngle is not used here
                         if (fTrack == null || fPoint2 < 0) return;
                         ShipTrackPoint tp2 = fTrack.track[fPoint2];
                         ShipTrackPoint tp3 = fTrack.track[fPoint2 + 1];

@@ -32,7 +32,7 @@ namespace EVRALIX.EE
                     oABC.Y = cell.Yc;
                     // Converts the cell center from UTM in the model's zone to longitude and
                     // latitude, written straight into the station's fields.
-                    proj.UTM_2_Geo(cell.Xc, cell.Yc, ref oABC.Longitude, ref oABC.Latitude);
+                    proj.UTM_2_Geo(cell.Xc, cell.Yc, out oABC.Longitude, out oABC.Latitude);
                     oABC.TimeStart = this.m_model.Timing.TBEGIN;
                     oABC.Duration = this.m_model.Timing.Length;
                     // Predictions are requested every 60 seconds across the model's run length,
@@ -76,7 +76,7 @@ namespace EVRALIX.EE
                     wse.Y = oABCs[i].Y;
                     // tt and ws are passed by reference and refilled for each station before
                     // SetData takes them.
-                    oABCs[i].PredictTides(this.m_model.Timing.DateBase, ref tt, ref ws, nowTime);
+                    oABCs[i].PredictTides(this.m_model.Timing.DateBase, out tt, out ws, nowTime);
                     wse.SetData(tt, ws);
                     this.m_model.PSER.Add(wse);
                 }
@@ -278,7 +278,7 @@ namespace EVRALIX.EE
         {
             sel = (Common.SystemHelpers.SelectedObject)this.m_selection[0];
             EFDC.ShipInfo shipInfo = (EFDC.ShipInfo)sel.Objects[0];
-            if (Common.SystemHelpers.DialogService.Show("Do you want to delete ship " + shipInfo.name + " (MMSI: " + shipInfo.mmsi.ToString() + ") and her track data?", "Delete Ship", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question) == DialogResult.Yes)
+            if (Common.SystemHelpers.DialogService.Show("Do you want to delete ship " + shipInfo.ShipInfoData.name + " (MMSI: " + shipInfo.ShipInfoData.mmsi.ToString() + ") and her track data?", "Delete Ship", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 if (this.m_UndoRedo != null)
                 {

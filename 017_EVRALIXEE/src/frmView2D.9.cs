@@ -489,7 +489,7 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
 			{
 				// A label is added only when the release point is within Eps of the press point,
 				// so a drag adds nothing.
-				if (((layer as EE_CellIndices)).IsEditable && m_prev.NearPoint(m_current, m_viewer.Eps))
+				if (((layer as EE_CellIndices)).IsEditable && m_prev.NearPoint(m_current, m_viewer.Distance(m_sel_tol, _fromViewer)))
 				{
 					object rv = null;
 					// The selection tolerance is converted to a map distance before the hit test.
