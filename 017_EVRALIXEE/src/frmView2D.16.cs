@@ -66,7 +66,7 @@ public partial class frmView2D : EVRALIX.Common.frmBase, EVRALIX.Interfaces.IFor
                 if (label == null || !label.Visible || !label.ShowText)
                     continue;
                 var quad = label.PlacedQuadPx;
-                if (quad.HasValue && EVRALIX.Common.ViewLayers.LabelDragGeometry.Contains(quad.Value, screen))
+                if (quad.HasValue && EVRALIX.Common.ViewLayers.LabelDragGeometry.Contains(quad.Value, screen, 2d))
                     return (layer, label);
             }
         }

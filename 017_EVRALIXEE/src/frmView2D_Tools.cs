@@ -189,7 +189,7 @@ internal sealed class View2DRegionSelectTool : EVRALIX.Visualization.Input.ToolB
     /// Ctrl held = accumulate into the existing selection.
     /// </summary>
     private static bool ResetFrom(PointerEvent e)
-        => (e.Modifiers & PointerModifiers.Ctrl) == 0;
+        => (e.Modifiers & InputModifiers.Control) == 0;
 
     /// <summary>
     /// The rectangle is normalized, so drag direction doesn't matter: an anchor at (10,5) and a

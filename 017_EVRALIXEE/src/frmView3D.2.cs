@@ -293,7 +293,7 @@ namespace EVRALIX.EE
 					// rather than cancelling the running operation.
 					if (m_controller3D != null && m_controller3D.IsOverlayDragging)
 					{
-						m_controller3D.KeyDown(EVRALIX.Visualization.Input.Key.Escape);
+						m_controller3D.KeyDown(EVRALIX.Visualization.Input.Key.Escape, EVRALIX.Visualization.Input.InputModifiers.None);
 						break;
 					}
 					// Cancels any running token-based operation first. A rotation animation is
