@@ -123,7 +123,7 @@ namespace EVRALIX.EE
 					case MouseMode.PanMouse: m_view_changed = true; break;
 					case MouseMode.RotateMouse: m_view_changed = true; break;
 				}
-				Ray3D ray = m_viewer.GetMousePosition(e.X, e.Y);
+				Ray3D ray = new Ray3D(e.X, e.Y);
 				var tol = 1.5f * (float)m_viewer.Distance(m_sel_tol, _toViewer);
 				m_selection.Clear();
 				// Layers are tested from last to first, so the topmost visible, selectable layer
@@ -269,8 +269,8 @@ namespace EVRALIX.EE
 				{
 					if (obj is Object3D)
 					{
-						Ray3D before = m_viewer.GetMousePosition(m_last.X, m_last.Y);
-						Ray3D after = m_viewer.GetMousePosition(e.X, e.Y);
+						Ray3D before = new Ray3D(m_last.X, m_last.Y);
+						Ray3D after = new Ray3D(e.X, e.Y);
 
 						// Both mouse rays are mapped back to model space and cut with the plane z
 						// = 0. The object moves by the difference between the two hits, so a drag

@@ -391,7 +391,7 @@ namespace EVRALIX.EE
                 Select();
 
                 EnsurePickGeometryFresh();
-                Ray3D ray = m_viewer.GetMousePosition(e.X, e.Y);
+                Ray3D ray = new Ray3D(e.X, e.Y);
                 float tol = PickTolerance();
                 // Cleared before the search, so a click that hits nothing leaves the selection
                 // empty.
@@ -554,7 +554,7 @@ namespace EVRALIX.EE
     	private double? PickCellElevation(int x, int y)
     	{
     		if (m_layers == null) return null;
-    		EVRALIX.Common.OpenGL.Ray3D ray = m_viewer.GetMousePosition(x, y);
+    		EVRALIX.Common.OpenGL.Ray3D ray = new EVRALIX.Common.OpenGL.Ray3D(x, y);
     		float tol = PickTolerance();
     		for (int i = m_layers.Count - 1; i >= 0; i--)
     		{

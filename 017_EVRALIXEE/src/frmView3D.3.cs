@@ -122,8 +122,8 @@ namespace EVRALIX.EE
                     {
                         // The previous and current mouse positions are unprojected so the drag can
                         // be measured in model space.
-                        Ray3D beginPlane = m_viewer.GetMousePosition(m_last.X, m_last.Y);
-                        Ray3D endPlane = m_viewer.GetMousePosition(e.X, e.Y);
+                        Ray3D beginPlane = new Ray3D(m_last.X, m_last.Y);
+                        Ray3D endPlane = new Ray3D(e.X, e.Y);
 
                         Vector3 start = m_viewer.Backward(beginPlane.End, _fromViewer);
                         Ray3D beginRay = new Ray3D(m_viewer.Backward(beginPlane.Start, _fromViewer), start);
