@@ -23,7 +23,7 @@ public partial class frmView3D : frmBase, IFormTimeUpdater, IView3DLayoutHost, I
 	public void ExportAnimation_Event(object sender, EventArgs e)
 	{
 		CaptureWindows captureWindows = new CaptureWindows(this, m_model, timeControl1, glControl1);
-		captureWindows.ExportVideo(preview: false, "3D_");
+		captureWindows.ExportVideo(false, "3D_");
 	}
 
 	public void ExportBitmap_Event(object sender, EventArgs e)
@@ -39,7 +39,8 @@ public partial class frmView3D : frmBase, IFormTimeUpdater, IView3DLayoutHost, I
 
 	public bool LoadIniFile(IniFile fi, string section, bool isLocation = true, bool isShow = true)
 	{
-		return LayoutSerializer.LoadIniFile(fi, section, isLocation, isShow);
+		LayoutSerializer.ReadIniFile(fi, section, isLocation, isShow);
+		return true;
 	}
 
 	private void ResetControls()
@@ -123,7 +124,7 @@ public partial class frmView3D : frmBase, IFormTimeUpdater, IView3DLayoutHost, I
 		Utilities.SetControlCenter(this, frm_TimeFrame);
 		if (frm_TimeFrame.ShowDialog(this) == DialogResult.OK)
 		{
-			UpdateTimeFrames(setTime: true, currentTime);
+			UpdateTimeFrames(true, currentTime);
 		}
 	}
 

@@ -395,7 +395,7 @@ namespace EVRALIX.EE
             }
             // Legend settings are read even when no .CTL entry was found. In that case the
             // placement and visibility stay as they were.
-            m_legend.ReadIniFile(fi, section, prefix, fallbackToESRIOverlay: false);
+            m_legend.ReadIniFile(fi, section, prefix);
             RefreshLegend3D();
         }
 
@@ -497,7 +497,7 @@ namespace EVRALIX.EE
             {
                 // Composite layers are skipped and keep their current geometry.
                 if (m_layers[i] is EFDC_Layer layer and not CompositeLayer and not CompositeLayerVolume)
-                    BindLayerData(layer, layer.Time, displayOnly: false);
+                    BindLayerData(layer, layer.Time);
             }
             // The exaggeration is recorded only after every layer re-binds. If a bind throws, the
             // next call retries the whole re-bake.

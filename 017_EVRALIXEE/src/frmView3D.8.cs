@@ -320,12 +320,12 @@ namespace EVRALIX.EE
             this.layerControl1.Save3DLayoutEvent += new EventHandler(Save3DLayout_Event);
             this.layerControl1.Load3DLayoutEvent += new EventHandler(Load3DLayout_Event);
             this.layerControl1.ExportBitmapEvent += new EventHandler(ExportBitmap_Event);
-            this.layerControl1.ExportAVIEvent += new EventHandler(ExportAVI_Event);
+            this.layerControl1.ExportAnimationEvent += new EventHandler(ExportAnimation_Event);
             this.layerControl1.ExportDEMEvent += new EventHandler(ExportDEM_Event);
 
             // The legend needs the control, layers and viewer already set up, so it is built after
             // InitializeView and ViewFullExtent.
-            this.m_legend = new EVRALIX.EE_Legend(glControl1, m_model, m_layers, timeControl1.ToString(), m_viewer);
+            this.m_legend = new EVRALIX.EE_Legend(m_model, m_layers, timeControl1.ToString(), m_viewer);
             this.m_legend.Location = new Point(lblCellInfo.Location.X + lblCellInfo.Width + 10, 5);
             this.m_legend.MouseDown += new MouseEventHandler(legend_Click);
 
