@@ -111,7 +111,7 @@ namespace EVRALIX.EE
         m_legend.Refresh(m_model, m_layers, time_str, m_viewer);
         m_legend.UpdateSize();
         m_legend.Invalidate();
-        m_legend.Update();
+        ((Control)m_legend).Update();
       }
     }
 

@@ -335,7 +335,7 @@ namespace EVRALIX.EE
             object obj = layerControl1.SelectedLayer;
             // The hit tolerance is the pixel tolerance converted to map units, so a larger
             // zoom-out accepts stations farther away.
-            float pixel_distance = m_viewer.Distance(m_sel_tol, _fromViewer);
+            float pixel_distance = (float)m_viewer.Distance(m_sel_tol, _fromViewer);
             foreach (EFDC_DataSeries sta in series)
             {
                 // Plain Euclidean distance in map units, with a strict less-than. The first

@@ -290,7 +290,7 @@ namespace EVRALIX.EE
                 // Remove.
                 foreach (EVRALIX.Data.InputDataModels.Propwash.ShipTrackData shipTrackData2 in this.m_model.PropWash.Data.all_ship_tracks)
                 {
-                    if (shipTrackData2.Ship == shipInfo)
+                    if (shipTrackData2.Ship == shipInfo.ShipInfoData)
                     {
                         this.m_model.PropWash.Data.all_ship_tracks.Remove(shipTrackData2);
                         break;

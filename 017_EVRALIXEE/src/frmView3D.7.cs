@@ -298,8 +298,8 @@ namespace EVRALIX.EE
 
         private static readonly EVRALIX.Visualization.Styles.SymbolStyle s_labelAnchorDot3D =
             new EVRALIX.Visualization.Styles.SymbolStyle(
-                System.Drawing.Color.Red, size: 8f,
-                shape: EVRALIX.Visualization.Styles.SymbolShape.Circle);
+                System.Drawing.Color.Red, SizePx: 8f,
+                Shape: EVRALIX.Visualization.Styles.SymbolShape.Circle);
 
         // Temporarily sets an index sweep axis on the given layers; on dispose
         // the saved index ranges are restored and the layers rebuilt.
@@ -409,8 +409,8 @@ namespace EVRALIX.EE
     {
         private static readonly EVRALIX.Visualization.Styles.PenStyle CrossPen =
             new EVRALIX.Visualization.Styles.PenStyle(
-                System.Drawing.Color.FromArgb(230, 255, 217, 26), width: 1.5f,
-                dash: EVRALIX.Visualization.Styles.LineDash.Solid);
+                System.Drawing.Color.FromArgb(230, 255, 217, 26), Width: 1.5f,
+                Dash: EVRALIX.Visualization.Styles.LineDash.Solid);
 
         public System.Nullable<OpenTK.Mathematics.Vector2d> ScreenPoint { get; set; }
         public double ArmPx { get; set; } = 7.0;
