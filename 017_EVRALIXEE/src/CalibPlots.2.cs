@@ -22,19 +22,19 @@ namespace EVRALIX.EE
             switch (miType)
             {
                 case MainMenuItems.TimeSeriesCalibration:
-                    Calib_TSPlots(parent, model, ivar, ComparisonType.BasicTS, diag);
+                    Calib_TSPlots(parent, model, ivar, ComparisonType.TS, diag);
                     break;
                 case MainMenuItems.HiFreqCalibration:
-                    Calib_TSPlots(parent, model, ivar, ComparisonType.HiFreq, diag);
+                    Calib_TSPlots(parent, model, ivar, ComparisonType.HF, diag);
                     break;
                 case MainMenuItems.TransectCalibration:
-                    Calib_TSPlots(parent, model, ivar, ComparisonType.TranSect, diag);
+                    Calib_TSPlots(parent, model, ivar, ComparisonType.FX, diag);
                     break;
                 case MainMenuItems.VProfilePlot:
-                    Calib_TSPlots(parent, model, ivar, ComparisonType.VPCalib, diag);
+                    Calib_TSPlots(parent, model, ivar, ComparisonType.VP, diag);
                     break;
                 case MainMenuItems.CruiseTracks:
-                    Calib_TSPlots(parent, model, ivar, ComparisonType.CruiseTrack, diag);
+                    Calib_TSPlots(parent, model, ivar, ComparisonType.CR, diag);
                     break;
                 case MainMenuItems.StructureOutput:
                     DialogService.Show("Not yet implemented!");
@@ -49,23 +49,21 @@ namespace EVRALIX.EE
             model.isCalViewMenu = true;
             switch (Calitype)
             {
-                case ComparisonType.BasicTS:
-                // TLCTS shares the basic time-series plot and data set.
-                case ComparisonType.TLCTS:
+                case ComparisonType.TS:
                     EE_Calibration.ShowPlotCalibTS(parent, model, idx, false, model.Calibration, model.CalTS, Calitype, diag);
                     break;
-                case ComparisonType.VPCalib:
+                case ComparisonType.VP:
                     // Vertical profiles and cruise tracks use the profile chart; the other types
                     // use the time-series chart.
-                    EE_Calibration.ShowPlotCalibProfile(parent, model, idx, false, model.Calibration, model.CalVP, ComparisonType.VPCalib, diag);
+                    EE_Calibration.ShowPlotCalibProfile(parent, model, idx, false, model.Calibration, model.CalVP, ComparisonType.VP, diag);
                     break;
-                case ComparisonType.HiFreq:
+                case ComparisonType.HF:
                         EE_Calibration.ShowPlotCalibTS(parent, model, idx, false, model.Calibration, model.CalHF, Calitype, diag);
                         break;
-                case ComparisonType.TranSect:
+                case ComparisonType.FX:
                     EE_Calibration.ShowPlotCalibTS(parent, model, idx, false, model.Calibration, model.CalFlux, Calitype, diag);
                     break;
-                case ComparisonType.CruiseTrack:
+                case ComparisonType.CR:
                     EE_Calibration.ShowPlotCalibProfile(parent, model, idx, false, model.Calibration, model.CalTrack, Calitype, diag);
                     break;
             }

@@ -37,27 +37,27 @@ namespace EVRALIX.EE
             {
                 case MainMenuItems.TimeSeriesCalibration:
                     {
-                        Calib_TSPlots(parent, model, menuItem, ComparisonType.TimeSeries);
+                        Calib_TSPlots(parent, model, menuItem, ComparisonType.TS);
                         return;
                     }
                 case MainMenuItems.HiFreqCalibration:
                     {
-                        Calib_TSPlots(parent, model, menuItem, ComparisonType.HighFrequency);
+                        Calib_TSPlots(parent, model, menuItem, ComparisonType.HF);
                         return;
                     }
                 case MainMenuItems.TransectCalibration:
                     {
-                        Calib_TSPlots(parent, model, menuItem, ComparisonType.Transect);
+                        Calib_TSPlots(parent, model, menuItem, ComparisonType.FX);
                         return;
                     }
                 case MainMenuItems.VProfilePlot:
                     {
-                        Calib_TSPlots(parent, model, menuItem, ComparisonType.VerticalProfile);
+                        Calib_TSPlots(parent, model, menuItem, ComparisonType.VP);
                         return;
                     }
                 case MainMenuItems.CruiseTracks:
                     {
-                        Calib_TSPlots(parent, model, menuItem, ComparisonType.CruiseTrack);
+                        Calib_TSPlots(parent, model, menuItem, ComparisonType.CR);
                         return;
                     }
                 case MainMenuItems.StructureOutput:
@@ -122,16 +122,16 @@ namespace EVRALIX.EE
         {
             switch (item)
             {
-                case EditOptions.StationHighFreqPlot:
+                case EditOptions.CalibTimeSeries:
                     // This type shares the time-series list (CalTS) rather than the high-frequency
                     // list (CalHF).
-                    return (ComparisonType.HighFrequencyTimeSeries, CalibPlotWindow.TimeSeries);
+                    return (ComparisonType.TS, CalibPlotWindow.TimeSeries);
 
-                case EditOptions.StationCruisePlot:
-                    return (ComparisonType.CruiseTrack, CalibPlotWindow.TimeSeries);
+                case EditOptions.CalibCruiseLine:
+                    return (ComparisonType.CR, CalibPlotWindow.TimeSeries);
 
-                case EditOptions.StationCruiseCompare:
-                    return (ComparisonType.CruiseTrack, CalibPlotWindow.Profile);
+                case EditOptions.CalibCruiseProfile:
+                    return (ComparisonType.CR, CalibPlotWindow.Profile);
 
                 default:
                     return (station.Type, DefaultWindow(station.Type));
@@ -178,20 +178,19 @@ namespace EVRALIX.EE
             switch (Calitype)
             {
                 // Both time-series kinds share CalTS. Plain HighFrequency uses CalHF instead.
-                case ComparisonType.TimeSeries:
-                case ComparisonType.HighFrequencyTimeSeries:
+                case ComparisonType.TS:
                     return model.CalTS;
 
-                case ComparisonType.VerticalProfile:
+                case ComparisonType.VP:
                     return model.CalVP;
 
-                case ComparisonType.HighFrequency:
+                case ComparisonType.HF:
                     return model.CalHF;
 
-                case ComparisonType.Transect:
+                case ComparisonType.FX:
                     return model.CalFlux;
 
-                case ComparisonType.CruiseTrack:
+                case ComparisonType.CR:
                     return model.CalTrack;
 
                 // Null means the type has no station list. Callers then plot nothing, and
@@ -203,7 +202,7 @@ namespace EVRALIX.EE
 
         private static CalibPlotWindow DefaultWindow(ComparisonType Calitype)
         {
-            return (Calitype == ComparisonType.VerticalProfile || Calitype == ComparisonType.CruiseTrack)
+            return (Calitype == ComparisonType.VP || Calitype == ComparisonType.CR)
                 ? CalibPlotWindow.Profile
                 : CalibPlotWindow.TimeSeries;
         }

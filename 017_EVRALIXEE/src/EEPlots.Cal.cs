@@ -168,7 +168,7 @@ namespace EVRALIX.EE
         {
             IODiagnostic.Instance.SetText("Generating Vertical Profile Plots...", true);
 
-            Calitype = ComparisonType.VerticalProfile;
+            Calitype = ComparisonType.VP;
             m_model = model;
             Calibration calib = model.Calibration;
             var calVProfile = model.CalVP.Where(s => s.IsUsed).ToList();
@@ -180,7 +180,7 @@ namespace EVRALIX.EE
 
             frmPlotCalibVP view = new frmPlotCalibVP(parent, model);
             view.LayoutFile = "CalVP_Layout.cvp";
-            view.Calitype = ComparisonType.VerticalProfile;
+            view.Calitype = ComparisonType.VP;
             view.LayoutFilter = "CalVP_Layout (*.cvp)|*.cvp";
 
             MultiChart MTChart = view.MTChart;
@@ -205,7 +205,7 @@ namespace EVRALIX.EE
             }
             Utilities.isEscape = false;
             List<EVRALIX.EFDC.Station> stnUsed = model.CalVP.Where(s => s.IsUsed).ToList();
-            calib.CalibrationLoadModel(ViewLayerFactory.Source, model, stnUsed, ComparisonType.VerticalProfile, calib.TBegin, calib.TEnd, false);
+            calib.CalibrationLoadModel(ViewLayerFactory.Source, model, stnUsed, ComparisonType.VP, calib.TBegin, calib.TEnd, false);
 
             CheckFolderAutoGen(isGen, FilePaths);
 
@@ -290,8 +290,8 @@ namespace EVRALIX.EE
                 filename = FileEE.AddPlotSuffix($"calibVP_stats{ext1}");
 
                 model.isCalViewMenu = false;
-                calib.CalibrationStatistics_VP(model, stnUsed, ComparisonType.VerticalProfile, false, 0, calib.TBegin, calib.TEnd);
-                new frmReportsOpts(model, stnUsed, ComparisonType.VerticalProfile, Path.Combine(FilePaths[2], filename), Errors);
+                calib.CalibrationStatistics_VP(model, stnUsed, ComparisonType.VP, false, 0, calib.TBegin, calib.TEnd);
+                new frmReportsOpts(model, stnUsed, ComparisonType.VP, Path.Combine(FilePaths[2], filename), Errors);
 
                 IODiagnostic.Instance.SetText($"Exported Error Statistics: {filename}", true);
             }
@@ -306,10 +306,10 @@ namespace EVRALIX.EE
         {
             string LayoutPath(ComparisonType type) => RelativeLayoutPath(eeFolder, calib.LayoutFile[(int)type - 1]);
 
-            yield return ("TSLayoutFile", LayoutPath(ComparisonType.TimeSeries));
+            yield return ("TSLayoutFile", LayoutPath(ComparisonType.TS));
             yield return ("CPLayoutFile", LayoutPath(ComparisonType.CrossSectionProfile));
             yield return ("HFLayoutFile", LayoutPath(ComparisonType.HorizontalFlux));
-            yield return ("VPLayoutFile", LayoutPath(ComparisonType.VerticalProfile));
+            yield return ("VPLayoutFile", LayoutPath(ComparisonType.VP));
             yield return ("FXLayoutFile", LayoutPath(ComparisonType.VerticalFlux));
             yield return ("CRLayoutFile", LayoutPath(ComparisonType.DownstreamProfile));
             yield return ("CRPLayoutFile", LayoutPath(ComparisonType.DownstreamProfile));

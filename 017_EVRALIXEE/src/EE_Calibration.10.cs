@@ -31,20 +31,20 @@ namespace EVRALIX.EE
             int n = 0;
             switch (type)
             {
-                case ComparisonType.TimeSeries:
+                case ComparisonType.TS:
                     n = m_model.CalTS.Count;
                     break;
-                case ComparisonType.HiFrequencies:
+                case ComparisonType.HF:
                     n = m_model.CalHF.Count;
                     break;
-                case ComparisonType.VerticalProfile:
+                case ComparisonType.VP:
                     n = m_model.CalVP.Count;
                     break;
             }
             Station station = new Station(0);
             // The type is always set to TimeSeries here, whatever list the station is added to;
             // the chosen type goes only to the dialog and to the switch below.
-            station.Type = ComparisonType.TimeSeries;
+            station.Type = ComparisonType.TS;
             // The ID and default name come from the current count of the matching list, for
             // example 3 stations give ID 4 and "Station_4". A type outside the three handled cases
             // leaves n at 0.
@@ -71,13 +71,13 @@ namespace EVRALIX.EE
                 station.GetViewParametersCode(m_model);
                 switch (type)
                 {
-                    case ComparisonType.TimeSeries:
+                    case ComparisonType.TS:
                         m_model.CalTS.Add(station);
                         break;
-                    case ComparisonType.HiFrequencies:
+                    case ComparisonType.HF:
                         m_model.CalHF.Add(station);
                         break;
-                    case ComparisonType.VerticalProfile:
+                    case ComparisonType.VP:
                         m_model.CalVP.Add(station);
                         break;
                     default:
@@ -88,13 +88,13 @@ namespace EVRALIX.EE
             ((m_manager.ActiveModel as Model).Form as frmModelControl).UpdateMenu();
             switch (type)
             {
-                case ComparisonType.TimeSeries:
+                case ComparisonType.TS:
                     ((m_manager.ActiveModel as Model).Form as frmModelControl).ShowReport(m_model, MainMenuItems.TimeSeriesCalibration);
                     break;
-                case ComparisonType.HiFrequencies:
+                case ComparisonType.HF:
                     ((m_manager.ActiveModel as Model).Form as frmModelControl).ShowReport(m_model, MainMenuItems.HiFreqCalibration);
                     break;
-                case ComparisonType.VerticalProfile:
+                case ComparisonType.VP:
                     ((m_manager.ActiveModel as Model).Form as frmModelControl).ShowReport(m_model, MainMenuItems.VProfilePlot);
                     break;
                 default:
@@ -110,20 +110,20 @@ namespace EVRALIX.EE
                 return;
             switch (type)
             {
-                case ComparisonType.TimeSeries:
+                case ComparisonType.TS:
 
                     if (stn is Station)
                     {
                         m_model.CalTS.Remove((Station)stn);
                     }
                     break;
-                case ComparisonType.HiFrequencies:
+                case ComparisonType.HF:
                     if (stn is Station)
                     {
                         m_model.CalHF.Remove((Station)stn);
                     }
                     break;
-                case ComparisonType.VerticalProfile:
+                case ComparisonType.VP:
                     if (stn is Station)
                     {
                         m_model.CalVP.Remove((Station)stn);
@@ -134,13 +134,13 @@ namespace EVRALIX.EE
             ((m_manager.ActiveModel as Model).Form as frmModelControl).UpdateMenu();
             switch (type)
             {
-                case ComparisonType.TimeSeries:
+                case ComparisonType.TS:
                     ((m_manager.ActiveModel as Model).Form as frmModelControl).ShowReport(m_model, MainMenuItems.TimeSeriesCalibration);
                     break;
-                case ComparisonType.HiFrequencies:
+                case ComparisonType.HF:
                     ((m_manager.ActiveModel as Model).Form as frmModelControl).ShowReport(m_model, MainMenuItems.HiFreqCalibration);
                     break;
-                case ComparisonType.VerticalProfile:
+                case ComparisonType.VP:
                     ((m_manager.ActiveModel as Model).Form as frmModelControl).ShowReport(m_model, MainMenuItems.VProfilePlot);
                     break;
 
@@ -254,19 +254,19 @@ namespace EVRALIX.EE
             model.Calibration.LayoutFile[5] = fi.ReadString(SECTION, "CRPLayoutFile", defaultFilePath);
 
             model.CalTS.Clear();
-            model.CalTS.AddRange(Read_EE_Calib(model, fi, section, "nTSCalib", ComparisonType.TimeSeries));
+            model.CalTS.AddRange(Read_EE_Calib(model, fi, section, "nTSCalib", ComparisonType.TS));
 
             model.CalHF.Clear();
-            model.CalHF.AddRange(Read_EE_Calib(model, fi, section, "nHFCalib", ComparisonType.HiFrequencies));
+            model.CalHF.AddRange(Read_EE_Calib(model, fi, section, "nHFCalib", ComparisonType.HF));
 
             model.CalVP.Clear();
-            model.CalVP.AddRange(Read_EE_Calib(model, fi, section, "nVPCalib", ComparisonType.VerticalProfile));
+            model.CalVP.AddRange(Read_EE_Calib(model, fi, section, "nVPCalib", ComparisonType.VP));
 
             model.CalFlux.Clear();
-            model.CalFlux.AddRange(Read_EE_Calib(model, fi, section, "nFXCalib", ComparisonType.CrossSection));
+            model.CalFlux.AddRange(Read_EE_Calib(model, fi, section, "nFXCalib", ComparisonType.FX));
 
             model.CalTrack.Clear();
-            model.CalTrack.AddRange(Read_EE_Calib(model, fi, section, "nCRCalib", ComparisonType.Cruise));
+            model.CalTrack.AddRange(Read_EE_Calib(model, fi, section, "nCRCalib", ComparisonType.CR));
 
             // This overwrites the CRStationPath value already read by Read_EE_Calibration from the
             // fixed section.
@@ -433,20 +433,20 @@ namespace EVRALIX.EE
             fo.WriteLine("CRPLayoutFile=" + model.Calibration.LayoutFile[5]);
 
 
-            Write_EE_File(fo, model.CalTS, kc, "TSCalib", ComparisonType.TimeSeries);
+            Write_EE_File(fo, model.CalTS, kc, "TSCalib", ComparisonType.TS);
             if (format == Constants.Enums.InputFormat.EEMS85)
             {
                 // In the Universum format the time-series list is written a second time under the
                 // CPCalib keyword.
-                Write_EE_File(fo, model.CalTS, kc, "CPCalib", ComparisonType.Cruise);
+                Write_EE_File(fo, model.CalTS, kc, "CPCalib", ComparisonType.CR);
             }
-            Write_EE_File(fo, model.CalHF, kc, "HFCalib", ComparisonType.HiFrequencies);
+            Write_EE_File(fo, model.CalHF, kc, "HFCalib", ComparisonType.HF);
 
-            Write_EE_File(fo, model.CalVP, kc, "VPCalib", ComparisonType.VerticalProfile);
+            Write_EE_File(fo, model.CalVP, kc, "VPCalib", ComparisonType.VP);
 
-            Write_EE_File(fo, model.CalFlux, kc, "FXCalib", ComparisonType.CrossSection);
+            Write_EE_File(fo, model.CalFlux, kc, "FXCalib", ComparisonType.FX);
 
-            Write_EE_File(fo, model.CalTrack, kc, "CRCalib", ComparisonType.Cruise);
+            Write_EE_File(fo, model.CalTrack, kc, "CRCalib", ComparisonType.CR);
 
         }
 

@@ -8,6 +8,7 @@ using EVRALIX.EFDC;
 using System.Linq;
 using EVRALIX.Common.Enums;
 using EVRALIX.EFDC.Parameter;
+using Calibration = EVRALIX.EFDC.Calibration;
 using EVRALIX.Common.UnitConversion;
 
 namespace EVRALIX.EE

@@ -57,7 +57,7 @@ namespace EVRALIX.EE
             ChartAxis axisY = chart.PrimaryYAxis();
             if (m_diag != null)
             {
-                m_diag.Text = "Plotting Correlation data";
+                m_diag.SetText("Plotting Correlation data");
             }
 
             chart.Series.Clear();
@@ -494,7 +494,7 @@ namespace EVRALIX.EE
 
                 if (m_diag != null)
                 {
-                    m_diag.Text = string.Format("Generating Station: {0}-{1}", station.Name, station.Parameter.Name);
+                    m_diag.SetText(string.Format("Generating Station: {0}-{1}", station.Name, station.Parameter.Name));
                 }
             }
 

@@ -127,7 +127,7 @@ namespace EVRALIX.EE
                     calchart.UpdateSize = false;
                     if (parentfrm is frmMain)
                         calchart.PostPaint += new System.EventHandler<System.Windows.Forms.PaintEventArgs>(DemoWatermark.DrawWaterMark);
-                    if (calibtype == ComparisonType.Correlation)
+                    if (calibtype == ComparisonType.CP)
                     {
                         calchart.BottomAxis.UnitSystem = model.Units;
                         calchart.LeftAxis.UnitSystem = model.Units;
@@ -150,7 +150,7 @@ namespace EVRALIX.EE
             // 1 CP, 2 VP, 3 HF, 4 FX, and 5 shared by both cruise types.
             switch (calibtype)
             {
-                case ComparisonType.TimeSeries:
+                case ComparisonType.TS:
                     TS_General.CalTS = ChartTS;
                     (plotfrm as frmPlotCalibTS).CalTS = ChartTS;
                     (plotfrm as frmPlotCalibTS).LayoutFilter = "CalTS_Layout (*.cts)|*.cts";
@@ -158,7 +158,7 @@ namespace EVRALIX.EE
                     FileName = Path.Combine(newfolder, "CalTS_Layout.cts");
                     fileName = Calib.LayoutFile[0];
                     break;
-                case ComparisonType.Correlation:
+                case ComparisonType.CP:
                     TS_General.CalCP = ChartTS;
                     (plotfrm as frmPlotCalibTS).CalTS = ChartTS;
                     (plotfrm as frmPlotCalibTS).LayoutFilter = "CalCP_Layout (*.ccp)|*.ccp";
@@ -179,7 +179,7 @@ namespace EVRALIX.EE
                     FileName = Path.Combine(newfolder, "CalHF_Layout.chf");
                     fileName = Calib.LayoutFile[3];
                     break;
-                case ComparisonType.Flux:
+                case ComparisonType.FX:
                     TS_General.CalFX = ChartTS;
                     (plotfrm as frmPlotCalibTS).CalTS = ChartTS;
                     (plotfrm as frmPlotCalibTS).LayoutFilter = "CalFX_Layout (*.cfx)|*.cfx";

@@ -186,7 +186,7 @@ namespace EVRALIX.EE
             if (mainchart == null)
                 return;
             if (Diag != null)
-                Diag.Text = "Plotting cruise profile data";
+                Diag.SetText("Plotting cruise profile data");
 
 
               if (stationidx < 0)
@@ -210,7 +210,7 @@ namespace EVRALIX.EE
                 System.Windows.Forms.Application.DoEvents();
                 if (Diag != null)
                 {
-                    Diag.Text = "";
+                    Diag.SetText("");
                     Diag.Done();
                 }
 
@@ -239,7 +239,7 @@ namespace EVRALIX.EE
             System.Windows.Forms.Application.DoEvents();
             if (Diag != null)
             {
-                Diag.Text = "";
+                Diag.SetText("");
                 Diag.Done();
             }
         }
@@ -285,7 +285,7 @@ namespace EVRALIX.EE
 
                 bottomaxis.Title.Text = "Time";
                 if (Diag != null)
-                    Diag.Text = "Plotting Cruise Line";
+                    Diag.SetText("Plotting Cruise Line");
 
                 // Series and comments are cleared before replotting so that nothing from the
                 // previous station remains.
@@ -347,7 +347,7 @@ namespace EVRALIX.EE
 
                                 strfn = System.IO.Path.ChangeExtension(station1.FileImage, ".dat");
                                 if (Diag != null)
-                                    Diag.Text = Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", i + 1, Stations.Count, strfn);
+                                    Diag.SetText(Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", i + 1, Stations.Count, strfn));
                                 station1.ExportCalibrationTimeSeries(Path.Combine(path, strfn));
                             }
                         }
@@ -355,13 +355,13 @@ namespace EVRALIX.EE
                         {
                             frmTS.ExportToFile(Path.Combine(path, strfn));
                             if (Diag != null)
-                                Diag.Text = Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", groupidx + 1, GroupsIdx.Count, strfn);
+                                Diag.SetText(Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", groupidx + 1, GroupsIdx.Count, strfn));
                         }
                     }
                 }
                 if (Diag != null)
                 {
-                    Diag.Text = "";
+                    Diag.SetText("");
                     Diag.Done();
                 }
                 if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.Default;
@@ -418,7 +418,7 @@ namespace EVRALIX.EE
                 EFDCSeries line1 = new EFDCSeries();
                 if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.WaitCursor;
                 if (Diag != null)
-                    Diag.Text = "Plotting vertical profile data";
+                    Diag.SetText("Plotting vertical profile data");
 
 
 
@@ -444,7 +444,7 @@ namespace EVRALIX.EE
                 Calibration calibration = m_model.Calibration;
                 // Vertical profiles load the model only within the calibration's TBegin to TEnd
                 // window.
-                calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.VerticalProfile, calibration.TBegin, calibration.TEnd);
+                calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.VP, calibration.TBegin, calibration.TEnd);
 
                 Station station = Stations[groupidx];
                 mainchart.FileName = station.FileExport;
@@ -458,7 +458,7 @@ namespace EVRALIX.EE
                     {
                         filename = Path.ChangeExtension(station.FileImage, ".dat");
                         if (Diag != null)
-                            Diag.Text = Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", groupidx + 1, Stations.Count, filename);
+                            Diag.SetText(Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", groupidx + 1, Stations.Count, filename));
                         station.ExportCalibrationTimeSeries(Path.Combine(calibration.Calib_Paths[(int)Calibration.Calib_Time.VerticalProfile], filename));
                     }
                     else
@@ -467,13 +467,13 @@ namespace EVRALIX.EE
                         frmTS.ExportToFile(Path.Combine(calibration.Calib_Paths[(int)Calibration.Calib_Time.VerticalProfile], strfn), false);
 
                         if (Diag != null)
-                            Diag.Text = string.Format("Exported Data: {0}", strfn);
+                            Diag.SetText(string.Format("Exported Data: {0}", strfn));
                     }
                 }
                 if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.Default;
                 if (Diag != null)
                 {
-                    Diag.Text = "";
+                    Diag.SetText("");
                     Diag.Done();
                 }
           
@@ -512,7 +512,7 @@ namespace EVRALIX.EE
                             }
                         }
              
-                ChartTS[groupidx].Set_Properties(frmTS.EFDC_Chart, true, Calitype == ComparisonType.ProfilePlot, true, false, true);
+                ChartTS[groupidx].Set_Properties(frmTS.EFDC_Chart, true, Calitype == ComparisonType.VP, true, false, true);
             }
                 else if (sender is frmPlotCalibVP)
                 {
@@ -637,7 +637,7 @@ namespace EVRALIX.EE
         {
             switch (Calitype)
             {
-                case ComparisonType.TimeSeries:
+                case ComparisonType.TS:
                     ChartTS.Clear();
                     foreach (EFDCChart chart in TS_General.CalTS)
                     {
@@ -648,7 +648,7 @@ namespace EVRALIX.EE
                     }
 
                     break;
-                case ComparisonType.ProfilePlot:
+                case ComparisonType.VP:
                     ChartTS.Clear();
                     foreach (EFDCChart chart in TS_General.CalCP)
                     {
@@ -678,7 +678,7 @@ namespace EVRALIX.EE
                         ChartTS.Add(newchart);
                     }
                     break;
-                case ComparisonType.VerticalProfile:
+                case ComparisonType.VP:
                     ChartVP.Clear();
                     foreach (MultiChart chart in TS_General.CalVP)
                     {
@@ -715,7 +715,7 @@ namespace EVRALIX.EE
             // same parameter, and 2 also requires the same class ID.
             int appFlag = frmTS.SettingOpt;
             bool enable = false;
-            bool showpoint = (Calitype == ComparisonType.ProfilePlot);
+            bool showpoint = (Calitype == ComparisonType.VP);
 
             if (appFlag > 0)
             {

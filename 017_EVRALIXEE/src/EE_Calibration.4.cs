@@ -32,7 +32,7 @@ namespace EVRALIX.EE
             // GroupsIdx holds 1-based group numbers. A value of 3 gives begin 2 and layout prefix
             // "TimeSeries_3"; a value of 0 or less maps to begin 0.
             int begin = GroupsIdx[index] > 0 ? GroupsIdx[index] - 1 : 0;
-            frm.Calitype = ComparisonType.CalCR;
+            frm.Calitype = ComparisonType.CR;
             frm.LayoutFile = @"CalCR_Layout.crl";
             frm.LayoutFilter = @"CalCR_Layout (*.crl)|*.crl";
             string outfile = "";
@@ -41,7 +41,7 @@ namespace EVRALIX.EE
 
             Calibration cal = m_model.Calibration;
             // Model results are loaded for every station before the one for this group is taken.
-            cal.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.CalCR, -1d, -1d, true);
+            cal.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.CR, -1d, -1d, true);
             Station t = Stations[index];
 
             EFDCChart o_chart = frm.EFDC_Chart;
@@ -60,7 +60,7 @@ namespace EVRALIX.EE
 
             // The export file name is rebuilt for cruise lines before the chart reads it from
             // FileExport.
-            t.UpdateFileName(ComparisonType.CalCR, "");
+            t.UpdateFileName(ComparisonType.CR, "");
             o_chart.FileName = t.FileExport;
             PlottingStationCR(m_model, t,o_chart, index,ref outfile);
 
@@ -189,7 +189,7 @@ namespace EVRALIX.EE
             Calibration cal = m_model.Calibration;
 
             // Profiles load model results over the calibration window TBegin to TEnd.
-            cal.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.vprofile, cal.TBegin, cal.TEnd, false);
+            cal.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.VP, cal.TBegin, cal.TEnd, false);
             Station s = Stations[index];
 
             StationChart.FileName = s.FileExport;
@@ -257,11 +257,11 @@ namespace EVRALIX.EE
         {
             // Cruise-line groups are never plotted off screen, so in that mode only groups already
             // loaded or initialised take the layout.
-            if (Calitype == ComparisonType.CalCR) return false;
+            if (Calitype == ComparisonType.CR) return false;
             if (i < 0 || i >= GroupsIdx.Count) return false;
             var stations = GetStations(GroupsIdx[i] > 0 ? GroupsIdx[i] - 1 : 0, i);
             if (stations == null) return false;
-            bool isCP = Calitype == ComparisonType.CalCP;
+            bool isCP = Calitype == ComparisonType.CP;
             Calibration cal = m_model.Calibration;
             EFDCChart target = ChartTS[i];
             using (var scratch = new EFDCChart() { UpdateSize = false })
@@ -274,10 +274,10 @@ namespace EVRALIX.EE
                 string fileName = "";
                 switch (Calitype)
                 {
-                    case ComparisonType.CalFX:
+                    case ComparisonType.FX:
                         PlottingStationFX(m_model, stations, scratch, i, ref fileName);
                         break;
-                    case ComparisonType.CalCP:
+                    case ComparisonType.CP:
                         PlottingStationCP(m_model, stations, scratch, i, ref fileName);
                         break;
                     default:
@@ -423,7 +423,7 @@ namespace EVRALIX.EE
             // Cruise-line and profile groups are matched by station ID, other types by group ID.
             // If nothing matches, the station at the same position is used, and null is returned
             // when that position is also out of range.
-            bool byId = Calitype == ComparisonType.CalCR || Calitype == ComparisonType.vprofile;
+            bool byId = Calitype == ComparisonType.CR || Calitype == ComparisonType.VP;
             Station t = Stations.FirstOrDefault(
                 s => (byId ? s.ID : s.GrpID) == group);
             if (t == null && groupIndex < Stations.Count) t = Stations[groupIndex];
@@ -545,7 +545,7 @@ namespace EVRALIX.EE
                 }
                 frm.Groups = GroupsIdx;
                 frm.ShowPage = true;
-                EventHandler plot = frm.Calitype == ComparisonType.CalCR ?
+                EventHandler plot = frm.Calitype == ComparisonType.CR ?
                         PlotCruiseLines :
                         TimeseriesPlotGroup;
                 if (isEvent)

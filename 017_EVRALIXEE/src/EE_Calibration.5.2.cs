@@ -8,6 +8,7 @@ using EVRALIX.Controls;
 using EVRALIX.Common;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC;
+using EVRALIX.Common.Enums;
 using Sentry;
 using TimeSeries_General = EVRALIX.TS_General;
 
@@ -310,7 +311,7 @@ namespace EVRALIX.EE
                                 Station stn = stations[i];
                                 fileName = Path.ChangeExtension(stn.FileImage, ".dat");
                                 if(Diag != null)
-                                    Diag.Text = Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", i+1, stations.Count, fileName);
+                                    Diag.SetText(Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", i+1, stations.Count, fileName));
                                 stn.ExportCalibrationTimeSeries(Path.Combine(strChart, fileName));
                             }
                         }
@@ -318,7 +319,7 @@ namespace EVRALIX.EE
                         {
                             form.ExportToFile(Path.Combine(strChart, fileName));
                             if(Diag != null)
-                                Diag.Text = Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", n + 1, GroupsIdx.Count, fileName);
+                                Diag.SetText(Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", n + 1, GroupsIdx.Count, fileName));
                         }
                     }
                 }
@@ -326,7 +327,7 @@ namespace EVRALIX.EE
                 form.EFDC_Chart.Invalidate();
                 if (Diag != null)
                 {
-                    Diag.Text = "";
+                    Diag.SetText("");
                     Diag.Done();
                 }
                 if (Parent != null)
@@ -580,7 +581,7 @@ namespace EVRALIX.EE
 
                 string nameExport = stn.Parameter != null ? stn.Parameter.Name : EVRALIX.Common.Utilities.GetDescription<Parameters>(stn.VarID);
                 if (m_diag != null)
-                    m_diag.Text = string.Format("Generating Station: {0}-{1}", stn.Name, nameExport);
+                    m_diag.SetText(string.Format("Generating Station: {0}-{1}", stn.Name, nameExport));
 
                 // A negative Ravg applies a filter, a positive one a moving average, and zero
                 // leaves the series raw. Layer-averaged stations are never smoothed.

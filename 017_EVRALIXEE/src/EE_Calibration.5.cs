@@ -15,6 +15,7 @@ using EVRALIX.Common.Numerics;
 using EVRALIX.Common.Enums;
 using EVRALIX.Controls;
 using EVRALIX.EFDC.Parameter;
+using Calibration = EVRALIX.EFDC.Calibration;
 using EVRALIX.EFDC.FieldData;
 
 namespace EVRALIX.EE
@@ -61,7 +62,7 @@ namespace EVRALIX.EE
 			if (Parent != null) Parent.Cursor = Cursors.WaitCursor;
 			// A single non-flux station that lies outside the grid has nothing to compare, so no
 			// plot is drawn.
-			if (Calitype != ComparisonType.Flux && Stations.Count == 1 && !m_model.Grid.isInside(Stations[0].X, Stations[0].Y))
+			if (Calitype != ComparisonType.FX && Stations.Count == 1 && !m_model.Grid.isInside(Stations[0].X, Stations[0].Y))
 				return;
 
 
@@ -74,9 +75,9 @@ namespace EVRALIX.EE
 			List<Station> stns = GetStations(n, nG);
 			float absDur = calibration.Duration;
 			int nSteps = 0;
-			if (Calitype == ComparisonType.Flux)
+			if (Calitype == ComparisonType.FX)
 				PlottingStationFX(m_model, stns, chart, nG, ref fileName);
-			else if (Calitype == ComparisonType.Correlation)
+			else if (Calitype == ComparisonType.CP)
 				PlottingStationCP(m_model, stns, chart, nG, ref fileName);
 			else
 				PlottingStationTS(m_model, stns, plot.Calitype, chart, nG, ref fileName, out nSteps, calibration.isSplit, absDur, plot.SeriesIdx + 1, false, calibration.UseExistingModelExtraction);
@@ -112,17 +113,17 @@ namespace EVRALIX.EE
 			string t = string.Format("{0}_{1}", "TimeSeries", n + 1);
 			// The axes are updated before the saved layout is applied, so the layout values can
 			// take precedence.
-			plot.UpdateAxis(Calitype != ComparisonType.Flux, updateSeriesAxis: false);
-			UpdateLayoutTS(plot, m_model, chart, ChartTS, LayoutFile, t, nG, Calitype == ComparisonType.Correlation);
+			plot.UpdateAxis(Calitype != ComparisonType.FX, updateSeriesAxis: false);
+			UpdateLayoutTS(plot, m_model, chart, ChartTS, LayoutFile, t, nG, Calitype == ComparisonType.CP);
 
 			// Load the layout again, if files already exist, because updateAxis may have reverted the axis
 			if (nG < ChartTS.Count && ChartTS[nG].IsSettingLoaded)
 			{
-				plot.UpdateAxis(Calitype != ComparisonType.Flux, updateSeriesAxis: false);
+				plot.UpdateAxis(Calitype != ComparisonType.FX, updateSeriesAxis: false);
 				plot.UpdateSeriesAxis();
 			}
 
-			if (plot.Calitype == ComparisonType.Correlation)
+			if (plot.Calitype == ComparisonType.CP)
 			{
 				// After the correlation axes are refitted, the series axes and picture comments
 				// are rebuilt so they match the new ranges.
@@ -370,7 +371,7 @@ namespace EVRALIX.EE
 			double stepDT = model.JsonInputData.Linkages.Explorer.Interval / 60d;
 			foreach (Station stn in stations)
 			{
-				stn.UpdateFileName(ComparisonType.Flux);
+				stn.UpdateFileName(ComparisonType.FX);
 				if (stn.Parameter != null)
 				{
 					leftAxis.UnitSystem = stn.Parameter.UnitSystem;
@@ -443,7 +444,7 @@ namespace EVRALIX.EE
 			if (stn == null) return ; // No station is selected.
 
 			fileName = "";
-			stn.UpdateFileName(ComparisonType.Correlation);
+			stn.UpdateFileName(ComparisonType.CP);
 			fileName = stn.FileImage;
 			Mcharts.FileName = stn.FileExport;
 			Mcharts.ListCharts = new List<EFDCChart>();

@@ -5,6 +5,8 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
+using EVRALIX.Common.Enums;
+using Calibration = EVRALIX.EFDC.Calibration;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -109,7 +111,7 @@ namespace EVRALIX.EE
                     chart.Series[chart.Series.Count - 1].Set_Properties(TS_General.DataSeries[chart.Series.Count - 1], true);
                     chart.Series[chart.Series.Count - 1].Title = GetSeriesTitle(stn, stn.Name + " - " + model.Calibration.DataLabel, cls, "", TS_General.DataSeries[chart.Series.Count - 1].Title);
                 }
-                m_diag.Text = string.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name);
+                m_diag.SetText(string.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name));
 
                 // The sign of Ravg picks the smoothing: negative means an FFT low-pass filter,
                 // positive means a moving average over time, and zero leaves the data raw. Both
@@ -382,7 +384,7 @@ namespace EVRALIX.EE
                 Mcharts.IsInit = true;
             }
             if (m_diag != null)
-                m_diag.Text = string.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name);
+                m_diag.SetText(string.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name));
         }
 
         /// <summary>
@@ -695,7 +697,7 @@ namespace EVRALIX.EE
             Mcharts.SubTitle.Text = tStr;
 
             if (m_diag != null)
-                m_diag.Text = string.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name);
+                m_diag.SetText(string.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name));
         }
     }
 }

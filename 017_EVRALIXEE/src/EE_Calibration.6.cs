@@ -54,7 +54,7 @@ namespace EVRALIX.EE
 			List<EFDCChart> ChartList=new ();
 
 
-			stn.UpdateFileName(ComparisonType.Profile);
+			stn.UpdateFileName(ComparisonType.VP);
 			// UpdateFileName must run first so that FileImage matches the profile comparison.
 			fileName = stn.FileImage;//IMPORTANT TO GET FIRST VALID FILENAME
 			if(moSeriesData.Title==null || moSeriesData.Title=="")
@@ -436,7 +436,7 @@ namespace EVRALIX.EE
 			fileName = "";
 				chart.Series.Clear();
 
-			stn.UpdateFileName(ComparisonType.Cruise);
+			stn.UpdateFileName(ComparisonType.CR);
 			
 			leftAxis.UnitSystem=stn.Parameter.UnitSystem;// do not have an effect on axis label
 			

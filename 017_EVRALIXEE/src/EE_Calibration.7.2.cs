@@ -106,7 +106,7 @@ namespace EVRALIX.EE
             bool isReload, int FileOpt, IODiagnostic m_diag)
         {
             if (model.SavedPlots_2DH.Count < 1) return;
-            m_diag.Text = "Generating 2DH Plots...";
+            m_diag.SetText("Generating 2DH Plots...");
             // The escape flag is reset first so a cancel from an earlier run does not stop this
             // one.
             Utilities.isEscape = false;
@@ -125,7 +125,7 @@ namespace EVRALIX.EE
                     bool bLoaded = false;
                     using (IniFile exportModule = new IniFile(cv.FileData))
                     {
-                        m_diag.Text = $"Loading 2DH Plots: {cv.FileData}";
+                        m_diag.SetText($"Loading 2DH Plots: {cv.FileData}");
                         bLoaded = fm2d.LoadIniFile(exportModule, "View2D");
                     }
 
@@ -145,7 +145,7 @@ namespace EVRALIX.EE
                     else fm2d.Close();
                 }
             }
-            m_diag.Text = "";
+            m_diag.SetText("");
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace EVRALIX.EE
            bool isReload, int FileOpt, IODiagnostic m_diag)
         {
             if (model.SavedPlots_3D.Count < 1) return;
-            m_diag.Text = "Generating 3D Plots...";
+            m_diag.SetText("Generating 3D Plots...");
             // One 3D form is reused for every saved view. Each view's settings are loaded on top
             // of the previous one's.
             frmView3D fm3d = new frmView3D(parent, model.Manager);
@@ -172,7 +172,7 @@ namespace EVRALIX.EE
                     fm3d.Show();
                     using (IniFile exportModule = new IniFile(cv.FileData))
                     {
-                        m_diag.Text = $"Loading 3D Plots: {cv.FileData}";
+                        m_diag.SetText($"Loading 3D Plots: {cv.FileData}");
                         fm3d.LoadIniFile(exportModule, "3DView");
                     }
                     fm3d.SetTime(model.Timing.DateBase.AddDays(cv.Time));
@@ -182,7 +182,7 @@ namespace EVRALIX.EE
                     fm3d.Close();
                 }
             }
-            m_diag.Text = "";
+            m_diag.SetText("");
         }
 
         /// <summary>
@@ -196,7 +196,7 @@ namespace EVRALIX.EE
             if (model.SavedPlots_2DV.Count < 1) return;
 
             frmPlot2DVView fmvt = new frmPlot2DVView(parent, model, model.Manager);
-            m_diag.Text = "Generating 2DV Plots...";
+            m_diag.SetText("Generating 2DV Plots...");
             Utilities.isEscape = false;
             // Saved 2DV views take only the axis and per-chart settings. The layout, interval and
             // branding stored with each view are ignored.
@@ -214,7 +214,7 @@ namespace EVRALIX.EE
                 {
                     using (IniFile exportModule = new IniFile(cv.FileData))
                     {
-                        m_diag.Text = $"Loading 2DV Plots: {cv.FileData}";
+                        m_diag.SetText($"Loading 2DV Plots: {cv.FileData}");
                         fmvt.ReadIniFile(exportModule, "2DVView", opts);
                         fmvt.SetTime(false, model.Timing.DateBase.AddDays(cv.Time));
                     }
@@ -225,7 +225,7 @@ namespace EVRALIX.EE
             }
             // The reused form is closed once, after all views, even when escape stops the loop.
             fmvt.Close();
-            m_diag.Text = "";
+            m_diag.SetText("");
         }
 
         /// <summary>
@@ -239,7 +239,7 @@ namespace EVRALIX.EE
             if (model.SavedPlots_LP.Count < 1) return;
 
             frmPlotLP fmlp = new frmPlotLP(parent, model, model.Manager);
-            m_diag.Text = "Generating LP Plots...";
+            m_diag.SetText("Generating LP Plots...");
             Utilities.isEscape = false;
             var opts = new bool[Enum.GetValues(typeof(LoadLayoutOptions)).Length];
             // LP views follow the user's switches: LayoutOpts 0, 1 and 2 map to Axis, Layout and
@@ -257,7 +257,7 @@ namespace EVRALIX.EE
                 {
                     using (IniFile exportModule = new IniFile(cv.FileData))
                     {
-                        m_diag.Text = $"Loading LP Plots: {cv.FileData}";
+                        m_diag.SetText($"Loading LP Plots: {cv.FileData}");
                         fmlp.ReadIniFile(exportModule, "LProfile", opts);
                         fmlp.SetTime(false, model.Timing.DateBase.AddDays(cv.Time));
                     }
@@ -267,7 +267,7 @@ namespace EVRALIX.EE
                 }
             }
             fmlp.Close();
-            m_diag.Text = "";
+            m_diag.SetText("");
         }
 
         #endregion Genarate Auto Saved Plot
@@ -287,7 +287,7 @@ namespace EVRALIX.EE
             frmPlotCalibTS fp2dh = sender as frmPlotCalibTS;
             string strFileName = Path.Combine(FolderEE.CheckFolder(m_model.WorkPath, "#calib_plots\\"), CalFile);
             fp2dh.Cursor = Cursors.WaitCursor;
-            if (m_diag != null) m_diag.Text = "Saving layout for " + Section;
+            if (m_diag != null) m_diag.SetText("Saving layout for " + Section);
             try
             {
                 // The file is overwritten and written as UTF-16 text.
@@ -326,7 +326,7 @@ namespace EVRALIX.EE
                 CommonLib.ShowReadWriteFileError(strFileName, ex, true);
             }
 
-            if (m_diag != null) m_diag.Text = "";
+            if (m_diag != null) m_diag.SetText("");
             fp2dh.Cursor = Cursors.Default;
         }
 
@@ -344,7 +344,7 @@ namespace EVRALIX.EE
         {
             frmPlotCalibVP fp = sender as frmPlotCalibVP;
             string strFileName = Path.Combine(FolderEE.CheckFolder(model.WorkPath, "#calib_plots\\"), CalFile);
-            if (m_diag != null) m_diag.Text = "Saving layout for " + Section;
+            if (m_diag != null) m_diag.SetText("Saving layout for " + Section);
             fp.Cursor = Cursors.WaitCursor;
             try
             {
@@ -379,7 +379,7 @@ namespace EVRALIX.EE
                 CommonLib.ShowReadWriteFileError(strFileName, ex, true);
             }
 
-            if (m_diag != null) m_diag.Text = "";
+            if (m_diag != null) m_diag.SetText("");
             fp.Cursor = Cursors.Default;
         }
 
@@ -506,7 +506,7 @@ namespace EVRALIX.EE
                     EFDCChart chart = calLay[i];
                     if (items2.Count > 0)
                     {
-                        diag.Text = @"Load layout setting for " + Selection;
+                        diag.SetText(@"Load layout setting for " + Selection);
                         Application.DoEvents();
                         // isClearData is raised only while ReadIniFile runs and lowered right
                         // after it.
@@ -520,7 +520,7 @@ namespace EVRALIX.EE
                         // AllCharts makes UpdateLayoutTS apply the Calibration.LayoutOpts switches
                         // instead of the fixed defaults.
                         chart.LayoutOpts = ApplyLayoutOption.AllCharts;
-                        diag.Text = "";
+                        diag.SetText("");
                     }
                     else chart.IsSettingLoaded = false;
                 }
@@ -529,7 +529,7 @@ namespace EVRALIX.EE
             {
                 // Read errors are only written to the console, so the charts read so far keep
                 // their settings.
-                diag.Text = "";
+                diag.SetText("");
                 Console.WriteLine("Error loading layout settings:\n" + ex.Message, @"Error");
             }
         }
@@ -581,7 +581,7 @@ namespace EVRALIX.EE
 
                 if (items.Count > 0)
                 {
-                    m_diag.Text = "Loading setting for " + Section;
+                    m_diag.SetText("Loading setting for " + Section);
                     isSettingFound = true;
                 }
                 else
@@ -749,8 +749,8 @@ namespace EVRALIX.EE
         public static void GenAutoPlot_TS(Form parent, Model model,
             bool[] isGen, string[] FilePaths, bool[] Errors, bool isReload, int FileOpt, IODiagnostic m_diag, bool showType = false)
         {
-            m_diag.Text = "Generating Time Series Comparison...";
-            Calitype = ComparisonType.CalTSComparision;
+            m_diag.SetText("Generating Time Series Comparison...");
+            Calitype = ComparisonType.TS;
             m_model = model;
             var used_CS = model.CalTS.Where(s => s.IsUsed).ToList();
             var calib = model.Calibration;
@@ -796,7 +796,7 @@ namespace EVRALIX.EE
             }
 
             var ALL = model.CalTS.Where(s => s.IsUsed).ToList();
-            calib.CalibrationLoadModel(model, ALL, m_diag, ComparisonType.CalTSComparision,
+            calib.CalibrationLoadModel(model, ALL, m_diag, ComparisonType.TS,
                  calib.TBegin, calib.TEnd);
             ProcessCalibTSData(calib, model, GroupsIdx, ALL, isGen, FilePaths, Errors, FileOpt, fm, fm.EFDC_Chart, m_diag, 0, GroupsIdx.Count);
            

@@ -265,7 +265,7 @@ namespace EVRALIX.EE
         public static void GenAutoPlot_TS(Form parent, Model model, bool[] isGen, string[] FilePaths, bool[] Errors, bool isReload, int FileOpt, bool showType = false)
         {
             IODiagnostic.Instance.SetText("Generating Time Series Comparison...");
-            Calitype = ComparisonType.TimeSeries;
+            Calitype = ComparisonType.TS;
             m_model = model;
 
             var Stations = model.CalTS.Where(s => s.IsUsed).ToList();
@@ -280,7 +280,7 @@ namespace EVRALIX.EE
             EVRALIX.frmPlotCalibTS form = new frmPlotCalibTS(parent, model, model.Manager);
 
             form.LayoutFile = "CalTS_Layout.cts";
-            form.Calitype = ComparisonType.TimeSeries;
+            form.Calitype = ComparisonType.TS;
             form.LayoutFilter = "CalTS_Layout (*.cts)|*.cts";
             calib.isShowtype = showType;
             // isGen[2] selects reuse of an existing model extraction.
@@ -309,7 +309,7 @@ namespace EVRALIX.EE
                 s.IsDataLoaded = !isReload && s.IsDataLoaded;
             }
             var stations = model.CalTS.Where(s => s.IsUsed).ToList();
-            calib.CalibrationLoadModel(ViewLayerFactory.Source, model, stations, ComparisonType.TimeSeries, calib.TBegin, calib.TEnd, false);
+            calib.CalibrationLoadModel(ViewLayerFactory.Source, model, stations, ComparisonType.TS, calib.TBegin, calib.TEnd, false);
             // All groups are processed in one pass, from index 0 to GroupsIdx.Count.
             ProcessCalibTSData(calib, model, GroupsIdx, stations, isGen, FilePaths, Errors, FileOpt, form, form.EFDC_Chart, 0, GroupsIdx.Count);
             IODiagnostic.Instance.Done();
@@ -499,7 +499,7 @@ namespace EVRALIX.EE
                 int np = calb.isSplit ? GetNumberOfSteps(stns, calb.Duration) : 1;
                 for (int p = 0; p < np; p++)
                 {
-                    PlottingStationTS(m_model, stns, ComparisonType.TimeSeries, chart, i, ref sFilename, out np, calb.isSplit, calb.Duration, p + 1, false, false);
+                    PlottingStationTS(m_model, stns, ComparisonType.TS, chart, i, ref sFilename, out np, calb.isSplit, calb.Duration, p + 1, false, false);
                     if (calb.UseExistingModelExtraction && File.Exists(sFilename))
                     {
                         stns[0].IsLoadExported = true;
@@ -535,7 +535,7 @@ namespace EVRALIX.EE
 
                     if (isGen[0])  //Export Auto Plots
                     {
-                        IODiagnostic.Instance.Prefix = calb.isShowtype ? (ComparisonType.TimeSeries).GetDescription() + ": " : "";
+                        IODiagnostic.Instance.Prefix = calb.isShowtype ? (ComparisonType.TS).GetDescription() + ": " : "";
                         IODiagnostic.Instance.SetText(IODiagnostic.Instance.Prefix + string.Format("Station ({0}/{1}): Exported Plot: {2}", i + 1, GroupsIdx.Count, sFilename));
                         form.ExportImage(Path.Combine(FilePaths[0], sFilename), false, false);
                     }
@@ -574,8 +574,8 @@ namespace EVRALIX.EE
                 // Statistics cover every used time-series station, not only the groups plotted in
                 // this call.
                 stns = m_model.CalTS.Where(s => s.IsUsed).ToList();
-                calb.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, stns, ComparisonType.TimeSeries, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
-                new frmReportsOpts(m_model, stns, ComparisonType.TimeSeries, Path.Combine(FilePaths[2], sFilename), Errors);
+                calb.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, stns, ComparisonType.TS, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
+                new frmReportsOpts(m_model, stns, ComparisonType.TS, Path.Combine(FilePaths[2], sFilename), Errors);
 
                 IODiagnostic.Instance.SetText(IODiagnostic.Instance.Prefix + string.Format("Exported Error Statistics: {0}", sFilename));
             }

@@ -99,17 +99,17 @@ public partial class EE_Calibration
           string path = calb.LayoutFile[3];
           str2 = File.Exists(path) ? path : str2;
         }
-        ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VerticalProfile, false, false);
+        ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VP, false, false);
         EVRALIX.EE.EE_Calibration.UpdateLayoutTS(form, m_model, chart, EVRALIX.EE.EE_Calibration.ChartTS, str2, str1, index1, diag, false);
         // Axes are reapplied only when a saved layout was loaded for this chart index. The bounds
         // check guards against groups that have no ChartTS entry.
         if (index1 < EE_Calibration.ChartTS.Count && EE_Calibration.ChartTS[index1].IsSettingLoaded)
         {
-          ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VerticalProfile, false, false);
+          ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VP, false, false);
           ((frmPlotEEChart) form).UpdateSeriesAxis();
         }
         // The picture comments are rebuilt so they match the chart after the layout update.
-        if (form.Calitype == ComparisonType.HeatFlux)
+        if (form.Calitype == ComparisonType.HF)
         {
           ((frmPlotEEChart) form).RemovePicComments();
           ((frmPlotEEChart) form).InitPicComments();
@@ -119,7 +119,7 @@ public partial class EE_Calibration
           if (diag != null)
             diag.Prefix = calb.isShowtype ? Utilities.GetDescription<ComparisonType>(ComparisonType.WindStress) + ": " : "";
           if (diag != null)
-            diag.Text = diag.Prefix + string.Format("Station ({0}/{1}): Exported Plot: {2}", (object) (index1 + 1), (object) GroupsIdx.Count, (object) fileExport);
+            diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Plot: {2}", (object) (index1 + 1), (object) GroupsIdx.Count, (object) fileExport));
           ((frmPlotEEChart) form).ExportImage(Path.Combine(FilePaths[0], fileExport), false, false);
         }
         if (isGen[1])
@@ -131,7 +131,7 @@ public partial class EE_Calibration
             {
               Station station = stationList[index3];
               fileExport = Path.ChangeExtension(station.FileImage, ".dat");
-              diag.Text = diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (index2 + 1), (object) stationList.Count, (object) fileExport);
+              diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (index2 + 1), (object) stationList.Count, (object) fileExport));
               station.ExportCalibrationTimeSeries(Path.Combine(FilePaths[1], fileExport));
             }
           }
@@ -142,7 +142,7 @@ public partial class EE_Calibration
             fileExport = Path.GetFileNameWithoutExtension(fileExport) + ".dat";
             ((frmPlotEEChart) form).ExportToFile(Path.Combine(FilePaths[1], fileExport));
             if (diag != null)
-              diag.Text = diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (index1 + 1), (object) GroupsIdx.Count, (object) fileExport);
+              diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (index1 + 1), (object) GroupsIdx.Count, (object) fileExport));
           }
         }
       }
@@ -159,7 +159,7 @@ public partial class EE_Calibration
     new frmReportsOpts(m_model, stationList, ComparisonType.WindStress, Path.Combine(FilePaths[2], fname), Errors);
     if (diag == null)
       return;
-    diag.Text = diag.Prefix + string.Format("Exported Error Statistics: {0}", (object) fname);
+    diag.SetText(diag.Prefix + string.Format("Exported Error Statistics: {0}", (object) fname));
   }
 
   /// <summary>
@@ -203,7 +203,7 @@ public partial class EE_Calibration
       int countSplits = calb.isSplit ? EVRALIX.EE.EE_Calibration.GetNumberOfSteps(stationList1, calb.Duration) : 1;
       for (int i = 0; i < countSplits; ++i)
       {
-        EVRALIX.EE.EE_Calibration.PlottingStationTS(m_model, stationList1, ComparisonType.WaterLevel, chart, index, ref fileExport, diag, out countSplits, calb.isSplit, calb.Duration, i + 1, false, false);
+        EVRALIX.EE.EE_Calibration.PlottingStationTS(m_model, stationList1, ComparisonType.TS, chart, index, ref fileExport, diag, out countSplits, calb.isSplit, calb.Duration, i + 1, false, false);
         // If the extraction file exists but the chart has no series, the first station is switched
         // off. This drops it from the statistics list built further down.
         if (calb.UseExistingModelExtraction && File.Exists(fileExport))
@@ -223,14 +223,14 @@ public partial class EE_Calibration
           string path = calb.LayoutFile[0];
           str2 = File.Exists(path) ? path : str2;
         }
-        ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VerticalProfile, false, false);
+        ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VP, false, false);
         EVRALIX.EE.EE_Calibration.UpdateLayoutTS(form, m_model, chart, TS_General.CalTS, str2, str1, index, diag, false);
         if (index < TS_General.CalTS.Count && TS_General.CalTS[index].IsSettingLoaded)
         {
-          ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VerticalProfile, false, false);
+          ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VP, false, false);
           ((frmPlotEEChart) form).UpdateSeriesAxis();
         }
-        if (form.Calitype == ComparisonType.HeatFlux)
+        if (form.Calitype == ComparisonType.HF)
         {
           ((frmPlotEEChart) form).RemovePicComments();
           ((frmPlotEEChart) form).InitPicComments();
@@ -238,9 +238,9 @@ public partial class EE_Calibration
         if (isGen[0])
         {
           if (diag != null)
-            diag.Prefix = calb.isShowtype ? Utilities.GetDescription<ComparisonType>(ComparisonType.WaterLevel) + ": " : "";
+            diag.Prefix = calb.isShowtype ? Utilities.GetDescription<ComparisonType>(ComparisonType.TS) + ": " : "";
           if (diag != null)
-            diag.Text = diag.Prefix + string.Format("Station ({0}/{1}): Exported Plot: {2}", (object) (index + 1), (object) GroupsIdx.Count, (object) fileExport);
+            diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Plot: {2}", (object) (index + 1), (object) GroupsIdx.Count, (object) fileExport));
           ((frmPlotEEChart) form).ExportImage(Path.Combine(FilePaths[0], fileExport), false, false);
         }
         if (isGen[1])
@@ -253,7 +253,7 @@ public partial class EE_Calibration
               Station station = stationList1[index2];
               fileExport = Path.ChangeExtension(station.FileImage, ".dat");
               if (diag != null)
-                diag.Text = diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (i + 1), (object) stationList1.Count, (object) fileExport);
+                diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (i + 1), (object) stationList1.Count, (object) fileExport));
               station.ExportCalibrationTimeSeries(Path.Combine(FilePaths[1], fileExport));
             }
           }
@@ -262,7 +262,7 @@ public partial class EE_Calibration
             fileExport = Path.GetFileNameWithoutExtension(fileExport) + ".dat";
             ((frmPlotEEChart) form).ExportToFile(Path.Combine(FilePaths[1], fileExport));
             if (diag != null)
-              diag.Text = diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (index + 1), (object) GroupsIdx.Count, (object) fileExport);
+              diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (index + 1), (object) GroupsIdx.Count, (object) fileExport));
           }
         }
       }
@@ -274,11 +274,11 @@ public partial class EE_Calibration
     m_model.isCalViewMenu = false;
     // The statistics cover every used station in CalTS, whatever range of groups was plotted.
     stationList1 = m_model.CalTS.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
-    calb.CalibrationStatistics_TS(m_model, diag, stationList1, ComparisonType.WaterLevel, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
-    new frmReportsOpts(m_model, stationList1, ComparisonType.WaterLevel, Path.Combine(FilePaths[2], fname), Errors);
+    calb.CalibrationStatistics_TS(m_model, diag, stationList1, ComparisonType.TS, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
+    new frmReportsOpts(m_model, stationList1, ComparisonType.TS, Path.Combine(FilePaths[2], fname), Errors);
     if (diag == null)
       return;
-    diag.Text = diag.Prefix + string.Format("Exported Error Statistics: {0}", (object) fname);
+    diag.SetText(diag.Prefix + string.Format("Exported Error Statistics: {0}", (object) fname));
   }
 
   /// <summary>
@@ -296,7 +296,7 @@ public partial class EE_Calibration
     IODiagnostic m_diag,
     bool showType = false)
   {
-    EVRALIX.EE.EE_Calibration.Calitype = ComparisonType.HeatFlux;
+    EVRALIX.EE.EE_Calibration.Calitype = ComparisonType.HF;
     EVRALIX.EE.EE_Calibration.m_model = model;
     List<Station> TSStations = model.CalTS.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
     // If there are no used stations or no groups, nothing is created, including the form.
@@ -311,11 +311,11 @@ public partial class EE_Calibration
       return;
     frmPlotCalibTS form = new frmPlotCalibTS(parent, model, model.Manager, (IODiagnostic) null);
     form.LayoutFile = "CalCP_Layout.ccp";
-    form.Calitype = ComparisonType.WaterLevel;
+    form.Calitype = ComparisonType.TS;
     form.LayoutFilter = "CalCP_Layout (*.ccp)|*.ccp";
     EFDCChart eefdcChart1 = form.EFDC_Chart;
     eefdcChart1.UpdateSize = false;
-    m_diag.Text = "Generating Correlation Plot Comparison...";
+    m_diag.SetText("Generating Correlation Plot Comparison...");
     ColorChart colorChart = new ColorChart(false);
     string layoutFile;
     calib.isShowtype = showType;
@@ -377,7 +377,7 @@ public partial class EE_Calibration
       if (isGen[0])
       {
         ((frmPlotEEChart) form).ExportImage(Path.Combine(FilePaths[0], layoutFile), false, false);
-        m_diag.Text = string.Format("Exported Plot: {0}", (object) layoutFile);
+        m_diag.SetText(string.Format("Exported Plot: {0}", (object) layoutFile));
       }
     }
     m_diag.Done();
@@ -414,7 +414,7 @@ public partial class EE_Calibration
     form.LayoutFilter = "CalHF_Layout (*.chf)|*.chf";
     EFDCChart eefdcChart1 = form.EFDC_Chart;
     eefdcChart1.UpdateSize = false;
-    diag.Text = "Generating Time Series Comparison...";
+    diag.SetText("Generating Time Series Comparison...");
     calib.isShowtype = showType;
     calib.UseExistingModelExtraction = isGen[2];
     Utilities.isEscape = false;

@@ -25,7 +25,7 @@ namespace EVRALIX.EE
         {
             // Calitype and m_model are shared static state read by the chart helpers below, so
             // they must be set before InitCalChart runs.
-            Calitype = ComparisonType.Calibrate_CP;
+            Calitype = ComparisonType.CP;
             m_model = model;
 
             var stns_CP     = model.CalTS.Where(s => s.IsUsed == true).ToList();    
@@ -43,7 +43,7 @@ namespace EVRALIX.EE
 
             frmPlotCalibTS parTS    = new frmPlotCalibTS(parent, model, model.Manager);
             parTS.LayoutFile        = "CalCP_Layout.ccp";                                   // CRP File Name
-            parTS.Calitype          = ComparisonType.Calibrate_TS;
+            parTS.Calitype          = ComparisonType.TS;
             parTS.LayoutFilter      = "CalCP_Layout (*.ccp)|*.ccp";
             var chart               = parTS.EFDC_Chart;
             chart.UpdateSize        = false;
@@ -153,7 +153,7 @@ namespace EVRALIX.EE
         {
             Calibration calib       = model.Calibration;
 
-            Calitype                = ComparisonType.Calibrate_HF;
+            Calitype                = ComparisonType.HF;
             m_model                 = model;
 
             List<int> groups        = Get_TSGroup(model, 0, calib, model.CalHF.Where(s => s.IsUsed == true).ToList());
@@ -163,7 +163,7 @@ namespace EVRALIX.EE
 
             frmPlotCalibTS parTS    = new frmPlotCalibTS(parent, model, model.Manager);
             parTS.LayoutFile        = "CalHF_Layout.chf";                                   // CRP File Name
-            parTS.Calitype          = ComparisonType.Calibrate_HF;
+            parTS.Calitype          = ComparisonType.HF;
             parTS.LayoutFilter      = "CalHF_Layout (*.chf)|*.chf";
             var chart               = parTS.EFDC_Chart;
             chart.UpdateSize        = false;
@@ -261,7 +261,7 @@ namespace EVRALIX.EE
         public static void GenAutoPlot_FX(Form parent, Model model, bool[] isGen, string[] FilePaths, bool[] Errors, bool isReload, int FileOpt, bool showType = false)
         {
             int stnIdx;
-            Calitype = ComparisonType.Calibrate_FX;
+            Calitype = ComparisonType.FX;
             m_model = model;
 
             List<Station> cruiseStations_FX = model.CalFlux.Where(s => s.IsUsed == true).ToList();            
@@ -273,7 +273,7 @@ namespace EVRALIX.EE
 
             frmPlotCalibTS parTS = new frmPlotCalibTS(parent, model, model.Manager);
             parTS.LayoutFile = "CalFX_Layout.cfx";                                         // CRP File Name
-            parTS.Calitype = ComparisonType.Calibrate_FX;
+            parTS.Calitype = ComparisonType.FX;
             parTS.LayoutFilter = "CalFX_Layout (*.cfx)|*.cfx";
             var TSchart = parTS.EFDC_Chart;
             ((EVRALIX.EVRALIXChart)TSchart).DateBase = model.JsonInputData.RunControl.Timing.BaseDate;
@@ -309,7 +309,7 @@ namespace EVRALIX.EE
             var stnsAutoGen_FX = model.CalFlux.Where(s => s.IsUsed == true).ToList();            
             // The reload flag is passed through here, while the correlation and time-series paths
             // pass false and the cruise path passes true.
-            calib.CalibrationLoadModel(ViewLayerFactory.Source, model, stnsAutoGen_FX, ComparisonType.Calibrate_FX, model.Calibration.TBegin, model.Calibration.TEnd, isReload);
+            calib.CalibrationLoadModel(ViewLayerFactory.Source, model, stnsAutoGen_FX, ComparisonType.FX, model.Calibration.TBegin, model.Calibration.TEnd, isReload);
 
             IODiagnostic.Instance.Stopwatch.Restart();
             IODiagnostic.Instance.Prefix = "";
@@ -414,7 +414,7 @@ namespace EVRALIX.EE
                 FilePaths[(int)PlotGeneration.Stats] = System.IO.Path.Combine(filestats, filename_FX);
 
                 model.isCalViewMenu = false;
-                calib.CalibrationStatistics_FX(ViewLayerFactory.Source, model, stnsAutoGen_FX, ComparisonType.Calibrate_FX, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
+                calib.CalibrationStatistics_FX(ViewLayerFactory.Source, model, stnsAutoGen_FX, ComparisonType.FX, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
                 new frmReportsOpts(model, stnsAutoGen_FX, Calitype, FilePaths[(int)PlotGeneration.Stats], Errors);
 
                 IODiagnostic.Instance.SetText($"Exported Error Statistics: {filename_FX}", true);
@@ -428,7 +428,7 @@ namespace EVRALIX.EE
         //***********************************************************************************************
         public static void GenAutoPlot_CR(Form parent, Model model, bool[] isGen, string[] FilePaths, bool[] Errors, bool isReload, int FileOpt, bool showType = false)
         {
-            Calitype = ComparisonType.Calibrate_CR;
+            Calitype = ComparisonType.CR;
             m_model  = model;
 
             List<Station> cruiseStations_CR = model.CalTrack.Where(s => s.IsUsed == true).ToList();
@@ -442,7 +442,7 @@ namespace EVRALIX.EE
 
             frmPlotCalibTS parTS    = new frmPlotCalibTS(parent, model, model.Manager);
             parTS.LayoutFile        = "CalCR_Layout.crl";                                   // CRP File Name
-            parTS.Calitype          = ComparisonType.Calibrate_CR;
+            parTS.Calitype          = ComparisonType.CR;
             parTS.LayoutFilter      = "CalCR_Layout (*.crl)|*.crl";
             var TSchart             = parTS.EFDC_Chart;
             ((EVRALIX.EVRALIXChart)TSchart).DateBase = model.JsonInputData.RunControl.Timing.BaseDate; 
@@ -481,7 +481,7 @@ namespace EVRALIX.EE
             // Comments from a previous run are cleared before the track data is loaded.
             TSchart.Comments.Clear();
             var stnsAutoGen_CR = model.CalTrack.Where(s => s.IsUsed == true).ToList();
-            calib.CalibrationLoadModel(ViewLayerFactory.Source, model, stnsAutoGen_CR, ComparisonType.Calibrate_CR, model.Calibration.TBegin, model.Calibration.TEnd, true);
+            calib.CalibrationLoadModel(ViewLayerFactory.Source, model, stnsAutoGen_CR, ComparisonType.CR, model.Calibration.TBegin, model.Calibration.TEnd, true);
 
             CheckFolderAutoGen(isGen, FilePaths);
             Utilities.isEscape = false;
@@ -556,10 +556,10 @@ namespace EVRALIX.EE
                 filename_CR = FileEE.AddPlotSuffix("calibCR_stats" + fileext);
 
                 model.isCalViewMenu = false;
-                calib.CalibrationStatistics_TS(ViewLayerFactory.Source, model, stnsAutoGen_CR, ComparisonType.Calibrate_CR, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
+                calib.CalibrationStatistics_TS(ViewLayerFactory.Source, model, stnsAutoGen_CR, ComparisonType.CR, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
                 // The statistics file is combined into a new path here, so the caller's FilePaths
                 // array is left unchanged, unlike the flux path above.
-                new frmReportsOpts(model, stnsAutoGen_CR, ComparisonType.Calibrate_CR, System.IO.Path.Combine(FilePaths[(int)PlotGeneration.Stats], filename_CR), Errors);
+                new frmReportsOpts(model, stnsAutoGen_CR, ComparisonType.CR, System.IO.Path.Combine(FilePaths[(int)PlotGeneration.Stats], filename_CR), Errors);
 
                 IODiagnostic.Instance.SetText($"Exported Error Statistics: {filename_CR}", true);
             }

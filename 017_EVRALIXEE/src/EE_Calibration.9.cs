@@ -63,7 +63,7 @@ namespace EVRALIX.EE
             };
             Xaxis.Title.Text = "Time";
 
-            m_diag.Text = "Generating Flux Comparison...";
+            m_diag.SetText("Generating Flux Comparison...");
             ColorChart ColorChart = new ColorChart(false);
             string plotFilePath = "";
             string DatFilePath = "";
@@ -161,7 +161,7 @@ namespace EVRALIX.EE
                 if (isGen[0])
                 {
                     plot.ExportImage(Path.Combine(FilePaths[0], plotFilePath), false);
-                    m_diag.Text = string.Format("Exported Plot: {0}", plotFilePath);
+                    m_diag.SetText(string.Format("Exported Plot: {0}", plotFilePath));
                 }
 
                 if (isGen[1])
@@ -175,8 +175,8 @@ namespace EVRALIX.EE
                         {
                             Station Stn2 = Stn[k];
                             plotFilePath = Path.ChangeExtension(Stn2.FileImage, ".dat");
-                            m_diag.Text = m_diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}",
-                                k + 1, Stn.Count, plotFilePath);
+                            m_diag.SetText(m_diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}",
+                                k + 1, Stn.Count, plotFilePath));
                             Stn2.ExportCalibrationTimeSeries(Path.Combine(FilePaths[1], plotFilePath));
                         }
                     }
@@ -187,7 +187,7 @@ namespace EVRALIX.EE
                         // it again.
                         plotFilePath = Path.GetFileNameWithoutExtension(plotFilePath) + ".dat";
                         plot.ExportToFile(System.IO.Path.Combine(FilePaths[1], plotFilePath));
-                        m_diag.Text = string.Format("Exported Data: {0}", plotFilePath);
+                        m_diag.SetText(string.Format("Exported Data: {0}", plotFilePath));
                     }
                 }
             }
@@ -204,7 +204,7 @@ namespace EVRALIX.EE
                 // The frmReportsOpts instance is not kept; creating it is enough to write the
                 // report to the given path.
                 new frmReportsOpts(model, calibDataCalStns, ComparisonType.FX, Path.Combine(StatPath, plotFilePath), Errors);
-                m_diag.Text = "Exported Error Statistics: " + plotFilePath;
+                m_diag.SetText("Exported Error Statistics: " + plotFilePath);
             }
             m_diag.Done();
         }
@@ -238,7 +238,7 @@ namespace EVRALIX.EE
             EFDCChart Chart = plot.EFDC_Chart;
             Chart.DateBase = model.Timing.DateBase;
 
-            m_diag.Text = "Generating Cruise Plots...";
+            m_diag.SetText("Generating Cruise Plots...");
             string plotFilePath = "";
             string DatFilePath = "";
 
@@ -317,7 +317,7 @@ namespace EVRALIX.EE
                 if (isGen[0])
                 {
                     plot.ExportImage(Path.Combine(FilePaths[0], plotFilePath), false);
-                    m_diag.Text = string.Format("Exported Plot: {0}", plotFilePath);
+                    m_diag.SetText(string.Format("Exported Plot: {0}", plotFilePath));
                 }
 
                 if (isGen[1])
@@ -325,15 +325,15 @@ namespace EVRALIX.EE
                     if (isGen[5])
                     {
                         plotFilePath = Path.ChangeExtension(calibData.FileImage, ".dat");
-                        m_diag.Text = m_diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}",
-                            k + 1, Stn.Count, plotFilePath);
+                        m_diag.SetText(m_diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}",
+                            k + 1, Stn.Count, plotFilePath));
                         calibData.ExportCalibrationTimeSeries(System.IO.Path.Combine(FilePaths[1], plotFilePath));
                     }
                     else
                     {
                         plotFilePath = Path.GetFileNameWithoutExtension(plotFilePath) + ".dat";
                         plot.ExportToFile(System.IO.Path.Combine(FilePaths[1], plotFilePath));
-                        m_diag.Text = string.Format("Exported Data: {0}", plotFilePath);
+                        m_diag.SetText(string.Format("Exported Data: {0}", plotFilePath));
                     }
                 }
             }
@@ -348,7 +348,7 @@ namespace EVRALIX.EE
                 model.isCalViewMenu = false;
                 calibration.CalibrationStatistics_TS(model, m_diag, Stns, ComparisonType.CR, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
                 new frmReportsOpts(model, Stns, ComparisonType.CR, Path.Combine(FilePaths[2], plotFilePath), Errors);
-                m_diag.Text = "Exported Error Statistics: " + plotFilePath;
+                m_diag.SetText("Exported Error Statistics: " + plotFilePath);
             }
             m_diag.Done();
         }
@@ -375,7 +375,7 @@ namespace EVRALIX.EE
             MTChart.UpdateSize = false;
             MTChart.nRows = 2;
             MTChart.nCols = 1;
-            m_diag.Text = "Generating Cruise Profile Plots...";
+            m_diag.SetText("Generating Cruise Profile Plots...");
             ColorChart ColorChart = new ColorChart(false);
             string plotFilePath = "";
             string DatFilePath = "";
@@ -453,7 +453,7 @@ namespace EVRALIX.EE
                 if (isGen[0])
                 {
                     plot.ExportGraphic(Path.Combine(FilePaths[0], plotFilePath), false);
-                    m_diag.Text = string.Format("Exported Plot: {0}", plotFilePath);
+                    m_diag.SetText(string.Format("Exported Plot: {0}", plotFilePath));
                 }
             }
 
@@ -467,7 +467,7 @@ namespace EVRALIX.EE
                 // Cruise profile statistics use the Cruise object and take no time window.
                 calibration.CalibrationCruiseStatistics(model, m_diag, Stns, calibration.Cruise, ComparisonType.CR, false, 0);
                 new frmReportsOpts(model, Stns, ComparisonType.CR, Path.Combine(FilePaths[2], plotFilePath), Errors);
-                m_diag.Text = "Exported Error Statistics: " + plotFilePath;
+                m_diag.SetText("Exported Error Statistics: " + plotFilePath);
             }
             m_diag.Done();
         }
@@ -478,7 +478,7 @@ namespace EVRALIX.EE
         public static void GenAutoPlot_VP(Form parent, Model model, bool[] isGen, string[] FilePaths, bool[] Errors,
             bool isReload, int FileOpt, IODiagnostic diag, bool showType = false)
         {
-            diag.Text = "Generating Vertical Profile Plots...";
+            diag.SetText("Generating Vertical Profile Plots...");
             Calitype = ComparisonType.VP;
             m_model = model;
 
@@ -571,7 +571,7 @@ namespace EVRALIX.EE
                         if (isGen[0])
                         {
                             plot.ExportGraphic(Path.Combine(FilePaths[0], graphicfile), false);
-                            diag.Text = string.Format("Exported Plot: {0}", graphicfile);
+                            diag.SetText(string.Format("Exported Plot: {0}", graphicfile));
                         }
                     }
 
@@ -582,8 +582,8 @@ namespace EVRALIX.EE
                             // plotFilePath is replaced by the .dat name, and the next station's
                             // PlottingStationVP is expected to set it again through ref.
                             plotFilePath = Path.ChangeExtension(Stn2.FileImage, ".dat");
-                            diag.Text = diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}",
-                                k + 1, Stn.Count, plotFilePath);
+                            diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}",
+                                k + 1, Stn.Count, plotFilePath));
                             Stn2.ExportCalibrationTimeSeries(Path.Combine(FilePaths[1], plotFilePath));
                         }
                         else
@@ -591,7 +591,7 @@ namespace EVRALIX.EE
                             string Name = FilePaths[1];
                             string datFilePath = Path.GetFileNameWithoutExtension(plotFilePath) + ".dat";
                             plot.ExportToFile(System.IO.Path.Combine(FilePaths[1], datFilePath), true);
-                            diag.Text = string.Format("Exported Data: {0}", datFilePath);
+                            diag.SetText(string.Format("Exported Data: {0}", datFilePath));
                         }
                     }
                 }
@@ -606,7 +606,7 @@ namespace EVRALIX.EE
                 model.isCalViewMenu = false;
                 calibration.CalibrationStatistics_VP(model, diag, Stns, ComparisonType.VP, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
                 new frmReportsOpts(model, Stns, ComparisonType.VP, Path.Combine(StatPath, plotFilePath), Errors);
-                diag.Text = "Exported Error Statistics: " + plotFilePath;
+                diag.SetText("Exported Error Statistics: " + plotFilePath);
             }
 
             diag.Done();

@@ -87,7 +87,7 @@ namespace EVRALIX.EE
 				// station is stored.
 				if (!string.IsNullOrEmpty(station.FileData)) { station.FileData = GetFullPath(model.WorkPath, station.FileData); }
 
-				if (type == ComparisonType.Flux)
+				if (type == ComparisonType.FX)
 				{
 					if (!string.IsNullOrEmpty(station.FXLine)) { station.FXLine = GetFullPath(model.WorkPath, station.FXLine); }
 				}
@@ -157,11 +157,11 @@ namespace EVRALIX.EE
 				fo.WriteLine(key + "=" + file);
 			}
 
-			Write_EE_File(fo, model.CalTS, kc, "TSCalib", ComparisonType.TimeSeries);
-			Write_EE_File(fo, model.CalHF, kc, "HFCalib", ComparisonType.HeatFlux);
-			Write_EE_File(fo, model.CalVP, kc, "VPCalib", ComparisonType.Profile);
-			Write_EE_File(fo, model.CalFlux, kc, "FXCalib", ComparisonType.Flux);
-			Write_EE_File(fo, model.CalTrack, kc, "CRCalib", ComparisonType.Cruise);
+			Write_EE_File(fo, model.CalTS, kc, "TSCalib", ComparisonType.TS);
+			Write_EE_File(fo, model.CalHF, kc, "HFCalib", ComparisonType.HF);
+			Write_EE_File(fo, model.CalVP, kc, "VPCalib", ComparisonType.VP);
+			Write_EE_File(fo, model.CalFlux, kc, "FXCalib", ComparisonType.FX);
+			Write_EE_File(fo, model.CalTrack, kc, "CRCalib", ComparisonType.CR);
 		}
 
 		// A fully qualified layout path is stored relative to eeFolder; empty or relative values

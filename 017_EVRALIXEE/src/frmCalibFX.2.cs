@@ -67,7 +67,7 @@ namespace EVRALIX.EE
         private EVRALIX.Common.IODiagnostic m_diag;
         private string title = "";
         protected int idx = 1;
-        private EVRALIX.EFDC.ComparisonType CalType = EVRALIX.EFDC.ComparisonType.FXCalib;
+        private EVRALIX.EFDC.ComparisonType CalType = EVRALIX.EFDC.ComparisonType.FX;
         protected double TBegin;
         protected double TEnd;
         protected System.Windows.Forms.CheckBox headerCheckBox = new System.Windows.Forms.CheckBox();
@@ -272,7 +272,7 @@ namespace EVRALIX.EE
 
                     EVRALIX.EFDC.Station cs = m_CalFlux[e.RowIndex] ?? new EVRALIX.EFDC.Station();
 
-                    EVRALIX.EE.frmCalibParams dlg = new frmCalibParams(m_model, cs, EVRALIX.EFDC.ComparisonType.FXCalib);
+                    EVRALIX.EE.frmCalibParams dlg = new frmCalibParams(m_model, cs, EVRALIX.EFDC.ComparisonType.FX);
                     EVRALIX.Common.Utilities.SetControlCenter(m_parent, dlg);
                     if (dlg.ShowDialog(m_parent) == DialogResult.OK)
                     {
@@ -304,7 +304,7 @@ namespace EVRALIX.EE
 
         private void btnPaste_Click(object sender, System.EventArgs e)
         {
-            EE_Calibration.PasteFromClipboard(dgvData, EVRALIX.EFDC.ComparisonType.FXCalib, m_CalFlux.ToList());
+            EE_Calibration.PasteFromClipboard(dgvData, EVRALIX.EFDC.ComparisonType.FX, m_CalFlux.ToList());
         }
 
         /// <summary>
@@ -394,7 +394,7 @@ namespace EVRALIX.EE
                 {
                     using (IniFile fi = new IniFile(dlg.FileName))
                     {
-                        m_CalFlux = new System.ComponentModel.BindingList<Station>(EE_Calibration.Read_EE_Calib(m_model, fi, "General", "nFXCalib", EVRALIX.EFDC.ComparisonType.FXCalib));
+                        m_CalFlux = new System.ComponentModel.BindingList<Station>(EE_Calibration.Read_EE_Calib(m_model, fi, "General", "nFXCalib", EVRALIX.EFDC.ComparisonType.FX));
                     }
 
                     EVRALIX.Common.SystemHelpers.FolderSettings.SetWorkingFolder(System.IO.Path.GetDirectoryName(dlg.FileName));
@@ -432,7 +432,7 @@ namespace EVRALIX.EE
                         {
                             fo.WriteLine("[{0}]", "General");
                             fo.WriteLine("{0}={1}", "nFXCalib", m_CalFlux.Count);
-                            EE_Calibration.Write_EE_File(fo, m_CalFlux.ToList(), m_model.Grid.KC, "FXCalib", EVRALIX.EFDC.ComparisonType.FXCalib);
+                            EE_Calibration.Write_EE_File(fo, m_CalFlux.ToList(), m_model.Grid.KC, "FXCalib", EVRALIX.EFDC.ComparisonType.FX);
                         }
                     }
                     catch (System.Exception ex)
@@ -486,7 +486,7 @@ namespace EVRALIX.EE
             m_model.isCalViewMenu = false;
             GetControls();
             this.Cursor = Cursors.WaitCursor;
-            m_diag.Text = "Loading Calibration Data";
+            m_diag.SetText("Loading Calibration Data");
             // A menu item's Tag packs the model index in its last four digits. For example, Tag
             // 20003 % 10000 = 3. Buttons use 0.
             int modelIdx = sender is ToolStripMenuItem ? (int)((System.Windows.Forms.ToolStripMenuItem)sender).Tag % 10000 : 0;
@@ -502,10 +502,10 @@ namespace EVRALIX.EE
                 return;
             }
 
-            m_calibration.CalibrationStatistics_FX(m_model, m_diag, m_stations, EVRALIX.EFDC.ComparisonType.FXCalib, false, 0, TBegin, TEnd);
-            m_diag.Text = "";
+            m_calibration.CalibrationStatistics_FX(m_model, m_diag, m_stations, EVRALIX.EFDC.ComparisonType.FX, false, 0, TBegin, TEnd);
+            m_diag.SetText("");
             m_diag.Done();
-            EVRALIX.EE.frmReportsOpts frmvRpt = new EVRALIX.EE.frmReportsOpts(m_model, m_stations, EVRALIX.EFDC.ComparisonType.FXCalib);
+            EVRALIX.EE.frmReportsOpts frmvRpt = new EVRALIX.EE.frmReportsOpts(m_model, m_stations, EVRALIX.EFDC.ComparisonType.FX);
             this.Cursor = Cursors.Default;
             EVRALIX.Common.Utilities.SetControlCenter(this, frmvRpt);
             frmvRpt.Show(this);
@@ -675,7 +675,7 @@ namespace EVRALIX.EE
                 if (this.dgvData.CurrentCell.Value != null)
                 {
                     strfind = this.dgvData.CurrentCell.Value.ToString();
-                    m_diag.Text = strfind;
+                    m_diag.SetText(strfind);
                 }
             }
 
@@ -879,7 +879,7 @@ namespace EVRALIX.EE
                 // used.
                 stations[i].IsUsed = GetCellCheckbox(row);
 
-                EE_Calibration.GetParams(m_model, stations[i], EVRALIX.EFDC.ComparisonType.FXCalib,
+                EE_Calibration.GetParams(m_model, stations[i], EVRALIX.EFDC.ComparisonType.FX,
                     stations[i].ViewParID, chkLoadExistingTS.Checked);
                 // A station with no parameter defaults to MMS, so it can still be plotted.
                 if (stations[i].ParID == 0)
@@ -1013,7 +1013,7 @@ namespace EVRALIX.EE
                 calCalibTS = (sender as EVRALIX.frmPlotCalibTS);
             }
 
-            calCalibTS.Calitype = EVRALIX.EFDC.ComparisonType.FXCalib;
+            calCalibTS.Calitype = EVRALIX.EFDC.ComparisonType.FX;
 
             int nGroups = 0;
             bool isShowAllStation = false;
@@ -1176,7 +1176,7 @@ namespace EVRALIX.EE
                 for (int i = 0; i < iAdd; i++)
                 {
                     EVRALIX.EFDC.Station cF = new EVRALIX.EFDC.Station();
-                    cF.Type = EVRALIX.EFDC.ComparisonType.FXCalib;
+                    cF.Type = EVRALIX.EFDC.ComparisonType.FX;
                     cF.Z = 1;
                     m_CalFlux.Add(cF);
                 }

@@ -197,7 +197,7 @@ namespace EVRALIX.EE
                     // Checkbox cells read as True or False and are not worth echoing.
                     if (sFind != "True" && sFind != "False")
                     {
-                        m_diag.Text = sFind;
+                        m_diag.SetText(sFind);
                     }
                 }
             }
@@ -215,9 +215,9 @@ namespace EVRALIX.EE
                 if (st == null)
                 {
                     st = new Station(0);
-                    st.Type = ComparisonType.HighFreq;
+                    st.Type = ComparisonType.HF;
                 }
-                frmCalibParams fpar = new frmCalibParams(m_model, st, ComparisonType.HighFreq);
+                frmCalibParams fpar = new frmCalibParams(m_model, st, ComparisonType.HF);
                 Utilities.SetControlCenter(m_parent, fpar);
                 // The parameter dialog edits the station object in place. On OK only its view code
                 // is refreshed and the row is validated again.
@@ -243,7 +243,7 @@ namespace EVRALIX.EE
 
         private void btnPaste_Click(object sender, EventArgs e)
         {
-            EE_Calibration.PasteFromClipboard(dgvData, ComparisonType.HighFreq, m_model.CalHF);
+            EE_Calibration.PasteFromClipboard(dgvData, ComparisonType.HF, m_model.CalHF);
         }
 
         private void btnInsert_Click(object sender, EventArgs e)
@@ -275,7 +275,7 @@ namespace EVRALIX.EE
             }
 
             Station st = new Station(0);
-            st.Type = ComparisonType.HighFreq;
+            st.Type = ComparisonType.HF;
             // If the top selected row exists, the new row copies that station. Otherwise a blank
             // station is used, with its group set one past the index.
             if (iSelected >= 0 && iSelected < m_CalHF.Count)
@@ -326,7 +326,7 @@ namespace EVRALIX.EE
                     {
                         // The import is read from the high-frequency keys (nHFCalib) but stored in
                         // CalTS, and the grid is then rebuilt from CalTS.
-                        m_model.CalTS = EE_Calibration.Read_EE_Calib(m_model, fi, "General", "nHFCalib", ComparisonType.HighFreq);
+                        m_model.CalTS = EE_Calibration.Read_EE_Calib(m_model, fi, "General", "nHFCalib", ComparisonType.HF);
                     }
                     FolderSettings.SetWorkingFolder(Path.GetDirectoryName(openFileDialog.FileName));
                 }
@@ -364,7 +364,7 @@ namespace EVRALIX.EE
                             // The count line goes under [General] before the station sections,
                             // matching the nHFCalib key that import reads.
                             fo.WriteLine("{0}={1}", "nHFCalib", m_CalHF.Count);
-                            EE_Calibration.Write_EE_File(fo, m_CalHF.ToList(), m_model.Grid.KC, "HFCalib", ComparisonType.HighFreq);
+                            EE_Calibration.Write_EE_File(fo, m_CalHF.ToList(), m_model.Grid.KC, "HFCalib", ComparisonType.HF);
                         }
                     }
                     catch (Exception exp)
@@ -387,7 +387,7 @@ namespace EVRALIX.EE
             IODiagnostic diag = new IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, "");
 
             Cursor = Cursors.WaitCursor;
-            m_diag.Text = "Loading Calibration Data";
+            m_diag.SetText("Loading Calibration Data");
             // A menu item's Tag carries a number whose last four digits select a station index.
             // For example, 10003 gives 3. Buttons, which have no such tag, give 0.
             int idx = sender is ToolStripMenuItem ? (int)((sender as ToolStripMenuItem).Tag) % 10000 : 0;
@@ -402,12 +402,12 @@ namespace EVRALIX.EE
 
             // Statistics run over m_stations, which Get_TSGroup has just filled with the used
             // stations, on the window that GetControl has just resolved.
-            m_calibration.CalibrationStatistics_TS(m_model, diag, m_stations,  ComparisonType.HighFreq, chkReLoad.Checked, 0, TBegin, TEnd);
+            m_calibration.CalibrationStatistics_TS(m_model, diag, m_stations,  ComparisonType.HF, chkReLoad.Checked, 0, TBegin, TEnd);
 
-            m_diag.Text = "";
+            m_diag.SetText("");
             m_diag.Done();
 
-            var freport = new frmReportsOpts(m_model, m_stations, ComparisonType.HighFreq);
+            var freport = new frmReportsOpts(m_model, m_stations, ComparisonType.HF);
             Cursor = Cursors.Default;
             Utilities.SetControlCenter(this, freport);
             freport.Show(this);
@@ -429,7 +429,7 @@ namespace EVRALIX.EE
             int idx = sender is ToolStripMenuItem ? (int)((sender as ToolStripMenuItem).Tag) % 10000 : 0;
             // Passing e == null tells the callee whether this call came from code and not from a
             // click.
-            EE_Calibration.ShowPlotCalibTS(this, m_model, idx, e == null, m_calibration, m_CalHF.ToList(), ComparisonType.HighFreq, diag);
+            EE_Calibration.ShowPlotCalibTS(this, m_model, idx, e == null, m_calibration, m_CalHF.ToList(), ComparisonType.HF, diag);
         }
 
         /// <summary>
@@ -647,7 +647,7 @@ namespace EVRALIX.EE
                 if (dgvData.CurrentCell.Value != null)
                 {
                     sFind = dgvData.CurrentCell.Value.ToString();
-                    m_diag.Text = sFind;
+                    m_diag.SetText(sFind);
                 }
             }
             if (e.Control && e.KeyCode == Keys.U) //UnDo
@@ -847,7 +847,7 @@ namespace EVRALIX.EE
                         row.Cells["ColUse"].Value = false;
                     }
                     stations[r].IsUsed = GetCellCheckbox(row);
-                    EE_Calibration.GetParams(m_model, stations[r], ComparisonType.HighFreq, stations[r].ViewParID, chkLoadExistingTS.Checked);
+                    EE_Calibration.GetParams(m_model, stations[r], ComparisonType.HF, stations[r].ViewParID, chkLoadExistingTS.Checked);
                     stations[r].isHF = true;
                 }
             }
@@ -941,7 +941,7 @@ namespace EVRALIX.EE
                 (m_parent as frmMain).SetEventPlotEEChart(chartForm);
             }
 
-            chartForm.Calitype = ComparisonType.HighFreq;
+            chartForm.Calitype = ComparisonType.HF;
             isShowAll = fi.ReadBoolean(Section, "ShowAllStation", isShowAll);
 
             List<EFDCChart> cHF = TS_General.CalHF;
@@ -1071,7 +1071,7 @@ namespace EVRALIX.EE
                 {
 
                     Station st = new Station(0);
-                    st.Type = ComparisonType.HighFreq;
+                    st.Type = ComparisonType.HF;
                     m_CalHF.Add(st);
                 }
             }

@@ -39,7 +39,7 @@ namespace EVRALIX.EE
         private const int FilterMovingAverage = 1;  // positive ravg, hours
         private const int FilterLowPass = 2;        // negative ravg, hours
 
-        private EVRALIX.EFDC.ComparisonType m_calitype = EVRALIX.EFDC.ComparisonType.TimeSeries;
+        private EVRALIX.EFDC.ComparisonType m_calitype = EVRALIX.EFDC.ComparisonType.TS;
         private bool m_syncingLocation;
 
         public frmCalibParams()
@@ -1481,7 +1481,7 @@ namespace EVRALIX.EE
             int classOffsetSed = lblToxOpt.Top + cbxClass.Height + moff;
 
             // Vertical profile and flux comparisons have no layer choice.
-            bool isTimeLike = m_calitype != EVRALIX.EFDC.ComparisonType.VerticalProfile
+            bool isTimeLike = m_calitype != EVRALIX.EFDC.ComparisonType.VP
                 && m_calitype != EVRALIX.EFDC.ComparisonType.FluxTime;
 
             //change height depending on parameter selected
@@ -1737,14 +1737,14 @@ namespace EVRALIX.EE
 
         // Correlation, vertical profile and cruise plots do not smooth their series.
         private bool UsesFilter =>
-            m_calitype != EVRALIX.EFDC.ComparisonType.Correlation
-            && m_calitype != EVRALIX.EFDC.ComparisonType.VerticalProfile
-            && m_calitype != EVRALIX.EFDC.ComparisonType.Cruise;
+            m_calitype != EVRALIX.EFDC.ComparisonType.CP
+            && m_calitype != EVRALIX.EFDC.ComparisonType.VP
+            && m_calitype != EVRALIX.EFDC.ComparisonType.CR;
 
         // Vertical profile and cruise plots draw each station on its own plot.
         private bool UsesGroup =>
-            m_calitype != EVRALIX.EFDC.ComparisonType.VerticalProfile
-            && m_calitype != EVRALIX.EFDC.ComparisonType.Cruise;
+            m_calitype != EVRALIX.EFDC.ComparisonType.VP
+            && m_calitype != EVRALIX.EFDC.ComparisonType.CR;
 
         /// <summary>
         /// Every comparison type that turns off the filter or group has its own name here, so
@@ -1752,9 +1752,9 @@ namespace EVRALIX.EE
         /// </summary>
         private string PlotKind => m_calitype switch
         {
-            EVRALIX.EFDC.ComparisonType.Correlation => "Correlation",
-            EVRALIX.EFDC.ComparisonType.VerticalProfile => "Vertical profile",
-            EVRALIX.EFDC.ComparisonType.Cruise => "Cruise profile",
+            EVRALIX.EFDC.ComparisonType.CP => "Correlation",
+            EVRALIX.EFDC.ComparisonType.VP => "Vertical profile",
+            EVRALIX.EFDC.ComparisonType.CR => "Cruise profile",
             _ => "These",
         };
 
@@ -1809,7 +1809,7 @@ namespace EVRALIX.EE
                       "Moving average: averages over a window of the given number of hours\r\n" +
                       "Low-pass (FFT): removes periods shorter than about twice the given number of hours\r\n" +
                       "(for example, 15 removes the tides)";
-                if (m_calitype == EVRALIX.EFDC.ComparisonType.TimeSeries)
+                if (m_calitype == EVRALIX.EFDC.ComparisonType.TS)
                 {
                     why += "\r\n\r\nCorrelation plots and the Min-Avg-Max layer option are not filtered.";
                 }

@@ -360,7 +360,7 @@ namespace EVRALIX.EE
                 if (dgvData.Rows[e.RowIndex].Cells[e.ColumnIndex].Value != null)
                 {
                     sFind = dgvData.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString();
-                    m_diag.Text = sFind;
+                    m_diag.SetText(sFind);
                 }
             }
 
@@ -621,7 +621,7 @@ namespace EVRALIX.EE
             // Clearing isCalViewMenu makes Get_TSGroup take every used station and ignore idx.
             m_model.isCalViewMenu = false;
 
-            m_diag.Text = "Loading Calibration Data";
+            m_diag.SetText("Loading Calibration Data");
 
             m_tsgroups = Get_TSGroup(idx);
 
@@ -973,7 +973,7 @@ namespace EVRALIX.EE
                 // The chart read from the file is applied to the plot window's chart.
                 ctl.EFDC_Chart.Set_Properties(charts[ctl.GroupIdx], true, isCP, doSeries, doAxis, true);
 
-				m_diag.Text = "";
+				m_diag.SetText("");
 				m_diag.Done();
 			}
             catch (Exception ex)
@@ -1151,7 +1151,7 @@ namespace EVRALIX.EE
             if (i > 0 && i > 0 && dgvData.CurrentCell.Value != null)
             {
                 sFind = dgvData.CurrentCell.Value.ToString();
-                m_diag.Text = sFind;
+                m_diag.SetText(sFind);
             }
 
             if (e.Control && e.KeyCode == Keys.U)

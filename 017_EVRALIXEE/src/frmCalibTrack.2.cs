@@ -146,9 +146,9 @@ namespace EVRALIX.EE
                     Station s = m_CalTrack[e.RowIndex];
                     // A null row is replaced with a fresh cruise-track station. That new station
                     // is not put back into the list.
-                    if (s == null) { s = new Station(0); s.Type = ComparisonType.CruiseTrack; }
+                    if (s == null) { s = new Station(0); s.Type = ComparisonType.CR; }
 
-                    frmCalibParams frmDlg = new frmCalibParams(m_model, s, ComparisonType.CruiseTrack);
+                    frmCalibParams frmDlg = new frmCalibParams(m_model, s, ComparisonType.CR);
 
                     EVRALIX.Common.Utilities.SetControlCenter(m_parent, frmDlg);
                     if (frmDlg.ShowDialog(m_parent) == DialogResult.OK)
@@ -176,7 +176,7 @@ namespace EVRALIX.EE
 
         private void btnPaste_Click(object sender, EventArgs e)
         {
-            EE_Calibration.PasteFromClipboard(dgvData, ComparisonType.CruiseTrack, m_CalTrack.ToList());
+            EE_Calibration.PasteFromClipboard(dgvData, ComparisonType.CR, m_CalTrack.ToList());
         }
 
         /// <summary>
@@ -205,7 +205,7 @@ namespace EVRALIX.EE
                 }
             }
             Station s = new Station(0);
-            s.Type = ComparisonType.CruiseTrack;
+            s.Type = ComparisonType.CR;
             if (curRowIdx >= 0 && curRowIdx < m_CalTrack.Count)
             {
                 s = new Station(m_CalTrack[curRowIdx]);
@@ -240,7 +240,7 @@ namespace EVRALIX.EE
                 {
                     using (IniFile fi = new IniFile(openFileDialog1.FileName))
                     {
-                        m_CalTrack = new BindingList<Station>(EE_Calibration.Read_EE_Calib(m_model, fi, "General", "nCRCalib", ComparisonType.CruiseTrack));
+                        m_CalTrack = new BindingList<Station>(EE_Calibration.Read_EE_Calib(m_model, fi, "General", "nCRCalib", ComparisonType.CR));
                         m_calibration.CalTrackStationFile = fi.ReadString("General", "CalTrackStation", "");
                         FolderSettings.SetWorkingFolder(Path.GetDirectoryName(openFileDialog1.FileName));
                         BindingdgvData(m_CalTrack);
@@ -273,7 +273,7 @@ namespace EVRALIX.EE
                         {
                             fo.WriteLine("[{0}]", "General");
                             fo.WriteLine("{0}={1}", "nCRCalib", m_CalTrack.Count);
-                            EE_Calibration.Write_EE_File(fo, m_CalTrack.ToList(), m_model.Grid.KC, "CRCalib", ComparisonType.CruiseTrack);
+                            EE_Calibration.Write_EE_File(fo, m_CalTrack.ToList(), m_model.Grid.KC, "CRCalib", ComparisonType.CR);
                         }
                     }
                     catch (Exception ex)
@@ -307,7 +307,7 @@ namespace EVRALIX.EE
             // 0.0104167 days. If the text does not parse, TryParse leaves timeTol at 0, so the 15
             // set above is not used as a fallback.
             m_calibration.TimeTol = timeTol / 1440.0f;
-            diag.Text = "Loading Calibration Data";
+            diag.SetText("Loading Calibration Data");
 
             dvgData2Stations(ref m_CalTrack);
             // The grid must be synced before grouping, because Get_TSGroup reads IsUsed from the
@@ -327,10 +327,10 @@ namespace EVRALIX.EE
             {
                 m_cruise.GetStation(m_calibration.CalTrackStationFile);
             }
-            m_calibration.CalibrationCruiseStatistics(m_model, diag, m_stations, m_cruise, ComparisonType.CruiseTrack, false, 0);
-            m_diag.Text = "";
+            m_calibration.CalibrationCruiseStatistics(m_model, diag, m_stations, m_cruise, ComparisonType.CR, false, 0);
+            m_diag.SetText("");
             m_diag.Done();
-            frmReportsOpts frmBsTab = new frmReportsOpts(m_model, m_stations, ComparisonType.CruiseTrack, null);
+            frmReportsOpts frmBsTab = new frmReportsOpts(m_model, m_stations, ComparisonType.CR, null);
             Cursor = System.Windows.Forms.Cursors.Default;
             EVRALIX.Common.Utilities.SetControlCenter(this, frmBsTab);
             frmBsTab.Show(this);
@@ -378,7 +378,7 @@ namespace EVRALIX.EE
         {
             int idx = sender is ToolStripMenuItem ? (int)(sender as ToolStripMenuItem).Tag % 10000 : 0;
 
-            EE_Calibration.ShowPlotCalibTS(this, m_model, idx, e == null, m_calibration, m_CalTrack.ToList(), ComparisonType.CruiseTrack, m_diag);
+            EE_Calibration.ShowPlotCalibTS(this, m_model, idx, e == null, m_calibration, m_CalTrack.ToList(), ComparisonType.CR, m_diag);
         }
 
         #region PlotMenu
@@ -417,7 +417,7 @@ namespace EVRALIX.EE
         private void ProfilePlot_Click(object sender, EventArgs e)
         {
             int idx = sender is ToolStripMenuItem ? (int)(sender as ToolStripMenuItem).Tag % 10000 : 0;
-            EE_Calibration.ShowPlotCalibProfile(this, m_model, idx, e == null, m_calibration, m_CalTrack.ToList(), ComparisonType.CruiseTrack, m_diag);
+            EE_Calibration.ShowPlotCalibProfile(this, m_model, idx, e == null, m_calibration, m_CalTrack.ToList(), ComparisonType.CR, m_diag);
 
         }
         #endregion
@@ -506,7 +506,7 @@ namespace EVRALIX.EE
             if (c > 0 && c > 0 && dgvData.CurrentCell.Value != null)
             {
                 val = dgvData.CurrentCell.Value.ToString();
-                m_diag.Text = val;
+                m_diag.SetText(val);
             }
 
             // Ctrl+U restores each row from m_model.CalTrack, which holds the state from when the
@@ -876,13 +876,13 @@ namespace EVRALIX.EE
             {
                 if (!(sender is EVRALIX.frmPlotCalibTS)) { newForm = new EVRALIX.frmPlotCalibTS(m_parent, m_model, (m_parent as frmMain).Manager, null); }
                 else { newForm = sender as EVRALIX.frmPlotCalibTS; }
-                (newForm as EVRALIX.frmPlotCalibTS).Calitype = ComparisonType.CruiseTrack;
+                (newForm as EVRALIX.frmPlotCalibTS).Calitype = ComparisonType.CR;
             }
             else
             {
                 if (!(sender is EVRALIX.frmPlotCalibVP)) { newForm = new EVRALIX.frmPlotCalibVP(m_parent, m_model); }
                 else { newForm = sender as EVRALIX.frmPlotCalibVP; }
-                (newForm as EVRALIX.frmPlotCalibVP).Calitype = ComparisonType.CruiseTrack;
+                (newForm as EVRALIX.frmPlotCalibVP).Calitype = ComparisonType.CR;
             }
 
             // nGroups of 0 or below means a single-chart layout, read through ReadLayout instead
@@ -1123,7 +1123,7 @@ namespace EVRALIX.EE
                 for (int j = 0; j < i; j++)
                 {
                     Station s = new Station(0);
-                    s.Type = ComparisonType.CruiseTrack;
+                    s.Type = ComparisonType.CR;
                     m_CalTrack.Add(s);
                 }
             }

@@ -337,7 +337,7 @@ namespace EVRALIX.EE
             //load Stations
             Cursor = Cursors.WaitCursor;
 
-            diag.Text = @"Loading Calibration Data";
+            diag.SetText(@"Loading Calibration Data");
             int idx = 0;
             // Only the low four digits of the menu Tag are used as the station number. For
             // example, a Tag of 20003 gives 3. A value of 0 means all used stations.
@@ -353,7 +353,7 @@ namespace EVRALIX.EE
                 ComparisonType.VP,
                 false, 0, TBegin, TEnd);
 
-            diag.Text = @"";
+            diag.SetText(@"");
             diag.Done();
 
             frmReportsOpts frmReports = new frmReportsOpts(m_model, m_stations, ComparisonType.VP);
@@ -603,7 +603,7 @@ namespace EVRALIX.EE
             if (cIdx > 0 && cIdx > 0 && dgvData.CurrentCell.Value != null)
             {
                 strValue = dgvData.CurrentCell.Value.ToString();
-                m_diag.Text = strValue;
+                m_diag.SetText(strValue);
             }
             if (e.Control && e.KeyCode == Keys.U)
             {
@@ -927,7 +927,7 @@ namespace EVRALIX.EE
 
                 frmPlot.MTChart.Invalidate();
 
-                m_diag.Text = "";
+                m_diag.SetText("");
                 m_diag.Done();
             }
             catch (Exception exception)
