@@ -553,7 +553,7 @@ namespace EVRALIX.EE
             {
                 // Unit options are only looked up when a parameter is given, and units stays null
                 // otherwise.
-                units = Station.GetUnitOptions(stn, stn.SubOpt, ref yTitle2, clsName);
+                units = Station.GetUnitOptions(stn, stn.SubOpt, out yTitle2, clsName);
             }
 
             if (units != null && units.Length > 1)
@@ -650,7 +650,7 @@ namespace EVRALIX.EE
             Units[] Units = null;
             if (par != null)
             {
-                Units = Station.GetUnitOptions(stn, stn.SubOpt, ref yTitle2);
+                Units = Station.GetUnitOptions(stn, stn.SubOpt, out yTitle2);
             }
 
             // par is only read here when Units is non-null, which happens only when par was given.

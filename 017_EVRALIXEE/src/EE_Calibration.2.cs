@@ -379,7 +379,7 @@ namespace EVRALIX.EE
             {
                 // GetUnitOptions is called here for its update of yAAxisTitle through ref. The
                 // array it returns is replaced by the switch below.
-                unitOpts = Station.GetUnitOptions(stn, stn.SubOpt, ref yAAxisTitle);
+                unitOpts = Station.GetUnitOptions(stn, stn.SubOpt, out yAAxisTitle);
 
                 // Only flow and heat flux get their own units. Mass flux and every other parameter
                 // use grams per second for both unit systems.
@@ -556,7 +556,7 @@ namespace EVRALIX.EE
                 {
                     // Statistics must be computed before the regression endpoints are built,
                     // because those endpoints read the slope and intercept from Stats.
-                    stations[i].Result.ErrorStatistics(stations[i].Data, stations[i].Parameter, ref stations[i].Stats);
+                    stations[i].Result.ErrorStatistics(stations[i].Data, stations[i].Parameter, out stations[i].Stats);
                 }
 
                 data = new TimeSeriesData(m_model.JsonInputData.RunControl.Timing.BaseDate);
@@ -589,7 +589,7 @@ namespace EVRALIX.EE
                         yTitle = "Growth Factor";
 
                     Units[] unitOpts = null;
-                    unitOpts = Station.GetUnitOptions(stations[i], stations[i].SubOpt, ref yTitle);
+                    unitOpts = Station.GetUnitOptions(stations[i], stations[i].SubOpt, out yTitle);
 
                     // Both axes carry the parameter title and are told apart only by the Predicted
                     // and Observed suffixes.
@@ -621,7 +621,7 @@ namespace EVRALIX.EE
 
                 if (stations[i].Result != null)
                 {
-                    stations[i].Result.ErrorStatistics(stations[i].Data, stations[i].Parameter, ref stations[i].Stats);
+                    stations[i].Result.ErrorStatistics(stations[i].Data, stations[i].Parameter, out stations[i].Stats);
                     Comments comment = new Comments(chart);
                     // The Stats indices read here are 2 for the pair count, 25 for R, 24 for R²,
                     // 26 for the slope and 27 for the intercept.

@@ -178,7 +178,7 @@ namespace EVRALIX.EE
                 {
                     // Error statistics are filled into stations[i].Stats before the regression
                     // line, because its slope and intercept come from Stats[26] and Stats[27].
-                    stations[i].Result.ErrorStatistics(stations[i].Data, stations[i].Parameter, ref stations[i].Stats, false, double.NaN);
+                    stations[i].Result.ErrorStatistics(stations[i].Data, stations[i].Parameter, out stations[i].Stats, false, double.NaN);
                 }
 
                 // Add Regression line
@@ -222,7 +222,7 @@ namespace EVRALIX.EE
 
                     // GetUnitOptions may rewrite yLabel through ref. The same label feeds both
                     // axis titles, differing only by the [Predicted]/[Observed] suffix.
-                    var units = Station.GetUnitOptions(stations[i], stations[i].SubOpt, ref yLabel, string.Empty);
+                    var units = Station.GetUnitOptions(stations[i], stations[i].SubOpt, out yLabel, string.Empty);
                     axisY.Title.Text = string.Format("{0} [Predicted]", yLabel);
                     axisX.Title.Text = string.Format("{0} [Observed]", yLabel);
 
@@ -264,7 +264,7 @@ namespace EVRALIX.EE
                 {
                     // Statistics are computed again with the same inputs before the text box is
                     // built, so the figures shown match the regression line drawn above.
-                    stations[i].Result.ErrorStatistics(stations[i].Data, stations[i].Parameter, ref stations[i].Stats, false, double.NaN);
+                    stations[i].Result.ErrorStatistics(stations[i].Data, stations[i].Parameter, out stations[i].Stats, false, double.NaN);
 
                     // Adding the text information
                     var comment = new Comments(chart);

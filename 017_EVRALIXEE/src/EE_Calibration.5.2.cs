@@ -378,7 +378,7 @@ namespace EVRALIX.EE
                 opt = Calibration.GetClassName(m_model,stn.Parameter,opt_lyr, true);
                 if (stn.Parameter != null)
                     yaxis.UnitSystem = stn.Parameter.UnitSystem;
-                uts = Station.GetUnitOptions(stn, stn.SubOpt, ref name, opt);
+                uts = Station.GetUnitOptions(stn, stn.SubOpt, out name, opt);
                 // The name filled by GetUnitOptions is overwritten here. The axis title uses
                 // GetParName, or "Growth Factor".
                 name = Calibration.GetParName(m_model, stn);
@@ -731,7 +731,7 @@ namespace EVRALIX.EE
                     if (stn.Parameter.ID == Parameters.Toxic_Sediment)
                         yaxis.Title.Text = Parameter.ToxicBed.GetToxOpt(stn.SubOpt, ref uts);                    
                     else if(stn.Parameter.ID == Parameters.Toxic_WC)
-                        yaxis.Title.Text = EVRALIX.EFDC.Parameter.ToxicWC.GetToxOpt(stn.SubOpt,ref uts);
+                        yaxis.Title.Text = EVRALIX.EFDC.Parameter.ToxicWC.GetToxOpt(stn.SubOpt,out uts);
                     else if (stn.Parameter.ID == Parameters.Bioaccumulation)
                     {
                         yaxis.Title.Text = stn.Parameter.Name;

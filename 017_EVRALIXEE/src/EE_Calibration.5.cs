@@ -223,7 +223,7 @@ namespace EVRALIX.EE
 				FieldRequest optLyr = Station.GetLayerOption(stn);
 				className = Calibration.GetClassName(m_model, stn.Parameter, optLyr, true);
 				if (stn.Parameter != null) leftAxis.UnitSystem = stn.Parameter.UnitSystem;
-				units = Station.GetUnitOptions(stn, stn.SubOpt, ref optName, className);
+				units = Station.GetUnitOptions(stn, stn.SubOpt, out optName, className);
 				optName = Calibration.GetParName(m_model, stn, true, false);
 				if (stn.Parameter != null && stn.Parameter.ID == Parameters.MD_GROW)
 					optName = "Growth Factor";
@@ -481,7 +481,7 @@ namespace EVRALIX.EE
 					className = Calibration.GetClassName(model, stn.Parameter, optLyr, true);
 					if(stn.Parameter != null)
 						leftAxis.UnitSystem = stn.Parameter.UnitSystem;
-					units = Station.GetUnitOptions(stn, stn.SubOpt, ref optName, className);
+					units = Station.GetUnitOptions(stn, stn.SubOpt, out optName, className);
 					optName = Calibration.GetParName(model, stn, true, false);
 					if (stn.Parameter != null && stn.Parameter.ID == Parameters.MD_GROW)
 						optName = "Growth Factor";

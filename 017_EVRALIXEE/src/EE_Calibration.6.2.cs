@@ -168,7 +168,7 @@ namespace EVRALIX.EE
                     timeSeriesData[i] = s.Points[i].Y;
                 }
 
-                FFTFilter filter = new FFTFilter(xvalues, timeSeriesData, Math.Abs(stn.Ravg), 1, ref xvalues2, ref yvalues);
+                FFTFilter filter = new FFTFilter(xvalues, timeSeriesData, Math.Abs(stn.Ravg), 1, out xvalues2, out yvalues);
                 // When the filter returns nothing, no empty series is added for that source.
                 if (yvalues == null || yvalues.Length == 0)
                     continue;
@@ -214,7 +214,7 @@ namespace EVRALIX.EE
                 if (s.Visible == true && s.Points.Count > 1)
                 {
                     //calculate the moving avg by date
-                    TS_General.Moving_AvgDate(vp, MASlider, stn.Ravg, (float)s.InvalidFlag, ref tDatalist);
+                    TS_General.Moving_AvgDate(vp, MASlider, stn.Ravg, (float)s.InvalidFlag, out tDatalist);
                     // The suffix is added again each time this runs, so calling it twice on the
                     // same chart gives a doubled title.
                     s.Title += " (" + stn.Ravg + " hrs MA)" ;
@@ -290,7 +290,7 @@ namespace EVRALIX.EE
 
                 if (stn.Parameter != null)
                     yAxis.UnitSystem = stn.Parameter.UnitSystem;
-                uu = Station.GetUnitOptions(stn, stn.SubOpt, ref unit, units);
+                uu = Station.GetUnitOptions(stn, stn.SubOpt, out unit, units);
 
                 // This overwrites the label that GetUnitOptions returned through unit. Only the
                 // units array uu from that call is used.
@@ -423,7 +423,7 @@ namespace EVRALIX.EE
             Units[] uu = null;
             LayerOptions opt = Station.GetLayerOption(stn);
             string units = Calibration.GetClassName(model, stn.Parameter, opt);
-            uu = Station.GetUnitOptions(stn, stn.SubOpt, ref parName, units);
+            uu = Station.GetUnitOptions(stn, stn.SubOpt, out parName, units);
             parName = Calibration.GetParName(model, stn, true);
             if (stn.Parameter != null)
             {

@@ -73,7 +73,7 @@ namespace EVRALIX.EE
 			var typeName = Calibration.GetClassName(model, stn.Parameter, layerOption);
 
 			// The parameter name updated by ref here is replaced by the name built below.
-			units = Station.GetUnitOptions(stn,stn.SubOpt,ref strParameter,typeName);
+			units = Station.GetUnitOptions(stn,stn.SubOpt,out strParameter,typeName);
 			
 			//Create Parameter Name
 			strParameter = Calibration.GetParName(model, stn);
@@ -475,7 +475,7 @@ namespace EVRALIX.EE
 				// The result takes the data's base date before statistics are computed, so both
 				// are timed from the same origin.
 				stn.Result.BaseDate=stn.Data.BaseDate;
-				stn.Result.ErrorStatistics(stn.Data, stn.Parameter, ref stn.Stats);
+				stn.Result.ErrorStatistics(stn.Data, stn.Parameter, out stn.Stats);
 				var comments = new Comments(chart);
 
 				// Stats holds the pair count at 2, R² at 24, average error at 11, relative error

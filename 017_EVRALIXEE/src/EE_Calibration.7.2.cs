@@ -65,7 +65,7 @@ namespace EVRALIX.EE
                 // The result takes the data's base date so both series are compared on the same
                 // time origin before the statistics are computed.
                 stn.Result.BaseDate = stn.Data.BaseDate;
-                stn.Result.ErrorStatistics(stn.Data, stn.Parameter, ref stn.Stats, false);
+                stn.Result.ErrorStatistics(stn.Data, stn.Parameter, out stn.Stats, false);
                 Comments cmt = new Comments(chart);
                 string txt = $"Number of Data/Model Pairs: {stn.Stats[2]}\n";
                 if (stn.Stats != null)

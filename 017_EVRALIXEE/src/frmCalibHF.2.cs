@@ -11,6 +11,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 
 namespace EVRALIX.EE

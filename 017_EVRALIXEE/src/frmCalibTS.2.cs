@@ -15,6 +15,7 @@ namespace EVRALIX.EE
     using EVRALIX.Common.Graphics;
     using EVRALIX.Common.SystemHelpers;
     using String = System.String;
+    using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
     public partial class frmCalibTS : frmBase
     {
