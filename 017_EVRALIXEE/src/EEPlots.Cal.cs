@@ -24,7 +24,7 @@ namespace EVRALIX.EE
         /// </summary>
         public static void GenAutoPlot_CRProfile(Form parent, EVRALIX.EFDC.Model model, bool[] isGen, string[] FilePaths, bool[] Errors, bool isReload, int FileOpt, bool showType = false)
         {
-            Calitype = ComparisonType.DownstreamProfile;
+            Calitype = ComparisonType.CR;
             m_model = model;
             var calTrack = model.CalTrack.Where(s => s.IsUsed).ToList();
             if (calTrack.Count < 1) return;
@@ -38,7 +38,7 @@ namespace EVRALIX.EE
             // setup chart
             frmPlotCalibVP view = new frmPlotCalibVP(parent, model);
             view.LayoutFile = "CalCRP_Layout.crp";
-            view.Calitype = ComparisonType.DownstreamProfile;
+            view.Calitype = ComparisonType.CR;
             view.LayoutFilter = "CalCRP_Layout (*.crp)|*.crp";
 
             MultiChart MTChart = view.MTChart;
@@ -100,7 +100,7 @@ namespace EVRALIX.EE
                 stn1.IsDataLoaded = !isReload && stn1.IsDataLoaded;
             }
             List<EVRALIX.EFDC.Station> stnUsed = model.CalTrack.Where(s => s.IsUsed).ToList();
-            calib.CalibrationLoadModel(ViewLayerFactory.Source, model, stnUsed, ComparisonType.DownstreamProfile, model.Calibration.TBegin, model.Calibration.TEnd, false);
+            calib.CalibrationLoadModel(ViewLayerFactory.Source, model, stnUsed, ComparisonType.CR, model.Calibration.TBegin, model.Calibration.TEnd, false);
 
             // The output folders are checked only after the model is loaded and before anything is
             // exported.
@@ -150,8 +150,8 @@ namespace EVRALIX.EE
 
                 model.isCalViewMenu = false;
                 // Statistics are computed before the report form is created with the output path.
-                calib.CalibrationCruiseStatistics(model, stnUsed, calib.Cruise, ComparisonType.DownstreamProfile, false, 0);
-                new frmReportsOpts(model, stnUsed, ComparisonType.DownstreamProfile, Path.Combine(FilePaths[2], filename), Errors);
+                calib.CalibrationCruiseStatistics(model, stnUsed, calib.Cruise, ComparisonType.CR, false, 0);
+                new frmReportsOpts(model, stnUsed, ComparisonType.CR, Path.Combine(FilePaths[2], filename), Errors);
 
                 IODiagnostic.Instance.SetText($"Exported Error Statistics: {filename}", true);
             }
@@ -311,8 +311,8 @@ namespace EVRALIX.EE
             yield return ("HFLayoutFile", LayoutPath(ComparisonType.HorizontalFlux));
             yield return ("VPLayoutFile", LayoutPath(ComparisonType.VP));
             yield return ("FXLayoutFile", LayoutPath(ComparisonType.VerticalFlux));
-            yield return ("CRLayoutFile", LayoutPath(ComparisonType.DownstreamProfile));
-            yield return ("CRPLayoutFile", LayoutPath(ComparisonType.DownstreamProfile));
+            yield return ("CRLayoutFile", LayoutPath(ComparisonType.CR));
+            yield return ("CRPLayoutFile", LayoutPath(ComparisonType.CR));
         }
         #endregion
     }

@@ -70,7 +70,7 @@ namespace EVRALIX.EE
 
             Cruise.TypePlot = 2;
             Calitype = calibtype;
-            if (calibtype == ComparisonType.CruisePlotLine && File.Exists(calib.CalTrackStationFile))
+            if (calibtype == ComparisonType.CR && File.Exists(calib.CalTrackStationFile))
             {
                 Cruise.GetStation(calib.CalTrackStationFile);
             }
@@ -107,7 +107,7 @@ namespace EVRALIX.EE
 
             // A cruise plot stacks two charts vertically, two rows by one column, and hides the
             // series selector.
-            if (calibtype == ComparisonType.CruisePlotLine)
+            if (calibtype == ComparisonType.CR)
             {
                 frm.ShowCruise = true;
                 frm.MTChart.nRows = 2;
@@ -119,7 +119,7 @@ namespace EVRALIX.EE
 
             // The paging events are bound to the plotter that matches the comparison type. Each
             // handler re-reads GroupIdx from the form and redraws that page.
-            if (calibtype == ComparisonType.CruisePlotLine)
+            if (calibtype == ComparisonType.CR)
             {
                 frm.OnPlotNextPage += new EventHandler(PlotCruiseProfiles);
                 frm.OnPlotPrevPage += new EventHandler(PlotCruiseProfiles);
@@ -140,7 +140,7 @@ namespace EVRALIX.EE
             frm.OnClose += new EventHandler(OnClose);
             frm.OnReset += new EventHandler(OnReset);
             frm.OnApply += new EventHandler(OnApplyProfile);
-            if (calibtype == ComparisonType.CruisePlotLine)
+            if (calibtype == ComparisonType.CR)
             {
                 // The first page is drawn before the window is shown, so it opens with content.
                 PlotCruiseProfiles(frm, null);
@@ -196,7 +196,7 @@ namespace EVRALIX.EE
             Calibration calibration = m_model.Calibration;
             // Model results are reloaded for every station on each page change, with -1 and -1 as
             // the time bounds.
-            calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.CruisePlotLine, -1, -1, false);
+            calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.CR, -1, -1, false);
 
             // Stations is indexed by groupidx, not by stationidx. This assumes the group list and
             // the station list run in the same order.
@@ -257,7 +257,7 @@ namespace EVRALIX.EE
                     groupidx = 0;
 
                 int stationidx = GroupsIdx[groupidx] > 0 ? GroupsIdx[groupidx] - 1 : 0;
-                frmTS.Calitype = ComparisonType.CruisePlotLine;
+                frmTS.Calitype = ComparisonType.CR;
 
                 frmTS.LayoutFile = "CalCR_Layout.crl";
                 frmTS.LayoutFilter = "CalCR_Layout (*.crl)|*.crl";
@@ -270,7 +270,7 @@ namespace EVRALIX.EE
                 Calibration calibration = m_model.Calibration;
                 // The last argument here is true, whereas the cruise-profile page passes false for
                 // the same load.
-                calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.CruisePlotLine, -1, -1, true);
+                calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.CR, -1, -1, true);
 
                 Station station = Stations[groupidx];
 
@@ -291,7 +291,7 @@ namespace EVRALIX.EE
                 // previous station remains.
                 mainchart.Series.Clear();
                 mainchart.Comments.Clear();
-                station.UpdateFileName(ComparisonType.CruisePlotLine, "");
+                station.UpdateFileName(ComparisonType.CR, "");
 
                 mainchart.FileName = station.FileExport;
 
@@ -512,7 +512,7 @@ namespace EVRALIX.EE
                             }
                         }
              
-                ChartTS[groupidx].Set_Properties(frmTS.EFDC_Chart, true, Calitype == ComparisonType.VP, true, false, true);
+                ChartTS[groupidx].Set_Properties(frmTS.EFDC_Chart, true, Calitype == ComparisonType.CP, true, false, true);
             }
                 else if (sender is frmPlotCalibVP)
                 {
@@ -648,7 +648,7 @@ namespace EVRALIX.EE
                     }
 
                     break;
-                case ComparisonType.VP:
+                case ComparisonType.CP:
                     ChartTS.Clear();
                     foreach (EFDCChart chart in TS_General.CalCP)
                     {
@@ -658,7 +658,7 @@ namespace EVRALIX.EE
                         ChartTS.Add(newchart);
                     }
                     break;
-                case ComparisonType.DailyPlot:
+                case ComparisonType.HF:
                     ChartTS.Clear();
                     foreach (EFDCChart chart in TS_General.CalHF)
                     {
@@ -688,7 +688,7 @@ namespace EVRALIX.EE
                         ChartVP.Add(newchart);
                     }
                     break;
-                case ComparisonType.CruisePlotLine:
+                case ComparisonType.CR:
                     ChartVP.Clear();
                     foreach (MultiChart chart in TS_General.CalCRP)
                     {
@@ -715,7 +715,7 @@ namespace EVRALIX.EE
             // same parameter, and 2 also requires the same class ID.
             int appFlag = frmTS.SettingOpt;
             bool enable = false;
-            bool showpoint = (Calitype == ComparisonType.VP);
+            bool showpoint = (Calitype == ComparisonType.CP);
 
             if (appFlag > 0)
             {

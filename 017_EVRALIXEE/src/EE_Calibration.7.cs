@@ -419,7 +419,7 @@ namespace EVRALIX.EE
                     {
                         // Prefix is set only when images are exported; the data and statistics
                         // messages reuse whatever prefix was last set.
-                        IODiagnostic.Instance.Prefix = calb.isShowtype ? (ComparisonType.HFLoading).GetDescription() + ": " : "";
+                        IODiagnostic.Instance.Prefix = calb.isShowtype ? (ComparisonType.HF).GetDescription() + ": " : "";
                         IODiagnostic.Instance.SetText(IODiagnostic.Instance.Prefix + string.Format("Station ({0}/{1}): Exported Plot: {2}", i + 1, GroupsIdx.Count, sFilename));
                         form.ExportImage(Path.Combine(FilePaths[0], sFilename), false, false);
                     }
@@ -462,9 +462,9 @@ namespace EVRALIX.EE
                 // Statistics cover every used HF station, not only the groups plotted in this
                 // call, and the report goes to FilePaths[2].
                 stns = m_model.CalHF.Where(s => s.IsUsed).ToList();
-                calb.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, stns, ComparisonType.HFLoading, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
+                calb.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, stns, ComparisonType.HF, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
 
-                new frmReportsOpts(m_model, stns, ComparisonType.HFLoading, Path.Combine(FilePaths[2], sFilename), Errors);
+                new frmReportsOpts(m_model, stns, ComparisonType.HF, Path.Combine(FilePaths[2], sFilename), Errors);
 
                 IODiagnostic.Instance.SetText(IODiagnostic.Instance.Prefix + string.Format("Exported Error Statistics: {0}", sFilename));
             }

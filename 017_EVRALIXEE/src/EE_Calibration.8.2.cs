@@ -117,7 +117,7 @@ public partial class EE_Calibration
         if (isGen[0])
         {
           if (diag != null)
-            diag.Prefix = calb.isShowtype ? Utilities.GetDescription<ComparisonType>(ComparisonType.WindStress) + ": " : "";
+            diag.Prefix = calb.isShowtype ? Utilities.GetDescription<ComparisonType>(ComparisonType.HF) + ": " : "";
           if (diag != null)
             diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Plot: {2}", (object) (index1 + 1), (object) GroupsIdx.Count, (object) fileExport));
           ((frmPlotEEChart) form).ExportImage(Path.Combine(FilePaths[0], fileExport), false, false);
@@ -155,8 +155,8 @@ public partial class EE_Calibration
     m_model.isCalViewMenu = false;
     // The statistics use every used station in CalHF, not just the groups from i1 to i2.
     stationList = m_model.CalHF.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
-    calb.CalibrationStatistics_TS(m_model, diag, stationList, ComparisonType.WindStress, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
-    new frmReportsOpts(m_model, stationList, ComparisonType.WindStress, Path.Combine(FilePaths[2], fname), Errors);
+    calb.CalibrationStatistics_TS(m_model, diag, stationList, ComparisonType.HF, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
+    new frmReportsOpts(m_model, stationList, ComparisonType.HF, Path.Combine(FilePaths[2], fname), Errors);
     if (diag == null)
       return;
     diag.SetText(diag.Prefix + string.Format("Exported Error Statistics: {0}", (object) fname));
@@ -399,7 +399,7 @@ public partial class EE_Calibration
     bool showType = false)
   {
     Calibration calib = model.Calibration;
-    EVRALIX.EE.EE_Calibration.Calitype = ComparisonType.WindStress;
+    EVRALIX.EE.EE_Calibration.Calitype = ComparisonType.HF;
     EVRALIX.EE.EE_Calibration.m_model = model;
     List<Station> TSStations = model.CalHF.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
     List<int> TSGroup = EVRALIX.EE.EE_Calibration.Get_TSGroup(model, 0, calib, TSStations);
@@ -410,7 +410,7 @@ public partial class EE_Calibration
       return;
     frmPlotCalibTS form = new frmPlotCalibTS(parent, model, model.Manager, (IODiagnostic) null);
     form.LayoutFile = "CalHF_Layout.chf";
-    form.Calitype = ComparisonType.WindStress;
+    form.Calitype = ComparisonType.HF;
     form.LayoutFilter = "CalHF_Layout (*.chf)|*.chf";
     EFDCChart eefdcChart1 = form.EFDC_Chart;
     eefdcChart1.UpdateSize = false;
