@@ -7,6 +7,10 @@ namespace EVRALIX.EE
 {
     class LayoutSettings
     {
+        // The load options of the calibration layout dialog (LoadLayoutDialog.GetCalibControls), in its order:
+        // load settings/data, load titles, ignore Y axes.
+        public enum LayoutOptsEnum { LoadData = 0, LoadTitle = 1, LoadYAxes = 2 }
+        public static bool[] LayoutOpts = new bool[3];
         public static string LayoutSettingsFile;
         public static Model ActiveModel;
 

@@ -1098,7 +1098,7 @@ namespace EVRALIX.EE
         {
             try
             {
-                LayoutSettings.ShowDialog(this, m_model, "CalHF_Layout (*.chf)|*.chf");
+                LayoutSettings.ShowDialog(this, m_model, "CalHF_Layout (*.chf)|*.chf", true);
             }
             catch (Exception ex)
             {

@@ -88,7 +88,7 @@ namespace EVRALIX.EE
             this.dataGridViewTextBoxColumn3 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn4 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn5 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.gridViewCheckBoxColumn1 = new EVRALIX.EE.EVRALIX.Controls.GridViewCheckBoxColumn();
+            this.gridViewCheckBoxColumn1 = new EVRALIX.Controls.GridViewCheckBoxColumn();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.ColID = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.ColUSGS = new System.Windows.Forms.DataGridViewCheckBoxColumn();
