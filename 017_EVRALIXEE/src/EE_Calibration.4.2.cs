@@ -196,7 +196,7 @@ namespace EVRALIX.EE
             Calibration calibration = m_model.Calibration;
             // Model results are reloaded for every station on each page change, with -1 and -1 as
             // the time bounds.
-            calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.CR, -1, -1, false);
+            calibration.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.CR, -1, -1, false);
 
             // Stations is indexed by groupidx, not by stationidx. This assumes the group list and
             // the station list run in the same order.
@@ -270,7 +270,7 @@ namespace EVRALIX.EE
                 Calibration calibration = m_model.Calibration;
                 // The last argument here is true, whereas the cruise-profile page passes false for
                 // the same load.
-                calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.CR, -1, -1, true);
+                calibration.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.CR, -1, -1, true);
 
                 Station station = Stations[groupidx];
 
@@ -444,7 +444,7 @@ namespace EVRALIX.EE
                 Calibration calibration = m_model.Calibration;
                 // Vertical profiles load the model only within the calibration's TBegin to TEnd
                 // window.
-                calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.VP, calibration.TBegin, calibration.TEnd);
+                calibration.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.VP, calibration.TBegin, calibration.TEnd);
 
                 Station station = Stations[groupidx];
                 mainchart.FileName = station.FileExport;

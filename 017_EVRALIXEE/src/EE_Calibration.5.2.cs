@@ -209,7 +209,7 @@ namespace EVRALIX.EE
                 Calibration CalSetup = m_model.Calibration;
                 // Model results must be loaded for the current station list before GetStations and
                 // plotting. The plotting code reads stn.Result.
-                CalSetup.CalibrationLoadModel(m_model, Stations, Diag, form.Calitype, 
+                CalSetup.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, form.Calitype, 
                     CalSetup.TBegin, CalSetup.TEnd, CalSetup.UseExistingModelExtraction);
 
                 List<Station> stations = GetStations(group, n);

@@ -796,7 +796,7 @@ namespace EVRALIX.EE
             }
 
             var ALL = model.CalTS.Where(s => s.IsUsed).ToList();
-            calib.CalibrationLoadModel(model, ALL, m_diag, ComparisonType.TS,
+            calib.CalibrationLoadModel(ViewLayerFactory.Source, model, ALL, ComparisonType.TS,
                  calib.TBegin, calib.TEnd);
             ProcessCalibTSData(calib, model, GroupsIdx, ALL, isGen, FilePaths, Errors, FileOpt, fm, fm.EFDC_Chart, m_diag, 0, GroupsIdx.Count);
            

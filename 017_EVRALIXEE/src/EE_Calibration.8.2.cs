@@ -155,7 +155,7 @@ public partial class EE_Calibration
     m_model.isCalViewMenu = false;
     // The statistics use every used station in CalHF, not just the groups from i1 to i2.
     stationList = m_model.CalHF.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
-    calb.CalibrationStatistics_TS(m_model, diag, stationList, ComparisonType.HF, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
+    calb.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, stationList, ComparisonType.HF, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
     new frmReportsOpts(m_model, stationList, ComparisonType.HF, Path.Combine(FilePaths[2], fname), Errors);
     if (diag == null)
       return;
@@ -274,7 +274,7 @@ public partial class EE_Calibration
     m_model.isCalViewMenu = false;
     // The statistics cover every used station in CalTS, whatever range of groups was plotted.
     stationList1 = m_model.CalTS.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
-    calb.CalibrationStatistics_TS(m_model, diag, stationList1, ComparisonType.TS, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
+    calb.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, stationList1, ComparisonType.TS, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
     new frmReportsOpts(m_model, stationList1, ComparisonType.TS, Path.Combine(FilePaths[2], fname), Errors);
     if (diag == null)
       return;
@@ -340,7 +340,7 @@ public partial class EE_Calibration
       station.IsDataLoaded = !isReload && station.IsModelLoaded;
     }
     List<Station> list = model.CalTS.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
-    calib.CalibrationLoadModel(model, list, m_diag, EVRALIX.EE.EE_Calibration.Calitype, model.Calibration.TBegin, model.Calibration.TEnd, false);
+    calib.CalibrationLoadModel(ViewLayerFactory.Source, model, list, EVRALIX.EE.EE_Calibration.Calitype, model.Calibration.TBegin, model.Calibration.TEnd, false);
     // The escape flag is cleared before the group loop so a cancel from an earlier run does not
     // stop this one at once.
     Utilities.isEscape = false;
@@ -437,7 +437,7 @@ public partial class EE_Calibration
       station.IsDataLoaded = !isReload && station.IsModelLoaded;
     }
     List<Station> list = model.CalHF.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
-    calib.CalibrationLoadModel(model, list, diag, EVRALIX.EE.EE_Calibration.Calitype, calib.TBegin, calib.TEnd, false);
+    calib.CalibrationLoadModel(ViewLayerFactory.Source, model, list, EVRALIX.EE.EE_Calibration.Calitype, calib.TBegin, calib.TEnd, false);
     // The layout and page view are set up before processing so the exported images use them.
     EVRALIX.EE.EE_Calibration.ApplytoLayout(form);
     form.ShowPage = true;

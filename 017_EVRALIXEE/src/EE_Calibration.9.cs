@@ -92,7 +92,7 @@ namespace EVRALIX.EE
                 sta.IsDataLoaded = isReload ? false : sta.IsModelLoaded;
             }
             List<Station> calibDataCalStns = model.CalFlux.Where(s => s.IsUsed).ToList();
-            calibration.CalibrationLoadModel(model, calibDataCalStns, m_diag, ComparisonType.FX, model.Calibration.TBegin, model.Calibration.TEnd);
+            calibration.CalibrationLoadModel(ViewLayerFactory.Source, model, calibDataCalStns, ComparisonType.FX, model.Calibration.TBegin, model.Calibration.TEnd);
 
             CheckFolderAutoGen(isGen, FilePaths);
             Utilities.isEscape = false;
@@ -200,7 +200,7 @@ namespace EVRALIX.EE
                 string extension = FileOpt == 1 ? ".htm" : ".txt";
                 plotFilePath = "calibFX_stats" + extension;
                 model.isCalViewMenu = false;
-                calibration.CalibrationStatistics_FX(model, m_diag, calibDataCalStns, ComparisonType.FX, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
+                calibration.CalibrationStatistics_FX(ViewLayerFactory.Source, model, calibDataCalStns, ComparisonType.FX, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
                 // The frmReportsOpts instance is not kept; creating it is enough to write the
                 // report to the given path.
                 new frmReportsOpts(model, calibDataCalStns, ComparisonType.FX, Path.Combine(StatPath, plotFilePath), Errors);
@@ -272,7 +272,7 @@ namespace EVRALIX.EE
             List<Station> Stns = model.CalTrack.Where(s => s.IsUsed).ToList();
             // This cruise-track load passes an extra true flag that the flux and profile loads do
             // not pass.
-            calibration.CalibrationLoadModel(model, Stns, m_diag, ComparisonType.CR, model.Calibration.TBegin, model.Calibration.TEnd, true);
+            calibration.CalibrationLoadModel(ViewLayerFactory.Source, model, Stns, ComparisonType.CR, model.Calibration.TBegin, model.Calibration.TEnd, true);
             CheckFolderAutoGen(isGen, FilePaths);
             Utilities.isEscape = false;
 
@@ -346,7 +346,7 @@ namespace EVRALIX.EE
                 string extension = (FileOpt == 1) ? ".htm" : ".txt";
                 plotFilePath = "calibCR_stats" + extension;
                 model.isCalViewMenu = false;
-                calibration.CalibrationStatistics_TS(model, m_diag, Stns, ComparisonType.CR, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
+                calibration.CalibrationStatistics_TS(ViewLayerFactory.Source, model, Stns, ComparisonType.CR, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
                 new frmReportsOpts(model, Stns, ComparisonType.CR, Path.Combine(FilePaths[2], plotFilePath), Errors);
                 m_diag.SetText("Exported Error Statistics: " + plotFilePath);
             }
@@ -422,7 +422,7 @@ namespace EVRALIX.EE
                 sta.IsDataLoaded = isReload ? false : sta.IsModelLoaded;
             }
             List<Station> Stns = model.CalTrack.Where(s => s.IsUsed).ToList();
-            calibration.CalibrationLoadModel(model, Stns, m_diag, ComparisonType.CR, model.Calibration.TBegin, model.Calibration.TEnd);
+            calibration.CalibrationLoadModel(ViewLayerFactory.Source, model, Stns, ComparisonType.CR, model.Calibration.TBegin, model.Calibration.TEnd);
             CheckFolderAutoGen(isGen, FilePaths);
             Utilities.isEscape = false;
 
@@ -522,7 +522,7 @@ namespace EVRALIX.EE
             Utilities.isEscape = false;
 
             var Stns = model.CalVP.Where(s => s.IsUsed).ToList();
-            calibration.CalibrationLoadModel(model, Stns, diag, ComparisonType.VP, model.Calibration.TBegin, model.Calibration.TEnd);
+            calibration.CalibrationLoadModel(ViewLayerFactory.Source, model, Stns, ComparisonType.VP, model.Calibration.TBegin, model.Calibration.TEnd);
             CheckFolderAutoGen(isGen, FilePaths);
             // to compare based on CalGrp1 - CalGrp2, the TS need all traces in the list from the same station
             for (int k = 0; k < Stns.Count; k++)
@@ -604,7 +604,7 @@ namespace EVRALIX.EE
                 string extension = (FileOpt == 1) ? ".htm" : ".txt";
                 plotFilePath = "calibVP_stats" + extension;
                 model.isCalViewMenu = false;
-                calibration.CalibrationStatistics_VP(model, diag, Stns, ComparisonType.VP, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
+                calibration.CalibrationStatistics_VP(model, Stns, ComparisonType.VP, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
                 new frmReportsOpts(model, Stns, ComparisonType.VP, Path.Combine(StatPath, plotFilePath), Errors);
                 diag.SetText("Exported Error Statistics: " + plotFilePath);
             }

@@ -203,7 +203,7 @@ namespace EVRALIX.EE
             chkEntireSeries.Checked = m_calibration.isEntireDataSeries;
             chkEntireModel.Checked = m_calibration.isEntireModelSeries;
 
-            m_diag = new EVRALIX.Common.IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, "");
+            IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar); m_diag = IODiagnostic.Instance;
 
             dgvData.SelectionMode = DataGridViewSelectionMode.ColumnHeaderSelect;
 
@@ -502,7 +502,7 @@ namespace EVRALIX.EE
                 return;
             }
 
-            m_calibration.CalibrationStatistics_FX(m_model, m_diag, m_stations, EVRALIX.EFDC.ComparisonType.FX, false, 0, TBegin, TEnd);
+            m_calibration.CalibrationStatistics_FX(ViewLayerFactory.Source, m_model, m_stations, EVRALIX.EFDC.ComparisonType.FX, false, 0, TBegin, TEnd);
             m_diag.SetText("");
             m_diag.Done();
             EVRALIX.EE.frmReportsOpts frmvRpt = new EVRALIX.EE.frmReportsOpts(m_model, m_stations, EVRALIX.EFDC.ComparisonType.FX);

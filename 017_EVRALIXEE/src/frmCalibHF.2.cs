@@ -99,7 +99,7 @@ namespace EVRALIX.EE
             chkEntireSeries.Checked = m_calibration.isEntireDataSeries;
             chkEntireModel.Checked = m_calibration.isEntireModelSeries;
 
-            m_diag = new IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, "");
+            IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar); m_diag = IODiagnostic.Instance;
             dgvData.SelectionMode = DataGridViewSelectionMode.ColumnHeaderSelect;
 
             // Slot 3 of LayoutFile holds this dialog's layout path. GetControl writes the same
@@ -385,7 +385,7 @@ namespace EVRALIX.EE
         {
             m_model.isCalViewMenu = false;
             GetControl();
-            IODiagnostic diag = new IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, "");
+            IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar); IODiagnostic diag = IODiagnostic.Instance;
 
             Cursor = Cursors.WaitCursor;
             m_diag.SetText("Loading Calibration Data");
@@ -403,7 +403,7 @@ namespace EVRALIX.EE
 
             // Statistics run over m_stations, which Get_TSGroup has just filled with the used
             // stations, on the window that GetControl has just resolved.
-            m_calibration.CalibrationStatistics_TS(m_model, diag, m_stations,  ComparisonType.HF, chkReLoad.Checked, 0, TBegin, TEnd);
+            m_calibration.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, m_stations,  ComparisonType.HF, chkReLoad.Checked, 0, TBegin, TEnd);
 
             m_diag.SetText("");
             m_diag.Done();

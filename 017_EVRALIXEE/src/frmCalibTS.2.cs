@@ -163,7 +163,7 @@ namespace EVRALIX.EE
             // second day.
             tbxStartDate.Text = m_model.Timing.DateBase.AddDays(TBegin).ToString(StringConstants.FormatDateTime);
             tbxEndDate.Text = m_model.Timing.DateBase.AddDays(TEnd).ToString(StringConstants.FormatDateTime);
-            m_diag = new IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, "");
+            IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar); m_diag = IODiagnostic.Instance;
 
 
             // Index 0 holds the time-series layout and index 1 the correlation layout; the browse
@@ -636,7 +636,7 @@ namespace EVRALIX.EE
             }
 
             // Statistics run only over m_stations, which Get_TSGroup has just refilled.
-            m_calibration.CalibrationStatistics_TS(m_model, m_diag, m_stations, ComparisonType.TS, chkReLoad.Checked, 0, TBegin, TEnd);
+            m_calibration.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, m_stations, ComparisonType.TS, chkReLoad.Checked, 0, TBegin, TEnd);
 
             frmReportsOpts ctl = new frmReportsOpts(m_model, m_stations, ComparisonType.TS);
 
@@ -708,7 +708,7 @@ namespace EVRALIX.EE
                     paramName = m_CalTS[i].Parameter == null ? "None" : m_CalTS[i].Parameter.Name;
                     if (m_CalTS[i].Parameter == null && m_CalTS[i].VarID != 0)
                     {
-                        paramName = EVRALIX.Common.Utilities.GetDescription<Parameters>(m_CalTS[i].VarID);
+                        paramName = EVRALIX.Common.Utilities.GetDescription(m_CalTS[i].VarID);
                     }
 
                     // The image name is the prefix, the ID as three digits, the station name and

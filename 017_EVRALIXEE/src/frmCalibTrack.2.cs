@@ -9,6 +9,7 @@ using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 using EVRALIX.Controls;
 using EVRALIX;
 using Sentry;
@@ -60,7 +61,7 @@ namespace EVRALIX.EE
             // stored 0.0104167 displays as 15.
             txtTimeTol.Text = (m_calibration.TimeTol * 1440f).ToString();
             txtCruiseStation.Text = m_calibration.CalTrackStationFile;
-            m_diag = new IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, "");
+            IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar); m_diag = IODiagnostic.Instance;
             dgvData.SelectionMode = DataGridViewSelectionMode.ColumnHeaderSelect;
             // Both layout boxes are loaded from the same LayoutFile slot 5, so the line and
             // profile layout paths start out with the same value.
@@ -171,7 +172,7 @@ namespace EVRALIX.EE
 
         private void btnCopy_Click(object sender, EventArgs e)
         {
-            dgvData.CopyToClipboard();
+            DataGrid.CopyToClipboard(dgvData);
         }
 
         private void btnPaste_Click(object sender, EventArgs e)
@@ -223,7 +224,7 @@ namespace EVRALIX.EE
         private void btnDelete_Click(object sender, EventArgs e)
         {
             if (dgvData.SelectedCells.Count == 0) return;
-            dgvData.DeleteEntireRows();
+            DataGrid.DeleteEntireRows(dgvData);
             txtCount.Text = dgvData.RowCount.ToString();
         }
 
@@ -300,7 +301,7 @@ namespace EVRALIX.EE
 
             float.TryParse(txtTimeTol.Text, out timeTol);
 
-            IODiagnostic diag = new IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, "");
+            IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar); IODiagnostic diag = IODiagnostic.Instance;
 
             Cursor = System.Windows.Forms.Cursors.WaitCursor;
             // Convert the minutes typed by the user back to days for storage: 15 minutes / 1440 =
@@ -327,7 +328,7 @@ namespace EVRALIX.EE
             {
                 m_cruise.GetStation(m_calibration.CalTrackStationFile);
             }
-            m_calibration.CalibrationCruiseStatistics(m_model, diag, m_stations, m_cruise, ComparisonType.CR, false, 0);
+            m_calibration.CalibrationCruiseStatistics(m_model, m_stations, m_cruise, ComparisonType.CR, false, 0);
             m_diag.SetText("");
             m_diag.Done();
             frmReportsOpts frmBsTab = new frmReportsOpts(m_model, m_stations, ComparisonType.CR, null);
@@ -702,7 +703,7 @@ namespace EVRALIX.EE
                 // ViewParID.
                 if (isUpdatedCalibParams == false)//do NOT need to recalculate paramters if they have been previously updated
                 {
-                    EE_Calibration.GetParams(m_model, stations[i], ComparisonType.Transect, stations[i].ViewParID);
+                    EE_Calibration.GetParams(m_model, stations[i], ComparisonType.CR, stations[i].ViewParID);
                 }
             }
             // The list is rebuilt from the same Station objects. Callers pass m_CalTrack by ref,
@@ -806,7 +807,7 @@ namespace EVRALIX.EE
         private void dgvData_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
             int[] iColIdx = { 3 };
-            if (dgvData.ValidateNumericDataGridView(e.RowIndex, e.ColumnIndex, iColIdx, false)) e.Cancel = true;
+            if (DataGrid.ValidateNumericDataGridView<float>(dgvData, e.RowIndex, e.ColumnIndex, iColIdx, false)) e.Cancel = true;
             return;
         }
 
@@ -1194,7 +1195,7 @@ namespace EVRALIX.EE
 
         private void dgvData_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            dgvData.SelectCheckBoxesByShiftCtrl();
+            DataGrid.SelectCheckBoxesByShiftCtrl(dgvData);
         }
 
         //=================Adjust controls and columns===================

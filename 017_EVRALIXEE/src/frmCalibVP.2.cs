@@ -98,7 +98,7 @@ namespace EVRALIX.EE
             tbxStartDate.Text = m_model.Timing.DateBase.AddDays(TBegin).ToString(StringConstants.FormatDateTime);
             tbxEndDate.Text = m_model.Timing.DateBase.AddDays(TEnd).ToString(StringConstants.FormatDateTime);
 
-            m_diag = new IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar);
+            IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar); m_diag = IODiagnostic.Instance;
 
             dgvData.SelectionMode = DataGridViewSelectionMode.ColumnHeaderSelect;
 
@@ -333,7 +333,7 @@ namespace EVRALIX.EE
 
             m_model.isCalViewMenu = false;
 
-            IODiagnostic diag = new IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar);
+            IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar); IODiagnostic diag = IODiagnostic.Instance;
 
             //load Stations
             Cursor = Cursors.WaitCursor;
@@ -350,7 +350,7 @@ namespace EVRALIX.EE
                 Cursor = Cursors.Default; return;
             }
 
-            m_calibration.CalibrationStatistics_VP(m_model, diag, m_stations,
+            m_calibration.CalibrationStatistics_VP(m_model, m_stations,
                 ComparisonType.VP,
                 false, 0, TBegin, TEnd);
 
