@@ -117,7 +117,7 @@ public partial class EE_Calibration
         if (isGen[0])
         {
           if (diag != null)
-            diag.Prefix = calb.isShowtype ? Utilities.GetDescription<ComparisonType>(ComparisonType.HF) + ": " : "";
+            diag.Prefix = calb.isShowtype ? Utilities.GetDescription(ComparisonType.HF) + ": " : "";
           if (diag != null)
             diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Plot: {2}", (object) (index1 + 1), (object) GroupsIdx.Count, (object) fileExport));
           ((frmPlotEEChart) form).ExportImage(Path.Combine(FilePaths[0], fileExport), false, false);
@@ -238,7 +238,7 @@ public partial class EE_Calibration
         if (isGen[0])
         {
           if (diag != null)
-            diag.Prefix = calb.isShowtype ? Utilities.GetDescription<ComparisonType>(ComparisonType.TS) + ": " : "";
+            diag.Prefix = calb.isShowtype ? Utilities.GetDescription(ComparisonType.TS) + ": " : "";
           if (diag != null)
             diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Plot: {2}", (object) (index + 1), (object) GroupsIdx.Count, (object) fileExport));
           ((frmPlotEEChart) form).ExportImage(Path.Combine(FilePaths[0], fileExport), false, false);

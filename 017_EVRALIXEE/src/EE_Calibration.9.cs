@@ -12,6 +12,7 @@ using EVRALIX.Common.Graphics;
 using HtmlAgilityPack;
 using EVRALIX;
 using Font = System.Drawing.Font;
+using UnitConversion = EVRALIX.Common.UnitConversion;
 
 namespace EVRALIX.EE
 {
@@ -387,7 +388,7 @@ namespace EVRALIX.EE
             // The profile run creates Cruise with CRProfile only when none exists. A Cruise
             // already made by GenAutoPlot_CR is reused with its own type.
             if (calibration.Cruise == null)
-                calibration.Cruise = new Cruise(model, CruiseType.CRProfile);
+                calibration.Cruise = new Cruise(model, 2);
             if (File.Exists(calibration.CalTrackStationFile))
                 calibration.Cruise.GetStation(calibration.CalTrackStationFile);
 
@@ -465,7 +466,7 @@ namespace EVRALIX.EE
                 plotFilePath = "calibCRP_stats" + extension;
                 model.isCalViewMenu = false;
                 // Cruise profile statistics use the Cruise object and take no time window.
-                calibration.CalibrationCruiseStatistics(model, m_diag, Stns, calibration.Cruise, ComparisonType.CR, false, 0);
+                calibration.CalibrationCruiseStatistics(model, Stns, calibration.Cruise, ComparisonType.CR, false, 0);
                 new frmReportsOpts(model, Stns, ComparisonType.CR, Path.Combine(FilePaths[2], plotFilePath), Errors);
                 m_diag.SetText("Exported Error Statistics: " + plotFilePath);
             }
