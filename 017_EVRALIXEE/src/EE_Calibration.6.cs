@@ -54,7 +54,7 @@ namespace EVRALIX.EE
 			List<EFDCChart> ChartList=new ();
 
 
-			stn.UpdateFileName(ComparisonType.Profile);
+			stn.UpdateFileName(ComparisonType.VP);
 			// UpdateFileName must run first so that FileImage matches the profile comparison.
 			fileName = stn.FileImage;//IMPORTANT TO GET FIRST VALID FILENAME
 			if(moSeriesData.Title==null || moSeriesData.Title=="")
@@ -73,7 +73,7 @@ namespace EVRALIX.EE
 			var typeName = Calibration.GetClassName(model, stn.Parameter, layerOption);
 
 			// The parameter name updated by ref here is replaced by the name built below.
-			units = Station.GetUnitOptions(stn,stn.SubOpt,ref strParameter,typeName);
+			units = Station.GetUnitOptions(stn,stn.SubOpt,out strParameter,typeName);
 			
 			//Create Parameter Name
 			strParameter = Calibration.GetParName(model, stn);
@@ -436,7 +436,7 @@ namespace EVRALIX.EE
 			fileName = "";
 				chart.Series.Clear();
 
-			stn.UpdateFileName(ComparisonType.Cruise);
+			stn.UpdateFileName(ComparisonType.CR);
 			
 			leftAxis.UnitSystem=stn.Parameter.UnitSystem;// do not have an effect on axis label
 			
@@ -475,7 +475,7 @@ namespace EVRALIX.EE
 				// The result takes the data's base date before statistics are computed, so both
 				// are timed from the same origin.
 				stn.Result.BaseDate=stn.Data.BaseDate;
-				stn.Result.ErrorStatistics(stn.Data, stn.Parameter, ref stn.Stats);
+				stn.Result.ErrorStatistics(stn.Data, stn.Parameter, out stn.Stats);
 				var comments = new Comments(chart);
 
 				// Stats holds the pair count at 2, R² at 24, average error at 11, relative error

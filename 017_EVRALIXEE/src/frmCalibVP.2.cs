@@ -6,6 +6,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
@@ -97,7 +98,7 @@ namespace EVRALIX.EE
             tbxStartDate.Text = m_model.Timing.DateBase.AddDays(TBegin).ToString(StringConstants.FormatDateTime);
             tbxEndDate.Text = m_model.Timing.DateBase.AddDays(TEnd).ToString(StringConstants.FormatDateTime);
 
-            m_diag = new IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar);
+            IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar); m_diag = IODiagnostic.Instance;
 
             dgvData.SelectionMode = DataGridViewSelectionMode.ColumnHeaderSelect;
 
@@ -332,12 +333,12 @@ namespace EVRALIX.EE
 
             m_model.isCalViewMenu = false;
 
-            IODiagnostic diag = new IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar);
+            IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar); IODiagnostic diag = IODiagnostic.Instance;
 
             //load Stations
             Cursor = Cursors.WaitCursor;
 
-            diag.Text = @"Loading Calibration Data";
+            diag.SetText(@"Loading Calibration Data");
             int idx = 0;
             // Only the low four digits of the menu Tag are used as the station number. For
             // example, a Tag of 20003 gives 3. A value of 0 means all used stations.
@@ -349,11 +350,11 @@ namespace EVRALIX.EE
                 Cursor = Cursors.Default; return;
             }
 
-            m_calibration.CalibrationStatistics_VP(m_model, diag, m_stations,
+            m_calibration.CalibrationStatistics_VP(m_model, m_stations,
                 ComparisonType.VP,
                 false, 0, TBegin, TEnd);
 
-            diag.Text = @"";
+            diag.SetText(@"");
             diag.Done();
 
             frmReportsOpts frmReports = new frmReportsOpts(m_model, m_stations, ComparisonType.VP);
@@ -603,7 +604,7 @@ namespace EVRALIX.EE
             if (cIdx > 0 && cIdx > 0 && dgvData.CurrentCell.Value != null)
             {
                 strValue = dgvData.CurrentCell.Value.ToString();
-                m_diag.Text = strValue;
+                m_diag.SetText(strValue);
             }
             if (e.Control && e.KeyCode == Keys.U)
             {
@@ -927,7 +928,7 @@ namespace EVRALIX.EE
 
                 frmPlot.MTChart.Invalidate();
 
-                m_diag.Text = "";
+                m_diag.SetText("");
                 m_diag.Done();
             }
             catch (Exception exception)
