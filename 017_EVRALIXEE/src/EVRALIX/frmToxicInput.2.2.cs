@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using EVRALIX.Common;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.Extensions;
 using EVRALIX.EFDC;
 
 namespace EVRALIX
@@ -15,10 +16,7 @@ namespace EVRALIX
     {
         void GetBulkDecay()
         {
-            if (chkUseBulk.Checked)
-                m_toxClass.ITOXKIN[0] = 1;
-            else
-                m_toxClass.ITOXKIN[0] = 0;
+            m_toxClass.UseBulkDecay = chkUseBulk.Checked;
             foreach (Control ctrl in grbBulk_Decay.Controls)
             {
                 if (ctrl is TextBox && ctrl.Tag != null)
@@ -29,16 +27,16 @@ namespace EVRALIX
                     int.TryParse(ctrl.Tag.ToString(), out tag); //tag is just string representation of integer assigned
                     switch (tag)
                     {
-                        case (int)eTextBoxEnum.WAT_DEPTH:
+                        case 12:
                             // A box that doesn't hold a valid float sets the field to 0 rather
                             // than leaving its old value.
-                            float.TryParse(ctrl.Text, out m_toxClass.BLK_KW);
+                            m_toxClass.DegradationWater.BulkRate = ctrl.Text.ParseTo<double>(0);
                             break;
-                        case (int)eTextBoxEnum.SAV_VAR:
-                            float.TryParse(ctrl.Text, out m_toxClass.BLK_KB);
+                        case 13:
+                            m_toxClass.DegradationBed.BulkRate = ctrl.Text.ParseTo<double>(0);
                             break;
-                        case (int)eTextBoxEnum.SDT:
-                            float.TryParse(ctrl.Text, out m_toxClass.BLK_MXD);
+                        case 14:
+                            m_toxClass.DegradationBed.BulkMaxDepth = ctrl.Text.ParseTo<double>(0);
                             break;
                         default:
                             break;
@@ -50,7 +48,7 @@ namespace EVRALIX
         void SetBulkDecay()
         {
 			// Only the exact value 1 ticks the box. Any other stored value reads as off.
-			chkUseBulk.Checked = (m_toxClass.ITOXKIN[0] == 1);
+			chkUseBulk.Checked = m_toxClass.UseBulkDecay;
             foreach (Control ctrl in grbBulk_Decay.Controls)
             {
                 if (ctrl is TextBox && ctrl.Tag != null)
@@ -59,14 +57,14 @@ namespace EVRALIX
                     int.TryParse(ctrl.Tag.ToString(), out tag); //tag is just string representation of integer assigned
                     switch (tag)
                     {
-                        case (int)eTextBoxEnum.WAT_DEPTH:
-                            ctrl.Text = m_toxClass.BLK_KW.ToString();
+                        case 12:
+                            ctrl.Text = m_toxClass.DegradationWater.BulkRate.ToString();
                             break;
-                        case (int)eTextBoxEnum.SAV_VAR:
-                            ctrl.Text = m_toxClass.BLK_KB.ToString();
+                        case 13:
+                            ctrl.Text = m_toxClass.DegradationBed.BulkRate.ToString();
                             break;
-                        case (int)eTextBoxEnum.SDT:
-                            ctrl.Text = m_toxClass.BLK_MXD.ToString();
+                        case 14:
+                            ctrl.Text = m_toxClass.DegradationBed.BulkMaxDepth.ToString();
                             break;
                         default:
                             break;
@@ -77,8 +75,8 @@ namespace EVRALIX
 
         void SetVolatilization()
         {
-            // The selection is restored from the on/off flag in ITOXKIN[2], not from KL_Opt.
-            cbxVolatile.SelectedIndex = m_toxClass.ITOXKIN[2];
+            // The selection is restored from KL_Opt, the reverse of GetVolatilization's cast.
+            cbxVolatile.SelectedIndex = (int)m_toxClass.Volatilization.KL_Opt;
             foreach (Control ctrl in grbVolatilization.Controls)
             {
                 if (ctrl is TextBox && ctrl.Tag != null)
@@ -87,20 +85,20 @@ namespace EVRALIX
                     int.TryParse(ctrl.Tag.ToString(), out tag); //tag is just string representation of integer assigned
                     switch (tag)
                     {
-                        case (int)eTextBoxEnum.T_COEF:
-                            ctrl.Text = m_toxClass.vol.TCOEFF.ToString();
+                        case 22:
+                            ctrl.Text = m_toxClass.Volatilization.TempCoeff.ToString();
                             break;
-                        case (int)eTextBoxEnum.WSP:
-                            ctrl.Text = m_toxClass.vol.MW.ToString();
+                        case 23:
+                            ctrl.Text = m_toxClass.Volatilization.MolecularWeight.ToString();
                             break;
-                        case (int)eTextBoxEnum.HC:
-                            ctrl.Text = m_toxClass.vol.HE.ToString();
+                        case 24:
+                            ctrl.Text = m_toxClass.Volatilization.HenrysConstant.ToString();
                             break;
-                        case (int)eTextBoxEnum.K_MULT:
-                            ctrl.Text = m_toxClass.vol.AirCon.ToString();
+                        case 25:
+                            ctrl.Text = m_toxClass.Volatilization.AtmosphericCon.ToString();
                             break;
-                        case (int)eTextBoxEnum.VOL_MULT:
-                            ctrl.Text = m_toxClass.vol.Mult.ToString();
+                        case 26:
+                            ctrl.Text = m_toxClass.Volatilization.Multiplier.ToString();
                             break;
                         default:
                             break;
@@ -111,7 +109,7 @@ namespace EVRALIX
 
         void SetBiodegradation()
         {
-			chkUseBio.Checked = (m_toxClass.ITOXKIN[1] == 1);
+			chkUseBio.Checked = m_toxClass.UseBioDecay;
             foreach (Control ctrl in grbBiodegradation.Controls)
             {
                 if (ctrl is TextBox && ctrl.Tag != null)
@@ -120,26 +118,26 @@ namespace EVRALIX
                     int.TryParse(ctrl.Tag.ToString(), out tag); //tag is just string representation of integer assigned
                     switch (tag)
                     {
-                        case (int)eTextBoxEnum.BIO_MXD:
-                            ctrl.Text = m_toxClass.BIO_MXD.ToString();
+                        case 15:
+                            ctrl.Text = m_toxClass.DegradationBed.BioMaxDepth.ToString();
                             break;
-                        case (int)eTextBoxEnum.SAV_DOC:
-                            ctrl.Text = m_toxClass.BIO_KB.ToString();
+                        case 16:
+                            ctrl.Text = m_toxClass.DegradationBed.BioRate.ToString();
                             break;
-                        case (int)eTextBoxEnum.HYD_RADIUS:
-                            ctrl.Text = m_toxClass.BIO_KW.ToString();
+                        case 17:
+                            ctrl.Text = m_toxClass.DegradationWater.BioRate.ToString();
                             break;
-                        case (int)eTextBoxEnum.DOC_RADIUS:
-                            ctrl.Text = m_toxClass.BIO_Q10B.ToString();
+                        case 18:
+                            ctrl.Text = m_toxClass.DegradationBed.BioTempCoeff.ToString();
                             break;
-                        case (int)eTextBoxEnum.DOC_ANG:
-                            ctrl.Text = m_toxClass.BIO_Q10W.ToString();
+                        case 19:
+                            ctrl.Text = m_toxClass.DegradationWater.BioTempCoeff.ToString();
                             break;
-                        case (int)eTextBoxEnum.BIO_TB:
-                            ctrl.Text = m_toxClass.BIO_TB.ToString();
+                        case 20:
+                            ctrl.Text = m_toxClass.DegradationBed.BioReferenceTemp.ToString();
                             break;
-                        case (int)eTextBoxEnum.QS_MULT:
-                            ctrl.Text = m_toxClass.BIO_TW.ToString();
+                        case 21:
+                            ctrl.Text = m_toxClass.DegradationWater.BioReferenceTemp.ToString();
                             break;
                         default:
                             break;
@@ -195,19 +193,19 @@ namespace EVRALIX
             {
                 if (ctrl is RadioButton && ((RadioButton)ctrl).Checked)
                 {
-                    m_toxClass.ISTOC = Utilities.ParseInt(ctrl.Tag.ToString(), m_toxClass.ISTOC, "");
+                    m_toxClass.Partitioning.ISTOC = Utilities.ParseInt(ctrl.Tag.ToString(), m_toxClass.Partitioning.ISTOC, "");
                     break;
                 }
             }
             BindDgvToxic_0();
-            if (m_toxClass.ISTOC > 1)
+            if (m_toxClass.Partitioning.ISTOC > 1)
             {
                 dgvToxic_1.Visible = true;
                 BindDgvToxic_1();
                 grbParICWC.Enabled = true;
                 grbParICB.Enabled = true;
             }
-            else if (m_toxClass.ISTOC == 0)
+            else if (m_toxClass.Partitioning.ISTOC == 0)
             {
                 dgvToxic_1.Visible = false;
                 grbParICWC.Enabled = true;
@@ -223,7 +221,7 @@ namespace EVRALIX
             // phase.
             foreach (Control ctrl in grbDOCwc.Controls)
             {
-                if (m_toxClass.ISTOC == 1 || m_toxClass.ISTOC == 2)
+                if (m_toxClass.Partitioning.ISTOC == 1 || m_toxClass.Partitioning.ISTOC == 2)
                 {
                     ctrl.Enabled = true;
                 }
@@ -234,7 +232,7 @@ namespace EVRALIX
             }
             foreach (Control ctrl in grbDOCbed.Controls)
             {
-                if (m_toxClass.ISTOC == 1 || m_toxClass.ISTOC == 2)
+                if (m_toxClass.Partitioning.ISTOC == 1 || m_toxClass.Partitioning.ISTOC == 2)
                 {
                     ctrl.Enabled = true;
                 }
@@ -247,7 +245,7 @@ namespace EVRALIX
             // groups are disabled for them.
             foreach (Control ctrl in grbPOCwc.Controls)
             {
-                if (m_toxClass.ISTOC == 1)
+                if (m_toxClass.Partitioning.ISTOC == 1)
                 {
                     ctrl.Enabled = true;
                 }
@@ -259,7 +257,7 @@ namespace EVRALIX
 
             foreach (Control ctrl in grbPOCbed.Controls)
             {
-                if (m_toxClass.ISTOC == 1)
+                if (m_toxClass.Partitioning.ISTOC == 1)
                 {
                     ctrl.Enabled = true;
                 }

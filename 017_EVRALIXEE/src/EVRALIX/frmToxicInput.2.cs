@@ -156,7 +156,7 @@ namespace EVRALIX
 
                 // With no hard bottom every cell counts as bed. Otherwise only cells with a
                 // positive BedMap entry count.
-                bool activeBed = m_model.SedimentModule.ControlData.HardBottomOption == (int)HardBottomOptions.NoHardBottom
+                bool activeBed = m_model.SedimentModule.ControlData.HardBottomOption == 0
                                  || m_model.SedimentBed.BedMap[nn] > 0;
                 if (!activeBed) { iBed++; continue; }
 

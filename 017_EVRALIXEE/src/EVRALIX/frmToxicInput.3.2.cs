@@ -4,6 +4,8 @@ using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Parameter;
+using EVRALIX.Common.Repositories;
+using EVRALIX.Data.InputDataModels.ChemFate;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -162,7 +164,7 @@ namespace EVRALIX
 
                 // Apply new Toxics
                 m_NTOX = ntox;
-                m_model.NTOX = m_NTOX;
+                m_ToxMod.ClassCount = m_NTOX;
                 m_ToxMod.ResizeArrays();
             }
         }
@@ -177,7 +179,7 @@ namespace EVRALIX
                 // In constant bed mode, ICFLAG follows the water-column checkbox: 0 when it is
                 // constant, 1 when it is assigned spatially.
                 if (m_toxClass != null)
-                    m_toxClass.ICFLAG = chkConstantWC.Checked ? 0 : 1;
+                    m_toxClass.InitialConditionsBed.Icflag = 0;  // the water column's flag is its own (chkConstantWC)
 
                 tbxBedIC.Enabled = true;
                 rbnUnitVolume.Enabled = true;
@@ -215,14 +217,14 @@ namespace EVRALIX
         /// Adds, copies or deletes a contaminant class: method 1 appends a new class, 2 appends a
         /// deep copy of the selected one, 3 removes the selected one; any other value returns with
         /// nothing changed. Every per-contaminant array is indexed by contaminant first, so each
-        /// branch must grow or shrink all of them together with m_Classes, or later indexing by
+        /// branch must grow or shrink all of them together with _mEntities, or later indexing by
         /// iTox goes out of range.
         /// </summary>
         void ChangeNTOX(int method)
         {
             // iTox is refreshed from the combo box first, because both the copy source and the
             // deleted entry are chosen by it. If nothing is selected it becomes -1, and the copy
-            // branch would then index m_Classes[-1].
+            // branch would then index _mEntities[-1].
             iTox = cbxToxic.SelectedIndex;
             int selClassIndex = iTox;
             switch (method)
@@ -258,8 +260,8 @@ namespace EVRALIX
                         // The new class takes m_NTOX as its number, which after the increment is
                         // the one-based position of the new last entry. Example: with 3
                         // contaminants it becomes class 4 at index 3.
-                        m_Classes.Add(new ToxicClass(m_NTOX));
-                        m_Classes[m_NTOX - 1].ResizeArrays(m_model.NSED, m_model.NSND);
+                        _mEntities.Add(new ChemFateClass(m_NTOX));
+                        _mEntities[m_NTOX - 1].ResizeArrays(m_model.NSED, m_model.NSND);
                         selClassIndex = m_NTOX - 1;
                         break;
                     }
@@ -282,19 +284,21 @@ namespace EVRALIX
                         ArrayResize.Resize3D(ref m_ToxMod.TOXPARW, m_NTOX, m_LC, m_KC);
                         ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_model.KB);
 
-                        m_Classes.Add(new ToxicClass(m_NTOX));
+                        _mEntities.Add(new ChemFateClass(m_NTOX));
                         // The placeholder added on the line above is replaced by a deep copy of
                         // the selected class. Fields must be copied deeply so that editing the
                         // copy leaves the source untouched.
-                        m_Classes[m_NTOX - 1] = m_Classes[iTox].DeepClone();
+                        var copy = _mEntities[iTox].DeepClone();
+                        copy.ID = m_NTOX.ToString();  // the repository refuses a second entry with the source's ID
+                        _mEntities[m_NTOX - 1] = copy;
 
                         // ID, NTOXN and Name are reset after the clone, because the clone carries
                         // the source's identity. Example: copying "Benzene" when NTOX becomes 4
                         // gives ID 4 and the name "Benzene Copy".
-                        m_Classes[m_NTOX - 1].ID = m_NTOX;
-                        m_Classes[m_NTOX - 1].NTOXN = m_NTOX;
-                        m_Classes[m_NTOX - 1].Name = m_Classes[iTox].Name + " Copy";
-                        m_Classes[m_NTOX - 1].ResizeArrays(m_model.NSED, m_model.NSND);
+                        _mEntities[m_NTOX - 1].ID = m_NTOX.ToString();
+                        _mEntities[m_NTOX - 1].NTOXN = m_NTOX;
+                        _mEntities[m_NTOX - 1].Name = _mEntities[iTox].Name + " Copy";
+                        _mEntities[m_NTOX - 1].ResizeArrays(m_model.NSED, m_model.NSND);
                         // Water-column partition coefficients and initial concentrations are
                         // copied layer by layer, from 0 to m_KC-1. Bed arrays follow in a separate
                         // loop because they are sized by KB.
@@ -336,9 +340,10 @@ namespace EVRALIX
                         m_ToxMod.TOXPARW = m_ToxMod.TOXPARW.Where((source, index) => index != iTox).ToArray();
                         m_ToxMod.TOXPARB = m_ToxMod.TOXPARB.Where((source, index) => index != iTox).ToArray();
 
-                        var varPrmTox = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.JSTOX);
-                        if (iTox < m_Classes.Count)
-                            m_Classes.RemoveAt(iTox);
+                        // left out: the current Parameters enum has no JSTOX member
+                        // var varPrmTox = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.JSTOX);
+                        if (iTox < _mEntities.Count)
+                            _mEntities.RemoveAt(iTox);
                         // Selection returns to the first contaminant after a delete, since the old
                         // index may no longer exist.
                         selClassIndex = 0;
@@ -350,50 +355,51 @@ namespace EVRALIX
 
             // The JSTOX and TOXVDEP parameters are kept in step with the new count. A null lookup
             // is skipped, so a model without these parameters still works.
-            Parameter varParam = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.JSTOX);
-            if (varParam != null)
-            {
-                varParam.Classes = m_NTOX;
-            }
+            // left out: the current Parameters enum has no JSTOX or TOXVDEP member
+            // Parameter varParam = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.JSTOX);
+            // if (varParam != null)
+            // {
+                // varParam.Classes = m_NTOX;
+            // }
 
-            varParam = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TOXVDEP);
-            if (varParam != null)
-            {
-                varParam.Classes = m_NTOX;
-            }
+            // varParam = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TOXVDEP);
+            // if (varParam != null)
+            // {
+                // varParam.Classes = m_NTOX;
+            // }
 
             //will need for setting of class id, name
-            List<ToxicClass> classList = new List<ToxicClass>();
+            List<ChemFateClass> classList = new List<ChemFateClass>();
             // Classes are renumbered 1..NTOX in list order, so IDs stay contiguous after a delete.
             // The branch for i >= Count only builds a default "Contaminant n" class when the list
             // is shorter than m_NTOX.
             for (int i = 0; i < m_NTOX; i++)
             {
-                m_Classes[i].ID = i + 1;
-                m_Classes[i].NTOXN = i + 1;
-                if (i >= m_Classes.Count)
+                _mEntities[i].ID = (i + 1).ToString();
+                _mEntities[i].NTOXN = i + 1;
+                if (i >= _mEntities.Count)
                 {
-                    ToxicClass tox = new ToxicClass(i + 1);
+                    ChemFateClass tox = new ChemFateClass(i + 1);
                     tox.ResizeArrays(m_NSED, m_NSND);
-                    tox.ID = i + 1;
+                    tox.ID = (i + 1).ToString();
                     tox.Name = "Contaminant " + (i + 1).ToString();
                     classList.Add(tox);
                 }
                 else
                 {
-                    classList.Add(m_Classes[i]);
+                    classList.Add(_mEntities[i]);
                 }
             }
-            m_Classes = classList;
+            _mEntities = new EntityRepository<ChemFateClass>(classList);
             // DataSource is cleared before it is set again. Assigning the same list instance would
             // not refresh the displayed names or count.
             cbxToxic.DataSource = null;
-            cbxToxic.DataSource = m_Classes;
+            cbxToxic.DataSource = _mEntities.ClassList;
             cbxToxic.SelectedIndex = selClassIndex;
             tbxnToxics.Text = m_NTOX.ToString();
             // selClassIndex must be a valid index here. After deleting the only contaminant the
             // list is empty, and this index is out of range.
-            m_toxClass = m_Classes[selClassIndex];
+            m_toxClass = _mEntities[selClassIndex];
         }
 
         private void tbxnToxics_KeyDown(object sender, KeyEventArgs e)

@@ -54,17 +54,18 @@ namespace EVRALIX
 
             // The class counts of these parameters follow the contaminant count. A parameter the
             // model lacks is skipped.
-            var parameter = m_model.GetParameter(Parameters.OCDEP);
-            if (parameter != null)
-            {
-                parameter.Classes = m_NTOX;
-            }
+            // left out: the current Parameters enum has no OCDEP or TOXCom member
+            // var parameter = m_model.GetParameter(Parameters.OCDEP);
+            // if (parameter != null)
+            // {
+                // parameter.Classes = m_NTOX;
+            // }
 
-            parameter = m_model.GetParameter(Parameters.TOXCom);
-            if (parameter != null)
-            {
-                parameter.Classes = m_NTOX;
-            }
+            // parameter = m_model.GetParameter(Parameters.TOXCom);
+            // if (parameter != null)
+            // {
+                // parameter.Classes = m_NTOX;
+            // }
 
             // Existing classes are kept by position and only the tail changes. Going from 3 to 5
             // keeps entries 1–3 and appends "Contaminant 4" and "Contaminant 5". Going from 5 to 3
@@ -399,6 +400,13 @@ namespace EVRALIX
                 m_toxClass.InitialConditionsWater.IcConstant = wcIc;
         }
 
+        // Assigns the value only when the text parses; otherwise the previous value stays.
+        private void TryAssign(string text, Action<float> assign)
+        {
+            if (float.TryParse(text, out var val))
+                assign(val);
+        }
+
         private void tbxSTDOCWC_TextChanged(object sender, EventArgs e)
         {
             TryAssign(tbxSTDOCWC.Text, val => m_ToxMod.ControlData.OrganicCarbonOptions.DocWater.IcConstant = val);
@@ -521,7 +529,7 @@ namespace EVRALIX
             // m_Loading stays true while the key handler edits cells, so CellValueChanged returns
             // early for each of them.
             m_Loading = true;
-            DataGrid.dgvData_KeyDown(sender, e, dgvToxic_1);
+            EVRALIX.Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvToxic_1);
             m_Loading = false;
         }
 
@@ -530,7 +538,7 @@ namespace EVRALIX
             // m_Loading stays true while the key handler edits cells, so each cell it changes is
             // not written back one by one.
             m_Loading = true;
-            DataGrid.dgvData_KeyDown(sender, e, dgvToxic_0);
+            EVRALIX.Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvToxic_0);
             m_Loading = false;
         }
 

@@ -184,7 +184,7 @@ namespace EVRALIX
             }
 
             // Entity names come from _mEntities in order, one label per contaminant.
-            var editor = new frmInterpClass<string>(m_model.Grid, ToxWC, entities, iTox);
+            var editor = new frmInterpClass<string>(m_model.Grid, ToxWC, entities, iTox, 0);
             editor.Text = $"{Constants.InterpolationFormTitle}: Chemical Fate and Transport";
             this.SetControlCenter(editor);
             if (editor.ShowDialog(this) == DialogResult.OK)
@@ -381,7 +381,7 @@ namespace EVRALIX
                 {
                     return;
                 }
-                var editor = new frmInterpClass<string>(m_model.Grid, FPOCW, entities);
+                var editor = new frmInterpClass<string>(m_model.Grid, FPOCW, entities, 0, 0);
                 editor.Text = $"{Constants.InterpolationFormTitle}: Chemical Fate and Transport";
                 this.SetControlCenter(editor);
                 if (editor.ShowDialog(this) == DialogResult.OK)
@@ -429,7 +429,7 @@ namespace EVRALIX
                 {
                     return;
                 }
-                var editor = new frmInterpClass<string>(m_model.Grid, FPOCB, entities);
+                var editor = new frmInterpClass<string>(m_model.Grid, FPOCB, entities, 0, 0);
                 // The bed editor is given KB layers instead of the water column count.
                 editor.LyrCnt = m_model.KB;
                 editor.Text = $"{Constants.InterpolationFormTitle}: Chemical Fate and Transport";
@@ -495,7 +495,7 @@ namespace EVRALIX
                 // works with the current count.
                 ApplyChangeNTOX();
 
-                EE.EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, ref m_model.TXDRY, DataSeriesType.ConDryDepTf, 0, out IsDataSeriesChanged, iTox);
+                EE.EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, ref m_model.TXDRY, DataSeriesType.ToxicDryDep, 0, out IsDataSeriesChanged, iTox);
                 if (m_model.TXDRY != null && m_model.TXDRY.Count > 0)
                 {
                     txtDryAvg.Text = m_model.TXDRY[0].AVGFunction(iTox).ToString(valFormat);
@@ -511,7 +511,7 @@ namespace EVRALIX
             {
                 ApplyChangeNTOX();
 
-                EE.EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, ref m_model.TXWET, DataSeriesType.ConWetDepTf, 0, out IsDataSeriesChanged, iTox);
+                EE.EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, ref m_model.TXWET, DataSeriesType.ToxicWetDep, 0, out IsDataSeriesChanged, iTox);
                 if (m_model.TXWET != null && m_model.TXWET.Count > 0)
                 {
                     txtWetAvg.Text = m_model.TXWET[0].AVGFunction(iTox).ToString(valFormat);

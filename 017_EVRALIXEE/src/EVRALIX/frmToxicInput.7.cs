@@ -26,7 +26,6 @@ namespace EVRALIX
         bool isAssignedPOCWC = false;
         bool isAssignedPOCB = false;
 
-        List<ToxicClass> m_Classes;
 
 
         float[][][] FOCB;

@@ -537,7 +537,7 @@ namespace EVRALIX
             txtAvgDOCWC.Text = docOpts.DocWater.Icflag == 0
                 ? Avg(docOpts.DocWater.IcConstant)
                 : Avg(Statistics<float>.ComputeVolumeStatistics(DOCW, m_model.Grid.Cells).Average);
-            txtAvgDOCB.Text = docOpts.DocBed.Icflag == 0 ? Avg(docOpts.DocBed.IcConstant) : Avg(ToxicIC_AVG(DOCB));
+            txtAvgDOCB.Text = docOpts.DocBed.Icflag == 0 ? Avg(docOpts.DocBed.IcConstant) : Avg(ToxicIC_AVG(DOCB, false));
         }
 
         private void UpdatePocAverages()
@@ -550,7 +550,7 @@ namespace EVRALIX
             {
                 0 => Avg(docOpts.PocWater.IcConstant),
                 1 => Avg(Statistics<float>.ComputeVolumeStatistics(POCW, m_model.Grid.Cells).Average),
-                2 => DerivedPocAverage(m_model.GetParameter(Parameters.ToxPOCWater) as ToxicWC),
+                2 => DerivedPocAverage(m_model.GetParameter(Parameters.TOX) as ToxicWC),
                 3 => Avg(Statistics<float>.ComputeVolumeStatistics(FirstClass(FPOCW), m_model.Grid.Cells).Average),
                 _ => NotAvailable
             };
@@ -558,9 +558,9 @@ namespace EVRALIX
             txtAvgPOCB.Text = docOpts.PocBed.Icflag switch
             {
                 0 => Avg(docOpts.PocBed.IcConstant),
-                1 => Avg(ToxicIC_AVG(POCB)),
-                2 => DerivedPocAverage(m_model.GetParameter(Parameters.ToxPOCSedBed) as ToxicBed),
-                3 => Avg(ToxicIC_AVG(FirstClass(FPOCB))),
+                1 => Avg(ToxicIC_AVG(POCB, false)),
+                2 => DerivedPocAverage(m_model.GetParameter(Parameters.TOXB) as ToxicBed),
+                3 => Avg(ToxicIC_AVG(FirstClass(FPOCB), false)),
                 _ => NotAvailable
             };
         }
