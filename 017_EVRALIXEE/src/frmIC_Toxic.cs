@@ -4,6 +4,11 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.EFDC;
+using EVRALIX.Common.Repositories;
+using EVRALIX.Data.InputDataModels.ChemFate;
+using EVRALIX.Common.Extensions;
+using EVRALIX.Data.Components;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EE
 {
@@ -13,7 +18,7 @@ namespace EVRALIX.EE
 
         protected Form m_parent;
         protected EFDC.Model m_model = null;
-        protected ToxicModule m_toxmod = null;
+        protected ChemFateModule m_toxmod = null;
         private EventHandler OnRefreshData;
         protected EEParameter[] sParam;
         double OriginalAvgWC = 0;
@@ -24,7 +29,7 @@ namespace EVRALIX.EE
         int itox;
 
         private List<string> m_list = new List<string>();
-        protected List<ToxicClass> m_Classes;
+        protected EntityRepository<ChemFateClass> m_Classes;
         #endregion
 
         #region Constructors
@@ -410,19 +415,19 @@ namespace EVRALIX.EE
             if (model == null) return;
 
             m_model = model;
-            m_toxmod = m_model.ToxicModule;
+            m_toxmod = m_model.ChemFate;
 
             // Enable and disable the appropriate U-I groups, based on how IC editor was invoked
             this.grpWCConstantIC.Enabled = (item == MainMenuItems.ToxicWCIC || item == MainMenuItems.ToxicModule);
             this.grpBedMassSpec.Enabled = (item == MainMenuItems.ToxicBedIC || item == MainMenuItems.ToxicModule);
 
             // Make copy values to compare if the restart file must be disabled.
-            ToxWC = SystemHelpers.DeepCopyByExpressionTrees.DeepClone(m_model.ToxicModule.ToxWC);
-            BedToxic = SystemHelpers.DeepCopyByExpressionTrees.DeepClone(m_toxmod.BedToxicIC);
+            ToxWC = SystemHelpers.DeepCopyByExpressionTrees.DeepClone(m_toxmod.ICWater);
+            BedToxic = SystemHelpers.DeepCopyByExpressionTrees.DeepClone(m_toxmod.ICBed);
 
             // Classes are edited on a copy and are assigned back only in GetControls.
-            this.m_Classes = m_toxmod.CopyToxClasses(m_toxmod.Classes);
-            foreach (ToxicClass toxc in m_Classes)
+            this.m_Classes = m_toxmod.Classes.Clone();
+            foreach (ChemFateClass toxc in m_Classes)
             {
                 this.m_list.Add(toxc.ToString());
             }
@@ -434,7 +439,7 @@ namespace EVRALIX.EE
         private void BindToxicClass()
         {
             cbxClass.Items.Clear();
-            for (int i = 0; i < m_toxmod.NTOX; i++)
+            for (int i = 0; i < m_toxmod.ClassCount; i++)
             {
                 // The item value is one-based, while the combo index used for m_Classes and the
                 // arrays is zero-based.
@@ -464,12 +469,12 @@ namespace EVRALIX.EE
             itox = this.cbxClass.SelectedIndex;
             if (itox < 0) return;
 
-            ToxicClass tox = (ToxicClass)m_Classes[itox];
+            ChemFateClass tox = m_Classes[itox];
 
             // water column
-            this.txtWCIC.Text = tox.TOXINTW.ToString();
+            this.txtWCIC.Text = tox.InitialConditionsWater.IcConstant.ToString();
             // ICFLAG 0 or 2 means a constant water column.
-            if (tox.ICFLAG == 0 || tox.ICFLAG == 2)  //         Constant IC enabled
+            if (tox.InitialConditionsWater.Icflag == 0)  //         Constant IC enabled
             {
                 chkConstantWC.Checked = true;
                 txtWCIC.Enabled = true;
@@ -483,9 +488,9 @@ namespace EVRALIX.EE
             }
 
             // bed
-            txtBedIC.Text = tox.TOXINTB.ToString();
+            txtBedIC.Text = tox.InitialConditionsBed.IcConstant.ToString();
             // ICFLAG 0 or 1 means a constant bed.
-            if (tox.ICFLAG == 0 || tox.ICFLAG == 1)  //         Constant IC enabled
+            if (tox.InitialConditionsBed.Icflag == 0)  //         Constant IC enabled
             {
                 chkConstantBed.Checked = true;
                 txtBedIC.Enabled=true;
@@ -506,9 +511,9 @@ namespace EVRALIX.EE
 
             // Only ITXBDUT values 0 to 2 select a unit. Any other value leaves the radio buttons
             // as they were.
-            if (tox.ITXBDUT == 0) rdbUnitVolume.Checked = true;
-            if (tox.ITXBDUT == 1) rdbMassToxSed.Checked = true;
-            if (tox.ITXBDUT == 2) rdbUnitArea.Checked = true;
+            if (m_toxmod.ControlData.BedInputUnits == 0) rdbUnitVolume.Checked = true;
+            if (m_toxmod.ControlData.BedInputUnits == 1) rdbMassToxSed.Checked = true;
+            if (m_toxmod.ControlData.BedInputUnits == 2) rdbUnitArea.Checked = true;
 
             // On a class switch, the averages still on screen belong to the previous class and are
             // captured before UpdateAverages replaces them. On the first call there is nothing
@@ -546,30 +551,24 @@ namespace EVRALIX.EE
         {
             if (itox < 0) return;
            
-            ToxicClass tox = (ToxicClass)m_Classes[itox];
+            ChemFateClass tox = m_Classes[itox];
             if (chkConstantWC.Checked)
             {
-                Double.TryParse(txtWCIC.Text, out tox.TOXINTW);
+                tox.InitialConditionsWater.IcConstant = txtWCIC.Text.ParseTo<float>(0);
             }
             if (chkConstantBed.Checked )
             {
-                if (rdbUnitVolume.Checked) tox.ITXBDUT = 0;
-                if (rdbMassToxSed.Checked) tox.ITXBDUT = 1;
-                if (rdbUnitArea.Checked) tox.ITXBDUT = 2;
+                if (rdbUnitVolume.Checked) m_toxmod.ControlData.BedInputUnits = 0;
+                if (rdbMassToxSed.Checked) m_toxmod.ControlData.BedInputUnits = 1;
+                if (rdbUnitArea.Checked) m_toxmod.ControlData.BedInputUnits = 2;
 
-                Double.TryParse(txtBedIC.Text, out tox.TOXINTB);
+                tox.InitialConditionsBed.IcConstant = txtBedIC.Text.ParseTo<float>(0);
             }
 
-            // ICFLAG encodes the two checkboxes. The water column counts as constant for 0 and 2,
-            // and the bed counts as constant for 0 and 1. ChangeToxic decodes it the same way.
-            if (chkConstantWC.Checked && chkConstantBed.Checked)
-                tox.ICFLAG = 0;           // constant water column and bed
-            else if (!chkConstantWC.Checked && chkConstantBed.Checked)
-                tox.ICFLAG = 1;           // assigned water column, constant bed
-            else if (chkConstantWC.Checked && !chkConstantBed.Checked)
-                tox.ICFLAG = 2;           // constant water column, assigned bed
-            else if (!chkConstantWC.Checked && !chkConstantBed.Checked)
-                tox.ICFLAG = 3;           // assigned water column and bed
+            // Each initial condition holds its own flag (0 constant, 1 assigned), one per checkbox.
+            // ChangeToxic reads them the same way.
+            tox.InitialConditionsWater.Icflag = chkConstantWC.Checked ? 0 : 1;
+            tox.InitialConditionsBed.Icflag = chkConstantBed.Checked ? 0 : 1;
 
             QC_Check();
         }
@@ -585,13 +584,14 @@ namespace EVRALIX.EE
         {
             UpdateToxic();
 
-            m_toxmod.Classes = m_Classes;
+            for (int i = 0; i < m_Classes.Count && i < m_toxmod.Classes.Count; i++)
+                m_toxmod.Classes[i].UpdateClass(m_Classes[i]);
 
-            m_toxmod.ToxWC = this.ToxWC;
+            m_toxmod.SetWaterInitialConditions(this.ToxWC);
 
             ConvertToxicIC();   // Apply the constant bed IC in the units chosen by ITXBDUT
 
-            m_toxmod.BedToxicIC = BedToxic;
+            m_toxmod.SetBedInitialConditions(BedToxic);
         }
         /// <summary>
         /// Overwrites the working bed array for every class whose bed IC is constant (ICFLAG 0 or
@@ -603,21 +603,21 @@ namespace EVRALIX.EE
             // Apply the constant bed IC in the units chosen by ITXBDUT
             for (int nt = 0; nt < m_model.NTOX; nt++)
             {
-                if (m_toxmod.Classes[nt].ICFLAG == 0 || m_toxmod.Classes[nt].ICFLAG == 1)   // constant bed: icflag==0 or icflag==1
+                if (m_toxmod.Classes[nt].InitialConditionsBed.Icflag == 0)   // constant bed: icflag==0 or icflag==1
                 {
                     for (int ltot = 0; ltot < m_model.Grid.LC; ltot++)
                     {
                         for (int k = 0; k < m_model.KB; k++)
                         {
-                            BedToxic[nt][ltot][k] = (float)m_toxmod.Classes[nt].TOXINTB;
+                            BedToxic[nt][ltot][k] = m_toxmod.Classes[nt].InitialConditionsBed.IcConstant;
 
                             // ITXBDUT 0 scales by layer thickness. For example, TOXINTB 5 with
                             // thickness 0.2 stores 1.
-                            if (m_toxmod.Classes[nt].ITXBDUT == 0)   // unit volume
+                            if (m_toxmod.ControlData.BedInputUnits == 0)   // unit volume
                             {
                                 BedToxic[nt][ltot][k] = BedToxic[nt][ltot][k] * m_model.SedimentModule.ThicknessIC[ltot][k];
                             }
-                            else if (m_toxmod.Classes[nt].ITXBDUT == 1) // mass Tox/sed
+                            else if (m_toxmod.ControlData.BedInputUnits == 1) // mass Tox/sed
                             {
                                 float TotBed = 0;
                                 for (int ns = 0; ns < m_model.NSXD; ns++)
@@ -650,8 +650,8 @@ namespace EVRALIX.EE
                 {
                     // The average is recomputed from the new working array so it feeds the restart
                     // check.
-                    float[] AvgWC = m_toxmod.WCAverage(ToxWC[toxIdx], -1, null, null, false);
-                    this.txtAvgWC.Text = AvgWC[0].ToString("G");
+                    float AvgWC = (float)Statistics<float>.ComputeVolumeStatistics(ToxWC[toxIdx], m_model.Grid.Cells).Average;
+                    this.txtAvgWC.Text = AvgWC.ToString("G");
                 }
             }
         }
@@ -663,8 +663,8 @@ namespace EVRALIX.EE
             {
                 // The water column average is read from the module's array, not the working copy.
                 // The bed average uses the working copy.
-                float[] AvgWC = m_toxmod.WCAverage(m_toxmod.ToxWC[itox], -1, null, null, false);
-                this.txtAvgWC.Text = AvgWC[0].ToString("G");
+                float AvgWC = (float)Statistics<float>.ComputeVolumeStatistics(m_toxmod.ICWater[itox], m_model.Grid.Cells).Average;
+                this.txtAvgWC.Text = AvgWC.ToString("G");
 
                 float AvgB = BedToxAverage(itox);
                 this.txtAvgB.Text = AvgB.ToString("G");
@@ -672,16 +672,16 @@ namespace EVRALIX.EE
         }
         private void btnAssignToxicB_Click(object sender, EventArgs e)
         {
-            ToxicClass tox = (ToxicClass)this.m_Classes[this.cbxClass.SelectedIndex];
-            Double.TryParse(txtBedIC.Text, out tox.TOXINTB);
+            ChemFateClass tox = this.m_Classes[this.cbxClass.SelectedIndex];
+            tox.InitialConditionsBed.IcConstant = txtBedIC.Text.ParseTo<float>(0);
 
             // The module's bed array is pointed at the working copy before the interpolation form
             // opens with m_toxmod.
-            m_toxmod.BedToxicIC = this.BedToxic;
+            m_toxmod.SetBedInitialConditions(this.BedToxic);
 
-            if (rdbUnitVolume.Checked ) tox.ITXBDUT = 0;
-            if (rdbMassToxSed.Checked) tox.ITXBDUT = 1;
-            if (rdbUnitArea.Checked) tox.ITXBDUT = 2;
+            if (rdbUnitVolume.Checked ) m_toxmod.ControlData.BedInputUnits = 0;
+            if (rdbMassToxSed.Checked) m_toxmod.ControlData.BedInputUnits = 1;
+            if (rdbUnitArea.Checked) m_toxmod.ControlData.BedInputUnits = 2;
 
             frmInterpClass<string> frmVertZones = new frmInterpClass<string>(m_model.Grid, BedToxic, m_list, this.cbxClass.SelectedIndex, m_toxmod, m_Classes);
             frmVertZones.Text = string.Format("{0}: {1}", Constants.InterpolationFormTitle, "Chemical Fate and Transport");
@@ -695,9 +695,9 @@ namespace EVRALIX.EE
                 int toxIdx = this.cbxClass.SelectedIndex;
                 if (toxIdx >= 0 && toxIdx < m_toxmod.Classes.Count)
                 {
-                    if (tox.ITXBDUT == 0) rdbUnitVolume.Checked = true;
-                    if (tox.ITXBDUT == 1) rdbMassToxSed.Checked = true;
-                    if (tox.ITXBDUT == 2) rdbUnitArea.Checked = true;
+                    if (m_toxmod.ControlData.BedInputUnits == 0) rdbUnitVolume.Checked = true;
+                    if (m_toxmod.ControlData.BedInputUnits == 1) rdbMassToxSed.Checked = true;
+                    if (m_toxmod.ControlData.BedInputUnits == 2) rdbUnitArea.Checked = true;
 
                     float AvgB = BedToxAverage(toxIdx);
                     this.txtAvgB.Text = AvgB.ToString("G");
@@ -722,7 +722,7 @@ namespace EVRALIX.EE
             double ActiveArea = 0;
             for (int l = 0; l < m_model.Grid.LC; l++)
             {
-                if (m_model.SedimentBed.ISBEDMAP == 0 || m_model.SedimentBed.BedMap[l] > 0)   // ISBEDMAP=0 means use all cells, otherwise use active cells (BedMap[l] > 0) only 
+                if (m_model.SedimentModule.ControlData.HardBottomOption == 0 || m_model.SedimentBed.BedMap[l] > 0)   // ISBEDMAP=0 means use all cells, otherwise use active cells (BedMap[l] > 0) only 
                 {
                     TotThickness = 0;
                     ThisThickness = 0;
@@ -767,27 +767,27 @@ namespace EVRALIX.EE
         {
             // Runs only when a restart is active and ISCI[5] is set. Any change in a displayed
             // average beyond 0.0001 turns off both ISRESTI and ICONTINUE.
-            if (m_model.Restart.ISRESTI > 0 && m_model.Restart.ISCI[5] > 0)    // ===05-Chem-Fate=== para(isci(6)>0)
+            if (m_model.JsonInputData.RunControl.RestartOptions.Read && m_toxmod.ControlData.Restart.InFlag > 0)    // ===05-Chem-Fate=== para(isci(6)>0)
             {
                 double AvgIC = 0;
                 Double.TryParse(txtAvgWC.Text, out AvgIC);
                 if (Math.Abs(AvgIC - this.OriginalAvgWC) > 0.0001)
                 {
                     SystemHelpers.DialogService.Show("You have changed the toxic IC but the model uses a restart file. Disabling Restart", EE_Config.ApplicationName());
-                    m_model.Restart.ISRESTI = 0;
-                    m_model.Restart.ICONTINUE = 0;
+                    m_model.JsonInputData.RunControl.RestartOptions.Read = false;
+                    m_model.JsonInputData.RunControl.RestartOptions.Continuation = false;
                 }
                 // If the water column check already disabled the restart, the bed check and its
                 // second message are skipped.
-                if (m_model.Restart.ISRESTI > 0)
+                if (m_model.JsonInputData.RunControl.RestartOptions.Read)
                 {
                     AvgIC = 0;
                     Double.TryParse(txtAvgB.Text, out AvgIC);
                     if (Math.Abs(AvgIC - this.OriginalAvgBedToxic) > 0.0001)
                     {
                         SystemHelpers.DialogService.Show("You have changed the toxic bed IC but the model uses a restart file. Disabling Restart", EE_Config.ApplicationName());
-                        m_model.Restart.ISRESTI = 0;
-                        m_model.Restart.ICONTINUE = 0;
+                        m_model.JsonInputData.RunControl.RestartOptions.Read = false;
+                        m_model.JsonInputData.RunControl.RestartOptions.Continuation = false;
                     }
                 }
             }
@@ -796,7 +796,7 @@ namespace EVRALIX.EE
         private void txtWCIC_Leave(object sender, EventArgs e)
         {
             if (itox < 0) return;
-            Double.TryParse(txtWCIC.Text, out this.m_Classes[itox].TOXINTW);
+            this.m_Classes[itox].InitialConditionsWater.IcConstant = txtWCIC.Text.ParseTo<float>(0);
         }
         /// <summary>
         /// The text is parsed before the pressed key reaches the box, so the stored value lags by
@@ -805,7 +805,7 @@ namespace EVRALIX.EE
         private void txtBedIC_KeyPress(object sender, KeyPressEventArgs e)
         {
             if (itox < 0) return;
-            Double.TryParse(txtBedIC.Text, out this.m_Classes[itox].TOXINTB);
+            this.m_Classes[itox].InitialConditionsBed.IcConstant = txtBedIC.Text.ParseTo<float>(0);
         }
 
         private void txtBedIC_Leave(object sender, EventArgs e)
