@@ -5,6 +5,8 @@ using EVRALIX.Common.UnitConversion;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
+using EVRALIX.Common.Enums;
+using Calibration = EVRALIX.EFDC.Calibration;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -109,7 +111,7 @@ namespace EVRALIX.EE
                     chart.Series[chart.Series.Count - 1].Set_Properties(TS_General.DataSeries[chart.Series.Count - 1], true);
                     chart.Series[chart.Series.Count - 1].Title = GetSeriesTitle(stn, stn.Name + " - " + model.Calibration.DataLabel, cls, "", TS_General.DataSeries[chart.Series.Count - 1].Title);
                 }
-                m_diag.Text = string.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name);
+                m_diag.SetText(string.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name));
 
                 // The sign of Ravg picks the smoothing: negative means an FFT low-pass filter,
                 // positive means a moving average over time, and zero leaves the data raw. Both
@@ -166,7 +168,7 @@ namespace EVRALIX.EE
                     timeSeriesData[i] = s.Points[i].Y;
                 }
 
-                FFTFilter filter = new FFTFilter(xvalues, timeSeriesData, Math.Abs(stn.Ravg), 1, ref xvalues2, ref yvalues);
+                FFTFilter filter = new FFTFilter(xvalues, timeSeriesData, Math.Abs(stn.Ravg), 1, out xvalues2, out yvalues);
                 // When the filter returns nothing, no empty series is added for that source.
                 if (yvalues == null || yvalues.Length == 0)
                     continue;
@@ -212,7 +214,7 @@ namespace EVRALIX.EE
                 if (s.Visible == true && s.Points.Count > 1)
                 {
                     //calculate the moving avg by date
-                    TS_General.Moving_AvgDate(vp, MASlider, stn.Ravg, (float)s.InvalidFlag, ref tDatalist);
+                    TS_General.Moving_AvgDate(vp, MASlider, stn.Ravg, (float)s.InvalidFlag, out tDatalist);
                     // The suffix is added again each time this runs, so calling it twice on the
                     // same chart gives a doubled title.
                     s.Title += " (" + stn.Ravg + " hrs MA)" ;
@@ -288,7 +290,7 @@ namespace EVRALIX.EE
 
                 if (stn.Parameter != null)
                     yAxis.UnitSystem = stn.Parameter.UnitSystem;
-                uu = Station.GetUnitOptions(stn, stn.SubOpt, ref unit, units);
+                uu = Station.GetUnitOptions(stn, stn.SubOpt, out unit, units);
 
                 // This overwrites the label that GetUnitOptions returned through unit. Only the
                 // units array uu from that call is used.
@@ -382,7 +384,7 @@ namespace EVRALIX.EE
                 Mcharts.IsInit = true;
             }
             if (m_diag != null)
-                m_diag.Text = string.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name);
+                m_diag.SetText(string.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name));
         }
 
         /// <summary>
@@ -421,7 +423,7 @@ namespace EVRALIX.EE
             Units[] uu = null;
             LayerOptions opt = Station.GetLayerOption(stn);
             string units = Calibration.GetClassName(model, stn.Parameter, opt);
-            uu = Station.GetUnitOptions(stn, stn.SubOpt, ref parName, units);
+            uu = Station.GetUnitOptions(stn, stn.SubOpt, out parName, units);
             parName = Calibration.GetParName(model, stn, true);
             if (stn.Parameter != null)
             {
@@ -695,7 +697,7 @@ namespace EVRALIX.EE
             Mcharts.SubTitle.Text = tStr;
 
             if (m_diag != null)
-                m_diag.Text = string.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name);
+                m_diag.SetText(string.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name));
         }
     }
 }

@@ -12,6 +12,7 @@ using EVRALIX.Common.Graphics;
 using HtmlAgilityPack;
 using EVRALIX;
 using Font = System.Drawing.Font;
+using UnitConversion = EVRALIX.Common.UnitConversion;
 
 namespace EVRALIX.EE
 {
@@ -63,7 +64,7 @@ namespace EVRALIX.EE
             };
             Xaxis.Title.Text = "Time";
 
-            m_diag.Text = "Generating Flux Comparison...";
+            m_diag.SetText("Generating Flux Comparison...");
             ColorChart ColorChart = new ColorChart(false);
             string plotFilePath = "";
             string DatFilePath = "";
@@ -92,7 +93,7 @@ namespace EVRALIX.EE
                 sta.IsDataLoaded = isReload ? false : sta.IsModelLoaded;
             }
             List<Station> calibDataCalStns = model.CalFlux.Where(s => s.IsUsed).ToList();
-            calibration.CalibrationLoadModel(model, calibDataCalStns, m_diag, ComparisonType.FX, model.Calibration.TBegin, model.Calibration.TEnd);
+            calibration.CalibrationLoadModel(ViewLayerFactory.Source, model, calibDataCalStns, ComparisonType.FX, model.Calibration.TBegin, model.Calibration.TEnd);
 
             CheckFolderAutoGen(isGen, FilePaths);
             Utilities.isEscape = false;
@@ -161,7 +162,7 @@ namespace EVRALIX.EE
                 if (isGen[0])
                 {
                     plot.ExportImage(Path.Combine(FilePaths[0], plotFilePath), false);
-                    m_diag.Text = string.Format("Exported Plot: {0}", plotFilePath);
+                    m_diag.SetText(string.Format("Exported Plot: {0}", plotFilePath));
                 }
 
                 if (isGen[1])
@@ -175,8 +176,8 @@ namespace EVRALIX.EE
                         {
                             Station Stn2 = Stn[k];
                             plotFilePath = Path.ChangeExtension(Stn2.FileImage, ".dat");
-                            m_diag.Text = m_diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}",
-                                k + 1, Stn.Count, plotFilePath);
+                            m_diag.SetText(m_diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}",
+                                k + 1, Stn.Count, plotFilePath));
                             Stn2.ExportCalibrationTimeSeries(Path.Combine(FilePaths[1], plotFilePath));
                         }
                     }
@@ -187,7 +188,7 @@ namespace EVRALIX.EE
                         // it again.
                         plotFilePath = Path.GetFileNameWithoutExtension(plotFilePath) + ".dat";
                         plot.ExportToFile(System.IO.Path.Combine(FilePaths[1], plotFilePath));
-                        m_diag.Text = string.Format("Exported Data: {0}", plotFilePath);
+                        m_diag.SetText(string.Format("Exported Data: {0}", plotFilePath));
                     }
                 }
             }
@@ -200,11 +201,11 @@ namespace EVRALIX.EE
                 string extension = FileOpt == 1 ? ".htm" : ".txt";
                 plotFilePath = "calibFX_stats" + extension;
                 model.isCalViewMenu = false;
-                calibration.CalibrationStatistics_FX(model, m_diag, calibDataCalStns, ComparisonType.FX, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
+                calibration.CalibrationStatistics_FX(ViewLayerFactory.Source, model, calibDataCalStns, ComparisonType.FX, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
                 // The frmReportsOpts instance is not kept; creating it is enough to write the
                 // report to the given path.
                 new frmReportsOpts(model, calibDataCalStns, ComparisonType.FX, Path.Combine(StatPath, plotFilePath), Errors);
-                m_diag.Text = "Exported Error Statistics: " + plotFilePath;
+                m_diag.SetText("Exported Error Statistics: " + plotFilePath);
             }
             m_diag.Done();
         }
@@ -238,7 +239,7 @@ namespace EVRALIX.EE
             EFDCChart Chart = plot.EFDC_Chart;
             Chart.DateBase = model.Timing.DateBase;
 
-            m_diag.Text = "Generating Cruise Plots...";
+            m_diag.SetText("Generating Cruise Plots...");
             string plotFilePath = "";
             string DatFilePath = "";
 
@@ -272,7 +273,7 @@ namespace EVRALIX.EE
             List<Station> Stns = model.CalTrack.Where(s => s.IsUsed).ToList();
             // This cruise-track load passes an extra true flag that the flux and profile loads do
             // not pass.
-            calibration.CalibrationLoadModel(model, Stns, m_diag, ComparisonType.CR, model.Calibration.TBegin, model.Calibration.TEnd, true);
+            calibration.CalibrationLoadModel(ViewLayerFactory.Source, model, Stns, ComparisonType.CR, model.Calibration.TBegin, model.Calibration.TEnd, true);
             CheckFolderAutoGen(isGen, FilePaths);
             Utilities.isEscape = false;
 
@@ -317,7 +318,7 @@ namespace EVRALIX.EE
                 if (isGen[0])
                 {
                     plot.ExportImage(Path.Combine(FilePaths[0], plotFilePath), false);
-                    m_diag.Text = string.Format("Exported Plot: {0}", plotFilePath);
+                    m_diag.SetText(string.Format("Exported Plot: {0}", plotFilePath));
                 }
 
                 if (isGen[1])
@@ -325,15 +326,15 @@ namespace EVRALIX.EE
                     if (isGen[5])
                     {
                         plotFilePath = Path.ChangeExtension(calibData.FileImage, ".dat");
-                        m_diag.Text = m_diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}",
-                            k + 1, Stn.Count, plotFilePath);
+                        m_diag.SetText(m_diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}",
+                            k + 1, Stn.Count, plotFilePath));
                         calibData.ExportCalibrationTimeSeries(System.IO.Path.Combine(FilePaths[1], plotFilePath));
                     }
                     else
                     {
                         plotFilePath = Path.GetFileNameWithoutExtension(plotFilePath) + ".dat";
                         plot.ExportToFile(System.IO.Path.Combine(FilePaths[1], plotFilePath));
-                        m_diag.Text = string.Format("Exported Data: {0}", plotFilePath);
+                        m_diag.SetText(string.Format("Exported Data: {0}", plotFilePath));
                     }
                 }
             }
@@ -346,9 +347,9 @@ namespace EVRALIX.EE
                 string extension = (FileOpt == 1) ? ".htm" : ".txt";
                 plotFilePath = "calibCR_stats" + extension;
                 model.isCalViewMenu = false;
-                calibration.CalibrationStatistics_TS(model, m_diag, Stns, ComparisonType.CR, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
+                calibration.CalibrationStatistics_TS(ViewLayerFactory.Source, model, Stns, ComparisonType.CR, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
                 new frmReportsOpts(model, Stns, ComparisonType.CR, Path.Combine(FilePaths[2], plotFilePath), Errors);
-                m_diag.Text = "Exported Error Statistics: " + plotFilePath;
+                m_diag.SetText("Exported Error Statistics: " + plotFilePath);
             }
             m_diag.Done();
         }
@@ -375,7 +376,7 @@ namespace EVRALIX.EE
             MTChart.UpdateSize = false;
             MTChart.nRows = 2;
             MTChart.nCols = 1;
-            m_diag.Text = "Generating Cruise Profile Plots...";
+            m_diag.SetText("Generating Cruise Profile Plots...");
             ColorChart ColorChart = new ColorChart(false);
             string plotFilePath = "";
             string DatFilePath = "";
@@ -387,7 +388,7 @@ namespace EVRALIX.EE
             // The profile run creates Cruise with CRProfile only when none exists. A Cruise
             // already made by GenAutoPlot_CR is reused with its own type.
             if (calibration.Cruise == null)
-                calibration.Cruise = new Cruise(model, CruiseType.CRProfile);
+                calibration.Cruise = new Cruise(model, 2);
             if (File.Exists(calibration.CalTrackStationFile))
                 calibration.Cruise.GetStation(calibration.CalTrackStationFile);
 
@@ -422,7 +423,7 @@ namespace EVRALIX.EE
                 sta.IsDataLoaded = isReload ? false : sta.IsModelLoaded;
             }
             List<Station> Stns = model.CalTrack.Where(s => s.IsUsed).ToList();
-            calibration.CalibrationLoadModel(model, Stns, m_diag, ComparisonType.CR, model.Calibration.TBegin, model.Calibration.TEnd);
+            calibration.CalibrationLoadModel(ViewLayerFactory.Source, model, Stns, ComparisonType.CR, model.Calibration.TBegin, model.Calibration.TEnd);
             CheckFolderAutoGen(isGen, FilePaths);
             Utilities.isEscape = false;
 
@@ -453,7 +454,7 @@ namespace EVRALIX.EE
                 if (isGen[0])
                 {
                     plot.ExportGraphic(Path.Combine(FilePaths[0], plotFilePath), false);
-                    m_diag.Text = string.Format("Exported Plot: {0}", plotFilePath);
+                    m_diag.SetText(string.Format("Exported Plot: {0}", plotFilePath));
                 }
             }
 
@@ -465,9 +466,9 @@ namespace EVRALIX.EE
                 plotFilePath = "calibCRP_stats" + extension;
                 model.isCalViewMenu = false;
                 // Cruise profile statistics use the Cruise object and take no time window.
-                calibration.CalibrationCruiseStatistics(model, m_diag, Stns, calibration.Cruise, ComparisonType.CR, false, 0);
+                calibration.CalibrationCruiseStatistics(model, Stns, calibration.Cruise, ComparisonType.CR, false, 0);
                 new frmReportsOpts(model, Stns, ComparisonType.CR, Path.Combine(FilePaths[2], plotFilePath), Errors);
-                m_diag.Text = "Exported Error Statistics: " + plotFilePath;
+                m_diag.SetText("Exported Error Statistics: " + plotFilePath);
             }
             m_diag.Done();
         }
@@ -478,7 +479,7 @@ namespace EVRALIX.EE
         public static void GenAutoPlot_VP(Form parent, Model model, bool[] isGen, string[] FilePaths, bool[] Errors,
             bool isReload, int FileOpt, IODiagnostic diag, bool showType = false)
         {
-            diag.Text = "Generating Vertical Profile Plots...";
+            diag.SetText("Generating Vertical Profile Plots...");
             Calitype = ComparisonType.VP;
             m_model = model;
 
@@ -522,7 +523,7 @@ namespace EVRALIX.EE
             Utilities.isEscape = false;
 
             var Stns = model.CalVP.Where(s => s.IsUsed).ToList();
-            calibration.CalibrationLoadModel(model, Stns, diag, ComparisonType.VP, model.Calibration.TBegin, model.Calibration.TEnd);
+            calibration.CalibrationLoadModel(ViewLayerFactory.Source, model, Stns, ComparisonType.VP, model.Calibration.TBegin, model.Calibration.TEnd);
             CheckFolderAutoGen(isGen, FilePaths);
             // to compare based on CalGrp1 - CalGrp2, the TS need all traces in the list from the same station
             for (int k = 0; k < Stns.Count; k++)
@@ -571,7 +572,7 @@ namespace EVRALIX.EE
                         if (isGen[0])
                         {
                             plot.ExportGraphic(Path.Combine(FilePaths[0], graphicfile), false);
-                            diag.Text = string.Format("Exported Plot: {0}", graphicfile);
+                            diag.SetText(string.Format("Exported Plot: {0}", graphicfile));
                         }
                     }
 
@@ -582,8 +583,8 @@ namespace EVRALIX.EE
                             // plotFilePath is replaced by the .dat name, and the next station's
                             // PlottingStationVP is expected to set it again through ref.
                             plotFilePath = Path.ChangeExtension(Stn2.FileImage, ".dat");
-                            diag.Text = diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}",
-                                k + 1, Stn.Count, plotFilePath);
+                            diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}",
+                                k + 1, Stn.Count, plotFilePath));
                             Stn2.ExportCalibrationTimeSeries(Path.Combine(FilePaths[1], plotFilePath));
                         }
                         else
@@ -591,7 +592,7 @@ namespace EVRALIX.EE
                             string Name = FilePaths[1];
                             string datFilePath = Path.GetFileNameWithoutExtension(plotFilePath) + ".dat";
                             plot.ExportToFile(System.IO.Path.Combine(FilePaths[1], datFilePath), true);
-                            diag.Text = string.Format("Exported Data: {0}", datFilePath);
+                            diag.SetText(string.Format("Exported Data: {0}", datFilePath));
                         }
                     }
                 }
@@ -604,9 +605,9 @@ namespace EVRALIX.EE
                 string extension = (FileOpt == 1) ? ".htm" : ".txt";
                 plotFilePath = "calibVP_stats" + extension;
                 model.isCalViewMenu = false;
-                calibration.CalibrationStatistics_VP(model, diag, Stns, ComparisonType.VP, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
+                calibration.CalibrationStatistics_VP(model, Stns, ComparisonType.VP, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
                 new frmReportsOpts(model, Stns, ComparisonType.VP, Path.Combine(StatPath, plotFilePath), Errors);
-                diag.Text = "Exported Error Statistics: " + plotFilePath;
+                diag.SetText("Exported Error Statistics: " + plotFilePath);
             }
 
             diag.Done();

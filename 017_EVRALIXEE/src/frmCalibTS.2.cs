@@ -15,6 +15,7 @@ namespace EVRALIX.EE
     using EVRALIX.Common.Graphics;
     using EVRALIX.Common.SystemHelpers;
     using String = System.String;
+    using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
     public partial class frmCalibTS : frmBase
     {
@@ -162,7 +163,7 @@ namespace EVRALIX.EE
             // second day.
             tbxStartDate.Text = m_model.Timing.DateBase.AddDays(TBegin).ToString(StringConstants.FormatDateTime);
             tbxEndDate.Text = m_model.Timing.DateBase.AddDays(TEnd).ToString(StringConstants.FormatDateTime);
-            m_diag = new IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, "");
+            IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar); m_diag = IODiagnostic.Instance;
 
 
             // Index 0 holds the time-series layout and index 1 the correlation layout; the browse
@@ -360,7 +361,7 @@ namespace EVRALIX.EE
                 if (dgvData.Rows[e.RowIndex].Cells[e.ColumnIndex].Value != null)
                 {
                     sFind = dgvData.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString();
-                    m_diag.Text = sFind;
+                    m_diag.SetText(sFind);
                 }
             }
 
@@ -621,7 +622,7 @@ namespace EVRALIX.EE
             // Clearing isCalViewMenu makes Get_TSGroup take every used station and ignore idx.
             m_model.isCalViewMenu = false;
 
-            m_diag.Text = "Loading Calibration Data";
+            m_diag.SetText("Loading Calibration Data");
 
             m_tsgroups = Get_TSGroup(idx);
 
@@ -635,7 +636,7 @@ namespace EVRALIX.EE
             }
 
             // Statistics run only over m_stations, which Get_TSGroup has just refilled.
-            m_calibration.CalibrationStatistics_TS(m_model, m_diag, m_stations, ComparisonType.TS, chkReLoad.Checked, 0, TBegin, TEnd);
+            m_calibration.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, m_stations, ComparisonType.TS, chkReLoad.Checked, 0, TBegin, TEnd);
 
             frmReportsOpts ctl = new frmReportsOpts(m_model, m_stations, ComparisonType.TS);
 
@@ -707,7 +708,7 @@ namespace EVRALIX.EE
                     paramName = m_CalTS[i].Parameter == null ? "None" : m_CalTS[i].Parameter.Name;
                     if (m_CalTS[i].Parameter == null && m_CalTS[i].VarID != 0)
                     {
-                        paramName = EVRALIX.Common.Utilities.GetDescription<Parameters>(m_CalTS[i].VarID);
+                        paramName = EVRALIX.Common.Utilities.GetDescription(m_CalTS[i].VarID);
                     }
 
                     // The image name is the prefix, the ID as three digits, the station name and
@@ -973,7 +974,7 @@ namespace EVRALIX.EE
                 // The chart read from the file is applied to the plot window's chart.
                 ctl.EFDC_Chart.Set_Properties(charts[ctl.GroupIdx], true, isCP, doSeries, doAxis, true);
 
-				m_diag.Text = "";
+				m_diag.SetText("");
 				m_diag.Done();
 			}
             catch (Exception ex)
@@ -1151,7 +1152,7 @@ namespace EVRALIX.EE
             if (i > 0 && i > 0 && dgvData.CurrentCell.Value != null)
             {
                 sFind = dgvData.CurrentCell.Value.ToString();
-                m_diag.Text = sFind;
+                m_diag.SetText(sFind);
             }
 
             if (e.Control && e.KeyCode == Keys.U)

@@ -18,6 +18,10 @@ using OpenTK.WinForms;
 using OpenTK.Mathematics;
 using OpenTK.Graphics;
 using EVRALIX.Common.Geometry;
+using EVRALIX.Common.Enums;
+using EVRALIX.EFDC.ViewLayers;
+using EVRALIX.Data.InputDataModels.Propwash;
+using Parameter = EVRALIX.EFDC.Parameter.Parameter;
 
 namespace EVRALIX.EE
 {
@@ -270,7 +274,7 @@ namespace EVRALIX.EE
                     trackIdx = trackPointIdx = -1;
 
                     // gross info
-                    sb.AppendFormat("\nGross Tonnage: {0}", ship.gross_tonnage);
+                    sb.AppendFormat("\nGross Tonnage: {0}", ship.ShipInfoData.gross_tonnage);
 
                     // track
                     track = (sel.Objects as object[])[1] as ShipTrack;

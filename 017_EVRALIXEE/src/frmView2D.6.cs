@@ -18,6 +18,7 @@ using EVRALIX.EFDC.FieldData;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions.WaterQuality;
 using EVRALIX.EFDC.ViewLayers;
+using DrawMode = EVRALIX.Common.Enums.DrawMode;
 
 namespace EVRALIX.EE
 {
@@ -44,7 +45,7 @@ namespace EVRALIX.EE
             Cell cell = null;
             SelectedObject selectedObject = null;
             bool modelIsUpdated = false;
-            Layer current = layerControl1.SelectedLayer;
+            Layer current = layerControl1.SelectedLayer as Layer;
             Station station = null;
             // Every item wired to this handler must be a ToolStripMenuItem with ObjectEditOptions
             // in Tag. Otherwise the cast or opt.Index throws.
@@ -92,7 +93,7 @@ namespace EVRALIX.EE
                             pickedCell.IsActive = false;
                             // Point sources are matched by Col/Row, not by reference. Any entry
                             // for the same cell position is dropped.
-                            m_model.WQModule.psCells.RemoveAll(x => pickedCell.Col == x.Col && pickedCell.Row == x.Row);
+                            m_model.WQModule.psCells.RemoveAll(x => pickedCell.Col == x.IPS && pickedCell.Row == x.JPS);
                             BoundaryEdits.DeleteBcCell(m_model, pickedCell);
 
                             // This removes the first N-S link with either end at this cell. The
@@ -206,7 +207,7 @@ namespace EVRALIX.EE
                         ConnectionLayer cl = ((ConnectionLayer)current);
                         m_active_mode = MouseMode.CONNECT_CELLS;
                         this.m_PtNE = new Point3D(cell.Xc, cell.Yc);
-                        m_draw = DrawMode.LINE;
+                        m_draw = DrawMode.Line;
                         cl.ReDraw();
                         // Every add-connection option sets CellConnections to 3.
                         m_model.Grid.ControlData.CellConnections = 3;
@@ -219,7 +220,7 @@ namespace EVRALIX.EE
                         ((ConnectionLayer)current).AddConnectorE(cell.Col, cell.Row);
                         ConnectionLayer cl = ((ConnectionLayer)current);
                         m_active_mode = MouseMode.CONNECT_CELLS;
-                        m_draw = DrawMode.LINE;
+                        m_draw = DrawMode.Line;
                         this.m_PtNE = new Point3D(cell.Xc, cell.Yc);
                         cl.ReDraw();
                         m_model.Grid.ControlData.CellConnections = 3;
@@ -742,7 +743,7 @@ namespace EVRALIX.EE
                                     bcv.Name = "Sediment Bed Core";
                                     bcv.IsSelectable = true;
                                     bcv.IsEditable = true;
-                                    bcv.OnModifyData += new EventHandler<EventArgs>(EditSedimentBedCore);
+                                    bcv.OnModifyData += new EventHandler(EditSedimentBedCore);
                                     bcv.OnViewExtent += new EventHandler<EventArgs>(Layer_ViewExtent);
                                     // When the session projection is not the default and the file
                                     // has no spatial reference, the user picks a coordinate
@@ -1033,7 +1034,7 @@ namespace EVRALIX.EE
                         // On success, InsertSingleTrackPoint fills fTrack and fPoint. A null point
                         // or track means nothing was inserted, and the handler leaves the
                         // selection as it was.
-                        ShipTrackPoint tp = stl.InsertSingleTrackPoint(ship, pt, dist, selectedObject.Indices, ref fTrack, ref fPoint);
+                        ShipTrackPoint tp = stl.InsertSingleTrackPoint(ship, pt, dist, selectedObject.Indices, out fTrack, out fPoint);
                         if (tp == null || fTrack == null) break;
                         // The selection is rebuilt around the inserted point. Its position in the
                         // track is looked up with IndexOf because insertion shifts later points.
@@ -1069,7 +1070,7 @@ namespace EVRALIX.EE
                         // pt and fills fTrack and fPoint. The next point, fPoint2 + 1, is read as
                         // the segment end, so the returned index is expected to start a segment.
                         // rotAngle is passed only because the ref parameter needs a variable.
-                        int fPoint2 = stl.FindTrackPoint(ship, pt, dist, ref fTrack, ref fPoint, ref rotAngle); //rotAngle is not used here
+                        int fPoint2 = stl.FindTrackPoint(ship, pt, dist, out fTrack, out fPoint, out rotAngle); //rotAngle is not used here
                         if (fTrack == null || fPoint2 < 0) return;
                         ShipTrackPoint tp2 = fTrack.track[fPoint2];
                         ShipTrackPoint tp3 = fTrack.track[fPoint2 + 1];

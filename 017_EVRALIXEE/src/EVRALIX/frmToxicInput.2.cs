@@ -156,7 +156,7 @@ namespace EVRALIX
 
                 // With no hard bottom every cell counts as bed. Otherwise only cells with a
                 // positive BedMap entry count.
-                bool activeBed = m_model.SedimentModule.ControlData.HardBottomOption == (int)HardBottomOptions.NoHardBottom
+                bool activeBed = m_model.SedimentModule.ControlData.HardBottomOption == 0
                                  || m_model.SedimentBed.BedMap[nn] > 0;
                 if (!activeBed) { iBed++; continue; }
 
@@ -557,6 +557,40 @@ namespace EVRALIX
                 this.rdbConstParWC.Checked = !m_ToxMod.IsVarParW;
                 this.rdbVaryParWC.Checked = m_ToxMod.IsVarParW;
             }
+        }
+
+        /// <summary>
+        /// Copies the checked sorption option to every class. If no sorption radio button is
+        /// checked, num2 stays 0 and every class gets ISTOC 0.
+        /// </summary>
+        private void btnAll_Click(object sender, EventArgs e)
+        {
+            var result = 0;
+            var num1 = 0;
+            var num2 = 0;
+            int.TryParse(this.tbxnToxics.Text, out result);
+            foreach (Control control in this.grbBedSpec.Controls)
+            {
+                if (control is RadioButton radioButton && radioButton.Checked)
+                {
+                    num1 = Parse.ParseInt(radioButton.Tag.ToString(), num1, "");
+                    break;
+                }
+            }
+
+            foreach (Control control in this.grbSorption.Controls)
+            {
+                if (control is RadioButton radioButton && radioButton.Checked)
+                {
+                    num2 = Parse.ParseInt(radioButton.Tag.ToString(), num2, "");
+                    break;
+                }
+            }
+
+            // result is reused here as the loop index.
+            result = 0;
+            while (result < _mEntities.Count)
+                this._mEntities[result++].Partitioning.ISTOC = num2;
         }
 
     }

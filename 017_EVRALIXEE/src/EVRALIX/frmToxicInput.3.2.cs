@@ -4,6 +4,8 @@ using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Parameter;
+using EVRALIX.Common.Repositories;
+using EVRALIX.Data.InputDataModels.ChemFate;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -162,43 +164,9 @@ namespace EVRALIX
 
                 // Apply new Toxics
                 m_NTOX = ntox;
-                m_model.NTOX = m_NTOX;
+                m_ToxMod.ClassCount = m_NTOX;
                 m_ToxMod.ResizeArrays();
             }
-        }
-
-        // Edit drydep 
-        private void btnDry_Click(object sender, EventArgs e)
-        {
-            IsDataSeriesChanged = false;
-            if (m_model.ToxicModule == null) return;
-            if (m_model.TXDRY == null) return;
-
-            // Check to see if we are making a change in the number of contaminants
-            ApplyChangeNTOX();    // This seems correct place for this function call. 
-
-            // TXDRY is passed by ref because the editor may replace the list. The average is read
-            // from the returned reference, and again only if that list holds at least one entry.
-            EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(this.m_parent, this.m_model, ref this.m_model.TXDRY,
-                 DataSeriesType.ToxicDryDeposition1, 0, out IsDataSeriesChanged, iTox);
-            if (m_model.TXDRY != null && m_model.TXDRY.Count > 0)
-                txtDryAvg.Text = m_model.TXDRY[0].AVGFunction(iTox).ToString(valFormat);
-        }
-
-        //wet
-        private void btnWet_Click(object sender, EventArgs e)
-        {
-            IsDataSeriesChanged = false;
-            if (m_model.ToxicModule == null) return;
-            if (m_model.TXWET == null) return;
-
-            // Check to see if we are making a change in the number of contaminants
-            ApplyChangeNTOX();    // This seems correct place for this function call. 
-            EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(this.m_parent, this.m_model, ref this.m_model.TXWET,
-                DataSeriesType.ToxicWetDeposition1, 0, out IsDataSeriesChanged, iTox);
-            if (m_model.TXWET != null && m_model.TXWET.Count > 0)
-                txtWetAvg.Text = m_model.TXWET[0].AVGFunction(iTox).ToString(valFormat);
-
         }
 
         private void chkConstantBed_CheckedChanged(object sender, EventArgs e)
@@ -211,7 +179,7 @@ namespace EVRALIX
                 // In constant bed mode, ICFLAG follows the water-column checkbox: 0 when it is
                 // constant, 1 when it is assigned spatially.
                 if (m_toxClass != null)
-                    m_toxClass.ICFLAG = chkConstantWC.Checked ? 0 : 1;
+                    m_toxClass.InitialConditionsBed.Icflag = 0;  // the water column's flag is its own (chkConstantWC)
 
                 tbxBedIC.Enabled = true;
                 rbnUnitVolume.Enabled = true;
@@ -227,26 +195,6 @@ namespace EVRALIX
                 rbnUnitArea.Enabled = false;
                 btnAssignBedIC.Enabled = true;
             }
-        }
-
-        //part coef bulk
-        private void btnVaryParB_Click(object sender, EventArgs e)
-        {
-            List<string> lstLayers = new List<string>();
-            foreach (var tox in m_Classes)
-                lstLayers.Add(tox.ToString());
-
-            ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_NSXD);
-            frmInterpClass<string> frm = new frmInterpClass<string>(m_model.Grid, m_ToxMod.TOXPARB,
-                lstLayers, iTox, m_model.ToxicModule, this.m_Classes, m_NSXD);
-            frm.Text = string.Format("{0}: {1}", Constants.InterpolationFormTitle, "Chemical Fate and Transport");
-            Utilities.SetControlCenter(this, frm);
-            if (frm.ShowDialog(this) == DialogResult.OK)
-            {
-                m_ToxMod.TOXPARB = frm.Results;
-                txtAVGVaryParB.Text = string.Format("{0:G6}", Toxic_AVG(m_ToxMod.TOXPARB[iTox], true));
-            }
-
         }
 
         //change toxics number
@@ -269,14 +217,14 @@ namespace EVRALIX
         /// Adds, copies or deletes a contaminant class: method 1 appends a new class, 2 appends a
         /// deep copy of the selected one, 3 removes the selected one; any other value returns with
         /// nothing changed. Every per-contaminant array is indexed by contaminant first, so each
-        /// branch must grow or shrink all of them together with m_Classes, or later indexing by
+        /// branch must grow or shrink all of them together with _mEntities, or later indexing by
         /// iTox goes out of range.
         /// </summary>
         void ChangeNTOX(int method)
         {
             // iTox is refreshed from the combo box first, because both the copy source and the
             // deleted entry are chosen by it. If nothing is selected it becomes -1, and the copy
-            // branch would then index m_Classes[-1].
+            // branch would then index _mEntities[-1].
             iTox = cbxToxic.SelectedIndex;
             int selClassIndex = iTox;
             switch (method)
@@ -312,8 +260,8 @@ namespace EVRALIX
                         // The new class takes m_NTOX as its number, which after the increment is
                         // the one-based position of the new last entry. Example: with 3
                         // contaminants it becomes class 4 at index 3.
-                        m_Classes.Add(new ToxicClass(m_NTOX));
-                        m_Classes[m_NTOX - 1].ResizeArrays(m_model.NSED, m_model.NSND);
+                        _mEntities.Add(new ChemFateClass(m_NTOX));
+                        _mEntities[m_NTOX - 1].ResizeArrays(m_model.NSED, m_model.NSND);
                         selClassIndex = m_NTOX - 1;
                         break;
                     }
@@ -336,19 +284,21 @@ namespace EVRALIX
                         ArrayResize.Resize3D(ref m_ToxMod.TOXPARW, m_NTOX, m_LC, m_KC);
                         ArrayResize.Resize3D(ref m_ToxMod.TOXPARB, m_NTOX, m_LC, m_model.KB);
 
-                        m_Classes.Add(new ToxicClass(m_NTOX));
+                        _mEntities.Add(new ChemFateClass(m_NTOX));
                         // The placeholder added on the line above is replaced by a deep copy of
                         // the selected class. Fields must be copied deeply so that editing the
                         // copy leaves the source untouched.
-                        m_Classes[m_NTOX - 1] = m_Classes[iTox].DeepClone();
+                        var copy = _mEntities[iTox].DeepClone();
+                        copy.ID = m_NTOX.ToString();  // the repository refuses a second entry with the source's ID
+                        _mEntities[m_NTOX - 1] = copy;
 
                         // ID, NTOXN and Name are reset after the clone, because the clone carries
                         // the source's identity. Example: copying "Benzene" when NTOX becomes 4
                         // gives ID 4 and the name "Benzene Copy".
-                        m_Classes[m_NTOX - 1].ID = m_NTOX;
-                        m_Classes[m_NTOX - 1].NTOXN = m_NTOX;
-                        m_Classes[m_NTOX - 1].Name = m_Classes[iTox].Name + " Copy";
-                        m_Classes[m_NTOX - 1].ResizeArrays(m_model.NSED, m_model.NSND);
+                        _mEntities[m_NTOX - 1].ID = m_NTOX.ToString();
+                        _mEntities[m_NTOX - 1].NTOXN = m_NTOX;
+                        _mEntities[m_NTOX - 1].Name = _mEntities[iTox].Name + " Copy";
+                        _mEntities[m_NTOX - 1].ResizeArrays(m_model.NSED, m_model.NSND);
                         // Water-column partition coefficients and initial concentrations are
                         // copied layer by layer, from 0 to m_KC-1. Bed arrays follow in a separate
                         // loop because they are sized by KB.
@@ -390,9 +340,10 @@ namespace EVRALIX
                         m_ToxMod.TOXPARW = m_ToxMod.TOXPARW.Where((source, index) => index != iTox).ToArray();
                         m_ToxMod.TOXPARB = m_ToxMod.TOXPARB.Where((source, index) => index != iTox).ToArray();
 
-                        var varPrmTox = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.JSTOX);
-                        if (iTox < m_Classes.Count)
-                            m_Classes.RemoveAt(iTox);
+                        // left out: the current Parameters enum has no JSTOX member
+                        // var varPrmTox = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.JSTOX);
+                        if (iTox < _mEntities.Count)
+                            _mEntities.RemoveAt(iTox);
                         // Selection returns to the first contaminant after a delete, since the old
                         // index may no longer exist.
                         selClassIndex = 0;
@@ -404,173 +355,51 @@ namespace EVRALIX
 
             // The JSTOX and TOXVDEP parameters are kept in step with the new count. A null lookup
             // is skipped, so a model without these parameters still works.
-            Parameter varParam = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.JSTOX);
-            if (varParam != null)
-            {
-                varParam.Classes = m_NTOX;
-            }
+            // left out: the current Parameters enum has no JSTOX or TOXVDEP member
+            // Parameter varParam = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.JSTOX);
+            // if (varParam != null)
+            // {
+                // varParam.Classes = m_NTOX;
+            // }
 
-            varParam = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TOXVDEP);
-            if (varParam != null)
-            {
-                varParam.Classes = m_NTOX;
-            }
+            // varParam = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TOXVDEP);
+            // if (varParam != null)
+            // {
+                // varParam.Classes = m_NTOX;
+            // }
 
             //will need for setting of class id, name
-            List<ToxicClass> classList = new List<ToxicClass>();
+            List<ChemFateClass> classList = new List<ChemFateClass>();
             // Classes are renumbered 1..NTOX in list order, so IDs stay contiguous after a delete.
             // The branch for i >= Count only builds a default "Contaminant n" class when the list
             // is shorter than m_NTOX.
             for (int i = 0; i < m_NTOX; i++)
             {
-                m_Classes[i].ID = i + 1;
-                m_Classes[i].NTOXN = i + 1;
-                if (i >= m_Classes.Count)
+                _mEntities[i].ID = (i + 1).ToString();
+                _mEntities[i].NTOXN = i + 1;
+                if (i >= _mEntities.Count)
                 {
-                    ToxicClass tox = new ToxicClass(i + 1);
+                    ChemFateClass tox = new ChemFateClass(i + 1);
                     tox.ResizeArrays(m_NSED, m_NSND);
-                    tox.ID = i + 1;
+                    tox.ID = (i + 1).ToString();
                     tox.Name = "Contaminant " + (i + 1).ToString();
                     classList.Add(tox);
                 }
                 else
                 {
-                    classList.Add(m_Classes[i]);
+                    classList.Add(_mEntities[i]);
                 }
             }
-            m_Classes = classList;
+            _mEntities = new EntityRepository<ChemFateClass>(classList);
             // DataSource is cleared before it is set again. Assigning the same list instance would
             // not refresh the displayed names or count.
             cbxToxic.DataSource = null;
-            cbxToxic.DataSource = m_Classes;
+            cbxToxic.DataSource = _mEntities.ClassList;
             cbxToxic.SelectedIndex = selClassIndex;
             tbxnToxics.Text = m_NTOX.ToString();
             // selClassIndex must be a valid index here. After deleting the only contaminant the
             // list is empty, and this index is out of range.
-            m_toxClass = m_Classes[selClassIndex];
-        }
-
-        //POC
-        private void rbPOC_CheckedChanged(object sender, EventArgs e)
-        {
-            foreach (Control ctl in grbPOCwc.Controls)
-            {
-                if (ctl is RadioButton && ((RadioButton)ctl).Checked)
-                {
-                    // ISTPOCW is taken from the Tag of the checked radio button. A Tag that does
-                    // not parse keeps the previous value.
-                    m_ToxMod.ISTPOCW = Utilities.ParseInt(((RadioButton)ctl).Tag.ToString(),
-                        m_ToxMod.ISTPOCW);
-                    break;
-                }
-            }
-
-            // If selected method supports setting field data enable btn;
-            btnAssignPOCW.Enabled = rdbPOCPVary.Checked || rdbPOCPwVaryfPOC.Checked;
-            // The single-value box and the field-average box are enabled opposite to each other,
-            // so only the input that belongs to the chosen mode can be edited.
-            tbxSTPOCWC.Enabled = !btnAssignPOCW.Enabled; // disable so user cant change
-            txtAvgPOCWC.Enabled = btnAssignPOCW.Enabled;
-
-
-            // refresh Single value from place value
-            if (m_ToxMod.ISTPOCW == 1 || m_ToxMod.ISTPOCW == 0)
-            {
-                // Modes 0 and 1 average the shared POCW field, while modes 2 and 3 average the
-                // selected contaminant's FPOCW. Only the first element of the returned average is
-                // shown.
-                var avgGrid = m_ToxMod.WCAverage(m_ToxMod.POCW);
-                this.txtAvgPOCWC.Text = Math.Round(avgGrid[0], 6).ToString();
-            }
-            else if (m_ToxMod.ISTPOCW == 3 || m_ToxMod.ISTPOCW == 2)
-            {
-                int indx = cbxToxic.SelectedIndex;
-                var avgGrid = m_ToxMod.WCAverage(m_ToxMod.FPOCW[indx]);
-                this.txtAvgPOCWC.Text = Math.Round(avgGrid[0], 6).ToString();
-            }
-
-
-            if (rdbPOCCons.Focused || rdbPOCPVary.Focused || rdbPOCPVaryfPOC.Focused || rdbPOCPwVaryfPOC.Focused || rdbPOCFunc.Focused)
-            {
-                switch (m_ToxMod.ISTPOCW)
-                {
-                    case 0:
-                        {
-                            break;
-                        }
-                    case 1:
-                        {
-                            break;
-                        }
-                    case 2:
-                        {
-                            break;
-                        }
-                    case 3:
-                        {
-                            break;
-                        }
-                }
-            }
-        }
-
-        //end void rbPOC_CheckedChanged(object sender, EventArgs e)
-        //POC in bed
-        private void rdPOCB_CheckedChanged(object sender, EventArgs e)
-        {
-            foreach (Control ctl in grbPOCbed.Controls)
-            {
-                if (ctl is RadioButton && ((RadioButton)ctl).Checked)
-                {
-                    m_ToxMod.ISTPOCB = Utilities.ParseInt(((RadioButton)ctl).Tag.ToString(),
-                        m_ToxMod.ISTPOCB);
-                    break;
-                }
-            }
-
-            // If selected method supports setting field data enable btn;
-            btnAssignPOCB.Enabled = rdbPOCBPVary.Checked || rdbPOCBPwVaryfPOC.Checked;
-            tbxSTPOCSedB.Enabled = !btnAssignPOCB.Enabled; // disable so user cant change
-            txtAvgPOCB.Enabled = btnAssignPOCB.Enabled;
-
-            // refresh Single value from place value
-            if (m_ToxMod.ISTPOCB == 1)
-            {
-                this.txtAvgPOCB.Text = string.Format("{0:G6}", ToxicIC_AVG(POCB));
-            }
-            else if (m_ToxMod.ISTPOCB == 3 || m_ToxMod.ISTPOCB == 2)
-            {
-                int indx = cbxToxic.SelectedIndex;
-                this.txtAvgPOCB.Text = string.Format("{0:G6}", ToxicIC_AVG(FPOCB[indx]));
-            }
-            else if (m_ToxMod.ISTPOCB == 4)
-            {
-                int indx = cbxToxic.SelectedIndex;
-                this.txtAvgPOCB.Text = string.Format("{0:G6}", ToxicIC_AVG(FOCB[indx]));
-            }
-
-            if (rdbPOCBCons.Focused || rdbPOCBPVary.Focused || rdbPOCBPVaryfPOC.Focused || rdbPOCBPwVaryfPOC.Focused || rdbPOCBFunc.Focused)
-            {
-                switch (m_ToxMod.ISTPOCB)
-                {
-                    case 0:
-                        {
-                            break;
-                        }
-                    case 1:
-                        {
-                            break;
-                        }
-                    case 2:
-                        {
-                            break;
-                        }
-                    case 3:
-                        {
-                            break;
-                        }
-                }
-            }
+            m_toxClass = _mEntities[selClassIndex];
         }
 
         private void tbxnToxics_KeyDown(object sender, KeyEventArgs e)

@@ -54,17 +54,18 @@ namespace EVRALIX
 
             // The class counts of these parameters follow the contaminant count. A parameter the
             // model lacks is skipped.
-            var parameter = m_model.GetParameter(Parameters.OCDEP);
-            if (parameter != null)
-            {
-                parameter.Classes = m_NTOX;
-            }
+            // left out: the current Parameters enum has no OCDEP or TOXCom member
+            // var parameter = m_model.GetParameter(Parameters.OCDEP);
+            // if (parameter != null)
+            // {
+                // parameter.Classes = m_NTOX;
+            // }
 
-            parameter = m_model.GetParameter(Parameters.TOXCom);
-            if (parameter != null)
-            {
-                parameter.Classes = m_NTOX;
-            }
+            // parameter = m_model.GetParameter(Parameters.TOXCom);
+            // if (parameter != null)
+            // {
+                // parameter.Classes = m_NTOX;
+            // }
 
             // Existing classes are kept by position and only the tail changes. Going from 3 to 5
             // keeps entries 1–3 and appends "Contaminant 4" and "Contaminant 5". Going from 5 to 3
@@ -314,6 +315,18 @@ namespace EVRALIX
                 _mEntities[iTox].InitialConditionsBed.IcConstant = value;
         }
 
+        private void rdbBedMass_CheckedChanged(object sender, EventArgs e)
+        {
+            foreach (Control ctrl in grbBedSpec.Controls)
+            {
+                if (ctrl is RadioButton && ((RadioButton)ctrl).Checked)
+                {
+                    m_ToxMod.ControlData.BedInputUnits = Parse.ParseInt(ctrl.Tag.ToString(), m_ToxMod.ControlData.BedInputUnits);
+                    break;
+                }
+            }
+        }
+
         /// <summary>
         /// Sets "C-9.  Initial Bed and Water Column Concentrations: dialog elements from Toxic Model
         /// </summary>
@@ -361,6 +374,37 @@ namespace EVRALIX
             toolTip1.SetToolTip(chkConstantBed, "No sediment bed layers (Sediment Layers = 0). Spatial bed values cannot be stored.");
             toolTip1.SetToolTip(btnAssignBedIC, "No sediment bed layers (Sediment Layers = 0). Spatial bed values cannot be stored.");
             toolTip1.SetToolTip(txtAvg, "No sediment bed layers (Sediment Layers = 0). Spatial bed values cannot be stored.");
+        }
+
+        /// <summary>
+        /// Sets values updated in "C-9.  Initial Bed and Water Column Concentrations: dialog elements from Toxic Model
+        /// </summary>
+        private void GetICTab()
+        {
+            m_toxClass.InitialConditionsBed.Icflag = !chkConstantBed.Checked ? 1 : 0;
+            m_toxClass.InitialConditionsWater.Icflag = !chkConstantWC.Checked ? 1 : 0;
+
+            foreach (Control ctrl in grbBedSpec.Controls)
+            {
+                if (ctrl is RadioButton && ctrl.Tag != null && ((RadioButton)ctrl).Checked)
+                {
+                    m_ToxMod.ControlData.BedInputUnits = Parse.ParseInt(ctrl.Tag.ToString(), m_ToxMod.ControlData.BedInputUnits);
+                    break;
+                }
+            }
+
+            // Constants are stored only when the text parses. Otherwise the previous value stays.
+            if (float.TryParse(tbxBedIC.Text, out var bedIc))
+                m_toxClass.InitialConditionsBed.IcConstant = bedIc;
+            if (float.TryParse(tbxWCIC.Text, out var wcIc))
+                m_toxClass.InitialConditionsWater.IcConstant = wcIc;
+        }
+
+        // Assigns the value only when the text parses; otherwise the previous value stays.
+        private void TryAssign(string text, Action<float> assign)
+        {
+            if (float.TryParse(text, out var val))
+                assign(val);
         }
 
         private void tbxSTDOCWC_TextChanged(object sender, EventArgs e)
@@ -474,12 +518,18 @@ namespace EVRALIX
             }
         }
 
+        private void dgvToxic_1_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            if (m_Loading)
+                return;
+        }
+
         private void dgvToxic_1_KeyDown(object sender, KeyEventArgs e)
         {
             // m_Loading stays true while the key handler edits cells, so CellValueChanged returns
             // early for each of them.
             m_Loading = true;
-            DataGrid.dgvData_KeyDown(sender, e, dgvToxic_1);
+            EVRALIX.Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvToxic_1);
             m_Loading = false;
         }
 
@@ -488,7 +538,7 @@ namespace EVRALIX
             // m_Loading stays true while the key handler edits cells, so each cell it changes is
             // not written back one by one.
             m_Loading = true;
-            DataGrid.dgvData_KeyDown(sender, e, dgvToxic_0);
+            EVRALIX.Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvToxic_0);
             m_Loading = false;
         }
 
