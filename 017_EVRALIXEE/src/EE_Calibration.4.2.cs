@@ -70,7 +70,7 @@ namespace EVRALIX.EE
 
             Cruise.TypePlot = 2;
             Calitype = calibtype;
-            if (calibtype == ComparisonType.CruisePlotLine && File.Exists(calib.CalTrackStationFile))
+            if (calibtype == ComparisonType.CR && File.Exists(calib.CalTrackStationFile))
             {
                 Cruise.GetStation(calib.CalTrackStationFile);
             }
@@ -107,7 +107,7 @@ namespace EVRALIX.EE
 
             // A cruise plot stacks two charts vertically, two rows by one column, and hides the
             // series selector.
-            if (calibtype == ComparisonType.CruisePlotLine)
+            if (calibtype == ComparisonType.CR)
             {
                 frm.ShowCruise = true;
                 frm.MTChart.nRows = 2;
@@ -119,7 +119,7 @@ namespace EVRALIX.EE
 
             // The paging events are bound to the plotter that matches the comparison type. Each
             // handler re-reads GroupIdx from the form and redraws that page.
-            if (calibtype == ComparisonType.CruisePlotLine)
+            if (calibtype == ComparisonType.CR)
             {
                 frm.OnPlotNextPage += new EventHandler(PlotCruiseProfiles);
                 frm.OnPlotPrevPage += new EventHandler(PlotCruiseProfiles);
@@ -140,7 +140,7 @@ namespace EVRALIX.EE
             frm.OnClose += new EventHandler(OnClose);
             frm.OnReset += new EventHandler(OnReset);
             frm.OnApply += new EventHandler(OnApplyProfile);
-            if (calibtype == ComparisonType.CruisePlotLine)
+            if (calibtype == ComparisonType.CR)
             {
                 // The first page is drawn before the window is shown, so it opens with content.
                 PlotCruiseProfiles(frm, null);
@@ -186,7 +186,7 @@ namespace EVRALIX.EE
             if (mainchart == null)
                 return;
             if (Diag != null)
-                Diag.Text = "Plotting cruise profile data";
+                Diag.SetText("Plotting cruise profile data");
 
 
               if (stationidx < 0)
@@ -196,7 +196,7 @@ namespace EVRALIX.EE
             Calibration calibration = m_model.Calibration;
             // Model results are reloaded for every station on each page change, with -1 and -1 as
             // the time bounds.
-            calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.CruisePlotLine, -1, -1, false);
+            calibration.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.CR, -1, -1, false);
 
             // Stations is indexed by groupidx, not by stationidx. This assumes the group list and
             // the station list run in the same order.
@@ -210,7 +210,7 @@ namespace EVRALIX.EE
                 System.Windows.Forms.Application.DoEvents();
                 if (Diag != null)
                 {
-                    Diag.Text = "";
+                    Diag.SetText("");
                     Diag.Done();
                 }
 
@@ -239,7 +239,7 @@ namespace EVRALIX.EE
             System.Windows.Forms.Application.DoEvents();
             if (Diag != null)
             {
-                Diag.Text = "";
+                Diag.SetText("");
                 Diag.Done();
             }
         }
@@ -257,7 +257,7 @@ namespace EVRALIX.EE
                     groupidx = 0;
 
                 int stationidx = GroupsIdx[groupidx] > 0 ? GroupsIdx[groupidx] - 1 : 0;
-                frmTS.Calitype = ComparisonType.CruisePlotLine;
+                frmTS.Calitype = ComparisonType.CR;
 
                 frmTS.LayoutFile = "CalCR_Layout.crl";
                 frmTS.LayoutFilter = "CalCR_Layout (*.crl)|*.crl";
@@ -270,7 +270,7 @@ namespace EVRALIX.EE
                 Calibration calibration = m_model.Calibration;
                 // The last argument here is true, whereas the cruise-profile page passes false for
                 // the same load.
-                calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.CruisePlotLine, -1, -1, true);
+                calibration.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.CR, -1, -1, true);
 
                 Station station = Stations[groupidx];
 
@@ -285,13 +285,13 @@ namespace EVRALIX.EE
 
                 bottomaxis.Title.Text = "Time";
                 if (Diag != null)
-                    Diag.Text = "Plotting Cruise Line";
+                    Diag.SetText("Plotting Cruise Line");
 
                 // Series and comments are cleared before replotting so that nothing from the
                 // previous station remains.
                 mainchart.Series.Clear();
                 mainchart.Comments.Clear();
-                station.UpdateFileName(ComparisonType.CruisePlotLine, "");
+                station.UpdateFileName(ComparisonType.CR, "");
 
                 mainchart.FileName = station.FileExport;
 
@@ -347,7 +347,7 @@ namespace EVRALIX.EE
 
                                 strfn = System.IO.Path.ChangeExtension(station1.FileImage, ".dat");
                                 if (Diag != null)
-                                    Diag.Text = Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", i + 1, Stations.Count, strfn);
+                                    Diag.SetText(Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", i + 1, Stations.Count, strfn));
                                 station1.ExportCalibrationTimeSeries(Path.Combine(path, strfn));
                             }
                         }
@@ -355,13 +355,13 @@ namespace EVRALIX.EE
                         {
                             frmTS.ExportToFile(Path.Combine(path, strfn));
                             if (Diag != null)
-                                Diag.Text = Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", groupidx + 1, GroupsIdx.Count, strfn);
+                                Diag.SetText(Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", groupidx + 1, GroupsIdx.Count, strfn));
                         }
                     }
                 }
                 if (Diag != null)
                 {
-                    Diag.Text = "";
+                    Diag.SetText("");
                     Diag.Done();
                 }
                 if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.Default;
@@ -418,7 +418,7 @@ namespace EVRALIX.EE
                 EFDCSeries line1 = new EFDCSeries();
                 if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.WaitCursor;
                 if (Diag != null)
-                    Diag.Text = "Plotting vertical profile data";
+                    Diag.SetText("Plotting vertical profile data");
 
 
 
@@ -444,7 +444,7 @@ namespace EVRALIX.EE
                 Calibration calibration = m_model.Calibration;
                 // Vertical profiles load the model only within the calibration's TBegin to TEnd
                 // window.
-                calibration.CalibrationLoadModel(m_model, Stations, Diag, ComparisonType.VerticalProfile, calibration.TBegin, calibration.TEnd);
+                calibration.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.VP, calibration.TBegin, calibration.TEnd);
 
                 Station station = Stations[groupidx];
                 mainchart.FileName = station.FileExport;
@@ -458,7 +458,7 @@ namespace EVRALIX.EE
                     {
                         filename = Path.ChangeExtension(station.FileImage, ".dat");
                         if (Diag != null)
-                            Diag.Text = Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", groupidx + 1, Stations.Count, filename);
+                            Diag.SetText(Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", groupidx + 1, Stations.Count, filename));
                         station.ExportCalibrationTimeSeries(Path.Combine(calibration.Calib_Paths[(int)Calibration.Calib_Time.VerticalProfile], filename));
                     }
                     else
@@ -467,13 +467,13 @@ namespace EVRALIX.EE
                         frmTS.ExportToFile(Path.Combine(calibration.Calib_Paths[(int)Calibration.Calib_Time.VerticalProfile], strfn), false);
 
                         if (Diag != null)
-                            Diag.Text = string.Format("Exported Data: {0}", strfn);
+                            Diag.SetText(string.Format("Exported Data: {0}", strfn));
                     }
                 }
                 if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.Default;
                 if (Diag != null)
                 {
-                    Diag.Text = "";
+                    Diag.SetText("");
                     Diag.Done();
                 }
           
@@ -512,7 +512,7 @@ namespace EVRALIX.EE
                             }
                         }
              
-                ChartTS[groupidx].Set_Properties(frmTS.EFDC_Chart, true, Calitype == ComparisonType.ProfilePlot, true, false, true);
+                ChartTS[groupidx].Set_Properties(frmTS.EFDC_Chart, true, Calitype == ComparisonType.CP, true, false, true);
             }
                 else if (sender is frmPlotCalibVP)
                 {
@@ -637,7 +637,7 @@ namespace EVRALIX.EE
         {
             switch (Calitype)
             {
-                case ComparisonType.TimeSeries:
+                case ComparisonType.TS:
                     ChartTS.Clear();
                     foreach (EFDCChart chart in TS_General.CalTS)
                     {
@@ -648,7 +648,7 @@ namespace EVRALIX.EE
                     }
 
                     break;
-                case ComparisonType.ProfilePlot:
+                case ComparisonType.CP:
                     ChartTS.Clear();
                     foreach (EFDCChart chart in TS_General.CalCP)
                     {
@@ -658,7 +658,7 @@ namespace EVRALIX.EE
                         ChartTS.Add(newchart);
                     }
                     break;
-                case ComparisonType.DailyPlot:
+                case ComparisonType.HF:
                     ChartTS.Clear();
                     foreach (EFDCChart chart in TS_General.CalHF)
                     {
@@ -678,7 +678,7 @@ namespace EVRALIX.EE
                         ChartTS.Add(newchart);
                     }
                     break;
-                case ComparisonType.VerticalProfile:
+                case ComparisonType.VP:
                     ChartVP.Clear();
                     foreach (MultiChart chart in TS_General.CalVP)
                     {
@@ -688,7 +688,7 @@ namespace EVRALIX.EE
                         ChartVP.Add(newchart);
                     }
                     break;
-                case ComparisonType.CruisePlotLine:
+                case ComparisonType.CR:
                     ChartVP.Clear();
                     foreach (MultiChart chart in TS_General.CalCRP)
                     {
@@ -715,7 +715,7 @@ namespace EVRALIX.EE
             // same parameter, and 2 also requires the same class ID.
             int appFlag = frmTS.SettingOpt;
             bool enable = false;
-            bool showpoint = (Calitype == ComparisonType.ProfilePlot);
+            bool showpoint = (Calitype == ComparisonType.CP);
 
             if (appFlag > 0)
             {

@@ -8,6 +8,7 @@ using EVRALIX.Controls;
 using EVRALIX.Common;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.EFDC;
+using EVRALIX.Common.Enums;
 using Sentry;
 using TimeSeries_General = EVRALIX.TS_General;
 
@@ -208,7 +209,7 @@ namespace EVRALIX.EE
                 Calibration CalSetup = m_model.Calibration;
                 // Model results must be loaded for the current station list before GetStations and
                 // plotting. The plotting code reads stn.Result.
-                CalSetup.CalibrationLoadModel(m_model, Stations, Diag, form.Calitype, 
+                CalSetup.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, form.Calitype, 
                     CalSetup.TBegin, CalSetup.TEnd, CalSetup.UseExistingModelExtraction);
 
                 List<Station> stations = GetStations(group, n);
@@ -310,7 +311,7 @@ namespace EVRALIX.EE
                                 Station stn = stations[i];
                                 fileName = Path.ChangeExtension(stn.FileImage, ".dat");
                                 if(Diag != null)
-                                    Diag.Text = Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", i+1, stations.Count, fileName);
+                                    Diag.SetText(Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", i+1, stations.Count, fileName));
                                 stn.ExportCalibrationTimeSeries(Path.Combine(strChart, fileName));
                             }
                         }
@@ -318,7 +319,7 @@ namespace EVRALIX.EE
                         {
                             form.ExportToFile(Path.Combine(strChart, fileName));
                             if(Diag != null)
-                                Diag.Text = Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", n + 1, GroupsIdx.Count, fileName);
+                                Diag.SetText(Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", n + 1, GroupsIdx.Count, fileName));
                         }
                     }
                 }
@@ -326,7 +327,7 @@ namespace EVRALIX.EE
                 form.EFDC_Chart.Invalidate();
                 if (Diag != null)
                 {
-                    Diag.Text = "";
+                    Diag.SetText("");
                     Diag.Done();
                 }
                 if (Parent != null)
@@ -377,7 +378,7 @@ namespace EVRALIX.EE
                 opt = Calibration.GetClassName(m_model,stn.Parameter,opt_lyr, true);
                 if (stn.Parameter != null)
                     yaxis.UnitSystem = stn.Parameter.UnitSystem;
-                uts = Station.GetUnitOptions(stn, stn.SubOpt, ref name, opt);
+                uts = Station.GetUnitOptions(stn, stn.SubOpt, out name, opt);
                 // The name filled by GetUnitOptions is overwritten here. The axis title uses
                 // GetParName, or "Growth Factor".
                 name = Calibration.GetParName(m_model, stn);
@@ -580,7 +581,7 @@ namespace EVRALIX.EE
 
                 string nameExport = stn.Parameter != null ? stn.Parameter.Name : EVRALIX.Common.Utilities.GetDescription<Parameters>(stn.VarID);
                 if (m_diag != null)
-                    m_diag.Text = string.Format("Generating Station: {0}-{1}", stn.Name, nameExport);
+                    m_diag.SetText(string.Format("Generating Station: {0}-{1}", stn.Name, nameExport));
 
                 // A negative Ravg applies a filter, a positive one a moving average, and zero
                 // leaves the series raw. Layer-averaged stations are never smoothed.
@@ -730,7 +731,7 @@ namespace EVRALIX.EE
                     if (stn.Parameter.ID == Parameters.Toxic_Sediment)
                         yaxis.Title.Text = Parameter.ToxicBed.GetToxOpt(stn.SubOpt, ref uts);                    
                     else if(stn.Parameter.ID == Parameters.Toxic_WC)
-                        yaxis.Title.Text = EVRALIX.EFDC.Parameter.ToxicWC.GetToxOpt(stn.SubOpt,ref uts);
+                        yaxis.Title.Text = EVRALIX.EFDC.Parameter.ToxicWC.GetToxOpt(stn.SubOpt,out uts);
                     else if (stn.Parameter.ID == Parameters.Bioaccumulation)
                     {
                         yaxis.Title.Text = stn.Parameter.Name;

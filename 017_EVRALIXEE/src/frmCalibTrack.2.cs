@@ -9,6 +9,7 @@ using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 using EVRALIX.Controls;
 using EVRALIX;
 using Sentry;
@@ -60,7 +61,7 @@ namespace EVRALIX.EE
             // stored 0.0104167 displays as 15.
             txtTimeTol.Text = (m_calibration.TimeTol * 1440f).ToString();
             txtCruiseStation.Text = m_calibration.CalTrackStationFile;
-            m_diag = new IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, "");
+            IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar); m_diag = IODiagnostic.Instance;
             dgvData.SelectionMode = DataGridViewSelectionMode.ColumnHeaderSelect;
             // Both layout boxes are loaded from the same LayoutFile slot 5, so the line and
             // profile layout paths start out with the same value.
@@ -146,9 +147,9 @@ namespace EVRALIX.EE
                     Station s = m_CalTrack[e.RowIndex];
                     // A null row is replaced with a fresh cruise-track station. That new station
                     // is not put back into the list.
-                    if (s == null) { s = new Station(0); s.Type = ComparisonType.CruiseTrack; }
+                    if (s == null) { s = new Station(0); s.Type = ComparisonType.CR; }
 
-                    frmCalibParams frmDlg = new frmCalibParams(m_model, s, ComparisonType.CruiseTrack);
+                    frmCalibParams frmDlg = new frmCalibParams(m_model, s, ComparisonType.CR);
 
                     EVRALIX.Common.Utilities.SetControlCenter(m_parent, frmDlg);
                     if (frmDlg.ShowDialog(m_parent) == DialogResult.OK)
@@ -171,12 +172,12 @@ namespace EVRALIX.EE
 
         private void btnCopy_Click(object sender, EventArgs e)
         {
-            dgvData.CopyToClipboard();
+            DataGrid.CopyToClipboard(dgvData);
         }
 
         private void btnPaste_Click(object sender, EventArgs e)
         {
-            EE_Calibration.PasteFromClipboard(dgvData, ComparisonType.CruiseTrack, m_CalTrack.ToList());
+            EE_Calibration.PasteFromClipboard(dgvData, ComparisonType.CR, m_CalTrack.ToList());
         }
 
         /// <summary>
@@ -205,7 +206,7 @@ namespace EVRALIX.EE
                 }
             }
             Station s = new Station(0);
-            s.Type = ComparisonType.CruiseTrack;
+            s.Type = ComparisonType.CR;
             if (curRowIdx >= 0 && curRowIdx < m_CalTrack.Count)
             {
                 s = new Station(m_CalTrack[curRowIdx]);
@@ -223,7 +224,7 @@ namespace EVRALIX.EE
         private void btnDelete_Click(object sender, EventArgs e)
         {
             if (dgvData.SelectedCells.Count == 0) return;
-            dgvData.DeleteEntireRows();
+            DataGrid.DeleteEntireRows(dgvData);
             txtCount.Text = dgvData.RowCount.ToString();
         }
 
@@ -240,7 +241,7 @@ namespace EVRALIX.EE
                 {
                     using (IniFile fi = new IniFile(openFileDialog1.FileName))
                     {
-                        m_CalTrack = new BindingList<Station>(EE_Calibration.Read_EE_Calib(m_model, fi, "General", "nCRCalib", ComparisonType.CruiseTrack));
+                        m_CalTrack = new BindingList<Station>(EE_Calibration.Read_EE_Calib(m_model, fi, "General", "nCRCalib", ComparisonType.CR));
                         m_calibration.CalTrackStationFile = fi.ReadString("General", "CalTrackStation", "");
                         FolderSettings.SetWorkingFolder(Path.GetDirectoryName(openFileDialog1.FileName));
                         BindingdgvData(m_CalTrack);
@@ -273,7 +274,7 @@ namespace EVRALIX.EE
                         {
                             fo.WriteLine("[{0}]", "General");
                             fo.WriteLine("{0}={1}", "nCRCalib", m_CalTrack.Count);
-                            EE_Calibration.Write_EE_File(fo, m_CalTrack.ToList(), m_model.Grid.KC, "CRCalib", ComparisonType.CruiseTrack);
+                            EE_Calibration.Write_EE_File(fo, m_CalTrack.ToList(), m_model.Grid.KC, "CRCalib", ComparisonType.CR);
                         }
                     }
                     catch (Exception ex)
@@ -300,14 +301,14 @@ namespace EVRALIX.EE
 
             float.TryParse(txtTimeTol.Text, out timeTol);
 
-            IODiagnostic diag = new IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, "");
+            IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar); IODiagnostic diag = IODiagnostic.Instance;
 
             Cursor = System.Windows.Forms.Cursors.WaitCursor;
             // Convert the minutes typed by the user back to days for storage: 15 minutes / 1440 =
             // 0.0104167 days. If the text does not parse, TryParse leaves timeTol at 0, so the 15
             // set above is not used as a fallback.
             m_calibration.TimeTol = timeTol / 1440.0f;
-            diag.Text = "Loading Calibration Data";
+            diag.SetText("Loading Calibration Data");
 
             dvgData2Stations(ref m_CalTrack);
             // The grid must be synced before grouping, because Get_TSGroup reads IsUsed from the
@@ -327,10 +328,10 @@ namespace EVRALIX.EE
             {
                 m_cruise.GetStation(m_calibration.CalTrackStationFile);
             }
-            m_calibration.CalibrationCruiseStatistics(m_model, diag, m_stations, m_cruise, ComparisonType.CruiseTrack, false, 0);
-            m_diag.Text = "";
+            m_calibration.CalibrationCruiseStatistics(m_model, m_stations, m_cruise, ComparisonType.CR, false, 0);
+            m_diag.SetText("");
             m_diag.Done();
-            frmReportsOpts frmBsTab = new frmReportsOpts(m_model, m_stations, ComparisonType.CruiseTrack, null);
+            frmReportsOpts frmBsTab = new frmReportsOpts(m_model, m_stations, ComparisonType.CR, null);
             Cursor = System.Windows.Forms.Cursors.Default;
             EVRALIX.Common.Utilities.SetControlCenter(this, frmBsTab);
             frmBsTab.Show(this);
@@ -378,7 +379,7 @@ namespace EVRALIX.EE
         {
             int idx = sender is ToolStripMenuItem ? (int)(sender as ToolStripMenuItem).Tag % 10000 : 0;
 
-            EE_Calibration.ShowPlotCalibTS(this, m_model, idx, e == null, m_calibration, m_CalTrack.ToList(), ComparisonType.CruiseTrack, m_diag);
+            EE_Calibration.ShowPlotCalibTS(this, m_model, idx, e == null, m_calibration, m_CalTrack.ToList(), ComparisonType.CR, m_diag);
         }
 
         #region PlotMenu
@@ -417,7 +418,7 @@ namespace EVRALIX.EE
         private void ProfilePlot_Click(object sender, EventArgs e)
         {
             int idx = sender is ToolStripMenuItem ? (int)(sender as ToolStripMenuItem).Tag % 10000 : 0;
-            EE_Calibration.ShowPlotCalibProfile(this, m_model, idx, e == null, m_calibration, m_CalTrack.ToList(), ComparisonType.CruiseTrack, m_diag);
+            EE_Calibration.ShowPlotCalibProfile(this, m_model, idx, e == null, m_calibration, m_CalTrack.ToList(), ComparisonType.CR, m_diag);
 
         }
         #endregion
@@ -506,7 +507,7 @@ namespace EVRALIX.EE
             if (c > 0 && c > 0 && dgvData.CurrentCell.Value != null)
             {
                 val = dgvData.CurrentCell.Value.ToString();
-                m_diag.Text = val;
+                m_diag.SetText(val);
             }
 
             // Ctrl+U restores each row from m_model.CalTrack, which holds the state from when the
@@ -702,7 +703,7 @@ namespace EVRALIX.EE
                 // ViewParID.
                 if (isUpdatedCalibParams == false)//do NOT need to recalculate paramters if they have been previously updated
                 {
-                    EE_Calibration.GetParams(m_model, stations[i], ComparisonType.Transect, stations[i].ViewParID);
+                    EE_Calibration.GetParams(m_model, stations[i], ComparisonType.CR, stations[i].ViewParID);
                 }
             }
             // The list is rebuilt from the same Station objects. Callers pass m_CalTrack by ref,
@@ -806,7 +807,7 @@ namespace EVRALIX.EE
         private void dgvData_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
             int[] iColIdx = { 3 };
-            if (dgvData.ValidateNumericDataGridView(e.RowIndex, e.ColumnIndex, iColIdx, false)) e.Cancel = true;
+            if (DataGrid.ValidateNumericDataGridView<float>(dgvData, e.RowIndex, e.ColumnIndex, iColIdx, false)) e.Cancel = true;
             return;
         }
 
@@ -876,13 +877,13 @@ namespace EVRALIX.EE
             {
                 if (!(sender is EVRALIX.frmPlotCalibTS)) { newForm = new EVRALIX.frmPlotCalibTS(m_parent, m_model, (m_parent as frmMain).Manager, null); }
                 else { newForm = sender as EVRALIX.frmPlotCalibTS; }
-                (newForm as EVRALIX.frmPlotCalibTS).Calitype = ComparisonType.CruiseTrack;
+                (newForm as EVRALIX.frmPlotCalibTS).Calitype = ComparisonType.CR;
             }
             else
             {
                 if (!(sender is EVRALIX.frmPlotCalibVP)) { newForm = new EVRALIX.frmPlotCalibVP(m_parent, m_model); }
                 else { newForm = sender as EVRALIX.frmPlotCalibVP; }
-                (newForm as EVRALIX.frmPlotCalibVP).Calitype = ComparisonType.CruiseTrack;
+                (newForm as EVRALIX.frmPlotCalibVP).Calitype = ComparisonType.CR;
             }
 
             // nGroups of 0 or below means a single-chart layout, read through ReadLayout instead
@@ -1123,7 +1124,7 @@ namespace EVRALIX.EE
                 for (int j = 0; j < i; j++)
                 {
                     Station s = new Station(0);
-                    s.Type = ComparisonType.CruiseTrack;
+                    s.Type = ComparisonType.CR;
                     m_CalTrack.Add(s);
                 }
             }
@@ -1194,7 +1195,7 @@ namespace EVRALIX.EE
 
         private void dgvData_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            dgvData.SelectCheckBoxesByShiftCtrl();
+            DataGrid.SelectCheckBoxesByShiftCtrl(dgvData);
         }
 
         //=================Adjust controls and columns===================
