@@ -1052,7 +1052,7 @@ namespace EVRALIX.EE
 
         void txtConstantPhi_TextChanged(object sender, EventArgs e)
         {
-            _mNonCohesiveClasses[m_NSED + hsbNonCohesive.Value - 1].Bedload.Phi = ((EVRALIX.Common.Extensions.StringExtensions.ParseTo<Double>(txtConstantPhi.Text, 0)));
+            _mNonCohesiveClasses[hsbNonCohesive.Value - 1].Bedload.Phi = ((EVRALIX.Common.Extensions.StringExtensions.ParseTo<Double>(txtConstantPhi.Text, 0)));
         }
 
         #endregion
