@@ -111,11 +111,11 @@ namespace EVRALIX.EE
             // || short-circuits, so the type lists are tried in this order and only the first one
             // that finds a neighbour gets the cell.
             bool added =
-                TryAddAdjacent(repo.BcGroupLevel, model, col, row, (m, g, c, i, j) => new BcLevelCell(m, g, c, i, j))
-                || TryAddAdjacent(repo.BcGroupPointSource, model, col, row, (m, g, c, i, j) => new BcPtSrcCell(m, g, c, i, j))
-                || TryAddAdjacent(repo.BcGroupWR, model, col, row, (m, g, c, i, j) => new BcWRPair(m, g, c, i, j))
-                || TryAddAdjacent(repo.BcGroupStruct, model, col, row, (m, g, c, i, j) => new BcStructCell(m, g, c, i, j))
-                || TryAddAdjacent(repo.BcGroupJet, model, col, row, (m, g, c, i, j) => new BcJetPlumeCell(m, g, c, i, j));
+                TryAddAdjacent<OpenBcGroup, BcLevelCell>(repo.BcGroupLevel, model, col, row, (m, g, c, i, j) => new BcLevelCell(m, g, c, i, j))
+                || TryAddAdjacent<PointSourceBcGroup, BcPtSrcCell>(repo.BcGroupPointSource, model, col, row, (m, g, c, i, j) => new BcPtSrcCell(m, g, c, i, j))
+                || TryAddAdjacent<WithdrawalReturnBcGroup, BcWRPair>(repo.BcGroupWR, model, col, row, (m, g, c, i, j) => new BcWRPair(m, g, c, i, j))
+                || TryAddAdjacent<StructureBcGroup, BcStructCell>(repo.BcGroupStruct, model, col, row, (m, g, c, i, j) => new BcStructCell(m, g, c, i, j))
+                || TryAddAdjacent<JetPlumeBcGroup, BcJetPlumeCell>(repo.BcGroupJet, model, col, row, (m, g, c, i, j) => new BcJetPlumeCell(m, g, c, i, j));
             // The view is redrawn even when no group took the cell.
             if (!added) DialogService.Show("Error: Cannot add boundary cell!");
             Redraw(layer);
@@ -366,7 +366,7 @@ namespace EVRALIX.EE
                 {
                     station.X = cell.Xc;
                     station.Y = cell.Yc;
-                    projection.UTM_2_Geo(cell.Xc, cell.Yc, ref station.Longitude, ref station.Latitude);
+                    projection.UTM_2_Geo(cell.Xc, cell.Yc, out station.Longitude, out station.Latitude);
                 }
 
                 station.TimeStart = model.JsonInputData.RunControl.Timing.StartTime;
@@ -415,7 +415,7 @@ namespace EVRALIX.EE
 
                 // dTime and wsel are handed by ref to every call. Each series gets the arrays that
                 // the latest call left in them.
-                stations[i].PredictTides(model.JsonInputData.RunControl.Timing.BaseDate, ref dTime, ref wsel, tide);
+                stations[i].PredictTides(model.JsonInputData.RunControl.Timing.BaseDate, out dTime, out wsel, tide);
                 newSeries.SetData(dTime, wsel);
 
                 model.PSER.Add(newSeries);

@@ -1644,6 +1644,92 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
+        /// Plots the model-computed flow through one boundary cell over all output times.
+        /// Joined from EE_Boundary.6.cs (another version), the cell found in BoundaryConditionRepository.
+        /// </summary>
+        public static void View_BC_Flow_Cell(Form parent, Model model, Cell cell)
+        {
+            // Make sure Cell is in an BC
+            BoundaryCell bccell = model.BoundaryConditionRepository.FindBCCell(cell, null);
+            var bcgroup = model.BoundaryConditionRepository.FindBcGroup(cell);
+            if (bccell == null)
+            {
+                DialogService.Show("Could not find BC cell.");
+                return;
+            }
+
+            // When boundary output is not ready, this returns with no message and no form.
+            if (!model.Results.IsOutputBcReady)
+            {
+                return;
+            }
+
+            var output = model.Results.OutputBC;
+            output.Open();
+
+            EVRALIX.frmPlotTS frm3 = new frmPlotTS(parent, model);
+            if (parent is frmMain) (parent as frmMain).SetEventPlotEEChart(frm3);
+
+            EFDCChart chart = frm3.EFDC_Chart;
+            EFDCSeries t = new EFDCSeries(chart);
+            // Computed here but never passed on; Load_BC_Cell takes only the time index and cell.
+            bool weakAsInflow = ((model.BoundaryConditionRepository.BcGroupStruct.Count > 0 && bcgroup.Type == BoundaryType.Structure) ||
+                                 model.BoundaryConditionRepository.BcGroupWR.Count > 0 && bcgroup.Type == BoundaryType.WithdrawalReturn);
+
+            //---- Add model data
+            if (model.Results.Times != null)
+            {
+                // One point per output time. A failed load stops the loop after a message, so the
+                // chart keeps only the points loaded before the failure.
+                for (int j = 0; j < model.Results.Times.Length; j++)
+                {
+                    if (!output.Load_BC_Cell(j, cell))
+                    {
+                        DialogService.Show(string.Format("Could not load output data. {0}", output.ErrorMessage));
+                        break;
+                    }
+
+                    t.Add(model.Results.Times[j], output.SumData(1));
+                }
+            }
+            // Closed before any chart setup, so the output stays open only while data is read.
+            output.Close();
+
+            // Both unit choices for the time axis are days.
+            t.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time", new Units[] { new UnitTimeDay(), new UnitTimeDay() });
+            t.YDockType = DockStyle.Left;
+
+            string title = Utilities.GetDescription(Parameters.Flow);
+            Parameter parameter = model.GetParameter(Parameters.Flow);
+            // Falls back to cubic metres and cubic feet per second when the model defines no flow
+            // parameter.
+            var selections = parameter != null
+                                 ? parameter.Units
+                                 : new Units[] { new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond() };
+
+            t.YAxis = new ChartAxis(chart, DockStyle.Left, true, title, selections);
+            t.YQuantity = parameter;
+            t.YAxis.Title.Text = "Flow";
+            t.Title = string.Format("{0}, Flow [{1},{2}]", bcgroup.Name, cell.Col, cell.Row);
+
+            chart.Add(t);
+            chart.LeftAxis.Title.Text = t.YAxis.Title.Text;
+            chart.BottomAxis.Title.Text = t.XAxis.Title.Text;
+
+            frm3.EFDC_Chart.MainTitle.Text = model.Title;
+            frm3.EFDC_Chart.SubTitle.Text = string.Format("Time Series Inflow/ Outflow Plot, {0}", bcgroup.Name);
+
+            Utilities.SetControlCenter(parent, frm3);
+
+            // With no parent the form is shown modal, so this call blocks until the chart is
+            // closed.
+            if (parent == null)
+                frm3.ShowDialog();
+            else
+                frm3.Show();
+        }
+
+        /// <summary>
         /// Matches each model tide to the global constituent table by trimmed name, or by period
         /// within 0.1 s. The reference ID, period and speed are then copied into the model
         /// tide and into matching HARSER entries.

@@ -49,6 +49,7 @@ namespace EVRALIX.EE
         }
 
         public bool SeriesTotalOrNameChanged { get { return isSerialTotalOrNameChanged; } }
+        public event System.EventHandler OnShowCell;
 
         public frmBcStructure(Form parent, Model model, StructureBcGroup group, BcStructCell cell, bool addBCGrp = false)
         {

@@ -227,7 +227,7 @@ namespace EVRALIX.EE
                             // that exception ends in the error dialog.
                             if (Path.GetFileName(aOpenFileDialog.FileName).ToLower() == "wqpsl.inp")
                             {
-                                new WqPslFile(m_model).ReadWqPsl(m_model.WQModule.CWQSR, m_model.WQModule, DataSeriesType.WaterQuality, 1, m_model.WQModule.NWQV, aOpenFileDialog.FileName, 1, ref aFactor);
+                                new WqPslFile(m_model).ReadWqPsl(m_model.WQModule.CWQSR, m_model.WQModule, DataSeriesType.WaterQuality, 1, m_model.WQModule.NWQV, aOpenFileDialog.FileName, 1, out aFactor);
                             }
                             else if (Path.GetFileNameWithoutExtension(aOpenFileDialog.FileName).ToLower().Substring(0, 5) == "wqcsr" || (Path.GetFileNameWithoutExtension(aOpenFileDialog.FileName).ToLower().Substring(0, 5) == "cwqsr"))
                             {
