@@ -69,15 +69,15 @@ namespace EVRALIX.EE
             switch ((MainMenuItems)itemType)
             {
                 case MainMenuItems.WindData:
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<WindDataSeries>(m_parent, m_model, ref m_model.WindModule.WSER, DataSeriesType.WindDataSeries, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<WindDataSeries>(m_parent, m_model, ref m_model.WindModule.WSER, DataSeriesType.Wind, id, out update);
                     break;
 
                 case MainMenuItems.AtmosphericData:
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<AtmosphericDataSeries>(m_parent, m_model, ref m_model.AtmModule.ASER, DataSeriesType.AtmosphericDataSeries, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<AtmosphericDataSeries>(m_parent, m_model, ref m_model.AtmModule.ASER, DataSeriesType.Atmospheric, id, out update);
                     break;
 
                 case MainMenuItems.LevelData:
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<WSELDataSeries>(m_parent, m_model, ref m_model.PSER, DataSeriesType.WSELDataSeries, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<WSELDataSeries>(m_parent, m_model, ref m_model.PSER, DataSeriesType.Level, id, out update);
                     break;
 
                 case MainMenuItems.HarmonicData:
@@ -85,17 +85,17 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.FlowData:
-                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<FlowDataSeries>(m_parent, m_model, ref m_model.QSER, DataSeriesType.FlowDataSeries, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<FlowDataSeries>(m_parent, m_model, ref m_model.QSER, DataSeriesType.Flow, id, out update);
                     break;
 
                 case MainMenuItems.GroundWaterData:
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<GroundwaterDataSeries>(m_parent, m_model, ref m_model.GWSER, DataSeriesType.GroundwaterDataSeries, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<GroundwaterDataSeries>(m_parent, m_model, ref m_model.GWSER, DataSeriesType.GroundWater, id, out update);
                     break;
 
                 case MainMenuItems.WithdrawalReturnData:
                     EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<WithdrawlReturnDataSeries>(m_parent, m_model,
                                                                                      ref m_model.QWRSR,
-                                                                                     DataSeriesType.WithdrawlReturnDataSeries,
+                                                                                     DataSeriesType.WithdrawReturn,
                                                                                      id, out update);
                     break;
 
@@ -118,18 +118,18 @@ namespace EVRALIX.EE
 
                 case MainMenuItems.SalinityData:
 
-                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, ref m_model.SSER, DataSeriesType.SalinityDataSeries, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, ref m_model.SSER, DataSeriesType.Salinity, id, out update);
                     break;
 
                 case MainMenuItems.TemperatureData:
 
-                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, ref m_model.TSER, DataSeriesType.TemperatureDataSeries, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, ref m_model.TSER, DataSeriesType.Temp, id, out update);
                     break;
 
                 case MainMenuItems.DyeData:
 
                     EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model,
-                                                                           ref m_model.DSER, DataSeriesType.DyeDataSeries,
+                                                                           ref m_model.DSER, DataSeriesType.Dye,
                                                                            id, out update);
                     
                     break;
@@ -142,7 +142,7 @@ namespace EVRALIX.EE
                     {
                         EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model,
                                                                                ref m_model.SDSER,
-                                                                               DataSeriesType.SedimentCohesiveDataSeries,
+                                                                               DataSeriesType.Cohesive,
                                                                                id, out update);
                     }
                     else
@@ -155,7 +155,7 @@ namespace EVRALIX.EE
                     {
                         EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model,
                                                                                ref m_model.SNSER,
-                                                                               DataSeriesType.SedimentNoncohesiveDataSeries,
+                                                                               DataSeriesType.NonCohesive,
                                                                                id, out update);
                     }
                     else
@@ -168,7 +168,7 @@ namespace EVRALIX.EE
                     {
                         EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model,
                                                                                ref m_model.TXSER,
-                                                                               DataSeriesType.ToxicDataSeries,
+                                                                               DataSeriesType.Toxics,
                                                                                id, out update);
                     }
                     else
@@ -180,7 +180,7 @@ namespace EVRALIX.EE
                     {
                         EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model,
                                                                                ref m_model.TXDRY,
-                                                                               DataSeriesType.ToxicDryDataSeries,
+                                                                               DataSeriesType.ToxDry,
                                                                                id, out update);
                     }
                     else
@@ -192,7 +192,7 @@ namespace EVRALIX.EE
                     {
                         EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model,
                                                                                ref m_model.TXWET,
-                                                                               DataSeriesType.ToxicWetDataSeries,
+                                                                               DataSeriesType.ToxWet,
                                                                                id, out update);
                     }
                     else
@@ -207,7 +207,7 @@ namespace EVRALIX.EE
                         if (intLayer >= 0 && intLayer <= model.WQModule.PSLSR.Count)
                         {
 							EE_BoundaryDataEdit.EditBoundaryClassWQDataSeries(m_parent, m_model, ref m_model.WQModule.PSLSR,
-                                                                                    DataSeriesType.WaterQualityKineticsIcePESLSR, intLayer, out update, -1);
+                                                                                    DataSeriesType.WaterQuality, intLayer, out update, -1);
                         }
                         
                     }
@@ -219,7 +219,7 @@ namespace EVRALIX.EE
                         {
 							EE_BoundaryDataEdit.EditBoundaryClassWQDataSeries(m_parent, m_model,
                                                                            ref m_model.WQModule.CWQSR,
-                                                                           DataSeriesType.WaterQualityKineticsIcePESLSR,
+                                                                           DataSeriesType.WaterQuality,
                                                                            intLayer, out update, -1);
                         }
                     }
@@ -227,7 +227,7 @@ namespace EVRALIX.EE
 
                 case MainMenuItems.IceData:
 
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<IceDataSeries>(m_parent, m_model, ref m_model.IceModule.ISER, DataSeriesType.IceDataSeries, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<IceDataSeries>(m_parent, m_model, ref m_model.IceModule.ISER, DataSeriesType.Ice, id, out update);
                     break;
 
                 case MainMenuItems.ControlRules:
@@ -247,7 +247,7 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.ControlData:
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesCTL<ControlDataSeries>(m_parent, m_model, ref m_model.QCTLSER, DataSeriesType.ControlDataSeries, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesCTL<ControlDataSeries>(m_parent, m_model, ref m_model.QCTLSER, DataSeriesType.Control, id, out update);
                     break;
 
                 // Zooplankton is accepted but does nothing, so update stays false.
@@ -456,22 +456,22 @@ namespace EVRALIX.EE
 			{
                 case MainMenuItems.WindData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<WindDataSeries>(m_parent, m_model, m_model.WindModule.WSER, DataSeriesType.WindDataSeries, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<WindDataSeries>(m_parent, m_model, m_model.WindModule.WSER, DataSeriesType.Wind, id);
 					break;
 
                 case MainMenuItems.ControlData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<ControlDataSeries>(m_parent, m_model, m_model.QCTLSER, DataSeriesType.ControlDataSeries, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<ControlDataSeries>(m_parent, m_model, m_model.QCTLSER, DataSeriesType.Control, id);
                     break;
 
                 case MainMenuItems.AtmosphericData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<AtmosphericDataSeries>(m_parent, m_model, m_model.AtmModule.ASER, DataSeriesType.AtmosphericDataSeries, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<AtmosphericDataSeries>(m_parent, m_model, m_model.AtmModule.ASER, DataSeriesType.Atmospheric, id);
                     break;
 
                 case MainMenuItems.LevelData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<WSELDataSeries>(m_parent, m_model, m_model.PSER, DataSeriesType.WSELDataSeries, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<WSELDataSeries>(m_parent, m_model, m_model.PSER, DataSeriesType.Level, id);
 					break;
 
                 case MainMenuItems.HarmonicData:
@@ -483,12 +483,12 @@ namespace EVRALIX.EE
 
                     // Layered and class series views also take TSType, which the single-series
                     // views do not.
-                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries<FlowDataSeries>(m_parent, m_model, m_model.QSER, DataSeriesType.FlowDataSeries, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries<FlowDataSeries>(m_parent, m_model, m_model.QSER, DataSeriesType.Flow, id, TSType);
                     break;
 
                 case MainMenuItems.WithdrawalReturnData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<WithdrawlReturnDataSeries>(m_parent, m_model, m_model.QWRSR, DataSeriesType.WithdrawlReturnDataSeries, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<WithdrawlReturnDataSeries>(m_parent, m_model, m_model.QWRSR, DataSeriesType.WithdrawReturn, id);
                     break;
 
                 case MainMenuItems.RatingCurveData:
@@ -498,60 +498,60 @@ namespace EVRALIX.EE
 
                 case MainMenuItems.SalinityData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, m_model.SSER, DataSeriesType.SalinityDataSeries, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, m_model.SSER, DataSeriesType.Salinity, id, TSType);
                     break;
 
                 case MainMenuItems.TemperatureData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, m_model.TSER, DataSeriesType.TemperatureDataSeries, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, m_model.TSER, DataSeriesType.Temp, id, TSType);
                     break;
 
                 case MainMenuItems.DyeData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.DSER, DataSeriesType.DyeDataSeries, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.DSER, DataSeriesType.Dye, id, TSType);
                     break;
 
                 case MainMenuItems.CohesiveData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.SDSER, DataSeriesType.SedimentCohesiveDataSeries, id,  TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.SDSER, DataSeriesType.Cohesive, id,  TSType);
                     break;
 
                 case MainMenuItems.NoncohesiveData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.SNSER, DataSeriesType.SedimentNoncohesiveDataSeries, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.SNSER, DataSeriesType.NonCohesive, id, TSType);
                     break;
 
                 case MainMenuItems.ToxicData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.TXSER, DataSeriesType.ToxicDataSeries, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.TXSER, DataSeriesType.Toxics, id, TSType);
                     break;
                 case MainMenuItems.ToxicDry:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.TXDRY, DataSeriesType.ToxicDryDataSeries, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.TXDRY, DataSeriesType.ToxDry, id, TSType);
                     break;
                 case MainMenuItems.ToxicWet:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.TXWET, DataSeriesType.ToxicWetDataSeries, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.TXWET, DataSeriesType.ToxWet, id, TSType);
                     break;
 
                 case MainMenuItems.WaterQualityDataML:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<WaterQualityDataSeries>(m_parent, m_model, m_model.WQModule.PSLSR, DataSeriesType.WaterQualityKineticsIcePESLSR, intLayer, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<WaterQualityDataSeries>(m_parent, m_model, m_model.WQModule.PSLSR, DataSeriesType.WaterQuality, intLayer, TSType);
                     break;
 
                 case MainMenuItems.WaterQualityDataConc:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<WaterQualityDataSeries>(m_parent, m_model, m_model.WQModule.CWQSR, DataSeriesType.WaterQualityKineticsIcePESLSR, intLayer, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<WaterQualityDataSeries>(m_parent, m_model, m_model.WQModule.CWQSR, DataSeriesType.WaterQuality, intLayer, TSType);
                     break;
 
                 case MainMenuItems.IceData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<IceDataSeries>(m_parent, m_model, m_model.IceModule.ISER, DataSeriesType.IceDataSeries, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<IceDataSeries>(m_parent, m_model, m_model.IceModule.ISER, DataSeriesType.Ice, id);
                     break;
 
                 case MainMenuItems.GroundWaterData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<GroundwaterDataSeries>(m_parent, m_model, m_model.GWSER, DataSeriesType.GroundwaterDataSeries, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<GroundwaterDataSeries>(m_parent, m_model, m_model.GWSER, DataSeriesType.GroundWater, id);
                     break;
 
 				// Unhandled kinds show nothing.
