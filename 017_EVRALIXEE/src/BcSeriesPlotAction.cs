@@ -17,12 +17,12 @@ public sealed record BcSeriesPlotRequest
 	public BcPlotAction Action { get; init; }
 
 	/// <summary> How the selected layers fold together. </summary>
-	public AggregationMode LayerMode { get; init; } = AggregationMode.None;
+	public AggregationMode LayerMode { get; init; } = AggregationMode.Sum;
 	/// <summary> Layer indices to include; `null` means all of them. </summary>
 	public int[] Layers { get; init; }
 
 	/// <summary> How the selected classes fold together. </summary>
-	public AggregationMode ClassMode { get; init; } = AggregationMode.None;
+	public AggregationMode ClassMode { get; init; } = AggregationMode.Sum;
 	/// <summary> Class indices to include; `null` means all of them. </summary>
 	public int[] Classes { get; init; }
 
@@ -70,7 +70,7 @@ public sealed class BcSeriesPlotTraits
 					.Where(c => c.IsActive && c.Index < (series?.ClassCnt ?? int.MaxValue)).ToList()
 				: Array.Empty<EVRALIX.EFDC.BoundaryConditions.SeriesClass>(),
 			ClassTotalLabel = classActive ? TotalLabelFor(type, model?.SedimentModule?.IsSedZLJ == true) : null,
-			CanPlotEachClass = classActive && type != DataSeriesType.SedimentDecay,
+			CanPlotEachClass = classActive,
 			Columns = series?.Columns ?? Array.Empty<string>(),
 		};
 		return t;
@@ -92,14 +92,13 @@ public sealed class BcSeriesPlotTraits
 		// Any type not listed is treated as plain columns.
 		return type switch
 		{
-			DataSeriesType.Harmonics => BcSeriesShape.Harmonic,
-			DataSeriesType.RatingCurve => BcSeriesShape.RatingCurve,
-			DataSeriesType.TotalFlow => BcSeriesShape.LayerFlow,
-			DataSeriesType.Conservative or DataSeriesType.Temperature => BcSeriesShape.LayerConstituent,
-			DataSeriesType.SizeClassSediment or DataSeriesType.CohesiveSediment
-				or DataSeriesType.NonCohesiveSediment or DataSeriesType.SedimentDecay
-				or DataSeriesType.ToxicsDecay or DataSeriesType.Toxics
-				or DataSeriesType.SizeClassBedload => BcSeriesShape.ClassConstituent,
+			DataSeriesType.Harmonic => BcSeriesShape.Harmonic,
+			DataSeriesType.RatingCurveData => BcSeriesShape.RatingCurve,
+			DataSeriesType.Flow => BcSeriesShape.LayerFlow,
+			DataSeriesType.Salinity or DataSeriesType.Temperature => BcSeriesShape.LayerConstituent,
+			DataSeriesType.Cohesive
+				or DataSeriesType.NonCohesive
+				or DataSeriesType.Toxics => BcSeriesShape.ClassConstituent,
 			_ => BcSeriesShape.Columns,
 		};
 	}
@@ -111,12 +110,9 @@ public sealed class BcSeriesPlotTraits
 		// series to label.
 		return type switch
 		{
-			DataSeriesType.CohesiveSediment => isSedZlj ? "Total Suspended Sediment (TSS)" : "Total Cohesive",
-			DataSeriesType.NonCohesiveSediment => "Total Non-Cohesive",
-			DataSeriesType.SizeClassSediment => "Sum of All Classes",
-			DataSeriesType.SizeClassBedload => "Sum of All Classes",
+			DataSeriesType.Cohesive => isSedZlj ? "Total Suspended Sediment (TSS)" : "Total Cohesive",
+			DataSeriesType.NonCohesive => "Total Non-Cohesive",
 			DataSeriesType.Toxics => "Sum of All Classes",
-			DataSeriesType.ToxicsDecay => "Sum of All Classes",
 			_ => null,
 		};
 	}

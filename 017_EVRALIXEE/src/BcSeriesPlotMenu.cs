@@ -113,11 +113,11 @@ namespace EVRALIX.EE
             // Types not listed get the generic "Plot Series" text.
             string text = traits.Type switch
             {
-                DataSeriesType.Velocity   => "Plot Speed and Direction",
-                DataSeriesType.Meteorology => "Plot All Parameters",
+                DataSeriesType.Wind       => "Plot Speed and Direction",
+                DataSeriesType.Atmospheric => "Plot All Parameters",
                 DataSeriesType.WaterLevel => "Plot Water Level",
                 DataSeriesType.Control    => "Plot Control Series",
-                DataSeriesType.Wayang     => "Plot Flow and Rise/Fall",
+                DataSeriesType.WithdrawalReturn => "Plot Flow and Rise/Fall",
                 DataSeriesType.Ice        => "Plot Ice Series",
                 DataSeriesType.Groundwater => "Plot Groundwater Series",
                 _                         => "Plot Series"
@@ -128,14 +128,14 @@ namespace EVRALIX.EE
                 PlotMenuEntry.Item(text, BcSeriesPlotRequest.Default)
             };
 
-            if (traits.Type == DataSeriesType.Velocity)
+            if (traits.Type == DataSeriesType.Wind)
             {
                 items.Add(PlotMenuEntry.Item("Plot Wind Rose", new BcSeriesPlotRequest { Action = BcPlotAction.WindRose }));
             }
 
             // A per-column submenu appears only with more than one column. The column position j
             // is passed through Layers.
-            if (traits.Type == DataSeriesType.Meteorology && traits.Columns.Count > 1)
+            if (traits.Type == DataSeriesType.Atmospheric && traits.Columns.Count > 1)
             {
                 items.Add(PlotMenuEntry.Submenu("Plot", traits.Columns
                     .Select((column, j) => PlotMenuEntry.Item(column,
@@ -156,12 +156,12 @@ namespace EVRALIX.EE
             if (traits.LayersAreLoads)
             {
                 items.Add(PlotMenuEntry.Item("Plot Total Flow",
-                    new BcSeriesPlotRequest { LayerMode = AggregationMode.None }));
+                    new BcSeriesPlotRequest { LayerMode = AggregationMode.Sum }));
             }
             else if (traits.LayerCount > 1)
             {
                 items.Add(PlotMenuEntry.Item("Plot Depth Average",
-                    new BcSeriesPlotRequest { LayerMode = AggregationMode.Mean }));
+                    new BcSeriesPlotRequest { LayerMode = AggregationMode.Average }));
             }
             else
             {
@@ -188,19 +188,19 @@ namespace EVRALIX.EE
                 {
                     // Loads add up over depth, while other values are averaged.
                     AggregationMode depthMode = traits.LayersAreLoads
-                                                ? AggregationMode.None
-                                                : AggregationMode.Mean;
+                                                ? AggregationMode.Sum
+                                                : AggregationMode.Average;
 
                     // Only the depth submenu may offer "Each Class"; the every-layer submenu
                     // passes false.
                     items.Add(PlotMenuEntry.Submenu(traits.LayersAreLoads ? "Plot Total Load" : "Plot Depth Average",
                                                     ClassChoices(traits, depthMode, true)));
                     items.Add(PlotMenuEntry.Submenu(EveryLayer,
-                                                    ClassChoices(traits, AggregationMode.All, false)));
+                                                    ClassChoices(traits, AggregationMode.Separate, false)));
                 }
                 else
                 {
-                    items.Add(PlotMenuEntry.Submenu("Plot", ClassChoices(traits, AggregationMode.All, true)));
+                    items.Add(PlotMenuEntry.Submenu("Plot", ClassChoices(traits, AggregationMode.Separate, true)));
                 }
             }
 
@@ -225,13 +225,13 @@ namespace EVRALIX.EE
                 if (traits.ClassTotalLabel != null)
                 {
                     items.Add(PlotMenuEntry.Item(traits.ClassTotalLabel,
-                        new BcSeriesPlotRequest { ClassMode = AggregationMode.None, LayerMode = layerMode }));
+                        new BcSeriesPlotRequest { ClassMode = AggregationMode.Sum, LayerMode = layerMode }));
                 }
 
                 if (offerEachClass && traits.CanPlotEachClass)
                 {
                     items.Add(PlotMenuEntry.Item(EachClass,
-                        new BcSeriesPlotRequest { ClassMode = AggregationMode.All, LayerMode = layerMode }));
+                        new BcSeriesPlotRequest { ClassMode = AggregationMode.Separate, LayerMode = layerMode }));
                 }
 
                 // A separator is added only after at least one entry, so the list never starts
