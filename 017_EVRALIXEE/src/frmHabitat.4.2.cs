@@ -466,7 +466,7 @@ namespace EVRALIX.EE
             }
             int comboSel = this.cbxHabAvg.SelectedIndex;
 
-            m_diag.Text = "Computing averages...";
+            m_diag.SetText("Computing averages...");
 
             int nSize;
             int jbegin = (int)HabStart;
@@ -665,7 +665,7 @@ namespace EVRALIX.EE
 
             }
 
-            m_diag.Text = "Computing averages...";
+            m_diag.SetText("Computing averages...");
             ExportRAToFile(VAVG, f);
         }
     }

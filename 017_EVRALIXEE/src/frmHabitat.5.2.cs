@@ -33,7 +33,7 @@ namespace EVRALIX.EE
                     using (sw1)
                     {
                         // The status shows the suggested name, not the name the user chose.
-                        m_diag.Text = $"Exporting Result to file: {Path.GetFileName(fname)}";
+                        m_diag.SetText($"Exporting Result to file: {Path.GetFileName(fname)}");
                         // This truncates toward zero, so a fractional span of days is cut down to
                         // whole days.
                         int days = (int)(HabEnd - HabStart);
@@ -110,10 +110,10 @@ namespace EVRALIX.EE
                                 sw1.WriteLine();
                             }
                         }
-                        m_diag.Text = $"Finished  Processed Data";
+                        m_diag.SetText($"Finished  Processed Data");
                         if (nc > 0)
                         {
-                            m_diag.Text = $"Finished  Processed {Davgs[0].Data.Count} days";
+                            m_diag.SetText($"Finished  Processed {Davgs[0].Data.Count} days");
                         }
                     } // close stream ouput
                 }
@@ -203,7 +203,7 @@ namespace EVRALIX.EE
                 return;
             }
 
-            m_diag.Text = "Computing averages...";
+            m_diag.SetText("Computing averages...");
             // After this loop, isavehsc holds the last criterion flagged for display, or 0 when
             // none is flagged.
             for (int i1 = 0; i1 < m_hab.nHab; i1++)
@@ -236,7 +236,7 @@ namespace EVRALIX.EE
             //
             // Start to compute Averages
             //
-            m_diag.Text = $"Computing averages...";
+            m_diag.SetText($"Computing averages...");
             SeriesAVG = new List<TimeSeriesData>();
             var OutSeries = new TimeSeriesData(m_model.Timing.DateBase);
 
@@ -423,7 +423,7 @@ namespace EVRALIX.EE
                 }
             }
             //
-            m_diag.Text = $"Finished  Processed Data";
+            m_diag.SetText($"Finished  Processed Data");
             //
             PlotSeries(8);
         }

@@ -24,7 +24,7 @@ namespace EVRALIX.EE
 
         private void BindSeries_ViewCellL(EFDCChart chart, ref EFDCSeries series, int ib)
         {
-            series.YAxis = new ChartAxis(chart, EEChart.ChartEEnums.AxisLocations.Left, true, m_hab.HabitatCriteria[isavehsc].Par.Name, m_hab.HabitatCriteria[isavehsc].Par.Units);
+            series.YAxis = new ChartAxis(chart, DockStyle.Left, true, m_hab.HabitatCriteria[isavehsc].Par.Name, m_hab.HabitatCriteria[isavehsc].Par.Units);
             series.Title = string.Format("L= " + habCellView.ToString() + ", " + m_hab.HabitatCriteria[isavehsc].Par.Name);
             int lidx = -1;
             for (int l = 0; l < LC; l++)
@@ -56,7 +56,7 @@ namespace EVRALIX.EE
             foreach (TimeSeriesData t in SeriesAVG)
             {
                 series = new EFDCSeries(chart);
-                series.YAxis = new EVRALIX.ChartAxis(chart, EEChart.ChartEEnums.AxisLocations.Left, true, m_hab.HabitatCriteria[isavehsc].Par.Name, m_hab.HabitatCriteria[isavehsc].Par.Units);
+                series.YAxis = new EVRALIX.ChartAxis(chart, DockStyle.Left, true, m_hab.HabitatCriteria[isavehsc].Par.Name, m_hab.HabitatCriteria[isavehsc].Par.Units);
                 series.Title = tles;
                 series.Title += string.Format(", RAvg: {0}", t.Name);
                 for (int i = 0; i < t.Data.Count; i++)
@@ -71,7 +71,7 @@ namespace EVRALIX.EE
 
         private void BindSeries_HSC(EFDCChart chart, ref EFDCSeries series, int ib)
         {
-            series.YAxis = new ChartAxis(chart, EEChart.ChartEEnums.AxisLocations.Left, true, "Habitat Suitability Index", null);
+            series.YAxis = new ChartAxis(chart, DockStyle.Left, true, "Habitat Suitability Index", null);
             series.Title = string.Format("HSC: {0}", m_hab.HabitatRun);
             for (int i = 0; i < HabCnt; i++)
             {

@@ -49,4 +49,14 @@ namespace EVRALIX.EFDC
     {
         BOD_C_Slow = 0,
     }
+
+    /// <summary>
+    /// Positions in WaterQualityModule.Classes that frmWQOptions names: the silica class
+    /// (13), whose activity has IWQSI recomputed, and class 20, whose loadings are counts (MPN).
+    /// </summary>
+    public enum WaterQualityVarsEnum
+    {
+        WQ_HSI = 13,
+        WQ_BST = 20,
+    }
 }

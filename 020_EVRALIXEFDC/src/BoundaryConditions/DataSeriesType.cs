@@ -77,6 +77,7 @@ namespace EVRALIX.Common.Enums
         [Description("Non-Cohesive")] SedimentNonCohesive = NonCohesive,
         [Description("Water Quality")] CWQSR = WaterQuality,
         [Description("Water Quality")] WQC = WaterQuality,
+        [Description("Water Quality")] WqcSeries = WaterQuality,
         [Description("Toxics")] TOXICS = Toxics,
         [Description("Toxics")] Toxic = Toxics,
         [Description("Toxics")] ChemFateConcentration = Toxics,
