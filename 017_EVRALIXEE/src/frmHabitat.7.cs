@@ -79,7 +79,8 @@ namespace EVRALIX.EE
 			LC = m_model.Grid.LC;
 
 			#region dotnet9 update
-			m_diag = new EVRALIX.EFDC.IODiagnostic(statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, "");
+			m_diag = IODiagnostic.Instance;
+			m_diag.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar);
 			#endregion
 		}
 
