@@ -11,6 +11,83 @@ namespace EVRALIX.EE
 {
 	public partial class frmTemperature : Form
 	{
+		private void cbxHeat_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			grbEvap.Visible = !m_model.IsEFDC_GVC;
+			if (cbxHeat.SelectedIndex == 1 || cbxHeat.SelectedIndex == 3 || cbxHeat.SelectedIndex == 2 || cbxHeat.SelectedIndex == 4)
+			{
+				grbEvap.Enabled = true;
+			}
+			else
+			{
+				grbEvap.Enabled = false;
+			}
+			// Section heights are rebuilt from a base each time. The evaporation, surface and
+			// COARE boxes are then stacked below it, with 6 pixels of spacing between boxes.
+			groupBox3.Height = grpSurfaceHeat.Top + 6;
+			// Index 0 has no heat exchange, so evaporation is forced to its first option and
+			// locked.
+			if (cbxHeat.SelectedIndex == 0)
+			{
+				cbxEvaporation.SelectedIndex = 0;
+				cbxEvaporation.Enabled = false;
+			}
+			else if (cbxHeat.SelectedIndex == 2)
+			{
+				// Index 2 shows the COARE box in the slot where the surface heat box normally
+				// sits.
+				grpSurfaceHeat.Visible = false;
+				grbCOARE.Visible = true;
+				grbCOARE.Top = grpSurfaceHeat.Top;
+				groupBox3.Height += grbCOARE.Height + 6;
+			}
+			else
+			{
+				cbxSolarOpt.Enabled = true;
+				grbCOARE.Visible = false;
+			}
+			int num = 6;
+			if (cbxHeat.SelectedIndex == 1)
+			{
+				grpSurfaceHeat.Visible = true;
+				groupBox3.Height += grpSurfaceHeat.Height + 6;
+			}
+			else if (cbxHeat.SelectedIndex != 2)
+			{
+				grpSurfaceHeat.Visible = false;
+				// For indices other than 1 and 2, the COARE box is already hidden by the branch
+				// above, so num is 0 here and the bed-heat box moves up.
+				num = ((grbCOARE.Visible ? (grbCOARE.Height + 6) : 0));
+				groupBox3.Height += num;
+			}
+			_ = cbxHeat.SelectedIndex;
+			// The bed-heat box is placed under the resized section plus num pixels of extra gap.
+			grpBedHeat.Top = groupBox3.Top + groupBox3.Height + num;
+			// The combo index is stored directly as the active sub-model, so the combo item order
+			// must match the sub-model numbering.
+			m_model.TempModule.ActiveSubModel = cbxHeat.SelectedIndex;
+		}
+
+		private void btnTemperatureSeriesWeighting_Click(object sender, EventArgs e)
+		{
+			frmMapWeighting frmMapWeighting = new frmMapWeighting(m_model, 2);
+			Utilities.SetControlCenter(this, frmMapWeighting);
+			frmMapWeighting.ShowDialog(this);
+		}
+
+		private void btnShadeFactors_Click(object sender, EventArgs e)
+		{
+			if (m_model.AtmModule != null)
+			{
+				frmInterp2D frmInterp2D = new frmInterp2D(m_model.Grid, m_model.AtmModule.PShade);
+				frmInterp2D.Text = $"{Constants.InterpolationFormTitle}: {"Solar Radiation SHADE Factors"}";
+				Utilities.SetControlCenter(this, frmInterp2D);
+				if (frmInterp2D.ShowDialog(this) == DialogResult.OK)
+				{
+					m_model.AtmModule.PShade = frmInterp2D.Results;
+				}
+			}
+		}
 
 		private void btnAssign_Click(object sender, EventArgs e)
 		{
@@ -45,6 +122,196 @@ namespace EVRALIX.EE
 					m_model.ISTOPT[2] = 4;
 				}
 				ICTemp_QAQCCheck(m_model.TEMO);
+			}
+		}
+
+		private void btnBedTemp_Click(object sender, EventArgs e)
+		{
+			AtmosphericModule atmModule = m_model.AtmModule;
+			if (atmModule != null)
+			{
+				if (atmModule.TBed == null)
+				{
+					// The bed temperature array is created lazily as two layers of LC cells. Only
+					// layer 0 is edited here.
+					atmModule.TBed = new float[2][];
+					for (int i = 0; i < 2; i++)
+					{
+						atmModule.TBed[i] = new float[m_model.Grid.LC];
+					}
+				}
+				frmInterp2D frmInterp2D = new frmInterp2D(m_model.Grid, atmModule.TBed[0]);
+				frmInterp2D.Text = $"{Constants.InterpolationFormTitle}: {"Bed Temperature"}";
+				Utilities.SetControlCenter(this, frmInterp2D);
+				if (frmInterp2D.ShowDialog(this) == DialogResult.OK)
+				{
+					atmModule.TBed[0] = frmInterp2D.Results;
+					BottomTempMap_QAQCCheck();
+				}
+			}
+		}
+
+		private void btnParams_Click(object sender, EventArgs e)
+		{
+			if (m_model.IceModule == null)
+			{
+				return;
+			}
+			GenOpts.Caption = $"Ice Parameters";
+			if (cboIceOption.SelectedIndex == 2)
+			{
+				GenOpts.nOpts = 3;
+				GenOpts.Prompt = new string[GenOpts.nOpts];
+				GenOpts.Def = new string[GenOpts.nOpts];
+				GenOpts.DefToolTips = new string[GenOpts.nOpts];
+				GenOpts.Prompt[0] = "Water Temperature at Ice Contact (ISICE<=2):";
+				GenOpts.Prompt[1] = "Drag Coefficient for Ice/Water Contact:";
+				GenOpts.Prompt[2] = "Ice Thickness (m)";
+				GenOpts.Def[0] = m_model.IceModule.TEMPICE.ToString();
+				GenOpts.Def[1] = m_model.IceModule.CDICE.ToString();
+				GenOpts.Def[2] = m_model.IceModule.RICETHK0.ToString();
+			}
+			else if (cboIceOption.SelectedIndex >= 3)
+			{
+				GenOpts.nOpts = 15;
+				GenOpts.Prompt = new string[GenOpts.nOpts];
+				GenOpts.Def = new string[GenOpts.nOpts];
+				GenOpts.DefToolTips = new string[GenOpts.nOpts];
+				GenOpts.Prompt[0] = "Water Temperature at Ice Contact (ISICE<=2):";
+				GenOpts.Prompt[1] = "Drag Coefficient for Ice/Water Contact:";
+				GenOpts.Prompt[2] = "Coefficient of Water-Ice Heat Exchange (HWI) (W/m²/C):";
+				GenOpts.Prompt[3] = "Ice Thermal Conductivity (ICEK)(W/m/C):";
+				GenOpts.Prompt[4] = "Reflection Fraction of Solar Radiation (ALBEDO)(0-1):";
+				GenOpts.Prompt[5] = "Ice Light Extinction Coefficient (GAMMAI) (1/m):";
+				GenOpts.Prompt[6] = "Minimum Ice Cover Thickness (m):";
+				GenOpts.Prompt[7] = "Maximum Ice Cover Thickness (m):";
+				GenOpts.Prompt[8] = "Ice Density (RHOI) (kg/m³):";
+				GenOpts.Prompt[9] = "Frazil Ice Rise Velocity (m/s) (ISICE=4):";
+				GenOpts.Prompt[10] = "Ice Melt Factor,  <1 to Reduce, >1 to Increase:";
+				GenOpts.Prompt[11] = "Use Ryan Harleman Wind Function:";
+				GenOpts.Prompt[12] = "User Wind Function [ AFW + BFW*WIND2M^CFW ] (AFW):";
+				GenOpts.Prompt[13] = "User Wind Function [ AFW + BFW*WIND2M^CFW ] (BFW):";
+				GenOpts.Prompt[14] = "User Wind Function [ AFW + BFW*WIND2M^CFW ] (CFW):";
+				GenOpts.Def[0] = m_model.IceModule.TEMPICE.ToString();
+				GenOpts.Def[1] = m_model.IceModule.CDICE.ToString();
+				GenOpts.Def[2] = m_model.IceModule.HWI.ToString();
+				GenOpts.Def[3] = m_model.IceModule.ICEK.ToString();
+				GenOpts.Def[4] = m_model.IceModule.ALBEDO.ToString();
+				GenOpts.Def[5] = m_model.IceModule.GAMMAI.ToString();
+				GenOpts.Def[6] = m_model.IceModule.ICETHMN.ToString();
+				GenOpts.Def[7] = m_model.IceModule.RICETHKMAX.ToString();
+				GenOpts.Def[8] = m_model.IceModule.RHOI.ToString();
+				GenOpts.Def[9] = m_model.IceModule.RISEVEL.ToString();
+				GenOpts.Def[10] = m_model.IceModule.MELTFACTOR.ToString();
+				GenOpts.Def[11] = ((m_model.IceModule.ISRHEVAP > 0) ? "true" : "false");
+				GenOpts.Def[12] = m_model.IceModule.AFW.ToString();
+				GenOpts.Def[13] = m_model.IceModule.BFW.ToString();
+				GenOpts.Def[14] = m_model.IceModule.CFW.ToString();
+			}
+			else
+			{
+				GenOpts.nOpts = 2;
+				GenOpts.Prompt = new string[GenOpts.nOpts];
+				GenOpts.Def = new string[GenOpts.nOpts];
+				GenOpts.DefToolTips = new string[GenOpts.nOpts];
+				GenOpts.Prompt[0] = "Water Temperature at Ice Contact (ISICE<=2):";
+				GenOpts.Prompt[1] = "Drag Coefficient for Ice/Water Contact:";
+				GenOpts.Def[0] = m_model.IceModule.TEMPICE.ToString();
+				GenOpts.Def[1] = m_model.IceModule.CDICE.ToString();
+			}
+			// For ice options above 2 with no user wind exponent set, the user wind function is
+			// seeded from the wind module before the dialog is shown. A non-positive third
+			// coefficient selects the quadratic form (CFW = 2), otherwise the linear form (CFW =
+			// 1).
+			if (m_model.ISICE > 2 && m_model.IceModule.CFW <= 0.0)
+			{
+				m_model.IceModule.AFW = m_model.WindModule.WindFunc[0];
+				if (m_model.WindModule.WindFunc[2] <= 0.0)
+				{
+					m_model.IceModule.BFW = m_model.WindModule.WindFunc[2];
+					m_model.IceModule.CFW = 2.0;
+				}
+				else
+				{
+					m_model.IceModule.BFW = m_model.WindModule.WindFunc[1];
+					m_model.IceModule.CFW = 1.0;
+				}
+			}
+			frmOptionView frmOptionView = new frmOptionView(null, false);
+			Utilities.SetControlCenter(this, frmOptionView);
+			if (frmOptionView.ShowDialog(this) != DialogResult.OK)
+			{
+				return;
+			}
+			// Results are read back by the same index layout that was built for the selected ice
+			// option. The prompts and Def slots must stay in the same order in both places.
+			if (cboIceOption.SelectedIndex == 2)
+			{
+				// A TryParse that fails writes 0 to the target field. A mistyped entry therefore
+				// resets that parameter to zero rather than keeping its old value.
+				double.TryParse(GenOpts.Def[0], out m_model.IceModule.TEMPICE);
+				double.TryParse(GenOpts.Def[1], out m_model.IceModule.CDICE);
+				double.TryParse(GenOpts.Def[2], out m_model.IceModule.RICETHK0);
+				return;
+			}
+			if (cboIceOption.SelectedIndex >= 3)
+			{
+				double.TryParse(GenOpts.Def[0], out m_model.IceModule.TEMPICE);
+				double.TryParse(GenOpts.Def[1], out m_model.IceModule.CDICE);
+				double.TryParse(GenOpts.Def[2], out m_model.IceModule.HWI);
+				double.TryParse(GenOpts.Def[3], out m_model.IceModule.ICEK);
+				double.TryParse(GenOpts.Def[4], out m_model.IceModule.ALBEDO);
+				double.TryParse(GenOpts.Def[5], out m_model.IceModule.GAMMAI);
+				double.TryParse(GenOpts.Def[6], out m_model.IceModule.ICETHMN);
+				double.TryParse(GenOpts.Def[7], out m_model.IceModule.RICETHKMAX);
+				double.TryParse(GenOpts.Def[8], out m_model.IceModule.RHOI);
+				double.TryParse(GenOpts.Def[9], out m_model.IceModule.RISEVEL);
+				double.TryParse(GenOpts.Def[10], out m_model.IceModule.MELTFACTOR);
+				// An unparseable text gives false, which clears ISRHEVAP.
+				bool.TryParse(GenOpts.Def[11], out var result);
+				m_model.IceModule.ISRHEVAP = (result ? 1 : 0);
+				double.TryParse(GenOpts.Def[12], out m_model.IceModule.AFW);
+				double.TryParse(GenOpts.Def[13], out m_model.IceModule.BFW);
+				double.TryParse(GenOpts.Def[14], out m_model.IceModule.CFW);
+			}
+			else
+			{
+				double.TryParse(GenOpts.Def[0], out m_model.IceModule.TEMPICE);
+				double.TryParse(GenOpts.Def[1], out m_model.IceModule.CDICE);
+			}
+		}
+
+		private void btnThemalDepth_Click(object sender, EventArgs e)
+		{
+			AtmosphericModule atmModule = m_model.AtmModule;
+			if (atmModule != null)
+			{
+				if (atmModule.TBedThk == null)
+				{
+					// The thermal thickness array is created lazily with one value per LC cell, so
+					// the interpolation form has something to edit.
+					atmModule.TBedThk = new float[m_model.Grid.LC];
+				}
+				frmInterp2D frmInterp2D = new frmInterp2D(m_model.Grid, atmModule.TBedThk);
+				frmInterp2D.Text = $"{Constants.InterpolationFormTitle}: {"Bed Thermal Thicknesses"}";
+				Utilities.SetControlCenter(this, frmInterp2D);
+				if (frmInterp2D.ShowDialog(this) == DialogResult.OK)
+				{
+					atmModule.TBedThk = frmInterp2D.Results;
+					ThemalDepth_QAQCCheck();
+				}
+			}
+		}
+
+		private void btnTemperatureEdit_Click(object sender, EventArgs e)
+		{
+			IsDataSeriesChangedOrIceEnabled = true;
+			if (m_model.TempModule != null && m_model.TSER != null)
+			{
+				// The edit routine may replace TSER through ref and reports whether data changed.
+				// The flag set true beforehand is overwritten by that result.
+				EE_BoundaryDataEdit.EditBoundaryLayerDataSeries(m_parent, m_model, ref m_model.TSER, DataSeriesType.Temperature, 0, out IsDataSeriesChangedOrIceEnabled);
+				txtNTSER.Text = m_model.TSER.Count.ToString();
 			}
 		}
 
@@ -112,6 +379,25 @@ namespace EVRALIX.EE
 				}
 				break;
 			}
+			}
+		}
+
+		private void SetHelpTag()
+		{
+			switch (tabControlTemp.SelectedIndex)
+			{
+			case 0:
+				Tag = "244089030";
+				break;
+			case 1:
+				Tag = "244350988";
+				break;
+			case 2:
+				Tag = "244547757";
+				break;
+			case 3:
+				Tag = "244514829";
+				break;
 			}
 		}
 
@@ -215,5 +501,78 @@ namespace EVRALIX.EE
 			}
 		}
 
+		private void BackUpData()
+		{
+			IceModule iceModule = m_model.IceModule;
+			AtmosphericModule atmModule = m_model.AtmModule;
+			TemperatureModule tempModule = m_model.TempModule;
+			WaterQualityModule wQModule = m_model.WQModule;
+			WindModule windModule = m_model.WindModule;
+			// Lists and ISTOPT are deep-cloned, so in-place edits can be rolled back. Arrays such
+			// as REVC, TBed and IC are kept by reference, so only whole replacements of them can
+			// be undone.
+			BakISTOPT = DeepCopyByExpressionTrees.DeepClone(m_model.ISTOPT, null);
+			BakISICE = m_model.ISICE;
+			BakTEMO = m_model.TEMO;
+			BakKeTSS = atmModule.KeTSS;
+			BakHEQT = m_model.HEQT;
+			BakISBEDTEMI = m_model.ISBEDTEMI;
+			if (wQModule != null)
+			{
+				BakKeDOC = wQModule.KeDOC;
+				BakKeChl = wQModule.KeChl;
+				BakKePOC = wQModule.KePOC;
+				BakKeChle = wQModule.KePOC;
+			}
+			BakIsComputeSolRad = atmModule.IsComputeSolRad;
+			BakIEvap = atmModule.IEvap;
+			BakTEMBO = atmModule.TEMBO;
+			BakTEMTHKO = atmModule.TEMTHKO;
+			BakREVC0 = atmModule.REVC0;
+			BakRCHC0 = atmModule.RCHC0;
+			BakREVC = atmModule.REVC;
+			BakRCHC = atmModule.RCHC;
+			BakBACKE = atmModule.BACKE;
+			BakHTBED2 = atmModule.HTBED2;
+			BakHTBED1 = atmModule.HTBED1;
+			BakSWRATNF = atmModule.SWRATNF;
+			BakSWRATNS = atmModule.SWRATNS;
+			BakFSWRATF = atmModule.FSWRATF;
+			BakWindFunc = windModule.WindFunc;
+			if (iceModule != null)
+			{
+				BakIceSeries = DeepCopyByExpressionTrees.DeepClone(iceModule.ISER, null);
+				BakTEMPICE = iceModule.TEMPICE;
+				BakCDICE = iceModule.CDICE;
+				BakAFW = iceModule.AFW;
+				BakBFW = iceModule.BFW;
+				BakCFW = iceModule.CFW;
+				BakRICETHK0 = iceModule.RICETHK0;
+				BakHWI = iceModule.HWI;
+				BakICEK = iceModule.ICEK;
+				BakALBEDO = iceModule.ALBEDO;
+				BakGAMMAI = iceModule.GAMMAI;
+				BakICETHMN = iceModule.ICETHMN;
+				BakRICETHKMAX = iceModule.RICETHKMAX;
+				BakRHOI = iceModule.RHOI;
+				BakRISEVEL = iceModule.RISEVEL;
+				BakMELTFACTOR = iceModule.MELTFACTOR;
+				BakIceThickness = iceModule.IceThickness;
+			}
+			BakASER = DeepCopyByExpressionTrees.DeepClone(atmModule.ASER, null);
+			BakNASER = m_model.NASER;
+			BakTSER = DeepCopyByExpressionTrees.DeepClone(m_model.TSER, null);
+			BakTBedThk = atmModule.TBedThk;
+			BakPShade = atmModule.PShade;
+			BakTBed = atmModule.TBed;
+			BakIsUseShade = atmModule.IsUseShade;
+			BakISRESTI = m_model.Restart.ISRESTI;
+			BakICONTINUE = m_model.Restart.ICONTINUE;
+			if (tempModule != null)
+			{
+				BakTempIC = tempModule.IC;
+				BakTempICStats = tempModule.ICStats;
+			}
+		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using EVRALIX.EFDC.BoundaryConditions;
-using EVRALIX.EFDC.WaterQuality;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.Extensions;
@@ -163,7 +162,90 @@ namespace EVRALIX.EE {
 		}
 
 		#endregion
+
 		#region Events
+
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            // This is the same bed heat object GetControls writes, so the checks below see the
+            // dialog's values.
+            BedHeatExchange model = m_model.TempModule.ControlData.BedHeat;
+            
+
+            // Controls are copied first so the flags tested below reflect the dialog.
+            this.GetControls();
+
+            if(m_atmSwitch != null){
+                m_model.AtmModule.Enabled = m_atmSwitch.Enabled;
+            }
+
+            var inicond = m_model.TempModule.ControlData.InitialConditions;
+
+            // With a constant initial condition, the field is rebuilt as one set of LC by KC
+            // values filled with the constant. Stats are cleared so they are recomputed, and
+            // m_values points at the new set so the next Assign starts from it.
+            if (inicond.Icflag == 0)
+            {
+                ArrayResize.Resize3D<float>(ref m_model.TempModule.IC, 1, m_model.Grid.LC, m_model.Grid.KC);
+                m_model.TempModule.SetConstantIC(ref m_model.TempModule.IC[0], m_model.Grid.KC, inicond.IcConstant);
+                m_model.TempModule.ICStats = null;
+                m_values = m_model.TempModule.IC[0];
+            }
+
+
+            // A zero thickness is stored as 1. That value also fills spatial cells below.
+            if (model.ThermalThickness == 0)
+            {
+                model.ThermalThickness = 1;
+            }
+
+            if (model.InitialConditions.Icflag == 0)
+            {
+                ApplyConstantBedFields();
+            }
+            else
+            {
+                // Grid cells are numbered from 1 while TBedThk is indexed from 0. Cells that are
+                // missing or inactive keep their value, and only thicknesses of 0.001 or less are
+                // replaced.
+                for (var i = 0; i < this.m_model.Grid.LC; i++)
+                {
+                    var cell = this.m_model.Grid.Cell(i + 1);
+                    
+                    if (cell == null || !cell.IsActive)
+                        continue;
+
+                    if (m_model.AtmModule.TBedThk != null && m_model.AtmModule.TBedThk[i] <= 0.001)
+                    {
+                        m_model.AtmModule.TBedThk[i] = (float)model.ThermalThickness;
+                    }
+                }
+            }
+
+            if (OnRefreshData != null)
+            {
+                OnRefreshData(sender, null);
+            }
+        }
+
+        private void btnIceTimeSeries_Click(object sender, EventArgs e) {
+            this.IsDataSeriesChangedOrIceEnabled = true;
+
+            // The ice option is set to the combo choice only while the series editor runs, then
+            // restored, so the model's option changes only through GetControls.
+            var oldIceOption = m_model.TempModule.ControlData.Ice.IceOption;
+
+            m_model.TempModule.ControlData.Ice.IceOption = cboIceOption.SelectedIndex;
+
+            EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<IceDataSeries>(m_parent, m_model, ref m_model.IceModule.ISER, DataSeriesType.Ice, 0, out this.IsDataSeriesChangedOrIceEnabled);
+
+            txtIceSerieCount.Text = this.m_model.IceModule.ISER.Count.ToString();
+            // Weighting needs more than one ice series.
+            this.btnIceWeighting.Enabled = cboIceOption.SelectedIndex == 1 && m_model.IsIceOn && m_model.IceModule != null && this.m_model.IceModule.ISER.Count > 1;
+
+            m_model.TempModule.ControlData.Ice.IceOption = oldIceOption;
+        }
+
         /// <summary>
         /// Without an ice module the option shows 0 and the series count "0".
         /// </summary>
@@ -178,6 +260,43 @@ namespace EVRALIX.EE {
             }
 
             EnableIceControls();
+        }
+
+        private void EnableIceControls() {
+            btnParams.Enabled = cboIceOption.SelectedIndex != 0;
+            btnIceTimeSeries.Enabled = cboIceOption.SelectedIndex == 1;
+            btnAssignIceThickness.Enabled = cboIceOption.SelectedIndex == 3 || cboIceOption.SelectedIndex == 4;
+            btnIceWeighting.Enabled = false;
+
+            // The module flag is set and quantities reactivated before IsIceOn is read below, so
+            // IsIceOn reflects the option just picked.
+            m_model.IceModule.Enabled = cboIceOption.SelectedIndex != 0;
+            m_model.Parameters.ActivateQuantities();
+            if (m_model.IsIceOn)
+            {
+                this.IsDataSeriesChangedOrIceEnabled = true;
+            }
+
+            // With ice on, option 2 also enables the series button, overriding the rule set above.
+            if (m_model.IsIceOn)
+            {
+                btnIceWeighting.Enabled = cboIceOption.SelectedIndex == 1 && ((m_model.IceModule != null) && (m_model.IceModule.ISER.Count > 1));
+                if ((cboIceOption.SelectedIndex == 1) || (cboIceOption.SelectedIndex == 2))
+                {
+                    btnIceTimeSeries.Enabled = true;
+                }
+                else
+                {
+                    btnIceTimeSeries.Enabled = false;
+                }
+            }
+        }
+
+        private void btnIceWeighting_Click(object sender, EventArgs e)
+        {
+            frmMapWeighting formMapWeighting = new frmMapWeighting(m_model, 3);
+            Common.Utilities.SetControlCenter(this, formMapWeighting);
+            formMapWeighting.ShowDialog();
         }
 
         private void cbxHeat_SelectedIndexChanged(object sender, EventArgs e)
@@ -261,7 +380,7 @@ namespace EVRALIX.EE {
 
         private void btnTemperatureSeriesWeighting_Click(object sender, EventArgs e)
         {
-            frmMapWeighting formMapWeighting = new frmMapWeighting(m_model, EnumMapWeights.Temperature);
+            frmMapWeighting formMapWeighting = new frmMapWeighting(m_model, 2);
             Common.Utilities.SetControlCenter(this, formMapWeighting);
             formMapWeighting.ShowDialog(this);
         }
@@ -282,6 +401,34 @@ namespace EVRALIX.EE {
                 }
             }
         }
+
+		private void btnAssign_Click(object sender, EventArgs e) {
+			this.chkSpatiallyVaryTEM.Enabled = true;
+            if (m_model.IsTemperatureOn) {
+
+                frmInterpLayer f = new frmInterpLayer(m_model.Grid, this.m_values) {
+                    Text = $"{EVRALIX.EFDC.Constants.InterpolationFormTitle}: Temp"
+                };
+                
+                Common.Utilities.SetControlCenter(this, f);
+                if (f.ShowDialog(this) == DialogResult.OK) {
+                    this.chkSpatiallyVaryTEM.Checked = true;
+
+                    m_model.TempModule.IC[0] = f.Results;
+
+                    m_model.TempModule.ICStats = null;
+                    m_model.TempModule.ControlData.InitialConditions.Icflag = 1;
+
+                    var average = WaterColumnIcAverage();
+                    txtTEMO.Text = string.Format("{0:F3}", average);
+                    // A transport option of 0 becomes 4 once a field is assigned.
+                    if (m_model.TempModule.ControlData.TransportOption == 0) {
+                        m_model.TempModule.ControlData.TransportOption = 4;
+                    }
+                    ICTemp_QAQCCheck(average);
+                }
+            }
+		}
 
 		private void btnBedTemp_Click(object sender, EventArgs e) {
             var atmosModule = m_model.AtmModule;

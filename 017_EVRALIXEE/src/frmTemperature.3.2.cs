@@ -505,6 +505,108 @@ namespace EVRALIX.EE
             txtNASER.Text = m_model.AtmModule.ASER.Count.ToString();
         }
 
+        private void cbxEvaporation_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            lblfWinFunc.Visible = false;
+            lblX.Visible = false;
+            lblA.Visible = false;
+            lblB.Visible = false;
+            lblC.Visible = false;
+
+            txtA.Visible = false;
+            txtB.Visible = false;
+            txtC.Visible = false;
+            lblfWinFunc.Text = "Wind Function:  f(W) = A + B*W (A&&B Computed)";
+            // Formula 6 shows the wind function text only when atmospheric series exist (NASER >
+            // 0).
+            if (cbxEvaporation.SelectedIndex == (int)EFDC.EvaporationOption.FORMULA_6 && m_model.NASER > 0)
+            {
+                lblfWinFunc.Visible = true;
+                lblX.Visible = true;
+                if (chkEvapVaryWindSpeed.Checked)
+                {
+                    lblfWinFunc.Text = "EVAP = CLEVAP*0.7464E-3*WIND*(SVPW - VPAT)/PATMT )";
+                    lblX.Text = "where CLEVAP is the maximum of  0.001*REVC  or  0.8+0.065*WindSpeed.  RECV = " + txtEvapHeatTransfer.Text;
+                }
+                else
+                {
+                    lblfWinFunc.Text = "CLEVAP is using constant value:  CLEVAP = 0.001 * ABS(REVC)";
+                    lblX.Text = "REVC is the constant evaporative coefficient * 1000:";
+                }
+                lblX.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+
+                // Centres lblX roughly under the end of the formula label.
+                lblX.Left = (lblfWinFunc.Left + lblfWinFunc.Width - lblX.Width / 2) / 2;
+            }
+            else if (cbxEvaporation.SelectedIndex == (int)EFDC.EvaporationOption.FORMULA13)
+            {
+                lblfWinFunc.Visible = true;
+                lblfWinFunc.Text = "Wind Function:  f(W) = A + B*W (A&&B Computed)";
+            }
+            else if (cbxEvaporation.SelectedIndex == (int)EFDC.EvaporationOption.FORMULA14)
+            {
+                lblfWinFunc.Visible = false;
+            }
+            else if (cbxEvaporation.SelectedIndex > (int)EFDC.EvaporationOption.FORMULA_6)
+            {
+                lblfWinFunc.Visible = true;
+                lblA.Visible = true;
+                lblB.Visible = true;
+                lblC.Visible = true;
+
+                txtA.Visible = true;
+                txtB.Visible = true;
+                txtC.Visible = true;
+                lblfWinFunc.Text = "Wind Function:  f(W) = A + B*W + C*W**2";
+                lblX.Visible = false;
+
+                switch (cbxEvaporation.SelectedIndex)
+                {
+                    case (int)EFDC.EvaporationOption.FRESH_ZUBER:
+                        txtA.Text = "0";
+                        txtB.Text = "3.534";
+                        txtC.Text = "0";
+                        break;
+                    case (int)EFDC.EvaporationOption.BRADLEY:
+                        txtA.Text = "0";
+                        txtB.Text = "3.818";
+                        txtC.Text = "0";
+                        break;
+                    case (int)EFDC.EvaporationOption.MARCINKOVSKIJ:
+                        txtA.Text = "6.442";
+                        txtB.Text = "0";
+                        txtC.Text = "0.322";
+                        break;
+                    case (int)EFDC.EvaporationOption.MEYERS_LW_MT:
+                        txtA.Text = "0";
+                        txtB.Text = "2.403";
+                        txtC.Text = "0";
+                        break;
+                    case (int)EFDC.EvaporationOption.MEYERS_MN_WI:
+                        txtA.Text = "2.717";
+                        txtB.Text = "2.743";
+                        txtC.Text = "0";
+                        break;
+                    case (int)EFDC.EvaporationOption.HICKS_LK_OKEECHOBEE:
+                        txtA.Text = "8.359";
+                        txtB.Text = "2.09";
+                        txtC.Text = "0";
+                        break;
+                    case (int)EFDC.EvaporationOption.MORTON:
+                        txtA.Text = "7.732";
+                        txtB.Text = "1.672";
+                        txtC.Text = "0";
+                        break;
+                    case (int)EFDC.EvaporationOption.MEYERS_UT_LK_MI:
+                        float A = 6.9005866f, C = 0.34502935f;
+                        txtA.Text = A.ToString("F5");
+                        txtB.Text = "0";
+                        txtC.Text = C.ToString("F5");
+                        break;
+                }
+            }
+         }
+
         private void chkSpatialBedVarying_CheckedChanged_1(object sender, EventArgs e)
         {
             txtUniformBedTemp.Enabled = !chkSpatialBedVarying.Checked;
@@ -556,9 +658,31 @@ namespace EVRALIX.EE
 
         }
 
+        private void chkSpatiallyVarying_CheckedChanged(object sender, EventArgs e)
+        {
+            cbxFactor.Enabled = chkSpatiallyVaryFactors.Checked;
+            btnSetFactor.Enabled = chkSpatiallyVaryFactors.Checked;
+        }
+
+        private void chkSpatiallyVaryTEM_CheckedChanged(object sender, EventArgs e)
+        {
+            UpdateTEMControls();
+        }
+
+        private void UpdateTEMControls()
+        {
+            txtTEMO.Enabled = !chkSpatiallyVaryTEM.Checked;
+            btnAssign.Enabled = chkSpatiallyVaryTEM.Checked;
+        }
+
         private void groupBox7_Enter(object sender, EventArgs e)
         {
 
+        }
+
+        private void chkUseShade_CheckedChanged(object sender, EventArgs e)
+        {
+            btnShadeFactors.Enabled = chkUseShade.Checked;
         }
 
         /// <summary>

@@ -198,12 +198,88 @@ namespace EVRALIX.EE
 				// TSER is passed by ref, so the editor may replace the list. BackUpData
 				// deep-clones it so that cancel can restore it.
 				EE_BoundaryDataEdit.EditBoundaryLayerDataSeries(m_parent, m_model, ref m_model.TSER,
-					DataSeriesType.Tseries, 0, out IsDataSeriesChangedOrIceEnabled);
+					DataSeriesType.Temp, 0, out IsDataSeriesChangedOrIceEnabled);
 
 				txtNTSER.Text = m_model.TSER.Count + "";
 			}
 		}
 
+		private void btnAssignIceThickness_Click(object sender, EventArgs e)
+		{
+			if (m_model.IceModule == null)
+				return;
+
+			// A null or empty ice thickness field is created with one zero entry per grid cell
+			// before interpolation.
+			if (m_model.IceModule.IceThickness == null || m_model.IceModule.IceThickness.Length == 0)
+				m_model.IceModule.IceThickness = new float[m_model.Grid.Cells.Count];
+
+			var frm = new frmInterp2D(m_model.Grid, m_model.IceModule.IceThickness);
+			frm.Text = $"{Constants.InterpolationFormTitle}: Ice Thickness";
+			Utilities.SetControlCenter(this, frm);
+
+			if (frm.ShowDialog(this) == DialogResult.OK)
+			{
+				m_model.IceModule.IceThickness = frm.Results;
+				var avgValue = m_model.IceModule.IceThickness.Average();
+				txtIceThicknessAvg.Text = $"{avgValue:F3}";
+			}
+		}
+
+		private void btnSetFactor_Click(object sender, EventArgs e)
+		{
+			if (m_model.AtmModule == null)
+				return;
+
+			var atm = m_model.AtmModule;
+			// Index 0 edits REVC, 1 edits RCHC and 2 edits BACKE. Any other selection does
+			// nothing.
+			switch (cbxFactor.SelectedIndex)
+			{
+				case 0:
+					{
+						var frmInterp = new frmInterp2D(m_model.Grid, atm.REVC);
+						frmInterp.Text = $"{Constants.InterpolationFormTitle}: Evaporative Coefficient";
+
+						Utilities.SetControlCenter(this, frmInterp);
+
+						if (frmInterp.ShowDialog(this) == DialogResult.OK)
+						{
+							atm.REVC = frmInterp.Results;
+						}
+
+						break;
+					}
+				case 1:
+					{
+						var frmInterp = new frmInterp2D(m_model.Grid, atm.RCHC);
+						frmInterp.Text = $"{Constants.InterpolationFormTitle}: Convective Coefficient";
+
+						Utilities.SetControlCenter(this, frmInterp);
+
+						if (frmInterp.ShowDialog(this) == DialogResult.OK)
+						{
+							atm.RCHC = frmInterp.Results;
+						}
+
+						break;
+					}
+				case 2:
+					{
+						var frmInterp = new frmInterp2D(m_model.Grid, atm.BACKE);
+						frmInterp.Text = $"{Constants.InterpolationFormTitle}: Background Extinction Coefficient";
+
+						Utilities.SetControlCenter(this, frmInterp);
+
+						if (frmInterp.ShowDialog(this) == DialogResult.OK)
+						{
+							atm.BACKE = frmInterp.Results;
+						}
+
+						break;
+					}
+			}
+		}
 		#endregion
 
 		#region Helper Functions
@@ -230,6 +306,24 @@ namespace EVRALIX.EE
 				case 3:
 					Tag = "244514829";
 					break;
+			}
+		}
+
+		/// <summary>
+		/// Restart is turned off only when restart reading is on, the restart InFlag is above zero,
+		/// and the average temperature has moved by more than 1.0E-4 from OriginalAvgTemp. For
+		/// example, 15.0 to 15.00005 is tolerated, but 15.0 to 15.001 clears Read, BathyOverwrite
+		/// and Continuation together.
+		/// </summary>
+		private void ICTemp_QAQCCheck(double AvgTemp)
+		{
+			if (m_model.JsonInputData.RunControl.RestartOptions.Read &&
+				m_model.TempModule.ControlData.Restart.InFlag > 0 && Math.Abs(AvgTemp - OriginalAvgTemp) > 1.0E-4)
+			{
+				DialogService.Show("You have changed the temperature but the model uses a restart file. Disabling Restart", EE_Config.ApplicationName());
+				m_model.JsonInputData.RunControl.RestartOptions.Read = false;
+				m_model.JsonInputData.RunControl.RestartOptions.BathyOverwrite = false;
+				m_model.JsonInputData.RunControl.RestartOptions.Continuation = false;
 			}
 		}
 

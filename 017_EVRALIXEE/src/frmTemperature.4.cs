@@ -241,7 +241,7 @@ namespace EVRALIX.EE
 					{
 						// Series indices are one-based, so 0 means no series and TSER is read at
 						// idx-1.
-						int idx = cell.Group.Options.SeriesIndices[SeriesKey.TSEDS];
+						int idx = cell.Group.Options.SeriesIndices[SeriesKey.Temperature];
 						bool hasSerie = false;
 
 						if (idx > 0 && idx < m_model.TSER.Count)
@@ -292,7 +292,7 @@ namespace EVRALIX.EE
 
 					if (activeCell != null)
 					{
-						int idx = cell.Group.Options.SeriesIndices[SeriesKey.TSEDS];
+						int idx = cell.Group.Options.SeriesIndices[SeriesKey.Temperature];
 						bool hasSerie = false;
 
 						if (idx > 0 && idx < m_model.TSER.Count)
@@ -559,7 +559,7 @@ namespace EVRALIX.EE
 				// whether the series changed.
 				IsDataSeriesChangedOrIceEnabled = true;
 				// ASER is passed by ref, so the edit may replace the series list itself.
-				EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<AtmosphericDataSeries>(m_parent, m_model, ref m_model.AtmModule.ASER, DataSeriesType.SOLRAD, 0, out IsDataSeriesChangedOrIceEnabled);
+				EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<AtmosphericDataSeries>(m_parent, m_model, ref m_model.AtmModule.ASER, DataSeriesType.Atmospheric, 0, out IsDataSeriesChangedOrIceEnabled);
 				m_atmSwitch.AfterEdit();
 			}
 		}

@@ -161,6 +161,40 @@ namespace EVRALIX.EE
             }
         }
 
+        private void chkSpatialBedVarying_CheckedChanged_1(object sender, EventArgs e)
+        {
+            txtUniformBedTemp.Enabled = !chkSpatialBedVarying.Checked;
+            txtUniformThermalThickness.Enabled = !chkSpatialBedVarying.Checked;
+            btnBedTemp.Enabled = chkSpatialBedVarying.Checked;
+            btnThemalDepth.Enabled = chkSpatialBedVarying.Checked;
+
+            // The control enabling above runs even before the form is ready. Model data is touched
+            // only after m_ready.
+            if (!m_ready || m_model?.AtmModule == null) return;
+
+            if (!chkSpatialBedVarying.Checked)
+            {
+                // User is unchecking → go back to constants
+                txtUniformBedTemp.Text = m_bedTempConstant.ToString("F3");
+                txtUniformThermalThickness.Text = m_bedThkConstant.ToString("F3");
+                return;
+            }
+
+            // User is checking → keep the constants and load the spatial bed fields
+            m_bedTempConstant = Math.Abs(txtUniformBedTemp.Text.ParseTo<float>());
+            m_bedThkConstant = Math.Abs(txtUniformThermalThickness.Text.ParseTo<float>());
+            // The flag is switched to 1 and the bed temperature file is read only when
+            // BakThermalIcflag is 0. Otherwise the fields already in memory are used.
+            if (BakThermalIcflag == 0)
+            {
+                m_model.TempModule.ControlData.BedHeat.InitialConditions.Icflag = 1;
+                m_model.AtmModule.Files.Read<EFDC.Modules.IO.Atmospheric.TembFile>(m_model.WorkPath);
+            }
+
+            // Display averages
+            ShowBedFieldAverages();
+        }
+
         private void chkSpatiallyVarying_CheckedChanged(object sender, System.EventArgs e)
         {
             cbxFactor.Enabled = chkSpatiallyVaryFactors.Checked;
@@ -230,6 +264,17 @@ namespace EVRALIX.EE
             }
         }
 
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
         #endregion
     }
 }

@@ -16,6 +16,7 @@ namespace EVRALIX.EE
         /// </summary>
         protected EVRALIX.EFDC.Model m_model;
         protected float[][] m_values;
+        protected double OriginalAvgTemp;
         /// <summary>
         /// this handles when data needs to be refreshed  
         /// </summary>
@@ -24,6 +25,7 @@ namespace EVRALIX.EE
         /// this is to know if Ice was changed on or off which is more than just setting a selection
         /// </summary>
         public bool IsDataSeriesChangedOrIceEnabled;
+        protected bool m_ready;
 
         #region Backup Values
         // backup values
@@ -47,10 +49,15 @@ namespace EVRALIX.EE
         private float BakSWRATNF, BakSWRATNS;
         private double[] BakWindFunc;
 
+        // ice module
+        private List<IceDataSeries> BakIceSeries;
         private double BakTEMPICE, BakCDICE, BakAFW, BakBFW, BakCFW, BakRICETHK0, BakHWI, BakICEK, BakALBEDO, BakGAMMAI, BakICETHMN, BakRICETHKMAX, BakRHOI, BakRISEVEL, BakMELTFACTOR;
         private float[] BakIceThickness;
 
+        // metro
+        private List<AtmosphericDataSeries> BakASER;
         private int BakNASER;
+        private List<TransportDataSeries> BakTSER;
         // heat transport
         private float BakTEMBO, BakTEMTHKO;
         private float[] BakTBedThk, BakPShade;
@@ -186,6 +193,150 @@ namespace EVRALIX.EE
         private CheckBox chkUseShade;
         #endregion
 
+        public frmTemperature()
+        {
+            InitializeComponent();
+        }
+
+        /// <param name="parent">form that called this</param>
+        /// <param name="OnRefreshEventHandler">event handler for passing data back to main form</param>
+        /// <param name="model">current model object</param>
+        /// <param name="item">an enum value to know which page of the dialog to show</param>
+        public frmTemperature(Form parent, EventHandler OnRefreshEventHandler, EVRALIX.EFDC.Model model, MainMenuItems item)
+            : this()
+        {
+            this.m_parent = parent;
+            this.OnRefreshData = OnRefreshEventHandler;
+
+            switch (item)
+            {
+                case MainMenuItems.TemperatureInitialConditions:
+                case MainMenuItems.TemperatureIC:
+                    // The index is set before three pages are removed, so the selection shifts
+                    // with the remaining pages.
+                    tabControlTemp.SelectedIndex = 1;
+                    tabControlTemp.TabPages.Remove(this.tabPageEvap);
+                    tabControlTemp.TabPages.Remove(this.tabPageBC);
+                    tabControlTemp.TabPages.Remove(this.tabPageHeatExchange);
+                    break;
+                case MainMenuItems.TemperatureBC:
+                    tabControlTemp.SelectedIndex = 2;
+                    break;
+                case MainMenuItems.IceModule:
+                    tabControlTemp.SelectedIndex = 5;
+                    break;
+                default:
+                    tabControlTemp.SelectedIndex = 0;
+                    break;
+            }
+            SetControls(model);
+            // The backup is taken after the controls are filled, so it holds the model state as
+            // opened.
+            BackUpData();
+        }
+
+        public void SetControls(EVRALIX.EFDC.Model model)
+        {
+            if (model == null || model.TempModule == null)
+                return;
+
+            m_model = model;
+            m_values = m_model.TempModule.IC[0];
+            int selectedIndex = m_model.ISTOPT[2];
+            BindSurfaceHeat();
+            if (m_model.AtmModule != null)
+            {
+
+                var module = m_model.AtmModule;
+                chkSpatiallyVaryFactors.Checked = module.HeatFactors;
+
+                // setup factors
+                int nIndx = CommonLib.GetSetting(SettingFactorIndex, 0);
+                // The saved factor index is kept only if it is within the list; otherwise the
+                // first entry is chosen.
+                cbxFactor.SelectedIndex = nIndx >= 0 && nIndx < cbxFactor.Items.Count ? nIndx : 0;
+
+                cbxFactor.Enabled = module.HeatFactors;
+                btnSetFactor.Enabled = module.HeatFactors;
+
+                // need this to show that user wants it on when loading
+                if (module.REVC0 < 0) chkEvapVaryWindSpeed.Checked = true;
+                if (module.RCHC0 < 0) chkConvVaryWindSpeed.Checked = true;
+
+                txtEvapHeatTransfer.Text = Math.Abs(module.REVC0).ToString();
+                txtConvHeatTransfer.Text = Math.Abs(module.RCHC0).ToString();
+
+                tbxPBLHeight.Text = module.PBLZ.ToString();
+                tbxTempHeight.Text = module.TEMPZ.ToString();
+                txtNITS.Text = module.NITS.ToString();
+
+                txtHeatTransferCoeff.Text = module.HTBED2.ToString();
+                txtConvectiveHeatTransferCoeff.Text = module.HTBED1.ToString();
+
+                chkVaryingBedTemp.Checked = module.TEMBO > 0;
+                txtUniformBedTemp.Text = Math.Abs(module.TEMBO).ToString();
+                txtUniformThermalThickness.Text = Math.Abs(module.TEMTHKO).ToString();
+
+                chkUseShade.Checked = module.IsUseShade;
+                btnShadeFactors.Enabled = module.IsUseShade;
+
+                // spatially varying
+                if (m_model.IsEFDC_GVC) chkSpatialBedVarying.Checked = m_model.ISBEDTEMI == 0;
+                else chkSpatialBedVarying.Checked = module.TEMTHKO > 0;
+
+                // An IEvap outside the list range is reset to option 2 on the model itself before
+                // it is shown, so the combo box never gets an invalid index.
+                if (module.IEvap < 0 || module.IEvap >= cbxEvaporation.Items.Count) module.IEvap = 2;
+                cbxEvaporation.SelectedIndex = module.IEvap;
+                cbxEvaporation.Enabled = true;
+
+                // Only evaporation options 3 to 10 use the three wind-function coefficients; for
+                // others the text boxes keep their designer values.
+                if (cbxEvaporation.SelectedIndex > 2 && cbxEvaporation.SelectedIndex < 11 && m_model.WindModule != null)
+                {
+                    var wind = m_model.WindModule;
+                    txtA.Text = wind.WindFunc[0].ToString();
+                    txtB.Text = wind.WindFunc[1].ToString();
+                    txtC.Text = wind.WindFunc[2].ToString();
+                }
+
+                txtBackground.Text = module.SWRATNF.ToString();
+                txtSlowCoefficient.Text = module.SWRATNS.ToString();
+                txtFractionAttenuatedFast.Text = module.FSWRATF.ToString();
+
+                txtMinFraction.Text = module.MinFracSR.ToString();
+
+                this.chkOverrideSolarRadiation.Checked = module.IsComputeSolRad;
+
+                this.txtNASER.Text = m_model.NASER.ToString();
+
+                txtNTSER.Text = m_model.TSER != null ? m_model.TSER.Count.ToString() : "0";
+                txtTSS.Text = model.AtmModule.KeTSS.ToString();
+
+                btnSeriesWeighting.Enabled = m_model.AtmModule != null && m_model.AtmModule.ASER.Count > 1;
+
+                btnIceTimeSeries.Enabled = (this.cboIceOption.SelectedIndex == 1);
+                this.btnAssignIceThickness.Enabled = (this.cboIceOption.SelectedIndex == 3 || this.cboIceOption.SelectedIndex == 4);
+                this.btnParams.Enabled = (this.cboIceOption.SelectedIndex != 0);
+                if (m_model.IsIceOn && m_model.IceModule.IceThickness != null && m_model.IceModule.IceThickness.Length > 0)
+                {
+                    float val = m_model.IceModule.IceThickness.Average();
+                    txtIceThicknessAvg.Text = string.Format("{0:F3}", val);
+                }
+
+                ShowIce();
+                lblX.Top = lblC.Top;
+
+                txtTEMO.Text = string.Format("{0:F3}", Math.Abs(m_model.TEMO));
+                OriginalAvgTemp = Math.Abs(m_model.TEMO);
+                chkSpatiallyVaryTEM.Checked = IsSpatiallyVaryingTEM();
+                UpdateTEMControls();
+                cbxHeat.SelectedIndex = selectedIndex < cbxHeat.Items.Count ? selectedIndex : 0;
+
+                cbxSolarOpt.SelectedIndex = m_model.AtmModule.IASWRAD;
+            }
+        }
+
         private bool IsSpatiallyVaryingTEM()
         {
             // always spatial if negative
@@ -198,6 +349,148 @@ namespace EVRALIX.EE
             float[] vals = m_model.TempModule.WCAverage(m_model.TempModule.IC[0]);
             // compare min/max values if they are the same then it IC is constant everywhere only if positive
             return vals[1] != vals[2];
+        }
+
+        /// <summary>
+        /// Binds the surface heat exchange options to the combobox control
+        /// </summary>
+        private void BindSurfaceHeat()
+        {
+            // The combo box index is stored straight into ISTOPT[2], so insertion order must match
+            // the model's option numbers: None is 0, Constant 1, and so on.
+            Dictionary<HeatExchange, string> dic = new Dictionary<HeatExchange, string>();
+            dic.Add(HeatExchange.None, Utilities.GetDescription(HeatExchange.None));
+            dic.Add(HeatExchange.Constant, Utilities.GetDescription(HeatExchange.Constant));
+            dic.Add(HeatExchange.TimeVarying, Utilities.GetDescription(HeatExchange.TimeVarying));
+            dic.Add(HeatExchange.Dynamic, Utilities.GetDescription(HeatExchange.Dynamic));
+            dic.Add(HeatExchange.EiuquillibriumTemperature, Utilities.GetDescription(HeatExchange.EiuquillibriumTemperature));
+
+            // Clearing the data source first makes the combo box rebind when this runs again.
+            cbxHeat.DataSource = null;
+            cbxHeat.DataSource = new BindingSource(dic, null);
+            cbxHeat.DisplayMember = "Value";
+            cbxHeat.ValueMember = "Key";
+        }
+
+        public void GetControls()
+        {
+            if (m_model != null)
+            {
+                /// heat exchange mode
+                m_model.ISTOPT[2] = cbxHeat.SelectedIndex;
+
+                double val = 0;
+                if (double.TryParse(txtTEMO.Text, out val)) m_model.TEMO = val;
+
+                if (m_model.IceModule != null)
+                    m_model.ISICE = cboIceOption.SelectedIndex;
+
+                if (m_model.TempModule != null)
+                {
+                    if (chkSpatiallyVaryTEM.Checked)
+                    {
+                        // A negative TEMO marks the initial temperature as spatially varying; its
+                        // magnitude still holds the average shown in the dialog.
+                        m_model.TEMO = -Math.Abs(m_model.TEMO);
+                        m_model.TempModule.SetICFlag(1);
+                    }
+                    else
+                    {
+                        m_model.TEMO = Math.Abs(m_model.TEMO);
+                        m_model.TempModule.SetICFlag(0);
+                        // With a constant initial condition every cell is overwritten with TEMO
+                        // and the stored statistics are dropped, since they no longer describe the
+                        // field.
+                        m_model.TempModule.SetConstantIC(ref m_model.TempModule.IC, (float)m_model.TEMO);
+                        m_model.TempModule.ICStats = null;
+                    }
+                }
+
+                // update this value only if it is the option since there is no tab for it
+                if (cbxSolarOpt.SelectedIndex == 3) float.TryParse(txtTSS.Text, out m_model.AtmModule.KeTSS);
+
+                // The water-quality extinction factors are read only when water quality is on and
+                // solar option 3 is chosen; otherwise the stored values stay unchanged.
+                if (m_model.IsWaterQualityOn && cbxSolarOpt.SelectedIndex == 3)
+                {
+                    var wq = m_model.WQModule;
+                    float.TryParse(txtDOM.Text, out wq.KeDOC);
+                    float.TryParse(txtCHLaCoeff.Text, out wq.KeChl);
+                    float.TryParse(txtPOC.Text, out wq.KePOC);
+                    float.TryParse(txtCHLaExponent.Text, out wq.KeChle);
+                }
+
+                // update atmosphereic data if it is valid, otherwise a message saying can't update
+                if (m_model.AtmModule != null)
+                {
+
+                    m_model.AtmModule.IASWRAD = cbxSolarOpt.SelectedIndex;
+
+
+                    AtmosphericModule module = m_model.AtmModule;
+
+                    module.HeatFactors = chkSpatiallyVaryFactors.Checked;
+                    if (cbxFactor.SelectedIndex >= 0)
+                        CommonLib.SaveSetting(SettingFactorIndex, cbxFactor.SelectedIndex.ToString());
+
+                    module.IsComputeSolRad = chkOverrideSolarRadiation.Checked;
+                    module.IEvap = cbxEvaporation.SelectedIndex;
+                    module.IsUseShade = chkUseShade.Checked;
+                    float.TryParse(txtUniformBedTemp.Text, out module.TEMBO);
+                    // The sign of TEMBO carries the varying-bed-temperature flag, positive when
+                    // checked; on load the box is checked only when TEMBO is above zero.
+                    module.TEMBO = chkVaryingBedTemp.Checked ? Math.Abs(module.TEMBO) : -Math.Abs(module.TEMBO);
+
+                    // gets thermal thickness
+                    float.TryParse(txtUniformThermalThickness.Text, out module.TEMTHKO);
+                    // The sign of TEMTHKO carries the spatially varying flag; negative means a
+                    // uniform thickness that btnOK_Click spreads to every active cell.
+                    module.TEMTHKO = chkSpatialBedVarying.Checked ? Math.Abs(module.TEMTHKO) : -Math.Abs(module.TEMTHKO);
+
+                    // The evaporative coefficient is read only for the constant heat option, index
+                    // 1; for other options the stored value is kept, though its sign may still
+                    // change below.
+                    if (cbxHeat.SelectedIndex == 1)
+                        float.TryParse(txtEvapHeatTransfer.Text, out module.REVC0);
+
+                    if (chkEvapVaryWindSpeed.Checked) module.REVC0 = -Math.Abs(module.REVC0);
+
+                    float.TryParse(txtConvHeatTransfer.Text, out module.RCHC0);
+
+                    if (chkConvVaryWindSpeed.Checked) module.RCHC0 = -Math.Abs(module.RCHC0);
+
+                    float.TryParse(txtHeatTransferCoeff.Text, out module.HTBED2);
+                    float.TryParse(txtConvectiveHeatTransferCoeff.Text, out module.HTBED1);
+                    float.TryParse(txtBackground.Text, out module.SWRATNF);
+                    float.TryParse(txtSlowCoefficient.Text, out module.SWRATNS);
+                    float.TryParse(txtFractionAttenuatedFast.Text, out module.FSWRATF);
+                    float.TryParse(txtMinFraction.Text, out module.MinFracSR);
+
+                    // A heat option index above 9 is shifted up by 10 only when temperature is on,
+                    // so 11 is stored as 21; the five bound options give indexes 0 to 4, so this
+                    // applies only if more options are bound.
+                    if (m_model.ISTOPT[2] > 9 && m_model.IsTemperatureOn)
+                    {
+                        // set to 10s to activate module
+                        m_model.ISTOPT[2] = m_model.ISTOPT[2] + 10;
+                    }
+
+                    if (cbxEvaporation.SelectedIndex > 2 && cbxEvaporation.SelectedIndex < 11 && m_model.WindModule != null)
+                    {
+                        var wind = m_model.WindModule;
+                        double.TryParse(txtA.Text, out wind.WindFunc[0]);
+                        double.TryParse(txtB.Text, out wind.WindFunc[1]);
+                        double.TryParse(txtC.Text, out wind.WindFunc[2]);
+                    }
+
+                    float.TryParse(tbxPBLHeight.Text, out module.PBLZ);
+                    float.TryParse(tbxTempHeight.Text, out module.TEMPZ);
+                    int.TryParse(txtNITS.Text, out module.NITS);
+
+                    // do again in case it was reversed
+                    if (chkConvVaryWindSpeed.Checked) module.RCHC0 = -Math.Abs(module.RCHC0);
+                }
+            }
         }
 
         /// <summary>
@@ -311,6 +604,24 @@ namespace EVRALIX.EE
             this.txtIceSerieCount.Text = m_model.IceModule.ISER.Count.ToString();
             this.btnIceWeighting.Enabled = (this.cboIceOption.SelectedIndex == 1) && (m_model.IsIceOn && m_model.IceModule != null && m_model.IceModule.ISER.Count > 1);
             m_model.ISICE = iceOption; // this is in case it changes with the time series
+        }
+
+        /// <summary>
+        /// Shows the ice information from the model
+        /// </summary>
+        private void ShowIce()
+        {
+            if (m_model.IceModule != null)
+            {
+                cboIceOption.SelectedIndex = m_model.ISICE;
+                txtIceSerieCount.Text = m_model.IceModule.ISER.Count.ToString();
+            }
+            else
+            {
+                this.cboIceOption.SelectedIndex = 0;
+                this.txtIceSerieCount.Text = "0";
+            }
+            EnableIceControls();
         }
 
         private void EnableIceControls()

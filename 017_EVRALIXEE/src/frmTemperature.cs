@@ -14,12 +14,18 @@ namespace EVRALIX.EE
 {
     public partial class frmTemperature : Form
     {
+        protected Form m_parent;
+        protected Model m_model;
+        protected float[][] m_values;
 
         protected double OriginalAvgTemp = 0;
 
         private float m_bedTempConstant;
         private float m_bedThkConstant;
         private float m_temoConstant;
+        private EventHandler OnRefreshData;
+
+        public bool IsDataSeriesChangedOrIceEnabled;
 
         #region Back Up Parameters
 
@@ -29,15 +35,35 @@ namespace EVRALIX.EE
         private EVRALIX.EE.ForcingSeriesSwitch m_atmSwitch;
 
 
+        // ice
+        int[] BakISTOPT;
+        int BakISICE = 0;
         float BakTEMOIcConstant = 0;
         int BakTEMOIcflag = 0;
+        float BakKeTSS = 0;
+        double BakHEQT = 0;
+        int BakISBEDTEMI=0;
 
+        float BakKeDOC;
+        float BakKeChl;
+        float BakKePOC;
+        float BakKeChle;
+        bool BakIsComputeSolRad;
 
+        int BakIEvap = 0;
+        float BakFSWRATF;
         float BakEvapCoefficient = 0;
         bool BakEvapUseWind = false;
         float BakConvCoefficient = 0;
         bool BakConvUseWind = false;
 
+        float[] BakREVC;
+        float[] BakRCHC;
+        float[] BakBACKE;
+        float BakHTBED2;
+        float BakHTBED1;
+        float BakSWRATNF;
+        float BakSWRATNS;
 
         double BakWINDFA;
         double BakWINDFB;
@@ -47,8 +73,25 @@ namespace EVRALIX.EE
 
         List<EVRALIX.EFDC.BoundaryConditions.IceDataSeries> BakIceSeries;
 
+        double BakTEMPICE;
+        double BakCDICE;
+        double BakAFW, BakBFW, BakCFW,
+                BakRICETHK0,
+                BakHWI,
+                BakICEK,
+                BakALBEDO,
+                BakGAMMAI,
+                BakICETHMN,
+                BakRICETHKMAX,
+                BakRHOI,
+                BakRISEVEL,
+                BakMELTFACTOR;
+
+        float[] BakIceThickness;
 
         List<EVRALIX.EFDC.BoundaryConditions.AtmosphericDataSeries> BakASER;
+
+        int BakNASER;
 
         List<EVRALIX.EFDC.BoundaryConditions.TransportDataSeries> BakTSER;
 
@@ -63,14 +106,140 @@ namespace EVRALIX.EE
         int BakThermalIcflag = 0;
 
 
+        float[] BakTBedThk;
+        float[] BakPShade;
+        float[][] BakTBed;
+        bool BakIsUseShade = false;
 
         bool BakRead;
         bool BakBathyOverwrite;
+        bool BakICONTINUE;
 
+        float[][][] BakTempIC;
+        float[][] BakTempICStats;
         #endregion
+
         #region Controls
+
+        private System.ComponentModel.IContainer components;
+        private Button btnCancel;
+        private Button btnOK;
+        private TabControl tabControlTemp;
+        private TabPage tabPageEvap;
+        private ComboBox cbxEvaporation;
+        private TabPage tabPageIC;
+        private TabPage tabPageBC;
+        private GroupBox grbEvap;
+        private TextBox txtC;
+        private TextBox txtB;
+        private TextBox txtA;
+        private Label lblfWinFunc;
+        private Label lblC;
+        private Label lblB;
+        private Label lblA;
+        private TabPage tabPageHeatExchange;
+        private GroupBox groupBox3;
+        private ComboBox cbxHeat;
+        private Label label1;
+        private GroupBox grpSurfaceHeat;
+        private CheckBox chkSpatiallyVaryFactors;
+        private Button btnSetFactor;
+        private TextBox txtEvapHeatTransfer;
+        private Label lblEvaporativeHeatTransfer;
+        private CheckBox chkConvVaryWindSpeed;
+        private CheckBox chkEvapVaryWindSpeed;
+        private TextBox txtConvHeatTransfer;
+        private Label lblConvectiveHeatTransfer;
+        private ComboBox cbxFactor;
+        private Panel panel1;
+        private Panel panel2;
+        private ToolTip toolTipTemp;
+        private Label lblX;
+        private TabPage tabPageIce;
+        private GroupBox groupBox7;
+        private TextBox txtUniformThermalThickness;
+        private TextBox txtUniformBedTemp;
+        private Label label12;
+        private Label label11;
+        private CheckBox chkSpatialBedVarying;
+        private Button btnBedTemp;
+        private Button btnThemalDepth;
+        private GroupBox groupBox6;
+        private Button btnFromBCs;
+        private Button btnDownload;
+        private CheckBox chkSpatiallyVaryTEM;
+        private Label label5;
+        private Button btnAssign;
+        private GroupBox groupBox5;
+        private Button btnTemperatureEdit;
+        private Label label4;
+        private TextBox txtNTSER;
+        private GroupBox groupBox4;
+        private Button btnAtmosphericEdit;
+        private Button btnShadeFactors;
+        private Button btnSeriesWeighting;
         private CheckBox chkAtmSeries;
+        private TextBox txtNASER;
+        private GroupBox groupBox8;
+        private Button btnAssignIceThickness;
+        private Label label2;
+        private TextBox txtIceThicknessAvg;
+        private GroupBox groupBox1;
+        private Button btnParams;
+        private ComboBox cboIceOption;
+        private GroupBox groupBox2;
+        private Label label6;
+        private Button btnIceTimeSeries;
+        private TextBox txtIceSerieCount;
+        private Button btnIceWeighting;
+        private TabPage tabPageSolar;
+        private GroupBox grpBedHeat;
+        private Label label13;
+        private Label label16;
+        private CheckBox chkVaryingBedTemp;
         private CheckBox chkBedSolarToWater;
+        private Label label17;
+        private Label label15;
+        private TextBox txtConvectiveHeatTransferCoeff;
+        private TextBox txtHeatTransferCoeff;
+        private GroupBox grpSolar;
+        private ComboBox cbxSolarOpt;
+        private Label label14;
+        private GroupBox grpLightExtinctionCoeff;
+        private GroupBox grpWCLightExtinctionFactor;
+        private TextBox txtCHLaExponent;
+        private TextBox txtPOC;
+        private TextBox txtCHLaCoeff;
+        private Label lblCHLaExponent;
+        private TextBox txtDOM;
+        private Label lblCHLaCoeff;
+        private Label lblPOC;
+        private Label lblDOM;
+        private Label lblSlowCoefficientUnit;
+        private Label lblBackgroundUnit;
+        private Label lblFractionAttenuatedFast;
+        private Label lblSlowCoefficient;
+        private TextBox txtFractionAttenuatedFast;
+        private Label lblBackground;
+        private Label lblMinFaction;
+        private TextBox txtSlowCoefficient;
+        private TextBox txtBackground;
+        private GroupBox grbCOARE;
+        private Label label19;
+        private Label label21;
+        private TextBox tbxTempHeight;
+        private TextBox tbxPBLHeight;
+        private Label label18;
+        private TextBox txtNITS;
+        private TextBox txtTSS;
+        private Label lblTSS;
+        private Label lblEvapApproach;
+        private CheckBox chkOverrideSolarRadiation;
+        private TextBox txtTEMO;
+        private Label label7;
+        private Label label8;
+        private TextBox txtMinFraction;
+        private CheckBox chkUseShade;
         private CheckBox chkActiveBedHeatExchange;
         private GroupBox grpBedHeat2;
 
