@@ -84,6 +84,35 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
+        /// Handles leaving the discharge cell index field.
+        /// </summary>
+        private void txtUsIdx_Leave(object sender, EventArgs e)
+        {
+            // The duplicate warning is refreshed after validation, so it compares the cell just
+            // filled in.
+            ValidateCellIndex(m_dischargeFields);
+            RefreshDuplicateWarning();
+        }
+
+        /// <summary>
+        /// Handles leaving the discharge cell column field.
+        /// </summary>
+        private void txtUsCol_Leave(object sender, EventArgs e)
+        {
+            ValidateCellColumn(m_dischargeFields);
+            RefreshDuplicateWarning();
+        }
+
+        /// <summary>
+        /// Handles leaving the discharge cell row field.
+        /// </summary>
+        private void txtUsRow_Leave(object sender, EventArgs e)
+        {
+            ValidateCellRow(m_dischargeFields);
+            RefreshDuplicateWarning();
+        }
+
+        /// <summary>
         /// Raises the withdrawal layer to at least the cell's KL layer.
         /// </summary>
         private void SetBottomLayer(Cell cell)
@@ -106,6 +135,24 @@ namespace EVRALIX.EE
             { 
                 m_cell.Options.Withdrawal.Layer = cell.KL;
             }
+        }
+
+        private void txtDsIdx_Leave(object sender, EventArgs e)
+        {
+            ValidateCellIndex(m_withdrawalFields);
+            RefreshDuplicateWarning();
+        }
+
+        private void txtDsCol_Leave(object sender, EventArgs e)
+        {
+            ValidateCellColumn(m_withdrawalFields);
+            RefreshDuplicateWarning();
+        }
+
+        private void txtDsRow_Leave(object sender, EventArgs e)
+        {
+            ValidateCellRow(m_withdrawalFields);
+            RefreshDuplicateWarning();
         }
 
         #region QA/QC
@@ -157,10 +204,24 @@ namespace EVRALIX.EE
         }
         #endregion QA/QC
 
+        private void btnEditFlowSeries_Click(object sender, EventArgs e)
+        {
+            var ads = EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<FlowDataSeries>(m_parent, m_model, ref m_model.QSER, EVRALIX.Common.Enums.DataSeriesType.Flow, this.cbxFlowSeries.SelectedIndex, out isSerialTotalOrNameChanged);
+
+            if (ads != null)
+            {
+                BindFlowSeriesCombobox();
+                // Combobox index 0 is a leading entry ahead of the series, so list position 2
+                // becomes SelectedIndex 3. A series not found gives -1 + 1 = 0, which is the
+                // leading entry.
+                cbxFlowSeries.SelectedIndex = m_model.QSER.FindIndex(x => x.ID == ads.ID) + 1;
+            }
+        }
+
         private void btnEditWRSeries_Click(object sender, EventArgs e)
         {
             int idx = cbxWRSeries.SelectedIndex;
-            var ads = EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<WithdrawlReturnDataSeries>(m_parent, m_model, ref m_model.QWRSR, EVRALIX.Common.Enums.DataSeriesType.WR, idx, out isSerialTotalOrNameChanged, out IReadOnlyList<int> renumberMap);
+            var ads = EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<WithdrawlReturnDataSeries>(m_parent, m_model, ref m_model.QWRSR, EVRALIX.Common.Enums.DataSeriesType.WithdrawReturn, idx, out isSerialTotalOrNameChanged, out IReadOnlyList<int> renumberMap);
 
             if (ads is not null)
             {
@@ -216,6 +277,45 @@ namespace EVRALIX.EE
             }
         }
 
+        private void btnDistrQ_Click(object sender, EventArgs e)
+        {
+            frmEnterVal ef = new frmEnterVal();
+            ef.m_frmType = FormTemplateType.TotalFlow;
+            EVRALIX.Common.Utilities.SetControlCenter(this.m_parent, ef);
+            if (ef.ShowDialog(m_parent) == DialogResult.OK)
+            {
+                float totalFlow = ef.totalFlow;
+                // The box shows the total that was entered, not the share given to each cell.
+                m_group.DistributeConstFlows(totalFlow);
+                this.txtConstFlow.Text = totalFlow.ToString();
+            }
+        }
+
+        private void btnAll_Click(object sender, EventArgs e)
+        {
+            foreach (BcJetPlumeCell cc in m_group.Cells)
+            {
+                AssignFlow(cc);
+            }
+
+            var msg = string.Format(Constants.Change_N_Cells, m_group.Cells.Count);
+            EVRALIX.Common.SystemHelpers.DialogService.Show(msg, EE_Config.ApplicationName());
+        }
+
+        private void cbxControlType_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // Only a change made by the user toggles the controls, not one made while the form is
+            // loading. Type index 2 uses the withdrawal-return series, and every other type uses
+            // the flow series.
+            if (cbxControlType.Focused)
+            {
+                cbxFlowSeries.Enabled = !(cbxControlType.SelectedIndex == 2);
+                btnEditFlowSeries.Enabled = !(cbxControlType.SelectedIndex == 2);
+                cbxWRSeries.Enabled = (cbxControlType.SelectedIndex == 2);
+                btnEditWRSeries.Enabled = (cbxControlType.SelectedIndex == 2);
+            }
+        }
+
         private void hsbCell_ValueChanged(object sender, EventArgs e)
         {
             m_feedback.ClearAll();
@@ -247,6 +347,82 @@ namespace EVRALIX.EE
             }
         }
 
+        private void txtGroupName_TextChanged(object sender, EventArgs e)
+        {
+            // Only typing by the user marks the name as changed. Filling the box from code does
+            // not.
+            if (txtGroupName.Focused)
+            {
+                isSerialTotalOrNameChanged = true;
+            }
+        }
+
+        private void txtUsIdx_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                txtUsIdx_Leave(sender, e);
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void txtUsCol_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                txtUsCol_Leave(sender, e);
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void txtUsRow_KeyUp(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                txtUsRow_Leave(sender, e);
+            }
+        }
+
+        private void txtDsIdx_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                txtDsIdx_Leave(sender, e); 
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void txtDsCol_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                txtDsCol_Leave(sender, e);
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void txtDsRow_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                txtDsRow_Leave(sender, e);
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void frmBcJetPlume_HelpButtonClicked(object sender, CancelEventArgs e)
+        {
+            CommonLib.ShowHelp(this);
+        }
+
+        private void frmBcJetPlume_HelpRequested(object sender, HelpEventArgs hlpevent)
+        {
+            Control control = (System.Windows.Forms.Control)sender;
+
+            CommonLib.ShowHelp(this);
+            hlpevent.Handled = true;
+        }
+
         private void btnCancel_Click(object sender, EventArgs e)
         {
             // A group added in this session is removed from the repository.
@@ -271,6 +447,105 @@ namespace EVRALIX.EE
             }
         }
 
+        private void txtPortTotal_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void txtDiameter_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void txtGroupName_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void txtAdjustmentFactor_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void txtErrorCriteria_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void txtNUDJP_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+            }
+        }
+
+
+        private void txtElevation_TextChanged(object sender, EventArgs e)
+        {
+
+        }
+
+        private void txtVerticalAngle_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void txtHorizontalAngle_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void txtConstFlow_TextChanged(object sender, EventArgs e)
+        {
+
+        }
+
+        private void txtConstFlow_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void txtElement_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+            }
+        }
+
+        private void txtIteration_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+            }
+        }
+
         private void btnUpdateAllCells_Click(object sender, EventArgs e)
         {
             // Each ParseFlt/ParseInt call falls back to the current value, so text that does not
@@ -288,23 +563,23 @@ namespace EVRALIX.EE
 
             // When the combobox text matches an enum description, the enum value replaces the
             // SelectedIndex written above. Otherwise the index stays.
-            if (EnumHelper.GetDescription(EntrainmentOption.Normal).Equals(cbxEntraimentOption.Text))
+            if (EnumHelper.GetDescription(EntrainmentOption.UseMaxOfShearOrForced).Equals(cbxEntraimentOption.Text))
             {
-                m_group.Options.EntrainmentCriteria.Option = (int)EntrainmentOption.Normal;
+                m_group.Options.EntrainmentCriteria.Option = (int)EntrainmentOption.UseMaxOfShearOrForced;
             }
-            else if (EnumHelper.GetDescription(EntrainmentOption.Swain).Equals(cbxEntraimentOption.Text))
+            else if (EnumHelper.GetDescription(EntrainmentOption.UseSumOfShearOrForced).Equals(cbxEntraimentOption.Text))
             {
-                m_group.Options.EntrainmentCriteria.Option = (int)EntrainmentOption.Swain;
+                m_group.Options.EntrainmentCriteria.Option = (int)EntrainmentOption.UseSumOfShearOrForced;
             }
 
             // Same rule as above, for the stop option.
-            if (EnumHelper.GetDescription(EntrainmentStop.Released).Equals(cbxEntraimentStop.Text))
+            if (EnumHelper.GetDescription(EntrainmentStop.BoundaryPenetrates).Equals(cbxEntraimentStop.Text))
             {
-                m_group.Options.StopPlumeGrouthOption = (int)EntrainmentStop.Released;
+                m_group.Options.StopPlumeGrouthOption = (int)EntrainmentStop.BoundaryPenetrates;
             }
-            else if (EnumHelper.GetDescription(EntrainmentStop.Neutrally).Equals(cbxEntraimentStop.Text))
+            else if (EnumHelper.GetDescription(EntrainmentStop.CenterlinePenetrates).Equals(cbxEntraimentStop.Text))
             {
-                m_group.Options.StopPlumeGrouthOption = (int)EntrainmentStop.Neutrally;
+                m_group.Options.StopPlumeGrouthOption = (int)EntrainmentStop.CenterlinePenetrates;
             }
 
             m_group.Options.DianosticsOption = cbxDiagnostics.SelectedIndex;
@@ -336,6 +611,15 @@ namespace EVRALIX.EE
         private void dgvVariable_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
             e.Cancel = false;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
     }

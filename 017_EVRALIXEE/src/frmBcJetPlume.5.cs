@@ -56,6 +56,7 @@ namespace EVRALIX.EE
         private bool isSerialTotalOrNameChanged = false;
 
         private bool addBC = false;
+        private BoundaryGroup bakGroup;
         #endregion
 
         #region Public Methods and Properties
@@ -67,6 +68,11 @@ namespace EVRALIX.EE
 
 
         #endregion
+        /// <summary>
+        /// Represents the NONE time series option
+        /// </summary>
+        EVRALIX.Common.ComboboxItem NoneSeriesItem = new EVRALIX.Common.ComboboxItem(EFDC.Constants.NONE_SERIES_NAME, EFDC.Constants.NONE_SERIES_ID);
+        
         #region Constructor.Methods and Functions
         /// <summary>
         /// Initializes a new instance of the <see cref="frmBcJetPlume"/> class.
@@ -209,6 +215,44 @@ namespace EVRALIX.EE
             }
         }
 
+        /// <summary>
+        /// Binds the entrainment calculation options.
+        /// </summary>
+        private void BindEntrainmentOpt()
+        {
+            var collection = new Dictionary<EntrainmentOption, string>();
+            collection.Add(EntrainmentOption.JetPlume, Utilities.GetDescription<EntrainmentOption>(EntrainmentOption.JetPlume));
+            collection.Add(EntrainmentOption.FCB, Utilities.GetDescription<EntrainmentOption>(EntrainmentOption.FCB));
+            this.cbxEntraimentOption.DataSource = new System.Windows.Forms.BindingSource(collection, null);
+            this.cbxEntraimentOption.DisplayMember = "Value";
+            this.cbxEntraimentOption.ValueMember = "Key";
+            if (m_cell != null)
+            {
+                // ISENT is used as a position in the two-entry list: 0 is JetPlume and 1 is FCB. A
+                // value outside 0..1 would make SelectedIndex throw.
+                this.cbxEntraimentOption.SelectedIndex = m_cell.ISENT;
+            }
+
+        }
+        private void BindEntrainmentStop()
+        {
+            var collection = new Dictionary<EntrainmentStop, string>();
+
+            collection.Add(EntrainmentStop.Never, Utilities.GetDescription<EntrainmentStop>(EntrainmentStop.Never));
+            collection.Add(EntrainmentStop.WithDownWellingVelocity, Utilities.GetDescription<EntrainmentStop>(EntrainmentStop.WithDownWellingVelocity));
+            collection.Add(EntrainmentStop.CeaseDirectlyAfter, Utilities.GetDescription<EntrainmentStop>(EntrainmentStop.CeaseDirectlyAfter));
+
+
+            this.cbxEntraimentStop.DataSource = new System.Windows.Forms.BindingSource(collection, null);
+            this.cbxEntraimentStop.DisplayMember = "Value";
+            this.cbxEntraimentStop.ValueMember = "Key";
+            if (m_cell != null)
+            {
+                // ISTJP is used as a position in the three-entry list filled above. It has to stay
+                // within 0..2.
+                this.cbxEntraimentStop.SelectedIndex = m_cell.ISTJP;
+            }
+        }
 
         private void BindDiagnostics()
         {
@@ -246,6 +290,134 @@ namespace EVRALIX.EE
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// Shows the data from the JETPLUME cell object to the forms controls
+        /// </summary>
+        private void ShowBoundaryCell()
+        {
+            EnableCellIdxControls(m_group.Cells.Count != 0);
+
+            if (m_cell != null)
+            {
+                object baseObject = m_cell;
+
+                //Cell info
+                //Diffuser port settings
+                this.txtPortTotal.Text = this.m_cell.NPORT.ToString();
+
+                this.txtDiameter.Text = this.m_cell.DJET.ToString();
+
+                this.txtX.Text = m_cell.XJET.ToString();
+                this.txtY.Text = m_cell.YJET.ToString();
+                this.txtElevation.Text = m_cell.ZJET.ToString();
+                this.txtVerticalAngle.Text = m_cell.PHJET.ToString();
+                this.txtHorizontalAngle.Text = m_cell.THJET.ToString();
+
+                this.txtConstFlow.Text = m_cell.QQJP.ToString();
+
+                this.txtElement.Text = m_cell.NJEL.ToString();
+                this.txtIteration.Text = m_cell.NJPMX.ToString();
+
+                if (m_model != null && m_cell != null)
+                {
+                    // The discharge location (IQJP, JQJP) fills the boxes in the "Discharge Cell"
+                    // group. The withdrawal location (IUPJP, JUPJP) fills the "Withdrawal Cell"
+                    // group below.
+                    Cell cell = m_model.Grid.Cell(m_cell.IQJP, m_cell.JQJP);
+
+
+                    if (cell != null)
+                    {
+                        // L is shown 1-based, as ID + 1. The Leave handlers subtract 1 again
+                        // before looking the cell up.
+                        this.txtDN_Ldx.Text = (cell.ID + 1).ToString();
+                        this.txtDN_Row.Text = cell.Row.ToString();
+                        this.txtDN_Col.Text = cell.Col.ToString();
+                        this.txtUsDepth.Text = cell.Depth.ToString("F3");
+                        this.txtUsBottom.Text = cell.BELV.ToString("F3");
+                        baseObject = cell;
+                    }
+                    else
+                    {
+                        this.txtDN_Ldx.Text = "";
+                        this.txtDN_Row.Text = "";
+                        this.txtDN_Col.Text = "";
+                        this.txtUsDepth.Text = "";
+                        this.txtUsBottom.Text = "";
+                    }
+
+                }
+
+                if (m_model != null && m_cell != null)
+                {
+                    Cell cell = m_model.Grid.Cell(m_cell.IUPJP, m_cell.JUPJP);
+                    if (cell != null)
+                    {
+                        this.txtUP_Ldx.Text = (cell.ID + 1).ToString();
+                        this.txtUP_Row.Text = cell.Row.ToString();
+                        this.txtUP_Col.Text = cell.Col.ToString();
+                        this.txtUP_K.Text = m_cell.KUPJP.ToString();
+                        this.txtDsDepth.Text = cell.Depth.ToString("F3");
+                        this.txtDsBottom.Text = cell.BELV.ToString("F3");
+                    }
+                    else
+                    {
+                        this.txtUP_Ldx.Text = "";
+                        this.txtUP_Row.Text = "";
+                        this.txtUP_Col.Text = "";
+                        this.txtUP_K.Text = "";
+                        this.txtDsDepth.Text = "";
+                        this.txtDsBottom.Text = "";
+                    }
+
+                    BindFlowSeriesCombobox();
+                    BindWRSeriesCombobox();
+
+                    // Position 2 of the control type is the W/R option. Flow series is disabled
+                    // only for it, and W/R series is enabled only for it.
+                    this.cbxFlowSeries.Enabled = this.cbxControlType.SelectedIndex != 2;
+                    this.btnEditFlowSeries.Enabled = true;
+
+                    this.cbxWRSeries.Enabled = this.cbxControlType.SelectedIndex == 2;
+                    this.btnEditWRSeries.Enabled = this.cbxControlType.SelectedIndex == 2;
+
+                    //Flow series
+                    if (this.cbxFlowSeries.Enabled && m_cell.NQSERJP > -1 && this.cbxFlowSeries.Items.Count > 0)
+                    {
+                        // NQSERJP is applied as a combo position. It must be at most the QSER
+                        // count, because the NONE item adds one slot.
+                        this.cbxFlowSeries.SelectedIndex = m_cell.NQSERJP;
+                        m_cell.PrimaryId = m_cell.NQSERJP;
+                        // Position 0 is the NONE item that the bind methods always add first.
+                        // Series k of the model list therefore sits at position k+1, and position
+                        // 0 means no series.
+                        if (this.cbxFlowSeries.SelectedIndex != 0)
+                            m_cell.Primary = m_model.QSER.Find(x => x.Name.Equals(this.cbxFlowSeries.Text));
+                        else m_cell.Primary = null;
+                    }
+                    //withdrawal/return series
+                    if (this.cbxWRSeries.Enabled && m_cell.NQWRSERJP > -1 && this.cbxWRSeries.Items.Count > 0)
+                    {
+                        // NQWRSERJP is a combo position in the same way, bounded by the QWRSR
+                        // count plus the NONE item.
+                        this.cbxWRSeries.SelectedIndex = m_cell.NQWRSERJP;
+                        m_cell.SecondaryId = m_cell.NQWRSERJP;
+
+                        if (this.cbxWRSeries.SelectedIndex != 0)
+                            m_cell.Secondary = m_model.QWRSR.Find(x => x.Name.Equals(this.cbxWRSeries.Text));
+                        else m_cell.Secondary = null;
+                    }
+
+                    SetHSBCellValue();
+                }
+
+                // The event sender is the grid cell found for the discharge indices. When there is
+                // none, the sender is the boundary cell itself.
+                if (OnShowCell != null)
+                    OnShowCell(baseObject, null);
+            }
         }
 
         /// <summary>
@@ -359,6 +531,29 @@ namespace EVRALIX.EE
                 newItem.Text = item.Name;
                 newItem.Value = item.ID;
                 this.cbxWRSeries.Items.Add(newItem);
+            }
+        }
+
+        /// <summary>
+        /// Shows the group.
+        /// </summary>
+        private void ShowBoundaryGroup()
+        {
+
+
+            if (m_group != null)
+            {
+                this.txtGroupName.Text = m_group.Name;
+                this.txtCellCount.Text = m_group.Cells.Count.ToString();
+
+                if (m_cell != null)
+                {
+                    
+                    this.txtAdjustmentFactor.Text = m_cell.CFRD.ToString();
+                    this.txtErrorCriteria.Text = m_cell.DJPER.ToString();
+                    this.txtNUDJP.Text = m_cell.NUDJP.ToString();
+                }
+                
             }
         }
 
@@ -737,6 +932,129 @@ namespace EVRALIX.EE
         #endregion
         #region Events
 
+        /// <summary>
+        /// Represents the ok button click event handler.
+        /// </summary>
+        /// <param name="sender">The event sender</param>
+        /// <param name="e">The event argument</param>
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+
+            // An empty group only produces a message. Saving still continues.
+            if (m_group.Cells.Count == 0)
+            {
+                EVRALIX.Common.SystemHelpers.DialogService.Show(EVRALIX.EFDC.Constants.BoundaryGroupIsEmpty, EVRALIX.EE.EE_Config.ApplicationName(), MessageBoxButtons.OK);
+            }
+
+            if (!GroupQACheck())
+            {
+                // Setting DialogResult to None keeps the dialog open so the user can fix the cell
+                // that GroupQACheck pointed to.
+                this.DialogResult = DialogResult.None;
+                return;
+            }
+
+
+            m_group.Name = this.txtGroupName.Text;
+            m_group.Type = BoundaryType.JPLUME;
+
+
+            for(int i = 0; i < m_group.Cells.Count; i++)
+            {
+                var jetCell = (BcJetPlumeCell)m_group.Cells[i];
+
+                // A failed parse stores 0 in CFRD or DJPER for every cell in the group.
+                float.TryParse(this.txtAdjustmentFactor.Text, out jetCell.CFRD);
+                float.TryParse(this.txtErrorCriteria.Text, out jetCell.DJPER);
+
+                jetCell.ICAL = this.cbxControlType.SelectedIndex;
+                jetCell.IOUTJP = this.cbxDiagnostics.SelectedIndex;
+                jetCell.ISENT = this.cbxEntraimentOption.SelectedIndex;
+                jetCell.ISTJP = this.cbxEntraimentStop.SelectedIndex;
+
+                int.TryParse(this.txtElement.Text, out jetCell.NJEL);
+                int.TryParse(this.txtIteration.Text, out jetCell.NJPMX);
+
+                // Set constant options
+                if (m_cell != null)
+                {
+                    // These resets touch only the current cell, once per loop pass. UpdateCell
+                    // below then restores QQJP from the text box and IOUTJP from the combo box.
+                    m_cell.QQJP = 0;
+                    m_cell.NQSERJP = 0;
+                    m_cell.PrimaryId = 0;
+                    m_cell.IOUTJP = 0;
+                }
+            }
+            m_group.PrimaryId = 0;
+                    
+
+
+            // SelectedItem is a KeyValuePair because the combo box is bound to a BindingSource
+            // over a dictionary.
+            var item = (KeyValuePair<JetPlumeType, string>)this.cbxControlType.SelectedItem;
+            m_group.JetPlumeType = item.Key;
+
+
+            //Validate data and update the current cell
+            if (m_cell != null && !UpdateCell()) return;
+
+
+            EE_BoundaryDataEdit.updateTimeVarying(m_group, dgvVariable);
+            EE_BoundaryDataEdit.updateConstant(m_group, dgvConst, null);
+
+            // The time-varying and constant grids are written to the group first, and only then is
+            // the model-wide update run.
+            EE_BoundaryDataEdit.UpdateBC(m_model);
+
+            this.DialogResult = DialogResult.OK;
+        }
+
+
+        /// <summary>
+        /// Reset the data of a cell.
+        /// </summary>
+        private void ResetCellData()
+        {
+            m_cell = null;
+
+            this.txtCellCount.Text = "0";
+
+            this.txtDN_Ldx.Text = "";
+            this.txtDN_Row.Text = "";
+            this.txtDN_Col.Text = "";
+            this.txtUsDepth.Text = "";
+            this.txtUsBottom.Text = "";
+
+            this.txtUP_Ldx.Text = "";
+            this.txtUP_Row.Text = "";
+            this.txtUP_Col.Text = "";
+            this.txtDsDepth.Text = "";
+            this.txtDsBottom.Text = "";
+
+            this.txtPortTotal.Text = "0";
+
+            this.txtDiameter.Text = "0";
+            this.txtX.Text = "0";
+            this.txtY.Text = "0";
+            this.txtElevation.Text = "0";
+            this.txtVerticalAngle.Text = "0";
+            this.txtHorizontalAngle.Text = "0";
+
+            this.txtConstFlow.Text = "0";
+
+
+
+            if (this.cbxFlowSeries.Enabled && this.cbxFlowSeries.Items.Count > 0)
+            {
+                this.cbxFlowSeries.SelectedIndex = 0;
+            }
+
+            if (this.cbxWRSeries.Enabled && this.cbxWRSeries.Items.Count > 0)
+            {
+                this.cbxWRSeries.SelectedIndex = 0;
+            }
+        }
 
         /// <summary>
         /// Represents the add cell click event handler.
@@ -890,6 +1208,18 @@ namespace EVRALIX.EE
 
 
 
+        /// <summary>
+        /// Represents the editing control showing event handler.
+        /// </summary>
+        /// <param name="sender">The event sender.</param>
+        /// <param name="e">The event argument.</param>
+        private void dgvVariable_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+        {
+            if (this.dgvVariable.CurrentCell.ColumnIndex == 1)
+            {
+                ((System.Windows.Forms.ComboBox)(e.Control)).SelectedIndexChanged += comboBox_SelectedIndexChanged;
+            }
+        }
         /// <summary>
         /// Represents the combobox selected index changed event handler.
         /// </summary>
@@ -1222,6 +1552,37 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
+        /// QA the current boundry group.
+        /// </summary>
+        /// <returns></returns>
+        private bool GroupQACheck()
+        {
+            for (int i = 0; i < m_group.Cells.Count; i++)
+            {
+                BcJetPlumeCell cell = (BcJetPlumeCell)(m_group.Cells[i]);
+                // A pair of indices where either is 0 counts as unset and is skipped. Only pairs
+                // with no grid cell fail.
+                if (cell.IUPJP != 0 && cell.JUPJP != 0 && m_model.Grid.Cell(cell.IUPJP, cell.JUPJP) == null)
+                {
+                    // Setting Value raises ValueChanged. This saves the current cell and shows the
+                    // failing one, so the error icon appears next to its data.
+                    this.hsbCell.Value = i + 1;
+                    this.errorProviderBcJetPlume.SetError(this.txtUP_Ldx, EVRALIX.EFDC.Constants.CellNotValid);
+                    return false;
+                }
+                if (cell.IQJP != 0 && cell.JQJP != 0 && m_model.Grid.Cell(cell.IQJP, cell.JQJP) == null)
+                {
+                    this.hsbCell.Value = i + 1;
+                    this.errorProviderBcJetPlume.SetError(this.txtDN_Ldx, EVRALIX.EFDC.Constants.CellNotValid);
+                    return false;
+                }
+            }
+
+
+            return true;
+        }
+
+        /// <summary>
         /// Represents the edit flow series click event handler.
         /// </summary>
         /// <param name="sender">The event sender.</param>
@@ -1241,6 +1602,54 @@ namespace EVRALIX.EE
 
         }
 
+
+        /// <summary>
+        /// Represents the withdrawal return series dialog.
+        /// </summary>
+        /// <param name="sender">The event sender.</param>
+        /// <param name="e">The event argument.</param>
+        private void btnEditWRSeries_Click(object sender, EventArgs e)
+        {
+
+            var selectedSeries = EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<EFDC.BoundaryConditions.WithdrawlReturnDataSeries>(m_parent, m_model,
+                ref m_model.QWRSR, EFDC.BoundaryConditions.DataSeriesType.WD, this.cbxWRSeries.SelectedIndex, out this.isSerialTotalOrNameChanged);
+            if (selectedSeries != null)
+            {
+                BindWRSeriesCombobox();
+                // The same +1 shift applies for the NONE item in the W/R list.
+                this.cbxWRSeries.SelectedIndex = this.m_model.QWRSR.FindIndex(x => x.ID == selectedSeries.ID) + 1;
+
+            }
+        }
+
+        /// <summary>
+        /// sets the current cell by cell id entered
+        /// </summary>
+        /// <param name="sender">The event sender.</param>
+        /// <param name="e">The event argument.</param>
+        private void txtCellNum_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                int sn = 0;
+                int.TryParse(this.txtCellNum.Text, out sn);
+                // Cell numbers are 1-based, so valid input is 1..Count and maps to list index sn -
+                // 1.
+                if (sn > 0 && sn <= m_group.Cells.Count)
+                {
+                    // The handler is detached here, so the cell being left is not passed through
+                    // UpdateCell before switching.
+                    this.hsbCell.ValueChanged -= hsbCell_ValueChanged;
+                    this.hsbCell.Value = sn;
+                    this.hsbCell.ValueChanged += hsbCell_ValueChanged;
+                    this.m_cell = (BcJetPlumeCell)this.m_group.Cells[sn - 1];
+                    ShowBoundaryCell();
+                }
+                // SuppressKeyPress stops Enter from reaching the text box, which avoids the system
+                // beep.
+                e.SuppressKeyPress = true;
+            }
+        }
 
         /// <summary>
         /// Represents the distribute flow click event handler.
@@ -1295,6 +1704,34 @@ namespace EVRALIX.EE
 
                 this.cbxWRSeries.Enabled = this.cbxControlType.SelectedIndex == 2;
                 this.btnEditWRSeries.Enabled = this.cbxControlType.SelectedIndex == 2;
+            }
+        }
+
+        /// <summary>
+        /// Represents the horizontal scroll bar value changed.
+        /// </summary>
+        /// <param name="sender">The event sender.</param>
+        /// <param name="e">The event argument.</param>
+        private void hsbCell_ValueChanged(object sender, EventArgs e)
+        {
+            if (m_group.Cells.Count > 0)
+            {
+                
+                // The outgoing cell is saved before m_cell is switched to the new position.
+                UpdateCell();
+                // A value of 0 only occurs while the bounds are 0. In that case the first cell is
+                // used.
+                if (this.hsbCell.Value > 0)
+                {
+                    m_cell = (BcJetPlumeCell)(this.m_group.Cells[this.hsbCell.Value - 1]);
+                }
+                else
+                {
+                    m_cell = (BcJetPlumeCell)(this.m_group.Cells[0]);
+                }
+
+                this.txtCellNum.Text = string.Format("{0}", this.hsbCell.Value);
+                ShowBoundaryCell();
             }
         }
 
@@ -1412,6 +1849,27 @@ namespace EVRALIX.EE
             hlpevent.Handled = true;
         }
 
+        private void btnCancel_Click(object sender, EventArgs e)
+        {
+            if (this.addBC)
+            {
+                // A group created for this dialog is removed outright. The restore loop below then
+                // finds no match for its ID.
+                this.m_model.BcGroupJet.RemoveAt(this.m_model.BcGroupJet.FindIndex(item => item.ID.Equals(this.m_group.ID)));
+            }
+
+            for (int i = 0; i < m_model.BcGroupJet.Count; i++)
+            {
+                if (m_model.BcGroupJet[i].ID == m_group.ID)
+                {
+                    // The whole group object is replaced by the snapshot, so edits made to the
+                    // live group are dropped from the model list.
+                    m_model.BcGroupJet[i] = bakGroup;
+                    break;
+                }
+            }
+        }
+
         private void txtPortTotal_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Enter)
@@ -1525,5 +1983,78 @@ namespace EVRALIX.EE
             }
         }
 
+        private void btnUpdateAllCells_Click(object sender, EventArgs e)
+        {
+
+            for (int i = 0; i < m_group.Cells.Count; i++)
+            {
+                BcJetPlumeCell cell = (BcJetPlumeCell)(m_group.Cells[i]);
+
+                float.TryParse(this.txtAdjustmentFactor.Text, out cell.CFRD);
+                float.TryParse(this.txtErrorCriteria.Text, out cell.DJPER);
+
+                cell.ICAL = this.cbxControlType.SelectedIndex;
+                cell.IOUTJP = this.cbxDiagnostics.SelectedIndex;
+                cell.ISENT = this.cbxEntraimentOption.SelectedIndex;
+                cell.ISTJP = this.cbxEntraimentStop.SelectedIndex;
+
+                int.TryParse(this.txtElement.Text, out cell.NJEL);
+                int.TryParse(this.txtIteration.Text, out cell.NJPMX);
+
+                // Set constant options
+                cell.QQJP = 0f;
+                cell.NQSERJP = 0;
+                cell.PrimaryId = 0;
+                cell.IOUTJP = 0;
+
+
+                int.TryParse(this.txtNUDJP.Text, out cell.NUDJP);
+
+                cell.NPORT = Utilities.ParseInt(this.txtPortTotal.Text, cell.NPORT);
+                cell.DJET = Utilities.ParseFlt(this.txtDiameter.Text, cell.DJET);
+                cell.PHJET = Utilities.ParseFlt(this.txtVerticalAngle.Text, cell.PHJET);
+                cell.THJET = Utilities.ParseFlt(this.txtHorizontalAngle.Text, cell.THJET);
+                cell.XJET = Utilities.ParseFlt(this.txtX.Text, cell.XJET);
+                cell.YJET = Utilities.ParseFlt(this.txtY.Text, cell.YJET);
+                cell.ZJET = Utilities.ParseFlt(this.txtElevation.Text, cell.ZJET);
+
+                cell.NZPRJP = 20;
+
+                // A failed parse gives QQJP 0 for every cell.
+                float.TryParse(this.txtConstFlow.Text, out cell.QQJP);
+
+                // Set entrainment options
+                if (Utilities.GetDescription<EntrainmentOption>(EntrainmentOption.JetPlume).Equals(this.cbxEntraimentOption.Text))
+                {
+                    cell.ISENT = 0;
+                }
+                else if (Utilities.GetDescription<EntrainmentOption>(EntrainmentOption.FCB).Equals(this.cbxEntraimentOption.Text))
+                {
+                    cell.ISENT = 1;
+                }
+
+                // Set entrainment stop options
+                if (Utilities.GetDescription<EntrainmentStop>(EntrainmentStop.CeaseDirectlyAfter).Equals(this.cbxEntraimentStop.Text))
+                {
+                    cell.ISTJP = 2;
+                }
+                else if (Utilities.GetDescription<EntrainmentStop>(EntrainmentStop.WithDownWellingVelocity).Equals(this.cbxEntraimentStop.Text))
+                {
+                    cell.ISTJP = 1;
+                }
+
+                // Set diagnostics 
+                cell.IOUTJP = this.cbxDiagnostics.SelectedIndex;
+
+
+                // The series assignment uses the current combo selections, so every cell gets the
+                // same flow or W/R series.
+                AssignFlow(cell);
+            }
+
+
+            EVRALIX.Common.SystemHelpers.DialogService.Show(string.Format(EVRALIX.EFDC.Constants.Change_N_Cells, m_group.Cells.Count), EVRALIX.EE.EE_Config.ApplicationName());
+
+        }
     }
 }

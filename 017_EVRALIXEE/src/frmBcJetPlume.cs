@@ -21,7 +21,16 @@ namespace EVRALIX.EE
 {
     public partial class frmBcJetPlume : frmBase
     {
+        protected Form m_parent;
+        protected Model m_model;
+        protected JetPlumeBcGroup m_group;
+        protected BcJetPlumeCell m_cell;
+        private ComboBox m_cbx;
+        protected ComboBox cbxVariable;
+        protected bool isValidData;
         private bool _inScrollHandler;
+        private bool isSerialTotalOrNameChanged;
+        private bool addBC;
         private JetPlumeBcGroup bakGroup;
         private CellValidationFeedback m_feedback;
 
@@ -38,7 +47,144 @@ namespace EVRALIX.EE
         private readonly CellFields m_dischargeFields;
         private readonly CellFields m_withdrawalFields;
 
+        private IContainer components;
+        private Label label16;
+        private TextBox txtUP_Ldx;
+        private Label label17;
+        private TextBox txtUP_Row;
+        private Label label24;
+        private TextBox txtPortTotal;
+        private TextBox txtDiameter;
+        private Label label18;
+        private TextBox txtUP_Col;
+        private Label label15;
+        private TextBox txtDN_Ldx;
+        private Label label6;
+        private TextBox txtDN_Row;
+        private Label label20;
+        private Label label7;
+        private TextBox txtWRSeriesCount;
+        private Label label14;
+        private TextBox txtNUDJP;
+        private Label label25;
+        private ComboBox cbxFlowSeries;
+        private ComboBox cbxWRSeries;
+        private Label label23;
+        private Label label22;
+        private TextBox txtFlowSeriesCount;
+        private TextBox txtGroupCount;
+        private Label label5;
+        private Label label11;
+        private Button btnEditFlowSeries;
+        private Label label12;
+        private ComboBox cbxControlType;
+        private TextBox txtGroupName;
+        private Label label3;
+        private TextBox txtDsDepth;
+        private TextBox txtDN_Col;
+        private Label label9;
+        private TextBox txtUsDepth;
+        private TextBox txtUsBottom;
+        private Label label8;
+        private Panel panel1;
+        private Label label2;
+        private Panel panel2;
+        private Button btnCancel;
+        private Button btnOK;
+        private GroupBox groupBox1;
+        private GroupBox groupBox5;
+        private Label label28;
+        private TextBox txtHorizontalAngle;
+        private Label label26;
+        private TextBox txtElevation;
+        private Label label27;
+        private TextBox txtVerticalAngle;
+        private TextBox txtCellCount;
+        private Label label13;
+        private Button btnCellRemoveAll;
+        private Button btnCellRemove;
+        private Button btnCellAdd;
+        private GroupBox groupBox4;
+        private TextBox txtDsBottom;
+        private Label label21;
+        private TextBox txtCellNum;
+        private Label label1;
+        private GroupBox groupBox3;
+        private GroupBox groupBox7;
+        private GroupBox groupBox6;
+        private ComboBox cbxEntraimentStop;
+        private Label label32;
+        private TextBox txtConstFlow;
+        private Label label29;
+        private GroupBox groupBox2;
+        private GroupBox grpConst;
+        private DataGridView dgvConst;
+        private ErrorProvider errorProviderBcJetPlume;
+        private TabControl tabControlBGC;
+        private TabPage tabTimeVarying;
+        private GroupBox grpVariable;
+        private DataGridView dgvVariable;
+        private TabPage tabConstant;
+        private Button btnEditWRSeries;
+        private EVRALIX.Controls.FlatScrollBar hsbCell;
+        private Button btnDistrQ;
+        private Button btnAll;
+        private System.Windows.Forms.ToolTip toolTipBC;
+        private GroupBox groupBox8;
+        private TextBox txtIteration;
+        private Label label19;
+        private Label label30;
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
+        private DataGridViewComboBoxColumn DataSeries;
+        private DataGridViewButtonColumn ColumnShowDataSeries;
+        private TextBox txtElement;
+        private Label label4;
+        private TextBox txtAdjustmentFactor;
+        private Label label33;
+        private TextBox txtErrorCriteria;
+        private Label label34;
+        private ComboBox cbxEntraimentOption;
+        private Label label31;
+        private TextBox txtY;
+        private Label label35;
+        private TextBox txtX;
+        private Label label10;
+        private Label lblGroupConcentrations;
+        private DataGridViewTextBoxColumn Constituent;
+        private DataGridViewTextBoxColumn Conc;
+        private ComboBox cbxDiagnostics;
+        private Label label36;
+        private TextBox txtUP_K;
+        private Label label37;
+        private Button btnUpdateAllCells;
+
+        public Model Model
+        {
+            get { return m_model; }
+            set { m_model = value; }
+        }
+
+        public JetPlumeBcGroup Group
+        {
+            get { return m_group; }
+            set { m_group = value; }
+        }
+
+        public BcJetPlumeCell BcCell
+        {
+            get { return m_cell; }
+            set { m_cell = value; }
+        }
+
+        public event EventHandler OnShowCell;
+
+        public bool SeriesTotalOrNameChanged
+        {
+            get
+            {
+                return isSerialTotalOrNameChanged;
+            }
+        }
 
         /// <summary>
         /// One shared instance is added as item 0 to both the flow and the withdrawal-return
@@ -168,12 +314,39 @@ namespace EVRALIX.EE
             }
         }
 
+        void EnableCellIdxControls(bool enable)
+        {
+            txtDN_Ldx.Enabled = enable;
+            txtDN_Col.Enabled = enable;
+            txtDN_Row.Enabled = enable;
+            txtUP_Ldx.Enabled = enable;
+            txtUP_Col.Enabled = enable;
+            txtUP_Row.Enabled = enable;
+            txtUP_K.Enabled = (enable);
+        }
+        private void BindJetPlumeType()
+        {
+            Dictionary<EVRALIX.EFDC.BoundaryConditions.JetPlumeType, string> valuePairs = new Dictionary<JetPlumeType, string>();
+            valuePairs.Add(JetPlumeType.BypassJPCalculation, EnumHelper.GetDescription(JetPlumeType.BypassJPCalculation));
+            valuePairs.Add(JetPlumeType.UseJPWithQSERFlows, EnumHelper.GetDescription(JetPlumeType.UseJPWithQSERFlows));
+            valuePairs.Add(JetPlumeType.UseJPWithWRFlows, EnumHelper.GetDescription(JetPlumeType.UseJPWithWRFlows));
+            cbxControlType.DataSource = new BindingSource(valuePairs, null);
+            cbxControlType.DisplayMember = "Value";
+            cbxControlType.ValueMember = "Key";
+            cbxControlType.SelectedIndex = 0;
+            if (m_group != null)
+            {
+                // The enum value is used as a list index, so the enum's numeric values must match
+                // the order the entries are added above (0, 1, 2).
+                cbxControlType.SelectedIndex = (int)m_group.Options.Type;
+            }
+        }
 
         private void BindEntrainmentOpt()
         {
             Dictionary<EVRALIX.EFDC.BoundaryConditions.EntrainmentOption, string> valuePairs = new Dictionary<EVRALIX.EFDC.BoundaryConditions.EntrainmentOption, string>();
-            valuePairs.Add(EVRALIX.EFDC.BoundaryConditions.EntrainmentOption.FROUDE, EnumHelper.GetDescription(EVRALIX.EFDC.BoundaryConditions.EntrainmentOption.FROUDE));
-            valuePairs.Add(EVRALIX.EFDC.BoundaryConditions.EntrainmentOption.Richardson, EnumHelper.GetDescription(EVRALIX.EFDC.BoundaryConditions.EntrainmentOption.Richardson));
+            valuePairs.Add(EVRALIX.EFDC.BoundaryConditions.EntrainmentOption.UseMaxOfShearOrForced, EnumHelper.GetDescription(EVRALIX.EFDC.BoundaryConditions.EntrainmentOption.UseMaxOfShearOrForced));
+            valuePairs.Add(EVRALIX.EFDC.BoundaryConditions.EntrainmentOption.UseSumOfShearOrForced, EnumHelper.GetDescription(EVRALIX.EFDC.BoundaryConditions.EntrainmentOption.UseSumOfShearOrForced));
             cbxEntraimentOption.DataSource = new BindingSource(valuePairs, null);
             cbxEntraimentOption.DisplayMember = "Value";
             cbxEntraimentOption.ValueMember = "Key";
@@ -188,9 +361,9 @@ namespace EVRALIX.EE
         private void BindEntrainmentStop()
         {
             Dictionary<EVRALIX.EFDC.BoundaryConditions.EntrainmentStop, string> valuePairs = new Dictionary<EVRALIX.EFDC.BoundaryConditions.EntrainmentStop, string>();
-            valuePairs.Add(EVRALIX.EFDC.BoundaryConditions.EntrainmentStop.TIME, EnumHelper.GetDescription(EVRALIX.EFDC.BoundaryConditions.EntrainmentStop.TIME));
-            valuePairs.Add(EVRALIX.EFDC.BoundaryConditions.EntrainmentStop.SPEED, EnumHelper.GetDescription(EVRALIX.EFDC.BoundaryConditions.EntrainmentStop.SPEED));
-            valuePairs.Add(EVRALIX.EFDC.BoundaryConditions.EntrainmentStop.DISTANCE, EnumHelper.GetDescription(EVRALIX.EFDC.BoundaryConditions.EntrainmentStop.DISTANCE));
+            valuePairs.Add(EVRALIX.EFDC.BoundaryConditions.EntrainmentStop.AtSpecifiedNumberOfElements, EnumHelper.GetDescription(EVRALIX.EFDC.BoundaryConditions.EntrainmentStop.AtSpecifiedNumberOfElements));
+            valuePairs.Add(EVRALIX.EFDC.BoundaryConditions.EntrainmentStop.CenterlinePenetrates, EnumHelper.GetDescription(EVRALIX.EFDC.BoundaryConditions.EntrainmentStop.CenterlinePenetrates));
+            valuePairs.Add(EVRALIX.EFDC.BoundaryConditions.EntrainmentStop.BoundaryPenetrates, EnumHelper.GetDescription(EVRALIX.EFDC.BoundaryConditions.EntrainmentStop.BoundaryPenetrates));
             cbxEntraimentStop.DataSource = new BindingSource(valuePairs, null);
             cbxEntraimentStop.DisplayMember = "Value";
             cbxEntraimentStop.ValueMember = "Key";
@@ -199,6 +372,15 @@ namespace EVRALIX.EE
                 // The enum value is used as a list index and must match the insertion order above
                 // (TIME, SPEED, DISTANCE).
                 cbxEntraimentStop.SelectedIndex = (int)m_group.Options.StopPlumeGrouthOption;
+            }
+        }
+
+        private void BindDiagnostics()
+        {
+            // Values of 3 or more leave the combobox's current selection in place.
+            if (m_group != null && m_group.Options.DianosticsOption < 3)
+            {
+                cbxDiagnostics.SelectedIndex = m_group.Options.DianosticsOption;
             }
         }
 
@@ -383,6 +565,78 @@ namespace EVRALIX.EE
                 {
                     OnShowCell(discharge, null);
                 }
+            }
+        }
+
+        private void SetHSBCellValue()
+        {
+            // When the change came from the scroll bar itself, its value is already correct, and
+            // setting it again would loop back into the handler.
+            if (_inScrollHandler)
+            {
+                return;
+            }
+
+            // Unhooking ValueChanged keeps this programmatic set from re-entering
+            // hsbCell_ValueChanged. The handler is always re-attached at the end, so no early
+            // return may be added between here and there.
+            hsbCell.ValueChanged -= hsbCell_ValueChanged;
+
+            if (m_cell != null)
+            {
+                int idx = m_group.Cells.IndexOf(m_cell);
+                if (idx >= 0)
+                {
+                    // The cell at list index 2 is shown as 3. An index outside the current range
+                    // leaves the value untouched.
+                    int displayValue = idx + 1;  // hsbCell Value is 1-based; guard against mismatches
+                    if (displayValue >= hsbCell.Minimum && displayValue <= hsbCell.Maximum)
+                    {
+                        hsbCell.Value = displayValue;
+                    }
+                }
+            }
+
+            // The text always mirrors the scroll bar's actual value, even when the value above was
+            // not changed.
+            txtCellNum.Text = hsbCell.Value.ToString();
+
+            hsbCell.ValueChanged += hsbCell_ValueChanged;
+        }
+
+        /// <summary>
+        /// The list is rebuilt each time a cell is shown, so it reflects series added or renamed
+        /// since the last display. None is always item 0.
+        /// </summary>
+        void BindFlowSeriesCombobox()
+        {
+            cbxFlowSeries.Items.Clear();
+            cbxFlowSeries.Items.Add(NoneSeriesItem);
+
+            foreach (var series in m_model.QSER)
+            {
+                EVRALIX.Common.ComboboxItem item = new ComboboxItem();
+                item.Text = series.Name;
+                item.Value = series.ID;
+                cbxFlowSeries.Items.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// The list is rebuilt on every display with None at index 0, so a series' index is its
+        /// QWRSR position plus one.
+        /// </summary>
+        void BindWRSeriesCombobox()
+        {
+            cbxWRSeries.Items.Clear();
+            cbxWRSeries.Items.Add(NoneSeriesItem);
+
+            foreach (var series in m_model.QWRSR)
+            {
+                EVRALIX.Common.ComboboxItem item = new ComboboxItem();
+                item.Text = series.Name;
+                item.Value = series.ID;
+                cbxWRSeries.Items.Add(item);
             }
         }
 
