@@ -11,6 +11,65 @@ namespace EVRALIX.EE;
 
 public partial class frmBcStructure : frmBase
 {
+	private void BindSeriesCombobox()
+	{
+		List<ComboboxItem> list = new List<ComboboxItem>();
+		list.Clear();
+		this.cbxTable.Items.Clear();
+		this.cbxTable.Items.Add(this.NoneSeriesItem);
+		// Indices above 6 other than 11 select a structure equation, so the list holds equations
+		// of that type. All other indices list lookup tables. Item 0 is always the "none" entry,
+		// so each real item sits one slot after its position in the source list.
+		if (this.cbxFlowControlType.SelectedIndex > 6 && this.cbxFlowControlType.SelectedIndex != 11)
+		{
+			KeyValuePair<FlowControlType, string> keyValuePair = (KeyValuePair<FlowControlType, string>)this.cbxFlowControlType.SelectedItem;
+			foreach (HydraulicStructure hydraulicStructure in this.m_model.HYDSTR)
+			{
+				if (hydraulicStructure.TYPE == (int)keyValuePair.Key)
+				{
+					ComboboxItem obj = new ComboboxItem
+					{
+						Text = hydraulicStructure.Name.Trim(),
+						Value = hydraulicStructure.ID
+					};
+					this.cbxTable.Items.Add((object)obj);
+					list.Add(obj);
+				}
+			}
+			// NQCTLQ is 1-based into HYDSTR. If the name is missing from the filtered list,
+			// FindIndex gives -1 and num + 1 = 0 selects the "none" entry.
+			if ((this.m_cell != null) && (this.m_model.HYDSTR.Count > 0) && this.m_cell.NQCTLQ.IsBetween(1, this.m_model.HYDSTR.Count))
+			{
+				string equationName = this.m_model.HYDSTR[this.m_cell.NQCTLQ - 1].Name;
+				int num = list.FindIndex(item => item.Text.Equals(equationName.Trim()));
+				if (num + 1 < this.cbxTable.Items.Count)
+					this.cbxTable.SelectedIndex = num + 1;
+			}
+			else
+				this.cbxTable.SelectedIndex = 0;
+		}
+		else
+		{
+			if (this.m_model.FLOWTABLE == null)
+				return;
+			foreach (LookupTableDataSeries lookupTableDataSeries in this.m_model.FLOWTABLE)
+			{
+				ComboboxItem obj = new ComboboxItem()
+				{
+					Text = lookupTableDataSeries.Name,
+					Value = lookupTableDataSeries.ID
+				};
+				this.cbxTable.Items.Add((object)obj);
+			}
+
+			// In table mode NQCTLQ is used directly as the combo index: 0 means "none", and n
+			// means FLOWTABLE[n - 1]. Values outside the item range leave the selection as it is.
+			if ((this.m_cell == null) || (this.m_model.FLOWTABLE.Count <= 0)
+			                          || ((this.m_cell.NQCTLQ < 0) || (this.m_cell.NQCTLQ >= this.cbxTable.Items.Count)))
+				return;
+			this.cbxTable.SelectedIndex = this.m_cell.NQCTLQ;
+		}
+	}
 
 	private void btnOK_Click(object sender, EventArgs e)
 	{
@@ -71,6 +130,32 @@ public partial class frmBcStructure : frmBase
 		}
 	}
 
+	private void ResetCellData()
+	{
+		this.m_cell = (BcStructCell)null;
+		this.cbxTimeControlOption.SelectedIndex = 0;
+		this.txtCellCount.Text = "0";
+		this.txtUsIdx.Text = "";
+		this.txtUsRow.Text = "";
+		this.txtUsCol.Text = "";
+		this.txtUsDepth.Text = "NA";
+		this.txtUsBottom.Text = "NA";
+		this.txtDsIdx.Text = "";
+		this.txtDsRow.Text = "";
+		this.txtDsCol.Text = "";
+		this.txtDsDepth.Text = "NA";
+		this.txtDsBottom.Text = "NA";
+		this.txtHQCTLU.Text = "0";
+		this.txtHQCTLD.Text = "0";
+		this.txtQCTLMU.Text = "0";
+		this.txtHCTLUA.Text = "0";
+		this.txtHCTLDA.Text = "0";
+		this.txtAccel.Text = "";
+		this.txtLowChordElevation.Text = "0";
+		this.txtMinimumNumberTimeStep.Text = "0";
+		this.cbxTable.SelectedIndex = 0;
+	}
+
 	private bool CheckValidData()
 	{
 		int num;
@@ -112,6 +197,130 @@ public partial class frmBcStructure : frmBase
 			return false;
 		}
 
+		return true;
+	}
+
+	private bool UpdateCell()
+	{
+		if (!this.CheckValidData() || this.m_cell == null)
+			return false;
+		// Guards against control events raised while the form fills its fields, which would write
+		// half-loaded values back into the cell.
+		if (this.isLoading)
+			return false;
+		int result;
+		// Upstream or downstream is taken as given only when its index, row and column all parse.
+		// If neither side is complete, nothing on the cell is saved.
+		bool flag1 = int.TryParse(this.txtUsIdx.Text, out result) && int.TryParse(this.txtUsRow.Text, out result) &&
+		             int.TryParse(this.txtUsCol.Text, out result);
+		bool flag2 = int.TryParse(this.txtDsIdx.Text, out result) && int.TryParse(this.txtDsRow.Text, out result) &&
+		             int.TryParse(this.txtDsCol.Text, out result);
+		if (!flag1 && !flag2)
+			return false;
+		int usRow = 0;
+		int usCol = 0;
+		int dsRow = 0;
+		int dsCol = 0;
+		if (this.txtUsRow.Text.Trim() != "")
+		{
+			if (int.TryParse(this.txtUsRow.Text.Trim(), out result))
+				usRow = Utilities.ParseInt(this.txtUsCol.Text, 0);
+			else
+			{
+				int num = (int)DialogService.Show(Constants.InvalidNumericValue, EE_Config.ApplicationName());
+				this.txtUsIdx.Focus();
+				return false;
+			}
+		}
+
+		if (this.txtUsCol.Text.Trim() != "")
+		{
+			if (int.TryParse(this.txtUsCol.Text.Trim(), out result))
+				usCol = Utilities.ParseInt(this.txtUsRow.Text, 0);
+			else
+			{
+				int num = (int)DialogService.Show(Constants.InvalidNumericValue, EE_Config.ApplicationName());
+				this.txtUsIdx.Focus();
+				return false;
+			}
+		}
+
+		if (this.txtDsRow.Text.Trim() != "")
+		{
+			if (int.TryParse(this.txtDsRow.Text.Trim(), out result))
+				dsRow = Utilities.ParseInt(this.txtDsCol.Text, 0);
+			else
+			{
+				int num = (int)DialogService.Show(Constants.InvalidNumericValue, EE_Config.ApplicationName());
+				this.txtDsIdx.Focus();
+				return false;
+			}
+		}
+
+		if (this.txtDsCol.Text.Trim() != "")
+		{
+			if (int.TryParse(this.txtDsCol.Text.Trim(), out result))
+				dsCol = Utilities.ParseInt(this.txtDsRow.Text, 0);
+			else
+			{
+				int num = (int)DialogService.Show(Constants.InvalidNumericValue, EE_Config.ApplicationName());
+				this.txtDsIdx.Focus();
+				return false;
+			}
+		}
+
+		this.m_cell.SetUpstreamCellIndices(this.m_model, usRow, usCol);
+		this.m_cell.SetDownstreamCellIndices(this.m_model, dsRow, dsCol);
+		// On a parse failure TryParse writes 0 into the field, so text that is not a number
+		// overwrites the stored value with 0.
+		float.TryParse(this.txtHQCTLU.Text, out this.m_cell.HQCTLU);
+		float.TryParse(this.txtHQCTLD.Text, out this.m_cell.HQCTLD);
+		float.TryParse(this.txtQCTLMU.Text, out this.m_cell.QCTLMU);
+		if (this.cbxFlowControlType.SelectedIndex > 6 && this.cbxFlowControlType.SelectedIndex != 11)
+			float.TryParse(this.txtQCTLMU.Text, out this.m_cell.HS_FACTOR);
+		float.TryParse(this.txtLowChordElevation.Text, out this.m_cell.BQCLCE);
+		int.TryParse(this.txtMinimumNumberTimeStep.Text, out this.m_cell.NQCMINS);
+		KeyValuePair<FlowControlType, string> itemFlowControlType = new KeyValuePair<FlowControlType, string>(FlowControlType.NONE, "");
+		if (this.cbxFlowControlType.SelectedItem != null)
+		{
+			itemFlowControlType = (KeyValuePair<FlowControlType, string>)this.cbxFlowControlType.SelectedItem;
+			this.m_cell.NQCTYP = (int)itemFlowControlType.Key;
+		}
+
+		int selectedIndex = this.cbxTable.SelectedIndex;
+		if (this.cbxFlowControlType.SelectedIndex <= 6 || this.cbxFlowControlType.SelectedIndex == 11)
+		{
+			if (this.m_model.FLOWTABLE != null)
+			{
+				LookupTableDataSeries flowTable = (LookupTableDataSeries)null;
+				// The combo index is shifted down by one to skip the "none" item. For example,
+				// index 2 maps to FLOWTABLE[1]. Index 0 edits no table.
+				if ((this.m_model.FLOWTABLE.Count > 0) && (selectedIndex > 0) && (selectedIndex <= this.m_model.FLOWTABLE.Count))
+					flowTable = this.m_model.FLOWTABLE[selectedIndex - 1];
+				if (flowTable != null)
+				{
+					double.TryParse(this.txtHCTLUA.Text, out flowTable.HCTLUA);
+					double.TryParse(this.txtHCTLDA.Text, out flowTable.HCTLDA);
+					double.TryParse(this.txtAccel.Text, out flowTable.AQCTL);
+				}
+
+				// The raw combo index is stored so that BindSeriesCombobox can restore the same
+				// selection.
+				this.m_cell.NQCTLQ = this.cbxTable.SelectedIndex;
+			}
+			if (this.cbxFlowControlType.SelectedIndex == 11)
+			{
+				this.m_cell.Control.Init.NWRGRP = Utilities.ParseInt(this.txtFilling.Text, 0);
+				this.m_cell.TRANSIT = Utilities.ParseFltSafe(this.txtTransit.Text, 0.0f);
+			}
+		}
+		else
+		{
+			// The match needs both name and type, because equations of different types can share a
+			// name. A miss stores 0; a hit stores the 1-based position in HYDSTR.
+			int num = this.m_model.HYDSTR.FindIndex(item => item.Name.Equals(this.cbxTable.Text) && item.TYPE == (int)itemFlowControlType.Key);
+			this.m_cell.NQCTLQ = num == -1 ? 0 : num + 1;
+		}
 		return true;
 	}
 
@@ -157,6 +366,14 @@ public partial class frmBcStructure : frmBase
 		this.txtUsIdx.Focus();
 	}
 
+	private void UpdateTimeCTLAndControl()
+	{
+		if (this.m_cell == null)
+			return;
+		this.m_cell.Control.Idx = this.cbxTimeControlRules.SelectedIndex;
+		this.m_cell.Control.Type = this.cbxTimeControlOption.SelectedIndex;
+	}
+
 	private void btnCellRemove_Click(object sender, EventArgs e)
 	{
 		if (DialogResult.Yes != DialogService.Show(Constants.CurrentCellDeleteConfirmation, "Confirmation", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
@@ -187,6 +404,19 @@ public partial class frmBcStructure : frmBase
 		// With no cells left, the scroll range returns to 0..0, the same as a new empty group.
 		if (this.m_group.Cells.Count != 0)
 			return;
+		this.hsbCell.Maximum = 0;
+		this.hsbCell.Minimum = 0;
+	}
+
+	private void btnCellRemoveAll_Click(object sender, EventArgs e)
+	{
+		if (DialogResult.Yes != DialogService.Show(Constants.AllCellsDeleteConfirmation, "Confirmation", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+			return;
+		this.UpdateCell();
+		this.m_group.Cells.Clear();
+		this.txtCellNum.Text = "0";
+		this.ResetCellData();
+		this.ShowBoundaryCell(true);
 		this.hsbCell.Maximum = 0;
 		this.hsbCell.Minimum = 0;
 	}

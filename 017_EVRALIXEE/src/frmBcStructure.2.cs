@@ -10,6 +10,8 @@ using EVRALIX.Common.Extensions;
 using EVRALIX.Common.Numerics;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
+using ControlType = EVRALIX.EFDC.BoundaryConditions.ControlType;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EE
 {
@@ -21,7 +23,7 @@ namespace EVRALIX.EE
         private void BindQCRuleOrSeries()
         {
             // Bind timectl and qctl series based on timectl control option
-            if (cbxTimeControlOption.SelectedIndex == (int)TimecontrolType.FLOW_SERIES || cbxTimeControlOption.SelectedIndex == (int)TimecontrolType.QTFN_TIME_SIGMA_RULES)
+            if (cbxTimeControlOption.SelectedIndex == (int)ControlType.TimeSeriesLinear || cbxTimeControlOption.SelectedIndex == (int)ControlType.TimeSeriesBlock)
             {
                 // Bind all control data series
                 cbxTimeControlRules.Items.Clear();
@@ -47,7 +49,7 @@ namespace EVRALIX.EE
                     cbxTimeControlRules.SelectedIndexChanged += new EventHandler(cbxTimeCTL_SelectedIndexChanged);
                 }
             }
-            else if (cbxTimeControlOption.SelectedIndex == (int)TimecontrolType.HYDRO_LOAD_RULES || cbxTimeControlOption.SelectedIndex == (int)TimecontrolType.QTFN_TIME_RULES)
+            else if (cbxTimeControlOption.SelectedIndex == (int)ControlType.Upstream || cbxTimeControlOption.SelectedIndex == (int)ControlType.Difference)
             {
                 List<ControlRules> rules = m_model.QCTRULES;
                 cbxTimeControlRules.Items.Clear();
@@ -168,6 +170,70 @@ namespace EVRALIX.EE
             }
         }
 
+        /// <summary>
+        /// Each failed check sets DialogResult to None so the dialog stays open. The time control
+        /// and cell data are written before the name check, so they are kept even if the name is
+        /// rejected.
+        /// </summary>
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            if (m_group.Cells.Count == 0)
+            {
+                SystemHelpers.DialogService.Show(Constants.BoundaryGroupIsEmpty, EE_Config.ApplicationName(), MessageBoxButtons.OK);
+                this.DialogResult = DialogResult.None;
+                return;
+            }
+
+            // Check group settings
+            if (!GroupQACheck())
+            {
+                this.DialogResult = DialogResult.None;
+                return;
+            }
+
+            // Update time control on current cell
+            UpdateTimeCTLAndControl();
+
+            // Update current cell
+            UpdateCell();
+
+            // Update group name
+            string name = txtGroupName.Text.Trim();
+
+            // The group's own ID is excluded, so saving under its current name passes.
+            if (m_model.BoundaryConditionRepository.IsGroupNameExists(BoundaryType.STRUCTURE, name, m_group.Options.ID))
+            {
+                SystemHelpers.DialogService.Show($"A boundary group named '{name}' already exists. Please use a unique name.", EE_Config.ApplicationName(), MessageBoxButtons.OK);
+                DialogResult = DialogResult.None;
+                return;
+            }
+
+            m_group.Options.Name = name;
+            m_group.Options.AutoMaskControl = chkStd_Masks.Checked ? 1 : 0;
+
+            // Update boundary group type
+            m_group.Type = BoundaryType.STRUCTURE;
+
+            // Update type and flow multiplier in group settings
+            if (cbxFlowControlType.SelectedValue is EVRALIX.EFDC.BoundaryConditions.FlowControlType type)
+                m_group.Options.Option = (int)type;
+            if (cbxFlowMultiplier.SelectedValue is EVRALIX.EFDC.BoundaryConditions.BoundaryFlowMultiplier flowMultiplier)
+                m_group.Options.FlowMultiplier = (int)flowMultiplier;
+
+            // The equation count is set to the size of the whole HYDSTR list, not to the
+            // structures this group uses.
+            m_model.JsonInputData.boundary_conditions.structurebc.PhysicEquations.NumberOfEquations = m_model.HYDSTR.Count;
+
+            if (cbxFlowControlType.SelectedValue is EVRALIX.EFDC.BoundaryConditions.FlowControlType ctlType)
+            {
+                if (ctlType == EVRALIX.EFDC.BoundaryConditions.FlowControlType.Lock)
+                {
+                    SaveNavigationLock();
+                }
+            }
+
+            this.DialogResult = DialogResult.OK;
+        }
         private void ResetCellData()
         {
             // Cleared first, so UpdateCell (which returns early on a null m_cell) cannot write the
@@ -196,6 +262,45 @@ namespace EVRALIX.EE
             txtLowChordElevation.Text = "0";
             txtMinimumNumberTimeStep.Text = "0";
             cbxTable.SelectedIndex = 0;
+        }
+
+        private bool CheckValidData()
+        {
+            int result;
+            // Blank fields are allowed; only non-empty text that is not an integer fails. No
+            // message is shown, only focus moves to the first bad field.
+            if (txtUsIdx.Text.Trim() != "" && !int.TryParse(txtUsIdx.Text, out result))
+            {
+                txtUsIdx.Focus();
+                return false;
+            }
+            else if (txtUsCol.Text.Trim() != "" && !int.TryParse(txtUsCol.Text, out result))
+            {
+                txtUsCol.Focus();
+                return false;
+            }
+            else if (txtUsRow.Text.Trim() != "" && !int.TryParse(txtUsRow.Text, out result))
+            {
+                txtUsRow.Focus();
+                return false;
+            }
+            else if (txtDsIdx.Text.Trim() != "" && !int.TryParse(txtDsIdx.Text, out result))
+            {
+                txtDsIdx.Focus();
+                return false;
+            }
+            else if (txtDsCol.Text.Trim() != "" && !int.TryParse(txtDsCol.Text, out result))
+            {
+                txtDsCol.Focus();
+                return false;
+            }
+            else if (txtDsRow.Text.Trim() != "" && !int.TryParse(txtDsRow.Text, out result))
+            {
+                txtDsRow.Focus();
+                return false;
+            }
+
+            return true;
         }
 
         private bool UpdateCell()
@@ -321,7 +426,7 @@ namespace EVRALIX.EE
                 // Stored as the combobox index, with 0 for none, matching how BindSeriesCombobox
                 // restores it.
                 m_cell.Options.TableControlId = index;
-                if (type == EVRALIX.EFDC.BoundaryConditions.FlowControlType.NAVIGATION_LOCK)
+                if (type == EVRALIX.EFDC.BoundaryConditions.FlowControlType.Lock)
                 {
                     SaveNavigationLock();
                 }
@@ -343,6 +448,61 @@ namespace EVRALIX.EE
             return true;
         }
 
+        private void btnCellAdd_Click(object sender, EventArgs e)
+        {
+            // The current cell is saved before m_cell is replaced by the new one.
+            UpdateCell();
+            UpdateTimeCTLAndControl();
+
+            ResetCellData();
+            // Shows the count including the new cell, which is added below.
+            txtCellCount.Text = string.Format("{0}", m_group.Cells.Count + 1);
+
+            m_cell = new BcStructCell(m_model, m_group)
+            {
+                ID = m_model.BoundaryConditionRepository.GetMaxCellIDInGroupByType<BcStructCell>(m_model.BoundaryConditionRepository.BcGroupStruct) + 1,
+                Type = BoundaryType.STRUCTURE,
+            };
+            // set cell[LLCHOPT] to 1
+            m_cell.Options.LowChord.MinNumberTimestepAbove = 1;
+
+            // SeriesIndices belong to the group, so this resets them for every cell in the group.
+            foreach (var key in m_cell.Group.Options.SeriesIndices.Keys.ToList())
+            {
+                m_cell.Group.Options.SeriesIndices[key] = 0;
+            }
+
+            m_group.Cells.Add(m_cell);
+            // Scrollbar positions are 1-based cell numbers. The minimum returns to 1 after
+            // removals have set it to 0.
+            hsbCell.Maximum = m_group.Cells.Count;
+
+            if (m_group.Cells.Count == 1)
+            {
+                hsbCell.Minimum = 1;
+            }
+
+            hsbCell.Value = m_group.Cells.Count;
+
+            // Recorded so the next scroll treats the new cell as the current one.
+            previousHsbCell = hsbCell.Value;
+
+            // bind qctl series and timectl schedule
+            if (cbxTimeControlRules.Items.Count > 0)
+            {
+                cbxTimeControlRules.SelectedIndex = 0;
+            }
+
+            changeTimeControl();
+
+            this.txtCellNum.Text = string.Format("{0}", m_group.Cells.Count);
+            // Default value is 1 divided by the cell count. Example: 4 cells give 0.25.
+            var num = 1.0F / m_group.Cells.Count;
+            txtHCTLDA.Text = num.ToString();
+
+            txtUsIdx.Focus();
+        }
+
         private void UpdateTimeCTLAndControl()
         {
             // update current cell time control data
@@ -353,6 +513,41 @@ namespace EVRALIX.EE
                 m_group.Options.TimeControl.Type = cbxTimeControlOption.SelectedIndex;
 
                 m_group.Options.TimeControl.DataIndex = cbxTimeControlRules.SelectedIndex;
+            }
+        }
+
+        private void btnCellRemove_Click(object sender, EventArgs e)
+        {
+            if (System.Windows.Forms.DialogResult.Yes == SystemHelpers.DialogService.Show(Constants.CurrentCellDeleteConfirmation, "Confirmation", MessageBoxButtons.YesNo, MessageBoxIcon.Warning))
+            {
+                // After removal the first cell becomes current, not the neighbour of the removed
+                // one.
+                UpdateCell();
+                UpdateTimeCTLAndControl();
+
+                m_group.Cells.Remove(m_cell);
+                if (m_group.Cells.Count > 0)
+                {
+                    m_cell = m_group.Cells[0];
+                    hsbCell.Minimum = 1;
+                    hsbCell.Maximum = m_group.Cells.Count;
+                    txtCellCount.Text = m_group.Cells.Count.ToString();
+
+                    ShowBoundaryCell(true);
+                }
+                else
+                {
+                    this.txtCellNum.Text = "0";
+                    this.ResetCellData();
+                    ShowBoundaryCell(true);
+                }
+
+                // An empty group sets both bounds to 0 so no position can be scrolled to.
+                if (m_group.Cells.Count == 0)
+                {
+                    hsbCell.Maximum = 0;
+                    hsbCell.Minimum = 0;
+                }
             }
         }
 
@@ -406,8 +601,8 @@ namespace EVRALIX.EE
 
         private void HandleLowChord(EVRALIX.EFDC.BoundaryConditions.FlowControlType type)
         {
-            if (type != EVRALIX.EFDC.BoundaryConditions.FlowControlType.LOW_CHORD_Q &&
-                type != EVRALIX.EFDC.BoundaryConditions.FlowControlType.LOW_CHORD_D)
+            if (type != EVRALIX.EFDC.BoundaryConditions.FlowControlType.FlowderivedfromUpstreamDepthwithLowChord &&
+                type != EVRALIX.EFDC.BoundaryConditions.FlowControlType.FlowderivedfromElevationDifferencewithLowChord)
             {
                 // Returns without hiding anything; ResetDefaultUI is what hides the low chord
                 // controls.
@@ -429,7 +624,7 @@ namespace EVRALIX.EE
 
         private void HandleNavigationLock(EVRALIX.EFDC.BoundaryConditions.FlowControlType type)
         {
-            if (type != EVRALIX.EFDC.BoundaryConditions.FlowControlType.NAVIGATION_LOCK) return;
+            if (type != EVRALIX.EFDC.BoundaryConditions.FlowControlType.Lock) return;
 
             toolTipBCStructure.SetToolTip(txtHCTLDA, "nothing");
 

@@ -23,6 +23,95 @@ namespace EVRALIX.EE
 
 
         #region Methods
+
+        private void txtUsCol_Leave(object sender, EventArgs e)
+        {
+            if (txtUsCol.Text.Trim() != "" && txtUsRow.Text != "")
+            {
+                int c = -1;
+                // A failed parse leaves c at 0, which the c > 0 test rejects. Only the column is
+                // range-checked here; the row is left to the grid lookup.
+                int.TryParse(txtUsCol.Text, out c);
+
+                if (c != -1 && c > 0 && c <= m_model.Grid.IC)
+                {
+                    errorProviderBcStructure.SetError(txtUsCol, "");
+
+                    Cell cell = m_model.Grid.Cell(txtUsCol.Text.ParseInt(0), txtUsRow.Text.ParseInt(0));
+
+                    if (cell != null)
+                    {
+
+                        txtUsCol.Text = cell.Col.ToString();
+                        txtUsRow.Text = cell.Row.ToString();
+                        // Cell IDs are 0-based and shown 1-based, so ID 0 appears as 1.
+                        txtUsIdx.Text = (cell.ID + 1).ToString();
+                        txtUsDepth.Text = cell.Depth.ToString("F3");
+                        txtUsBottom.Text = cell.BELV.ToString("F3");
+
+                        errorProviderBcStructure.SetError(this.txtUsIdx, "");
+                        errorProviderBcStructure.SetError(this.txtUsCol, "");
+                        errorProviderBcStructure.SetError(this.txtUsRow, "");
+                        errorProviderBcStructure.Clear();
+
+                    }
+                    else
+                    {
+                        errorProviderBcStructure.SetError(this.txtUsIdx, Constants.CellNotValid);
+                    }
+
+                }
+                else
+                {
+                    isValidData = false;
+                }
+
+
+            }
+        }
+
+        private void txtUsRow_Leave(object sender, EventArgs e)
+        {
+            if (txtUsCol.Text.Trim() != "" && txtUsRow.Text != "")
+            {
+                int c = -1;
+                int.TryParse(txtUsCol.Text, out c);
+
+                if (c != -1 && c > 0 && c <= m_model.Grid.IC)
+                {
+                    errorProviderBcStructure.SetError(txtUsCol, "");
+
+                    Cell cell = m_model.Grid.Cell(txtUsCol.Text.ParseInt(0), txtUsRow.Text.ParseInt(0));
+
+                    if (cell != null)
+                    {
+
+                        txtUsCol.Text = cell.Col.ToString();
+                        txtUsRow.Text = cell.Row.ToString();
+                        txtUsIdx.Text = (cell.ID + 1).ToString();
+                        txtUsDepth.Text = cell.Depth.ToString("F3");
+                        txtUsBottom.Text = cell.BELV.ToString("F3");
+
+                        errorProviderBcStructure.SetError(this.txtUsIdx, "");
+                        errorProviderBcStructure.SetError(this.txtUsCol, "");
+                        errorProviderBcStructure.SetError(this.txtUsRow, "");
+                        errorProviderBcStructure.Clear();
+
+                    }
+                    else
+                    {
+                        errorProviderBcStructure.SetError(this.txtUsIdx, Constants.CellNotValid);
+                    }
+
+                }
+                else
+                {
+                    isValidData = false;
+                }
+
+            }
+        }
+
         private void txtDsIdx_Leave(object sender, EventArgs e)
         {
             if (txtDsIdx.Text.Trim() != "")
@@ -108,6 +197,46 @@ namespace EVRALIX.EE
             }
         }
 
+        private void txtDsRow_Leave(object sender, EventArgs e)
+        {
+            if (txtDsCol.Text.Trim() != "" && txtDsRow.Text != "")
+            {
+
+                int c = -1;
+                int.TryParse(txtDsCol.Text, out c);
+
+                if (c != -1 && c > 0 && c <= m_model.Grid.IC)
+                {
+                    errorProviderBcStructure.SetError(txtDsCol, "");
+
+                    Cell cell = this.m_model.Grid.Cell(txtDsCol.Text.ParseInt(0), txtDsRow.Text.ParseInt(0));
+
+                    if (cell != null)
+                    {
+                        this.txtDsCol.Text = cell.Col.ToString();
+                        this.txtDsRow.Text = cell.Row.ToString();
+                        this.txtDsIdx.Text = (cell.ID + 1).ToString();
+                        this.txtDsDepth.Text = cell.Depth.ToString("F3");
+                        this.txtDsBottom.Text = cell.BELV.ToString("F3");
+
+
+                        errorProviderBcStructure.SetError(this.txtDsIdx, "");
+                        errorProviderBcStructure.SetError(this.txtDsCol, "");
+                        errorProviderBcStructure.SetError(this.txtDsRow, "");
+                        errorProviderBcStructure.Clear();
+
+                    }
+                }
+                else
+                {
+                    isValidData = false;
+                    errorProviderBcStructure.SetError(this.txtDsIdx, Constants.CellNotValid);
+
+                }
+
+            }
+        }
+
         private bool GroupQACheck()
         {
             for (int i = 0; i < this.m_group.Cells.Count; i++)
@@ -185,6 +314,32 @@ namespace EVRALIX.EE
                 // button press or a beep.
                 e.SuppressKeyPress = true;
             }
+        }
+
+        private void txtMultiplier_Enter(object sender, System.EventArgs e)
+        {
+
+            // This uses the same threshold: past index 6 the field is a discharge distribution
+            // factor, not a rating table multiplier.
+            if (cbxFlowControlType.SelectedIndex <= 6)
+            {
+                this.toolTipBCStructure.SetToolTip(this.txtHCTLDA, "Multiplier associated with the current rating table. HCTLUA");
+            }
+            else
+            {
+                this.toolTipBCStructure.SetToolTip(this.txtHCTLDA, "Discharge distribution factor");
+            }
+
+        }
+
+        private void txtMultiplier_Leave(object sender, System.EventArgs e)
+        {
+            this.toolTipBCStructure.Hide(this.txtHCTLDA);
+        }
+
+        private void cbxFlowControlType_Leave(object sender, System.EventArgs e)
+        {
+            this.toolTipBCStructure.Hide(this.cbxFlowControlType);
         }
 
         private void cbxSeries_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -349,9 +504,107 @@ namespace EVRALIX.EE
                 }
             }
         }
+        private void btnLowChordEAll_Click(object sender, EventArgs e)
+        {
+            foreach (BcStructCell bcSC in m_group.Cells)
+            {
+                //LowChord
+                float.TryParse(this.txtLowChordElevation.Text, out bcSC.BQCLCE);
+
+                //Minimum number of time steps
+                int.TryParse(this.txtMinimumNumberTimeStep.Text, out bcSC.NQCMINS);
+
+            }
+
+            DialogService.Show(String.Format(Constants.Change_N_Cells, m_group.Cells.Count), EE_Config.ApplicationName());
+        }
         private void hsbCell_ValueChanged(object sender, System.EventArgs e)
         {
 
+        }
+
+        private void btnCancel_Click(object sender, System.EventArgs e)
+        {
+            if (addBC)
+            {
+                //Delete what we just added..
+                m_model.BcGroupStruct.RemoveAt(m_model.BcGroupStruct.FindIndex(item => item.ID.Equals(m_group.ID)));
+            }
+
+            //Restore the backup
+            for (int i = 0; i < m_model.BcGroupStruct.Count; i++)
+            {
+                // Otherwise the group with this ID is put back to the backup taken earlier,
+                // undoing the edits made to it.
+                if (m_model.BcGroupStruct[i].ID == m_group.ID)
+                {
+                    m_model.BcGroupStruct[i] = bakGroup;
+                    break;
+                }
+            }
+
+        }
+
+        private void btnInitTimeCTL_Click(object sender, System.EventArgs e)
+        {
+            frmBcStrCtrlIC frm = new frmBcStrCtrlIC(this, m_model, m_group, m_cell, (ControlType)cbxTimeControlOption.SelectedIndex);
+
+            Utilities.SetControlCenter(m_parent, frm);
+
+            frm.ShowDialog(m_parent);
+        }
+
+        private void btnEditRule_Click(object sender, EventArgs e)
+        {
+            if (cbxTimeControlOption.SelectedIndex == 1/*Time Series Eqn*/ || cbxTimeControlOption.SelectedIndex == 4//Time Series
+                )
+            {
+                EFDC_DataSeries frm = EE_BoundaryDataEdit.EditBoundaryDataSeriesCTL<ControlDataSeries>(
+                    this.m_parent
+                    , m_model
+                    , ref m_model.QCTLSER
+                    , DataSeriesType.QCTLSER
+                    , this.cbxTimeControlRules.SelectedIndex
+                    , out isSerialTotalOrNameChanged);
+
+                if (frm != null)
+                {
+                    this.BindQCRuleOrSeries();
+                    // The rules combo has an extra first entry, so a list index is shifted by one.
+                    // A series not found gives -1 + 1, which selects that first entry.
+                    cbxTimeControlRules.SelectedIndex = m_model.QCTLSER.FindIndex(x => x.ID == frm.ID) + 1/*we add 1 for -1 because combobox is 1 based*/;
+                }
+            }
+            else
+            {
+                // The series count is taken before the rules dialog opens; a change in count marks
+                // the series total as changed even if the dialog was cancelled.
+                int j = this.m_model.QCTLSER.Count;
+
+                frmBcStrCtrlRules frm = new frmBcStrCtrlRules(
+                    this
+                    , m_model
+                    , m_group
+                    , m_cell
+                    , hsbCell.Value - 1
+                    , cbxTimeControlRules.SelectedIndex - 1
+                    , (ControlType)cbxTimeControlOption.SelectedIndex);
+
+                Utilities.SetControlCenter(m_parent, frm);
+
+                if (frm.ShowDialog(m_parent) == DialogResult.OK)
+                {
+                    this.BindQCRuleOrSeries();
+                      
+                    if (frm.idxControlRule != -1 && cbxTimeControlRules.Items.Count > 0)
+                        cbxTimeControlRules.SelectedIndex = frm.idxControlRule + 1;
+                }
+
+                if(j != m_model.QCTLSER.Count)
+                {
+                    this.isSerialTotalOrNameChanged = true;
+                }
+            }
         }
 
         private void cbxTimeControl_SelectedIndexChanged(object sender, System.EventArgs e)//changeTimeControl
@@ -361,6 +614,73 @@ namespace EVRALIX.EE
             {
                 this.BindQCRuleOrSeries();
                 this.changeTimeControl();
+            }
+        }
+
+        private void changeTimeControl()
+        {
+            KeyValuePair<FlowControlType, string> kvp = (KeyValuePair<FlowControlType, string>)cbxFlowControlType.SelectedItem;
+
+            //Control Rules
+            btnInitTimeCTL.Visible = (cbxTimeControlOption.SelectedIndex == 2 || cbxTimeControlOption.SelectedIndex == 3);
+            btnEditRule.Enabled = (cbxTimeControlOption.SelectedIndex != 0);
+            btnAllTimeCTLRules.Enabled = (cbxTimeControlOption.SelectedIndex != 0);
+            btnLocations.Visible = (cbxTimeControlOption.SelectedIndex == 2 || cbxTimeControlOption.SelectedIndex == 3);
+
+            cbxFlowMultiplier.Enabled = (kvp.Key != FlowControlType.Nav_Lock);
+
+            this.BindSeriesCombobox();
+
+            cbxTimeControlRules.Visible = true;
+            lblTableCaption.Visible = true;
+
+            if (cbxTimeControlOption.SelectedIndex == 1/*Time Series Eqn*/ || cbxTimeControlOption.SelectedIndex == 4/*Time Series*/)
+            {
+                lblTableCaption.Text = "Time Series:";
+            }
+            else if (cbxTimeControlOption.SelectedIndex == 3 || cbxTimeControlOption.SelectedIndex == 2)
+            {
+                lblTableCaption.Text = "Control Rules:";
+            }
+            else if (cbxTimeControlOption.SelectedIndex == 0)
+            {
+                lblTableCaption.Visible = false;
+                cbxTimeControlRules.Visible = false;
+
+            }
+
+            // With no time control, the rules combo is reset to its first entry so no stale rule
+            // index is kept.
+            if (cbxTimeControlOption.SelectedIndex == 0 && cbxTimeControlRules.Items.Count > 0)
+                cbxTimeControlRules.SelectedIndex = 0;
+
+
+            //Currently we do not use rating tables for Nav Locks..
+            grpRatingTable.Visible = kvp.Key != FlowControlType.Nav_Lock;
+            grpNavLockFlows.Visible = kvp.Key == FlowControlType.Nav_Lock;
+            cbxFlowMultiplier.Enabled = kvp.Key != FlowControlType.Nav_Lock;
+
+        }
+
+        private void BtnEditLocation_Click(object sender, EventArgs e)
+        {
+            frmBcStrCtrlLocation frm = new frmBcStrCtrlLocation(
+                 this
+                , m_model
+                , m_group
+                , m_cell
+                , (ControlType)cbxTimeControlOption.SelectedIndex);
+
+            Utilities.SetControlCenter(m_parent, frm);
+
+            frm.ShowDialog(m_parent);
+        }
+
+        private void txtGroupName_TextChanged(object sender, EventArgs e)
+        {
+            if (txtGroupName.Focused)
+            {
+                isSerialTotalOrNameChanged = true;
             }
         }
 
@@ -515,6 +835,37 @@ namespace EVRALIX.EE
 
 
         }
+
+        private void btnAllTimeCTL_Click(object sender, System.EventArgs e)
+        {
+            int n = 0;
+
+            foreach (BcStructCell bc in this.Group.Cells)
+            {
+
+                if (bc != null)
+                {
+                    // Every cell receives the combo indices as they stand and copies the current
+                    // cell's initial state and reference cells, overwriting each cell's own
+                    // settings.
+                    bc.Control.Type = cbxTimeControlOption.SelectedIndex;
+                    bc.Control.Idx = cbxTimeControlRules.SelectedIndex;
+
+                    bc.Control.Init = m_cell.Control.Init;
+                    bc.Control.IREFUP = m_cell.Control.IREFUP;
+                    bc.Control.JREFUP = m_cell.Control.JREFUP;
+                    bc.Control.IREFDN = m_cell.Control.IREFDN;
+                    bc.Control.JREFDN = m_cell.Control.JREFDN;
+
+                    // Only non-null cells are counted, so the message reports cells actually
+                    // changed.
+                    n++;
+                }
+
+            }
+            DialogService.Show(String.Format(Constants.Change_N_Cells, n), EE_Config.ApplicationName());
+        }
+
 
         #endregion
 

@@ -11,6 +11,7 @@ using EVRALIX.Data.InputDataModels.BoundaryConditions;
 using EVRALIX.Data.InputDataModels.RunControl;
 using EVRALIX.Data.InputDataModels.Linkages;
 using EVRALIX.EFDC.BoundaryConditions;
+using SystemHelpers = EVRALIX.Common.SystemHelpers;
 
 namespace EVRALIX.EE
 {
@@ -82,7 +83,7 @@ namespace EVRALIX.EE
             if (m_model?.QCTLSER == null || m_group == null) return null;
 
             // Only the ULOCK control type can have a gate opening series.
-            if (!(cbxFlowControlType.SelectedValue is FlowControlType type) || type != FlowControlType.ULOCK)
+            if (!(cbxFlowControlType.SelectedValue is FlowControlType type) || type != FlowControlType.Lock)
                 return null;
 
             // With time control option 1 or 4, the selection in the rules combo is used. Otherwise
@@ -238,9 +239,9 @@ namespace EVRALIX.EE
             if (frmOptionView.ShowDialog(this) != DialogResult.OK)
                 return false;
 
-            gen_opt.GetValue(0, ref interval);
-            gen_opt.GetValue(1, ref leadMinutes);
-            gen_opt.GetValue(2, ref lagMinutes);
+            gen_opt.GetValue(0, out interval);
+            gen_opt.GetValue(1, out leadMinutes);
+            gen_opt.GetValue(2, out lagMinutes);
 
             // A zero or negative interval cancels creation. The session values are not updated,
             // because they are stored only after this check.
@@ -297,7 +298,7 @@ namespace EVRALIX.EE
             double lagDays = lagMinutes / 1440.0;
 
             // Only write snapshots for gate operations that occur within the run period
-            Timing run_control = m_model.JsonInputData.RunControl.Timing;
+            EVRALIX.Data.InputDataModels.RunControl.Timing run_control = m_model.JsonInputData.RunControl.Timing;
             // When the end time is not after the start time, there is no run period to test
             // against, and every opening is kept.
             bool hasRunPeriod = run_control.EndTime > run_control.StartTime;
@@ -366,14 +367,14 @@ namespace EVRALIX.EE
         {
             switch (type)
             {
-                case FlowControlType.GEN:
-                case FlowControlType.QWSKIA:
+                case FlowControlType.FlowderivedfromUSEleWholeChannelRC:
+                case FlowControlType.FlowderivedfromUpstreamDepth:
                     SetHeadLookup(false, "HUP = HP + BELV + HQCTLU [US Cell Offset] + HCTLUA [US Table Offset]", "HDN = (Not Required)");
                     break;
-                case FlowControlType.ELEVDIFF:
+                case FlowControlType.FlowderivedfromElevationDifference:
                     SetHeadLookup(true, "Delta = WSEL [Upstream] - WSEL [Downstream]");
                     break;
-                case FlowControlType.QWSKIA2:
+                case FlowControlType.FlowderivedfromUpstreamDepthwithLowChord:
                     SetHeadLookup(false, "HUP = HP + HQCTLU [US Cell Offset] + HCTLUA [US Table Offset]", "HDN = (Not Required)");
                     break;
                 default:
@@ -396,7 +397,7 @@ namespace EVRALIX.EE
 
         private void HandleDefaultHeadLookup(FlowControlType type)
         {
-            if (type == FlowControlType.QWSKIA)
+            if (type == FlowControlType.FlowderivedfromElevDifferencewithFlowAcceleration)
             {
                 lblAccel.Visible = txtAccel.Visible = true;
             }
@@ -430,7 +431,64 @@ namespace EVRALIX.EE
             }
         }
 
+        private void cbxFlowControlType_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // Handling is skipped while the form is loading, so saved settings are not replaced by
+            // defaults.
+            if (isLoading)
+                return;
+
+            FlowControlType type = GetSelectedFlowControlType();
+
+            // The defaults are restored first, so each handler below starts from the same state.
+            ResetDefaultUI();
+            HandleFlowSplit(type);
+            HandleLowChord(type);
+            HandleNavigationLock(type);
+            HandleHeadLookup(type);
+            // This must run after HandleHeadLookup. For physical equations it hides the offsets
+            // and clears the equation labels that the head lookup just set.
+            HandleEquationMode(type);
+
+            BindSeriesCombobox();
+            SetBoundaryFlowMultiplier();
+            changeTimeControl();
+        }
         #region leave and KeyDown
+        private void txtUsIdx_Leave(object sender, EventArgs e)
+        {
+            //大于0的数字
+            if (this.txtUsIdx.Text.Trim() != "")
+            {
+                int inumber = -1;
+                inumber = txtUsIdx.Text.ParseTo<int>();
+                // The cell number is 1-based and must be between 1 and LC.
+                if (inumber != -1 && inumber > 0 && inumber <= m_model.Grid.LC)
+                {
+                    errorProviderBcStructure.SetError(txtUsIdx, "");
+                    // Grid.Cell with a single argument is called with the 0-based index.
+                    inumber -= 1;
+                    Cell cell = m_model.Grid.Cell(inumber);
+                    if (cell != null)
+                    {
+                        this.txtUsCol.Text = cell.Col.ToString();
+                        this.txtUsRow.Text = cell.Row.ToString();
+                        this.txtUsDepth.Text = cell.Depth.ToString("F3");
+                        this.txtUsBottom.Text = cell.BELV.ToString("F3");
+                        errorProviderBcStructure.SetError(txtUsIdx, "");
+                        errorProviderBcStructure.SetError(txtUsCol, "");
+                        errorProviderBcStructure.SetError(txtUsRow, "");
+                        // Clear removes errors from every control, including ones set on other
+                        // fields.
+                        errorProviderBcStructure.Clear();
+                    }
+                    else
+                    {
+                        errorProviderBcStructure.SetError(txtUsIdx, Constants.CellNotValid);
+                    }
+                }
+            }
+        }
 
         private void txtUsCol_Leave(object sender, EventArgs e)
         {
@@ -507,6 +565,73 @@ namespace EVRALIX.EE
             }
         }
 
+        private void txtDsIdx_Leave(object sender, EventArgs e)
+        {
+            //大于0的数字
+            if (this.txtDsIdx.Text.Trim() != "")
+            {
+                int inumber = -1;
+                inumber = txtDsIdx.Text.ParseTo<int>();
+                if (inumber != -1 && inumber > 0 && inumber <= m_model.Grid.LC)
+                {
+                    errorProviderBcStructure.SetError(txtDsIdx, "");
+                    inumber -= 1;
+                    Cell cell = m_model.Grid.Cell(inumber);
+                    if (cell != null)
+                    {
+                        this.txtDsCol.Text = cell.Col.ToString();
+                        this.txtDsRow.Text = cell.Row.ToString();
+                        this.txtDsDepth.Text = cell.Depth.ToString("F3");
+                        this.txtDsBottom.Text = cell.BELV.ToString("F3");
+                        errorProviderBcStructure.SetError(txtDsIdx, "");
+                        errorProviderBcStructure.SetError(txtDsCol, "");
+                        errorProviderBcStructure.SetError(txtDsRow, "");
+                        errorProviderBcStructure.Clear();
+                    }
+                    else
+                    {
+                        errorProviderBcStructure.SetError(txtDsIdx, Constants.CellNotValid);
+                    }
+                }
+                else
+                {
+                    isValidData = false;
+                }
+            }
+        }
+
+        private void txtDsCol_Leave(object sender, EventArgs e)
+        {
+            //大于0的数字
+            if (this.txtDsCol.Text.Trim() != "" && this.txtDsRow.Text != "")
+            {
+                int inumber = -1;
+                inumber = txtDsCol.Text.ParseTo<int>();
+                if (inumber != -1 && inumber > 0 && inumber <= m_model.Grid.IC)
+                {
+                    errorProviderBcStructure.SetError(txtDsCol, "");
+                    Cell cell = m_model.Grid.Cell(Parse.ParseInt(txtDsCol.Text), Parse.ParseInt(txtDsRow.Text));
+                    if (cell != null)
+                    {
+                        this.txtDsCol.Text = cell.Col.ToString();
+                        this.txtDsRow.Text = cell.Row.ToString();
+                        this.txtDsIdx.Text = (cell.ID + 1).ToString();
+                        this.txtDsDepth.Text = cell.Depth.ToString("F3");
+                        this.txtDsBottom.Text = cell.BELV.ToString("F3");
+                        errorProviderBcStructure.SetError(txtDsIdx, "");
+                        errorProviderBcStructure.SetError(txtDsCol, "");
+                        errorProviderBcStructure.SetError(txtDsRow, "");
+                        errorProviderBcStructure.Clear();
+                    }
+                }
+                else
+                {
+                    isValidData = false;
+                    errorProviderBcStructure.SetError(txtDsIdx, Constants.CellNotValid);
+                }
+            }
+        }
+
         private void txtDsRow_Leave(object sender, EventArgs e)
         {
             //大于0的数字
@@ -539,6 +664,63 @@ namespace EVRALIX.EE
             }
         }
 
+        private bool GroupQACheck()
+        {
+            for (int i = 0; i < m_group.Cells.Count; i++)
+            {
+                BcStructCell cell = m_group.Cells[i];
+
+                //check US
+                if (cell.Options.column_idx != 0 && cell.Options.row_idx != 0)
+                {
+                    if (m_model.Grid.Cell(cell.Options.column_idx, cell.Options.row_idx) == null)
+                    {
+                        // The scrollbar is moved to the first bad cell, 1-based, and the check
+                        // stops there.
+                        this.hsbCell.Value = i + 1;
+                        this.errorProviderBcStructure.SetError(this.txtUsIdx, Constants.CellNotValid);
+                        return false;
+                    }
+                }
+
+
+                //check DS
+                if (cell.Options.Downstream.Column != 0 && cell.Options.Downstream.Row != 0)
+                {
+                    if (m_model.Grid.Cell(cell.Options.Downstream.Column, cell.Options.Downstream.Row) == null)
+                    {
+                        this.hsbCell.Value = i + 1;
+                        this.errorProviderBcStructure.SetError(this.txtDsIdx, Constants.CellNotValid);
+                        return false;
+                    }
+                }
+            }
+
+            return true;
+        }
+
+        private void txtCellNum_KeyDown(object sender, KeyEventArgs e)
+        {
+
+            if (e.KeyCode == Keys.Enter)
+            {
+                int index = 0;
+                index = txtCellNum.Text.ParseTo<int>();
+                // Cell numbers are 1-based. Values out of range are ignored, and the current cell
+                // is kept.
+                if (index > 0 && index <= m_group.Cells.Count)
+                {
+                    this.hsbCell.Value = index;
+                    this.previousHsbCell = this.hsbCell.Value;
+                    m_cell = m_group.Cells[index - 1];
+                    ShowBoundaryCell(true);
+                }
+
+                // Enter is suppressed whether or not the number was valid, so the key press goes
+                // no further.
+                e.SuppressKeyPress = true;
+            }
+        }
         #endregion
     }
 }

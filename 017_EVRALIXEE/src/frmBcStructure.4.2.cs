@@ -117,6 +117,22 @@ namespace EVRALIX.EE
 
         }
 
+        private void frmBcStructure_HelpRequested(object sender, HelpEventArgs hlpevent)
+        {
+            Control ctrl = (Control)sender;
+
+            CommonLib.ShowHelp(this);
+            hlpevent.Handled = true;
+        }
+
+        private void cbxTimeCTL_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // Acts only when the user changed the selection, so setting the index from code while
+            // the form loads does not overwrite the cell.
+            if(m_cell != null && cbxTimeControlRules.Focused)
+                m_cell.Control.Idx = cbxTimeControlRules.SelectedIndex;
+        }
+
         private void btnAllTimeControl_Click(object sender, EventArgs e)
         {
             int count = 0;

@@ -13,7 +13,17 @@ namespace EVRALIX.EE
     public partial class frmBcStructure : EVRALIX.Common.frmBase
     {
         #region variables
+        protected Form m_parent;
+        protected Model m_model;
+        protected BoundaryGroup m_group;
+        protected BcStructCell m_cell;
+        protected bool isValidData = false;
         private bool isSerialTotalOrNameChanged = false;
+        private bool isLoading = true;
+        private bool addBC = false;
+        private BoundaryGroup bakGroup;
+        private ComboboxItem NoneSeriesItem = new ComboboxItem(Constants.NONE_SERIES_NAME, Constants.NONE_SERIES_ID);
+        private int previousHsbCell = 1;
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Panel panel2;
@@ -117,7 +127,27 @@ namespace EVRALIX.EE
         #region events
         public event System.EventHandler OnShowCell;
         #endregion
+
         #region propoerties
+        public Model Model
+        {
+            get { return m_model; }
+            set { m_model = value; }
+        }
+        public BoundaryGroup Group
+        {
+            get { return m_group; }
+            set { m_group = value; }
+        }
+        public BcStructCell BcCell
+        {
+            get { return m_cell; }
+            set { m_cell = value; }
+        }
+        public bool SeriesTotalOrNameChanged
+        {
+            get { return isSerialTotalOrNameChanged; }
+        }
         #endregion
 
         #region constructors
@@ -163,6 +193,18 @@ namespace EVRALIX.EE
             cbxFlowControlType.DisplayMember = "Value";
             cbxFlowControlType.ValueMember = "Key";
             cbxFlowControlType.SelectedValue = m_group.FlowControlType;
+        }
+        private void BindBoundaryFlowMultiplier()
+        {
+            Dictionary<BoundaryFlowMultiplier, string> dic = new Dictionary<BoundaryFlowMultiplier, string>();
+            dic.Add(BoundaryFlowMultiplier.None, Utilities.GetDescription(BoundaryFlowMultiplier.None));
+            dic.Add(BoundaryFlowMultiplier.InflowMultiplier, Utilities.GetDescription(BoundaryFlowMultiplier.InflowMultiplier));
+            dic.Add(BoundaryFlowMultiplier.OutflowMultiplier, Utilities.GetDescription(BoundaryFlowMultiplier.OutflowMultiplier));
+            dic.Add(BoundaryFlowMultiplier.FlowSplit, Utilities.GetDescription(BoundaryFlowMultiplier.FlowSplit));
+            dic.Add(BoundaryFlowMultiplier.FlowNetMultiplier, Utilities.GetDescription(BoundaryFlowMultiplier.FlowNetMultiplier));
+            cbxFlowMultiplier.DataSource = new BindingSource(dic, null);
+            cbxFlowMultiplier.DisplayMember = "Value";
+            cbxFlowMultiplier.ValueMember = "Key";
         }
 
         /// <summary>
@@ -323,6 +365,138 @@ namespace EVRALIX.EE
         }
 
         #endregion
+
+        
+        private void ShowBoundaryGroup()
+        {
+            if (m_group != null)
+            {
+                this.txtGroupName.Text = m_group.Name;
+                this.txtCellCount.Text = m_group.Cells.Count.ToString();
+                this.txtTableCount.Text = m_model.FLOWTABLE.Count.ToString();
+            }
+        }
+
+        private void ShowBoundaryCell(bool updateHSBCell=true)
+        {
+            // isLoading stays true while the boxes are refilled, so change handlers can tell
+            // programmatic updates from user edits. It is cleared only at the end of this method.
+            isLoading = true;
+
+            this.txtUsIdx.Text = "";
+            this.txtUsRow.Text = "";
+            this.txtUsCol.Text = "";
+            this.txtUsWSEL.Text = "";
+            this.txtUsDepth.Text = "";
+            this.txtUsBottom.Text = "";
+
+            this.txtDsIdx.Text = "";
+            this.txtDsRow.Text = "";
+            this.txtDsCol.Text = "";
+            this.txtDsWSEL.Text = "";
+            this.txtDsDepth.Text = "";
+            this.txtDsBottom.Text = "";
+
+            this.txtHQCTLU.Text = string.Empty;
+            this.txtQCTLMU.Text = string.Empty;
+            this.txtHQCTLD.Text = string.Empty;
+            if (m_cell != null)
+            {
+                // obj starts as the structure cell. It is replaced by the upstream grid cell when
+                // that cell exists, and it is what OnShowCell receives as sender.
+                object obj = m_cell;
+                this.txtHQCTLU.Text = m_cell.HQCTLU.ToString();
+                this.txtHQCTLD.Text = m_cell.HQCTLD.ToString();
+
+                if (m_model != null)
+                {
+                    Cell cell = m_model.Grid.Cell(m_cell.IQCTLU, m_cell.JQCTLU);
+                    if (cell != null)
+                    {
+                        // Grid IDs are shown 1-based: ID 0 displays as 1.
+                        this.txtUsIdx.Text = (cell.ID + 1).ToString();
+                        this.txtUsRow.Text = cell.Row.ToString();
+                        this.txtUsCol.Text = cell.Col.ToString();
+                        // Water surface elevation is bed elevation plus depth. For example, BELV
+                        // 10.250 and Depth 1.500 display as 11.750.
+                        this.txtUsWSEL.Text = String.Format("{0:F3}", cell.BELV + cell.Depth);
+                        this.txtUsDepth.Text = cell.Depth.ToString("F3");
+                        this.txtUsBottom.Text = cell.BELV.ToString("F3");
+                        this.txtHQCTLU.Text = m_cell.HQCTLU.ToString("F4");
+                        // Index 11 is SendingReceivingNavigationLock, the last bound entry. It is
+                        // kept with the table types here, so only indexes 7 to 10 show HS_FACTOR
+                        // in the multiplier box instead of QCTLMU.
+                        if (cbxFlowControlType.SelectedIndex > 6 && cbxFlowControlType.SelectedIndex != 11)
+                        {
+                            this.txtQCTLMU.Text = m_cell.HS_FACTOR.ToString("g6");
+                        }
+                        else
+                        {
+                            this.txtQCTLMU.Text = m_cell.QCTLMU.ToString("g6");
+                        }
+                        obj = cell;
+                    }
+
+                    cell = m_model.Grid.Cell(m_cell.IQCTLD, m_cell.JQCTLD);
+                    if (cell != null)
+                    {
+                        this.txtDsIdx.Text = (cell.ID + 1).ToString();
+                        this.txtDsRow.Text = cell.Row.ToString();
+                        this.txtDsCol.Text = cell.Col.ToString();
+                        this.txtDsWSEL.Text = String.Format("{0:F3}", cell.BELV + cell.Depth);
+                        this.txtDsDepth.Text = cell.Depth.ToString("F3");
+                        this.txtDsBottom.Text = cell.BELV.ToString("F3");
+                        this.txtHQCTLD.Text = m_cell.HQCTLD.ToString("F4");
+                    }
+
+                    // The time control option must be bound before the rules or series list,
+                    // because BindQCRuleOrSeries chooses its list from the selected option.
+                    bindTimeControl();
+                    BindQCRuleOrSeries();
+                    if (cbxFlowControlType.SelectedIndex > 6 && cbxFlowControlType.SelectedIndex != 11)
+                    {
+                        lblEquation.Text = "Equation:";                        
+                    }
+                    else
+                    {
+                        lblEquation.Text = "Table:";
+                        if (m_model.FLOWTABLE.Count > 0)
+                        {
+                            LookupTableDataSeries table = null;
+                            var tablenum = m_cell.NQCTLQ;
+
+                            // NQCTLQ is a 1-based table number. A value of 0, a negative value, or
+                            // one above the table count leaves the HCTLUA and HCTLDA boxes
+                            // unchanged. For example, with 3 tables, NQCTLQ = 3 reads
+                            // FLOWTABLE[2], and NQCTLQ = 4 reads nothing.
+                            if (m_model.FLOWTABLE.Count > 0 && tablenum > 0 && tablenum <= m_model.FLOWTABLE.Count)
+                            {
+                                table = m_model.FLOWTABLE[tablenum - 1];
+                                
+                            }
+
+                            if (table != null)
+                            {
+                                this.txtHCTLUA.Text = table.HCTLUA.ToString();
+
+                                this.txtHCTLDA.Text = table.HCTLDA.ToString();
+                            }
+                        }
+                    }
+
+                    this.txtLowChordElevation.Text = m_cell.BQCLCE.ToString();
+                    this.txtMinimumNumberTimeStep.Text = m_cell.NQCMINS.ToString();
+
+                    SetHSBCellValue(updateHSBCell);
+                }
+                if (OnShowCell != null)
+                {
+                    OnShowCell(obj, null);
+                }
+            }
+            isLoading = false;
+        }
+
         private void SetHSBCellValue(bool updateHSBCell)
         {
             // The ValueChanged handler is detached while the bar is moved and reattached at the
@@ -358,5 +532,64 @@ namespace EVRALIX.EE
             this.hsbCell.ValueChanged += new System.EventHandler(this.hsbCell_ValueChanged);
         }
 
+        private void BindQCRuleOrSeries()
+        {
+            // Options 1 and 4 list the QCTLSER series by ID. Options 2 and 3 list the QCTRULES
+            // entries by name. Any other option leaves the current list untouched.
+            if (cbxTimeControlOption.SelectedIndex == 1 ||
+                cbxTimeControlOption.SelectedIndex == 4)
+            {
+                cbxTimeControlRules.Items.Clear();
+                //add None Item
+                cbxTimeControlRules.Items.Add(NoneSeriesItem);
+                foreach (ControlDataSeries ds in m_model.QCTLSER)
+                {
+                    ComboboxItem item = new ComboboxItem();
+                    item.Text = ds.Name;
+                    item.Value = ds.ID;
+                    this.cbxTimeControlRules.Items.Add(item);
+                }
+
+                // Control.Idx is used directly as the combo index. It is applied only when it lies
+                // within 0 and the series count, with the None item accounting for the extra slot.
+                if (m_cell != null && Utilities.IsBetween(m_cell.Control.Idx, 0, m_model.QCTLSER.Count))
+                {
+                    // The handler is detached so that restoring the saved selection is not treated
+                    // as a user change.
+                    this.cbxTimeControlRules.SelectedIndexChanged -= new EventHandler(cbxTimeCTL_SelectedIndexChanged);
+                    cbxTimeControlRules.SelectedIndex = m_cell.Control.Idx;
+                    this.cbxTimeControlRules.SelectedIndexChanged += new EventHandler(cbxTimeCTL_SelectedIndexChanged);
+                }
+            }
+            else if (cbxTimeControlOption.SelectedIndex == 3 ||
+                     cbxTimeControlOption.SelectedIndex == 2)
+            {
+                List<ControlRules> list = m_model.QCTRULES;
+                cbxTimeControlRules.Items.Clear();
+                //add None Item
+                cbxTimeControlRules.Items.Add(NoneSeriesItem);
+                if (list != null)
+                {
+                    foreach (ControlRules r in list)
+                    {
+                        ComboboxItem item = new ComboboxItem();
+                        item.Text = r.Name;
+                        // Rules are identified by name, unlike series, which use their ID.
+                        item.Value = r.Name;
+                        this.cbxTimeControlRules.Items.Add(item);
+                    }
+                }
+
+                if (m_cell != null && Utilities.IsBetween(m_cell.Control.Idx, 0, m_model.QCTRULES.Count))
+                {
+                    this.cbxTimeControlRules.SelectedIndexChanged -= new EventHandler(cbxTimeCTL_SelectedIndexChanged);
+                    cbxTimeControlRules.SelectedIndex = m_cell.Control.Idx;
+                    this.cbxTimeControlRules.SelectedIndexChanged += new EventHandler(cbxTimeCTL_SelectedIndexChanged);
+                }
+            }
+
+
+
+        }
     }
 }

@@ -9,6 +9,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Controls;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
+using ControlType = EVRALIX.EFDC.BoundaryConditions.ControlType;
 
 namespace EVRALIX.EE
 {
@@ -19,14 +20,110 @@ namespace EVRALIX.EE
         protected StructureBcGroup m_group;
         protected BcStructCell m_cell;
         protected bool isValidData = false;
+        private bool isSerialTotalOrNameChanged;
         private bool isLoading = false;
         private ComboboxItem NoneSeriesItem = new ComboboxItem(Constants.NONE_SERIES_NAME, Constants.NONE_SERIES_ID);
         private int previousHsbCell = 1;
         private bool addBC = false;
         private StructureBcGroup bakGroup;
 
+        private IContainer components;
+        private Panel panel2;
+        private Button btnCancel;
+        private Button btnOK;
+        private GroupBox groupBox1;
+        private ComboBox cbxFlowMultiplier;
+        private Label label23;
+        private TextBox txtCellCount;
+        private Label label13;
+        private Button btnCellRemoveAll;
+        private Button btnCellRemove;
+        private Button btnCellAdd;
+        private FlatScrollBar hsbCell;
+        private GroupBox groupBox4;
+        private TextBox txtDsWSEL;
+        private Label label16;
+        private TextBox txtDsIdx;
+        private Label label17;
+        private TextBox txtHQCTLD;
+        private TextBox txtDsRow;
+        private Label label24;
+        private Label label18;
+        private TextBox txtDsCol;
+        private Label label19;
+        private Label label20;
+        private TextBox txtDsDepth;
+        private TextBox txtDsBottom;
+        private Label label21;
+        private TextBox txtCellNum;
+        private Label label1;
+        private GroupBox groupBox3;
+        private TextBox txtUsWSEL;
+        private Label label2;
+        private TextBox txtHQCTLU;
+        private Label label15;
+        private TextBox txtUsIdx;
+        private Label label6;
+        private TextBox txtUsRow;
+        private Label label7;
+        private TextBox txtUsCol;
+        private Label label10;
+        private Label label9;
+        private TextBox txtUsDepth;
+        private TextBox txtUsBottom;
+        private Label label8;
+        private Panel panel1;
+        private GroupBox groupBox2;
+        private TextBox txtTableCount;
+        private TextBox txtGroupCount;
+        private Label label5;
+        private Label label11;
+        private Label label12;
+        private ComboBox cbxFlowControlType;
+        private TextBox txtGroupName;
+        private Label label3;
+        private GroupBox groupBox5;
+        private GroupBox grpRatingTable;
+        private Label lblEquation;
+        private Button btnApplyAll;
+        private Button btnRatingTableEdit;
+        private ComboBox cbxTable;
+        private TextBox txtHCTLDA;
+        private TextBox txtHCTLUA;
+        private Label lblHCTLDA;
+        private Label lblHCTLUA;
+        private TextBox txtAccel;
+        private Label lblAccel;
+        private GroupBox groupBoxHLE;
+        private Label lblHeadLookupEquation2;
+        private Label lblHeadLookupEquation1;
+        private Label lblLowChordElevation;
+        private TextBox txtMinimumNumberTimeStep;
+        private TextBox txtLowChordElevation;
+        private Button btnLowChordEAll;
+        private Label lblMinimumNumberTimeStep;
+        private ErrorProvider errorProviderBcStructure;
+        private System.Windows.Forms.ToolTip toolTipBCStructure;
+        private ComboBox cbxTimeControlOption;
+        private Label label4;
+        private Button btnAllTimeCTLRules;
+        private ComboBox cbxTimeControlRules;
+        private Button btnInitTimeCTL;
+        private Button btnEditRule;
+        private Label lblTableCaption;
+        private Button btnLocations;
+        private Button btnAllTimeControl;
+        private CheckBox chkStd_Masks;
+        private Button btnUpdateAllCells;
+        private GroupBox grpNavLockFlows;
         private ComboBox cbxDynFlowWRGrp;
+        private Label label22;
+        private TextBox txtTransit;
+        private Label label14;
+        private TextBox txtQCTLMU;
         private Label lblQCTLMU;
+        private Button btnSet;
+        private GroupBox groupBox6;
         private Button btnCreateHFSnapshots;
         private CheckBox chkDynamicFlows;
 
@@ -51,6 +148,13 @@ namespace EVRALIX.EE
         public bool SeriesTotalOrNameChanged { get { return isSerialTotalOrNameChanged; } }
         public event System.EventHandler OnShowCell;
 
+        public frmBcStructure()
+        {
+            InitializeComponent();
+            InitializeKeyHandlers();
+            Icons.ApplyDialogIcon(this);
+        }
+
         public frmBcStructure(Form parent, Model model, StructureBcGroup group, BcStructCell cell, bool addBCGrp = false)
         {
             InitializeComponent();
@@ -73,16 +177,51 @@ namespace EVRALIX.EE
         }
 
         #region UI Binding
+        private void BindFlowControlType()
+        {
+            var excludedTypes = new HashSet<FlowControlType>
+            {  //No longer need these flow control options as they will get mapped over to a standard version
+
+            };
+            var sources = Enum.GetValues(typeof(FlowControlType))
+                    .Cast<FlowControlType>()
+                    .Where(t => !excludedTypes.Contains(t))
+                    .OrderBy(t => (int)t)
+                    .Select(t => new KeyValuePair<FlowControlType, string>(t, EnumHelper.GetDescription(t)))
+                    .ToList();
+            cbxFlowControlType.DataSource = sources;
+
+            cbxFlowControlType.DisplayMember = "Value";
+            cbxFlowControlType.ValueMember = "Key";
+
+            var currentFlowControlType = (FlowControlType)m_group.Options.Option;
+
+            // A stored option that is not in the list, such as one of the excluded types, falls
+            // through to the first entry. Index -1 is only reached when every enum value is
+            // excluded.
+            if (sources.Any(e => e.Key.Equals(currentFlowControlType)))
+            {
+                cbxFlowControlType.SelectedValue = currentFlowControlType;
+                return;
+            }
+            if (sources.Count > 0)
+            {
+                cbxFlowControlType.SelectedIndex = 0;
+                return;
+            }
+            cbxFlowControlType.SelectedIndex = -1;
+        }
+
         private void BindBoundaryFlowMultiplier()
         {
             // Entries appear in the order added. None must stay first, because
             // SetFlowMultiplierFromModel selects index 0 for it.
             Dictionary<BoundaryFlowMultiplier, string> flowmult = new Dictionary<BoundaryFlowMultiplier, string>();
-            flowmult.Add(BoundaryFlowMultiplier.None, EnumHelper.GetDescription(BoundaryFlowMultiplier.None));
-            flowmult.Add(BoundaryFlowMultiplier.constant, EnumHelper.GetDescription(BoundaryFlowMultiplier.constant));
-            flowmult.Add(BoundaryFlowMultiplier.ramped, EnumHelper.GetDescription(BoundaryFlowMultiplier.ramped));
-            flowmult.Add(BoundaryFlowMultiplier.harmonic, EnumHelper.GetDescription(BoundaryFlowMultiplier.harmonic));
-            flowmult.Add(BoundaryFlowMultiplier.manual, EnumHelper.GetDescription(BoundaryFlowMultiplier.manual));
+            flowmult.Add(BoundaryFlowMultiplier.BoundaryFlowMultiplier1, EnumHelper.GetDescription(BoundaryFlowMultiplier.BoundaryFlowMultiplier1));
+            flowmult.Add(BoundaryFlowMultiplier.BoundaryFlowMultiplier2, EnumHelper.GetDescription(BoundaryFlowMultiplier.BoundaryFlowMultiplier2));
+            flowmult.Add(BoundaryFlowMultiplier.BoundaryFlowMultiplier3, EnumHelper.GetDescription(BoundaryFlowMultiplier.BoundaryFlowMultiplier3));
+            flowmult.Add(BoundaryFlowMultiplier.BoundaryFlowMultiplier4, EnumHelper.GetDescription(BoundaryFlowMultiplier.BoundaryFlowMultiplier4));
+            flowmult.Add(BoundaryFlowMultiplier.BoundaryFlowMultiplier5, EnumHelper.GetDescription(BoundaryFlowMultiplier.BoundaryFlowMultiplier5));
 
             cbxFlowMultiplier.DataSource = new System.Windows.Forms.BindingSource(flowmult, null);
 
@@ -93,7 +232,7 @@ namespace EVRALIX.EE
         {
             //when switching between rules or timeseries types, we dont want to copy the multipliers unless they're set.
             //otherwise, apply defaults
-            if (m_group.Options.FlowMultiplier != BoundaryFlowMultiplier.None)
+            if (m_group.Options.FlowMultiplier != (int)BoundaryFlowMultiplier.BoundaryFlowMultiplier1)
             {
                 cbxFlowMultiplier.SelectedValue = (BoundaryFlowMultiplier)m_group.Options.FlowMultiplier;
                 return;
@@ -101,6 +240,30 @@ namespace EVRALIX.EE
 
             // Index 0 is the None entry.
             cbxFlowMultiplier.SelectedIndex = 0;
+        }
+        private void SetBoundaryFlowMultiplier()
+        {
+            // SelectedValue is not a FlowControlType while the list is unbound, and nothing is
+            // changed then.
+            if (!(cbxFlowControlType.SelectedValue is FlowControlType flowControlType))
+            {
+                return;
+            }
+            bool isPhysical = IsPhysicalEquation(flowControlType);
+            cbxFlowMultiplier.Enabled = !isPhysical;
+            cbxTimeControlOption.Enabled = isPhysical;
+            if (!isPhysical)
+            {
+                cbxTimeControlOption.SelectedIndex = 0;//set back to none.
+            }
+            // This must come after the reset to index 0 above, or NavLock would lose its time
+            // control selection.
+            if (flowControlType == FlowControlType.Lock)
+            {
+                cbxTimeControlOption.SelectedIndex = 4;
+            }
+            SetFlowMultiplierFromModel();
+
         }
         public void BindData(Model model, StructureBcGroup group, BcStructCell cell)
         {
@@ -177,6 +340,24 @@ namespace EVRALIX.EE
                 // Only the value 1 checks the box; any other value leaves it clear.
                 chkStd_Masks.Checked= m_group.Options.AutoMaskControl == 1;
             }
+        }
+        private void bindTimeControl()
+        {
+            // Detached while DataSource is replaced so rebinding does not run the handler; it is
+            // reattached before SelectedIndex is set, so that assignment does run it.
+            cbxTimeControlOption.SelectedIndexChanged -= cbxTimeControlOption_SelectedIndexChanged;
+            cbxTimeControlOption.DataSource = Utilities.GetDescriptionOfType(typeof(ControlType));
+            cbxTimeControlOption.SelectedIndexChanged += cbxTimeControlOption_SelectedIndexChanged;
+            cbxTimeControlOption.SelectedIndex = m_group != null ? m_group.Options.TimeControl.Type : 0;
+
+            var cell = (ControlType)cbxTimeControlOption.SelectedIndex;
+
+            // Locations only applies to Dependent and Reservoir time control.
+            btnLocations.Visible = cell == ControlType.Upstream || cell == ControlType.Difference;
+            changeTimeControl();
+            if (cbxFlowControlType.SelectedValue is FlowControlType flowType)
+                lblTableCaption.Text = flowType == FlowControlType.Lock || cell == ControlType.TimeSeriesLinear ? "Table:" : "Control Rules:";
+
         }
 
         #endregion
@@ -291,6 +472,34 @@ namespace EVRALIX.EE
             bindTimeControl();
             BindQCRuleOrSeries();
             isLoading = false;
+        }
+        /// <summary>
+        /// Finds the 1-based position of m_cell in the group, trying an upstream match before a
+        /// downstream one for each cell. When nothing matches, the text shows the bar's current
+        /// value. With updateHSBCell false, only the text changes.
+        /// </summary>
+        private void SetHSBCellValue(bool updateHSBCell)
+        {
+            int idx = -1;
+            for (int i = 0; i < m_group.Cells.Count; i++)
+            {
+                var c = m_group.Cells[i];
+                if (m_cell != null && m_cell.CheckCellU(c))
+                {
+                    idx = i + 1;
+                    break;
+                }
+                if (m_cell != null && c != null && m_cell.CheckCellD(c))
+                {
+                    idx = i + 1;
+                    break;
+                }
+            }
+            if (idx != -1 && updateHSBCell)
+            {
+                hsbCell.Value = idx;
+            }
+            txtCellNum.Text = string.Format("{0}", idx != -1 ? idx : hsbCell.Value);
         }
     }
 }
