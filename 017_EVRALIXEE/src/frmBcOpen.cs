@@ -354,12 +354,12 @@ namespace EVRALIX.EE
         {
             var openTypes = new Dictionary<OpenBCType, string>()
             {
-                {OpenBCType.FreeSurface,     EnumHelper.GetDescription(OpenBCType.FreeSurface) },
-                {OpenBCType.FlowFractions,     EnumHelper.GetDescription(OpenBCType.FlowFractions) },
-                {OpenBCType.VelocityComponents,      EnumHelper.GetDescription(OpenBCType.VelocityComponents) },
-                {OpenBCType.UVMagnitudeProvided,      EnumHelper.GetDescription(OpenBCType.UVMagnitudeProvided) },
-                {OpenBCType.RadiationMethod,      EnumHelper.GetDescription(OpenBCType.RadiationMethod) },
-                {OpenBCType.RadBasedOnIterativeCalculations,  EnumHelper.GetDescription(OpenBCType.RadBasedOnIterativeCalculations) }
+                {OpenBCType.ElevationSpecified,     EnumHelper.GetDescription(OpenBCType.ElevationSpecified) },
+                {OpenBCType.RadiationSeparationZeroTangential,     EnumHelper.GetDescription(OpenBCType.RadiationSeparationZeroTangential) },
+                {OpenBCType.RadiationSeparationFreeTangential,      EnumHelper.GetDescription(OpenBCType.RadiationSeparationFreeTangential) },
+                {OpenBCType.ElevationSpecifiedFreeTangential,      EnumHelper.GetDescription(OpenBCType.ElevationSpecifiedFreeTangential) },
+                {OpenBCType.OutgoingWaveZeroTangential,      EnumHelper.GetDescription(OpenBCType.OutgoingWaveZeroTangential) },
+                {OpenBCType.OutgoingWaveFreeTangential,  EnumHelper.GetDescription(OpenBCType.OutgoingWaveFreeTangential) }
             };
             cbxOpenType.DataSource = new BindingSource(openTypes, null);
             cbxOpenType.DisplayMember = "Value";

@@ -93,7 +93,7 @@ namespace EVRALIX.EE
             {
                 // Only gate and release control use a ControlStructure, so one is created on
                 // demand for those types. An existing one is kept.
-                if (controlType == ControlType.QGateCtrl || controlType == ControlType.ReleaseCtrl)
+                if (controlType == ControlType.Upstream || controlType == ControlType.Difference)
                     if (m_cell.Control == null)
                         m_cell.Control = new EVRALIX.EFDC.BoundaryConditions.ControlStructure();
             }
@@ -119,7 +119,7 @@ namespace EVRALIX.EE
             }
 
             // Downstream ctrl
-            grpDownstreamCell.Visible = m_controlType == ControlType.ReleaseCtrl;
+            grpDownstreamCell.Visible = m_controlType == ControlType.Difference;
             txtDsRow.Text = m_group.Options.TimeControl.ReferenceCell.DownstreamRow.ToString();
             txtDsCol.Text = m_group.Options.TimeControl.ReferenceCell.DownstreamColumn.ToString();
 
@@ -146,7 +146,7 @@ namespace EVRALIX.EE
 
                 // This is the same rule that hides the downstream box in BindData, so the stored
                 // downstream cell always matches what the user could see.
-                if (m_controlType == ControlType.ReleaseCtrl)
+                if (m_controlType == ControlType.Difference)
                 {
                     m_group.Options.TimeControl.ReferenceCell.DownstreamRow = txtDsRow.Text.ParseTo<int>(0);
                     m_group.Options.TimeControl.ReferenceCell.DownstreamColumn = txtDsCol.Text.ParseTo<int>(0);

@@ -79,7 +79,7 @@ namespace EVRALIX.EE
     /// </summary>
     private bool UsesDownstream
     {
-      get { return m_controlType == WRControlType.DownstreamWSElevation || m_controlType == WRControlType.DownstreamWSVariation; }
+      get { return m_controlType == WRControlType.Difference; }
     }
 
     public frmBcWR_Ref_Locations()	{

@@ -564,7 +564,7 @@ namespace EVRALIX.EE
             // For a boundary group whose flow control is not WaterLevelControl, the group's
             // FlowControlType value is used as the code instead of the structure's own
             // StructureType.
-            int strtype = ((isBoundaryGroup) && (m_flowControlType != FlowControlType.WaterLevelControl)) ? (int)m_flowControlType : m_str.ControlData.StructureType;
+            int strtype = ((isBoundaryGroup) && (m_flowControlType != FlowControlType.None)) ? (int)m_flowControlType : m_str.ControlData.StructureType;
             if (setvalue)
             {
                 switch (strtype)
@@ -575,7 +575,7 @@ namespace EVRALIX.EE
                     // A weir whose cross-section is Box loads as broad crested (index 4). Any
                     // other weir loads as sharp crested (index 3).
                     case 7: {
-                            if (m_str.ControlData.CrossSection.Type == (int)CrossSectionType.Box
+                            if (m_str.ControlData.CrossSection.Type == (int)CrossSectionType.Rectangle
                                 )
                                 return 4;
                             else return 3;

@@ -6,15 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 
-using EVRALIX.Common.Data.IO;
-using EVRALIX.Data.Extensions;
 using EVRALIX.Common.Extensions;
 using EVRALIX.Common;
-using EVRALIX.Common.Controls;
-using EVRALIX.Domains.Extensions;
-using EVRALIX.Domains.Dialogs;
-using EVRALIX.Data.InputDataModels.Domains;
-using EVRALIX.Data.InputDataModels.Timing.HighFrequency;
 using EVRALIX.Common.Numerics;
 using System.Runtime.InteropServices;
 using static System.Reflection.Metadata.BlobBuilder;

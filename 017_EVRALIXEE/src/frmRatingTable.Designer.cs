@@ -64,7 +64,7 @@ namespace EVRALIX.EE
     private void RestoreData() => this.m_model.FLOWTABLE = this.tempFlowTable;
     #region Class members and constructor
 
-    protected EVRALIX.Common.Enums.DataSeriesType m_type = EVRALIX.Common.Enums.DataSeriesType.Rating;
+    protected EVRALIX.Common.Enums.DataSeriesType m_type = EVRALIX.Common.Enums.DataSeriesType.RatingCurveData;
 		public string YTitle = "Water Level";
 		public string XTitle = "Flow";
     protected Form m_parent;
@@ -191,7 +191,7 @@ namespace EVRALIX.EE
         this.SetupGridForUpstreamOnly(bAllLayer, iLayer);
       else
         SetupGridForUpstreamDownstream(iLayer);
-      this.tbxHeader.Text = EVRALIX.EFDC.BoundaryConditions.EFDC_Data.HeaderText(this.m_model, this.m_series.Type, EVRALIX.EFDC.Constants.Enums.InputFormat.Free);
+      this.tbxHeader.Text = EVRALIX.EFDC.BoundaryConditions.EFDC_Data.HeaderText(this.m_model, this.m_series.Type, EVRALIX.EFDC.Constants.Enums.InputFormat.EEMS10);
       Cursor.Current = Cursors.Default;
       this.dgvData.SelectionMode = DataGridViewSelectionMode.ColumnHeaderSelect;
       this.dgvData.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
@@ -730,7 +730,7 @@ namespace EVRALIX.EE
       EFDCChart efdcChart = frmPlotTs.EFDC_Chart;
       this.getData(this.m_series);
       frmPlotTs.LyrOpt = this.chkAllLayer.Checked ? -1 : (int) this.spnLayers.Value;
-      frmPlotTs.TSPlotType = EVRALIX.EFDC.BoundaryConditions.TimeSeriesPlotType.HeadLookupTable;
+      frmPlotTs.TSPlotType = EVRALIX.EFDC.BoundaryConditions.TimeSeriesPlotType.BCTimeseriesData;
       frmPlotTs.idxBC = this.m_index;
       frmPlotTs.bcSeriesGrpType = this.m_type;
       this.PlotSeries(efdcChart);
@@ -750,17 +750,17 @@ namespace EVRALIX.EE
     {
       double num1 = 0.0;
       EFDCSeries series = new EFDCSeries(chart1);
-      EVRALIX.EFDC.Parameter.Parameter parameter = this.m_model.GetParameter(EVRALIX.Common.Enums.Parameters.BoundaryConditionFlowRating);
+      EVRALIX.EFDC.Parameter.Parameter parameter = this.m_model.GetParameter(EVRALIX.Common.Enums.Parameters.Flow);
       EVRALIX.Common.UnitConversion.Units[] Units = parameter != null ? parameter.Units : new Units[2]
       {
         (Units) new EVRALIX.Common.UnitConversion.UnitFlowCubicMeterPerSecond(),
         (Units) new EVRALIX.Common.UnitConversion.UnitFlowCubicFootPerSecond()
       };
-      series.XAxis = new EVRALIX.ChartAxis((EVRALIX.EVRALIXChart) chart1, DockStyle.Bottom, true, EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription(EVRALIX.Common.Enums.Parameters.BoundaryConditionFlowRating), Units);
-      chart1.BottomAxis = new EVRALIX.ChartAxis((EVRALIX.EVRALIXChart) chart1, DockStyle.Bottom, true, EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription(EVRALIX.Common.Enums.Parameters.BoundaryConditionFlowRating), Units);
+      series.XAxis = new EVRALIX.ChartAxis((EVRALIX.EVRALIXChart) chart1, DockStyle.Bottom, true, EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription(EVRALIX.Common.Enums.Parameters.Flow), Units);
+      chart1.BottomAxis = new EVRALIX.ChartAxis((EVRALIX.EVRALIXChart) chart1, DockStyle.Bottom, true, EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription(EVRALIX.Common.Enums.Parameters.Flow), Units);
       series.XQuantity = parameter;
       series.XAxis.Title.Text = this.XTitle;
-      parameter = this.m_model.GetParameter(EVRALIX.Common.Enums.Parameters.RatingTableWaterSurface);
+      parameter = this.m_model.GetParameter(EVRALIX.Common.Enums.Parameters.WaterElevation);
       Units = parameter != null ? parameter.Units : new Units[2]
       {
         (Units) new EVRALIX.Common.UnitConversion.UnitLengthMeter(),
@@ -780,16 +780,16 @@ namespace EVRALIX.EE
           if (this.m_series.InType > 1)
           {
             series = new EFDCSeries(chart1);
-            parameter = this.m_model.GetParameter(EVRALIX.Common.Enums.Parameters.BoundaryConditionFlowRating);
+            parameter = this.m_model.GetParameter(EVRALIX.Common.Enums.Parameters.Flow);
             Units = parameter != null ? parameter.Units : new Units[2]
             {
               (Units) new EVRALIX.Common.UnitConversion.UnitFlowCubicMeterPerSecond(),
               (Units) new EVRALIX.Common.UnitConversion.UnitFlowCubicFootPerSecond()
             };
-            series.XAxis = new EVRALIX.ChartAxis((EVRALIX.EVRALIXChart) chart1, DockStyle.Bottom, true, EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription(EVRALIX.Common.Enums.Parameters.BoundaryConditionFlowRating), Units);
+            series.XAxis = new EVRALIX.ChartAxis((EVRALIX.EVRALIXChart) chart1, DockStyle.Bottom, true, EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription(EVRALIX.Common.Enums.Parameters.Flow), Units);
             series.XQuantity = parameter;
             series.XAxis.Title.Text = this.XTitle;
-            parameter = this.m_model.GetParameter(EVRALIX.Common.Enums.Parameters.RatingTableWaterSurface);
+            parameter = this.m_model.GetParameter(EVRALIX.Common.Enums.Parameters.WaterElevation);
             Units = parameter != null ? parameter.Units : new Units[2]
             {
               (Units) new EVRALIX.Common.UnitConversion.UnitLengthMeter(),
