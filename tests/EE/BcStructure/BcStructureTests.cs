@@ -1,0 +1,93 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using EVRALIX.EFDC.BoundaryConditions;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE
+{
+    // A hydraulic structure boundary (the model control's and the 2D view's "New Boundary Group" of
+    // type Hydraulic Structure: frmBcAddGroup adds the group on the picked cell, BoundaryEditor then
+    // opens frmBcStructure on it): OK keeps the chosen flow control type, the upstream and
+    // downstream cells, the cell's head offset and low chord and the group's name on the group in
+    // the model's boundary repository.
+    [TestFixture]
+    public class BcStructureTests
+    {
+        private static Model SmallModel()
+        {
+            // 3 x 2 quad cells of 100 m, as New Model builds them.
+            int n = 4, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            grid.CheckCellMap();
+            grid.CheckNeighbourConnections();
+            var model = new Model(DateTime.Today);
+            model.Grid = grid;
+            model.Grid.Model = model;
+            model.Grid.IsReady = model.Grid.LC > 0;
+            model.Parameters.AddParameters();
+            model.Grid.SetUniformDZC(3);
+            return model;
+        }
+
+        private static void Ok(Form frm)
+        {
+            frm.GetType().GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(frm, new object[] { frm, EventArgs.Empty });
+        }
+
+        private static T Find<T>(Form frm, string name) where T : Control
+        {
+            return (T)frm.Controls.Find(name, true)[0];
+        }
+
+        [Test]
+        public void OkKeepsTheStructureSetOnTheModel()
+        {
+            Model model = SmallModel();
+            var repo = model.BoundaryConditionRepository;
+            BcStructCell cell;
+            using (var add = new frmBcAddGroup(model, new[] { model.Grid.Cell(5, 3) }, null, BoundaryType.Structure))
+            {
+                add.CreateControl();
+                Find<ComboBox>(add, "cbxBoundaryType").SelectedIndex = (int)BoundaryType.Structure - 1;
+                Ok(add);
+                cell = (BcStructCell)add.BcCell;
+            }
+            StructureBcGroup group = repo.BcGroupStruct[0];
+
+            using (var frm = new frmBcStructure(null, model, group, cell, true))
+            {
+                frm.CreateControl();
+                Find<ComboBox>(frm, "cbxFlowControlType").SelectedValue = FlowControlType.FlowderivedfromUpstreamDepthwithLowChord;
+                Find<TextBox>(frm, "txtUsIdx").Text = (model.Grid.Cell(4, 3).ID + 1).ToString();
+                Find<TextBox>(frm, "txtUsCol").Text = "4";
+                Find<TextBox>(frm, "txtUsRow").Text = "3";
+                Find<TextBox>(frm, "txtHQCTLU").Text = "0.25";
+                Find<TextBox>(frm, "txtLowChordElevation").Text = "2.5";
+                Find<TextBox>(frm, "txtMinimumNumberTimeStep").Text = "3";
+                Find<TextBox>(frm, "txtGroupName").Text = "Dam";
+                Ok(frm);
+                Assert.That(frm.DialogResult, Is.EqualTo(DialogResult.OK));
+            }
+
+            Assert.That(repo.BcGroupStruct.Count, Is.EqualTo(1));
+            Assert.That(repo.BcGroupStruct[0], Is.SameAs(group));
+            Assert.That(group.Options.Name, Is.EqualTo("Dam"));
+            Assert.That((FlowControlType)group.Options.Option, Is.EqualTo(FlowControlType.FlowderivedfromUpstreamDepthwithLowChord));
+            Assert.That(group.Cells.Count, Is.EqualTo(1));
+            var options = group.Cells[0].Options;
+            Assert.That(new[] { options.column_idx, options.row_idx }, Is.EqualTo(new[] { 4, 3 }));
+            Assert.That(new[] { options.Downstream.Column, options.Downstream.Row }, Is.EqualTo(new[] { 5, 3 }));
+            Assert.That(options.Upstream.OffsetHead, Is.EqualTo(0.25f));
+            Assert.That(options.LowChord.Elevation, Is.EqualTo(2.5f));
+            Assert.That(options.LowChord.MinNumberTimestepAbove, Is.EqualTo(3));
+        }
+    }
+}
