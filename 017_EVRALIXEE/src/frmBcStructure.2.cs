@@ -145,6 +145,7 @@ namespace EVRALIX.EE
             else
             {
                 // Bind all rating tables
+                cbxTable.SelectedIndex = 0;
                 if (m_model.FLOWTABLE != null)
                 {
                     foreach (LookupTableDataSeries dataSeries in m_model.FLOWTABLE)

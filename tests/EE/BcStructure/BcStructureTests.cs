@@ -88,6 +88,8 @@ namespace EVRALIX.Tests.EE
             Assert.That(options.Upstream.OffsetHead, Is.EqualTo(0.25f));
             Assert.That(options.LowChord.Elevation, Is.EqualTo(2.5f));
             Assert.That(options.LowChord.MinNumberTimestepAbove, Is.EqualTo(3));
+            // No rating table in the model: the cell keeps the table list's "none" entry, 0.
+            Assert.That(options.TableControlId, Is.EqualTo(0));
         }
     }
 }
