@@ -16,6 +16,8 @@ namespace EVRALIX.Common
         ListBox list;
         StringBuilder content = new StringBuilder();
         string logContent = "";
+        /// <summary>Called on the UI thread with each item just added to the list.</summary>
+        public Action<ComboboxItem> OnItemAdded;
 
         public ListBoxWriter(ListBox list) {
             this.list = list;
@@ -28,7 +30,9 @@ namespace EVRALIX.Common
                     if (list.Items.Count >= 32000) {
                         list.Items.RemoveAt(0);
                     }
-                    list.Items.Add(new ComboboxItem(text, DateTime.Now));
+                    var item = new ComboboxItem(text, DateTime.Now);
+                    list.Items.Add(item);
+                    OnItemAdded?.Invoke(item);
                     // Scrolls so the newest line stays visible.
                     list.TopIndex = list.Items.Count - 1;
                     list.Refresh();

@@ -434,7 +434,7 @@ namespace EVRALIX.EE
             if (m_manager == null || ActiveModel == null)
                 return;
             CaptureWindows captureWindows = new CaptureWindows(this, ActiveModel, timeControl1, null);
-            using (frmWinCapt frm = new frmWinCapt(this, m_manager.ActiveModel, timeControl1.TimeArray)) {
+            using (frmWinCapt frm = new frmWinCapt(this, ActiveModel, timeControl1.TimeArray)) {
                 this.SetControlCenter(frm);
                 if (frm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK) {
                     Telemetry.Capture("export_run", new Dictionary<string, object> { ["format"] = "image" });
