@@ -16,6 +16,8 @@ namespace EVRALIX.EE
         private readonly bool m_isNew;
 
         public HarmonicDataSeries ActiveSeries { get; }
+        /// <summary>The numbers of the HARSER series this dialog deleted (it deletes none).</summary>
+        public List<int> DeletedSeries { get; } = new List<int>();
 
         public frmHarmonics(Form parent, Model model, int index) : base("Harmonic Series", model, null)
         {

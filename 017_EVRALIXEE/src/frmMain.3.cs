@@ -195,6 +195,49 @@ namespace EVRALIX.EE
             ShowVerticalProfile(layer.Model, cells, layer, askOptions, viewTime);
         }
 
+        /// <summary>Whether the layer can be used to seed a time series plot.</summary>
+        public bool CanPlotTimeSeries(EFDC_Layer layer)
+        {
+            if (layer?.Model == null || layer.Parameter == null) return false;
+            if (layer is CompositeLayer || layer is CompositeVector) return false;       // derived data
+            return isValidLayer(new(), EEChart.ChartFieldBinding.FromLayer(layer));
+        }
+
+        /// <summary>
+        /// Plot the time series of a single layer at given cells; with askOptions the extract dialog
+        /// (cells, times) comes first, as the menu's Time Series does.
+        /// </summary>
+        public void PlotTimeSeriesAt(EFDC_Layer layer, List<Cell> cells, bool askOptions)
+        {
+            if (!CanPlotTimeSeries(layer) || cells == null || cells.Count == 0) return;
+            var model = layer.Model;
+            var frmPlot = new frmPlotTS(this, model, m_manager);
+            SetEventTS(frmPlot);
+            frmPlot.TSPlotType = EVRALIX.EFDC.BoundaryConditions.TimeSeriesPlotType.ExtractResult;
+            var layers = new EFDCLayerManager(null);
+            CheckingValidLayer(layers, layer);
+            double timeStart = model.JsonInputData.RunControl.Timing.StartTime;
+            double timeEnd = model.JsonInputData.RunControl.Timing.EndTime;
+            if (askOptions)
+            {
+                var frmExtract = new frmExtractTS(frmPlot, m_manager, model, layers, frmPlot.EFDC_Chart, cells, false);
+                this.SetControlCenter(frmExtract);
+                if (frmExtract.ShowDialog(this) != DialogResult.OK) { frmPlot.Close(); return; }
+                cells = frmExtract.ListCell;
+                timeStart = frmExtract.TimeStart;
+                timeEnd = frmExtract.TimeEnd;
+            }
+            model.ListSelCells = cells;
+            this.Cursor = Cursors.WaitCursor;
+            frmPlot.UpdateSeriesAxis();
+            frmPlot.TimeseriesPlot(layers, cells, timeStart, timeEnd, diag);
+            this.Cursor = Cursors.Default;
+            this.SetControlCenter(frmPlot);
+            SetChildForm(frmPlot);
+            frmPlot.Show();
+            frmPlot.Activate();
+        }
+
         private void ShowVerticalProfile(
                 EFDC.Model model, List<Cell> cells, EFDC_Layer layer,
                 bool askOptions, System.DateTime? localTime)
