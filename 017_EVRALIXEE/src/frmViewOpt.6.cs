@@ -157,6 +157,11 @@ namespace EVRALIX.EE
 			chkSameGrid.Enabled = chkCompareModel.Checked;
 		}
 
+		private void cbxCompareModel_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			m_modelCompare = (Model)cbxCompareModel.SelectedItem;
+		}
+
 		private void cbxClass_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			
@@ -165,6 +170,14 @@ namespace EVRALIX.EE
 		private void frmViewOpt_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			CommonLib.ShowHelp(this);
+		}
+
+		private void frmViewOpt_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
+		{
+			Control ctrl = (Control)sender;
+			CommonLib.ShowHelp(this);
+
+			hlpevent.Handled = true;
 		}
 
 		private void chkTotalClasses_CheckedChanged(object sender, System.EventArgs e)
@@ -201,5 +214,13 @@ namespace EVRALIX.EE
 				BindWQBioGrowthFactorOptions();
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && components != null)
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
 	}
 }

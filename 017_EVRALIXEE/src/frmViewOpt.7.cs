@@ -15,6 +15,360 @@ namespace EVRALIX.EE
     /// </summary>
     public partial class frmViewOpt : frmBase
     {
+        /// <summary>
+        /// Creates the model layers based on the model selected options and the parameter
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnUpdate_Click(object sender, System.EventArgs e)
+        {
+            this.Cursor = Cursors.WaitCursor;
+            bool changeQuantity = true;
+
+            if (m_model != null && m_parent != null)
+            {
+                // The new layer's id is one past the current count in the control, so with 3
+                // layers the id is 4. AddLayer later replaces it with the count of m_layers.
+                int id = m_control.Layers.Count + 1;
+                // If the text does not parse, TryParse writes 0 into IrradianceDepth, so an empty
+                // or bad entry resets the depth to 0 rather than keeping the old value.
+                float.TryParse(txtIrradianceDepth.Text, out m_model.IrradianceDepth);
+                EVRALIX.EFDC_Layer lyr = null;
+
+                // The selected layer is reused only when it shows the same parameter. If the
+                // parameter differs, lyr is set back to null so that a new layer is built, and
+                // changeQuantity stays true.
+                if (m_update && m_control.SelectedLayer is EVRALIX.EFDC_Layer)
+                {
+                    lyr = (EVRALIX.EFDC_Layer)m_control.SelectedLayer;
+                    if (lyr.Parameter != m_par)
+                    {
+                        lyr = null;
+                    }
+                    else
+                    {
+                        // The parameter is the same, so this is only a restyle. UpdateLayer will
+                        // not attach the view event handlers a second time.
+                        changeQuantity = false;
+                    }
+                }
+
+                // TBEGIN is the fallback when no time list exists or the scrollbar is past its
+                // end. timeIdx still keeps the raw scrollbar value in that case.
+                double t = m_model.Timing.TBEGIN;
+                int timeIdx = scrollbarTime.Value;
+                if (m_Times != null && scrollbarTime.Value < m_Times.Length)
+                {
+                    t = m_Times[scrollbarTime.Value];
+                }
+
+                //Other
+                int layerOpt = 0;
+                float layerPos = 0;
+
+                int woOpt = 0;
+                float woKrough = 0;
+                int woQuicktime = 0;
+
+
+                //EXAMPLE:  Added for WQ layers
+                if (m_group == Group.WAQ)
+                {
+                    GetWQOpt(out woOpt, out woKrough, out woQuicktime);
+                }
+
+
+                if (cbxCompareOptions.SelectedIndex >= 0)
+                {
+                    // The combo items must follow the order of the ComposeType values, because the
+                    // selected index is cast straight to the enum.
+                    m_kind = (ComposeType)cbxCompareOptions.SelectedIndex;
+                }
+
+
+                // EXAMPLE:  Show the indices no matter, update the other layer not to remove the changes
+                if (m_par.ID == Parameters.EE_Hydro)
+                {
+                    // The indices layer is always handled as a change of quantity, even when the
+                    // same layer is being updated, so UpdateLayer attaches its handlers.
+                    changeQuantity = true;
+                    EE_CellIndices cellLayer = null;
+                    CellIndices celldisplay = GetIndicesMode();
+
+                    // cellLayer goes in as null, and the code below relies on UpdateIndicesLayer
+                    // filling it through the ref argument.
+                    EFDC_Layers.UpdateIndicesLayer(id, m_model, m_par.ID, ref cellLayer, celldisplay,
+                        (int)numSkipI.Value, (int)numSkipJ.Value, chkShowE.Checked, chkShowS.Checked);
+
+                    cellLayer.FixedTime = chkFixedTime.Checked;
+                    cellLayer.FixedLayer = chkFixedLayer.Checked;
+
+                    if (m_update)
+                    {
+                        UpdateLayer(cellLayer, changeQuantity);
+                    }
+                    else
+                    {
+                        AddLayer(cellLayer);
+                    }
+                }
+                else
+                {
+                    //2D View
+                    if (!m_isView3D)
+                    {
+
+                        //Constant Parameters
+                        GetLayerIdx(ref layerOpt, ref layerPos);
+                        int classIdx = GetClassIdx();
+
+                        int parameterClass = 0;
+                        int parameterItem = 0;
+                        GetStationIdx(ref parameterClass, ref parameterItem);
+
+                        //Toxicity Groups
+                        int toxopt = GetToxOpt();
+
+                        if (m_model.Results != null)
+                        {
+                            if (!m_model.Results.IsOutputWSReady)
+                            {
+                                // When the water-surface output is not ready, every layer is drawn
+                                // at index 0 whatever the scrollbar shows. The time value t is
+                                // left unchanged.
+                                timeIdx = 0;
+                            }
+                        }
+
+                        //History Files
+                        int histimeopt = 0;
+                        float lentime = 0;
+                        if (m_group == Group.HISTORY_FILES)
+                        {
+                            GetHisTimeOpts(ref histimeopt, ref lentime);
+
+                            if (lyr != null)
+                            {
+                                layerOpt = lyr.LayerOption == -999 ? 0 : lyr.LayerOption;
+                                layerOpt = (int)lyr.LayerOption;
+                            }
+                        }
+
+
+                        //EXAMPLE:  Leave this after all the specialty End_points are defined
+                        if (m_par.ID == Parameters.EE_Shipping)
+                        {
+                            GetShipOptions(ref parameterClass, ref layerOpt, ref classIdx, ref layerPos, ref toxopt, ref woOpt,
+                                ref woKrough, ref parameterItem, ref histimeopt, ref lentime);
+                        }
+
+
+                        //EXAMPLE:  Include the TFrac for Fluxes
+                        if (m_par.Group == Group.FLUXES)
+                        {
+                            // For flux parameters a time typed in the box replaces the scrollbar
+                            // time. If the text cannot be parsed, t stays as it was.
+                            t = Utilities.ParseDblSafe(txtFluxTime.Text, t);
+                        }
+
+                        // OrthorPositive is carried over from the layer being replaced. A new
+                        // layer defaults to true.
+                        LayerOptions lyrOpts = new LayerOptions(classIdx, layerOpt, woOpt, woKrough, histimeopt, lentime, parameterClass, parameterItem, toxopt, layerPos, InclueIceInWS(), lyr != null ? lyr.OrthorPositive : true);
+
+                        if (chkCompareModel.Checked && m_modelCompare != null)
+                        {
+                            if (lyr != null)
+                            {
+                                // The old layer's user-changed flag is cleared before it is
+                                // replaced by the composite that GetCompareModels builds.
+                                lyr.IsUserChanged = false;
+                            }
+                            // A compare layer is always rebuilt as a new object, so UpdateLayer is
+                            // called with true and the handlers are attached to it.
+                            lyr = GetCompareModels(id, m_par.ID, t, timeIdx, lyrOpts, m_view2D.diag, false);
+
+                            if (lyr != null)
+                            {
+                                lyr.FixedTime = chkFixedTime.Checked;
+                                lyr.FixedLayer = chkFixedLayer.Checked;
+                                
+                                if (m_update)
+                                {
+                                    UpdateLayer(lyr, true);
+                                }
+                                else
+                                {
+                                    AddLayer(lyr);
+                                }
+                            }
+                        }
+                        else
+                        {
+                            if (lyr != null)
+                            {
+                                lyr.IsUserChanged = false;
+                            }
+
+                            // lyr may be reused in place or created, since it is passed by ref.
+                            // The 2D diagnostic object is handed on to it.
+                            EFDC_Layers.ChangeViewOptions(id, m_model, m_par.ID, t, timeIdx, ref lyr, lyrOpts, m_view2D.diag, false, false);
+
+                            if (lyr != null)
+                            {
+                                lyr.FixedTime = chkFixedTime.Checked;
+                                lyr.FixedLayer = chkFixedLayer.Checked;
+                               
+                                if (m_update)
+                                {
+                                    UpdateLayer(lyr, changeQuantity);
+                                }
+                                else
+                                {
+                                    AddLayer(lyr);
+                                }
+                            }
+                        }
+                    }
+                    else if (m_isView3D)
+                    {
+
+                        //Constant Parameters
+                        GetLayerIdx(ref layerOpt, ref layerPos);
+                        int classIdx = GetClassIdx();
+
+                        int parameterClass = 0;
+                        int parameterItem = 0;
+                        GetStationIdx(ref parameterClass, ref parameterItem);
+
+                        //Toxicity Groups
+                        int toxopt = GetToxOpt();
+
+                        if (m_model.Results != null)
+                        {
+                            if (!m_model.Results.IsOutputWSReady)
+                            {
+                                timeIdx = 0;
+                            }
+                        }
+
+                        //Water Quality
+                        if (m_group == Group.WAQ)
+                        {
+                            // For WAQ the water-quality options are read here a second time, which
+                            // repeats the read done before the 2D/3D split.
+                            GetWQOpt(out woOpt, out woKrough, out woQuicktime);
+                        }
+
+                        //History Files
+                        int histimeopt = 0;
+                        float lentime = 0;
+                        if (m_group == Group.HISTORY_FILES)
+                        {
+                            GetHisTimeOpts(ref histimeopt, ref lentime);
+
+                            if (lyr != null)
+                            {
+                                layerOpt = lyr.LayerOption == -999 ? 0 : lyr.LayerOption;
+                            }
+                        }
+
+
+                        //EXAMPLE:  Include the TFrac for Fluxes
+                        if (m_par.Group == Group.FLUXES)
+                        {
+                            t = Utilities.ParseDblSafe(txtFluxTime.Text, t);
+                        }
+
+                        // In 3D, GetShipOptions runs for every parameter, not only for shipping,
+                        // so it can override all the values gathered above.
+                        GetShipOptions(ref parameterClass, ref layerOpt, ref classIdx, ref layerPos, ref toxopt, ref woOpt,
+                              ref woKrough, ref parameterItem, ref histimeopt, ref lentime);
+
+   
+
+                        LayerOptions lyrOpts = new LayerOptions(classIdx, layerOpt, woOpt, woKrough, histimeopt, lentime, parameterClass, parameterItem, toxopt, layerPos, InclueIceInWS(), lyr != null ? lyr.OrthorPositive : true);
+
+                        if (chkCompareModel.Checked && m_modelCompare != null)
+                        {
+                            lyr = GetCompareModels3D(id, m_par.ID, t, timeIdx, lyrOpts);
+
+                            if (lyr != null)
+                            {
+                                lyr.FixedTime = chkFixedTime.Checked;
+                                lyr.FixedLayer = chkFixedLayer.Checked;
+                               
+                                if (m_update)
+                                {
+                                    ((Common.ViewLayers.Layer)lyr).OnModifyData += new EventHandler<EventArgs>(m_view3D.EditLayer_Click);
+                                    UpdateLayer(lyr, changeQuantity);
+                                }
+                                else
+                                {
+                                    AddLayer(lyr);
+                                }
+                            }
+                        }
+                        else
+                        {
+                            if (lyr != null)
+                            {
+                                lyr.IsUserChanged = false;
+                            }
+
+                            EFDC_Layers.ChangeViewOptions3D(m_view3D.Viewer, id, m_model, m_par.ID, t, timeIdx, ref lyr, lyrOpts, null, false, false);
+
+                            if (lyr != null)
+                            {
+                                lyr.FixedTime = chkFixedTime.Checked;
+                                lyr.FixedLayer = chkFixedLayer.Checked;
+                               
+                                if (m_update)
+                                {
+                                    UpdateLayer(lyr, changeQuantity);
+                                }
+                                else
+                                {
+                                    AddLayer(lyr);
+                                }
+                            }
+                        }
+                    }
+                }
+
+                // Update the layer being shown and drawn to
+                if (lyr != null)
+                {
+                    // The context menu is rebuilt after the update because lyr may be a new
+                    // object.
+                    lyr.InitContexMenu();
+                    lyr.ReDraw();
+
+                    if (!m_isView3D)
+                    {
+                        m_view2D.ReDraw();
+                    }
+                    else
+                    {
+                        m_view3D.ReDraw(true);
+                    }
+
+                    // Telemetry is sent only when the parameter changed or a new layer was made,
+                    // not on a restyle of the same parameter.
+                    if (changeQuantity && m_par != null)
+                    {
+                        Telemetry.Capture("view_parameter_changed", new Dictionary<string, object>
+                        {
+                            ["view"] = m_parent.GetType().Name,
+                            ["parameter"] = TelemetryEvents.ParameterName(m_par.ID)
+                        });
+                    }
+                }
+                //Save the last layer for fixed parameter options (such as time, or layer)
+                Layer = lyr;
+
+            }
+            this.Cursor = Cursors.Default;
+        }
 
         /// <summary>
         /// Set the displayed name of the layer
@@ -395,6 +749,27 @@ namespace EVRALIX.EE
                 return (EFDC.Parameter.Parameter)cbxParameters.SelectedItem;
             }
         }
+
+        /// <summary>
+        /// Get the indices mode
+        /// </summary>
+        /// <returns>Cell Indices Mode</returns>
+        private CellIndices GetIndicesMode()
+        {
+            if (rdCell_IJ.Checked)
+            {
+                return CellIndices.IJ;
+            }
+            else if (rdCell_L.Checked)
+            {
+                return CellIndices.L;
+            }
+            else
+            {
+                return CellIndices.NONE;
+            }
+        }
+
 
         /// <summary>
         /// Select the output parameter group's ID

@@ -24,11 +24,23 @@ namespace EVRALIX.EE
 		protected EFDC.Model m_modelCompare;
 		protected Common.Enums.Group m_group;
 		protected EFDC.Parameter.Parameter m_par;
+		private EFDC.ComposeType m_kind = EFDC.ComposeType.Sum;
 		private bool m_isView3D;
+		private bool loadedTime;
 		public double[] TimeArray;
 		public EFDC_Layer Layer;
 		private float maxPart1Width;
 
+		private System.ComponentModel.IContainer components;
+		private Label lblModels;
+		private ComboBox cbxGroups;
+		private Label label2;
+		private WQCombo cbxParameters;
+		private Label lblParameter;
+		private GroupBox grpTime;
+		private TextBox txtTime;
+		private CheckBox chkFixedTime;
+		private HScrollBar scrollbarTime;
 		private GroupBox grpLayer;
 		private TextBox txtFixedDepth;
 		private ComboBox cbxLayerOpt;
@@ -36,16 +48,37 @@ namespace EVRALIX.EE
 		private CheckBox chkFixedLayer;
 		private NumericUpDown nudLayer;
 		private Label lblLayer;
+		private Button btnApply;
+		private GroupBox grpWeighting;
+		private ComboBox cbxWeightingTime;
+		private Label label12;
+		private ComboBox cbxWeightingStation;
+		private Label label5;
+		private Button btnCancel;
 		private GroupBox grpWaterByDepth;
 		private TextBox textBox4;
 		private Label label11;
 		private CheckBox checkBox5;
+		private GroupBox grpCellIndices;
+		private NumericUpDown numSkipJ;
+		private Label label4;
+		private NumericUpDown numSkipI;
+		private Label label1;
+		private CheckBox chkShowS;
+		private CheckBox chkShowE;
+		private RadioButton rdCell_L;
+		private RadioButton rdCell_IJ;
+		private RadioButton rdCell_None;
 		private GroupBox grpBCOptions;
 		private TextBox textBox2;
 		private TextBox textBox1;
 		private Label label9;
 		private Label label8;
 		private CheckBox checkBox7;
+		private GroupBox grpWaterLevel;
+		private Label lblWaterLevel;
+		private Button btnFirst;
+		private Button btnLast;
 		private ImageList imageList1;
 		private GroupBox grpClass;
 		private Label lblSed_Class;
@@ -55,6 +88,18 @@ namespace EVRALIX.EE
 		private GroupBox groupDiagenesis;
 		private Label lblDiagenesis;
 		private ComboBox cbxDiagenesis;
+		private GroupBox grpFluxTime;
+		private Label label13;
+		private TextBox txtFluxTime;
+		private GroupBox grpLPTTime;
+		private RadioButton rdbTimeCurrentPos;
+		private RadioButton rdbTimeRecent;
+		private RadioButton rdbTimeTrack;
+		private RadioButton rdbTimeEntireTracktoCurrent;
+		private TextBox txtTimeLength;
+		private Label lblTimeLength;
+		private System.ComponentModel.BackgroundWorker backgroundWorker1;
+		private GroupBox grpGroup;
 		private ComboBox cbxClass;
 		private GroupBox grpDO;
 		private RadioButton rdAnoxicVolume;
@@ -65,6 +110,11 @@ namespace EVRALIX.EE
 		private GroupBox grpIrrad;
 		private Label label3;
 		private TextBox txtIrradianceDepth;
+		private CheckBox chkCompareModel;
+		private ComboBox cbxCompareModel;
+		private TextBox txtModel;
+		private Label label6;
+		private CheckBox chkSameGrid;
 		private GroupBox grpBioOptions;
 		private ComboBox cbxAlgClass;
 		private ComboBox cbxWQUnitOpt;
@@ -72,6 +122,22 @@ namespace EVRALIX.EE
 		private Label lblAlgClass;
 		private CheckBox chkTolPhyto;
 		private CheckBox chkTolAttached;
+		private GroupBox grpPropWashShipCount;
+		private TextBox txtCriteria1;
+		private ComboBox cbxCriteria1;
+		private ComboBox cbxOperator1;
+		private Label label7;
+		private TextBox txtCriteria2;
+		private ComboBox cbxCriteria2;
+		private ComboBox cbxOperator2;
+		private Label label15;
+		private TextBox txtCriteria3;
+		private ComboBox cbxCriteria3;
+		private ComboBox cbxOperator3;
+		private Label label16;
+		private ComboBox cbxCompareOptions;
+		private Label label17;
+		private CheckBox chkTimeCurrentPos;
 		private GroupBox grpIceOption;
 		private CheckBox chkIncludeIce;
 
@@ -180,6 +246,10 @@ namespace EVRALIX.EE
 
 		}
 
+		void BindPropWashShipCount()
+		{
+		}
+
 		/// <summary>
 		/// Fills the controls from the selected layer but switches the dialog to Add mode. The
 		/// settings go to a fresh layer of the same type, numbered one past the current count, so
@@ -260,6 +330,70 @@ namespace EVRALIX.EE
 
 		private void frm_ViewOpt_Load(object sender, EventArgs e)
 		{
+		}
+
+		/// <summary>
+		/// Changing the group rebinds the parameter list, picks a default parameter and starts a
+		/// new time load.
+		/// </summary>
+		private void cbxGroups_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (cbxGroups.SelectedItem != null)
+			{
+				Cursor = Cursors.WaitCursor;
+				m_group = GetSelectedGroup();
+				BindLayerOption(m_group);
+				if (m_group == EFDC.Group.OUTPUT)
+				{
+					cbxParameters.DataSource = m_model.Results.OutputArray.ListArray;
+				}
+				else
+				{
+					List<EFDC.Parameter.Parameter> list = m_model.Parameters.GetQuatities(m_group, m_isView3D ? EFDC.Parameter.Parameter.VIEW_3D : EFDC.Parameter.Parameter.VIEW_2DH, false, false, false);
+					cbxParameters.DataSource = list;
+
+					switch (m_group)
+					{
+						// FindIndex returns -1 when the default parameter is missing, which leaves
+						// the combo with no selection.
+						case EFDC.Group.METALS: cbxParameters.SelectedIndex = list.FindIndex(a => a.ID == EFDC.Parameters.Ag); break;
+						case EFDC.Group.BENTHIC: cbxParameters.SelectedIndex = list.FindIndex(a => a.ID == EFDC.Parameters.BPB); break;
+						case EFDC.Group.TOXICS: cbxParameters.SelectedIndex = list.FindIndex(a => a.ID == EFDC.Parameters.TAM1); break;
+						case EFDC.Group.WATERQUAL:
+							cbxParameters.SelectedIndex = list.FindIndex(a => (int)a.ID == (int)EFDC.Parameters.CHC1); break;
+						// Assigning the current index to itself keeps whatever the new data source
+						// selected.
+						default: cbxParameters.SelectedIndex = cbxParameters.SelectedIndex; break;
+					}
+					// Called directly so the view options and layer controls refresh even if the
+					// selected index did not change.
+					cbxParameters_SelectedIndexChanged(sender, e);
+				}
+
+				m_par = GetSelectedParameter();
+
+				//Get the Time Possibilities. This is called up ried for some groups.
+				grpTime.Enabled = false;
+				loadedTime = false;
+				// If a load is already running, a second RunWorkerAsync would throw, so the
+				// current time list is applied instead.
+				if (!backgroundWorker1.IsBusy)
+				{
+					backgroundWorker1.RunWorkerAsync();
+				}
+				else
+				{
+					ApplyTimes();
+				}
+
+				Cursor = Cursors.Default;
+			}
+			else
+			{
+				cbxParameters.DataSource = null;
+			}
+
+			cbxParameters.GetAbbrWidth(m_group == EFDC.Group.METALS);
 		}
 
 		private void GetTimes(Common.Enums.Parameters parId)
