@@ -39,7 +39,7 @@ namespace EVRALIX.EE
         private bool m_isView3D;
 
         // Composition Mode: Addition, Subtraction, Ratio, Product
-        private ComposeType m_kind = ComposeType.InvSubtraction;
+        private ComposeType m_kind = ComposeType.Subtrahend;
         private bool loadedTime = false;
 
         // outputs
@@ -95,7 +95,7 @@ namespace EVRALIX.EE
             cbxGroups.DisplayMember = "Value";
             cbxGroups.ValueMember = "Key";
             List<object> models = new List<object>();
-            RunControl.Timing tTimeControl;
+            Data.InputDataModels.RunControl.Timing tTimeControl;
             foreach (Model md in m_manager.Models)
             {
                 // This is a reference comparison, so the base run never appears in its own compare
@@ -122,7 +122,7 @@ namespace EVRALIX.EE
             chkCompareModel.Enabled = m_manager.Models.Count > 1;
             cbxCompareModel.Enabled = chkCompareModel.Checked;
             cbxCompareOptions.Enabled = chkCompareModel.Checked;
-            cbxCompareOptions.DataSource = EnumHelper.GetDescriptionOfType(typeof(ComposeType));
+            cbxCompareOptions.DataSource = Utilities.GetDescriptionOfType(typeof(ComposeType));
             try
             {
                 // The combo index doubles as the ComposeType value, both here and when Apply reads
@@ -207,11 +207,11 @@ namespace EVRALIX.EE
                 EE_CellIndices layer = new EE_CellIndices(m_layers.Layers.Count + 1, m_model.Grid, par);
                 layer.UpdateSetting(m_control.SelectedLayer as EE_CellIndices);
                 SelectedIndex_cbxItemPrimary(layer.Parameter);
-                if (layer.DisplayMode == CellIndices.Both_I_and_J)
+                if (layer.DisplayMode == CellIndices.ShowIJ)
                 {
                     rdCell_IJ.Checked = true;
                 }
-                else if (layer.DisplayMode == CellIndices.LCTable)
+                else if (layer.DisplayMode == CellIndices.ShowL)
                 {
                     rdCell_L.Checked = true;
                 }
@@ -252,7 +252,7 @@ namespace EVRALIX.EE
                 m_group = GetSelectedGroup();
                 // The distributed group lists output arrays rather than parameters. Every entry
                 // maps to Distributed03, and the array's position travels as the class option.
-                if (m_group == Group.Distributed)
+                if (m_group == Group.EFDCArrays)
                 {
                     cbxParameters.DataSource = m_model.Results.OutputArray.ListArray;
                 }
@@ -270,7 +270,7 @@ namespace EVRALIX.EE
                         Group.Grid => pars.FindIndex(a => a.ID == Parameters.CellIndices),
                         Group.Salinity => pars.FindIndex(a => a.ID == Parameters.Salinity),
                         Group.Velocity => pars.FindIndex(a => a.ID == Parameters.Velocity),
-                        Group.Water_Quality => pars.FindIndex(a => a.ID == Parameters.DOD),
+                        Group.WaterQuality => pars.FindIndex(a => a.ID == Parameters.WQ_DOX),
                         _ => cbxParameters.SelectedIndex,
                     };
                     // This is called directly because assigning an unchanged index raises no
@@ -298,7 +298,7 @@ namespace EVRALIX.EE
             {
                 cbxParameters.DataSource = null;
             }
-            cbxParameters.GetAbbrWidth(m_group == Group.Water_Quality);
+            cbxParameters.GetAbbrWidth(m_group == Group.WaterQuality);
         }
         private void GetTimes(Parameters parId)
         {
@@ -325,7 +325,7 @@ namespace EVRALIX.EE
             DisplayViewOption(m_par);
             // Mass-balance quantities reload times on every parameter change; other groups reload
             // only on a group change.
-            if (m_group == Group.Mass_Balance)
+            if (m_group == Group.Volumes)
             {
                 this.Cursor = Cursors.WaitCursor;
                 grpTime.Enabled = false;
@@ -357,7 +357,7 @@ namespace EVRALIX.EE
         {
             // Proportion wash needs mesh output. A non-null message lists what is missing, and in
             // that case nothing is built.
-            if (m_par?.ID == Parameters.ProportionWash && m_model?.PropWash != null)
+            if (m_par?.ID == Parameters.PropWashMesh && m_model?.PropWash != null)
             {
                 string missing = m_model.PropWash.GetMissingMeshOutputMessage();
                 if (missing != null)
@@ -375,7 +375,7 @@ namespace EVRALIX.EE
                 // count before adding.
                 int nLayer = m_control.Layers.Count + 1;
                 // The irradiance depth is kept on the model, not in the request.
-                if (m_par?.ID == Parameters.Irradiance)
+                if (m_par?.ID == Parameters.IrradWater)
                     m_model.IrradianceDepth = ucParamOpts.GetIrradianceDepth();
                 EFDC_Layer selectedLayer = null;
                 // The selected layer is reused only when updating with the same parameter. In that
@@ -408,7 +408,7 @@ namespace EVRALIX.EE
                 var ClassIdx = 0;
                 var wqDOCutOff = 0f;
                 var wqOption = 0;
-                if (m_group == Group.Water_Quality)
+                if (m_group == Group.WaterQuality)
                 {
                     GetWQOpt(out wqOption, out wqDOCutOff, out _);
                 }
@@ -459,7 +459,7 @@ namespace EVRALIX.EE
                     }
                     int histimeopt = 0;
                     float lentime = 0;
-                    if (m_group == Group.Drifter_Tracks)
+                    if (m_group == Group.LPT)
                     {
                         GetHisTimeOpts(ref histimeopt, ref lentime);
                         // An edited drifter layer keeps its stored layer option instead of the one
@@ -473,13 +473,13 @@ namespace EVRALIX.EE
 
                     // Ship counts reuse the generic request fields for their three criteria rows.
                     // GetShipOptions defines the mapping, and SetShipOptions reverses it.
-                    if (m_par.ID == Parameters.ShipLocations)
+                    if (m_par.ID == Parameters.ShipCount)
                     {
                         GetShipOptions(ref stnIdx, ref layIdx, ref ClassIdx, ref depth, ref toxicOption, ref wqOption, ref wqDOCutOff, ref stnBlockIdx, ref histimeopt, ref lentime);
                     }
                     // Flux quantities take their time from the flux box. Text that cannot be
                     // parsed keeps the time chosen above.
-                    if (m_par.Group == Group.Flux)
+                    if (m_par.Group == Group.Boundary)
                     {
                         fixedTime = EVRALIX.Common.Parse.ParseDblSafe(txtFluxTime.Text, fixedTime);
                     }
@@ -555,14 +555,14 @@ namespace EVRALIX.EE
                     {
                         fixedTimeIdx = 0;
                     }
-                    if (m_group == Group.Water_Quality)
+                    if (m_group == Group.WaterQuality)
                     {
                         GetWQOpt(out wqOption, out wqDOCutOff, out _);
                     }
 
                     int histimeopt3D = 0;
                     float lentime3D = 0;
-                    if (m_group == Group.Drifter_Tracks)
+                    if (m_group == Group.LPT)
                     {
                         GetHisTimeOpts(ref histimeopt3D, ref lentime3D);
                         if (selectedLayer != null)
@@ -571,7 +571,7 @@ namespace EVRALIX.EE
                             layIdx = (selectedLayer.LayerOption == -999 ? 0 : selectedLayer.LayerOption);
                         }
                     }
-                    if (m_par.Group == Group.Flux)
+                    if (m_par.Group == Group.Boundary)
                     {
                         fixedTime = EVRALIX.Common.Parse.ParseDblSafe(txtFluxTime.Text, fixedTime);
                     }
@@ -664,12 +664,12 @@ namespace EVRALIX.EE
             return this.m_kind switch
             {
                 ComposeType.Addition => string.Format("{2} [{0}] + [{1}]", baseID, compareID, layerName),
-                ComposeType.Subtraction => $"{layerName} [{baseID}] - [{compareID}]",
-                ComposeType.InvSubtraction => string.Format("{2} [{1}] - [{0}]", baseID, compareID, layerName),
-                ComposeType.Product => $"{layerName} [{baseID}] × [{compareID}]",
-                ComposeType.Ratio => string.Format("{2} [{0}] / [{1}]", baseID, compareID, layerName),
-                ComposeType.InvRatio => string.Format("{2} [{1}] / [{0}]", baseID, compareID, layerName),
-                ComposeType.UnionArea => string.Format("{2} √([{0}]² + [{1}]²)", baseID, compareID, layerName),
+                ComposeType.Minuend => $"{layerName} [{baseID}] - [{compareID}]",
+                ComposeType.Subtrahend => string.Format("{2} [{1}] - [{0}]", baseID, compareID, layerName),
+                ComposeType.Multiplication => $"{layerName} [{baseID}] × [{compareID}]",
+                ComposeType.Dividend => string.Format("{2} [{0}] / [{1}]", baseID, compareID, layerName),
+                ComposeType.Divisor => string.Format("{2} [{1}] / [{0}]", baseID, compareID, layerName),
+                ComposeType.Hypot => string.Format("{2} √([{0}]² + [{1}]²)", baseID, compareID, layerName),
                 _ => string.Format("{2} [{1}] - [{2}])", baseID, compareID, layerName),
             };
         }
@@ -806,18 +806,18 @@ namespace EVRALIX.EE
         /// </summary>
         private Parameter GetSelectedParameter()
         {
-            if (m_group == Group.Distributed)
+            if (m_group == Group.EFDCArrays)
             {
 
-                return m_model.GetParameter(Parameters.Distributed03);
+                return m_model.GetParameter(Parameters.EFDCArrays);
             }
             return (Parameter)cbxParameters.SelectedItem;
 
         }
         private CellIndices GetIndicesMode()
         {
-            if (rdCell_IJ.Checked) { return CellIndices.Both_I_and_J; }
-            else if (rdCell_L.Checked) { return CellIndices.LCTable; }
+            if (rdCell_IJ.Checked) { return CellIndices.ShowIJ; }
+            else if (rdCell_L.Checked) { return CellIndices.ShowL; }
             return CellIndices.None;
         }
         /// <summary>
@@ -907,7 +907,7 @@ namespace EVRALIX.EE
                 {
                     if (layer.ColorBar == null) { layer.ColorBar = colorbar; }
                     layer.ColorBar.ColorRamp = layer.ColorRamp;
-                    layer.ColorBar.Text = layer.Name + " (" + layer.UnitsLabel + ")";
+                    layer.ColorBar.Text = layer.Name + " (" + (layer as EFDC_Layer)?.UnitsLabel + ")";
                 }
             }
 
@@ -955,11 +955,11 @@ namespace EVRALIX.EE
             {
                 EE_CellIndices layer = (EE_CellIndices)m_control.SelectedLayer;
                 SelectedIndex_cbxItemPrimary(layer.Parameter);
-                if (layer.DisplayMode == CellIndices.Both_I_and_J)
+                if (layer.DisplayMode == CellIndices.ShowIJ)
                 {
                     rdCell_IJ.Checked = true;
                 }
-                else if (layer.DisplayMode == CellIndices.LCTable)
+                else if (layer.DisplayMode == CellIndices.ShowL)
                 {
                     rdCell_L.Checked = true;
                 }
@@ -1067,7 +1067,7 @@ namespace EVRALIX.EE
         /// </summary>
         private int GetClassIdx()
         {
-            if (m_par.ID == Parameters.Distributed03)
+            if (m_par.ID == Parameters.EFDCArrays)
             { return (int)cbxParameters.SelectedIndex; }
             return ucParamOpts.GetClassIndex(m_par);
         }
@@ -1076,14 +1076,14 @@ namespace EVRALIX.EE
         /// </summary>
         private void SetClassIdx(EFDC_Layer layer)
         {
-            if (layer.Parameter.ID == Parameters.Distributed03)
+            if (layer.Parameter.ID == Parameters.EFDCArrays)
             {
                 cbxParameters.SelectedIndex = layer.ClassOption;
                 return;
             }
             ucParamOpts.LoadClassOption(layer.Parameter, layer.ClassOption);
-            if (layer.Parameter.ID == Parameters.ProportionWash)
-                ucParamOpts.LoadLayerOption(layer.Parameter, layer.LayerOption);
+            if (layer.Parameter.ID == Parameters.PropWashMesh)
+                ucParamOpts.LoadLayerOption(layer.Parameter, layer.LayerOption, layer.Level);
         }
         /// <summary>
         /// Assigning SelectedIndex throws when the stored id lies past the list rebuilt by
@@ -1091,7 +1091,7 @@ namespace EVRALIX.EE
         /// </summary>
         private void SetStationIdx(EFDC_Layer layer)
         {
-            if (m_par.ID == Parameters.Windspeed || m_par.ID == Parameters.AtmosphericLoad || m_par.ID == Parameters.DrifterLayer)
+            if (m_par.ID == Parameters.WindWeight || m_par.ID == Parameters.AtmWeight || m_par.ID == Parameters.IceWeight)
             {
                 cbxWeightingStation.SelectedIndex = layer.StationId;
                 cbxWeightingTime.SelectedIndex = layer.BlockTimeId;
@@ -1102,7 +1102,7 @@ namespace EVRALIX.EE
         /// </summary>
         private void GetStationIdx(ref int stnId, ref int blockId)
         {
-            if (m_par.ID == Parameters.Windspeed || m_par.ID == Parameters.AtmosphericLoad || m_par.ID == Parameters.DrifterLayer)
+            if (m_par.ID == Parameters.WindWeight || m_par.ID == Parameters.AtmWeight || m_par.ID == Parameters.IceWeight)
             {
                 stnId = cbxWeightingStation.SelectedIndex;
                 blockId = cbxWeightingTime.Enabled ? cbxWeightingTime.SelectedIndex : 0;
@@ -1113,12 +1113,12 @@ namespace EVRALIX.EE
         {
             switch (m_par.ID)
             {
-                case Parameters.DOD:
+                case Parameters.WQ_DOX:
                     ucParamOpts.LoadWQDOOption(layer);
                     break;
-                case Parameters.FOPTW:
-                case Parameters.RadBe7:
-                case Parameters.FOPO:
+                case Parameters.WQ_Growth_Factor:
+                case Parameters.WQ_Bio_Density:
+                case Parameters.WQ_Bio:
                     ucParamOpts.LoadWQOpt(layer);
                     break;
             }
@@ -1131,22 +1131,22 @@ namespace EVRALIX.EE
             wqOpt = 0;
             DoCutOff = 0;
             BioMapHeight = 0;
-            if (m_par.ID == Parameters.DOD)
+            if (m_par.ID == Parameters.WQ_DOX)
             {
-                ucParamOpts.GetWQDOOption(ref wqOpt, ref DoCutOff);
+                ucParamOpts.GetWQDOOption(out wqOpt, out DoCutOff);
             }
-            else if (m_par.ID == Parameters.FOPO || m_par.ID == Parameters.RadBe7)
+            else if (m_par.ID == Parameters.WQ_Bio || m_par.ID == Parameters.WQ_Bio_Density)
             {
                 wqOpt = (int)ucParamOpts.GetWQUnitOption();
             }
-            else if (m_par.ID == Parameters.FOPTW)
+            else if (m_par.ID == Parameters.WQ_Growth_Factor)
             {
                 wqOpt = (int)ucParamOpts.GetWQBioGrowthFactorOption();
             }
         }
         private void BindToxOpt(EFDC_Layer layer)
         {
-            if (m_par.ID == Parameters.ToxTotal1 || m_par.ID == Parameters.ODPTotalTBT)
+            if (m_par.ID == Parameters.Toxics || m_par.ID == Parameters.Bed_Toxics)
             {
                 ucParamOpts.LoadToxicOption(layer.ToxicOption);
             }
@@ -1156,7 +1156,7 @@ namespace EVRALIX.EE
         /// </summary>
         private int GetToxOpt()
         {
-            if (m_par.ID == Parameters.ToxTotal1 || m_par.ID == Parameters.ODPTotalTBT)
+            if (m_par.ID == Parameters.Toxics || m_par.ID == Parameters.Bed_Toxics)
             {
                 return ucParamOpts.GetToxicOption();
             }
@@ -1174,7 +1174,7 @@ namespace EVRALIX.EE
             ref int criteria2, ref int operator2, ref float value2,
             ref int criteria3, ref int operator3, ref float value3)
         {
-            if (m_par.ID == Parameters.ShipLocations)
+            if (m_par.ID == Parameters.ShipCount)
             {
                 shipIdx = ucParamOpts.GetClassIndex(m_par);
                 criteria1 = cbxCriteria1.SelectedIndex;
@@ -1198,7 +1198,7 @@ namespace EVRALIX.EE
         {
             // Ship-count options — populates the dialog's three criteria
             // columns from the layer.
-            if (layer.Parameter.ID == Parameters.ShipLocations)
+            if (layer.Parameter.ID == Parameters.ShipCount)
             {
                 ucParamOpts.LoadClassOption(layer.Parameter, layer.StationId);
                 if (layer.LayerOption >= 0 && layer.LayerOption < cbxCriteria1.Items.Count)
@@ -1246,7 +1246,7 @@ namespace EVRALIX.EE
             SelectedIndex_cbxGrpPrimary(layer.Group);
             if (layer.Parameter != null)
             {
-                if (layer.Parameter.ID == Parameters.Distributed03)
+                if (layer.Parameter.ID == Parameters.EFDCArrays)
                 {
                     // Distributed output stores the array position as its class option.
                     cbxParameters.SelectedIndex = layer.ClassOption;
@@ -1268,11 +1268,11 @@ namespace EVRALIX.EE
             InclueIceInWS(layer);
 
 
-            if (layer.Parameter.Group == Group.Drifter_Tracks)
+            if (layer.Parameter.Group == Group.LPT)
             {
                 SetHisTimeOpts(layer.TimeOption, layer.TimeLen);
             }
-            if (layer.Parameter.Group == Group.Flux)
+            if (layer.Parameter.Group == Group.Boundary)
             {
                 txtFluxTime.Text = layer.Time.ToString();
             }
@@ -1298,7 +1298,7 @@ namespace EVRALIX.EE
             switch (par.ID)
             {
 #pragma warning disable CS0618 // Type or member is obsolete — view weighting UI
-                case Parameters.AtmosphericLoad:
+                case Parameters.AtmWeight:
                     if ((m_model.AtmModule.AtmMap == null) || (m_model.AtmModule.AtmMap.Times == null)) { return; }
                     cbxWeightingStation.Items.Clear(); cbxWeightingStation.Items.Add("Total Weight");
                     // Atmospheric stations are bounded by both the map's station count and the
@@ -1324,7 +1324,7 @@ namespace EVRALIX.EE
                         cbxWeightingTime.Enabled = false;
                     }
                     break;
-                case Parameters.Windspeed:
+                case Parameters.WindWeight:
                     if ((m_model.WindModule.WindMap == null) || (m_model.WindModule.WindMap.Times == null)) { return; }
                     cbxWeightingStation.Items.Clear(); cbxWeightingStation.Items.Add("Total Weight");
                     for (int i = 0; i < m_model.WindModule.WSER.Count; i++)
@@ -1347,7 +1347,7 @@ namespace EVRALIX.EE
                         cbxWeightingTime.Enabled = false;
                     }
                     break;
-                case Parameters.DrifterLayer:
+                case Parameters.IceWeight:
                     if ((m_model.IceModule.IceMap == null) || (m_model.IceModule.IceMap.Times == null)) { return; }
                     cbxWeightingStation.Items.Clear(); cbxWeightingStation.Items.Add("Total Weight");
                     for (int i = 0; i < m_model.IceModule.IceMap.StationCount; i++)
@@ -1437,93 +1437,103 @@ namespace EVRALIX.EE
             switch (par.ID)
             {
 #pragma warning disable CS0618 // Type or member is obsolete — view controls reference legacy enums
-                case Parameters.ShipLocations:
+                case Parameters.ShipCount:
                     height = GetHeightForm(grpPropWashShipCount, grpGroup, 5, 0);
                     break;
                 case Parameters.CellIndices:
                     height = GetHeightForm(grpCellIndices, grpGroup, 5, 0);
                     break;
 
-                case Parameters.WSEVelocityHead:
-                case Parameters.DepthVelocityHead:
-                case Parameters.HazardCoverage:
-                case Parameters.DepthCoverage:
-                case Parameters.DepthTimesVelocity:
+                case Parameters.TotalHead:
+                case Parameters.OvertoppingHead:
+                case Parameters.HazardAreaExtents:
+                case Parameters.AreaExtents:
+                case Parameters.OvertoppingFlow:
                     height = GetHeightForm(grpTime, grpGroup, 5, 0);
                     height = GetHeightForm(grpWaterLevel, grpTime, 5, 0);
-                    if (par.ID == Parameters.WSEVelocityHead)
+                    if (par.ID == Parameters.TotalHead)
                     {
                         lblWaterLevel.Text = "Water Surface Elevation plus Velocity Head (V²/2g)";
                     }
-                    else if (par.ID == Parameters.DepthVelocityHead)
+                    else if (par.ID == Parameters.OvertoppingHead)
                     {
                         lblWaterLevel.Text = "Depth plus Velocity Head (V²/2g)";
                     }
-                    else if (par.ID == Parameters.DepthTimesVelocity)
+                    else if (par.ID == Parameters.OvertoppingFlow)
                     {
                         lblWaterLevel.Text = "Depth times Velocity (D*V)";
                     }
-                    else if (par.ID == Parameters.HazardCoverage)
+                    else if (par.ID == Parameters.HazardAreaExtents)
                     {
                         lblWaterLevel.Text = "View Areal Coverages Over a Minimum H*V \r\n(Hazard Level).Overlay Compare Models, if Available.";
                     }
-                    else if (par.ID == Parameters.DepthCoverage)
+                    else if (par.ID == Parameters.AreaExtents)
                     {
                         lblWaterLevel.Text = "View Areal Coverages Over a Minimum Depth.\r\nOverlay Compare Models, if Available.";
                     }
                     break;
-                case Parameters.Windspeed:
-                case Parameters.AtmosphericLoad:
-                case Parameters.DrifterLayer:
+                case Parameters.WindWeight:
+                case Parameters.AtmWeight:
+                case Parameters.IceWeight:
                     BindViewOption(par);
                     height = GetHeightForm(grpWeighting, grpGroup, 5, 0);
                     break;
-                case Parameters.ParticleTracks2D:
+                case >= Parameters.LPT and <= Parameters.DriftRel:
+#if OTHER_VERSION // quantities of another version, which the built Parameters (and the model) do not hold
                 case Parameters.ParticleSources2D:
                 case >= Parameters.ParticleTracks3D and <= Parameters.ParticleLagrangian3D:
+#endif
                     height = GetHeightForm(grpTime, grpGroup, 5, 0);
                     height = GetHeightForm(grpLPTTime, grpTime, 5, 0);
                     // Track options open on "particle position only".
                     SetHisTimeOpts(0, 0);
                     break;
-                case >= Parameters.Advection and <= Parameters.BedSandMassChange:
+                case Parameters.InFlux:
+                case Parameters.OutFlux:
                     height = GetHeightForm(grpFluxTime, grpGroup, 5, 0);
                     break;
-                case >= Parameters.WaterSurfaceElevation and <= Parameters.BottomElevation:
-                case >= Parameters.VelocityEast and <= Parameters.BottomShear:
-                case >= Parameters.AirTemperature and <= Parameters.Evaporation:
+                case >= Parameters.WaterElevation and <= Parameters.TidalPhase:
+                case >= Parameters.Velocity and <= Parameters.TauTotal:
+                case >= Parameters.AtmTemp and <= Parameters.Evaporation:
                 case Parameters.SolarRadiation:
+#if OTHER_VERSION // Rainfall lies inside the atmospheric range above (a repeated label does not compile)
                 case Parameters.Rainfall:
-                case >= Parameters.Dye and <= Parameters.WaterAge:
-                case Parameters.HydTemperature:
-                case >= Parameters.IceThickness and <= Parameters.IceCover:
+#endif
+                case Parameters.Dye:
+                case Parameters.Temperature:
+                case >= Parameters.IceThickness and <= Parameters.ICE_COVER:
                 case Parameters.FrazilIce:
-                case >= Parameters.Salinity and <= Parameters.Conductivity:
-                case >= Parameters.SuspendedSediment and <= Parameters.BedSediment:
+                case Parameters.Salinity:
+                case >= Parameters.TSS and <= Parameters.SND:
                     height = GetHeightForm(grpTime, grpGroup, 5, 0);
                     break;
-                case >= Parameters.ToxDissolved and <= Parameters.ToxParticulate:
-                case >= Parameters.ToxSorbed and <= Parameters.ToxBed:
-                case Parameters.ODPTotalTBT:
-                case Parameters.ToxFlux:
-                case >= Parameters.EcoLight and <= Parameters.LightAttenuation:
-                case Parameters.SAV_Biomass:
-                case >= Parameters.SedBedThick and <= Parameters.SedBedMud:
-                case >= Parameters.TauCrit and <= Parameters.ToxTotal1:
+                case >= Parameters.Toxics and <= Parameters.ToxicsPartition:
+                case Parameters.Bed_ToxicsPartition:
+                case Parameters.Bed_Toxics:
+                case Parameters.Bed_ToxicLoad:
+                case >= Parameters.ExtinctionCoeff and <= Parameters.Thermal_Thick:
+                case >= Parameters.RP_Shoot and <= Parameters.RP_Detritus:
+                case >= Parameters.Bed_Change and <= Parameters.Bed_ToxicsPartition:
+#if OTHER_VERSION // quantities of another version, which the built Parameters (and the model) do not hold
+                case >= Parameters.TauCrit and <= Parameters.Toxics:
                 case >= Parameters.ErosionRates and <= Parameters.Epsilon:
                 case Parameters.DepositRateL1:
                 case Parameters.DepositRateL2:
                 case Parameters.SusSedBedExchanged:
                 case Parameters.BedSedBedExchanged:
-                case >= Parameters.Phytoplankton and <= Parameters.MacroBiomass:
+#endif
+                case >= Parameters.WQ_CHC and <= Parameters.WQ_MAC:
                     height = GetHeightForm(grpTime, grpGroup, 5, 0);
                     break;
-                case >= Parameters.WaterQuality and <= Parameters.TotalDOC:
-                case >= Parameters.BOD and <= Parameters.SOD:
-                case Parameters.FOPO:
+                case >= Parameters.WaterQuality and <= Parameters.WQ_Bio_Layers:
+                case >= Parameters.SD and <= Parameters.SF_PO4:
+                case Parameters.WQ_Bio:
+#if OTHER_VERSION // quantities of another version, which the built Parameters (and the model) do not hold
                 case Parameters.NADP:
+#endif
                     height = GetHeightForm(grpTime, grpGroup, 5, 0);
                     break;
+#if OTHER_VERSION // quantities of another version, which the built Parameters (and the model) do not hold
                 case >= Parameters.pCO2Water and <= Parameters.Alkalinity:
                     height = GetHeightForm(grpTime, grpGroup, 5, 0);
                     break;
@@ -1548,17 +1558,18 @@ namespace EVRALIX.EE
                 case >= Parameters.HCA_PARENT and <= Parameters.HCA12:
                     height = GetHeightForm(grpTime, grpGroup, 5, 0);
                     break;
-                case Parameters.Distributed03:
+#endif
+                case Parameters.EFDCArrays:
                     height = GetHeightForm(grpTime, grpGroup, 5, 0);
                     break;
-                case Parameters.PropWashVelocity:
-                case Parameters.ProportionWash:
-                case Parameters.PropWashErosion:
+                case Parameters.PW_MESHVEL:
+                case Parameters.PropWashMesh:
+                case Parameters.TrackDataSummary:
                     height = GetHeightForm(grpTime, grpGroup, 5, 0);
                     break;
 #pragma warning restore CS0618 // Type or member is obsolete
             }
-            if (par.ID == Parameters.Distributed03)
+            if (par.ID == Parameters.EFDCArrays)
             {
                 // The selected array decides how many layers the options panel offers.
                 int nSigLayers = GetClassIdx();
