@@ -509,6 +509,18 @@ namespace EVRALIX
 
             InitPicComments();
         }
+        /// <summary>
+        /// After the load dialog read a layout into this plot: the axes follow the loaded series
+        /// (the Y axes stay as loaded with ignoreYaxes) and the chart and its comments are redrawn.
+        /// </summary>
+        public void RefreshLoadedLayout(bool ignoreYaxes)
+        {
+            UpdateAxis(true, false, ignoreYaxes);
+            RemovePicComments();
+            EEChart1.Invalidate();
+            picLegend.Invalidate();
+            InitPicComments();
+        }
         public override string ToString()
         {
             // Example title: "Time-Series (R1). Interval: 2/3. Station: 1/4". The interval and

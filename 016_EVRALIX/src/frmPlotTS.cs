@@ -1325,7 +1325,14 @@ namespace EVRALIX
 
         }
 
-        public void ReadIniFile(EVRALIX.Common.SystemHelpers.IniFile fi, string Section, bool[] layoutOpts, IODiagnostic diag = null)
+        /// <summary>
+        /// The load dialog's extraction range: a bound that is not NaN replaces the layout's
+        /// TBegin/TEnd.
+        /// </summary>
+        public void ReadIniFile(EVRALIX.Common.SystemHelpers.IniFile fi, string Section, bool[] layoutOpts, double tBegin, double tEnd)
+            => ReadIniFile(fi, Section, layoutOpts, null, tBegin, tEnd);
+
+        public void ReadIniFile(EVRALIX.Common.SystemHelpers.IniFile fi, string Section, bool[] layoutOpts, IODiagnostic diag = null, double tBegin = double.NaN, double tEnd = double.NaN)
         {
             string Prefix = "Form";
             var keyValues = new Dictionary<string, string>();
@@ -1489,6 +1496,8 @@ namespace EVRALIX
                         TimeStart = fi.ReadDouble(Section, "TBegin", m_model.Results.Times[0]);
                         TimeEnd = fi.ReadDouble(Section, "TEnd", m_model.Results.Times[m_model.Results.Times.Length - 1]);
                     }
+                    if (!double.IsNaN(tBegin)) TimeStart = tBegin;
+                    if (!double.IsNaN(tEnd)) TimeEnd = tEnd;
 
 
                     int nCell = fi.ReadInteger(Section, "nCells", 0);

@@ -57,7 +57,7 @@ namespace EVRALIX.EE
         /// ShowPathButton runs after SetForm, so when txtPath names an existing file the radios
         /// follow that file's extension and override the choice made at the end of SetForm.
         /// </summary>
-        public LoadLayoutDialog(Form parent, EVRALIX.EFDC.Model model, string filter, bool EnableSettings = true)
+        public LoadLayoutDialog(Form parent, EVRALIX.EFDC.Model model, string filter, bool EnableSettings = true, IODiagnostic diag = null)
         {
             InitializeComponent();
             Icons.ApplyDialogIcon(this);
@@ -149,7 +149,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.ProjectLayout, 
-                            defaultValue: LayoutSettings.LayoutSettingsFile);
+                            defaultPath: LayoutSettings.LayoutSettingsFile);
                     recentfiles = EE_Settings.GetHistory(LayoutType.ProjLayout);
                     chkCloseModels.Visible = true;
                     break;
@@ -178,7 +178,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.HorizPlotLayout,
-                            defaultValue: LayoutSettings.LayoutSettingsFile);
+                            defaultPath: LayoutSettings.LayoutSettingsFile);
 
                     recentfiles = EE_Settings.GetHistory(LayoutType.View2DH);
                     break;
@@ -194,7 +194,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.D3PlotLayout,
-                            defaultValue: LayoutSettings.LayoutSettingsFile);
+                            defaultPath: LayoutSettings.LayoutSettingsFile);
                     recentfiles = EE_Settings.GetHistory(LayoutType.View3D);
                     break;
                 case "2DV Layout (*.vsl)|*.vsl|All Files (*.*)|*.*":
@@ -211,7 +211,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.V2PlotLayout, 
-                            defaultValue: TS_General.LayoutSettingsFile);
+                            defaultPath: TS_General.LayoutSettingsFile);
 
                     recentfiles = EE_Settings.GetHistory(LayoutType.View2DV);
                     break;
@@ -240,7 +240,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.VerticalPlotLayout,
-                            defaultValue: TS_General.LayoutSettingsFile); 
+                            defaultPath: TS_General.LayoutSettingsFile); 
                     break;
                 case "Longitudinal Profile Layout (*.lpl)|*.lpl|All Files (*.*)|*.*":
                     @default = "LP_." + ext;
@@ -258,7 +258,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.LateralPlotLayout, 
-                            defaultValue: TS_General.LayoutSettingsFile);
+                            defaultPath: TS_General.LayoutSettingsFile);
                     break;
                 case "Time Series Layout (*.tsl)|*.tsl|All Files (*.*)|*.*":
                     @default = "TS_." + ext;
@@ -292,7 +292,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.TimeSeriesLayout, 
-                            defaultValue: TS_General.LayoutSettingsFile);
+                            defaultPath: TS_General.LayoutSettingsFile);
                     break;
                 case "CalTS_Layout (*.cts)|*.cts":
                     m_type = ComparisonType.TS;
@@ -309,7 +309,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.CalTimePlotLayout,
-                            defaultValue: TS_General.LayoutSettingsFile);
+                            defaultPath: TS_General.LayoutSettingsFile);
                     break;
                 case "CalCP_Layout (*.ccp)|*.ccp":
                     m_type = ComparisonType.CP;
@@ -325,7 +325,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.CalCorrPlotLayout,
-                            defaultValue: TS_General.LayoutSettingsFile);
+                            defaultPath: TS_General.LayoutSettingsFile);
                     break;
                 case "CalHF_Layout (*.chf)|*.chf":
                     m_type = ComparisonType.HF;
@@ -341,7 +341,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.CalHiFreqLayout,
-                            defaultValue: TS_General.LayoutSettingsFile);
+                            defaultPath: TS_General.LayoutSettingsFile);
                     break;
                 case "CalVP_Layout (*.cvp)|*.cvp":
                     m_type = ComparisonType.VP;
@@ -358,7 +358,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.CalVertPlotLayout,
-                            defaultValue: TS_General.LayoutSettingsFile);
+                            defaultPath: TS_General.LayoutSettingsFile);
                     break;
                 case "CalFX_Layout (*.cfx)|*.cfx":
                     m_type = ComparisonType.FX;
@@ -374,7 +374,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.CalFlux3DPlotLayout,
-                            defaultValue: TS_General.LayoutSettingsFile);
+                            defaultPath: TS_General.LayoutSettingsFile);
                     break;
                 case "CalCRP_Layout (*.crp)|*.crp":
                     m_type = ComparisonType.CR;
@@ -391,7 +391,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.CalCrpPlotLayout,
-                            defaultValue: TS_General.LayoutSettingsFile);
+                            defaultPath: TS_General.LayoutSettingsFile);
                     break;
                 case "Time Series Layout (*.tsl)|*.tsl|Vertical Profile Layout (*.vpl)|*.vpl|Longitudinal Profile Layout (*.lpl)|*.lpl|All Files (*.*)|*.*":
                     @default = "TS." + ext;
@@ -410,7 +410,7 @@ namespace EVRALIX.EE
                     if (m_model != null)
                         LayoutSettings.LayoutSettingsFile = FolderSettings.GetPlotWorkingFolderByGroup(
                             m_model.Hash, (int)WorkingFolderType.TimeSeriesLayout, 
-                            defaultValue: TS_General.LayoutSettingsFile);
+                            defaultPath: TS_General.LayoutSettingsFile);
                     break;
             }
 
@@ -782,14 +782,14 @@ namespace EVRALIX.EE
                 DialogService.Show("Please select a layout file to load.");
                 // TryAgain makes LoadLayoutDialog_FormClosing cancel the close that the OK
                 // button's DialogResult would otherwise cause, so the user can correct the path.
-                this.DialogResult = DialogResult.TryAgain;
+                this.DialogResult = DialogResult.None; // TryAgain, which net48's DialogResult lacks: None keeps the dialog open as well
                 return;
             }
 
             if (!File.Exists(filepath))
             {
                 DialogService.Show($"Layout file not found:\n{filepath}\n\nPlease browse for the file or select a different recent file.");
-                this.DialogResult = DialogResult.TryAgain;
+                this.DialogResult = DialogResult.None; // TryAgain, which net48's DialogResult lacks: None keeps the dialog open as well
                 return;
             }
 
@@ -996,13 +996,13 @@ namespace EVRALIX.EE
                     {
                         if (m_filter == "CalCR_Layout (*.crl)|*.crl")
                         {
-                            frmTrackPlot.GetLayout(true, filepath, chkLoadSettings.Checked, chkLoadTitles.Checked, chkIgnoreYaxes.Checked, false, false);
+                            frmTrackPlot.GetLayout(true, filepath, chkLoadSettings.Checked, chkLoadTitles.Checked, chkIgnoreYaxes.Checked);
                             EE_Settings.AddFile(LayoutType.CalCR, filepath);
                             savedDir = (int)WorkingFolderType.CalCrpPlotLayout;
                         }
                         else
                         {
-                            frmTrackPlot.GetLayout(false, filepath, chkLoadSettings.Checked, chkLoadTitles.Checked, chkIgnoreYaxes.Checked, false, false);
+                            frmTrackPlot.GetLayout(false, filepath, chkLoadSettings.Checked, chkLoadTitles.Checked, chkIgnoreYaxes.Checked);
                             EE_Settings.AddFile(LayoutType.CalCRP, filepath);
                             savedDir = (int)WorkingFolderType.CalCrpPlotLayout;
                         }
@@ -1540,7 +1540,7 @@ namespace EVRALIX.EE
 
         private void LoadLayoutDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (DialogResult == DialogResult.TryAgain)
+            if (DialogResult == (DialogResult)10) // TryAgain (net48's DialogResult lacks it; btnOK_Click sets None)
             {
                 // Only the TryAgain result set by btnOK_Click keeps the dialog open; OK and Cancel
                 // close it.
