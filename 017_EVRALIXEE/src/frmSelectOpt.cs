@@ -88,64 +88,64 @@ namespace EVRALIX.EE
 
 			if (model == null) return;
 
-			cbxParameter.Items.Add(new ComboboxItem("Bottom Elevation", Parameters.PM_H));
-			cbxParameter.Items.Add(new ComboboxItem("Bottom Roughness", Parameters.PM_BOTTOM_ROUGH));
+			cbxParameter.Items.Add(new ComboboxItem("Bottom Elevation", Parameters.BottomElevation));
+			cbxParameter.Items.Add(new ComboboxItem("Bottom Roughness", Parameters.Roughness));
 
-			if (m_model.Grid.ControlData.GridVertical.Option == VerticalGridOption.SingleSigma)
+			if (m_model.Grid.ControlData.GridVertical.Option == VerticalGridOption.SigmaZedUserLayers)
 			{
-				cbxParameter.Items.Add(new ComboboxItem("Bottom Active Layer", Parameters.PM_KL));
+				cbxParameter.Items.Add(new ComboboxItem("Bottom Active Layer", Parameters.SGZBottom));
 			}
 			
-			cbxParameter.Items.Add(new ComboboxItem("Initial Water Depth", Parameters.PM_DH0));
-			cbxParameter.Items.Add(new ComboboxItem("Initial Water Surface Elevation", Parameters.PM_WSEL0));
+			cbxParameter.Items.Add(new ComboboxItem("Initial Water Depth", Parameters.Deptho));
+			cbxParameter.Items.Add(new ComboboxItem("Initial Water Surface Elevation", Parameters.WaterElevation));
 			if (model.IsSalinityOn)
 			{
-				cbxParameter.Items.Add(new ComboboxItem("Initial Salinity", Parameters.PM_SAL0));
+				cbxParameter.Items.Add(new ComboboxItem("Initial Salinity", Parameters.Salinity));
 			}
 			if (model.IsTemperatureOn)
 			{
-				cbxParameter.Items.Add(new ComboboxItem("Initial Temperature", Parameters.PM_TEM0));
+				cbxParameter.Items.Add(new ComboboxItem("Initial Temperature", Parameters.Temperature));
 			}
 			if (model.TracerModule.Enabled)
 			{
-				cbxParameter.Items.Add(new ComboboxItem("Initial Tracer Concentration", Parameters.PM_TR0));
+				cbxParameter.Items.Add(new ComboboxItem("Initial Tracer Concentration", Parameters.Dye));
 			}
 			if (model.IsShellfishOn)
 			{
-				cbxParameter.Items.Add(new ComboboxItem("Initial Shellfish Larvae", Parameters.PM_SFI0));
+				cbxParameter.Items.Add(new ComboboxItem("Initial Shellfish Larvae", Parameters.SFL));
 			}
 			if (model.IsSedimentOn)
 			{
-				cbxParameter.Items.Add(new ComboboxItem("Initial Sediment", Parameters.PM_SED0));
+				cbxParameter.Items.Add(new ComboboxItem("Initial Sediment", Parameters.SEDBEDO));
 			}
 			if (model.ChemFate.Enabled)
 			{
-                cbxParameter.Items.Add(new ComboboxItem("Initial Chemical Fate and Transport", Parameters.PM_CF_Water0));
+                cbxParameter.Items.Add(new ComboboxItem("Initial Chemical Fate and Transport", Parameters.Toxics));
             }
 			if (model.IsWaterQualityOn)
 			{
-				cbxParameter.Items.Add(new ComboboxItem("Initial Eutrophication", Parameters.PM_EUTRO));
-				cbxParameter.Items.Add(new ComboboxItem("Initial RPEM", Parameters.PM_RPEM));
-				cbxParameter.Items.Add(new ComboboxItem("Initial Sediment Diagenesis", Parameters.PM_SD));
+				cbxParameter.Items.Add(new ComboboxItem("Initial Eutrophication", Parameters.WaterQuality));
+				cbxParameter.Items.Add(new ComboboxItem("Initial RPEM", Parameters.RPEM));
+				cbxParameter.Items.Add(new ComboboxItem("Initial Sediment Diagenesis", Parameters.SD));
 			}
-			cbxParameter.Items.Add(new ComboboxItem("Initial Hydrodynamics", Parameters.PM_HYD));
+			cbxParameter.Items.Add(new ComboboxItem("Initial Hydrodynamics", Parameters.Hydrodynamics));
 			if (model.WindModule.NWSER > 1)
 			{
-				cbxParameter.Items.Add(new ComboboxItem("Wind Sheltering Factor", Parameters.PM_WindSheltFactor));
-				cbxParameter.Items.Add(new ComboboxItem("Wind Weighting Factor", Parameters.PM_WindNUIW));
+				cbxParameter.Items.Add(new ComboboxItem("Wind Sheltering Factor", Parameters.WindShelter));
+				cbxParameter.Items.Add(new ComboboxItem("Wind Weighting Factor", Parameters.WindWeight));
 			}
 			if (model.AtmModule.NASER > 1)
 			{
-				cbxParameter.Items.Add(new ComboboxItem("Solar Shading Factor", Parameters.PM_SolarShadeFactor));
-				cbxParameter.Items.Add(new ComboboxItem("Atmospheric Weighting Factor", Parameters.PM_AtmNUIA));
+				cbxParameter.Items.Add(new ComboboxItem("Solar Shading Factor", Parameters.ATMSHD));
+				cbxParameter.Items.Add(new ComboboxItem("Atmospheric Weighting Factor", Parameters.AtmWeight));
 			}
 			if (model.IsWaveOn)
 			{
-				cbxParameter.Items.Add(new ComboboxItem("Wave Cells", Parameters.PM_WaveCells));
+				cbxParameter.Items.Add(new ComboboxItem("Wave Cells", Parameters.WaveCell));
 			}
 			if (model.IsVegetationOn)
 			{
-				cbxParameter.Items.Add(new ComboboxItem("Vegetation Cells", Parameters.PM_VEG));
+				cbxParameter.Items.Add(new ComboboxItem("Vegetation Cells", Parameters.VegClass));
 			}
 
 			// Index 0 is selected first, so some item stays selected even when the requested
@@ -172,40 +172,40 @@ namespace EVRALIX.EE
 		{
 			switch (param.ID)
 			{
-				case Parameters.PM_EUTRO:
+				case Parameters.WaterQuality:
 					BindWaterQualityClasses();
 					break;
 
-				case Parameters.PM_SED0:
+				case Parameters.SEDBEDO:
 					BindConcentrationClasses(m_model.NSXD);
 					break;
 
-				case Parameters.PM_SND0:
+				case Parameters.SEDDIA:
 					BindConcentrationClasses(m_model.NSED);
 					break;
 
-				case Parameters.PM_SAN0:
+				case Parameters.SNDDIA:
 					BindConcentrationClasses(m_model.NSND);
 					break;
 
-				case Parameters.PM_CF_Water0:
+				case Parameters.Toxics:
 					BindConcentrationClasses(m_model.ChemFate.ClassCount);
 					break;
 
-				case Parameters.PM_TR0:
+				case Parameters.Dye:
 					BindConcentrationClasses(m_model.TracerModule.ClassCount);
 					break;
 
-				case Parameters.PM_RPEM:
-					BindClasses(Group.RPEM_BiomassZ);
+				case Parameters.RPEM:
+					BindClasses(Group.RPEM);
 					break;
 
-					case Parameters.PM_SD:
-					BindClasses(Group.PQ_BENTHIC_TEMP);
+					case Parameters.SD:
+					BindClasses(Group.SedimentDiagenesis);
 					break;
 
-				case Parameters.PM_HYD:
-					BindClasses(Group.PQ_CINITSfl);
+				case Parameters.Hydrodynamics:
+					BindClasses(Group.Hydrodynamics);
 					break;
 			}
 		}
@@ -267,16 +267,16 @@ namespace EVRALIX.EE
 			rdbOneClass.Text = "Specify Class:";
 			switch (m_par.ID)
 			{
-				case Parameters.PM_H:
+				case Parameters.BottomElevation:
 					{
 						grpClass.Enabled = false;
 						grpLayer.Enabled = false;
 						break;
 					}
-				case Parameters.PM_SEDBD:
-				case Parameters.PM_SEDVPOR:
-				case Parameters.PM_HBED:
-				case Parameters.PM_CF_Bed0:
+				case Parameters.Bed_WetDensity:
+				case Parameters.Bed_Porosity:
+				case Parameters.Bed_Thick:
+				case Parameters.Bed_Toxics:
 					{
 						// Bed parameters are indexed by bed layers (KB), while water-column
 						// parameters use KC.
@@ -285,17 +285,17 @@ namespace EVRALIX.EE
 						grpLayer.Enabled = true;
 						break;
 					}
-				case Parameters.PM_DH0:
-				case Parameters.PM_WSEL0:
-				case Parameters.PM_VEL0:
-				case Parameters.PM_BOTTOM_ROUGH:
+				case Parameters.Deptho:
+				case Parameters.WaterElevation:
+				case Parameters.VelVec:
+				case Parameters.Roughness:
 					{
 						grpClass.Enabled = false;
 						grpLayer.Enabled = false;
 						break;
 					}
-				case Parameters.PM_WindNUIW:
-				case Parameters.PM_AtmNUIA:
+				case Parameters.WindWeight:
+				case Parameters.AtmWeight:
 					{
 						grpClass.Text = "Station to Modify";
 						rdbAllClasses.Text = "All Stations";
@@ -304,29 +304,29 @@ namespace EVRALIX.EE
 						grpLayer.Enabled = false;
 						break;
 					}
-				case Parameters.PM_WindSheltFactor:
-				case Parameters.PM_SolarShadeFactor:
-				case Parameters.PM_WaveCells:
-				case Parameters.PM_VEG:
+				case Parameters.WindShelter:
+				case Parameters.ATMSHD:
+				case Parameters.WaveCell:
+				case Parameters.VegClass:
 					{
 						grpClass.Enabled = false;
 						grpLayer.Enabled = false;
 						break;
 					}
-				case Parameters.PM_SAL0:
-				case Parameters.PM_TEM0:
-				case Parameters.PM_SFI0:
+				case Parameters.Salinity:
+				case Parameters.Temperature:
+				case Parameters.SFL:
 					{
 						nudLayer.Maximum = m_model.Grid.KC;
 						grpClass.Enabled = false;
 						grpLayer.Enabled = true;
 						break;
 					}
-				case Parameters.PM_TR0:
-				case Parameters.PM_SED0:
-				case Parameters.PM_SND0:
-				case Parameters.PM_SAN0:
-				case Parameters.PM_CF_Water0:
+				case Parameters.Dye:
+				case Parameters.SEDBEDO:
+				case Parameters.SEDDIA:
+				case Parameters.SNDDIA:
+				case Parameters.Toxics:
 					{
 						nudLayer.Maximum = m_model.Grid.KC;
 						this.BindDataToCbxClass(m_par);
@@ -336,43 +336,47 @@ namespace EVRALIX.EE
 					}
 				// These are range patterns over the enum order, so new IDs inserted inside either
 				// range fall into this case.
-				case >= Parameters.PM_EUTRO and <= Parameters.PM_PON2:
-				case >= Parameters.PM_POP and <= Parameters.PM_WQ_LAST:
+				case >= Parameters.WaterQuality and <= Parameters.WQ_COD:
+				case >= Parameters.WQ_DOX and <= Parameters.WQ_CO2:
+#if OTHER_VERSION // quantities of another version, which the built Parameters (and the model) do not hold
 				case Parameters.PM_RPEM_WQ:
-				case Parameters.PM_WQ_ZOO:
+#endif
+				case Parameters.WQ_Zoo:
 					{
 						grpClass.Enabled = false;
 						grpLayer.Enabled = true;
 						nudLayer.Maximum = m_model.Grid.KC;
 						break;
 					}
-				case Parameters.PM_RPEM_ShootW:
-				case Parameters.PM_RPEM_RootW:
-				case Parameters.PM_RPEM_EpiW:
-				case Parameters.PM_RPEM_DetW:
+				case Parameters.RP_Shoot:
+				case Parameters.RP_Root:
+				case Parameters.RP_Epiphyte:
+				case Parameters.RP_Detritus:
 					{
 						grpClass.Enabled = false;
 						grpLayer.Enabled = false;
 						break;
 					}
-				case Parameters.PM_AHMULTD:
-				case Parameters.PM_AHMULTC:
-				case Parameters.PM_AVMULTD:
-				case Parameters.PM_AVMULTC:
+				case Parameters.BackgroundEddyViscosity:
+				case Parameters.SmagorinskyCoefficient:
+				case Parameters.AVO:
+				case Parameters.AVB:
+#if OTHER_VERSION // quantities of another version, which the built Parameters (and the model) do not hold
 				case Parameters.PM_HMX:
 				case Parameters.PM_HMN:
-				case Parameters.PM_ABM:
+#endif
+				case Parameters.AHO_MF:
 					{
 						grpClass.Enabled = false;
 						grpLayer.Enabled = false;
 						break;
 					}
-				case Parameters.PM_NCYCLG:
-                case Parameters.PM_RPEM_BCKMRT:
-                case Parameters.PM_RPEM_DPLITR:
-                case Parameters.PM_RPEM_POPT:
-				case Parameters.PM_RPEM_TEMPOT:
-				case Parameters.PM_SD_FRPOC:
+				case Parameters.SD_SMPON:
+                case Parameters.SD_SMPOP:
+                case Parameters.SD_SMPOC:
+                case Parameters.SD_SMDFN:
+				case Parameters.SD_SMDFP:
+				case Parameters.SD_SMDFC:
 					{
 						grpClass.Enabled = true;
 						grpLayer.Enabled = false;
@@ -386,11 +390,11 @@ namespace EVRALIX.EE
 						cbxClass.SelectedIndex = 0;
                         break;
 					}
-				case Parameters.PM_SD_NH4:
-				case Parameters.PM_SD_NO3:
-				case Parameters.PM_SD_PO4:
-				case Parameters.PM_SD_H2S:
-				case Parameters.PM_SD_SI:
+				case Parameters.SD_SM_NH4:
+				case Parameters.SD_SM_NO3:
+				case Parameters.SD_SM_PO4:
+				case Parameters.SD_SM_H2S:
+				case Parameters.SD_SM_SI:
 					{
 						grpClass.Enabled = false;
 						grpLayer.Enabled = true;
@@ -399,7 +403,7 @@ namespace EVRALIX.EE
 						nudLayer.Maximum = 2;
 						break;
 					}
-				case Parameters.PM_TBTOT:
+				case Parameters.SD_SM_SOD:
                     grpClass.Enabled = true;
                     grpLayer.Enabled = false;
                     cbxClass.Items.Clear();
@@ -407,14 +411,18 @@ namespace EVRALIX.EE
                     cbxClass.Items.Add(string.Format("N Only", new object[] { }));
                     cbxClass.SelectedIndex = 0;
                     break;
-                case Parameters.PM_DIOXRM:
-                case Parameters.PM_DIFD:
+                case Parameters.SD_SMBST:
+                case Parameters.SD_SMT:
+#if OTHER_VERSION // quantities of another version, which the built Parameters (and the model) do not hold
                 case Parameters.PM_DINHS:
-                case Parameters.PM_PON2DC_M:
-                case Parameters.PM_PON2DN_M:
+#endif
+                case Parameters.SD_SMPSI:
+                case Parameters.SD_SMNSOD:
+#if OTHER_VERSION // quantities of another version, which the built Parameters (and the model) do not hold
                 case Parameters.PM_POPG:
                 case Parameters.PM_RHFA:
-                case Parameters.PM_SD_CSOD:
+#endif
+                case Parameters.SD_SMCSOD:
 
                     grpClass.Enabled = false;
                     grpLayer.Enabled = false;
@@ -486,7 +494,7 @@ namespace EVRALIX.EE
 			this.ModifySelection(0, value);
 
 			// Sediment beds are rebuilt only after Assign, and only for the sediment bed group.
-			if (this.m_group == Group.PQ_SEDBED && m_model.IsSedimentOn)
+			if (this.m_group == Group.SedimentBed && m_model.IsSedimentOn)
 			{
 				m_model.SedimentBed.UpdateSedimentBeds();
 			}
@@ -524,7 +532,7 @@ namespace EVRALIX.EE
 
             switch (this.m_par.ID)
 			{
-				case Parameters.PM_H:
+				case Parameters.BottomElevation:
 					{
 						foreach (object obj in m_selection)
 						{
@@ -539,7 +547,7 @@ namespace EVRALIX.EE
 						break;
 					}
 
-				case Parameters.PM_KL:
+				case Parameters.SGZBottom:
 					{
                         foreach (object obj in m_selection)
 						{
@@ -549,7 +557,7 @@ namespace EVRALIX.EE
 								// Scale and offset are each cast to int before use, which drops
 								// fractions. For example, a factor of 2.7 acts as 2.
 								cell.KL = cell.KL * (int)scale + (int)offset;
-                                if (m_model.Grid.ControlData.GridVertical.Option <= VerticalGridOption.SingleSigma)
+                                if (m_model.Grid.ControlData.GridVertical.Option <= VerticalGridOption.SigmaZedUserLayers)
 								{
 									// After KL changes, the layer sizes are rebuilt for KC layers
 									// on vertical options up to SingleSigma.
@@ -559,7 +567,7 @@ namespace EVRALIX.EE
 						}
 						break;
 					}
-				case Parameters.PM_BOTTOM_ROUGH:
+				case Parameters.Roughness:
 					{
                         foreach (object obj in m_selection)
 						{
@@ -571,7 +579,7 @@ namespace EVRALIX.EE
 						}
 						break;
 					}
-				case Parameters.PM_WSEL0:
+				case Parameters.WaterElevation:
 					{
                         foreach (object obj in m_selection)
 						{
@@ -589,7 +597,7 @@ namespace EVRALIX.EE
 						break;
 					}
 
-				case Parameters.PM_DH0:
+				case Parameters.Deptho:
 					{
                         foreach (object obj in m_selection)
 						{
@@ -604,27 +612,27 @@ namespace EVRALIX.EE
 						}
 						break;
 					}
-				case Parameters.PM_WindSheltFactor:
+				case Parameters.WindShelter:
 					{
 						this.UpdateIC(m_model.WindModule.Sheltering, scale, offset);
 						break;
 					}
-				case Parameters.PM_WindNUIW:
+				case Parameters.WindWeight:
 					{
 						DialogService.Show("Not implemented yet!");
 						break;
 					}
-				case Parameters.PM_SolarShadeFactor:
+				case Parameters.ATMSHD:
 					{
 						this.UpdateIC(m_model.AtmModule.PShade, scale, offset);
 						break;
 					}
-				case Parameters.PM_AtmNUIA:
+				case Parameters.AtmWeight:
 					{
 						DialogService.Show("Not implemented yet!");
 						break;
 					}
-				case Parameters.PM_WaveCells:
+				case Parameters.WaveCell:
 					{
                         foreach (object obj in m_selection)
 						{
@@ -635,7 +643,7 @@ namespace EVRALIX.EE
 						}
 						break;
 					}
-				case Parameters.PM_VEG:
+				case Parameters.VegClass:
 					{
                         foreach (object obj in m_selection)
 						{
@@ -647,6 +655,7 @@ namespace EVRALIX.EE
 						}
 						break;
 					}
+#if OTHER_VERSION // quantities of another version, which the built Parameters (and the model) do not hold
                 case Parameters.UI_EFDC4_EXTV:
                     {
                         foreach (object ob in m_selection)
@@ -660,8 +669,9 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
+#endif
 
-                case Parameters.PM_AHMULTC:
+                case Parameters.SmagorinskyCoefficient:
                     {
                         var ahod = m_model.HydroModule.ControlData.Turbulence.Horizontal.Smagorinsky;
                         // When the value does not vary in space, the single constant is edited and
@@ -689,7 +699,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case Parameters.PM_AHMULTD:
+                case Parameters.BackgroundEddyViscosity:
                     {
                         var ahod = m_model.HydroModule.ControlData.Turbulence.Horizontal.Smagorinsky;
                         var ahob = m_model.HydroModule.ControlData.Turbulence.Horizontal.Background;
@@ -725,7 +735,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case Parameters.PM_ABM:
+                case Parameters.AHO_MF:
                     {
                         var ahod = m_model.HydroModule.ControlData.Turbulence.Horizontal.Smagorinsky;
                         var ahob = m_model.HydroModule.ControlData.Turbulence.Horizontal.Background;
@@ -761,7 +771,7 @@ namespace EVRALIX.EE
                         break;
                     }
 
-                case Parameters.PM_AVMULTC:
+                case Parameters.AVB:
                     {
                         var bg = m_model.HydroModule.ControlData.Turbulence.Vertical.Background;
                         if (bg.SpatiallyVary == 0)
@@ -783,7 +793,7 @@ namespace EVRALIX.EE
                         break;
                     }
 
-                case Parameters.PM_AVMULTD:
+                case Parameters.AVO:
                     {
                         var bg = m_model.HydroModule.ControlData.Turbulence.Vertical.Background;
                         if (bg.SpatiallyVary == 0)
@@ -804,7 +814,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case Parameters.PM_SAL0:
+                case Parameters.Salinity:
 					{
 						this.UpdateIC(m_model.SaltModule.IC[0], m_model.Grid.KC, lyrId, scale, offset);
 						// TransportOption is set to 1 whenever initial salinity is edited. The
@@ -813,14 +823,14 @@ namespace EVRALIX.EE
 						break;
 					}
 
-				case Parameters.PM_TEM0:
+				case Parameters.Temperature:
 					{
 						this.UpdateIC(m_model.TempModule.IC[0], m_model.Grid.KC, lyrId, scale, offset);
 						m_model.TempModule.ControlData.TransportOption = 1;
 						break;
 					}
 
-				case Parameters.PM_TR0:
+				case Parameters.Dye:
 					{
 						IC3 = m_model.TracerModule.IC;
 						// The tracer array is edited in place and then handed back through SetIC.
@@ -829,19 +839,19 @@ namespace EVRALIX.EE
 						m_model.TracerModule.ControlData.TransportOption = 1;
 						break;
 					}
-				case Parameters.PM_SFI0:
+				case Parameters.SFL:
 					{
 						this.UpdateIC(m_model.SFLModule.IC[0], m_model.Grid.KC, lyrId, scale, offset);
 						m_model.SFLModule.ControlData.TransportOption = 1;
 						break;
 					}
 
-				case Parameters.PM_SED0:
+				case Parameters.SEDBEDO:
 					{
 						this.UpdateIC(st.IC, m_model.NSXD, m_model.Grid.KC, clsId, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_SND0:
+				case Parameters.SEDDIA:
 					{
 						// Sediment classes share one array in st.IC. The first NSED entries are
 						// copied by reference, so edits write through to st.IC.
@@ -853,7 +863,7 @@ namespace EVRALIX.EE
 						this.UpdateIC(IC, m_model.NSED, m_model.Grid.KC, clsId, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_SAN0:
+				case Parameters.SNDDIA:
 					{
 						IC2 = new float[m_model.NSND][][];
 						for (int clsId3 = 0; clsId3 < m_model.NSND; clsId3++)
@@ -866,141 +876,145 @@ namespace EVRALIX.EE
 						break;
 					}
 
-				case Parameters.PM_RPOC:
+				case Parameters.WQ_CHC:
 					{
 						this.UpdateIC(m_model.WQModule.IC[0], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_RPEM_BiomassS:
+				case Parameters.WQ_CHD:
 					{
 						this.UpdateIC(m_model.WQModule.IC[1], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_RPEM_BiomassR:
+				case Parameters.WQ_CHG:
 					{
 						this.UpdateIC(m_model.WQModule.IC[2], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_RPEM_BiomassPH:
+				case Parameters.WQ_ROC:
 					{
 						this.UpdateIC(m_model.WQModule.IC[3], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_RPEM_BiomassDM:
+				case Parameters.WQ_LOC:
 					{
 						this.UpdateIC(m_model.WQModule.IC[4], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_RPEM_BiomassZ:
+				case Parameters.WQ_DOC:
 					{
 						this.UpdateIC(m_model.WQModule.IC[5], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_DOX:
+				case Parameters.WQ_ROP:
 					{
 						this.UpdateIC(m_model.WQModule.IC[6], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_NH4T1:
+				case Parameters.WQ_LOP:
 					{
 						this.UpdateIC(m_model.WQModule.IC[7], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_NO3:
+				case Parameters.WQ_DOP:
 					{
 						this.UpdateIC(m_model.WQModule.IC[8], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_PO4T1:
+				case Parameters.WQ_P4D:
 					{
 						this.UpdateIC(m_model.WQModule.IC[9], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_H2S:
+				case Parameters.WQ_RON:
 					{
 						this.UpdateIC(m_model.WQModule.IC[10], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_SAt1:
+				case Parameters.WQ_LON:
 					{
 						this.UpdateIC(m_model.WQModule.IC[11], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_COD:
+				case Parameters.WQ_DON:
 					{
 						this.UpdateIC(m_model.WQModule.IC[12], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_POC1:
+				case Parameters.WQ_NHX:
 					{
 						this.UpdateIC(m_model.WQModule.IC[13], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_POC2:
+				case Parameters.WQ_NOX:
 					{
 						this.UpdateIC(m_model.WQModule.IC[14], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_DOC:
+				case Parameters.WQ_SUU:
 					{
 						this.UpdateIC(m_model.WQModule.IC[15], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_PON1:
+				case Parameters.WQ_SAA:
 					{
 						this.UpdateIC(m_model.WQModule.IC[16], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_PON2:
+				case Parameters.WQ_COD:
 					{
 						this.UpdateIC(m_model.WQModule.IC[17], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_POP:
+				case Parameters.WQ_DOX:
 					{
 						this.UpdateIC(m_model.WQModule.IC[18], m_model.Grid.KC, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_RPEM_ShootW:
+				case Parameters.RP_Shoot:
 					{
 						this.UpdateIC(m_model.WQModule.SubModules.RPEM.RP_Shoot, scale, offset);
 						break;
 					}
-				case Parameters.PM_RPEM_RootW:
+				case Parameters.RP_Root:
 					{
 						this.UpdateIC(m_model.WQModule.SubModules.RPEM.RP_Root, scale, offset);
 						break;
 					}
-				case Parameters.PM_RPEM_EpiW:
+				case Parameters.RP_Epiphyte:
 					{
 						this.UpdateIC(m_model.WQModule.SubModules.RPEM.RP_Epiphyte, scale, offset);
 						break;
 					}
-				case Parameters.PM_RPEM_DetW:
+				case Parameters.RP_Detritus:
 					{
 						this.UpdateIC(m_model.WQModule.SubModules.RPEM.RP_Detritus, scale, offset);
 						break;
 					}
-                case Parameters.PM_NCYCLG:
-                case Parameters.PM_RPEM_BCKMRT:
-                case Parameters.PM_RPEM_DPLITR:
-                case Parameters.PM_SD_NH4:
-                case Parameters.PM_SD_NO3:
-                case Parameters.PM_SD_PO4:
-                case Parameters.PM_SD_H2S:
-                case Parameters.PM_SD_SI:
-                case Parameters.PM_DIOXRM:
-                case Parameters.PM_DIFD:
-                case Parameters.PM_TBTOT:
-                case Parameters.PM_RPEM_POPT:
-                case Parameters.PM_RPEM_TEMPOT:
-                case Parameters.PM_SD_FRPOC:
+                case Parameters.SD_SMPON:
+                case Parameters.SD_SMPOP:
+                case Parameters.SD_SMPOC:
+                case Parameters.SD_SM_NH4:
+                case Parameters.SD_SM_NO3:
+                case Parameters.SD_SM_PO4:
+                case Parameters.SD_SM_H2S:
+                case Parameters.SD_SM_SI:
+                case Parameters.SD_SMBST:
+                case Parameters.SD_SMT:
+                case Parameters.SD_SM_SOD:
+                case Parameters.SD_SMDFN:
+                case Parameters.SD_SMDFP:
+                case Parameters.SD_SMDFC:
+#if OTHER_VERSION // quantities of another version, which the built Parameters (and the model) do not hold
                 case Parameters.PM_DINHS:
-                case Parameters.PM_PON2DC_M:
-                case Parameters.PM_PON2DN_M:
+#endif
+                case Parameters.SD_SMPSI:
+                case Parameters.SD_SMNSOD:
+#if OTHER_VERSION // quantities of another version, which the built Parameters (and the model) do not hold
                 case Parameters.PM_POPG:
                 case Parameters.PM_RHFA:
-                case Parameters.PM_SD_CSOD:
+#endif
+                case Parameters.SD_SMCSOD:
                     {
                         int indIC = 0;
                         // Parameters that are not SedimentDiagenesis use slot 0. Otherwise PosIC
@@ -1062,52 +1076,52 @@ namespace EVRALIX.EE
                         break;
                     }
                         
-                case Parameters.PM_SD_ZLJ:
+                case Parameters.SD_Zone:
                     {
                         this.UpdateIC(m_model.WQModule.SubModules.SD.WQSedZn, scale, offset);
                         break;
                     }     
-                case Parameters.PM_CF_Water0:
+                case Parameters.Toxics:
 					{
 						this.UpdateIC(m_model.ChemFate.ICWater, m_model.ChemFate.ClassCount, m_model.Grid.KC, clsId, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_CF_Bed0:
+				case Parameters.Bed_Toxics:
 					{
 						this.UpdateIC(m_model.ChemFate.ICBed, m_model.ChemFate.ClassCount, m_model.KB, clsId, lyrId, scale, offset);
 						break;
 					}
-				case Parameters.PM_THICK:
+				case Parameters.SED:
 					{
 						this.UpdateIC(m_model.SedimentModule.TopLayerIC, scale, offset);
 						break;
 					}
-				case Parameters.PM_HBED:
+				case Parameters.Bed_Thick:
 					{
 						this.UpdateIC(m_model.SedimentModule.ThicknessIC, m_model.KB, lyrId, scale, offset);
 						break;
 					}
-                case Parameters.PM_SEDVPOR:
+                case Parameters.Bed_Porosity:
                     {
                         this.UpdateIC(m_model.SedimentModule.PorosityIC, m_model.KB, lyrId, scale, offset);
                         break;
                     }
-                case Parameters.PM_SEDBD:
+                case Parameters.Bed_WetDensity:
                     {
                         this.UpdateIC(m_model.SedimentModule.WetDensityIC, m_model.KB, lyrId, scale, offset);
                         break;
                     }
-				case Parameters.PM_BedTYPE:
+				case Parameters.Bed_Map:
 					{
 						this.UpdateIC(m_model.SedimentBed.BedMap, scale, offset);
 						break;
 					}
-				case Parameters.PM_SED_LCOR:
+				case Parameters.Bed_CoreZone:
 					{
 						this.UpdateIC(m_model.SedimentModule.SedZLJ.LCORENO, scale, offset);
 						break;
 					}
-                case Parameters.PM_TBED_THK:
+                case Parameters.Thermal_Thick:
                     {
                         this.UpdateIC(m_model.AtmModule.TBedThk, scale, offset);
                         break;
@@ -1326,16 +1340,16 @@ namespace EVRALIX.EE
 				m_group = this.GetSelectedGroup();
 				// The output group takes its list from the results arrays. GetSelectedParameter
 				// then always returns PM_VECTOR for this group.
-				if (m_group == Group.PQ_OUTPUT)
+				if (m_group == Group.EFDCArrays)
 				{
 					cbxParameter.DataSource = m_model.Results.OutputArray.ListArray;
 				}
-				else if (m_group == Group.PQ_EUTRO)
+				else if (m_group == Group.WaterQuality)
 				{
 					var list = m_model.Parameters.GetQuatities(m_group, EVRALIX.EFDC.Parameter.Parameter.VIEW_2DH, false, false, true);
 					cbxParameter.DataSource = list;
 					// The eutrophication group opens on DOC rather than the first entry.
-					cbxParameter.SelectedIndex = list.FindIndex(a => a.ID == Parameters.PM_DOC);
+					cbxParameter.SelectedIndex = list.FindIndex(a => a.ID == Parameters.WQ_SUU);
 				}
 				else
 				{
@@ -1365,13 +1379,13 @@ namespace EVRALIX.EE
 
 		private EVRALIX.EFDC.Parameter.Parameter GetSelectedParameter()
 		{
-			if (m_group != Group.PQ_OUTPUT)
+			if (m_group != Group.EFDCArrays)
 			{
 				return (EVRALIX.EFDC.Parameter.Parameter)cbxParameter.SelectedItem;
 			}
 			else
 			{
-				return m_model.GetParameter(Parameters.PM_VECTOR);
+				return m_model.GetParameter(Parameters.EFDCArrays);
 			}
 		}
 
