@@ -395,14 +395,14 @@ namespace EVRALIX.EE
                                 var param = stn.GetParamName(true);
                                 var name = string.Format("{0}. {1}", xx + 1, stn.Name);
                                 if (!string.IsNullOrEmpty(param)) name += string.Format(", {0}", param);
-                                AddContextMenuItem(name, EditOptions.ShowChart, stn, pt);
+                                AddContextMenuItem(name, EditOptions.Calibration, stn, pt);
                                 xx++;
                             }
                         }
                         else if (o is EVRALIX.EFDC.Station)
                         {
                             var stn = (EVRALIX.EFDC.Station)o;
-                            AddContextMenuItem(stn.ToString(), EditOptions.ShowChart, stn, pt);
+                            AddContextMenuItem(stn.ToString(), EditOptions.Calibration, stn, pt);
                         }
                     }
                 }
@@ -418,13 +418,13 @@ namespace EVRALIX.EE
                 if (!m_selection.IsSelectionObject(0)) { return; }
                 var selObj = (SelectedObject)m_selection.Objects[0];
 
-                AddContextMenuItem("Ship Properties", EditOptions.ShipTrack_Properties, selObj, pt);
-                AddContextMenuItem("Set Focusing Object", EditOptions.FocusObject, selObj, pt);
+                AddContextMenuItem("Ship Properties", EditOptions.ViewShipTrack, selObj, pt);
+                AddContextMenuItem("Set Focusing Object", EditOptions.SetFocusingObject, selObj, pt);
             }
             else if (layer is LPTLayer)
             {
                 if (m_selection.Objects.Count > 0)
-                    AddContextMenuItem("Export Selected Drifter", EditOptions.ExportDrifter, m_selection.Objects[0], pt);
+                    AddContextMenuItem("Export Selected Drifter", EditOptions.ExportSelectedDrifter, m_selection.Objects[0], pt);
             }
             else if (layer is EVRALIX.Common.ViewLayers.PhotoLayer)
             {
@@ -443,7 +443,7 @@ namespace EVRALIX.EE
 
             //unset focusingObject
             if (m_focusingObject != null)    //Manually Changed the Focusing Object
-                AddContextMenuItem("Unset Focusing Object", EditOptions.FocusObjectOff, null, null);
+                AddContextMenuItem("Unset Focusing Object", EditOptions.UnsetFocusingObject, null, null);
 
             //General entries two
             if (m_UndoRedo != null)
@@ -460,7 +460,7 @@ namespace EVRALIX.EE
             if (m_UndoRedo.RedoActions.Count == 0) return;
 
             var mi = new ToolStripMenuItem("Redo...");
-            mi.Tag = (int)EditOptions.Redo;
+            mi.Tag = (int)EditOptions.RedoActions;
             m_menu.Items.Add(mi);
             for (int i = 0; i < m_UndoRedo.RedoActions.Count; i++)
             {

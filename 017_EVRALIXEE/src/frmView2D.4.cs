@@ -81,13 +81,13 @@ namespace EVRALIX.EE
 
             if (canPlotTimeSeries)
             {
-                AddContextMenuItem("Time Series at " + locName, EditOptions.MENU_LINE_TIME_SERIES, cell, pt);
-                AddContextMenuItem("Time Series at " + locName + " with Options...", EditOptions.MENU_LINE_TIME_SERIES_WITH_OPTIONS, cell, pt);
+                AddContextMenuItem("Time Series at " + locName, EditOptions.ViewTimeSeriesPlot, cell, pt);
+                AddContextMenuItem("Time Series at " + locName + " with Options...", EditOptions.ViewTimeSeriesPlotOptions, cell, pt);
             }
             if(canPlotVertProfile)
             {
-                AddContextMenuItem("Vertical Profile at " + locName, EditOptions.MENU_CHART_VERTICAL_PROFILE, cell, pt);
-                AddContextMenuItem("Vertical Profile at " + locName + " with Options...", EditOptions.MENU_CHART_VERTICAL_PROFILE_WITH_OPTIONS, cell, pt);
+                AddContextMenuItem("Vertical Profile at " + locName, EditOptions.ViewVerticalProfilePlot, cell, pt);
+                AddContextMenuItem("Vertical Profile at " + locName + " with Options...", EditOptions.ViewVerticalProfilePlotOptions, cell, pt);
             }
 
             // The trailing separator is always added, so later items sit in their own group.
@@ -124,13 +124,13 @@ namespace EVRALIX.EE
                 // is returned; later ones are not checked.
                 if (Math.Sqrt(Math.Pow(x - pt.X, 2) + Math.Pow(y - pt.Y, 2)) < distInModel)
                 {
-                    AddContextMenuItem("View Data Series", EditOptions.MENU_STATION_DATA_VIEW, null, pt);
-                    AddContextMenuItem("Edit Data Series", EditOptions.MENU_STATION_DATA_EDIT, null, pt);
+                    AddContextMenuItem("View Data Series", EditOptions.ViewWeightingStation, null, pt);
+                    AddContextMenuItem("Edit Data Series", EditOptions.EditWeightingStation, null, pt);
                     // Wind roses are offered only when the selected layer is a station layer,
                     // whatever the series holds.
                     if (layer is EFDC.StationLayer)
                     {
-                        AddContextMenuItem("Show Wind Roses", EditOptions.MENU_STATION_DATA_WIND_ROSES, null, pt);
+                        AddContextMenuItem("Show Wind Roses", EditOptions.ShowWindRose, null, pt);
                     }
                     return ds;
                 }
@@ -156,7 +156,7 @@ namespace EVRALIX.EE
                     var eastPartiallyMasked = !(cell.BLSILLU + cell.BLDRAFTU == 0);
                     var northPartiallyMasksed = !(cell.BLSILLV + cell.BLDRAFTV == 0);
 
-                    AddContextMenuItem("Edit Cell Blocking Masks", EditOptions.MENU_MASK_EDIT, cell, pt);
+                    AddContextMenuItem("Edit Cell Blocking Masks", EditOptions.EditBlockingMask, cell, pt);
                     // Combined items follow this priority: partial masks on both faces, then
                     // complete masks on both, then no mask at all. Mixed states, such as only one
                     // face masked, offer no combined item.
@@ -164,43 +164,43 @@ namespace EVRALIX.EE
                     {
                         // In Windows Forms menu text, "&&" shows a single ampersand, because a
                         // lone "&" marks a mnemonic.
-                        AddContextMenuItem("Delete Both West && South Partially Blocking Masks", EditOptions.MENU_MASK_REMOVE_EAST_NORTH, cell, pt);
+                        AddContextMenuItem("Delete Both West && South Partially Blocking Masks", EditOptions.DeleteBothBlocks, cell, pt);
                     }
                     else if (westMasked && southMasked)
                     {
-                        AddContextMenuItem("Delete Both West && South Completely Blocking Masks", EditOptions.MENU_MASK_REMOVE_WEST_SOUTH, cell, pt);
+                        AddContextMenuItem("Delete Both West && South Completely Blocking Masks", EditOptions.DeleteBothMasks, cell, pt);
                     }
                     else if (!(westMasked || southMasked || eastPartiallyMasked || northPartiallyMasksed))
                     {
-                        AddContextMenuItem("Add Both West && South Completely Blocking Masks", EditOptions.MENU_ADD_WEST_SOUTH_MASK, cell, pt);
+                        AddContextMenuItem("Add Both West && South Completely Blocking Masks", EditOptions.AddBothMasks, cell, pt);
                     }
 
                     // On each face a partial mask takes priority over a complete one, so the
                     // delete item shown matches the stronger setting.
                     if (eastPartiallyMasked)
                     {
-                        AddContextMenuItem("Delete West Partially Blocking Mask", EditOptions.MENU_MASK_REMOVE_EAST, cell, pt);
+                        AddContextMenuItem("Delete West Partially Blocking Mask", EditOptions.DeleteWestBlock, cell, pt);
                     }
                     else if (westMasked)
                     {
-                        AddContextMenuItem("Delete West Completely Blocking Mask", EditOptions.MENU_MASK_REMOVE_WEST, cell, pt);
+                        AddContextMenuItem("Delete West Completely Blocking Mask", EditOptions.DeleteWestMask, cell, pt);
                     }
                     else
                     {
-                        AddContextMenuItem("Add West Completely Blocking Mask", EditOptions.MENU_ADD_WEST_MASK, cell, pt);
+                        AddContextMenuItem("Add West Completely Blocking Mask", EditOptions.AddWestMask, cell, pt);
                     }
 
                     if (northPartiallyMasksed)
                     {
-                        AddContextMenuItem("Delete South Partially Blocking Mask", EditOptions.MENU_MASK_REMOVE_NORTH, cell, pt);
+                        AddContextMenuItem("Delete South Partially Blocking Mask", EditOptions.DeleteSouthBlock, cell, pt);
                     }
                     else if (southMasked)
                     {
-                        AddContextMenuItem("Delete South Completely Blocking Mask", EditOptions.MENU_MASK_REMOVE_SOUTH, cell, pt);
+                        AddContextMenuItem("Delete South Completely Blocking Mask", EditOptions.DeleteSouthMask, cell, pt);
                     }
                     else
                     {
-                        AddContextMenuItem("Add South Completely Blocking Mask", EditOptions.MENU_ADD_SOUTH_MASK, cell, pt);
+                        AddContextMenuItem("Add South Completely Blocking Mask", EditOptions.AddSouthMask, cell, pt);
                     }
                 }
             }
@@ -212,12 +212,12 @@ namespace EVRALIX.EE
             // is always offered.
             if (m_selection.Objects.Count == 1 && m_selection[0] is Point3D)
             {
-                AddContextMenuItem("Edit Data Point", EditOptions.MENU_SCATTER_LAYER_EDIT, null, pt);
-                AddContextMenuItem("Copy Selected Data Point Here", EditOptions.MENU_SCATTER_LAYER_COPY, null, pt);
-                AddContextMenuItem("Move Selected Data Point Here", EditOptions.MENU_SCATTER_LAYER_MOVE, null, pt);
-                AddContextMenuItem("Delete Data Point", EditOptions.MENU_SCATTER_LAYER_DELETE, null, pt);
+                AddContextMenuItem("Edit Data Point", EditOptions.EditXYZDataPoint, null, pt);
+                AddContextMenuItem("Copy Selected Data Point Here", EditOptions.CopyXYZDataPoint, null, pt);
+                AddContextMenuItem("Move Selected Data Point Here", EditOptions.MoveXYZDataPoint, null, pt);
+                AddContextMenuItem("Delete Data Point", EditOptions.DeleteXYZDataPoint, null, pt);
             }
-            AddContextMenuItem("Create New Data Point", EditOptions.MENU_SCATTER_LAYER_ADD, null, pt);
+            AddContextMenuItem("Create New Data Point", EditOptions.CreateXYZDataPoint, null, pt);
         }
         public void PhotoContextMenu(PhotoLayer layer, Point3D pt)
         {
@@ -241,20 +241,20 @@ namespace EVRALIX.EE
                 if (sel != null)
                 {
                     //then show the menu
-                    AddContextMenuItem("Move Selected Photo ...", EditOptions.MENU_PHOTO_MOVE, layer, pt);
+                    AddContextMenuItem("Move Selected Photo ...", EditOptions.MovePhoto, layer, pt);
                     // Resizing is offered only when the photo is drawn as a thumbnail and a 256
                     // map image can be produced.
                     if (sel.ShowThumbnail && sel.MapImage(256) != null)
-                        AddContextMenuItem("Set Selected Photo Size ...", EditOptions.MENU_PHOTO_RESIZE, layer, pt);
+                        AddContextMenuItem("Set Selected Photo Size ...", EditOptions.SizePhoto, layer, pt);
 
                     // The toggle text names the state the photo will switch to.
-                    AddContextMenuItem((sel.ShowThumbnail ? "Show Selected Photo as Marker" : "Show Selected Photo as Thumbnail"), EditOptions.MENU_PHOTO_TOGGLE_SIZE, layer, pt);
-                    AddContextMenuItem("Remove Selected Photo", EditOptions.MENU_PHOTO_REMOVE, layer, pt);
+                    AddContextMenuItem((sel.ShowThumbnail ? "Show Selected Photo as Marker" : "Show Selected Photo as Thumbnail"), EditOptions.TogglePhotoThumbnail, layer, pt);
+                    AddContextMenuItem("Remove Selected Photo", EditOptions.DeletePhoto, layer, pt);
                 }
             }
 
             //then allow the user to define a new one
-            AddContextMenuItem("Add Photos ...", EditOptions.MENU_PHOTO_ADD, layer, pt);
+            AddContextMenuItem("Add Photos ...", EditOptions.AddPhoto, layer, pt);
         }
         #endregion
     }

@@ -101,12 +101,12 @@ namespace EVRALIX.EE
 
             SelectedObject currentSeletedObject = (SelectedObject)m_selection.Objects[0];
 
-            AddContextMenuItem("Ship Properties", EditOptions.EditShip, currentSeletedObject, pt);
-            AddContextMenuItem("Set Focusing Object", EditOptions.SetFocusShip, currentSeletedObject, pt);
+            AddContextMenuItem("Ship Properties", EditOptions.ViewShipTrack, currentSeletedObject, pt);
+            AddContextMenuItem("Set Focusing Object", EditOptions.SetFocusingObject, currentSeletedObject, pt);
             if (layer.IsEditable)
             {
                 AddContextMenuItem("Insert Single Track Point", EditOptions.InsertSingleTrackPoint, currentSeletedObject, pt);
-                AddContextMenuItem("Insert Multiple Track Points", EditOptions.InsertMutipleTrackPoints, currentSeletedObject, pt);
+                AddContextMenuItem("Insert Multiple Track Points", EditOptions.InsertMultipleTrackPoints, currentSeletedObject, pt);
 
                 // The first selection entry is read again here and after the proximity check, so
                 // the Level test below sees whichever entry is current at that point.
@@ -130,11 +130,11 @@ namespace EVRALIX.EE
                 // track, so only then are point-level delete and break offered.
                 if (currentSeletedObject.Level > 2)
                 {
-                    AddContextMenuItem("Delete Selected Track Point", EditOptions.DeleteSelectedTrackPoint, currentSeletedObject, pt);
-                    AddContextMenuItem("Break Selected Track Point", EditOptions.BreakSelectedTrackPoint, currentSeletedObject, pt);
+                    AddContextMenuItem("Delete Selected Track Point", EditOptions.DeleteTrackPoint, currentSeletedObject, pt);
+                    AddContextMenuItem("Break Selected Track Point", EditOptions.BreakTrackPoint, currentSeletedObject, pt);
                 }
-                AddContextMenuItem("Delete Selected Ship Track", EditOptions.DeleteSelectedShipTrack, currentSeletedObject, pt);
-                AddContextMenuItem("Delete Selected Ship and Tracks", EditOptions.DeleteSelectedShipTracks, currentSeletedObject, pt);
+                AddContextMenuItem("Delete Selected Ship Track", EditOptions.DeleteShipTrack, currentSeletedObject, pt);
+                AddContextMenuItem("Delete Selected Ship and Tracks", EditOptions.DeleteShip, currentSeletedObject, pt);
             }
         }
         /// <summary>
@@ -171,30 +171,30 @@ namespace EVRALIX.EE
                 if (selectedLayer.Group == EE_GroupEnum.TransportFunctions)
                 {
                     AddContextMenuItem("View Rose Plot", EditOptions.ViewRosePlot, selectedCell, pt);
-                    AddContextMenuItem("DownStream Projection", EditOptions.DownstreamProjection, selectedCell, pt);
+                    AddContextMenuItem("DownStream Projection", EditOptions.DownStreamProjection, selectedCell, pt);
                     if (selectedLayer is EE_Surface)
                     {
-                        AddContextMenuItem("Show Time Series Contours", EditOptions.ShowTimeSeriesContours, selectedCell, pt);
+                        AddContextMenuItem("Show Time Series Contours", EditOptions.ViewTimeSeriesContour, selectedCell, pt);
                     }
                 }
                 else if (selectedLayer is EE_Surface)
                 {
-                    AddContextMenuItem("Show Time Series Contours", EditOptions.ShowTimeSeriesContours, selectedCell, pt);
+                    AddContextMenuItem("Show Time Series Contours", EditOptions.ViewTimeSeriesContour, selectedCell, pt);
                 }
 
                 // The XYZ and polyline actions work on the whole current selection, while the
                 // clicked cell is passed along only as context.
                 if (m_selection is not null && m_selection.Objects.Count > 0)
                 {
-                    AddContextMenuItem("Interpolate XYZ Data to Selected Cells", EditOptions.InterpXYZToSelectedCells, selectedCell, pt);
-                    AddContextMenuItem("Export Selected Cells to XYZ File", EditOptions.ExportSelectToXYZFile, selectedCell, pt);
-                    AddContextMenuItem("Create Polylines from Selected Cells", EditOptions.CreateContoursFromSelectedCells, selectedCell, pt);
+                    AddContextMenuItem("Interpolate XYZ Data to Selected Cells", EditOptions.InterpCellXYZData, selectedCell, pt);
+                    AddContextMenuItem("Export Selected Cells to XYZ File", EditOptions.ExportCellXYZFile, selectedCell, pt);
+                    AddContextMenuItem("Create Polylines from Selected Cells", EditOptions.CreateCellPolyline, selectedCell, pt);
                     // Per-cell editing and copying need exactly one selected object, an editable
                     // layer, and the first time step (Index 0).
                     if (m_selection.Objects.Count == 1 && selectedLayer.IsEditable && timeControl1.Index == 0)
                     {
-                        AddContextMenuItem("Edit Cell properties", EditOptions.EditCellSurfaceProperty, selectedCell, pt);
-                        AddContextMenuItem("Copy Cell properties", EditOptions.CopyCellSurfaceProperty, selectedCell, pt);
+                        AddContextMenuItem("Edit Cell properties", EditOptions.EditCellProperties, selectedCell, pt);
+                        AddContextMenuItem("Copy Cell properties", EditOptions.CopyCellProperties, selectedCell, pt);
                     }
                 }
             }
@@ -219,7 +219,7 @@ namespace EVRALIX.EE
                 if (m_selection is not null && m_selection.Objects.Count > 0 && selectedLayer.Group == EE_GroupEnum.TransportFunctions)
                 {
                     AddContextMenuItem("View Rose Plot", EditOptions.ViewRosePlot, selectedCell, pt);
-                    AddContextMenuItem("DownStream Projection", EditOptions.DownstreamProjection, selectedCell, pt);
+                    AddContextMenuItem("DownStream Projection", EditOptions.DownStreamProjection, selectedCell, pt);
                 }
             }
         }
@@ -245,10 +245,10 @@ namespace EVRALIX.EE
                     // activation.
                     if (cell != null && cell.IsActive)
                     { // need to delete item
-                        AddContextMenuItem("Remove/Deactivate Grid Cell", EditOptions.DeleteGridCell, cell, pt);
-                        AddContextMenuItem("Rotate Grid Cell Corners", EditOptions.RotateGridCellCorners, cell, pt);
-                        AddContextMenuItem("Auto Rotate Grid Cell Corners", EditOptions.AutoRotateGridCellCorners, cell, pt);
-                        AddContextMenuItem("Reverse Grid Cell Corners", EditOptions.ReverseGridCellCorners, cell, pt);
+                        AddContextMenuItem("Remove/Deactivate Grid Cell", EditOptions.RemoveGridCell, cell, pt);
+                        AddContextMenuItem("Rotate Grid Cell Corners", EditOptions.RotateGridCell, cell, pt);
+                        AddContextMenuItem("Auto Rotate Grid Cell Corners", EditOptions.AutoRotateGridCell, cell, pt);
+                        AddContextMenuItem("Reverse Grid Cell Corners", EditOptions.ReverseGridCell, cell, pt);
                     }
                     else
                     {  // need to add cell
@@ -258,16 +258,16 @@ namespace EVRALIX.EE
                     int ttype = m_model.Grid.TriangularType(m_selection.AsGridCells());
                     if (ttype == 0)
                     {
-                        AddContextMenuItem("Change to Triangular Cells", EditOptions.ChangeToTriangularCells, cell, pt);
-                        AddContextMenuItem("Change to Quadrangular Cells", EditOptions.ChangeToQuadrangularCells, cell, pt);
+                        AddContextMenuItem("Change to Triangular Cells", EditOptions.TriangularCells, cell, pt);
+                        AddContextMenuItem("Change to Quadrangular Cells", EditOptions.QuadrangularCells, cell, pt);
                     }
                     else if (ttype == 1)
                     {
-                        AddContextMenuItem("Change to Quadrangular Cells", EditOptions.ChangeToQuadrangularCells, cell, pt);
+                        AddContextMenuItem("Change to Quadrangular Cells", EditOptions.QuadrangularCells, cell, pt);
                     }
                     else if (ttype == 2)
                     {
-                        AddContextMenuItem("Change to Triangular Cells", EditOptions.ChangeToTriangularCells, cell, pt);
+                        AddContextMenuItem("Change to Triangular Cells", EditOptions.TriangularCells, cell, pt);
                     }
                 }
 
@@ -298,26 +298,26 @@ namespace EVRALIX.EE
                 {
                     if (cell.North == null || cell.South == null)
                     {
-                        AddContextMenuItem("Add N-S Connection for Current Cell", EditOptions.AddNSCell, cell, pt);
-                        AddContextMenuItem("Add N-S Connections for Selected Cells", EditOptions.AddNSCellSel, cell, pt);
+                        AddContextMenuItem("Add N-S Connection for Current Cell", EditOptions.AddNSConnection, cell, pt);
+                        AddContextMenuItem("Add N-S Connections for Selected Cells", EditOptions.AddNSGroup, cell, pt);
                     }
                     if (cell.East == null || cell.West == null)
                     {
-                        AddContextMenuItem("Add E-W Connection for Current Cell", EditOptions.AddEWCell, cell, pt);
-                        AddContextMenuItem("Add E-W Connections for Selected Cells", EditOptions.AddEWCellSel, cell, pt);
+                        AddContextMenuItem("Add E-W Connection for Current Cell", EditOptions.AddEWConnection, cell, pt);
+                        AddContextMenuItem("Add E-W Connections for Selected Cells", EditOptions.AddEWGroup, cell, pt);
                     }
                 }
                 else if (cellNS != null)
                 {
-                    AddContextMenuItem("Delete Current N-S Connection", EditOptions.DeleteNSCell, cell, pt);
-                    AddContextMenuItem("Delete Selected N-S Connections", EditOptions.DeleteNSCellSel, cell, pt);
-                    AddContextMenuItem("Delete All N-S Connections", EditOptions.DeleteAllNSCell, cell, pt);
+                    AddContextMenuItem("Delete Current N-S Connection", EditOptions.DeleteNSConnection, cell, pt);
+                    AddContextMenuItem("Delete Selected N-S Connections", EditOptions.DeleteNSSelected, cell, pt);
+                    AddContextMenuItem("Delete All N-S Connections", EditOptions.DeleteNSGroup, cell, pt);
                 }
                 else if (cellEW != null)
                 {
-                    AddContextMenuItem("Delete Current E-W Connection", EditOptions.DeleteEWCell, cell, pt);
-                    AddContextMenuItem("Delete Selected E-W Connections", EditOptions.DeleteEWCellSel, cell, pt);
-                    AddContextMenuItem("Delete All E-W Connections", EditOptions.DeleteAllEWCell, cell, pt);
+                    AddContextMenuItem("Delete Current E-W Connection", EditOptions.DeleteEWConnection, cell, pt);
+                    AddContextMenuItem("Delete Selected E-W Connections", EditOptions.DeleteEWSelected, cell, pt);
+                    AddContextMenuItem("Delete All E-W Connections", EditOptions.DeleteEWGroup, cell, pt);
                 }
             }
         }
@@ -343,12 +343,12 @@ namespace EVRALIX.EE
                 // nearest one.
                 if (Math.Sqrt(Math.Pow(sta.X - pt.X, 2) + Math.Pow(sta.Y - pt.Y, 2)) < pixel_distance)
                 {
-                    AddContextMenuItem("View Data Series", EditOptions.ViewDataSeries, null, pt);
-                    AddContextMenuItem("Edit Data Series", EditOptions.EditDataSeries, null, pt);
+                    AddContextMenuItem("View Data Series", EditOptions.ViewWeightingStation, null, pt);
+                    AddContextMenuItem("Edit Data Series", EditOptions.EditWeightingStation, null, pt);
                     // Wind roses are offered only when the layer selected in the layer control is
                     // a StationLayer.
                     if (obj is StationLayer)
-                        AddContextMenuItem("Show Wind Roses", EditOptions.ShowWindRoses, null, pt);
+                        AddContextMenuItem("Show Wind Roses", EditOptions.ShowWindRose, null, pt);
                     return sta;
                 }
             }
@@ -372,7 +372,7 @@ namespace EVRALIX.EE
                 // not a boundary element is present.
                 if (layer.IsEditable)
                 {
-                    AddContextMenuItem("Add New Boundary Group", EditOptions.AddNewBoundaryGroup, cell, pt);
+                    AddContextMenuItem("Add New Boundary Group", EditOptions.AddBcGroup, cell, pt);
                 }
 
                 if (obj1 == null)
@@ -380,9 +380,9 @@ namespace EVRALIX.EE
                     // not boundary cell
                     if (layer.IsEditable)
                     {
-                        AddContextMenuItem("Delete Boundary Cell", EditOptions.DeleteBoundaryCell, cell, pt);
-                        AddContextMenuItem("Delete Entire Boundary Group", EditOptions.DeleteBoundaryGroup, cell, pt);
-                        AddContextMenuItem("Delete Entire Boundary Group and all associated series", EditOptions.DeleteBoundaryGroupSeries, cell, pt);
+                        AddContextMenuItem("Delete Boundary Cell", EditOptions.DeleteBcCell, cell, pt);
+                        AddContextMenuItem("Delete Entire Boundary Group", EditOptions.DeleteBcGroup, cell, pt);
+                        AddContextMenuItem("Delete Entire Boundary Group and all associated series", EditOptions.DeleteBcGroupandSeries, cell, pt);
 
                         // Checks all eight neighbours, including diagonals. Joining an adjacent
                         // group is offered if any neighbour holds a boundary element.
@@ -397,7 +397,7 @@ namespace EVRALIX.EE
                         if (obj11 != null || obj12 != null || obj13 != null || obj14 != null
                             || obj15 != null || obj16 != null || obj17 != null || obj18 != null)
                         {
-                            AddContextMenuItem("Add Cell to Adjacent Boundary Group", EditOptions.AddCellToBoundaryGroup, cell, pt);
+                            AddContextMenuItem("Add Cell to Adjacent Boundary Group", EditOptions.AddBcCellAdjacent, cell, pt);
                         }
                     }
                 }
@@ -405,11 +405,11 @@ namespace EVRALIX.EE
                 {
                     if (layer.IsEditable)
                     {
-                        AddContextMenuItem("Edit Boundary Group", EditOptions.EditBoundaryGroup, cell, pt);
-                        AddContextMenuItem("Edit Boundary Cell", EditOptions.EditBoundaryCell, cell, pt);
-                        AddContextMenuItem("Delete Boundary Cell", EditOptions.DeleteBoundaryCell, cell, pt);
-                        AddContextMenuItem("Delete Entire Boundary Group", EditOptions.DeleteBoundaryGroup, cell, pt);
-                        AddContextMenuItem("Delete Entire Boundary Group and all associated series", EditOptions.DeleteBoundaryGroupSeries, cell, pt);
+                        AddContextMenuItem("Edit Boundary Group", EditOptions.EditBcGroup, cell, pt);
+                        AddContextMenuItem("Edit Boundary Cell", EditOptions.EditBcCell, cell, pt);
+                        AddContextMenuItem("Delete Boundary Cell", EditOptions.DeleteBcCell, cell, pt);
+                        AddContextMenuItem("Delete Entire Boundary Group", EditOptions.DeleteBcGroup, cell, pt);
+                        AddContextMenuItem("Delete Entire Boundary Group and all associated series", EditOptions.DeleteBcGroupandSeries, cell, pt);
                     }
                     bool showLookup = true;
                     // For withdrawal/return cells the group view is offered only under time-series
@@ -417,11 +417,11 @@ namespace EVRALIX.EE
                     if (obj1 is BcWRPair wrCell)
                         showLookup = wrCell.Control.Type == EFDC.Control.ControlEnum.TimeSeries;
                     if (showLookup)
-                        AddContextMenuItem("View Boundary Group", EditOptions.ViewBoundaryGroup, cell, pt);
+                        AddContextMenuItem("View Boundary Group", EditOptions.ViewBcGroup, cell, pt);
 
                     if (m_model.IsSedimentOn && !(obj1 is BcStructCell)) // SGC structures don't have sediment
                     {
-                        AddContextMenuItem("View Boundary Group TSS", EditOptions.ViewBoundaryGroupTSS, cell, pt);
+                        AddContextMenuItem("View Boundary Group TSS", EditOptions.ViewTSSBcGroup, cell, pt);
                     }
                     if (obj1 is BcLevelCell)
                     {
@@ -429,7 +429,7 @@ namespace EVRALIX.EE
                         if (bc.Model.Results.IsOutputBcReady)
                         { // isferc.out loaded
                             AddContextMenuItem("View Open Boundary Cell Flow", EditOptions.ViewBcCellFlow, cell, pt);
-                            AddContextMenuItem("View Open Boundary Group Flow", EditOptions.ViewBoundaryGroupFlow, cell, pt);
+                            AddContextMenuItem("View Open Boundary Group Flow", EditOptions.ViewBcGroupFlow, cell, pt);
                         }
                     }
                     else if (obj1 is BcPtSrcCell)
@@ -442,7 +442,7 @@ namespace EVRALIX.EE
                         if (bc.Model.Results.IsOutputBcReady)
                         { // isferc.out loaded
                             AddContextMenuItem("View Withdrawal/Return Cell Flow", EditOptions.ViewBcCellFlow, cell, pt);
-                            AddContextMenuItem("View Withdrawal/Return Group Flow", EditOptions.ViewBoundaryGroupFlow, cell, pt);
+                            AddContextMenuItem("View Withdrawal/Return Group Flow", EditOptions.ViewBcGroupFlow, cell, pt);
                         }
                     }
                     else if (obj1 is BcStructCell)
@@ -455,21 +455,21 @@ namespace EVRALIX.EE
                             && bc.Group.FlowControlType != FlowControlType.PrecalculatedDirection
                             && bc.Group.FlowControlType != FlowControlType.PrecalculatedBidirectionalDirection)
                         {
-                            AddContextMenuItem("View Cell Lookup Table", EditOptions.ViewCellLookupTable, cell, pt);
+                            AddContextMenuItem("View Cell Lookup Table", EditOptions.ViewBcCellLookupTable, cell, pt);
                         }
                         if (bc.Model.Results.IsOutputBcReady)
                         { // isferc.out loaded
                             AddContextMenuItem("View Hydraulic Structure Cell Flow", EditOptions.ViewBcCellFlow, cell, pt);
-                            AddContextMenuItem("View Hydraulic Structure Group Flow", EditOptions.ViewBoundaryGroupFlow, cell, pt);
+                            AddContextMenuItem("View Hydraulic Structure Group Flow", EditOptions.ViewBcGroupFlow, cell, pt);
                             // Opening and sill views need loaded boundary output and a
                             // structure-type control. The null check covers structures with no
                             // control.
                             if (bc.Control is not null && bc.Control.Type == EFDC.Control.ControlEnum.Structure)
                             {
                                 AddContextMenuItem("View Opening States", EditOptions.ViewOpeningStates, cell, pt);
-                                AddContextMenuItem("View Opening Heights", EditOptions.ViewOpeningHeights, cell, pt);
-                                AddContextMenuItem("View Opening Widths", EditOptions.ViewOpeningWidths, cell, pt);
-                                AddContextMenuItem("View Sill Level Changes", EditOptions.ViewSillLevelChanges, cell, pt);
+                                AddContextMenuItem("View Opening Heights", EditOptions.ViewOpeningHeight, cell, pt);
+                                AddContextMenuItem("View Opening Widths", EditOptions.ViewOpeningWith, cell, pt);
+                                AddContextMenuItem("View Sill Level Changes", EditOptions.ViewOpeningSill, cell, pt);
                             }
                         }
                     }
@@ -479,13 +479,13 @@ namespace EVRALIX.EE
                         if (bc.Model.Results.IsOutputBcReady)
                         { // isferc.out loaded
                             AddContextMenuItem("View Jet/Plume Cell Flow", EditOptions.ViewBcCellFlow, cell, pt);
-                            AddContextMenuItem("View Jet/Plume Group Flow", EditOptions.ViewBoundaryGroupFlow, cell, pt);
+                            AddContextMenuItem("View Jet/Plume Group Flow", EditOptions.ViewBcGroupFlow, cell, pt);
                         }
                     }
                     // The tidal data download needs a level boundary cell and a non-empty
                     // selection.
                     if (obj1 is BcLevelCell && m_selection.Objects.Count > 0) {
-                        AddContextMenuItem("Download Online Data for Tidal Level", EditOptions.DownloadStfsData, cell, pt);
+                        AddContextMenuItem("Download Online Data for Tidal Level", EditOptions.DownloadOnlineDataForTidalLevel, cell, pt);
                     }
                 }
             }
@@ -499,7 +499,7 @@ namespace EVRALIX.EE
 
                 AddContextMenuItem("Flip Horizontal Alignment", EditOptions.FlipLabelHAlign, null, pt);
                 AddContextMenuItem("Flip Vertical Alignment", EditOptions.FlipLabelVAlign, null, pt);
-                AddContextMenuItem("Turn Label Off", EditOptions.TurnLabelOff, null, pt);
+                AddContextMenuItem("Turn Label Off", EditOptions.TurnOffLabel, null, pt);
             }
         }
         /// <summary>
@@ -516,10 +516,10 @@ namespace EVRALIX.EE
             // core. Otherwise the click offers creation only.
             if (m_selection.Objects.Count > 0 && m_selection[0] is BedCore)
             {
-                ToolStripMenuItem edit = AddContextMenuItem("Edit Bed Core", EditOptions.EditBedCore, null, pt);
-                ToolStripMenuItem copy = AddContextMenuItem("Copy Selected Bed Core Here", EditOptions.CopySelectedBedCoreHere, null, pt);
-                ToolStripMenuItem move = AddContextMenuItem("Move Selected Bed Core Here", EditOptions.MoveSelectedBedCoreHere, null, pt);
-                ToolStripMenuItem del = AddContextMenuItem("Delete Bed Core", EditOptions.DeleteBedCore, null, pt);
+                ToolStripMenuItem edit = AddContextMenuItem("Edit Bed Core", EditOptions.EditSedBedCore, null, pt);
+                ToolStripMenuItem copy = AddContextMenuItem("Copy Selected Bed Core Here", EditOptions.CopySedBedCore, null, pt);
+                ToolStripMenuItem move = AddContextMenuItem("Move Selected Bed Core Here", EditOptions.MoveSedBedCore, null, pt);
+                ToolStripMenuItem del = AddContextMenuItem("Delete Bed Core", EditOptions.DeleteSedBedCore, null, pt);
 
                 // With several cores selected, each top item gets one submenu entry per core,
                 // carrying the selection index i. Every entry is cast to BedCore, so a mixed
@@ -533,16 +533,16 @@ namespace EVRALIX.EE
                         // D50 125.6 gives "Name (126 μm)".
                         string s = string.Format("{0} ({1:f0} μm)", bc.Name, bc.D50);
 
-                        AddContextSubMenuItem(edit, s, EditOptions.EditBedCore, null, pt, i);
-                        AddContextSubMenuItem(copy, s, EditOptions.CopySelectedBedCoreHere, null, pt, i);
-                        AddContextSubMenuItem(move, s, EditOptions.MoveSelectedBedCoreHere, null, pt, i);
-                        AddContextSubMenuItem(del, s, EditOptions.DeleteBedCore, null, pt, i);
+                        AddContextSubMenuItem(edit, s, EditOptions.EditSedBedCore, null, pt, i);
+                        AddContextSubMenuItem(copy, s, EditOptions.CopySedBedCore, null, pt, i);
+                        AddContextSubMenuItem(move, s, EditOptions.MoveSedBedCore, null, pt, i);
+                        AddContextSubMenuItem(del, s, EditOptions.DeleteSedBedCore, null, pt, i);
                     }
                 }
             }
             else
             {  // node selection
-                AddContextMenuItem("Create New Bed Core", EditOptions.CreateNewBedCore, null, pt);
+                AddContextMenuItem("Create New Bed Core", EditOptions.CreateSedBedCore, null, pt);
             }
         }
         /// <summary>

@@ -23,11 +23,11 @@ namespace EVRALIX.EE
 			// creating a new label instead.
 			if (m_selection.Objects.Count == 1 && m_selection[0] is TextLabel)
 			{
-				AddContextMenuItem("Edit Label", EditOptions.LabelEdit_Edit, null, pt);
-				AddContextMenuItem("Delete Label", EditOptions.LabelEdit_Delete, null, pt);
+				AddContextMenuItem("Edit Label", EditOptions.EditLabel, null, pt);
+				AddContextMenuItem("Delete Label", EditOptions.DeleteLabel, null, pt);
 			}
 			else
-				AddContextMenuItem("Create New Label", EditOptions.LabelEdit_New, null, pt);
+				AddContextMenuItem("Create New Label", EditOptions.CreateLabel, null, pt);
 		}
 
 		private ToolStripMenuItem AddContextSubMenuItem(ToolStripMenuItem parent, string text, EditOptions opt, object obj, Point3D point, int idx = 0)

@@ -43,94 +43,22 @@ namespace EVRALIX.EE
                 case EditOptions.EditBcGroup:
                 case EditOptions.EditBcCell:
                 #region Edit Bc Cell
-                    // Water surface, sediment, salinity and temperature groups share the
-                    // open-boundary editor, which gets the group type to tell them apart.
-                    if (obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Water_Surface ||
-                        obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Sediment ||
-                        obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Salinity ||
-                        obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Temperature)
-                    {
-                        // The "as" casts hand each editor a null cell when the found cell is not
-                        // of the expected kind.
-                        var frmBcLevel = new frmBcOpen(this, m_model, obj.Group, obj.Group.Type, false, bcCell as BcLevelCell);
-                        // Lets the editor highlight the cell it is working on in this map view.
-                        frmBcLevel.OnShowCell += ShowWorkingCell;
-                        SetControlCenter(frmBcLevel);
-                        frmBcLevel.ShowDialog(this);
-                        return;
-                    }
-                    else if (obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Flows)
-                    {
-                        var frmBcFlow = new frmBcFlow(this, m_model, obj.Group, bcCell as BcPtSrcCell);
-                        frmBcFlow.OnShowCell += ShowWorkingCell;
-                        SetControlCenter(frmBcFlow);
-                        frmBcFlow.ShowDialog(this);
-                        return;
-                    }
-                    else if (obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Withdrawal_Return)
-                    {
-                        var frmBcWR = new frmBcWR(this, m_model, obj.Group, bcCell as EVRALIX.EFDC.BoundaryConditions.BcWRPair);
-                        frmBcWR.OnShowCell += ShowWorkingCell;
-                        SetControlCenter(frmBcWR);
-                        frmBcWR.ShowDialog(this);
-                        return;
-                    }
-                    else if (obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Hydraulic_Structure)
-                    {
-                        var frmBcStruct = new frmBcStructure(this, m_model, obj.Group, bcCell as EVRALIX.EFDC.BoundaryConditions.BcStructCell);
-                        frmBcStruct.OnShowCell += ShowWorkingCell;
-                        SetControlCenter(frmBcStruct);
-                        frmBcStruct.ShowDialog(this);
-                        return;
-                    }
-                    else if (obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Jet)
-                    {
-                        var frmBcJetPlume = new frmBcJetPlume(this, m_model, obj.Group, bcCell as EVRALIX.EFDC.BoundaryConditions.BcJetPlumeCell);
-                        frmBcJetPlume.OnShowCell += ShowWorkingCell;
-                        SetControlCenter(frmBcJetPlume);
-                        frmBcJetPlume.ShowDialog(this);
-                        return;
-                    }     
+                    // Each group kind opens its own editor, handed the cell found in that group.
+                    BoundaryEdits.EditBcGroupDialog(this, m_model, obj.Group, bcCell);
+                    return;
                 #endregion
-                    // Reached only when the group type matches none of the editor branches;
-                    // nothing is opened.
-                    break;
                 #endregion
 
                 #region Delete Cell From Group
                 case EditOptions.DeleteBcCell:
-                    EE_Boundary.DeleteBcCellBelongGroups(obj.Group, bcCell);
+                    BoundaryEdits.DeleteBcCellBelongGroups(m_model, obj.Group, i, j);
                     return;
                 #endregion
 
                 #region Delete Cell Group
                 case EditOptions.DeleteBcGroup:
                     #region Delete BC Cell Group
-                    // Each group type lives in its own model list, so deletion must target the
-                    // list matching the type; the level list holds all four level-style types.
-                    if (obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Water_Surface ||
-                       obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Sediment ||
-                       obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Salinity ||
-                       obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Temperature)
-                    {
-                        EE_Boundary.DeleteBcGroup(m_model.BcGroupLevel, obj.Group);
-                    }
-                    else if (obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Flows)
-                    {
-                        EE_Boundary.DeleteBcGroup(m_model.BcGroupFlow, obj.Group);
-                    }
-                    else if (obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Withdrawal_Return)
-                    {
-                        EE_Boundary.DeleteBcGroup(m_model.BcGroupWR, obj.Group);
-                    }
-                    else if (obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Hydraulic_Structure)
-                    {
-                        EE_Boundary.DeleteBcGroup(m_model.BcGroupStruct, obj.Group);
-                    }
-                    else if (obj.Group.Type == EVRALIX.EFDC.BoundaryConditions.BoundaryType.Jet)
-                    {
-                        EE_Boundary.DeleteBcGroup(m_model.BcGroupJet, obj.Group);
-                    }    
+                    BoundaryEdits.DeleteBcGroup(m_model, obj.Group);
                     // The map is redrawn after any delete attempt so the removed group's cells
                     // disappear from the view.
                     glControl1.Invalidate();
@@ -139,34 +67,34 @@ namespace EVRALIX.EE
                 #endregion
 
                 #region View Cell Group
-                case EditOptions.BCCellGroup:
-                    EE_Boundary.View_BCGroups(this.MdiParent, m_model, obj.Group);
+                case EditOptions.ViewBcGroup:
+                    EE_Boundary.View_BCGroups(this.MdiParent, m_model, obj.Group, false);
                     return;
                 #endregion
 
                 #region Edit Group Name
-                case EditOptions.BCRenameGroup:
-                    EE_Boundary.EditBcGroupLabel(this.MdiParent, m_model, obj.Group);
+                case EditOptions.EditBcLabel:
+                    BoundaryEdits.EditBcGroupLabel(this.MdiParent, obj.Group);
                     // Redraws so the new group label shows on the map.
                     glControl1.Invalidate();
                     break;
             #endregion
 
                 #region View Group Flow
-                case EditOptions.BCViewGroupFlow:
+                case EditOptions.ViewBcGroupFlow:
                     EE_Boundary.View_BC_Group_Flow(this.MdiParent, m_model, obj.Group);
                     return;
                 #endregion
 
                 #region View HS Flow
-                case EditOptions.ViewHSFlowPlot:
-                case EditOptions.ViewHSHeadPlot:
-                case EditOptions.ViewHSBlock1Extra1Plot:
-                case EditOptions.ViewHSBlock2Extra1Plot:
-                    // The HS plot index is the option's distance from ViewHSFlowPlot, so these
-                    // four enum members must stay consecutive in that order: flow gives 0, head 1,
-                    // block 1 extra gives 2, block 2 extra gives 3.
-                    EE_Boundary.View_BC_HSGroup(this.MdiParent, m_model, obj.Group, (int)obj.Option - (int)EditOptions.ViewHSFlowPlot);
+                case EditOptions.ViewOpeningStates:
+                case EditOptions.ViewOpeningHeight:
+                case EditOptions.ViewOpeningWith:
+                case EditOptions.ViewOpeningSill:
+                    // The HS plot index is the option's distance from ViewOpeningStates, so these
+                    // four enum members must stay consecutive in that order: state gives 0,
+                    // height 1, width 2, sill 3.
+                    EE_Boundary.View_BC_HSGroup(this.MdiParent, m_model, obj.Group, (int)obj.Option - (int)EditOptions.ViewOpeningStates);
                     return;
 
                 #endregion
@@ -183,19 +111,17 @@ namespace EVRALIX.EE
             m_menu.Items.Add(item);
             switch (opt)
             {
-                case EditOptions.BCCellGroup:
+                case EditOptions.ViewBcGroup:
                 case EditOptions.DeleteBcGroup:
                 case EditOptions.DeleteBcCell:
-                case EditOptions.BCRenameGroup:
-                case EditOptions.ViewHSFlowPlot:
-                case EditOptions.ViewHSHeadPlot:
-                case EditOptions.ViewHSBlock1Extra1Plot:
-                case EditOptions.ViewHSBlock2Extra1Plot:
-                case EditOptions.BCViewGroupFlow:
-                case EditOptions.EditBcInflow:
+                case EditOptions.EditBcLabel:
+                case EditOptions.ViewOpeningStates:
+                case EditOptions.ViewOpeningHeight:
+                case EditOptions.ViewOpeningWith:
+                case EditOptions.ViewOpeningSill:
+                case EditOptions.ViewBcGroupFlow:
                 case EditOptions.EditBcCell:
                 case EditOptions.EditBcGroup:
-                case EditOptions.BC_NEW:
                     // Group submenus are built only for a single selected object, and that object
                     // is then cast to Cell, so these options must only be offered when a cell is
                     // selected.
@@ -223,42 +149,35 @@ namespace EVRALIX.EE
 
                 // Station items get a submenu whose plot entries depend on the comparison type;
                 // continuous stations get calibration settings only.
-                case EditOptions.StationCaliParamMenu:
+                case EditOptions.Calibration:
                     if (obj is EFDC.Station)
                     {
                         EFDC.Station s = (EFDC.Station)obj;
 
-                        AddContextSubMenuItem(item, "Calibration Settings", EditOptions.StationCaliParamMain, s, point, 0);
+                        AddContextSubMenuItem(item, "Calibration Settings", EditOptions.CalibSettings, s, point, 0);
                         switch (s.Type)
                         {
-                            case EFDC.ComparisonType.Continuous:
+                            case EFDC.ComparisonType.HF:
                                 break;
                             case EFDC.ComparisonType.Flow:
-                            case EFDC.ComparisonType.Constituent:
-                                AddContextSubMenuItem(item, "Time Series Plot", EditOptions.StationCaliParamTimeSeriesPlots, s, point, 0);
-                                AddContextSubMenuItem(item, "Correlation Plot", EditOptions.StationCaliParamCorrelationPlots, s, point, 0);
+                            case EFDC.ComparisonType.TS:
+                                AddContextSubMenuItem(item, "Time Series Plot", EditOptions.CalibTimeSeries, s, point, 0);
+                                AddContextSubMenuItem(item, "Correlation Plot", EditOptions.CalibCorrelation, s, point, 0);
                                 break;
-                            case EFDC.ComparisonType.Inflows:
-                            case EFDC.ComparisonType.Withdrawals:
-                                AddContextSubMenuItem(item, "Time Series Plot", EditOptions.StationCaliParamTimeSeriesPlots, s, point, 0);
+                            case EFDC.ComparisonType.HydraulicStructures:
+                            case EFDC.ComparisonType.CP:
+                                AddContextSubMenuItem(item, "Time Series Plot", EditOptions.CalibTimeSeries, s, point, 0);
                                 break;
-                            case EFDC.ComparisonType.WaterQualityGroup:
-                                AddContextSubMenuItem(item, "Vertical Profile Plot", EditOptions.StationCaliParamVerticalProfile, s, point, 0);
+                            case EFDC.ComparisonType.VP:
+                                AddContextSubMenuItem(item, "Vertical Profile Plot", EditOptions.CalibVertProfile, s, point, 0);
                                 break;
-                            case EFDC.ComparisonType.CruiseLine:
-                                AddContextSubMenuItem(item, "Cruise Line Plot", EditOptions.StationCaliParamCruiseALine, s, point, 0);
-                                AddContextSubMenuItem(item, "Cruise Profile Plot", EditOptions.StationCaliParamCruiseProfile, s, point, 0);
+                            case EFDC.ComparisonType.CR:
+                                AddContextSubMenuItem(item, "Cruise Line Plot", EditOptions.CalibCruiseLine, s, point, 0);
+                                AddContextSubMenuItem(item, "Cruise Profile Plot", EditOptions.CalibCruiseProfile, s, point, 0);
                                 break;
                         }
                     }
                     break;
-                // These options need no submenu and return straight away.
-                case EditOptions.PreferStr:
-                case EditOptions.PreviewChart:
-                case EditOptions.ModifyLayerThickness:
-                case EditOptions.DownloadPostviewPlot:
-                case EditOptions.DownloadPostviewPlotCurrent:
-                    return item;
             }
 
             return item;

@@ -83,7 +83,7 @@ namespace EVRALIX.EE
             }
             switch (opt.Option)
             {
-                case EditOptions.DELETE_CELL:
+                case EditOptions.RemoveGridCell:
                     {
                         // The cross cursor is shown while cells are removed and is reset to the
                         // default once DeleteCells returns.
@@ -149,7 +149,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.ROTATE_CELL:
+                case EditOptions.RotateGridCell:
                     {
                         foreach (Cell pickedCell in pickedCells)
                             pickedCell.Rotate();
@@ -158,7 +158,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.AUTO_ROTATE_CELL:
+                case EditOptions.AutoRotateGridCell:
                     {
                         foreach (Cell pickedCell in pickedCells)
                         {
@@ -169,7 +169,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.REVERSE_CELL:
+                case EditOptions.ReverseGridCell:
                     {
                         foreach (Cell pickedCell in pickedCells)
                             pickedCell.Reverse();
@@ -180,7 +180,7 @@ namespace EVRALIX.EE
                     }
                 // false sets the south variant and true (CELL_NORTH) the north one. Every layer is
                 // redrawn because a cell's shape affects all of them.
-                case EditOptions.CELL_SOUTH:
+                case EditOptions.TriangularCells:
                     {
                         m_model.Grid.UpdateTriangularCells(pickedCells, false);
                         foreach (Layer layer in m_layers)
@@ -189,7 +189,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.CELL_NORTH:
+                case EditOptions.QuadrangularCells:
                     {
                         m_model.Grid.UpdateTriangularCells(pickedCells, true);
                         foreach (Layer layer in m_layers)
@@ -201,7 +201,7 @@ namespace EVRALIX.EE
                 // This starts an interactive link. A connector is added at the clicked cell and
                 // its centre is kept in m_PtNE as the line anchor. The mouse switches to
                 // CONNECT_CELLS with line drawing, so the next click picks the other end.
-                case EditOptions.ADD_CELL_NS2:
+                case EditOptions.AddNSConnection:
                     {
                         ((ConnectionLayer)current).AddConnectorN(cell.Col, cell.Row);
                         ConnectionLayer cl = ((ConnectionLayer)current);
@@ -215,7 +215,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.ADD_CELL_EW2:
+                case EditOptions.AddEWConnection:
                     {
                         ((ConnectionLayer)current).AddConnectorE(cell.Col, cell.Row);
                         ConnectionLayer cl = ((ConnectionLayer)current);
@@ -228,7 +228,7 @@ namespace EVRALIX.EE
                         break;
                     }
                 // Group adds take the whole current selection (m_selection), not pickedCells.
-                case EditOptions.ADD_CELL_ALL_NS:
+                case EditOptions.AddNSGroup:
                     {
                         ((ConnectionLayer)current).Add2ListCells(m_model, m_selection);
                         ConnectionLayer cl = ((ConnectionLayer)current);
@@ -239,7 +239,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.ADD_CELL_ALL_EW:
+                case EditOptions.AddEWGroup:
                     {
                         ((ConnectionLayer)current).Add2ListCells(m_model, m_selection);
                         ConnectionLayer cl = ((ConnectionLayer)current);
@@ -252,7 +252,7 @@ namespace EVRALIX.EE
                     }
                 // Only the clicked cell's link is removed. REMOVE_SELECTED_CELLS_* handle the
                 // picked set.
-                case EditOptions.REMOVE_CELL_NS2:
+                case EditOptions.DeleteNSConnection:
                     {
                         (current as ConnectionLayer).RemoveCellNS(cell.Col, cell.Row);
                         (current as ConnectionLayer).ReDraw();
@@ -260,7 +260,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.REMOVE_CELL_EW2:
+                case EditOptions.DeleteEWConnection:
                     {
                         (current as ConnectionLayer).RemoveCellEW(cell.Col, cell.Row);
                         (current as ConnectionLayer).ReDraw();
@@ -268,7 +268,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.REMOVE_CELL_ALL_NS:
+                case EditOptions.DeleteNSGroup:
                     {
                         ConnectionLayer cl = ((ConnectionLayer)current);
                         cl.RemoveGroupNS();
@@ -277,7 +277,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.REMOVE_CELL_ALL_EW:
+                case EditOptions.DeleteEWGroup:
                     {
                         ConnectionLayer cl = ((ConnectionLayer)current);
                         cl.RemoveGroupEW();
@@ -286,7 +286,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.REMOVE_SELECTED_CELLS_NS:
+                case EditOptions.DeleteNSSelected:
                     {
                         (current as ConnectionLayer).RemoveSelectedNSs(pickedCells);
                         (current as ConnectionLayer).ReDraw();
@@ -294,7 +294,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.REMOVE_SELECTED_CELLS_EW:
+                case EditOptions.DeleteEWSelected:
                     {
                         (current as ConnectionLayer).RemoveSelectedEWs(pickedCells);
                         (current as ConnectionLayer).ReDraw();
@@ -302,7 +302,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.EDIT_MASK_LAYERS:
+                case EditOptions.EditBlockingMask:
                     {
                         // The dialog edits the layer blocks of all picked cells. The mask layer is
                         // redrawn and the model is reported only if it closes with OK.
@@ -317,7 +317,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.MASK_CELL_WEST:
+                case EditOptions.AddWestMask:
                     {
                         // Setting any mask turns ThinMasksEnabled on. The unmask and clear cases
                         // leave it as it is.
@@ -340,7 +340,7 @@ namespace EVRALIX.EE
                         glControl1.Invalidate();
                         break;
                     }
-                case EditOptions.MASK_CELL_SOUTH:
+                case EditOptions.AddSouthMask:
                     {
                         m_model.Grid.ControlData.ThinMasksEnabled = true;
                         foreach (Cell pickedCell in pickedCells)
@@ -357,7 +357,7 @@ namespace EVRALIX.EE
                         glControl1.Invalidate();
                         break;
                     }
-                case EditOptions.MASK_CELL_BOTH:
+                case EditOptions.AddBothMasks:
                     {
                         m_model.Grid.ControlData.ThinMasksEnabled = true;
                         foreach (Cell pickedCell in pickedCells)
@@ -375,7 +375,7 @@ namespace EVRALIX.EE
                         glControl1.Invalidate();
                         break;
                     }
-                case EditOptions.UNMASK_CELL_WEST:
+                case EditOptions.DeleteWestMask:
                     {
                         foreach (Cell pickedCell in pickedCells)
                         {
@@ -391,7 +391,7 @@ namespace EVRALIX.EE
                         glControl1.Invalidate();
                         break;
                     }
-                case EditOptions.UNMASK_CELL_SOUTH:
+                case EditOptions.DeleteSouthMask:
                     {
                         foreach (Cell pickedCell in pickedCells)
                         {
@@ -409,7 +409,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.UNMASK_CELL_BOTH:
+                case EditOptions.DeleteBothMasks:
                     {
                         foreach (Cell pickedCell in pickedCells)
                         {
@@ -426,7 +426,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.CLEAR_WEST_MASKS:
+                case EditOptions.DeleteWestBlock:
                     {
                         foreach (Cell pickedCell in pickedCells)
                         {
@@ -445,7 +445,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.CLEAR_SOUTH_MASKS:
+                case EditOptions.DeleteSouthBlock:
                     {
                         foreach (Cell pickedCell in pickedCells)
                         {
@@ -462,7 +462,7 @@ namespace EVRALIX.EE
                         modelIsUpdated = true;
                         break;
                     }
-                case EditOptions.CLEAR_ALL_MASKS:
+                case EditOptions.DeleteBothBlocks:
                     {
                         foreach (Cell pickedCell in pickedCells)
                         {
@@ -481,104 +481,96 @@ namespace EVRALIX.EE
                     }
                 // The boundary cases do not set modelIsUpdated, so UpdateModelInput is not called
                 // from this handler for them.
-                case EditOptions.ADD_BC_NEW_GROUP:
+                case EditOptions.AddBcGroup:
                     {
                         // A new group gets all picked cells, with type FLOW.
                         BoundaryEdits.AddNewBcGroup(m_parent, m_model, pickedCells.ToArray(), current as BoundaryLayer, BoundaryType.FLOW);
                         break;
                     }
-                case EditOptions.ADD_BC_ADJ_GROUP:
+                case EditOptions.AddBcCellAdjacent:
                     {
                         // The edit, delete and view boundary cases work only on the clicked cell,
                         // not on pickedCells.
                         BoundaryEdits.AddAdjacentBcCell(m_model, cell, current as BoundaryLayer);
                         break;
                     }
-                case EditOptions.EDIT_BC_GROUP_CELL:
+                case EditOptions.EditBcCell:
                     {
                         BoundaryEdits.EditBcCell(m_parent, m_model, cell, current as BoundaryLayer);
                         break;
                     }
-                case EditOptions.EDIT_BC_GROUP:
+                case EditOptions.EditBcGroup:
                     {
                         BoundaryEdits.EditBcGroup(m_parent, m_model, cell, current as BoundaryLayer);
                         break;
                     }
-                case EditOptions.DELETE_BC_GROUP_CELL:
+                case EditOptions.DeleteBcCell:
                     {
                         BoundaryEdits.DeleteBcCell(m_model, cell, current as BoundaryLayer);
                         break;
                     }
-                case EditOptions.DELETE_BC_GROUP_ONLY:
+                case EditOptions.DeleteBcGroup:
                     {
                         BoundaryEdits.DeleteBcGroups(m_model, cell, false, current as BoundaryLayer);
                         break;
                     }
-                case EditOptions.DELETE_ALL_BC_GROUPS:
+                case EditOptions.DeleteBcGroupandSeries:
                     {
                         BoundaryEdits.DeleteBcGroups(m_model, cell, true, current as BoundaryLayer);
                         break;
                     }
-                case EditOptions.VIEW_BC_GROUP_CELLS:
+                case EditOptions.ViewBcGroup:
                     {
                         BoundaryEditor.View_BCGroups(MdiParent, m_model, cell, false);
                         break;
                     }
-                case EditOptions.VIEW_BC_ALL_GROUPS:
+                case EditOptions.ViewTSSBcGroup:
                     {
                         BoundaryEditor.View_BCGroups(MdiParent, m_model, cell, true);
                         break;
                     }
-                case EditOptions.VIEW_BC_EDIT_LABEL:
+                case EditOptions.EditBcLabel:
                     {
                         BoundaryEdits.EditBcGroupLabel(MdiParent, m_model, cell, current as BoundaryLayer);
                         break;
                     }
-                case EditOptions.VIEW_BC_LOOKUP_TABLE:
+                case EditOptions.ViewBcCellLookupTable:
                     {
                         BoundaryEdits.ViewBcCellLookupTable(MdiParent, m_model, cell);
                         break;
                     }
-                case EditOptions.VIEW_BC_CELL_FLOW:
+                case EditOptions.ViewBcCellFlow:
                     {
                         BoundaryEdits.ViewBcCellFlow(MdiParent, m_model, cell);
                         break;
                     }
-                case EditOptions.VIEW_BC_GROUP_FLOW:
+                case EditOptions.ViewBcGroupFlow:
                     {
                         BoundaryEdits.ViewBcGroupFlow(MdiParent, m_model, cell);
                         break;
                     }
-                case EditOptions.VIEW_BC_HARMONICS:
+                case EditOptions.DownloadOnlineDataForTidalLevel:
                     {
                         GetHarmonicsData(sender, e);
                         break;
                     }
-                case EditOptions.VIEW_BC_OPENING_EL_SERIES:
-                case EditOptions.VIEW_BC_OPENING_FLOW_SERIES:
-                case EditOptions.VIEW_BC_OPENING_ISAL_SERIES:
-                case EditOptions.VIEW_BC_OPENING_SED_SERIES:
-                case EditOptions.VIEW_BC_OPENING_TOX_SERIES:
-                case EditOptions.VIEW_BC_OPENING_WQ_SERIES:
+                case EditOptions.ViewOpeningStates:
+                case EditOptions.ViewOpeningHeight:
+                case EditOptions.ViewOpeningWith:
+                case EditOptions.ViewOpeningSill:
                     {
-                        // Subtracting VIEW_BC_OPENING_EL_SERIES turns the option into a series
-                        // kind. This needs the six opening-series options to be consecutive enum
-                        // values in the order of the case labels. For example, FLOW − EL gives 1
-                        // and WQ − EL gives 5.
-                        BoundaryEdits.ViewBcOpeningSeries(MdiParent, m_model, cell, (opt.Option - EditOptions.VIEW_BC_OPENING_EL_SERIES));
+                        // Subtracting ViewOpeningStates turns the option into a series kind
+                        // (0 state, 1 height, 2 width, 3 sill). This needs the four opening
+                        // options to be consecutive enum values in the order of the case labels.
+                        BoundaryEdits.ViewBcOpeningSeries(MdiParent, m_model, cell, (opt.Option - EditOptions.ViewOpeningStates));
                         break;
                     }
-                case EditOptions.REFRESH:
+                case EditOptions.ManageControls:
                     {
                         ManageControls();
                         break;
                     }
-                case EditOptions.NEW_FEATURE_LAYER:
-                    {
-                        DialogService.Show("Not yet implemented!");
-                        break;
-                    }
-                case EditOptions.ADD_SCATTER_POINT:
+                case EditOptions.EditXYZDataPoint:
                     {
                         // The scatter cases act only on the first selected object, and only when
                         // it is a Point3D. pt, the clicked map position, is where copy, move and
@@ -587,7 +579,7 @@ namespace EVRALIX.EE
                             (current as ScatterLayer).EditPoint(m_selection[0] as Point3D);
                         break;
                     }
-                case EditOptions.COPY_SCATTER_POINT:
+                case EditOptions.CopyXYZDataPoint:
                     {
                         if (m_selection.Objects.Count > 0 && (m_selection[0] is Point3D))
                         {
@@ -596,7 +588,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.MOVE_SCATTER_POINT:
+                case EditOptions.MoveXYZDataPoint:
                     {
                         if (m_selection.Objects.Count > 0 && (m_selection[0] is Point3D))
                         {
@@ -605,13 +597,13 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.INSERT_SCATTER_POINT:
+                case EditOptions.CreateXYZDataPoint:
                     {
                         (current as ScatterLayer).CreatePoint(pt);
                         glControl1.Invalidate();
                         break;
                     }
-                case EditOptions.DELETE_SCATTER_POINT:
+                case EditOptions.DeleteXYZDataPoint:
                     {
                         if (m_selection.Objects.Count > 0 && (m_selection[0] is Point3D))
                         {
@@ -620,12 +612,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.ADD_LABEL_ARROW:
-                    {
-                        DialogService.Show("Not yet implemented!");
-                        break;
-                    }
-                case EditOptions.EDIT_LABEL:
+                case EditOptions.EditLabel:
                     {
                         if (m_selection.Objects.Count > 0 && (m_selection[0] is TextLabel))
                         {
@@ -636,7 +623,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.COPY_LABEL_HERE:
+                case EditOptions.CopyLabel:
                     {
                         if (m_selection.Objects.Count > 0 && (m_selection[0] is TextLabel))
                         {
@@ -645,7 +632,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.MOVE_LABEL_HERE:
+                case EditOptions.MoveLabel:
                     {
                         if (m_selection.Objects.Count > 0 && (m_selection[0] is TextLabel))
                         {
@@ -654,13 +641,13 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.ADD_LABEL_HERE:
+                case EditOptions.CreateLabel:
                     {
                         (current as LabelLayer).CreateLabel(pt);
                         glControl1.Invalidate();
                         break;
                     }
-                case EditOptions.DELETE_LABEL:
+                case EditOptions.DeleteLabel:
                     {
                         if (m_selection.Objects.Count > 0 && (m_selection[0] is TextLabel))
                         {
@@ -672,7 +659,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.HIDE_LABEL:
+                case EditOptions.TurnOffLabel:
                     {
                         // Returning here has the same effect as break, because modelIsUpdated is
                         // still false.
@@ -685,7 +672,7 @@ namespace EVRALIX.EE
                         glControl1.Invalidate();
                         break;
                     }
-                case EditOptions.ADD_NEW_PHOTO:
+                case EditOptions.AddPhoto:
                     {
                         PhotoLayer pl = current as PhotoLayer;
                         if (pl == null)
@@ -693,7 +680,7 @@ namespace EVRALIX.EE
                         AddPhotosToLayer(pl, pt);
                         break;
                     }
-                case EditOptions.MOVE_PHOTO:
+                case EditOptions.MovePhoto:
                     {
                         PhotoLayer pl = current as PhotoLayer;
                         if (pl == null)
@@ -701,7 +688,7 @@ namespace EVRALIX.EE
                         BeginMovePhoto(pl);
                         break;
                     }
-                case EditOptions.SIZE_PHOTO:
+                case EditOptions.SizePhoto:
                     {
                         PhotoLayer pl = current as PhotoLayer;
                         if (pl == null)
@@ -709,7 +696,7 @@ namespace EVRALIX.EE
                         SizeSelectedPhoto(pl);
                         break;
                     }
-                case EditOptions.TOGGLE_PHOTO_THUMBNAIL:
+                case EditOptions.TogglePhotoThumbnail:
                     {
                         PhotoLayer pl = current as PhotoLayer;
                         if (pl == null)
@@ -717,7 +704,7 @@ namespace EVRALIX.EE
                         ToggleSelectedPhotoThumbnail(pl);
                         break;
                     }
-                case EditOptions.DELETE_PHOTO:
+                case EditOptions.DeletePhoto:
                     {
                         PhotoLayer pl = current as PhotoLayer;
                         if (pl == null)
@@ -725,7 +712,7 @@ namespace EVRALIX.EE
                         RemoveSelectedPhoto(pl);
                         break;
                     }
-                case EditOptions.ADD_SED_CORE_FILE:
+                case EditOptions.LoadSedBedCore:
                     {
                         try
                         {
@@ -775,7 +762,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.EDIT_SED_CORE:
+                case EditOptions.EditSedBedCore:
                     {
                         // The bed-core cases index the selection with opt.Index, so a click can
                         // address one of several selected cores. The Count check keeps that index
@@ -786,7 +773,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.COPY_SED_CORE:
+                case EditOptions.CopySedBedCore:
                     {
                         if (m_selection.Objects.Count > index && (m_selection[index] is BedCore))
                         {
@@ -795,7 +782,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.MOVE_SED_CORE:
+                case EditOptions.MoveSedBedCore:
                     {
                         if (m_selection.Objects.Count > index && (m_selection[index] is BedCore))
                         {
@@ -804,7 +791,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.INSERT_SED_CORE:
+                case EditOptions.CreateSedBedCore:
                     {
                         Point3D ptm = pt;
                         Point3D ptu = pt;
@@ -813,7 +800,7 @@ namespace EVRALIX.EE
                         glControl1.Invalidate();
                         break;
                     }
-                case EditOptions.DELETE_SED_CORE:
+                case EditOptions.DeleteSedBedCore:
                     {
                         if (m_selection.Objects.Count > index && (m_selection[index] is BedCore))
                         {
@@ -825,40 +812,14 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.DRAW_PTRANS_DYE_FIELD:
-                case EditOptions.DRAW_WC_TRACER_FIELD:
-                case EditOptions.DRAW_SEDPART_RESULTS_FIELD:
-                    {
-                        DialogService.Show("Not yet implemented!");
-                        break;
-                    }
-                case EditOptions.ADD_PTRANS_DYE_SOURCE:
-                    {
-                        DialogService.Show("Not yet implemented!");
-                        break;
-                    }
-                case EditOptions.ADD_WC_TRACER_SOURCE:
-                    {
-                        DialogService.Show("Not yet implemented!");
-                        break;
-                    }
-                case EditOptions.ADD_SEDPART_SOURCE:
-                    {
-                        DialogService.Show("Not yet implemented!");
-                        break;
-                    }
-                case EditOptions.ADD_USED_FIELD:
-                    {
-                        DialogService.Show("Not yet implemented!");
-                        break;
-                    }
-                case EditOptions.VECTOR_WEIGHTING_CLIPBOARD:
-                case EditOptions.SCALAR_WEIGHTING_CLIPBOARD:
+                case EditOptions.ViewWeightingStation:
+                case EditOptions.EditWeightingStation:
+                case EditOptions.ShowWindRose:
                     {
                         ShowWeightingStation(opt.Option);
                         break;
                     }
-                case EditOptions.DOWNSTREAM_PROJECTION:
+                case EditOptions.DownStreamProjection:
                     {
                         if (layerControl1.SelectedLayer is EFDC_Layer)
                         {
@@ -867,7 +828,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.TIME_SERIES_CONTOUR:
+                case EditOptions.ViewTimeSeriesContour:
                     {
                         if (layerControl1.SelectedLayer is EFDC_Layer)
                         {
@@ -876,7 +837,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.INTERPOLATE_DATA:
+                case EditOptions.InterpCellXYZData:
                     {
                         if (layerControl1.EditingLayer is EVRALIX.EFDC.EE_Surface)
                         {
@@ -896,7 +857,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.EXPORT_SETTINGS_FOR_INTERPOLATION:
+                case EditOptions.ExportCellXYZFile:
                     {
                         try
                         {
@@ -918,29 +879,24 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.CREATE_GRID_POLY:
+                case EditOptions.CreateCellPolyline:
                     {
                         GeneratePolygonFromSelectedCells();
                         break;
                     }
-                case EditOptions.EDIT_GRID_PROPERTIES:
+                case EditOptions.EditCellProperties:
                     {
                         EditCellProperties(m_selection);
                         break;
                     }
-                case EditOptions.SELECT_CELL:
-                    {
-                        ChangeMouseModeState(MouseMode.SELECT_CELL);
-                        break;
-                    }
-                case EditOptions.PLOT_PROFILE:
-                case EditOptions.PLOT_VERTICAL_DISTRIBUTION:
+                case EditOptions.ViewVerticalProfilePlot:
+                case EditOptions.ViewVerticalProfilePlotOptions:
                     {
                         if (current is EFDC_Layer vl && m_parent is frmMain parent)
                         {
                             // A rotAngle of 90 marks the vertical-distribution plot and is passed
                             // on as the boolean rotAngle > 0.
-                            rotAngle = ((opt.Option == EditOptions.PLOT_VERTICAL_DISTRIBUTION) ? 90 : 0);
+                            rotAngle = ((opt.Option == EditOptions.ViewVerticalProfilePlotOptions) ? 90 : 0);
                             // A null time means the plot follows the global time setting instead
                             // of this view's time control.
                             DateTime? t = (timeControl1.UseGlobal) ? null : timeControl1.Value;
@@ -948,22 +904,22 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.PLOT_VELOCITY_ROSE:
+                case EditOptions.ViewRosePlot:
                     {
                         VelocityRose_Plot(cell);
                         break;
                     }
-                case EditOptions.PLOT_TIME_SERIES:
-                case EditOptions.PLOT_SPECTRA:
+                case EditOptions.ViewTimeSeriesPlot:
+                case EditOptions.ViewTimeSeriesPlotOptions:
                     {
                         if (current is EFDC_Layer il && m_parent is frmMain parent)
                         {
                             // Spectra use the same time-series plot, with the final flag set.
-                            parent.PlotTimeSeriesAt(il, PlotCells(cell), (opt.Option == EditOptions.PLOT_SPECTRA));
+                            parent.PlotTimeSeriesAt(il, PlotCells(cell), (opt.Option == EditOptions.ViewTimeSeriesPlotOptions));
                         }
                         break;
                     }
-                case EditOptions.SHIPP_ADD_SHIP:
+                case EditOptions.ViewShipTrack:
                     {
                         // The ship options require selection entry 0 to be a SelectedObject whose
                         // Objects array holds the ShipInfo at index 0.
@@ -989,7 +945,7 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
-                case EditOptions.START_FOCUSING_TRACK:
+                case EditOptions.SetFocusingObject:
                     {
                         if (!m_selection.IsSelectionObject(0)) return;
                         selectedObject = (SelectedObject)m_selection[0];
@@ -1001,26 +957,26 @@ namespace EVRALIX.EE
                         glControl1.Invalidate();
                         break;
                     }
-                case EditOptions.STOP_FOCUSING_TRACK:
+                case EditOptions.UnsetFocusingObject:
                     {
                         // Clearing the focus object only stops focusing. The view stays where it
                         // is.
                         this.m_focusingObject = null;
                         break;
                     }
-                case EditOptions.SHIPP_DEL_SHIP_TRACK:
+                case EditOptions.DeleteShipTrack:
                     {
                         if (!m_selection.IsSelectionObject(0)) return;
                         DeleteShipTrack((ShipTrackLayer)current, (SelectedObject)m_selection[0]);
                         break;
                     }
-                case EditOptions.SHIPP_DEL_SHIP:
+                case EditOptions.DeleteShip:
                     {
                         if (!m_selection.IsSelectionObject(0)) return;
                         DeleteShip((ShipTrackLayer)current, (SelectedObject)m_selection[0]);
                         break;
                     }
-                case EditOptions.SHIPP_INSERT_SINGLE_TRACK_POINT:
+                case EditOptions.InsertSingleTrackPoint:
                     {
                         if (!m_selection.IsSelectionObject(0)) return;
                         ShipTrackLayer stl = (ShipTrackLayer)current;
@@ -1052,12 +1008,12 @@ namespace EVRALIX.EE
                         string message = string.Format("#{0} track #{1} of {2}", selectedObject.Indices[2] + 1, selectedObject.Indices[1] + 1, ((object[])selectedObject.Objects)[0] as EVRALIX.EFDC.ShipInfo);
                         //save undo redo manager
                         if (m_UndoRedo != null)
-                            m_UndoRedo.SaveUndoRedo(selectedObject.Layer, selectedObject.Indices, (int)EditOptions.SHIPP_INSERT_SINGLE_TRACK_POINT, message);
+                            m_UndoRedo.SaveUndoRedo(selectedObject.Layer, selectedObject.Indices, (int)EditOptions.InsertSingleTrackPoint, message);
 
                         glControl1.Invalidate();
                         break;
                     }
-                case EditOptions.SHIPP_INSERT_MULTIPLE_TRACK_POINTS:
+                case EditOptions.InsertMultipleTrackPoints:
                     {
                         if (!m_selection.IsSelectionObject(0)) return;
                         ShipTrackLayer stl = (ShipTrackLayer)current;
@@ -1098,30 +1054,24 @@ namespace EVRALIX.EE
                         string message = string.Format("#{0} track #{1} of {2}", selectedObject.Indices[2] + 1, selectedObject.Indices[1] + 1, ((object[])selectedObject.Objects)[0] as EVRALIX.EFDC.ShipInfo);
                         //save undo redo manager
                         if (m_UndoRedo != null)
-                            m_UndoRedo.SaveUndoRedo(selectedObject.Layer, selectedObject.Indices, (int)EditOptions.SHIPP_INSERT_MULTIPLE_TRACK_POINTS, message);
+                            m_UndoRedo.SaveUndoRedo(selectedObject.Layer, selectedObject.Indices, (int)EditOptions.InsertMultipleTrackPoints, message);
 
                         glControl1.Invalidate();
                         break;
                     }
-                case EditOptions.SHIPP_PROPERTIES_POINT:
-                    {
-                        if (!m_selection.IsSelectionObject(0)) return;
-                        selectedObject = (SelectedObject)m_selection[0];
-                        break;
-                    }
-                case EditOptions.SHIPP_DEL_POINT:
+                case EditOptions.DeleteTrackPoint:
                     {
                         if (!m_selection.IsSelectionObject(0)) return;
                         DeleteTrackPoint((ShipTrackLayer)current, (SelectedObject)m_selection[0]);
                         break;
                     }
-                case EditOptions.SHIPP_CUT_TRACK:
+                case EditOptions.BreakTrackPoint:
                     {
                         if (!m_selection.IsSelectionObject(0)) return;
                         BreakShipTrack((ShipTrackLayer)current, (SelectedObject)m_selection[0]);
                         break;
                     }
-                case EditOptions.CALIB_STATION_PARAMETERS:
+                case EditOptions.CalibSettings:
                     {
                         // opt.Object must be a Station for the calibration options.
                         station = (Station)opt.Object;
@@ -1130,18 +1080,18 @@ namespace EVRALIX.EE
                         frm.ShowDialog(m_parent);
                         break;
                     }
-                case EditOptions.CALIB_PLOT_TIME_SERIES:
-                case EditOptions.CALIB_PLOT_SCATTER:
-                case EditOptions.CALIB_PLOT_VERTICAL_PROFILE:
-                case EditOptions.CALIB_PLOT_CUMULATIVE:
-                case EditOptions.CALIB_PLOT_FREQUENCY:
+                case EditOptions.CalibTimeSeries:
+                case EditOptions.CalibCorrelation:
+                case EditOptions.CalibVertProfile:
+                case EditOptions.CalibCruiseProfile:
+                case EditOptions.CalibCruiseLine:
                     {
                         // The option is passed through unchanged to choose the calibration plot
                         // type.
                         CalibPlots.Calib_StationPlots(m_parent, m_model, (Station)opt.Object, opt.Option);
                         break;
                     }
-                case EditOptions.EXPORT_LPT_SELECTED_PARTICLES:
+                case EditOptions.ExportSelectedDrifter:
                     {
                         LPTLayer lptl = (LPTLayer)current;
                         // Export runs only when a particle was under the click. It then exports
@@ -1151,7 +1101,7 @@ namespace EVRALIX.EE
                         lptl.ExportSelectedDrifter((List<object>)m_selection.Objects, null);
                         break;
                     }
-                case EditOptions.COPY_XY_HERE:
+                case EditOptions.GetCoordinates:
                     {
                         // X and Y are tab-separated and formatted with the current culture. For
                         // example, "512345.6\t4123456.7".

@@ -326,7 +326,7 @@ namespace EVRALIX.EE
             // View takes a 1-based id, so ID is shifted up by one here, while Edit below receives
             // ID as is.
             int lid = this.m_WeightingSeries.ID + 1;
-            if (opt == EVRALIX.EditOptions.View)
+            if (opt == EVRALIX.EditOptions.ViewWeightingStation)
             {
                 if (this.m_WeightingSeries.Type == Common.Enums.DataSeriesType.Wind)
                 {
@@ -344,7 +344,7 @@ namespace EVRALIX.EE
                     return;
                 }
             }
-            else if (opt == EVRALIX.EditOptions.Edit)
+            else if (opt == EVRALIX.EditOptions.EditWeightingStation)
             {
                 if (this.m_WeightingSeries.Type == Common.Enums.DataSeriesType.Wind)
                 {
@@ -362,7 +362,7 @@ namespace EVRALIX.EE
                     return;
                 }
             }
-            else if (opt == EVRALIX.EditOptions.Rose)
+            else if (opt == EVRALIX.EditOptions.ShowWindRose)
             {
                 if (this.m_WeightingSeries.Type == Common.Enums.DataSeriesType.Wind)
                 {

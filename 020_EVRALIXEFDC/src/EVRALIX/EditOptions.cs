@@ -293,6 +293,21 @@ namespace EVRALIX
         [Description("Turn Off Label")]
         TurnOffLabel = 2209,
 
+        [Description("Add Photos")]
+        AddPhoto = 2301,
+
+        [Description("Move Photo")]
+        MovePhoto = 2302,
+
+        [Description("Set Photo Size")]
+        SizePhoto = 2303,
+
+        [Description("Toggle Photo Thumbnail")]
+        TogglePhotoThumbnail = 2304,
+
+        [Description("Remove Photo")]
+        DeletePhoto = 2305,
+
 // Sediment Bed Chart
 
         [Description("Load Sediment Bed Core")]
@@ -362,6 +377,15 @@ namespace EVRALIX
 
         [Description("DownStream Projection")]
         DownStreamProjection = 4103,
+
+        [Description("View Time Series Plot")]
+        ViewTimeSeriesPlot = 4104,
+
+        [Description("View Time Series Plot with Options")]
+        ViewTimeSeriesPlotOptions = 4105,
+
+        [Description("View Vertical Profile Plot with Options")]
+        ViewVerticalProfilePlotOptions = 4106,
 
         //WS
         [Description("View TimeSeries")]
