@@ -237,7 +237,7 @@ namespace EVRALIX.EE
             EVRALIX.Common.UnitConversion.Units activeDepthDisplayUnits = GetActiveLayerDisplayUnits(layers, Parameters.BELV);
             // Water depth falls back to the units of a visible BELV layer when no MAXHEAD layer
             // has explicit units. Both are null when no EE_Surface sets an abbreviation.
-            EVRALIX.Common.UnitConversion.Units activeWaterDepthDisplayUnits = GetActiveLayerDisplayUnits(layers, Parameters.MAXHEAD) ?? activeDepthDisplayUnits;
+            EVRALIX.Common.UnitConversion.Units activeWaterDepthDisplayUnits = GetActiveLayerDisplayUnits(layers, Parameters.WaterDepth) ?? activeDepthDisplayUnits;
 
             // At index 0 the static cell.BELV and cell.Depth are shown. Later times read the
             // time-varying arrays from Results instead.
@@ -252,7 +252,7 @@ namespace EVRALIX.EE
                     : belvParam.DisplayValue(cell.BELV);
                 cellInfo.AppendFormat("\nBot EL {0}: {1:F3}", belvDisplay?.AsPrefix() ?? "", botElevValue);
 
-                Parameter depthParam = model.GetParameter(Parameters.MAXHEAD);
+                Parameter depthParam = model.GetParameter(Parameters.WaterDepth);
                 EVRALIX.Common.UnitConversion.Units depthDisplay = activeWaterDepthDisplayUnits ?? depthParam.DisplayUnits;
                 double depthValue = depthDisplay != null
                     ? EVRALIX.Common.UnitConversion.Units.Convert((double)cell.Depth, depthParam.ModelUnits, depthDisplay)
@@ -285,7 +285,7 @@ namespace EVRALIX.EE
 
                 if (waterDepth != null)
                 {
-                    Parameter depthParam = model.GetParameter(Parameters.MAXHEAD);
+                    Parameter depthParam = model.GetParameter(Parameters.WaterDepth);
                     EVRALIX.Common.UnitConversion.Units depthDisplay = activeWaterDepthDisplayUnits ?? depthParam.DisplayUnits;
                     double depthVal = depthDisplay != null
                         ? EVRALIX.Common.UnitConversion.Units.Convert((double)waterDepth[cell.ID - 1], depthParam.ModelUnits, depthDisplay)
@@ -356,13 +356,13 @@ namespace EVRALIX.EE
                     // A plain EFDC_Layer adds text only for these velocity and wind parameters;
                     // any other parameter adds nothing.
                     if (efdcLayer.Parameter?.ID == Parameters.VELMAG ||
-                        efdcLayer.Parameter?.ID == Parameters.VELX ||
-                        efdcLayer.Parameter?.ID == Parameters.VELY ||
-                        efdcLayer.Parameter?.ID == Parameters.VELZ ||
-                        efdcLayer.Parameter?.ID == Parameters.VELDIR ||
-                        efdcLayer.Parameter?.ID == Parameters.WSPEED ||
+                        efdcLayer.Parameter?.ID == Parameters.VelX ||
+                        efdcLayer.Parameter?.ID == Parameters.VelY ||
+                        efdcLayer.Parameter?.ID == Parameters.VelZ ||
+                        efdcLayer.Parameter?.ID == Parameters.VelDir ||
+                        efdcLayer.Parameter?.ID == Parameters.WindSpeed ||
                         efdcLayer.Parameter?.ID == Parameters.WDIR ||
-                        efdcLayer.Parameter?.ID == Parameters.EE_ALLVEL)
+                        efdcLayer.Parameter?.ID == Parameters.VelVec)
                     {
                         cellInfo.Append(GetVelocityInfo(model, currentDateTime, efdcLayer, cell));
                     }
@@ -380,7 +380,7 @@ namespace EVRALIX.EE
             Parameter parameter = lyr.Parameter;
 
             // --- PTM info layer ---
-            if (parameter.Group == Parameters.PTM && parameter.ID == Parameters.PARTICLES)
+            if (parameter.Group == Group.LPT && parameter.ID == Parameters.LPT_Count)
             {
                 // Particles are counted by matching L[1] to the cell ID. This runs before the data
                 // null check, so a count is shown even with no data array.
@@ -392,38 +392,38 @@ namespace EVRALIX.EE
 
             // BELV and MAXHEAD are skipped on ordinary layers because the header already shows
             // them. Composite and vector layers, and MAXHEAD with ice, are still listed.
-            if (data == null || (!(lyr is EVRALIX.EFDC.CompositeLayer) && !(lyr is CompositeVector) && (parameter.ID == Parameters.BELV || (parameter.ID == Parameters.MAXHEAD && !lyr.UseIce))))
+            if (data == null || (!(lyr is EVRALIX.EFDC.CompositeLayer) && !(lyr is CompositeVector) && (parameter.ID == Parameters.BELV || (parameter.ID == Parameters.WaterDepth && !lyr.UseIce))))
                 return cellInfo.ToString();
 
             // Every value below prints with the default numeric format, whatever format the caller
             // passed.
             precision = "";
 
-            if (parameter.ID == Parameters.WETDRY)
+            if (parameter.ID == Parameters.WetDryCell)
             {
                 cellInfo.AppendFormat("\n{0}: {1}", "Wet (0)/Dry (1)", data[cell.ID - 1].ToString());
                 return cellInfo.ToString();
             }
 
-            if (parameter.ID == Parameters.HSDT)
+            if (parameter.ID == Parameters.WaveCell)
             {
                 cellInfo.AppendFormat("\n{0}: {1}", "Wave Cells", data[cell.ID - 1].ToString());
                 return cellInfo.ToString();
             }
 
-            if (parameter.ID == Parameters.INCOMCELLS || parameter.ID == Parameters.DNODECT)
+            if (parameter.ID == Parameters.WQ_Zone || parameter.ID == Parameters.SD_Zone)
             {
                 cellInfo.AppendFormat("\n{0}: {1}", parameter.Desc, data[cell.ID - 1].ToString());
                 return cellInfo.ToString();
             }
 
-            if (parameter.Group == Parameters.PTM && parameter.ID == Parameters.PARTICLES)
+            if (parameter.Group == Group.LPT && parameter.ID == Parameters.LPT_Count)
             {
                 cellInfo.AppendFormat("\n{0}: {1}", "Particles #:", parameter.DisplayValue(data[cell.ID - 1]).ToString(precision));
                 return cellInfo.ToString();
             }
 
-            if (parameter.ID == Parameters.C3)
+            if (parameter.ID == Parameters.Dye)
             {
                 // A composite layer takes its unit from the first tracer class. Other layers use
                 // ClassOption as one-based, so ClassOption 2 reads Classes[1].
@@ -438,13 +438,13 @@ namespace EVRALIX.EE
                 return cellInfo.ToString();
             }
 
-            if (parameter.ID == Parameters.STBLUNIT)
+            if (parameter.ID == Parameters.WQ_Bio)
             {
                 cellInfo.AppendFormat("\n{0} ({2}): {1}", lyr.Name, parameter.DisplayValue(data[cell.ID - 1]).ToString(precision), lyr.LayerUnits);
                 return cellInfo.ToString();
             }
 
-            if (parameter.ID == Parameters.BOTSTRESS)
+            if (parameter.ID == Parameters.WQ_Bio_Density)
             {
                 cellInfo.AppendFormat("\n{0} ({2}): {1}", lyr.Name, parameter.DisplayValue(data[cell.ID - 1]).ToString(precision), lyr.LayerUnits);
                 return cellInfo.ToString();
@@ -454,13 +454,13 @@ namespace EVRALIX.EE
             if (parameter.DisplayUnits != null && parameter.DisplayUnits.ToString() != "")
             {
                 string unitAbbr = parameter.DisplayUnits.Abbr;
-                if (parameter.ID == Parameters.BMACCUM)
+                if (parameter.ID == Parameters.Bed_Toxics)
                 {
                     // These calls take unitAbbr by ref, so the toxic bed and water-column layers
                     // may print a unit other than the parameter's.
                     ToxicBed.GetLayerName(model, lyr.ToxicOption, lyr.LayerOption, lyr.ClassOption, lyr.Level, ref unitAbbr);
                 }
-                if (parameter.ID == Parameters.TOXINIWC)
+                if (parameter.ID == Parameters.Toxics)
                 {
                     ToxicWC.GetLayerName(model, lyr.ToxicOption, lyr.LayerOption, lyr.ClassOption, ref unitAbbr);
                 }
@@ -515,13 +515,13 @@ namespace EVRALIX.EE
 
             EVRALIX.Common.Enums.Parameters layerParameterID = layer.Parameter.ID;
             bool isVelocity = layerParameterID == Parameters.VELMAG
-                || layerParameterID == Parameters.VELX
-                || layerParameterID == Parameters.VELY
-                || layerParameterID == Parameters.VELZ
-                || layerParameterID == Parameters.VELDIR
-                || layerParameterID == Parameters.WSPEED
+                || layerParameterID == Parameters.VelX
+                || layerParameterID == Parameters.VelY
+                || layerParameterID == Parameters.VelZ
+                || layerParameterID == Parameters.VelDir
+                || layerParameterID == Parameters.WindSpeed
                 || layerParameterID == Parameters.WDIR
-                || layerParameterID == Parameters.EE_ALLVEL;
+                || layerParameterID == Parameters.VelVec;
 
             if (!isVelocity) return cellInfo;
 
@@ -557,10 +557,10 @@ namespace EVRALIX.EE
             float wd = wDepth != null ? wDepth[0] : cell.Depth;
             float be = bottomElevation != null ? bottomElevation[0] : cell.BELV;
 
-            if (layerParameterID == Parameters.EE_ALLVEL)
+            if (layerParameterID == Parameters.VelVec)
             {
                 // capture all the velocities
-                var veldParam = model.GetParameter(Parameters.EE_ALLVEL);
+                var veldParam = model.GetParameter(Parameters.VelVec);
                 var request = FieldRequest.FromLayer(layer, veldParam.ID, VerticalMode.DomainFor(veldParam));
                 float[][] values = veldParam.GetVerticallyAggregatedValues(time, timeIdx, request, cellIDs);
                 float vx = values[0][0], vy = values[1][0];
@@ -602,7 +602,7 @@ namespace EVRALIX.EE
 
             // VELX units are used for all three components and the magnitude, even when the
             // layer's parameter is WSPEED or VELDIR.
-            Parameter p2 = model.GetParameter(Parameters.VELX);
+            Parameter p2 = model.GetParameter(Parameters.VelX);
             {
                 cellInfo = $"\n{layer.Name}: Vx={p2.DisplayValue(vel_x):F4} {p2.DisplayUnits.AsPrefix()}, "
                     + $"Vy={p2.DisplayValue(vel_y):F4} {p2.DisplayUnits.AsPrefix()}, "

@@ -49,20 +49,17 @@ namespace EVRALIX.EE {
                     frame.ReadIniFile(fi, subSection, ""); // This will set the SourceId.
                     if (frame.SourceID != -1) {
                         switch (frame.Type) {
-                            case FrameType.Boundary:
-                            case FrameType.BoundaryAll:
-                                BoundaryType bT = (BoundaryType)frame.SourceType;
-                                if (bT == BoundaryType.BC_WSE ||
-                                    bT == BoundaryType.BC_TSS ||
-                                    bT == BoundaryType.BC_SSE ||
-                                    bT == BoundaryType.BC_TS) {
-                                    foreach (BoundaryGroup bG in m_model.BcGroupLevel) {
-                                        if (bG.ID == frame.SourceID) {
+                            case FrameType.TimeSeries:
+                            case FrameType.OpenBCTS:
+                                BoundaryType bT = TimeFrame.ResolveSourceBoundaryType(frame.Type, frame.SourceType);
+                                if (bT == BoundaryType.OpenBC) {
+                                    foreach (var bG in m_model.BoundaryConditionRepository.BcGroupLevel) {
+                                        if (bG.Index == frame.SourceID) {
                                             frame.Source = bG;
                                             if (string.IsNullOrEmpty(frame.ID)) frame.ID = bG.Name;
                                             // PrimaryId is one-based; zero or an id past the end
                                             // of the series list leaves the frame without data.
-                                            if (bG.PrimaryId > 0 && bG.PrimaryId - 1 < m_model.NPSER) {
+                                            if (bG.PrimaryId > 0 && bG.PrimaryId - 1 < m_model.PSER.Count) {
                                                 frame.AssignData(m_model.PSER[bG.PrimaryId - 1]);
                                             }
                                             else frame.AssignData(null);
@@ -70,12 +67,12 @@ namespace EVRALIX.EE {
                                         }
                                     }
                                 }
-                                else if (bT == BoundaryType.BC_FLOW) {
-                                    foreach (BoundaryGroup bG in this.m_model.BcGroupFlow) {
-                                        if (bG.ID == frame.SourceID) {
+                                else if (bT == BoundaryType.Flow) {
+                                    foreach (var bG in this.m_model.BoundaryConditionRepository.BcGroupPointSource) {
+                                        if (bG.Index == frame.SourceID) {
                                             frame.Source = bG;
                                             if (string.IsNullOrEmpty(frame.ID)) frame.ID = bG.Name;
-                                            if (bG.PrimaryId > 0 && bG.PrimaryId - 1 < m_model.NQSER) {
+                                            if (bG.PrimaryId > 0 && bG.PrimaryId - 1 < m_model.QSER.Count) {
                                                 frame.AssignData(m_model.QSER[bG.PrimaryId - 1]);
                                             }
                                             else frame.AssignData(null);
@@ -83,14 +80,14 @@ namespace EVRALIX.EE {
                                         }
                                     }
                                 }
-                                else if (bT == BoundaryType.BC_WR) {
-                                    foreach (BoundaryGroup bG in this.m_model.BcGroupWR) {
+                                else if (bT == BoundaryType.WR) {
+                                    foreach (var bG in this.m_model.BoundaryConditionRepository.BcGroupWR) {
                                         // Unlike the other groups, a group with an out-of-range
                                         // PrimaryId is skipped here, so the frame keeps no Source.
-                                        if ((bG.ID == frame.SourceID) && (bG.PrimaryId > 0) && (bG.PrimaryId - 1 < m_model.NQWRSR)) {
+                                        if ((bG.Index == frame.SourceID) && (bG.PrimaryId > 0) && (bG.PrimaryId - 1 < m_model.QWRSR.Count)) {
                                             frame.Source = bG;
                                             if (string.IsNullOrEmpty(frame.ID)) frame.ID = bG.Name;
-                                            if (bG.PrimaryId > 0 && bG.PrimaryId - 1 < m_model.NQWRSR) {
+                                            if (bG.PrimaryId > 0 && bG.PrimaryId - 1 < m_model.QWRSR.Count) {
                                                 frame.AssignData(m_model.QWRSR[bG.PrimaryId - 1]);
                                             }
                                             else frame.AssignData(null);
@@ -98,9 +95,9 @@ namespace EVRALIX.EE {
                                         }
                                     }
                                 }
-                                else if (bT == BoundaryType.BC_STRUCT) {
-                                    foreach (BoundaryGroup bG in this.m_model.BcGroupStruct) {
-                                        if (bG.ID == frame.SourceID) {
+                                else if (bT == BoundaryType.Struct) {
+                                    foreach (var bG in this.m_model.BoundaryConditionRepository.BcGroupStruct) {
+                                        if (bG.Index == frame.SourceID) {
                                             frame.Source = bG;
                                             if (string.IsNullOrEmpty(frame.ID)) frame.ID = bG.Name;
                                             if (bG.PrimaryId > 0 && bG.PrimaryId - 1 < m_model.FLOWTABLE.Count) {
@@ -111,9 +108,9 @@ namespace EVRALIX.EE {
                                         }
                                     }
                                 }
-                                else if (bT == BoundaryType.BC_JET) {
-                                    foreach (BoundaryGroup bG in this.m_model.BcGroupJet) {
-                                        if (bG.ID == frame.SourceID) {
+                                else if (bT == BoundaryType.JetPlume) {
+                                    foreach (var bG in this.m_model.BoundaryConditionRepository.BcGroupJet) {
+                                        if (bG.Index == frame.SourceID) {
                                             frame.Source = bG;
                                             if (string.IsNullOrEmpty(frame.ID)) frame.ID = bG.Name;
 
@@ -147,7 +144,7 @@ namespace EVRALIX.EE {
                                 if (string.IsNullOrEmpty(frame.ID)) frame.ID = wDS.Name;
                                 frame.AssignData(wDS);
                                 break;
-                            case FrameType.Atmospheric:
+                            case FrameType.ATM:
                                 AtmosphericDataSeries aDS = m_model.AtmModule.ASER[frame.SourceID];
                                 frame.Source = aDS;
                                 if (string.IsNullOrEmpty(frame.ID)) frame.ID = aDS.Name;
@@ -386,7 +383,7 @@ namespace EVRALIX.EE {
             if ((layer.BaseLayer.Model == null) || (layer.SecondaryLayer.Model == null)) return;
 
             TimeComparer tC = new TimeComparer(this.m_manager.TimeArray.Tolerance);
-            lTimes = m_model.GetTimes(layer.Parameter.ID, time, out idx, false, this.diag, layer.ClassOption);
+            lTimes = m_model.GetTimes(layer.Parameter.ID, time, out idx, false, layer.ClassOption);
 
             // curTime is the output time nearest the request, while idx is its position in the
             // layer's time list.
@@ -449,7 +446,7 @@ namespace EVRALIX.EE {
             double curTime = m_model.Timing.TBEGIN;
             double[] lTimes;
             TimeComparer tC = new TimeComparer(this.m_manager.TimeArray.Tolerance);
-            lTimes = m_model.GetTimes(layer.Parameter.ID, time, out idx, false, this.diag, layer.ClassOption);
+            lTimes = m_model.GetTimes(layer.Parameter.ID, time, out idx, false, layer.ClassOption);
 
             if (lTimes != null) curTime = lTimes[idx];
 

@@ -141,6 +141,24 @@ namespace EVRALIX.EE
     #endregion
     #region Cell Info
 
+    private void lblCellInfo_MouseDown(object sender, MouseEventArgs e)
+    {
+      m_MoveCellInfo = true;
+      m_oldX = e.X;
+      m_oldY = e.Y;
+    }
+
+    private void lblCellInfo_MouseUp(object sender, MouseEventArgs e)
+    {
+      m_MoveCellInfo = false;
+    }
+
+    public void ToggleObjectProperties(out bool result)
+    {
+      objEditCell.Visible = !objEditCell.Visible;
+      result = objEditCell.Visible;
+    }
+
     // mouse Move event handle for label of cell info
     private void lblCellInfo_MouseMove(object sender, MouseEventArgs e)
     {

@@ -105,7 +105,7 @@ namespace EVRALIX.EE {
 		private EVRALIX.Common.TimeSeries.TimeArray GetTimeArray(EVRALIX.Common.Enums.Parameters parId, int clsOpt) {
 			int count = 0;
 			return new EVRALIX.Common.TimeSeries.TimeArray(m_parent
-			  , m_model.GetTimes(parId, double.NaN, out count, false, diag, clsOpt)
+			  , m_model.GetTimes(parId, double.NaN, out count, false, clsOpt)
 			  , m_model.Timing.DateBase, m_model.Timing.TBEGIN, timeControl1.TimeArray.IsJulian
 			);
 		}
