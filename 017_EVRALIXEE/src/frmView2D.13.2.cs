@@ -106,7 +106,7 @@ namespace EVRALIX.EE
                 IniWriter.WriteControl(fo, "EditCell", objEditCell);
                 IniWriter.WriteControl(fo, "CopyCell", plCopyCell);
                 fo.WriteLine("TimeFrameCount={0}", m_frames.Count);
-                fo.WriteLine("RoseCount={0}", m_roses.Count);
+                fo.WriteLine("RoseCount={0}", m_roseHost.Frames.Count);
                 IniWriter.WriteControl(fo, "CellInfo", lblCellInfo);
 
                 if (m_viewer != null)
@@ -147,10 +147,10 @@ namespace EVRALIX.EE
                     IniWriter.WriteControl(fo, "", m_frames[i]);
                 }
 
-                for (int i = 0; i < m_roses.Count; i++)
+                for (int i = 0; i < m_roseHost.Frames.Count; i++)
                 {
-                    m_roses[i].WriteIniFile(fo, Section + $".Rose_{i + 1}");
-                    IniWriter.WriteControl(fo, "", m_roses[i]);
+                    m_roseHost.Frames[i].WriteIniFile(fo, Section + $".Rose_{i + 1}");
+                    IniWriter.WriteControl(fo, "", m_roseHost.Frames[i]);
                 }
             }
 

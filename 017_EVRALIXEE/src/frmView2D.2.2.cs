@@ -61,7 +61,6 @@ namespace EVRALIX.EE
       ResetDrawLayers();
       DrawBackground();
       DrawVectors();
-      Rose_ConnectCell();
       DrawCursor();
       DrawSelection(m_GridEditing);
       DrawWeightingStations();

@@ -168,7 +168,7 @@ namespace EVRALIX.EE
                 // Transport-function layers add rose plot and downstream projection. Time-series
                 // contours are offered for EE_Surface layers whether or not they are in that
                 // group.
-                if (selectedLayer.Group == EE_GroupEnum.TransportFunctions)
+                if (selectedLayer.Group == Common.Enums.Group.Velocities)
                 {
                     AddContextMenuItem("View Rose Plot", EditOptions.ViewRosePlot, selectedCell, pt);
                     AddContextMenuItem("DownStream Projection", EditOptions.DownStreamProjection, selectedCell, pt);
@@ -216,7 +216,7 @@ namespace EVRALIX.EE
                 Cell selectedCell = (Cell)obj;
                 // Unlike the surface menu, velocity items need both a non-empty selection and the
                 // TransportFunctions group.
-                if (m_selection is not null && m_selection.Objects.Count > 0 && selectedLayer.Group == EE_GroupEnum.TransportFunctions)
+                if (m_selection is not null && m_selection.Objects.Count > 0 && selectedLayer.Group == Common.Enums.Group.Velocities)
                 {
                     AddContextMenuItem("View Rose Plot", EditOptions.ViewRosePlot, selectedCell, pt);
                     AddContextMenuItem("DownStream Projection", EditOptions.DownStreamProjection, selectedCell, pt);

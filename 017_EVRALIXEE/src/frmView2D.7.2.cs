@@ -17,72 +17,7 @@ namespace EVRALIX.EE
         /// </summary>
         public void GetHarmonicsData(object sender, EventArgs e)
         {
-            Common.Mapping.Projection proj = new Common.Mapping.Projection();
-            proj.Zone = this.m_model.UTMZ;
-
-            List<TideStation> oABCs = new List<TideStation>();
-            foreach (object obj in m_selection.Objects)
-            {
-                if (obj is EFDC.Cell)
-                {
-                    EFDC.Cell cell = (EFDC.Cell)obj;
-                    TideStation oABC = new TideStation();
-                    oABC.Name = "I=" + cell.Col + ", J=" + cell.Row;
-                    oABC.X = cell.Xc;
-                    oABC.Y = cell.Yc;
-                    // Converts the cell center from UTM in the model's zone to longitude and
-                    // latitude, written straight into the station's fields.
-                    proj.UTM_2_Geo(cell.Xc, cell.Yc, out oABC.Longitude, out oABC.Latitude);
-                    oABC.TimeStart = this.m_model.Timing.TBEGIN;
-                    oABC.Duration = this.m_model.Timing.Length;
-                    // Predictions are requested every 60 seconds across the model's run length,
-                    // starting at TBEGIN.
-                    oABC.TimeStep = 60d;
-                    oABCs.Add(oABC);
-                    // The loop stops at the first Cell, so at most one station is built however
-                    // many cells are selected; the count checked below is therefore 0 or 1.
-                    break;
-                }
-            }
-            int num = oABCs.Count;
-            if (num == 0)
-            {
-                EVRALIX.Common.SystemHelpers.DialogService.Show("You should bring up a 2DH View and select cells at a model boundary\nto be able to generate a water level data series for these cells.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                return;
-            }
-
-            frmGetHarmonics frmGetHarmonics = new frmGetHarmonics(this.m_model, oABCs);
-            Common.Utilities.SetControlCenter(this, frmGetHarmonics);
-            if (frmGetHarmonics.ShowDialog(this) == DialogResult.OK)
-            {
-                double[] tt = null;
-                double[] ws = null;
-
-                double nowTime = 0;
-
-                // The dialog hands back its own station list, so the loop indexes that list with
-                // the count taken before the dialog; it relies on the dialog returning at least
-                // that many stations.
-                oABCs = frmGetHarmonics.Stations;
-                for (int i = 0; i < num; i++)
-                {
-                    // The new series is numbered one past the current PSER count, so each Add
-                    // inside the loop raises the number for the next station.
-                    EFDC.BoundaryConditions.WSELDataSeries wse = new EFDC.BoundaryConditions.WSELDataSeries(this.m_model.PSER.Count + 1);
-                    wse.Name = oABCs[i].Name;
-                    wse.Longitude = oABCs[i].Longitude;
-                    wse.Latitude = oABCs[i].Latitude;
-                    wse.X = oABCs[i].X;
-                    wse.Y = oABCs[i].Y;
-                    // tt and ws are passed by reference and refilled for each station before
-                    // SetData takes them.
-                    oABCs[i].PredictTides(this.m_model.Timing.DateBase, out tt, out ws, nowTime);
-                    wse.SetData(tt, ws);
-                    this.m_model.PSER.Add(wse);
-                }
-                // Raised once after all series are added, not once per series.
-                this.m_model.Changed(sender, e);
-            }
+            BoundaryEdits.GetHarmonicsData(this, m_model, sender, e);
         }
         /// <summary>
         /// Shows a velocity rose for the cell under the selected layer's option. A rose with the
@@ -91,104 +26,8 @@ namespace EVRALIX.EE
         /// </summary>
         private void VelocityRose_Plot(EFDC.Cell cell)
         {
-            bool alreadyExist = false;
             int option = (layerControl1.SelectedLayer as EFDC_Layer)?.LayerOption ?? 0;
-            foreach (EVRALIX.Controls.RoseFrame roseFrame in m_roses)
-            {
-                // 如果已经存在
-                if (roseFrame.RoseObject is EFDC.Cell
-                    && roseFrame.RoseObject as EFDC.Cell == cell
-                    && roseFrame.LayerOption == option)
-                {
-                    if (!roseFrame.Visible)
-                    {
-                        roseFrame.Visible = true;
-                        // Re-anchors the rose to the cell before the leader lines are redrawn,
-                        // since the frame may have moved while hidden.
-                        this.Rose_ClosestPoint(roseFrame);
-                        this.Rose_ConnectCell();
-                    }
-                    alreadyExist = true;
-                    break;
-                }
-            }
-
-            if (!alreadyExist)
-            {
-                EVRALIX.Controls.RoseFrame rose = new Controls.RoseFrame(this.m_model, cell, option, this.diag, this.m_manager.TimeArray.Tolerance);
-                // Only roses that report OK are kept and subscribed to moves; a failed rose is
-                // dropped without a message.
-                if (rose.OK)
-                {
-                    m_roses.Add(rose);
-                    // New roses always start at 100,100 in the GL control, so several new ones
-                    // stack on top of each other until moved.
-                    rose.Top = 100;
-                    rose.Left = 100;
-                    rose.AddToParent(glControl1, false);
-                    rose.RoseMoving += new EventHandler<EventArgs>(RoseMoving);
-                    rose.Invalidate();
-                }
-            }
-        }
-
-        private void RoseMoving(object sender, EventArgs e)
-        {
-            if (sender is EVRALIX.Controls.RoseFrame)
-                Rose_ClosestPoint(sender as EVRALIX.Controls.RoseFrame);
-        }
-
-        /// <summary>
-        /// Records the world point of the rose's subject (cell center or wind station) and the
-        /// world point under the middle of the rose frame, so a leader line can join them. Subjects
-        /// of any other type are ignored.
-        /// </summary>
-        private void Rose_ClosestPoint(EVRALIX.Controls.RoseFrame rose)
-        {
-            if (rose.RoseObject == null)
-                return;
-
-            Common.Geometry.Point3D cellLocation;
-            Common.Geometry.Point3D frameLocation;
-            if (rose.RoseObject is EFDC.Cell)
-            {
-                EFDC.Cell cell = rose.RoseObject as EFDC.Cell;
-                cellLocation = new Common.Geometry.Point3D(cell.Xc, cell.Yc, 0.0);
-                Common.Geometry.Point3D point3D = new Common.Geometry.Point3D(cell.Xc, cell.Yc, 0.0);
-                frameLocation = new Common.Geometry.Point3D(cell.Xc, cell.Yc, 0.0);
-            }
-            else if (rose.RoseObject is EFDC.BoundaryConditions.WindDataSeries)
-            {
-                EFDC.BoundaryConditions.WindDataSeries wind = rose.RoseObject as EFDC.BoundaryConditions.WindDataSeries;
-                cellLocation = new Common.Geometry.Point3D(wind.X, wind.Y, 0.0);
-                Common.Geometry.Point3D point3D = new Common.Geometry.Point3D(wind.X, wind.Y, 0.0);
-                frameLocation = new Common.Geometry.Point3D(wind.X, wind.Y, 0.0);
-            }
-            else
-                return;
-            // The frame's screen center is mapped to world coordinates; this replaces the
-            // placeholder set in the branches above.
-            frameLocation = m_viewer.ScreenToWorld(new PointF(rose.Left + rose.Width / 2, rose.Top + rose.Height / 2), this._fromViewer, 0f);
-            rose.PointCell = cellLocation;
-            rose.PointFrame = frameLocation;
-            glControl1.Invalidate();
-        }
-
-        /// <summary>
-        /// Draws a black leader from each visible rose to its subject. m_roses and RoseFrames are
-        /// read at the same index, so the two lists must stay in the same order.
-        /// </summary>
-        private void Rose_ConnectCell()
-        {
-            OpenTK.Graphics.OpenGL.GL.Color3(Color.Black);
-            for (int i = 0; i < m_roses.Count; i++)
-            {
-                if (m_roses[i].Visible)
-                {
-                    m_viewer.DrawLine(m_roses[i].PointCell, m_roses[i].PointFrame, this._toViewer);
-                    RoseFrames[i].Invalidate();
-                }
-            }
+            ShowRose(cell, option, m_model.JsonInputData.RunControl.Timing.StartTime, m_model.JsonInputData.RunControl.Timing.EndTime);
         }
 
         /// <summary>
@@ -330,17 +169,17 @@ namespace EVRALIX.EE
             {
                 if (this.m_WeightingSeries.Type == Common.Enums.DataSeriesType.Wind)
                 {
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.WindDataSeries>(this.m_parent, this.m_model, this.m_model.WindModule.WSER, Common.Enums.DataSeriesType.Wind, lid, 0);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.WindDataSeries>(this.m_parent, this.m_model, this.m_model.WindModule.WSER, Common.Enums.DataSeriesType.Wind, lid);
                     return;
                 }
                 if (this.m_WeightingSeries.Type == Common.Enums.DataSeriesType.Atm)
                 {
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.AtmosphericDataSeries>(this.m_parent, this.m_model, this.m_model.AtmModule.ASER, Common.Enums.DataSeriesType.Atm, lid, 0);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.AtmosphericDataSeries>(this.m_parent, this.m_model, this.m_model.AtmModule.ASER, Common.Enums.DataSeriesType.Atm, lid);
                     return;
                 }
                 if (this.m_WeightingSeries.Type == Common.Enums.DataSeriesType.Ice)
                 {
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.IceDataSeries>(this.m_parent, this.m_model, this.m_model.IceModule.ISER, Common.Enums.DataSeriesType.Ice, lid, 0);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<EFDC.BoundaryConditions.IceDataSeries>(this.m_parent, this.m_model, this.m_model.IceModule.ISER, Common.Enums.DataSeriesType.Ice, lid);
                     return;
                 }
             }
@@ -375,16 +214,7 @@ namespace EVRALIX.EE
                     }
                     EFDC.BoundaryConditions.WindDataSeries tmpdata = this.m_model.WindModule.WSER[ps];
                     int option = (layerControl1.SelectedLayer as EFDC_Layer)?.LayerOption ?? 0;
-                    EVRALIX.Controls.RoseFrame rose = new EVRALIX.Controls.RoseFrame(this.m_model, tmpdata, option, this.diag, this.m_manager.TimeArray.Tolerance);
-                    if (rose.OK)
-                    {
-                        this.m_roses.Add(rose);
-                        rose.Top = 100;
-                        rose.Left = 100;
-                        rose.AddToParent(glControl1, false);
-                        rose.RoseMoving += new EventHandler<EventArgs>(RoseMoving);
-                        rose.Invalidate();
-                    }
+                    ShowRose(tmpdata, option, m_model.JsonInputData.RunControl.Timing.StartTime, m_model.JsonInputData.RunControl.Timing.EndTime);
                 }
             }
         }
@@ -503,8 +333,8 @@ namespace EVRALIX.EE
                         new Common.UnitConversion.UnitLengthMeter(),
                         new Common.UnitConversion.UnitLengthFoot()
                     });
-            series.YAxis.ModelUnits = this.m_model.Parameters[Common.Enums.Parameters.Elevation].ModelUnits;
-            series.YAxis.DisplayUnits = this.m_model.Parameters[Common.Enums.Parameters.Elevation].DisplayUnits;
+            series.YAxis.ModelUnits = this.m_model.Parameters[Common.Enums.Parameters.WaterElevation].ModelUnits;
+            series.YAxis.DisplayUnits = this.m_model.Parameters[Common.Enums.Parameters.WaterElevation].DisplayUnits;
             series.Title = layer.Parameter.Desc;
             series.IsShowContour = true;
             series.Contour = ctr;

@@ -140,30 +140,32 @@ namespace EVRALIX.EE
 
             List<Cell> lst = new List<Cell>();
             lst.Add(cell);
-            double[] dbs = m_model.GetTimes(layer.Parameter.ID, false, diag);
+            double[] dbs = m_model.GetTimes(layer.Parameter.ID, false);
 
             // Start and end indices are looked up in the parameter's own time array, matched
             // within the manager's time tolerance.
             int sidx = m_model.Results.FindTime(dbs, dts, m_manager.TimeArray.Tolerance);
             int eidx = m_model.Results.FindTime(dbs, dte, m_manager.TimeArray.Tolerance);
 
+            ChartAxis time_axis = null, vel_axis = null;
+            double max_y = double.MinValue, min_y = double.MaxValue;
             switch (layer.Parameter.Group)
             {
-                case Common.Enums.Parameters.Groups.sediment_flux_cohesive:
-                    AggregationOptions opt = layer.LayerOption;
+                case Common.Enums.Group.Velocities:
+                    int opt = layer.LayerOption;
 
                     // The top of the band comes from "To" and the bottom from "From". The earlier
                     // check f_from <= f_to keeps bottom <= top.
                     float top_frac = f_to / 100;
                     float bot_frac = f_from / 100;
 
-                    Parameter.VelocityMagnitude v_mag = m_model.GetParameter(Common.Enums.Parameters.VelocityMagnitude) as Parameter.VelocityMagnitude;
-                    Parameter.VelocityDirection v_dir = m_model.GetParameter(Common.Enums.Parameters.VelocityDirection) as Parameter.VelocityDirection;
+                    EVRALIX.EFDC.Parameter.Parameter v_mag = m_model.GetParameter(Common.Enums.Parameters.VelMag);
+                    EVRALIX.EFDC.Parameter.Parameter v_dir = m_model.GetParameter(Common.Enums.Parameters.VelDir);
 
                     // Magnitude and direction are extracted over the same index range. eidx is
                     // passed by ref, so it can come back shorter than requested.
-                    float[][][] vel_mag = EFDC_Layers.GetDataTS(lst, m_model, Parameters.VelocityMagnitude, dbs, sidx, ref eidx, layer, null, diag);
-                    float[][][] vel_dir = EFDC_Layers.GetDataTS(lst, m_model, Parameters.VelocityDirection, dbs, sidx, ref eidx, layer, null, diag);
+                    float[][][] vel_mag = EFDC_Layers.GetDataTS(lst, m_model, Parameters.VelMag, dbs, sidx, ref eidx, layer, null, diag);
+                    float[][][] vel_dir = EFDC_Layers.GetDataTS(lst, m_model, Parameters.VelDir, dbs, sidx, ref eidx, layer, null, diag);
 
                     int[] cells = new int[lst.Count];
                     int c = 0;
@@ -177,13 +179,13 @@ namespace EVRALIX.EE
                     List<EFDCSeries> lsts = new List<EFDCSeries>(); //compare cells
 
                     //primary X axis
-                    ChartAxis time_axis = edt.PrimaryXAxis();
+                    time_axis = edt.PrimaryXAxis();
                     time_axis = new ChartAxis(edt, System.Windows.Forms.DockStyle.Bottom, true, "Time", new Common.UnitConversion.Units[]
                     {
                         new Common.UnitConversion.UnitTimeDay(),new Common.UnitConversion.UnitTimeDay ()
                     });
 
-                    ChartAxis vel_axis = edt.PrimaryYAxis();
+                    vel_axis = edt.PrimaryYAxis();
 
                     Comments cmt = new Comments(edt);
                     string msg;
@@ -199,11 +201,9 @@ namespace EVRALIX.EE
                     vel_axis = new ChartAxis(edt, System.Windows.Forms.DockStyle.Left, true, "Current Velocity"
                        , new Common.UnitConversion.Units[] { new Common.UnitConversion.UnitSpeedMeterPerSecond(), new Common.UnitConversion.UnitSpeedFootPerSecond() }
                        );
-                    vel_axis.ModelUnits = m_model.Parameters[Parameters.VelocityMagnitude].ModelUnits;
-                    vel_axis.DisplayUnits = m_model.Parameters[Parameters.VelocityMagnitude].DisplayUnits;
+                    vel_axis.ModelUnits = m_model.Parameters[Parameters.VelMag].ModelUnits;
+                    vel_axis.DisplayUnits = m_model.Parameters[Parameters.VelMag].DisplayUnits;
 
-                    double max_y = double.MinValue;
-                    double min_y = double.MaxValue;
 
                     for (int j = 0; j < lst.Count; j++)
                     {
@@ -238,7 +238,7 @@ namespace EVRALIX.EE
 
                                 if (vel_mag[j].Length > 0)
                                 {
-                                    double[] times = m_model.GetTimes(layer.Parameter.ID, false, diag);
+                                    double[] times = m_model.GetTimes(layer.Parameter.ID, false);
 
                                     // eidx is reduced to the number of returned steps. It is
                                     // shared by the later loops, so they never index past the data
@@ -319,7 +319,7 @@ namespace EVRALIX.EE
                                 {
                                     if (vel_mag[j].Length > 0)
                                     {
-                                        double[] times = m_model.GetTimes(layer.Parameter.ID, false, diag);
+                                        double[] times = m_model.GetTimes(layer.Parameter.ID, false);
 
                                         if (vel_mag[j].Length < eidx ) eidx = vel_mag[j].Length ;
 
@@ -383,7 +383,7 @@ namespace EVRALIX.EE
 
                             if (vel_mag[j].Length > 0)
                             {
-                                double[] times = m_model.GetTimes(layer.Parameter.ID, false, diag);
+                                double[] times = m_model.GetTimes(layer.Parameter.ID, false);
 
                                 if (vel_mag[j].Length < eidx ) eidx = vel_mag[j].Length ;
 

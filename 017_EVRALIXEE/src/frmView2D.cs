@@ -202,7 +202,7 @@ namespace EVRALIX.EE
 
         // The geometry stack, the node-selection tree, the optional raster backdrop,
         // the measuring state and the editing modes.
-        protected EVRALIX.Common.ViewLayers.LayerManager m_layers;
+        protected EVRALIX.EFDC.EFDCLayerManager m_layers;
         private EVRALIX.Visualization.Composition.LayerTree m_layerTree;
         private EVRALIX.Visualization.Composition.LayerTreeSelection m_treeSelection;
         private LayerTreeProjection m_treeProjection;
@@ -370,7 +370,7 @@ namespace EVRALIX.EE
         #region Initialization, set/get, update functions
 
         /// <summary>The layers on this map.</summary>
-        public EVRALIX.Common.ViewLayers.LayerManager LayerManager => m_layers;
+        public EVRALIX.EFDC.EFDCLayerManager LayerManager => m_layers;
 
         #endregion Initialization, set/get, update functions
 
