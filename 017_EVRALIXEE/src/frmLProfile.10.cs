@@ -17,20 +17,52 @@ namespace EVRALIX.EE
     /// </summary>
     public partial class frmLProfile : EVRALIX.Common.frmBase
     {
+        protected EFDC.Model m_model;
+        protected EFDC.Model m_modelCompare;
         private List<EFDC.Cell> m_listCells;
         private EFDC_Layer m_layer;
 
         private ChartProfile m_profile;
+        private Parameter m_par;
         private bool bloading = false;
+        private EFDCChart m_chart;
         private Form m_parent;
 
+        public int SelPrf = 0;
+        public bool isLoadLayout = false;
 
         private int SplitContainerHei1 = 520;
 
+        protected EFDC.ModelManager m_manager;
+        protected double[] m_Times;
+        protected double m_time;
+        protected int m_timeIdx;
+        protected bool m_update;
+        protected EFDC.Group m_group;
         private bool loadedTime;
+        public double[] TimeArray;
+        private List<SelCell> SelCells;
+        public bool is2DVPlot;
 
         #region Public Properties
         public bool IsChangedProfile = false;
+
+        public List<EFDC.Cell> ListCells
+        {
+
+            get { return m_listCells; }
+            set { m_listCells = value; }
+        }
+
+        public string Drapefile
+        {
+            get { return m_drapefile; }
+            set
+            {
+                m_drapefile = value;
+                txtDrape.Text = m_drapefile;
+            }
+        }
 
         public EFDCLayerManager Layers
         {
@@ -53,6 +85,11 @@ namespace EVRALIX.EE
             }
         }
 
+        public List<ChartProfile> Profiles
+        {
+            get { return m_profiles; }
+            set { m_profiles = value; }
+        }
         #endregion
 
         #region Cell
@@ -121,6 +158,81 @@ namespace EVRALIX.EE
             e.Handled = !Char.IsControl(e.KeyChar) && !char.IsDigit(e.KeyChar);
         }
 
+        private void dgvCells_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            // bloading guards against re-entry. The writes below to the other columns raise
+            // CellValueChanged again and would otherwise recurse.
+            if (dgvCells.Rows.Count < 1 || bloading) return;
+
+            DataGridViewRow row = dgvCells.Rows[e.RowIndex];
+            bloading = true;
+            if (e.ColumnIndex == row.Cells["ColL"].ColumnIndex)
+            {
+                if (m_model == null)
+                    return;
+                // Typed L is 1-based, so 1 is subtracted to get the zero-based cell ID (typing 5
+                // looks up ID 4).
+                int l = row.Cells["ColL"].Value != null ? (Utilities.ParseInt(row.Cells["ColL"].Value.ToString(), 0, "") - 1) : 0;
+
+                Cell c = this.m_model.Grid.Cell(l);
+                if (c == null)
+                {
+                    row.Cells["ColI"].Value = 0;
+                    row.Cells["colJ"].Value = 0;
+                    row.Cells["colUse"].Value = false;
+                }
+                else
+                {
+                    row.Cells["ColI"].Value = c.Col;
+                    row.Cells["colJ"].Value = c.Row;
+                    row.Cells["colUse"].Value = true;
+                }
+            }
+            else if (e.ColumnIndex == row.Cells["ColI"].ColumnIndex)
+            {
+                if (m_model == null)
+                    return;
+
+                int i = row.Cells["ColI"].Value != null ? Utilities.ParseInt(row.Cells["ColI"].Value.ToString(), 0, "") : 0;
+                int j = row.Cells["colJ"].Value != null ? Utilities.ParseInt(row.Cells["colJ"].Value.ToString(), 0, "") : 0;
+                Cell c = this.m_model.Grid.Cell(i, j);
+                if (c == null)
+                {
+                    row.Cells["ColL"].Value = 0;
+                    row.Cells["colUse"].Value = false;
+                }
+                else
+                {
+                    row.Cells["ColL"].Value = (c.ID + 1);
+                    row.Cells["colUse"].Value = true;
+                }
+            }
+            else if (e.ColumnIndex == row.Cells["colJ"].ColumnIndex)
+            {
+                if (m_model == null)
+                    return;
+                int i = row.Cells["ColI"].Value != null ? Utilities.ParseInt(row.Cells["ColI"].Value.ToString(), 0, "") : 0;
+                int j = row.Cells["colJ"].Value != null ? Utilities.ParseInt(row.Cells["colJ"].Value.ToString(), 0, "") : 0;
+                Cell c = this.m_model.Grid.Cell(i, j);
+                if (c == null)
+                {
+                    row.Cells["ColL"].Value = 0;
+                    row.Cells["colUse"].Value = false;
+                }
+                else
+                {
+                    row.Cells["ColL"].Value = (c.ID + 1);
+                    row.Cells["colUse"].Value = true;
+                }
+            }
+            // The first column is renumbered from the row's position, keeping IDs 1-based and in
+            // order.
+            row.Cells[0].Value = row.Index + 1;
+            bloading = false;
+
+            txtCellCnt.Text = dgvCells.RowCount.ToString();
+        }
+
         private void dgvCells_KeyUp(object sender, KeyEventArgs e)
         {
             if (dgvCells.Rows.Count == 0) return;
@@ -130,6 +242,17 @@ namespace EVRALIX.EE
                 EVRALIX.Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvCells, null);
             }
 
+        }
+
+        private void dgvCells_CellClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (dgvCells.Rows.Count == 0) return;
+            dgvCells.BeginEdit(true);
+        }
+
+        private void dgvCells_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
+        {
+            CustomDraw.DataGridViewRowID((DataGridView)sender, e);
         }
 
         private void txtCellCnt_KeyDown(object sender, KeyEventArgs e)
@@ -194,6 +317,133 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
+        /// Pastes the clipboard text into the grid starting at the upper left selected cell
+        /// </summary>
+        public static void PasteFromClipboard(DataGridView dgv, List<SelCell> SelCells = null)
+        {
+            try
+            {
+                if (dgv.CurrentCell == null)
+                    return;
+
+                string text = Clipboard.ContainsText() ? Clipboard.GetText() : "";
+                // Clipboard rows are split on '\n'. Any trailing '\r' is removed per line further
+                // down.
+                string[] lines = text.Split('\n');
+
+                // One clipboard value with several selected cells means the value is spread over
+                // the selection instead of pasted once.
+                if (lines.Length == 1 && dgv.SelectedCells.Count > 1)
+                {
+                    // a single value is repeated over the selected cells
+                    int firstRow = dgv.SelectedCells[0].RowIndex;
+                    int firstCol = dgv.SelectedCells[0].ColumnIndex;
+                    int maxCol = int.MinValue;
+                    int minCol = int.MaxValue;
+                    bool sameRow = true;
+                    bool sameCol = true;
+                    for (int ii = 1; ii < dgv.SelectedCells.Count; ii++)
+                    {
+                        int selRow = dgv.SelectedCells[ii].RowIndex;
+                        int selCol = dgv.SelectedCells[ii].ColumnIndex;
+                        if (selRow != firstRow)
+                            sameRow = false;
+                        if (selCol != firstCol)
+                            sameCol = false;
+                        if (maxCol < selCol)
+                            maxCol = selCol;
+                        if (minCol > selCol)
+                            minCol = selCol;
+                    }
+
+                    string value = lines[0];
+                    // A selection down one column gets one copy of the value per selected cell.
+                    // For example, three cells in column 2 give three lines holding the same
+                    // value.
+                    if (sameCol && !sameRow)
+                    {
+                        lines = new string[dgv.SelectedCells.Count];
+                        for (int ii = 0; ii < dgv.SelectedCells.Count; ii++)
+                            lines[ii] = value;
+                    }
+                    // A selection across one row extends the single line with tab-separated
+                    // copies, so it spreads over the selected columns.
+                    if (!sameCol & sameRow)
+                    {
+                        for (int ii = 0; ii < maxCol - minCol + 1; ii++)
+                            text = text + "\t" + value;
+                        lines = text.Split('\n');
+                    }
+                }
+
+                int row = dgv.CurrentCell.RowIndex;
+                int col = dgv.CurrentCell.ColumnIndex;
+                int r = dgv.SelectedCells[0].RowIndex;
+                int c = dgv.SelectedCells[0].ColumnIndex;
+                // The paste origin is the upper-left corner. It is taken as the smallest row and
+                // column among the current cell and the first and last selected cells, whichever
+                // order the selection was made in.
+                row = Math.Min(row, r);
+                col = Math.Min(col, c);
+                r = dgv.SelectedCells[dgv.SelectedCells.Count - 1].RowIndex;
+                c = dgv.SelectedCells[dgv.SelectedCells.Count - 1].ColumnIndex;
+                row = Math.Min(row, r);
+                col = Math.Min(col, c);
+
+                if (SelCells != null)
+                {
+                    // The list is padded with blank entries until it has at least one per
+                    // clipboard line.
+                    while (SelCells.Count < lines.Length)
+                        SelCells.Add(new SelCell());
+                }
+
+                foreach (string line in lines)
+                {
+                    // Blank lines are skipped without moving down a row. Lines past the last grid
+                    // row are dropped.
+                    if (line.Trim().Equals(""))
+                        continue;
+                    if (row >= dgv.RowCount || line.Length <= 0)
+                        break;
+
+                    // Values are separated by tabs or by runs of two spaces. A single space does
+                    // not split a value.
+                    string[] values = line.Replace("\r", "").Trim().Split(new string[] { "  ", "\t" }, StringSplitOptions.RemoveEmptyEntries);
+                    for (int ii = 0; ii < values.GetLength(0); ii++)
+                    {
+                        // Values beyond the last column are dropped.
+                        if (col + ii >= dgv.ColumnCount)
+                            break;
+
+                        DataGridViewCell cell;
+                        // When whole rows are selected and row headers are shown, values go one
+                        // column to the right.
+                        if (dgv.RowHeadersVisible && dgv.SelectedRows.Count > 0 && col + ii + 1 < dgv.ColumnCount)
+                            cell = dgv[col + ii + 1, row];
+                        else
+                            cell = dgv[col + ii, row];
+
+                        // Only writable cells that already hold a value are filled. A value equal
+                        // to the current text is not written, so no change event is raised for it.
+                        if (!cell.ReadOnly && cell.Value != null)
+                        {
+                            if (cell.Value.ToString() != values[ii])
+                                cell.Value = Convert.ChangeType(values[ii], cell.ValueType);
+                        }
+                    }
+                    row++;
+                }
+                // Rows left entirely empty after pasting are removed.
+                DeleteEmptyRow(dgv);
+            }
+            catch (FormatException)
+            {
+                Console.WriteLine("The data you pasted is in the wrong format for the cell");
+            }
+        }
+
+        /// <summary>
         /// Removes rows whose cells are all empty
         /// </summary>
         public static void DeleteEmptyRow(DataGridView dgv)
@@ -221,6 +471,23 @@ namespace EVRALIX.EE
                     r--;
                 }
             }
+        }
+
+        private void btnInsert_Click(object sender, EventArgs e)
+        {
+            if (dgvCells.SelectedCells.Count == 0) return;
+            int idx = -1;
+            // The insert position is the topmost row among the selected cells.
+            foreach (DataGridViewCell c in dgvCells.SelectedCells)
+            {
+                if (idx < 0 || idx > c.RowIndex)
+                    idx = c.RowIndex;
+            }
+            Cell cel = m_listCells[idx];
+            // The cell at that row is duplicated in place, so the new row starts as a copy of the
+            // row it is inserted above.
+            m_listCells.Insert(idx++, cel);
+            BindCelGrid();
         }
 
         private void btnDeleteRow(object sender, EventArgs e)
@@ -418,6 +685,37 @@ namespace EVRALIX.EE
             dgvData_KeyDown(sender, e, dgvCells, SelCells);
         }
 
+        /// <summary>
+        /// Like BindCelGrid, but the grid is read back first through GetCells. Rows that are
+        /// unchecked or have no matching cell drop out, and the rest are renumbered.
+        /// </summary>
+        private List<SelCell> GetSelCells()
+        {
+            m_listCells = GetCells();
+            int id = 0;
+            if (m_listCells == null)
+                return null;
+
+            SelCells = new List<SelCell>();
+            foreach (EFDC.Cell cel in m_listCells)
+            {
+                id++;
+                SelCell c = new SelCell();
+                c.ID = id;
+                c.IsUsed = false;
+                if (cel != null)
+                {
+                    c.L = cel.ID + 1;
+                    c.I = cel.Col;
+                    c.J = cel.Row;
+                    c.IsUsed = true;
+
+                }
+                SelCells.Add(c);
+            }
+            return SelCells;
+        }
+
         private void txtCellCnt_Leave(object sender, EventArgs e)
         {
             int r1 = 0;
@@ -461,6 +759,28 @@ namespace EVRALIX.EE
         }
 
         #endregion
+
+        private System.ComponentModel.IContainer components;
+        private System.Windows.Forms.GroupBox grpProfile;
+        private System.Windows.Forms.Button btnBrowse;
+        private System.Windows.Forms.TextBox txtDrape;
+        private System.Windows.Forms.NumericUpDown nudIJ;
+        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.RadioButton rdbUseJ;
+        private System.Windows.Forms.RadioButton rdbUseI;
+        private System.Windows.Forms.RadioButton rdbFile;
+        private System.Windows.Forms.GroupBox grpList;
+        private System.Windows.Forms.ListBox lstParam;
+        private System.Windows.Forms.GroupBox grpParams;
+        private System.Windows.Forms.Button btnCancel;
+        private System.Windows.Forms.Button btnOK;
+        private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
+        private System.Windows.Forms.ToolStripMenuItem removeToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem removeAllItemsToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem moveUpToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem moveDownToolStripMenuItem;
+        private System.Windows.Forms.Button btnProperties;
+        private System.Windows.Forms.ToolStripMenuItem propertiesToolStripMenuItem;
         private System.Windows.Forms.GroupBox grpLayer;
         private System.Windows.Forms.TextBox txtFixedDepth;
         private System.Windows.Forms.ComboBox cbxLayerOpt;
@@ -470,12 +790,30 @@ namespace EVRALIX.EE
         private System.Windows.Forms.GroupBox groupDiagenesis;
         private System.Windows.Forms.ComboBox cbxDiagenesis;
         private System.Windows.Forms.Label lblDiagenesis;
+        private System.Windows.Forms.MenuStrip menuStrip1;
+        private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem openToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem saveToolStripMenuItem;
+        private System.Windows.Forms.ToolStripSeparator toolStripMenuItem2;
+        private System.Windows.Forms.GroupBox grpSEDZLJ;
+        private System.Windows.Forms.ComboBox cbxSEDZLJ;
         private System.Windows.Forms.GroupBox grpClass;
         private System.Windows.Forms.ComboBox cbxToxOpt;
         private System.Windows.Forms.Label lblToxOpt;
         private System.Windows.Forms.Label label4;
         private System.Windows.Forms.CheckBox chkTotalClasses;
+        private System.Windows.Forms.GroupBox grpGroup;
+        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.ComboBox cbxGroups;
+        private System.Windows.Forms.Label lblParameter;
+        private System.Windows.Forms.GroupBox grpTime;
+        private System.Windows.Forms.Button btnLast;
+        private System.Windows.Forms.Button btnFirst;
+        private System.Windows.Forms.TextBox txtTime;
+        private System.Windows.Forms.CheckBox chkFixedTime;
         private System.Windows.Forms.HScrollBar scrollbarTime;
+        private System.ComponentModel.BackgroundWorker backgroundWorker1;
+        private System.Windows.Forms.Button btnUpdate;
         private System.Windows.Forms.ComboBox cbxClass;
         private System.Windows.Forms.GroupBox grpIrrad;
         private System.Windows.Forms.Label label5;
@@ -486,6 +824,31 @@ namespace EVRALIX.EE
         private System.Windows.Forms.RadioButton rdConcentration;
         private System.Windows.Forms.TextBox txtDOCutoff;
         private System.Windows.Forms.Label lblDOCutoff;
+        private System.Windows.Forms.Button btnLoad;
+        private System.Windows.Forms.Button btnSave;
+        private System.Windows.Forms.Button btnDelete;
+        private System.Windows.Forms.Button btnUp;
+        private System.Windows.Forms.Button btnDown;
+        private System.Windows.Forms.Label label7;
+        private System.Windows.Forms.Button btnAdd;
+        private System.Windows.Forms.GroupBox grpLPTTime;
+        private System.Windows.Forms.RadioButton rdbTimeCurrentPos;
+        private System.Windows.Forms.RadioButton rdbTimeRecent;
+        private System.Windows.Forms.RadioButton rdbTimeTrack;
+        private System.Windows.Forms.RadioButton rdbTimeEntireTracktoCurrent;
+        private System.Windows.Forms.TextBox txtTimeLength;
+        private System.Windows.Forms.Label lblDuration;
+        private System.Windows.Forms.GroupBox grpLPTOptions;
+        private System.Windows.Forms.TextBox txtLPTToleranceWid;
+        private System.Windows.Forms.ToolTip toolTip1;
+        private System.Windows.Forms.Label label6;
+        private System.Windows.Forms.CheckBox chkTolWid;
+        private System.Windows.Forms.Label label9;
+        private System.Windows.Forms.CheckBox chkSameGrid;
+        private System.Windows.Forms.TextBox txtModel;
+        private System.Windows.Forms.CheckBox chkCompareModel;
+        private System.Windows.Forms.ComboBox cbxCompareModel;
+        private System.Windows.Forms.Label lblModels;
         private System.Windows.Forms.GroupBox grpBioOptions;
         private System.Windows.Forms.ComboBox cbxAlgClass;
         private System.Windows.Forms.ComboBox cbxWQUnitOpt;
@@ -493,9 +856,36 @@ namespace EVRALIX.EE
         private System.Windows.Forms.CheckBox chkTolPhyto;
         private System.Windows.Forms.CheckBox chkTolAttached;
         private System.Windows.Forms.Label label15;
+        private System.Windows.Forms.ComboBox cbxCompareOptions;
+        private System.Windows.Forms.Label label17;
+        private System.Windows.Forms.CheckBox chkTimeCurrentPos;
         private System.Windows.Forms.GroupBox grpIceOption;
         private System.Windows.Forms.CheckBox chkIncludeIce;
+        private System.Windows.Forms.CheckBox checkBox1;
+        private System.Windows.Forms.RadioButton rdbSelectedCells;
+        private System.Windows.Forms.GroupBox grpListCells;
+        private System.Windows.Forms.ToolStrip toolStrip1;
+        private System.Windows.Forms.ToolStripButton btnCopy;
+        private System.Windows.Forms.ToolStripButton btnPaste;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
+        private System.Windows.Forms.ToolStripButton btnInsert;
+        private System.Windows.Forms.ToolStripButton toolStripButton1;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
+        private System.Windows.Forms.ToolStripButton btnImport;
+        private System.Windows.Forms.ToolStripButton btnExport;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
+        private System.Windows.Forms.ToolStripLabel toolStripButton2;
+        private System.Windows.Forms.ToolStripTextBox txtCellCnt;
+        private System.Windows.Forms.DataGridView dgvCells;
+        private System.Windows.Forms.DataGridViewTextBoxColumn ColID;
+        private System.Windows.Forms.DataGridViewTextBoxColumn ColL;
+        private System.Windows.Forms.DataGridViewTextBoxColumn ColI;
+        private System.Windows.Forms.DataGridViewTextBoxColumn colJ;
         private EVRALIX.Controls.GridViewCheckBoxColumn colUse;
+        private System.Windows.Forms.SplitContainer splitContainer1;
+        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.Panel panel3;
+        private System.Windows.Forms.Panel panel2;
         private EVRALIX.WQCombo cbxParameters;
     }
 }

@@ -279,6 +279,11 @@ namespace EVRALIX.EE
             m_listCells = listCells;
         }
 
+        private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
+        {
+            Parameter par = m_par;
+        }
+
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
            
@@ -299,6 +304,33 @@ namespace EVRALIX.EE
                     return 0;
                 else
                     return this.scrollbarTime.Value;
+            }
+        }
+
+        public int LPOpt
+        {
+            get
+            {
+                return m_LPOpt;
+            }
+            // Options 1 and 2 check the row or column radio button; any other nonzero value only
+            // clears rdbFile.
+            set
+            {
+                m_LPOpt = value;
+                if (m_LPOpt == 0)
+                {
+                    this.rdbFile.Checked = true;
+                    txtDrape.Text = m_drapefile;
+                }
+                else
+                {
+                    this.rdbFile.Checked = false;
+                    if (m_LPOpt == 1)
+                        this.rdbUseI.Checked = true;
+                    else if (m_LPOpt == 2)
+                        this.rdbUseJ.Checked = true;
+                }
             }
         }
 
@@ -401,6 +433,19 @@ namespace EVRALIX.EE
             }
         }
 
+        private void SetToolTips()
+        {
+            System.Windows.Forms.ToolTip tt = new System.Windows.Forms.ToolTip();
+            tt.SetToolTip(this.btnUp, "Move selected parameter to up");
+            tt.SetToolTip(this.btnDown, "Move selected parameter to down");
+            tt.SetToolTip(this.btnLoad, "Load layout settings form a File");
+            tt.SetToolTip(this.btnSave, "Save the current layout settings to a File");
+            tt.SetToolTip(this.btnDelete, "Remove the current selected parameter");
+            tt.SetToolTip(this.btnProperties, "Change properties of the current selected parameter");
+            tt.SetToolTip(this.btnUpdate, "Update all the current settings to the current selected parameter");
+            tt.SetToolTip(this.btnAdd, "Add parameter to plot");
+        }
+
         private Group GetSelectedGroup()
         {
             // With nothing selected this returns default(Group), which is the enum member with
@@ -453,6 +498,46 @@ namespace EVRALIX.EE
             if (grpHeight > 0) grp.Height = grpHeight;
             grp.Top = aboveGrp.Top + aboveGrp.Height + gap;
             return grp.Top + grp.Height + gap;
+        }
+
+        /// <summary>
+        /// Populates parameter with selected group
+        /// </summary>
+        private void cbxGroups_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Group selGroup = GetSelectedGroup();
+
+            if (cbxGroups.SelectedItem != null)
+            {
+                this.Cursor = Cursors.WaitCursor;
+
+                BindWCOptions(selGroup);
+                if (selGroup == Group.Flags)
+                {
+                    // Flag arrays are keyed by their position in ListArray, so the bound Key is
+                    // that position and not a running count. Empty-typed arrays are skipped, which
+                    // leaves gaps in the keys.
+                    Dictionary<int, string> dict = new Dictionary<int, string>();
+                    for (int j = 0; j < m_model.Results.OutputArray.ListArray.Count; j++)
+                    {
+                        EFDCArray arr = m_model.Results.OutputArray.ListArray[j];
+                        if (arr.Type != System.TypeCode.Empty) dict.Add(j, arr.ID);
+                    }
+                    cbxParameters.DataSource = new System.Windows.Forms.BindingSource(dict, null);
+                    cbxParameters.DisplayMember = "Value";
+                    cbxParameters.ValueMember = "Key";
+                }
+                else cbxParameters.DataSource = m_model.Parameters.GetQuatities(selGroup, is2DVPlot ? Parameter.VIEW_2DV : Parameter.VIEW_LP, false, false, false);
+                this.Cursor = Cursors.Default;
+            }
+            else
+            {
+                cbxParameters.DataSource = null;
+            }
+            // The abbreviation width is recalculated even when the list was cleared; water-quality
+            // groups are handled separately.
+            cbxParameters.GetAbbrWidth(selGroup==Group.WQGEN);
+
         }
 
         private void BindSedimentClass()

@@ -47,6 +47,17 @@ namespace EVRALIX.EE
             }
         }
 
+        public int IJin
+        {
+            get { return m_IJin; }
+            set { m_IJin = value; SetIJControl(value); }
+        }
+
+        /// <summary>
+        /// The layer manager the caller hands in; the caller takes it back as the model's profile layers.
+        /// </summary>
+        public EFDCLayerManager Layers { get; set; }
+
         private void SetIJControl(int ij)
         {
             // NumericUpDown.Value throws outside Minimum..Maximum, so the control gets a clamped
@@ -54,11 +65,43 @@ namespace EVRALIX.EE
             nudIJ.Value = Math.Min(Math.Max(ij, nudIJ.Minimum), nudIJ.Maximum);
         }
 
+        private void frm_Load(object sender, EventArgs e)
+        {
+            AddControls();
+        }
+        public void AddControls()
+        {
+            try
+            {
+                CreateGraphics();
+                // Icons scale to 1.5 times the font height plus the strip's vertical margin. For
+                // example, FontHeight 16 with margin 4 gives 28 pixels.
+                int iconSize = (int)(FontHeight * 1.5) + toolStrip1.Margin.Vertical;
+                toolStrip1.ImageScalingSize = new System.Drawing.Size(iconSize, iconSize);
+                Common.Graphics.Icons.Refresh(this);
+                toolStrip1.Height = iconSize + toolStrip1.Margin.Top + toolStrip1.Margin.Bottom;
+                toolStrip1.AutoSize = true;
+            }
+            catch (Exception ex)
+            {
+                // Layout errors are reported to Sentry and the strip keeps whatever size it had
+                // reached.
+                Sentry.SentrySdk.CaptureException(ex);
+            }
+
+        }
         #region Constructor
+        private void GetListCells(EFDC.Model model, List<Cell> listCells = null)
+        {
+            // A null or empty list leaves m_listCells as it was. Otherwise a copy is kept so the
+            // caller's list is never changed here.
+            if (listCells == null || listCells.Count == 0) return;
+            m_listCells = new List<Cell>(listCells);            
+        }
 
 
 
-        public frmLProfile(Model model, ModelManager manager, int timeId, object parent = null, bool b2DV = false, List<Cell> listCells = null)
+        public frmLProfile(Model model, ModelManager manager, EFDCLayerManager layers, int timeId, object parent = null, bool b2DV = false, List<Cell> listCells = null)
         {
             InitializeComponent();
             Common.Graphics.Icons.Bind(this,
@@ -82,6 +125,7 @@ namespace EVRALIX.EE
             is2DVPlot = b2DV;
 
             m_manager = manager;
+            Layers = layers;
 
             m_model = model;
             // The upper bound is the larger of IC and JC, so a stored row or column index on
@@ -214,6 +258,22 @@ namespace EVRALIX.EE
             }
         }
 
+        private void GetProfiles()
+        {
+            if (m_profiles == null)
+            {
+                m_profiles = new List<ChartProfile>();
+            }              
+            // When several profiles are Compare bindings, the last one sets m_kind.
+            foreach (ChartProfile profile in m_profiles)
+            {
+                if (profile.Binding != null && profile.Binding.Kind == ChartFieldKind.Compare)
+                {
+                    m_kind = profile.Binding.CompareOp;
+                }
+            }                        
+        }
+
         private void UpdateProfiles(EEChart.ChartFieldBinding binding, EFDC_Layer carrier, ChartProfile profile)
         {
             if (profile == null || binding == null) return;
@@ -263,7 +323,28 @@ namespace EVRALIX.EE
             toolTip1.SetToolTip(this.btnAdd, "Add parameter to plot");
         }
         #endregion Constructor
+
         #region Auto Select Binded values
+        private Common.Enums.Group GetSelectedGroup()
+        {
+            return ((KeyValuePair<Common.Enums.Group, String>)cbxGroups.SelectedItem).Key;
+        }
+        private void BindGroups()
+        {
+            if (m_model == null) return;
+            if (is2DVPlot)
+            {
+
+                cbxGroups.DataSource = new BindingSource(m_model.Parameters.QuantityGroupsView2DV(), null);
+            }
+            else
+            {
+                cbxGroups.DataSource = new BindingSource(m_model.Parameters.QuantityGroupsLProfile(), null);
+            }
+            cbxGroups.DisplayMember = "Value";
+            cbxGroups.ValueMember = "Key";
+            EVRALIX.Common.Enums.Group grpSelected = GetSelectedGroup();
+        }
 
         private void cbxGroups_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -304,6 +385,86 @@ namespace EVRALIX.EE
             cbxParameters.GetAbbrWidth(grpSelected == EVRALIX.Common.Enums.Group.WQ_CON);
         }
 
+        private void DisplayViewOption(EVRALIX.Common.Enums.Parameters parId)
+        {
+            EFDC.Parameter.Parameter parameter =  m_model.GetParameter(parId);
+            grpSEDZLJ.Visible = false;
+            cbxParameters.Enabled = true;
+            grpLPTOptions.Visible = false;
+            grpLPTOptions.Left = gap;
+            ucParamOpts.IsVPPlot = is2DVPlot;
+            ucParamOpts.IsLayerVisible = !is2DVPlot;
+            ucParamOpts.Location = new Point(gap, grpGroup.Top + grpGroup.Height + gap);
+            ucParamOpts.Width = grpGroup.Width;
+            if (parId == Parameters.USER_VIEWS)
+            {
+                int k = this.GetClassIdx();
+                int sed = 0;
+
+                if (parameter is EFDCArrays)
+                {
+                    sed = (parameter as EFDCArrays).VariableLayerCount(k);
+                }
+
+                ucParamOpts.DisplayForParameter(parameter, sed);
+            }
+            else
+            {
+                ucParamOpts.DisplayForParameter(parameter);
+            }
+            int y = ucParamOpts.Top + ucParamOpts.OptionsHeight + gap;
+
+            // Both ranges depend on the declaration order of the Parameters enum. A value added
+            // between EE_LPT_POS and EE_LPT_CONC, or between EE_LPT_OIL_MASS and EE_LPT_DIA, would
+            // also get the LPT options panel.
+            if ((parId >= Parameters.EE_LPT_POS && parId <= Parameters.EE_LPT_CONC) 
+                || (parId >= Parameters.EE_LPT_OIL_MASS && parId <= Parameters.EE_LPT_DIA))
+            {
+                grpLPTOptions.Top = ucParamOpts.Top;
+                grpLPTOptions.Visible = true;
+                SetHisTimeOpts(0);
+                if (m_binding != null)
+                {
+                    if (m_binding.Kind == ChartFieldKind.LPT || m_binding.Kind == ChartFieldKind.LPTProb)
+                    {
+                        txtLPTToleranceWid.Text = m_binding.ToleranceWidth.ToString();
+                        chkTolWid.Checked = m_binding.UseTolerance;
+                    }
+                }
+                // Controls below the LPT options start under that group instead of under the
+                // parameter options.
+                y = grpLPTOptions.Top + grpLPTOptions.Height + gap;
+            }
+
+            if(parId == Parameters.EE_LPT_ZPOS)
+            {
+                btnAdd.Top = y;
+            }
+
+            btnProperties.Top = y;
+            btnUpdate.Top = y;
+            grpParams.Height = btnUpdate.Top + btnUpdate.Height + gap * 2;
+            // Panel1MinSize is set before SplitterDistance, so the distance is not limited by the
+            // old minimum.
+            SplitContainerHei1 = grpProfile.Height;
+            splitContainer1.Panel1MinSize = SplitContainerHei1;
+            splitContainer1.Panel1Collapsed = false;
+            splitContainer1.SplitterDistance = SplitContainerHei1;
+            // resize the form base on the control panels width & Height.
+            UpdateFormSize();
+        }
+
+        private void UpdateFormSize()
+        {
+            // Content height is the lower of the two panels plus room for two button heights.
+            int h = Math.Max(grpParams.Top + grpParams.Height, grpList.Top + grpList.Height) + btnUpdate.Height*2;
+            // titleHeight is the outer height minus the client height, for example 600 - 570 = 30
+            // for the title bar and borders.
+            titleHeight = Height - ClientRectangle.Height;
+            Height = titleHeight + h + SplitContainerHei1 + gap + border;
+        }
+
+
         private void BindWQOpt(EEChart.ChartFieldBinding binding)
         {
             if (binding == null) return;
@@ -321,6 +482,48 @@ namespace EVRALIX.EE
                 case Parameters.TOX_C_TOT:
                     ucParamOpts.LoadWQOpt((int)binding.Request.WQOption); break;
             }
+        }
+
+        /// <summary>
+        /// Bind the parameters based on the selected group.
+        /// </summary>
+        public void BindWCOptions(Common.Enums.Group group)
+        {
+            ucParamOpts?.BindLayerOption(group);
+        }
+
+        /// <summary>
+        /// Get the current selected layer index
+        /// </summary>
+        private void GetLayerIdx(ref int layIdx, ref float depth)
+        {
+            // The user control fills layIdx first; the rules below then override it. TEM_DEN and
+            // TEM_DEN_TOP are forced to layer 1 for both plot kinds and skip the 2DV rules.
+            ucParamOpts.GetLayerIdx(m_par, ref layIdx, ref depth);
+            if (m_par == null) return;
+            if (m_par.Group == EVRALIX.Common.Enums.Group.SALINITY)
+            {
+                if (m_par.ID == EVRALIX.Common.Enums.Parameters.TEM_DEN || m_par.ID == EVRALIX.Common.Enums.Parameters.TEM_DEN_TOP)
+                {
+                    layIdx = 1;
+                    return;
+                }
+            }
+            // In 2DV plots, surface and bottom-stress groups read layer KB, and sediment groups,
+            // LPT_ZPOS and VEG_POP_DYN read layer KC.
+            if (!is2DVPlot) return;
+            switch (m_par.Group)
+            {
+                case EVRALIX.Common.Enums.Group.BOTTOM_SLOPES:
+                case EVRALIX.Common.Enums.Group.BOTTOM_SHEAR_STRESS:
+                case EVRALIX.Common.Enums.Group.SURFACE_ELEVATION: layIdx = m_model.KB; break;
+                case EVRALIX.Common.Enums.Group.SED_TRANSP:
+                case EVRALIX.Common.Enums.Group.BEDLOAD_TRANSP:
+                case EVRALIX.Common.Enums.Group.SEDIMENTATION:
+                case EVRALIX.Common.Enums.Group.HARD_BOTTOM: layIdx = m_model.Grid.KC; break;
+            }
+            if (m_par.ID == Parameters.LPT_ZPOS) layIdx = m_model.Grid.KC;
+            else if (m_par.ID == Parameters.VEG_POP_DYN) layIdx = m_model.Grid.KC;
         }
 
         /// <summary>
@@ -354,7 +557,35 @@ namespace EVRALIX.EE
         }
 
         #endregion
+
         #region Event Handlers
+        private int GetClassIdx()
+        {
+            if (m_par == null) return 0;
+            if (m_par.ID == Parameters.USER_VIEWS)
+            {
+                return GetClassIdxbyKey();
+            }
+            // For these bed and bottom parameters a class index of 0 is reported as -1, the same
+            // as "none". Other parameters pass the control's index through.
+            switch (m_par.ID)
+            {
+                case Parameters.QS:
+                case Parameters.BOT_STRESS:
+                case Parameters.WVELBOT:
+                case Parameters.QSBMax:
+                case Parameters.QSBX:
+                case Parameters.QSBY:
+                    
+                    int index = ucParamOpts.GetClassIndex(m_par);
+                    if (index != 0 && index != -1)
+                        return index;
+                    else
+                        return -1;
+                default: return ucParamOpts.GetClassIndex(m_par);
+            }
+        }
+
         private int GetClassIdxbyKey()
         {
             try
@@ -367,6 +598,17 @@ namespace EVRALIX.EE
             }
             catch (Exception) { return -1; }
 
+        }
+
+        private void rdbFile_CheckedChanged(object sender, EventArgs e)
+        {
+            if (rdbFile.Checked)
+            {
+                txtDrape.Enabled = true;
+                btnBrowse.Enabled = true;
+                nudIJ.Enabled = false;
+            }
+            SetSelectedCellsControl(rdbSelectedCells.Checked);
         }
 
         private void rdbUseI_CheckedChanged(object sender, EventArgs e)
@@ -466,6 +708,139 @@ namespace EVRALIX.EE
             return true;
         }
 
+        private void btnAdd_Click(object sender, EventArgs e)
+        {
+            if (m_model == null || cbxParameters.SelectedItem == null) return;
+            // For user views SelectedItem is a key/value pair, so m_par keeps the USER_VIEWS
+            // parameter set on selection.
+            if (cbxParameters.SelectedItem is EFDC.Parameter.Parameter)
+            {
+                m_par = (EFDC.Parameter.Parameter)cbxParameters.SelectedItem;
+            }
+            Parameters par = m_par.ID;
+            // Sediment transport in a 2DV plot starts from layer KB; every other case starts from
+            // layer 1.
+            int layIdxTemp = is2DVPlot ? (m_par.Group == EVRALIX.Common.Enums.Group.SED_TRANSP ? m_model.KB : 1) : 1;
+
+            int class_opt = this.GetClassIdx();
+            int time_for_fixed = chkFixedTime.Checked ? scrollbarTime.Value : 0;
+            // LayerId is one-based: with three profiles the new one gets 4.
+            int profIdx = m_profiles.Count + 1;
+            EEChart.ChartFieldBinding binding = new EEChart.ChartFieldBinding() { LayerId = profIdx, Model = m_model};
+            EFDC_Layer carrier = null;
+            int wqopt = 0;
+            float wqopt_dp = 0F;
+            int hiptimeopt = 0;
+            float hiptimeoptlen = 0;
+            bool bKB = false;
+            if (m_par.Group == EVRALIX.Common.Enums.Group.WQ_CON)
+            {
+                GetWQOpt(out wqopt, out wqopt_dp);
+            }
+            if (par == Parameters.EE_LPT_CONC)
+            {
+                GetHisTimeOpts(ref hiptimeopt, ref hiptimeoptlen);
+                float delta = 1;
+                // TryParse overwrites delta, so unparsable text gives 0, not 1. Negative widths
+                // are also stored as 0.
+                float.TryParse(txtLPTToleranceWid.Text, out delta);
+                binding.ToleranceWidth = delta < 0 ? 0 : delta;
+                binding.UseTolerance = chkTolWid.Checked;
+                carrier = new EFDC.LPTLayer(profIdx, m_model);
+                carrier.Parameter = m_par;
+            }
+            else if (par == Parameters.EE_LPT_OIL_MASS || par == Parameters.EE_LPT_OIL_THICK || par == Parameters.EE_LPT_DIA
+                || par == Parameters.EE_LPT_OIL_XPOS || par == Parameters.EE_LPT_OIL_YPOS)
+            {
+                float delta = 1;
+                // Same parsing as for LPT concentration: bad text yields 0, negatives become 0.
+                float.TryParse(txtLPTToleranceWid.Text, out delta);
+                binding.ToleranceWidth = delta < 0 ? 0 : delta;
+                binding.UseTolerance = chkTolWid.Checked;
+                GetHisTimeOpts(ref hiptimeopt, ref hiptimeoptlen);
+                carrier = new EFDC.EE_Surface_Oil(profIdx);
+                carrier.Parameter = m_par;
+                carrier.Model = m_model;
+            }
+            else if (par == Parameters.BOT_ELEV)
+            {
+                // Bottom elevation always uses time step 0 and a fixed layer, drawn with a 3-pixel
+                // black pen.
+                bKB = true;
+                binding.Name = m_par.Name;
+                binding.FixedTime = true;
+                binding.TimeIdx = 0;
+                binding.LineStyle = new System.Drawing.Pen(System.Drawing.Color.Black, 3);
+            }
+
+            if (par == Parameters.USER_VIEWS)
+            {
+                binding.Format = "0.000e-0";
+            }
+            // This repeats the bottom-elevation rule so the fixed-time setting made above is not
+            // replaced by the checkbox.
+            binding.FixedTime = chkFixedTime.Checked || par == Parameters.BOT_ELEV;
+            binding.FixedLayer = bKB;
+            binding.TimeIdx = par == Parameters.BOT_ELEV ? 0 : time_for_fixed;
+            int layIdx = layIdxTemp;
+            {
+                float depth = 0;
+                // GetLayerIdx may overwrite layIdx both through ucParamOpts and through the fixed
+                // overrides below, so layIdxTemp is only a starting value.
+                GetLayerIdx(ref layIdx, ref depth);
+                object d = 0F;
+                if (!is2DVPlot)
+                {
+                    // Only layer options -2, -3, -6 and -8 carry the depth value. Other negative
+                    // options, and every 2DV request, pass 0.
+                    if (layIdx >= 0)
+                        d = 0F;
+                    else if (layIdx == -2 || layIdx == -3 || layIdx == -6 || layIdx == -8)
+                        d = depth;
+                }
+                binding.Request = new FieldRequest()
+                {
+                    ParameterId = par,
+                    Vertical = VerticalMode.FromLegacyLayerOption(layIdx, DomainFor(m_par), d),
+                    ClassOption = class_opt,
+                    WQOption = wqopt,
+                    DOCutoff = wqopt_dp,
+                    ToxicOption = ucParamOpts.GetToxicOption(),
+                    TimeOption = hiptimeopt,
+                    TimeLen = hiptimeoptlen,
+                    UseIce = ucParamOpts.GetIceIncluded()
+                };
+            }
+            // A compare binding needs both the checkbox and a chosen compare model. Otherwise the
+            // binding stays a plain model layer.
+            binding.LegacyLayerType = chkCompareModel.Checked && m_modelCompare != null ? LayerType.COMPARE : LayerType.MODEL;
+            binding.IsUserChanged = true;
+
+            if (chkCompareModel.Checked && m_modelCompare != null)
+            {
+                ApplyCompareModel(binding);
+            }
+
+            if (IsValidLayer(m_profiles, binding))
+            {
+                // The index passed is the position the profile will take in m_profiles.
+                ChartProfile prof = new ChartProfile(m_chart, m_profiles.Count, m_model);
+                UpdateProfiles(binding, carrier, prof);
+                BindlistParams();
+            }
+
+            if (lstParam.SelectedItems != null)
+            {
+                lstParam.SelectedItems.Clear();
+            }
+            // Selecting the last item makes a new profile current. For a rejected duplicate it
+            // selects the last existing one.
+            if (lstParam.Items.Count > 0)
+            {
+                lstParam.SelectedIndex = lstParam.Items.Count - 1;
+            }
+            isLoadLayout = false;
+        }
         #endregion
     }
 }

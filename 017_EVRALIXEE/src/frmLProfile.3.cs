@@ -36,6 +36,67 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
+        /// The ref values are changed only when an option applies. Option 0 is the current
+        /// position; otherwise 1 is the recent span, 2 is the track and 3 is the entire track up to
+        /// now. lentime is read only for option 1, and its old value is passed as the parse
+        /// fallback.
+        /// </summary>
+        void GetHisTimeOpts(ref int histimeopt, ref float lentime)
+        {
+            if (!chkTimeCurrentPos.Checked)
+            {
+                if (rdbTimeRecent.Checked)
+                {
+                    histimeopt = 1;
+                    lentime = Common.Parse.ParseFlt(txtTimeLength.Text, lentime);
+                }
+                else if (rdbTimeTrack.Checked)
+                    histimeopt = 2;
+                else if (rdbTimeEntireTracktoCurrent.Checked)
+                    histimeopt = 3;
+            }
+            else
+            {
+                histimeopt = 0;
+            }
+        }
+
+        /// <summary>
+        /// The duration controls start disabled and are enabled only for option 1. A value outside
+        /// 0..3 sets no radio button.
+        /// </summary>
+        void SetHisTimeOpts(int histimeopt, float lentime)
+        {
+            grpLPTTime.Enabled = true;
+            lblDuration.Enabled = false;
+            txtTimeLength.Enabled = false;
+            bool hasTime = histimeopt != 0;
+            rdbTimeTrack.Enabled = hasTime;
+            rdbTimeEntireTracktoCurrent.Enabled = hasTime;
+            rdbTimeRecent.Enabled = hasTime;
+            rdbTimeTrack.Enabled = hasTime;
+            chkTimeCurrentPos.Checked = !hasTime;
+            switch (histimeopt)
+            {
+                case 1:
+                    lblDuration.Enabled = true;
+                    txtTimeLength.Enabled = true;
+                    txtTimeLength.Text = lentime.ToString("F3");
+                    rdbTimeRecent.Checked = true;
+                    break;
+                case 2:
+                    rdbTimeTrack.Checked = true;
+                    break;
+                case 3:
+                    rdbTimeEntireTracktoCurrent.Checked = true;
+                    break;
+                case 0:
+                    chkTimeCurrentPos.Checked = true;
+                    break;
+            }
+        }
+
+        /// <summary>
         /// A difference binding keeps its own compare operation. Every other profile uses the
         /// dialog's current m_kind.
         /// </summary>
@@ -133,6 +194,94 @@ namespace EVRALIX.EE
             }
         }
 
+        private void btnOK_Click(object sender, System.EventArgs e)
+        {
+            int lpOpt = SelectedLPOpt();
+            int ijIn = (int)nudIJ.Value;
+            string drapefile = txtDrape.Text;
+            List<EFDC.Cell> cells = GetCells();
+            double maxRM = 0.0;
+
+            int oldIJin = m_chart.IJin;
+            int oldLPOpt = m_chart.LPOpt;
+            // The chart is switched to the requested line before the profile is built. Every
+            // failure path below must put the old IJin and LPOpt back.
+            m_chart.UpdateProfile(ijIn, lpOpt);
+
+            ChartProfile profile_model;
+            if (lpOpt == 3)
+                profile_model = ChartProfile.Get_RMFromCells(m_model, m_chart, ref maxRM, cells);
+            else
+                profile_model = ChartProfile.Get_RM(this, m_model, m_chart, drapefile, ref maxRM, ref cells, false);
+
+            // A profile of zero length (maxRM <= 0) is rejected just like one with no cells. None
+            // keeps the dialog open so the user can correct the line.
+            if (cells.Count == 0 || profile_model == null || profile_model.CellProfiles.Count == 0 || maxRM <= 0)
+            {
+                m_chart.UpdateProfile(oldIJin, oldLPOpt);
+                Common.SystemHelpers.DialogService.Show(ProfileLineError(lpOpt, cells.Count));
+                this.DialogResult = DialogResult.None;
+                return;
+            }
+            // Change detection runs only after the line has been validated, so a failed attempt
+            // never flags a change. It compares against the m_shown* values, not the m_* fields
+            // set next.
+            IsChangedProfile = CheckChangedProfile(lpOpt, ijIn, drapefile, cells);
+
+            m_drapefile = drapefile;
+            m_IJin = ijIn;
+            m_LPOpt = lpOpt;
+            m_listCells = cells;
+            m_model.DrapeFile = m_drapefile;
+            m_model.IJin = m_IJin;
+            m_model.LPOpt = m_LPOpt;
+
+            // Each profile gets its own CellProfile instances, built with the copy constructor
+            // from one shared snapshot. No two profiles hold the same object.
+            List<CellProfile> listCP = new List<CellProfile>();
+            foreach (CellProfile cp in profile_model.CellProfiles)
+                listCP.Add(new CellProfile(cp));
+            for (int iprf = 0; iprf < m_profiles.Count; iprf++)
+            {
+                m_profiles[iprf].CellProfiles.Clear();
+                foreach (CellProfile cp in listCP)
+                    m_profiles[iprf].CellProfiles.Add(new CellProfile(cp));
+                m_profiles[iprf].Drapedata = profile_model.Drapedata;
+                m_profiles[iprf].IJin = IJin;
+                m_profiles[iprf].LPOpt = m_LPOpt;
+                m_profiles[iprf].Binding.ColorRamp = m_profiles[iprf].ColorRamp;
+            }
+        }
+
+        /// <summary>
+        /// The .p2d output has a single title line and no column header. Its columns are x, y,
+        /// Elev, RM, i, j and L.
+        /// </summary>
+        public void WriteFileProfileP2D(string strFileName, ChartProfile profile)
+        {
+            Common.SystemHelpers.FileHelpers.DeleteFile(strFileName);
+            System.IO.StreamWriter sw = new System.IO.StreamWriter(strFileName);
+            try
+            {
+                // Writes "Fixed I" only when rdbUseI is checked; in every other mode the line says
+                // "Fixed J".
+                if (rdbUseI.Checked)
+                    sw.WriteLine("Fixed I = {0}", (int)nudIJ.Value);
+                else
+                    sw.WriteLine("Fixed J = {0}", (int)nudIJ.Value);
+                for (int i = 0; i < profile.CellProfiles.Count; i++)
+                {
+                    CellProfile cp = (CellProfile)(profile.CellProfiles[i]);
+                    sw.WriteLine(" {0,14:F3} {1,14:F3} {2,12:F3} {3,14:F3} {4,5} {5,5} {6,5} ",
+                        cp.x, cp.y, cp.Elev, cp.RM, cp.i, cp.j, cp.L);
+                }
+            }
+            finally
+            {
+                sw.Close();
+            }
+        }
+
         public void WriteFileProfileDat(string strFileName, ChartProfile profile)
         {
             Common.SystemHelpers.FileHelpers.DeleteFile(strFileName);
@@ -206,6 +355,16 @@ namespace EVRALIX.EE
             isLoadLayout = false;
         }
 
+        private void moveUpToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            MoveSelectedProfiles(-1);
+        }
+
+        private void moveDownToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            MoveSelectedProfiles(+1);
+        }
+
         private void MoveSelectedProfiles(int step)
         {
             int nItems = m_profiles.Count;
@@ -268,6 +427,212 @@ namespace EVRALIX.EE
             propertiesToolStripMenuItem_Click(sender, e);
         }
 
+        private void propertiesToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (lstParam.SelectedItems.Count > 0)
+            {
+                if (m_profiles.Count > 0)
+                    m_profile = m_profiles[lstParam.SelectedIndices[0]];
+                EEChart.ChartFieldBinding b = m_profile.Binding;
+                if ((b == null) || (b.Parameter == null)) return;
+                if (b.Kind == EEChart.ChartFieldKind.Mask)
+                {
+                    if (ChartProfileSettingsDialogs.ShowMaskOptions(m_profile, this))
+                        BindlistParams();
+                }
+                else if (b.Parameter.ID == Parameters.Velocity)
+                {
+                    if (ChartProfileSettingsDialogs.ShowVectorOptions(m_profile, this))
+                        BindlistParams();
+                }
+                else if (b.Parameter.ID == Parameters.Grid)
+                {
+                    var contourDialog = new EFDC.frmGridOptions_2DV(m_profile);
+                    EVRALIX.Common.Utilities.SetControlCenter(this, contourDialog);
+                    if (contourDialog.ShowDialog(this) == DialogResult.OK)
+                    {
+                        BindlistParams();
+                    }
+                }
+                else if (b.Parameter.ID == Parameters.LPTDrifters)
+                {
+                    if (ChartProfileSettingsDialogs.ShowLptOptions(m_profile, true, this, out bool showGrid))
+                    {
+                        m_profile.ShowGrid = showGrid;
+                        BindlistParams();
+                    }
+                }
+                else
+                {
+                    // These parameters are always drawn in one colour, whatever the properties
+                    // dialog shows.
+                    if (b.Parameter.ID == Parameters.WQ_GreenOxygen || b.Parameter.ID == Parameters.WQ_WindReoxOut
+                        || b.Parameter.ID == Parameters.WQ_WindReoxOut || b.Parameter.ID == Parameters.WQ_CBODDomOutPut)
+                        m_profile.isSingleColor = true;
+                    var propDlg = new EFDC.frm2DVViewPropeties(m_profile);
+                    if ((b.Parameter.Group == ParameterGroup.Sediment) || ((int)b.Parameter.ID == (int)Parameters.LGVelocitybX))
+                    {
+                        propDlg.SetnudSedLayer(m_model.KB, b.Request.LegacyLayerOption());
+                    }
+                    EVRALIX.Common.Utilities.SetControlCenter(this, propDlg);
+                    if (propDlg.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+                    {
+                        if (b.Parameter.Group == ParameterGroup.Sediment)
+                        {
+                            // The spinner's layer option is converted back to a vertical mode on
+                            // the interface domain. The existing vertical level is kept.
+                            b.Request = b.Request with
+                            {
+                                Vertical = EVRALIX.EFDC.FieldData.VerticalMode.FromLegacyLayerOption(
+                                    propDlg.GetnudSedLayer(), VerticalDomain.Interface, b.Request.Vertical.Level)
+                            };
+                        }
+                        BindlistParams();
+                        m_parent?.Refresh();
+                    }
+                }
+            }
+        }
+
+        private void openToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string Filter = is2DVPlot ?
+                "2DV Layout (*.vsl)|*.vsl|All Files (*.*)|*.*" :
+                "Longitudinal Profile Layout (*.lpl)|*.lpl|All Files (*.*)|*.*";
+
+            // The cell list is refreshed before loading, because the load dialog may rely on the
+            // current selection.
+            m_listCells = GetCells();
+            if (is2DVPlot)
+            {
+                frmPlot2DVView frmTarget = null;
+                // If the parent is not the matching plot form, a hidden one is created only to
+                // host the layout load. The current profiles are handed over first, and the
+                // dialog's state is read back from its chart only on OK.
+                if (m_parent is frmPlot2DVView)
+                    frmTarget = m_parent as frmPlot2DVView;
+                else
+                {
+                    frmTarget = new frmPlot2DVView(this, m_model, m_manager, -1);
+                    frmTarget.Visible = false;
+                }
+                frmTarget.EFDC_Chart.Profiles = m_profiles;
+                var loadDialog2DV = new LoadLayoutDialog(frmTarget, m_model, Filter, true);
+                EVRALIX.Common.Utilities.SetControlCenter(this, loadDialog2DV);
+                if (loadDialog2DV.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+                {
+                    m_chart = frmTarget.EFDC_Chart;
+                    m_profiles = frmTarget.EFDC_Chart.Profiles;
+                    m_LPOpt = m_chart.LPOpt;
+                    m_drapefile = m_chart.DrapeFile;
+                    m_IJin = m_chart.IJin;
+                    Update2Form(m_profiles);
+                    isLoadLayout = true;
+                }
+            }
+            else
+            {
+                frmPlotLP frmPLT = null;
+                if (m_parent is frmPlotLP)
+                    frmPLT = m_parent as frmPlotLP;
+                else
+                {
+                    frmPLT = new frmPlotLP(this, m_model, m_manager);
+                    frmPLT.Visible = false;
+                }
+                frmPLT.EFDC_Chart.Profiles = m_profiles;
+                var loadDialog = new LoadLayoutDialog(frmPLT, m_model, Filter, true);
+                EVRALIX.Common.Utilities.SetControlCenter(this, loadDialog);
+                if (loadDialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+                {
+                    m_chart = frmPLT.EFDC_Chart;
+                    m_profiles = frmPLT.EFDC_Chart.Profiles;
+                    m_LPOpt = m_chart.LPOpt;
+                    m_drapefile = m_chart.DrapeFile;
+                    m_IJin = m_chart.IJin;
+                    Update2Form(m_profiles);
+                    isLoadLayout = true;
+                }
+            }
+        }
+
+        public void WriteToFile(string fileName, string Section)
+        {
+            try
+            {
+                using (StreamWriter sw = new StreamWriter(fileName))
+                {
+                    sw.WriteLine("[" + Section + "]");
+                    // UserLine is true only for drape-file mode. IJ is "I" only for LPOpt 1, so
+                    // cells mode is written as "J". RC is taken from the spinner, not from m_IJin.
+                    sw.WriteLine("UserLine={0}", m_LPOpt == 0);
+                    sw.WriteLine("Polyline={0}", m_drapefile);
+                    sw.WriteLine("RC={0}", nudIJ.Value);
+                    sw.WriteLine("IJ={0}", m_LPOpt == 1 ? "I" : "J");
+                    sw.WriteLine("Layers={0}", m_profiles.Count);
+
+                    int ip = 0;
+                    foreach (ChartProfile profile in m_profiles)
+                    {
+                        // Layer sections are numbered from 1 with two digits, e.g.
+                        // "Section.Layer_01".
+                        profile.WriteIniFile(sw, Section + ".Layer_" + (ip + 1).ToString("D2"));
+                        ip++;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Common.CommonLib.ShowReadWriteFileError(fileName, e, true);
+            }
+        }
+
+        public void ReadFromFile(string fileName, string Section)
+        {
+            using (Common.SystemHelpers.IniFile ini = new Common.SystemHelpers.IniFile(fileName))
+            {
+                ReadIniFile(ini, Section);
+                Update2Form(m_profiles);  // Decribe the profile
+                Common.SystemHelpers.FolderSettings.SetWorkingFolder(Path.GetDirectoryName(fileName));
+            }
+        }
+
+        private void BindlistParams()
+        {
+            bloading = true;
+            if (m_profiles != null && m_profiles.Count > 0)
+                lstParam.DataSource = new BindingSource(m_profiles, null);
+            else
+                lstParam.DataSource = null;
+
+            // The rebind drops the selection. The saved SelPrf is restored if it is in range;
+            // otherwise the first item is selected. Setting it after bloading is cleared lets the
+            // change handler run.
+            lstParam.ClearSelected();
+            bloading = false;
+            if (lstParam.Items.Count > 0)
+                lstParam.SelectedIndex = SelPrf < lstParam.Items.Count && SelPrf > 0 ? SelPrf : 0;
+        }
+
+        private void Update2Form(List<ChartProfile> m_profiles)
+        {
+            if (m_LPOpt == 0)
+            {
+                rdbFile.Checked = true;
+                txtDrape.Text = m_drapefile;
+            }
+            else
+            {
+                rdbFile.Checked = false;
+                if (m_LPOpt == 1)
+                    rdbUseI.Checked = true;
+                else if (m_LPOpt == 2)
+                    rdbUseJ.Checked = true;
+                SetIJControl(m_IJin);
+            }
+            BindlistParams();
+        }
+
         private void saveToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string Filter = is2DVPlot ?
@@ -280,6 +645,13 @@ namespace EVRALIX.EE
 
 
         # endregion  // Private Messages
+
+        private void chkFixedTime_CheckedChanged(object sender, EventArgs e)
+        {
+            txtTime.Enabled = chkFixedTime.Checked;
+            scrollbarTime.Enabled = chkFixedTime.Checked;
+        }
+
         private void scrollbarTime_ValueChanged(object sender, EventArgs e)
         {
             int val = scrollbarTime.Value;
@@ -337,5 +709,21 @@ namespace EVRALIX.EE
             }
         }
 
+        void GetWQOpt(out int wqOpt, out float DoCutOff)
+        {
+            // Both outputs default to 0. A later branch overwrites wqOpt but leaves DoCutOff as
+            // set.
+            wqOpt = 0;
+            DoCutOff = 0.0f;
+
+            if (GetSelectedParameter().ID == Parameters.WQ_DOSaturation)
+                ucParamOpts.GetWQDOOption(ref wqOpt, ref DoCutOff);
+            if (m_par.ID == Parameters.WQ_1BODecayRate || m_par.ID == Parameters.WQ_ChlDoc)
+            {
+                wqOpt = ucParamOpts.GetWQUnitOption();
+            }
+            else if (m_par.ID == Parameters.WQ_ChlBioGrowthFactor)
+                wqOpt = ucParamOpts.GetWQBioGrowthFactorOption();
+        }
     }
 }

@@ -522,6 +522,27 @@ namespace EVRALIX.EE
             }
         }
 
+        /// <summary>
+        /// Returns 0 when nothing is selected but -1 when the item is not an int-keyed pair.
+        /// </summary>
+        private int GetClassIdxbyKey()
+        {
+            try
+            {
+                if (!cbxParameters.Visible || cbxParameters.SelectedItem == null)
+                {
+                    return 0;
+                }
+
+                var kvp = (KeyValuePair<int, string>)cbxParameters.SelectedItem;
+                return kvp.Key;
+            }
+            catch (System.Exception ex)
+            {
+                return -1;
+            }
+        }
+
         private void rdbFile_CheckedChanged(object sender, EventArgs e)
         {
             if (rdbFile.Checked)
@@ -533,6 +554,85 @@ namespace EVRALIX.EE
             // Run for every radio change, including unchecking, so the selected-cells controls
             // follow the current choice.
             SetSelectedCellsControl(rdbSelectedCells.Checked);
+        }
+
+        private void rdbUseI_CheckedChanged(object sender, EventArgs e)
+        {
+            if (rdbUseI.Checked)
+            {
+                txtDrape.Enabled = false;
+                btnBrowse.Enabled = false;
+                nudIJ.Enabled = true;
+                label1.Text = "Specify I:";
+
+                // Resets to 1 before lowering Maximum, so the current value never lies above the
+                // new bound.
+                if (nudIJ.Value > m_model.Grid.IC)
+                {
+                    nudIJ.Value = 1;
+                }
+
+                nudIJ.Maximum = m_model.Grid.IC;
+            }
+            SetSelectedCellsControl(rdbSelectedCells.Checked);
+
+        }
+
+        private void rdbUseJ_CheckedChanged(object sender, EventArgs e)
+        {
+            if (rdbUseJ.Checked)
+            {
+                txtDrape.Enabled = false;
+                btnBrowse.Enabled = false;
+                nudIJ.Enabled = true;
+                label1.Text = "Specify J:";
+
+                // Same reset as for I, here against JC.
+                if (nudIJ.Value > m_model.Grid.JC)
+                {
+                    nudIJ.Value = 1;
+                }
+
+                nudIJ.Maximum = m_model.Grid.JC;
+            }
+
+            SetSelectedCellsControl(rdbSelectedCells.Checked);
+        }
+
+        private EVRALIX.EFDC.Parameter.Parameter GetSelectedParameter()
+        {
+            var group = GetSelectedGroup();
+            // Snapshots always use the compare parameter. In that group the combo does not hold
+            // Parameter items.
+            if (group == Group.Snapshots) return m_model.GetParameter(Parameters.ParameterSnapshotCompare);
+
+            return (EVRALIX.EFDC.Parameter.Parameter)cbxParameters.SelectedItem;
+        }
+
+        private void cbxParameters_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (m_model == null || cbxParameters.SelectedItem == null) return;
+            var group = GetSelectedGroup();
+            var par = group == Group.Snapshots ? m_model.GetParameter(Parameters.ParameterSnapshotCompare) : (EVRALIX.EFDC.Parameter.Parameter)cbxParameters.SelectedItem;
+            // The previous snapshot parameter takes the combo's text as its name before m_par is
+            // replaced.
+            if ((m_par != null) && (m_par.Group == Group.Snapshots)) m_par.Name = cbxParameters.Text;
+            m_par = par;
+
+            DisplayViewOption(par.ID);
+            if ((m_profile != null) && (m_profile.ViewLayer is EFDC_Layer))
+            {
+                if (group != Group.Snapshots)
+                {
+                    SetClassIdx((EFDC_Layer)m_profile.ViewLayer);
+                }
+
+                // Layer controls are not restored for a 2D vertical plot.
+                if (is2DVPlot == false)
+                {
+                    SetLayerIdx((EFDC_Layer)m_profile.ViewLayer);
+                }
+            }
         }
 
         /// <summary>

@@ -431,6 +431,71 @@ namespace EVRALIX.EE
 			}
 		}
 
+		private void lstParam_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (bloading)
+			{
+				return;
+			}
+			if (m_model == null || lstParam.SelectedItem == null)
+			{
+				return;
+			}
+			// The list can hold more entries than m_profiles, so the previous m_profile stays in
+			// use when the index is past the end.
+			if (lstParam.SelectedIndex < m_profiles.Count)
+			{
+				m_profile = m_profiles[lstParam.SelectedIndex];
+			}
+
+            if (m_profile != null && m_profile.ViewLayer is EFDC_Layer && ((EFDC_Layer)m_profile.ViewLayer).Parameter != null)
+			{
+				m_layer = (EFDC_Layer)m_profile.ViewLayer;
+				chkCompareModel.Checked = m_layer.Type == LayerType.Composite;
+				List<object> datas = new List<object>();
+				// The candidate list leaves out the current model. IndexOf gives -1 when the
+				// secondary model is not in it, which clears the compare selection.
+				foreach (var p in m_manager.Models as List<object>)
+				{
+					if (p != m_model)
+						datas.Add(p);
+
+				}
+				if (m_profile.ViewLayer is CompositeLayer)
+				{
+					cbxCompareModel.SelectedIndex = datas.IndexOf((m_profile.ViewLayer as CompositeLayer).SecondaryLayer.Model);
+				}
+
+                cbxGroups.SelectedValue = m_layer.Parameter.Group;
+				cbxParameters.SelectedItem = (m_profile.ViewLayer as EFDC_Layer).Parameter;
+
+				DisplayViewOption(m_layer.Parameter.ID);
+				
+				SetClassIdx(m_layer);
+
+				if (!is2DVPlot)
+				{
+					SetLayerIdx(m_layer);
+				}
+                if (m_layer.Parameter.Group == ParameterGroup.LPT)
+				{
+					SetHisTimeOpts(m_layer.TimeOption, m_layer.TimeLen);
+				}
+
+				btnUpdate.Visible = true;
+
+				chkIncludeIce.Checked = m_layer.UseIce;
+
+				btnProperties.Visible = is2DVPlot;
+				// m_layer is read again from the profile, because the control updates above may
+				// raise events that change it.
+				m_layer = (EFDC_Layer)m_profile.ViewLayer;
+			}
+
+			SelPrf = lstParam.SelectedIndex;
+		}
+
+
 		/// <summary>
 		/// Compares the section choice on screen with the one last accepted. The codes are 0 for a
 		/// line file, 1 for a row, 2 for a column and 3 for picked cells. Picked cells count as
@@ -604,6 +669,83 @@ namespace EVRALIX.EE
 				sw.Close();
 			}
 		}
+		/// <summary>
+		/// write prfile to file(*.dat)
+		/// </summary>
+		/// <param name="strFileName">bame of file to write</param>
+		/// <param name="profile">profile to write</param>
+		public void WriteFileProfileDat(string strFileName, ChartProfile profile)
+		{
+			Utilities.DeleteFile(strFileName);
+			System.IO.StreamWriter sw = new System.IO.StreamWriter(strFileName);
+			try
+			{
+				if (this.rdbUseI.Checked == true)
+				{
+                    sw.WriteLine("*Fixed I = {0}", (int)nudIJ.Value);
+				}
+				else
+				{
+                    sw.WriteLine("*Fixed J = {0}", (int)nudIJ.Value);
+				}
+				// The header row names the same columns as the data rows, so the file can be read
+				// as a table.
+				sw.WriteLine(" {0,14} {1,16} {2,12} {3,14} {4,5} {5,5} {6,5}", "X", "Y", "BotEl", "Dist", "i", "j", "L");
+
+				for (int i = 0; i < profile.CellProfiles.Count; i++)
+				{
+					CellProfile cpf = profile.CellProfiles[i];
+					sw.WriteLine(" {0,14:F3} {1,14:F3} {2,10:F3} {3,14:F3} {4,5} {5,5} {6,5} ", cpf.x, cpf.y, cpf.Elev, cpf.RM, cpf.i, cpf.j, cpf.L);
+				}
+			}
+			finally
+			{
+				sw.Close();
+			}
+		}
+		private void btnBrowse_Click(object sender, EventArgs e)
+		{
+			try
+			{
+				OpenFileDialog opendlg = new OpenFileDialog();
+				opendlg.Title = "Open Drape Line File";
+				opendlg.Filter = "Drape Line Files (*.p2d;*.plt;*.dat;*.dx;*.dlg;*.ldb;*.shp;*.tab;" + "*.mif;*.kml;*.kmz;*.bln;*.bln;*.eel)|*.p2d;*.plt;*.dat;*.dx;*.dlg;*.ldb;*.shp;*.tab;" +
+				   "*.mif;*.kml;*.bln;*.eel|All files|*.*";
+				opendlg.FilterIndex = 1;
+				opendlg.InitialDirectory = EVRALIX.Common.SystemHelpers.FolderSettings.GetWorkingFolder(this.m_model?.AnalysisPath);
+				if (opendlg.ShowDialog(this) == DialogResult.OK)
+				{
+					txtDrape.Text = opendlg.FileName;
+					EVRALIX.Common.SystemHelpers.FolderSettings.SetWorkingFolder(System.IO.Path.GetDirectoryName(opendlg.FileName));
+				}
+			}
+			catch (System.Exception ex)
+			{
+				EVRALIX.Common.SystemHelpers.DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+			}
+		}
+
+		private void removeToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			// Removing from the highest index down keeps the lower indices valid while items are
+			// taken out.
+			foreach (int i in (from int x in lstParam.SelectedIndices select x).Reverse())
+			{
+				if (m_profiles != null && m_profiles.Count > 0 && i < m_profiles.Count)
+				{
+					m_profiles.RemoveAt(i);
+				}
+			}
+			BindlistParams();
+			isLoadLayout = false;
+		}
+
+        private void removeAllItemsToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            m_profiles.Clear();
+            BindlistParams();
+            isLoadLayout = false;
+        }
 
         /// <summary>
         /// Each selected item moves up one place, and the top item wraps to the end. For example,
@@ -670,5 +812,9 @@ namespace EVRALIX.EE
 			}
 		}
 
+		private void btnProperties_Click(object sender, EventArgs e)
+		{
+			propertiesToolStripMenuItem_Click(sender, e);
+		}
 	}
 }

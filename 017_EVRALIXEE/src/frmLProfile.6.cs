@@ -8,6 +8,8 @@ namespace EVRALIX.EE
 {
     public partial class frmLProfile : frmBase
     {     
+        //checking numeric input command
+        private static KeyPressEventHandler NumericCheckHandler = new KeyPressEventHandler(NumericCheck);
 
     }
 }

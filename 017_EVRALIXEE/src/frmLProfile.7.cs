@@ -323,6 +323,17 @@ namespace EVRALIX.EE
 
         }
 
+        private void saveToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string filter = is2DVPlot ?
+                                @"2DV Layout (*.vsl)|*.vsl|All Files (*.*)|*.*"
+                                : @"Longitudinal Profile Layout (*.lpl)|*.lpl|All Files (*.*)|*.*";
+
+            var dlg = new SaveLayoutDialog(this, m_model, filter);
+            Utilities.SetControlCenter(this, dlg);
+            dlg.ShowDialog(this);
+        }
+
         private void chkFixedTime_CheckedChanged(object sender, EventArgs e)
         {
             txtTime.Enabled = chkFixedTime.Checked;
@@ -330,6 +341,65 @@ namespace EVRALIX.EE
 
         }
 
+        private void scrollbarTime_ValueChanged(object sender, EventArgs e)
+        {
+            var idx = scrollbarTime.Value;
+            if (m_model != null && m_Times != null)
+            {
+                // The scrollbar value is used as an index into m_Times, so its range must stay
+                // within the array.
+                txtTime.Text = m_Times[idx].ToString("F4");
+            }
+        }
+
+        private void txtTime_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                try
+                {
+                    var iM = Utilities.ParseDbl(txtTime.Text, 0);
+                    int idx = 0;
+                    // Entered times are clamped to the first and last output, e.g. with outputs
+                    // 1.0, 1.5, 2.0 an entry of 0.2 becomes 1.0.
+                    if (iM <= m_Times[0])
+                    {
+                        iM = m_Times[0];
+                        idx = 0;
+                    }
+                    else if (iM >= m_Times.Last())
+                    {
+                        iM = m_Times.Last();
+                        idx = m_Times.Length - 1;
+                    }
+                    else
+                    {
+                        // Inside the range the time snaps down to the latest output not after it,
+                        // e.g. 1.7 becomes 1.5 at index 1; the first entry cannot match here
+                        // because values at or below m_Times[0] were handled above.
+                        for (int i = 0; i < m_Times.Length; i++)
+                        {
+                            if (iM < m_Times[i])
+                            {
+                                iM = m_Times[i - 1];
+                                idx = i - 1;
+                                break;
+                            }
+                        }
+                    }
+                    txtTime.Text = iM.ToString("F4");
+                    scrollbarTime.Value = idx;
+
+                }
+                catch
+                {
+                    // Unparsable input, or any other failure, resets to the first output time.
+                    this.txtTime.Text = m_Times[0].ToString("F4");
+                    this.scrollbarTime.Value = 0;
+                }
+            }
+
+        }
         private void GetWQOpt(out int wqOpt, out float DoCutOff)
         {
             wqOpt = 0;
@@ -521,6 +591,30 @@ namespace EVRALIX.EE
             BindlistParams();
         }
 
+        private void GetControls()
+        {
+            m_drapefile = txtDrape.Text;
+            m_IJin = (int)nudIJ.Value;
+            if (rdbFile.Checked)
+                m_LPOpt = 0;
+            else if (rdbUseI.Checked)
+                m_LPOpt = 1;
+            else if (rdbUseJ.Checked)
+                m_LPOpt = 2;
+
+            if (m_layer is LPTLayer)
+            {
+                float w = 0f;
+                float.TryParse(txtLPTToleranceWid.Text, out w);
+                ((LPTLayer)m_layer).ToleraceWid = w < 0 ? 0 : w;
+                ((LPTLayer)m_layer).UseTolerance = chkTolWid.Checked;
+
+            }
+
+            m_listCells = GetCells();
+
+        }
+
         #endregion
         #region save
         public void WriteIniFile(StreamWriter fo, string Section)
@@ -667,6 +761,12 @@ namespace EVRALIX.EE
             }
 
         }
+        private void frmLProfile_HelpButtonClicked(object sender, CancelEventArgs e)
+        {
+
+            SetHelpTag();
+            CommonLib.ShowHelp(this);
+        }
 
         private void frmLProfile_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
@@ -715,6 +815,23 @@ namespace EVRALIX.EE
             // The cast throws if the selected item is not a Model; a null selection leaves no
             // model to compare.
             m_modelCompare = (Model)cbxCompareModel.SelectedItem;
+        }
+        private void cbxCompareOptions_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cbxCompareOptions.SelectedIndex >= 0)
+                m_kind = (ComposeType)cbxCompareOptions.SelectedIndex;
+        }
+
+        private void chkCompareModel_CheckedChanged(object sender, EventArgs e)
+        {
+            cbxCompareModel.Enabled = chkCompareModel.Checked;
+            cbxCompareOptions.Enabled = chkCompareModel.Checked;
+            chkSameGrid.Enabled = chkCompareModel.Checked;
+
+            if (chkCompareModel.Checked)
+            {
+                m_modelCompare = cbxCompareModel.SelectedItem as Model;
+            }
         }
 
         private void chkTolPhyto_CheckedChanged(object sender, EventArgs e)

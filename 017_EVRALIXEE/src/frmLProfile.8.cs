@@ -39,6 +39,17 @@ namespace EVRALIX.EE
 
         
 
+        private void chkTimeCurrentPos_CheckedChanged(object sender, EventArgs e)
+		{
+            // 0 selects the current position and 1 the other time option.
+            SetHisTimeOpts(chkTimeCurrentPos.Checked ? 0 : 1, 0);
+		}
+
+        private void rdbSelectedCells_CheckedChanged(object sender, EventArgs e)
+        {
+            SetSelectedCellsControl(rdbSelectedCells.Checked);
+        }
+
         private void SetSelectedCellsControl(bool flag)
         {
             int step = 6;
@@ -83,13 +94,34 @@ namespace EVRALIX.EE
             UpdateFormSize();
         }
 
+        private void grpProfile_Enter(object sender, EventArgs e)
+        {
+
+        }
+
         private void splitContainer1_Panel1_SizeChanged(object sender, EventArgs e)
         {
+        }
+
+        private void grpGroup_Enter(object sender, EventArgs e)
+        {
+
         }
 
         private void cbxClass_SelectedIndexChanged(object sender, EventArgs e)
         {
            
+        }
+
+        private void splitContainer1_Resize(object sender, EventArgs e)
+        {
+            int step = SystemInformation.VerticalScrollBarWidth;
+            if (splitContainer1.Panel2.HorizontalScroll.Visible)
+            {
+                // The form widens by one scrollbar width so the horizontal scrollbar can
+                // disappear.
+                this.Width += step;
+            }
         }
 
         private void cbxAlgClass_SelectedIndexChanged(object sender, EventArgs e)
@@ -103,6 +135,15 @@ namespace EVRALIX.EE
                     BindWQBioGrowthFactorOptions();
                 }
             }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
 	    #endregion Methods

@@ -19,6 +19,7 @@ using EVRALIX.Data;
 using EVRALIX.EEChart;
 using EVRALIX.EFDC;
 using EFDCChart = EVRALIX.EE.EFDCChart;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 namespace EVRALIX.EE
 {
@@ -26,6 +27,7 @@ namespace EVRALIX.EE
     {
         protected EFDC.Model m_model;
         protected EFDC.Model m_modelCompare;
+        List<Cell> m_listCells;
         public System.Collections.Generic.List<Cell> ListCells
         {
             get { return m_listCells; }
@@ -33,6 +35,10 @@ namespace EVRALIX.EE
         }
         ChartFieldBinding m_binding;
 
+        int m_LPOpt;
+        int m_IJin;
+        string section;
+        public string m_drapefile;
         public string Drapefile
         {
             get { return m_drapefile; }
@@ -43,16 +49,38 @@ namespace EVRALIX.EE
                 this.txtDrape.Text = m_drapefile;
             }
         }
+        int border = 6;
+        int gap = 2;
+        int titleHeight = 25;
+        List<ChartProfile> m_profiles;
+        /// <summary>
+        /// A SelPrf outside 1..Count-1 selects the first item. An empty list leaves the selection
+        /// unchanged.
+        /// </summary>
+        public void setSelectedProfile()
+		{
+            if (lstParam.Items.Count > 0)
+            {
+                lstParam.ClearSelected();
+                lstParam.SelectedIndex = (SelPrf < lstParam.Items.Count && SelPrf > 0) ? SelPrf : 0;
+            }
+        }
         public System.Collections.Generic.List<ChartProfile> Profiles
         {
             get { return m_profiles; }
             set { m_profiles = value; }
         }
+        ChartProfile m_profile;
         EVRALIX.EFDC.Parameter.Parameter m_par;
+        bool bloading = false;
         
         private EFDCChart m_chart;
+        Form m_parent;
         public int SelPrf = -1;
         public bool isLoadLayout = false;
+        private int SplitContainerHei1 = 0;
+        EFDC.ComposeType m_kind;
+        public bool IsChangedProfile = true;
         private int m_shownLPOpt;
         private int m_shownIJin;
         private string m_shownDrapefile;
@@ -63,8 +91,11 @@ namespace EVRALIX.EE
         protected int m_timeIdx;
         protected bool m_update;
         protected EVRALIX.Common.Enums.Group m_group;
+        bool loadedTime;
         public double[] TimeArray;
+        protected BindingList<SelCell> m_bsCells;
         private List<SelCell> SelCells;
+        protected BindingSource m_celldatasource;
         public bool is2DVPlot;
 
         private System.ComponentModel.IContainer components;
@@ -105,6 +136,7 @@ namespace EVRALIX.EE
         private System.Windows.Forms.Button btnFirst;
         private System.Windows.Forms.TextBox txtTime;
         private System.Windows.Forms.CheckBox chkFixedTime;
+        private FlatScrollBar scrollbarTime;
         private System.ComponentModel.BackgroundWorker backgroundWorker1;
         private System.Windows.Forms.Button btnUpdate;
         private System.Windows.Forms.Button btnLoad;
@@ -155,12 +187,86 @@ namespace EVRALIX.EE
         private System.Windows.Forms.DataGridViewTextBoxColumn ColL;
         private System.Windows.Forms.DataGridViewTextBoxColumn ColI;
         private System.Windows.Forms.DataGridViewTextBoxColumn colJ;
+        private GridViewCheckBoxColumn colUse;
         private System.Windows.Forms.SplitContainer splitContainer1;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.Panel panel3;
         private System.Windows.Forms.Panel panel2;
+        private ColumnCombobox cbxParameters;
 
+        /// <summary>
+        /// Builds one grid row per ListCells entry, including null entries, so the row count equals
+        /// the list length. A null entry becomes a blank row with Use false. L is the cell ID plus
+        /// 1, so cell ID 0 shows as L 1. A null list leaves the grid untouched.
+        /// </summary>
+        private void BindCelGrid()
+        {
+            int cnt = 0;
+            if (ListCells == null) return;
+            SelCells = new List<SelCell>();
+            foreach (Cell cell in ListCells)
+            {
+                cnt++;
+                SelCell selc = new SelCell();
+                selc.ID = cnt;
+                selc.IsUsed = false;
+                if (cell != null)
+                {
+                    selc.L = cell.ID + 1;
+                    selc.I = cell.Col;
+                    selc.J = cell.Row;
+                    selc.IsUsed = true;
+                }
+                SelCells.Add(selc);
+            }
+            m_bsCells = new BindingList<SelCell>(SelCells);
+            m_celldatasource.DataSource = m_bsCells;
+            // Clearing DataSource before assigning the same BindingSource again makes the grid
+            // rebind to the new list.
+            dgvCells.DataSource = null;
+            dgvCells.DataSource = m_celldatasource;
+            dgvCells.RefreshEdit();
+            txtCellCnt.Text = dgvCells.RowCount.ToString();
 
+        }
+        /// <summary>
+        /// A single static delegate instance lets the -= below remove the subscription made on an
+        /// earlier edit. The editing control is reused between edits, so without the removal each
+        /// edit would add another handler.
+        /// </summary>
+        private static KeyPressEventHandler NumericCheckHandler = new KeyPressEventHandler(NumericCheck);
+        private void dgvCells_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+        {
+            e.Control.KeyPress -= NumericCheckHandler;
+            e.Control.KeyPress += NumericCheckHandler;
+            return;
+        }
+
+        /// <summary>
+        /// Both '.' and ',' become the current culture's decimal separator, which is refused if the
+        /// text already has one. Any other key passes only if it is a control character or a digit,
+        /// so letters and minus signs are blocked.
+        /// </summary>
+        private static void NumericCheck(object sender, KeyPressEventArgs e)
+        {
+
+            DataGridViewTextBoxEditingControl tb = sender as DataGridViewTextBoxEditingControl;
+            if (tb != null)
+            {
+
+                // Allow only digits and one decimal point.
+                if (e.KeyChar == '.' || e.KeyChar == ',')
+                {
+                    // For example, under a culture whose separator is ',', typing '.' inserts ','.
+                    e.KeyChar = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
+                    e.Handled = tb.Text.Contains(e.KeyChar);
+                    return;
+                }
+            }
+
+            // Allow any control character or digit.
+            e.Handled = !char.IsControl(e.KeyChar) && !char.IsDigit(e.KeyChar);
+        }
         private void dgvCells_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             if (dgvCells.Rows.Count < 1 || bloading) return;
@@ -220,6 +326,14 @@ namespace EVRALIX.EE
             bloading = false;
             txtCellCnt.Text = dgvCells.RowCount.ToString();
         }
+        private void dgvCells_KeyUp(object sender, KeyEventArgs e)
+        {
+            if (dgvCells.Rows.Count == 0) return;
+            if (e.Control && e.KeyCode == Keys.V)
+            {
+                DataGrid.dgvData_KeyDown(sender, e, dgvCells, (DataTable)null);
+            }
+        }
         private void dgvCells_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             if (dgvCells.Rows.Count == 0) return;
@@ -229,6 +343,16 @@ namespace EVRALIX.EE
         private void dgvCells_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
         {
             CustomDraw.DataGridViewRowID((DataGridView)sender, (DataGridViewRowPostPaintEventArgs)e);
+        }
+        private void txtCellCnt_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                this.txtCellCnt_Leave(sender, (EventArgs)e);
+                // Suppressing the key press keeps Enter from also reaching the text box after the
+                // count is applied.
+                e.SuppressKeyPress = true;
+            }
         }
         /// <summary>
         /// EndEdit commits a value still being typed so it is included. The list has one entry per
@@ -245,6 +369,27 @@ namespace EVRALIX.EE
             }
 
             return cells;
+        }
+        /// <summary>
+        /// Unused and unresolved rows are dropped here, so the result can be shorter than the row
+        /// count.
+        /// </summary>
+        private List<EVRALIX.EFDC.Cell> GetCells()
+        {
+            return GridCells().Where<EFDC.Cell>(cell => cell != null).ToList();
+        }
+        private void btnCopy_Click(object sender, EventArgs e)
+        {
+            DataGrid.CopyToClipboard(dgvCells);
+        }
+        // Paste the data from the clipboard.
+
+        private void btnPaste_Click(object sender, EventArgs e)
+        {
+            // The list passed to the paste is rebuilt from resolved cells only.
+            List<SelCell> SelCells = GetSelCells();
+            PasteFromClipboard(dgvCells, SelCells);
+            
         }
         /// <summary>
         /// 将剪贴板数据粘贴到指定的数据网格中。
@@ -418,6 +563,36 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
+        /// 从数据网格视图中删除空行。
+        /// </summary>
+        /// <param name="dgv">要从中删除空行的数据网格视图。</param>
+        public static void DeleteEmptyRow(System.Windows.Forms.DataGridView dgv)
+        {
+            // The loop starts at 1 and stops before the last row, so the first and last rows are
+            // never removed. A row counts as empty only when every cell is null or "". A "0"
+            // counts as content.
+            for (int i = 1; i < dgv.RowCount - 1; i++)
+            {
+                bool isEmpty = true;
+                for (int j = 0; j < dgv.Columns.Count; j++)
+                {
+                    if (dgv.Rows[i].Cells[j].Value != null && dgv.Rows[i].Cells[j].Value.ToString() != "")
+                    {
+                        isEmpty = false;
+                        break;
+                    }
+                }
+
+                if (isEmpty)
+                {
+                    dgv.Rows.RemoveAt(i);
+                    // Steps back so the row that moved into index i is checked too.
+                    i--;
+                }
+            }
+        }
+
+        /// <summary>
         /// Inserts a copy of the cell in the topmost selected row just above that row, so the list
         /// gains a duplicate the user can then edit.
         /// </summary>
@@ -452,6 +627,213 @@ namespace EVRALIX.EE
             BindCelGrid();
         }
 
+        private void btnDeleteRow(object sender, EventArgs e)
+        {
+            DataGrid.DeleteEntireRows(dgvCells);
+            // The count box is refreshed after rows are removed.
+            txtCellCnt.Text = dgvCells.RowCount.ToString();
+
+        }
+
+        /// <summary>
+        /// The file is read as a header line, the model work path, and a count line, followed by
+        /// one line per cell. If the stored path equals this model's WorkPath, the L numbers are
+        /// used directly. Otherwise each line's four corner points form a polygon, and every model
+        /// cell whose centroid falls inside it is selected.
+        /// </summary>
+        private void btnImport_Click(object sender, EventArgs e)
+        {
+            if (ActiveMdiChild is frmView2D frm)
+            {
+                var m = frm.ActiveModel;
+                var selection = frm.Selection;
+            }
+
+            try
+            {
+                OpenFileDialog ofd = new OpenFileDialog();
+                ofd.Title = "Load Selection Set";
+                ofd.Filter = "Selection Set (*.sel)|*.sel|All Files (*.*)|*.*";
+                ofd.InitialDirectory = FolderSettings.GetWorkingFolder(m_model?.AnalysisPath);
+
+
+                if (ofd.ShowDialog(this) == DialogResult.OK)
+                {
+                    try
+                    {
+                        using (StreamReader sr = new StreamReader(new FileStream(ofd.FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                        {
+                            sr.ReadLine();
+                            string line = sr.ReadLine();
+                            string path = line;
+                            sr.ReadLine();
+                            string[] items;
+                            bool bIndices = path == m_model?.WorkPath;
+                            List<Point3D> points = new List<Point3D>();
+                            double x = 0, y = 0;
+                            if (m_listCells == null)
+                            {
+                                m_listCells = new List<EFDC.Cell>();
+                            }
+
+                            // The loaded selection replaces the current list rather than adding to
+                            // it.
+                            m_listCells.Clear();
+                            while (!sr.EndOfStream)
+                            {
+                                items = Regex.Split(sr.ReadLine().Trim(), @"[\s,]+");
+                                int ilL;
+                                int iOffset;
+                                // 13 or more fields is the layout written by export: L, I, J,
+                                // centre x and y, then four corner pairs, so the corners start at
+                                // field 5. Nine fields is a 0-based index followed by four corner
+                                // pairs. Any other line carries only an index and is used only
+                                // when the paths match.
+                                if (items.Length >= 13)
+                                {
+                                    ilL = Parse.ParseInt(items[0], 0);
+                                    iOffset = 5;
+                                }
+                                else if (items.Length == 9)
+                                {
+                                    // Adding 1 makes the 0-based index 1-based like the other
+                                    // layouts. An index that does not parse gives 0.
+                                    ilL = Parse.ParseInt(items[0], -1) + 1;
+                                    iOffset = 1;
+                                }
+                                else
+                                {
+                                    if (!bIndices || items[0].Length <= 0)
+                                    {
+                                        continue;
+                                    }
+
+                                    ilL = Parse.ParseInt(items[0], 0);
+                                    iOffset = -1;
+                                }
+
+                                if (bIndices)
+                                {
+                                    Cell cell = m_model.Grid.Cell(ilL - 1);
+                                    if (cell != null)
+                                    {
+                                        m_listCells.Add(cell);
+                                    }
+
+                                    continue;
+                                }
+
+                                points.Clear();
+                                for (int i = 0; i < 4; i++)
+                                {
+                                    // A coordinate that does not parse keeps the previous value.
+                                    x = Parse.ParseDblSafe(items[2 * i + iOffset], x);
+                                    y = Parse.ParseDblSafe(items[2 * i + iOffset + 1], y);
+                                    points.Add(new Point3D(x, y, 0.0));
+                                }
+
+                                foreach (Cell cell in m_model.Grid.Cells)
+                                {
+                                    // The Contains check keeps a cell from being added twice when
+                                    // polygons overlap. Each file line scans every grid cell.
+                                    if (!m_listCells.Contains(cell) && PointInPolygon.CrossingsTest(cell.Centroid, points))
+                                    {
+                                        m_listCells.Add(cell);
+                                    }
+                                }
+                            }
+                            BindCelGrid();
+                            FolderSettings.SetWorkingFolder(Path.GetDirectoryName(ofd.FileName));
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        CommonLib.ShowReadWriteFileError(ofd.FileName, ex);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        /// <summary>
+        /// Only rows that resolve to a cell are written. The extension is forced to .sel. Each cell
+        /// line is L, I, J, Xc, Yc and four corner x/y pairs, 13 fields with 3 decimals, which
+        /// matches the 13-field layout that import reads.
+        /// </summary>
+        private void btnExport_Click(object sender, EventArgs e)
+        {
+
+            try
+            {
+                SaveFileDialog sfd = new SaveFileDialog();
+                sfd.Title = "Save Selected Cells";
+                sfd.Filter = "Selection Set (*.sel)|*.sel|All Files (*.*)|*.*";
+                List<EFDC.Cell> cells = GetCells();
+                sfd.InitialDirectory = FolderSettings.GetWorkingFolder(m_model?.AnalysisPath);
+                if (sfd.ShowDialog(this) == DialogResult.OK)
+                {
+
+                    string filename = Path.ChangeExtension(sfd.FileName, ".sel");
+                    try
+                    {
+                        using (StreamWriter sw = new StreamWriter(filename))
+                        {
+                            {
+                                sw.WriteLine("$SELVER=1.0");
+                                sw.WriteLine(m_model?.WorkPath);
+                                sw.WriteLine("{0}", cells.Count);
+                                //先输出cell 的Ij和xy
+                                foreach (Cell cell in cells)
+                                {
+                                    sw.Write("{0} {1} {2} {3:F3} {4:F3}", cell.ID + 1, cell.Col, cell.Row, cell.Xc, cell.Yc);
+
+                                    for (int i = 0; i < 4; i++)
+                                    {
+                                        sw.Write(" {0:F3} {1:F3}", cell.Nodes[i].Item1, cell.Nodes[i].Item2);
+                                    }
+
+                                    sw.WriteLine();
+                                }
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        CommonLib.ShowReadWriteFileError(filename, ex);
+                    }
+                    FolderSettings.SetWorkingFolder(Path.GetDirectoryName(sfd.FileName));
+                }
+            }
+            catch (Exception ex)
+            {
+                DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        private void dgvCells_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (dgvCells.Rows.Count == 0) return;
+            // Tab in column 1 moves to the first cell of the first row, if it is visible, and
+            // starts editing there.
+            if (e.KeyCode == Keys.Tab && dgvCells.CurrentCell.ColumnIndex == 1)
+            {
+                e.Handled = true;
+                DataGridViewCell selected = dgvCells.Rows[0].Cells[0];
+                if (selected.Visible)
+                {
+                    dgvCells.CurrentCell = selected;
+                }
+
+                dgvCells.BeginEdit(true);
+            }
+            // The selection list is rebuilt before the key is handled, so a paste sees only
+            // resolved cells.
+            List<SelCell> SelCells = GetSelCells();
+            dgvData_KeyDown(sender, e, dgvCells, SelCells);
+        }
         /// <summary>
         /// Rebuilds the list from resolved cells only. Unused rows are dropped from m_listCells,
         /// and IDs are renumbered 1..n. The field and the return value hold the same list.
@@ -480,6 +862,102 @@ namespace EVRALIX.EE
 
             return SelCells;
         }
+        /// <summary>
+        /// Ctrl+C copies. Ctrl+V pastes, using this form's paste when a list is given. Ctrl+Delete
+        /// blanks the selected cells. Exceptions are logged, not rethrown.
+        /// </summary>
+        public static void dgvData_KeyDown(object sender, KeyEventArgs e, DataGridView dgv, List<SelCell> table = null)
+        {
+            try
+            {
+                if (e.Modifiers == Keys.Control)
+                {
+
+                    switch (e.KeyCode)
+                    {
+                        // Copy
+                        case Keys.C:
+                            DataGrid.CopyToClipboard(dgv);
+                            break;
+
+                        // Paste
+                        case Keys.V:
+                            if (table == null)
+                            {
+                                DataGrid.PasteClipboard(dgv);
+                            }
+                            else
+                            {
+                                PasteFromClipboard(dgv, table);
+                            }
+                            break;
+
+                        //Clear
+                        case Keys.Delete:
+                            {
+                                foreach (DataGridViewCell item in dgv.SelectedCells)
+                                {
+                                    {
+                                        string value = "";
+                                        item.Value = value;
+                                    }
+
+                                }
+                            }
+                            break;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Copy/paste operation failed. " + ex.Message, "Copy/Paste",
+                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+            // KeyData equals Keys.Delete only with no modifier held, so plain Delete writes "0"
+            // and Ctrl+Delete does not reach this branch.
+            if (e != null && e.KeyData == Keys.Delete)
+            {
+                foreach (DataGridViewCell item in dgv.SelectedCells)
+                {
+                    string value1 = "0";
+                    item.Value = value1;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Text that is not a number, or a count of zero or less, is ignored. A larger count
+        /// appends null entries, which show as blank unused rows. A smaller count drops rows from
+        /// the end. For example, 5 rows set to 3 removes rows 4 and 5.
+        /// </summary>
+        private void txtCellCnt_Leave(object sender, EventArgs e)
+        {
+            int cnt;
+            int.TryParse(txtCellCnt.Text, out cnt);
+            if (cnt <= 0) return;
+            m_listCells = GridCells();
+            int cnt0 = m_listCells.Count;
+            if (cnt == cnt0) return;
+            if (cnt > cnt0)
+            {
+                for (int i = cnt0; i < cnt; i++)
+                {
+                    m_listCells.Add(null);
+                }
+            }
+            else
+            {
+                m_listCells.RemoveRange(cnt, cnt0 - cnt);
+            }
+
+            this.BindCelGrid();
+            // Rows[0] exists here because the count is at least 1. Editing resumes in the second
+            // column of the first row.
+            dgvCells.CurrentCell = dgvCells.Rows[0].Cells[1];
+            dgvCells.CurrentCell.Selected = true;
+            dgvCells.BeginEdit(true);
+        }
+
 
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -487,5 +965,28 @@ namespace EVRALIX.EE
 
         }
 
+        private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+        }
+
+        private void backgroundWorker1_ProgressChanged(object sender, ProgressChangedEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// A fixed time always gives index 0. Otherwise the scrollbar position is the index.
+        /// </summary>
+        public int TimeIdx
+        {
+            get
+            {
+                if (chkFixedTime.Checked)
+                {
+                    return 0;
+                }
+
+                return scrollbarTime.Value;
+            }
+        }
     }
 }
