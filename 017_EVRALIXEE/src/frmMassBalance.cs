@@ -107,7 +107,7 @@ namespace EVRALIX.EE
                 // PreComputeMassBalance returns null.
                 if (model.Results.IsOutputWSReady && model.Results.IsOutputVelReady)
                 {
-                    list.Add(new ComboboxItem("Water", Parameters.Water));
+                    list.Add(new ComboboxItem("Water", Parameters.WAT));
                     if (model.IsSalinityOn)
                     {
                         list.Add(new ComboboxItem("Salinity", Parameters.Salinity));
@@ -130,22 +130,22 @@ namespace EVRALIX.EE
 
                     if (model.SedimentModule.SedZLJ.Enabled || model.SedimentModule.SedOrg.Cohesives.Enabled)
                     {
-                        list.Add(new ComboboxItem("Cohesive Sediments", Parameters.CohesivesSediment));
+                        list.Add(new ComboboxItem("Cohesive Sediments", Parameters.COH));
                     }
 
                     if (model.SedimentModule.SedOrg.NonCohesives.Enabled)
                     {
-                        list.Add(new ComboboxItem("Non-cohesive Sediments", Parameters.NonCohesivesSediment));
+                        list.Add(new ComboboxItem("Non-cohesive Sediments", Parameters.NCO));
                     }
 
                     if (model.ChemFate.Enabled)
                     {
-                        list.Add(new ComboboxItem("Chemical Fate and Transport", Parameters.ChemFate));
+                        list.Add(new ComboboxItem("Chemical Fate and Transport", Parameters.TOX));
                     }
 
                     if (model.IsWaterQualityOn)
                     {
-                        list.Add(new ComboboxItem("Eutrophication", Parameters.Eutrophication));
+                        list.Add(new ComboboxItem("Eutrophication", Parameters.WQ));
                     }
                 }
             }
@@ -364,23 +364,23 @@ namespace EVRALIX.EE
                     n = this.m_model.TracerModule.ClassCount;
                     this.cbxClass.DataSource = new BindingSource(this.m_model.TracerModule.Classes, null);
                     break;
-                case Parameters.CohesivesSediment:
+                case Parameters.COH:
                     n = this.m_model.NSED;
                     // Cohesive classes are the first NSED entries of SedimentModule.Classes and
                     // non-cohesive classes are everything after them, so both lists depend on that
                     // ordering.
                     this.cbxClass.DataSource = new BindingSource(this.m_model.SedimentModule.Classes.Take(this.m_model.NSED), null);
                     break;
-                case Parameters.NonCohesivesSediment:
+                case Parameters.NCO:
                     n = this.m_model.NSND;
                     this.cbxClass.DataSource = new BindingSource(this.m_model.SedimentModule.Classes.Skip(this.m_model.NSED), null);
                     break;
-                case Parameters.ChemFate:
+                case Parameters.TOX:
                     n = this.m_model.ChemFate.ClassCount;
                     this.cbxClass.DataSource = new BindingSource(this.m_model.ChemFate.Classes, null);
                     break;
 
-                case Parameters.Eutrophication:
+                case Parameters.WQ:
                     // get all constituents
                     List<Parameter> eutros = this.m_model.Parameters.GetQuatities(Group.Eutrophication, Parameter.VIEW_2DH, false, false, false);
 
@@ -581,19 +581,19 @@ namespace EVRALIX.EE
                 case Parameters.Temperature:
                 case Parameters.Tracer:
                 case Parameters.Sediment:
-                case Parameters.CohesivesSediment:
-                case Parameters.NonCohesivesSediment:
-                case Parameters.ChemFate:
-                case Parameters.Eutrophication:
-                case Parameters.OMTPRM_DO:
-                case Parameters.OMTPRM_POC:
-                case Parameters.OMTPRM_PON:
-                case Parameters.OMTPRM_POP:
+                case Parameters.COH:
+                case Parameters.NCO:
+                case Parameters.TOX:
+                case Parameters.WQ:
+                case Parameters.WQ_DOX:
+                case Parameters.WQ_POC:
+                case Parameters.WQ_PON:
+                case Parameters.WQ_POP:
                 case Parameters.OMTPRM_POS:
                 case Parameters.OMTPRM_POSI:
-                case Parameters.OMTPRM_DOC:
-                case Parameters.OMTPRM_DON:
-                case Parameters.OMTPRM_DOP:
+                case Parameters.WQ_DOC:
+                case Parameters.WQ_DON:
+                case Parameters.WQ_DOP:
                 case Parameters.OMTPRM_POM1:
                 case Parameters.OMTPRM_POM2:
                 case Parameters.OMTPRM_POM3:
@@ -672,7 +672,7 @@ namespace EVRALIX.EE
             }
 
             // special case query ChemFate Param
-            if (parId == Parameters.Eutrophication)
+            if (parId == Parameters.WQ)
             {
                 // For eutrophication the selected quantity's ID replaces the group ID, so the
                 // worker receives the quantity itself. ClassId is still passed alongside it.

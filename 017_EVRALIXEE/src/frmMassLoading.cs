@@ -58,15 +58,15 @@ namespace EVRALIX.EE
 
             switch (parId)
             {
-                case Parameters.SAL:
-                case Parameters.TEM:
-                case Parameters.TRACER:
+                case Parameters.Salinity:
+                case Parameters.Temperature:
+                case Parameters.Dye:
                 case Parameters.TSS:
-                case Parameters.COH:
-                case Parameters.NCOH:
-                case Parameters.CFATE:
+                case Parameters.SED:
+                case Parameters.SND:
+                case Parameters.Toxics:
 
-                case Parameters.EUTROMOD:
+                case Parameters.WaterQuality:
                 case Parameters.NH4:
                 case Parameters.NO2:
                 case Parameters.NO3:
@@ -90,7 +90,7 @@ namespace EVRALIX.EE
                 case Parameters.COMBSED:
                     show = true;
                     break;
-                case Parameters.WATER:
+                case Parameters.VelFlow:
                     break;
                 case Parameters.PMC:
                     break;
@@ -129,23 +129,23 @@ namespace EVRALIX.EE
 
             if (model != null)
             {
-                list.Add(new ComboboxItem("Water", Parameters.WATER));
+                list.Add(new ComboboxItem("Water", Parameters.VelFlow));
                 if (model.IsSalinityOn)
-                    list.Add(new ComboboxItem("Salinity", Parameters.SAL));
+                    list.Add(new ComboboxItem("Salinity", Parameters.Salinity));
                 if (model.IsTemperatureOn)
-                    list.Add(new ComboboxItem("Temperature", Parameters.TEM));
+                    list.Add(new ComboboxItem("Temperature", Parameters.Temperature));
                 if (model.TracerModule.Enabled)
-                    list.Add(new ComboboxItem("Tracer", Parameters.TRACER));
+                    list.Add(new ComboboxItem("Tracer", Parameters.Dye));
                 if (model.IsSedimentOn)
                     list.Add(new ComboboxItem("Total Suspended Sediments", Parameters.TSS));
                 if ((model.SedimentModule.SedZLJ.Enabled || model.SedimentModule.SedOrg.Cohesives.Enabled))
-                    list.Add(new ComboboxItem("Cohesive Sediments", Parameters.COH));
+                    list.Add(new ComboboxItem("Cohesive Sediments", Parameters.SED));
                 if (model.SedimentModule.SedOrg.NonCohesives.Enabled)
-                    list.Add(new ComboboxItem("Non-cohesive Sediments", Parameters.NCOH));
+                    list.Add(new ComboboxItem("Non-cohesive Sediments", Parameters.SND));
                 if (model.ChemFate.Enabled)
-                    list.Add(new ComboboxItem("Chemical Fate and Transport", Parameters.CFATE));
+                    list.Add(new ComboboxItem("Chemical Fate and Transport", Parameters.Toxics));
                 if (model.IsWaterQualityOn)
-                    list.Add(new ComboboxItem("Eutrophication", Parameters.EUTROMOD));
+                    list.Add(new ComboboxItem("Eutrophication", Parameters.WaterQuality));
             }
 
             cbxParam.DataSource = list;
@@ -178,31 +178,31 @@ namespace EVRALIX.EE
 
             switch (parId)
             {
-                case Parameters.TRACER:
+                case Parameters.Dye:
                     count = m_model.TracerModule.ClassCount;
                     cbxClass.DataSource = new BindingSource(m_model.TracerModule.Classes, null);
                     break;
 
-                case Parameters.COH:
+                case Parameters.SED:
                     count = m_model.NSED;
                     // Sediment classes are ordered with the NSED cohesive classes first. Cohesive
                     // takes the first NSED classes and non-cohesive skips them.
                     cbxClass.DataSource = new BindingSource(m_model.SedimentModule.Classes.Take(m_model.NSED), null);
                     break;
 
-                case Parameters.NCOH:
+                case Parameters.SND:
                     count = m_model.NSND;
                     cbxClass.DataSource = new BindingSource(m_model.SedimentModule.Classes.Skip(m_model.NSED), null);
                     break;
 
-                case Parameters.CFATE:
+                case Parameters.Toxics:
                     count = m_model.ChemFate.ClassCount;
                     cbxClass.DataSource = new BindingSource(m_model.ChemFate.Classes, null);
                     break;
 
-                case Parameters.EUTROMOD:
-                    var pars = m_model.Parameters.GetQuatities(Group.EUTROMOD, Parameter.Parameter.VIEW_2DH);
-                    List<Parameter.Parameter> filtered = new List<Parameter.Parameter>();
+                case Parameters.WaterQuality:
+                    var pars = m_model.Parameters.GetQuatities(Group.Eutrophication, Parameter.VIEW_2DH);
+                    List<Parameter> filtered = new List<Parameter>();
                     int i = 0;
                     foreach (var p in pars) { 
                         if (i < 19)  //skip duplicate Class 1 values for NH4 to TSSED
@@ -403,11 +403,11 @@ namespace EVRALIX.EE
                 int classId = (int)nudClass.Value;
 
                 // fix for EEGUI-513
-                if (parId == Parameters.EUTROMOD)
+                if (parId == Parameters.WaterQuality)
                 {
                     // For eutrophication the selected item is a quantity, not a class, so its ID
                     // replaces the constituent and the class number is set to 0.
-                    parId = ((Parameter.Parameter)cbxClass.SelectedItem).ID;
+                    parId = ((Parameter)cbxClass.SelectedItem).ID;
                     classId = 0;
                 }
 

@@ -1904,6 +1904,45 @@ namespace EVRALIX.Common.Enums
         TIC = 7073,
         TRC = 7074,
         WAT = 7075,
-        pH = 7076
+        pH = 7076,
+        // The organic-matter quantities and rates the mass balance window (017 frmMassBalance) lists
+        // and nothing else declares.
+        OMTPRM_POS = 7077,
+        OMTPRM_POSI = 7078,
+        OMTPRM_POM1 = 7079,
+        OMTPRM_POM2 = 7080,
+        OMTPRM_POM3 = 7081,
+        OMTPRM_POP4 = 7082,
+        OMTPRM_POP5 = 7083,
+        OMTPRM_POP6 = 7084,
+        OMTPRM_POC1 = 7085,
+        OMTPRM_POC2 = 7086,
+        OMTPRM_POC3 = 7087,
+        OMTPRM_GPP = 7088,
+        OMTPRM_PR = 7089,
+        OMTPRM_RESP = 7090,
+        // The eutrophication quantities the mass loading window (017 frmMassLoading) lists and nothing
+        // else declares.
+        HST2 = 7091,
+        H2PO4 = 7092,
+        HPO4 = 7093,
+        PO4Ti = 7094,
+        SBA = 7095,
+        SUUSI = 7096,
+        SUUN = 7097,
+        SUUP = 7098,
+        SAAN = 7099,
+        SAAP = 7100,
+        SBAN = 7101,
+        SBAP = 7102,
+        NCBN = 7103,
+        COMBSED = 7104,
+        PMC = 7105,
+        CHL = 7106,
+        BODC = 7107,
+        BODN = 7108,
+        BODP = 7109,
+        BODS = 7110,
+        POBS = 7111
     }
 }
