@@ -245,7 +245,7 @@ namespace EVRALIX.EE
             tssChart.TimeEnd = xb;
             tssChart.EFDC_Chart.MainTitle.Text = model.Title;
             tssChart.EFDC_Chart.SubTitle.Text = subTitle;
-            tssChart.EFDC_Chart.Set_Properties(TS_General.ChartTS, false, false, false, false, true, false);
+            tssChart.EFDC_Chart.Set_Properties(TS_General.ChartTS, false, false, false, false, true);
             tssChart.EFDC_Chart.Legend.Visible = true;
             tssChart.UpdateAxis(true, false, false);
             EVRALIX.Common.Utilities.SetControlCenter(parent, tssChart);

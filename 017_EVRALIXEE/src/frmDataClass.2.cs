@@ -16,6 +16,8 @@ using Control = System.Windows.Forms.Control;
 using DataTable = System.Data.DataTable;
 using Form = System.Windows.Forms.Form;
 using Math = System.Math;
+using EVRALIX.Common.Enums;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 namespace EVRALIX.EE {
     /// <summary>

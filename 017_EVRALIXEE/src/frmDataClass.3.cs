@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using EVRALIX.EE.Properties;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EE
 {

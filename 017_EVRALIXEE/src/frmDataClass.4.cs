@@ -16,6 +16,7 @@ using EVRALIX.EFDC.Parameter;
 using EVRALIX.Properties;
 
 using GridPlus;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EE
 {

@@ -8,6 +8,8 @@ using EVRALIX.Common;
 using EVRALIX.EFDC.BoundaryConditions;
 using static EVRALIX.EE_General;
 using EVRALIX.EFDC;
+using EVRALIX.Common.Enums;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 namespace EVRALIX.EE
 {

@@ -6,6 +6,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Parameter;
+using EVRALIX.Common.Enums;
 
 namespace EVRALIX.EE
 {

@@ -374,7 +374,7 @@ namespace EVRALIX.EE
             // Show number of records
             txtTotal.Text = dgvData.Rows.Count.ToString();
             // File Header
-            tbxHeader.Text = EFDC_Data.HeaderText(m_model, m_series.Type, EVRALIX.EFDC.Constants.Enums.InputFormat.ENHD);
+            tbxHeader.Text = EFDC_Data.HeaderText(m_model, m_series.Type);
             Cursor.Current = Cursors.Default;
         }
 

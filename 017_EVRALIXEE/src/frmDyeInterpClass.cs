@@ -666,15 +666,15 @@ namespace EVRALIX.EE
             if (m_type == 5)
             {
                 _ = m_Classes[cbxClass.SelectedIndex];
-                if(m_toxmod.ControlData.BedInputUnits == ChemFateModule.ChemFateBedInputUnitsOption.UnitVolume)
+                if(m_toxmod.ControlData.BedInputUnits == 0)
                 {
                     rdbUnitVolume.Checked = true;
                 }
-                if (m_toxmod.ControlData.BedInputUnits == ChemFateModule.ChemFateBedInputUnitsOption.MassToxSed)
+                if (m_toxmod.ControlData.BedInputUnits == 1)
                 {
                     rdbMassToxSed.Checked = true;
                 }
-                if (m_toxmod.ControlData.BedInputUnits == ChemFateModule.ChemFateBedInputUnitsOption.UnitArea)
+                if (m_toxmod.ControlData.BedInputUnits == 2)
                 {
                     rdbUnitArea.Checked = true;
                 }

@@ -15,6 +15,7 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Data.InputDataModels.Temperature;
 using EVRALIX.Common.Enums;
 using System.Runtime.CompilerServices;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 namespace EVRALIX.EE
 {

@@ -16,6 +16,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Controls;
 
 using static EVRALIX.EE_General;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 namespace EVRALIX.EE
 {

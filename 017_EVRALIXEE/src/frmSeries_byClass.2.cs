@@ -15,6 +15,7 @@ using EVRALIX.Common.Graphics;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Data.InputDataModels.Zooplankton;
 using EVRALIX.Data.InputDataModels.Tracers;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 
 namespace EVRALIX.EE

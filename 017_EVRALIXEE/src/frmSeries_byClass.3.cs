@@ -20,6 +20,7 @@ using EVRALIX.EFDC.Modules.IO;
 using EVRALIX.EFDC.Parameter;
 using Sentry;
 using Point = System.Drawing.Point;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 #endregion Using Directives
 

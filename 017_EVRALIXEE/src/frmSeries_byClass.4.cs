@@ -21,6 +21,7 @@ using EVRALIX.EFDC.Data;
 using EVRALIX.EFDC.Modules;
 using EVRALIX.EFDC.Parameter;
 using EVRALIX.Properties;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 namespace EVRALIX.EE
 {
@@ -121,7 +122,7 @@ namespace EVRALIX.EE
                 plt.EFDC_Chart.MainTitle.Text = m_model.Title;
                 plt.EFDC_Chart.SubTitle.Text = Constants.BoundaryConditionTimeSeries;
                 Utilities.SetControlCenter(parent, this);
-                plt.EFDC_Chart.Set_Properties(TS_General.ChartTS, false, false, false, false, true, false);
+                plt.EFDC_Chart.Set_Properties(TS_General.ChartTS, false, false, false, false, true);
                 plt.EFDC_Chart.Legend.Visible = true;
                 plt.UpdateAxis(true, false, false);
 

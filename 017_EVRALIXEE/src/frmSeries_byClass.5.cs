@@ -7,6 +7,7 @@ using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Parameter;
 using System.ComponentModel;
 using System.Data;
+using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
 namespace EVRALIX.EE;
 

@@ -115,6 +115,10 @@ namespace EVRALIX.EFDC
 	/// </summary>
 	public int WriteOption = 0;
 	/// <summary>
+	/// Set by the water-quality options when wq3dwc.inp, the point-source loads and the WQ time series have been changed there.
+	/// </summary>
+	public bool IsSave3dwc, IsSaveEEWQPSL, IsSaveWQTSFile;
+	/// <summary>
 	/// Set during load to the wetting-drying dry depth, or to 0 when wetting and drying is off.
 	/// </summary>
 	public float HOFF = 0.0f;

@@ -28,6 +28,7 @@ namespace EVRALIX.Common.Mapping
 		StatePlane = Geographic,
 		LongLat = Geographic,
 		LatLong = Geographic,
+		SPC = Geographic,
 		Custom = UserDefined,
 		Unknown = Cartesian,
 	}

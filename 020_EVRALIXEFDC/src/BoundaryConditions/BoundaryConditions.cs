@@ -490,6 +490,15 @@ namespace EVRALIX.EFDC.BoundaryConditions
         ExtractResult,
         BCTimeseriesData,
         BlankTSPlot,
+
+        // Other names the callers give the plot of boundary series (only ExtractResult plots model output).
+        BoundaryConditions = BCTimeseriesData,
+        Bc = BCTimeseriesData,
+        ClassSeries = BCTimeseriesData,
+        Lateral = BCTimeseriesData,
+        Timeseries = BCTimeseriesData,
+        XY_Section = BCTimeseriesData,
+        VALUES = BCTimeseriesData,
     }
     
     /// <summary>
