@@ -7,7 +7,7 @@ namespace EVRALIX.EE
     {
         private readonly int m_kc;
 
-        public frmGrid(Model model, System.EventHandler refresh, MainMenuItems item, object diag)
+        public frmGrid(Model model, System.EventHandler refresh, MainMenuItems item)
             : base(item == MainMenuItems.Layers ? "Layers" : "Grid", model, refresh)
         {
             m_kc = model.Grid.KC;

@@ -3,12 +3,13 @@ using EVRALIX.EFDC;
 
 namespace EVRALIX.EE
 {
-    /// <summary>The initial conditions of the dyes (tracer module settings).</summary>
+    /// <summary>The initial conditions of the dyes (each tracer class's flag and constant).</summary>
     public class frmIC_Dye : frmFieldEditor
     {
-        public frmIC_Dye(Model model, EventHandler refresh) : base("Dye Initial Conditions", model, refresh)
+        public frmIC_Dye(EVRALIX.Common.Repositories.EntityRepository<EVRALIX.Data.InputDataModels.Tracers.TracerClass> classes, Model model, EventHandler refresh = null) : base("Dye Initial Conditions", model, refresh)
         {
-            AddFields("Tracers", model.TracerModule, false);
+            foreach (var tracer in classes)
+                AddFields(tracer.Name, tracer.InitialConditions, false, "Icflag", "IcConstant");
         }
     }
 }

@@ -2,9 +2,12 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using EVRALIXChart;
 using EVRALIX.EFDC;
+using EVRALIX.Chart2D;
 using EVRALIX.Common;
 using System.Drawing.Drawing2D;
+using EVRALIX.UserControls;
 using EVRALIX.EE.Hydrodynamics;
 
 namespace EVRALIX.EE

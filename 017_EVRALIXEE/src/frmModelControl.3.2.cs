@@ -238,6 +238,41 @@ namespace EVRALIX.EE
             rose.Show(m_parent);
         }
 
+        /// <summary>
+        /// Writes a rating-curve plot to WorkPath\#reports and returns its path. It returns an
+        /// empty string when there is no flow table or no work path.
+        /// </summary>
+        private string GetGraphic_RatingCurveDataSeries(int id, bool forced= true)
+        {
+            if (m_model.FLOWTABLE.Count == 0 || m_model.WorkPath == null) { return string.Empty; }
+            // A negative id is clamped to 0. Id 0 skips binding the combo box but still uses
+            // FLOWTABLE[0] below.
+            if(id < 0){ id = 0; }
+            TSType = 0;
+
+            var editor = new frmRatingTable(this, m_model, id);
+            //pull in default values
+            if ((m_model.FLOWTABLE != null) && (id >=1))
+            {    
+                editor.BindToDataSeriesComboBox<LookupTableDataSeries>(m_model.FLOWTABLE, m_model.FLOWTABLE[id]);
+            }
+            // Only format index {1} is used, so m_menu.Name does not appear in the file name.
+            string filename = string.Format("Ratingcurve_stats_{1}.png", m_menu.Name, m_model.FLOWTABLE[id].Name);
+            CommonLib.CreateDirectory(Path.Combine(m_model.WorkPath,"#reports\\"));
+            string reportFilename = Path.Combine(m_model.WorkPath, "#reports\\", filename);
+            // The non-short-circuit | still tests existence. With forced set to true, the image is
+            // always regenerated.
+            if (!File.Exists(reportFilename) | forced)
+            {
+                editor.Series = m_model.FLOWTABLE[id];
+                Size plotSize = new Size(500, 400);
+                editor.YTitle = "Water Level";
+                editor.XTitle = "Flow";      
+                editor.ExportGraphic(reportFilename, plotSize);
+            }
+            return reportFilename;
+        }
+
         private void ViewAllDataSeriesClick(object sender, EventArgs e)
         {
             ToolStripMenuItem item = sender as ToolStripMenuItem;

@@ -7,7 +7,13 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
+using EVRALIX.EFDC.Hydrodynamic;
+using EVRALIX.EFDC.Miscellaneous;
+using EVRALIX.EFDC.SedZDLayers;
+using EVRALIXChart;
+using EEMainDLL;
 using Microsoft.VisualBasic;
+using MognoDbFunctions;
 using Newtonsoft.Json;
 using Control = System.Windows.Forms.Control;
 using TreeView = System.Windows.Forms.TreeView;
@@ -67,31 +73,31 @@ namespace EVRALIX.EE
                     {
                         // This is a copy of the series times. Removing from it does not touch the
                         // series until the new array is assigned at the end.
-                        List<double> times = ((DataSeries)m_model.WindModule.WSER[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
                         // These are positions in the original, unfiltered times, matched by exact
                         // double equality with the entered values. In the example above stime is 1
                         // and etime is 3.
-                        stime = ((DataSeries)m_model.WindModule.WSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.WindModule.WSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        stime = ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
                         // The new array has one row per kept time and keeps the series' column
                         // count. In the example it has 2 rows.
-                        float[,] values = new float[times.Count, ((DataSeries)m_model.WindModule.WSER[cnt]).ColCnt];
+                        float[,] values = new float[times.Count, ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).ColCnt];
 
                         int iCount = 0;
                         // The loop runs over the original row count, because Values still holds
                         // the old rows until it is reassigned below.
-                        for (int i = 0; i < ((DataSeries)m_model.WindModule.WSER[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).Times.Length; i++)
                         {
                             // Rows before stime or after etime are copied in order. In the
                             // example, original rows 0 and 4 land in new rows 0 and 1.
                             if (i < stime || i > etime)
                             {
-                                for (int l = 0; l < ((DataSeries)m_model.WindModule.WSER[cnt]).ColCnt; l++)
+                                for (int l = 0; l < ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).ColCnt; l++)
                                 {
-                                    values[iCount, l] = ((DataSeries)m_model.WindModule.WSER[cnt]).Values[i, l];
+                                    values[iCount, l] = ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).Values[i, l];
                                 }
 
                                 // iCount stops at the last row of the new array, so the write
@@ -104,9 +110,9 @@ namespace EVRALIX.EE
                             }
                         }
 
-                        ((DataSeries)m_model.WindModule.WSER[cnt]).Values = values;
-                        ((DataSeries)m_model.WindModule.WSER[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.WindModule.WSER[cnt]).RowCnt = ((DataSeries)m_model.WindModule.WSER[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).Values = values;
+                        ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).RowCnt = ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).Times.Length;
                     }
                 }
 
@@ -115,22 +121,22 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.AtmModule.ASER.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.AtmModule.ASER[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.AtmModule.ASER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.AtmModule.ASER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
-                        float[,] values = new float[times.Count, ((DataSeries)m_model.AtmModule.ASER[cnt]).ColCnt];
+                        stime = ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        float[,] values = new float[times.Count, ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).ColCnt];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.AtmModule.ASER[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
-                                for (int l = 0; l < ((DataSeries)m_model.AtmModule.ASER[cnt]).ColCnt; l++)
+                                for (int l = 0; l < ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).ColCnt; l++)
                                 {
-                                    values[iCount, l] = ((DataSeries)m_model.AtmModule.ASER[cnt]).Values[i, l];
+                                    values[iCount, l] = ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).Values[i, l];
                                 }
 
                                 if (iCount < times.Count - 1)
@@ -140,9 +146,9 @@ namespace EVRALIX.EE
                             }
                         }
 
-                        ((DataSeries)m_model.AtmModule.ASER[cnt]).Values = values;
-                        ((DataSeries)m_model.AtmModule.ASER[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.AtmModule.ASER[cnt]).RowCnt = ((DataSeries)m_model.AtmModule.ASER[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).Values = values;
+                        ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).RowCnt = ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).Times.Length;
                     }
                 }
 
@@ -151,22 +157,22 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.PSER.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.PSER[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.PSER[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.PSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.PSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
-                        float[,] values = new float[times.Count, ((DataSeries)m_model.PSER[cnt]).ColCnt];
+                        stime = ((EFDC_DataSeries)m_model.PSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.PSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        float[,] values = new float[times.Count, ((EFDC_DataSeries)m_model.PSER[cnt]).ColCnt];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.PSER[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.PSER[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
-                                for (int l = 0; l < ((DataSeries)m_model.PSER[cnt]).ColCnt; l++)
+                                for (int l = 0; l < ((EFDC_DataSeries)m_model.PSER[cnt]).ColCnt; l++)
                                 {
-                                    values[iCount, l] = ((DataSeries)m_model.PSER[cnt]).Values[i, l];
+                                    values[iCount, l] = ((EFDC_DataSeries)m_model.PSER[cnt]).Values[i, l];
                                 }
 
                                 if (iCount < times.Count - 1)
@@ -176,9 +182,9 @@ namespace EVRALIX.EE
                             }
                         }
 
-                        ((DataSeries)m_model.PSER[cnt]).Values = values;
-                        ((DataSeries)m_model.PSER[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.PSER[cnt]).RowCnt = ((DataSeries)m_model.PSER[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.PSER[cnt]).Values = values;
+                        ((EFDC_DataSeries)m_model.PSER[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.PSER[cnt]).RowCnt = ((EFDC_DataSeries)m_model.PSER[cnt]).Times.Length;
                     }
                 }
 
@@ -187,22 +193,22 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.QSER.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.QSER[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.QSER[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.QSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.QSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
-                        float[,] values = new float[times.Count, ((DataSeries)m_model.QSER[cnt]).ColCnt];
+                        stime = ((EFDC_DataSeries)m_model.QSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.QSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        float[,] values = new float[times.Count, ((EFDC_DataSeries)m_model.QSER[cnt]).ColCnt];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.QSER[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.QSER[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
-                                for (int l = 0; l < ((DataSeries)m_model.QSER[cnt]).ColCnt; l++)
+                                for (int l = 0; l < ((EFDC_DataSeries)m_model.QSER[cnt]).ColCnt; l++)
                                 {
-                                    values[iCount, l] = ((DataSeries)m_model.QSER[cnt]).Values[i, l];
+                                    values[iCount, l] = ((EFDC_DataSeries)m_model.QSER[cnt]).Values[i, l];
                                 }
 
                                 if (iCount < times.Count - 1)
@@ -212,9 +218,9 @@ namespace EVRALIX.EE
                             }
                         }
 
-                        ((DataSeries)m_model.QSER[cnt]).Values = values;
-                        ((DataSeries)m_model.QSER[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.QSER[cnt]).RowCnt = ((DataSeries)m_model.QSER[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.QSER[cnt]).Values = values;
+                        ((EFDC_DataSeries)m_model.QSER[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.QSER[cnt]).RowCnt = ((EFDC_DataSeries)m_model.QSER[cnt]).Times.Length;
                     }
                 }
 
@@ -223,22 +229,22 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.QWRSR.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.QWRSR[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.QWRSR[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.QWRSR[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.QWRSR[cnt]).Times.ToList().FindIndex(x => x == EndTime);
-                        float[,] values = new float[times.Count, ((DataSeries)m_model.QWRSR[cnt]).ColCnt];
+                        stime = ((EFDC_DataSeries)m_model.QWRSR[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.QWRSR[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        float[,] values = new float[times.Count, ((EFDC_DataSeries)m_model.QWRSR[cnt]).ColCnt];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.QWRSR[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.QWRSR[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
-                                for (int l = 0; l < ((DataSeries)m_model.QWRSR[cnt]).ColCnt; l++)
+                                for (int l = 0; l < ((EFDC_DataSeries)m_model.QWRSR[cnt]).ColCnt; l++)
                                 {
-                                    values[iCount, l] = ((DataSeries)m_model.QWRSR[cnt]).Values[i, l];
+                                    values[iCount, l] = ((EFDC_DataSeries)m_model.QWRSR[cnt]).Values[i, l];
                                 }
 
                                 if (iCount < times.Count - 1)
@@ -248,9 +254,9 @@ namespace EVRALIX.EE
                             }
                         }
 
-                        ((DataSeries)m_model.QWRSR[cnt]).Values = values;
-                        ((DataSeries)m_model.QWRSR[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.QWRSR[cnt]).RowCnt = ((DataSeries)m_model.QWRSR[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.QWRSR[cnt]).Values = values;
+                        ((EFDC_DataSeries)m_model.QWRSR[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.QWRSR[cnt]).RowCnt = ((EFDC_DataSeries)m_model.QWRSR[cnt]).Times.Length;
                     }
                 }
 
@@ -259,22 +265,22 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.QCTLSER.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.QCTLSER[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.QCTLSER[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.QCTLSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.QCTLSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
-                        float[,] values = new float[times.Count, ((DataSeries)m_model.QCTLSER[cnt]).ColCnt];
+                        stime = ((EFDC_DataSeries)m_model.QCTLSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.QCTLSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        float[,] values = new float[times.Count, ((EFDC_DataSeries)m_model.QCTLSER[cnt]).ColCnt];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.QCTLSER[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.QCTLSER[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
-                                for (int l = 0; l < ((DataSeries)m_model.QCTLSER[cnt]).ColCnt; l++)
+                                for (int l = 0; l < ((EFDC_DataSeries)m_model.QCTLSER[cnt]).ColCnt; l++)
                                 {
-                                    values[iCount, l] = ((DataSeries)m_model.QCTLSER[cnt]).Values[i, l];
+                                    values[iCount, l] = ((EFDC_DataSeries)m_model.QCTLSER[cnt]).Values[i, l];
                                 }
 
                                 if (iCount < times.Count - 1)
@@ -284,9 +290,9 @@ namespace EVRALIX.EE
                             }
                         }
 
-                        ((DataSeries)m_model.QCTLSER[cnt]).Values = values;
-                        ((DataSeries)m_model.QCTLSER[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.QCTLSER[cnt]).RowCnt = ((DataSeries)m_model.QCTLSER[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.QCTLSER[cnt]).Values = values;
+                        ((EFDC_DataSeries)m_model.QCTLSER[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.QCTLSER[cnt]).RowCnt = ((EFDC_DataSeries)m_model.QCTLSER[cnt]).Times.Length;
                     }
                 }
 
@@ -295,22 +301,22 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.SSER.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.SSER[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.SSER[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.SSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.SSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
-                        float[,] values = new float[times.Count, ((DataSeries)m_model.SSER[cnt]).ColCnt];
+                        stime = ((EFDC_DataSeries)m_model.SSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.SSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        float[,] values = new float[times.Count, ((EFDC_DataSeries)m_model.SSER[cnt]).ColCnt];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.SSER[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.SSER[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
-                                for (int l = 0; l < ((DataSeries)m_model.SSER[cnt]).ColCnt; l++)
+                                for (int l = 0; l < ((EFDC_DataSeries)m_model.SSER[cnt]).ColCnt; l++)
                                 {
-                                    values[iCount, l] = ((DataSeries)m_model.SSER[cnt]).Values[i, l];
+                                    values[iCount, l] = ((EFDC_DataSeries)m_model.SSER[cnt]).Values[i, l];
                                 }
 
                                 if (iCount < times.Count - 1)
@@ -320,9 +326,9 @@ namespace EVRALIX.EE
                             }
                         }
 
-                        ((DataSeries)m_model.SSER[cnt]).Values = values;
-                        ((DataSeries)m_model.SSER[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.SSER[cnt]).RowCnt = ((DataSeries)m_model.SSER[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.SSER[cnt]).Values = values;
+                        ((EFDC_DataSeries)m_model.SSER[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.SSER[cnt]).RowCnt = ((EFDC_DataSeries)m_model.SSER[cnt]).Times.Length;
                     }
                 }
 
@@ -331,22 +337,22 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.TSER.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.TSER[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.TSER[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.TSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.TSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
-                        float[,] values = new float[times.Count, ((DataSeries)m_model.TSER[cnt]).ColCnt];
+                        stime = ((EFDC_DataSeries)m_model.TSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.TSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        float[,] values = new float[times.Count, ((EFDC_DataSeries)m_model.TSER[cnt]).ColCnt];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.TSER[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.TSER[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
-                                for (int l = 0; l < ((DataSeries)m_model.TSER[cnt]).ColCnt; l++)
+                                for (int l = 0; l < ((EFDC_DataSeries)m_model.TSER[cnt]).ColCnt; l++)
                                 {
-                                    values[iCount, l] = ((DataSeries)m_model.TSER[cnt]).Values[i, l];
+                                    values[iCount, l] = ((EFDC_DataSeries)m_model.TSER[cnt]).Values[i, l];
                                 }
 
                                 if (iCount < times.Count - 1)
@@ -356,9 +362,9 @@ namespace EVRALIX.EE
                             }
                         }
 
-                        ((DataSeries)m_model.TSER[cnt]).Values = values;
-                        ((DataSeries)m_model.TSER[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.TSER[cnt]).RowCnt = ((DataSeries)m_model.TSER[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.TSER[cnt]).Values = values;
+                        ((EFDC_DataSeries)m_model.TSER[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.TSER[cnt]).RowCnt = ((EFDC_DataSeries)m_model.TSER[cnt]).Times.Length;
                     }
                 }
 
@@ -367,22 +373,22 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.IceModule.ISER.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.IceModule.ISER[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.IceModule.ISER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.IceModule.ISER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
-                        float[,] values = new float[times.Count, ((DataSeries)m_model.IceModule.ISER[cnt]).ColCnt];
+                        stime = ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        float[,] values = new float[times.Count, ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).ColCnt];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.IceModule.ISER[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
-                                for (int l = 0; l < ((DataSeries)m_model.IceModule.ISER[cnt]).ColCnt; l++)
+                                for (int l = 0; l < ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).ColCnt; l++)
                                 {
-                                    values[iCount, l] = ((DataSeries)m_model.IceModule.ISER[cnt]).Values[i, l];
+                                    values[iCount, l] = ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).Values[i, l];
                                 }
 
                                 if (iCount < times.Count - 1)
@@ -392,9 +398,9 @@ namespace EVRALIX.EE
                             }
                         }
 
-                        ((DataSeries)m_model.IceModule.ISER[cnt]).Values = values;
-                        ((DataSeries)m_model.IceModule.ISER[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.IceModule.ISER[cnt]).RowCnt = ((DataSeries)m_model.IceModule.ISER[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).Values = values;
+                        ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).RowCnt = ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).Times.Length;
                     }
                 }
 
@@ -404,12 +410,12 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.DSER.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.DSER[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.DSER[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.DSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.DSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        stime = ((EFDC_DataSeries)m_model.DSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.DSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
                         // The outer size comes from the model's dye count and the inner size from
                         // the grid layer count KC, not from the series' ColCnt. The series' old
                         // values must therefore have at least these sizes in the first and third
@@ -417,7 +423,7 @@ namespace EVRALIX.EE
                         float[,,] values = new float[m_model.DyeModule.NDYE, times.Count, m_model.Grid.KC];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.DSER[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.DSER[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
@@ -443,8 +449,8 @@ namespace EVRALIX.EE
                         // EFDC_DataSeries cast, because this three-dimensional array belongs to
                         // the dye series' own Values.
                         m_model.DSER[cnt].Values = values;
-                        ((DataSeries)m_model.DSER[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.DSER[cnt]).RowCnt = ((DataSeries)m_model.DSER[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.DSER[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.DSER[cnt]).RowCnt = ((EFDC_DataSeries)m_model.DSER[cnt]).Times.Length;
                     }
                 }
 
@@ -454,18 +460,18 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.TXSER.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.TXSER[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.TXSER[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.TXSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.TXSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        stime = ((EFDC_DataSeries)m_model.TXSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.TXSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
                         // The layout is [toxic, time, layer], sized by NTOX and the grid layer
                         // count KC.
                         float[,,] values = new float[m_model.ToxicModule.NTOX, times.Count, m_model.Grid.KC];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.TXSER[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.TXSER[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
@@ -485,8 +491,8 @@ namespace EVRALIX.EE
                         }
 
                         m_model.TXSER[cnt].Values = values;
-                        ((DataSeries)m_model.TXSER[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.TXSER[cnt]).RowCnt = ((DataSeries)m_model.TXSER[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.TXSER[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.TXSER[cnt]).RowCnt = ((EFDC_DataSeries)m_model.TXSER[cnt]).Times.Length;
                     }
                 }
 
@@ -496,17 +502,17 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.SDSER.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.SDSER[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.SDSER[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.SDSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.SDSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        stime = ((EFDC_DataSeries)m_model.SDSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.SDSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
                         // The layout is [sediment class, time, layer], sized by NSED and KC.
                         float[,,] values = new float[m_model.NSED, times.Count, m_model.Grid.KC];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.SDSER[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.SDSER[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
@@ -526,8 +532,8 @@ namespace EVRALIX.EE
                         }
 
                         m_model.SDSER[cnt].Values = values;
-                        ((DataSeries)m_model.SDSER[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.SDSER[cnt]).RowCnt = ((DataSeries)m_model.SDSER[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.SDSER[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.SDSER[cnt]).RowCnt = ((EFDC_DataSeries)m_model.SDSER[cnt]).Times.Length;
                     }
                 }
 
@@ -537,17 +543,17 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.SNSER.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.SNSER[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.SNSER[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.SNSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.SNSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        stime = ((EFDC_DataSeries)m_model.SNSER[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.SNSER[cnt]).Times.ToList().FindIndex(x => x == EndTime);
                         // The layout is [sand class, time, layer], sized by NSND and KC.
                         float[,,] values = new float[m_model.NSND, times.Count, m_model.Grid.KC];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.SNSER[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.SNSER[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
@@ -567,8 +573,8 @@ namespace EVRALIX.EE
                         }
 
                         m_model.SNSER[cnt].Values = values;
-                        ((DataSeries)m_model.SNSER[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.SNSER[cnt]).RowCnt = ((DataSeries)m_model.SNSER[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.SNSER[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.SNSER[cnt]).RowCnt = ((EFDC_DataSeries)m_model.SNSER[cnt]).Times.Length;
                     }
                 }
 
@@ -579,18 +585,18 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.WQModule.CWQSR.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.WQModule.CWQSR[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.WQModule.CWQSR[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.WQModule.CWQSR[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.WQModule.CWQSR[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        stime = ((EFDC_DataSeries)m_model.WQModule.CWQSR[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.WQModule.CWQSR[cnt]).Times.ToList().FindIndex(x => x == EndTime);
                         // The layout is [water-quality variable, time, layer], sized by NWQV and
                         // KC.
                         float[,,] values = new float[m_model.WQModule.NWQV, times.Count, m_model.Grid.KC];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.WQModule.CWQSR[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.WQModule.CWQSR[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
@@ -610,8 +616,8 @@ namespace EVRALIX.EE
                         }
 
                         ((ConcentrationDataSeries)m_model.WQModule.CWQSR[cnt]).Values = values;
-                        ((DataSeries)m_model.WQModule.CWQSR[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.WQModule.CWQSR[cnt]).RowCnt = ((DataSeries)m_model.WQModule.CWQSR[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.WQModule.CWQSR[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.WQModule.CWQSR[cnt]).RowCnt = ((EFDC_DataSeries)m_model.WQModule.CWQSR[cnt]).Times.Length;
                     }
                 }
 
@@ -621,24 +627,24 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.WQModule.PSLSRC.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.WQModule.PSLSRC[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.WQModule.PSLSRC[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.WQModule.PSLSRC[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.WQModule.PSLSRC[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        stime = ((EFDC_DataSeries)m_model.WQModule.PSLSRC[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.WQModule.PSLSRC[cnt]).Times.ToList().FindIndex(x => x == EndTime);
                         // The layout is [water-quality variable, time, column]. ColCnt is read
                         // once per series, so it must not change while the copy runs.
-                        float[,,] values = new float[m_model.WQModule.NWQV, times.Count, ((DataSeries)m_model.WQModule.PSLSRC[cnt]).ColCnt];
+                        float[,,] values = new float[m_model.WQModule.NWQV, times.Count, ((EFDC_DataSeries)m_model.WQModule.PSLSRC[cnt]).ColCnt];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.WQModule.PSLSRC[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.WQModule.PSLSRC[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
                                 for (int l = 0; l < m_model.WQModule.NWQV; l++)
                                 {
-                                    for (int k = 0; k < ((DataSeries)m_model.WQModule.PSLSRC[cnt]).ColCnt; k++)
+                                    for (int k = 0; k < ((EFDC_DataSeries)m_model.WQModule.PSLSRC[cnt]).ColCnt; k++)
                                     {
                                         values[l, iCount, k] = ((ConcentrationDataSeries)m_model.WQModule.PSLSRC[cnt]).Values[l, i, k];
                                     }
@@ -652,8 +658,8 @@ namespace EVRALIX.EE
                         }
 
                         ((ConcentrationDataSeries)m_model.WQModule.PSLSRC[cnt]).Values = values;
-                        ((DataSeries)m_model.WQModule.PSLSRC[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.WQModule.PSLSRC[cnt]).RowCnt = ((DataSeries)m_model.WQModule.PSLSRC[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.WQModule.PSLSRC[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.WQModule.PSLSRC[cnt]).RowCnt = ((EFDC_DataSeries)m_model.WQModule.PSLSRC[cnt]).Times.Length;
                     }
                 }
 
@@ -662,24 +668,24 @@ namespace EVRALIX.EE
                 {
                     for (int cnt = 0; cnt < m_model.WQModule.PSLSR.Count; cnt++)
                     {
-                        List<double> times = ((DataSeries)m_model.WQModule.PSLSR[cnt]).Times.ToList();
+                        List<double> times = ((EFDC_DataSeries)m_model.WQModule.PSLSR[cnt]).Times.ToList();
                         // remove items in the range.
                         times.RemoveAll(x => x >= StartTime && x <= EndTime);
 
-                        stime = ((DataSeries)m_model.WQModule.PSLSR[cnt]).Times.ToList().FindIndex(x => x == StartTime);
-                        etime = ((DataSeries)m_model.WQModule.PSLSR[cnt]).Times.ToList().FindIndex(x => x == EndTime);
+                        stime = ((EFDC_DataSeries)m_model.WQModule.PSLSR[cnt]).Times.ToList().FindIndex(x => x == StartTime);
+                        etime = ((EFDC_DataSeries)m_model.WQModule.PSLSR[cnt]).Times.ToList().FindIndex(x => x == EndTime);
                         // The layout is [water-quality variable, time, column], with the column
                         // count taken from this series' ColCnt.
-                        float[,,] values = new float[m_model.WQModule.NWQV, times.Count, ((DataSeries)m_model.WQModule.PSLSR[cnt]).ColCnt];
+                        float[,,] values = new float[m_model.WQModule.NWQV, times.Count, ((EFDC_DataSeries)m_model.WQModule.PSLSR[cnt]).ColCnt];
 
                         int iCount = 0;
-                        for (int i = 0; i < ((DataSeries)m_model.WQModule.PSLSR[cnt]).Times.Length; i++)
+                        for (int i = 0; i < ((EFDC_DataSeries)m_model.WQModule.PSLSR[cnt]).Times.Length; i++)
                         {
                             if (i < stime || i > etime)
                             {
                                 for (int l = 0; l < m_model.WQModule.NWQV; l++)
                                 {
-                                    for (int k = 0; k < ((DataSeries)m_model.WQModule.PSLSR[cnt]).ColCnt; k++)
+                                    for (int k = 0; k < ((EFDC_DataSeries)m_model.WQModule.PSLSR[cnt]).ColCnt; k++)
                                     {
                                         values[l, iCount, k] = ((ConcentrationDataSeries)m_model.WQModule.PSLSR[cnt]).Values[l, i, k];
                                     }
@@ -693,8 +699,8 @@ namespace EVRALIX.EE
                         }
 
                         ((ConcentrationDataSeries)m_model.WQModule.PSLSR[cnt]).Values = values;
-                        ((DataSeries)m_model.WQModule.PSLSR[cnt]).Times = times.ToArray();
-                        ((DataSeries)m_model.WQModule.PSLSR[cnt]).RowCnt = ((DataSeries)m_model.WQModule.PSLSR[cnt]).Times.Length;
+                        ((EFDC_DataSeries)m_model.WQModule.PSLSR[cnt]).Times = times.ToArray();
+                        ((EFDC_DataSeries)m_model.WQModule.PSLSR[cnt]).RowCnt = ((EFDC_DataSeries)m_model.WQModule.PSLSR[cnt]).Times.Length;
                     }
                 }
             }

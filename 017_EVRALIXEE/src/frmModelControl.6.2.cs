@@ -7,9 +7,13 @@ using Microsoft.Win32;
 using EVRALIX.EFDC;
 using GridPlus;
 
+using EVRALIX.PR_Net;
 
+using EVRALIX.EFDC.Trans;
 
+using EVRALIX.EVRALIXChart;
 using EVRALIX.Common;
+using EVRALIX.Common.Serializers;
 using EVRALIX.EFDC.BoundaryConditions;
 using System.Drawing.Printing;
 using System.Reflection.Metadata.Ecma335;
@@ -69,15 +73,15 @@ namespace EVRALIX.EE
             switch ((MainMenuItems)itemType)
             {
                 case MainMenuItems.WindData:
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<WindDataSeries>(m_parent, m_model, ref m_model.WindModule.WSER, DataSeriesType.Wind, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<WindDataSeries>(m_parent, m_model, ref m_model.WindModule.WSER, DataSeriesType.WindDataSeries, id, out update);
                     break;
 
                 case MainMenuItems.AtmosphericData:
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<AtmosphericDataSeries>(m_parent, m_model, ref m_model.AtmModule.ASER, DataSeriesType.Atmospheric, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<AtmosphericDataSeries>(m_parent, m_model, ref m_model.AtmModule.ASER, DataSeriesType.AtmosphericDataSeries, id, out update);
                     break;
 
                 case MainMenuItems.LevelData:
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<WSELDataSeries>(m_parent, m_model, ref m_model.PSER, DataSeriesType.Level, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<WSELDataSeries>(m_parent, m_model, ref m_model.PSER, DataSeriesType.WSELDataSeries, id, out update);
                     break;
 
                 case MainMenuItems.HarmonicData:
@@ -85,17 +89,17 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.FlowData:
-                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<FlowDataSeries>(m_parent, m_model, ref m_model.QSER, DataSeriesType.Flow, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<FlowDataSeries>(m_parent, m_model, ref m_model.QSER, DataSeriesType.FlowDataSeries, id, out update);
                     break;
 
                 case MainMenuItems.GroundWaterData:
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<GroundwaterDataSeries>(m_parent, m_model, ref m_model.GWSER, DataSeriesType.GroundWater, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<GroundwaterDataSeries>(m_parent, m_model, ref m_model.GWSER, DataSeriesType.GroundwaterDataSeries, id, out update);
                     break;
 
                 case MainMenuItems.WithdrawalReturnData:
                     EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<WithdrawlReturnDataSeries>(m_parent, m_model,
                                                                                      ref m_model.QWRSR,
-                                                                                     DataSeriesType.WithdrawReturn,
+                                                                                     DataSeriesType.WithdrawlReturnDataSeries,
                                                                                      id, out update);
                     break;
 
@@ -118,18 +122,18 @@ namespace EVRALIX.EE
 
                 case MainMenuItems.SalinityData:
 
-                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, ref m_model.SSER, DataSeriesType.Salinity, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, ref m_model.SSER, DataSeriesType.SalinityDataSeries, id, out update);
                     break;
 
                 case MainMenuItems.TemperatureData:
 
-                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, ref m_model.TSER, DataSeriesType.Temp, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, ref m_model.TSER, DataSeriesType.TemperatureDataSeries, id, out update);
                     break;
 
                 case MainMenuItems.DyeData:
 
                     EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model,
-                                                                           ref m_model.DSER, DataSeriesType.Dye,
+                                                                           ref m_model.DSER, DataSeriesType.DyeDataSeries,
                                                                            id, out update);
                     
                     break;
@@ -142,7 +146,7 @@ namespace EVRALIX.EE
                     {
                         EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model,
                                                                                ref m_model.SDSER,
-                                                                               DataSeriesType.Cohesive,
+                                                                               DataSeriesType.SedimentCohesiveDataSeries,
                                                                                id, out update);
                     }
                     else
@@ -155,7 +159,7 @@ namespace EVRALIX.EE
                     {
                         EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model,
                                                                                ref m_model.SNSER,
-                                                                               DataSeriesType.NonCohesive,
+                                                                               DataSeriesType.SedimentNoncohesiveDataSeries,
                                                                                id, out update);
                     }
                     else
@@ -168,7 +172,7 @@ namespace EVRALIX.EE
                     {
                         EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model,
                                                                                ref m_model.TXSER,
-                                                                               DataSeriesType.Toxics,
+                                                                               DataSeriesType.ToxicDataSeries,
                                                                                id, out update);
                     }
                     else
@@ -180,7 +184,7 @@ namespace EVRALIX.EE
                     {
                         EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model,
                                                                                ref m_model.TXDRY,
-                                                                               DataSeriesType.ToxDry,
+                                                                               DataSeriesType.ToxicDryDataSeries,
                                                                                id, out update);
                     }
                     else
@@ -192,7 +196,7 @@ namespace EVRALIX.EE
                     {
                         EE_BoundaryDataEdit.EditBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model,
                                                                                ref m_model.TXWET,
-                                                                               DataSeriesType.ToxWet,
+                                                                               DataSeriesType.ToxicWetDataSeries,
                                                                                id, out update);
                     }
                     else
@@ -207,7 +211,7 @@ namespace EVRALIX.EE
                         if (intLayer >= 0 && intLayer <= model.WQModule.PSLSR.Count)
                         {
 							EE_BoundaryDataEdit.EditBoundaryClassWQDataSeries(m_parent, m_model, ref m_model.WQModule.PSLSR,
-                                                                                    DataSeriesType.WaterQuality, intLayer, out update, -1);
+                                                                                    DataSeriesType.WaterQualityKineticsIcePESLSR, intLayer, out update, -1);
                         }
                         
                     }
@@ -219,7 +223,7 @@ namespace EVRALIX.EE
                         {
 							EE_BoundaryDataEdit.EditBoundaryClassWQDataSeries(m_parent, m_model,
                                                                            ref m_model.WQModule.CWQSR,
-                                                                           DataSeriesType.WaterQuality,
+                                                                           DataSeriesType.WaterQualityKineticsIcePESLSR,
                                                                            intLayer, out update, -1);
                         }
                     }
@@ -227,7 +231,7 @@ namespace EVRALIX.EE
 
                 case MainMenuItems.IceData:
 
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<IceDataSeries>(m_parent, m_model, ref m_model.IceModule.ISER, DataSeriesType.Ice, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<IceDataSeries>(m_parent, m_model, ref m_model.IceModule.ISER, DataSeriesType.IceDataSeries, id, out update);
                     break;
 
                 case MainMenuItems.ControlRules:
@@ -247,7 +251,7 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.ControlData:
-                    EE_BoundaryDataEdit.EditBoundaryDataSeriesCTL<ControlDataSeries>(m_parent, m_model, ref m_model.QCTLSER, DataSeriesType.Control, id, out update);
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesCTL<ControlDataSeries>(m_parent, m_model, ref m_model.QCTLSER, DataSeriesType.ControlDataSeries, id, out update);
                     break;
 
                 // Zooplankton is accepted but does nothing, so update stays false.
@@ -456,22 +460,22 @@ namespace EVRALIX.EE
 			{
                 case MainMenuItems.WindData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<WindDataSeries>(m_parent, m_model, m_model.WindModule.WSER, DataSeriesType.Wind, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<WindDataSeries>(m_parent, m_model, m_model.WindModule.WSER, DataSeriesType.WindDataSeries, id);
 					break;
 
                 case MainMenuItems.ControlData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<ControlDataSeries>(m_parent, m_model, m_model.QCTLSER, DataSeriesType.Control, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<ControlDataSeries>(m_parent, m_model, m_model.QCTLSER, DataSeriesType.ControlDataSeries, id);
                     break;
 
                 case MainMenuItems.AtmosphericData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<AtmosphericDataSeries>(m_parent, m_model, m_model.AtmModule.ASER, DataSeriesType.Atmospheric, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<AtmosphericDataSeries>(m_parent, m_model, m_model.AtmModule.ASER, DataSeriesType.AtmosphericDataSeries, id);
                     break;
 
                 case MainMenuItems.LevelData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<WSELDataSeries>(m_parent, m_model, m_model.PSER, DataSeriesType.Level, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<WSELDataSeries>(m_parent, m_model, m_model.PSER, DataSeriesType.WSELDataSeries, id);
 					break;
 
                 case MainMenuItems.HarmonicData:
@@ -483,12 +487,12 @@ namespace EVRALIX.EE
 
                     // Layered and class series views also take TSType, which the single-series
                     // views do not.
-                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries<FlowDataSeries>(m_parent, m_model, m_model.QSER, DataSeriesType.Flow, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries<FlowDataSeries>(m_parent, m_model, m_model.QSER, DataSeriesType.FlowDataSeries, id, TSType);
                     break;
 
                 case MainMenuItems.WithdrawalReturnData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<WithdrawlReturnDataSeries>(m_parent, m_model, m_model.QWRSR, DataSeriesType.WithdrawReturn, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<WithdrawlReturnDataSeries>(m_parent, m_model, m_model.QWRSR, DataSeriesType.WithdrawlReturnDataSeries, id);
                     break;
 
                 case MainMenuItems.RatingCurveData:
@@ -498,60 +502,60 @@ namespace EVRALIX.EE
 
                 case MainMenuItems.SalinityData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, m_model.SSER, DataSeriesType.Salinity, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, m_model.SSER, DataSeriesType.SalinityDataSeries, id, TSType);
                     break;
 
                 case MainMenuItems.TemperatureData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, m_model.TSER, DataSeriesType.Temp, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryLayerDataSeries<TransportDataSeries>(m_parent, m_model, m_model.TSER, DataSeriesType.TemperatureDataSeries, id, TSType);
                     break;
 
                 case MainMenuItems.DyeData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.DSER, DataSeriesType.Dye, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.DSER, DataSeriesType.DyeDataSeries, id, TSType);
                     break;
 
                 case MainMenuItems.CohesiveData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.SDSER, DataSeriesType.Cohesive, id,  TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.SDSER, DataSeriesType.SedimentCohesiveDataSeries, id,  TSType);
                     break;
 
                 case MainMenuItems.NoncohesiveData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.SNSER, DataSeriesType.NonCohesive, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.SNSER, DataSeriesType.SedimentNoncohesiveDataSeries, id, TSType);
                     break;
 
                 case MainMenuItems.ToxicData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.TXSER, DataSeriesType.Toxics, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.TXSER, DataSeriesType.ToxicDataSeries, id, TSType);
                     break;
                 case MainMenuItems.ToxicDry:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.TXDRY, DataSeriesType.ToxDry, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.TXDRY, DataSeriesType.ToxicDryDataSeries, id, TSType);
                     break;
                 case MainMenuItems.ToxicWet:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.TXWET, DataSeriesType.ToxWet, id, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<ConcentrationDataSeries>(m_parent, m_model, m_model.TXWET, DataSeriesType.ToxicWetDataSeries, id, TSType);
                     break;
 
                 case MainMenuItems.WaterQualityDataML:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<WaterQualityDataSeries>(m_parent, m_model, m_model.WQModule.PSLSR, DataSeriesType.WaterQuality, intLayer, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<WaterQualityDataSeries>(m_parent, m_model, m_model.WQModule.PSLSR, DataSeriesType.WaterQualityKineticsIcePESLSR, intLayer, TSType);
                     break;
 
                 case MainMenuItems.WaterQualityDataConc:
 
-                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<WaterQualityDataSeries>(m_parent, m_model, m_model.WQModule.CWQSR, DataSeriesType.WaterQuality, intLayer, TSType);
+                    EE_BoundaryDataEdit.ViewBoundaryClassDataSeries<WaterQualityDataSeries>(m_parent, m_model, m_model.WQModule.CWQSR, DataSeriesType.WaterQualityKineticsIcePESLSR, intLayer, TSType);
                     break;
 
                 case MainMenuItems.IceData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<IceDataSeries>(m_parent, m_model, m_model.IceModule.ISER, DataSeriesType.Ice, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<IceDataSeries>(m_parent, m_model, m_model.IceModule.ISER, DataSeriesType.IceDataSeries, id);
                     break;
 
                 case MainMenuItems.GroundWaterData:
 
-                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<GroundwaterDataSeries>(m_parent, m_model, m_model.GWSER, DataSeriesType.GroundWater, id);
+                    EE_BoundaryDataEdit.ViewBoundaryDataSeriesSingle<GroundwaterDataSeries>(m_parent, m_model, m_model.GWSER, DataSeriesType.GroundwaterDataSeries, id);
                     break;
 
 				// Unhandled kinds show nothing.
@@ -559,6 +563,21 @@ namespace EVRALIX.EE
 					break;
 			}
         }//end
+
+		// Review and edit cyclone tracks
+		private void EditCycloneTracksClick(object sender, EventArgs e)
+		{
+			// The tag is cast through the enum to int before taking the remainder, leaving only
+			// the index part.
+			int id = (int)(MainMenuItems)this.trvMenu.SelectedNode.Tag % 10000;
+			// A negative tag gives a negative remainder in C#, so such tags open nothing.
+			if (id < 0) return;
+
+			// With no cyclone object yet, model type 0 is passed to the dialog.
+			int cyctype = (m_model.Cyclone == null) ? 0 : m_model.Cyclone.CycloneModel;
+			frmCyclone fc = new frmCyclone(m_model, cyctype, id);
+			fc.ShowDialog();
+		}
 
 		/// <summary>
 		/// Add multiple boundary groups
@@ -574,6 +593,17 @@ namespace EVRALIX.EE
         {
           this.UpdateMenu();
         }
+		}
+		/// <summary>
+		/// Add a boundary group
+		/// </summary>
+		private void AddBoundaryClick(object sender, EventArgs e)
+		{
+			MainMenuItems type = (MainMenuItems)(sender as ToolStripMenuItem).Tag;
+
+            // The menu is rebuilt unconditionally after a single add.
+            EE_Boundary.AddNewBcGroup(this, m_model, type);
+			this.UpdateMenu();
 		}
 
 		/// <summary>
@@ -593,13 +623,119 @@ namespace EVRALIX.EE
             this.SetUniformLayerFlow(m_model, type);
 		}
        
+		/// <summary>
+		/// Opens the viewer for one boundary group. The tag remainder is the 1-based position of
+		/// the group in its type's list, so id - 1 indexes the list.
+		/// </summary>
+		private void ViewGroupClick(object sender, EventArgs e)
+		{
+        BoundaryGroup group = null;
+			MainMenuItems selectedItem = (MainMenuItems)(sender as ToolStripMenuItem).Tag;
+			//Get a unique ID that references the item in the BC Group list (BCG_ID)
+			int id = (int)selectedItem % 10000;
+
+            int itemType = (int)selectedItem - id;
+
+			// Ids beyond the list count, and unknown types, leave group null, and nothing is
+			// shown.
+			switch ((MainMenuItems)itemType)
+			{
+				case MainMenuItems.LevelBC:
+					if (id <= m_model.BcGroupLevel.Count)
+						group = m_model.BcGroupLevel[id - 1];
+
+					break;
+
+				case MainMenuItems.FlowBC:
+					if (id <= m_model.BcGroupFlow.Count)
+						group = m_model.BcGroupFlow[id - 1];
+
+					break;
+
+                case MainMenuItems.WithdrawalReturnBC:
+                    if (id <= m_model.BcGroupWR.Count)
+                        group = m_model.BcGroupWR[id - 1];
+
+                    break;
+
+                case MainMenuItems.StructureBC:
+                    if (id <= m_model.BcGroupStruct.Count)
+                        group = m_model.BcGroupStruct[id - 1];
+
+                    break;
+
+                case MainMenuItems.JetPlumeBC:
+                    if (id <= m_model.BcGroupJet.Count)
+                        group = m_model.BcGroupJet[id - 1];
+
+                    break;
+
+				default:
+					break;
+			}
+        // false selects the plain group view; ViewGroupTSSClick passes true instead.
+        if (group != null)
+					EE_Boundary.View_BCGroups(m_parent, m_model, group, false);
+		}//end
+
+		/// <summary>
+		/// Same lookup as ViewGroupClick, but it opens the viewer with the flag set to true.
+		/// </summary>
+		private void ViewGroupTSSClick(object sender, EventArgs e)
+		{
+        BoundaryGroup group = null;
+			MainMenuItems selectedItem = (MainMenuItems)(sender as ToolStripMenuItem).Tag;
+			//Get a unique ID that references the item in the BC Group list (BCG_ID)
+			int id = (int)selectedItem % 10000;
+
+            int itemType = (int)selectedItem - id;
+
+			switch ((MainMenuItems)itemType)
+			{
+				case MainMenuItems.LevelBC:
+					if (id <= m_model.BcGroupLevel.Count)
+						group = m_model.BcGroupLevel[id - 1];
+
+					break;
+
+				case MainMenuItems.FlowBC:
+					if (id <= m_model.BcGroupFlow.Count)
+						group = m_model.BcGroupFlow[id - 1];
+
+					break;
+
+                case MainMenuItems.WithdrawalReturnBC:
+                    if (id <= m_model.BcGroupWR.Count)
+                        group = m_model.BcGroupWR[id - 1];
+
+                    break;
+
+                case MainMenuItems.StructureBC:
+                    if (id <= m_model.BcGroupStruct.Count)
+                        group = m_model.BcGroupStruct[id - 1];
+
+                    break;
+
+                case MainMenuItems.JetPlumeBC:
+                    if (id <= m_model.BcGroupJet.Count)
+                        group = m_model.BcGroupJet[id - 1];
+
+                    break;
+
+				default:
+					break;
+			}
+        if (group != null)
+				EE_Boundary.View_BCGroups(m_parent, m_model, group, true);
+        }//end
+
         /// <summary>
         /// Deletes one boundary group together with every series tied to it, after the user
         /// confirms.
         /// </summary>
         private void DeleteAllSeriesClick(object sender, EventArgs e)
         {
-            BoundaryGroupBase group = null;
+            BoundaryGroup group = null;
             MainMenuItems selectedItem = (MainMenuItems)(sender as ToolStripMenuItem).Tag;
             //Get a unique ID that references the item in the BC Group list (BCG_ID)
             int id = (int)selectedItem % 10000;
@@ -613,43 +749,43 @@ namespace EVRALIX.EE
                 switch ((MainMenuItems)itemType)
                 {
                     case MainMenuItems.LevelBC:
-                        if (id <= m_model.BoundaryConditionRepository.BcGroupLevel.Count)
+                        if (id <= m_model.BcGroupLevel.Count)
                         {
-                            group = m_model.BoundaryConditionRepository.BcGroupLevel[id - 1];
+                            group = m_model.BcGroupLevel[id - 1];
                             // The false flag is passed for all group kinds.
-                            group.DeleteBCSandSeries(m_model, group.Name, false);
+                            EE_Boundary.DeleteBCSandSeries(m_model, group, false);
                         }
                         break;
 
                     case MainMenuItems.FlowBC:
-                        if (id <= m_model.BoundaryConditionRepository.BcGroupPointSource.Count)
+                        if (id <= m_model.BcGroupFlow.Count)
                         {
-                            group = m_model.BoundaryConditionRepository.BcGroupPointSource[id - 1];
-                            group.DeleteBCSandSeries(m_model, group.Name, false);
+                            group = m_model.BcGroupFlow[id - 1];
+                            EE_Boundary.DeleteBCSandSeries(m_model, group, false);
                         }
                         break;
 
                     case MainMenuItems.WithdrawalReturnBC:
-                        if (id <= m_model.BoundaryConditionRepository.BcGroupWR.Count)
+                        if (id <= m_model.BcGroupWR.Count)
                         {
-                            group = m_model.BoundaryConditionRepository.BcGroupWR[id - 1];
-                            group.DeleteBCSandSeries(m_model, group.Name, false);
+                            group = m_model.BcGroupWR[id - 1];
+                            EE_Boundary.DeleteBCSandSeries(m_model, group, false);
                         }
                         break;
 
                     case MainMenuItems.StructureBC:
-                        if (id <= m_model.BoundaryConditionRepository.BcGroupStruct.Count)
+                        if (id <= m_model.BcGroupStruct.Count)
                         {
-                            group = m_model.BoundaryConditionRepository.BcGroupStruct[id - 1];
-                            group.DeleteBCSandSeries(m_model, group.Name, false);
+                            group = m_model.BcGroupStruct[id - 1];
+                            EE_Boundary.DeleteBCSandSeries(m_model, group, false);
                         }
                         break;
 
                     case MainMenuItems.JetPlumeBC:
-                        if (id <= m_model.BoundaryConditionRepository.BcGroupJet.Count)
+                        if (id <= m_model.BcGroupJet.Count)
                         {
-                            group = m_model.BoundaryConditionRepository.BcGroupJet[id - 1];
-                            group.DeleteBCSandSeries(m_model, group.Name, false);
+                            group = m_model.BcGroupJet[id - 1];
+                            EE_Boundary.DeleteBCSandSeries(m_model, group, false);
                         }
                         break;
 

@@ -15,6 +15,294 @@ namespace EVRALIX.EE
     {
         #region Edit BC Menu Command.
 
+        /// <summary>Edit the BC forcing data.</summary>
+        /// <param name="model">The model to edit.</param>
+        /// <param name="selectedItem">The BC item to edit.</param>
+        public void EditBCForcingData(EVRALIX.EFDC.Model model, MainMenuItems selectedItem)
+        {
+            // This starts false, so a case that never opens an editor leaves the tree menu
+            // untouched. The report below is refreshed either way.
+            bool dataChanged = false;
+
+            // STEP 1: Determine selected item.
+            MainMenuItems selectedMenuItem = selectedItem;
+            // A menu value holds the menu type above its last four digits and the series number in
+            // them. For example 1234567 gives iselect 4567, bcIndex 567 and bcMenu 1230000, so the
+            // switch sees the type with the series number removed. In C# a negative value gives a
+            // negative remainder.
+            int iselect = ((int)selectedMenuItem % 10000);
+
+            // bcIndex keeps only the last three digits, 0 to 999 for a non-negative value. Only
+            // the water-quality case uses it; every other case receives the full iselect.
+            int bcIndex = iselect % 1000;
+            int bcMenu = (int)selectedMenuItem - iselect;
+
+            switch ((MainMenuItems)bcMenu)
+            {
+                case MainMenuItems.WindData:
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(m_parent, m_model, ref m_model.WindModule.WSER, DataSeriesType.Wind, iselect, out dataChanged);
+                    // The offer is made after every wind edit, even when dataChanged is false.
+                    ForcingSeriesSwitch.OfferToSwitchOn(m_model, DataSeriesType.Wind);
+                    break;
+
+                case MainMenuItems.AtmosphericData:
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(m_parent, m_model, ref m_model.AtmModule.ASER, DataSeriesType.Atmospheric, iselect, out dataChanged);
+                    // The offer is made after every atmospheric edit, even when dataChanged is
+                    // false.
+                    ForcingSeriesSwitch.OfferToSwitchOn(m_model, DataSeriesType.Atmospheric);
+                    break;
+
+                case MainMenuItems.LevelData:
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(m_parent, m_model, ref m_model.PSER, DataSeriesType.Level, iselect, out dataChanged);
+                    break;
+
+                case MainMenuItems.HarmonicData:
+                    EE_BoundaryDataEdit.EditBoundaryHarmonicDataSeries(m_parent, m_model, m_model.HARSER, iselect, out dataChanged);
+                    break;
+
+                case MainMenuItems.FlowData:
+                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries(m_parent, m_model, ref m_model.QSER, DataSeriesType.Flow, iselect, out dataChanged);
+                    break;
+
+                case MainMenuItems.GroundWaterData:
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(m_parent, m_model, ref m_model.GWSER, DataSeriesType.Groundwater, iselect, out dataChanged);
+                    break;
+
+                case MainMenuItems.WithdrawalReturnData:
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(m_parent, m_model, ref m_model.QWRSR, DataSeriesType.WithdrawReturn, iselect, out dataChanged);
+                    break;
+
+                case MainMenuItems.RatingCurveData:
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesHydraulicStructure(m_parent, m_model, ref m_model.FLOWTABLE, iselect, out dataChanged);
+                    // The graphic call takes a zero-based series index. It runs whether or not the
+                    // edit changed anything.
+                    GetGraphic_RatingCurveDataSeries(iselect - 1, true);
+                    break;
+
+                case MainMenuItems.StructureData:
+                    EE_BoundaryDataEdit.EditHSEquation(m_parent, m_model, iselect, out dataChanged);
+                    break;
+
+                case MainMenuItems.SalinityData:
+                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries(m_parent, m_model, ref m_model.SSER, DataSeriesType.Salinity, iselect, out dataChanged);
+                    break;
+
+                case MainMenuItems.TemperatureData:
+                    EE_BoundaryDataEdit.EditBoundaryLayerDataSeries(m_parent, m_model, ref m_model.TSER, DataSeriesType.Temperature, iselect, out dataChanged);
+                    break;
+
+                case MainMenuItems.DyeData:
+                    {
+                        // A property cannot be passed by ref, so the tracer list goes through a
+                        // local. It is written back only when the editor returns a different list
+                        // instance.
+                        List<ConcentrationDataSeries> dyeData = model.TracerModule.DataSeries;
+
+                        EE_BoundaryDataEdit.EditBoundaryClassDataSeries(m_parent, m_model, ref dyeData, DataSeriesType.Dye, iselect, out dataChanged, -1);
+                        if (model.TracerModule.DataSeries != dyeData)
+                            model.TracerModule.DataSeries = dyeData;
+
+                        break;
+                    }
+
+                case MainMenuItems.CohesiveData:
+                    // With no cohesive classes defined, only the message is shown and dataChanged
+                    // stays false.
+                    if (m_model.NSED > 0)
+                        EE_BoundaryDataEdit.EditBoundaryClassDataSeries(m_parent, m_model, ref m_model.SDSER, DataSeriesType.Cohesive, iselect, out dataChanged, -1);
+                    else
+                        DialogService.Show("You must first define the number of cohesive sediments before you can define/edit a series!", EE_Config.ApplicationName(), MessageBoxButtons.OK);
+                    break;
+
+                case MainMenuItems.NoncohesiveData:
+                    if (m_model.NSND > 0)
+                        EE_BoundaryDataEdit.EditBoundaryClassDataSeries(m_parent, m_model, ref m_model.SNSER, DataSeriesType.NonCohesive, iselect, out dataChanged, -1);
+                    else
+                        DialogService.Show("You must first define the number of non-cohesive sediments before you can define/edit a series!", EE_Config.ApplicationName(), MessageBoxButtons.OK);
+                    break;
+
+                case MainMenuItems.ToxicData:
+                    // The dry and wet load cases below share this contaminant class-count guard
+                    // and message.
+                    if (m_model.ChemFate.ClassCount > 0)
+                        EE_BoundaryDataEdit.EditBoundaryClassDataSeries(m_parent, m_model, ref m_model.TXSER, DataSeriesType.Toxics, iselect, out dataChanged, -1);
+                    else
+                        DialogService.Show("You must first define the number of contaminants before you can define/edit a series!", EE_Config.ApplicationName(), MessageBoxButtons.OK);
+                    break;
+
+                case MainMenuItems.ToxicDry:
+                    if (m_model.ChemFate.ClassCount > 0)
+                        EE_BoundaryDataEdit.EditBoundaryClassDataSeries(m_parent, m_model, ref m_model.TXDRY, DataSeriesType.ToxDry, iselect, out dataChanged, -1);
+                    else
+                        DialogService.Show("You must first define the number of contaminants before you can define/edit a series!", EE_Config.ApplicationName(), MessageBoxButtons.OK);
+                    break;
+
+                case MainMenuItems.ToxicWet:
+                    if (m_model.ChemFate.ClassCount > 0)
+                        EE_BoundaryDataEdit.EditBoundaryClassDataSeries(m_parent, m_model, ref m_model.TXWET, DataSeriesType.ToxWet, iselect, out dataChanged, -1);
+                    else
+                        DialogService.Show("You must first define the number of contaminants before you can define/edit a series!", EE_Config.ApplicationName(), MessageBoxButtons.OK);
+                    break;
+
+                case MainMenuItems.WaterQualityData:
+                    // An index outside 0..Count skips the editor and leaves dataChanged false. An
+                    // index equal to Count passes this check.
+                    if ((bcIndex < 0) || (bcIndex > model.WQModule.CWQSR.Count))
+                    { break; }
+                    EE_BoundaryDataEdit.EditBoundaryClassWQDataSeries(m_parent, m_model, ref m_model.WQModule.CWQSR, DataSeriesType.WaterQuality, bcIndex, out dataChanged, -1);
+                    break;
+
+
+                case MainMenuItems.IceData:
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(m_parent, m_model, ref m_model.IceModule.ISER, DataSeriesType.Ice, iselect, out dataChanged);
+                    break;
+
+                case MainMenuItems.ControlRules:
+                    {
+                        // The form takes a zero-based index, hence iselect - 1. For example,
+                        // series 1 becomes 0.
+                        frmBcStrCtrlRules frmref = new frmBcStrCtrlRules(this, m_model, iselect - 1);
+                        Utilities.SetControlCenter(m_parent, frmref);
+
+                        // The snapshot is taken before the dialog opens because the form is given
+                        // m_model. On any result other than OK the deep copy replaces the list,
+                        // discarding whatever the dialog changed. On OK, dataChanged is set so the
+                        // tree is rebuilt.
+                        List<ControlRules> backupRules = DeepCopyByExpressionTrees.DeepClone(m_model.QCTRULES, null);
+
+                        if (frmref.ShowDialog(m_parent) != DialogResult.OK)
+                            m_model.QCTRULES = backupRules;
+                        else
+                            dataChanged = true;
+
+                        break;
+                    }
+
+                case MainMenuItems.ControlData:
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesCTL(m_parent, m_model, ref m_model.QCTLSER, DataSeriesType.Control, iselect, out dataChanged);
+                    break;
+
+                default:
+                    break;
+            }
+
+
+            // Update the menu items that are effected by edits
+            if (dataChanged)
+                EE_Menu.UpdateTreeMenu(trvMenu, m_model, m_culture_info, selectedItem);
+
+            // Update the basic -model info report to include boundary condition data.
+            ShowReport(m_model, selectedItem);
+        }
+
+        /// <summary>Gets the number of series defined for the selected BC item.</summary>
+        /// <param name="model">The model to edit.</param>
+        /// <param name="selectedItem">The BC item to edit.</param>
+        public int GetNumberofSeries(EVRALIX.EFDC.Model model, MainMenuItems selectedItem)
+        {
+            // STEP 1: Determine selected item.
+            MainMenuItems selectedMenuItem = selectedItem;
+            int iselect = ((int)selectedMenuItem % 10000);
+
+            int bcMenu = (int)selectedMenuItem - iselect;
+            // A type with no case, including StructureData and ControlRules, returns 0.
+            int numberOfSeries = 0;
+
+            switch ((MainMenuItems)bcMenu)
+            {
+                case MainMenuItems.WindData:
+                    numberOfSeries = m_model.WindModule.WSER.Count;
+                    break;
+
+                case MainMenuItems.AtmosphericData:
+                    numberOfSeries = m_model.AtmModule.ASER.Count;
+
+                    break;
+
+                case MainMenuItems.LevelData:
+                    numberOfSeries = m_model.PSER.Count;
+                    break;
+
+                case MainMenuItems.HarmonicData:
+                    numberOfSeries = m_model.HARSER.Count;
+                    break;
+
+                case MainMenuItems.FlowData:
+                    numberOfSeries = m_model.QSER.Count;
+                    break;
+
+                case MainMenuItems.WithdrawalReturnData:
+                    numberOfSeries = m_model.QWRSR.Count;
+                    break;
+
+                case MainMenuItems.RatingCurveData:
+                    numberOfSeries = m_model.FLOWTABLE.Count;
+                    break;
+
+                case MainMenuItems.SalinityData:
+                    numberOfSeries = m_model.SSER.Count;
+                    break;
+
+                case MainMenuItems.TemperatureData:
+                    numberOfSeries = m_model.TSER.Count;
+                    break;
+
+                case MainMenuItems.DyeData:
+                    numberOfSeries = m_model.TracerModule.DataSeries.Count;
+                    break;
+
+                // Sediment and contaminant counts report 0 while their class count is 0, whatever
+                // their lists hold.
+                case MainMenuItems.CohesiveData:
+                    if (m_model.NSED > 0)
+                        numberOfSeries = m_model.SDSER.Count;
+                    break;
+
+                case MainMenuItems.NoncohesiveData:
+                    if (m_model.NSND > 0)
+                        numberOfSeries = m_model.SNSER.Count;
+                    break;
+
+                case MainMenuItems.ToxicData:
+                    if (m_model.ChemFate.ClassCount > 0)
+                        numberOfSeries = m_model.TXSER.Count;
+                    break;
+
+                case MainMenuItems.ToxicDry:
+                    if (m_model.ChemFate.ClassCount > 0)
+                        numberOfSeries = m_model.TXDRY.Count;
+                    break;
+
+                case MainMenuItems.ToxicWet:
+                    if (m_model.ChemFate.ClassCount > 0)
+                        numberOfSeries = m_model.TXWET.Count;
+                    break;
+
+                case MainMenuItems.WaterQualityData:
+                    numberOfSeries = m_model.WQModule.CWQSR.Count;
+                    break;
+
+                case MainMenuItems.IceData:
+                    numberOfSeries = m_model.IceModule.ISER.Count;
+                    break;
+
+                case MainMenuItems.ControlData:
+                    numberOfSeries = m_model.QCTLSER.Count;
+                    break;
+
+                case MainMenuItems.StructureData:
+                    break;
+
+                case MainMenuItems.ControlRules:
+                    break;
+
+                default:
+                    break;
+            }
+
+            return numberOfSeries;
+        }
+
         /// <summary>View/Plot the BC forcing data.</summary>
         /// <param name="model">The model to edit.</param>
         /// <param name="selectedItem">The BC item to view.</param>
@@ -136,6 +424,18 @@ namespace EVRALIX.EE
             new frmCyclone(m_model, currentTropicalCycloneOption, seriesNumber).ShowDialog();
         }
 
+        private void AddMultipleBoundariesClick(object sender, EventArgs e)
+        {
+            // The menu item Tag must hold a MainMenuItems value or the cast throws. The menu is
+            // rebuilt only when the batch form returns OK.
+            var item = (MainMenuItems)((ToolStripMenuItem)sender).Tag;
+            var frmref = new frmBcAddBatchGroup(m_model, item);
+            if (frmref.ShowDialog() == DialogResult.OK)
+            {
+                UpdateMenu();
+            }
+        }
+
         private void AddBoundaryClick(object sender, EventArgs e)
         {
             var item = (MainMenuItems)((ToolStripMenuItem)sender).Tag;
@@ -247,10 +547,22 @@ namespace EVRALIX.EE
             }
         }
 
+        private void EditBoundaryClick(object sender, EventArgs e)
+        {
+            var item = (MainMenuItems)((ToolStripMenuItem)sender).Tag;
+            EditBoundary(m_model, item);
+        }
+
         private void DuplicateBoundaryClick(object sender, EventArgs e)
         {
             var item = (MainMenuItems)((ToolStripMenuItem)sender).Tag;
             DuplicateBoundary(m_model, item);
+        }
+
+        private void SetUniformLayerFlowClick(object sender, EventArgs e)
+        {
+            var item = (MainMenuItems)((ToolStripMenuItem)sender).Tag;
+            SetUniformLayerFlow(m_model, item);
         }
 
         private void ViewGroupClick(object sender, EventArgs e)

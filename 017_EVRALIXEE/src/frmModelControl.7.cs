@@ -63,6 +63,54 @@ namespace EVRALIX.EE
             }
         }
 
+        private void DeleteAllSeriesClick(object sender, EventArgs e)
+        {
+            var item = sender as ToolStripMenuItem;
+
+            if (item == null)
+                return;
+
+            // Items without a MainMenuItems tag are ignored, so the cast below cannot fail.
+            if (!(item.Tag is MainMenuItems selectedItem))
+                return;
+
+            // Menu tags pack the group kind and a 1-based group number into one value. The last
+            // four digits are the number and the rest is the kind. For a value of 20003, id is 3,
+            // the kind is 20000, and the group sits at list index 2.
+            int id = (int)selectedItem % 10000;
+            var mainType = (MainMenuItems)((int)selectedItem - id);
+
+            // Answering No returns before the tree refresh, so the tree is left untouched.
+            if (DialogService.Show("Are you sure you want to delete the selected BC Group and ALL associated series?", "Boundary Conditions", MessageBoxButtons.YesNo) != DialogResult.Yes)
+                return;
+
+            switch (mainType)
+            {
+                case MainMenuItems.LevelBC:
+                    TryDeleteGroupAndUpdate(m_model.BoundaryConditionRepository.BcGroupLevel, id);
+                    break;
+
+                case MainMenuItems.PointSourceBC:
+                    TryDeleteGroupAndUpdate(m_model.BoundaryConditionRepository.BcGroupPointSource, id);
+                    break;
+
+                case MainMenuItems.WithdrawalReturnBC:
+                    TryDeleteGroupAndUpdate(m_model.BoundaryConditionRepository.BcGroupWR, id);
+                    break;
+
+                case MainMenuItems.StructureBC:
+                    TryDeleteGroupAndUpdate(m_model.BoundaryConditionRepository.BcGroupStruct, id);
+                    break;
+
+                case MainMenuItems.JetPlumeBC:
+                    TryDeleteGroupAndUpdate(m_model.BoundaryConditionRepository.BcGroupJet, id);
+                    break;
+            }
+
+            // This refresh runs even when the kind has no case above and nothing was deleted.
+            EE_Menu.UpdateTreeMenu(trvMenu, m_model, m_culture_info, selectedItem);
+        }
+
         private void DeleteAllSeriesClick1(object sender, EventArgs e)
         {
             MainMenuItems selectedItem = (MainMenuItems)((sender as ToolStripMenuItem).Tag);
@@ -261,6 +309,51 @@ namespace EVRALIX.EE
             frmType?.Show();
         }
 
+        private void DeleteBoundaryClick(object sender, EventArgs e)
+        {
+            // This stays null if no case matches or the id is too large.
+            BoundaryGroupBase group = null;
+            var item = sender as ToolStripMenuItem;
+            var menuType = (MainMenuItems)item.Tag;
+
+            int id = (int)menuType % 10000;
+            var mainType = (MainMenuItems)((int)menuType - id);
+
+            if (DialogService.Show("Are you sure you want to delete the selected BC Groups?", "Boundary Conditions", MessageBoxButtons.YesNo) == DialogResult.Yes)
+            {
+                 switch (mainType)
+                {
+                    case MainMenuItems.LevelBC:
+                        if (id <= m_model.BoundaryConditionRepository.BcGroupLevel.Count)
+                            group = m_model.BoundaryConditionRepository.BcGroupLevel[id - 1];
+                        break;
+                    case MainMenuItems.PointSourceBC:
+                        if (id <= m_model.BoundaryConditionRepository.BcGroupPointSource.Count)
+                            group = m_model.BoundaryConditionRepository.BcGroupPointSource[id - 1];
+                        break;
+                    case MainMenuItems.WithdrawalReturnBC:
+                        if (id <= m_model.BoundaryConditionRepository.BcGroupWR.Count)
+                            group = m_model.BoundaryConditionRepository.BcGroupWR[id - 1];
+                        break;
+                    case MainMenuItems.StructureBC:
+                        if (id <= m_model.BoundaryConditionRepository.BcGroupStruct.Count)
+                            group = m_model.BoundaryConditionRepository.BcGroupStruct[id - 1];
+                        break;
+                    case MainMenuItems.JetPlumeBC:
+                        if (id <= m_model.BoundaryConditionRepository.BcGroupJet.Count)
+                            group = m_model.BoundaryConditionRepository.BcGroupJet[id - 1];
+                        break;
+                }
+
+                // Only the group is removed here. Its data series stay in the model, unlike in the
+                // delete-with-series handlers.
+                DeleteBoundary(group);
+
+                EE_Menu.UpdateTreeMenu(trvMenu, m_model, m_culture_info, menuType);
+                UpdateMenu();
+            }
+        }
+
         /// <summary>
         /// Removes the given boundary group from the model.
         /// </summary>
@@ -405,6 +498,133 @@ namespace EVRALIX.EE
 
             // This message is shown even when the index check above skipped the conversion.
             DialogService.Show("Converted 1 flow series to uniform flow by layer", EFDC.EE_Config.ApplicationName());   
+        }
+
+        /// <summary>
+        /// Opens the editor for the selected boundary group, or offers to add a new group.
+        /// </summary>
+        public void EditBoundary(Model model, MainMenuItems selectedItem)
+        {
+            bool reRender = false;
+            int id = (int)selectedItem % 10000;
+            var selectedItemType = (MainMenuItems)((int)selectedItem - id);
+
+            // An id below 1 marks a category node rather than a group, so only adding a group is
+            // offered. Groundwater has no groups and skips this.
+            if (id < 1 && selectedItemType != MainMenuItems.GroundWaterBC)
+            {
+                this.AddContextMenuItem("New Boundary Group", selectedItem, new EventHandler(this.AddBoundaryClick));
+
+                // Multiple groups can be added only from the top-level Boundaries node.
+                if (selectedItem == MainMenuItems.Boundaries)
+                    this.AddContextMenuItem("New Multiple Groups", selectedItem, new EventHandler(this.AddMultipleBoundariesClick));
+
+                return;
+            }
+
+            string fail = "Invalid boundary group index {0} for {1}!";
+            switch (selectedItemType)
+            {
+                case MainMenuItems.LevelBC:
+                    if (id <= m_model.BoundaryConditionRepository.BcGroupLevel.Count)
+                    {
+                        OpenBcGroup group = m_model.BoundaryConditionRepository.BcGroupLevel[id - 1];
+                        frmBcOpen f = new frmBcOpen(m_parent, m_model, group, group.Type, true, null, false);
+                        Utilities.SetControlCenter(m_parent, f);
+                        if (f.ShowDialog(m_parent) == DialogResult.OK)
+                        {
+                            ShowReport(model, selectedItem);
+                            // The menu is rebuilt only when the editor reports that series totals
+                            // or names changed. The report is refreshed on every OK.
+                            reRender = f.SeriesTotalOrNameChanged;
+                        }
+                    }
+                    else
+                        DialogService.Show(string.Format(fail, id, "Water Level"));
+
+                    break;
+                case MainMenuItems.PointSourceBC:
+                    if (id <= m_model.BoundaryConditionRepository.BcGroupPointSource.Count)
+                    {
+                        var group = m_model.BoundaryConditionRepository.BcGroupPointSource[id - 1];
+                        var freshForm = new frmBC_PointSource(m_parent, m_model, group, null, false);
+                        Utilities.SetControlCenter(m_parent, freshForm);
+                        if (freshForm.ShowDialog(m_parent) == DialogResult.OK)
+                        {
+                            ShowReport(model, selectedItem);
+                            reRender = freshForm.SeriesTotalOrNameChanged;
+                        }
+                    }
+                    else
+                        DialogService.Show(string.Format(fail, id, "Discharge"));
+                    break;
+
+                case MainMenuItems.WithdrawalReturnBC:
+                    if (id <= m_model.BoundaryConditionRepository.BcGroupWR.Count)
+                    {
+                        WithdrawalReturnBcGroup group = m_model.BoundaryConditionRepository.BcGroupWR[id - 1];
+                        frmBcWR f = new frmBcWR(m_parent, m_model, group, null, false);
+                        Utilities.SetControlCenter(m_parent, f);
+                        if (f.ShowDialog(m_parent) == DialogResult.OK)
+                        {
+                            ShowReport(model, selectedItem);
+                            reRender = f.SeriesTotalOrNameChanged;
+                        }
+                    }
+                    else
+                        DialogService.Show(string.Format(fail, id, "Withdrawal/Return"));
+                    break;
+
+                case MainMenuItems.StructureBC:
+                    if (id <= m_model.BoundaryConditionRepository.BcGroupStruct.Count)
+                    {
+                        StructureBcGroup group = m_model.BoundaryConditionRepository.BcGroupStruct[id - 1];
+                        frmBcStructure f = new frmBcStructure(m_parent, m_model, group, null, false);
+                        Utilities.SetControlCenter(m_parent, f);
+                        if (f.ShowDialog(m_parent) == DialogResult.OK)
+                        {
+                            ShowReport(model, selectedItem);
+                            reRender = f.SeriesTotalOrNameChanged;
+                        }
+                    }
+                    else
+                        DialogService.Show(string.Format(fail, id, "Hydraulic Structure"));
+                    break;
+
+                case MainMenuItems.JetPlumeBC:
+                    if (id <= m_model.BoundaryConditionRepository.BcGroupJet.Count)
+                    {
+                        JetPlumeBcGroup group = m_model.BoundaryConditionRepository.BcGroupJet[id - 1];
+                        frmBcJetPlume f = new frmBcJetPlume(m_parent, m_model, group, null, false);
+                        Utilities.SetControlCenter(m_parent, f);
+                        if (f.ShowDialog(m_parent) == DialogResult.OK)
+                        {
+                            ShowReport(model, selectedItem);
+                            reRender = f.SeriesTotalOrNameChanged;
+                        }
+                    }
+                    else
+                        DialogService.Show(string.Format(fail, id, "Jet Plume"));
+                    break;
+
+                case MainMenuItems.GroundWaterBC:
+                    if (selectedItemType == MainMenuItems.GroundWaterBC)
+                    {
+                        var frmNoDemo = new frmGroundwater(m_parent, OnRefreshInput, m_model);
+                        Utilities.SetControlCenter(m_parent, frmNoDemo);
+                        if (frmNoDemo.ShowDialog(m_parent) == DialogResult.OK)
+                        {
+                            ShowReport(m_model, selectedItem);
+                            // Groundwater always rebuilds the menu after OK, because its form
+                            // reports no change flag.
+                            reRender = true;
+                        }
+                    }
+                    break;
+            }
+
+            if (reRender)
+                UpdateMenu();
         }
 
         public void DuplicateBoundary(Model model, MainMenuItems selectedItem)

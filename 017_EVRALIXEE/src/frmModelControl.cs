@@ -76,7 +76,7 @@ namespace EVRALIX.EE
         /// model must not be null. When a parent is given it must be a frmMain, and its culture and
         /// manager replace the "en" default.
         /// </summary>
-        public frmModelControl(Form parent, EFDC.Model model)
+        public frmModelControl(Form parent, EFDC.Model model, ref IODiagnostic diag)
         {
             InitializeComponent();
             EVRALIX.Common.Graphics.Icons.ApplyDialogIcon(this);

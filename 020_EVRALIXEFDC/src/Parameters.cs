@@ -33,6 +33,7 @@ namespace EVRALIX.Common.Enums
         [Description("Model Grid")]Grid = 101,
         [Description("Cell Masks")]GridMask = 102,
         [Description("Connections")]GridConnection = 103,
+        [Description("Coriolis")]Coriolis = 104,
         [Description("Channel Modifier")]ChannelModifier = 106,
         [Description("Orthogonal Deviation")]GridOrtho = 107,
         [Description("Cell Angle")]GridAngle = 108,
