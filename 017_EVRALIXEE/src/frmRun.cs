@@ -39,6 +39,10 @@ namespace EVRALIX.EE
         private const int EM_POSFROMCHAR = 0xD6;
         private const int WM_GETTEXTLENGTH = 0x000E;
 
+        // Raised when the started run ends (joined from frmRun.2.cs); frmMain re-scans the output.
+        public event EventHandler OnExited;
+        public bool IsAutoCalib => chkAutoGen.Checked;
+
        public frmRun()
       {
          //
@@ -1077,7 +1081,12 @@ namespace EVRALIX.EE
                 try
                 {
                    ProcessStartInfo batStart = new ProcessStartInfo( strBATFile );
-                   Process.Start(batStart);
+                   var run = Process.Start(batStart);
+                   if (run != null)
+                   {
+                      run.EnableRaisingEvents = true;
+                      run.Exited += pEFDCPlus_Exited;
+                   }
                 }
                 catch (Exception ex)
                 {
@@ -1092,6 +1101,16 @@ namespace EVRALIX.EE
       this.DialogResult = DialogResult.OK;
       this.Close();
      }
+
+    private void pEFDCPlus_Exited(object sender, EventArgs e)
+    {
+        DialogService.Show("Re-Scan Model output.");
+        // pass the event up one level
+        if (OnExited != null)
+        {
+            OnExited(this, e);
+        }
+    }
 
      private void btnBrowse_Click(object sender, System.EventArgs e)
      {
