@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.Geometry;
+using EVRALIX.Data.InputDataModels.Propwash;
 
 namespace EVRALIX.EE.BcDataSeries {
     /// <summary>
@@ -132,7 +133,7 @@ namespace EVRALIX.EE.BcDataSeries {
         /// <param name="m_ship">Ship track</param>
         /// <param name="TrackPoints">Null if all</param>
         /// <returns>The number of total points updated</returns>
-        private int TrackFill(EFDC.ShipInfo m_ship, List<EFDC.ShipTrackPoint> TrackPoints = null) {
+        private int TrackFill(EFDC.ShipInfo m_ship, List<ShipTrackPoint> TrackPoints = null) {
             // Returns how many points were written. The compute and set modes count a point only
             // when its value was actually assigned, and Interpolate returns its own count.
             int updateTotal = 0;
@@ -165,18 +166,18 @@ namespace EVRALIX.EE.BcDataSeries {
 
             if (rdbShipHeading.Checked)
             {
-                EFDC.ShipTrackPoint prev;
+                ShipTrackPoint prev;
                 updateTotal = 0;
                 foreach (EFDC.ShipTrack track in m_ship.Tracks)
                 {
-                    EFDC.ShipTrackPoint prevTrack = null;
+                    ShipTrackPoint prevTrack = null;
                     // Computing a direction needs a neighbour, so tracks with fewer than two
                     // points are skipped entirely.
                     if (track.track.Count >= 2)
                     {
                         for (int i = 0; i < track.track.Count; i++)
                         {
-                            EFDC.ShipTrackPoint pt = track.track[i];
+                            ShipTrackPoint pt = track.track[i];
                             bool shouldupd = false;
                             // A null TrackPoints means the whole ship. Otherwise only points
                             // contained in the list are processed, and they are matched by
@@ -256,16 +257,16 @@ namespace EVRALIX.EE.BcDataSeries {
             // checked. The radio buttons keep only one mode on at a time.
             if (rdbShipCourse.Checked)
             {
-                EFDC.ShipTrackPoint prev;
+                ShipTrackPoint prev;
                 updateTotal = 0;
                 foreach (EFDC.ShipTrack track in m_ship.Tracks)
                 {
-                    EFDC.ShipTrackPoint prevTrack = null;
+                    ShipTrackPoint prevTrack = null;
                     if (track.track.Count >= 2)
                     {
                         for (int i = 0; i < track.track.Count; i++)
                         {
-                            EFDC.ShipTrackPoint pt = track.track[i];
+                            ShipTrackPoint pt = track.track[i];
                             bool shouldupd = false;
                             if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                             {
@@ -317,12 +318,12 @@ namespace EVRALIX.EE.BcDataSeries {
                 int speedcount = 0;
                 foreach (EFDC.ShipTrack track in m_ship.Tracks)
                 {
-                    EFDC.ShipTrackPoint prevTrack = null;
+                    ShipTrackPoint prevTrack = null;
                     if (track.track.Count >= 2)
                     {
                         for (int i = 0; i < track.track.Count; i++)
                         {
-                            EFDC.ShipTrackPoint pt = track.track[i];
+                            ShipTrackPoint pt = track.track[i];
                             if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                             {
                                 bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prevTrack, iCriteria1, fCriteria1, iOperator1);
@@ -396,10 +397,10 @@ namespace EVRALIX.EE.BcDataSeries {
                     case 0: //Speed
                         foreach (EFDC.ShipTrack track in m_ship.Tracks)
                         {
-                            EFDC.ShipTrackPoint prev = null;
+                            ShipTrackPoint prev = null;
                             for (int i = 0; i < track.track.Count; i++)
                             {
-                                EFDC.ShipTrackPoint pt = track.track[i];
+                                ShipTrackPoint pt = track.track[i];
                                 if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                                 {
                                     bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
@@ -421,10 +422,10 @@ namespace EVRALIX.EE.BcDataSeries {
                     case 1: //Course
                         foreach (EFDC.ShipTrack track in m_ship.Tracks)
                         {
-                            EFDC.ShipTrackPoint prev = null;
+                            ShipTrackPoint prev = null;
                             for (int i = 0; i < track.track.Count; i++)
                             {
-                                EFDC.ShipTrackPoint pt = track.track[i];
+                                ShipTrackPoint pt = track.track[i];
                                 if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                                 {
                                     bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
@@ -446,10 +447,10 @@ namespace EVRALIX.EE.BcDataSeries {
                     case 2: //Heading
                         foreach (EFDC.ShipTrack track in m_ship.Tracks)
                         {
-                            EFDC.ShipTrackPoint prev = null;
+                            ShipTrackPoint prev = null;
                             for (int i = 0; i < track.track.Count; i++)
                             {
-                                EFDC.ShipTrackPoint pt = track.track[i];
+                                ShipTrackPoint pt = track.track[i];
                                 if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                                 {
                                     bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
@@ -471,10 +472,10 @@ namespace EVRALIX.EE.BcDataSeries {
                     case 3: //Draft
                         foreach (EFDC.ShipTrack track in m_ship.Tracks)
                         {
-                            EFDC.ShipTrackPoint prev = null;
+                            ShipTrackPoint prev = null;
                             for (int i = 0; i < track.track.Count; i++)
                             {
-                                EFDC.ShipTrackPoint pt = track.track[i];
+                                ShipTrackPoint pt = track.track[i];
                                 if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                                 {
                                     bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
@@ -498,10 +499,10 @@ namespace EVRALIX.EE.BcDataSeries {
                     case 4: //Output frequency
                         foreach (EFDC.ShipTrack track in m_ship.Tracks)
                         {
-                            EFDC.ShipTrackPoint prev = null;
+                            ShipTrackPoint prev = null;
                             for (int i = 0; i < track.track.Count; i++)
                             {
-                                EFDC.ShipTrackPoint pt = track.track[i];
+                                ShipTrackPoint pt = track.track[i];
                                 if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                                 {
                                     bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
@@ -523,10 +524,10 @@ namespace EVRALIX.EE.BcDataSeries {
                     case 5: //Power Factor
                         foreach (EFDC.ShipTrack track in m_ship.Tracks)
                         {
-                            EFDC.ShipTrackPoint prev = null;
+                            ShipTrackPoint prev = null;
                             for (int i = 0; i < track.track.Count; i++)
                             {
-                                EFDC.ShipTrackPoint pt = track.track[i];
+                                ShipTrackPoint pt = track.track[i];
                                 if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                                 {
                                     bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
@@ -620,7 +621,7 @@ namespace EVRALIX.EE.BcDataSeries {
                         {
                             // The selection is rebuilt per ship because TrackFill matches points
                             // only within the ship it is given.
-                            List<EFDC.ShipTrackPoint> points = new List<EFDC.ShipTrackPoint>();
+                            List<ShipTrackPoint> points = new List<ShipTrackPoint>();
                             foreach (EFDC.ShipTrack track in info.Tracks)
                             {
                                 int trackcount = track.track.Count;
@@ -658,7 +659,7 @@ namespace EVRALIX.EE.BcDataSeries {
                     // cbxShips is bound to m_ships in the same order, so its index selects the
                     // matching ship.
                     EFDC.ShipInfo shipinfo = m_ships[cbxShips.SelectedIndex];
-                    List<EFDC.ShipTrackPoint> points = new List<EFDC.ShipTrackPoint>();
+                    List<ShipTrackPoint> points = new List<ShipTrackPoint>();
                     foreach (EFDC.ShipTrack track in shipinfo.Tracks)
                     {
                         int trackcount = track.track.Count;
@@ -691,11 +692,11 @@ namespace EVRALIX.EE.BcDataSeries {
                     // The track box is 1-based in the UI and converted to a 0-based index here. A
                     // value below 1 does nothing and shows no message.
                     int shipTrack = (Int32)nudTrack.Value - 1;
-                    List<EFDC.ShipTrackPoint> selectedpoints = new List<EFDC.ShipTrackPoint>();
+                    List<ShipTrackPoint> selectedpoints = new List<ShipTrackPoint>();
                     EFDC.ShipInfo info = m_ships[cbxShips.SelectedIndex];
                     if (shipTrack >= 0)
                     {
-                        foreach (EFDC.ShipTrackPoint pts in info.Tracks[shipTrack].track)
+                        foreach (ShipTrackPoint pts in info.Tracks[shipTrack].track)
                         {
                             selectedpoints.Add(pts);
                         }
@@ -703,7 +704,7 @@ namespace EVRALIX.EE.BcDataSeries {
                         // pass the Contains test, so other ships return a count of zero.
                         foreach (EFDC.ShipInfo info1 in m_ships)
                         {
-                            List<EFDC.ShipTrackPoint> points = new List<EFDC.ShipTrackPoint>();
+                            List<ShipTrackPoint> points = new List<ShipTrackPoint>();
                             foreach (EFDC.ShipTrack track in info1.Tracks)
                             {
                                 int trackcount = track.track.Count;
@@ -745,7 +746,7 @@ namespace EVRALIX.EE.BcDataSeries {
                     {
                         if (vtype == "All" || (vtype != "All" && info.type == vtype))
                         {
-                            List<EFDC.ShipTrackPoint> points = new List<EFDC.ShipTrackPoint>();
+                            List<ShipTrackPoint> points = new List<ShipTrackPoint>();
                             foreach (EFDC.ShipTrack track in info.Tracks)
                             {
                                 int trackcount = track.track.Count;
@@ -784,7 +785,7 @@ namespace EVRALIX.EE.BcDataSeries {
                 else if (rdbSpecificShip.Checked)
                 {
                     EFDC.ShipInfo shipinfo = m_ships[cbxShips.SelectedIndex];
-                    List<EFDC.ShipTrackPoint> points = new List<EFDC.ShipTrackPoint>();
+                    List<ShipTrackPoint> points = new List<ShipTrackPoint>();
                     foreach (EFDC.ShipTrack track in shipinfo.Tracks)
                     {
                         int trackcount = track.track.Count;
@@ -819,17 +820,17 @@ namespace EVRALIX.EE.BcDataSeries {
                 else if (rdbSpecificTrack.Checked)
                 {
                     int shipTrack = (Int32)nudTrack.Value - 1;
-                    List<EFDC.ShipTrackPoint> selectedpoints = new List<EFDC.ShipTrackPoint>();
+                    List<ShipTrackPoint> selectedpoints = new List<ShipTrackPoint>();
                     EFDC.ShipInfo info = m_ships[cbxShips.SelectedIndex];
                     if (shipTrack >= 0)
                     {
-                        foreach (EFDC.ShipTrackPoint pts in info.Tracks[shipTrack].track)
+                        foreach (ShipTrackPoint pts in info.Tracks[shipTrack].track)
                         {
                             selectedpoints.Add(pts);
                         }
                         foreach (EFDC.ShipInfo info1 in m_ships)
                         {
-                            List<EFDC.ShipTrackPoint> points = new List<EFDC.ShipTrackPoint>();
+                            List<ShipTrackPoint> points = new List<ShipTrackPoint>();
                             foreach (EFDC.ShipTrack track in info1.Tracks)
                             {
                                 int trackcount = track.track.Count;
@@ -875,11 +876,11 @@ namespace EVRALIX.EE.BcDataSeries {
             if (rdbSpecificTrack.Checked && rdbInsidePolygon.Checked == false && rdbOutsidePolygon.Checked == false)
             {
                 int shipTrack = (Int32)nudTrack.Value - 1;
-                List<EFDC.ShipTrackPoint> selectedpoints = new List<EFDC.ShipTrackPoint>();
+                List<ShipTrackPoint> selectedpoints = new List<ShipTrackPoint>();
                 EFDC.ShipInfo info = m_ships[cbxShips.SelectedIndex];
                 if (shipTrack >= 0)
                 {
-                    foreach (EFDC.ShipTrackPoint pts in info.Tracks[shipTrack].track)
+                    foreach (ShipTrackPoint pts in info.Tracks[shipTrack].track)
                     {
                         selectedpoints.Add(pts);
                     }
