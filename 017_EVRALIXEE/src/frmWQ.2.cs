@@ -21,12 +21,169 @@ using EVRALIX.Data.Components;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Data.InputDataModels.WaterColumn;
 using EVRALIX.Common.Enums;
+using static EVRALIX.EE_General;
 
 
 namespace EVRALIX.EE
 {
     public partial class frmWQ : frmBase
     {
+        private void btnNutrients_ModifyParameters_Click(object sender, EventArgs e)
+        {
+            GenOpts.Caption = "Nutrient Sorption Parameters";
+
+            // Only the "Total" sorption option has the eight TAM release prompts. Every other
+            // choice shows just the two partition coefficients.
+            if (rdNutrients_Total.Checked) GenOpts.nOpts = 8;
+            else GenOpts.nOpts = 2;
+
+            // frmOptionView works from GenOpts, so Prompt, Def and DefToolTips must be sized to
+            // nOpts and filled before the dialog is created.
+            GenOpts.Prompt = new string[GenOpts.nOpts];
+            GenOpts.Def = new string[GenOpts.nOpts];
+            GenOpts.DefToolTips = new string[GenOpts.nOpts];
+
+            if (rdNutrients_None.Checked || rdNutrients_Conhensive.Checked)
+            {
+                GenOpts.Prompt[0] = "Partition Coefficient for Sorbed/Dissolved PO4:";
+                GenOpts.Prompt[1] = "Partition Coefficient for Sorbed/Dissolved Silica:";
+                GenOpts.Def[0] = wq.KPO4p.ToString();
+                GenOpts.Def[1] = wq.KSAp.ToString();
+            }
+            else if (rdNutrients_Total.Checked)
+            {
+                GenOpts.Prompt[0] = "Partition Coefficient for Sorbed/Dissolved PO₄\u0082\u0084:";
+                GenOpts.Prompt[1] = "Partition Coefficient for Sorbed/Dissolved Silica:";
+                GenOpts.Prompt[2] = "DO Conc. where TAM release is 1/2 the Anoxic Rate (mg/L):";
+                GenOpts.Prompt[3] = "Anoxic Release Rate of TAM (mol/m²/day):";
+                GenOpts.Prompt[4] = "Reference Temperature for TAM release (°C):";
+                GenOpts.Prompt[5] = "Temperature Effect Constant for TAM Release:";
+                GenOpts.Prompt[6] = "TAM Solubility at Anoxic Conditions (mol/m³):";
+                GenOpts.Prompt[7] = "Constant Relating TAM Solubility to DO:";
+
+                GenOpts.Def[0] = wq.KPO4p.ToString();
+                GenOpts.Def[1] = wq.KSAp.ToString();
+                GenOpts.Def[2] = wq.KHbmf.ToString();
+                GenOpts.Def[3] = wq.BFTAM.ToString();
+                GenOpts.Def[4] = wq.Ttam.ToString();
+                GenOpts.Def[5] = wq.Ktam.ToString();
+                GenOpts.Def[6] = wq.TAMdmx.ToString();
+                GenOpts.Def[7] = wq.Kdotam.ToString();
+            }
+
+            frmOptionView frm = new frmOptionView(null, false);
+
+            Utilities.SetControlCenter(this, frm);
+            // frmOptionView edits GenOpts.Def in place, so the values read back after OK are the
+            // user's edits. The radio button state is checked again to pick how many entries to
+            // read.
+            if (frm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+            {
+                if (rdNutrients_None.Checked || rdNutrients_Conhensive.Checked)
+                {
+                    // float.TryParse sets its out argument to 0 when parsing fails, so a
+                    // non-numeric entry stores 0 in the field rather than keeping the old value.
+                    float.TryParse(GenOpts.Def[0], out wq.KPO4p);
+                    float.TryParse(GenOpts.Def[1], out wq.KSAp);
+                }
+                else if (rdNutrients_Total.Checked)
+                {
+                    float.TryParse(GenOpts.Def[0], out wq.KPO4p);
+                    float.TryParse(GenOpts.Def[1], out wq.KSAp);
+                    float.TryParse(GenOpts.Def[2], out wq.KHbmf);
+                    float.TryParse(GenOpts.Def[3], out wq.BFTAM);
+                    float.TryParse(GenOpts.Def[4], out wq.Ttam);
+                    float.TryParse(GenOpts.Def[5], out wq.Ktam);
+                    float.TryParse(GenOpts.Def[6], out wq.TAMdmx);
+                    float.TryParse(GenOpts.Def[7], out wq.Kdotam);
+                }
+            }
+        }
+
+        private void btnLightExtinctionOpt_Click(object sender, EventArgs e)
+        {
+            GenOpts.Caption = "Light Extinction Options";
+            GenOpts.nOpts = 6;
+            GenOpts.Prompt = new string[GenOpts.nOpts];
+            GenOpts.Def = new string[GenOpts.nOpts];
+            GenOpts.DefToolTips = new string[GenOpts.nOpts];
+
+            GenOpts.Prompt[0] = "Background Light Extinction Coefficient (1/m):";
+            GenOpts.Prompt[1] = "Light Extinction due to TSS (1/m per mg/L):";
+            GenOpts.Prompt[2] = "Light Extinction due to Chlorophyll (1/m per mg/L) (use Riley's eq. if < 0):";
+            GenOpts.Prompt[3] = "Chlorophyll Light Extinction Exponent (ignored if using Riley's eq.):";
+            GenOpts.Prompt[4] = "Light Extinction due to POC (POM) (1/m per mg/L):";
+            GenOpts.Prompt[5] = "Light Extinction due to DOC (DOM) (1/m per mg/L):";
+
+            GenOpts.Def[0] = m_model.TempModule.ControlData.SolarRadiation.ExtinctionFast.ToString();
+            GenOpts.Def[1] = m_model.SedimentModule.ControlData.KeTss.ToString();
+            GenOpts.Def[2] = wq.KeChl.ToString();
+            GenOpts.Def[3] = wq.KeChle.ToString();
+            GenOpts.Def[4] = wq.KePOC.ToString();
+            GenOpts.Def[5] = wq.KeDOC.ToString();
+
+            frmOptionView frm = new frmOptionView(null, false);
+
+            Utilities.SetControlCenter(this, frm);
+            if (frm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+            {
+                float x;
+                // ExtinctionFast keeps its previous value when parsing fails. The water-quality
+                // coefficients below are set to 0 on bad input.
+                if (float.TryParse(GenOpts.Def[0], out x))
+                {
+                    m_model.TempModule.ControlData.SolarRadiation.ExtinctionFast = x;
+                }
+                m_model.SedimentModule.ControlData.KeTss = GenOpts.Def[1].ParseTo(0f);
+                float.TryParse(GenOpts.Def[2], out wq.KeChl);
+                float.TryParse(GenOpts.Def[3], out wq.KeChle);
+                float.TryParse(GenOpts.Def[4], out wq.KePOC);
+                float.TryParse(GenOpts.Def[5], out wq.KeDOC);
+            }
+        }
+
+        private void btnModifyData_Click(object sender, EventArgs e)
+        {
+            GenOpts.Caption = "Solar Radiation Options";
+            GenOpts.nOpts = 7;
+            GenOpts.Prompt = new string[GenOpts.nOpts];
+            GenOpts.Def = new string[GenOpts.nOpts];
+            GenOpts.DefToolTips = new string[GenOpts.nOpts];
+            GenOpts.Prompt[0] = "Initial Solar Radiation (Langley/day) at Water Surface:";
+            GenOpts.Prompt[1] = "Minimum Optimum Solar Radiation (Langley/day):";
+            GenOpts.Prompt[2] = "Fraction of Day that is Daylight:";
+            GenOpts.Prompt[3] = "Weighting Factor for Solar Radiation at current day:";
+            GenOpts.Prompt[4] = "Weighting Factor for Solar Radiation at (-1) days:";
+            GenOpts.Prompt[5] = "Weighting Factor for Solar Radiation at (-2) days:";
+            GenOpts.Prompt[6] = "Fraction of Solar Radiation Available for Algae Growth:";
+            GenOpts.Def[0] = wq.I0.ToString();
+            GenOpts.Def[1] = wq.IsMIN.ToString();
+            GenOpts.Def[2] = wq.FD.ToString();
+            GenOpts.Def[3] = wq.CIa.ToString();
+            GenOpts.Def[4] = wq.CIb.ToString();
+            GenOpts.Def[5] = wq.CIc.ToString();
+            GenOpts.Def[6] = wq.PARadj.ToString();
+
+
+            frmOptionView frm = new frmOptionView(null, false);
+
+            Utilities.SetControlCenter(this, frm);
+            if (frm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+            {
+                float.TryParse(GenOpts.Def[0], out wq.I0);
+                float.TryParse(GenOpts.Def[1], out wq.IsMIN);
+                float.TryParse(GenOpts.Def[2], out wq.FD);
+                float.TryParse(GenOpts.Def[3], out wq.CIa);
+                float.TryParse(GenOpts.Def[4], out wq.CIb);
+                float.TryParse(GenOpts.Def[5], out wq.CIc);
+                float.TryParse(GenOpts.Def[6], out wq.PARadj);
+
+                // Refresh the text boxes because AggaeGetControls later copies them back into
+                // wq.I0 and wq.PARadj. Stale text would undo the values just entered.
+                this.txtFracSR.Text = wq.PARadj.ToString();
+                this.txtDailyAvg.Text = wq.I0.ToString();
+            }
+        }
 
         private void AlgaeSetControls()
         {
@@ -96,6 +253,160 @@ namespace EVRALIX.EE
             wq.IWQSUN = this.cboSource.SelectedIndex;
             float.TryParse(this.txtDailyAvg.Text, out wq.I0);
             float.TryParse(this.txtFracSR.Text, out wq.PARadj);
+        }
+
+        /// <summary>
+        /// Writes the single value in GenOpts.Def[classID] to every cell (0..LC-1) and every layer
+        /// (0..KC-1) of that class. A classID beyond the first dimension of wq.IC leaves IC
+        /// untouched. A value that fails to parse writes 0 everywhere.
+        /// </summary>
+        private void assignConstantIC(int classID)
+        {
+            for (int n = 0; n < m_model.Grid.LC; n++)
+            {
+                for (int k = 0; k < m_model.Grid.KC; k++)
+                {
+                    if (classID < wq.IC.GetLength(0))
+                    {
+                        float.TryParse(GenOpts.Def[classID], out wq.IC[classID][n][k]);
+                    }
+                }
+            }
+        }
+
+        private void btnBoundaryConditions_West_Click(object sender, EventArgs e)
+        {
+            // Eutrophication class c takes its prompt from m_params[c + 9].
+            int globalParamIndexOffset = 9;
+
+            // The option list holds 19 slots plus one per phytoplankton entity and one per
+            // zooplankton class. For example, with 3 phytoplankton and 2 zooplankton classes that
+            // is 24 entries.
+            int n_optionsCount = 2 + 17;
+            n_optionsCount += this.MPhytoEntities?.Count ?? 0;
+            n_optionsCount += this.zooph.Classes.Count;
+
+
+            GenOpts.Caption = "Constant Atmospheric Wet Deposition";
+            GenOpts.nOpts = n_optionsCount;
+            GenOpts.Prompt = new string[GenOpts.nOpts];
+            GenOpts.Def = new string[GenOpts.nOpts];
+            GenOpts.DefToolTips = new string[GenOpts.nOpts];
+
+            // i counts the filled slots, so zooplankton entries continue directly after the
+            // eutrophication and phytoplankton entries.
+            int i = 0;
+            for (int c = 0; c < wq.Classes.Count; c++)
+            {
+                GenOpts.Prompt[c] = m_params[c + globalParamIndexOffset].NameWithUnits();
+                GenOpts.Def[c] = wq.WQATM[c].ToString();
+                i += 1;
+            }
+
+            if (MPhytoEntities != null)
+            {
+                // Phytoplankton entries start right after the last eutrophication class, and WQATM
+                // uses the same index as the prompt.
+                var offset = wq.Classes.Count;
+
+                for (int c = 0; c < MPhytoEntities.Count; c++)
+                {
+                    PhytoplanktonClass phy = MPhytoEntities[c];
+                    GenOpts.Prompt[c + offset] = phy.NameWithUnits();
+                    GenOpts.Def[c + offset] = wq.WQATM[c + offset].ToString();
+                    i += 1;
+                }
+            }
+            if (this.zooph != null)
+            {
+                for (int c = 0; c < MZooEntities.Count; c++)
+                {
+                    ZooplanktonClass zoo = MZooEntities[c];
+                    // Prompt, Def and WQATM share the running index i.
+                    GenOpts.Prompt[i] = zoo.NameWithUnits();
+                    GenOpts.Def[i] = wq.WQATM[i].ToString();
+                    i += 1;
+                }
+            }
+
+            frmOptionView frm = new frmOptionView(null, false);
+
+            Utilities.SetControlCenter(this, frm);
+            if (frm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+            {
+                for (int c = 0; c < wq.Classes.Count; c++)
+                {
+                    float.TryParse(GenOpts.Def[c], out wq.WQATM[c]);
+                }
+            }
+        }
+
+        private void btnBoundaryConditions_Dry_Click(object sender, EventArgs e)
+        {
+
+            int globalParamIndexOffset = 9; 
+
+            int n_optionsCount = 2 + 17;
+            n_optionsCount += this.MPhytoEntities?.Count ?? 0;
+            n_optionsCount += this.zooph.Classes.Count;
+
+            GenOpts.Caption = "Constant Atmospheric Dry Deposition";
+            GenOpts.nOpts = n_optionsCount;
+            GenOpts.Prompt = new string[GenOpts.nOpts];
+            GenOpts.Def = new string[GenOpts.nOpts];
+            GenOpts.DefToolTips = new string[GenOpts.nOpts];
+
+            int i = 0;
+
+            //Eutrophication Classes
+            for (int c = 0; c < wq.Classes.Count; c++)
+            {
+                // Class 20 is given in MPN/m²/day. Every other eutrophication class is given in
+                // g/m²/day.
+                if (c == 20) { GenOpts.Prompt[c] = this.m_params[c + globalParamIndexOffset].Desc + " (MPN/m²/day):"; }
+                else { GenOpts.Prompt[c] = this.m_params[c + globalParamIndexOffset].Desc + " (g/m²/day):"; }
+                GenOpts.Def[c] = wq.XDSL[c].ToString();
+                i += 1;
+            }
+
+            //Phytoplankton Classes
+            if (this.MPhytoEntities != null)
+            {
+                var offset = wq.Classes.Count;
+
+                for (int c = 0; c < this.MPhytoEntities.Count; c++)
+                {
+                    PhytoplanktonClass phy = this.MPhytoEntities[c];
+                    GenOpts.Prompt[c + offset] = phy.NameWithUnits();
+                    // XDSL uses the same layout as WQATM: eutrophication classes first, then
+                    // phytoplankton, then zooplankton.
+                    GenOpts.Def[c + offset] = wq.XDSL[c + offset].ToString();
+                    i += 1;
+                }
+            }
+
+            //Zooplankton Classes
+            if (this.zooph != null)
+            {
+                for (int c = 0; c < this.MZooEntities.Count; c++)
+                {
+                    ZooplanktonClass zoo = this.MZooEntities[c];
+                    GenOpts.Prompt[i] = zoo.NameWithUnits();
+                    GenOpts.Def[i] = wq.XDSL[i].ToString();
+                    i += 1;
+                }
+            }
+
+            frmOptionView frm = new frmOptionView(null, false);
+
+            Utilities.SetControlCenter(this, frm);
+            if (frm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+            {
+                for (int c = 0; c < wq.Classes.Count; c++)
+                {
+                    float.TryParse(GenOpts.Def[c], out wq.XDSL[c]);
+                }
+            }
         }
 
         private void ApplyChangeNWQV()

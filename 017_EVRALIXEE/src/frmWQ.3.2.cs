@@ -49,6 +49,66 @@ namespace EVRALIX.EE
             }
         }
 
+        private void AlgaeSetControls()
+        {
+            grbAlgaeClasses.Visible = true;
+            int nc = 0;
+            if (phyto != null)
+            {
+                foreach (EVRALIX.EFDC.PhytoplanktonClass phytImp in phyto.Classes)
+                {
+                    if (phytImp.IsActive)
+                        nc++;
+                }
+                txtNC.Text = nc.ToString();
+            }
+            if (zooph != null)
+            {
+                nc = 0;
+                foreach (EVRALIX.EFDC.ZooplanktonClass zoImp in zooph.Classes)
+                {
+                    if (zoImp.IsActive)
+                        nc++;
+                }
+                txtNCZoo.Text = nc.ToString();
+            }
+            if (m_model.SFLModule != null)
+            {
+                txtNCShf.Text = m_model.SFLModule.Classes.Count.ToString();
+            }
+            if (wq.IWQSTOX != 1)
+                wq.IWQSTOX = 0;
+            if (wq.IWQSI != 0)
+                wq.IWQSI = 1;
+            BindcboSource();
+            try
+            {
+                cboSource.SelectedIndex = (int)wq.IWQSUN;
+            }
+            catch
+            {
+            }
+            txtDailyAvg.Enabled = (cboSource.SelectedIndex == 0);
+            txtDailyAvg.Text = wq.I0.ToString();
+            txtFracSR.Text = wq.PARadj.ToString();
+        }
+
+        private void BindcboSource()
+        {
+            cboSource.Items.Clear();
+            cboSource.Items.Add("Constant");
+            cboSource.Items.Add("Read Daily Avg (SUNDAY.INP)");
+            cboSource.Items.Add("Use Solar Rad. in ASER.INP");
+            cboSource.Items.Add("Compute Daily Avg From ASER.INP");
+        }
+
+        private void AggaeGetControls()
+        {
+            wq.IWQSUN = cboSource.SelectedIndex;
+            float.TryParse(txtDailyAvg.Text, out wq.I0);
+            float.TryParse(txtFracSR.Text, out wq.PARadj);
+        }
+
         private void assignConstantIC(int classID)
         {
             for (int l = 0; l < m_model.Grid.LC; l++)
@@ -193,6 +253,126 @@ namespace EVRALIX.EE
             }
         }
 
+        private void ApplyChangeNWQV()
+        {
+            // Reassignment runs only when the variable count, the IWQLVL level or a phytoplankton
+            // or zooplankton class count differs from the model. Otherwise the model's arrays are
+            // left as they are.
+            if (wq.NWQV != m_model.WQModule.NWQV || wq.IWQLVL != m_model.WQModule.IWQLVL
+                    || phyto.Classes.Count != m_model.PhytoModule.Classes.Count
+                    || zooph.Classes.Count != m_model.ZoopModule.Classes.Count)
+            {
+                if (DialogService.Show("You have made a change in the number of water quality water column variables. Attempting to reassign water quality boundary conditions and settings!  Continue?", "", MessageBoxButtons.OKCancel) == DialogResult.Cancel)
+                    return;
+                int num = 0;
+                int numZoo = 0;
+                if (phyto != null && m_phytoClasses != null)
+                {
+                    // The working class lists replace the module's lists, and the count is set
+                    // from them before ResizeArrays, so the arrays are sized to the new list.
+                    phyto.Classes = m_phytoClasses;
+                    phyto.NALGAE = m_phytoClasses.Count;
+                    phyto.ResizeArrays();
+                    if (phyto != null)
+                        m_model.NALGAE = phyto.NALGAE;
+                }
+                if (zooph != null && m_ZooClasses != null)
+                {
+                    zooph.Classes = m_ZooClasses;
+                    zooph.NZOOP = m_ZooClasses.Count;
+                    zooph.ResizeArrays();
+                }
+                m_model.PhytoModule = phyto;
+                m_model.ZoopModule = zooph;
+                m_model.NZOOP = zooph.NZOOP;
+                m_model.NALGAE = phyto.NALGAE;
+                num = phyto != null ? phyto.NALGAE : 0;
+                numZoo = zooph != null ? zooph.NZOOP : 0;
+                // The water-quality arrays are resized using the algae and zooplankton counts set
+                // just above. GetDataFrom then copies the resized data into the model, so the
+                // resize has to come first.
+                wq.ResizeNWQVArrays(wq.NWQV, num, numZoo);
+                m_model.WQModule.GetDataFrom(wq);
+                m_model.WQModule.IWQLVL = wq.IWQLVL;
+            }
+        }
+
+        private bool CheckWQParamActiveStatus()
+        {
+            if (m_phytoClasses != null)
+            {
+                for (int n = 0; n < m_phytoClasses.Count; n++)
+                {
+                    // Classes past the model's count are not compared, so a class that was only
+                    // just added never counts as a change.
+                    if (n < m_model.PhytoModule.Classes.Count && m_model.PhytoModule.Classes[n].IsActive != m_phytoClasses[n].IsActive)
+                        return true;
+                }
+            }
+            if (wq.Classes != null)
+            {
+                for (int n = 0; n < wq.Classes.Count; n++)
+                {
+                    if (n < m_model.WQModule.Classes.Count)
+                    {
+                        if (m_model.WQModule.Classes[n].ISTRWQ != wq.Classes[n].ISTRWQ)
+                            return true;
+                        if (m_model.WQModule.Classes[n].IsActive != wq.Classes[n].IsActive)
+                            return true;
+                    }
+                }
+            }
+            if (zooph != null && m_model.IsZooplanktonOn)
+            {
+                for (int n = 0; n < m_ZooClasses.Count; n++)
+                {
+                    if (n < m_model.ZoopModule.Classes.Count && m_model.ZoopModule.Classes[n].IsActive != m_ZooClasses[n].IsActive)
+                        return true;
+                }
+            }
+            return false;
+        }
+
+        private void UpdateWQParamStatus()
+        {
+            // The prompt appears only when an active flag or ISTRWQ differs from the model. With
+            // no difference, the copy below runs without asking.
+            if (CheckWQParamActiveStatus())
+            {
+                if (DialogService.Show("You updated the Kinetics Computation Option!  Continue?", "", MessageBoxButtons.OKCancel) == DialogResult.Cancel)
+                    return;
+            }
+            if (m_phytoClasses != null)
+            {
+                for (int n = 0; n < m_phytoClasses.Count; n++)
+                {
+                    if (n < m_model.PhytoModule.Classes.Count)
+                        m_model.PhytoModule.Classes[n].IsActive = m_phytoClasses[n].IsActive;
+                }
+            }
+            if (wq.Classes != null)
+            {
+                for (int n = 0; n < wq.Classes.Count; n++)
+                {
+                    if (n < m_model.WQModule.Classes.Count)
+                    {
+                        m_model.WQModule.Classes[n].ISTRWQ = wq.Classes[n].ISTRWQ;
+                        m_model.WQModule.Classes[n].IsActive = wq.Classes[n].IsActive;
+                    }
+                }
+            }
+            if (zooph != null && m_model.IsZooplanktonOn)
+            {
+                for (int n = 0; n < m_ZooClasses.Count; n++)
+                {
+                    // This guard tests the loop's own bound, so it is always true;
+                    // ZoopModule.Classes is indexed without a check of its own count.
+                    if (n < m_ZooClasses.Count)
+                        m_model.ZoopModule.Classes[n].IsActive = m_ZooClasses[n].IsActive;
+                }
+            }
+        }
+
         private void btnBoundaryConditions_Edit_Click(System.Object sender, System.EventArgs e)
         {
             refreshMainMenu = true;
@@ -216,6 +396,123 @@ namespace EVRALIX.EE
             txtWQTimeSerieNumML.Text = wq.CWQSR.Count.ToString();
             m_model.WQModule.IWQLVL = lvl;
             m_model.PhytoModule = bk;
+        }
+
+        private void btnBoundaryConditions_Import_Click(System.Object sender, System.EventArgs e)
+        {
+            ImportConvertPointSource(true);
+        }
+
+        private void btnKineticOption_Param_Click(System.Object sender, System.EventArgs e)
+        {
+            int ni = 0;
+            int n = 0;
+            int num = 19;
+            EVRALIX.EE_General.GenOpts.Caption = string.Format("Kinetics Computation Option");
+            // The first 19 prompt slots are reserved for water-quality variables even when
+            // wq.Classes is shorter. In that case ni falls behind the reserved slots, and
+            // zooplankton prompts land at ni while phytoplankton sits at the fixed offset.
+            EVRALIX.EE_General.GenOpts.nOpts = 19 + m_phytoClasses.Count + m_ZooClasses.Count;
+            EVRALIX.EE_General.GenOpts.Prompt = new string[EVRALIX.EE_General.GenOpts.nOpts];
+            EVRALIX.EE_General.GenOpts.Def = new string[EVRALIX.EE_General.GenOpts.nOpts];
+            EVRALIX.EE_General.GenOpts.DefToolTips = new string[EVRALIX.EE_General.GenOpts.nOpts];
+            for (int n_ = 0; n_ < num; n_++)
+            {
+                if (n_ < wq.Classes.Count)
+                {
+                    EVRALIX.EE_General.GenOpts.Prompt[n_] = m_params[n_ + 9].Desc;
+                    EVRALIX.EE_General.GenOpts.Def[n_] = wq.Classes[n_].ISTRWQ.ToString();
+                    ni++;
+                }
+            }
+            if (m_phytoClasses != null)
+            {
+                n = wq.Classes.Count;
+                for (int n_ = 0; n_ < m_phytoClasses.Count; n_++)
+                {
+                    EVRALIX.EE_General.GenOpts.Prompt[n_ + n] = m_phytoClasses[n_].Name;
+                    EVRALIX.EE_General.GenOpts.Def[n_ + n] = m_phytoClasses[n_].IsActive ? "1" : "0";
+                    ni++;
+                }
+            }
+            if (zooph != null)
+            {
+                for (int n_ = 0; n_ < m_ZooClasses.Count; n_++)
+                {
+                    EVRALIX.EE_General.GenOpts.Prompt[ni] = m_ZooClasses[n_].Name;
+                    EVRALIX.EE_General.GenOpts.Def[ni] = m_ZooClasses[n_].IsActive ? "1" : "0";
+                    ni++;
+                }
+            }
+            EVRALIX.frmOptionView frm = new EVRALIX.frmOptionView(null, false);
+            EVRALIX.Common.Utilities.SetControlCenter(this, frm);
+            if (frm.ShowDialog(this) == DialogResult.OK)
+            {
+                n = 0;
+                for (int n_ = 0; n_ < wq.Classes.Count; n_++)
+                {
+                    int.TryParse(EVRALIX.EE_General.GenOpts.Def[n_], out wq.Classes[n_].ISTRWQ);
+                    // Values outside 0 to 1, including text that fails to parse and gives 0 before
+                    // the check, are handled here. Only out-of-range values are forced to 1, so a
+                    // failed parse stays 0.
+                    if (wq.Classes[n_].ISTRWQ < 0 || wq.Classes[n_].ISTRWQ > 1)
+                        wq.Classes[n_].ISTRWQ = 1;
+                    n += 1;
+                }
+                for (int n_ = 0; n_ < m_phytoClasses.Count; n_++)
+                {
+                    // n carries on from the water-quality entries, so phytoplankton flags are read
+                    // from index wq.Classes.Count onward. Any value other than 1 makes the class
+                    // inactive.
+                    int.TryParse(EVRALIX.EE_General.GenOpts.Def[n], out ni);
+                    m_phytoClasses[n_].IsActive = ni == 1;
+                    n += 1;
+                }
+                if (zooph != null)
+                {
+                    for (int n_ = 0; n_ < m_ZooClasses.Count; n_++)
+                    {
+                        int.TryParse(EVRALIX.EE_General.GenOpts.Def[n], out ni);
+                        m_ZooClasses[n_].IsActive = ni == 1;
+                        n += 1;
+                    }
+                }
+                // Entry 22 is read as the IDNOTRVA flag only for WQ102 models with more than 22
+                // options.
+                if (wq.IsWQ102 && EVRALIX.EE_General.GenOpts.nOpts > 22)
+                {
+                    int nIDNOTRVA = 0;
+                    int.TryParse(EVRALIX.EE_General.GenOpts.Def[22], out nIDNOTRVA);
+                    if (nIDNOTRVA != wq.IDNOTRVA)
+                    {
+                        // WQALGMP is resized only when the flag changes: to the cell count LC when
+                        // it is switched on, and to zero length when it is switched off.
+                        if (nIDNOTRVA > 0)
+                            ResizeWQArray(m_model.Grid.LC);
+                        else
+                            ResizeWQArray(0);
+                    }
+                    wq.IDNOTRVA = nIDNOTRVA;
+                    if (wq.IDNOTRVA != 0)
+                        wq.IDNOTRVA = wq.IsWQ102 ? wq.NWQV + 1 : wq.NWQV;
+                }
+                cboKineticOption_SelectedValueChanged(sender, e);
+                // isloading is held true while the controls are rebound, so change handlers can
+                // tell reloads apart from user edits. It has to be set false again at the end.
+                isloading = true;
+                InititizeData(false);
+                BindGridIC();
+                KineticSetControls();
+                NutrientSetControls();
+                AlgaeSetControls();
+                BenthicSetControl();
+                CloneData();
+                isloading = false;
+            }
+            else
+            {
+                var _ = frm.DialogResult;
+            }
         }
 
         private void ResizeWQArray(int size)

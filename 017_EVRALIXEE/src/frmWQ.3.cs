@@ -56,6 +56,46 @@ namespace EVRALIX.EE
 
         }
 
+        private void btnBoundaryConditions_Edit_Click(object sender, EventArgs e)
+        {
+            refreshMainMenu = true;
+            // The boundary editor can change IWQLVL and the phytoplankton module, so both are
+            // saved here and put back after it closes.
+            int IWQLVL = m_model.WQModule.IWQLVL;
+            this.ApplyChangeNWQV();
+            UpdateWQParamStatus();
+
+            //back up
+            PhytoplanktonModule bku = new PhytoplanktonModule(m_model);
+            bku.ReleaseFromMediator();
+            bku.GetDataFrom(m_model.WQModule.SubModules.Phyto);
+            //
+            if (wq.CWQSR.Count > 0)
+            {
+                // The mode argument is 1 when concentration series already exist and 0 when there
+                // are none.
+                EE_BoundaryDataEdit.EditBoundaryClassWQDataSeries(m_parent, m_model, ref wq.CWQSR, DataSeriesType.WaterQuality, 1, out refreshMainMenu);
+            }
+            else
+            {
+                EE_BoundaryDataEdit.EditBoundaryClassWQDataSeries(m_parent, m_model, ref wq.CWQSR, DataSeriesType.WaterQuality, 0, out refreshMainMenu);
+            }
+            // Copies the per-variable series counts from the model module, so wq matches what the
+            // editor wrote.
+            wq.NWQCSR = m_model.WQModule.NWQCSR.DeepClone(); //set TIME SERIES CONC. VS. LAYER CONSISTENT;
+            this.txtWQTimeSerieNumML.Text = wq.CWQSR.Count.ToString();
+
+            //recover
+            m_model.WQModule.IWQLVL = IWQLVL;
+            m_model.WQModule.SubModules.Phyto = bku;
+            return;
+        }
+
+        private void btnBoundaryConditions_Import_Click(object sender, EventArgs e)
+        {
+            ImportConvertPointSource(true);
+        }
+
         /// <summary>
         /// Builds one option list for the kinetics dialog. WQ classes come first (at most 19), then
         /// phytoplankton, then zooplankton, and the read-back below walks the same order. With 19
@@ -196,10 +236,166 @@ namespace EVRALIX.EE
             }
         }
 
-        #endregion
-        #region Initial Conditions
+        private void ResizeWQArray(int size)
+        {
+            ArrayResize.Resize2D<float>(ref wq.WQALGMP, 9, size);
+        }
+
+        private void btnKineticZoneModify_Click(object sender, EventArgs e)
+        {
+            // Zone editing uses the first phytoplankton class, or null when there is none.
+            EVRALIX.Data.InputDataModels.Phytoplankton.PhytoplanktonClass phyclass = (phyto!=null && MPhytoEntities!=null && MPhytoEntities.Count>0 ) ? MPhytoEntities[0] : null;
+            frmWQZones f = new frmWQZones(this.wq, this.phyto, phyclass, 0);
+            EVRALIX.Common.Utilities.SetControlCenter(this, f);
+            if(f.ShowDialog(this)==DialogResult.OK)
+            {
+                // All modules are resized to the new zone count before KineticZones is read, so
+                // zone column 0 exists. Row 0 is the reaeration option, row 1 is KRO and row 3 is
+                // the adjustment.
+                txtKineticNumZones.Text = (wq.NWQZ).ToString();
+                if (phyto != null)
+                {
+                    phyto.Resize(wq.NWQZ);
+                }
+                if (zooph != null)
+                {
+                    zooph.Resize(ResizeKind.Zooplankton, new int[] {wq.NWQZ});
+                }
+                if (wq != null)
+                {
+                    wq.Resize(ResizeKind.ModelOption, new int[] { wq.m_NWQZ});
+                    cbxReaerationOpt.SelectedIndex = (int)wq.KineticZones[0, 0];
+                    txtKRO.Text = wq.KineticZones[1, 0].ToString();
+                    txtReadAdj.Text = wq.KineticZones[3, 0].ToString();
+                }
+                
+            }
+		}
+        
         #endregion
 
+        #region Initial Conditions
+
+        private void btnInitialConditions_Varying_Click(object sender, EventArgs e)
+        {
+            //set up OK order
+            List<string> m_orderList = new List<string>();
+            int h = 19;
+            for (int i = 0; i < h; i++)
+            {
+                m_orderList.Add(this.m_params[i + 9].Desc);
+            }
+            if (phyto.Classes != null)
+            {
+                foreach (var phyparam in phyto.Classes)
+                {
+                    m_orderList.Add(phyparam.ToString());
+                }
+            }
+            if (this.zooph != null)
+            {
+                foreach (var zooparam in zooph.Classes)
+                {
+                    m_orderList.Add(zooparam.ToString());
+                }
+            }
+            frmInterpClass<string> fInterp = null;
+            fInterp = new EVRALIX.EE.frmInterpClass<string>(m_model.Grid, wq.IC, m_orderList, 0, 8, false, true);
+            EVRALIX.Common.Utilities.SetControlCenter(this, fInterp);
+            if (fInterp.ShowDialog(this) == DialogResult.OK)
+            {
+                wq.IC = fInterp.Results;
+                this.BindWQAVG();
+            }
+        }
+        void BindWQAVG()
+        {
+            // With no IC yet, a single zero-filled variable of LC by KC is created so averaging
+            // has data.
+            if (wq.IC == null)
+                ArrayResize.Resize3D<float>(ref wq.IC, 1, m_model.Grid.LC, m_model.Grid.KC);
+            wq.ICStats = null;
+            float[][] icavg = new float[wq.IC.Length][];
+            for (int i = 0; i < wq.IC.Length; i++)
+            {
+                icavg[i] = wq.WCAverage(wq.IC[i]); //0 layer is top
+            }
+            BindGridAVG(icavg);
+        }
+        #endregion
+        
+
+        private void btnInitialConditions_Init_Click(object sender, EventArgs e)
+        {
+            if (DialogService.Show("Initializing the water column IC's to the constant values.", EE_Config.ApplicationName(), MessageBoxButtons.OKCancel) == DialogResult.OK)
+            {
+                for (int l = 0; l < m_model.Grid.LC; ++l)
+                {
+                    for (int k = 0; k < m_model.Grid.KC; ++k)
+                    {
+                        for (int j = 0; j < wq.NWQV; ++j)
+                        {
+                            // Only layers below the cell's KL are reset. Entries at or above KL
+                            // keep their values.
+                            if (k < m_model.Grid.Cells[l].KL)
+                                wq.IC[j][l][k] = 0.0f;
+                        }
+                    }
+                }
+                this.BindWQAVG();
+                DialogService.Show("Finished Initializing WQ variables.", EE_Config.ApplicationName(), MessageBoxButtons.OK);
+            }
+        }
+
+        private void cboKineticOption_SelectedValueChanged(object sender, EventArgs e)
+        {
+            if (isloading)
+                return;
+            // Index 0 disables per-class selection and shows a fixed count of 3.
+            if (cboKineticOption.SelectedIndex == 0)
+            {
+                btnKineticOption_Param.Enabled = false;
+                this.txtKineticOption_Simulate.Text = "3";
+                return;
+            }
+            else
+            {
+                btnKineticOption_Param.Enabled = true;
+                int j = 0;
+                for (int i = 0; i < wq.Classes.Count; i++)
+                {
+                    if (wq.Classes != null)
+                    {
+                        // Each ISTRWQ is normalised to 0 or 1 while active WQ classes are counted.
+                        if (wq.Classes[i].ISTRWQ > 0)
+                        {
+                            j++;
+                            wq.Classes[i].ISTRWQ = 1;
+                        }
+                        else
+                        {
+                            wq.Classes[i].ISTRWQ = 0;
+                        }
+                    }
+                }
+                if (MPhytoEntities != null)
+                {
+                    foreach (var item in MPhytoEntities)
+                    {
+                        j += (item.IsActive) ? 1 : 0;
+                    }
+                }
+				if (zooph != null)
+                {
+					// Every zoo class is counted, whether or not it is active.
+					j += MZooEntities.Count;
+				}
+                
+                this.txtKineticOption_Simulate.Text = j.ToString();
+                return;
+            }
+        }
+        
         private void BenthicSetControl()
         {
             // IWQBEN values other than 0, 1 and 2 leave the text unchanged.
@@ -251,6 +447,22 @@ namespace EVRALIX.EE
                     break;
             }
             this.txtDiagensisZoneTotal.Text = this.wq.NSMZ.ToString();
+        }
+        private void btnModify_Click(object sender, EventArgs e)
+        {
+            // RPEM is created once from the stored submodule. On OK only the form's copy is
+            // replaced.
+            if (RPEM == null)
+            {
+                RPEM = new RPEMModule(wq);
+                RPEM.GetDataFrom(wq.SubModules.RPEM);
+            }
+            frmWQRPEM m_rpem = new frmWQRPEM(m_model,RPEM, OnRefreshData);
+            EVRALIX.Common.Utilities.SetControlCenter(this, (Form)m_rpem);
+            if (m_rpem.ShowDialog(this) == DialogResult.OK)
+            {
+                RPEM = m_rpem.RPEM;
+            }
         }
 
         private void btnDefineZone_Click(object sender, EventArgs e)
@@ -343,6 +555,32 @@ namespace EVRALIX.EE
                     SwithFromMassToConc();
                     break;
             }
+        }
+
+        private void cboBoundaryCondition_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // Conversion prompts appear only for user changes. Programmatic changes during loading
+            // leave the combo unfocused.
+            if (cboBoundaryCondition.Focused)
+                ConvertSeries();
+            // IWQPSL follows the selected index even when the conversion prompt was declined.
+            wq.IWQPSL = cboBoundaryCondition.SelectedIndex;
+            txtWQTimeSerieNumML.Text = wq.PSLSR.Count.ToString();
+            txtWQTimeSerieNumConc.Text = wq.CWQSR.Count.ToString();
+            if (wq.IWQPSL != 2)
+            {
+                btnOverrideSeries.Enabled = false;
+                btnAppendSeries.Enabled = false;
+            }
+        }
+
+        private void ImportConvertPointSource(bool isOverride)
+        {
+        }
+
+        private void btnAppendSeries_Click(object sender, EventArgs e)
+        {
+            ImportConvertPointSource(false);
         }
 
         private void cbxOutputNegativeConc_CheckedChanged(object sender, EventArgs e)

@@ -119,6 +119,33 @@ namespace EVRALIX.EE
             }
         }
 
+        /// <summary>
+        /// Index 0 disables the IC buttons. Indexes 1 and 2 select which file the import button
+        /// loads.
+        /// </summary>
+        private void cboInitialConditions_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            btnInitialConditions_Varying.Enabled = (cboInitialConditions.SelectedIndex != 0);
+            btnInitialConditions_Init.Enabled = (cboInitialConditions.SelectedIndex != 0);
+
+            btnImportICFiles.Enabled = cboInitialConditions.SelectedIndex != 0;
+            if (cboInitialConditions.SelectedIndex != 0)
+            {
+                if (cboInitialConditions.SelectedIndex == 1)
+                {
+                    btnImportICFiles.Text = "Import ICIFN.INP";
+                    toolTipWQ.SetToolTip(btnImportICFiles, "Import Existing ICIFN.INP file");
+                }
+                else if (cboInitialConditions.SelectedIndex == 2)
+                {
+                    btnImportICFiles.Text = "Import WQWCRST.INP";
+                    toolTipWQ.SetToolTip(btnImportICFiles, "Import Existing WQWCRST.INP file");
+                }
+            }
+
+            BindGridIC();
+        }
+
         private void BindGridIC()
         {
             // Only indexes 0 to 2 rebind. Any other index leaves the grid as it is.
@@ -190,6 +217,19 @@ namespace EVRALIX.EE
         }
 
 
+        /// <summary>
+        /// Each withdrawal/return series resizes its own arrays against the current model, for use
+        /// after the WQ variable count changes.
+        /// </summary>
+        private void ResizeWithdrawalReturn()
+        {
+            // Adjust arrays for additional WQ variables 
+            foreach (EFDC.BoundaryConditions.WithdrawlReturnDataSeries pq in m_model.QWRSR)
+            {
+                pq.ResizeArrays(m_model, false);
+            }
+        }
+
         private void cboSource_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (this.cboSource.SelectedIndex == 0)
@@ -210,6 +250,11 @@ namespace EVRALIX.EE
         private void rdNutrients_None_CheckedChanged(object sender, EventArgs e)
         {
             btnNutrients_ModifyParameters.Enabled = false;
+        }
+
+        private void rdNutrients_Total_CheckedChanged(object sender, EventArgs e)
+        {
+            btnNutrients_ModifyParameters.Enabled = true;
         }
 
         private void rdNutrients_Conhensive_CheckedChanged(object sender, EventArgs e)
@@ -309,6 +354,11 @@ namespace EVRALIX.EE
             return ValidateKinetics() && ValidateAlgae();
         }
         
+        private void dgvWQ_KeyDown(object sender, KeyEventArgs e)
+        {
+            Common.SystemHelpers.DataGrid.dgvData_KeyDown(sender, e, dgvWQ);
+        }
+
         private void SetHelpTag()
         {
             this.Tag = "1034387457";
@@ -332,6 +382,12 @@ namespace EVRALIX.EE
             hlpevent.Handled = true;
         }
 
+        private void dgvWQ_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
+        {
+            Common.SystemHelpers.DataGrid.DataGridView_RowPostPaint(sender as DataGridView, e, this.Font);
+        }
+
+        
         private void tabControlWQ_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             switch (tabControlWQ.SelectedIndex)
@@ -352,6 +408,26 @@ namespace EVRALIX.EE
         }
 
         
+        /// <summary>
+        /// isloading stops this handler from writing IWQLVL and reinitialising data while the form
+        /// fills its controls. IWQLVL is set before InititizeData so the data is built for the new
+        /// option.
+        /// </summary>
+        private void cboKineticOption_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (isloading)
+                return;
+            wq.IWQLVL = this.cboKineticOption.SelectedIndex;
+            
+            InititizeData(false);
+
+            BindGridIC();
+            KineticSetControls();
+            NutrientSetControls();
+            AlgaeSetControls();
+            
+        }
+
         private void btnEdit_Click(object sender, EventArgs e)
         {
             
@@ -379,6 +455,12 @@ namespace EVRALIX.EE
             // This runs whether or not the dialog was accepted, so the box always shows the
             // current class count.
             txtNC.Text = this.MPhytoEntities.Count.ToString();
+        }
+
+        private void chkZooplankton_CheckedChanged(object sender, EventArgs e)
+        {
+            btnZooplankton.Enabled = chkZooplankton.Checked;
+            this.refreshMainMenu = true;
         }
 
         private void chkShellfish_CheckedChanged(object sender, EventArgs e)
@@ -428,8 +510,169 @@ namespace EVRALIX.EE
             
         }
 
+        private void btnShellfish_Click(object sender, EventArgs e)
+        {
+            frmShellfishFarm frmShellfishFarm = new frmShellfishFarm(m_parent, this.OnRefreshData, m_model, MainMenuItems.ShellfishFarm);
+            Utilities.SetControlCenter(m_parent, frmShellfishFarm);
+            frmShellfishFarm.ShowDialog();
+
+            // The count is refreshed whatever the dialog returned.
+            txtNCShf.Text = m_model.SFLModule.Classes.Count.ToString();
+        }
+
+        private void txtNC_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                int n = 0;
+               
+                // Enter applies the count. Text that is not an integer, or a negative number, is
+                // ignored and nothing changes.
+                if (int.TryParse(txtNC.Text, out n))
+                {
+                    if (n >= 0)
+                    {
+                        // MPhytoEntities is the enitity list shared with the model class. 
+                        // Updating modifies the local copy not the model copy.
+
+                        if(MPhytoEntities == null)
+                        {
+                            MPhytoEntities = new Common.Repositories.EntityRepository<PhytoplanktonClass>();
+                        }
+                        int nCur = MPhytoEntities.Count;
+                        // Classes are removed from the end and added with numbers continuing from
+                        // the current count. With 2 classes, entering 4 adds "Algae 3" and "Algae
+                        // 4", and entering 1 removes the second.
+                        for (; nCur > n; nCur--) MPhytoEntities.RemoveAt(nCur - 1);
+
+                        while (nCur < n)
+                        {
+                            nCur += 1;
+                            MPhytoEntities.Add(new PhytoplanktonClass(nCur, wq.NWQZ) { Name = $"Algae {nCur}" });
+                        }
+
+                        // Arrays are resized to the typed count n, which equals the list size
+                        // after the loops.
+                        wq.Resize(ResizeKind.WQVariablesAlgaeZooplankton , 
+                            new int[] {wq.NWQV, n , zooph.Classes.Count });
+                        
+                        BindGridIC();
+                    }
+                }
+            }
+        }
+
+        private void txtNC_TextChanged(object sender, EventArgs e)
+        {
+
+        }
+
+        private void chkRPEM_CheckedChanged(object sender, EventArgs e)
+        {
+            // Focused is true only when the user clicked the box, so setting Checked from code
+            // does not raise the defaults prompt. ISRPEM below is still updated in both cases.
+            if(chkRPEM.Focused)
+            {
+                if (chkRPEM.Checked)
+                {
+                    if (DialogService.Show("Do you want to initialize default values for the RPEM variables?", EFDC.EE_Config.ApplicationName(), MessageBoxButtons.YesNo) == DialogResult.Yes)
+                    {
+                        // The JSON file is used when it exists; otherwise the text parameter file
+                        // is read from the same work folder.
+                        string jnpFile = Path.Combine(m_model.WorkPath, "wq_rpem.jnp");
+                        if (File.Exists(jnpFile))
+                            InputWQRPEM.ReadFromFileJSON(m_model, jnpFile);
+                        else
+                            InputWQRPEM.ReadFromFile(m_model, m_model.WorkPath, "wqrpem.inp");
+                        // Initialize WQ_RPEM.InTINITRPEM = 1; must use ICs before loading burial values
+                        var WQ_RPEM = wq.SubModules.RPEM;
+                        // This runs after the parameter read, so INITRPEM comes from the values
+                        // just loaded.
+                        InputWQRPEM.ReadFromICFile(m_model, m_model.WQModule.SubModules.RPEM, m_model.WorkPath, "wqrpemsic.inp", WQ_RPEM.INITRPEM);
+                    }
+                }
+            }
+                
+
+            wq.ISRPEM = chkRPEM.Checked ? 1 : 0;
+            this.btnModify.Enabled = chkRPEM.Checked || wq.ISRPEM > 0;
+        }
+
         #region Import/Export ICs
+
+        private void btnImportICFiles_Click(object sender, EventArgs e)
+        {
+            if (cboInitialConditions.SelectedIndex == 1)
+            {
+                try
+                {
+                    OpenFileDialog ofd = new OpenFileDialog();
+                    ofd.Title = "Load Water Column WQ IC's";
+                    // The IC file name is set before the dialog opens, so it changes even if the
+                    // user cancels.
+                    wq.WQICIFN = "WQICI.INP";  //  Use EE Based File for IC File
+                    string strIC = "WQ Initial Conditions File (" + wq.WQICIFN.ToString() + ")|" + wq.WQICIFN + "|All Files (*.*)|*.*";
+                    ofd.Filter = strIC;
+                    ofd.InitialDirectory = FolderSettings.GetModelFileFolder("WQ");
+
+                    if (ofd.ShowDialog(this) == DialogResult.OK)
+                    {
+                        string path = Path.GetDirectoryName(ofd.FileName);
+                        string filename = Path.GetFileName(ofd.FileName);
+                        // A failed read only shows a message. The folder is still remembered
+                        // below.
+                        if (!wq.Read_WQ_ICI(path, filename, ref wq.IC))
+                        {
+                            DialogService.Show("Failed to import " + filename +
+                                    ". The initial conditions have not been changed.",
+                                    "Error",
+                                    MessageBoxButtons.OK,
+                                    MessageBoxIcon.Error);
+                        }
+
+                        FolderSettings.SetModelFileFolder("WQ", Path.GetDirectoryName(ofd.FileName));
+                    }
+                    // The grid is rebound after a cancel too.
+                    BindWQAVG();
+                }
+                catch (Exception exp)
+                {
+                    DialogService.Show(exp.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+            }
+            else if (cboInitialConditions.SelectedIndex == 2)
+            {
+                try
+                {
+                    OpenFileDialog ofd = new OpenFileDialog();
+                    ofd.Title = "Load Water Column WQ IC's";
+                    // As above, the name changes even when the dialog is cancelled.
+                    wq.WQICIFN = "WQ_WCRST.INP";
+                    string strIC = "WQ Initial Conditions File (" + wq.WQICIFN.ToString() + ")|" + wq.WQICIFN + "|All Files (*.*)|*.*";
+                    ofd.Filter = strIC;
+                    ofd.InitialDirectory = FolderSettings.GetModelFileFolder("WQ");
+
+                    if (ofd.ShowDialog(this) == DialogResult.OK)
+                    {
+                        string path = Path.GetDirectoryName(ofd.FileName);
+                        string filename = Path.GetFileName(ofd.FileName);
+                        wq.Read_WQWCRST(path, filename, wq.IC);
+                        FolderSettings.SetModelFileFolder("WQ", Path.GetDirectoryName(ofd.FileName));
+                    }
+                    BindWQAVG();
+                }
+                catch (Exception exp)
+                {
+                    DialogService.Show(exp.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+            }
+        }
         #endregion
+
+        private void chkKineticZone_CheckedChanged(object sender, EventArgs e)
+        {
+
+        }
 
         private void btnTemperature_Click(object sender, EventArgs e)
         {
@@ -468,6 +711,69 @@ namespace EVRALIX.EE
                 float.TryParse(GenOpts.Def[i + 1], out wq.TRMNL);
                 float.TryParse(GenOpts.Def[i + 2], out wq.KTHDR);
                 float.TryParse(GenOpts.Def[i + 3], out wq.KTMNL);
+            }
+        }
+
+        private void cboKRO_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // Maps the reaeration option to a default coefficient. Options 0 and 1 give 1.0, 2
+            // gives 3.933, 3 and 4 give 5.32, and any other index gives 0.
+            int iSel = this.cbxReaerationOpt.SelectedIndex;
+            float kCur = 0f;
+
+            //Weir models
+            if (iSel < 2)
+            {
+                kCur = 1.0f;
+            }
+            else if (iSel == 2)
+            {
+                kCur = 3.933f;
+            }
+            else if (iSel == 3 || iSel == 4)
+            {
+                kCur = 5.32f;
+            }
+
+            // ToString uses the current culture, so the decimal separator follows the system
+            // settings.
+            this.txtKRO.Text = kCur.ToString();
+        }
+
+        private void cbxDOSelev_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // The elevation offset is editable only for nonzero selections.
+            txtElevOffset.Enabled = cbxDOSelev.SelectedIndex != 0;
+        }
+
+        private void btnImportMLFile_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog ofd = new OpenFileDialog();
+            ofd.Filter = "WQ Point Source Loading File|wqpsl.inp|EFDC+ Input Files (*.inp,*.sdf)|*.inp|All Files (*.*)|*.*";
+            ofd.Title = "WQ Mass Loading Time Series Files";
+            ofd.InitialDirectory = FolderSettings.ModelFolder;
+            
+            if (ofd.ShowDialog(this) == DialogResult.OK)
+            {
+                string path = global::System.IO.Path.GetDirectoryName(ofd.FileName);
+                
+                // Yes appends to the existing series. No replaces the list before reading.
+                if (DialogService.Show("Import Mass Loading Time Series from file. Append (Yes), Override (No)?",
+                    EFDC.EE_Config.ApplicationName(), MessageBoxButtons.YesNo) == DialogResult.No)
+                {
+                    wq.PSLSR = new List<EFDC.BoundaryConditions.ConcentrationDataSeries>();
+                }
+
+                // The file is read into a separate list and then appended, so the count shown
+                // below is the total across all appends.
+                List<EFDC.BoundaryConditions.ConcentrationDataSeries> psl = new List<EFDC.BoundaryConditions.ConcentrationDataSeries>();
+                float psltms = 0.0f;
+                
+                WqPslFile psl_file = new WqPslFile(m_model);
+                psl_file.ReadWqPsl(psl, wq, DataSeriesType.WQPSL, 1, wq.NWQV,
+                    ofd.FileName, 1, out psltms);
+                wq.PSLSR.AddRange(psl);
+                txtWQTimeSerieNumML.Text = wq.PSLSR.Count.ToString();
             }
         }
 

@@ -67,6 +67,10 @@ namespace EVRALIX.EE
 				
 			}
 		}
+		private void txtNC_TextChanged(object sender, System.EventArgs e)
+		{
+
+		}
 
 		#region Event Handling
 		
@@ -178,7 +182,48 @@ namespace EVRALIX.EE
             }
 
         }
+        private void chkKineticZone_CheckedChanged(object sender, EventArgs e)
+        {
 
+        }
+
+        private void btnTemperature_Click(object sender, EventArgs e)
+        {
+            GenOpts.Caption = "Temperature Effects";
+            GenOpts.nOpts = 4;
+            // GenOpts is shared state. It is filled before the dialog opens and read back from Def
+            // after OK.
+            GenOpts.Prompt = new string[GenOpts.nOpts];
+            GenOpts.Def = new string[GenOpts.nOpts];
+            GenOpts.DefToolTips = new string[GenOpts.nOpts];
+
+            int nOpt = 0;
+            GenOpts.Prompt[nOpt + 0] = "Reference Temperature for Hydrolysis (°C):";
+            GenOpts.Prompt[nOpt + 1] = "Reference Temperature for Mineralization (°C):";
+            GenOpts.Prompt[nOpt + 2] = "Temperature Effect Coefficient for Hydrolysis:";
+            GenOpts.Prompt[nOpt + 3] = "Temperature Effect Coefficient for Mineralization:";
+
+            GenOpts.Def[nOpt + 0] = wq.TRHDR.ToString();
+            GenOpts.Def[nOpt + 1] = wq.TRMNL.ToString();
+            GenOpts.Def[nOpt + 2] = wq.KTHDR.ToString();
+            GenOpts.Def[nOpt + 3] = wq.KTMNL.ToString();
+
+            frmOptionView fo = new frmOptionView(null, false);
+			EVRALIX.Common.Utilities.SetControlCenter(this, fo);
+			if (fo.ShowDialog(this) == DialogResult.OK)
+            {
+                nOpt = 0;
+                // Single.TryParse writes 0 to the field when the entry does not parse.
+                Single.TryParse(GenOpts.Def[nOpt + 0], out wq.TRHDR);
+                Single.TryParse(GenOpts.Def[nOpt + 1], out wq.TRMNL);
+                Single.TryParse(GenOpts.Def[nOpt + 2], out wq.KTHDR);
+                Single.TryParse(GenOpts.Def[nOpt + 3], out wq.KTMNL);
+            }
+            else if (fo.DialogResult == DialogResult.Cancel)
+            {
+                return;
+            }
+        }
         private void cboKRO_SelectedIndexChanged(object sender, EventArgs e)
         {
             int nSelection = cbxReaerationOpt.SelectedIndex;

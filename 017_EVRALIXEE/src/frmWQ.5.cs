@@ -10,7 +10,6 @@ using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.BoundaryConditions.IO.WaterQuality;
-using Utilities;
 namespace EVRALIX.EE
 {
     public partial class frmWQ : frmBase
@@ -48,7 +47,7 @@ namespace EVRALIX.EE
             }
             // A returned value of 10.3 or more takes the newer path; any lower value goes through
             // the old algae update.
-            if (new CwqsrFile(m_model).ReadFromFile(dataSeries, DataSeriesType.WQConcentrationTimeSeries, m_model.Grid.KC, wq.NWQV + 1, pathName, validFileName, true) >= 10.3)
+            if (new CwqsrFile(m_model).ReadFromFile(dataSeries, DataSeriesType.WaterQuality, m_model.Grid.KC, wq.NWQV + 1, pathName, validFileName, true) >= 10.3)
             {
                 // Phytoplankton series are read only when algae groups exist and wq is not flagged
                 // WQ102.
@@ -59,7 +58,7 @@ namespace EVRALIX.EE
 
                 if (m_model.IsZooplanktonOn)
                 {
-                    new ZoopSrFile(m_model).ReadFromFile(dataSeries, DataSeriesType.WQConcentrationTimeSeries, m_model.Grid.KC, wq.NWQV, pathName, true);
+                    new ZoopSrFile(m_model).ReadFromFile(dataSeries, DataSeriesType.WaterQuality, m_model.Grid.KC, wq.NWQV, pathName, true);
                 }
 
 
@@ -117,7 +116,7 @@ namespace EVRALIX.EE
 
             // The out argument replaces the true set at the start of this handler.
             EE_BoundaryDataEdit.EditBoundaryClassWQDataSeries(m_parent, m_model, ref wq.PSLSR,
-                                                            DataSeriesType.WQConcentrationTimeSeries, 1, out refreshMainMenu);
+                                                            DataSeriesType.WaterQuality, 1, out refreshMainMenu);
 
             //***Reset CWQSR name used
 

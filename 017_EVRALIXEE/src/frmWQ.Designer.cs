@@ -8,6 +8,10 @@ namespace EVRALIX.EE
 
     public partial class frmWQ : EVRALIX.Common.frmBase
     {
+        public frmWQ()
+        {
+            this.InitializeComponent();
+        }
 
         private void InitializeComponent()
         {
@@ -1321,6 +1325,37 @@ namespace EVRALIX.EE
             this.PerformLayout();
         }
 
+        private void btnInitialConditions_Init_Click(object sender, System.EventArgs e)
+        {
+            if (MessageBoxEx.Show(this, "This operation will re-initialize IC's to the user specified constants; Ok?", "Warning!", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.Cancel)
+            {
+                return;
+            }
+
+            this.InitializeWQParameters((WQModelParameters)this.m_Model.Parameters);
+            this.InitWQConstituentICsVariables((WQModelParameters)this.m_Model.Parameters);
+        }
+
+        private void btnOK_Click(object sender, System.EventArgs e)
+        {
+            this.DialogResult = DialogResult.OK;
+
+            this.SetInputOption((WQModelParameters)this.m_Model.Parameters);
+            this.SetKineticParameters((WQModelParameters)this.m_Model.Parameters);
+            this.SetEutrophicationInputs((WQModelParameters)this.m_Model.Parameters);
+            this.SetICs((WQModelParameters)this.m_Model.Parameters);
+            this.SetBoundaryConditions((WQModelParameters)this.m_Model.Parameters);
+        }
+
+        private void btnShellfish_Click(object sender, EventArgs e)
+        {
+            this.SetShellFishParameters((WQModelParameters)this.m_Model.Parameters);
+        }
+
+        private void chkShellfish_CheckedChanged(object sender, EventArgs e)
+        {
+        }
+
         private void chkZooplankton_CheckedChanged(object sender, EventArgs e)
         {
             WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
@@ -1330,6 +1365,49 @@ namespace EVRALIX.EE
             if (this.chkZooplankton.Checked == true)
             {
                 this.grbAlgaeClasses.Text = "Algae and Macrophyte Options";
+            }
+        }
+
+        private void btnZooplankton_Click(object sender, EventArgs e)
+        {
+            WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
+            this.SetZoopList(parameters);
+        }
+
+        private void cboBoundaryCondition_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            this.btnOverrideSeries.Visible = false;
+            this.btnAppendSeries.Visible = false;
+
+            if (this.cboBoundaryCondition.SelectedIndex == 1)
+            {
+                this.btnOverrideSeries.Visible = true;
+                this.btnAppendSeries.Visible = true;
+            }
+        }
+
+        private void btnInitialConditions_Varying_Click(object sender, EventArgs e)
+        {
+            frmWQInitData dlg;
+
+            if (this.m_Model.SetWQICState() == false)
+            {
+                MessageBoxEx.Show(this, "Eutrophication IC State Change Disallowed", "Error!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
+            }
+            if (this.dgvWQ.RowCount < 1)
+            {
+                MessageBoxEx.Show(this, "There are no eutrophication variables that can be edited.", "Warning!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
+            }
+            using (dlg = new frmWQInitData((WQModelParameters)this.m_Model.Parameters))
+            {
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                {
+                    this.UpdateICAssignment();
+                }
+
+                dlg.Close();
             }
         }
 
@@ -1347,6 +1425,30 @@ namespace EVRALIX.EE
             }
         }
 
+        private void cboInitialConditions_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            this.SetInputOption((WQModelParameters)this.m_Model.Parameters);
+            this.UpdateFormControls();
+        }
+
+        private void btnImportICFiles_Click(object sender, EventArgs e)
+        {
+            this.InitializeICVariablesFromWQState((WQModelParameters)this.m_Model.Parameters);
+        }
+
+        private void cbxOutputRestartFile_CheckedChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void cbxOutputNegativeConc_CheckedChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void btnDefineZone_Click(object sender, EventArgs e)
+        {
+            this.SetKineticZones((WQModelParameters)this.m_Model.Parameters);
+        }
+
         private void chkKineticZone_CheckedChanged(object sender, EventArgs e)
         {
             WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
@@ -1354,10 +1456,118 @@ namespace EVRALIX.EE
             parameters.ZoneKinetics.Active = this.chkKineticZone.Checked;
         }
 
+        private void btnKineticZoneModify_Click(object sender, EventArgs e)
+        {
+            WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
+
+            this.SetKineticParameters(parameters);
+        }
+
+        private void cbxDOSelev_SelectedIndexChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void cboKRO_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            this.txtKRO.Text = "2.0";
+            this.txtReadAdj.Text = "1.0";
+            this.txtKRO.Visible = false;
+            this.txtReadAdj.Visible = false;
+
+            switch (this.cbxReaerationOpt.SelectedIndex)
+            {
+                case (int)ReaerationOpts.Constant:
+                    this.txtKRO.Visible = true;
+                    break;
+
+                case (int)ReaerationOpts.Constant_Wind:
+                    this.txtKRO.Visible = true;
+
+                    break;
+
+                case (int)ReaerationOpts.OConnor:
+                    this.txtReadAdj.Visible = true;
+
+                    break;
+
+                case (int)ReaerationOpts.OwensGibbs:
+                    this.txtReadAdj.Visible = true;
+
+                    break;
+
+                case (int)ReaerationOpts.ModifiedOwensGibbs:
+                    this.txtReadAdj.Visible = true;
+
+                    break;
+            }
+        }
+
         private void txtNC_TextChanged(object sender, EventArgs e)
         {
             this.txtNCZoo.Text = this.txtNC.Text;
             this.txtNCShf.Text = this.txtNC.Text;
+        }
+
+        private void btnModifyData_Click(object sender, EventArgs e)
+        {
+            this.SetSRData(((WQModelParameters)this.m_Model.Parameters));
+        }
+
+        private void cboSource_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            this.UpdateSRCondition();
+        }
+
+        private void btnEdit_Click(object sender, EventArgs e)
+        {
+            WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
+
+            this.SetAlgaeClasses(parameters);
+        }
+
+        private void chkRPEM_CheckedChanged(object sender, EventArgs e)
+        {
+            WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
+            this.grbAlgaeClasses.Text = "Algae Options";
+
+            if (this.chkRPEM.Checked == true)
+            {
+                this.grbAlgaeClasses.Text = "Algae and Macrophyte Options";
+            }
+        }
+
+        private void btnModify_Click(object sender, EventArgs e)
+        {
+            WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
+
+            this.SetRPEMClasses(parameters);
+        }
+
+        private void btnTemperature_Click(object sender, EventArgs e)
+        {
+            WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
+
+            this.SetNutrientTemperature(parameters);
+        }
+
+        private void btnLightExtinctionOpt_Click(object sender, EventArgs e)
+        {
+            WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
+            this.SetLightExtinctionOpt(parameters);
+        }
+
+        private void btnKineticOption_Param_Click(object sender, EventArgs e)
+        {
+            WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
+            this.KineticOptionToggleSimulation(parameters);
+        }
+
+        private void tabControlWQ_SelectedIndexChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void cboKineticOption_SelectedValueChanged(object sender, EventArgs e)
+        {
         }
 
         private void cboKineticOption_SelectedIndexChanged(object sender, EventArgs e)
@@ -1404,6 +1614,26 @@ namespace EVRALIX.EE
             this.GetEutrophicationLoadings(parameters, true);
         }
 
+        private void frmWQ_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+        }
+
+        private void frmWQ_HelpRequested(object sender, HelpEventArgs hlpevent)
+        {
+        }
+
+        private void btnModifyParam_Click(object sender, EventArgs e)
+        {
+            WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
+            this.SetSedimentFluxes(parameters);
+        }
+
+        private void btnNutrients_ModifyParameters_Click(object sender, EventArgs e)
+        {
+            WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
+            this.SetCohessiveSediment(parameters);
+        }
+
         private void rdNutrients_Total_CheckedChanged(object sender, EventArgs e)
         {
             if (this.rdNutrients_None.Checked == true)
@@ -1420,6 +1650,71 @@ namespace EVRALIX.EE
                 this.btnNutrients_ModifyParameters.Visible = true;
                 this.btnNutrients_ModifyParameters.Text = "Modify COHS Parameters";
             }
+        }
+
+        private void rdNutrients_Conhensive_CheckedChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void btnNutrients_Carbon_Click(object sender, EventArgs e)
+        {
+            this.SetNutrientCarbon((WQModelParameters)this.m_Model.Parameters);
+        }
+
+        private void btnNutrients_COD_Click(object sender, EventArgs e)
+        {
+            this.SetNutrientCOD((WQModelParameters)this.m_Model.Parameters);
+        }
+
+        private void btnNutrients_Nitrogen_Click(object sender, EventArgs e)
+        {
+            this.SetNutrientN(((WQModelParameters)this.m_Model.Parameters));
+        }
+
+        private void btnNutrients_Phosphorus_Click(object sender, EventArgs e)
+        {
+            this.SetNutrientPhosphorus((WQModelParameters)this.m_Model.Parameters);
+        }
+
+        private void btnFecalColiformDecay_Click(object sender, EventArgs e)
+        {
+            WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
+            this.SetFecalColiformDecayConstants(parameters);
+        }
+
+        private void btnBoundaryConditions_Dry_Click(object sender, EventArgs e)
+        {
+            this.SetAtmosphericDepositionLoadings(((WQModelParameters)this.m_Model.Parameters), AtmosphericDepositionType.DryDeposition);
+        }
+
+        private void btnBoundaryConditions_West_Click(object sender, EventArgs e)
+        {
+            this.SetAtmosphericDepositionLoadings(((WQModelParameters)this.m_Model.Parameters), AtmosphericDepositionType.WetDeposition);
+        }  
+
+        private void btnInitWQParamFromFile_Click(object sender, EventArgs e)
+        {
+            this.SetWqInitParametersFromfile(((WQModelParameters)this.m_Model.Parameters));
+        }
+
+        private void btnImportConcFile_Click(object sender, EventArgs e)
+        {
+            this.UpdateConcentrationFromConcentrationFile();
+        }
+
+        private void btnImportMLFile_Click(object sender, EventArgs e)
+        {
+            this.UpdateConcentrationFromMassFile();
+        }
+
+        private void btnConvertConctoML_Click(object sender, EventArgs e)
+        {
+            this.EutrophicationScalingTools(EutrophicationScalingToolsType.ConcentrationToML);
+        }
+
+        private void btnConvertMLtoConc_Click(object sender, EventArgs e)
+        {
+            this.EutrophicationScalingTools(EutrophicationScalingToolsType.MLToConcentration);
         }
 
         private void EutrophicationScalingTools(EutrophicationScalingToolsType type)
@@ -1474,5 +1769,28 @@ namespace EVRALIX.EE
             }
         }
 
+        private void btnWQTimeSerieML_Click(object sender, EventArgs e)
+        {
+            WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
+
+            this.SetTimeSeriesML(parameters);
+        }
+
+        private void btnBoundaryConditions_Edit_Click(object sender, EventArgs e)
+        {
+            WQModelParameters parameters = (WQModelParameters)this.m_Model.Parameters;
+
+            this.SetTimeSeriesConc(parameters);
+        }
+
+        private void txtNC_KeyDown(object sender, KeyEventArgs e)
+        {
+            TextBox callingCtrl = (TextBox)sender;
+
+            if (Regex.IsMatch(callingCtrl.Text, CommonConstants.RegEx_WhiteSpaceOrBlank))
+            {
+                txtNCZoo.Text = StringConstants.DEFAULT_NUMBER_GROUPS;
+            }
+        }
     }
 }

@@ -27,8 +27,10 @@ namespace EVRALIX.EE
         protected EntityRepository<PhytoplanktonClass> MPhytoEntities;
 		protected EntityRepository<ZooplanktonClass> MZooEntities;
 		private EventHandler OnRefreshData;
+		public bool refreshMainMenu;
 		protected RPEMModule RPEM;
 		private SedimentDiagenesisModule SD;
+		protected bool isloading;
         private IContainer components;
 		private Button btnCancel;
 		private Button btnOK;
@@ -255,6 +257,77 @@ namespace EVRALIX.EE
 			this.dgvWQ.Columns[1].ReadOnly = false;
 		}
 
+		public void BindGridAVG(float[][] AVG)
+		{
+            this.dgvWQ.Rows.Clear();
+
+            string desc;
+            string format;
+            int mphyto = 0;
+            WaterQualityClass wc;
+            int num;
+
+            dgvWQ.Columns[1].HeaderText = "Average Value";
+            num = 19;
+            for (int i = 0; i < num; i++)
+            {
+                wc = this.wq.Classes[i];
+                // AVG is indexed by constituent, and only element [0] of each entry is shown.
+                desc = this.m_params[i + 9].Desc;
+                format = this.m_params[i + 9].Format;
+                this.dgvWQ.Rows.Add(new object[]
+                {
+                        desc,
+                        AVG[i][0].ToString(format),
+                        wc.InitialConditions.Icflag == 0
+                    });
+            }
+            if (this.MPhytoEntities != null)
+            {
+                mphyto = 19;
+                for (int i = 0; i < this.MPhytoEntities.Count; i++)
+                {
+                    if (this.MPhytoEntities[i].IsActive)
+                    {
+                        PhytoplanktonClass phyto = this.MPhytoEntities[i];
+                        format = "F3";
+                        // Algae and zooplankton averages always use three decimals. The fixed
+                        // constituents use each parameter's own format.
+                        this.dgvWQ.Rows.Add(new object[]
+                        {
+                                phyto.NameWithUnits(),
+                                AVG[i + mphyto][0].ToString(format),
+                                phyto.InitialConditions.Icflag == 0
+                        });
+                    }
+                }
+            }
+            if (this.zooph != null)
+            {
+                // Zooplankton averages start after the algae block, at 22 for WQ102 setups and 19
+                // otherwise. For example, with WQ102 and 3 algae classes, zooplankton class 0
+                // reads AVG[25]. Algae averages always start at 19.
+                mphyto = wq.IsWQ102 ? 22 : 19;
+                mphyto += this.MPhytoEntities.Count;
+                for (int i = 0; i < this.MZooEntities.Count; i++)
+                {
+                    if (this.MZooEntities[i].IsActive)
+                    {
+                        ZooplanktonClass zoop = this.MZooEntities[i];
+                        format = "F3";
+                        this.dgvWQ.Rows.Add(new object[]
+                        {
+                                zoop.NameWithUnits(),
+                                AVG[i + mphyto][0].ToString(format),
+                                zoop.InitialConditions.Icflag == 0
+                        });
+                    }
+                }
+            }
+            this.dgvWQ.Columns[0].ReadOnly = true;
+            this.dgvWQ.Columns[1].ReadOnly = true;
+		}
+
 		public void SetControls(Model model, MainMenuItems item)
 		{
             // With no model, the dialog stays unbound and OnRefreshData is still assigned by the
@@ -328,6 +401,21 @@ namespace EVRALIX.EE
             this.chkShellfish.Checked = m_model.SFLModule.FarmEnabled;
             this.btnZooplankton.Enabled = this.chkZooplankton.Checked;
 			this.btnShellfish.Enabled = this.chkShellfish.Checked;
+		}
+
+		private void KineticSetControls()
+		{
+			// The parameter button is disabled only for the first kinetic option.
+			this.btnKineticOption_Param.Enabled = (this.cboKineticOption.SelectedIndex > 0);
+			this.txtKineticOption_TimeStep.Text = wq.WQKDPT.ToString();
+            
+            this.txtKineticNumZones.Text = this.wq.NWQZ.ToString();
+			this.chkKineticZone.Checked = (this.wq.IWQZONES == 1);
+			this.cbxOutputRestartFile.Checked = (this.wq.IWQRST == 1);
+			// IWQNC works as a level: 0 does neither, 1 outputs negative concentrations only, and
+			// 2 or more also zeroes them.
+			this.cbxOutputNegativeConc.Checked = (this.wq.IWQNC > 0);
+			this.cbxZeroNegativeConcenstration.Checked = (this.wq.IWQNC > 1);
 		}
 
 		private void KineticGetControls()

@@ -131,6 +131,22 @@ namespace EVRALIX.Common.SystemHelpers
             WorkingFolder = defaultPath;
         }
 
+        /// <summary>
+        /// The folder a kind of model input file (e.g. "WQ") was last imported from in this session;
+        /// the model folder until one is set.
+        /// </summary>
+        public static Dictionary<string, string> ModelFileFolders = new Dictionary<string, string>();
+
+        public static string GetModelFileFolder(string kind)
+        {
+            return ModelFileFolders.TryGetValue(kind, out string folder) ? folder : ModelFolder;
+        }
+
+        public static void SetModelFileFolder(string kind, string folder)
+        {
+            ModelFileFolders[kind] = folder;
+        }
+
         public static string GetWorkingFolderByGroup(string ModelHash, int grpID, string defaultPath = "")
         {
             // The key joins the model hash and group id, so hash "ab12" with group 3 gives
