@@ -12,6 +12,63 @@ namespace EVRALIX.EE
     {
         #region [EVENT HANDLERS]
 
+        private void nudTrack_ValueChanged(object sender, EventArgs e)
+        {
+            if (m_ship == null || m_ship.Tracks == null || m_ship.Tracks.Count == 0)
+                return;
+            // nudTrack is 1-based, while Tracks is 0-based.
+            int intTrack = (int)nudTrack.Value;
+            if (intTrack <= 0 || intTrack > m_ship.Tracks.Count)
+                return;
+            double dStep, dDist;
+            double dMaxDist = 0; double dMaxDT = 0;
+            int intInvalid = 0, intMissing = 0;
+            // Points are read in stored order, so the statistics assume the track is already
+            // sorted by time.
+            ShipTrack track = m_ship.Tracks[intTrack - 1];
+            int intPoints = track.track.Count;
+            if (intPoints > 0)
+            {
+                for (int i = 0; i < intPoints; i++)
+                {
+                    // The last point has no successor, so it adds to the counts but not to the
+                    // step maxima. A one-point track leaves both maxima at 0.
+                    if (i < intPoints - 1)
+                    {
+                        dStep = track.track[i + 1].t - track.track[i].t;
+                        // t is multiplied by 24, so it is taken as days. A step of 0.5 between
+                        // points becomes 12.00 hours.
+                        dStep *= 24.0;//convert to hours
+                        double dX = track.track[i + 1].x - track.track[i].x;
+                        double dY = track.track[i + 1].y - track.track[i].y;
+                        // Straight-line distance in the track's own x/y units. A step of dX=3,
+                        // dY=4 gives 5.000.
+                        dDist = Math.Sqrt(dX * dX + dY * dY);
+                        if (dMaxDT < dStep) dMaxDT = dStep;
+                        if (dMaxDist < dDist) dMaxDist = dDist;
+                    }
+                    if (track.track[i].IsInvalid())
+                        intInvalid++;
+                    if (track.track[i].IsMissing())
+                        intMissing++;
+                }
+                // The begin and end times are the first and last stored points, not the minimum
+                // and maximum of t.
+                txtTrackBegin.Text = track.track[0].t.ToString("f6");
+                txtTrackEnd.Text = track.track[intPoints - 1].t.ToString("f6");
+            }
+            else
+            {
+                txtTrackBegin.Text = "";
+                txtTrackEnd.Text = "";
+            }
+            txtMaxDT.Text = dMaxDT.ToString("f2");
+            txtMaxDist.Text = dMaxDist.ToString("f3");
+            txtPoints.Text = intPoints.ToString();
+            txtInvalid.Text = intInvalid.ToString();
+            txtMissing.Text = intMissing.ToString();
+        }
+
         /// <summary>
         /// Restores the per-track statistics boxes to their empty state when no valid track is
         /// selected.
@@ -153,6 +210,82 @@ namespace EVRALIX.EE
             }
         }
 
+        private void btnDeleteShip_Click(object sender, EventArgs e)
+        {
+            // Indices are removed from highest to lowest, so each removal leaves the positions of
+            // the remaining selected items unchanged.
+            foreach (int i in lstShips.SelectedIndices
+                                        .Cast<int>()
+                                        .Select(x => x)
+                                        .Reverse())
+            {
+                m_ships.RemoveAt(i);
+            }
+
+            BindShipList();
+            int iTotalTracks = 0;
+            int iTotalShips = m_ships.Count;
+            for (int i = 0; i < iTotalShips; i++)
+                iTotalTracks += m_ships[i].Tracks.Count;
+            txtTotalShips.Text = iTotalShips.ToString();
+            txtTotalTracks.Text = iTotalTracks.ToString();
+            DisplayTotalTracksAndPoints();
+            // With no ships left, the detail boxes are cleared to the -999 "no value" marker.
+            if (iTotalShips == 0)
+                ResetShip();
+            // Listeners are notified after the list and the totals have been updated.
+            if (OnRefresh != null)
+                OnRefresh(this, null);
+        }
+
+        /// <summary>
+        /// -999 marks an unset numeric field. CheckValue option 5 and ValidShipData both treat this
+        /// value as no data. FreqOut starts at 0 instead.
+        /// </summary>
+        private void ResetShip()
+        {
+            txtMMSI.Text = "";
+            txtIMO.Text = "";
+            txtUSCG.Text = "";
+            txtName.Text = "";
+            txtCallSign.Text = "";
+            txtType.Text = "";
+            txtLOA.Text = "-999";
+            txtBreadth.Text = "-999";
+            txtDepth.Text = "-999";
+            txtGross.Text = "-999";
+            txtDeadweight.Text = "-999";
+            txtYearBuilt.Text = "-999";
+            txtMaxRevolution.Text = "-999";
+            txtMaxHorsePower.Text = "-999";
+            txtMaxDraught.Text = "-999";
+            txtMinDraught.Text = "-999";
+            txtAIS.Text = "-999";
+            txtDistFromStern.Text = "-999";
+            txtFreqOut.Text = "0";
+            txtTracks.Text = "-999";
+            txtNumProps.Text = "-999";
+            txtNumBlades.Text = "-999";
+            txtPropDiam.Text = "-999";
+            txtPropHubDiam.Text = "-999";
+            txtDistBetweenProps.Text = "-999";
+            txtPropOffset.Text = "-999";
+            txtBladeAreaRatio.Text = "-999";
+            txtPitch.Text = "-999";
+            txtDucted.Text = "-999";
+            txtThrustCoeff.Text = "-999";
+
+            txtTrackBegin.Text = "-999";
+            txtMaxDT.Text = "-999";
+            txtInvalid.Text = "-999";
+            txtPoints.Text = "-999";
+            txtShipTracks.Text = "-999";
+            txtTrackEnd.Text = "-999";
+            txtMaxDist.Text = "-999";
+            txtMissing.Text = "-999";
+            txtYearBuilt.Text = "-999";
+        }
+
         private void btnAddShip_Click(object sender, EventArgs e)
         {
             // bloading covers the whole rebind of both lists, so the selection changes made here
@@ -178,6 +311,83 @@ namespace EVRALIX.EE
             txtTotalShips.Text = m_ships.Count.ToString();
             txtName.Text = sName;
             bloading = false;
+        }
+
+        private void btnUpdateShip_Click(object sender, EventArgs e)
+        {
+            // Reads the edited fields back into the ship currently selected in the list.
+            m_ship = (ShipInfo)lstShips.SelectedItem;
+            GetShipInfo();
+        }
+
+        private void BindVesselType()
+        {
+            List<string> vType = new List<string>();
+            // "All types" is always at index 0. btnSelect treats SelectedIndex 0 as no type
+            // filter.
+            vType.Add("All types");
+            foreach (var ship in m_ships)
+            {
+                string type = ship.type;
+                // Each type is listed once. Ships typed "Missing" add no entry of their own.
+                if (!vType.Contains(type) && type != "Missing")
+                    vType.Add(type);
+            }
+            cbxVesselType.DataSource = null;
+            cbxVesselType.DataSource = vType;
+        }
+
+        private void btnSelect_Click(object sender, EventArgs e)
+        {
+            int sltIndx1 = cbxCriteria1.SelectedIndex;
+            int sltIndx2 = cbxCriteria2.SelectedIndex;
+            int sltIndx3 = cbxCriteria3.SelectedIndex;
+            int optIndx1 = cbxOperator1.SelectedIndex;
+            int optIndx2 = cbxOperator2.SelectedIndex;
+            int optIndx3 = cbxOperator3.SelectedIndex;
+            float v1 = 0, v2 = 0, v3 = 0;
+            string vType = cbxVesselType.Text;
+
+            // Text that does not parse leaves the value at 0, so an empty box compares against 0.
+            Single.TryParse(txtCriteria1.Text, out v1);
+            Single.TryParse(txtCriteria2.Text, out v2);
+            Single.TryParse(txtCriteria3.Text, out v3);
+
+            // Each ship's position is stored on it, so clones that pass the filters can be mapped
+            // back to rows in lstShips.
+            for (int i = 0; i < m_ships.Count; i++)
+            {
+                m_ships[i].Index = i;
+            }
+            // Create a deep clone
+            List<ShipInfo> copyList = DeepCopyByExpressionTrees.DeepClone(m_ships);
+            // Criterion index 0 means unused. Active criteria are applied in sequence, so a ship
+            // must pass all of them.
+            if (sltIndx1 != 0)
+                copyList = GetShipByCriteria(copyList, sltIndx1, v1, optIndx1);
+
+            if (sltIndx2 != 0)
+                copyList = GetShipByCriteria(copyList, sltIndx2, v2, optIndx2);
+                
+            if (sltIndx3 != 0)
+                copyList = GetShipByCriteria(copyList, sltIndx3, v3, optIndx3);
+
+            lstShips.ClearSelected();
+            // copyList is null when a criterion index has no matching case in GetShipByCriteria.
+            // In that case nothing is selected.
+            if (copyList != null)
+            {
+                foreach (var ship in copyList)
+                {
+                    // Type matching is exact and case-sensitive against the combo text.
+                    if (cbxVesselType.SelectedIndex == 0 || ship.type.Equals(vType))
+                    {
+                        int index = ship.Index;
+                        lstShips.SetSelected(index, true);
+                    }
+                }
+            }
+            lblSelected.Text = lstShips.SelectedItems.Count.ToString();
         }
 
         /// <summary>
@@ -265,6 +475,179 @@ namespace EVRALIX.EE
                     return ships.Where(sh => CheckValue(sh.freq_out ?? 0, value, opt)).ToList();
                 default:
                     return null;
+            }
+        }
+
+        private void btnAssign_Click(object sender, EventArgs e)
+        {
+            float value = 0;
+            // The value is parsed once and then applied to every selected ship. Invalid text
+            // leaves all of them unchanged.
+            if (!Single.TryParse(txtDefaultValue.Text, out value))
+            {
+                DialogService.Show(
+                    "Invalid numeric value \"" + txtDefaultValue.Text + "\"!",
+                    "Error",
+                    MessageBoxButtons.OK,
+                    MessageBoxIcon.Error);
+                return;
+            }
+
+            // The field combo is 0-based and the cases are 1-based. Case 24, active_flag, exists
+            // only here and cannot be used as a select criterion.
+            int opt = cbxField.SelectedIndex + 1;
+
+            switch (opt)
+            {
+                case 1:
+                    // SelectedItems are the bound ShipInfo objects, so each assignment changes
+                    // m_ships directly.
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).mmsi = (long)(value);
+                    }
+                    break;
+                case 2:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).length = value;
+                    }
+                    break;
+                case 3:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).beam = value;
+                    }
+                    break;
+                case 4:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).hull_depth = value;
+                    }
+                    break;
+                case 5:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).max_draft = value;
+                    }
+                    break;
+                case 6:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).min_draft = value;
+                    }
+                    break;
+                case 7:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).gross_tonnage = value;
+                    }
+                    break;
+                case 8:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).deadweight_tonnage = value;
+                    }
+                    break;
+                case 9:
+                    // The count fields are truncated, so 2.7 is stored as 2.
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).num_props = (int)value;
+                    }
+                    break;
+                case 10:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).num_blades = (int)value;
+                    }
+                    break;
+                case 11:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).prop_diam = value;
+                    }
+                    break;
+                case 12:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).prop_hub_diam = value;
+                    }
+                    break;
+                case 13:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).dist_between_props = value;
+                    }
+                    break;
+                case 14:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).dist_from_stern = value;
+                    }
+                    break;
+                case 15:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).ais_to_stern = value;
+                    }
+                    break;
+                case 16:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).prop_offset = value;
+                    }
+                    break;
+                case 17:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).max_rps = value;
+                    }
+                    break;
+                case 18:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).max_power = value;
+                    }
+                    break;
+                case 19:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).thrust_coeff = value;
+                    }
+                    break;
+                case 20:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).blade_area_ratio = value;
+                    }
+                    break;
+                case 21:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).pitch_ratio = value;
+                    }
+                    break;
+                case 22:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).ducted = value;
+                    }
+                    break;
+                case 23:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).freq_out = value;
+                    }
+                    break;
+                case 24:
+                    foreach (var item in lstShips.SelectedItems)
+                    {
+                        (item as ShipInfo).active_flag = (int)(value);
+                    }
+                    break;
+                default:
+                    break;
             }
         }
 

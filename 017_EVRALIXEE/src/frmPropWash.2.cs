@@ -408,6 +408,11 @@ namespace EVRALIX.EE
             }
         }
 
+        private async void btnDownload_Click(object sender, EventArgs e)
+        {
+            await UpdateShipsAsync(m_ships);
+        }
+
         private async void btnUpdateSelected_Click(object sender, EventArgs e)
         {
             List<ShipInfo> selected = SelectedShips(lstShips);

@@ -591,5 +591,22 @@ namespace EVRALIX.EE
             { value = flt; update = true; }
         }
 
+        /// <summary>
+        /// Returns the text after the first occurrence of key with italic tags removed, or an empty
+        /// string if the key is absent.
+        /// </summary>
+        private string GetTugboatInfo(string line, string key)
+        {
+            int iStart = line.IndexOf(key);
+            if (iStart >= 0)
+            {
+                return line.Substring(iStart + key.Length).Trim().Replace("<i>", "").Replace("</i>", "").Trim();
+            }
+            else
+            {
+                return "";
+            }
+
+        }
     }
 }

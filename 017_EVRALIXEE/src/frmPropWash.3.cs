@@ -140,7 +140,18 @@ namespace EVRALIX.EE
         }
 
         #endregion
+
         #region events
+        private void nudShipTrack_ValueChanged(object sender, EventArgs e)
+        {
+            
+            // This only reacts when the user changes the spinner. Programmatic Value changes, such
+            // as the resets to 1, are ignored, and those callers call UpdateTrackInfo themselves.
+            if (lstPWShips.SelectedIndex == -1 || !nudShipTrack.Focused)
+                return;
+            UpdateTrackInfo();
+        }
+
         private void btnFillTracks_Click(object sender, EventArgs e)
         {
             frmSetTrackParameters frm = new frmSetTrackParameters(m_model, m_ships);
@@ -269,6 +280,12 @@ namespace EVRALIX.EE
             // Ship details are refreshed only when the fill dialog reports a change.
             if (ShowFillMissingDialog(incomplete, ShipFillMode.IfMissing))
                 ShowShipInfo();
+        }
+
+        private void btnDeleteTrack_Click(object sender, EventArgs e)
+        {
+            // With zero or several ships selected, -1 is passed in place of a ship index.
+            DeleteShipTrack(lstPWShips.SelectedIndices.Count == 1 ? this.lstPWShips.SelectedIndex : -1, (int)nudShipTrack.Value);
         }
 
         private void lstPWShips_MouseDown(object sender, MouseEventArgs e)

@@ -364,6 +364,24 @@ namespace EVRALIX.EE
             BindShipList();
         }
 
+        private void txtMMSI_Leave(object sender, EventArgs e)
+        {
+            if (m_ship != null)
+            {
+                // A non-numeric entry leaves mmsi at 0, and TryParse writes straight into the
+                // field, so a failed parse also clears the earlier value.
+                long.TryParse(txtMMSI.Text, out m_ship.mmsi);
+                if (m_ship.mmsi == 0)
+                {
+                    errorProvider1.SetError(txtMMSI, "Unique numeric code, typically the MMSI code is invalid!");
+                }
+                else
+                {
+                    errorProvider1.SetError(txtMMSI, "");
+                }
+            }
+        }
+
         private void SearchByName(string search)
         {
             if (!string.IsNullOrEmpty(search))
@@ -409,9 +427,55 @@ namespace EVRALIX.EE
             }
         }
 
+        private void txtFindText_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+                SearchByName(txtFindText.Text.ToLower());
+        }
+
         private void btnSearch_Click(object sender, EventArgs e)
         {
             SearchByName(txtFindText.Text.ToLower());
+        }
+
+        private void SetToolTips()
+        {
+            ToolTip t = new ToolTip();
+            t.SetToolTip(txtNAE, "Number of axial elements");
+            t.SetToolTip(txtNRE, "Number of radial elements per axis");
+            t.SetToolTip(txtMeshLength, "Multiplier times prop diameter");
+            t.SetToolTip(txtMeshWidth, "Multiplier times prop diameter");
+            t.SetToolTip(txtMEZ, "The efflux zone multiplier");
+            t.SetToolTip(txtMFEZ1, "The flow establishment zone 1 multiplier");
+            t.SetToolTip(txtMFEZ2, "The flow establishment zone 2 multiplier");
+            t.SetToolTip(txtIMO, "Vessel IMO code");
+            t.SetToolTip(txtUSCG, "Vessel USCG code");
+            t.SetToolTip(txtName, "Vessel name");
+            t.SetToolTip(txtCallSign, "Vessel Call Sign");
+            t.SetToolTip(txtType, "Vessel Type");
+            t.SetToolTip(txtYearBuilt, "Vessel Year Built");
+            t.SetToolTip(txtDepth, "Hull depth in meters");
+            t.SetToolTip(txtGross, "Gross tonnage (metric tons)");
+            t.SetToolTip(txtDeadweight, "Net tonnage in metric tonnages");
+            t.SetToolTip(txtMaxRevolution, "Maximum revolutions per minute. Required if specifying applied power using %MaxRPM");
+            t.SetToolTip(txtMaxHorsePower, "Total installed horsepower. Required if specifying applied power using %MaxHP");
+            t.SetToolTip(txtMaxDraught, "Maximum draft in meters");
+            t.SetToolTip(txtMinDraught, "Minimum draft in meters");
+            t.SetToolTip(txtAIS, "Horizontal distance from AIS antenna to the stern in meters");
+            t.SetToolTip(txtDistFromStern, "Horizontal distance from the stern to the propeller in meters");
+            t.SetToolTip(txtDistBetweenProps, "The horizontal distance between twin propellers in meters");
+            t.SetToolTip(txtPropOffset, "The vertical distance from draft to propeller shaft in meters, can be positive or negative");
+            t.SetToolTip(txtNumProps, "Number of propellers");
+            t.SetToolTip(txtNumBlades, "Number of blades per propeller");
+            t.SetToolTip(txtDucted, "Flag for propeller ducting, 0-None, 1-Ducted");
+            t.SetToolTip(txtThrustCoeff, "The thrust coefficient depending on propeller and applied power");
+            t.SetToolTip(txtPropDiam, "The propeller diameter in meters");
+            t.SetToolTip(txtPropHubDiam, "The propeller hub diameter in meters");
+            t.SetToolTip(txtBladeAreaRatio, "The blade area ratio (dimensionless)");
+            t.SetToolTip(txtPitch, "The blade pitch ratio (dimensionless)");
+            t.SetToolTip(txtFreqOut, "Frequency of PW_MESH*.dat output file in minutes");
+            t.SetToolTip(txtEff_Mag_Factor, "= 0 Neglect Propeller Momentum Effect" + Environment.NewLine + "> 0 Add Propeller Momentum to EFDC+ Flow Field");
+
         }
 
         private void btnShift_Track_Click(object sender, EventArgs e)
@@ -476,6 +540,15 @@ namespace EVRALIX.EE
             CommonLib.ShowHelp(this);
         }
 
+        private void frmPropWash_HelpRequested(object sender, HelpEventArgs hlpevent)
+        {
+            Control c = (Control)sender;
+            CommonLib.ShowHelp(this);
+
+            // Indicate that the help event is handled.
+            hlpevent.Handled = true;
+        }
+
         private void btnImportTracks_Click(object sender, EventArgs e)
         {
             frmImportPropWashTracks f = new frmImportPropWashTracks(m_model, m_ships);
@@ -501,6 +574,130 @@ namespace EVRALIX.EE
             }
         }
 
+        private void UpdateTrackInfo()
+        {
+            int index = lstPWShips.SelectedIndex;
+
+            // No statistics are shown until a ship is selected and the current ship has been set.
+            if (index == -1 || m_ship == null || m_ships.Count == 0)
+            {
+                //dont update yet
+                return;
+            }
+            // Selecting a ship with no tracks goes to the else branch, which zeroes every
+            // statistic and pins the spinner to 0.
+            if (index < m_ships.Count && m_ships[index].Tracks.Count > 0)
+            {
+                txtTrackTotal.Text = m_ships[index].Tracks.Count.ToString();
+                nudShipTrack.Maximum = (decimal)m_ships[index].Tracks.Count;
+                nudShipTrack.Minimum = 1;
+
+                if (m_ships[index].Tracks.Count > 0)
+                {
+                    int trk = (int)nudShipTrack.Value;
+                    // The track count comes from the ship selected in the list, while the
+                    // statistics below use m_ship. The two are expected to be the same ship.
+                    txtTrackPoints.Text = m_ships[index].Tracks[trk - 1].track.Count.ToString();
+
+                    double hoursBetween, distBetween;
+                    double maxDist1 = 0.0;
+                    double maxHours = 0.0;
+                    if (m_ship.Tracks.Count > 0)
+                    {
+                        if ((trk - 1) < m_ship.Tracks.Count)
+                        {
+                            ShipTrack st = m_ship.Tracks[trk - 1];
+                            int totalPoints = st.track.Count;
+                            //setup some parameters so we can check for errors
+                            int totalInvalid = 0;
+                            int totalMissing = 0;
+
+                            if (totalPoints > 0)
+                            {
+                                for (int i = 0; i < totalPoints; i++)
+                                {
+                                    if ((i) < (totalPoints - 1))
+                                    {
+                                        // Times are in days, so the gap is multiplied by 24 to get
+                                        // hours; a gap of 0.25 shows as 6.00 hours. A single-point
+                                        // track leaves both maxima at 0.
+                                        hoursBetween = (24.0 * (double)(st.track[i + 1].t - st.track[i].t));
+                                        double dX = (double)(st.track[i + 1].x - st.track[i].x);
+                                        double dY = (double)(st.track[i + 1].y - st.track[i].y);
+                                        // The step distance is the straight-line gap in the x and
+                                        // y model coordinates, with no unit conversion.
+                                        distBetween = Math.Sqrt(dX * dX + dY * dY);
+                                        if (maxHours < hoursBetween) maxHours = hoursBetween;
+                                        if (maxDist1 < distBetween) maxDist1 = distBetween;
+                                    }
+                                    if (st.track[i].IsInvalid())
+                                    {
+                                        totalInvalid++;
+                                    }
+                                    if (st.track[i].IsMissing())
+                                    {
+                                        totalMissing++;
+                                    }
+                                }
+                                txtTrkBegin.Text = st.track[0].t.ToString("f6");
+                                txtTrkEnd.Text = st.track[totalPoints-1].t.ToString("f6");
+                            }
+                            else
+                            {
+                                txtTrkBegin.Text = "";
+                                txtTrkEnd.Text = "";
+                            }
+                            txtTrkMaxDT.Text = maxHours.ToString("f2");
+                            txtTrkMaxDist.Text = maxDist1.ToString("f3");
+                            txtTrkInvalid.Text = totalInvalid.ToString();
+                            txtTrkMissing.Text = totalMissing.ToString();
+                        }
+                    }
+                    else
+                    {
+                        txtTrackTotal.Text = "0";
+                        txtDateBegin.Text = "0";
+                        txtAllTracksMaxDT.Text = "0";
+                        txtAllTracksInvalid.Text = "0";
+                        txtCurrentShipPointTotal.Text = "";
+                        txtDateEnd.Text = "";
+                        txtAllTracksMaxDist.Text = "";
+                        txtAllTracksMissingPoints.Text = "";
+
+                        nudShipTrack.Value = 1;
+                        txtTrackPoints.Text = "0";
+                        txtTrkBegin.Text = "";
+                        txtTrkMaxDT.Text = "";
+                        txtTrkInvalid.Text = "";
+                        txtTrkEnd.Text = "";
+                        txtTrkMaxDist.Text = "";
+                        txtTrkMissing.Text = "";
+                    }
+                }
+            }
+            else
+            {
+                txtTrackTotal.Text = "0";
+                txtDateBegin.Text = "0";
+                txtAllTracksMaxDT.Text = "0";
+                txtAllTracksInvalid.Text = "0";
+                txtCurrentShipPointTotal.Text = "0";
+                txtDateEnd.Text = "0";
+                txtAllTracksMaxDist.Text = "0";
+                txtAllTracksMissingPoints.Text = "0";
+
+                nudShipTrack.Maximum = 0;
+                nudShipTrack.Value = 0;
+                txtTrackPoints.Text = "0";
+                txtTrkBegin.Text = "0";
+                txtTrkMaxDT.Text = "0";
+                txtTrkInvalid.Text = "0";
+                txtTrkEnd.Text = "0"; 
+                txtTrkMaxDist.Text = "0";
+                txtTrkMissing.Text = "0"; 
+            }
+        }
+
         private void nudShipTrack_ValueChanged(object sender, EventArgs e)
         {
             // Only a change the user makes in the spinner itself triggers a refresh. Changes made
@@ -508,6 +705,101 @@ namespace EVRALIX.EE
             // from re-entering itself when it sets the spinner value.
             if (lstPWShips.SelectedIndex == -1 || !nudShipTrack.Focused) return;
             UpdateTrackInfo();
+        }
+
+        private void btnFillTracks_Click(object sender, EventArgs e)
+        {
+            frmFillShipTracks s = new frmFillShipTracks(m_model, m_ships);
+            Utilities.SetControlCenter(this, s);
+
+            if (s.ShowDialog() == DialogResult.OK)
+            {
+                BindData();
+                int index = lstPWShips.SelectedIndex;
+                // The selection may point past the end of the list once the fill dialog has
+                // changed it, so the index is checked first.
+                if (m_ships.Count > 0 && index >= 0 && index <= (m_ships.Count - 1))
+                {
+                    //update track total and max
+                    txtTrackTotal.Text = m_ships[index].Tracks.Count.ToString();
+                    nudShipTrack.Maximum = (decimal)m_ships[index].Tracks.Count;
+                    UpdateTrackInfo();
+                    UpdateInfoForAllTrackSelectedShip();
+                }
+            }
+        }
+
+        private void BindData()
+        {
+            txtTotalShips.Text = m_ships.Count.ToString();
+            int total = 0;
+            foreach (ShipInfo ship in m_ships)
+            {
+                total += ship.Tracks.Count;
+            }
+            txtTotalTracks.Text = total.ToString();
+            DisplayTotalTracksAndPoints();
+        }
+
+        private void btnProcessTracks_Click(object sender, EventArgs e)
+        {
+            frmProcessPropWashTracks p = new frmProcessPropWashTracks(m_model, m_ships);
+            Utilities.SetControlCenter(this, p);
+
+            if (p.ShowDialog() == DialogResult.OK)
+            {
+                BindShipList();
+                BindData();
+                UpdateTrackInfo();
+                UpdateInfoForAllTrackSelectedShip();
+            }
+        }
+
+        /// <summary>
+        /// Warns once about NaN coordinates or speed in any track. Answering No cancels the close,
+        /// and the scan stops at the first bad point either way.
+        /// </summary>
+        private void frmPropWash_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (m_model.PropWash != null && m_model.PropWash.Ships != null)
+            {
+                foreach (ShipInfo ship in m_model.PropWash.Ships)
+                {
+                    foreach (ShipTrack st in ship.Tracks)
+                    {
+                        foreach (ShipTrackPoint p in st.track)
+                        {
+                            if ((double.IsNaN(p.x) || double.IsNaN(p.y) || float.IsNaN(p.s)))
+                            {
+                                DialogResult ret = DialogService.Show("There is some invalid ship track data points.\nYou can click Process Tracks or Fill Tracks buttons to process the invalid data.\nAre you sure you want to close this form?", this.Text, MessageBoxButtons.YesNo);
+                                e.Cancel = (ret == DialogResult.No);
+                                return;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private void btnImportShips_Click(object sender, EventArgs e)
+        {
+            frmImportPropWashShips f = new frmImportPropWashShips(m_model, m_ships);
+            Utilities.SetControlCenter(this, f);
+            if (f.ShowDialog() == DialogResult.OK)
+            {
+                // Only the ship list is rebound here. The track ship list keeps its earlier
+                // binding.
+                lstShips.DataSource = new BindingSource(m_ships, null);
+                txtTotalShips.Text = m_ships.Count.ToString();
+
+                int totalTracks = 0;
+                foreach (ShipInfo ship in m_ships)
+                {
+                    totalTracks += ship.Tracks.Count;
+                }
+                txtTotalTracks.Text = totalTracks.ToString();
+                DisplayTotalTracksAndPoints();
+            }
         }
 
         private void btnDeleteTrack_Click(object sender, EventArgs e)
@@ -534,6 +826,65 @@ namespace EVRALIX.EE
             }
         }
 
+        private void lstPWShips_MouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right)
+            {
+                contextMenuStrip1.Show(lstPWShips, e.Location);
+            }
+        }
+
+        private void lstPWShips_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (bloading) return;
+            int index = lstPWShips.SelectedIndex;
+            // With no selection the first ship is used, as long as there is exactly one selected
+            // item in each list.
+            if (index < 0)
+            {
+                index = 0;
+            }
+
+            // Details are only refreshed for a single selection in both lists. With several
+            // selected, the groups below are disabled instead.
+            if (index < m_ships.Count && lstPWShips.SelectedItems.Count == 1 && lstShips.SelectedItems.Count == 1)
+            {
+                //update track total and max
+                txtTrackTotal.Text = m_ships[index].Tracks.Count.ToString();
+                nudShipTrack.Maximum = m_ships[index].Tracks.Count;
+                //update the total points
+                int totalPoints = 0;
+                foreach (ShipTrack st in m_ships[index].Tracks)
+                {
+                    totalPoints += st.track.Count;
+                }
+                txtCurrentShipPointTotal.Text = totalPoints.ToString();
+
+                if (m_ships[index].Tracks.Count > 0)
+                {
+                    nudShipTrack.Minimum = 1;
+                    // Setting the spinner value from code does not refresh the statistics, because
+                    // its handler only reacts when it has focus. UpdateTrackInfo is called
+                    // explicitly below.
+                    nudShipTrack.Value = 1;
+                    txtTrackPoints.Text = m_ships[index].Tracks[0].track.Count.ToString();
+                    // The selection is only copied to the other list when the user made it here.
+                    // Otherwise the two lists would keep selecting each other over and over.
+                    if (lstPWShips.SelectedIndices.Count > 0 && lstPWShips.Focused)
+                    {
+                        lstShips.ClearSelected();
+                        foreach (var i in lstPWShips.SelectedIndices)
+                        {
+                            lstShips.SetSelected(int.Parse(i.ToString()), true);
+                        }
+                    }
+                }
+                UpdateInfoForAllTrackSelectedShip();
+                UpdateTrackInfo();
+            }
+            grpAllTracks.Enabled = lstPWShips.SelectedItems.Count <= 1;
+            grpSpecificTracks.Enabled = lstPWShips.SelectedItems.Count <= 1;
+        }
         #endregion
     }
 }

@@ -14,13 +14,307 @@ namespace EVRALIX.EE
 {
     public partial class frmPropWash : EVRALIX.Common.frmBase
     {
+        public System.Windows.Forms.Panel panel1;
+        public System.Windows.Forms.Panel panel2;
+        private System.Windows.Forms.Button btnCancel;
+        /// <summary>
+        /// btnOK also carries DialogResult.OK, so the dialog closes with OK after btnOK_Click
+        /// returns unless the handler resets DialogResult.
+        /// </summary>
+        private System.Windows.Forms.Button btnOK;
+        private IContainer components;
+        private System.Windows.Forms.Label label4;
+        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.TextBox txtNRE;
+        private System.Windows.Forms.TextBox txtNAE;
+        private System.Windows.Forms.Button btnImportShips;
+        private System.Windows.Forms.TabControl tabControl1;
+        private System.Windows.Forms.TabPage tabPage1;
+        private System.Windows.Forms.GroupBox groupBox6;
+        private System.Windows.Forms.Label label5;
+        private System.Windows.Forms.Label label9;
+        private System.Windows.Forms.TextBox txtFastMultiplier;
+        private System.Windows.Forms.TextBox txtFastFraction;
+        private System.Windows.Forms.GroupBox groupBox5;
+        private System.Windows.Forms.Label label7;
+        private System.Windows.Forms.Label label6;
+        private System.Windows.Forms.Label label8;
+        /// <summary>
+        /// Hidden at startup, together with its label.
+        /// </summary>
+        private System.Windows.Forms.TextBox txtMFEZ2;
+        private System.Windows.Forms.TextBox txtMEZ;
+        private System.Windows.Forms.GroupBox groupBox2;
+        private System.Windows.Forms.Label label68;
+        private System.Windows.Forms.TextBox txtEff_Mag_Factor;
+        public System.Windows.Forms.TabPage tabPageShip;
+        /// <summary>
+        /// MultiExtended selection lets batch assignment and fill-missing act on several ships at
+        /// once. lstPWShips reuses this list's KeyDown handler.
+        /// </summary>
+        public System.Windows.Forms.ListBox lstShips;
+        public System.Windows.Forms.TabControl tabControl2;
+        public System.Windows.Forms.TabPage tabPageShipInfo;
+        public System.Windows.Forms.Label label19;
+        public System.Windows.Forms.TextBox txtBreadth;
+        public System.Windows.Forms.Label label20;
+        public System.Windows.Forms.TextBox txtMinDraught;
+        public System.Windows.Forms.Label label21;
+        public System.Windows.Forms.TextBox txtDepth;
+        public System.Windows.Forms.Label label22;
+        public System.Windows.Forms.TextBox txtMaxDraught;
+        public System.Windows.Forms.Label label23;
+        /// <summary>
+        /// Numeric ship and propeller boxes start with -999. The track tooltips also count -999 as
+        /// a missing value.
+        /// </summary>
+        public System.Windows.Forms.TextBox txtDeadweight;
+        public System.Windows.Forms.Label label24;
+        public System.Windows.Forms.TextBox txtGross;
+        public System.Windows.Forms.Label label25;
+        public System.Windows.Forms.TextBox txtTracks;
+        public System.Windows.Forms.Label label26;
+        public System.Windows.Forms.TextBox txtAIS;
+        public System.Windows.Forms.Label label27;
+        public System.Windows.Forms.TextBox txtYearBuilt;
+        public System.Windows.Forms.Label label28;
+        /// <summary>
+        /// The length box's TextChanged is also routed to txtType_TextChanged, so that handler runs
+        /// for edits to either field.
+        /// </summary>
+        public System.Windows.Forms.TextBox txtType;
+        public System.Windows.Forms.Label label29;
+        public System.Windows.Forms.TextBox txtName;
+        public System.Windows.Forms.Label label30;
+        public System.Windows.Forms.TextBox txtCallSign;
+        public System.Windows.Forms.Label label31;
+        public System.Windows.Forms.TextBox txtUSCG;
+        public System.Windows.Forms.Label label32;
+        public System.Windows.Forms.TextBox txtIMO;
+        public System.Windows.Forms.Label label33;
+        /// <summary>
+        /// Starts at "0". Bolded labels mark required inputs, and MMSI is one of them.
+        /// </summary>
+        public System.Windows.Forms.TextBox txtMMSI;
+        public System.Windows.Forms.TabPage tabPagePropeller;
+        public System.Windows.Forms.Label label34;
+        public System.Windows.Forms.TextBox txtNumProps;
+        public System.Windows.Forms.Label label35;
+        public System.Windows.Forms.TextBox txtNumBlades;
+        public System.Windows.Forms.Label label36;
+        public System.Windows.Forms.TextBox txtPropDiam;
+        public System.Windows.Forms.Label label37;
+        public System.Windows.Forms.TextBox txtPropHubDiam;
+        public System.Windows.Forms.Label label38;
+        public System.Windows.Forms.TextBox txtDistBetweenProps;
+        public System.Windows.Forms.Label label39;
+        public System.Windows.Forms.TextBox txtThrustCoeff;
+        public System.Windows.Forms.Label label40;
+        public System.Windows.Forms.Label label41;
+        public System.Windows.Forms.TextBox txtDucted;
+        public System.Windows.Forms.TextBox txtPropOffset;
+        public System.Windows.Forms.Label label42;
+        public System.Windows.Forms.Label label43;
+        public System.Windows.Forms.Label label44;
+        public System.Windows.Forms.TextBox txtPitch;
+        public System.Windows.Forms.Label label45;
+        public System.Windows.Forms.TextBox txtBladeAreaRatio;
+        private System.Windows.Forms.Label lblVesselGroup;
         private System.Windows.Forms.TextBox txtVesselGroup;
+        private System.Windows.Forms.TextBox txtDefaultValue;
+        private System.Windows.Forms.Label label15;
+        private System.Windows.Forms.Label label14;
+        private System.Windows.Forms.Label lblMaxHorsepower;
+        private System.Windows.Forms.Label label13;
+        private System.Windows.Forms.Label label16;
+        private System.Windows.Forms.Label label17;
+        private System.Windows.Forms.Label lblMaxRevolution;
+        private System.Windows.Forms.Label label18;
+        private System.Windows.Forms.Label label10;
+        private System.Windows.Forms.Label label11;
+        private System.Windows.Forms.Label label12;
+        private Button btnDownload;
+        private Label lblDownloadStatus;
+        private ProgressBar pbDownload;
+        private TabPage tabPageTrack;
+        private GroupBox grpAllTracks;
+        private Label label47;
+        private Label label52;
+        private Label label51;
+        private TextBox txtAllTracksInvalid;
+        private Label label50;
+        private TextBox txtAllTracksMaxDT;
+        private TextBox txtTrackEnd;
+        private Label label46;
+        private TextBox txtTrackBegin;
+        private GroupBox grpSpecificTracks;
+        private Button btnDeleteCurrenTrack;
+        private NumericUpDown nudShipTrack;
+        private TextBox txtTrkInvalid;
+        private TextBox txtTrkMissing;
+        private TextBox txtTrkEnd;
+        private Label label59;
+        private ToolTip toolTip1;
+        private Button btnImportTracks;
+        private ContextMenuStrip contextMenuStrip1;
+        private ToolStripMenuItem addNewShipToolStripMenuItem;
+        private ToolStripSeparator toolStripSeparatorShipAdd;
+        private ToolStripMenuItem removeToolStripMenuItem;
+        private ToolStripMenuItem removeAllItemsToolStripMenuItem;
+        private ToolStripSeparator toolStripSeparatorShipRemove;
+        private ToolStripMenuItem moveUpToolStripMenuItem;
+        private ToolStripMenuItem moveDownToolStripMenuItem;
+        private ToolStripSeparator toolStripSeparatorShipMove;
+        private ToolStripMenuItem orderNameByAcessingToolStripMenuItem;
+        private ToolStripMenuItem orderNameByDescendingToolStripMenuItem;
+        private ToolStripSeparator toolStripSeparatorShipFill;
+        private ToolStripMenuItem fillMissingFieldsToolStripMenuItem;
+        private Panel panel3;
+        public TextBox txtTotalPoints;
+        public TextBox txtTotalTracks;
+        public TextBox txtTotalShips;
+        /// <summary>
+        /// The form adds panel4 (Fill) before panel3 (Top) and panel1 (Bottom). Docking lays out
+        /// the last-added control first, so the fill panel takes only the space left over.
+        /// </summary>
+        private Panel panel4;
+        private GroupBox groupBox10;
+        private TextBox txtShipTracks;
+        private TextBox txtMissing;
+        private TextBox txtMaxDist;
+        private TextBox txtMaxDT;
+        private Label label55;
+        private Label label58;
+        private Label label54;
+        private TextBox txtPoints;
+        private Label label53;
         private Label label49;
+        private Label label48;
+        private Label label61;
+        /// <summary>
+        /// Starts with "Search by Name" as its text, and an Enter handler is wired for when focus
+        /// arrives.
+        /// </summary>
+        private TextBox txtFindText;
+        private Label label64;
+        private TextBox txtAllTracksMissingPoints;
+        private TextBox txtAllTracksMaxDist;
+        private Label label75;
+        private Label label71;
+        private Label label76;
+        private Label label74;
+        private Label label69;
+        private ErrorProvider errorProvider1;
+        private Button btnSearch;
+        /// <summary>
+        /// The field order must stay aligned with the three criteria lists, which hold the same
+        /// entries after a leading "No Criteria".
+        /// </summary>
+        private ComboBox cbxField;
+        private Button btnAssign;
+        private Button btnSelect;
+        private Label label62;
+        private TextBox txtDateEnd;
+        private TextBox txtCurrentShipPointTotal;
+        private TextBox txtTrkMaxDist;
+        private TextBox txtTrkMaxDT;
+        private TextBox txtTrackPoints;
+        /// <summary>
+        /// txtMaxRevolution and txtMaxHorsePower share one position, as do their two labels. Only
+        /// one of each pair should show, and rdbHP and rdbREV are wired to switch them.
+        /// </summary>
+        private TextBox txtMaxRevolution;
+        private TextBox txtMaxHorsePower;
+        private TextBox txtTrackTotal;
+        private TextBox txtDateBegin;
+        private Button btnUpdateSelected;
+        private Label label57;
+        private Label label56;
+        private Label label63;
+        private Label label60;
+        private GroupBox groupBox15;
+        private GroupBox groupBox16;
+        /// <summary>
+        /// All three operator lists end with "Missing" as a sixth choice after the five
+        /// comparisons.
+        /// </summary>
+        private ComboBox cbxOperator1;
+        private ComboBox cbxOperator2;
+        private ComboBox cbxCriteria2;
+        private TextBox txtCriteria2;
+        private TextBox txtCriteria1;
+        private Label lblSelected;
+        /// <summary>
+        /// Each criteria list starts with "No Criteria", so its entries sit one index after
+        /// cbxField's. For example, "Length (m)" is index 2 here and index 1 in cbxField.
+        /// </summary>
+        private ComboBox cbxCriteria1;
+        private ComboBox cbxOperator3;
+        private ComboBox cbxCriteria3;
+        private TextBox txtCriteria3;
+        private ComboBox cbxVesselType;
+        private Label label66;
+        private Label label70;
+        private Label label72;
+        private Label label73;
+        private Label lblPW_Mesh;
+        private GroupBox groupBox3;
+        private Button btnShipSearch;
+        private TextBox txtShipFindText;
+        /// <summary>
+        /// These track-table columns bind through DataPropertyName, so renaming a bound source
+        /// property silently empties its column.
+        /// </summary>
+        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
+        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
+        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;
+        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn4;
+        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn5;
+        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn6;
+        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn7;
+        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn8;
+        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn9;
+        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn10;
+        /// <summary>
+        /// Starts disabled, and pbDownload starts hidden.
+        /// </summary>
+        private ComboBox cbxOnline;
+        /// <summary>
+        /// The range is left at the control defaults here (0 to 100). A ship with more tracks than
+        /// that needs Maximum raised before a higher track can be chosen. nudShipTrack is set up
+        /// the same way.
+        /// </summary>
+        private NumericUpDown nudTrack;
+        private CheckBox chkDiablePW_Mesh;
+        private Button btnCreateHFSnapshots;
         private StatusStrip statusStrip1;
         private ToolStripStatusLabel toolStripProgressBar;
         private ToolStripStatusLabel toolStripLabel;
         private HtmlAgilityPack.HtmlDocument htmlDoc;
+        private Label lblShipSelection;
+        private Label lblPWShipSelection;
+        private TabPage tabPageEditParam;
         private Button btnCreateCSVShipFile;
+        private ListBox lstPWShips;
+        private Button btnPWAdd;
+        private Button btnPWDelete;
+        private GroupBox groupBoxFillMissing;
+        private RadioButton rdbFillMissingOnly;
+        private RadioButton rdbFillRecalculate;
+        private Button btnFillMissing;
+        /// <summary>
+        /// Its Click event is wired to btnFillTracks_Click, not to a handler named after the
+        /// button.
+        /// </summary>
+        private Button btnAssignTrackParameters;
+        private Button btnProcessTracks;
+        private Button btnViewTrackTable;
+        private Button btnShift_Track;
+        private Button btnDelTrack;
+        private TextBox txtInvalid;
+        private CheckBox chkUse;
         /// <summary>
         /// Layout is suspended on every container before its properties are set and resumed only at
         /// the end, so children are not re-laid out after each change. The two NumericUpDown
@@ -273,7 +567,7 @@ namespace EVRALIX.EE
             this.label48 = new System.Windows.Forms.Label();
             this.txtTotalShips = new System.Windows.Forms.TextBox();
             this.label47 = new System.Windows.Forms.Label();
-            this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
+            this.toolTip1 = new ToolTip(this.components);
             this.btnImportTracks = new System.Windows.Forms.Button();
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.addNewShipToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();

@@ -68,7 +68,7 @@ namespace EVRALIX.EE
                         // Cleared before asking, so answering No carries on and a later stop
                         // request asks again.
                         m_stopUpdateRequested = false;  // reset the flag and ask if they want to stop
-                        if (SystemHelpers.DialogService.Show("Do you want to stop updating ship information?", "Update Online Ship Data",
+                        if (Common.SystemHelpers.DialogService.Show("Do you want to stop updating ship information?", "Update Online Ship Data",
                                 MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
                             stoppedEarly = true;
@@ -112,7 +112,7 @@ namespace EVRALIX.EE
                     }
 
                     // 2. The online sources: vesseltracker, tugboat information and VesselFinder.
-                    ShipSourceMerge merge = null;
+                    ShipMerge merge = null;
                     if (useOnline)
                     {
                         ShipInfoData vesselTracker = null;
@@ -150,7 +150,7 @@ namespace EVRALIX.EE
                             // With more than one vesseltracker answer, they are read again with
                             // the VesselFinder result at hand.
                             if (vesselFinder != null && trackerAnswers?.Count > 1)
-                                vesselTracker = ShipSourceAnswers.ReadVesselTracker(new JArray(trackerAnswers), data.mmsi, ref trackerNote,
+                                vesselTracker = ShipSourceAnswers.ReadVesselTracker(new JArray(trackerAnswers), data.mmsi, out trackerNote,
                                     data, vesselFinder);
                             // Repeated now that a VesselFinder result can be passed in; the first
                             // lookup ran without one.
@@ -196,10 +196,10 @@ namespace EVRALIX.EE
 
                     // 5. Fill what the sources can't: draft, propeller count, distance between propellers.
                     if (ShipFieldEstimator.SetTugDraftsFromHullDepth(data))
-                        filled.Add($"Max. / min. draft from hull depth ÷ {VesselGroupDefaults.Get(PropwashVesselGroup.Tug).HullDepthToDraft}");
+                        filled.Add($"Max. / min. draft from hull depth ÷ {VesselGroupDefaults.Get(PropwashVesselGroup.Tugboat).HullDepthToDraft}");
                     // Only a tug with no propeller count from any source gets the default.
                     if (!ShipParticulars.NumProps.HasValue(data) &&
-                        VesselGroupResolver.Resolve(data.type, data.length).Group == PropwashVesselGroup.Tug)
+                        VesselGroupResolver.Resolve(data.type, data.length).Group == PropwashVesselGroup.Tugboat)
                     {
                         data.num_props = 1;                                 // tugs are single-screw
                         filled.Add("Propellers = 1 (tug, no screw count found)");
@@ -221,8 +221,8 @@ namespace EVRALIX.EE
                     var missing = ShipParticulars.MissingKeyParticulars(data);
                     // NoData only in database-only mode, when the database answered but held no
                     // record; every other gap counts as Incomplete.
-                    var status = missing.Count == 0 ? (filled.Count > 0 ? ShipUpdateStatus.Filled : ShipUpdateStatus.Complete)
-                        : !useOnline && shipDatabaseReachable && storedDocument == null ? ShipUpdateStatus.NoData : ShipUpdateStatus.Incomplete;
+                    var status = missing.Count == 0 ? (filled.Count > 0 ? ShipUpdateStatus.Updated : ShipUpdateStatus.Complete)
+                        : !useOnline && shipDatabaseReachable && storedDocument == null ? ShipUpdateStatus.NotInDatabase : ShipUpdateStatus.StillMissing;
                     results.Add(new ShipUpdateResult { Ship = target, Status = status,
                         Filled = string.Join("; ", filled), Missing = missing, Database = database,
                         Notes = string.Join("; ", notes), Differences = string.Join("; ", differences) });
@@ -278,7 +278,7 @@ namespace EVRALIX.EE
             if (results.Count == 0)
             {
                 // No ship was processed.
-                SystemHelpers.DialogService.Show(message, "Update Ship Data", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                Common.SystemHelpers.DialogService.Show(message, "Update Ship Data", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
@@ -286,8 +286,8 @@ namespace EVRALIX.EE
             List<ShipInfo> checkedShips;
             // Storing is offered only when online data was read and the database is reachable;
             // fetching selected ships only after a run without online sources.
-            using (var summaryForm = new frmShipUpdateResult(results, message, fetchSelected: !useOnline,
-                offerStore: useOnline && shipDatabaseReachable))
+            using (var summaryForm = new frmShipUpdateResult(results, message, canSearchOnline: !useOnline,
+                showDatabase: useOnline && shipDatabaseReachable))
             {
                 // Closing the summary any other way ends here with no follow-up.
                 if (summaryForm.ShowDialog(this) != DialogResult.OK) return;

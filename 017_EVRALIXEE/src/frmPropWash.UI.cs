@@ -15,6 +15,9 @@ namespace EVRALIX.EE
     public partial class frmPropWash : frmBase
     {
 
+        protected Model m_model;
+        protected ShipInfo m_ship;
+        protected List<ShipInfo> m_ships;
 
         /// <summary>
         /// True while <see cref="BindShipList(IEnumerable{int})"/> rebinds the ship lists.
@@ -31,147 +34,31 @@ namespace EVRALIX.EE
         private const string CombinedSource = "EEMS Ship Database + Online";
         private const string TugboatSource = "Tugboat Information";
 
-        private System.ComponentModel.IContainer components;
-        private System.Windows.Forms.Panel panel1;
-        private System.Windows.Forms.Panel panel2;
-        private System.Windows.Forms.Button btnCancel;
-        private System.Windows.Forms.Button btnOK;
-        private System.Windows.Forms.TabControl tabControl1;
-        private System.Windows.Forms.TabPage tabPage1;
-        private System.Windows.Forms.GroupBox groupBox2;
-        private System.Windows.Forms.TabPage tabPageShip;
-        private System.Windows.Forms.ListBox lstShips;
-        private System.Windows.Forms.Label lblShipSelection;
-        private System.Windows.Forms.Label lblPWShipSelection;
         private System.Windows.Forms.Button btnDelete;
-        private System.Windows.Forms.Label lblVesselGroup;
-        private System.Windows.Forms.TextBox txtUSCG;
-        private System.Windows.Forms.TextBox txtIMO;
-        private System.Windows.Forms.TextBox txtMMSI;
-        private System.Windows.Forms.TabPage tabPagePropeller;
-        private System.Windows.Forms.Label label28;
-        private System.Windows.Forms.Label label31;
-        private System.Windows.Forms.Label label37;
-        private System.Windows.Forms.Label label39;
-        private System.Windows.Forms.Label label40;
-        private System.Windows.Forms.Label label41;
-        private System.Windows.Forms.Label label42;
-        private System.Windows.Forms.TextBox txtNumProps;
-        private System.Windows.Forms.TextBox txtDistBetweenProps;
-        private System.Windows.Forms.TextBox txtPropOffset;
-        private System.Windows.Forms.TextBox txtPropHubDiam;
-        private System.Windows.Forms.TextBox txtPropDiam;
-        private System.Windows.Forms.TextBox txtThrustCoeff;
-        private System.Windows.Forms.TextBox txtNumBlades;
-        private System.Windows.Forms.Label label44;
-        private System.Windows.Forms.Label label43;
-        private System.Windows.Forms.TextBox txtPitch;
-        private System.Windows.Forms.TextBox txtBladeAreaRatio;
-        private ToolStripSeparator toolStripSeparatorShipAdd;
-        private ToolStripSeparator toolStripSeparatorShipRemove;
-        private ToolStripSeparator toolStripSeparatorShipMove;
-        private System.Windows.Forms.Label label45;
-        private System.Windows.Forms.TextBox txtDucted;
-        private System.Windows.Forms.TextBox txtTotalShips;
-        private System.Windows.Forms.Label label47;
-        private System.Windows.Forms.TextBox txtTotalTracks;
-        private System.Windows.Forms.Label label48;
-        private GroupBox groupBoxFillMissing;
-        private RadioButton rdbFillMissingOnly;
-        private RadioButton rdbFillRecalculate;
-        private Button btnFillMissing;
-        private ToolStripSeparator toolStripSeparatorShipFill;
-        private ToolStripMenuItem fillMissingFieldsToolStripMenuItem;
-        private System.Windows.Forms.Label label24;
-        private System.Windows.Forms.TextBox txtFindText;
-        private System.Windows.Forms.Button btnSearch;
+        private TextBox txtFreqOut;
+        private TextBox txtLOA;
+        private TabPage tabPageTrackInfo;
+        private Button btnAdd;
+        private Label label67;
+        private TextBox txtDistFromStern;
         private System.Windows.Forms.Button btnFixedCells;
-        private System.Windows.Forms.Label label73;
         private System.Windows.Forms.ToolTip toolTip2;
-        private System.Windows.Forms.GroupBox groupBox5;
-        private System.Windows.Forms.GroupBox groupBox6;
-        private System.Windows.Forms.Label label5;
-        private System.Windows.Forms.Label label9;
-        private System.Windows.Forms.TextBox txtFastMultiplier;
-        private System.Windows.Forms.TextBox txtFastFraction;
-        private System.Windows.Forms.Label label6;
-        private System.Windows.Forms.Label label7;
-        private System.Windows.Forms.Label label8;
         private System.Windows.Forms.TextBox txtMFEZ1;
-        private System.Windows.Forms.TextBox txtMFEZ2;
-        private System.Windows.Forms.TextBox txtMEZ;
         private System.Windows.Forms.GroupBox groupBox1;
-        private Button btnUpdateSelected;
-        private Label lblDownloadStatus;
-        private ProgressBar pbDownload;
-        private System.Windows.Forms.TextBox txtShipFindText;
-        private System.Windows.Forms.Button btnShipSearch;
-        private System.Windows.Forms.GroupBox grpSpecificTracks;
-        private System.Windows.Forms.NumericUpDown nudShipTrack;
-        private System.Windows.Forms.TextBox txtTrackPoints;
-        private System.Windows.Forms.TextBox txtTrackTotal;
-        private System.Windows.Forms.TextBox txtTrkInvalid;
-        private System.Windows.Forms.TextBox txtTrkMissing;
-        private System.Windows.Forms.TextBox txtTrkMaxDist;
-        private System.Windows.Forms.TextBox txtTrkMaxDT;
+        private TextBox txtMeshWidth;
+        private TextBox txtMeshLength;
         private System.Windows.Forms.Label label77;
-        private System.Windows.Forms.Label label33;
-        private System.Windows.Forms.Label label34;
-        private System.Windows.Forms.Label label35;
-        private System.Windows.Forms.TextBox txtTrkEnd;
-        private System.Windows.Forms.Label label36;
-        private System.Windows.Forms.Label label38;
-        private System.Windows.Forms.Label label66;
-        private System.Windows.Forms.Label label69;
-        private System.Windows.Forms.Label label70;
         private System.Windows.Forms.TextBox txtTrkBegin;
-        private System.Windows.Forms.GroupBox grpAllTracks;
-        private System.Windows.Forms.Button btnDeleteCurrenTrack;
-        private System.Windows.Forms.TextBox txtCurrentShipPointTotal;
-        private System.Windows.Forms.Label label71;
-        private System.Windows.Forms.Button btnProcessTracks;
-        private System.Windows.Forms.Button btnAssignTrackParameters;
-        private System.Windows.Forms.Button btnViewTrackTable;
-        private System.Windows.Forms.TextBox txtCriteria3;
-        private System.Windows.Forms.ComboBox cbxCriteria1;
-        private System.Windows.Forms.ComboBox cbxCriteria3;
-        private System.Windows.Forms.Label label56;
-        private System.Windows.Forms.Label label57;
-        private System.Windows.Forms.ComboBox cbxOperator3;
-        private System.Windows.Forms.ComboBox cbxOperator1;
-        private System.Windows.Forms.Label label60;
-        private System.Windows.Forms.ComboBox cbxOperator2;
-        private System.Windows.Forms.ComboBox cbxCriteria2;
-        private System.Windows.Forms.TextBox txtCriteria2;
-        private System.Windows.Forms.TextBox txtCriteria1;
-        private System.Windows.Forms.Label label72;
-        private System.Windows.Forms.ComboBox cbxVesselType;
-        private System.Windows.Forms.TextBox txtAllTracksMissingPoints;
-        private System.Windows.Forms.TextBox txtAllTracksMaxDist;
-        private System.Windows.Forms.TextBox txtDateEnd;
         private System.Windows.Forms.Label label80;
         private System.Windows.Forms.Label label78;
-        private System.Windows.Forms.Label label75;
         private System.Windows.Forms.Label label79;
-        private System.Windows.Forms.Label label76;
-        private System.Windows.Forms.Label label74;
-        private System.Windows.Forms.TextBox txtAllTracksInvalid;
-        private System.Windows.Forms.TextBox txtAllTracksMaxDT;
-        private System.Windows.Forms.TextBox txtDateBegin;
-        private System.Windows.Forms.Button btnPWAdd;
-        private System.Windows.Forms.Button btnPWDelete;
-        private System.Windows.Forms.ListBox lstPWShips;
         private System.Windows.Forms.RadioButton rdbREV;
         private System.Windows.Forms.RadioButton rdbHP;
-        private System.Windows.Forms.Button btnImportTracks;
-        private System.Windows.Forms.Label label25;
-        private System.Windows.Forms.GroupBox groupBox3;
-        private System.Windows.Forms.Button btnCreateHFSnapshots;
-        private Label lblPW_Mesh;
-        private CheckBox chkDiablePW_Mesh;
         #region Members
 
-        private string MongoDBURL = SystemHelpers.EncodeDecode.DecodeString("REPLACE_WITH_ENCODED_CONNECTION_STRING");
+        private OverlayLayer m_polygons = new OverlayLayer();
+
+        private string MongoDBURL = Common.SystemHelpers.EncodeDecode.DecodeString("REPLACE_WITH_ENCODED_CONNECTION_STRING");
 
         #endregion
         #region Constructors
@@ -391,6 +278,81 @@ namespace EVRALIX.EE
             }
             txtTotalTracks.Text = total_tracks.ToString();
             txtTotalPoints.Text = trackPointTotal.ToString();
+        }
+
+        private void SetValues()
+        {
+
+            // Without a model the dialog keeps its designer defaults.
+            if (m_model == null)
+            {
+                return;
+            }
+
+            // A missing prop-wash module is created on demand, so the control data read below
+            // always exists. ActiveParameters runs only for a new module.
+            if (m_model.PropWash == null)
+            {
+                m_model.PropWash = new PropWashModule(m_model);
+                m_model.PropWash.ActiveParameters();
+            }
+
+            var model = m_model.PropWash;
+
+            // Work on copies of the model's ships.
+            m_ships = new List<ShipInfo>();
+            // The dialog edits these copies. model.Ships itself is not changed here.
+            foreach (var ship in model.Ships)
+            {
+                var copy = new ShipInfo(m_model);
+                copy.GetProperties(ship);
+                m_ships.Add(copy);
+            }
+
+            // Order the ships by name
+            m_ships = m_ships.OrderBy(s => s.ShipInfoData.name).ToList();
+
+            // With no indices passed, the first ship is selected when any exist.
+            BindShipList();
+
+            txtNAE.Text = model.ControlData.Mesh.NumAxialElems.ToString();
+            txtNRE.Text = model.ControlData.Mesh.NumRadialElems.ToString();
+            txtMeshLength.Text = model.ControlData.Mesh.Length.ToString();
+            txtMeshWidth.Text = model.ControlData.Mesh.Width.ToString();
+            txtMEZ.Text = model.ControlData.Parms.EffluxZoneMult.ToString();
+            txtMFEZ1.Text = model.ControlData.Parms.FlowEstZone1Mult.ToString();
+            txtMFEZ2.Text = model.ControlData.Parms.FlowEstZone2Mult.ToString();
+
+            txtTotalShips.Text = m_ships.Count.ToString();
+
+            int total_tracks = 0;
+            foreach (var item in m_ships)
+            {
+                total_tracks += item.Tracks.Count;
+            }
+            txtTotalTracks.Text = total_tracks.ToString();
+
+            DisplayTotalTracksAndPoints();
+
+            // Shown with three decimals, for example 0.5 as "0.500". Formatting and the later
+            // parsing both use the current culture.
+            txtEff_Mag_Factor.Text = model.ControlData.Parms.EffluxMagMult.ToString("f3");
+            chkDiablePW_Mesh.Checked = model.ControlData.Parms.DisablePwMesh;
+            // The snapshot button is enabled only while the prop-wash mesh is enabled.
+            btnCreateHFSnapshots.Enabled = !model.ControlData.Parms.DisablePwMesh;
+            txtFastFraction.Text = model.ControlData.Parms.FractionFast.ToString("f3");
+            txtFastMultiplier.Text = model.ControlData.Parms.FastMultiplier.ToString("f3");
+
+
+            //ship track filter values
+            cbxCriteria1.SelectedIndex = 0;
+            cbxCriteria2.SelectedIndex = 0;
+            cbxCriteria3.SelectedIndex = 0;
+
+            BindVesselType();
+
+            // The track info tab is taken out of the tab control, so it is not shown.
+            tabControl2.TabPages.Remove(tabPageTrackInfo);
         }
 
         private void GetValues()

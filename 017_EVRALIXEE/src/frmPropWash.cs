@@ -120,6 +120,63 @@ namespace EVRALIX.EE
                 txtNumProps.Text = "1";
         }
 
+        private void GetShipInfo()
+        {
+            if (m_ship == null)
+                return;
+
+            m_ship.ShipInfoData.active_flag = this.chkUse.Checked ? 1 : 0;
+
+            // resolve mmsi number
+            long mmsi;
+            // Text that is not a whole number, or is out of the long range, leaves mmsi at 0. That
+            // value is flagged as invalid below.
+            long.TryParse(this.txtMMSI.Text, out mmsi);
+            m_ship.ShipInfoData.mmsi = mmsi;   
+            
+            m_ship.ShipInfoData.IMO = this.txtIMO.Text;
+            m_ship.ShipInfoData.USCG = this.txtUSCG.Text;
+            m_ship.ShipInfoData.name = this.txtName.Text;
+            m_ship.ShipInfoData.call_sign = this.txtCallSign.Text;
+            m_ship.ShipInfoData.type = EditedType();
+            m_ship.ShipInfoData.year_built = this.txtYearBuilt.Text;
+
+            m_ship.GetShipField(ref m_ship.ShipInfoData.length, this.txtLOA);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.beam, this.txtBreadth);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.hull_depth, this.txtDepth);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.gross_tonnage, this.txtGross);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.deadweight_tonnage, this.txtDeadweight);
+
+            // max revolution is entered in RPM but stored as RPS; 0/blank stores missing
+            m_ship.ShipInfoData.max_rps = float.TryParse(this.txtMaxRevolution.Text, out var rpm) ? RpmToRps(rpm) : -999f;
+            m_ship.GetShipField(ref m_ship.ShipInfoData.max_power, this.txtMaxHorsePower);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.max_draft, this.txtMaxDraught);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.min_draft, this.txtMinDraught);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.ais_to_stern, this.txtAIS);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.freq_out, this.txtFreqOut);
+            if (rdbHP.Checked)
+                m_ship.ShipInfoData.power_source = 0;
+            else
+                m_ship.ShipInfoData.power_source = 1;
+
+            m_ship.GetShipField(ref m_ship.ShipInfoData.dist_from_stern, this.txtDistFromStern);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.dist_between_props, this.txtDistBetweenProps);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.prop_offset, this.txtPropOffset);
+            m_ship.GetShipField2(ref m_ship.ShipInfoData.num_props, this.txtNumProps);
+            m_ship.GetShipField2(ref m_ship.ShipInfoData.num_blades, this.txtNumBlades);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.ducted, this.txtDucted);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.thrust_coeff, this.txtThrustCoeff);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.prop_diam, this.txtPropDiam);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.prop_hub_diam, this.txtPropHubDiam);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.blade_area_ratio, this.txtBladeAreaRatio);
+            m_ship.GetShipField(ref m_ship.ShipInfoData.pitch_ratio, this.txtPitch);
+
+            if (m_ship.ShipInfoData.mmsi == 0)
+                errorProvider1.SetError(txtMMSI, "Unique numeric code, typically the MMSI code is invalid!");
+            else
+                errorProvider1.SetError(txtMMSI, "");
+        }
+
         // Max revolution is stored in rev/sec (RPS); the form shows RPM. -999 is the missing value.
         private static float RpmToRps(float rpm) { return rpm > 0f ? rpm / 60f : -999f; }
         /// <summary>
@@ -262,7 +319,7 @@ namespace EVRALIX.EE
             var trackNum = (int)nudTrack.Value;
             if (trackNum > 0 && trackNum <= m_ship.Tracks.Count)
             {
-                LocationRecord Record;
+                ShipTrackPoint Record;
                 double timeInHours, distance;
                 var Dist = 0.0;
                 var DT = 0.0;
@@ -334,6 +391,19 @@ namespace EVRALIX.EE
 
         }
 
+        private void removeAllItemsToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (m_ships.Count == 0)
+                return;
+
+            var result = EVRALIX.Common.SystemHelpers.DialogService.Show($"Do you want to delete all {m_ships.Count} ships?", EE_Config.ApplicationName(), MessageBoxButtons.YesNo);
+            if (result != DialogResult.Yes)
+                return;
+
+            m_ships.Clear();
+            OnShipsRemoved();
+        }
+
         // Moves the selected ships of `source` one slot in the direction of `step` (negative = up).
         private void MoveSelectedShips(ListBox source, int step)
         {
@@ -364,6 +434,25 @@ namespace EVRALIX.EE
             }
 
             BindShipList(reselect);
+        }
+
+        private void moveUpToolStripMenuItem_Click(object sender, EventArgs e) => MoveSelectedShips(ShipListFor(sender), -1);
+
+        private void moveDownToolStripMenuItem_Click(object sender, EventArgs e) => MoveSelectedShips(ShipListFor(sender), 1);
+
+        private void lstShips_MouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right)
+            {
+                    contextMenuStrip1.Show(lstShips, e.Location);
+            }
+        }
+
+
+        private void btnDelTrack_Click(object sender, EventArgs e)
+        {
+            // a track is only deleted when a single ship is selected
+            DeleteShipTrack(lstShips.SelectedIndices.Count == 1 ? lstShips.SelectedIndex : -1, (int)nudTrack.Value);
         }
 
         // Deletes track [trackNum] (1-based) of m_ships[shipIndex].
@@ -498,6 +587,19 @@ namespace EVRALIX.EE
             this.txtMaxDist.Text = "-999";
             this.txtMissing.Text = "-999";
             this.txtYearBuilt.Text = "-999";
+        }
+
+        private void btnAddShip_Click(object sender, EventArgs e)
+        {
+            // Commit the shown ship before the rebind moves the selection to the new one.
+            GetShipInfo();
+
+            var ship = new ShipInfo(m_model);
+            ship.ShipInfoData.name = "Ship_" + (m_ships.Count + 1).ToString();
+            m_ships.Add(ship);
+            // Selects the newly added ship, which is last.
+            BindShipList(new[] { m_ships.Count - 1 });
+            txtTotalShips.Text = m_ships.Count.ToString();
         }
 
         private void btnUpdateShip_Click(object sender, EventArgs e)

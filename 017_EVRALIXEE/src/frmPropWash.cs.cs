@@ -321,7 +321,18 @@ namespace EVRALIX.EE
         }
 
         #endregion
+
         #region events
+        private void orderNameByAcessingToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            SortShipsByName(true, ShipListFor(sender));
+        }
+
+        private void orderNameByDescendingToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            SortShipsByName(false, ShipListFor(sender));
+        }
+
         private void SortShipsByName(bool ascending, ListBox source)
         {
             GetShipInfo();
@@ -397,6 +408,11 @@ namespace EVRALIX.EE
             }
         }
 
+        private void btnSearch_Click(object sender, EventArgs e)
+        {
+            SearchShipTab();
+        }
+
         private void SetToolTips()
         {
             var tt = new ToolTip();
@@ -443,8 +459,53 @@ namespace EVRALIX.EE
         }
 
         #region [events - track input tab]
+        private void btnShift_Track_Click(object sender, EventArgs e)
+        {
+            string msg = "Enter time offset:\n";
+            float timeInSeconds = 0;
+            var ret = EVRALIX.Common.SystemHelpers.InputBox.Show(msg, "Track Timing Adjustment", string.Format("{0:F2}", timeInSeconds));
+            if (ret.ReturnCode == System.Windows.Forms.DialogResult.OK)
+            {
+                // A failed parse leaves the offset at 0, so the track stays unchanged. The offset
+                // is added to every point's t, e.g. -3600 moves the whole track 3600 earlier.
+                float.TryParse(ret.Text, out timeInSeconds);
+
+                // nudTrack is 1-based, and 0 means no track is selected.
+                int itrk = (int)this.nudTrack.Value - 1;
+                if (itrk > -1)
+                {
+                    ShipTrack shipTrack = m_ship.Tracks[itrk];
+                    foreach (ShipTrackPoint pt in shipTrack.track)
+                        pt.t += timeInSeconds;
+                    txtTrackBegin.Text = shipTrack.track[0].t.ToString("f6");
+                    txtTrackEnd.Text = shipTrack.track[shipTrack.track.Count - 1].t.ToString("f6");
+                }
+            }
+        }
         #endregion
+        private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            switch (tabControl1.SelectedIndex)
+            {
+                case 2:
+                    // Index 2 is the third tab. The ship track counter is reset only when there is
+                    // at least one track.
+                    if (nudShipTrack.Maximum > 0) nudShipTrack.Value = 1;
+                    UpdateTrackInfo();
+                    UpdateInfoForAllTrackSelectedShip();
+                    break;
+            }
+        }
+        private void btnFixedCells_Click(object sender, EventArgs e)
+        {
+            new frmPropWashFixedCells(m_ship).ShowDialog();
+        }
         #endregion
+
+        private void frmPropWash_HelpButtonClicked(object sender, CancelEventArgs e)
+        {
+            EVRALIX.Common.CommonLib.ShowHelp(this);
+        }
 
         private void frmPropWash_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
@@ -453,5 +514,19 @@ namespace EVRALIX.EE
             hlpevent.Handled = true;
         }
 
+        private void btnImportTracks_Click(object sender, EventArgs e)
+        {
+            GetShipInfo();
+            var selShips = SelectedShips(lstShips);
+
+            var frm = new frmImportPropWashTracks(m_model, m_ships);
+            EVRALIX.Common.Utilities.SetControlCenter(this, frm);
+            frm.ShowDialog();
+            // The import may change m_ships, so the list is rebound with the earlier selection and
+            // the totals are recounted.
+            BindShipList(selShips);
+            txtTotalShips.Text = m_ships.Count.ToString();
+            DisplayTotalTracksAndPoints();
+        }
     }
 }
