@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using System.Windows.Forms;
+using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
@@ -47,22 +48,37 @@ namespace EVRALIX.Tests.EE
             return (T)frm.Controls.Find(name, true)[0];
         }
 
+        // "New Boundary Group", type Hydraulic Structure, on one picked cell (its downstream cell).
+        private static StructureBcGroup AddStructure(Model model, int col, int row)
+        {
+            using (var add = new frmBcAddGroup(model, new[] { model.Grid.Cell(col, row) }, null, BoundaryType.Structure))
+            {
+                add.CreateControl();
+                Find<ComboBox>(add, "cbxBoundaryType").SelectedIndex = (int)BoundaryType.Structure - 1;
+                Ok(add);
+            }
+            var groups = model.BoundaryConditionRepository.BcGroupStruct;
+            return groups[groups.Count - 1];
+        }
+
+        private class Answer : IDialogService
+        {
+            public string Told;
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null)
+            {
+                Told = text;
+                return MsgResult.Ok;
+            }
+        }
+
         [Test]
         public void OkKeepsTheStructureSetOnTheModel()
         {
             Model model = SmallModel();
             var repo = model.BoundaryConditionRepository;
-            BcStructCell cell;
-            using (var add = new frmBcAddGroup(model, new[] { model.Grid.Cell(5, 3) }, null, BoundaryType.Structure))
-            {
-                add.CreateControl();
-                Find<ComboBox>(add, "cbxBoundaryType").SelectedIndex = (int)BoundaryType.Structure - 1;
-                Ok(add);
-                cell = (BcStructCell)add.BcCell;
-            }
-            StructureBcGroup group = repo.BcGroupStruct[0];
+            StructureBcGroup group = AddStructure(model, 5, 3);
 
-            using (var frm = new frmBcStructure(null, model, group, cell, true))
+            using (var frm = new frmBcStructure(null, model, group, group.Cells[0], true))
             {
                 frm.CreateControl();
                 Find<ComboBox>(frm, "cbxFlowControlType").SelectedValue = FlowControlType.FlowderivedfromUpstreamDepthwithLowChord;
@@ -90,6 +106,31 @@ namespace EVRALIX.Tests.EE
             Assert.That(options.LowChord.MinNumberTimestepAbove, Is.EqualTo(3));
             // No rating table in the model: the cell keeps the table list's "none" entry, 0.
             Assert.That(options.TableControlId, Is.EqualTo(0));
+        }
+
+        [Test]
+        public void OkUnderAnotherStructureGroupsNameKeepsTheDialogOpenAndTheName()
+        {
+            Model model = SmallModel();
+            StructureBcGroup first = AddStructure(model, 5, 3);
+            StructureBcGroup second = AddStructure(model, 5, 4);
+            string secondName = second.Options.Name;
+            IDialogService saved = DialogService.Impl;
+            var answer = new Answer();
+            DialogService.Impl = answer;
+            try
+            {
+                using (var frm = new frmBcStructure(null, model, second, second.Cells[0], false))
+                {
+                    frm.CreateControl();
+                    Find<TextBox>(frm, "txtGroupName").Text = first.Options.Name;
+                    Ok(frm);
+                    Assert.That(frm.DialogResult, Is.EqualTo(DialogResult.None));
+                }
+            }
+            finally { DialogService.Impl = saved; }
+            Assert.That(answer.Told, Does.Contain(first.Options.Name));
+            Assert.That(second.Options.Name, Is.EqualTo(secondName));
         }
     }
 }
