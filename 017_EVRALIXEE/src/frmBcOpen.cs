@@ -1207,7 +1207,7 @@ namespace EVRALIX.EE
             cbxResidual.Enabled = false;
 
             // Combo positions follow the dictionary's insertion order, so only positions 4 and 5
-            // (RadiationMethod and RadBasedOnIterativeCalculations) enable the residual controls.
+            // (OutgoingWaveZeroTangential and OutgoingWaveFreeTangential) enable the residual controls.
             if (cbxOpenType.SelectedIndex > 3)
             {
                 lblResidual.Enabled = true;

@@ -82,7 +82,7 @@ namespace EVRALIX.EE
         {
             if (m_model?.QCTLSER == null || m_group == null) return null;
 
-            // Only the ULOCK control type can have a gate opening series.
+            // Only the Lock control type can have a gate opening series.
             if (!(cbxFlowControlType.SelectedValue is FlowControlType type) || type != FlowControlType.Lock)
                 return null;
 
