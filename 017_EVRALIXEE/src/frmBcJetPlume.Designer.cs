@@ -644,11 +644,11 @@ namespace EVRALIX.EE
             // 
             // dgvConst
             // 
-            this.dgvConst.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.DisplayedCells;
             this.dgvConst.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dgvConst.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.Constituent,
             this.Conc});
+            this.dgvConst.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.DisplayedCells;
             this.dgvConst.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dgvConst.Location = new System.Drawing.Point(4, 19);
             this.dgvConst.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
