@@ -175,6 +175,11 @@ namespace EVRALIX.EE
 
 		public event System.EventHandler ExportAnimationEvent;
 
+		public event System.EventHandler ExportDEMEvent;
+
+		// The extent of the layers (set by the views' designers).
+		public new EVRALIX.Bounds Bounds { get; set; } = new EVRALIX.Bounds();
+
 		// The "Capture Streamlets" menu item is shown only while someone listens.
 		public event System.EventHandler CaptureStreamletsEvent
 		{
@@ -638,6 +643,7 @@ namespace EVRALIX.EE
 			this.m_menu.Items.Add("-");
 			this.m_menu.Items.Add(new System.Windows.Forms.ToolStripMenuItem("Generate Image", null, new System.EventHandler((s, e) => this.ExportBitmapEvent?.Invoke(s, e))));
 			this.m_menu.Items.Add(new System.Windows.Forms.ToolStripMenuItem("Generate Animation", null, new System.EventHandler((s, e) => this.ExportAnimationEvent?.Invoke(s, e))));
+			this.m_menu.Items.Add(new System.Windows.Forms.ToolStripMenuItem("Generate DEM", null, new System.EventHandler((s, e) => this.ExportDEMEvent?.Invoke(s, e))));
 			// This item stays hidden until CaptureStreamletsEvent gains a subscriber. The add and
 			// remove accessors switch Available.
 			this.m_menu.Items.Add(this.m_miCaptureStreamlets = new System.Windows.Forms.ToolStripMenuItem("Capture Streamlets ...", null, new System.EventHandler((s, e) => this.m_captureStreamlets?.Invoke(s, e))) { Available = false, Name = "miCaptureStreamlets" });

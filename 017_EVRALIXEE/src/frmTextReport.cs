@@ -16,6 +16,8 @@ namespace EVRALIX.EE
             Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 9f)
         };
 
+        private string m_fileName = "";
+
         public frmTextReport(string report)
         {
             Text = "Report";
@@ -27,7 +29,7 @@ namespace EVRALIX.EE
             var btnSave = new Button { Text = "Save...", Dock = DockStyle.Right };
             btnSave.Click += (s, e) =>
             {
-                using (var dlg = new SaveFileDialog { Filter = "Text files (*.txt)|*.txt|All files (*.*)|*.*" })
+                using (var dlg = new SaveFileDialog { Filter = "Text files (*.txt)|*.txt|All files (*.*)|*.*", FileName = m_fileName })
                     if (dlg.ShowDialog(this) == DialogResult.OK)
                         File.WriteAllText(dlg.FileName, txtReport.Text);
             };
@@ -37,6 +39,12 @@ namespace EVRALIX.EE
             Controls.Add(txtReport);
             Controls.Add(pnlButtons);
             AcceptButton = CancelButton = btnClose;
+        }
+
+        /// <summary>The report is the text of the file the title names first ("decomp.jnp preview"): Save... proposes that file.</summary>
+        public void ShowAsFile()
+        {
+            m_fileName = Text.Split(' ')[0];
         }
     }
 }

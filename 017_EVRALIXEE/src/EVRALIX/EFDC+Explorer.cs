@@ -160,7 +160,10 @@ namespace EVRALIX.EE
         [Description("Cruise Plots Calibration")]
         CRCalib,
         [Description("Flux Plots Calibration")]
-        FXCalib
+        FXCalib,
+
+        // The slots of Calibration.CalTypes (the Tags of frmAutoGenerate's check boxes).
+        TS = 0, CP = 1, HF = 2, VP = 3, CR = 4, CRP = 5, FX = 6
     }
 
     #endregion
