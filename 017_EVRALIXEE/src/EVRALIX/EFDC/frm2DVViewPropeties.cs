@@ -144,7 +144,7 @@ namespace EVRALIX.EFDC
                 grpBedOpts.Visible = true;
                 // Sediment balance parameters and burial velocity get both the thickness factor
                 // and the layer selector.
-                if (binding.Parameter.Group == Constant.ParamGroup.SedBalan || binding.Parameter.ID == Constant.ParamID.Burialvel)
+                if (binding.Parameter.Group == Common.Enums.Group.SedimentBed || binding.Parameter.ID == Common.Enums.Parameters.Bed_DepositionRate)
                 {
                     this.txtThickess_Factor.Text = m_profile.ThickFactor.ToString();
                     lblThicknessFactor.Visible = true;
@@ -152,7 +152,7 @@ namespace EVRALIX.EFDC
                     lblViewLayer.Visible = true;
                     nudSedLayer.Visible = true;
                 }
-                else if (binding.Parameter.ID == Constant.ParamID.RMSWAVE || binding.Parameter.ID == Constant.ParamID.RMSORBITAL || binding.Parameter.ID == Constant.ParamID.BOTSTRESS)
+                else if (binding.Parameter.ID == Common.Enums.Parameters.WaveHeight || binding.Parameter.ID == Common.Enums.Parameters.WaveVector || binding.Parameter.ID == Common.Enums.Parameters.TAU)
                 {
                     this.txtThickess_Factor.Text = m_profile.ThickFactor.ToString();
                     lblThicknessFactor.Visible = true;
@@ -172,7 +172,7 @@ namespace EVRALIX.EFDC
                 }
 
                 // Show macrophyte symbol options only for macrophyte biomass with mobile groups
-                if (binding.Parameter.ID == Constant.ParamID.MacrophyteBiomass && binding.Model.WQModule.SubModules.Phyto.CountMobility(0) > 0)
+                if (binding.Parameter.ID == Common.Enums.Parameters.WQ_MAC && binding.Model.WQModule.SubModules.Phyto.CountMobility(0) > 0)
                     showBionMacroOpt = true;
 
                 this.grpMacSymb.Visible = showBionMacroOpt;
@@ -181,7 +181,7 @@ namespace EVRALIX.EFDC
                 this.grpMacSymb.Top = this.grpContour.Top + this.grpContour.Height + 6;
 
                 // No contour for parameters of integer type
-                bool ignoreContour = binding.Parameter.ID == Constant.ParamID.EBOTTOM || binding.Parameter.ID == Constant.ParamID.HBOTTOM || binding.Parameter.ID == Constant.ParamID.KBOTTOM;
+                bool ignoreContour = binding.Parameter.ID == Common.Enums.Parameters.BottomElevation || binding.Parameter.ID == Common.Enums.Parameters.Deptho || binding.Parameter.ID == Common.Enums.Parameters.SGZBottom;
                 // This is done before the build check below, so no contour is built for these
                 // parameters.
                 this.grpContour.Enabled = !ignoreContour;
@@ -239,12 +239,12 @@ namespace EVRALIX.EFDC
                 m_profile.Precision = this.txtFormat.Text;
                 binding.LabelFormat = this.m_profile.Precision;
 
-                if (binding.Parameter.Group == Constant.ParamGroup.SedBalan || binding.Parameter.ID == Constant.ParamID.Burialvel)
+                if (binding.Parameter.Group == Common.Enums.Group.SedimentBed || binding.Parameter.ID == Common.Enums.Parameters.Bed_DepositionRate)
                 {
                     // TryParse writes 0 into ThickFactor when the text does not parse.
                     double.TryParse(txtThickess_Factor.Text, out m_profile.ThickFactor);
                 }
-                else if (binding.Parameter.ID == Constant.ParamID.RMSWAVE || binding.Parameter.ID == Constant.ParamID.RMSORBITAL || binding.Parameter.ID == Constant.ParamID.BOTSTRESS)
+                else if (binding.Parameter.ID == Common.Enums.Parameters.WaveHeight || binding.Parameter.ID == Common.Enums.Parameters.WaveVector || binding.Parameter.ID == Common.Enums.Parameters.TAU)
                 {
                     double.TryParse(txtThickess_Factor.Text, out m_profile.ThickFactor);
                 }
