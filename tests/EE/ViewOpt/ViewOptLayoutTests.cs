@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.Common.Enums;
+using EVRALIX.Controls;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE
+{
+    // View options and layouts of the plan view: the options dialog (frmViewOpt, the plan view's
+    // Add Layer / Edit Layer) puts the layer it builds, with the settings chosen in it, into the
+    // view's layers; a 2D layout saved with SaveLayoutDialog and loaded with LoadLayoutDialog into
+    // another view brings those layers back.
+    [TestFixture]
+    public class ViewOptLayoutTests
+    {
+        private const string Layout2D = "2D Layout (*.2dl)|*.2dl|All Files (*.*)|*.*";
+
+        private static Model SmallModel()
+        {
+            // 3 x 2 quad cells of 100 m, as New Model builds them.
+            int n = 4, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            grid.CheckCellMap();
+            grid.CheckNeighbourConnections();
+            var model = new Model(DateTime.Today);
+            model.Grid = grid;
+            model.Grid.Model = model;
+            model.Grid.IsReady = model.Grid.LC > 0;
+            model.Parameters.AddParameters();
+            model.Grid.SetUniformDZC(3);
+            return model;
+        }
+
+        private static frmView2D PlanView(Model model, out ModelManager manager)
+        {
+            manager = new ModelManager();
+            manager.Add(model);
+            var view = new frmView2D(new Form(), manager);
+            view.CreateControl();
+            return view;
+        }
+
+        private static T Field<T>(object form, string name) =>
+            (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+
+        private static void Click(object form, string handler) =>
+            form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(form, new object[] { form, EventArgs.Empty });
+
+        // Adds a cell index layer through the options dialog: I,J labels, every 2nd column.
+        private static void AddCellIndexLayer(frmView2D view, ModelManager manager, Model model)
+        {
+            var panel = (ILayerPanel)((IViewLayoutHost)view).LayerControl;
+            using (var opt = new frmViewOpt(view, manager, 0, model, panel, view.LayerManager, false))
+            {
+                opt.CreateControl();
+                Field<ComboBox>(opt, "cbxGroups").SelectedValue = model.GetParameter(Parameters.CellIndices).Group;
+                var pars = Field<ComboBox>(opt, "cbxParameters");
+                pars.SelectedItem = pars.Items.Cast<EVRALIX.EFDC.Parameter.Parameter>().First(p => p.ID == Parameters.CellIndices);
+                Field<RadioButton>(opt, "rdCell_IJ").Checked = true;
+                Field<NumericUpDown>(opt, "numSkipI").Value = 2;
+                Click(opt, "btnUpdate_Click");
+            }
+        }
+
+        [Test]
+        public void OptionsChosenInTheDialogAreTheSettingsOfTheLayerAddedToThePlanView()
+        {
+            Model model = SmallModel();
+            using (var view = PlanView(model, out var manager))
+            {
+                int before = view.LayerManager.Count;
+                AddCellIndexLayer(view, manager, model);
+
+                Assert.That(view.LayerManager.Count, Is.EqualTo(before + 1));
+                var layer = view.LayerManager.Layers.OfType<EE_CellIndices>().Single();
+                Assert.That(layer.DisplayMode, Is.EqualTo(CellIndices.ShowIJ));
+                Assert.That(layer.SkipI, Is.EqualTo(2));
+                Assert.That(view.SelectedLayer, Is.SameAs(layer));
+            }
+        }
+
+        [Test]
+        public void ALayoutSavedFromOnePlanViewAndLoadedIntoAnotherBringsItsLayersBack()
+        {
+            Model model = SmallModel();
+            string path = Path.Combine(Path.GetTempPath(), "viewopt-" + Guid.NewGuid().ToString("N") + ".2dl");
+            try
+            {
+                using (var view = PlanView(model, out var manager))
+                {
+                    AddCellIndexLayer(view, manager, model);
+                    using (var save = new SaveLayoutDialog(view, model, Layout2D))
+                    {
+                        save.CreateControl();
+                        Field<TextBox>(save, "txtPath").Text = path;
+                        Click(save, "btnOK_Click");
+                    }
+                }
+                Assert.That(File.Exists(path), Is.True);
+
+                using (var view = PlanView(model, out _))
+                {
+                    using (var load = new LoadLayoutDialog(view, model, Layout2D, false))
+                    {
+                        load.CreateControl();
+                        Field<TextBox>(load, "txtPath").Text = path;
+                        Click(load, "btnOK_Click");
+                    }
+                    var layer = view.LayerManager.Layers.OfType<EE_CellIndices>().Single();
+                    Assert.That(layer.DisplayMode, Is.EqualTo(CellIndices.ShowIJ));
+                    Assert.That(layer.SkipI, Is.EqualTo(2));
+                }
+            }
+            finally
+            {
+                if (File.Exists(path)) File.Delete(path);
+            }
+        }
+    }
+}
