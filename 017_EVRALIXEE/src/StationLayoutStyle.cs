@@ -23,7 +23,7 @@ internal static class StationLayoutStyle
         var scratch = new EFDCChart { UpdateSize = false, IsInit = true };
         // One empty series per station series before the settings are copied in.
         for (int i = 0; i < station.Series.Count; i++) { scratch.Series.Add(new EFDCSeries()); }
-        scratch.Set_Properties(station, copyInActiveState: true, isCP, doSeries: true, doInUse: false, doFiles: true, doStation: false);
+        scratch.Set_Properties(station, true, isCP);
 
         foreach (var s in scratch.Series) { s.StationName = null; }   // series are the station itself
         // Titles are the station's own
@@ -48,7 +48,14 @@ internal static class StationLayoutStyle
         // Pads the station with empty series until it has at least as many as the shared layout.
         // Series are never removed here.
         while (station.Series.Count < shared.Series.Count) { station.Series.Add(new EFDCSeries()); }
-        station.ApplyLayoutByRole(shared, copyInActiveState: true, isCP, doTitles: false, doStation: false, doDerived: false);
+        // The station keeps its size and its data files; title texts and station names are not
+        // copied by Set_Properties.
+        bool updateSize = station.UpdateSize;
+        var files = station.FilePaths;
+        station.UpdateSize = false;
+        station.Set_Properties(shared, true, isCP);
+        station.UpdateSize = updateSize;
+        station.FilePaths = files;
         for (int i = 0; i < axes.Length; i++) { mine[i].RestoreTo(axes[i]); }
     }
 
@@ -58,7 +65,7 @@ internal static class StationLayoutStyle
     public static MultiChart SharedFrom(MultiChart station)
     {
         var scratch = new MultiChart { UpdateSize = false, IsInit = true };
-        scratch.SetSetting(station, 1, isVertical: true, copyInActive: true, preserveInUse: false, doSeriesSettings: true);
+        scratch.SetSetting(station, 1, true);
         scratch.MainTitle.TextUserSet = false;
         scratch.SubTitle.TextUserSet = false;
         var chart = scratch.ListCharts[0];
@@ -72,7 +79,11 @@ internal static class StationLayoutStyle
         // With no profile charts there are no scales to save or restore.
         var axes = station.ListCharts is { Count: > 0 } ? ProfileAxes(station.ListCharts[0]) : Array.Empty<ChartAxis>();
         var mine = axes.Select(Scale.Of).ToArray();
-        station.ApplyLayoutByRole(shared, copyInActiveState: true, doTitles: false, doStation: false);
+        // SetSetting also takes over the size, which stays the station's own.
+        var size = station.Size;
+        int width = station.cWidth, height = station.cHeight;
+        station.SetSetting(shared, station.ListCharts?.Count ?? 1, true);
+        station.cWidth = width; station.cHeight = height; station.Size = size;
         for (int i = 0; i < axes.Length; i++) { mine[i].RestoreTo(axes[i]); }
     }
 
@@ -107,7 +118,7 @@ internal static class StationLayoutStyle
             // leaveOpen lets the stream be read after the writer is disposed, and disposing the
             // writer flushes it first.
             using (var sw = new System.IO.StreamWriter(ms, new UTF8Encoding(false), 4096, leaveOpen: true))
-            { layout.WriteIniFile(sw, Section, complete: true); }
+            { layout.WriteIniFile(sw, Section); }
             string part = "";
             foreach (var raw in Encoding.UTF8.GetString(ms.ToArray()).Split('\n'))
             {
