@@ -55,7 +55,7 @@ namespace EVRALIX.EE
         /// layer; otherwise Apply adds a new one.
         /// </summary>
         public frmViewOpt(Form parent, ModelManager manager, double time, Model model, ILayerPanel control,
-                         LayerManager layers, bool update, bool isView3D = false)
+                         LayerManager layers, bool update = false, bool isView3D = false)
         {
             InitializeComponent();
             Icons.ApplyDialogIcon(this);
