@@ -120,7 +120,7 @@ namespace EVRALIX.EE
 						// Ship tracks need the model's base date and UTM zone to turn their
 						// timestamps and positions into model time and coordinates.
 						case 11:
-							var l1 = new ShipTrackLayer(m_layers.Count + 1, m_model, open.FileName, m_model.Timing.DateBase, m_model.UTMZ);
+							var l1 = new ShipTrackLayer(m_layers.Count + 1, m_model, open.FileName, m_model.Timing.DateBase);
 							l1.Name = System.IO.Path.GetFileNameWithoutExtension(open.FileName);
 							l1.IsVisible = true;
 							l1.IsSelectable = true;
@@ -231,9 +231,9 @@ namespace EVRALIX.EE
 
 		private void ViewModelGrid(EVRALIX.EFDC.Model model)
 		{
-			EVRALIX.EFDC.GridLayer gLayer = new EVRALIX.EFDC.GridLayer(m_layers.Count + 1, model);
-			gLayer.ViewType = EVRALIX.EFDC.GridView.Visible;
-			gLayer.Parameter = model.GetParameter(EVRALIX.Common.Enums.Parameters.grd);
+			EVRALIX.EFDC.GridLayer gLayer = new EVRALIX.EFDC.GridLayer(m_layers.Count + 1, model, false);
+			gLayer.ViewType = EVRALIX.EFDC.GridView.Top;
+			gLayer.Parameter = model.GetParameter(EVRALIX.Common.Enums.Parameters.Grid);
 			gLayer.Group = gLayer.Parameter.Group;
 			gLayer.FixedLayer = true;
 			gLayer.Name = gLayer.Parameter.Name;
@@ -243,7 +243,6 @@ namespace EVRALIX.EE
 			gLayer.IsLegendOn = true;
 			gLayer.OnModifyData += new System.EventHandler(EditLayer_Click);
 			gLayer.OnReloadAllLayerData += new System.EventHandler<System.EventArgs>(ReloadAllLayerData);
-			gLayer.OnCoordSysChanged += new System.EventHandler(this.ModelCoordSysChanged);
 
 			// The plot and refresh handlers are wired only when the parent is the main window; in
 			// any other host the grid layer raises those events with nobody listening.
@@ -261,7 +260,7 @@ namespace EVRALIX.EE
 		private void ViewCellConnections(EVRALIX.EFDC.Model model, bool forced = false)
 		{
 			EVRALIX.EFDC.ConnectionLayer cLayer = new EVRALIX.EFDC.ConnectionLayer(m_layers.Count + 1, model);
-			cLayer.Parameter = model.GetParameter(EVRALIX.Common.Enums.Parameters.cxx);
+			cLayer.Parameter = model.GetParameter(EVRALIX.Common.Enums.Parameters.GridConnection);
 			cLayer.Group = cLayer.Parameter.Group;
 			cLayer.FixedLayer = true;
 			cLayer.Name = cLayer.Parameter.Name;
@@ -284,7 +283,7 @@ namespace EVRALIX.EE
 		private void ViewCellMasks(EVRALIX.EFDC.Model model, bool forced = false)
 		{
 			EVRALIX.EFDC.MaskLayer mLayer = new EVRALIX.EFDC.MaskLayer(m_layers.Count + 1, model);
-			mLayer.Parameter = model.GetParameter(EVRALIX.Common.Enums.Parameters.mask);
+			mLayer.Parameter = model.GetParameter(EVRALIX.Common.Enums.Parameters.GridMask);
 			mLayer.Group = mLayer.Parameter.Group;
 			mLayer.FixedLayer = true;
 			mLayer.Name = mLayer.Parameter.Name;
@@ -336,7 +335,7 @@ namespace EVRALIX.EE
 		private void ViewModelBoundaries(EVRALIX.EFDC.Model model, bool forced = false)
 		{
 			EVRALIX.EFDC.BoundaryLayer bLayer = new EVRALIX.EFDC.BoundaryLayer(m_layers.Count + 1, model);
-			bLayer.Parameter = model.GetParameter(EVRALIX.Common.Enums.Parameters.bnd);
+			bLayer.Parameter = model.GetParameter(EVRALIX.Common.Enums.Parameters.Boundaries);
 			bLayer.Group = bLayer.Parameter.Group;
 			bLayer.FixedLayer = true;
 			bLayer.Name = bLayer.Parameter.Name;

@@ -28,7 +28,7 @@ namespace EVRALIX.EE
         private void ViewModelBathymetry(EVRALIX.EFDC.Model model)
         {
             int id = m_layers.Count + 1;
-            EVRALIX.EFDC.EE_Surface layer = new EVRALIX.EFDC.EE_Surface(id, model, model.GetParameter(EVRALIX.Common.Enums.Parameters.EZ), model.Grid.BottomElevation);
+            EVRALIX.EFDC.EE_Surface layer = new EVRALIX.EFDC.EE_Surface(id, model, model.GetParameter(EVRALIX.Common.Enums.Parameters.Bottom_Elevation), model.Grid.BottomElevation, true, View3DType.View2D);
             // The bathymetry surface is a fixed layer bound to time index 0, because edits are
             // only written back at that index.
             layer.FixedLayer = true;
@@ -281,7 +281,7 @@ namespace EVRALIX.EE
         {
             if (layer == null) return;
 
-            CoolList selected = m_selection.Objects;
+            List<object> selected = m_selection.Objects;
             if (selected.Count == 0) return;
             // Only the first selected object is acted on. A selection that does not start with a
             // photo does nothing.
@@ -358,7 +358,7 @@ namespace EVRALIX.EE
         {
             if (layer == null) return;
 
-            CoolList selected = m_selection.Objects;
+            List<object> selected = m_selection.Objects;
             if (selected.Count == 0) return;
             EVRALIX.Common.ViewLayers.PhotoImage? photo = m_selection[0] as EVRALIX.Common.ViewLayers.PhotoImage;
             if (photo == null) return;
@@ -388,7 +388,7 @@ namespace EVRALIX.EE
         {
             if (layer == null) return;
 
-            CoolList selected = m_selection.Objects;
+            List<object> selected = m_selection.Objects;
             if (selected.Count == 0) return;
             EVRALIX.Common.ViewLayers.PhotoImage? photo = m_selection[0] as EVRALIX.Common.ViewLayers.PhotoImage;
             if (photo == null) return;
@@ -415,7 +415,7 @@ namespace EVRALIX.EE
         {
             if (layer == null) return;
 
-            CoolList selected = m_selection.Objects;
+            List<object> selected = m_selection.Objects;
             if (selected.Count == 0) return;
             EVRALIX.Common.ViewLayers.PhotoImage? photo = m_selection[0] as EVRALIX.Common.ViewLayers.PhotoImage;
             if (photo == null) return;
@@ -525,16 +525,16 @@ namespace EVRALIX.EE
             }
 
             EVRALIX.Common.Mapping.Projection? gridProjection = Manager.Models.Count > 0 ?
-                Manager.ActiveModel.GetProjection() : EVRALIX.Common.Mapping.Projection.ForUtmZone(10);
+                ((EVRALIX.EFDC.Model)Manager.ActiveModel).GetProjection() : EVRALIX.Common.Mapping.Projection.ForUtmZone(10);
 
-            EVRALIX.Common.ViewLayers.GraticuleLayer layer = new EVRALIX.Common.ViewLayers.GraticuleLayer(bounds, gridProjection, id);
+            EVRALIX.Common.ViewLayers.GraticuleLayer layer = new EVRALIX.Common.ViewLayers.GraticuleLayer(bounds, gridProjection.Zone, id);
             layer.Name = "Graticule Lines";
             layer.Type = EVRALIX.Common.ViewLayers.LayerType.LINES;
             layer.SetCoordSys(_modelCoordSys, false);
             layer.OnViewExtent += this.Layer_ViewExtent;
 
             // Cancelling the dialog throws the new layer away rather than adding an empty one.
-            EVRALIX.Common.ViewLayers.Settings.frmGraticuleOptions dlg = new EVRALIX.Common.ViewLayers.Settings.frmGraticuleOptions(layer);
+            EVRALIX.Common.ViewLayers.Settings.frmGratiluceOptions dlg = new EVRALIX.Common.ViewLayers.Settings.frmGratiluceOptions(layer);
             EVRALIX.Common.Utilities.SetControlCenter(this, dlg);
             if (dlg.ShowDialog(this) != DialogResult.OK) return;
 
@@ -578,7 +578,7 @@ namespace EVRALIX.EE
                 // Grid layers only need a redraw. Only surfaces of the EZ parameter are rebound to
                 // data at the new time, and other layers are left alone.
                 if (m_layer is EVRALIX.EFDC.GridLayer) (m_layer as EVRALIX.EFDC.GridLayer).ReDraw();
-                else if (m_layer is EVRALIX.EFDC.EE_Surface && (m_layer as EVRALIX.EFDC.EE_Surface).Parameter?.ID == ParameterID.EZ) BindLayerData(m_layer as EVRALIX.EFDC.EE_Surface, m_timeday, false, false);
+                else if (m_layer is EVRALIX.EFDC.EE_Surface && (m_layer as EVRALIX.EFDC.EE_Surface).Parameter?.ID == EVRALIX.Common.Enums.Parameters.Bottom_Elevation) BindLayerData(m_layer as EVRALIX.EFDC.EE_Surface, m_timeday, false, false);
             }
 
             this.glControl1.Invalidate();

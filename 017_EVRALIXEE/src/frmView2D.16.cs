@@ -284,6 +284,17 @@ public partial class frmView2D : EVRALIX.Common.frmBase, EVRALIX.Interfaces.IFor
     void IViewLayoutHost.UpdateTimeFrames(bool global, double time) => UpdateTimeFrames(global, time);
     void IViewLayoutHost.GetLayerTimes(EVRALIX.EFDC_Layer layer, double time, out int timeIdx, out double curTime)
         => GetLayerTimes(layer, time, out timeIdx, out curTime);
+    /// <summary>
+    /// Applies one rotation angle to every time frame and repaints each frame.
+    /// </summary>
+    public void UpdateTimeFrames(float angle)
+    {
+      foreach (var frame in m_frames)
+      {
+        frame.Angle = angle;
+        frame.Invalidate();
+      }
+    }
 
     EVRALIX.Common.OpenGL.View2D IView2DLayoutHost.Viewer => m_viewer;
     EVRALIX.Common.Graphics.Controls.OverlayDecorationHost IView2DLayoutHost.Decorations => Decorations;

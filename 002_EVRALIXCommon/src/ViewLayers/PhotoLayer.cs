@@ -26,6 +26,8 @@ public class PhotoImage
     public bool ShowThumbnail;
     public bool Visible;
     public EvralixControl Frame;
+    /// <summary>Map thumbnail size in pixels for this photo; null takes the layer's.</summary>
+    public float? ThumbnailSize;
 
     public PhotoImage()
     {
@@ -92,6 +94,28 @@ public class PhotoImage
         }
     }
 
+    /// <summary>
+    /// The image drawn on the map: the embedded thumbnail, else the file scaled to fit size
+    /// pixels (kept once read); null when the file cannot be read as an image.
+    /// </summary>
+    public Image MapImage(int size)
+    {
+        if (Thumbnail != null) return Thumbnail;
+        try
+        {
+            using (Image image = Image.FromFile(Path.Combine(Folder ?? "", FileName)))
+            {
+                float ratio = Math.Min(1f, (float)size / Math.Max(image.Width, image.Height));
+                Thumbnail = new Bitmap(image, Math.Max(1, (int)(image.Width * ratio)), Math.Max(1, (int)(image.Height * ratio)));
+            }
+        }
+        catch (Exception)
+        {
+            return null;
+        }
+        return Thumbnail;
+    }
+
     public override string ToString()
     {
         return FileName;
@@ -107,12 +131,35 @@ public class PhotoLayer : Layer
         _coordSys = ProjNet.CoordinateSystems.GeographicCoordinateSystem.WGS84;
     }
 
+    /// <summary>Map thumbnail size in pixels of the photos that set none of their own.</summary>
+    public float ThumbnailSize = 64;
+
     public void Add(PhotoImage photo)
     {
         m_objects.Add(photo);
         if (photo.Longitude.HasValue)
             if (photo.Latitude.HasValue)
                 m_bounds.Check((double)photo.Longitude, (double)photo.Latitude, 0, m_objects.Count == 0);
+    }
+
+    /// <summary>Takes the photo off the layer; false when the layer does not hold it.</summary>
+    public bool Remove(PhotoImage photo)
+    {
+        if (!m_objects.Remove(photo)) return false;
+        RebuildBounds();
+        return true;
+    }
+
+    /// <summary>The bounds taken again from the located photos, after one was moved or removed.</summary>
+    public void RebuildBounds()
+    {
+        bool first = true;
+        foreach (PhotoImage photo in m_objects)
+            if (photo.Longitude.HasValue && photo.Latitude.HasValue)
+            {
+                m_bounds.Check((double)photo.Longitude, (double)photo.Latitude, 0, first);
+                first = false;
+            }
     }
 
     // прорисовка фотографий
