@@ -12,7 +12,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater
         int count = m_layers.Count + 1;
         EVRALIX.EFDC.ModChanLayer layer = new EVRALIX.EFDC.ModChanLayer(count, m_model);
         layer.Name = "Channel Modifiers";
-        layer.Parameter = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.RPOC_RALG);
+        layer.Parameter = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.ChannelModifier);
         layer.Group = layer.Parameter.Group;
         layer.FixedLayer = true;
         layer.LayerOption = 0;

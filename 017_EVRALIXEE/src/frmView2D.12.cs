@@ -47,7 +47,7 @@ namespace EVRALIX.EE
             Vector2d? rubberMin = null;
             Vector2d? rubberMax = null;
 
-            // The drag rectangle is read first; DrawMode.Rectangle below overwrites these corners,
+            // The drag rectangle is read first; DrawMode.Box below overwrites these corners,
             // so the switch has to stay after this.
             var dragRect = DragRectangleScreen();
             if (dragRect != null)
@@ -77,7 +77,7 @@ namespace EVRALIX.EE
                         _toViewer, s_cursorPen);
                     break;
 
-                case DrawMode.Rectangle:
+                case DrawMode.Box:
                     {
                         // The rubber band is drawn in screen space, so the world corners are
                         // projected with the current view transform.
@@ -98,9 +98,9 @@ namespace EVRALIX.EE
                 case DrawMode.Connection:
                     // Mark both endpoints.
                     SymbolShapeBridge.Bake(shapes, SymbolStyle.Circle,
-                        m_PtNE.X, m_PtNE.Y, 2.0, m_cursorToView, s_connectionPen);
+                        m_PtNE.X, m_PtNE.Y, 2.0, m_cursorToView, s_connectionPen, s_connectionPen.Color);
                     SymbolShapeBridge.Bake(shapes, SymbolStyle.Circle,
-                       m_current.X, m_current.Y, 2.0, m_cursorToView, s_connectionPen);
+                       m_current.X, m_current.Y, 2.0, m_cursorToView, s_connectionPen, s_connectionPen.Color);
                     CursorShapeBridge.BakeSegment(shapes, m_PtNE, m_current,
                         _toViewer, s_connectionPen);
                     break;
@@ -436,7 +436,7 @@ namespace EVRALIX.EE
 
                                 interval = f.Interval;
 
-                                polyline.CreateRiverMiles(polyline.Parent, null, interval, factor, offset);
+                                polyline.CreateRiverMiles(polyline.Parent, null, interval, factor);
 
                                 // label and markers
                                 layer.IsLabeled = polyline.ShowRiverMiles;
@@ -490,7 +490,7 @@ namespace EVRALIX.EE
                             // the first one.
                             foreach (object o in m_selection.Objects)
                                 if (o is Polyline3D)
-                                    (o as Polyline3D).CreateRiverMiles(polyline.Parent, null, interval, factor, offset);
+                                    (o as Polyline3D).CreateRiverMiles(polyline.Parent, null, interval, factor);
 
                             // label and markers
                             layer.IsLabeled = polyline.ShowRiverMiles;
@@ -681,7 +681,7 @@ namespace EVRALIX.EE
                 m_view_changed = true;
 
                 // Outside the polyline modes a click starts a zoom rectangle.
-                m_draw = DrawMode.Rectangle;
+                m_draw = DrawMode.Box;
             }
 
             // Any cursor set above is undone here, so the cursor seen after this call is never

@@ -151,7 +151,7 @@ namespace EVRALIX.EE
       {
         // Clear transient draw visuals; the selection draw modes
         // (Rectangle/Line/Polygon) persist.
-        if (m_draw != DrawMode.Rectangle
+        if (m_draw != DrawMode.Box
             && m_draw != DrawMode.Line
             && m_draw != DrawMode.Polygon)
           m_draw = DrawMode.None;

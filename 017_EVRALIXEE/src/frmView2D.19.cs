@@ -285,7 +285,7 @@ namespace EVRALIX.EE
                 m_startdraw = true;
             }
 
-            m_draw = spline ? DrawMode.Spline : DrawMode.Polyline;
+            m_draw = spline ? DrawMode.Face : DrawMode.Polyline;
             m_poly.Add(curpt);
 
             glControl1.Invalidate();

@@ -167,7 +167,7 @@ namespace EVRALIX.EE
             break;
           case Common.OpenGL.MouseMode.Zoom:
             SaveView(); 
-            m_draw = Common.Enums.DrawMode.DrawRectangle;
+            m_draw = Common.Enums.DrawMode.Box;
             m_view_changed = true;
             break;
           case Common.OpenGL.MouseMode.Pan:
@@ -252,7 +252,7 @@ namespace EVRALIX.EE
             m_draw = Common.Enums.DrawMode.Line;
             break;
           case Common.OpenGL.MouseMode.SelectByRectangle:
-            m_draw = Common.Enums.DrawMode.DrawRectangle;
+            m_draw = Common.Enums.DrawMode.Box;
             break;
           case Common.OpenGL.MouseMode.SelectByPolygon:
           case Common.OpenGL.MouseMode.DrawPolyline:
@@ -277,7 +277,7 @@ namespace EVRALIX.EE
               m_poly = new Polyline3D(PolylineType.Spline) { ShowMarkers = true, IsEditable = true };
               m_startdraw = true;
             }
-            m_draw = Common.Enums.DrawMode.DrawSplinedPolygon;
+            m_draw = Common.Enums.DrawMode.Face;
             m_poly.Add(pos);
             glControl1.Invalidate();
             break;
@@ -352,7 +352,7 @@ namespace EVRALIX.EE
             m_temp_mode = Common.OpenGL.MouseMode.Zoom;
             Cursor = Cursors.Cross;
             m_view_changed = true;
-            m_draw = Common.Enums.DrawMode.DrawRectangle;
+            m_draw = Common.Enums.DrawMode.Box;
           }
 
           else

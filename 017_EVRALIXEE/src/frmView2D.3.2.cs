@@ -86,7 +86,7 @@ namespace EVRALIX.EE
             }
             else if (m_active_mode == Common.OpenGL.MouseMode.SelectCell)
             {
-                if (m_draw == EVRALIX.Common.Enums.DrawMode.RubberLine)
+                if (m_draw == EVRALIX.Common.Enums.DrawMode.Line)
                 {
                     // Shift held adds to the current selection; without Shift the selection is
                     // replaced. The same rule applies to the other selection modes below.
@@ -95,14 +95,14 @@ namespace EVRALIX.EE
             }
             else if (m_active_mode == Common.OpenGL.MouseMode.SelectElement)
             {
-                if (m_draw == EVRALIX.Common.Enums.DrawMode.RubberRectangle)
+                if (m_draw == EVRALIX.Common.Enums.DrawMode.Box)
                 {
                     MultiSelectTool((ModifierKeys & Keys.Shift) == 0);
                 }
             }
             else if (m_active_mode == Common.OpenGL.MouseMode.SelectContour)
             {
-                if (m_draw == EVRALIX.Common.Enums.DrawMode.RubberPolygon)
+                if (m_draw == EVRALIX.Common.Enums.DrawMode.Polygon)
                 {
                     MultiSelectTool((ModifierKeys & Keys.Shift) == 0);
                 }
@@ -117,7 +117,7 @@ namespace EVRALIX.EE
                 if (m_active_mode == EVRALIX.Common.OpenGL.MouseMode.Measure && e.Button == MouseButtons.Right)
                 {
                     // In Measure mode only a right-button release finishes a spline measurement.
-                    if (m_draw == Common.Enums.DrawMode.LinesPolyspline) MultiSelectTool((ModifierKeys & Keys.Shift) == 0);
+                    if (m_draw == Common.Enums.DrawMode.Face) MultiSelectTool((ModifierKeys & Keys.Shift) == 0);
                 }
             }
             if (m_active_mode == Common.OpenGL.MouseMode.MovePoint)
@@ -129,7 +129,7 @@ namespace EVRALIX.EE
             {
                 // Polyline, spline and floor-polyline drawing stay active across releases because
                 // they take several clicks. Every other rubber shape ends here.
-                if (m_draw != EVRALIX.Common.Enums.DrawMode.LinesPolyline && m_draw != EVRALIX.Common.Enums.DrawMode.LinesPolyspline && m_draw != EVRALIX.Common.Enums.DrawMode.PolylineOnFloor)
+                if (m_draw != EVRALIX.Common.Enums.DrawMode.Polyline && m_draw != EVRALIX.Common.Enums.DrawMode.Face && m_draw != EVRALIX.Common.Enums.DrawMode.Polyline)
                 {
                     m_draw = Common.Enums.DrawMode.None;
                 }

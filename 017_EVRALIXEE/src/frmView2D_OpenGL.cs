@@ -20,9 +20,9 @@ namespace EVRALIX.EE
         public void DrawCursor()
         {
             // A polyline that is being drawn is shown only once it has at least two points.
-            // PolySelection is left out here because its case below draws the same polyline as
-            // smooth lines.
-            if (m_poly != null && m_poly.Points.Count > 1 && m_draw != DrawMode.None && m_draw != DrawMode.PolySelection)
+            // Face is left out here because its case below draws the same polyline as smooth
+            // lines.
+            if (m_poly != null && m_poly.Points.Count > 1 && m_draw != DrawMode.None && m_draw != DrawMode.Face)
             {
                 GL.Color3(Color.Black);
                 m_poly.Draw(m_viewer, _toViewer, Color.Black, 1f, Color.Red, 4f);
@@ -44,7 +44,7 @@ namespace EVRALIX.EE
                     GL.Color3(Color.Black);
                     m_viewer.DrawLine(m_prev, m_current, _toViewer);
                     break;
-                case DrawMode.Rectangle:
+                case DrawMode.Box:
                     GL.Color3(Color.Black);
                     // The rectangle corners are passed straight through with an identity
                     // modelview, and the matrix is pushed and popped so the map transform is
@@ -55,15 +55,11 @@ namespace EVRALIX.EE
                     m_viewer.DrawRectangle(m_prevdraw, m_currentdraw, Color.Black, _toViewer);
                     GL.PopMatrix();
                     break;
-                case DrawMode.SelectionPoly:
+                case DrawMode.Polygon:
                     GL.Color3(Color.Black);
                     m_viewer.DrawOutline(m_poly, m_current, _toViewer);
                     break;
-                case DrawMode.LineOrthogon:
-                    GL.Color3(Color.Black);
-                    m_viewer.DrawLine(m_prev, m_current, _toViewer);
-                    break;
-                case DrawMode.MouseSelection:
+                case DrawMode.Connection:
                     GL.Color3(Color.Red);
                     m_viewer.DrawPolygon(new Pen(Color.Red, 2), Brushes.Red, 1, 5, m_PtNE.X, m_PtNE.Y, _toViewer);
                     m_viewer.DrawPolygon(new Pen(Color.Red, 2), Brushes.Red, 1, 5, m_current.X, m_current.Y, _toViewer);
@@ -72,7 +68,7 @@ namespace EVRALIX.EE
                     GL.LineWidth(2.0f);
                     m_viewer.DrawLine(m_PtNE, m_current, _toViewer);
                     break;
-                case DrawMode.PolySelection:
+                case DrawMode.Face:
                     GL.Color3(Color.Black);
                     m_poly.DrawSmoothLines(m_viewer, _toViewer);
                     break;

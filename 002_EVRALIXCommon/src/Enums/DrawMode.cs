@@ -27,5 +27,9 @@ namespace EVRALIX.Common.Enums
         TextEditer,
         CrimeScene,
         ShowVelocity,
+        // The plan view's previews: a spline (smooth-line) polyline, and a cell connection
+        // marked at both ends.
+        Face,
+        Connection,
     }
 }

@@ -975,6 +975,47 @@ namespace EVRALIX.Common.Geometry
             }
         }
 
+        /// <summary>
+        /// The scene form of Draw(viewer, trans, line, width, point, size): the stroke through the
+        /// points (closed when the polyline is), the points as marks, the last selected point larger.
+        /// </summary>
+        public void BakeEditor(List<EVRALIX.Visualization.Layers.ShapeSetLayer.Shape> shapes, ICoordinateTransformation trans,
+            Color line, float width, Color point, float size)
+        {
+            if (m_points.Count == 0) return;
+            var pts = new List<Vector3d>(m_points.Count + 1);
+            foreach (Point3D p in m_points) pts.Add(PolylineShapeBridge.ToView(trans, p.X, p.Y));
+            if (m_points.Count > 1 && width > 0)
+            {
+                var stroke = new List<Vector3d>(pts);
+                if (m_closed) stroke.Add(pts[0]);
+                shapes.Add(new EVRALIX.Visualization.Layers.ShapeSetLayer.Stroke(stroke.ToArray(), new EVRALIX.Visualization.Styles.PenStyle(line, width)));
+            }
+            if (size > 0) SelectionShapeBridge.BakeMarks(shapes, pts, point, size);
+            if (m_point_id >= 0 && m_point_id < pts.Count) SelectionShapeBridge.BakeMarks(shapes, new[] { pts[m_point_id] }, point, 8.0f);
+        }
+
+        /// <summary>The scene form of DrawSmoothLines(viewer, trans): the spline (or the points) in the polyline's pen.</summary>
+        public void BakeSmoothLines(List<EVRALIX.Visualization.Layers.ShapeSetLayer.Shape> shapes, ICoordinateTransformation trans)
+        {
+            if (m_pen == null || m_points.Count < 2) return;
+            var pts = new List<Vector3d>();
+            if (m_type == PolylineType.Spline && m_spline_ready && m_points.Count > 2)
+            {
+                int refines = (int)(m_refines * m_points.Count);
+                for (int i = 0; i <= refines; i++)
+                {
+                    Point3D p = this.BSplineVertex((float)i / refines);
+                    pts.Add(PolylineShapeBridge.ToView(trans, p.X, p.Y));
+                }
+            }
+            else
+            {
+                foreach (Point3D p in m_points) pts.Add(PolylineShapeBridge.ToView(trans, p.X, p.Y));
+            }
+            shapes.Add(new EVRALIX.Visualization.Layers.ShapeSetLayer.Stroke(pts.ToArray(), new EVRALIX.Visualization.Styles.PenStyle(m_pen.Color, m_pen.Width)));
+        }
+
         public void DrawSmoothLines(View2D viewer, ICoordinateTransformation trans, Color line, float width)
         {
             GL.LineWidth(width);

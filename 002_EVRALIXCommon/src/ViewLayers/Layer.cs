@@ -202,6 +202,9 @@ namespace EVRALIX.Common.ViewLayers
 		/// <summary>Whether the layer takes the view's time when the view steps through time.</summary>
 		public virtual bool FollowsViewTime { get { return false; } }
 
+		/// <summary>Takes the view's time: Time becomes the days from BaseDate.</summary>
+		public virtual void SetTime(DateTime time) { Time = time.Subtract(BaseDate).TotalDays; }
+
 		/// <summary>The date the layer's times count days from (Time 1.5 is 36 hours after it).</summary>
 		public DateTime BaseDate { get; set; }
 
