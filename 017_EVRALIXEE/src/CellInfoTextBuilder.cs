@@ -234,7 +234,7 @@ namespace EVRALIX.EE
             // Cell info (coordinates, projection)
             cellInfo.Append(cell.CellInfo(toUtm));
 
-            EVRALIX.Common.UnitConversion.Units activeDepthDisplayUnits = GetActiveLayerDisplayUnits(layers, Parameters.BELV);
+            EVRALIX.Common.UnitConversion.Units activeDepthDisplayUnits = GetActiveLayerDisplayUnits(layers, Parameters.Bottom_Elevation);
             // Water depth falls back to the units of a visible BELV layer when no MAXHEAD layer
             // has explicit units. Both are null when no EE_Surface sets an abbreviation.
             EVRALIX.Common.UnitConversion.Units activeWaterDepthDisplayUnits = GetActiveLayerDisplayUnits(layers, Parameters.WaterDepth) ?? activeDepthDisplayUnits;
@@ -243,7 +243,7 @@ namespace EVRALIX.EE
             // time-varying arrays from Results instead.
             if (timeIdx == 0)
             {
-                Parameter belvParam = model.GetParameter(Parameters.BELV);
+                Parameter belvParam = model.GetParameter(Parameters.Bottom_Elevation);
                 // Unit precedence is the visible layer's choice, then the parameter's
                 // DisplayUnits, then DisplayValue. With no units the prefix prints as empty.
                 EVRALIX.Common.UnitConversion.Units belvDisplay = activeDepthDisplayUnits ?? belvParam.DisplayUnits;
@@ -274,7 +274,7 @@ namespace EVRALIX.EE
                 // static cell values here.
                 if (bottomElevation != null)
                 {
-                    Parameter belvParam = model.GetParameter(Parameters.BELV);
+                    Parameter belvParam = model.GetParameter(Parameters.Bottom_Elevation);
                     EVRALIX.Common.UnitConversion.Units belvDisplay = activeDepthDisplayUnits ?? belvParam.DisplayUnits;
                     // Results arrays are indexed by cell.ID - 1, so cell 1 reads element 0.
                     double botElevDisplay = belvDisplay != null
@@ -392,7 +392,7 @@ namespace EVRALIX.EE
 
             // BELV and MAXHEAD are skipped on ordinary layers because the header already shows
             // them. Composite and vector layers, and MAXHEAD with ice, are still listed.
-            if (data == null || (!(lyr is EVRALIX.EFDC.CompositeLayer) && !(lyr is CompositeVector) && (parameter.ID == Parameters.BELV || (parameter.ID == Parameters.WaterDepth && !lyr.UseIce))))
+            if (data == null || (!(lyr is EVRALIX.EFDC.CompositeLayer) && !(lyr is CompositeVector) && (parameter.ID == Parameters.Bottom_Elevation || (parameter.ID == Parameters.WaterDepth && !lyr.UseIce))))
                 return cellInfo.ToString();
 
             // Every value below prints with the default numeric format, whatever format the caller

@@ -207,7 +207,6 @@ namespace EVRALIX.EE
                 if (m_legend.Visible)
                 {
                     m_legend.Refresh(m_model, m_layers, timeControl1.ToString(), m_viewer);
-                    m_legend.UpdateSize();
                     m_legend.Invalidate();
                 }
 

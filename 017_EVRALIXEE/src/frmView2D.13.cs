@@ -167,7 +167,7 @@ namespace EVRALIX.EE
                     timeControl1.SetTime(timeValue);
                 // timeIdx is reused. When morphology is on, the BE lookup below overwrites it, and
                 // habitat layers receive that index.
-                m_model.GetTimes(Parameters.DEP, time, out timeIdx, false, -1);
+                m_model.GetTimes(Parameters.WaterDepth, time, out timeIdx, false, -1);
 
                 // Depth and bottom elevation are only read for indices above 0.
                 if (m_model.Results.IsOutputWSReady && timeIdx > 0)
@@ -175,7 +175,7 @@ namespace EVRALIX.EE
 
                 if (m_model.IsMorphologyOn)
                 {
-                    m_model.GetTimes(Parameters.BE, time, out timeIdx, false, -1);
+                    m_model.GetTimes(Parameters.Bottom_Elevation, time, out timeIdx, false, -1);
                     if (m_model.Results.IsOutputWCReady && timeIdx > 0)
                         m_model.Results.GetBottomElevation((double)time, timeIdx, null, false);
                 }
@@ -246,8 +246,7 @@ namespace EVRALIX.EE
                 FieldRequest.FromLayer(side, side.Parameter.ID, VerticalMode.DomainFor(side.Parameter)),
                 when,
                 side,
-                side.ID,
-                sourceBackedOnly: true);
+                side.ID);
 
         public void GetLayerTimes(EFDC_Layer layer, double time, out int timeIdx, out double curTime)
         {
@@ -328,7 +327,7 @@ namespace EVRALIX.EE
             // are always rebound.
             bool skip = !layer.IsVisible || layer.FixedTime
                 || (!force && layer.TimeIdx != 0 && layer.Time == time);
-            if (layer.Parameter.ID == Parameters.MORPH_TIME)
+            if (layer.Parameter.ID == Parameters.Bottom_Elevation)
                 skip = false;
             if (skip)
                 return;
@@ -355,8 +354,7 @@ namespace EVRALIX.EE
                         FieldRequest.FromLayer(layer, layer.Parameter.ID, VerticalMode.DomainFor(layer.Parameter)),
                         new TimeRef(curTime, timeIdx),
                         layer,
-                        layer.ID,
-                        sourceBackedOnly: !isAnimate);
+                        layer.ID);
                     layer.Viewer = m_viewer;
 
                     // The color range is fitted to the part of the world currently visible in the
@@ -377,6 +375,42 @@ namespace EVRALIX.EE
         {
             // This only detaches the frame from the GL control. m_frames is not changed here.
             glControl1.Controls.Remove(frame);
+        }
+
+        /// <summary>
+        /// Asks for a cell (L index, or J and I), selects it and, when zooming is on, centres the
+        /// view on it with the chosen number of cells across.
+        /// </summary>
+        void GoToCell()
+        {
+            bool useIJ = false, zoom = true;
+            string text = "";
+            int nCells = 8;
+            var dlg = new frmGotoCell();
+            SetControlCenter(dlg);
+            if (dlg.ShowDialog(this) != DialogResult.OK) return;
+            dlg.GetValues(ref useIJ, ref text, ref zoom, ref nCells);
+            text = text.Trim();
+            string[] parts = text.Split(new[] { ' ', ',', '.', ':', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            Cell cell = null;
+            // L numbers are entered 1-based; Grid.Cell(int) takes a 0-based index.
+            if (!useIJ && int.TryParse(text, out int l)) cell = m_model.Grid.Cell(l - 1);
+            else if (useIJ && parts.Length > 1) cell = m_model.Grid.Cell(Utilities.ParseInt(parts[0], 0), Utilities.ParseInt(parts[1], 0));
+            if (cell == null)
+            {
+                DialogService.Show("Bad cell index.", EE_Config.ApplicationName());
+                return;
+            }
+            m_selection.Clear(false);
+            m_selection.Add(cell);
+            if (zoom)
+            {
+                if (nCells < 1) nCells = 1;
+                double hx = nCells * cell.DX / 2.0, hy = nCells * cell.DY / 2.0;
+                ViewExtent(new EVRALIX.Bounds(cell.Xc - hx, cell.Xc + hx, cell.Yc - hy, cell.Yc + hy).Transform(_toViewer), false, 0.0);
+            }
+            GetCellInfo(true);
+            glControl1.Invalidate();
         }
 
         void GotoTime()

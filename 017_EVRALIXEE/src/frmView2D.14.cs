@@ -103,7 +103,7 @@ namespace EVRALIX.EE
                 if (g.Parameter != null)
                 {
                     // Volume statistics only apply to water-level parameter groups.
-                    btnGeneralStatisticsVolume.Enabled = g.Parameter.Group == ParameterGroup.HydrodynamicsLevel || g.Parameter.Group == ParameterGroup.HydrodynamicsWaterLevel;
+                    btnGeneralStatisticsVolume.Enabled = g.Parameter.Group == EVRALIX.Common.Enums.Group.WaterLevel;
                     btnGeneralStatistics.Enabled = g is EE_Surface || g is LPTLayer || g is EE_Vector2D;
                     btn2DHGeneralStatistics.Enabled = btnGeneralStatisticsVolume.Enabled || btnGeneralStatistics.Enabled;
                 }

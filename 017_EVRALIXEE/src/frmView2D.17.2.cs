@@ -92,11 +92,11 @@ namespace EVRALIX.EE
                 // These groups fall through with isValid still false, so they are rejected unless
                 // the VPTS branch below re-enables them.
                 case Group.Toxics:
-                case Group.Sediments:
+                case Group.SedimentBed:
                 case Group.WaterQuality:
-                case Group.Epibenthic:
-                case Group.ExternalInput:
-                case Group.Optional:
+                case Group.SedimentDiagenesis:
+                case Group.Fields:
+                case Group.UNDEFINED:
                     break;
                 default:
                     isValid = true;
@@ -107,15 +107,15 @@ namespace EVRALIX.EE
             {
                 switch (group)
                 {
-                    case Group.ParticleTracking:
-                    case Group.VPTS:
-                    case Group.VPTS_WQ:
+                    case Group.LPT:
+                    case Group.TimeSeries:
+                    case Group.WaterQuality:
                         isValid = true;
                         break;
                 }
                 // This check runs after the switch, so Waveway and parameter 1300 stay rejected in
                 // VPTS mode even if an earlier branch accepted them.
-                if (group == Group.Waveway || (int)lyr.Parameter.ID == 1300)
+                if (group == Group.WaveParams || (int)lyr.Parameter.ID == 1300)
                     isValid = false;
             }
             if (isValid)

@@ -307,7 +307,7 @@ namespace EVRALIX.EE
       m_watermarkOverlay = new ImageOverlay();
       m_controller.Overlays.Add(m_watermarkOverlay);
       // The watermark is shown only when the parent is the main form.
-      var watermark = m_parent is EVRALIX.EE_UI.frmMain ? DemoWatermark.WaterMark() : null;
+      var watermark = m_parent is frmMain ? DemoWatermark.WaterMark() : null;
       if (watermark != null)
       {
         m_watermarkOverlay.Image = EVRALIX.Common.ViewLayers.MapLayerBridge.ToImageBuffer(watermark);
@@ -440,9 +440,9 @@ namespace EVRALIX.EE
         adapter.RenderEnabled = false;
 
       // World -> layer-local.
-      adapter.WorldToLayer = w => new Point3D(w.X - m_viewer.Bounds.MapOffsetX, w.Y - m_viewer.Bounds.MapOffsetY, w.Z);
-      // World distance = pixels / PixelsPerMapUnit.
-      adapter.WorldToLayerDistance = px => px / m_viewer.PixelsPerMapUnit;
+      adapter.WorldToLayer = w => m_viewer.TransformPoint(new Point3D(w.X, w.Y, w.Z), _fromViewer);
+      // World distance from pixels, through the viewer's scale.
+      adapter.WorldToLayerDistance = px => m_viewer.Distance((float)px, _fromViewer);
     }
 
     void OnLibraryContextRequested(object sender, ContextRequest request)

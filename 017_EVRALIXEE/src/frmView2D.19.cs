@@ -164,7 +164,7 @@ namespace EVRALIX.EE
             glControl1.MakeCurrent();
 
             // ✅ Attach GL to the provider immediately
-            GLSurface.Attach(glControl1);
+            EVRALIX.Common.SystemHelpers.GLSurface.Attach(glControl1);
 
             EnsureInteraction();
         }

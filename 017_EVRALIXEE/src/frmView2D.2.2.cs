@@ -108,7 +108,6 @@ namespace EVRALIX.EE
           time_str = m_manager.TimeArray.ToString();
 
         m_legend.Refresh(m_model, m_layers, time_str, m_viewer);
-        m_legend.UpdateSize();
         m_legend.Invalidate();
         ((Control)m_legend).Update();
       }

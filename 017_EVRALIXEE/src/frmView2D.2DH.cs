@@ -143,8 +143,8 @@ namespace EVRALIX.EE {
 			if (lyr != null && lyr is EVRALIX.EFDC_Layer) {
 				EVRALIX.EFDC_Layer layer = (EVRALIX.EFDC_Layer)lyr;
 				if (layer.Parameter != null) {
-					btnGeneralStatisticsVolume.Enabled = layer.Parameter.Group == EVRALIX.EFDC.ParameterGrouping.Hydrodynamic
-					  || layer.Parameter.Group == EVRALIX.EFDC.ParameterGrouping.BedMorphology;
+					btnGeneralStatisticsVolume.Enabled = layer.Parameter.Group == EVRALIX.Common.Enums.Group.WaterLevel
+					  || layer.Parameter.Group == EVRALIX.Common.Enums.Group.Bottom;
 					btnGeneralStatistics.Enabled = layer is EVRALIX.EFDC.EE_Surface || layer is EVRALIX.EFDC.LPTLayer || layer is EVRALIX.EFDC.EE_Vector2D;
 					// The combined statistics button is on whenever either kind of statistics
 					// applies.
@@ -227,9 +227,6 @@ namespace EVRALIX.EE {
 			if (m_unit == unit_system) return;
 
 			m_unit = unit_system;
-			if (m_viewer != null) {
-				m_viewer.ChangeUnitSystem(unit_system);
-			}
 			if (m_layers != null) {
 				m_layers.ChangeUnitSystem(unit_system);
 			}

@@ -267,7 +267,7 @@ namespace EVRALIX.EE
 					var utm = ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(zone, zone > 0);
 					_toUtm = ctFactory.CreateFromCoordinateSystems(_modelCoordSys, utm);
 					break;
-				case CoordSysOpt.CPP:
+				case CoordSysOpt.UserDefined:
 					_modelCoordSys = m_model.Grid.CoordSys;
 					_viewCoordSys = _modelCoordSys;
 					if (_modelCoordSys != null)

@@ -214,7 +214,7 @@ namespace EVRALIX.EE
                 if (so.Type == ObjectType.PropWashShip)
                 {
                     var ship = (ShipInfo)so.Objects[0];
-                    ship.ShowAllTracks = false;
+                    ship.ShipInfoData.ShowAllTracks = false;
                     var shipIndex = so.Indices[0];
                     ShipTrack track = null;
                     var trackIndex = 0;

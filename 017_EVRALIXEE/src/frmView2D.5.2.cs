@@ -122,7 +122,7 @@ namespace EVRALIX.EE
                     // Layer time is counted in days after BaseDate. For example, Time 1.5 gives
                     // BaseDate plus 36 hours, and that is where the ship's position is tested.
                     DateTime dt = layer.BaseDate.AddDays(layer.Time);
-                    shipInfo.IsCloseTo(editLayer, pt.X, pt.Y, pixel_distance, dt: dt);
+                    shipInfo.IsCloseTo(editLayer, pt.X, pt.Y, (float)pixel_distance, null, dt);
                 }
 
                 currentSeletedObject = (SelectedObject)m_selection[0];
@@ -415,7 +415,7 @@ namespace EVRALIX.EE
                     // For withdrawal/return cells the group view is offered only under time-series
                     // control. Other boundary types always show it.
                     if (obj1 is BcWRPair wrCell)
-                        showLookup = wrCell.Control.Type == EFDC.Control.ControlEnum.TimeSeries;
+                        showLookup = wrCell.Options.FlowSeriesId > 0;
                     if (showLookup)
                         AddContextMenuItem("View Boundary Group", EditOptions.ViewBcGroup, cell, pt);
 
@@ -448,12 +448,8 @@ namespace EVRALIX.EE
                     else if (obj1 is BcStructCell)
                     {
                         BcStructCell bc = (BcStructCell)obj1;
-                        // A structure lookup table is offered only when the group's flow control
-                        // is not one of the four precalculated types.
-                        if (bc.Group.FlowControlType != FlowControlType.Precalculated
-                            && bc.Group.FlowControlType != FlowControlType.PrecalculatedBidirectional
-                            && bc.Group.FlowControlType != FlowControlType.PrecalculatedDirection
-                            && bc.Group.FlowControlType != FlowControlType.PrecalculatedBidirectionalDirection)
+                        // A structure lookup table is offered only when the cell refers to one.
+                        if (bc.Options.TableControlId > 0)
                         {
                             AddContextMenuItem("View Cell Lookup Table", EditOptions.ViewBcCellLookupTable, cell, pt);
                         }
@@ -464,7 +460,7 @@ namespace EVRALIX.EE
                             // Opening and sill views need loaded boundary output and a
                             // structure-type control. The null check covers structures with no
                             // control.
-                            if (bc.Control is not null && bc.Control.Type == EFDC.Control.ControlEnum.Structure)
+                            if (bc.Control is not null && bc.Control.Rules is not null)
                             {
                                 AddContextMenuItem("View Opening States", EditOptions.ViewOpeningStates, cell, pt);
                                 AddContextMenuItem("View Opening Heights", EditOptions.ViewOpeningHeight, cell, pt);

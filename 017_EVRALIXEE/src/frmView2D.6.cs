@@ -306,8 +306,7 @@ namespace EVRALIX.EE
                     {
                         // The dialog edits the layer blocks of all picked cells. The mask layer is
                         // redrawn and the model is reported only if it closes with OK.
-                        EVRALIX.EFDC.frmLayerBlock f = new EVRALIX.EFDC.frmLayerBlock(m_model, pickedCells);
-                        f.OnShowCell += ShowWorkingCell;
+                        frmLayerBlock f = new frmLayerBlock(m_model, pickedCells);
                         SetControlCenter(f);
                         if (f.ShowDialog(this) == DialogResult.OK)
                         {
@@ -484,7 +483,7 @@ namespace EVRALIX.EE
                 case EditOptions.AddBcGroup:
                     {
                         // A new group gets all picked cells, with type FLOW.
-                        BoundaryEdits.AddNewBcGroup(m_parent, m_model, pickedCells.ToArray(), current as BoundaryLayer, BoundaryType.FLOW);
+                        BoundaryEdits.AddNewBcGroup(m_parent, m_model, pickedCells.ToArray(), current as BoundaryLayer, BoundaryType.Flow);
                         break;
                     }
                 case EditOptions.AddBcCellAdjacent:
@@ -617,7 +616,12 @@ namespace EVRALIX.EE
                         if (m_selection.Objects.Count > 0 && (m_selection[0] is TextLabel))
                         {
                             if (current is BoundaryLayer)
-                                (current as BoundaryLayer).EditLabel(m_selection[0] as TextLabel);
+                            {
+                                // A boundary label is its group's Tag, edited with the group.
+                                var repo = m_model.BoundaryConditionRepository;
+                                BoundaryEdits.EditBcGroupLabel(MdiParent, repo.BcGroupLevel.Cast<BoundaryGroupBase>().Concat(repo.BcGroupPointSource).Concat(repo.BcGroupWR)
+                                    .Concat(repo.BcGroupStruct).Concat(repo.BcGroupJet).FirstOrDefault(g => g.Tag == m_selection[0]));
+                            }
                             else if (current is LabelLayer)
                                 (current as LabelLayer).EditLabel(m_selection[0] as TextLabel);
                         }

@@ -424,7 +424,7 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
 		}
 		else
 		{
-			if (layer.Parameter.ID == Parameters.EFDC_RHO)
+			if (layer.Parameter.ID == Parameters.WaterDensity)
 			{
 				title = string.Format("{0}", layer.Parameter.Name);
 				series.YAxis = new ChartAxis(chart, DockStyle.Left, true, title, new Units[] { new UnitDensityKilogramPerCubicMeter(), new UnitDensityKilogramPerCubicMeter() });
@@ -438,7 +438,7 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
 				if (layer.Parameter.ID == Parameters.Tracer)
 				{
 					// ClassOption is one-based, so ClassOption 1 reads the unit from Classes[0].
-					chart.LeftAxis = new ChartAxis(chart, DockStyle.Left, true, layer.Parameter.Name, new Units[] { layer.Model.TracerModule.Classes[layer.ClassOption - 1].Unit, layer.Model.TracerModule.Classes[layer.ClassOption - 1].Unit });
+					chart.LeftAxis = new ChartAxis(chart, DockStyle.Left, true, layer.Parameter.Name, new Units[] { (Units)layer.Model.TracerModule.Classes[layer.ClassOption - 1].Unit, (Units)layer.Model.TracerModule.Classes[layer.ClassOption - 1].Unit });
 				}
 				else
 				{
@@ -456,7 +456,7 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
 		series2.Title = "Volume";
 		series2.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time", new Units[] { new UnitTimeDay(), new UnitTimeDay() });
 		// Tracer volume is shown in cubic metres, and other groups in million cubic metres.
-		if (layer.Parameter.Group == ParameterGroup.Tracer)
+		if (layer.Parameter.Group == EVRALIX.Common.Enums.Group.Tracer)
 		{
 			series2.YAxis = new ChartAxis(chart, DockStyle.Right, true, "Volume", new Units[] { new UnitVolumeCubicMeter(), new UnitVolumeCubicMeter() });
 			chart.RightAxis = new ChartAxis(chart, DockStyle.Right, true, "Volume", new Units[] { new UnitVolumeCubicMeter(), new UnitVolumeCubicMeter() });

@@ -85,10 +85,8 @@ namespace EVRALIX.EE
 
         public void DrawSelection(bool isGridEditing)
         {
-            GL.LineWidth(2.0f);
-            GL.Color3(Color.Black);
-            m_selection.Draw(m_viewer, _toViewer, 0f, isGridEditing);
-            GL.LineWidth(1.0f);
+            // The selection glyphs are drawn by the scene's selection layers.
+            SyncSelection();
         }
 
         public void DrawRasters()
@@ -293,25 +291,8 @@ namespace EVRALIX.EE
 
         public void DrawWeightingStations()
         {
-            for (int i = m_layers.Count - 1; i >= 0; i--)
-            {
-                object ob = m_layers[i];
-                if (ob is EFDC.StationLayer)
-                {
-                    EFDC.StationLayer wml = ob as EFDC.StationLayer;
-                    if (wml.IsVisible)
-                    {
-                        // The parameter IDs 555, 519 and 1214 each select which module's station
-                        // map is drawn. A station layer with any other ID draws nothing here.
-                        if ((int)wml.Parameter.ID == 555)
-                            m_model.WindModule.WindMap.Draw(m_viewer, _toViewer);
-                        else if ((int)wml.Parameter.ID == 519)
-                            m_model.AtmModule.AtmMap.Draw(m_viewer, _toViewer);
-                        else if ((int)wml.Parameter.ID == 1214)
-                            m_model.IceModule.IceMap.Draw(m_viewer, _toViewer);
-                    }
-                }
-            }
+            // The station labels are drawn by the scene's station layer.
+            SyncWeightingStations();
         }
 
         private double VectorScale(float scale)

@@ -800,7 +800,7 @@ namespace EVRALIX.Common.ViewLayers
 			LayerRemoved?.Invoke(this, EventArgs.Empty);
 		}
 
-		protected virtual void OnPropertiesChanged(object sender, EventArgs e)
+		public virtual void OnPropertiesChanged(object sender, EventArgs e)
 		{
 			IsReDrawn = false;
 			PropertiesChanged?.Invoke(sender, e);
