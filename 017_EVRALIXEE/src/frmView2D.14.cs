@@ -315,7 +315,7 @@ namespace EVRALIX.EE
                             Legend = new EE_LegendAdapter(this),
                             OpenLegendMenu = () => EditSetting(),
                             DefaultLegendPlacement = DefaultLegendPlacement,
-                            RenderCompass = EVRALIX.Common.Graphics.Controls.CompassRenderer.RenderBitmap,
+                            RenderCompass = key => EVRALIX.Controls.NorthArrowCompass.Render(key),
                             ScaleBarInitiallyVisible = false,
                             ScaleBarRowName = "Scale Bar",
                         });

@@ -241,7 +241,6 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater
 		// layerControl1
 		// 
 		layerControl1.AccessibleName = "Layer Control";
-		layerControl1.Bounds = bounds2;
 		layerControl1.Caption = "Layer Control";
 		layerControl1.Control = null;
 		layerControl1.EditingLayer = null;
