@@ -663,6 +663,26 @@ namespace EVRALIX.EE
                         }
                         break;
                     }
+                case EditOptions.FlipLabelHAlign:
+                case EditOptions.FlipLabelVAlign:
+                    {
+                        if (m_selection.Objects.Count <= 0) return;
+                        TextLabel lab = m_selection[0] as TextLabel;
+                        if (lab == null) return;
+                        if (opt.Option == EditOptions.FlipLabelHAlign)
+                            lab.FlipHorizontalAlignment();
+                        else
+                            lab.FlipVerticalAlignment();
+                        current?.ReDraw();
+                        glControl1.Invalidate();
+                        break;
+                    }
+                case EditOptions.CopyCellProperties:
+                    {
+                        // Copy mode: Ctrl+click takes a cell's values and Ctrl+right-click pastes them.
+                        ChangeMouseModeState(MouseMode.CopyCellProperties);
+                        break;
+                    }
                 case EditOptions.TurnOffLabel:
                     {
                         // Returning here has the same effect as break, because modelIsUpdated is
