@@ -26,7 +26,7 @@ namespace EVRALIX.EE
     private void AddLayer_Click(object sender, EventArgs e)
     {
       double time = this.timeControl1.GetTime(this.m_model.JsonInputData.RunControl.Timing.BaseDate);
-      frmViewOpt frmViewOpt = new frmViewOpt(this, m_manager, time, this.m_model, this.layerControl1, this.m_layers);
+      frmViewOpt frmViewOpt = new frmViewOpt(this, m_manager, time, this.m_model, this.layerControl1, this.m_layers, false);
       //relabel selected view options control.
       frmViewOpt.Text = "2DH View Option";
       frmViewOpt.Icon = this.Icon;
