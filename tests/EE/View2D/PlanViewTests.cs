@@ -110,8 +110,8 @@ namespace EVRALIX.Tests.EE
             foreach (Cell c in model.Grid.Cells)
                 Assert.That(wse.Data[c.ID - 1] - wse.Data[first.ID - 1], Is.EqualTo(0.5f * (c.Col - first.Col)).Within(1e-4f));
             Assert.That(wse.Contour.Levels, Is.Not.Empty);
-            Assert.That(wse.Contour.Levels.Min(), Is.GreaterThanOrEqualTo(wse.Data.Min()).Within(1e-4f));
-            Assert.That(wse.Contour.Levels.Max(), Is.LessThanOrEqualTo(wse.Data.Max()).Within(1e-4f));
+            Assert.That(wse.Contour.Levels.Min(), Is.GreaterThanOrEqualTo(wse.Data.Min() - 1e-4f));
+            Assert.That(wse.Contour.Levels.Max(), Is.LessThanOrEqualTo(wse.Data.Max() + 1e-4f));
         }
 
         [Test]
