@@ -56,15 +56,18 @@ namespace EVRALIX.EE
       GL.PushAttrib(AttribMask.EnableBit);
       FocusOnObject();
 
-      // Draw order sets stacking: background first, then vectors, connections, cursor, selection,
-      // stations and text on top.
-      ResetDrawLayers();
-      DrawBackground();
-      DrawVectors();
-      DrawCursor();
-      DrawSelection(m_GridEditing);
-      DrawWeightingStations();
-      DrawTexts();
+      // The retained scene draws, in its layer order, the background, the layer stack, the rose
+      // leaders, the previews, the cursor, the selection and the stations; SyncScene brings them
+      // up to date first, except while an overlay is being dragged.
+      if (m_scene != null)
+      {
+        if (m_controller == null || !m_controller.IsOverlayDragging)
+        {
+          m_scene.InvalidateWorld();
+          SyncScene();
+        }
+        MapLayerBridge.TryRenderFrame(m_viewer, m_scene, m_viewer.BackgroundColor);
+      }
       
       if (m_scalebar != null)
         m_scalebar.Invalidate();
