@@ -20,9 +20,9 @@ namespace EVRALIX.EE
         public void DrawCursor()
         {
             // A polyline that is being drawn is shown only once it has at least two points.
-            // PolySelection is left out here because its case below draws the same polyline as
-            // smooth lines.
-            if (m_poly != null && m_poly.Points.Count > 1 && m_draw != DrawMode.None && m_draw != DrawMode.PolySelection)
+            // Face is left out here because its case below draws the same polyline as smooth
+            // lines.
+            if (m_poly != null && m_poly.Points.Count > 1 && m_draw != DrawMode.None && m_draw != DrawMode.Face)
             {
                 GL.Color3(Color.Black);
                 m_poly.Draw(m_viewer, _toViewer, Color.Black, 1f, Color.Red, 4f);
@@ -44,7 +44,7 @@ namespace EVRALIX.EE
                     GL.Color3(Color.Black);
                     m_viewer.DrawLine(m_prev, m_current, _toViewer);
                     break;
-                case DrawMode.Rectangle:
+                case DrawMode.Box:
                     GL.Color3(Color.Black);
                     // The rectangle corners are passed straight through with an identity
                     // modelview, and the matrix is pushed and popped so the map transform is
@@ -55,15 +55,11 @@ namespace EVRALIX.EE
                     m_viewer.DrawRectangle(m_prevdraw, m_currentdraw, Color.Black, _toViewer);
                     GL.PopMatrix();
                     break;
-                case DrawMode.SelectionPoly:
+                case DrawMode.Polygon:
                     GL.Color3(Color.Black);
                     m_viewer.DrawOutline(m_poly, m_current, _toViewer);
                     break;
-                case DrawMode.LineOrthogon:
-                    GL.Color3(Color.Black);
-                    m_viewer.DrawLine(m_prev, m_current, _toViewer);
-                    break;
-                case DrawMode.MouseSelection:
+                case DrawMode.Connection:
                     GL.Color3(Color.Red);
                     m_viewer.DrawPolygon(new Pen(Color.Red, 2), Brushes.Red, 1, 5, m_PtNE.X, m_PtNE.Y, _toViewer);
                     m_viewer.DrawPolygon(new Pen(Color.Red, 2), Brushes.Red, 1, 5, m_current.X, m_current.Y, _toViewer);
@@ -72,7 +68,7 @@ namespace EVRALIX.EE
                     GL.LineWidth(2.0f);
                     m_viewer.DrawLine(m_PtNE, m_current, _toViewer);
                     break;
-                case DrawMode.PolySelection:
+                case DrawMode.Face:
                     GL.Color3(Color.Black);
                     m_poly.DrawSmoothLines(m_viewer, _toViewer);
                     break;
@@ -89,10 +85,8 @@ namespace EVRALIX.EE
 
         public void DrawSelection(bool isGridEditing)
         {
-            GL.LineWidth(2.0f);
-            GL.Color3(Color.Black);
-            m_selection.Draw(m_viewer, _toViewer, 0f, isGridEditing);
-            GL.LineWidth(1.0f);
+            // The selection glyphs are drawn by the scene's selection layers.
+            SyncSelection();
         }
 
         public void DrawRasters()
@@ -297,25 +291,8 @@ namespace EVRALIX.EE
 
         public void DrawWeightingStations()
         {
-            for (int i = m_layers.Count - 1; i >= 0; i--)
-            {
-                object ob = m_layers[i];
-                if (ob is EFDC.StationLayer)
-                {
-                    EFDC.StationLayer wml = ob as EFDC.StationLayer;
-                    if (wml.IsVisible)
-                    {
-                        // The parameter IDs 555, 519 and 1214 each select which module's station
-                        // map is drawn. A station layer with any other ID draws nothing here.
-                        if ((int)wml.Parameter.ID == 555)
-                            m_model.WindModule.WindMap.Draw(m_viewer, _toViewer);
-                        else if ((int)wml.Parameter.ID == 519)
-                            m_model.AtmModule.AtmMap.Draw(m_viewer, _toViewer);
-                        else if ((int)wml.Parameter.ID == 1214)
-                            m_model.IceModule.IceMap.Draw(m_viewer, _toViewer);
-                    }
-                }
-            }
+            // The station labels are drawn by the scene's station layer.
+            SyncWeightingStations();
         }
 
         private double VectorScale(float scale)
