@@ -556,34 +556,68 @@ namespace EVRALIX
                 cells = new List<Cell>();
 
             foreach (ChartProfile profile in profiles)
+                SetCellProfiles(profile, cells, chart.LPOpt);
+        }
+
+        /// <summary>
+        /// The profile of the section through the given cells, in their order (LPOpt 3, the cells
+        /// picked in the profile dialog); maxRM is the distance of the last cell centre along it.
+        /// </summary>
+        public static ChartProfile Get_RMFromCells(Model model, EFDCChart chart, ref double maxRM, List<Cell> cells)
+        {
+            ChartProfile profile = new ChartProfile(chart, 0, model);
+            SetCellProfiles(profile, cells ?? new List<Cell>(), 3);
+            maxRM = profile.CellProfiles.Count > 0 ? profile.CellProfiles[profile.CellProfiles.Count - 1].RM : 0;
+            return profile;
+        }
+
+        /// <summary>
+        /// The profile of the chart's section (its LPOpt and IJin, as GetCellProfiles takes them);
+        /// cells is given back as the section's cells in order and maxRM as the distance of the
+        /// last cell centre along it.
+        /// </summary>
+        public static ChartProfile Get_RM(Form form, Model model, EFDCChart chart, string drapeFile, ref double maxRM, ref List<Cell> cells, bool is2DV)
+        {
+            List<ChartProfile> profiles = new List<ChartProfile> { new ChartProfile(chart, 0, model) };
+            GetCellProfiles(form, model, chart, ref profiles);
+            ChartProfile profile = profiles[0];
+            cells = profile.CellProfiles.Select(cp => cp.cell).ToList();
+            maxRM = profile.CellProfiles.Count > 0 ? profile.CellProfiles[profile.CellProfiles.Count - 1].RM : 0;
+            return profile;
+        }
+
+        /// <summary>
+        /// Gives the profile the cells in order along the section; RM is the distance of each
+        /// cell centre along it.
+        /// </summary>
+        private static void SetCellProfiles(ChartProfile profile, List<Cell> cells, int lpOpt)
+        {
+            profile.LPOpt = lpOpt;
+            profile.CellProfiles = new List<CellProfile>();
+            double rm = 0;
+            Cell prev = null;
+            foreach (Cell cell in cells)
             {
-                profile.LPOpt = chart.LPOpt;
-                profile.CellProfiles = new List<CellProfile>();
-                double rm = 0;
-                Cell prev = null;
-                foreach (Cell cell in cells)
+                // The first centre lies half a cell from the start of the section (the half
+                // width Vertical_Slice_2DV gives a cell's box); the others follow at the
+                // distance between centres.
+                if (prev == null)
+                    rm = (lpOpt != 2 ? cell.DX : cell.DY) / 2;
+                else
+                    rm += Math.Sqrt((cell.Xc - prev.Xc) * (cell.Xc - prev.Xc) + (cell.Yc - prev.Yc) * (cell.Yc - prev.Yc));
+                profile.CellProfiles.Add(new CellProfile
                 {
-                    // The first centre lies half a cell from the start of the section (the half
-                    // width Vertical_Slice_2DV gives a cell's box); the others follow at the
-                    // distance between centres.
-                    if (prev == null)
-                        rm = (chart.LPOpt != 2 ? cell.DX : cell.DY) / 2;
-                    else
-                        rm += Math.Sqrt((cell.Xc - prev.Xc) * (cell.Xc - prev.Xc) + (cell.Yc - prev.Yc) * (cell.Yc - prev.Yc));
-                    profile.CellProfiles.Add(new CellProfile
-                    {
-                        cell = cell,
-                        L = cell.ID,
-                        i = cell.Col,
-                        j = cell.Row,
-                        x = cell.Xc,
-                        y = cell.Yc,
-                        RM = rm,
-                        Depth = cell.Depth,
-                        Elev = cell.BELV,
-                    });
-                    prev = cell;
-                }
+                    cell = cell,
+                    L = cell.ID,
+                    i = cell.Col,
+                    j = cell.Row,
+                    x = cell.Xc,
+                    y = cell.Yc,
+                    RM = rm,
+                    Depth = cell.Depth,
+                    Elev = cell.BELV,
+                });
+                prev = cell;
             }
         }
 

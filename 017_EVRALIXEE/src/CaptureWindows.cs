@@ -383,7 +383,7 @@ namespace EVRALIX.EE
       if (multipleWindows)
       {
         var formExportAnimation = new frmExportGraphics(parent, model, timeControl1.TimeArray,
-            FrmType.Layout, startTime, endTime);
+            2, startTime, endTime);
         forms = formExportAnimation.ExportForms;
         Utilities.SetControlCenter(parent, formExportAnimation);
         if (formExportAnimation.ShowDialog(parent) != DialogResult.OK) return;
@@ -729,7 +729,7 @@ namespace EVRALIX.EE
     public void ExportBitmap(string prefix = "2DH_")
     {
       using (var export = new frmGraphicsExport(Path.Combine(
-          FolderEE.CheckFolder(model.WorkPath, "#analysis\\", true), prefix + ".png"), glControl1))
+          FolderEE.CheckFolder(model.WorkPath, "#analysis\\", true), prefix + ".png"), glControl1, -1, -1))
       {
         Utilities.SetControlCenter(parent, export);
         if (export.ShowDialog(parent) == DialogResult.OK)

@@ -202,7 +202,7 @@ namespace EVRALIX.EE
             chkCompareModel.Enabled = m_manager.Models.Count > 1;
             cbxCompareModel.Enabled = chkCompareModel.Checked;
             cbxCompareOptions.Enabled = chkCompareModel.Checked;
-            cbxCompareOptions.DataSource = EnumHelper.GetDescriptionOfType(typeof(EFDC.ComposeType));
+            cbxCompareOptions.DataSource = Utilities.GetDescriptionOfType(typeof(EFDC.ComposeType));
             // Default is compare the Same grid profile.
             chkSameGrid.Checked = true;
             chkSameGrid.Enabled = chkCompareModel.Checked;
@@ -231,9 +231,9 @@ namespace EVRALIX.EE
                 // Profiles and list items share one order, and BindlistParams must leave an item
                 // selected. A SelectedIndex of -1 would fail this lookup.
                 m_profile = m_profiles[lstParam.SelectedIndex];
-                if(m_profile != null && m_profile.Binding.Kind == ChartFieldKind.Compare)
+                if(m_profile != null && m_profile.Binding.Kind == ChartFieldKind.Comparison)
                 {
-                    m_kind = m_profile.Binding.CompareOp;
+                    m_kind = (EFDC.ComposeType)m_profile.Binding.CompareOp;
                 }
             }
             SetSelectedCellsControl(rdbSelectedCells.Checked);
@@ -267,9 +267,9 @@ namespace EVRALIX.EE
             // When several profiles are Compare bindings, the last one sets m_kind.
             foreach (ChartProfile profile in m_profiles)
             {
-                if (profile.Binding != null && profile.Binding.Kind == ChartFieldKind.Compare)
+                if (profile.Binding != null && profile.Binding.Kind == ChartFieldKind.Comparison)
                 {
-                    m_kind = profile.Binding.CompareOp;
+                    m_kind = (EFDC.ComposeType)profile.Binding.CompareOp;
                 }
             }                        
         }
@@ -279,13 +279,13 @@ namespace EVRALIX.EE
             if (profile == null || binding == null) return;
             profile.Binding = binding;
             profile.RenderCarrier = carrier;
-            if (binding.Kind == ChartFieldKind.LPT)
+            if (binding.Kind == ChartFieldKind.ParticleTracking)
             {
                 profile.ShowGrid = false;
             }
             // The title depends on m_kind, so the compare option must already be current.
             // binding.Name then copies the finished title, which is why this line comes first.
-            profile.Title = profile.GetName(m_kind, is2DVPlot, m_model);
+            profile.Title = profile.GetName((ChartCompareOp)m_kind, is2DVPlot, m_model);
 
             binding.Name = profile.Title;
 
@@ -293,17 +293,17 @@ namespace EVRALIX.EE
             // The binding and title are still written onto the profile object.
             if (m_par == null) return;
 
-            if (m_par.ID == Parameters.USER_VIEWS)
+            if (m_par.ID == Parameters.EFDCArrays)
                 profile.Precision = binding.Format;
 
-            if (binding.Parameter != null && binding.Parameter.ID == Parameters.CUR)
+            if (binding.Parameter != null && binding.Parameter.ID == Parameters.Currents)
             {
                 profile.ShowGrid = false;
                 profile.VelProfile.GetProfileSettings(m_model, profile);
             }
             if (m_profiles != null)
             {
-                if (m_par.ID == Parameters.BOT_DIA || m_par.ID == Parameters.SND_SED || m_par.ID == Parameters.MUD_SED)
+                if (m_par.ID == Parameters.Bed_D50 || m_par.ID == Parameters.Bed_FracSnd || m_par.ID == Parameters.Bed_FracSed)
                 {
                     profile.isSingleColor = true;
                 }
@@ -353,16 +353,16 @@ namespace EVRALIX.EE
             {
                 Cursor = System.Windows.Forms.Cursors.WaitCursor;
                 BindWCOptions(grpSelected);
-                if(grpSelected == EVRALIX.Common.Enums.Group.USER_VIEWS)
+                if(grpSelected == EVRALIX.Common.Enums.Group.EFDCArrays)
                 {
                     Dictionary<int, string> userviews = new Dictionary<int, string>();
                     for(int i = 0; i < m_model.Results.OutputArray.ListArray.Count; i ++)
                     {
                         EFDCArray oa = m_model.Results.OutputArray.ListArray[i];
-                        // Integer arrays are left out, so keys are positions in ListArray and may
-                        // skip numbers. GetClassIdxbyKey later returns that key as the class
-                        // option.
-                        if(oa.Type != EFDC.Type.Integer)
+                        // Keys are positions in ListArray (the arrays hold no data type to leave the
+                        // integer ones out by). GetClassIdxbyKey later returns that key as the
+                        // class option.
+                        if(oa != null)
                         {
                             userviews.Add(i, oa.ID);
                         }
@@ -382,7 +382,7 @@ namespace EVRALIX.EE
                 cbxParameters.DataSource = null;
             }
             // The abbreviation width is only set for the WQ_CON group.
-            cbxParameters.GetAbbrWidth(grpSelected == EVRALIX.Common.Enums.Group.WQ_CON);
+            cbxParameters.GetAbbrWidth(grpSelected == EVRALIX.Common.Enums.Group.WaterQuality);
         }
 
         private void DisplayViewOption(EVRALIX.Common.Enums.Parameters parId)
@@ -396,7 +396,7 @@ namespace EVRALIX.EE
             ucParamOpts.IsLayerVisible = !is2DVPlot;
             ucParamOpts.Location = new Point(gap, grpGroup.Top + grpGroup.Height + gap);
             ucParamOpts.Width = grpGroup.Width;
-            if (parId == Parameters.USER_VIEWS)
+            if (parId == Parameters.EFDCArrays)
             {
                 int k = this.GetClassIdx();
                 int sed = 0;
@@ -417,15 +417,14 @@ namespace EVRALIX.EE
             // Both ranges depend on the declaration order of the Parameters enum. A value added
             // between EE_LPT_POS and EE_LPT_CONC, or between EE_LPT_OIL_MASS and EE_LPT_DIA, would
             // also get the LPT options panel.
-            if ((parId >= Parameters.EE_LPT_POS && parId <= Parameters.EE_LPT_CONC) 
-                || (parId >= Parameters.EE_LPT_OIL_MASS && parId <= Parameters.EE_LPT_DIA))
+            if (parameter != null && parameter.Group == EVRALIX.Common.Enums.Group.LPT)
             {
                 grpLPTOptions.Top = ucParamOpts.Top;
                 grpLPTOptions.Visible = true;
-                SetHisTimeOpts(0);
+                SetHisTimeOpts(0, 0);
                 if (m_binding != null)
                 {
-                    if (m_binding.Kind == ChartFieldKind.LPT || m_binding.Kind == ChartFieldKind.LPTProb)
+                    if (m_binding.Kind == ChartFieldKind.ParticleTracking || m_binding.Kind == ChartFieldKind.OilSpill)
                     {
                         txtLPTToleranceWid.Text = m_binding.ToleranceWidth.ToString();
                         chkTolWid.Checked = m_binding.UseTolerance;
@@ -436,7 +435,7 @@ namespace EVRALIX.EE
                 y = grpLPTOptions.Top + grpLPTOptions.Height + gap;
             }
 
-            if(parId == Parameters.EE_LPT_ZPOS)
+            if(parId == Parameters.LPT_Z)
             {
                 btnAdd.Top = y;
             }
@@ -475,11 +474,11 @@ namespace EVRALIX.EE
             {
                 // Dissolved-oxygen concentration also restores its cutoff; toxic parameters
                 // restore only the option.
-                case Parameters.WQ_CON:
+                case Parameters.WQ_DOX:
                             ucParamOpts.LoadWQDOOption((int)binding.Request.WQOption, binding.Request.DOCutoff); break;
-                case Parameters.TOX_C_DIS:
-                case Parameters.TOX_C_PAR:
-                case Parameters.TOX_C_TOT:
+                case Parameters.WQ_Bio:
+                case Parameters.WQ_Bio_Density:
+                case Parameters.WQ_Growth_Factor:
                     ucParamOpts.LoadWQOpt((int)binding.Request.WQOption); break;
             }
         }
@@ -501,9 +500,9 @@ namespace EVRALIX.EE
             // TEM_DEN_TOP are forced to layer 1 for both plot kinds and skip the 2DV rules.
             ucParamOpts.GetLayerIdx(m_par, ref layIdx, ref depth);
             if (m_par == null) return;
-            if (m_par.Group == EVRALIX.Common.Enums.Group.SALINITY)
+            if (m_par.Group == EVRALIX.Common.Enums.Group.WaterColumn)
             {
-                if (m_par.ID == EVRALIX.Common.Enums.Parameters.TEM_DEN || m_par.ID == EVRALIX.Common.Enums.Parameters.TEM_DEN_TOP)
+                if (m_par.ID == EVRALIX.Common.Enums.Parameters.WaterDensity)
                 {
                     layIdx = 1;
                     return;
@@ -514,16 +513,13 @@ namespace EVRALIX.EE
             if (!is2DVPlot) return;
             switch (m_par.Group)
             {
-                case EVRALIX.Common.Enums.Group.BOTTOM_SLOPES:
-                case EVRALIX.Common.Enums.Group.BOTTOM_SHEAR_STRESS:
-                case EVRALIX.Common.Enums.Group.SURFACE_ELEVATION: layIdx = m_model.KB; break;
-                case EVRALIX.Common.Enums.Group.SED_TRANSP:
-                case EVRALIX.Common.Enums.Group.BEDLOAD_TRANSP:
-                case EVRALIX.Common.Enums.Group.SEDIMENTATION:
-                case EVRALIX.Common.Enums.Group.HARD_BOTTOM: layIdx = m_model.Grid.KC; break;
+                case EVRALIX.Common.Enums.Group.Bottom:
+                case EVRALIX.Common.Enums.Group.WaterLevel: layIdx = m_model.KB; break;
+                case EVRALIX.Common.Enums.Group.SedimentFlux:
+                case EVRALIX.Common.Enums.Group.SedimentBed: layIdx = m_model.Grid.KC; break;
             }
-            if (m_par.ID == Parameters.LPT_ZPOS) layIdx = m_model.Grid.KC;
-            else if (m_par.ID == Parameters.VEG_POP_DYN) layIdx = m_model.Grid.KC;
+            if (m_par.ID == Parameters.LPT_Z) layIdx = m_model.Grid.KC;
+            else if (m_par.ID == Parameters.VegDensity) layIdx = m_model.Grid.KC;
         }
 
         /// <summary>
@@ -532,7 +528,7 @@ namespace EVRALIX.EE
         private void SetClassIdx(EEChart.ChartFieldBinding binding)
         {
             if (binding.Parameter == null) return;
-            if (binding.Parameter.ID == Parameters.USER_VIEWS)
+            if (binding.Parameter.ID == Parameters.EFDCArrays)
             {
                 // For user views the class option is the ListArray key, so it selects the array in
                 // cbxParameters, not a class.
@@ -562,7 +558,7 @@ namespace EVRALIX.EE
         private int GetClassIdx()
         {
             if (m_par == null) return 0;
-            if (m_par.ID == Parameters.USER_VIEWS)
+            if (m_par.ID == Parameters.EFDCArrays)
             {
                 return GetClassIdxbyKey();
             }
@@ -570,12 +566,10 @@ namespace EVRALIX.EE
             // as "none". Other parameters pass the control's index through.
             switch (m_par.ID)
             {
-                case Parameters.QS:
-                case Parameters.BOT_STRESS:
-                case Parameters.WVELBOT:
-                case Parameters.QSBMax:
-                case Parameters.QSBX:
-                case Parameters.QSBY:
+                case Parameters.BedLoadWCTotal:
+                case Parameters.ShearTot:
+                case Parameters.SedBedLoadX:
+                case Parameters.SedBedLoadY:
                     
                     int index = ucParamOpts.GetClassIndex(m_par);
                     if (index != 0 && index != -1)
@@ -650,19 +644,19 @@ namespace EVRALIX.EE
         {
             // For user views the combo box holds key/value pairs, not parameters, so the shared
             // USER_VIEWS parameter is taken from the model.
-            return GetSelectedGroup() != EVRALIX.Common.Enums.Group.USER_VIEWS ? (EFDC.Parameter.Parameter)this.cbxParameters.SelectedItem :
-                (EFDC.Parameter.Parameter)m_model.GetParameter(Parameters.USER_VIEWS);
+            return GetSelectedGroup() != EVRALIX.Common.Enums.Group.EFDCArrays ? (EFDC.Parameter.Parameter)this.cbxParameters.SelectedItem :
+                (EFDC.Parameter.Parameter)m_model.GetParameter(Parameters.EFDCArrays);
         }
 
         private void cbxParameters_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (m_model == null || cbxParameters.SelectedItem == null) return;
             EVRALIX.Common.Enums.Group grp = GetSelectedGroup();
-            EFDC.Parameter.Parameter par = grp != EVRALIX.Common.Enums.Group.USER_VIEWS ? (EFDC.Parameter.Parameter)this.cbxParameters.SelectedItem :
-                (EFDC.Parameter.Parameter)m_model.GetParameter(Parameters.USER_VIEWS);
+            EFDC.Parameter.Parameter par = grp != EVRALIX.Common.Enums.Group.EFDCArrays ? (EFDC.Parameter.Parameter)this.cbxParameters.SelectedItem :
+                (EFDC.Parameter.Parameter)m_model.GetParameter(Parameters.EFDCArrays);
             // The USER_VIEWS parameter is one shared model object. Its name is set to the combo
             // text so it follows the array picked in the box.
-            if (m_par != null && m_par.Group == EVRALIX.Common.Enums.Group.USER_VIEWS)
+            if (m_par != null && m_par.Group == EVRALIX.Common.Enums.Group.EFDCArrays)
             {
                 m_par.Name = cbxParameters.Text;
             }
@@ -670,7 +664,7 @@ namespace EVRALIX.EE
             DisplayViewOption(par.ID);
             if (m_profile != null && m_profile.Binding != null)
             {
-                if (grp != EVRALIX.Common.Enums.Group.USER_VIEWS)SetClassIdx(m_profile.Binding);
+                if (grp != EVRALIX.Common.Enums.Group.EFDCArrays)SetClassIdx(m_profile.Binding);
                 if (!is2DVPlot) SetLayerIdx(m_profile.Binding);
             }
 
@@ -695,7 +689,7 @@ namespace EVRALIX.EE
                     && beb.Request.ClassOption == binding.Request.ClassOption
                     && beb.Request.ToxicOption == binding.Request.ToxicOption
                     && beb.Kind == binding.Kind;
-                bool bCSame = beb != null && beb.Kind == EVRALIX.EEChart.ChartFieldKind.Compare && binding.Kind == EVRALIX.EEChart.ChartFieldKind.Compare;
+                bool bCSame = beb != null && beb.Kind == EVRALIX.EEChart.ChartFieldKind.Comparison && binding.Kind == EVRALIX.EEChart.ChartFieldKind.Comparison;
                 if (bRet && bCSame && beb.Model == binding.Model && beb.CompareModel == binding.CompareModel)
                 {
                     return false;
@@ -720,7 +714,7 @@ namespace EVRALIX.EE
             Parameters par = m_par.ID;
             // Sediment transport in a 2DV plot starts from layer KB; every other case starts from
             // layer 1.
-            int layIdxTemp = is2DVPlot ? (m_par.Group == EVRALIX.Common.Enums.Group.SED_TRANSP ? m_model.KB : 1) : 1;
+            int layIdxTemp = is2DVPlot ? (m_par.Group == EVRALIX.Common.Enums.Group.SedimentFlux ? m_model.KB : 1) : 1;
 
             int class_opt = this.GetClassIdx();
             int time_for_fixed = chkFixedTime.Checked ? scrollbarTime.Value : 0;
@@ -733,11 +727,11 @@ namespace EVRALIX.EE
             int hiptimeopt = 0;
             float hiptimeoptlen = 0;
             bool bKB = false;
-            if (m_par.Group == EVRALIX.Common.Enums.Group.WQ_CON)
+            if (m_par.Group == EVRALIX.Common.Enums.Group.WaterQuality)
             {
                 GetWQOpt(out wqopt, out wqopt_dp);
             }
-            if (par == Parameters.EE_LPT_CONC)
+            if (par == Parameters.DrifterConcent)
             {
                 GetHisTimeOpts(ref hiptimeopt, ref hiptimeoptlen);
                 float delta = 1;
@@ -749,8 +743,7 @@ namespace EVRALIX.EE
                 carrier = new EFDC.LPTLayer(profIdx, m_model);
                 carrier.Parameter = m_par;
             }
-            else if (par == Parameters.EE_LPT_OIL_MASS || par == Parameters.EE_LPT_OIL_THICK || par == Parameters.EE_LPT_DIA
-                || par == Parameters.EE_LPT_OIL_XPOS || par == Parameters.EE_LPT_OIL_YPOS)
+            else if (m_par.Group == EVRALIX.Common.Enums.Group.LPT)
             {
                 float delta = 1;
                 // Same parsing as for LPT concentration: bad text yields 0, negatives become 0.
@@ -762,7 +755,7 @@ namespace EVRALIX.EE
                 carrier.Parameter = m_par;
                 carrier.Model = m_model;
             }
-            else if (par == Parameters.BOT_ELEV)
+            else if (par == Parameters.Bottom_Elevation)
             {
                 // Bottom elevation always uses time step 0 and a fixed layer, drawn with a 3-pixel
                 // black pen.
@@ -773,15 +766,15 @@ namespace EVRALIX.EE
                 binding.LineStyle = new System.Drawing.Pen(System.Drawing.Color.Black, 3);
             }
 
-            if (par == Parameters.USER_VIEWS)
+            if (par == Parameters.EFDCArrays)
             {
                 binding.Format = "0.000e-0";
             }
             // This repeats the bottom-elevation rule so the fixed-time setting made above is not
             // replaced by the checkbox.
-            binding.FixedTime = chkFixedTime.Checked || par == Parameters.BOT_ELEV;
+            binding.FixedTime = chkFixedTime.Checked || par == Parameters.Bottom_Elevation;
             binding.FixedLayer = bKB;
-            binding.TimeIdx = par == Parameters.BOT_ELEV ? 0 : time_for_fixed;
+            binding.TimeIdx = par == Parameters.Bottom_Elevation ? 0 : time_for_fixed;
             int layIdx = layIdxTemp;
             {
                 float depth = 0;
@@ -813,7 +806,7 @@ namespace EVRALIX.EE
             }
             // A compare binding needs both the checkbox and a chosen compare model. Otherwise the
             // binding stays a plain model layer.
-            binding.LegacyLayerType = chkCompareModel.Checked && m_modelCompare != null ? LayerType.COMPARE : LayerType.MODEL;
+            binding.LegacyLayerType = chkCompareModel.Checked && m_modelCompare != null ? LayerType.Comparison : LayerType.LP_Scalar;
             binding.IsUserChanged = true;
 
             if (chkCompareModel.Checked && m_modelCompare != null)

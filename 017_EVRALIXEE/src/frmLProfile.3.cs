@@ -14,7 +14,7 @@ namespace EVRALIX.EE
         private void ApplyCompareModel(EEChart.ChartFieldBinding binding)
         {
             binding.CompareModel = m_modelCompare;
-            binding.CompareOp = m_kind;
+            binding.CompareOp = (EEChart.ChartCompareOp)m_kind;
             binding.CompareSameGrid = chkSameGrid.Checked;
             binding.BaseModelPath = m_model != null ? m_model.WorkPath : "";
             binding.CompareModelPath = m_modelCompare != null ? m_modelCompare.WorkPath : "";
@@ -29,10 +29,7 @@ namespace EVRALIX.EE
 
         static EFDC.FieldData.VerticalDomain DomainFor(EFDC.Parameter.Parameter par)
         {
-            if (par == null) return EFDC.FieldData.VerticalDomain.None;
-            if (par.Group == ParameterGroup.Sediment || (int)par.ID == (int)Parameters.LGVelocitybX)
-                return EFDC.FieldData.VerticalDomain.Interface;
-            return EFDC.FieldData.VerticalDomain.CellCenter;
+            return EFDC.FieldData.VerticalMode.DomainFor(par);
         }
 
         /// <summary>
@@ -101,8 +98,8 @@ namespace EVRALIX.EE
         /// dialog's current m_kind.
         /// </summary>
         EFDC.ComposeType KindOf(ChartProfile profile) =>
-            profile.Binding?.Kind == EEChart.ChartFieldKind.Difference
-                ? profile.Binding.CompareOp : m_kind;
+            profile.Binding?.Kind == EEChart.ChartFieldKind.Comparison
+                ? (EFDC.ComposeType)profile.Binding.CompareOp : m_kind;
 
         private void lstParam_SelectedIndexChanged(object sender, System.EventArgs e)
         {
@@ -121,7 +118,7 @@ namespace EVRALIX.EE
             if (m_profile != null && m_profile.Binding != null && m_profile.Binding.Parameter != null)
             {
                 m_binding = m_profile.Binding;
-                chkCompareModel.Checked = m_binding.Kind == EEChart.ChartFieldKind.Difference;
+                chkCompareModel.Checked = m_binding.Kind == EEChart.ChartFieldKind.Comparison;
                 var CompareModels = new List<object>();
                 // The index is taken from the manager's models minus the current one. It matches
                 // cbxCompareModel only if that box lists them in the same order. IndexOf returns
@@ -130,7 +127,7 @@ namespace EVRALIX.EE
                     if (m != m_model) CompareModels.Add(m);
                 if (m_binding.CompareModel != null)
                     cbxCompareModel.SelectedIndex = CompareModels.IndexOf(m_binding.CompareModel);
-                if (m_binding.Kind == EEChart.ChartFieldKind.Difference)
+                if (m_binding.Kind == EEChart.ChartFieldKind.Comparison)
                 {
                     m_kind = KindOf(m_profile);
                     // An operation value beyond the listed options leaves the combo box unchanged.
@@ -143,7 +140,7 @@ namespace EVRALIX.EE
                 SetClassIdx(m_binding);
                 if (!is2DVPlot)
                     SetLayerIdx(m_binding);
-                if (m_binding.Parameter.Group == ParameterGroup.LPT)
+                if (m_binding.Parameter.Group == EVRALIX.Common.Enums.Group.LPT)
                     SetHisTimeOpts(m_binding.Request.TimeOption, m_binding.Request.TimeLen);
                 BindWQOpt(m_binding);
 
@@ -447,14 +444,14 @@ namespace EVRALIX.EE
                 }
                 else if (b.Parameter.ID == Parameters.Grid)
                 {
-                    var contourDialog = new EFDC.frmGridOptions_2DV(m_profile);
+                    var contourDialog = new frmGridOptions_2DV(m_profile);
                     EVRALIX.Common.Utilities.SetControlCenter(this, contourDialog);
                     if (contourDialog.ShowDialog(this) == DialogResult.OK)
                     {
                         BindlistParams();
                     }
                 }
-                else if (b.Parameter.ID == Parameters.LPTDrifters)
+                else if (b.Parameter.ID == Parameters.LPT)
                 {
                     if (ChartProfileSettingsDialogs.ShowLptOptions(m_profile, true, this, out bool showGrid))
                     {
@@ -466,25 +463,22 @@ namespace EVRALIX.EE
                 {
                     // These parameters are always drawn in one colour, whatever the properties
                     // dialog shows.
-                    if (b.Parameter.ID == Parameters.WQ_GreenOxygen || b.Parameter.ID == Parameters.WQ_WindReoxOut
-                        || b.Parameter.ID == Parameters.WQ_WindReoxOut || b.Parameter.ID == Parameters.WQ_CBODDomOutPut)
-                        m_profile.isSingleColor = true;
                     var propDlg = new EFDC.frm2DVViewPropeties(m_profile);
-                    if ((b.Parameter.Group == ParameterGroup.Sediment) || ((int)b.Parameter.ID == (int)Parameters.LGVelocitybX))
+                    if (DomainFor(b.Parameter) == VerticalDomain.SedimentBed)
                     {
                         propDlg.SetnudSedLayer(m_model.KB, b.Request.LegacyLayerOption());
                     }
                     EVRALIX.Common.Utilities.SetControlCenter(this, propDlg);
                     if (propDlg.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
                     {
-                        if (b.Parameter.Group == ParameterGroup.Sediment)
+                        if (b.Parameter.Group == EVRALIX.Common.Enums.Group.SedimentBed)
                         {
                             // The spinner's layer option is converted back to a vertical mode on
                             // the interface domain. The existing vertical level is kept.
                             b.Request = b.Request with
                             {
                                 Vertical = EVRALIX.EFDC.FieldData.VerticalMode.FromLegacyLayerOption(
-                                    propDlg.GetnudSedLayer(), VerticalDomain.Interface, b.Request.Vertical.Level)
+                                    propDlg.GetnudSedLayer(), VerticalDomain.SedimentBed, b.Request.Vertical.Level)
                             };
                         }
                         BindlistParams();
@@ -716,14 +710,14 @@ namespace EVRALIX.EE
             wqOpt = 0;
             DoCutOff = 0.0f;
 
-            if (GetSelectedParameter().ID == Parameters.WQ_DOSaturation)
-                ucParamOpts.GetWQDOOption(ref wqOpt, ref DoCutOff);
-            if (m_par.ID == Parameters.WQ_1BODecayRate || m_par.ID == Parameters.WQ_ChlDoc)
+            if (GetSelectedParameter().ID == Parameters.WQ_DOX)
+                ucParamOpts.GetWQDOOption(out wqOpt, out DoCutOff);
+            if (m_par.ID == Parameters.WQ_Bio || m_par.ID == Parameters.WQ_Bio_Density)
             {
-                wqOpt = ucParamOpts.GetWQUnitOption();
+                wqOpt = (int)ucParamOpts.GetWQUnitOption();
             }
-            else if (m_par.ID == Parameters.WQ_ChlBioGrowthFactor)
-                wqOpt = ucParamOpts.GetWQBioGrowthFactorOption();
+            else if (m_par.ID == Parameters.WQ_Growth_Factor)
+                wqOpt = (int)ucParamOpts.GetWQBioGrowthFactorOption();
         }
     }
 }

@@ -37,7 +37,7 @@ namespace EVRALIX.EE
 			EVRALIX.Common.Enums.Parameters parID = m_par.ID;
 
 			// GetLayerIdx can replace this starting layer through its ref argument.
-			int iLayer = this.is2DVPlot && m_par.Group == ParameterGroup.Velocity ? m_model.KB : 1;
+			int iLayer = this.is2DVPlot && m_par.Group == EVRALIX.Common.Enums.Group.Velocities ? m_model.KB : 1;
 
 			#region Options
 			int iClass = GetClassIdx();
@@ -50,8 +50,8 @@ namespace EVRALIX.EE
 
 			ChartFieldBinding binding = m_profile.Binding.Copy();
 			binding.Model = m_model; binding.CompareModel = null;
-			binding.LegacyLayerType = LayerType.Time;
-			EVRALIX.EFDC_Layer layer = m_profile.RenderCarrier;
+			binding.LegacyLayerType = LayerType.LP_Scalar;
+			EVRALIX.EFDC_Layer layer = m_profile.RenderCarrier as EVRALIX.EFDC_Layer;
 
 			int iWQopt = 0; float fDOCutof = 0f; int iTimeOpt = 0; float fTimeLen = 0; bool isFixedLayer = false;
 			if (parID == EVRALIX.Common.Enums.Parameters.LPT)//time series: zooming by default
@@ -69,11 +69,7 @@ namespace EVRALIX.EE
 					layer = new EVRALIX.EFDC.LPTLayer(binding.LayerId, m_model) { Parameter = m_par };
 				}
 			}
-			else if (parID == EVRALIX.Common.Enums.Parameters.OL_ALL ||
-				parID == EVRALIX.Common.Enums.Parameters.OL_THICK ||
-				parID == EVRALIX.Common.Enums.Parameters.OL_ENTRAP ||
-				parID == EVRALIX.Common.Enums.Parameters.OL_TONSontent ||
-				parID == EVRALIX.Common.Enums.Parameters.OL_MBALANCE)
+			else if (m_par.Group == EVRALIX.Common.Enums.Group.LPT)
 			{
 				float.TryParse(txtLPTToleranceWid.Text, out float taliv);
 				binding.ToleranceWidth = taliv < 0 ? 0 : taliv;
@@ -84,12 +80,12 @@ namespace EVRALIX.EE
 					layer = new EVRALIX.EFDC.EE_Surface_Oil(binding.LayerId) { Parameter = m_par, Model = m_model };
 				}
 			}
-			else if (parID == EVRALIX.Common.Enums.Parameters.OL_THICK2)
+			else if (parID == EVRALIX.Common.Enums.Parameters.Bottom_Elevation)
 			{
 				isFixedLayer = true;
 				binding.Name = m_par.Name;
 				layer = null;
-				if (binding.Kind != ChartFieldKind.Ridgeline )
+				if (binding.Kind == ChartFieldKind.Scalar)
 				{
 					// Ridgeline charts keep their own line style. Other kinds get a 3-pixel black
 					// pen.
@@ -103,15 +99,15 @@ namespace EVRALIX.EE
 				// the profile.
 				layer = null;
 			}
-			binding.FixedTime = (chkFixedTime.Checked || parID == EVRALIX.Common.Enums.Parameters.OL_THICK2);
+			binding.FixedTime = (chkFixedTime.Checked || parID == EVRALIX.Common.Enums.Parameters.Bottom_Elevation);
 			binding.FixedLayer = isFixedLayer;
 			// OL_THICK2 always uses time index 0, fixed time and a fixed layer, whatever the
 			// checkbox says.
-			binding.TimeIdx = parID == EVRALIX.Common.Enums.Parameters.OL_THICK2 ? 0 : iTime;
+			binding.TimeIdx = parID == EVRALIX.Common.Enums.Parameters.Bottom_Elevation ? 0 : iTime;
 
 			int iLyr = iLayer; float fSum = 0;
 			GetLayerIdx(ref iLyr, ref fSum);
-			if (m_par.Group == EVRALIX.EFDC.ParameterGroup.WQ)
+			if (m_par.Group == EVRALIX.Common.Enums.Group.WaterQuality)
 			{
 				GetWQOpt(out iWQopt, out fDOCutof);
 			}
@@ -163,14 +159,14 @@ namespace EVRALIX.EE
 			// The title is set after the new binding is stored on the profile. binding.Name is
 			// then given the full title, including any " with Ice" suffix, replacing the name set
 			// above.
-			m_profile.Title = m_profile.GetName(this.m_kind, this.is2DVPlot, this.m_model);
-			if ((parID == EVRALIX.Common.Enums.Parameters.ICE_THICK || parID == EVRALIX.Common.Enums.Parameters.ICE_SURF_HT) && binding.Request.UseIce)
+			m_profile.Title = m_profile.GetName((ChartCompareOp)this.m_kind, this.is2DVPlot, this.m_model);
+			if ((parID == EVRALIX.Common.Enums.Parameters.ICE_THICK || parID == EVRALIX.Common.Enums.Parameters.IceThicknessField) && binding.Request.UseIce)
 			{
 				m_profile.Title = m_profile.Title + " with Ice";
 			}//attach with ice
 			binding.Name = m_profile.Title;
 
-			if (binding.Parameter.ID == EVRALIX.Common.Enums.Parameters.VAL)
+			if (binding.Parameter.ID == EVRALIX.Common.Enums.Parameters.Currents)
 			{
 				//update velocity profile
 				m_profile.VelProfile.GetProfileSettings(m_model, m_profile);
@@ -200,7 +196,7 @@ namespace EVRALIX.EE
 			if (m_binding != null)
 			{
 				// Only line-type bindings take the tolerance width from the text box.
-				if (m_binding.Kind == ChartFieldKind.Line || m_binding.Kind == ChartFieldKind.LinePolygon)
+				if (m_binding.Kind == ChartFieldKind.ParticleTracking || m_binding.Kind == ChartFieldKind.OilSpill)
 				{
 					float.TryParse(txtLPTToleranceWid.Text, out float taliv);
 					m_binding.ToleranceWidth = taliv < 0 ? 0 : taliv;
@@ -245,7 +241,7 @@ namespace EVRALIX.EE
 			{
 				++idx;
 				// View-layer settings go in nested sections named Section.Layer_NN.ViewLayer.
-				m_profile.WriteViewLayerIniFile(fo, Section + ".Layer_" + idx.ToString("D2") + ".ViewLayer");
+				m_profile.Binding?.WriteIniFile(fo, Section + ".Layer_" + idx.ToString("D2") + ".ViewLayer");
 			}
 		}
 		/// <summary>
@@ -317,7 +313,7 @@ namespace EVRALIX.EE
 
 				if (m_profile.Binding is ChartFieldBinding cb2 && cb2.Parameter != null)
 				{
-					m_profile.Title = m_profile.GetName(KindOf(m_profile), is2DVPlot, m_model);
+					m_profile.Title = m_profile.GetName((ChartCompareOp)KindOf(m_profile), is2DVPlot, m_model);
 				}
 
 				// Profiles whose binding has no Parameter are dropped, so the list can be shorter
@@ -417,14 +413,14 @@ namespace EVRALIX.EE
 		{
 			switch (this.m_kind)
 			{
-				case ComposeType.Add: return string.Format("{2} [{0}] + [{1}]", baseID, compareID, layerName);
-				case ComposeType.Base_Minus_Compare: return string.Format("{2} [{0}] - [{1}]", baseID, compareID, layerName);
+				case ComposeType.Addition: return string.Format("{2} [{0}] + [{1}]", baseID, compareID, layerName);
+				case ComposeType.Minuend: return string.Format("{2} [{0}] - [{1}]", baseID, compareID, layerName);
 				// Compare-first kinds put the compare ID before the base ID in the label.
-				case ComposeType.Compare_Minus_Base: return string.Format("{2} [{1}] - [{0}]", baseID, compareID, layerName);
-				case ComposeType.Multiply: return string.Format("{2} [{0}] × [{1}]", baseID, compareID, layerName);
-				case ComposeType.Base_Divide_Compare: return string.Format("{2} [{0}] / [{1}]", baseID, compareID, layerName);
-				case ComposeType.Compare_Divide_Base: return string.Format("{2} [{1}] / [{0}]", baseID, compareID, layerName);
-				case ComposeType.SquareOfSquareSum: return string.Format("{2} √([{0}]² + [{1}]²)", baseID, compareID, layerName);
+				case ComposeType.Subtrahend: return string.Format("{2} [{1}] - [{0}]", baseID, compareID, layerName);
+				case ComposeType.Multiplication: return string.Format("{2} [{0}] × [{1}]", baseID, compareID, layerName);
+				case ComposeType.Dividend: return string.Format("{2} [{0}] / [{1}]", baseID, compareID, layerName);
+				case ComposeType.Divisor: return string.Format("{2} [{1}] / [{0}]", baseID, compareID, layerName);
+				case ComposeType.Hypot: return string.Format("{2} √([{0}]² + [{1}]²)", baseID, compareID, layerName);
 				default: return string.Format("{2} [{1}] - [{2}])", baseID, compareID, layerName);
 			}
 		}

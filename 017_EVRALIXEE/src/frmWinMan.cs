@@ -702,11 +702,11 @@ namespace EVRALIX.EE
             Bitmap img;
             if(form is frmView2D view2D)
             {
-                img = view2D.GetBitmap();
+                img = view2D.GetBitmap(null);
             }
             else if (form is frmView3D view3D)
             {
-                img = (view3D).GetBitmap();
+                img = (view3D).GetBitmap(null);
             }
             else if (form is frmCellMap cellMap)
             {

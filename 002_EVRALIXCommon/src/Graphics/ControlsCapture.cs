@@ -49,7 +49,7 @@ namespace EVRALIX.Common.Graphics
             _dpiScalingFactor = GetDpiScalingFactor();
         }
 
-        public ControlsCapture(GLControl glControl) : this(
+        public ControlsCapture(OpenTK.GLControl.GLControl glControl) : this(
             new GLControlWrapper(glControl),
             new OpenGLWrapper(glControl),
             new GraphicsFactory(),

@@ -10,9 +10,9 @@ namespace EVRALIX.Common.Graphics;
 /// </summary>
 public class GLControlWrapper : IGLControlWrapper
 {
-	private readonly GLControl _glControl;
+	private readonly OpenTK.GLControl.GLControl _glControl;
 
-	public GLControlWrapper(GLControl glControl)
+	public GLControlWrapper(OpenTK.GLControl.GLControl glControl)
 	{
 		_glControl = glControl;
 	}

@@ -12,9 +12,9 @@ namespace EVRALIX.Common.Graphics;
 /// </summary>
 public class OpenGLWrapper : IOpenGLWrapper
 {
-	private readonly GLControl _glControl;
+	private readonly OpenTK.GLControl.GLControl _glControl;
 
-	public OpenGLWrapper(GLControl glControl)
+	public OpenGLWrapper(OpenTK.GLControl.GLControl glControl)
 	{
 		_glControl = glControl;
 	}

@@ -90,6 +90,23 @@ namespace EVRALIX.Common.Graphics.Settings
         public double DurationSeconds { get; set; }
 
         /// <summary>
+        /// The frames a streamlet capture records: DurationSeconds at FrameRate, at least one.
+        /// </summary>
+        public int GetStreamletFrameCount()
+        {
+            return Math.Max(1, (int)Math.Round(DurationSeconds * Math.Max(FrameRate, 1)));
+        }
+
+        /// <summary>
+        /// The frames one time step is held for in a streamlet capture: the hold at FrameRate, at
+        /// least one.
+        /// </summary>
+        public int GetStreamletFramesPerSnapshot(double holdSeconds)
+        {
+            return Math.Max(1, (int)Math.Round(holdSeconds * Math.Max(FrameRate, 1)));
+        }
+
+        /// <summary>
         /// Creates a video from frame images using ffmpeg.
         /// </summary>
         /// <param name="framesDir">Directory containing frame images.</param>

@@ -49,6 +49,13 @@ namespace EVRALIX.Common.Graphics.Settings
         {
             get { return m_size; }
         }
+        /// <summary>
+        /// The pixels-per-inch chosen for the exported bitmap.
+        /// </summary>
+        public int DPI
+        {
+            get { return m_resolution; }
+        }
 
         public frmGraphicsExport()
         {
