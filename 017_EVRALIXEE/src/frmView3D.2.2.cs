@@ -95,7 +95,7 @@ namespace EVRALIX.EE
 			}
 
 			m_legend.Refresh(m_model, m_layers, timeControl1.ToString(), m_viewer as View3D);
-			m_legend.UpdateSize();
+			SyncLegendOverlay3D();
 			m_legend.Invalidate();
 		}
 
@@ -103,7 +103,7 @@ namespace EVRALIX.EE
 		{
 			timeControl1.TimeArray.IsJulian = isJulian;
 			m_legend.Refresh(m_model, m_layers, timeControl1.ToString(), m_viewer as View3D);
-			m_legend.UpdateSize();
+			SyncLegendOverlay3D();
 			m_legend.Invalidate();
 			timeControl1.UpdateTimeArray(timeControl1.TimeArray);
 			ChangeTimeOptions(null, null);

@@ -470,7 +470,7 @@ namespace EVRALIX.EE
                                 var vectObject = efdcLayer as EE_Vector3D;
                                 if (vectObject.TryGetCellVelocity(cell_clicked, out float vx, out float vy, out float vz, out int velLayers))
                                 {
-                                    var velParm = m_model.GetParameter(Parameters.WCV) ?? efdcLayer.Parameter;
+                                    var velParm = m_model.GetParameter(Parameters.Velocity) ?? efdcLayer.Parameter;
                                     string velUnits =      velParm?.DisplayUnits?.AsPrefix() ?? "";
 
                                     // Atan2 takes (vx, vy) rather than (vy, vx), which gives a

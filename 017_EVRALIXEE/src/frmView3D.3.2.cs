@@ -45,7 +45,7 @@ namespace EVRALIX.EE
             // Falls back to the model start time when the parameter has no time list.
             double t = m_model.Timing.TBEGIN;
             // idx comes back as the position in times that matches the requested time.
-            times = m_model.GetTimes(layer.Parameter.ID, time, out idx, false, diag, layer.ClassOption);
+            times = m_model.GetTimes(layer.Parameter.ID, time, out idx, false, layer.ClassOption);
             if (times != null)
                 t = times[idx];
             // Skips the reload only when the layer already holds this time. An index of 0 always
@@ -332,12 +332,12 @@ namespace EVRALIX.EE
                 else if (ly is EE_Surface)
                 {
                     // Bottom-parameter surfaces are left for the second pass.
-                    if ((int)(ly as EE_Surface).Parameter.ID != (int)OPTCONTOUR_IDC.BOTTOM)
+                    if ((int)(ly as EE_Surface).Parameter.ID != (int)EVRALIX.Common.Enums.Parameters.Bottom_Elevation)
                         (ly as EE_Surface).Draw3D(m_viewer);
                 }
                 else if (ly is EE_Layer3D)
                 {
-                    if ((int)(ly as EE_Layer3D).Parameter.ID != (int)OPTCONTOUR_IDC.BOTTOM)
+                    if ((int)(ly as EE_Layer3D).Parameter.ID != (int)EVRALIX.Common.Enums.Parameters.Bottom_Elevation)
                         (ly as EE_Layer3D).Draw3D(m_viewer);
                 }
                 else if (ly is OverlayLayer)
@@ -367,12 +367,12 @@ namespace EVRALIX.EE
                 if (!((Layer)ly).IsVisible) continue;
                 if (ly is EE_Surface)
                 {
-                    if ((int)(ly as EE_Surface).Parameter.ID == (int)OPTCONTOUR_IDC.BOTTOM)
+                    if ((int)(ly as EE_Surface).Parameter.ID == (int)EVRALIX.Common.Enums.Parameters.Bottom_Elevation)
                         (ly as EE_Surface).Draw3D(m_viewer);
                 }
                 else if (ly is EE_Layer3D)
                 {
-                    if ((int)(ly as EE_Layer3D).Parameter.ID == (int)OPTCONTOUR_IDC.BOTTOM)
+                    if ((int)(ly as EE_Layer3D).Parameter.ID == (int)EVRALIX.Common.Enums.Parameters.Bottom_Elevation)
                         (ly as EE_Layer3D).Draw3D(m_viewer);
                 }
             }

@@ -390,7 +390,7 @@ namespace EVRALIX.EE
 
             // Only timeIdx is wanted here: the index of the water-depth output nearest the
             // requested time.
-            this.m_model.GetTimes(EVRALIX.Common.Enums.Parameters.WATER_DEPTH, time, out timeIdx);
+            this.m_model.GetTimes(EVRALIX.Common.Enums.Parameters.WaterDepth, time, out timeIdx);
 
             // Scoped timing around the full animation tick (rebind + layer iteration + draw).
             string __rttxt = RenderTiming.Enabled ? ("timeIdx=" + timeIdx + " time=" + time.ToString("F3")) : null;
@@ -449,7 +449,7 @@ namespace EVRALIX.EE
             // Each side is queried with its own model, parameter and vertical mode. The bound
             // layer that comes back replaces the side, so the caller must store it.
             var request = FieldRequest.FromLayer(side, side.Parameter.ID, VerticalMode.DomainFor(side.Parameter));
-            return ViewLayerBinding.Bind3D(side.Model, request, when, side, m_viewer, side.ID, autoSpawn: true);
+            return ViewLayerBinding.Bind3D(side.Model, request, when, side, m_viewer, side.ID);
         }
 
         private void GetCompareModels(EFDC.CompositeLayer layer, double time)

@@ -86,7 +86,7 @@ namespace EVRALIX.EE
         // one Cell is selected; otherwise the height is 0.
         SelectionHighlight.DrawScene(ctx, ref state, view, m_viewer, _toViewer,
             (m_selectedLayer is EFDC_Layer && m_selection.Count == 1 && m_selection[0] is Cell cell)
-                ? cell.SelectionHeight : 0f);
+                ? cell.SelectionHeight : 0f, false);
     }
 
 
@@ -515,11 +515,11 @@ namespace EVRALIX.EE
             System.Drawing.Color c = System.Drawing.Color.FromArgb(127, 0, 250, 255);
 
             OneColorScheme monoColors = new OneColorScheme(c);
-            monoColors.Type = ColorFillStyle.Constant;
+            monoColors.Type = ColorFillStyle.SingleColor;
             monoColors.SingleColor = c;
             monoColors.Opacity = 50;
 
-            Parameter data = model.GetParameter(Parameters.VAR);
+            Parameter data = model.GetParameter(Parameters.WaterElevation);
 
             float[] dep = model.Grid.WaterDepth;
             float[] bot = model.Grid.BottomElevation;
@@ -530,10 +530,10 @@ namespace EVRALIX.EE
             for (int i = 0; i < model.Grid.LC; i++)
                 vals[i] = dep[i] > model.HOFF ? bot[i] + dep[i] : float.NaN;
 
-            EE_Surface waterSurfLayer = new EE_Surface(id, model, data, null, true, View3DType.WaterLevel);
+            EE_Surface waterSurfLayer = new EE_Surface(id, model, data, null, true, View3DType.SurfaceGradient);
             waterSurfLayer.UpdateData3D(vals, monoColors);
 
-            waterSurfLayer.Update3D(m_viewer, 0);
+            waterSurfLayer.Update3D(m_viewer, 0, 0);
 
             waterSurfLayer.IsView3D = true;    //  Has to be, otherwise they won;t be drawn
 

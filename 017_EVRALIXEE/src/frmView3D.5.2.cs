@@ -52,7 +52,7 @@ namespace EVRALIX.EE
             // GetTimes also sets timeIdx, so a later branch only overwrites it when the time list
             // exists and the requested time is a number.
             times = m_model.GetTimes(layer.Parameter.ID, time,
-                       out timeIdx, false, diag, layer.ClassOption);
+                       out timeIdx, false, layer.ClassOption);
             // The NaN test is done after a cast to float, so a double that is NaN stays NaN and
             // the lookup is skipped.
             if (times != null && !float.IsNaN((float)time))
@@ -188,14 +188,14 @@ namespace EVRALIX.EE
             // This constructor gets Count + 1, but ID is set to Count further down, unlike the
             // other builders, which use Count + 1 for both.
             GridLayer gridLayer = new GridLayer(m_layers.Count + 1, model, true);
-            gridLayer.ViewType = EVRALIX.EFDC.GridView.NodeVolume;
+            gridLayer.ViewType = EVRALIX.EFDC.GridView.WaterColumn;
             gridLayer.Time = timeControl1.GetTime(model.Timing.DateBase);
             // Depth and bottom are read for the time on the time control, so the grid opens at the
             // same step as the rest of the view.
             float[] depth = m_model.Results.GetWaterDepth(gridLayer.Time, timeControl1.Index);
             float[] bottom = m_model.Results.GetBottomElevation(gridLayer.Time, timeControl1.Index);
             gridLayer.SetData3D(m_viewer, depth, bottom);
-            gridLayer.Parameter = model.GetParameter(Parameters.GRIDPRT_3D__GRID);
+            gridLayer.Parameter = model.GetParameter(Parameters.Grid);
             gridLayer.Group = gridLayer.Parameter.Group;
             gridLayer.FixedLayer = true;
             gridLayer.Name = gridLayer.Parameter.Name;
@@ -221,13 +221,13 @@ namespace EVRALIX.EE
         private void ViewModelBathymetry(Model model)
         {
             int id = m_layers.Count + 1;
-            Parameter parameter = model.GetParameter(Parameters.BATHPRT_3D__BATH);
+            Parameter parameter = model.GetParameter(Parameters.Bottom_Elevation);
             float[] dataRet = model.Grid.BottomElevation;
             // Bathymetry is built from the static bottom elevation of the grid. It is not taken
             // from results, so TimeIdx stays 0.
             EE_Surface ee_Bottom = new EE_Surface(id, model, parameter, null, true, View3DType.Bottom);
             ee_Bottom.UpdateData3D(dataRet, ee_Bottom.ColorRamp);
-            ee_Bottom.Update3D(m_viewer, 0);
+            ee_Bottom.Update3D(m_viewer, 0, 0);
 
             ee_Bottom.IsView3D = true;
             ee_Bottom.Parameter = parameter;
@@ -256,7 +256,7 @@ namespace EVRALIX.EE
         {
             int id = m_layers.Count + 1;
             MaskLayer maskLayer = new MaskLayer(id, model, true);
-            maskLayer.Parameter = model.GetParameter(Parameters.GRDMNG_3D__GRIDMASK);
+            maskLayer.Parameter = model.GetParameter(Parameters.GridMask);
             // Null data and the 0 to int.MaxValue ranges pass no cell limits to SetDataMask.
             maskLayer.SetDataMask(m_viewer, null, null, 0, int.MaxValue, 0, int.MaxValue, 0, int.MaxValue);
             maskLayer.FixedLayer = true;
@@ -488,7 +488,7 @@ namespace EVRALIX.EE
             if (m_legend.Visible)
             {
                 m_legend.Refresh(m_model, m_layers, timeControl1.ToString(), m_viewer);
-                m_legend.UpdateSize();
+                SyncLegendOverlay3D();
                 m_legend.Invalidate();
 
             }

@@ -62,22 +62,22 @@ namespace EVRALIX.EE
 					{
                         switch(frame.Type)
                         {
-                            case FrameType.BC:
-                            case FrameType.TransectBC:
+                            case FrameType.FlowSource:
+                            case FrameType.WQSource:
                                 // For boundary frames SourceType holds the boundary type, which
                                 // decides which boundary group list is searched for the matching
                                 // ID.
                                 var type = (EFDC.BoundaryConditions.BoundaryType)frame.SourceType;
-                                if (type == EFDC.BoundaryConditions.BoundaryType.WATER_LEVEL ||
-                                    type == EFDC.BoundaryConditions.BoundaryType.TEMPERATURE ||
-                                    type == EFDC.BoundaryConditions.BoundaryType.SALINITY ||
-                                    type == EFDC.BoundaryConditions.BoundaryType.TURBULENCE)
+                                if (type == EFDC.BoundaryConditions.BoundaryType.WaterLevel ||
+                                    type == EFDC.BoundaryConditions.BoundaryType.OTPS ||
+                                    type == EFDC.BoundaryConditions.BoundaryType.PointSource ||
+                                    type == EFDC.BoundaryConditions.BoundaryType.None)
                                 {
                                     // Groups are matched by their ID value, not by position. The
                                     // first match wins and the search stops.
-                                    foreach (BoundaryGroup b in m_model.BcGroupLevel)
+                                    foreach (var b in m_model.BoundaryConditionRepository.BcGroupLevel)
                                     {
-                                        if (b.ID == frame.SourceID)
+                                        if (b.Index == frame.SourceID)
                                         {
                                             frame.Source = b;
 
@@ -112,11 +112,11 @@ namespace EVRALIX.EE
                                         }
                                     }
                                 }
-                                else  if (type == EFDC.BoundaryConditions.BoundaryType.FLOW)
+                                else  if (type == EFDC.BoundaryConditions.BoundaryType.Flow)
                                 {
-                                    foreach (BoundaryGroup b in m_model.BcGroupFlow)
+                                    foreach (var b in m_model.BoundaryConditionRepository.BcGroupPointSource)
                                     {
-                                        if (b.ID == frame.SourceID)
+                                        if (b.Index == frame.SourceID)
                                         {
                                             frame.Source = b;
 
@@ -147,11 +147,11 @@ namespace EVRALIX.EE
                                         }
                                     }
                                 }
-                                else if (type == EFDC.BoundaryConditions.BoundaryType.WR_FLOW)
+                                else if (type == EFDC.BoundaryConditions.BoundaryType.WithdrawalReturn)
                                 {
-                                    foreach (BoundaryGroup b in m_model.BcGroupWR)
+                                    foreach (var b in m_model.BoundaryConditionRepository.BcGroupWR)
                                     {
-                                        if (b.ID == frame.SourceID)
+                                        if (b.Index == frame.SourceID)
                                         {
                                             frame.Source = b;
 
@@ -182,11 +182,11 @@ namespace EVRALIX.EE
                                         }
                                     }
                                 }
-                                else if (type == EFDC.BoundaryConditions.BoundaryType.STRUCTURE)
+                                else if (type == EFDC.BoundaryConditions.BoundaryType.Structure)
                                 {
-                                    foreach (EFDC.BoundaryConditions.BoundaryGroup b in m_model.BcGroupStruct)
+                                    foreach (var b in m_model.BoundaryConditionRepository.BcGroupStruct)
                                     {
-                                        if (b.ID == frame.SourceID)
+                                        if (b.Index == frame.SourceID)
                                         {
                                             frame.Source = b;
 
@@ -218,11 +218,11 @@ namespace EVRALIX.EE
                                         }
                                     }
                                 }
-                                else if (type == EFDC.BoundaryConditions.BoundaryType.WEAK_CURRENTS)
+                                else if (type == EFDC.BoundaryConditions.BoundaryType.Jet)
                                 {
-                                    foreach (EFDC.BoundaryConditions.BoundaryGroup b in m_model.BcGroupJet)
+                                    foreach (var b in m_model.BoundaryConditionRepository.BcGroupJet)
                                     {
-                                        if (b.ID == frame.SourceID)
+                                        if (b.Index == frame.SourceID)
                                         {
                                             frame.Source = b;
 
@@ -290,7 +290,7 @@ namespace EVRALIX.EE
                                 frame.AssignData(ws);
                                 break;
 
-                            case FrameType.AtmosD:
+                            case FrameType.Atmo:
                                 AtmosphericDataSeries ads = m_model.AtmModule.ASER[frame.SourceID];
                                 frame.Source = ads;
                                 if (string.IsNullOrEmpty(frame.ID ))
@@ -307,7 +307,7 @@ namespace EVRALIX.EE
 
 					// Control layout such as position and size is read after the source is bound,
 					// then the frame is raised above the GL drawing.
-					fi.ReadControl(frame, name);
+					fi.ReadControl(frame, name, "CTL");
 					frame.BringToFront();
 					m_frames.Add(frame);
 				}

@@ -734,15 +734,15 @@ namespace EVRALIX.EE
         private void SetStandardView3D(int tag)
         {
             if (m_camera3D == null) return;
-            // Any tag outside 0-4 falls back to the perspective view.
+            // The tags of the view buttons: 0 plan (XY), 1 west to east, 2 east to west, 3 south to
+            // north, 4 north to south; any other tag falls back to the plan view.
             StandardView view = tag switch
             {
-                0 => StandardView.Perspective,
-                1 => StandardView.DualPerspective,
-                2 => StandardView.Top,
-                3 => StandardView.Side,
-                4 => StandardView.End,
-                _ => StandardView.Perspective,
+                1 => StandardView.East,
+                2 => StandardView.West,
+                3 => StandardView.North,
+                4 => StandardView.South,
+                _ => StandardView.Top,
             };
             m_camera3D.SetStandardView(view);
             m_controller3D.NotifyViewChanged();

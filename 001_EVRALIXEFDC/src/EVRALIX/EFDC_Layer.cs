@@ -58,8 +58,12 @@ namespace EVRALIX
         public string UnitsLabel { get; set; } = "";
         /// <summary>Whether the cell outlines are drawn over the layer.</summary>
         public bool ShowGrid { get; set; }
+        /// <summary>How front faces are drawn in 3-D.</summary>
+        public PolygonMode FrontMode { get; set; } = PolygonMode.Fill;
         /// <summary>How back faces are drawn in 3-D: filled (SetSolidFill) or as lines.</summary>
         public PolygonMode BackMode { get; set; } = PolygonMode.Fill;
+        /// <summary>Whether back faces are culled in 3-D.</summary>
+        public bool CullFace { get; set; }
         /// <summary>Whether the 3-D surface is drawn as a wire frame.</summary>
         public bool WireFrame { get; set; }
         /// <summary>The lighting material of the 3-D surface; null uses the default lighting.</summary>

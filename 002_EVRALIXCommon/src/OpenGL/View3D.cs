@@ -21,6 +21,17 @@ namespace EVRALIX.Common.OpenGL
 
         public Camera Camera => m_camera;
 
+        /// <summary>
+        /// What the scene camera of the 3D window hands the legacy drawing each frame: raw world
+        /// metres per pixel at its target, its eye and view direction, its distance to the target
+        /// (0 while it has no bounds) and whether it is being navigated.
+        /// </summary>
+        public double SceneWorldPerPixel { get; set; }
+        public Vector3d SceneEye { get; set; }
+        public Vector3d SceneForward { get; set; }
+        public double SceneTargetDistance { get; set; }
+        public bool SceneNavigating { get; set; }
+
         /// <summary>The extent is refreshed and the perspective projection set from it.</summary>
         public override void UpdateBounds()
         {

@@ -207,6 +207,16 @@ namespace EVRALIX.Common.ViewLayers
             IsReDrawn = true;
         }
 
+        /// <summary>
+        /// Draws the layer's labels into the scene at the positions the host projects, as Draw
+        /// draws them in the legacy path (only when the layer is labelled).
+        /// </summary>
+        public void DrawSceneText(EVRALIX.Visualization.Rendering.IRenderContext ctx, SceneLabelBridge.Projector project)
+        {
+            if (m_labeled && m_label_list != null && m_label_list.Count > 0)
+                SceneLabelBridge.DrawLabels(ctx, project, _toViewer, m_label_list);
+        }
+
         public void DrawPoints()
         {
             Color color = m_point_color;

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE
+{
+    /// <summary>
+    /// Longitudinal profile (Plot > Longitudinal Profile): frmMain hands the profile dialog the
+    /// model, its profile layers and the plot's chart; OK lays the section down the chosen column
+    /// and gives every profile of the chart its cells in order with their river mile.
+    /// </summary>
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class LongitudinalProfileTests
+    {
+        [Test]
+        public void OkLaysTheSectionDownTheChosenColumn()
+        {
+            // 3 x 2 quad cells of 100 m.
+            int n = 4, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            grid.CheckCellMap();
+            grid.CheckNeighbourConnections();
+            var model = new Model(DateTime.Today) { Grid = grid };
+            model.Grid.Model = model;
+            model.Grid.IsReady = true;
+            model.Parameters.AddParameters();
+            var manager = new ModelManager();
+            manager.Add(model);
+
+            int column = model.Grid.Cells.Where(c => c != null).Min(c => c.Col);
+            var chart = new EFDCChart();
+            chart.Profiles.Add(new ChartProfile(chart, 0, model) { Binding = new EEChart.ChartFieldBinding { Model = model } });
+            using (var frm = new frmLProfile(model, manager, model.LPLayers, 0, chart, false, null))
+            {
+                frm.LPOpt = 1;
+                frm.IJin = column;
+                frm.GetType().GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(frm, new object[] { frm, EventArgs.Empty });
+
+                List<CellProfile> section = frm.Profiles[0].CellProfiles;
+                // The column's two cells, south to north, centres 100 m apart, the first half a
+                // cell from the start of the section.
+                Assert.That(section.Select(cp => cp.i), Is.All.EqualTo(column));
+                Assert.That(section.Select(cp => cp.j), Is.Ordered);
+                Assert.That(section.Select(cp => cp.RM), Is.EqualTo(new[] { 50.0, 150.0 }).Within(1e-6));
+                Assert.That(model.LPOpt, Is.EqualTo(1));
+                Assert.That(model.IJin, Is.EqualTo(column));
+            }
+        }
+    }
+}
