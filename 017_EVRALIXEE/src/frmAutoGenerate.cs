@@ -109,13 +109,13 @@ namespace EVRALIX.EE
 
             switch (caliType)
             {
-                case ComparisonType.TimeSeriesComp: m_FileName = Path.Combine(m_FileName, "calibTS_stats.htm"); break;
-                case ComparisonType.HiFreqComp: m_FileName = Path.Combine(m_FileName, "calibHF_stats.htm"); break;
-                case ComparisonType.VerticalProfileComp: m_FileName = Path.Combine(m_FileName, "calibVP_stats.htm"); break;
-                case ComparisonType.FluxComp: m_FileName = Path.Combine(m_FileName, "calibFX_stats.htm"); break;
-                case ComparisonType.CruiseComp: m_FileName = Path.Combine(m_FileName, "calibCR_stats.htm"); break;
-                case ComparisonType.HydroSurveyComp: m_FileName = Path.Combine(m_FileName, "calibHS_stats.htm"); break;
-                case ComparisonType.CorrelationComp: m_FileName = Path.Combine(m_FileName, "calibCP_stats.htm"); break;
+                case ComparisonType.TS: m_FileName = Path.Combine(m_FileName, "calibTS_stats.htm"); break;
+                case ComparisonType.HF: m_FileName = Path.Combine(m_FileName, "calibHF_stats.htm"); break;
+                case ComparisonType.VP: m_FileName = Path.Combine(m_FileName, "calibVP_stats.htm"); break;
+                case ComparisonType.FX: m_FileName = Path.Combine(m_FileName, "calibFX_stats.htm"); break;
+                case ComparisonType.CR: m_FileName = Path.Combine(m_FileName, "calibCR_stats.htm"); break;
+                case ComparisonType.HydraulicStructures: m_FileName = Path.Combine(m_FileName, "calibHS_stats.htm"); break;
+                case ComparisonType.CP: m_FileName = Path.Combine(m_FileName, "calibCP_stats.htm"); break;
             }
 
             // Remove any earlier report of this type, so an old report is not left in place under
@@ -143,12 +143,12 @@ namespace EVRALIX.EE
             chkUseExsitingData.Checked = m_model.Calibration.UseExistingModelExtraction;
             // LayoutFile is indexed by the ComparisonType value minus one. For example, a type
             // with value 1 is stored in slot 0.
-            txtTSLayout.Text = m_model.Calibration.LayoutFile[(int)ComparisonType.TimeSeriesComp - 1];
-            txtCPLayout.Text = m_model.Calibration.LayoutFile[(int)ComparisonType.CorrelationComp - 1];
-            txtVPLayout.Text = m_model.Calibration.LayoutFile[(int)ComparisonType.VerticalProfileComp - 1];
-            txtFXLayout.Text = m_model.Calibration.LayoutFile[(int)ComparisonType.FluxComp - 1];
-            txtHFLayout.Text = m_model.Calibration.LayoutFile[(int)ComparisonType.HiFreqComp - 1];
-            txtCRLayout.Text = m_model.Calibration.LayoutFile[(int)ComparisonType.CruiseComp - 1];
+            txtTSLayout.Text = m_model.Calibration.LayoutFile[(int)ComparisonType.TS - 1];
+            txtCPLayout.Text = m_model.Calibration.LayoutFile[(int)ComparisonType.CP - 1];
+            txtVPLayout.Text = m_model.Calibration.LayoutFile[(int)ComparisonType.VP - 1];
+            txtFXLayout.Text = m_model.Calibration.LayoutFile[(int)ComparisonType.FX - 1];
+            txtHFLayout.Text = m_model.Calibration.LayoutFile[(int)ComparisonType.HF - 1];
+            txtCRLayout.Text = m_model.Calibration.LayoutFile[(int)ComparisonType.CR - 1];
             UpdateLayoutFileStates();
             // The designer starts chkMultiColumn disabled. Setting chkExportedData.Checked raises
             // CheckedChanged only when the value changes, so when the stored value is also true no
@@ -279,12 +279,12 @@ namespace EVRALIX.EE
 
         private void UpdatePaths()
         {
-            SetLayoutFile(ComparisonType.TimeSeriesComp, txtTSLayout);
-            SetLayoutFile(ComparisonType.CorrelationComp, txtCPLayout);
-            SetLayoutFile(ComparisonType.HiFreqComp, txtHFLayout);
-            SetLayoutFile(ComparisonType.VerticalProfileComp, txtVPLayout);
-            SetLayoutFile(ComparisonType.FluxComp, txtFXLayout);
-            SetLayoutFile(ComparisonType.CruiseComp, txtCRLayout);
+            SetLayoutFile(ComparisonType.TS, txtTSLayout);
+            SetLayoutFile(ComparisonType.CP, txtCPLayout);
+            SetLayoutFile(ComparisonType.HF, txtHFLayout);
+            SetLayoutFile(ComparisonType.VP, txtVPLayout);
+            SetLayoutFile(ComparisonType.FX, txtFXLayout);
+            SetLayoutFile(ComparisonType.CR, txtCRLayout);
         }
         private void SetLayoutFile(ComparisonType type, TextBox box)
         {
@@ -328,10 +328,10 @@ namespace EVRALIX.EE
             // Nothing to compare against without a model or folder list; the labels stay blank.
             if (m_model == null || FilePaths == null)
                 return;
-            SetFolderIndicator(lblFolderStats, FolderIndex.Statistics, "error statistics reports");
-            SetFolderIndicator(lblFolderPlots, FolderIndex.ExportedPlot, "exported plots");
-            SetFolderIndicator(lblFolderExport, FolderIndex.ExportedData, "exported model series");
-            SetFolderIndicator(lblFolderImport, FolderIndex.ExistingExtractions, "existing model extractions");
+            SetFolderIndicator(lblFolderStats, FolderIndex.STATS, "error statistics reports");
+            SetFolderIndicator(lblFolderPlots, FolderIndex.PLOTS, "exported plots");
+            SetFolderIndicator(lblFolderExport, FolderIndex.EXPORT, "exported model series");
+            SetFolderIndicator(lblFolderImport, FolderIndex.DataImport, "existing model extractions");
         }
 
         private void SetFolderIndicator(Label lbl, FolderIndex folder, string contents)
@@ -369,7 +369,7 @@ namespace EVRALIX.EE
 
             // Every folder is reset only after the user confirms; Cancel leaves FilePaths
             // unchanged.
-            if (DialogService.Show($"Reset every calibration folder to the EE default?{Environment.NewLine}{Environment.NewLine}Plots: {Calibration.DefaultPath(FolderIndex.ExportedPlot, m_model.WorkPath)}{Environment.NewLine}Exported Data: {Calibration.DefaultPath(FolderIndex.ExportedData, m_model.WorkPath)}{Environment.NewLine}Statistics: {Calibration.DefaultPath(FolderIndex.Statistics, m_model.WorkPath)}",
+            if (DialogService.Show($"Reset every calibration folder to the EE default?{Environment.NewLine}{Environment.NewLine}Plots: {Calibration.DefaultPath(FolderIndex.PLOTS, m_model.WorkPath)}{Environment.NewLine}Exported Data: {Calibration.DefaultPath(FolderIndex.EXPORT, m_model.WorkPath)}{Environment.NewLine}Statistics: {Calibration.DefaultPath(FolderIndex.STATS, m_model.WorkPath)}",
                 "Use Default Folders", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
                 return;
 
@@ -389,15 +389,15 @@ namespace EVRALIX.EE
                 dlg.CheckFileExists = false;
                 dlg.CheckPathExists = true;
                 // The folder is created first so the dialog can open in it.
-                if (!Directory.Exists(this.FilePaths[(int)FolderIndex.Statistics]))
-                    CommonLib.CreateDirectory(this.FilePaths[(int)FolderIndex.Statistics]);
-                dlg.InitialDirectory = this.FilePaths[(int)FolderIndex.Statistics];
+                if (!Directory.Exists(this.FilePaths[(int)FolderIndex.STATS]))
+                    CommonLib.CreateDirectory(this.FilePaths[(int)FolderIndex.STATS]);
+                dlg.InitialDirectory = this.FilePaths[(int)FolderIndex.STATS];
                 dlg.FileName = "Folder Selection";
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     // Only the folder is kept. For example, "D:\Run1\stats\Folder Selection"
                     // becomes "D:\Run1\stats".
-                    this.FilePaths[(int)FolderIndex.Statistics] = Path.GetDirectoryName(dlg.FileName);
+                    this.FilePaths[(int)FolderIndex.STATS] = Path.GetDirectoryName(dlg.FileName);
                     UpdateFolderIndicators();
                 }
             }
@@ -415,15 +415,15 @@ namespace EVRALIX.EE
                 dlg.ValidateNames = false;
                 dlg.CheckFileExists = false;
                 dlg.CheckPathExists = true;
-                if (!Directory.Exists(this.FilePaths[(int)FolderIndex.ExportedPlot]))
-                    CommonLib.CreateDirectory(this.FilePaths[(int)FolderIndex.ExportedPlot]);
-                dlg.InitialDirectory = this.FilePaths[(int)FolderIndex.ExportedPlot];
+                if (!Directory.Exists(this.FilePaths[(int)FolderIndex.PLOTS]))
+                    CommonLib.CreateDirectory(this.FilePaths[(int)FolderIndex.PLOTS]);
+                dlg.InitialDirectory = this.FilePaths[(int)FolderIndex.PLOTS];
                 dlg.FileName = "Save Folder";
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     // The same folder-picking approach as the statistics folder: the placeholder
                     // file name is dropped and its folder kept.
-                    this.FilePaths[(int)FolderIndex.ExportedPlot] = Path.GetDirectoryName(dlg.FileName);
+                    this.FilePaths[(int)FolderIndex.PLOTS] = Path.GetDirectoryName(dlg.FileName);
                     UpdateFolderIndicators();
                 }
             }
@@ -441,14 +441,14 @@ namespace EVRALIX.EE
                 dlg.ValidateNames = false;
                 dlg.CheckFileExists = false;
                 dlg.CheckPathExists = true;
-                if (!Directory.Exists(this.FilePaths[(int)FolderIndex.ExportedData]))
-                    CommonLib.CreateDirectory(this.FilePaths[(int)FolderIndex.ExportedData]);
-                dlg.InitialDirectory = this.FilePaths[(int)FolderIndex.ExportedData];
+                if (!Directory.Exists(this.FilePaths[(int)FolderIndex.EXPORT]))
+                    CommonLib.CreateDirectory(this.FilePaths[(int)FolderIndex.EXPORT]);
+                dlg.InitialDirectory = this.FilePaths[(int)FolderIndex.EXPORT];
                 dlg.FileName = "Save Folder";
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     // The placeholder name is dropped; only the chosen folder is stored.
-                    this.FilePaths[(int)FolderIndex.ExportedData] = Path.GetDirectoryName(dlg.FileName);
+                    this.FilePaths[(int)FolderIndex.EXPORT] = Path.GetDirectoryName(dlg.FileName);
                     UpdateFolderIndicators();
                 }
             }
@@ -461,7 +461,7 @@ namespace EVRALIX.EE
         private void btnEdit2DH_Click(object sender, EventArgs e)
         {
             // The saved-plot list and count change only when the editor returns OK.
-            frmSavedPlots frm = new frmSavedPlots(this, m_model, SavedPlotType.TS2DH, m_model.SavedPlots_2DH);
+            frmSavedPlots frm = new frmSavedPlots(this, m_model, SavedPlotType.View2DH, m_model.SavedPlots_2DH);
             frm.EEFilter = "2D Layout (*.2dl)|*.2dl|All Files (*.*)|*.*";
             Utilities.SetControlCenter(this, frm);
             if (frm.ShowDialog() == DialogResult.OK)
@@ -473,7 +473,7 @@ namespace EVRALIX.EE
 
         private void btnEdit2DV_Click(object sender, EventArgs e)
         {
-            frmSavedPlots frm = new frmSavedPlots(this, m_model, SavedPlotType.TS2DV, m_model.SavedPlots_2DV);
+            frmSavedPlots frm = new frmSavedPlots(this, m_model, SavedPlotType.View2DV, m_model.SavedPlots_2DV);
             m_model.SavedPlots_2DV = frm.SavedPlots;
             frm.EEFilter = "2DV Layout (*.vsl)|*.vsl|All Files (*.*)|*.*";
             Utilities.SetControlCenter(this, frm);
@@ -486,7 +486,7 @@ namespace EVRALIX.EE
 
         private void btnEditLP_Click(object sender, EventArgs e)
         {
-            frmSavedPlots frm = new frmSavedPlots(this, m_model, SavedPlotType.TSLP, m_model.SavedPlots_LP);
+            frmSavedPlots frm = new frmSavedPlots(this, m_model, SavedPlotType.LongitudinalProfile, m_model.SavedPlots_LP);
             frm.EEFilter = "Longitudinal Profile Layout (*.lpl)|*.lpl|All Files (*.*)|*.*";
             Utilities.SetControlCenter(this, frm);
             if (frm.ShowDialog() == DialogResult.OK)
@@ -534,7 +534,7 @@ namespace EVRALIX.EE
 
                     // 2DV images are named with "_2DV.png" and do not pass through AddPlotSuffix,
                     // unlike the other saved plot kinds.
-                    var imageExportPath = Path.Combine(FilePaths[(int)FolderIndex.ExportedPlot], item.Name + "_2DV.png");
+                    var imageExportPath = Path.Combine(FilePaths[(int)FolderIndex.PLOTS], item.Name + "_2DV.png");
                     frm.ExportImage(imageExportPath);
                 }
             }
@@ -565,7 +565,7 @@ namespace EVRALIX.EE
                         // Time is set before Show here, whereas the 3D loop sets it after Show.
                         frm.UpdateTime(true, m_model.JsonInputData.RunControl.Timing.BaseDate.AddDays(item.Time), false); //set time.
                         frm.Show();
-                        string path = Path.Combine(FilePaths[(int)FolderIndex.ExportedPlot], FileEE.AddPlotSuffix(item.Name + ".png"));
+                        string path = Path.Combine(FilePaths[(int)FolderIndex.PLOTS], FileEE.AddPlotSuffix(item.Name + ".png"));
                         frm.AutoExport(path); //calls export
                         frm.Close();
                     }
@@ -577,7 +577,7 @@ namespace EVRALIX.EE
 
         private void btnEdit3D_Click(object sender, EventArgs e)
         {
-            frmSavedPlots frm = new frmSavedPlots(this, m_model, SavedPlotType.TS3D, m_model.SavedPlots_3D);
+            frmSavedPlots frm = new frmSavedPlots(this, m_model, SavedPlotType.View3D, m_model.SavedPlots_3D);
             frm.EEFilter = "3D Layout (*.3dl)|*.3dl|All Files (*.*)|*.*";
 
             Utilities.SetControlCenter(this, frm);
@@ -607,7 +607,7 @@ namespace EVRALIX.EE
                         // The time is the model base date plus item.Time days. For example, 10.5
                         // gives noon on the tenth day after the base date.
                         frm.SetTime(m_model.JsonInputData.RunControl.Timing.BaseDate.AddDays(item.Time));
-                        string path = Path.Combine(FilePaths[(int)FolderIndex.ExportedPlot], FileEE.AddPlotSuffix(item.Name + ".png"));
+                        string path = Path.Combine(FilePaths[(int)FolderIndex.PLOTS], FileEE.AddPlotSuffix(item.Name + ".png"));
                         frm.AutoExport(path); //calls export
                         frm.Close();
                     }
@@ -639,7 +639,7 @@ namespace EVRALIX.EE
             }
 
             //If not using existing model extraction data (checkbox), confirm that model output exists (i.e. times from results > 1).
-            if (!saveOpts[(int)CalibrationExportOption.UseExistingModelExtraction])
+            if (!saveOpts[(int)PlotGeneration.UseExistingModelExtraction])
             {
                 if (m_model.Results.Times == null || m_model.Results.Times.Length < 1)
                 {
@@ -695,21 +695,21 @@ namespace EVRALIX.EE
             string Message = "Generated calibration plots and statistics for Model Run: '" + m_model.RunID + "'\n\n";
             if (selectedPlotTypes.Length > 0)
                 Message += "Plot Types: " + selectedPlotTypes + "\n\n";
-            if (saveOpts[(int)CalibrationExportOption.GeneratePlots])
+            if (saveOpts[(int)PlotGeneration.JPGImage])
             {
-                Message += $"Exported Plots to: '{FilePaths[(int)FolderIndex.ExportedPlot]}'\n";
-                if (saveOpts[(int)CalibrationExportOption.ExportModelSeriesConfig] || saveOpts[(int)CalibrationExportOption.ExportErrorStatistics])
+                Message += $"Exported Plots to: '{FilePaths[(int)FolderIndex.PLOTS]}'\n";
+                if (saveOpts[(int)PlotGeneration.CalibData] || saveOpts[(int)PlotGeneration.ErrStastics])
                     Message += "\n";
             }
-            if (saveOpts[(int)CalibrationExportOption.ExportModelSeriesConfig])
+            if (saveOpts[(int)PlotGeneration.CalibData])
             {
-                Message += $"Exported Data to: '{FilePaths[(int)FolderIndex.ExportedData]}'\n";
-                if (saveOpts[(int)CalibrationExportOption.ExportErrorStatistics])
+                Message += $"Exported Data to: '{FilePaths[(int)FolderIndex.EXPORT]}'\n";
+                if (saveOpts[(int)PlotGeneration.ErrStastics])
                     Message += "\n";
             }
-            if (saveOpts[(int)CalibrationExportOption.ExportErrorStatistics])
+            if (saveOpts[(int)PlotGeneration.ErrStastics])
             {
-                Message += $"Exported Reports to: '{FilePaths[(int)FolderIndex.Statistics]}'\n";
+                Message += $"Exported Reports to: '{FilePaths[(int)FolderIndex.STATS]}'\n";
             }
             DialogService.Show(Message);
         }
@@ -747,7 +747,7 @@ namespace EVRALIX.EE
                     else
                         frm.Size = new System.Drawing.Size(frm.EFDC_Chart.cWidth + 16, frm.EFDC_Chart.cHeight + 69 + 51);
 
-                    var imageExportPath = Path.Combine(FilePaths[(int)FolderIndex.ExportedPlot], FileEE.AddPlotSuffix(item.Name + ".png"));
+                    var imageExportPath = Path.Combine(FilePaths[(int)FolderIndex.PLOTS], FileEE.AddPlotSuffix(item.Name + ".png"));
                     frm.ExportImage(imageExportPath);
                 }
             }
@@ -875,15 +875,15 @@ namespace EVRALIX.EE
                 dlg.ValidateNames = false;
                 dlg.CheckFileExists = false;
                 dlg.CheckPathExists = true;
-                if (!Directory.Exists(this.FilePaths[(int)FolderIndex.ExistingExtractions]))
-                    CommonLib.CreateDirectory(this.FilePaths[(int)FolderIndex.ExistingExtractions]);
-                dlg.InitialDirectory = this.FilePaths[(int)FolderIndex.ExistingExtractions];
+                if (!Directory.Exists(this.FilePaths[(int)FolderIndex.DataImport]))
+                    CommonLib.CreateDirectory(this.FilePaths[(int)FolderIndex.DataImport]);
+                dlg.InitialDirectory = this.FilePaths[(int)FolderIndex.DataImport];
                 dlg.FileName = "Save Folder";
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     // The placeholder name is dropped; only the chosen folder is stored as the
                     // existing-extractions source.
-                    this.FilePaths[(int)FolderIndex.ExistingExtractions] = Path.GetDirectoryName(dlg.FileName);
+                    this.FilePaths[(int)FolderIndex.DataImport] = Path.GetDirectoryName(dlg.FileName);
                     UpdateFolderIndicators();
                 }
             }
@@ -926,7 +926,7 @@ namespace EVRALIX.EE
                 dlg.CheckFileExists = true;
                 dlg.CheckPathExists = true;
                 dlg.Filter = "CalTS_Layout (*.cts)|*.cts";
-                String tmp = this.FilePaths[(int)FolderIndex.ExportedPlot] + "CalTS_Layout.cts";
+                String tmp = this.FilePaths[(int)FolderIndex.PLOTS] + "CalTS_Layout.cts";
 
                 //check to see if the current calib layout file exists - if it does, use that for the new dialog - if not, use default
                 if (txtTSLayout.Text.Trim().Count() > 0)
@@ -968,7 +968,7 @@ namespace EVRALIX.EE
                 dlg.CheckFileExists = true;
                 dlg.CheckPathExists = true;
                 dlg.Filter = "CalCP_Layout (*.ccp)|*.ccp";
-                string tmp = this.FilePaths[(int)FolderIndex.ExportedPlot] + "CalCP_Layout.ccp";
+                string tmp = this.FilePaths[(int)FolderIndex.PLOTS] + "CalCP_Layout.ccp";
 
                 //check to see if the current calib layout file exists - if it does, use that for the new dialog - if not, use default
                 if (txtCPLayout.Text.Trim().Count() > 0)
@@ -1009,7 +1009,7 @@ namespace EVRALIX.EE
                 dlg.CheckFileExists = true;
                 dlg.CheckPathExists = true;
                 dlg.Filter = "CalVP_Layout (*.cvp)|*.cvp";
-                string tmp = this.FilePaths[(int)FolderIndex.ExportedPlot] + "CalVP_Layout.cvp";
+                string tmp = this.FilePaths[(int)FolderIndex.PLOTS] + "CalVP_Layout.cvp";
 
                 //check to see if the current calib layout file exists - if it does, use that for the new dialog - if not, use default
                 if (txtVPLayout.Text.Trim().Count() > 0)
@@ -1050,7 +1050,7 @@ namespace EVRALIX.EE
                 dlg.CheckFileExists = true;
                 dlg.CheckPathExists = true;
                 dlg.Filter = "CalFX_Layout (*.cfx)|*.cfx";
-                String tmp = this.FilePaths[(int)FolderIndex.ExportedPlot] + "CalFX_Layout.cfx";
+                String tmp = this.FilePaths[(int)FolderIndex.PLOTS] + "CalFX_Layout.cfx";
 
                 //check to see if the current calib layout file exists - if it does, use that for the new dialog - if not, use default
                 if (txtFXLayout.Text.Trim().Count() > 0)
@@ -1090,7 +1090,7 @@ namespace EVRALIX.EE
                 dlg.CheckFileExists = true;
                 dlg.CheckPathExists = true;
                 dlg.Filter = "CalHF_Layout (*.chf)|*.chf";
-                string tmp = this.FilePaths[(int)FolderIndex.ExportedPlot] + "CalHF_Layout.chf";
+                string tmp = this.FilePaths[(int)FolderIndex.PLOTS] + "CalHF_Layout.chf";
 
                 //check to see if the current calib layout file exists - if it does, use that for the new dialog - if not, use default
                 if (txtHFLayout.Text.Trim().Count() > 0)
@@ -1131,7 +1131,7 @@ namespace EVRALIX.EE
                 dlg.CheckFileExists = true;
                 dlg.CheckPathExists = true;
                 dlg.Filter = "CalCRP_Layout (*.crp)|*.crp";
-                string tmp = this.FilePaths[(int)FolderIndex.ExportedPlot] + "CalCRP_Layout.crp";
+                string tmp = this.FilePaths[(int)FolderIndex.PLOTS] + "CalCRP_Layout.crp";
 
                 //check to see if the current calib layout file exists - if it does, use that for the new dialog - if not, use default
                 if (txtCRLayout.Text.Trim().Count() > 0)
