@@ -106,7 +106,8 @@ namespace EVRALIX.EE
             else if (timeOpt == 2) { this.rdbTime.Checked = true; }
             // The diagnostic object drives this form's status label and progress bar while
             // FluxTool runs.
-            this.m_diag = new EVRALIX.Common.IODiagnostic(this.statusStrip, this.lblStatus_Text, this.toolStripProgressBar1.ProgressBar, "");
+            this.m_diag = EVRALIX.Common.IODiagnostic.Instance;
+            this.m_diag.LinkToForm(this, this.statusStrip, this.lblStatus_Text, this.toolStripProgressBar1.ProgressBar);
         }
 
         /// <summary>
@@ -129,12 +130,12 @@ namespace EVRALIX.EE
             addItem(Parameters.Flow);
             if ((m_model.IsSalinityOn)) { addItem(Parameters.SAL); }
             if ((m_model.IsTemperatureOn)) { addItem(Parameters.TEM); }
-            if ((m_model.IsDyeOn)) { addItem(Parameters.DYE); }
-            if ((m_model.IsShellfishOn)) { addItem(Parameters.LARV); }
-            if ((m_model.IsSedimentOn)) { addItem(Parameters.SED); }
-            if ((m_model.IsCohesiveOn)) { addItem(Parameters.SNDC); }
-            if ((m_model.IsNoncohesiveOn)) { addItem(Parameters.SNDN); }
-            if ((m_model.IsToxicsOn)) { addItem(Parameters.TOX); }
+            if ((m_model.TracerModule?.Enabled == true)) { addItem(Parameters.DYE); }
+            if ((m_model.IsShellfishOn)) { addItem(Parameters.SFL); }
+            if ((m_model.IsSedimentOn)) { addItem(Parameters.TSS); }
+            if ((m_model.IsSedimentOn && m_model.SedimentModule.SedOrg.Cohesives.Enabled)) { addItem(Parameters.SED); }
+            if ((m_model.IsSedimentOn && m_model.SedimentModule.SedOrg.NonCohesives.Enabled)) { addItem(Parameters.SND); }
+            if ((m_model.ChemFate?.Enabled == true)) { addItem(Parameters.TOX); }
             if ((m_model.IsWaterQualityOn)) { addItem(Parameters.WQV); }
 
             this.cbxConstituent.DataSource = items;
@@ -164,18 +165,7 @@ namespace EVRALIX.EE
 
             switch (p.ID)
             {
-                case Parameters.SNDS1:
-                case Parameters.SNDS2:
-                case Parameters.SNDS3:
-                case Parameters.SNDS4:
-                case Parameters.SNDS5:
-                case Parameters.CLGR1:
-                case Parameters.CLGR2:
-                case Parameters.CLGR3:
-                case Parameters.SAGR1:
-                case Parameters.SAGR2:
-                case Parameters.SAGR3:
-                case Parameters.SAGR4:
+                case Parameters.TSS:
                     {
                         if (this.m_model.NSXD > 0 && (this.m_model.SedimentModule != null))
                         {
@@ -188,9 +178,9 @@ namespace EVRALIX.EE
                 case Parameters.TOX:
                 case Parameters.TOXB:
                     {
-                        if ((this.m_model.NTOX > 0 && (this.m_model.ToxicModule != null)))
+                        if ((this.m_model.NTOX > 0 && (this.m_model.ChemFate != null)))
                         {
-                            this.cbxClass.DataSource = this.m_model.ToxicModule.Classes;
+                            this.cbxClass.DataSource = this.m_model.ChemFate.Classes;
                             this.cbxClass.Enabled = true;
                             if (this.m_model.IsSedimentOn)
                             {
@@ -198,7 +188,7 @@ namespace EVRALIX.EE
                                 // refer only to suspended material. For these, the sediment bed
                                 // class controls are hidden. This expression is repeated in
                                 // cbxToxOpt_SelectedIndexChanged and the two must stay in step.
-                                bool isSuspendedOnly = (this.cbxToxOpt.SelectedIndex == 0 || cbxToxOpt.SelectedIndex == 4 || (cbxToxOpt.SelectedIndex == 5 && this.m_model.IsToxicsOn && this.m_model.ToxicModule.ISTPOCW < 2));
+                                bool isSuspendedOnly = (this.cbxToxOpt.SelectedIndex == 0 || cbxToxOpt.SelectedIndex == 4 || (cbxToxOpt.SelectedIndex == 5 && this.m_model.ChemFate?.Enabled == true && this.m_model.ChemFate.ControlData.OrganicCarbonOptions.PocWater.Representation == EVRALIX.Data.InputDataModels.ChemFate.PocRepresentation.Poc));
                                 this.lblSedClass.Visible = !isSuspendedOnly;
                                 this.cbxSedBedClass.Visible = !isSuspendedOnly;
                                 this.chkSedBedClassTotal.Visible = !isSuspendedOnly;
@@ -209,7 +199,7 @@ namespace EVRALIX.EE
                                     // is, the cohesive ones.
                                     if ((this.m_model.NSED2 > this.m_model.NSED))
                                     {
-                                        this.cbxSedBedClass.DataSource = m_model.SedimentModule.FastSettlingClasses.ToList();
+                                        this.cbxSedBedClass.DataSource = m_model.SedimentModule.CohesiveClassesWithFastSettling;
                                     }
                                     else
                                     {
@@ -228,21 +218,21 @@ namespace EVRALIX.EE
                     }
                 case Parameters.DYE:
                     {
-                        if ((this.m_model.NDYE > 0 && (this.m_model.DyeModule != null)))
+                        if ((this.m_model.NDYE > 0 && (this.m_model.TracerModule != null)))
                         {
-                            this.cbxClass.DataSource = this.m_model.DyeModule.Classes;
+                            this.cbxClass.DataSource = this.m_model.TracerModule.Classes;
                             this.cbxClass.Enabled = true;
                         }
 
                         break;
                     }
-                case Parameters.SNDC:
+                case Parameters.SED:
                     {
                         if ((this.m_model.NSED > 0 && (this.m_model.SedimentModule != null)))
                         {
                             if ((this.m_model.NSED2 > this.m_model.NSED))
                             {
-                                this.cbxClass.DataSource = this.m_model.SedimentModule.FastSettlingClasses.ToList();
+                                this.cbxClass.DataSource = this.m_model.SedimentModule.CohesiveClassesWithFastSettling;
                             }
                             else
                             {
@@ -254,7 +244,7 @@ namespace EVRALIX.EE
 
                         break;
                     }
-                case Parameters.SNDN:
+                case Parameters.SND:
                     {
                         if ((this.m_model.NSND > 0 && (this.m_model.SedimentModule != null)))
                         {
@@ -272,7 +262,7 @@ namespace EVRALIX.EE
                             this.cbxClass.DataSource = list;
                             // WQ01 is the default variable. If it is missing from the list,
                             // FindIndex returns -1 and the selection is cleared.
-                            this.cbxClass.SelectedIndex = list.FindIndex(a => a.ID == Parameters.WQ01);
+                            this.cbxClass.SelectedIndex = list.FindIndex(a => a.ID == Parameters.WQ_CHC);
                             this.cbxClass.Enabled = true;
                         }
 
@@ -473,18 +463,7 @@ namespace EVRALIX.EE
 
             switch (p.ID)
             {
-                case Parameters.SNDS1:
-                case Parameters.SNDS2:
-                case Parameters.SNDS3:
-                case Parameters.SNDS4:
-                case Parameters.SNDS5:
-                case Parameters.CLGR1:
-                case Parameters.CLGR2:
-                case Parameters.CLGR3:
-                case Parameters.SAGR1:
-                case Parameters.SAGR2:
-                case Parameters.SAGR3:
-                case Parameters.SAGR4:
+                case Parameters.TSS:
                 case Parameters.SEDZLJ:
                     {
                         if ((!this.chkTotal.Checked && this.m_model.NSXD > 0 && (this.m_model.SedimentModule != null)))
@@ -500,9 +479,9 @@ namespace EVRALIX.EE
                 case Parameters.TOX:
                 case Parameters.TOXB:
                     {
-                        if ((!this.chkTotal.Checked && this.m_model.NTOX > 0 && (this.m_model.ToxicModule != null)))
+                        if ((!this.chkTotal.Checked && this.m_model.NTOX > 0 && (this.m_model.ChemFate != null)))
                         {
-                            name = this.m_model.ToxicModule.Classes[this.cbxClass.SelectedIndex].Name;
+                            name = this.m_model.ChemFate.Classes[this.cbxClass.SelectedIndex].Name;
                             clsID = this.cbxClass.SelectedIndex + 1;
                             (p as EVRALIX.EFDC.Parameter.ToxicWC).SedClassOpt = sedClassOpt;
                             (p as EVRALIX.EFDC.Parameter.ToxicWC).ToxOpt = this.cbxToxOpt.SelectedIndex;
@@ -512,14 +491,14 @@ namespace EVRALIX.EE
                     }
                 case Parameters.DYE:
                     {
-                        if ((!this.chkTotal.Checked && this.m_model.NDYE > 0 && (this.m_model.DyeModule != null)))
+                        if ((!this.chkTotal.Checked && this.m_model.NDYE > 0 && (this.m_model.TracerModule != null)))
                         {
-                            name = this.m_model.DyeModule.Classes[this.cbxClass.SelectedIndex].Name;
+                            name = this.m_model.TracerModule.Classes[this.cbxClass.SelectedIndex].Name;
                             clsID = this.cbxClass.SelectedIndex + 1;
                         }
                         break;
                     }
-                case Parameters.SNDC:
+                case Parameters.SED:
                     {
                         if ((!this.chkTotal.Checked && this.m_model.NSED > 0 && (this.m_model.SedimentModule != null)))
                         {
@@ -531,7 +510,7 @@ namespace EVRALIX.EE
 
                         break;
                     }
-                case Parameters.SNDN:
+                case Parameters.SND:
                     {
                         if ((!this.chkTotal.Checked && this.m_model.NSND > 0 && (this.m_model.SedimentModule != null)))
                         {
@@ -546,12 +525,12 @@ namespace EVRALIX.EE
                     }
                 case Parameters.WQV:
                     {
-                        if ((m_model.WQModule != null && m_model.WQModule.NWQV > 0 && this.cbxClass.SelectedItem is EVRALIX.EFDC.Parameter.WaterQuality))
+                        if ((m_model.WQModule != null && m_model.WQModule.NWQV > 0 && this.cbxClass.SelectedItem is EVRALIX.EFDC.Parameter.WaterQuality.WaterQuality))
                         {
                             // For water quality, the chosen variable replaces the constituent
                             // parameter entirely. From here on, the station, the units switch and
                             // the axis titles all see the water-quality parameter rather than WQV.
-                            p = this.cbxClass.SelectedItem as EVRALIX.EFDC.Parameter.WaterQuality;
+                            p = this.cbxClass.SelectedItem as EVRALIX.EFDC.Parameter.WaterQuality.WaterQuality;
                             name = p.Name;
                         }
                         break;
@@ -582,7 +561,7 @@ namespace EVRALIX.EE
             sta.ClsID = clsID;
             sta.Parameter = p;
             sta.SubOpt = sedClassOpt;
-            sta.FluxTool(m_model, fluxOpt, modelTimes, beginIndex, endIndex, isReport, ref Report, -1, this.m_diag, name);
+            sta.FluxTool(m_model, fluxOpt, modelTimes, beginIndex, endIndex, isReport, out Report, -1, name);
 
             if ((sta.FluxData == null || sta.FluxData.Count == 0))
             {
@@ -738,7 +717,7 @@ namespace EVRALIX.EE
         {
             // This must stay the same as the test in cbxConstituent_SelectedIndexChanged. It reads
             // ToxicModule, which is only populated for toxic constituents.
-            var isSuspendedOnly = (this.cbxToxOpt.SelectedIndex == 0 || cbxToxOpt.SelectedIndex == 4 || (cbxToxOpt.SelectedIndex == 5 && this.m_model.IsToxicsOn && this.m_model.ToxicModule.ISTPOCW < 2));
+            var isSuspendedOnly = (this.cbxToxOpt.SelectedIndex == 0 || cbxToxOpt.SelectedIndex == 4 || (cbxToxOpt.SelectedIndex == 5 && this.m_model.ChemFate?.Enabled == true && this.m_model.ChemFate.ControlData.OrganicCarbonOptions.PocWater.Representation == EVRALIX.Data.InputDataModels.ChemFate.PocRepresentation.Poc));
             this.lblSedClass.Visible = !isSuspendedOnly;
             this.cbxSedBedClass.Visible = !isSuspendedOnly;
             this.chkSedBedClassTotal.Visible = !isSuspendedOnly;
