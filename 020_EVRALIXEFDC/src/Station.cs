@@ -2525,7 +2525,7 @@ Layer.SetCoordSys(coordinateSystem);
                         // position][layer], with component 0 for the east/west velocity and 1 for
                         // north/south.
                         float[][][] C = this.Parameter.GetCellValues(times[timeStartIdx + t], timeStartIdx + t, cIndex);
-                        float[][][] Veleee = vel.ReadVelocities_UnRotated(Common.Enums.Parameters.Velocity, timeStartIdx + t, cIndex);
+                        float[][][] Veleee = vel.ReadVelocities_UnRotated(Common.Enums.Parameters.VEL, timeStartIdx + t, cIndex);
                         ncell = 0;
                         currentFluxArea = 0;
 
