@@ -107,7 +107,7 @@ namespace EVRALIX.EE
             else if (iCode >= 3000 && iCode < 4000)
             {
                 // Basic Dye Module
-                if (!m_model.IsDyeOn)
+                if (!m_model.TracerModule.Enabled)
                 {
                     iCode = (int)Parameters.Invalid;
                 }
@@ -128,7 +128,7 @@ namespace EVRALIX.EE
             else if (iCode >= 50 && iCode < 60)
             {
                 // Basic Toxics Module
-                if (!m_model.IsToxicsOn)
+                if (!m_model.ChemFate.Enabled)
                 {
                     iCode = (int)Parameters.Invalid;
                 }
@@ -139,8 +139,8 @@ namespace EVRALIX.EE
                     // capped at NTOX.
                     iClass = iCode - 50;
 
-                    if (iClass > m_model.ToxicModule.NTOX)
-                        iClass = m_model.ToxicModule.NTOX;
+                    if (iClass > m_model.NTOX)
+                        iClass = m_model.NTOX;
 
                     if (iClass < 1)
                         iClass = 0;

@@ -32,33 +32,33 @@ namespace EVRALIX.EE
                 case Parameters.SAND_WATER:
                     nudLayer.Maximum = m_model.Grid.KC;
                     break;
-                case Parameters.SED_BUILDUP:
+                case Parameters.Dye:
                     nudLayer.Maximum = m_model.Grid.KC;
-                    if (m_model.NDYE > 0 && m_model.DyeModule != null)
+                    if (m_model.NDYE > 0 && m_model.TracerModule != null)
                     {
-                        cbxClass.DataSource = m_model.DyeModule.Classes;
+                        cbxClass.DataSource = m_model.TracerModule.Classes;
                     }
                     break;
-                case Parameters.H1:
+                case Parameters.TSS:
                     if (m_model.NSXD > 0 && m_model.SedimentModule != null)
                     {
                         cbxClass.DataSource = m_model.SedimentModule.Classes;
                     }
                     break;
-                case Parameters.SSC:
+                case Parameters.SED:
                     // When NSED2 exceeds NSED the class list comes from the fast settling classes;
                     // otherwise only the first NSED classes are offered. Unlike the other class
                     // cases, this one does not check that SedimentModule is non-null.
                     if (m_model.NSED2 > m_model.NSED)
                     {
-                        cbxClass.DataSource = m_model.SedimentModule.FastSettlingClasses.ToList();
+                        cbxClass.DataSource = m_model.SedimentModule.CohesiveClassesWithFastSettling;
                     }
                     else
                     {
                         cbxClass.DataSource = m_model.SedimentModule.Classes.Take(m_model.NSED).ToList();
                     }
                     break;
-                case Parameters.SBED1:
+                case Parameters.SND:
                     if (m_model.NSND > 0 && m_model.SedimentModule != null)
                     {
                         // Skipping the first NSED classes leaves the classes after them, so with
@@ -98,11 +98,11 @@ namespace EVRALIX.EE
                     nudLayer.Maximum = m_model.Grid.KC;
                     break;
 
-                case Parameters.ZOO_BM:
+                case Parameters.WQ_Zoo:
                     nudLayer.Maximum = m_model.Grid.KC;
-                    if (m_model.NZOOP > 0 && m_model.ZoopModule != null)
+                    if (m_model.NZOOP > 0 && m_model.WQModule.SubModules.Zoop != null)
                     {
-                        cbxClass.DataSource = m_model.ZoopModule.Classes;
+                        cbxClass.DataSource = m_model.WQModule.SubModules.Zoop.Classes;
                     }
                     break;
                 // The bed cases bound the layer spinner by KB rather than by Grid.KC. Each of
@@ -178,9 +178,9 @@ namespace EVRALIX.EE
 
                     nudLayer.Maximum = m_model.KB;
                     cbxToxOpt.SelectedIndex = 0;
-                    if (m_model.NTOX > 0 && m_model.ToxicModule != null)
+                    if (m_model.NTOX > 0 && m_model.ChemFate != null)
                     {
-                        cbxClass.DataSource = m_model.ToxicModule.Classes;
+                        cbxClass.DataSource = m_model.ChemFate.Classes;
                     }
 
                     break;
@@ -198,9 +198,9 @@ namespace EVRALIX.EE
 
                     nudLayer.Maximum = m_model.Grid.KC;
                     cbxToxOpt.SelectedIndex = 0;
-                    if (m_model.NTOX > 0 && m_model.ToxicModule != null)
+                    if (m_model.NTOX > 0 && m_model.ChemFate != null)
                     {
-                        cbxClass.DataSource = m_model.ToxicModule.Classes;
+                        cbxClass.DataSource = m_model.ChemFate.Classes;
                     }
 
                     break;
@@ -362,13 +362,13 @@ namespace EVRALIX.EE
                     // groups are included.
                     if (param.Classes > 1 && m_model.SedimentModule != null)
                     {
-                        var classList = new List<SedimentClass>();
+                        var classList = new List<EVRALIX.Data.InputDataModels.Sediment.SedimentBase>();
 
-                        if (m_model.SedimentModule.IsSedZLJ || m_model.IsCohesiveOn)
-                            classList.AddRange(m_model.SedimentModule.FastSettlingClasses.Where(s => !s.IsNonCohesive).ToList());
+                        if (m_model.SedimentModule.IsSedZLJ || m_model.SedimentModule.SedOrg.Cohesives.Enabled)
+                            classList.AddRange(m_model.SedimentModule.CohesiveClassesWithFastSettling);
 
-                        if (m_model.SedimentModule.IsSedZLJ || m_model.IsNoncohesiveOn)
-                            classList.AddRange(m_model.SedimentModule.FastSettlingClasses.Where(s => s.IsNonCohesive).ToList());
+                        if (m_model.SedimentModule.IsSedZLJ || m_model.SedimentModule.SedOrg.NonCohesives.Enabled)
+                            classList.AddRange(m_model.SedimentModule.NonCohesiveClasses);
 
                         cbxClass.DataSource = classList;
                     }
@@ -399,7 +399,7 @@ namespace EVRALIX.EE
         /// </summary>
         private void Bind_AlgClass(int mobility_flag = -1)
         {
-            if (m_model.NALGAE > 0 && m_model.PhytoModule != null)
+            if (m_model.NALGAE > 0 && m_model.WQModule.SubModules.Phyto != null)
             {
                 // The combo box is unbound before the list is rebuilt, so a filter that matches
                 // nothing leaves it empty rather than showing the old classes.
@@ -423,7 +423,7 @@ namespace EVRALIX.EE
             // 0 and 2 are mobile and class 1 is not, a flag of 1 produces only the key 1, so the
             // selected value still indexes the unfiltered list.
             var iClass = 0;
-            foreach (var phytoClass in m_model.PhytoModule.Classes)
+            foreach (var phytoClass in m_model.WQModule.SubModules.Phyto.Classes)
             {
                 if (mobility_flag >= 0 && phytoClass.mobility_flag == mobility_flag) //filter
                 {

@@ -47,11 +47,11 @@ public partial class frmExtractTS : frmBase
         if (cbxAlgClass.SelectedIndex >= 0)
         {
             int selectedIndex = cbxAlgClass.SelectedIndex;
-            int? num = m_model.PhytoModule?.Classes?.Count;
+            int? num = m_model.WQModule.SubModules.Phyto?.Classes?.Count;
             // The class's mobility_flag is read only when the selected index is within the class
             // count and the count is known. The test is <=, so an index equal to Count still
             // passes it and reaches the indexer.
-            if (selectedIndex <= num.GetValueOrDefault() && num.HasValue && m_model.PhytoModule.Classes[cbxAlgClass.SelectedIndex].mobility_flag == 0)
+            if (selectedIndex <= num.GetValueOrDefault() && num.HasValue && m_model.WQModule.SubModules.Phyto.Classes[cbxAlgClass.SelectedIndex].mobility_flag == 0)
             {
                 // SalSwitch is listed only for the selected algal class whose mobility_flag is 0.
                 // Every other class sees only the six fixed options.
@@ -160,7 +160,7 @@ public partial class frmExtractTS : frmBase
                 num = GetHeightForm(grpIceOption, grpGroup, gap, 0);
             }
             break;
-        case Parameters.ATMP:
+        case Parameters.WSER:
             cbxSeries.DataSource = null;
             // The series list is bound before the isVPPlot test, so it is refilled for vertical
             // profiles too, but only time series show it and read its columns.
@@ -180,7 +180,7 @@ public partial class frmExtractTS : frmBase
                 cbxSeriesParams.SelectedIndex = 0;
             }
             break;
-        case Parameters.SATM:
+        case Parameters.ASER:
             if (!isVPPlot)
             {
                 cbxSeries.DataSource = null;

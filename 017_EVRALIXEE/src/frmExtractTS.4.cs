@@ -22,21 +22,21 @@ namespace EVRALIX.EE
         {
             switch (m_kind)
             {
-                case ComposeType.Sum:
+                case ComposeType.Addition:
                     return string.Format("{2} [{0}] + [{1}]", baseID, compareID, layerName);
-                case ComposeType.Difference:
+                case ComposeType.Minuend:
                     return string.Format("{2} [{0}] - [{1}]", baseID, compareID, layerName);
                 // Change and Ratio2 put the compare result first, the reverse of Difference and
                 // Ratio1.
-                case ComposeType.Change:
+                case ComposeType.Subtrahend:
                     return string.Format("{2} [{1}] - [{0}]", baseID, compareID, layerName);
-                case ComposeType.Product:
+                case ComposeType.Multiplication:
                     return string.Format("{2} [{0}] × [{1}]", baseID, compareID, layerName);
-                case ComposeType.Ratio1:
+                case ComposeType.Dividend:
                     return string.Format("{2} [{0}] / [{1}]", baseID, compareID, layerName);
-                case ComposeType.Ratio2:
+                case ComposeType.Divisor:
                     return string.Format("{2} [{1}] / [{0}]", baseID, compareID, layerName);
-                case ComposeType.RootSum:
+                case ComposeType.Hypot:
                     return string.Format("{2} √([{0}]² + [{1}]²)", baseID, compareID, layerName);
                 default:
                     return string.Format("{2} [{1}] - [{2}])", baseID, compareID, layerName);
@@ -413,6 +413,28 @@ namespace EVRALIX.EE
         /// -6 and -7 are the 50 cm, 1 m and 2 m totals. Any other code leaves the selection
         /// unchanged.
         /// </summary>
+        /// <summary>
+        /// Shows a stored layer option on the layer controls of the parameter's group (the list
+        /// entry being edited): water-column groups through SedLayerIdxWC, bed groups through
+        /// SedLayerIdxBed, diagenesis through its layer list, series through their column list.
+        /// </summary>
+        private void SetLayerIdx(Parameters parId, int layerIdx = -1, object depth = null)
+        {
+            Parameter par = m_model?.GetParameter(parId);
+            if (par == null) return;
+
+            Group[] grps = { Group.WaterColumn, Group.WaterQuality, Group.Velocities, Group.Thermal, Group.Hydrodynamics, Group.EFDCArrays, Group.ModelMetrics };
+            if (grps.Contains(par.Group) || parId == Parameters.Toxics)
+                SedLayerIdxWC(layerIdx, depth);
+            else if (par.Group == Group.SedimentBed || par.Group == Group.SEDZLJ)
+                SedLayerIdxBed(layerIdx, depth);
+            else if (parId == Parameters.Bed_Toxics)
+                SedLayerIdxBed(layerIdx == 0 ? -3 : layerIdx, depth);
+            else if (par.Group == Group.SedimentDiagenesis && layerIdx >= 0 && layerIdx < cbxSedSD.Items.Count)
+                cbxSedSD.SelectedIndex = layerIdx;
+            else if ((parId == Parameters.WSER || parId == Parameters.ASER) && layerIdx >= 0 && layerIdx < cbxSeriesParams.Items.Count)
+                cbxSeriesParams.SelectedIndex = layerIdx;
+        }
         private void SedLayerIdxWC(int layerIdx, object depth = null)
         {
             nudLayer.Visible = false;

@@ -74,8 +74,8 @@ namespace EVRALIX.EE
                       m_layer.UseIce == layer.UseIce;
                 // && binds tighter than ||, so the level is compared for any K_ZELEV or K_ELEV
                 // layer, but for KC_LEVEL only when both layers share that option.
-                if (m_layer.LayerOption == layer.LayerOption && layer.LayerOption == EFDC_Layer.OPT_KC_LEVEL ||
-                    layer.LayerOption == EFDC_Layer.OPT_K_ZELEV || layer.LayerOption == EFDC_Layer.OPT_K_ELEV)
+                if (m_layer.LayerOption == layer.LayerOption && layer.LayerOption == -6 ||
+                    layer.LayerOption == -2 || layer.LayerOption == -3)
                     rst = rst && object.Equals(m_layer.Level, layer.Level);
 
                 // Two composite entries count as duplicates only when both their base and
@@ -111,22 +111,22 @@ namespace EVRALIX.EE
                 // The parsed cutoff is passed to GetWQOpt, which overwrites it with 0 unless the
                 // anoxic-volume option is checked.
                 layer.DOCutoff = Utilities.ParseFltSafe(txtDOCutoff.Text, layer.DOCutoff);
-                GetWQOpt(out layer.WQOption, out layer.DOCutoff);
+                GetWQOpt(out int wqOpt, out float doCutoff); layer.WQOption = wqOpt; layer.DOCutoff = doCutoff;
             }
             if (m_par.Group == Common.Enums.Group.HYDRO_INPUT)
                 float.TryParse(txtIrradianceDepth.Text, out m_model.IrradianceDepth);
-            GetLayerIdx(ref layer.LayerOption, ref value);
+            int lyrOpt = layer.LayerOption; GetLayerIdx(ref lyrOpt, ref value); layer.LayerOption = lyrOpt;
             layer.ClassOption = GetClassIdx();
             layer.ToxicOption = cbxToxOpt.SelectedIndex;
             layer.DataFile = txbPathName.Text;
             // Non-negative layer options are single layers and need no level. Negative options are
             // special modes that carry an interpolation value or a weight array.
             if (layer.LayerOption >= 0) layer.Level = 0f; // one level
-            else if (layer.LayerOption == EFDC_Layer.OPT_K_ZELEV ||
-                     layer.LayerOption == EFDC_Layer.OPT_K_ELEV || layer.LayerOption == EFDC_Layer.OPT_KC_LEVEL 
-                     || layer.LayerOption == EFDC_Layer.OPT_K_SIGPHI)
+            else if (layer.LayerOption == -2 ||
+                     layer.LayerOption == -3 || layer.LayerOption == -6 
+                     || layer.LayerOption == -8)
                 layer.Level = value; // interpolation level
-            else if (layer.LayerOption == EFDC_Layer.OPT_KC_INTERPOLATE)
+            else if (layer.LayerOption == -4)
             {
                 // Equal weights across all layers, e.g. KC = 4 gives 0.25 each, so the weights sum
                 // to 1.
@@ -234,7 +234,7 @@ namespace EVRALIX.EE
                 SetClassIdx(m_par, m_layer.ClassOption);
                 // Falls back to the first toxic option when the stored index is outside the combo
                 // range.
-                cbxToxOpt.SelectedIndex = m_layer.ToxicOption.IsBetween(0, cbxToxOpt.Items.Count - 1)
+                cbxToxOpt.SelectedIndex = Utilities.IsBetween(m_layer.ToxicOption, 0, cbxToxOpt.Items.Count - 1)
                     ? m_layer.ToxicOption
                     : 0;
                 SetLayerIdx(m_par.ID, m_layer.LayerOption, m_layer.Level);
@@ -418,18 +418,18 @@ namespace EVRALIX.EE
                 m_layer.DOCutoff = Utilities.ParseFltSafe(txtDOCutoff.Text, m_layer.DOCutoff);
                 // As in adding, the cutoff parsed here is replaced by GetWQOpt unless anoxic
                 // volume is selected.
-                GetWQOpt(out m_layer.WQOption, out m_layer.DOCutoff);
+                GetWQOpt(out int wqOpt, out float doCutoff); m_layer.WQOption = wqOpt; m_layer.DOCutoff = doCutoff;
             }
-            GetLayerIdx(ref m_layer.LayerOption, ref value);
+            int lyrOpt = m_layer.LayerOption; GetLayerIdx(ref lyrOpt, ref value); m_layer.LayerOption = lyrOpt;
             m_layer.DataFile = txbPathName.Text;
             m_layer.ClassOption = GetClassIdx();
             m_layer.ToxicOption = cbxToxOpt.SelectedIndex;
             if (m_layer.LayerOption >= 0) m_layer.Level = 0f;
-            else if (m_layer.LayerOption == EFDC_Layer.OPT_K_ZELEV ||
-                     m_layer.LayerOption == EFDC_Layer.OPT_K_ELEV || m_layer.LayerOption == EFDC_Layer.OPT_KC_LEVEL
-                     || m_layer.LayerOption == EFDC_Layer.OPT_K_SIGPHI)
+            else if (m_layer.LayerOption == -2 ||
+                     m_layer.LayerOption == -3 || m_layer.LayerOption == -6
+                     || m_layer.LayerOption == -8)
                 m_layer.Level = value;
-            else if (m_layer.LayerOption == EFDC_Layer.OPT_KC_INTERPOLATE)
+            else if (m_layer.LayerOption == -4)
             {
                 float[] levels = new float[m_model.Grid.KC];
                 for (int k = 0; k < m_model.Grid.KC; k++) levels[k] = 1.0F / m_model.Grid.KC;
@@ -484,7 +484,7 @@ namespace EVRALIX.EE
             try
             {
                 KeyValuePair<int, string> di = (KeyValuePair<int, string>)cbxParameters.SelectedItem;
-                if (di.Key.IsBetween(0, m_model.Results.OutputArray.ListArray.Count - 1))
+                if (Utilities.IsBetween(di.Key, 0, m_model.Results.OutputArray.ListArray.Count - 1))
                 {
                     EFDCArray arr = m_model.Results.OutputArray.ListArray[di.Key];
                     if (!isVPPlot)
@@ -553,7 +553,7 @@ namespace EVRALIX.EE
             {
                 // Class indices are 1-based in the name and map to Classes[clsIdx - 1]; 0 means
                 // the total.
-                Name += ", #" + clsIdx.ToString() + ": " + model.ToxicModule.Classes[clsIdx - 1].Name;
+                Name += ", #" + clsIdx.ToString() + ": " + model.ChemFate.Classes[clsIdx - 1].Name;
             }
             if (!noLayer)
             {
@@ -563,15 +563,15 @@ namespace EVRALIX.EE
                 {
                     Name += $" (Layer {lyrIdx})";
                 }
-                else if (lyrIdx == EFDC_Layer.LAYER_ALLBED)
+                else if (lyrIdx == -3)
                 {
                     Name += " (All Layers)";
                 }
-                else if (lyrIdx == EFDC_Layer.LAYER_ZERO)
+                else if (lyrIdx == 0)
                 {
                     Name += " (Averaged)";
                 }
-                else if (lyrIdx == EFDC_Layer.LAYER_TOP)
+                else if (lyrIdx == -2)
                 {
                     Name += " (Top Layer)";
                 }
@@ -627,7 +627,7 @@ namespace EVRALIX.EE
             }
             else if (clsIdx > 0)
             {
-                Name += ", #" + clsIdx.ToString() + ": " + model.ToxicModule.Classes[clsIdx - 1].Name;
+                Name += ", #" + clsIdx.ToString() + ": " + model.ChemFate.Classes[clsIdx - 1].Name;
             }
             if (!noLayer)
             {
@@ -635,11 +635,11 @@ namespace EVRALIX.EE
                 {
                     Name += $" (Layer {lyrIdx})";
                 }
-                else if (lyrIdx == EFDC_Layer.LAYER_ZERO)
+                else if (lyrIdx == 0)
                 {
                     Name += " (Averaged)";
                 }
-                else if (lyrIdx == EFDC_Layer.LAYER_TOPACT)
+                else if (lyrIdx == -7)
                 {
                     Name += " (Bottom Layer)";
                 }
@@ -656,62 +656,62 @@ namespace EVRALIX.EE
             string name = "";
             string lyrName = "";
             Parameter par = layer.Parameter;
-            LayerOptions opt = new LayerOptions(layer);
+            var opt = EVRALIX.EFDC.FieldData.FieldRequest.FromLayer(layer, layer.Parameter.ID, EVRALIX.EFDC.FieldData.VerticalMode.DomainFor(layer.Parameter));
             if ((!bVPTS) && layer.isAvgcells) lyrName = "Avg Cells, ";
 
             switch (par.ID)
             {
-                case Parameters.WSELS:
-                case Parameters.DEPTH:
+                case Parameters.WaterElevation:
+                case Parameters.WaterDepth:
                     lyrName += par.Name;
                     if (InclueIceInWS())
                         lyrName += " with Ice";
                     break;
-                case Parameters.SED_LATERAL:
-                case Parameters.SND_LATERAL:
+                case Parameters.WSER:
+                case Parameters.ASER:
                     // The series text comes from the combos, so it is correct only while they
                     // still show this layer's series.
                     lyrName += par.Name + ", " + cbxSeries.SelectedValue + ", " + cbxSeriesParams.SelectedItem;
                     break;
-                case Parameters.SSED:
+                case Parameters.TSS:
                     lyrName += layer.ClassOption == 0 ? "Total Suspended Sediments" : m_model.SedimentModule.Classes[layer.ClassOption - 1].Name;
                     lyrName += bVPTS ? "" : VerticalAggregation.LayerName(layer.LayerOption, m_model.Grid.KC, layer.Level);
                     break;
-                case Parameters.SSEDCPCY:
+                case Parameters.SED:
                     lyrName += layer.ClassOption == 0 ? "Total Cohesives" : "Cohesive" + opt.ClassOption;
                     lyrName += bVPTS ? "" : VerticalAggregation.LayerName(layer.LayerOption, m_model.Grid.KC, layer.Level);
                     break;
-                case Parameters.SSEDNCY:
+                case Parameters.SND:
                     lyrName += layer.ClassOption == 0 ? "Total Non-Cohesives" : "Non-Cohesive" + opt.ClassOption;
                     lyrName += bVPTS ? "" : VerticalAggregation.LayerName(layer.LayerOption, m_model.Grid.KC, layer.Level);
                     break;
-                case Parameters.COMPOSITE:
+                case Parameters.Toxics:
                     ((ToxicWC)par).ToxOpt = layer.ToxicOption;
                     lyrName += ToxicWC.GetLayerName(m_model, layer.ToxicOption, layer.LayerOption, layer.ClassOption, ref name, bVPTS);
                     break;
-                case Parameters.TOXIC_BED:
+                case Parameters.Bed_Toxics:
                     ((ToxicBed)par).ToxOpt = layer.ToxicOption;
                     lyrName += ToxicBed.GetLayerName(m_model, layer.ToxicOption, layer.LayerOption, layer.ClassOption, layer.Level, ref name, bVPTS);
                     break;
-                case Parameters.BIO:
-                    lyrName += EVRALIX.EFDC.Parameter.Biota.GetLyrName(m_model, opt, false, !bVPTS);
+                case Parameters.WQ_Bio:
+                    lyrName += EVRALIX.EFDC.Parameter.WaterQuality.Biota.GetLyrName(m_model, opt, false, !bVPTS);
                     break;
-                case Parameters.BIO_DENSITY:
-                    lyrName += EVRALIX.EFDC.Parameter.BiotaDensity.GetLyrName(m_model, layer.ClassOption, false);
+                case Parameters.WQ_Bio_Density:
+                    lyrName += EVRALIX.EFDC.Parameter.WaterQuality.BiotaDensity.GetLyrName(m_model, layer.ClassOption, false);
                     break;
-                case Parameters.BIO_GROWTH:
-                    lyrName += EVRALIX.EFDC.Parameter.BiotaGrowthFactor.GetLyrName(m_model, opt, false, !bVPTS);
+                case Parameters.WQ_Growth_Factor:
+                    lyrName += EVRALIX.EFDC.Parameter.WaterQuality.BiotaGrowthFactor.GetLyrName(m_model, opt, false, !bVPTS);
                     break;
-                case Parameters.BIO_META:
-                    lyrName += EVRALIX.EFDC.Parameter.BiotaMetaTempEffect.GetLyrName(m_model, opt, !bVPTS);
+                case Parameters.WQ_Bio_MetaTempEff:
+                    lyrName += EVRALIX.EFDC.Parameter.WaterQuality.BiotaMetaTempEffect.GetLyrName(m_model, opt, !bVPTS);
                     break;
-                case Parameters.BIO_PRED:
-                    lyrName += EVRALIX.EFDC.Parameter.BiotaPredTempEffect.GetLyrName(m_model, opt, !bVPTS);
+                case Parameters.WQ_Bio_PredTempEff:
+                    lyrName += EVRALIX.EFDC.Parameter.WaterQuality.BiotaPredTempEffect.GetLyrName(m_model, opt, !bVPTS);
                     break;
-                case Parameters.BIO_ZOO:
-                    lyrName += EVRALIX.EFDC.Parameter.ZooPL.GetLyrName(m_model, opt, false, !bVPTS);
+                case Parameters.WQ_Zoo:
+                    lyrName += EVRALIX.EFDC.Parameter.WaterQuality.ZooPL.GetLyrName(m_model, opt, false, !bVPTS);
                     break;
-                case Parameters.Arrays:
+                case Parameters.EFDCArrays:
                     if (par is EFDCArrays)
                         lyrName += GetEEArrayLayerName(ref layer);
                     else
@@ -721,15 +721,16 @@ namespace EVRALIX.EE
                     // Sediment names replace any "Avg Cells" prefix, and the helper may change
                     // ClassOption through ref.
                     if (layer.Parameter.Group == Common.Enums.Group.SEDIMENT) // layer option must be 2D option , bed parameter will assign bed index
+                    {   int clsOpt = layer.ClassOption;
                         lyrName = VerticalAggregation.SedimentLayerName(m_model, layer.Parameter, m_model.KB,
-                            layer.LayerOption, ref layer.ClassOption, layer.Level, bVPTS || (!bVPTS && par.Layers <= 1));
+                            layer.LayerOption, ref clsOpt, layer.Level, bVPTS || (!bVPTS && par.Layers <= 1)); layer.ClassOption = clsOpt; }
                     else if (par.Group == Common.Enums.Group.BEDSTRATA)
                         lyrName += par.Name + $", {cbxSedSD.Text}";
                     else if (par.Group == Common.Enums.Group.HYDRO_OUTPUT || par.Group == Common.Enums.Group.WC || par.Group == Common.Enums.Group.GP)
                     {
                         if ((int) par.ID == 1003 && layer.ClassOption > 0) // dye with sorbed dye in array [][][]
                         {
-                            lyrName += m_model.DyeModule.Classes[layer.ClassOption - 1].Name;
+                            lyrName += m_model.TracerModule.Classes[layer.ClassOption - 1].Name;
                             lyrName += bVPTS ? "" : VerticalAggregation.LayerName(layer.LayerOption, m_model.Grid.KC, layer.Level);
                         }
                         else if ((int)par.ID == 1719 && layer.WQOption == 1)

@@ -357,7 +357,7 @@ namespace EVRALIX.EE
             // A composite entry is read twice: once as a plain layer to find its type, then as a
             // CompositeLayer. Both are added, composite first, so the layer count grows by one for
             // each composite.
-            if (ol.Type == ViewType.Composite)
+            if (ol.Type == Common.ViewLayers.LayerType.Composite)
             {
               EVRALIX.EFDC.CompositeLayer cl = new EFDC.CompositeLayer(il);
               cl.Model = m_model;
@@ -502,7 +502,7 @@ namespace EVRALIX.EE
 
     private void btnCopy_Click(object sender, EventArgs e)
     {
-      DataGrid.CopyToClipboard(dgvCells);
+      Common.SystemHelpers.DataGrid.CopyToClipboard(dgvCells);
     }
 
     private void btnPaste_Click(object sender, EventArgs e)
@@ -790,7 +790,7 @@ namespace EVRALIX.EE
 
     private void btnDeleteRow_Click(object sender, EventArgs e)
     {
-      DataGrid.DeleteEntireRows(dgvCells);
+      Common.SystemHelpers.DataGrid.DeleteEntireRows(dgvCells);
 
       txtCellCnt.Text = dgvCells.RowCount.ToString();
     }
@@ -887,7 +887,7 @@ namespace EVRALIX.EE
       // SelCells is rebuilt before the shared key handler runs, so that the handler sees the
       // current grid rows.
       GetSelCells();
-      this.dgvData_KeyDown(sender, e, dgvCells, SelCells);
+      dgvData_KeyDown(sender, e, dgvCells, SelCells);
 
     }
     private List<EVRALIX.Controls.SelCell> GetSelCells()

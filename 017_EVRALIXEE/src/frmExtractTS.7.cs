@@ -45,7 +45,7 @@ namespace EVRALIX.EE
                     //Ctrl+c
                     if ((e.KeyCode == Keys.C))
                     {
-                        SystemHelpers.DataGrid.CopyToClipboard(dgv);
+                        Common.SystemHelpers.DataGrid.CopyToClipboard(dgv);
                     }
 
                     //Ctrl+v
@@ -53,7 +53,7 @@ namespace EVRALIX.EE
                     {
                         if (table == null)
                         {
-                            SystemHelpers.DataGrid.PasteClipboard(dgv);
+                            Common.SystemHelpers.DataGrid.PasteClipboard(dgv);
                         }
                         else
                         {
@@ -147,14 +147,14 @@ namespace EVRALIX.EE
         {
             double dTime = 0;
             double.TryParse(tbxTimeStart.Text, out dTime);
-            tbxStartDate.Text = m_model.Timing.DateBase.AddDays(dTime).ToString(SystemHelpers.StringConstants.FormatDateTime);
+            tbxStartDate.Text = m_model.Timing.DateBase.AddDays(dTime).ToString(Common.SystemHelpers.StringConstants.FormatDateTime);
         }
 
         private void tbxTimeStop_TextChanged(Object sender, EventArgs e)
         {
             double dTime = 0;
             double.TryParse(tbxTimeStop.Text, out dTime);
-            tbxStopDate.Text = m_model.Timing.DateBase.AddDays(dTime).ToString(SystemHelpers.StringConstants.FormatDateTime);
+            tbxStopDate.Text = m_model.Timing.DateBase.AddDays(dTime).ToString(Common.SystemHelpers.StringConstants.FormatDateTime);
         }
 
         /// <summary>
@@ -586,7 +586,7 @@ namespace EVRALIX.EE
 
                     // If PhytoModule or Classes is null, the lifted comparison is false, so
                     // nothing is rebound.
-                    if(i <= this.m_model.PhytoModule?.Classes?.Count)
+                    if(i <= this.m_model.WQModule.SubModules.Phyto?.Classes?.Count)
                     {
                         this.BindWQBioGrowthFactorOptions();
                     }

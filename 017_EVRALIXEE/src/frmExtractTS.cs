@@ -204,7 +204,7 @@ namespace EVRALIX.EE
         private int border = 24;
         private int gap = 6;
         private int titleHeight = 45;
-        private ComposeType m_kind = ComposeType.SingleModel;
+        private ComposeType m_kind = ComposeType.Addition;
 
         /// <summary>
         /// constructor
@@ -694,8 +694,8 @@ namespace EVRALIX.EE
             // contents.
             if (m_model.NSXD > 0 && m_model.SedimentModule != null)
             {
-                List<EFDC.SedimentClass> listSeds = new List<EFDC.SedimentClass>();
-                List<EFDC.SedimentClass> allSeds = m_model.SedimentModule.Classes;
+                List<EVRALIX.Data.InputDataModels.Sediment.SedimentBase> listSeds = new List<EVRALIX.Data.InputDataModels.Sediment.SedimentBase>();
+                List<EVRALIX.Data.InputDataModels.Sediment.SedimentBase> allSeds = m_model.SedimentModule.Classes;
 
                 if (m_model.SedimentModule.IsSedZLJ || m_model.isAQModel) //show all
                 {
@@ -705,11 +705,11 @@ namespace EVRALIX.EE
                 {
                     for (int i = 0; i < allSeds.Count; i++)
                     {
-                        if (m_model.IsCohesiveOn && !allSeds[i].IsNonCohesive)
+                        if (m_model.SedimentModule.SedOrg.Cohesives.Enabled && i < m_model.NSED)
                         {
                             listSeds.Add(allSeds[i]);
                         }
-                        else if (m_model.IsNoncohesiveOn && allSeds[i].IsNonCohesive)
+                        else if (m_model.SedimentModule.SedOrg.NonCohesives.Enabled && i >= m_model.NSED)
                         {
                             listSeds.Add(allSeds[i]);
                         }

@@ -27,6 +27,37 @@ namespace EVRALIX.EFDC
         FractionThickness =-7,
         [Description("Specified Thickness from Top")]
         MassThickness = -8,
+        // The names the time series and calibration windows of 017 (frmExtractTS, frmCalibParams) give
+        // these options (the same option, by the layer code they stand for), and the options of their
+        // own (-9 on).
+        [Description("All layers")] AllLayers = AllLays,
+        [Description("All layers")] EntireBed = AllLays,
+        [Description("Layer Averaged")] Average = AvgLays,
+        [Description("By Layer")] Specify = SpecificLayer,
+        [Description("By Layer")] BED_LAYER = SpecificLayer,
+        [Description("Top Layer")] Surface = TopLay,
+        [Description("Top Layer")] TopLayer = TopLay,
+        [Description("Fixed Depth")] FixedLayer = FixedDepth,
+        [Description("Fixed Depth")] BED_DEPTH = FixedDepth,
+        [Description("Specified Thickness from Top")] FixedLayerZ = FractionThickness,
+        [Description("Specified Thickness from Top")] BED_TISS_1 = FractionThickness,
+        [Description("Specified Thickness from Top")] FixedLayerN = MassThickness,
+        [Description("Specified Thickness from Top")] BED_TISS_PERC = MassThickness,
+        [Description("Min-Avg-Max")] SegmentMinAvgMax = MinMaxAvg,
+        [Description("Active Layer Min-Avg-Max")] ActiveLayerMinAvgMax = -9,
+        [Description("Below Active Layer")] BelowActive = -10,
+        [Description("Burial")] Burial = -11,
+        [Description("Flux")] Flux = -12,
+        [Description("Flux Coefficient")] FluxCoefficient = -13,
+        [Description("Total Flux")] TotalFlux = -14,
+        [Description("Layer 1 (NSDL)")] Layers1_NSDL = -15,
+        [Description("Layer 1 (NSDM)")] Layers1_NSDM = -16,
+        [Description("Layers 6 (KBT)")] Layers6_KBT = -17,
+        [Description("Markers")] Markers = -18,
+        [Description("None")] NONE = -19,
+        [Description("SAV")] SAV = -20,
+        [Description("Sediment")] Sediment = -21,
+        [Description("Water")] Water = -22,
 
     }
     /// <summary>

@@ -47,5 +47,29 @@ namespace EVRALIX.EFDC
         /// </summary>
         [Description("Bottom Layer")]
         BotLay = -7,
+        // The names the time series and calibration windows of 017 (frmExtractTS, frmCalibParams) give
+        // these options (the same option, by the layer code they stand for), and three of their own.
+        [Description("All Layers")] All = AllLayers,
+        [Description("Depth Average")] Surface = DepthAveraged,
+        [Description("Bottom Layer")] Bottom = BotLay,
+        [Description("Depth Average")] Average = DepthAveraged,
+        [Description("Fixed Depth")] Fixed = FixedDepth,
+        [Description("By Layer")] Specify = SpecificLayer,
+        [Description("Fixed Depth")] SpecifyDepth = FixedDepth,
+        [Description("Fixed Elevation")] SpecifyElevation = FixedElevation,
+        [Description("Withdrawal/Return")] BoundaryConditions = WithdrawalReturn,
+        [Description("Min-Avg-Max")] SurfaceAndBottom = MinMaxAvg,
+        [Description("By Layer")] WC_LAYER = SpecificLayer,
+        [Description("Fixed Depth")] WC_BOTTOM_DEPTH = FixedDepth,
+        [Description("Fixed Elevation")] WC_TOP_DEPTH = FixedElevation,
+        [Description("All Layers")] Total50cm = AllLayers,
+        [Description("Min-Avg-Max")] Total1Meter = MinMaxAvg,
+        [Description("Bottom Layer")] Total2Meters = BotLay,
+        [Description("Water")]
+        Water = -8,
+        [Description("Markers")]
+        Markers = -9,
+        [Description("Extinction Coefficient")]
+        ExtinctionCoefficient = -10,
     }
 }

@@ -32,6 +32,26 @@ namespace EVRALIX.EFDC
         [Description("Density Limitation")] ALGAE_LIMITATION_FACTOR_PHYTO_DENSITY = Density_Limitation,
         [Description("Silica Limitation")] ALGAE_LIMITATION_FACTOR_SI,
         [Description("DOC Limitation")] ALGAE_LIMITATION_FACTOR_DOC,
-        [Description("POC Limitation")] ALGAE_LIMITATION_FACTOR_POC
+        [Description("POC Limitation")] ALGAE_LIMITATION_FACTOR_POC,
+        // The names the time series and calibration windows of 017 (frmExtractTS, frmCalibParams) give
+        // a factor above, and their options of their own (100 on).
+        [Description("Net Growth Factor")] Total = Net_Growth_Factor,
+        [Description("Light Limitation")] LightLimitationFunction = Light_Limitation,
+        [Description("Temperature Limitation")] TemperatureFunction = Temperature_Limitation,
+        [Description("Concentration (g/m³)")] Concentration_g_m3 = 100,
+        [Description("Minimum Light")] MinimumLight = 101,
+        [Description("Daily Minimum Light")] DailyMinimumLight = 102,
+        [Description("Dissolved Nutrient")] DissolvedNutrient = 103,
+        [Description("Inorganic Nutrient")] InorganicNutrient = 104,
+        [Description("Stimulated Growth")] StimulatedGrowth = 105,
+        [Description("Macroalgae Light Limitation")] MacroalgaeLightLimitationFunction = 106,
+        [Description("Total SOC PO4")] TotalSocPO4 = 107,
+        [Description("Temperature Kinetics Limits")] Tkinlimits = 108,
+        [Description("Limits 1")] Limits1 = 109,
+        [Description("Limits 2")] Limits2 = 110,
+        [Description("Zero")] ZERO = 111,
+        [Description("Light Only")] LightOnly = 112,
+        [Description("FALGL")] FALGL = 113,
+        [Description("Salinity Switch")] SalSwitch = 114
     }
 }
