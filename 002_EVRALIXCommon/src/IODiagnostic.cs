@@ -34,6 +34,8 @@ namespace EVRALIX.Common
         public string Prefix { get; set; } = "";
         public string WorkPath { get; set; } = string.Empty;
         public string WorkingFile { get; set; } = string.Empty;
+        /// <summary> Timing of a long job (the calibration plot generators restart it as they begin). </summary>
+        public System.Diagnostics.Stopwatch Stopwatch { get; } = new System.Diagnostics.Stopwatch();
 
         private double total = 100.0;
         private double value = 0.0;

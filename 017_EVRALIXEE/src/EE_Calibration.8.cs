@@ -217,7 +217,7 @@ namespace EVRALIX.EE
         /// </summary>
         private static bool TryGetExportFolder(Calibration calib, out string exportFolder)
         {
-            exportFolder = FolderEE.CheckFolder(calib.Calib_Paths[(int)CalibPathDirs.exportTimeSeries], "", true);
+            exportFolder = FolderEE.CheckFolder(calib.Calib_Paths[(int)FolderIndex.EXPORT], "", true);
             if (!string.IsNullOrEmpty(exportFolder))
                 return true;
 
