@@ -209,7 +209,7 @@ namespace EVRALIX.EE
 
             // The layout path is stored per chart kind, and this dialog reads and writes only the
             // EEChart slot.
-            txtLayoutFile.Text = m_calibration.LayoutFile[(int)ChartList.EEChart];
+            txtLayoutFile.Text = m_calibration.LayoutFile[4];
 
             EE_Calibration.InitMMASeries(m_model);
 
@@ -546,7 +546,7 @@ namespace EVRALIX.EE
             m_calibration.TimeOffset = time_tolerance;
             float.TryParse(txtTimeTol.Text, out time_tolerance);
             m_calibration.TimeTol = time_tolerance / 1440f;
-            m_calibration.LayoutFile[(int)EVRALIX.EFDC.ChartList.EEChart] = txtLayoutFile.Text;
+            m_calibration.LayoutFile[4] = txtLayoutFile.Text;
 
             // The window values are copied to the calibration right after this call, whatever the
             // range check returns.
@@ -621,7 +621,7 @@ namespace EVRALIX.EE
 
                 // The parameter check runs only when the row has enough cells to reach the
                 // View_Par column.
-                if (row.Cells.Count > (int)Constants.DGV_STATION_HEADERS.View_Par)
+                if (row.Cells.Count > 3)
                 {
                     int iGrp = 0, iFil = 0, iLay = 0;
 
@@ -1244,7 +1244,7 @@ namespace EVRALIX.EE
         private void defineMMAToolStripMenuItem_Click(object sender, EventArgs e)
         {
             EE_Calibration.InitMMASeries(m_model);
-            var mma = new frmEFDCSeries(EVRALIX.TS_General.MMASeries, chartlegend: null, isEEChart: (int) charttype);
+            var mma = new frmEFDCSeries(EVRALIX.TS_General.MMASeries, null, (int) charttype);
             mma.Text = "Line Settings";
             EVRALIX.Common.Utilities.SetControlCenter(this, mma);
             mma.isCalibrationTool = true;
@@ -1257,7 +1257,7 @@ namespace EVRALIX.EE
             m_calibration.DataLabel = txtDataLabel.Text;
 
             EE_Calibration.InitDataSeries(m_model);
-            var fxSeries = new frmEFDCSeries(EVRALIX.TS_General.DataSeries, chartlegend: null, isEEChart: (int) charttype);
+            var fxSeries = new frmEFDCSeries(EVRALIX.TS_General.DataSeries, null, (int) charttype);
             fxSeries.Text = "Line Settings";
             EVRALIX.Common.Utilities.SetControlCenter(this, fxSeries);
             fxSeries.isCalibrationTool = true;
@@ -1465,16 +1465,16 @@ namespace EVRALIX.EE
                 saveFileDialog.CheckFileExists = false;
                 saveFileDialog.CheckPathExists = true;
                 // The folder is created first so the dialog can open in it.
-                if (!Directory.Exists(m_calibration.Calib_Paths[(int)ImportExport.Directory]))
+                if (!Directory.Exists(m_calibration.Calib_Paths[(int)FolderIndex.EXPORT]))
                 {
-                    CreateDirectory(m_calibration.Calib_Paths[(int)ImportExport.Directory]);
+                    CreateDirectory(m_calibration.Calib_Paths[(int)FolderIndex.EXPORT]);
                 }
 
-                saveFileDialog.InitialDirectory = m_calibration.Calib_Paths[(int)ImportExport.Directory];
+                saveFileDialog.InitialDirectory = m_calibration.Calib_Paths[(int)FolderIndex.EXPORT];
                 saveFileDialog.FileName = "Save Folder";
                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    m_calibration.Calib_Paths[(int)ImportExport.Directory] = Path.GetDirectoryName(saveFileDialog.FileName);
+                    m_calibration.Calib_Paths[(int)FolderIndex.EXPORT] = Path.GetDirectoryName(saveFileDialog.FileName);
                 }
             }
             catch (Exception err)
@@ -1732,7 +1732,7 @@ namespace EVRALIX.EE
             this.dataGridViewTextBoxColumn5 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn6 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn7 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.gridViewCheckBoxColumn1 = new EVRALIX.EE.EVRALIX.Controls.GridViewCheckBoxColumn();
+            this.gridViewCheckBoxColumn1 = new EVRALIX.Controls.GridViewCheckBoxColumn();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.statusStrip.SuspendLayout();
             this.panel2.SuspendLayout();

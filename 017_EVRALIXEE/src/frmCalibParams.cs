@@ -108,7 +108,7 @@ namespace EVRALIX.EE
             }
 
             Dictionary<Group, string> pGroups = m_model.Parameters.QuantityGroupsTS(true);
-            if (m_calitype == EVRALIX.EFDC.ComparisonType.FluxTime)
+            if (m_calitype == EVRALIX.EFDC.ComparisonType.FX)
             {
                 // Tracers are not offered for flux comparisons.
                 pGroups.Remove(Group.Tracers);
@@ -388,7 +388,7 @@ namespace EVRALIX.EE
 
             // This must come after GetLayerIdx. For flux comparisons Z carries the multiplier, and
             // it has to overwrite any depth or boundary index GetLayerIdx just put there.
-            if (m_calitype == EVRALIX.EFDC.ComparisonType.FluxTime)
+            if (m_calitype == EVRALIX.EFDC.ComparisonType.FX)
             {
                 m_station.Z = Parse.ParseDbl(txtMult.Text, m_station.Z);
             }
@@ -548,6 +548,24 @@ namespace EVRALIX.EE
             {
                 return WCOption.Average;
             }
+        }
+
+        /// <summary>
+        /// Shows the station's stored layer (K, and Z where it holds a depth or a boundary) on the
+        /// layer controls: the reverse of GetLayerIdx, by the selected group.
+        /// </summary>
+        private void SetLayerIdx()
+        {
+            Group selectedGroup = GetSelectedGroup();
+            if (selectedGroup == Group.Bed)
+                SedLayerIdxBed();
+            else if (selectedGroup == Group.Between_Layers || selectedGroup == Group.SedimentDiagensesis)
+            {
+                if (m_station.K >= 0 && m_station.K < cbxSedSD.Items.Count)
+                    cbxSedSD.SelectedIndex = m_station.K;
+            }
+            else if (selectedGroup != Group.TOXS)
+                SedLayerIdxWC();
         }
 
         /// <summary>
@@ -720,7 +738,7 @@ namespace EVRALIX.EE
             // Elevation for all others.
             if (m_station.Parameter == null)
             {
-                m_station.Parameter = m_calitype == EVRALIX.EFDC.ComparisonType.FluxTime
+                m_station.Parameter = m_calitype == EVRALIX.EFDC.ComparisonType.FX
                     ? m_model.GetParameter(Parameters.Inorganic_Matter)
                     : m_model.GetParameter(Parameters.Elevation);
                 m_par = m_station.Parameter;
@@ -731,7 +749,7 @@ namespace EVRALIX.EE
             btnBrowseFLine.Visible = false;
             lblMult.Visible = false;
             txtMult.Visible = false;
-            if (m_calitype == EVRALIX.EFDC.ComparisonType.FluxTime)
+            if (m_calitype == EVRALIX.EFDC.ComparisonType.FX)
             {
                 // Room for the flux line and multiplier rows: the button height plus 10.
                 Height += btnBrowseFLine.Height + 10;
@@ -769,7 +787,7 @@ namespace EVRALIX.EE
             label3.Visible = false;
             txtGroup.Text = m_station.GrpID.ToString();
 
-            if (m_calitype != EVRALIX.EFDC.ComparisonType.FluxTime)
+            if (m_calitype != EVRALIX.EFDC.ComparisonType.FX)
             {
                 if (m_station.Parameter.Group != Group.Tracers)
                 {
@@ -866,7 +884,7 @@ namespace EVRALIX.EE
                 cbxParameters.DataSource = null;
                 cbxParameters.Visible = true;
 
-                List<Parameter> pars = m_model.Parameters.GetQuatities(group, Parameter.VIEW_TS, true, m_calitype == EVRALIX.EFDC.ComparisonType.FluxTime, false);
+                List<Parameter> pars = m_model.Parameters.GetQuatities(group, Parameter.VIEW_TS, true, m_calitype == EVRALIX.EFDC.ComparisonType.FX, false);
                 // Bed_Porosity is never offered here.
                 cbxParameters.DataSource = pars.Where(q => q.ID != Parameters.Bed_Porosity).ToList();
                 
@@ -1482,7 +1500,7 @@ namespace EVRALIX.EE
 
             // Vertical profile and flux comparisons have no layer choice.
             bool isTimeLike = m_calitype != EVRALIX.EFDC.ComparisonType.VP
-                && m_calitype != EVRALIX.EFDC.ComparisonType.FluxTime;
+                && m_calitype != EVRALIX.EFDC.ComparisonType.FX;
 
             //change height depending on parameter selected
             switch (parId)
@@ -1699,7 +1717,7 @@ namespace EVRALIX.EE
             newHeight = newHeight + grpParams.Top;
 
             // keep the dialog below the filter hint, or the multiplier for flux comparisons
-            Control lowest = m_calitype != EVRALIX.EFDC.ComparisonType.FluxTime ? lblFilterHint : txtMult;
+            Control lowest = m_calitype != EVRALIX.EFDC.ComparisonType.FX ? lblFilterHint : txtMult;
             if (newHeight <= lowest.Bottom + moff)
             {
                 newHeight = lowest.Bottom + moff;
@@ -1813,7 +1831,7 @@ namespace EVRALIX.EE
                 {
                     why += "\r\n\r\nCorrelation plots and the Min-Avg-Max layer option are not filtered.";
                 }
-                else if (m_calitype == EVRALIX.EFDC.ComparisonType.LongitudinalMinAvgMax)
+                else if (m_calitype == EVRALIX.EFDC.ComparisonType.HF)
                 {
                     why += "\r\n\r\nThe Min-Avg-Max layer option is not filtered.";
                 }

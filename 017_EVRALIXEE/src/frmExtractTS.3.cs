@@ -596,7 +596,7 @@ public partial class frmExtractTS : frmBase
         // cells selected.
         if (m_listCells == null || m_listCells.Count < 1)
         {
-            if (selectedParameter.ID != Parameters.WSPD && selectedParameter.ID != Parameters.ATMP && selectedParameter.ID != Parameters.SATM)
+            if (selectedParameter.ID != Parameters.WSPD && selectedParameter.ID != Parameters.WSER && selectedParameter.ID != Parameters.ASER)
             {
                 DialogService.Show("No cells selected for plotting. Please select the cells to be used for plotting.");
                 txtCellCnt.Focus();

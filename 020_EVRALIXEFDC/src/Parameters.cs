@@ -1904,7 +1904,7 @@ namespace EVRALIX.Common.Enums
         SU = 7072,
         TIC = 7073,
         TRC = 7074,
-        WAT = 7075,
+        [Description("Water Depth")] WAT = Deptho,
         pH = 7076,
         // The organic-matter quantities and rates the mass balance window (017 frmMassBalance) lists
         // and nothing else declares.

@@ -1,0 +1,86 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE.Calib
+{
+    // Mass balance (frmMassBalance on MassBalance): the water balance of a small model's domain
+    // computed from its output: the volume held at the window's first and last snapshots of
+    // EE_WS.OUT and the change between them, in the report the form's worker writes.
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class MassBalanceTests
+    {
+        private static Control Find(Form form, string name) => form.Controls.Find(name, true)[0];
+
+        [Test]
+        public void TheWaterBalanceOfTheDomainIsComputedFromTheOutput()
+        {
+            int n = 4, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 100 * i; y[i, j] = 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var model = new Model(new DateTime(2020, 1, 1));
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            model.Grid = grid;
+            grid.Model = model;
+            int lc = grid.LC;
+
+            string folder = Path.Combine(Path.GetTempPath(), "ee-massbalance-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                // The 6 cells of 100 m x 100 m: at day 0.5 two are dry and four 2 m deep
+                // (80,000 m³); at day 1.5 all six are 3 m deep (180,000 m³).
+                using (var w = new BinaryWriter(File.Create(Path.Combine(folder, FileOut.Out_WS))))
+                {
+                    w.Write(8400); w.Write(24); w.Write(20 + 4 * lc); w.Write(grid.IC); w.Write(grid.JC); w.Write(lc);
+                    for (int t = 0; t < 2; t++)
+                    {
+                        w.Write(0); w.Write(0.5 + t); w.Write(30f); w.Write(1);
+                        for (int l = 0; l < lc; l++) w.Write(t == 0 ? (l < 2 ? 0f : 2f) : 3f);
+                    }
+                }
+                // The window lists its constituents only when velocities were written too: a
+                // velocity file with its header and no snapshot.
+                using (var w = new BinaryWriter(File.Create(Path.Combine(folder, FileOut.Out_VEL))))
+                {
+                    w.Write(8400); w.Write(36 + 16 * (lc + 3)); w.Write(16 + 12 * lc); w.Write(0); w.Write(lc);
+                    w.Write(grid.IC); w.Write(grid.JC); w.Write(grid.KC); w.Write(lc);
+                    for (int i = 0; i < 4 * (lc + 3); i++) w.Write(0f);
+                }
+                model.WorkPath = folder;
+                new ModelManager().Add(model);
+                model.CheckOutput();
+
+                using (var frm = new frmMassBalance(null, model))
+                {
+                    var cbx = (ComboBox)Find(frm, "cbxParam");
+                    cbx.SelectedIndex = 0;
+                    Assert.That(cbx.Text, Is.EqualTo("Water"));
+                    Find(frm, "txtTimeBegin").Text = "0.5";
+                    Find(frm, "txtTimeEnd").Text = "1.5";
+                    ((CheckBox)Find(frm, "chkPlotTS")).Checked = false;
+
+                    var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                    object opt = typeof(frmMassBalance).GetMethod("PreComputeMassBalance", flags).Invoke(frm, null);
+                    var args = new DoWorkEventArgs(opt);
+                    typeof(frmMassBalance).GetMethod("ComputeMassBalance", flags)
+                        .Invoke(frm, new object[] { new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true }, args });
+                    string report = (string)args.Result;
+
+                    Assert.That(report, Does.Contain("Water Mass Balance"));
+                    Assert.That(report, Does.Match(@"Initial Mass:.*0\.0800</b> 10⁶m³"));
+                    Assert.That(report, Does.Match(@"Final Mass:.*0\.1800</b> 10⁶m³"));
+                    Assert.That(report, Does.Match(@"Mass Change:.*0\.1000</b> 10⁶m³"));
+                }
+            }
+            finally { Directory.Delete(folder, true); }
+        }
+    }
+}
