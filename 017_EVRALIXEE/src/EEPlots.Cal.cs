@@ -13,7 +13,7 @@ namespace EVRALIX.EE
         #region AutoGenerating plots
         private static EVRALIX.EFDC.Model m_model = null;
 
-        static readonly CalibrationSeriesRole[] FluxRoles = { CalibrationSeriesRole.Primary, CalibrationSeriesRole.FluxComponent1, CalibrationSeriesRole.FluxComponent2 };
+        static readonly CalibrationSeriesRole[] FluxRoles = { CalibrationSeriesRole.Model, CalibrationSeriesRole.MassFlux, CalibrationSeriesRole.AverageConcentration };
 
         /// <summary>
         /// Builds the cruise-track (downstream profile) plots for every used CalTrack station.
@@ -307,10 +307,10 @@ namespace EVRALIX.EE
             string LayoutPath(ComparisonType type) => RelativeLayoutPath(eeFolder, calib.LayoutFile[(int)type - 1]);
 
             yield return ("TSLayoutFile", LayoutPath(ComparisonType.TS));
-            yield return ("CPLayoutFile", LayoutPath(ComparisonType.CrossSectionProfile));
-            yield return ("HFLayoutFile", LayoutPath(ComparisonType.HorizontalFlux));
+            yield return ("CPLayoutFile", LayoutPath(ComparisonType.CP));
+            yield return ("HFLayoutFile", LayoutPath(ComparisonType.HF));
             yield return ("VPLayoutFile", LayoutPath(ComparisonType.VP));
-            yield return ("FXLayoutFile", LayoutPath(ComparisonType.VerticalFlux));
+            yield return ("FXLayoutFile", LayoutPath(ComparisonType.FX));
             yield return ("CRLayoutFile", LayoutPath(ComparisonType.CR));
             yield return ("CRPLayoutFile", LayoutPath(ComparisonType.CR));
         }

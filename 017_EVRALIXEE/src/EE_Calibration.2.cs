@@ -484,7 +484,7 @@ namespace EVRALIX.EE
 
             for (int i = 0; i < stations.Count; i++)
             {
-                stations[i].UpdateFileName(ComparisonType.Calibration, "");
+                stations[i].UpdateFileName(ComparisonType.CP, "");
                 // When the loop completes, fileName and chart.FileName hold the last station's
                 // image file name.
                 fileName = stations[i].FileImage;
@@ -525,7 +525,7 @@ namespace EVRALIX.EE
                 }
 
                 ShowAs(AddSeriesCP(stations[i], chart, stations[i].Data, stations[i].Result, stations[i].Name),
-                                    CalibrationSeriesRole.CorrelationPoints, stations[i]);
+                                    CalibrationSeriesRole.Pairs, stations[i]);
                 TimeSeriesData data = new TimeSeriesData(m_model.JsonInputData.RunControl.Timing.BaseDate);
 
                 if (chart.Series.Count > 0)
@@ -548,7 +548,7 @@ namespace EVRALIX.EE
                         dataVsModel.Add(data.Data[j].X, (float)data.Data[j].Y);
                     }
                     chart.Add(dataVsModel);
-                    ShowAs(dataVsModel, CalibrationSeriesRole.CorrelationLine, stations[i]);
+                    ShowAs(dataVsModel, CalibrationSeriesRole.OneToOne, stations[i]);
                 }
 
                 // Update Stats
@@ -570,7 +570,7 @@ namespace EVRALIX.EE
                 }
 
                 // Regression line
-                EFDCSeries regressionSeries = ShowAs(AddSeries(stations[i], chart, data, "Regression line"), CalibrationSeriesRole.RegressionLine, stations[i]);
+                EFDCSeries regressionSeries = ShowAs(AddSeries(stations[i], chart, data, "Regression line"), CalibrationSeriesRole.Regression, stations[i]);
 
                 if (regressionSeries != null)
                 {

@@ -15,6 +15,7 @@ namespace EVRALIX.EE
     using System.Windows.Forms;
     using System;
     using Common;
+    using Common.UnitConversion;
     using System.IO;
     using System.Drawing;
     using EFDC.Parameter;
@@ -65,7 +66,7 @@ namespace EVRALIX.EE
             fileName = "";
             for (int i = 0; i < stations.Count; i++)
             {
-                stations[i].UpdateFileName(ComparisonType.CalibPolar, "");
+                stations[i].UpdateFileName(ComparisonType.CP, "");
                 fileName = stations[i].FileImage;
                 chart.FileName = fileName;
 
@@ -544,7 +545,7 @@ namespace EVRALIX.EE
             {
                 // Transect and fixed (cruise) plots group by station ID; the others group by
                 // GrpID, so stations sharing a GrpID go on one chart.
-                if (Calitype == ComparisonType.CalibTransect || Calitype == ComparisonType.CalibFixed)
+                if (Calitype == ComparisonType.VP || Calitype == ComparisonType.CR)
                 {
                     groups = stations.Where(s => s.IsUsed == true).Select(s => s.ID).Distinct().ToList<int>();
                 }
@@ -564,7 +565,7 @@ namespace EVRALIX.EE
                 // a 1-based position that selects a single station and marks it used.
                 if (idx == 0)
                 {
-                    if (Calitype == ComparisonType.CalibTransect || Calitype == ComparisonType.CalibFixed)
+                    if (Calitype == ComparisonType.VP || Calitype == ComparisonType.CR)
                     {
                         groups = stations.Where(s => s.IsUsed == true).Select(s => s.ID).Distinct().ToList<int>();
                     }
@@ -633,7 +634,7 @@ namespace EVRALIX.EE
                 // data.
                 if (stations.Count(s => s.IsUsed == true) == 0)
                 {
-                    DialogService.Show(Constants.NoDataToPlot, EE_Config.ApplicationName());
+                    EVRALIX.Common.SystemHelpers.DialogService.Show(Constants.NoDataToPlot, EE_Config.ApplicationName());
                     return;
                 }
 
@@ -683,7 +684,7 @@ namespace EVRALIX.EE
                 // Fixed (cruise) plots page through PlotCruiseLines; all other types page through
                 // TimeseriesPlotGroup. The same handler serves next, previous and station
                 // selection.
-                if (calibtype == ComparisonType.CalibFixed)
+                if (calibtype == ComparisonType.CR)
                 {
                     plotfrm.OnPlotNext += PlotCruiseLines;
                     plotfrm.OnPlotPrev += PlotCruiseLines;
@@ -704,7 +705,7 @@ namespace EVRALIX.EE
                 plotfrm.OnApply += OnApply;
 
                 // Create chart
-                if (calibtype == ComparisonType.CalibFixed)
+                if (calibtype == ComparisonType.CR)
                 {
                     PlotCruiseLines(plotfrm, null);
                 }
@@ -717,7 +718,7 @@ namespace EVRALIX.EE
                 // no second group to move to.
                 if (plotfrm.EFDC_Chart.Series.Count < 1 && groupIdx.Count < 2)
                 {
-                    DialogService.Show(Constants.NoDataToPlot);
+                    EVRALIX.Common.SystemHelpers.DialogService.Show(Constants.NoDataToPlot);
                     return;
                 }
 

@@ -36,7 +36,7 @@ namespace EVRALIX.EE
             {
                 // Only correlation-point series set the range; fit lines and other series never
                 // widen it.
-                if (existingSeries.Role != CalibrationSeriesRole.CorrelationPoint) continue;
+                if (existingSeries.Role != CalibrationSeriesRole.Pairs) continue;
                 existingSeries.UpdateMinMax();
                 Fit(ref fitMin, ref fitMax, existingSeries.Xmin, existingSeries.Xmax);
                 Fit(ref fitMin, ref fitMax, existingSeries.Ymin, existingSeries.Ymax);
@@ -171,7 +171,7 @@ namespace EVRALIX.EE
                     plotfrm.Height = 720;
                     (plotfrm as frmPlotCalibTS).UpdateLegendPos(110, 135);
                     break;
-                case ComparisonType.HydroForce:
+                case ComparisonType.HF:
                     TS_General.CalHF = ChartTS;
                     (plotfrm as frmPlotCalibTS).CalTS = ChartTS;
                     (plotfrm as frmPlotCalibTS).LayoutFilter = "CalHF_Layout (*.chf)|*.chf";
@@ -187,7 +187,7 @@ namespace EVRALIX.EE
                     FileName = Path.Combine(newfolder, "CalFX_Layout.cfx");
                     fileName = Calib.LayoutFile[4];
                     break;
-                case ComparisonType.CruisePlot:
+                case ComparisonType.CR:
                     if (isCRP == false)
                     {
                         TS_General.CalCR = ChartTS;
@@ -215,7 +215,7 @@ namespace EVRALIX.EE
 
                     }
                     break;
-                case ComparisonType.VP_Stations:
+                case ComparisonType.VP:
                     TS_General.CalVP = ChartVP;
                     (plotfrm as frmPlotCalibVP).CalVP = ChartVP;
                     (plotfrm as frmPlotCalibVP).LayoutFilter = "CalVP_Layout (*.cvp)|*.cvp";
@@ -282,7 +282,7 @@ namespace EVRALIX.EE
                     newPlot.ShowPage = true;
                     // One handler serves next, previous and station selection, taking the page
                     // from the form's own state.
-                    if (calibtype == ComparisonType.CruisePlot)
+                    if (calibtype == ComparisonType.CR)
                     {
                         newPlot.OnPlotNext += new System.EventHandler(PlotCruiseLines);
                         newPlot.OnPlotPrev += new System.EventHandler(PlotCruiseLines);
@@ -299,7 +299,7 @@ namespace EVRALIX.EE
                     newPlot.OnPlotLoad += new System.EventHandler(OnLoadLayout);
                     newPlot.OnApply += new System.EventHandler(OnApply);
                     // Draws the first page before the form is shown.
-                    if (calibtype == ComparisonType.CruisePlot)
+                    if (calibtype == ComparisonType.CR)
                         PlotCruiseLines(newPlot, null);
                     else
                         TimeseriesPlotGroup(newPlot, null);
@@ -346,7 +346,7 @@ namespace EVRALIX.EE
                 {
                     Cruise.TypePlot = (int)frmPlotCalibVP.LineType.CROSS_SECTION;
                     Calitype = calibtype;
-                    if (calibtype == ComparisonType.CruiseProfile)
+                    if (calibtype == ComparisonType.CR)
                     {
                         // Track stations are read only when the file exists; otherwise the cruise
                         // keeps none.
@@ -378,7 +378,7 @@ namespace EVRALIX.EE
                     newPlot.ShowPage = true;
                     // Cruise profiles use a 2-row, 1-column chart grid, and the series list is
                     // hidden.
-                    if (calibtype == ComparisonType.CruiseProfile)
+                    if (calibtype == ComparisonType.CR)
                     {
                         newPlot.ShowCruise = true;
                         newPlot.MTChart.nRows = 2;
@@ -388,7 +388,7 @@ namespace EVRALIX.EE
                     }
                     else
                         newPlot.ShowSeries = true;
-                    if (calibtype == ComparisonType.CruiseProfile)
+                    if (calibtype == ComparisonType.CR)
                     {
                         
                             newPlot.OnPlotNextPage += new System.EventHandler(PlotCruiseProfiles);
@@ -409,7 +409,7 @@ namespace EVRALIX.EE
                     newPlot.OnPlotLoad += new System.EventHandler(OnLoadLayout);
                     newPlot.OnSize += new System.EventHandler(OnSize);
                     newPlot.OnApply += new System.EventHandler(OnApplyProfile);
-                    if (calibtype == ComparisonType.CruiseProfile)
+                    if (calibtype == ComparisonType.CR)
                         PlotCruiseProfiles(newPlot, null);
                     else
                         Plot_VPGroup(newPlot, null);
@@ -477,7 +477,7 @@ namespace EVRALIX.EE
             chart.ListCharts = new List<EFDCChart>();
             Calibration calib = m_model.Calibration;
             // Loads model results for all current Stations before one is picked.
-            calib.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.CruiseProfile, -1, -1, false);
+            calib.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.CR, -1, -1, false);
             // Stations is indexed by page position idx, not by i.
             Station stn = Stations[idx];
             // Without both measured cruise data and model results, this station is reported and

@@ -668,7 +668,7 @@ namespace EVRALIX.EE
                         ChartTS.Add(newchart);
                     }
                     break;
-                case ComparisonType.CruisePlotScan:
+                case ComparisonType.All:
                     ChartTS.Clear();
                     foreach (EFDCChart chart in TS_General.CalCP)
                     {
@@ -739,7 +739,7 @@ namespace EVRALIX.EE
                             }
                         }
                         // OnlyLayout restricts the copy to the layout, not the data.
-                        ChartTS[i].LayoutOpts = ApplyLayoutOption.OnlyLayout;
+                        ChartTS[i].LayoutOpts = ApplyLayoutOption.CurrentSetting;
                         ChartTS[i].Set_Properties(ChartTS[groupidx], true, showpoint, false, false, true);
 
 
@@ -763,7 +763,7 @@ namespace EVRALIX.EE
                                 ChartTS[i].Series.Add(new EFDCSeries());
                             }
                         }
-                        ChartTS[i].LayoutOpts = ApplyLayoutOption.OnlyLayout;
+                        ChartTS[i].LayoutOpts = ApplyLayoutOption.CurrentSetting;
                         ChartTS[i].Set_Properties(ChartTS[groupidx], true, showpoint, false, false, true);
 
                         ChartTS[i].IsSettingLoaded = true;
@@ -831,7 +831,7 @@ namespace EVRALIX.EE
                             }
 
 
-                            ChartVP[i].LayoutOpts = ApplyLayoutOption.OnlyLayout;
+                            ChartVP[i].LayoutOpts = ApplyLayoutOption.CurrentSetting;
                             // The number of sub-charts copied follows the source chart.
                             ChartVP[i].SetSetting(ChartVP[groupidx],
                                 ChartVP[groupidx].ListCharts.Count, true, false, false, true);
@@ -869,7 +869,7 @@ namespace EVRALIX.EE
                                 ChartVP[i].ListCharts.Add(chart);
                             }
 
-                            ChartVP[i].LayoutOpts = ApplyLayoutOption.OnlyLayout;
+                            ChartVP[i].LayoutOpts = ApplyLayoutOption.CurrentSetting;
                             ChartVP[i].SetSetting(ChartVP[groupidx],
                                 ChartVP[groupidx].ListCharts.Count, true, false, false, true);
 

@@ -379,7 +379,7 @@ namespace EVRALIX.EE
             // A layout read this way counts as loaded but not initialised, and only its scales are
             // applied.
             chart.IsInit = false;
-            chart.LayoutOpts = ApplyLayoutOption.JustScale;
+            chart.LayoutOpts = ApplyLayoutOption.CurrentSetting;
         }
 
         public static EFDCChart ReadSharedLayout(IniFile fi, string section, bool[] layoutOpts)

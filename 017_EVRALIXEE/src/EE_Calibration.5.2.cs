@@ -203,7 +203,7 @@ namespace EVRALIX.EE
 
                 //Calitype--> 2 Longitudinal section
                 //No plotting if model is out of cal station range
-                if (Calitype != ComparisonType.FlowMeanVelocity && Stations.Count==1 && !m_model.Grid.isInside(Stations[0].X, Stations[0].Y))
+                if (Calitype != ComparisonType.FX && Stations.Count==1 && !m_model.Grid.isInside(Stations[0].X, Stations[0].Y))
                     return;
 
                 Calibration CalSetup = m_model.Calibration;
@@ -215,9 +215,9 @@ namespace EVRALIX.EE
                 List<Station> stations = GetStations(group, n);
                 float dur = CalSetup.Duration;
                 int nsteps = 0;
-                if (Calitype == ComparisonType.FlowMeanVelocity)              
+                if (Calitype == ComparisonType.FX)              
                     PlottingStationFX(m_model, stations, chart, n, ref fileName, Diag);
-                else if(Calitype==ComparisonType.LongitudinalSection)               
+                else if(Calitype==ComparisonType.CP)               
                     PlottingStationCP(m_model, stations, chart, n, ref fileName, Diag);
                 else PlottingStationTS(
                         m_model,
@@ -260,19 +260,19 @@ namespace EVRALIX.EE
                 string strChart;
                 // Layout key per group. For example, group 2 gives "TimeSeries_3".
                 string eig_name = string.Format("{0}_{1}", "TimeSeries", group + 1);
-                form.UpdateAxis(!(Calitype==ComparisonType.FlowMeanVelocity));
+                form.UpdateAxis(!(Calitype==ComparisonType.FX));
                 UpdateLayoutTS(form, m_model, chart, ChartTS, LayoutFile,eig_name,
                     n,Diag);
 
                 //applied to setting
                 if (n < ChartTS.Count && ChartTS[n].IsSettingLoaded)
                 {
-                    form.UpdateAxis(!(Calitype == ComparisonType.FlowMeanVelocity));
+                    form.UpdateAxis(!(Calitype == ComparisonType.FX));
                     form.UpdateSeriesAxis();
                 }
                 // Picture comments are removed and then re-created so that they match the newly
                 // drawn section.
-                if (form.Calitype == ComparisonType.LongitudinalSection)
+                if (form.Calitype == ComparisonType.CP)
                 {
                     form.RemovePicComments();
                     form.InitPicComments();

@@ -56,7 +56,7 @@ namespace EVRALIX.EE
 			// 3. A stored value of 0 or less falls back to n = 0.
 			int n = nG < GroupsIdx.Count && GroupsIdx[nG] > 0 ? GroupsIdx[nG] - 1 : 0;
 			EFDCChart chart = plot.EFDC_Chart;
-			Timing _ti = m_model.JsonInputData.RunControl.Timing;
+			var _ti = m_model.JsonInputData.RunControl.Timing;
 			chart.DateBase = _ti.BaseDate;
 			chart.UpdateSize = false;
 			if (Parent != null) Parent.Cursor = Cursors.WaitCursor;
@@ -288,13 +288,13 @@ namespace EVRALIX.EE
 							{
 								optName = "Layer Min";
 								seriesLabel += String.Format(", {0}", optName);
-								ShowAs(AddSeries(stn, chart, stn.Result.LBound, seriesLabel, className, stn.Parameter, false, step, dur, isSplit), CalibrationSeriesRole.LayerMin, stn);
+								ShowAs(AddSeries(stn, chart, stn.Result.LBound, seriesLabel, className, stn.Parameter, false, step, dur, isSplit), CalibrationSeriesRole.LayerMinimum, stn);
 							}
 							if (stn.Result.UBound != null && stn.Result.UBound.Data.Count > 0)
 							{
 								optName = "Layer Max";
 								seriesLabel += String.Format(", {0}", optName);
-								ShowAs(AddSeries(stn, chart, stn.Result.UBound, seriesLabel, className, stn.Parameter, false, step, dur, isSplit), CalibrationSeriesRole.LayerMax, stn);
+								ShowAs(AddSeries(stn, chart, stn.Result.UBound, seriesLabel, className, stn.Parameter, false, step, dur, isSplit), CalibrationSeriesRole.LayerMaximum, stn);
 							}
 						}
 					}
@@ -318,17 +318,17 @@ namespace EVRALIX.EE
 						else
 							optName = String.Format("Layer {0}", stn.K);
 						seriesLabel += String.Format(", {0}", optName);
-						ShowAs(AddSeries(stn, chart, stn.Result, seriesLabel, className, stn.Parameter, false, step, dur, isSplit), CalibrationSeriesRole.ModelResult, stn);
+						ShowAs(AddSeries(stn, chart, stn.Result, seriesLabel, className, stn.Parameter, false, step, dur, isSplit), CalibrationSeriesRole.Model, stn);
 					}
 				}
 				else
 				{
-					ShowAs(AddSeries(stn, chart, stn.Result, seriesLabel, className, stn.Parameter, false, step, dur, isSplit), CalibrationSeriesRole.ModelResult, stn);
+					ShowAs(AddSeries(stn, chart, stn.Result, seriesLabel, className, stn.Parameter, false, step, dur, isSplit), CalibrationSeriesRole.Model, stn);
 				}
 				bottomAxis.HoldFittedRange();
 				string dName = stn.Name;
 				if (!string.IsNullOrEmpty(m_model.Calibration.DataLabel)) dName += String.Format(" - {0}", m_model.Calibration.DataLabel);
-				ShowAs(AddSeriesBW(stn, chart, stn.Data, dName, stn.Parameter, false, step, dur, isSplit), CalibrationSeriesRole.FieldData, stn);
+				ShowAs(AddSeriesBW(stn, chart, stn.Data, dName, stn.Parameter, false, step, dur, isSplit), CalibrationSeriesRole.Data, stn);
 				string p_name = stn.Parameter != null? stn.Parameter.Name : EnumHelper.GetDescription(stn.VarID);
 				IODiagnostic.Instance.SetText(String.Format("Generating Station: {0}-{1}", stn.Name, p_name), true);
 				// Smoothing is skipped for K == -6, so the layer average and min/max envelope are
@@ -413,7 +413,7 @@ namespace EVRALIX.EE
 							iFlow++;
 						}
 					}
-					ShowAs(AddSeries(stn, chart, stn.Data, stn.Name + " - " + model.Calibration.DataLabel, className, stn.Parameter, isBoxW), CalibrationSeriesRole.FieldData, stn);
+					ShowAs(AddSeries(stn, chart, stn.Data, stn.Name + " - " + model.Calibration.DataLabel, className, stn.Parameter, isBoxW), CalibrationSeriesRole.Data, stn);
 					IODiagnostic.Instance.SetText(String.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name), true);
 					if (stn.Ravg < 0)
 					{

@@ -47,7 +47,7 @@ namespace EVRALIX.EE
 
             foreach (Station stn in stations)
             {
-                stn.UpdateFileName(ComparisonType.SF);
+                stn.UpdateFileName(ComparisonType.FX);
 
                 if (stn.Parameter == null)
                     continue;

@@ -535,7 +535,7 @@ namespace EVRALIX.EE
 					{
 						view2D.StartPosition=FormStartPosition.Manual;
 						// The plot time is stored as days after the model base date.
-						view2D.UpdateTime(true, model.JsonInputData.RunControl.Timing.BaseDate.AddDays(sp.Time));
+						view2D.UpdateTime(true, model.JsonInputData.RunControl.Timing.BaseDate.AddDays(sp.Time), false);
 						view2D.Show();
 						// Images go to the folder in FilePaths[2], named after the saved plot.
 						string fPath = Path.Combine(FilePaths[2],FileEE.AddPlotSuffix(sp.Name + ".png"));	
@@ -716,7 +716,7 @@ namespace EVRALIX.EE
                     
 					// Only layouts marked Apply use the calibration layout options; the others are
 					// applied with series matching forced on.
-					if (CalLay[id].LayoutOpts == ApplyLayoutOption.Apply)
+					if (CalLay[id].LayoutOpts == ApplyLayoutOption.LoadLayout)
 						chart.ApplyLayoutByRole(CalLay[id], model.Calibration.LayoutOpts[0], isCP, model.Calibration.LayoutOpts[1], model.Calibration.LayoutOpts[2]);
 					else
 						chart.ApplyLayoutByRole(CalLay[id], true, isCP);

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using EVRALIX;
 using EVRALIX.Common;
+using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.UnitConversion;
 using EVRALIX.Controls;
@@ -34,7 +35,7 @@ namespace EVRALIX.EE
             var axis = chart.PrimaryYAxis();
             fileName = "";
             chart.Series.Clear();
-            stn.UpdateFileName(ComparisonType.CruiseLineLongSection, "");
+            stn.UpdateFileName(ComparisonType.CR, "");
             axis.UnitSystem = stn.Parameter.UnitSystem;
             if (axis.Units != null && stn.Parameter.Units != null)
                 for (int i = 0; i < 2; i++)
@@ -44,7 +45,7 @@ namespace EVRALIX.EE
                 }
             axis.Title.Text = Calibration.GetParName(model, stn);
             // This parameter id gets a fixed axis title.
-            if (stn.Parameter != null && stn.Parameter.ID == 1767)
+            if (stn.Parameter != null && (int)stn.Parameter.ID == 1767)
             {
                 axis.Title.Text = "Growth Factor";
             }
@@ -134,7 +135,7 @@ namespace EVRALIX.EE
                         fm2d.StartPosition = FormStartPosition.Manual;
                         // cv.Time is in days from the model base date. For example, 1.5 means base
                         // date plus 36 hours.
-                        fm2d.UpdateTime(true, model.Timing.DateBase.AddDays(cv.Time));
+                        fm2d.UpdateTime(true, model.Timing.DateBase.AddDays(cv.Time), false);
                         fm2d.Show();
                         // Images go to FilePaths[2] under the view name, so two views with the
                         // same name overwrite each other.
@@ -428,7 +429,7 @@ namespace EVRALIX.EE
                     // Layouts loaded from file honour the user's axis, layout and interval
                     // switches (LayoutOpts 0, 1, 2). Any other layout copies everything except
                     // intervals.
-                    if (CalLay[id].LayoutOpts == ApplyLayoutOption.AllCharts)
+                    if (CalLay[id].LayoutOpts == ApplyLayoutOption.LoadLayout)
                     {
                         chart.Set_Properties(CalLay[id], model.Calibration.LayoutOpts[0],
                             isCP, model.Calibration.LayoutOpts[1], model.Calibration.LayoutOpts[2], true);
@@ -519,7 +520,7 @@ namespace EVRALIX.EE
                         chart.IsInit = false; //reload the setting
                         // AllCharts makes UpdateLayoutTS apply the Calibration.LayoutOpts switches
                         // instead of the fixed defaults.
-                        chart.LayoutOpts = ApplyLayoutOption.AllCharts;
+                        chart.LayoutOpts = ApplyLayoutOption.LoadLayout;
                         diag.SetText("");
                     }
                     else chart.IsSettingLoaded = false;
@@ -608,7 +609,7 @@ namespace EVRALIX.EE
                     chart.ReadIniFile(setting, Section, opts);
                     chart.IsSettingLoaded = true;
                     chart.IsInit = false; //reload the setting
-                    chart.LayoutOpts = ApplyLayoutOption.AllCharts;
+                    chart.LayoutOpts = ApplyLayoutOption.LoadLayout;
                 }
                 else chart.IsSettingLoaded = false;
                 idx++;
@@ -715,7 +716,7 @@ namespace EVRALIX.EE
                
                 // Loaded layouts follow the user's switches. Any other layout copies axis and
                 // layout but not intervals.
-                if (CalLayMT[Idx].LayoutOpts == ApplyLayoutOption.AllCharts)
+                if (CalLayMT[Idx].LayoutOpts == ApplyLayoutOption.LoadLayout)
                 {
                     Mcharts.SetSetting(CalLayMT[Idx], Mcharts.ListCharts.Count, calib.LayoutOpts[0],
                         calib.LayoutOpts[1], calib.LayoutOpts[2], true);

@@ -64,7 +64,7 @@ namespace EVRALIX.EE
             }
             catch (Exception er)
             {
-                IODiagnostic.Instance.SetText();
+                IODiagnostic.Instance.SetText(string.Empty, false);
                 Console.WriteLine("Error loading layout settings:\n" + er.Message, "Error");
             }
         }
@@ -85,7 +85,7 @@ namespace EVRALIX.EE
                 {
                     // Escape stops the loop; charts after this index keep whatever IsSettingLoaded
                     // they had before.
-                    if (Utilities.AskToESC() || Utilities.isEscape) break;
+                    if (Utilities.AskToESC("Loading Layouts") || Utilities.isEscape) break;
                     // Section numbers are 1-based: groupsIdx[i] when the list reaches index i,
                     // otherwise i + 1.
                     int sec = (groupsIdx != null && groupsIdx.Count > i) ? groupsIdx[i] : i + 1;
@@ -121,8 +121,8 @@ namespace EVRALIX.EE
                         c.IsInit = false;
                         // complete makes UpdateLayout apply the three user layout options from
                         // calib instead of the fixed defaults.
-                        c.LayoutOpts = ApplyLayoutOption.complete;
-                        IODiagnostic.Instance.SetText();
+                        c.LayoutOpts = ApplyLayoutOption.LoadLayout;
+                        IODiagnostic.Instance.SetText(string.Empty, false);
                     }
                     else
                         c.IsSettingLoaded = false;
@@ -130,7 +130,7 @@ namespace EVRALIX.EE
             }
             catch (Exception e)
             {
-                IODiagnostic.Instance.SetText();
+                IODiagnostic.Instance.SetText(string.Empty, false);
                 Console.WriteLine("Error loading layout settings:\n" + e.Message, "Error");
             }
         }
@@ -161,7 +161,7 @@ namespace EVRALIX.EE
 
             for (int i = 0; i < CalLay.Count; i++)
             {
-                if (Utilities.AskToESC() || Utilities.isEscape) break;
+                if (Utilities.AskToESC("Loading Layouts") || Utilities.isEscape) break;
                 var multiChart = CalLay[i];
 
                 // Each multi-chart gets at least one EFDCChart before its settings are read.
@@ -189,7 +189,7 @@ namespace EVRALIX.EE
                     multiChart.ReadIniFile(fi, sVP, layoutOpts);
                     multiChart.IsSettingLoaded = true;
                     multiChart.IsInit = false;
-                    multiChart.LayoutOpts = ApplyLayoutOption.complete;
+                    multiChart.LayoutOpts = ApplyLayoutOption.LoadLayout;
                 }
                 else
                     multiChart.IsSettingLoaded = false;
@@ -238,7 +238,7 @@ namespace EVRALIX.EE
             {
                 // Layouts read from file apply the three options from calib. Any other state
                 // applies chart info and X values but never Y values.
-                if (CalLayMT[Idx].LayoutOpts == ApplyLayoutOption.complete)
+                if (CalLayMT[Idx].LayoutOpts == ApplyLayoutOption.LoadLayout)
                 {
                     Mcharts.ApplyLayoutByRole(CalLayMT[Idx], calib.LayoutOpts[0], calib.LayoutOpts[1], calib.LayoutOpts[2]);
                 }
@@ -326,7 +326,7 @@ namespace EVRALIX.EE
             string sFilename, sName;
             for (int i = i1; i < i2; i++)
             {
-                if (Utilities.AskToESC() || Utilities.isEscape) break;
+                if (Utilities.AskToESC("Processing Data") || Utilities.isEscape) break;
                 // stnIdx is 0-based here and the GrpID test adds 1 back. A group index of 0 or
                 // less selects group 1.
                 stnIdx = (GroupsIdx[i] > 0) ? GroupsIdx[i] - 1 : 0;
@@ -395,19 +395,19 @@ namespace EVRALIX.EE
                     // The axis is set before the layout is read and again after it when the
                     // station's layout was loaded, so the value axis style sits on top of the
                     // loaded settings.
-                    form.UpdateAxis(Calitype != ComparisonType.NPSLoading);
+                    form.UpdateAxis(Calitype != ComparisonType.FX);
                     UpdateLayoutTS(form, m_model, chart, ChartTS, sLayout, sName, i);
                     //Change station value axis style
                     if (i < ChartTS.Count)
                         if (ChartTS[i].IsSettingLoaded)
                         {
 
-                            form.UpdateAxis(Calitype != ComparisonType.NPSLoading);
+                            form.UpdateAxis(Calitype != ComparisonType.FX);
                             form.UpdateSeriesAxis();
                         }
 
                     //For picture
-                    if (form.Calitype == ComparisonType.Picture)
+                    if (form.Calitype == ComparisonType.CP)
                     {
                         // Picture comments are removed before they are created again for each
                         // plot.
@@ -479,7 +479,7 @@ namespace EVRALIX.EE
             string sName;
             for (int i = i1; i < i2; i++)
             {
-                if (Utilities.AskToESC() || Utilities.isEscape) break;
+                if (Utilities.AskToESC("Processing Data") || Utilities.isEscape) break;
                 // Unlike the HF path, stnIdx stays 1-based and is compared with GrpID directly; a
                 // value of 0 or less becomes group 1.
                 stnIdx = (GroupsIdx[i] > 0) ? GroupsIdx[i] : 1;
@@ -515,19 +515,19 @@ namespace EVRALIX.EE
                     sLayout = Path.Combine(FilePaths[0], "CalTS_Layout.cts");
                     string fileName = calb.LayoutFile[0];
                     sLayout = File.Exists(fileName) ? fileName : sLayout;
-                    form.UpdateAxis(Calitype != ComparisonType.NPSLoading);
+                    form.UpdateAxis(Calitype != ComparisonType.FX);
                     UpdateLayoutTS(form, m_model, chart, TS_General.CalTS, sLayout, sName, i);
                     //Change station value axis style
                     if (i < TS_General.CalTS.Count)
                         if (TS_General.CalTS[i].IsSettingLoaded)
                         {
 
-                            form.UpdateAxis(Calitype != ComparisonType.NPSLoading);
+                            form.UpdateAxis(Calitype != ComparisonType.FX);
                             form.UpdateSeriesAxis();
                         }
 
                     //For picture
-                    if (form.Calitype == ComparisonType.Picture)
+                    if (form.Calitype == ComparisonType.CP)
                     {
                         form.RemovePicComments();
                         form.InitPicComments();

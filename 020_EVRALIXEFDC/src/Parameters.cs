@@ -2049,7 +2049,7 @@ namespace EVRALIX.Common.Enums
         DPSFLD = 7289,
         DYE_TR = 7290,
         EH = 7291,
-        ELEVATION = 7292,
+        [Description("Water Surface Elevation")] ELEVATION = WaterElevation,
         EMPSFS = 7293,
         EROSION = 7294,
         EVAP = 7295,
