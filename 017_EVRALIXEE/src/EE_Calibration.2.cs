@@ -341,6 +341,235 @@ namespace EVRALIX.EE
             series.isBoxW2 = true;
         }
 
+        public static EFDCSeries AddSeries(Station stn, EFDCChart chart, TimeSeriesData data, string title, string clsName = "",
+                Parameter par = null, bool isMult = false, int step = 0, float dur = 0, bool isSplit = false)
+        {
+            if (data == null)
+                return null;
+
+            if (data.Data.Count == 0)
+                return null;
+
+            EFDCSeries series = new EFDCSeries(chart);
+            string yAAxisTitle = chart.PrimaryYAxis().Title.Text;
+            string UnitType = "";
+
+            var units = new EVRALIX.Common.UnitConversion.Units[]
+                        { new EVRALIX.Common.UnitConversion.UnitDimensionless(), new EVRALIX.Common.UnitConversion.UnitDimensionless() };
+
+            Units[] unitOpts = null;
+
+            if (par != null)
+            {
+                unitOpts = Station.GetUnitOptions(stn, stn.SubOpt, ref UnitType, clsName);
+            }
+
+            if (unitOpts != null && unitOpts.Length > 1)
+            {
+                // unitOpts is non-null only when par was given, so par is never null here. The
+                // integer value of the unit system selects the entry from unitOpts.
+                units[0].GetUnits(unitOpts[(int)par.UnitSystem]);
+                units[1].GetUnits(chart.PrimaryYAxis().DisplayUnits);
+            }
+
+            // A series whose unit abbreviation differs from the chart's primary Y display units is
+            // docked on the right. Matching units share the left axis.
+            bool p1 = units[0]!=null && units[1]!=null && units[0].Abbr != units[1].Abbr;
+
+            series.XAxis = new EVRALIX.ChartAxis(chart, DockStyle.Bottom, true, chart.BottomAxis.Title.Text, 
+                                             new Units[] { new EVRALIX.Common.UnitConversion.UnitTimeDay(), new EVRALIX.Common.UnitConversion.UnitTimeDay() });
+
+            // Type 1 data always goes on a right axis titled Concentration and skips the unit
+            // setup below.
+            if (data.Type == 1)
+            {
+                series.YAxis = new EVRALIX.ChartAxis(chart, DockStyle.Right, true, "Concentration");
+            }
+            else
+            {
+                if (p1)
+                {
+                    series.YDockType = DockStyle.Right;
+                    series.YAxis = new EVRALIX.ChartAxis(chart, DockStyle.Right, true, yAAxisTitle);
+                }
+                else
+                {
+                    series.YDockType = DockStyle.Left;
+                    series.YAxis = new EVRALIX.ChartAxis(chart, DockStyle.Left, true, yAAxisTitle);
+                }
+
+                if (series.YAxis.Units != null && unitOpts != null)
+                {
+                    // Both entries of the axis unit pair are filled from the first two unit
+                    // options. A missing slot is made dimensionless first so GetUnits has a
+                    // target.
+                    for (int i = 0; i < 2; i++)
+                    {
+                        if (series.YAxis.Units[i] == null)
+                            series.YAxis.Units[i] = new EVRALIX.Common.UnitConversion.UnitDimensionless();
+                        if (unitOpts[i] != null)
+                            series.YAxis.Units[i].GetUnits(unitOpts[i]);
+                    }
+                }
+            }
+
+            if (par != null)
+            {
+                series.YAxis.UnitSystem = par.UnitSystem;
+            }
+
+            series.Title = title;
+            BindingDataSeries(series, stn, data, isMult, step, dur, isSplit);
+            chart.Add(series);
+            return series;
+        }
+        /// <summary>
+        /// Adds a statistical results series (array-based time series with multiple values per timestamp) 
+        /// to an EFDC chart, with full unit-aware Y-axis management for both single and multi-axis layouts.
+        /// </summary>
+        /// <param name="stn">Station providing the source data and unit context.</param>
+        /// <param name="chart">EFDC chart to which the time-series series will be added.</param>
+        /// <param name="data">Time-series data containing arrays of values.</param>
+        /// <param name="title">Title to apply to the new series.</param>
+        /// <param name="par">Optional parameter describing units and quantity type.</param>
+        /// <param name="isMult">Whether to multiply Y-values by station's multiplier (Z).</param>
+        /// <param name="step">Current time step for split plotting mode.</param>
+        /// <param name="dur">Duration of each time split plot interval.</param>
+        /// <param name="isSplit">Whether to plot only a specific time split segment.</param>
+        /// <returns>
+        /// Returns the configured <see cref="EFDCSeries"/> instance if successful; otherwise <c>null</c> if data is null or empty.
+        /// </returns>
+        /// <remarks>
+        /// - Unit options are determined from <see cref="Station.GetUnitOptions"/>.  
+        /// - Concentration data uses a simplified Y-axis label without units.  
+        /// - Generic results use dimensionless units if unit data is unavailable.  
+        /// - Sets the UnitSystem on the Y-axis if a parameter is provided.  
+        /// - Binds data with multi-value arrays using <see cref="BindingDataSeriesBW"/>.
+        /// </remarks>
+        public static EFDCSeries AddSeriesBW(Station stn, EFDCChart chart, TimeSeriesData data, string title, Parameter par = null,
+                                            bool isMult = false, int step = 0, float dur = 0, bool isSplit = false)
+        {
+            if (data == null)
+                return null;
+
+            if (data.Data.Count == 0)
+                return null;
+
+            EFDCSeries series = new EFDCSeries(chart);
+            EVRALIX.ChartAxis PY = chart.PrimaryYAxis();
+            string yAAxisTitle = PY.Title.Text;
+            string UnitType = "";
+
+            Units[] unitOpts = null;
+
+            if (par != null)
+            {
+                unitOpts = Station.GetUnitOptions(stn, stn.SubOpt, ref UnitType);
+
+            }
+
+            // The unit chosen for the parameter's unit system decides the docking side, as in
+            // AddSeries. par is non-null whenever unitOpts is.
+            Units unitA = unitOpts != null && unitOpts.Length >1 ? unitOpts[(int)par.UnitSystem] : null;
+            Units unitP = PY.DisplayUnits;
+            bool p1 = unitP != null && unitA != null && unitA.Abbr != unitP.Abbr;
+
+            series.XAxis = new EVRALIX.ChartAxis(chart, DockStyle.Bottom, true, chart.BottomAxis.Title.Text, 
+                                             new Units[] { new EVRALIX.Common.UnitConversion.UnitTimeDay(), new EVRALIX.Common.UnitConversion.UnitTimeDay() });
+
+            // Type 1 data always goes on a right axis titled Concentration and skips the unit
+            // setup below.
+            if (data.Type == 1)
+            {
+                series.YAxis = new EVRALIX.ChartAxis(chart, DockStyle.Right, true, "Concentration");
+            }
+            else
+            {
+                if (p1)
+                {
+                    series.YDockType = DockStyle.Right;
+                    series.YAxis = new EVRALIX.ChartAxis(chart, DockStyle.Right, true, yAAxisTitle);
+                }
+                else
+                {
+                    series.YDockType = DockStyle.Left;
+                    series.YAxis = new EVRALIX.ChartAxis(chart, DockStyle.Left, true, yAAxisTitle);
+                }
+
+                if (series.YAxis.Units != null && unitOpts != null)
+                {
+                    for (int i = 0; i < 2; i++)
+                    {
+                        if (series.YAxis.Units[i] == null)
+                            series.YAxis.Units[i] = new EVRALIX.Common.UnitConversion.UnitDimensionless();
+                        if (unitOpts[i] != null)
+                            series.YAxis.Units[i].GetUnits(unitOpts[i]);
+                    }
+                }
+            }
+
+            if (par != null)
+            {
+                series.YAxis.UnitSystem = par.UnitSystem;
+            }
+
+            series.Title = title;
+            BindingDataSeriesBW(series, stn, data, isMult, step, dur, isSplit);
+            chart.Add(series);
+            return series;
+        }
+        /// <summary>
+        /// Adds a calibration plot series for a station comparing measured data vs. model results,
+        /// aligning time series on the overlapping timeframe and computing running ratio statistics.
+        /// </summary>
+        /// <param name="sta">Station providing the timeseries and metadata context.</param>
+        /// <param name="chart">EFDC chart to which the calibration series will be added.</param>
+        /// <param name="data">Measured time series data (observations).</param>
+        /// <param name="model">Model-generated time series results.</param>
+        /// <param name="title">Title of the series (appears in chart legend/tooltips).</param>
+        /// <returns>
+        /// Returns the configured <see cref="EFDCSeries"/> instance if successful; otherwise <c>null</c> if data or model is null/empty.
+        /// </returns>
+        /// <remarks>
+        /// - Aligns on timestamps overlapping both measured and model series.  
+        /// - Performs interpolation of model values at each matching time point.  
+        /// - Stores matching observation/model value pairs into <see cref="EFDCSeries"/> for charting.  
+        /// - Useful for generating calibration plots or 1:1 correlation comparisons.
+        /// </remarks>
+        public static EFDCSeries AddSeriesCP(Station sta, EFDCChart chart, TimeSeriesData data, 
+                                             TimeSeriesData model, string title)
+        {
+            if (data == null || data.Data.Count == 0)
+                return null;
+
+            if (model == null || model.Data.Count == 0)
+                return null;
+
+            // Points are stored with the observed value on X and the interpolated model value on
+            // Y, matching the Observed and Predicted axis titles set in PlottingStationCP.
+            EFDCSeries series = new EFDCSeries();
+            series.Title = title;
+            series.Points.Clear();
+            double interpolated = 0;
+            int index = 0;
+     
+            for (int i = 0; i < data.Data.Count; i++)
+            {                    
+                // Only observations strictly inside the model's time span are paired, so an
+                // observation at exactly the model's first or last time is dropped.
+                if (data.Data[i].X > model.Data[0].X && data.Data[i].X < model.Data[model.Data.Count-1].X)
+                {
+                    interpolated = model.Interpolate_Array(data.Data[i].X, ref index);
+                    index = -index;
+                    // Pairs whose interpolated model value is NaN or equals the series' invalid
+                    // flag are left out of the plot.
+                    if (double.IsNaN(interpolated) == false && interpolated != series.InvalidFlag)
+                        series.Add((double)data.Data[i].Y, (float)interpolated);                    
+                }
+            }
+            chart.Add(series);                
+            return series;
+        }
         /// <summary>
         /// Adds a statistical results series (flow, mass flux rate, or generic parameter) to an EFDC chart
         /// with management of X/Y axes and unit-aware axis configuration.

@@ -508,5 +508,69 @@ namespace EVRALIX.EE
             IODiagnostic.Instance.Done();
         }
 
-    }
+            private static void PlotCruiseProfiles(object sender, EventArgs e)
+        {
+            RunWithWaitCursor(sender, () => DrawCruiseProfiles(sender, e));
+        }
+        private static void PlotCruiseLines(object sender, EventArgs e)
+        {
+            RunWithWaitCursor(sender, () => DrawCruiseLines(sender, e));
+        }
+        private static List<Int32> Get_TSGroup(Model model, Int32 idx, Calibration calib, List<Station> stations)
+        {
+            List<Int32> Gidx = new List<Int32>();
+            if (model == null) return null;
+            foreach (Station stn in stations)
+            {
+                // When ReloadResult is true, both loaded flags are cleared so results are read
+                // again.
+                stn.IsModelLoaded = calib.ReloadResult == true ? false : stn.IsModelLoaded;
+                stn.IsDataLoaded = calib.ReloadResult == true ? false : stn.IsModelLoaded;
+            }
+            // Outside the calibration view menu, idx is ignored and every used station is plotted.
+            if (!model.isCalViewMenu)
+            {
+                // Vertical profile and cruise charts get one page per station ID. Other types
+                // merge every station sharing a GrpID onto one chart; Distinct keeps one entry per
+                // group.
+                if (Calitype == ComparisonType.VP || Calitype == ComparisonType.CR || Calitype == ComparisonType.CR)
+                    Gidx = stations.Where(s => s.IsUsed == true).Select(s => s.ID).Distinct().ToList();
+                else
+                    Gidx = stations.Where(s => s.IsUsed == true).Select(s => s.GrpID).Distinct().ToList();
+
+                Stations = stations.Where(s => s.IsUsed == true).ToList();
+            }
+            else
+            {
+                Gidx = new List<Int32>();
+                if (idx == 0)
+                {
+                    if (Calitype == ComparisonType.VP || Calitype == ComparisonType.CR || Calitype == ComparisonType.CR)
+                        Gidx = stations.Where(s => s.IsUsed == true).Select(s => s.ID).Distinct().ToList();
+                    else
+                        Gidx = stations.Where(s => s.IsUsed == true).Select(s => s.GrpID).Distinct().ToList();
+                    Stations = stations.Where(s => s.IsUsed == true).ToList();
+                    idx = 1;
+                }
+                else if ((idx > 0) && (idx <= stations.Count))
+                {
+                    Stations = new List<Station>();
+                    Gidx.Add(idx);
+                    stations[idx - 1].IsUsed = true;
+                    Stations.Add(stations[idx - 1]);
+
+
+                }
+                else if ((idx < 0) || (idx > stations.Count))
+                {
+                    Stations = new List<Station>();
+                    idx = 1;
+                    Gidx.Add(idx);
+                    stations[idx - 1].IsUsed = true;
+                    Stations.Add(stations[idx - 1]);
+                }
+            }
+            return Gidx;
+        }
+}
 }

@@ -559,5 +559,9 @@ namespace EVRALIX.EE
 			IODiagnostic.Instance.SetText(String.Format("Generating Station: {0}-{1}", stn.Name, stn.Parameter.Name), true);
 		}
 
-	}
+			public static void TimeseriesPlotGroup(object sender, EventArgs e)
+		{
+			RunWithWaitCursor(sender, () => { DrawTimeseriesGroup(sender, e); });
+		}
+}
 }

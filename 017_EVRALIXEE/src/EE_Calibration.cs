@@ -116,6 +116,191 @@ namespace EVRALIX.EE
 			return items;
 		}
 
+		//Matching the parameters to EFDC+ Explorer structure		
+		public static void GetParams(Model m_model, string Code, ref int iParam, ref int iClass, ref int subOpt)
+		{
+			// Outputs are reset first; -999 marks a parameter unavailable for the enabled modules.
+			iParam = -999; iClass = 0; subOpt = 0;
+			if (string.IsNullOrEmpty(Code)) { return; }
+			// Accepted forms are "code", "code subOpt" and "code class subOpt", separated by
+			// spaces or commas.
+			var items = Regex.Split(Code.Trim(), @"[\s,]+");
+
+			if (items.Length < 1) { return; }
+			// An unparseable code leaves 0, which maps to parameter 0.
+			int.TryParse(items[0], out int curParam);
+
+			if (items.Length == 2)
+			{
+				int.TryParse(items[1], out subOpt);
+				// An out-of-range subOpt falls back to 0; the three-token form takes no such
+				// check.
+				if (!MathHelpers.IsBetween(subOpt, 0, 7)) { subOpt = 0; }
+			}
+			else if (items.Length == 3)
+			{
+				// The class given here is kept, apart from sediment capping, only for codes 61, 62
+				// and 800 to 803; every other branch sets or resets it.
+				int.TryParse(items[1], out iClass);
+				int.TryParse(items[2], out subOpt);
+			}
+
+			if (curParam > -2 && curParam < 3)
+			{
+				// Salinity (1) and temperature (2) need their module; -1 and 0 pass through with
+				// class 0.
+				if (!m_model.IsSalinityOn && curParam == 1) { curParam = -999; }
+				else if (!m_model.IsTemperatureOn && curParam == 2) { curParam = -999; }
+				else
+				{
+					iParam = curParam;
+					iClass = 0;
+				}
+			}
+			else if (curParam >= 3000 && curParam < 4000)  // Tracer Module
+			{
+				var tracers = (BaseModule<TracerClass, Tracer>)m_model.TracerModule;
+				if (!tracers.Enabled) { curParam = -999; }
+				else
+				{
+					iParam = 3;
+					// 3002 maps to parameter 3, class 2; the class is capped at ClassCount, and
+					// 3000 gives class 0.
+					iClass = curParam - 3000;
+					if (iClass > tracers.ClassCount) { iClass = tracers.ClassCount; }
+					if (iClass < 1) { iClass = 0; }
+				}
+			}
+			else if (curParam >= 50 && curParam < 60)   // Chem fate module
+			{
+				var chemFate = (BaseBedWaterModule<ChemFateClass, ChemicalFate>)m_model.ChemFate;
+				if (!chemFate.Enabled) { curParam = -999; }
+				else
+				{
+					iParam = 5;
+					// 53 maps to parameter 5, class 3, capped at ClassCount.
+					iClass = curParam - 50;
+					if (iClass > chemFate.ClassCount) { iClass = chemFate.ClassCount; }
+					if (iClass < 1) { iClass = 0; }
+				}
+			}
+			else if (curParam >= 60 && curParam < 81)  // Sediment
+			{
+				if (!m_model.IsSedimentOn) { curParam = -999; }
+				else
+				{
+					if (curParam == 60)
+					{ iParam = 60; iClass = 0; }
+					else if (curParam == 61)
+					{ iParam = 61; }
+					else if (curParam == 62)
+					{ iParam = 62; }
+					else { iParam = 60; iClass = curParam - 60; }
+					// Sand classes follow the cohesive ones. With NSED = 2 and NSND = 3, code 64
+					// gives class 4, above NSED, so the parameter becomes 62; 61 with class 1 or 2
+					// stays 61.
+					if (iClass > m_model.NSED + m_model.NSND) { iClass = m_model.NSED + m_model.NSND; }
+					if (iClass < 1)
+					{
+						iClass = 0;
+					}
+					else if (iClass >= 0 && iClass <= m_model.NSED) { iParam = 61; }
+					else if (iClass > m_model.NSED && iClass <= m_model.NSED + m_model.NSND) { iParam = 62; }
+				}
+			}
+			else if (curParam > 10 && curParam < 18)  // Toxic Module
+			{
+				// Codes 11 to 17 map to parameter 10 with classes 1 to 7.
+				iParam = 10;
+				iClass = curParam - 10;
+			}
+			else if (curParam >= 1200 && curParam < 1300) // Sediment Diagenesis Module
+			{
+				iParam = 1200;
+				iClass = curParam - iParam;
+			}
+			else if (curParam == 800) // Water quality transpant #1
+			{
+				if (!m_model.IsWaterQualityOn) { curParam = -999; }
+				else { iParam = 800; }
+			}
+			else if (curParam == 801) // Water quality transpant #2
+			{
+				if (!m_model.IsWaterQualityOn) { curParam = -999; }
+				else { iParam = 801; }
+			}
+			else if (curParam == 802) // Water quality transpant #3
+			{
+				if (!m_model.IsWaterQualityOn) { curParam = -999; }
+				else { iParam = 802; }
+			}
+			else if (curParam == 803) // Shellfish Transport
+			{
+				if (!m_model.IsWaterQualityOn) { curParam = -999; }
+				else { iParam = 803; }
+			}
+			else if (curParam >= 804 && curParam <= 865) // Water quality
+			{
+				if (!m_model.IsWaterQualityOn) { curParam = -999; }
+				else
+				{
+					iParam = 8;
+					// 804 to 865 give classes 4 to 65.
+					iClass = curParam - 800;
+				}
+			}
+			else if (curParam > 895 && curParam < 900) // Reaeration
+			{
+				// Reaeration needs both water quality and the RPEM submodule; 896 to 899 give
+				// classes 0 to 3.
+				if (!m_model.IsWaterQualityOn || (m_model.IsWaterQualityOn && m_model.WQModule.SubModules.RPEM == null)) { curParam = -999; }
+				else
+				{
+					iParam = 9;
+					iClass = curParam - 896;
+				}
+			}
+			else if (curParam > 900 && curParam < 904) // Ice
+			{
+				if (!m_model.IsIceOn) { curParam = -999; }
+				else
+				{
+					iParam = 14;
+					// 901 to 903 give classes 1 to 3.
+					iClass = curParam - 900;
+				}
+			}
+			else if (curParam > 909 && curParam < 973) // Diagenesis Model
+			{
+				if (m_model.IsDiagenesisOn || m_model.IsFluxOn)
+				{
+					iParam = 18;
+					// 910 to 972 give classes 1 to 63; either diagenesis or flux being on enables
+					// them.
+					iClass = curParam - 909;
+				}
+				else { curParam = -999; }
+			}
+			else { iParam = curParam; iClass = 0; }
+			// Codes matching no range, such as 900 or 866 to 895, keep their own number with class
+			// 0; every unavailable code ends as -999 with class 0.
+			if (curParam == -999) { iParam = -999; iClass = 0; }
+
+		}
+		//Retrieve the corresponding parameter from the saved Station structure
+		public static void GetParams(Model m_model, Station station, ComparisonType CaliType, string code, bool isLoadExisting = false)
+		{
+			// The overload resets all three outputs, so the station's current values never carry
+			// over.
+			int iParam = station.ParID, iClass = station.ClsID, subOpt = station.SubOpt;
+
+			GetParams(m_model, code, ref iParam, ref iClass, ref subOpt);
+			
+			station.ParID = iParam; station.ClsID = iClass; station.SubOpt = subOpt;
+			// Parameters are set before mapping and the file-name update, which work from them.
+			station.MapParameters(m_model, isLoadExisting);
+			station.UpdateFileName(CaliType);
+		}
 		/// <summary>
 		/// Checks a folder on a thread pool thread so an unresponsive share can't block loading;
 		/// gives up after the timeout.
