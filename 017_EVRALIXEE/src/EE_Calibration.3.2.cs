@@ -15,6 +15,7 @@ namespace EVRALIX.EE
     using System.Windows.Forms;
     using System;
     using Common;
+    using Common.UnitConversion;
     using System.IO;
     using System.Drawing;
     using EFDC.Parameter;
@@ -65,7 +66,7 @@ namespace EVRALIX.EE
             fileName = "";
             for (int i = 0; i < stations.Count; i++)
             {
-                stations[i].UpdateFileName(ComparisonType.CalibPolar, "");
+                stations[i].UpdateFileName(ComparisonType.CP, "");
                 fileName = stations[i].FileImage;
                 chart.FileName = fileName;
 
@@ -504,98 +505,6 @@ namespace EVRALIX.EE
             chart.SubTitle.Text = "Calibration Results: Time Series Summary";
         }
 
-        /// <summary>
-        /// Get TS group method.
-        /// </summary>
-        /// <param name="model">
-        /// The model parameter...
-        /// </param>
-        /// <param name="idx">
-        /// The idx parameter...
-        /// </param>
-        /// <param name="calib">
-        /// The calib parameter...
-        /// </param>
-        /// <param name="stations">
-        /// The stations parameter...
-        /// </param>
-        /// <returns>
-        /// The <see cref="List"/>.
-        /// </returns>
-        private static List<int> Get_TSGroup(Model model, int idx, Calibration calib, List<Station> stations)
-        {
-            // defining station group
-            List<int> groups = new List<int>();
-            if (model == null)
-            {
-                return null;
-            }
-
-            // uncheck the station
-            foreach (Station station in stations)
-            {
-                // With ReloadResult set, both loaded flags are cleared so data and results are
-                // read again. Otherwise IsDataLoaded is set from IsModelLoaded, not from itself.
-                station.IsModelLoaded = calib.ReloadResult ? false : station.IsModelLoaded;
-                station.IsDataLoaded = calib.ReloadResult ? false : station.IsModelLoaded;
-            }
-
-            if (model.isCalViewMenu == false)
-            {
-                // Transect and fixed (cruise) plots group by station ID; the others group by
-                // GrpID, so stations sharing a GrpID go on one chart.
-                if (Calitype == ComparisonType.CalibTransect || Calitype == ComparisonType.CalibFixed)
-                {
-                    groups = stations.Where(s => s.IsUsed == true).Select(s => s.ID).Distinct().ToList<int>();
-                }
-                else
-                {
-                    groups = stations.Where(s => s.IsUsed == true).Select(s => s.GrpID).Distinct().ToList<int>();
-                }
-
-                // The static Stations list is replaced with the used stations only; later plotting
-                // reads it rather than the argument.
-                Stations = stations.Where(s => s.IsUsed == true).ToList<Station>();
-            }
-            else
-            {
-                groups = new List<int>();
-                // From the calibration view menu, idx 0 means all used stations. A positive idx is
-                // a 1-based position that selects a single station and marks it used.
-                if (idx == 0)
-                {
-                    if (Calitype == ComparisonType.CalibTransect || Calitype == ComparisonType.CalibFixed)
-                    {
-                        groups = stations.Where(s => s.IsUsed == true).Select(s => s.ID).Distinct().ToList<int>();
-                    }
-                    else
-                    {
-                        groups = stations.Where(s => s.IsUsed == true).Select(s => s.GrpID).Distinct().ToList<int>();
-                    }
-
-                    Stations = stations.Where(s => s.IsUsed == true).ToList<Station>();
-                    idx = 1;
-                }
-                else if (idx >= 0 || idx < stations.Count)
-                {
-                    Stations = new List<Station>();
-                    groups.Add(idx);
-                    // idx is 1-based here, so stations[idx - 1] is the selected entry.
-                    stations[idx - 1].IsUsed = true;
-                    Stations.Add(stations[idx - 1]);
-                }
-                else if (idx < 0 || idx > stations.Count)
-                {
-                    Stations = new List<Station>();
-                    idx = 1;
-                    groups.Add(idx);
-                    stations[idx - 1].IsUsed = true;
-                    Stations.Add(stations[idx - 1]);
-                }
-            }
-
-            return groups;
-        }
 
         /// <summary>
         /// The show plot calibration.
@@ -633,7 +542,7 @@ namespace EVRALIX.EE
                 // data.
                 if (stations.Count(s => s.IsUsed == true) == 0)
                 {
-                    DialogService.Show(Constants.NoDataToPlot, EE_Config.ApplicationName());
+                    EVRALIX.Common.SystemHelpers.DialogService.Show(Constants.NoDataToPlot, EE_Config.ApplicationName());
                     return;
                 }
 
@@ -683,7 +592,7 @@ namespace EVRALIX.EE
                 // Fixed (cruise) plots page through PlotCruiseLines; all other types page through
                 // TimeseriesPlotGroup. The same handler serves next, previous and station
                 // selection.
-                if (calibtype == ComparisonType.CalibFixed)
+                if (calibtype == ComparisonType.CR)
                 {
                     plotfrm.OnPlotNext += PlotCruiseLines;
                     plotfrm.OnPlotPrev += PlotCruiseLines;
@@ -704,7 +613,7 @@ namespace EVRALIX.EE
                 plotfrm.OnApply += OnApply;
 
                 // Create chart
-                if (calibtype == ComparisonType.CalibFixed)
+                if (calibtype == ComparisonType.CR)
                 {
                     PlotCruiseLines(plotfrm, null);
                 }
@@ -717,7 +626,7 @@ namespace EVRALIX.EE
                 // no second group to move to.
                 if (plotfrm.EFDC_Chart.Series.Count < 1 && groupIdx.Count < 2)
                 {
-                    DialogService.Show(Constants.NoDataToPlot);
+                    EVRALIX.Common.SystemHelpers.DialogService.Show(Constants.NoDataToPlot);
                     return;
                 }
 
