@@ -23,6 +23,7 @@ using DataGridViewCell = System.Windows.Forms.DataGridViewCell;
 using DataGridViewColumn = System.Windows.Forms.DataGridViewColumn;
 using DialogResult = System.Windows.Forms.DialogResult;
 using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
+using InputFormat = EVRALIX.EFDC.Constants.Enums.InputFormat;
 
 #nullable enable
 namespace EVRALIX.EE {

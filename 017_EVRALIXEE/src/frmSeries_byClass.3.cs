@@ -21,6 +21,7 @@ using EVRALIX.EFDC.Parameter;
 using Sentry;
 using Point = System.Drawing.Point;
 using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
+using InputFormat = EVRALIX.EFDC.Constants.Enums.InputFormat;
 
 #endregion Using Directives
 
@@ -152,7 +153,7 @@ namespace EVRALIX.EE
                 }
                 else if (tabControl1.SelectedIndex == 1)
                 {
-                    DataGrid.MathManipulation(dgvColumns, opert, val);
+                    DataGrid.MathManipulation(dgvColumns, opert, val, null);
                 }
             }
             catch (Exception ex)
@@ -163,7 +164,7 @@ namespace EVRALIX.EE
         }
 
         private AggregationMode CurrentViewLayerMode
-            => m_compact ? AggregationMode.Everywhere : AggregationMode.ByClass;
+            => m_compact ? AggregationMode.Sum : AggregationMode.Separate;
 
         private void btnPlot_Click(object sender, EventArgs e)
         {
@@ -210,7 +211,7 @@ namespace EVRALIX.EE
           if (double.IsNaN(tbeg) || double.IsNaN(tend)) return;
 
           //Check Start and end time are in model range
-          ModelTimeRange.CheckTimeModel(m_model, ref tbeg, ref tend, out timeinfo);
+          ModelTimeRange.CheckTimeModel(m_model, ref tbeg, ref tend, out timeinfo, false);
           // CheckTimeModel may move tbeg and tend through ref. A non-empty timeinfo means the
           // range failed, and nothing is plotted.
           if (timeinfo != "")
@@ -228,7 +229,7 @@ namespace EVRALIX.EE
             // Only class m_class is aggregated, in the current view mode and clipped to
             // tbeg..tend.
             foreach (SeriesPlotLine cell in SeriesAggregation.ForClasses(m_active, new[] { cls },
-                AggregationMode.ByClass, null, CurrentViewLayerMode,
+                AggregationMode.Separate, null, CurrentViewLayerMode,
                 tbeg, tend))
             {
                 chart.Add(ToChartSeries(chart, m_active, cell));
@@ -507,6 +508,9 @@ namespace EVRALIX.EE
 
             txtSeriesName.Text = m_active.Name;
         }
+
+        // The columns of dgvColumns, as ShowFormats lays them out.
+        private enum ColumnOrder { Title, Units, Format, Splits }
 
         private void dgvColumns_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {

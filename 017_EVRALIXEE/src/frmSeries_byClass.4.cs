@@ -60,7 +60,7 @@ namespace EVRALIX.EE
 
             // Math.Min and Math.Max return NaN if either argument is NaN, so a NaN time in any
             // selected series ends plotting here.
-            if (tmin.IsNaN() || tmax.IsNaN())
+            if (double.IsNaN(tmin) || double.IsNaN(tmax))
             {
                 return;
             }

@@ -57,7 +57,7 @@ namespace EVRALIX.EE
             btnDiv = new System.Windows.Forms.ToolStripButton();
             btnAssign = new System.Windows.Forms.ToolStripButton();
             toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
-            btnPlot = new System.Windows.Forms.ToolStripDropDownButton();
+            btnPlot = new System.Windows.Forms.ToolStripSplitButton();
             btnCurrentView = new System.Windows.Forms.ToolStripMenuItem();
             btnViewOptions = new System.Windows.Forms.ToolStripMenuItem();
             btnSmooth = new System.Windows.Forms.ToolStripButton();

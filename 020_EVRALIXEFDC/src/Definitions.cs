@@ -65,6 +65,11 @@ namespace EVRALIX.EFDC
                 /// </summary>
                 EEMS10 = 0, // "EE-MS10"
                 EEMS85 = 1,
+
+                // Other names the series editors of 017 (frmSeries_byClass, frmDataCTL) give the current format.
+                TWO = EEMS10,
+                NotSpecified = EEMS10,
+                VariableSpacing = EEMS10,
             }
 
             /// <summary>

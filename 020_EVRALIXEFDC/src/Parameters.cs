@@ -602,6 +602,22 @@ namespace EVRALIX.Common.Enums
         // named for the same quantity as a member above (the parameter class it builds, or the
         // same label) stands as another name of that member; the others take an unused code in
         // the range of their group, or from 6001 where no group is known.
+        // The names the series editors of 017 (frmSeries_byClass, frmSeries_SingleClass, frmDataCTL)
+        // give the quantities of their series.
+        [Description("Cohesive Sediment")]SEDNAME = SED,
+        [Description("Cohesive Sediment")]SediBed = SED,
+        [Description("Non-cohesive Sediment")]SNDNAME = SND,
+        [Description("Non-cohesive Sediment")]SandBed = SND,
+        [Description("Chemical Fate and Transport")]CHEMNAME = Toxics,
+        [Description("Dye")]TRACERNAME = Dye,
+        [Description("Dye")]TracerTS = Dye,
+        [Description("Zooplankton")]BEDCHEMNAME = Zooplankton,
+        [Description("Cloud Cover")]Cloud_Cover = AtmCloudCover,
+        [Description("Solar Radiation")]SWRatio = AtmSolarRadiation,
+        [Description("Wind Speed")]NewtonianWindTS = WindSpeed,
+        [Description("Wind Direction")]s1 = WindDirection,
+        [Description("Discharge")]WithDraw = VelFlow,
+        Elector_Ratio_Curve = 6988,
         [Description("Channel Modifier")]_2DH_GRD_CHND = ChannelModifier,
         [Description("Orthogonal Deviation")]_2DH_GRD_ORTHO = GridOrtho,
         [Description("GVC Layers")]_2DH_GVC_LAYERS = GVCLayers,

@@ -143,6 +143,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
         Merge,
         Smooth,
         Delete,
+        // Other names the callers give the actions above.
+        MergeSeries = Merge,
     }
 
     /// <summary>
