@@ -970,7 +970,7 @@ namespace EVRALIX.EE
 				else if (tabControl1.SelectedIndex == 1)
 				{
 					btnAdd.Click -= new System.EventHandler(btnAssign_Click);
-					EVRALIX.Common.SystemHelpers.DataGrid.MathManipulation(dgvColumns, calc, (Double)val);
+					EVRALIX.Common.SystemHelpers.DataGrid.MathManipulation(dgvColumns, calc, (Double)val, null);
 					btnAdd.Click += new System.EventHandler(btnAssign_Click);
 					return;
 				}
@@ -1062,10 +1062,10 @@ namespace EVRALIX.EE
             {
                 if (!m_compact)
                 {
-                    return EFDC.BoundaryConditions.AggregationMode.AllLayers;
+                    return EFDC.BoundaryConditions.AggregationMode.Separate;
                 }
                 return m_type == EVRALIX.Common.Enums.DataSeriesType.FLOW
-                    ? EFDC.BoundaryConditions.AggregationMode.Total
+                    ? EFDC.BoundaryConditions.AggregationMode.Sum
                     : EFDC.BoundaryConditions.AggregationMode.Average;
             }
         }
@@ -1116,7 +1116,7 @@ namespace EVRALIX.EE
 				double startTime = m_active.Times [0];
 				double endTime = m_active.Times[m_active.RowCnt -1];
 
-				ModelTimeRange.CheckTimeModel(m_model, ref startTime, ref endTime, out errMessage);
+				ModelTimeRange.CheckTimeModel(m_model, ref startTime, ref endTime, out errMessage, false);
 				if (Double.IsNaN(startTime) || Double.IsNaN(endTime))
                 {
                     return;
@@ -1136,7 +1136,7 @@ namespace EVRALIX.EE
 					if (Series[i] == true)
 					{
                         foreach (EFDC.BoundaryConditions.SeriesPlotLine line in EFDC.BoundaryConditions.SeriesAggregation.ForLayers(
-                            Data[i], layers, EFDC.BoundaryConditions.AggregationMode.AllLayers, startTime, endTime))
+                            Data[i], layers, EFDC.BoundaryConditions.AggregationMode.Separate, startTime, endTime))
                         {
                             EFDCSeries lines = ToChartSeries(chart, Data[i], line);
                             chart.Add(lines);
@@ -1170,7 +1170,7 @@ namespace EVRALIX.EE
                     frmPlot.isSUM = false;
                     frmPlot.bcSeriesGrpType = m_type;
 
-                frmPlot.EFDC_Chart.Set_Properties(EVRALIX.TS_General.ChartTS, false, false, false, false, true, false);
+                frmPlot.EFDC_Chart.Set_Properties(EVRALIX.TS_General.ChartTS, false, false, false, false, true);
                 frmPlot.EFDC_Chart.Legend.Visible = true;
 
                 frmPlot.UpdateAxis(true, false, false);
@@ -1385,7 +1385,7 @@ namespace EVRALIX.EE
                 {
                     return;
                 }
-                ModelTimeRange.CheckTimeModel(m_model, ref minVal, ref maxVal, out errMessage);
+                ModelTimeRange.CheckTimeModel(m_model, ref minVal, ref maxVal, out errMessage, false);
 				if (errMessage != "")
 				{
 					EVRALIX.Common.SystemHelpers.DialogService.Show("Bad Plot Timing!  Try again.");
@@ -1431,7 +1431,7 @@ namespace EVRALIX.EE
 
 					frmPlot.EFDC_Chart.MainTitle.Text = m_model.Title;
 					frmPlot.EFDC_Chart.SubTitle.Text = EVRALIX.EFDC.Constants.BoundaryConditionTimeSeries;
-					frmPlot.EFDC_Chart.Set_Properties(EVRALIX.TS_General.ChartTS, false, false, false, false, true, false);
+					frmPlot.EFDC_Chart.Set_Properties(EVRALIX.TS_General.ChartTS, false, false, false, false, true);
 					frmPlot.EFDC_Chart.Legend.Visible = true;
 					frmPlot.UpdateAxis(true, false, false);
 					EVRALIX.Common.Utilities.SetControlCenter(parent, this);

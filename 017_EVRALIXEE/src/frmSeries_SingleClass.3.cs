@@ -53,7 +53,7 @@ namespace EVRALIX.EE
                     dataTimeEnd = Math.Max(dataTimeEnd, Data[i].Times[Data[i].RowCnt - 1]);
                 }
             string msg;
-            ModelTimeRange.CheckTimeModel(m_model, ref dataTimeStart, ref dataTimeEnd, out msg);
+            ModelTimeRange.CheckTimeModel(m_model, ref dataTimeStart, ref dataTimeEnd, out msg, false);
             // "Cancel" means the user backed out of the time check, so nothing is shown. Any other
             // non-empty message is reported as an error.
             if (msg == "Cancel")
@@ -70,7 +70,7 @@ namespace EVRALIX.EE
             {
                 if (i < isSeries.Length && isSeries[i])
                 {
-                    foreach (var bcPlotLine in SeriesAggregation.ForLayers(Data[i], isLayer, AggregationMode.Individual,
+                    foreach (var bcPlotLine in SeriesAggregation.ForLayers(Data[i], isLayer, AggregationMode.Separate,
                                  dataTimeStart, dataTimeEnd))
                     {
                         var lyr = bcPlotLine.LayerIndex;
@@ -119,7 +119,7 @@ namespace EVRALIX.EE
                             if (lyr == 0)
                             {
                                 (series as ChartSeries).YDockType = DockStyle.Left;
-                                Parameter.Parameter par = m_model.GetParameter(Parameters.Cloud_Cover);
+                                EVRALIX.EFDC.Parameter.Parameter par = m_model.GetParameter(Parameters.Cloud_Cover);
                                 (series as ChartSeries).YAxis = new ChartAxis(ts_chart, DockStyle.Right, true,
                                     EnumHelper.GetDescription(Parameters.Cloud_Cover), par?.Units);
                                 series.YQuantity = par;
@@ -127,7 +127,7 @@ namespace EVRALIX.EE
                             else if (lyr == 1)
                             {
                                 (series as ChartSeries).YDockType = DockStyle.Right;
-                                Parameter.Parameter par = m_model.GetParameter(Parameters.SWRatio);
+                                EVRALIX.EFDC.Parameter.Parameter par = m_model.GetParameter(Parameters.SWRatio);
                                 (series as ChartSeries).YAxis = new ChartAxis(ts_chart, DockStyle.Right, true,
                                     EnumHelper.GetDescription(Parameters.SWRatio), par?.Units);
                                 series.YQuantity = par;
@@ -198,7 +198,7 @@ namespace EVRALIX.EE
             new_plot.EFDC_Chart.MainTitle.Text = m_model.Title;
             new_plot.EFDC_Chart.SubTitle.Text = Constants.BoundaryConditionTimeSeries;
             new_plot.EFDC_Chart.Name = "BC_TS_" + m_active.Name;
-            new_plot.EFDC_Chart.Set_Properties(TS_General.ChartTS, false, false, false, false, true, false);
+            new_plot.EFDC_Chart.Set_Properties(TS_General.ChartTS, false, false, false, false, true);
             new_plot.EFDC_Chart.Legend.Visible = true;
             new_plot.UpdateAxis(true, false, false);
             Utilities.SetControlCenter(parent, this);
@@ -532,7 +532,7 @@ namespace EVRALIX.EE
             if (double.IsNaN(dataTimeStart) || double.IsNaN(dataTimeEnd))
                 return;
             string msg;
-            ModelTimeRange.CheckTimeModel(m_model, ref dataTimeStart, ref dataTimeEnd, out msg);
+            ModelTimeRange.CheckTimeModel(m_model, ref dataTimeStart, ref dataTimeEnd, out msg, false);
             // In this overload any message from the time check, including "Cancel", is reported as
             // bad timing.
             if (msg != "")
@@ -596,7 +596,7 @@ namespace EVRALIX.EE
                 new_plot.bcSeriesGrpType = m_type;
                 new_plot.EFDC_Chart.MainTitle.Text = m_model.Title;
                 new_plot.EFDC_Chart.SubTitle.Text = Constants.BoundaryConditionTimeSeries;
-                new_plot.EFDC_Chart.Set_Properties(TS_General.ChartTS, false, false, false, false, true, false);
+                new_plot.EFDC_Chart.Set_Properties(TS_General.ChartTS, false, false, false, false, true);
                 new_plot.EFDC_Chart.Legend.Visible = true;
                 new_plot.UpdateAxis(true, false, false);
                 Utilities.SetControlCenter(parent, this);

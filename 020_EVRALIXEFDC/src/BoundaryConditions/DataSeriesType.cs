@@ -187,6 +187,10 @@ namespace EVRALIX.Common.Enums
         [Description("Toxics")] ChemicalFateandTransport = Toxics,
         [Description("Toxics")] ChemicalFate = Toxics,
         [Description("Toxics")] TOXIC = Toxics,
+        [Description("Cohesive")] SED = Cohesive,
+        [Description("Non-Cohesive")] SAND = NonCohesive,
+        [Description("Water Quality")] WASPWaterQuality = WaterQuality,
+        [Description("Dye")] Age = Dye,
         [Description("Withdraw Return")] Discharge = WithdrawReturn,
         [Description("Withdraw Return")] WithdrawlReturn = WithdrawReturn,
         [Description("Withdraw Return")] WithdrawAndReturn = WithdrawReturn,
@@ -217,6 +221,7 @@ namespace EVRALIX.Common.Enums
         // and the ones these editors name that have no type above, each with a code of its own.
         Sediment = 58,
         SedimentTimeSeries = Sediment,
+        SEDZLJ = Sediment,
         ToxicInitialCondition = 59,
         ToxicIntermediateStateInitialCondition = 60,
         WindNewton = 61,
@@ -224,5 +229,7 @@ namespace EVRALIX.Common.Enums
         PLUMES = 63,
         Weather = 64,
         SedimentLoad = 65,
+        Other = 66,
+        OptionalNonTracer = 67,
     }
 }
