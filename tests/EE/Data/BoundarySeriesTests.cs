@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.Common.Enums;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using EVRALIX.EFDC.BoundaryConditions;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE.Data
+{
+    // The boundary series jobs of the model set-up: a group added with its series (the add-group
+    // dialog, BoundaryEditor and EE_BoundaryDataEdit, as the model control's and the 2D view's
+    // menus run them), and a series edited in frmSeries_SingleClass; what OK leaves stays on the model.
+    [TestFixture]
+    public class BoundarySeriesTests
+    {
+        private static Model SmallModel()
+        {
+            // 3 x 2 quad cells of 100 m, as New Model builds them.
+            int n = 4, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            grid.CheckCellMap();
+            grid.CheckNeighbourConnections();
+            var model = new Model(DateTime.Today);
+            model.Grid = grid;
+            model.Grid.Model = model;
+            model.Grid.IsReady = model.Grid.LC > 0;
+            model.Parameters.AddParameters();
+            model.Grid.SetUniformDZC(3);
+            return model;
+        }
+
+        private static void Click(object form, string handler)
+        {
+            form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .Invoke(form, new object[] { form, EventArgs.Empty });
+        }
+
+        // Runs drive on the dialog of type T once its modal loop has shown it.
+        private static System.Windows.Forms.Timer WhenShown<T>(Action<T> drive) where T : Form
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form == null) return;
+                timer.Stop();
+                drive(form);
+                if (form.Visible) form.DialogResult = DialogResult.Cancel;
+            };
+            timer.Start();
+            return timer;
+        }
+
+        [Test]
+        public void AGroupAddedWithItsFlowSeriesStaysOnTheModel()
+        {
+            Model model = SmallModel();
+            var repo = model.BoundaryConditionRepository;
+
+            using (var frm = new frmBcAddGroup(model, new[] { model.Grid.Cell(4, 3) }, null, BoundaryType.PointSource))
+            {
+                frm.CreateControl();
+                Click(frm, "btnOK_Click");
+            }
+            var editor = new BoundaryEditor(null, null, () => { }, () => { });
+            editor.AddAdjacentBcCell(model, model.Grid.Cell(5, 3), null);
+            Assert.That(repo.BcGroupPointSource.Count, Is.EqualTo(1));
+            Assert.That(repo.BcGroupPointSource[0].Cells.Count, Is.EqualTo(2));
+
+            // New series in the flow series editor, OK.
+            using (WhenShown<frmEditLayerBasedData>(f => { Click(f, "btnAddSeries_Click"); Click(f, "btnOK_Click"); }))
+            {
+                var series = EE_BoundaryDataEdit.EditBoundaryLayerDataSeries(null, model, ref model.QSER, DataSeriesType.Flow, 0, out bool changed);
+                Assert.That(series, Is.Not.Null);
+                Assert.That(changed, Is.True);
+            }
+            Assert.That(model.QSER.Count, Is.EqualTo(1));
+            Assert.That(model.QSER[0].ColCnt, Is.EqualTo(model.Grid.KC));
+            Assert.That(model.JsonInputData.boundary_conditions.psbc.NumberOfTimeSeries, Is.EqualTo(1));
+            Assert.That(repo.BcGroupPointSource[0].FindBcCell(5, 3), Is.Not.Null);
+        }
+
+        [Test]
+        public void AValueEditedInTheSeriesEditorIsKeptOnTheModel()
+        {
+            Model model = SmallModel();
+            var wsel = new WSELDataSeries(1) { Name = "Tide" };
+            wsel.RowCnt = 2;
+            wsel.Times[0] = 0; wsel.Times[1] = 1;
+            wsel.Values[0, 0] = 0.5f; wsel.Values[1, 0] = 0.7f;
+            model.PSER.Add(wsel);
+
+            // The first value typed over in the data grid, then OK.
+            using (WhenShown<frmSeries_SingleClass>(f =>
+            {
+                var grid = (DataGridView)f.Controls.Find("dgvData", true)[0];
+                grid.Rows[0].Cells[1].Value = 1.25f;
+                Click(f, "btnOK_Click");
+            }))
+            {
+                DataSeries edited = EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(null, model, ref model.PSER, DataSeriesType.Level, 1, out bool _);
+                Assert.That(edited, Is.SameAs(model.PSER[0]));
+            }
+            Assert.That(model.PSER.Count, Is.EqualTo(1));
+            Assert.That(model.PSER[0].Values[0, 0], Is.EqualTo(1.25f));
+            Assert.That(model.PSER[0].Values[1, 0], Is.EqualTo(0.7f));
+            Assert.That(model.JsonInputData.boundary_conditions.openbc.NumberOfTimeSeries, Is.EqualTo(1));
+        }
+    }
+}
