@@ -1426,7 +1426,8 @@ namespace EVRALIX.EE
 					frmPlot.TimeEnd = maxVal;
 					frmPlot.idxBC = m_index;
 					frmPlot.isSeries = Series; frmPlot.isLayer = layers;
-					frmPlot.LyrOpt = lyrOpt;
+					// BCTSData's numbering (0 each layer, 1 average, 2 total), the reverse of AggregationMode's.
+					frmPlot.LyrOpt = 2 - lyrOpt;
 					frmPlot.bcSeriesGrpType = m_type;
 
 					frmPlot.EFDC_Chart.MainTitle.Text = m_model.Title;

@@ -103,8 +103,9 @@ namespace EVRALIX.EE
 
             if (c.Series.Count > 0)
             {
-                plt.clsOpt = ClsOpt;
-                plt.LyrOpt = LyrOpt;
+                // BCTSData's numbering (0 each, 1 average, 2 total), the reverse of AggregationMode's.
+                plt.clsOpt = 2 - ClsOpt;
+                plt.LyrOpt = 2 - LyrOpt;
                 foreach (EFDCSeries item in c.Series)
                 {
                     item.isBcTSData = true;
