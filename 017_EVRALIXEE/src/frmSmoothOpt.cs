@@ -85,60 +85,60 @@ namespace EVRALIX.EE
       if (model == null) return;
 
       //Geometry
-      cbxParameter.Items.Add(new ComboboxItem("Bottom Elevation", Parameters.geomBottom));
-      cbxParameter.Items.Add(new ComboboxItem("Bottom Roughness", Parameters.geomRough));
-      if (model.Grid.ControlData.GridVertical.Option == VerticalGridOption.Dynamic)
-        cbxParameter.Items.Add(new ComboboxItem("Bottom Active Layer", Parameters.geomKL));
+      cbxParameter.Items.Add(new ComboboxItem("Bottom Elevation", Parameters.BottomElevation));
+      cbxParameter.Items.Add(new ComboboxItem("Bottom Roughness", Parameters.Roughness));
+      if (model.Grid.ControlData.GridVertical.Option == VerticalGridOption.SigmaZedUserLayers)
+        cbxParameter.Items.Add(new ComboboxItem("Bottom Active Layer", Parameters.BELV));
 
       //EH
-      cbxParameter.Items.Add(new ComboboxItem("Initial Water Depth", Parameters.ehDepth));
-      cbxParameter.Items.Add(new ComboboxItem("Initial Water Surface Elevation", Parameters.ehELWS));
+      cbxParameter.Items.Add(new ComboboxItem("Initial Water Depth", Parameters.Deptho));
+      cbxParameter.Items.Add(new ComboboxItem("Initial Water Surface Elevation", Parameters.WSEL));
       //SAL
-      if (model.IsSalinityOn) cbxParameter.Items.Add(new ComboboxItem("Initial Salinity", Parameters.salinitySAL));
+      if (model.IsSalinityOn) cbxParameter.Items.Add(new ComboboxItem("Initial Salinity", Parameters.SALINITY));
       //TEM
-      if (model.IsTemperatureOn) cbxParameter.Items.Add(new ComboboxItem("Initial Temperature", Parameters.temperatureTEM));
+      if (model.IsTemperatureOn) cbxParameter.Items.Add(new ComboboxItem("Initial Temperature", Parameters.TEMP));
       //TR
-      if (model.TracerModule.Enabled) cbxParameter.Items.Add(new ComboboxItem("Initial Tracer Concentration", Parameters.tr));
+      if (model.TracerModule.Enabled) cbxParameter.Items.Add(new ComboboxItem("Initial Tracer Concentration", Parameters.TRAC));
       //SFL
-      if (model.IsShellfishOn) cbxParameter.Items.Add(new ComboboxItem("Initial Shellfish Larvae", Parameters.shellfishSFL));
+      if (model.IsShellfishOn) cbxParameter.Items.Add(new ComboboxItem("Initial Shellfish Larvae", Parameters.SHLF));
       //SD
-      if (model.IsSedimentOn) cbxParameter.Items.Add(new ComboboxItem("Initial Sediment", Parameters.sdConcentration));
+      if (model.IsSedimentOn) cbxParameter.Items.Add(new ComboboxItem("Initial Sediment", Parameters.SEDBEDO));
       //TOX
-      if (model.ChemFate.Enabled) cbxParameter.Items.Add(new ComboboxItem("Initial Chemical Fate and Transport", Parameters.toxConcentration));
+      if (model.ChemFate.Enabled) cbxParameter.Items.Add(new ComboboxItem("Initial Chemical Fate and Transport", Parameters.TOX));
       //WQ
       if (model.IsWaterQualityOn)
       {
-        cbxParameter.Items.Add(new ComboboxItem("Initial Water Quality", Parameters.wqConcentration));
-        cbxParameter.Items.Add(new ComboboxItem("Initial RPEM", Parameters.rpvalRate));
-        cbxParameter.Items.Add(new ComboboxItem("Initial Sediment Diagenesis", Parameters.sdSDVAL));
+        cbxParameter.Items.Add(new ComboboxItem("Initial Water Quality", Parameters.WQ));
+        cbxParameter.Items.Add(new ComboboxItem("Initial RPEM", Parameters.RPEM));
+        cbxParameter.Items.Add(new ComboboxItem("Initial Sediment Diagenesis", Parameters.SD));
       }
 
       //HD
-      cbxParameter.Items.Add(new ComboboxItem("Initial Hydrodynamics", Parameters.hdHydroInputs));
+      cbxParameter.Items.Add(new ComboboxItem("Initial Hydrodynamics", Parameters.Hydrodynamics));
 
       //WD501 and WD502
       if (model.WindModule.NWSER > 1)
       {
-        cbxParameter.Items.Add(new ComboboxItem("Wind Sheltering Factor", Parameters.wdwind));
-        cbxParameter.Items.Add(new ComboboxItem("Wind Weighting Factor", Parameters.wdwind501));
+        cbxParameter.Items.Add(new ComboboxItem("Wind Sheltering Factor", Parameters.WINDSHLT));
+        cbxParameter.Items.Add(new ComboboxItem("Wind Weighting Factor", Parameters.WINDWEIGHT));
       }
 
       //AT510 and AT511
       if (model.AtmModule.NASER > 1)
       {
-        cbxParameter.Items.Add(new ComboboxItem("Solar Shading Factor", Parameters.atShade));
-        cbxParameter.Items.Add(new ComboboxItem("Atmospheric Weighting Factor", Parameters.atm));
+        cbxParameter.Items.Add(new ComboboxItem("Solar Shading Factor", Parameters.ATMSHD));
+        cbxParameter.Items.Add(new ComboboxItem("Atmospheric Weighting Factor", Parameters.AWEIGHT));
       }
 
       //WV
       if (model.IsWaveOn)
       {
-        cbxParameter.Items.Add(new ComboboxItem("Wave Cells", Parameters.wvOption));
+        cbxParameter.Items.Add(new ComboboxItem("Wave Cells", Parameters.WAVEPEAK));
       }
 
       if (model.IsVegetationOn)
       {
-        cbxParameter.Items.Add(new ComboboxItem("Vegetation Cells", Parameters.geomVegetation));
+        cbxParameter.Items.Add(new ComboboxItem("Vegetation Cells", Parameters.VEGTYP));
       }
 
       cbxParameter.SelectedIndex = 0;
@@ -162,31 +162,31 @@ namespace EVRALIX.EE
     {
       switch (param.ID)
       {
-        case Parameters.wqConcentration:
+        case Parameters.WQ:
           BindWaterQualityClasses();
           break;
 
-        case Parameters.sdConcentration:
+        case Parameters.SEDBEDO:
           BindConcentrationClasses(m_model.NSXD);
           break;
 
-        case Parameters.toxConcentration:
+        case Parameters.TOX:
           BindConcentrationClasses(m_model.ChemFate.ClassCount);
           break;
 
-        case Parameters.tr:
+        case Parameters.TRAC:
           BindConcentrationClasses(m_model.TracerModule.ClassCount);
           break;
 
-        case Parameters.rpvalRate: //WQFINI
-          BindClasses(Group.waterQualityRates);
+        case Parameters.RPEM: //WQFINI
+          BindClasses(Group.RPEM);
           break;
 
-        case Parameters.sdSDVAL: //SED
+        case Parameters.SD: //SED
           BindClasses(Group.Sediment);
           break;
 
-        case Parameters.hdHydroInputs:
+        case Parameters.Hydrodynamics:
           BindClasses(Group.Hydrodynamics);
           break;
       }
@@ -199,8 +199,8 @@ namespace EVRALIX.EE
     }
 
     /// <summary>
-    /// Relies on the water quality IDs in Parameters running consecutively from wqVelocity, so
-    /// entry i maps to wqVelocity + i. Item values are one-based.
+    /// Relies on the water quality IDs in Parameters running consecutively from RPOC, so
+    /// entry i maps to RPOC + i. Item values are one-based.
     /// </summary>
     private void BindWaterQualityClasses()
     {
@@ -209,7 +209,7 @@ namespace EVRALIX.EE
       cbxClass.Items.Clear();
       for (int i = 0; i < m_model.WQModule.NWQV; i++)
       {
-        var p = m_model.Parameters[Parameters.wqVelocity + i];
+        var p = m_model.Parameters[Parameters.RPOC + i];
         cbxClass.Items.Add(new ComboboxItem(p.Desc, i + 1));
       }
 
@@ -250,15 +250,15 @@ namespace EVRALIX.EE
 
         #region No Layer Parameters
 
-        case Parameters.geomBottom:
-        case Parameters.geomRough:
-        case Parameters.ehELWS:
-        case Parameters.ehDepth:
-        case Parameters.ehVelocity:
-        case Parameters.wdwind:
-        case Parameters.atShade:
-        case Parameters.geomVegetation:
-        case Parameters.wvOption:
+        case Parameters.BottomElevation:
+        case Parameters.Roughness:
+        case Parameters.WSEL:
+        case Parameters.Deptho:
+        case Parameters.VEL:
+        case Parameters.WINDSHLT:
+        case Parameters.ATMSHD:
+        case Parameters.VEGTYP:
+        case Parameters.WAVEPEAK:
           grpClass.Enabled = false;
           grpLayer.Enabled = false;
           break;
@@ -266,8 +266,8 @@ namespace EVRALIX.EE
 
         #region Stations
 
-        case Parameters.wdwind501:
-        case Parameters.atm:
+        case Parameters.WINDWEIGHT:
+        case Parameters.AWEIGHT:
           grpClass.Text = "Station to Modify";
           rdbAllClasses.Text = "All Stations";
           rdbOneClass.Text = "Specify Station:";
@@ -279,114 +279,69 @@ namespace EVRALIX.EE
 
         #region Layer
 
-        case Parameters.sdDryDensity:
-        case Parameters.sdPorosity:
-        case Parameters.sdLayerThick:
-        case Parameters.toxBedConc:
+        case Parameters.BEDDENSITY:
+        case Parameters.BEDVOID:
+        case Parameters.BOTTHK:
+        case Parameters.TOXB:
           grpClass.Enabled = false;
           grpLayer.Enabled = true;
           // Bed parameters are limited to KB layers; the water column cases use Grid.KC.
           nudLayer.Maximum = (decimal)m_model.KB;
           break;
 
-        case Parameters.salinitySAL:
-        case Parameters.temperatureTEM:
-        case Parameters.shellfishSFL:
+        case Parameters.SALINITY:
+        case Parameters.TEMP:
+        case Parameters.SHLF:
           grpClass.Enabled = false;
           grpLayer.Enabled = true;
           nudLayer.Maximum = (decimal)m_model.Grid.KC;
           break;
 
-        case Parameters.sdConcentration:
-        case Parameters.tr:
+        case Parameters.SEDBEDO:
+        case Parameters.TRAC:
           grpClass.Enabled = true;
           grpLayer.Enabled = true;
           nudLayer.Maximum = (decimal)m_model.Grid.KC;
           BindDataToCbxClass(m_par);
           break;
 
-        case Parameters.wqConcentration:
-        case Parameters.wqVelocity:
-        case Parameters.wqVariable2:
-        case Parameters.wqVariable3:
-        case Parameters.wqDisox:
-        case Parameters.wqCod:
-        case Parameters.wqParticlePOC1:
-        case Parameters.wqParticlePOC2:
-        case Parameters.wqParticlePOC3:
-        case Parameters.wqParticleRPOP:
-        case Parameters.wqParticleLPOP:
-        case Parameters.wqParticleRPON:
-        case Parameters.wqParticleLPON:
-        case Parameters.wqParticleLPOC1:
-        case Parameters.wqParticleLPOC2:
-        case Parameters.wqParticleLPOC3:
-        case Parameters.wqParticleCH4:
-        case Parameters.wqIss:
-        case Parameters.wqParticleSU:
-        case Parameters.wqParticleSA:
-        case Parameters.wqPH:
-        case Parameters.wqDIC:
-        case Parameters.wqTISS:
-        case Parameters.wqVariable24:
-        case Parameters.wqVariable25:
-        case Parameters.wqVariable26:
-        case Parameters.wqVariable27:
-        case Parameters.wqVariable28:
-        case Parameters.wqVariable29:
-        case Parameters.wqVariable30:
-        case Parameters.wqVariable31:
-        case Parameters.wqVariable32:
-        case Parameters.wqVariable33:
-        case Parameters.wqVariable34:
-        case Parameters.wqVariable35:
-        case Parameters.wqVariable36:
-        case Parameters.wqVariable37:
-        case Parameters.wqVariable38:
-        case Parameters.wqVariable39:
-        case Parameters.wqVariable40:
-        case Parameters.wqVariable41:
-        case Parameters.wqVariable42:
-        case Parameters.wqVariable43:
-        case Parameters.wqVariable44:
-        case Parameters.wqVariable45:
-        case Parameters.wqVariable46:
-        case Parameters.wqVariable47:
-        case Parameters.wqVariable48:
-        case Parameters.wqVariable49:
-        case Parameters.wqVariable50:
-        case Parameters.wqVariable51:
-        case Parameters.wqVariable52:
-        case Parameters.wqVariable53:
-        case Parameters.wqVariable54:
-        case Parameters.wqVariable55:
-        case Parameters.wqVariable56:
-        case Parameters.wqVariable57:
-        case Parameters.wqVariable58:
-        case Parameters.wqVariable59:
-        case Parameters.wqVariable60:
-        case Parameters.wqVariable61:
-        case Parameters.wqVariable62:
-        case Parameters.wqVariable63:
-        case Parameters.wqVariable64:
-        case Parameters.wqVariable65:
-        case Parameters.rpvalInitial:
-        case Parameters.sdwqPH:
+        case Parameters.WQ:
+        case Parameters.RPOC:
+        case Parameters.LPOC:
+        case Parameters.DOC:
+        case Parameters.RPOP:
+        case Parameters.LPOP:
+        case Parameters.DOP:
+        case Parameters.PO4:
+        case Parameters.RPON:
+        case Parameters.LPON:
+        case Parameters.DON:
+        case Parameters.NH4:
+        case Parameters.NO3:
+        case Parameters.PSI:
+        case Parameters.EVRALIX:
+        case Parameters.COD:
+        case Parameters.DO:
+        case Parameters.TALRT:
+        case Parameters.FCLN:
+        case Parameters.CO2:
+        case Parameters.RP_Shoot:
+        case Parameters.SD_WQBFNH4:
           grpClass.Enabled = false;
           grpLayer.Enabled = true;
           nudLayer.Maximum = (decimal)m_model.Grid.KC;
           break;
-        case Parameters.toxConcentration:
+        case Parameters.TOX:
           grpClass.Enabled = true;
           grpLayer.Enabled = true;
           nudLayer.Maximum = (decimal)m_model.Grid.KC;
           BindDataToCbxClass(m_par);
           break;
 
-        case Parameters.rpvalBGD:
-        case Parameters.rpvalBGM:
-        case Parameters.rpvalEmergent:
-        case Parameters.rpvalSalinityPpt:
+        case Parameters.CAR:
+        case Parameters.CAL:
+        case Parameters.CAE:
+        case Parameters.CAS:
           grpClass.Enabled = false;
           grpLayer.Enabled = false;
           break;
@@ -395,12 +350,12 @@ namespace EVRALIX.EE
 
         #region Turbulence
 
-        case Parameters.hdAHO:
-        case Parameters.hdAHD:
-        case Parameters.hdAVO:
-        case Parameters.hdABO:
-        case Parameters.hdTurbMin:
-        case Parameters.hdTurbMax:
+        case Parameters.BAHARB:
+        case Parameters.CSMAGORIN:
+        case Parameters.AVO:
+        case Parameters.AVB:
+        case Parameters.CAHOA:
+        case Parameters.AHOMF:
           grpClass.Enabled = false;
           grpLayer.Enabled = false;
           break;
@@ -409,12 +364,12 @@ namespace EVRALIX.EE
 
         #region Sediment Diagenesis
 
-        case Parameters.sdwqPOC:
-        case Parameters.sdwqPON:
-        case Parameters.sdwqPOP:
-        case Parameters.sdwqFracPOC:
-        case Parameters.sdwqFracPON:
-        case Parameters.sdwqFracPOP:
+        case Parameters.SD_SMPOC:
+        case Parameters.SD_SMPON:
+        case Parameters.SD_SMPOP:
+        case Parameters.SD_SMDFC:
+        case Parameters.SD_SMDFN:
+        case Parameters.SD_SMDFP:
           grpClass.Enabled = true;
           grpLayer.Enabled = false;
           cbxClass.Items.Clear();
@@ -426,18 +381,18 @@ namespace EVRALIX.EE
           cbxClass.SelectedIndex = 0;
           break;
 
-        case Parameters.sdwqNH4:
-        case Parameters.sdwqNO3:
-        case Parameters.sdwqPO4t:
-        case Parameters.sdwqH2S:
-        case Parameters.sdwqCH4:
+        case Parameters.SD_SM_NH4:
+        case Parameters.SD_SM_NO3:
+        case Parameters.SD_SM_PO4:
+        case Parameters.SD_SM_H2S:
+        case Parameters.SD_SM_SI:
           grpClass.Enabled = false;
           grpLayer.Enabled = true;
           // Diagenesis layer values span two blocks, so only layers 1 and 2 can be chosen.
           nudLayer.Maximum = (decimal)2;
           break;
 
-        case Parameters.rvegRADOPT:
+        case Parameters.SD_WQBFNO3:
           grpClass.Enabled = true;
           grpLayer.Enabled = false;
           cbxClass.Items.Clear();
@@ -446,14 +401,14 @@ namespace EVRALIX.EE
           cbxClass.SelectedIndex = 0;
           break;
 
-        case Parameters.sdwqO2:
-        case Parameters.sdwqCOD:
-        case Parameters.sdwqSAm1:
-        case Parameters.sdwqSAm2:
-        case Parameters.sdwqSAm3:
-        case Parameters.sdwqSAp1:
-        case Parameters.sdwqSAp2:
-        case Parameters.sdwqSAp3:
+        case Parameters.SD_WQBFO2:
+        case Parameters.SD_WQBFCOD:
+        case Parameters.SD_SMPSI:
+        case Parameters.SD_SMBST:
+        case Parameters.SD_SMT:
+        case Parameters.SD_SM_SOD:
+        case Parameters.SD_SMCSOD:
+        case Parameters.SD_SMNSOD:
           grpClass.Enabled = false;
           grpLayer.Enabled = false;
           break;
@@ -524,7 +479,7 @@ namespace EVRALIX.EE
 
       switch (m_par.ID)
       {
-        case Parameters.geomBottom:
+        case Parameters.BottomElevation:
           for (int i = 0; i < cells.Count; i++)
           {
             value += cells[i].BELV;
@@ -532,7 +487,7 @@ namespace EVRALIX.EE
           value = value / cells.Count;
           return (1 - weight) * cell.BELV + weight * value;
 
-        case Parameters.geomKL:
+        case Parameters.BELV:
           for (int i = 0; i < cells.Count; i++)
           {
             value += cells[i].KL;
@@ -540,7 +495,7 @@ namespace EVRALIX.EE
           value = value / cells.Count;
           return (1 - weight) * cell.KL + weight * value;
 
-        case Parameters.geomRough:
+        case Parameters.Roughness:
           for (int i = 0; i < cells.Count; i++)
           {
             value += cells[i].Rough;
@@ -551,7 +506,7 @@ namespace EVRALIX.EE
         // Smooths the water surface, which is bed plus depth, rather than depth alone. The caller
         // keeps the bed and stores the new surface minus the bed as depth. Bed 2 and depth 3 give
         // a surface of 5, and a smoothed 5.2 stores a depth of 3.2.
-        case Parameters.ehELWS:
+        case Parameters.WSEL:
           for (int i = 0; i < cells.Count; i++)
           {
             value += cells[i].BELV + cells[i].Depth;
@@ -559,7 +514,7 @@ namespace EVRALIX.EE
           value = value / cells.Count;
           return (1 - weight) * (cell.BELV + cell.Depth) + weight * value;
 
-        case Parameters.ehDepth:
+        case Parameters.Deptho:
           for (int i = 0; i < cells.Count; i++)
           {
             value += cells[i].Depth;
@@ -567,7 +522,7 @@ namespace EVRALIX.EE
           value = value / cells.Count;
           return (1 - weight) * cell.Depth + weight * value;
 
-        case Parameters.geomVegetation:
+        case Parameters.VEGTYP:
           for (int i = 0; i < cells.Count; i++)
           {
             value += cells[i].Veg;
@@ -575,7 +530,7 @@ namespace EVRALIX.EE
           value = value / cells.Count;
           return (1 - weight) * cell.Veg + weight * value;
 
-        case Parameters.hdHydroRoughness:
+        case Parameters.BotRough:
           for (int i = 0; i < cells.Count; i++)
           {
             value += cells[i].Rough;
@@ -709,7 +664,7 @@ namespace EVRALIX.EE
       // keeps its value and only feeds the average.
       switch (m_par.ID)
       {
-        case Parameters.geomBottom:
+        case Parameters.BottomElevation:
           foreach (var obj in m_selection)
           {
             if (obj is Cell)
@@ -725,7 +680,7 @@ namespace EVRALIX.EE
           }
           break;
 
-        case Parameters.geomKL:
+        case Parameters.BELV:
           foreach (var obj in m_selection)
           {
             if (obj is Cell)
@@ -743,7 +698,7 @@ namespace EVRALIX.EE
             }
           }
           break;
-        case Parameters.geomRough:
+        case Parameters.Roughness:
           foreach (var obj in m_selection)
           {
             if (obj is Cell)
@@ -758,7 +713,7 @@ namespace EVRALIX.EE
             }
           }
           break;
-        case Parameters.ehELWS:
+        case Parameters.WSEL:
           foreach (var obj in m_selection)
           {
             if (obj is Cell)
@@ -774,7 +729,7 @@ namespace EVRALIX.EE
             }
           }
           break;
-        case Parameters.ehDepth:
+        case Parameters.Deptho:
           foreach (var obj in m_selection)
           {
             if (obj is Cell)
@@ -790,21 +745,21 @@ namespace EVRALIX.EE
             }
           }
           break;
-        case Parameters.wdwind:
+        case Parameters.WINDSHLT:
           UpdateIC(m_model.WindModule.Sheltering, weight);
           break;
 
-        case Parameters.wdwind501:
+        case Parameters.WINDWEIGHT:
           DialogService.Show("Not implemented yet!");
           break;
-        case Parameters.atShade:
+        case Parameters.ATMSHD:
           UpdateIC(m_model.AtmModule.PShade, weight);
           break;
-        case Parameters.atm:
+        case Parameters.AWEIGHT:
           DialogService.Show("Not implemented yet!");
           break;
 
-        case Parameters.wvOption:
+        case Parameters.WAVEPEAK:
           foreach (var obj in m_selection)
           {
             if (obj is Cell)
@@ -814,7 +769,7 @@ namespace EVRALIX.EE
           }
           break;
 
-        case Parameters.geomVegetation:
+        case Parameters.VEGTYP:
           foreach (var obj in m_selection)
           {
             if (obj is Cell)
@@ -828,7 +783,7 @@ namespace EVRALIX.EE
             }
           }
           break;
-        case Parameters.hdHydroRoughness:
+        case Parameters.BotRough:
           foreach (var obj in m_selection)
           {
             if (obj is Cell)
@@ -842,7 +797,7 @@ namespace EVRALIX.EE
             }
           }
           break;
-        case Parameters.hdAHD:
+        case Parameters.CSMAGORIN:
           var smag1 = m_model.HydroModule.ControlData.Turbulence.Horizontal.Smagorinsky;
           // With SpatiallyVary 0 there is a single constant for the whole grid, so there is no
           // neighbour average. The constant is multiplied by weight on every pass, and the
@@ -872,7 +827,7 @@ namespace EVRALIX.EE
             }
           }
           break;
-        case Parameters.hdAHO:
+        case Parameters.BAHARB:
           var smag2 = m_model.HydroModule.ControlData.Turbulence.Horizontal.Smagorinsky;
           var bk = m_model.HydroModule.ControlData.Turbulence.Horizontal.Background;
           if (smag2.SpatiallyVary == 0) //Everywhere
@@ -906,7 +861,7 @@ namespace EVRALIX.EE
             }
           }
           break;
-        case Parameters.hdABO:
+        case Parameters.AVB:
           if (m_model.HydroModule.ControlData.Turbulence.Vertical.Background.SpatiallyVary == 0) //Everywhere
           {
             m_model.HydroModule.ControlData.Turbulence.Vertical.Background.ConstantDiffusivity *= weight;
@@ -929,7 +884,7 @@ namespace EVRALIX.EE
             }
           }
           break;
-        case Parameters.hdAVO:
+        case Parameters.AVO:
           if (m_model.HydroModule.ControlData.Turbulence.Vertical.Background.SpatiallyVary == 0) //Everywhere
           {
             m_model.HydroModule.ControlData.Turbulence.Vertical.Background.ConstantViscosity *= weight;
@@ -952,120 +907,120 @@ namespace EVRALIX.EE
             }
           }
           break;
-        case Parameters.salinitySAL:
+        case Parameters.SALINITY:
           count = UpdateIC(m_model.SaltModule.IC[0], m_model.Grid.KC, layerID, weight);
           // This setting is applied on every pass, whether or not any cell changed.
           m_model.SaltModule.ControlData.TransportOption = 1;
           break;
-        case Parameters.temperatureTEM:
+        case Parameters.TEMP:
           count = UpdateIC(m_model.TempModule.IC[0], m_model.Grid.KC, layerID, weight);
           m_model.TempModule.ControlData.TransportOption = 1;
           break;
 
-        case Parameters.tr:
+        case Parameters.TRAC:
           count = UpdateIC(m_model.TracerModule.IC, m_model.TracerModule.ClassCount, m_model.Grid.KC, classID, layerID, weight);
           m_model.TracerModule.ControlData.TransportOption = 1;
           break;
-        case Parameters.shellfishSFL:
+        case Parameters.SHLF:
           count = UpdateIC(m_model.SFLModule.IC[0], m_model.Grid.KC, layerID, weight);
           m_model.SFLModule.ControlData.TransportOption = 1;
           break;
 
-        case Parameters.sdConcentration:
-        case Parameters.sdQC:
-        case Parameters.sdHSED:
+        case Parameters.SEDBEDO:
+        case Parameters.SEDDIA:
+        case Parameters.SNDDIA:
           count = UpdateIC(sed.IC, m_model.NSXD, m_model.Grid.KC, classID, layerID, weight);
           break;
 
-        case Parameters.wqDisox:
+        case Parameters.RPOC:
           count = UpdateIC(m_model.WQModule.IC[0], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqCod:
+        case Parameters.LPOC:
           count = UpdateIC(m_model.WQModule.IC[1], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqParticlePOC1:
+        case Parameters.DOC:
           count = UpdateIC(m_model.WQModule.IC[2], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqParticlePOC2:
+        case Parameters.RPOP:
           count = UpdateIC(m_model.WQModule.IC[3], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqParticlePOC3:
+        case Parameters.LPOP:
           count = UpdateIC(m_model.WQModule.IC[4], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqParticleRPOP:
+        case Parameters.DOP:
           count = UpdateIC(m_model.WQModule.IC[5], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqParticleLPOP:
+        case Parameters.PO4:
           count = UpdateIC(m_model.WQModule.IC[6], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqParticleRPON:
+        case Parameters.RPON:
           count = UpdateIC(m_model.WQModule.IC[7], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqParticleLPON:
+        case Parameters.LPON:
           count = UpdateIC(m_model.WQModule.IC[8], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqParticleLPOC1:
+        case Parameters.DON:
           count = UpdateIC(m_model.WQModule.IC[9], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqParticleLPOC2:
+        case Parameters.NH4:
           count = UpdateIC(m_model.WQModule.IC[10], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqParticleLPOC3:
+        case Parameters.NO3:
           count = UpdateIC(m_model.WQModule.IC[11], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqParticleCH4:
+        case Parameters.PSI:
           count = UpdateIC(m_model.WQModule.IC[12], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqIss:
+        case Parameters.EVRALIX:
           count = UpdateIC(m_model.WQModule.IC[13], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqParticleSU:
+        case Parameters.COD:
           count = UpdateIC(m_model.WQModule.IC[14], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqParticleSA:
+        case Parameters.DO:
           count = UpdateIC(m_model.WQModule.IC[15], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqPH:
+        case Parameters.TALRT:
           count = UpdateIC(m_model.WQModule.IC[16], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqDIC:
+        case Parameters.FCLN:
           count = UpdateIC(m_model.WQModule.IC[17], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.wqTISS:
+        case Parameters.CO2:
           count = UpdateIC(m_model.WQModule.IC[18], m_model.Grid.KC, layerID, weight);
           break;
-        case Parameters.rpvalBGD:
+        case Parameters.CAR:
           count = UpdateIC(m_model.WQModule.SubModules.RPEM.RP_Shoot, weight);
           break;
-        case Parameters.rpvalBGM:
+        case Parameters.CAL:
           count = UpdateIC(m_model.WQModule.SubModules.RPEM.RP_Root, weight);
           break;
-        case Parameters.rpvalEmergent:
+        case Parameters.CAE:
           count = UpdateIC(m_model.WQModule.SubModules.RPEM.RP_Epiphyte, weight);
           break;
-        case Parameters.rpvalSalinityPpt:
+        case Parameters.CAS:
           count = UpdateIC(m_model.WQModule.SubModules.RPEM.RP_Detritus, weight);
           break;
-        case Parameters.sdwqPOC:
-        case Parameters.sdwqPON:
-        case Parameters.sdwqPOP:
-        case Parameters.sdwqNH4:
-        case Parameters.sdwqNO3:
-        case Parameters.sdwqPO4t:
-        case Parameters.sdwqH2S:
-        case Parameters.sdwqCH4:
-        case Parameters.sdwqO2:
-        case Parameters.sdwqCOD:
-        case Parameters.rvegRADOPT:
-        case Parameters.sdwqFracPOC:
-        case Parameters.sdwqFracPON:
-        case Parameters.sdwqFracPOP:
-        case Parameters.sdwqSAm1:
-        case Parameters.sdwqSAm2:
-        case Parameters.sdwqSAm3:
-        case Parameters.sdwqSAp1:
-        case Parameters.sdwqSAp2:
-        case Parameters.sdwqSAp3:
+        case Parameters.SD_SMPOC:
+        case Parameters.SD_SMPON:
+        case Parameters.SD_SMPOP:
+        case Parameters.SD_SM_NH4:
+        case Parameters.SD_SM_NO3:
+        case Parameters.SD_SM_PO4:
+        case Parameters.SD_SM_H2S:
+        case Parameters.SD_SM_SI:
+        case Parameters.SD_WQBFO2:
+        case Parameters.SD_WQBFCOD:
+        case Parameters.SD_WQBFNO3:
+        case Parameters.SD_SMDFC:
+        case Parameters.SD_SMDFN:
+        case Parameters.SD_SMDFP:
+        case Parameters.SD_SMPSI:
+        case Parameters.SD_SMBST:
+        case Parameters.SD_SMT:
+        case Parameters.SD_SM_SOD:
+        case Parameters.SD_SMCSOD:
+        case Parameters.SD_SMNSOD:
           // Sediment diagenesis values sit in SD as consecutive blocks starting at PosIC, and the
           // chosen class or layer is added as an offset. Class 2 reads SD[PosIC + 1]. Each block
           // is read and written at inner index 0. shift stays 0 when m_par is not a
@@ -1153,35 +1108,35 @@ namespace EVRALIX.EE
             }
           }
           break;
-        case Parameters.sdwqZn:
+        case Parameters.SD_Zone:
           count = UpdateIC(m_model.WQModule.SubModules.SD.WQSedZn, weight);
           break;
 
-        case Parameters.toxConcentration:
+        case Parameters.TOX:
           count = UpdateIC(m_model.ChemFate.ICWater, m_model.ChemFate.ClassCount, m_model.Grid.KC, classID, layerID, weight);
           break;
-        case Parameters.toxBedConc:
+        case Parameters.TOXB:
           count = UpdateIC(m_model.ChemFate.ICBed, m_model.ChemFate.ClassCount, m_model.KB, classID, layerID, weight);
           break;
-        case Parameters.sdConsolDIN:
+        case Parameters.SED:
           count = UpdateIC(m_model.SedimentModule.TopLayerIC, weight);
           break;
-        case Parameters.sdLayerThick:
+        case Parameters.BOTTHK:
           count = UpdateIC(m_model.SedimentModule.ThicknessIC, m_model.KB, layerID, weight);
           break;
-        case Parameters.sdPorosity:
+        case Parameters.BEDVOID:
           count = UpdateIC(m_model.SedimentModule.PorosityIC, m_model.KB, layerID, weight);
           break;
-        case Parameters.sdDryDensity:
+        case Parameters.BEDDENSITY:
           count = UpdateIC(m_model.SedimentModule.WetDensityIC, m_model.KB, layerID, weight);
           break;
-        case Parameters.incwqSedIC:
+        case Parameters.BedMap:
           count = UpdateIC(m_model.SedimentBed.BedMap, weight);
           break;
-        case Parameters.sdZLJ:
+        case Parameters.SedCoreZone:
           count = UpdateIC(m_model.SedimentModule.SedZLJ.LCORENO, weight);
           break;
-        case Parameters.atBedThk:
+        case Parameters.DQH:
           count = UpdateIC(m_model.AtmModule.TBedThk, weight);
           break;
       }
@@ -1421,13 +1376,13 @@ namespace EVRALIX.EE
       {
         if (child is frmView2D)
         {
-          Timing timing = m_model.JsonInputData.RunControl.Timing;
-          (child as frmView2D).UpdateTime(true, timing.BaseDate);
+          var timing = m_model.JsonInputData.RunControl.Timing;
+          (child as frmView2D).UpdateTime(true, timing.BaseDate, false);
         }
         else if (child is frmView3D)
         {
-          Timing timing = m_model.JsonInputData.RunControl.Timing;
-          (child as frmView3D).UpdateTime(true, timing.BaseDate);
+          var timing = m_model.JsonInputData.RunControl.Timing;
+          (child as frmView3D).UpdateTime(true, timing.BaseDate, false);
         }
       }
     }
@@ -1450,17 +1405,17 @@ namespace EVRALIX.EE
       {
         this.Cursor = Cursors.WaitCursor;
         m_group = GetSelectedGroup();
-        if (m_group == Group.Results)
+        if (m_group == Group.EFDCArrays)
         {
           cbxParameter.DataSource = m_model.Results.OutputArray.ListArray;
         }
-        else if (m_group == Group.waterQualityConcentrations)
+        else if (m_group == Group.WaterQuality)
         {
           // wqParticleSA is picked by position. FindIndex returns -1 when it is absent, and that
           // index clears the selection.
           var prams = m_model.Parameters.GetQuatities(m_group, Parameter.VIEW_2DH, false, false, true);
           cbxParameter.DataSource = prams;
-          cbxParameter.SelectedIndex = prams.FindIndex(a => a.ID == Parameters.wqParticleSA);
+          cbxParameter.SelectedIndex = prams.FindIndex(a => a.ID == Parameters.DO);
         }
         else
         {
@@ -1490,9 +1445,9 @@ namespace EVRALIX.EE
     /// </summary>
     private Parameter GetSelectedParameter()
     {
-      if (m_group == Group.Results)
+      if (m_group == Group.EFDCArrays)
       {
-        return m_model.GetParameter(Parameters.prmResults);
+        return m_model.GetParameter(Parameters.EFDCArrays);
       }
 
       return (Parameter)cbxParameter.SelectedItem;
