@@ -37,6 +37,25 @@ namespace EVRALIX.Tests.EE.Data
             return model;
         }
 
+        // Answers every message with OK, so no message box waits for a click.
+        private sealed class QuietDialogs : EVRALIX.Common.SystemHelpers.IDialogService
+        {
+            public EVRALIX.Common.SystemHelpers.MsgResult Show(string text, string caption, EVRALIX.Common.SystemHelpers.MsgButtons buttons,
+                EVRALIX.Common.SystemHelpers.MsgIcon icon, object owner = null) => EVRALIX.Common.SystemHelpers.MsgResult.Ok;
+        }
+
+        private EVRALIX.Common.SystemHelpers.IDialogService m_saved;
+
+        [SetUp]
+        public void QuietMessages()
+        {
+            m_saved = EVRALIX.Common.SystemHelpers.DialogService.Impl;
+            EVRALIX.Common.SystemHelpers.DialogService.Impl = new QuietDialogs();
+        }
+
+        [TearDown]
+        public void RestoreMessages() => EVRALIX.Common.SystemHelpers.DialogService.Impl = m_saved;
+
         private static void Click(object form, string handler)
         {
             form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
@@ -113,6 +132,28 @@ namespace EVRALIX.Tests.EE.Data
             Assert.That(model.PSER[0].Values[0, 0], Is.EqualTo(1.25f));
             Assert.That(model.PSER[0].Values[1, 0], Is.EqualTo(0.7f));
             Assert.That(model.JsonInputData.boundary_conditions.openbc.NumberOfTimeSeries, Is.EqualTo(1));
+        }
+
+        // Smooth Data of the plan view (frmSmoothOpt): the selected cell's bottom is blended with
+        // the mean of its neighbours' by the weighting.
+        [Test]
+        public void SmoothingABottomBlendsTheSelectedCellWithItsNeighbours()
+        {
+            Model model = SmallModel();
+            Cell cell = model.Grid.Cell(5, 3);
+            cell.UpdateBottomDepth(-8f, cell.Depth, model.HOFF);
+            var selection = new EE_Selection { Model = model };
+            selection.Add(cell);
+
+            using (var frm = new frmSmoothOpt(model, selection, Parameters.BottomElevation))
+            {
+                frm.CreateControl();
+                ((TextBox)frm.Controls.Find("txtWeight", true)[0]).Text = "0.5";
+                Click(frm, "btnAssign_Click");
+            }
+            // Neighbours west, east and north at -5: 0.5 * -8 + 0.5 * -5.
+            Assert.That(cell.BELV, Is.EqualTo(-6.5f).Within(1e-4));
+            Assert.That(model.Grid.Cell(4, 3).BELV, Is.EqualTo(-5f).Within(1e-4));
         }
     }
 }
