@@ -57,6 +57,34 @@ namespace EVRALIX.EFDC
         public long nHMDCells;
         public string HMDSubSetFile;
 
+        // The horizontal turbulence settings under their EFDC.INP names (cards C12/C12A), as the
+        // turbulence dialog edits them: a negative AHO is the background's cell-area multiplier
+        // and a negative AHD a spatially varying Smagorinsky constant (CardC12's legacy mapping).
+        [JsonIgnore, Newtonsoft.Json.JsonIgnore]
+        public double AHO
+        {
+            get { var b = ControlData.Turbulence.Horizontal.Background; return b.Multiplier > 0.0f ? -b.Multiplier : b.Constant; }
+            set { var b = ControlData.Turbulence.Horizontal.Background; b.Multiplier = value < 0.0 ? (float)-value : 0.0f; if (value >= 0.0) b.Constant = (float)value; }
+        }
+
+        [JsonIgnore, Newtonsoft.Json.JsonIgnore]
+        public double AHD
+        {
+            get { var s = ControlData.Turbulence.Horizontal.Smagorinsky; return s.SpatiallyVary == 1 ? -s.Constant : s.Constant; }
+            set { var s = ControlData.Turbulence.Horizontal.Smagorinsky; s.SpatiallyVary = value < 0.0 ? 1 : 0; s.Constant = (float)Math.Abs(value); }
+        }
+
+        [JsonIgnore, Newtonsoft.Json.JsonIgnore]
+        public int ISHDMF { get => ControlData.Turbulence.Horizontal.Option; set => ControlData.Turbulence.Horizontal.Option = value; }
+        [JsonIgnore, Newtonsoft.Json.JsonIgnore]
+        public int ISHDMFFilter { get => ControlData.Turbulence.Horizontal.Filter; set => ControlData.Turbulence.Horizontal.Filter = value; }
+        [JsonIgnore, Newtonsoft.Json.JsonIgnore]
+        public int ISEVER { get => ControlData.Turbulence.Horizontal.Subset; set => ControlData.Turbulence.Horizontal.Subset = value; }
+        [JsonIgnore, Newtonsoft.Json.JsonIgnore]
+        public double ZBRWALL { get => ControlData.Turbulence.Horizontal.WallRoughness; set => ControlData.Turbulence.Horizontal.WallRoughness = value; }
+        [JsonIgnore, Newtonsoft.Json.JsonIgnore]
+        public float XYRATIO { get => ControlData.Turbulence.Horizontal.XyRatio; set => ControlData.Turbulence.Horizontal.XyRatio = value; }
+
 
         #endregion
 

@@ -148,8 +148,8 @@ namespace EVRALIX.EE.Hydrodynamics
 
             // If TryParse fails, the out argument is set to 0, so bad text stores zero rather than
             // keeping the old value.
-            double.TryParse(txtAHO.Text, out m_hyd.AHO);
-            double.TryParse(txtAHD.Text, out m_hyd.AHD);
+            m_hyd.AHO = double.TryParse(txtAHO.Text, out double parsedAHO) ? parsedAHO : 0;
+            m_hyd.AHD = double.TryParse(txtAHD.Text, out double parsedAHD) ? parsedAHD : 0;
 
             // In spatial mode the working arrays from the Assign dialog are copied back; in
             // constant mode every cell is rebuilt from the single text value.
@@ -268,8 +268,8 @@ namespace EVRALIX.EE.Hydrodynamics
             }
 
             m_hyd.ISEVER = chkSubsetCells.Checked ? 1 : 0;
-            double.TryParse(txtZBRWALL.Text, out m_hyd.ZBRWALL);
-            float.TryParse(txtXYRATIO.Text, out m_hyd.XYRATIO);
+            m_hyd.ZBRWALL = double.TryParse(txtZBRWALL.Text, out double zbrwall) ? zbrwall : 0;
+            m_hyd.XYRATIO = float.TryParse(txtXYRATIO.Text, out float xyratio) ? xyratio : 0;
         }
         #endregion
 

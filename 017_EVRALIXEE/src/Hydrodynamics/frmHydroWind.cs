@@ -146,7 +146,7 @@ namespace EVRALIX.EE.Hydrodynamics
         {
             // The series list is edited in place through ref, so changes land in the model even if
             // this dialog is cancelled.
-            EVRALIX.EE.EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(this, m_model, ref m_model.WindModule.WSER, DataSeriesType.WindData, 0, out isDataSeriesChanged);
+            EVRALIX.EE.EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(this, m_model, ref m_model.WindModule.WSER, DataSeriesType.Wind, 0, out isDataSeriesChanged);
             // The setter refreshes the switch before AfterEdit re-syncs the checkbox to the new
             // count.
             WindSeriesCount = m_model.WindModule.WSER.Count;
@@ -198,7 +198,7 @@ namespace EVRALIX.EE.Hydrodynamics
 
         private void btnFldWind_Click(object sender, EventArgs e)
         {
-            FieldDataType type = FieldDataType.WindSpeed;
+            FieldDataType type = FieldDataType.Wind;
             EfdcField field;
             EVRALIX.Data.InputDataModels.BoundaryConditions.TimeVaryingFields tvm = m_model.JsonInputData.boundary_conditions.TwoDBoundaries.TimeVaryingFields;
 
@@ -211,7 +211,7 @@ namespace EVRALIX.EE.Hydrodynamics
                 field = m_model.Wind;
             }
             
-            field.Type = FieldDataType.WindSpeed;
+            field.Type = FieldDataType.Wind;
             // FileFlag takes the combo's current choice, which may not yet be saved to the JSON
             // input.
             field.FileFlag = WindFieldFlag;
@@ -229,7 +229,7 @@ namespace EVRALIX.EE.Hydrodynamics
 
         private void btnFldShelter_Click(object sender, EventArgs e)
         {
-            FieldDataType type = FieldDataType.WindSheltering;
+            FieldDataType type = FieldDataType.WindShelter;
             EfdcField field;
             EVRALIX.Data.InputDataModels.BoundaryConditions.TimeVaryingFields tvm = m_model.JsonInputData.boundary_conditions.TwoDBoundaries.TimeVaryingFields;
 
@@ -242,7 +242,7 @@ namespace EVRALIX.EE.Hydrodynamics
                 field = m_model.WindShelter;
             }
             
-            field.Type = FieldDataType.WindSheltering;
+            field.Type = FieldDataType.WindShelter;
             field.FileFlag = WindShelterFlag;
             frmDataField frm = new frmDataField(this, m_model, field, type);
             Utilities.SetControlCenter(this, frm);
@@ -258,8 +258,8 @@ namespace EVRALIX.EE.Hydrodynamics
 
         private void btnSheltering_Click(object sender, EventArgs e)
         {
-            EVRALIX.EFDC.Grid.Grid grid = m_model.Grid;
-            double[] vals = m_model.WindModule.Sheltering;
+            EVRALIX.EFDC.Grid grid = m_model.Grid;
+            float[] vals = m_model.WindModule.Sheltering;
 
             frmInterp2D frm = new frmInterp2D(grid, vals);
             frm.Text = string.Format("{0}: {1}", Constants.InterpolationFormTitle, "Wind Sheltering");
@@ -357,7 +357,7 @@ namespace EVRALIX.EE.Hydrodynamics
         private System.Windows.Forms.Label label33;
         private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.Button btnOK;
-        private System.Windows.Forms.ToolTip tooltip1;
+        private EVRALIX.EE.ToolTip tooltip1;
         private System.Windows.Forms.ComboBox cbxDragOpt;
         private System.Windows.Forms.Button btnSeriesWeighting;
         private System.Windows.Forms.Button btnSheltering;
@@ -400,7 +400,7 @@ namespace EVRALIX.EE.Hydrodynamics
             this.label33 = new System.Windows.Forms.Label();
             this.btnCancel = new System.Windows.Forms.Button();
             this.btnOK = new System.Windows.Forms.Button();
-            this.tooltip1 = new System.Windows.Forms.ToolTip(this.components);
+            this.tooltip1 = new EVRALIX.EE.ToolTip(this.components);
             this.cbxDragOpt = new System.Windows.Forms.ComboBox();
             this.btnSeriesWeighting = new System.Windows.Forms.Button();
             this.btnSheltering = new System.Windows.Forms.Button();
