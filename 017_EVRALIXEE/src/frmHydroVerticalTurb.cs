@@ -495,7 +495,7 @@ namespace EVRALIX.EE
     /// </summary>
     private void ValidateData(object sender, EVRALIX.ValidateDataEventArgs e)
     {
-      EVRALIX.Common.Generic_Options menu = e.Options;
+      EVRALIX.Generic_Options menu = e.Options;
       DataGridView table = e.Table;
       this.m_dataValidated = true;
       float[] numArray = new float[5];
