@@ -893,6 +893,28 @@ namespace EVRALIX
         public static MultiChart BaseMTChartLayout = new MultiChart();
         public static string LayoutSettingsFile = "";
 
+        /// <summary>
+        /// After the charts are read from the settings file: a chart whose section held no size is
+        /// left at the 800 x 400 that ReadIniFile falls back to, and gets back the size it was made
+        /// with (ChartTS at EVRALIXChart's 1200 x 460, the others at 1300 x 600).
+        /// </summary>
+        public static void RestoreUnchosenSizes()
+        {
+            RestoreUnchosenSize(ChartTS, 1200, 460);
+            RestoreUnchosenSize(Chart2DV, 1300, 600);
+            RestoreUnchosenSize(ChartLP, 1300, 600);
+            RestoreUnchosenSize(ChartVP, 1300, 600);
+        }
+
+        private static void RestoreUnchosenSize(EFDCChart chart, int width, int height)
+        {
+            if (chart.cWidth == 800 && chart.cHeight == 400)
+            {
+                chart.cWidth = width;
+                chart.cHeight = height;
+            }
+        }
+
         public static List<EFDCSeries> DataSeries = new List<EFDCSeries>();
         public static List<EFDCSeries> MMASeries = new List<EFDCSeries>();
         

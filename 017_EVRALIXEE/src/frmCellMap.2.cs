@@ -15,6 +15,7 @@ using EVRALIX.Common.Mapping;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Interfaces;
 using EVRALIX.Visualization.Layers;
+using DrawMode = EVRALIX.Common.Enums.DrawMode;
 
 namespace EVRALIX.EE
 {
@@ -39,7 +40,7 @@ namespace EVRALIX.EE
 				switch (m_active_mode)
 				{
 					case MouseMode.Zoom:
-						m_draw = DrawMode.Rectangle;
+						m_draw = DrawMode.Box;
 						m_view_changed = true;
 						break;
 					case MouseMode.Pan:
@@ -58,7 +59,7 @@ namespace EVRALIX.EE
 						BeginCutEdit(ptView);
 						break;
 					case MouseMode.DrawCut:
-						m_draw = DrawMode.Freehand;
+						m_draw = DrawMode.SingleLine;
 						break;
 					default:
 						if (GetSelectedCell(ptView)) ShowCellInfo();
@@ -81,14 +82,14 @@ namespace EVRALIX.EE
 					m_temp_mode = MouseMode.Zoom;
 					Cursor = ZoomCursor;
 					m_view_changed = true;
-					m_draw = DrawMode.Rectangle;
+					m_draw = DrawMode.Box;
 				}
 				else if (Control.ModifierKeys == Keys.Control)
 				{
 					m_temp_mode = MouseMode.Zoom;
 					Cursor = ZoomCursor;
 					m_view_changed = true;
-					m_draw = DrawMode.Rectangle;
+					m_draw = DrawMode.Box;
 				}
 				else
 				{
@@ -505,7 +506,7 @@ namespace EVRALIX.EE
 			EFDC_Layer layer = (EFDC_Layer)this.layerControl1.SelectedLayer;
 			if (layer is CellMap)
 			{
-				object t = ((CellMap)layer).GetGridCellAtPoint(pt);
+				object t = ((CellMap)layer).GetGridCellAtPoint(pt, 0);
 				if (t is Cell)
 					m_cell = (Cell)t;
 			}

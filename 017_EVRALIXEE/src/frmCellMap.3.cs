@@ -15,6 +15,7 @@ using EVRALIX.Common.OpenGL;
 using EVRALIX.EFDC;
 using EVRALIX.Interfaces;
 using ShapeSetLayer = EVRALIX.Visualization.Layers.ShapeSetLayer;
+using DrawMode = EVRALIX.Common.Enums.DrawMode;
 
 namespace EVRALIX.EE {
 public partial class frmCellMap : frmBase, IFormInputUpdater {
@@ -57,13 +58,14 @@ public partial class frmCellMap : frmBase, IFormInputUpdater {
         else {
             switch (m_draw) {
                 case DrawMode.Line:
+                case DrawMode.SingleLine:
                 case DrawMode.Move:
                     Common.ViewLayers.CursorShapeBridge.BakeSegment(shapes, m_prev, m_current, m_view.ToViewer, s_cursorPen);
                     break;
-                case DrawMode.Frame:
+                case DrawMode.Box:
                     Common.ViewLayers.CursorShapeBridge.BakeFrame(shapes, m_prev, m_current, m_view.ToViewer, s_cursorPen);
                     break;
-                case DrawMode.Poly:
+                case DrawMode.Polyline:
                     Common.ViewLayers.CursorShapeBridge.BakeOutline(shapes, m_poly, m_current, m_view.ToViewer, s_cursorPen);
                     break;
                 case DrawMode.Circle:
@@ -156,7 +158,7 @@ public partial class frmCellMap : frmBase, IFormInputUpdater {
         m_legendOverlay.Content = new CellMapLegendContent {
             RowStyle = new RowStyleSet { SizePx = LegendRowTextPx, FontFamily = Font.FontFamily.Name },
             TitleStyle = new Visualization.Styles.TextStyle(Color.Black, LegendTitleTextPx, Visualization.Styles.TextAlign.MiddleLeft,
-                fontFamily: Font.FontFamily.Name, fontStyle: Visualization.Styles.TextFontStyle.Bold),
+                FontFamily: Font.FontFamily.Name, FontStyle: Visualization.Styles.TextFontStyle.Bold),
             SwatchWidth = LegendSwatchW,
             RowHeight = LegendRowH,
             Margin = 8,
@@ -283,7 +285,7 @@ public partial class frmCellMap : frmBase, IFormInputUpdater {
     private void btnDomainSize_Click(object sender, EventArgs e) {
         // The button alternates between colouring by index and by cell count.
         m_display.SubDomainColorBy = (m_display.SubDomainColorBy == SubDomainColorBy.CellCount)
-            ? SubDomainColorBy.Index : SubDomainColorBy.CellCount;
+            ? SubDomainColorBy.SubDomain : SubDomainColorBy.CellCount;
         btnDomainSize.Checked = m_display.SubDomainColorBy == SubDomainColorBy.CellCount;
         ApplyDisplayToLayers();
         glControl1.Invalidate();

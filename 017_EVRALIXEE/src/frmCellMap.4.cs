@@ -11,6 +11,7 @@ using EVRALIX.EFDC;
 using EVRALIX.Interfaces;
 using EVRALIX.Visualization.Layers;
 using EVRALIX.Visualization.Styles;
+using PenStyle = EVRALIX.Visualization.Styles.PenStyle;
 
 namespace EVRALIX.EE
 {

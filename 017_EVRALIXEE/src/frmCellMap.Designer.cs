@@ -182,7 +182,7 @@ namespace EVRALIX.EE
             // objectProperties1
             // 
             this.objectProperties1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.objectProperties1.ChangeMode = EVRALIX.Common.SystemHelpers.Controls.EEvralixObjectPropertyChangeMode.TableAndNode;
+            this.objectProperties1.ChangeMode = EVRALIX.Common.SystemHelpers.Controls.ChangeBoundaryModes.None;
             this.objectProperties1.Location = new System.Drawing.Point(203, 134);
             this.objectProperties1.Margin = new System.Windows.Forms.Padding(6);
             this.objectProperties1.Name = "objectProperties1";

@@ -30,7 +30,7 @@ namespace EVRALIX.EE
         // ViewLayers and legacy-only modes.
         // m_layers is intentionally created with viewer=null so its DrawAll path
         // cannot touch GL. Rendering comes from the temporary CellMap->MapScene adapters.
-        protected EVRALIX.Common.ViewLayers.LayerManager m_layers = new EVRALIX.Common.ViewLayers.LayerManager(null, true);
+        protected EVRALIX.Common.ViewLayers.LayerManager m_layers = new EVRALIX.Common.ViewLayers.LayerManager(null);
         protected EVRALIX.Common.Enums.DrawMode m_draw;
         protected bool m_view_changed;                                           // true if view changed
         protected bool m_addpoint = false;                                       // true if adding points
@@ -399,7 +399,7 @@ private readonly Pen m_selectionPen = new Pen(Color.Red, 2f);
             // Subscribed only after the first layer was added, so that addition does not run
             // OnLayerChanged or OnLayerOrderChanged.
             m_layers.OnChanged += new EventHandler<EventArgs>(this.OnLayerChanged);
-            m_layers.OnLayerListChanged += new EventHandler<EventArgs>(OnLayerOrderChanged);
+            m_layers.OnLayerListChanged += new EventHandler(OnLayerOrderChanged);
             layerControl1.Caption = "Model List";
             layerControl1.SingleView = true;
 

@@ -13,7 +13,7 @@ namespace EVRALIX.Common.OpenGL
     /// driver that has just reset), the failure is logged instead of re-thrown, the control is
     /// disabled, and it paints an explanatory message in place of the view.
     /// </remarks>
-    public class SafeGLControl : GLControl
+    public class SafeGLControl : OpenTK.WinForms.GLControl
     {
         private string? m_failureMessage;
 
