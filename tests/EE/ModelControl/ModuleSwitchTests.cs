@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE
+{
+    // The modules dialog as the model control tree opens it (Modules > Modules): salinity ticked,
+    // OK pressed, the model saved by its own writer (Model.SaveASCII, as File > Save) and read back
+    // (Model.LoadASCII, as File > Open): the input files hold the salinity module switched on.
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class ModuleSwitchTests
+    {
+        internal static Model SmallModel()
+        {
+            // 3 x 2 quad cells of 100 m, bottom at -5 m, as New Model builds them.
+            int n = 4, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            grid.CheckCellMap();
+            grid.CheckNeighbourConnections();
+            var model = new Model(DateTime.Today) { Grid = grid };
+            model.Grid.Model = model;
+            model.Grid.IsReady = true;
+            model.WindModule.InitWindSheltering();
+            model.Parameters.AddParameters();
+            return model;
+        }
+
+        [Test]
+        public void SalinitySwitchedOnInTheModulesDialogIsInTheSavedInputFiles()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-modules-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                Model model = SmallModel();
+                model.WorkPath = folder;
+                model.SaveASCII(folder, null, null);
+                Assert.That(model.IsSalinityOn, Is.False);
+
+                using (var frm = new frmModules(model))
+                {
+                    ((CheckBox)frm.Controls.Find("chkSalinity", true)[0]).Checked = true;
+                    frm.GetType().GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(frm, new object[] { frm, EventArgs.Empty });
+                }
+                model.SaveASCII(folder, null, null);
+
+                var loaded = new Model(DateTime.Today) { WorkPath = folder };
+                loaded.SetEFDC_Type();
+                loaded.LoadASCII(folder, null, null, true);
+                Assert.That(loaded.IsSalinityOn, Is.True);
+            }
+            finally { Directory.Delete(folder, true); }
+        }
+    }
+}
