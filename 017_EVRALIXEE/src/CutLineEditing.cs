@@ -218,11 +218,67 @@ namespace EVRALIX.EE
             return end;
         }
 
+        /// <summary>
+        /// Moves one end of the segment one cell along its run (direction +1 or -1), inside the grid
+        /// and, when a home block is given, only onto a face with its water beside it. Returns the end
+        /// that was moved.
+        /// </summary>
+        public static CutEnd Nudge(CutSegment segment, CutEnd end, int direction, int ic, int jc,
+            CutDecomposition spec, CutCellActive home)
+        {
+            bool jFace = IsJFace(segment);
+            int to = AxisOf(segment, end) + Math.Sign(direction);
+            if (to >= 1 && to <= (jFace ? ic : jc) && (home == null || Beside(jFace, to, CutGeometry.Face(segment), home)))
+                CutDecompRows.SetRun(segment, end, to, ic, jc);
+            return end;
+        }
+
+        /// <summary>
+        /// The cut's free ends (ends no other leg continues, CutGeometry.Ends), in the order of its
+        /// legs, so the last is where the last leg ends.
+        /// </summary>
+        public static IReadOnlyList<CutGrip> FreeEnds(CutLine cut)
+        {
+            var segments = cut?.Segments ?? new List<CutSegment>();
+            return CutGeometry.Ends(segments)
+                .Where(e => e.Segment?.Start != null && e.Segment.End != null)
+                .Select(e =>
+                {
+                    bool forward = AxisOf(e.Segment, CutEnd.Start) <= AxisOf(e.Segment, CutEnd.End);
+                    // The low side of the run is Start's end on a forward leg, End's on a backward one.
+                    bool isStart = (e.Side == CutSide.Low) == forward;
+                    return new CutGrip(e.Segment, isStart ? CutEnd.Start : CutEnd.End);
+                })
+                .ToList();
+        }
+
         /// <summary>Takes the run of every segment of the cut to the banks of its home block.</summary>
         public static void SnapToBanks(CutLine cut, CutDecomposition spec, CutCellActive home, int ic, int jc)
         {
             foreach (CutSegment segment in Segments(cut))
                 ToBanks(segment, home, ic, jc);
+        }
+
+        /// <summary>
+        /// Mirrors the whole cut across the diagonal through its first Start, each leg turning to the
+        /// other orientation (as CutDecomposition.Transpose does for every cut); false, with the cut
+        /// unchanged, when a mirrored end would leave the grid.
+        /// </summary>
+        public static bool Flip(CutLine cut, int ic, int jc)
+        {
+            var segments = Segments(cut).ToList();
+            if (segments.Count == 0) return false;
+            IJ pivot = segments[0].Start;
+            IJ Mirror(IJ p) => new IJ(pivot.I + (p.J - pivot.J), pivot.J + (p.I - pivot.I));
+            bool Inside(IJ p) => p.I >= 1 && p.I <= ic && p.J >= 1 && p.J <= jc;
+            if (!segments.All(s => Inside(Mirror(s.Start)) && Inside(Mirror(s.End)))) return false;
+            foreach (CutSegment segment in segments)
+            {
+                segment.Start = Mirror(segment.Start);
+                segment.End = Mirror(segment.End);
+                segment.Orientation = IsJFace(segment) ? FaceOrientation.IFace : FaceOrientation.JFace;
+            }
+            return true;
         }
 
         /// <summary>Turns the segment to the other orientation about its Start, keeping its length.</summary>
