@@ -117,11 +117,12 @@ namespace EVRALIX.EE
             {
                 // With no species object nothing is read back, and the edits are discarded.
                 if (m_shf == null) return;
+                float f;
                 m_shf.Name = txtName.Text;
                 float.TryParse(txtLWFactor.Text, out m_shf.length_weight_factor) ;
                 float.TryParse(txtLWExp.Text, out m_shf.length_weight_exponent);
                 float.TryParse(txtMeatCal.Text, out m_shf.dry_meat_caloric);
-                float.TryParse(txtRatioNC.Text, out m_shf.stoichiometry.nitrogen_to_carbon_ratio);
+                float.TryParse(txtRatioNC.Text, out f); m_shf.stoichiometry.nitrogen_to_carbon_ratio = f;
                 float.TryParse(txtFracC.Text, out m_shf.dry_meat_carbon );            
                 // A combo box that SetControls could not select still has SelectedIndex -1, and -1
                 // is stored as the option value.
@@ -146,26 +147,26 @@ namespace EVRALIX.EE
                 float.TryParse(txtAssimPOC.Text, out m_shf.growth.assimilation_of_POC);
                 float.TryParse(txtAssimEff.Text, out m_shf.growth.assimilation_efficiency);
                 float.TryParse(txtGrowthEff.Text, out m_shf.growth.growth_efficiency);
-                float.TryParse(txtDeadDOC.Text, out m_shf.mortality.dead_shellfish.DOC);
-                float.TryParse(txtDeadLPOC.Text, out m_shf.mortality.dead_shellfish.LPOC);
-                float.TryParse(txtDeadRPOC.Text, out m_shf.mortality.dead_shellfish.RPOC);
+                float.TryParse(txtDeadDOC.Text, out f); m_shf.mortality.dead_shellfish.DOC = f;
+                float.TryParse(txtDeadLPOC.Text, out f); m_shf.mortality.dead_shellfish.LPOC = f;
+                float.TryParse(txtDeadRPOC.Text, out f); m_shf.mortality.dead_shellfish.RPOC = f;
                 float.TryParse(txtDeadRate.Text, out m_shf.mortality.specific_rate);
                 float.TryParse(txtDeadTempRef.Text, out m_shf.mortality.ref_temperature);
                 float.TryParse(txtDeadTempCoeff.Text, out m_shf.mortality.temperature_coeff);
                 m_shf.mortality.temperature_dependent_flag = chkDeadTemp.Checked ? 1 :0;
-                float.TryParse(txtUrineNHX.Text, out m_shf.excretion.fraction_of_nitrogen.NH4);
-                float.TryParse(txtUrineRON.Text, out m_shf.excretion.fraction_of_nitrogen.RPON);
-                float.TryParse(txtUrineDON.Text, out m_shf.excretion.fraction_of_nitrogen.DON);
-                float.TryParse(txtUrineP4D.Text, out m_shf.excretion.fraction_of_phosphorus.PO4);
-                float.TryParse(txtUrineDOP.Text, out m_shf.excretion.fraction_of_phosphorus.DOP);
-                float.TryParse(txtUrineLON.Text, out m_shf.excretion.fraction_of_nitrogen.LPON);
-                float.TryParse(txtUrineLOP.Text, out m_shf.excretion.fraction_of_phosphorus.LPOP);
-                float.TryParse(txtUrineROP.Text, out m_shf.excretion.fraction_of_phosphorus.RPOP);
-                float.TryParse(txtFecesDOC.Text, out m_shf.excretion.fraction_of_carbon.DOC);
-                float.TryParse(txtFecesLPOC.Text, out m_shf.excretion.fraction_of_carbon.LPOC);
-                float.TryParse(txtFecesRPOC.Text, out m_shf.excretion.fraction_of_carbon.RPOC);
-                float.TryParse(txtFecesSUU.Text, out m_shf.excretion.fraction_of_silica.SU);
-                float.TryParse(txtFecesSA.Text, out m_shf.excretion.fraction_of_silica.SA);
+                float.TryParse(txtUrineNHX.Text, out f); m_shf.excretion.fraction_of_nitrogen.NH4 = f;
+                float.TryParse(txtUrineRON.Text, out f); m_shf.excretion.fraction_of_nitrogen.RPON = f;
+                float.TryParse(txtUrineDON.Text, out f); m_shf.excretion.fraction_of_nitrogen.DON = f;
+                float.TryParse(txtUrineP4D.Text, out f); m_shf.excretion.fraction_of_phosphorus.PO4 = f;
+                float.TryParse(txtUrineDOP.Text, out f); m_shf.excretion.fraction_of_phosphorus.DOP = f;
+                float.TryParse(txtUrineLON.Text, out f); m_shf.excretion.fraction_of_nitrogen.LPON = f;
+                float.TryParse(txtUrineLOP.Text, out f); m_shf.excretion.fraction_of_phosphorus.LPOP = f;
+                float.TryParse(txtUrineROP.Text, out f); m_shf.excretion.fraction_of_phosphorus.RPOP = f;
+                float.TryParse(txtFecesDOC.Text, out f); m_shf.excretion.fraction_of_carbon.DOC = f;
+                float.TryParse(txtFecesLPOC.Text, out f); m_shf.excretion.fraction_of_carbon.LPOC = f;
+                float.TryParse(txtFecesRPOC.Text, out f); m_shf.excretion.fraction_of_carbon.RPOC = f;
+                float.TryParse(txtFecesSUU.Text, out f); m_shf.excretion.fraction_of_silica.SU = f;
+                float.TryParse(txtFecesSA.Text, out f); m_shf.excretion.fraction_of_silica.SA = f;
                 m_shf.spawning.spawning_flag = chkSpawn.Checked ? 1 :0;
                 float.TryParse(txtEggTemp2.Text, out m_shf.eggs.max_temp_to_survive);
                 float.TryParse(txtEggWeight.Text, out m_shf.eggs.dry_weight);
@@ -396,7 +397,7 @@ namespace EVRALIX.EE
             
                 for (int i = 0; i < EVRALIX.EE_General.GenOpts.nOpts; i++)
                 {
-                    EVRALIX.EE_General.GenOpts.Prompt[i] = string.Format("Shellfish Assimilation of {0}: ", m_model.PhytoModule.Classes[i].Name);                                 
+                    EVRALIX.EE_General.GenOpts.Prompt[i] = string.Format("Shellfish Assimilation of {0}: ", m_model.WQModule.SubModules.Phyto.Classes[i].Name);                                 
                     EVRALIX.EE_General.GenOpts.Def[i] = m_shf.growth.assimilation_of_algaes[i].ToString();
                 }
                 float a;

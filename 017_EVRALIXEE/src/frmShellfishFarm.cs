@@ -7,10 +7,8 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.Mapping;
-using EVRALIX.Common.Media;
 using EVRALIX.Common.Repositories;
 using EVRALIX.Common.SystemHelpers;
-using EVRALIX.Common.Utility;
 using EVRALIX.Data.InputDataModels.Shellfish;
 using EVRALIX.EFDC;
 namespace EVRALIX.EE;
@@ -979,7 +977,7 @@ public class frmShellfishFarm : frmBase
         {
             // Get the I index from the second cell of the row
             int fickCellI;
-            if (int.TryParse(dataGridView.Rows[e.RowIndex].Cells[1].Value.ToString(), out fickCellI))
+            if (int.TryParse(dataGridView.Rows[e.RowIndex].Cells[0].Value.ToString(), out fickCellI))
             {
                 // Update the harvest data from the grid
                 this.UpdateHarvest();
