@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE
+{
+    // The water quality form (frmWQ, opened on its kinetics page as the model control's menu
+    // does): the kinetic update time step changed and OK pressed, the model's water quality
+    // module then holds it, and the WQ input file written (wq_3dwc.jnp) and read back holds it.
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class WaterQualityKineticsTests
+    {
+        private static Control Find(Form form, string name) => form.Controls.Find(name, true)[0];
+
+        [Test]
+        public void AKineticValueChangedInTheFormIsWrittenToTheWQInputFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-wq-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var model = new Model(DateTime.Today) { WorkPath = folder };
+                using (var frm = new frmWQ(null, null, model, MainMenuItems.Kinetics))
+                {
+                    Find(frm, "txtKineticOption_TimeStep").Text = "37.5";
+                    // OK acts only when it has the focus, as when the user clicks it.
+                    frm.Show();
+                    Find(frm, "btnOK").Focus();
+                    frm.GetType().GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(frm, new object[] { Find(frm, "btnOK"), EventArgs.Empty });
+                    Assert.That(frm.DialogResult, Is.EqualTo(DialogResult.OK));
+                }
+                Assert.That(model.WQModule.WQKDPT, Is.EqualTo(37.5f));
+
+                model.WQModule.WriteToFiles(model, folder, false);
+                var loaded = new Model(DateTime.Today) { WorkPath = folder };
+                loaded.WQModule.ReadFromFiles(loaded, folder);
+                Assert.That(loaded.WQModule.WQKDPT, Is.EqualTo(37.5f));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
+    }
+}
