@@ -435,7 +435,7 @@ namespace EVRALIX.EE
             filledBy.Add($"{string.Join(", ", filled.Select(p => p.Label))} from {source}");
         }
 
-        private IMongoCollection<BsonDocument> OpenShipCollection()
+        internal static IMongoCollection<BsonDocument> OpenShipCollection()
         {
             var settings = MongoClientSettings.FromConnectionString(MongoDBURL);
             // Server API version 1 is requested, and server selection gives up after 10 seconds.

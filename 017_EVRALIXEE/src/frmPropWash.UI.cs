@@ -58,7 +58,7 @@ namespace EVRALIX.EE
 
         private OverlayLayer m_polygons = new OverlayLayer();
 
-        private string MongoDBURL = Common.SystemHelpers.EncodeDecode.DecodeString("REPLACE_WITH_ENCODED_CONNECTION_STRING");
+        private static string MongoDBURL = Common.SystemHelpers.EncodeDecode.DecodeString("REPLACE_WITH_ENCODED_CONNECTION_STRING");
 
         #endregion
         #region Constructors

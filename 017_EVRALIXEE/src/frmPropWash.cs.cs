@@ -98,6 +98,44 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
+        /// vesseltracker's answers for a registration: the ship read from them, a note, and the AIS
+        /// entries. The program holds no query address for the site, so it gives no answer.
+        /// </summary>
+        private static Task<(ShipInfoData? data, string? note, List<Newtonsoft.Json.Linq.JObject>? answers)> DownloadVesselTrackerAsync(HttpClient client, long mmsi, ShipInfoData ship)
+        {
+            return Task.FromResult<(ShipInfoData?, string?, List<Newtonsoft.Json.Linq.JObject>?)>((null, null, null));
+        }
+
+        /// <summary>
+        /// The ship as it is known so far, to search by: a copy of its particulars with the gaps
+        /// filled from vesseltracker's answer and, unless withoutVesselFinder, from VesselFinder's.
+        /// </summary>
+        private static ShipInfoData KnownShipName(ShipInfoData ship, ShipInfoData? vesselTracker, ShipInfoData? vesselFinder, bool withoutVesselFinder)
+        {
+            var known = ShipParticulars.CopyOf(ship);
+            if (vesselTracker != null) ShipParticulars.FillMissing(known, vesselTracker);
+            if (vesselFinder != null && !withoutVesselFinder) ShipParticulars.FillMissing(known, vesselFinder);
+            return known;
+        }
+
+        /// <summary>
+        /// Tugboat Information's page for the ship as it is known so far: the page, whether it
+        /// shares a registration with the ship, and the search key. The key just searched is not
+        /// searched again: its answer is given again.
+        /// </summary>
+        private async Task<(ShipInfoData? tugboat, bool registered, string? key)> LookUpTugboatAsync(ShipInfoData ship, ShipInfoData? vesselTracker, ShipInfoData? vesselFinder, string? searchedKey)
+        {
+            var known = KnownShipName(ship, vesselTracker, vesselFinder, false);
+            string? key = TugboatSearch.SearchKey(known);
+            if (key == null) return (null, false, null);
+            if (key == searchedKey && m_tugboatLookup.key == key) return m_tugboatLookup;
+            var (data, _, certain) = await Task.Run(() => DownloadTugboat(known));
+            return m_tugboatLookup = (data, certain, key);
+        }
+
+        private (ShipInfoData? tugboat, bool registered, string? key) m_tugboatLookup;
+
+        /// <summary>
         /// Disables every control on the ship tab while the model's list of ships is
         /// refreshed, and returns what went off so it can come back on afterwards.
         /// </summary>
