@@ -168,7 +168,7 @@ namespace EVRALIX.EE.BcDataSeries {
             {
                 ShipTrackPoint prev;
                 updateTotal = 0;
-                foreach (EFDC.ShipTrack track in m_ship.Tracks)
+                foreach (ShipTrack track in m_ship.Tracks)
                 {
                     ShipTrackPoint prevTrack = null;
                     // Computing a direction needs a neighbour, so tracks with fewer than two
@@ -189,8 +189,8 @@ namespace EVRALIX.EE.BcDataSeries {
                                 // criteria compare against the last point in the selection rather
                                 // than always the track neighbour.
                                 bool bFirstCond = EFDC.PropWashModule.CheckCriteria(pt, prevTrack, iCriteria1, fCriteria1, iOperator1);
-                                bCond2 = EFDC.PropWashModel.CheckCriteria(pt, prevTrack, iCriteria2, fCriteria2, iOperator2);
-                                bCond3 = EFDC.PropWashModel.CheckCriteria(pt, prevTrack, iCriteria3, fCriteria3, iOperator3);
+                                bCond2 = EFDC.PropWashModule.CheckCriteria(pt, prevTrack, iCriteria2, fCriteria2, iOperator2);
+                                bCond3 = EFDC.PropWashModule.CheckCriteria(pt, prevTrack, iCriteria3, fCriteria3, iOperator3);
                                 if (bFirstCond && bCond2 && bCond3)
                                 {
                                     // "Use Course Data" copies the stored course into heading
@@ -259,7 +259,7 @@ namespace EVRALIX.EE.BcDataSeries {
             {
                 ShipTrackPoint prev;
                 updateTotal = 0;
-                foreach (EFDC.ShipTrack track in m_ship.Tracks)
+                foreach (ShipTrack track in m_ship.Tracks)
                 {
                     ShipTrackPoint prevTrack = null;
                     if (track.track.Count >= 2)
@@ -270,9 +270,9 @@ namespace EVRALIX.EE.BcDataSeries {
                             bool shouldupd = false;
                             if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                             {
-                                bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prevTrack, iCriteria1, fCriteria1, iOperator1);
-                                bCond2 = EFDC.PropWashModel.CheckCriteria(pt, prevTrack, iCriteria2, fCriteria2, iOperator2);
-                                bCond3 = EFDC.PropWashModel.CheckCriteria(pt, prevTrack, iCriteria3, fCriteria3, iOperator3);
+                                bool bFirstCond = EFDC.PropWashModule.CheckCriteria(pt, prevTrack, iCriteria1, fCriteria1, iOperator1);
+                                bCond2 = EFDC.PropWashModule.CheckCriteria(pt, prevTrack, iCriteria2, fCriteria2, iOperator2);
+                                bCond3 = EFDC.PropWashModule.CheckCriteria(pt, prevTrack, iCriteria3, fCriteria3, iOperator3);
                                 if (bFirstCond && bCond2 && bCond3)
                                 {
                                     // Same bearing formula as heading, written to course instead.
@@ -316,7 +316,7 @@ namespace EVRALIX.EE.BcDataSeries {
                 updateTotal = 0;
                 double timediff, xdiff, ydiff, dist;
                 int speedcount = 0;
-                foreach (EFDC.ShipTrack track in m_ship.Tracks)
+                foreach (ShipTrack track in m_ship.Tracks)
                 {
                     ShipTrackPoint prevTrack = null;
                     if (track.track.Count >= 2)
@@ -326,9 +326,9 @@ namespace EVRALIX.EE.BcDataSeries {
                             ShipTrackPoint pt = track.track[i];
                             if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                             {
-                                bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prevTrack, iCriteria1, fCriteria1, iOperator1);
-                                bCond2 = EFDC.PropWashModel.CheckCriteria(pt, prevTrack, iCriteria2, fCriteria2, iOperator2);
-                                bCond3 = EFDC.PropWashModel.CheckCriteria(pt, prevTrack, iCriteria3, fCriteria3, iOperator3);
+                                bool bFirstCond = EFDC.PropWashModule.CheckCriteria(pt, prevTrack, iCriteria1, fCriteria1, iOperator1);
+                                bCond2 = EFDC.PropWashModule.CheckCriteria(pt, prevTrack, iCriteria2, fCriteria2, iOperator2);
+                                bCond3 = EFDC.PropWashModule.CheckCriteria(pt, prevTrack, iCriteria3, fCriteria3, iOperator3);
                                 if (bFirstCond && bCond2 && bCond3)
                                 {
                                     if ((Double.IsNaN(pt.s) || pt.s == -999.0) || bKeepValues)
@@ -395,7 +395,7 @@ namespace EVRALIX.EE.BcDataSeries {
                 switch (cbxFill.SelectedIndex)
                 {
                     case 0: //Speed
-                        foreach (EFDC.ShipTrack track in m_ship.Tracks)
+                        foreach (ShipTrack track in m_ship.Tracks)
                         {
                             ShipTrackPoint prev = null;
                             for (int i = 0; i < track.track.Count; i++)
@@ -403,9 +403,9 @@ namespace EVRALIX.EE.BcDataSeries {
                                 ShipTrackPoint pt = track.track[i];
                                 if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                                 {
-                                    bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
-                                    bCond2 = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria2, fCriteria2, iOperator2);
-                                    bCond3 = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria3, fCriteria3, iOperator3);
+                                    bool bFirstCond = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
+                                    bCond2 = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria2, fCriteria2, iOperator2);
+                                    bCond3 = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria3, fCriteria3, iOperator3);
                                     if (bFirstCond && bCond2 && bCond3)
                                     {
                                         if ((Double.IsNaN(pt.s) || pt.s == -999.0) || bKeepValues)
@@ -420,7 +420,7 @@ namespace EVRALIX.EE.BcDataSeries {
                         }
                         break;
                     case 1: //Course
-                        foreach (EFDC.ShipTrack track in m_ship.Tracks)
+                        foreach (ShipTrack track in m_ship.Tracks)
                         {
                             ShipTrackPoint prev = null;
                             for (int i = 0; i < track.track.Count; i++)
@@ -428,9 +428,9 @@ namespace EVRALIX.EE.BcDataSeries {
                                 ShipTrackPoint pt = track.track[i];
                                 if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                                 {
-                                    bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
-                                    bCond2 = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria2, fCriteria2, iOperator2);
-                                    bCond3 = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria3, fCriteria3, iOperator3);
+                                    bool bFirstCond = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
+                                    bCond2 = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria2, fCriteria2, iOperator2);
+                                    bCond3 = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria3, fCriteria3, iOperator3);
                                     if (bFirstCond && bCond2 && bCond3)
                                     {
                                         if ((Double.IsNaN(pt.c) || pt.c == -999.0) || bKeepValues)
@@ -445,7 +445,7 @@ namespace EVRALIX.EE.BcDataSeries {
                         }
                         break;
                     case 2: //Heading
-                        foreach (EFDC.ShipTrack track in m_ship.Tracks)
+                        foreach (ShipTrack track in m_ship.Tracks)
                         {
                             ShipTrackPoint prev = null;
                             for (int i = 0; i < track.track.Count; i++)
@@ -453,9 +453,9 @@ namespace EVRALIX.EE.BcDataSeries {
                                 ShipTrackPoint pt = track.track[i];
                                 if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                                 {
-                                    bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
-                                    bCond2 = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria2, fCriteria2, iOperator2);
-                                    bCond3 = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria3, fCriteria3, iOperator3);
+                                    bool bFirstCond = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
+                                    bCond2 = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria2, fCriteria2, iOperator2);
+                                    bCond3 = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria3, fCriteria3, iOperator3);
                                     if (bFirstCond && bCond2 && bCond3)
                                     {
                                         if ((Double.IsNaN(pt.h) || pt.h == -999.0) || bKeepValues)
@@ -470,7 +470,7 @@ namespace EVRALIX.EE.BcDataSeries {
                         }
                         break;
                     case 3: //Draft
-                        foreach (EFDC.ShipTrack track in m_ship.Tracks)
+                        foreach (ShipTrack track in m_ship.Tracks)
                         {
                             ShipTrackPoint prev = null;
                             for (int i = 0; i < track.track.Count; i++)
@@ -478,9 +478,9 @@ namespace EVRALIX.EE.BcDataSeries {
                                 ShipTrackPoint pt = track.track[i];
                                 if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                                 {
-                                    bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
-                                    bCond2 = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria2, fCriteria2, iOperator2);
-                                    bCond3 = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria3, fCriteria3, iOperator3);
+                                    bool bFirstCond = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
+                                    bCond2 = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria2, fCriteria2, iOperator2);
+                                    bCond3 = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria3, fCriteria3, iOperator3);
                                     if (bFirstCond && bCond2 && bCond3)
                                     {
                                         if ((Double.IsNaN(pt.d) || pt.d == -999.0) || bKeepValues)
@@ -497,7 +497,7 @@ namespace EVRALIX.EE.BcDataSeries {
                         }
                         break;
                     case 4: //Output frequency
-                        foreach (EFDC.ShipTrack track in m_ship.Tracks)
+                        foreach (ShipTrack track in m_ship.Tracks)
                         {
                             ShipTrackPoint prev = null;
                             for (int i = 0; i < track.track.Count; i++)
@@ -505,9 +505,9 @@ namespace EVRALIX.EE.BcDataSeries {
                                 ShipTrackPoint pt = track.track[i];
                                 if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                                 {
-                                    bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
-                                    bCond2 = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria2, fCriteria2, iOperator2);
-                                    bCond3 = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria3, fCriteria3, iOperator3);
+                                    bool bFirstCond = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
+                                    bCond2 = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria2, fCriteria2, iOperator2);
+                                    bCond3 = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria3, fCriteria3, iOperator3);
                                     if (bFirstCond && bCond2 && bCond3)
                                     {
                                         if ((Double.IsNaN(pt.o) || pt.o == -999.0) || bKeepValues)
@@ -522,7 +522,7 @@ namespace EVRALIX.EE.BcDataSeries {
                         }
                         break;
                     case 5: //Power Factor
-                        foreach (EFDC.ShipTrack track in m_ship.Tracks)
+                        foreach (ShipTrack track in m_ship.Tracks)
                         {
                             ShipTrackPoint prev = null;
                             for (int i = 0; i < track.track.Count; i++)
@@ -530,9 +530,9 @@ namespace EVRALIX.EE.BcDataSeries {
                                 ShipTrackPoint pt = track.track[i];
                                 if (TrackPoints == null || (TrackPoints != null && TrackPoints.Contains(pt)))
                                 {
-                                    bool bFirstCond = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
-                                    bCond2 = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria2, fCriteria2, iOperator2);
-                                    bCond3 = EFDC.PropWashModel.CheckCriteria(pt, prev, iCriteria3, fCriteria3, iOperator3);
+                                    bool bFirstCond = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria1, fCriteria1, iOperator1);
+                                    bCond2 = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria2, fCriteria2, iOperator2);
+                                    bCond3 = EFDC.PropWashModule.CheckCriteria(pt, prev, iCriteria3, fCriteria3, iOperator3);
                                     if (bFirstCond && bCond2 && bCond3)
                                     {
                                         if ((Double.IsNaN(pt.p) || pt.p == -999.0) || bKeepValues)
@@ -575,9 +575,9 @@ namespace EVRALIX.EE.BcDataSeries {
             foreach (EFDC.ShipInfo info in m_ships)
             {
                 // Types are de-duplicated and kept in first-seen order.
-                if (!vesseltypes.Contains(info.type))
+                if (!vesseltypes.Contains(info.ShipInfoData.type))
                 {
-                    vesseltypes.Add(info.type);
+                    vesseltypes.Add(info.ShipInfoData.type);
                 }
             }
 
@@ -599,7 +599,7 @@ namespace EVRALIX.EE.BcDataSeries {
             {
                 foreach (EFDC.ShipInfo info in m_ships)
                 {
-                    if(vtype == "All" || (vtype != "All" && info.type == vtype))
+                    if(vtype == "All" || (vtype != "All" && info.ShipInfoData.type == vtype))
                     {
                         count = TrackFill(info);
                         totaltracks += info.Tracks.Count;
@@ -617,12 +617,12 @@ namespace EVRALIX.EE.BcDataSeries {
                 {
                     foreach (EFDC.ShipInfo info in m_ships)
                     {
-                        if (vtype == "All" || (vtype != "All" && info.type == vtype))
+                        if (vtype == "All" || (vtype != "All" && info.ShipInfoData.type == vtype))
                         {
                             // The selection is rebuilt per ship because TrackFill matches points
                             // only within the ship it is given.
                             List<ShipTrackPoint> points = new List<ShipTrackPoint>();
-                            foreach (EFDC.ShipTrack track in info.Tracks)
+                            foreach (ShipTrack track in info.Tracks)
                             {
                                 int trackcount = track.track.Count;
                                 for (int i = 0; i < trackcount; i++)
@@ -660,7 +660,7 @@ namespace EVRALIX.EE.BcDataSeries {
                     // matching ship.
                     EFDC.ShipInfo shipinfo = m_ships[cbxShips.SelectedIndex];
                     List<ShipTrackPoint> points = new List<ShipTrackPoint>();
-                    foreach (EFDC.ShipTrack track in shipinfo.Tracks)
+                    foreach (ShipTrack track in shipinfo.Tracks)
                     {
                         int trackcount = track.track.Count;
                         for (int i = 0; i < trackcount; i++)
@@ -705,7 +705,7 @@ namespace EVRALIX.EE.BcDataSeries {
                         foreach (EFDC.ShipInfo info1 in m_ships)
                         {
                             List<ShipTrackPoint> points = new List<ShipTrackPoint>();
-                            foreach (EFDC.ShipTrack track in info1.Tracks)
+                            foreach (ShipTrack track in info1.Tracks)
                             {
                                 int trackcount = track.track.Count;
                                 for (int i = 0; i < trackcount; i++)
@@ -744,10 +744,10 @@ namespace EVRALIX.EE.BcDataSeries {
                 {
                     foreach (EFDC.ShipInfo info in m_ships)
                     {
-                        if (vtype == "All" || (vtype != "All" && info.type == vtype))
+                        if (vtype == "All" || (vtype != "All" && info.ShipInfoData.type == vtype))
                         {
                             List<ShipTrackPoint> points = new List<ShipTrackPoint>();
-                            foreach (EFDC.ShipTrack track in info.Tracks)
+                            foreach (ShipTrack track in info.Tracks)
                             {
                                 int trackcount = track.track.Count;
                                 for (int i = 0; i < trackcount; i++)
@@ -786,7 +786,7 @@ namespace EVRALIX.EE.BcDataSeries {
                 {
                     EFDC.ShipInfo shipinfo = m_ships[cbxShips.SelectedIndex];
                     List<ShipTrackPoint> points = new List<ShipTrackPoint>();
-                    foreach (EFDC.ShipTrack track in shipinfo.Tracks)
+                    foreach (ShipTrack track in shipinfo.Tracks)
                     {
                         int trackcount = track.track.Count;
                         for (int i = 0; i < trackcount; i++)
@@ -831,7 +831,7 @@ namespace EVRALIX.EE.BcDataSeries {
                         foreach (EFDC.ShipInfo info1 in m_ships)
                         {
                             List<ShipTrackPoint> points = new List<ShipTrackPoint>();
-                            foreach (EFDC.ShipTrack track in info1.Tracks)
+                            foreach (ShipTrack track in info1.Tracks)
                             {
                                 int trackcount = track.track.Count;
                                 for (int i = 0; i < trackcount; i++)
@@ -1196,7 +1196,7 @@ namespace EVRALIX.EE.BcDataSeries {
             this.rdbShipHeading = new System.Windows.Forms.RadioButton();
             this.btnTrackFill = new System.Windows.Forms.Button();
             this.btnClose = new System.Windows.Forms.Button();
-            this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
+            this.toolTip1 = new ToolTip(this.components);
             this.btnModifyTracks = new System.Windows.Forms.Button();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.groupBox3.SuspendLayout();
