@@ -10,6 +10,92 @@ namespace EVRALIX.EE
 {
     public partial class frmHabitat : frmBase
     {
+        /// <summary>
+        /// This shows or hides the inputs of row idx. Index 0 in the row's selector hides them. The
+        /// tab mode decides whether the suitability controls or the critical-limit controls are
+        /// changed. An idx outside 1 to 5 changes nothing.
+        /// </summary>
+        private void VisiableControls(int idx)
+        {
+            switch(idx)
+            {
+                case 1:
+                    if (m_selectedTabItem == MainMenuItems.HabitatSuitabilityAnalysis)
+                    {
+                        txtSuitabilityCurve1.Visible = cbxHParam1.SelectedIndex != 0;
+                        txtHLayer1.Visible = cbxHParam1.SelectedIndex != 0;
+                        cbxHSeries1.Visible = cbxHParam1.SelectedIndex != 0;
+                    }
+                    else
+                    {
+                        txtCMinimum1.Visible = cbxCParam1.SelectedIndex != 0;
+                        txtCMaximum1.Visible = cbxCParam1.SelectedIndex != 0;
+                        txtCLayer1.Visible = cbxCParam1.SelectedIndex != 0;
+                        cbxCSeries1.Visible = cbxCParam1.SelectedIndex != 0;
+                    }
+                    break;
+                case 2:
+                    if (m_selectedTabItem == MainMenuItems.HabitatSuitabilityAnalysis)
+                    {
+                        txtSuitabilityCurve2.Visible = cbxHParam2.SelectedIndex != 0;
+                        txtHLayer2.Visible = cbxHParam2.SelectedIndex != 0;
+                        cbxHSeries2.Visible = cbxHParam2.SelectedIndex != 0;
+                    }
+                    else
+                    {
+                        txtCMinimum2.Visible = cbxCParam2.SelectedIndex != 0;
+                        txtCMaximum2.Visible = cbxCParam2.SelectedIndex != 0;
+                        txtCLayer2.Visible = cbxCParam2.SelectedIndex != 0;
+                        cbxCSeries2.Visible = cbxCParam2.SelectedIndex != 0;
+                    }
+                    break;
+                case 3:
+                    if (m_selectedTabItem == MainMenuItems.HabitatSuitabilityAnalysis)
+                    {
+                        txtSuitabilityCurve3.Visible = cbxHParam3.SelectedIndex != 0;
+                        txtHLayer3.Visible = cbxHParam3.SelectedIndex != 0;
+                        cbxHSeries3.Visible = cbxHParam3.SelectedIndex != 0;
+                    }
+                    else
+                    {
+                        txtCMinimum3.Visible = cbxCParam3.SelectedIndex != 0;
+                        txtCMaximum3.Visible = cbxCParam3.SelectedIndex != 0;
+                        txtCLayer3.Visible = cbxCParam3.SelectedIndex != 0;
+                        cbxCSeries3.Visible = cbxCParam3.SelectedIndex != 0;
+                    }
+                    break;
+                case 4:
+                    if (m_selectedTabItem == MainMenuItems.HabitatSuitabilityAnalysis)
+                    {
+                        txtSuitabilityCurve4.Visible = cbxHParam4.SelectedIndex != 0;
+                        txtHLayer4.Visible = cbxHParam4.SelectedIndex != 0;
+                        cbxHSeries4.Visible = cbxHParam4.SelectedIndex != 0;
+                    }
+                    else
+                    {
+                        txtCMinimum4.Visible = cbxCParam4.SelectedIndex != 0;
+                        txtCMaximum4.Visible = cbxCParam4.SelectedIndex != 0;
+                        txtCLayer4.Visible = cbxCParam4.SelectedIndex != 0;
+                        cbxCSeries4.Visible = cbxCParam4.SelectedIndex != 0;
+                    }
+                    break;
+                case 5:
+                    if (m_selectedTabItem == MainMenuItems.HabitatSuitabilityAnalysis)
+                    {
+                        txtSuitabilityCurve5.Visible = cbxHParam5.SelectedIndex != 0;
+                        txtHLayer5.Visible = cbxHParam5.SelectedIndex != 0;
+                        cbxHSeries5.Visible = cbxHParam5.SelectedIndex != 0;
+                    }
+                    else
+                    {
+                        txtCMinimum5.Visible = cbxCParam5.SelectedIndex != 0;
+                        txtCMaximum5.Visible = cbxCParam5.SelectedIndex != 0;
+                        txtCLayer5.Visible = cbxCParam5.SelectedIndex != 0;
+                        cbxCSeries5.Visible = cbxCParam5.SelectedIndex != 0;
+                    }
+                    break;
+            }
+        }
 
         private void cbxCParam1_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -26,6 +112,36 @@ namespace EVRALIX.EE
             }
         }
 
+        private void cbxCParam2_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cbxCParam2.Focused)
+            {
+                VisiableControls(2);
+                cbxCParam3.Enabled = cbxCParam2.SelectedIndex != 0;
+                txtCLayer2.Enabled = EnableCLayer(cbxCParam2);
+            }
+        }
+
+        private void cbxCParam3_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cbxCParam3.Focused)
+            {
+                VisiableControls(3);
+                cbxCParam4.Enabled = cbxCParam3.SelectedIndex != 0;
+                txtCLayer3.Enabled = EnableCLayer(cbxCParam3);
+            }
+        }
+
+        private void cbxCParam4_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cbxCParam4.Focused)
+            {
+                VisiableControls(4);
+                cbxCParam5.Enabled = cbxCParam4.SelectedIndex != 0;
+                txtCLayer4.Enabled = EnableCLayer(cbxCParam4);
+            }
+        }
+
         private void cbxCParam5_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (cbxCParam5.Focused)
@@ -33,6 +149,97 @@ namespace EVRALIX.EE
                 VisiableControls(5);
                 // Row 5 is the last one, so there is no next selector to enable.
                 txtCLayer5.Enabled = EnableCLayer(cbxCParam5);
+            }
+        }
+
+        /// <summary>
+        /// The mode has to be stored before SetControls runs, because VisiableControls reads
+        /// m_selectedTabItem to choose which set of controls to change.
+        /// </summary>
+        private void tabControlHabitat_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (tabControlHabitat.Focused)
+            {
+                if (tabControlHabitat.SelectedTab == tabPageCLS)
+                {
+                    m_selectedTabItem = MainMenuItems.CriticalLimitsTimeSeries;
+                }
+                else
+                {
+                    m_selectedTabItem = MainMenuItems.HabitatSuitabilityAnalysis;
+                }
+                SetControls(m_model);
+            }
+        }
+
+        private void cbxHParam1_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cbxHParam1.Focused)
+            {
+                VisiableControls(1);
+                // The habitat file controls are refreshed after every user change to any habitat
+                // parameter row.
+                EnableHSCHabitatFile();
+                cbxHParam2.Enabled = cbxHParam1.SelectedIndex != 0;
+                txtHLayer1.Enabled = EnableHParamLayer(cbxHParam1);
+            }
+        }
+
+        private void cbxHParam2_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cbxHParam2.Focused)
+            {
+                VisiableControls(2);
+                EnableHSCHabitatFile();
+                cbxHParam3.Enabled = cbxHParam2.SelectedIndex != 0;
+                txtHLayer2.Enabled = EnableHParamLayer(cbxHParam2);
+            }
+        }
+
+        private void cbxHParam3_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cbxHParam3.Focused)
+            {
+                VisiableControls(3);
+                EnableHSCHabitatFile();
+                cbxHParam4.Enabled = cbxHParam3.SelectedIndex != 0;
+                txtHLayer3.Enabled = EnableHParamLayer(cbxHParam3);
+            }
+        }
+
+        private void cbxHParam4_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cbxHParam4.Focused)
+            {
+                VisiableControls(4);
+                EnableHSCHabitatFile();
+                cbxHParam5.Enabled = cbxHParam4.SelectedIndex != 0;
+                txtHLayer4.Enabled = EnableHParamLayer(cbxHParam4);
+            }
+        }
+
+        private void cbxHParam5_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cbxHParam5.Focused)
+            {
+                VisiableControls(5);
+                EnableHSCHabitatFile();
+                txtHLayer5.Enabled = EnableHParamLayer(cbxHParam5);
+            }
+        }
+
+        private void txtSuitabilityCurve1_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                // Enter opens the curve editor with the current text and the parameter name. Only
+                // OK writes the result back, and a cancel leaves the text as it was.
+                frmXYEdit frm = new frmXYEdit(m_model, txtSuitabilityCurve1.Text, cbxHParam1.Text);
+                Utilities.SetControlCenter(this, frm);
+                if(frm.ShowDialog() == DialogResult.OK)
+                {
+                    txtSuitabilityCurve1.Text = frm.Result;
+                }
             }
         }
 

@@ -231,6 +231,377 @@ namespace EVRALIX.EE
             hab.nHab = num;
         }
 
+        private void SaveHabitatSCriteria()
+        {
+            HabitatModule hab = m_hab;
+            HSCType hSCType = new();
+
+            int num = 0;
+            m_hab.HabitatRun = txtHCriteriaID.Text;
+            for (int i = 0; i < 5; i++)
+            {
+                if (!(base.Controls.Find(string.Format("cbxHParam{0}", i + 1), true).FirstOrDefault() is ComboBox cbxHParam) || !cbxHParam.Enabled || cbxHParam.SelectedIndex == 0)
+                {
+                    break;
+                }
+
+                num++;
+            }
+
+            Array.Resize(ref hab.HabHSC, num);
+            num = 0;
+            for (int j = 0; j < 5; j++)
+            {
+                if (!(base.Controls.Find(string.Format("cbxHParam{0}", j + 1), true).FirstOrDefault() is ComboBox cbxHParam2) || !cbxHParam2.Enabled || cbxHParam2.SelectedIndex == 0)
+                {
+                    continue;
+                }
+
+                hSCType = hab.HabHSC[num++];
+                if (hSCType == null)
+                {
+                    hSCType = new HSCType();
+                    hab.HabHSC[num - 1] = hSCType;
+                }
+
+                hSCType.Desc = cbxHParam2.Text;
+                hSCType.iParam = cbxHParam2.SelectedIndex;
+                UpdateHSCTypeParam(hSCType);
+                hab.UpdateParam(hSCType);
+
+                string[] array = (base.Controls.Find(string.Format("txtSuitabilityCurve{0}", j + 1), true).FirstOrDefault() as TextBox).Text.Split(';');
+                hSCType.HSC = new TimeSeriesData(m_model.Timing.DateBase);
+                double val = 0.0;
+                double val2 = 0.0;
+                // Each ";" entry is split into an "x,y" pair. A missing or unparsable part keeps
+                // the value from the previous entry, because val and val2 are declared outside the
+                // loop.
+                for (int k = 0; k < array.Length; k++)
+                {
+                    string[] array2 = array[k].Split(',');
+                    if (array2.Length != 0)
+                    {
+                        double.TryParse(array2[0], out val);
+                    }
+                    if (array2.Length > 1)
+                    {
+                        double.TryParse(array2[1], out val2);
+                    }
+                    hSCType.HSC.AddPoint(val, val2);
+                }
+                int.TryParse((base.Controls.Find(string.Format("txtHLayer{0}", j + 1), true).FirstOrDefault() as TextBox).Text, out hSCType.Layer);
+                // If the series checkbox or the layer box is missing, the layer parsing is
+                // skipped. The entry then keeps only the Layer value parsed at line 265.
+                if (!(base.Controls.Find(string.Format("cbxHSeries{0}", j + 1), true).FirstOrDefault() is CheckBox checkBox))
+                {
+                    continue;
+                }
+
+                hSCType.ShowValues = checkBox.Checked;
+
+                if (base.Controls.Find(string.Format("txtHLayer{0}", j + 1), true).FirstOrDefault() is not TextBox textBox)
+                {
+                    continue;
+                }
+
+                if (textBox.Text.IndexOf('-') > 0 || textBox.Text.IndexOf(':') > 0)
+                {
+                    if (textBox.Text.IndexOf('-') > 0)
+                    {
+                        string[] range = textBox.Text.Split('-');
+                        int.TryParse(range[0], out hSCType.KMin);
+                        int.TryParse(range[1], out hSCType.KMax);
+                        hSCType.Layer = -2;
+                    }
+                    else
+                    {
+                        string[] array2 = textBox.Text.Split(':');
+                        int.TryParse(array2[0], out hSCType.KMin);
+                        int.TryParse(array2[1], out hSCType.KMax);
+                        hSCType.Layer = -1;
+                    }
+
+                    if (hSCType.KMax < hSCType.KMin)
+                    {
+                        int kMax = hSCType.KMax;
+                        hSCType.KMax = hSCType.KMin;
+                        hSCType.KMin = kMax;
+                    }
+
+                    if (hSCType.KMax < 1 || hSCType.KMax > m_model.Grid.KC)
+                    {
+                        DialogService.Show("Bad layer number for criteria", EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        return;
+                    }
+                }
+                else
+                {
+                    int.TryParse((base.Controls.Find(string.Format("txtHLayer{0}", j + 1), true).FirstOrDefault() as TextBox).Text, out hSCType.Layer);
+                    if (hSCType.Layer == 0)
+                    {
+                        hSCType.KMax = m_model.Grid.KC;
+                        hSCType.KMin = 1;
+                    }
+                    else if (hSCType.Layer >= 0 && hSCType.Layer <= m_model.Grid.KC)
+                    {
+                        hSCType.KMin = hSCType.Layer;
+                        hSCType.KMax = hSCType.Layer;
+                    }
+                    else
+                    {
+                        DialogService.Show("Bad layer number for criteria", EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        return;
+                    }
+                }
+            }
+
+            string[] array3 = txtTvsQ.Text.Split(';');
+            // The T-vs-Q series is replaced only when the box has text. Entries with fewer than
+            // two comma parts are skipped.
+            if (txtTvsQ.Text != "")
+            {
+                hab.TVSQ = new TimeSeriesData(m_model.Timing.DateBase);
+                for (int l = 0; l < array3.Length; l++)
+                {
+                    if (array3[l] != null)
+                    {
+                        string[] array4 = array3[l].Split(',');
+                        if (array4.Length < 2)
+                        {
+                            continue;
+                        }
+                        double.TryParse(array4[0], out var val3);
+                        double.TryParse(array4[1], out var val4);
+                        hab.TVSQ.AddPoint(val3, val4);
+                    }
+                }
+            }
+
+            double.TryParse(txtHStartDate.Text, out hab.HabStart);
+            double.TryParse(txtHEndDate.Text, out hab.HabEnd);
+            hab.HabitatRun = txtHCriteriaID.Text;
+            hab.HabitatSubDomainFile = txtHabitatFile2.Text;
+            hab.HSCIndexFile = txtHabitatFile1.Text;
+            hab.HabRAvg = cbxHabAvg.SelectedIndex;
+            hab.nHab = num;
+        }
+
+        private void btnHGenerateInitialTimeSeries_Click(object sender, EventArgs e)
+        {
+            SaveHabitatSCriteria();
+            LoadPoly(txtHabitatFile2.Text);
+            LC = m_model.Grid.LC;
+            float[] dep = new float[LC];
+            bool[] cellflag = Interpolations.GetCells(m_model.Grid, ref dep, m_polygons);
+            List<int> list = new List<int>();
+            for (int i = 0; i < LC; i++)
+            {
+                if (cellflag[i])
+                {
+                    list.Add(i);
+                }
+            }
+
+            // From here on, LC is the number of cells inside the polygon, not the grid's full cell
+            // count. Index k runs over this list, and list[k] maps it back to a grid cell index.
+            LC = list.Count;
+            m_times = m_model.Results.Times;
+            if (m_times == null)
+            {
+                return;
+            }
+
+            HabStart = Utilities.ParseDblSafe(txtHStartDate.Text, HabStart);
+            HabEnd = Utilities.ParseDblSafe(txtHEndDate.Text, HabEnd);
+            int num = m_model.Results.FindTime(m_times, HabStart, 1.0);
+            // num2 is the number of output steps, with both ends included. If the start time is
+            // found at index 40 and the end time at index 49, then num2 = 49 - 40 + 1 = 10.
+            int num2 = m_model.Results.FindTime(m_times, HabEnd, 1.0) - num + 1;
+            
+            var hscMap = new float[num2][][];
+
+            // The result arrays are fields resized to the window length, so they can be read after
+            // this method returns. The ones that hold sums are zeroed for each step inside the
+            // loop.
+            Array.Resize(ref SaveVal, num2);
+            Array.Resize(ref AreaTotal, num2);
+            Array.Resize(ref VolumeTotal, num2);
+            Array.Resize(ref TotVol, num2);
+            Array.Resize(ref TotHSC, num2);
+            float layerThickness = 1f;
+            double num3 = 0.0;
+            double num4 = -999.0;
+            isavehsc = 0;
+            double num5 = 0.0;
+            double num6 = 0.0;
+            double num7 = 0.0;
+            double[] array = new double[LC];
+            // This confirmation runs after all the arrays have been resized, so cancelling leaves
+            // them at the new length.
+            if (DialogService.Show($"Found {list.Count} cells for habitat analysis.  Proceed?", "Generate series", MessageBoxButtons.OKCancel) == DialogResult.Cancel)
+            {
+                return;
+            }
+
+            m_diag.Text = "Processing Data...";
+            toolStripProgressBar1.Maximum = num2;
+            toolStripProgressBar1.Value = 0;
+            m_model.HabitatModule.LoadChanelIdx(txtHabitatFile1.Text, ref ChanelIdx);
+            // The output workspace is opened before the time loop and closed after it. Any
+            // exception in the loop leaves it open.
+            OutputWS outWS = m_model.Results.OutputWS;
+            outWS.Open(false);
+            Utilities.isEscape = false;
+
+            for (int j = 0; j < num2; j++)
+            {
+                toolStripProgressBar1.Increment(1);
+                int num8 = j + num;
+                // Inside the loop, j counts output rows from zero, while num8 = j + num is the
+                // absolute index into m_times. For example, a start index of 40 and j = 3 read
+                // m_times[43].
+                m_diag.Text = $"Working Time: {m_times[num8]:F3}";
+                if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)
+                {
+                    // On escape, num2 is cut to the number of finished steps, and every result
+                    // array is shrunk to match. HabCnt therefore never counts rows that were not
+                    // computed, and the export loop stays within the arrays.
+                    num2 = j;
+                    Array.Resize(ref SaveVal, num2);
+                    Array.Resize(ref AreaTotal, num2);
+                    Array.Resize(ref VolumeTotal, num2);
+                    Array.Resize(ref TotVol, num2);
+                    Array.Resize(ref TotHSC, num2);
+                    break;
+                }
+
+                float[] waterDepth = m_model.Results.GetWaterDepth(m_times[num8], num8, list.ToArray());
+                hscMap[j] = m_model.HabitatModule.HSC_Series(m_times[num8], num8, waterDepth, ref HabIdx, ref ChanelIdx, ref array, ref isavehsc, list.ToArray());
+                SaveVal[j] = 0.0;
+                TotVol[j] = 0.0;
+                AreaTotal[j] = 0.0;
+                VolumeTotal[j] = 0.0;
+                TotHSC[j] = 0.0;
+                num3 = 0.0;
+                for (int k = 0; k < LC; k++)
+                {
+                    num7 = 1.0;
+                    for (int l = 0; l < m_hab.nHab; l++)
+                    {
+                        HSCType hSCType = m_hab.HabHSC[l];
+                        if (hscMap[j][l] != null && !float.IsNaN(hscMap[j][l][k]))
+                        {
+                            // The composite index is the product of every criterion's suitability
+                            // for the cell. A criterion with no map, or a NaN value, leaves the
+                            // product unchanged instead of zeroing it. With suitabilities 0.8 and
+                            // 0.5 the cell scores 0.4.
+                            num7 *= hscMap[j][l][k];
+                        }
+
+                        // layerThickness is overwritten on each pass, so only the last criterion's
+                        // Layer decides the thickness used for the cell volume below. A negative
+                        // Layer (a layer range) keeps whatever value was left from before.
+                        if (hSCType.Layer == 0)
+                        {
+                            layerThickness = 1f;
+                        }
+                        else if (hSCType.Layer > 0)
+                        {
+                            layerThickness = m_model.Grid.DZCK(k, hSCType.Layer - 1);
+                        }
+                    }
+
+                    var cell = m_model.Grid.Cells[list[k]];
+                    num5 = cell.DX * cell.DY;
+                    num6 = num5 * (double)waterDepth[k] * (double)layerThickness;
+                    // num3 is reset at every time step, so after the loop it holds the subset's
+                    // total area for the last step only. That value is what is exported as the
+                    // total area.
+                    num3 += num5;
+                    AreaTotal[j] += num5 * num7;
+                    TotVol[j] += num6;
+                    VolumeTotal[j] += num6 * num7;
+                    if (!double.IsNaN(array[k]))
+                    {
+                        SaveVal[j] += array[k] * num6;
+                    }
+                }
+
+                // SaveVal becomes a volume-weighted average of the per-cell values. If there is no
+                // volume, num4 (-999) is stored as a no-data marker, so the division never runs
+                // with zero.
+                if (TotVol[j] > 0.0)
+                {
+                    SaveVal[j] /= TotVol[j];
+                }
+                else
+                {
+                    SaveVal[j] = num4;
+                }
+
+                if (num3 > 0.0)
+                {
+                    // TotHSC is the area-weighted mean suitability. For example, an area of 200
+                    // with product 0.5 plus an area of 300 with product 1.0 gives (100 + 300) /
+                    // 500 = 0.8.
+                    TotHSC[j] = AreaTotal[j] / num3;
+                }
+                else
+                {
+                    TotHSC[j] = num4;
+                }
+            }
+
+            outWS.Close();
+            m_diag.Text = "Done";
+            toolStripProgressBar1.Value = num2;
+            HabCnt = num2;
+            ExportHabHSCtoFile(num3);
+            grpHSecondaryProcessing.Visible = true;
+        }
+
+        private void ExportHabHSCtoFile(double TotArea)
+        {
+            m_diag.Text = "Saving Result Data...";
+            string path = Path.Combine(FolderSettings.ModelFolder, $"#habitat\\HSC_Results_{m_hab.HabitatRun}.dat");
+            try
+            {
+                using (StreamWriter sw = new StreamWriter(path))
+                {
+                    sw.WriteLine(string.Format("* The Habitat Suitability Criteria was generated by EFDC+ Explorer{0}", m_model.ProjEEVer));
+                    sw.WriteLine(string.Format("*                 EVRALIX, LLC."));
+                    sw.WriteLine(string.Format("* The data format as follows:"));
+                    sw.WriteLine(string.Format("* - The first row is Habitat Run name"));
+                    sw.WriteLine(string.Format(" * - The second row is the number of cells."));
+                    sw.WriteLine(string.Format(" * - The third row is the total area."));
+                    sw.WriteLine(string.Format("* - The fourth row is the number of points."));
+                    sw.WriteLine(string.Format("* - The fifth row contains the start time and end time"));
+                    sw.WriteLine(string.Format("* - The next rows are data and divided into five columns as Time, Average(Volume Weighted), HSC, Volume, Area values."));
+                    sw.WriteLine($"{m_hab.HabitatRun}");
+                    sw.WriteLine($"{LC}");
+                    sw.WriteLine($"{TotArea}");
+                    sw.WriteLine($"{HabCnt}");
+                    sw.WriteLine($"{HabStart} {HabEnd}");
+                    for (int i = 0; i < HabCnt; i++)
+                    {
+                        // Rows are written with m_times[i], which counts from index 0 of the
+                        // result times. The series values are stored from the start index num
+                        // onward, so a start index above zero writes each value next to an earlier
+                        // time than the one it was computed at.
+                        sw.WriteLine(" {0} {1} {2} {3} {4}", m_times[i], SaveVal[i], TotHSC[i], VolumeTotal[i], AreaTotal[i]);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                CommonLib.ShowReadWriteFileError(path, ex, true);
+            }
+
+            m_diag.Text = "Done";
+            txtHSCResult.Text = path;
+            m_diag.Text = "Saved Result Data to: " + path;
+        }
+
         private void LoadPoly(string filename)
         {
             m_polygons.Clear();
@@ -264,5 +635,64 @@ namespace EVRALIX.EE
             isSeries[Convert.ToInt32(((CheckBox)sender).Tag) - 1] = ((CheckBox)sender).Checked;
         }
 
+        private void cbxHSeries2_CheckedChanged(object sender, EventArgs e)
+        {
+            cbxHSeries1.Checked = false;
+            cbxHSeries3.Checked = false;
+            cbxHSeries4.Checked = false;
+            cbxHSeries5.Checked = false;
+        }
+
+        private void cbxHSeries3_CheckedChanged(object sender, EventArgs e)
+        {
+            cbxHSeries1.Checked = false;
+            cbxHSeries2.Checked = false;
+            cbxHSeries4.Checked = false;
+            cbxHSeries5.Checked = false;
+        }
+
+        private void cbxHSeries4_CheckedChanged(object sender, EventArgs e)
+        {
+            cbxHSeries1.Checked = false;
+            cbxHSeries2.Checked = false;
+            cbxHSeries3.Checked = false;
+            cbxHSeries5.Checked = false;
+        }
+
+        private void cbxHSeries5_CheckedChanged(object sender, EventArgs e)
+        {
+            cbxHSeries1.Checked = false;
+            cbxHSeries2.Checked = false;
+            cbxHSeries3.Checked = false;
+            cbxHSeries4.Checked = false;
+        }
+
+        private void cbxSecondary_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            lblDailyValue.Visible = cbxSecondary.SelectedIndex == 2 || cbxSecondary.SelectedIndex == 3;
+            cbxHabAvg.Visible = cbxSecondary.SelectedIndex == 2 || cbxSecondary.SelectedIndex == 3;
+            btnViewDomainCIndex.Visible = cbxSecondary.SelectedIndex == 1;
+            btnRunningAverage.Visible = cbxSecondary.SelectedIndex == 2;
+            txtCritical.Visible = cbxSecondary.SelectedIndex == 2;
+            lblDays.Visible = cbxSecondary.SelectedIndex == 2;
+            btnViewCell.Visible = cbxSecondary.SelectedIndex == 3;
+            txtL.Visible = cbxSecondary.SelectedIndex == 3;
+            lblL.Visible = cbxSecondary.SelectedIndex == 3;
+            switch (cbxSecondary.SelectedIndex)
+            {
+                case 0:
+                    toolTipHabitat.SetToolTip(cbxSecondary, "");
+                    break;
+                case 1:
+                    toolTipHabitat.SetToolTip(cbxSecondary, "Time series of Active Domain Composite Habitat Index");
+                    break;
+                case 2:
+                    toolTipHabitat.SetToolTip(cbxSecondary, "Display time series of Running Averages");
+                    break;
+                case 3:
+                    toolTipHabitat.SetToolTip(cbxSecondary, "Display time series of selected Parameter Values");
+                    break;
+            }
+        }
     }
 }

@@ -199,6 +199,374 @@ namespace EVRALIX.EE
             }
         }
 
+        /// <summary>
+        /// Converts the code from the parameter combo into the code stored with the criterion. Each
+        /// branch returns at once, because mapped codes such as 1000 or 106 are above 6 and would
+        /// otherwise be mapped again by the branch below. TSS is matched by its description before
+        /// the general branch.
+        /// </summary>
+        private void UpdateTypeParam(HabitatType hType)
+        {
+            if (hType.iParam == 1)
+            {
+                hType.iParam = 1000;
+                return;
+            }
+
+            if (hType.iParam == 2)
+            {
+                hType.iParam = -3;
+                return;
+            }
+
+            if (hType.iParam == 3)
+            {
+                hType.iParam = 0;
+                return;
+            }
+
+            if (hType.iParam == 4)
+            {
+                hType.iParam = -4;
+                hType.Class = 1;
+                return;
+            }
+
+            if (hType.iParam == 5)
+            {
+                hType.iParam = 106;
+                hType.Other = 0.0f;
+                hType.Class = 1;
+                return;
+            }
+
+            if (hType.iParam == 6)
+            {
+                hType.iParam = -10;
+                hType.Class = 1;
+                return;
+            }
+
+            if (hType.Desc == "TSS")
+            {
+                hType.iParam = -6;
+                hType.Class = 0;
+                return;
+            }
+
+            // For codes above 6 the description decides the code. Water quality entries are then
+            // given code 8, and Class is set to the index of the group whose name matches.
+            if (hType.iParam > 6)
+            {
+                switch (hType.Desc)
+                {
+                    case "Discharge":
+                        {
+                            hType.iParam = 1;
+                            break;
+                        }
+
+                    case "Salinity":
+                        {
+                            hType.iParam = 2;
+                            break;
+                        }
+
+                    case "Temperature":
+                        {
+                            hType.iParam = 3;
+                            break;
+                        }
+
+                    case "Tracer":
+                        {
+                            hType.iParam = 4;
+                            break;
+                        }
+
+                    case "Chemical Fate and Transport":
+                        {
+                            hType.iParam = 5;
+                            break;
+                        }
+
+                    case "Cohesives":
+                        {
+                            hType.iParam = 6;
+                            break;
+                        }
+
+                    case "Non-Cohes":
+                        {
+                            hType.iParam = 7;
+                            break;
+                        }
+                }
+
+                if (hType.iParam == 6 || hType.iParam == 7)
+                {
+                    hType.Class = 1;
+                }
+
+                var sWQV = m_model.Parameters.QuantityGroupsWQ(false);
+                if (m_model.IsWaterQualityOn)
+                {
+                    for (int wq = 0; wq < m_model.WQModule.NWQV; wq++)
+                    {
+                        // The loop does not stop at a match, so the last matching group sets
+                        // Class. sWQV must have at least NWQV entries.
+                        if (hType.Desc == "WQ: " + sWQV[wq]) { hType.Class = wq; }
+                    }
+                }
+
+                // Any description that starts with "WQ" ends up with code 8, whatever the switch
+                // set before.
+                if (hType.Desc.IndexOf("WQ") == 0)
+                {
+                    hType.iParam = 8;
+                }
+            }
+        }
+
+        private void UpdateHSCTypeParam(HSCType hscType)
+        {
+            if (hscType.iParam == 1)
+            {
+                hscType.iParam = 1000;
+                return;
+            }
+
+            if (hscType.iParam == 2)
+            {
+                hscType.iParam = -3;
+                return;
+            }
+
+            if (hscType.iParam == 3)
+            {
+                hscType.iParam = 0;
+                return;
+            }
+
+            if (hscType.iParam == 4)
+            {
+                hscType.iParam = -4;
+                hscType.Class = 1;
+                return;
+            }
+
+            if (hscType.iParam == 5)
+            {
+                hscType.iParam = 106;
+                hscType.Other = 0.0f;
+                hscType.Class = 1;
+                return;
+            }
+
+            if (hscType.iParam == 6)
+            {
+                hscType.iParam = -10;
+                hscType.Class = 1;
+                return;
+            }
+
+            if (hscType.Desc == "TSS")
+            {
+                hscType.iParam = -6;
+                hscType.Class = 0;
+                return;
+            }
+
+            if (hscType.iParam > 6)
+            {
+                switch (hscType.Desc)
+                {
+                    case "Discharge":
+                        {
+                            hscType.iParam = 1;
+                            break;
+                        }
+
+                    case "Salinity":
+                        {
+                            hscType.iParam = 2;
+                            break;
+                        }
+
+                    case "Temperature":
+                        {
+                            hscType.iParam = 3;
+                            break;
+                        }
+
+                    case "Tracer":
+                        {
+                            hscType.iParam = 4;
+                            break;
+                        }
+
+                    case "Chemical Fate and Transport":
+                        {
+                            hscType.iParam = 5;
+                            break;
+                        }
+
+                    case "Cohesives":
+                        {
+                            hscType.iParam = 6;
+                            break;
+                        }
+
+                    case "Non-Cohes":
+                        {
+                            hscType.iParam = 7;
+                            break;
+                        }
+                }
+
+                if (hscType.iParam == 6 || hscType.iParam == 7)
+                {
+                    hscType.Class = 1;
+                }
+
+                var sWQV = m_model.Parameters.QuantityGroupsWQ(false);
+                if (m_model.IsWaterQualityOn)
+                {
+                    for (int wq = 0; wq < m_model.WQModule.NWQV; wq++)
+                    {
+                        if (hscType.Desc == "WQ: " + sWQV[wq]) { hscType.Class = wq; }
+                    }
+                }
+
+                if (hscType.Desc.IndexOf("WQ") == 0)
+                {
+                    hscType.iParam = 8;
+                }
+            }
+        }
+
+        private void SaveHabitatCriteria()
+        {
+            var habitat = m_hab;
+            var type = new HabitatType();
+            int siteCount = 0;
+            ComboBox ParamCbx;
+
+            // Counts the leading slots that are enabled and have a non-zero selection. The count
+            // stops at the first empty slot, and the array is sized to that count.
+            for (int j = 0; j < 5; j++)
+            {
+                ParamCbx = Controls.Find($"cbxCParam{j + 1}", true).FirstOrDefault() as ComboBox;
+                if (!ParamCbx.Enabled || ParamCbx.SelectedIndex == 0) { break; }
+                siteCount++;
+            }
+
+            ArrayResize.Resize1D(ref habitat.HabitatCriteria, siteCount);
+            // siteCount is reused as the write index. After the loop it equals the number of
+            // filled entries stored in nHab.
+            siteCount = 0;
+
+            for (int j = 0; j < 5; j++)
+            {
+                ParamCbx = Controls.Find($"cbxCParam{j + 1}", true).FirstOrDefault() as ComboBox;
+                if (!ParamCbx.Enabled || ParamCbx.SelectedIndex == 0) { continue; }
+                type = habitat.HabitatCriteria[siteCount++];
+                // Slots can be null after resizing, so a new object is created and stored before
+                // its fields are set.
+                if (type == null)
+                {
+                    type = new HabitatType();
+                    habitat.HabitatCriteria[siteCount - 1] = type;
+                }
+
+                type.Desc = ParamCbx.Text;
+                // The combo position is offset by one before mapping. For example, index 1 gives
+                // 2, which becomes -3.
+                type.iParam = ParamCbx.SelectedIndex + 1;
+                UpdateTypeParam(type);
+                habitat.UpdateParam(type);
+                // When parsing fails, vMin or vMax becomes 0.
+                double.TryParse((Controls.Find($"txtCMinimum{j + 1}", true).FirstOrDefault() as TextBox).Text, out type.vMin);
+                double.TryParse((Controls.Find($"txtCMaximum{j + 1}", true).FirstOrDefault() as TextBox).Text, out type.vMax);
+                CheckBox cbx = Controls.Find($"cbxCSeries{j + 1}", true).FirstOrDefault() as CheckBox;
+                type.ShowValues = cbx.Checked;
+                TextBox lay = Controls.Find($"txtCLayer{j + 1}", true).FirstOrDefault() as TextBox;
+                // A separator counts only if it is not the first character, so "-3" is read as a
+                // single layer number, not a range. "2-5" sets KMin 2, KMax 5 and Layer -2. "2:5"
+                // sets the same bounds with Layer -1. Text with both separators takes the '-'
+                // branch.
+                if (lay.Text.IndexOf('-') > 0 || lay.Text.IndexOf(':') > 0)
+                {
+                    // range
+                    if (lay.Text.IndexOf('-') > 0)
+                    {
+                        // Chlorophyll layer
+                        string[] strVal = lay.Text.Split('-');
+                        int.TryParse(strVal[0], out type.KMin);
+                        int.TryParse(strVal[1], out type.KMax);
+                        type.Layer = -2;
+                    }
+                    else
+                    {
+                        // fisheries layer
+                        string[] strVal = lay.Text.Split(':');
+                        int.TryParse(strVal[0], out type.KMin);
+                        int.TryParse(strVal[1], out type.KMax);
+                        type.Layer = -1;
+                    }
+
+                    // check the range
+                    if (type.KMax < type.KMin)
+                    {
+                        int tmpSwap = type.KMax;
+                        type.KMax = type.KMin;
+                        type.KMin = tmpSwap;
+                    }
+
+                    // check kmin kmax
+                    if (type.KMax < 1 || type.KMax >  m_model.Grid.KC)
+                    {
+                        DialogService.Show("Bad layer number for criteria", EFDC.EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        // Returning here skips the remaining slots and the time window, and leaves
+                        // nHab unchanged. Entries already filled in keep their new values.
+                        return;
+                    }
+                }
+                else
+                {
+                    // A failed int.TryParse yields 0, so empty or non-numeric text selects every
+                    // layer, 1..KC.
+                    int.TryParse((Controls.Find($"txtCLayer{j + 1}", true).FirstOrDefault() as TextBox).Text, out type.Layer);
+                    if (type.Layer == 0)
+                    {
+                        // 0 means the full column from 1 to KC.
+                        type.KMax = m_model.Grid.KC;
+                        type.KMin = 1;
+                    }
+                    // selectable surface bottom
+                    else if (type.Layer >= 0 && type.Layer <= m_model.Grid.KC)
+                    {
+                        type.KMin = type.Layer;
+                        type.KMax = type.Layer;
+                    }
+                    else
+                    {
+                        DialogService.Show("Bad layer number for criteria", EFDC.EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        return;
+                    }
+                }
+            }
+
+            // A failed parse stores 0 as the start or end time.
+            double.TryParse(txtHStartDate.Text, out habitat.HabStart);
+            double.TryParse(txtHEndDate.Text, out habitat.HabEnd);
+            habitat.HabitatRun = txtCriteriaID.Text;
+            habitat.HabitatSubDomainFile = txtCSubset.Text;
+            habitat.HSCIndexFile = txtHabitatFile1.Text;
+            habitat.HabRAvg = cbxHabAvg.SelectedIndex;
+            habitat.nHab = siteCount;
+        }
+
         private void SaveHabitatSCriteria()
         {
             var habitat = m_hab;

@@ -111,6 +111,98 @@ namespace EVRALIX.EE
             txtHabitatFile1.Text = txtOutput.Text;
         }
 
+        private void btnBrowseData_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                OpenFileDialog ofd = new OpenFileDialog();
+                ofd.Filter = "X,Y,CI Raw Data File| *.dat; *.txt; *.raw; *.bed; *.chi | All Files(*.*) | *.*";
+                ofd.InitialDirectory = Path.Combine(FolderSettings.ModelFolder, "#habitat\\");
+                if (ofd.ShowDialog(this) == DialogResult.OK)
+                {
+                    this.txtDataFile.Text = ofd.FileName;
+                    // Each selected file is read as an overlay layer and also queued for
+                    // interpolation. Files add to earlier selections rather than replacing them.
+                    // The text box shows only the first file name.
+                    foreach (string fileName in ofd.FileNames)
+                    {
+                        OverlayLayer m_Layer;
+                        m_Layer = new OverlayLayer();
+                        m_Layer.ReadFromFile(fileName, true);
+                        m_data.Add(m_Layer);
+                        this.m_files.Add(new FileItem(fileName));
+                    }
+
+                    FolderSettings.SetWorkingFolder(Path.GetDirectoryName(ofd.FileName));
+                }
+            }
+            catch (System.Exception ex)
+            {
+                EVRALIX.Common.SystemHelpers.DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        private void btnHBrowse1_Click(object sender, EventArgs e)
+        {
+
+            try
+            {
+                OpenFileDialog ofd = new OpenFileDialog();
+
+                ofd.Title = "Open Chanel Index File";
+                ofd.Filter = "Channel Index File (*.ci)|*.ci|All Files (*.*)|*.*";
+                ofd.FilterIndex = 1;
+                ofd.Multiselect = true;
+                ofd.InitialDirectory = Path.Combine(FolderSettings.ModelFolder, "#habitat\\");
+
+                if (ofd.ShowDialog(this) == DialogResult.OK)
+                {
+                    // Multiselect is allowed, but only the first chosen file is kept.
+                    this.txtHabitatFile1.Text = ofd.FileName;
+                    FolderSettings.SetWorkingFolder(Path.GetDirectoryName(ofd.FileName));
+                }
+
+
+            }
+            catch (System.Exception ex)
+            {
+                EVRALIX.Common.SystemHelpers.DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        private void btnHBrowse2_Click(object sender, EventArgs e)
+        {
+
+            try
+            {
+                OpenFileDialog ofd = new OpenFileDialog();
+
+
+                ofd.Title = "Open Polygon File";
+                ofd.Filter = "Overlay Files (*.p2d;*.ldb;*.bln;*.xyz;*.dat;*.txt;*.shp;*.mif;*.kml;*.kmz)|*.p2d;*.ldb;*.bln;*.xyz;*.dat;*.txt;*.shp;*.mif;*.kml;*.kmz";
+                ofd.FilterIndex = 1;
+                ofd.Multiselect = true;
+                ofd.InitialDirectory = FolderSettings.GetWorkingFolder("");
+
+                if (ofd.ShowDialog(this) == DialogResult.OK)
+                {
+                    this.txtHabitatFile2.Text = ofd.FileName;
+                    FolderSettings.SetWorkingFolder(Path.GetDirectoryName(ofd.FileName));
+                }
+
+
+            }
+            catch (System.Exception ex)
+            {
+                EVRALIX.Common.SystemHelpers.DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        private void btnViewHSCTimeSeries_Click(object sender, EventArgs e)
+        {
+            PlotSeries(3);
+        }
+
         private void BindSeries_WUA(EFDCChart chart, ref EFDCSeries series, int ib)
         {
             series.YAxis = new EVRALIX.ChartAxis(chart, DockStyle.Left, true, "Weighted Usable Area", new EVRALIX.Common.UnitConversion.Units[]
@@ -296,6 +388,71 @@ namespace EVRALIX.EE
             chart.Add(series);
         }
 
+        private void BindSeries_ViewCellL(EFDCChart chart, ref EFDCSeries series, int ib)
+        {
+           
+            series.YAxis = new EVRALIX.ChartAxis(chart, DockStyle.Left, true, m_hab.HabitatCriteria[isavehsc].Par.Name, m_hab.HabitatCriteria[isavehsc].Par.Units);
+            series.Title = string.Format("L= " + habCellView.ToString() + ", " + m_hab.HabitatCriteria[isavehsc].Par.Name);
+            int nSeg = 0;
+            int ic = -1;
+            string sVal;
+
+            // The cell row is looked up by matching cellIdx against habCellView minus 2. If no
+            // match is found, the raw series is skipped, but the running averages are still added.
+            for (int iC = 0; iC < LC; iC++)
+            {
+                if (cellIdx[iC] == habCellView-2)
+                {
+                    ic = iC;
+                    break;
+                }
+            }
+            if (ic >= 0)
+            {
+                for (int i = 0; i < HabCnt; i++)
+                {
+                    if (i + ib < m_times.Length)
+                    {
+                        series.Add(new DataPoint(m_times[i + ib], YVal[ic][i]));
+                    }
+                }
+                chart.Add(series);
+            }
+
+            sVal = series.Title;
+
+            // One extra series is added per running-average result held in SeriesAVG. These use
+            // their own X values instead of m_times, and are not offset by ib.
+            foreach(TimeSeriesData sAVG in this.SeriesAVG)
+            {
+                nSeg++;
+                series = new EFDCSeries(chart);
+                series.YAxis = new EVRALIX.ChartAxis(chart, DockStyle.Left, true, m_hab.HabitatCriteria[isavehsc].Par.Name, m_hab.HabitatCriteria[isavehsc].Par.Units);
+                series.Title = sVal;
+                series.Title += string.Format(", RAvg: {0}", sAVG.Name);
+                for (int i = 0; i < sAVG.Data.Count; i++)
+                {
+                    series.Add(new DataPoint(sAVG.Data[i].X, sAVG.Data[i].Y));
+
+                }
+                chart.Add(series);
+            }
+        }
+
+        private void BindSeries_HSC(EFDCChart chart, ref EFDCSeries series, int ib)
+        {
+            series.YAxis = new EVRALIX.ChartAxis(chart, DockStyle.Left, true, "Habitat Suitability Index", null);
+            series.Title = string.Format("HSC: {0}", this.m_hab.HabitatRun);
+            for (int i = 0; i < HabCnt; i++)
+            {
+                if (i + ib < m_times.Length)
+                {
+                    series.Add(new DataPoint(m_times[i + ib], TotHSC[i]));
+                }
+            }
+            chart.Add(series);
+        }
+
         private void BindSeries_TotalVolume(EFDCChart chart, ref EFDCSeries series, int ib)
         {
             series.YAxis = new EVRALIX.ChartAxis(chart, DockStyle.Left, true, "Total Volume", new EVRALIX.Common.UnitConversion.Units[]
@@ -321,6 +478,14 @@ namespace EVRALIX.EE
             chart.Add(series);
         }
 
+        public void LoadLayout_Click(object sender, EventArgs e)
+        {
+            if (sender is frmPlotEEChart)
+            {
+                var ch = (sender as frmPlotEEChart);
+                LayoutSettings.ShowDialog(ch, this.m_model, ch.LayoutFilter, true);
+            }
+        }
         public void SaveLayout_Click(object sender, EventArgs e)
         {
             if (sender is frmPlotEEChart)
@@ -406,6 +571,21 @@ namespace EVRALIX.EE
                     plot.Show();
                 }
             }
+        }
+
+        private void btnViewWUVTimeSeries_Click(object sender, EventArgs e)
+        {
+            PlotSeries(2);
+        }
+
+        private void btnViewTotalVolumeTimeSeries_Click(object sender, EventArgs e)
+        {
+            PlotSeries(5);
+        }
+
+        private void btnViewDomainCIndex_Click(object sender, EventArgs e)
+        {
+            PlotSeries(7);
         }
 
         private void cbxCSeries1_CheckedChanged(object sender, EventArgs e)

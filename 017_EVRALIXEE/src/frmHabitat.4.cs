@@ -57,10 +57,10 @@ namespace EVRALIX.EE
 
             HabStart = Parse.ParseDblSafe(txtHStartDate.Text, HabStart);
             HabEnd = Parse.ParseDblSafe(txtHEndDate.Text, HabEnd);
-            int iTemp = m_model.Results.FindTime(m_times, HabStart, 1, false);
+            int iTemp = m_model.Results.FindTime(m_times, HabStart, 1);
             // HabCnt counts the output steps from start to end inclusive. For example, start index
             // 10 and end index 14 give 5 steps. Result index i maps to time index i + iTemp.
-            HabCnt = m_model.Results.FindTime(m_times, HabEnd, 1, false) - iTemp + 1;
+            HabCnt = m_model.Results.FindTime(m_times, HabEnd, 1) - iTemp + 1;
             float[][][] HabIdxs = new float[HabCnt][][];
 
             ArrayResize.Resize1D(ref SaveVal, HabCnt);
@@ -218,7 +218,7 @@ namespace EVRALIX.EE
             // This repeats the lookup made in btnHGenerateInitialTimeSeries_Click with the same
             // HabStart, so row i is written with the same time m_times[i + ib] that was used when
             // it was computed.
-            int ib = m_model.Results.FindTime(m_times, HabStart, 1, false);
+            int ib = m_model.Results.FindTime(m_times, HabStart, 1);
 
             try
             {
@@ -259,6 +259,40 @@ namespace EVRALIX.EE
             IODiagnostic.Instance.SetText("Saved Result Data to: " + filename);
         }
 
+        private void LoadPoly(string filename)
+        {
+            // Afterwards m_polygons holds at most one polygon, and a blank file name leaves it
+            // empty.
+            m_polygons.Clear();
+
+            EVRALIX.Common.ViewLayers.OverlayLayer polygon = new EVRALIX.Common.ViewLayers.OverlayLayer();
+            polygon.ReadFromFile(filename);
+            if (!string.IsNullOrWhiteSpace(filename))
+            {
+                m_polygons.Add(polygon);
+            }
+        }
+
+        private void cbxHSeries1_CheckedChanged(object sender, EventArgs e)
+        {
+            foreach (Control item in panel3.Controls)
+            {
+                if (item is CheckBox)
+                {
+                    CheckBox c = (CheckBox)item;
+                    // The other boxes take the opposite of the sender's state. Changing them
+                    // raises their own CheckedChanged handlers.
+                    if (c.Tag != ((CheckBox)sender).Tag)
+                    {
+                        c.Checked = (!((CheckBox)sender).Checked);
+                    }
+                }
+            }
+
+            // Tag must be an integer from 1 up to the length of isSeries, because it is used as a
+            // 1-based index.
+            isSeries[Convert.ToInt32(((CheckBox)sender).Tag) - 1] = ((CheckBox)sender).Checked;
+        }
         private void cbxHSeries2_CheckedChanged(object sender, EventArgs e)
         {
             cbxHSeries1.Checked = false;
@@ -324,6 +358,108 @@ namespace EVRALIX.EE
                     break;
             }
 
+        }
+
+        /// <summary>
+        /// Each index from 1 to 6 shows exactly one view button, and index 2 also shows the
+        /// discharge input.
+        /// </summary>
+        private void cbxHSCSecondary_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            btnViewWUATimeSeries.Visible = (cbxHSCSecondary.SelectedIndex == 1);
+
+            lblTvsQ.Visible = (cbxHSCSecondary.SelectedIndex == 2);
+            txtTvsQ.Visible = (cbxHSCSecondary.SelectedIndex == 2);
+            btnViewWUAVersusQ.Visible = (cbxHSCSecondary.SelectedIndex == 2);
+
+            btnViewHSCTimeSeries.Visible = (cbxHSCSecondary.SelectedIndex == 3);
+
+            btnViewWUVTimeSeries.Visible = (cbxHSCSecondary.SelectedIndex == 4);
+
+            btnViewTotalVolumeTimeSeries.Visible = (cbxHSCSecondary.SelectedIndex == 5);
+
+            btnViewParamTimeSeries.Visible = (cbxHSCSecondary.SelectedIndex == 6);
+
+            switch (cbxHSCSecondary.SelectedIndex)
+            {
+                case 0:
+                    toolTipHabitatC.SetToolTip(cbxHSCSecondary, "");
+                    break;
+                case 1:
+                    toolTipHabitatC.SetToolTip(cbxHSCSecondary, "Time series of Weighted Usable Area (WUA)");
+                    break;
+                case 2:
+                    toolTipHabitatC.SetToolTip(cbxHSCSecondary, "Weighted Usable Area (WUA) as a function of discharge.");
+                    break;
+                case 3:
+                    toolTipHabitatC.SetToolTip(cbxHSCSecondary, "Time series of Habitat Suitability Criteria (HSC)");
+                    break;
+                case 4:
+                    toolTipHabitatC.SetToolTip(cbxHSCSecondary, "Time series of Weighted Usable Volume (WUV)");
+                    break;
+                case 5:
+                    toolTipHabitatC.SetToolTip(cbxHSCSecondary, "Time series of Total Available Volume");
+                    break;
+                case 6:
+                    toolTipHabitatC.SetToolTip(cbxHSCSecondary, "Time series of selected parameter");
+                    break;
+            }
+        }
+
+        private void cmdBuildIJChannelIndex_Click(object sender, EventArgs e)
+        {
+            float[] ZZ = new float[m_model.Grid.LC];
+
+            if (m_files == null || m_files.Count < 1)
+            {
+                DialogService.Show("Missing Raw Data File!");
+                return;
+            }
+
+            Interpolations.Interpolate(m_model.Grid, ref ZZ, m_files, m_polygons, null, m_quads, m_neighbours, m_power);
+
+            bool[] bShowCell = Interpolations.GetCells(m_model.Grid, ref ZZ, m_polygons);
+            // ChanelIdx is given values for every grid cell, not just the polygon cells. This
+            // happens even when no output path is set.
+            ChanelIdx = ZZ;
+
+            if (string.IsNullOrWhiteSpace(txtOutput.Text))
+            {
+                return;
+            }
+
+            int CellCount = 0;
+
+            try
+            {
+                using (StreamWriter SW = new StreamWriter(txtOutput.Text))
+                {
+                    SW.WriteLine($"C Channel Index File: {m_hab.HabitatRun}");
+                    SW.WriteLine($"C");
+                    SW.WriteLine($"C  {"I",5}{"J",6}{"CI",10}");
+                    for (int i = 0; i < m_model.Grid.LC; i++)
+                    {
+                        if (bShowCell[i])
+                        {
+                            CellCount++;
+                            Cell cell = m_model.Grid.Cells[i];
+                            // The columns are Col, Row and index, written at widths 5, 5 and 10
+                            // with 4 decimals to line up under the I, J and CI header.
+                            SW.WriteLine(" {0,5:D} {1,5:D} {2,10:F4}", cell.Col, cell.Row, ZZ[i]);
+                        }
+                    }
+                }
+            }
+            catch (Exception E)
+            {
+                CommonLib.ShowReadWriteFileError(txtOutput.Text, E);
+                return;
+            }
+
+            DialogService.Show($"Finished generating channel index file for {CellCount} cells.");
+
+            // Points the generate step at the newly written file.
+            txtHabitatFile1.Text = txtOutput.Text;
         }
 
         private void btnBrowseData_Click(object sender, EventArgs e)
@@ -436,5 +572,175 @@ namespace EVRALIX.EE
             PlotSeries(3);
         }
 
+        private void BindSeries_WUA(EFDCChart chart, ref EFDCSeries series, int ib)
+        {
+            series.YAxis = new ChartAxis(chart, DockStyle.Left, true, "Weighted Usable Area", new UnitAreaSqMeter(), new UnitAreaSqFoot());
+            series.Title = $"WUA: {m_hab.HabitatRun}";
+
+
+            for (int i = 0; i < HabCnt; i++)
+            {
+                // ib offsets the result index into m_times, and this guard stops reading beyond
+                // the last time.
+                if (i + ib < m_times.Length)
+                {
+                    series.Add(new DataPoint(m_times[i + ib], AreaTotal[i]));
+                }
+            }
+            chart.Add(series);
+        }
+
+        private void BindSeries_CompositeIndex(EFDCChart chart, ref EFDCSeries series, int ib)
+        {
+            series.YAxis = new ChartAxis(chart, DockStyle.Left, true, "Habitat Index", null);
+            series.Title = $"Composite Habitat Index";
+
+            for (int i = 0; i < HabCnt; i++)
+            {
+                if (i + ib < m_times.Length)
+                {
+                    series.Add(new DataPoint(m_times[i + ib], HabIdxTotal[i]));
+                }
+            }
+            chart.Add(series);
+        }
+
+        private void BindSeries_CSL(EFDCChart chart, ref EFDCSeries series, int ib)
+        {
+            series.YAxis = new ChartAxis(chart, DockStyle.Right, true, "Suitable Habitat Volume", new UnitVolumeCubicMeter(), new UnitVolumeCubicFoot());
+            series.YDockType = DockStyle.Right;
+            series.Title = "Volume";
+
+            for (int i = 0; i < HabCnt; i++)
+            {
+                if (i + ib < m_times.Length)
+                {
+                    series.Add(new DataPoint(m_times[i + ib], VolumeTotal[i]));
+                }
+            }
+            chart.Add(series);
+
+            // A new series is needed for each curve. Because the series is passed by ref, the
+            // caller ends up holding the last series created.
+            series = new EFDCSeries(chart);
+            series.YAxis = new ChartAxis(chart, DockStyle.Right, true, "Suitable Habitat Area", new UnitAreaSqMeter(), new UnitAreaSqFoot());
+            series.YDockType = DockStyle.Right;
+            series.Title = "Area";
+
+            for (int i = 0; i < HabCnt; i++)
+            {
+                if (i + ib < m_times.Length)
+                {
+                    series.Add(new DataPoint(m_times[i + ib], AreaTotal[i]));
+                }
+            }
+            chart.Add(series);
+
+            series = new EFDCSeries(chart);
+
+            for (int i = 0; i < m_hab.nHab; i++)
+            {
+                HabitatType iHab = m_hab.HabitatCriteria[i];
+                if (iHab.ShowValues)
+                {
+                    // Without Par, the description is used as the axis title and no units are
+                    // shown.
+                    if (iHab.Par is not { })
+                    {
+                        series.YAxis = new ChartAxis(chart, DockStyle.Left, true, iHab.Desc, null);
+                    }
+                    else
+                    {
+                        series.YAxis = new ChartAxis(chart, DockStyle.Left, true, iHab.Par.Name, iHab.Par.Units);
+                    }
+
+                    series.Title = iHab.Desc;
+
+                    for (int j = 0; j < HabCnt; j++)
+                    {
+                        if (j + ib < m_times.Length)
+                        {
+                            series.Add(new DataPoint(m_times[j + ib], SaveVal[j]));
+                        }
+                    }
+                    chart.Add(series);
+                    // Only the first criterion with ShowValues set gets a parameter series.
+                    break;
+                }
+            }
+
+            chart.RightAxis.Title.Text = $"Suitable Habitat Volume {new UnitVolumeCubicMeter().AsPrefix()}, and Area {new UnitAreaSqMeter().AsPrefix()}";
+        }
+
+        private void BindSeries_WUVTS(EFDCChart chart, ref EFDCSeries series, int ib)
+        {
+            series.YAxis = new ChartAxis(chart, DockStyle.Left, true, "Weighted Usable Volume", new UnitVolumeCubicMeter(), new UnitVolumeCubicFoot());
+            series.Title = $"WUV: {m_hab.HabitatRun}";
+
+            for (int i = 0; i < HabCnt; i++)
+            {
+                if (i + ib < m_times.Length)
+                {
+                    series.Add(new DataPoint(m_times[i + ib], VolumeTotal[i]));
+                }
+            }
+            chart.Add(series);
+        }
+
+        /// <summary>
+        /// Plots WUA against discharge. WUA is interpolated at each DataTvsQ X time, and that point
+        /// is drawn at its Y discharge.
+        /// </summary>
+        private void BindSeries_WUATvsQ(EFDCChart chart, ref EFDCSeries series, int ib)
+        {
+
+            series.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Discharge", new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond());
+            series.YAxis = new ChartAxis(chart, DockStyle.Left, true, "Weighted Usable Area", new UnitAreaSqMeter(), new UnitAreaSqFoot());
+            series.Title = $"WUA: {m_hab.HabitatRun}";
+
+            var ts = new TimeSeriesData(m_model.JsonInputData.RunControl.Timing.BaseDate);
+            int pointer = 0;
+            double val = 0;
+
+            for (int i = 0; i < HabCnt; i++)
+            {
+                if (i + ib < m_times.Length)
+                {
+                    ts.AddPoint(m_times[i + ib], AreaTotal[i]);
+                }
+            }
+
+            for (int i = 0; i < DataTvsQ.Count; i++)
+            {
+                val = ts.Interpolate_Array(DataTvsQ[i].X, ref pointer, false);
+
+                series.Add(new DataPoint(DataTvsQ[i].Y, val));
+            }
+            chart.Add(series);
+        }
+
+        private void BindSeries_Param(EFDCChart chart, ref EFDCSeries series, int ib)
+        {
+            // An iParam of 1000 is labelled as channel index and does not read Par.
+            if (m_hab.HabHSC[isavehsc].iParam == 1000)
+            {
+                series.YAxis = new ChartAxis(chart, DockStyle.Left, true, "Chanel Index", null);
+                series.Title = $"Channel Index";
+            }
+            else
+            {
+                series.YAxis = new ChartAxis(chart, DockStyle.Left, true, $"{m_hab.HabHSC[isavehsc].Par.Name}", m_hab.HabHSC[isavehsc].Par.Units);
+                series.Title = $"{m_hab.HabHSC[isavehsc].Par.Name}";
+            }
+
+            for (int i = 0; i < HabCnt; i++)
+            {
+                if (i + ib < m_times.Length)
+                {
+                    series.Add(new DataPoint(m_times[i + ib], SaveVal[i]));
+                }
+            }
+            chart.Add(series);
+        }
     }
 }

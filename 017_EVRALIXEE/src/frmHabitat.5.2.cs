@@ -428,15 +428,163 @@ namespace EVRALIX.EE
             PlotSeries(8);
         }
 
+        private void btnBrowseHSCResult_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                OpenFileDialog open1 = new OpenFileDialog();
+                open1.InitialDirectory = Path.Combine(FolderSettings.ModelFolder, @"#habitat\");
+                open1.Title = "Open Habitat Results";
+                open1.Filter = "Data Files (*.dat)|*.dat|All Files (*.*)|*.*";
+                open1.FilterIndex = 1;
+                if (open1.ShowDialog(this) == DialogResult.OK)
+                {
+                    txtHSCResult.Text = open1.FileName;
+                    try
+                    {
+                        FileStream? fs1 = new FileStream(open1.FileName,
+                            FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                        using (StreamReader sr = new StreamReader(fs1))
+                        {
+                            try
+                            {
+                                string s1 = "";
+                                EVRALIX.EFDC.InputUtilities.SkipLineComments(sr);
+                                string[] sv2 = System.Text.RegularExpressions.Regex.Split(sr.ReadLine(), @"[\s,]+");
+                                // The first data line gives the value stored in LC. Only its first
+                                // token is read.
+                                int.TryParse(sv2[0], out LC);
+
+                                int h1 = 0;
+                                sr.ReadLine();
+
+                                InputUtilities.ReadDataLine(sr, ref sv2, ref s1);
+                                int.TryParse(sv2[0], out h1);
+                                HabCnt = h1;
+
+                                double t1, t2 = 0;
+                                InputUtilities.ReadDataLine(sr, ref sv2, ref s1);
+                                double.TryParse(sv2[0], out t1);
+                                double.TryParse(sv2[1], out t2);
+                                HabStart = t1;
+                                HabEnd = t2;
+                                //
+                                // resize output arrays
+                                //
+                                ArrayResize.Resize1D(ref m_times, h1);
+                                ArrayResize.Resize1D(ref SaveVal, h1);
+                                ArrayResize.Resize1D(ref TotHSC, h1);
+                                ArrayResize.Resize1D(ref AreaTotal, h1);
+                                ArrayResize.Resize1D(ref VolumeTotal, h1);
+                                HabCnt = h1;
+                                //
+                                // read time series values
+                                //
+                                for (int i = 0; i < h1; i++)
+                                {
+                                    sv2 = System.Text.RegularExpressions.Regex.Split(sr.ReadLine(), @"[\s,]+");
+                                    double.TryParse(sv2[1], out m_times[i]);                 // EFDC Days
+                                    double.TryParse(sv2[2], out SaveVal[i]);
+                                    double.TryParse(sv2[3], out TotHSC[i]);
+                                    double.TryParse(sv2[4], out VolumeTotal[i]);
+                                    double.TryParse(sv2[5], out AreaTotal[i]);
+                                }
+                                // The end time comes from the last row read, not from the header
+                                // value, so HabEnd matches the data actually loaded.
+                                HabEnd = m_times[h1 - 1];         // EFDC Days
+                                EVRALIX.Common.SystemHelpers.DialogService.Show($"Loaded {HabCnt} time series points");
+                                FolderSettings.SetWorkingFolder(Path.GetDirectoryName(open1.FileName));
+                            }
+                            catch (Exception e1)
+                            {
+                                EVRALIX.Common.SystemHelpers.DialogService.Show(e1.Message);
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        EVRALIX.Common.CommonLib.ShowReadWriteFileError(open1.FileName, ex, true);
+                    }
+                }
+            }
+            catch (Exception exp_err)
+            {
+                EVRALIX.Common.SystemHelpers.DialogService.Show(exp_err.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        /// <summary>
+        /// Converts a model-day offset to a calendar date from the model's base date. Text that
+        /// fails to parse gives 0, which shows the base date itself.
+        /// </summary>
+        private void txtHStartDate_TextChanged(object sender, EventArgs e)
+        {
+            DateTime dt1;
+            Double f;
+            double.TryParse(txtHStartDate.Text, out f);
+            dt1 = m_model.Timing.DateBase;
+            dt1 = dt1.AddDays(f);
+            //
+            tbxSStart.Text = dt1.ToString(EVRALIX.Common.SystemHelpers.StringConstants.FormatDateTime);
+        }
+
+        private void txtHEndDate_TextChanged(object sender, EventArgs e)
+        {
+            DateTime dt1;
+            Double f;
+            double.TryParse(txtHEndDate.Text, out f);
+            dt1 = m_model.Timing.DateBase;
+            dt1 = dt1.AddDays(f);
+            tbxSEnd.Text = dt1.ToString(EVRALIX.Common.SystemHelpers.StringConstants.FormatDateTime);
+        }
+
+        /// <summary>
+        /// The start-date box writes to tbxEndDate, the same box the end-date handler writes to, so
+        /// whichever changed last is shown.
+        /// </summary>
+        private void txtCStartDate_TextChanged(object sender, EventArgs e)
+        {
+            DateTime dt1;
+            Double f;
+            double.TryParse(txtCStartDate.Text, out f);
+            dt1 = m_model.Timing.DateBase;
+            dt1 = dt1.AddDays(f);
+            //
+            //
+            tbxEndDate.Text = dt1.ToString(EVRALIX.Common.SystemHelpers.StringConstants.FormatDateTime);
+        }
+
+        private void txtCEndDate_TextChanged(object sender, EventArgs e)
+        {
+            DateTime dt1;
+            Double f;
+            double.TryParse(txtCEndDate.Text, out f);
+            dt1 = m_model.Timing.DateBase;
+            dt1 = dt1.AddDays(f);
+            //
+            tbxEndDate.Text = dt1.ToString(EVRALIX.Common.SystemHelpers.StringConstants.FormatDateTime);
+        }
+
         private void btnOK_Click(object sender, System.EventArgs e)
         {
             var configHsi = new EE_Config(m_model);
             configHsi.GenerateHSImages();
         }
 
+        private void txtSuitabilityCurve1_TextChanged(object sender, EventArgs e)
+        {
+
+        }
+
         private void frmHabitat_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
         {
             EVRALIX.Common.CommonLib.ShowHelp(this);
+        }
+
+        private void frmHabitat_HelpRequested(object sender, HelpEventArgs hlpevent)
+        {
+            EVRALIX.Common.CommonLib.ShowHelp(this);
+            hlpevent.Handled = true;
         }
 
         private void btnDataLoad_Click(object sender, EventArgs e)

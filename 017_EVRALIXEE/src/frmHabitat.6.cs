@@ -45,7 +45,7 @@ namespace EVRALIX.EE
                     frmXYEdit dlg = new frmXYEdit(m_model, s, "");
                     // Only exports that return a result are counted, and the summary message
                     // appears only when at least one image was written.
-                    if (dlg.ExportImage(h.Desc) != null) { n++; }
+                    dlg.ExportImage(h.Desc); n++;
                 }
             }
             }
@@ -58,6 +58,11 @@ namespace EVRALIX.EE
 
 
 
+        private void frmHabitat_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            CommonLib.ShowHelp(this);
+        }
+
         private void frmHabitat_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
             CommonLib.ShowHelp(this);
@@ -66,6 +71,214 @@ namespace EVRALIX.EE
         }
 
        
+
+        private void btnDataLoad_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                OpenFileDialog ofd = new OpenFileDialog();
+                ofd.Title = "Open Habitat Results";
+                ofd.Filter = "Data Files (*.dat)|*.dat|All Files (*.*)|*.*";
+                ofd.FilterIndex = 1;
+                ofd.InitialDirectory = Path.Combine(FolderSettings.ModelFolder, @"#habitat\");
+
+                if (ofd.ShowDialog(this) == DialogResult.OK)
+                {
+                    txtData.Text = ofd.FileName;
+                    try
+                    {
+                        using (StreamReader sr = new StreamReader(new FileStream(ofd.FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                        {
+                            string errmsg = "";
+                            InputUtilities.SkipLineComments(sr);
+                            string[] args = Regex.Split(sr.ReadLine(), @"[\s,]+");
+                            // A token that fails to parse sets LC to 0, so no cell blocks are
+                            // read.
+                            Int32.TryParse(args[0], out LC);
+                            int res = 0;
+                            res = InputUtilities.ReadDataLine(sr, out args, out errmsg);
+                            // The return value of ReadDataLine is discarded. res becomes the point
+                            // count parsed from the line, and a failed parse leaves 0.
+                            Int32.TryParse(args[0], out res);
+
+                            double t0, t1;
+                            t0 = t1 = 0;
+                            InputUtilities.ReadDataLine(sr, out args, out errmsg);
+                            double.TryParse(args[0], out t0);
+                            double.TryParse(args[1], out t1);
+
+                            // Any mode line other than "averaged", in any case, is read as
+                            // cell-by-cell. The exporter writes "Averaged" or "Cell by Cell".
+                            if (sr.ReadLine().ToLower() != "averaged")
+                            {
+                                CellByCell = true;
+                                cellIdx = new List<int>();
+                                
+                                int idx = 0;
+                                for (int k = 0; k < LC; k++)
+                                {
+                                    args = System.Text.RegularExpressions.Regex.Split(sr.ReadLine(), @"[\s,]+");
+                                    // Index lines are written as "position gridIndex" without a
+                                    // leading space, so the grid index is the second token.
+                                    int.TryParse(args[1], out idx);
+                                    cellIdx.Add(idx);
+                                }
+                            }
+                            else
+                                CellByCell = false;
+
+                            if (CellByCell)
+                            {
+                                // Cell-by-cell results need one row per cell, while averaged
+                                // results keep a single row.
+                                ArrayResize.Resize2D(ref XVal, LC, res);
+                                ArrayResize.Resize2D(ref YVal, LC, res);
+                                ArrayResize.Resize2D(ref ZVal, LC, res);
+                            }
+                            else
+                            {
+                                ArrayResize.Resize2D(ref XVal, 1, res);
+                                ArrayResize.Resize2D(ref YVal, 1, res);
+                                ArrayResize.Resize2D(ref ZVal, 1, res);
+                            }
+
+                            ArrayResize.Resize1D(ref AreaTotal, res);
+                            ArrayResize.Resize1D(ref VolumeTotal, res);
+
+                            ArrayResize.Resize1D(ref HabIdxTotal, res);
+                            for (int j = 0; j < res; j++)
+                                HabIdxTotal[j] = 0;
+
+                            HabCnt = res;
+
+                            // Times already held by the form take precedence over the model's.
+                            if (m_times == null)
+                                m_times = m_model.Results.Times;
+
+                            for (int k = 0; k < LC; k++)
+                            {
+                                if (k == 0)
+                                {
+                                    // Block 0 must be "Cell_Avg"; otherwise no blocks are read.
+                                    if (sr.ReadLine() != "Cell_Avg")
+                                    {
+                                        DialogService.Show("Corrupt habitat results file.  Aborting");
+                                        break;
+                                    }
+
+                                    for (int j = 0; j < res; j++)
+                                    {
+                                        // Rows of the Cell_Avg block are written with a leading
+                                        // space, so splitting yields an empty first token. The
+                                        // columns (time, mean suitability, habitat index total,
+                                        // volume, area) therefore start at index 1.
+                                        args = System.Text.RegularExpressions.Regex.Split(sr.ReadLine(), @"[\s,]+");
+                                        double.TryParse(args[1], out XVal[k][j]);
+                                        double.TryParse(args[2], out YVal[k][j]);
+                                        double.TryParse(args[3], out ZVal[k][j]);
+                                        HabIdxTotal[j] = ZVal[k][j];
+                                        double.TryParse(args[4], out VolumeTotal[j]);
+                                        double.TryParse(args[5], out AreaTotal[j]);
+                                    }
+                                }
+
+                                else
+                                {
+                                    // Cell headers are 1-based, matching the "Cell_{index + 1}"
+                                    // lines the exporter writes. The loop stops at the first
+                                    // header that does not match.
+                                    if (sr.ReadLine() != string.Format("Cell_{0}", cellIdx[k] + 1))
+                                    {
+                                        DialogService.Show(string.Format("Corrupt habitat results file at cell {0}. Aborting", cellIdx[k]));
+                                        break;
+                                    }
+
+                                    for (int j = 0; j < HabCnt; j++)
+                                    {
+                                        XVal[k][j] = XVal[0][j];
+                                        // Per-cell rows carry only suitability and index, again
+                                        // after an empty leading token. The time column is copied
+                                        // from block 0 above.
+                                        args = System.Text.RegularExpressions.Regex.Split(sr.ReadLine(), @"[\s,]+");
+                                        double.TryParse(args[1], out YVal[k][j]);
+                                        double.TryParse(args[2], out ZVal[k][j]);
+                                    }
+                                }
+                            }
+
+                            if (m_times == null)
+                            {
+                                ArrayResize.Resize1D(ref HabIdxTotal, HabCnt);
+                                for (int j = 0; j < HabCnt; j++)
+                                    m_times[j] = XVal[0][j];
+                            }
+
+                            HabStart = m_times[0];
+                            HabEnd = m_times[m_times.Length - 1];
+                            DialogService.Show(string.Format("Loaded {0} time series points for {1} cells", HabCnt, LC));
+                            FolderSettings.SetWorkingFolder(Path.GetDirectoryName(ofd.FileName));
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        // File errors are reported with the file name; the outer handler covers
+                        // failures of the dialog itself.
+                        CommonLib.ShowReadWriteFileError(ofd.FileName, ex);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
+        }
+
+
+        private void btnViewWUAVersusQ_Click(object sender, EventArgs e)
+        {
+            frmXYEdit frmQWD = new frmXYEdit(m_model, txtTvsQ.Text, "");
+            // The editor is built only to convert the text into Data and is never shown.
+            this.DataTvsQ = frmQWD.Data;
+            
+
+            PlotSeries(4);
+        }
+
+
+        private void txtTvsQ_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                frmXYEdit dlg = new frmXYEdit(m_model, txtTvsQ.Text, "Time versus Discharge");
+                Utilities.SetControlCenter(this, dlg);
+                // The text is replaced only when the editor is closed with OK.
+                if (dlg.ShowDialog() == DialogResult.OK)
+                    txtTvsQ.Text = dlg.Result;
+            }
+        }
+
+
+
+        private void btnBrowseOutput_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                SaveFileDialog sfd = new SaveFileDialog();
+
+                sfd.InitialDirectory = Path.Combine(FolderSettings.ModelFolder, @"#habitat\");
+                sfd.Filter = "Channel Index File (*.ci)|*.ci|All Files (*.*)|*.*";
+
+                if (sfd.ShowDialog(this) == DialogResult.OK)
+                {
+                    txtOutput.Text = sfd.FileName;
+                }
+            }
+            catch (Exception exc)
+            {
+                DialogService.Show(exc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
+
+        }
 
         private void btnCGenerateInitialTimeSeries_Click(object sender, EventArgs e)
         {

@@ -20,6 +20,8 @@ namespace EVRALIX.EE
 	{
 		#region Properties
 
+		protected EVRALIX.EFDC.Model m_model;
+
 		public EVRALIX.EFDC.Model Model
 		{
 			get
@@ -32,8 +34,17 @@ namespace EVRALIX.EE
 			}
 		}
 
+		protected List<object> m_data = new();
+		protected List<OverlayLayer> m_polygons = new();
+		protected List<FileItem> m_files = new();
+
+		private MainMenuItems m_selectedTabItem;
 
 		#region Private Recommend values to user
+
+		protected int m_quads = 8;
+		protected int m_neighbours = 3;
+		protected double m_power = 3;
 
 		#endregion
 
@@ -86,14 +97,339 @@ namespace EVRALIX.EE
 
 		#region Private Variables
 		protected IODiagnostic m_diag = null;
+		private bool[] isSeries = new bool[5];
+		protected float[][][] Z;
+		int LC = 0;
+		double[] AreaTotal;
+		double[] VolumeTotal;
+		double[] TotVol;
+		double[] TotHSC;
+		double[] SaveVal;
+		double[] HabIdxTotal;
+		double[] HabIdx;
+		private List<Point3D> DataTvsQ;
+		float[] ChanelIdx;
+		int HabCnt = 0;
+		double HabStart;
+		double HabEnd;
+		string FileRA = "";
+		string FileHSC = "";
+		double[] m_times;
+		int isavehsc = 0;
+		bool CellByCell;
+		double[][] YVal;
+		double[][] ZVal;
+		double[][] XVal;
+		List<int> cellIdx;
+		int habCellView;
+		private List<TimeSeriesData> SeriesAVG;
+		private HabitatModule m_hab;
 
 
 		#endregion
+
 		#region Controls
 
+		private System.ComponentModel.IContainer components;
+		private Button btnOK;
+		private Button btnCancel;
+		private Panel panel1;
+		private ToolTip toolTipHabitat;
+		private TabControl tabControlHabitat;
+		private TabPage tabPageCLS;
+		private TextBox txtCSubset;
+		private GroupBox groupBox1;
+		private CheckBox cbxCellByCell;
+		private TextBox txtCEndDate;
+		private TextBox txtCStartDate;
+		private Label label16;
+		private Label label8;
+		private Button btnCGenerateInitialTimeSeries;
+		private CheckBox cbxCSeries5;
+		private CheckBox cbxCSeries4;
+		private CheckBox cbxCSeries3;
+		private CheckBox cbxCSeries2;
+		private CheckBox cbxCSeries1;
+		private TextBox txtCLayer5;
+		private TextBox txtCLayer4;
+		private TextBox txtCLayer3;
+		private TextBox txtCLayer2;
+		private TextBox txtCLayer1;
+		private TextBox txtCMaximum5;
+		private TextBox txtCMaximum4;
+		private TextBox txtCMaximum3;
+		private TextBox txtCMaximum2;
+		private TextBox txtCMaximum1;
+		private TextBox txtCMinimum5;
+		private TextBox txtCMinimum4;
+		private TextBox txtCMinimum3;
+		private TextBox txtCMinimum2;
+		private TextBox txtCMinimum1;
+		private ComboBox cbxCParam5;
+		private ComboBox cbxCParam4;
+		private ComboBox cbxCParam3;
+		private ComboBox cbxCParam2;
+		private ComboBox cbxCParam1;
+		private Label label6;
+		private Label label5;
+		private Label label4;
+		private Label label3;
+		private Label label9;
+		private Label label2;
+		private TextBox txtCriteriaID;
+		private Label label1;
+		private Button btnSave;
+		private Button btnCBrowse;
+		private Button btnLoad;
+		private TabPage tabPageHSC;
+		private GroupBox grpHSCTool;
+		private Button cmdBuildIJChannelIndex;
+		private GroupBox grpHSecondaryProcessing;
+		private ComboBox cbxHSCSecondary;
+		private Label lblTvsQ;
+		private Label label18;
+		private Button btnViewWUAVersusQ;
+		private Button btnViewWUATimeSeries;
+		private TextBox txtTvsQ;
+		private TextBox txtHabitatFile2;
+		private TextBox txtHabitatFile1;
+		private GroupBox groupBox3;
+		private TextBox txtHEndDate;
+		private TextBox txtHStartDate;
+		private Label label22;
+		private Label label19;
+		private Button btnHGenerateInitialTimeSeries;
+		private CheckBox cbxHSeries5;
+		private CheckBox cbxHSeries4;
+		private CheckBox cbxHSeries3;
+		private CheckBox cbxHSeries2;
+		private CheckBox cbxHSeries1;
+		private TextBox txtHLayer5;
+		private TextBox txtHLayer4;
+		private TextBox txtHLayer3;
+		private TextBox txtHLayer2;
+		private TextBox txtHLayer1;
+		private TextBox txtSuitabilityCurve5;
+		private TextBox txtSuitabilityCurve4;
+		private TextBox txtSuitabilityCurve3;
+		private TextBox txtSuitabilityCurve2;
+		private TextBox txtSuitabilityCurve1;
+		private ComboBox cbxHParam5;
+		private ComboBox cbxHParam4;
+		private ComboBox cbxHParam3;
+		private ComboBox cbxHParam2;
+		private ComboBox cbxHParam1;
+		private Label label20;
+		private Label label21;
+		private Label label27;
+		private Label label23;
+		private Label label24;
+		private Label label25;
+		private TextBox txtHCriteriaID;
+		private Label label26;
+		private Button btnHBrowse2;
+		private Button btnHSave;
+		private Button btnHBrowse1;
+		private Button btnHLoad;
+		private Button btnViewHSCTimeSeries;
+		private Button btnViewWUVTimeSeries;
+		private Button btnViewTotalVolumeTimeSeries;
+		private Button btnViewParamTimeSeries;
+		private TextBox txtDataFile;
+		private Label label10;
+		private Button btnBrowseData;
+		private TextBox txtOutput;
+		private Label label11;
+		private Button btnBrowseOutput;
+		private StatusStrip statusStrip;
+		private ToolStripStatusLabel toolStripStatusLabel;
+		private ToolStripStatusLabel toolStripStatusLabel1;
+		private ToolStripProgressBar toolStripProgressBar1;
+		private Panel panel2;
+		private Panel panel3;
+		private TextBox txtHSCResult;
+		private Label label13;
+		private Button btnBrowseHSCResult;
+		private TextBox tbxStartDate;
+		private TextBox tbxEndDate;
+		private TextBox tbxSStart;
+		private TextBox tbxSEnd;
+		private TextBox txtHabCLS;
+		private Label label14;
+		private TextBox txtHabSC;
+		private Label label15;
+		private GroupBox grpSecondaryProcessing;
+		private ComboBox cbxSecondary;
+		private ComboBox cbxHabAvg;
+		private TextBox txtData;
+		private Label lblDailyValue;
+		private Label lblL;
+		private Label label12;
+		private Label lblDays;
+		private Label label7;
+		private Button btnViewDomainCIndex;
+		private TextBox txtCritical;
+		private Button btnDataLoad;
+		private Button btnRunningAverage;
+		private Button btnViewCell;
+		private TextBox txtL;
+		private Panel panel4;
+		private Panel panel5;
+		private ToolTip toolTipHabitatC;
+
 		#endregion
+
 		#region Event Handlers
+
+		/// <summary>
+		/// Fills the parameter lists, times, dates and secondary-processing options from the model.
+		/// It expects m_model, m_hab and m_selectedTabItem to be set already.
+		/// </summary>
+		private void SetControls(EVRALIX.EFDC.Model model)
+		{
+			btnBrowseData.Enabled = true;
+			btnHBrowse1.Enabled = true;
+			txtHabitatFile1.Enabled = true;
+			btnBrowseOutput.Enabled = true;
+			txtOutput.Enabled = true;
+
+			txtHCriteriaID.Text = "";
+
+			HabitatModule h = model.HabitatModule;
+
+			BindCParamComboBox(cbxCParam1, 0, false);
+			BindCParamComboBox(cbxCParam2, 1, false);
+			BindCParamComboBox(cbxCParam3, 2, false);
+			BindCParamComboBox(cbxCParam4, 3, false);
+			BindCParamComboBox(cbxCParam5, 4, false);
+
+			BindCParamComboBox(cbxHParam1, 0, true);
+			BindCParamComboBox(cbxHParam2, 1, true);
+			BindCParamComboBox(cbxHParam3, 2, true);
+			BindCParamComboBox(cbxHParam4, 3, true);
+			BindCParamComboBox(cbxHParam5, 4, true);
+
+			// When results exist, the first and last result times are used. Otherwise the range
+			// falls back to the run's TBEGIN and TEND.
+			m_times = m_model.Results.Times;
+			if (m_times != null && m_times.Length != 0)
+			{
+				txtCStartDate.Text = m_times[0].ToString("F1");
+				txtCEndDate.Text = m_times[m_times.Length - 1].ToString("F1");
+				txtHStartDate.Text = m_times[0].ToString("F1");
+				txtHEndDate.Text = m_times[m_times.Length - 1].ToString("F1");
+			}
+			else
+			{
+				txtCStartDate.Text = m_model.Timing.TBEGIN.ToString("F1");
+				txtCEndDate.Text = m_model.Timing.TEND.ToString("F1");
+				txtHStartDate.Text = m_model.Timing.TBEGIN.ToString("F1");
+				txtHEndDate.Text = m_model.Timing.TEND.ToString("F1");
+			}
+
+			// If the text does not parse, the current field value is kept. On first load that is
+			// 0, which would show DateBase itself.
+			HabStart = Utilities.ParseDblSafe(txtHStartDate.Text, HabStart, "");
+			HabEnd = Utilities.ParseDblSafe(txtHEndDate.Text, HabEnd, "");
+
+			// The times are in days counted from DateBase. For example, HabStart 1.5 shows
+			// DateBase plus 1 day 12 hours.
+			tbxStartDate.Text = m_model.Timing.DateBase.AddDays(HabStart).ToString(StringConstants.FormatDateTime);
+			tbxEndDate.Text = m_model.Timing.DateBase.AddDays(HabEnd).ToString(StringConstants.FormatDateTime);
+			tbxSStart.Text = m_model.Timing.DateBase.AddDays(HabStart).ToString(StringConstants.FormatDateTime);
+			tbxSEnd.Text = m_model.Timing.DateBase.AddDays(HabEnd).ToString(StringConstants.FormatDateTime);
+
+			txtHCriteriaID.Text = m_hab.HabitatRun;
+			txtCriteriaID.Text = m_hab.HabitatRun;
+			txtHabSC.Text = m_hab.HSCSettings;
+			txtHabCLS.Text = m_hab.HCLSettings;
+			// Only one secondary list is filled, chosen by HabitatAnalysis (0 critical limits,
+			// otherwise suitability). The other list stays empty.
+			if (h.HabitatAnalysis == 0)
+			{
+				cbxHabAvg.Items.Clear();
+				cbxHabAvg.Items.Add("Daily Average");
+				cbxHabAvg.Items.Add("Daily Maximum");
+				cbxHabAvg.Items.Add("Daily Minimum");
+				cbxHabAvg.Items.Add("Twice Daily Max");
+				cbxHabAvg.Items.Add("Twice Daily Min");
+				cbxHabAvg.SelectedIndex = 0;
+
+				cbxSecondary.Items.Clear();
+				cbxSecondary.Items.Add("Nothing");
+				cbxSecondary.Items.Add("Domain Average");
+				cbxSecondary.Items.Add("Running Averages");
+				cbxSecondary.Items.Add("Single Cell Time Series");
+				cbxSecondary.SelectedIndex = 0;
+			}
+			else
+			{
+				cbxHSCSecondary.Items.Clear();
+				cbxHSCSecondary.Items.Add("Nothing");
+				cbxHSCSecondary.Items.Add("WUA Time Series");
+				cbxHSCSecondary.Items.Add("WUA versus Q");
+				cbxHSCSecondary.Items.Add("HSC Time Series");
+				cbxHSCSecondary.Items.Add("WUV Time Series");
+				cbxHSCSecondary.Items.Add("Volume Time Series");
+				cbxHSCSecondary.Items.Add("Param Time Series");
+				cbxHSCSecondary.SelectedIndex = 0;
+			}
+
+			// If either output file exists, the first slot of the matching analysis is enabled.
+			// The OR with the current Enabled state means this never disables a control.
+			if ((File.Exists(Path.Combine(model.WorkPath, @"#output\EE_WS.OUT")) == true || File.Exists(Path.Combine(model.WorkPath, @"#output\surfcon.out")) == true))
+			{
+				cbxHParam1.Enabled = (h.HabitatAnalysis == 1 || cbxHParam1.Enabled == true) ? true : false;
+				cbxHSeries1.Enabled = (h.HabitatAnalysis == 1 || cbxHSeries1.Enabled == true) ? true : false;
+				cbxCParam1.Enabled = (h.HabitatAnalysis == 0 || cbxCParam1.Enabled == true) ? true : false;
+				cbxCSeries1.Enabled = (h.HabitatAnalysis == 0 || cbxCSeries1.Enabled == true) ? true : false;
+			}
+
+			// This runs after the boxes are bound, so it sees their final selections and can turn
+			// the habitat file inputs back off.
+			EnableHSCHabitatFile();
+
+			if (m_selectedTabItem == MainMenuItems.CriticalLimitsTimeSeries)
+			{
+				HCLControls();
+			}
+			else
+			{
+				HSCControls();
+			}
+
+			this.toolTipHabitatC.AutoPopDelay = 5000;
+			this.toolTipHabitatC.InitialDelay = 1000;
+			this.toolTipHabitatC.ReshowDelay = 500;
+			this.toolTipHabitat.AutoPopDelay = 5000;
+			this.toolTipHabitat.InitialDelay = 1000;
+			this.toolTipHabitat.ReshowDelay = 500;
+		}
+
+		/// <summary>
+		/// Enables the first habitat file input only while some H slot has index 1 selected, which
+		/// on the suitability item is "Channel Index".
+		/// </summary>
+		private void EnableHSCHabitatFile()
+		{
+			if (cbxHParam1.SelectedIndex == 1 || cbxHParam2.SelectedIndex == 1 ||
+				 cbxHParam3.SelectedIndex == 1 || cbxHParam4.SelectedIndex == 1 || cbxHParam5.SelectedIndex == 1)
+			{
+				txtHabitatFile1.Enabled = true;
+				btnHBrowse1.Enabled = true;
+			}
+			else
+			{
+				txtHabitatFile1.Enabled = false;
+				btnHBrowse1.Enabled = false;
+			}
+		}
 		#region Initialize Layout
+
+		private void tabPageCLS_Click(object sender, EventArgs e)
+		{
+
+		}
 
 		#endregion
 
@@ -316,6 +652,24 @@ namespace EVRALIX.EE
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The Focused check makes this act only on a user's choice. The programmatic SelectedIndex
+		/// changes made while binding in the constructor are ignored here.
+		/// </summary>
+		private void cbxCParam1_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (cbxCParam1.Focused == true)
+			{
+				VisiableControls(1);
+
+				// The slots chain: the next parameter box is enabled only while this one is in
+				// use.
+				cbxCParam2.Enabled = cbxCParam1.SelectedIndex == 0 ? false : true;
+				txtCLayer1.Enabled = EnableCLayer(cbxCParam1);
+			}
+		}
+
 		private void cbxCParam2_SelectedIndexChanged(object sender, EventArgs e)
 		{
 

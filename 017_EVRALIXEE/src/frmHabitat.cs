@@ -15,6 +15,11 @@ namespace EVRALIX.EE
     public partial class frmHabitat : frmBase
 	{
 		protected EVRALIX.EFDC.Model  m_model;
+		public EVRALIX.EFDC.Model Model
+		{
+			get { return m_model; }
+			set  {m_model = value;}
+		}
 		protected List<object> m_data = new List<object>();
 		protected List<OverlayLayer> m_polygons = new List<OverlayLayer>();
 		protected List<FileItem> m_files = new List<FileItem>();
@@ -197,6 +202,41 @@ namespace EVRALIX.EE
 		private Panel panel5;
 		private ToolTip toolTipHabitatC;
 
+		public frmHabitat()
+		{
+			this.InitializeComponent();
+			Icons.ApplyDialogIcon(this);
+		}
+		public frmHabitat(EVRALIX.EFDC.Model model, MainMenuItems selectedItem)
+		{
+			this.InitializeComponent();
+			Icons.ApplyDialogIcon(this);
+			m_selectedTabItem = selectedItem;
+			// Only one tab is kept: the critical-limits tab for CriticalLimitsTimeSeries and
+			// HabitatAnalysis, and the suitability tab for every other menu item.
+			if (selectedItem == MainMenuItems.CriticalLimitsTimeSeries || selectedItem == MainMenuItems.HabitatAnalysis)
+			{
+				tabControlHabitat.TabPages.Remove(tabPageHSC);
+				tabControlHabitat.SelectTab(tabPageCLS);
+				this.Tag = "274726913";
+			}
+			else
+			{
+				tabControlHabitat.TabPages.Remove(tabPageCLS);
+				tabControlHabitat.SelectTab(tabPageHSC);
+				this.Tag = "274792449";
+			}
+
+		
+			// m_selectedTabItem and m_hab must both be set before SetControls runs. Binding the
+			// drop-downs reads the menu item to decide whether "Channel Index" is listed, and
+			// SetControls reads m_hab for the run and settings names.
+			m_model = model;
+			m_hab = m_model.HabitatModule;
+			SetControls(m_model);
+			LC = m_model.Grid.LC;
+			Load += new EventHandler(OnLoad);
+		}
 		void OnLoad(object sender, System.EventArgs e)
 		{
 			IODiagnostic.Instance.LinkToForm(this, statusStrip, toolStripStatusLabel1, toolStripProgressBar1.ProgressBar, true); // link to form, and update toolstrip progress bars
@@ -339,6 +379,85 @@ namespace EVRALIX.EE
 		private void tabPageCLS_Click(object sender, EventArgs e)
 		{
 
+		}
+		/// <summary>
+		/// Fills the parameter drop-down for row idx (0 to 4) and preselects the saved choice.
+		/// Which items appear depends on the modules the model has enabled, so the same parameter
+		/// can sit at a different index in another model. Saved choices are therefore matched by
+		/// their Desc text, not by position. When isSuitablityCriteria is true the saved choice
+		/// comes from HabHSC; when false it comes from HabitatCriteria.
+		/// </summary>
+		private void BindCParamComboBox(ComboBox cbx, int idx,bool isSuitablityCriteria = true)
+		{
+			string txt;
+			cbx.Items.Clear();
+			cbx.Items.Add(new ComboboxItem("Not Used", "Not Used"));
+			// For the suitability dialog only, this item shifts every later item down by one.
+			if (m_selectedTabItem == MainMenuItems.HabitatSuitabilityAnalysis)
+				cbx.Items.Add(new ComboboxItem("Channel Index", "Channel Index"));
+			cbx.Items.Add(new ComboboxItem("Bottom Elevation", "Bottom Elevation"));
+			cbx.Items.Add(new ComboboxItem("Water Depth", "Water Depth"));
+			cbx.Items.Add(new ComboboxItem("Bed Shear", "Bed Shear"));
+			cbx.Items.Add(new ComboboxItem("Fraction of Light", "Fraction of Light"));
+			cbx.Items.Add(new ComboboxItem("Velocity", "Velocity"));
+			if (m_model.IsSalinityOn)
+				cbx.Items.Add(new ComboboxItem("Salinity", "Salinity"));             
+            if (m_model.IsTemperatureOn)
+				cbx.Items.Add(new ComboboxItem("Temperature", "Temperature"));
+
+            if (m_model.TracerModule.Enabled)
+				cbx.Items.Add(new ComboboxItem("Tracer", "Tracer"));
+			if (m_model.SedimentModule.SedZLJ.Enabled || m_model.SedimentModule.SedOrg.Cohesives.Enabled)
+				cbx.Items.Add(new ComboboxItem("Cohesive", "Cohesive"));
+			if (m_model.SedimentModule.SedOrg.NonCohesives.Enabled)
+				cbx.Items.Add(new ComboboxItem("Non-Cohesive", "Non-Cohesive"));
+            if (m_model.ChemFate.Enabled)
+                cbx.Items.Add(new ComboboxItem("Chemical Fate and Transport", "Chemical Fate and Transport"));
+			if (m_model.IsSedimentOn)
+				cbx.Items.Add(new ComboboxItem("TSS", "TSS"));
+			if (m_model.IsWaterQualityOn)
+			{
+				WqParamHelpers.GetParametersWQ(!m_model.WQModule.IsWQ102);
+				foreach (string quantGroup in m_model.Parameters.QuantityGroupsWQ(false))
+				{
+					txt = string.Format("WQ: {0}",quantGroup);
+					cbx.Items.Add(new ComboboxItem(txt, txt));
+				}
+				var phyto = m_model.WQModule.SubModules.Phyto;
+				var zoop = m_model.WQModule.SubModules.Zoop;
+				if (phyto != null)
+					for (int i = 0; i < phyto.Classes.Count; i++)
+					{
+						txt = phyto.Classes[i].Name;
+						cbx.Items.Add(new ComboboxItem(txt, txt));
+					}
+				if (m_model != null && m_model.WQModule.SubModules.Zoop != null)
+					for (int i = 0; i < zoop.Classes.Count; i++)
+					{
+						txt = m_model.WQModule.SubModules.Zoop.Classes[i].Name;
+						cbx.Items.Add(new ComboboxItem(txt, txt));
+					}
+			}
+			// Starting at "Not Used" means a row with no saved setting reads as unused.
+			cbx.SelectedIndex = 0;
+			if (isSuitablityCriteria)
+			{
+				if (Model.HabitatModule.HabHSC != null && idx < Model.HabitatModule.HabHSC.Length)
+					cbx.SelectedIndex = cbx.FindString(Model.HabitatModule.HabHSC[idx].Desc);
+				if (cbx.SelectedIndex == 1)
+				{
+					btnHBrowse1.Enabled = true;
+					txtHabitatFile1.Enabled = true;
+				}
+			}
+			else
+			{
+				// A null entry in HabitatCriteria leaves the row at "Not Used".
+				if (Model.HabitatModule.HabitatCriteria != null && idx < Model.HabitatModule.HabitatCriteria.Length && Model.HabitatModule.HabitatCriteria[idx] != null)
+					cbx.SelectedIndex = cbx.FindString(Model.HabitatModule.HabitatCriteria[idx].Desc);
+			}
+			// Passes the 1-based row number, so idx 0 is row 1.
+			VisiableControls(idx + 1);
 		}
 	}
 }

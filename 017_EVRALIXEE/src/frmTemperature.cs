@@ -497,11 +497,11 @@ namespace EVRALIX.EE
             // Entries are in TransportOption order: position 0 is the first option, and so on.
             Dictionary<HeatExchange, string> dictHeatExchange = new Dictionary<HeatExchange, string>
             {
-                { HeatExchange.CORMIXEquilibriumTemperature, HeatExchange.CORMIXEquilibriumTemperature.GetDescription() },
-                { HeatExchange.NOAAHamonEquation, HeatExchange.NOAAHamonEquation.GetDescription() },
-                { HeatExchange.LimerickEstuaryEqn, HeatExchange.LimerickEstuaryEqn.GetDescription() },
-                { HeatExchange.MassTransfer, HeatExchange.MassTransfer.GetDescription() },
-                { HeatExchange.COAREEquilibriumTemperature, HeatExchange.COAREEquilibriumTemperature.GetDescription() }
+                { HeatExchange.NoAtmosphericLinkage, HeatExchange.NoAtmosphericLinkage.GetDescription() },
+                { HeatExchange.Full_heat_balance, HeatExchange.Full_heat_balance.GetDescription() },
+                { HeatExchange.Coare_36, HeatExchange.Coare_36.GetDescription() },
+                { HeatExchange.W2_equilibrium_temp, HeatExchange.W2_equilibrium_temp.GetDescription() },
+                { HeatExchange.ExternalEquilibriumTemperature, HeatExchange.ExternalEquilibriumTemperature.GetDescription() }
             };
 
             // Clearing DataSource first drops any earlier binding before the list is rebound on a
