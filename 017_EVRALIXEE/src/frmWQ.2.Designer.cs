@@ -16,6 +16,7 @@ namespace EVRALIX.EE
             btnInitWQParamFromFile = new System.Windows.Forms.Button();
             cbxZeroNegativeConcenstration = new System.Windows.Forms.CheckBox();
             cbxOutputNegativeConc = new System.Windows.Forms.CheckBox();
+            cbxOutputRestartFile = new System.Windows.Forms.CheckBox();
             groupBox12 = new System.Windows.Forms.GroupBox();
             btnLightExtinction = new System.Windows.Forms.Button();
             groupBox16 = new System.Windows.Forms.GroupBox();
@@ -1112,7 +1113,7 @@ namespace EVRALIX.EE
             dgvWQ.AllowUserToDeleteRows = false;
             dgvWQ.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.DisplayedCells;
             dgvWQ.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
-            dgvWQ.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] { colID, colIC });
+            dgvWQ.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] { colID, colIC, gridViewCheckBoxColumn1 });
             dgvWQ.Dock = System.Windows.Forms.DockStyle.Fill;
             dgvWQ.Location = new System.Drawing.Point(4, 19);
             dgvWQ.Margin = new System.Windows.Forms.Padding(2);

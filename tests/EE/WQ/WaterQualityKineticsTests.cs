@@ -16,6 +16,22 @@ namespace EVRALIX.Tests.EE
     {
         private static Control Find(Form form, string name) => form.Controls.Find(name, true)[0];
 
+        // 3 x 2 cells of 100 m, 3 layers.
+        private static Model SmallModel()
+        {
+            int n = 4, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var model = new Model(DateTime.Today) { Grid = new Grid(n + 4, m + 4, null) };
+            model.Grid.SetGridNodes(x, y, z, code);
+            model.Grid.CheckCellMap();
+            model.Grid.Model = model;
+            model.Grid.IsReady = model.Grid.LC > 0;
+            model.Grid.SetUniformDZC(3);
+            return model;
+        }
+
         [Test]
         public void AKineticValueChangedInTheFormIsWrittenToTheWQInputFile()
         {
@@ -23,7 +39,8 @@ namespace EVRALIX.Tests.EE
             Directory.CreateDirectory(folder);
             try
             {
-                var model = new Model(DateTime.Today) { WorkPath = folder };
+                Model model = SmallModel();
+                model.WorkPath = folder;
                 using (var frm = new frmWQ(null, null, model, MainMenuItems.Kinetics))
                 {
                     Find(frm, "txtKineticOption_TimeStep").Text = "37.5";
@@ -37,7 +54,8 @@ namespace EVRALIX.Tests.EE
                 Assert.That(model.WQModule.WQKDPT, Is.EqualTo(37.5f));
 
                 model.WQModule.WriteToFiles(model, folder, false);
-                var loaded = new Model(DateTime.Today) { WorkPath = folder };
+                Model loaded = SmallModel();
+                loaded.WorkPath = folder;
                 loaded.WQModule.ReadFromFiles(loaded, folder);
                 Assert.That(loaded.WQModule.WQKDPT, Is.EqualTo(37.5f));
             }
