@@ -159,214 +159,7 @@ namespace EVRALIX.EE
             else frm.Show();
         }
 
-        private static void PlotCruiseProfiles(Object sender, EventArgs e)
-        {
-            if (!(sender is frmPlotCalibVP))
-                return;
 
-            if (Parent != null)
-                Parent.Cursor = System.Windows.Forms.Cursors.WaitCursor;
-            frmPlotCalibVP frmTS = sender as frmPlotCalibVP;
-            int groupidx = frmTS.GroupIdx;
-            string filename = "";
-            // GroupIdx comes from the form's paging and can run past the group list. Any
-            // out-of-range page is clamped to the first group so that GroupsIdx and Stations are
-            // never indexed outside their bounds.
-            if (groupidx < 0 || groupidx >= GroupsIdx.Count())
-                groupidx = 0;
-
-            // GroupsIdx entries are treated as 1-based station numbers: a value of 3 gives
-            // stationidx 2, and 0 or a negative value falls back to 0. The index feeds only the
-            // layout suffix, so "VProfile_3" names the third station.
-            int stationidx = GroupsIdx[groupidx] > 0 ? GroupsIdx[groupidx] - 1 : 0;
-            MultiChart mainchart = frmTS.MTChart;
-            // UpdateSize is switched off so that redrawing does not resize the charts. It is set
-            // before the null check, so a null chart would throw here instead of returning.
-            mainchart.UpdateSize = false;
-            if (mainchart == null)
-                return;
-            if (Diag != null)
-                Diag.SetText("Plotting cruise profile data");
-
-
-              if (stationidx < 0)
-                stationidx = 0;
-
-            mainchart.ListCharts = new List<EFDCChart>();
-            Calibration calibration = m_model.Calibration;
-            // Model results are reloaded for every station on each page change, with -1 and -1 as
-            // the time bounds.
-            calibration.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.CR, -1, -1, false);
-
-            // Stations is indexed by groupidx, not by stationidx. This assumes the group list and
-            // the station list run in the same order.
-            Station station = Stations[groupidx];
-            // The cruise comparison needs both the measured and the model side. If either is
-            // missing, the cursor and diagnostic are reset before returning, otherwise the wait
-            // cursor would stay on.
-            if (station.CruiseData == null||station.CruiseResult == null)
-            {
-                if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.Default;
-                System.Windows.Forms.Application.DoEvents();
-                if (Diag != null)
-                {
-                    Diag.SetText("");
-                    Diag.Done();
-                }
-
-                Common.SystemHelpers.DialogService.Show("Could not plot for this station (" + station.Name + "). Please check the input file.");
-                return;
-            }
-
-            mainchart.FileName = station.FileExport;
-            PlottingStationCRP(m_model, station, mainchart, frmTS, Cruise, groupidx, ref filename, Diag);
-            // The layout suffix pairs the plot kind with the 1-based station number. It keeps the
-            // VProfile prefix even for cruise pages.
-            string substituffix = string.Format("{0}_{1}", "VProfile", stationidx + 1);
-            string layoutfile = "";
-            if (calibration.isUseLayout == true)
-            {
-                // The default layout lives under the model work folder. A layout file already
-                // recorded for CalCRP takes precedence whenever that file exists on disk.
-                layoutfile = Path.Combine(FolderEE.CheckFolder(m_model.WorkPath, "#calib_plots\\",true),"CalCRP_Layout.crp");
-
-                string curlayoutfile=calibration.LayoutFile[(int)IODiagnostic.eDiaPlotType.CalCRP];
-                layoutfile = File.Exists(curlayoutfile) ? curlayoutfile : layoutfile;
-            }
-            UpdateLayout(calibration, mainchart, TS_General.CalCRP, layoutfile, substituffix, groupidx, frmTS, Parent, Diag);
-
-            if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.Default;
-            System.Windows.Forms.Application.DoEvents();
-            if (Diag != null)
-            {
-                Diag.SetText("");
-                Diag.Done();
-            }
-        }
-
-        private static void PlotCruiseLines(Object sender, EventArgs e)
-        {
-           
-                if (!(sender is frmPlotCalibTS))
-                    return;
-                frmPlotCalibTS frmTS = sender as frmPlotCalibTS;
-                int groupidx = frmTS.GroupIdx;
-                // The same clamping applies as on the profile pages, so an out-of-range page shows
-                // the first group.
-                if (groupidx < 0 || groupidx >= GroupsIdx.Count())
-                    groupidx = 0;
-
-                int stationidx = GroupsIdx[groupidx] > 0 ? GroupsIdx[groupidx] - 1 : 0;
-                frmTS.Calitype = ComparisonType.CR;
-
-                frmTS.LayoutFile = "CalCR_Layout.crl";
-                frmTS.LayoutFilter = "CalCR_Layout (*.crl)|*.crl";
-                string filename = "";
-                if (Parent != null)
-                    Parent.Cursor = System.Windows.Forms.Cursors.WaitCursor;
-                if (stationidx < 0)
-                    stationidx = 0;
-                string substituffix;
-                Calibration calibration = m_model.Calibration;
-                // The last argument here is true, whereas the cruise-profile page passes false for
-                // the same load.
-                calibration.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, ComparisonType.CR, -1, -1, true);
-
-                Station station = Stations[groupidx];
-
-                EFDCChart mainchart = frmTS.EFDC_Chart;
-                var bottomaxis = mainchart.BottomAxis;
-                var leftaxis = mainchart.LeftAxis;
-                mainchart.UpdateSize = false;
-                bottomaxis.Visible = true;
-                leftaxis.Visible = true;
-                // Both entries are day units, so the bottom axis shows time in days.
-                bottomaxis.Units = new Common.UnitConversion.Units[] { new Common.UnitConversion.UnitTimeDay(), new Common.UnitConversion.UnitTimeDay() };
-
-                bottomaxis.Title.Text = "Time";
-                if (Diag != null)
-                    Diag.SetText("Plotting Cruise Line");
-
-                // Series and comments are cleared before replotting so that nothing from the
-                // previous station remains.
-                mainchart.Series.Clear();
-                mainchart.Comments.Clear();
-                station.UpdateFileName(ComparisonType.CR, "");
-
-                mainchart.FileName = station.FileExport;
-
-
-                PlottingStationCR(m_model, station, mainchart, groupidx, ref filename, Diag);
-                // Picture comments are rebuilt only when a model result exists for the station.
-                if (station.Result != null)
-                {
-                    frmTS.RemovePicComments();
-                    mainchart.Invalidate();
-                    frmTS.InitPicComments();
-                }
-                mainchart.MainTitle.Text = m_model.Title;
-                mainchart.SubTitle.Text = "Calibration Results: Cruise Line Summary";
-                substituffix = string.Format("{0}_{1}", "TimeSeries", stationidx + 1);
-
-                frmTS.UpdateAxis(true, false, false);
-                UpdateLayoutTS(frmTS, m_model, mainchart, TS_General.CalCR, LayoutFile, substituffix, groupidx, Diag, false);
-                // A loaded setting for this group also restyles the series axes. The count check
-                // guards the CalCR index.
-                if (groupidx < TS_General.CalCR.Count && TS_General.CalCR[groupidx].IsSettingLoaded == true)
-                {
-                    frmTS.UpdateSeriesAxis();
-                }
-                if (calibration.isGenExported == true)
-                {
-                    // The export file name is the plotted file name with a .dat extension.
-                    string strfn = Path.GetFileNameWithoutExtension(filename) + ".dat";
-                    string path = FolderEE.CheckFolder(calibration.Calib_Paths[(int)Calibration.Calib_Time.VerticalProfile], "",true);
-                    bool hasdata = false;
-                    if (mainchart.Series != null || (mainchart.Series.Count > 0))
-                    {
-                        foreach (EFDCSeries series in mainchart.Series)
-                        {
-                            // A chart counts as having data only if some series has at least two
-                            // points. A lone point is not exported.
-                            if (series.Points.Count > 1)
-                            {
-                                hasdata = true;
-                                break;
-                            }
-                        }
-                    }
-                    if (hasdata == true)
-                    {
-                        // In multi-column mode every station is exported, each to its own image
-                        // name with a .dat extension. Otherwise only the current chart is written.
-                        if (calibration.isMultiColumn == true)
-                        {
-                            for (int i = 0; i < Stations.Count; i++)
-                            {
-                                Station station1 = Stations[i];
-
-                                strfn = System.IO.Path.ChangeExtension(station1.FileImage, ".dat");
-                                if (Diag != null)
-                                    Diag.SetText(Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", i + 1, Stations.Count, strfn));
-                                station1.ExportCalibrationTimeSeries(Path.Combine(path, strfn));
-                            }
-                        }
-                        else
-                        {
-                            frmTS.ExportToFile(Path.Combine(path, strfn));
-                            if (Diag != null)
-                                Diag.SetText(Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", groupidx + 1, GroupsIdx.Count, strfn));
-                        }
-                    }
-                }
-                if (Diag != null)
-                {
-                    Diag.SetText("");
-                    Diag.Done();
-                }
-                if (Parent != null) Parent.Cursor = System.Windows.Forms.Cursors.Default;
-           
-        }
 
         /// <summary>
         /// The Title argument is not used: every series styled here takes the model label.
@@ -668,7 +461,7 @@ namespace EVRALIX.EE
                         ChartTS.Add(newchart);
                     }
                     break;
-                case ComparisonType.CruisePlotScan:
+                case ComparisonType.All:
                     ChartTS.Clear();
                     foreach (EFDCChart chart in TS_General.CalCP)
                     {
@@ -739,7 +532,7 @@ namespace EVRALIX.EE
                             }
                         }
                         // OnlyLayout restricts the copy to the layout, not the data.
-                        ChartTS[i].LayoutOpts = ApplyLayoutOption.OnlyLayout;
+                        ChartTS[i].LayoutOpts = ApplyLayoutOption.CurrentSetting;
                         ChartTS[i].Set_Properties(ChartTS[groupidx], true, showpoint, false, false, true);
 
 
@@ -763,7 +556,7 @@ namespace EVRALIX.EE
                                 ChartTS[i].Series.Add(new EFDCSeries());
                             }
                         }
-                        ChartTS[i].LayoutOpts = ApplyLayoutOption.OnlyLayout;
+                        ChartTS[i].LayoutOpts = ApplyLayoutOption.CurrentSetting;
                         ChartTS[i].Set_Properties(ChartTS[groupidx], true, showpoint, false, false, true);
 
                         ChartTS[i].IsSettingLoaded = true;
@@ -831,7 +624,7 @@ namespace EVRALIX.EE
                             }
 
 
-                            ChartVP[i].LayoutOpts = ApplyLayoutOption.OnlyLayout;
+                            ChartVP[i].LayoutOpts = ApplyLayoutOption.CurrentSetting;
                             // The number of sub-charts copied follows the source chart.
                             ChartVP[i].SetSetting(ChartVP[groupidx],
                                 ChartVP[groupidx].ListCharts.Count, true, false, false, true);
@@ -869,7 +662,7 @@ namespace EVRALIX.EE
                                 ChartVP[i].ListCharts.Add(chart);
                             }
 
-                            ChartVP[i].LayoutOpts = ApplyLayoutOption.OnlyLayout;
+                            ChartVP[i].LayoutOpts = ApplyLayoutOption.CurrentSetting;
                             ChartVP[i].SetSetting(ChartVP[groupidx],
                                 ChartVP[groupidx].ListCharts.Count, true, false, false, true);
 

@@ -103,7 +103,7 @@ namespace EVRALIX.EE
                 if (g.Parameter != null)
                 {
                     // Volume statistics only apply to water-level parameter groups.
-                    btnGeneralStatisticsVolume.Enabled = g.Parameter.Group == ParameterGroup.HydrodynamicsLevel || g.Parameter.Group == ParameterGroup.HydrodynamicsWaterLevel;
+                    btnGeneralStatisticsVolume.Enabled = g.Parameter.Group == EVRALIX.Common.Enums.Group.WaterLevel;
                     btnGeneralStatistics.Enabled = g is EE_Surface || g is LPTLayer || g is EE_Vector2D;
                     btn2DHGeneralStatistics.Enabled = btnGeneralStatisticsVolume.Enabled || btnGeneralStatistics.Enabled;
                 }
@@ -315,7 +315,7 @@ namespace EVRALIX.EE
                             Legend = new EE_LegendAdapter(this),
                             OpenLegendMenu = () => EditSetting(),
                             DefaultLegendPlacement = DefaultLegendPlacement,
-                            RenderCompass = EVRALIX.Common.Graphics.Controls.CompassRenderer.RenderBitmap,
+                            RenderCompass = key => EVRALIX.Controls.NorthArrowCompass.Render(key),
                             ScaleBarInitiallyVisible = false,
                             ScaleBarRowName = "Scale Bar",
                         });

@@ -56,15 +56,18 @@ namespace EVRALIX.EE
       GL.PushAttrib(AttribMask.EnableBit);
       FocusOnObject();
 
-      // Draw order sets stacking: background first, then vectors, connections, cursor, selection,
-      // stations and text on top.
-      ResetDrawLayers();
-      DrawBackground();
-      DrawVectors();
-      DrawCursor();
-      DrawSelection(m_GridEditing);
-      DrawWeightingStations();
-      DrawTexts();
+      // The retained scene draws, in its layer order, the background, the layer stack, the rose
+      // leaders, the previews, the cursor, the selection and the stations; SyncScene brings them
+      // up to date first, except while an overlay is being dragged.
+      if (m_scene != null)
+      {
+        if (m_controller == null || !m_controller.IsOverlayDragging)
+        {
+          m_scene.InvalidateWorld();
+          SyncScene();
+        }
+        MapLayerBridge.TryRenderFrame(m_viewer, m_scene, m_viewer.BackgroundColor);
+      }
       
       if (m_scalebar != null)
         m_scalebar.Invalidate();
@@ -108,7 +111,6 @@ namespace EVRALIX.EE
           time_str = m_manager.TimeArray.ToString();
 
         m_legend.Refresh(m_model, m_layers, time_str, m_viewer);
-        m_legend.UpdateSize();
         m_legend.Invalidate();
         ((Control)m_legend).Update();
       }
@@ -167,7 +169,7 @@ namespace EVRALIX.EE
             break;
           case Common.OpenGL.MouseMode.Zoom:
             SaveView(); 
-            m_draw = Common.Enums.DrawMode.DrawRectangle;
+            m_draw = Common.Enums.DrawMode.Box;
             m_view_changed = true;
             break;
           case Common.OpenGL.MouseMode.Pan:
@@ -252,7 +254,7 @@ namespace EVRALIX.EE
             m_draw = Common.Enums.DrawMode.Line;
             break;
           case Common.OpenGL.MouseMode.SelectByRectangle:
-            m_draw = Common.Enums.DrawMode.DrawRectangle;
+            m_draw = Common.Enums.DrawMode.Box;
             break;
           case Common.OpenGL.MouseMode.SelectByPolygon:
           case Common.OpenGL.MouseMode.DrawPolyline:
@@ -277,7 +279,7 @@ namespace EVRALIX.EE
               m_poly = new Polyline3D(PolylineType.Spline) { ShowMarkers = true, IsEditable = true };
               m_startdraw = true;
             }
-            m_draw = Common.Enums.DrawMode.DrawSplinedPolygon;
+            m_draw = Common.Enums.DrawMode.Face;
             m_poly.Add(pos);
             glControl1.Invalidate();
             break;
@@ -352,7 +354,7 @@ namespace EVRALIX.EE
             m_temp_mode = Common.OpenGL.MouseMode.Zoom;
             Cursor = Cursors.Cross;
             m_view_changed = true;
-            m_draw = Common.Enums.DrawMode.DrawRectangle;
+            m_draw = Common.Enums.DrawMode.Box;
           }
 
           else
