@@ -201,7 +201,9 @@ namespace EVRALIX.EE
             }
             GL.LineWidth(2);
             GL.Color3(Color.Black);
-            m_selection.Draw(m_viewer, _toViewer, Selection_SubLayerHeight, false);
+            // The selection glyphs are drawn by the scene's selection layer (DrawSelectionScene)
+            // from the shapes this bakes.
+            SelectionHighlight.Sync(m_viewer, _toViewer, Selection_SubLayerHeight, false);
         }
 
         /// <summary>
