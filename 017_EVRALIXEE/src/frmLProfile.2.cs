@@ -152,6 +152,9 @@ namespace EVRALIX.EE
                     ChartProfile prof = new ChartProfile(m_chart, i, m_model);
 
                     prof.ApplySetting(m_chart.Profiles[i]);
+                    // A profile the plot holds only as a view layer gets its binding from it.
+                    if (prof.Binding == null && prof.ViewLayer is EFDC_Layer viewLayer)
+                        prof.Binding = EEChart.ChartFieldBinding.FromLayer(viewLayer, m_model);
 
                     m_profiles.Add(prof);
                 }
@@ -274,11 +277,27 @@ namespace EVRALIX.EE
             }                        
         }
 
+        /// <summary>
+        /// The view layer the plot windows draw a profile from (frmPlotLP and the chart legend read
+        /// ChartProfile.ViewLayer): the binding's carrier when it has one, else a layer on the
+        /// binding's model, parameter, request and time settings.
+        /// </summary>
+        private static EFDC_Layer ViewLayerOf(EEChart.ChartFieldBinding binding, EFDC_Layer carrier)
+        {
+            return carrier ?? new EFDC_Layer(binding.LayerId, binding.Model, binding.Parameter, binding.Name)
+            {
+                Request = binding.Request,
+                FixedTime = binding.FixedTime,
+                TimeIdx = binding.TimeIdx,
+            };
+        }
+
         private void UpdateProfiles(EEChart.ChartFieldBinding binding, EFDC_Layer carrier, ChartProfile profile)
         {
             if (profile == null || binding == null) return;
             profile.Binding = binding;
             profile.RenderCarrier = carrier;
+            profile.ViewLayer = ViewLayerOf(binding, carrier);
             if (binding.Kind == ChartFieldKind.ParticleTracking)
             {
                 profile.ShowGrid = false;

@@ -154,7 +154,7 @@ namespace EVRALIX.EE
 			}
 
 			#endregion
-			m_profile.Binding = binding; m_profile.RenderCarrier = layer;
+			m_profile.Binding = binding; m_profile.RenderCarrier = layer; m_profile.ViewLayer = ViewLayerOf(binding, layer);
 
 			// The title is set after the new binding is stored on the profile. binding.Name is
 			// then given the full title, including any " with Ice" suffix, replacing the name set
