@@ -9,5 +9,9 @@ namespace EVRALIX
       ApplyToSameParameter,
       ApplyToAll,
       ResetAll,
+      // The parts of a station's layout applied on their own (EE_Calibration.ApplyLayoutPart): the
+      // time axes, and the station's style.
+      Axes,
+      Station,
    }
 }

@@ -26,6 +26,8 @@ namespace EVRALIX
         public event EventHandler OnClose;
 
         public bool ShowPage;
+        /// <summary>The layout read for all stations at once, when the layout file holds one.</summary>
+        public EE.EFDCChart SharedLayout;
 
         private List<List<EE.EFDCSeries>> listseries;
         public List<EE.EFDCChart> CalTS = new List<EE.EFDCChart>();

@@ -134,7 +134,7 @@ namespace EVRALIX.EE
 
                     if (isGen[0])
                     {
-                        view.ExportGraphic(Path.Combine(FilePaths[0], filename));
+                        view.ExportGraphic(Path.Combine(FilePaths[0], filename), false);
                         IODiagnostic.Instance.SetText($"Exported Plot: {filename}", true);
                     }
                 }
@@ -255,7 +255,7 @@ namespace EVRALIX.EE
                             string newfilename = FileEE.AddPlotSuffix(newname);
                             if (isGen[0])
                             {
-                                view.ExportGraphic(Path.Combine(FilePaths[0], newfilename));
+                                view.ExportGraphic(Path.Combine(FilePaths[0], newfilename), false);
                                 IODiagnostic.Instance.SetText($"Exported Plot: {newfilename}", true);
                             }
                         }
@@ -274,7 +274,7 @@ namespace EVRALIX.EE
                             else
                             {
                                 var newfilename = Path.GetFileNameWithoutExtension(filename) + ".dat";
-                                view.ExportToFile(Path.Combine(FilePaths[1], newfilename), true);
+                                view.ExportToFile(Path.Combine(FilePaths[1], newfilename));
                                 IODiagnostic.Instance.SetText($"Exported Data: {newfilename}", true);
                             }
                         }

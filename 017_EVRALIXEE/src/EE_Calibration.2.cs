@@ -361,7 +361,7 @@ namespace EVRALIX.EE
 
             if (par != null)
             {
-                unitOpts = Station.GetUnitOptions(stn, stn.SubOpt, ref UnitType, clsName);
+                unitOpts = Station.GetUnitOptions(stn, stn.SubOpt, out UnitType, clsName);
             }
 
             if (unitOpts != null && unitOpts.Length > 1)
@@ -464,7 +464,7 @@ namespace EVRALIX.EE
 
             if (par != null)
             {
-                unitOpts = Station.GetUnitOptions(stn, stn.SubOpt, ref UnitType);
+                unitOpts = Station.GetUnitOptions(stn, stn.SubOpt, out UnitType);
 
             }
 

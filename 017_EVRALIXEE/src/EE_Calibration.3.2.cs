@@ -124,7 +124,7 @@ namespace EVRALIX.EE
                     series.LineStyle.Color = Color.Blue;
                     series.ShowLine = false;
                     series.ShowSymbol = true;
-                    series.Symbol.Style = SymbolStyle.Ellipse;
+                    series.Symbol.Style = Common.Geometry.SymbolStyle.Circle;
                     series.Symbol.FillColor = Color.Yellow;
                     series.Symbol.Outline.Color = Color.Black;
                     series.Symbol.Size = 6f;
@@ -216,7 +216,7 @@ namespace EVRALIX.EE
                     var yLabel = Calibration.GetParName(m_model, stations[i], true, false);
                     // Growth factor gets a fixed label instead of the name from
                     // Calibration.GetParName.
-                    if (stations[i].Parameter != null && stations[i].Parameter.ID == MPlot.GrowthFactor)
+                    if (stations[i].Parameter != null && stations[i].Parameter.ID == Common.Enums.Parameters.WQ_Growth_Factor)
                     {
                         yLabel = "Growth Factor";
                     }
@@ -403,7 +403,7 @@ namespace EVRALIX.EE
                 bool hasLayers = false;
 
                 // if set to plot all layer
-                if (station.Parameter.ID == MList.Elevation)
+                if (station.Parameter.ID == Common.Enums.Parameters.WaterElevation)
                 {
                     hasLayers = false;
                 }

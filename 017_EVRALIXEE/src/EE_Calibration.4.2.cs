@@ -252,12 +252,12 @@ namespace EVRALIX.EE
                         filename = Path.ChangeExtension(station.FileImage, ".dat");
                         if (Diag != null)
                             Diag.SetText(Diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", groupidx + 1, Stations.Count, filename));
-                        station.ExportCalibrationTimeSeries(Path.Combine(calibration.Calib_Paths[(int)Calibration.Calib_Time.VerticalProfile], filename));
+                        station.ExportCalibrationTimeSeries(Path.Combine(calibration.Calib_Paths[(int)FolderIndex.EXPORT], filename));
                     }
                     else
                     {
                         string strfn = Path.GetFileNameWithoutExtension(filename) + ".dat";
-                        frmTS.ExportToFile(Path.Combine(calibration.Calib_Paths[(int)Calibration.Calib_Time.VerticalProfile], strfn), false);
+                        frmTS.ExportToFile(Path.Combine(calibration.Calib_Paths[(int)FolderIndex.EXPORT], strfn));
 
                         if (Diag != null)
                             Diag.SetText(string.Format("Exported Data: {0}", strfn));

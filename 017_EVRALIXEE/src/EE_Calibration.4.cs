@@ -220,7 +220,7 @@ namespace EVRALIX.EE
                     // extension.
                     string outfile = Path.GetFileNameWithoutExtension(estacion) +
                                      ".dat";
-                    frm.ExportToFile(Path.Combine(folder, outfile), false);
+                    frm.ExportToFile(Path.Combine(folder, outfile));
                     IODiagnostic.Instance.SetText(
                         string.Format("Exported Data: {0}", outfile), true);
                 }
@@ -268,7 +268,7 @@ namespace EVRALIX.EE
             {
                 // The scratch chart copies the form's chart settings and date base before
                 // plotting, so the off-screen group is drawn the same way the visible one is.
-                scratch.Set_Properties(form.EFDC_Chart, true, isCP, true, false, true, false);
+                scratch.Set_Properties(form.EFDC_Chart, true, isCP, true, false, true);
                 scratch.DateBase = form.EFDC_Chart.DateBase;
                 scratch.IsInit = form.EFDC_Chart.IsInit;
                 string fileName = "";
@@ -294,7 +294,7 @@ namespace EVRALIX.EE
                     series.Set_Properties(s, true, true);
                     target.Series.Add(series);
                 }
-                target.Set_Properties(scratch, true, isCP, true, false, true, false);
+                target.Set_Properties(scratch, true, isCP, true, false, true);
                 // Setting IsInit makes WriteStationLayouts include this group even though it was
                 // never shown.
                 target.IsInit = true;

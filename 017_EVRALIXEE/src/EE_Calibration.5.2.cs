@@ -24,7 +24,7 @@ namespace EVRALIX.EE
         {
             // The plot type is set before the form draws, so the shared handlers treat this page
             // as a profile plot.
-            Cruise.TypePlot = EVRALIX.EFDC.TypePlot.CalibrationProfile;
+            Cruise.TypePlot = (int)frmPlotCalibVP.LineType.VERTICAL_PROFILE;
             EVRALIX.EFDC.Calibration CalSetup = m_model.Calibration;
             if (File.Exists(CalSetup.CalTrackStationFile)) Cruise.GetStation(CalSetup.CalTrackStationFile);
 
@@ -166,12 +166,12 @@ namespace EVRALIX.EE
                 List<Station> stations = GetStations(n < GroupsIdx.Count&& GroupsIdx[n]>0 ? GroupsIdx[n]-1 : 0,n);
                 foreach (Station stn in stations)
                 {
-                    int count = stn.K == (int)LayerOptions.LayerAvg ? TimeSeries_General.MMASeries.Count : TimeSeries_General.DataSeries.Count;
+                    int count = stn.K == (int)WCOption.MinMaxAvg ? TimeSeries_General.MMASeries.Count : TimeSeries_General.DataSeries.Count;
                     ChartTS[n].Series.Clear();
                     for (int i = 0; i < count; i++) ChartTS[n].Series.Add(new EFDCSeries());
                     for (int i = 0; i < count; i++)
                     {
-                        if (stn.K == (int)LayerOptions.LayerAvg)
+                        if (stn.K == (int)WCOption.MinMaxAvg)
                         {
                             if (i < TimeSeries_General.MMASeries.Count)
                                 ChartTS[n].Series[i].Set_Properties(TimeSeries_General.MMASeries[i],true,false);
@@ -211,7 +211,7 @@ namespace EVRALIX.EE
             // Converts a time step to hours: TREF / NPPPH / 3600. For example, TREF 86400 with
             // NPPPH 24 gives 1.0. The factor is passed to the moving average so that Ravg can be
             // applied on a time basis.
-            double factor = m_model.Timing.TREF / m_model.Linkage.NPPPH / 3600 * (1);
+            double factor = m_model.Timing.TREF / m_model.Linkage.GetNPPPH() / 3600 * (1);
             EVRALIX.Common.UnitConversion.Units[] uts = null;
             if (stations.Count < 1)
                 return;
@@ -223,7 +223,7 @@ namespace EVRALIX.EE
                 ++count;
                 if (isSplit) prefix = string.Format("_Section{0}", step);
                 stn.UpdateFileName(calType, prefix);
-                LayerOptions opt_lyr = Station.GetLayerOption(stn);
+                var opt_lyr = Station.GetLayerOption(stn);
                 opt = Calibration.GetClassName(m_model,stn.Parameter,opt_lyr, true);
                 if (stn.Parameter != null)
                     yaxis.UnitSystem = stn.Parameter.UnitSystem;
@@ -292,7 +292,7 @@ namespace EVRALIX.EE
 
                 if (isLayeredAvg)
                 {
-                    if (stn.K == (int)LayerOptions.LayerAvg)    // depth avg plot: plot layer avg, max and min
+                    if (stn.K == (int)WCOption.MinMaxAvg)    // depth avg plot: plot layer avg, max and min
                     {
                         //Avg
                         if (stn.Result != null && stn.Result.Data.Count > 0)
@@ -353,15 +353,15 @@ namespace EVRALIX.EE
                     }
                     else // individual layer plot
                     {
-                        if (stn.K == (int)LayerOptions.DepthAvg)
+                        if (stn.K == (int)WCOption.DepthAveraged)
                             Lyr_name = "Depth Avg";
-                        else if (stn.K == (int)LayerOptions.FlowWeighted)
+                        else if (stn.K == (int)WCOption.WithdrawalReturn)
                             Lyr_name = "Flow Weighted";
-                        else if (stn.K == (int)LayerOptions.Depth)
+                        else if (stn.K == (int)WCOption.FixedDepth)
                         {
                             Lyr_name = $"Depth {stn.Z} m";
                         }
-                        else if (stn.K == (int)LayerOptions.Elev)
+                        else if (stn.K == (int)WCOption.FixedElevation)
                         {
                             Lyr_name = $"Elevation {stn.Z} m";
                         }
@@ -411,7 +411,7 @@ namespace EVRALIX.EE
                     chart.Series[chart.Series.Count - 1].LineStyle.Color = Color.Red;
                     if (TimeSeries_General.isApplyStyle)
                     {
-                        if (stn.K == (int)LayerOptions.LayerAvg)
+                        if (stn.K == (int)WCOption.MinMaxAvg)
                         {
                             // Observed data takes the style slot after the model series.
                             // Layer-averaged stations index into MMASeries, all others into
@@ -428,13 +428,13 @@ namespace EVRALIX.EE
                     }
                 }
 
-                string nameExport = stn.Parameter != null ? stn.Parameter.Name : EVRALIX.Common.Utilities.GetDescription<Parameters>(stn.VarID);
+                string nameExport = stn.Parameter != null ? stn.Parameter.Name : EVRALIX.Common.Utilities.GetDescription(stn.VarID);
                 if (m_diag != null)
                     m_diag.SetText(string.Format("Generating Station: {0}-{1}", stn.Name, nameExport));
 
                 // A negative Ravg applies a filter, a positive one a moving average, and zero
                 // leaves the series raw. Layer-averaged stations are never smoothed.
-                if (stn.K != (int)LayerOptions.LayerAvg)
+                if (stn.K != (int)WCOption.MinMaxAvg)
                 {
                     if (stn.Ravg < 0)
                         FilterLine(chart, stn);
@@ -578,18 +578,18 @@ namespace EVRALIX.EE
                     // Toxic and biota parameters derive their title and units from the sub-option.
                     // Other parameters use their own units.
                     if (stn.Parameter.ID == Parameters.Toxic_Sediment)
-                        yaxis.Title.Text = Parameter.ToxicBed.GetToxOpt(stn.SubOpt, ref uts);                    
+                        yaxis.Title.Text = EVRALIX.EFDC.Parameter.ToxicBed.GetToxOpt(stn.SubOpt, out uts);                    
                     else if(stn.Parameter.ID == Parameters.Toxic_WC)
                         yaxis.Title.Text = EVRALIX.EFDC.Parameter.ToxicWC.GetToxOpt(stn.SubOpt,out uts);
                     else if (stn.Parameter.ID == Parameters.Bioaccumulation)
                     {
                         yaxis.Title.Text = stn.Parameter.Name;
-                        Parameter.Biota.GetUnits((WQBioUnitOptions)stn.SubOpt, ref uts);
+                        EVRALIX.EFDC.Parameter.WaterQuality.Biota.GetUnits((WQBioUnitOptions)stn.SubOpt, out uts);
                     }
                     else if( stn.Parameter.ID== Parameters.Bioaccumulation_Density)
                     {
                         yaxis.Title.Text = stn.Parameter.Name;
-                        Parameter.BiotaDensity.GetUnits((WQBioUnitOptions)stn.SubOpt, ref uts);
+                        EVRALIX.EFDC.Parameter.WaterQuality.BiotaDensity.GetUnits((WQBioUnitOptions)stn.SubOpt, out uts);
                     }
                     else
                     {

@@ -113,13 +113,13 @@ namespace EVRALIX.EE
 			string t = string.Format("{0}_{1}", "TimeSeries", n + 1);
 			// The axes are updated before the saved layout is applied, so the layout values can
 			// take precedence.
-			plot.UpdateAxis(Calitype != ComparisonType.FX, updateSeriesAxis: false);
+			plot.UpdateAxis(Calitype != ComparisonType.FX);
 			UpdateLayoutTS(plot, m_model, chart, ChartTS, LayoutFile, t, nG, Calitype == ComparisonType.CP);
 
 			// Load the layout again, if files already exist, because updateAxis may have reverted the axis
 			if (nG < ChartTS.Count && ChartTS[nG].IsSettingLoaded)
 			{
-				plot.UpdateAxis(Calitype != ComparisonType.FX, updateSeriesAxis: false);
+				plot.UpdateAxis(Calitype != ComparisonType.FX);
 				plot.UpdateSeriesAxis();
 			}
 
@@ -459,7 +459,7 @@ namespace EVRALIX.EE
 				chart.Series.Clear();
 				ChartAxis bottomAxis = chart.PrimaryXAxis();
 				ChartAxis leftAxis = chart.PrimaryYAxis();
-				chart.ChartType = EVRALIXChartType.CrossSection;
+				chart.ChartType = (int)ChartType.CruiseProfile;
 				// The first pass builds the field-data chart and the second the model chart. A
 				// pass with no cruise cells adds no chart, so ListCharts can hold zero, one or two
 				// charts.

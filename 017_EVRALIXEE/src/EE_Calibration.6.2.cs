@@ -43,7 +43,7 @@ namespace EVRALIX.EE
             chart.LeftAxisQuantity = par;
             // This is the model output interval in hours. For example, TREF = 360 s and NPPPH = 1
             // give 360 / 1 / 3600 = 0.1 h. It is passed as the spacing for the moving average.
-            double dx = model.Timing.TREF / model.Linkage.NPPPH / 3600 * 1;
+            double dx = model.Timing.TREF / model.Linkage.GetNPPPH() / 3600 * 1;
 
             foreach (Station stn in stations)
             {
@@ -75,7 +75,7 @@ namespace EVRALIX.EE
                     yAxis.Title.Text = stn.Parameter.Name;
                 xAxis.AutoScale = true;
 
-                LayerOptions opt = Station.GetLayerOption(stn);
+                var opt = Station.GetLayerOption(stn);
                 string cls = Calibration.GetClassName(model, stn.Parameter, opt);
                 cls = cls == "" ? "" : ", " + cls;
                 if (stn.FluxData != null)
@@ -263,7 +263,7 @@ namespace EVRALIX.EE
                 ChartAxis xAxis = chart.PrimaryXAxis();
                 ChartAxis yAxis = chart.PrimaryYAxis();
 
-                chart.ChartType = ChartType.LINEARSCALE;
+                chart.ChartType = (int)ChartType.CruiseProfile;
 
 
                 chart.cruiseCells = i == 0 ? stn.CruiseData : stn.CruiseResult;
@@ -285,7 +285,7 @@ namespace EVRALIX.EE
                         }
                     }
                 }
-                LayerOptions opt = Station.GetLayerOption(stn);
+                var opt = Station.GetLayerOption(stn);
                 units = Calibration.GetClassName(model, stn.Parameter, opt);
 
                 if (stn.Parameter != null)
@@ -421,7 +421,7 @@ namespace EVRALIX.EE
 
             string parName = stn.Parameter != null ? stn.Parameter.Name : "Value";
             Units[] uu = null;
-            LayerOptions opt = Station.GetLayerOption(stn);
+            var opt = Station.GetLayerOption(stn);
             string units = Calibration.GetClassName(model, stn.Parameter, opt);
             uu = Station.GetUnitOptions(stn, stn.SubOpt, out parName, units);
             parName = Calibration.GetParName(model, stn, true);

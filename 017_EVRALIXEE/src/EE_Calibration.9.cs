@@ -591,7 +591,7 @@ namespace EVRALIX.EE
                         {
                             string Name = FilePaths[1];
                             string datFilePath = Path.GetFileNameWithoutExtension(plotFilePath) + ".dat";
-                            plot.ExportToFile(System.IO.Path.Combine(FilePaths[1], datFilePath), true);
+                            plot.ExportToFile(System.IO.Path.Combine(FilePaths[1], datFilePath));
                             diag.SetText(string.Format("Exported Data: {0}", datFilePath));
                         }
                     }

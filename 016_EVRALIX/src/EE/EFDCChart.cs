@@ -271,6 +271,12 @@ namespace EVRALIX.EE
         public bool isFluxTool = false;
         public string DrapeFile = "";
         public bool UpdateSize = true;
+        /// <summary>The data and model times of a calibration profile chart; MultiChart.ShowProfileTimes shows
+        /// them as the chart's subtitle.</summary>
+        public ProfileTimeLabel ProfileTime { get; set; }
+        /// <summary>Off while a layout that every station shares is written: the series' station names are
+        /// then left out of it.</summary>
+        public bool WriteStationNames { get; set; } = true;
         public List<string> SeriesIdx = new List<string>();
         #region constructor
         public EFDCChart() : base()
@@ -394,6 +400,30 @@ namespace EVRALIX.EE
             }
             
 
+        }
+
+        /// <summary>
+        /// Applies a layout to this chart: the chart's settings as Set_Properties copies them, and to each
+        /// series the settings of its counterpart in the layout, paired by role and station
+        /// (CalibrationSeries.Match) instead of by position. doTitles false keeps this chart's titles,
+        /// doStation false the series' station names, doDerived false the derived lines (one-to-one,
+        /// regression) as they are.
+        /// </summary>
+        public void ApplyLayoutByRole(EFDCChart layout, bool copyInActiveState, bool isCP = false, bool doTitles = true, bool doStation = true, bool doDerived = true)
+        {
+            if (layout == null) return;
+            string main = MainTitle.Text, sub = SubTitle.Text;
+            Set_Properties(layout, copyInActiveState, isCP, false, false, false);
+            if (!doTitles) { MainTitle.Text = main; SubTitle.Text = sub; }
+            EFDCSeries[] matched = CalibrationSeries.Match(Series, layout.Series);
+            for (int i = 0; i < Series.Count; i++)
+            {
+                if (matched[i] == null) continue;
+                if (!doDerived && (Series[i].Role == CalibrationSeriesRole.OneToOne || Series[i].Role == CalibrationSeriesRole.Regression)) continue;
+                string station = Series[i].StationName;
+                Series[i].Set_Properties(matched[i], copyInActiveState);
+                if (!doStation) Series[i].StationName = station;
+            }
         }
 
         public void Set_Properties_CalVP(EFDCChart chart, bool isOpt = true, bool isCP = false, bool isIgnoreYaxes = false, bool isapplyseries = true, bool isCharttitle=false)

@@ -1012,7 +1012,7 @@ namespace EVRALIX.EE
             fo.WriteLine("CellIdx={0}", this.CellIdx);
             fo.WriteLine("LayerIdx={0}", this.LayerIdx);
             fo.WriteLine("Role={0}", (int)this.Role);
-            fo.WriteLine("StationName={0}", this.StationName);
+            fo.WriteLine("StationName={0}", m_parent != null && !m_parent.WriteStationNames ? "" : this.StationName);
             base.WriteIniFile11(fo);
         }
     }

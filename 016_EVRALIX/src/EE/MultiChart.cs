@@ -61,6 +61,37 @@ namespace EVRALIX.EE
             get { return m_ChartTitles; }
             set { m_ChartTitles = value; }
         }
+        /// <summary>The rows of the page's legend (calibration profiles): a role and its caption.</summary>
+        public List<EVRALIX.EE.PageLegendEntry> PageLegend { get; set; }
+
+        /// <summary>Shows each chart's profile times (EFDCChart.ProfileTime) as its subtitle.</summary>
+        public void ShowProfileTimes()
+        {
+            if (m_ListCharts == null) return;
+            foreach (EFDCChart chart in m_ListCharts)
+            {
+                if (chart?.ProfileTime == null) continue;
+                chart.SubTitle.Text = chart.ProfileTime.Title(EVRALIX.EFDC.ProfileTimeTitle.Automatic);
+                chart.SubTitle.Visible = chart.SubTitle.Text.Length > 0;
+            }
+        }
+
+        /// <summary>
+        /// Applies a profile page's layout: its titles (doTitles), and to each chart the layout of the
+        /// layout's chart at the same place (its last one past its count), series paired by role.
+        /// </summary>
+        public void ApplyLayoutByRole(MultiChart layout, bool copyInActiveState, bool doTitles = true, bool doStation = true)
+        {
+            if (layout == null) return;
+            if (doTitles)
+            {
+                MainTitle.SetProperties(layout.MainTitle, copyInActiveState);
+                SubTitle.SetProperties(layout.SubTitle, copyInActiveState);
+            }
+            if (m_ListCharts == null || layout.ListCharts == null || layout.ListCharts.Count == 0) return;
+            for (int i = 0; i < m_ListCharts.Count; i++)
+                m_ListCharts[i].ApplyLayoutByRole(layout.ListCharts[Math.Min(i, layout.ListCharts.Count - 1)], copyInActiveState, false, doTitles, doStation);
+        }
         #endregion
 
         /// <summary>
