@@ -23,8 +23,8 @@ namespace EVRALIX.EE
             if (m_model == null) return;
             switch (parId)
             {
-                case Parameters.XCBR:
-                case Parameters.YCBR:
+                case Parameters.Temperature:
+                case Parameters.Salinity:
                 case Parameters.DYE_TR:
                 case Parameters.TOX_DIS:
                 case Parameters.TOX_SPM:
@@ -108,8 +108,8 @@ namespace EVRALIX.EE
                 // The bed cases bound the layer spinner by KB rather than by Grid.KC. Each of
                 // these cases binds a fresh dictionary, so the entries appear in the order they
                 // are added.
-                case Parameters.WQBEN_CON:
-                case Parameters.WQBEN_FLX:
+                case Parameters.Bed_Porosity:
+                case Parameters.Bed_D50:
                     // SelectedIndex = 0 requires cbxToxOpt to already hold at least one item; on
                     // an empty list WinForms throws ArgumentOutOfRangeException.
                     cbxToxOpt.SelectedIndex = 0;
@@ -123,12 +123,12 @@ namespace EVRALIX.EE
                     cbxLayerOpt.DisplayMember = "Value";
                     cbxLayerOpt.ValueMember = "Key";
                     break;
-                case Parameters.WQ_CON:
-                case Parameters.WQSTOX:
-                case Parameters.WQSKE:
-                case Parameters.WQSED:
-                case Parameters.WQFCB:
-                case Parameters.WQFCP:
+                case Parameters.Bed_Frac:
+                case Parameters.Bed_Change:
+                case Parameters.Bed_WetDensity:
+                case Parameters.Bed_FracSed:
+                case Parameters.Bed_FracSnd:
+                case Parameters.Bed_Thick:
                     cbxToxOpt.SelectedIndex = 0;
                     nudLayer.Maximum = m_model.KB;
                     BindSedimentClass();
@@ -138,7 +138,7 @@ namespace EVRALIX.EE
                     dic001.Add(BedOption.Water, Utilities.GetDescription(BedOption.Water));
                     dic001.Add(BedOption.SAV, Utilities.GetDescription(BedOption.SAV));
                     // Of the parameters in this group, only WQ_CON offers the Flux option.
-                    if (parId == Parameters.WQ_CON)
+                    if (parId == Parameters.Bed_Frac)
                     {
                         dic001.Add(BedOption.Flux, Utilities.GetDescription(BedOption.Flux));
                     }
@@ -147,9 +147,9 @@ namespace EVRALIX.EE
                     cbxLayerOpt.ValueMember = "Key";
 
                     break;
-                case Parameters.WQDIAG_CON:
-                case Parameters.WQDIAG_FLX:
-                case Parameters.WQDIAG_RATE:
+                case Parameters.Bed_Mass:
+                case Parameters.Bed_MassSed:
+                case Parameters.Bed_MassSnd:
                     cbxToxOpt.SelectedIndex = 0;
                     nudLayer.Maximum = m_model.KB;
                     BindSedimentClass();
@@ -164,7 +164,7 @@ namespace EVRALIX.EE
                     cbxLayerOpt.ValueMember = "Key";
 
                     break;
-                case Parameters.WQ_FLUX:
+                case Parameters.Bed_Toxics:
 
                     var dic2 = new Dictionary<BedOption, string>();
                     dic2.Add(BedOption.Markers, Utilities.GetDescription(BedOption.Markers));
@@ -184,7 +184,7 @@ namespace EVRALIX.EE
                     }
 
                     break;
-                case Parameters.WQKHS:
+                case Parameters.Toxics:
                     
                     // This case uses WCOption keys instead of BedOption, so code that reads the
                     // selected value of cbxLayerOpt has to expect either enum type.
@@ -223,9 +223,9 @@ namespace EVRALIX.EE
                 case Parameters.SAV_MB2:
                     nudLayer.Maximum = m_model.Grid.KC;
                     break;
-                case Parameters.PHYS_DIS: 
-                case Parameters.PHYT_FLX:
-                case Parameters.PHYS_GRW:
+                case Parameters.WQ_Growth_Factor: 
+                case Parameters.WQ_Bio_MetaTempEff:
+                case Parameters.WQ_Bio_PredTempEff:
                     
                     // Phytoplankton growth, flux and dissolved parameters hide both totals check
                     // boxes and the class group, and show the bio options group.
@@ -233,7 +233,7 @@ namespace EVRALIX.EE
                     chkTolAttached.Visible = false;
                     grpBioOptions.Visible = true;
                     grpClass.Visible = false;
-                    if(parId == Parameters.PHYT_FLX)
+                    if(parId == Parameters.WQ_Bio_MetaTempEff)
                     {
                         // For PHYT_FLX the option label and combo box move up to the row the
                         // hidden check box would use, and the group is shrunk to end just below
@@ -259,8 +259,8 @@ namespace EVRALIX.EE
                     Bind_AlgClass(); //bind phyto class to combobox
 
                     break;
-                case Parameters.PHYS_SED: //bed flux
-                case Parameters.PHYS_CON: //water column
+                case Parameters.WQ_Bio_Density: //bed flux
+                case Parameters.WQ_Bio: //water column
                     chkTolPhyto.Visible = true;
                     chkTolAttached.Visible = true;
                     grpBioOptions.Visible = true;
@@ -273,12 +273,12 @@ namespace EVRALIX.EE
                     grpBioOptions.Height = label11.Top + label11.Height + 6;
                     // PHYS_CON selects the water-column units (carbon, chlorophyll, dry biomass);
                     // PHYS_SED selects the frond and benthic-plus-frond units.
-                    int iOpt = parId == Parameters.PHYS_CON ? 1 : 0;
+                    int iOpt = parId == Parameters.WQ_Bio ? 1 : 0;
                     BindWQUnitOpt(iOpt);
                     Bind_AlgClass(); //bind phyto class to combobox
                     break;
-                case Parameters.PHYB_CON: //benthic phyto
-                case Parameters.PHYB_FLX:
+                case Parameters.WQ_Bio_Height: //benthic phyto
+                case Parameters.WQ_Bio_Layers:
                     chkTolPhyto.Visible = false;
                     chkTolAttached.Visible = true;
                     grpClass.Visible = false;
@@ -374,7 +374,7 @@ namespace EVRALIX.EE
                     }
 
                     break;
-                case Parameters.MODEL_ARRAYS:
+                case Parameters.EFDCArrays:
                     // The class index is read before the layer bound is set, because the layer
                     // count of a model array depends on which class is selected.
                     int classIdx = GetClassIdx();

@@ -61,7 +61,7 @@ namespace EVRALIX.EE
                 case Group.BottomTransport:
                 case Group.SedimentBed:
                     // T_PTB always uses layer 1 and leaves depth unchanged.
-                    if (m_par.ID == Parameters.T_PTB)
+                    if (m_par.ID == Parameters.Bed_Top)
                     {
                         layIdx = 1;
                     }
@@ -83,14 +83,14 @@ namespace EVRALIX.EE
                 case Group.SEDZLJ:
                     switch (m_par.ID)
                     {
-                        case Parameters.T_CK2Y:
-                        case Parameters.T_CK3Y:
-                        case Parameters.T_CK4Y:
+                        case Parameters.SD_SM_NH4:
+                        case Parameters.SD_SM_NO3:
+                        case Parameters.SD_SM_PO4:
 
-                        case Parameters.T_BK2Z:
-                        case Parameters.T_BK3Z:
-                        case Parameters.T_BK4Z:
-                        case Parameters.T_BK5Z:
+                        case Parameters.SD_SM_H2S:
+                        case Parameters.SD_SM_SI:
+                        case Parameters.SD_SM_SOD:
+                        case Parameters.PropWashMesh:
                             // This is a 0-based index. With nothing selected it is -1.
                             layIdx = cbxSedSD.SelectedIndex;
                             break;
@@ -103,7 +103,7 @@ namespace EVRALIX.EE
                 default:
                     switch (m_par.ID)
                     {
-                        case Parameters.W_SLT:
+                        case Parameters.Toxics:
                             var layerWC = GetSelectedWCOption();
                             // For water-column options the enum's integer value is the code that
                             // SedLayerIdxWC reads back, so 0, -2 or -3 for surface, fixed depth or
@@ -112,13 +112,13 @@ namespace EVRALIX.EE
                             break;
                         // T_SLT sits in the default group but uses the bed options and the depth
                         // text, like the sediment-bed branch.
-                        case Parameters.T_SLT:
+                        case Parameters.Bed_Toxics:
                             var layerBed = GetSelectedBEDOption();
                             layIdx = layerBed == BedOption.SpecificLayer ? (int)nudLayer.Value : (int)layerBed;
                             float.TryParse(txtFixedDepth.Text, out depth);
                             break;
-                        case Parameters.W_SIS:
-                        case Parameters.W_SDO:
+                        case Parameters.ToxicsPartition:
+                        case Parameters.Bed_ToxicsPartition:
                             // Index 0 becomes layer 1. With no selection the code is 0.
                             layIdx = cbxLayerOpt.SelectedIndex + 1;
                             break;
@@ -310,32 +310,32 @@ namespace EVRALIX.EE
                 case Parameters.W_PH:
                     break;
 
-                case Parameters.W_PTB:
+                case Parameters.EFDCArrays:
                     // For W_PTB the code is the item key, not a position, as read back by
                     // GetClassIdxbyKey.
                     cbxParameters.SelectedValue = ClassIdx;
                     break;
 
-                case Parameters.W_SLT:
-                case Parameters.T_SED:
-                case Parameters.T_SND:
-                case Parameters.T_SLT:
+                case Parameters.Toxics:
+                case Parameters.Bed_Mass:
+                case Parameters.Bed_Frac:
+                case Parameters.Bed_Toxics:
                     chkTotalClasses.Checked = (ClassIdx == 0);
                     if (ClassIdx > 0 && ClassIdx <= cbxClass.Items.Count)
                         cbxClass.SelectedIndex = ClassIdx - 1;
                     break;
 
-                case Parameters.W_CG1:
-                case Parameters.W_CG2:
+                case Parameters.WSER:
+                case Parameters.ASER:
                     // For W_CG1 and W_CG2 the code is used as the index directly, and code 0
                     // leaves the selection as it was.
                     if (ClassIdx > 0 && ClassIdx < cbxSeries.Items.Count)
                         cbxSeries.SelectedIndex = ClassIdx;
                     break;
 
-                case Parameters.W_ALG_FN:
-                case Parameters.W_ALG_FP:
-                case Parameters.W_ALG_FS:
+                case Parameters.WQ_Growth_Factor:
+                case Parameters.WQ_Bio_MetaTempEff:
+                case Parameters.WQ_Bio_PredTempEff:
                     chkTotalClasses.Checked = (ClassIdx == 0);
                     // Algal classes are matched by value, so code 1 selects the item whose value
                     // is 0.
@@ -343,10 +343,10 @@ namespace EVRALIX.EE
                         cbxAlgClass.SelectedValue = (ClassIdx - 1);
                     break;
 
-                case Parameters.W_ALG_GM:
-                case Parameters.W_BFO: // Bio fouling
-                case Parameters.W_ALG_FT:
-                case Parameters.W_BGM:
+                case Parameters.WQ_Bio_Density:
+                case Parameters.WQ_Bio_Height: // Bio fouling
+                case Parameters.WQ_Bio_Layers:
+                case Parameters.WQ_Bio:
                     chkTolPhyto.Checked = (ClassIdx == 0);
                     // 0 checks total phytoplankton and -1 checks total attached. Any positive code
                     // clears both.
@@ -355,8 +355,8 @@ namespace EVRALIX.EE
                         cbxAlgClass.SelectedValue = (ClassIdx - 1);
                     break;
 
-                case Parameters.T_PTC:
-                    if (par.ID == Parameters.W_PTC)
+                case Parameters.WQ_Zoo:
+                    if (par.ID == Parameters.Dye)
                     {
                         chkTotalClasses.Visible = false;
                     }
@@ -371,37 +371,37 @@ namespace EVRALIX.EE
                         cbxClass.SelectedIndex = ClassIdx - 1;
                     break;
 
-                case Parameters.T_CK1T:   //Toxics
-                case Parameters.T_CK2T:   //Toxics
-                case Parameters.T_CK3T:   //Toxics
-                case Parameters.T_BK1T:   //Toxics
-                case Parameters.T_BK2T:   //Toxics
-                case Parameters.T_BK3T:   //Toxics
-                case Parameters.T_BK4T:   //Toxics
-                case Parameters.T_BK5T:   //Toxics
-                case Parameters.T_TOX:
+                case Parameters.Bed_LoadX:   //Toxics
+                case Parameters.Bed_LoadY:   //Toxics
+                case Parameters.Bed_NetRate:   //Toxics
+                case Parameters.Bed_ErosionRate:   //Toxics
+                case Parameters.Bed_DepositionRate:   //Toxics
+                case Parameters.Bed_ToxicLoad:   //Toxics
+                case Parameters.Bed_TAU:   //Toxics
+                case Parameters.Bed_LoadFlux:   //Toxics
+                case Parameters.Bed_CoreZone:
                     chkTotalClasses.Checked = (ClassIdx == 0);
                     if (ClassIdx > 0)
                         cbxClass.SelectedIndex = ClassIdx - 1;
                     break;
 
-                case Parameters.T_CK1Y:
-                case Parameters.T_CK1Z:
-                case Parameters.T_BK1Y:
-                case Parameters.T_BK2Y:
-                case Parameters.T_BK3Y:
-                case Parameters.T_BK4Y:
+                case Parameters.SD_SMPON:
+                case Parameters.SD_SMPOP:
+                case Parameters.SD_SMPOC:
+                case Parameters.SD_SMDFN:
+                case Parameters.SD_SMDFP:
+                case Parameters.SD_SMDFC:
                     // Zero-based index with no lower check. A negative code reaches SelectedIndex,
                     // and only -1 is accepted there.
                     if (ClassIdx < cbxSedSD.Items.Count)
                         cbxSedSD.SelectedIndex = ClassIdx;
                     break;
 
-                case Parameters.T_BKC:
-                case Parameters.T_BK5Z:
+                case Parameters.Ship_Track:
+                case Parameters.PropWashMesh:
                     if (ClassIdx >= 0 && ClassIdx < cbxClass.Items.Count)
                         cbxClass.SelectedIndex = ClassIdx;
-                    if (par.ID == Parameters.T_BKC)
+                    if (par.ID == Parameters.Ship_Track)
                         chkTotalClasses.Checked = (ClassIdx == -1);
                     break;
             }
@@ -644,42 +644,42 @@ namespace EVRALIX.EE
                 case Parameters.W_PH:
                 case Parameters.W_DYE:
                     break;
-                case Parameters.W_PTB:
+                case Parameters.EFDCArrays:
                     ret = GetClassIdxbyKey();
                     break;
 
-                case Parameters.W_SED:
-                case Parameters.W_SND:
-                case Parameters.W_SLT:
-                case Parameters.T_SED:
-                case Parameters.T_PSED:
-                case Parameters.T_PSND:
-                case Parameters.T_SND:
-                case Parameters.T_SLT:
-                case Parameters.T_CK1T:   //Toxics
-                case Parameters.T_CK2T:   //Toxics
-                case Parameters.T_CK3T:   //Toxics
-                case Parameters.T_BK1T:   //Toxics
-                case Parameters.T_BK2T:   //Toxics
-                case Parameters.T_BK3T:   //Toxics
-                case Parameters.T_BK4T:   //Toxics
-                case Parameters.T_BK5T:   //Toxics
-                case Parameters.T_TOX:
+                case Parameters.SED:
+                case Parameters.SND:
+                case Parameters.Toxics:
+                case Parameters.Bed_Mass:
+                case Parameters.Bed_MassSed:
+                case Parameters.Bed_MassSnd:
+                case Parameters.Bed_Frac:
+                case Parameters.Bed_Toxics:
+                case Parameters.Bed_LoadX:   //Toxics
+                case Parameters.Bed_LoadY:   //Toxics
+                case Parameters.Bed_NetRate:   //Toxics
+                case Parameters.Bed_ErosionRate:   //Toxics
+                case Parameters.Bed_DepositionRate:   //Toxics
+                case Parameters.Bed_ToxicLoad:   //Toxics
+                case Parameters.Bed_TAU:   //Toxics
+                case Parameters.Bed_LoadFlux:   //Toxics
+                case Parameters.Bed_CoreZone:
                     // With no class selected SelectedIndex is -1, so the code is 0, the same as
                     // total.
                     ret = chkTotalClasses.Checked ? 0 : cbxClass.SelectedIndex + 1;
                     break;
 
-                case Parameters.W_ALG_FN:
-                case Parameters.W_ALG_FP:
-                case Parameters.W_ALG_FS:
+                case Parameters.WQ_Growth_Factor:
+                case Parameters.WQ_Bio_MetaTempEff:
+                case Parameters.WQ_Bio_PredTempEff:
                     ret = cbxAlgClass.SelectedIndex + 1;
                     break;
 
-                case Parameters.W_ALG_GM:
-                case Parameters.W_BFO: // Bio fouling
-                case Parameters.W_ALG_FT:
-                case Parameters.W_BGM:
+                case Parameters.WQ_Bio_Density:
+                case Parameters.WQ_Bio_Height: // Bio fouling
+                case Parameters.WQ_Bio_Layers:
+                case Parameters.WQ_Bio:
                     // Attached is tested first, so if both boxes are checked the code is -1.
                     if (chkTolAttached.Checked)
                         ret = -1;
@@ -689,25 +689,25 @@ namespace EVRALIX.EE
                         ret = GetPhytoClassIdx() + 1;
                     break;
 
-                case Parameters.W_PTC:
-                case Parameters.T_PTC:
+                case Parameters.Dye:
+                case Parameters.WQ_Zoo:
                     ret = cbxClass.SelectedIndex + 1;
                     break;
 
-                case Parameters.T_CK1Y:
-                case Parameters.T_CK1Z:
-                case Parameters.T_BK1Y:
-                case Parameters.T_BK2Y:
-                case Parameters.T_BK3Y:
-                case Parameters.T_BK4Y:
+                case Parameters.SD_SMPON:
+                case Parameters.SD_SMPOP:
+                case Parameters.SD_SMPOC:
+                case Parameters.SD_SMDFN:
+                case Parameters.SD_SMDFP:
+                case Parameters.SD_SMDFC:
 
                     // Zero-based, so -1 comes back when nothing is selected.
                     ret = cbxSedSD.SelectedIndex;
                     break;
 
-                case Parameters.T_BKC:
-                case Parameters.T_BK5Z:
-                    if (m_par.ID == Parameters.T_BKC)
+                case Parameters.Ship_Track:
+                case Parameters.PropWashMesh:
+                    if (m_par.ID == Parameters.Ship_Track)
                         ret = chkTotalClasses.Checked ? -1 : cbxClass.SelectedIndex;
                     else
                         ret = cbxClass.SelectedIndex;
@@ -764,12 +764,12 @@ namespace EVRALIX.EE
                     txtDOCutoff.Text = layer.DOCutoff.ToString();
                 }
             }
-            else if (layer.Parameter.ID == Parameters.W_BGM || layer.Parameter.ID == Parameters.W_ALG_GM)
+            else if (layer.Parameter.ID == Parameters.WQ_Bio || layer.Parameter.ID == Parameters.WQ_Bio_Density)
             {
                 //Algal growth rate
                 cbxWQUnitOpt.SelectedValue = (WQBioUnitOptions)layer.WQOption;
             }
-            else if (layer.Parameter.ID == Parameters.W_ALG_FN)
+            else if (layer.Parameter.ID == Parameters.WQ_Growth_Factor)
             {
                 //Nutrient limitation factor
                 cbxWQUnitOpt.SelectedValue = (WQBioGrowthFactorOptions)layer.WQOption;

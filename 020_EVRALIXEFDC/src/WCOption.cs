@@ -48,10 +48,10 @@ namespace EVRALIX.EFDC
         [Description("Bottom Layer")]
         BotLay = -7,
         // The names the time series and calibration windows of 017 (frmExtractTS, frmCalibParams) give
-        // these options (the same option, by the layer code they stand for), and three of their own.
+        // these options (the same option, by the layer code they stand for).
         [Description("All Layers")] All = AllLayers,
         [Description("Depth Average")] Surface = DepthAveraged,
-        [Description("Bottom Layer")] Bottom = BotLay,
+        [Description("Withdrawal/Return")] Bottom = WithdrawalReturn,
         [Description("Depth Average")] Average = DepthAveraged,
         [Description("Fixed Depth")] Fixed = FixedDepth,
         [Description("By Layer")] Specify = SpecificLayer,
@@ -65,11 +65,8 @@ namespace EVRALIX.EFDC
         [Description("All Layers")] Total50cm = AllLayers,
         [Description("Min-Avg-Max")] Total1Meter = MinMaxAvg,
         [Description("Bottom Layer")] Total2Meters = BotLay,
-        [Description("Water")]
-        Water = -8,
-        [Description("Markers")]
-        Markers = -9,
-        [Description("Extinction Coefficient")]
-        ExtinctionCoefficient = -10,
+        [Description("By Layer")] Water = SpecificLayer,
+        [Description("Depth Average")] Markers = DepthAveraged,
+        [Description("Bottom Layer")] ExtinctionCoefficient = BotLay,
     }
 }
