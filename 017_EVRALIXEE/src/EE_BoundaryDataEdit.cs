@@ -1312,7 +1312,7 @@ namespace EVRALIX.EE
                         }
                     }
                     // Adjust the column width (add extra padding)
-                    column.Width = maxWidth + 20; // Add some padding
+                    column.Width = Math.Max(column.MinimumWidth, maxWidth + 20); // Add some padding
                 }
             }
         }
