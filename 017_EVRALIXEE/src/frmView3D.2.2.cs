@@ -57,48 +57,6 @@ namespace EVRALIX.EE
 			catch (Exception ex) { var x = ex.Message; }
 		}
 
-		private void glControl1_Paint(object sender, PaintEventArgs e)
-		{
-			if (!gl_loaded) return;
-			glControl1.MakeCurrent();
-
-			var s = Light.LightOn;
-
-			GL.ClearColor(m_viewer.BackgroundColor);
-			GL.Clear(ClearBufferMask.ColorBufferBit | ClearBufferMask.DepthBufferBit);
-
-			var viewMatrix = m_viewer.Camera.View;
-			GL.LoadMatrix(ref viewMatrix);
-
-			// Rasters are drawn before the layers. Vectors, selection, flight path and text come
-			// after, so they draw on top.
-			DrawRasters();
-
-			ResetDrawLayers(false);
-			
-			DrawVectors();
-			DrawSelection();
-			DrawFlightPath(m_viewer, false);
-			DrawTexts();
-
-			GL.Flush();
-			// Frames and the legend update after the swap, from the same time and view angle.
-			glControl1.SwapBuffers();
-
-			// Frames take time as fractional days since DateBase.
-			var time = (timeControl1.Value - m_model.Timing.DateBase).TotalDays;
-			UpdateTimeFrames(timeControl1.UseGlobal, time);
-			foreach (var frame in m_frames)
-			{
-				frame.Angle = m_viewer.Angle;
-				frame.Invalidate();
-			}
-
-			m_legend.Refresh(m_model, m_layers, timeControl1.ToString(), m_viewer as View3D);
-			SyncLegendOverlay3D();
-			m_legend.Invalidate();
-		}
-
 		public void ToggleJulianDates(bool isJulian)
 		{
 			timeControl1.TimeArray.IsJulian = isJulian;

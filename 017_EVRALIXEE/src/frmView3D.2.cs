@@ -161,6 +161,39 @@ namespace EVRALIX.EE
 			glControl1.Invalidate();
 		}
 
+		private void glControl1_Paint(object sender, PaintEventArgs e)
+		{
+			// Counted before the load check, so every paint call advances the frame counter, even
+			// ones that draw nothing.
+			RenderTiming.NextFrame();
+
+			if (!gl_loaded)
+				return;
+			
+			// GL calls go to whichever context is current on the thread, so this view's context is
+			// made current before any drawing.
+			glControl1.MakeCurrent();
+
+			using (var t = RenderTiming.Begin("Frame3D.Sync")) SyncScene3D();
+			if (m_scene3D == null)
+				return; // scene not yet constructed (empty map)
+
+			using (var t = RenderTiming.Begin("Frame3D.Render"))
+				EVRALIX.Common.ViewLayers.MapLayerBridge.RenderFrame(m_viewer, m_scene3D, m_viewSettings.BackgroundColor);
+			using (var t = RenderTiming.Begin("Frame3D.Swap")) glControl1.SwapBuffers();
+
+			PublishPickMatrices();
+
+			//refresh the timeframes and cell information so the graphs and information get displayed.
+			if (lblCellInfo.Visible)
+				lblCellInfo.Refresh();
+			foreach (EVRALIX.Controls.TimeFrame tf in m_frames)
+			{
+				if (tf.Visible)
+					tf.Refresh();
+			}
+		}
+
 		public void IncreaseLegendFonts()
 		{
 			Font f = m_legend.TextFont;

@@ -166,52 +166,17 @@ namespace EVRALIX.EE
         // 3 = see from one end
         // 4 = see from opposite end
         //==============================
-        public void ViewSide(int tag)
-        {
-            Vector3 loc = m_viewer.Camera.Position;
-            Vector3 cen = m_viewer.Camera.Reference;
-            // The current camera-to-reference distance is kept, so a preset view keeps the present
-            // zoom.
-            double dist = Vector3.Distance(loc, cen);
-
-            switch (tag)
-            {
-                // Unknown tags return before the invalidate, so the view is left unchanged.
-                default:
-                    return;
-
-                case 0: // View from above the reference point
-                    // The camera is placed straight above the reference point, at the same
-                    // distance as before.
-                    loc = cen + new Vector3(0, 0, (float)(dist));
-                    m_viewer.LookAt(cen, (Vector3)loc, true);
-                    break;
-
-                case 1: // Left Side = 90 about Z
-                    // The camera sits at -dist along X. The later vectors set the left-side
-                    // orientation described in the header.
-                    m_viewer.Camera.SetView(new Vector3((float)-dist, 0, 0), -Vector3.UnitY, Vector3.UnitZ, -Vector3.UnitX);
-                    break;
-
-                case 2: // Right Side = -90 about Z
-                    m_viewer.Camera.SetView(new Vector3((float)dist, 0, 0), Vector3.UnitY, Vector3.UnitZ, Vector3.UnitX);
-                    break;
-
-                case 3: // Min Side = 0 about Z (plus 180 about Y) Since top is flat this should be equal to 1/2 way between 0, -90
-                    m_viewer.Camera.SetView(new Vector3(0, (float)-dist, 0), Vector3.UnitX, Vector3.UnitZ, -Vector3.UnitY);
-                    break;
-
-                case 4: // Max Side = 180 about Z
-                    m_viewer.Camera.SetView(new Vector3(0, (float)dist, 0), -Vector3.UnitX, Vector3.UnitZ, Vector3.UnitY);
-                    break;
-            }
-            glControl1.Invalidate();
-        }
         //==============================
         // ViewFullExtent
         //
         // 
         //==============================
+        public void ViewSide(int tag)
+        {
+            SetStandardView3D(tag);
+            glControl1.Invalidate();
+        }
+
         public void ViewFullExtent()
         {
             // Resets the camera to look at the origin from +Z.
