@@ -171,11 +171,11 @@ namespace EVRALIX.EE
                     txtDOCutoff.Text = m_station.DOCutoff.ToString();
                 }
             }
-            else if (par.ID == Parameters.Bio || par.ID == Parameters.Alg_Si)
+            else if (par.ID == Parameters.WQ_Bio || par.ID == Parameters.WQ_Bio_Density)
             {
                 cbxWQUnitOpt.SelectedValue = (WQBioUnitOptions)m_station.SubOpt;
             }
-            else if (par.ID == Parameters.Alg_Mu)
+            else if (par.ID == Parameters.WQ_Growth_Factor)
             {
                 cbxWQUnitOpt.SelectedValue = (WQBioGrowthFactorOptions)m_station.SubOpt;
             }
@@ -210,11 +210,11 @@ namespace EVRALIX.EE
             }
 
             // For these parameters the selected enum value itself becomes SubOpt.
-            if (m_par.ID == Parameters.Bio || m_par.ID == Parameters.Alg_Si)
+            if (m_par.ID == Parameters.WQ_Bio || m_par.ID == Parameters.WQ_Bio_Density)
             {
                 wqOpt = (int)GetSelectedUnitOption();
             }
-            else if (m_par.ID == Parameters.Alg_Mu)
+            else if (m_par.ID == Parameters.WQ_Growth_Factor)
             {
                 wqOpt = (int)GetSelectedBioOption();
             }
@@ -316,23 +316,23 @@ namespace EVRALIX.EE
                     iCls = 0;
                     break;
                 case Parameters.SND:
-                case Parameters.SEDB:
-                case Parameters.Toxic:
-                case Parameters.SEDS:
+                case Parameters.TSS:
+                case Parameters.Toxics:
+                case Parameters.Bed_Mass:
                 case Parameters.SEDMAC:
                 case Parameters.PBS:
-                case Parameters.Bed_Fraction:
-                case Parameters.SEDBTOX:
-                case Parameters.Zooplankton:
+                case Parameters.Bed_Frac:
+                case Parameters.Bed_Toxics:
+                case Parameters.WQ_Zoo:
                     iCls = chkTotalClasses.Checked ? 0 : cbxClass.SelectedIndex + 1;
                     break;
-                case Parameters.Alg_Mu:
-                case Parameters.Alg_C:
-                case Parameters.Alg_N:
+                case Parameters.WQ_Growth_Factor:
+                case Parameters.WQ_Bio_MetaTempEff:
+                case Parameters.WQ_Bio_PredTempEff:
                     iCls = cbxAlgClass.SelectedIndex + 1;
                     break;
-                case Parameters.Alg_Si:
-                case Parameters.Bio:
+                case Parameters.WQ_Bio_Density:
+                case Parameters.WQ_Bio:
                     if (!chkTolPhyto.Checked && chkTolAttached.Checked)
                     {
                         // Only the attached total is checked, so -1. Only the phytoplankton total
@@ -374,7 +374,7 @@ namespace EVRALIX.EE
             m_station.ClsID = GetClassIdx();
             // SubOpt holds the toxic phase index only for Toxic and SEDBTOX and is reset to 0 for
             // everything else. Water-quality parameters then overwrite it below.
-            m_station.SubOpt = m_par.ID == Parameters.SEDBTOX || m_par.ID == Parameters.Toxic ? cbxToxOpt.SelectedIndex : 0;
+            m_station.SubOpt = m_par.ID == Parameters.Bed_Toxics || m_par.ID == Parameters.Toxics ? cbxToxOpt.SelectedIndex : 0;
             if (m_par.Group == Group.WaterQuality)
             {
                 // GetWQOpt also sets DOCutoff, to 0 unless Anoxic Volume is chosen.
@@ -464,18 +464,18 @@ namespace EVRALIX.EE
                 {
                     switch (m_par.ID)
                     {
-                        case Parameters.CDPM_FLUX:
-                        case Parameters.NDPM_FLUX:
-                        case Parameters.PDPM_FLUX:
-                        case Parameters.NH4_Bed:
-                        case Parameters.NO3_Bed:
-                        case Parameters.PO4_Bed:
-                        case Parameters.H2S_Bed:
-                        case Parameters.PBSi:
-                        case Parameters.SedDiagenesis_SOD:
-                        case Parameters.CDPM_DEP:
-                        case Parameters.NDPM_DEP:
-                        case Parameters.PDPM_DEP:
+                        case Parameters.SD_SMDFC:
+                        case Parameters.SD_SMDFN:
+                        case Parameters.SD_SMDFP:
+                        case Parameters.SD_SM_NH4:
+                        case Parameters.SD_SM_NO3:
+                        case Parameters.SD_SM_PO4:
+                        case Parameters.SD_SM_H2S:
+                        case Parameters.SD_SM_SI:
+                        case Parameters.SD_SM_SOD:
+                        case Parameters.SD_SMPOC:
+                        case Parameters.SD_SMPON:
+                        case Parameters.SD_SMPOP:
                             // The diagenesis combo index is stored as is: 0 is its first entry
                             // (Total, Avg. or P Bio Si). Other parameters in these groups store 0.
                             iLyr = cbxSedSD.SelectedIndex;
@@ -679,8 +679,8 @@ namespace EVRALIX.EE
                 case Parameters.Tracer:
                 case Parameters.SED:
                 case Parameters.SND:
-                case Parameters.SEDB:
-                case Parameters.Zooplankton:
+                case Parameters.TSS:
+                case Parameters.WQ_Zoo:
                     // Tracers have no total option, so the checkbox is hidden and its old state is
                     // not changed.
                     chkTotalClasses.Visible = parId != Parameters.Tracer;
@@ -694,34 +694,34 @@ namespace EVRALIX.EE
                     }
                     cbxClass.Enabled = !chkTotalClasses.Checked;
                     break;
-                case Parameters.Alg_Mu:
-                case Parameters.Alg_C:
-                case Parameters.Alg_N:
+                case Parameters.WQ_Growth_Factor:
+                case Parameters.WQ_Bio_MetaTempEff:
+                case Parameters.WQ_Bio_PredTempEff:
                     chkTotalClasses.Checked = ClassIdx == 0;
                     if (ClassIdx >= 1 && ClassIdx <= cbxAlgClass.Items.Count)
                     {
                         cbxAlgClass.SelectedIndex = ClassIdx - 1;
                     }
                     break;
-                case Parameters.Alg_Si:
-                case Parameters.Bio:
+                case Parameters.WQ_Bio_Density:
+                case Parameters.WQ_Bio:
                     chkTolPhyto.Checked = ClassIdx == 0;
                     chkTolAttached.Checked = ClassIdx == -1;
 
                     // Bio gets the biota unit list (0) and Alg_Si the silicon list (1). This comes
                     // after the two checkbox assignments because BindWQUnitOpt chooses its entries
                     // from their state.
-                    int iOpt = parId == Parameters.Bio ? 0 : 1;
+                    int iOpt = parId == Parameters.WQ_Bio ? 0 : 1;
                     BindWQUnitOpt(iOpt);
                     if (ClassIdx >= 1 && ClassIdx <= cbxAlgClass.Items.Count)
                     {
                         cbxAlgClass.SelectedIndex = ClassIdx - 1;
                     }
                     break;
-                case Parameters.Toxic:
-                case Parameters.SEDS:
-                case Parameters.Bed_Fraction:
-                case Parameters.SEDBTOX:
+                case Parameters.Toxics:
+                case Parameters.Bed_Mass:
+                case Parameters.Bed_Frac:
+                case Parameters.Bed_Toxics:
                     chkTotalClasses.Checked = ClassIdx == 0;
                     if (ClassIdx > 0 && ClassIdx <= cbxClass.Items.Count)
                     {
@@ -1143,13 +1143,13 @@ namespace EVRALIX.EE
                 case Parameters.JL_Bottom_Dry_Density:
                 case Parameters.Bed_Temperature:
                 case Parameters.D50:
-                case Parameters.SEDS:
+                case Parameters.Bed_Mass:
                 case Parameters.SEDMAC:
                 case Parameters.PBS:
-                case Parameters.Bed_Fraction:
+                case Parameters.Bed_Frac:
                 case Parameters.SND_Bed_Flux:
                 case Parameters.SND_Bed_Mass:
-                case Parameters.SEDBTOX:
+                case Parameters.Bed_Toxics:
                     if (cbxToxOpt.Items.Count > 0)
                     {
                         // A saved SubOpt outside the phase list falls back to the first entry.
@@ -1182,14 +1182,14 @@ namespace EVRALIX.EE
                     || p == Parameters.Chlorophyll:
                     nudLayer.Maximum = m_model.Grid.KC;
                     break;
-                case Parameters.Alg_Mu:
-                case Parameters.Alg_C:
-                case Parameters.Alg_N:
+                case Parameters.WQ_Growth_Factor:
+                case Parameters.WQ_Bio_MetaTempEff:
+                case Parameters.WQ_Bio_PredTempEff:
                     chkTolPhyto.Visible = false;
                     chkTolAttached.Visible = false;
                     grpClass.Visible = false;
                     grpBioOptions.Visible = true;
-                    if(parId == Parameters.Alg_Mu)
+                    if(parId == Parameters.WQ_Growth_Factor)
                     {
                         lblWQUnitOpt.Text = "Option:";
                         // The totals checkboxes are hidden, so the option row moves up to their
@@ -1214,8 +1214,8 @@ namespace EVRALIX.EE
                     // then rebuilds the growth-factor list for it.
                     Bind_AlgClass();
                     break;
-                case Parameters.Alg_Si:
-                case Parameters.Bio:
+                case Parameters.WQ_Bio_Density:
+                case Parameters.WQ_Bio:
                     chkTolPhyto.Visible = true;
                     chkTolAttached.Visible = true;
                     grpBioOptions.Visible = true;
@@ -1224,12 +1224,12 @@ namespace EVRALIX.EE
                     lblWQUnitOpt.Top = chkTolPhyto.Top + chkTolPhyto.Height + 6;
                     cbxWQUnitOpt.Top = lblWQUnitOpt.Top - 2;
                     grpBioOptions.Height = cbxWQUnitOpt.Top + cbxWQUnitOpt.Height + 6;
-                    int iopt = parId == Parameters.Bio ? 0 : 1;
+                    int iopt = parId == Parameters.WQ_Bio ? 0 : 1;
                     BindWQUnitOpt(iopt);
                     Bind_AlgClass();
                     break;
-                case Parameters.Zooplankton_Biomass:
-                case Parameters.Zooplankton_Concentration:
+                case Parameters.WQ_Bio_Height:
+                case Parameters.WQ_Bio_Layers:
                     chkTolPhyto.Visible = false;
                     chkTolAttached.Visible = true;
                     grpClass.Visible = false;
@@ -1240,7 +1240,7 @@ namespace EVRALIX.EE
                     // 0.
                     Bind_AlgClass(0);
                     break;
-                case Parameters.Zooplankton:
+                case Parameters.WQ_Zoo:
                     nudLayer.Maximum = m_model.Grid.KC;
                     if (m_model.NZOOP > 0 && m_model.WQModule.SubModules.Zoop != null)
                     {
@@ -1261,7 +1261,7 @@ namespace EVRALIX.EE
                         cbxLayerOpt.ValueMember = "Key";
 
                         nudLayer.Maximum = m_model.Grid.KC;
-                        if (parId == Parameters.Toxic)
+                        if (parId == Parameters.Toxics)
                         {
                             if (cbxToxOpt.Items.Count > 0)
                             {
@@ -1299,7 +1299,7 @@ namespace EVRALIX.EE
                                 cbxClass.DataSource = m_model.SedimentModule.Classes.Take(m_model.NSED).ToList();
                             }
                         }
-                        else if (parId == Parameters.SEDB)
+                        else if (parId == Parameters.TSS)
                         {
                             if (m_model.NSND > 0 && m_model.SedimentModule != null)
                             {
@@ -1553,7 +1553,7 @@ namespace EVRALIX.EE
                     break;
                 case Parameters.SED:
                 case Parameters.SND:
-                case Parameters.SEDB:
+                case Parameters.TSS:
                     if (isTimeLike)
                     {
                         newHeight = GetHeightForm(grpLayer, grpGroup, moff);
@@ -1567,8 +1567,8 @@ namespace EVRALIX.EE
                     }
                     BindViewOption(parId);
                     break;
-                case Parameters.Toxic:
-                case Parameters.SEDBTOX:
+                case Parameters.Toxics:
+                case Parameters.Bed_Toxics:
                     //enable all options
                     cbxToxOpt.Visible = true;
                     lblToxOpt.Visible = true;
@@ -1584,8 +1584,8 @@ namespace EVRALIX.EE
                     }
                     BindViewOption(parId);
                     break;
-                case Parameters.SEDS:
-                case Parameters.Bed_Fraction:
+                case Parameters.Bed_Mass:
+                case Parameters.Bed_Frac:
                     //hide option that is not supported
                     cbxToxOpt.Visible = false;
                     lblToxOpt.Visible = false;
@@ -1635,7 +1635,7 @@ namespace EVRALIX.EE
                         BindWQOpt();
                     }
                     break;
-                case Parameters.Zooplankton:
+                case Parameters.WQ_Zoo:
                     newHeight = GetHeightForm(grpClass, grpGroup, moff, classOffset);
                     if (isTimeLike)
                     {
@@ -1643,27 +1643,27 @@ namespace EVRALIX.EE
                     }
                     BindViewOption(parId);
                     break;
-                case Parameters.Alg_Mu:
-                case Parameters.Alg_Si:
-                case Parameters.Alg_C:
-                case Parameters.Alg_N:
-                case Parameters.Bio:
+                case Parameters.WQ_Growth_Factor:
+                case Parameters.WQ_Bio_Density:
+                case Parameters.WQ_Bio_MetaTempEff:
+                case Parameters.WQ_Bio_PredTempEff:
+                case Parameters.WQ_Bio:
                     BindViewOption(parId);
                     BindWQOpt();
                     // The biota panel sits under the group box, and the layer panel under it,
                     // except for Alg_Si, which has no layer panel.
                     newHeight = GetHeightForm(grpBioOptions, grpGroup, moff);
-                    if (par.ID != Parameters.Alg_Si && isTimeLike)
+                    if (par.ID != Parameters.WQ_Bio_Density && isTimeLike)
                     {
                         newHeight = GetHeightForm(grpLayer, grpBioOptions, moff);
                     }
                     break;
-                case Parameters.CDPM_FLUX:
-                case Parameters.NDPM_FLUX:
-                case Parameters.PDPM_FLUX:
-                case Parameters.CDPM_DEP:
-                case Parameters.NDPM_DEP:
-                case Parameters.PDPM_DEP:
+                case Parameters.SD_SMDFC:
+                case Parameters.SD_SMDFN:
+                case Parameters.SD_SMDFP:
+                case Parameters.SD_SMPOC:
+                case Parameters.SD_SMPON:
+                case Parameters.SD_SMPOP:
                     // The entry's index is stored as K in GetLayerIdx, so the order here is the
                     // stored value: 0 is Total, then G-Class 1 to 3.
                     lblSedSD.Text = "Sed Class:";
@@ -1676,10 +1676,10 @@ namespace EVRALIX.EE
                     cbxSedSD.SelectedIndex = 0;
                     newHeight = GetHeightForm(groupDiagenesis, grpGroup, moff, 0);
                     break;
-                case Parameters.NH4_Bed:
-                case Parameters.NO3_Bed:
-                case Parameters.PO4_Bed:
-                case Parameters.H2S_Bed:
+                case Parameters.SD_SM_NH4:
+                case Parameters.SD_SM_NO3:
+                case Parameters.SD_SM_PO4:
+                case Parameters.SD_SM_H2S:
                     // Index 0 is the average, then the two layers, as stored in K.
                     lblSedSD.Text = "Layer:";
                     cbxSedSD.Items.Clear();
@@ -1690,7 +1690,7 @@ namespace EVRALIX.EE
                     cbxSedSD.SelectedIndex = 0;
                     newHeight = GetHeightForm(groupDiagenesis, grpGroup, moff, 0);
                     break;
-                case Parameters.PBSi:
+                case Parameters.SD_SM_SI:
                     lblSedSD.Text = "Layer:";
                     cbxSedSD.Items.Clear();
                     cbxSedSD.Items.Add("P Bio Si");
@@ -1700,7 +1700,7 @@ namespace EVRALIX.EE
                     cbxSedSD.SelectedIndex = 0;
                     newHeight = GetHeightForm(groupDiagenesis, grpGroup, moff, 0);
                     break;
-                case Parameters.SedDiagenesis_SOD:
+                case Parameters.SD_SM_SOD:
                     lblSedSD.Text = "Oxygen Option:";
                     cbxSedSD.Items.Clear();
                     cbxSedSD.Items.Add("Total");
@@ -1952,14 +1952,14 @@ namespace EVRALIX.EE
             // A total disables the single-class choice and changes which unit options apply.
             cbxAlgClass.Enabled = !chkTolAttached.Checked;
             // Bio gets the biota unit list; any other parameter gets the silicon list.
-            int iOpt = m_par.ID == Parameters.Bio ? 0 : 1;
+            int iOpt = m_par.ID == Parameters.WQ_Bio ? 0 : 1;
             BindWQUnitOpt(iOpt);
         }
 
         private void chkTolPhyto_CheckedChanged(object sender, EventArgs e)
         {
             cbxAlgClass.Enabled = !chkTolPhyto.Checked;
-            int iOpt = m_par.ID == Parameters.Bio ? 0 : 1;
+            int iOpt = m_par.ID == Parameters.WQ_Bio ? 0 : 1;
             BindWQUnitOpt(iOpt);
         }
 
@@ -1979,7 +1979,7 @@ namespace EVRALIX.EE
         private void cbxAlgClass_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Only Alg_Mu has growth-factor options, so other parameters keep their list.
-            if (m_par.ID == Parameters.Alg_Mu)
+            if (m_par.ID == Parameters.WQ_Growth_Factor)
             {
                 if (cbxAlgClass.SelectedIndex >= 0 && cbxAlgClass.SelectedIndex <= m_model.WQModule.SubModules.Phyto?.Classes?.Count)
                 {

@@ -196,7 +196,7 @@ public partial class frmExtractTS : frmBase
             }
             break;
         case Parameters.SALT:
-        case Parameters.TEM:
+        case Parameters.Temperature:
         case Parameters.SSED:
         case Parameters.BOT:
             if (!isVPPlot)
@@ -280,13 +280,13 @@ public partial class frmExtractTS : frmBase
                 num = GetHeightForm(grpClass, grpGroup, gap);
             }
             break;
-        case Parameters.IRRET:
+        case Parameters.ExtinctionCoeff:
             if (!isVPPlot)
             {
                 num = GetHeightForm(grpLayer, grpGroup, gap);
             }
             break;
-        case Parameters.IRRDEPTH:
+        case Parameters.IrradWater:
             // The irradiance-depth box is shown for both plot types and starts from the model's
             // stored depth.
             num = GetHeightForm(grpIrrad, grpGroup, gap);
@@ -337,12 +337,12 @@ public partial class frmExtractTS : frmBase
         case Parameters.FCB4:
         case Parameters.FCB5:
         case Parameters.ZOO:
-        case Parameters.MACRO:
+        case Parameters.WQ_Bio_Density:
             BindViewOption(parId);
             BindWQOpt(m_layer);
             num = GetHeightForm(grpBioOptions, grpGroup, gap);
             // MACRO gets no layer choice.
-            if (!isVPPlot && parameter.ID != Parameters.MACRO)
+            if (!isVPPlot && parameter.ID != Parameters.WQ_Bio_Density)
             {
                 num = GetHeightForm(grpLayer, grpBioOptions, gap);
             }
@@ -414,7 +414,7 @@ public partial class frmExtractTS : frmBase
             cbxSedSD.SelectedIndex = 0;
             num = GetHeightForm(groupDiagenesis, grpGroup, gap);
             break;
-        case Parameters.PBioSi:
+        case Parameters.SD_SM_SI:
             lblSedSD.Text = "Layer:";
             cbxSedSD.Items.Clear();
             cbxSedSD.Items.Add("P Bio Si");
@@ -456,7 +456,7 @@ public partial class frmExtractTS : frmBase
             cbxSedSD.SelectedIndex = 0;
             num = GetHeightForm(groupDiagenesis, grpGroup, gap);
             break;
-        case Parameters.SOD:
+        case Parameters.SD_SM_SOD:
             lblSedSD.Text = "Oxygen Option:";
             cbxSedSD.Items.Clear();
             cbxSedSD.Items.Add("Total");
@@ -490,7 +490,7 @@ public partial class frmExtractTS : frmBase
                 BindViewOption(parId);
             }
             break;
-        case Parameters.ARRAYS:
+        case Parameters.EFDCArrays:
         {
             // The layer count for ARRAYS depends on the selected class, so it is read from the
             // array itself and not from the grid.
