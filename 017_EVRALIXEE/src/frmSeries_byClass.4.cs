@@ -60,7 +60,7 @@ namespace EVRALIX.EE
 
             // Math.Min and Math.Max return NaN if either argument is NaN, so a NaN time in any
             // selected series ends plotting here.
-            if (tmin.IsNaN() || tmax.IsNaN())
+            if (double.IsNaN(tmin) || double.IsNaN(tmax))
             {
                 return;
             }
@@ -103,8 +103,9 @@ namespace EVRALIX.EE
 
             if (c.Series.Count > 0)
             {
-                plt.clsOpt = ClsOpt;
-                plt.LyrOpt = LyrOpt;
+                // BCTSData's numbering (0 each, 1 average, 2 total), the reverse of AggregationMode's.
+                plt.clsOpt = 2 - ClsOpt;
+                plt.LyrOpt = 2 - LyrOpt;
                 foreach (EFDCSeries item in c.Series)
                 {
                     item.isBcTSData = true;

@@ -164,7 +164,7 @@ namespace EVRALIX.EE
             glControl1.MakeCurrent();
 
             // ✅ Attach GL to the provider immediately
-            GLSurface.Attach(glControl1);
+            EVRALIX.Common.SystemHelpers.GLSurface.Attach(glControl1);
 
             EnsureInteraction();
         }
@@ -285,7 +285,7 @@ namespace EVRALIX.EE
                 m_startdraw = true;
             }
 
-            m_draw = spline ? DrawMode.Spline : DrawMode.Polyline;
+            m_draw = spline ? DrawMode.Face : DrawMode.Polyline;
             m_poly.Add(curpt);
 
             glControl1.Invalidate();
