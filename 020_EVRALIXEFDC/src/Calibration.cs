@@ -1135,7 +1135,7 @@ namespace EVRALIX.EFDC
                                     // Velocities always come from VCTRLT whatever the compared
                                     // parameter is. vel[0] is the E/W component and vel[1] the N/S
                                     // component.
-                                    float[][][] vel = oVel.ReadVelocities_UnRotated(Parameters.VCTRLT, k + n1, index);//Always read from VCTRLT
+                                    float[][][] vel = oVel.ReadVelocities_UnRotated(Parameters.VEL, k + n1, index);//Always read from the velocity output (VEL, as OutputVel registers it)
                                     int indexOfCell = 0;
                                     area = 0;
 
