@@ -120,12 +120,12 @@ namespace EVRALIX.EE
 
                     if (model.TracerModule.Enabled)
                     {
-                        list.Add(new ComboboxItem("Tracer", Parameters.Tracer));
+                        list.Add(new ComboboxItem("Tracer", Parameters.TRC));
                     }
 
                     if (model.IsSedimentOn)
                     {
-                        list.Add(new ComboboxItem("Total Suspended Sediments", Parameters.Sediment));
+                        list.Add(new ComboboxItem("Total Suspended Sediments", Parameters.SEDBEDO));
                     }
 
                     if (model.SedimentModule.SedZLJ.Enabled || model.SedimentModule.SedOrg.Cohesives.Enabled)
@@ -360,7 +360,7 @@ namespace EVRALIX.EE
             int n = 0;
             switch (parId)
             {
-                case Parameters.Tracer:
+                case Parameters.TRC:
                     n = this.m_model.TracerModule.ClassCount;
                     this.cbxClass.DataSource = new BindingSource(this.m_model.TracerModule.Classes, null);
                     break;
@@ -579,8 +579,8 @@ namespace EVRALIX.EE
             {
                 case Parameters.Salinity:
                 case Parameters.Temperature:
-                case Parameters.Tracer:
-                case Parameters.Sediment:
+                case Parameters.TRC:
+                case Parameters.SEDBEDO:
                 case Parameters.COH:
                 case Parameters.NCO:
                 case Parameters.TOX:
