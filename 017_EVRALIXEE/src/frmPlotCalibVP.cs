@@ -46,6 +46,8 @@ namespace EVRALIX
         /// <summary>Load options of a layout: by series, the series, the legend.</summary>
         public bool[] LayoutOpts = new bool[3];
         public bool ShowCruise;
+        /// <summary>Set by the calibration plots when the window pages through stations (as frmPlotCalibTS's).</summary>
+        public bool ShowPage;
         public bool ShowSeries = true;
         public string FileName = "";
         public int SeriesIdx;
