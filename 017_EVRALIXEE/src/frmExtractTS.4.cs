@@ -58,8 +58,8 @@ namespace EVRALIX.EE
 
             switch (m_par.Group)
             {
-                case Group.BottomTransport:
                 case Group.SedimentBed:
+                case Group.SEDZLJ:
                     // T_PTB always uses layer 1 and leaves depth unchanged.
                     if (m_par.ID == Parameters.Bed_Top)
                     {
@@ -79,8 +79,8 @@ namespace EVRALIX.EE
                     }
                     break;
 
-                case Group.BedComposition:
-                case Group.SEDZLJ:
+                case Group.SedimentDiagenesis:
+                case Group.PropWash:
                     switch (m_par.ID)
                     {
                         case Parameters.SD_SM_NH4:
@@ -97,7 +97,7 @@ namespace EVRALIX.EE
                     }
                     break;
 
-                case Group.Lagrangian:
+                case Group.LPT:
                     break;
 
                 default:
@@ -194,7 +194,7 @@ namespace EVRALIX.EE
             txtFixedDepth.Visible = false;
             switch (grp)
             {
-                case Group.BottomTransport:
+                case Group.SedimentBed:
                     // The type of SelectedValue tells water-column options from bed options. The
                     // same combo box holds either set.
                     if (cbxLayerOpt.SelectedValue is BedOption)
@@ -220,13 +220,13 @@ namespace EVRALIX.EE
                         }
                     }
                     break;
-                case Group.Toxic_Cohesive_NPS:
+                case Group.Hydrodynamics:
                 case Group.Toxics:
-                case Group.Sediments:
-                case Group.Sediment:
-                case Group.GeneralWQ:
-                case Group.Fecal:
-                case Group.Algae:
+                case Group.Velocities:
+                case Group.WaterColumn:
+                case Group.Thermal:
+                case Group.WaterQuality:
+                case Group.EFDCArrays:
                 case Group.HAB:
                     if (cbxLayerOpt.SelectedValue is WCOption)  //This is the water column group
                     {

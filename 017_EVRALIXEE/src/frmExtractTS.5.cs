@@ -45,9 +45,9 @@ namespace EVRALIX.EE
             // This check uses m_par rather than the selected parameter, so callers must set m_par
             // first. For biota parameters the option holds the unit or biota choice and replaces
             // any DO value set above.
-            if (m_par.ID == EVRALIX.Common.Enums.Parameters.BIO || m_par.ID == EVRALIX.Common.Enums.Parameters.BIO_DENSITY)
+            if (m_par.ID == EVRALIX.Common.Enums.Parameters.WQ_Bio || m_par.ID == EVRALIX.Common.Enums.Parameters.WQ_Bio_Density)
                 wqOpt = (int) GetSelectedUnitOption();
-            else if (m_par.ID == EVRALIX.Common.Enums.Parameters.BIO_GROWTH)
+            else if (m_par.ID == EVRALIX.Common.Enums.Parameters.WQ_Growth_Factor)
                 wqOpt = (int) GetSelectedBioOption();
 
         }
@@ -106,14 +106,14 @@ namespace EVRALIX.EE
             layer.Parameter = m_par;
             layer.Model = m_model;
             float value = 0;
-            if (m_par.Group == Common.Enums.Group.WC)
+            if (m_par.Group == Common.Enums.Group.WaterQuality)
             {
                 // The parsed cutoff is passed to GetWQOpt, which overwrites it with 0 unless the
                 // anoxic-volume option is checked.
                 layer.DOCutoff = Utilities.ParseFltSafe(txtDOCutoff.Text, layer.DOCutoff);
                 GetWQOpt(out int wqOpt, out float doCutoff); layer.WQOption = wqOpt; layer.DOCutoff = doCutoff;
             }
-            if (m_par.Group == Common.Enums.Group.HYDRO_INPUT)
+            if (m_par.Group == Common.Enums.Group.Thermal)
                 float.TryParse(txtIrradianceDepth.Text, out m_model.IrradianceDepth);
             int lyrOpt = layer.LayerOption; GetLayerIdx(ref lyrOpt, ref value); layer.LayerOption = lyrOpt;
             layer.ClassOption = GetClassIdx();
@@ -134,7 +134,7 @@ namespace EVRALIX.EE
                 for (int k = 0; k < m_model.Grid.KC; k++) levels[k] = 1.0F / m_model.Grid.KC;
                 layer.Level = levels;
             }
-            if (m_par.ID == Parameters.SED_LATERAL || m_par.ID == Parameters.SND_LATERAL)
+            if (m_par.ID == Parameters.WSER || m_par.ID == Parameters.ASER)
             {
                 // Lateral sediment series reuse the class and layer fields for the series and
                 // series-parameter indices, overriding the values set above.
@@ -208,7 +208,7 @@ namespace EVRALIX.EE
                 }
                 cbxGroups.SelectedValue = m_par.Group;
                 bloading = false;
-                if (GetSelectedGroup() == EVRALIX.Common.Enums.Group.CLASS)
+                if (GetSelectedGroup() == EVRALIX.Common.Enums.Group.EFDCArrays)
                 {
                     // Class-group entries store the class index in ClassOption. If no combo item
                     // matches, loading stops and m_layer is cleared.
@@ -394,9 +394,9 @@ namespace EVRALIX.EE
         /// </summary>
         private Parameter GetSelectedParameter()
         {
-            if (GetSelectedGroup() != EVRALIX.Common.Enums.Group.CLASS)
+            if (GetSelectedGroup() != EVRALIX.Common.Enums.Group.EFDCArrays)
                 return (Parameter)cbxParameters.SelectedItem;
-            return m_model.GetParameter(Parameters.Arrays);
+            return m_model.GetParameter(Parameters.EFDCArrays);
         }
 
         /// <summary>
@@ -413,7 +413,7 @@ namespace EVRALIX.EE
             float value = 0;
             if (cbxCompareOptions.SelectedIndex >= 0)
                 m_kind = (ComposeType)cbxCompareOptions.SelectedIndex;
-            if (m_par.Group == Common.Enums.Group.WC)
+            if (m_par.Group == Common.Enums.Group.WaterQuality)
             {
                 m_layer.DOCutoff = Utilities.ParseFltSafe(txtDOCutoff.Text, m_layer.DOCutoff);
                 // As in adding, the cutoff parsed here is replaced by GetWQOpt unless anoxic
@@ -437,7 +437,7 @@ namespace EVRALIX.EE
             }
             else
                 m_layer.Level = 0f;
-            if (m_par.ID == Parameters.SED_LATERAL || m_par.ID == Parameters.SND_LATERAL)
+            if (m_par.ID == Parameters.WSER || m_par.ID == Parameters.ASER)
             {
                 m_layer.ClassOption = cbxSeries.SelectedIndex;
                 m_layer.LayerOption = cbxSeriesParams.SelectedIndex;
@@ -720,13 +720,13 @@ namespace EVRALIX.EE
                 default:
                     // Sediment names replace any "Avg Cells" prefix, and the helper may change
                     // ClassOption through ref.
-                    if (layer.Parameter.Group == Common.Enums.Group.SEDIMENT) // layer option must be 2D option , bed parameter will assign bed index
+                    if (layer.Parameter.Group == Common.Enums.Group.SedimentBed) // layer option must be 2D option , bed parameter will assign bed index
                     {   int clsOpt = layer.ClassOption;
                         lyrName = VerticalAggregation.SedimentLayerName(m_model, layer.Parameter, m_model.KB,
                             layer.LayerOption, ref clsOpt, layer.Level, bVPTS || (!bVPTS && par.Layers <= 1)); layer.ClassOption = clsOpt; }
-                    else if (par.Group == Common.Enums.Group.BEDSTRATA)
+                    else if (par.Group == Common.Enums.Group.SedimentDiagenesis)
                         lyrName += par.Name + $", {cbxSedSD.Text}";
-                    else if (par.Group == Common.Enums.Group.HYDRO_OUTPUT || par.Group == Common.Enums.Group.WC || par.Group == Common.Enums.Group.GP)
+                    else if (par.Group == Common.Enums.Group.WaterColumn || par.Group == Common.Enums.Group.WaterQuality || par.Group == Common.Enums.Group.Velocities)
                     {
                         if ((int) par.ID == 1003 && layer.ClassOption > 0) // dye with sorbed dye in array [][][]
                         {
@@ -760,7 +760,7 @@ namespace EVRALIX.EE
         /// </summary>
         private Group GetSelectedGroup()
         {
-            EVRALIX.Common.Enums.Group grp = Group.GRID;
+            EVRALIX.Common.Enums.Group grp = Group.Bottom;
             if (cbxGroups.SelectedItem != null && cbxGroups.Items.Count > 0)
             {
                 try
@@ -770,7 +770,7 @@ namespace EVRALIX.EE
                 }
                 catch
                 {
-                    grp = Group.GRID;
+                    grp = Group.Bottom;
                 }
             }
             return grp;

@@ -104,7 +104,7 @@ namespace EVRALIX.EE
 
         // Custom arrays are keyed by their index in ListArray, not by a running count, because
         // only some arrays are kept. The selected value therefore indexes straight into ListArray.
-        if (gp == Common.Enums.Group.CUS50)
+        if (gp == Common.Enums.Group.EFDCArrays)
         {
           var parms = new Dictionary<int, string>();
 
@@ -142,7 +142,7 @@ namespace EVRALIX.EE
         cbxParameters.DataSource = null;
       }
 
-      cbxParameters.GetAbbrWidth(gp == Common.Enums.Group.WC);
+      cbxParameters.GetAbbrWidth(gp == Common.Enums.Group.WaterQuality);
     }
 
     private void cbxLayerOpt_SelectedIndexChanged_1(object sender, EventArgs e)
@@ -161,8 +161,8 @@ namespace EVRALIX.EE
         case Common.Enums.Group.GCBalance:
         case Common.Enums.Group.Sediment:
         case Common.Enums.Group.Spreadsheet:
-        case Common.Enums.Group.WC:
-        case Common.Enums.Group.CUS50:
+        case Common.Enums.Group.WaterQuality:
+        case Common.Enums.Group.EFDCArrays:
           // Sediment falls through to the bed-option test even when a WCOption is selected. Other
           // groups stop at the break once a water-column option has been handled.
           if (gp != Common.Enums.Group.Sediment && cbxLayerOpt.SelectedValue is EVRALIX.EFDC.WCOption)

@@ -619,31 +619,31 @@ namespace EVRALIX.EE
             // surface.
             switch (group)
             {
-                case Common.Enums.Group.Group_11_Salinity:
-                case Common.Enums.Group.Group_17_Inorganic_Carbon:
-                case Common.Enums.Group.Group_12_Eutrophication_1:
-                case Common.Enums.Group.Group_6_Temperature:
-                case Common.Enums.Group.Group_16_Eutrophication_2:
-                case Common.Enums.Group.Group_28_Selenium:
+                case Common.Enums.Group.WaterColumn:
+                case Common.Enums.Group.WaterQuality:
+                case Common.Enums.Group.Thermal:
+                case Common.Enums.Group.Hydrodynamics:
+                case Common.Enums.Group.LPT:
+                case Common.Enums.Group.EFDCArrays:
                     Dictionary<WCOption, string> dic = new Dictionary<WCOption, string>();
-                    dic.Add(WCOption.All, Common.Utilities.GetDescription(WCOption.All));
-                    dic.Add(WCOption.Surface, Common.Utilities.GetDescription(WCOption.Surface));
-                    dic.Add(WCOption.Bottom, Common.Utilities.GetDescription(WCOption.Bottom));
-                    dic.Add(WCOption.Average, Common.Utilities.GetDescription(WCOption.Average));
-                    dic.Add(WCOption.Fixed, Common.Utilities.GetDescription(WCOption.Fixed));
+                    dic.Add(WCOption.DepthAveraged, Common.Utilities.GetDescription(WCOption.DepthAveraged));
+                    dic.Add(WCOption.SpecificLayer, Common.Utilities.GetDescription(WCOption.SpecificLayer));
+                    dic.Add(WCOption.FixedDepth, Common.Utilities.GetDescription(WCOption.FixedDepth));
+                    dic.Add(WCOption.FixedElevation, Common.Utilities.GetDescription(WCOption.FixedElevation));
+                    dic.Add(WCOption.BotLay, Common.Utilities.GetDescription(WCOption.BotLay));
                     cbxLayerOpt.DataSource = new BindingSource( dic, null);
                     break;
-                case Common.Enums.Group.Group_13_SedimentDiagenesis:
+                case Common.Enums.Group.SedimentBed:
                     Dictionary<BedOption, string> dic3 = new Dictionary<BedOption, string>();
-                    dic3.Add(BedOption.Layers1_NSDL, Common.Utilities.GetDescription(BedOption.Layers1_NSDL));
-                    dic3.Add(BedOption.Layers1_NSDM, Common.Utilities.GetDescription(BedOption.Layers1_NSDM));
-                    dic3.Add(BedOption.Layers6_KBT, Common.Utilities.GetDescription(BedOption.Layers6_KBT));
+                    dic3.Add(BedOption.SpecificLayer, Common.Utilities.GetDescription(BedOption.SpecificLayer));
+                    dic3.Add(BedOption.AllLays, Common.Utilities.GetDescription(BedOption.AllLays));
+                    dic3.Add(BedOption.TopLay, Common.Utilities.GetDescription(BedOption.TopLay));
                     cbxLayerOpt.DataSource = new BindingSource(dic3, null);
                     break;
-                case Common.Enums.Group.Group_7_DyeArrivalTime:
+                case Common.Enums.Group.Velocities:
                     Dictionary<WCOption, string> dic4 = new Dictionary<WCOption, string>();
-                    dic4.Add(WCOption.All, Common.Utilities.GetDescription(WCOption.All));
-                    dic4.Add(WCOption.Surface, Common.Utilities.GetDescription(WCOption.Surface));
+                    dic4.Add(WCOption.DepthAveraged, Common.Utilities.GetDescription(WCOption.DepthAveraged));
+                    dic4.Add(WCOption.SpecificLayer, Common.Utilities.GetDescription(WCOption.SpecificLayer));
                     cbxLayerOpt.DataSource = new BindingSource(dic4, null);
                     break;
             }

@@ -53,7 +53,6 @@ namespace EVRALIX.EFDC
         [Description("Depth Average")] Surface = DepthAveraged,
         [Description("Withdrawal/Return")] Bottom = WithdrawalReturn,
         [Description("Depth Average")] Average = DepthAveraged,
-        [Description("Fixed Depth")] Fixed = FixedDepth,
         [Description("By Layer")] Specify = SpecificLayer,
         [Description("Fixed Depth")] SpecifyDepth = FixedDepth,
         [Description("Fixed Elevation")] SpecifyElevation = FixedElevation,
