@@ -102,10 +102,10 @@ namespace EVRALIX.EE
                     unitName = "10⁶m³";
                     volUnits = new UnitVolumeMillionCubicMeter();
                     break;
-                case Parameters.SAL:
+                case Parameters.Salinity:
                     partName = "Salinity";
                     break;
-                case Parameters.TEM:
+                case Parameters.Temperature:
                     partName = "Temperature";
                     conv = 1; // deg - m3/sec
                     unitName = "m³×°C";
@@ -119,7 +119,7 @@ namespace EVRALIX.EE
                         className = (model.TracerModule?.Classes != null && clsId > 0 && clsId <= model.TracerModule.Classes.Count) ? model.TracerModule.Classes[clsId - 1].Name : "";
                         break;
                     }
-                case Parameters.TSS:
+                case Parameters.SEDBEDO:
                     partName = "Total Sediments";
                     break;
                 case Parameters.COH:
@@ -861,12 +861,12 @@ namespace EVRALIX.EE
                 case Parameters.WAT:
                     conv = 1.0e-6; // m3/sec => 10^6 m3/sec
                     return conv;
-                case Parameters.SAL:
-                case Parameters.TEM:
+                case Parameters.Salinity:
+                case Parameters.Temperature:
                     // Salinity starts at 1e-3 and temperature at 1, then each step from tons to
                     // grams multiplies by 1e3. Salinity gives 1e-3, 1 or 1000, and temperature
                     // gives 1, 1e3 or 1e6.
-                    conv = parId == Parameters.SAL ? 1e-3 : 1; // (psu|deg)-m3/sec
+                    conv = parId == Parameters.Salinity ? 1e-3 : 1; // (psu|deg)-m3/sec
                     switch (unitOpts)
                     {
                         case 0: // ton-m3/sec
@@ -888,7 +888,7 @@ namespace EVRALIX.EE
                 case Parameters.COH: // Cohesive sediment
                 case Parameters.NCO: // Non cohesive sediment
                 case Parameters.TRC: // Tracers
-                case Parameters.TSS: // Total suspended sediment
+                case Parameters.SEDBEDO: // Total suspended sediment
                 case Parameters.DOX: // Dissolved oxygen
                 case Parameters.TAM: // Ammonia
                 case Parameters.FCB: // Fecal Coliform Bacteria
@@ -1550,10 +1550,10 @@ namespace EVRALIX.EE
                                 // Water counts the flow itself, so its concentration is 1.
                                 flowConc = 1;
                                 break;
-                            case Parameters.SAL:
+                            case Parameters.Salinity:
                                 flowConc = bg.Options.ConstantConcentration.Salinity;
                                 break;
-                            case Parameters.TEM:
+                            case Parameters.Temperature:
                                 flowConc = bg.Options.ConstantConcentration.Temperature;
                                 break;
                             case Parameters.TRC:
@@ -1563,7 +1563,7 @@ namespace EVRALIX.EE
                                     flowConc = bg.Options.ConstantConcentration.Tracers[clsId - 1];
                                 }
                                 break;
-                            case Parameters.TSS:
+                            case Parameters.SEDBEDO:
                                 flowConc = 0;
                                 // Total sediment sums the constant concentrations of every
                                 // cohesive and non-cohesive class.
@@ -1785,11 +1785,11 @@ namespace EVRALIX.EE
                                 Interpolate(model, bcdata, null as List<DataSeries>, 0, 0, times, ref allValues, time1,
                                     time2, flowFract, botC, topC, botKl, KC, true, DZCK, bcType: (int) bg.Type);
                                 break;
-                            case Parameters.SAL:
+                            case Parameters.Salinity:
                                 Interpolate(model, bcdata, model.SSER, group[SeriesKey.Salinity], clsId, times, ref allValues, time1,
                                     time2, flowFract, botC, topC, botKl, KC, false, DZCK, bcType: (int) bg.Type);
                                 break;
-                            case Parameters.TEM:
+                            case Parameters.Temperature:
                                 Interpolate(model, bcdata, model.TSER, group[SeriesKey.Temperature], clsId, times, ref allValues, time1,
                                     time2, flowFract, botC, topC, botKl, KC, false, DZCK, bcType: (int) bg.Type);
                                 break;
@@ -1797,7 +1797,7 @@ namespace EVRALIX.EE
                                 Interpolate(model, bcdata, model.TracerModule.DataSeries, group[SeriesKey.Tracer], clsId, times, ref allValues, time1,
                                     time2, flowFract, botC, topC, botKl, KC, false, DZCK, bcType: (int) bg.Type);
                                 break;
-                            case Parameters.TSS:
+                            case Parameters.SEDBEDO:
                                 // Total sediment adds the cohesive series and then the
                                 // non-cohesive series into the same allValues.
                                 Interpolate(model, bcdata, model.SDSER, group[SeriesKey.Cohesive], clsId, times, ref allValues, time1,

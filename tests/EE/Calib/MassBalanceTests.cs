@@ -82,5 +82,73 @@ namespace EVRALIX.Tests.EE.Calib
             }
             finally { Directory.Delete(folder, true); }
         }
+
+        // Salinity is balanced under the quantity the model registers for it (its part name and
+        // its psu-to-ton scale): the report is a salinity balance, not an unnamed one.
+        [Test]
+        public void TheSalinityBalanceIsComputedAsSalinity()
+        {
+            int n = 4, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 100 * i; y[i, j] = 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var model = new Model(new DateTime(2020, 1, 1));
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            model.Grid = grid;
+            grid.Model = model;
+            int lc = grid.LC, kc = grid.KC;
+            foreach (var c in grid.Cells) if (c != null) c.DZC = new float[] { 1f };
+
+            string folder = Path.Combine(Path.GetTempPath(), "ee-massbalance-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                using (var w = new BinaryWriter(File.Create(Path.Combine(folder, FileOut.Out_WS))))
+                {
+                    w.Write(8400); w.Write(24); w.Write(20 + 4 * lc); w.Write(grid.IC); w.Write(grid.JC); w.Write(lc);
+                    for (int t = 0; t < 2; t++) { w.Write(0); w.Write(0.5 + t); w.Write(30f); w.Write(1); for (int l = 0; l < lc; l++) w.Write(2f); }
+                }
+                using (var w = new BinaryWriter(File.Create(Path.Combine(folder, FileOut.Out_VEL))))
+                {
+                    w.Write(8400); w.Write(36 + 16 * (lc + 3)); w.Write(16 + 12 * lc); w.Write(0); w.Write(lc);
+                    w.Write(grid.IC); w.Write(grid.JC); w.Write(kc); w.Write(lc);
+                    for (int i = 0; i < 4 * (lc + 3); i++) w.Write(0f);
+                }
+                // The water-column output with salinity transported (its header, and two snapshots).
+                using (var w = new BinaryWriter(File.Create(Path.Combine(folder, FileOut.Out_WC))))
+                {
+                    w.Write(8400); w.Write(112); w.Write(8 + 4 * lc + 4 * lc * kc); w.Write(0); w.Write(lc * kc);
+                    w.Write(grid.IC); w.Write(grid.JC); w.Write(kc); w.Write(1); w.Write(lc);
+                    w.Write(1); for (int i = 0; i < 6; i++) w.Write(0);
+                    for (int i = 0; i < 7; i++) w.Write(0);
+                    w.Write(0f); w.Write(0); w.Write(0); w.Write(0);
+                    for (int t = 0; t < 2; t++) { w.Write(0.5 + t); for (int l = 0; l < lc; l++) w.Write(0f); for (int l = 0; l < lc * kc; l++) w.Write(10f); }
+                }
+                model.WorkPath = folder;
+                model.SaltModule.Enabled = true;
+                new ModelManager().Add(model);
+                model.CheckOutput();
+
+                using (var frm = new frmMassBalance(null, model))
+                {
+                    var cbx = (ComboBox)Find(frm, "cbxParam");
+                    cbx.SelectedIndex = 1;
+                    Assert.That(cbx.Text, Is.EqualTo("Salinity"));
+                    Find(frm, "txtTimeBegin").Text = "0.5";
+                    Find(frm, "txtTimeEnd").Text = "1.5";
+                    ((CheckBox)Find(frm, "chkPlotTS")).Checked = false;
+
+                    var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                    object opt = typeof(frmMassBalance).GetMethod("PreComputeMassBalance", flags).Invoke(frm, null);
+                    var args = new DoWorkEventArgs(opt);
+                    typeof(frmMassBalance).GetMethod("ComputeMassBalance", flags)
+                        .Invoke(frm, new object[] { new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true }, args });
+
+                    Assert.That((string)args.Result, Does.Contain("<h1>Salinity Mass Balance</h1>"));
+                }
+            }
+            finally { Directory.Delete(folder, true); }
+        }
     }
 }
