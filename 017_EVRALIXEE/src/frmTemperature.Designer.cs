@@ -104,8 +104,10 @@ namespace EVRALIX.EE
             SuspendLayout();
             btnCancel.Name = "btnCancel";
             btnCancel.Text = "Cancel";
+            btnCancel.DialogResult = DialogResult.Cancel;
             btnOK.Name = "btnOK";
             btnOK.Text = "OK";
+            btnOK.DialogResult = DialogResult.OK;
             tabControlTemp.Name = "tabControlTemp";
             tabPageEvap.Name = "tabPageEvap";
             tabPageEvap.Text = "Evap";
