@@ -29,8 +29,8 @@ namespace EVRALIX.Tests.EE.Calib
         private static Control Find(Form form, string name) => form.Controls.Find(name, true)[0];
 
         // Six cells of 100 m x 100 m, one layer; EE_WS.OUT with the depth of every cell at days 0.5
-        // and 1.5, and EE_VEL.OUT with its header only (the window lists its constituents only when
-        // velocities were written too).
+        // and 1.5, and EE_VEL.OUT with still water at the same times (the window lists its constituents
+        // only when velocities were written too).
         private Model SmallModel(Func<int, int, float> depth, Action<BinaryWriter, Grid> writeWC = null)
         {
             int n = 4, m = 3;
@@ -59,6 +59,11 @@ namespace EVRALIX.Tests.EE.Calib
                 w.Write(8400); w.Write(36 + 16 * (lc + 3)); w.Write(16 + 12 * lc); w.Write(0); w.Write(lc);
                 w.Write(grid.IC); w.Write(grid.JC); w.Write(grid.KC); w.Write(lc);
                 for (int i = 0; i < 4 * (lc + 3); i++) w.Write(0f);
+                for (int t = 0; t < 2; t++)
+                {
+                    w.Write(0); w.Write(0.5 + t); w.Write(0);
+                    for (int i = 0; i < 3 * lc; i++) w.Write(0f);
+                }
             }
             if (writeWC != null)
                 using (var w = new BinaryWriter(File.Create(Path.Combine(folder, FileOut.Out_WC))))
