@@ -72,7 +72,8 @@ namespace EVRALIX.Tests.EE.Data
                 if (form == null) return;
                 timer.Stop();
                 drive(form);
-                if (form.Visible) form.DialogResult = DialogResult.Cancel;
+                // A dialog the drive left open is closed, so a failed step cannot hang the test.
+                if (form.DialogResult == DialogResult.None) form.DialogResult = DialogResult.Cancel;
             };
             timer.Start();
             return timer;
