@@ -19,6 +19,11 @@ namespace EVRALIX.EE
 
         public float[] Values { get; private set; }
 
+        /// <summary>The value assigned, and to how many cells.</summary>
+        public float Value => (float)nudValue.Value;
+
+        public int Count => Values?.Length ?? 0;
+
         public frmAssignCells(Model model, string title, string caption, float defaultValue)
         {
             m_model = model;
