@@ -422,8 +422,8 @@ namespace EVRALIX.EE
             EVRALIX.Common.Utilities.SetControlCenter(this, frmPlot);
 
             SetChildForm(frmPlot);
-            // Shown modally even though it is registered as a child form.
-            frmPlot.ShowDialog(this);
+            // Shown as a child form (an MDI child cannot be shown modally).
+            frmPlot.Show();
         }
 
         //About Box

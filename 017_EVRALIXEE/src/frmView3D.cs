@@ -118,7 +118,7 @@ namespace EVRALIX.EE
         private ToolStripSeparator toolStripSeparator48;
         private ToolStripButton btnClip3D;
         private ToolStripButton btnRotateZ;
-        private ToolStripButton btnComments3D;
+        private ToolStripButton btnComments3D = new ToolStripButton { Text = "Comments", DisplayStyle = ToolStripItemDisplayStyle.Image };
         private ToolStripButton btnOpenLayout;
         private ToolStripButton btnSaveLayout;
         private ToolStripStatusLabel toolStripStatusLabel1;
@@ -139,6 +139,7 @@ namespace EVRALIX.EE
             m_model = model;
             InitializeComponent();
             Icons.ApplyDialogIcon(this);
+            tspView3D.Items.Insert(tspView3D.Items.IndexOf(btnRotateZ) + 1, btnComments3D); btnComments3D.Click += btnComments3D_Click; // the designer names no Comments button
             Icons.Bind(this, new (Component, string)[]
             {
                 (btnOpenLayout, "folder-open"),
