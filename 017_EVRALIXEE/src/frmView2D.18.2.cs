@@ -115,6 +115,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater
 		btn2DHOtherControls = new System.Windows.Forms.ToolStripMenuItem();
 		btnRoseFrame = new System.Windows.Forms.ToolStripMenuItem();
 		btnMeasure = new System.Windows.Forms.ToolStripButton();
+		btnComments = new System.Windows.Forms.ToolStripButton();
 		btnView2DHSettings = new System.Windows.Forms.ToolStripButton();
 		timeControl1 = new EVRALIX.Controls.TimeControl();
 		toolStripLabel1 = new System.Windows.Forms.ToolStripLabel();
@@ -414,7 +415,7 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater
 		// 
 		tspView2D.Dock = System.Windows.Forms.DockStyle.None;
 		tspView2D.ImageScalingSize = new System.Drawing.Size(20, 20);
-		tspView2D.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { btnOpenLayout, btnSaveLayout, btnGraphics, btn2DHLayerControl, toolStripSeparator10, btn2DHZoomExtent, btn2DHZoomPrev, btn2DHZoomRect, btn2DHPan, toolStripSeparator31, btn2DHPolyTool, toolStripSeparator11, btn2DHSelect, btn2DHCellEdit, toolStripSeparator12, btn2DHGeneralStatistics, toolStripSeparator16, toolStripDropDownButton1, btnMeasure, btnView2DHSettings });
+		tspView2D.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { btnOpenLayout, btnSaveLayout, btnGraphics, btn2DHLayerControl, toolStripSeparator10, btn2DHZoomExtent, btn2DHZoomPrev, btn2DHZoomRect, btn2DHPan, toolStripSeparator31, btn2DHPolyTool, toolStripSeparator11, btn2DHSelect, btn2DHCellEdit, toolStripSeparator12, btn2DHGeneralStatistics, toolStripSeparator16, toolStripDropDownButton1, btnMeasure, btnComments, btnView2DHSettings });
 		tspView2D.Location = new System.Drawing.Point(2, 0);
 		tspView2D.Margin = new System.Windows.Forms.Padding(0, 2, 2, 2);
 		tspView2D.Name = "tspView2D";
@@ -980,6 +981,14 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater
 		btnMeasure.Size = new System.Drawing.Size(24, 24);
 		btnMeasure.Text = "Measurement Tool";
 		btnMeasure.Click += btnMeasure_Click;
+		// 
+		// btnComments
+		// 
+		btnComments.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+		btnComments.Name = "btnComments";
+		btnComments.Size = new System.Drawing.Size(24, 24);
+		btnComments.Text = "Comments";
+		btnComments.Click += btnComments_Click;
 		// 
 		// btnView2DHSettings
 		// 

@@ -28,6 +28,7 @@ namespace EVRALIX.Tests.EE
         IDialogService m_saved;
         frmMain m_main;
         frmView2D m_view;
+        System.Windows.Forms.Form m_owner;
 
         [SetUp]
         public void OpenPlanView()
@@ -67,9 +68,11 @@ namespace EVRALIX.Tests.EE
 
             m_main = new frmMain();
             m_main.LoadModel(new Model(DateTime.Today), m_folder);
-            // New 2DH View: the view on the main window's models, shown so that its GL surface
-            // loads and the default layers are added.
-            m_view = new frmView2D(m_main, m_main.Manager);
+            // New 2DH View on the main window's models. The main window is never shown (its Load
+            // runs the licence check), so the view stands on a plain owner instead of being its MDI
+            // child; shown, its GL surface loads and the default layers are added.
+            m_owner = new System.Windows.Forms.Form();
+            m_view = new frmView2D(m_owner, m_main.Manager);
             m_view.Show();
             System.Windows.Forms.Application.DoEvents();
         }
@@ -78,6 +81,7 @@ namespace EVRALIX.Tests.EE
         public void Close()
         {
             m_view?.Dispose();
+            m_owner?.Dispose();
             m_main?.Dispose();
             DialogService.Impl = m_saved;
             Directory.Delete(m_folder, true);
