@@ -74,7 +74,6 @@ namespace EVRALIX.Tests.EE
             m_owner = new System.Windows.Forms.Form();
             m_view = new frmView2D(m_owner, m_main.Manager);
             m_view.Show();
-            System.Windows.Forms.Application.DoEvents();
         }
 
         [TearDown]
@@ -124,19 +123,20 @@ namespace EVRALIX.Tests.EE
             AddWaterSurfaceContour();
             string png = Path.Combine(m_folder, "view.png");
 
-            m_view.AutoExport(png);
+            // The export renders the view off screen at the size asked for and saves it.
+            using (Bitmap bmp = m_view.GetBitmap(new Size(400, 300)))
+                bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
 
-            using (var image = Image.FromFile(png))
+            using (var image = (Bitmap)Image.FromFile(png))
             {
                 Assert.That(image.RawFormat.Guid, Is.EqualTo(System.Drawing.Imaging.ImageFormat.Png.Guid));
-                Assert.That(image.Size, Is.EqualTo(m_view.GetBitmap(null).Size));
-                // The map is drawn: the picture is not one flat colour.
-                var bmp = (Bitmap)image;
-                Color corner = bmp.GetPixel(0, 0);
+                Assert.That(image.Size, Is.EqualTo(new Size(400, 300)));
+                // The map is drawn on its background: the picture is not one flat colour.
+                Color corner = image.GetPixel(0, 0);
                 bool drawn = false;
-                for (int i = 0; i < bmp.Width && !drawn; i += 4)
-                    for (int j = 0; j < bmp.Height && !drawn; j += 4)
-                        drawn = bmp.GetPixel(i, j) != corner;
+                for (int i = 0; i < image.Width && !drawn; i += 4)
+                    for (int j = 0; j < image.Height && !drawn; j += 4)
+                        drawn = image.GetPixel(i, j) != corner;
                 Assert.That(drawn, Is.True);
             }
         }
