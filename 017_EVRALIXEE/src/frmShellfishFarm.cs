@@ -594,7 +594,10 @@ public class frmShellfishFarm : frmBase
                 }
 
             }
+            // Mono's grid throws autosizing columns while a data source adds them: the mode is set again once bound.
+            this.dgvZones.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
             this.dgvZones.DataSource = zoneData;
+            this.dgvZones.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.DisplayedCells;
             // Widths cover the three fixed columns plus one per species.
             for (int i = 0; i < this.m_module.NSF + 3; i++)
             {
@@ -651,7 +654,9 @@ public class frmShellfishFarm : frmBase
 
         dgvFarmPosition.Columns.Clear();
         var bs = new BindingSource(farmPosition, null);
+        dgvFarmPosition.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
         dgvFarmPosition.DataSource = bs;
+        dgvFarmPosition.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.DisplayedCells;
         dgvFarmPosition.Columns[0].Width = 50;
         dgvFarmPosition.Columns[1].Width = 50;
         dgvFarmPosition.Columns[2].Width = 50;
@@ -711,7 +716,9 @@ public class frmShellfishFarm : frmBase
             }
         }
 
+        this.dgvHarvTimes.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
         this.dgvHarvTimes.DataSource = dtH;
+        this.dgvHarvTimes.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.DisplayedCells;
         this.dgvHarvTimes.Columns[0].Width = 100;
     }
 
@@ -746,6 +753,7 @@ public class frmShellfishFarm : frmBase
         // The previous Columns.Clear also removes the "Edit" button column added at the end of
         // this method. Without it, each rebind would add another button column.
         var bs = new BindingSource(harvestRates, null);
+        this.dgvHarvRates.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
         this.dgvHarvRates.DataSource = bs;
         // Set the column widths
         this.dgvHarvRates.Columns[0].Width = 50;
@@ -760,6 +768,7 @@ public class frmShellfishFarm : frmBase
             UseColumnTextForButtonValue = true
         };
         this.dgvHarvRates.Columns.Add(dataGridViewButtonColumn);
+        this.dgvHarvRates.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.DisplayedCells;
         // Make the L, I and J columns read-only
         dataColumn.ReadOnly = true;
         dataColumn2.ReadOnly = true;
