@@ -93,7 +93,7 @@ namespace EVRALIX.EE
         protected EVRALIX.Common.Enums.Group m_group;
         bool loadedTime;
         public double[] TimeArray;
-        protected BindingList<SelCell> m_bsCells;
+        protected BindingList<SelCell> m_bsCells = new BindingList<SelCell>();
         private List<SelCell> SelCells;
         protected BindingSource m_celldatasource;
         public bool is2DVPlot;
