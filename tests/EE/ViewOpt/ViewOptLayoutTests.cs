@@ -3,7 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Collections.Generic;
 using EVRALIX.Common.Enums;
+using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Controls;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
@@ -19,6 +21,30 @@ namespace EVRALIX.Tests.EE
     public class ViewOptLayoutTests
     {
         private const string Layout2D = "2D Layout (*.2dl)|*.2dl|All Files (*.*)|*.*";
+
+        // Messages the dialogs show are recorded instead (a failed save or load says so in one).
+        private sealed class Recorder : IDialogService
+        {
+            public readonly List<string> Shown = new List<string>();
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null)
+            {
+                Shown.Add(text);
+                return MsgResult.Ok;
+            }
+        }
+
+        private IDialogService m_saved;
+        private Recorder m_messages;
+
+        [SetUp]
+        public void RecordMessages()
+        {
+            m_saved = DialogService.Impl;
+            DialogService.Impl = m_messages = new Recorder();
+        }
+
+        [TearDown]
+        public void RestoreMessages() => DialogService.Impl = m_saved;
 
         private static Model SmallModel()
         {
@@ -45,7 +71,8 @@ namespace EVRALIX.Tests.EE
             manager = new ModelManager();
             manager.Add(model);
             var view = new frmView2D(new Form(), manager);
-            view.CreateControl();
+            // Shown, so that its GL surface has a context to redraw in.
+            view.Show();
             return view;
         }
 
@@ -106,6 +133,7 @@ namespace EVRALIX.Tests.EE
                         Click(save, "btnOK_Click");
                     }
                 }
+                Assert.That(m_messages.Shown, Is.Empty);
                 Assert.That(File.Exists(path), Is.True);
 
                 using (var view = PlanView(model, out _))
