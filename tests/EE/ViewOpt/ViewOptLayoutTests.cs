@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -18,7 +17,7 @@ namespace EVRALIX.Tests.EE
     // view's layers; a 2D layout saved with SaveLayoutDialog and loaded with LoadLayoutDialog into
     // another view brings those layers back.
     [TestFixture]
-    public class ViewOptLayoutTests
+    public partial class ViewOptLayoutTests
     {
         private const string Layout2D = "2D Layout (*.2dl)|*.2dl|All Files (*.*)|*.*";
 
@@ -113,45 +112,6 @@ namespace EVRALIX.Tests.EE
                 Assert.That(layer.DisplayMode, Is.EqualTo(CellIndices.ShowIJ));
                 Assert.That(layer.SkipI, Is.EqualTo(2));
                 Assert.That(view.SelectedLayer, Is.SameAs(layer));
-            }
-        }
-
-        [Test]
-        public void ALayoutSavedFromOnePlanViewAndLoadedIntoAnotherBringsItsLayersBack()
-        {
-            Model model = SmallModel();
-            string path = Path.Combine(Path.GetTempPath(), "viewopt-" + Guid.NewGuid().ToString("N") + ".2dl");
-            try
-            {
-                using (var view = PlanView(model, out var manager))
-                {
-                    AddCellIndexLayer(view, manager, model);
-                    using (var save = new SaveLayoutDialog(view, model, Layout2D))
-                    {
-                        save.CreateControl();
-                        Field<TextBox>(save, "txtPath").Text = path;
-                        Click(save, "btnOK_Click");
-                    }
-                }
-                Assert.That(m_messages.Shown, Is.Empty);
-                Assert.That(File.Exists(path), Is.True);
-
-                using (var view = PlanView(model, out _))
-                {
-                    using (var load = new LoadLayoutDialog(view, model, Layout2D, false))
-                    {
-                        load.CreateControl();
-                        Field<TextBox>(load, "txtPath").Text = path;
-                        Click(load, "btnOK_Click");
-                    }
-                    var layer = view.LayerManager.Layers.OfType<EE_CellIndices>().Single();
-                    Assert.That(layer.DisplayMode, Is.EqualTo(CellIndices.ShowIJ));
-                    Assert.That(layer.SkipI, Is.EqualTo(2));
-                }
-            }
-            finally
-            {
-                if (File.Exists(path)) File.Delete(path);
             }
         }
     }
