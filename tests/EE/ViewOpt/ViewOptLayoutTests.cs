@@ -1,9 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Collections.Generic;
 using EVRALIX.Common.Enums;
+using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Controls;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
@@ -16,9 +17,33 @@ namespace EVRALIX.Tests.EE
     // view's layers; a 2D layout saved with SaveLayoutDialog and loaded with LoadLayoutDialog into
     // another view brings those layers back.
     [TestFixture]
-    public class ViewOptLayoutTests
+    public partial class ViewOptLayoutTests
     {
         private const string Layout2D = "2D Layout (*.2dl)|*.2dl|All Files (*.*)|*.*";
+
+        // Messages the dialogs show are recorded instead (a failed save or load says so in one).
+        private sealed class Recorder : IDialogService
+        {
+            public readonly List<string> Shown = new List<string>();
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null)
+            {
+                Shown.Add(text);
+                return MsgResult.Ok;
+            }
+        }
+
+        private IDialogService m_saved;
+        private Recorder m_messages;
+
+        [SetUp]
+        public void RecordMessages()
+        {
+            m_saved = DialogService.Impl;
+            DialogService.Impl = m_messages = new Recorder();
+        }
+
+        [TearDown]
+        public void RestoreMessages() => DialogService.Impl = m_saved;
 
         private static Model SmallModel()
         {
@@ -45,7 +70,8 @@ namespace EVRALIX.Tests.EE
             manager = new ModelManager();
             manager.Add(model);
             var view = new frmView2D(new Form(), manager);
-            view.CreateControl();
+            // Shown, so that its GL surface has a context to redraw in.
+            view.Show();
             return view;
         }
 
@@ -86,44 +112,6 @@ namespace EVRALIX.Tests.EE
                 Assert.That(layer.DisplayMode, Is.EqualTo(CellIndices.ShowIJ));
                 Assert.That(layer.SkipI, Is.EqualTo(2));
                 Assert.That(view.SelectedLayer, Is.SameAs(layer));
-            }
-        }
-
-        [Test]
-        public void ALayoutSavedFromOnePlanViewAndLoadedIntoAnotherBringsItsLayersBack()
-        {
-            Model model = SmallModel();
-            string path = Path.Combine(Path.GetTempPath(), "viewopt-" + Guid.NewGuid().ToString("N") + ".2dl");
-            try
-            {
-                using (var view = PlanView(model, out var manager))
-                {
-                    AddCellIndexLayer(view, manager, model);
-                    using (var save = new SaveLayoutDialog(view, model, Layout2D))
-                    {
-                        save.CreateControl();
-                        Field<TextBox>(save, "txtPath").Text = path;
-                        Click(save, "btnOK_Click");
-                    }
-                }
-                Assert.That(File.Exists(path), Is.True);
-
-                using (var view = PlanView(model, out _))
-                {
-                    using (var load = new LoadLayoutDialog(view, model, Layout2D, false))
-                    {
-                        load.CreateControl();
-                        Field<TextBox>(load, "txtPath").Text = path;
-                        Click(load, "btnOK_Click");
-                    }
-                    var layer = view.LayerManager.Layers.OfType<EE_CellIndices>().Single();
-                    Assert.That(layer.DisplayMode, Is.EqualTo(CellIndices.ShowIJ));
-                    Assert.That(layer.SkipI, Is.EqualTo(2));
-                }
-            }
-            finally
-            {
-                if (File.Exists(path)) File.Delete(path);
             }
         }
     }
