@@ -48,7 +48,9 @@ namespace EVRALIX.EFDC
 		/// The mediator.
 		/// </value>
 		public GridMediator Mediator { get; set; }
-		public virtual bool Enabled { get; set; }
+		// Switched on and off through the control data's IsActive, the flag the input files keep (as
+		// LPTModule does), so a module switched on is saved, and read back, switched on.
+		public virtual bool Enabled { get => ControlData.IsActive; set => ControlData.IsActive = value; }
 
 		protected virtual void OnClassAdded(object sender, EntityEventArgs<T> e)
 		{

@@ -2,14 +2,16 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using EVRALIX.Common;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using NUnit.Framework;
 
 namespace EVRALIX.Tests.EE
 {
-    // The modules dialog as the model control tree opens it (Modules > Modules): salinity ticked,
-    // OK pressed, the model saved by its own writer (Model.SaveASCII, as File > Save) and read back
+    // The model control form of a saved small model, and its modules dialog as the form's tree opens
+    // it (Modules > Modules): salinity ticked, OK pressed (the dialog then refreshes the control
+    // form's tree), the model saved by its own writer (Model.SaveASCII, as File > Save) and read back
     // (Model.LoadASCII, as File > Open): the input files hold the salinity module switched on.
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class ModuleSwitchTests
@@ -45,6 +47,8 @@ namespace EVRALIX.Tests.EE
                 model.SaveASCII(folder, null, null);
                 Assert.That(model.IsSalinityOn, Is.False);
 
+                IODiagnostic diag = null;
+                using (new frmModelControl(null, model, ref diag))
                 using (var frm = new frmModules(model))
                 {
                     ((CheckBox)frm.Controls.Find("chkSalinity", true)[0]).Checked = true;
