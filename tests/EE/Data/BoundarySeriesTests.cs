@@ -156,5 +156,26 @@ namespace EVRALIX.Tests.EE.Data
             Assert.That(cell.BELV, Is.EqualTo(-6.5f).Within(1e-4));
             Assert.That(model.Grid.Cell(4, 3).BELV, Is.EqualTo(-5f).Within(1e-4));
         }
+
+        // A class series (the contaminant boundary series) opened through EE_BoundaryDataEdit in
+        // frmSeries_byClass: its FullColumnSelect grid, bound before the editor is shown, shows the series' rows.
+        [Test]
+        public void AClassSeriesOpensInTheByClassEditorWithItsRows()
+        {
+            Model model = SmallModel();
+            var series = new ConcentrationDataSeries(DataSeriesType.ToxicConcentration, model.Grid.KC, 2, 1) { Name = "T1" };
+            series.RowCnt = 2; series.Times[0] = 0; series.Times[1] = 1;
+            model.TXSER.Add(series);
+            int rows = -1;
+            using (WhenShown<frmSeries_byClass>(f =>
+            {
+                var grid = (DataGridView)f.Controls.Find("dgvData", true)[0];
+                rows = grid.Rows.Count - (grid.AllowUserToAddRows ? 1 : 0);
+            }))
+            {
+                EE_BoundaryDataEdit.EditBoundaryClassDataSeries(null, model, ref model.TXSER, DataSeriesType.ToxicConcentration, 1, out bool _);
+            }
+            Assert.That(rows, Is.EqualTo(2));
+        }
     }
 }
