@@ -77,11 +77,11 @@ namespace EVRALIX.EE
             // 
             // dgvParam
             // 
-            this.dgvParam.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.DisplayedCells;
             this.dgvParam.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dgvParam.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.Column1,
             this.Column2});
+            this.dgvParam.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.DisplayedCells;
             this.dgvParam.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dgvParam.Location = new System.Drawing.Point(3, 20);
             this.dgvParam.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
