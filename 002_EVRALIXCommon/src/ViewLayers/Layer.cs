@@ -849,6 +849,9 @@ namespace EVRALIX.Common.ViewLayers
 
 		public virtual void WriteIniFile(StreamWriter fo, string Section)
 		{
+			// Each layer's section starts here: its header, then the Type that ReadIniType reads.
+			fo.WriteLine("[{0}]", Section);
+			fo.WriteLine("Type={0}", (int)m_type);
 			fo.WriteLine("Name={0}", m_name);
 			fo.WriteLine("Visible={0}", m_visible);
 			fo.WriteLine("LegendOn={0}", m_legend);
