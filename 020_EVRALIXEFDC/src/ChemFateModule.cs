@@ -29,6 +29,14 @@ namespace EVRALIX.EFDC
         public int intype; //output folder and file structure
         public int nKB; // KB of MAX in EE.INP
 
+        // Switched on and off through the control data's IsActive, the flag the input files keep (as
+        // the sediment and tracer modules do), so the module switched on is saved switched on.
+        public override bool Enabled
+        {
+            get => ControlData?.IsActive ?? false;
+            set { if (ControlData != null) ControlData.IsActive = value; }
+        }
+
         List<EVRALIX.EFDC.BoundaryConditions.ConcentrationDataSeries> TXSER;
         List<EVRALIX.EFDC.BoundaryConditions.ConcentrationDataSeries> TXDRY;
         List<EVRALIX.EFDC.BoundaryConditions.ConcentrationDataSeries> TXWET;

@@ -64,5 +64,36 @@ namespace EVRALIX.Tests.EE
             }
             finally { Directory.Delete(folder, true); }
         }
+
+        [Test]
+        public void ToxicsSwitchedOnWithSedimentsAreInTheSavedInputFiles()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-modules-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                Model model = SmallModel();
+                model.WorkPath = folder;
+                model.SaveASCII(folder, null, null);
+
+                IODiagnostic diag = null;
+                using (new frmModelControl(null, model, ref diag))
+                using (var frm = new frmModules(model))
+                {
+                    // Toxics need the sediments (the dialog enables them only with sediments on).
+                    ((CheckBox)frm.Controls.Find("chkSediment", true)[0]).Checked = true;
+                    ((CheckBox)frm.Controls.Find("chkToxics", true)[0]).Checked = true;
+                    frm.GetType().GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(frm, new object[] { frm, EventArgs.Empty });
+                }
+                model.SaveASCII(folder, null, null);
+
+                var loaded = new Model(DateTime.Today) { WorkPath = folder };
+                loaded.SetEFDC_Type();
+                loaded.LoadASCII(folder, null, null, true);
+                Assert.That(loaded.ChemFate.Enabled, Is.True);
+            }
+            finally { Directory.Delete(folder, true); }
+        }
     }
 }
