@@ -221,6 +221,8 @@ namespace PelriRio
         }
         public void WriteLicense2UsersPublic()
         {
+            // Mono has no public profile (CommonDocuments is ""): there is no public copy to update.
+            if (string.IsNullOrEmpty(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments))) return;
             DirectoryInfo dir = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments));
             string publicPath = dir.Parent.FullName;
             string product = FNO.EEMS_PRODUCT;

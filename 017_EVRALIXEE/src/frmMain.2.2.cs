@@ -271,7 +271,16 @@ namespace EVRALIX.EE
             // are all skipped so the session can end without a prompt.
             if (e.CloseReason != CloseReason.WindowsShutDown)
             {
-                DialogResult dResult = DialogService.Show("Are you sure you want to exit EFDC+ Explorer?", 
+                // Without a licence the close is the licence check's refusal and is not asked. An
+                // exit made from the check's own dialogs is left to frm_Main_Load, which ends the
+                // program right after the check (Mono loses the quit of a main window closed from a
+                // dialog's message loop).
+                if (!PelriRio.LicInfo.IsActivated && m_licChecking && e.CloseReason == CloseReason.ApplicationExitCall)
+                {
+                    e.Cancel = true;
+                    return;
+                }
+                DialogResult dResult = !PelriRio.LicInfo.IsActivated ? DialogResult.Yes : DialogService.Show("Are you sure you want to exit EFDC+ Explorer?", 
                                                          this.Text, MessageBoxButtons.YesNo);
                 if (dResult == DialogResult.No)
                 {

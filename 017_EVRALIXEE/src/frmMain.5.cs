@@ -98,6 +98,8 @@ namespace EVRALIX.EE
         private void licenseManagerToolStripMenuItem_Click(object sender, EventArgs e)
         {
             frmLicMan frmLM = new frmLicMan(m_lic, false);
+            // Without a licence the dialog says so and ends the program while it is made: nothing to show.
+            if (frmLM.IsDisposed) return;
             // The title can change while the dialog is open, through this event. It is refreshed
             // again afterwards along with demo-licence controls, since the licence may have
             // changed.

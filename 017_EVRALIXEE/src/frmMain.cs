@@ -499,6 +499,7 @@ namespace EVRALIX.EE
         private readonly string m_lastGridSettingsPath = Path.Combine(Path.GetTempPath(), "EE_LastGridSettings.gridsettings");
         protected PelriRio.ActLicense m_lic = new PelriRio.ActLicense(EVRALIX.EE.Act_Program.ProdName, EVRALIX.EE.Act_Program.ProdVersion, EVRALIX.EE.Act_Program.ProdSubVersion, EVRALIX.EE.Act_Program.BetaText);
         private readonly PelriRio.LicenseStatusTransitionTracker _licenseStatusTracker = new PelriRio.LicenseStatusTransitionTracker();
+        private bool m_licChecking;     // frm_Main_Load's licence check is running (read by frm_Main_FormClosing)
         public List<EVRALIX.ChartProfile> LProfiles = new List<EVRALIX.ChartProfile>();
         public List<EVRALIX.ChartProfile> VSProfiles = new List<EVRALIX.ChartProfile>();
 
@@ -543,15 +544,19 @@ namespace EVRALIX.EE
             // The bypass flag is cleared before checking, so the check never runs with it left
             // set.
             PelriRio.ActLicense.PMCBypass = false;
+            PelriRio.Act_License.PMCBypass = false;     // the flag License Management (frmLicMan) reads
+            m_licChecking = true;
             await this.m_lic.CheckLicensing(this);
+            m_licChecking = false;
 
-            // Application.Exit closes the forms but does not stop this method. The remaining
-            // start-up steps still run after the message.
+            // Without a licence no start-up step runs after the message. Application.Exit is run
+            // once Load has returned: Mono fails on a window disposed while it is being shown.
             if (!PelriRio.LicInfo.IsActivated)
             {
                 EVRALIX.Common.SystemHelpers.DialogService.Show("The application will stop now!", this.Text, 
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
-                System.Windows.Forms.Application.Exit();
+                BeginInvoke(new Action(System.Windows.Forms.Application.Exit));
+                return;
             }
             else if (PelriRio.LicInfo.IsActivated &&
               !PelriRio.LicInfo.IsOffline && !PelriRio.LicInfo.IsDemo && !string.IsNullOrEmpty(PelriRio.LicInfo.ActivationID))
