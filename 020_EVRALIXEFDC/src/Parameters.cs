@@ -1726,7 +1726,7 @@ namespace EVRALIX.Common.Enums
         WaterSurfaceElevation = 6488,
         WqWaterDepth = 6489,
         XMR = 6490,
-        XYZCON = 6491,
+        XYZCON = VEL,
         ZBRADJ = 6492,
         ZOOPL = 6493,
         zResidual = 6494,
