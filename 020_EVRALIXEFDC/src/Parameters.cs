@@ -895,7 +895,7 @@ namespace EVRALIX.Common.Enums
         [Description("Cell Rotation")]_2DH_GRD_ROT = GridAngle,
         [Description("Bottom Elevation")]BottomElevation = Bottom_Elevation,
         CellWQV = 117,
-        Deptho = 309,
+        [Description("Water Depth")]Deptho = WaterDepth,
         HP = 310,
         HPBOT = 311,
         [Description("Amplitude")]OceanTide = TidalAmplitude,
