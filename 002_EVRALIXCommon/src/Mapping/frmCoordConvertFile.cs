@@ -830,6 +830,7 @@ namespace EVRALIX.Common.Mapping
         {
           cs = ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(Math.Abs(prjOut.Zone), prjOut.Zone > 0);
         }
+        m_layer.SetCoordSys(cs); // the points are converted above: the layer now holds them in cs, which the export keeps
         m_layer.ExportToFile(txtFileOut.Text, cs);
 
         Cursor = Cursors.Default;
