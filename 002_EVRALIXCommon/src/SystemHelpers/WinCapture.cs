@@ -41,7 +41,9 @@ namespace EVRALIX.Common.SystemHelpers
         /// </summary>
         public static Bitmap PrintWindow(IntPtr hwnd, int w = 0, int h = 0)
         {
-            GetWindowRect(hwnd, out Rect r);
+            Rect r;
+            try { GetWindowRect(hwnd, out r); }
+            catch (EntryPointNotFoundException) { return DrawWindow(Control.FromHandle(hwnd), w, h); }
             int width;
             int height;
             if (w == 0 || h == 0)
@@ -66,6 +68,35 @@ namespace EVRALIX.Common.SystemHelpers
             graphics.ReleaseHdc(hdcBitmap);
             graphics.Dispose();
             return bmp;
+        }
+
+        /// <summary>
+        /// Where user32 lacks GetWindowRect/PrintWindow (Mono), the window and its child controls
+        /// draw themselves (DrawToBitmap draws one control without its children), at the window's
+        /// size or w x h.
+        /// </summary>
+        private static Bitmap DrawWindow(Control c, int w, int h)
+        {
+            Bitmap bmp = new Bitmap(w == 0 || h == 0 ? c.Width : w, w == 0 || h == 0 ? c.Height : h, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+                DrawControl(c, g, Point.Empty);
+            return bmp;
+        }
+
+        private static void DrawControl(Control c, System.Drawing.Graphics g, Point at)
+        {
+            if (c.Width <= 0 || c.Height <= 0) return;
+            using (var b = new Bitmap(c.Width, c.Height))
+            {
+                c.DrawToBitmap(b, new Rectangle(0, 0, c.Width, c.Height));
+                g.DrawImage(b, at);
+            }
+            // Children lie in the client area, which starts past the border and title bar; the
+            // first control in the collection is the topmost, so it is drawn last.
+            Point client = c.PointToScreen(Point.Empty), outer = c.Parent == null ? c.Location : c.Parent.PointToScreen(c.Location);
+            for (int i = c.Controls.Count - 1; i >= 0; i--)
+                if (c.Controls[i].Visible)
+                    DrawControl(c.Controls[i], g, new Point(at.X + client.X - outer.X + c.Controls[i].Left, at.Y + client.Y - outer.Y + c.Controls[i].Top));
         }
 
         /// <summary>
