@@ -13,7 +13,9 @@ namespace EVRALIX.EE
     /// Dialog that edits the plain settings of parts of the model: each public field or property of
     /// a number, switch, text or choice type is a row (part, name, value), the value is edited in
     /// place, and OK writes back the values that changed and parse, then calls the refresh handler
-    /// of the model control window. Rows of a read-only part only show their values.
+    /// of the model control window. Rows of a read-only part only show their values. A list of items
+    /// (cells, devices, layers …) gets a grid of its own under the settings (AddList): one row an
+    /// item, rows added at its foot and deleted with Del; OK hands the rows' texts to the list's apply.
     /// </summary>
     public class frmFieldEditor : frmBase
     {
@@ -28,10 +30,11 @@ namespace EVRALIX.EE
             AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill
         };
         private readonly List<(object Target, MemberInfo Member)> m_rows = new List<(object, MemberInfo)>();
+        private readonly List<(DataGridView Grid, Action<List<string[]>> Apply)> m_lists = new List<(DataGridView, Action<List<string[]>>)>();
         protected readonly Panel pnlButtons = new Panel { Dock = DockStyle.Bottom, Height = 28 };
 
         /// <summary>True once OK wrote a changed value.</summary>
-        public bool IsChanged { get; private set; }
+        public bool IsChanged { get; protected set; }
 
         protected frmFieldEditor(string title, Model model, EventHandler refresh)
         {
@@ -64,7 +67,10 @@ namespace EVRALIX.EE
                 .Where(m => (m is FieldInfo f && !f.IsInitOnly) || (m is PropertyInfo p && p.CanRead && p.GetIndexParameters().Length == 0))
                 .Where(m => IsPlain(TypeOf(m)));
             if (names.Length > 0)
-                members = names.Select(n => members.FirstOrDefault(m => m.Name == n)).Where(m => m != null);
+            {
+                List<MemberInfo> all = members.ToList();
+                members = names.Select(n => all.FirstOrDefault(m => m.Name == n)).Where(m => m != null);
+            }
             foreach (MemberInfo member in members)
             {
                 int row = dgvFields.Rows.Add(part, member.Name, Format(Read(target, member)));
@@ -74,6 +80,28 @@ namespace EVRALIX.EE
                 m_rows.Add((fixedValue ? null : target, member));
             }
         }
+
+        /// <summary>Shows a list of items under the settings, one row an item (the values of columns); OK hands apply the rows (texts) as they then stand.</summary>
+        protected DataGridView AddList(string title, string[] columns, IEnumerable<object[]> rows, Action<List<string[]>> apply)
+        {
+            var grid = new DataGridView { Name = "dgvList" + m_lists.Count, Dock = DockStyle.Fill, RowHeadersVisible = false };
+            foreach (string column in columns) grid.Columns.Add("Col" + column, column);
+            // Set after the columns are added (Mono's grid throws when it is set first, with the new-row).
+            grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            foreach (object[] row in rows) grid.Rows.Add(row.Select(Format).ToArray());
+            var panel = new Panel { Dock = DockStyle.Bottom, Height = 170 };
+            panel.Controls.Add(grid);
+            panel.Controls.Add(new Label { Text = title + " (a new row at the foot; Del removes the selected rows)", Dock = DockStyle.Top, Height = 18 });
+            Controls.Add(panel);
+            Controls.SetChildIndex(panel, 1 + m_lists.Count); // under the settings and the lists before it
+            ClientSize = new System.Drawing.Size(Math.Max(ClientSize.Width, Math.Min(1000, 80 * columns.Length)), ClientSize.Height + panel.Height);
+            m_lists.Add((grid, apply));
+            return grid;
+        }
+
+        /// <summary>A number typed in a list (invariant culture), or fallback when it is empty or does not parse.</summary>
+        protected static double Number(string text, double fallback) =>
+            double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double value) ? value : fallback;
 
         /// <summary>Called after OK wrote the values back, before the refresh handler.</summary>
         protected virtual void OnApplied()
@@ -104,6 +132,12 @@ namespace EVRALIX.EE
                 {
                     // A value that does not parse keeps the setting as it was.
                 }
+            }
+            foreach ((DataGridView grid, Action<List<string[]>> apply) in m_lists)
+            {
+                grid.EndEdit();
+                apply(grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
+                    .Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value, CultureInfo.InvariantCulture)?.Trim() ?? "").ToArray()).ToList());
             }
             OnApplied();
             m_refresh?.Invoke(this, EventArgs.Empty);
