@@ -8,8 +8,9 @@ namespace EVRALIX.EE
     {
         public frmIC_Dye(EVRALIX.Common.Repositories.EntityRepository<EVRALIX.Data.InputDataModels.Tracers.TracerClass> classes, Model model, EventHandler refresh = null) : base("Dye Initial Conditions", model, refresh)
         {
+            int n = 0;
             foreach (var tracer in classes)
-                AddFields(tracer.Name, tracer.InitialConditions, false, "Icflag", "IcConstant");
+                AddFields($"[{++n}] {tracer.Name}", tracer.InitialConditions, false, "Icflag", "IcConstant");
         }
     }
 }

@@ -472,10 +472,10 @@ namespace EVRALIX.Data.InputDataModels.Tracers
         #region InitialConditions
         [UiElement("Initial Conditions", ControlType.GroupBox, 320, 300)]
         [Newtonsoft.Json.JsonProperty("initial_conditions")]
-        public InitialConditionsBase InitialConditions { get; set; }
+        public InitialConditionsBase InitialConditions { get; set; } = new();
         #endregion
 
-        protected Volatilization _volatil;
+        protected Volatilization _volatil = new();
         [Newtonsoft.Json.JsonProperty("volatilization")]
         [UiElement("Volatilization", ControlType.GroupBox,320, 100, new[] { "NonConservative" }, true)]
         public Volatilization Volatil
