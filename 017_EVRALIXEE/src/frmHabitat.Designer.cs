@@ -3,12 +3,30 @@ using System.Windows.Forms;
 namespace EVRALIX.EE
 {
     // The first commit holds no designer piece of frmHabitat: this one, written for it, creates
-    // only the controls its pieces use, in the plainest layout (the tab control as a strip at the top,
-    // the other controls in one scrolling flow panel below it), and wires the handlers its
-    // pieces define to their controls' events.
+    // the controls its pieces use and wires the handlers its pieces define to their controls'
+    // events. Layout: the Critical Limits tab (criteria ID and file, the five criteria rows in
+    // panel2: parameter, minimum, maximum, layer, series; the period in model days; the subdomain;
+    // generation; the secondary processing of results) and the Habitat Suitability tab (the same
+    // for suitability curves, rows in panel3; channel index and subdomain files; results; the
+    // channel index tool), each input with its label; OK and Cancel under the tabs.
     partial class frmHabitat
     {
-        private FlowLayoutPanel flowControls;
+        // Places c on parent at (x, y), w wide, with text when given.
+        private static void At(Control parent, Control c, int x, int y, int w, string text = null)
+        {
+            c.Location = new System.Drawing.Point(x, y);
+            c.Width = w;
+            if (text != null) c.Text = text;
+            parent.Controls.Add(c);
+        }
+
+        // A label for the input to its right or below.
+        private static Label Caption(Control parent, int x, int y, string text)
+        {
+            var label = new Label { AutoSize = true, Location = new System.Drawing.Point(x, y + 3), Text = text };
+            parent.Controls.Add(label);
+            return label;
+        }
 
         private void InitializeComponent()
         {
@@ -126,32 +144,23 @@ namespace EVRALIX.EE
             toolTipHabitatC = new ToolTip(components);
             SuspendLayout();
             btnOK.Name = "btnOK";
-            btnOK.Text = "OK";
             tabControlHabitat.Name = "tabControlHabitat";
             tabPageCLS.Name = "tabPageCLS";
-            tabPageCLS.Text = "CLS";
             txtCSubset.Name = "txtCSubset";
             cbxCellByCell.Name = "cbxCellByCell";
-            cbxCellByCell.Text = "Cell By Cell";
             cbxCellByCell.AutoSize = true;
             txtCEndDate.Name = "txtCEndDate";
             txtCStartDate.Name = "txtCStartDate";
             btnCGenerateInitialTimeSeries.Name = "btnCGenerateInitialTimeSeries";
-            btnCGenerateInitialTimeSeries.Text = "CGenerate Initial Time Series";
             cbxCSeries5.Name = "cbxCSeries5";
-            cbxCSeries5.Text = "CSeries5";
             cbxCSeries5.AutoSize = true;
             cbxCSeries4.Name = "cbxCSeries4";
-            cbxCSeries4.Text = "CSeries4";
             cbxCSeries4.AutoSize = true;
             cbxCSeries3.Name = "cbxCSeries3";
-            cbxCSeries3.Text = "CSeries3";
             cbxCSeries3.AutoSize = true;
             cbxCSeries2.Name = "cbxCSeries2";
-            cbxCSeries2.Text = "CSeries2";
             cbxCSeries2.AutoSize = true;
             cbxCSeries1.Name = "cbxCSeries1";
-            cbxCSeries1.Text = "CSeries1";
             cbxCSeries1.AutoSize = true;
             txtCLayer5.Name = "txtCLayer5";
             txtCLayer4.Name = "txtCLayer4";
@@ -175,46 +184,32 @@ namespace EVRALIX.EE
             cbxCParam1.Name = "cbxCParam1";
             txtCriteriaID.Name = "txtCriteriaID";
             btnSave.Name = "btnSave";
-            btnSave.Text = "Save";
             btnCBrowse.Name = "btnCBrowse";
-            btnCBrowse.Text = "CBrowse";
             btnLoad.Name = "btnLoad";
-            btnLoad.Text = "Load";
             tabPageHSC.Name = "tabPageHSC";
-            tabPageHSC.Text = "HSC";
             cmdBuildIJChannelIndex.Name = "cmdBuildIJChannelIndex";
-            cmdBuildIJChannelIndex.Text = "cmd Build IJChannel Index";
             grpHSecondaryProcessing.Name = "grpHSecondaryProcessing";
-            grpHSecondaryProcessing.Text = "HSecondary Processing";
+            grpHSecondaryProcessing.Text = "Secondary Processing";
             cbxHSCSecondary.Name = "cbxHSCSecondary";
             lblTvsQ.Name = "lblTvsQ";
-            lblTvsQ.Text = "Tvs Q";
             lblTvsQ.AutoSize = true;
             btnViewWUAVersusQ.Name = "btnViewWUAVersusQ";
-            btnViewWUAVersusQ.Text = "View WUAVersus Q";
             btnViewWUATimeSeries.Name = "btnViewWUATimeSeries";
-            btnViewWUATimeSeries.Text = "View WUATime Series";
             txtTvsQ.Name = "txtTvsQ";
             txtHabitatFile2.Name = "txtHabitatFile2";
             txtHabitatFile1.Name = "txtHabitatFile1";
             txtHEndDate.Name = "txtHEndDate";
             txtHStartDate.Name = "txtHStartDate";
             btnHGenerateInitialTimeSeries.Name = "btnHGenerateInitialTimeSeries";
-            btnHGenerateInitialTimeSeries.Text = "HGenerate Initial Time Series";
             cbxHSeries5.Name = "cbxHSeries5";
-            cbxHSeries5.Text = "HSeries5";
             cbxHSeries5.AutoSize = true;
             cbxHSeries4.Name = "cbxHSeries4";
-            cbxHSeries4.Text = "HSeries4";
             cbxHSeries4.AutoSize = true;
             cbxHSeries3.Name = "cbxHSeries3";
-            cbxHSeries3.Text = "HSeries3";
             cbxHSeries3.AutoSize = true;
             cbxHSeries2.Name = "cbxHSeries2";
-            cbxHSeries2.Text = "HSeries2";
             cbxHSeries2.AutoSize = true;
             cbxHSeries1.Name = "cbxHSeries1";
-            cbxHSeries1.Text = "HSeries1";
             cbxHSeries1.AutoSize = true;
             txtHLayer5.Name = "txtHLayer5";
             txtHLayer4.Name = "txtHLayer4";
@@ -233,27 +228,17 @@ namespace EVRALIX.EE
             cbxHParam1.Name = "cbxHParam1";
             txtHCriteriaID.Name = "txtHCriteriaID";
             btnHBrowse2.Name = "btnHBrowse2";
-            btnHBrowse2.Text = "HBrowse2";
             btnHSave.Name = "btnHSave";
-            btnHSave.Text = "HSave";
             btnHBrowse1.Name = "btnHBrowse1";
-            btnHBrowse1.Text = "HBrowse1";
             btnHLoad.Name = "btnHLoad";
-            btnHLoad.Text = "HLoad";
             btnViewHSCTimeSeries.Name = "btnViewHSCTimeSeries";
-            btnViewHSCTimeSeries.Text = "View HSCTime Series";
             btnViewWUVTimeSeries.Name = "btnViewWUVTimeSeries";
-            btnViewWUVTimeSeries.Text = "View WUVTime Series";
             btnViewTotalVolumeTimeSeries.Name = "btnViewTotalVolumeTimeSeries";
-            btnViewTotalVolumeTimeSeries.Text = "View Total Volume Time Series";
             btnViewParamTimeSeries.Name = "btnViewParamTimeSeries";
-            btnViewParamTimeSeries.Text = "View Param Time Series";
             txtDataFile.Name = "txtDataFile";
             btnBrowseData.Name = "btnBrowseData";
-            btnBrowseData.Text = "Browse Data";
             txtOutput.Name = "txtOutput";
             btnBrowseOutput.Name = "btnBrowseOutput";
-            btnBrowseOutput.Text = "Browse Output";
             statusStrip.Name = "statusStrip";
             toolStripStatusLabel1.Name = "toolStripStatusLabel1";
             toolStripProgressBar1.Name = "toolStripProgressBar1";
@@ -261,7 +246,6 @@ namespace EVRALIX.EE
             panel3.Name = "panel3";
             txtHSCResult.Name = "txtHSCResult";
             btnBrowseHSCResult.Name = "btnBrowseHSCResult";
-            btnBrowseHSCResult.Text = "Browse HSCResult";
             tbxStartDate.Name = "tbxStartDate";
             tbxEndDate.Name = "tbxEndDate";
             tbxSStart.Name = "tbxSStart";
@@ -274,52 +258,171 @@ namespace EVRALIX.EE
             cbxHabAvg.Name = "cbxHabAvg";
             txtData.Name = "txtData";
             lblDailyValue.Name = "lblDailyValue";
-            lblDailyValue.Text = "Daily Value";
             lblDailyValue.AutoSize = true;
             lblL.Name = "lblL";
-            lblL.Text = "L";
             lblL.AutoSize = true;
             lblDays.Name = "lblDays";
-            lblDays.Text = "Days";
             lblDays.AutoSize = true;
             btnViewDomainCIndex.Name = "btnViewDomainCIndex";
-            btnViewDomainCIndex.Text = "View Domain CIndex";
             txtCritical.Name = "txtCritical";
             btnDataLoad.Name = "btnDataLoad";
-            btnDataLoad.Text = "Data Load";
             btnRunningAverage.Name = "btnRunningAverage";
-            btnRunningAverage.Text = "Running Average";
             btnViewCell.Name = "btnViewCell";
-            btnViewCell.Text = "View Cell";
             txtL.Name = "txtL";
-            cbxCParam5.DropDownStyle = ComboBoxStyle.DropDownList;
-            cbxCParam5.Items.AddRange(new object[] { "0" });
-            cbxCParam4.DropDownStyle = ComboBoxStyle.DropDownList;
-            cbxCParam4.Items.AddRange(new object[] { "0" });
-            cbxCParam3.DropDownStyle = ComboBoxStyle.DropDownList;
-            cbxCParam3.Items.AddRange(new object[] { "0" });
-            cbxCParam2.DropDownStyle = ComboBoxStyle.DropDownList;
-            cbxCParam2.Items.AddRange(new object[] { "0" });
-            cbxCParam1.DropDownStyle = ComboBoxStyle.DropDownList;
-            cbxCParam1.Items.AddRange(new object[] { "0" });
-            cbxHParam5.DropDownStyle = ComboBoxStyle.DropDownList;
-            cbxHParam5.Items.AddRange(new object[] { "0", "1" });
-            cbxHParam4.DropDownStyle = ComboBoxStyle.DropDownList;
-            cbxHParam4.Items.AddRange(new object[] { "0", "1" });
-            cbxHParam3.DropDownStyle = ComboBoxStyle.DropDownList;
-            cbxHParam3.Items.AddRange(new object[] { "0", "1" });
-            cbxHParam2.DropDownStyle = ComboBoxStyle.DropDownList;
-            cbxHParam2.Items.AddRange(new object[] { "0", "1" });
-            cbxHParam1.DropDownStyle = ComboBoxStyle.DropDownList;
-            cbxHParam1.Items.AddRange(new object[] { "0", "1" });
-            flowControls = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true };
-            flowControls.Controls.AddRange(new Control[] { btnOK, txtCSubset, cbxCellByCell, txtCEndDate, txtCStartDate, btnCGenerateInitialTimeSeries, cbxCSeries5, cbxCSeries4, cbxCSeries3, cbxCSeries2, cbxCSeries1, txtCLayer5, txtCLayer4, txtCLayer3, txtCLayer2, txtCLayer1, txtCMaximum5, txtCMaximum4, txtCMaximum3, txtCMaximum2, txtCMaximum1, txtCMinimum5, txtCMinimum4, txtCMinimum3, txtCMinimum2, txtCMinimum1, cbxCParam5, cbxCParam4, cbxCParam3, cbxCParam2, cbxCParam1, txtCriteriaID, btnSave, btnCBrowse, btnLoad, cmdBuildIJChannelIndex, grpHSecondaryProcessing, cbxHSCSecondary, lblTvsQ, btnViewWUAVersusQ, btnViewWUATimeSeries, txtTvsQ, txtHabitatFile2, txtHabitatFile1, txtHEndDate, txtHStartDate, btnHGenerateInitialTimeSeries, cbxHSeries5, cbxHSeries4, cbxHSeries3, cbxHSeries2, cbxHSeries1, txtHLayer5, txtHLayer4, txtHLayer3, txtHLayer2, txtHLayer1, txtSuitabilityCurve5, txtSuitabilityCurve4, txtSuitabilityCurve3, txtSuitabilityCurve2, txtSuitabilityCurve1, cbxHParam5, cbxHParam4, cbxHParam3, cbxHParam2, cbxHParam1, txtHCriteriaID, btnHBrowse2, btnHSave, btnHBrowse1, btnHLoad, btnViewHSCTimeSeries, btnViewWUVTimeSeries, btnViewTotalVolumeTimeSeries, btnViewParamTimeSeries, txtDataFile, btnBrowseData, txtOutput, btnBrowseOutput, panel2, panel3, txtHSCResult, btnBrowseHSCResult, tbxStartDate, tbxEndDate, tbxSStart, tbxSEnd, txtHabCLS, txtHabSC, grpSecondaryProcessing, cbxSecondary, cbxHabAvg, txtData, lblDailyValue, lblL, lblDays, btnViewDomainCIndex, txtCritical, btnDataLoad, btnRunningAverage, btnViewCell, txtL });
-            Controls.Add(flowControls);
-            tabControlHabitat.Dock = DockStyle.Top;
-            tabControlHabitat.Height = 24;
+            btnCancel = new Button();
+            panel1 = new Panel();
+            grpHSCTool = new GroupBox();
+            foreach (ComboBox cbx in new[] { cbxCParam1, cbxCParam2, cbxCParam3, cbxCParam4, cbxCParam5, cbxHParam1, cbxHParam2, cbxHParam3, cbxHParam4, cbxHParam5, cbxSecondary, cbxHSCSecondary, cbxHabAvg })
+                cbx.DropDownStyle = ComboBoxStyle.DropDownList;
+            foreach (TextBox box in new[] { tbxStartDate, tbxEndDate, tbxSStart, tbxSEnd, txtHabCLS, txtHabSC })
+                box.ReadOnly = true;
+
+            // Critical Limits
+            Caption(tabPageCLS, 8, 12, "Criteria ID:");
+            At(tabPageCLS, txtCriteriaID, 120, 12, 180);
+            At(tabPageCLS, btnLoad, 310, 11, 90, "Load...");
+            At(tabPageCLS, btnSave, 405, 11, 90, "Save...");
+            Caption(tabPageCLS, 8, 40, "Criteria file:");
+            At(tabPageCLS, txtHabCLS, 120, 40, 540);
+            panel2.Location = new System.Drawing.Point(4, 66);
+            panel2.Size = new System.Drawing.Size(660, 160);
+            tabPageCLS.Controls.Add(panel2);
+            Caption(panel2, 4, 0, "Parameter");
+            Caption(panel2, 226, 0, "Minimum");
+            Caption(panel2, 316, 0, "Maximum");
+            Caption(panel2, 406, 0, "Layer");
+            Caption(panel2, 476, 0, "Time series");
+            ComboBox[] cParams = { cbxCParam1, cbxCParam2, cbxCParam3, cbxCParam4, cbxCParam5 };
+            TextBox[] cMins = { txtCMinimum1, txtCMinimum2, txtCMinimum3, txtCMinimum4, txtCMinimum5 };
+            TextBox[] cMaxs = { txtCMaximum1, txtCMaximum2, txtCMaximum3, txtCMaximum4, txtCMaximum5 };
+            TextBox[] cLayers = { txtCLayer1, txtCLayer2, txtCLayer3, txtCLayer4, txtCLayer5 };
+            CheckBox[] cSeries = { cbxCSeries1, cbxCSeries2, cbxCSeries3, cbxCSeries4, cbxCSeries5 };
+            for (int i = 0; i < 5; i++)
+            {
+                int y = 22 + 27 * i;
+                At(panel2, cParams[i], 4, y, 214);
+                At(panel2, cMins[i], 226, y, 82);
+                At(panel2, cMaxs[i], 316, y, 82);
+                At(panel2, cLayers[i], 406, y, 62);
+                At(panel2, cSeries[i], 476, y + 2, 80, "Show");
+                cSeries[i].Tag = i + 1;
+            }
+            Caption(tabPageCLS, 8, 234, "Start (day):");
+            At(tabPageCLS, txtCStartDate, 120, 234, 70);
+            At(tabPageCLS, tbxStartDate, 195, 234, 140);
+            Caption(tabPageCLS, 350, 234, "End (day):");
+            At(tabPageCLS, txtCEndDate, 430, 234, 70);
+            At(tabPageCLS, tbxEndDate, 505, 234, 140);
+            Caption(tabPageCLS, 8, 264, "Subdomain polygon:");
+            At(tabPageCLS, txtCSubset, 135, 264, 425);
+            At(tabPageCLS, btnCBrowse, 565, 263, 90, "Browse...");
+            At(tabPageCLS, cbxCellByCell, 8, 294, 200, "Cell by cell");
+            At(tabPageCLS, btnCGenerateInitialTimeSeries, 465, 292, 190, "Generate Time Series");
+            grpSecondaryProcessing.Location = new System.Drawing.Point(4, 326);
+            grpSecondaryProcessing.Size = new System.Drawing.Size(660, 120);
+            tabPageCLS.Controls.Add(grpSecondaryProcessing);
+            Caption(grpSecondaryProcessing, 8, 22, "Results file:");
+            At(grpSecondaryProcessing, txtData, 116, 22, 440);
+            At(grpSecondaryProcessing, btnDataLoad, 561, 21, 90, "Load...");
+            Caption(grpSecondaryProcessing, 8, 52, "Show:");
+            At(grpSecondaryProcessing, cbxSecondary, 116, 52, 200);
+            At(grpSecondaryProcessing, lblDailyValue, 330, 55, 90, "Daily value:");
+            At(grpSecondaryProcessing, cbxHabAvg, 420, 52, 160);
+            At(grpSecondaryProcessing, btnViewDomainCIndex, 116, 82, 200, "View Domain Index");
+            At(grpSecondaryProcessing, lblDays, 116, 85, 70, "Days:");
+            At(grpSecondaryProcessing, txtCritical, 190, 82, 60);
+            At(grpSecondaryProcessing, btnRunningAverage, 260, 81, 160, "View Running Average");
+            At(grpSecondaryProcessing, lblL, 116, 85, 70, "Cell (L):");
+            At(grpSecondaryProcessing, txtL, 190, 82, 60);
+            At(grpSecondaryProcessing, btnViewCell, 260, 81, 160, "View Cell");
+            foreach (Control c in new Control[] { lblDailyValue, cbxHabAvg, btnViewDomainCIndex, lblDays, txtCritical, btnRunningAverage, lblL, txtL, btnViewCell })
+                c.Visible = false;
+
+            // Habitat Suitability
+            Caption(tabPageHSC, 8, 12, "Criteria ID:");
+            At(tabPageHSC, txtHCriteriaID, 120, 12, 180);
+            At(tabPageHSC, btnHLoad, 310, 11, 90, "Load...");
+            At(tabPageHSC, btnHSave, 405, 11, 90, "Save...");
+            Caption(tabPageHSC, 8, 40, "Criteria file:");
+            At(tabPageHSC, txtHabSC, 120, 40, 540);
+            panel3.Location = new System.Drawing.Point(4, 66);
+            panel3.Size = new System.Drawing.Size(660, 160);
+            tabPageHSC.Controls.Add(panel3);
+            Caption(panel3, 4, 0, "Parameter");
+            Caption(panel3, 226, 0, "Suitability curve (x,y; x,y; … Enter edits)");
+            Caption(panel3, 516, 0, "Layer");
+            Caption(panel3, 586, 0, "Time series");
+            ComboBox[] hParams = { cbxHParam1, cbxHParam2, cbxHParam3, cbxHParam4, cbxHParam5 };
+            TextBox[] hCurves = { txtSuitabilityCurve1, txtSuitabilityCurve2, txtSuitabilityCurve3, txtSuitabilityCurve4, txtSuitabilityCurve5 };
+            TextBox[] hLayers = { txtHLayer1, txtHLayer2, txtHLayer3, txtHLayer4, txtHLayer5 };
+            CheckBox[] hSeries = { cbxHSeries1, cbxHSeries2, cbxHSeries3, cbxHSeries4, cbxHSeries5 };
+            for (int i = 0; i < 5; i++)
+            {
+                int y = 22 + 27 * i;
+                At(panel3, hParams[i], 4, y, 214);
+                At(panel3, hCurves[i], 226, y, 282);
+                At(panel3, hLayers[i], 516, y, 62);
+                At(panel3, hSeries[i], 586, y + 2, 70, "Show");
+                hSeries[i].Tag = i + 1;
+            }
+            Caption(tabPageHSC, 8, 234, "Start (day):");
+            At(tabPageHSC, txtHStartDate, 120, 234, 70);
+            At(tabPageHSC, tbxSStart, 195, 234, 140);
+            Caption(tabPageHSC, 350, 234, "End (day):");
+            At(tabPageHSC, txtHEndDate, 430, 234, 70);
+            At(tabPageHSC, tbxSEnd, 505, 234, 140);
+            Caption(tabPageHSC, 8, 264, "Channel index file:");
+            At(tabPageHSC, txtHabitatFile1, 135, 264, 425);
+            At(tabPageHSC, btnHBrowse1, 565, 263, 90, "Browse...");
+            Caption(tabPageHSC, 8, 294, "Subdomain polygon:");
+            At(tabPageHSC, txtHabitatFile2, 135, 294, 425);
+            At(tabPageHSC, btnHBrowse2, 565, 293, 90, "Browse...");
+            At(tabPageHSC, btnHGenerateInitialTimeSeries, 465, 322, 190, "Generate Time Series");
+            Caption(tabPageHSC, 8, 354, "Results file:");
+            At(tabPageHSC, txtHSCResult, 120, 354, 440);
+            At(tabPageHSC, btnBrowseHSCResult, 565, 353, 90, "Load...");
+            grpHSecondaryProcessing.Location = new System.Drawing.Point(4, 382);
+            grpHSecondaryProcessing.Size = new System.Drawing.Size(660, 56);
+            tabPageHSC.Controls.Add(grpHSecondaryProcessing);
+            Caption(grpHSecondaryProcessing, 8, 22, "Show:");
+            At(grpHSecondaryProcessing, cbxHSCSecondary, 60, 22, 170);
+            At(grpHSecondaryProcessing, btnViewWUATimeSeries, 240, 21, 200, "View WUA Time Series");
+            At(grpHSecondaryProcessing, lblTvsQ, 240, 25, 110, "Flow (T vs Q):");
+            At(grpHSecondaryProcessing, txtTvsQ, 350, 22, 150);
+            At(grpHSecondaryProcessing, btnViewWUAVersusQ, 505, 21, 150, "View WUA vs Q");
+            At(grpHSecondaryProcessing, btnViewHSCTimeSeries, 240, 21, 200, "View HSC Time Series");
+            At(grpHSecondaryProcessing, btnViewWUVTimeSeries, 240, 21, 200, "View WUV Time Series");
+            At(grpHSecondaryProcessing, btnViewTotalVolumeTimeSeries, 240, 21, 200, "View Total Volume");
+            At(grpHSecondaryProcessing, btnViewParamTimeSeries, 240, 21, 200, "View Parameter Series");
+            foreach (Control c in new Control[] { btnViewWUATimeSeries, lblTvsQ, txtTvsQ, btnViewWUAVersusQ, btnViewHSCTimeSeries, btnViewWUVTimeSeries, btnViewTotalVolumeTimeSeries, btnViewParamTimeSeries })
+                c.Visible = false;
+            grpHSCTool.Text = "Channel Index Tool";
+            grpHSCTool.Location = new System.Drawing.Point(4, 444);
+            grpHSCTool.Size = new System.Drawing.Size(660, 84);
+            tabPageHSC.Controls.Add(grpHSCTool);
+            Caption(grpHSCTool, 8, 22, "X,Y,CI data file:");
+            At(grpHSCTool, txtDataFile, 116, 22, 340);
+            At(grpHSCTool, btnBrowseData, 461, 21, 90, "Browse...");
+            Caption(grpHSCTool, 8, 52, "Output (.ci):");
+            At(grpHSCTool, txtOutput, 116, 52, 340);
+            At(grpHSCTool, btnBrowseOutput, 461, 51, 90, "Browse...");
+            At(grpHSCTool, cmdBuildIJChannelIndex, 556, 35, 96, "Build Index");
+
+            tabPageCLS.Text = "Critical Limits";
+            tabPageHSC.Text = "Habitat Suitability";
+            tabControlHabitat.Dock = DockStyle.Fill;
             tabControlHabitat.TabPages.AddRange(new TabPage[] { tabPageCLS, tabPageHSC });
-            Controls.Add(tabControlHabitat);
+            panel1.Dock = DockStyle.Bottom;
+            panel1.Height = 36;
+            At(panel1, btnOK, 490, 6, 90, "OK");
+            At(panel1, btnCancel, 590, 6, 90, "Cancel");
+            btnOK.DialogResult = DialogResult.OK;
+            btnCancel.DialogResult = DialogResult.Cancel;
+            AcceptButton = btnOK;
+            CancelButton = btnCancel;
             statusStrip.Items.AddRange(new ToolStripItem[] { toolStripStatusLabel1, toolStripProgressBar1 });
+            Controls.Add(tabControlHabitat);
+            Controls.Add(panel1);
             Controls.Add(statusStrip);
             tabPageCLS.Click += tabPageCLS_Click;
             cbxCParam1.SelectedIndexChanged += cbxCParam1_SelectedIndexChanged;
@@ -378,8 +481,13 @@ namespace EVRALIX.EE
             btnCGenerateInitialTimeSeries.Click += btnCGenerateInitialTimeSeries_Click;
             btnViewWUATimeSeries.Click += btnViewWUATimeSeries_Click;
             btnViewParamTimeSeries.Click += btnViewParamTimeSeries_Click;
-            ClientSize = new System.Drawing.Size(800, 600);
+            ClientSize = new System.Drawing.Size(700, 630);
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            MaximizeBox = MinimizeBox = false;
+            HelpButton = true;
+            StartPosition = FormStartPosition.CenterParent;
             Name = "frmHabitat";
+            Text = "Habitat Analysis";
             ResumeLayout(false);
             PerformLayout();
         }
