@@ -16,7 +16,7 @@ using static EVRALIX.Common.Numerics.MathHelpers;
 
 namespace EVRALIX.EFDC.BoundaryConditions
 {
-    public partial class JetPlumeBcGroup : BoundaryGroup<BcJetPlumeCell>, IBoundaryGroupWithOptions<JetPlumeBoundaryGroup>, ICleanable<JetPlumeBcGroup>
+    public partial class JetPlumeBcGroup : BoundaryGroup<BcJetPlumeCell>, IBoundaryGroupWithOptions<JetPlumeBoundaryGroup>, ICleanable<JetPlumeBcGroup>, IBoundaryGroup
     {
         # region Properties -----------------------
         /// <summary>

@@ -11,7 +11,7 @@ using EVRALIX.Common.SystemHelpers;
 namespace EVRALIX.EFDC.BoundaryConditions
 {
     #region Open Boundary Conditions
-    public class OpenBcGroup : BoundaryGroup<BcLevelCell>, IBoundaryGroupWithOptions<OpenBoundaryGroup>, ICleanable<OpenBcGroup>
+    public class OpenBcGroup : BoundaryGroup<BcLevelCell>, IBoundaryGroupWithOptions<OpenBoundaryGroup>, ICleanable<OpenBcGroup>, IBoundaryGroup
     {
         // Identifies a level-series slot that was interpolated rather than supplied,
         // so a re-run never piles a fresh blend on top of an earlier one.

@@ -15,7 +15,7 @@ using System.Collections;
 
 namespace EVRALIX.EFDC.BoundaryConditions
 {
-    public class PointSourceBcGroup : BoundaryGroup<BcPtSrcCell>, IBoundaryGroupWithOptions<PointSourceBoundaryGroup>, ICleanable<PointSourceBcGroup>
+    public class PointSourceBcGroup : BoundaryGroup<BcPtSrcCell>, IBoundaryGroupWithOptions<PointSourceBoundaryGroup>, ICleanable<PointSourceBcGroup>, IBoundaryGroup
     {
         // 1-based flow series id of the first cell in this point source group.
         public int PrimaryId

@@ -14,7 +14,7 @@ using EVRALIX.Data.InputDataModels.BoundaryConditions.HydStructureBoundary;
 
 namespace EVRALIX.EFDC.BoundaryConditions
 {
-    public class StructureBcGroup : BoundaryGroup<BcStructCell>, IBoundaryGroupWithOptions<StructureBoundaryGroup>, ICleanable<StructureBcGroup>
+    public class StructureBcGroup : BoundaryGroup<BcStructCell>, IBoundaryGroupWithOptions<StructureBoundaryGroup>, ICleanable<StructureBcGroup>, IBoundaryGroup
     {
         #region properties
         /// <summary>
