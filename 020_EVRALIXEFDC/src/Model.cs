@@ -2300,6 +2300,9 @@ namespace EVRALIX.EFDC
 		if (QWRSR != null)
 			bc.wrbc.NumberOfTimeSeries = this.QWRSR.Count;
 
+		if (GWSER != null)
+			bc.TwoDBoundaries.Groundwater.NumberOfSeries = this.GWSER.Count;
+
 		if (FLOWTABLE != null)
 		{
 			hs.RatingTables.NumberOfTables = this.FLOWTABLE.Count;

@@ -554,7 +554,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             // With isInit every column counts as new and is relabelled. Otherwise labels of
             // columns below the old length are kept as they are.
             var oldCnt = isInit ? 0 : Columns.Length;
-            ColCnt = nc;
+            m_ColCnt = nc;
             ArrayResize.Resize1D(ref Columns, nc);
             ArrayResize.Resize1D(ref Units, nc);
             ArrayResize.Resize1D(ref Formats, nc);

@@ -16,7 +16,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.Groundwater
     {
         private readonly Model _model;
         public override string FileName => "gwser.inp";
-        public override bool ShouldRead => _model.JsonInputData.boundary_conditions.TwoDBoundaries.Groundwater.Option == 2;
+        public override bool ShouldRead => _model.JsonInputData.boundary_conditions.TwoDBoundaries.Groundwater.Option == 2 || _model.JsonInputData.boundary_conditions.TwoDBoundaries.Groundwater.NumberOfSeries > 0;
         public override bool ShouldWrite => _model.GWSER != null && _model.GWSER.Count > 0;
 
         public GwSerFile(Model model)
