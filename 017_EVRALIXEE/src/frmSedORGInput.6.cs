@@ -234,6 +234,7 @@ namespace EVRALIX.EE
         {
             if (m_ClassMax == null) { return; }
 
+            m_Classes = _mCohesiveClasses.ClassList.Concat<EVRALIX.Data.InputDataModels.Sediment.SedimentBase>(_mNonCohesiveClasses.ClassList).ToList();
             // CheckClassMax may replace the array, which is why it is passed by ref, so that it
             // matches the total class count before rows are built.
             SedimentModule.CheckClassMax(ref m_ClassMax, m_Classes, m_NSED + m_NSND);
