@@ -276,11 +276,11 @@ namespace EVRALIX.EFDC
 					// Toxic particulate fields are summed from layer 0, and other fields from the
 					// cell's KL - 1.
 					int kStart = isToxPar ? 0 : m_model.Grid.Cells[l].KL - 1;
-					// -1 means up to layer index kc. It is replaced at the first cell and then
+					// -1 means all kc layers (indices below kc). It is replaced at the first cell and then
 					// holds for all cells.
 					if (lyrcnt == -1) lyrcnt = kc;
 
-					for (int k = kStart; k <= lyrcnt; k++)
+					for (int k = kStart; k < lyrcnt; k++)
 					{
 						if (m_model.Grid.Cells[l].Depth > Model.HOFF && (selectedLayers == null || selectedLayers[k]))
 						{
