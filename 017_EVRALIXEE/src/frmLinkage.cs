@@ -1079,6 +1079,7 @@ namespace EVRALIX.EE
     private void chkWriteEEArray_CheckedChanged(object sender, EventArgs e)
     {
       trvArrayOut.Enabled = chkWriteEEArray.Checked;
+      chkEEArrays.Checked = chkWriteEEArray.Checked;
       if (!chkWriteEEArray.Checked)
       {
         UncheckAllNodes(trvArrayOut.Nodes);
@@ -1241,6 +1242,7 @@ namespace EVRALIX.EE
       chkEEArrays.TabIndex = 30;
       chkEEArrays.Text = "Write EE_Arrays.out Linkage file (optional)";
       chkEEArrays.UseVisualStyleBackColor = true;
+      chkEEArrays.CheckedChanged += (s, e) => chkWriteEEArray.Checked = chkEEArrays.Checked;
       // 
       // label1
       // 
