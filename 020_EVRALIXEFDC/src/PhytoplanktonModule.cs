@@ -395,6 +395,7 @@ namespace EVRALIX.EFDC
                 string jsonPath = "Data\\biota_defaults.jnp"
         )
         {
+            jsonPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, jsonPath); // the Data folder beside the program, whatever the working folder
             // Check to see if JSON file exists and throw if not.
             if (!File.Exists(jsonPath))
             {
@@ -423,6 +424,7 @@ namespace EVRALIX.EFDC
             // A failed load stores nothing, so the next call tries again. A successful one is
             // reused for any later path.
             if (defaulPhytoplanktons != null) { return defaulPhytoplanktons; }  // Only load a new copy if one doesn't exist
+            jsonPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, jsonPath);
 
             // Check to see if JSON file exists and return null if not.
             try
