@@ -635,7 +635,7 @@ namespace EVRALIX.EE
                     if (iGrp == -999)
                     {
                         row.Cells["ColPar"].Style.BackColor = Color.LightPink;
-                        row.Cells["ColUse"].Value = false;
+                        if (!false.Equals(row.Cells["ColUse"].Value)) row.Cells["ColUse"].Value = false; // Mono raises CellValueChanged for an unchanged value too
                     }
                     else
                     {
@@ -1376,7 +1376,7 @@ namespace EVRALIX.EE
 
             DataGridViewColumn col = dgvData.Columns[cUseIdx];
             var colWidth = TextRenderer.MeasureText(col.HeaderText,
-                col.HeaderCell.Style.Font ?? col.InheritedStyle.Font);
+                col.HeaderCell.Style.Font ?? col.InheritedStyle.Font ?? dgvData.Font);
 
             // The box is as tall as the header text, but at least 18 px. For example, text 20 px
             // high gives a 20 px box.
@@ -1388,7 +1388,7 @@ namespace EVRALIX.EE
             foreach (DataGridViewColumn dcol in dgvData.Columns)
             {
                 colWidth = TextRenderer.MeasureText(dcol.HeaderText,
-                    dcol.HeaderCell.Style.Font ?? dcol.InheritedStyle.Font);
+                    dcol.HeaderCell.Style.Font ?? dcol.InheritedStyle.Font ?? dgvData.Font);
                 iWidth = boxWidth;
 
                 // Columns only grow here. Each gets header text width plus one box width when

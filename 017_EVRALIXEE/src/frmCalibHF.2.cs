@@ -249,7 +249,7 @@ namespace EVRALIX.EE
 
         private void btnInsert_Click(object sender, EventArgs e)
         {
-            if (dgvData.SelectedCells.Count == 0)
+            if (dgvData.SelectedCells.Count == 0 && dgvData.RowCount > 0)
             {
                 return;
             }
@@ -258,7 +258,7 @@ namespace EVRALIX.EE
             // below picks up unsaved edits.
             dvgData2Stations(ref m_CalHF);
             var selectrows = new List<int>();
-            int iSelected = -1;
+            int iSelected = dgvData.RowCount == 0 ? 0 : -1;
             // Finds the lowest row index among the selected cells. The new row is inserted at that
             // position.
             foreach (DataGridViewCell ic in dgvData.SelectedCells)
@@ -592,7 +592,7 @@ namespace EVRALIX.EE
                 {
                     cellX.Style.BackColor = Color.LightPink;
                     cellY.Style.BackColor = Color.LightPink;
-                    row.Cells["ColUse"].Value = false;
+                    if (!false.Equals(row.Cells["ColUse"].Value)) row.Cells["ColUse"].Value = false; // Mono raises CellValueChanged for an unchanged value too
                 }
                 else
                 {
@@ -610,7 +610,7 @@ namespace EVRALIX.EE
                 if (nPar == -999)
                 {
                     row.Cells["ColPar"].Style.BackColor = Color.LightPink;
-                    row.Cells["ColUse"].Value = false;
+                    if (!false.Equals(row.Cells["ColUse"].Value)) row.Cells["ColUse"].Value = false; // Mono raises CellValueChanged for an unchanged value too
                     return;
                 }
                 else
@@ -1293,14 +1293,14 @@ namespace EVRALIX.EE
             // checkbox.
             DataGridViewColumn col = dgvData.Columns[cUseIdx];
 
-            wText = TextRenderer.MeasureText("Use", col.HeaderCell.Style.Font ?? col.InheritedStyle.Font);
+            wText = TextRenderer.MeasureText("Use", col.HeaderCell.Style.Font ?? col.InheritedStyle.Font ?? dgvData.Font);
             // The checkbox side is the header text height, with at least 18 pixels when that
             // height is 16 or less.
             hcheckbox = wText.Height > 16 ? (int)wText.Height : 18;
             offset = hcheckbox / 2;
             foreach (DataGridViewColumn dgvColumn in dgvData.Columns)
             {
-                wText = TextRenderer.MeasureText(dgvColumn.HeaderText, dgvColumn.HeaderCell.Style.Font ?? dgvColumn.InheritedStyle.Font);
+                wText = TextRenderer.MeasureText(dgvColumn.HeaderText, dgvColumn.HeaderCell.Style.Font ?? dgvColumn.InheritedStyle.Font ?? dgvData.Font);
                 offset = hcheckbox;
                 if (wText.Width + offset > dgvColumn.Width)
                 {

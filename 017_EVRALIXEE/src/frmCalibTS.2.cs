@@ -297,7 +297,7 @@ namespace EVRALIX.EE
                     {
                         xCell.Style.BackColor = Color.LightPink;
                         yCell.Style.BackColor = Color.LightPink;
-                        row.Cells["ColUse"].Value = false;
+                        if (!false.Equals(row.Cells["ColUse"].Value)) row.Cells["ColUse"].Value = false; // Mono raises CellValueChanged for an unchanged value too
                     }
                     else
                     {
@@ -315,7 +315,7 @@ namespace EVRALIX.EE
                     if (I == -999)
                     {
                         row.Cells["ColPar"].Style.BackColor = Color.LightPink;
-                        row.Cells["ColUse"].Value = false;
+                        if (!false.Equals(row.Cells["ColUse"].Value)) row.Cells["ColUse"].Value = false; // Mono raises CellValueChanged for an unchanged value too
                     }
                     else
                     {
@@ -1744,7 +1744,7 @@ namespace EVRALIX.EE
             // 0.
             DataGridViewColumn selectCol = dgvData.Columns[cUseIdx];
 
-            size = TextRenderer.MeasureText("Use", selectCol.HeaderCell.Style.Font ?? selectCol.InheritedStyle.Font);
+            size = TextRenderer.MeasureText("Use", selectCol.HeaderCell.Style.Font ?? selectCol.InheritedStyle.Font ?? dgvData.Font);
             // The header check box is at least 18 pixels square, and larger only when the "Use"
             // text is taller than 16 pixels.
             headerSize = (size.Height > 16) ? (int)size.Height : 18;
@@ -1752,7 +1752,7 @@ namespace EVRALIX.EE
 
             foreach (DataGridViewColumn col in dgvData.Columns)
             {
-                size = TextRenderer.MeasureText(col.HeaderText, col.HeaderCell.Style.Font ?? col.InheritedStyle.Font);
+                size = TextRenderer.MeasureText(col.HeaderText, col.HeaderCell.Style.Font ?? col.InheritedStyle.Font ?? dgvData.Font);
                 increament = headerSize;
                 // A column narrower than its header text plus one check-box size is widened to fit
                 // the text.

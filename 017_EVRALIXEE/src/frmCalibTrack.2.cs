@@ -186,10 +186,10 @@ namespace EVRALIX.EE
         /// </summary>
         private void btnInsert_Click(object sender, EventArgs e)
         {
-            if (dgvData.SelectedCells.Count == 0) return;
+            if (dgvData.SelectedCells.Count == 0 && dgvData.RowCount > 0) return;
             dvgData2Stations(ref m_CalTrack);
             List<int> rows = new List<int> { };
-            int curRowIdx = -1;
+            int curRowIdx = dgvData.RowCount == 0 ? 0 : -1;
             foreach (DataGridViewCell v in dgvData.SelectedCells)
             {
                 if (!rows.Contains(v.RowIndex))
@@ -473,7 +473,7 @@ namespace EVRALIX.EE
                 if (idx == -999)
                 {
                     r.Cells["ColPar"].Style.BackColor = Color.LightPink;
-                    r.Cells["ColUse"].Value = false;
+                    if (!false.Equals(r.Cells["ColUse"].Value)) r.Cells["ColUse"].Value = false; // Mono raises CellValueChanged for an unchanged value too
                     return;
                 }
                 else
@@ -1240,14 +1240,14 @@ namespace EVRALIX.EE
             }
             DataGridViewColumn dc = dgvData.Columns[cUseIdx];
 
-            SizeF size = TextRenderer.MeasureText("Use", dc.HeaderCell.Style.Font ?? dc.InheritedStyle.Font);
+            SizeF size = TextRenderer.MeasureText("Use", dc.HeaderCell.Style.Font ?? dc.InheritedStyle.Font ?? dgvData.Font);
             // The box size follows the header font height but is never under 18 px. Example: a 15
             // px font gives 18, and a 20 px font gives 20.
             int height_rect = size.Height > 16 ? (int)(size.Height) : 18;
             xOffset = height_rect / 2;
             foreach (DataGridViewColumn s in dgvData.Columns)
             {
-                size = TextRenderer.MeasureText(s.HeaderText, s.HeaderCell.Style.Font ?? s.InheritedStyle.Font);
+                size = TextRenderer.MeasureText(s.HeaderText, s.HeaderCell.Style.Font ?? s.InheritedStyle.Font ?? dgvData.Font);
                 xOffset = height_rect;
                 if (size.Width + xOffset > s.Width)
                 {

@@ -201,7 +201,7 @@ namespace EVRALIX.EE
 
         private void btnInsert_Click(object sender, EventArgs e)
         {
-            if (dgvData.SelectedCells.Count == 0)
+            if (dgvData.SelectedCells.Count == 0 && dgvData.RowCount > 0)
             {
                 return;
             }
@@ -209,7 +209,7 @@ namespace EVRALIX.EE
             List<int> RowIndices = new List<int>();
             // The topmost selected row is the insert position. The new row is a copy of the
             // station at that position.
-            int minRowIdx = -1;
+            int minRowIdx = dgvData.RowCount == 0 ? 0 : -1;
             foreach (DataGridViewCell cell in dgvData.SelectedCells)
             {
                 if (!RowIndices.Contains(cell.RowIndex))
@@ -559,7 +559,7 @@ namespace EVRALIX.EE
                 {
                     xCell.Style.BackColor = Color.LightPink;
                     yCell.Style.BackColor = Color.LightPink;
-                    drv.Cells["ColUse"].Value = false;
+                    if (!false.Equals(drv.Cells["ColUse"].Value)) drv.Cells["ColUse"].Value = false; // Mono raises CellValueChanged for an unchanged value too
                 }
                 else
                 {
@@ -578,7 +578,7 @@ namespace EVRALIX.EE
                 if (SurLayerIdx == -999)
                 {
                     drv.Cells["ColPar"].Style.BackColor = Color.LightPink;
-                    drv.Cells["ColUse"].Value = false;
+                    if (!false.Equals(drv.Cells["ColUse"].Value)) drv.Cells["ColUse"].Value = false; // Mono raises CellValueChanged for an unchanged value too
                 }
                 else
                 {
@@ -1199,13 +1199,13 @@ namespace EVRALIX.EE
             }
             // Style and create header checkbox
             var chkColumn = dgvData.Columns[cUseIdx];
-            var size = TextRenderer.MeasureText("Use", chkColumn.HeaderCell.Style.Font ?? chkColumn.InheritedStyle.Font);
+            var size = TextRenderer.MeasureText("Use", chkColumn.HeaderCell.Style.Font ?? chkColumn.InheritedStyle.Font ?? dgvData.Font);
             // Text heights of 16 or less use an 18-pixel box.
             int checkBoxSize = size.Height > 16 ? (int)size.Height : 18;
             int chkOffset = checkBoxSize / 2;
             foreach (DataGridViewColumn col in dgvData.Columns)
             {
-                size = TextRenderer.MeasureText(col.HeaderText, col.HeaderCell.Style.Font ?? col.InheritedStyle.Font);
+                size = TextRenderer.MeasureText(col.HeaderText, col.HeaderCell.Style.Font ?? col.InheritedStyle.Font ?? dgvData.Font);
                 chkOffset = checkBoxSize;
                 if (size.Width + chkOffset > col.Width)
                 {

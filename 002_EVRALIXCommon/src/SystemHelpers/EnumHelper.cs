@@ -47,11 +47,11 @@ namespace EVRALIX.Common.SystemHelpers
             string description = value.ToString();
 
             // A value that matches no named member, such as a combined flags value, has no field,
-            // so fieldInfo would be null here.
+            // so it keeps its ToString() text.
             var fieldInfo = value.GetType().GetField(description);
 
             var attributes = (EnumDescriptionAttribute[])
-                fieldInfo.GetCustomAttributes(typeof(EnumDescriptionAttribute), false);
+                fieldInfo?.GetCustomAttributes(typeof(EnumDescriptionAttribute), false);
 
             // Only the first EnumDescriptionAttribute is used; AllowMultiple = false means there
             // can be at most one.
