@@ -1,0 +1,155 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using EVRALIX.EFDC.BoundaryConditions;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE
+{
+    // The model control's editors as its tree and context menus open them, on a small saved model:
+    // what each takes is in the model, and what the model holds comes back from its own writer
+    // (Model.SaveASCII, as File > Save) through its own reader (Model.LoadASCII, as File > Open).
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class ModelControlEditorTests
+    {
+        class Ok : IDialogService
+        {
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) => MsgResult.Ok;
+        }
+
+        string folder;
+        IDialogService saved;
+
+        [SetUp]
+        public void Begin()
+        {
+            folder = Path.Combine(Path.GetTempPath(), "ee-mc-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            saved = DialogService.Impl;
+            DialogService.Impl = new Ok();
+        }
+
+        [TearDown]
+        public void End()
+        {
+            DialogService.Impl = saved;
+            Directory.Delete(folder, true);
+        }
+
+        Model SavedAndReopened(Model model)
+        {
+            model.WorkPath = folder;
+            model.SaveASCII(folder, null, null);
+            var loaded = new Model(DateTime.Today) { WorkPath = folder };
+            loaded.SetEFDC_Type();
+            loaded.LoadASCII(folder, null, null, true);
+            return loaded;
+        }
+
+        static void Click(Form frm, string handler) =>
+            frm.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, new object[] { frm, EventArgs.Empty });
+
+        static T Ctl<T>(Form frm, string name) where T : Control => (T)frm.Controls.Find(name, true)[0];
+
+        [Test]
+        public void AModelWithAWaterLevelGroupOpensAgain()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            using (var frm = new frmBcAddGroup(model, new[] { model.Grid.Cell(5, 4) }, null, BoundaryType.Open))
+            {
+                frm.CreateControl();
+                Ctl<ComboBox>(frm, "cbxBoundaryType").SelectedIndex = (int)BoundaryType.Open - 1;
+                Click(frm, "btnOK_Click");
+            }
+            Assert.That(SavedAndReopened(model).BoundaryConditionRepository.BcGroupLevel.Count, Is.EqualTo(1));
+        }
+
+        [Test]
+        public void AGroundwaterSeriesKeepsItsValuesThroughSaveAndOpen()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            // As Input > Groundwater > Add New Data Series makes it: 4 columns with no tracer class.
+            var series = new GroundwaterDataSeries(model, 4, 1) { Name = "GW 1", RowCnt = 2 };
+            series.Times[1] = 1; series.Values[0, 0] = 0.1f; series.Values[1, 0] = 0.2f;
+            model.GWSER.Add(series);
+
+            GroundwaterDataSeries back = SavedAndReopened(model).GWSER.Single();
+            Assert.That(new[] { back.Values[0, 0], back.Values[1, 0], back.Values[0, 1] }, Is.EqualTo(new[] { 0.1f, 0.2f, 0f }));
+        }
+
+        [Test]
+        public void VerticalTurbulenceOpensAndTakesAConstantViscosity()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            using (var frm = new frmHydroVerticalTurb(model))
+            {
+                Ctl<RadioButton>(frm, "rbnConstant").Checked = true;
+                Ctl<TextBox>(frm, "txtAVO").Text = "0.005";
+                Click(frm, "btnOK_Click");
+            }
+            Assert.That(model.HydroModule.ControlData.Turbulence.Vertical.Background.ConstantViscosity, Is.EqualTo(0.005f));
+        }
+
+        [Test]
+        public void SedimentSettingsOpenWithTheModuleOn()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            EVRALIX.Common.IODiagnostic diag = null;
+            using (new frmModelControl(null, model, ref diag))
+            using (var modules = new frmModules(model))
+            {
+                Ctl<CheckBox>(modules, "chkSediment").Checked = true;
+                Click(modules, "btnOK_Click");
+            }
+            using (var frm = new frmSedORGInput(model, null))
+            {
+                Ctl<TextBox>(frm, "txtHSC").Text = "1.25";
+                Click(frm, "btnOK_Click");
+            }
+            Assert.That(SavedAndReopened(model).SedimentModule.ControlData.SedOrg.CoefTsBl, Is.EqualTo(1.25));
+        }
+
+        [Test]
+        public void TheWaterColumnAverageTakesEveryLayerOfAWetCell()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.Grid.SetUniformDZC(2);
+            model = SavedAndReopened(model);
+            foreach (Cell c in model.Grid.Cells.Skip(1)) c.Depth = 1;
+            float[][] data = Enumerable.Range(0, model.Grid.LC).Select(l => new[] { 2f, 4f }).ToArray();
+            Assert.That(model.SaltModule.WCAverage(data)[0], Is.EqualTo(3f));
+        }
+
+        [Test]
+        public void TheLinkagesFirstTabArraysBoxIsKept()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            using (var frm = new frmLinkage(model))
+            {
+                Ctl<CheckBox>(frm, "chkEEArrays").Checked = true;
+                Click(frm, "btnOK_Click");
+            }
+            Assert.That(model.JsonInputData.Linkages.Explorer.Arrays.Enable, Is.True);
+        }
+
+        [Test]
+        public void BiotaAddNewTakesAPresetFromTheShippedDefaults()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.WQModule.Enabled = true;
+            var sub = model.WQModule.SubModules;
+            using (var frm = new frmAlgalGroup(model.WQModule, sub.Phyto, sub.Zoop))
+            {
+                frm.GetType().GetMethod("AddOrCopyNew", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, new object[] { true, 2, "" });
+                var groups = (EVRALIX.Common.Repositories.EntityRepository<EVRALIX.Data.InputDataModels.Phytoplankton.PhytoplanktonClass>)
+                    typeof(frmAlgalGroup).GetField("TmpEntities", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
+                Assert.That(groups.ClassList.Last().Name, Does.StartWith("Diatoms"));
+            }
+        }
+    }
+}
