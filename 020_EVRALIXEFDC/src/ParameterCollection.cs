@@ -246,6 +246,13 @@ namespace EVRALIX.EFDC
                     case Group.WQ:
                     case Group.Toxic:
                     case Group.Transport2DV:
+                    // the groups the quantities are registered under: velocities (Hydraulic),
+                    // hydrodynamics, water column (Physical), thermal (ICE) and sediment bed (Bed)
+                    case Group.Hydraulic:
+                    case Group.Hydrodynamic:
+                    case Group.Physical:
+                    case Group.ICE:
+                    case Group.Bed:
                         groups.Add(item, item.GetDescription());
                         break;
                     default:
