@@ -391,6 +391,7 @@ namespace EVRALIX
 
                 #region for new EFDCSeries
                 EFDC_Layer layer = profile.ViewLayer as EFDC_Layer;
+                es.layer = layer;
 
                 layer.Name = profile.ToString();
 
@@ -662,7 +663,7 @@ namespace EVRALIX
                           && viewLayer.TimeOption == layer.TimeOption
                           && viewLayer.TimeLen == layer.TimeLen
                           && viewLayer.LayerOption == layer.LayerOption
-                          && viewLayer.Level == layer.Level;
+                          && Equals(viewLayer.Level, layer.Level);
 
                 if (isValid && viewLayer is CompositeLayer && layer is CompositeLayer)
                 {
