@@ -488,7 +488,7 @@ namespace EVRALIX
                         {
                             series.YAxis.Title.Text = layerName;
                         }
-                        bool isUpdateSeriesTitle = !EFDC_Chart.IsSettingLoaded || (EFDC_Chart.IsSettingLoaded && EFDC_Chart.LoadLayoutOpts != null && !EFDC_Chart.LoadLayoutOpts[1]);
+                        bool isUpdateSeriesTitle = !EFDC_Chart.IsSettingLoaded || (EFDC_Chart.IsSettingLoaded && EFDC_Chart.LoadLayoutOpts != null && !EFDC_Chart.LoadLayoutOpts[4]);
                         if (isUpdateSeriesTitle && cell != null)
                         {
                             series.Title = String.Format(@"Cell: {0} (I:{1}, J:{2}), {3}", cell.ID + 1, cell.Col, cell.Row, layer.Name);
@@ -1340,10 +1340,10 @@ namespace EVRALIX
             int fOldWidth = Width;
             int fOldHeight = Height;
             bool ishouldResize = false;
-            // Positions in layoutOpts: 1 means the call is internal, 4 keeps the legend and
+            // Positions in layoutOpts: 0 loads the cells and layers, 4 keeps the legend and
             // titles, 6 keeps the axis range, 7 keeps the form size, and 8 keeps the layer
             // settings and also decides whether the plot is shown.
-            bool isInternalCall = layoutOpts[1];
+            bool isInternalCall = layoutOpts[0];
             bool isPreserveLegend = layoutOpts[4];
             bool isPreserveRange = layoutOpts[6];
             bool isPreserveLayerSetting = layoutOpts[8];

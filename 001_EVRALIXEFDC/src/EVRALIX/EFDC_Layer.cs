@@ -760,6 +760,7 @@ namespace EVRALIX
             if (m_par == null) return;
             //Some settings saved at the end
             fo.WriteLine("ParameterID={0}", (int)m_par.ID);
+            fo.WriteLine("ID={0}", ID);
             if (m_model != null)
             {
                 fo.WriteLine("ModelID={0}", m_model.RunID); // Model ID that this layer belongs to 
