@@ -524,7 +524,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
                 {
                     if (bfirst)
                     {
-                        if (m_depth != null && m_bottom != null) // for progressive time step
+                        if (m_manager.TimeIndex > 0 && m_depth != null && m_bottom != null) // for progressive time step
                             elev = m_bottom[i] + m_depth[i];
                         else
                             elev = cell.BELV + cell.Depth;
@@ -809,8 +809,9 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
                         series.layer = Layer;
                         string cellText = $"Cell: {cell.ID + 1} (I:{cell.Col},J:{cell.Row}) ";
 
-                        // The results' bottom and depth at this time; the cell's own without results.
-                        if (m_depth != null && m_bottom != null) // for progressive time step
+                        // The first time index always uses the cell's stored bottom and depth;
+                        // later ones use the results.
+                        if (m_manager.TimeIndex > 0 && m_depth != null && m_bottom != null) // for progressive time step
                             elev = m_bottom[pId] + m_depth[pId] * m_model.Grid.DZCK(cell.ID - 1, cell.KL - 1) / 2;
                         else
                             elev = cell.BELV + cell.Depth * m_model.Grid.DZCK(cell.ID - 1, cell.KL - 1) / 2;
@@ -851,7 +852,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
                             if (m_model.Grid.KC == cell.KL) //z=0
                             {
                                 //handle surface WC for z = 0                            
-                                bool isVarDep = m_depth != null && m_bottom != null;
+                                bool isVarDep = m_manager.TimeIndex > 0 && m_depth != null && m_bottom != null;
 
                                 float pelv = isVarDep ? m_bottom[pId] : cell.BELV;
                                 float pdepth = isVarDep ? m_depth[pId] : cell.Depth;
@@ -869,7 +870,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
 
                                 for (int k = cell.KL; k < m_model.Grid.KC; k++)
                                 {
-                                    if (m_depth != null) //for progressive time step           
+                                    if (m_manager.TimeIndex > 0 && m_depth != null) //for progressive time step           
                                         elev += (float)(m_depth[pId] * (m_model.Grid.DZCK(cell.ID - 1, k) + m_model.Grid.DZCK(cell.ID - 1, k - 1)) / 2);
                                     else
                                         elev += (float)(cell.Depth * (m_model.Grid.DZCK(cell.ID - 1, k) + m_model.Grid.DZCK(cell.ID - 1, k - 1)) / 2);
@@ -1079,7 +1080,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
                 {
                     if (bfirst)
                     {
-                        if (m_depth != null && m_bottom != null) //for progressive time step
+                        if (m_manager.TimeIndex > 0 && m_depth != null && m_bottom != null) //for progressive time step
                             elev = m_bottom[j] + m_depth[j];
                         else
                             elev = cell.BELV + cell.Depth;

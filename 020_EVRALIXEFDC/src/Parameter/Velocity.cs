@@ -53,7 +53,8 @@ namespace EVRALIX.EFDC.Parameter
         public override float[][][] GetValues(double time, int timeIdx, int[] cellIdx = null)
         {
             timeIdx = GetTimeIdx(time, timeIdx);
-            // Cell subsets go through GetCellValues, which reads the output from time index 0 on.
+            // Cell subsets go through GetCellValues, which returns zero-filled arrays instead of
+            // initial conditions at time index 0.
             if (cellIdx != null) return GetCellValues(time, timeIdx, cellIdx);
 
             float[][][] values = null;
@@ -134,11 +135,11 @@ namespace EVRALIX.EFDC.Parameter
             // cellIdx must be non-null here. The result is shaped [3][cells][KC].
             int NC = cellIdx.Length;
             timeIdx = GetTimeIdx(time, timeIdx);
-            if (timeIdx < 0 || m_out == null)
+            if (timeIdx <= 0 || m_out == null)
             {
                 values = ArrayResize.New<float>(3, NC, m_model.Grid.KC);
             }
-            else
+            else if (timeIdx > 0)
             {
                 values = m_out.ReadCellData(Parameters.XYZCON, timeIdx, cellIdx);
             }

@@ -118,19 +118,22 @@ namespace EVRALIX.Tests.EE.Plots
         }
 
         [Test]
-        public void AVerticalProfileAtTheFirstTimeShowsTheFilesVelocitiesAtTheFilesLayers()
+        public void AVerticalProfileShowsTheFilesVelocitiesAtTheFilesLayersOfTheTimeShown()
         {
             var model = MakeModel(3, out var manager);
             Cell cell = model.Grid.Cells.First(c => c != null && c.East != null);
+            // The main time control at the last output time.
+            manager.UpdateTimes(model);
+            manager.TimeArray.SetTimeIndex(2, null);
             using (var plot = new frmPlotVP(m_parent, model, manager))
             {
                 plot.VPLayers.AddLayer(new EFDC_Layer(0, model, model.GetParameter(Parameters.VMAG)));
                 plot.SelCells = new List<Cell> { cell };
-                plot.VerticalProfilesPlot(null, 1.0, false);
+                plot.VerticalProfilesPlot(null, 3.0, false);
 
                 var points = plot.EFDC_Chart.Series[0].Points;
-                Assert.That(points.Select(p => p.X), Is.EqualTo(new[] { U(0, 0), U(1, 0), U(2, 0) }).Within(1e-4));
-                float d = Depth(cell, 0);
+                Assert.That(points.Select(p => p.X), Is.EqualTo(new[] { U(0, 2), U(1, 2), U(2, 2) }).Within(1e-4));
+                float d = Depth(cell, 2);
                 Assert.That(points.Select(p => p.Y), Is.EqualTo(new[] { cell.BELV + d / 6, cell.BELV + d / 2, cell.BELV + 5 * d / 6 }).Within(1e-4));
             }
         }
