@@ -520,8 +520,6 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
                 EFDC.Parameter.Parameter selectedPar = vpLayer.Parameter;
                 #region elevation and bottom elevation
                 i = 0;
-                // i is never advanced in this loop, so every selected cell reads the depth and
-                // bottom of the first cell.
                 foreach (Cell cell in m_selcells)
                 {
                     if (bfirst)
@@ -557,6 +555,7 @@ public class frmPlotVP : frmPlotTS, IFormTimeUpdater
 
 
                     }
+                    i++;
                 }
                 bfirst = false;
                 #endregion
