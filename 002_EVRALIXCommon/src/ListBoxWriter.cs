@@ -83,6 +83,16 @@ namespace EVRALIX.Common
                 }
             }
         }
+        /// <summary>
+        /// Mono's X11 error handler writes its report with this overload from inside an Xlib call,
+        /// where adding to the list paints it and deadlocks; that report is posted to the message loop.
+        /// </summary>
+        public override void WriteLine(string format, object arg0, object arg1) {
+            if (format != null && format.StartsWith("X11 Error") && list.IsHandleCreated)
+                list.BeginInvoke(new Action(() => base.WriteLine(format, arg0, arg1)));
+            else
+                base.WriteLine(format, arg0, arg1);
+        }
         public override Encoding Encoding {
             get { return Encoding.UTF8; }
         }
