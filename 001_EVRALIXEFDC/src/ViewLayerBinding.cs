@@ -117,6 +117,7 @@ public static class ViewLayerBinding
                         model,
                         par,
                         id,
+                        Parameter.View3DType.View2D,
                         classOption: planRequest.ClassOption);
 
                 // The order matters. ApplyDescription runs after StampRequest, so a description's

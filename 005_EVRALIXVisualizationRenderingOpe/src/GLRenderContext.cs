@@ -228,6 +228,10 @@ public sealed partial class GLRenderContext : IRenderContext
     int tex = UploadTexture(
         raster.Image,
         snappedRasterOrigin ? TextureMinFilter.Nearest : TextureMinFilter.Linear);
+    // The bitmap is transparent around the glyphs: it is blended over what is already drawn,
+    // whatever blending the host left on.
+    GL.Enable(EnableCap.Blend);
+    GL.BlendFunc(BlendingFactor.SrcAlpha, BlendingFactor.OneMinusSrcAlpha);
     GL.Color4(1f, 1f, 1f, 1f);
     GL.Begin(PrimitiveType.Quads);
     Emit2D(rasterOrigin, 0, 0);

@@ -24,7 +24,8 @@ public sealed class MeshLayer : MapLayer
     private Func<float, Color>? _colorMap;
     private ScalarMeshBaker? _baker;
 
-    private MaterialStyle _material = new(System.Drawing.Color.White);
+    // A mesh baked with colours (RefreshFromSource) is drawn in them; White is for a mesh without any.
+    private MaterialStyle _material = new(System.Drawing.Color.White, UseVertexColors: true);
     private bool _showSurface = true;
     private bool _showEdges;
     private PenStyle _edgePen = new(System.Drawing.Color.Black);

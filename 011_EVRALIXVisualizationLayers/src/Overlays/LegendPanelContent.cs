@@ -58,4 +58,17 @@ public sealed record LegendPanelContent
 
     /// <summary>Per-annotation rows appended beneath the data rows.</summary>
     public IReadOnlyList<LegendAnnotationLine> Annotations { get; init; } = [];
+
+    /// <summary>
+    /// Records compare list members by reference, so Rows and Annotations are compared element by
+    /// element: a panel rebuilt from equal rows is equal, and setting it again does not redraw.
+    /// </summary>
+    public bool Equals(LegendPanelContent? other) => other is not null
+        && Title == other.Title && TitleStyle == other.TitleStyle && TimeText == other.TimeText
+        && TimeStyle == other.TimeStyle && RowStyle == other.RowStyle && BackgroundColor == other.BackgroundColor
+        && BorderPen == other.BorderPen && Gap == other.Gap && Padding == other.Padding
+        && ColorRangeWidth == other.ColorRangeWidth && IncludeSampleColumn == other.IncludeSampleColumn
+        && Rows.SequenceEqual(other.Rows) && Annotations.SequenceEqual(other.Annotations);
+
+    public override int GetHashCode() => HashCode.Combine(Title, TimeText, Rows.Count, Annotations.Count);
 }
