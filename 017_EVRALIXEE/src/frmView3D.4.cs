@@ -521,8 +521,11 @@ namespace EVRALIX.EE
 
             Parameter data = model.GetParameter(Parameters.WaterElevation);
 
-            float[] dep = model.Grid.WaterDepth;
-            float[] bot = model.Grid.BottomElevation;
+            // Depth and bottom at the time on the time control, as the grid layer reads them (the
+            // grid's own depths when there is no output).
+            double time = timeControl1.GetTime(model.Timing.DateBase);
+            float[] dep = model.Results.GetWaterDepth(time, timeControl1.Index);
+            float[] bot = model.Results.GetBottomElevation(time, timeControl1.Index);
 
             // Water level is bottom elevation plus depth, and only where depth exceeds HOFF. Dry
             // cells get NaN. For example, bottom -3.2 and depth 1.5 gives 1.7.
