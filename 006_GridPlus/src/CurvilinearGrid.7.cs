@@ -281,8 +281,8 @@ namespace GridPlus
             writer.WriteInt32("properties", (int)PropertyType);
             writer.WriteInt32("labels", (int)LabelType);
             // The coordinate system is stored as WKT text, and ReadData rebuilds it from that
-            // text.
-            writer.WriteString("coordSys", CoordSys.WKT);
+            // text; a grid with none stores none.
+            if (CoordSys != null) writer.WriteString("coordSys", CoordSys.WKT);
             writer.WriteInt32("utm_zone", _utmZone);
         }
 

@@ -448,11 +448,10 @@ namespace GridPlus
             GeometryFactory geometryFactory = new GeometryFactory();
             List<Feature> features = new List<Feature>();
             ICoordinateTransformation ct = null;
+            // With no system at either end (an uncoordinated project) the nodes are written as
+            // they are.
             if (coordSys != this._coordSys)
-            {
-                var ctFac = new CoordinateTransformationFactory();
-                ct = ctFac.CreateFromCoordinateSystems(this._coordSys, coordSys);
-            }
+                ct = Cartography.GetCoordTrans(this._coordSys, coordSys);
             for (int J = 0; J < m_NY - 1; J++)
             {
                 for (int I = 0; I < m_NX - 1; I++)
@@ -519,7 +518,7 @@ namespace GridPlus
             provider.Header = fieldsHeader;
             provider.Write(features);
             // 生成 .prj 文件
-            System.IO.File.WriteAllText(
+            if (coordSys != null) System.IO.File.WriteAllText(
                 Path.ChangeExtension(fileName, ".prj"),
                 coordSys.WKT
             );

@@ -103,7 +103,7 @@ namespace GridPlus
                     // The WKT text is written verbatim inside a JSON string, so it must be escaped
                     // here; a quote or backslash left raw would end the string early and make the
                     // whole export unparsable.
-                    string coordsys = grid.CoordSys.WKT;
+                    string coordsys = grid.CoordSys?.WKT ?? "";
                     // \ and " in WKT data must be protected with escape sequences
                     coordsys = coordsys.Replace("\\", "\\\\").Replace("\"", "\\\"");
                     sw.WriteLine("\"coordsys\": \"{0}\",", coordsys);

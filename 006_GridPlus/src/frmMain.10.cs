@@ -143,9 +143,8 @@ namespace GridPlus
                 // The count is written but LoadProject does not use it. The layers array ends at
                 // its own end marker.
                 writer.WriteInt32("count", n);
-                // _coordSys must be non-null here, or reading .WKT throws and FileMode.Create
-                // leaves a truncated file behind.
-                writer.WriteString("coordSys", _coordSys.WKT);
+                // A project with no coordinate system writes none, as a raster layer does.
+                if (_coordSys != null) writer.WriteString("coordSys", _coordSys.WKT);
                 writer.WriteInt32("utm_zone", m_UtmZone);
 
                 writer.WriteStartArray("layers");

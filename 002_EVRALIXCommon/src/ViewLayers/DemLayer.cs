@@ -968,7 +968,7 @@ namespace EVRALIX.Common.ViewLayers
 			m_vertices = new Vector3[MX * MY];
 			m_colors = new Vector4[MX * MY];
 			m_normals = new Vector3[MX * MY];
-			bool isGeographic = (CoordSys.WKT == GeographicCoordinateSystem.WGS84.WKT);
+			bool isGeographic = (CoordSys?.WKT == GeographicCoordinateSystem.WGS84.WKT);
 			Projection prj = (isGeographic ? new Projection() { Zone = Projection.UtmZone(m_Xmin, m_Ymin) } : null);
 
 			for (int i = 0; i < MY; i++)
@@ -1464,7 +1464,8 @@ namespace EVRALIX.Common.ViewLayers
 			m_ready = false;
 			Name = Path.GetFileNameWithoutExtension(fileName);
 			string signature = LayerManager.ReadSignature(fileName, 4);
-			switch (signature)
+			// ESRI ASCII grid keys may be in either case ("ncols" is the usual form).
+			switch (signature.ToUpperInvariant())
 			{
 				case "NCOL":
 					m_type = LayerType.DEM_ArcGIS_Ascii;

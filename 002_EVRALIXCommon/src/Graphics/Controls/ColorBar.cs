@@ -121,8 +121,8 @@ namespace EVRALIX.Common.Graphics.Controls
 			set { Text = value; }
 		}
 
-		/// <summary>Title with its units label, as drawn.</summary>
-		public string Caption => string.IsNullOrEmpty(m_label) ? Text : Text + " (" + m_label + ")";
+		/// <summary>Title, a {0} slot in it (Grid+ puts the mean there) filled with Value, and its units label, as drawn.</summary>
+		public string Caption => (Text.Contains("{0") ? string.Format(Text, m_value) : Text) + (string.IsNullOrEmpty(m_label) ? "" : " (" + m_label + ")");
 
 		public string Format
 		{
