@@ -49,31 +49,38 @@ public class frmHorizontal_Coordinate_Converter : Form
 	{
 	}
 
+	// Setting DialogResult closes the form only as a dialog; the tools program runs it as its window.
+	private void btnClose_Click(object sender, EventArgs e)
+	{
+		Close();
+	}
+
 	private string Longitude2Text(double value)
 	{
 		var num = value >= 0.0 ? 1 : -1;
-		value = Math.Abs(value);
-		var num2 = Math.Floor(value);
-		value = 60.0 * (value - num2);
-		var num3 = Math.Floor(value);
-		value = 60.0 * (value - num3);
-		var num4 = value;
+		// Counted in whole hundredths of a second, as shown, so that seconds rounding up to 60
+		// carry into the minutes (10.75 reads 10°45'00.00", not 10°44'60.00").
+		value = Math.Round(Math.Abs(value) * 360000.0);
+		var num2 = Math.Floor(value / 360000.0);
+		value -= 360000.0 * num2;
+		var num3 = Math.Floor(value / 6000.0);
+		var num4 = (value - 6000.0 * num3) / 100.0;
 		// Degrees are padded to 3 places because longitude can reach 180, and the hemisphere
 		// letter replaces the sign. Zero counts as E. Example: -105.51 gives "105°30'36.00"W".
-		string text = $"{num2,3:F0}°{num3,2:F0}'{num4,5:F2}\"{((num >= 0) ? 'E' : 'W')}";
+		string text = $"{num2,3:F0}°{num3:00}'{num4:00.00}\"{((num >= 0) ? 'E' : 'W')}";
 		return text;
 	}
 
 	private string Latitude2Text(double value)
 	{
 		var num = value >= 0.0 ? 1 : -1;
-		value = Math.Abs(value);
-		var num2 = Math.Floor(value);
-		value = 60.0 * (value - num2);
-		var num3 = Math.Floor(value);
-		value = 60.0 * (value - num3);
-		var num4 = value;
-		string text = $"{num2,2:F0}°{num3,2:F0}'{num4,5:F2}\"{((num >= 0) ? 'N' : 'S')}";
+		// In whole hundredths of a second, as Longitude2Text.
+		value = Math.Round(Math.Abs(value) * 360000.0);
+		var num2 = Math.Floor(value / 360000.0);
+		value -= 360000.0 * num2;
+		var num3 = Math.Floor(value / 6000.0);
+		var num4 = (value - 6000.0 * num3) / 100.0;
+		string text = $"{num2,2:F0}°{num3:00}'{num4:00.00}\"{((num >= 0) ? 'N' : 'S')}";
 		return text;
 	}
 
@@ -1065,6 +1072,7 @@ public class frmHorizontal_Coordinate_Converter : Form
 		this.btnClose.TabIndex = 4;
 		this.btnClose.Text = "Close";
 		this.btnClose.UseVisualStyleBackColor = true;
+		this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
 		// 
 		// frmHorizontal_Coordinate_Converter
 		// 
