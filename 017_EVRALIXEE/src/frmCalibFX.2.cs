@@ -360,7 +360,6 @@ namespace EVRALIX.EE
                 ErrorHelpers.Instance.GenericErrorHandler(err);
             }
 
-            dgvData.CurrentCell = dgvData.Rows[idx].Cells[0];
             txtCount.Text = m_CalFlux.Count.ToString();
         }
 

@@ -214,7 +214,7 @@ namespace EVRALIX.EE
             else { s.GrpID = curRowIdx + 1; }
             // The post-increment has no effect, because curRowIdx is not read after this line.
             m_CalTrack.Insert(curRowIdx++, s);
-            var iCurCol = dgvData.CurrentRow.Index;
+            var iCurCol = dgvData.CurrentRow?.Index ?? 0; // Mono leaves the first row of an empty grid not current
 
             dgvData.CurrentCell = dgvData.Rows[iCurCol].Cells[0];
 
@@ -706,9 +706,6 @@ namespace EVRALIX.EE
                     EE_Calibration.GetParams(m_model, stations[i], ComparisonType.CR, stations[i].ViewParID);
                 }
             }
-            // The list is rebuilt from the same Station objects. Callers pass m_CalTrack by ref,
-            // so after this call the field points to a new list that the grid is not bound to.
-            stations = new BindingList<Station>(sts);
             // Also copies the two layout and reload check boxes into the calibration, so every
             // caller that syncs the grid picks up these options too.
             m_calibration.isUseLayout = chkUseLayout.Checked;
