@@ -8,8 +8,8 @@ using HarmonicConstituent = EVRALIX.Data.InputDataModels.BoundaryConditions.Open
 namespace EVRALIX.EE
 {
     /// <summary>
-    /// A harmonic series of the open boundaries (model.HARSER): its name, location and the
-    /// settings of each constituent. An index outside the list makes a new series, added on OK.
+    /// A harmonic series of the open boundaries (model.HARSER): its name (efdcplus.jnp keeps no
+    /// location) and the settings of each constituent. An index outside the list makes a new series, added on OK.
     /// ActiveSeries is the series edited. PlotTS and PlotOpt plot the tide of the series over the run.
     /// </summary>
     public class frmHarmonics : frmFieldEditor
@@ -26,7 +26,7 @@ namespace EVRALIX.EE
             m_parent = parent;
             m_isNew = index < 0 || index >= model.HARSER.Count;
             ActiveSeries = m_isNew ? new HarmonicDataSeries(model.HARSER.Count + 1, new List<HarmonicConstituent>()) : model.HARSER[index];
-            AddFields("Series", ActiveSeries, false, "Name", "XCoord", "YCoord");
+            AddFields("Series", ActiveSeries, false, "Name");
             foreach (var tide in ActiveSeries.Tides)
                 AddFields(tide.ToString(), tide, false);
         }
