@@ -23,7 +23,7 @@ namespace EVRALIX.EE
 
             if (m_hab.HabitatCriteria.Length > 0)
             {
-                BindCParamComboBox(cbxCParam1, 0);
+                BindCParamComboBox(cbxCParam1, 0, false);
                 cbxCParam1.Enabled = true;
                 txtCMinimum1.Text = m_hab.HabitatCriteria[0].vMin.ToString();
                 txtCMaximum1.Text = m_hab.HabitatCriteria[0].vMax.ToString();
@@ -36,7 +36,7 @@ namespace EVRALIX.EE
             // the saved entries.
             if (m_hab.HabitatCriteria.Length > 1 && (m_hab.HabitatCriteria[1] != null))
             {
-                BindCParamComboBox(cbxCParam2, 1);
+                BindCParamComboBox(cbxCParam2, 1, false);
                 cbxCParam2.Enabled = true;
                 txtCMinimum2.Text = m_hab.HabitatCriteria[1].vMin.ToString();
                 txtCMaximum2.Text = m_hab.HabitatCriteria[1].vMax.ToString();
@@ -54,7 +54,7 @@ namespace EVRALIX.EE
             }
             if (m_hab.HabitatCriteria.Length > 2 && (m_hab.HabitatCriteria[2] != null))
             {
-                BindCParamComboBox(cbxCParam3, 2);
+                BindCParamComboBox(cbxCParam3, 2, false);
                 cbxCParam3.Enabled = true;
                 txtCMinimum3.Text = m_hab.HabitatCriteria[2].vMin.ToString();
                 txtCMaximum3.Text = m_hab.HabitatCriteria[2].vMax.ToString();
@@ -72,7 +72,7 @@ namespace EVRALIX.EE
             }
             if (m_hab.HabitatCriteria.Length > 3 && (m_hab.HabitatCriteria[3] != null))
             {
-                BindCParamComboBox(cbxCParam4, 3);
+                BindCParamComboBox(cbxCParam4, 3, false);
                 cbxCParam4.Enabled = true;
                 txtCMinimum4.Text = m_hab.HabitatCriteria[3].vMin.ToString();
                 txtCMaximum4.Text = m_hab.HabitatCriteria[3].vMax.ToString();
@@ -90,7 +90,7 @@ namespace EVRALIX.EE
             }
             if (m_hab.HabitatCriteria.Length > 4 && (m_hab.HabitatCriteria[4] != null))
             {
-                BindCParamComboBox(cbxCParam5, 4);
+                BindCParamComboBox(cbxCParam5, 4, false);
                 cbxCParam5.Enabled = true;
                 txtCMinimum5.Text = m_hab.HabitatCriteria[4].vMin.ToString();
                 txtCMaximum5.Text = m_hab.HabitatCriteria[4].vMax.ToString();
