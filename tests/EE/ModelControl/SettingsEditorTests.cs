@@ -195,15 +195,18 @@ namespace EVRALIX.Tests.EE
         }
 
         [Test]
-        public void ANewPointSourceGroupIsSavedWithTheCellsListed()
+        public void NewPointSourceAndWithdrawalGroupsComeBackWithTheCellsListed()
         {
-            var addGroup = WhenShown<frmBcAddGroup>(f => { });
-            using (addGroup)
+            using (WhenShown<frmBcAddGroup>(f => { }))
             using (WhenShown<frmBC_PointSource>(f => { List(f, 0).Rows.Add("4", "3", "0", "2.5", "0.5"); List(f, 0).Rows.Add("5", "3", "0", "2.5", "0.5"); }))
                 m_control.AddNewBcGroup(null, m_model, MainMenuItems.PointSourceBC);
-            m_model.SaveASCII(m_folder, null, null);
-            var saved = new EVRALIX.Data.InputFileHandler(m_folder, false).Read().boundary_conditions.psbc.Groups.Single();
-            Assert.That(saved.GroupCells.Select(c => (c.column_idx, c.row_idx, c.ConstantFlowRate)), Is.EqualTo(new[] { (4, 3, 2.5f), (5, 3, 2.5f) }));
+            using (WhenShown<frmBcAddGroup>(f => { }))
+            using (WhenShown<frmBcWR>(f => List(f, 0).Rows.Add("3", "4", "1", "6", "5", "1", "0", "1.25")))
+                m_control.AddNewBcGroup(null, m_model, MainMenuItems.WithdrawalReturnBC);
+            var bc = SaveAndReopen().BoundaryConditionRepository;
+            Assert.That(bc.BcGroupPointSource.Single().Cells.Select(c => (c.Options.column_idx, c.Options.row_idx, c.Options.ConstantFlowRate)), Is.EqualTo(new[] { (4, 3, 2.5f), (5, 3, 2.5f) }));
+            var pair = bc.BcGroupWR.Single().Cells.Single().Options;
+            Assert.That((pair.Withdrawal.column_idx, pair.Withdrawal.row_idx, pair.Return.column_idx, pair.Return.row_idx, pair.ConstantFlow), Is.EqualTo((3, 4, 6, 5, 1.25f)));
         }
 
         [Test]
