@@ -475,14 +475,13 @@ namespace EVRALIX.EE
             var diag = EVRALIX.Common.IODiagnostic.Instance;
             Cursor.Current = Cursors.WaitCursor;
 
-            // When the model already has a work path and the target folder name differs from its
-            // RunID, the new folder is created. An old folder named after the RunID beside the
-            // current work path is removed, but only when it has no files. For example, saving
+            // The target folder is created when it does not exist. When the model already has a work
+            // path and the target folder name differs from its RunID, an old folder named after the RunID
+            // beside the current work path is removed, but only when it has no files. For example, saving
             // Run001 into "Bay2" creates Bay2 and deletes an empty sibling Run001.
+            if (!Directory.Exists(savePath)) CommonLib.CreateDirectory(savePath);
             if (!string.IsNullOrEmpty(model.WorkPath) && model.RunID != Path.GetFileName(savePath))
             {
-                // create the directory if does not exist
-                if (!Directory.Exists(savePath)) CommonLib.CreateDirectory(savePath);
                 string oldPath = Path.Combine(Directory.GetParent(model.WorkPath).FullName, model.RunID);
                 if (Directory.Exists(oldPath) && Directory.GetFiles(oldPath).Length == 0)
                     Directory.Delete(oldPath);
