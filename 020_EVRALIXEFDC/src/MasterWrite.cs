@@ -300,7 +300,7 @@ public class MasterWrite
         try
         {
             // The file is created under the lower-cased name.
-            using var fo = new StreamWriter(fileName.ToLower());
+            using var fo = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower()));
 
             model.IsEFDC_GVC = false;
 

@@ -127,7 +127,7 @@ public class CellMapFile : ModuleFileBase
     {
         int ic = _grid.IC;
         int jc = _grid.JC;
-        using StreamWriter writer = new StreamWriter(filePath.ToLower());
+        using StreamWriter writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
         {
             // ── Header ────────────────────────────────────────────────────
             writer.WriteLine("C {0} - CELL MAP, {1} COLUMNS AND {2} ROWS - Version: {3}",

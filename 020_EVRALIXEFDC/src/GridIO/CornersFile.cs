@@ -131,7 +131,7 @@ public class CornersFile : ModuleFileBase
 
         // Decimal coordinates get ten decimals; all other systems get four.
         string fmt = _model.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.Geographic ? " {0,14:F10} {1,14:F10}" : " {0,14:F4} {1,14:F4}";
-        using (StreamWriter writer = new StreamWriter(filePath.ToLower()))
+        using (StreamWriter writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
         {
             writer.WriteLine("* {0} - CELL CORNER COORDINATES USED BY EVRALIX'S EFDC+ Explorer FOR PLOTTING - Version: {1}",
                              "corners.inp", EFDC_Data.Version);

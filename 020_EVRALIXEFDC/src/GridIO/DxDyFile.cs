@@ -153,7 +153,7 @@ public class DxDyFile : ModuleFileBase
     {
         int vegType = _model.HydroModule.ControlData.Vegetation.Option;
         BottomDrag data  = _model.HydroModule.ControlData.BottomDrag;
-        using (StreamWriter writer = new StreamWriter(filePath.ToLower()))
+        using (StreamWriter writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
         {
             // The header count is one more than the number of cells in the list.
             int n = _grid.Cells.Count + 1;

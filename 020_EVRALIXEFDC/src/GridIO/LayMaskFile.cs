@@ -107,7 +107,7 @@ public class LayMaskFile : ModuleFileBase
 
     protected override void WriteCore(string filePath, Constants.Enums.InputFormat format)
     {
-        using StreamWriter writer = new StreamWriter(filePath.ToLower());
+        using StreamWriter writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
         {
             writer.WriteLine("C  {0} - LAYER FACE BLOCKING USING MASKS - Version: {1}",
                              "layermask.inp", EFDC_Data.Version);

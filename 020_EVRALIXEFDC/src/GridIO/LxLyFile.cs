@@ -179,7 +179,7 @@ public class LxLyFile : ModuleFileBase
                     : "{2,14:F4} {3,14:F4}";
         text += " {4,9:F5} {5,9:F5} {6,9:F5} {7,9:F5}";
 
-        using var sw = new StreamWriter(filePath.ToLower());
+        using var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
         sw.WriteLine("C {0} - GRID CELL CENTROID AND ROTATION, {1} ACTIVE CELLS - Version: {2}", FileName, _grid.Cells.Count, EFDC_Data.Version);
         sw.WriteLine("C Project: " + _model.ProjectTitle);
         sw.WriteLine("C                                                                                        WIND");

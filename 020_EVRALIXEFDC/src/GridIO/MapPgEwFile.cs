@@ -116,7 +116,7 @@ public class MapPgEwFile : ModuleFileBase
 
     protected override void WriteCore(string filePath, InputFormat format)
     {
-        using var sw = new StreamWriter(filePath.ToLower());
+        using var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
         sw.WriteLine("C  {0} - GRID EAST-WEST CONNECTIONS - Version: {1}", FileName, EFDC_Data.Version);
         sw.WriteLine("C  Project: " + _model.ProjectTitle);
         sw.WriteLine("C  File {0} provides information for making manual grid connections", FileName);

@@ -96,7 +96,7 @@ public class MaskFile : ModuleFileBase
 
     protected override void WriteCore(string filePath, Constants.Enums.InputFormat format)
     {
-        using var sw = new StreamWriter(filePath.ToLower());
+        using var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
         sw.WriteLine("C  {0} - GRID CELL MASKS - Version: {1}", FileName, EFDC_Data.Version);
         sw.WriteLine("C  Project: " + _model.ProjectTitle);
         sw.WriteLine("C  MMASK: # MASKS,    MTYPE:  1 = Force V Component Only");

@@ -45,7 +45,7 @@ public class SgzLayerDiaFile : ModuleFileBase
         // Counts cells whose bottom layer is above layer 1, that is, cells with fewer than KC
         // layers.
         int M = _grid.Cells.Where(s => s.KL > 1).Count();
-        using var sw = new StreamWriter(filePath.ToLower());
+        using var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
         sw.WriteLine("C  {0} - SIGMA-ZED VERTICAL LAYERS: {1} OUT OF {2} ACTIVE CELLS  - Version: {3}", FileName, M, _grid.Cells.Count, EFDC_Data.Version);
         sw.WriteLine("C  Project: " + _model.ProjectTitle);
         sw.WriteLine("C  KL - Layer Number of Bottom Layer for Each Cell");

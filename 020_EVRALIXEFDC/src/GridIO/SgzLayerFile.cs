@@ -151,7 +151,7 @@ public class SgzLayerFile(Grid grid, Model model) : ModuleFileBase
         // Counts cells whose bottom layer is above layer 1; it is not a count of layers.
         int nLayers = grid.Cells.Count(s => s.KL > 1);
 
-        using var sw = new StreamWriter(filePath.ToLower());
+        using var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
         sw.WriteLine("C  {0} - SIGMA-ZED VERTICAL LAYERS: {1} OUT OF {2} ACTIVE CELLS  - Version: {3}", FileName, nLayers, grid.Cells.Count, EFDC_Data.Version);
         sw.WriteLine("C  Project: " + model.ProjectTitle);
         sw.WriteLine("C  KL - Layer Number of Bottom Layer for Each Cell");

@@ -256,9 +256,9 @@ namespace EVRALIX.EFDC.Modules.IO
             filePath = CheckFilePath(filePath, fileName);
             try
             {
-                // The path is lower-cased, so on case-sensitive file systems the file is created
-                // under the lower-case name.
-                using (StreamWriter writer = new StreamWriter(filePath.ToLower()))
+                // The file name is lower-cased, so on case-sensitive file systems the file is created
+                // under the lower-case name (the folder keeps its case).
+                using (StreamWriter writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
                 {
                     writer.WriteLine(BuildDataSeriesHeader(model, fileName, data, data[0].Type, format));
                     data[0].WriteSeriesFormats(writer);
