@@ -274,6 +274,7 @@ namespace EVRALIX.EE
             DragDrop += frm_Model_DragDrop;
             DragEnter += frm_Model_DragEnter;
             KeyDown += frmModelControl_KeyDown;
+            FormClosing += frmModelControl_FormClosing;
             panel2.ResumeLayout(false);
             panel1.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)pictureBox1).EndInit();
