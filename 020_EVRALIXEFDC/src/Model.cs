@@ -625,7 +625,8 @@ namespace EVRALIX.EFDC
 		CoordinateSystems cs = JsonInputData.CoordinateSystems;
 
 		// A geographic system clears the zone. A projected system updates the zone only while the
-		// option is already UTM. Any other system switches the option to WKT with zone 0.
+		// option is already UTM. Any other system switches the option to WKT with zone 0, and is kept
+		// as the grid's system with its WKT (what GetCoordSys and the loader read for WKT).
 		if (coordSys is GeographicCoordinateSystem)
 		{
 			cs.Horizontal.Option = CoordSysOpt.Geographic;
@@ -645,6 +646,8 @@ namespace EVRALIX.EFDC
 		{
 			cs.Horizontal.Option = CoordSysOpt.WKT;
 			cs.Horizontal.UtmZone = 0;
+			cs.Horizontal.Wkt = coordSys.WKT;
+			Grid.CoordSys = coordSys;
 		}			
 	}
 
