@@ -1080,10 +1080,14 @@ namespace EVRALIX.EE
             {
                 try
                 {
-                   ProcessStartInfo batStart = new ProcessStartInfo( strBATFile );
+                   // Only Windows starts a .bat: elsewhere the solver is started as the script starts it (in the
+                   // model folder, with the thread count), and its end comes on the main window's thread.
+                   bool isWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+                   ProcessStartInfo batStart = isWindows ? new ProcessStartInfo( strBATFile ) : new ProcessStartInfo(frmRun.EFDC_EXE, "-NT" + (int)nudOMP.Value) { WorkingDirectory = path_model, UseShellExecute = false };
                    var run = Process.Start(batStart);
                    if (run != null)
                    {
+                      if (!isWindows) run.SynchronizingObject = this.parent;
                       run.EnableRaisingEvents = true;
                       run.Exited += pEFDCPlus_Exited;
                    }
