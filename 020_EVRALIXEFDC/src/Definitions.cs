@@ -421,7 +421,7 @@ namespace EVRALIX.EFDC
         {
             // The name has one-second resolution. Two calls within the same second return the same
             // folder. CheckFolder creates the #animations\ parent first.
-            var path = Path.Combine(CheckFolder(modelWorkPath, ANIMATIONS), DateTime.Now.ToString("yyyyMMddHHmmss"));
+            var path = Path.Combine(CheckFolder(modelWorkPath, ANIMATIONS.Replace('\\', Path.DirectorySeparatorChar)), DateTime.Now.ToString("yyyyMMddHHmmss"));
             CommonLib.CreateDirectory(path);
             return path;
         }
