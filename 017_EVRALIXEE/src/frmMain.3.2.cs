@@ -501,10 +501,9 @@ namespace EVRALIX.EE
                 if (this.MdiChildren == null || this.MdiChildren.Length == 0)
                     return;
 
-                // Assumes the first MDI child is the model control form. Any other type makes the
-                // cast throw, and the exception is only reported to Sentry, with no message to the
-                // user.
-                frmModelControl frm = (frmModelControl)this.MdiChildren[0];
+                // The active model's control form is printed (the first MDI child may be the Work Logs).
+                // With none, First throws, and the exception is only reported to Sentry.
+                frmModelControl frm = this.MdiChildren.OfType<frmModelControl>().First(f => f.Model == this.ActiveModel);
                 frm.PrintReport();
 
             }
@@ -521,7 +520,7 @@ namespace EVRALIX.EE
                 if (this.MdiChildren == null || this.MdiChildren.Length == 0)
                     return;
 
-                frmModelControl frm = (frmModelControl)this.MdiChildren[0];
+                frmModelControl frm = this.MdiChildren.OfType<frmModelControl>().First(f => f.Model == this.ActiveModel);
                 frm.PrintReportPreview();
 
             }
