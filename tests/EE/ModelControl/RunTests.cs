@@ -18,12 +18,21 @@ namespace EVRALIX.Tests.EE
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class RunTests
     {
+        class Ok : EVRALIX.Common.SystemHelpers.IDialogService
+        {
+            public EVRALIX.Common.SystemHelpers.MsgResult Show(string text, string caption, EVRALIX.Common.SystemHelpers.MsgButtons buttons, EVRALIX.Common.SystemHelpers.MsgIcon icon, object owner = null) => EVRALIX.Common.SystemHelpers.MsgResult.Ok;
+        }
+
         [Test]
         public void TheRunWritesItsInputAndAScriptThatStartsTheSolverInTheModelFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "ee-run-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string exeBefore = frmRun.EFDC_EXE;
+            // On this platform the run also starts the solver itself; its end is told by a message.
+            var dialogs = EVRALIX.Common.SystemHelpers.DialogService.Impl;
+            EVRALIX.Common.SystemHelpers.DialogService.Impl = new Ok();
+            bool ended = false;
             try
             {
                 Model model = ModuleSwitchTests.SmallModel();
@@ -36,6 +45,7 @@ namespace EVRALIX.Tests.EE
                     frmRun.EFDC_EXE = Path.Combine(TestContext.CurrentContext.TestDirectory, "EFDCPlus.exe");
                     MethodInfo load = typeof(frmRun).GetMethod("frm_Run_Load", BindingFlags.Instance | BindingFlags.NonPublic);
                     load.Invoke(frm, new object[] { frm, EventArgs.Empty });
+                    frm.OnExited += (s, e) => ended = true;
                     typeof(frmRun).GetMethod("RunEFDCPlus", BindingFlags.Instance | BindingFlags.NonPublic)
                         .Invoke(frm, new object[] { false });
                     Assert.That(frm.DialogResult, Is.EqualTo(System.Windows.Forms.DialogResult.OK));
@@ -62,6 +72,8 @@ namespace EVRALIX.Tests.EE
             }
             finally
             {
+                System.Threading.SpinWait.SpinUntil(() => ended, 30000);
+                EVRALIX.Common.SystemHelpers.DialogService.Impl = dialogs;
                 frmRun.EFDC_EXE = exeBefore;
                 Directory.Delete(folder, true);
             }
