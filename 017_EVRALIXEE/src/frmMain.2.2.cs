@@ -289,6 +289,9 @@ namespace EVRALIX.EE
                     e.Cancel = true;
                     return;
                 }
+                // Confirmed: Work Logs and the model-control windows cancel their own close (they
+                // only hide), which must not keep the main window open.
+                e.Cancel = false;
 
                 if (timer1.Enabled)
                     timer1.Stop();
