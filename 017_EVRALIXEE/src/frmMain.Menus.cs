@@ -110,7 +110,7 @@ namespace EVRALIX.EE
 
         /// <summary>
         /// Opens the models of a project layout that are not open yet (only when loadSettings is
-        /// set), then rebuilds its 2D and 3D views on their models.
+        /// set), then rebuilds its 2D and 3D views on their models, with their layers when loadSettings is set.
         /// </summary>
         public void ReadIniFile(IniFile fi, bool loadSettings = true, bool loadTitles = true)
         {
@@ -141,7 +141,8 @@ namespace EVRALIX.EE
                     frm2D.SettingTimeFrameClicked += OnSettingTimeFrame_Click;
                     frm2D.StartPosition = FormStartPosition.Manual;
                     frm2D.Show();
-                    frm2D.ReadIniFile(fi, $"Window_{n}", true, true, loadTitles);
+                    if (loadSettings) frm2D.LoadIniFile(fi, $"Window_{n}", true, true, loadTitles);
+                    else frm2D.ReadIniFile(fi, $"Window_{n}", true, true, loadTitles);
                 }
                 else
                 {
@@ -150,7 +151,8 @@ namespace EVRALIX.EE
                     frm3D.SettingTimeFrameClicked += OnSettingTimeFrame_Click;
                     frm3D.StartPosition = FormStartPosition.Manual;
                     frm3D.Show();
-                    frm3D.ReadIniFile(fi, $"Window_{n}", true, true);
+                    if (loadSettings) frm3D.LoadIniFile(fi, $"Window_{n}", true, true);
+                    else frm3D.ReadIniFile(fi, $"Window_{n}", true, true);
                 }
             }
 

@@ -317,7 +317,7 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
         tspView2D.AutoSize = true;
 
         timeControl1.AutoSize = false;
-        timeControl1.Height = toolStripPanelTop.Height;
+        timeControl1.Height = tspView2D.Height;
         timeControl1.ImageScalingSize = new Size(baseSize, baseSize);
         timeControl1.ResumeLayout();
         timeControl1.AutoSize = true;
