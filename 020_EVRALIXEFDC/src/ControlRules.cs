@@ -184,9 +184,9 @@ namespace EVRALIX.EFDC
 
             try
             {
-                // The whole path is lower-cased, so on a case-sensitive file system a directory
-                // with capitals in its name is not found.
-                using (StreamWriter stream1 = new StreamWriter(filePath.ToLower()))
+                // Only the file name is lower-cased, so on a case-sensitive file system a directory
+                // with capitals in its name is still found.
+                using (StreamWriter stream1 = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
                 {
                     // Only the EEMS85 format gets the older banner; every other format, the EEMS10
                     // default included, gets the versioned header with the project title.

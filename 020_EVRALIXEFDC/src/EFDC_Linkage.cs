@@ -168,7 +168,7 @@ namespace EVRALIX.EFDC
 
             try
             {
-                using (var sw = new StreamWriter(fileName.ToLower()))
+                using (var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
                 {
                     // Header lines start with C, which the file declares as its comment marker.
                     // The count line that follows comes from Periods.Count.
@@ -500,7 +500,7 @@ namespace EVRALIX.EFDC
             if (!m_model.Grid.IsReady) return;
             try
             {
-                using (var sw = new StreamWriter(fileName.ToLower()))
+                using (var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
                 {
                     sw.WriteLine($"*  subset.inp - SUBSETS FOR HIGH FREQUENCY OUTPUT - Version: {EFDC_Data.Version}");
                     sw.WriteLine("*  Project: " + m_model.ProjectTitle);

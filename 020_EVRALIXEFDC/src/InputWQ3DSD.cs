@@ -1649,8 +1649,8 @@ namespace EVRALIX.EFDC
 
             try
             {
-                // The output path is lowercased before the file is created.
-                using (var fileStream = new StreamWriter(strPath.ToLower()))
+                // The output file name is lowercased before the file is created.
+                using (var fileStream = new StreamWriter(Path.Combine(Path.GetDirectoryName(strPath), Path.GetFileName(strPath).ToLower())))
                 {
                     foreach (InputCard card in cards)
                     {
@@ -2296,9 +2296,9 @@ sd.IZ[n], sd.FNRP1[n], sd.FNRP2[n], sd.FNRP3[n], sd.FPRP1[n], sd.FPRP2[n], sd.FP
             WaterQualityModule wq = model.WQModule;
             PhytoplanktonModule phyto = model.WQModule.SubModules.Phyto;
             SedimentDiagenesisModule sd = wq.SubModules.SD;
-            // The extension is replaced and the whole path lowercased, e.g. "Model\WQ3DSD.INP"
-            // becomes "model\wq3dsd.jnp".
-            fileName = Path.ChangeExtension(fileName, ".jnp").ToLower();
+            // The extension is replaced and the file name lowercased, e.g. "Model\WQ3DSD.INP"
+            // becomes "Model\wq3dsd.jnp".
+            fileName = Path.ChangeExtension(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower()), ".jnp");
             using (StreamWriter fo = new StreamWriter(fileName))
             {
                 fo.WriteLine("{");

@@ -35,7 +35,7 @@ namespace EVRALIX.EFDC
             // The order of the card list sets the order of cards in the file. Each card writes its
             // header text first and then the values matched by its name below.
             List<InputCard> mainCards = WaterQualityCards();
-            StreamWriter fo = new StreamWriter(strPath.ToLower());
+            StreamWriter fo = new StreamWriter(Path.Combine(Path.GetDirectoryName(strPath), Path.GetFileName(strPath).ToLower()));
 
             foreach (InputCard card in mainCards)
             {

@@ -63,9 +63,9 @@ namespace EVRALIX.EFDC
             var tab3x = "      ";
             var tab4x = "        ";
 
-            // The whole path, directory included, is lower-cased, not just the name. Any extension
+            // The file name is lower-cased, not the directory. Any extension
             // the caller passes is replaced by .jnp.
-            fileName = Path.ChangeExtension(fileName, ".jnp").ToLower();
+            fileName = Path.ChangeExtension(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower()), ".jnp");
             using StreamWriter sw = new StreamWriter(fileName);
 
             //start of water quality file

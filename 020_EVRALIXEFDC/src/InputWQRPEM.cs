@@ -2916,7 +2916,7 @@ namespace EVRALIX.EFDC
 
         /// <summary>
         /// Writes the settings as JSON by hand, one member per line, and numbers follow the current
-        /// culture's formatting. The extension is forced to .jnp and the whole path is lower-cased.
+        /// culture's formatting. The extension is forced to .jnp and the file name is lower-cased.
         /// Commas are placed by hand: every member except the last in an object ends with one, so
         /// adding or moving a key means fixing the comma on its neighbour.
         /// </summary>
@@ -2924,7 +2924,7 @@ namespace EVRALIX.EFDC
         {
             WaterQualityModule wqModule = model.WQModule;
             RPEMModule subModules = wqModule.SubModules.RPEM;
-            fileName = Path.ChangeExtension(fileName, ".jnp").ToLower();
+            fileName = Path.ChangeExtension(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower()), ".jnp");
             try
             {
                 // The using block closes the writer on any exit, so after a failure a partly

@@ -173,7 +173,7 @@ public class ModChan
             return;
         try
         {
-            using var fo = new StreamWriter(fileName.ToLower());
+            using var fo = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower()));
             // These 8 header lines are the ones ReadMODCHAN skips; adding or removing one shifts
             // the data lines the reader sees.
             fo.WriteLine("C  {0} - file, in free Format across columns - Version: {1}",

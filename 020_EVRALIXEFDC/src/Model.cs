@@ -2526,13 +2526,13 @@ namespace EVRALIX.EFDC
 					// removed, so the saved folder holds none.
 					if (!JsonInputData.RunControl.RestartOptions.Read)
 					{
-						fileName = Path.Combine(folder, "restart.inp").ToLower();
+						fileName = Path.Combine(folder, "restart.inp");
 						if (File.Exists(fileName)) File.Delete(fileName);
-						fileName = Path.Combine(folder, "rstwd.inp").ToLower();
+						fileName = Path.Combine(folder, "rstwd.inp");
 						if (File.Exists(fileName)) File.Delete(fileName);
-						fileName = Path.Combine(folder, "temp.rst").ToLower();
+						fileName = Path.Combine(folder, "temp.rst");
 						if (File.Exists(fileName)) File.Delete(fileName);
-						fileName = Path.Combine(folder, "tempb.rst").ToLower();
+						fileName = Path.Combine(folder, "tempb.rst");
 						if (File.Exists(fileName)) File.Delete(fileName);
 					}
 					else

@@ -310,12 +310,12 @@ namespace EVRALIX.EFDC
                     {
                         string fileName = $"wqalgsr{m + 1:D2}.inp";
                         fileNameWithPath = Path.Combine(strPath, fileName);   // can throw exception is strPath is invalid
-                        // The file is created under a lowercased path. An error on one file is
+                        // The file is created under a lowercased name. An error on one file is
                         // reported and writing moves on to the next group. m still advances, so
                         // later file numbers do not shift.
                         try
                         {
-                            using StreamWriter fs = new StreamWriter(fileNameWithPath.ToLower());
+                            using StreamWriter fs = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileNameWithPath), Path.GetFileName(fileNameWithPath).ToLower()));
                             LimitedLogger.Log("Writing " + fileName);
 
                             // Write individual algae .inp files

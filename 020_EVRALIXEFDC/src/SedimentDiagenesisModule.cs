@@ -518,7 +518,7 @@ namespace EVRALIX.EFDC
                 {
                     LimitedLogger.Log("Writing wqsdici.inp");
                     fnameAndPath = Path.Combine(strPath, "wqsdici.inp".ToLower());
-                    writer = new StreamWriter(fnameAndPath.ToLower());
+                    writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(fnameAndPath), Path.GetFileName(fnameAndPath).ToLower()));
                     writer.WriteLine("{0} {1} - SEDIMENT DIAGENSIS INITIAL CONDITIONS FILE - Version: {2}", format, "wqsdici.inp", EVRALIX.EFDC.BoundaryConditions.EFDC_Data.Version);
                     writer.WriteLine(format + " Project: " + m_model.ProjectTitle);
                     writer.WriteLine("{0} ", format);
@@ -564,7 +564,7 @@ namespace EVRALIX.EFDC
                 {
                     LimitedLogger.Log("Writing wqsdrst.inp");
                     fnameAndPath = Path.Combine(strPath, "wqsdrst.inp");
-                    writer = new StreamWriter(fnameAndPath.ToLower());
+                    writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(fnameAndPath), Path.GetFileName(fnameAndPath).ToLower()));
                     writer.WriteLine("{0} {1} - WQ SM RESTART FILE, TIME = 0 - Version: {2}", format, "wqsdrst.inp", EVRALIX.EFDC.BoundaryConditions.EFDC_Data.Version);
                     writer.WriteLine("{0}{1,5}{2,13}{3,13}{4,13}{5,13}{6,13}{7,13}{8,13}{9,13}{10,13}{11,13}{12,13}{13,13}{14,13}{15,13}{16,13}{17,13}{18,13}",
                         format, "L", "GPON1", "GPON2", "GPON3", "GPOP1", "GPOP2", "GPOP3", "GPOC1", "GPOC2", "GPOC3", "1NH4", "G2NH4", "G2NO3", "G2PO4", "G2H2S", "GPSI", "G2SI", "GBST", "GT");
@@ -948,7 +948,7 @@ namespace EVRALIX.EFDC
             {
                 var format = "C";
                 int LID = 0;
-                using (StreamWriter writer = new StreamWriter(fnameAndPath.ToLower()))
+                using (StreamWriter writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(fnameAndPath), Path.GetFileName(fnameAndPath).ToLower())))
                 {
                     try
                     {
@@ -1339,7 +1339,7 @@ namespace EVRALIX.EFDC
             try
             {
                 LimitedLogger.Log("Writing wqbenmap.inp");
-                using (StreamWriter writer = new StreamWriter(fnameAndPath.ToLower()))
+                using (StreamWriter writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(fnameAndPath), Path.GetFileName(fnameAndPath).ToLower())))
                 {
                     writer.WriteLine("C {0} - MAPPING INFORMATION FOR SPATIALLY-VARYING BENTHIC FLUXES, IWQBEN=2 - Version: {1}", "wqbenmap.inp", EVRALIX.EFDC.BoundaryConditions.EFDC_Data.Version);
                     writer.WriteLine("C Project: " + m_model.ProjectTitle);
@@ -1468,7 +1468,7 @@ namespace EVRALIX.EFDC
             {
                 var format = "C";
                 LimitedLogger.Log("Writing wqbed_ici.inp");
-                using (StreamWriter writer = new StreamWriter(fnameAndPath.ToLower()))
+                using (StreamWriter writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(fnameAndPath), Path.GetFileName(fnameAndPath).ToLower())))
                 {
                     writer.WriteLine(format + " {0} - Spatially variable organic cabon in sedimend bed - Version: {1}", "wqbed_ici.inp", EVRALIX.EFDC.BoundaryConditions.EFDC_Data.Version);
                     writer.WriteLine(format + " Project: " + m_model.ProjectTitle);

@@ -597,7 +597,7 @@ namespace EVRALIX.EFDC
             {
                 string header, cardName;
                 // The file name is lower-cased before writing.
-                using (StreamWriter sw = new StreamWriter(fileName.ToLower()))
+                using (StreamWriter sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
                 {
                     List<InputCard> icList = InputCards(model, fileFormat);
                     // Cards are written in the order InputCards returns them. The reader finds
@@ -1171,7 +1171,7 @@ namespace EVRALIX.EFDC
         {
             try
             {
-                using (StreamWriter sw = new StreamWriter(fileName.ToLower()))
+                using (StreamWriter sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
                 {
                     sw.WriteLine("*  {0} - SHELLFISH FARM POSITION - Version: {1}", "shffarm.jnp", EFDC_Data.Version);
                     sw.WriteLine("*  Project: " + model.ProjectTitle);
@@ -1378,7 +1378,7 @@ namespace EVRALIX.EFDC
             try
             {
                 string json = JsonConvert.SerializeObject(shellfishData, Formatting.Indented);
-                File.WriteAllText(fileName.ToLower(), json);
+                File.WriteAllText(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower()), json);
             }
             catch (Exception)
             {
@@ -1446,7 +1446,7 @@ namespace EVRALIX.EFDC
             try
             {
                 string json = JsonConvert.SerializeObject(shellfishFarm, Formatting.Indented);
-                File.WriteAllText(fileName.ToLower(), json);
+                File.WriteAllText(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower()), json);
             }
             catch (Exception)
             {

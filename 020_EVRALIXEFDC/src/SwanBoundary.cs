@@ -144,9 +144,9 @@ namespace EVRALIX.EFDC
         {
             try
             {
-                // The file is created at the lower-cased path, while FileName keeps the casing
+                // The file is created under the lower-cased name, while FileName keeps the casing
                 // that was passed in.
-                using (StreamWriter sw = new StreamWriter(fileName.ToLower()))
+                using (StreamWriter sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
                 {
                     sw.WriteLine("TPAR");
                     // Times are turned back into timestamps with AddDays, the reverse of

@@ -459,7 +459,7 @@ namespace EVRALIX.EFDC
 
             try
             {
-                using StreamWriter swo = new(fileName.ToLower());
+                using StreamWriter swo = new(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower()));
                 string name = string.Empty;
                 if (model.ProjectTitle == "")
                 {
@@ -784,7 +784,7 @@ namespace EVRALIX.EFDC
             try
             {
                 // Write each time series into a single file
-                using (StreamWriter fswm = new(fileName.ToLower()))
+                using (StreamWriter fswm = new(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
                 {
                     while (time <= end_time)
                     {

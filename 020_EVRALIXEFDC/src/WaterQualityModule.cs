@@ -3202,7 +3202,7 @@ namespace EVRALIX.EFDC
                 ZooplanktonModule zoop = m_model.WQModule.SubModules.Zoop;
 
                 // The file name is forced to lower case.
-                fPath = Path.ChangeExtension(fPath, ".jnp").ToLower();
+                fPath = Path.ChangeExtension(Path.Combine(Path.GetDirectoryName(fPath), Path.GetFileName(fPath).ToLower()), ".jnp");
                 ZooplanktonClass cont = null;
 
                 string indent = "  ";
@@ -3355,7 +3355,7 @@ namespace EVRALIX.EFDC
 
                 string fileJson = JsonConvert.SerializeObject(zb, Newtonsoft.Json.Formatting.Indented);
 
-                fPath = Path.ChangeExtension(fPath, ".jnp").ToLower();
+                fPath = Path.ChangeExtension(Path.Combine(Path.GetDirectoryName(fPath), Path.GetFileName(fPath).ToLower()), ".jnp");
 
                 File.WriteAllText(fPath, fileJson);
             }
@@ -3411,7 +3411,7 @@ namespace EVRALIX.EFDC
             try
             {
                 LimitedLogger.Log("Writing wq_wcrst.inp");
-                fileOUT = new StreamWriter(path.ToLower());
+                fileOUT = new StreamWriter(Path.Combine(Path.GetDirectoryName(path), Path.GetFileName(path).ToLower()));
                 fileOUT.WriteLine("C {0} - WQ INITIAL CONDITIONS - Version: {1}", "wq_wcrst.inp", EFDC_Data.Version);
                 fileOUT.WriteLine("C Project: " + m_model.ProjectTitle);
                 // Read_WQWCRST reads these three numbers back from the end of this line.
@@ -3472,7 +3472,7 @@ namespace EVRALIX.EFDC
             {
                 LimitedLogger.Log("Writing wqici.inp");
 
-                fileOUT = new StreamWriter(path.ToLower());
+                fileOUT = new StreamWriter(Path.Combine(Path.GetDirectoryName(path), Path.GetFileName(path).ToLower()));
 
                 fileOUT.WriteLine("C {0} - WQ INITIAL CONDITIONS - Version: {1}", "wqici.inp", EFDC_Data.Version);
                 fileOUT.WriteLine("C Project: " + m_model.ProjectTitle);
@@ -3638,7 +3638,7 @@ namespace EVRALIX.EFDC
             if (WQZone == null) { return; }
 
             string path = Path.Combine(strPath, "wqwcmap.inp");
-            StreamWriter writer = new StreamWriter(path.ToLower());
+            StreamWriter writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(path), Path.GetFileName(path).ToLower()));
 
             int idTmp = 0;
 

@@ -1160,7 +1160,7 @@ namespace EVRALIX.EFDC
             float tempfloat;
             try
             {
-                using (var fs = new StreamWriter(fileName.ToLower()))
+                using (var fs = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
                 {
                     fs.WriteLine("C ** {0}, WAVE.INP Wave Data File, ", m_model.RunTitle);
                     fs.WriteLine("C ** Specify Information For Wave-Current Boundary Layer and Wave Induced Flow");
@@ -1207,7 +1207,7 @@ namespace EVRALIX.EFDC
 
             try
             {
-                using (var fs = new StreamWriter(fileName.ToLower()))
+                using (var fs = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
                 {
                     fs.WriteLine("C ** {0}, WAVETIME.INP Time Series FILE, ", m_model.RunTitle);
                     fs.WriteLine("C ** JULIAN DAYS CORRESPONDING TO EXTR. WIND FILES");
@@ -1246,7 +1246,7 @@ namespace EVRALIX.EFDC
 
             try
             {
-                using (var fs = new StreamWriter(fileName.ToLower()))
+                using (var fs = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
                 {
                     fs.WriteLine("C ** {0}, wavecells.inp Time Series FILE, ", m_model.RunTitle);
                     fs.WriteLine("C ** Define a list of Wave Computational Cells if ISWAVE>0 and Using a Subset of Cells");
@@ -1277,7 +1277,7 @@ namespace EVRALIX.EFDC
 
             try
             {
-                using (StreamWriter fs = new StreamWriter(fileName.ToLower()))
+                using (StreamWriter fs = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
                 {
                     foreach (Cell cel in m_model.Grid.Cells)
                     {

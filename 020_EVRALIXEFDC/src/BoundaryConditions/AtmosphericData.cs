@@ -499,7 +499,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
                 // The file name is lowercased before the file is created, which matters on
                 // case-sensitive file systems.
-                using (StreamWriter outfile = new StreamWriter(filePath.ToLower()))
+                using (StreamWriter outfile = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
                 {
                     // The header ends with a newline, so it is trimmed to avoid a blank line
                     // before the data.

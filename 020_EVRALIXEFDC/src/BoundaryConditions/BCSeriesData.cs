@@ -527,9 +527,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
             try
             {
-                // The path is lowercased, so on a case-sensitive file system the file may land in
-                // a different place than filePath names.
-                using (StreamWriter fo = new StreamWriter(filePath.ToLower()))
+                // The file name is lowercased (the folder keeps its case), so on a case-sensitive file
+                // system the name on disk can differ from filePath.
+                using (StreamWriter fo = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
                 {
                     // The header uses the type of the first series for the whole file, so every
                     // series in data should share that type.

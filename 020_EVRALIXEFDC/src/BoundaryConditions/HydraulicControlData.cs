@@ -212,9 +212,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
             try
             {
-                // The path is lowercased before the file is opened, so the name on disk can differ
+                // The file name is lowercased before the file is opened, so the name on disk can differ
                 // from filePath.
-                using (StreamWriter fo = new StreamWriter(filePath.ToLower()))
+                using (StreamWriter fo = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
                 {
                     string str = Utilities.TrimCRLF(FileHeader(model, format));
                     fo.WriteLine(str);

@@ -187,9 +187,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
             try
             {
-                // The path is lowercased, as for qctlser.inp. Write errors are reported with false
+                // The file name is lowercased, as for qctlser.inp. Write errors are reported with false
                 // as the last argument, where the qctlser.inp writer passes true.
-                using (StreamWriter fo = new StreamWriter(filePath.ToLower()))
+                using (StreamWriter fo = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
                 {
                     string str = Utilities.TrimCRLF(FileHeader(model, format));
                     fo.WriteLine(str);

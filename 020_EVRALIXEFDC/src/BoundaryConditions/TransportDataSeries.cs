@@ -117,7 +117,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
             try
             {
-                using (StreamWriter fo = new StreamWriter(filePath.ToLower()))
+                using (StreamWriter fo = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
                 {
                     //Add headers to have the WQ inputs work in EFDC Explorer
                     fo.WriteLine("*  {0} - SUNDAY DATA - Version: {1}", "sunday.inp", EFDC_Data.Version);

@@ -385,8 +385,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
             filePath = CheckFilePath(filePath, FileInp.PSER, null);
             try
             {
-                // The path is lowercased, which matters on case-sensitive file systems.
-                using var ts = new StreamWriter(filePath.ToLower());
+                // The file name is lowercased, which matters on case-sensitive file systems.
+                using var ts = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
 
                 string strHeader = Common.Utilities.TrimCRLF(FileHeader(model, format));
                 ts.WriteLine(strHeader);

@@ -278,7 +278,7 @@ namespace EVRALIX.EFDC.Fields
             try
             {
                 // The file name is lower-cased before the file is created.
-                using (var writer = new StreamWriter(fileName.ToLower()))
+                using (var writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
                 {
                     foreach (var data in list)
                         writer.WriteLine("{0:F3},{1:F3},{2},{3},{4},{5}", data.X, data.Y, data.NC, data.NK, data.Name, data.DataFile);

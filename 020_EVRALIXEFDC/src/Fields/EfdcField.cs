@@ -155,7 +155,7 @@ namespace EVRALIX.EFDC.Fields
         public string CurrentFilePath
         {
             get { return m_filePath; }
-            private set { m_filePath = value.ToLower(); }
+            private set { m_filePath = string.IsNullOrEmpty(value) ? value : Path.Combine(Path.GetDirectoryName(value), Path.GetFileName(value).ToLower()); }
         }
         #endregion Properties ****************************************************************************************
 

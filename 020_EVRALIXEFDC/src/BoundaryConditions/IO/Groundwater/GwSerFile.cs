@@ -119,7 +119,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.Groundwater
                 return;
 
             filePath = CheckFilePath(filePath, FileName, null);
-            using var sw = new StreamWriter(filePath.ToLower());
+            using var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
             sw.WriteLine(FileHeader(format).TrimCRLF());
             data[0].WriteSeriesFormats(sw);
             // Writes the series count right-aligned in 7 characters; the reader skips this line.

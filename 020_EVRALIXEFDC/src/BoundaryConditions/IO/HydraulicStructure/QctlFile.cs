@@ -128,7 +128,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.HydraulicStructure
             if (data == null || data.Count == 0)
                 return;
 
-            using var sw = new StreamWriter(filePath.ToLower());
+            using var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
             sw.WriteLine(FileHeader(format).TrimCRLF());
             // The format line is written once, taken from the first table, ahead of all tables.
             data[0].WriteSeriesFormats(sw);
@@ -253,7 +253,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.HydraulicStructure
                 return;
 
             filePath = CheckFilePath(filePath, FileName, null);
-            using var sw = new StreamWriter(filePath.ToLower());
+            using var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
             sw.WriteLine(FileHeader(format).TrimCRLF());
             data[0].WriteSeriesFormats(sw);
             foreach (var ser in data)
@@ -427,7 +427,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.HydraulicStructure
             if (data == null || data.Count == 0)
                 return;
 
-            using var sw = new StreamWriter(filePath.ToLower());
+            using var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
             sw.Write(FileHeader(format));
             sw.WriteLine(); // EXTRA Line to replicate EE blank added to header for the first one
             foreach (var rule in data)

@@ -109,7 +109,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.Open
             }
 
             filePath = CheckFilePath(filePath, FileName);
-            using (var sw = new StreamWriter(filePath.ToLower()))
+            using (var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
             {
                 sw.WriteLine(FileHeader(format).TrimCRLF());
 

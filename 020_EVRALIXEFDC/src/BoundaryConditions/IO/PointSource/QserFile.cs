@@ -149,7 +149,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.PointSource
                 return;
 
             filePath = CheckFilePath(filePath, FileName);
-            using (var sw = new StreamWriter(filePath.ToLower()))
+            using (var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
             {
                 // WriteLine adds its own line end, so trailing CR/LF is trimmed from the header
                 // first.

@@ -163,7 +163,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.Transport
 
             filePath = CheckFilePath(filePath, FileName);
 
-            using (var fname = new StreamWriter(filePath.ToLower()))
+            using (var fname = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
             {
                 fname.WriteLine(FileHeader(format));
 

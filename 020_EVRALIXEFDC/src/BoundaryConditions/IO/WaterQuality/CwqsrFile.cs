@@ -284,8 +284,8 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.WaterQuality
 
                 try
                 {
-                    // The whole path, folder included, is lowercased.
-                    using (StreamWriter fo = new StreamWriter(strFile.ToLower()))
+                    // The file name is lowercased; the folder keeps its case.
+                    using (StreamWriter fo = new StreamWriter(Path.Combine(Path.GetDirectoryName(strFile), Path.GetFileName(strFile).ToLower())))
                     {
                         LimitedLogger.Log("Writing " + filename);
                         WriteCWQSRFileHeader(_model, fo, filename, format);

@@ -249,7 +249,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.WaterQuality
 
             try
             {
-                using (StreamWriter fo = new StreamWriter(strFile.ToLower()))
+                using (StreamWriter fo = new StreamWriter(Path.Combine(Path.GetDirectoryName(strFile), Path.GetFileName(strFile).ToLower())))
                 {
                     WriteWqPslFileHeader(this._model, fo, data, Path.GetFileName(strFile), fileFormat);
 

@@ -180,8 +180,8 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.WaterQuality
 
                 try
                 {
-                    // The whole path, folder included, is lowercased.
-                    using (var fname = new StreamWriter(fo.ToLower()))
+                    // The file name is lowercased; the folder keeps its case.
+                    using (var fname = new StreamWriter(Path.Combine(Path.GetDirectoryName(fo), Path.GetFileName(fo).ToLower())))
                     {
                         WriteZooSrFileHeader(_model, fname, strFileName, format);
                         data[0].WriteSeriesFormats(fname);

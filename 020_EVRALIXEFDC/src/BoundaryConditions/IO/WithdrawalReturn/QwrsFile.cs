@@ -260,8 +260,8 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.WithdrawalReturn
             }
             
             filePath = CheckFilePath(filePath, FileName);
-            // The whole path, directories included, is lower-cased.
-            using (StreamWriter sw = new StreamWriter(filePath.ToLower()))
+            // The file name is lower-cased; the directories keep their case.
+            using (StreamWriter sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
             {
                 sw.WriteLine(FileHeader(format));
                 // Format lines are written once, taken from the first series, ahead of all series

@@ -396,7 +396,7 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
             filePath = CheckFilePath(filePath, "aser.inp");
             try
             {
-                using StreamWriter writer = new(filePath.ToLower());
+                using StreamWriter writer = new(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
                 var header = FileHeader(format).TrimCRLF();
                 writer.WriteLine(header);
                 // Formats come from the first series only. This matches the reader, which applies

@@ -105,7 +105,7 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
             // left as is.
             if (!_model.Grid.IsReady || _module.PShade == null)
                 return;
-            using StreamWriter writer = new(filePath.ToLower());
+            using StreamWriter writer = new(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
             writer.WriteLine("C {0} - SOLAR SHADING MAP - Version: {1}", FileName, EFDC_Data.Version);
             writer.WriteLine("C Project: " + _model.ProjectTitle);
             writer.WriteLine("C");

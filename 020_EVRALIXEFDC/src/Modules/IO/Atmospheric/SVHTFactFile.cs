@@ -84,7 +84,7 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
             // Nothing is written unless all three arrays exist.
             if (_module.REVC == null || _module.RCHC == null || _module.BACKE == null)
                 return;
-            using StreamWriter writer = new(filePath.ToLower());
+            using StreamWriter writer = new(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
             writer.WriteLine("C {0} - SPATIALLY VARYING HEAT FACTORS - Version: {1}", FileName, EFDC_Data.Version);
             writer.WriteLine("C Project: " + _model.ProjectTitle);
             writer.WriteLine("*   L    I    J    REVC    RCHC   BACKKE");

@@ -143,7 +143,7 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
 
             if (!_model.Grid.IsReady)
                 return;
-            using (StreamWriter writer = new(filePath.ToLower()))
+            using (StreamWriter writer = new(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
             {
                 // The writer always uses the non-GVC layout, with one temperature and one
                 // thickness per cell.

@@ -72,7 +72,7 @@ namespace EVRALIX.EFDC.Modules.IO.Groundwater
 
         protected override void WriteCore(string filePath, Constants.Enums.InputFormat format)
         {
-            using (var sw = new StreamWriter(filePath.ToLower()))
+            using (var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
             {
                 sw.WriteLine("C  {0} - GROUNDWATER DATA - Version: {1}", "gwater.inp", EFDC_Data.Version);
                 sw.WriteLine("C  Project: " + _model.ProjectTitle);

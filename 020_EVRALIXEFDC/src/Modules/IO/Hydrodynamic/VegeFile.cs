@@ -346,7 +346,7 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
 
             try
             {
-                using (var sw = new StreamWriter(filePath.ToLower()))
+                using (var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
                 {
                     sw.WriteLine("*  {0} - TIME VARYING VEGETATION PARAMETERS - Version: {1}", "vegser.inp", 13.0f);
                     sw.WriteLine("*  Project: " + model.ProjectTitle);

@@ -240,7 +240,7 @@ public class ISerFile : DataFileBase
 
         try
         {
-            using (StreamWriter writer = new StreamWriter(filePath.ToLower()))
+            using (StreamWriter writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
             {
                 if (this.Header.Count > 0 && this.Header[0].Length > 15) SystemHelpers.StringHelpers.printOriginalHeader(this.Header);
                 else

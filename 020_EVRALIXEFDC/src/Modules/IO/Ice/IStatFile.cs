@@ -199,8 +199,8 @@ public class IStatFile : DataFileBase
 
         try
         {
-            // The path is lowercased, which matters on case-sensitive file systems.
-            using var writer = new StreamWriter(filePath.ToLower());
+            // The file name is lowercased, which matters on case-sensitive file systems.
+            using var writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
             writer.Write(SystemHelpers.StringHelpers.TrimCRLF(FileHeader(fileFormat)));
             writer.WriteLine();
                 

@@ -93,7 +93,7 @@ public class IceFile : ModuleFileBase
 
     protected override void WriteCore(string filePath, Constants.Enums.InputFormat format)
     {
-        using var sw = new StreamWriter(filePath.ToLower());
+        using var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower()));
 
         sw.WriteLine($"*  {FileName} - ICE THICKNESS INITIAL CONDITIONS - Version: {EVRALIX.EFDC.BoundaryConditions.EFDC_Data.Version}");
         sw.WriteLine(@"*  Project: " + _model.ProjectTitle);

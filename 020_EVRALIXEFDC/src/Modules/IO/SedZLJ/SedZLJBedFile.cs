@@ -453,7 +453,7 @@ namespace EVRALIX.EFDC.Modules.IO.SedZLJ
 
             try
             {
-                using (var sw = new StreamWriter(filePath.ToLower()))
+                using (var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
                 {
                     sw.WriteLine($"#  VAR_BED  LAYMAX BEDLOAD SEDSTEP SEDSTART IHTSTRT  IMORPH ISWNWAVE MAXDEPLIM   HPMIN  [Written by EVRALIX's EE8.2 or higher] #");
                     sw.WriteLine($"   {_module.ControlData.CoreField.Icflag,7:D} {_model.KB,7:D} {_model.SedimentModule.ControlData.BedloadOption,7:D} {_model.SedimentModule.ControlData.BedInteractionTimestep,7:G4} {_model.SedimentModule.ControlData.SedtranStart,8:G6} {_module.IHTSTRT,7:D} {_model.SedimentModule.ControlData.Morphology,7:D} {_module.ControlData.WaveOption,8:D} {_module.ControlData.DepositionFraction,9:G4} {_module.ControlData.MinShearDepth,7:G4}");

@@ -432,8 +432,8 @@ namespace EVRALIX.EFDC.Modules.IO.SedZLJ
             if (_module.LCORENO == null) return;
             try
             {
-                // The path is lowercased, and an existing file is overwritten.
-                using (StreamWriter sw = new StreamWriter(fileName.ToLower()))
+                // The file name is lowercased, and an existing file is overwritten.
+                using (StreamWriter sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
                 {
                     // The first line must keep the marker and the header must stay six lines.
                     // Otherwise a later read detects another format or skips core rows.

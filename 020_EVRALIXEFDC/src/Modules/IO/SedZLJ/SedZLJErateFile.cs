@@ -561,7 +561,7 @@ namespace EVRALIX.EFDC.Modules.IO.SedZLJ
             }
 
             // The layout mirrors, line for line, what ReadCore parses as format 0.
-            using (var fo = new StreamWriter(filePath.ToLower()))
+            using (var fo = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
             {
                 fo.WriteLine("# Active Layer Thickness Multiplier  TACTM    [Written by EVRALIX's EE8.2.1 or higher] #");
                 fo.WriteLine("{0,10}", _module.ControlData.ActiveLayerMultiplier);

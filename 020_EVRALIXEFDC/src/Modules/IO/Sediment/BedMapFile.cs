@@ -77,7 +77,7 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
 
         protected override void WriteCore(string filePath, Constants.Enums.InputFormat format)
         {
-            using (StreamWriter outUnit = new StreamWriter(filePath.ToLower()))
+            using (StreamWriter outUnit = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
             {
                 outUnit.WriteLine("* BEDMAP - Sediment/Toxic Transport Bed Processes");
                 outUnit.WriteLine("*");

@@ -276,7 +276,7 @@ namespace EVRALIX.EFDC.Modules.IO.Wind
             filePath = CheckFilePath(filePath, FileName);
             try
             {
-                using (var fo = new StreamWriter(filePath.ToLower()))
+                using (var fo = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
                 {
                     // write headers
                     string s = FileHeader(format).TrimCRLF();

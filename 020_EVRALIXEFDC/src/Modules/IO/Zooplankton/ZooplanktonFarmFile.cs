@@ -59,12 +59,12 @@ namespace EVRALIX.EFDC.Modules.IO.Zooplankton
         }
 
         /// <summary>
-        /// Writes only the commented header block, with no data lines. The path is lower-cased.
+        /// Writes only the commented header block, with no data lines. The file name is lower-cased.
         /// </summary>
         protected override void WriteCore(string filePath, Constants.Enums.InputFormat format)
         {
             {
-                using (StreamWriter writer = new StreamWriter(filePath.ToLower()))
+                using (StreamWriter writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
                 {
                     writer.WriteLine("*  {0} - SHELLFISH FARM POSITION - Version: {1}", FileName, EFDC_Data.Version);
                     writer.WriteLine("*  Project: " + _model.ProjectTitle);
