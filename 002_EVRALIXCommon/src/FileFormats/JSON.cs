@@ -79,7 +79,10 @@ public class InlineObjectJsonConverter : Newtonsoft.Json.JsonConverter {
       else {
 
 
-        writer.WriteValue(property.ValueProvider.GetValue(value));
+        // WriteValue takes primitives only: an object value (a structure cell's upstream and
+        // downstream HSCell, its low chord) goes through the serializer, still on this line.
+        if (propertyValue == null || propertyValue is IConvertible) writer.WriteValue(propertyValue);
+        else JToken.FromObject(propertyValue, serializer).WriteTo(writer);
       }
     }
     writer.WriteEndObject();
