@@ -211,6 +211,11 @@ namespace OpenTK.Graphics.OpenGL
         Rgba = 0x1908,
     }
 
+    public enum PixelStoreParameter
+    {
+        UnpackRowLength = 0x0CF2,
+    }
+
     public enum PixelType
     {
         UnsignedByte = 0x1401,

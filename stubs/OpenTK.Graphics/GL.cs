@@ -294,6 +294,8 @@ namespace OpenTK.Graphics.OpenGL
             => GL1.TexSubImage2D((T1.TextureTarget)target, level, xoffset, yoffset, width, height,
                 (T1.PixelFormat)format, (T1.PixelType)type, pixels);
 
+        public static void PixelStore(PixelStoreParameter pname, int param) => GL1.PixelStore((T1.PixelStoreParameter)pname, param);
+
         // ---- framebuffer objects ----
 
         public static void GenFramebuffers(int n, out int framebuffers) => GL1.GenFramebuffers(n, out framebuffers);

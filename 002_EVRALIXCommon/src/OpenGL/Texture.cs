@@ -36,8 +36,11 @@ namespace EVRALIX.Common.OpenGL
             try
             {
                 GL.BindTexture(TextureTarget.Texture2D, ID);
+                // The tile's rows lie a whole bitmap row apart (the locked rectangle keeps the bitmap's stride).
+                GL.PixelStore(PixelStoreParameter.UnpackRowLength, data.Stride / 4);
                 GL.TexSubImage2D(TextureTarget.Texture2D, 0, 0, 0, r.Width, r.Height,
                     OpenTK.Graphics.OpenGL.PixelFormat.Bgra, PixelType.UnsignedByte, data.Scan0);
+                GL.PixelStore(PixelStoreParameter.UnpackRowLength, 0);
             }
             finally
             {
