@@ -627,6 +627,9 @@ namespace EVRALIX.EE
                 // next one is still rendered.
                 if (glControl.Width > 0 && glControl.Height > 0 && !glControl.IsDisposed)
                 {
+                  // A view only invalidates itself on a time change: paint it now, so the capture
+                  // reads its frame at the new time and not the one drawn before.
+                  glControl.Refresh();
                   controlBitmap = glControlCapture.Capture(controlSize);
                 }
                 else { continue; }

@@ -108,6 +108,13 @@ namespace OpenTK.GLControl
                 base.OnPaint(e);
         }
 
+        /// <summary>Paints the GL surface now, as a GLControl's Refresh does (the base one paints only this control).</summary>
+        public override void Refresh()
+        {
+            base.Refresh();
+            _surface.Refresh();
+        }
+
         protected override void OnInvalidated(InvalidateEventArgs e)
         {
             base.OnInvalidated(e);
