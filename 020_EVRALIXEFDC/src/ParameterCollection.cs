@@ -368,6 +368,11 @@ namespace EVRALIX.EFDC
                         case Group.Toxic:
                         case Group.BottomTemperature:
                         case Group.Evaporation:
+                        // the groups the quantities are registered under: velocities and flows
+                        // (Hydraulic), water column with temperature and salinity (Physical), thermal (ICE)
+                        case Group.Hydraulic:
+                        case Group.Physical:
+                        case Group.ICE:
                             groups.Add(item, item.GetDescription());
                             break;
                         default:
