@@ -431,10 +431,10 @@ namespace EVRALIX.EE
                     rst += "interpolated sucessfully from boundary data series\n";
                 }
                 // Writes one "x y value" line per point and layer, omitting NaN entries. The file
-                // name is lower-cased before writing.
+                // name, not its folder, is lower-cased before writing.
                 if (frmInterp.ToSave && !string.IsNullOrEmpty(frmInterp.FileName))
                 {
-                    using (var sw = new StreamWriter(frmInterp.FileName.ToLower()))
+                    using (var sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(frmInterp.FileName), Path.GetFileName(frmInterp.FileName).ToLower())))
                     {
                         for (var i = 0; i < coordsCount; i++)
                         {

@@ -419,9 +419,9 @@ namespace EVRALIX.EE
 
 				if (fs.ToSave && !string.IsNullOrEmpty(fs.FileName))
 				{
-					// The file name is lower-cased before it is opened. Each line holds x, y and
+					// Only the file name is lower-cased before it is opened. Each line holds x, y and
 					// the value for one boundary cell and one layer.
-					using (StreamWriter sw = new StreamWriter(fs.FileName.ToLower()))
+					using (StreamWriter sw = new StreamWriter(Path.Combine(Path.GetDirectoryName(fs.FileName), Path.GetFileName(fs.FileName).ToLower())))
 					{
 						for (int k = 0; k < LCT; k++)
 						{

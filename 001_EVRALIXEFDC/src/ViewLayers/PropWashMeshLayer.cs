@@ -649,8 +649,8 @@ namespace EVRALIX.EFDC.ViewLayers
         {
             if (m_data == null)
                 return;
-            // The whole path is lowercased before the file is written.
-            using (StreamWriter fo = new StreamWriter(fileName.ToLower()))
+            // Only the file name is lowercased before the file is written.
+            using (StreamWriter fo = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
             {
                 // Header lines start with '*'. Data lines are absolute x, y and value, separated
                 // by tabs, and NaN points are left out.
