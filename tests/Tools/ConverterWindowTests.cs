@@ -29,6 +29,21 @@ namespace EVRALIX.Tests.Tools
             }
         }
 
+        // -122.0333333, 10.7 typed in degrees: the input's degrees-minutes-seconds carry the rounded
+        // seconds into the minutes too.
+        [Test]
+        public void TypedDegreesReadWholeMinutes()
+        {
+            using (var frm = new frmHorizontal_Coordinate_Converter(48))
+            {
+                frm.Show();
+                Get<TextBox>(frm, "txtXIn").Text = "-122.0333333";
+                Get<TextBox>(frm, "txtYin").Text = "10.7";
+                Assert.That(Get<TextBox>(frm, "txtLonIn").Text, Is.EqualTo("-122°02'00.00\""));
+                Assert.That(Get<TextBox>(frm, "txtLatIn").Text, Is.EqualTo("10°42'00.00\""));
+            }
+        }
+
         [Test]
         public void CloseClosesTheWindow()
         {

@@ -393,13 +393,13 @@ public class frmHorizontal_Coordinate_Converter : Form
 			text2 = "-";
 			value = 0.0 - value;
 		}
-		// Casting to int truncates toward zero, and this is safe because the value was made
-		// non-negative first. Example: 105.51 gives "105°30'36.00"".
-		var num = (int)value;
-		value = 60.0 * (value - (double)num);
-		var num2 = (int)value;
-		value = 60.0 * (value - (double)num2);
-		var num3 = value;
+		// In whole hundredths of a second, as Longitude2Text, so that seconds rounding up to 60
+		// carry into the minutes. Example: 105.51 gives "105°30'36.00"".
+		value = Math.Round(value * 360000.0);
+		var num = (int)(value / 360000.0);
+		value -= 360000.0 * num;
+		var num2 = (int)(value / 6000.0);
+		var num3 = (value - 6000.0 * num2) / 100.0;
 		return text2 + string.Format(text, num, num2, num3);
 	}
 
