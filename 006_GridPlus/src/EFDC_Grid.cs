@@ -45,12 +45,12 @@ namespace GridPlus
             if (m_model != null)
             {
                 // ISWGS84 selects the coordinate system. 0 means UTM, with the zone's sign
-                // choosing the north or south hemisphere. 1 means geographic WGS84. 2 and 3 take
+                // choosing the north or south hemisphere (zone 0: no system, IsNonGeographic). 1 means geographic WGS84. 2 and 3 take
                 // the system stored on the model grid. Any other value leaves _coordSys unchanged.
                 switch (model.Grid.ISWGS84)
                 {
                     case 0:
-                        _coordSys = ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(Math.Abs(model.JsonInputData.CoordinateSystems.Horizontal.UtmZone), model.JsonInputData.CoordinateSystems.Horizontal.UtmZone > 0 ? true : false);
+                        if (!IsNonGeographic) _coordSys = ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(Math.Abs(model.JsonInputData.CoordinateSystems.Horizontal.UtmZone), model.JsonInputData.CoordinateSystems.Horizontal.UtmZone > 0 ? true : false);
                         break;
                     case 1:
                         _coordSys = ProjNet.CoordinateSystems.GeographicCoordinateSystem.WGS84;

@@ -85,7 +85,8 @@ namespace EVRALIX.Tests.GridPlus
             Menu("mnuExportJSONAllGrids_Click", json);
             var grids = (JArray)JObject.Parse(File.ReadAllText(json))["grids"];
             Assert.That(grids, Has.Count.EqualTo(2));
-            Assert.That((string)grids.Single(g => (string)g["name"] == "g1")["coordsys"], Is.Empty);
+            // The model's grid (EFDC_Grid, zone 0) has no system either.
+            Assert.That(grids.Select(g => (string)g["coordsys"]), Is.All.Empty);
         }
 
         // An ESRI ASCII grid with its keys in lower case, as ArcGIS writes it, over the grid.
