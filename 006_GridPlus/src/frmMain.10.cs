@@ -334,6 +334,7 @@ namespace GridPlus
                                                 break;
                                             case LayerType.Line:
                                             case LayerType.Markers:
+                                            case LayerType.ScatterData: // the type Import Scatter Data gives
                                                 ScatterLayer scatterLayer = new ScatterLayer(m_viewer);
                                                 scatterLayer.SetCoordSys(_coordSys, false);
                                                 scatterLayer.ReadData(reader);
@@ -375,6 +376,8 @@ namespace GridPlus
                                             case LayerType.DemByte:
                                             case LayerType.DemShort:
                                             case LayerType.DemInt:
+                                            // The types Import DEM gives (DemLayer.LoadFromFile)
+                                            case LayerType.DEM_ArcGIS_Ascii: case LayerType.DEM_Surfer_Ascii: case LayerType.DEM_Surfer_6: case LayerType.DEM_Surfer_7: case LayerType.DEM_TB2: case LayerType.DEM_VerticalMapper:
                                                 DemLayer demLayer = new DemLayer(m_viewer);
                                                 demLayer.SetCoordSys(_coordSys, false);
                                                 demLayer.ReadData(reader);
@@ -442,13 +445,9 @@ namespace GridPlus
                                             // following ReadEndDocument can close the record and
                                             // loading can go on with the next layer.
                                             default:
-                                                if (reader.State == MongoDB.Bson.IO.BsonReaderState.Name)
+                                                while (reader.ReadBsonType() != MongoDB.Bson.BsonType.EndOfDocument)
                                                 {
                                                     reader.SkipName();
-                                                }
-
-                                                if (reader.State == MongoDB.Bson.IO.BsonReaderState.Value)
-                                                {
                                                     reader.SkipValue();
                                                 }
                                                 break;
@@ -494,6 +493,8 @@ namespace GridPlus
             catch (Exception ex)
             {
                 DialogService.Show(String.Format("Failed to load the project.{0}{1}", Environment.NewLine, ex.Message), "Load Grid+ Project", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                // A project that did not load is not the one Save writes over.
+                m_prj_file = string.Empty;
             }
 
             m_Undo.SeedBaselines();

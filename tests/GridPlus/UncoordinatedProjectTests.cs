@@ -89,6 +89,23 @@ namespace EVRALIX.Tests.GridPlus
             Assert.That(grids.Select(g => (string)g["coordsys"]), Is.All.Empty);
         }
 
+        // File > Save Project As with an imported DEM and scatter data: the project opens with both.
+        [Test]
+        public void SavedProjectOpensWithItsDemAndScatterData()
+        {
+            ImportDem();
+            string xyz = Path.Combine(m_dir, "s.xyz"), gpp = Path.Combine(m_dir, "p.gpp");
+            File.WriteAllLines(xyz, new[] { "1000.0 2000.0 -1.00", "1100.0 2000.0 -2.00", "1000.0 2080.0 -3.00" });
+            WhenUp("frmProjection", f => { f.Close(); return true; });
+            Menu("importScatterDataToolStripMenuItem_Click", xyz);
+            Menu("saveProjectAsToolStripMenuItem_Click", gpp);
+            using (var frm = Window(null))
+            {
+                frm.LoadProject(gpp);
+                Assert.That((Layers(frm).OfType<DemLayer>().Single().NX, Layers(frm).OfType<ScatterLayer>().Single().Objects.Count), Is.EqualTo((4, 3)));
+            }
+        }
+
         // An ESRI ASCII grid with its keys in lower case, as ArcGIS writes it, over the grid.
         private DemLayer ImportDem()
         {

@@ -1463,6 +1463,7 @@ namespace EVRALIX.Common.ViewLayers
 		{
 			m_ready = false;
 			Name = Path.GetFileNameWithoutExtension(fileName);
+			m_fileName = fileName; // as Layer.LoadFromFile: a project file names the DEM's file (WriteData)
 			string signature = LayerManager.ReadSignature(fileName, 4);
 			// ESRI ASCII grid keys may be in either case ("ncols" is the usual form).
 			switch (signature.ToUpperInvariant())

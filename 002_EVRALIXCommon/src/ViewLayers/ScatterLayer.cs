@@ -11,6 +11,7 @@ using System.Drawing.Design;
 using OpenTK.Graphics.OpenGL;
 using ProjNet.CoordinateSystems.Transformations;
 using ProjNet.CoordinateSystems;
+using MongoDB.Bson.IO;
 using MongoDB.Bson.Serialization.Attributes;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Geometry.Settings;
@@ -1353,6 +1354,20 @@ namespace EVRALIX.Common.ViewLayers
                 this.Name = reader.ReadString();
             }
             ReDraw();
+        }
+        // In a project file (MongoDB) the layer is one binary field holding what SaveData writes.
+        public override void WriteData(IBsonWriter writer)
+        {
+            using (var ms = new MemoryStream())
+            {
+                SaveData(new BinaryWriter(ms), true);
+                writer.WriteBytes("data", ms.ToArray());
+            }
+        }
+        public override void ReadData(IBsonReader reader)
+        {
+            if (reader.ReadBsonType() != MongoDB.Bson.BsonType.EndOfDocument)
+                LoadData(new BinaryReader(new MemoryStream(reader.ReadBytes("data"))), true);
         }
         #endregion
 
