@@ -240,11 +240,11 @@ namespace EVRALIX
             return new PointF(XAxis.Transformation.Forward(pt.X), YAxis.Transformation.Forward(pt.Y));
         }
 
-        /// <summary>True when the box lies in the axes' view, in part at least.</summary>
+        /// <summary>True when the box lies in the axes' range as drawn, in part at least.</summary>
         public bool IsInside(RectangleD box)
         {
-            double x0 = Math.Min(XAxis.MinView, XAxis.MaxView), x1 = Math.Max(XAxis.MinView, XAxis.MaxView);
-            double y0 = Math.Min(YAxis.MinView, YAxis.MaxView), y1 = Math.Max(YAxis.MinView, YAxis.MaxView);
+            double x0 = Math.Min(XAxis.MinVal, XAxis.MaxVal), x1 = Math.Max(XAxis.MinVal, XAxis.MaxVal);
+            double y0 = Math.Min(YAxis.MinVal, YAxis.MaxVal), y1 = Math.Max(YAxis.MinVal, YAxis.MaxVal);
             return box.Left <= x1 && box.Left + box.Width >= x0 && box.Top <= y1 && box.Top + box.Height >= y0;
         }
 

@@ -491,7 +491,6 @@ namespace EVRALIX
                 this.UpdateVSliceChartAxis(this.EEChart1.Profiles);
             }
 
-            if (!this.EEChart1.IsSettingLoaded)
                 UpdateAxis_Profiles(false, false);
 
             //try to update cell info if mouse not down (cell info on mouse down)

@@ -385,6 +385,7 @@ namespace EVRALIX
                 if (es == null)
                 {
                     es = new EFDCSeries(chart);
+                    es.LayerIdx = profile.ID;
                     is_new_series = true;
                 }
                 if (es.Points != null) { es.Points.Clear(); }

@@ -308,6 +308,7 @@ namespace EVRALIX.EE
 						}
 						SetChildForm(frm);
 						frm.Show();
+						timeControl1.Index = ti;
 						frm.Activate();
 						this.Cursor = Cursors.Default;
 					}

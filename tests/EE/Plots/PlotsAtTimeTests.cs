@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -160,6 +161,95 @@ namespace EVRALIX.Tests.EE.Plots
                 plot.TSUpdateTime(3.0);
 
                 var ys = chart.Series.Single().Points.Skip(1).Select(p => p.Y);
+                Assert.That(ys, Is.EqualTo(cells.Select(c => (double)(c.BELV + Depth(c, 2)))).Within(1e-4));
+            }
+        }
+
+        // A Save Layout or Load Layout dialog's OK on the path.
+        private static void Layout(Form dialog, string path)
+        {
+            using (dialog)
+            {
+                dialog.CreateControl();
+                dialog.Controls.Find("txtPath", true)[0].Text = path;
+                Click(dialog, "btnOK_Click");
+            }
+        }
+
+        [Test]
+        public void A2DVLayoutLoadedBackDrawsTheWholeLineAndFollowsTheMainTime()
+        {
+            var model = MakeModel(3, out var manager);
+            manager.UpdateTimes(model);
+            int row = model.Grid.Cells.First(c => c != null).Row;
+            string path = Path.Combine(m_folder, "v.vsl");
+            using (var plot = new frmPlot2DVView(m_parent, model, manager))
+            {
+                // As 2DV View > New View leaves it: a row, speed, the distance axis fixed.
+                plot.timeControl1_GlobalCheck(null, EventArgs.Empty);
+                var chart = plot.EFDC_Chart;
+                chart.UpdateProfile(row, 2);
+                chart.Profiles.Add(new ChartProfile(chart, 0, model) { ViewLayer = new EFDC_Layer(1, model, model.GetParameter(Parameters.VMAG)) });
+                var profiles = chart.Profiles;
+                ChartProfile.GetCellProfiles(plot, model, chart, ref profiles);
+                plot.UpdateTime(true, model.Timing.DateBase.AddDays(2.0), true);
+                chart.BottomAxis.AutoScale = false;
+                Layout(new SaveLayoutDialog(plot, model, plot.LayoutFilter), path);
+            }
+            using (var plot = new frmPlot2DVView(m_parent, model, manager))
+            {
+                // Loaded at the first output time.
+                manager.TimeArray.SetTimeIndex(0, null);
+                plot.timeControl1_GlobalCheck(null, EventArgs.Empty);
+                Layout(new LoadLayoutDialog(plot, model, plot.LayoutFilter, false), path);
+                // The main time control at the last output time.
+                plot.UpdateTime(true, model.Timing.DateBase.AddDays(3.0));
+
+                var chart = plot.EFDC_Chart;
+                var cells = chart.Profiles.Single().CellProfiles.Where(cp => cp.cell != null).ToList();
+                // The vertical axis reaches the water surface of that time, and every cell's middle layer is drawn.
+                Assert.That(cells.Select(cp => cp.cell.BELV + Depth(cp.cell, 2)).Max(), Is.LessThanOrEqualTo(chart.LeftAxis.MaxVal + 1e-4));
+                using (var bmp = new Bitmap(600, 400))
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.White);
+                    chart.Draw(g, new RectangleF(0, 0, 600, 400), true, true);
+                    foreach (var cp in cells)
+                    {
+                        var box = cp.Boxs[1];
+                        PointF p = chart.ScreenCoords(chart.BottomAxis, chart.LeftAxis, new DataPoint(box.Left + box.Width / 2, box.Top + box.Height / 2));
+                        Assert.That(bmp.GetPixel((int)p.X, (int)p.Y).ToArgb(), Is.Not.EqualTo(Color.White.ToArgb()), "cell " + cp.cell.Col);
+                    }
+                }
+            }
+        }
+
+        [Test]
+        public void ALongitudinalProfileLayoutLoadedBackFollowsTheMainTime()
+        {
+            var model = MakeModel(1, out var manager);
+            Cell first = model.Grid.Cells.Where(c => c != null).OrderBy(c => c.Col).ThenBy(c => c.Row).First();
+            string path = Path.Combine(m_folder, "lp.lpl");
+            List<Cell> cells;
+            using (var plot = new frmPlotLP(m_parent, model, manager))
+            {
+                var chart = plot.EFDC_Chart;
+                chart.UpdateProfile(first.Col, 1);
+                var profile = new ChartProfile(chart, 0, model) { ViewLayer = new EFDC_Layer(1, model, model.GetParameter(Parameters.WSEL), "WSE") { Level = 0 } };
+                chart.Profiles.Add(profile);
+                var profiles = chart.Profiles;
+                ChartProfile.GetCellProfiles(plot, model, chart, ref profiles);
+                cells = profile.CellProfiles.Select(cp => cp.cell).ToList();
+                plot.LongitudinalProfiles(model, chart, cells, 1.0, 1, first.Col);
+                Layout(new SaveLayoutDialog(plot, model, plot.LayoutFilter), path);
+            }
+            using (var plot = new frmPlotLP(m_parent, model, manager))
+            {
+                Layout(new LoadLayoutDialog(plot, model, plot.LayoutFilter, false), path);
+                // What the main time control's UpdateTime hands on to, at day 3.
+                plot.TSUpdateTime(3.0);
+
+                var ys = plot.EFDC_Chart.Series.Single().Points.Skip(1).Select(p => p.Y);
                 Assert.That(ys, Is.EqualTo(cells.Select(c => (double)(c.BELV + Depth(c, 2)))).Within(1e-4));
             }
         }
