@@ -808,9 +808,9 @@ namespace EVRALIX.EFDC
                         useGridMask && parId == Common.Enums.Parameters.WaterSurfaceElevation, true);
                 position = this.GetData(position, 0, 1, 1, buffer, ref bufIdx, ref result,
                         useGridMask && parId == Common.Enums.Parameters.BottomShearStress, true);
-                // Velocity magnitude returns one row per component (three or two, by velocity
+                // The velocity vector returns one row per component (three or two, by velocity
                 // version) starting at layer KL - 1 of the given cell, so cell must be supplied.
-                if (parId == Common.Enums.Parameters.VelocityMagnitude)
+                if (parId == Common.Enums.Parameters.VelVec)
                 {
                     if (m_Ver_VEL > 101)
                     {

@@ -937,7 +937,7 @@ namespace EVRALIX.Common.Enums
         UV = 714,
         VCTRLT = 715,
         VCTRWQ = 716,
-        VEL = 717,
+        [Description("Velocity Vector")]VEL = VelVec,
         [Description("Velocity Magnitude")]VMAG = VelMag,
         [Description("Velocity Magnitude XYZ")]VMAGXYZ = VelMagXYZ,
         VR = 720,

@@ -121,7 +121,7 @@ namespace EVRALIX.EFDC.Parameter
             float[] dep = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx);
             if (dep == null) return null;
             timeIdx = GetTimeIdx(time, timeIdx);
-            VelocityVector vel = (VelocityVector)m_model.GetParameter(Parameters.Velocity);
+            VelocityVector vel = (VelocityVector)m_model.GetParameter(Parameters.VelVec);
             float[][] value = vel.GetVerticallyAggregatedValues(time, timeIdx, lyrOpts, cellIdx);
 
             int index = 0;

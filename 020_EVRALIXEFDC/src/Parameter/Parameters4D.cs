@@ -179,7 +179,7 @@ namespace EVRALIX.EFDC.Parameter
             }
 
             var vDepth = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx, false, false);
-            Parameter currentSpeedPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters._3DHYD_VELCE);
+            Parameter currentSpeedPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.VelVec);
             if (currentSpeedPar == null) return null;
             var vVelocity = currentSpeedPar.GetVerticallyAggregatedValues(time, timeIdx, lyrOpts, cellIdx);
             var vFroude = HydrodynamicStabilityCalculator.Froude(m_model, vDepth, vVelocity[0], vVelocity[1], null);
@@ -223,7 +223,7 @@ namespace EVRALIX.EFDC.Parameter
             // must index that list.
             var vTime = m_model.Results.GetTimes(m_model.Results.OutputVel, false);
             var vDepth = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx, false, false);
-            Parameter currentSpeedPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters._3DHYD_VELCE);
+            Parameter currentSpeedPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.VelVec);
             if (currentSpeedPar == null) return null;
             // The full velocity values, not the aggregated pair used for Froude, go to the
             // calculator together with the layer option.
@@ -271,7 +271,7 @@ namespace EVRALIX.EFDC.Parameter
                 return new float[][] { vValue1L };
             }
 
-            Parameter currentSpeedPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters._3DHYD_VELCE);
+            Parameter currentSpeedPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.VelVec);
             if (currentSpeedPar == null) return null;
             var vVelocity = currentSpeedPar.GetVerticallyAggregatedValues(time, timeIdx, lyrOpts, cellIdx);
             float[] vValue2L = HydrodynamicStabilityCalculator.CFLDeltaT(m_model, vDepth, vVelocity[0], vVelocity[1], null);
@@ -354,7 +354,7 @@ namespace EVRALIX.EFDC.Parameter
 
             var vTime = m_model.Results.GetTimes(m_model.Results.OutputVel, false);
             var vDepth = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx, false, false);
-            Parameter currentSpeedPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters._3DHYD_VELCE);
+            Parameter currentSpeedPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.VelVec);
             if (currentSpeedPar == null) return null;
             var vVelocity = currentSpeedPar.GetValues(time, timeIdx, cellIdx);
             var vFD = HydrodynamicStabilityCalculator.Densimetric(m_model, vTime[timeIdx], timeIdx, vDepth, vVelocity, lyrOpts.LegacyLayerOption(), cellIdx);
@@ -395,7 +395,7 @@ namespace EVRALIX.EFDC.Parameter
 
             var vTime = m_model.Results.GetTimes(m_model.Results.OutputVel, false);
             var vDepth = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx, false, false);
-            Parameter currentSpeedPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters._3DHYD_VELCE);
+            Parameter currentSpeedPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.VelVec);
             if (currentSpeedPar == null) return null;
             var vVelocity = currentSpeedPar.GetValues(time, timeIdx, cellIdx);
             var vRn = HydrodynamicStabilityCalculator.ReynoldsNumber(m_model, vTime[timeIdx], timeIdx, vDepth, vVelocity, lyrOpts.LegacyLayerOption(), cellIdx);
