@@ -781,13 +781,16 @@ namespace GridPlus
                 for (int j = 0; j < m_NY; j++)
                 {
                     var node = m_nodes[i, j];
-                    // Only nodes with Code from 1 to 8 count toward bounds; Code 0 and values 9
-                    // and above are excluded.
+                    // A node with Code from 1 to 8 holds an active cell; the cell's four corners
+                    // (those with coordinates) count toward bounds.
                     if (node != null && node.Code > 0 && node.Code < 9)
-                    {
-                        Bounds.Check(node.X, node.Y, node.Z, first);
-                        first = false;
-                    }
+                        for (int a = i; a <= i + 1 && a < m_NX; a++)
+                            for (int b = j; b <= j + 1 && b < m_NY; b++)
+                                if (m_nodes[a, b] != null && !m_nodes[a, b].IsNaN)
+                                {
+                                    Bounds.Check(m_nodes[a, b].X, m_nodes[a, b].Y, m_nodes[a, b].Z, first);
+                                    first = false;
+                                }
                 }
             // The colour ramp follows the Z range of the bounded nodes.
             ColorRamp.SetLimits(Bounds.Min.Z, Bounds.Max.Z);

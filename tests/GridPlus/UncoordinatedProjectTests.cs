@@ -159,6 +159,14 @@ namespace EVRALIX.Tests.GridPlus
             Assert.That(grid.ColorBar.Caption, Is.EqualTo("Cell Area, Mean: 8000.00 (m²)"));
         }
 
+        // View full layer extent takes the whole of the model grid (4 x 3 nodes, to 1300, 2200).
+        [Test]
+        public void FullExtentTakesTheWholeModelGrid()
+        {
+            Call("btnViewExtent_Click", null, EventArgs.Empty);
+            Assert.That((Layers(m_frm).Bounds.Max.X, Layers(m_frm).Bounds.Max.Y), Is.EqualTo((1300.0, 2200.0)));
+        }
+
         // The handler, with its file dialog (Mono's) answered with path.
         private void Menu(string handler, string path)
         {
