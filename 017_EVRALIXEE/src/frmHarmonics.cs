@@ -25,7 +25,7 @@ namespace EVRALIX.EE
         {
             m_parent = parent;
             m_isNew = index < 0 || index >= model.HARSER.Count;
-            ActiveSeries = m_isNew ? new HarmonicDataSeries(model.HARSER.Count + 1, new List<HarmonicConstituent>()) : model.HARSER[index];
+            ActiveSeries = m_isNew ? new HarmonicDataSeries(model.HARSER.Count + 1, model.BoundaryConditionRepository.Tides) : model.HARSER[index];
             AddFields("Series", ActiveSeries, false, "Name");
             foreach (var tide in ActiveSeries.Tides)
                 AddFields(tide.ToString(), tide, false);

@@ -33,6 +33,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             for (int I = 0; I < tCnt; I++)
             {
                 Tides[I] = new CalculatedHarmonicConstituent(tides[I]);
+                Tides[I].SetSeriesIndex(id - 1);
             }
         }
                        

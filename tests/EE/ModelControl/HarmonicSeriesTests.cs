@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
+using EVRALIX.EFDC.BoundaryConditions;
+using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using NUnit.Framework;
 
 namespace EVRALIX.Tests.EE
@@ -14,6 +18,8 @@ namespace EVRALIX.Tests.EE
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class HarmonicSeriesTests
     {
+        class Ok : IDialogService { public MsgResult Show(string t, string c, MsgButtons b, MsgIcon i, object o = null) => MsgResult.Ok; }
+
         static DataGridView Fields(Form frm) =>
             (DataGridView)typeof(frmFieldEditor).GetField("dgvFields", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
 
@@ -46,6 +52,49 @@ namespace EVRALIX.Tests.EE
             }
             finally
             {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        // Two series of one constituent (M2 0.5 and 0.8): the second series' editor changes its own
+        // amplitude, a series added after them saves, and the saved model opens with each one's.
+        [Test]
+        public void EachSeriesKeepsItsOwnValuesAndANewSeriesSaves()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            var m2 = new HarmonicConstituent(1, "M2") { Period = 44714.16 };
+            m2.HarmonicForcing0.Amplitudes.AddRange(new[] { 0.5, 0.8 });
+            m2.HarmonicForcing0.Phases.AddRange(new[] { 10.0, 20.0 });
+            model.BoundaryConditionRepository.Tides = new List<HarmonicConstituent> { m2 };
+            model.HARSER.Add(new HarmonicDataSeries(1, model.BoundaryConditionRepository.Tides));
+            model.HARSER.Add(new HarmonicDataSeries(2, model.BoundaryConditionRepository.Tides));
+            using (var frm = new frmHarmonics(null, model, 1))
+            {
+                frm.Show();
+                Fields(frm).Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[1].Value == "Amplitude1").Cells[2].Value = "0.95";
+                ((Button)frm.AcceptButton).PerformClick();
+            }
+            using (var frm = new frmHarmonics(null, model, -1))
+            {
+                frm.Show();
+                ((Button)frm.AcceptButton).PerformClick();
+            }
+            string folder = Path.Combine(Path.GetTempPath(), "ee-harm-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IDialogService saved = DialogService.Impl;
+            try
+            {
+                DialogService.Impl = new Ok();
+                model.WorkPath = folder;
+                model.SaveASCII(folder, null, null);
+                var loaded = new Model(DateTime.Today) { WorkPath = folder };
+                loaded.SetEFDC_Type();
+                loaded.LoadASCII(folder, null, null, true);
+                Assert.That(loaded.HARSER.Select(h => h.Tides[0].Amplitude1), Is.EqualTo(new[] { 0.5, 0.95, 0 }));
+            }
+            finally
+            {
+                DialogService.Impl = saved;
                 Directory.Delete(folder, true);
             }
         }
