@@ -313,6 +313,7 @@ namespace EVRALIX.EE
 
             //Water quality inputs
             m_wq.GetDataFrom(tmp_wq);
+            m_wq.ResizeNWQVArrays();
 
             // Setting DialogResult on a modal form closes it and returns OK to the caller.
             DialogResult = DialogResult.OK;

@@ -49,5 +49,36 @@ namespace EVRALIX.Tests.EE
             }
             finally { Directory.Delete(folder, true); }
         }
+
+        // Three groups added from Modules > Eutrophication > Zooplankton on a model with SOD 2.5: the
+        // WQ input written and read back holds the groups and the SOD.
+        [Test]
+        public void GroupsAddedInTheEditorComeBackWithTheWQInput()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-zoo-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                Model model = ModuleSwitchTests.SmallModel();
+                model.WorkPath = folder;
+                var wq = model.WQModule;
+                wq.Enabled = true;
+                wq.SubModules.Zoop.Enabled = true;
+                wq.SOD = 2.5f;
+                using (var frm = new frmZooplanktonGroup(wq, wq.SubModules.Zoop, wq.SubModules.Phyto.Classes.Count))
+                {
+                    for (int i = 0; i < 3; i++)
+                        Invoke(frm, "btnAddNew_Click");
+                    Invoke(frm, "btnOK_Click");
+                }
+                wq.WriteToFiles(model, folder, false);
+                Model loaded = ModuleSwitchTests.SmallModel();
+                loaded.WorkPath = folder;
+                loaded.WQModule.ReadFromFiles(loaded, folder);
+                Assert.That(loaded.WQModule.SubModules.Zoop.Classes.Count, Is.EqualTo(3));
+                Assert.That(loaded.WQModule.SOD, Is.EqualTo(2.5f));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
     }
 }
