@@ -398,7 +398,7 @@ namespace EVRALIX
                 cprf.Draw(g, r, m_layerSelected, this);
             }
             EFDC_Layer layer = ViewLayer as EFDC_Layer;
-            if (VelProfile != null && layer != null && layer.Parameter != null && layer.Parameter.ID == EVRALIX.Common.Enums.Parameters.Velocity)
+            if (VelProfile != null && layer != null && layer.Parameter != null && layer.Parameter.ID == EVRALIX.Common.Enums.Parameters.VelVec)
                 VelProfile.Draw(g, this);
             DrawOutLine(g);
         }

@@ -739,23 +739,23 @@ namespace EVRALIX
                             Toplayer = tb.GetBedTop(time, k, cellIdx);
                         }
 
-                        if (pard.ID == Parameters.VEL_U || pard.ID == Parameters.VEL_V)
+                        if (pard.ID == Parameters.VelVec)
                         {
                             if (NewL.Type == LayerType.CompositeLayer)
                             {
                                 CompositeLayer cl1 = (CompositeLayer)NewL;
                                 VelocityVector p;
 
-                                p = (VelocityVector)cl1.BaseLayer.Model.GetParameter(Parameters.VEL_U);
+                                p = (VelocityVector)cl1.BaseLayer.Model.GetParameter(Parameters.VelVec);
                                 float[][][] v11 = p.GetValues(time, k, cellIdx);
                                 VelocityVector p2;
-                                p2 = (VelocityVector)cl1.SecondaryLayer.Model.GetParameter(Parameters.VEL_U);
+                                p2 = (VelocityVector)cl1.SecondaryLayer.Model.GetParameter(Parameters.VelVec);
                                 float[][][] v22 = p2.GetValues(time, k, cellIdx);
                                 vels = cl1.AssignData3D(v11, v22);
                             }
                             else
                             {
-                                VelocityVector pax = (VelocityVector)model.GetParameter(Parameters.VEL_U);
+                                VelocityVector pax = (VelocityVector)model.GetParameter(Parameters.VelVec);
                                 if (pax != null)
                                 {
                                     vels = pax.GetValues(time, k, cellIdx);

@@ -437,7 +437,7 @@ namespace EVRALIX.EE
                     if (ChartProfileSettingsDialogs.ShowMaskOptions(m_profile, this))
                         BindlistParams();
                 }
-                else if (b.Parameter.ID == Parameters.Velocity)
+                else if (b.Parameter.ID == Parameters.VelVec)
                 {
                     if (ChartProfileSettingsDialogs.ShowVectorOptions(m_profile, this))
                         BindlistParams();

@@ -95,7 +95,7 @@ namespace EVRALIX.EE
         public double[] TimeArray;
         protected BindingList<SelCell> m_bsCells = new BindingList<SelCell>();
         private List<SelCell> SelCells;
-        protected BindingSource m_celldatasource;
+        protected BindingSource m_celldatasource = new BindingSource();
         public bool is2DVPlot;
 
         private System.ComponentModel.IContainer components;

@@ -646,11 +646,8 @@ namespace EVRALIX.EE
             }
             else if (layer.Parameter.ID == Parameters.VelVec)
             {
-                frmVector2DOptions frmOp = new frmVector2DOptions(layer as EE_Vector2D);
-                Utilities.SetControlCenter(frmPlot, frmOp);
-
                 //Set up for Vector option for 2DV view
-                frmOp.ShowDialog();
+                ChartProfileSettingsDialogs.ShowVectorOptions(profile, frmPlot);
             }
             else if (layer.Parameter.ID == Parameters.Grid)
             {
