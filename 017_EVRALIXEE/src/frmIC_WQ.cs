@@ -297,7 +297,7 @@ namespace EVRALIX.EE
                 Value = m_params[i + 9].NameWithUnits();
                 var Format = m_params[i + 9].Format;
 
-                dgvWQ.Rows.Add(Value, vc.InitialConditions.IcConstant.ToString(), vc.InitialConditions.Icflag == 0);
+                dgvWQ.Rows.Add(Value, vc.InitialConditions.IcConstant.ToString());
                 // IC0 is refreshed from the class constants each time the constant grid is built.
                 this.wq.IC0[i] = vc.InitialConditions.IcConstant;
             }
@@ -310,7 +310,7 @@ namespace EVRALIX.EE
                     var vc = phyto.Classes[i];
                     Value = vc.ToString() + string.Format(" ({0})", vc.UnitLabel);
 
-                    dgvWQ.Rows.Add(Value, vc.InitialConditions.IcConstant.ToString(), vc.InitialConditions.Icflag == 0);
+                    dgvWQ.Rows.Add(Value, vc.InitialConditions.IcConstant.ToString());
 
                     if (i + 19 < wq.IC0.Length)
                     {
@@ -329,7 +329,7 @@ namespace EVRALIX.EE
                     var vc = zooph.Classes[i];
                     Value = vc.ToString() + string.Format(" ({0})", vc.UnitLabel);
 
-                    dgvWQ.Rows.Add(Value, vc.InitialConditions.IcConstant.ToString(), vc.InitialConditions.Icflag == 0);
+                    dgvWQ.Rows.Add(Value, vc.InitialConditions.IcConstant.ToString());
 
                     if (i + 19 + phyto.Classes.Count < wq.IC0.Length)
                     {
@@ -513,14 +513,13 @@ namespace EVRALIX.EE
 
             // Add the water quality variables...
             nWCs = 19;
-            var op = cboInitialConditions.SelectedIndex;
             for (int i = 0; i < nWCs; i++)
             {
                 var vc = wq.Classes[i];
                 Value = m_params[i + 9].NameWithUnits();
                 Format = m_params[i + 9].Format;
 
-                dgvWQ.Rows.Add(Value, FormatAverage(AVG, i, Format), op == 0);
+                dgvWQ.Rows.Add(Value, FormatAverage(AVG, i, Format));
             }
 
             // Add the phytoplankton class names...
@@ -532,7 +531,7 @@ namespace EVRALIX.EE
                     var vc = phyto.Classes[i];
                     Format = "F3";
 
-                    dgvWQ.Rows.Add(vc.NameWithUnits(), FormatAverage(AVG, i + nWCs, Format), op == 0);
+                    dgvWQ.Rows.Add(vc.NameWithUnits(), FormatAverage(AVG, i + nWCs, Format));
                 }
             }
 
@@ -549,7 +548,7 @@ namespace EVRALIX.EE
                     var vc = zooph.Classes[i];
                     Format = "F3";
 
-                    dgvWQ.Rows.Add(vc.NameWithUnits(), FormatAverage(AVG, i + nWCs, Format), op == 0);
+                    dgvWQ.Rows.Add(vc.NameWithUnits(), FormatAverage(AVG, i + nWCs, Format));
                 }
             }
             // Averages are read-only. PasteInitialConditions tests this flag.

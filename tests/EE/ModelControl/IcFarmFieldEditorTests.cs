@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using EVRALIX.EFDC.Fields;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE
+{
+    // The water-quality IC, shellfish farm and time-varying field editors, each opened from its
+    // model-control tree node (ShowEditForm, as Enter on the node runs it), values typed in, OK; the
+    // model saved by its own writer (Model > Save) and read back (Model > Open): the values come back.
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class IcFarmFieldEditorTests
+    {
+        // Answers Yes to a question and OK to the rest, and keeps the texts.
+        private sealed class Answers : IDialogService
+        {
+            public readonly List<string> Shown = new List<string>();
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null)
+            {
+                Shown.Add(text);
+                return buttons == MsgButtons.YesNo ? MsgResult.Yes : MsgResult.Ok;
+            }
+        }
+
+        private IDialogService m_saved;
+        private Answers m_messages;
+        private string m_folder;
+        private Model m_model;
+        private frmModelControl m_control;
+
+        [SetUp]
+        public void OpenModel()
+        {
+            m_saved = DialogService.Impl;
+            DialogService.Impl = m_messages = new Answers();
+            m_folder = Path.Combine(Path.GetTempPath(), "ee-icfarm-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_folder);
+            m_model = ModuleSwitchTests.SmallModel();
+            m_model.WorkPath = m_folder;
+            m_model.WQModule.Enabled = true;
+            m_model.SFLModule.FarmEnabled = true;
+            m_model.SaveASCII(m_folder, null, null);
+            m_control = ControlOf(m_model);
+        }
+
+        [TearDown]
+        public void CloseModel()
+        {
+            m_control.Dispose();
+            Directory.Delete(m_folder, true);
+            DialogService.Impl = m_saved;
+        }
+
+        // Runs drive on the dialog of type T once its modal loop has shown it, then presses its OK.
+        private static Timer WhenShown<T>(Action<T> drive) where T : Form
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form == null) return;
+                timer.Stop();
+                drive(form);
+                ((Button)form.AcceptButton ?? (Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+                if (form.DialogResult == DialogResult.None) form.DialogResult = DialogResult.Cancel;
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static void Edit<T>(frmModelControl control, MainMenuItems item, Action<T> drive) where T : Form
+        {
+            using (WhenShown(drive))
+                control.ShowEditForm(item, Point.Empty);
+        }
+
+        private static T Ctl<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true)[0];
+
+        private static object Call(Form form, string handler, EventArgs e) =>
+            form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { form, e });
+
+        // Types the text into the box and presses Enter on it.
+        private static void Enter(Form form, string box, string text)
+        {
+            Ctl<TextBox>(form, box).Text = text;
+            Call(form, box + "_KeyDown", new KeyEventArgs(Keys.Enter));
+        }
+
+        private static string[] Rows(DataGridView grid) =>
+            grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => string.Join(",", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))).ToArray();
+
+        // Types the value into the field editor's row of that setting.
+        private static void SetField(frmDataField form, string setting, string value)
+        {
+            var grid = (DataGridView)typeof(frmFieldEditor).GetField("dgvFields", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[1].Value == setting).Cells[2].Value = value;
+        }
+
+        private Model SaveAndReopen()
+        {
+            m_model.SaveASCII(m_folder, null, null);
+            var loaded = new Model(DateTime.Today) { WorkPath = m_folder };
+            loaded.SetEFDC_Type();
+            loaded.LoadASCII(m_folder, null, null, true);
+            return loaded;
+        }
+
+        private static frmModelControl ControlOf(Model model)
+        {
+            EVRALIX.Common.IODiagnostic diag = null;
+            return new frmModelControl(null, model, ref diag);
+        }
+
+        // Model Settings: two species, Oyster and Mussel, with their initial weights.
+        private void TwoSpecies() =>
+            Edit<frmShellfishFarm>(m_control, MainMenuItems.ShellfishFarmModelSetting, f =>
+            {
+                Enter(f, "txtNC", "2");
+                var grid = Ctl<DataGridView>(f, "dgvClass");
+                grid.Rows[0].Cells[1].Value = "Oyster"; grid.Rows[0].Cells[2].Value = "Mussel";
+                grid.Rows[1].Cells[1].Value = "0.8"; grid.Rows[1].Cells[2].Value = "1.2";
+            });
+
+        [Test]
+        public void WaterQualityConstantsAreInTheGridAndComeBack()
+        {
+            int rows = 0;
+            Edit<frmIC_WQ>(m_control, MainMenuItems.WaterQualityIC, f =>
+            {
+                Ctl<ComboBox>(f, "cboInitialConditions").SelectedIndex = 0;
+                var grid = Ctl<DataGridView>(f, "dgvWQ");
+                rows = grid.RowCount;
+                grid.Rows[0].Cells[1].Value = "1.5";
+                grid.Rows[1].Cells[1].Value = "2.75";
+            });
+            Assert.That(m_messages.Shown, Is.Empty);
+            Assert.That(rows, Is.EqualTo(19 + m_model.WQModule.SubModules.Phyto.Classes.Count));
+            Assert.That(m_model.WQModule.Classes.Take(3).Select(c => c.InitialConditions.IcConstant), Is.EqualTo(new[] { 1.5f, 2.75f, 0f }));
+            Model loaded = SaveAndReopen();
+            Assert.That(loaded.WQModule.Classes.Take(3).Select(c => c.InitialConditions.IcConstant), Is.EqualTo(new[] { 1.5f, 2.75f, 0f }));
+        }
+
+        [Test]
+        public void TheSpatiallyVaryingOptionIsKeptAndWritesTheICFile()
+        {
+            bool assignEnabled = false;
+            Edit<frmIC_WQ>(m_control, MainMenuItems.WaterQualityIC, f =>
+            {
+                Ctl<ComboBox>(f, "cboInitialConditions").SelectedIndex = 1;
+                assignEnabled = Ctl<Button>(f, "btnSpatiallyVarying").Enabled;
+            });
+            Assert.That(assignEnabled, Is.True);
+            Assert.That(SaveAndReopen().WQModule.IWQICI, Is.EqualTo(1));
+            Assert.That(File.Exists(Path.Combine(m_folder, "wqici.inp")), Is.True);
+        }
+    }
+}
