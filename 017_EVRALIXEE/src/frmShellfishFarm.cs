@@ -396,6 +396,8 @@ public class frmShellfishFarm : frmBase
                 {
                     farmCell.initial_conditions.individuals[j] = val;
                 }
+                // the species' initial weight, which the farm file reader takes back from the cells
+                farmCell.initial_conditions.weights[j] = _mEntities[j].InitialConditions.IcConstant;
             }
 
             // Zones are numbered 1 to NsfZones. Errors from all rows are gathered into one
@@ -699,16 +701,16 @@ public class frmShellfishFarm : frmBase
             {
                 dtH.Rows[j][0] = this.m_module.Harvest.mid_days[j];
                 // Check if the size array in the module is not empty and has enough elements
-                if (j < this.m_module.Harvest.min_sizes.Length)
+                if (this.m_module.Harvest.min_sizes != null)
                 {
                     // Loop through each class
                     for (int k = 0; k < this.m_NC; k++)
                     {
-                        // Check if the size array in the module is not empty and has enough elements
-                        if (k < this.m_module.Harvest.min_sizes[j].Length)
+                        // min_sizes is laid out as [species][harvest], as UpdateHarvest writes it
+                        if (k < this.m_module.Harvest.min_sizes.Length && j < this.m_module.Harvest.min_sizes[k].Length)
                         {
                             // Set the cell value to the size value
-                            dtH.Rows[j][k + 1] = this.m_module.Harvest.min_sizes[j][k];
+                            dtH.Rows[j][k + 1] = this.m_module.Harvest.min_sizes[k][j];
                         }
                     }
                 }
@@ -851,6 +853,11 @@ public class frmShellfishFarm : frmBase
 
             // Show a message box with the assignment summary
             EVRALIX.Common.SystemHelpers.DialogService.Show(string.Format("{0} of {1} has been applied successfully to {2} grid cells.", caption, frmAssignCells.Value, frmAssignCells.Count), caption, MessageBoxButtons.OK, MessageBoxIcon.None);
+            // The grids show the module's cells, which UpdateFarmPosition reads back on OK.
+            this.txtCells.Text = m_module.NSFCELLS.ToString();
+            this.BindFarmPositionGrid();
+            this.BindHarvestRateGrid();
+            this.dgvFarmPosition.Enabled = m_NC > 0 && m_module.NSFCELLS > 0;
         }
     }
 
@@ -955,7 +962,7 @@ public class frmShellfishFarm : frmBase
             }
             for (int i = m_module.Zones.Count; i < m_NUM; i++)
             {
-                m_module.Zones.Add(new ShellfishFarm(i + 1) { Name = string.Format("Farm Group {0}", i + 1) });
+                m_module.Zones.Add(new ShellfishFarm(m_module.NSF) { Name = string.Format("Farm Group {0}", i + 1) });
 
             }
             this.BindZoneGrid();

@@ -48,7 +48,7 @@ public class ShellfishClass : WaterColumnClass, IResizable
         this.length_weight_exponent = grp.length_weight_exponent;
         this.dry_meat_carbon = grp.dry_meat_carbon;
         this.dry_meat_caloric = grp.dry_meat_caloric;
-        this.initial_conditions = grp.initial_conditions;
+        this.InitialConditions.IcConstant = grp.initial_conditions;
         this.stoichiometry = grp.stoichiometry;
         this.filtration = grp.filtration;
         this.respiration = grp.respiration;

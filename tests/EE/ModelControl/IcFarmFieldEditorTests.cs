@@ -162,5 +162,62 @@ namespace EVRALIX.Tests.EE
             Assert.That(SaveAndReopen().WQModule.IWQICI, Is.EqualTo(1));
             Assert.That(File.Exists(Path.Combine(m_folder, "wqici.inp")), Is.True);
         }
+
+        [Test]
+        public void SpeciesWeightsComeBack()
+        {
+            TwoSpecies();
+            Model loaded = SaveAndReopen();
+            Assert.That(loaded.SFLModule.Classes.Select(c => c.InitialConditions.IcConstant), Is.EqualTo(new[] { 0.8f, 1.2f }));
+        }
+
+        [Test]
+        public void TwoZonesHoldADeathRateForEachSpecies()
+        {
+            TwoSpecies();
+            Edit<frmShellfishFarm>(m_control, MainMenuItems.ShellfishFarmSettings, f =>
+            {
+                Enter(f, "txtNZones", "2");
+                var grid = Ctl<DataGridView>(f, "dgvZones");
+                grid.Rows[0].Cells[4].Value = "0.02";
+                grid.Rows[1].Cells[3].Value = "0.03";
+            });
+            Model loaded = SaveAndReopen();
+            Assert.That(loaded.SFLModule.Zones.Select(z => string.Join(",", z.death_rate)), Is.EqualTo(new[] { "0.0034,0.02", "0.03,0.0034" }));
+        }
+
+        [Test]
+        public void HarvestTimesShowAsEnteredAfterReopen()
+        {
+            TwoSpecies();
+            Edit<frmShellfishFarm>(m_control, MainMenuItems.ShellfishFarmHarvesting, f =>
+            {
+                Enter(f, "txtNHarvest", "2");
+                var grid = Ctl<DataGridView>(f, "dgvHarvTimes");
+                foreach (var (row, values) in new[] { (0, new[] { "100", "5", "6" }), (1, new[] { "200", "7", "8" }) })
+                    for (int c = 0; c < 3; c++) grid.Rows[row].Cells[c].Value = values[c];
+            });
+            string[] shown = null;
+            using (frmModelControl control = ControlOf(SaveAndReopen()))
+                Edit<frmShellfishFarm>(control, MainMenuItems.ShellfishFarmHarvesting, f => shown = Rows(Ctl<DataGridView>(f, "dgvHarvTimes")));
+            Assert.That(shown, Is.EqualTo(new[] { "100,5,6", "200,7,8" }));
+        }
+
+        [Test]
+        public void AssignedFarmCellsAreKept()
+        {
+            TwoSpecies();
+            Edit<frmShellfishFarm>(m_control, MainMenuItems.ShellfishFarmSettings, f => Enter(f, "txtNZones", "2"));
+            Edit<frmShellfishFarm>(m_control, MainMenuItems.ShellfishFarmInitialCondition, f =>
+            {
+                using (WhenShown<frmAssignCells>(a => a.Controls.OfType<NumericUpDown>().Single().Value = 2))
+                    Call(f, "btnAssign_Click", EventArgs.Empty);
+            });
+            Assert.That(m_model.SFLModule.NSFCELLS, Is.EqualTo(m_model.Grid.LC));
+            Model loaded = SaveAndReopen();
+            Assert.That(loaded.SFLModule.Cells.Select(c => c.zone).Distinct(), Is.EqualTo(new[] { 2 }));
+            Assert.That(loaded.SFLModule.NSFCELLS, Is.EqualTo(m_model.Grid.LC));
+            Assert.That(loaded.SFLModule.Classes.Select(c => c.InitialConditions.IcConstant), Is.EqualTo(new[] { 0.8f, 1.2f }));
+        }
     }
 }
