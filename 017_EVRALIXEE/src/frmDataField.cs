@@ -27,5 +27,21 @@ namespace EVRALIX.EE
             AddFields("Field", field, false);
             pnlButtons.Controls.Add(chkEnabled);
         }
+
+        /// <summary>
+        /// The edited settings (scales, shifts, options, base date) go into the header of the
+        /// field's file, which the model reads them from on opening; a field with no file of its
+        /// type keeps them in memory only.
+        /// </summary>
+        protected override void OnApplied()
+        {
+            string path = Field.CurrentFilePath;
+            if (!IsChanged || !System.IO.File.Exists(path) || Field.GetFieldTypeFromPath(path) != Field.CurrentFileType)
+                return;
+            if (Field.CurrentFileType == FieldFileType.Binary)
+                Field.UpdateBinaryHeader();
+            else
+                Field.UpdateAsciiHeader();
+        }
     }
 }

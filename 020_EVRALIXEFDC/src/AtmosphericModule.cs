@@ -318,8 +318,11 @@ namespace EVRALIX.EFDC
                 model.MoveForward(new[] { ModuleFileNames.PShadeInp });
 
                 Files.Read<SVHTFactFile>(folder);
-                Read("shadfld", timeVaryingFields.Shading, ref model.AtmShading, FieldDataType.AtmShading);
             }
+
+            // The gridded shading field is read whenever its flag is on, as the other fields below,
+            // independent of the series above.
+            Read("shadfld", timeVaryingFields.Shading, ref model.AtmShading, FieldDataType.AtmShading);
 
             // Initial Conditions for Bed Temperatures
             if (model.IsTemperatureOn)

@@ -646,7 +646,9 @@ namespace EVRALIX.EFDC.Fields
                 LimitedLogger.Log(ex);
             }
 
-            if (Times == null)
+            // A file that is not there keeps the type and path its flag gave (the flag read from
+            // the model's input); a file that is there and could not be read is not used.
+            if (Times == null && File.Exists(InputFilePath))
             {
                 LimitedLogger.Log($"Could not read field file: {Path.GetFileName(CurrentFilePath)}");
                 CurrentFileType = FieldFileType.NotUsed;

@@ -219,5 +219,41 @@ namespace EVRALIX.Tests.EE
             Assert.That(loaded.SFLModule.NSFCELLS, Is.EqualTo(m_model.Grid.LC));
             Assert.That(loaded.SFLModule.Classes.Select(c => c.InitialConditions.IcConstant), Is.EqualTo(new[] { 0.8f, 1.2f }));
         }
+
+        // A roughness field file in the model folder (as EFDC+ reads it): the scale typed in the
+        // field's editor is the file's scale after save and reopen.
+        [Test]
+        public void AFieldsScaleComesBackFromItsFile()
+        {
+            int lc = m_model.Grid.LC;
+            var file = new EfdcField(m_model, FieldDataType.Roughness, FieldFileType.Binary)
+            {
+                NT = 1, Times = new[] { 0d },
+                Data = new[] { new FieldData(0, 0, 0) { NL = lc, Values = new[] { Enumerable.Range(0, lc).Select(l => new[] { 0.02f }).ToArray() } } }
+            };
+            file.WriteToFile().Wait();
+            Edit<frmDataField>(m_control, MainMenuItems.RoughnessField, f =>
+            {
+                f.isFieldEnabled = true;
+                SetField(f, "FileFlag", "2");
+                SetField(f, "VScale", "2.5");
+            });
+            EfdcField back = SaveAndReopen().Roughness;
+            Assert.That((back.FileFlag, back.VScale), Is.EqualTo((2, 2.5f)));
+        }
+
+        // A shading field switched on with no field file yet (and no atmospheric series): after
+        // reopen the model holds the field with the flag it was saved with.
+        [Test]
+        public void AFieldWithNoFileKeepsItsFlag()
+        {
+            Edit<frmDataField>(m_control, MainMenuItems.ShadingField, f =>
+            {
+                f.isFieldEnabled = true;
+                SetField(f, "FileFlag", "2");
+            });
+            EfdcField back = SaveAndReopen().AtmShading;
+            Assert.That(back?.FileFlag, Is.EqualTo(2));
+        }
     }
 }
