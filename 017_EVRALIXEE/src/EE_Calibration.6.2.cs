@@ -343,7 +343,7 @@ namespace EVRALIX.EE
 
                 #endregion
 
-                EFDC.Parameter.Parameter bath = model.GetParameter(Parameters.BELV);
+                EFDC.Parameter.Parameter bath = model.GetParameter(Parameters.BottomElevation);
                 chart.BottomAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Distance", new Units[] { new UnitLengthMeter(), new UnitLengthFoot() });
                 // Transects are drawn as distance against elevation, so the vertical axis uses the
                 // bed elevation parameter's units, whatever the station's own parameter.
@@ -496,7 +496,7 @@ namespace EVRALIX.EE
                     xAxis.Visible = true;
                     yAxis.Visible = true;
 
-                    EFDC.Parameter.Parameter bath = model.Parameters[Parameters.BELV];
+                    EFDC.Parameter.Parameter bath = model.Parameters[Parameters.BottomElevation];
                     yAxis.UnitSystem = bath.UnitSystem;
 
                     if (yAxis.Units != null)
@@ -588,7 +588,7 @@ namespace EVRALIX.EE
                     {
                         tSurLineList.Add(new DataPoint(xAxis.MinVal, bth));
                         tSurLineList.Add(new DataPoint(xAxis.MaxVal, bth));
-                        AddSeries(stn, chart, tSurLineList, "Watersurface", waterSufaceSer, model.Parameters[Parameters.BELV]);
+                        AddSeries(stn, chart, tSurLineList, "Watersurface", waterSufaceSer, model.Parameters[Parameters.BottomElevation]);
                     }
 
                     tSurLineList.Clear();
