@@ -517,9 +517,9 @@ namespace EVRALIX.EE
 							maxy = max;
 					}
 
-					Parameter parameter = model.GetParameter(Parameters.WL);
-					// The axes are rebuilt as distance against water elevation, using the WL
-					// parameter's units for the vertical axis.
+					Parameter parameter = model.GetParameter(Parameters.WSEL);
+					// The axes are rebuilt as distance against water elevation, using the water
+					// elevation parameter's units for the vertical axis.
 					chart.BottomAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Distance", new Units[2] { new UnitLengthMeter(), new UnitLengthFoot() });
 					chart.LeftAxis = new ChartAxis(chart, DockStyle.Left, true, "Water Elevation", parameter.Units);
 					chart.LeftAxisQuantity = parameter;

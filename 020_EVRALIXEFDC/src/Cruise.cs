@@ -413,13 +413,14 @@ namespace EVRALIX.EFDC
         }
 
         /// <summary>
-        /// A missing file returns before clearing, so earlier profiles and Data stay. The USGS
-        /// layout is read only after stations are loaded.
+        /// A missing file leaves no profiles and an empty Data, so a station without a file shows
+        /// nothing of the one read before it. The USGS layout is read only after stations are loaded.
         /// </summary>
         public void LoadObservationData(Station station = null)
         {
-            if (!File.Exists(station.FileData)) return;
             crData.Clear();
+            Data = new TimeSeriesData(m_model.JsonInputData.RunControl.Timing.BaseDate);
+            if (!File.Exists(station.FileData)) return;
             IODiagnostic.Instance.SetText("Loading data series from file for " + station.Name);
             if (station.isCruiseUSGS)
             {

@@ -125,5 +125,28 @@ namespace EVRALIX.Tests.EE.Calib
             Assert.That(series[1].Points.Select(p => p.Y), Is.EqualTo(new[] { m_cell.BELV + depth / 2 }).Within(1e-4));
             Assert.That(series.First(s => s.Title == "Watersurface").Points[0].Y, Is.EqualTo(surface).Within(1e-4));
         }
+
+        // View Cruise Profile Plots of a track of three depth profiles at day 2 and a second station
+        // whose file is not given.
+        [Test]
+        public void TheCruiseProfilePlotOpensAndAStationWithoutAFileShowsNothing()
+        {
+            string obs = Path.Combine(m_folder, "cruise.dat");
+            double y = m_cell.Yc;
+            File.WriteAllText(obs, $"* time x y z value\n2 1150 {y} 0.5 0.5\n2 1150 {y} 1.5 0.4\n2 1250 {y} 0.5 0.52\n2 1250 {y} 1.5 0.42\n2 1350 {y} 0.5 0.62\n2 1350 {y} 1.5 0.52\n");
+            m_model.CalTrack = new List<Station> { Stn(ComparisonType.CR, "Cruise one", "1302", obs), Stn(ComparisonType.CR, "Cruise no file", "1302", "") };
+
+            var menu = typeof(frmModelControl).GetMethod("PlotCruseProfile", BindingFlags.Instance | BindingFlags.NonPublic);
+            EVRALIX.Common.IODiagnostic diag = null;
+            using (var control = new frmModelControl(m_main, m_model, ref diag))
+            {
+                var charts = ProfileWindow(() => menu.Invoke(control, new object[] { new ToolStripMenuItem { Tag = (int)MainMenuItems.CruiseTracks }, EventArgs.Empty }));
+                // The observed and the model section of the track.
+                Assert.That(charts, Has.Count.EqualTo(2));
+                Assert.That(charts.Select(c => c.cruiseCells.Count), Has.All.GreaterThan(0));
+            }
+            Assert.That(m_model.CalTrack[1].CruiseData, Is.Null);
+            Assert.That(m_model.CalTrack[1].CruiseResult, Is.Null);
+        }
     }
 }
