@@ -218,11 +218,11 @@ namespace EVRALIX.EE
             Read_EE_Calibration(model, fi, SECTION);
             if (model != null)
             {
-                model.Calibration.Calib_Paths[0] = FolderEE.CheckFolder(model.WorkPath, "#calib_plots\\", false);
-                model.Calibration.Calib_Paths[1] = FolderEE.CheckFolder(model.WorkPath, "#calib_export\\", false);
-                model.Calibration.Calib_Paths[2] = FolderEE.CheckFolder(model.WorkPath, "#calib_stats\\", false);
-                model.Calibration.Calib_Paths[3] = FolderEE.CheckFolder(model.WorkPath, "#calib_export\\", false);
-                model.Calibration.Calib_Paths[4] = FolderEE.CheckFolder(model.WorkPath, "#calib_plots\\", false);
+                model.Calibration.Calib_Paths[0] = FolderEE.CheckFolder(model.WorkPath, "#calib_plots" + Path.DirectorySeparatorChar, false);
+                model.Calibration.Calib_Paths[1] = FolderEE.CheckFolder(model.WorkPath, "#calib_export" + Path.DirectorySeparatorChar, false);
+                model.Calibration.Calib_Paths[2] = FolderEE.CheckFolder(model.WorkPath, "#calib_stats" + Path.DirectorySeparatorChar, false);
+                model.Calibration.Calib_Paths[3] = FolderEE.CheckFolder(model.WorkPath, "#calib_export" + Path.DirectorySeparatorChar, false);
+                model.Calibration.Calib_Paths[4] = FolderEE.CheckFolder(model.WorkPath, "#calib_plots" + Path.DirectorySeparatorChar, false);
 
             }
             // This loop runs even when model is null, so a null model fails here although the

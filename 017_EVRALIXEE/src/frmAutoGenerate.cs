@@ -37,7 +37,7 @@ namespace EVRALIX.EE
         public string[] FilePaths = new string[5];//[EXPORTED_PLOTS (1), EXPORTED_DATA_SELECTED_FILES(2), ERROR_STATISTICS_FOLDER(3), INPUT DATA FILE FOLDER(4)]
 
         /// <summary>
-        /// Passed unchanged to every generator call; nothing in this form changes it.
+        /// Passed to every generator call; the report choice sets it (1 HTM, 0 ASCII).
         /// </summary>
         public int FileOpt = 1;         //Gets file generation opition.
 
@@ -258,6 +258,7 @@ namespace EVRALIX.EE
             // The model's paths take the dialog's array, not a copy.
             m_model.Calibration.Calib_Paths = this.FilePaths;
             m_model.Calibration.htmlReport = rbnHtm.Checked;
+            FileOpt = rbnHtm.Checked ? 1 : 0;
             FileEE.PlotSuffix = txtSuffix.Text;
 
             // Reload is also kept on the form for the generator calls in btnAutoGen_Click.

@@ -100,10 +100,10 @@ namespace EVRALIX.EFDC
             switch (folder)
             {
                 case FolderIndex.PLOTS:
-                case FolderIndex.Layout: return FolderEE.CheckFolder(workPath, "#calib_plots\\", false);
+                case FolderIndex.Layout: return FolderEE.CheckFolder(workPath, "#calib_plots" + Path.DirectorySeparatorChar, false);
                 case FolderIndex.EXPORT:
-                case FolderIndex.DataImport: return FolderEE.CheckFolder(workPath, "#calib_export\\", false);
-                case FolderIndex.STATS: return FolderEE.CheckFolder(workPath, "#calib_stats\\", false);
+                case FolderIndex.DataImport: return FolderEE.CheckFolder(workPath, "#calib_export" + Path.DirectorySeparatorChar, false);
+                case FolderIndex.STATS: return FolderEE.CheckFolder(workPath, "#calib_stats" + Path.DirectorySeparatorChar, false);
             }
             return workPath;
         }

@@ -148,5 +148,25 @@ namespace EVRALIX.Tests.EE.Calib
             Assert.That(m_model.CalTrack[1].CruiseData, Is.Null);
             Assert.That(m_model.CalTrack[1].CruiseResult, Is.Null);
         }
+
+        // Model Analysis (frmAutoGenerate, as the tree's root opens it) with ASCII Report File chosen:
+        // Generate on a water level station.
+        [Test]
+        public void AutoGenerateWritesItsPlotsIntoTheCalibPlotsFolderAndAnAsciiReport()
+        {
+            string obs = Path.Combine(m_folder, "ts.dat");
+            File.WriteAllLines(obs, new[] { "Time WSEL", "1.5 -3.4", "2.5 -3.1" });
+            m_model.CalTS = new List<Station> { Stn(ComparisonType.TS, "Gauge A", "1301", obs) };
+
+            using (var frm = new frmAutoGenerate(m_model, false, (int)MainMenuItems.Output))
+            {
+                frm.Show();
+                ((RadioButton)frm.Controls.Find("rbntxt", true)[0]).Checked = true;
+                typeof(frmAutoGenerate).GetMethod("btnAutoGen_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, new object[] { frm, EventArgs.Empty });
+            }
+            Assert.That(Directory.GetFiles(Path.Combine(m_folder, "#calib_plots"), "*.png").Select(Path.GetFileName),
+                Is.EquivalentTo(new[] { "TS000_Gauge A_Water Elevation.png", "CP000_Gauge A_Water Elevation.png" }));
+            Assert.That(Directory.GetFiles(Path.Combine(m_folder, "#calib_stats")).Select(Path.GetFileName), Is.EqualTo(new[] { "calibTS_stats.txt" }));
+        }
     }
 }
