@@ -445,7 +445,7 @@ namespace EVRALIX.EE
             }
         }
 
-        private void SaveHabitatCriteria()
+        private bool SaveHabitatCriteria()
         {
             var habitat = m_hab;
             var type = new HabitatType();
@@ -528,8 +528,9 @@ namespace EVRALIX.EE
                     {
                         DialogService.Show("Bad layer number for criteria", EFDC.EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         // Returning here skips the remaining slots and the time window, and leaves
-                        // nHab unchanged. Entries already filled in keep their new values.
-                        return;
+                        // nHab unchanged. Entries already filled in keep their new values; the
+                        // caller is told the criteria are bad.
+                        return false;
                     }
                 }
                 else
@@ -552,7 +553,7 @@ namespace EVRALIX.EE
                     else
                     {
                         DialogService.Show("Bad layer number for criteria", EFDC.EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                        return;
+                        return false;
                     }
                 }
             }
@@ -565,6 +566,7 @@ namespace EVRALIX.EE
             habitat.HSCIndexFile = txtHabitatFile1.Text;
             habitat.HabRAvg = cbxHabAvg.SelectedIndex;
             habitat.nHab = siteCount;
+            return true;
         }
 
         private void SaveHabitatSCriteria()

@@ -289,8 +289,8 @@ namespace EVRALIX.EE
             float[][][] multi_HSC_results;
 
             // Criteria are saved and the polygon subset is loaded before cells are selected,
-            // because GetCells receives m_polygons.
-            SaveHabitatCriteria();
+            // because GetCells receives m_polygons. A bad layer number stops the run.
+            if (!SaveHabitatCriteria()) return;
             LoadPoly(txtCSubset.Text);
             LC = m_model.Grid.LC;
             
@@ -344,6 +344,7 @@ namespace EVRALIX.EE
             double[] SaveHSC_allcell = new double[LC];
             float[] tempVol = new float[LC];
 
+            XVal = YVal = ZVal = null;   // a rerun starts from empty series, not the last run's
             ArrayResize.Resize2D(ref XVal, LC, Count);
             ArrayResize.Resize2D(ref YVal, LC, Count);
             ArrayResize.Resize2D(ref ZVal, LC, Count);
@@ -381,6 +382,7 @@ namespace EVRALIX.EE
                     AreaTotal[i] = 0;  
                     VolumeTotal[i] = 0;
                     TotHSC[i] = 0;
+                    HabIdxTotal[i] = 0;
 
                     tempAreaTotal = 0;
                     for (int k = 0; k < LC; k++)
@@ -487,6 +489,7 @@ namespace EVRALIX.EE
                     // Averaged output writes only block 0. Cell-by-cell output writes one block
                     // per selected cell, and block 0 always holds the domain totals as "Cell_Avg".
                     int n = (CellByCell) ? this.LC : 1;
+                    int ib = m_model.Results.FindTime(m_times, HabStart, 1);
                     sw.WriteLine(string.Format("{0}", n));
                     sw.WriteLine(string.Format("{0}", this.HabCnt));
                     sw.WriteLine(string.Format("{0} {1}", this.HabStart, this.HabEnd));
@@ -510,7 +513,7 @@ namespace EVRALIX.EE
                             sw.WriteLine(string.Format("Cell_Avg"));
                             for (int j = 0; j < this.HabCnt; j++)
                             {
-                                sw.WriteLine(" {0} {1} {2} {3} {4}", this.m_times[j], this.YVal[i][j], this.HabIdxTotal[j], this.VolumeTotal[j], this.AreaTotal[j]);
+                                sw.WriteLine(" {0} {1} {2} {3} {4}", this.m_times[j + ib], this.YVal[i][j], this.HabIdxTotal[j], this.VolumeTotal[j], this.AreaTotal[j]);
                             }
 
                         }

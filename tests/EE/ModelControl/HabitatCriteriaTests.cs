@@ -1,5 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using NUnit.Framework;
@@ -30,6 +35,62 @@ namespace EVRALIX.Tests.EE
             finally
             {
                 File.Delete(file);
+            }
+        }
+
+        private sealed class Answers : IDialogService
+        {
+            public readonly List<string> Shown = new List<string>();
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) { Shown.Add(text); return MsgResult.Yes; }
+        }
+
+        // Generate Time Series in one dialog on a model the main window opened (ViewTestModel: EE_WS.OUT
+        // at days 1..4, 2 + 0.5 t x Col deep at step t): a bad layer stops it; then water depth in
+        // (3.2, 5.2) and bed in (-6.8, -4.9) from day 1, and again from day 2. By hand, of the 15
+        // cells none is in habitat at day 1, the 12 of columns 3-6 at day 2, the 3 of column 3 at day 3.
+        [Test]
+        public void TwoRunsInOneDialogGiveTheHabitatIndexAtTheirTimesAndABadLayerStopsTheRun()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-habitat-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IDialogService saved = DialogService.Impl;
+            var answers = new Answers();
+            DialogService.Impl = answers;
+            try
+            {
+                using (frmMain main = ViewTestModel.Open(folder, 4))
+                using (var frm = new frmHabitat((Model)main.ActiveModel, MainMenuItems.CriticalLimitsTimeSeries))
+                {
+                    frm.Show();
+                    Func<string, Control> find = name => frm.Controls.Find(name, true)[0];
+                    Func<List<string>> generate = () =>
+                    {
+                        typeof(frmHabitat).GetMethod("btnCGenerateInitialTimeSeries_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, new object[] { frm, EventArgs.Empty });
+                        string file = find("txtData").Text;
+                        // The rows of the averaged block: time and habitat index.
+                        return File.Exists(file) ? File.ReadAllLines(file).SkipWhile(l => l != "Cell_Avg").Skip(1).TakeWhile(l => l.StartsWith(" "))
+                            .Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).Select(v => v[0] + " " + double.Parse(v[2]).ToString("0.###")).ToList() : null;
+                    };
+                    ((ComboBox)find("cbxCParam1")).Text = "Water Depth";
+                    find("txtCMinimum1").Text = "3.2"; find("txtCMaximum1").Text = "5.2"; find("txtCLayer1").Text = "9";
+                    find("txtCriteriaID").Text = "runA";
+                    Assert.That(generate(), Is.Null);
+                    Assert.That(answers.Shown, Is.EqualTo(new[] { "Bad layer number for criteria" }));
+
+                    find("txtCLayer1").Text = "";
+                    ((ComboBox)find("cbxCParam2")).Text = "Bottom Elevation";
+                    find("txtCMinimum2").Text = "-6.8"; find("txtCMaximum2").Text = "-4.9";
+                    find("txtCStartDate").Text = "1"; find("txtCEndDate").Text = "4";
+                    Assert.That(generate(), Is.EqualTo(new[] { "1 0", "2 0.8", "3 0.2" }));
+                    find("txtCStartDate").Text = "2";
+                    Assert.That(generate(), Is.EqualTo(new[] { "2 0.8", "3 0.2" }));
+                }
+            }
+            finally
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose();
+                DialogService.Impl = saved;
+                Directory.Delete(folder, true);
             }
         }
     }
