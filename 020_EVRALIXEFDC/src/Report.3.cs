@@ -660,7 +660,7 @@ public static partial class Report
             foreach (var item in series.Tides)
             {
                 content.WriteLine("<tr><td>{0}</td><td class=\"lbl\">{1}</td><td class=\"lbl\">{2}</td><td class=\"lbl\">{3}</td><td class=\"lbl\">{4}</td><td class=\"lbl\">{5}</td></tr>",
-                    ++i, item.Name, item.Speed, item.HarmonicForcing0.Amplitudes[series.ID - 1], item.HarmonicForcing0.Phases[series.ID - 1], 0);
+                    ++i, item.Name, item.Speed, item.Amplitude1, item.Phase1, 0);
             }
             content.WriteLine("</table>");
         }

@@ -11,7 +11,18 @@ namespace EVRALIX.EFDC.BoundaryConditions
     [Serializable]
     public class HarmonicDataSeries
     {
-        public int ID { get; set; }
+        private int m_id;
+        /// <summary>1-based; each constituent reads and writes the forcing-list slot ID - 1.</summary>
+        public int ID
+        {
+            get => m_id;
+            set
+            {
+                m_id = value;
+                if (Tides != null)
+                    foreach (var tide in Tides) tide.SetSeriesIndex(value - 1);
+            }
+        }
         public string Name { get; set; }
 
         public double XCoord { get; set; }

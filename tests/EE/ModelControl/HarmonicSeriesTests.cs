@@ -98,5 +98,85 @@ namespace EVRALIX.Tests.EE
                 Directory.Delete(folder, true);
             }
         }
+
+        // Three series of M2 (0.5, 0.8, 1.1) and the model control's Delete Data Series on the
+        // middle one: the last one's editor shows and keeps its own amplitude, a series added after
+        // it starts at 0, and the saved model opens with each one's.
+        [Test]
+        public void AfterDeletingTheMiddleSeriesTheLastKeepsItsOwnValues()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            var m2 = new HarmonicConstituent(1, "M2") { Period = 44714.16 };
+            m2.HarmonicForcing0.Amplitudes.AddRange(new[] { 0.5, 0.8, 1.1 });
+            m2.HarmonicForcing0.Phases.AddRange(new[] { 10.0, 20.0, 30.0 });
+            model.BoundaryConditionRepository.Tides = new List<HarmonicConstituent> { m2 };
+            for (int id = 1; id <= 3; id++)
+                model.HARSER.Add(new HarmonicDataSeries(id, model.BoundaryConditionRepository.Tides));
+            string folder = Path.Combine(Path.GetTempPath(), "ee-harm-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IDialogService saved = DialogService.Impl;
+            try
+            {
+                DialogService.Impl = new Ok();
+                EVRALIX.Common.IODiagnostic diag = null;
+                using (var mc = new frmModelControl(null, model, ref diag))
+                {
+                    mc.UpdateMenu();
+                    var tree = (TreeView)mc.Controls.Find("trvMenu", true)[0];
+                    tree.SelectedNode = Nodes(tree.Nodes).First(n => n.Tag != null && Convert.ToInt32(n.Tag) == (int)MainMenuItems.HarmonicData + 2);
+                    typeof(frmModelControl).GetMethod("DeleteDataSeriesClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mc, new object[] { mc, EventArgs.Empty });
+                }
+                using (var frm = new frmHarmonics(null, model, 1))
+                {
+                    frm.Show();
+                    Assert.That(Rows(frm), Does.Contain("Amplitude1=1.1"));
+                    Fields(frm).Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[1].Value == "Amplitude1").Cells[2].Value = "1.25";
+                    ((Button)frm.AcceptButton).PerformClick();
+                }
+                using (var frm = new frmHarmonics(null, model, -1))
+                {
+                    frm.Show();
+                    Assert.That(Rows(frm), Does.Contain("Amplitude1=0"));
+                    ((Button)frm.AcceptButton).PerformClick();
+                }
+                model.WorkPath = folder;
+                model.SaveASCII(folder, null, null);
+                var loaded = new Model(DateTime.Today) { WorkPath = folder };
+                loaded.SetEFDC_Type();
+                loaded.LoadASCII(folder, null, null, true);
+                Assert.That(loaded.HARSER.Select(h => h.Tides[0].Amplitude1), Is.EqualTo(new[] { 0.5, 1.25, 0 }));
+            }
+            finally
+            {
+                DialogService.Impl = saved;
+                Directory.Delete(folder, true);
+            }
+        }
+
+        // Add New Data Series given only a name, on a model with two series: its node's report (the
+        // model control's left click) lists its constituent with amplitude 0.
+        [Test]
+        public void ANameOnlySeriesNodeShowsItsReport()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            var m2 = new HarmonicConstituent(1, "M2") { Period = 44714.16 };
+            m2.HarmonicForcing0.Amplitudes.AddRange(new[] { 0.5, 0.8 });
+            m2.HarmonicForcing0.Phases.AddRange(new[] { 10.0, 20.0 });
+            model.BoundaryConditionRepository.Tides = new List<HarmonicConstituent> { m2 };
+            model.HARSER.Add(new HarmonicDataSeries(1, model.BoundaryConditionRepository.Tides));
+            model.HARSER.Add(new HarmonicDataSeries(2, model.BoundaryConditionRepository.Tides));
+            using (var frm = new frmHarmonics(null, model, -1))
+            {
+                frm.Show();
+                Fields(frm).Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[1].Value == "Name").Cells[2].Value = "East";
+                ((Button)frm.AcceptButton).PerformClick();
+            }
+            EVRALIX.Common.IODiagnostic diag = null;
+            using (var mc = new frmModelControl(null, model, ref diag))
+                Assert.That(mc.ModelReport(model, MainMenuItems.HarmonicData + 3), Does.Contain("<td class=\"lbl\">M2</td>").And.Contain("<td class=\"lbl\">0</td><td class=\"lbl\">0</td>"));
+        }
+
+        static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) =>
+            nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
     }
 }

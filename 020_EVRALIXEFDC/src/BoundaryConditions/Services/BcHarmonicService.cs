@@ -95,7 +95,8 @@ namespace EVRALIX.EFDC.BoundaryConditions.Services
         /// <summary>
         /// Removes the 0-based entry serieIdx from every constituent's forcing lists, skipping null
         /// lists and indices out of range. Level 1 is touched only when ForcingType &gt; 0, and
-        /// level 2 (with Pfxs) only above TangentialPlusConstituent.
+        /// level 2 (with Pfxs) only above TangentialPlusConstituent. The series left in HARSER are
+        /// then numbered 1..N again.
         /// </summary>
         public void RemoveHarmonicForcing(int serieIdx)
         {
@@ -124,6 +125,10 @@ namespace EVRALIX.EFDC.BoundaryConditions.Services
                     Remove(item.HarmonicForcing2.Pfxs);
                 }
             }
+
+            // The series after the removed one (already taken out of HARSER) move up one slot.
+            for (int i = 0; i < _model.HARSER.Count; i++)
+                _model.HARSER[i].ID = i + 1;
         }
 
         /// <summary>
