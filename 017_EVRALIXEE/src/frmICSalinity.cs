@@ -311,7 +311,7 @@ namespace EVRALIX.EE
                     var tsIndex = cellBC.Group.Options.SeriesIndices[SeriesKey.Salinity];
                     bool valid = false;
                     // Series indices are 1-based: index tsIndex is read from SSER[tsIndex - 1].
-                    if (tsIndex > 0 && tsIndex < m_model.SSER.Count)
+                    if (tsIndex > 0 && tsIndex <= m_model.SSER.Count)
                     {
                         double[] concs = ((DataSeries)m_model.SSER[tsIndex - 1]).Interpolate(targetTimeStep, 0);
                         // A series is used only when it returns one value per layer. Otherwise the
@@ -353,7 +353,7 @@ namespace EVRALIX.EE
                         continue;
                     var tsIndex = cellBC.Group.Options.SeriesIndices[SeriesKey.Salinity];
                     bool valid = false;
-                    if (tsIndex > 0 && tsIndex < m_model.SSER.Count)
+                    if (tsIndex > 0 && tsIndex <= m_model.SSER.Count)
                     {
                         double[] concs = ((DataSeries)m_model.SSER[tsIndex - 1]).Interpolate(targetTimeStep, 0);
                         valid = concs != null && concs.Length == layersCount;

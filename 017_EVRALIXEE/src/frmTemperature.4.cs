@@ -180,6 +180,8 @@ namespace EVRALIX.EE
 			DateTime time = m_model.JsonInputData.RunControl.Timing.DateBegin;
 			if (GetOnlineData.DownloadData(this, m_model, ref ambientValue, FileNames.Temperatue, TimeOption.Single, time, time, null))
 			{
+				// Ticked first: its handler may reload the field from the files, which the new IC replaces.
+				chkSpatiallyVaryTEM.Checked = true;
 				// Each downloaded cell value is copied to every one of the KC layers, so the new
 				// IC is vertically uniform.
 				m_values = new float[m_model.Grid.LC][];
@@ -197,7 +199,6 @@ namespace EVRALIX.EE
 				m_model.TempModule.IC = new float[][][] { m_values };
 				m_model.TempModule.ICStats = null;
 
-				chkSpatiallyVaryTEM.Checked = true;
 				m_model.TempModule.ControlData.InitialConditions.Icflag = 1;
 
 				float tempIc = WaterColumnIcAverage(); // average water column IC gird cell average
@@ -244,7 +245,7 @@ namespace EVRALIX.EE
 						int idx = cell.Group.Options.SeriesIndices[SeriesKey.Temperature];
 						bool hasSerie = false;
 
-						if (idx > 0 && idx < m_model.TSER.Count)
+						if (idx > 0 && idx <= m_model.TSER.Count)
 						{
 							double[] cInterpolated = m_model.TSER[idx - 1].Interpolate(tiMESTART, 0);
 							// A series is used only when it gives exactly one value per layer
@@ -295,7 +296,7 @@ namespace EVRALIX.EE
 						int idx = cell.Group.Options.SeriesIndices[SeriesKey.Temperature];
 						bool hasSerie = false;
 
-						if (idx > 0 && idx < m_model.TSER.Count)
+						if (idx > 0 && idx <= m_model.TSER.Count)
 						{
 							double[] cInterpolated = m_model.TSER[idx - 1].Interpolate(tiMESTART, 0);
 							hasSerie = (cInterpolated != null) && (cInterpolated.Length == NS);
@@ -378,6 +379,8 @@ namespace EVRALIX.EE
 					double power = fs.Power;
 					int neighbours = fs.Neighbours;
 
+					// Ticked first: its handler may reload the field from the files, which the new IC replaces.
+					chkSpatiallyVaryTEM.Checked = true;
 					// interpolate new IC
 					float[][][] oldIc = m_model.TempModule.IC;
 
@@ -398,7 +401,6 @@ namespace EVRALIX.EE
 					m_model.TempModule.IC = new float[][][] { m_values };
 					m_model.TempModule.ICStats = null;
 
-					chkSpatiallyVaryTEM.Checked = true;
 					m_model.TempModule.ControlData.InitialConditions.Icflag = 1;
 
 					float tempIc = WaterColumnIcAverage();
