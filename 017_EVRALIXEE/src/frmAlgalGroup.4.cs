@@ -151,6 +151,8 @@ namespace EVRALIX.EE
             }
 
             m_zoo?.ResizeIcArrays();
+            // Each zooplankton group grazes every algae group, so its utilization list follows the algae count.
+            if (m_phyto?.Classes != null) m_zoo?.Resize(ResizeKind.NumberOfAlgae, m_phyto.Classes.Count);
 
             // whenever add or remove cwq we need to resize variables and send to WQC. i.e. call GetValues
             m_wq.SubModules.SD.ResizeISMTSArrays(m_wq.SubModules.SD.ISMTS, m_wq.NTSSMV);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using EVRALIX.EE;
@@ -77,6 +78,39 @@ namespace EVRALIX.Tests.EE
                 loaded.WQModule.ReadFromFiles(loaded, folder);
                 Assert.That(loaded.WQModule.SubModules.Zoop.Classes.Count, Is.EqualTo(3));
                 Assert.That(loaded.WQModule.SOD, Is.EqualTo(2.5f));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
+
+        // Two zooplankton groups, then Biota > Add New (a Diatoms preset) and OK: every group grazes
+        // both algae (the list Grazing > Modify shows) and the WQ input written holds ZOO2.
+        [Test]
+        public void AlgaeAddedAfterZooplanktonAreGrazedAndWritten()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-zoo-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                Model model = ModuleSwitchTests.SmallModel();
+                model.WorkPath = folder;
+                var wq = model.WQModule;
+                wq.Enabled = true;
+                wq.SubModules.Zoop.Enabled = true;
+                using (var frm = new frmZooplanktonGroup(wq, wq.SubModules.Zoop, wq.SubModules.Phyto.Classes.Count))
+                {
+                    Invoke(frm, "btnAddNew_Click");
+                    Invoke(frm, "btnAddNew_Click");
+                    Invoke(frm, "btnOK_Click");
+                }
+                using (var frm = new frmAlgalGroup(wq, wq.SubModules.Phyto, wq.SubModules.Zoop))
+                {
+                    frm.GetType().GetMethod("AddOrCopyNew", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, new object[] { true, 2, "" });
+                    Invoke(frm, "btnOK_Click");
+                }
+                int algae = wq.SubModules.Phyto.Classes.Count;
+                Assert.That(wq.SubModules.Zoop.Classes.Select(z => z.grazing.utilization_of_algae.Count), Is.EqualTo(new[] { algae, algae }));
+                wq.WriteToFiles(model, folder, false);
+                Assert.That(File.ReadAllText(Path.Combine(folder, "wq_3dwc.jnp")), Does.Contain("\"ZOO2\""));
             }
             finally { Directory.Delete(folder, true); }
         }
