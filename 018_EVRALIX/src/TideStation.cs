@@ -82,8 +82,8 @@ namespace EVRALIX
                 UpdateTime(t);
                 // The inclusive bound writes step + 1 samples per day; the last one lands on index
                 // (k + 1) * step, which the next day overwrites with its own first sample at hour
-                // zero.
-                for (int i = 0; i <= step; i++)
+                // zero. A part day (Duration 1.5) stops at the closing sample num - 1.
+                for (int i = 0; i <= step && k * step + i < num; i++)
                 {
                     int j = k * step + i;
                     // Times are in days from t0, offset by TimeStart; TimeStep / 1440 converts
