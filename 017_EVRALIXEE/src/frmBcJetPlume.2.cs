@@ -361,8 +361,6 @@ namespace EVRALIX.EE
             m_group.Options.EntrainmentCriteria.MaximumNumberOfIterations = Parse.ParseInt(txtIteration.Text, m_group.Options.EntrainmentCriteria.MaximumNumberOfIterations);
             m_group.Options.DianosticsOption = 0;
             m_group.Options.Type = cbxControlType.SelectedIndex;
-            m_group.Options.ConstantFlow = 0f;
-            m_group.Options.FlowSeriesId =0;
 
             // cbxControlType must hold KeyValuePair<JetPlumeType, string> items and have one
             // selected; a null SelectedItem cannot be unboxed.

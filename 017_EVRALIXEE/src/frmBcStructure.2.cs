@@ -144,8 +144,11 @@ namespace EVRALIX.EE
             }
             else
             {
-                // Bind all rating tables
+                // Bind all rating tables. The passing selection of none is not stored in the cell
+                // (UpdateCell), or the restore below would read 0.
+                cbxTable.SelectedIndexChanged -= new EventHandler(cbxSeries_SelectedIndexChanged);
                 cbxTable.SelectedIndex = 0;
+                cbxTable.SelectedIndexChanged += new EventHandler(cbxSeries_SelectedIndexChanged);
                 if (m_model.FLOWTABLE != null)
                 {
                     foreach (LookupTableDataSeries dataSeries in m_model.FLOWTABLE)

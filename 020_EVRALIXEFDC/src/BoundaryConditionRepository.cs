@@ -1096,6 +1096,8 @@ namespace EVRALIX.EFDC
         {
             // Serializing and then deserializing the options gives the copy its own option
             // objects, so editing the clone does not change the source group.
+            // The cells go into the options first: GroupCells is otherwise refreshed only on save.
+            source.Options.GroupCells = source.GetGroupCells();
             var opts = JsonConvert.DeserializeObject<PointSourceBoundaryGroup>(JsonConvert.SerializeObject(source.Options));
             opts.ID = GenerateUniqueGroupId();
             opts.Name = GenerateUniqueCopyName(BoundaryType.PointSource, source.Name);
@@ -1122,6 +1124,7 @@ namespace EVRALIX.EFDC
         public OpenBcGroup DuplicateGroup(OpenBcGroup source)
         {
             // Same steps as the point-source copy, for open boundaries.
+            source.Options.GroupCells = source.GetGroupCells();
             var opts = JsonConvert.DeserializeObject<OpenBoundaryGroup>(JsonConvert.SerializeObject(source.Options));
             opts.ID = GenerateUniqueGroupId();
             opts.Name = GenerateUniqueCopyName(BoundaryType.OpenBC, source.Name);
@@ -1141,6 +1144,7 @@ namespace EVRALIX.EFDC
 
         public StructureBcGroup DuplicateGroup(StructureBcGroup source)
         {
+            source.Options.GroupCells = source.GetGroupCells();
             var opts = JsonConvert.DeserializeObject<StructureBoundaryGroup>(JsonConvert.SerializeObject(source.Options));
             opts.ID = GenerateUniqueGroupId();
             opts.Name = GenerateUniqueCopyName(BoundaryType.Structure, source.Name);
@@ -1160,6 +1164,7 @@ namespace EVRALIX.EFDC
 
         public WithdrawalReturnBcGroup DuplicateGroup(WithdrawalReturnBcGroup source)
         {
+            source.Options.GroupCells = source.GetGroupCells();
             var opts = JsonConvert.DeserializeObject<WRBoundaryGroup>(JsonConvert.SerializeObject(source.Options));
             opts.ID = GenerateUniqueGroupId();
             opts.Name = GenerateUniqueCopyName(BoundaryType.WithdrawalReturn, source.Name);
@@ -1179,6 +1184,7 @@ namespace EVRALIX.EFDC
 
         public JetPlumeBcGroup DuplicateGroup(JetPlumeBcGroup source)
         {
+            source.Options.GroupCells = source.GetGroupCells();
             var opts = JsonConvert.DeserializeObject<JetPlumeBoundaryGroup>(JsonConvert.SerializeObject(source.Options));
             opts.ID = GenerateUniqueGroupId();
             opts.Name = GenerateUniqueCopyName(BoundaryType.JetPlume, source.Name);

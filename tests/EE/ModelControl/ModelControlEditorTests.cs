@@ -151,5 +151,73 @@ namespace EVRALIX.Tests.EE
                 Assert.That(groups.ClassList.Last().Name, Does.StartWith("Diatoms"));
             }
         }
+
+        // New Boundary Group of the type given on cell (5,4), as frmBcAddGroup makes it.
+        static void AddGroup(Model model, BoundaryType type)
+        {
+            using (var frm = new frmBcAddGroup(model, new[] { model.Grid.Cell(5, 4) }, null, type))
+            {
+                frm.CreateControl();
+                Ctl<ComboBox>(frm, "cbxBoundaryType").SelectedIndex = (int)type - 1;
+                Click(frm, "btnOK_Click");
+            }
+        }
+
+        // Boundaries > Jet/Plume: a group on (5,4) given flow series 1 and a constant flow of 1.5.
+        [Test]
+        public void AJetPlumeGroupKeepsItsFlowThroughOkSaveAndOpen()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            var flow = new FlowDataSeries(model.Grid.KC, 1) { Name = "Jet Q1", RowCnt = 2 };
+            flow.Times[1] = 2;
+            model.QSER.Add(flow);
+            AddGroup(model, BoundaryType.JetPlume);
+            JetPlumeBcGroup group = model.BoundaryConditionRepository.BcGroupJet.Single();
+            using (var frm = new frmBcJetPlume(null, model, group, group.Cells[0]))
+            {
+                frm.CreateControl();
+                Ctl<TextBox>(frm, "txtUP_Col").Text = "4";   // the withdrawal cell (4,4)
+                Ctl<TextBox>(frm, "txtUP_Row").Text = "4";
+                Ctl<ComboBox>(frm, "cbxFlowSeries").SelectedIndex = 1;
+                Ctl<TextBox>(frm, "txtConstFlow").Text = "1.5";
+                Click(frm, "btnOK_Click");
+                Assert.That(frm.DialogResult, Is.EqualTo(DialogResult.OK));
+            }
+            var back = SavedAndReopened(model).BoundaryConditionRepository.BcGroupJet.Single().Options;
+            Assert.That((back.FlowSeriesId, back.ConstantFlow), Is.EqualTo((1, 1.5f)));
+        }
+
+        // Edit Boundary Group on a structure whose cell uses rating table 1 ("Weir"), OK with nothing
+        // changed.
+        [Test]
+        public void EditThenOkKeepsAStructuresRatingTable()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.FLOWTABLE.Add(new LookupTableDataSeries(2, 1) { Name = "Weir" });
+            AddGroup(model, BoundaryType.Structure);
+            StructureBcGroup group = model.BoundaryConditionRepository.BcGroupStruct.Single();
+            group.Options.Option = (int)FlowControlType.FlowderivedfromUpstreamDepth;
+            var cell = group.Cells[0];
+            cell.Options.TableControlId = 1;
+            using (var frm = new frmBcStructure(null, model, group, cell, false))
+            {
+                frm.CreateControl();
+                Click(frm, "btnOK_Click");
+            }
+            Assert.That(cell.Options.TableControlId, Is.EqualTo(1));
+        }
+
+        // Duplicate Boundary Group on a structure group made in this session (not saved yet).
+        [Test]
+        public void DuplicateCopiesTheCellsOfAGroupMadeInThisSession()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            AddGroup(model, BoundaryType.Structure);
+            EVRALIX.Common.IODiagnostic diag = null;
+            using (var mc = new frmModelControl(null, model, ref diag))
+                mc.DuplicateBoundary(model, MainMenuItems.StructureBC + 1);
+            var copy = model.BoundaryConditionRepository.BcGroupStruct.Last();
+            Assert.That(copy.Cells.Select(c => (c.Options.Downstream.Column, c.Options.Downstream.Row)), Is.EqualTo(new[] { (5, 4) }));
+        }
     }
 }
