@@ -866,8 +866,8 @@ namespace EVRALIX
                 {
                     EFDCSeries line = new EFDCSeries(m_chart);
                     line.XAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, "Time", new UnitTimeDay[] { new UnitTimeDay(), new UnitTimeDay() });
-                    line.YAxis = new ChartAxis(m_chart, DockStyle.Left, true, m_model.Parameters[EVRALIX.Common.Enums.Parameters.TIME_SERIES_DATA].Name, null);
-                    line.YQuantity = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TIME_SERIES_DATA);
+                    line.YAxis = new ChartAxis(m_chart, DockStyle.Left, true, m_model.Parameters[EVRALIX.Common.Enums.Parameters.WaterElevation].Name, null);
+                    line.YQuantity = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.WaterElevation);
                     line.Title = m_model.HARSER[i].Name;
                     double tideDuration = end - strt;
                     // Runs longer than 50 days are sampled hourly (24 per day) and shorter ones
@@ -975,8 +975,8 @@ namespace EVRALIX
 
             EFDCSeries line = new EFDCSeries(m_chart);
             line.XAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, "Time", new UnitTimeDay[] { new UnitTimeDay(), new UnitTimeDay() });
-            line.YAxis = new ChartAxis(m_chart, DockStyle.Left, true, m_model.Parameters[EVRALIX.Common.Enums.Parameters.TIME_SERIES_DATA].Name, null);
-            line.YQuantity = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TIME_SERIES_DATA);
+            line.YAxis = new ChartAxis(m_chart, DockStyle.Left, true, m_model.Parameters[EVRALIX.Common.Enums.Parameters.WaterElevation].Name, null);
+            line.YQuantity = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.WaterElevation);
             line.Title = m_model.HARSER[iser].Name;
 
 
@@ -1423,7 +1423,7 @@ namespace EVRALIX
             m_chart.BottomAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, Utilities.GetDescription(EVRALIX.Common.Enums.Parameters.WITHDRAW_RETURN_FLOWS_SWWR), Unit);
             line.XQuantity = tmpPar;
             line.XAxis.Title.Text = xName;
-            tmpPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TIME_SERIES_DATA);
+            tmpPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.WaterElevation);
             Unit = tmpPar != null ? tmpPar.Units : new Units[] { new UnitLengthMeter(), new UnitLengthFoot() };
             line.YAxis = new ChartAxis(m_chart, DockStyle.Left, true, tmpPar.Name, Unit);
             m_chart.LeftAxis = new ChartAxis(m_chart, DockStyle.Left, true, tmpPar.Name, Unit);
@@ -1446,7 +1446,7 @@ namespace EVRALIX
                         line.XAxis = new ChartAxis(m_chart, DockStyle.Bottom, true, Utilities.GetDescription(EVRALIX.Common.Enums.Parameters.WITHDRAW_RETURN_FLOWS_SWWR), Unit);
                         line.XQuantity = tmpPar;
                         line.XAxis.Title.Text = xName;
-                        tmpPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.TIME_SERIES_DATA);
+                        tmpPar = m_model.GetParameter(EVRALIX.Common.Enums.Parameters.WaterElevation);
                         Unit = tmpPar != null ? tmpPar.Units : new Units[] { new UnitLengthMeter(), new UnitLengthFoot() };
                         line.YAxis = new ChartAxis(m_chart, DockStyle.Left, true, tmpPar.Name, Unit);
                         line.YQuantity = tmpPar;

@@ -748,14 +748,14 @@ namespace EVRALIX
                 series.layer = layer;
 
                 series.XAxis = new ChartAxis(EEChart1, DockStyle.Bottom, true, EFDC_Chart.BottomAxis.Title.Text, new Common.UnitConversion.UnitTimeDay(), new Common.UnitConversion.UnitTimeDay());
-                // Any non-zero column is plotted against the WNDCD parameter on the right axis;
+                // Any non-zero column is plotted against the wind-direction parameter on the right axis;
                 // column 0 is plotted as wind speed on the left axis.
                 if (layer.LayerOption != 0)
                 {
                     series.YDockType = DockStyle.Right;
-                    var param = m_model.Parameters[Parameters.WNDCD];
+                    var param = m_model.Parameters[Parameters.WindDirection];
                     series.YAxis = new ChartAxis(EEChart1, DockStyle.Right, true, param.Name, param.Units);
-                    series.YQuantity = m_model.GetParameter(Parameters.WNDCD);
+                    series.YQuantity = m_model.GetParameter(Parameters.WindDirection);
                 }
                 else
                 {

@@ -8,7 +8,7 @@ using DataSeriesType = EVRALIX.Common.Enums.DataSeriesType;
 public sealed record BcSeriesPlotRequest
 {
 	/// <summary> Plot the complete time series for all columns. </summary>
-	public static readonly BcSeriesPlotRequest Default = new();
+	public static readonly BcSeriesPlotRequest Default = new() { LayerMode = AggregationMode.Separate };
 
 	/// <summary> Open the selection dialog. </summary>
 	public static readonly BcSeriesPlotRequest Options = new() { Action = BcPlotAction.OptionsDialog };

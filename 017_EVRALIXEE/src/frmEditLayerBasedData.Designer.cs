@@ -1168,6 +1168,7 @@ namespace EVRALIX.EE
                     frmPlot.isLayer = layers;
                     frmPlot.isAVG = false;
                     frmPlot.isSUM = false;
+                    frmPlot.LyrOpt = (int)EFDC.BoundaryConditions.AggregationMode.Separate;
                     frmPlot.bcSeriesGrpType = m_type;
 
                 frmPlot.EFDC_Chart.Set_Properties(EVRALIX.TS_General.ChartTS, false, false, false, false, true);
@@ -1426,8 +1427,8 @@ namespace EVRALIX.EE
 					frmPlot.TimeEnd = maxVal;
 					frmPlot.idxBC = m_index;
 					frmPlot.isSeries = Series; frmPlot.isLayer = layers;
-					// BCTSData's numbering (0 each layer, 1 average, 2 total), the reverse of AggregationMode's.
-					frmPlot.LyrOpt = 2 - lyrOpt;
+					// BCTSData's numbering is AggregationMode's: 0 total, 1 average, 2 each layer.
+					frmPlot.LyrOpt = lyrOpt;
 					frmPlot.bcSeriesGrpType = m_type;
 
 					frmPlot.EFDC_Chart.MainTitle.Text = m_model.Title;

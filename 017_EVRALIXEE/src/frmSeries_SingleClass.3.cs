@@ -590,9 +590,9 @@ namespace EVRALIX.EE
                     (ts_chart.Series[i] as EFDCSeries).isBcTSData = true;
                 new_plot.TSPlotType = TimeSeriesPlotType.BoundaryConditions;
                 new_plot.isLayer = isLayer;
-                // The plot window keeps BCTSData's numbering (0 each layer, 1 average, 2 total), the
-                // reverse of AggregationMode's Sum 0 / Average 1 / Separate 2.
-                new_plot.LyrOpt = 2 - lyrOpt;
+                // The plot window keeps BCTSData's numbering, AggregationMode's Sum 0 / Average 1 /
+                // Separate 2.
+                new_plot.LyrOpt = lyrOpt;
                 new_plot.TimeStart = dataTimeStart;
                 new_plot.TimeEnd = dataTimeEnd;
                 new_plot.bcSeriesGrpType = m_type;

@@ -57,9 +57,20 @@ namespace EVRALIX.Common.SystemHelpers
             // can be at most one.
             if (attributes != null && attributes.Length > 0)
                 description = attributes[0].Description;
+            // The enums carry System.ComponentModel.Description. A value shown by one of its other
+            // names that has none takes the description of the first name of that value with one.
+            else if (fieldInfo != null)
+                description = Descriptions.GetOrAdd(value, v => DescriptionOf(fieldInfo) ?? v.GetType()
+                    .GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => Equals(f.GetValue(null), v))
+                    .Select(DescriptionOf).FirstOrDefault(d => d != null) ?? description);
 
             return description;
         }
+
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<Enum, string> Descriptions = new();
+
+        private static string DescriptionOf(FieldInfo field) =>
+            ((DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute), false))?.Description;
 
         /// <summary>
         /// Convert an enum to a list. The values are kay/value pairs 
@@ -90,7 +101,7 @@ namespace EVRALIX.Common.SystemHelpers
     }
 
     /// <summary>
-    /// Unlike EnumHelper, this reads the standard DescriptionAttribute rather than
+    /// Unlike EnumHelper, this reads only the standard DescriptionAttribute, not
     /// EnumDescriptionAttribute.
     /// </summary>
     public class EnumUtils<T>
