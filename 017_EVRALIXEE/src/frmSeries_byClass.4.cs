@@ -316,6 +316,8 @@ namespace EVRALIX.EE
                     m_par = m_model.GetParameter(Parameters.Toxics);
                     break;
                 case DataSeriesType.ToxicIntermediateStateInitialCondition:
+                case DataSeriesType.ToxDry:
+                case DataSeriesType.ToxWet:
                     m_active = new ConcentrationDataSeries(m_type,
                         1, m_model.ChemFate.ClassCount, m_index + 1, false);
                     m_par = m_model.GetParameter(Parameters.Toxics);

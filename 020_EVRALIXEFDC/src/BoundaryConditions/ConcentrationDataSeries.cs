@@ -1041,9 +1041,10 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 return false; //bad series
             }
 
-            // Only WQC and WQV_CCHL series have one extra line per class after the first, holding
-            // that class's scale and offset.
-            if (Type == DataSeriesType.WQC || Type == DataSeriesType.WQV_CCHL)
+            // Only WQV_CCHL series have one extra line per class after the first, holding that
+            // class's scale and offset. A wqcsrNN.inp series (WQC) holds one class, and its header
+            // is the one line DataSeries.WriteSeriesHeader writes.
+            if (Type == DataSeriesType.WQV_CCHL)
             {
                 if (classCnt > 1)
                 {

@@ -132,7 +132,7 @@ namespace EVRALIX.Common.Enums
         EvaporationForEachCell = 54,
         WindVelocityAndDirectionSpatialSeries = 55,
         TimeSeriesOfHeatFluxesMeteorAndNotMeteor = 56,
-        ToxicConcentration = 57,
+        [Description("Toxics")] ToxicConcentration = Toxics,
         // The names BCTSData (016) gives the types above, after the input file each is read from
         // (pser.inp: open boundary levels, qctl.inp: structure tables, qctlser.inp: gate control,
         // sser.inp: salinity, txwet/txdry.inp: wet and dry deposition).

@@ -111,10 +111,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     foreach (var tracer in model.TracerModule.Classes)
                         classes.Add(new SeriesClass(classes.Count, tracer.Name, true));
                     return classes;
-                // Toxic series carry no class metadata here and always get generic names.
-                case DataSeriesType.ToxicConcentration:
-                    break;
                 case DataSeriesType.ChemFateConcentration:
+                case DataSeriesType.ToxDry:
+                case DataSeriesType.ToxWet:
                 case DataSeriesType.ChemFate_TotalConcentration:
                 case DataSeriesType.ChemFate_FreeConcentration:
                     if (model.ChemFate is not null)

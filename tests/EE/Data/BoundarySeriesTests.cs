@@ -163,6 +163,7 @@ namespace EVRALIX.Tests.EE.Data
         public void AClassSeriesOpensInTheByClassEditorWithItsRows()
         {
             Model model = SmallModel();
+            model.ChemFate.ClassCount = 2;
             var series = new ConcentrationDataSeries(DataSeriesType.ToxicConcentration, model.Grid.KC, 2, 1) { Name = "T1" };
             series.RowCnt = 2; series.Times[0] = 0; series.Times[1] = 1;
             model.TXSER.Add(series);

@@ -178,7 +178,7 @@ public class ISerFile : DataFileBase
                         }
                         if (line.IndexOf(@"!") > 0)
                         {
-                            series.Name = line.Substring(names.IndexOf(@"!") + 1);
+                            series.Name = line.Substring(line.IndexOf(@"!") + 1).Trim();
                         }
                         if (line.IndexOf("'") > 0)
                         {
@@ -254,8 +254,8 @@ public class ISerFile : DataFileBase
                 foreach (EVRALIX.EFDC.BoundaryConditions.IceDataSeries series in data)
                 {
                     // The field order must match the reader: row count, time scale, offset and
-                    // value scale. After a read these are RowCnt, 86400, 0 and 1.
-                    writer.WriteLine("{0,14} {1,9} {2,9} {3,9}", series.RowCnt, series.TimeScale, series.TimeOffset, series.ValueScale);
+                    // value scale, then the name after '!'. After a read these are RowCnt, 86400, 0 and 1.
+                    writer.WriteLine("{0,14} {1,9} {2,9} {3,9} ! {4}", series.RowCnt, series.TimeScale, series.TimeOffset, series.ValueScale, series.Name);
                     for (var index = 0; index < series.RowCnt; index++)
                     {
                         // A per-series time format overrides the default.
