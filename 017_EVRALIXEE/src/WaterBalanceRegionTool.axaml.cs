@@ -362,6 +362,7 @@ namespace EVRALIX.EE {
             double window = AveragingDuration / 1440d;
             double time = timeBegin;
             int step = 0;
+            int count = 0;
             // Used only to scale progress, so rounding the step count is harmless.
             int steps = Math.Max(1, (int)((timeEnd - timeBegin) / interval + 0.5));
             bool first = true;
@@ -373,7 +374,8 @@ namespace EVRALIX.EE {
                         return -9;
                 }
                 double t1 = time;
-                double t2 = time + interval;
+                // Each end is counted from the beginning, so rounding does not add up to one step too many.
+                double t2 = timeBegin + ++count * interval;
                 double level1 = AverageLevel(t1, window);
                 double level2 = AverageLevel(t2, window);
                 if (double.IsNaN(level1) || double.IsNaN(level2)) {

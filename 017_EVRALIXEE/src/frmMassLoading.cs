@@ -341,6 +341,7 @@ namespace EVRALIX.EE
                     m_model.AddObject(frm);
                     this.Cursor = this.DefaultCursor;
                     Utilities.SetControlCenter(this, frm);
+                    frm.Show();
                 }   
             }
             catch (Exception ex)

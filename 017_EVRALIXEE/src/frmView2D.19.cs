@@ -59,6 +59,7 @@ namespace EVRALIX.EE
             layerControl1.ExportBitmapEvent += ExportBitmap_Event;
             layerControl1.ExportAnimationEvent += ExportAnimation_Event;
             layerControl1.CaptureStreamletsEvent += CaptureStreamlets_Event;
+            layerControl1.ExportDEMEvent += ExportDEM_Event;
 
             UpdateScaleBar();
 
