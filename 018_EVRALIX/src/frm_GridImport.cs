@@ -347,14 +347,17 @@ namespace EVRALIX
                     // Assume that both files are in the same folder
                     // Assume DX/DY is selected
                     string folderName = Path.GetDirectoryName(fileName);
-                    // Upper-cased, so the compare below ignores case. For example, picking
-                    // "lxly.inp" in C:\run reads C:\run\DXDY.INP with C:\run\LXLY.INP. Picking
-                    // "dxdy.out" reads DXDY.OUT with LXLY.INP.
-                    string file1 = Path.GetFileName(fileName).ToUpper();
-                    string file2 = "LXLY.INP";
-                    if (file1 == file2)
+                    // The chosen name is kept as it is, and its partner takes the same case
+                    // (file systems may be case-sensitive). For example, picking "lxly.inp" in
+                    // /run reads /run/dxdy.inp with /run/lxly.inp. Picking "DXDY.OUT" reads
+                    // DXDY.OUT with LXLY.INP.
+                    string file1 = Path.GetFileName(fileName);
+                    bool lower = file1 == file1.ToLower();
+                    string file2 = lower ? "lxly.inp" : "LXLY.INP";
+                    if (string.Equals(file1, file2, StringComparison.OrdinalIgnoreCase))
                     {
-                        file1 = "DXDY.INP";
+                        file2 = file1;
+                        file1 = lower ? "dxdy.inp" : "DXDY.INP";
                     }
 
                     // Written back so both boxes show the pair that was actually read.

@@ -681,8 +681,8 @@ namespace EVRALIX.Common.Griding {
             double[,] dN = new double[this.NX, this.NY];
             this.X = new double[this.NX + 1, this.NY + 1];
             this.Y = new double[this.NX + 1, this.NY + 1];
-            // Z here holds one value per cell, not per node.
-            this.Z = new double[this.NX, this.NY];
+            // Z holds each cell's value at its lower-left node, as Code does.
+            this.Z = new double[this.NX + 1, this.NY + 1];
             byte[,] cents = new byte[this.NX + 1, this.NY + 1];
 
             for (int k = 0; k < dxdy.Count; k++) {

@@ -1,0 +1,143 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using EVRALIX.Common.Geometry;
+using EVRALIX.Common.Griding;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.ViewLayers;
+using EVRALIX.EE;
+using EVRALIX.Tests.EE;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.Tools
+{
+    /// <summary>
+    /// Model > New Model's grid generator (018 frm_GridGeneration), worked through its own buttons and
+    /// menus in the main window behind the licence check, on files made here (a model's dxdy.inp and
+    /// lxly.inp, land boundaries); UTM zone 17.
+    /// </summary>
+    [TestFixture, Apartment(ApartmentState.STA)]
+    public class GridGenerationTests
+    {
+        class Yes : IDialogService
+        {
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) => MsgResult.Yes;
+        }
+
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        string m_folder;
+        IDialogService m_saved;
+        frmMain m_main;
+        Exception m_failed;
+
+        [SetUp]
+        public void OpenModel()
+        {
+            // A model of 5 x 3 cells of 100 m from (1000, 2000), bottom -5 - 0.5 i, written with its dxdy.inp and lxly.inp.
+            m_folder = Path.Combine(Path.GetTempPath(), "ee-gridgen-" + Guid.NewGuid().ToString("N"));
+            m_saved = DialogService.Impl;
+            DialogService.Impl = new Yes();
+            m_main = ViewTestModel.Open(m_folder);
+            // The last settings are kept in this test's folder, not in the shared temp folder.
+            typeof(frmMain).GetField("m_lastGridSettingsPath", Any).SetValue(m_main, Path.Combine(m_folder, "last.gridsettings"));
+            var key = typeof(Form).GetField("LoadEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var events = (EventHandlerList)typeof(Component).GetProperty("Events", Any).GetValue(m_main);
+            events.RemoveHandler(key, events[key]);
+            m_main.Show();
+            m_failed = null;
+        }
+
+        [TearDown]
+        public void Close()
+        {
+            m_main.Dispose();
+            DialogService.Impl = m_saved;
+            Directory.Delete(m_folder, true);
+        }
+
+        // Works the first visible form of that type as it comes up, in its own modal loop; message boxes
+        // shown meanwhile (the generator's, or Mono's file dialog telling that its last folder is gone) are closed.
+        void WhenUp(string type, Action<Form> act)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == type && x.Visible);
+                if (f == null) return;
+                timer.Stop();
+                var closer = new System.Windows.Forms.Timer { Interval = 100 };
+                closer.Tick += (s2, e2) => Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm" && x.Visible)?.Close();
+                closer.Start();
+                try { act(f); }
+                catch (Exception ex) { m_failed = m_failed ?? ex; if (f.Visible) f.DialogResult = DialogResult.Cancel; }
+                finally { closer.Dispose(); }
+            };
+            timer.Start();
+        }
+
+        // The next file dialog picks this file (filter 1-based, 0 keeps it), from the temp folder: the
+        // folder it ends in is the one Mono's next file dialog opens in, so it must outlive this test's folder.
+        void PickFile(string file, int filter = 0) => WhenUp("DialogForm", d =>
+        {
+            var dlg = (FileDialog)d.GetType().GetField("owner", Any).GetValue(d);
+            if (filter > 0) ((ComboBox)typeof(FileDialog).GetField("fileTypeComboBox", Any).GetValue(dlg)).SelectedIndex = filter - 1;
+            var view = typeof(FileDialog).GetField("mwfFileView", Any).GetValue(dlg);
+            view.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(view, new object[] { null, Path.GetTempPath() });
+            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dlg)).Text = file;
+            ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dlg)).PerformClick();
+            if (d.Visible) d.Close();
+        });
+
+        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
+
+        void Click(Form f, string item)
+        {
+            var c = f.GetType().GetField(item, Any).GetValue(f);
+            if (c is Button b) b.PerformClick(); else ((ToolStripItem)c).PerformClick();
+        }
+
+        // Model > New Model with the generator worked by `work`; the generator's projection is UTM zone 17.
+        void NewModel(Action<Form> work)
+        {
+            WhenUp("frm_GridGeneration", g =>
+            {
+                Field<TextBox>(g, "txtZone").Text = "17";
+                work(g);
+            });
+            ((ToolStripItem)typeof(frmMain).GetField("mnuModelNew", Any).GetValue(m_main)).PerformClick();
+            Assert.That(m_failed, Is.Null);
+        }
+
+        [Test]
+        public void AModelsDxdyAndLxlyImportAsTheNewModelsGrid()
+        {
+            NewModel(g =>
+            {
+                Field<RadioButton>(g, "rdbImportGrid").Checked = true;
+                WhenUp("frm_GridImport", fi =>
+                {
+                    Field<ComboBox>(fi, "cmbGrid").SelectedItem = "DXDY/LXLY";
+                    PickFile(Path.Combine(m_folder, "dxdy.inp"));
+                    Click(fi, "btnBrowse1");
+                    Click(fi, "btnOk");
+                });
+                Click(g, "btnImportGrids");
+                Click(g, "btnOK");
+            });
+
+            var grid = m_main.ActiveModel.Grid;
+            Assert.That((grid.IC, grid.JC, grid.LC), Is.EqualTo((9, 7, 15)));
+            var cells = grid.Cells.Where(c => c != null).ToList();
+            Assert.That(cells.Select(c => (c.DX, c.DY)).Distinct(), Is.EqualTo(new[] { (100f, 100f) }));
+            var first = grid.Cell(3, 3);
+            Assert.That(first.Xc, Is.EqualTo(1050).Within(1e-6));
+            Assert.That(first.Yc, Is.EqualTo(2050).Within(1e-6));
+            // Each cell keeps its own bottom from dxdy.inp.
+            Assert.That(grid.Cell(7, 5).BELV, Is.EqualTo(-7f));
+        }
+    }
+}
