@@ -372,6 +372,7 @@ namespace EVRALIX
                         {
                             // Lines are written in the projection given by the current UTM zone.
                             CoordinateSystem targetCoordSys = Cartography.GetCoordSys(UtmZone);
+                            export.SetCoordSys(targetCoordSys); // the lines are in it, as they were read
                             bool ret = export.ExportToFile(fileName, targetCoordSys);
                             if (ret)
                             {
@@ -398,6 +399,7 @@ namespace EVRALIX
 				{
                     fileName = dlgFile.FileName;
                     CoordinateSystem targetCoordSys = Cartography.GetCoordSys(UtmZone);
+                    m_polygons.SetCoordSys(targetCoordSys); // the lines are in it, as they were read
                     bool ret = m_polygons.ExportToFile(fileName, targetCoordSys);
                     if (ret)
 					{
@@ -524,6 +526,7 @@ namespace EVRALIX
                     {
                         fileName = dlgFile.FileName;
                         CoordinateSystem targetCoordSys = Cartography.GetCoordSys(UtmZone);
+                        export.SetCoordSys(targetCoordSys); // the lines are in it, as they were read
                         bool ret = export.ExportToFile(fileName, targetCoordSys);
                         if (ret)
                         {
@@ -562,6 +565,7 @@ namespace EVRALIX
                     {
                         fileName = dlgFile.FileName;
                         CoordinateSystem targetCoordSys = Cartography.GetCoordSys(UtmZone);
+                        export.SetCoordSys(targetCoordSys); // the lines are in it, as they were read
                         bool ret = export.ExportToFile(fileName, targetCoordSys);
                         if (ret)
                         {

@@ -139,5 +139,42 @@ namespace EVRALIX.Tests.Tools
             // Each cell keeps its own bottom from dxdy.inp.
             Assert.That(grid.Cell(7, 5).BELV, Is.EqualTo(-7f));
         }
+
+        [Test]
+        public void OverlaysAndPolygonsExportToLdbFilesThatLoadBack()
+        {
+            string bound = Path.Combine(m_folder, "bound.ldb"), road = Path.Combine(m_folder, "road.ldb"), shore = Path.Combine(m_folder, "shore.ldb");
+            File.WriteAllLines(bound, new[] { "bound", "5 2", "-10 -10", "1010 -10", "1010 1010", "-10 1010", "-10 -10" });
+            File.WriteAllLines(road, new[] { "road", "2 2", "100 100", "900 900" });
+            File.WriteAllLines(shore, new[] { "shore", "3 2", "-200 300", "1500 300", "1500 1600" });
+            string overlays = Path.Combine(m_folder, "overlays.ldb"), selected = Path.Combine(m_folder, "selected.ldb"), polygons = Path.Combine(m_folder, "polygons.ldb");
+            NewModel(g =>
+            {
+                Field<RadioButton>(g, "rdbUniform").Checked = true;
+                PickFile(bound);
+                Click(g, "PolygonLoadFromFilesToolStripMenuItem");
+                PickFile(road);
+                Click(g, "MapAddFilesToolStripMenuItem");
+                PickFile(shore);
+                Click(g, "MapAddFilesToolStripMenuItem");
+                foreach (var (item, file, filter) in new[] { ("MapExportAllToolStripMenuItem", overlays, 1), ("PolygonExportSelectedToolStripMenuItem", selected, 2), ("PolygonExportAllToolStripMenuItem", polygons, 1) })
+                {
+                    Field<ListBox>(g, "lstPolygons").SelectedIndex = 0;
+                    PickFile(file, filter);
+                    Click(g, item);
+                }
+                Click(g, "btnCancel");
+            });
+
+            string Lines(string file)
+            {
+                var layer = new OverlayLayer();
+                layer.ReadFromFile(file);
+                return layer.CoordSys?.Name + ": " + string.Join(" | ", layer.Objects.Cast<Polyline3D>().Select(p => string.Join(" ", Enumerable.Range(0, p.PointCount).Select(i => $"{p[i].X},{p[i].Y}"))));
+            }
+            Assert.That(Lines(overlays), Is.EqualTo("WGS 84 / UTM zone 17N: 100,100 900,900 | -200,300 1500,300 1500,1600"));
+            Assert.That(Lines(selected), Is.EqualTo("WGS 84 / UTM zone 17N: -10,-10 1010,-10 1010,1010 -10,1010 -10,-10"));
+            Assert.That(Lines(polygons), Is.EqualTo(Lines(selected)));
+        }
     }
 }
