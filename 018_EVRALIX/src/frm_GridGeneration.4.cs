@@ -719,6 +719,9 @@ namespace EVRALIX
                 // uniform grid parameters
                 if (m_grd_rec != null)
                 { 
+                    // The counts from the boxes are written, while the grid keeps those of its nodes
+                    // (none for a grid never generated), so it still draws when its option is chosen.
+                    int nx = m_grd_rec.NX, ny = m_grd_rec.NY;
                     GetUniformGridParameters();
 
                     // verify no null values
@@ -741,12 +744,14 @@ namespace EVRALIX
                     inif.WriteDouble(section, "DY", m_grd_rec.DY);
 
                     inif.WriteDouble(section, "Rotation", m_grd_rec.Rotation);
+                    m_grd_rec.NX = nx; m_grd_rec.NY = ny;
                 }
 
 
                 // polar grid parameters
                 if (m_grd_pol != null)
                 { 
+                    int nx = m_grd_pol.NX, ny = m_grd_pol.NY;
                     GetPolarGridParameters();
                     // radial grid section
 
@@ -767,12 +772,14 @@ namespace EVRALIX
                     // the other sections.
                     inif.WriteDouble(section, "PNA", m_grd_pol.NX);
                     inif.WriteDouble(section, "PNR", m_grd_pol.NY);
+                    m_grd_pol.NX = nx; m_grd_pol.NY = ny;
 
                 }
 
                 // expanding grid parameters
                 if (m_grd_ext  != null)
                 {
+                    int nx = m_grd_ext.NX, ny = m_grd_ext.NY;
                     GetExpandingGridParameters();
 
                     // expanding grid section
@@ -799,6 +806,7 @@ namespace EVRALIX
                     inif.WriteDouble(section, "DyFac", m_grd_ext.FactorY); // optional
 
                     inif.WriteDouble(section, "Rotation", m_grd_ext.Rotation); // optional
+                    m_grd_ext.NX = nx; m_grd_ext.NY = ny;
 
                 }
             }

@@ -176,5 +176,30 @@ namespace EVRALIX.Tests.Tools
             Assert.That(Lines(selected), Is.EqualTo("WGS 84 / UTM zone 17N: -10,-10 1010,-10 1010,1010 -10,1010 -10,-10"));
             Assert.That(Lines(polygons), Is.EqualTo(Lines(selected)));
         }
+
+        [Test]
+        public void AfterSaveParametersEveryOptionIsChosenAndGenerated()
+        {
+            NewModel(g =>
+            {
+                Field<RadioButton>(g, "rdbPolar").Checked = true;
+                foreach (var (box, text) in new[] { ("txtPX0", "5000"), ("txtPY0", "5000"), ("txtPSA", "0"), ("txtPEA", "90"), ("txtPDA", "15"), ("txtPMinR", "100"), ("txtPMaxR", "500"), ("txtPAR", "1"),
+                                                    ("txtUX1", "0"), ("txtUY1", "0"), ("txtUX2", "1000"), ("txtUY2", "500"), ("txtUDX", "100"), ("txtUDY", "100"), ("txtURA", "0") })
+                    Field<TextBox>(g, box).Text = text;
+                Click(g, "btnGenerate");
+                PickFile(Path.Combine(m_folder, "p.gridsettings"));
+                Click(g, "btnSaveParam");
+                Field<RadioButton>(g, "rdbUniform").Checked = true;
+                Click(g, "btnGenerate");
+                Field<RadioButton>(g, "rdbExpanding").Checked = true;
+                Click(g, "btnGenerate");
+                Assert.That(Field<RegularGrid>(g, "m_grid").X, Is.Not.Null);
+                Field<RadioButton>(g, "rdbUniform").Checked = true;
+                Click(g, "btnOK");
+            });
+
+            var grid = m_main.ActiveModel.Grid;
+            Assert.That((grid.IC, grid.JC, grid.LC), Is.EqualTo((14, 9, 50)));
+        }
     }
 }
