@@ -132,8 +132,9 @@ namespace GridPlus
 
         public override void SetCoordSys(CoordinateSystem coordSys, bool update = false)
         {
-            // Passing the same system again is a no-op, so nodes are never transformed twice.
-            if (coordSys == _coordSys) return;
+            // Passing the same system again is a no-op, so nodes are never transformed twice; no
+            // system (null) still sets ISWGS84 below, to 0 (planar metres).
+            if (coordSys == _coordSys && coordSys != null) return;
 
             // transform all data only up-dating coords
             if ((_coordSys != null) && update)

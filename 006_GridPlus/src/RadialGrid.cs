@@ -91,9 +91,8 @@ namespace GridPlus
             // local parameter.
             R1 = radius[NX];
 
-            CoordinateTransformationFactory factory = new();
-            ICoordinateTransformation toGrid = factory.CreateFromCoordinateSystems(coordSys, _coordSys);
-            ICoordinateTransformation toViewer = factory.CreateFromCoordinateSystems(_coordSys, coordSys);
+            ICoordinateTransformation toGrid = Cartography.GetCoordTrans(coordSys, _coordSys);
+            ICoordinateTransformation toViewer = Cartography.GetCoordTrans(_coordSys, coordSys);
 
             // The centre is converted into grid coordinates only when it is valid in CoordSys.
             // Otherwise the raw control coordinates are used as they are.
@@ -201,8 +200,7 @@ namespace GridPlus
         public override void Resize(bool createNodes, CoordinateSystem coordSys)
         {
             double x, y;
-            CoordinateTransformationFactory factory = new();
-            ICoordinateTransformation toGrid = factory.CreateFromCoordinateSystems(coordSys, _coordSys);
+            ICoordinateTransformation toGrid = Cartography.GetCoordTrans(coordSys, _coordSys);
             Point3D[] pts = new Point3D[5];
 
             for (int n = 0; n < 5; n++)

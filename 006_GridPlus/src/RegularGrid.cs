@@ -75,8 +75,7 @@ namespace GridPlus
             Point3D ctr = bounds.Center;
             double x, y;
 
-            CoordinateTransformationFactory factory = new();
-            ICoordinateTransformation toGrid = factory.CreateFromCoordinateSystems(coordSys, _coordSys);
+            ICoordinateTransformation toGrid = Cartography.GetCoordTrans(coordSys, _coordSys);
             (x, y) = Cartography.Transform(toGrid, ctr.X, ctr.Y);
             ctr = new(x, y);
             // The half sizes are taken in the grid's system too (the bounds may be in degrees).

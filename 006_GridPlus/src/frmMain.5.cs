@@ -119,7 +119,7 @@ namespace GridPlus
             m_snapObject = null;
 
             var layer = GetActiveLayer(true);
-            if (layer == null || layer.CoordSys == null) return null;
+            if (layer == null) return null;
             // cstr maps the incoming point into layer coordinates; cstrInv only converts the
             // screen-space selection tolerance into layer units.
             var cstr = Cartography.GetCoordTrans(_coordSys, layer.CoordSys);
@@ -525,15 +525,15 @@ namespace GridPlus
             double x2 = x + dx;
             double y2 = y + dy;
 
-            // The UTM zone and hemisphere come from the picked point; pt.Y > 0 selects the
-            // northern hemisphere.
-            int zone = (_coordSys == null) ? 0 : Cartography.GetZone(pt.X, pt.Y);
-            ProjectedCoordinateSystem utmWGS84 = (_coordSys == null) ? null : ProjectedCoordinateSystem.WGS84_UTM(zone, (pt.Y > 0));
+            // The UTM zone and hemisphere come from the picked point's longitude and latitude;
+            // lat > 0 selects the northern hemisphere.
             GeographicCoordinateSystem geogWGS1984 = (_coordSys == null) ? null : GeographicCoordinateSystem.WGS84;
-            CoordinateTransformationFactory ctfac = new CoordinateTransformationFactory();
-            var cstr = ctfac.CreateFromCoordinateSystems(_coordSys, utmWGS84);
+            var (lon, lat) = Cartography.Transform(Cartography.GetCoordTrans(_coordSys, geogWGS1984), pt.X, pt.Y);
+            int zone = (_coordSys == null) ? 0 : Cartography.GetZone(lon, lat);
+            ProjectedCoordinateSystem utmWGS84 = (_coordSys == null) ? null : ProjectedCoordinateSystem.WGS84_UTM(zone, (lat > 0));
+            var cstr = Cartography.GetCoordTrans(_coordSys, utmWGS84);
             (x, y) = Cartography.Transform(cstr, pt.X, pt.Y);
-            var cstrInv = ctfac.CreateFromCoordinateSystems(utmWGS84, _coordSys);
+            var cstrInv = Cartography.GetCoordTrans(utmWGS84, _coordSys);
             // A corner is moved back to the view system only when valid there; otherwise it keeps
             // the raw offset computed above.
             if (Cartography.IsCoordinatesValid(x - dx, y - dy, _coordSys))
@@ -570,8 +570,9 @@ namespace GridPlus
             double y = pt.Y;
 
             // Like the regular grid, the radial grid uses the UTM zone holding the centre point.
-            int zone = (_coordSys == null) ? 0 : Cartography.GetZone(pt.X, pt.Y);
-            ProjectedCoordinateSystem utmWGS84 = (_coordSys == null) ? null : ProjectedCoordinateSystem.WGS84_UTM(zone, (pt.Y > 0));
+            var (lon, lat) = Cartography.Transform(Cartography.GetCoordTrans(_coordSys, GeographicCoordinateSystem.WGS84), pt.X, pt.Y);
+            int zone = (_coordSys == null) ? 0 : Cartography.GetZone(lon, lat);
+            ProjectedCoordinateSystem utmWGS84 = (_coordSys == null) ? null : ProjectedCoordinateSystem.WGS84_UTM(zone, (lat > 0));
 
             var grid = new RadialGrid(x, y, utmWGS84, _coordSys);
             grid.Type = LayerType.Grid;

@@ -430,7 +430,10 @@ namespace GridPlus
                 return;
             GridBlock block = (GridBlock)m_selectedObject;
             m_multiSel.Clear(false);
-            m_multiSel.Add(block);
+            // The dialog changes the nodes of the selection: every node of the block.
+            for (int j = block.J1; j <= block.J2; j++)
+                for (int i = block.I1; i <= block.I2; i++)
+                    if (block.Grid.Node(i, j) is GridNode node && node.IsValid) m_multiSel.Add(node);
 
             frmModifySelection dlg = new frmModifySelection(m_multiSel);
             dlg.OnModified += RedrawLayers;

@@ -115,7 +115,7 @@ namespace GridPlus
                     lblMode.Text = "Add node";
                     lblStatus.Text = "LMC on a location to add";
                     break;
-                case MouseMode.Move:
+                case MouseMode.EditPoint:
                     glControl1.Invalidate();
                     glControl1.Cursor = Cursors.Hand;
                     lblMode.Text = "Move node";

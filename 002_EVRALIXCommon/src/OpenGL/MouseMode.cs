@@ -26,6 +26,7 @@ namespace EVRALIX.Common.OpenGL
         ZoomWindow = 1,
         ZoomArea = 1,
         ZoomReact = 1,
+        ZoomOut = 1,
         // pan (Tag "2")
         Pan = 2,
         PAN = 2,
@@ -33,6 +34,7 @@ namespace EVRALIX.Common.OpenGL
         PanMouse = 2,
         Motion = 2,
         ZoomPan = 2,
+        Move = 2,
         // cell information / select one cell (Tag "3")
         MouseInfo = 3,
         CellInfo = 3,
@@ -134,7 +136,7 @@ namespace EVRALIX.Common.OpenGL
         MoveNode = 33,
         MovePoint = 33,
         MovePolylinePoint = 33,
-        Move = 33,
+        EditPoint = 33,
         movepoint = 33,
         PolylineNodeMove = 33,
         // show the river miles of a polyline (Tag "36")
@@ -183,9 +185,7 @@ namespace EVRALIX.Common.OpenGL
         AddConnectionTool = 83,
         CONNECT_CELLS = 83,
         // tools no toolbar Tag names
-        ZoomOut = 84,
-        MeasureGeography,
-        EditPoint,
+        MeasureGeography = 84,
         DeleteLine,
         MoveLine,
         PointLocator,

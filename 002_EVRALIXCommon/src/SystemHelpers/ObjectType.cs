@@ -2,27 +2,28 @@ namespace EVRALIX.Common.SystemHelpers
 {
     /// <summary>
     /// What a SelectedObject points at in a view: a grid or overlay item, a spline, a ship or
-    /// track item, and so on. The names are those the views and layers select by.
+    /// track item, and so on. The names are those the views and layers select by; names for the
+    /// same hit (a layer's and its callers') share one value.
     /// </summary>
     public enum ObjectType
     {
         None,
         Cell,
+        OverlayGridBlock = Cell,
         Element,
         Node,
         GridBlock,
         GridNode,
-        OverlayGridBlock,
-        OverlayPolyLine3D,
         PolyLine3D,
-        Polyline3D,
         Polyline,
-        PolyLineNode,
+        OverlayPolyLine3D = Polyline,
+        Polyline3D = Polyline,
+        PolyLineNode = Polyline,
         Spline,
-        SplineNode,
+        SplineNode = Spline,
+        SplineObject = Spline,
         SplineCollection,
-        SplineObject,
-        SplineObjectCollection,
+        SplineObjectCollection = SplineCollection,
         Track,
         TrackPoint,
         DrifterSite,

@@ -414,7 +414,7 @@ namespace EVRALIX.Common.ViewLayers
 				List<Point3D> list = new List<Point3D>();
 				HashSet<Tuple<int, int>> visits = new HashSet<Tuple<int, int>>();
 				int j = (stepJ > 0 ? j2 + 1 : j2);
-				for (; stepJ != 0 && j != j1; j += stepJ)
+				for (; stepJ != 0 && j != (stepJ > 0 ? j1 + 1 : j1); j += stepJ)
 				{
 					x = m_Xmin + j * m_DX;
 					y = prev.Y + slopY / slopX * (x - prev.X);
@@ -429,7 +429,7 @@ namespace EVRALIX.Common.ViewLayers
 					}
 				}
 				int ii = (stepI > 0 ? i2 + 1 : i2);
-				for (; stepI != 0 && ii != i1; ii += stepI)
+				for (; stepI != 0 && ii != (stepI > 0 ? i1 + 1 : i1); ii += stepI)
 				{
 					y = m_Ymin + ii * m_DY;
 					x = prev.X + slopX / slopY * (y - prev.Y);
@@ -444,7 +444,7 @@ namespace EVRALIX.Common.ViewLayers
 					}
 				}
 				//add interpolated Points to polyline
-				if (list.Count > 1)
+				if (list.Count > 0)
 				{
 					if (Math.Abs(slopX) > Math.Abs(slopY))
 					{

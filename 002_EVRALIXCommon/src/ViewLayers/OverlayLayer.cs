@@ -21,6 +21,7 @@ using OpenTK.Graphics.OpenGL;
 using MongoDB.Bson.Serialization.Attributes;
 using ProjNet.CoordinateSystems.Transformations;
 using MongoDB.Bson;
+using MongoDB.Bson.IO;
 using ProjNet.CoordinateSystems;
 
 namespace EVRALIX.Common.ViewLayers
@@ -216,7 +217,7 @@ namespace EVRALIX.Common.ViewLayers
 			m_savelabel = true;
 			ID = m_id++;
 			SetDefaultName();
-			m_type = LayerType.VectorData;
+			m_type = LayerType.Line3D;
 			m_formats = new LayerType[] {LayerType.XYZ, LayerType.LandBoundary, LayerType.Splines, LayerType.Polyline2D, LayerType.Polyline3D };
 
 			InitContexMenu();
@@ -3649,6 +3650,22 @@ namespace EVRALIX.Common.ViewLayers
 			}
 
 			ReDraw();
+		}
+
+		// In a project file (MongoDB) the layer is one binary field holding what SaveData writes.
+		public override void WriteData(IBsonWriter writer)
+		{
+			using (var ms = new MemoryStream())
+			{
+				SaveData(new BinaryWriter(ms), true);
+				writer.WriteBytes("data", ms.ToArray());
+			}
+		}
+
+		public override void ReadData(IBsonReader reader)
+		{
+			if (reader.ReadBsonType() != MongoDB.Bson.BsonType.EndOfDocument)
+				LoadData(new BinaryReader(new MemoryStream(reader.ReadBytes("data"))), true);
 		}
 
         #endregion

@@ -70,7 +70,7 @@ namespace EVRALIX.Common.ViewLayers
         public SplineLayer(Viewer viewer)
         {
             // Constructor.
-            m_type = LayerType.Splines;
+            m_type = LayerType.Spline;
             m_layerType = "Spline";
             m_viewer = viewer;
             ID = m_id++;
