@@ -594,7 +594,7 @@ namespace EVRALIX.EE
                     // Upper-casing does not change the result of File.Exists on Windows, whose
                     // paths ignore case.
                     string cFilename = cCell.Value.ToString().ToUpper();
-                    if (!string.IsNullOrEmpty(cFilename) && cFilename != "NONE" && !System.IO.File.Exists(cFilename))
+                    if (!string.IsNullOrEmpty(cFilename) && cFilename != "NONE" && !System.IO.File.Exists(cCell.Value.ToString()))
                     {
                         cCell.Style.BackColor = Color.LightPink;
                     }
@@ -608,7 +608,7 @@ namespace EVRALIX.EE
                 if (cCell.Value != null)
                 {
                     string cFilename = cCell.Value.ToString().ToUpper();
-                    if (!string.IsNullOrEmpty(cFilename) && cFilename != "NONE" && !System.IO.File.Exists(cFilename))
+                    if (!string.IsNullOrEmpty(cFilename) && cFilename != "NONE" && !System.IO.File.Exists(cCell.Value.ToString()))
                     {
                         cCell.Style.BackColor = Color.LightPink;
                     }
@@ -805,7 +805,7 @@ namespace EVRALIX.EE
                 if (cCell.Value != null)
                 {
                     string cFilename = cCell.Value.ToString().ToUpper();
-                    if (!string.IsNullOrEmpty(cFilename) && cFilename != "NONE" && !System.IO.File.Exists(cFilename))
+                    if (!string.IsNullOrEmpty(cFilename) && cFilename != "NONE" && !System.IO.File.Exists(cCell.Value.ToString()))
                     {
                         cCell.Style.BackColor = System.Drawing.Color.LightPink;
                     }
@@ -819,7 +819,7 @@ namespace EVRALIX.EE
                 if (cCell.Value != null)
                 {
                     string cFilename = cCell.Value.ToString().ToUpper();
-                    if (!string.IsNullOrEmpty(cFilename) && cFilename != "NONE" && !System.IO.File.Exists(cFilename))
+                    if (!string.IsNullOrEmpty(cFilename) && cFilename != "NONE" && !System.IO.File.Exists(cCell.Value.ToString()))
                     {
                         cCell.Style.BackColor = System.Drawing.Color.LightPink;
                     }

@@ -157,13 +157,12 @@ namespace EVRALIX.EE
                 DataGridViewCell cell = row.Cells["ColFile"];
                 if (cell.Value != null)
                 {
-                    // The path is upper-cased before the existence check. This works because
-                    // Windows file names ignore case. The literal NONE, in any case, means no file
+                    // The path is upper-cased for the NONE test only. The literal NONE, in any case, means no file
                     // and is not flagged.
                     string sFile = cell.Value.ToString().ToUpper();
                     if (!string.IsNullOrEmpty(sFile) && sFile != "NONE")
                     {
-                        if (!File.Exists(sFile))
+                        if (!File.Exists(cell.Value.ToString()))
                         {
                             cell.Style.BackColor = Color.LightPink;
                         }
@@ -563,7 +562,7 @@ namespace EVRALIX.EE
                     string sFile = cell.Value.ToString().ToUpper();
                     if (!string.IsNullOrEmpty(sFile) && sFile != "NONE")
                     {
-                        if (!File.Exists(sFile))
+                        if (!File.Exists(cell.Value.ToString()))
                         {
                             cell.Style.BackColor = Color.LightPink;
                         }
@@ -784,7 +783,7 @@ namespace EVRALIX.EE
                     string sFile = cell.Value.ToString().ToUpper();
                     if (!string.IsNullOrEmpty(sFile) && sFile != "NONE")
                     {
-                        bool bCheck = File.Exists(sFile);
+                        bool bCheck = File.Exists(cell.Value.ToString());
                         cell.Style.BackColor = bCheck ? Color.White : Color.LightPink;
                     }
                     else

@@ -269,7 +269,7 @@ namespace EVRALIX.EE
                         // The path is tested upper-cased, so "none" in any case counts as no file.
                         // A path that is set but missing is shown in pink.
                         string fiename = (parCell.Value?.ToString() ?? "0").ToUpper();
-                        if (!string.IsNullOrEmpty(fiename) && fiename != "NONE" && !File.Exists(fiename))
+                        if (!string.IsNullOrEmpty(fiename) && fiename != "NONE" && !File.Exists(parCell.Value.ToString()))
                         { // a file name is set but the file does not exist
                             parCell.Style.BackColor = Color.LightPink;
                         }
@@ -1282,7 +1282,7 @@ namespace EVRALIX.EE
                 if (parCell.Value != null)
                 {
                     string fiename = parCell.Value.ToString().ToUpper();
-                    if (!string.IsNullOrEmpty(fiename) && fiename != "NONE" && !File.Exists(fiename))
+                    if (!string.IsNullOrEmpty(fiename) && fiename != "NONE" && !File.Exists(parCell.Value.ToString()))
                     { // a file name is set but the file does not exist
                         parCell.Style.BackColor = Color.LightPink;
                     }

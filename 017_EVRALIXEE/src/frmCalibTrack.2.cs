@@ -114,10 +114,9 @@ namespace EVRALIX.EE
                 if (c.Value != null)
                 {
                     string FName = c.Value.ToString().ToUpper();
-                    // The path is upper-cased before File.Exists. This is harmless on Windows,
-                    // where file names ignore case. An empty value or "NONE" means no file and is
+                    // The path is upper-cased for the NONE test only. An empty value or "NONE" means no file and is
                     // not flagged.
-                    if (!string.IsNullOrEmpty(FName) && FName != "NONE" && !File.Exists(FName))
+                    if (!string.IsNullOrEmpty(FName) && FName != "NONE" && !File.Exists(c.Value.ToString()))
                     {
                         c.Style.BackColor = Color.LightPink;
                     }
@@ -454,7 +453,7 @@ namespace EVRALIX.EE
                 if (c.Value != null)
                 {
                     string FName = c.Value.ToString().ToUpper();
-                    if (!string.IsNullOrEmpty(FName) && FName != "NONE" && !File.Exists(FName))
+                    if (!string.IsNullOrEmpty(FName) && FName != "NONE" && !File.Exists(c.Value.ToString()))
                     {
                         c.Style.BackColor = Color.LightPink;
                     }
@@ -636,7 +635,7 @@ namespace EVRALIX.EE
                 if (c.Value != null)
                 {
                     string FName = c.Value.ToString().ToUpper();
-                    if (!string.IsNullOrEmpty(FName) && FName != "NONE" && !File.Exists(FName))
+                    if (!string.IsNullOrEmpty(FName) && FName != "NONE" && !File.Exists(c.Value.ToString()))
                     {
                         c.Style.BackColor = Color.LightPink;
                     }

@@ -128,7 +128,7 @@ namespace EVRALIX.EE
                     string fileValue = fileCell.Value.ToString().ToUpper();
                     if (!string.IsNullOrEmpty(fileValue)
                         && fileValue != "NONE"
-                        && !System.IO.File.Exists(fileValue))
+                        && !System.IO.File.Exists(fileCell.Value.ToString()))
                     {
                         // Highlight the invalid cell
                         fileCell.Style.BackColor = Color.LightPink;
@@ -537,7 +537,7 @@ namespace EVRALIX.EE
                     string fileValue = fileCell.Value.ToString().ToUpper();
                     if (!string.IsNullOrEmpty(fileValue)
                         && fileValue != "NONE"
-                        && !System.IO.File.Exists(fileValue))
+                        && !System.IO.File.Exists(fileCell.Value.ToString()))
                     {
                         // Highlight the invalid cell
                         fileCell.Style.BackColor = Color.LightPink;
@@ -699,7 +699,7 @@ namespace EVRALIX.EE
                     string fileValue = fileCell.Value.ToString().ToUpper();
                     if (!string.IsNullOrEmpty(fileValue)
                             && fileValue != "NONE"
-                            && !System.IO.File.Exists(fileValue))
+                            && !System.IO.File.Exists(fileCell.Value.ToString()))
                     {
                         fileCell.Style.BackColor = Color.LightPink;
                         // Here isUse marks a missing file. Such a row is shown unused even if the
@@ -749,6 +749,7 @@ namespace EVRALIX.EE
                 if( !m_model.Grid.isInside(X, Y) ) {
                     dgr.Cells["ColUse"].Value = false;
                 }
+                stations[idx].ID = idx + 1;   // one page a station: the plot's pages are keyed on ID, as when read from file
                 stations[idx].IsUsed = GetCellCheckbox(dgr);
                 EE_Calibration.GetParams(m_model, stations[idx],
                     ComparisonType.VP,

@@ -292,9 +292,11 @@ namespace EVRALIX.EE
                         frmPlot.btnShowGrid_Click(sender, e);   // show grids
                         break;
                     case 29:
+                        frmPlot.UpdateCurPage(Utilities.ParseInt(txtCurPage.Text, curPage));   // the plot reads its own box
                         frmPlot.txtCurPage_Leave(sender, e);
                         break;
                     case 30:
+                        frmPlot.UpdateCurStation(Utilities.ParseInt(txtCurStation.Text, frmPlot.GroupIdx + 1) - 1);
                         frmPlot.txtCurStation_Leave(sender, e);
                         break;
                 }

@@ -1886,7 +1886,7 @@ namespace EVRALIX.EFDC
                         && isub < OutputHFHYDs.Count)
                     {
                         stn.OutputHF = OutputHFHYDs[isub];
-                        stn.OutputHydHF = null;
+                        stn.OutputHydHF = OutputHFHYDs[isub];
                     }
 
 

@@ -736,7 +736,7 @@ namespace EVRALIX.EFDC
 
 	public InputData JsonInputData { get; private set; } = new InputData();
 
-	public Timing Timing = new Timing();
+	public Timing Timing;
 	public Restart Restart = new Restart();
 	public List<Station> CalTS = new List<Station>();
 	public List<Station> CalCP = new List<Station>();
@@ -801,6 +801,7 @@ namespace EVRALIX.EFDC
 
 	public Model(DateTime releaseDate)
 	{
+		Timing = new Timing(() => JsonInputData.RunControl.Timing);
 		BoundaryConditionRepository = new BoundaryConditionRepository(this);
 		// Grid is assigned while _grid is still null, so the setter does not try to re-register
 		// modules that do not exist yet.

@@ -760,9 +760,9 @@ namespace EVRALIX.EFDC
         }
 
         /// <summary>
-        /// Requires the file to be open and the parameter to be known. The buffer starts at point
-        /// iPt's cell and holds at most one field size. The two leading scalars come in order:
-        /// surface elevation, then bottom shear.
+        /// Requires the file to be open. The buffer starts at point iPt's cell and holds at most one
+        /// field size. The two leading scalars come in order: bottom elevation, then water depth;
+        /// the water surface elevation is their sum.
         /// </summary>
         public override float[][] ReadDataHF(Common.Enums.Parameters parId, int timeIdx, int nPts, int iPt, Cell cell = null)
         {
@@ -771,8 +771,6 @@ namespace EVRALIX.EFDC
             var par = m_model.GetParameter(parId);
 
             var LC = m_model.Grid.LC;
-            var layers = par.Layers;
-            int classes = par.Classes;
 
             long position;
 
@@ -791,7 +789,15 @@ namespace EVRALIX.EFDC
             int bufIdx = 0;
 
             useGridMask = true;
-            if (parId == Common.Enums.Parameters.Velocity)
+            if (parId == Common.Enums.Parameters.WSE)
+            {
+                Single[][] belv = null, depth = null;
+                position = this.GetData(position, 0, 1, 1, buffer, ref bufIdx, ref belv, true, true);
+                position = this.GetData(position, 0, 1, 1, buffer, ref bufIdx, ref depth, true, true);
+                Common.SystemHelpers.ArrayResize.Resize2D(ref result, 1, 1);
+                result[0][0] = belv[0][0] + depth[0][0];
+            }
+            else if (parId == Common.Enums.Parameters.Velocity)
             {
                 Single[][] u = null, v = null;
                 position = this.GetData(position, 0, 1, 1, buffer, ref bufIdx, ref u,
@@ -799,15 +805,15 @@ namespace EVRALIX.EFDC
                 position = this.GetData(position, 0, 1, 1, buffer, ref bufIdx, ref v,
                         useGridMask, true);
 
-                Common.SystemHelpers.ArrayResize.Resize2D(ref result, classes, layers);
+                Common.SystemHelpers.ArrayResize.Resize2D(ref result, par.Classes, par.Layers);
                 result[0][0] = u[0][0] + v[0][0];
             }
             else
             {
                 position = this.GetData(position, 0, 1, 1, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Common.Enums.Parameters.WaterSurfaceElevation, true);
+                        useGridMask && parId is Common.Enums.Parameters.BELV or Common.Enums.Parameters.Bottom_Elevation or Common.Enums.Parameters.HFRE_BELV or Common.Enums.Parameters.HFHP, true);
                 position = this.GetData(position, 0, 1, 1, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Common.Enums.Parameters.BottomShearStress, true);
+                        useGridMask && parId is Common.Enums.Parameters.WaterDepth or Common.Enums.Parameters.H1P or Common.Enums.Parameters.HMP or Common.Enums.Parameters.DEPTH or Common.Enums.Parameters.HFRE_DEPTH or Common.Enums.Parameters.HFHD, true);
                 // The velocity vector returns one row per component (three or two, by velocity
                 // version) starting at layer KL - 1 of the given cell, so cell must be supplied.
                 if (parId == Common.Enums.Parameters.VelVec)

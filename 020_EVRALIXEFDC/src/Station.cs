@@ -932,8 +932,8 @@ namespace EVRALIX.EFDC
 					}
 					else if (ClsID == 4)
 					{
-						VarID = Common.Enums.Parameters.VelocityMagnitude;
-						Parameter = model.GetParameter(Common.Enums.Parameters.VelocityMagnitude);
+						VarID = Common.Enums.Parameters.VELMAG;
+						Parameter = model.GetParameter(Common.Enums.Parameters.VELMAG);
 					}
 					else if (ClsID == 5)
 					{
@@ -1180,8 +1180,8 @@ namespace EVRALIX.EFDC
 					}
 					else if (ClsID == 4)
 					{
-						varid = Common.Enums.Parameters.VelocityMagnitude;
-						par = model.GetParameter(Common.Enums.Parameters.VelocityMagnitude);
+						varid = Common.Enums.Parameters.VELMAG;
+						par = model.GetParameter(Common.Enums.Parameters.VELMAG);
 					}
 					else if (ClsID == 5)
 					{
@@ -1345,7 +1345,7 @@ namespace EVRALIX.EFDC
                             case Common.Enums.Parameters.Velocity_Y:
                             case Common.Enums.Parameters.Velocity_Z:
                             case Common.Enums.Parameters.SpeedNorm:
-                            case Common.Enums.Parameters.VelocityMagnitude:
+                            case Common.Enums.Parameters.VELMAG:
 							{
                                 uc = new Units[] { new UnitSpeedMeterPerSecond(), new UnitSpeedFootPerSecond() };
 								break;
@@ -1489,7 +1489,7 @@ namespace EVRALIX.EFDC
 					ClsID = 3;
 					break;
 				}
-				case Common.Enums.Parameters.VelocityMagnitude:
+				case Common.Enums.Parameters.VELMAG:
 				{
 					ParID = 10;
 					ClsID = 4;

@@ -8,23 +8,24 @@ namespace EVRALIX.EFDC
   /// </summary>
   public class Timing
   {
-    private DateTime m_basedate = DateTime.MinValue;
+    private readonly Func<EVRALIX.Data.InputDataModels.RunControl.Timing> m_run;  // the run's timing (the cards and the Timing editor fill it)
+    private DateTime m_basedate { get => m_run().BaseDate; set => m_run().BaseDate = value; }
     public int NLTC;    // Number of loops in calibration (2=>DO Optimization)
     public int NTTC;    // Number of time steps for current model computation
     public int NTCNB;      //NTCNB - Number of time steps between the printout of miscellaneous information to the run status window
     public int NTCVB;      //NTCVB - Flag controlling the printout verbosity to the run status window.
     public int NTSMMT;     //NTSMMT - Number of time steps over which time step history variables calculated using compute_variable time-averaging are tabulated.
-    public int NTC = 3;     // Time Loop Count - Timing.Length * 86400 / Timing.TREF
-    public int NTSPTC = 24; // Time Steps required per Time Constant (TREF)
+    public int NTC { get => m_run().NumberRefPeriods; set => m_run().NumberRefPeriods = value; }     // Time Loop Count - Timing.Length * 86400 / Timing.TREF
+    public int NTSPTC { get => m_run().NTSPTC; set => m_run().NTSPTC = value; } // Time Steps required per Time Constant (TREF)
     public int NTCPP = 10;  // Time Constants (TREF) per Plot
     public int NTSTBC = 4;  // Time Steps between TIMESERIES and REPORTS
     public int NFLTMT = 1;  // Forward Lagged Time Step [Yes=1, No=0]
     public int NDRYSTP;     //NDRYSTP - Flag controlling when the hydrodynamic model equations should be modified at wet/dry boundaries.
     public int NRAMPUP = 1000;     // Number of Steps for Ramping until full time step
     public int NUPSTEP = 2;        // Number of Steps between Ramping Updates
-    public double TBEGIN;    // Starting time from .baseDate in TCON (days, hours, minutes, seconds)
-    public double TCON = 86400;   // Number of Seconds in Time Constant - e.g. Input in Days
-    public double TREF = 86400;   // Computational Time Step in Seconds
+    public double TBEGIN { get => m_run().StartTime; set => m_run().StartTime = value; }    // Starting time from .baseDate in TCON (days, hours, minutes, seconds)
+    public double TCON { get => m_run().TimeConversion; set => m_run().TimeConversion = value; }   // Number of Seconds in Time Constant - e.g. Input in Days
+    public double TREF { get => m_run().RefTimePeriod; set => m_run().RefTimePeriod = value; }   // Computational Time Step in Seconds
     public double DTSSFAC;      //Stability Factor for internal/external mode DTSSFAC - Ratio of internal to external time steps.
     public double DTSSDHDT = 0.3; // Stability Factor used to determine when model decreases/increases time steps
     public double VARYTHRESH;    // VARYTHRESH - Threshold criteria for predictor-corrector convergence
@@ -43,7 +44,7 @@ namespace EVRALIX.EFDC
     {
       get => m_basedate.ToString(EVRALIX.Common.SystemHelpers.StringConstants.FormatDate);
       // An unparsable string sets the base date to DateTime.MinValue.
-      set => DateTime.TryParse(value, out m_basedate);
+      set { DateTime.TryParse(value, out var d); m_basedate = d; }
     }
     public double TEND  // End calculated from Begin in TCON
     {
@@ -83,10 +84,10 @@ namespace EVRALIX.EFDC
         return "(Unknown TREF)";
       }
     }
-    public Timing()
+    public Timing(Func<EVRALIX.Data.InputDataModels.RunControl.Timing> run)
     {
-      // The base date defaults to 1 January of the current year. NTC 1 here overrides the field's
-      // initial 3.
+      m_run = run;
+      // The base date defaults to 1 January of the current year.
       m_basedate = new DateTime(DateTime.Now.Year, 1, 1);
       NFLTMT = 1;          // Forward Variables are Updated upon R0S calls
       TREF = 86400;          // Time Reference Seconds

@@ -102,7 +102,7 @@ namespace EVRALIX.Tests.EFDC
         [Test]
         public void HighFrequencyVelocitiesAreReadBack()
         {
-            // HFRE_HYD_001.OUT (version 100): one point, two snapshots of surface, shear and u, v, w.
+            // HFRE_HYD_001.OUT (version 100): one point, two snapshots of bed, depth and u, v, w.
             string fn = Path.Combine(_folder, "#output", "HFRE_HYD_001.OUT");
             using (var w = new BinaryWriter(File.Create(fn)))
             {

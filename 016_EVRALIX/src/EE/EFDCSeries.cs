@@ -177,9 +177,7 @@ namespace EVRALIX.EE
                 this.m_title = tseries.Title;
             this.m_showline = tseries.ShowLine;
             // A new Pen and SymbolObject are built so the two series never share drawing objects.
-            this.m_line = new Pen(tseries.LineStyle.Color, tseries.LineStyle.Width);
-            this.m_line.DashStyle = tseries.LineStyle.DashStyle;
-            this.m_line.Brush = tseries.LineStyle.Brush;
+            this.m_line = (Pen)tseries.LineStyle.Clone();   // not Pen.Brush: Mono's getter wraps the pen's own brush, which its finalizer then frees
 
             this.m_symbol = new SymbolObject(SymbolStyle.XCross, Color.Yellow);
             this.m_symbol.Style = tseries.Symbol.Style;

@@ -532,7 +532,7 @@ namespace EVRALIX.EFDC.Parameter
                     depth = water != null ? water[0][0] : cell.Depth;
                     belv = bottom != null ? bottom[0][0] : cell.BELV;
 
-                    value = outputHF.ReadDataHF(Parameters.Velocity, i, nPoints, queryLocation);
+                    value = outputHF.ReadDataHF(Parameters.VelVec, i, nPoints, queryLocation, cell);
 
                     if (res[i] == null)
                     {

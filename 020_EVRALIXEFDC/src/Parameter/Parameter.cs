@@ -1125,19 +1125,10 @@ namespace EVRALIX.EFDC.Parameter
                 return null;
             }
 
-            // The hydrodynamic reader must arrive closed. If it is already open, both readers are
-            // closed and null is returned.
+            // The hydrodynamic reader is opened here unless the caller opened it.
             bool alreadyOpenedHYD = outputHydHF.IsOpened;
             if (!alreadyOpenedHYD)
                 outputHydHF.Open(filenameHYDHF, true);
-            else
-            {
-                if (outputHF != null && outputHF.IsOpened)
-                    outputHF.Close();
-                if (outputHydHF != null && outputHydHF.IsOpened)
-                    outputHydHF.Close();
-                return null;
-            }
             if (outputHydHF.Times == null) outputHydHF.Times = new double[outputHydHF.SnapShots];
             outputHydHF.Times[0] = m_model.JsonInputData.RunControl.Timing.StartTime;
 

@@ -490,7 +490,7 @@ namespace EVRALIX.EFDC.Parameter
             if (!File.Exists(szFile)) return null;
 
             // Load the data
-            outputHF = new OutputHF_WC(m_model, szFile);
+            if (outputHF == null) outputHF = new OutputHF_HYD(m_model, szFile);
             bool isOpen = outputHF.IsOpened;
             if (!isOpen) outputHF.Open(szFile, true);
 
