@@ -52,7 +52,7 @@ namespace GridPlus
         }
         public RadialGrid(double x0, double y0, CoordinateSystem gridCoordSys, CoordinateSystem viewCoordSys) : this()
         {
-            _coordSys = gridCoordSys;
+            SetCoordSys(gridCoordSys);
             _viewCoordSys = viewCoordSys;
             Controls[0].SetPosition(x0, y0);
         }

@@ -63,7 +63,7 @@ namespace GridPlus
         }
         public RegularGrid(Bounds bounds, CoordinateSystem gridCoordSys, CoordinateSystem viewCoordSys) : this()
         {
-            _coordSys = gridCoordSys;
+            SetCoordSys(gridCoordSys);
             _viewCoordSys = viewCoordSys;
             SetBounds(bounds, viewCoordSys);
         }

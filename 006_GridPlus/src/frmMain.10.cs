@@ -345,6 +345,7 @@ namespace GridPlus
                                                 UpdateLayers(null, null);
                                                 break;
                                             case LayerType.Transect:
+                                            case LayerType.Transect_layer: // the type Import Cross-Section gives
                                                 TransectLayer transectLayer = new TransectLayer(m_viewer);
                                                 transectLayer.SetCoordSys(_coordSys, false);
                                                 transectLayer.ReadData(reader);
@@ -360,6 +361,8 @@ namespace GridPlus
                                             case LayerType.Filled3D:
                                             case LayerType.Marker3D:
                                             case LayerType.Text3D:
+                                            // The types Import Overlay gives (OverlayLayer.ReadFromFile)
+                                            case LayerType.LandBoundary: case LayerType.Polyline3D: case LayerType.Shapefile: case LayerType.Keyhole: case LayerType.XYZ: case LayerType.Mapinfo:
                                                 OverlayLayer overlayLayer = new OverlayLayer(m_viewer);
                                                 overlayLayer.SetCoordSys(_coordSys, false);
                                                 overlayLayer.ReadData(reader);

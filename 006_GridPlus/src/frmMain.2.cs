@@ -443,12 +443,12 @@ namespace GridPlus {
             double x_center = (m_measureStart.X + m_measureEnd.X) / 2.0f;
             double y_center = (m_measureStart.Y + m_measureEnd.Y) / 2.0f;
 
-            // Transform WGS84 to UTM
-            int gcs_zone = EVRALIX.Cartography.GetZone(x_center, y_center);
-            CoordinateTransformationFactory transFormFactory = new CoordinateTransformationFactory();
-            ProjectedCoordinateSystem pro = ProjectedCoordinateSystem.WGS84_UTM(gcs_zone, y_center > 0);
+            // Transform the project system to UTM (no system: the project coordinates are metres)
             GeographicCoordinateSystem gcs = GeographicCoordinateSystem.WGS84;
-            ICoordinateTransformation trans = transFormFactory.CreateFromCoordinateSystems(gcs, pro);
+            var (lon, lat) = EVRALIX.Cartography.Transform(EVRALIX.Cartography.GetCoordTrans(_coordSys, gcs), x_center, y_center);
+            int gcs_zone = Math.Abs(EVRALIX.Cartography.GetZone(lon, lat));
+            ProjectedCoordinateSystem pro = ProjectedCoordinateSystem.WGS84_UTM(gcs_zone, lat > 0);
+            ICoordinateTransformation trans = EVRALIX.Cartography.GetCoordTrans(_coordSys, pro);
 
             // Only coordinates valid for the current system are projected to UTM; otherwise the
             // raw project coordinates are used as metres.

@@ -529,7 +529,7 @@ namespace GridPlus
             // lat > 0 selects the northern hemisphere.
             GeographicCoordinateSystem geogWGS1984 = (_coordSys == null) ? null : GeographicCoordinateSystem.WGS84;
             var (lon, lat) = Cartography.Transform(Cartography.GetCoordTrans(_coordSys, geogWGS1984), pt.X, pt.Y);
-            int zone = (_coordSys == null) ? 0 : Cartography.GetZone(lon, lat);
+            int zone = (_coordSys == null) ? 0 : Math.Abs(Cartography.GetZone(lon, lat));
             ProjectedCoordinateSystem utmWGS84 = (_coordSys == null) ? null : ProjectedCoordinateSystem.WGS84_UTM(zone, (lat > 0));
             var cstr = Cartography.GetCoordTrans(_coordSys, utmWGS84);
             (x, y) = Cartography.Transform(cstr, pt.X, pt.Y);
@@ -571,7 +571,7 @@ namespace GridPlus
 
             // Like the regular grid, the radial grid uses the UTM zone holding the centre point.
             var (lon, lat) = Cartography.Transform(Cartography.GetCoordTrans(_coordSys, GeographicCoordinateSystem.WGS84), pt.X, pt.Y);
-            int zone = (_coordSys == null) ? 0 : Cartography.GetZone(lon, lat);
+            int zone = (_coordSys == null) ? 0 : Math.Abs(Cartography.GetZone(lon, lat));
             ProjectedCoordinateSystem utmWGS84 = (_coordSys == null) ? null : ProjectedCoordinateSystem.WGS84_UTM(zone, (lat > 0));
 
             var grid = new RadialGrid(x, y, utmWGS84, _coordSys);

@@ -75,14 +75,15 @@ public partial class frmXSecPlot : System.Windows.Forms.Form
         double x1 = 0, y1 = 0, x2 = 0, y2 = 0, dx = 0, dy = 0, dist = 0;
         Point3D pt;
         GeographicCoordinateSystem gcs = GeographicCoordinateSystem.WGS84;
-        // Without a layer, coordinates are taken as WGS84 geographic.
-        CoordinateSystem cs = _layer == null ? gcs : _layer.CoordSys;
-        // The UTM zone comes from the point passed in, not from each section. All sections are
+        // The sections are in WGS84 geographic, as asked of the layers; a layer with no system
+        // gives its own coordinates, which are measured as they are.
+        CoordinateSystem cs = _layer != null && _layer.CoordSys == null ? null : gcs;
+        // The UTM zone comes from the first section, not from each section. All sections are
         // therefore projected into that single zone so their distances stay comparable.
-        int zone = Cartography.GetZone(_pt.X, _pt.Y);
-        ProjectedCoordinateSystem pcs = ProjectedCoordinateSystem.WGS84_UTM(zone, _pt.Y > 0);
-        CoordinateTransformationFactory tfac = new CoordinateTransformationFactory();
-        this._trans = tfac.CreateFromCoordinateSystems(cs, pcs);
+        Point3D ctr = m_xsec[0].Centroid;
+        int zone = Math.Abs(Cartography.GetZone(ctr.X, ctr.Y));
+        ProjectedCoordinateSystem pcs = ProjectedCoordinateSystem.WGS84_UTM(zone, ctr.Y > 0);
+        this._trans = Cartography.GetCoordTrans(cs, pcs);
 
         evralixChart1.ChartSeries.Clear();
 
@@ -270,10 +271,10 @@ public partial class frmXSecPlot : System.Windows.Forms.Form
 
                         Point3D pt0 = m_xsec[i].Centroid;
                         // Unlike the chart, this export projects each section into the UTM zone of
-                        // its own centroid and always treats the input as WGS84 geographic.
-                        int zone = Cartography.GetZone(pt0.X, pt0.Y);
+                        // its own centroid; like it, the input is WGS84 geographic unless the layer has no system.
+                        int zone = Math.Abs(Cartography.GetZone(pt0.X, pt0.Y));
                         ProjectedCoordinateSystem pcs = ProjectedCoordinateSystem.WGS84_UTM(zone, pt0.Y > 0);
-                        this._trans = tfac.CreateFromCoordinateSystems(gcs, pcs);
+                        this._trans = Cartography.GetCoordTrans(_layer != null && _layer.CoordSys == null ? null : gcs, pcs);
                         pt0 = m_xsec[i].Points[0];
                         (x, y) = EVRALIX.Cartography.Transform(_trans, pt0.X, pt0.Y);
 

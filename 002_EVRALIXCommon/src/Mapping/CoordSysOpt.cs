@@ -20,7 +20,7 @@ namespace EVRALIX.Common.Mapping
 		CS_UTM = UTM,
 		WKT = UserDefined,
 		CS_WKT = UserDefined,
-		Projected = UserDefined,
+		Projected = UTM,
 		StateplaneFIPS = Geographic,
 		SphericalLatLon = Geographic,
 		CRS = Geographic,

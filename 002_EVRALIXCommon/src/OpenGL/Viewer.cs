@@ -1026,8 +1026,7 @@ namespace EVRALIX.Common.OpenGL
         }
 
         /// <summary>
-        /// Draws the points as one line strip. The screen round trip inside the loop does not
-        /// change the vertex that is emitted.
+        /// Draws the points as one line strip.
         /// </summary>
         public virtual void DrawOutline(Pen style, Polyline3D pline, ICoordinateTransformation trans)
         {
@@ -1037,13 +1036,6 @@ namespace EVRALIX.Common.OpenGL
             for (int i = 0; i < pline.Points.Count; i++)
             {
                 var p3d = pline.Points[i];
-                var p2d = this.WorldToScreen(p3d, trans);
-                double x, y;
-                x = p2d.X;
-                y = p2d.Y;
-                p2d.X = (float)x;
-                p2d.Y = (float)y;
-                var pp = this.ScreenToWorld(p2d, trans);
                 this.Vertex(p3d, trans);
             }
             GL.End();
@@ -1057,13 +1049,6 @@ namespace EVRALIX.Common.OpenGL
             for (int i = 0; i < pline.Points.Count; i++)
             {
                 var p3d = pline.Points[i];
-                var p2d = this.WorldToScreen(p3d, trans);
-                double x, y;
-                x = p2d.X;
-                y = p2d.Y;
-                p2d.X = (float)x;
-                p2d.Y = (float)y;
-                var pp = this.ScreenToWorld(p2d, trans);
                 this.Vertex(p3d, trans);
             }
             GL.End();
@@ -1078,13 +1063,6 @@ namespace EVRALIX.Common.OpenGL
                 for (int i = 0; i < pline.Points.Count; i++)
                 {
                     var p3d = pline.Points[i];
-                    var p2d = this.WorldToScreen(p3d, trans);
-                    double x, y;
-                    x = p2d.X;
-                    y = p2d.Y;
-                    p2d.X = (float)x;
-                    p2d.Y = (float)y;
-                    var pp = this.ScreenToWorld(p2d, trans);
                     this.Vertex(p3d, trans);
                 }
                 GL.End();
@@ -1101,13 +1079,6 @@ namespace EVRALIX.Common.OpenGL
             for (int i = 0; i < pline.Points.Count; i++)
             {
                 var p3d = pline.Points[i];
-                var p2d = this.WorldToScreen(p3d, trans);
-                double x, y;
-                x = p2d.X;
-                y = p2d.Y;
-                p2d.X = (float)x;
-                p2d.Y = (float)y;
-                var pp = this.ScreenToWorld(p2d, trans);
                 this.Vertex(p3d, trans);
             }
             Vertex(point, trans);

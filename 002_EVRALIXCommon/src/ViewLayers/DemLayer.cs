@@ -160,11 +160,10 @@ namespace EVRALIX.Common.ViewLayers
 			{
 				for (int j = 0; j < m_NX; j++)
 				{
-					m_data[i, j] = scale * m_data[i, j] + offset;
+					if (m_data[i, j] != m_nodata) m_data[i, j] = scale * m_data[i, j] + offset;
 				}
 			}
-			m_Zmax = scale * m_Zmax + offset;
-			m_Zmin = scale * m_Zmin + offset;
+			(m_Zmin, m_Zmax) = (Math.Min(scale * m_Zmin, scale * m_Zmax) + offset, Math.Max(scale * m_Zmin, scale * m_Zmax) + offset);
 			ReDraw();
 		}
 
@@ -388,8 +387,7 @@ namespace EVRALIX.Common.ViewLayers
 			ICoordinateTransformation coordTrans = null;
 			if (coordSys != null && coordSys != _coordSys)
 			{
-				CoordinateTransformationFactory coordTransFactory = new CoordinateTransformationFactory();
-				coordTrans = coordTransFactory.CreateFromCoordinateSystems(_coordSys, coordSys);
+				coordTrans = Cartography.GetCoordTrans(_coordSys, coordSys);
 			}
 			Polyline3D pl = new Polyline3D();
 			int numPoints = line.PointCount;
