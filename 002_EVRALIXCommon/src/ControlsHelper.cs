@@ -8,12 +8,11 @@ namespace EVRALIX.Common
     /// <summary>Small helpers for controls the settings forms share.</summary>
     public static class ControlsHelper
     {
-        /// <summary>Shows a font in a text box: its name and size as text, drawn in that font.</summary>
+        /// <summary>Shows a font in a text box: the box's own text is drawn in that font.</summary>
         public static void GetTextboxFont(TextBox txt, Font font)
         {
             if (txt == null || font == null) return;
             txt.Font = font;
-            txt.Text = string.Format("{0}, {1}pt", font.Name, font.SizeInPoints);
         }
 
         /// <summary>The MDI children of a form, topmost first.</summary>

@@ -138,6 +138,13 @@ namespace EVRALIX.Common
             /// <summary>A cursor drawn from the bitmap at its own size, with the hot spot at (hotX, hotY).</summary>
         public static Cursor CreateCursorNoResize(System.Drawing.Bitmap bmp, int hotX, int hotY)
         {
+            // Mono's cursor loader reads each row as width/8 bytes: a width that is no multiple of 8 is padded with transparent columns.
+            if (bmp.Width % 8 != 0)
+            {
+                var padded = new System.Drawing.Bitmap((bmp.Width + 7) / 8 * 8, bmp.Height);
+                using (var g = System.Drawing.Graphics.FromImage(padded)) g.DrawImage(bmp, 0, 0, bmp.Width, bmp.Height);
+                bmp = padded;
+            }
             using (var icon = System.Drawing.Icon.FromHandle(bmp.GetHicon()))
             using (var ms = new MemoryStream())
             {

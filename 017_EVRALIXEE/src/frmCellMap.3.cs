@@ -220,7 +220,7 @@ public partial class frmCellMap : frmBase, IFormInputUpdater {
     private void ShowCellInfo() {
 		EFDC_Layer layer    = (EFDC_Layer)layerControl1.SelectedLayer;
         string msg			= m_cell.CellInfo(_toUtm);
-        EFDC.Parameter.Parameter height = layer.Model.GetParameter(Parameters.BELV);
+        EFDC.Parameter.Parameter height = layer.Model.GetParameter(Parameters.Bottom_Elevation);
         msg += string.Format("\nBot EL {0}: {1}", height.DisplayUnits.AsPrefix(), height.DisplayValue(m_cell.BELV));
         msg += string.Format("\nDepth {0}: {1}", height.DisplayUnits.AsPrefix(), height.DisplayValue(m_cell.Depth));
         lblCellInfo.Text		= msg;

@@ -110,6 +110,8 @@ namespace EVRALIX.EE
             var valid = true;
 
             var domains = (int)this.nudDomains.Value;
+            // The decomposition held before Apply, put back when the values typed are invalid.
+            var old = m_decomp == null ? null : new { m_decomp.ND, m_decomp.NH, m_decomp.NV, m_decomp.Widths, m_decomp.Heights };
 
             this.GetDecompValues();
 
@@ -128,10 +130,10 @@ namespace EVRALIX.EE
             else
             {
                 DialogService.Show("Domain Decomposition is selected\nbut the Subdomain Specifications are invalid!\nPlease check.", "Invalid Subdomain Specifications", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                if (old != null) { m_decomp.ND = old.ND; m_decomp.NH = old.NH; m_decomp.NV = old.NV; m_decomp.Widths = old.Widths; m_decomp.Heights = old.Heights; }
             }
 
-            // Raised whether or not the values were valid, because GetDecompValues has already
-            // changed m_decomp either way.
+            // Raised whether or not the values were valid.
             OnRefreshData?.Invoke(null, null);
 
             return valid;
@@ -229,7 +231,8 @@ namespace EVRALIX.EE
 
         private void btnApply_Click(object sender, EventArgs e)
         {
-            this.GetDecomp();
+            // Invalid values keep the dialog open, so they can be corrected.
+            if (!this.GetDecomp()) this.DialogResult = DialogResult.None;
         }
 
         private void btnClose_Click(object sender, EventArgs e)

@@ -179,8 +179,10 @@ namespace EVRALIX.EE
 
         public void ViewFullExtent()
         {
-            // Resets the camera to look at the origin from +Z.
+            // Resets the old viewer's camera to look at the origin from +Z, and re-fits the 3D
+            // camera, which draws the frames, to the scene.
             m_viewer.LookAt(new Vector3(0, 0, 0), new Vector3(0, 0, 1), true);
+            FitCamera3D();
             glControl1.Invalidate();
             this.Cursor = Cursors.Default;
         }

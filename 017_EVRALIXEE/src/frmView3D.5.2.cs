@@ -434,7 +434,8 @@ namespace EVRALIX.EE
                 fo.WriteLine("CellInfo.Text=" + lblCellInfo.Text.Replace("\n", "#"));
                 if (m_viewer != null)
                 {
-                    m_viewer.WriteIniFile(fo, Section);
+                    // The view's titles and background are the ones the scene draws and the layout reads back.
+                    m_viewSettings.WriteIni(fo, m_viewer);
                 }
             }
 

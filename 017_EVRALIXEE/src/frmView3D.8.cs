@@ -141,7 +141,7 @@ namespace EVRALIX.EE
             }
             else
             {
-                this.FinalizeRotationZ();
+                this.FinalizeRotationZ(null);
                 return false;
             }
         }
@@ -180,7 +180,9 @@ namespace EVRALIX.EE
             // stopped, but no video is built here; building only happens in FinalizeRotationZ.
             if (m_rotateZ.Rotate())
             {
-                m_viewer.Rotate(m_rotateZ.Angle, Vector3.UnitZ);
+                // The 3D camera draws the frames: it turns one step about Z (its yaw) per tick.
+                m_camera3D?.Orbit(m_rotateZ.Step, 0);
+                m_controller3D?.NotifyViewChanged();
                 if (m_rotateZ.ToAVI || m_rotateZ.ToMP4)
                 {
                     // The capture is taken after the view is rotated but before the control is
@@ -396,7 +398,7 @@ namespace EVRALIX.EE
         /// <summary>Edits the 3D view settings.</summary>
         public void EditSettings()
         {
-            frmView3DSettings frm = new frmView3DSettings(this.m_viewer, m_legend );
+            frmView3DSettings frm = new frmView3DSettings(this.m_viewer, m_legend, m_viewSettings);
             Utilities.SetControlCenter( this, frm );
             if (frm.ShowDialog(this) == DialogResult.OK)
             {

@@ -15,6 +15,8 @@ namespace EVRALIX.EE
     {
         protected View3D m_viewer;
         protected EE_Legend m_legend;
+        // The view's titles and background, which the 3D scene draws.
+        protected EVRALIX.Common.ViewSettings m_viewSettings;
 
         private Font mainFont;
         private Font subFont;
@@ -24,13 +26,15 @@ namespace EVRALIX.EE
         /// </summary>
         /// <param name="viewer"></param>
         /// <param name="legend"></param>
-        public frmView3DSettings(View3D viewer, EE_Legend legend)
+        /// <param name="viewSettings"></param>
+        public frmView3DSettings(View3D viewer, EE_Legend legend, EVRALIX.Common.ViewSettings viewSettings)
         {
             // Controls must exist before the fields below are filled from the viewer.
             InitializeComponent();
             this.Icon = Icon.ExtractAssociatedIcon(Application.ExecutablePath);
             m_viewer = viewer;
             m_legend = legend;
+            m_viewSettings = viewSettings;
 
             //set up field values
             this.txtXScale.Text = m_viewer.EastExaggeration.ToString();
@@ -39,20 +43,20 @@ namespace EVRALIX.EE
             this.txtAxesLength.Text = m_viewer.AxesScale.ToString();
             this.txtAxesOffX.Text = m_viewer.AxesOffsetX.ToString();
             this.txtAxesOffY.Text = m_viewer.AxesOffsetY.ToString();
-            this.txtMainTitle.Text = m_viewer.MainTitle.Text;
+            this.txtMainTitle.Text = m_viewSettings.MainTitle.Text;
             // The font is kept in a field so a choice made in the font dialog survives until OK;
             // the text box shows it as a preview.
-            mainFont = m_viewer.MainTitle.Font;
+            mainFont = m_viewSettings.MainTitle.Font;
             EVRALIX.Common.ControlsHelper.GetTextboxFont(this.txtMainTitle, mainFont);
-            this.txtSubTitle.Text = m_viewer.SubTitle.Text;
-            subFont = m_viewer.SubTitle.Font;
+            this.txtSubTitle.Text = m_viewSettings.SubTitle.Text;
+            subFont = m_viewSettings.SubTitle.Font;
             EVRALIX.Common.ControlsHelper.GetTextboxFont(this.txtSubTitle, subFont);
-            mainTitleColorBox.Color = m_viewer.MainTitle.ForeColor;
-            subTitleColorBox.Color = m_viewer.SubTitle.ForeColor;
-            this.chkMainTitleShow.Checked = m_viewer.MainTitle.Visible;
-            this.chkSubTitleShow.Checked = m_viewer.SubTitle.Visible;
+            mainTitleColorBox.Color = m_viewSettings.MainTitle.Color;
+            subTitleColorBox.Color = m_viewSettings.SubTitle.Color;
+            this.chkMainTitleShow.Checked = m_viewSettings.MainTitle.Visible;
+            this.chkSubTitleShow.Checked = m_viewSettings.SubTitle.Visible;
             this.chkDrawAxes.Checked = m_viewer.IsDrawAxes;
-            this.colorboxBackground.Color = m_viewer.BackgroundColor;
+            this.colorboxBackground.Color = m_viewSettings.BackgroundColor;
             this.chkLegendTimeShow.Checked = m_legend.ShowTime;
         }
 
@@ -87,20 +91,20 @@ namespace EVRALIX.EE
             {
                 m_viewer.AxesScale = temp;
             }
-            m_viewer.MainTitle.Text = this.txtMainTitle.Text;
-            // mainFont is null only if the viewer's title had no font when the dialog opened and
+            m_viewSettings.MainTitle.Text = this.txtMainTitle.Text;
+            // mainFont is null only if the view's title had no font when the dialog opened and
             // none was picked; the text box's font is then used so the title never receives null.
-            m_viewer.MainTitle.Font = (mainFont != null) ? mainFont : txtMainTitle.Font;
-            m_viewer.MainTitle.ForeColor = this.mainTitleColorBox.Color;
-            m_viewer.SubTitle.Text = txtSubTitle.Text;
+            m_viewSettings.MainTitle.Font = (mainFont != null) ? mainFont : txtMainTitle.Font;
+            m_viewSettings.MainTitle.Color = this.mainTitleColorBox.Color;
+            m_viewSettings.SubTitle.Text = txtSubTitle.Text;
             // Same fallback as the main title: the text box font stands in when no sub-title font
             // is held.
-            m_viewer.SubTitle.Font = (subFont != null) ? subFont : txtSubTitle.Font;
-            m_viewer.SubTitle.ForeColor = this.subTitleColorBox.Color;
-            m_viewer.MainTitle.Visible = this.chkMainTitleShow.Checked;
-            m_viewer.SubTitle.Visible = this.chkSubTitleShow.Checked;
+            m_viewSettings.SubTitle.Font = (subFont != null) ? subFont : txtSubTitle.Font;
+            m_viewSettings.SubTitle.Color = this.subTitleColorBox.Color;
+            m_viewSettings.MainTitle.Visible = this.chkMainTitleShow.Checked;
+            m_viewSettings.SubTitle.Visible = this.chkSubTitleShow.Checked;
             m_viewer.IsDrawAxes = this.chkDrawAxes.Checked;
-            m_viewer.BackgroundColor = this.colorboxBackground.Color;
+            m_viewSettings.BackgroundColor = this.colorboxBackground.Color;
             // Only the visibility of the legend time is applied here. The legend fonts are written
             // straight to the legend by their own buttons, so Cancel does not undo them.
             m_legend.ShowTime = this.chkLegendTimeShow.Checked;

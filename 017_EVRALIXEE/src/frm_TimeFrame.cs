@@ -754,13 +754,14 @@ namespace EVRALIX.EE
         {
 
             int size = 4;
+            // Where a column's inherited style holds no font (Mono), the header text is measured in the grid's font.
             foreach (DataGridViewColumn column in dgvFrames.Columns)
             {
                 if (column.Name == "ColShow")
                 {
                     SizeF text = TextRenderer.MeasureText(
             "Show",
-            column.HeaderCell.Style.Font ?? column.InheritedStyle.Font
+            column.HeaderCell.Style.Font ?? column.InheritedStyle.Font ?? dgvFrames.Font
             );
                     // The side of the header checkbox is the text height, or 18 when that is 16 or
                     // less. Example: "Show" at 36x20 gives side 20 and width 76.
@@ -780,7 +781,7 @@ namespace EVRALIX.EE
                     {
                         SizeF text = TextRenderer.MeasureText(
                 "Time Begin",
-                column.HeaderCell.Style.Font ?? column.InheritedStyle.Font
+                column.HeaderCell.Style.Font ?? column.InheritedStyle.Font ?? dgvFrames.Font
                 );
                         size = (text.Height > 16 ? (int)text.Height : 18) / 2;
                         // At least 90 wide. Otherwise the text width plus half the side.
@@ -790,7 +791,7 @@ namespace EVRALIX.EE
                     {
                         SizeF text = TextRenderer.MeasureText(
             "Time Begin",
-            column.HeaderCell.Style.Font ?? column.InheritedStyle.Font
+            column.HeaderCell.Style.Font ?? column.InheritedStyle.Font ?? dgvFrames.Font
             );
                         size = (text.Height > 16 ? (int)text.Height : 18) / 2;
                         column.Width = text.Width > 90 ? (int)text.Width + size : 90;
@@ -799,7 +800,7 @@ namespace EVRALIX.EE
                     {
                         SizeF text = TextRenderer.MeasureText(
             "Timing",
-            column.HeaderCell.Style.Font ?? column.InheritedStyle.Font
+            column.HeaderCell.Style.Font ?? column.InheritedStyle.Font ?? dgvFrames.Font
             );
                         size = (text.Height > 16 ? (int)text.Height : 18) / 2;
                         column.Width = text.Width > 50 ? (int)text.Width + size : 50;
@@ -808,7 +809,7 @@ namespace EVRALIX.EE
                     {
                         SizeF text = TextRenderer.MeasureText(
                         "ATM Parameters",
-                        column.HeaderCell.Style.Font ?? column.InheritedStyle.Font
+                        column.HeaderCell.Style.Font ?? column.InheritedStyle.Font ?? dgvFrames.Font
                         );
                         size = (text.Height > 16 ? (int)text.Height : 18) / 2;
                         column.Width = text.Width > 110 ? (int)text.Width + size : 110;
@@ -817,7 +818,7 @@ namespace EVRALIX.EE
                     {
                         SizeF text = TextRenderer.MeasureText(
                         "Model Time",
-                        column.HeaderCell.Style.Font ?? column.InheritedStyle.Font
+                        column.HeaderCell.Style.Font ?? column.InheritedStyle.Font ?? dgvFrames.Font
                         );
                         int ts = (text.Height > 16 ? (int)text.Height : 18);
                         size = ts / 2;

@@ -465,10 +465,10 @@ namespace EVRALIX.EFDC {
                 edges.Add(comm2);
                 d2.Comms.Add(comm2);
             };
-            // The state is rebuilt from scratch. The Comms lists on the subdomains are not cleared
-            // here, so they keep whatever they held before this call.
+            // The state is rebuilt from scratch, the Comms lists on the subdomains included.
             nedges=0;
             edges.Clear();
+            foreach(var node in nodes) { node.Comms.Clear(); }
             // Each unordered pair is visited once. All four relative directions are tested,
             // because d2 can lie on any side of d1.
             for(int d1Index=0;d1Index<nnodes-1;d1Index++) {
