@@ -95,7 +95,7 @@ namespace EVRALIX
 
             base.frm_PlotTimeSeries_Load(sender, e);
 
-            timeControl1.SetTimeArray(m_manager, m_manager.TimeArray, 0);
+            timeControl1.SetTimeArray(m_manager, m_manager.TimeArray, m_manager.TimeArray.Index);
 
             if (m_model != null)
                 timeControl1.BaseDate = m_model.Timing.DateBase;

@@ -165,10 +165,10 @@ namespace EVRALIX.EE
             if (obj is Cell && selectedLayer is not null)
             {
                 Cell selectedCell = (Cell)obj;
-                // Transport-function layers add rose plot and downstream projection. Time-series
+                // Velocity layers add rose plot and downstream projection. Time-series
                 // contours are offered for EE_Surface layers whether or not they are in that
                 // group.
-                if (selectedLayer.Group == Common.Enums.Group.Velocities)
+                if (selectedLayer.Parameter is EVRALIX.EFDC.Parameter.VelocityVector)
                 {
                     AddContextMenuItem("View Rose Plot", EditOptions.ViewRosePlot, selectedCell, pt);
                     AddContextMenuItem("DownStream Projection", EditOptions.DownStreamProjection, selectedCell, pt);
@@ -215,8 +215,8 @@ namespace EVRALIX.EE
             {
                 Cell selectedCell = (Cell)obj;
                 // Unlike the surface menu, velocity items need both a non-empty selection and the
-                // TransportFunctions group.
-                if (m_selection is not null && m_selection.Objects.Count > 0 && selectedLayer.Group == Common.Enums.Group.Velocities)
+                // layer of a velocity quantity.
+                if (m_selection is not null && m_selection.Objects.Count > 0 && selectedLayer.Parameter is EVRALIX.EFDC.Parameter.VelocityVector)
                 {
                     AddContextMenuItem("View Rose Plot", EditOptions.ViewRosePlot, selectedCell, pt);
                     AddContextMenuItem("DownStream Projection", EditOptions.DownStreamProjection, selectedCell, pt);

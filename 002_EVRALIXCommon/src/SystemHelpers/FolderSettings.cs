@@ -17,8 +17,9 @@ namespace EVRALIX.Common.SystemHelpers
 
         public int GetSize(string fileName)
         {
-            // Sizes are narrowed to int, so files of 2 GB or more give a wrong value here.
-            return FileSizes.ContainsKey(fileName) ? (int)FileSizes[fileName] : 0;
+            // Sizes are narrowed to int, so files of 2 GB or more give a wrong value here. A name not
+            // inventoried, or no name, gives 0.
+            return fileName != null && FileSizes.ContainsKey(fileName) ? (int)FileSizes[fileName] : 0;
         }
 
         public void Clear()
@@ -121,7 +122,7 @@ namespace EVRALIX.Common.SystemHelpers
                 CommonLib.CreateDirectory(defaultPath);
                 return defaultPath;
             }
-            string path = ModelFolder != null ? Path.Combine(ModelFolder, "#analysis\\") : string.Empty;
+            string path = ModelFolder != null ? Path.Combine(ModelFolder, "#analysis" + Path.DirectorySeparatorChar) : string.Empty;
             CommonLib.CreateDirectory(path);
             return path;
         }
@@ -158,7 +159,7 @@ namespace EVRALIX.Common.SystemHelpers
                 // saved elsewhere is picked up.
                 WorkingFolderByGroup[command] = CommonLib.GetSetting(command, defaultPath);
                 if (string.IsNullOrEmpty(WorkingFolderByGroup[command]) && ModelFolder != null)
-                    WorkingFolderByGroup[command] = Path.Combine(ModelFolder, "#analysis\\");
+                    WorkingFolderByGroup[command] = Path.Combine(ModelFolder, "#analysis" + Path.DirectorySeparatorChar);
                 return WorkingFolderByGroup[command];
             }
 
@@ -174,8 +175,8 @@ namespace EVRALIX.Common.SystemHelpers
             // Group 3 falls back to #animations rather than #analysis.
             if (grpID == 3)
                 // Animation folder is for plotting
-                return ModelFolder == null ? string.Empty : Path.Combine(ModelFolder, "#animations\\");
-            return ModelFolder == null ? string.Empty : Path.Combine(ModelFolder, "#analysis\\");
+                return ModelFolder == null ? string.Empty : Path.Combine(ModelFolder, "#animations" + Path.DirectorySeparatorChar);
+            return ModelFolder == null ? string.Empty : Path.Combine(ModelFolder, "#analysis" + Path.DirectorySeparatorChar);
         }
 
 
@@ -213,8 +214,8 @@ namespace EVRALIX.Common.SystemHelpers
 
             if (grpID == 3)
                 // Animation folder is for plotting
-                return ModelFolder == null ? string.Empty : Path.Combine(ModelFolder, "#animations\\");
-            return ModelFolder == null ? string.Empty : Path.Combine(ModelFolder, "#analysis\\");
+                return ModelFolder == null ? string.Empty : Path.Combine(ModelFolder, "#animations" + Path.DirectorySeparatorChar);
+            return ModelFolder == null ? string.Empty : Path.Combine(ModelFolder, "#analysis" + Path.DirectorySeparatorChar);
         }
 
 

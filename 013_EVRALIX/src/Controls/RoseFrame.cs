@@ -16,7 +16,7 @@ namespace EVRALIX.Controls
   //---------------------------------------------------------------------------
   /// <summary>
   /// A dockable graph frame showing a rose plot of either a wind series
-  /// (speed, direction) or a cell's velocity time-series (Velocity U/V).
+  /// (speed, direction) or a cell's velocity time-series (speed, direction).
   /// Plot settings and a separate rose plot window are available from the
   /// frame right-click menu.
   /// </summary>
@@ -35,6 +35,7 @@ namespace EVRALIX.Controls
     private float[]  m_speeds;
     private float[]  m_angles;
     private RoseType m_type;
+    private int      m_dirOpt;                   //RosePlot input direction option
 
     /// <summary>Raised when the user asks to remove this frame (via the context menu).</summary>
     public event EventHandler RemoveRequested;
@@ -172,11 +173,11 @@ namespace EVRALIX.Controls
         // branch, so it ends with no plot.
         if (m_obj is Cell cell && TryLoadVelocity(cell, out times, out speeds, out angles))
         {
-          Bind(times, speeds, angles, RoseType.Velocity);
+          Bind(times, speeds, angles, RoseType.Velocity, 0);
         }
         else if (m_obj is WindDataSeries series && TryLoadWind(series, out times, out speeds, out angles))
         {
-          Bind(times, speeds, angles, RoseType.Wind);
+          Bind(times, speeds, angles, RoseType.Wind, series.ISWDINT);
         }
         else
         {
@@ -221,7 +222,7 @@ namespace EVRALIX.Controls
     }
 
     //---------------------------------------------------------------------------
-    private void Bind(double[] times, float[] speeds, float[] angles, RoseType type)
+    private void Bind(double[] times, float[] speeds, float[] angles, RoseType type, int dirOpt)
     {
       // An empty time window clears the plot rather than binding zero samples.
       if (times.Length == 0)
@@ -233,9 +234,10 @@ namespace EVRALIX.Controls
       m_speeds = speeds;
       m_angles = angles;
       m_type   = type;
+      m_dirOpt = dirOpt;
       // The existing plot is reused, so options edited in the settings dialog survive a reload.
       if (m_plot == null) m_plot = new RosePlot { ShowBorder = true };
-      m_plot.BindData(m_id, times, m_model.JsonInputData.RunControl.Timing.BaseDate, speeds, angles, 0, type);
+      m_plot.BindData(m_id, times, m_model.JsonInputData.RunControl.Timing.BaseDate, speeds, angles, dirOpt, type);
     }
 
     //---------------------------------------------------------------------------
@@ -267,21 +269,21 @@ namespace EVRALIX.Controls
     }
 
     //---------------------------------------------------------------------------
-    /// <summary>Cell velocity: reconstructs the U/V time-series at the layer option.</summary>
+    /// <summary>Cell velocity: reconstructs the speed/direction time-series at the layer option.</summary>
     private bool TryLoadVelocity(Cell cell, out double[] times, out float[] speeds, out float[] angles)
     {
       times = null; speeds = null; angles = null;
-      double[] all = m_model.GetTimes(Parameters.VEL_U, false, -1);
+      double[] all = m_model.GetTimes(Parameters.VelMag, false, -1);
       if (all == null || all.Length == 0) return false;
 
       int begin = m_model.Results.FindTime(all, m_begin, m_tolerance);
       int end   = m_model.Results.FindTime(all, m_end, m_tolerance);
 
       List<Cell> cells = new List<Cell> { cell };
-      // end is passed by ref. The V extraction gets the end that the U extraction may have
+      // end is passed by ref. The direction extraction gets the end that the speed extraction may have
       // shortened, so both arrays cover the same range.
-      float[][][] uPlan = Extract(Parameters.VEL_U, cells, all, begin, ref end);
-      float[][][] vPlan = Extract(Parameters.VEL_V, cells, all, begin, ref end);
+      float[][][] uPlan = Extract(Parameters.VelMag, cells, all, begin, ref end);
+      float[][][] vPlan = Extract(Parameters.VelDir, cells, all, begin, ref end);
       if (uPlan == null || vPlan == null) return false;
 
       int n = Math.Max(0, end - begin);
@@ -410,7 +412,7 @@ namespace EVRALIX.Controls
       frmRose frm = new frmRose();
       // The arrays passed are from the last successful Bind. If Begin or End changed without a
       // Reload, the window still shows the old time range.
-      frm.BindData(m_id, m_times, m_model.JsonInputData.RunControl.Timing.BaseDate, m_speeds, m_angles, 0, m_type);
+      frm.BindData(m_id, m_times, m_model.JsonInputData.RunControl.Timing.BaseDate, m_speeds, m_angles, m_dirOpt, m_type);
       frm.Show(FindForm());
     }
 

@@ -350,6 +350,7 @@ namespace EVRALIX.Common.Graphics.Settings
             CommonLib.SetTempValue($"{prefix}TimeSkip", TimeSkip);
             CommonLib.SetTempValue($"{prefix}Bitrater", Bitrater);
             CommonLib.SetTempValue($"{prefix}CRF", CRF);
+            CommonLib.SetTempValue($"{prefix}IsMP4", IsMP4);
         }
 
         public override void ReadSetting(string id)
@@ -365,6 +366,7 @@ namespace EVRALIX.Common.Graphics.Settings
             TimeSkip = CommonLib.GetTempValueOrDefault($"{prefix}TimeSkip", TimeSkip);
             Bitrater = CommonLib.GetTempValueOrDefault($"{prefix}Bitrater", Bitrater);
             CRF = CommonLib.GetTempValueOrDefault($"{prefix}CRF", CRF);
+            IsMP4 = CommonLib.GetTempValueOrDefault($"{prefix}IsMP4", IsMP4);
         }
         #endregion
     }
