@@ -149,7 +149,7 @@ namespace EVRALIX.EE
 
             ChartAxis time_axis = null, vel_axis = null;
             double max_y = double.MinValue, min_y = double.MaxValue;
-            switch (layer.Parameter.Group)
+            switch (layer.Parameter is EVRALIX.EFDC.Parameter.VelocityVector ? Common.Enums.Group.Velocities : layer.Parameter.Group)
             {
                 case Common.Enums.Group.Velocities:
                     int opt = layer.LayerOption;
