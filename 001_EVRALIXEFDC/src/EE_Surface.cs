@@ -1969,10 +1969,10 @@ namespace EVRALIX.EFDC
             fo.WriteLine("AutoScaleView={0}", m_autoScaleView);
             fo.WriteLine("ShowContour={0}", m_showContour);
             fo.WriteLine("ZOffset={0}", ZOffset);
+            ContourRampSync.WriteIniFile(fo, m_colorramp);
             if (m_contour != null)
             {
                 ContourIniSerializer.WriteIniFile(fo, Section + "_Contour", m_contour, ContourStyle);
-                ContourRampSync.WriteIniFile(fo, m_colorramp);
             }
             if (m_colorbar != null)
             {
@@ -2032,6 +2032,7 @@ namespace EVRALIX.EFDC
 
             m_showContour = fi.ReadBoolean(Section, "ShowContour", false);
             ZOffset = fi.ReadFloat(Section, "ZOffset", 0);
+            m_colorramp = ContourRampSync.ReadIniFile(fi, Section, m_colorramp);
 
             // A stored contour section is read even when the contour is off, so its settings
             // survive a later switch on.

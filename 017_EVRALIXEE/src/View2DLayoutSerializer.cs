@@ -406,6 +406,12 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
             case LayerType.Tvc_Plane:
             case LayerType.Shapefile:
             case LayerType.Raster:
+            case LayerType.DEM_ArcGIS_Ascii:
+            case LayerType.DEM_Surfer_Ascii:
+            case LayerType.DEM_Surfer_6:
+            case LayerType.DEM_Surfer_7:
+            case LayerType.DEM_VerticalMapper:
+            case LayerType.DEM_TB2:
                 // the layer's data file may have been removed; skip rather than hard fail.
                 if (!File.Exists(lay.FileName)) break;
                 idx = Host.Layers.Count;
@@ -494,6 +500,15 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
                     {
                         lyr.ReadIniFile(fi, sectionLayer);
                     }
+                }
+                else
+                {
+                    // A label layer made in the view has no file: its labels are in its section.
+                    var ll = new LabelLayer(Host.Layers.Count + 1);
+                    ll.SetCoordSys(_layers.ModelCoordSys, false);
+                    ll.ReadIniFile(fi, sectionLayer);
+                    ll.OnViewExtent += _layers.ViewExtentHandler;
+                    Host.Layers.AddLayer(ll, false, true);
                 }
 
                 break;

@@ -144,7 +144,7 @@ namespace EVRALIX.EE
             layer.Bounds.SetLimX(m_model.Grid.Xmin, m_model.Grid.Xmax);
             layer.Bounds.SetLimY(m_model.Grid.Ymin, m_model.Grid.Ymax);
             layer.Name = name;
-            layer.Type = EVRALIX.Common.ViewLayers.LayerType.LABELS;
+            layer.Type = EVRALIX.Common.ViewLayers.LayerType.Labels;
             layer.OnViewExtent += this.Layer_ViewExtent;
             AddLayer(layer);
             this.layerControl1.SetLayerEditable(layer, true);
