@@ -830,6 +830,7 @@ namespace EVRALIX.Common.ViewLayers
 		public void ReadIniType(IniFile fi, string Section)
 		{
 			m_type = (LayerType)fi.ReadInteger(Section, "Type", (int)m_type);
+			m_fileName = fi.ReadString(Section, "FileName", m_fileName);
 			ReadIniFile(fi, Section);
 		}
 
@@ -852,6 +853,7 @@ namespace EVRALIX.Common.ViewLayers
 			// Each layer's section starts here: its header, then the Type that ReadIniType reads.
 			fo.WriteLine("[{0}]", Section);
 			fo.WriteLine("Type={0}", (int)m_type);
+			fo.WriteLine("FileName={0}", m_fileName);
 			fo.WriteLine("Name={0}", m_name);
 			fo.WriteLine("Visible={0}", m_visible);
 			fo.WriteLine("LegendOn={0}", m_legend);

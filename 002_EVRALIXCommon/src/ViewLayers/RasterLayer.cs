@@ -904,7 +904,7 @@ namespace EVRALIX.Common.ViewLayers
             m_type = (LayerType)fi.ReadInteger(Section, "Type", 0);// not type for TSG
             Name = fi.ReadString(Section, "Title", "");
             m_bmpfile = fi.ReadString(Section, "ImageFile", "");
-            m_fileName = fi.ReadString(Section, "WorldFile", "");
+            m_fileName = fi.ReadString(Section, "WorldFile", m_fileName);
             m_level = (float)fi.ReadDouble(Section, "Elevation", -10);
             string str = fi.ReadString(Section, "Transformation", "");
             string[] strs = str.Split(',');

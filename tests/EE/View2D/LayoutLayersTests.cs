@@ -104,5 +104,21 @@ namespace EVRALIX.Tests.EE
             Assert.That(ramp.MinValue, Is.EqualTo(2.5f));
             Assert.That(ramp.MaxValue, Is.EqualTo(3.5f));
         }
+
+        [Test]
+        public void ADemOpenedInTheViewComesBack()
+        {
+            string asc = Path.Combine(m_folder, "dem.asc");
+            File.WriteAllText(asc, "ncols 4\nnrows 3\nxllcorner 1000\nyllcorner 2000\ncellsize 100\nNODATA_value -9999\n30 31 32 33\n20 21 22 23\n10 11 12 13\n");
+            // Open Layer from File with the ArcGIS ASCII filter.
+            var viewer = (EVRALIX.Common.OpenGL.Viewer)typeof(frmView2D).GetField("m_viewer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_view);
+            Layer made = m_view.LayerManager.LoadLayerFromFile(viewer, LayerType.DEM_ArcGIS_Ascii, asc, null, null, false, true);
+
+            SaveAndLoad();
+
+            DemLayer back = m_view.LayerManager.Layers.OfType<DemLayer>().Single();
+            Assert.That(back, Is.Not.SameAs(made));
+            Assert.That(back.FileName, Is.EqualTo(asc));
+        }
     }
 }
