@@ -402,11 +402,11 @@ namespace EVRALIX.EE
 
                 atsD = new TimeSeriesData(m_model.JsonInputData.RunControl.Timing.BaseDate);
 
-                atsD.Scale = fval;
                 for (int n = 0; n < __pt.Count; n++)
                 {
                     atsD.AddPoint(__pt[n].X, __pt[n].Y);
                 }
+                atsD.Scale = fval;
                 RAvgs.Add(atsD);
             }
             IODiagnostic.Instance.SetText("Computing averages...");
@@ -713,11 +713,11 @@ namespace EVRALIX.EE
                     }
                     else
                     {
-                        ladata.Scale = lav;
                         for (int n = 0; n < tsD.Data.Count; n++)
                         {
                             ladata.AddPoint(tsD.Data[n].X, tsD.Data[n].Y);
                         }
+                        ladata.Scale = lav;
                         SeriesAVG.Add(ladata);
                     }
                 }

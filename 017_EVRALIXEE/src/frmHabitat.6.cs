@@ -213,8 +213,8 @@ namespace EVRALIX.EE
                                     m_times[j] = XVal[0][j];
                             }
 
-                            HabStart = m_times[0];
-                            HabEnd = m_times[m_times.Length - 1];
+                            HabStart = t0;
+                            HabEnd = t1;
                             DialogService.Show(string.Format("Loaded {0} time series points for {1} cells", HabCnt, LC));
                             FolderSettings.SetWorkingFolder(Path.GetDirectoryName(ofd.FileName));
                         }
@@ -397,6 +397,8 @@ namespace EVRALIX.EE
                                 tempHSC *= multi_HSC_results[i][j][k];
                             
                         }
+                        XVal[0][i] = m_times[j_ref];
+                        if (CellByCell) XVal[k][i] = m_times[j_ref];
                         // Cells with a zero habitat index add nothing to the area, volume or
                         // suitability totals.
                         if (HabIdx[k] != 0.0)
@@ -416,7 +418,6 @@ namespace EVRALIX.EE
                             // + 180) / 400 = 0.5.
                             SaveVal[i] += SaveHSC_allcell[k] * cellVolume;
                             
-                            XVal[0][i] = m_times[j_ref];
                             YVal[0][i] = SaveVal[i];
 
                             HabIdxTotal[i] += HabIdx[k];
@@ -424,7 +425,6 @@ namespace EVRALIX.EE
 
                             if (CellByCell)
                             {
-                                XVal[k][i] = m_times[j_ref];
                                 YVal[k][i] = SaveHSC_allcell[k];
                                 ZVal[k][i] = HabIdx[k];
                             }

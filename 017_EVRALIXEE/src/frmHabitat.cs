@@ -304,10 +304,8 @@ namespace EVRALIX.EE
 			txtCriteriaID.Text = m_hab.HabitatRun;
 			txtHabSC.Text = m_hab.HSCSettings;
 			txtHabCLS.Text = m_hab.HCLSettings;
-			// Only the lists for the active analysis mode are filled. A value of 0 fills the
-			// limits-tab averaging and follow-up lists; any other value fills the suitability
-			// follow-up list.
-			if (HMod.HabitatAnalysis == 0)
+			// Both tabs' lists are filled: the limits-tab averaging and follow-up lists and the
+			// suitability follow-up list.
 			{
 				cbxHabAvg.Items.Clear();
 				cbxHabAvg.Items.Add("Daily Average");
@@ -323,7 +321,6 @@ namespace EVRALIX.EE
 				cbxSecondary.Items.Add("Single Cell Time Series");
 				cbxSecondary.SelectedIndex = 0;
 			}
-			else
 			{
 				cbxHSCSecondary.Items.Clear();
 				cbxHSCSecondary.Items.Add("Nothing");

@@ -67,11 +67,11 @@ namespace EVRALIX.EE {
                 // Slots follow FolderIndex. Plots and spatial plots share #calib_plots, and data
                 // and spatial data share #calib_export. The array is sized from the enum, so any
                 // slot past index 4 stays null.
-                paths[0] = FolderEE.CheckFolder(m_model.WorkPath, "#calib_plots\\");  // plots report folder
-                paths[1] = FolderEE.CheckFolder(m_model.WorkPath, "#calib_export\\");   // data export folder
-                paths[2] = FolderEE.CheckFolder(m_model.WorkPath, "#calib_stats\\");  // reports export report folder
-                paths[3] = FolderEE.CheckFolder(m_model.WorkPath, "#calib_export\\");   // spatial data report folder
-                paths[4] = FolderEE.CheckFolder(m_model.WorkPath, "#calib_plots\\"); // spatial plots report folder
+                paths[0] = FolderEE.CheckFolder(m_model.WorkPath, "#calib_plots" + Path.DirectorySeparatorChar);  // plots report folder
+                paths[1] = FolderEE.CheckFolder(m_model.WorkPath, "#calib_export" + Path.DirectorySeparatorChar);   // data export folder
+                paths[2] = FolderEE.CheckFolder(m_model.WorkPath, "#calib_stats" + Path.DirectorySeparatorChar);  // reports export report folder
+                paths[3] = FolderEE.CheckFolder(m_model.WorkPath, "#calib_export" + Path.DirectorySeparatorChar);   // spatial data report folder
+                paths[4] = FolderEE.CheckFolder(m_model.WorkPath, "#calib_plots" + Path.DirectorySeparatorChar); // spatial plots report folder
 
                 // checkbox to enable autogen/calib specified plots: 28 plots
                 bool[] chk = new bool[28];

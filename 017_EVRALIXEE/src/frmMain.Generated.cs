@@ -452,6 +452,11 @@ namespace EVRALIX.EE
             }
         }
 
+        /// <summary>
+        /// Starts the run watcher for a run just launched from the Run window.
+        /// </summary>
+        internal void WatchRun() => timerAutoGen.Start();
+
         private void OnModelRunFinished(EFDC.Model model)
         {
             // RunFolder and isAutoGen are read and then cleared before anything else runs. A later

@@ -137,7 +137,7 @@ namespace EVRALIX
         {
             if (Groups == null || Groups.Count == 0) return;
             StoreLayout();
-            GroupIdx = Groups.Count - 1;
+            GroupIdx = Math.Min(GroupIdx + 1, Groups.Count - 1);
             PageChanged(OnPlotNextPage, e);
         }
 
@@ -145,7 +145,7 @@ namespace EVRALIX
         {
             if (Groups == null || Groups.Count == 0) return;
             StoreLayout();
-            GroupIdx = 0;
+            GroupIdx = Math.Max(GroupIdx - 1, 0);
             PageChanged(OnPlotPrevPage, e);
         }
 

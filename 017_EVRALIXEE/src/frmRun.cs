@@ -1099,6 +1099,8 @@ namespace EVRALIX.EE
                 }
          }
          m_model.RunFolder = path_model;
+         m_model.isRunLaunched = true;
+         (this.parent as frmMain)?.WatchRun();
       System.IO.Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
       this.Cursor = Cursors.Default;
 

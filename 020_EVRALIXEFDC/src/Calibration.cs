@@ -179,7 +179,7 @@ namespace EVRALIX.EFDC
         {
             foreach (string fileName in fileNames)
             {
-                int size = fileList.GetSize(fileName);
+                int size = fileName == null ? 0 : fileList.GetSize(fileName);
                 IODiagnostic.Instance.MoveForward(size > 0 ? size : 1);
             }
         }
@@ -246,7 +246,7 @@ namespace EVRALIX.EFDC
             {
                 if (stn.IsUsed && stn.Type == CaliType)
                 {
-                    fileList.Add(stn.FileData);
+                    if (stn.FileData != null) fileList.Add(stn.FileData);
                     if (CaliType == ComparisonType.HF)
                     {
                         OpenOutputHF(model, stn);

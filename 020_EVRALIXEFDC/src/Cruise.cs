@@ -559,6 +559,12 @@ namespace EVRALIX.EFDC
                 Yh = Yc;
                 return;
             }
+            if (Y1 == Y2)
+            {
+                Xh = Xc;
+                Yh = Y1;
+                return;
+            }
             double A = (Y2 - Y1) / (X2 - X1);
             double B = Y1 - A * X1;
             double A2 = -1 / A;
@@ -605,20 +611,20 @@ namespace EVRALIX.EFDC
 
                 List<Cell> cells = CellsIntersect(Xn1, Yn1, Xn, Yn);
                 if (cells == null) continue;
-                // Samples of both profiles are stacked, previous first, as interpolation input.
+                // Samples of both profiles are stacked, previous first, at their distances along the track, as interpolation input.
                 crTimes = new double[crData[i - 1].Z.Count + crData[i].Z.Count];
                 crZs = new double[crData[i - 1].Z.Count + crData[i].Z.Count];
                 crValues = new float[crData[i - 1].Z.Count + crData[i].Z.Count];
                 for (int j = 0; j < crData[i - 1].Z.Count; j++)
                 {
-                    crTimes[j] = Xn1;
+                    crTimes[j] = Xh;
                     crZs[j] = crData[i - 1].Z[j];
                     crValues[j] = (float)crData[i - 1].Data[j];
                 }
                 int n = crData[i - 1].Z.Count;
                 for (int j = 0; j < crData[i].Z.Count; j++)
                 {
-                    crTimes[n + j] = Xn;
+                    crTimes[n + j] = Xh + Math.Sqrt((Xn - Xn1) * (Xn - Xn1) + (Yn - Yn1) * (Yn - Yn1));
                     crZs[n + j] = crData[i].Z[j];
                     crValues[n + j] = (float)crData[i].Data[j];
                 }
@@ -654,8 +660,9 @@ namespace EVRALIX.EFDC
                     var currentCell = new List<Cell>();
                     currentCell.Add(cells[j]);
                     // The column starts at the bed elevation and rises by each layer's share of
-                    // the depth.
+                    // the depth at the profile's time.
                     var zData = cells[j].BELV;
+                    var depth = m_model.Results.GetWaterDepth(crData[i].Time, valInx, new[] { cells[j].ID - 1 })?[0] ?? cells[j].Depth;
                     crD.Z.Add(zData);
                     // A single sample is used directly. Otherwise the mean of the samples is
                     // passed to the interpolation.
@@ -674,7 +681,7 @@ namespace EVRALIX.EFDC
                         for (int k = 0; k < m_model.Grid.KC; k++)
                         {
                             var globalDzcByK = m_model.Grid.ControlData.GridVertical.GlobalDzc;
-                            zData += globalDzcByK[k] * cells[j].Depth;
+                            zData += globalDzcByK[k] * depth;
                             crD.Z.Add(zData);
                             Zh = crValues.Length == 1 ? crValues[0] :
                                  Interpolation2D.Interpolate_XYZ(crD.X, zData, crTimes, crZs, crValues, crValues.Average(), 3, 3);

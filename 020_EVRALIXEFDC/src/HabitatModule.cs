@@ -290,7 +290,8 @@ namespace EVRALIX.EFDC
                     string s = "";
                     string[] data;
                     int i = 0, j = 0;
-                    List<float> lstVal = new List<float>();
+                    // Values are kept by cell (ID - 1); a cell the file does not list keeps 1.
+                    float[] lstVal = Enumerable.Repeat(1f, m_model.Grid.LC).ToArray();
                     float val = 0f;
                     do
                     {
@@ -312,12 +313,12 @@ namespace EVRALIX.EFDC
                             if (cell != null)
                             {
                                 float.TryParse(data[2], out val);
-                                lstVal.Add(val);
+                                lstVal[cell.ID - 1] = val;
                             }
                         }
                     } while (!sr.EndOfStream && !string.IsNullOrEmpty(value));
 
-                    ChanelIdx = lstVal.ToArray();
+                    ChanelIdx = lstVal;
                 }
             }
             catch (Exception e)
@@ -743,12 +744,12 @@ namespace EVRALIX.EFDC
                     {
                         for (int i = 0; i < nCell; i++)
                         {
-                            // A null ChanelIdx, or a position past its end, counts as fully
-                            // suitable with a value of 1; ChanelIdx is matched by position i, in
-                            // the row order of the index file.
-                            if (ChanelIdx != null && i < ChanelIdx.Length)
+                            // A null ChanelIdx, or a cell past its end, counts as fully
+                            // suitable with a value of 1; ChanelIdx is indexed by grid cell.
+                            int c = cellIdx == null ? i : cellIdx[i];
+                            if (ChanelIdx != null && c < ChanelIdx.Length)
                             {
-                                x = ChanelIdx[i];
+                                x = ChanelIdx[c];
                                 if (!double.IsNaN(x))
                                 {
                                     // A NaN channel index leaves the suitability at 0.

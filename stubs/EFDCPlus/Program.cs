@@ -1,7 +1,9 @@
 // Stand-in for the EFDC+ solver that the main program's Run window (frmRun) starts. It is not a
 // solver: started in the model folder (or with the model folder as an argument), it writes the
 // run's logs in the folder's #output folder - the banner the program reads the solver's name and
-// version from, the run input it found and that no solution was computed - and ends.
+// version from, the run input it found and that no solution was computed - and ends. Like the
+// solver, it keeps the run flag file 0run in the model folder while it runs (the program's run
+// watcher, which looks every 5 s, takes the flag's going as the run's end); it runs for RunSeconds.
 using System;
 using System.IO;
 
@@ -10,6 +12,7 @@ namespace EFDCPlus
     internal static class Program
     {
         internal const string Version = "2026-12-14";
+        internal const int RunSeconds = 8;
 
         private static int Main(string[] args)
         {
@@ -23,6 +26,8 @@ namespace EFDCPlus
                     break;
                 }
 
+            string flag = Path.Combine(folder, "0run");
+            File.WriteAllText(flag, "");
             string output = Path.Combine(folder, "#output");
             Directory.CreateDirectory(output);
             string input = Path.Combine(folder, "efdcplus.jnp");
@@ -43,6 +48,8 @@ namespace EFDCPlus
             File.WriteAllLines(Path.Combine(output, "EFDCLOG.OUT"), lines);
             foreach (string line in lines)
                 Console.WriteLine(line);
+            System.Threading.Thread.Sleep(RunSeconds * 1000);
+            File.Delete(flag);
             return hasInput ? 0 : 1;
         }
     }

@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 namespace EVRALIX.Data.InputDataModels.Linkages
 {
     /// <summary>
-    /// Only X and Y are read from or written to JSON. I, J and Names are ignored by the serializer,
+    /// X, Y and Names are read from and written to JSON. I and J are ignored by the serializer,
     /// so they stay empty after loading until code fills them.
     /// </summary>
     public class Cells
@@ -21,7 +21,7 @@ namespace EVRALIX.Data.InputDataModels.Linkages
         [JsonIgnore]
         public List<int> J { get; set; } = new();
 
-        [JsonIgnore]
+        [JsonProperty("names")]
         public List<string> Names { get; set; } = new();
 
         /// <summary>
