@@ -489,15 +489,16 @@ namespace EVRALIX
         private void radioButton1_CheckedChanged(object sender, EventArgs e)
         {
             int tag = Utilities.ParseInt(((RadioButton)sender).Tag.ToString());
-            m_axis = new ChartAxis(m_chart, DockStyle.Left, true);
+            // The axis being left is saved from m_axis, which holds its edits.
+            if (((RadioButton)sender).Checked) m_axis = new ChartAxis(m_chart, DockStyle.Left, true);
             switch (tag)
             {
                 case 0:
                     if (((RadioButton)sender).Checked)
                     {
-                        Axis2Form(m_chart.LeftAxis);
                         m_axis.SetProperties(m_chart.LeftAxis, true, false, false);
                         m_axis.SetValues(m_chart.LeftAxis);
+                        Axis2Form(m_chart.LeftAxis);
                     }
                     else
                     {
@@ -507,9 +508,9 @@ namespace EVRALIX
                 case 1:
                     if (((RadioButton)sender).Checked)
                     {
-                        Axis2Form(m_chart.RightAxis);
                         m_axis.SetProperties(m_chart.RightAxis, true, false, false);
                         m_axis.SetValues(m_chart.RightAxis);
+                        Axis2Form(m_chart.RightAxis);
                     }
                     else
                     {
@@ -519,9 +520,9 @@ namespace EVRALIX
                 case 2:
                     if (((RadioButton)sender).Checked)
                     {
-                        Axis2Form(m_chart.BottomAxis);
                         m_axis.SetProperties(m_chart.BottomAxis, true, false, false);
                         m_axis.SetValues(m_chart.BottomAxis);
+                        Axis2Form(m_chart.BottomAxis);
                     }
                     else
                     {
@@ -531,9 +532,9 @@ namespace EVRALIX
                 case 3:
                     if (((RadioButton)sender).Checked)
                     {
-                        Axis2Form(m_chart.TopAxis);
                         m_axis.SetProperties(m_chart.TopAxis, true, false, false);
                         m_axis.SetValues(m_chart.TopAxis);
+                        Axis2Form(m_chart.TopAxis);
                     }
                     else
                     {
@@ -556,6 +557,13 @@ namespace EVRALIX
             m_chart_org.ShowGrid = chkshowgrd.Checked;
             m_chart_org.ShowBox = chkShowBox.Checked;
             m_chart_org.BoxLines = boxline.Pen;
+            // Axes left before OK were saved into the working copy; they are written first, then
+            // the checked one from the form.
+            foreach (var (org, work) in new[] { (m_chart_org.LeftAxis, m_chart.LeftAxis), (m_chart_org.RightAxis, m_chart.RightAxis), (m_chart_org.BottomAxis, m_chart.BottomAxis), (m_chart_org.TopAxis, m_chart.TopAxis) })
+            {
+                org.SetProperties(work, true, false, false);
+                org.SetValues(work);
+            }
             if (rdbLeftAxis.Checked)
             {
                 Form2Axis(m_chart_org.LeftAxis);
@@ -833,6 +841,9 @@ namespace EVRALIX
             Utilities.SetControlCenter(this, frm);
             if (frm.ShowDialog(this) == DialogResult.OK)
             {
+                // The form is reloaded from the axis below; the axis takes the form's Auto box
+                // first.
+                m_axis.AutoScale = chkAxisAuto.Checked;
                 m_axis.UnitSystem = (frm.OutputUnit != frm.InputUnit) ? UnitSystem.Display : UnitSystem.Std;
                 m_axis.DisplayUnits = frm.OutputUnit;
                 m_axis.ModelUnits = frm.InputUnit; ;

@@ -12,12 +12,14 @@ namespace EVRALIX
 {
     /// <summary>
     /// Edits titles on working copies and writes them back to the chart's own titles only when OK
-    /// is pressed. Legend edits act on the chart's legend at once, so Cancel does not undo them.
+    /// is pressed. The legend fonts chosen are also written only on OK; the legend check boxes act
+    /// on the chart's legend at once.
     /// </summary>
     public class frmChartViewSetting : frmBase
     {
         private ChartTitle m_maintitle, m_subtitle;
         Font m_maintfont, m_subtfont;
+        Font m_legfont, m_legheadfont;
         ChartTitle m_maintitle_org, m_subtitle_org;
         ChartLegend m_legend;
         ChartLegend m_legend_org;
@@ -255,6 +257,8 @@ namespace EVRALIX
             m_subtitle_org.SetProperties(m_subtitle, true, false);
             m_maintitle_org.Text = m_maintitle.Text;
             m_subtitle_org.Text = m_subtitle.Text;
+            if (m_legend != null && m_legfont != null) m_legend.Font = m_legfont;
+            if (m_legend != null && m_legheadfont != null) m_legend.SubTitle.Font = m_legheadfont;
         }
 
         private void btnLegendHeader_Click(object sender, EventArgs e)
@@ -262,12 +266,11 @@ namespace EVRALIX
             if (m_legend != null)
             {
                 FontDialog dlg = new FontDialog();
-                dlg.Font = m_legend.SubTitle.Font;
+                dlg.Font = m_legheadfont ?? m_legend.SubTitle.Font;
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                 {
-                    m_legend.SubTitle.Font = dlg.Font;
-                    // Legend font changes apply at once and are redrawn without waiting for OK.
-                    m_legend.Invalidate();
+                    // Legend fonts are kept for OK.
+                    m_legheadfont = dlg.Font;
                 }
             }
         }
@@ -277,11 +280,10 @@ namespace EVRALIX
             if (m_legend != null)
             {
                 FontDialog dlg = new FontDialog();
-                dlg.Font = m_legend.Font;
+                dlg.Font = m_legfont ?? m_legend.Font;
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                 {
-                    m_legend.Font = dlg.Font;
-                    m_legend.Invalidate();
+                    m_legfont = dlg.Font;
                 }
             }
         }

@@ -157,8 +157,7 @@ namespace EVRALIX
             if (frmOption.ShowDialog(this) == DialogResult.OK)
             {
                 // The title preview is always shown at 8 points, whatever size frmChartTitle
-                // stored. The full font is stored on m_axis.Title, and btnOK_Click writes
-                // txtAxisTitle.Font back to it.
+                // stored. The full font stays on m_axis.Title.
                 txtAxisTitle.Font = new Font(m_axis.Title.Font.Name, 8, m_axis.Title.Font.Style);
                 txtAxisTitle.Text = m_axis.Title.Text;
                 txtAxisTitle.ForeColor = m_axis.Title.Color;
@@ -180,7 +179,6 @@ namespace EVRALIX
             if (m_axis != null)
             {
                 m_axis.Title.Text = txtAxisTitle.Text;
-                m_axis.Title.Font = txtAxisTitle.Font;
                 m_axis.Visible = chkAxisVisible.Checked;
                 m_axis.AutoScale = chkAxisAuto.Checked;
                 m_axis.Reverse = chkAxisReverse.Checked;

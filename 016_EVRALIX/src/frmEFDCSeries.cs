@@ -51,6 +51,11 @@ namespace EVRALIX
         /// </summary>
         public List<EVRALIX.EE.EFDCSeries> m_series_org;
 
+        /// <summary>
+        /// the chart's axes as they were, put back on Cancel
+        /// </summary>
+        List<(ChartAxis axis, double min, double max, bool visible, bool titleVisible)> m_axes_org = new List<(ChartAxis, double, double, bool, bool)>();
+
         bool bloading = false;
        
         bool updateaxis = true;//Whether to update the associate axis while change the plotting property of serie
@@ -100,6 +105,10 @@ namespace EVRALIX
             }
             m_series_org = listseries;
             m_listseries = EVRALIX.EE.EFDCSeries.CopySeries(listseries);
+            var chart = listseries.FirstOrDefault(s => s.Parent != null)?.Parent;
+            if (chart != null)
+                foreach (ChartAxis ax in new[] { chart.LeftAxis, chart.RightAxis, chart.TopAxis, chart.BottomAxis })
+                    m_axes_org.Add((ax, ax.MinVal, ax.MaxVal, ax.Visible, ax.Title.Visible));
             // Counts visible series per axis. The autoscale code treats an axis with nSeries == 0
             // as empty and lets the next series set its range outright.
             foreach (EVRALIX.EE.EFDCSeries serie in m_listseries)
@@ -517,9 +526,15 @@ namespace EVRALIX
         /// <param name="e"></param>
         private void btnCancel_Click(object sender, EventArgs e)
         {
-
-          
-
+            // The axis side handlers work on the chart's own axes; their ranges and visibility
+            // are put back.
+            foreach (var a in m_axes_org)
+            {
+                a.axis.MinVal = a.min;
+                a.axis.MaxVal = a.max;
+                a.axis.Visible = a.visible;
+                a.axis.Title.Visible = a.titleVisible;
+            }
         }
         /// <summary>
         /// Move selected m_series in the list
@@ -1870,8 +1885,11 @@ namespace EVRALIX
                 DialogService.Show(msg);
        
                 serie.Title = title;
-                // The combined series is always appended at the end of the list.
-                m_listseries.Add(serie);
+                serie.UpdateMinMax();
+                // The combined series replaces the result series, or is appended when the result
+                // number is one past the end.
+                if (i3 <= m_listseries.Count) m_listseries[i3 - 1] = serie;
+                else m_listseries.Add(serie);
 
                 this.lbxSeries.DataSource = null;
                 this.lbxSeries.DataSource = m_listseries;

@@ -1079,9 +1079,9 @@ namespace EVRALIX
             // The intervals are carried over by what the change of units does to them.
             double oldFactor = IntervalFactor(m_axis.ModelUnits, m_axis.DisplayUnits);
 
-            // When input and output units are the same the system counts as Custom; any other pair
-            // counts as SI.
-            m_axis.UnitSystem = f.OutputUnit == f.InputUnit ? UnitSystem.Custom : UnitSystem.SI;
+            // Display units other than the model units are Custom (the display slot); the same
+            // pair counts as SI (the model slot).
+            m_axis.UnitSystem = f.OutputUnit != f.InputUnit ? UnitSystem.Custom : UnitSystem.SI;
             m_axis.DisplayUnits = f.OutputUnit;
             m_axis.ModelUnits = f.InputUnit;
 

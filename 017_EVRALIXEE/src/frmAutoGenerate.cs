@@ -29,6 +29,7 @@ namespace EVRALIX.EE
         public bool Reload;
 
         public bool[] ErrorFlags = new bool[28]; //Error Statistics information.
+        public string[] StatFormats = { "F3", "yyyy-MM-dd HH:mm" }; //Error Statistics value and date formats.
 
         public bool[] CalPlots = new bool[7];  // Cal type options
 
@@ -829,11 +830,11 @@ namespace EVRALIX.EE
         private void btnStats_Click(object sender, EventArgs e)
         {
             //Open frm that allows user to pick which flags.
-            string[] sFormat = { "F3", "yyyy-MM-dd HH:mm" };
-
-            frmErrorStatFlags frm = new frmErrorStatFlags(ErrorFlags, sFormat);
+            frmErrorStatFlags frm = new frmErrorStatFlags(ErrorFlags, StatFormats);
             Utilities.SetControlCenter(this, frm);
-            frm.ShowDialog();
+            // The value and date formats chosen are kept for the statistics reports.
+            if (frm.ShowDialog() == DialogResult.OK)
+                StatFormats = frm.GetFormats();
         }
 
         private void chkPlots_CheckedChanged(object sender, EventArgs e)

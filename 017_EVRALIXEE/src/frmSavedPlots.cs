@@ -77,10 +77,9 @@ namespace EVRALIX.EE
             // Must run before the form is shown: it fills section and keyword, which export
             // writes, and sets the window title.
             GetSections(Type, ref this.section, ref this.keyword);
-            // BindingList wraps the caller's list instead of copying it. Rows added through the
-            // count box therefore land in Plots too, until a shrink or an import swaps m_Plots for
-            // a new list.
-            this.m_Plots = new BindingList<SavedPlot>(this.SavedPlots);
+            // BindingList wraps a copy of the caller's list, so rows added through the count box
+            // reach the caller only through SavedPlots on OK.
+            this.m_Plots = new BindingList<SavedPlot>(this.SavedPlots.ToList());
             SetControls();            
             // Hooked here so SetChkColumn runs only once the form loads and the grid columns have
             // their sizes.
@@ -212,7 +211,7 @@ namespace EVRALIX.EE
                             plot.FileData = dlg.FileName;
                             // Pushes the chosen file back into the visible row, because the grid
                             // is not refreshed from the list here.
-                            dgvData.CurrentRow.SetValues(plot);
+                            m_Plots.ResetItem(e.RowIndex);
                         }
                     }
                 }
@@ -588,7 +587,7 @@ namespace EVRALIX.EE
                 cUseIdx = this.dgvData.Columns.IndexOf(useColumn);
             }
             DataGridViewColumn displayCol = this.dgvData.Columns[cUseIdx];
-            size = TextRenderer.MeasureText("Use", displayCol.HeaderCell.Style.Font ?? displayCol.InheritedStyle.Font);
+            size = TextRenderer.MeasureText("Use", displayCol.HeaderCell.Style.Font ?? displayCol.HeaderCell.InheritedStyle.Font);
             // Text 15 px high gives an 18 px box and an offset of 9. Taller text sets the box to
             // its height.
             checkBoxWidth = size.Height > 16 ? (int)size.Height : 18;
@@ -596,7 +595,7 @@ namespace EVRALIX.EE
 
             foreach (DataGridViewColumn col in this.dgvData.Columns)
             {
-                size = TextRenderer.MeasureText(col.HeaderText, col.HeaderCell.Style.Font ?? col.InheritedStyle.Font);
+                size = TextRenderer.MeasureText(col.HeaderText, col.HeaderCell.Style.Font ?? col.HeaderCell.InheritedStyle.Font);
                 cOffset = checkBoxWidth / 2;
                 if (size.Width > col.Width)
                 {

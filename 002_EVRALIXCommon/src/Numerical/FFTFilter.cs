@@ -121,8 +121,8 @@ namespace EVRALIX.Common.Numerical
             // The cutoff frequency is 1/(2*tpMax), in hertz when tpMax is in seconds.
             fnyqmax = 0.5d / tpMax;
 
-            // Removing the mean keeps the DC term out of the transform; the mean is not added
-            // back, so the result has zero mean.
+            // Removing the mean keeps the DC term out of the transform; it is added back to the
+            // low-pass part, whose mean it is.
             yav = zz.Average();
             zp = new double[nMax];
             // Interleaved real/imaginary buffer: 2*nMax entries hold every FFT length that
@@ -140,6 +140,7 @@ namespace EVRALIX.Common.Numerical
                     break;
                 default:
                     FFT_FILTLO(zp, ref ZPASS, nMax, NN, dt, fnyqmax, n);
+                    for (i = 0; i < NN; i++) ZPASS[i] += yav;
                     break;
             }
             return ZPASS;

@@ -114,7 +114,7 @@ namespace EVRALIX.Controls
 
         private void frmRoseSettings_Load(object sender, EventArgs e)
         {
-            var format = Common.SystemHelpers.StringConstants.FormatDate;
+            var format = Common.SystemHelpers.StringConstants.FormatDateTime;
 
             txtMainTitle.Text = m_parent.MainTitle.Text;
             mainFont = m_parent.MainTitle.Style.Font;

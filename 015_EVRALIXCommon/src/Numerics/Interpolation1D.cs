@@ -36,10 +36,10 @@ namespace EVRALIX.Common.Numerics
             {
                 if (bIncreasing)
                 {
-                    if (XVal <= XArray[1])
+                    if (XVal <= XArray[0])
                     {
                         iTmp = 1;
-                        return YArray[1];
+                        return YArray[0];
                     }
                     else if (XVal >= XArray[nPoints])
                     {
@@ -54,10 +54,10 @@ namespace EVRALIX.Common.Numerics
                         iTmp = 1;
                         return YArray[nPoints];
                     }
-                    else if (XVal >= XArray[1])
+                    else if (XVal >= XArray[0])
                     {
                         iTmp = nPoints;
-                        return YArray[1];
+                        return YArray[0];
                     }
                 }
             }

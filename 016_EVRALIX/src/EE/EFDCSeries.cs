@@ -217,14 +217,14 @@ namespace EVRALIX.EE
         }
 
         // for Pass 2
-        private void AddPoint(int i, Graphics g, ChartAxis xaxis, ChartAxis yaxis, ref List<PointF> pts)
+        private void AddPoint(DataPoint p, Graphics g, ChartAxis xaxis, ChartAxis yaxis, ref List<PointF> pts)
         {
             // Only a point with both X and Y equal to InvalidFlag, or a NaN coordinate, counts as
             // a gap; a gap ends the current run and draws it.
-            if (((Points[i].Y != InvalidFlag) || (Points[i].X != InvalidFlag)) && (!Double.IsNaN(Points[i].X) && !Double.IsNaN(Points[i].Y)))
+            if (((p.Y != InvalidFlag) || (p.X != InvalidFlag)) && (!Double.IsNaN(p.X) && !Double.IsNaN(p.Y)))
             {
-                double px = (Points[i].X);
-                double py = (Points[i].Y);
+                double px = (p.X);
+                double py = (p.Y);
                 pts.Add(m_parent.ScreenCoords(xaxis, yaxis, new DataPoint(px, py)));
             }
             else
@@ -519,9 +519,9 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// When Interval is nonzero, each gap wider than Interval turns its left point into an
-        /// (InvalidFlag, InvalidFlag) break marker; the last point is always dropped, e.g. X 0,1,5
-        /// with Interval 2 gives [P0, break].
+        /// When Interval (hours) is nonzero, each gap wider than Interval is followed by an
+        /// (InvalidFlag, InvalidFlag) break marker, e.g. X 0,1,5 (days) with Interval 48 gives
+        /// [P0, P1, break, P2].
         /// </summary>
         private List<DataPoint> CheckInterval()
         {
@@ -532,20 +532,18 @@ namespace EVRALIX.EE
                 int j = i + 1;
                 while (i < Points.Count - 1)
                 {
-                    // Rounding to 6 decimals keeps float noise in X steps from making equal steps
-                    // look wider than Interval.
-                    double Int = System.Math.Round((Points[j].X - Points[i].X), 6);
+                    // The step in hours, rounded to 3 decimals as the dialog's gap list shows it,
+                    // so float noise in X steps does not make equal steps look wider than Interval.
+                    double Int = System.Math.Round((Points[j].X - Points[i].X) * 24, 3);
+                    chkInterval.Add(Points[i]);
                     // A step equal to Interval still counts as continuous.
-                    if (Interval - Int >= 0)
-                    {
-                        chkInterval.Add(Points[i]);
-                    }
-                    else
+                    if (Interval - Int < 0)
                     {
                         chkInterval.Add(new DataPoint(InvalidFlag, InvalidFlag));
                     }
                     i += 1; j += 1;
                 }
+                if (Points.Count > 0) chkInterval.Add(Points[Points.Count - 1]);
                 return chkInterval;
             }
             else
@@ -733,7 +731,7 @@ namespace EVRALIX.EE
                                                     }
                                                 }
                                                 oldlimit = true;
-                                                AddPoint(l, g, xaxis, yaxis, ref pts);
+                                                AddPoint(chkIntPts[l], g, xaxis, yaxis, ref pts);
                                             }
                                             else if (chkIntPts.Count > 1)// limits y
                                             {
