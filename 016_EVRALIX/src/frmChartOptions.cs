@@ -498,7 +498,7 @@ namespace EVRALIX
                     {
                         m_axis.SetProperties(m_chart.LeftAxis, true, false, false);
                         m_axis.SetValues(m_chart.LeftAxis);
-                        Axis2Form(m_chart.LeftAxis);
+                        Axis2Form(m_axis);
                     }
                     else
                     {
@@ -510,7 +510,7 @@ namespace EVRALIX
                     {
                         m_axis.SetProperties(m_chart.RightAxis, true, false, false);
                         m_axis.SetValues(m_chart.RightAxis);
-                        Axis2Form(m_chart.RightAxis);
+                        Axis2Form(m_axis);
                     }
                     else
                     {
@@ -522,7 +522,7 @@ namespace EVRALIX
                     {
                         m_axis.SetProperties(m_chart.BottomAxis, true, false, false);
                         m_axis.SetValues(m_chart.BottomAxis);
-                        Axis2Form(m_chart.BottomAxis);
+                        Axis2Form(m_axis);
                     }
                     else
                     {
@@ -534,7 +534,7 @@ namespace EVRALIX
                     {
                         m_axis.SetProperties(m_chart.TopAxis, true, false, false);
                         m_axis.SetValues(m_chart.TopAxis);
-                        Axis2Form(m_chart.TopAxis);
+                        Axis2Form(m_axis);
                     }
                     else
                     {
