@@ -175,7 +175,7 @@ namespace EVRALIX.EE
             m_cell.Options.DiffuserPort.Location.Elevation = Parse.ParseFlt(txtElevation.Text, m_cell.Options.DiffuserPort.Location.Elevation);
             // Always 20, whatever the user entered.
             m_group.Options.VerticalPrintSavePoints = max_save_comments;
-            m_group.Options.ConstantFlow = Parse.ParseFlt(txtConstFlow.Text, m_group.Options.ConstantFlow);
+            StoreConstFlow();
 
             // Matched by description text: Manual maps to 0 and Automatic to 1. Any other text
             // keeps the previous option.
@@ -293,6 +293,18 @@ namespace EVRALIX.EE
 
             AssignFlow(m_cell);
             return true;
+        }
+
+        /// <summary>
+        /// Stores the flow box as the group's constant flow. A new flow typed in the box takes the
+        /// place of the shares Distribute Q gave the cells.
+        /// </summary>
+        private void StoreConstFlow()
+        {
+            float flow = Parse.ParseFlt(txtConstFlow.Text, m_group.Options.ConstantFlow);
+            if (flow != m_group.Options.ConstantFlow)
+                foreach (var c in m_group.Cells) c.Options.ConstantFlowPerCell = 0;
+            m_group.Options.ConstantFlow = flow;
         }
 
         /// <summary>
@@ -453,8 +465,6 @@ namespace EVRALIX.EE
           if (DialogResult.Yes == DialogService.Show(Constants.CurrentCellDeleteConfirmation, "Confirmation",
                 MessageBoxButtons.YesNo, MessageBoxIcon.Warning))
             {
-                UpdateCell();
-
                 // The shown cell is removed and the view falls back to the first remaining cell.
                 m_group.Cells.Remove(m_cell);
 
@@ -493,7 +503,6 @@ namespace EVRALIX.EE
         {
             if (DialogResult.Yes == DialogService.Show(Constants.AllCellsDeleteConfirmation, "Confirmation", MessageBoxButtons.YesNo, MessageBoxIcon.Warning))
             {
-                UpdateCell();
                 m_group.Cells.Clear();
 
                 ResetCellData(); 

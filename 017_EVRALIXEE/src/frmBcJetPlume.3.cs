@@ -284,10 +284,13 @@ namespace EVRALIX.EE
             EVRALIX.Common.Utilities.SetControlCenter(this.m_parent, ef);
             if (ef.ShowDialog(m_parent) == DialogResult.OK)
             {
+                // The shown cell is stored first, so a cell still being edited gets its share.
+                UpdateCell();
                 float totalFlow = ef.totalFlow;
                 // The box shows the total that was entered, not the share given to each cell.
                 m_group.DistributeConstFlows(totalFlow);
                 this.txtConstFlow.Text = totalFlow.ToString();
+                m_group.Options.ConstantFlow = totalFlow;
             }
         }
 
@@ -585,7 +588,7 @@ namespace EVRALIX.EE
             m_group.Options.DianosticsOption = cbxDiagnostics.SelectedIndex;
             // Always assign the 'Control Type' here no matter if content changed or selected index changed.
             m_group.Options.Type = this.cbxControlType.SelectedIndex;
-            m_group.Options.ConstantFlow = EVRALIX.Common.Parse.ParseFlt(this.txtConstFlow.Text, m_group.Options.ConstantFlow);
+            StoreConstFlow();
             m_group.Options.FlowSeriesId = 0;
 
             // Port geometry and flow come from the single set of text boxes and are written to

@@ -1213,7 +1213,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
                 break;
         }
 
-        return k;
+        return k + 1;
     }
 
     public double GetMaxDXDY()

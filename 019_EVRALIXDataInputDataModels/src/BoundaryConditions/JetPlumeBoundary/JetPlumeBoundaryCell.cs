@@ -62,9 +62,9 @@ namespace EVRALIX.Data.InputDataModels.BoundaryConditions.JetPlumeBoundary
         public JetPlumeCellLocation Withdrawal { get; set; } = new JetPlumeCellLocation();
 
         /// <summary>
-        /// Not used
+        /// The cell's share of the group's flow given by Distribute Q (0: the group's constant flow)
         /// </summary>
-        [JsonIgnore]
+        [JsonProperty("constant_flow", Order = 6, DefaultValueHandling = DefaultValueHandling.Ignore)]
         public float ConstantFlowPerCell { get; set; }
 
         /// <summary>

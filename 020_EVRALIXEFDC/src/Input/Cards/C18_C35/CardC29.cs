@@ -74,6 +74,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
 
                                 // QQJP is the constant flow, in m^3/s according to the header.
                                 BcCell.Group.Options.ConstantFlow = Common.Parse.ParseFltSafe(linearr[1], BcCell.Group.Options.ConstantFlow);
+                                BcCell.Options.ConstantFlowPerCell = BcCell.Group.Options.ConstantFlow;
                                 BcCell.Group.Options.FlowSeriesId = Common.Parse.ParseInt(linearr[2], BcCell.Group.Options.FlowSeriesId);
                                 BcCell.Group.Options.WRSeriesId = Common.Parse.ParseInt(linearr[3], BcCell.Group.Options.WRSeriesId);
 
@@ -163,8 +164,8 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                 foreach (var c in bc.Cells)
                 {
                     w.Write(MasterWrite.formatIndent + intFmt, c.ID);       // ID
-                    // QQJP is written fixed-point in a 7-character field.
-                    w.Write(" {0,7:F}", bc.Options.ConstantFlow); // QQJP
+                    // QQJP is written fixed-point in a 7-character field: the cell's share, or the group's flow.
+                    w.Write(" {0,7:F}", c.Options.ConstantFlowPerCell != 0 ? c.Options.ConstantFlowPerCell : bc.Options.ConstantFlow); // QQJP
                     w.Write(intFmt, bc.Options.FlowSeriesId);         // NQSERJP
                     // NQWRSERJP uses a 9-character field so it lines up under its longer header
                     // title.
