@@ -24,6 +24,10 @@ namespace EVRALIX.EE
 			{
 				if (DialogService.Show("Are you sure you want to delete '" + TmpEntities[idx].Name + "'?", EE_Config.ApplicationName(), MessageBoxButtons.OKCancel, MessageBoxIcon.Question).Equals(DialogResult.OK))
 				{
+					// The last group hands the selection to the one before it first, so the
+					// editor leaves the deleted group and the combo's position stays in the list.
+					if (idx > 0 && idx == TmpEntities.Count - 1)
+						cbxAlgae.SelectedIndex = idx - 1;
 					TmpEntities.RemoveAt(idx);
 
 					if (this.m_zoo != null && (m_zoo.Classes != null))
@@ -255,11 +259,16 @@ namespace EVRALIX.EE
 			{
 				// A copy takes every setting of the current group, including its zone arrays,
 				// instead of preset defaults.
+				// The boxes are stored first, so the copy takes the values being typed.
+				GetControls();
 				cls = this.m_grp.DeepClone();
 				cls.Name = "Copy of " + m_grp.Name;
 			}
 
-			cls.ID = index.ToString();
+			// After a removal the position's number may still be another group's ID.
+			int id = index;
+			while (TmpEntities.ContainsId(id.ToString())) id++;
+			cls.ID = id.ToString();
 			TmpEntities.Add(cls);
 			txtAlgaeCount.Text = index.ToString();
 
