@@ -444,15 +444,33 @@ namespace EVRALIX
         }
 
         /// <summary>
-        /// Contour levels spread over the colour range, on the profile's cells. The rectangle is
-        /// the extent the levels are for; the cells give the contour its place.
+        /// Contour levels spread over the colour range, on the section's boxes. The rectangle is
+        /// the extent the levels are for. The quads join the centres of box j and j + 1 of a
+        /// column with the same boxes of the next column, each corner carrying its box's value; a
+        /// column of one box joins its box's bottom and top.
         /// </summary>
         public void BuildContour(RectangleD rect)
         {
-            List<Cell> cells = CellProfiles.Where(c => c.cell != null).Select(c => c.cell).ToList();
-            if (cells.Count == 0)
+            var cols = CellProfiles.Where(c => c.visible && c.cell != null && c.data != null && c.Boxs.Count > 0).ToList();
+            var quads = new List<ContourCell>();
+            for (int c = 0; c + 1 < cols.Count; c++)
+            {
+                CellProfile a = cols[c], b = cols[c + 1];
+                int n = Math.Min(Math.Min(a.Boxs.Count, a.data.Length), Math.Min(b.Boxs.Count, b.data.Length));
+                for (int j = 0; j < Math.Max(n - 1, 1) && n > 0; j++)
+                {
+                    int k = Math.Min(j + 1, n - 1);
+                    double Y(RectangleD r, int side) => n > 1 ? r.Top + r.Height / 2 : r.Top + side * r.Height;
+                    float X(RectangleD r) => (float)(r.Left + r.Width / 2);
+                    quads.Add(new ContourCell(
+                        new OpenTK.Mathematics.Vector4(X(a.Boxs[j]), X(b.Boxs[j]), X(b.Boxs[k]), X(a.Boxs[k])),
+                        new OpenTK.Mathematics.Vector4((float)Y(a.Boxs[j], 0), (float)Y(b.Boxs[j], 0), (float)Y(b.Boxs[k], 1), (float)Y(a.Boxs[k], 1)),
+                        new OpenTK.Mathematics.Vector4(a.data[j], b.data[j], b.data[k], a.data[k]), true, false));
+                }
+            }
+            if (quads.Count == 0)
                 return;
-            Contour = new EE_Contour(ContourCells.FromCells(cells), true);
+            Contour = new EE_Contour(quads, true);
             Contour.UpdateCruiseLevels((float)m_vmin, (float)m_vmax);
         }
 

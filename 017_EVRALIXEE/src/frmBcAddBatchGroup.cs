@@ -48,9 +48,10 @@ namespace EVRALIX.EE
             // When opened from any other menu item, the type is fixed by that item and the user
             // cannot change it.
             cbxBoundaryType.Enabled = selectedItem == MainMenuItems.None || selectedItem == MainMenuItems.Boundaries || selectedItem == MainMenuItems.LevelBC;
-            // The shown list comes from the BoundaryType descriptions, so combo positions follow
-            // that enum's order.
-            cbxBoundaryType.DataSource = Utilities.GetDescriptionOfType(typeof(BoundaryType)).ToList();
+            // The shown list holds the kinds btnOK_Click makes, at the positions it switches on
+            // (0 flow, 1 structure, 2 open (the type of value 3), 3 withdrawal/return, 4 jet/plume).
+            cbxBoundaryType.DataSource = new[] { BoundaryType.Flow, BoundaryType.Struct, BoundaryType.South, BoundaryType.WR, BoundaryType.JetPlume }
+                .Select(t => t.GetDescription()).ToList();
             SetBoundaryType(selectedItem);
         }
 

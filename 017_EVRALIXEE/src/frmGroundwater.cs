@@ -146,6 +146,7 @@ namespace EVRALIX.EE
             EVRALIX.Data.InputDataModels.BoundaryConditions.TwoDBoundaries twoDBoundaries = m_model.JsonInputData.boundary_conditions.TwoDBoundaries;
 
             twoDBoundaries.Groundwater.Option = cbxOptions.SelectedIndex;
+            twoDBoundaries.TimeVaryingFields.Groundwater = cbxFldSeepage.SelectedIndex;
 
             if (twoDBoundaries.Groundwater.Option > 1)
             {
@@ -386,6 +387,8 @@ namespace EVRALIX.EE
             var Fld = m_model.Seepage ?? new EfdcField(m_model, field_type, tvf.Groundwater, "");
 
             Fld.Type = field_type;
+            // The field takes the combo's choice, which reaches the JSON input only on OK.
+            Fld.FileFlag = cbxFldSeepage.SelectedIndex;
 
             var frm = new frmDataField(this, m_model, Fld, field_type);
 

@@ -145,8 +145,17 @@ namespace EVRALIX.EE
             dgvData.AutoGenerateColumns = false;
             dgvData.TopLeftHeaderCell.Value = "No.";
             // The grid edits the model's own list, so cell edits change the model while they are
-            // made.
+            // made; closing other than by OK puts back copies of the periods as they were.
             m_bs.DataSource = m_model.JsonInputData.Linkages.Explorer.HighFrequency.Domain.Periods;
+            var periods = m_model.JsonInputData.Linkages.Explorer.HighFrequency.Domain.Periods;
+            var backup = periods.Select(p => p with { }).ToList();
+            FormClosed += (s, e) =>
+            {
+                if (DialogResult == DialogResult.OK) return;
+                periods.Clear();
+                periods.AddRange(backup);
+                m_model.JsonInputData.Linkages.Explorer.HighFrequency.Domain.Periods = periods;
+            };
             dgvData.DataSource = m_bs;
             // Adds the placeholder row that UpdateRowCount and the row index checks must allow
             // for.
@@ -164,6 +173,7 @@ namespace EVRALIX.EE
         {
             AddControls();
             InitializeTimesFromJDate();
+            UpdateRowCount();
         }
 
         /// <summary>
@@ -354,8 +364,11 @@ namespace EVRALIX.EE
 
             var obj = new EVRALIX.Data.InputDataModels.Linkages.HighFreqPeriod();
 
-            obj = m_model.JsonInputData.Linkages.Explorer.HighFrequency.Domain.Periods[r];
+            obj = m_model.JsonInputData.Linkages.Explorer.HighFrequency.Domain.Periods[r] with { };
             m_model.JsonInputData.Linkages.Explorer.HighFrequency.Domain.Periods.Insert(r++, obj);
+            // List<T> sends no change notices, so the grid and the count are refreshed by hand.
+            m_bs.ResetBindings(false);
+            UpdateRowCount();
         }
 
         /// <summary>
@@ -371,6 +384,7 @@ namespace EVRALIX.EE
             dgvData.DataSource = null;
             dgvData.DataSource = m_bs;
             dgvData.RefreshEdit();
+            UpdateRowCount();
         }
 
         /// <summary>

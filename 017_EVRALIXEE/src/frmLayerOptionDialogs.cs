@@ -64,9 +64,14 @@ namespace EVRALIX.EE
         }
     }
 
-    /// <summary>A ship's track settings.</summary>
+    /// <summary>A ship's particulars (ShipInfoData) and its track's settings, the track's times taken from its points.</summary>
     public class frmShipTrack : frmFieldEditor
     {
-        public frmShipTrack(ShipInfo ship) : base("Ship Track", null, null) => AddFields("Ship", ship, false);
+        public frmShipTrack(ShipInfo ship) : base("Ship Track", null, null)
+        {
+            ship.GetShipTime();
+            AddFields("Ship", ship.ShipInfoData, false);
+            AddFields("Track", ship, false);
+        }
     }
 }

@@ -416,6 +416,16 @@ namespace EVRALIX.EE
             }
         }
 
+        /// <summary>
+        /// A new map, every station's scale at 1 as the map files' readers start them.
+        /// </summary>
+        private EVRALIX.EFDC.EFDC_Weight NewMap(int stnCnt, IEnumerable<DataSeries> series)
+        {
+            var map = new EVRALIX.EFDC.EFDC_Weight(m_model.Grid, m_model.Timing, stnCnt, series);
+            for (int i = 0; i < stnCnt; i++) map.WScales[i, 0] = 1.0f;
+            return map;
+        }
+
         private void frm_MapWeighting_Load(object sender, EventArgs e)
         {
             float power = 2;
@@ -450,7 +460,7 @@ namespace EVRALIX.EE
                 // A weight object is created only when there is more than one series. With one
                 // series m_Map stays null and the block grid is left empty.
                 if (m_model.WindModule.WindMap == null && m_model.WindModule.NWSER > 1)
-                    m_model.WindModule.WindMap = new EVRALIX.EFDC.EFDC_Weight(m_model.Grid, m_model.Timing, m_model.WindModule.NWSER, m_model.WindModule.WSER);
+                    m_model.WindModule.WindMap = NewMap(m_model.WindModule.NWSER, m_model.WindModule.WSER);
 
                 if (m_model.WindModule.WindMap != null)
                     m_Map = new MapWeighting(m_model.WindModule.WindMap.StationCount, m_model.WindModule.WindMap.TimeCount, m_model.WindModule.WindMap.Times, m_model.WindModule.WindMap.WScales);
@@ -459,7 +469,7 @@ namespace EVRALIX.EE
             {
                 m_series = m_model.AtmModule.ASER;
                 if (m_model.AtmModule.NASER > 1 && m_model.AtmModule.AtmMap == null)
-                    m_model.AtmModule.AtmMap = new EVRALIX.EFDC.EFDC_Weight(m_model.Grid, m_model.Timing, m_model.AtmModule.NASER, m_model.AtmModule.ASER);
+                    m_model.AtmModule.AtmMap = NewMap(m_model.AtmModule.NASER, m_model.AtmModule.ASER);
 
                 if (m_model.AtmModule.AtmMap != null)
                     m_Map = new MapWeighting(m_model.AtmModule.AtmMap.StationCount, m_model.AtmModule.AtmMap.TimeCount, m_model.AtmModule.AtmMap.Times, m_model.AtmModule.AtmMap.WScales);
@@ -468,7 +478,7 @@ namespace EVRALIX.EE
             {
                 m_series = m_model.IceModule.ISER;
                 if (m_model.TempModule.ControlData.Ice.NumberOfTimeSeries > 1 && m_model.IceModule.IceMap == null)
-                    m_model.IceModule.IceMap = new EVRALIX.EFDC.EFDC_Weight(m_model.Grid, m_model.Timing, m_model.TempModule.ControlData.Ice.NumberOfTimeSeries, m_model.IceModule.ISER);
+                    m_model.IceModule.IceMap = NewMap(m_model.TempModule.ControlData.Ice.NumberOfTimeSeries, m_model.IceModule.ISER);
 
                 if (m_model.IceModule.IceMap != null)
                     m_Map = new MapWeighting(m_model.IceModule.IceMap.StationCount, m_model.IceModule.IceMap.TimeCount, m_model.IceModule.IceMap.Times, m_model.IceModule.IceMap.WScales);
@@ -535,6 +545,8 @@ namespace EVRALIX.EE
             float power = 2;
             float.TryParse(txtPower.Text, out power);
 
+            // The stations as typed are used, not only after OK.
+            BindGrid2Station(m_series);
             BindGrid2Map();
 
             if (type == 1)

@@ -35,11 +35,14 @@ namespace EVRALIX.EE
             bool useOnline = selectedSource != ShipDatabaseSource;
             bool useDatabase = selectedSource != OnlineSource;
             var selectedShips = SelectedShips(lstShips);
-            IMongoCollection<BsonDocument> shipCollection = OpenShipCollection();
+            bool shipDatabaseReachable = true;
+            IMongoCollection<BsonDocument> shipCollection = null;
+            // Opening the collection can fail already, which is the database not being reached.
+            try { shipCollection = OpenShipCollection(); }
+            catch (Exception ex) { SentrySdk.CaptureException(ex); shipDatabaseReachable = false; }
             // The client exists only for online reads, which all sit behind useOnline, and the
             // finally block disposes it.
             HttpClient http = useOnline ? CreateHttpClient() : null;
-            bool shipDatabaseReachable = true;
             int vesselFinderSkips = 0;
             int vesselTrackerSkips = 0;
             int storedUpdated = 0;                                      // database records that gained missing values
@@ -91,7 +94,7 @@ namespace EVRALIX.EE
 
                     // 1. The EEMS Ship Database record.
                     BsonDocument storedDocument = null;
-                    // After the first failed lookup the database is not queried again in this run.
+                    // After a failed open or lookup the database is not queried again in this run.
                     // With the database as the only source nothing is left to read, so the loop
                     // ends.
                     if (shipDatabaseReachable)
@@ -99,6 +102,7 @@ namespace EVRALIX.EE
                         try { storedDocument = await FindStoredShipAsync(shipCollection, data); }
                         catch (Exception ex) { SentrySdk.CaptureException(ex); shipDatabaseReachable = false; if (!useOnline) break; }
                     }
+                    else if (!useOnline) break;
                     var stored = storedDocument is null ? null : ShipParticulars.ReadRecord(storedDocument);
                     // A record whose identity conflicts with the ship is neither used for filling,
                     // nor compared, nor updated below.

@@ -4,9 +4,10 @@ using EVRALIX.EFDC;
 namespace EVRALIX.EE
 {
     /// <summary>
-    /// The advanced GOTM options, as the vertical turbulence dialog opens them: the background
-    /// viscosities, the minimum surface roughness and a bottom roughness for every cell, handed back
-    /// in Bot_Roughness (null unless it was changed) for the dialog to apply on its own OK.
+    /// The advanced GOTM options, as the vertical turbulence dialog opens them: the minimum surface
+    /// roughness (the GOTM file holds no background viscosities, so none are offered) and a bottom
+    /// roughness for every cell, handed back in Bot_Roughness (null unless it was changed) for the
+    /// dialog to apply on its own OK.
     /// </summary>
     public class frmVerticalTurbulence_GOTM_Advanced : frmFieldEditor
     {
@@ -22,7 +23,7 @@ namespace EVRALIX.EE
         {
             var cells = model.Grid.Cells;
             m_roughness = BottomRoughness = cells.Count > 0 ? cells.Average(c => c.Rough) : 0.0f;
-            AddFields("GOTM", hyd.GOTM, false, "const_num", "const_nuh", "minimum_surface_roughness");
+            AddFields("GOTM", hyd.GOTM, false, "minimum_surface_roughness");
             AddFields("Bottom", this, false, nameof(BottomRoughness));
         }
 

@@ -33,7 +33,7 @@ namespace EVRALIX.Visualization.Contouring
         /// Each curve is a header line, then one "x y level" line per point, then a "*" line.
         /// Levels are written as internal Z, without LevelToDisplay. Returns false without touching
         /// the file when lines are hidden or there are no levels. Otherwise the file is created or
-        /// overwritten.
+        /// overwritten, and the result tells whether a curve was written.
         /// </summary>
         public bool ExportContourLines(string fileName, string projectionWkt)
         {
@@ -64,7 +64,7 @@ namespace EVRALIX.Visualization.Contouring
                         }
                     }
                 }
-                write = true;
+                write = crvNum > 0;
             }
             return write;
         }
