@@ -1,0 +1,312 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Data.InputDataModels.Linkages;
+using EVRALIX.Data.InputDataModels.Phytoplankton;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using EVRALIX.EFDC.BoundaryConditions;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE
+{
+    // Editors of the model-control tree as the user works them: jet/plume cells and their flow,
+    // algae groups, the groundwater seepage field, wind weighting, new multiple boundary groups,
+    // the advanced GOTM options and the high-frequency snapshot periods.
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class EditorJobsTests
+    {
+        class Answer : IDialogService
+        {
+            public readonly List<string> Shown = new List<string>();
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null)
+            {
+                Shown.Add(text);
+                return buttons == MsgButtons.YesNo ? MsgResult.Yes : MsgResult.Ok;
+            }
+        }
+
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        string folder;
+        IDialogService saved;
+        Answer answer;
+
+        [SetUp]
+        public void Begin()
+        {
+            folder = Path.Combine(Path.GetTempPath(), "ee-jobs-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            saved = DialogService.Impl;
+            DialogService.Impl = answer = new Answer();
+        }
+
+        [TearDown]
+        public void End()
+        {
+            DialogService.Impl = saved;
+            Directory.Delete(folder, true);
+        }
+
+        Model SavedAndReopened(Model model)
+        {
+            model.WorkPath = folder;
+            model.SaveASCII(folder, null, null);
+            var loaded = new Model(DateTime.Today) { WorkPath = folder };
+            loaded.SetEFDC_Type();
+            loaded.LoadASCII(folder, null, null, true);
+            return loaded;
+        }
+
+        static void Click(Form frm, string handler) =>
+            frm.GetType().GetMethod(handler, Any).Invoke(frm, new object[] { frm, EventArgs.Empty });
+
+        static T Ctl<T>(Form frm, string name) where T : Control => (T)frm.Controls.Find(name, true)[0];
+
+        // Works the first visible form of that type as it comes up (in its own modal loop).
+        static void WhenUp(string type, Action<Form> act)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == type && x.Visible);
+                if (f == null) return;
+                timer.Stop(); timer.Dispose(); act(f);
+            };
+            timer.Start();
+        }
+
+        static JetPlumeBcGroup JetGroup(Model model, params Cell[] cells)
+        {
+            using (var frm = new frmBcAddGroup(model, cells, null, BoundaryType.JetPlume))
+            {
+                frm.CreateControl();
+                Ctl<ComboBox>(frm, "cbxBoundaryType").SelectedIndex = (int)BoundaryType.JetPlume - 1;
+                Click(frm, "btnOK_Click");
+            }
+            return model.BoundaryConditionRepository.BcGroupJet.Last();
+        }
+
+        // Three jet/plume cells 2, 3 and 4 m deep, the third still in the boxes: Distribute Q of 9
+        // gives them 2, 3 and 4, which C29 holds and the reopened model has.
+        [Test]
+        public void DistributeQSharesTheTotalByDepthAndTheSharesAreSaved()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            Cell[] row = model.Grid.Cells.Where(c => c.Row == 4).OrderBy(c => c.Col).ToArray();
+            for (int i = 0; i < 3; i++) row[i].Depth = 2 + i;
+            JetPlumeBcGroup group = JetGroup(model, row[0], row[1]);
+            using (var frm = new frmBcJetPlume(null, model, group, group.Cells[0]))
+            {
+                frm.CreateControl();
+                Click(frm, "btnCellAdd_Click");
+                Ctl<TextBox>(frm, "txtDN_Col").Text = row[2].Col.ToString();
+                Ctl<TextBox>(frm, "txtDN_Row").Text = "4";
+                WhenUp("frmEnterVal", f =>
+                {
+                    ((NumericUpDown)f.GetType().GetField("nudValue", Any).GetValue(f)).Value = 9;
+                    ((Button)f.AcceptButton).PerformClick();
+                });
+                Click(frm, "btnDistrQ_Click");
+                Click(frm, "btnOK_Click");
+            }
+
+            var back = SavedAndReopened(model).BoundaryConditionRepository.BcGroupJet.Single();
+            Assert.That(back.Cells.Select(c => c.Options.ConstantFlowPerCell), Is.EqualTo(new[] { 2f, 3f, 4f }));
+            var lines = File.ReadAllLines(Path.Combine(folder, "efdc.inp")).ToList();
+            int c29 = lines.FindIndex(l => l.StartsWith("C29      ID"));
+            Assert.That(lines.Skip(c29 + 1).Take(3).Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1]),
+                Is.EqualTo(new[] { "2.00", "3.00", "4.00" }));
+        }
+
+        // A fourth cell added (its boxes cleared) and removed again: the group keeps its flow.
+        [Test]
+        public void RemovingANewCellKeepsTheGroupsFlow()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            JetPlumeBcGroup group = JetGroup(model, model.Grid.Cell(5, 4));
+            group.Options.ConstantFlow = 9;
+            using (var frm = new frmBcJetPlume(null, model, group, group.Cells[0]))
+            {
+                frm.CreateControl();
+                Click(frm, "btnCellAdd_Click");
+                Click(frm, "btnCellRemove_Click");
+                Click(frm, "btnOK_Click");
+            }
+            Assert.That((group.Cells.Count, group.Options.ConstantFlow), Is.EqualTo((1, 9f)));
+        }
+
+        // The outlet's layer (KQJP) is 1-based: 3 layers over 3 m from -5, an outlet at -3.5 is in layer 2.
+        [Test]
+        public void TheOutletsLayerIsCountedFromOne()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.Grid.SetUniformDZC(3);
+            Cell cell = model.Grid.Cell(5, 4);
+            cell.BELV = -5; cell.Depth = 3; cell.KL = 1;
+            cell.SetSGZ(3);
+            Assert.That(model.Grid.GetWCLayer(cell, -3.5f), Is.EqualTo(2));
+        }
+
+        static frmAlgalGroup AlgaeEditor(Model model, int groups)
+        {
+            var phyto = model.WQModule.SubModules.Phyto;
+            phyto.Classes.Clear();
+            for (int i = 1; i <= groups; i++)
+                phyto.Classes.Add(new PhytoplanktonClass(i, 0) { Name = "Algae " + i });
+            return new frmAlgalGroup(model.WQModule, phyto, model.WQModule.SubModules.Zoop);
+        }
+
+        // Three groups, the middle one removed, 3.1 typed as the shown group's O2:C, Copy & New:
+        // the copy has 3.1 under an ID of its own.
+        [Test]
+        public void CopyAndNewCopiesTheTypedValuesUnderANewID()
+        {
+            Model model = new Model(DateTime.Today);
+            using (var frm = AlgaeEditor(model, 3))
+            {
+                frm.CreateControl();
+                var tmp = (IList<PhytoplanktonClass>)frm.GetType().GetField("TmpEntities", Any).GetValue(frm);
+                Ctl<NumericUpDown>(frm, "nudAlgaeIndex").Value = 2;
+                Click(frm, "btnRemoveBiota_Click");
+                Ctl<TextBox>(frm, "txtAOCR").Text = "3.1";
+                Click(frm, "btnCopyNew_Click");
+                Assert.That(tmp.Count, Is.EqualTo(3));
+                Assert.That(tmp.Select(c => c.ID).Distinct().Count(), Is.EqualTo(3));
+                Assert.That(tmp[2].O2_to_C_ratio, Is.EqualTo(3.1f));
+            }
+        }
+
+        // The last of two groups removed, the other renamed, OK: the module holds the one group.
+        [Test]
+        public void RemovingTheLastGroupLeavesTheOthersEditable()
+        {
+            Model model = new Model(DateTime.Today);
+            using (var frm = AlgaeEditor(model, 2))
+            {
+                frm.CreateControl();
+                Ctl<NumericUpDown>(frm, "nudAlgaeIndex").Value = 2;
+                Click(frm, "btnRemoveBiota_Click");
+                Ctl<TextBox>(frm, "txtName").Text = "Kept";
+                Click(frm, "btnOK_Click");
+                Assert.That(frm.DialogResult, Is.EqualTo(DialogResult.OK));
+            }
+            Assert.That(model.WQModule.SubModules.Phyto.Classes.Select(c => c.Name), Is.EqualTo(new[] { "Kept" }));
+        }
+
+        // Seepage field "From ASCII File", its editor opened (the field takes file flag 1) and OK'd,
+        // then OK: ISEEP is 1 in the saved model.
+        [Test]
+        public void TheChosenSeepageFieldIsSaved()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            object shownFlag = null;
+            using (var frm = new frmGroundwater(null, null, model))
+            {
+                Ctl<ComboBox>(frm, "cbxFldSeepage").SelectedIndex = 1;
+                WhenUp("frmDataField", f =>
+                {
+                    var grid = (DataGridView)typeof(frmFieldEditor).GetField("dgvFields", Any).GetValue(f);
+                    shownFlag = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == "FileFlag").Cells[2].Value;
+                    ((Button)f.AcceptButton).PerformClick();
+                });
+                Click(frm, "btnFldSeepage_Click");
+                Click(frm, "btnOK_Click");
+            }
+            Assert.That(shownFlag, Is.EqualTo("1"));
+            Assert.That(SavedAndReopened(model).JsonInputData.boundary_conditions.TwoDBoundaries.TimeVaryingFields.Groundwater, Is.EqualTo(1));
+        }
+
+        // Two wind stations typed at (1000, 2000) and (1500, 2300) on a new map, Generate before OK:
+        // the cell at (1050, 2050) takes 265000 / 270000 of the first (inverse squared distance).
+        [Test]
+        public void GenerateWeightsTheStationsAsTyped()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            for (int i = 0; i < 2; i++)
+                model.WindModule.WSER.Add(new WindDataSeries(i + 1) { Name = "Wind " + i, Times = new double[] { 0, 2 }, RowCnt = 2 });
+            using (var frm = new frmMapWeighting(model, 1))
+            {
+                Click(frm, "frm_MapWeighting_Load");
+                var rows = Ctl<DataGridView>(frm, "dgvStations").Rows;
+                rows[0].Cells[4].Value = "1000"; rows[0].Cells[5].Value = "2000";
+                rows[1].Cells[4].Value = "1500"; rows[1].Cells[5].Value = "2300";
+                Click(frm, "btnGenerateWeightings_Click");
+            }
+            Cell cell = model.Grid.Cells.Single(c => Math.Abs(c.Xc - 1050) < 1 && Math.Abs(c.Yc - 2050) < 1);
+            Assert.That(model.WindModule.WindMap.Weights(0L, 1)[cell.ID - 1], Is.EqualTo(265000f / 270000f).Within(1e-5));
+        }
+
+        // New Multiple Groups, "Flow Boundary" chosen, a line over two cells: a flow group.
+        [Test]
+        public void NewMultipleGroupsMakesGroupsOfTheChosenType()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            string bln = Path.Combine(folder, "line.bln");
+            File.WriteAllText(bln, "2,1\n1150,2150\n1250,2150\n");
+            using (var frm = new frmBcAddBatchGroup(model, MainMenuItems.Boundaries))
+            {
+                frm.CreateControl();
+                var cbx = Ctl<ComboBox>(frm, "cbxBoundaryType");
+                cbx.SelectedIndex = cbx.Items.Cast<object>().Select(cbx.GetItemText).ToList().IndexOf("Flow Boundary");
+                WhenUp("DialogForm", f =>
+                {
+                    var dlg = f.GetType().GetField("owner", Any).GetValue(f);
+                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dlg)).Text = bln;
+                    ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dlg)).PerformClick();
+                });
+                Click(frm, "btnOK_Click");
+            }
+            var repo = model.BoundaryConditionRepository;
+            Assert.That((repo.BcGroupPointSource.Count, repo.BcGroupStruct.Count), Is.EqualTo((1, 0)));
+        }
+
+        // Every GOTM setting the advanced dialog offers, changed and OK: it comes back after save and open.
+        [Test]
+        public void TheAdvancedGotmOptionsOfferOnlyWhatIsSaved()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.HydroModule.ControlData.Turbulence.Vertical.Closure.Option = 1;
+            model.HydroModule.ControlData.Turbulence.Vertical.Closure.GOTM.Custom = 1;   // the file holds the edited values
+            model.HydroModule.GOTM ??= new GOTM(1);
+            var names = new List<string>();
+            using (var frm = new frmVerticalTurbulence_GOTM_Advanced(model, model.HydroModule))
+            {
+                var grid = (DataGridView)typeof(frmFieldEditor).GetField("dgvFields", Any).GetValue(frm);
+                foreach (DataGridViewRow r in grid.Rows.Cast<DataGridViewRow>().Where(r => (string)r.Cells[0].Value == "GOTM"))
+                {
+                    names.Add((string)r.Cells[1].Value);
+                    r.Cells[2].Value = "0.0007";
+                }
+                typeof(frmFieldEditor).GetMethod("Apply", Any).Invoke(frm, null);   // what OK runs
+            }
+            var back = SavedAndReopened(model).HydroModule.GOTM;
+            Assert.That(names, Is.Not.Empty);
+            foreach (string name in names)
+                Assert.That(Convert.ToDouble(typeof(GOTM).GetField(name).GetValue(back)), Is.EqualTo(0.0007).Within(1e-7), name);
+        }
+
+        // Two snapshot periods, row 1 inserted again, Cancel: the model keeps its two periods.
+        [Test]
+        public void InsertThenCancelLeavesThePeriodsAsTheyWere()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            var periods = model.JsonInputData.Linkages.Explorer.HighFrequency.Domain.Periods;
+            periods.Add(new HighFreqPeriod { JDate = 1.5, Duration = 12, Interval = 30 });
+            periods.Add(new HighFreqPeriod { JDate = 2.25, Duration = 6, Interval = 15 });
+            var frm = new frmHiFreqSnapshots(null, model);
+            frm.Show();
+            var grid = Ctl<DataGridView>(frm, "dgvData");
+            Assert.That(Ctl<TextBox>(frm, "txtCount").Text, Is.EqualTo("2"));
+            grid.CurrentCell = grid.Rows[0].Cells[1];
+            Click(frm, "btnInsert_Click");
+            Assert.That(Ctl<TextBox>(frm, "txtCount").Text, Is.EqualTo("3"));
+            frm.DialogResult = DialogResult.Cancel;
+            frm.Close();
+            Assert.That(model.JsonInputData.Linkages.Explorer.HighFrequency.Domain.Periods.Select(p => p.JDate), Is.EqualTo(new[] { 1.5, 2.25 }));
+        }
+    }
+}
