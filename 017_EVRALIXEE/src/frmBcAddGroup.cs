@@ -47,8 +47,8 @@ public class frmBcAddGroup : frmBase
         // Lock combo box when a specific menu item is selected
         cbxBoundaryType.Enabled = selectedItem is MainMenuItems.Boundaries or MainMenuItems.None or MainMenuItems.LevelBC;
 
-        // Populate combo box
-        cbxBoundaryType.DataSource = Utilities.GetDescriptionOfType(typeof(BoundaryType)).ToList();
+        // Populate combo box: each type once, in the order of its number (SelectedIndex + 1)
+        cbxBoundaryType.DataSource = Enum.GetValues(typeof(BoundaryType)).Cast<BoundaryType>().Where(t => t >= BoundaryType.Flow && t <= BoundaryType.OpenBC).Distinct().Select(t => t.GetDescription()).ToList();
 
         // Set default type based on menu item
         SetBoundaryType(selectedItem);

@@ -41,6 +41,21 @@ namespace EVRALIX.Tests.EE
         }
 
         [Test]
+        public void TheTypeListGivesTheKindThatIsChosen()
+        {
+            using (var frm = new frmBcAddGroup(SmallModel(), MainMenuItems.StructureBC))
+            {
+                frm.CreateControl();
+                Assert.That(frm.Type, Is.EqualTo(BoundaryType.Struct));
+                var cbx = (ComboBox)frm.Controls.Find("cbxBoundaryType", true)[0];
+                cbx.SelectedItem = "Flow Boundary";
+                Assert.That(frm.Type, Is.EqualTo(BoundaryType.Flow));
+                cbx.SelectedItem = "Jet/Plume Boundary";
+                Assert.That(frm.Type, Is.EqualTo(BoundaryType.JetPlume));
+            }
+        }
+
+        [Test]
         public void OkAddsAPointSourceGroupOnThePickedCellsUnderAUniqueName()
         {
             Model model = SmallModel();
