@@ -479,7 +479,7 @@ namespace EVRALIX.EE
             {
                 if (m_model.FLOWTABLE != null && m_model.FLOWTABLE.Count > 0)
                 {
-                    if (idx >= 0 && idx < m_model.FLOWTABLE.Count)
+                    if (idx >= 0 && idx <= m_model.FLOWTABLE.Count)
                     {
                         combValue = idx;
                     }

@@ -264,8 +264,9 @@ namespace EVRALIX.EE
 
     private void FillGridDataUpstreamOnly(bool bAllLayer, int iLayer)
     {
+      // RowCount counts the grid's new row too, so one more than the table's rows.
       if (this.m_series.RowCnt > 0)
-        this.dgvData.RowCount = this.m_series.RowCnt;
+        this.dgvData.RowCount = this.m_series.RowCnt + 1;
       for (int index1 = 0; index1 < this.m_series.RowCnt; ++index1)
       {
         this.dgvData.Rows[index1].HeaderCell.Value = (object) "";
@@ -303,7 +304,7 @@ namespace EVRALIX.EE
         this.m_series.RowCnt = this.m_series.HU.GetLength(0);
         EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D<float>(ref this.m_series.QCTL, this.m_series.LyrCnt, this.m_series.RowCnt, this.m_series.ColCnt);
       }
-      this.dgvData.RowCount = this.m_series.RowCnt;
+      this.dgvData.RowCount = this.m_series.RowCnt + 1;
       for (int index1 = 0; index1 < this.m_series.RowCnt; ++index1)
       {
         this.dgvData.Rows[index1].HeaderCell.Value = (object) $"{this.m_series.HU[index1]:F3}";

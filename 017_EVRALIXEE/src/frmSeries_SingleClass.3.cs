@@ -443,11 +443,15 @@ namespace EVRALIX.EE
                     m_ready = false;
                     cbxDataSeries.DataSource = null;
                     Data.RemoveAt(m_index);
+                    // The combo's binding keeps its old position until refreshed; selecting
+                    // below it in the shorter list then threw "list position".
+                    ((CurrencyManager)cbxDataSeries.BindingContext[Data]).Refresh();
                     // Records the position at the moment of removal, relative to the list as it
                     // stands after any earlier deletions. Deleting the first series twice records
                     // 0 and then 0.
                     DeletedSeries.Add(m_index);
                     isSerialTotalOrNameChanged = true;
+                    if (dgvData.DataSource != null) dgvData.BindingContext[dgvData.DataSource].CancelCurrentEdit();
                     this.dgvData.DataSource = null;
                     this.dgvData.Refresh();
                     txtSeriesName.Text = "";

@@ -487,6 +487,9 @@ namespace EVRALIX.EE
             int width = 0;
             DataGridViewCellStyle columnStyle = dgvColumns.ColumnHeadersDefaultCellStyle;
             dgvData.SelectionMode = DataGridViewSelectionMode.CellSelect;
+            // A new row the grid began (current cell on it) is cancelled before rebinding; left
+            // pending, the grid shows the next table one record short.
+            if (dgvData.DataSource != null) dgvData.BindingContext[dgvData.DataSource].CancelCurrentEdit();
             dgvData.DataSource = m_table;
             // The bound grid may have fewer columns than ColCnt + 1, so both limits are checked.
             for (int i = 0; i < series.ColCnt && i + 1 < dgvData.ColumnCount; i++)

@@ -103,6 +103,9 @@ namespace EVRALIX.EE
 			// CellSelect is set first because FullColumnSelect throws while any column is
 			// sortable. The switch back waits until every column is NotSortable.
 			dgvData.SelectionMode = DataGridViewSelectionMode.CellSelect;
+			// A new row the grid began (current cell on it) is cancelled before rebinding; left
+			// pending, the grid shows the next table one record short.
+			if (dgvData.DataSource != null) dgvData.BindingContext[dgvData.DataSource].CancelCurrentEdit();
 			dgvData.DataSource = m_table;
 
 			//set display orders

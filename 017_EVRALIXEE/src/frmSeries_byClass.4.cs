@@ -389,7 +389,12 @@ namespace EVRALIX.EE
                     m_ready = false;
                     cbxDataSeries.DataSource = null;
                     this.Data.RemoveAt(m_index);
+                    ((CurrencyManager)cbxDataSeries.BindingContext[this.Data]).Refresh();
                     //Clean dialog completely
+                    if (dgvData.DataSource != null) dgvData.BindingContext[dgvData.DataSource].CancelCurrentEdit();
+                    // Unbinding removes the columns one by one; in FullColumnSelect each removal
+                    // reselects a column, and that threw ArgumentOutOfRangeException.
+                    dgvData.SelectionMode = DataGridViewSelectionMode.CellSelect;
                     dgvData.DataSource = null;
                     dgvData.Refresh();
                     txtSeriesName.Text = "";

@@ -524,6 +524,7 @@ namespace EVRALIX.EE
             btnCurrentView.Size = new System.Drawing.Size(144, 22);
             btnCurrentView.Text = "View Series";
             btnCurrentView.Click += btnPlot_Click;
+            btnPlot.ButtonClick += btnPlot_Click;
             // 
             // btnViewOptions
             // 

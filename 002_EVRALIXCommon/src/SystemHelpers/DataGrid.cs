@@ -1168,7 +1168,9 @@ namespace EVRALIX.Common.SystemHelpers
                         // A row that cannot be removed is skipped and the others still go.
                         try
                         {
-                            dgv.Rows.RemoveAt(listRows[i]);
+                            // A bound row goes with its record (Mono's RemoveAt leaves the record).
+                            if (dgv.Rows[listRows[i]].DataBoundItem is DataRowView drv) drv.Row.Table.Rows.Remove(drv.Row);
+                            else dgv.Rows.RemoveAt(listRows[i]);
                         }
                         catch
                         {
@@ -1255,6 +1257,7 @@ namespace EVRALIX.Common.SystemHelpers
                     // Read-only cells are skipped and their values are not changed.
                     if (!cell.ReadOnly)
                     {
+                        dblTmp = 0.0;
                         try
                         {
                             if (cell.Value != null)
