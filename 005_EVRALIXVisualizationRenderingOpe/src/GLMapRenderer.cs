@@ -1,6 +1,7 @@
 using System.Drawing;
 using EVRALIX.Visualization.Text;
 using OpenTK.Graphics.OpenGL;
+using OpenTK.Mathematics;
 
 namespace EVRALIX.Visualization.Rendering.OpenGL;
 
@@ -14,6 +15,8 @@ public sealed class GLMapRenderer : IDisposable
 {
   private readonly GLRenderContext _context;
   private readonly ITextRasterizer _text;
+  // The host's projection and model-view as RenderFrame found them, which its pixel pass replaces.
+  private (Matrix4 Projection, Matrix4 Modelview)? _host;
 
   public GLMapRenderer(ITextRasterizer textRasterizer)
   {
@@ -45,6 +48,9 @@ public sealed class GLMapRenderer : IDisposable
     // Viewports other than the camera (the overlay pass, or one a layer asks for) get a context of
     // their own, bound for this frame only.
     var others = new List<GLRenderContext>();
+    GL.GetFloat(GetPName.ProjectionMatrix, out Matrix4 projection);
+    GL.GetFloat(GetPName.ModelviewMatrix, out Matrix4 modelview);
+    _host = (projection, modelview);
     try
     {
       using var pass = BeginPixelSpacePass(camera);
@@ -58,6 +64,7 @@ public sealed class GLMapRenderer : IDisposable
     }
     finally
     {
+      _host = null;
       foreach (var other in others) other.Dispose();
     }
   }
@@ -83,8 +90,19 @@ public sealed class GLMapRenderer : IDisposable
   /// Opens a pass under the host's own projection and model-view (those of the
   /// legacy viewer drawing around it), which it leaves as they are.
   /// </summary>
-  public GLRenderPass BeginHostSpacePass(IViewport view) =>
-      new GLRenderPass(_context, view, restoresMatrices: false);
+  public GLRenderPass BeginHostSpacePass(IViewport view)
+  {
+    if (_host is not { } host)
+      return new GLRenderPass(_context, view, restoresMatrices: false);
+    // Inside RenderFrame the host's matrices are brought back over the frame's pixel pass.
+    GL.MatrixMode(MatrixMode.Projection);
+    GL.PushMatrix();
+    GL.LoadMatrix(ref host.Projection);
+    GL.MatrixMode(MatrixMode.Modelview);
+    GL.PushMatrix();
+    GL.LoadMatrix(ref host.Modelview);
+    return new GLRenderPass(_context, view, restoresMatrices: true);
+  }
 
   /// <summary>Deletes the GL names the renderer cached; the surface's context must be current.</summary>
   public void Dispose() => _context.Dispose();

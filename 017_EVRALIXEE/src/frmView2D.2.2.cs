@@ -66,7 +66,9 @@ namespace EVRALIX.EE
           m_scene.InvalidateWorld();
           SyncScene();
         }
-        MapLayerBridge.TryRenderFrame(m_viewer, m_scene, m_viewer.BackgroundColor);
+        MapLayerBridge.TryRenderFrame(m_viewer, m_scene, m_viewSettings.BackgroundColor);
+        // The text the layers wrote into the viewer's text image (labels) is drawn on top.
+        DrawTexts();
       }
       
       if (m_scalebar != null)

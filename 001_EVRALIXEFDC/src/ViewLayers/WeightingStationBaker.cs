@@ -22,8 +22,8 @@ namespace EVRALIX.EFDC.ViewLayers
             EVRALIX.Data.InputDataModels.CoordinateSystem horizontal, EVRALIX.Common.OpenGL.Viewer viewer,
             ProjNet.CoordinateSystems.Transformations.ICoordinateTransformation trans)
         {
-            // With no shape list or no data series, nothing is added.
-            if (shapes == null || map.DataSeries == null) return;
+            // With no shape list, no map or no data series, nothing is added.
+            if (shapes == null || map?.DataSeries == null) return;
 
             var baker = new LabelShapeBaker
             {
