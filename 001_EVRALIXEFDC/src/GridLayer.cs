@@ -40,7 +40,8 @@ namespace EVRALIX.EFDC
         public bool ShowSouth;
 
         public Pen GridOutline = new Pen(Color.Silver, .5f);
-        public Pen GridLine = new Pen(Color.Silver, .5f);
+        /// <summary>Pen of the grid lines: the layer's LineStyle, which the options dialog edits.</summary>
+        public Pen GridLine { get => LineStyle; set => LineStyle = value; }
         public Pen EastLine = new Pen(Color.Red, 1.0f);
         public Pen SouthLine = new Pen(Color.Blue, 1.0f);
         public List<EVRALIX.Common.Geometry.Polyline3D> Outlines;
@@ -78,6 +79,7 @@ namespace EVRALIX.EFDC
         public GridLayer(int id) : base(id)
         {
             m_type = EVRALIX.Common.ViewLayers.LayerType.Grid;
+            LineStyle = new Pen(Color.Silver, .5f);
             OnEditableChanged += EditableChanged;
         }
 

@@ -10,6 +10,7 @@ namespace EVRALIX.EFDC
     public class frmConnectorOptions : Form
     {
         private ConnectionLayer m_layer;
+        private System.Drawing.Pen m_styleNS, m_styleEW;
         private System.ComponentModel.IContainer components;
         private LineSettings lineSettingsOption;
         private Button btnCancel;
@@ -71,13 +72,15 @@ namespace EVRALIX.EFDC
                 rdbHighestElev.Checked = (m_layer.ConnOpt == 2);
                 // rdbNS is checked by default in the designer, so on opening the editor shows the
                 // N-S style.
+                m_styleNS = m_layer.StyleNS;
+                m_styleEW = m_layer.StyleEW;
                 if (rdbNS.Checked)
                 {
-                    this.lineSettingsOption.Style = m_layer.StyleNS;
+                    this.lineSettingsOption.Style = m_styleNS;
                 }
                 else
                 {
-                    this.lineSettingsOption.Style = m_layer.StyleEW;
+                    this.lineSettingsOption.Style = m_styleEW;
                 }
             }
         }
@@ -101,16 +104,18 @@ namespace EVRALIX.EFDC
                     m_layer.ConnOpt = 2;
 
 
-                // Only the selected direction is written here; the other direction was written
-                // into the layer when the radio selection last changed.
+                // The selected direction comes from the editor; the other was kept when the radio
+                // selection last changed.
                 if (rdbNS.Checked)
                 {
-                    m_layer.StyleNS = this.lineSettingsOption.Style;
+                    m_styleNS = this.lineSettingsOption.Style;
                 }
                 else
                 {
-                    m_layer.StyleEW = this.lineSettingsOption.Style;
+                    m_styleEW = this.lineSettingsOption.Style;
                 }
+                m_layer.StyleNS = m_styleNS;
+                m_layer.StyleEW = m_styleEW;
 
                 m_layer.ReDraw();
             }
@@ -150,27 +155,28 @@ namespace EVRALIX.EFDC
         }
 
         /// <summary>
-        /// Storing the editor's current style into StyleNS before loading StyleEW keeps edits made
-        /// while N-S was selected, since one line editor serves both directions.
+        /// Keeping the editor's current style as the N-S style before loading the E-W one keeps
+        /// edits made while N-S was selected, since one line editor serves both directions; OK
+        /// writes both into the layer.
         /// </summary>
         private void rdbEW_CheckedChanged(object sender, EventArgs e)
         {
             if (rdbEW.Checked)
             {
-                m_layer.StyleNS = this.lineSettingsOption.Style;
-                this.lineSettingsOption.Style = m_layer.StyleEW;
+                m_styleNS = this.lineSettingsOption.Style;
+                this.lineSettingsOption.Style = m_styleEW;
             }
         }
 
         /// <summary>
-        /// Mirror of the E-W handler: the E-W edits go into StyleEW before the N-S style is loaded.
+        /// Mirror of the E-W handler: the E-W edits are kept before the N-S style is loaded.
         /// </summary>
         private void rdbNS_CheckedChanged(object sender, EventArgs e)
         {
             if (rdbNS.Checked)
             {
-                m_layer.StyleEW = this.lineSettingsOption.Style;
-                this.lineSettingsOption.Style = m_layer.StyleNS;
+                m_styleEW = this.lineSettingsOption.Style;
+                this.lineSettingsOption.Style = m_styleNS;
             }
         }
 

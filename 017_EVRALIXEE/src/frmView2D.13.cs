@@ -393,8 +393,8 @@ namespace EVRALIX.EE
             text = text.Trim();
             string[] parts = text.Split(new[] { ' ', ',', '.', ':', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             Cell cell = null;
-            // L numbers are entered 1-based; Grid.Cell(int) takes a 0-based index.
-            if (!useIJ && int.TryParse(text, out int l)) cell = m_model.Grid.Cell(l - 1);
+            // L numbers are entered 1-based, as Grid.Cell(int) takes them.
+            if (!useIJ && int.TryParse(text, out int l)) cell = m_model.Grid.Cell(l);
             else if (useIJ && parts.Length > 1) cell = m_model.Grid.Cell(Utilities.ParseInt(parts[0], 0), Utilities.ParseInt(parts[1], 0));
             if (cell == null)
             {

@@ -428,7 +428,7 @@ namespace EVRALIX.EE
             }
             else if (layer is EVRALIX.Common.ViewLayers.PhotoLayer)
             {
-                GeneralContextMenu(layer as EVRALIX.Common.ViewLayers.PhotoLayer, pt);
+                PhotoContextMenu(layer as EVRALIX.Common.ViewLayers.PhotoLayer, pt);
             }
             else
             {

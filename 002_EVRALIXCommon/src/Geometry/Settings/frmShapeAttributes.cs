@@ -8,7 +8,7 @@ namespace EVRALIX.Common.Geometry.Settings
 {
 	/// <summary>
 	/// Dialog that picks fields of a shapefile's attribute table. On OK <see cref="FieldIdx"/>
-	/// holds the column indices of the ticked fields, in table order.
+	/// holds the one-based column numbers of the ticked fields, in table order.
 	/// </summary>
 	public class frmShapeAttributes : Form
 	{
@@ -33,7 +33,7 @@ namespace EVRALIX.Common.Geometry.Settings
 					lstFields.Items.Add(c.ColumnName);
 			btnOK.SetBounds(96, 262, 75, 25); btnOK.Text = "OK"; btnOK.DialogResult = DialogResult.OK;
 			btnCancel.SetBounds(177, 262, 75, 25); btnCancel.Text = "Cancel"; btnCancel.DialogResult = DialogResult.Cancel;
-			btnOK.Click += (s, e) => FieldIdx = lstFields.CheckedIndices.Cast<int>().OrderBy(i => i).ToArray();
+			btnOK.Click += (s, e) => FieldIdx = lstFields.CheckedIndices.Cast<int>().OrderBy(i => i).Select(i => i + 1).ToArray();
 			Controls.AddRange(new Control[] { lstFields, btnOK, btnCancel });
 			AcceptButton = btnOK;
 			CancelButton = btnCancel;

@@ -87,10 +87,11 @@ namespace EVRALIX.Common.Graphics.Controls
             {
                 if (value != null)
                 {
-                    // Keeps the caller's pen itself, so later edits change it directly. Its width
-                    // must lie within nudLineWidth's 0 to 10 range, or setting Value throws
+                    // Edits a copy of the caller's pen; the caller writes Style back on OK. Its
+                    // width must lie within nudLineWidth's 0 to 10 range, or setting Value throws
                     // ArgumentOutOfRangeException.
-                    m_pen = value;
+                    m_pen = (Pen)value.Clone();
+                    m_pen.Color = value.Color; // a clone's colour loses its name (Black, Transparent ...)
                     m_index = (int)m_pen.DashStyle;
                     ChangePenColor(m_pen.Color);
                     // A dash style with no list entry falls back to the first item.

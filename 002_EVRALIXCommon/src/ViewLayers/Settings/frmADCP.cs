@@ -201,7 +201,11 @@ namespace EVRALIX.Common.ViewLayers.Settings
                 EVRALIX.Common.Utilities.SetControlCenter(this._layer.Manager.Parent, frmSty);
                 if (frmSty.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
                 {
+                    // The style dialog also sets the transect and the scale: shown here, OK keeps them.
                     this.velocitySettings.Style = this._layer.VectorStyle;
+                    this.trackSettings.Style = this._layer.TransetStyle;
+                    this.chkTransect.Checked = this._layer.ShowTransect;
+                    this.txtScaleFactor.Text = (_layer.Scale < 1e-9 ? 1.0f : _length / _layer.Scale).ToString("F4");
                     this.pnlVectorArrowSample.Invalidate();
                 }
             }

@@ -8,11 +8,13 @@ namespace EVRALIX.Common.ViewLayers.Settings
 	/// <summary>
 	/// General layer properties: name, visibility, selectable, and (each shown unless its Show*
 	/// flag is cleared before the dialog opens) legend, labels, line pen and symbol. OK writes
-	/// the values into the layer; the pen and symbol dialogs edit the layer's own objects.
+	/// the values into the layer; the pen dialog edits a copy that OK writes, the symbol dialog
+	/// edits the layer's own object.
 	/// </summary>
 	public class frmLayerOptions : Form
 	{
 		private readonly Layer m_layer;
+		private readonly Pen m_line;
 		private readonly TextBox txtName = new TextBox();
 		private readonly CheckBox chkVisible = new CheckBox { Text = "Visible" };
 		private readonly CheckBox chkSelectable = new CheckBox { Text = "Selectable" };
@@ -32,6 +34,7 @@ namespace EVRALIX.Common.ViewLayers.Settings
 		public frmLayerOptions(Layer layer)
 		{
 			m_layer = layer;
+			m_line = (Pen)layer.LineStyle.Clone();
 			Text = "Layer Properties";
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			MinimizeBox = false;
@@ -46,7 +49,7 @@ namespace EVRALIX.Common.ViewLayers.Settings
 			chkLabels.Checked = layer.IsLabeled;
 			btnLine.Click += (s, e) =>
 			{
-				using (var f = new frmLineOptions(m_layer.LineStyle, m_layer.LineStyle.Width > 0))
+				using (var f = new frmLineOptions(m_line, m_line.Width > 0))
 					f.ShowDialog(this);
 			};
 			btnSymbol.Click += (s, e) =>
@@ -85,6 +88,7 @@ namespace EVRALIX.Common.ViewLayers.Settings
 			m_layer.IsSelectable = chkSelectable.Checked;
 			if (ShowLegend) m_layer.IsLegendOn = chkLegend.Checked;
 			if (ShowLabels) m_layer.IsLabeled = chkLabels.Checked;
+			if (ShowLines) m_layer.LineStyle = m_line;
 			DialogResult = DialogResult.OK;
 		}
 	}

@@ -108,6 +108,15 @@ namespace EVRALIX.Common.ViewLayers.Settings
             chkThumbnail.Checked = _photo.ShowThumbnail;
         }
 
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            // The photo shown in the fields takes its description and flags.
+            if (_photo == null) return;
+            _photo.Desc = txtDesc.Text;
+            _photo.Visible = chkVisible.Checked;
+            _photo.ShowThumbnail = chkThumbnail.Checked;
+        }
+
         private void panel2_Paint(object sender, PaintEventArgs e)
         {
             // Nothing is drawn until a photo is selected.
@@ -375,7 +384,7 @@ namespace EVRALIX.Common.ViewLayers.Settings
             btnAdd.TabIndex = 19;
             btnAdd.Text = "Add";
             btnAdd.UseVisualStyleBackColor = true;
-            btnAdd.Visible = false;
+            btnAdd.Visible = true;
             btnAdd.Click += btnAdd_Click;
             // 
             // btnOK
@@ -388,6 +397,7 @@ namespace EVRALIX.Common.ViewLayers.Settings
             btnOK.TabIndex = 20;
             btnOK.Text = "OK";
             btnOK.UseVisualStyleBackColor = true;
+            btnOK.Click += btnOK_Click;
             // 
             // splitContainer2
             // 
@@ -520,7 +530,7 @@ namespace EVRALIX.Common.ViewLayers.Settings
             txtDesc.Location = new System.Drawing.Point(111, 43);
             txtDesc.Margin = new Padding(4);
             txtDesc.Name = "txtDesc";
-            txtDesc.ReadOnly = true;
+            txtDesc.ReadOnly = false;
             txtDesc.Size = new System.Drawing.Size(442, 22);
             txtDesc.TabIndex = 4;
             // 
