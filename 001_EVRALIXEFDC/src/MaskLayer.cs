@@ -359,7 +359,9 @@ namespace EVRALIX.EFDC
 
         public void ModifyDataClick_EditMask(object sender, EventArgs e)
         {
-            bool isSuccess = LayerSettingsEditor.Current.EditMaskBlocks(m_model, null, Manager.Parent);
+            // The cells with a block (the partially blocking masks HasMask finds).
+            var cells = m_model.Grid.Cells.Where(c => c != null && c.BLDRAFTU + c.BLSILLU + c.BLDRAFTV + c.BLSILLV != 0).ToList();
+            bool isSuccess = LayerSettingsEditor.Current.EditMaskBlocks(m_model, cells, Manager.Parent);
             if (isSuccess)
             {
                 Manager.RefreshData(null);  // this would refresh the whole stuff
