@@ -11,11 +11,19 @@ namespace EVRALIX.EE
         public double Interval = 1.0;
         public double Factor = 0.001;
         public double Offset = 0.0;
+        private readonly Polyline3D m_polyline;
 
         public frmPolyline3D(Polyline3D polyline, int mode)
             : base("River Miles: " + polyline?.Name, null, null)
         {
+            m_polyline = polyline;
             AddFields("River Miles", this, false, "Interval", "Factor", "Offset");
+        }
+
+        /// <summary>OK shows the river-mile marks of the line.</summary>
+        protected override void OnApplied()
+        {
+            if (m_polyline != null) m_polyline.ShowRiverMiles = true;
         }
     }
 }

@@ -151,14 +151,14 @@ namespace EVRALIX.EE
                     if (oLayer.IsVisible && (oLayer.IsSelectable || oLayer.IsEditable))
                     {
                         //get the transform to use
-                        ICoordinateTransformation ct = ctFactory.CreateFromCoordinateSystems(m_viewer.CoordSys, oLayer.CoordSys);
+                        ICoordinateTransformation ct = Cartography.GetCoordTrans(m_viewer.CoordSys, oLayer.CoordSys);
                         //Get the tolerance to use
                         float tol = (float)m_viewer.Distance(m_sel_tol, ct);
 
                         // The tolerance above is measured from the viewer's system, but the pick
                         // point arrives in model coordinates. A second transform carries it from
                         // the model system into the layer's system before the hit test.
-                        ct = ctFactory.CreateFromCoordinateSystems(_modelCoordSys, oLayer.CoordSys);
+                        ct = Cartography.GetCoordTrans(_modelCoordSys, oLayer.CoordSys);
                         double x1 = pt.X, y1 = pt.Y;
                         (x1, y1) = Cartography.Transform(ct, x1, y1);
                         // Now convert pt ->to-> tolXX
@@ -204,7 +204,7 @@ namespace EVRALIX.EE
                     if (scat.IsVisible && scat.IsSelectable)
                     {
                         double xPick = pt.X, yPick = pt.Y;
-                        ct = ctFactory.CreateFromCoordinateSystems(_modelCoordSys, scat.CoordSys);
+                        ct = Cartography.GetCoordTrans(_modelCoordSys, scat.CoordSys);
                         (xPick, yPick) = Cartography.Transform(ct, xPick, yPick);
                         // Now convert pt ->to-> tolXX
                         obj = scat.GetObjectAt(new EVRALIX.Common.Geometry.Point3D(xPick, yPick, pt.Z), tol);
@@ -245,13 +245,13 @@ namespace EVRALIX.EE
                     if (lpt.IsVisible && (lpt.IsSelectable))
                     {
                         //get the transform to use
-                        ICoordinateTransformation ct = ctFactory.CreateFromCoordinateSystems(m_viewer.CoordSys, lpt.CoordSys);
+                        ICoordinateTransformation ct = Cartography.GetCoordTrans(m_viewer.CoordSys, lpt.CoordSys);
                         //Get the tolerance to use
                         float tol = (float)m_viewer.Distance(m_sel_tol, ct);
 
-                        ct = ctFactory.CreateFromCoordinateSystems(_modelCoordSys, lpt.CoordSys);
+                        ct = Cartography.GetCoordTrans(_modelCoordSys, lpt.CoordSys);
                         double x1 = pt.X, y1 = pt.Y;
-                        ct.MathTransform.Transform(ref x1, ref y1);
+                        (x1, y1) = Cartography.Transform(ct, x1, y1);
                         // Now convert pt ->to-> tolXX
                         obj = lpt.GetObjectAt(new EVRALIX.Common.Geometry.Point3D(x1, y1, pt.Z), tol);
                         if (obj is EVRALIX.Common.OpenGL.Object3D || obj is DrifterPosition)

@@ -436,6 +436,7 @@ namespace EVRALIX.EE
 
                                 interval = f.Interval;
 
+                                polyline.Offset = offset;
                                 polyline.CreateRiverMiles(polyline.Parent, null, interval, factor);
 
                                 // label and markers
@@ -490,7 +491,10 @@ namespace EVRALIX.EE
                             // the first one.
                             foreach (object o in m_selection.Objects)
                                 if (o is Polyline3D)
+                                {
+                                    (o as Polyline3D).Offset = offset;
                                     (o as Polyline3D).CreateRiverMiles(polyline.Parent, null, interval, factor);
+                                }
 
                             // label and markers
                             layer.IsLabeled = polyline.ShowRiverMiles;
@@ -759,7 +763,6 @@ namespace EVRALIX.EE
                 // create new one
                 overlaylayer = new OverlayLayer();
                 overlaylayer.Name = "Overlay";
-                overlaylayer.Add(new Polyline3D(m_poly));
 
                 overlaylayer.IsEditable = true;
                 overlaylayer.SetCoordSys(_modelCoordSys);

@@ -70,7 +70,9 @@ namespace EVRALIX.EE
                         m_poly = overlayLayer.Objects[0] as Polyline3D;
                         m_poly.Type = overlayLayer.IsSmooth ? PolylineType.Smooth : PolylineType.Linear;
                         m_poly.IsEditable = true;
-                        m_startdraw = true;
+                        // Drawing a new line is not taken over: the line just ended selects its new
+                        // overlay, and the next click starts another line.
+                        m_startdraw = m_active_mode != MouseMode.DrawPolyline && m_active_mode != MouseMode.DrawPolyspline;
                         m_view_changed = true;
                     }
                 }

@@ -270,13 +270,14 @@ namespace EVRALIX.EE
 
       m_binder = new EVRALIX.Visualization.Hosting.WinForms.ViewControllerBinder(glControl1, m_controller);
 
-      // Select, Info and SetSource share one tool instance, so state held by that tool carries
-      // across those modes.
+      // Select, Info, EditCell and SetSource share one tool instance, so state held by that tool
+      // carries across those modes.
       m_modeTools[MouseMode.Zoom] = m_zoomTool;
       m_modeTools[MouseMode.Pan] = m_panTool;
       var viewSelect = new View2DSelectTool(this);
       m_modeTools[MouseMode.Select] = viewSelect;
       m_modeTools[MouseMode.Info] = viewSelect;
+      m_modeTools[MouseMode.EditCell] = viewSelect;
       m_modeTools[MouseMode.SetSource] = viewSelect;
       m_modeTools[MouseMode.SelRect] = new View2DRegionSelectTool(this, View2DRegionSelectTool.Region.Rectangle);
       m_modeTools[MouseMode.SelCircle] = new View2DRegionSelectTool(this, View2DRegionSelectTool.Region.Circle);
@@ -441,8 +442,13 @@ namespace EVRALIX.EE
 
       // World -> layer-local.
       adapter.WorldToLayer = w => m_viewer.TransformPoint(new Point3D(w.X, w.Y, w.Z), _fromViewer);
-      // World distance from pixels, through the viewer's scale.
-      adapter.WorldToLayerDistance = px => m_viewer.Distance((float)px, _fromViewer);
+      // World distance -> layer-local distance, measured along +X from the view's centre.
+      adapter.WorldToLayerDistance = d =>
+      {
+        EVRALIX.Bounds b = m_viewer.Bounds;
+        var c = new Point3D((b.Min.X + b.Max.X) / 2, (b.Min.Y + b.Max.Y) / 2, 0);
+        return m_viewer.TransformPoint(c, _fromViewer).Distance(m_viewer.TransformPoint(new Point3D(c.X + d, c.Y, 0), _fromViewer));
+      };
     }
 
     void OnLibraryContextRequested(object sender, ContextRequest request)

@@ -27,8 +27,6 @@ namespace EVRALIX.EE
             if (e.Button == MouseButtons.Middle)
             {
                 btn2DHPan.Checked = false;
-                ChangeMouseModeState(Common.OpenGL.MouseMode.Normal);
-                return;
             }
             #endregion
 

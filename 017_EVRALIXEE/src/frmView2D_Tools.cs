@@ -33,12 +33,13 @@ internal sealed class View2DMeasurementTool : EVRALIX.Visualization.Input.ToolBa
 }
 
 /// <summary>A tool with a single left-click handler (pick cell, add polyline
-/// vertex, ...). Middle = alternate.</summary>
+/// vertex, ...). Middle or right = alternate.</summary>
 internal sealed class View2DClickTool : EVRALIX.Visualization.Input.ToolBase
 {
     private readonly string _name;
     /// <summary>
-    /// Despite its name, _right runs on the middle button. It is optional and skipped when null.
+    /// _right runs on the right button (the RMC of the status prompts) and on the middle button.
+    /// It is optional and skipped when null.
     /// </summary>
     private readonly System.Action<System.Drawing.Point> _left;
     private readonly System.Action<System.Drawing.Point> _right;
@@ -48,11 +49,10 @@ internal sealed class View2DClickTool : EVRALIX.Visualization.Input.ToolBase
 
     public override bool OnPointerDown(PointerEvent e)
     {
-        if (e.Button == PointerButton.Right) return false;
         // Screen coordinates are truncated to whole pixels, so 10.7 becomes 10.
         var screen = new System.Drawing.Point((int)e.ScreenPoint.X, (int)e.ScreenPoint.Y);
         if (e.Button == PointerButton.Left) _left(screen);
-        else if (e.Button == PointerButton.Middle) _right?.Invoke(screen);
+        else if (e.Button == PointerButton.Middle || e.Button == PointerButton.Right) _right?.Invoke(screen);
         return true;
     }
     /// <summary>

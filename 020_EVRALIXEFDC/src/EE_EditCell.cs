@@ -64,7 +64,7 @@ public class EE_EditCell
         m_DY = table.Rows.Add("Delta Y", cell.DY.ToString("F4"));
         // Only one of the Water Surface and Water Depth rows is added. The other index is reset to
         // -1 so that an index left over from an earlier bind is not read by UpdateCell.
-        if (layer is { Parameter.ID: Parameters.Pwsel })
+        if (layer is { Parameter.ID: Parameters.Pwsel or Parameters.WaterElevation })
         {
             m_Depth = -1;
             m_Wsel = table.Rows.Add("Water Surface", (cell.BELV + cell.Depth).ToString("F3"));
@@ -950,6 +950,7 @@ public class EE_EditCell
                         ((Layer)layer).ReDraw();
                         break;
                     case Parameters.Pbedelvbound:
+                    case Parameters.Bottom_Elevation:
                         if (data == null)
                         {
                             break;
@@ -957,6 +958,7 @@ public class EE_EditCell
                         data[cellIdx] = cell.BELV;
                         break;
                     case Parameters.Pdepavg:
+                    case Parameters.WaterDepth:
                         if (data == null)
                         {
                             break;
@@ -964,6 +966,7 @@ public class EE_EditCell
                         data[cellIdx] = cell.Depth;
                         break;
                     case Parameters.Pwsel:
+                    case Parameters.WaterElevation:
                         if (data == null)
                         {
                             break;
@@ -971,6 +974,7 @@ public class EE_EditCell
                         data[cellIdx] = cell.BELV + cell.Depth;
                         break;
                     case Parameters.Pvegrough:
+                    case Parameters.BotRough:
                         if (data == null)
                         {
                             return;
@@ -1178,10 +1182,14 @@ public class EE_EditCell
         {
             case Parameters.PmapIC:
             case Parameters.Pbedelvbound:
+            case Parameters.Bottom_Elevation:
+            case Parameters.BotRough:
 
                 return true;
             case Parameters.Pdepavg:
             case Parameters.Pwsel:
+            case Parameters.WaterDepth:
+            case Parameters.WaterElevation:
                 return true;
             case Parameters.Pvkv:
                 return true;
@@ -1365,21 +1373,25 @@ public class EE_EditCell
                 data[cellIdx] = cell.KL;
                 break;
             case Parameters.Pvegrough:
+            case Parameters.BotRough:
                 cell.Rough = cell.Rough * scale + offset;
                 data[cellIdx] = cell.Rough;
                 break;
             case Parameters.Pbedelvbound: //Bottom elevation
+            case Parameters.Bottom_Elevation:
                 // The new bottom is committed together with the current depth through
                 // UpdateBottomDepth, so HOFF handling applies.
                 cell.UpdateBottomDepth(cell.BELV * scale + offset, cell.Depth, model.HOFF);
                 data[cellIdx] = cell.BELV;
                 break;
             case Parameters.Pdepavg: //Initial depth
+            case Parameters.WaterDepth:
                 cell.Depth = cell.Depth * scale + offset;
                 cell.UpdateBottomDepth(cell.BELV, cell.Depth, model.HOFF);
                 data[cellIdx] = cell.Depth;
                 break;
             case Parameters.Pwsel: //Water surface elevation
+            case Parameters.WaterElevation:
                 var wsel = cell.BELV + cell.Depth;
                 // The scale and offset apply to the surface elevation, and depth is then taken as
                 // the new surface minus the unchanged bottom.

@@ -109,8 +109,8 @@ namespace EVRALIX.EFDC
                 }
             }
 
-            Stats_ModelAvg(group, layerOption, data, ref stats, mode);
-            if (mode == 2) Stats_ModelAvg(group, layerOption, data, ref statsOnlyWet, mode);
+            Stats_ModelAvg(group, layerOption, data, ref stats, mode, false);
+            if (mode == 2) Stats_ModelAvg(group, layerOption, data, ref statsOnlyWet, mode, false);
 
             if (!anyCellsWet || mode != 2)
                 statsOnlyWet = stats;

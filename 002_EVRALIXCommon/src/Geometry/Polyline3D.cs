@@ -1458,13 +1458,13 @@ namespace EVRALIX.Common.Geometry
             double t0, t1;
             double d = 0;
             double measure;
-            // d is still 0 here, so the first segment starts at measure 0 and the first label is
-            // placed on the starting point.
-            double prevMeasure = d * m_rm_scale;
+            // d is still 0 here, so the first segment starts at the offset (the river mile of the
+            // starting point) and the first label is the first multiple of the interval from there.
+            double prevMeasure = m_rm_offset + d * m_rm_scale;
             int floor;
 
             int curfloor = (int)Math.Floor(prevMeasure / m_rm_delta);
-            int curIndex = 0;
+            int curIndex = (int)Math.Ceiling(prevMeasure / m_rm_delta - 1e-9);
 
             int count = m_points.Count;
             double[] xo = new double[count], yo = new double[count];
@@ -1501,7 +1501,7 @@ namespace EVRALIX.Common.Geometry
 
                 d += dist;
 
-                measure = d * m_rm_scale;
+                measure = m_rm_offset + d * m_rm_scale;
 
                 floor = (int)Math.Floor(measure / m_rm_delta);
 
