@@ -168,6 +168,11 @@ namespace EVRALIX.EE
         switch (m_active_mode)
         {
           case Common.OpenGL.MouseMode.MovePoint:
+          case Common.OpenGL.MouseMode.Measuring:
+          case Common.OpenGL.MouseMode.DrawPolyline:
+          case Common.OpenGL.MouseMode.DrawSplinedPolyline:
+          case Common.OpenGL.MouseMode.InsertNode:
+            // The mode's tool (frmView2D.17.cs) handles these presses.
             break;
           case Common.OpenGL.MouseMode.Zoom:
             SaveView(); 
@@ -231,27 +236,6 @@ namespace EVRALIX.EE
             }
 
             break;
-          case Common.OpenGL.MouseMode.Measuring:
-
-            // First click starts a measurement and the next click ends it; MouseMove stretches the
-            // end point in between.
-            if (!m_measuring)
-            {
-              m_measureStart.Assign(pos, true);
-              m_measureEnd.Assign(pos, true);
-              m_measuring = true;
-              m_hasMeasure = true;
-            }
-            else
-            {
-              m_measureEnd.Assign(pos, true);
-              m_measuring = false;
-            }
-
-            ShowMeasurement();
-
-            glControl1.Invalidate();
-            break;
           case Common.OpenGL.MouseMode.SelectByLine:
             m_draw = Common.Enums.DrawMode.Line;
             break;
@@ -259,7 +243,6 @@ namespace EVRALIX.EE
             m_draw = Common.Enums.DrawMode.Box;
             break;
           case Common.OpenGL.MouseMode.SelectByPolygon:
-          case Common.OpenGL.MouseMode.DrawPolyline:
             // m_startdraw keeps one polyline growing over several clicks; a new one is created
             // only once it has been cleared.
             if (!m_startdraw)
@@ -275,23 +258,10 @@ namespace EVRALIX.EE
             m_poly.Add(pos);
             glControl1.Invalidate();
             break;
-          case Common.OpenGL.MouseMode.DrawSplinedPolyline:
-            if (!m_startdraw)
-            {
-              m_poly = new Polyline3D(PolylineType.Spline) { ShowMarkers = true, IsEditable = true };
-              m_startdraw = true;
-            }
-            m_draw = Common.Enums.DrawMode.Face;
-            m_poly.Add(pos);
-            glControl1.Invalidate();
-            break;
           case Common.OpenGL.MouseMode.SelectByCircle:
             m_draw = Common.Enums.DrawMode.Polygon;
             break;
 
-          case Common.OpenGL.MouseMode.InsertNode:
-            AddPolylineNodeAt(pos);
-            break;
           case Common.OpenGL.MouseMode.DeleteNode:
             DeletePolylineNodeAt(pos);
             m_selection.Clear();
@@ -406,7 +376,7 @@ namespace EVRALIX.EE
           }
         }
 
-        else if (e.Button == MouseButtons.Right)
+        else if (e.Button == MouseButtons.Right && m_active_mode != Common.OpenGL.MouseMode.DrawPolyline && m_active_mode != Common.OpenGL.MouseMode.DrawSplinedPolyline)
         {
           btn2DHPan.Checked = true;
           m_view_changed = true;
