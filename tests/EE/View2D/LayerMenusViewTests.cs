@@ -156,6 +156,9 @@ namespace EVRALIX.Tests.EE
             WhenUp(f => f.GetType().Name == "DialogForm", f =>
             {
                 var dlg = Field<FileDialog>(f, "owner");
+                // Mono's file view makes its thumbnails on a thread that Invokes back: let it finish
+                // before Open, which joins it.
+                for (var end = DateTime.Now.AddSeconds(2); DateTime.Now < end; Thread.Sleep(20)) Application.DoEvents();
                 Field<ComboBox>(dlg, "fileNameComboBox").Text = png;
                 Field<Button>(dlg, "openSaveButton").PerformClick();
             });
