@@ -555,9 +555,8 @@ namespace EVRALIX.EE
      
             for (int i = 0; i < data.Data.Count; i++)
             {                    
-                // Only observations strictly inside the model's time span are paired, so an
-                // observation at exactly the model's first or last time is dropped.
-                if (data.Data[i].X > model.Data[0].X && data.Data[i].X < model.Data[model.Data.Count-1].X)
+                // Only observations inside the model's time span, its ends included, are paired.
+                if (data.Data[i].X >= model.Data[0].X && data.Data[i].X <= model.Data[model.Data.Count-1].X)
                 {
                     interpolated = model.Interpolate_Array(data.Data[i].X, ref index);
                     index = -index;

@@ -324,16 +324,13 @@ namespace EVRALIX.EE
                 {
                     using (IniFile fi = new IniFile(openFileDialog.FileName))
                     {
-                        // The import is read from the high-frequency keys (nHFCalib) but stored in
-                        // CalTS, and the grid is then rebuilt from CalTS.
-                        m_model.CalTS = EE_Calibration.Read_EE_Calib(m_model, fi, "General", "nHFCalib", ComparisonType.HF);
+                        // The import is read from the high-frequency keys (nHFCalib) into the
+                        // edited HF list, which the grid is then rebound to.
+                        m_CalHF = new BindingList<Station>(EE_Calibration.Read_EE_Calib(m_model, fi, "General", "nHFCalib", ComparisonType.HF));
                     }
                     FolderSettings.SetWorkingFolder(Path.GetDirectoryName(openFileDialog.FileName));
                 }
 
-                // The grid list is rebuilt even when the open dialog is cancelled, so a cancel
-                // still replaces the rows with the model's CalTS.
-                m_CalHF = new BindingList<Station>(m_model?.CalTS);
                 BindingdgvData(m_CalHF);
                 txtCount.Text = (m_CalHF.Count).ToString();
             }
@@ -772,7 +769,7 @@ namespace EVRALIX.EE
             // start a validation for each cell. It is attached again at the end.
             dgvData.CellValueChanged -= new DataGridViewCellEventHandler(dgvData_CellValueChanged);
             int nRow = dgvData.Rows.Count;
-            int nStation = m_model.CalHF.Count;
+            int nStation = m_CalHF.Count;
 
             for (int i = 0; i < nRow && i < nStation; i++)
             {
@@ -791,7 +788,7 @@ namespace EVRALIX.EE
                         cell.Style.BackColor = Color.White;
                     }
                 }
-                row.Cells["ColUse"].Value = m_model.CalHF[i].IsUsed;
+                row.Cells["ColUse"].Value = m_CalHF[i].IsUsed;
             }
             dgvData.CellValueChanged += new DataGridViewCellEventHandler(dgvData_CellValueChanged);
         }

@@ -1272,8 +1272,8 @@ namespace EVRALIX.EE
             // CellValueChanged is unhooked while the Use cells are set, so ValidatedgvData does
             // not run for each row during binding. It is hooked again at the end.
             dgvData.CellValueChanged -= dgvData_CellValueChanged;
-            // The loop stops at the shorter of the grid and the model's station list.
-            for (int i = 0; i < dgvData.Rows.Count && i < m_model.CalTS.Count; i++)
+            // The loop stops at the shorter of the grid and the edited station list it shows.
+            for (int i = 0; i < dgvData.Rows.Count && i < m_CalTS.Count; i++)
             {
                 DataGridViewRow row = dgvData.Rows[i];
 
@@ -1292,11 +1292,10 @@ namespace EVRALIX.EE
                     }
                 }
 
-                // The Use box is taken from the edited copy, while the parameter check uses the
-                // model's own station at the same position.
+                // The Use box and the parameter check are taken from the edited copy.
                 row.Cells["ColUse"].Value = (m_CalTS[i].IsUsed);
 
-                if (!m_model.CalTS[i].CheckParameters(m_model, false))
+                if (!m_CalTS[i].CheckParameters(m_model, false))
                 {
                     row.Cells["ColPar"].Style.BackColor = Color.LightPink;
                 }

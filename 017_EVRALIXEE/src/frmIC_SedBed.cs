@@ -1408,7 +1408,8 @@ namespace EVRALIX.EE {
                 m_polygons.RemoveAt(x);
             }
             lstLine.DataSource = null;
-            lstLine.DataSource = m_polygons;
+            // An empty list stays unbound: the list's kept binding would select its old first row.
+            lstLine.DataSource = m_polygons.Count > 0 ? m_polygons : null;
             lstLine.Refresh();
         }
 

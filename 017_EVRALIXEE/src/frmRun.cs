@@ -1169,17 +1169,10 @@ namespace EVRALIX.EE
 
       private static IntPtr FocusedEditBox()
       {
-         IntPtr hWnd = GetFocus();
-         if (hWnd == IntPtr.Zero)
-            return IntPtr.Zero;
-
-         var className = new System.Text.StringBuilder(16);
-         // A window class name such as "Edit" fits in 16 characters. A longer name is truncated
-         // and will not match.
-         if (GetClassName(hWnd, className, className.Capacity) == 0)
-            return IntPtr.Zero;
-
-         return className.ToString() == "Edit" ? hWnd : IntPtr.Zero;
+         // The managed focused control stands for user32's GetFocus and GetClassName, which Mono
+         // does not have: an edit box is a TextBoxBase.
+         Control focused = Form.ActiveForm?.ActiveControl;
+         return focused is TextBoxBase ? focused.Handle : IntPtr.Zero;
       }
 
       private static bool ScrollFileNameBoxHome(IntPtr fileNameBox)

@@ -391,11 +391,13 @@ namespace EVRALIX.EE
             if (m_zlj != null)
             {
 
+                dgvSed1.CellValueChanged -= dgvSed1_CellValueChanged;
                 dgvSed1.Rows.Clear();
                 for (i = 0; i < m_NSICM; i++)
                 {
                     dgvSed1.Rows.Add(i + 1, m_zlj.ControlData.ActiveDeposited.Classes[i].EffectiveDiameter.ToString("g7"), m_zlj.ControlData.ActiveDeposited.Classes[i].TauCritical.ToString("g7"));
                 }
+                dgvSed1.CellValueChanged += dgvSed1_CellValueChanged;
                 dgvSed1.Columns[0].ReadOnly = true;
                 dgvSed1.RowHeadersVisible = false;
 

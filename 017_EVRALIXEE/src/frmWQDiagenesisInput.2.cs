@@ -58,6 +58,7 @@ namespace EVRALIX.EE
                 float.TryParse(GenOpts.Def[5], out SD.ThNO3);
                 float.TryParse(GenOpts.Def[6], out SD.P2PO4);
                 float.TryParse(GenOpts.Def[7], out SD.DOcPO4);
+                SetDiagensisRatesControls();
                 return;
             }
             // On Cancel the fields keep their prior values, because nothing is parsed back.
@@ -111,6 +112,7 @@ namespace EVRALIX.EE
                 float.TryParse(GenOpts.Def[6], out SD.KCH4);
                 float.TryParse(GenOpts.Def[7], out SD.ThCH4);
                 float.TryParse(GenOpts.Def[8], out SD.cSHSCH);
+                SetDiagensisRatesControls();
                 return;
             }
             if (optview.DialogResult == DialogResult.Cancel)
@@ -479,6 +481,7 @@ namespace EVRALIX.EE
                 float.TryParse(GenOpts.Def[15], out SD.C2Si);
                 float.TryParse(GenOpts.Def[16], out SD.CBSt);
                 float.TryParse(GenOpts.Def[17], out SD.GT);
+                SetDiagensisRatesControls();
 
                 // Pushes the spatially constant initial values into every grid cell's per-cell
                 // arrays, so all cells start equal. Cells that are null are skipped and keep their

@@ -643,6 +643,7 @@ namespace EVRALIX.EE
                 float.TryParse(EE_General.GenOpts.Def[6], out SD.KST);
                 float.TryParse(EE_General.GenOpts.Def[7], out SD.DpMIN);
                 float.TryParse(EE_General.GenOpts.Def[8], out SD.RBIBT);
+                SetDiagensisRatesControls();
             }
         }
     }

@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using NUnit.Framework;
+using Timer = System.Windows.Forms.Timer;
+
+namespace EVRALIX.Tests.EE.Calib
+{
+    // Model Analysis > Time Series / High Frequency > Define Calibration Series, as the model
+    // control opens them (frmCalib*(main window, model)): Info, Import (a station file answered in
+    // Mono's file dialog), OK; and the correlation plot's observed/predicted pairs.
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class CalibrationImportTests
+    {
+        class Ok : IDialogService { public MsgResult Show(string t, string c, MsgButtons b, MsgIcon i, object o = null) => MsgResult.Ok; }
+
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        IDialogService m_saved;
+        string m_dir;
+
+        [SetUp]
+        public void Begin()
+        {
+            m_saved = DialogService.Impl;
+            DialogService.Impl = new Ok();
+            m_dir = Path.Combine(Path.GetTempPath(), "ee-calimp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_dir);
+        }
+
+        [TearDown]
+        public void End()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f is EVRALIX.Controls.frmReport).ToList()) f.Close();
+            DialogService.Impl = m_saved;
+            Directory.Delete(m_dir, true);
+        }
+
+        private static void Invoke(object form, string handler) =>
+            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { form, EventArgs.Empty });
+
+        // The station file Export writes: [General] nKEYCalib=n, then one section per station, all used.
+        private string StationFile(string key, params string[] names)
+        {
+            var lines = new System.Collections.Generic.List<string> { "[General]", "n" + key + "=" + names.Length };
+            for (int i = 0; i < names.Length; i++)
+                lines.AddRange(new[] { $"[{key}_{i + 1}]", "ID=" + names[i], "I=3", "J=3", "K=0", $"X={1050 + 100 * i}", "Y=2050", "Z=0",
+                    "VarID=" + (int)EVRALIX.Common.Enums.Parameters.WaterElevation, "Param=0", "Class=0", "SubOpt=0", "Grp=1", "RAvg=0", "FName=none", "Info=", "Use=True", "" });
+            string file = Path.Combine(m_dir, key + ".EE");
+            File.WriteAllLines(file, lines);
+            return file;
+        }
+
+        // The form's Import with its file dialog (Mono's) answered with file.
+        private static void Import(Form frm, string file)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var d = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm" && f.Visible);
+                if (d == null) return;
+                timer.Stop();
+                var dlg = (FileDialog)d.GetType().GetField("owner", Any).GetValue(d);
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dlg)).Text = file;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dlg)).PerformClick();
+            };
+            using (timer)
+            {
+                timer.Start();
+                Invoke(frm, "btnImport_Click");
+            }
+        }
+
+        [Test]
+        public void InfoShowsTheCalibrationHelpPage()
+        {
+            using (var frm = new frmCalibTS(null, EVRALIX.Tests.EE.ModuleSwitchTests.SmallModel()))
+                Invoke(frm, "btnInfo_Click");
+            var help = Application.OpenForms.OfType<EVRALIX.Controls.frmReport>().Single();
+            Assert.That((string)help.GetType().GetField("htmlString", Any).GetValue(help), Does.Contain("Model Calibration"));
+        }
+
+        [Test]
+        public void ImportedTimeSeriesStationsKeepTheirUseTicks()
+        {
+            Model model = EVRALIX.Tests.EE.ModuleSwitchTests.SmallModel();
+            using (var frm = new frmCalibTS(null, model))
+            {
+                frm.Show();
+                Import(frm, StationFile("TSCalib", "TS one", "TS two"));
+                Invoke(frm, "btnOK_Click");
+            }
+            Assert.That(model.CalTS.Select(s => s.Name), Is.EqualTo(new[] { "TS one", "TS two" }));
+            Assert.That(model.CalTS.Select(s => s.IsUsed), Is.EqualTo(new[] { true, true }));
+        }
+
+        [Test]
+        public void AHighFrequencyImportLeavesTheTimeSeriesStationsAlone()
+        {
+            Model model = EVRALIX.Tests.EE.ModuleSwitchTests.SmallModel();
+            model.CalTS.Add(new Station(0) { Name = "TS keep me" });
+            using (var frm = new frmCalibHF(null, model))
+            {
+                frm.Show();
+                Import(frm, StationFile("HFCalib", "HF one", "HF two"));
+                Invoke(frm, "btnOK_Click");
+            }
+            Assert.That(model.CalTS.Select(s => s.Name), Is.EqualTo(new[] { "TS keep me" }));
+            Assert.That(model.CalHF.Select(s => s.Name), Is.EqualTo(new[] { "HF one", "HF two" }));
+            Assert.That(model.CalHF.Select(s => s.IsUsed), Is.EqualTo(new[] { true, true }));
+        }
+
+        // Observations at the model's first and last output times are pairs of the correlation plot.
+        [Test]
+        public void TheCorrelationPlotPairsTheObservationsAtTheModelsEnds()
+        {
+            var data = new TimeSeriesData(DateTime.Today);
+            var result = new TimeSeriesData(DateTime.Today);
+            for (int t = 0; t < 5; t++) { data.AddPoint(t, 1 + t); result.AddPoint(t, 2 + t); }
+            var series = EE_Calibration.AddSeriesCP(new Station(0), new EVRALIX.EE.EFDCChart(), data, result, "cp");
+            Assert.That(series.Points.Select(p => (p.X, (double)p.Y)), Is.EqualTo(Enumerable.Range(0, 5).Select(t => ((double)(1 + t), (double)(2 + t)))));
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using NUnit.Framework;
+using Timer = System.Windows.Forms.Timer;
+
+namespace EVRALIX.Tests.EE
+{
+    // Sediment diagenesis (frmWQDiagenesisInput, as the model control opens it on the model's
+    // water quality module): a value edited in the Sulfide/Methane sub-dialog (frmOptionView) and
+    // OK pressed there and then in the dialog, the model's diagenesis module holds it.
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class DiagenesisSubDialogTests
+    {
+        private static void Invoke(object form, string handler) =>
+            form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(form, new object[] { form, EventArgs.Empty });
+
+        [Test]
+        public void ARateEditedInASubDialogIsKeptOnOK()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            EVRALIX.Common.IODiagnostic diag = null;
+            using (new frmModelControl(null, model, ref diag))
+            using (var modules = new frmModules(model))
+            {
+                ((CheckBox)modules.Controls.Find("chkWaterQuality", true)[0]).Checked = true;
+                Invoke(modules, "btnOK_Click");
+            }
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.OfType<EVRALIX.frmOptionView>().FirstOrDefault(x => x.Visible);
+                if (f == null) return;
+                timer.Stop();
+                var grid = (DataGridView)f.Controls.Find("gridOptions", true)[0];
+                grid[2, 2].Value = "0.33";   // KH2Sd1
+                ((Button)f.Controls.Find("btnOK", true)[0]).PerformClick();
+            };
+            var phyto = model.WQModule.SubModules.Phyto;
+            using (timer)
+            using (var frm = new frmWQDiagenesisInput(model, model.WQModule.SubModules.SD, model.WQModule, ref phyto))
+            {
+                timer.Start();
+                Invoke(frm, "btnSCP_Click");
+                Invoke(frm, "btnOK_Click");
+                Assert.That(frm.DialogResult, Is.EqualTo(DialogResult.OK));
+            }
+            Assert.That(model.WQModule.SubModules.SD.KH2Sd1, Is.EqualTo(0.33f));
+        }
+    }
+}
