@@ -434,6 +434,7 @@ namespace EVRALIX.EFDC
             if (keyvalue.ContainsKey("SubOpt")) { SubOpt = keyvalue["SubOpt"].ParseInt(SubOpt); }
             if (keyvalue.ContainsKey("DOCutoff")) { DOCutoff = keyvalue["DOCutoff"].ParseFltSafe(DOCutoff); }
             if (keyvalue.ContainsKey("UseIce")) { UseIce = keyvalue["UseIce"].ParseBool(UseIce); }
+            if (keyvalue.ContainsKey("Grp")) { GrpID = keyvalue["Grp"].ParseInt(GrpID); }
             int use;
             if (int.TryParse(keyvalue["Use"].ToString(), out use))
                 IsUsed = (use == 1);
@@ -526,6 +527,11 @@ namespace EVRALIX.EFDC
 			if (keyvalue.ContainsKey("Param")) { ParID = keyvalue["Param"].ParseInt(ParID); }
 			if (keyvalue.ContainsKey("Class")) { ClsID = keyvalue["Class"].ParseInt(ClsID); }
 			if (keyvalue.ContainsKey("UseIce")) { UseIce = keyvalue["UseIce"].ParseBool(UseIce); }
+			if (keyvalue.ContainsKey("Grp")) { GrpID = keyvalue["Grp"].ParseInt(GrpID); }
+			if (keyvalue.ContainsKey("I")) { I = keyvalue["I"].ParseInt(I); }
+			if (keyvalue.ContainsKey("J")) { J = keyvalue["J"].ParseInt(J); }
+			if (keyvalue.ContainsKey("X")) { X = keyvalue["X"].ParseDbl(X); }
+			if (keyvalue.ContainsKey("Y")) { Y = keyvalue["Y"].ParseDbl(Y); }
 			int use;
 			if (int.TryParse(keyvalue["Use"].ToString(), out use))
 				IsUsed = (use == 1);

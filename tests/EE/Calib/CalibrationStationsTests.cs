@@ -51,11 +51,13 @@ namespace EVRALIX.Tests.EE.Calib
                         Call(frm, "btnInsert_Click", frm, EventArgs.Empty);
                         var stations = (BindingList<Station>)typeof(frmCalibVP).GetField("m_CalVP", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
                         stations[0].Name = "VP one";
+                        stations[0].GrpID = 2;
                         Call(frm, "btnOK_Click", frm, EventArgs.Empty);
                     }
                     Call(main, "SaveModel", folder, false, EVRALIX.EFDC.Constants.Enums.InputFormat.EEMS10);
                     main.LoadModel(new Model(DateTime.Today), folder);
                     Assert.That(((Model)main.ActiveModel).CalVP.ConvertAll(s => s.Name), Is.EqualTo(new[] { "VP one" }));
+                    Assert.That(((Model)main.ActiveModel).CalVP[0].GrpID, Is.EqualTo(2));
                 }
             }
             finally
