@@ -151,7 +151,7 @@ namespace EVRALIX.EE
                 model.isCalViewMenu = false;
                 // Statistics are computed before the report form is created with the output path.
                 calib.CalibrationCruiseStatistics(model, stnUsed, calib.Cruise, ComparisonType.CR, false, 0);
-                new frmReportsOpts(model, stnUsed, ComparisonType.CR, Path.Combine(FilePaths[2], filename), Errors);
+                new frmReportsOpts(model, stnUsed, ComparisonType.CR, Path.Combine(FilePaths[2], filename), Errors, (parent as frmAutoGenerate)?.StatFormats);
 
                 IODiagnostic.Instance.SetText($"Exported Error Statistics: {filename}", true);
             }
@@ -291,7 +291,7 @@ namespace EVRALIX.EE
 
                 model.isCalViewMenu = false;
                 calib.CalibrationStatistics_VP(model, stnUsed, ComparisonType.VP, false, 0, calib.TBegin, calib.TEnd);
-                new frmReportsOpts(model, stnUsed, ComparisonType.VP, Path.Combine(FilePaths[2], filename), Errors);
+                new frmReportsOpts(model, stnUsed, ComparisonType.VP, Path.Combine(FilePaths[2], filename), Errors, (parent as frmAutoGenerate)?.StatFormats);
 
                 IODiagnostic.Instance.SetText($"Exported Error Statistics: {filename}", true);
             }

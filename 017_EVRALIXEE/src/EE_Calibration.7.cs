@@ -311,14 +311,14 @@ namespace EVRALIX.EE
             var stations = model.CalTS.Where(s => s.IsUsed).ToList();
             calib.CalibrationLoadModel(ViewLayerFactory.Source, model, stations, ComparisonType.TS, calib.TBegin, calib.TEnd, false);
             // All groups are processed in one pass, from index 0 to GroupsIdx.Count.
-            ProcessCalibTSData(calib, model, GroupsIdx, stations, isGen, FilePaths, Errors, FileOpt, form, form.EFDC_Chart, 0, GroupsIdx.Count);
+            ProcessCalibTSData(calib, model, GroupsIdx, stations, isGen, FilePaths, Errors, FileOpt, form, form.EFDC_Chart, 0, GroupsIdx.Count, (parent as frmAutoGenerate)?.StatFormats);
             IODiagnostic.Instance.Done();
         }
 
         //Process Station
         // Find nStations for current plot layout and number of plots
         // isGen auto export(0), auto files(1), isGen (2), isGen (3), isGen report (last)
-        private static void ProcessCalibHFData(Calibration calb, Model m_model, List<int> GroupsIdx, List<Station> Stations, bool[] isGen, string[] FilePaths, bool[] Errors, int FileOpt, frmPlotCalibTS form, EFDCChart chart, int i1, int i2)
+        private static void ProcessCalibHFData(Calibration calb, Model m_model, List<int> GroupsIdx, List<Station> Stations, bool[] isGen, string[] FilePaths, bool[] Errors, int FileOpt, frmPlotCalibTS form, EFDCChart chart, int i1, int i2, string[] formats = null)
         {
             CheckFolderAutoGen(isGen, FilePaths);
             int stnIdx;
@@ -464,13 +464,13 @@ namespace EVRALIX.EE
                 stns = m_model.CalHF.Where(s => s.IsUsed).ToList();
                 calb.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, stns, ComparisonType.HF, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
 
-                new frmReportsOpts(m_model, stns, ComparisonType.HF, Path.Combine(FilePaths[2], sFilename), Errors);
+                new frmReportsOpts(m_model, stns, ComparisonType.HF, Path.Combine(FilePaths[2], sFilename), Errors, formats);
 
                 IODiagnostic.Instance.SetText(IODiagnostic.Instance.Prefix + string.Format("Exported Error Statistics: {0}", sFilename));
             }
         }
 
-        private static void ProcessCalibTSData(Calibration calb, Model m_model, List<int> GroupsIdx, List<Station> Stations, bool[] isGen, string[] FilePaths, bool[] Errors, int FileOpt, frmPlotCalibTS form, EFDCChart chart, int i1, int i2)
+        private static void ProcessCalibTSData(Calibration calb, Model m_model, List<int> GroupsIdx, List<Station> Stations, bool[] isGen, string[] FilePaths, bool[] Errors, int FileOpt, frmPlotCalibTS form, EFDCChart chart, int i1, int i2, string[] formats = null)
         {
             CheckFolderAutoGen(isGen, FilePaths);
             int stnIdx;
@@ -575,7 +575,7 @@ namespace EVRALIX.EE
                 // this call.
                 stns = m_model.CalTS.Where(s => s.IsUsed).ToList();
                 calb.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, stns, ComparisonType.TS, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
-                new frmReportsOpts(m_model, stns, ComparisonType.TS, Path.Combine(FilePaths[2], sFilename), Errors);
+                new frmReportsOpts(m_model, stns, ComparisonType.TS, Path.Combine(FilePaths[2], sFilename), Errors, formats);
 
                 IODiagnostic.Instance.SetText(IODiagnostic.Instance.Prefix + string.Format("Exported Error Statistics: {0}", sFilename));
             }

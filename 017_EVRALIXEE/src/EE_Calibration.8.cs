@@ -196,7 +196,7 @@ namespace EVRALIX.EE
 
             // All groups, from 0 up to GroupsIdx.Count, are handled in this one call, so unlike
             // the other plot types there is no per-group loop here.
-            ProcessCalibHFData(calib, model, GroupsIdx, stnsAutoGen_CD, isGen, FilePaths, Errors, FileOpt, parTS, chart, 0, GroupsIdx.Count);
+            ProcessCalibHFData(calib, model, GroupsIdx, stnsAutoGen_CD, isGen, FilePaths, Errors, FileOpt, parTS, chart, 0, GroupsIdx.Count, (parent as frmAutoGenerate)?.StatFormats);
             IODiagnostic.Instance.Done();
         }
         /// <summary>
@@ -415,7 +415,7 @@ namespace EVRALIX.EE
 
                 model.isCalViewMenu = false;
                 calib.CalibrationStatistics_FX(ViewLayerFactory.Source, model, stnsAutoGen_FX, ComparisonType.FX, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
-                new frmReportsOpts(model, stnsAutoGen_FX, Calitype, FilePaths[(int)PlotGeneration.Stats], Errors);
+                new frmReportsOpts(model, stnsAutoGen_FX, Calitype, FilePaths[(int)PlotGeneration.Stats], Errors, (parent as frmAutoGenerate)?.StatFormats);
 
                 IODiagnostic.Instance.SetText($"Exported Error Statistics: {filename_FX}", true);
             }
@@ -559,7 +559,7 @@ namespace EVRALIX.EE
                 calib.CalibrationStatistics_TS(ViewLayerFactory.Source, model, stnsAutoGen_CR, ComparisonType.CR, false, 0, model.Calibration.TBegin, model.Calibration.TEnd);
                 // The statistics file is combined into a new path here, so the caller's FilePaths
                 // array is left unchanged, unlike the flux path above.
-                new frmReportsOpts(model, stnsAutoGen_CR, ComparisonType.CR, System.IO.Path.Combine(FilePaths[(int)PlotGeneration.Stats], filename_CR), Errors);
+                new frmReportsOpts(model, stnsAutoGen_CR, ComparisonType.CR, System.IO.Path.Combine(FilePaths[(int)PlotGeneration.Stats], filename_CR), Errors, (parent as frmAutoGenerate)?.StatFormats);
 
                 IODiagnostic.Instance.SetText($"Exported Error Statistics: {filename_CR}", true);
             }

@@ -208,7 +208,7 @@ public class frmReportsOpts : frmBase
         }
     }
 
-    public frmReportsOpts(Model model, List<Station> stations, ComparisonType caliType, string filename, bool[] errors = null)
+    public frmReportsOpts(Model model, List<Station> stations, ComparisonType caliType, string filename, bool[] errors = null, string[] formats = null)
         : this()
     {
         // Handle filename
@@ -229,6 +229,8 @@ public class frmReportsOpts : frmBase
         m_caliType = caliType;
         if (errors != null)
             ErrorFlags = errors;
+        // The value and date formats chosen in Auto Generate's statistics options.
+        if (formats != null) { valuefrm = formats[0]; datefrm = formats[1]; }
         strPath = m_model.WorkPath;
         strTitle = m_model.RunID;
         // The old report file is removed before SetControls writes a fresh one.

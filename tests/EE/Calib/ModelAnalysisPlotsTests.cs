@@ -162,11 +162,14 @@ namespace EVRALIX.Tests.EE.Calib
             {
                 frm.Show();
                 ((RadioButton)frm.Controls.Find("rbntxt", true)[0]).Checked = true;
+                // The value format chosen in the statistics options (btnStats' dialog).
+                frm.StatFormats = new[] { "F5", "yyyy-MM-dd HH:mm" };
                 typeof(frmAutoGenerate).GetMethod("btnAutoGen_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, new object[] { frm, EventArgs.Empty });
             }
             Assert.That(Directory.GetFiles(Path.Combine(m_folder, "#calib_plots"), "*.png").Select(Path.GetFileName),
                 Is.EquivalentTo(new[] { "TS000_Gauge A_Water Elevation.png", "CP000_Gauge A_Water Elevation.png" }));
             Assert.That(Directory.GetFiles(Path.Combine(m_folder, "#calib_stats")).Select(Path.GetFileName), Is.EqualTo(new[] { "calibTS_stats.txt" }));
+            Assert.That(File.ReadAllText(Path.Combine(m_folder, "#calib_stats", "calibTS_stats.txt")), Does.Contain(">1.94551<"));
         }
     }
 }
