@@ -38,9 +38,9 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
 			}
 
 			m_chord.Inner = tool;
-			// In CopyCellProperties the zoom box starts with Control alone; every other mode needs
-			// Control and Shift together.
-			m_chord.ZoomBoxModifiers = mode == MouseMode.CopyCellProperties ? InputModifiers.Control : InputModifiers.Control | InputModifiers.Shift;
+			// In CopyCellProperties Ctrl+right-click pastes, so the zoom box starts with Alt there;
+			// every other mode starts it with Control.
+			m_chord.ZoomBoxModifiers = mode == MouseMode.CopyCellProperties ? InputModifiers.Alt : InputModifiers.Control | InputModifiers.Shift;
 		}
 
 		// The mode is stored a second time because the lookup above may have replaced an
