@@ -311,6 +311,17 @@ namespace EVRALIX.EFDC.BoundaryConditions
                             new Common.UnitConversion.UnitDensityMilligramPerLiter()
                         };
                     break;
+                case DataSeriesType.Dye:
+                    title = EnumHelper.GetDescription(Common.Enums.Parameters.Dye);
+                    units = model.GetParameter(Parameters.Dye);
+                    m_units = units != null
+                        ? units.Units
+                        : new Common.UnitConversion.Units[]
+                        {
+                            new Common.UnitConversion.UnitDensityMilligramPerLiter(),
+                            new Common.UnitConversion.UnitDensityMilligramPerLiter()
+                        };
+                    break;
                 case DataSeriesType.Flow:
                     title = EnumHelper.GetDescription(Common.Enums.Parameters.Parameter_Flow);
                     units = model.GetParameter(Parameters.Parameter_Flow);

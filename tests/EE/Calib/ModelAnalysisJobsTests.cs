@@ -15,8 +15,8 @@ namespace EVRALIX.Tests.EE.Calib
 {
     // Model Analysis jobs on the model the main window opened (ViewTestModel: 5 x 3 cells of 100 m,
     // bed -5 m falling 0.5 m a column, EE_WS.OUT at days 1, 2, 3, 2 m deep then 0.5 m deeper a
-    // column each day): HF stations after reopening, a TS row with no file, VP station paging, Run
-    // with auto-generate on the solver stand-in, the cruise profile.
+    // column each day): HF stations after reopening, a TS row with no file, VP station paging, Run,
+    // its run-finished question and Run with auto-generate on the solver stand-in, the cruise profile.
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class ModelAnalysisJobsTests
     {
@@ -140,6 +140,38 @@ namespace EVRALIX.Tests.EE.Calib
             File.WriteAllLines(obs, new[] { "Time WSEL", "1.5 -3.4", "2.5 -3.1" });
             m_model.CalTS = new List<Station> { Stn(ComparisonType.TS, "Gauge A", "1301", obs) };
             m_model.isAutoGen = true;
+            string plots = Path.Combine(m_folder, "#calib_plots"), stats = Path.Combine(m_folder, "#calib_stats");
+            Run(() => Directory.Exists(stats) && Directory.GetFiles(stats).Length > 0);
+            Assert.That(Directory.GetFiles(plots, "*.png").Select(Path.GetFileName), Does.Contain("TS000_Gauge A_Water Elevation.png"));
+            Assert.That(Directory.GetFiles(stats).Select(Path.GetFileName), Has.Some.StartsWith("calibTS_stats"));
+            Assert.That(Directory.GetFiles(m_folder).Where(f => f.Contains("\\")), Is.Empty);
+        }
+
+        // Run without auto-generate: once the run has ended, the main window asks whether to load
+        // its results.
+        [Test]
+        public void RunAsksToLoadTheResultsWhenTheRunEnds()
+        {
+            bool asked = false;
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    var question = Application.OpenForms.OfType<frmAutoCloseDialog>().FirstOrDefault(f => f.Visible);
+                    if (question == null) return;
+                    asked = true;
+                    question.Close();
+                };
+                timer.Start();
+                Run(() => asked);
+            }
+            Assert.That(asked, Is.True);
+        }
+
+        // Runs the model on the solver stand-in from frmRun, handed the main window as Model > Run
+        // does, and waits up to 40 s for done.
+        private void Run(Func<bool> done)
+        {
             IntPtr handle = m_main.Handle;
             string exeBefore = frmRun.EFDC_EXE;
             try
@@ -150,16 +182,12 @@ namespace EVRALIX.Tests.EE.Calib
                     typeof(frmRun).GetMethod("frm_Run_Load", Any).Invoke(frm, new object[] { frm, EventArgs.Empty });
                     typeof(frmRun).GetMethod("RunEFDCPlus", Any).Invoke(frm, new object[] { false });
                 }
-                string plots = Path.Combine(m_folder, "#calib_plots"), stats = Path.Combine(m_folder, "#calib_stats");
                 var until = DateTime.Now.AddSeconds(40);
-                while (DateTime.Now < until && !(Directory.Exists(stats) && Directory.GetFiles(stats).Length > 0))
+                while (DateTime.Now < until && !done())
                 {
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(100);
                 }
-                Assert.That(Directory.GetFiles(plots, "*.png").Select(Path.GetFileName), Does.Contain("TS000_Gauge A_Water Elevation.png"));
-                Assert.That(Directory.GetFiles(stats).Select(Path.GetFileName), Has.Some.StartsWith("calibTS_stats"));
-                Assert.That(Directory.GetFiles(m_folder).Where(f => f.Contains("\\")), Is.Empty);
             }
             finally
             {

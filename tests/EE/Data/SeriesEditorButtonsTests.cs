@@ -190,7 +190,7 @@ namespace EVRALIX.Tests.EE.Data
                 using (When<frmPlotTS>(p => line = string.Join(" ", p.EFDC_Chart.Series.Cast<EFDCSeries>().Select(s => s.Title + ": " + string.Join(" ", s.Points.Select(d => $"({d.X},{d.Y})"))))))
                     ((ToolStripSplitButton)Field(f, "btnPlot")).PerformButtonClick();
             });
-            Assert.That(line, Does.Contain("Dye A").And.EndWith(": (0,10) (0.5,20) (1,30) (1.5,40)"));
+            Assert.That(line, Does.StartWith("Dye, Dye A").And.EndWith(": (0,10) (0.5,20) (1,30) (1.5,40)"));
         }
 
         [Test]

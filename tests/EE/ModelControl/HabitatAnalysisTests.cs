@@ -154,6 +154,30 @@ namespace EVRALIX.Tests.EE
             }
         }
 
+        // View Cell of a column-4 cell with a 1-day running average: its daily means, 0 on day 1
+        // (no habitat, depth 2), then its own depth 2 + 0.5 t x 4 on days 2 and 3.
+        [Test]
+        public void ViewCellPlotsTheDailyMeansOfTheCell()
+        {
+            using (var frm = CriticalLimits("1"))
+            {
+                Find(frm, "txtL").Text = (m_model.Grid.Cells.IndexOf(m_model.Grid.Cells.First(c => c != null && c.Col == 4)) + 2).ToString();
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    var o = Application.OpenForms.OfType<frmOptionView>().FirstOrDefault(f => f.Visible);
+                    if (o == null) return;
+                    timer.Dispose();
+                    ((DataGridView)o.Controls.Find("gridOptions", true)[0]).Rows[1].Cells[2].Value = "1";
+                    ((Button)o.Controls.Find("btnOK", true)[0]).PerformClick();
+                };
+                timer.Start();
+                Click(frm, "btnViewCell_Click");
+                var plot = Application.OpenForms.OfType<frmPlotTS>().Last();
+                Assert.That(plot.EFDC_Chart.Series.Last().Points.Select(p => (p.X, p.Y)), Is.EqualTo(new[] { (1.5, 0.0), (2.5, 4.0), (3.5, 6.0) }));
+            }
+        }
+
         // Data Load of the results of a run generated from day 2, then the domain composite index:
         // it stands at days 2 and 3.
         [Test]
