@@ -309,8 +309,8 @@ namespace EVRALIX.EE
 
         public void HandleContextMenu(Point3D pt, System.Drawing.Point pos)
         {
-            // The menu is rebuilt on every call, and only the selected layer decides which entries
-            // appear.
+            // The menu is rebuilt on every call: the selected layer decides its entries, then the
+            // label items and "Add Comment Here..." follow for the point where it opened.
             m_menu.Items.Clear();
             var layer = layerControl1.SelectedLayer;
             if (layer is BoundaryLayer)
@@ -440,6 +440,8 @@ namespace EVRALIX.EE
             {
                 GeneralContextMenu(layer, pt);
             }
+            AddLabelContextMenuItems(pos);
+            AddCommentContextMenuItem(pos);
 
             //unset focusingObject
             if (m_focusingObject != null)    //Manually Changed the Focusing Object

@@ -88,8 +88,8 @@ namespace EVRALIX.Common.Graphics.Controls
                 using (var dlg = new FontDialog { Font = _current.Font })
                     if (dlg.ShowDialog(this) == DialogResult.OK) _current.Font = dlg.Font;
             };
-            btnTextColor.Click += (s, e) => PickColor(ref _current.TextColor);
-            btnBgColor.Click += (s, e) => PickColor(ref _current.BgColor);
+            btnTextColor.Click += (s, e) => { if (_current != null) PickColor(ref _current.TextColor); };
+            btnBgColor.Click += (s, e) => { if (_current != null) PickColor(ref _current.BgColor); };
             btnApply.Click += (s, e) => { Save(); Applied?.Invoke(this, EventArgs.Empty); };
             btnOK.Click += (s, e) => Save();
 
