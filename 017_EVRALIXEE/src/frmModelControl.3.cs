@@ -200,7 +200,7 @@ namespace EVRALIX.EE
             string filename = string.Format("Ratingcurve_stats_{1}.png", m_menu.Name, m_model.FLOWTABLE[id].Name);
 
             CommonLib.CreateDirectory(Path.Combine(m_model.WorkPath, "#reports\\"));
-            string grfx_path = Path.Combine(m_model.WorkPath, "#reports\\", filename);
+            string grfx_path = Path.Combine(m_model.WorkPath, "#reports", filename);
 
             // Because forced defaults to true, an existing image is overwritten unless the caller
             // passes false.

@@ -529,7 +529,7 @@ namespace EVRALIX.EE
                 CommonLib.CreateDirectory(Path.Combine(m_model.WorkPath, "#reports\\"));
 
                 // location on disk
-                string imageLocation = System.IO.Path.Combine(m_model.WorkPath, "#reports\\", imageFilename);
+                string imageLocation = System.IO.Path.Combine(m_model.WorkPath, "#reports", imageFilename);
                 // The panel is captured at its current on-screen size, so the image matches what
                 // is shown in the dialog.
                 Bitmap bmp = new Bitmap(panelDraw.Width, panelDraw.Height);
