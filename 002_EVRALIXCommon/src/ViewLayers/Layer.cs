@@ -30,9 +30,10 @@ namespace EVRALIX.Common.ViewLayers
 		public DateTime Time;
 		public int LayerType;
 		public Guid GUID;
-		/// <summary>Name and visibility, which a project record (Layer.Write) also carries.</summary>
+		/// <summary>Name, visibility and selectability, which a project record (Layer.Write) also carries.</summary>
 		public string Name;
 		public bool Visible = true;
+		public bool Selectable = true;
 	}
 
 	/// <summary>
@@ -879,7 +880,7 @@ namespace EVRALIX.Common.ViewLayers
 
 		/// <summary>
 		/// Writes the layer as one document of a project file: the header (type, GUID, time,
-		/// name, visibility) and then the layer's own data (WriteData).
+		/// name, visibility, selectability) and then the layer's own data (WriteData).
 		/// </summary>
 		public virtual void Write(IBsonWriter writer)
 		{
@@ -889,6 +890,7 @@ namespace EVRALIX.Common.ViewLayers
 			writer.WriteDouble("time", DateTime.Now.ToOADate());
 			writer.WriteString("name", m_name ?? "");
 			writer.WriteBoolean("visible", m_visible);
+			writer.WriteBoolean("selectable", IsSelectable);
 			WriteData(writer);
 			writer.WriteEndDocument();
 		}
@@ -905,16 +907,18 @@ namespace EVRALIX.Common.ViewLayers
 			h.Time = DateTime.FromOADate(reader.ReadDouble("time"));
 			h.Name = reader.ReadString("name");
 			h.Visible = reader.ReadBoolean("visible");
+			h.Selectable = reader.ReadBoolean("selectable");
 			return h;
 		}
 
-		/// <summary>Gives the layer the type, GUID, name and visibility of a record header.</summary>
+		/// <summary>Gives the layer the type, GUID, name, visibility and selectability of a record header.</summary>
 		public virtual void UpdateHeader(RecordHeader header)
 		{
 			m_type = (LayerType)header.LayerType;
 			GUID = header.GUID;
 			if (header.Name != null) m_name = header.Name;
 			m_visible = header.Visible;
+			IsSelectable = header.Selectable;
 		}
 
 		/// <summary>
