@@ -168,7 +168,7 @@ namespace EVRALIX.EE
             trvMenu.Size = new System.Drawing.Size(238, 887);
             trvMenu.TabIndex = 2;
             trvMenu.NodeMouseClick += trvMenu_NodeMouseClick;
-            trvMenu.NodeMouseDoubleClick += trvMenu_NodeMouseDoubleClick;
+            trvMenu.NodeMouseDoubleClick += TrvMenu_NodeMouseDoubleClick;
             trvMenu.NodeMouseHover += trvMenu_NodeMouseHover;
             trvMenu.DrawNode += trvMenu_DrawNode;
             trvMenu.AfterSelect += trvMenu_AfterSelect;
@@ -259,6 +259,7 @@ namespace EVRALIX.EE
             wbReport.TabIndex = 0;
             wbReport.ZoomFactor = 1D;
             wbReport.CoreWebView2InitializationCompleted += wbReport_CoreWebView2InitializationCompleted;
+            wbReport.PreviewKeyDown += wbReport_PreviewKeyDown;
             // 
             // frmModelControl
             // 
@@ -269,12 +270,15 @@ namespace EVRALIX.EE
             Controls.Add(panel1);
             FormBorderStyle = System.Windows.Forms.FormBorderStyle.Sizable;
             Name = "frmModelControl";
+            Tag = "223019020";
             Text = "Model Control";
             Load += frm_Model_Load;
             DragDrop += frm_Model_DragDrop;
             DragEnter += frm_Model_DragEnter;
             KeyDown += frmModelControl_KeyDown;
             FormClosing += frmModelControl_FormClosing;
+            HelpRequested += frmModelControl_HelpRequested;
+            MouseDown += frm_Model_MouseDown;
             panel2.ResumeLayout(false);
             panel1.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)pictureBox1).EndInit();
