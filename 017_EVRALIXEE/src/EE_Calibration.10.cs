@@ -227,31 +227,33 @@ namespace EVRALIX.EE
             }
             // This loop runs even when model is null, so a null model fails here although the
             // block above checks for it. A stored Path_n value replaces the computed folder only
-            // when that directory exists; otherwise the folder from CheckFolder stays.
+            // when that directory is reached within 2 s; otherwise the folder from CheckFolder stays.
             for (int i = 0; i < model.Calibration.Calib_Paths.Length; i++)
             {
-                if (Directory.Exists(fi.ReadString(SECTION, string.Format("Path_{0}", i + 1), model.Calibration.Calib_Paths[i])))
+                if (DirectoryExistsWithTimeout(fi.ReadString(SECTION, string.Format("Path_{0}", i + 1), model.Calibration.Calib_Paths[i]), TimeSpan.FromSeconds(2)))
                     model.Calibration.Calib_Paths[i] = fi.ReadString(SECTION, string.Format("Path_{0}", i + 1), model.Calibration.Calib_Paths[i]);
             }
             string defaultPath = model.Calibration.Calib_Paths[0];
+            // Layout paths saved relative (RelativeLayoutPath) resolve against the settings file's folder.
+            string iniDir = Path.GetDirectoryName(Path.GetFullPath(fi.FileName));
             string defaultFilePath = Path.Combine(defaultPath, "CalTS_Layout.cts");
-            model.Calibration.LayoutFile[0] = fi.ReadString(SECTION, "TSLayoutFile", defaultFilePath);
+            model.Calibration.LayoutFile[0] = ResolveLayoutPath(iniDir, fi.ReadString(SECTION, "TSLayoutFile", defaultFilePath));
             defaultFilePath = Path.Combine(defaultPath, "CalCP_Layout.ccp");
-            model.Calibration.LayoutFile[1] = fi.ReadString(SECTION, "CPLayoutFile", defaultFilePath);
+            model.Calibration.LayoutFile[1] = ResolveLayoutPath(iniDir, fi.ReadString(SECTION, "CPLayoutFile", defaultFilePath));
             defaultFilePath = Path.Combine(defaultPath, "CalHF_Layout.chf");
             // Slot 3 holds the HF layout and slot 2 the VP layout; the writer uses the same
             // mapping, so both sides must change together.
-            model.Calibration.LayoutFile[3] = fi.ReadString(SECTION, "HFLayoutFile", defaultFilePath);
+            model.Calibration.LayoutFile[3] = ResolveLayoutPath(iniDir, fi.ReadString(SECTION, "HFLayoutFile", defaultFilePath));
             defaultFilePath = Path.Combine(defaultPath, "CalVP_Layout.cvp");
-            model.Calibration.LayoutFile[2] = fi.ReadString(SECTION, "VPLayoutFile", defaultFilePath);
+            model.Calibration.LayoutFile[2] = ResolveLayoutPath(iniDir, fi.ReadString(SECTION, "VPLayoutFile", defaultFilePath));
             defaultFilePath = Path.Combine(defaultPath, "CalFX_Layout.cfx");
-            model.Calibration.LayoutFile[4] = fi.ReadString(SECTION, "FXLayoutFile", defaultFilePath);
+            model.Calibration.LayoutFile[4] = ResolveLayoutPath(iniDir, fi.ReadString(SECTION, "FXLayoutFile", defaultFilePath));
             defaultFilePath = Path.Combine(defaultPath, "CalCR_Layout.crl");
-            model.Calibration.LayoutFile[5] = fi.ReadString(SECTION, "CRLayoutFile", defaultFilePath);
+            model.Calibration.LayoutFile[5] = ResolveLayoutPath(iniDir, fi.ReadString(SECTION, "CRLayoutFile", defaultFilePath));
             defaultFilePath = Path.Combine(defaultPath, "CalCRP_Layout.crp");
             // CRPLayoutFile is read into slot 5 after CRLayoutFile, so when both keys are present
             // the CRP value is the one kept.
-            model.Calibration.LayoutFile[5] = fi.ReadString(SECTION, "CRPLayoutFile", defaultFilePath);
+            model.Calibration.LayoutFile[5] = ResolveLayoutPath(iniDir, fi.ReadString(SECTION, "CRPLayoutFile", defaultFilePath));
 
             model.CalTS.Clear();
             model.CalTS.AddRange(Read_EE_Calib(model, fi, section, "nTSCalib", ComparisonType.TS));
