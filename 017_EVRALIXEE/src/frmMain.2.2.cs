@@ -267,8 +267,8 @@ namespace EVRALIX.EE
 
         private void frm_Main_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // During a Windows shutdown the confirmation, the timer stops and the model disposal
-            // are all skipped so the session can end without a prompt.
+            // During a Windows shutdown the confirmation, the heartbeat and timer stops and the
+            // model disposal are all skipped so the session can end without a prompt.
             if (e.CloseReason != CloseReason.WindowsShutDown)
             {
                 // Without a licence the close is the licence check's refusal and is not asked. An
@@ -293,6 +293,7 @@ namespace EVRALIX.EE
                 // only hide), which must not keep the main window open.
                 e.Cancel = false;
 
+                m_lic?.StopHeartbeatService();
                 if (timer1.Enabled)
                     timer1.Stop();
                 if(isAutoCalib)
