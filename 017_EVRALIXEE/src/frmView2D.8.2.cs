@@ -175,6 +175,8 @@ namespace EVRALIX.EE
                         cells[c] = cell.ID - 1; c = c + 1;
                     }
                     float[][] water_depth = m_model.Results.GetTSWaterDepth(sidx, eidx, cells);
+                    // The reads take eidx as the last index, inclusive; the loops below count steps.
+                    eidx = eidx - sidx + 1;
 
                     List<EFDCSeries> lsts = new List<EFDCSeries>(); //compare cells
 
