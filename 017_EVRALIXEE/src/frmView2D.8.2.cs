@@ -164,8 +164,12 @@ namespace EVRALIX.EE
 
                     // Magnitude and direction are extracted over the same index range. eidx is
                     // passed by ref, so it can come back shorter than requested.
-                    float[][][] vel_mag = EFDC_Layers.GetDataTS(lst, m_model, Parameters.VelMag, dbs, sidx, ref eidx, layer, null, diag);
-                    float[][][] vel_dir = EFDC_Layers.GetDataTS(lst, m_model, Parameters.VelDir, dbs, sidx, ref eidx, layer, null, diag);
+                    // With a band every layer is read, so that each can be weighted; the map's
+                    // layer keeps its own option.
+                    LayerOptions lyrOpts = new LayerOptions(layer);
+                    if (calculateLayerFrac && f_to != 0) lyrOpts.LayerOption = EVRALIX.EFDC.FieldData.VerticalMode.AllLayers.ToLegacyLayerOption();
+                    float[][][] vel_mag = EFDC_Layers.GetDataTS(lst, m_model, Parameters.VelMag, dbs, sidx, ref eidx, null, lyrOpts, diag);
+                    float[][][] vel_dir = EFDC_Layers.GetDataTS(lst, m_model, Parameters.VelDir, dbs, sidx, ref eidx, null, lyrOpts, diag);
 
                     int[] cells = new int[lst.Count];
                     int c = 0;
@@ -214,8 +218,6 @@ namespace EVRALIX.EE
                         // 0 of the selected layer's data instead.
                         if (calculateLayerFrac && f_to != 0)
                         {
-                            float bottom, top;
-
                             int conKC = m_model.Grid.KC;
                             // seq_vals keeps each layer's projected value per time step, so the
                             // band average can be computed after all layer series are built.
@@ -313,9 +315,9 @@ namespace EVRALIX.EE
 
                                 cs.XAxis = time_axis;
 
-                                float h1 = m_model.Grid.DZCKTop(lst[j].ID - 1, lst[j].KL);
-                                float hkc = m_model.Grid.DZCKTop(lst[j].ID - 1, conKC);
-                                float h2;
+                                // Each layer weighs by its share of the band between From and To,
+                                // fractions of the water column above the bed.
+                                var weights = m_model.Grid.LayerWeightsInDepthRange(lst[j], bot_frac, top_frac);
 
                                 for (int i = 0; i < eidx; i++)
                                 {
@@ -325,34 +327,21 @@ namespace EVRALIX.EE
 
                                         if (vel_mag[j].Length < eidx ) eidx = vel_mag[j].Length ;
 
-                                        // The averaging band is the From/To percentages mapped
-                                        // between the top of the cell's bottom layer (h1) and the
-                                        // top of layer KC (hkc), then scaled by the water depth at
-                                        // this step. With h1=0, hkc=1, a depth of 4 and From=25%,
-                                        // bottom = 4 × 0.25 = 1.
-                                        bottom = water_depth[i][j] * (h1 + (hkc - h1) * bot_frac);
-                                        top = water_depth[i][j] * (h1 + (hkc - h1) * top_frac);
-
                                         if (vel_mag[j][i] != null && sidx + i < times.Length)
                                         {
                                             double val_avg = 0;
-                                            int count = 0;
+                                            double w = 0;
 
                                             for (int z = lst[j].KL - 1; z < conKC; z++)
                                             {
-                                                // The depth band is tested against the layer index z
-                                                // rather than an elevation. Only layers whose index
-                                                // falls between bottom and top add to the average.
-                                                if (Utilities.IsBetween(z, bottom, top))
-                                                {
-                                                    val_avg += seq_vals[i][z];
-                                                    count++;
-                                                }
+                                                if (weights[z] <= 0 || seq_vals[i][z] == cs.InvalidFlag) continue;
+                                                val_avg += weights[z] * seq_vals[i][z];
+                                                w += weights[z];
                                             }
 
                                             if (sumDz > 0)
                                             {
-                                                cs.Add(times[sidx + i], val_avg / count);
+                                                cs.Add(times[sidx + i], w > 0 ? val_avg / w : cs.InvalidFlag);
                                             }
                                             else
                                             {
