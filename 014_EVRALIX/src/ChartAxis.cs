@@ -604,8 +604,13 @@ namespace EVRALIX
         public double AutoInterval(ref double min, ref double max, bool autoScale)
         {
             double interval = m_major;
+            // SmartMaxMin's step already divides the limits it rounds to, so it is kept as it is:
+            // a rounder step would put the ticks off the round labels.
             if (autoScale && (Type == DockStyle.Left || Type == DockStyle.Right))
+            {
                 AxisScaling.SmartMaxMin(ref min, ref max, ref interval);
+                return Math.Round(interval, 12);
+            }
             else if (autoScale)
                 interval = (max - min) / m_tick_length;
             else
