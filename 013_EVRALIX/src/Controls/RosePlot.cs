@@ -490,7 +490,7 @@ namespace EVRALIX.Controls
 		{
 		  int dirs = (int)this.m_dir;
 		  // Sector width in degrees, 45 for eight directions.
-		  this.m_delta = 360/dirs;
+		  this.m_delta = 360f/dirs;
 			this.m_pct = new float[this.m_count,dirs];
 			Array.Clear(this.m_pct,0,this.m_count*dirs);
 			m_calm = 0;		

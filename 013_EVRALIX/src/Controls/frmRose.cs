@@ -554,9 +554,7 @@ namespace EVRALIX.Controls
         public void InitData()
         {
             int count = (int) m_dir;
-            // This is integer division, so a direction count that does not divide 360 evenly gets
-            // a truncated sector width.
-            m_delta = 360 / count;
+            m_delta = 360f / count;
             // Rows are speed classes and columns are sectors. The size comes from m_count as it is
             // now, so the breaks must be set before this runs.
             m_pct = new float[m_count, count];
