@@ -134,7 +134,7 @@ namespace EVRALIX.EE
 
                     if (isGen[0])
                     {
-                        view.ExportGraphic(Path.Combine(FilePaths[0], filename), false);
+                        view.ExportImage(Path.Combine(FilePaths[0], filename), false);
                         IODiagnostic.Instance.SetText($"Exported Plot: {filename}", true);
                     }
                 }
@@ -255,7 +255,7 @@ namespace EVRALIX.EE
                             string newfilename = FileEE.AddPlotSuffix(newname);
                             if (isGen[0])
                             {
-                                view.ExportGraphic(Path.Combine(FilePaths[0], newfilename), false);
+                                view.ExportImage(Path.Combine(FilePaths[0], newfilename), false);
                                 IODiagnostic.Instance.SetText($"Exported Plot: {newfilename}", true);
                             }
                         }
