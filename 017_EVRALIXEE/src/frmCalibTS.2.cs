@@ -494,6 +494,10 @@ namespace EVRALIX.EE
 
             // The station is inserted at RowMaxIndex, ahead of the row it copies.
             m_CalTS.Insert(RowMaxIndex++, stat);
+            // The Use column is not bound to the stations, so it is filled again for the rows
+            // the insert moved down.
+            for (int r = 0; r < dgvData.Rows.Count && r < m_CalTS.Count; r++)
+                dgvData.Rows[r].Cells["ColUse"].Value = m_CalTS[r].IsUsed;
 
             dgvData.CurrentCell = dgvData.Rows[idx].Cells[0];
             // The count box is updated by hand, because it is not bound to the list.
