@@ -1040,7 +1040,8 @@ namespace EVRALIX.EE
             for (int j = 0; j < ts.Count; j++)
             {
                 // This done every time and it's expensive, but it should not take more than a couple of seconds
-                WaterColumn(model, ts.Times[j], j, parId, clsId, out totalMass, out totalArea);
+                // j counts this list's times, not the results': the output is found by its time.
+                WaterColumn(model, ts.Times[j], -1, parId, clsId, out totalMass, out totalArea);
                 // Values are stored as float, so a large total keeps about seven significant
                 // digits.
                 ts.Values[j] = (float)totalMass;
