@@ -178,6 +178,9 @@ namespace EVRALIX
                         {
                             OnReset(this, e);
                         }
+                        // The default chart holds no series: the station on screen is drawn
+                        // again, as showing a station draws it.
+                        OnPlotNext?.Invoke(this, e);
                     }                    
                 }
             }
