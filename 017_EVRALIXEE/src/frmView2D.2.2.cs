@@ -172,6 +172,8 @@ namespace EVRALIX.EE
           case Common.OpenGL.MouseMode.DrawPolyline:
           case Common.OpenGL.MouseMode.DrawSplinedPolyline:
           case Common.OpenGL.MouseMode.InsertNode:
+          case Common.OpenGL.MouseMode.DeleteNode:
+          case Common.OpenGL.MouseMode.DeletePolyline:
             // The mode's tool (frmView2D.17.cs) handles these presses.
             break;
           case Common.OpenGL.MouseMode.Zoom:
@@ -262,13 +264,6 @@ namespace EVRALIX.EE
             m_draw = Common.Enums.DrawMode.Polygon;
             break;
 
-          case Common.OpenGL.MouseMode.DeleteNode:
-            DeletePolylineNodeAt(pos);
-            m_selection.Clear();
-            break;
-          case Common.OpenGL.MouseMode.DeletePolyline:
-            DeletePolylineAt(pos);
-            break;
           case Common.OpenGL.MouseMode.RiverMile:
             ShowRiverMiles(pos);
             break;
