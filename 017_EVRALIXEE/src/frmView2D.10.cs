@@ -609,10 +609,10 @@ namespace EVRALIX.EE
                 // The surface elevation is read before BELV changes so that the new depth measures
                 // from the existing water level.
                 float prev_sse = m__cell.SurfaceElevation;
-                // A NaN elevation is still stored in BELV, but the continue below leaves that
-                // cell's Depth as it was.
-                m__cell.BELV = data[i];
+                // A deleted (NaN) elevation leaves the cell's BELV and Depth as they were, so the
+                // value filled in later measures its depth from the water level before.
                 if (float.IsNaN(data[i])) continue;
+                m__cell.BELV = data[i];
                 // Depth is surface minus bed, floored at HOFF. With a surface of 2.0 and a new bed
                 // of 1.5 the depth is 0.5. A bed of 2.05 gives -0.05, which is raised to HOFF.
                 m__cell.Depth = prev_sse - m__cell.BELV;
