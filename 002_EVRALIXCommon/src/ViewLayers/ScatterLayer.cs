@@ -266,10 +266,6 @@ namespace EVRALIX.Common.ViewLayers
 
             if (m_labeled)
             {
-                if(m_label_list != null && m_label_list.Count > 0)
-                {
-                    m_label_list.Draw(viewer, _toViewer, m_isView3D);
-                }
               DrawLabels(viewer);
             }
         }
