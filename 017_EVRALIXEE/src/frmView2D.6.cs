@@ -305,11 +305,14 @@ namespace EVRALIX.EE
                 case EditOptions.EditBlockingMask:
                     {
                         // The dialog edits the layer blocks of all picked cells. The mask layer is
-                        // redrawn and the model is reported only if it closes with OK.
+                        // redrawn and the model is reported only if it closes with OK; partial
+                        // masks are then on while any cell keeps a block.
                         frmLayerBlock f = new frmLayerBlock(m_model, pickedCells);
                         SetControlCenter(f);
                         if (f.ShowDialog(this) == DialogResult.OK)
                         {
+                            m_model.Grid.ControlData.PartialMasksEnabled = true;
+                            ClearPartialMasksIfEmpty();
                             (current as EVRALIX.EFDC.MaskLayer).ReDraw();
                             glControl1.Invalidate();
                             modelIsUpdated = true;
