@@ -106,6 +106,7 @@ namespace EVRALIX.EE
       ControlsIC(layerControl1.SelectedLayer, m_selection.Objects.Count);
 
       objSelecteCells.UpdateSelectedCells(m_model, m_selection);
+      objSelecteCells.BindGrid(m_model, m_selection);
 
       if (m_active_mode != EVRALIX.Common.OpenGL.MouseMode.ReferencePoints)
       {

@@ -113,6 +113,7 @@ namespace EVRALIX.Controls
             // The list is cleared in place rather than replaced, so a BindingSource that already
             // points at m_selcells sees the new contents.
             m_selcells.Clear();
+            SelCells = m_selcells;
             List<Cell> lcell = new List<Cell>();
             foreach (var o in selection.Objects)
             {
@@ -260,8 +261,8 @@ namespace EVRALIX.Controls
                 var cell = m_model.Grid.Cell(l);
                 if (cell == null) return;
 
-                row.Cells["ColI"].Value = cell.Col;
-                row.Cells["colJ"].Value = cell.Row;
+                if (!cell.Col.Equals(row.Cells["ColI"].Value)) row.Cells["ColI"].Value = cell.Col; // Mono raises CellValueChanged for an unchanged value too
+                if (!cell.Row.Equals(row.Cells["colJ"].Value)) row.Cells["colJ"].Value = cell.Row;
             }
             else if (e.ColumnIndex == row.Cells["ColI"].ColumnIndex)
             {
@@ -270,7 +271,7 @@ namespace EVRALIX.Controls
                 int j = ((row.Cells["colJ"].Value != null) ? Utilities.ParseInt(row.Cells["colJ"].Value.ToString(), 0) : 0);
                 var cell = m_model.Grid.Cell(i, j);
                 if (cell == null) return;
-                row.Cells["ColL"].Value = cell.ID + 1;
+                if (!((long)cell.ID + 1).Equals(row.Cells["ColL"].Value)) row.Cells["ColL"].Value = cell.ID + 1;
             }
             else if (e.ColumnIndex == row.Cells["colJ"].ColumnIndex)
             {
@@ -279,10 +280,10 @@ namespace EVRALIX.Controls
                 int j = ((row.Cells["colJ"].Value != null) ? Utilities.ParseInt(row.Cells["colJ"].Value.ToString(), 0) : 0);
                 var cell = m_model.Grid.Cell(i, j);
                 if (cell == null) return;
-                row.Cells["ColL"].Value = cell.ID + 1;
+                if (!((long)cell.ID + 1).Equals(row.Cells["ColL"].Value)) row.Cells["ColL"].Value = cell.ID + 1;
             }
             // Column 0 is renumbered from the row position, so row index 4 shows 5.
-            row.Cells[0].Value = (row.Index) + 1;             
+            if (!((row.Index) + 1).Equals(row.Cells[0].Value)) row.Cells[0].Value = (row.Index) + 1;             
         }
 
         private void dgvCells_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
