@@ -37,6 +37,9 @@ namespace EVRALIX.EE
 
       glControl1.MakeCurrent();
 
+      // The incoming linked view is applied before the frame is drawn so this frame uses it.
+      ApplyPendingLinkedView();
+
       // Lighting is turned off for the 2D pass and restored after the buffers are set up again, so
       // a 3D view sharing Light keeps its state.
       var talight = Light.LightOn;
@@ -99,6 +102,10 @@ namespace EVRALIX.EE
         m_compass.UpdateCompass(m_compass.ClientRectangle);
         m_compass.Refresh();
       }
+
+      RefreshRoseFrames();
+      ShareLinkedView();
+      ShareLinkedSelection();
     }
 
     private void RefreshLegend()
