@@ -406,9 +406,11 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater
 		glControl1.DragOver += glControl1_DragOver;
 		glControl1.Paint += glControl1_Paint;
 		glControl1.MouseDown += glControl1_MouseDown;
+		glControl1.MouseDoubleClick += glControl1_MouseDoubleClick;
 		glControl1.MouseEnter += glControl1_MouseEnter;
 		glControl1.MouseMove += glControl1_MouseMove;
 		glControl1.MouseUp += glControl1_MouseUp;
+		glControl1.PreviewKeyDown += glControl1_PreviewKeyDown;
 		glControl1.Resize += glControl1_Resize;
 		// 
 		// tspView2D
