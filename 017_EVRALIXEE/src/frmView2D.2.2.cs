@@ -37,6 +37,9 @@ namespace EVRALIX.EE
 
       glControl1.MakeCurrent();
 
+      // The incoming linked view is applied before the frame is drawn so this frame uses it.
+      ApplyPendingLinkedView();
+
       // Lighting is turned off for the 2D pass and restored after the buffers are set up again, so
       // a 3D view sharing Light keeps its state.
       var talight = Light.LightOn;
@@ -99,6 +102,10 @@ namespace EVRALIX.EE
         m_compass.UpdateCompass(m_compass.ClientRectangle);
         m_compass.Refresh();
       }
+
+      RefreshRoseFrames();
+      ShareLinkedView();
+      ShareLinkedSelection();
     }
 
     private void RefreshLegend()
@@ -172,6 +179,8 @@ namespace EVRALIX.EE
           case Common.OpenGL.MouseMode.DrawPolyline:
           case Common.OpenGL.MouseMode.DrawSplinedPolyline:
           case Common.OpenGL.MouseMode.InsertNode:
+          case Common.OpenGL.MouseMode.DeleteNode:
+          case Common.OpenGL.MouseMode.DeletePolyline:
             // The mode's tool (frmView2D.17.cs) handles these presses.
             break;
           case Common.OpenGL.MouseMode.Zoom:
@@ -262,13 +271,6 @@ namespace EVRALIX.EE
             m_draw = Common.Enums.DrawMode.Polygon;
             break;
 
-          case Common.OpenGL.MouseMode.DeleteNode:
-            DeletePolylineNodeAt(pos);
-            m_selection.Clear();
-            break;
-          case Common.OpenGL.MouseMode.DeletePolyline:
-            DeletePolylineAt(pos);
-            break;
           case Common.OpenGL.MouseMode.RiverMile:
             ShowRiverMiles(pos);
             break;
