@@ -60,8 +60,8 @@ public class SedimentModule : ControlDataContainer<Sediments> {
 
     /// <summary>
     /// The getter reads 0 when the control data or its SedZlj block is missing. A positive value
-    /// enables SedZLJ and disables SedOrg. Zero disables SedZLJ but leaves SedOrg's Enabled flag as
-    /// it was.
+    /// enables SedZLJ and disables SedOrg's non-cohesives (SedZLJ's classes are the cohesive ones,
+    /// ISTRAN(6)). Zero disables SedZLJ but leaves SedOrg's Enabled flag as it was.
     /// </summary>
     public int SedZljOption {
         get => ControlData?.SedZlj?.Option ?? 0;
@@ -71,7 +71,7 @@ public class SedimentModule : ControlDataContainer<Sediments> {
             }
             if (value > 0) {
                 if (_sedZLJ is not null) { _sedZLJ.Enabled = true; }
-                if (_sedOrg is not null) { _sedOrg.Enabled = false; }
+                if (_sedOrg is not null) { _sedOrg.NonCohesives.Enabled = false; }
             }
             else {
                 if (_sedZLJ is not null) { _sedZLJ.Enabled = false; }

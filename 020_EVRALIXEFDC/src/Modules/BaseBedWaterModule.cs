@@ -18,7 +18,12 @@ public class BaseBedWaterModule<T, U> :  ControlDataContainer<U>, IEfdcModule
     where U : IConstituentControl<T>, new()
 {
     public GridMediator Mediator { get; set; }
-    public virtual bool Enabled { get; set; }
+    // The control data's IsActive is the flag the input files keep (as the tracer module's Enabled).
+    public virtual bool Enabled
+    {
+        get => ControlData?.IsActive ?? false;
+        set { if (ControlData != null) ControlData.IsActive = value; }
+    }
     private EntityRepository<T> _wiredClasses;
     private U _controlData;
     protected Model model;
