@@ -379,11 +379,13 @@ namespace EVRALIX.EE
         private void SetGrids()
         {
             int i = 1;
+            dgvSed.CellValueChanged -= dgvSed_CellValueChanged;
             dgvSed.Rows.Clear();
             foreach (SedZLJClass sclass in m_SedClasses)
             {
                 dgvSed.Rows.Add(i++, sclass.EffectiveDiameter.ToString("g7"), sclass.Shears.TauCritical.ToString("F2"), sclass.Shears.TauCriticalResusp.ToString("F2"), sclass.SettlingSpeed.ToString("g7"), sclass.WCLimit.ToString("g7"));
             }
+            dgvSed.CellValueChanged += dgvSed_CellValueChanged;
 
             dgvSed.Columns[0].ReadOnly = true;
             dgvSed.RowHeadersVisible = false;

@@ -597,6 +597,7 @@ namespace EVRALIX.EE
 
                 // Resize the sediment classes
                 SedZLJModule.ResizeClasses(m_model, m_SedClasses, m_NSED+m_NSND, m_zlj.ControlData.Bedload.SizeCutoff);
+                dgvSed.CellValueChanged -= dgvSed_CellValueChanged;
                 dgvSed.Rows.Clear();
                 int row = 1;
                 foreach (var item in m_SedClasses) {
@@ -609,6 +610,7 @@ namespace EVRALIX.EE
                         item.WCLimit.ToString("g7")
                     });
                 }
+                dgvSed.CellValueChanged += dgvSed_CellValueChanged;
                 dgvSed.Columns[0].ReadOnly = true;
                 dgvSed.RowHeadersVisible = false;
                 BindDgvCore0(m_core, m_SedClasses.ClassList);
