@@ -262,6 +262,9 @@ namespace EVRALIX
                         // contaminants it becomes class 4 at index 3.
                         _mEntities.Add(new ChemFateClass(m_NTOX));
                         _mEntities[m_NTOX - 1].ResizeArrays(m_model.NSED, m_model.NSND);
+                        // Its water and bed IC are sized as ToxWC and SLayTox, so that OK stores them.
+                        _mEntities[m_NTOX - 1].InitialConditionsWater.Data.Resize(m_LC, m_KC);
+                        if (m_model.KB > 0) _mEntities[m_NTOX - 1].InitialConditionsBed.Data.Resize(m_LC, m_model.KB);
                         selClassIndex = m_NTOX - 1;
                         break;
                     }
