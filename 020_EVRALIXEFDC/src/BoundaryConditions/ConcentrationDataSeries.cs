@@ -61,11 +61,11 @@ namespace EVRALIX.EFDC.BoundaryConditions
             for (int k = 0; k < LayerCount; k++)
             {
 
-                if (type == DataSeriesType.ATMDEP_DRY)
+                if (type == DataSeriesType.ToxDry)
                 {
                     Columns[k] = String.Format("Dry Deposition");
                 }
-                else if (type == DataSeriesType.ATMDEP_WET)
+                else if (type == DataSeriesType.ToxWet)
                 {
                     Columns[k] = String.Format("Wet Deposition");
                 }
@@ -77,9 +77,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 switch (type)
                 {
                     case DataSeriesType.WQC_TSRADIATION:
-                    case DataSeriesType.ATMDEP_DRY:
-                    case DataSeriesType.ATMDEP_WET:
-                        if (type == DataSeriesType.ATMDEP_DRY)
+                    case DataSeriesType.ToxDry:
+                    case DataSeriesType.ToxWet:
+                        if (type == DataSeriesType.ToxDry)
                         {
                             Units[k] = "mg/m²/day";
                         }
@@ -852,7 +852,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             {
                 // Water quality types use each class's own offset and scale. Radiation, deposition
                 // and toxics series apply class 0's offset and scale to every class.
-                isWQ = !(Type == DataSeriesType.WQC_TSRADIATION || Type == DataSeriesType.ATMDEP_DRY || Type == DataSeriesType.ATMDEP_WET || Type == DataSeriesType.TOXICS);
+                isWQ = !(Type == DataSeriesType.WQC_TSRADIATION || Type == DataSeriesType.ToxDry || Type == DataSeriesType.ToxWet || Type == DataSeriesType.TOXICS);
                 for (int r = startIdx; r < endIdx; r++)
                 {
                     // First class
@@ -1326,7 +1326,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 bool weight = !m_massloading && IsWeighting;
                 // The header fields follow the order that ReadSeriesHeader reads them in.
                 fo.WriteLine("{0,4:D} {1,9:D} {2,9:G6} {3,9:G6} {4,9:G6} {5,9:G6} {6} ! {7}", weight ? 1 : 0, RowCnt, TimeScale, TimeOffset, ValueScale[0], ValueOffset[0], m_massloading ? 1 : 0, Name);
-                if (Type != DataSeriesType.WQC_TSRADIATION &&  Type != DataSeriesType.ATMDEP_DRY  && Type != DataSeriesType.ATMDEP_WET &&
+                if (Type != DataSeriesType.WQC_TSRADIATION &&  Type != DataSeriesType.ToxDry  && Type != DataSeriesType.ToxWet &&
                     Type != DataSeriesType.TOXICS && ClassCnt > 1)
                 {
                     for (int n = 1; n < ClassCnt; n++)
