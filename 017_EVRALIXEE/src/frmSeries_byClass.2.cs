@@ -100,7 +100,7 @@ namespace EVRALIX.EE
 				m_table.Rows.Add(aRow);
 			}
 
-			// CellSelect is set first because FullColumnSelect throws while any column is
+			// CellSelect is set first because ColumnHeaderSelect throws while any column is
 			// sortable. The switch back waits until every column is NotSortable.
 			dgvData.SelectionMode = DataGridViewSelectionMode.CellSelect;
 			// A new row the grid began (current cell on it) is cancelled before rebinding; left
@@ -132,7 +132,8 @@ namespace EVRALIX.EE
 				}
 				dgvData.Columns[i].SortMode = DataGridViewColumnSortMode.NotSortable;
 			}
-			dgvData.SelectionMode = DataGridViewSelectionMode.FullColumnSelect;
+			// A click selects its cell (the row the Insert items insert at), a header its column.
+			dgvData.SelectionMode = DataGridViewSelectionMode.ColumnHeaderSelect;
 			dgvData.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
 
 			// With no data columns, as in compact view, MaxWidth stays unset and Average keeps its

@@ -1117,13 +1117,13 @@ namespace EVRALIX.Common.SystemHelpers
                 {
                     if (min == dt.Rows.Count && min > 0)
                     {
-                        dr.ItemArray[i] = dt.Rows[min - 1].ItemArray[i];
+                        dr[i] = dt.Rows[min - 1].ItemArray[i];
                     }
                     else if (min > 0)
                     {
                         double.TryParse(dt.Rows[min - 1].ItemArray[i].ToString(), out a);
                         double.TryParse(dt.Rows[min].ItemArray[i].ToString(), out b);
-                        dr.ItemArray[i] = (a + b) / 2.0;
+                        dr[i] = (a + b) / 2.0;
                     }
                 }
                 dt.Rows.InsertAt(dr, min);
