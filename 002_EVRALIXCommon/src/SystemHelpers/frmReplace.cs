@@ -57,7 +57,7 @@ namespace EVRALIX.Common.SystemHelpers
             return count;
         }
 
-        /// <summary>Replaces every occurrence in the cells; returns how many cells changed.</summary>
+        /// <summary>Replaces the cells whose value is the text sought; returns how many cells changed.</summary>
         public int ReplaceAll(string find, string replace)
         {
             if (string.IsNullOrEmpty(find)) return 0;
@@ -73,8 +73,8 @@ namespace EVRALIX.Common.SystemHelpers
             foreach (DataGridViewCell c in cells)
             {
                 string text = c.Value?.ToString();
-                if (c.ReadOnly || text == null || !text.Contains(find)) continue;
-                c.Value = text.Replace(find, replace);
+                if (c.ReadOnly || text == null || text != find) continue;
+                c.Value = replace;
                 count++;
             }
             return count;
