@@ -509,6 +509,15 @@ namespace EVRALIX.EE {
                 }
             }
 
+            // The number of initial layers of the cores may not exceed the bed layer count m_KB
+            // (checked before the bed is reset). At least 1 is needed, because index nlayers - 1
+            // is written for every core.
+            if (!optSedInit0.Checked && Parse.ParseInt(txtNumberOfInitialLayer.Text, 0) > m_KB) {
+                DialogService.Show("Bed layers > Maximum layer!  Try Again.");
+                txtNumberOfInitialLayer.Focus();
+                return;
+            }
+
             this.Cursor = Cursors.WaitCursor;
 
             List<Polyline3D> Polylines = null;
@@ -793,16 +802,9 @@ namespace EVRALIX.EE {
             tsslDescription.Text = "Setting Up Arrays";
             Application.DoEvents();
 
-            // input N layers must be less than or equal to maximum layers
+            // input N layers must be less than or equal to maximum layers (checked by cmdApply_DSM_Click)
             int nlayers = 0;
             Int32.TryParse(txtNumberOfInitialLayer.Text, out nlayers);
-            // The number of initial layers may not exceed the bed layer count m_KB. At least 1 is
-            // needed, because index nlayers - 1 is written for every core.
-            if (nlayers > m_KB) {
-                DialogService.Show("Bed layers > Maximum layer!  Try Again.");
-                txtNumberOfInitialLayer.Focus();
-                return;
-            }
 
             tsslDescription.Text = "Setting Up Arrays";
             Application.DoEvents();
