@@ -31,6 +31,13 @@ namespace EVRALIX.EE
                     m_grp.grazing.utilization_of_algae.Add(0.0f);
             }
 
+            // The predator and prey choice only applies to groups in the module passed in, and
+            // is turned off while it holds a single group.
+            rdbPredatorFlag.Enabled = m_zoo.Classes.Count > 1;
+            rdbPreyFlag.Enabled = m_zoo.Classes.Count > 1;
+            rdbPredatorFlag.Checked = m_grp.predator_flag == 1;
+            rdbPreyFlag.Checked = m_grp.prey_flag == 1;
+
             txtName.Text = m_grp.Name;
             txtANCZ.Text = m_grp.stoichiometry.nitrogen_to_carbon_ratio.ToString();
             txtAPCZ.Text = m_grp.stoichiometry.phosphorus_to_carbon_ratio.ToString();
@@ -260,6 +267,11 @@ namespace EVRALIX.EE
                 m_grp.death.fraction_of_silica.SA = result;
 
             txtSilicaFraction.Text = string.Format("{0}", (m_grp.death.fraction_of_silica.SA + m_grp.death.fraction_of_silica.SU));
+
+            // The two radio buttons are kept mutually exclusive by their handlers, so exactly one
+            // flag is normally 1 and the other 0.
+            m_grp.predator_flag = rdbPredatorFlag.Checked ? 1 : 0;
+            m_grp.prey_flag     = rdbPreyFlag.Checked ? 1 : 0;
 
             // The enabled flag is stored first. Daughter products are updated from the name box
             // only when the box is checked.

@@ -88,6 +88,8 @@ namespace EVRALIX.EE
             label83 = new System.Windows.Forms.Label();
             txtKineticREserationConst = new System.Windows.Forms.TextBox();
             groupBox1 = new System.Windows.Forms.GroupBox();
+            rdbPreyFlag = new System.Windows.Forms.RadioButton();
+            rdbPredatorFlag = new System.Windows.Forms.RadioButton();
             chkDaughterProduct = new System.Windows.Forms.CheckBox();
             txtSettlingVelocity = new System.Windows.Forms.TextBox();
             txtASCZ = new System.Windows.Forms.TextBox();
@@ -1133,6 +1135,8 @@ namespace EVRALIX.EE
             // 
             // groupBox1
             // 
+            groupBox1.Controls.Add(rdbPreyFlag);
+            groupBox1.Controls.Add(rdbPredatorFlag);
             groupBox1.Controls.Add(chkDaughterProduct);
             groupBox1.Controls.Add(txtSettlingVelocity);
             groupBox1.Controls.Add(txtASCZ);
@@ -1146,10 +1150,36 @@ namespace EVRALIX.EE
             groupBox1.Margin = new System.Windows.Forms.Padding(2);
             groupBox1.Name = "groupBox1";
             groupBox1.Padding = new System.Windows.Forms.Padding(2);
-            groupBox1.Size = new System.Drawing.Size(529, 187);
+            groupBox1.Size = new System.Drawing.Size(529, 212);
             groupBox1.TabIndex = 0;
             groupBox1.TabStop = false;
             groupBox1.Text = "General";
+            // 
+            // rdbPreyFlag
+            // 
+            rdbPreyFlag.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
+            rdbPreyFlag.Location = new System.Drawing.Point(261, 180);
+            rdbPreyFlag.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
+            rdbPreyFlag.Name = "rdbPreyFlag";
+            rdbPreyFlag.Size = new System.Drawing.Size(173, 20);
+            rdbPreyFlag.TabIndex = 18;
+            rdbPreyFlag.Text = "Prey Flag:";
+            rdbPreyFlag.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            rdbPreyFlag.UseVisualStyleBackColor = true;
+            rdbPreyFlag.CheckedChanged += rdbPreyFlag_CheckedChanged;
+            // 
+            // rdbPredatorFlag
+            // 
+            rdbPredatorFlag.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
+            rdbPredatorFlag.Location = new System.Drawing.Point(19, 180);
+            rdbPredatorFlag.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
+            rdbPredatorFlag.Name = "rdbPredatorFlag";
+            rdbPredatorFlag.Size = new System.Drawing.Size(194, 20);
+            rdbPredatorFlag.TabIndex = 17;
+            rdbPredatorFlag.Text = "Predator Flag:";
+            rdbPredatorFlag.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            rdbPredatorFlag.UseVisualStyleBackColor = true;
+            rdbPredatorFlag.CheckedChanged += rdbPredatorFlag_CheckedChanged;
             // 
             // chkDaughterProduct
             // 

@@ -23,6 +23,14 @@ namespace EVRALIX.Data.InputDataModels.Zooplankton
     /// </summary>
     public class ZooplanktonClass : WaterColumnClass, IResizableWithKind
     {
+        /// <summary>
+        /// Flag to identify whether a group is a predator of another group
+        /// </summary>
+        public int predator_flag;
+        /// <summary>
+        /// Flag to identify whether a group is a prey of another group
+        /// </summary>
+        public int prey_flag;
         public Stoichiometry_Zoo stoichiometry;
         public ZooplanktonGrazing grazing;
         public ZooplanktonMetabolism metabolism;
@@ -89,6 +97,8 @@ namespace EVRALIX.Data.InputDataModels.Zooplankton
         {
             Name = grp.Name;
             Unit = new UnitCarbonMilligramPerLiter();
+            predator_flag = grp.predator_flag;
+            prey_flag = grp.prey_flag;
             stoichiometry = grp.stoichiometry with { };
             settling_velocity = grp.settling_velocity;
             // Replaces the grazing built from nalgae, so utilization_of_algae takes grp's length
@@ -131,6 +141,8 @@ namespace EVRALIX.Data.InputDataModels.Zooplankton
             Unit.GetUnits(cls.Unit);
             InitialConditions = cls.InitialConditions.Clone() as InitialConditionsBase;
             settling_velocity = cls.settling_velocity;
+            predator_flag = cls.predator_flag;
+            prey_flag = cls.prey_flag;
             stoichiometry = cls.stoichiometry with { };
             grazing = cls.grazing.Clone();
             metabolism = cls.metabolism.Clone();
@@ -158,6 +170,8 @@ namespace EVRALIX.Data.InputDataModels.Zooplankton
             Unit = UnitCopy.Of(Unit),
             InitialConditions = InitialConditions?.Clone() as InitialConditionsBase,
             settling_velocity = settling_velocity,
+            predator_flag = predator_flag,
+            prey_flag = prey_flag,
             stoichiometry = stoichiometry with { },
             grazing = grazing.Clone(),
             metabolism = metabolism.Clone(),
