@@ -290,8 +290,11 @@ namespace EVRALIX
                         _mEntities.Add(new ChemFateClass(m_NTOX));
                         // The placeholder added on the line above is replaced by a deep copy of
                         // the selected class. Fields must be copied deeply so that editing the
-                        // copy leaves the source untouched.
-                        var copy = _mEntities[iTox].DeepClone();
+                        // copy leaves the source untouched: the class's Clone copies its records,
+                        // lists and IC (DeepClone also copied the grid cells its IC data holds,
+                        // and through them the whole model with its pens, whose finalizers then
+                        // crashed the program).
+                        var copy = (ChemFateClass)_mEntities[iTox].Clone();
                         copy.ID = m_NTOX.ToString();  // the repository refuses a second entry with the source's ID
                         _mEntities[m_NTOX - 1] = copy;
 

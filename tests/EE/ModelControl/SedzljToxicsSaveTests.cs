@@ -160,6 +160,25 @@ namespace EVRALIX.Tests.EE
             Assert.That(loaded.ChemFate.ICBed[1][last], Is.EqualTo(new[] { 9f, 9f, 9f }));
         }
 
+        // Chemical Fate > Copy of the model's contaminant (water IC 10): the copy keeps it after Save
+        // and Open, and the program goes on (the copy made of the whole model crashed it when its
+        // pens were finalized).
+        [Test]
+        public void AContaminantCopiedKeepsItsIC()
+        {
+            Model model = ModelWith(0, "chkSediment", "chkToxics");
+            model.ChemFate.SetWaterInitialConditions(new[] { Enumerable.Repeat(new[] { 10f }, model.Grid.LC).ToArray() });
+            using (var tox = new frmToxicInput(null, null, model))
+            {
+                Invoke(tox, "btnToxCopy_Click");
+                Invoke(tox, "btnOK_Click");
+            }
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Model loaded = SaveAndOpen(model);
+            Assert.That(loaded.ChemFate.ICWater[1][loaded.Grid.LC - 1], Is.EqualTo(new[] { 10f }));
+        }
+
         // Dry deposition of two contaminants (Tox A "Both Constant and Varying" with a series
         // 1.5/2.5/3.5, Tox B 0.5): the series come back after Save and Open.
         [Test]
