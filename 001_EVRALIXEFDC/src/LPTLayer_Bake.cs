@@ -63,6 +63,25 @@ namespace EVRALIX.EFDC
             m_bgBaked = false;
         }
 
+        /// <summary>Updates the viewer transformations, rebakes the backdrop and outline when
+        /// ReDrawBG has marked them stale (counted in BGBakes), then the drifters of the current
+        /// time; all three are shown only while the layer is visible and a viewer is present.</summary>
+        public override void SyncNative(Viewer viewer)
+        {
+            bool want = m_visible && viewer != null;
+            BGMesh.Visible = BGOutline.Visible = DrifterShapes.Visible = want;
+            if (!want) return;
+
+            UpdateTransformations(viewer);
+            if (!m_bgBaked)
+            {
+                SyncBGDomain();
+                m_bgBaked = true;
+                BGBakes++;
+            }
+            SyncDrifterShapes(viewer);
+        }
+
         /// <summary>
         /// Make <see cref="BGMesh"/> and <see cref="BGOutline"/> match the current domain: the grid
         /// painted in <see cref="BGColor"/>, with the domain outline above it.

@@ -48,8 +48,8 @@ namespace EVRALIX.EE
                 case EE_BedCoreViewLayer bedCore:    return Show(new frmSedBedCoreOpt(bedCore), parent);
                 case GridLayer grid:                 return Show(new frmGridOptions(grid) { StartPosition = FormStartPosition.CenterParent }, parent);
                 case LPTLayer lpt:
-                    // An LPT surface gets its own options form; any other LPT layer uses the surface form.
-                    if (lpt.Parameter != null && lpt.Parameter.ID == EVRALIX.Common.Enums.Parameters.LPT)
+                    // The particle layer (Particles) gets its own options form; any other LPT layer uses the surface form.
+                    if (lpt.Parameter != null && lpt.Parameter.ID == EVRALIX.Common.Enums.Parameters.PCount)
                         return Show(new frmLPTOptions(lpt, false, false), parent);
                     return Show(new frmSurfaceOptions(), parent);
                 case MaskLayer mask:                 return Show(new frmMaskOptions(mask), parent);
