@@ -481,7 +481,7 @@ namespace EVRALIX.EFDC
             float val = 0;
             bool flag = false;
             int iV = 0;
-            int iN = 0;
+            int iN = TimeIdx;
             int iL = 0;
 
             float[] btype = this.Model.Results.GetWaterDepth(m_Time[TimeIdx], TimeIdx);
@@ -500,12 +500,12 @@ namespace EVRALIX.EFDC
                 }
                 iV = iN;
                 // Steps back until the time at iV lies at or before m_Time[iN] minus the duration.
-                // Reaching the first record sets flag, which BuildWCList takes to mean no results
+                // Stepping past the first record sets flag, which BuildWCList takes to mean no results
                 // are loaded.
                 while (m_Time[iN] - val / 24 < m_Time[iV])
                 {
                     iV--;
-                    if (iV < 1)
+                    if (iV < 0)
                     {
                         iV = 0;
                         flag = true;
@@ -566,7 +566,7 @@ namespace EVRALIX.EFDC
                     if (btype[k] >= this.Model.HOFF)
                     {
                         iV = iL;
-                        for (; iV < iN; iV++)
+                        for (; iV <= iN; iV++)
                         {
                             if (WDepth[iV - iL][k] < Critical.DepthMin || WDepth[iV - iL][k] > Critical.DepthMax)
                             {
@@ -576,9 +576,9 @@ namespace EVRALIX.EFDC
                         if (iV > iN)
                         {
                             iV = iL;
-                            for (; iV < iN; iV++)
+                            for (; iV <= iN; iV++)
                             {
-                                if (WCVal[iV - iL][k] < Critical.LevelMin || WDepth[iV - iL][k] > Critical.LevelMax)
+                                if (WCVal[iV - iL][k] < Critical.LevelMin || WCVal[iV - iL][k] > Critical.LevelMax)
                                 {
                                     break;
                                 }

@@ -25,10 +25,14 @@ namespace EVRALIX.EE
         public frmSubDomainBoundaryOptions(object layer) : base("Subdomain Boundaries", null, null) => AddFields("Layer", layer, false);
     }
 
-    /// <summary>Options of a habitat layer.</summary>
+    /// <summary>Options of a habitat layer: its settings and its habitat criteria (WCCriticalType).</summary>
     public class frmHabitatOptions : frmFieldEditor
     {
-        public frmHabitatOptions(object layer) : base("Habitat", null, null) => AddFields("Layer", layer, false);
+        public frmHabitatOptions(object layer) : base("Habitat", null, null)
+        {
+            AddFields("Layer", layer, false);
+            AddFields("Criteria", (layer as HabitatLayer)?.Critical, false);
+        }
     }
 
     /// <summary>Settings of a color bar.</summary>

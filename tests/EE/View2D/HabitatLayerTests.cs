@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using EVRALIX.Common.Enums;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Common.ViewLayers;
+using EVRALIX.EE;
+using EVRALIX.EFDC;
+using EVRALIX.EFDC.FieldData;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.EE
+{
+    /// <summary>
+    /// New 2DH View (ViewTestModel with three daily steps: 2 m deep at day 1, then 2 + 0.5 t I m at
+    /// step t, I = 3..7 the cell's column) with the Water Depth surface selected: Ctrl+H makes a
+    /// habitat layer whose options set its criteria.
+    /// </summary>
+    [TestFixture, Apartment(ApartmentState.STA)]
+    public class HabitatLayerTests
+    {
+        class Yes : IDialogService
+        {
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) => MsgResult.Yes;
+        }
+
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        string m_folder;
+        IDialogService m_saved;
+        frmMain m_main;
+        Form m_owner;
+        frmView2D m_view;
+        System.Windows.Forms.Timer m_timer;
+
+        [SetUp]
+        public void OpenPlanView()
+        {
+            m_folder = Path.Combine(Path.GetTempPath(), "ee-view2d-habitat-" + Guid.NewGuid().ToString("N"));
+            m_saved = DialogService.Impl;
+            DialogService.Impl = new Yes();
+            LayerSettingsEditor.Register(new WinFormsLayerSettingsEditor());
+            m_main = ViewTestModel.Open(m_folder, 3);
+            m_owner = new Form();
+            m_view = new frmView2D(m_owner, m_main.Manager);
+            m_view.Show();
+            Application.DoEvents();
+        }
+
+        [TearDown]
+        public void Close()
+        {
+            m_timer?.Dispose();
+            m_view.Dispose();
+            m_owner.Dispose();
+            m_main.Dispose();
+            DialogService.Impl = m_saved;
+            Directory.Delete(m_folder, true);
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var fi = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+                if (fi != null) return (T)fi.GetValue(o);
+            }
+            return default;
+        }
+
+        [Test]
+        public void CtrlHSetsTheCriteriaAndShowsTheCellsThatMeetThem()
+        {
+            Model model = m_main.ActiveModel;
+            double[] times = model.GetTimes(Parameters.WaterDepth, false);
+            var depth = ViewLayerBinding.Bind2DH(model, new FieldRequest { ParameterId = Parameters.WaterDepth },
+                new TimeRef(times[2], 2), null, m_view.LayerManager.Count + 1);
+            m_view.AddLayer(depth);
+            Field<ViewLayerPanel>(m_view, "layerControl1").SelectedLayer = depth;
+
+            // The last day and the day before (24 h) 4.5 m deep or more: columns 5..7 (4.5, 5, 5.5 m
+            // at day 2; 7, 8, 9 m at day 3); the level (the depth layer's own value) up to 8.5 m
+            // leaves column 7 out.
+            var set = new Dictionary<string, string> { ["Opt"] = "1", ["Dur1"] = "24", ["Dur2"] = "0",
+                ["DepthMin"] = "4.5", ["DepthMax"] = "20", ["LevelMin"] = "0", ["LevelMax"] = "8.5" };
+            var seen = new List<string>();
+            m_timer = new System.Windows.Forms.Timer { Interval = 100 };
+            m_timer.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.OfType<frmHabitatOptions>().FirstOrDefault(x => x.Visible);
+                if (f == null) return;
+                m_timer.Stop();
+                foreach (DataGridViewRow r in Field<DataGridView>(f, "dgvFields").Rows)
+                    if (set.TryGetValue((string)r.Cells[1].Value, out string v)) { r.Cells[2].Value = v; seen.Add((string)r.Cells[1].Value); }
+                ((Button)f.AcceptButton).PerformClick();
+            };
+            m_timer.Start();
+            typeof(frmView2D).GetMethod("glControl1_KeyDown", Any).Invoke(m_view, new object[] { Field<Control>(m_view, "glControl1"), new KeyEventArgs(Keys.Control | Keys.H) });
+
+            Assert.That(seen, Is.EquivalentTo(set.Keys));
+            var habitat = m_view.LayerManager.Layers.OfType<HabitatLayer>().Single();
+            Assert.That(habitat.Critical.DepthMin, Is.EqualTo(4.5f));
+            var meets = model.Grid.Cells.Where(c => c != null).Select(c => c.Col >= 5 && c.Col <= 6 ? 1f : float.NaN);
+            Assert.That(habitat.Data, Is.EqualTo(meets.ToArray()));
+        }
+    }
+}
