@@ -481,8 +481,7 @@ namespace EVRALIX.Common.Geometry
             ICoordinateTransformation? coordinateTransformation = null;
             if (coordSys != null && coordSys != _coordSys)
             {
-                var transformationFactory = new CoordinateTransformationFactory();
-                coordinateTransformation = transformationFactory.CreateFromCoordinateSystems(_coordSys, coordSys);
+                coordinateTransformation = Cartography.GetCoordTrans(_coordSys, coordSys);
             }
 
             Polyline3D res = new Polyline3D();
