@@ -462,9 +462,9 @@ namespace GridPlus
                 // The placeholder {3} puts the node count after the title, even though it is the
                 // last argument.
                 return string.Format("Curvilinear Grid: {3}\nDimensions: {0} × {1}\nCoordinate: {2}", m_NX, m_NY,
-                                        ISWGS84 == 1 ? "Geographic" : string.Format("UTM Zone {0}", _utmZone), count);
+                                        ISWGS84 == 1 ? "Geographic" : string.Format("UTM Zone {0}", UpdateUtmZone()), count);
             }
-            return string.Format("Curvilinear Grid:\nDimensions: {0} × {1}\nCoordinate: {2}", m_NX, m_NY, ISWGS84 == 1 ? "Geographic" : string.Format("UTM Zone {0}", _utmZone));
+            return string.Format("Curvilinear Grid:\nDimensions: {0} × {1}\nCoordinate: {2}", m_NX, m_NY, ISWGS84 == 1 ? "Geographic" : string.Format("UTM Zone {0}", UpdateUtmZone()));
 
         }
 
