@@ -76,6 +76,8 @@ namespace EVRALIX.Tests.EE
         {
             Model model = m_main.ActiveModel;
             double[] times = model.GetTimes(Parameters.WaterDepth, false);
+            // The view at the last day, with the Water Depth surface of that day selected.
+            m_view.UpdateTime(false, model.JsonInputData.RunControl.Timing.BaseDate.AddDays(times[2]), false);
             var depth = ViewLayerBinding.Bind2DH(model, new FieldRequest { ParameterId = Parameters.WaterDepth },
                 new TimeRef(times[2], 2), null, m_view.LayerManager.Count + 1);
             m_view.AddLayer(depth);
