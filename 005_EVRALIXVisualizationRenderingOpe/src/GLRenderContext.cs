@@ -323,7 +323,13 @@ public sealed partial class GLRenderContext : IRenderContext
     // would be applied; bake the current push stack into one matrix on the GL stack instead.
     var m = WorldToScreenAffine(gl.Anchor);
     GL.MultMatrix(ref m);
+    // The colours carry the layer's opacity and its transparent no-data cells: they are blended
+    // over what is drawn beneath, and the host's blending is left as it was.
+    bool blend = GL.IsEnabled(EnableCap.Blend);
+    GL.Enable(EnableCap.Blend);
+    GL.BlendFunc(BlendingFactor.SrcAlpha, BlendingFactor.OneMinusSrcAlpha);
     GL.CallList(list);
+    if (!blend) GL.Disable(EnableCap.Blend);
     GL.PopMatrix();
   }
 

@@ -107,6 +107,21 @@ namespace EVRALIX.Tests.EE
             Assert.That(habitat.Critical.DepthMin, Is.EqualTo(4.5f));
             var meets = model.Grid.Cells.Where(c => c != null).Select(c => c.Col >= 5 && c.Col <= 6 ? 1f : float.NaN);
             Assert.That(habitat.Data, Is.EqualTo(meets.ToArray()));
+
+            // Drawn over the depth: column 5 in the habitat's colour, column 3 (no habitat) the depth's.
+            System.Drawing.Color[] Row()
+            {
+                using (var bmp = m_view.GetBitmap(new System.Drawing.Size(500, 300)))
+                    return Enumerable.Range(0, bmp.Width).Select(x => bmp.GetPixel(x, bmp.Height / 2)).ToArray();
+            }
+            var with = Row();
+            habitat.IsVisible = false;
+            var without = Row();
+            int left = Array.FindIndex(without, c => c.ToArgb() != System.Drawing.Color.White.ToArgb());
+            int right = Array.FindLastIndex(without, c => c.ToArgb() != System.Drawing.Color.White.ToArgb());
+            int i3 = left + (right - left) / 10, i5 = (left + right) / 2;
+            Assert.That(with[i3], Is.EqualTo(without[i3]));
+            Assert.That(with[i5], Is.Not.EqualTo(without[i5]));
         }
     }
 }
