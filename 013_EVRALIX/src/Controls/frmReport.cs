@@ -433,7 +433,9 @@ namespace EVRALIX.Controls
 
 
             existingForm.Tag = title; //Assign Tag beforehand so this form can be re-used next time
-            if (existingForm.MdiParent != null)
+            // The MDI parent is set before the window is shown: Load setting it on a shown window
+            // recreates the handle while it is being mapped, which hangs Mono's X11 driver.
+            if (hasMDI)
             {
                 existingForm.MdiParent = form;
             }
@@ -445,8 +447,7 @@ namespace EVRALIX.Controls
             existingForm.Height = 651;
 
             Utilities.SetControlCenter(form, existingForm);
-            // For an MDI parent, showing the window runs Load, which sets MdiParent from m_parent
-            // before the check below.
+            // For an MDI parent, showing the window runs Load, which finds MdiParent already set.
             if (hasMDI)
                 existingForm.Visible = true;
 

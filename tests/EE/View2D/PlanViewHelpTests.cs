@@ -12,8 +12,8 @@ using NUnit.Framework;
 namespace EVRALIX.Tests.EE
 {
     /// <summary>
-    /// New 2DH View (ViewTestModel): F2 opens the report window on the view's shortcut keys page,
-    /// shipped beside the program.
+    /// New 2DH View (ViewTestModel) on an MDI window, as the main window is: F2 opens the report
+    /// window on the view's shortcut keys page, shipped beside the program.
     /// </summary>
     [TestFixture, Apartment(ApartmentState.STA)]
     public class PlanViewHelpTests
@@ -32,15 +32,16 @@ namespace EVRALIX.Tests.EE
             IDialogService saved = DialogService.Impl;
             DialogService.Impl = new Yes();
             frmMain main = ViewTestModel.Open(folder);
-            var owner = new Form();
+            var owner = new Form { IsMdiContainer = true };
             var view = new frmView2D(owner, main.Manager);
             try
             {
+                owner.Show();
                 view.Show();
                 var gl = (Control)typeof(frmView2D).GetField("glControl1", Any).GetValue(view);
                 typeof(frmView2D).GetMethod("glControl1_KeyDown", Any).Invoke(view, new object[] { gl, new KeyEventArgs(Keys.F2) });
 
-                var report = owner.OwnedForms.OfType<frmReport>().Single();
+                var report = owner.MdiChildren.OfType<frmReport>().Single();
                 string page = (string)typeof(frmReport).GetField("htmlString", Any).GetValue(report);
                 Assert.That(page, Does.Contain("Shortcut keys in 2DH View").And.Contain("Ctrl+H"));
             }
