@@ -15,7 +15,7 @@ namespace EVRALIX.EE
     {
         protected View3D m_viewer;
         protected EE_Legend m_legend;
-        // The view's titles and background, which the 3D scene draws.
+        // The view's titles, background and axes, which the 3D scene draws.
         protected EVRALIX.Common.ViewSettings m_viewSettings;
 
         private Font mainFont;
@@ -40,9 +40,9 @@ namespace EVRALIX.EE
             this.txtXScale.Text = m_viewer.EastExaggeration.ToString();
             this.txtYScale.Text = m_viewer.NorthExaggeration.ToString();
             this.txtZScale.Text = m_viewer.VerticalExaggeration.ToString();
-            this.txtAxesLength.Text = m_viewer.AxesScale.ToString();
-            this.txtAxesOffX.Text = m_viewer.AxesOffsetX.ToString();
-            this.txtAxesOffY.Text = m_viewer.AxesOffsetY.ToString();
+            this.txtAxesLength.Text = m_viewSettings.AxesScale.ToString();
+            this.txtAxesOffX.Text = m_viewSettings.AxesOffsetX.ToString();
+            this.txtAxesOffY.Text = m_viewSettings.AxesOffsetY.ToString();
             this.txtMainTitle.Text = m_viewSettings.MainTitle.Text;
             // The font is kept in a field so a choice made in the font dialog survives until OK;
             // the text box shows it as a preview.
@@ -55,7 +55,7 @@ namespace EVRALIX.EE
             subTitleColorBox.Color = m_viewSettings.SubTitle.Color;
             this.chkMainTitleShow.Checked = m_viewSettings.MainTitle.Visible;
             this.chkSubTitleShow.Checked = m_viewSettings.SubTitle.Visible;
-            this.chkDrawAxes.Checked = m_viewer.IsDrawAxes;
+            this.chkDrawAxes.Checked = m_viewSettings.IsDrawAxes;
             this.colorboxBackground.Color = m_viewSettings.BackgroundColor;
             this.chkLegendTimeShow.Checked = m_legend.ShowTime;
         }
@@ -81,15 +81,15 @@ namespace EVRALIX.EE
             }
             if (float.TryParse(this.txtAxesOffX.Text, out temp))
             {
-                m_viewer.AxesOffsetX = temp;
+                m_viewSettings.AxesOffsetX = temp;
             }
             if (float.TryParse(this.txtAxesOffY.Text, out temp))
             {
-                m_viewer.AxesOffsetY = temp;
+                m_viewSettings.AxesOffsetY = temp;
             }
             if (float.TryParse(this.txtAxesLength.Text, out temp))
             {
-                m_viewer.AxesScale = temp;
+                m_viewSettings.AxesScale = temp;
             }
             m_viewSettings.MainTitle.Text = this.txtMainTitle.Text;
             // mainFont is null only if the view's title had no font when the dialog opened and
@@ -103,7 +103,7 @@ namespace EVRALIX.EE
             m_viewSettings.SubTitle.Color = this.subTitleColorBox.Color;
             m_viewSettings.MainTitle.Visible = this.chkMainTitleShow.Checked;
             m_viewSettings.SubTitle.Visible = this.chkSubTitleShow.Checked;
-            m_viewer.IsDrawAxes = this.chkDrawAxes.Checked;
+            m_viewSettings.IsDrawAxes = this.chkDrawAxes.Checked;
             m_viewSettings.BackgroundColor = this.colorboxBackground.Color;
             // Only the visibility of the legend time is applied here. The legend fonts are written
             // straight to the legend by their own buttons, so Cancel does not undo them.
