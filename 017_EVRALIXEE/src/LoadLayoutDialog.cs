@@ -839,6 +839,7 @@ namespace EVRALIX.EE
 
                         if (m_filter == "3D Layout (*.3dl)|*.3dl|All Files (*.*)|*.*")
                         {
+                            ((IViewLayoutHost)frmView3D).ViewSettings.LoadTitle = chkLoadTitles.Checked;
                             if (chkLoadSettings.Checked)
                                 frmView3D.LoadIniFile(openfile, "3DView", isLocation, true);
                             else
