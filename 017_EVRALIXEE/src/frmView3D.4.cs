@@ -171,7 +171,7 @@ namespace EVRALIX.EE
                             layer.Update3D(m_viewer, layer.Time, layer.TimeIdx);
                         }
 
-                        glControl1.Invalidate();
+                        glControl1.Refresh();
 
                         if (m_blank.ToAVI || m_blank.ToMP4)
                         {
@@ -226,7 +226,7 @@ namespace EVRALIX.EE
                                 }
                                 layer.Update3D(m_viewer, layer.Time, layer.TimeIdx);
                             }
-                            glControl1.Invalidate();
+                            glControl1.Refresh();
 
                             if (m_blank.ToAVI || m_blank.ToMP4)
                             {
@@ -278,7 +278,7 @@ namespace EVRALIX.EE
                             }
                             layer.Update3D(m_viewer, layer.Time, layer.TimeIdx);
                         }
-                        glControl1.Invalidate();
+                        glControl1.Refresh();
 
 
                         if (m_blank.ToAVI || m_blank.ToMP4)
@@ -329,7 +329,7 @@ namespace EVRALIX.EE
                                 layer.Update3D(m_viewer, layer.Time, layer.TimeIdx);
                             }
 
-                            glControl1.Invalidate();
+                            glControl1.Refresh();
 
 
                             if (m_blank.ToAVI || m_blank.ToMP4)
@@ -358,7 +358,8 @@ namespace EVRALIX.EE
                     }
                 }
 
-                m_blank.VideoOptions.CreateVideoFromFrames(imgPath);
+                if (m_blank.ToAVI || m_blank.ToMP4)
+                    m_blank.VideoOptions.CreateVideoFromFrames(imgPath);
 
                 glControl1.Invalidate();
 
