@@ -238,7 +238,7 @@ namespace EVRALIX.Common.Graphics.Settings
             return $"-framerate {FrameRate} -i \"{inputPattern}\" " +
                    $"-vf scale=trunc(iw/2)*2:trunc(ih/2)*2 " +
                    $"-c:v libx264 -crf {CRF} {bitrateArg} " +
-                   $"-pix_fmt yuv420p \"{FileName}\"";
+                   $"-pix_fmt yuv420p \"{FileName.Replace('\\', '/')}\"";
         }
 
         /// <summary>
