@@ -59,6 +59,8 @@ namespace EVRALIX.Common.Graphics.Settings
             //get the last setting
             m_settings = new VideoSetting();
             m_settings.ReadSetting(this.m_modelId);
+            this.chkMP4.Checked = m_settings.IsMP4;
+            this.chkAVI.Checked = !m_settings.IsMP4;
 
             // A stored value of zero counts as "not set", so the caller's start is used; a saved
             // start of exactly zero cannot be kept over a nonzero argument.
@@ -97,6 +99,7 @@ namespace EVRALIX.Common.Graphics.Settings
 
 
             m_settings.FileName = this.txtFileName.Text;
+            m_settings.IsMP4 = this.chkMP4.Checked;
             double start_time;
             double end_time;
             // When either value fails to parse, the message is shown but the previous times stay
