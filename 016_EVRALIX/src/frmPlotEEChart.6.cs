@@ -482,7 +482,7 @@ namespace EVRALIX
                 // loop or on error.
                 timeControl1.ShowGlobal = false;
                 timeControl1.Index = iFirst;
-                var rect = this.EEChart1.Bounds;
+                var rect = new Rectangle(WinCapture.PointToCurrentScreen(this.EEChart1, Point.Empty), this.EEChart1.Size);
                 var bmp = BitmapFromControls(this.EEChart1, rect);
                 int frameIndex = 0;
 
