@@ -180,9 +180,10 @@ namespace EVRALIX.EE
 
 			using (var t = RenderTiming.Begin("Frame3D.Render"))
 				EVRALIX.Common.ViewLayers.MapLayerBridge.RenderFrame(m_viewer, m_scene3D, m_viewSettings.BackgroundColor);
-			using (var t = RenderTiming.Begin("Frame3D.Swap")) glControl1.SwapBuffers();
-
+			// The flight path is drawn over the scene with this frame's camera matrices.
 			PublishPickMatrices();
+			DrawFlightPath(m_viewer);
+			using (var t = RenderTiming.Begin("Frame3D.Swap")) glControl1.SwapBuffers();
 
 			//refresh the timeframes and cell information so the graphs and information get displayed.
 			if (lblCellInfo.Visible)
