@@ -1,0 +1,184 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.EE;
+using EVRALIX.Visualization.Layers.Overlays;
+using NUnit.Framework;
+using Timer = System.Windows.Forms.Timer;
+
+namespace EVRALIX.Tests.EE
+{
+    /// <summary>
+    /// The 3D view's View 3D Settings axes, a 3D layout reopened with Load Titles and the clipping
+    /// (blanking) animation's frames, worked from the view's toolbar on the view test model.
+    /// </summary>
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class View3DSettingsLayoutClipTests
+    {
+        class Yes : IDialogService
+        {
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) => MsgResult.Yes;
+        }
+
+        string m_folder;
+        IDialogService m_saved;
+        frmMain m_main;
+        Form m_owner;
+        frmView3D m_view;
+
+        [SetUp]
+        public void OpenView()
+        {
+            m_folder = Path.Combine(Path.GetTempPath(), "ee-v3dset-" + Guid.NewGuid().ToString("N"));
+            m_saved = DialogService.Impl;
+            DialogService.Impl = new Yes();
+            m_main = ViewTestModel.Open(m_folder);
+            m_owner = new Form();
+            m_view = new frmView3D(m_owner, m_main.Manager);
+            m_view.Show();
+            Pump(20);
+        }
+
+        [TearDown]
+        public void CloseView()
+        {
+            m_view.Dispose();
+            m_owner.Dispose();
+            m_main.Dispose();
+            DialogService.Impl = m_saved;
+            Directory.Delete(m_folder, true);
+        }
+
+        static void Pump(int n)
+        {
+            for (int i = 0; i < n; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+        }
+
+        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+
+        void Click(string button) => Field<ToolStripItem>(m_view, button).PerformClick();
+
+        // Runs drive on the dialog of type T once its modal loop shows it.
+        static Timer WhenShown<T>(Action<T> drive) where T : Form
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form == null) return;
+                timer.Stop();
+                drive(form);
+            };
+            timer.Start();
+            return timer;
+        }
+
+        void Settings(Action<Form> drive)
+        {
+            using (WhenShown<frmView3DSettings>(f => { drive(f); Field<Button>(f, "btnOK").PerformClick(); }))
+                Click("btnView3DSettings");
+            Pump(5);
+        }
+
+        // The layout dialogs open once the view's messages are handled after the click.
+        void LayoutDialog<T>(string button, Action<T> drive) where T : Form
+        {
+            bool done = false;
+            using (WhenShown<T>(f => { drive(f); done = true; }))
+            {
+                Click(button);
+                for (int i = 0; i < 250 && !done; i++) Pump(1);
+            }
+            Pump(5);
+        }
+
+        [Test]
+        public void TheAxesFollowTheirSettings()
+        {
+            Settings(f =>
+            {
+                Field<TextBox>(f, "txtAxesLength").Text = "80";
+                Field<TextBox>(f, "txtAxesOffX").Text = "400";
+                Field<TextBox>(f, "txtAxesOffY").Text = "200";
+            });
+            var axes = Field<AxesGizmoOverlay>(m_view, "m_axesGizmo3D");
+            Assert.That(axes.Visible, Is.True);
+            Assert.That(axes.ScalePx, Is.EqualTo(80f));
+            Assert.That((axes.Placement.OffsetX, axes.Placement.OffsetY), Is.EqualTo((400d, 200d)));
+
+            Settings(f => Field<CheckBox>(f, "chkDrawAxes").Checked = false);
+            Assert.That(axes.Visible, Is.False);
+        }
+
+        [Test]
+        public void ALayoutOpenedWithLoadTitlesShowsItsTitles()
+        {
+            Settings(f => { Field<TextBox>(f, "txtMainTitle").Text = "Main W5"; Field<CheckBox>(f, "chkMainTitleShow").Checked = true; });
+            string layout = Path.Combine(m_folder, "titles.3dl");
+            LayoutDialog<SaveLayoutDialog>("btnSaveLayout", f => { Field<TextBox>(f, "txtPath").Text = layout; Field<Button>(f, "btnOK").PerformClick(); });
+            Settings(f => Field<TextBox>(f, "txtMainTitle").Text = "changed");
+
+            LayoutDialog<LoadLayoutDialog>("btnOpenLayout", f =>
+            {
+                Field<CheckBox>(f, "chkLoadTitles").Checked = true;
+                Field<TextBox>(f, "txtPath").Text = layout;
+                Field<Button>(f, "btnOK").PerformClick();
+            });
+            var title = Field<TextOverlay>(m_view, "m_titleOverlay3D");
+            Assert.That(title.Visible ? title.Text : null, Is.EqualTo("Main W5"));
+        }
+
+        [Test]
+        public void EachClippingFrameShowsItsStepTheLastIncluded()
+        {
+            // The grid layer (off at first) is clipped along I up to I 7, the last of the 5 columns.
+            ((IViewLayoutHost)m_view).Layers.Layers.OfType<EVRALIX.EFDC.GridLayer>().Single().IsVisible = true;
+            using (WhenShown<frmAnimateBlanking>(f =>
+            {
+                Field<Button>(f, "btnSelect").PerformClick();
+                Field<NumericUpDown>(f, "nudTo").Value = 7;
+                Field<TextBox>(f, "txtDelay").Text = "0.05";
+                Field<RadioButton>(f, "chkOutputMP4").Checked = true;
+                Field<TextBox>(f, "txtFile").Text = Path.Combine(m_folder, "clip.mp4");
+                Field<Button>(f, "btnAnimate").PerformClick();
+            }))
+                Click("btnClipI3D");
+            for (int i = 0; i < 500 && m_view.Cursor == Cursors.WaitCursor; i++) Pump(1);
+            Pump(10);
+
+            // The first frame is the view before the animation, then one frame a step (I1 = 0 … 7):
+            // each as the view draws that step.
+            var blank = m_view.AnimateBlankingOptions;
+            string[] frames = Directory.GetFiles(Directory.GetDirectories(Path.Combine(m_folder, "#animations")).Single(), "frame*.png").OrderBy(p => p).ToArray();
+            Assert.That(frames, Has.Length.EqualTo(9));
+            var viewer = Field<EVRALIX.Common.OpenGL.Viewer>(m_view, "m_viewer");
+            var gl = Field<Control>(m_view, "glControl1");
+            for (int step = 0; step <= 7; step++)
+            {
+                foreach (var layer in blank.Layers)
+                {
+                    layer.IndexSweepAxis = 1;
+                    layer.I1 = step;
+                    layer.Update3D(viewer, layer.Time, layer.TimeIdx);
+                }
+                gl.Refresh();
+                using (var drawn = m_view.GetBitmap(null))
+                using (var frame = new Bitmap(frames[step + 1]))
+                    Assert.That(Differing(drawn, frame), Is.EqualTo(0), Path.GetFileName(frames[step + 1]) + " against I1 = " + step);
+            }
+        }
+
+        static int Differing(Bitmap a, Bitmap b)
+        {
+            int n = 0;
+            for (int x = 0; x < a.Width; x += 2)
+                for (int y = 0; y < a.Height; y += 2)
+                    if (a.GetPixel(x, y) != b.GetPixel(x, y)) n++;
+            return n;
+        }
+    }
+}
