@@ -31,6 +31,8 @@ namespace EVRALIX.Tests.EE
             string folder = Path.Combine(Path.GetTempPath(), "ee-flight-" + Guid.NewGuid().ToString("N"));
             IDialogService saved = DialogService.Impl;
             DialogService.Impl = new Yes();
+            // The flight dialog sets the escape flag, which only a flight clears.
+            bool escape = EVRALIX.Common.Utilities.isEscape;
             frmMain main = ViewTestModel.Open(folder);
             var owner = new Form();
             var view = new frmView3D(owner, main.Manager);
@@ -74,6 +76,7 @@ namespace EVRALIX.Tests.EE
                 owner.Dispose();
                 main.Dispose();
                 DialogService.Impl = saved;
+                EVRALIX.Common.Utilities.isEscape = escape;
                 Directory.Delete(folder, true);
             }
         }
