@@ -137,6 +137,8 @@ namespace EVRALIX.Tests.EE
         {
             // The grid layer (off at first) is clipped along I up to I 7, the last of the 5 columns.
             ((IViewLayoutHost)m_view).Layers.Layers.OfType<EVRALIX.EFDC.GridLayer>().Single().IsVisible = true;
+            // No Escape pressed (a time control's Stop or the flight dialog leave the flag set).
+            EVRALIX.Common.Utilities.isEscape = false;
             using (WhenShown<frmAnimateBlanking>(f =>
             {
                 Field<Button>(f, "btnSelect").PerformClick();
@@ -147,12 +149,13 @@ namespace EVRALIX.Tests.EE
                 Field<Button>(f, "btnAnimate").PerformClick();
             }))
                 Click("btnClipI3D");
-            for (int i = 0; i < 500 && m_view.Cursor == Cursors.WaitCursor; i++) Pump(1);
+            // The layers sweep along I until the animation ends.
+            var blank = m_view.AnimateBlankingOptions;
+            for (int i = 0; i < 500 && blank.Layers.Any(l => l.IndexSweepAxis != 0); i++) Pump(1);
             Pump(10);
 
             // The first frame is the view before the animation, then one frame a step (I1 = 0 … 7):
             // each as the view draws that step.
-            var blank = m_view.AnimateBlankingOptions;
             string[] frames = Directory.GetFiles(Directory.GetDirectories(Path.Combine(m_folder, "#animations")).Single(), "frame*.png").OrderBy(p => p).ToArray();
             Assert.That(frames, Has.Length.EqualTo(9));
             var viewer = Field<EVRALIX.Common.OpenGL.Viewer>(m_view, "m_viewer");
