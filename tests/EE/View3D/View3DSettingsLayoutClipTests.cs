@@ -24,15 +24,25 @@ namespace EVRALIX.Tests.EE
             public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) => MsgResult.Yes;
         }
 
+        // Posts to the loop of the thread that made the control.
+        class ThisThread : System.Threading.SynchronizationContext
+        {
+            readonly Control m_c;
+            public ThisThread(Control c) { m_c = c; _ = c.Handle; }
+            public override void Post(System.Threading.SendOrPostCallback d, object state) => m_c.BeginInvoke(d, state);
+        }
+
         string m_folder;
         IDialogService m_saved;
         frmMain m_main;
         Form m_owner;
         frmView3D m_view;
+        System.Threading.SynchronizationContext m_context;
 
         [SetUp]
         public void OpenView()
         {
+            m_context = System.Threading.SynchronizationContext.Current;
             m_folder = Path.Combine(Path.GetTempPath(), "ee-v3dset-" + Guid.NewGuid().ToString("N"));
             m_saved = DialogService.Impl;
             DialogService.Impl = new Yes();
@@ -50,6 +60,8 @@ namespace EVRALIX.Tests.EE
             m_owner.Dispose();
             m_main.Dispose();
             DialogService.Impl = m_saved;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(m_context);
+            WindowsFormsSynchronizationContext.AutoInstall = true;
             Directory.Delete(m_folder, true);
         }
 
@@ -139,6 +151,10 @@ namespace EVRALIX.Tests.EE
             ((IViewLayoutHost)m_view).Layers.Layers.OfType<EVRALIX.EFDC.GridLayer>().Single().IsVisible = true;
             // No Escape pressed (a time control's Stop or the flight dialog leave the flag set).
             EVRALIX.Common.Utilities.isEscape = false;
+            // The animation's awaits come back to this thread's loop, as in the program (Mono's
+            // WinForms context posts to the first thread that made one, an earlier test's).
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new ThisThread(m_view));
             using (WhenShown<frmAnimateBlanking>(f =>
             {
                 Field<Button>(f, "btnSelect").PerformClick();
