@@ -102,6 +102,7 @@ namespace EVRALIX.EE
 
             m_ResolutionSize = m_blank.VideoOptions.GetResolutionSize(glControl1.ClientSize);
             tokenSource = new CancellationTokenSource();
+            Utilities.isEscape = false;
 
             // The sweep range is normalised, so a FromIndex greater than ToIndex still gives
             // blankFrom <= blankTo.

@@ -21,7 +21,8 @@ namespace EVRALIX.Tests.EE
     {
         class Yes : IDialogService
         {
-            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) => MsgResult.Yes;
+            public readonly System.Collections.Generic.List<string> Shown = new System.Collections.Generic.List<string>();
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) { Shown.Add(text); return MsgResult.Yes; }
         }
 
         // Posts to the loop of the thread that made the control.
@@ -34,6 +35,7 @@ namespace EVRALIX.Tests.EE
 
         string m_folder;
         IDialogService m_saved;
+        Yes m_shown;
         frmMain m_main;
         Form m_owner;
         frmView3D m_view;
@@ -45,7 +47,7 @@ namespace EVRALIX.Tests.EE
             m_context = System.Threading.SynchronizationContext.Current;
             m_folder = Path.Combine(Path.GetTempPath(), "ee-v3dset-" + Guid.NewGuid().ToString("N"));
             m_saved = DialogService.Impl;
-            DialogService.Impl = new Yes();
+            DialogService.Impl = m_shown = new Yes();
             m_main = ViewTestModel.Open(m_folder);
             m_owner = new Form();
             m_view = new frmView3D(m_owner, m_main.Manager);
@@ -144,13 +146,11 @@ namespace EVRALIX.Tests.EE
             Assert.That(title.Visible ? title.Text : null, Is.EqualTo("Main W5"));
         }
 
-        [Test]
-        public void EachClippingFrameShowsItsStepTheLastIncluded()
+        // The grid layer (off at first) clipped along I up to I 7, the last of the 5 columns, with MP4
+        // asked; returns the frames written.
+        string[] ClipAlongI()
         {
-            // The grid layer (off at first) is clipped along I up to I 7, the last of the 5 columns.
             ((IViewLayoutHost)m_view).Layers.Layers.OfType<EVRALIX.EFDC.GridLayer>().Single().IsVisible = true;
-            // No Escape pressed (a time control's Stop or the flight dialog leave the flag set).
-            EVRALIX.Common.Utilities.isEscape = false;
             // The animation's awaits come back to this thread's loop, as in the program (Mono's
             // WinForms context posts to the first thread that made one, an earlier test's).
             WindowsFormsSynchronizationContext.AutoInstall = false;
@@ -169,11 +169,17 @@ namespace EVRALIX.Tests.EE
             var blank = m_view.AnimateBlankingOptions;
             for (int i = 0; i < 500 && blank.Layers.Any(l => l.IndexSweepAxis != 0); i++) Pump(1);
             Pump(10);
+            return Directory.GetFiles(Directory.GetDirectories(Path.Combine(m_folder, "#animations")).Single(), "frame*.png").OrderBy(p => p).ToArray();
+        }
 
+        [Test]
+        public void EachClippingFrameShowsItsStepTheLastIncluded()
+        {
             // The first frame is the view before the animation, then one frame a step (I1 = 0 … 7):
             // each as the view draws that step.
-            string[] frames = Directory.GetFiles(Directory.GetDirectories(Path.Combine(m_folder, "#animations")).Single(), "frame*.png").OrderBy(p => p).ToArray();
+            string[] frames = ClipAlongI();
             Assert.That(frames, Has.Length.EqualTo(9));
+            var blank = m_view.AnimateBlankingOptions;
             var viewer = Field<EVRALIX.Common.OpenGL.Viewer>(m_view, "m_viewer");
             var gl = Field<Control>(m_view, "glControl1");
             for (int step = 0; step <= 7; step++)
@@ -189,6 +195,16 @@ namespace EVRALIX.Tests.EE
                 using (var frame = new Bitmap(frames[step + 1]))
                     Assert.That(Differing(drawn, frame), Is.EqualTo(0), Path.GetFileName(frames[step + 1]) + " against I1 = " + step);
             }
+        }
+
+        [Test]
+        public void AClippingAnimationAfterTheFlightDialogRunsWithoutAsking()
+        {
+            // The flight dialog, cancelled, leaves the Escape flag set.
+            using (WhenShown<frmAnimateFlight>(f => f.CancelButton.PerformClick()))
+                Click("btnFly");
+            Assert.That(ClipAlongI(), Has.Length.EqualTo(9));
+            Assert.That(m_shown.Shown, Is.Empty);
         }
 
         static int Differing(Bitmap a, Bitmap b)
