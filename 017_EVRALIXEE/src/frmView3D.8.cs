@@ -176,18 +176,19 @@ namespace EVRALIX.EE
                 return;
             }
 
-            // Rotate() returning false ends the animation: the flag is cleared and the timer
-            // stopped, but no video is built here; building only happens in FinalizeRotationZ.
+            // Rotate() returning false ends the animation: FinalizeRotationZ builds the video
+            // from the saved frames and the button is unchecked.
             if (m_rotateZ.Rotate())
             {
                 // The 3D camera draws the frames: it turns one step about Z (its yaw) per tick.
                 m_camera3D?.Orbit(m_rotateZ.Step, 0);
                 m_controller3D?.NotifyViewChanged();
+                glControl1.Refresh();
                 if (m_rotateZ.ToAVI || m_rotateZ.ToMP4)
                 {
-                    // The capture is taken after the view is rotated but before the control is
-                    // invalidated, so each saved frame holds the image at the new angle at the
-                    // chosen resolution, which may differ from the on-screen size.
+                    // The capture is taken after the view is rotated and repainted, so each saved
+                    // frame holds the image at the new angle at the chosen resolution, which may
+                    // differ from the on-screen size.
                     using (System.Drawing.Bitmap bmp = this.GetBitmap(m_ResolutionSize, false))
                     {
                         if (m_rotateZ.ToAVI || m_rotateZ.ToMP4)
@@ -201,12 +202,11 @@ namespace EVRALIX.EE
                         }
                     }
                 }
-                glControl1.Invalidate();
             }
             else
             {
-                this.m_IsRotateZ = false;
-                this.RotationZStop(null, null);
+                FinalizeRotationZ(null);
+                btnRotateZ.Checked = false;
             }
         }
         private void FinalizeRotationZ()

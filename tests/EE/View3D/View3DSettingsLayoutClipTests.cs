@@ -13,8 +13,9 @@ using Timer = System.Windows.Forms.Timer;
 namespace EVRALIX.Tests.EE
 {
     /// <summary>
-    /// The 3D view's View 3D Settings axes, a 3D layout reopened with Load Titles and the clipping
-    /// (blanking) animation's frames, worked from the view's toolbar on the view test model.
+    /// The 3D view's View 3D Settings axes, a 3D layout reopened with Load Titles and the frames of
+    /// the clipping (blanking) and Rotate Z animations, worked from the view's toolbar on the view
+    /// test model.
     /// </summary>
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class View3DSettingsLayoutClipTests
@@ -205,6 +206,42 @@ namespace EVRALIX.Tests.EE
                 Click("btnFly");
             Assert.That(ClipAlongI(), Has.Length.EqualTo(9));
             Assert.That(m_shown.Shown, Is.Empty);
+        }
+
+        [Test]
+        public void RotateZSavesEachStepAndEndsByItselfWithItsVideo()
+        {
+            using (WhenShown<frmAnimateRotationZ>(f =>
+            {
+                Field<NumericUpDown>(f, "nudStep").Value = 10;
+                Field<NumericUpDown>(f, "nudTotal").Value = 40;
+                Field<TextBox>(f, "txtDelay").Text = "0.05";
+                Field<RadioButton>(f, "chkOutputMP4").Checked = true;
+                Field<TextBox>(f, "txtFile").Text = Path.Combine(m_folder, "rotate.mp4");
+                f.AcceptButton.PerformClick();
+            }))
+                Click("btnRotateZ");
+            for (int i = 0; i < 500 && Field<bool>(m_view, "m_IsRotateZ"); i++) Pump(1);
+
+            // Ended by itself: the button is unchecked and the video is asked of the encoder, which the
+            // program looks for beside the running executable (the test runner, which has none), so
+            // the frames are left where the message says.
+            Assert.That(Field<ToolStripButton>(m_view, "btnRotateZ").Checked, Is.False);
+            string message = m_shown.Shown.Single();
+            Assert.That(message, Does.StartWith("The rotation video could not be created"));
+            string[] frames = Directory.GetFiles(message.Split('\n').Last().Trim(), "frame*.png").OrderBy(p => p).ToArray();
+            Assert.That(frames, Has.Length.EqualTo(5));
+            // frame0001 … frame0005: the view at 0°, 10° … 40°, turned back by hand from 40°.
+            var camera = Field<EVRALIX.Visualization.Scene3D.Camera3D>(m_view, "m_camera3D");
+            var gl = Field<Control>(m_view, "glControl1");
+            for (int k = 4; k >= 0; k--)
+            {
+                gl.Refresh();
+                using (var drawn = m_view.GetBitmap(Field<Size>(m_view, "m_ResolutionSize")))
+                using (var frame = new Bitmap(frames[k]))
+                    Assert.That(Differing(drawn, frame), Is.EqualTo(0), Path.GetFileName(frames[k]) + " against " + 10 * k + " degrees");
+                camera.Orbit(-10, 0);
+            }
         }
 
         static int Differing(Bitmap a, Bitmap b)
