@@ -293,7 +293,9 @@ namespace EVRALIX
                         // copy leaves the source untouched: the class's Clone copies its records,
                         // lists and IC (DeepClone also copied the grid cells its IC data holds,
                         // and through them the whole model with its pens, whose finalizers then
-                        // crashed the program).
+                        // crashed the program). What the source shows on screen (its IC choice among it)
+                        // is stored first, as a class change stores it, so the copy takes it too.
+                        GetToxic();
                         var copy = (ChemFateClass)_mEntities[iTox].Clone();
                         copy.ID = m_NTOX.ToString();  // the repository refuses a second entry with the source's ID
                         _mEntities[m_NTOX - 1] = copy;

@@ -179,6 +179,37 @@ namespace EVRALIX.Tests.EE
             Assert.That(loaded.ChemFate.ICWater[1][loaded.Grid.LC - 1], Is.EqualTo(new[] { 10f }));
         }
 
+        // Chemical Fate: the model's contaminant made spatially varying (Constant unticked for the
+        // water and the bed, IC 10 / 7 per unit area), then Copy with nothing changed, OK: the copy is
+        // saved and opened spatially varying with 10 / 7,7,7.
+        [Test]
+        public void AContaminantCopiedUnchangedKeepsItsICChoice()
+        {
+            Model model = ModelWith(0, "chkSediment", "chkToxics");
+            using (var sed = new frmSedORGInput(model, null))
+            {
+                Find<TextBox>(sed, "txtKB").Text = "3";
+                Invoke(sed, "txtKB_Leave");
+                Invoke(sed, "btnOK_Click");
+            }
+            model.ChemFate.SetWaterInitialConditions(new[] { Enumerable.Repeat(new[] { 10f }, model.Grid.LC).ToArray() });
+            model.ChemFate.SetBedInitialConditions(new[] { Enumerable.Range(0, model.Grid.LC).Select(l => new[] { 7f, 7f, 7f }).ToArray() });
+            using (var tox = new frmToxicInput(null, null, model))
+            {
+                Find<CheckBox>(tox, "chkConstantWC").Checked = false;
+                Find<CheckBox>(tox, "chkConstantBed").Checked = false;
+                foreach (RadioButton r in Find<GroupBox>(tox, "grbBedSpec").Controls.OfType<RadioButton>())
+                    r.Checked = "2".Equals(r.Tag);
+                Invoke(tox, "btnToxCopy_Click");
+                Invoke(tox, "btnOK_Click");
+            }
+            Model loaded = SaveAndOpen(model);
+            var copy = loaded.ChemFate.Classes[1];
+            Assert.That((copy.InitialConditionsWater.Icflag, copy.InitialConditionsBed.Icflag), Is.EqualTo((1, 1)));
+            Assert.That(loaded.ChemFate.ICWater[1][loaded.Grid.LC - 1], Is.EqualTo(new[] { 10f }));
+            Assert.That(loaded.ChemFate.ICBed[1][loaded.Grid.LC - 1], Is.EqualTo(new[] { 7f, 7f, 7f }));
+        }
+
         // Dry deposition of two contaminants (Tox A "Both Constant and Varying" with a series
         // 1.5/2.5/3.5, Tox B 0.5): the series come back after Save and Open.
         [Test]
