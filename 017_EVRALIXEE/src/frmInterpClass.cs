@@ -716,7 +716,8 @@ namespace EVRALIX.EE
 
             // BedInputUnits sits on the module's ControlData, not on a class, so both branches set
             // the same field from the checked radio. ConvertSLayTox then gets the cell list (null
-            // for all cells), the class id (-1 for all) and lid.
+            // for all cells), the class id (-1 for all), lid and this dialog's own data (m_Z), which
+            // holds the values typed and any class made with Add New.
             if (m_type == 5)
             {
                 if (m_clsId < 0)
@@ -741,7 +742,7 @@ namespace EVRALIX.EE
                     if (rdbUnitArea.Checked)
                         m_toxmod.ControlData.BedInputUnits = 2;
                 }
-                m_toxmod.ConvertSLayTox(cellList, m_clsId, lid);
+                m_toxmod.ConvertSLayTox(cellList, m_clsId, lid, m_Z);
             }
 
 

@@ -555,13 +555,14 @@ namespace EVRALIX.EFDC
         /// <param name="cellIdx"></param>
         /// <param name="itox"></param>
         /// <param name="ilay"></param>
-        public void ConvertSLayTox(List<int> cellIdx, int itox, int ilay)
+        /// <param name="data">[class][cell][layer] values to convert (an editor's own); null converts the classes' bed IC</param>
+        public void ConvertSLayTox(List<int> cellIdx, int itox, int ilay, float[][][] data = null)
         {
             int tranStart, tranEnd;
             if (itox < 0)
             {
                 tranStart = 0;
-                tranEnd = pl.ChemFate.ClassCount;
+                tranEnd = data?.Length ?? pl.ChemFate.ClassCount;
             }
             else
             {
@@ -591,7 +592,7 @@ namespace EVRALIX.EFDC
                             for (int kk = klayStart; kk < klayEnd; kk++)
                             {
                                 if (ControlData.BedInputUnits == 0)
-                                    Classes[itx].InitialConditionsBed.Data.Values[l][kk] *= pl.SedimentModule.ThicknessIC[l][kk];
+                                    (data?[itx] ?? Classes[itx].InitialConditionsBed.Data.Values)[l][kk] *= pl.SedimentModule.ThicknessIC[l][kk];
                                 else if (ControlData.BedInputUnits == 1)
                                 {
                                     float sediment = 0;
@@ -600,7 +601,7 @@ namespace EVRALIX.EFDC
                                     // Sediment mass is summed over all NSXD classes and divided by
                                     // 1000, e.g. masses of 300 and 700 with an input of 5 give 5 *
                                     // 1000 / 1000 = 5.
-                                    Classes[itx].InitialConditionsBed.Data.Values[l][kk] *= sediment / 1000f;
+                                    (data?[itx] ?? Classes[itx].InitialConditionsBed.Data.Values)[l][kk] *= sediment / 1000f;
                                 }
                                 else if (ControlData.BedInputUnits == 2)
                                 { } //  mass of toxic compound per areas are read in - nothing is to be done
@@ -609,7 +610,7 @@ namespace EVRALIX.EFDC
                         else
                         {
                             for (int kk = 0; kk < pl.KB; kk++)
-                                Classes[itx].InitialConditionsBed.Data.Values[l][kk] = (float)0.0;
+                                (data?[itx] ?? Classes[itx].InitialConditionsBed.Data.Values)[l][kk] = (float)0.0;
                         }
                     }
                 }
@@ -629,13 +630,13 @@ namespace EVRALIX.EFDC
                             for (int kk = klayStart; kk < klayEnd; kk++)
                             {
                                 if (ControlData.BedInputUnits == 0)
-                                    Classes[itx].InitialConditionsBed.Data.Values[L][kk] *= pl.SedimentModule.ThicknessIC[L][kk];
+                                    (data?[itx] ?? Classes[itx].InitialConditionsBed.Data.Values)[L][kk] *= pl.SedimentModule.ThicknessIC[L][kk];
                                 else if (ControlData.BedInputUnits == 1)
                                 {
                                     float sediment = 0;
                                     for (int i = 0; i < pl.NSXD; i++)
                                         sediment = sediment + pl.SedimentModule.MassIC[i][L][kk]; // get sediment mass
-                                    Classes[itx].InitialConditionsBed.Data.Values[L][kk] *= sediment / 1000f;
+                                    (data?[itx] ?? Classes[itx].InitialConditionsBed.Data.Values)[L][kk] *= sediment / 1000f;
                                 }
                                 else if (ControlData.BedInputUnits == 2)
                                 { } //  mass of toxic compound per areas are read in - nothing is to be done
@@ -644,7 +645,7 @@ namespace EVRALIX.EFDC
                         else
                         {
                             for (int kk = 0; kk < pl.KB; kk++)
-                                Classes[itx].InitialConditionsBed.Data.Values[L][kk] = (float)0.0;
+                                (data?[itx] ?? Classes[itx].InitialConditionsBed.Data.Values)[L][kk] = (float)0.0;
                         }
                     }
                 }

@@ -210,6 +210,50 @@ namespace EVRALIX.Tests.EE
             Assert.That(loaded.ChemFate.ICBed[1][loaded.Grid.LC - 1], Is.EqualTo(new[] { 7f, 7f, 7f }));
         }
 
+        // Bed IC per unit volume (mg/m3) on a bed of 0.2/0.3/0.5 m: 7 on the model's contaminant and 9
+        // on one made with Add New, applied in the Apply Cell Properties dialog: toxb.inp holds 7,7,7
+        // and 9,9,9 (the values typed, in those units).
+        [Test]
+        public void ABedICPerVolumeIsWrittenAsTyped()
+        {
+            Model model = ModelWith(0, "chkSediment", "chkToxics");
+            using (var sed = new frmSedORGInput(model, null))
+            {
+                Find<TextBox>(sed, "txtKB").Text = "3";
+                Invoke(sed, "txtKB_Leave");
+                Invoke(sed, "btnOK_Click");
+            }
+            foreach (var cell in model.SedimentModule.ThicknessIC) { cell[0] = 0.2f; cell[1] = 0.3f; cell[2] = 0.5f; }
+            using (var tox = new frmToxicInput(null, null, model))
+            {
+                Invoke(tox, "btnToxAdd_Click");
+                foreach (int i in new[] { 0, 1 })
+                {
+                    Find<ComboBox>(tox, "cbxToxic").SelectedIndex = i;
+                    Find<CheckBox>(tox, "chkConstantBed").Checked = false;
+                }
+                using (WhenUp<frmInterpClass<string>>(f =>
+                {
+                    foreach (var n in new[] { "rdbOneClass", "rdbMesh", "rdbConst", "rdbAllLayer", "rdbReplace", "rdbUnitVolume" }) Find<RadioButton>(f, n).Checked = true;
+                    foreach (var (cls, value) in new[] { (0, "7"), (1, "9") })
+                    {
+                        Find<ComboBox>(f, "cbxClass").SelectedIndex = cls;
+                        Find<TextBox>(f, "txtLevel").Text = value;
+                        Find<Button>(f, "btnInterp").PerformClick();
+                    }
+                    Find<Button>(f, "btnSave").PerformClick();
+                }))
+                    Invoke(tox, "btnAssignBedIC_Click");
+                Invoke(tox, "btnOK_Click");
+            }
+            model.WorkPath = m_dir;
+            model.SaveASCII(m_dir, null, null);
+            var lines = File.ReadLines(Path.Combine(m_dir, "toxb.inp")).Where(l => !l.StartsWith("C")).ToList();
+            var firstCells = lines.Where((l, k) => k > 0 && lines[k - 1].Contains("!"))
+                .Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(3).Select(float.Parse));
+            Assert.That(firstCells, Is.EqualTo(new[] { new[] { 7f, 7f, 7f }, new[] { 9f, 9f, 9f } }));
+        }
+
         // Dry deposition of two contaminants (Tox A "Both Constant and Varying" with a series
         // 1.5/2.5/3.5, Tox B 0.5): the series come back after Save and Open.
         [Test]
