@@ -648,7 +648,7 @@ namespace EVRALIX.EE {
 
         private void btnPaste_Click(object sender, EventArgs e) {
             if (tabControl1.SelectedIndex == 0)
-                DataGrid.PasteFromClipboard(dgvData, m_table);
+                DataGrid.PasteClipboard(dgvData);
         }
 
         /// <summary>

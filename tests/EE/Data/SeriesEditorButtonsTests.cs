@@ -209,6 +209,36 @@ namespace EVRALIX.Tests.EE.Data
             Assert.That(model.FLOWTABLE[0].HU.Take(3), Is.EqualTo(new[] { 0f, 0.5f, 1f }));
         }
 
+        // Paste (the button) on a new series of the control series editor (frmDataCTL, whose grid is
+        // unbound): the clipboard's 3 rows are entered and written to qctlser.inp.
+        [Test]
+        public void PasteOnANewControlSeriesEntersTheRowsAndSavesThem()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ee-ctlpaste-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                Clipboard.SetText("0\t1.5\r\n1\t2.5\r\n2\t3.5\r\n");
+                using (When<frmDataCTL>(f =>
+                {
+                    Click(f, "btnAddSeries_Click");
+                    ((TextBox)Field(f, "txtSeriesName")).Text = "Gate A";
+                    var g = (DataGridView)Field(f, "dgvData");
+                    g.CurrentCell = g.Rows[0].Cells[0];
+                    Click(f, "btnPaste_Click");
+                    Click(f, "btnOK_Click");
+                }))
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesCTL(null, model, ref model.QCTLSER, DataSeriesType.Control, 0, out bool _);
+                Assert.That(error, Is.Null);
+                HydraulicControlData.WriteToFile(model, model.QCTLSER, folder, null);
+                var back = new System.Collections.Generic.List<ControlDataSeries>();
+                HydraulicControlData.ReadFromFile(model, back, folder, null);
+                Assert.That(back.Select(Dump), Is.EqualTo(new[] { "Gate A: (0,1.5) (1,2.5) (2,3.5)" }));
+            }
+            finally { System.IO.Directory.Delete(folder, true); }
+        }
+
         [Test]
         public void ApplyAllSetsTheOnlyRatingTableOnEveryCell()
         {
