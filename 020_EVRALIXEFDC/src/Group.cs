@@ -103,7 +103,7 @@ namespace EVRALIX.Common.Enums
 		[Description("Model Metrics")]Derived = 1002,
 		[Description("Atmospheric")]G900_CustomComputedParameters = Atmospheric,
 		[Description("Model Metrics")]GROUP_LINKAGE = ModelMetrics,
-		[Description("Bottom")]Geometry = Bottom,
+		[Description("Model Grid")]Geometry = Grid,
 		[Description("Model Grid")]MODEL_GRID = Grid,
 		[Description("Water Level")]GROUP_BASIC = WaterLevel,
 		[Description("Wave Parameters")]Waves = WaveParams,

@@ -20,7 +20,7 @@ namespace EVRALIX.EFDC.Parameter
             Name = "Bottom Elevation";
             Desc = "Bottom Elevation";
             Abbr = "ZBOT";
-            Group = Group.Geometry;
+            Group = Group.Bottom;
             m_editable = true;
             m_NC = 1;
             m_NK = 1;

@@ -1066,7 +1066,7 @@ List<DrifterPosition>[] dvalues, EVRALIX.Common.Enums.Parameters parId, int[] ce
 
     public class ModelGrid : Parameter
     {
-        public ModelGrid(Model model) : this(model, EVRALIX.Common.Enums.Parameters.ModelGrid)
+        public ModelGrid(Model model) : this(model, EVRALIX.Common.Enums.Parameters.Grid)
         {
         }
 
