@@ -513,9 +513,9 @@ namespace EVRALIX.EFDC
                     }
                 }
                 iL = iV;
-                // The buffers are rebuilt only when the window is longer than the current LM.
-                // Shorter windows reuse them.
-                if (((iN - iL) + 1) > LM)
+                // The buffers are rebuilt whenever the window's length differs from the current LM:
+                // they are indexed from the window's own first record.
+                if (((iN - iL) + 1) != LM)
                 {
                     BuildWCList(iL, iN, flag, ref LM, ref WDepth, ref WCVal);
                 }

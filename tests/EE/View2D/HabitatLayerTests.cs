@@ -123,5 +123,22 @@ namespace EVRALIX.Tests.EE
             Assert.That(with[i3], Is.EqualTo(without[i3]));
             Assert.That(with[i5], Is.Not.EqualTo(without[i5]));
         }
+
+        [Test]
+        public void ASecondLongerWindowLeavesTheFirstWindowsCells()
+        {
+            Model model = m_main.ActiveModel;
+            double[] times = model.GetTimes(Parameters.WaterDepth, false);
+            var depth = ViewLayerBinding.Bind2DH(model, new FieldRequest { ParameterId = Parameters.WaterDepth },
+                new TimeRef(times[2], 2), null, m_view.LayerManager.Count + 1);
+            // As Ctrl+H builds it on the Water Depth of day 3, with Dur2 48 h and Dur1 24 h: the Dur1
+            // window (days 2 and 3) keeps the depth within 5.5 m only at column 3 (3.5, 5 m).
+            var habitat = new HabitatLayer(depth.ID, depth);
+            habitat.Critical = new WCCriticalType { Dur1 = 24, Dur2 = 48, DepthMin = 0, DepthMax = 5.5f, LevelMin = 0, LevelMax = 8.5f };
+            habitat.GetData();
+
+            var meets = model.Grid.Cells.Where(c => c != null).Select(c => c.Col == 3 ? 1f : 0f);
+            Assert.That(habitat.Data, Is.EqualTo(meets.ToArray()));
+        }
     }
 }
