@@ -188,14 +188,12 @@ public class ModChan
             fo.WriteLine("C MDCHTYP  IMDCHH  JMDCHH  IMDCHU  JMDCHU  IMDCHV  JMDCHV   RLENGTH     PMDCH");
             // The diagnostics value is written back as 1 or 0, so any positive value read in
             // becomes 1.
-            fo.WriteLine(" {0,5:D} {1,5:D} {2,5:D}", CM_nLinks, CM_bDiag ? 1 : 0, CM_nSkip);
+            fo.WriteLine(" {0,5:D} {1,5:D} {2,5:D}", SegChan.Count, CM_bDiag ? 1 : 0, CM_nSkip);
             fo.WriteLine(" {0,10:F3} {1,10:F3} {2,10:F3}", CM_MaxIter, CM_Junk, CM_QCHERR);
 
             foreach (var cl in SegChan)
             {
-                // Only type 2 lines carry the length and PMDCH columns; other types end after the
-                // seven integers.
-                if (cl.MDCHTYP == 2)
+                // Every type carries the length and PMDCH columns: the reader takes 9 values a line.
                     fo.WriteLine(
                         "  {0,7:D} {1,7:D} {2,7:D} {3,7:D} {4,7:D} {5,7:D} {6,7:D} {7,9:F5} {8,9:F3}",
                             cl.MDCHTYP,
@@ -207,16 +205,6 @@ public class ModChan
                             cl.JMDCHV,
                             cl.CHANLEN,
                             cl.PMDCH);
-                else
-                    fo.WriteLine(
-                        "  {0,7:D} {1,7:D} {2,7:D} {3,7:D} {4,7:D} {5,7:D} {6,7:D}",
-                            cl.MDCHTYP,
-                            cl.IMDCHH,
-                            cl.JMDCHH,
-                            cl.IMDCHU,
-                            cl.JMDCHU,
-                            cl.IMDCHV,
-                            cl.JMDCHV);
             }
         }
         catch (Exception e)
