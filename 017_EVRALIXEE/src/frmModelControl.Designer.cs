@@ -172,7 +172,9 @@ namespace EVRALIX.EE
             trvMenu.NodeMouseHover += trvMenu_NodeMouseHover;
             trvMenu.DrawNode += trvMenu_DrawNode;
             trvMenu.AfterSelect += trvMenu_AfterSelect;
+            trvMenu.Click += trvMenu_Click;
             trvMenu.KeyDown += trvMenu_KeyDown;
+            trvMenu.MouseClick += trvMenu_MouseClick;
             // 
             // panel2
             // 
