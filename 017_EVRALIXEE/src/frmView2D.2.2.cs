@@ -378,14 +378,6 @@ namespace EVRALIX.EE
           }
         }
 
-        else if (e.Button == MouseButtons.Right && m_active_mode != Common.OpenGL.MouseMode.DrawPolyline && m_active_mode != Common.OpenGL.MouseMode.DrawSplinedPolyline
-                 && !(m_active_mode == Common.OpenGL.MouseMode.CopyCellProperties && ModifierKeys == Keys.Control))
-        {
-          btn2DHPan.Checked = true;
-          m_view_changed = true;
-          ChangeMouseModeState(Common.OpenGL.MouseMode.Pan);
-        }
-
       }
 
 

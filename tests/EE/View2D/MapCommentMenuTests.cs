@@ -17,8 +17,8 @@ using NUnit.Framework;
 namespace EVRALIX.Tests.EE
 {
     /// <summary>
-    /// Map comments of a new 2DH View (ViewTestModel: 5 x 3 cells of 100 m): "Add Comment Here..."
-    /// of the map menu, and the Comments button's dialog with no comment chosen.
+    /// Map comments of a new 2DH View (ViewTestModel: 5 x 3 cells of 100 m): the map menu a right
+    /// click opens, its "Add Comment Here...", and the Comments button's dialog with no comment chosen.
     /// </summary>
     [TestFixture, Apartment(ApartmentState.STA)]
     public class MapCommentMenuTests
@@ -104,6 +104,25 @@ namespace EVRALIX.Tests.EE
             var comment = Host.Comments.Single();
             var overlay = (TextBoxOverlay)((IDictionary)Field(Host, "_overlays"))[comment];
             Assert.That((overlay.Placement.OffsetX, overlay.Placement.OffsetY), Is.EqualTo((300.0, 250.0)));
+        }
+
+        // A right press on the map with the Selection tool (through the GL control, as the mouse
+        // gives it) opens the map menu and keeps the tool.
+        [Test]
+        public void RightClickOnTheMapOpensTheMapMenu()
+        {
+            m_view.ChangeMouseModeState(EVRALIX.Common.OpenGL.MouseMode.SelectObject);
+            var gl = (Control)Field(m_view, "glControl1");
+            var e = new MouseEventArgs(MouseButtons.Right, 1, 300, 250, 0);
+            typeof(Control).GetMethod("OnMouseDown", Any).Invoke(gl, new object[] { e });
+            typeof(Control).GetMethod("OnMouseUp", Any).Invoke(gl, new object[] { e });
+
+            var menu = (ContextMenuStrip)Field(m_view, "m_menu");
+            bool shown = menu.Visible;
+            menu.Close();
+            Assert.That(shown, Is.True);
+            Assert.That(menu.Items.OfType<ToolStripMenuItem>().Select(i => i.Text), Does.Contain("Add Comment Here..."));
+            Assert.That(m_view.ActiveMode, Is.EqualTo(EVRALIX.Common.OpenGL.MouseMode.SelectObject));
         }
 
         // Comments button on a view with no comments: Text Color and Back Color do nothing (no
