@@ -193,7 +193,7 @@ namespace EVRALIX.EE
         }
 
         // Hit-tests a layer for a photo near pt. pt is in the model's coordinate system;
-        // the selection tolerance is converted to world units in the layer's system.
+        // the selection tolerance is converted to world units in the system pt is tested in.
         private EVRALIX.Common.ViewLayers.PhotoImage? PhotoAt(EVRALIX.Common.ViewLayers.PhotoLayer layer, EVRALIX.Common.Geometry.Point3D pt)
         {
             // A hidden layer returns null, so photos that are not drawn cannot be picked.
@@ -210,9 +210,9 @@ namespace EVRALIX.EE
             }
 
             // m_sel_tol is measured in the viewer's system. It is converted into a distance in the
-            // layer's system, so the pick radius stays the same on screen whatever system the
-            // photo layer uses.
-            float tol = (float)m_viewer.Distance(m_sel_tol, EVRALIX.Common.Mapping.Cartography.GetCoordTrans(m_viewer.CoordSys, layer.CoordSys));
+            // system pt is tested in: the layer's, or the model's when pt is not transformed (no
+            // model system), so the pick radius stays the same on screen.
+            float tol = (float)m_viewer.Distance(m_sel_tol, t != null ? EVRALIX.Common.Mapping.Cartography.GetCoordTrans(m_viewer.CoordSys, layer.CoordSys) : _fromViewer);
             return layer.GetObjectAt(new EVRALIX.Common.Geometry.Point3D(x, y, pt.Z), tol) as EVRALIX.Common.ViewLayers.PhotoImage;
         }
 
