@@ -266,6 +266,10 @@ namespace EVRALIX.Common.ViewLayers
 
             if (m_labeled)
             {
+                if(m_label_list != null && m_label_list.Count > 0)
+                {
+                    m_label_list.Draw(viewer, _toViewer, m_isView3D);
+                }
               DrawLabels(viewer);
             }
         }
@@ -821,10 +825,8 @@ namespace EVRALIX.Common.ViewLayers
                                         skip++;
                                     }
                                 }
-                                // When every token is numeric, the last one is reused as the
-                                // label. For "1 2 3 4", skip drops to 3 and the label is "4".
-                                if (skip == tokens.Length)
-                                    skip--;
+                                // When every token is numeric there is no label: the value is
+                                // drawn by DrawLabels.
                                 Point3D pt = AddPoint(x, y, z, datas);
                                 var label = string.Join(" ", tokens.Skip(skip));
                                 if (!string.IsNullOrEmpty(label))
@@ -902,9 +904,7 @@ namespace EVRALIX.Common.ViewLayers
 
                                 var pt = AddPoint(x, y, z, datas);
                                 // This applies the same label rule as in P2D: with no text tokens,
-                                // the last numeric token becomes the label.
-                                if (skip == tokens.Length)
-                                    skip--;
+                                // there is no label.
                                 var label = string.Join(" ", tokens.Skip(skip));
                                 if (!string.IsNullOrEmpty(label))
                                 {
@@ -1017,8 +1017,6 @@ namespace EVRALIX.Common.ViewLayers
                                                     line.Add(vertex);
                                                     m_bounds.Add(x0, y0, z0);
 
-                                                    if (skip == tokens.Length)
-                                                        skip--;
                                                     var label = string.Join(" ", tokens.Skip(skip));
                                                     if (!string.IsNullOrEmpty(label))
                                                     {

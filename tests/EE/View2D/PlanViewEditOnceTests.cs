@@ -20,7 +20,7 @@ namespace EVRALIX.Tests.EE
     /// <summary>
     /// Edits in the 2DH view of the 5 x 3 model of 100 m cells (cell (I,J) centred at x 1050 + 100 (I-3),
     /// y 2050 + 100 (J-3), bed -5 - 0.5 (I-3)): Delete Point / Delete Polyline on one press, Delete and
-    /// Fill Missing on the bed, scatter labels, the block editor of the map menu, the Selected Cells panel.
+    /// Fill Missing on the bed, scatter labels and names, the block editor of the map menu, the Selected Cells panel.
     /// </summary>
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class PlanViewEditOnceTests
@@ -174,6 +174,23 @@ namespace EVRALIX.Tests.EE
             scatter.Draw(viewer);
 
             Assert.That(viewer.Texts, Is.EquivalentTo(new[] { "11", "2.5" }));
+        }
+
+        [Test]
+        public void ScatterPointNamesAreDrawnBesideTheirValues()
+        {
+            string xyz = Path.Combine(m_folder, "named.xyz");
+            File.WriteAllText(xyz, "1100 2100 1.5 Alpha\n1200 2100 2.5 Beta\n1300 2100 3.5 Gamma\n");
+            var scatter = new ScatterLayer(null, m_view.LayerManager.Count + 1);
+            scatter.LoadFromFile(xyz);
+            scatter.SetCoordSys(null);
+            scatter.IsLabeled = true;
+            var viewer = new LabelViewer();
+
+            ((SafeGLControl)Field("glControl1")).MakeCurrent();
+            scatter.Draw(viewer);
+
+            Assert.That(viewer.Texts, Is.EquivalentTo(new[] { "Alpha", "1.5", "Beta", "2.5", "Gamma", "3.5" }));
         }
 
         [Test]
