@@ -604,12 +604,14 @@ namespace EVRALIX
         public double AutoInterval(ref double min, ref double max, bool autoScale)
         {
             double interval = m_major;
-            // SmartMaxMin's step already divides the limits it rounds to, so it is kept as it is:
-            // a rounder step would put the ticks off the round labels.
+            // Above a span of 1, SmartMaxMin's step already divides the limits it rounds to, so it is
+            // kept as it is: a rounder step would put the ticks off the round labels. Up to 1 its step
+            // is a tenth of the span, which NiceInterval rounds below.
             if (autoScale && (Type == DockStyle.Left || Type == DockStyle.Right))
             {
+                bool wide = Math.Abs(max - min) > 1;
                 AxisScaling.SmartMaxMin(ref min, ref max, ref interval);
-                return Math.Round(interval, 12);
+                if (wide) return Math.Round(interval, 12);
             }
             else if (autoScale)
                 interval = (max - min) / m_tick_length;

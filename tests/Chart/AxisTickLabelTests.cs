@@ -106,5 +106,18 @@ namespace EVRALIX.Tests.Chart
             Assert.That(labels.First(), Is.EqualTo(-17.5).Within(1e-6));
             Assert.That(labels.Last(), Is.EqualTo(7.5).Within(1e-6));
         }
+
+        [Test]
+        public void SpanOfOneIsLabelledInTenths()
+        {
+            // A longitudinal profile with every cell at -1.5 m: the chart opens its flat range by
+            // 0.5 each way (EFDCChart.Add) and the auto-scaled axis rounds it to -2.0 .. -0.9.
+            var axis = m_chart.LeftAxis;
+            axis.MinVal = -2;
+            axis.MaxVal = -1;
+            axis.UpdateTicks();
+            var expected = Enumerable.Range(0, 12).Select(i => (-2 + 0.1 * i).ToString("F1", CultureInfo.InvariantCulture)).ToArray();
+            Assert.That(axis.TickLabels, Is.EqualTo(expected));
+        }
     }
 }
