@@ -228,14 +228,14 @@ namespace EVRALIX.EE
             // This loop runs even when model is null, so a null model fails here although the
             // block above checks for it. A stored Path_n value replaces the computed folder only
             // when that directory is reached within 2 s; otherwise the folder from CheckFolder stays.
+            // Folders and layout paths saved relative (RelativeLayoutPath) resolve against the settings file's folder.
+            string iniDir = Path.GetDirectoryName(Path.GetFullPath(fi.FileName));
             for (int i = 0; i < model.Calibration.Calib_Paths.Length; i++)
             {
-                if (DirectoryExistsWithTimeout(fi.ReadString(SECTION, string.Format("Path_{0}", i + 1), model.Calibration.Calib_Paths[i]), TimeSpan.FromSeconds(2)))
-                    model.Calibration.Calib_Paths[i] = fi.ReadString(SECTION, string.Format("Path_{0}", i + 1), model.Calibration.Calib_Paths[i]);
+                if (DirectoryExistsWithTimeout(ResolveLayoutPath(iniDir, fi.ReadString(SECTION, string.Format("Path_{0}", i + 1), model.Calibration.Calib_Paths[i])), TimeSpan.FromSeconds(2)))
+                    model.Calibration.Calib_Paths[i] = ResolveLayoutPath(iniDir, fi.ReadString(SECTION, string.Format("Path_{0}", i + 1), model.Calibration.Calib_Paths[i]));
             }
             string defaultPath = model.Calibration.Calib_Paths[0];
-            // Layout paths saved relative (RelativeLayoutPath) resolve against the settings file's folder.
-            string iniDir = Path.GetDirectoryName(Path.GetFullPath(fi.FileName));
             string defaultFilePath = Path.Combine(defaultPath, "CalTS_Layout.cts");
             model.Calibration.LayoutFile[0] = ResolveLayoutPath(iniDir, fi.ReadString(SECTION, "TSLayoutFile", defaultFilePath));
             defaultFilePath = Path.Combine(defaultPath, "CalCP_Layout.ccp");

@@ -332,10 +332,10 @@ namespace EVRALIX.EE
 			Write_EE_Calibration(fo, model, Section);
 			for (int i = 0; i < model.Calibration.Calib_Paths.Length; i++)
 			{
-				fo.WriteLine(string.Format("Path_{0}=", (i + 1)) + model.Calibration.Calib_Paths[i]);
+				fo.WriteLine(string.Format("Path_{0}=", (i + 1)) + RelativeLayoutPath(eeFolder, model.Calibration.Calib_Paths[i]));
 			}
 
-			// Layout paths are stored relative to eeFolder and resolved against the settings
+			// The folders above and the layout paths are stored relative to eeFolder and resolved against the settings
 			// file's folder on load, so the two must be the same folder for them to round-trip.
 			foreach ((string key, string file) in LayoutFileKeys(model.Calibration, eeFolder))
 			{

@@ -498,7 +498,7 @@ namespace EVRALIX.EE
             cfgAll.WriteToFile(Path.Combine(savePath, "EFDC.EE"), fileFormat);
             // The calibration settings and stations follow (frmMain.5 reads them back with Read_EE_Calibrations).
             using (var fo = new StreamWriter(Path.Combine(savePath, "EFDC.EE"), true, System.Text.Encoding.Unicode))
-                EE_Calibration.Write_EE_Calibrations(fo, model, "Calibration", fileFormat);
+                EE_Calibration.Write_EE_Calibrations(fo, model, "Calibration", savePath, fileFormat);
 
             cfgAll.WriteEFDC_Log(savePath);
 

@@ -63,5 +63,50 @@ namespace EVRALIX.Tests.EE.Calib
                 Directory.Delete(elsewhere, true);
             }
         }
+
+        // A layout of the user's own name saved from the plot, then Model > Save, and the model folder
+        // copied while the original stays: the copy opens with its own layout and output folder.
+        [Test]
+        public void AModelSavedAndCopiedUsesItsOwnLayoutAndOutputFolder()
+        {
+            Model model = EVRALIX.Tests.EE.ModuleSwitchTests.SmallModel();
+            string folder = Path.Combine(Path.GetTempPath(), "ee-calsaved-" + Guid.NewGuid().ToString("N"));
+            string copy = folder + "-copy";
+            Directory.CreateDirectory(folder);
+            IDialogService saved = DialogService.Impl;
+            DialogService.Impl = new Yes();
+            try
+            {
+                model.WorkPath = folder;
+                model.SaveASCII(folder, null, null);
+                string layout = Path.Combine(folder, "#calib_plots", "Mine.cts");
+                Directory.CreateDirectory(Path.GetDirectoryName(layout));
+                File.WriteAllText(layout, "[Layout]\n");
+                using (var main = new frmMain())
+                {
+                    main.LoadModel(new Model(DateTime.Today), folder);
+                    typeof(frmMain).Assembly.GetType("EVRALIX.EE.LayoutSettings").GetMethod("UseCalibrationLayoutFile")
+                        .Invoke(null, new object[] { (Model)main.ActiveModel, ComparisonType.TS, layout });
+                    Call(main, "SaveModel", folder, false, EVRALIX.EFDC.Constants.Enums.InputFormat.EEMS10);
+                    foreach (string f in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+                    {
+                        string to = copy + f.Substring(folder.Length);
+                        Directory.CreateDirectory(Path.GetDirectoryName(to));
+                        File.Copy(f, to);
+                    }
+
+                    main.LoadModel(new Model(DateTime.Today), copy);
+                    Calibration calib = ((Model)main.ActiveModel).Calibration;
+                    Assert.That(Path.GetFullPath(calib.LayoutFile[0]), Is.EqualTo(Path.Combine(copy, "#calib_plots", "Mine.cts")));
+                    Assert.That(Path.GetFullPath(calib.Calib_Paths[0]), Does.StartWith(copy + Path.DirectorySeparatorChar));
+                }
+            }
+            finally
+            {
+                DialogService.Impl = saved;
+                Directory.Delete(folder, true);
+                if (Directory.Exists(copy)) Directory.Delete(copy, true);
+            }
+        }
     }
 }
