@@ -269,7 +269,7 @@ namespace EVRALIX.EFDC
 
             // Fast path: the caller's index is usually the right one.
             if (timeIdx >= 0 && timeIdx < Times.Length 
-                             && Math.Abs(Times[timeIdx] - time) <= m_model.Manager.TimeArray.Tolerance)
+                             && Math.Abs(Times[timeIdx] - time) <= m_model.Manager.TimeArray.Tolerance / 1440)
             {
                 return timeIdx;
             }
@@ -359,7 +359,7 @@ namespace EVRALIX.EFDC
                     // The caller's index is kept only if it is in range and within the time
                     // tolerance of time. Otherwise the time alone decides the index.
                     if (MathHelpers.IsBetween(timeIdx, 0, Times.Length - 1) == false ||
-                        Math.Abs(Times[timeIdx] - time) > m_model.Manager.TimeArray.Tolerance)
+                        Math.Abs(Times[timeIdx] - time) > m_model.Manager.TimeArray.Tolerance / 1440)
                     {
                         timeIdx = TimeIndex(time, -1);
                     }

@@ -149,6 +149,27 @@ namespace EVRALIX.Tests.EE.Calib
             Assert.That(m_model.CalTrack[1].CruiseResult, Is.Null);
         }
 
+        // View Cruise Profile Plots of a track observed at day 1.7, between the outputs of days 1 and 2:
+        // each model column stands on its bed up to the depth of one output, the nearest (day 2,
+        // 2 + 0.5 x Col deep), as its values do.
+        [Test]
+        public void ACruiseColumnComesFromTheNearestOutput()
+        {
+            string obs = Path.Combine(m_folder, "cruise.dat");
+            double y = m_cell.Yc;
+            File.WriteAllText(obs, $"* time x y z value\n1.7 1150 {y} 0.5 0.5\n1.7 1150 {y} 1.5 0.4\n1.7 1250 {y} 0.5 0.52\n1.7 1250 {y} 1.5 0.42\n1.7 1350 {y} 0.5 0.62\n1.7 1350 {y} 1.5 0.52\n");
+            m_model.CalTrack = new List<Station> { Stn(ComparisonType.CR, "Cruise one", "1302", obs) };
+
+            var menu = typeof(frmModelControl).GetMethod("PlotCruseProfile", BindingFlags.Instance | BindingFlags.NonPublic);
+            EVRALIX.Common.IODiagnostic diag = null;
+            using (var control = new frmModelControl(m_main, m_model, ref diag))
+                ProfileWindow(() => menu.Invoke(control, new object[] { new ToolStripMenuItem { Tag = (int)MainMenuItems.CruiseTracks }, EventArgs.Empty }));
+
+            var cells = m_model.Grid.Cells.Where(c => c != null && Math.Abs(c.Yc - y) < 1 && c.Xc > 1100 && c.Xc < 1400).OrderBy(c => c.Xc);
+            var tops = m_model.CalTrack[0].CruiseResult.SelectMany(c => c.Nodes.Take(4)).GroupBy(n => Math.Round(n.Item1, 1)).OrderBy(g => g.Key).Select(g => g.Max(n => n.Item2)).ToArray();
+            Assert.That(tops, Is.EqualTo(cells.Select(c => c.BELV + 2 + 0.5 * c.Col).ToArray()).Within(1e-3));
+        }
+
         // Model Analysis (frmAutoGenerate, as the tree's root opens it) with ASCII Report File chosen:
         // Generate on a water level station.
         [Test]
