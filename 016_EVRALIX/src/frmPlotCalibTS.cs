@@ -172,15 +172,15 @@ namespace EVRALIX
                             CalTS[j].IsSettingLoaded = false;
                         }                                       
                         this.EFDC_Chart.Set_Properties(TS_General.ChartTS, true, this.Calitype == ComparisonType.Flow, false, false, true);
-                        EFDC_Chart.Invalidate();
-                        picLegend.Invalidate();
                         if (OnReset != null)
                         {
                             OnReset(this, e);
                         }
                         // The default chart holds no series: the station on screen is drawn
-                        // again, as showing a station draws it.
+                        // again, as showing a station draws it, and then the chart and its legend.
                         OnPlotNext?.Invoke(this, e);
+                        EFDC_Chart.Invalidate();
+                        picLegend.Invalidate();
                     }                    
                 }
             }
