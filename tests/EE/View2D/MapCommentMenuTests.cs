@@ -106,12 +106,13 @@ namespace EVRALIX.Tests.EE
             Assert.That((overlay.Placement.OffsetX, overlay.Placement.OffsetY), Is.EqualTo((300.0, 250.0)));
         }
 
-        // A right press on the map with the Selection tool (through the GL control, as the mouse
-        // gives it) opens the map menu and keeps the tool.
-        [Test]
-        public void RightClickOnTheMapOpensTheMapMenu()
+        // A right press on the map with the Selection tool or in Zoom mode, the mode a view opens in
+        // (through the GL control, as the mouse gives it), opens the map menu and keeps the mode.
+        [TestCase(EVRALIX.Common.OpenGL.MouseMode.SelectObject)]
+        [TestCase(EVRALIX.Common.OpenGL.MouseMode.Zoom)]
+        public void RightClickOnTheMapOpensTheMapMenu(EVRALIX.Common.OpenGL.MouseMode mode)
         {
-            m_view.ChangeMouseModeState(EVRALIX.Common.OpenGL.MouseMode.SelectObject);
+            m_view.ChangeMouseModeState(mode);
             var gl = (Control)Field(m_view, "glControl1");
             var e = new MouseEventArgs(MouseButtons.Right, 1, 300, 250, 0);
             typeof(Control).GetMethod("OnMouseDown", Any).Invoke(gl, new object[] { e });
@@ -122,7 +123,7 @@ namespace EVRALIX.Tests.EE
             menu.Close();
             Assert.That(shown, Is.True);
             Assert.That(menu.Items.OfType<ToolStripMenuItem>().Select(i => i.Text), Does.Contain("Add Comment Here..."));
-            Assert.That(m_view.ActiveMode, Is.EqualTo(EVRALIX.Common.OpenGL.MouseMode.SelectObject));
+            Assert.That(m_view.ActiveMode, Is.EqualTo(mode));
         }
 
         // Comments button on a view with no comments: Text Color and Back Color do nothing (no

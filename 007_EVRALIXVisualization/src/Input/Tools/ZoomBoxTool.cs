@@ -22,6 +22,12 @@ public sealed class ZoomBoxTool : ToolBase
 
     public override bool OnPointerDown(PointerEvent e)
     {
+        // Right click: context request under the cursor, as the select tool raises; consumed.
+        if (e.Button == PointerButton.Right && Owner is not null)
+        {
+            Owner.RequestContext(new ContextRequest(e.WorldPoint, e.ScreenPoint, Array.Empty<EVRALIX.Visualization.Query.FeatureHit>()));
+            return true;
+        }
         if (e.Button != PointerButton.Left) return false;
         _dragging = true;
         _startScreen = _currentScreen = e.ScreenPoint;
