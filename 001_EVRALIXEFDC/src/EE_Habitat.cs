@@ -486,6 +486,7 @@ namespace EVRALIX.EFDC
 
             float[] btype = this.Model.Results.GetWaterDepth(m_Time[TimeIdx], TimeIdx);
             int LM = 0;
+            bool LF = false;
             float[][] WDepth = null;
             float[][] WCVal = null;
             int LL = 0;
@@ -513,10 +514,12 @@ namespace EVRALIX.EFDC
                     }
                 }
                 iL = iV;
-                // The buffers are rebuilt whenever the window's length differs from the current LM:
-                // they are indexed from the window's own first record.
-                if (((iN - iL) + 1) != LM)
+                // The buffers are rebuilt whenever the window's length differs from the current LM
+                // (they are indexed from the window's own first record) or its flag differs from LF,
+                // the flag they were built with (a flagged window loads nothing).
+                if (((iN - iL) + 1) != LM || flag != LF)
                 {
+                    LF = flag;
                     BuildWCList(iL, iN, flag, ref LM, ref WDepth, ref WCVal);
                 }
                 // Tideline cells are checked only over the first time unit of the window, up to

@@ -140,5 +140,26 @@ namespace EVRALIX.Tests.EE
             var meets = model.Grid.Cells.Where(c => c != null).Select(c => c.Col == 3 ? 1f : 0f);
             Assert.That(habitat.Data, Is.EqualTo(meets.ToArray()));
         }
+
+        [Test]
+        public void AWindowBeforeTheFirstOutputLeavesTheOtherWindowsCells()
+        {
+            Model model = m_main.ActiveModel;
+            double[] times = model.GetTimes(Parameters.WaterDepth, false);
+            var depth = ViewLayerBinding.Bind2DH(model, new FieldRequest { ParameterId = Parameters.WaterDepth },
+                new TimeRef(times[1], 1), null, m_view.LayerManager.Count + 1);
+            // At day 2 the 48 h window reaches before day 1 and gives no cell; the 24 h window (days 1
+            // and 2) keeps the depth within 4 m at columns 3 and 4 (3.5, 4 m). The Dur1 window decides.
+            var habitat = new HabitatLayer(depth.ID, depth);
+            habitat.Critical = new WCCriticalType { Dur1 = 24, Dur2 = 48, DepthMin = 0, DepthMax = 4, LevelMin = 0, LevelMax = 8.5f };
+            habitat.GetData();
+            var meets = model.Grid.Cells.Where(c => c != null).Select(c => c.Col <= 4 ? 1f : 0f);
+            Assert.That(habitat.Data, Is.EqualTo(meets.ToArray()));
+
+            habitat.Critical.Dur1 = 48;
+            habitat.Critical.Dur2 = 24;
+            habitat.GetData();
+            Assert.That(habitat.Data, Is.All.EqualTo(0f));
+        }
     }
 }
