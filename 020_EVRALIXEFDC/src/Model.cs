@@ -2647,7 +2647,8 @@ namespace EVRALIX.EFDC
 			}
 		}
 
-		if (Grid.ControlData.UseChannels > 0 && ModChan.CM_nLinks > 0)
+		// Written when the model has links (added ones too) or the file read held some (all deleted since).
+		if (Grid.ControlData.UseChannels > 0 && (ModChan.SegChan.Count > 0 || ModChan.CM_nLinks > 0))
 		{
 			IODiagnostic.Instance.SetText(message + "modchan.inp", true);
 			ModChan.WriteMODCHAN(Path.Combine(folder, "modchan.inp"), fileFormat);

@@ -110,5 +110,49 @@ namespace EVRALIX.Tests.EFDC
             }
             finally { Directory.Delete(folder, true); }
         }
+
+        [Test]
+        public void AChannelModifierAddedToAModelWithoutModchanIsSaved()
+        {
+            // 5 x 3 quad cells of 100 m (I = 3..7, J = 3..5), subgrid channels on (ISCHAN 1), no links.
+            int n = 6, m = 4;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            grid.CheckCellMap();
+            grid.CheckNeighbourConnections();
+            var model = new Model(DateTime.Today) { Grid = grid };
+            model.Grid.Model = model;
+            model.Grid.IsReady = true;
+            model.WindModule.InitWindSheltering();
+            model.Parameters.AddParameters();
+            model.Grid.ControlData.UseChannels = 1;
+
+            string folder = Path.Combine(Path.GetTempPath(), "efdc-modchan-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Model Open()
+            {
+                var loaded = new Model(DateTime.Today) { WorkPath = folder };
+                loaded.SetEFDC_Type();
+                loaded.LoadASCII(folder, null, null, true);
+                return loaded;
+            }
+            try
+            {
+                model.WorkPath = folder;
+                model.SaveASCII(folder, null, null);
+                Assert.That(File.Exists(Path.Combine(folder, "modchan.inp")), Is.False);
+                // Opened without modchan.inp, a link (4,3) -> V (4,5) of 200 m added, saved and opened again.
+                var opened = Open();
+                opened.ModChan.SegChan.Add(new ChannelModifier { MDCHTYP = 2, IMDCHH = 4, JMDCHH = 3, IMDCHV = 4, JMDCHV = 5, CHANLEN = 200 });
+                opened.SaveASCII(folder, null, null);
+
+                var links = Open().ModChan.SegChan.ConvertAll(c => new[] { c.MDCHTYP, c.IMDCHH, c.JMDCHH, c.IMDCHU, c.JMDCHU, c.IMDCHV, c.JMDCHV, (int)c.CHANLEN });
+                Assert.That(links, Is.EqualTo(new[] { new[] { 2, 4, 3, 0, 0, 4, 5, 200 } }));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
     }
 }
