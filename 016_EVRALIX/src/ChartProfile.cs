@@ -372,11 +372,13 @@ namespace EVRALIX
         /// <summary>
         /// Fills each box with the colour of its value (one colour for single-colour quantities),
         /// outlines it with LineStyle when ShowGrid, marks the selected box, then draws the
-        /// velocity vectors and the outline of the section.
+        /// velocity vectors and the outline of the section. The Model Grid has no value to colour:
+        /// its boxes are only outlined.
         /// </summary>
         public void Draw(Graphics g, RectangleF r)
         {
             SetViewColorRange();
+            bool isGrid = (ViewLayer as EFDC_Layer)?.Parameter?.ID == EVRALIX.Common.Enums.Parameters.Grid;
             foreach (CellProfile cprf in CellProfiles)
             {
                 if (!cprf.visible || cprf.cell == null)
@@ -386,7 +388,7 @@ namespace EVRALIX
                     if (!IsInside(cprf.Boxs[j]))
                         continue;
                     RectangleF rec = Tranform(cprf.Boxs[j]);
-                    if (cprf.data != null && j < cprf.data.Length && !float.IsNaN(cprf.data[j]))
+                    if (!isGrid && cprf.data != null && j < cprf.data.Length && !float.IsNaN(cprf.data[j]))
                     {
                         Color clr = isSingleColor ? Color : ColorRamp.Interpolate(cprf.data[j]);
                         using (SolidBrush brush = new SolidBrush(clr))

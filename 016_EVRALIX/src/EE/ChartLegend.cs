@@ -380,9 +380,9 @@ namespace EVRALIX.EE
                             if (m_textwidth < sf.Width) m_textwidth = sf.Width;
 
                             var fWidth = 0f;
-                            // Water depth, grid depth, vectors (701) and particle tracks (1601)
-                            // have no min/max ramp, so only their name is measured.
-                            if ((layer.IsVisible && layer.IsLegendOn) && layer.Parameter != null && layer.Parameter.ID != Parameters.WaterDepth && layer.Parameter.ID != Parameters.GridDepth && (int)layer.Parameter.ID != 701 && (int)layer.Parameter.ID != 1601)
+                            // Water depth, grid depth, the Model Grid, vectors (701) and particle
+                            // tracks (1601) have no min/max ramp, so only their name is measured.
+                            if ((layer.IsVisible && layer.IsLegendOn) && layer.Parameter != null && layer.Parameter.ID != Parameters.WaterDepth && layer.Parameter.ID != Parameters.GridDepth && layer.Parameter.ID != Parameters.Grid && (int)layer.Parameter.ID != 701 && (int)layer.Parameter.ID != 1601)
                             {
                                 var sPrec = profile.Precision;
                                 if (profile.Contour != null && profile.IsShowContour)
@@ -777,7 +777,7 @@ namespace EVRALIX.EE
                     }
                     else
                     {
-                        bLPT = (layer.IsVisible && layer.IsLegendOn) && layer.Parameter != null && layer.Parameter.ID != Parameters.WaterDepth && layer.Parameter.ID != Parameters.GridDepth && (int)layer.Parameter.ID != 701 && (int)layer.Parameter.ID != 1601;
+                        bLPT = (layer.IsVisible && layer.IsLegendOn) && layer.Parameter != null && layer.Parameter.ID != Parameters.WaterDepth && layer.Parameter.ID != Parameters.GridDepth && layer.Parameter.ID != Parameters.Grid && (int)layer.Parameter.ID != 701 && (int)layer.Parameter.ID != 1601;
                     }
 
                     if (bLPT)
@@ -1163,7 +1163,7 @@ namespace EVRALIX.EE
                         // the name column of ramp entries.
                         end = left + m_line_length + ccol2 + 2 * m_gap;
 
-                        if ((layer.IsVisible && layer.IsLegendOn) && layer.Parameter != null && layer.Parameter.ID != Parameters.WaterDepth && layer.Parameter.ID != Parameters.GridDepth && (int)layer.Parameter.ID != 701 && (int)layer.Parameter.ID != 1601)
+                        if ((layer.IsVisible && layer.IsLegendOn) && layer.Parameter != null && layer.Parameter.ID != Parameters.WaterDepth && layer.Parameter.ID != Parameters.GridDepth && layer.Parameter.ID != Parameters.Grid && (int)layer.Parameter.ID != 701 && (int)layer.Parameter.ID != 1601)
                         {
                             ColorRamp cramp = profile.ColorRamp;
 
@@ -1256,7 +1256,7 @@ namespace EVRALIX.EE
                         else
                         {
                             left = beg;
-                            if (layer.Parameter != null && layer.Parameter.ID == Parameters.WaterDepth)
+                            if (layer.Parameter != null && (layer.Parameter.ID == Parameters.WaterDepth || layer.Parameter.ID == Parameters.Grid))
                             { g.DrawLine(profile.LineStyle, new PointF(left, x + sf.Height / 2), new PointF(left + m_line_length, x + sf.Height / 2)); }
                             else if (layer.Parameter != null && layer.Parameter.ID == Parameters.GridDepth && layer is MaskLayer)
                             {

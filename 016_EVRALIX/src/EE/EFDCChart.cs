@@ -1611,10 +1611,10 @@ namespace EVRALIX.EE
                 {
                     layer = (this.m_profiles[i].ViewLayer is EFDC_Layer) ? (EFDC_Layer)this.m_profiles[i].ViewLayer : null;
                     // Profiles are drawn in two passes: this first pass draws every visible layer
-                    // whose parameter is not a depth or bed quantity, and the second pass draws
-                    // the depth and bed profiles so they paint over the others.
+                    // whose parameter is not a depth or bed quantity or the Model Grid, and the
+                    // second pass draws those so they paint over the others.
                     isBottom = layer != null && layer.IsVisible && layer.Parameter != null &&
-                        !(layer.Parameter.ID == Parameters.WDEPTHSW ||
+                        !(layer.Parameter.ID == Parameters.Grid || layer.Parameter.ID == Parameters.WDEPTHSW ||
                         layer.Parameter.ID == Parameters.WATERDEPTH_L ||
                         layer.Parameter.ID == Parameters.HLL ||
                         layer.Parameter.ID == Parameters.HWW ||
@@ -1644,7 +1644,7 @@ namespace EVRALIX.EE
                     // profile's ViewLayer must be an EFDC_Layer by the time this loop runs.
                     layer = (this.m_profiles[i].ViewLayer is EFDC_Layer) ? (EFDC_Layer)this.m_profiles[i].ViewLayer : null;
                     isBottom = layer.IsVisible && layer.Parameter != null &&
-                        (layer.Parameter.ID == Parameters.WDEPTHSW ||
+                        (layer.Parameter.ID == Parameters.Grid || layer.Parameter.ID == Parameters.WDEPTHSW ||
                         layer.Parameter.ID == Parameters.WATERDEPTH_L ||
                         layer.Parameter.ID == Parameters.HLL ||
                         layer.Parameter.ID == Parameters.HWW ||
