@@ -648,6 +648,8 @@ namespace EVRALIX.Common.ViewLayers
             if (point != null)
             {
                 Objects.Remove(point);
+                // The point's name (a label on the same Point3D) goes with it.
+                m_label_list.Labels.RemoveAll(l => ReferenceEquals(l.Position, point));
                 ReDraw();
             }
         }

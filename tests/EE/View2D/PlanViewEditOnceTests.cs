@@ -194,6 +194,29 @@ namespace EVRALIX.Tests.EE
         }
 
         [Test]
+        public void ADeletedScatterPointLeavesNoNameBehind()
+        {
+            string xyz = Path.Combine(m_folder, "named.xyz");
+            File.WriteAllText(xyz, "1100 2100 1.5 Alpha\n1200 2100 2.5 Beta\n1300 2100 3.5 Gamma\n");
+            var scatter = new ScatterLayer(null, m_view.LayerManager.Count + 1);
+            scatter.LoadFromFile(xyz);
+            scatter.SetCoordSys(null);
+            scatter.IsLabeled = true;
+            scatter.IsEditable = true;
+            m_view.AddLayer(scatter);
+            ((ViewLayerPanel)Field("layerControl1")).SelectedLayer = scatter;
+            m_view.Selection.Add(scatter.Objects.OfType<Point3D>().Single(p => p.Z == 2.5));
+            m_view.ScatterLayerContextMenu(scatter, new Point3D(1200, 2100, 0));
+
+            ((ContextMenuStrip)Field("m_menu")).Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Delete Data Point").PerformClick();
+            var viewer = new LabelViewer();
+            ((SafeGLControl)Field("glControl1")).MakeCurrent();
+            scatter.Draw(viewer);
+
+            Assert.That(viewer.Texts, Is.EquivalentTo(new[] { "Alpha", "1.5", "Gamma", "3.5" }));
+        }
+
+        [Test]
         public void LayerBlocksEditedFromTheMapMenuAreSavedAndComeBack()
         {
             MaskLayer masks = m_view.LayerManager.Layers.OfType<MaskLayer>().Single();
