@@ -29,7 +29,7 @@ namespace EVRALIX.EE
             RowHeadersVisible = false,
             AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill
         };
-        private readonly List<(object Target, MemberInfo Member)> m_rows = new List<(object, MemberInfo)>();
+        private readonly List<(object Target, MemberInfo Member, string Shown)> m_rows = new List<(object, MemberInfo, string)>();
         private readonly List<(DataGridView Grid, Action<List<string[]>> Apply)> m_lists = new List<(DataGridView, Action<List<string[]>>)>();
         protected readonly Panel pnlButtons = new Panel { Dock = DockStyle.Bottom, Height = 28 };
 
@@ -77,7 +77,7 @@ namespace EVRALIX.EE
                 bool fixedValue = readOnly || (member is PropertyInfo p && !p.CanWrite);
                 dgvFields.Rows[row].Cells[2].ReadOnly = fixedValue;
                 if (fixedValue) dgvFields.Rows[row].Cells[2].Style.ForeColor = System.Drawing.SystemColors.GrayText;
-                m_rows.Add((fixedValue ? null : target, member));
+                m_rows.Add((fixedValue ? null : target, member, (string)dgvFields.Rows[row].Cells[2].Value));
             }
         }
 
@@ -112,10 +112,10 @@ namespace EVRALIX.EE
         {
             for (int i = 0; i < m_rows.Count; i++)
             {
-                (object target, MemberInfo member) = m_rows[i];
+                (object target, MemberInfo member, string shown) = m_rows[i];
                 if (target == null) continue;
                 string text = Convert.ToString(dgvFields.Rows[i].Cells[2].Value, CultureInfo.InvariantCulture) ?? "";
-                if (text == Format(Read(target, member))) continue;
+                if (text == shown) continue; // a row the user left as shown: a setter of another row may have changed its setting
                 try
                 {
                     Type type = TypeOf(member);

@@ -125,6 +125,26 @@ namespace EVRALIX.Tests.EE
         }
 
         [Test]
+        public void BedCoresColouredByD50SpanTheCoresD50()
+        {
+            var bed = new EE_BedCoreViewLayer(null, m_view.LayerManager.Count + 1);
+            bed.Objects.Add(new BedCore(1) { X = 1150, Y = 2150, D50 = 100 });
+            bed.Objects.Add(new BedCore(2) { X = 1350, Y = 2250, D50 = 400 });
+            m_view.AddLayer(bed);
+            WhenUp(f => f is frmSedBedCoreOpt, f =>
+            {
+                SetRow(f, "UseColorRamp", "True");
+                ((Button)f.AcceptButton).PerformClick();
+            });
+            Click(bed.Menu, "Properties ...");
+
+            Assert.That(new[] { bed.Dmin, bed.Dmax }, Is.EqualTo(new[] { 100f, 400f }));
+            bed.SyncNative(Field<EVRALIX.Common.OpenGL.Viewer>(m_view, "m_viewer"));
+            var colours = ((EVRALIX.Visualization.Layers.ShapeSetLayer.Marks)bed.ShapeLayer.Shapes.Single()).VertexColors;
+            Assert.That(colours[0], Is.Not.EqualTo(colours[1]));
+        }
+
+        [Test]
         public void CombineWithAddsTheCombinedLayer()
         {
             var bed = m_view.LayerManager.Layers.OfType<EE_Surface>().Single();
