@@ -330,8 +330,10 @@ namespace EVRALIX.EE
 						m_controller3D.KeyDown(EVRALIX.Visualization.Input.Key.Escape, EVRALIX.Visualization.Input.InputModifiers.None);
 						break;
 					}
-					// Cancels any running token-based operation first. A rotation animation is
+					// Raises the escape flag the animations ask on (AskToESC) and the flight polls,
+					// then cancels any running token-based operation. A rotation animation is
 					// then paused while the user is asked, and restarted if they decline.
+					EVRALIX.Common.Utilities.isEscape = true;
 					tokenSource.Cancel();
 					if (m_timer.Enabled && m_IsRotateZ)
 					{

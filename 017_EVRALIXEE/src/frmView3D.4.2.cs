@@ -241,6 +241,19 @@ namespace EVRALIX.EE
         #region Play Animation
         #region Animate Flight
         /// <summary>
+        /// Puts the 3D camera, which draws the frames, at eye looking at target (viewer coordinates,
+        /// as Forward gives them); the point looked at becomes its orbit target.
+        /// </summary>
+        private void FlightCam3D(OpenTK.Mathematics.Vector3 eye, OpenTK.Mathematics.Vector3 target)
+        {
+            Point3D e = m_viewer.Backward(eye.X, eye.Y, eye.Z, null);
+            Point3D t = m_viewer.Backward(target.X, target.Y, target.Z, null);
+            m_camera3D.Target = new OpenTK.Mathematics.Vector3d(e.X, e.Y, e.Z);
+            m_camera3D.Distance = 0;
+            m_camera3D.RetargetKeepingEye(new OpenTK.Mathematics.Vector3d(t.X, t.Y, t.Z));
+            m_controller3D.NotifyViewChanged();
+        }
+        /// <summary>
         /// Flies the camera through the points returned by FlightBuildTrip, one frame per point.
         /// The heading comes from the neighbouring points and the camera looks down at the pitch
         /// angle.
@@ -282,7 +295,6 @@ namespace EVRALIX.EE
             #region Animation
             diag.isWriteLog = true;
             diag.Reset(iTRULES);
-            OpenTK.Mathematics.Vector3 up = new OpenTK.Mathematics.Vector3(0, 0, 1);
             try
             {
                 for (int step = 0; step < iTRULES - 1; step++)
@@ -317,10 +329,11 @@ namespace EVRALIX.EE
 
                     // Look ahead and down along the pitch angle
                     double pitchRad = m_flight.Pitch * Math.PI / 180.0;
-                    // The target point is only a direction for LookAt, so its distance along the
-                    // line of sight does not change the view. Example: pitch 30° puts it 1.73
-                    // ahead and 1.0 below.
-                    double lookDistance = 2.0;
+                    // The target point becomes the 3D camera's orbit target, and the camera's near
+                    // plane is that distance less the scene's radius, so it is kept close: a hundredth
+                    // of the view's width (2 in viewer coordinates). Example: pitch 30° puts it
+                    // 0.0173 ahead and 0.01 below.
+                    double lookDistance = 0.02;
                     double dropZ = lookDistance * Math.Sin(pitchRad);
                     double reach = lookDistance * Math.Cos(pitchRad);
                     OpenTK.Mathematics.Vector3 targetPosition = new OpenTK.Mathematics.Vector3(
@@ -328,7 +341,7 @@ namespace EVRALIX.EE
                         (float)(cameraPosition.Y + reach * Math.Sin(heading)),
                         (float)(cameraPosition.Z - dropZ));
 
-                    m_viewer.FlightCam(OpenTK.Mathematics.Matrix4.LookAt(cameraPosition, targetPosition, up));
+                    FlightCam3D(cameraPosition, targetPosition);
 
                     glControl1.Invalidate();
 
@@ -382,7 +395,6 @@ namespace EVRALIX.EE
                 m_flight.Path.SmoothingProcess();
                 
                 OpenTK.Mathematics.Vector3 cameraPosition;
-                OpenTK.Mathematics.Vector3 up = new OpenTK.Mathematics.Vector3(0, 0, 1);
 
                 Point3D p, t0, t1;
                 double dx, dy, height, d, q, tanPitch = Math.Tan(m_flight.Pitch * Math.PI / 180);
@@ -433,10 +445,7 @@ namespace EVRALIX.EE
                     dy = (dy*d)/q;
                     OpenTK.Mathematics.Vector3 targetPosition = m_viewer.Forward((float)(p.X + dx), (float)(p.Y + dy),(float) (p.Z-height), _toViewer);
 
-                    // Create look-at matrix
-                    var lookAtMatrix = OpenTK.Mathematics.Matrix4.LookAt(cameraPosition, targetPosition, up);
-                    // Apply the matrix to the viewer
-                    m_viewer.FlightCam(lookAtMatrix);
+                    FlightCam3D(cameraPosition, targetPosition);
                     glControl1.Invalidate();
 
                     if (m_flight.ToAVI || m_flight.ToMP4)

@@ -189,6 +189,7 @@ namespace EVRALIX.EE
             layerControl1.OnSelect += new EventHandler(LayerControl_SelectLayer);
 
             KeyPreview = true;
+            diag = EVRALIX.Common.IODiagnostic.Instance;
             m_parent = parent;
             ControlsIC();
             if (parent.IsMdiContainer)

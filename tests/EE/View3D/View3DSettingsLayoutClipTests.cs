@@ -13,9 +13,9 @@ using Timer = System.Windows.Forms.Timer;
 namespace EVRALIX.Tests.EE
 {
     /// <summary>
-    /// The 3D view's View 3D Settings axes, a 3D layout reopened with Load Titles and the frames of
-    /// the clipping (blanking) and Rotate Z animations, worked from the view's toolbar on the view
-    /// test model.
+    /// The 3D view's View 3D Settings axes, a 3D layout reopened with Load Titles, the frames of
+    /// the clipping (blanking), Rotate Z and flight animations and Escape during them, worked from
+    /// the view's toolbar and keys on the view test model.
     /// </summary>
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class View3DSettingsLayoutClipTests
@@ -23,7 +23,8 @@ namespace EVRALIX.Tests.EE
         class Yes : IDialogService
         {
             public readonly System.Collections.Generic.List<string> Shown = new System.Collections.Generic.List<string>();
-            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) { Shown.Add(text); return MsgResult.Yes; }
+            public MsgResult Answer = MsgResult.Yes;
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) { Shown.Add(text); return Answer; }
         }
 
         // Posts to the loop of the thread that made the control.
@@ -41,11 +42,13 @@ namespace EVRALIX.Tests.EE
         Form m_owner;
         frmView3D m_view;
         System.Threading.SynchronizationContext m_context;
+        bool m_escape;
 
         [SetUp]
         public void OpenView()
         {
             m_context = System.Threading.SynchronizationContext.Current;
+            m_escape = EVRALIX.Common.Utilities.isEscape;
             m_folder = Path.Combine(Path.GetTempPath(), "ee-v3dset-" + Guid.NewGuid().ToString("N"));
             m_saved = DialogService.Impl;
             DialogService.Impl = m_shown = new Yes();
@@ -64,6 +67,7 @@ namespace EVRALIX.Tests.EE
             m_main.Dispose();
             DialogService.Impl = m_saved;
             System.Threading.SynchronizationContext.SetSynchronizationContext(m_context);
+            EVRALIX.Common.Utilities.isEscape = m_escape;
             WindowsFormsSynchronizationContext.AutoInstall = true;
             Directory.Delete(m_folder, true);
         }
@@ -242,6 +246,92 @@ namespace EVRALIX.Tests.EE
                     Assert.That(Differing(drawn, frame), Is.EqualTo(0), Path.GetFileName(frames[k]) + " against " + 10 * k + " degrees");
                 camera.Orbit(-10, 0);
             }
+        }
+
+        // Escape pressed on the view (its KeyDown, as the key reaches it with KeyPreview).
+        void Escape() => typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_view, new object[] { new KeyEventArgs(Keys.Escape) });
+
+        [Test]
+        public void EscapeDuringRotateZAsksYesStopsItNoGoesOn()
+        {
+            using (WhenShown<frmAnimateRotationZ>(f =>
+            {
+                Field<NumericUpDown>(f, "nudStep").Value = 10;
+                Field<NumericUpDown>(f, "nudTotal").Value = 360;
+                Field<TextBox>(f, "txtDelay").Text = "0.05";
+                Field<RadioButton>(f, "chkOutputMP4").Checked = true;
+                Field<TextBox>(f, "txtFile").Text = Path.Combine(m_folder, "rotate.mp4");
+                f.AcceptButton.PerformClick();
+            }))
+                Click("btnRotateZ");
+            Pump(5);
+            var camera = Field<EVRALIX.Visualization.Scene3D.Camera3D>(m_view, "m_camera3D");
+            m_shown.Answer = MsgResult.No;
+            Escape();
+            double yaw = camera.Yaw;
+            Pump(10);
+            Assert.That(camera.Yaw, Is.Not.EqualTo(yaw), "turning on after No");
+
+            // Yes: stopped as a click stops it, its video asked of the encoder (none beside the runner).
+            m_shown.Answer = MsgResult.Yes;
+            Escape();
+            Assert.That(Field<bool>(m_view, "m_IsRotateZ"), Is.False);
+            Assert.That(Field<ToolStripButton>(m_view, "btnRotateZ").Checked, Is.False);
+            Assert.That(m_shown.Shown.Take(2), Is.EqualTo(new[] { "Stop Animation?", "Stop Animation?" }));
+            Assert.That(m_shown.Shown.Skip(2).Single(), Does.StartWith("The rotation video could not be created"));
+        }
+
+        // Fly with a path of three points 10 m above the cells (x 1000..1500, y 2000..2300), pitch 30
+        // and MP4 asked (the dialog names no video, so the frames are left); returns the frames.
+        string[] Fly(int steps)
+        {
+            string path = Path.Combine(m_folder, "flight.p2d");
+            File.WriteAllLines(path, new[] { "Flight", "1050 2050 10", "1250 2150 10", "1450 2250 10" });
+            using (WhenShown<frmAnimateFlight>(f =>
+            {
+                Field<TextBox>(f, "txtFile").Text = path;
+                Field<NumericUpDown>(f, "nudSteps").Value = steps;
+                Field<NumericUpDown>(f, "nudPitch").Value = 30;
+                Field<ComboBox>(f, "cbxVideo").SelectedIndex = 2;
+                f.Controls.OfType<Button>().Single(b => b.Text == "Fly").PerformClick();
+            }))
+                Click("btnFly");
+            return Directory.GetFiles(m_folder, "frame*.png", SearchOption.AllDirectories).OrderBy(p => p).ToArray();
+        }
+
+        [Test]
+        public void EachFlightFrameIsTheViewFromItsStep()
+        {
+            // The view before the flight, then a frame a step, each from further along; the view
+            // stays where the last step put it.
+            string[] frames = Fly(4);
+            Assert.That(frames.Length, Is.GreaterThan(2));
+            for (int k = 1; k < frames.Length; k++)
+                using (var before = new Bitmap(frames[k - 1]))
+                using (var frame = new Bitmap(frames[k]))
+                    Assert.That(Differing(before, frame), Is.GreaterThan(0), Path.GetFileName(frames[k]));
+            Field<Control>(m_view, "glControl1").Refresh();
+            using (var drawn = m_view.GetBitmap(Field<Size>(m_view, "m_ResolutionSize")))
+            using (var last = new Bitmap(frames.Last()))
+                Assert.That(Differing(drawn, last), Is.EqualTo(0));
+        }
+
+        [Test]
+        public void EscapeDuringAFlightStopsIt()
+        {
+            // Escape once the flight has saved its first frame; answered Yes. The whole flight saves 36.
+            var escape = new Timer { Interval = 10 };
+            escape.Tick += (s, e) =>
+            {
+                if (Directory.GetFiles(m_folder, "frame*.png", SearchOption.AllDirectories).Length == 0) return;
+                escape.Stop();
+                Escape();
+            };
+            escape.Start();
+            string[] frames = Fly(20);
+            escape.Dispose();
+            Assert.That(m_shown.Shown, Is.EqualTo(new[] { "Stop Animation?" }));
+            Assert.That(frames.Length, Is.LessThan(10));
         }
 
         static int Differing(Bitmap a, Bitmap b)
