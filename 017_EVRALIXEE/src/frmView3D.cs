@@ -583,6 +583,7 @@ namespace EVRALIX.EE
         {
             m_IsRotateZ = false;
             m_timer.Stop();
+            btnFly.Enabled = true;
         }
         #endregion
         #region "Time "

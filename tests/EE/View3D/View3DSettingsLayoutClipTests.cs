@@ -231,6 +231,7 @@ namespace EVRALIX.Tests.EE
             // program looks for beside the running executable (the test runner, which has none), so
             // the frames are left where the message says.
             Assert.That(Field<ToolStripButton>(m_view, "btnRotateZ").Checked, Is.False);
+            Assert.That(Field<ToolStripButton>(m_view, "btnFly").Enabled, Is.True);
             string message = m_shown.Shown.Single();
             Assert.That(message, Does.StartWith("The rotation video could not be created"));
             string[] frames = Directory.GetFiles(message.Split('\n').Last().Trim(), "frame*.png").OrderBy(p => p).ToArray();
@@ -277,12 +278,14 @@ namespace EVRALIX.Tests.EE
             Escape();
             Assert.That(Field<bool>(m_view, "m_IsRotateZ"), Is.False);
             Assert.That(Field<ToolStripButton>(m_view, "btnRotateZ").Checked, Is.False);
+            Assert.That(Field<ToolStripButton>(m_view, "btnFly").Enabled, Is.True);
             Assert.That(m_shown.Shown.Take(2), Is.EqualTo(new[] { "Stop Animation?", "Stop Animation?" }));
             Assert.That(m_shown.Shown.Skip(2).Single(), Does.StartWith("The rotation video could not be created"));
         }
 
         // Fly with a path of three points 10 m above the cells (x 1000..1500, y 2000..2300), pitch 30
-        // and MP4 asked (the dialog names no video, so the frames are left); returns the frames.
+        // and MP4 asked (the video is named after the path; no encoder beside the runner, so the
+        // frames are left); returns the frames.
         string[] Fly(int steps)
         {
             string path = Path.Combine(m_folder, "flight.p2d");
@@ -314,6 +317,7 @@ namespace EVRALIX.Tests.EE
             using (var drawn = m_view.GetBitmap(Field<Size>(m_view, "m_ResolutionSize")))
             using (var last = new Bitmap(frames.Last()))
                 Assert.That(Differing(drawn, last), Is.EqualTo(0));
+            Assert.That(m_view.FlighPathOptions.VideoOptions.FileName, Is.EqualTo(Path.Combine(m_folder, "flight.mp4")));
         }
 
         [Test]
