@@ -189,6 +189,7 @@ namespace EVRALIX.EE
             layerControl1.OnSelect += new EventHandler(LayerControl_SelectLayer);
 
             KeyPreview = true;
+            diag = EVRALIX.Common.IODiagnostic.Instance;
             m_parent = parent;
             ControlsIC();
             if (parent.IsMdiContainer)
@@ -582,6 +583,7 @@ namespace EVRALIX.EE
         {
             m_IsRotateZ = false;
             m_timer.Stop();
+            btnFly.Enabled = true;
         }
         #endregion
         #region "Time "
