@@ -955,7 +955,10 @@ namespace EVRALIX.Common.SystemHelpers
                 }
                 if (blnBlankRow)
                 {
-                    dgv.Rows.RemoveAt(i);
+                    // A bound row goes with its record (Mono's RemoveAt leaves the record); a record
+                    // the grid began for its new row is left to the grid.
+                    if (dgv.Rows[i].DataBoundItem is DataRowView drv && !drv.IsNew) drv.Row.Table.Rows.Remove(drv.Row);
+                    else dgv.Rows.RemoveAt(i);
                     // Steps back so the row that moved into this index is checked too.
                     i--;
                 }

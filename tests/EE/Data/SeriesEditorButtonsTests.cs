@@ -239,6 +239,36 @@ namespace EVRALIX.Tests.EE.Data
             finally { System.IO.Directory.Delete(folder, true); }
         }
 
+        // The same Paste on a new wind series (frmSeries_SingleClass, bound to a table): the
+        // clipboard's trailing empty line leaves no record, so wser.inp gets the 3 rows.
+        [Test]
+        public void PasteOnANewWindSeriesSavesOnlyThePastedRows()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ee-wser-" + Guid.NewGuid().ToString("N"), "wser.inp");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+            try
+            {
+                Clipboard.SetText("0\t1.5\r\n1\t2.5\r\n2\t3.5\r\n");
+                using (When<frmSeries_SingleClass>(f =>
+                {
+                    Click(f, "btnAddSeries_Click");
+                    var g = (DataGridView)Field(f, "dgvData");
+                    g.CurrentCell = g.Rows[0].Cells[0];
+                    Click(f, "btnPaste_Click");
+                    Click(f, "btnOK_Click");
+                }))
+                    EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(null, model, ref model.WindModule.WSER, DataSeriesType.Wind, 0, out bool _);
+                Assert.That(error, Is.Null);
+                var file = new EVRALIX.EFDC.Modules.IO.Wind.WSerFile(model.WindModule, model);
+                file.WriteToFile(model, model.WindModule.WSER, path);
+                var back = new System.Collections.Generic.List<WindDataSeries>();
+                file.ReadFromFile(model, back, path);
+                Assert.That(back.Select(Dump), Is.EqualTo(new[] { "Series 1: (0,1.5) (1,2.5) (2,3.5)" }));
+            }
+            finally { System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(path), true); }
+        }
+
         [Test]
         public void ApplyAllSetsTheOnlyRatingTableOnEveryCell()
         {
