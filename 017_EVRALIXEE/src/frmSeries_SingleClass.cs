@@ -533,8 +533,11 @@ namespace EVRALIX.EE
         {
             if (series == null) return;
 
-            int totalRow = m_table.Rows.Count;
-            // RowCnt follows the table's row count. Times and Values are indexed up to that count.
+            // A record the grid began for its empty last row holds no value when the current cell
+            // moved off it untouched (Mono commits it to the table then): it is not a series row.
+            DataRow[] rows = m_table.Rows.Cast<DataRow>().Where(r => !r.ItemArray.All(v => v is DBNull)).ToArray();
+            int totalRow = rows.Length;
+            // RowCnt follows the count of those records. Times and Values are indexed up to it.
             series.RowCnt = totalRow;
             series.Name = txtSeriesName.Text.Trim();
             try
@@ -543,10 +546,10 @@ namespace EVRALIX.EE
                 {
                     // A failed parse leaves 0, because TryParse writes the default to its out
                     // argument. Empty or DBNull cells therefore become 0.
-                    _ = Double.TryParse(m_table.Rows[i][0].ToString(), out series.Times[i]);
+                    _ = Double.TryParse(rows[i][0].ToString(), out series.Times[i]);
                     for (int j = 0; j < series.ColCnt; j++)
                     {
-                        _ = float.TryParse(m_table.Rows[i][j + 1].ToString(), out series.Values[i, j]);
+                        _ = float.TryParse(rows[i][j + 1].ToString(), out series.Values[i, j]);
                     }
                 }
             }

@@ -151,7 +151,10 @@ namespace EVRALIX.EE
 			{
 				return;
 			}
-			int rowCnt = m_table.Rows.Count;
+			// A record the grid began for its empty last row holds no value when the current cell
+			// moved off it untouched (Mono commits it to the table then): it is not a series row.
+			DataRow[] rows = m_table.Rows.Cast<DataRow>().Where(r => !r.ItemArray.All(v => v is DBNull)).ToArray();
+			int rowCnt = rows.Length;
 
 			series.RowCnt = rowCnt;
 			series.Name = txtSeriesName.Text.Trim();
@@ -165,16 +168,16 @@ namespace EVRALIX.EE
 					{
 						// Compact rows missing either the time or the value are left unchanged in
 						// the series.
-						if (this.m_table.Rows[nRowIterate][0].ToString() != "" && this.m_table.Rows[nRowIterate][1].ToString() != "")
+						if (rows[nRowIterate][0].ToString() != "" && rows[nRowIterate][1].ToString() != "")
 						{
-							series.Times[nRowIterate] = (double)this.m_table.Rows[nRowIterate][0];
+							series.Times[nRowIterate] = (double)rows[nRowIterate][0];
 							if (m_compactSplits)
 							{
-								series.SetWeightedValue(m_class, nRowIterate, (float)this.m_table.Rows[nRowIterate][1]);
+								series.SetWeightedValue(m_class, nRowIterate, (float)rows[nRowIterate][1]);
 							}
 							else
 							{
-								series.SetRowValue(m_class, nRowIterate, (float)this.m_table.Rows[nRowIterate][1], false);
+								series.SetRowValue(m_class, nRowIterate, (float)rows[nRowIterate][1], false);
 							}
 						}
 					}
@@ -184,12 +187,12 @@ namespace EVRALIX.EE
 				}
 				for (int nRowIterate = 0; nRowIterate < rowCnt; nRowIterate++)
 				{
-					if (this.m_table.Rows[nRowIterate][0].ToString() != "")
+					if (rows[nRowIterate][0].ToString() != "")
 					{
-						series.Times[nRowIterate] = (double)this.m_table.Rows[nRowIterate][0];
+						series.Times[nRowIterate] = (double)rows[nRowIterate][0];
 						for (int nColumnIterate = 0; nColumnIterate < this.ColCnt; nColumnIterate++)
 						{
-							if (this.m_table.Rows[nRowIterate][(nColumnIterate + 1)].ToString() != "")
+							if (rows[nRowIterate][(nColumnIterate + 1)].ToString() != "")
 							{
 								if (this.isAllClasses)
 								{
@@ -197,7 +200,7 @@ namespace EVRALIX.EE
 									{
 										if (nClassIterate == this.m_class)
 										{
-											 series.Values[nClassIterate, nRowIterate, nColumnIterate] = (float)this.m_table.Rows[nRowIterate][(nColumnIterate + 1)];
+											 series.Values[nClassIterate, nRowIterate, nColumnIterate] = (float)rows[nRowIterate][(nColumnIterate + 1)];
 										}
 										else if (sRowIndex >= 0)
 										{
@@ -218,7 +221,7 @@ namespace EVRALIX.EE
 								}
 							   else
 								{
-									series.Values[this.m_class, nRowIterate, nColumnIterate] = (float)this.m_table.Rows[nRowIterate][(nColumnIterate + 1)];
+									series.Values[this.m_class, nRowIterate, nColumnIterate] = (float)rows[nRowIterate][(nColumnIterate + 1)];
 								}
 							}
 						}

@@ -269,6 +269,25 @@ namespace EVRALIX.Tests.EE.Data
             finally { System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(path), true); }
         }
 
+        // A wind series of 3 rows: the empty last row clicked, then a data cell (Mono's grid then
+        // commits blank records to the table), then OK: the series keeps its 3 rows.
+        [Test]
+        public void LeavingTheEmptyLastRowOfAWindSeriesAddsNoRecord()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.WindModule.WSER.Add(Series(new WindDataSeries(1), "Wind A", 0, 5, 0.5, 7, 1, 3));
+            using (When<frmSeries_SingleClass>(f =>
+            {
+                var g = (DataGridView)Field(f, "dgvData");
+                g.CurrentCell = g.Rows[g.RowCount - 1].Cells[0];
+                g.CurrentCell = g.Rows[0].Cells[1];
+                Click(f, "btnOK_Click");
+            }))
+                EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(null, model, ref model.WindModule.WSER, DataSeriesType.Wind, 1, out bool _);
+            Assert.That(error, Is.Null);
+            Assert.That(model.WindModule.WSER.Select(Dump), Is.EqualTo(new[] { "Wind A: (0,5) (0.5,7) (1,3)" }));
+        }
+
         [Test]
         public void ApplyAllSetsTheOnlyRatingTableOnEveryCell()
         {
