@@ -365,8 +365,11 @@ namespace EVRALIX.EE
             // asked for one.
             if (!string.IsNullOrEmpty(imgPath))
             {
-                if (m_flight.ToAVI || m_flight.ToMP4)
-                    m_flight.VideoOptions.CreateVideoFromFrames(imgPath);
+                // As at the end of a Rotate Z, the user is told where the frames were left when the
+                // video could not be made.
+                if ((m_flight.ToAVI || m_flight.ToMP4) && !m_flight.VideoOptions.CreateVideoFromFrames(imgPath))
+                    DialogService.Show("The flight video could not be created:" + Environment.NewLine + m_flight.VideoOptions.FileName + Environment.NewLine + Environment.NewLine +
+                        "The captured frames were left in:" + Environment.NewLine + imgPath, EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
 
             // Restores the normal camera after the flight, whether it finished, was escaped, or

@@ -49,6 +49,19 @@ namespace EVRALIX.Tests.Common
                 string errors = probe.StandardError.ReadToEnd();
                 probe.WaitForExit();
                 Assert.That(probe.ExitCode, Is.EqualTo(0), errors);
+
+                // A second video under the same name (a second flight over one path file) replaces
+                // the first: its first frame is the new frames' first.
+                using (var bmp = new Bitmap(64, 48))
+                {
+                    using (var g = Graphics.FromImage(bmp)) g.Clear(Color.White);
+                    bmp.Save(Path.Combine(frames, "frame0001.png"));
+                }
+                made = (bool)Call(settings, "ExecuteFfmpegProcess", ffmpeg, (string)Call(settings, "BuildFfmpegArguments", frames));
+                string first = Path.Combine(work, "first.png");
+                Process.Start(new ProcessStartInfo(ffmpeg, "-v error -i \"" + video + "\" -frames:v 1 \"" + first + "\"") { UseShellExecute = false }).WaitForExit();
+                using (var frame = new Bitmap(first))
+                    Assert.That(made && frame.GetPixel(32, 24).B > 240 && frame.GetPixel(32, 24).R > 240, Is.True, frame.GetPixel(32, 24).ToString());
             }
             finally
             {

@@ -318,6 +318,11 @@ namespace EVRALIX.Tests.EE
             using (var last = new Bitmap(frames.Last()))
                 Assert.That(Differing(drawn, last), Is.EqualTo(0));
             Assert.That(m_view.FlighPathOptions.VideoOptions.FileName, Is.EqualTo(Path.Combine(m_folder, "flight.mp4")));
+            // A second flight over the same path: with no encoder beside the runner, each flight
+            // tells that its video could not be made and where its frames were left.
+            Fly(4);
+            Assert.That(m_shown.Shown, Has.Count.EqualTo(2).And.All.StartsWith("The flight video could not be created"));
+            Assert.That(Directory.Exists(m_shown.Shown[1].Split('\n').Last().Trim()), Is.True);
         }
 
         [Test]
@@ -334,7 +339,8 @@ namespace EVRALIX.Tests.EE
             escape.Start();
             string[] frames = Fly(20);
             escape.Dispose();
-            Assert.That(m_shown.Shown, Is.EqualTo(new[] { "Stop Animation?" }));
+            Assert.That(m_shown.Shown.First(), Is.EqualTo("Stop Animation?"));
+            Assert.That(m_shown.Shown.Count(t => t == "Stop Animation?"), Is.EqualTo(1));
             Assert.That(frames.Length, Is.LessThan(10));
         }
 

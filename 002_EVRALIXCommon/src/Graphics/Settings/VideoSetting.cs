@@ -234,8 +234,9 @@ namespace EVRALIX.Common.Graphics.Settings
             // Frames must be named with four zero-padded digits, such as frame0001.png, to match
             // the input pattern. The scale filter rounds each side down to an even number, for
             // example 1001x701 to 1000x700, because yuv420p output from libx264 needs even
-            // dimensions.
-            return $"-framerate {FrameRate} -i \"{inputPattern}\" " +
+            // dimensions. -y lets the video replace one of the same name, as a later run over the
+            // same file name asks.
+            return $"-y -framerate {FrameRate} -i \"{inputPattern}\" " +
                    $"-vf scale=trunc(iw/2)*2:trunc(ih/2)*2 " +
                    $"-c:v libx264 -crf {CRF} {bitrateArg} " +
                    $"-pix_fmt yuv420p \"{FileName.Replace('\\', '/')}\"";
@@ -260,7 +261,7 @@ namespace EVRALIX.Common.Graphics.Settings
             // Forward slashes are used in both the input and output paths. -g 1 with forced key
             // frames makes every frame a key frame, which gives larger files in exchange for exact
             // seeking.
-            return $"-framerate {FrameRate} {patternType}-i \"{normalizedPattern}\" " +
+            return $"-y -framerate {FrameRate} {patternType}-i \"{normalizedPattern}\" " +
                    "-vf \"scale=trunc(iw/2)*2:trunc(ih/2)*2,format=yuv420p\" " +
                    "-c:v libx264 -crf 18 -preset medium -pix_fmt yuv420p -movflags +faststart " +
                    "-g 1 -keyint_min 1 -force_key_frames \"expr:gte(t,n_forced*1)\" " +
