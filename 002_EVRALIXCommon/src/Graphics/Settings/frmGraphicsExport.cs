@@ -219,8 +219,9 @@ namespace EVRALIX.Common.Graphics.Settings
             decimal iWidth = numX.Value;
             decimal iHeight = numY.Value;
 
-            // Throws if the DPI box holds non-numeric text.
-            int iRes = int.Parse(cboDPI.Text);
+            // Non-numeric text in the DPI box gives 0.
+            int iRes;
+            int.TryParse(cboDPI.Text, out iRes);
 
             // The inch boxes are TextBoxes firing TextChanged on every assignment; detaching stops
             // them converting straight back to pixels.
@@ -240,19 +241,19 @@ namespace EVRALIX.Common.Graphics.Settings
         private void Inch2Pixels()
         {
             decimal dWidth, dHeight;
+            int iRes;
 
-            if (decimal.TryParse(numX2.Text, out dWidth) && decimal.TryParse(numY2.Text, out dHeight))
+            // Non-numeric text in the DPI box leaves the pixel fields unchanged.
+            if (decimal.TryParse(numX2.Text, out dWidth) && decimal.TryParse(numY2.Text, out dHeight) && int.TryParse(cboDPI.Text, out iRes))
             {
-                int iRes = int.Parse(cboDPI.Text);
-
                 // Detached so the pixel handlers do not round to 10 or re-apply the ratio to
                 // values derived from inches.
                 numX.ValueChanged -= new System.EventHandler(this.numX_ValueChanged);
                 numY.ValueChanged -= new System.EventHandler(this.numY_ValueChanged);
 
-                // The cast truncates, e.g. 3.333 in at 300 ppi gives 999 px.
-                numX.Value = (int)(dWidth * iRes);
-                numY.Value = (int)(dHeight * iRes);
+                // Truncated and kept within the fields' range, e.g. 3.333 in at 300 ppi gives 999 px.
+                numX.Value = Math.Min(numX.Maximum, Math.Max(numX.Minimum, decimal.Truncate(dWidth * iRes)));
+                numY.Value = Math.Min(numY.Maximum, Math.Max(numY.Minimum, decimal.Truncate(dHeight * iRes)));
 
                 numX.ValueChanged += new System.EventHandler(this.numX_ValueChanged);
                 numY.ValueChanged += new System.EventHandler(this.numY_ValueChanged);
@@ -273,8 +274,8 @@ namespace EVRALIX.Common.Graphics.Settings
 
                 // Keeps the physical size fixed: going from 96 to 300 ppi turns 960 px into
                 // 960*300/96 = 3000 px.
-                numX.Value = (iResolution * iWidth / m_resolution);
-                numY.Value = (iResolution * iHeight / m_resolution);
+                numX.Value = Math.Min(numX.Maximum, Math.Max(numX.Minimum, (decimal)(iResolution * iWidth / m_resolution)));
+                numY.Value = Math.Min(numY.Maximum, Math.Max(numY.Minimum, (decimal)(iResolution * iHeight / m_resolution)));
                 // Updated after scaling so the next change divides by the resolution the pixels
                 // now represent.
                 m_resolution = iResolution;
