@@ -39,5 +39,13 @@ namespace EVRALIX.Tests.Common
         {
             Assert.That(Convert(4, "qt", "gal"), Is.EqualTo(1).Within(1e-12));
         }
+
+        [Test]
+        public void ErosionRateAndChlorophyllConvertByTheirFactors()
+        {
+            // 1 g/cm²/s is 1e4 g/m²/s, and a day has 86400 s.
+            Assert.That(Convert(1, "g/cm²/s", "g/m²/day"), Is.EqualTo(8.64e8).Within(1e-3));
+            Assert.That(Convert(1000, "μg Chl-a/m²", "mg Chl-a/m²"), Is.EqualTo(1).Within(1e-12));
+        }
     }
 }

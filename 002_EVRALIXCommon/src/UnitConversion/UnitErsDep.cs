@@ -21,9 +21,9 @@ namespace EVRALIX.Common.UnitConversion
     public class UnitFluxGramPerSqCentimeterPerSec : UnitErosionDepositionRate
     {
         /// <summary>
-        /// Both units here have scale 1, so converting between them leaves the number unchanged.
+        /// One g/cm²/s equals 8.64e8 g/m²/day (1e4 cm² per m² times 86400 s per day).
         /// </summary>
-        public UnitFluxGramPerSqCentimeterPerSec() : base(0, "gram per square centimeter per second", "g/cm²/s", 1, 0) { }
+        public UnitFluxGramPerSqCentimeterPerSec() : base(0, "gram per square centimeter per second", "g/cm²/s", 8.64e8, 0) { }
     }
     public class UnitFluxGramPerSqMeterPerDay : UnitErosionDepositionRate
     {
