@@ -1119,10 +1119,10 @@ namespace EVRALIX
             i = 0;
             do
             {
-                j = i + 1;
+                j = i;
                 int k = j + 1;
                 if (k > n)
-                    k = 1;
+                    k = 0;
 
                 double x1 = X[j], x2 = X[k];
                 double y1 = Y[j], y2 = Y[k];
@@ -1167,7 +1167,7 @@ namespace EVRALIX
                     }
                 }
                 i = i + 1;
-            } while (i < n);
+            } while (i <= n);
 
             if ((cntintersect % 2) != 0.0) /* mod */
                 INSIDE = 1 - INSIDE;  // change inside <-> outside

@@ -734,8 +734,8 @@ namespace EVRALIX.Common.Mapping {
 			} else {
 				int nL;
 				// The polygon ends at the first NaN in X, and nL is the index of the last vertex
-				// before it. The loop reads vertices 1 through nL and closes the ring from nL back
-				// to 1, so element 0 is not read as a vertex.
+				// before it. The loop reads vertices 0 through nL and closes the ring from nL back
+				// to 0.
 				for(nL = 0; nL < N; nL++)
 					if(double.IsNaN(X[nL])) break;
 				nL = nL - 1;
@@ -745,8 +745,8 @@ namespace EVRALIX.Common.Mapping {
 
 				// STEP 2. CHECK NEXT SEGMENT OF POLYGON
 				do {
-					L = J + 1;
-					int K = L + 1; if(K > nL) K = 1;
+					L = J;
+					int K = L + 1; if(K > nL) K = 0;
 					double xKL = X[L], xK = X[K], yL = Y[L], yK = Y[K];
 					XMIN = Math.Min(xKL, xK); XMAX = Math.Max(xKL, xK);
 
@@ -784,7 +784,7 @@ namespace EVRALIX.Common.Mapping {
 
 					J = J + 1;
 					//*	CHECK WHETHER NO MORE SEGMENTS
-				} while(J < nL);
+				} while(J <= nL);
 
 				if((XAELIP % 2) != 0) INSIDE=1 - INSIDE;
 			}
