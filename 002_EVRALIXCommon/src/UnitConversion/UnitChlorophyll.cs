@@ -40,7 +40,7 @@ namespace EVRALIX.Common.UnitConversion
         /// ChlorophyllA, unit μg Chl-a/m²
         /// </summary>
         public UnitMicrogramChlaPerSquareMeter()
-            : base(2204, "microgram Chl-a per square meter", "μg Chl-a/m²", 1, 0) { }
+            : base(2204, "microgram Chl-a per square meter", "μg Chl-a/m²", 0.001, 0) { }
     }
     /// <summary>
     /// microgram of chlorophyll-a per liter

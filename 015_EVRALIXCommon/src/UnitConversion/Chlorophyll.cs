@@ -24,7 +24,7 @@ namespace EVRALIX.Common.UnitConversion
     }
     public class UnitMicrogramChlaPerSquareMeter : UnitChlorophyll
     {
-        public UnitMicrogramChlaPerSquareMeter() : base(2204, "microgram Chl-a per square meter", "μg Chl-a/m²", 1, 0) { }
+        public UnitMicrogramChlaPerSquareMeter() : base(2204, "microgram Chl-a per square meter", "μg Chl-a/m²", 0.001, 0) { }
     }
     public class UnitMicrogramChlaPerLiter : UnitChlorophyll
     {
