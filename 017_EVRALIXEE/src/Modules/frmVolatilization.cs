@@ -66,18 +66,31 @@ public class frmVolatilization : Form
 
     private void btnOK_Click(object sender, EventArgs e)
     {
+        // float.TryParse uses the current culture. All fields are parsed before any is stored, and
+        // the dialog stays open if one is empty or non-numeric.
+        float molecularWeight = 0, henrysConstant = 0, tempCoeff = 0, atmosphericCon = 0, multiplier = 0;
+        if (chkActivate.Checked &&
+            !(float.TryParse(txtMolecularWeight.Text, out molecularWeight) &&
+              float.TryParse(txtHenryConstant.Text, out henrysConstant) &&
+              float.TryParse(txtTempCorrectionFactor.Text, out tempCoeff) &&
+              float.TryParse(txtAtmConcentration.Text, out atmosphericCon) &&
+              float.TryParse(txtMultiplier.Text, out multiplier)))
+        {
+            DialogService.Show("Please enter a valid number in every field.", "Invalid Input", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            DialogResult = DialogResult.None;
+            return;
+        }
+
         Data.IsActive = chkActivate.Checked;
 
         if (chkActivate.Checked)
         {
             Data.KL_Opt = (KineticOptions)cbxVolatile.SelectedIndex;
-            // float.Parse uses the current culture and throws on empty or non-numeric text. Fields
-            // parsed before the failing one are already stored.
-            Data.MolecularWeight = float.Parse(txtMolecularWeight.Text);
-            Data.HenrysConstant = float.Parse(txtHenryConstant.Text);
-            Data.TempCoeff = float.Parse(txtTempCorrectionFactor.Text);
-            Data.AtmosphericCon = float.Parse(txtAtmConcentration.Text);
-            Data.Multiplier = float.Parse(txtMultiplier.Text);
+            Data.MolecularWeight = molecularWeight;
+            Data.HenrysConstant = henrysConstant;
+            Data.TempCoeff = tempCoeff;
+            Data.AtmosphericCon = atmosphericCon;
+            Data.Multiplier = multiplier;
         }
         else
         {
