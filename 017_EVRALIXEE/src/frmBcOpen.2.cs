@@ -1609,22 +1609,22 @@ namespace EVRALIX.EE
                     // SID and SCNT are only recomputed when the pair of neighbours changes.
                     // Consecutive cells that share the same two neighbours therefore reuse the
                     // same source cell.
-                    if (SCNT !=(ISP1[nIZero]+ ISP2[nIZero] )|| SID < 0)
+                    if (SCNT !=(ISP1[nIZero + 1]+ ISP2[nIZero + 1] )|| SID < 0)
                     {
-                        SID = ISP1[nIZero];
-                        SCNT = ISP1[nIZero] + ISP2[nIZero];
+                        SID = ISP1[nIZero + 1];
+                        SCNT = ISP1[nIZero + 1] + ISP2[nIZero + 1];
                     }
 
                     if (SID != -1)
                     {
-                        BcLevelCell bc = (BcLevelCell)m_group.Cells[SID];
+                        BcLevelCell bc = (BcLevelCell)m_group.Cells[SID - 1];
                         BcLevelCell Jbc = (BcLevelCell)m_group.Cells[nIZero];
                         Cell pt = m_model.Grid.Cell(bc.IBBC, bc.JBBC);
                         Cell ptj = m_model.Grid.Cell(Jbc.IBBC, Jbc.JBBC);
                         double DXT = pt.Xc - ptj.Xc;
                         double DYT = pt.Yc - ptj.Yc;
                         double DIST = Math.Sqrt((DXT * DXT) + (DYT * DYT));
-                        DMIN[nIZero] = DIST;
+                        DMIN[nIZero + 1] = DIST;
                     }
                 }
                 nIZero++;
@@ -1639,7 +1639,7 @@ namespace EVRALIX.EE
                 if (ISPG[nIZero + 1] == 0)  // ISPG[i+1]  --->>> +1 Since old code is 1 based and this is 0 based language.
                 {
                     nGen++;
-                    SID = Ibc.NPSER[0] - 1;
+                    SID = Ibc.NPSER[0];
 
                     // A cell with no usable series gets a new empty WSEL series appended to PSER.
                     // Its new 1-based index is stored back in the cell and counted as a new
@@ -1656,12 +1656,12 @@ namespace EVRALIX.EE
 
                     int nZero1 = -1;
                     int nZero2 = -1;
-                    if (ISP1[nIZero] != -1)
+                    if (ISP1[nIZero + 1] != -1)
                     {
                         Ibc = ISP1[nIZero + 1] > 0 ? (BcLevelCell)m_group.Cells[ISP1[nIZero + 1] - 1] : (BcLevelCell)m_group.Cells[0];
                         nZero1 = Ibc.NPSER[0];
                     }
-                    if (ISP2[nIZero] != -1)
+                    if (ISP2[nIZero + 1] != -1)
                     {
                         Ibc = ISP2[nIZero + 1] > 0 ? (BcLevelCell)m_group.Cells[ISP2[nIZero + 1] - 1] : (BcLevelCell)m_group.Cells[0];
                         nZero2 = Ibc.NPSER[0];
@@ -1674,7 +1674,7 @@ namespace EVRALIX.EE
 
                     // The copy and blend run only when both neighbours were found. Otherwise the
                     // cell's series is left as it is.
-                    if (nZero1 != -1 && ISP2[nIZero] != -1)
+                    if (nZero1 != -1 && ISP2[nIZero + 1] != -1)
                     {
                         // Copy values from selected "known" series.
                         m_model.PSER[SID] = DeepCopyByExpressionTrees.DeepClone<WSELDataSeries>(m_model.PSER[nZero1], null);
@@ -1714,7 +1714,7 @@ namespace EVRALIX.EE
                         {
                             if (stopFlags[l1])
                             {
-                                state.Stop();
+                                state.Break();
                             }
                             else
                             {
@@ -1737,7 +1737,7 @@ namespace EVRALIX.EE
                                 if (times1[l1] > time2)
                                 {
                                     stopFlags[l1] = true;
-                                    state.Stop();
+                                    state.Break();
                                 }
                                 else
                                 {
@@ -1826,6 +1826,7 @@ namespace EVRALIX.EE
 
             if (DialogService.Show("Are you sure you want to reset the Interpolated series for this boundary group?", "", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
+                UpdateCell(m_cell);
                 GCELST = 0;
                 for (int i = 0; i < m_group.Cells.Count; i++)
                 {
@@ -1846,7 +1847,7 @@ namespace EVRALIX.EE
                             }
                             m_model.NPSER--;
                             GCELST++;
-                            m_model.PSER.RemoveAt(SID);
+                            m_model.PSER.RemoveAt(m_model.PSER.Count - 1);
                             // A group whose primary index equals the removed index is reset to
                             // "none".
                             if (m_group.PrimaryId == SID)
@@ -1862,15 +1863,22 @@ namespace EVRALIX.EE
                                 for (int j2 = 0; j2 < G.Cells.Count; j2++)
                                 {
                                     BcLevelCell BC = (BcLevelCell)G.Cells[j2];
-                                    if (BC.NPSER[0] > SID)
+                                    if (BC.NPSER[0] > SID + 1)
                                     {
                                         BC.NPSER[0]--;
+                                    }
+                                    else if (BC.NPSER[0] == SID + 1)
+                                    {
+                                        BC.NPSER[0] = 0;
                                     }
                                 }
                             }
                         }
                     }
                 }
+                // The shown cell's series, renumbered above, is selected while the old items are
+                // still listed, so the rebuilt lists below keep it.
+                if (m_cell != null) cbxLevelSeries.SelectedIndex = m_cell.NPSER[0];
                 DialogService.Show("Finished reseting the current group.  Removed " + GCELST.ToString() + " interpolated series.");
             }
 
@@ -1891,7 +1899,7 @@ namespace EVRALIX.EE
                 cbxLevelSeries2.Items.Add(cbxItem);
             }
             cbxLevelSeries.SelectedIndex = sel1;
-            cbxLevelSeries2.SelectedIndex = sel2;
+            cbxLevelSeries2.SelectedIndex = Math.Min(sel2, cbxLevelSeries2.Items.Count - 1);
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
