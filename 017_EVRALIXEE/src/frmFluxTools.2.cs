@@ -81,7 +81,7 @@ namespace EVRALIX.EE
             if (cbxSedBedClass.Items.Count > 0)
             {
                 int idx = CommonLib.GetSetting("FluxTool_SedClass", (int)0);
-                this.cbxSedBedClass.SelectedIndex = (idx < 0 || idx > cbxSedBedClass.Items.Count - 1) ? 0 : idx;
+                this.cbxSedBedClass.SelectedIndex = (idx < 1 || idx > cbxSedBedClass.Items.Count) ? 0 : idx - 1;
                 this.chkSedBedClassTotal.Checked = idx == 0;
                 this.cbxSedBedClass.Enabled = !this.chkSedBedClassTotal.Checked;
             }
@@ -416,9 +416,9 @@ namespace EVRALIX.EE
                 time = 2;
             }
 
-            // A saved value of 0 means Total, so choosing the first real class is stored the same
-            // way as Total. On reload, an index of 0 ticks Total again in SetControls.
-            int sedClassOpt = this.chkSedBedClassTotal.Checked ? 0 : this.cbxSedBedClass.SelectedIndex;
+            // A saved value of 0 means Total, and bed classes are stored one-based. On reload, an
+            // index of 0 ticks Total again in SetControls.
+            int sedClassOpt = this.chkSedBedClassTotal.Checked ? 0 : this.cbxSedBedClass.SelectedIndex + 1;
             int classOpt = this.chkTotal.Checked ? 0 : this.cbxClass.SelectedIndex;
 
             // Settings are saved before the time and constituent checks, so a run that then fails
@@ -537,10 +537,6 @@ namespace EVRALIX.EE
                     }
             }
 
-            // The indices are taken before Times is made sure to be loaded. TimeIndex therefore
-            // runs on whatever time list Results already holds.
-            int beginIndex = m_model.Results.TimeIndex(begin);
-            int endIndex = m_model.Results.TimeIndex(end);
 
             // Times are read lazily on first use. An empty or missing list stops the run before
             // any station work starts.
@@ -551,6 +547,10 @@ namespace EVRALIX.EE
                 EVRALIX.Common.SystemHelpers.DialogService.Show("The model has no output!");
                 return;
             }
+
+            // The indices are taken once Times is loaded.
+            int beginIndex = m_model.Results.TimeIndex(begin);
+            int endIndex = m_model.Results.TimeIndex(end);
 
             string Report = "";
             // A throwaway station carries the transect file, the class and the parameter into

@@ -10,7 +10,8 @@ namespace EVRALIX.EFDC.Parameter
 {
     /// <summary>
     /// Water-column contaminant concentrations. ToxOpt selects which phase or carbon quantity is
-    /// reported, and SedClassOpt selects the suspended sediment class used in the split.
+    /// reported, and SedClassOpt selects the suspended sediment class used in the split (one-based;
+    /// 0 uses all classes).
     /// </summary>
     public class ToxicWC : Parameter
     {
@@ -160,11 +161,11 @@ namespace EVRALIX.EFDC.Parameter
                     if (sedClassOpt > 0)
                     {
                         double CPS1;
-                        if (sedClassOpt < NSNDA)
-                            CPS1 = sxdWC[sedClassOpt][cellIdx][K];
+                        if (sedClassOpt <= NSNDA)
+                            CPS1 = sxdWC[sedClassOpt - 1][cellIdx][K];
                         else CPS1 = 0;
 
-                        if (sedClassOpt < NSNDA) CPOC += CPS1 * PQAS[sedClassOpt];
+                        if (sedClassOpt <= NSNDA) CPOC += CPS1 * PQAS[sedClassOpt - 1];
                     }
                     else
                     {
@@ -184,9 +185,9 @@ namespace EVRALIX.EFDC.Parameter
                 // option gives the plain mean. Zero weights by suspended sediment. Example:
                 // sediments of 10 and 30 with fractions 0.02 and 0.04 give (0.2+1.2)/40 = 0.035.
                 // With no sediment, the result is 0.
-                if (sedClassOpt > 0 && sedClassOpt < NSNDA)
+                if (sedClassOpt > 0 && sedClassOpt <= NSNDA)
                 {
-                    return PQAS[sedClassOpt];
+                    return PQAS[sedClassOpt - 1];
                 }
                 else if (sedClassOpt < 0) // Calc avg
                 {
@@ -210,7 +211,7 @@ namespace EVRALIX.EFDC.Parameter
             // I1 counts the partition terms. There is one sediment term per class in use, plus DOC
             // and POC when ISTOC is 1, or DOC alone when ISTOC is 2. Example: NSNDA=3 and ISTOC=1
             // give 5.
-            if (sedClassOpt > 0 && sedClassOpt < NSNDA)
+            if (sedClassOpt > 0 && sedClassOpt <= NSNDA)
                 I1 = 1;
             else
                 I1 = NSNDA;
@@ -223,7 +224,7 @@ namespace EVRALIX.EFDC.Parameter
             // I2 is the slot after the sediment terms, which holds DOC. I3 is the next slot, which
             // holds POC. isSpecSed must test the same condition as I1, or the slots would not line
             // up with PCCS.
-            bool isSpecSed = (sedClassOpt > 0 && sedClassOpt < NSNDA);
+            bool isSpecSed = (sedClassOpt > 0 && sedClassOpt <= NSNDA);
             I2 = isSpecSed ? 1 : NSNDA;
             I3 = I2 + 1;
 
@@ -237,14 +238,14 @@ namespace EVRALIX.EFDC.Parameter
             // Sediment Sorbed 
             if (isSpecSed)
             {
-                QPSS = sxdWC[sedClassOpt][cellIdx][K];
-                PCKT = QPSS * ValueAt(wcMat.Fraction, sedClassOpt);
+                QPSS = sxdWC[sedClassOpt - 1][cellIdx][K];
+                PCKT = QPSS * ValueAt(wcMat.Fraction, sedClassOpt - 1);
                 if (wcMat.Representation == EVRALIX.Data.InputDataModels.ChemFate.PocRepresentation.Simulated)
                     ocOpts.PocWater.Data[L][K] += (float)PCKT;
 
                 // A negative water-column coefficient means the per-cell value from TOXPARW is
                 // used instead.
-                PRAT = PAAS[sedClassOpt] < 0 ? PTAS[sedClassOpt] : PAAS[sedClassOpt];
+                PRAT = PAAS[sedClassOpt - 1] < 0 ? PTAS[sedClassOpt - 1] : PAAS[sedClassOpt - 1];
 
                 double PC5 = SedimentSorbate(ISTOC, QPSS, PCKT);
 
@@ -257,7 +258,7 @@ namespace EVRALIX.EFDC.Parameter
                 }
                 else if (waterPart.WcOption == 1)
                 {
-                    FT = ValueAt(waterPart.Exponent, sedClassOpt);
+                    FT = ValueAt(waterPart.Exponent, sedClassOpt - 1);
                     if (QPSS > 0) FPS = Math.Pow(QPSS, FT);
                     else FPS = 1;
                     PCCS[0] = FPS * PC5 * PRAT;

@@ -1,6 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using EVRALIX.Common.Enums;
+using EVRALIX.Common.SystemHelpers;
+using EVRALIX.EE;
 using EVRALIX.EFDC;
 using NUnit.Framework;
 
@@ -15,6 +20,11 @@ namespace EVRALIX.Tests.EE
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class FluxToolTests
     {
+        class Said : IDialogService
+        {
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) => MsgResult.Ok;
+        }
+
         [Test]
         public void EastwardFlowThroughANorthSouthSection()
         {
@@ -36,6 +46,7 @@ namespace EVRALIX.Tests.EE
                 if (cell != null) cell.DZC = grid.ControlData.GridVertical.GlobalDzc;
             int lc = grid.LC;
 
+            var saved = DialogService.Impl;
             string folder = Path.Combine(Path.GetTempPath(), "ee-flux-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string wsFile = Path.Combine(folder, "EE_WS.OUT"), velFile = Path.Combine(folder, "EE_VEL.OUT");
@@ -93,9 +104,24 @@ namespace EVRALIX.Tests.EE
                 // Two cells of 100 m, 2 m deep, at 1 m/s: 400 m3/s at each time.
                 Assert.That(sta.FluxData, Is.Not.Null.And.Not.Empty);
                 Assert.That(sta.FluxData[0].YValues(0), Is.EqualTo(new[] { 400f, 400f }).Within(1e-3));
+
+                // The same through the Flux Tool, its output times not yet read: the flow is plotted.
+                model.Results.IsOutputWSReady = true;
+                DialogService.Impl = new Said();
+                using (var frm = new frmFluxTools(null, model))
+                {
+                    frm.Controls.Find("txtTransect", true)[0].Text = line;
+                    ((RadioButton)frm.Controls.Find("rdFluxOpt1", true)[0]).Checked = true;
+                    ((RadioButton)frm.Controls.Find("rdbSeries", true)[0]).Checked = true;
+                    frm.GetType().GetMethod("ProcessFluxes", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, new object[] { false });
+                }
+                var plot = Application.OpenForms.OfType<frmPlotTS>().Single();
+                plot.Close();
+                Assert.That(plot.EFDC_Chart.Series[0].Points.Select(pt => pt.Y), Is.Not.Empty.And.All.EqualTo(400f).Within(1e-3));
             }
             finally
             {
+                DialogService.Impl = saved;
                 Directory.Delete(folder, true);
             }
         }
