@@ -187,6 +187,7 @@ namespace EVRALIX.EE
 			// frmGroundwater
 			// 
 			this.AcceptButton = this.btnOK;
+			this.CancelButton = this.btnCancel;
 			this.AutoScaleDimensions = new System.Drawing.SizeF(9F, 20F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.BackColor = System.Drawing.SystemColors.Control;

@@ -192,6 +192,7 @@ namespace EVRALIX.EE
             // frmGroundwater
             // 
             this.AcceptButton = this.btnOK;
+            this.CancelButton = this.btnCancel;
             this.AutoScaleDimensions = new System.Drawing.SizeF(9F, 20F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.SystemColors.Control;
@@ -214,6 +215,7 @@ namespace EVRALIX.EE
             this.Tag = "240386273";
             this.Text = "Groundwater";
             this.HelpButtonClicked += new System.ComponentModel.CancelEventHandler(this.frmGroundwater_HelpButtonClicked);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmGroundwater_FormClosing);
             this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.frmGroundwater_HelpRequested);
             this.groupBox11.ResumeLayout(false);
             this.ResumeLayout(false);

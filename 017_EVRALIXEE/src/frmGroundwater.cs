@@ -352,6 +352,15 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
+        /// Closing by the title-bar button cancels too, so the sub-dialogs' edits are undone.
+        /// </summary>
+        private void frmGroundwater_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (DialogResult != DialogResult.OK)
+                RestoreData();
+        }
+
+        /// <summary>
         /// Handle the help Button Event
         /// </summary>
         /// <param name="sender">Object that Generates the Event</param>

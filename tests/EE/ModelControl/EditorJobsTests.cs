@@ -220,6 +220,32 @@ namespace EVRALIX.Tests.EE
             Assert.That(SavedAndReopened(model).JsonInputData.boundary_conditions.TwoDBoundaries.TimeVaryingFields.Groundwater, Is.EqualTo(1));
         }
 
+        // Option 1's active groundwater depth raised in Const IC's, then the form closed by its
+        // title-bar button, and again by Escape: the model keeps its depth.
+        [Test]
+        public void ClosingTheGroundwaterFormWithoutOKUndoesTheConstants()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.JsonInputData.boundary_conditions.TwoDBoundaries.Groundwater.Option = 1;
+            float depth = model.GroundwaterModule.DAGWZ;
+            foreach (Action<Form> close in new Action<Form>[] { f => f.Close(),
+                f => typeof(Form).GetMethod("ProcessDialogKey", Any).Invoke(f, new object[] { Keys.Escape }) })
+            {
+                var frm = new frmGroundwater(null, null, model);
+                frm.Show();
+                WhenUp("frmOptionView", f =>
+                {
+                    Ctl<DataGridView>(f, "gridOptions")[2, 1].Value = (depth + 1).ToString();
+                    Ctl<Button>(f, "btnOK").PerformClick();
+                });
+                Click(frm, "btnConst_Click");
+                Assert.That(model.GroundwaterModule.DAGWZ, Is.EqualTo(depth + 1));
+                close(frm);
+                frm.Dispose();
+                Assert.That(model.GroundwaterModule.DAGWZ, Is.EqualTo(depth));
+            }
+        }
+
         // Two wind stations typed at (1000, 2000) and (1500, 2300) on a new map, Generate before OK:
         // the cell at (1050, 2050) takes 265000 / 270000 of the first (inverse squared distance).
         [Test]
