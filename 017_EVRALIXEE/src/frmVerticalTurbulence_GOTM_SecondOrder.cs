@@ -51,6 +51,8 @@ namespace EVRALIX.EE
             if (model == null)
                 return;
 
+            // The stored values are bound first, so a stored preset then shows its own set.
+            this.BindGrid();
             // The model stores these choices 1-based and the combo boxes are 0-based. For example,
             // a stored scnd_coeff of 8 selects index 7, which is Custom. A stored value of 0 gives
             // -1, which leaves nothing selected.
@@ -58,8 +60,6 @@ namespace EVRALIX.EE
             this.cbxkb_method.SelectedIndex = m_hyd.GOTM.kb_method - 1;
             this.cbxepsb_method.SelectedIndex = m_hyd.GOTM.epsb_method - 1;
             this.cbxscnd_coeff.SelectedIndex = m_hyd.GOTM.scnd_coeff - 1;
-
-            this.BindGrid();
         }
         /// <summary>
         /// Fills cc and ct with the six-value arrays for set eq. Both start as deep copies of the
@@ -159,8 +159,7 @@ namespace EVRALIX.EE
         private void btnOK_Click(object sender, System.EventArgs e)
         {
             // btnOK has DialogResult set to OK, so the form closes once this handler returns.
-            // Cancel skips GetControls, but any coefficients already written by a set change
-            // remain in the model.
+            // Cancel skips GetControls, so the model's coefficients stay as they were.
             GetControls();
         }
         public void GetControls()
@@ -190,11 +189,13 @@ namespace EVRALIX.EE
 
         private void cbxscnd_coeff_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            // Picking a set writes straight into the model's cc and ct arrays, before OK is
-            // pressed. When SetControls assigns SelectedIndex, this handler also runs, so opening
-            // the form can replace the stored coefficients with the preset for the stored choice.
+            // Picking a set shows its values in the grid only. The model's cc and ct arrays are
+            // put back after binding, and they change only when OK is pressed.
+            float[] oldCc = m_hyd.GOTM.cc, oldCt = m_hyd.GOTM.ct;
             GetCoeffParams(this.cbxscnd_coeff.SelectedIndex, out m_hyd.GOTM.cc, out m_hyd.GOTM.ct);
             this.BindGrid();
+            m_hyd.GOTM.cc = oldCc;
+            m_hyd.GOTM.ct = oldCt;
             // Index 7 is "Custom", the only set whose values can be edited. The preset sets are
             // shown read-only and shaded like the group box.
             this.dgvCoeffParams.Columns[2].ReadOnly = (this.cbxscnd_coeff.SelectedIndex != 7);

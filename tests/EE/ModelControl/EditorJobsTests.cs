@@ -315,6 +315,24 @@ namespace EVRALIX.Tests.EE
                 Assert.That(Convert.ToDouble(typeof(GOTM).GetField(name).GetValue(back)), Is.EqualTo(0.0007).Within(1e-7), name);
         }
 
+        // Custom coefficients, Gibson and Launder picked, Cancel: the model keeps its own. With
+        // that set stored, the form opened and OK'd: the set's own coefficients are saved.
+        [Test]
+        public void APresetPickedThenCancelledLeavesTheCoefficients()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            GOTM gotm = model.HydroModule.GOTM ??= new GOTM(1);
+            gotm.scnd_coeff = 8;
+            gotm.cc[0] = 9;
+            using (var frm = new frmVerticalTurbulence_GOTM_SecondOrder(model))
+                Ctl<ComboBox>(frm, "cbxscnd_coeff").SelectedIndex = 0;
+            Assert.That(gotm.cc[0], Is.EqualTo(9f));
+            gotm.scnd_coeff = 1;
+            using (var frm = new frmVerticalTurbulence_GOTM_SecondOrder(model))
+                Click(frm, "btnOK_Click");
+            Assert.That(gotm.cc[0], Is.EqualTo(3.6f));
+        }
+
         // Two snapshot periods, row 1 inserted again, Cancel: the model keeps its two periods.
         [Test]
         public void InsertThenCancelLeavesThePeriodsAsTheyWere()
