@@ -76,6 +76,8 @@ namespace EVRALIX.EFDC
             // The layer argument is ignored, so aggregation always uses layer 1.
             lyrIdx = 1;
 
+            if (!m_output.IsOpened) m_output.Open(false);
+
             int numSnap = m_output.SnapShots;
             if (!m_output.Items.ContainsKey(parId)) return null;
 
