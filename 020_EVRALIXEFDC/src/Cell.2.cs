@@ -795,8 +795,12 @@ namespace EVRALIX.EFDC
             A(this, North, 1);
             A(South, this, 1);
 
-            // With no active E, W, N or S neighbour, c is 0 and the division gives NaN node
-            // coordinates. A zero-length pair also gives NaN.
+            // With no active E, W, N or S neighbour, c is 0 and the nodes are left as they are.
+            // A zero-length pair gives NaN.
+            if (c == 0)
+            {
+                return;
+            }
             cosA /= c;
             sinA /= c;
 

@@ -841,6 +841,10 @@ namespace EVRALIX.EFDC
 				dAngle(this, this.North, 1);
 				dAngle(this.South, this, 1);
 
+				// With no active E, W, N or S neighbour there is no direction, and the nodes are
+				// left as they are.
+				if (iCnt == 0)
+					return;
 				cosa /= iCnt;
 				sina /= iCnt;
 				//Compute averge angle
