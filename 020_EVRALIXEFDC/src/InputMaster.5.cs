@@ -33,7 +33,7 @@ namespace EVRALIX.EFDC
                         {
                             iLen = InputUtilities.ParseDataLine(strLines[++idx], out token, out remark);
 
-                            if (iLen >= 12)
+                            if (iLen >= 10)
                             {
                                 try
                                 {
@@ -72,8 +72,7 @@ namespace EVRALIX.EFDC
                                         cs.Init.Width = Utilities.ParseFltSafe(token[8], cs.Init.Width, "");
                                         cs.Init.Sill = Utilities.ParseFltSafe(token[9], cs.Init.Sill, "");
                                         // Units and Flow are optional in the default layout, so 10
-                                        // or 11 tokens still parse. The only caller checks for at
-                                        // least 12, though.
+                                        // or 11 tokens still parse.
                                         if (iLen > 10) cs.Init.Units = Utilities.ParseInt(token[10], cs.Init.Units, "");
                                         if (iLen > 11) cs.Init.Flow = Utilities.ParseFltSafe(token[11], cs.Init.Flow, "");
                                         cs.Init.NWRGRP = 0;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using EVRALIX.EFDC;
+using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Input.Cards;
 using NUnit.Framework;
 using static EVRALIX.EFDC.Constants.Enums;
@@ -37,6 +38,32 @@ namespace EVRALIX.Tests.EFDC
                 var written = new StreamReader(writer.BaseStream).ReadToEnd();
                 Assert.That(written.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries), Is.EqualTo(data));
             }
+        }
+
+        [Test]
+        public void AStructureLineOfTheTenFieldLayoutIsRead()
+        {
+            // One structure cell; the header has no NWRGRP column, and the line ends at SILL.
+            var model = new Model(DateTime.Today);
+            var group = new StructureBcGroup(model, 1);
+            group.Cells.Add(new BcStructCell(model));
+            model.BoundaryConditionRepository.BcGroupStruct.Add(group);
+            model.LegacyData.NQCTL = 1;
+            var lines = new List<string>
+            {
+                "C32B  ITYPE     IDX  IREFUP  JREFUP  IREFDN  JREFDN   STATE  HEIGHT   WIDTH    SILL",
+                "      1      2      0      0      0      0      1    1.5      4     -2 ! Gate",
+            };
+
+            Assert.That(CardRegistry.TryGet("C32B", out var card), Is.True);
+            card.Read(new CardReadContext { Model = model, Lines = lines, Index = 0, CardId = "C32B" });
+
+            var control = group.Options.TimeControl;
+            Assert.That(control.Type, Is.EqualTo(1));
+            Assert.That(control.DataIndex, Is.EqualTo(2));
+            Assert.That(control.InitialConditions.Height, Is.EqualTo(1.5f));
+            Assert.That(control.InitialConditions.Width, Is.EqualTo(4f));
+            Assert.That(control.InitialConditions.SillLevel, Is.EqualTo(-2f));
         }
     }
 }

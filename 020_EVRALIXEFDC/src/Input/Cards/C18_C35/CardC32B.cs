@@ -90,9 +90,9 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                         if (BcCell != null)
                         {
                             n = InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out strArray, out strSectionName);
-                            // A line with fewer than 12 fields leaves the cell and its group
+                            // A line with fewer than 10 fields leaves the cell and its group
                             // unchanged. It is not logged and does not block the check-in.
-                            if (n >= 12)
+                            if (n >= 10)
                             {
                                 try
                                 {
@@ -133,7 +133,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                                     }
                                     else
                                     {
-                                        // This layout has 12 or 13 fields. Units and flow are
+                                        // This layout has 10 to 13 fields. Units and flow are
                                         // optional trailing fields at 10 and 11.
                                         BcGroup.Options.TimeControl.InitialConditions.Height = strArray[7].ParseFltSafe(BcGroup.Options.TimeControl.InitialConditions.Height);
                                         BcGroup.Options.TimeControl.InitialConditions.Width = strArray[8].ParseFltSafe(BcGroup.Options.TimeControl.InitialConditions.Width);
