@@ -804,8 +804,7 @@ namespace EVRALIX.EFDC.Parameter
             if (cellIdx < 0 || cellIdx >= m_model.Grid.LC)
                 return;
 
-            Cell cell = m_model.Grid.Cells[cellIdx];
-            cell.Rough = value;
+            base.UpdateCellIC(value, clsOpt, cellIdx, lyrOpt);
         }
     }
 

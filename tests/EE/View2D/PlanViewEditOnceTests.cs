@@ -11,6 +11,7 @@ using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
+using EVRALIX.EFDC.FieldData;
 using NUnit.Framework;
 using ProjNet.CoordinateSystems.Transformations;
 using Timer = System.Windows.Forms.Timer;
@@ -154,6 +155,27 @@ namespace EVRALIX.Tests.EE
             reopened.SetEFDC_Type();
             reopened.LoadASCII(m_folder, null, null, true);
             Assert.That(reopened.Grid.Cell(5, 4).Depth, Is.EqualTo(cell.Depth).Within(1e-3));
+        }
+
+        [Test]
+        public void AWaterDensityDeletedThenFilledLeavesTheRoughness()
+        {
+            Model model = m_main.ActiveModel;
+            var density = (EE_Surface)ViewLayerBinding.Bind2DH(model, new FieldRequest { ParameterId = Parameters.RHOW },
+                new TimeRef(model.GetTimes(Parameters.WaterDepth, false)[0], 0), null, m_view.LayerManager.Count + 1);
+            m_view.AddLayer(density);
+            density.IsEditable = true;
+            Cell cell = Cell(5, 4);
+            float rough = cell.Rough;
+            m_view.Selection.Add(cell);
+
+            m_view.DeleteSelectedValues();
+            WhenUp<frmFillBlanks>(f => ((Button)typeof(frmFillBlanks).GetField("btnOK", Any).GetValue(f)).PerformClick());
+            m_view.FillMissingValues();
+
+            // The density is filled from its neighbours; the cell's bottom roughness is not touched.
+            Assert.That(float.IsNaN(density[cell.ID - 1]), Is.False);
+            Assert.That(cell.Rough, Is.EqualTo(rough));
         }
 
         [Test]
