@@ -1645,7 +1645,7 @@ namespace EVRALIX.EE
 
         /// <summary>
         /// Plots the model-computed flow through one boundary cell over all output times.
-        /// Joined from EE_Boundary.6.cs (another version), the cell found in BoundaryConditionRepository.
+        /// Joined from EE_Boundary.OtherVersion.ViewGroups.cs (another version), the cell found in BoundaryConditionRepository.
         /// </summary>
         public static void View_BC_Flow_Cell(Form parent, Model model, Cell cell)
         {
@@ -1733,7 +1733,7 @@ namespace EVRALIX.EE
         /// Matches each model tide to the global constituent table by trimmed name, or by period
         /// within 0.1 s. The reference ID, period and speed are then copied into the model
         /// tide and into matching HARSER entries.
-        /// Joined from EE_Boundary.6.cs (another version, on Model.Tides/MTIDE), on the tides of
+        /// Joined from EE_Boundary.OtherVersion.ViewGroups.cs (another version, on Model.Tides/MTIDE), on the tides of
         /// BoundaryConditionRepository and the TideConstants table.
         /// </summary>
         public static void SetHarmonics(Model model)
@@ -1772,7 +1772,7 @@ namespace EVRALIX.EE
             }
         }
 
-        // Joined from EE_Boundary.3.cs, whose other members are another version of the ones above.
+        // Joined from EE_Boundary.OtherVersion.ConcentrationSeries.cs, whose other members are another version of the ones above.
         private static void GetTS_TransportDataSeries(Model model, EFDCChart chart, System.Windows.Forms.DockStyle type,
             string title, TransportDataSeries cser, EFDC.Parameter.Parameter par, int iOpt, bool[] isLayers, double T1, double T2)
         {
