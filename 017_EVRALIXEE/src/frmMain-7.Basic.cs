@@ -496,7 +496,7 @@ namespace EVRALIX.EE
             Console.WriteLine("Writing EFDC+ model to " + savePath);
             cfgAll.UpdateCalibWorkPath(savePath);
             cfgAll.WriteToFile(Path.Combine(savePath, "EFDC.EE"), fileFormat);
-            // The calibration settings and stations follow (frmMain.5 reads them back with Read_EE_Calibrations).
+            // The calibration settings and stations follow (frmMain.Toolbar reads them back with Read_EE_Calibrations).
             using (var fo = new StreamWriter(Path.Combine(savePath, "EFDC.EE"), true, System.Text.Encoding.Unicode))
                 EE_Calibration.Write_EE_Calibrations(fo, model, "Calibration", savePath, fileFormat);
 

@@ -157,7 +157,7 @@ namespace EVRALIX.Common.Enums
 		[Description("Velocities")]GROUP_VELOCITY = Velocities,
 		[Description("RPEM")]GROUP_RPEM = RPEM,
 		[Description("Forcing Fields")]GROUP_LAYERPROPERTIES = Fields,
-		// Groups the main window's two isValidLayer switches (017 frmMain.3.cs, frmMain.3.2.cs) name:
+		// Groups the main window's two isValidLayer switches (017 frmMain.CellPlots.cs, frmMain.SelectionMenus.cs) name:
 		// the same group under another spelling, or a subgroup of its own inside the group's range
 		// (names that share a switch keep distinct values).
 		[Description("Hydrodynamics")]Global = 610,
