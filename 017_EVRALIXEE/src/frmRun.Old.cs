@@ -1127,7 +1127,7 @@ public partial class frmRun : Form
         if (t_fFreq != m_model.Linkage.Linkage_Minutes)
         {
             m_model.Linkage.Linkage_Minutes = t_fFreq;
-            // 08/02/2020 - Fixed refreshing linkage output problems and issue #666 (links mostly have been added to model data classes or *.inp files written as part of
+            // 08/02/2020 - Fixed refreshing linkage output problems (links mostly have been added to model data classes or *.inp files written as part of
             // a linkage output interval refresh... It was missing in a few places and impacted the RunEFDC option.)
             m_model.Linkage.NPPPH = (int)Math.Round(m_model.Timing.TREF / m_model.Linkage.Linkage_Minutes / 60f, 0);
             if (m_model.Linkage.NPPPH < 1)
