@@ -181,7 +181,7 @@ namespace EVRALIX.EE
           case Common.OpenGL.MouseMode.InsertNode:
           case Common.OpenGL.MouseMode.DeleteNode:
           case Common.OpenGL.MouseMode.DeletePolyline:
-            // The mode's tool (frmView2D.17.cs) handles these presses.
+            // The mode's tool (frmView2D.PointerMeasure.cs) handles these presses.
             break;
           case Common.OpenGL.MouseMode.Zoom:
             SaveView(); 
