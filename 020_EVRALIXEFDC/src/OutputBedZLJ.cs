@@ -531,7 +531,7 @@ namespace EVRALIX.EFDC
                     }
                     // Layer mass is TSED scaled by 10000, so TSED 2.0 gives 20000.
                     m_MassLayer[i][kbi] = m_TSED[i][kbi] * 10000f;
-                    // Calcualte porosity now: Issue #572
+                    // Calcualte porosity now
                     m_Porosity[0][i][kbi] = 1f - m_DryDensity[0][i][kbi] / (float)sed.ControlData.Cores[cIdx0].AvgGrainDensity;
                     // Worked example with raw dry density 1.6 and core grain density 2.65:
                     // porosity is 1 - 1.6/2.65 = 0.396, and wet density is 1000 * (1.6 + 0.396 *
@@ -581,7 +581,7 @@ namespace EVRALIX.EFDC
                             m_Fraction[nsc][i][kbi] = 0f;
                             m_Mass[nsc][i][kbi] = 0f;
                         }
-                        // Bed porosity is constant if all bed layer properties are 0: Issue #572
+                        // Bed porosity is constant if all bed layer properties are 0
                         m_Porosity[0][i][kbi] = (float)ctrls.BedPorosity;
                     }
                 }
@@ -2077,7 +2077,7 @@ namespace EVRALIX.EFDC
                         m_Thickness[0][i][kbi] = 0f;
                     }
                     m_MassLayer[i][kbi] = m_TSED[i][kbi] * 10000f;
-                    // Calcualte porosity now: Issue #572
+                    // Calcualte porosity now
                     m_Porosity[0][i][kbi] = 1f - m_DryDensity[0][i][kbi] / (float)sed.ControlData.Cores[cIdx0].AvgGrainDensity;
                     m_WetDensity[0][i][kbi] = 1000f * BedWetDensity(m_DryDensity[0][i][kbi], m_Porosity[0][i][kbi]);
                     m_DryDensity[0][i][kbi] = 1000f * m_DryDensity[0][i][kbi];
@@ -2114,7 +2114,7 @@ namespace EVRALIX.EFDC
                             m_Fraction[nsc][i][kbi] = 0f;
                             m_Mass[nsc][i][kbi] = 0f;
                         }
-                        // Bed porosity is constant if all bed layer properties are 0: Issue #572
+                        // Bed porosity is constant if all bed layer properties are 0
                         m_Porosity[0][i][kbi] = (float)ctrls.BedPorosity;
                     }
                 }
