@@ -1,7 +1,7 @@
 namespace EVRALIX.Data.InputDataModels.Propwash;
 
 /// <summary>
-/// The FAIRWAY vessel type classification, read from VesselTypeCodes.csv (issue #17).
+/// The FAIRWAY vessel type classification, read from VesselTypeCodes.csv.
 /// Each row gives a vessel group, an AIS code or range of codes, and a description.
 /// </summary>
 public class VesselTypeCatalog

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 namespace EVRALIX.Data.InputDataModels.Propwash;
 
 /// <summary>
-/// How a vessel type is shown in the Propwash editor (issue #16): the many spellings
+/// How a vessel type is shown in the Propwash editor: the many spellings
 /// stored in Propwash files are mapped onto the app's display names.
 /// </summary>
 public static class VesselTypeDisplay
