@@ -205,7 +205,7 @@ namespace EVRALIX.EE
         private Panel panel1;
         private ToolStripMenuItem mnuTecplot;
 
-        // Fields (controls of the built InitializeComponent, frmMain.Layout.Designer.cs, and state) that the other pieces use; declared as in frmMain.Old.cs
+        // Fields (controls of the built InitializeComponent, frmMain.Layout.Designer.cs, and state) that the other pieces use; declared as in frmMain.OtherVersion.cs
         private bool isAutoCalib;
         private ImageList imglstView2D;
         private ToolStripMenuItem exportAVIToolStripMenuItem;

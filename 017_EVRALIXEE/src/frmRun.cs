@@ -39,7 +39,7 @@ namespace EVRALIX.EE
         private const int EM_POSFROMCHAR = 0xD6;
         private const int WM_GETTEXTLENGTH = 0x000E;
 
-        // Raised when the started run ends (joined from frmRun.Old.cs); frmMain re-scans the output.
+        // Raised when the started run ends (joined from frmRun.OtherVersion.cs); frmMain re-scans the output.
         public event EventHandler OnExited;
         public bool IsAutoCalib => chkAutoGen.Checked;
 
