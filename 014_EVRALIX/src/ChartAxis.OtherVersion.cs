@@ -21,7 +21,7 @@ namespace EVRALIX
   [Serializable]
   public class ChartAxis
   {
-    private BeltaVia m_parent;
+    private EVRALIXChart m_parent;
     private DockStyle m_type;
 
     private ChartTitle m_title;
@@ -546,7 +546,7 @@ namespace EVRALIX
       }
     }
 
-    public ChartAxis(BeltaVia parent, DockStyle dock, bool isVisible)
+    public ChartAxis(EVRALIXChart parent, DockStyle dock, bool isVisible)
     {
       m_parent = parent;
       m_visible = isVisible;
@@ -580,7 +580,7 @@ namespace EVRALIX
       }
     }
 
-    public ChartAxis(BeltaVia parent, DockStyle dock, bool isVisible, string text, Units[] units = null) :
+    public ChartAxis(EVRALIXChart parent, DockStyle dock, bool isVisible, string text, Units[] units = null) :
         this(parent, dock, isVisible)
     {
       if (units != null)
@@ -1111,7 +1111,7 @@ namespace EVRALIX
           {
             // With automatic major spacing, the tick count comes from the parent control's
             // nMajorTick setting.
-            nticks = ((BeltaVia)m_parent).nMajorTick;
+            nticks = ((EVRALIXChart)m_parent).nMajorTick;
             major = (double)(maxX - minX) / (double)nticks;
           }
 
@@ -1526,16 +1526,16 @@ namespace EVRALIX
       double maxX = (m_max > m_min) ? m_max : m_min;
 
       // An OA date of 0 means DateBase was never set, so the current time is used as the base.
-      if (((EVRALIX.BeltaVia)m_parent).DateBase.ToOADate() == 0)
-        ((EVRALIX.BeltaVia)m_parent).DateBase = DateTime.Now;
+      if (((EVRALIX.EVRALIXChart)m_parent).DateBase.ToOADate() == 0)
+        ((EVRALIX.EVRALIXChart)m_parent).DateBase = DateTime.Now;
 
       if (double.IsNaN(minX) || double.IsNaN(maxX)) return;
 
-      DateTime startDate = ((EVRALIX.BeltaVia)m_parent).DateBase.AddDays(minX);
-      DateTime endtDate = ((EVRALIX.BeltaVia)m_parent).DateBase.AddDays(maxX);
+      DateTime startDate = ((EVRALIX.EVRALIXChart)m_parent).DateBase.AddDays(minX);
+      DateTime endtDate = ((EVRALIX.EVRALIXChart)m_parent).DateBase.AddDays(maxX);
       // date0 is the first tick. With auto format it is truncated down to the start of the major
       // unit, such as the first of the month for monthly ticks, and m_min is moved back to match.
-      DateTime date0 = ((EVRALIX.BeltaVia)m_parent).DateBase.AddDays(minX);
+      DateTime date0 = ((EVRALIX.EVRALIXChart)m_parent).DateBase.AddDays(minX);
 
       if (DateAxis.AutoFormat)
       {
@@ -1560,7 +1560,7 @@ namespace EVRALIX
           date0 = new DateTime(date0.Year, date0.Month, date0.Day, date0.Hour, date0.Minute, 0);
 
         // m_min is kept as a day offset from DateBase, consistent with the other date conversions.
-        m_min = date0.ToOADate() - ((EVRALIX.BeltaVia)m_parent).DateBase.ToOADate();
+        m_min = date0.ToOADate() - ((EVRALIX.EVRALIXChart)m_parent).DateBase.ToOADate();
       }
 
       
@@ -1728,7 +1728,7 @@ namespace EVRALIX
         PlotMinorTick(g, r, 6);
       for (int j = 0; j < DateAxis.TickValues.Length; j++)
       {
-        yp = m_trans.Forward(DateAxis.TickValues[j].ToOADate() - ((BeltaVia)m_parent).DateBase.ToOADate());
+        yp = m_trans.Forward(DateAxis.TickValues[j].ToOADate() - ((EVRALIXChart)m_parent).DateBase.ToOADate());
         if (m_parent.ShowGrid && ShowGridLine && ShowMajorGridLine)
           g.DrawLine(m_major_pen, r.Left, yp, r.Right, yp);
          g.DrawLine(m_tick_pen, r.Left, yp, r.Left + m_tick_length, yp);
@@ -1826,7 +1826,7 @@ namespace EVRALIX
               if (date0 > endDate)
                 date0 = endDate;
 
-            xp = date0.ToOADate() - ((BeltaVia)m_parent).DateBase.ToOADate();
+            xp = date0.ToOADate() - ((EVRALIXChart)m_parent).DateBase.ToOADate();
             ytemp = m_trans.Forward(xp);
 
             // Each span gets exactly one label: passed becomes true after the first label that
@@ -2032,8 +2032,8 @@ namespace EVRALIX
         }
         // The transformation works in model units, so the OA-day offset is converted before
         // mapping.
-        double ftemp = ModelUnits != null ? ModelUnits.ConvertTo(dateTime0.ToOADate() - ((BeltaVia)m_parent).DateBase.ToOADate(), DisplayUnits) :
-                                                                     dateTime0.ToOADate() - ((BeltaVia)m_parent).DateBase.ToOADate();
+        double ftemp = ModelUnits != null ? ModelUnits.ConvertTo(dateTime0.ToOADate() - ((EVRALIXChart)m_parent).DateBase.ToOADate(), DisplayUnits) :
+                                                                     dateTime0.ToOADate() - ((EVRALIXChart)m_parent).DateBase.ToOADate();
         x = (float)m_trans.Forward(ftemp);
         if (x <= r.Right)
           switch (m_type)
@@ -2097,7 +2097,7 @@ namespace EVRALIX
 
       for (int j = 0; j < this.DateAxis.TickValues.Length; j++)
       {
-        ftemp = this.DateAxis.TickValues[j].ToOADate() - ((BeltaVia)m_parent).DateBase.ToOADate();
+        ftemp = this.DateAxis.TickValues[j].ToOADate() - ((EVRALIXChart)m_parent).DateBase.ToOADate();
         xtemp = (float)m_trans.Forward(ftemp);
         if (xtemp > r.Right)
           xtemp = r.Right;
@@ -2189,7 +2189,7 @@ namespace EVRALIX
               if (date0 > endDate)
                 date0 = endDate;
 
-            ftemp = date0.ToOADate() - ((BeltaVia)m_parent).DateBase.ToOADate();
+            ftemp = date0.ToOADate() - ((EVRALIXChart)m_parent).DateBase.ToOADate();
             xtemp2 = (float)m_trans.Forward(ftemp);
 
             if (!passed)
@@ -2335,7 +2335,7 @@ namespace EVRALIX
       for (int j = 0; j < this.DateAxis.TickValues.Length; j++)
       {
         date0 = this.DateAxis.TickValues[j];
-        ftemp = this.DateAxis.TickValues[j].ToOADate() - ((BeltaVia)m_parent).DateBase.ToOADate();
+        ftemp = this.DateAxis.TickValues[j].ToOADate() - ((EVRALIXChart)m_parent).DateBase.ToOADate();
         xtemp = (float)m_trans.Forward(ftemp);
 
         if (xtemp > r.Right)
@@ -2432,7 +2432,7 @@ namespace EVRALIX
               if (date0 > endDate)
                 date0 = endDate;
 
-            ftemp = date0.ToOADate() - ((BeltaVia)m_parent).DateBase.ToOADate();
+            ftemp = date0.ToOADate() - ((EVRALIXChart)m_parent).DateBase.ToOADate();
             xtemp2 = (float)m_trans.Forward(ftemp);
             if (!passed)
               if (j < this.DateAxis.TickValues.Length - 1)
@@ -2592,7 +2592,7 @@ namespace EVRALIX
 
       for (int j = 0; j < this.DateAxis.TickValues.Length; j++)
       {
-        ftemp = this.DateAxis.TickValues[j].ToOADate() - ((BeltaVia)m_parent).DateBase.ToOADate();
+        ftemp = this.DateAxis.TickValues[j].ToOADate() - ((EVRALIXChart)m_parent).DateBase.ToOADate();
         xtemp = (float)m_trans.Forward(ftemp);
 
         if (m_parent.ShowGrid && ShowGridLine && ShowMajorGridLine)
@@ -2680,7 +2680,7 @@ namespace EVRALIX
               if (date0 > endDate)
                 date0 = endDate;
 
-            ftemp = date0.ToOADate() - ((BeltaVia)m_parent).DateBase.ToOADate();
+            ftemp = date0.ToOADate() - ((EVRALIXChart)m_parent).DateBase.ToOADate();
             xtemp2 = (float)m_trans.Forward(ftemp);
             if (!passed)
               if (j < this.DateAxis.TickValues.Length - 1)

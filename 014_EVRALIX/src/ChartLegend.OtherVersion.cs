@@ -45,7 +45,7 @@ namespace EVRALIX
         protected RectangleF m_rect = new RectangleF();
         protected int m_seriescnt;
 
-        public BeltaVia? Parent;
+        public EVRALIXChart? Parent;
         public float m_width;
 
         public float m_height;
@@ -74,7 +74,7 @@ namespace EVRALIX
         public Font TextFont { get { return m_fontText; } set { m_fontText = value; UpdateSize(); this.Invalidate(); } }
         public Font m_font = new Font(StringConstants.FontName, 10, FontStyle.Regular);
 
-        public ChartLegend(BeltaVia parent, PointF location, DockStyle dock)
+        public ChartLegend(EVRALIXChart parent, PointF location, DockStyle dock)
         {
             this.Parent = parent;
             this.m_top_anchor = false;
@@ -119,7 +119,7 @@ namespace EVRALIX
                 }
                 // A timeline chart gets no heading and no entries, so only padding is counted and
                 // the legend keeps its minimal size.
-                if (Parent.ChartType != BeltaVia.CHARTTYPE.TIMELINE)
+                if (Parent.ChartType != EVRALIXChart.CHARTTYPE.TIMELINE)
                 {
                     var stringSize = g.MeasureString(m_title.Text, m_title.Font);
                     if (m_textwidth < stringSize.Width)
@@ -130,7 +130,7 @@ namespace EVRALIX
 
                     // Only line and XY charts show the time subheading; DrawSeries uses the same
                     // test, so the two must stay in step.
-                    if (Parent.ChartType == BeltaVia.CHARTTYPE.LINE || Parent.ChartType == BeltaVia.CHARTTYPE.XY)
+                    if (Parent.ChartType == EVRALIXChart.CHARTTYPE.LINE || Parent.ChartType == EVRALIXChart.CHARTTYPE.XY)
                     {
                         stringSize = g.MeasureString(m_subtitle.Text, m_subtitle.Font);
                         if (m_textwidth < stringSize.Width)
@@ -242,7 +242,7 @@ namespace EVRALIX
             {
                 m_rowcnt = 1;
             }
-            if (Parent.ChartType != BeltaVia.CHARTTYPE.TIMELINE)
+            if (Parent.ChartType != EVRALIXChart.CHARTTYPE.TIMELINE)
             {
                 m_title.Draw(g, reverse);
                 DrawSeries(g, reverse, forecolor);
@@ -269,7 +269,7 @@ namespace EVRALIX
             SizeF datalen;
             x1 = this.m_rect.Left + this.m_padding;
             y1 = this.m_rect.Top + this.m_padding + this.m_title.TextHeight + this.m_gap;
-            if (this.Parent.ChartType == BeltaVia.CHARTTYPE.LINE || this.Parent.ChartType == BeltaVia.CHARTTYPE.XY)
+            if (this.Parent.ChartType == EVRALIXChart.CHARTTYPE.LINE || this.Parent.ChartType == EVRALIXChart.CHARTTYPE.XY)
             {
                 // When the subheading is shown, the entries move down by its height plus a gap.
                 this.m_subtitle.SetBounds(this.m_rect.Left + this.m_padding, y1 + m_subtitle.TextHeight + this.m_gap, this.m_rect.Right + this.m_padding / 4f, this.m_rect.Top + this.m_padding / 4f + this.m_subtitle.TextHeight);

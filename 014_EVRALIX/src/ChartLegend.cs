@@ -12,7 +12,7 @@ namespace EVRALIX
     using EVRALIX.Controls;
 
     /// <summary>
-    /// Legend box for a BeltaVia chart. It lays out the visible series in a grid of columns under a
+    /// Legend box for an EVRALIXChart chart. It lays out the visible series in a grid of columns under a
     /// title, and under a time subtitle for chart types 1 and 3.
     /// </summary>
     [Serializable]

@@ -8,13 +8,13 @@ using System.IO;
 namespace EVRALIX
 {
     /// <summary>
-    /// A chart title owned by an BeltaVia. When docked Left or Right it is drawn rotated, so its
+    /// A chart title owned by an EVRALIXChart. When docked Left or Right it is drawn rotated, so its
     /// width and height swap roles.
     /// </summary>
     [Serializable]
     public class ChartTitle
     {
-        private BeltaVia m_parent = null;
+        private EVRALIXChart m_parent = null;
         string m_text;
         SizeF m_text_size = new SizeF();
         RectangleF m_rect = new RectangleF();
@@ -64,7 +64,7 @@ namespace EVRALIX
         }
         public RectangleF BoundingBox { get { return m_rect; } set { m_rect = value; } }
         public bool Visible { get { return m_visible; } set { m_visible = value; } }
-        public ChartTitle(BeltaVia parent, System.Windows.Forms.DockStyle dock, bool isVisible, string text)
+        public ChartTitle(EVRALIXChart parent, System.Windows.Forms.DockStyle dock, bool isVisible, string text)
         {
             m_parent = parent;
             m_dock = dock;

@@ -17,7 +17,7 @@ namespace EVRALIX
     {
         private Font m_font = new Font(StringConstants.FontName, 10, FontStyle.Regular);
         private RectangleF m_rect = new RectangleF();
-        private BeltaVia m_parent;
+        private EVRALIXChart m_parent;
         private Transformation m_trans = new Transformation();
         private DataPoint m_begin;
         private DataPoint m_end;
@@ -37,7 +37,7 @@ namespace EVRALIX
         public float Min { get { return m_pmin; } set { m_pmin = value; } }
         public float Max { get { return m_pmax; } set { m_pmax = value; } }
 
-        public Comments(BeltaVia parent)
+        public Comments(EVRALIXChart parent)
         {
             // parent is dereferenced here before the null check below, so a null parent fails at
             // this line.

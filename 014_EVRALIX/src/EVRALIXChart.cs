@@ -1314,11 +1314,11 @@ namespace EVRALIX
         }
 
         // AccessibilityObject inner class implements the Chart AccessibleObject
-        public class BeltaViaAccessibleObject : Control.ControlAccessibleObject
+        public class EVRALIXChartAccessibleObject : Control.ControlAccessibleObject
         {
             private readonly EVRALIXChart _chart;
 
-            public BeltaViaAccessibleObject(EVRALIXChart owner)
+            public EVRALIXChartAccessibleObject(EVRALIXChart owner)
                 : base(owner)
             {
                 this._chart = owner;
@@ -1414,7 +1414,7 @@ namespace EVRALIX
 
         protected override AccessibleObject CreateAccessibilityInstance()
         {
-            return new BeltaViaAccessibleObject(this);
+            return new EVRALIXChartAccessibleObject(this);
         }
 
         #region Component Designer generated code
@@ -1433,7 +1433,7 @@ namespace EVRALIX
             base.SuspendLayout();
             base.AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
             base.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            Name = "BeltaVia";
+            Name = "EVRALIXChart";
             base.Size = new System.Drawing.Size(500, 284);
             base.ResumeLayout(false);
         }

@@ -119,7 +119,7 @@ public class ChartTitle
     public bool ShowFrame;
 
     /// <summary>
-    /// Creates ChartTitle object instance <see cref="ChartTitle(BeltaVia, DockStyle, bool, string)"/>
+    /// Creates ChartTitle object instance <see cref="ChartTitle(EVRALIXChart, DockStyle, bool, string)"/>
     /// </summary>
     public ChartTitle(EVRALIXChart parent, DockStyle dock, bool isVisible, string text)
     {

@@ -21,7 +21,7 @@ namespace EVRALIX
 	/// client area and draws them into an off-screen bitmap.
 	/// </summary>
 	[Serializable]
-	public class BeltaVia : UserControl
+	public class EVRALIXChart : UserControl
 	{
 		private List<ChartSeries> m_series = new List<ChartSeries>();
 		protected float m_title_pad;
@@ -88,7 +88,7 @@ namespace EVRALIX
 		protected double m_xLegendPosOld = 0, m_yLegendPosOld = 0;
 		protected double m_xl = 0, m_yl =0;
 
-		public BeltaVia()
+		public EVRALIXChart()
 		{
 			InitializeComponent();
 			Size = new Size(cWidth, cHeight);
@@ -530,7 +530,7 @@ namespace EVRALIX
 
 			base.OnMouseMove(e);
 		}
-		public virtual void SetProperties(BeltaVia chart, bool islayout = true)
+		public virtual void SetProperties(EVRALIXChart chart, bool islayout = true)
 		{
 			if (chart == null) return;
 			cHeight = chart.cHeight;
@@ -823,11 +823,11 @@ namespace EVRALIX
 		{
 			this.SuspendLayout();
 			// 
-			// BeltaVia
+			// EVRALIXChart
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.Name = "BeltaVia";
+			this.Name = "EVRALIXChart";
 			this.Size = new System.Drawing.Size(500, 284);
 			this.ResumeLayout(false);
 		}
