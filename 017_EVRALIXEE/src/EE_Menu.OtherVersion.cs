@@ -584,14 +584,14 @@ namespace EVRALIX.EE
                         // Here and in the atmospheric lookup below, the result of GetNode is used
                         // without a null check. Other cases skip the refresh when the group is
                         // absent.
-                        parent = GetNode((int)6010000, menu.Nodes[5]);
+                        parent = GetNode(6010000, menu.Nodes[5]);
                         parent.Nodes.Clear();//Wind
                         UpdateTreeNodesFromList<WindDataSeries>(parent, ci, MainMenuItems.WindData, model.WindModule.WSER);
                     }
                     break;
                 case MainMenuItems.SalinityModule:
                     {
-                        parent = GetNode((int)6080000, menu.Nodes[5]);
+                        parent = GetNode(6080000, menu.Nodes[5]);
                         if (parent != null)
                         {
                             parent.Nodes.Clear();//Salinity
@@ -601,11 +601,11 @@ namespace EVRALIX.EE
                     break;
                 case MainMenuItems.TemperatureModule:
                     {
-                        parent = GetNode((int)6020000, menu.Nodes[5]);
+                        parent = GetNode(6020000, menu.Nodes[5]);
                         parent.Nodes.Clear();//Atmospheric
                         UpdateTreeNodesFromList<AtmosphericDataSeries>(parent, ci, MainMenuItems.AtmosphericData, model.AtmModule.ASER);
 
-                        parent = GetNode((int)6090000, menu.Nodes[5]);
+                        parent = GetNode(6090000, menu.Nodes[5]);
                         if (parent != null)
                         {
                             parent.Nodes.Clear();//Temperature
@@ -624,7 +624,7 @@ namespace EVRALIX.EE
                     break;
                 case MainMenuItems.DyeModule:
                     {
-                        parent = GetNode((int)6100000, menu.Nodes[5]);
+                        parent = GetNode(6100000, menu.Nodes[5]);
                         if (parent != null)
                         {
                             parent.Nodes.Clear();//Dye
@@ -634,7 +634,7 @@ namespace EVRALIX.EE
                     break;
                 case MainMenuItems.SedimentModule:
                     {
-                        parent = GetNode((int)6110000, menu.Nodes[5]);
+                        parent = GetNode(6110000, menu.Nodes[5]);
                         if (parent != null)
                         {
                             parent.Nodes.Clear();//Sediment
@@ -642,7 +642,7 @@ namespace EVRALIX.EE
 
                             // The non-cohesive group is refreshed only when the cohesive group was
                             // found.
-                            parent = GetNode((int)6120000, menu.Nodes[5]);
+                            parent = GetNode(6120000, menu.Nodes[5]);
                             if (parent != null)
                             {
                                 parent.Nodes.Clear();
@@ -653,21 +653,21 @@ namespace EVRALIX.EE
                     break;
                 case MainMenuItems.ToxicModule:
                     {
-                        parent = GetNode((int)6130000, menu.Nodes[5]);
+                        parent = GetNode(6130000, menu.Nodes[5]);
                         if (parent != null)
                         {
                             parent.Nodes.Clear();//Toxic Contaminant
                             UpdateTreeNodesFromList(parent, ci, MainMenuItems.ToxicData, model.TXSER);
                         }
 
-                        parent = GetNode((int)6210000, menu.Nodes[5]);
+                        parent = GetNode(6210000, menu.Nodes[5]);
                         if (parent != null)
                         {
                             parent.Nodes.Clear();//Toxic Contaminant-DRY
                             UpdateTreeNodesFromList(parent, ci, MainMenuItems.ToxicDry, model.TXDRY);
                         }
 
-                        parent = GetNode((int)6220000, menu.Nodes[5]);
+                        parent = GetNode(6220000, menu.Nodes[5]);
                         if (parent != null)
                         {
                             parent.Nodes.Clear();//Toxic Contaminant-WET
@@ -677,14 +677,14 @@ namespace EVRALIX.EE
                     break;
                 case MainMenuItems.WaterQualityModule:
                     {
-                        parent = GetNode((int)6141000, menu.Nodes[5]);
+                        parent = GetNode(6141000, menu.Nodes[5]);
                         if (parent != null)
                         {
                             parent.Nodes.Clear();//WQ Boundary Data(mg / l)
                             UpdateTreeNodesFromList(parent, ci, MainMenuItems.WaterQualityDataML, model.WQModule.PSLSR);
                         }
 
-                        parent = GetNode((int)6142000, menu.Nodes[5]);
+                        parent = GetNode(6142000, menu.Nodes[5]);
                         if (parent != null)
                         {
                             parent.Nodes.Clear();//WQ Boundary Data(g/ m3)
@@ -694,7 +694,7 @@ namespace EVRALIX.EE
                     break;
                 case MainMenuItems.ControlRules:
                     {
-                        parent = GetNode((int)6180000, menu.Nodes[5]);
+                        parent = GetNode(6180000, menu.Nodes[5]);
                         if (parent != null)
                         {
                             parent.Nodes.Clear();//ControlRules

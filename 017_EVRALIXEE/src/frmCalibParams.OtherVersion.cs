@@ -294,7 +294,7 @@ namespace EVRALIX.EE
                         }
                         else if (chkTolPhyto.Checked == true && chkTolAttached.Checked == false)
                         {
-                            ClassIdx = (int)0;//All Resuspended
+                            ClassIdx = 0;//All Resuspended
                         }
                         else
                         {

@@ -63,7 +63,7 @@ namespace EVRALIX.EE
 
             if (cbxConstituent.Items.Count > 0)
             {
-                int idx = CommonLib.GetSetting("FluxTool_Constituent", (int)0);
+                int idx = CommonLib.GetSetting("FluxTool_Constituent", 0);
                 // Stored indices can point past the current list when a different model has fewer
                 // active constituents. In that case the selection falls back to the first entry.
                 this.cbxConstituent.SelectedIndex = (idx < 0 || idx > cbxConstituent.Items.Count - 1) ? 0 : idx;
@@ -71,7 +71,7 @@ namespace EVRALIX.EE
 
             if (cbxClass.Items.Count > 0)
             {
-                int idx = CommonLib.GetSetting("FluxTool_Class", (int)0);
+                int idx = CommonLib.GetSetting("FluxTool_Class", 0);
                 this.cbxClass.SelectedIndex = (idx < 0 || idx > cbxClass.Items.Count - 1) ? 0 : idx;
                 // A stored class of 0 means Total, so the class combo starts out disabled.
                 this.chkTotal.Checked = idx == 0;
@@ -80,7 +80,7 @@ namespace EVRALIX.EE
 
             if (cbxSedBedClass.Items.Count > 0)
             {
-                int idx = CommonLib.GetSetting("FluxTool_SedClass", (int)0);
+                int idx = CommonLib.GetSetting("FluxTool_SedClass", 0);
                 this.cbxSedBedClass.SelectedIndex = (idx < 1 || idx > cbxSedBedClass.Items.Count) ? 0 : idx - 1;
                 this.chkSedBedClassTotal.Checked = idx == 0;
                 this.cbxSedBedClass.Enabled = !this.chkSedBedClassTotal.Checked;
@@ -88,11 +88,11 @@ namespace EVRALIX.EE
 
             if (cbxToxOpt.Items.Count > 0)
             {
-                int idx = CommonLib.GetSetting("FluxTool_ToxOpt", (int)0);
+                int idx = CommonLib.GetSetting("FluxTool_ToxOpt", 0);
                 this.cbxToxOpt.SelectedIndex = (idx < 0 || idx > cbxToxOpt.Items.Count - 1) ? 0 : idx;
             }
 
-            int opt = CommonLib.GetSetting("FluxTool_FluxOpt", (int)0);
+            int opt = CommonLib.GetSetting("FluxTool_FluxOpt", 0);
             // Any other stored value leaves the designer default, which is Dominant Flow
             // (rdFluxOpt3).
             if (opt == 3) { this.rdFluxOpt3.Checked = true; }
@@ -100,7 +100,7 @@ namespace EVRALIX.EE
             else if (opt == 2) { this.rdFluxOpt2.Checked = true; }
             else if (opt == 0) { this.rdFluxOpt0.Checked = true; }
 
-            int timeOpt = CommonLib.GetSetting("FluxTool_TimeOpt", (int)0);
+            int timeOpt = CommonLib.GetSetting("FluxTool_TimeOpt", 0);
             if (timeOpt == 0) { this.rdbSeries.Checked = true; }
             else if (timeOpt == 1) { this.rdbRange.Checked = true; }
             else if (timeOpt == 2) { this.rdbTime.Checked = true; }

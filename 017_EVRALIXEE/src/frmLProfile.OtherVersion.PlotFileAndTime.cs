@@ -670,7 +670,7 @@ namespace EVRALIX.EE
             bool bUserLine = fi.ReadBoolean(Section, "UserLine", false);
             // The file keeps only a boolean, so a non-user-line route starts as 1 (I) and the IJ
             // key below settles whether it is 1 or 2.
-            m_LPOpt = bUserLine ? (int)0 : (int)1;   // 0 - UserLine, 1 - I, 2 - J
+            m_LPOpt = bUserLine ? 0 : 1;   // 0 - UserLine, 1 - I, 2 - J
             m_drapefile = fi.ReadString(Section, "Polyline", "");
             IJin = fi.ReadInteger(Section, "RC", 1);
 

@@ -25,8 +25,8 @@ namespace EVRALIX.EE
                 // Tag values pack a category and an index. The category is the value rounded down
                 // to a multiple of 10000, and nTag is the remainder. For example, a tag of 43005
                 // gives category 40000 with nTag 5.
-                MainMenuItems tagMenu = (MainMenuItems)(((int)enumCount / (int)10000) * 10000);
-                int nTag = enumCount - (int)enumCount / (int)10000 * 10000;
+                MainMenuItems tagMenu = (MainMenuItems)(((int)enumCount / 10000) * 10000);
+                int nTag = enumCount - (int)enumCount / 10000 * 10000;
                 float pslFileVersion = 0;
                 // Mass-loading tags pack a second level into nTag. 1000 to 1999 select stations
                 // and 2000 to 3000 select loads, and the last three digits are the position. For
@@ -333,8 +333,8 @@ namespace EVRALIX.EE
             MainMenuItems tag = (MainMenuItems)trvMenu.SelectedNode.Tag;
             MainMenuItems newTag = tag;
             int enumCount = ((int)tag);
-            MainMenuItems tagMenu = (MainMenuItems)(((int)enumCount / (int)10000) * 10000);
-            int nTag = (int)enumCount - (int)enumCount / (int)10000 * 10000;
+            MainMenuItems tagMenu = (MainMenuItems)(((int)enumCount / 10000) * 10000);
+            int nTag = (int)enumCount - (int)enumCount / 10000 * 10000;
             // mlPos is the position inside a water-quality sub-category. For example, nTag 2007
             // gives mlPos 7, while nTag 7 gives mlPos 7 as well.
             int mlPos = nTag % 1000;

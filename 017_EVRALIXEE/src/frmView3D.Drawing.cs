@@ -60,7 +60,7 @@ namespace EVRALIX.EE
             }
             // The volume needs a level to build from, so a missing level defaults to layer 0.
             if (layer.Level == null)
-                layer.Level = ((int)0);
+                layer.Level = 0;
             EFDC_Layer baseLayer = layer.BaseLayer;
             // The base and secondary layers get the same t and idx, so the compared volume is
             // built from matching snapshots.

@@ -279,7 +279,7 @@ namespace EVRALIX.EFDC {
             if (m_model.IsWaterQualityOn)
             {
                 m_model.Grid.UpdateCellArray(ref m_model.WQModule.SD.SD, 0f);
-                m_model.Grid.UpdateCellArray(ref m_model.WQModule.SD.IBENMAP, (int)0);
+                m_model.Grid.UpdateCellArray(ref m_model.WQModule.SD.IBENMAP, 0);
                 m_model.Grid.UpdateCellArray(ref m_model.WQModule.SD.XBENMUD, (float)0.0);
                 m_model.Grid.UpdateCellArray(ref m_model.WQModule.SD.WQSedZn, 0);
             }

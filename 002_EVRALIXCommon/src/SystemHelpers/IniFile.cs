@@ -519,7 +519,7 @@ namespace EVRALIX.Common.SystemHelpers
         {
             // A constant third field of 0 keeps the same three-field layout as Point3D. ReadPointF
             // reads only the first two fields.
-            WriteString(section, key, string.Format("{0},{1},{2}", point.X, point.Y, (int)0));
+            WriteString(section, key, string.Format("{0},{1},{2}", point.X, point.Y, 0));
             Flush();
         }
 

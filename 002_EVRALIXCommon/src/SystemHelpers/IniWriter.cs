@@ -86,7 +86,7 @@ namespace EVRALIX.Common.SystemHelpers
         {
             // A constant third field of 0 keeps the three-field layout shared with Point3D.
             fo.WriteLine("{0}={1}", key, string.Format("{0},{1},{2}",
-                point.X, point.Y, (int)0));
+                point.X, point.Y, 0));
 
         }
 

@@ -3578,7 +3578,7 @@ namespace EVRALIX.Common.ViewLayers
 					Polyline3D line = (Polyline3D)Objects[i];
 					// A type code of 5 is written before each polyline. LoadData reads it and does
 					// not use it.
-					writer.Write((int)5);
+					writer.Write(5);
 					numPoint = line.Points.Count;
 					writer.Write(numPoint);
 					for (j = 0; j < numPoint; j++)
