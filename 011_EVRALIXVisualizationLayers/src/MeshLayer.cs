@@ -8,7 +8,7 @@ using EVRALIX.Visualization.Styles;
 namespace EVRALIX.Visualization.Layers;
 
 /// <summary>
-/// Phase 5: a triangle surface plus optional wireframe edges and vertices, all in world space.
+/// A triangle surface plus optional wireframe edges and vertices, all in world space.
 /// The mesh can be installed directly through <see cref="SetMesh"/> or baked from an
 /// <see cref="IMeshSource"/> through a <see cref="ScalarMeshBaker"/> when <see cref="RefreshFromSource"/>
 /// is called. Rendering only consumes whatever mesh is installed.

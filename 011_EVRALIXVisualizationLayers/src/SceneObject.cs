@@ -7,7 +7,7 @@ using EVRALIX.Visualization.Styles;
 namespace EVRALIX.Visualization.Layers;
 
 /// <summary>
-/// Phase 6 data-only record. Owns a <see cref="MeshData"/>, a 3D local→world affine transform, and
+/// Data-only record. Owns a <see cref="MeshData"/>, a 3D local→world affine transform, and
 /// a material; caches its per-backend geometry on first render and tears it down via
 /// <see cref="DropCache"/>. The world AABB is recomputed whenever the transform is set.
 /// </summary>

@@ -6,7 +6,7 @@ using EVRALIX.Visualization.Rendering;
 namespace EVRALIX.Visualization.Layers;
 
 /// <summary>
-/// Phase 6 layer wrapping a flat <c>List&lt;SceneObject&gt;</c>. Render draws each object in turn;
+/// Layer wrapping a flat <c>List&lt;SceneObject&gt;</c>. Render draws each object in turn;
 /// unchanged objects keep their per-backend geometry cache across frames.
 /// </summary>
 public sealed class SceneObjectLayer : MapLayer

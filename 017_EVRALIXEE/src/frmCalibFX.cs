@@ -1012,7 +1012,7 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// Select a pile of check boxes - #108
+        /// Select a pile of check boxes
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>

@@ -482,7 +482,7 @@ namespace EVRALIX.EE
                 // classes switches it off.
                 m_model.WQModule.SubModules.Zoop.Enabled = this.MZooEntities.Count > 0;
 
-                //  Fix for Bug#1272: Data Editor not being populated
+                //  Keeps the Data Editor populated
                 if (wq.IsWQ102)
                 {
                     // The flag is cleared first, so the data series are rebuilt only while IsWQ102

@@ -204,7 +204,7 @@ namespace EVRALIX.EFDC.Export
         {
             // Retrieve water depth for the timestep.
             // MUST pass isWC=false for hydro files (water depth only); isWC=true triggers
-            // WC-layout restart file reads impossible in .tpp hydro analysis (#1029)
+            // WC-layout restart file reads impossible in .tpp hydro analysis
             float[] depth = m_model.Results.GetWaterDepth(time, timestepId, null, false, false);
 
             // Retrieve bottom elevation ===============================================================================================||
