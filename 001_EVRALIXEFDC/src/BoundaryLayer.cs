@@ -770,7 +770,7 @@ namespace EVRALIX.EFDC
             // The first match wins, searching open boundaries, point sources, withdrawal/return,
             // structures and jets in that order, which differs from GroupTypeOrder. Paired types
             // match on either end.
-            foreach (EVRALIX.EFDC.BoundaryConditions.OpenBcGroup group in m_model.BoundaryConditionRepository.BcGroupLevel)
+            foreach (EVRALIX.EFDC.BoundaryConditions.OpenBcGroup group in m_model.BoundaryConditionRepository.BcGroupLevel ?? Enumerable.Empty<BoundaryGroupBase>())
             {
                 foreach (EVRALIX.EFDC.BoundaryConditions.BcLevelCell cell in group.Cells)
                 {
@@ -781,7 +781,7 @@ namespace EVRALIX.EFDC
                 }
             }
 
-            foreach (EVRALIX.EFDC.BoundaryConditions.PointSourceBcGroup group in m_model.BoundaryConditionRepository.BcGroupPointSource)
+            foreach (EVRALIX.EFDC.BoundaryConditions.PointSourceBcGroup group in m_model.BoundaryConditionRepository.BcGroupPointSource ?? Enumerable.Empty<BoundaryGroupBase>())
             {
                 foreach (EVRALIX.EFDC.BoundaryConditions.BcPtSrcCell cell in group.Cells)
                 {
@@ -792,7 +792,7 @@ namespace EVRALIX.EFDC
                 }
             }
 
-            foreach (EVRALIX.EFDC.BoundaryConditions.WithdrawalReturnBcGroup group in m_model.BoundaryConditionRepository.BcGroupWR)
+            foreach (EVRALIX.EFDC.BoundaryConditions.WithdrawalReturnBcGroup group in m_model.BoundaryConditionRepository.BcGroupWR ?? Enumerable.Empty<BoundaryGroupBase>())
             {
                 foreach (EVRALIX.EFDC.BoundaryConditions.BcWRPair cell in group.Cells)
                 {
@@ -805,7 +805,7 @@ namespace EVRALIX.EFDC
             }
 
 
-            foreach (EVRALIX.EFDC.BoundaryConditions.StructureBcGroup group in m_model.BoundaryConditionRepository.BcGroupStruct)
+            foreach (EVRALIX.EFDC.BoundaryConditions.StructureBcGroup group in m_model.BoundaryConditionRepository.BcGroupStruct ?? Enumerable.Empty<BoundaryGroupBase>())
             {
                 foreach (EVRALIX.EFDC.BoundaryConditions.BcStructCell cell in group.Cells)
                 {
@@ -817,7 +817,7 @@ namespace EVRALIX.EFDC
                 }
             }
 
-            foreach (EVRALIX.EFDC.BoundaryConditions.JetPlumeBcGroup group in m_model.BoundaryConditionRepository.BcGroupJet)
+            foreach (EVRALIX.EFDC.BoundaryConditions.JetPlumeBcGroup group in m_model.BoundaryConditionRepository.BcGroupJet ?? Enumerable.Empty<BoundaryGroupBase>())
             {
                 foreach (EVRALIX.EFDC.BoundaryConditions.BcJetPlumeCell cell in group.Cells)
                 {
@@ -880,7 +880,8 @@ namespace EVRALIX.EFDC
                 {
                     FolderSettings.SetWorkingFolder(Path.GetDirectoryName(saveFileDialog1.FileName));
                     Cursor.Current = Cursors.WaitCursor;
-                    string newFileName = Path.ChangeExtension(saveFileDialog1.FileName, ".ldb");
+                    string newFileName = Path.ChangeExtension(saveFileDialog1.FileName,
+                        saveFileDialog1.FilterIndex == 1 ? ".dat" : saveFileDialog1.FilterIndex == 2 ? ".ldb" : ".p2d");
                     ExportBoundary(newFileName, saveFileDialog1.FilterIndex);
                     Cursor.Current = Cursors.Default;
                 }
@@ -945,9 +946,9 @@ namespace EVRALIX.EFDC
         /// <param name="fo">Stream writer</param>
         public void WriteBoundariesDat(StreamWriter fo, IEnumerable<EVRALIX.EFDC.BoundaryConditions.BoundaryGroupBase> boundaries, bool isName = false)
         {
-            foreach (BoundaryGroupBase boundary in boundaries)
+            foreach (BoundaryGroupBase boundary in boundaries ?? Enumerable.Empty<BoundaryGroupBase>())
             {
-                boundary.WriteBoundaries(fo, boundary.Name, true);
+                boundary.WriteBoundaries(fo, boundary.Name, isName);
             }
         }
 
@@ -958,7 +959,7 @@ namespace EVRALIX.EFDC
         /// <param name="boundaries"></param>
         public void WriteBoundariesLDB(StreamWriter fo, IEnumerable<EVRALIX.EFDC.BoundaryConditions.BoundaryGroupBase> boundaries)
         {
-            foreach (BoundaryGroupBase boundary in boundaries)
+            foreach (BoundaryGroupBase boundary in boundaries ?? Enumerable.Empty<BoundaryGroupBase>())
             {
                 boundary.WriteBoundariesLDB(fo, boundary.Name);
             }
