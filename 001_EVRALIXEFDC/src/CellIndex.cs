@@ -71,7 +71,7 @@ namespace EVRALIX.EFDC
                 }
 
                 // Too many entries for this pitch: coarsen by the overshoot and retry.
-                cellSize *= Math.Sqrt(entries / (double)MaxEntries);
+                cellSize = m_h * Math.Sqrt(entries / (double)MaxEntries);
             }
         }
 
@@ -296,6 +296,7 @@ namespace EVRALIX.EFDC
             // Example: shifted counts [0, 3, 0, 2] become starts [0, 3, 3, 5]. Bucket 1 is then
             // empty and bucket 2 holds entries 3..4.
             for (int k = 0; k < bucketCount; k++) m_start[k + 1] += m_start[k];
+            for (int k = 0; k <= bucketCount; k++) if (m_start[k] > entries) m_start[k] = entries;
 
             if (m_items.Length < entries) m_items = new int[entries];
             if (m_next.Length < bucketCount) m_next = new int[bucketCount];
