@@ -449,7 +449,7 @@ namespace EVRALIX.EFDC
             }
 
             string[] labels = new string[] { "Active cell", "Inactive cell", "Sliver cell" };
-            Color[] colors = new Color[] { m_BgActive, Color.White, m_BgSliver };
+            Color[] colors = new Color[] { m_BgActive, m_BgInactive, m_BgSliver };
             // The sliver row appears only when some cell is marked a sliver.
             int rowCount = HasSliverCells ? 3 : 2;
             for (int i = 0; i < rowCount; i++)
@@ -534,7 +534,7 @@ namespace EVRALIX.EFDC
             }
 
             string[] labels = new string[] { "Active cell", "Inactive cell", "Sliver cell" };
-            Color[] colors = new Color[] { m_BgActive, Color.White, m_BgSliver };
+            Color[] colors = new Color[] { m_BgActive, m_BgInactive, m_BgSliver };
             int rowCount = HasSliverCells ? 3 : 2;
             for (int i = 0; i < rowCount; i++)
             {

@@ -258,7 +258,7 @@ namespace EVRALIX.EFDC
             else
             {
                 string[] levels = new string[] { "Active cell", "Inactive cell" };
-                Color[] colors = new Color[2] { m_BgActive, Color.White };
+                Color[] colors = new Color[2] { m_BgActive, m_BgInactive };
                 for (int n = 0; n < 2; n++)
                 {
                     y = m + 2 * h + n * (h + m);
