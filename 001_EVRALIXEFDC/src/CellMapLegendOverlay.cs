@@ -47,9 +47,9 @@ namespace EVRALIX.EFDC
         public ITextRasterizer TextMeasurer
         {
             get => _textMeasurer;
-            // A new measurer does not clear _laidOut. EnsureLayout keeps the cached widths until
-            // the content itself changes.
-            set { if (SetField(ref _textMeasurer, value)) Invalidate(); }
+            // A new measurer clears _laidOut, so EnsureLayout measures the content again with
+            // it.
+            set { if (SetField(ref _textMeasurer, value)) { _laidOut = null; Invalidate(); } }
         }
 
         /// <summary>The legend's measured size in pixels, from its content and the <see cref="TextMeasurer"/>
