@@ -38,11 +38,11 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// primary layer.
         /// </summary>
-        public EE_Surface BaseLayer { get => m_base; set { m_base = value; _coordSys = m_base.CoordSys; } }
+        public EE_Surface BaseLayer { get => m_base; set { m_base = value; _coordSys = m_base.CoordSys; m_index = null; } }
         /// <summary>
         /// secondary layer.
         /// </summary>
-        public EE_Surface SecondaryLayer { get => m_second; set => m_second = value; }
+        public EE_Surface SecondaryLayer { get => m_second; set { m_second = value; m_index = null; } }
         /// <summary>
         /// composite way.
         /// </summary>
@@ -212,8 +212,8 @@ namespace EVRALIX.EFDC
                 return;
             }
 
-            // The map is built once and reused on later calls, so it reflects the layers present
-            // at the first build.
+            // The map is built once and reused on later calls until the base or secondary layer
+            // is replaced.
             if (m_index == null)
             {
                 BuildCellMap();
@@ -225,15 +225,14 @@ namespace EVRALIX.EFDC
             m_max = float.MinValue;
 
             int idx, n;
-            // Only the first n cells are computed. eu gets the longer length m, and entries from n
-            // to m keep the default 0; e.g. 1200 and 1000 values give n = 1000 and m = 1200.
-            n = Math.Min(primary.Data.Length, secondary.Data.Length);
-            int m = Math.Max(primary.Data.Length, secondary.Data.Length);
+            // Every base cell is computed; eu has the base data length, matching m_index.
+            n = primary.Data.Length;
+            int m = n;
 
             eu = new float[m];
 
             // Depth comes from the base model at this layer's current time and is looked up at the
-            // matched index idx.
+            // base index i.
             float[] h = m_model.Results.GetWaterDepth(Time, TimeIdx);
 
             // For these groups and parameters, cells with depth at or below m_model.HOFF count as
@@ -258,8 +257,8 @@ namespace EVRALIX.EFDC
                         // NaN marks a blank cell: unmatched (-1), outside the depth array, or dry.
                         // NaN never wins the min/max comparisons, so blank cells do not affect the
                         // color range.
-                        if (idx < 0 || idx >= h.Length ||
-                            (hasDepth && h[idx] <= m_model.HOFF))
+                        if (idx < 0 || i >= h.Length ||
+                            (hasDepth && h[i] <= m_model.HOFF))
                         {
                             eu[i] = float.NaN;
                         }
@@ -282,8 +281,8 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < n; i++)
                     {
                         idx = m_index[i];
-                        if (idx < 0 || idx >= h.Length ||
-                            (hasDepth && h[idx] <= m_model.HOFF))
+                        if (idx < 0 || i >= h.Length ||
+                            (hasDepth && h[i] <= m_model.HOFF))
                         {
                             eu[i] = float.NaN;
                         }
@@ -306,8 +305,8 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < n; i++)
                     {
                         idx = m_index[i];
-                        if (idx < 0 || idx >= h.Length ||
-                            (hasDepth && h[idx] <= m_model.HOFF))
+                        if (idx < 0 || i >= h.Length ||
+                            (hasDepth && h[i] <= m_model.HOFF))
                         {
                             eu[i] = float.NaN;
                         }
@@ -330,8 +329,8 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < n; i++)
                     {
                         idx = m_index[i];
-                        if (idx < 0 || idx >= h.Length ||
-                            (hasDepth && h[idx] <= m_model.HOFF))
+                        if (idx < 0 || i >= h.Length ||
+                            (hasDepth && h[i] <= m_model.HOFF))
                         {
                             eu[i] = float.NaN;
                         }
@@ -354,8 +353,8 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < n; i++)
                     {
                         idx = m_index[i];
-                        if (idx < 0 || idx >= h.Length ||
-                            (hasDepth && h[idx] <= m_model.HOFF))
+                        if (idx < 0 || i >= h.Length ||
+                            (hasDepth && h[i] <= m_model.HOFF))
                         {
                             eu[i] = float.NaN;
                         }
@@ -381,8 +380,8 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < n; i++)
                     {
                         idx = m_index[i];
-                        if (idx < 0 || idx >= h.Length ||
-                            (hasDepth && h[idx] <= m_model.HOFF))
+                        if (idx < 0 || i >= h.Length ||
+                            (hasDepth && h[i] <= m_model.HOFF))
                         {
                             eu[i] = float.NaN;
                         }
@@ -405,8 +404,8 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < n; i++)
                     {
                         idx = m_index[i];
-                        if (idx < 0 || idx >= h.Length ||
-                            (hasDepth && h[idx] <= m_model.HOFF))
+                        if (idx < 0 || i >= h.Length ||
+                            (hasDepth && h[i] <= m_model.HOFF))
                         {
                             eu[i] = float.NaN;
                         }
@@ -428,7 +427,7 @@ namespace EVRALIX.EFDC
             }
 
             // Corner values are computed here only when interpolation is on. Otherwise
-            // ChangePropertiesClick computes them when a contour is first created.
+            // they are computed when a contour is first created.
             if (m_interp)
                 m_values = m_model.Grid.GetCornerValues(eu, true);
 
@@ -443,7 +442,10 @@ namespace EVRALIX.EFDC
 
             if (m_showContour && m_contour == null)
             {
+                if (!m_interp)
+                    m_values = m_model.Grid.GetCornerValues(eu);
                 m_contour = NewContour();
+                m_contour.IsReverse = m_colorramp.IsReverse;
             }
         }
 

@@ -22,13 +22,13 @@ namespace EVRALIX.EFDC
             get { return m_base; }
             // Setting the base layer also adopts its coordinate system, so assigning null here
             // throws.
-            set { m_base = value; this._coordSys = m_base.CoordSys; }
+            set { m_base = value; this._coordSys = m_base.CoordSys; m_index = null; }
         }
         protected EE_Surface m_second = null;
         public EE_Surface SecondaryLayer
         {
             get { return m_second; }
-            set { m_second = value; }
+            set { m_second = value; m_index = null; }
         }
 
         public ComposeType Kind
@@ -194,12 +194,9 @@ namespace EVRALIX.EFDC
             m_min = float.MaxValue;
             m_max = float.MinValue;
             int ib;
-            int ihigher = 0;
-            // The loops run only to the shorter length, while hy is sized to the longer. Cells
-            // past the shorter length keep 0.
-            int ilow = Math.Min(primary.Data.Length, secondary.Data.Length);
-            ihigher = Math.Max(primary.Data.Length, secondary.Data.Length);
-            hy = new float[ihigher];
+            // Every base cell is computed; hy has the base data length, matching m_index.
+            int ilow = primary.Data.Length;
+            hy = new float[ilow];
             var dep = m_model.Results.GetWaterDepth(Time, TimeIdx);
             // For these groups, a cell whose water depth is at or below HOFF becomes NaN and is
             // left out of the range.
@@ -217,8 +214,8 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < ilow; i++)
                     {
                         ib = m_index[i];
-                        // Depth is indexed with the secondary index ib, not with i.
-                        if (ib < 0 || ib >= dep.Length || setzero && dep[ib] <= m_model.HOFF)
+                        // Depth is indexed with the base index i.
+                        if (ib < 0 || i >= dep.Length || setzero && dep[i] <= m_model.HOFF)
                             hy[i] = float.NaN;
                         else
                         {
@@ -235,7 +232,7 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < ilow; i++)
                     {
                         ib = m_index[i];
-                        if (ib < 0 || ib >= dep.Length || setzero && dep[ib] <= m_model.HOFF)
+                        if (ib < 0 || i >= dep.Length || setzero && dep[i] <= m_model.HOFF)
                             hy[i] = float.NaN;
                         else
                         {
@@ -253,7 +250,7 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < ilow; i++)
                     {
                         ib = m_index[i];
-                        if (ib < 0 || ib >= dep.Length || setzero && dep[ib] <= m_model.HOFF)
+                        if (ib < 0 || i >= dep.Length || setzero && dep[i] <= m_model.HOFF)
                             hy[i] = float.NaN;
                         else
                         {
@@ -269,7 +266,7 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < ilow; i++)
                     {
                         ib = m_index[i];
-                        if (ib < 0 || ib >= dep.Length || setzero && dep[ib] <= m_model.HOFF)
+                        if (ib < 0 || i >= dep.Length || setzero && dep[i] <= m_model.HOFF)
                             hy[i] = float.NaN;
                         else
                         {
@@ -287,7 +284,7 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < ilow; i++)
                     {
                         ib = m_index[i];
-                        if (ib < 0 || ib >= dep.Length || setzero && dep[ib] <= m_model.HOFF)
+                        if (ib < 0 || i >= dep.Length || setzero && dep[i] <= m_model.HOFF)
                             hy[i] = float.NaN;
                         else
                         {
@@ -305,7 +302,7 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < ilow; i++)
                     {
                         ib = m_index[i];
-                        if (ib < 0 || ib >= dep.Length || setzero && dep[ib] <= m_model.HOFF)
+                        if (ib < 0 || i >= dep.Length || setzero && dep[i] <= m_model.HOFF)
                             hy[i] = float.NaN;
                         else
                         {
@@ -322,7 +319,7 @@ namespace EVRALIX.EFDC
                     for (int i = 0; i < ilow; i++)
                     {
                         ib = m_index[i];
-                        if (ib < 0 || ib >= dep.Length || setzero && dep[ib] <= m_model.HOFF)
+                        if (ib < 0 || i >= dep.Length || setzero && dep[i] <= m_model.HOFF)
                             hy[i] = float.NaN;
                         else
                         {
@@ -349,7 +346,10 @@ namespace EVRALIX.EFDC
             // from the new hy here.
             if (m_showContour && m_contour == null)
             {
+                if (!m_interp)
+                    m_values = m_model.Grid.GetCornerValues(hy);
                 m_contour = new EE_Contour(m_model, m_colorramp, this.TimeIdx, hy, m_values, Parameter.ID);
+                m_contour.IsReverse = m_colorramp.IsReverse;
             }
         }
 
