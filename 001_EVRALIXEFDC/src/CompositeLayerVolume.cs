@@ -117,8 +117,10 @@ namespace EVRALIX.EFDC
             int i = primary.Data.Length, j, iz;
             if (m_second == null)
             {
+                m_data = new float[i][];
                 for (int ia = 0; ia < i; ia++)
                 {
+                    m_data[ia] = new float[primary.Data[ia].Length];
                     for (int k = 0; k < primary.Data[ia].Length; k++)
                     {
                         m_data[ia][k] = primary.Data[ia][k];
@@ -173,6 +175,10 @@ namespace EVRALIX.EFDC
             // cell count and the same layer count in each cell.
             int count = m_base.Data.Length;
             m_index = new int[count][];
+            if (m_second == null)
+            {
+                return true;
+            }
             if (m_second.Data == null || m_base.Data == null)
             {
                 return false;

@@ -90,8 +90,10 @@ namespace EVRALIX.EFDC
             int n = primary.Data.Length;
             if (m_second == null)
             {
+                m_data = new float[n][];
                 for (int i = 0; i < n; i++)
                 {
+                    m_data[i] = new float[primary.Data[i].Length];
                     for (int j = 0; j < primary.Data[i].Length; j++)
                     {
                         m_data[i][j] = primary.Data[i][j];
@@ -140,6 +142,7 @@ namespace EVRALIX.EFDC
         {
             int n = m_base.Data.Length;
             m_index = new int[n][];
+            if (m_second == null) return true;
             if (m_second.Data == null || m_base.Data == null) return false;
 
             bool same = true;
