@@ -222,7 +222,8 @@ namespace EVRALIX.EFDC
             (object, int, object, int, bool, int, float, (int, float, object)) stamp =
                 (g.NS, g.NS?.Count ?? 0, g.EW, g.EW?.Count ?? 0, IsLabeled,
                 StyleNS.Color.ToArgb(), StyleNS.Width,
-                (StyleEW.Color.ToArgb(), StyleEW.Width, _toViewer));
+                (StyleEW.Color.ToArgb(), StyleEW.Width,
+                (object)(_toViewer, (int)StyleNS.DashStyle, m_isBottom, m_offset)));
             if (!stamp.Equals(m_sceneStamp))
             {
                 m_sceneToView ??= new EVRALIX.Common.Mapping.ProjNetTransform2D(() => _toViewer);
@@ -896,6 +897,10 @@ namespace EVRALIX.EFDC
                         for (int s = s0; s < s1; s++)
                         {
                             Cell cell = listE[s];
+                            if (IsCellInList(cell, listFE) || IsConnected(listB[ib], cell))
+                            {
+                                continue;
+                            }
                             if (ConnOpt == 1 && mval > cell.BELV)
                             {
                                 iie = s;
@@ -1166,8 +1171,8 @@ namespace EVRALIX.EFDC
             base.ReadIniFile(fi, Section);
             // A missing IsVisibleSymb defaults to true, matching the field's initial value.
             m_ShowSymbol = fi.ReadBoolean(Section, "IsVisibleSymb", true);
-            StyleNS = fi.ReadPen(Section, "StyleNS", null);
-            StyleEW = fi.ReadPen(Section, "StyleEW", null);
+            StyleNS = fi.ReadPen(Section, "StyleNS", StyleNS);
+            StyleEW = fi.ReadPen(Section, "StyleEW", StyleEW);
         }
 
         /// <summary>The baked content's inputs and source revision, for reuse or rebake.</summary>

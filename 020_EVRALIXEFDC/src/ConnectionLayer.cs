@@ -803,6 +803,7 @@ namespace EVRALIX.EFDC
                         for (int k = index1; k < index2; k++)
                         {
                             Cell cell = listE[k];
+                            if (IsCellInList(cell, eCells) || IsConnected(listB[i], cell)) continue;
                             if (ConnOpt == 1 && min > cell.BELV) // auto shallow
                             {
                                 cIdx = k;
@@ -1062,9 +1063,9 @@ namespace EVRALIX.EFDC
         {
             base.ReadIniFile(fi, Section);
             m_ShowSymbol = fi.ReadBoolean(Section, "IsVisibleSymb", true);
-            // When a key is missing, the default passed here is null.
-            StyleNS = fi.ReadPen(Section, "StyleNS", null);
-            StyleEW = fi.ReadPen(Section, "StyleEW", null);
+            // When a key is missing, the current pen is kept.
+            StyleNS = fi.ReadPen(Section, "StyleNS", StyleNS);
+            StyleEW = fi.ReadPen(Section, "StyleEW", StyleEW);
         }
     }
 }
