@@ -184,6 +184,11 @@ namespace EVRALIX.EFDC
             fi.WriteBoolean(section, "IsReverse", contour.IsReverse);
             fi.WriteBoolean(section, "ShowLines", contour.ShowLines);
             fi.WriteBoolean(section, "LinesUseColorRamp", contour.LinesUseColorRamp);
+            fi.WriteBoolean(section, "RemoveSpikes", contour.RemoveContourSpikes);
+            fi.WriteInteger(section, "SpikeWindow", contour.SpikeWindow);
+            fi.WriteDouble(section, "SpikeRatio", contour.SpikeRatio);
+            fi.WriteDouble(section, "SpikeChordMax", contour.SpikeChordMaxPx);
+            fi.WriteDouble(section, "SpikeMinPath", contour.SpikeMinPathPx);
             fi.WriteBoolean(section, "LabelWithMajor", contour.LabelWithMajor);
             fi.WriteBoolean(section, "LabelWithMinor", contour.LabelWithMinor);
             fi.WriteDouble(section, "LabelSpacing", contour.LabelSpacing);
