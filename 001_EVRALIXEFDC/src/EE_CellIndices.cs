@@ -401,6 +401,7 @@ namespace EVRALIX.EFDC
 
         public override void ReadIniFile(IniFile fi, string section)
         {
+            base.ReadIniFile(fi, section);
             this.m_south = fi.ReadBoolean(section, "south", false);
             this.m_east = fi.ReadBoolean(section, "east", false);
 

@@ -143,6 +143,7 @@ namespace EVRALIX.EFDC
 		}
 		public override void ReadIniFile(IniFile fi, string section)
 		{
+			base.ReadIniFile(fi, section);
 			m_south=fi.ReadBoolean(section, "south", false);
 			m_east=fi.ReadBoolean(section, "east", false);
 			m_skip_i=fi.ReadInteger(section, "skip_i", 0);
