@@ -214,7 +214,7 @@ namespace EVRALIX.EFDC
         {
             BGColor = fi.ReadColor(Section, "BGColor", "ffffe0");
             this.showDomain_outline = fi.ReadBoolean(Section, "showDomain_outline", true);
-            this.DomainOutLine = fi.ReadPen(Section, "DomainOutLine", null);
+            this.DomainOutLine = fi.ReadPen(Section, "DomainOutLine", null) ?? new Pen(Color.Gray);
             this.ToleraceWid = (float)fi.ReadDouble(Section, "ToleraceWid", 0);
             this.UseTolerance = fi.ReadBoolean(Section, "UseTolerance", true);
             base.ReadIniFile(fi, Section);

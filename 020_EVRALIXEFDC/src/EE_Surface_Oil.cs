@@ -173,9 +173,9 @@ namespace EVRALIX.EFDC
             // value.
             this.BGColor = fi.ReadColor(Section, "BGColor", "ffffe0");
             this.showDomain_outline = fi.ReadBoolean(Section, "showDomain_outline", true);
-            // If no pen is stored, DomainOutLine is set to null, not to the gray pen given in the
-            // field initializer.
-            this.DomainOutLine = fi.ReadPen(Section, "DomainOutLine", null);
+            // If no pen is stored, DomainOutLine falls back to the gray pen of the field
+            // initializer.
+            this.DomainOutLine = fi.ReadPen(Section, "DomainOutLine", null) ?? new Pen(Color.Gray, 1);
             this.ToleraceWid = (float)fi.ReadDouble(Section, "ToleraceWid", 0);
             this.UseTolerance = fi.ReadBoolean(Section, "UseTolerance", true);
 
