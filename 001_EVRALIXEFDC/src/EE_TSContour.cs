@@ -218,15 +218,15 @@ namespace EVRALIX.EFDC
                 {
                 for (int i = this.m_cell.KL - 1; i < this.m_cell.Grid.KC; i++)
                 {
-                    // The bottom quad starts at 0 and reads layer i + 1, so it relies on at least
-                    // one layer above the bottom one.
+                    // The bottom quad starts at 0 and reads layer i + 1 when there is a layer above
+                    // the bottom one.
                     if (i == this.m_cell.KL - 1)
                     {
-                        val = Interpolate(this.m_data[j].Values[i], this.m_data[j].Values[i + 1], this.m_data[j].Elevation[i], this.m_data[j].Elevation[i + 1], 0.0);
-                        pts[0] = new DataPoint(this.m_data[j].Time, 0.0f, this.m_data[j].Values[i]);
+                        val = i + 1 < this.m_cell.Grid.KC ? Interpolate(this.m_data[j].Values[i], this.m_data[j].Values[i + 1], this.m_data[j].Elevation[i], this.m_data[j].Elevation[i + 1], 0.0) : this.m_data[j].Values[i];
+                        pts[0] = new DataPoint(this.m_data[j].Time, 0.0f, val);
                         pts[1] = new DataPoint(this.m_data[j].Time, this.m_data[j].Elevation[i], (double)this.m_data[j].Values[i]);
                         pts[2] = new DataPoint(this.m_data[j + 1].Time, this.m_data[j + 1].Elevation[i], (double)this.m_data[j + 1].Values[i]);
-                        val = Interpolate(this.m_data[j + 1].Values[i], this.m_data[j + 1].Values[i + 1], this.m_data[j + 1].Elevation[i], this.m_data[j + 1].Elevation[i + 1], 0.0);
+                        val = i + 1 < this.m_cell.Grid.KC ? Interpolate(this.m_data[j + 1].Values[i], this.m_data[j + 1].Values[i + 1], this.m_data[j + 1].Elevation[i], this.m_data[j + 1].Elevation[i + 1], 0.0) : this.m_data[j + 1].Values[i];
                         pts[3] = new DataPoint(this.m_data[j + 1].Time, 0.0d, val);
 
                     }

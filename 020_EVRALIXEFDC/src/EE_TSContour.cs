@@ -265,17 +265,16 @@ namespace EVRALIX.EFDC
                 else
                     for (int k = m_cell.KL - 1; k < m_cell.Grid.KC; k++)
                     {
-                        // The lowest layer's band starts at zero elevation. z from the first
-                        // Interpolate is overwritten, and only the t+1 value at zero is used for
-                        // corner 3.
+                        // The lowest layer's band starts at zero elevation. Both corners at zero
+                        // take the value interpolated to zero, or the layer value when no layer
+                        // lies above.
                         if (k == m_cell.KL - 1)
                         {
-                            // k+1 must exist here, so this branch assumes KL-1 is below KC-1.
-                            double z = Interpolate(m_data[t].Values[k], m_data[t].Values[k + 1], m_data[t].Elevation[k], m_data[t].Elevation[k + 1], 0);
-                            pts[0] = new DataPoint(m_data[t].Time, 0, m_data[t].Values[k]);
+                            double z = k + 1 < m_cell.Grid.KC ? Interpolate(m_data[t].Values[k], m_data[t].Values[k + 1], m_data[t].Elevation[k], m_data[t].Elevation[k + 1], 0) : m_data[t].Values[k];
+                            pts[0] = new DataPoint(m_data[t].Time, 0, z);
                             pts[1] = new DataPoint(m_data[t].Time, m_data[t].Elevation[k], m_data[t].Values[k]);
                             pts[2] = new DataPoint(m_data[t + 1].Time, m_data[t + 1].Elevation[k], m_data[t + 1].Values[k]);
-                            z = Interpolate(m_data[t + 1].Values[k], m_data[t + 1].Values[k + 1], m_data[t + 1].Elevation[k], m_data[t + 1].Elevation[k + 1], 0);
+                            z = k + 1 < m_cell.Grid.KC ? Interpolate(m_data[t + 1].Values[k], m_data[t + 1].Values[k + 1], m_data[t + 1].Elevation[k], m_data[t + 1].Elevation[k + 1], 0) : m_data[t + 1].Values[k];
                             pts[3] = new DataPoint(m_data[t + 1].Time, 0, z);
                         }
                         else
