@@ -368,6 +368,11 @@ namespace EVRALIX.EFDC
                         {
                             // Location labels rely on ft being aligned slot for slot with the
                             // points of m_loc.
+                            if (ft[i] == null)
+                            {
+                                i++;
+                                continue;
+                            }
                             float vx = ft[i][0];
                             float vy = ft[i][1];
                             float vz = ft[i][2];
@@ -676,6 +681,8 @@ namespace EVRALIX.EFDC
                 {
                     for (int i = 0; i < ft.Length; i++)
                     {
+                        if (ft[i] == null)
+                            continue;
                         for (int j = 0; j < 3; j++)
                         {
                             // The conversion happens in place, so ft keeps the same array
@@ -1313,7 +1320,7 @@ namespace EVRALIX.EFDC
                 return $"Fixed Length {Units.AsPrefix()}";
             }
             else
-                return (Parameter.DisplayValue(width / m_scale)).ToString(Format) + " " + Units.Abbr;
+                return (width / m_scale).ToString(Format) + " " + Units.Abbr;
         }
 
         public override void ChangePropertiesClick(object sender, EventArgs e)
@@ -1445,6 +1452,11 @@ namespace EVRALIX.EFDC
                         {
                             // Buffer slots 1 and 2 are the horizontal components, and slot 3 is
                             // the third component.
+                            if (ft[i] == null)
+                            {
+                                i++;
+                                continue;
+                            }
                             val_x = ft[i][0];
                             val_y = ft[i][1];
                             val_z = ft[i][2];
@@ -1560,6 +1572,11 @@ namespace EVRALIX.EFDC
 
                         foreach (Point3D pt in (o as Polyline3D).Points)
                         {
+                            if (ft[k] == null)
+                            {
+                                k++;
+                                continue;
+                            }
                             valx = ft[k][0];
                             valy = ft[k][1];
                             valz = ft[k][2];
@@ -2129,16 +2146,16 @@ namespace EVRALIX.EFDC
             {
                 BuildVelMap(m_loc_file);
             }
-            if (m_loc_map == 1)
+            if (m_loc_map == 1 && m_loc_deltaX > 0 && m_loc_deltaY > 0)
             {
                 //The map option is on, so re-build the map layer from the stored spacing.
                 BuildVelMap(m_loc_deltaX, m_loc_deltaY);
             }
 
-            // Labels are generated from the buffer as it was before Update2DH(null) rebuilds it
-            // against the restored map.
-            GenerateLables();
+            // Labels are generated after Update2DH(null) rebuilds the buffer against the
+            // restored map.
             Update2DH(null);
+            GenerateLables();
             ReDraw();
         }
         #endregion

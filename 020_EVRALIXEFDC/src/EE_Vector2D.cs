@@ -184,6 +184,7 @@ namespace EVRALIX.EFDC
 					{
 						foreach(Point3D pt in (ob as Polyline3D).Points)
 						{
+							if(hz[i] == null) { i++; continue; }
 							float vx = hz[i][0], vy = hz[i][1], vz = hz[i][2];
 
 							if(vx > 0)
@@ -467,6 +468,7 @@ namespace EVRALIX.EFDC
 				{
 					for(int i = 0; i < hz.Length; i++)
 					{
+						if(hz[i] == null) continue;
 						for(int j = 0; j < 3; j++)
 						{
 							hz[i][j] = (float)(m_par.DisplayValue(hz[i][j]));
@@ -830,7 +832,7 @@ namespace EVRALIX.EFDC
 			}
 			else
 			{
-				return ((double)(this.Parameter.DisplayValue(width/m_scale))).ToString(m_label_format) + " " + Units.Abbr;
+				return ((double)(width/m_scale)).ToString(m_label_format) + " " + Units.Abbr;
 			}
 		}
 
@@ -957,6 +959,7 @@ namespace EVRALIX.EFDC
 					{
 						foreach(Point3D pt in (ob as Polyline3D).Points)
 						{
+							if(hz[i] == null) { i++; continue; }
 							mag = hz[i][0];
 							vx = hz[i][1];
 							vy = hz[i][2];
@@ -1064,6 +1067,7 @@ namespace EVRALIX.EFDC
 					{
 						foreach(Point3D pt in (ob as Polyline3D).Points)
 						{
+							if(hz[j] == null) { j++; continue; }
 							mag = hz[j][0];
 							vx = hz[j][1];
 							vy = hz[j][2];
@@ -1223,12 +1227,12 @@ namespace EVRALIX.EFDC
 
 			if(File.Exists(m_loc_file))
 			{ BuildVelMap(m_loc_file); }
-			if(m_loc_map == 1)
+			if(m_loc_map == 1 && m_loc_deltaX > 0 && m_loc_deltaY > 0)
 			{ BuildVelMap(m_loc_deltaX, m_loc_deltaY); }
-			GenerateLables();
 
-			//rebuild data
+			//rebuild data, then the labels from it
 			Update2DH(null);
+			GenerateLables();
 
 			//push out update
 			ReDraw();
