@@ -221,7 +221,7 @@ namespace EVRALIX.EFDC
 				
 				        if (cell != null)
 				        {
-                            UpdateCell(viewer, grid, cell, cell.ID - 1, i, j, ref arrowOrigin, ref arrowVector, ref arrowMag);
+                            UpdateCell(viewer, grid, cell, cell.ID - 1, i - 1, j - 1, ref arrowOrigin, ref arrowVector, ref arrowMag);
 				        }
 			        }
 		        }
@@ -664,7 +664,7 @@ namespace EVRALIX.EFDC
                     Vector3d head = ProjectRaw(origin - m_position * dir);
                     Vector3d tail = ProjectRaw(origin + (1f - m_position) * dir);
                     Color color = useRamp
-                        ? m_colorramp.Interpolate(m_arrowMag[vi], false)
+                        ? m_colorramp.Interpolate(m_par == null ? m_arrowMag[vi] : m_par.DisplayValue(m_arrowMag[vi]), false)
                         : m_colorramp.SingleColor;
 
                     AppendArrow(head, tail, lineR * depthScale, minR * depthScale,

@@ -275,7 +275,7 @@ namespace EVRALIX.EFDC
                     for (int i = m_skipI + 1; i <= m_model.Grid.IC; i += m_skipI + 1)
                     {
                         Cell c = m_model.Grid.Cell(i, j);
-                        if (c != null) UpdateCell(viewer, grid, c, c.ID - 1, i, j, ref vertices, ref colors); //done
+                        if (c != null) UpdateCell(viewer, grid, c, c.ID - 1, i - 1, j - 1, ref vertices, ref colors); //done
                     }
                 }
             }
@@ -375,7 +375,7 @@ namespace EVRALIX.EFDC
                             
                             if (colors != null)
                             {
-                                color = m_colorramp.Interpolate(val3, false);
+                                color = m_colorramp.Interpolate(m_par == null ? val3 : (float)m_par.DisplayValue(val3), false);
                                 colors.Add(Layer.Color2Vector4(color));
                             }
                         }
@@ -482,7 +482,7 @@ namespace EVRALIX.EFDC
                                 if (viewer != null) vertices.Add(m_viewer.Forward(v4, _toViewer, 0));
                                 if (colors != null)
                                 {
-                                    color = m_colorramp.Interpolate(val3, false);
+                                    color = m_colorramp.Interpolate(m_par == null ? val3 : (float)m_par.DisplayValue(val3), false);
                                     colors.Add(Layer.Color2Vector4(color));
                                 }
                             }
