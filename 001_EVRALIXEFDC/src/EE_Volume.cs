@@ -127,6 +127,7 @@ namespace EVRALIX.EFDC
 			m_depth = depth;
 			m_bottom = bottom;
 			m_model = model;
+			m_grid = model.Grid;
 			m_par = par;
 			m_group = par.Group;
 			m_interp = interp;
@@ -259,6 +260,12 @@ namespace EVRALIX.EFDC
 			// replace only the values.
 			if (!m_hasFirstValues)
 				LayOutFirstValues(volumeProduct.Time.Time, volumeProduct.Values, volumeProduct.Depth, volumeProduct.Bottom, cells);
+			else if (m_par != null && m_par.UnitSystem != UnitSystem.NONE)
+			{
+				foreach (float[] row in volumeProduct.Values)
+					for (int k = 0; row != null && k < row.Length; k++)
+						row[k] = m_par.DisplayValue(row[k]);
+			}
 
 			m_data = volumeProduct.Values;
 			SetAutoColorRange(cells);
@@ -1580,7 +1587,7 @@ namespace EVRALIX.EFDC
 				{
 					for (int i = 0; i < m_model.Grid.LC; i++)
 					{
-						for (int j = 0; j < m_model.Grid.KC; j++)
+						for (int j = 0; j < m_model.KB; j++)
 						{
 							m_data[i][j] = m_par.DisplayValue(m_data[i][j]);
 						}
