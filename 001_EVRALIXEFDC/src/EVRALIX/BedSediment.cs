@@ -32,12 +32,14 @@ namespace EVRALIX
             var bedCore = LayerSettingsEditor.Current.EditBedCore(core, parent);
             if (bedCore != null)
             {
-                var count = layer.Objects.Count;
-                // Always rewrites the last label in the layer rather than one looked up by ID.
-                // CreateBedCore depends on this, because it appends the new core's label just
-                // before calling here.
-                layer.Labels[count - 1].Text = bedCore.ToString();
-                layer.Labels[count - 1].Position = new Point3D(core.X, core.Y, core.Z);
+                // Rewrites the label that carries the edited core's ID. CreateBedCore appends the
+                // new core's label just before calling here.
+                var label = layer.Labels.FirstOrDefault(item => item.ID == core.ID);
+                if (label != null)
+                {
+                    label.Text = bedCore.ToString();
+                    label.Position = new Point3D(core.X, core.Y, core.Z);
+                }
                 layer.ReDraw();
                 return true;
             }
@@ -55,22 +57,23 @@ namespace EVRALIX
         {
             if (core == null) return;
 
-            // Counted before the Add, so it equals the object count afterwards and serves as both
-            // the new core ID and the label ID.
+            // Counted before the Add, so it equals the object count afterwards. The next free ID
+            // serves as both the new core ID and the label ID.
             var count = layer.Objects.Count + 1;
+            var id = NextBedCoreId(layer);
             var newCore = new BedCore(0);
             newCore.CloneBedCore(core);
             // The suffix is added only when the name doesn't already end in "Copy". Copying "Core
             // A - Copy" keeps that name rather than stacking suffixes.
             newCore.Name = core.Name + (core.Name.EndsWith("Copy") ? "" : " - Copy");
-            newCore.ID = count;
+            newCore.ID = id;
             newCore.X = pt.X;
             newCore.Y = pt.Y;
             layer.Objects.Add(newCore);
-            var textLabel = new TextLabel(newCore.ToString(), newCore.X, newCore.Y, newCore.Z, count, 0);
+            var textLabel = new TextLabel(newCore.ToString(), newCore.X, newCore.Y, newCore.Z, id, 0);
             // Copies label styling from the last existing label, so the layer must already hold at
-            // least one label. Example: with 3 cores, count is 4, the copy gets ID 4 and takes its
-            // style from Labels[2].
+            // least one label. Example: with 3 cores, count is 4 and the copy takes its style from
+            // Labels[2].
             textLabel.UpdateProperties(layer.Labels[count - 2], true);
 
             layer.Labels.Add(textLabel);
@@ -104,13 +107,13 @@ namespace EVRALIX
         /// <param name="level">The level of the terrain in which the core will be placed.</param>
         public static void CreateBedCore(Form Parent, EE_BedCoreViewLayer layer, Point3D pt, float level = 0f)
         {
-            int count = layer.Objects.Count + 1;
+            int count = NextBedCoreId(layer);
             var core = new BedCore(count);
             core.X = pt.X;
             core.Y = pt.Y;
             core.Z = level;
             // The core and its label are added before the edit dialog opens, because EditBedCore
-            // writes into the last label. If the edit is cancelled, both are removed again.
+            // writes into the label with the core's ID. If the edit is cancelled, both are removed again.
             layer.Objects.Add(core);
 
             var textLabel = new TextLabel(core.ToString(), core.X, core.Y, core.Z, count, 0);
@@ -139,6 +142,14 @@ namespace EVRALIX
             if (lbl != null)
                 layer.Labels.Remove(lbl);
             layer.ReDraw();
+        }
+
+        /// <summary>
+        /// Gets the next free bed core ID in the layer.
+        /// </summary>
+        private static int NextBedCoreId(EE_BedCoreViewLayer layer)
+        {
+            return layer.Objects.OfType<BedCore>().Select(c => c.ID).DefaultIfEmpty(0).Max() + 1;
         }
         #endregion Editing
 

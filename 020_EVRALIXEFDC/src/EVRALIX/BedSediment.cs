@@ -28,11 +28,13 @@ namespace EVRALIX
       Utilities.SetControlCenter(parent, dlg);
       if (dlg.ShowDialog(parent) == DialogResult.OK)
       {
-        // Updates the last label rather than searching by ID, so it is correct only for a core
-        // that was just appended, as CreateBedCore does.
-        int n = ((List<Object>)((Layer)layer).Objects).Count;
-        ((Layer)layer).Labels[n - 1].Text = dlg.Core.ToString();
-        ((Layer)layer).Labels[n - 1].Position = new Point3D(core.X, core.Y, core.Z);
+        // Updates the label that carries the edited core's ID.
+        var label = ((Layer)layer).Labels.FirstOrDefault(item => item.ID == core.ID);
+        if (label != null)
+        {
+          label.Text = dlg.Core.ToString();
+          label.Position = new Point3D(core.X, core.Y, core.Z);
+        }
         ((Layer)layer).ReDraw();
         return true;
       }
@@ -49,9 +51,10 @@ namespace EVRALIX
         return;
       }
 
-      // The new ID is the count plus one, e.g. 4 cores give ID 5; after a delete this can repeat
-      // an existing ID, and label lookups by ID then find the first match.
+      // n is the count plus one; the new ID is the next free one, so it never repeats an
+      // existing ID after a delete.
       int n = ((List<Object>)((Layer)layer).Objects).Count + 1;
+      int id = NextBedCoreId(layer);
       BedCore core1 = new BedCore(0);
       core1.CloneBedCore(core);
       // A name that already ends in "Copy" is kept as is, so copying a copy does not stack " -
@@ -65,11 +68,11 @@ namespace EVRALIX
         core1.Name = core.Name;
       }
       // The position comes from the picked point while Z stays the cloned value.
-      core1.ID = n;
+      core1.ID = id;
       core1.X = pt.X;
       core1.Y = pt.Y;
       ((List<Object>)((Layer)layer).Objects).Add(core1);
-      TextLabel label = new TextLabel(core1.ToString(), core1.X, core1.Y, core1.Z, n, 0.0F);
+      TextLabel label = new TextLabel(core1.ToString(), core1.X, core1.Y, core1.Z, id, 0.0F);
       // Copies display settings from the label at index n-2, the last existing one, so this needs
       // at least one label already in the layer.
       label.UpdateProperties(((Layer)layer).Labels[n - 2]);
@@ -93,12 +96,20 @@ namespace EVRALIX
       ((Layer)layer).ReDraw();
     }
 
+    /// <summary>
+    /// The next free bed core ID in the layer.
+    /// </summary>
+    private static int NextBedCoreId(EE_BedCoreViewLayer layer)
+    {
+      return ((List<Object>)((Layer)layer).Objects).OfType<BedCore>().Select(c => c.ID).DefaultIfEmpty(0).Max() + 1;
+    }
+
     public static void CreateBedCore(System.Windows.Forms.Form Parent, EE_BedCoreViewLayer layer, Point3D pt, float level = 0.0f)
     {
 
       // The core and its label are added before the dialog opens because EditBedCore writes to the
-      // last label; on cancel both are taken out again.
-      int n = ((System.Collections.Generic.List<object>)((EVRALIX.Common.ViewLayers.Layer)layer).Objects).Count + 1;
+      // label with the core's ID; on cancel both are taken out again.
+      int n = NextBedCoreId(layer);
       BedCore core1 = new BedCore(n);
       core1.X = pt.X;
       core1.Y = pt.Y;
