@@ -500,7 +500,12 @@ namespace EVRALIX
                     m_model.Grid.ConvertToCoordSys(trans);
                     m_model.LPTModule?.ConvertToCoordSys(trans);
                 }
-                catch (Exception ) { }
+                catch (Exception ex)
+                {
+                    EVRALIX.Common.SystemHelpers.DialogService.Show(
+                        "Unable to convert the grid to the new coordinate system: " + ex.Message);
+                    return;
+                }
             }
             base.SetCoordSys(coordSys, updateBounds);
         }
@@ -804,6 +809,7 @@ namespace EVRALIX
         public override void WriteIniFile(EVRALIX.Common.SystemHelpers.IniFile fi, string Section)
         {
             base.WriteIniFile(fi, Section);
+            if (m_par != null) fi.WriteInteger(Section, "ParameterID", (int)m_par.ID);
             fi.WriteBoolean(Section, "FixedTime", FixedTime);
             fi.WriteDouble(Section, "Time", Time);
             fi.WriteInteger(Section, "TimeId", TimeIdx);
@@ -996,7 +1002,8 @@ namespace EVRALIX
             // or removing items in the same collection still triggers a rebuild.
             var state = new ObjectState(
                 viewer, m_objects, m_objects?.Count ?? 0, m_nativeRevision,
-                m_line.Color.ToArgb(), m_line.Width, (int)m_line.DashStyle,
+                m_line != null ? m_line.Color.ToArgb() : 0, m_line != null ? m_line.Width : 0f,
+                m_line != null ? (int)m_line.DashStyle : 0,
                 _toViewer);
             // m_objectStamped makes the first sync always build, even if the state happens to
             // equal the default struct.
@@ -1390,11 +1397,12 @@ namespace EVRALIX
      bool showcontour = false, ContourStyle contourStyle = null)
         {
             //get utm zone
-            if (m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone < -60 ||
-                m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone > 60)
+            if (m_model.JsonInputData.CoordinateSystems.Horizontal.Option != CoordSysOpt.StateplaneFIPS &&
+                (m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone < -60 ||
+                m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone > 60))
             {
-                // The zone from the input data must be within ±60, even though the transform below
-                // uses the layer's current coordinate system.
+                // Outside StatePlane, the zone from the input data must be within ±60, even though
+                // the transform below uses the layer's current coordinate system.
                 EVRALIX.Common.SystemHelpers.DialogService.Show("Invalid UTM Zone setting!");
                 return false;
             }

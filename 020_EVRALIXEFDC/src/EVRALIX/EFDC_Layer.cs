@@ -153,14 +153,17 @@ namespace EVRALIX
 
             if (_coordSys != null)
             {
-                // If the transform cannot be built or applied, the grid keeps its coordinates, but
-                // the base call still records the new coordinate system.
+                // If the transform cannot be built or applied, the user is told and the layer keeps
+                // its coordinate system, matching the grid's coordinates.
                 try
                 {
                     ICoordinateTransformation Trans = Cartography.GetCoordTrans(_coordSys, coordSys);
                     m_model.Grid.ConvertToCoordSys(Trans);
-                } catch (Exception)
-                { }
+                } catch (Exception ex)
+                {
+                    DialogService.Show("Unable to convert the grid to the new coordinate system: " + ex.Message);
+                    return;
+                }
             }
 
             base.SetCoordSys(coordSys, updateBounds);
@@ -419,6 +422,7 @@ namespace EVRALIX
         public override void WriteIniFile(IniFile fi, string Section)
         {
             base.WriteIniFile(fi, Section);
+            if (m_par != null) fi.WriteInteger(Section, "ParameterID", (int)m_par.ID);
             fi.WriteBoolean(Section, "FixedTime", FixedTime);
             fi.WriteDouble(Section, "Time", Time);
             fi.WriteInteger(Section, "TimeId", TimeIdx);
