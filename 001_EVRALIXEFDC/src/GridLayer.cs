@@ -2291,10 +2291,14 @@ namespace EVRALIX.EFDC
         }
         public override void WriteIniFile(IniFile fi, string Section)
         {
+            fi.WriteBoolean(Section, "ShowGrid", ShowGrid);
+            fi.WriteBoolean(Section, "ShowOutline", ShowOutline);
             fi.WriteBoolean(Section, "ShowEast", ShowEast);
             fi.WriteBoolean(Section, "ShowSouth", ShowSouth);
+            fi.WriteBoolean(Section, "UseCorners", UseCorners);
             fi.WritePen(Section, "GridLine", GridLine);
             fi.WritePen(Section, "GridOutline", GridOutline);
+            fi.WritePen(Section, "EastLine", EastLine);
             fi.WritePen(Section, "SouthLine", SouthLine);
             for (var i = 0; i < Lables.Count; i++)
                 fi.WriteFont(Section, string.Format("Lable_{0}", i + 1), Lables[i].Font);
@@ -2308,6 +2312,7 @@ namespace EVRALIX.EFDC
             fi.WriteInteger(Section, "LabelSkipI", LabelSkipI);
             fi.WriteInteger(Section, "LabelSkipJ", LabelSkipJ);
             fi.WriteBoolean(Section, "IsView3D", m_isView3D);
+            fi.WriteInteger(Section, "ViewType", (int)ViewType);
             base.WriteIniFile(fi, Section);
         }
         public override void ReadIniFile(IniFile fi, string Section)
