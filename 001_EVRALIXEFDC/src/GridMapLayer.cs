@@ -130,8 +130,8 @@ namespace EVRALIX.EFDC
             int outer    = alongRows ? grid.JC : grid.IC;   // the rows / columns being walked
             int inner    = alongRows ? grid.IC : grid.JC;
 
-            // Indices are 1-based. l stops one short of outer, and m runs up to inner inclusive.
-            for (int l = 1; l < outer; l++)
+            // Indices are 1-based. l runs up to outer inclusive, and m runs up to inner inclusive.
+            for (int l = 1; l <= outer; l++)
             {
                 run.Clear();
                 for (int m = 1; m <= inner; m++)

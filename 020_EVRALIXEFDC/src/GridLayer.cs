@@ -161,12 +161,12 @@ namespace EVRALIX.EFDC
 				// East lines join the centres of consecutive cells along each row j. A strip
 				// starts at a cell that has an East neighbour and ends at the first cell without
 				// one, or at a gap in the map. A strip still open at the end of the row is closed
-				// by the gap check on the next row or never; rows stop at JC-1.
+				// by the gap check on the next row or never; rows run up to JC inclusive.
 				if (ShowEast) {
 					GL.Color3(EastLine.Color);
 					GL.LineWidth(EastLine.Width);
 					// Rows start at 1 because Grid.Cell takes one-based (i, j).
-					for (int j = 1; j < m_model.Grid.JC; j++) {
+					for (int j = 1; j <= m_model.Grid.JC; j++) {
 						bool doDraw = false;
 						for (int i = 1; i <= m_model.Grid.IC; i++) {
 							Cell cell = m_model.Grid.Cell(i, j);
@@ -196,7 +196,7 @@ namespace EVRALIX.EFDC
 				if (ShowSouth) {
 					GL.Color3(SouthLine.Color);
 					GL.LineWidth(SouthLine.Width);
-					for (int i = 1; i < m_model.Grid.IC; i++) {
+					for (int i = 1; i <= m_model.Grid.IC; i++) {
 						bool doDraw = false;
 						for (int j = 1; j <= m_model.Grid.JC; j++) {
 							Cell cell = m_model.Grid.Cell(i, j);
