@@ -628,7 +628,7 @@ namespace EVRALIX.EFDC
                     // Initial (seed) particle at track slot 0.
                     if (dgroup.SymbolIC.Size > 0 && ShowIP) AddParticle(drf, 0, dgroup.SymbolIC, particlePts, particleColors);
 
-                    if (Times != null && TimeIdx < Times.Length && Times[TimeIdx] > drf.DayStart)
+                    if (ShowExit && Times != null && TimeIdx < Times.Length && Times[TimeIdx] > drf.DayStart)
                     {
                         int j = GetDrifterSnapshots(drf);
                         if (drf.isExitPos && drf.X[j] != 0 && drf.Y[j] != 0)

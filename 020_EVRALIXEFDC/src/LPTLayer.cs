@@ -2256,7 +2256,7 @@ namespace EVRALIX.EFDC
 
                         // An exit symbol is considered only once the current time has passed the
                         // particle's release time.
-                        b = Times != null && TimeIdx < Times.Length && Times[TimeIdx] > drf.DayStart;
+                        b = ShowExit && Times != null && TimeIdx < Times.Length && Times[TimeIdx] > drf.DayStart;
                         if (b)
                         {
                             timestep = GetDrifterSnapshots(drf);
