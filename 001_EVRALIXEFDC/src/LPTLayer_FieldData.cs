@@ -445,7 +445,7 @@ namespace EVRALIX.EFDC
                     {
                         if (TimeIdx == 0)
                         {
-                            value = c.BELV;
+                            value = (float)drf.Z[0];
                         }
                         else if (t < BotElv.Length && BotElv[t] != null)
                         {
@@ -460,6 +460,7 @@ namespace EVRALIX.EFDC
                     Cell c = m_model.Grid.Cell(drf.L[0]);
                     if (c != null)
                     {
+                        if (li < 0) li = c.ID - 1;
                         if (t == 0)
                         {
                             value = c.BELV + c.Depth - (float)drf.Z[0];
@@ -474,12 +475,12 @@ namespace EVRALIX.EFDC
                 }
                 else if (LayerOption == Convert.ToInt32(LPTColorBy.byGrp))
                 {
-                    // Group numbers are 1-based. idx is the zero-based list index, and that index
-                    // is what is tested against the ramp.
+                    // Group numbers are 1-based. idx is the zero-based list index used for the
+                    // lookup, and the 1-based group number is tested against the ramp.
                     int idx = drf.Group - 1;
                     if (MathHelpers.IsBetween(idx, 0, m_model.LPTModule.DrifterGroup.Count) && m_model.LPTModule.DrifterGroup[idx] != null)
                     {
-                        valid = MathHelpers.IsBetween(idx, ColorRamp.MinValue, ColorRamp.MaxValue);
+                        valid = MathHelpers.IsBetween(drf.Group, ColorRamp.MinValue, ColorRamp.MaxValue);
                     }
                 }
                 else if (LayerOption == Convert.ToInt32(LPTColorBy.byTime))
@@ -548,6 +549,7 @@ namespace EVRALIX.EFDC
             else if (LayerOption == Convert.ToInt32(LPTColorBy.byDepth))
             {
                 Cell c = m_model.Grid.Cell(drf.L[i + 1]);
+                if (c == null) return;
                 if (li == -1) li = c.ID - 1;
                 if (li > BotElv[i].Length) return;
                 if (c != null && BotElv[i] != null && Depth[i] != null)

@@ -1243,7 +1243,7 @@ namespace EVRALIX.EFDC
                     {
                         if (TimeIdx == 0)
                         {
-                            z = cell.BELV;
+                            z = (float)drf.Z[0];
                         }
                         else if (t < BotElv.Length && BotElv[t] != null)
                         {
@@ -1258,6 +1258,8 @@ namespace EVRALIX.EFDC
 
                     if (cell != null)
                     {
+                        if (li < 0)
+                            li = cell.ID - 1;
                         if (t == 0)
                         {
                             // Depth below the surface is bottom elevation plus water depth minus
@@ -1279,7 +1281,7 @@ namespace EVRALIX.EFDC
                     var groupIdx = (int)drf.Group - 1;
                     if (Utilities.IsBetween(groupIdx, 0, m_model.LPTModule.DrifterGroup.Count) && m_model.LPTModule.DrifterGroup[groupIdx] != null)
                     {
-                        isIn = Utilities.IsBetween(groupIdx, ColorRamp.MinValue, ColorRamp.MaxValue);
+                        isIn = Utilities.IsBetween(drf.Group, ColorRamp.MinValue, ColorRamp.MaxValue);
                     }
                 }
                 else if (LayerOption == 4)
@@ -1348,6 +1350,7 @@ namespace EVRALIX.EFDC
             else if (LayerOption == 2)
             {
                 Cell cell = m_model.Grid.Cell(drf.L[i + 1]);
+                if (cell == null) return;
                 if (li == -1) li = cell.ID - 1;
                 if (li > BotElv[i].Length) { return; }
 
