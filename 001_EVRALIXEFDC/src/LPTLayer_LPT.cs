@@ -923,6 +923,7 @@ namespace EVRALIX.EFDC
                                         if (!(obj is DrifterPosition)) continue;
                                         {
                                             DrifterPosition d = obj as DrifterPosition;
+                                            bool found = false;
                                             for (int j = 0; j < results[0].Count; j++)
                                             {
                                                 if (results[0][j].ID == d.ID)
@@ -932,13 +933,15 @@ namespace EVRALIX.EFDC
                                                     double zp = results[0][j].Z[0];
                                                     line = line + string.Format(" {0,15:F6} {1,15:F6} {2,15:F3}", xp, yp, results[0][j].Z[0]);
                                                     valid2 = true;
+                                                    found = true;
                                                 }
                                             }
+                                            if (!found) line = line + string.Format(" {0,15:F6} {1,15:F6} {2,15:F3}", double.NaN, double.NaN, double.NaN);
                                         }
                                     }
                                     // A row is written only when at least one selected drifter has
-                                    // a position at that step. Drifters without one add no columns
-                                    // to that row.
+                                    // a position at that step. Drifters without one get NaN columns
+                                    // in that row.
                                     if (valid2) input.WriteLine(line);
                                     IODiagnostic.Instance.UpdateProgress(iCnt, i, -1d, -1d, true);
                                 }

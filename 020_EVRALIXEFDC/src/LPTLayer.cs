@@ -932,6 +932,7 @@ namespace EVRALIX.EFDC
                                         if (obj is EVRALIX.EFDC.DrifterPosition)
                                         {
                                             DrifterPosition drf = obj as EVRALIX.EFDC.DrifterPosition;
+                                            bool found = false;
                                             for (int j = 0; j < allItems[0].Count; j++)
                                             {
                                                 if (allItems[0][j].ID == drf.ID)
@@ -943,8 +944,10 @@ namespace EVRALIX.EFDC
                                                     // while the full export uses three.
                                                     output += string.Format(" {0,15:F6} {1,15:F6} {2,15:F3}", x, y, allItems[0][j].Z[0]);
                                                     isFoundAt = true;
+                                                    found = true;
                                                 }
                                             }
+                                            if (!found) output += string.Format(" {0,15:F6} {1,15:F6} {2,15:F3}", double.NaN, double.NaN, double.NaN);
                                         }
                                     }
                                     if (isFoundAt)
