@@ -113,8 +113,8 @@ namespace EVRALIX.EFDC
             // dBase field names are limited to 10 characters. A longer name switches to the
             // abbreviation when one exists, and the result is still truncated. For example,
             // "Temperature" with no abbreviation becomes "Temperatur".
-            string field = (name!.Length > 10 && !string.IsNullOrEmpty(abbr))
-                         ? abbr! : name;
+            string field = ((name == null || name.Length > 10) && !string.IsNullOrEmpty(abbr))
+                         ? abbr! : (name ?? "Value");
             return field.Length <= 10 ? field : field.Substring(0, 10);
         }
     }
