@@ -382,10 +382,10 @@ namespace EVRALIX.EFDC
                             {
                               pos.Y = (float)(cell.Yc - cell.DY / 2 + (mhk.Device.Width * sgn[1] / 2));
                             }
-                            AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, pos);
-                            if (tempObj1 != null)
-                              AddObject(tempObj1, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(pos.X, pos.Y, supportPos.Z));
                           }
+                          AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, pos);
+                          if (tempObj1 != null)
+                            AddObject(tempObj1, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(pos.X, pos.Y, supportPos.Z));
                         }
                         else
                         {
@@ -400,7 +400,7 @@ namespace EVRALIX.EFDC
                             counterY++;
                           }
 
-                          if (trPos.Y > cell.Yc + cell.DY / 2)
+                          if (supportPos.Y > cell.Yc + cell.DY / 2)
                           {
                             //flip the sign;
                             sing[1] = -1;

@@ -357,11 +357,11 @@ namespace EVRALIX.EFDC
                                                     // the south edge.
                                                     newPnt.Y = (float)(gridCell.Yc - gridCell.DY / 2 + dev.WIDTHMHK * per[1] / 2);
                                                 }
-                                                AddObject(lstInLstOpj, scaleFactor, m_model.MHK.Turbine.Settings, newPnt);
-                                                if (lstInLstOpjSupport != null)
-                                                {
-                                                    AddObject(lstInLstOpjSupport, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(newPnt.X, newPnt.Y, newPntSupport.Z));
-                                                }
+                                            }
+                                            AddObject(lstInLstOpj, scaleFactor, m_model.MHK.Turbine.Settings, newPnt);
+                                            if (lstInLstOpjSupport != null)
+                                            {
+                                                AddObject(lstInLstOpjSupport, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(newPnt.X, newPnt.Y, newPntSupport.Z));
                                             }
                                         }
                                         else
@@ -375,7 +375,7 @@ namespace EVRALIX.EFDC
                                                 newPntSupport.Y = (float)(cMHK.Y + dev.WIDTHMHK * per[1] / 2 * multYs * dir[1]); ;
                                                 multYs++;
                                             }
-                                            if (pnt.Y > gridCell.Yc + gridCell.DY / 2)
+                                            if (newPntSupport.Y > gridCell.Yc + gridCell.DY / 2)
                                             {
                                                 dir[1] = -1;
                                                 if (!moreThanOne[1])
