@@ -295,7 +295,7 @@ namespace EVRALIX.EFDC
                 if (c.MaskedSouth)
                     AddFace(positions, indices, normals, bed[v0], bed[v3], wsel[v3], wsel[v0]);   // wall
                 if (c.BLSILLV != 0)
-                    AddFace(positions, indices, normals, Offset(bed[v0], c.BLSILLV), Offset(bed[v3], c.BLSILLV), wsel[v3], wsel[v0]);   // sill
+                    AddFace(positions, indices, normals, bed[v0], bed[v3], Offset(bed[v3], c.BLSILLV), Offset(bed[v0], c.BLSILLV));   // sill
                 if (c.BLDRAFTV != 0)
                     AddFace(positions, indices, normals, wsel[v0], wsel[v3], Anchor(wsel[v3], c.BLANCHORV, c.BLDRAFTV), Anchor(wsel[v0], c.BLANCHORV, c.BLDRAFTV));   // draft
             }
@@ -417,7 +417,7 @@ namespace EVRALIX.EFDC
             if (grid == null) return;
 
             var maskPen = m_layer.LineStyle.ToPenStyle();
-            var blockPen = m_layer.BlockLine.ToPenStyle();
+            var blockPen = (m_layer.BlockLine ?? m_layer.LineStyle).ToPenStyle();
 
             // Scratch 2-point segment, reused across cells.
             Span<Vector3d> segment = stackalloc Vector3d[2];
