@@ -102,6 +102,7 @@ namespace EVRALIX.EFDC
     {
       // The revision bump re-bakes the centerlines on the next sync.
       this.Native.Invalidate();
+      m_sceneStamp = default;
     }
 
     // Bakes the centerlines into the shape layer — a 2D Stroke per channel
@@ -228,7 +229,7 @@ namespace EVRALIX.EFDC
 
     // The scene arm's bake stamp, with ToViewer added so a transform swap
     // re-bakes.
-    private (Object SegChan, Int32 Count, Boolean Labeled, Int32 Color, Single Width, Object ToViewer) m_sceneStamp;
+    private (Object SegChan, Int32 Count, Boolean Labeled, Int32 Color, Single Width, Boolean Custom, Boolean IsBottom, Single Offset, Object ToViewer) m_sceneStamp;
 
     // Builds the scene line records, keyed on the channel list, the label
     // flag, the style, and the view; an unchanged stamp keeps the existing
@@ -240,7 +241,7 @@ namespace EVRALIX.EFDC
         return null;
 
       var stamp = ((Object)chans, chans.Count, this.IsLabeled, this.Style.Color.ToArgb(),
-        this.Style.Width, (Object)_toViewer);
+        this.Style.Width, this.Style.DashStyle == DashStyle.Custom, m_isBottom, m_offset, (Object)_toViewer);
       // Because chans is non-null here, the first call never equals the default stamp and always
       // bakes.
       if (!stamp.Equals(m_sceneStamp))
