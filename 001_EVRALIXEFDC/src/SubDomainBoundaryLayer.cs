@@ -116,7 +116,7 @@ public sealed class SubDomainBoundaryLayer : EVRALIX.EFDC_Layer, EVRALIX.Common.
     /// <inheritdoc />
     public override void UpdateBounds()
     {
-      if (m_model is null) { return; }
+      if (m_model?.Grid is null) { return; }
 
             // Framing spans the whole mesh.
             Bounds.SetLimX(m_model.Grid.Xmin, m_model.Grid.Xmax);
