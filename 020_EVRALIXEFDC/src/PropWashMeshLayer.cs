@@ -250,9 +250,8 @@ namespace EVRALIX.EFDC
 
         private void CheckDomain(float[,,] data, double x0,double y0)
         {
-            // The array is created once, using the first radial count it sees. A later mesh with
-            // more radial elements than that would index past the end.
-            m_blocked ??= new int[num_radial_elems];
+            // The array is reused, and created again when a mesh has more radial elements.
+            m_blocked = m_blocked != null && m_blocked.Length >= num_radial_elems ? m_blocked : new int[num_radial_elems];
             for (int j = 0; j < num_radial_elems; j++)
                 m_blocked[j] = num_axial_elems;
             if (!CheckDM)
@@ -267,8 +266,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Walks each axial segment of row j against the south and west faces of masked cells. The
         /// row is cut after the first segment that crosses one of them, so the crossing point
-        /// itself is kept. The break only leaves the cell loop, so a later segment that also
-        /// crosses overwrites the cut.
+        /// itself is kept. The break only leaves the cell loop; a later crossing keeps the first cut.
         /// </summary>
         void CheckRowDry(int j,float[,,] data, double x0, double y0)
         {
@@ -285,7 +283,7 @@ namespace EVRALIX.EFDC
                         Point3D p4 = new Point3D(cell.Nodes[3].Item1, cell.Nodes[3].Item2, 0);
                         if (Geometry.LinesIntersect(p1, p2, p3, p4))
                         {
-                            m_blocked[j] = k + 1;
+                            m_blocked[j] = Math.Min(m_blocked[j], k + 1);
                             break;
                         }
                     }
@@ -295,7 +293,7 @@ namespace EVRALIX.EFDC
                         Point3D p4 = new Point3D(cell.Nodes[1].Item1, cell.Nodes[1].Item2, 0);
                         if (Geometry.LinesIntersect(p1, p2, p3, p4))
                         {
-                            m_blocked[j] = k + 1;
+                            m_blocked[j] = Math.Min(m_blocked[j], k + 1);
                             break;
                         }
                     }

@@ -219,13 +219,14 @@ namespace EVRALIX.EFDC.ViewLayers
         }
 
         /// <summary>
-        /// m_blocked is allocated once and reused for every snapshot. Each row is first reset to
+        /// m_blocked is reused for every snapshot and grown when a snapshot has more radial
+        /// elements. Each row is first reset to
         /// the full axial length, so with CheckDM off nothing is trimmed. After UpdateData the
         /// array holds the trim of the last snapshot processed.
         /// </summary>
         private void CheckDomain(float[,,] data, double x0, double y0)
         {
-            m_blocked = m_blocked ?? new int[num_radial_elems];
+            m_blocked = m_blocked != null && m_blocked.Length >= num_radial_elems ? m_blocked : new int[num_radial_elems];
             for (int j = 0; j < num_radial_elems; j++)
                 m_blocked[j] = num_axial_elems;
             if (!CheckDM) return;
@@ -241,7 +242,7 @@ namespace EVRALIX.EFDC.ViewLayers
         {
             m_blocked[j] = num_axial_elems;
             // A segment between axial points i and i+1 that crosses a masked south face (nodes 0
-            // and 3) or a masked west face (nodes 0 and 1) sets the row length to i + 1. Point i
+            // and 3) or a masked west face (nodes 0 and 1) caps the row length at i + 1. Point i
             // is kept and everything from i+1 on is cut. The break leaves only the cell loop, so
             // the axial loop goes on.
             for (int i = 0; i < num_axial_elems - 1; i++)
@@ -256,7 +257,7 @@ namespace EVRALIX.EFDC.ViewLayers
                         Point3D p22 = new Point3D(cell.Nodes[3].Item1, cell.Nodes[3].Item2, 0);
                         if (Geometry.LinesIntersect(p11, p12, p21, p22))
                         {
-                            m_blocked[j] = i + 1;
+                            m_blocked[j] = Math.Min(m_blocked[j], i + 1);
                             break;
                         }
                     }
@@ -266,7 +267,7 @@ namespace EVRALIX.EFDC.ViewLayers
                         Point3D p22 = new Point3D(cell.Nodes[1].Item1, cell.Nodes[1].Item2, 0);
                         if (Geometry.LinesIntersect(p11, p12, p21, p22))
                         {
-                            m_blocked[j] = i + 1;
+                            m_blocked[j] = Math.Min(m_blocked[j], i + 1);
                             break;
                         }
                     }
@@ -594,7 +595,7 @@ namespace EVRALIX.EFDC.ViewLayers
 
             if (ClassOption < 0)
             {
-                for (int k = 0; k < ships.Count && k < m_data.Length; k++)
+                for (int k = 0; k < (ships?.Count ?? 0) && k < m_data.Length; k++)
                 {
                     object obj = GetObjPt(k, point, tolerance);
                     if (obj != null)
