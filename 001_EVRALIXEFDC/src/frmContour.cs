@@ -489,6 +489,7 @@ namespace EVRALIX.EFDC
             if (type == 0)
             {
                 // Number of intervals change: derive major/minor from min/max and the interval count
+                if (nudNumberContours.Value == 0) return;
                 mn = (mx - mm) / (float)nudNumberContours.Value;
                 mi = mn * 2;
                 txtMinorInterval.Text = mn.ToString();

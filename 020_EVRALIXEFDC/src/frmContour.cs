@@ -383,6 +383,7 @@ namespace EVRALIX.EFDC
             {
                 // Worked example: a range of 0 to 100 with 20 contours gives a minor interval of 5
                 // and a major interval of 10.
+                if (nudNumberContours.Value == 0) return;
                 minorInc = (maxContour - minContour) / (float)nudNumberContours.Value;
                 majorInc = minorInc * 2;
 
