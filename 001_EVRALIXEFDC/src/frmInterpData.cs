@@ -457,7 +457,7 @@ namespace EVRALIX.EFDC
                 //-----------------------------------------------------
                 // save at the last layer
                 //-----------------------------------------------------
-                IC[cellIdx][NK] = m_layer.Data[cellIdx];
+                IC[cellIdx][NK - 1] = m_layer.Data[cellIdx];
             }
             else
             {
