@@ -509,7 +509,7 @@ namespace EVRALIX.EFDC
 
         private void tbxGroupName_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Return)
+            if (e.KeyCode == Keys.Return && igrp >= 0 && igrp < m_groups.Count)
             {
                 // Enter applies the name without the prompt in txtGroupName_Leave. The ID then
                 // matches the text, so Leave asks nothing.
@@ -673,6 +673,7 @@ namespace EVRALIX.EFDC
                 // index equals the enum value.
                 m_symbol.Style = (SymbolStyle)this.cbxType.SelectedIndex;
                 m_symbol.IsPixels = rdbPixels.Checked;
+                m_symbol.NoStyle = chkOpenGLPoint.Checked;
 
                 return m_symbol;
             }
@@ -1157,7 +1158,7 @@ namespace EVRALIX.EFDC
             int[] sl = new int[lbxGroups.SelectedIndices.Count];
             for (int i = 0; i < sl.Length; i++)
                 sl[i] = lbxGroups.SelectedIndices[i];
-            for (int i = 0; i < sl.Length; i++)
+            for (int i = sl.Length - 1; i >= 0; i--)
             {
                 //move the item
                 EEDrifterGroup gg = m_groups[sl[i]];
@@ -1182,7 +1183,7 @@ namespace EVRALIX.EFDC
         private void txtGroupName_Leave(object sender, EventArgs e)
         {
             // A name still differing on leave is applied only after the user confirms.
-            if (m_groups[igrp].ID != txtGroupName.Text)
+            if (igrp >= 0 && igrp < m_groups.Count && m_groups[igrp].ID != txtGroupName.Text)
             {
                 DialogResult ret = DialogService.Show("Do you want to change group name?","", MessageBoxButtons.YesNo);
                 if (ret == DialogResult.Yes)
