@@ -361,8 +361,8 @@ namespace EVRALIX.EFDC
                         double userMax = EVRALIX.Common.Parse.ParseDblSafe(txtMaxVal.Text, m_layer.Max, "");
                         Units dispUnit = GetEffectiveDisplayUnits();
                         // The text boxes hold display units; the ramp stores model units.
-                        userMin = m_layer.GetModelUnits().ConvertFrom(userMin, dispUnit);
-                        userMax = m_layer.GetModelUnits().ConvertFrom(userMax, dispUnit);
+                        userMin = m_layer.GetModelUnits()?.ConvertFrom(userMin, dispUnit) ?? userMin;
+                        userMax = m_layer.GetModelUnits()?.ConvertFrom(userMax, dispUnit) ?? userMax;
 
                         // Equal min and max are accepted; only max below min is refused.
                         if (userMax >= userMin)

@@ -266,8 +266,8 @@ namespace EVRALIX.EFDC {
 
                     // The boxes show display units, so the parsed values are converted to model
                     // units before they become ramp limits.
-                    min = m_layer.Parameter.ModelUnits.ConvertFrom(min, m_layer.Parameter.DisplayUnits);
-                    max = m_layer.Parameter.ModelUnits.ConvertFrom(max, m_layer.Parameter.DisplayUnits);
+                    min = m_layer.Parameter.ModelUnits?.ConvertFrom(min, m_layer.Parameter.DisplayUnits) ?? min;
+                    max = m_layer.Parameter.ModelUnits?.ConvertFrom(max, m_layer.Parameter.DisplayUnits) ?? max;
 
                     // The limits must strictly increase. Equal values such as min 5 and max 5 are
                     // rejected and the previous limits are restored. The dialog still closes with
