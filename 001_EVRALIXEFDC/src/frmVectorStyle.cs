@@ -69,8 +69,8 @@ namespace EVRALIX.EFDC
 			{
 				// This is the inverse of SetValues: 50 is stored as 0.5.
 				m_layer.Position = 0.01f*(float)nudBase.Value;
-				m_layer.HeadLength = 0.01f*Parse.ParseFltSafe(txtHeadLength.Text, m_layer.HeadLength, "");
-				m_layer.HeadWidth = 0.01f*Parse.ParseFltSafe(txtHeadWidth.Text, m_layer.HeadWidth, "");
+				m_layer.HeadLength = 0.01f*Parse.ParseFltSafe(txtHeadLength.Text, 100.0f*m_layer.HeadLength, "");
+				m_layer.HeadWidth = 0.01f*Parse.ParseFltSafe(txtHeadWidth.Text, 100.0f*m_layer.HeadWidth, "");
 				m_layer.FilledHead = chkFillHead.Checked;
 
 				m_layer.LineStyle.Width = (float)nudSize.Value;
