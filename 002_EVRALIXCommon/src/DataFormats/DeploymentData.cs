@@ -143,9 +143,10 @@ namespace EVRALIX.Common.DataFormats
                 if (items.Length > 12)
                 {
                     int year = EVRALIX.Common.Utilities.ParseInt(items[0]);
-                    // Two-digit years below 70 are taken as 2000 onwards. Example: 5 becomes 2005,
-                    // while 95 stays 95.
+                    // Two-digit years below 70 are taken as 2000 onwards and the rest as 1900
+                    // onwards. Example: 5 becomes 2005, while 95 becomes 1995.
                     if (year < 70) year += 2000;
+                    else if (year < 100) year += 1900;
                     int month = EVRALIX.Common.Utilities.ParseInt(items[1]);
                     int day = EVRALIX.Common.Utilities.ParseInt(items[2]);
                     int hour = EVRALIX.Common.Utilities.ParseInt(items[3]);
