@@ -11,8 +11,8 @@ namespace EVRALIX.Common.DataFormats
         #region External functions
 
         /// <summary>
-        /// Shared by all calls and threads and overwritten on each error; it is never cleared on
-        /// success, so a stale message can remain from an earlier failed call.
+        /// Shared by all calls and threads and overwritten on each error; it is cleared only when
+        /// Open is called, so elsewhere a stale message can remain from an earlier failed call.
         /// </summary>
         public static string ErrorMessage = "";
         public const string NETCDF_DLL = "netcdf.dll";
@@ -387,6 +387,7 @@ namespace EVRALIX.Common.DataFormats
             int ncId;
             // nc_open always sets the id through the out parameter; if the call fails, the
             // returned id is not a valid handle and only ErrorMessage shows the failure.
+            ErrorMessage = "";
             int ret = nc_open(fileName, (int)mode, out ncId);
             if (ret != (int)NcResult.NC_NOERR)
             {
