@@ -6,6 +6,7 @@ using MongoDB.Bson.IO;
 using ProjNet.CoordinateSystems.Transformations;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using OpenTK.Mathematics;
 using EVRALIX.Common.Geometry.Serializers;
 
@@ -377,13 +378,13 @@ public class Bounds
             double L1 = Min.Y;
             double L2 = Max.X;
             double L3 = Max.Y;
-            if (double.TryParse(parts[0], out L0))
+            if (double.TryParse(parts[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out L0))
                 Min.X = L0;
-            if (double.TryParse(parts[1], out L1))
+            if (double.TryParse(parts[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out L1))
                 Min.Y = L1;
-            if (double.TryParse(parts[2], out L2))
+            if (double.TryParse(parts[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out L2))
                 Max.X = L2;
-            if (double.TryParse(parts[3], out L3))
+            if (double.TryParse(parts[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out L3))
                 Max.Y = L3;
         }
     }
@@ -393,7 +394,7 @@ public class Bounds
     /// </summary>
     public override string ToString()
     {
-        return $"[({Min.X},{Min.Y}),({Max.X},{Max.Y})]";
+        return FormattableString.Invariant($"[({Min.X},{Min.Y}),({Max.X},{Max.Y})]");
     }
     #endregion
 }
