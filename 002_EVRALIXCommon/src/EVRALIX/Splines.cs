@@ -76,22 +76,22 @@ namespace EVRALIX
                         SPLINE(XI, INIL, ref XJ);
                         SPLINE(YI, INIL, ref YJ);
 
-                        // Walks backwards so original points are moved to odd slots before being
+                        // Walks backwards so original points are moved to even slots before being
                         // overwritten; e.g. INIL=4 moves point 3 to 6, 2 to 4, 1 to 2, and index 0
                         // stays.
                         for (ICOD = (2 * INIL - 2); ICOD >= 1; ICOD -= 2)
                         {
-                            ICC = 1 + ICOD / 2;
+                            ICC = ICOD / 2;
 
                             X[IINC, ICOD] = X[IINC, ICC];
                             Y[IINC, ICOD] = Y[IINC, ICC];
                         }
-                        // Fills the even slots from 0 to 2*INIL-4 with values interpolated from
-                        // the fitted spline at parameter ILIM-0.5.
+                        // Fills the odd slots from 1 to 2*INIL-3 with values interpolated from
+                        // the fitted spline at parameter ILIM+0.5.
                         for (ILIM = 0; ILIM < INIL - 1; ILIM++)
                         {
-                            INTRV = ILIM - 0.5;
-                            ICC = 2 * ILIM;
+                            INTRV = ILIM + 0.5;
+                            ICC = 2 * ILIM + 1;
                             SPLINT(XI, XJ, INIL, INTRV, out X[IINC, ICC]);
                             SPLINT(YI, YJ, INIL, INTRV, out Y[IINC, ICC]);
                         }
@@ -257,10 +257,10 @@ namespace EVRALIX
 
             // "Try to ensure that the grid lines are ordered along the boundary
             // "This makes things much easier later
+            JLIM = 0;
             do // L2:
             {
                 NLIM = 0;
-                JLIM = 0;
                 bool REORDER = false;
                 // Second-family lines are sorted by where they cross each first-family line
                 // (ascending TIJ), one swap at a time, rescanning after each swap.
@@ -284,11 +284,12 @@ namespace EVRALIX
 
                                     NLIM = 1;
                                     JLIM++;
-                                    // Only warns; the do/while keeps going while swaps still
-                                    // happen.
-                                    if (JLIM > NUMSPL)
+                                    // A consistent order needs fewer swaps than this in all, so
+                                    // more means crossing orders disagree and the sort would cycle.
+                                    if (JLIM > NUMSPL * NUMSPL)
                                     {
                                         Console.WriteLine("Problem in spline ordering, modify splines!");
+                                        return -10;
                                     }
                                     REORDER = true;
                                     break;
@@ -306,7 +307,6 @@ namespace EVRALIX
                 while (REORDERCURVES) // L3:
                 {
                     REORDERCURVES = false;
-                    JLIM = 0;
                     // Same ordering for the first family, using crossing parameters along each
                     // second-family line.
                     for (IIN = NUMI; IIN < NUMSPL && !REORDERCURVES; IIN++)
@@ -329,9 +329,10 @@ namespace EVRALIX
                                         CHACOL(ref TIJ, IOUT, I, NUMSPL);
                                         NLIM = 1;
                                         JLIM++;
-                                        if (JLIM > NUMSPL)
+                                        if (JLIM > NUMSPL * NUMSPL)
                                         {
                                             Console.WriteLine("Problem in spline ordering, modify splines!");
+                                            return -10;
                                         }
                                         REORDERCURVES = true;
                                         break;
@@ -462,10 +463,10 @@ namespace EVRALIX
             double D, XNEW, YNEW, JFIN, JFINC, IFIN, CRPNEW;
             double XBOUND = 0;
             double YBOUND = 0;
-            double[] DI2 = new double[IMAX];
-            double[] DJ2 = new double[IMAX];
-            double[] XG = new double[IMAX];
-            double[] YG = new double[IMAX];
+            double[] DI2 = new double[Math.Max(IMAX, NUMPI)];
+            double[] DJ2 = new double[Math.Max(IMAX, NUMPI)];
+            double[] XG = new double[Math.Max(IMAX, NUMPJ)];
+            double[] YG = new double[Math.Max(IMAX, NUMPJ)];
             double[] X1G = new double[4];
             double[] Y1G = new double[4];
             CRP = 0;
@@ -529,11 +530,17 @@ namespace EVRALIX
                             DMIN = DROUGH;
                             BJ = B;
                             JFINP = JFIN;
-                            NUMCRO = 1;
+                            NUMCRO = NUMCRO + 1;
                             IFIN = JINT;
                             JFINC = JINTC;
                             B = IFIN + INTRV;
                             JFIN = JFINC + JNTRV;
+                        }
+                        else
+                        {
+                            BJ = JINT + INTRV;
+                            JFINP = JINTC + JNTRV;
+                            NUMCRO = NUMCRO + 1;
                         }
                         // Two distinct crossings separated on both lines make NUMCRO 2 and return
                         // early, so the caller regrids.
@@ -742,8 +749,9 @@ namespace EVRALIX
                         NUMPold(X, NMAX, J, out NUMPJ);
                         if (NUMPJ > 1)
                         {
-                            CHAROW(ref X, J, J - 1, NMAX);
-                            CHAROW(ref Y, J, J - 1, NMAX);
+                            CHAROW(ref X, J, I, NMAX);
+                            CHAROW(ref Y, J, I, NMAX);
+                            break;
                         }
                     }
                 }

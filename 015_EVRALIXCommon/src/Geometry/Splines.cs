@@ -9,7 +9,8 @@ public static class Splines
     /// Finds where each pair of splines crosses and splits the splines into two families for a
     /// grid. Each row of X and Y is one spline, with NaN for absent points. X, Y and TIJ are
     /// reordered in place. Returns 0 on success, -5 below 4 splines, -6 above IMAX splines, -7 or
-    /// -8 when points can no longer be doubled, and -9 when a spline never joins a family.
+    /// -8 when points can no longer be doubled, -9 when a spline never joins a family, and -10
+    /// when the splines cannot be ordered.
     /// </summary>
     public static int SECTR(double[,] X, double[,] Y, double[,] TIJ, int MMAX, int NMAX, int IMAX, out int NUMI, out int NUMSPL, out int NUMPX, ref int[] NTYP, out int[,] MN12, ref double[] XI, ref double[] YI, ref double[] XJ, ref double[] YJ, CoordSysOpt coordSysOpt, bool isGeo3D)
     {
@@ -61,14 +62,14 @@ public static class Splines
                     SPLINE(YI, N, ref YJ);
                     for (var I1 = 2 * N - 2; I1 >= 1; I1 -= 2)
                     {
-                        IP = 1 + I1 / 2;
+                        IP = I1 / 2;
                         X[MMA, I1] = X[MMA, IP];
                         Y[MMA, I1] = Y[MMA, IP];
                     }
                     for (var I1 = 0; I1 < N - 1; I1++)
                     {
-                        R = I1 - 0.5;
-                        IP = 2 * I1;
+                        R = I1 + 0.5;
+                        IP = 2 * I1 + 1;
                         SPLINT(XI, XJ, N, R, out X[MMA, IP]);
                         SPLINT(YI, YJ, N, R, out Y[MMA, IP]);
                     }
@@ -213,6 +214,7 @@ public static class Splines
 
             // This loop is to sort the columns
 
+            IFOUND = 0;
             do
             {
                 // Bubble-sorts the second family by crossing parameter along each first-family
@@ -223,7 +225,6 @@ public static class Splines
                     // outer loop repeats only when that sort swapped something, since a swap there
                     // can unsettle the first order.
                     IROW = 0;
-                    IFOUND = 0;
                     swapped = false;
                     for (IP = 0; IP < NUMI && !swapped; IP++)
                     {
@@ -243,8 +244,11 @@ public static class Splines
                                         CHACOL(ref TIJ, JP, JMJ, NUMSPL);
                                         IROW = 1;
                                         IFOUND++;
-                                        if (IFOUND > NUMSPL)
+                                        if (IFOUND > NUMSPL * NUMSPL)
+                                        {
                                             Console.WriteLine("Problem in spline ordering, modify splines!");
+                                            return -10;
+                                        }
                                         swapped = true;
                                         break;
                                     }
@@ -256,7 +260,6 @@ public static class Splines
 
                 do
                 {
-                    IFOUND = 0;
                     swapped = false;
                     for (IP = NUMI; IP < NUMSPL && !swapped; IP++)
                     {
@@ -276,8 +279,11 @@ public static class Splines
                                         CHACOL(ref TIJ, JP, JMI, NUMSPL);
                                         IROW = 1;
                                         IFOUND++;
-                                        if (IFOUND > NUMSPL)
+                                        if (IFOUND > NUMSPL * NUMSPL)
+                                        {
                                             Console.WriteLine("Problem in spline ordering, modify splines!");
+                                            return -10;
+                                        }
                                         swapped = true;
                                         break;
                                     }
@@ -390,8 +396,8 @@ public static class Splines
 
     /// <summary>
     /// Finds one crossing of two splines given as point lists. TIV and TJV are fractional point
-    /// indices on each spline. NUMCRO is 1 when a crossing was refined and 0 otherwise, in which
-    /// case the outputs stay 0.
+    /// indices on each spline. NUMCRO is 1 when a crossing was refined, 2 or more when two distinct
+    /// crossings were found, and 0 otherwise; except at 1 the outputs stay 0.
     /// </summary>
     private static void SECT3R(double[] XI, double[] YI, double[] XJ, double[] YJ, int IMAX, out double CRP, int NUMPI, int NUMPJ, out int NUMCRO, out double TIV, out double TJV, out double XP, out double YP, CoordSysOpt opt, bool isGeo3D)
     {
@@ -403,10 +409,10 @@ public static class Splines
 
         int IP, IT, JP, INDER, ITEST;
         bool iterate;
-        double[] Y2I = new double[IMAX];
-        double[] Y2J = new double[IMAX];
-        double[] Y2JI = new double[IMAX];
-        double[] Y2II = new double[IMAX];
+        double[] Y2I = new double[Math.Max(IMAX, NUMPI)];
+        double[] Y2J = new double[Math.Max(IMAX, NUMPJ)];
+        double[] Y2JI = new double[Math.Max(IMAX, NUMPJ)];
+        double[] Y2II = new double[Math.Max(IMAX, NUMPI)];
         double[] XIJ = new double[4];
         double[] YIJ = new double[4];
         CRP = 0;
@@ -461,11 +467,17 @@ public static class Splines
                         RP = RPP;
                         TI1 = TIV1;
                         TJ1 = TJV1;
-                        NUMCRO = 1;
+                        NUMCRO++;
                         II = IP;
                         JJ = JP;
                         TIV1 = II + IERI;
                         TJV1 = JJ + IERJ;
+                    }
+                    else
+                    {
+                        TI1 = IP + IERI;
+                        TJ1 = JP + IERJ;
+                        NUMCRO++;
                     }
                     if (NUMCRO >= 2 && Math.Abs(TI1 - TIV1) > TER && Math.Abs(TJ1 - TJV1) > TER)
                         return;
@@ -619,8 +631,8 @@ public static class Splines
     }
 
     /// <summary>
-    /// Rows with one point or none are set to NaN and swapped backwards one row at a time, so rows
-    /// with data move up. MCS counts the valid rows, and NCS gives the longest one.
+    /// Rows with one point or none are set to NaN and swapped with the next row holding data, so
+    /// rows with data move up. MCS counts the valid rows, and NCS gives the longest one.
     /// </summary>
     private static void CHECKSPL(ref double[,] X, ref double[,] Y, int MMAX, int NMAX, out int MCS, out int NCS)
     {
@@ -642,8 +654,9 @@ public static class Splines
                     NUMPold(X, NMAX, MI, out NUM);
                     if (NUM > 1)
                     {
-                        CHAROW(ref X, MI, MI - 1, NMAX);
-                        CHAROW(ref Y, MI, MI - 1, NMAX);
+                        CHAROW(ref X, MI, I, NMAX);
+                        CHAROW(ref Y, MI, I, NMAX);
+                        break;
                     }
                 }
             }
