@@ -85,6 +85,9 @@ namespace EVRALIX
             InitializeComponent();
             EVRALIX.Common.Graphics.Icons.ApplyDialogIcon(this);
             m_GenOpts = GenOpts;
+            m_list = new List<List<string>> { list };
+            m_rowidx = new int[] { rowidx };
+            m_SelectedIdx = new int[] { SelectedIdx };
         }
 
         /// <summary>
@@ -261,8 +264,14 @@ namespace EVRALIX
                             {
                                 // Handle as float
                                 float parsedValue;
-                                float.TryParse(m_GenOpts.Def[i], out parsedValue);
-                                gridOptions.Rows[i].Cells[2].Value = parsedValue;
+                                if (float.TryParse(m_GenOpts.Def[i], out parsedValue))
+                                {
+                                    gridOptions.Rows[i].Cells[2].Value = parsedValue;
+                                }
+                                else
+                                {
+                                    gridOptions.Rows[i].Cells[2].Value = m_GenOpts.Def[i];
+                                }
                             }
                         }
                     }
@@ -458,7 +467,7 @@ namespace EVRALIX
         {
             if (!m_ModelBrowser) { return; }
 
-            if (e.ColumnIndex == 2)
+            if (e.ColumnIndex == 2 && e.RowIndex >= 0)
             {
                 FolderBrowserDialog dlg = new FolderBrowserDialog();
 

@@ -63,6 +63,9 @@ namespace EVRALIX
             InitializeComponent();
             Icon = Icon.ExtractAssociatedIcon(Application.ExecutablePath);
             m_GenOpts = GenOpts;
+            m_list = new List<List<string>> { list };
+            m_rowidx = new int[] { rowidx };
+            m_SelectedIdx = new int[] { SelectedIdx };
         }
 
         public frmOptionView(Generic_Options GenOpts, List<List<string>> listcbx, int[] rowidxs, int[] SelectedIdxs)
@@ -221,11 +224,15 @@ namespace EVRALIX
                             }
                             else
                             {
-                                // Here an unparsable default is shown as 0, while the branch
-                                // without m_rowidx keeps the original text.
                                 float number = 0;
-                                float.TryParse(m_GenOpts.Def[i], out number);
-                                gridOptions.Rows[i].Cells[2].Value = number;
+                                if (float.TryParse(m_GenOpts.Def[i], out number))
+                                {
+                                    gridOptions.Rows[i].Cells[2].Value = number;
+                                }
+                                else
+                                {
+                                    gridOptions.Rows[i].Cells[2].Value = m_GenOpts.Def[i];
+                                }
                             }
                         }
                     }
