@@ -322,9 +322,9 @@ namespace EVRALIX.Common.FileFormats
                                 }
                                 else if (upx == "Y_UP")
                                 {
-                                    // Y_UP swaps the Y and Z rows, so the source point (x, y, z)
-                                    // becomes (x, z, y). A point 5 units up on Y ends 5 units up
-                                    // on Z.
+                                    // Y_UP swaps the Y and Z rows and negates the new Y, so the
+                                    // source point (x, y, z) becomes (x, -z, y). A point 5 units
+                                    // up on Y ends 5 units up on Z.
                                     pmatrix[0, 0] = 1;
                                     pmatrix[0, 1] = 0;
                                     pmatrix[0, 2] = 0;
@@ -332,7 +332,7 @@ namespace EVRALIX.Common.FileFormats
 
                                     pmatrix[1, 0] = 0;
                                     pmatrix[1, 1] = 0;
-                                    pmatrix[1, 2] = 1;
+                                    pmatrix[1, 2] = -1;
                                     pmatrix[1, 3] = 0;
 
                                     pmatrix[2, 0] = 0;
@@ -382,6 +382,7 @@ namespace EVRALIX.Common.FileFormats
                                 if (o is triangles)
                                 {
                                     triangles triangle = o as triangles;
+                                    int triStart = DAE_vertTriagles.Count;
 
                                     foreach (InputLocalOffset t in triangle.input)
                                     {
@@ -402,11 +403,17 @@ namespace EVRALIX.Common.FileFormats
                                             // A token that does not parse becomes index 0.
                                             _tempstring = triangle.p.Split(' ').ToArray();                                         
 
+                                            int vstride = triangle.input.Max(s => (int)s.offset) + 1;
+                                            int vtoken = 0;
                                             for (i = 0; i < _tempstring.Length; i++)
                                             {
                                                 if (!string.IsNullOrEmpty(_tempstring[i]))
                                                 {
-                                                    pintlistList[pintlistList.Count - 1].Add(Utilities.ParseInt(_tempstring[i], 0));
+                                                    if (vtoken % vstride == (int)t.offset)
+                                                    {
+                                                        pintlistList[pintlistList.Count - 1].Add(Utilities.ParseInt(_tempstring[i], 0));
+                                                    }
+                                                    vtoken++;
                                                 }
                                             }
 
@@ -480,17 +487,16 @@ namespace EVRALIX.Common.FileFormats
                                                 if (surface_mesh.vertices.input.Where(s => s.source == "#" + source.id && s.semantic == "NORMAL").ToArray().Length > 0)
                                                 {
                                                     float_array float_a = source.Item as float_array;
-                                                    if (float_a != null && matrix != null)
+                                                    if (float_a != null)
                                                     {
                                                         for (i = 0; i < float_a.Values.Length; i += 3)
                                                         {
-                                                            // Normals use the node's own matrix values
-                                                            // row-major, including its translation and the unit
-                                                            // scale, and not the product built above. The
+                                                            // Normals use the placement matrix built above,
+                                                            // without its translation, and the unit scale. The
                                                             // direction is made unit length afterwards.
-                                                            float pxx = (float)((float_a.Values[i] * matrix.Values[0] + float_a.Values[i + 1] * matrix.Values[1] + float_a.Values[i + 2] * matrix.Values[2] + matrix.Values[3]) * unit);
-                                                            float pyy = (float)((float_a.Values[i] * matrix.Values[4] + float_a.Values[i + 1] * matrix.Values[5] + float_a.Values[i + 2] * matrix.Values[6] + matrix.Values[7]) * unit);
-                                                            float pzz = (float)((float_a.Values[i] * matrix.Values[8] + float_a.Values[i + 1] * matrix.Values[9] + float_a.Values[i + 2] * matrix.Values[10] + matrix.Values[11]) * unit);
+                                                            float pxx = (float)((float_a.Values[i] * pmatrix[0, 0] + float_a.Values[i + 1] * pmatrix[0, 1] + float_a.Values[i + 2] * pmatrix[0, 2]) * unit);
+                                                            float pyy = (float)((float_a.Values[i] * pmatrix[1, 0] + float_a.Values[i + 1] * pmatrix[1, 1] + float_a.Values[i + 2] * pmatrix[1, 2]) * unit);
+                                                            float pzz = (float)((float_a.Values[i] * pmatrix[2, 0] + float_a.Values[i + 1] * pmatrix[2, 1] + float_a.Values[i + 2] * pmatrix[2, 2]) * unit);
                                                             _tempVector3 = new Vector3(pxx, pyy, pzz);
                                                             pVecNormList.Add(_tempVector3);
                                                             boundValues.Check(new EVRALIX.Common.Geometry.Point3D(pxx, pyy, pzz));
@@ -522,7 +528,7 @@ namespace EVRALIX.Common.FileFormats
                                     }
                                     
                                     //  Color              
-                                    for (int n = 0; n < (int)triangle.count; n++)
+                                    for (int n = 0; n < DAE_vertTriagles.Count - triStart; n++)
                                     {
                                         // GetMatrix always sets in_matrerials to a list, so the
                                         // colour lookup runs for every triangle. A primitive with
@@ -726,7 +732,7 @@ namespace EVRALIX.Common.FileFormats
         }
         /// <summary>
         /// Searches one node tree for an instance of the geometry. On a hit, it returns the matched
-        /// node's first Items entry as a matrix. On the way back up, each ancestor's Items entries
+        /// node's first Items entry as a matrix. On the way back up, each ancestor's matrix entries
         /// are added to matrixes2.
         /// </summary>
         private static matrix Find_InstanceGeo(node m_node, string id, out List<instance_material> in_materia
@@ -798,11 +804,11 @@ namespace EVRALIX.Common.FileFormats
                     {
                         if (m_node.Items != null)
                         {
-                            foreach (object o1 in m_node.Items)
+                            foreach (object o1 in m_node.Items.OfType<matrix>())
                             {
                                 matrix = o1 as matrix;
-                                // Entries are cast as they stand, so a non-matrix transform adds a
-                                // null entry to the list.
+                                // Only matrix entries are taken, so other transforms add nothing
+                                // to the list.
                                 matrixes2.Add(matrix);                         
                             }
                         }
@@ -825,7 +831,7 @@ namespace EVRALIX.Common.FileFormats
 
             if (m_node.instance_node != null && m_node.instance_node.Length > 0)
             {
-                foreach (object o1 in m_node.Items)
+                foreach (object o1 in m_node.Items ?? new object[0])
                 {                    
                     New_matrix = o1 as matrix;
                     
@@ -847,7 +853,7 @@ namespace EVRALIX.Common.FileFormats
                     {
                         if (m_node.Items != null)
                         {
-                            foreach (object o1 in m_node.Items)
+                            foreach (object o1 in m_node.Items.OfType<matrix>())
                             {
                                 matrix = o1 as matrix;
                                 matrixes2.Add(matrix);                         
@@ -872,7 +878,7 @@ namespace EVRALIX.Common.FileFormats
             if (m_node.instance_node != null && m_node.instance_node.Length > 0)
             {
                 List<InstanceWithExtra> geo_list = m_node.instance_node.ToList();
-                foreach (object o1 in m_node.Items)
+                foreach (object o1 in m_node.Items ?? new object[0])
                 {
                     New_matrix = o1 as matrix;                    
                 }
@@ -888,7 +894,7 @@ namespace EVRALIX.Common.FileFormats
                             {
                                 if (at.url == "#" + in_node.id)
                                 {
-                                    List<instance_geometry> geo_list2 = in_node.instance_geometry.Where(s => s.url == "#" + id).ToList();
+                                    List<instance_geometry> geo_list2 = (in_node.instance_geometry ?? new instance_geometry[0]).Where(s => s.url == "#" + id).ToList();
                                     if (geo_list2.Count > 0)
                                     {                                        
 
