@@ -88,7 +88,13 @@ public static class GeoTiff {
     if (geoKeys != null) {
       WriteEntry(bw, 34735, TypeShort, (uint)geoKeys.Length, (uint)offGeoKeys); // GeoKeyDirectoryTag
     }
-    WriteEntry(bw, 42113, TypeAscii, (uint)(noDataText.Length + 1), (uint)offAscii); // GDAL_NODATA
+    uint noDataField = (uint)offAscii;
+    if (noDataText.Length + 1 <= 4) {
+      // Values of up to four bytes, terminator included, are stored inline in the entry.
+      noDataField = 0;
+      for (int i = 0; i < noDataText.Length; i++) noDataField |= (uint)(byte)noDataText[i] << (8 * i);
+    }
+    WriteEntry(bw, 42113, TypeAscii, (uint)(noDataText.Length + 1), noDataField); // GDAL_NODATA
 
     // This writes a 4-byte zero offset, which means there is no next IFD.
     bw.Write(0); // no next IFD
