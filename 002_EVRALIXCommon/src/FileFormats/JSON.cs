@@ -28,8 +28,8 @@ public class InlineArrayJsonConverter : Newtonsoft.Json.JsonConverter {
         WriteJson(writer, item, serializer);    // Serialize nested array or list
       }
       else {
-        // Scalars are written raw using their ToString text, with a tab before each one.
-        writer.WriteRawValue("\t" + item + ""); // Write items in a single line
+        // Scalars are written raw using their JSON text, with a tab before each one.
+        writer.WriteRawValue("\t" + Newtonsoft.Json.JsonConvert.SerializeObject(item)); // Write items in a single line
       }
     }
 
