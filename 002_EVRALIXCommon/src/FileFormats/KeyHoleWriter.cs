@@ -1,5 +1,6 @@
 using ProjNet.CoordinateSystems.Transformations;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO.Compression;
 using System.Text;
 using System.Xml;
@@ -21,8 +22,8 @@ namespace EVRALIX.Common.FileFormats
 
     /// <summary>
     /// Builds KML output in two independent ways: as XmlDocument nodes through the XmlElement
-    /// helpers, or as raw text through the StringBuilder helpers. The text helpers do no XML
-    /// escaping, so names and descriptions are inserted verbatim.
+    /// helpers, or as raw text through the StringBuilder helpers. The text helpers escape names,
+    /// but descriptions are inserted verbatim.
     /// </summary>
     public class KeyHoleWriter
     {
@@ -55,9 +56,7 @@ namespace EVRALIX.Common.FileFormats
             // order, as the file header describes, so the flag must yield that order and not
             // RRGGBB.
             KeyHoleWriter.CreateElement(doc, style, "color", Utilities.HexColor(color, true));
-            // width.ToString() uses the current culture, so on a system with a comma decimal
-            // separator a width of 1.5 is written as "1,5".
-            KeyHoleWriter.CreateElement(doc, style, "width", width.ToString());
+            KeyHoleWriter.CreateElement(doc, style, "width", width.ToString(CultureInfo.InvariantCulture));
             // The gx: prefix is only resolvable because CreateDocument declares xmlns:gx on the
             // root element. A document built without it would carry an undeclared prefix.
             KeyHoleWriter.CreateElement(doc, style, "gx:labelVisibility", "1");
@@ -125,7 +124,7 @@ namespace EVRALIX.Common.FileFormats
 
                 (x, y) = Cartography.Transform(trans, pt.X, pt.Y);
 
-                outStr += $"{x:f13},{y:f13},{pt.Z} ";
+                outStr += FormattableString.Invariant($"{x:f13},{y:f13},{pt.Z} ");
             }
 
             CreatePolyline(kml, placemark, outStr);
@@ -214,10 +213,9 @@ namespace EVRALIX.Common.FileFormats
                         ZipArchiveEntry entry = zip.CreateEntry("doc.kml", CompressionLevel.Fastest);
                         using (System.IO.Stream stream = entry.Open())
                         {
-                            // ASCII encoding turns every non-ASCII character in names or
-                            // descriptions into '?', although the declaration claims UTF-8. The
+                            // The text is written as UTF-8, matching the declaration. The
                             // .kml branch saves through XmlDocument and keeps those characters.
-                            byte[] data = ASCIIEncoding.ASCII.GetBytes(kml.OuterXml);
+                            byte[] data = Encoding.UTF8.GetBytes(kml.OuterXml);
                             stream.Write(data, 0, data.Length);
                         }
                     }
@@ -306,7 +304,7 @@ namespace EVRALIX.Common.FileFormats
             sb.Append("\t\t\t<Point>\r\n");
             // The newline sits inside the coordinates text, and no line break follows the closing
             // tag. Readers split on whitespace, so the extra newline does no harm.
-            sb.Append("\t\t\t\t<coordinates>" + string.Format("{0:F6},{1:F6},0 \r\n", x, y) + "</coordinates>");
+            sb.Append("\t\t\t\t<coordinates>" + string.Format(CultureInfo.InvariantCulture, "{0:F6},{1:F6},0 \r\n", x, y) + "</coordinates>");
             sb.Append("\t\t\t</Point>\r\n");
             KeyHoleWriter.PlacemarkTag(sb, "/");
 
@@ -327,7 +325,7 @@ namespace EVRALIX.Common.FileFormats
             KeyHoleWriter.StyleUrlTag(sb, "#msn_placemark_square");
 
             sb.Append("\t\t\t<Point>\r\n");
-            sb.Append("\t\t\t\t<coordinates>" + string.Format("{0:F6},{1:F6},0 \r\n", x, y) + "</coordinates>");
+            sb.Append("\t\t\t\t<coordinates>" + string.Format(CultureInfo.InvariantCulture, "{0:F6},{1:F6},0 \r\n", x, y) + "</coordinates>");
             sb.Append("\t\t\t</Point>\r\n");
 
             KeyHoleWriter.PlacemarkTag(sb, "/");
@@ -346,7 +344,7 @@ namespace EVRALIX.Common.FileFormats
 
             for (int i = 0; i < pntcnt; i++)
             {
-                sb.Append("\t\t\t\t" + string.Format("{0:F6},{1:F6},0 \r\n", x[i], y[i]));
+                sb.Append("\t\t\t\t" + string.Format(CultureInfo.InvariantCulture, "{0:F6},{1:F6},0 \r\n", x[i], y[i]));
             }
 
             KeyHoleWriter.PolylineEnd(sb);
@@ -368,7 +366,7 @@ namespace EVRALIX.Common.FileFormats
                 y = polyline.Points[i].Y;
                 (x, y) = Cartography.Transform(trans, polyline.Points[i].X, polyline.Points[i].Y);
 
-                sb.Append("\t\t\t\t" + string.Format("{0:F6},{1:F6},0 \r\n", x, y));
+                sb.Append("\t\t\t\t" + string.Format(CultureInfo.InvariantCulture, "{0:F6},{1:F6},0 \r\n", x, y));
             }
 
             KeyHoleWriter.PolylineEnd(sb);
@@ -397,7 +395,7 @@ namespace EVRALIX.Common.FileFormats
 
             for (int i = 0; i < pntcnt; i++)
             {
-                sb.Append("\t\t\t\t" + string.Format("{0:F6},{1:F6},0 \r\n", x[i], y[i]));
+                sb.Append("\t\t\t\t" + string.Format(CultureInfo.InvariantCulture, "{0:F6},{1:F6},0 \r\n", x[i], y[i]));
             }
 
             sb.Append("\t\t\t\t\t\t</coordinates>\r\n");
@@ -572,7 +570,7 @@ namespace EVRALIX.Common.FileFormats
 
         public static void NameTag(StringBuilder sb, string name)
         {
-            sb.Append("\t\t\t<name>" + name + "</name>\r\n");
+            sb.Append("\t\t\t<name>" + System.Security.SecurityElement.Escape(name) + "</name>\r\n");
         }
 
         public static void DescTag(StringBuilder sb, string text)
