@@ -2,6 +2,7 @@ using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.ViewLayers;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO.Compression;
 using System.Text.RegularExpressions;
 using System.Xml;
@@ -133,7 +134,7 @@ namespace EVRALIX.Common.FileFormats
                                     thisSet = StyleList[node2.InnerText];
                             }
 
-                            if (thisSet != null)
+                            if (thisSet != null && node.Attributes["id"] != null && StyleList.ContainsKey("#" + node.Attributes["id"].Value) == false)
                                 StyleList.Add("#" + node.Attributes["id"].Value, thisSet);
                         }
                     }
@@ -142,7 +143,7 @@ namespace EVRALIX.Common.FileFormats
                 // load Placemark tags
                 foreach (XmlNode node in doc.GetElementsByTagName("Placemark"))
                 {
-                    // Each Placemark starts from default styles. An inline Style edits this set,
+                    // Each Placemark starts from default styles. An inline Style edits a copy of the current set,
                     // but a later styleUrl replaces it with the shared, mutable set.
                     thisSet = new StyleSet();
 
@@ -159,6 +160,7 @@ namespace EVRALIX.Common.FileFormats
                         }
                         else if (node1.Name == "Style")
                         {
+                            thisSet = new StyleSet { IsFilled = thisSet.IsFilled, IsOutlined = thisSet.IsOutlined, LineStyle = (System.Drawing.Pen)thisSet.LineStyle.Clone(), PointColor = thisSet.PointColor, FillColor = thisSet.FillColor, PointSize = thisSet.PointSize };
                             foreach (XmlNode node2 in node1.ChildNodes)
                             {
                                 if (node2.Name == "LineStyle")
@@ -188,6 +190,7 @@ namespace EVRALIX.Common.FileFormats
                                     }
                                 }
                             }
+                            thisLine.Style = thisSet.LineStyle;
                         }
                         else if (node1.Name == "styleUrl")
                         {
@@ -214,8 +217,8 @@ namespace EVRALIX.Common.FileFormats
                                         string[] numbers = pnt.Split(',');
                                         if (numbers.Length > 1)
                                         {
-                                            double.TryParse(numbers[0], out x);
-                                            double.TryParse(numbers[1], out y);
+                                            double.TryParse(numbers[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
+                                            double.TryParse(numbers[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
                                             thisLine.Add(x, y, 0);
                                         }
                                     }
@@ -234,8 +237,8 @@ namespace EVRALIX.Common.FileFormats
                                         string[] numbers = pnt.Split(',');
                                         if (numbers.Length > 1)
                                         {
-                                            double.TryParse(numbers[0], out x);
-                                            double.TryParse(numbers[1], out y);
+                                            double.TryParse(numbers[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
+                                            double.TryParse(numbers[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
                                             thisPnts.Add(new Point3D(x, y, 0));
 
                                             labs.AddLabel(new Point3D(x, y, 0), label, null);
@@ -264,8 +267,8 @@ namespace EVRALIX.Common.FileFormats
                                                         string[] numbers = pnt.Split(',');
                                                         if (numbers.Length > 1)
                                                         {
-                                                            double.TryParse(numbers[0], out x);
-                                                            double.TryParse(numbers[1], out y);
+                                                            double.TryParse(numbers[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
+                                                            double.TryParse(numbers[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
                                                             // Polygon rings are added to the same Polyline3D as
                                                             // any LineString in this Placemark. Only
                                                             // outerBoundaryIs is read, so holes are ignored.
