@@ -282,7 +282,7 @@ namespace EVRALIX.Common.Geometry
                     m_trans[5] = (m_sy2 - m_trans[2] * m_sx1 - m_trans[3] * m_sy1) / (double)m_count;
                 }
             }
-            else if (m_count == 2)
+            else if (m_count == 2 && m_Xin[1] != m_Xin[0] && m_Yin[1] != m_Yin[0])
             {
                 m_trans[0] = (m_Xout[1] - m_Xout[0]) / (m_Xin[1] - m_Xin[0]);
                 m_trans[1] = 0.0;

@@ -146,11 +146,11 @@ namespace EVRALIX.Common.Geometry
                     m_trans[5] = (m_sy2 - m_trans[2] * m_sx1 - m_trans[3] * m_sy1) / (double)m_count;
                 }
             }
-            else if (m_count == 2)
+            else if (m_count == 2 && m_Xin[1] != m_Xin[0] && m_Yin[1] != m_Yin[0])
             {
                 // Two points give per-axis scale and offset with no rotation or shear.
                 // (0,0)->(10,20) and (1,2)->(12,24) give t0=2, t3=2, t4=10, t5=20. Equal input x
-                // or y makes the divisor zero.
+                // or y keeps the identity.
                 m_trans[0] = (m_Xout[1] - m_Xout[0]) / (m_Xin[1] - m_Xin[0]);
                 m_trans[1] = 0.0;
                 m_trans[2] = 0.0;
