@@ -86,8 +86,8 @@ namespace EVRALIX.Common.Geometry
                     TempList.Add(Temp);
                     break;
                 }
-                Temp = TempStr.Substring(0, abc - 1);
-                TempStr = TempStr.Substring(abc + 1, TempStr.Length - abc - 2);
+                Temp = TempStr.Substring(0, abc);
+                TempStr = TempStr.Substring(abc + 1, TempStr.Length - abc - 1);
                 TempList.Add(Temp);
             }
             while (TempStr.Length > 0);
@@ -133,7 +133,7 @@ namespace EVRALIX.Common.Geometry
             for (k = 0; k < instr.Length; k++)
             {
                 cc = instr.Substring(k, 1);
-                if (cc == LDelim)
+                if ((cc == LDelim) && ((LDelim != RDelim) || (cnt < level)))
                 {
                     cnt++;
                     if (cnt == level)
@@ -173,11 +173,11 @@ namespace EVRALIX.Common.Geometry
             zz = instr.IndexOf("[");
             if (zz > 0)
             {
-                Type = str2.Substring(zz);
+                Type = str2.Substring(0, zz);
                 str2 = str2.Substring(zz + 1);
                 zz = str2.IndexOf("]");
                 if (zz > 1)
-                    str2 = str2.Substring(1, zz);
+                    str2 = str2.Substring(0, zz);
             }
 
             int level = 0;
