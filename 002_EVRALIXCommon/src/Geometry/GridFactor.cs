@@ -71,12 +71,12 @@ public class GridFactor
     /// </summary>
     public GridFactor(GridFactor fac)
     {
-        SetParams(fac.Count, fac.Growth, fac.Position);
+        SetParams(fac.Count - 1, fac.Growth, fac.Position);
     }
 
     public void SetParams(GridFactor prototype)
     {
-        SetParams(prototype.Count, prototype.Growth, prototype.Position);
+        SetParams(prototype.Count - 1, prototype.Growth, prototype.Position);
     }
 
     public void SetParams(int count, double growth = 0.0, double position = 0.0)
@@ -105,7 +105,7 @@ public class GridFactor
         // so the values run from 1.0 down to 0.0 instead of upward.
         if (negate)
             Array.Reverse(Values);
-        // The sign of the caller's growth is restored, so SetParams(Count, Growth, Position)
+        // The sign of the caller's growth is restored, so SetParams(Count - 1, Growth, Position)
         // rebuilds the same table.
         Growth = negate ? -growth : growth;
         Position = position; // this is really of the menu but just in case.
