@@ -59,6 +59,7 @@ namespace EVRALIX.Common.Geometry
             m_points.Clear();
             while (tmp.Count > 0)
             {
+                int remaining = tmp.Count;
                 // This scans tmp while removing from it, so the next spline is skipped and picked
                 // up in a later pass of the while loop.
                 for (int i = 0; i < tmp.Count; i++)
@@ -109,6 +110,11 @@ namespace EVRALIX.Common.Geometry
                     {
                         break;
                     }
+                }
+
+                if (tmp.Count == remaining)
+                {
+                    break;
                 }
             }
 
