@@ -61,6 +61,7 @@ public class MinimalCycle
         // Extract works on copies of the lists, so it leaves nodes and edges unchanged, and the
         // calls below then run on the originals.
         Extract(nodes, edges, ref primitives);
+        primitives.Clear();
         SortNodes(ref nodes);
         ExtractPrimitivesRecursive(ref nodes, ref edges, ref primitives);
 
