@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 
@@ -412,11 +413,11 @@ namespace EVRALIX.Common.Geometry
         }
         public virtual void WriteIniFile(StreamWriter fo, string Section)
         {
-            fo.WriteLine("{0}={1},{2},{3}", Section, X, Y, Z);
+            fo.WriteLine(String.Format(CultureInfo.InvariantCulture, "{0}={1},{2},{3}", Section, X, Y, Z));
         }
         public virtual void WriteIniFile(SystemHelpers.IniFile fi, string Section, string Key)
         {
-            fi.WriteString(Section, Key, String.Format("{0},{1},{2}", X, Y, Z));
+            fi.WriteString(Section, Key, String.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", X, Y, Z));
         }
 
         /// <summary>
@@ -435,10 +436,10 @@ namespace EVRALIX.Common.Geometry
                 string[] TempStr = Regex.Split(cfgString, ",");
                 if (TempStr.Length > 1)
                 {
-                    Double.TryParse(TempStr[0], out m_values[0]);
-                    Double.TryParse(TempStr[1], out m_values[1]);
+                    Double.TryParse(TempStr[0], NumberStyles.Float, CultureInfo.InvariantCulture, out m_values[0]);
+                    Double.TryParse(TempStr[1], NumberStyles.Float, CultureInfo.InvariantCulture, out m_values[1]);
                     if (TempStr.Length > 2)
-                        Double.TryParse(TempStr[2], out m_values[2]);
+                        Double.TryParse(TempStr[2], NumberStyles.Float, CultureInfo.InvariantCulture, out m_values[2]);
                 }
             }
         }
@@ -455,7 +456,8 @@ namespace EVRALIX.Common.Geometry
         }
         public override int GetHashCode()
         {
-            return m_values.GetHashCode();
+            // Equality is tolerance based, so all points share one hash code.
+            return 0;
         }
 
         public override string ToString()
@@ -465,7 +467,7 @@ namespace EVRALIX.Common.Geometry
         }
         public string ToJSON()
         {
-            return String.Format("{{\"type\":\"Point\",\"coordinates\":[{0},{1},{2}]}}",X,Y,Z);
+            return String.Format(CultureInfo.InvariantCulture, "{{\"type\":\"Point\",\"coordinates\":[{0},{1},{2}]}}",X,Y,Z);
         }
     }
 }

@@ -283,7 +283,7 @@ namespace EVRALIX.Common.Geometry
                 string[] XY = new string[nPts];
                 for (int n = 0; n < nPts; n++)
                 {
-                    XY[n] = String.Format("[{0},{1},{2}]", m_points[n].X, m_points[n].Y, m_points[n].Z);
+                    XY[n] = String.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0},{1},{2}]", m_points[n].X, m_points[n].Y, m_points[n].Z);
                 }
                 coords = String.Join(",", XY);
             }

@@ -2090,7 +2090,7 @@ namespace EVRALIX.Common.Geometry
 
                 for (int i = 0; i < count; i++)
                 {
-                    points[i] = String.Format("[{0},{1},{2}]", m_points[i].X, m_points[i].Y, m_points[i].Z);
+                    points[i] = String.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0},{1},{2}]", m_points[i].X, m_points[i].Y, m_points[i].Z);
                 }
                 str = String.Join(",", points);
             }

@@ -3,6 +3,7 @@ using EVRALIX.Common.Geometry.Serializers;
 using EVRALIX.Common.SystemHelpers;
 using ProjNet.CoordinateSystems.Transformations;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -363,11 +364,11 @@ public class Point3D
 
     public virtual void WriteIniFile(StreamWriter fo, string Section)
     {
-        fo.WriteLine("{0}={1},{2},{3}", Section, X, Y, Z);
+        fo.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}={1},{2},{3}", Section, X, Y, Z));
     }
     public virtual void WriteIniFile(IniFile fi, string Section, string Key)
     {
-        fi.WriteString(Section, Key, string.Format("{0},{1},{2}", X, Y, Z));
+        fi.WriteString(Section, Key, string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", X, Y, Z));
     }
 
     /// <summary>
@@ -387,9 +388,9 @@ public class Point3D
 
             if (v.Length > 1)
             {
-                double.TryParse(v[0], out m_values[0]);
-                double.TryParse(v[1], out m_values[1]);
-                if (v.Length > 2) double.TryParse(v[2], out m_values[2]);
+                double.TryParse(v[0], NumberStyles.Float, CultureInfo.InvariantCulture, out m_values[0]);
+                double.TryParse(v[1], NumberStyles.Float, CultureInfo.InvariantCulture, out m_values[1]);
+                if (v.Length > 2) double.TryParse(v[2], NumberStyles.Float, CultureInfo.InvariantCulture, out m_values[2]);
             }
         }
     }
@@ -407,7 +408,8 @@ public class Point3D
 
     public override int GetHashCode()
     {
-        return m_values.GetHashCode();
+        // Equality is tolerance based, so all points share one hash code.
+        return 0;
 
     }
 
@@ -421,7 +423,7 @@ public class Point3D
     /// </summary>
     public string ToJSON()
     {
-        return string.Format("{{\"type\":\"Point\",\"coordinates\":[{0},{1},{2}]}}", X, Y, Z);
+        return string.Format(CultureInfo.InvariantCulture, "{{\"type\":\"Point\",\"coordinates\":[{0},{1},{2}]}}", X, Y, Z);
     }
 
 }
