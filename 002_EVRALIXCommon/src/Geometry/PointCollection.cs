@@ -43,7 +43,20 @@ namespace EVRALIX.Common.Geometry
         public List<Point3D> Points
         {
             get { return m_points; }
-            set { m_points = value; }
+            set
+            {
+                m_points = value;
+                m_centroid = new Point3D(0, 0, 0);
+                m_bounds = new Bounds();
+                m_count = 0;
+                if (value != null)
+                {
+                    m_bounds.Check(value);
+                    foreach (Point3D pt in value)
+                        m_centroid.Add(pt);
+                    m_count = value.Count;
+                }
+            }
         }
         public Point3D[] ToArray()
         {
@@ -86,6 +99,7 @@ namespace EVRALIX.Common.Geometry
                     m_centroid.Y += (value.Y - m_points[index].Y);
                     m_centroid.Z += (value.Z - m_points[index].Z);
                     m_points[index] = value;
+                    m_bounds.Check(value);
                 }
             }
         }
@@ -186,7 +200,7 @@ namespace EVRALIX.Common.Geometry
             int index = m_points.IndexOf(pt);
             if(index >= 0)
             { 
-                m_points.Remove(pt);
+                RemoveAt(index);
             }
             return index;
         }
@@ -250,16 +264,18 @@ namespace EVRALIX.Common.Geometry
             if (trans == null)
                 return;
             double x, y;
+            double sx = 0, sy = 0;
 
             foreach (Point3D p in m_points)
             {
                 (x, y) = Cartography.Transform(trans, p.X, p.Y);
                 p.X = x;
                 p.Y = y;
+                sx += x;
+                sy += y;
             }
-            (x, y) = Cartography.Transform(trans, m_centroid.X, m_centroid.Y);
-            m_centroid.X = x;
-            m_centroid.Y = y;
+            m_centroid.X = sx;
+            m_centroid.Y = sy;
             m_bounds = m_bounds.Transform(trans);
             _coordSys = trans.TargetCS;
         }

@@ -281,16 +281,18 @@ namespace EVRALIX.Common.Geometry
         {
             if (trans == null) return;
             double wx, wy;
+            double sx = 0, sy = 0;
 
             foreach (Point3D p in m_points)
             {
                 (wx, wy) = Cartography.Transform(trans, p.X, p.Y);
                 p.X = wx;
                 p.Y = wy;
+                sx += wx;
+                sy += wy;
             }
-            (wx, wy) = Cartography.Transform(trans, m_centroid.X, m_centroid.Y);
-            m_centroid.X = wx;
-            m_centroid.Y = wy;
+            m_centroid.X = sx;
+            m_centroid.Y = sy;
             m_bounds = m_bounds.Transform(trans);
             this._coordSys = trans.TargetCS;
         }
