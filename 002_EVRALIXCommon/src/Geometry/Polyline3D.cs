@@ -238,12 +238,19 @@ namespace EVRALIX.Common.Geometry
             if (trans != null)
             {
                 double wx, wy;
+                double sx = 0, sy = 0;
                 for (int i = 0; i < m_points.Count; i++)
                 {
                     (wx, wy) = Cartography.Transform(trans, m_points[i].X, m_points[i].Y);
                     m_points[i].X = wx;
                     m_points[i].Y = wy;
+                    sx += wx;
+                    sy += wy;
                 }
+                m_centroid.X = sx;
+                m_centroid.Y = sy;
+                m_bounds = m_bounds.Transform(trans);
+                this._coordSys = utmcs;
             }
         }
         /// <summary>
@@ -401,9 +408,15 @@ namespace EVRALIX.Common.Geometry
             {
                 int index = (int)pnn;
                 if (index >= m_points.Count - 1)
+                {
                     this.Add(point);
+                    return m_points.Count - 1;
+                }
                 else
-                    m_points.Insert(index + 1, point);
+                {
+                    this.InsertPoint(index + 1, point);
+                    return index + 1;
+                }
             }
             return -1;
         }
@@ -784,13 +797,15 @@ namespace EVRALIX.Common.Geometry
         {
             // index is a point number. Since the arrays are shifted by one, index + 1 is that
             // point and index and index + 2 are its neighbours. Only X and Y are compared, against
-            // m_tolerance; Z is ignored. This relies on the count + 2 layout that ComputeBSpline
-            // builds.
+            // m_tolerance; Z is ignored. With the linear layout of count entries, the offset o
+            // shifts the indices back by one.
+            int o = m_X.Length < m_points.Count + 2 ? -1 : 0;
+            if (index + o < 0 || index + o + 2 >= m_X.Length) return false;
             return
-                  Math.Abs(m_X[index + 1] - m_X[index]) < m_tolerance &&
-                 Math.Abs(m_X[index + 1] - m_X[index + 2]) < m_tolerance &&
-                 Math.Abs(m_Y[index + 1] - m_Y[index]) < m_tolerance &&
-                 Math.Abs(m_Y[index + 1] - m_Y[index + 2]) < m_tolerance;
+                  Math.Abs(m_X[index + o + 1] - m_X[index + o]) < m_tolerance &&
+                 Math.Abs(m_X[index + o + 1] - m_X[index + o + 2]) < m_tolerance &&
+                 Math.Abs(m_Y[index + o + 1] - m_Y[index + o]) < m_tolerance &&
+                 Math.Abs(m_Y[index + o + 1] - m_Y[index + o + 2]) < m_tolerance;
         }
 
         public void SetStyle(Pen style, bool newStyle)
@@ -964,7 +979,7 @@ namespace EVRALIX.Common.Geometry
             }
 
             // Shows the last selected point
-            if (m_point_id >= 0)
+            if (m_point_id >= 0 && m_point_id < m_points.Count)
             {
                 ICoordinateTransformation invt = Cartography.GetInvCoordTrans(trans);
                 double factor = viewer.Distance(6, invt);
@@ -1257,12 +1272,13 @@ namespace EVRALIX.Common.Geometry
             if (!m_visible) return;
 
             // Buffers are rebuilt lazily when the index count or the vertex buffer is missing.
-            if (m_vbo[0] == 0 || m_vbo[1] == 0)
+            bool useBuffers = viewer != null && viewer.VersionGL >= 1500;
+            if (m_vbo[0] == 0 || (useBuffers && m_vbo[1] == 0))
                 UpdateVBO(viewer, trans);
 
-            if (m_vbo[0] == 0 || m_vbo[1] == 0) return;
+            if (m_vbo[0] == 0 || (useBuffers && m_vbo[1] == 0)) return;
             // Without an index buffer only selection mode may continue.
-            if (m_vbo[2] == 0 && !selectionMode) return;
+            if (useBuffers && m_vbo[2] == 0 && !selectionMode) return;
 
             GL.PushClientAttrib(ClientAttribMask.ClientVertexArrayBit);
 
@@ -1271,7 +1287,7 @@ namespace EVRALIX.Common.Geometry
 
             if (m_showmarkers)
             {
-                GL.PointSize(m_symbol.Size);
+                GL.PointSize(m_symbol != null ? m_symbol.Size : m_point_size);
                 GL.Enable(EnableCap.PointSmooth);
             }
             Viewer.SetLineStyle(m_pen);
@@ -1341,9 +1357,9 @@ namespace EVRALIX.Common.Geometry
             {
                 if (m_vbo[0] == 0 || m_vbo[1] == 0) return;
 
-                if (m_vbo[6] != 0)
+                if (m_vbo[4] != 0)
                 {
-                    GL.BindBuffer(BufferTarget.ArrayBuffer, m_vbo[6]);
+                    GL.BindBuffer(BufferTarget.ArrayBuffer, m_vbo[4]);
                     GL.ColorPointer(4, ColorPointerType.Float, Vector4.SizeInBytes, IntPtr.Zero);
                     GL.EnableClientState(ArrayCap.ColorArray);
                 }
@@ -1471,7 +1487,7 @@ namespace EVRALIX.Common.Geometry
             int count = m_points.Count;
             double[] xo = new double[count], yo = new double[count];
 
-            ICoordinateTransformation trans = null;
+            ICoordinateTransformation trans = null, invt = null;
             // Geographic coordinates are projected to the UTM zone at the bounds centre, so the
             // segment lengths are in metres. A centre with Y > 0 selects the northern hemisphere.
             if (this._coordSys != null && !(this._coordSys is ProjectedCoordinateSystem))
@@ -1482,6 +1498,8 @@ namespace EVRALIX.Common.Geometry
                 CoordinateTransformationFactory ctFactory = new CoordinateTransformationFactory();
                 trans = ctFactory.CreateFromCoordinateSystems(this._coordSys, utmcs);
             }
+            if (trans != null)
+                invt = Cartography.GetInvCoordTrans(trans);
 
             for (int n = 0; n < m_points.Count; n++)
             {
@@ -1523,7 +1541,7 @@ namespace EVRALIX.Common.Geometry
                     y0 = yo[i] + dy * t1;
 
                     // unit transform
-                    (x0, y0) = Cartography.Transform(trans, xo[i] + dx * t1, yo[i] + dy * t1);
+                    (x0, y0) = Cartography.Transform(invt, x0, y0);
 
                     String text = t0.ToString($"F{decimalCount}");
 
@@ -1779,6 +1797,7 @@ namespace EVRALIX.Common.Geometry
                 {
                     m_points.Add(addpt);
                 }
+                this.SmoothingProcess();
             }
 
             return addpt;
@@ -1799,6 +1818,7 @@ namespace EVRALIX.Common.Geometry
             {
                 delpt = m_points[pnn - 1];
                 m_points.RemoveAt(pnn - 1);
+                this.SmoothingProcess();
             }
             return delpt;
         }
@@ -1846,10 +1866,10 @@ namespace EVRALIX.Common.Geometry
                     childPoly.Add(m_points[i]);
                 }
 
-                // The count of points after the split vertex, kept at least 1.
+                // The count of points after the split vertex, kept at least 0.
                 int size = m_points.Count - n_idx - 1;
-                if (size < 1)
-                    size = 1;
+                if (size < 0)
+                    size = 0;
 
                 m_points.RemoveRange(n_idx + 1, size);
                 if (added)
@@ -1890,6 +1910,13 @@ namespace EVRALIX.Common.Geometry
                 m_points[i].X += dX;
                 m_points[i].Y += dY;
             }
+            m_bounds.Min.X += dX;
+            m_bounds.Min.Y += dY;
+            m_bounds.Max.X += dX;
+            m_bounds.Max.Y += dY;
+            m_centroid.X += dX * count;
+            m_centroid.Y += dY * count;
+            this.SmoothingProcess();
         }
 
         public void Rotate(double degrees)
@@ -2121,6 +2148,9 @@ namespace EVRALIX.Common.Geometry
             if (obj.ContainsKey("coordinates"))
             {
                 var points = JArray.Parse(obj["coordinates"].ToString());
+                // A Polygon nests its points in rings; the outer ring is read.
+                if (points.Count > 0 && points[0] is JArray ring && ring.Count > 0 && ring[0] is JArray)
+                    points = ring;
                 foreach (var e in points)
                 {
                     var p = JArray.Parse(e.ToString());
