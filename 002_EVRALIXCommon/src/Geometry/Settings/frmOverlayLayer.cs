@@ -350,9 +350,9 @@ namespace EVRALIX.Common.Geometry.Settings
                 }
             }
             frmLabelOptions form = new frmLabelOptions(list, null, null);
-            // Coordinate units are "m" only when the layer's WKT equals the WGS84 WKT. A null or
-            // any other coordinate system gives "deg.".
-            form.CoordUnits = _coordSys != null && _coordSys.WKT == GeographicCoordinateSystem.WGS84.WKT ? "m" : "deg.";
+            // Coordinate units are "deg." only when the layer's WKT equals the WGS84 WKT. A null or
+            // any other coordinate system gives "m".
+            form.CoordUnits = _coordSys != null && _coordSys.WKT == GeographicCoordinateSystem.WGS84.WKT ? "deg." : "m";
             Utilities.SetControlCenter(_layer.Manager.Parent, form);
             if (form.ShowDialog(_layer.Manager.Parent) == System.Windows.Forms.DialogResult.OK)
             {
@@ -414,7 +414,7 @@ namespace EVRALIX.Common.Geometry.Settings
             }
 
             frmLabelOptions form = new frmLabelOptions(LblList, null, null);
-            form.CoordUnits = _coordSys != null && _coordSys.WKT == GeographicCoordinateSystem.WGS84.WKT ? "m" : "deg.";
+            form.CoordUnits = _coordSys != null && _coordSys.WKT == GeographicCoordinateSystem.WGS84.WKT ? "deg." : "m";
             Utilities.SetControlCenter(_layer.Manager.Parent, form);
             if (form.ShowDialog(_layer.Manager.Parent) == System.Windows.Forms.DialogResult.OK)
             {

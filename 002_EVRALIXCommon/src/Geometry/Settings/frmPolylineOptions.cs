@@ -111,9 +111,9 @@ namespace EVRALIX.Common.Geometry.Settings
                 }
             }
             frmLabelOptions options = new frmLabelOptions(labels, null, null, 0);
-            // Coordinates are shown in metres only for a WGS84 system. Everything else, including
-            // a null system, uses degrees.
-            options.CoordUnits = (_coordSys != null && _coordSys.WKT == GeographicCoordinateSystem.WGS84.WKT) ? "m" : "deg.";
+            // Coordinates are shown in degrees only for a WGS84 system. Everything else, including
+            // a null system, uses metres.
+            options.CoordUnits = (_coordSys != null && _coordSys.WKT == GeographicCoordinateSystem.WGS84.WKT) ? "deg." : "m";
             Utilities.SetControlCenter(this.m_parent, options);
             if (options.ShowDialog(this.m_parent) == System.Windows.Forms.DialogResult.OK)
             {
@@ -149,7 +149,7 @@ namespace EVRALIX.Common.Geometry.Settings
                 }
             }
             frmLabelOptions options = new frmLabelOptions(labels, null, null, 0);
-            options.CoordUnits = (_coordSys != null && _coordSys.WKT == GeographicCoordinateSystem.WGS84.WKT) ? "m" : "deg.";
+            options.CoordUnits = (_coordSys != null && _coordSys.WKT == GeographicCoordinateSystem.WGS84.WKT) ? "deg." : "m";
             Utilities.SetControlCenter(this.m_parent, options);
             if (options.ShowDialog(this.m_parent) == System.Windows.Forms.DialogResult.OK)
             {
