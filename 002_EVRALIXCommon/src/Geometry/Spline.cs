@@ -99,10 +99,9 @@ public class Spline : ICloneable, IEqualityComparer<Spline>, IComparer<Spline>, 
         // there is no closed form of the spline that can be used for this request.
         get
         {
-            // The cached distances are not cleared when a point moves; they are rebuilt only when
-            // missing or too short.
-            if ((m_distance == null) || (m_distance.Length < m_controls.Count))
-                GetControlPointDistances();
+            // The cached distances are rebuilt on every read, so moved or removed points are
+            // reflected.
+            GetControlPointDistances();
 
             if (m_controls.Count <= 1)
                 return 0.0;
@@ -115,8 +114,7 @@ public class Spline : ICloneable, IEqualityComparer<Spline>, IComparer<Spline>, 
     {
         get
         {
-            if (m_distance == null)
-                GetControlPointDistances();
+            GetControlPointDistances();
 
             return m_distance;
         }
@@ -228,14 +226,15 @@ public class Spline : ICloneable, IEqualityComparer<Spline>, IComparer<Spline>, 
         Controls.Reverse();
         m_ready = false;
         int count = m_controls.Count;
-        // When the cached distances still match the node count they are reflected instead of
-        // resampled. Example: {0, 3, 10} becomes {10, 7, 0}, which keeps the distance from the new
-        // begin rather than sorting ascending.
+        // When the cached distances still match the node count they are reversed and reflected
+        // instead of resampled. Example: {0, 3, 10} becomes {0, 7, 10}, measured from the new
+        // begin.
         if (m_distance == null || m_distance.Length != count)
             GetControlPointDistances();
         else
         {
             double end = m_distance[count - 1];
+            Array.Reverse(m_distance);
             for (int i = 0; i < count; i++)
                 m_distance[i] = end - m_distance[i];
         }
@@ -1044,6 +1043,11 @@ public class Spline : ICloneable, IEqualityComparer<Spline>, IComparer<Spline>, 
 
         int idx = (int) index;
         double ratio = index - idx;
+        if (idx == ctrlpts - 1 && idx > 0)
+        {
+            idx--;
+            ratio = 1.0;
+        }
 
         if (nsamples < 0)
             nsamples = Samples; // if the number of samples is negative use the whole iteration 
@@ -1080,7 +1084,7 @@ public class Spline : ICloneable, IEqualityComparer<Spline>, IComparer<Spline>, 
             }
             else
             {
-                // When idx is the last node, idx + 1 is out of range here.
+                // idx is at most the second to last node here, so idx + 1 is in range.
                 dx = m_controls[idx + 1].X - prev.X;
                 dy = m_controls[idx + 1].Y - prev.Y;
                 dist = Math.Sqrt(dx * dx + dy * dy);
@@ -1128,8 +1132,7 @@ public class Spline : ICloneable, IEqualityComparer<Spline>, IComparer<Spline>, 
         int ctrlpts = m_controls.Count;
         if (ctrlpts < 2)
             return null;
-        if (m_distance == null)
-            GetControlPointDistances();
+        GetControlPointDistances();
 
         double index = double.NaN;
         for (int i = 0; i < ctrlpts - 1; i++)
