@@ -71,10 +71,15 @@ namespace EVRALIX.Common.Geometry
 				return;
 			foreach (var spline in m_splines)
 				spline.ConvertCoordSys(trans);
-			foreach (var point in m_nodes)
-				point.ConvertCoordSys(trans);
-			if (m_origin != null)
-				m_origin.ConvertCoordSys(trans);
+			// The nodes and the origin are normally the splines' own end points, already moved
+			// above; each point object is moved once.
+			var moved = m_splines.SelectMany(s => s.Controls).ToList();
+			foreach (var point in m_nodes.Concat(new[] { m_origin }))
+				if (point != null && !moved.Any(p => ReferenceEquals(p, point)))
+				{
+					point.ConvertCoordSys(trans);
+					moved.Add(point);
+				}
 		}
 
 		public void Add(Spline spline, Vertex begin, Vertex end)
@@ -137,10 +142,9 @@ namespace EVRALIX.Common.Geometry
 						last = other.End;
 						ordSplines.Add(other);
 						m_dirs.Add(true);
-						// Contains compares Point3D references, so a node that closes the ring is
-						// skipped only if it is the same object as one already listed, not just a
-						// point that lies close to it.
-						if (!m_nodes.Contains(last))
+						// A node that closes the ring is skipped if it lies close to one already
+						// listed, whether or not it is the same object.
+						if (!m_nodes.Any(node => node.IsClose(last, tol)))
 							m_nodes.Add(last);
 						rem.Add(other);
 					}
@@ -149,7 +153,7 @@ namespace EVRALIX.Common.Geometry
 						last = other.Begin;
 						ordSplines.Add(other);
 						m_dirs.Add(false);
-						if (!m_nodes.Contains(last))
+						if (!m_nodes.Any(node => node.IsClose(last, tol)))
 							m_nodes.Add(last);
 						rem.Add(other);
 					}
