@@ -920,10 +920,23 @@ public class SymbolShape
             case SymbolStyle.West:
             case SymbolStyle.South:
                 var f = new Font(StringConstants.FontName, 10, FontStyle.Bold, GraphicsUnit.Pixel);
-                grf.DrawString("A", f, brush, x0, y0);
+                if (brush != null)
+                {
+                    grf.DrawString(style == SymbolStyle.North ? "N" : style == SymbolStyle.East ? "E" : style == SymbolStyle.West ? "W" : "S", f, brush, x0, y0);
+                }
                 // Only the letter styles break out of the switch to reach Flush. All other
                 // branches return before it.
                 break;
+
+            case SymbolStyle.Flow:
+            case SymbolStyle.WithdrawalReturn:
+            case SymbolStyle.Structure:
+            case SymbolStyle.JetPlume:
+                if (pen != null)
+                {
+                    grf.DrawLines(pen, xy);
+                }
+                return;
 
             case SymbolStyle.None:
                 return;
