@@ -162,7 +162,7 @@ namespace EVRALIX.EFDC
             if (count > 0)
             {
                 if (StartTime < Points[0].Time) StartTime = Points[0].Time;
-                if (EndTime > Points[count - 1].Time) EndTime = Points[count - 1].Time;
+                if (EndTime < Points[count - 1].Time) EndTime = Points[count - 1].Time;
             }
         }
 

@@ -64,11 +64,11 @@ namespace EVRALIX.Common.Geometry
       int n = Points.Count;
       if (n > 0)
       {
-        // These comparisons move StartTime later and EndTime earlier, narrowing toward the first
-        // and last point times; on a new track both start at 0.
+        // These comparisons move StartTime later toward the first point time and EndTime later
+        // toward the last point time; on a new track both start at 0.
         if (StartTime < Points[0].Time)
           StartTime = Points[0].Time;
-        if (EndTime > Points[n - 1].Time)
+        if (EndTime < Points[n - 1].Time)
           EndTime = Points[n - 1].Time;
       }
     }
@@ -85,15 +85,17 @@ namespace EVRALIX.Common.Geometry
       var p = new Projection();
       p.Zone = utmZone;
       int n = Points.Count;
+      StartTime = Points[0].Time;
+      EndTime = Points[0].Time;
       for (int i = 0; i < n; i++)
       {
         var pt = Points[i];
         p.Geo_2_UTM(pt.Lon, pt.Lat, out var x, out var y);
         pt.X = x;
         pt.Y = y;
-        if (StartTime < pt.Time)
+        if (StartTime > pt.Time)
           StartTime = pt.Time;
-        if (EndTime > pt.Time)
+        if (EndTime < pt.Time)
           EndTime = pt.Time;
       }
     }
