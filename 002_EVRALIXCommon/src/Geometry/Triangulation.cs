@@ -591,7 +591,7 @@ namespace EVRALIX.Common.Geometry
             {
                 return hypot(pdx, pdy);
             }
-            return Math.Abs(px * dy - pdx * py) / hypot(dx, dy);
+            return Math.Abs(px * dy - dx * py) / hypot(dx, dy);
         }
 
         /// <summary>
