@@ -41,11 +41,11 @@ namespace EVRALIX.Common.Geometry
                     if (nodePositions[j].IsCloseTo(endP, tol))
                     {
                         connectivity[i][1] = j;
-                        adjacencies[j].Add(i);
+                        if (connectivity[i][0] != j) adjacencies[j].Add(i);
                     }
                 }
                 // An unmatched end creates a new node, and a spline whose two ends are within tol
-                // of each other still gets two separate nodes here.
+                // of each other shares a single node here.
                 if (connectivity[i][0] < 0)
                 {
                     nodePositions.Add(begP);
@@ -53,6 +53,7 @@ namespace EVRALIX.Common.Geometry
                     adjacencies.Add(new List<int> { i });
                     nodeCount++;
                 }
+                if (connectivity[i][1] < 0 && nodePositions[connectivity[i][0]].IsCloseTo(endP, tol)) connectivity[i][1] = connectivity[i][0];
                 if (connectivity[i][1] < 0)
                 {
                     nodePositions.Add(endP);
@@ -127,7 +128,7 @@ namespace EVRALIX.Common.Geometry
 
                                 // Recording the edge on nextNode keeps the same edge from making a
                                 // second area when it is seen from the other end.
-                                dict.Add(node, edge);
+                                if (!dict.ContainsKey(node)) dict.Add(node, edge);
                                 areas.Add(area);
 
                             }
