@@ -105,8 +105,9 @@ public class VertList
 
     public void Clear()
     {
-        // m_protected is not cleared here, so after Clear it stays longer than m_points.
+        // m_protected is cleared with m_points so the two stay the same length.
         m_points.Clear();
+        m_protected.Clear();
     }
 
     public void FindMinMax(out double xmin, out double xmax, out double ymin, out double ymax)
@@ -126,7 +127,7 @@ public class VertList
 
     /// <summary>
     /// Removes each point that lies within dxmin/dymin of the point kept before it, keeping a
-    /// nonzero Z. Comparisons are always against the first point p, not the last point kept. Throws
+    /// nonzero Z. Comparisons are against the last point kept, p. Throws
     /// on an empty list.
     /// </summary>
     public void Thin(double dxmin, double dymin)
@@ -145,7 +146,10 @@ public class VertList
                 if (i < m_first) m_first--;
             }
             else
+            {
+                p = q;
                 i++;
+            }
         }
     }
 
@@ -322,9 +326,15 @@ public class VertList
                 t.X = p.X + dx2 * w2;
                 t.Y = p.Y + dy2 * w2;
                 t.Z = double.NaN;
-                // The point on the Prev side is inserted two slots ahead first, so the later
-                // insert after ccur does not shift it. NaN Z marks generated points.
-                this.InsertAfter(this.Next(ccur), t);
+                // The point on the Prev side is inserted before the corner, and ccur and start
+                // follow any shift. NaN Z marks generated points.
+                int prev = this.Prev(ccur);
+                this.InsertAfter(prev, t);
+                if (prev < ccur)
+                {
+                    if (start >= ccur) start++;
+                    ccur++;
+                }
 
                 t = new Vertex();
                 t.X = p.X + dx1 * w1;
@@ -397,12 +407,12 @@ public class VertList
 
                 // Search for neighbors in the overlap mesh
                 int startIdx = vcur;
-                // The loop advances startIdx but always reads triangles around vcur.
+                // The loop reads triangles around vcur, then around the next vertex.
                 for (int k = 0; k < 2; k++)
                 {
-                    for (int j = 0; j < t.PointTriangleCount[vcur]; j++)
+                    for (int j = 0; j < t.PointTriangleCount[startIdx]; j++)
                     {
-                        int i = t.PointTriangles[vcur][j];
+                        int i = t.PointTriangles[startIdx][j];
                         for (int p = 0; p < 3; p++)
                         {
                             int nbor = t.Triangles[i][p];
@@ -468,7 +478,7 @@ public class VertList
 
     /// <summary>
     /// Rotates the list so index becomes position 0. Index 0 or out of range leaves the list as it
-    /// is. m_protected is not rotated.
+    /// is. m_protected is rotated with the points.
     /// </summary>
     public void SetFirstNode(int index)
     {
@@ -478,6 +488,9 @@ public class VertList
         var before = m_points.Take(index).ToList();
         m_points = m_points.Skip(index).ToList();
         m_points.AddRange(before);
+        var beforeFlags = m_protected.Take(index).ToList();
+        m_protected = m_protected.Skip(index).ToList();
+        m_protected.AddRange(beforeFlags);
         m_first = 0;
     }
 
