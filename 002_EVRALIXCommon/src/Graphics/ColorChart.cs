@@ -82,7 +82,7 @@ namespace  EVRALIX.Common.Graphics
             }
             catch (Exception e)
             {
-                Console.WriteLine(StringConstants.ErrorPrefix + e.Message);
+                CommonLib.ShowReadWriteFileError(filename, e, true);
             }
         }
 
