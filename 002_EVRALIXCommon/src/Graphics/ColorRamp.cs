@@ -910,7 +910,7 @@ namespace EVRALIX.Common.Graphics
             // color.
             if (d < d2)
             {
-                Color dc = this.Interpolate((max_value + min_value) / 2f, false);
+                Color dc = this.Interpolate(this.Value((max_value + min_value) / 2f), false);
                 g.FillPolygon(new SolidBrush(dc), points);
                 return;
             }
@@ -938,15 +938,15 @@ namespace EVRALIX.Common.Graphics
             // isoline. The gradient then runs from its projection toward the low vertex.
             if ((values[h] - values[m]) < d2)
             {
-                //high and middle values coincide: project the high vertex onto the line through them
+                //high and middle values coincide: project the low vertex onto the line through them
                 Rjx = fx2;
                 Rjy = fy2;
                 nx = fy1 - fy0;
                 ny = fx0 - fx1;
                 nz = -nx * fx0 - ny * fy0;
                 nd = nx * nx + ny * ny;
-                R0x = (ny * (ny * fx0 - nx * fy0) - nx * nz) / nd;
-                R0y = (nx * (nx * fy0 - ny * fx0) - ny * nz) / nd;
+                R0x = (ny * (ny * fx2 - nx * fy2) - nx * nz) / nd;
+                R0y = (nx * (nx * fy2 - ny * fx2) - ny * nz) / nd;
             }
             else
             { 
@@ -971,11 +971,11 @@ namespace EVRALIX.Common.Graphics
             j0 = R0y - Rjy;
 
             //Finally, we end up with two desired points: 
-            float ratio = (float)((m_min - fv0) / (fv2 - fv0));
+            float ratio = (float)((0f - fv0) / (fv2 - fv0));
             float p1x = R0x - ratio * i0;
             float p1y = R0y - ratio * j0;
 
-            ratio = (float)((m_max - fv0) / (fv2 - fv0));
+            ratio = (float)((1f - fv0) / (fv2 - fv0));
             float p2x = R0x - ratio * i0;
             float p2y = R0y - ratio * j0;
 
@@ -1057,6 +1057,11 @@ namespace EVRALIX.Common.Graphics
         /// <param name="Prefix">Key name.</param>
         public virtual void WriteIniFile(IniFile fi, string Section, string Prefix)
         {
+            if (!string.IsNullOrEmpty(Prefix) && !(Prefix.EndsWith(".")))
+            {
+                Prefix = Prefix + ".";
+            }
+
             fi.WriteString(Section, Prefix + "Name", m_name);
             fi.WriteInteger(Section, Prefix + "ID", m_id);
             fi.WriteInteger(Section, Prefix + "Type", (int)m_type);
@@ -1178,6 +1183,8 @@ namespace EVRALIX.Common.Graphics
             m_auto = cormp.IsAuto;
             m_min = (float)(cormp.MinValue);
             m_max = (float)(cormp.MaxValue);
+            m_scale = cormp.m_scale;
+            m_offset = cormp.m_offset;
             m_blend = cormp.ColorBlend;
         }
 
