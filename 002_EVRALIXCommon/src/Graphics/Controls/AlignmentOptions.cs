@@ -90,9 +90,10 @@ namespace EVRALIX.Common.Graphics.Controls
 		public void SetIndex(int idx)
 		{
 			m_index = idx;
-			// Column is index mod 3 and row is index div 3, so 5 gives horizontal 2 and vertical
+			// Column is index mod 3 and row is index div 3, so 5 gives horizontal Right and vertical
 			// 1. No range check: 9 gives vertical 3, and then no button matches.
-			m_horz = (HorizontalAlignment)(m_index % 3);
+			int col = m_index % 3;
+			m_horz = col == 1 ? HorizontalAlignment.Center : col == 2 ? HorizontalAlignment.Right : (HorizontalAlignment)col;
 			m_vert = (VerticalAlignment)(m_index / 3);
 		}
 
