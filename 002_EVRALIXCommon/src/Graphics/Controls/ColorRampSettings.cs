@@ -16,7 +16,7 @@ namespace EVRALIX.Common.Graphics.Controls
 
         /// <summary>
         /// Last ramp passed to SetValues or built by GetValues; GetValues returns null until a ramp
-        /// has been set, and the auto-range handler reads it without a null check.
+        /// has been set, and the auto-range handler skips it while it is null.
         /// </summary>
         protected ColorRamp m_scheme;
         /// <summary>
@@ -224,7 +224,7 @@ namespace EVRALIX.Common.Graphics.Controls
             cbxOver.Enabled = !chkAutoRange.Checked;
 
 
-            if (chkAutoRange.Checked)
+            if (chkAutoRange.Checked && m_scheme != null)
             {
                 // Shows the stored ramp's limits, so edits the user typed before turning auto
                 // range on are dropped.
