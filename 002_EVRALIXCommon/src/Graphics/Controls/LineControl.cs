@@ -46,7 +46,7 @@ namespace EVRALIX.Common.Graphics.Controls
             m_pen.Width = line.Width;
             m_pen.DashStyle = line.DashStyle;
             m_visible = visible;
-            m_visible = m_pen.Width > 0;
+            m_visible = m_visible && m_pen.Width > 0;
         }
 
         /// <summary>
