@@ -535,6 +535,8 @@ namespace EVRALIX.Common.Graphics.Controls
                 "Viewing Options", groundWidth.ToString());
             if (result.ReturnCode == DialogResult.OK)
                 groundWidth = result.Text.ParseTo(0f);
+            if (!(groundWidth > 0) || !(roundedGroundWidth > 0) || float.IsInfinity(groundWidth))
+                return;
 
             _scaleBarText = string.Format("{0} {1}", groundWidth, _scaleBarUnits);
             _scaleBarTextSize = TextRenderer.MeasureText(_scaleBarText, _scaleBarFont);
