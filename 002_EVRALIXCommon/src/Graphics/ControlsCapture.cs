@@ -241,6 +241,7 @@ namespace EVRALIX.Common.Graphics
 
             if (_openGLWrapper.CheckFramebufferStatus(FramebufferTarget.Framebuffer) != FramebufferErrorCode.FramebufferComplete)
             {
+                CleanupFramebuffer((fbo, texColorBuffer, rbo));
                 throw new Exception("Framebuffer not complete.");
             }
 
