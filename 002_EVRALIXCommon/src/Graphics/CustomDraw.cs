@@ -58,13 +58,13 @@ namespace EVRALIX.Common.Graphics
                 var _fontBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
                 var _format = new System.Drawing.StringFormat();
 
-                // ClipBounds is the area being repainted, which can differ from the cell bounds,
-                // and the x and y positions are relative to it.
-                var _cellBounds = e.ClipBounds;
+                // CellBounds is the corner cell's area, and the x and y positions are offset
+                // from its top-left corner.
+                var _cellBounds = e.CellBounds;
                 var _drawStringSize = e.Graphics.MeasureString(drawString, _font);
 
-                float _xPos = (_cellBounds.Width - _drawStringSize.Width) / 2;
-                float _yPos = (_cellBounds.Height - _drawStringSize.Height) / 2;
+                float _xPos = _cellBounds.X + (_cellBounds.Width - _drawStringSize.Width) / 2;
+                float _yPos = _cellBounds.Y + (_cellBounds.Height - _drawStringSize.Height) / 2;
 
                 var _backGroundBrush = new System.Drawing.SolidBrush(e.CellStyle.BackColor);
                 e.Graphics.FillRectangle(_backGroundBrush, _cellBounds);
