@@ -293,7 +293,7 @@ namespace EVRALIX.Common.Graphics
 				prefix += ".";
 			}
 			// Align is read first, then overwritten by HAlign and VAlign if those keys exist. When
-			// they are absent, the defaults reset both to Center.
+			// they are absent, the values taken from Align are kept.
 			this.Align = fi.ReadInteger(section, prefix + "Align", 4);
 			this.m_font = fi.ReadFont(section, prefix + "Font");
 			this.m_textColor = fi.ReadColor(section, prefix + "TextColor", "ff000000");
@@ -305,8 +305,8 @@ namespace EVRALIX.Common.Graphics
 			this.m_IsBgFilled = fi.ReadBoolean(section, prefix + "IsBgFilled", false);
 			this.m_IsOutlined = fi.ReadBoolean(section, prefix + "IsOutlined", false);
 			this.m_IsBoxDrawn = fi.ReadBoolean(section, prefix + "IsBoxVisible", false);
-			this.m_halign = (HorizontalAlignment)fi.ReadInteger(section, prefix + "HAlign", (int)HorizontalAlignment.Center);
-			this.m_valign = (VerticalAlignment)fi.ReadInteger(section, prefix + "VAlign", (int)VerticalAlignment.Center);
+			this.m_halign = (HorizontalAlignment)fi.ReadInteger(section, prefix + "HAlign", (int)this.m_halign);
+			this.m_valign = (VerticalAlignment)fi.ReadInteger(section, prefix + "VAlign", (int)this.m_valign);
 		}
 	}
 }
