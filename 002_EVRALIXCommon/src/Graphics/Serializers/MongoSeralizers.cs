@@ -202,6 +202,11 @@ namespace EVRALIX.Common.Graphics.Serializers
         {
             // A pen built here is black with width 1 and a solid line. Any field that is missing
             // from the document keeps these values.
+            if (context.Reader.GetCurrentBsonType() == BsonType.Null)
+            {
+                context.Reader.ReadNull();
+                return null;
+            }
             var pen=new  Pen(Color.Black);
             context.Reader.ReadStartDocument();
             while (context.Reader.ReadBsonType() != BsonType.EndOfDocument)
