@@ -102,8 +102,8 @@ namespace EVRALIX.Common.Graphics.Settings
             m_settings.IsMP4 = this.chkMP4.Checked;
             double start_time;
             double end_time;
-            // When either value fails to parse, the message is shown but the previous times stay
-            // in the settings and saving still goes ahead.
+            // When either value fails to parse, the message is shown and the dialog stays open
+            // without saving.
             if (double.TryParse(this.txtStart.Text, out start_time) && double.TryParse(this.txtEnd.Text, out end_time))
             {
                 m_settings.StartTime = start_time;
@@ -112,6 +112,8 @@ namespace EVRALIX.Common.Graphics.Settings
             else
             {
                 DialogService.Show("Invalid the start time or the end time.");
+                this.DialogResult = System.Windows.Forms.DialogResult.None;
+                return;
             }
 
             // Skip and frame rate are clamped to at least 1 before saving, so a zero or negative
