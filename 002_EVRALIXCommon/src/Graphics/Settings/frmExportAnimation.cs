@@ -213,6 +213,8 @@ namespace EVRALIX.Common.Graphics.Settings
 				else
 				{
 					MessageBox.Show("Invalid the start time or the end time.");
+					DialogResult = DialogResult.None;
+					return;
 				}
 			}
 			// TimeSkip and FrameRate are raised to at least 1 before they are saved.
