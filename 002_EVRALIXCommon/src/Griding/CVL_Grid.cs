@@ -599,7 +599,7 @@ namespace EVRALIX.Common.Griding
                     sw.WriteLine("*               vertical unit conversion (scale and shift, default 1 and 0).");
                     sw.WriteLine("* Other lines:  I, J (corner nodes), Cell Type, X, Y, Z LL Corner Coordinate.");
                     sw.WriteLine("CVLGridFormat=1.0");
-                    sw.WriteLine(" {0,5:D} {1,5:D} {2,5:D} {3,5:D} {4:F} {5:F} {6:F} {7:F} {8:F}",
+                    sw.WriteLine(" {0,5:D} {1,5:D} {2,5:D} {3,5:D} {4:R} {5:R} {6:R} {7:R} {8:R}",
                         m_IC, m_JC, m_coordsys, m_utm_zone, m_scale.X, m_shift.X, m_shift.Y, m_scale.Z, m_shift.Z);
                     for (int i = 0; i < ColCount; ++i)
                     {
@@ -646,8 +646,8 @@ namespace EVRALIX.Common.Griding
                     if (dataLine.Contains("Coordinate System"))
                     {
                         if (dataLine.Contains("Spherical")) { m_coordsys = 1; } else { m_coordsys = 0; }
+                        dataLine = sr.ReadLine();
                     }
-                    dataLine = sr.ReadLine();
                     var line = Regex.Split(dataLine.Trim(), @"[\s,]+");
                     if (line.Length < 2)
                     {
@@ -773,17 +773,17 @@ namespace EVRALIX.Common.Griding
                         for (int i = 0; i < ColCount; i++)
                         {
                             sw.Write("  {0,24:E17}", m_X[i, j]);
-                            // This writes five values per line. After each fifth value a new
-                            // continuation line is started.
+                            // This writes five values per line. After each fifth value that is
+                            // not the last, a new continuation line is started.
                             if ((i + 1) % 5 == 0)
                             {
                                 sw.WriteLine();
-                                sw.Write("         ");
+                                if (i + 1 < ColCount) { sw.Write("         "); }
                             }
 
                         }
                         // When ColCount is a multiple of 5, the fifth-value break already ended
-                        // the row, but it left a padded blank continuation line.
+                        // the row.
                         if (ColCount % 5 > 0)
                         {
                             sw.WriteLine();
@@ -799,7 +799,7 @@ namespace EVRALIX.Common.Griding
                             if ((i + 1) % 5 == 0)
                             {
                                 sw.WriteLine();
-                                sw.Write("         ");
+                                if (i + 1 < ColCount) { sw.Write("         "); }
                             }
 
                         }
@@ -845,7 +845,7 @@ namespace EVRALIX.Common.Griding
             {
                 for (int i = 0; i < RowCount - 1; i++)
                 {
-                    if (m_X[j, i] > 0 && m_Y[j, i] > 0 && m_X[j, i + 1] > 0 && m_Y[j, i + 1] > 0)
+                    if (m_X[j, i] != 0 && m_Y[j, i] != 0 && m_X[j, i + 1] != 0 && m_Y[j, i + 1] != 0)
                     {
                         p2.Assign(m_X[j, i], m_Y[j, i], 0);
                         q2.Assign(m_X[j, i + 1], m_Y[j, i + 1], 0);
@@ -858,7 +858,7 @@ namespace EVRALIX.Common.Griding
 
                     // The !m_S check also skips cells that were already selected, so selection
                     // only ever adds cells.
-                    if (!m_S[j, i] && m_X[j, i + 1] > 0 && m_Y[j, i + 1] > 0 && m_X[j + 1, i + 1] > 0 && m_Y[j + 1, i + 1] > 0)
+                    if (!m_S[j, i] && m_X[j, i + 1] != 0 && m_Y[j, i + 1] != 0 && m_X[j + 1, i + 1] != 0 && m_Y[j + 1, i + 1] != 0)
                     {
                         p2.Assign(m_X[j, i + 1], m_Y[j, i + 1], 0);
                         q2.Assign(m_X[j + 1, i + 1], m_Y[j + 1, i + 1], 0);
@@ -869,7 +869,7 @@ namespace EVRALIX.Common.Griding
                         }
                     }
 
-                    if (!m_S[j, i] && m_X[j + 1, i + 1] > 0 && m_Y[j + 1, i + 1] > 0 && m_X[j + 1, i] > 0 && m_Y[j + 1, i] > 0)
+                    if (!m_S[j, i] && m_X[j + 1, i + 1] != 0 && m_Y[j + 1, i + 1] != 0 && m_X[j + 1, i] != 0 && m_Y[j + 1, i] != 0)
                     {
                         p2.Assign(m_X[j + 1, i + 1], m_Y[j + 1, i + 1], 0);
                         q2.Assign(m_X[j + 1, i], m_Y[j + 1, i], 0);
@@ -880,7 +880,7 @@ namespace EVRALIX.Common.Griding
                         }
                     }
 
-                    if (!m_S[j, i] && m_X[j + 1, i] > 0 && m_Y[j + 1, i] > 0 && m_X[j, i] > 0 && m_Y[j, i] > 0)
+                    if (!m_S[j, i] && m_X[j + 1, i] != 0 && m_Y[j + 1, i] != 0 && m_X[j, i] != 0 && m_Y[j, i] != 0)
                     {
                         p2.Assign(m_X[j + 1, i], m_Y[j + 1, i], 0);
                         q2.Assign(m_X[j, i], m_Y[j, i], 0);
