@@ -187,7 +187,7 @@ namespace EVRALIX.Common.Griding
             double n = values[4];
             double L = L1 + L2;
             // Partial derivative of Function with respect to the growth factor (values[2]).
-            return (n * Math.Pow(s, n - 1) * x - L) * x + 2 * (1 - s) * L1 * L2;
+            return -((n * Math.Pow(s, n - 1) * x - L) * x + 2 * (1 - s) * L1 * L2);
         }
 
         /// <summary>
