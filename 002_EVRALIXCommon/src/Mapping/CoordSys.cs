@@ -92,7 +92,7 @@ namespace EVRALIX.Common.Mapping
 		/// </summary>
 		public virtual string MiCoordSys(double meridian, double scale, double x0, double y0)
 		{
-			return string.Format("CoordSys Earth Projection 8, 104, \"m\", {0}, 0, {1}, {2}, {3} ", meridian, scale, x0, y0);
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "CoordSys Earth Projection 8, 104, \"m\", {0}, 0, {1}, {2}, {3} ", meridian, scale, x0, y0);
 		}
 
 		public override string ToString()

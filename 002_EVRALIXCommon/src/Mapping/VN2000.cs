@@ -1,3 +1,4 @@
+using System.Globalization;
 using EVRALIX.Common.Geometry;
 
 namespace EVRALIX.Common.Mapping
@@ -21,7 +22,7 @@ namespace EVRALIX.Common.Mapping
         {
 			// Writes the shift and rotation to 8 decimals and the scale to 9, then the meridian,
 			// scale factor and false origin. The string ends with a space.
-			return string.Format("CoordSys Earth Projection 8, 9999, 28, {0:F8}, {1:F8}, {2:F8}, {3:F8}, {4:F8}, {5:F8}, {6:F9}, 0, \"m\", {7}, 0, {8}, {9}, {10} ",
+			return string.Format(CultureInfo.InvariantCulture, "CoordSys Earth Projection 8, 9999, 28, {0:F8}, {1:F8}, {2:F8}, {3:F8}, {4:F8}, {5:F8}, {6:F9}, 0, \"m\", {7}, 0, {8}, {9}, {10} ",
 				m_shift[0], m_shift[1], m_shift[2],
 				m_rotation[0], m_rotation[1], m_rotation[2],
 				m_scale,

@@ -37,8 +37,8 @@ namespace EVRALIX.Common.Mapping
         {
             // Shift and rotation are written with 8 decimals and the scale with 9, so extra digits
             // here are lost. Meridian, scale, x0 and y0 use default formatting. All numbers use
-            // the current culture's decimal separator.
-            return string.Format("CoordSys Earth Projection 8, 9999, 28, {0:F8}, {1:F8}, {2:F8}, {3:F8}, {4:F8}, {5:F8}, {6:F9}, 0, \"m\", {7}, 0, {8}, {9}, {10} ",
+            // a decimal point, whatever the current culture.
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "CoordSys Earth Projection 8, 9999, 28, {0:F8}, {1:F8}, {2:F8}, {3:F8}, {4:F8}, {5:F8}, {6:F9}, 0, \"m\", {7}, 0, {8}, {9}, {10} ",
                              m_shift[0], m_shift[1], m_shift[2], m_rotation[0], m_rotation[1], m_rotation[2], m_scale, meridian, scale, x0, y0);
         }
     }
