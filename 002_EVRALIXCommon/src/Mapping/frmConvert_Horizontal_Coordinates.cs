@@ -295,9 +295,12 @@ namespace EVRALIX.Common.Mapping
                     ScaleFactor = scaleOut
                 };
 
-                // Points are changed inside m_layer itself. Objects that are neither Point3D nor
+                // Points are changed inside a fresh copy of the input file, so m_layer keeps the
+                // original coordinates. Objects that are neither Point3D nor
                 // Polyline3D are exported with their coordinates unchanged.
-                foreach (object obj in m_layer.Objects)
+                OverlayLayer layer = new OverlayLayer();
+                layer.ReadFromFile(txtFileIn.Text, false);
+                foreach (object obj in layer.Objects)
                 {
                     if (obj is Point3D pt)
                     {
@@ -319,7 +322,7 @@ namespace EVRALIX.Common.Mapping
                     ? ProjectedCoordinateSystem.WGS84_UTM(Math.Abs(prjOut.Zone), prjOut.Zone > 0)
                     : GeographicCoordinateSystem.WGS84;
 
-                m_layer.ExportToFile(txtFileOut.Text, exportSystem);
+                layer.ExportToFile(txtFileOut.Text, exportSystem);
                 MessageBox.Show("Data have been converted successfully to file \n" + txtFileOut.Text, "Coordinate Conversion", MessageBoxButtons.OK, MessageBoxIcon.None);
             }
             catch (Exception ex)
