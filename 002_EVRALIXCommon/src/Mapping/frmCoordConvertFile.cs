@@ -790,19 +790,29 @@ namespace EVRALIX.Common.Mapping
           return;
 
         Projection prjIn = new Projection(csin);
-        // If parsing fails, TryParse leaves the value at 0, so a bad meridian or scale becomes 0
-        // without any warning.
-        double.TryParse(txtMeridianIn.Text, out cm);
-        double.TryParse(txtScaleIn.Text, out scale);
+        // A meridian or scale that does not parse stops the conversion with a warning.
+        if (!double.TryParse(txtMeridianIn.Text, out cm) | !double.TryParse(txtScaleIn.Text, out scale))
+        {
+          Cursor = Cursors.Default;
+          DialogService.Show("The input central meridian or scale factor is not a valid number.", "Coordinate Conversion", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+          return;
+        }
         prjIn.Meridian = cm;
         prjIn.ScaleFactor = scale;
         Projection prjOut = new Projection(csout);
-        double.TryParse(txtMeridianOut.Text, out cm);
-        double.TryParse(txtScaleOut.Text, out scale);
+        if (!double.TryParse(txtMeridianOut.Text, out cm) | !double.TryParse(txtScaleOut.Text, out scale))
+        {
+          Cursor = Cursors.Default;
+          DialogService.Show("The output central meridian or scale factor is not a valid number.", "Coordinate Conversion", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+          return;
+        }
         prjOut.Meridian = cm;
         prjOut.ScaleFactor = scale;
-        // Points are rewritten in place in the loaded layer. A second Convert without reloading
-        // converts the already converted coordinates again.
+        // Points are rewritten in place, so the layer is read again from the input file before
+        // each conversion.
+        string fileIn = m_layer.FileName;
+        m_layer = new OverlayLayer();
+        m_layer.ReadFromFile(fileIn, false);
         foreach (var obj in m_layer.Objects)
         {
           if (obj is Point3D)
