@@ -1319,6 +1319,7 @@ namespace EVRALIX.EE
 					case ".pgw":  // PNG
 					case ".tfw":  // TIFF
 					case ".iwg":
+					case ".igw":
 					case ".jpgw":
 					case ".jgwx":
 					case ".tifw":

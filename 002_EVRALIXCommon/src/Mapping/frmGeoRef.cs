@@ -150,6 +150,7 @@ namespace EVRALIX.Common.Mapping
                 case ".tfw":
                 case ".pgw":
                 case ".iwg":
+                case ".igw":
                 case ".sdw":
                 case ".bpw":
                 case ".jgwx":
@@ -398,10 +399,12 @@ namespace EVRALIX.Common.Mapping
       if (!File.Exists(FileName)) return false;
       // The picture box is sized to the bitmap, so mouse positions map one-to-one to pixel
       // coordinates. The scrolling panel handles images larger than the view.
+      Image previous = m_bitmap;
       m_bitmap = Image.FromFile(FileName);
       pbxGeoReference.Width = m_bitmap.Width;
       pbxGeoReference.Height = m_bitmap.Height;
       pbxGeoReference.Image = m_bitmap;
+      if (previous != null && previous != m_bitmap) previous.Dispose();
       return true;
     }
     public bool OpenFileWorld(string fileName)
@@ -465,7 +468,9 @@ namespace EVRALIX.Common.Mapping
       string imageFile;
       double lat;
       double lon;
+      m_clearing = true;
       dgvControlPoint.Rows.Clear();
+      m_clearing = false;
       try
       {
         using (StreamReader sr = new StreamReader(new FileStream(
@@ -710,6 +715,7 @@ namespace EVRALIX.Common.Mapping
             case ".tfw":
             case ".pgw":
             case ".iwg":
+            case ".igw":
             case ".sdw":
             case ".bpw":
             case ".jgwx":

@@ -734,7 +734,7 @@ public class LayerManager : IEnumerable<object>
 			case ".geo":
 				return LoadGeoreferencedImages (viewer, fileName, layerName, coordSys, handler, isView3D, isOrder);
 			case ".bpw": case ".sdw": case ".j2w": case ".jgw": case ".pgw":
-			case ".tfw": case ".iwg": case ".jpgw": case ".tifw":
+			case ".tfw": case ".iwg": case ".igw": case ".jpgw": case ".tifw":
 				return LoadRasterFile (viewer, fileName, layerName, coordSys, handler, isView3D, isOrder);
 			case ".dae":
 				return LoadVectorDAEFile (viewer, fileName, layerName, LayerType.Polyline2D, coordSys, handler, viewer.Bounds.Centroid, isView3D, isOrder);

@@ -841,7 +841,7 @@ namespace EVRALIX.Controls
 
 				// world file types
 				case ".bpw": case ".sdw": case ".j2w": case ".jgw": case ".pgw": case ".tfw":
-				case ".iwg": case ".jpgw": case ".jgwx": case ".tifw":
+				case ".iwg": case ".igw": case ".jpgw": case ".jgwx": case ".tifw":
 					LoadRasterFile(fileName, name);
 					UpdateLayerControl();
 					break;
