@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
 using EVRALIX.Common.Graphics;
 using EVRALIX.Common.SystemHelpers;
@@ -298,7 +299,7 @@ public class frmHorizontal_Coordinate_Converter : Form
 		projection2.WGS842BLH(x2, y2, height2, out var bLong_OUT, out var blat_OUT, out var bH_OUT);
 		txtLonOut.Text = Longitude2Text(bLong_OUT);
 		txtLatOut.Text = Latitude2Text(blat_OUT);
-		txtAltOut.Text = bH_OUT.ToString("F3");
+		txtAltOut.Text = (rdbFootOut.Checked ? bH_OUT / FT_2_M : bH_OUT).ToString("F3");
 		// Degree output shows raw decimal degrees and stops before the grid projection.
 		if (rdbDegOut.Checked)
 		{
@@ -340,7 +341,7 @@ public class frmHorizontal_Coordinate_Converter : Form
 		array[num] = "";
 		for (var i = 0; i < text.Length; i++)
 		{
-			var num2 = Convert.ToByte(text[i]);
+			var num2 = (int)text[i];
 			// Character codes 48–57 are the digits, and 43–46 are '+', ',', '-' and '.'.
 			if ((num2 > 47 && num2 < 58) || (num2 > 42 && num2 < 47))
 			{
@@ -368,7 +369,7 @@ public class frmHorizontal_Coordinate_Converter : Form
 			// A comma typed as the decimal mark is rewritten to a dot before parsing. A field that
 			// still fails to parse counts as 0.
 			array[j] = array[j].Replace(',', '.');
-			if (!double.TryParse(array[j], out array2[j]))
+			if (!double.TryParse(array[j], NumberStyles.Float, CultureInfo.InvariantCulture, out array2[j]))
 			{
 				array2[j] = 0.0;
 			}
