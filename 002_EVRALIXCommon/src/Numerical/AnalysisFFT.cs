@@ -36,10 +36,18 @@ namespace EVRALIX.Common.Numerical
                 MakeRealDataComplex(numPoints, ref xRe, ref xIm);
                 // Run before the transform, since UnscrambleComplexOutput also reads the table.
                 MakeSinCosTable(numPoints, ref m_tabSize, ref m_tabSin, ref m_tabCos);
-                FFT(numBits, numPoints, inverse, ref xRe, ref xIm);
+                FFT(numBits, numPoints, false, ref xRe, ref xIm);
                 // Only numPoints bins are written back, because the rest mirror them as complex
                 // conjugates.
                 UnscrambleComplexOutput(numPoints, ref xRe, ref xIm);
+                // For real input the inverse transform is the conjugate of the forward one.
+                if (inverse)
+                {
+                    for (int i = 0; i < numPoints; i++)
+                    {
+                        xIm[i] = -xIm[i];
+                    }
+                }
             }
         }
 
@@ -256,8 +264,11 @@ namespace EVRALIX.Common.Numerical
 
                 tabCos[0] = 1.0f;
                 tabSin[0] = 0.0f;
-                tabCos[1] = thetaT;
-                tabSin[1] = phiT;
+                if (tableSize > 1)
+                {
+                    tabCos[1] = thetaT;
+                    tabSin[1] = phiT;
+                }
 
                 // Angle-addition recurrence: each entry is the previous one rotated by one step.
                 // Error grows with table length.
