@@ -70,16 +70,16 @@ namespace EVRALIX.Common.Numerical
                 if (isValid)
                 {
                     nGaps++;
-                    // The gap bounds are the neighbouring x values. The i > 1 test means a gap
-                    // starting at index 1 uses its own x.
-                    gaps[0, nGaps] = i > 1 ? inX[i - 1] : inX[i];
-                    gaps[1, nGaps] = i < totalpoints - 1 ? inX[i + 1] : inX[i];
+                    // The gap bounds are the neighbouring x values. A gap at either end of the
+                    // series is open on that side.
+                    gaps[0, nGaps] = i > 0 ? inX[i - 1] : double.NegativeInfinity;
+                    gaps[1, nGaps] = i < totalpoints - 1 ? inX[i + 1] : double.PositiveInfinity;
                     isValid = false;
                     if (nGaps >= 998) return gaps;
                 }
                 else
                 {
-                    gaps[1, nGaps] = i < totalpoints - 1 ? inX[i + 1] : inX[i];
+                    gaps[1, nGaps] = i < totalpoints - 1 ? inX[i + 1] : double.PositiveInfinity;
                 }
 
             }
@@ -125,9 +125,9 @@ namespace EVRALIX.Common.Numerical
             // low-pass part, whose mean it is.
             yav = zz.Average();
             zp = new double[nMax];
-            // Interleaved real/imaginary buffer: 2*nMax entries hold every FFT length that
+            // Interleaved real/imaginary buffer: 4*nMax entries hold every FFT length that
             // FFT_FILTHI or FFT_FILTLO can pick.
-            ZPASS = new double[2 * nMax];
+            ZPASS = new double[4 * nMax];
 
             for (i = 0; i < NN; i++)
                 zp[i] = zz[i] - yav;
@@ -149,10 +149,10 @@ namespace EVRALIX.Common.Numerical
 
         private void FFT_FILTHI(double[] z, ref double[] ZPASS, int nMax, int NT, double dt, double FPASS, int n)
         {
-            // n is the smallest power of two whose double reaches NT. Example: NT 10 gives n 8, so
-            // samples beyond 2n do not fit.
+            // n is the smallest power of two that reaches NT. Example: NT 10 gives n 16, so
+            // every sample fits.
             n = 1;
-            while ((2 * n) < NT) n = n * 2;
+            while (n < NT) n = n * 2;
 
             int i;
             double deltaF;
@@ -207,7 +207,7 @@ namespace EVRALIX.Common.Numerical
         private void FFT_FILTLO(double[] z, ref double[] ZPASS, int nMax, int NT, double dt, double FPASS, int n)
         {
             n = 1;
-            while ((2 * n) < NT) n = n * 2;
+            while (n < NT) n = n * 2;
 
             int i;
             double deltaF;
@@ -346,7 +346,7 @@ namespace EVRALIX.Common.Numerical
             System.Array.Sort(YY);
 
             current = YY[0];
-            next1 = 1;
+            next1 = YY[0] != 0 ? 1 : 0;
             next2 = 0;
 
             n = ntotal - 1;
@@ -363,14 +363,14 @@ namespace EVRALIX.Common.Numerical
                         next2 = next1;
                         diff = YY[i - 1];
                     }
-                    next1 = 1;
+                    next1 = YY[i] != 0 ? 1 : 0;
                     current = YY[i];
 
                 }
 
-                //in case reaches the last one
-                if ((i == n - 1) && (next1 > next2)) diff = YY[i - 1];
             }
+            //in case reaches the last one
+            if (next1 > next2) diff = YY[n - 1];
             return diff;
         }
 

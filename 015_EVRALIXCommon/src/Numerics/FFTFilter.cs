@@ -68,16 +68,16 @@ namespace EVRALIX.Common.Numerics
                 {
                     nGaps++;
                     // A gap is bounded by the valid neighbours on either side, and only points
-                    // strictly inside it are masked. At the ends of the array the missing sample's
-                    // own X is used.
-                    invalidGaps[0, nGaps] = (i > 1) ? inX[i - 1] : inX[i];
-                    invalidGaps[1, nGaps] = (i < nPts - 1) ? inX[i + 1] : inX[i];
+                    // strictly inside it are masked. A gap at an end of the array is open on that
+                    // side.
+                    invalidGaps[0, nGaps] = (i > 0) ? inX[i - 1] : double.NegativeInfinity;
+                    invalidGaps[1, nGaps] = (i < nPts - 1) ? inX[i + 1] : double.PositiveInfinity;
                     newGap = false;
                     if (nGaps >= 999)
                         return invalidGaps;
                 }
                 else
-                    invalidGaps[1, nGaps] = (i < nPts - 1) ? inX[i + 1] : inX[i];
+                    invalidGaps[1, nGaps] = (i < nPts - 1) ? inX[i + 1] : double.PositiveInfinity;
             }
             if (nGaps == -1)
                 return null;
@@ -111,7 +111,7 @@ namespace EVRALIX.Common.Numerics
             sum_y = YOrig.Average();
 
             YOut = new double[NT];
-            ZPASS = new double[2 * NT];
+            ZPASS = new double[4 * NT];
             for (n = 0; n < fMax; n++)
                 YOut[n] = YOrig[n] - sum_y;
 
@@ -126,9 +126,9 @@ namespace EVRALIX.Common.Numerics
 
         private void FFT_FILTHI(double[] z, ref double[] ZPASS, int nMax, int NT, double dt, double FPASS, int n)
         {
-            // The incoming n is ignored. n becomes the power of two with NT <= 2n < 2NT, so NT 10
-            // gives 8 and NT 16 gives 8.
-            for (n = 1; 2 * n < NT; n = n * 2)
+            // The incoming n is ignored. n becomes the power of two with NT <= n < 2NT, so NT 10
+            // gives 16 and NT 16 gives 16.
+            for (n = 1; n < NT; n = n * 2)
                 continue;
             int m1, m2;
 
@@ -159,7 +159,7 @@ namespace EVRALIX.Common.Numerics
 
         private void FFT_FILTLO(double[] z, ref double[] ZPASS, int nMax, int NT, double dt, double FPASS, int n)
         {
-            for (n = 1; 2 * n < NT; n = n * 2)
+            for (n = 1; n < NT; n = n * 2)
                 continue;
             int m1, m2;
 
@@ -267,15 +267,13 @@ namespace EVRALIX.Common.Numerics
             Array.Sort(dT);
 
             curDT = dT[0];
-            rep = 1;
+            rep = dT[0] != 0.0 ? 1 : 0;
             maxRep = 0;
             for (int i = 1; i < nPts - 1; i++)
             {
                 if (dT[i] == curDT && dT[i] != 0.0)
                 {
                     rep++;
-                    if ((i == nPts - 2) && (rep > maxRep))
-                        modeDT = dT[i - 1];
                 }
                 else
                 {
@@ -284,10 +282,12 @@ namespace EVRALIX.Common.Numerics
                         maxRep = rep;
                         modeDT = dT[i - 1];
                     }
-                    rep = 1;
+                    rep = dT[i] != 0.0 ? 1 : 0;
                     curDT = dT[i];
                 }
             }
+            if (rep > maxRep)
+                modeDT = dT[nPts - 2];
 
             return modeDT;
         }
