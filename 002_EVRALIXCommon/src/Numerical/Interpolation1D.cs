@@ -5,8 +5,8 @@ namespace EVRALIX.Common.Numerical
     public class Interpolation1D
     {
         /// <summary>
-        /// x must be ascending. If extra is set, values outside the range extrapolate from the last
-        /// segment.
+        /// x must be ascending. If extra is set, values below the range extrapolate from the first
+        /// segment and values above it from the last segment.
         /// </summary>
         public static float Interpolate(float[] x, float[] y, float xval, bool extra)
         {
@@ -22,7 +22,7 @@ namespace EVRALIX.Common.Numerical
             }
             else
             {
-                num = n - 2;
+                num = xval < x[0] ? 0 : n - 2;
                 for (int i = 0; i < n - 1; i++)
                 {
                     if (xval >= x[i] && xval <= x[i + 1])
