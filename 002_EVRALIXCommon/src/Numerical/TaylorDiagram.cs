@@ -58,10 +58,10 @@ namespace EVRALIX.Common.Numerical
             else
             {
                 radius = h;
-                // This branch takes its centre from w rather than height, so the vertical
-                // placement differs from the first branch.
-                centerZ = w - (height - radius) / 2;
-                centerX = width - margin;
+                // This branch keeps the top of the quarter circle at the margin, matching the
+                // correlation box.
+                centerZ = margin + radius;
+                centerX = margin;
             }
             // Returns without drawing when the rectangle is smaller than twice the margin in
             // either direction.
@@ -265,7 +265,7 @@ namespace EVRALIX.Common.Numerical
             if (h > 2 * w)
             {
                 radius = w;
-                centerX = (width - 2 * radius) / 2;
+                centerX = width / 2;
                 centerZ = height - margin;
             }
             else
@@ -285,9 +285,10 @@ namespace EVRALIX.Common.Numerical
                 if (maxCRMSD < stats.CRMSD[i])
                     maxCRMSD = stats.CRMSD[i];
             }
-            // Rounds to the nearest multiple of 10, so a maximum below 5 becomes 0 and c becomes
-            // infinite. The grid loops below also step by a fixed 10.
-            maxStdev = 10 * Math.Floor(0.1 * maxStdev + 0.5);
+            // Rounds up to a whole number of intervals so the outer arc lies on a grid line. The
+            // grid loops below step by the same interval.
+            double interval = GetInterval(maxStdev);
+            maxStdev = (int)Math.Round(maxStdev / interval + 0.5) * interval;
             maxCRMSD = 10 * Math.Floor(0.1 * maxCRMSD + 0.5);
             double rad2deg = 180 / Math.PI;
             double c = radius / maxStdev;
@@ -331,7 +332,7 @@ namespace EVRALIX.Common.Numerical
             }
 
             pen = settings.StdGridLine;
-            for (int stdev = 0; stdev <= maxStdev; stdev += 10)
+            for (double stdev = 0; stdev <= maxStdev; stdev += interval)
             {
                 sy = (float)(stdev * c);
                 if (stdev > 0)
@@ -361,7 +362,7 @@ namespace EVRALIX.Common.Numerical
             float x0 = (float)(centerX + stats.Stdev[0] * c), y0 = centerZ;
             // CRMSD circles centred on the observation can reach up to twice maxStdev, on the
             // negative-correlation side.
-            for (int r = 0; r <= 2 * maxStdev; r += 10)
+            for (double r = 0; r <= 2 * maxStdev; r += interval)
             {
                 sy = (float)(r * c);
                 if (r > 0)
@@ -391,8 +392,7 @@ namespace EVRALIX.Common.Numerical
                 sy = (float)(stats.Stdev[i] * c);
                 float x = (float)(centerX + sy * Math.Cos(t2));
                 float y = (float)(centerZ - sy * Math.Sin(t2));
-                g.FillEllipse(Brushes.Red, x - symbolOffset, y - symbolOffset, 2 * symbolOffset, 2 * symbolOffset);
-                g.DrawEllipse(Pens.Black, x - symbolOffset, y - symbolOffset, 2 * symbolOffset, 2 * symbolOffset);
+                stats.Symbols[i].DrawGDI(g, x, y);
             }
             string text1 = "Observation";
             SizeF size2 = g.MeasureString(text1, numberFont);
