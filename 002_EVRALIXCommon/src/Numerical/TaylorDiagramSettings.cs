@@ -143,6 +143,8 @@ namespace EVRALIX.Common.Numerical
                 if (maxStd < stats.Stdev[i])
                     maxStd = stats.Stdev[i];
             }
+            if (maxStd <= 0)
+                return;
             // The CRMSD grid reuses the standard deviation interval so both sets of circles share
             // one scale.
             this.StdInterval = GetInterval(maxStd);
@@ -155,8 +157,8 @@ namespace EVRALIX.Common.Numerical
         /// <returns>interval</returns>
         public static double GetInterval(double range)
         {
-            // The mantissa is normalised into exactly [10, 100): values above 10 are divided down,
-            // then values below 10 are multiplied up. A range of 0 or less never reaches 10, so
+            // The mantissa is normalised into [1, 10]: values above 10 are divided down,
+            // then values below 1 are multiplied up. A range of 0 or less never reaches 1, so
             // the second loop does not end.
             double interval = 1;
             while (range > 10)
@@ -164,20 +166,19 @@ namespace EVRALIX.Common.Numerical
                 interval *= 10;
                 range *= 0.1;
             }
-            while (range < 10)
+            while (range < 1)
             {
                 interval *= 0.1;
                 range *= 10;
             }
-            // Example: range 350 becomes 35 with interval 10; 35 is not below 5, so this returns
-            // 20.
+            // Example: range 350 becomes 3.5 with interval 100; 3.5 is below 5, so this returns
+            // 100.
             if (range < 2)
                 return 0.5 * interval;
             if (range < 5)
                 return 1.0 * interval;
-            // Because range is at least 10 here, the first two branches never fire and the result
-            // is always twice the decade. For example, 4.2 becomes 42 with interval 0.1 and
-            // returns 0.2.
+            // A mantissa of 5 or more gives twice the decade. For example, 4.2 stays 4.2 with
+            // interval 1 and returns 1.
             return 2.0 * interval;
         }
 
