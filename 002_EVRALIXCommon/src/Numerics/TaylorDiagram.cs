@@ -166,8 +166,8 @@ namespace EVRALIX.Common.Numerics
             else
             {
                 radius = xmax;
-                cy = ymax - (wndHeight - radius) / 2;
-                cx = wndWide - edge;
+                cy = edge + radius;
+                cx = edge;
             }
             // If the rectangle is no larger than twice the 50-pixel edge in a direction, there is
             // no room and nothing is drawn.
@@ -404,7 +404,7 @@ namespace EVRALIX.Common.Numerics
             if (xmax > 2 * ymax)
             {
                 radius = ymax;
-                cx = (wndWide - 2 * radius) / 2;
+                cx = wndWide / 2;
                 cy = wndHeight - edge;
             }
             else
@@ -433,9 +433,9 @@ namespace EVRALIX.Common.Numerics
                 }
             }
 
-            // Rounds to the nearest multiple of 10 rather than up. 23.4 becomes 20 and 26 becomes
-            // 30, so a point can lie beyond the outer arc.
-            rmsmax = 10 * Math.Floor(rmsmax * 0.1 + 0.5);  //标准差的：就是最大值 和 间隔缺省值10
+            // Rounds up to a multiple of 10, at least 10. 23.4 becomes 30 and 26 becomes 30, so
+            // every point lies within the outer arc.
+            rmsmax = Math.Max(10, 10 * Math.Ceiling(rmsmax * 0.1));  //标准差的：就是最大值 和 间隔缺省值10
             curmax = 10 * Math.Floor(curmax * 0.1 + 0.5);  //CRMS的：同上
 
             //////////////////////////////////////////////////////////////////////
@@ -574,9 +574,7 @@ namespace EVRALIX.Common.Numerics
                 float rv = (float)(stats.Stdev[i] * scl);
                 float x = (float)(cx + rv * Math.Cos(r1));
                 float y = (float)(cy - rv * Math.Sin(r1));
-                // In this layout models are drawn as filled red circles rather than with Symbols.
-                g.FillEllipse(Brushes.Red, x - cyp, y - cyp, 2 * cyp, 2 * cyp);
-                g.DrawEllipse(Pens.Black, x - cyp, y - cyp, 2 * cyp, 2 * cyp);
+                stats.Symbols[i].DrawGDI(g, x, y);
             }
             string obs = "Observation";
             SizeF obsSize = g.MeasureString(obs, ft);
