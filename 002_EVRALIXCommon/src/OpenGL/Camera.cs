@@ -129,10 +129,12 @@ namespace EVRALIX.Common.OpenGL
             Reference = reference;
             Position = position;
 
-            // Z points from the reference toward the eye. The world Y cross product fails when the
-            // view is straight up or down, because the normalized vector has zero length.
+            // Z points from the reference toward the eye. World Z is the up vector; a view straight
+            // up or down (the callers' top view) uses world Y instead, as the cross product with Z
+            // would have zero length.
             m_za = Vector3.Normalize(position - reference);
-            m_xa = Vector3.Normalize(Vector3.Cross(new Vector3(0, 1, 0), m_za));
+            Vector3 up = Math.Abs(m_za.Z) > 0.999f ? new Vector3(0, 1, 0) : new Vector3(0, 0, 1);
+            m_xa = Vector3.Normalize(Vector3.Cross(up, m_za));
             m_ya = Vector3.Cross(m_za, m_xa);
 
             if (!RotateAroundReference)
