@@ -157,7 +157,7 @@ namespace EVRALIX.Common.OpenGL
         float dy = fontMetric.Height / 2.0F;
         // Moves the text centre from point by half the text size along the rotated axes, according
         // to the alignment.
-        x = x + iAlignX * (dx) * cos_a + iAlignY * (dy) * sin_a;
+        x = x + iAlignX * (dx) * cos_a - iAlignY * (dy) * sin_a;
         y = y + iAlignX * (dx) * sin_a + iAlignY * (dy) * cos_a;
         // The offsets are applied in the rotated frame. Positive offY moves the text toward
         // smaller y, which is upward on the bitmap.
@@ -387,7 +387,8 @@ namespace EVRALIX.Common.OpenGL
     {
       // Clear all textures from the list
       m_textures.Clear();
-      // Only the lists are emptied here; no GL texture deletion is made in this class.
+      // The GL textures are deleted by their stored IDs before the ID list is emptied.
+      foreach (int id in m_texId) GL.DeleteTexture(id);
       m_texId.Clear();
     }
     public void DrawImage(Bitmap bmp, Rectangle rect)
