@@ -93,8 +93,10 @@ namespace EVRALIX.Common.OpenGL
 
                 using (Bitmap bmp = new Bitmap(w, hh, PixelFormat.Format32bppPArgb))
                 {
+                    float dpiY;
                     using (Graphics g = Graphics.FromImage(bmp))
                     {
+                        dpiY = g.DpiY;
                         g.TextRenderingHint = TextRenderingHint.AntiAlias;
                         // The box starts 1 px above the text's top and is 1 px taller than the
                         // measured height.
@@ -118,8 +120,9 @@ namespace EVRALIX.Common.OpenGL
                                 g.DrawString(text, font, brush, h, h);
                     }
 
-                    // The text starts h px down, so the baseline is h plus the cell ascent.
-                    float ascent = CellMetrics(font).ascentPx;
+                    // The text starts h px down, so the baseline is h plus the cell ascent. The point-size
+                    // ascent is turned into pixels at the resolution the text was drawn with.
+                    float ascent = CellMetrics(font).ascentPx * dpiY / 72f;
                     return new RasterizedText(ToImageBuffer(bmp), h + ascent, h, h, size.Width, size.Height);
                 }
             }
