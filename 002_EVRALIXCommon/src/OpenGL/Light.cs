@@ -208,31 +208,31 @@ namespace EVRALIX.Common.OpenGL
       string s = "";
       for (int i = 0; i < m_position.Length; ++i)
       {
-        s += m_position[i].ToString() + ",";
+        s += m_position[i].ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
       }
       fo.WriteLine("Position={0}", s.Substring(0, s.Length - 1));
       s = "";
       for (int i = 0; i < m_global_ambient.Length; ++i)
       {
-        s += m_global_ambient[i].ToString() + ",";
+        s += m_global_ambient[i].ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
       }
       fo.WriteLine("GlobalAmbient={0}", s.Substring(0, s.Length - 1));
       s = "";
       for (int i = 0; i < m_ambient.Length; ++i)
       {
-        s += m_ambient[i].ToString() + ",";
+        s += m_ambient[i].ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
       }
       fo.WriteLine("Ambient={0}", s.Substring(0, s.Length - 1));
       s = "";
       for (int i = 0; i < m_diffuse.Length; ++i)
       {
-        s += m_diffuse[i].ToString() + ",";
+        s += m_diffuse[i].ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
       }
       fo.WriteLine("Diffuse={0}", s.Substring(0, s.Length - 1));
       s = "";
       for (int i = 0; i < m_specular.Length; ++i)
       {
-        s += m_specular[i].ToString() + ",";
+        s += m_specular[i].ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
       }
       fo.WriteLine("Specular={0}", s.Substring(0, s.Length - 1));
     }
@@ -249,7 +249,7 @@ namespace EVRALIX.Common.OpenGL
       {
         for (int i = 0; i < m_position.Length; ++i)
         {
-          m_position[i] = Utilities.ParseFltSafe(parts[i], m_position[i]);
+          m_position[i] = float.TryParse(parts[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : m_position[i];
         }
       }
       ss = fi.ReadString(Section, "GlobalAmbient", "");
@@ -258,7 +258,7 @@ namespace EVRALIX.Common.OpenGL
       {
         for (int i = 0; i < m_global_ambient.Length; ++i)
         {
-          m_global_ambient[i] = Utilities.ParseFltSafe(parts[i], m_global_ambient[i]);
+          m_global_ambient[i] = float.TryParse(parts[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : m_global_ambient[i];
         }
       }
       ss = fi.ReadString(Section, "Ambient", "");
@@ -267,7 +267,7 @@ namespace EVRALIX.Common.OpenGL
       {
         for (int i = 0; i < m_ambient.Length; ++i)
         {
-          m_ambient[i] = Utilities.ParseFltSafe(parts[i], m_ambient[i]);
+          m_ambient[i] = float.TryParse(parts[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : m_ambient[i];
         }
       }
       ss = fi.ReadString(Section, "Diffuse", "");
@@ -276,7 +276,7 @@ namespace EVRALIX.Common.OpenGL
       {
         for (int i = 0; i < m_diffuse.Length; ++i)
         {
-          m_diffuse[i] = Utilities.ParseFltSafe(parts[i], m_diffuse[i]);
+          m_diffuse[i] = float.TryParse(parts[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : m_diffuse[i];
         }
       }
       ss = fi.ReadString(Section, "Specular", "");
@@ -285,7 +285,7 @@ namespace EVRALIX.Common.OpenGL
       {
         for (int i = 0; i < m_specular.Length; ++i)
         {
-          m_specular[i] = Utilities.ParseFltSafe(parts[i], m_specular[i]);
+          m_specular[i] = float.TryParse(parts[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : m_specular[i];
         }
       }
       // Normalises the loaded position onto the unit sphere and applies everything to GL.
