@@ -79,11 +79,10 @@ namespace OpenTK.Mathematics
         public static Vector3 Divide(Vector3 a, float s) => a / s;
         public static float Distance(Vector3 a, Vector3 b) => (a - b).Length;
 
-        /// <summary>The one of the two with the smaller length.</summary>
-        public static Vector3 MagnitudeMin(Vector3 a, Vector3 b) => a.LengthSquared < b.LengthSquared ? a : b;
-
-        /// <summary>The one of the two with the greater length.</summary>
-        public static Vector3 MagnitudeMax(Vector3 a, Vector3 b) => a.LengthSquared >= b.LengthSquared ? a : b;
+        public static Vector3 ComponentMin(Vector3 a, Vector3 b)
+            => new Vector3(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Min(a.Z, b.Z));
+        public static Vector3 ComponentMax(Vector3 a, Vector3 b)
+            => new Vector3(Math.Max(a.X, b.X), Math.Max(a.Y, b.Y), Math.Max(a.Z, b.Z));
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z);

@@ -437,8 +437,8 @@ public class Ray3D
         Vector3 v3Max = Vector3.Divide(boxMin - m_start, ray);
         Vector3 v3Min = Vector3.Divide(boxMax - m_start, ray);
 
-        Vector3 v3Far = Vector3.MagnitudeMin(v3Max, v3Min);
-        Vector3 v3Near = Vector3.MagnitudeMax(v3Max, v3Min);
+        Vector3 v3Far = Vector3.ComponentMin(v3Max, v3Min);
+        Vector3 v3Near = Vector3.ComponentMax(v3Max, v3Min);
 
         float fMin = v3Far.X;
         float fMax = v3Near.X;
@@ -539,7 +539,7 @@ public class Ray3D
 
         float d = Vector3.Dot(n, v1);
         // r scales dir, which is not normalized, so r is in multiples of Direction.
-        float r = (Vector3.Dot(n, m_start) + d) / Math.Abs(a);
+        float r = (d - Vector3.Dot(n, m_start)) / a;
 
         if (r < 0)
         {
