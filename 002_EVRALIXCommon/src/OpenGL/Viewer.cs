@@ -595,11 +595,11 @@ namespace EVRALIX.Common.OpenGL
         {
             if (!previous && m_last != null)
             {
-                this.m_bounds = this.m_last;
+                this.m_bounds = new Bounds(this.m_last);
             }
             else if (m_prev != null)
             {
-                this.m_bounds = this.m_prev;
+                this.m_bounds = new Bounds(this.m_prev);
             }
         }
 
@@ -1113,13 +1113,13 @@ namespace EVRALIX.Common.OpenGL
             GL.End();
         }
         /// <summary>
-        /// Half-arm q is half the world length of size pixels, added directly in GL space after
+        /// Half-arm q is half the GL length of size pixels, added directly in GL space after
         /// Forward, so the cross keeps the same pixel size at any zoom.
         /// </summary>
         public virtual void DrawCross(double X, double Y, float size, ICoordinateTransformation trans)
         {
             var transInv = Cartography.GetInvCoordTrans(trans);
-            double q = 0.5 * this.Distance(size, transInv);
+            double q = 0.5 * this.Distance(size, null) * m_scale.X;
 
             double x, y, z;
             this.Forward(X, Y, 0, out x, out y, out z, trans);
@@ -1217,16 +1217,16 @@ namespace EVRALIX.Common.OpenGL
             GL.Begin(PrimitiveType.Quads);
             this.Vertex(x0, y0, 0.0f, trans);
             this.Vertex(x1, y0, 0.0f, trans);
-            this.Vertex(x0, y1, 0.0f, trans);
             this.Vertex(x1, y1, 0.0f, trans);
+            this.Vertex(x0, y1, 0.0f, trans);
             this.Vertex(x0, y0, 0.0f, trans);
             this.Vertex(x0, y1, 0.0f, trans);
-            this.Vertex(x1, y0, 0.0f, trans);
             this.Vertex(x1, y1, 0.0f, trans);
+            this.Vertex(x1, y0, 0.0f, trans);
             GL.End();
         }
         /// <summary>
-        /// p1 and p2 are already in GL space, yet they are passed through Vertex with trans again.
+        /// p1 and p2 are already in GL space, so they are emitted directly.
         /// The side corners take the mean Z of the two points.
         /// </summary>
         public virtual void DrawFrame(Point3D pt1, Point3D pt2, ICoordinateTransformation trans)
@@ -1238,11 +1238,11 @@ namespace EVRALIX.Common.OpenGL
             var p2 = this.Forward(pt2, trans);
 
             GL.Begin(PrimitiveType.LineStrip);
-            this.Vertex(p1.X, p1.Y, z1, trans);
-            this.Vertex(p2.X, p1.Y, 0.5 * (z1 + z2), trans);
-            this.Vertex(p2.X, p2.Y, z2, trans);
-            this.Vertex(p1.X, p2.Y, 0.5 * (z1 + z2), trans);
-            this.Vertex(p1.X, p1.Y, z1, trans);
+            GL.Vertex3(p1.X, p1.Y, p1.Z);
+            GL.Vertex3(p2.X, p1.Y, 0.5 * (p1.Z + p2.Z));
+            GL.Vertex3(p2.X, p2.Y, p2.Z);
+            GL.Vertex3(p1.X, p2.Y, 0.5 * (p1.Z + p2.Z));
+            GL.Vertex3(p1.X, p1.Y, p1.Z);
             GL.End();
         }
         /// <summary>
@@ -1319,7 +1319,7 @@ namespace EVRALIX.Common.OpenGL
                 return;
             }
             var p = new Point3D[pt.Length];
-            GL.Color3(pen.Color);
+            if (pen != null) GL.Color3(pen.Color);
             for (int i = 0; i < pt.Length; i++)
             {
                 p[i] = new Point3D(x + r * pt[i].X, y - r * pt[i].Y, 0);
