@@ -130,7 +130,7 @@ namespace EVRALIX.Common.OpenGL
         private void btnUpdate_Click(object sender, EventArgs e)
         {
             GetValues();
-            UpdateObject(m_obj, e);
+            UpdateObject?.Invoke(m_obj, e);
         }
 
         private void btnSave_Click(object sender, EventArgs e)
