@@ -151,9 +151,9 @@ namespace EVRALIX.Common.OpenGL
                         sr.WriteLine("Name={0}", ((Object3D)m_obj).Name);
                         sr.WriteLine("File={0}", "");
                         sr.WriteLine("Visible={0}", ((Object3D)m_obj).Visible?1:0);
-                        sr.WriteLine("Position={0},{1},{2}", m_obj.Position.X, m_obj.Position.Y, m_obj.Position.Z);
-                        sr.WriteLine("Scale={0},{1},{2}", ((Object3D)m_obj).ScaleFactor.X, ((Object3D)m_obj).ScaleFactor.Y, ((Object3D)m_obj).ScaleFactor.Z);
-                        sr.WriteLine("Rotation={0},{1},{2}", ((Object3D)m_obj).Rotation.X, ((Object3D)m_obj).Rotation.Y, ((Object3D)m_obj).Rotation.Z);
+                        sr.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Position={0},{1},{2}", m_obj.Position.X, m_obj.Position.Y, m_obj.Position.Z));
+                        sr.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Scale={0},{1},{2}", ((Object3D)m_obj).ScaleFactor.X, ((Object3D)m_obj).ScaleFactor.Y, ((Object3D)m_obj).ScaleFactor.Z));
+                        sr.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Rotation={0},{1},{2}", ((Object3D)m_obj).Rotation.X, ((Object3D)m_obj).Rotation.Y, ((Object3D)m_obj).Rotation.Z));
 
                     }
                 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
+using System.Globalization;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.Graphics;
@@ -26,6 +27,7 @@ namespace EVRALIX.Common.OpenGL
         bool m_bakShow;
         bool m_bakLegend;
         String m_bakName;
+        Object3D m_bakObj;
 
         public event EventHandler<EventArgs> UpdateObject;
 
@@ -117,6 +119,7 @@ namespace EVRALIX.Common.OpenGL
             m_bakShow = m_obj.Visible;
             m_bakName = m_obj.Name;
             m_bakLegend = m_obj.IsLegendOn;
+            m_bakObj = m_obj;
         }
 
         private void RestoreValues()
@@ -125,6 +128,7 @@ namespace EVRALIX.Common.OpenGL
             {
                 return;
             }
+            m_obj = m_bakObj;
             m_obj.Position = m_bakPos;
             m_obj.ScaleFactor = m_bakScale;
             m_obj.Rotation = m_bakRot;
@@ -163,6 +167,7 @@ namespace EVRALIX.Common.OpenGL
 
             chkUseTime.Checked = m_obj.useTime;
             txtTime.Enabled = m_obj.useTime;
+            txtTime.Text = m_obj.TimeControl.ToString();
         }
 
         /// <summary>
@@ -227,8 +232,8 @@ namespace EVRALIX.Common.OpenGL
         private void btnUpdate_Click(object sender, EventArgs e)
         {
             GetValues();
-            // Raises the event without a null check, so it throws if no handler is attached.
-            UpdateObject(m_obj, e);
+            // Raises the event only when a handler is attached.
+            UpdateObject?.Invoke(m_obj, e);
         }
 
         private void btnSave_Click(object sender, EventArgs e)
@@ -252,9 +257,9 @@ namespace EVRALIX.Common.OpenGL
                         // settings are not saved.
                         writer.WriteLine("File={0}", "");
                         writer.WriteLine("Visible={0}", m_obj.Visible == true ? 1 : 0);
-                        writer.WriteLine("Position={0},{1},{2}", m_obj.Position.X, m_obj.Position.Y, m_obj.Position.Z);
-                        writer.WriteLine("Scale={0},{1},{2}", m_obj.ScaleFactor.X, m_obj.ScaleFactor.Y, m_obj.ScaleFactor.Z);
-                        writer.WriteLine("Rotation={0},{1},{2}", m_obj.Rotation.X, m_obj.Rotation.Y, m_obj.Rotation.Z);
+                        writer.WriteLine(string.Format(CultureInfo.InvariantCulture, "Position={0},{1},{2}", m_obj.Position.X, m_obj.Position.Y, m_obj.Position.Z));
+                        writer.WriteLine(string.Format(CultureInfo.InvariantCulture, "Scale={0},{1},{2}", m_obj.ScaleFactor.X, m_obj.ScaleFactor.Y, m_obj.ScaleFactor.Z));
+                        writer.WriteLine(string.Format(CultureInfo.InvariantCulture, "Rotation={0},{1},{2}", m_obj.Rotation.X, m_obj.Rotation.Y, m_obj.Rotation.Z));
                     }
                 }
             }

@@ -575,7 +575,8 @@ namespace EVRALIX.Common.SystemHelpers
         public Point3D ReadPoint3D(string section, string key, string defaultValue)
         {
             // Returns null when the value has fewer than two fields or when X or Y fail to parse.
-            // A missing or unparsable Z becomes 0.
+            // A missing or unparsable Z becomes 0. The fields are comma-separated, so they are read
+            // with the invariant culture's decimal point.
             Point3D pt = null;
             string v1 = ReadString(section, key, defaultValue);
             if (v1 == null)
@@ -587,8 +588,8 @@ namespace EVRALIX.Common.SystemHelpers
                 double pty = 0;
                 double ptxz = 0;
                 if (ss.Length > 2)
-                    double.TryParse(ss[2], out ptxz);
-                if (double.TryParse(ss[0], out ptx) && double.TryParse(ss[1], out pty))
+                    double.TryParse(ss[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out ptxz);
+                if (double.TryParse(ss[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out ptx) && double.TryParse(ss[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out pty))
                 {
                     pt = new Point3D(ptx, pty, ptxz);
                 }
@@ -632,10 +633,10 @@ namespace EVRALIX.Common.SystemHelpers
                 float pty = 0;
                 float ptxz = 0;
                 if (ss.Length > 2)
-                    float.TryParse(ss[2], out ptxz);
+                    float.TryParse(ss[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out ptxz);
                 // If X or Y fail to parse, the zero vector is returned. The partly parsed values
-                // are not used.
-                if (float.TryParse(ss[0], out ptx) && float.TryParse(ss[1], out pty))
+                // are not used. As in ReadPoint3D, the fields use the invariant decimal point.
+                if (float.TryParse(ss[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out ptx) && float.TryParse(ss[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out pty))
                 {
                     pt = new Vector3(ptx, pty, ptxz);
                 }
