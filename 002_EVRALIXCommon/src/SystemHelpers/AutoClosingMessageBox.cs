@@ -16,6 +16,7 @@ namespace EVRALIX.Common.SystemHelpers
         string _caption;
         DialogResult _result;
         DialogResult _timerResult;
+        volatile bool _closedByTimer;
         private const int WM_CLOSE = 0x10;
         
         [DllImport("user32.dll", SetLastError = true)]
@@ -38,6 +39,8 @@ namespace EVRALIX.Common.SystemHelpers
             using (_timeoutTimer)
             {
                 _result = DialogService.Show(text, caption, buttons);
+                if (_closedByTimer)
+                    _result = _timerResult;
             }
         }
         /// <summary>
@@ -61,9 +64,11 @@ namespace EVRALIX.Common.SystemHelpers
             // class and this caption receives WM_CLOSE.
             IntPtr mbWnd = FindWindow("#32770", _caption);
             if (mbWnd != IntPtr.Zero)
+            {
+                _closedByTimer = true;
                 SendMessage(mbWnd, (uint)WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
+            }
             _timeoutTimer.Dispose();
-            _result = _timerResult;
         }
     }
 
