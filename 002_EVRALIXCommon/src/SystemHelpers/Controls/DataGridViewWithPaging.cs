@@ -226,8 +226,9 @@ namespace EVRALIX.Common.SystemHelpers.Controls
         /// <param name="dataTable">The DataTable.</param>
         public void DataBind(DataTable dataTable)
         {
-            // A new table always starts at page 1 for display. _CurrentPage itself is not reset
-            // here, so the arrow buttons move from whatever page was current before.
+            // A new table always starts at page 1 for display, and _CurrentPage is reset to match
+            // so the arrow buttons move from page 1.
+            _CurrentPage = 1;
             DataSource = dataTable;
             var _data = ShowData(1);
             BindGrid(_data);
@@ -274,10 +275,11 @@ namespace EVRALIX.Common.SystemHelpers.Controls
             foreach (var dataRow in query)
                 _TempTable.ImportRow(dataRow);
 
-            // Integer division plus one. For example, 25 rows at page size 10 gives 3. The same
+            // Integer division of the row count less one, plus one. For example, 25 rows at page
+            // size 10 gives 3 and 20 rows gives 2. The same
             // formula is repeated in btnNext_Click and btnLast_Click, so all three must change
             // together.
-            pageCount = DataSource.Rows.Count / PageSize + 1;
+            pageCount = (DataSource.Rows.Count - 1) / PageSize + 1;
             txtPageNo.Text = string.Format("{0}", pageNumber);
             lblPageCount.Text = string.Format(" of {0}", pageCount);
             return _TempTable;
@@ -338,7 +340,7 @@ namespace EVRALIX.Common.SystemHelpers.Controls
         {
             // The page count is recomputed from DataSource here rather than taken from pageCount.
             // DataSource must be set, or this line throws.
-            var tPageCount = DataSource.Rows.Count / PageSize + 1;
+            var tPageCount = (DataSource.Rows.Count - 1) / PageSize + 1;
             if (_CurrentPage < tPageCount)
             {
                 _CurrentPage += 1;
@@ -361,7 +363,7 @@ namespace EVRALIX.Common.SystemHelpers.Controls
             var oldValue = _CurrentPage;
             // Jumps straight to the computed last page. The grid is rebound only if that differs
             // from the current page.
-            _CurrentPage = DataSource.Rows.Count / PageSize + 1;
+            _CurrentPage = (DataSource.Rows.Count - 1) / PageSize + 1;
             if (oldValue != _CurrentPage)
             {
                 var _Data = ShowData(_CurrentPage);
