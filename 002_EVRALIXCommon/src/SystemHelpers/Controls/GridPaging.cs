@@ -260,12 +260,13 @@ namespace EVRALIX.Common.SystemHelpers.Controls
 
         /// <summary>
         /// This is the public entry point. It stores the table, always shows page 1 and fills the
-        /// total count. It does not reset _CurrentPage, so the navigation buttons keep their
-        /// previous page number.
+        /// total count. It resets _CurrentPage to 1, so the navigation buttons start from the
+        /// first page.
         /// </summary>
         public void DataBind(DataTable dataTable)
         {
             DataSource = dataTable;
+            _CurrentPage = 1;
             ArrayResize.Resize2D(ref Values, dataTable.Rows.Count, dataTable.Columns.Count);
             DataTable dt = this.ShowData(1);
             this.BindGrid(dt);
@@ -316,9 +317,9 @@ namespace EVRALIX.Common.SystemHelpers.Controls
             }
 
             this.txtPageNo.Text = string.Format("{0}", pageNumber);
-            // The page count uses integer division plus one. For example, 25 rows at size 10 gives
-            // 3. A navigation handler reads this field only after ShowData has run.
-            pageCount = (DataSource.Rows.Count / PageSize) + 1;
+            // The page count rounds up, with at least one page. For example, 25 rows at size 10
+            // gives 3. A navigation handler reads this field only after ShowData has run.
+            pageCount = ((DataSource.Rows.Count - 1) / PageSize) + 1;
             this.toolStriplblPageCount.Text = string.Format("of {0}", pageCount);
 
             return t;
@@ -358,7 +359,7 @@ namespace EVRALIX.Common.SystemHelpers.Controls
         {
             // The upper bound uses the same formula as pageCount in ShowData, so Next stops at the
             // last page that ShowData reports.
-            int count = (this.DataSource.Rows.Count / this.PageSize) + 1;
+            int count = ((this.DataSource.Rows.Count - 1) / this.PageSize) + 1;
             if (_CurrentPage < count)
             {
                 _CurrentPage++;
@@ -376,7 +377,7 @@ namespace EVRALIX.Common.SystemHelpers.Controls
         {
             int old = this._CurrentPage;
             // Last always jumps to the computed final page and rebinds only if the page changes.
-            _CurrentPage = (this.DataSource.Rows.Count / this.PageSize) + 1;
+            _CurrentPage = ((this.DataSource.Rows.Count - 1) / this.PageSize) + 1;
             if (old != _CurrentPage)
             {
                 DataTable dt = this.ShowData(_CurrentPage);
@@ -428,13 +429,13 @@ namespace EVRALIX.Common.SystemHelpers.Controls
         }
         private void grdView_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            // Values is resized to the visible grid here, while r below is an absolute row index.
-            // Only page 1 keeps the two in line.
+            // Values is resized to the visible grid here, and r below is the row index within
+            // the page being shown.
             ArrayResize.Resize2D(ref Values, this.grdView.Rows.Count, this.grdView.Columns.Count);
 
             if (e.RowIndex >= 0 && e.ColumnIndex >= 0)
             {
-                int r = ((_CurrentPage - 1) * PageSize) + e.RowIndex;
+                int r = e.RowIndex;
                 int c = e.ColumnIndex;
 
                 // Value.ToString() throws if the cell value is null.
