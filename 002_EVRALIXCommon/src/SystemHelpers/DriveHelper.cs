@@ -32,9 +32,12 @@ namespace EVRALIX.Common.SystemHelpers
                             var driveInfo = new DriveInfo(drivePath);
 
                             // Add to the static field if it's not already present
-                            if (!_activeDrives.Contains(drivePath))
+                            lock (_activeDrives)
                             {
-                                _activeDrives.Add(drivePath);
+                                if (!_activeDrives.Contains(drivePath))
+                                {
+                                    _activeDrives.Add(drivePath);
+                                }
                             }
 
                             availableDrives.Add(drivePath);
@@ -74,7 +77,10 @@ namespace EVRALIX.Common.SystemHelpers
                 {
                     cancellationTokenSource.Cancel();
                     // If we timed out, return a list of drives that were active up to that point
-                    return _activeDrives;
+                    lock (_activeDrives)
+                    {
+                        return new List<string>(_activeDrives);
+                    }
                 }
             }
         }
