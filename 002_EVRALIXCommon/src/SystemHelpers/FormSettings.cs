@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 
@@ -62,9 +63,12 @@ namespace EVRALIX.Common.SystemHelpers
                 if (c is TextBox)
                 {
                     TextBox tb = (TextBox)c;
-                    // Text is written as is, so a multi-line value would break the
-                    // one-key-per-line ini layout.
-                    fo.WriteLine(format, tb.Name, tb.Text);
+                    // Each line of a multi-line value is written under its own key, so the
+                    // one-key-per-line ini layout holds.
+                    string[] lines = tb.Text.Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
+                    fo.WriteLine(format, tb.Name, lines[0]);
+                    if (lines.Length > 1) fo.WriteLine("{0}.Lines={1}", tb.Name, lines.Length);
+                    for (int i = 1; i < lines.Length; i++) fo.WriteLine("{0}.Line{1}={2}", tb.Name, i, lines[i]);
                 }
                 else if (c is CheckBox)
                 {
@@ -89,9 +93,8 @@ namespace EVRALIX.Common.SystemHelpers
                 else if (c is NumericUpDown)
                 {
                     NumericUpDown tb = (NumericUpDown)c;
-                    // The decimal is written with the current culture, yet it is read back below
-                    // as an integer.
-                    fo.WriteLine(format, tb.Name, tb.Value);
+                    // The decimal is written with the invariant culture and read back as a decimal.
+                    fo.WriteLine(format, tb.Name, tb.Value.ToString(CultureInfo.InvariantCulture));
                 }
             }
 
@@ -115,7 +118,10 @@ namespace EVRALIX.Common.SystemHelpers
                 if (c is TextBox)
                 {
                     TextBox tb = (TextBox)c;
-                    tb.Text = fi.ReadString(section, tb.Name + suffix, tb.Text);
+                    string text = fi.ReadString(section, tb.Name + suffix, tb.Text);
+                    int count = fi.ReadInteger(section, tb.Name + ".Lines", 1);
+                    for (int i = 1; i < count; i++) text += Environment.NewLine + fi.ReadString(section, tb.Name + ".Line" + i, "");
+                    tb.Text = text;
                 }
                 else if (c is CheckBox)
                 {
@@ -158,15 +164,20 @@ namespace EVRALIX.Common.SystemHelpers
                 else if (c is NumericUpDown)
                 {
                     NumericUpDown tb = (NumericUpDown)c;
-                    // Reading as an integer drops fractional values, and a value outside Minimum
-                    // and Maximum throws, which is swallowed.
-                    val = fi.ReadInteger(section, tb.Name + suffix, (int)tb.Value);
-                    try
+                    // Values saved with the current culture are still accepted, and a value outside
+                    // Minimum and Maximum throws, which is swallowed.
+                    string s = fi.ReadString(section, tb.Name + suffix, tb.Value.ToString(CultureInfo.InvariantCulture));
+                    decimal dv;
+                    if (decimal.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out dv)
+                        || decimal.TryParse(s, NumberStyles.Float, CultureInfo.CurrentCulture, out dv))
                     {
-                        tb.Value = val;
-                    }
-                    catch
-                    {
+                        try
+                        {
+                            tb.Value = dv;
+                        }
+                        catch
+                        {
+                        }
                     }
                 }
             }
