@@ -11,7 +11,7 @@ namespace EVRALIX.Common.SystemHelpers
         /// letter's position matches its place in SuperScripts only where both strings give a
         /// character.
         /// </summary>
-        public const string SubScripts = "₀₁₂₃₄₅₆₇₈₉₊₋₌₍₎ₐₑₕ\tᵢⱼₖₗₘₙ\tₒₚᵣₛₜᵤᵥₓ";
+        public const string SubScripts = "₀₁₂₃₄₅₆₇₈₉₊₋₌₍₎ₐ\t\t\tₑ\t\tₕᵢⱼₖₗₘₙₒₚᵣₛₜᵤᵥ\tₓ\t\t";
         /// <summary>
         /// Verbatim string, so the backslash is a literal path separator.
         /// </summary>
