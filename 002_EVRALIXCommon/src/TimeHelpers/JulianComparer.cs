@@ -22,6 +22,6 @@ namespace EVRALIX.Common.TimeHelpers
         }
 
         public bool Equals(double x, double y) { return Math.Abs(x - y) <= m_tolerance; }
-        public int GetHashCode(double obj) { return obj.GetHashCode(); }
+        public int GetHashCode(double obj) { return 0; }
     }
 }

@@ -111,7 +111,7 @@ namespace EVRALIX.Common.TimeSeries
 
         public int GetHashCode(double obj)
         {
-            return obj.GetHashCode();
+            return 0;
         }
     }
 }
