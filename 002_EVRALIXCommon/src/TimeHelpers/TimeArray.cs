@@ -374,7 +374,7 @@ namespace EVRALIX.Common.TimeHelpers
 
         public string ToStringNoFormat()
         {
-            if (m_times == null) return "";
+            if (m_times == null || m_times.Length == 0) return "";
             if (m_julian)
             {
                 double t = m_times[m_index].Subtract(m_base).TotalDays;

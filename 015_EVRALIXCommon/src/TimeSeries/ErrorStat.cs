@@ -1430,7 +1430,7 @@ namespace EVRALIX.Common.TimeSeries
 
         public string ToStringNoFormat()
         {
-            if (m_times == null)
+            if (m_times == null || m_times.Length == 0)
                 return "";
 
             if (m_julian)
