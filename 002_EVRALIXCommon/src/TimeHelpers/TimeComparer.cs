@@ -50,8 +50,9 @@ namespace EVRALIX.Common.TimeHelpers
 
         #region hash code
 
-        public int GetHashCode(DateTime codeh) { return codeh.GetHashCode(); }
-        public int GetHashCode(double codeh) { return codeh.GetHashCode(); }
+        // tolerance equality is not transitive, so only a constant hash keeps equal values together
+        public int GetHashCode(DateTime codeh) { return 0; }
+        public int GetHashCode(double codeh) { return 0; }
 
         #endregion
     }

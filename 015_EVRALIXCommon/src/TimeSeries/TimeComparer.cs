@@ -69,14 +69,15 @@ namespace EVRALIX.Common.TimeSeries
         }
 
 
+        // tolerance equality is not transitive, so only a constant hash keeps equal values together
         public int GetHashCode(DateTime codeh)
         {
-            return codeh.GetHashCode();
+            return 0;
         }
 
         public int GetHashCode(double codeh)
         {
-            return codeh.GetHashCode();
+            return 0;
         }
         #endregion
     }
