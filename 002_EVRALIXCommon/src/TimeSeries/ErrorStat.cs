@@ -416,7 +416,7 @@ public class ErrorStat {
   /// </summary>
   /// <param name="stats">Error statistics</param>
   public void ComputeErrorsVP( ErrorStat[ ] stats ) {
-    // Per-stat values 11 to 26 are combined as an N-weighted average: each input adds value·N here
+    // Per-stat values 11 to 27 are combined as an N-weighted average: each input adds value·N here
     // and the total is divided by the summed N afterwards.
     if( stats != null && stats.Length != 0 ) {
       for( int j = 0; j < stats.Length; j++ ) {  //sum up number of data, min, max values 
@@ -451,7 +451,7 @@ public class ErrorStat {
           }
         }
       }
-      for( int i = 11; i < 27; i++ ) {
+      for( int i = 11; i <= 27; i++ ) {
         if( !Utilities.IsBetween( i, 5, 8 ) && !Utilities.IsBetween( i, 28, 35 ) && i != 14 )
           m_stats[ i ] = m_stats[ i ] / m_stats[ 2 ];
       }
