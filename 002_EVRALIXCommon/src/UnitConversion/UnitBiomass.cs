@@ -39,7 +39,7 @@ namespace EVRALIX.Common.UnitConversion
         /// Biomass, unit g C/m²
         /// </summary>
         public GramCarbonPerSquareMeter()
-            : base(4400, "gram carbon per square meter", "g C/m²", 1, 0) { }
+            : base(4400, "gram carbon per square meter", "g C/m²", 1e-3, 0) { }
     }
     /// <summary>
     /// milligram of carbon per meter squared

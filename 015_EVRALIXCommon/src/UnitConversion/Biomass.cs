@@ -26,7 +26,7 @@ namespace EVRALIX.Common.UnitConversion
     }
     public class GramCarbonPerSquareMeter : UnitBiomass
     {
-        public GramCarbonPerSquareMeter() : base(4400, "gram carbon per square meter", "g C/m²", 1, 0) { }
+        public GramCarbonPerSquareMeter() : base(4400, "gram carbon per square meter", "g C/m²", 1e-3, 0) { }
     }
     public class MilligramCarbonPerSquareMeter : UnitBiomass
     {
