@@ -43,10 +43,10 @@ namespace EVRALIX.Common.UnitConversion
     public class UnitDensityGramPerCubicCentimeter : UnitDensity
     {
         /// <summary>
-        /// Named "gram/cubic meter" like the 1e-3 unit above, yet 1 g/cm³ = 1000 kg/m³ is the scale
+        /// Unlike the 1e-3 unit above, 1 g/cm³ = 1000 kg/m³ is the scale
         /// used.
         /// </summary>
-        public UnitDensityGramPerCubicCentimeter() : base(2208, "gram/cubic meter", "g/cm³", 1e3, 0) { }
+        public UnitDensityGramPerCubicCentimeter() : base(2208, "gram/cubic centimeter", "g/cm³", 1e3, 0) { }
     }
     public class UnitDensityMilligramPerCubicMeter : UnitDensity
     {
@@ -100,10 +100,10 @@ namespace EVRALIX.Common.UnitConversion
     public class UnitDensityPoundPerGallon : UnitDensity
     {
         /// <summary>
-        /// A fixed figure of 0.008345, against about 119.8 kg/m³ from 0.45359237 / 3.785e-3 m³;
+        /// About 119.8 kg/m³ from 0.45359237 kg over 231 in³ (≈ 3.785e-3 m³);
         /// shares id 2206 with g/L.
         /// </summary>
-        public UnitDensityPoundPerGallon() : base(2206, "pound/gallon", "lb/gal", 0.008345, 0) { }
+        public UnitDensityPoundPerGallon() : base(2206, "pound/gallon", "lb/gal", 0.45359237 / (231 * Math.Pow(0.0254, 3)), 0) { }
     }
     public class UnitDensityWaterSolid0deg : UnitDensity
     {
