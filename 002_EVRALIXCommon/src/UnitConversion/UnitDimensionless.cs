@@ -22,6 +22,6 @@ namespace EVRALIX.Common.UnitConversion {
 
     public class UnitPercent : UnitDimensionless {
         public UnitPercent()
-            : base(99001, "percent", "%", 100, 0) { }
+            : base(99001, "percent", "%", 0.01, 0) { }
     }
 }

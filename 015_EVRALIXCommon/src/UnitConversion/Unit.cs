@@ -326,7 +326,7 @@ public class UnitFraction : UnitDimensionless
 
 public class UnitPercent : UnitDimensionless
 {
-    public UnitPercent() : base(99001, "percent", "%", 100, 0)
+    public UnitPercent() : base(99001, "percent", "%", 0.01, 0)
     {
     }
 }
