@@ -27,9 +27,9 @@ namespace EVRALIX.Common.UnitConversion
     public class UnitFluxWattPerSqFoot : UnitEnergyFlux
     {
         /// <summary>
-        /// The scale divides by one foot, not by a square foot (0.0929 m²), giving about 3.28.
+        /// The scale divides by a square foot (0.0929 m²), giving about 10.76.
         /// </summary>
-        public UnitFluxWattPerSqFoot() : base(0, "watt per square foot", "W/ft²", 1.0 / (0.0254 * 12), 0) { }
+        public UnitFluxWattPerSqFoot() : base(0, "watt per square foot", "W/ft²", 1.0 / ((0.0254 * 12) * (0.0254 * 12)), 0) { }
     }
     #endregion
 }
