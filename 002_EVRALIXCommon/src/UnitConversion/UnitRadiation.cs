@@ -76,6 +76,6 @@ namespace EVRALIX.Common.UnitConversion
         /// BTU/ft²/day
         /// </summary>
         public UnitRadiationBtuPerSqFootPerDay()
-            : base(0, "BTU/ft²/day", "BTU/ft²/day", 75.70977917981072, 0) { }
+            : base(0, "BTU/ft²/day", "BTU/ft²/day", 3.1545741324921135 / 24, 0) { }
     }
 }

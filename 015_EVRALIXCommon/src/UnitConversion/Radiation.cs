@@ -36,6 +36,6 @@ namespace EVRALIX.Common.UnitConversion
     }
     public class UnitRadiationBtuPerSqFootPerDay : UnitRadiation
     {
-        public UnitRadiationBtuPerSqFootPerDay() : base(0, "BTU/ft²/day", "BTU/ft²/day", 75.70977917981072, 0) { }
+        public UnitRadiationBtuPerSqFootPerDay() : base(0, "BTU/ft²/day", "BTU/ft²/day", 3.1545741324921135 / 24, 0) { }
     }
 }
