@@ -42,9 +42,9 @@ namespace EVRALIX.Common.UnitConversion
         public UnitFluxMilligramPerSqCentimeter() : base(0, "milligram per square centimeter per second", "mg/cm²/s", 1, 0) { }
     }
     /// <summary>
-    /// Also derives from UnitFlux; 1 mg/m² = 1e-6 kg/m² by its scale.
+    /// Derives from ArealDensity; 1 mg/m² = 1e-6 kg/m² by its scale.
     /// </summary>
-    public class ArealDensityMilligramPerSqMeter : UnitFlux
+    public class ArealDensityMilligramPerSqMeter : ArealDensity
     {
         public ArealDensityMilligramPerSqMeter() : base(4404, "milligram per square meter", "mg/m²", 1e-6, 0) { }
     }
