@@ -42,8 +42,8 @@ namespace EVRALIX.Common.UnitConversion
 
         /// <summary>
         /// Binding the category list fires comboBox1_SelectedIndexChanged, which fills cbxInput.
-        /// The input unit is selected only after that, so it can match only units of the category
-        /// selected at that point.
+        /// The category whose units hold the input unit is then selected, and the input unit
+        /// after it.
         /// </summary>
         private void frm_UnitConversion_Load(object sender, EventArgs e)
         {
@@ -55,6 +55,17 @@ namespace EVRALIX.Common.UnitConversion
                 lstCategory.Add((UnitCategory)i);
             }
             cbxCategory.DataSource = lstCategory;      // bind the datasource to UI combobox
+
+            // switch to the category whose unit list holds the input unit
+            if (m_inputUnit != null)
+            {
+                foreach (UnitCategory c in lstCategory)
+                {
+                    cbxCategory.SelectedItem = c;
+                    if (cbxInput.Items.Contains(m_inputUnit)) break;
+                }
+                if (!cbxInput.Items.Contains(m_inputUnit)) cbxCategory.SelectedIndex = 0;
+            }
 
             // change combobox selection based on input unit
             try
@@ -152,9 +163,12 @@ namespace EVRALIX.Common.UnitConversion
             if( m_inputUnit != null && m_outputUnit != null)
             {
                 double value = 1.0;
-                // TryParse writes 0 when the text does not parse, so empty or invalid input
-                // converts as 0.
-                double.TryParse(txtInput.Text, out value);
+                // TryParse fails on empty or invalid input, which is reported instead of converted.
+                if (!double.TryParse(txtInput.Text, out value))
+                {
+                    txtOutput.Text = "Input value must be a number.";
+                    return;
+                }
 
                 // Goes through the base unit. For 5 km to feet, ToBase gives 5000 m and FromBase
                 // gives 5000 / 0.3048 ≈ 16404.199.
