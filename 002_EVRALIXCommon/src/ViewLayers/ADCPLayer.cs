@@ -112,18 +112,24 @@ namespace EVRALIX.Common.ViewLayers
             if (_coordSys != null && update) {
                 try {
                     var trans = Cartography.GetCoordTrans(_coordSys, coordSys);
+                    var moved = new List<(EnsembleData, double, double)>();
                     foreach (var obj in m_objects) {
                         if (obj is EVRALIX.Common.DataFormats.DeploymentData) {
                             var adcp = (EVRALIX.Common.DataFormats.DeploymentData)obj;
                             foreach (var ens in adcp.Ensembles) {
                                 (double _x, double _y) = Cartography.Transform(trans, ens.X, ens.Y);
-                                ens.X = _x;
-                                ens.Y = _y;
+                                moved.Add((ens, _x, _y));
                             }
                         }
                     }
+                    foreach (var m in moved) {
+                        m.Item1.X = m.Item2;
+                        m.Item1.Y = m.Item3;
+                    }
                 }
-                catch (Exception) {
+                catch (Exception ex) {
+                    EVRALIX.Common.SystemHelpers.DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return;
                 }
             }
             base.SetCoordSys(coordSys, update);
@@ -264,10 +270,10 @@ namespace EVRALIX.Common.ViewLayers
             try {
                 using (StreamReader sr = new StreamReader(new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))) {
                     while (!sr.EndOfStream) {
-                        // An empty line ends the whole read, so any later zones are not loaded.
+                        // Empty lines are skipped.
                         str = sr.ReadLine();
                         if (string.IsNullOrEmpty(str)) {
-                            return;
+                            continue;
                         }
                         if (!str.ToUpper().StartsWith("TITLE") && !str.ToUpper().StartsWith("VARIABLES") && str.ToUpper().StartsWith("ZONE")) {
                             int n = 1;
@@ -371,8 +377,8 @@ namespace EVRALIX.Common.ViewLayers
 
         public override void ReadIniFile(EVRALIX.Common.SystemHelpers.IniFile fi, string Section) {
             base.ReadIniFile(fi, Section);
-            // Defaults to null when absent, which leaves the vector pen unset.
-            m_vector = fi.ReadPen(Section, "Vector", null);
+            // Keeps the current vector pen when absent.
+            m_vector = fi.ReadPen(Section, "Vector", m_vector);
             m_position = (float)fi.ReadDouble(Section, "Position", 0.5f);
             // The head default here is 0.5, unlike the 0.25 set in the field initializer.
             m_head = (float)fi.ReadDouble(Section, "Head", 0.5f);
