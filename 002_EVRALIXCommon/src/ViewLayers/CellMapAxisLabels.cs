@@ -92,10 +92,10 @@ namespace EVRALIX.Common.ViewLayers
 		public static void Build(LabelList labels, int ic, int jc,
 		                         int stepI, int stepJ,
 		                         int firstCellCenter = 1, Font font = null) {
-			// With firstCellCenter 1 this is -0.25, i.e. 0.75 cell beyond the first cell's edge at
+			// With firstCellCenter 1 this is 0.25, i.e. AnchorOffset beyond the first cell's edge at
 			// 0.5.
-			double posI = firstCellCenter - 0.5 - AnchorOffset - 0.5;
-			double posJ = firstCellCenter - 0.5 - AnchorOffset - 0.5;
+			double posI = firstCellCenter - 0.5 - AnchorOffset;
+			double posJ = firstCellCenter - 0.5 - AnchorOffset;
 
 			// A font created here is shared by both styles and is not disposed by this method.
 			if (font == null) font = CreateFont();
