@@ -55,9 +55,9 @@ internal sealed class DemMeshSource : IMeshSource
         var result = new float[mx * my];
         for (int j = 0; j < my; j++)
             for (int i = 0; i < mx; i++)
-                result[j * mx + i] = _useSink && _sink != null && !float.IsNaN(_sink[j, i])
-                    ? _sink[j, i]
-                    : _data[j, i];
+                result[j * mx + i] = _useSink && _sink != null && !float.IsNaN(_sink[j * _stepY, i * _stepX])
+                    ? _sink[j * _stepY, i * _stepX]
+                    : _data[j * _stepY, i * _stepX];
         return result;
     }
 
@@ -72,8 +72,8 @@ internal sealed class DemMeshSource : IMeshSource
                 // 0, (j+1,i+1) = 10, (j+1,i) = 4, (j,i+1) = 5 gives 10 > 1, so the edge
                 // (j+1,i)-(j,i+1) is shared. A NaN makes the test false and selects the
                 // (j,i)-(j+1,i+1) split.
-                bool useDiag1 = System.Math.Abs(_data[j + 1, i + 1] - _data[j, i])
-                    > System.Math.Abs(_data[j + 1, i] - _data[j, i + 1]);
+                bool useDiag1 = System.Math.Abs(_data[(j + 1) * _stepY, (i + 1) * _stepX] - _data[j * _stepY, i * _stepX])
+                    > System.Math.Abs(_data[(j + 1) * _stepY, i * _stepX] - _data[j * _stepY, (i + 1) * _stepX]);
                 if (useDiag1)
                 {
                     // Both branches emit the same two triangles. The non-flipped one lists each
