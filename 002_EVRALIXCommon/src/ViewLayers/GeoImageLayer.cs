@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Design;
+using System.Globalization;
 using System.IO;
 using System.Runtime;
 using System.Windows.Forms;
@@ -141,7 +142,7 @@ namespace EVRALIX.Common.ViewLayers
                             // pixel depending of image       
                             int depth = 32;
                             // gl texture required memory
-                            int texMemory = ((depth * width * height) / 1024) / 1024 / 8;
+                            int texMemory = (int)((((long)depth * width * height) / 1024) / 1024 / 8);
 
                             // Reserves half as much again as the texture size, on top of the
                             // texture itself.
@@ -397,7 +398,7 @@ namespace EVRALIX.Common.ViewLayers
                         for (int i = 0; i < 4; i++)
                         {
                             // KML coordinates are written longitude first, then latitude.
-                            stream.WriteLine("          {0},{1}", long_geos[i], lat_geos[i]);
+                            stream.WriteLine(string.Format(CultureInfo.InvariantCulture, "          {0},{1}", long_geos[i], lat_geos[i]));
                         }
                         stream.WriteLine("          </coordinates>");
                         stream.WriteLine("      </gx:LatLonQuad>");
