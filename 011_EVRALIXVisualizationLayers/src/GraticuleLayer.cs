@@ -342,16 +342,17 @@ public sealed class GraticuleLayer : MapLayer
         // ToString and string.Format use the current culture, so the decimal separator follows it.
         if (style == GraticuleAngleFormat.Decimal)
             return Math.Round(value, 3).ToString(numberFormat);
-        // Uses floor rather than truncation: -12.5 becomes -13° and 30′, so negative values count
-        // minutes up from the next lower degree.
+        // The sign is kept apart from the magnitude: -12.5 becomes -12° and 30′.
+        string sgn = value < 0 ? "-" : "";
+        value = Math.Abs(value);
         double g = Math.Floor(value);
         double k = 60 * (value - g);
         if (style == GraticuleAngleFormat.DegreesMinutes)
-            return string.Format("{0}°{1}′", g, k.ToString(numberFormat));
+            return string.Format("{0}{1}°{2}′", sgn, g, k.ToString(numberFormat));
         double m = Math.Floor(k);
         double n = 60 * (60 * (value - g) - m);
         // Minutes always show two digits. For example, 12.5125 with format "0" gives 12°30′45″.
-        return string.Format("{0}°{1:00}′{2}″", g, m, n.ToString(numberFormat));
+        return string.Format("{0}{1}°{2:00}′{3}″", sgn, g, m, n.ToString(numberFormat));
     }
 
     /// <summary>Auto-scale one axis: orders <paramref name="minValue"/>/<paramref name="maxValue"/>,

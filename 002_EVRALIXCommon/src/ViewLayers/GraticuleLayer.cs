@@ -231,15 +231,17 @@ namespace EVRALIX.Common.ViewLayers
             {
                 // Decimal degrees are rounded to 3 places.
                 if (m_units is UnitArcDegree) return Math.Round(value, 3).ToString(m_label_format);
-                double val1 = Math.Floor(value);
-                double val2 = 60 * (value - val1);
+                string sgn = value < 0 ? "-" : "";
+                double av = Math.Abs(value);
+                double val1 = Math.Floor(av);
+                double val2 = 60 * (av - val1);
                 // Splits off the whole degrees. For example, 12.5 gives 12°30′.
-                if (m_units is UnitArcMinute) return string.Format("{0}°{1}′", val1, val2.ToString(m_label_format));
+                if (m_units is UnitArcMinute) return string.Format("{0}{1}°{2}′", sgn, val1, val2.ToString(m_label_format));
                 val2 = Math.Floor(val2);
                 // Seconds come from the remainder after whole minutes. For example, 12.5125 gives
                 // 12°30′45″.
-                double val3 = 60 * (60 * (value - val1) - val2);
-                if (m_units is UnitArcSecond) return string.Format("{0}°{1:00}′{2}″", val1, val2, val3.ToString(m_label_format));
+                double val3 = 60 * (60 * (av - val1) - val2);
+                if (m_units is UnitArcSecond) return string.Format("{0}{1}°{2:00}′{3}″", sgn, val1, val2, val3.ToString(m_label_format));
             }
 
             // Metric values, and any other unit, are shown rounded to 3 decimals.
@@ -272,8 +274,9 @@ namespace EVRALIX.Common.ViewLayers
                         foreach (TextLabel T in polyline.Labels)
                         {
                             // Label text is parsed back to a number and formatted with LabelFormat
-                            // each time the layer is drawn.
-                            T.Text = Utilities.ParseDblSafe(T.Text, 0.0).ToString(LabelFormat);
+                            // each time the layer is drawn. Degree-minute labels are kept as they are.
+                            if (T.Text.IndexOf('°') < 0)
+                                T.Text = Utilities.ParseDblSafe(T.Text, 0.0).ToString(LabelFormat);
                         }
                         polyline.Labels.Draw(viewer, _toViewer, m_isView3D);
                     }
@@ -284,7 +287,8 @@ namespace EVRALIX.Common.ViewLayers
             { 
                 foreach (TextLabel T in m_label_list)
                 {
-                    T.Text = Utilities.ParseDblSafe(T.Text, 0.0).ToString(LabelFormat);
+                    if (T.Text.IndexOf('°') < 0)
+                        T.Text = Utilities.ParseDblSafe(T.Text, 0.0).ToString(LabelFormat);
                 }
                 m_label_list.Draw(viewer, _toViewer, m_isView3D);
             }
