@@ -358,11 +358,12 @@ namespace EVRALIX.Common.ViewLayers
                     {
                         case ".txt":
                         case ".dat":
+                        case ".xyz":
                             ExportToFile(saveFileDialog.FileName);
                             break;
 
                         case ".lbl":
-                        // Any extension other than .txt or .dat, .xyz included, is saved in the
+                        // Any extension other than .txt, .dat or .xyz is saved in the
                         // settings format.
                         default:
                             try
