@@ -233,7 +233,7 @@ namespace EVRALIX.Common.ViewLayers
             if (m_textlist == null || m_textlist.Count == 0)
                 return null;
 
-            TextLabel item = m_textlist.Single(s => s.Text == text);
+            TextLabel item = m_textlist.FirstOrDefault(s => s.Text == text);
             return item?.Style;
         }
         #endregion
