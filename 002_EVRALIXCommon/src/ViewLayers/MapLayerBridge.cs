@@ -175,8 +175,8 @@ namespace EVRALIX.Common.ViewLayers
         /// </summary>
         public static Bounds ScreenRectWorld(Viewer viewer, Point3D pt1, Point3D pt2, ICoordinateTransformation trans)
         {
-            (double x1, double y1) = Cartography.Transform(trans, pt1.X, pt1.Y);
-            (double x2, double y2) = Cartography.Transform(trans, pt2.X, pt2.Y);
+            (double x1, double y1) = (pt1.X, pt1.Y);
+            (double x2, double y2) = (pt2.X, pt2.Y);
             Camera2D camera = viewer.Camera2DForBridge();
             Bounds2d rect;
             if (camera is null)
@@ -191,7 +191,7 @@ namespace EVRALIX.Common.ViewLayers
                 rect = camera.ScreenRectToWorld(ref corner1, ref corner2);
             }
             double z = 0.5 * (viewer.Bounds.Min.Z + viewer.Bounds.Max.Z);
-            return new Bounds(new Point3D(rect.MinX, rect.MinY, z), new Point3D(rect.MaxX, rect.MaxY, z));
+            return new Bounds(new Point3D(rect.MinX, rect.MinY, z), new Point3D(rect.MaxX, rect.MaxY, z)).Transform(trans);
         }
 
         public static bool TryRenderFrame(Viewer viewer, MapScene scene, Color background)
