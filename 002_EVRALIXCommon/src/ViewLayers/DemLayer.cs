@@ -147,8 +147,10 @@ namespace EVRALIX.Common.ViewLayers
 						foreach (Polyline3D pl in m_boundaries)
 							pl.ChangeCoordSys(coordTrans);
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					ErrorHelpers.Instance.GenericErrorHandler(ex);
+					return;
 				}
 			}
 			base.SetCoordSys(coordSys, update);

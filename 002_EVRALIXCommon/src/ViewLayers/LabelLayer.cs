@@ -57,13 +57,13 @@ namespace EVRALIX.Common.ViewLayers
             {
                 try
                 {
-                    // If the transform cannot be built or fails on a label, the error is swallowed
-                    // and labels already converted keep their new coordinates.
+                    // If the transform cannot be built or fails on a label, the error is reported
+                    // and the layer keeps its old system.
                     ICoordinateTransformation toCoordSys = Cartography.GetCoordTrans(_coordSys, coordSys);
                     foreach (TextLabel lbl in m_label_list)
                         lbl.ChangeCoordSys(toCoordSys);
                 }
-                catch (Exception) {  }
+                catch (Exception ex) { ErrorHelpers.Instance.GenericErrorHandler(ex); return; }
             }
 
             base.SetCoordSys(coordSys, update);

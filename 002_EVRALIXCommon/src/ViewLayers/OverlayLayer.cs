@@ -317,14 +317,14 @@ namespace EVRALIX.Common.ViewLayers
                 if (m_objects[i] is Polyline3D)
                 {
                     Polyline3D temp = (Polyline3D)m_objects[i];
-                    // index is overwritten on every polyline, so on return it holds the index from
-                    // the last polyline checked. It may not come from the one returned.
-                    temp.FindNearest(x, y, out index, out dist);
+                    // index is kept from the polyline that is returned.
+                    temp.FindNearest(x, y, out int tempIndex, out dist);
 
                     if (minDist > dist)
                     {
                         minDist = dist;
                         poly = temp;
+                        index = tempIndex;
                     }
                 }
             }
@@ -617,8 +617,8 @@ namespace EVRALIX.Common.ViewLayers
 							{
 								if (polyline.Labels.Count < 1)
 								{
-									// The default label takes X as its third coordinate, not Z.
-									polyline.Labels.AddLabel(polyline.Points[0].X, polyline.Points[0].Y, polyline.Points[0].X, polyline.Name, null);
+									// The default label is placed at the first point.
+									polyline.Labels.AddLabel(polyline.Points[0].X, polyline.Points[0].Y, polyline.Points[0].Z, polyline.Name, null);
 								}
 								m_objects.Add(polyline);
 								polyline.Parent = this;
@@ -671,7 +671,7 @@ namespace EVRALIX.Common.ViewLayers
 					{
 						if (polyline.Labels.Count < 1)
 						{
-							polyline.Labels.AddLabel(polyline.Points[0].X, polyline.Points[0].Y, polyline.Points[0].X, polyline.Name, null);
+							polyline.Labels.AddLabel(polyline.Points[0].X, polyline.Points[0].Y, polyline.Points[0].Z, polyline.Name, null);
 						}
 						m_objects.Add(polyline);
 						polyline.Parent = this;
@@ -969,7 +969,7 @@ namespace EVRALIX.Common.ViewLayers
 										int pattern = Utilities.ParseInt(strs[1],0);
 										int cor = Utilities.ParseInt(strs[2],0);
 										// The colour integer is passed to Color.FromArgb.
-										polyline.Style = new System.Drawing.Pen(Color.FromArgb(cor), width);
+										polyline.Style = new System.Drawing.Pen(Color.FromArgb(255, Color.FromArgb(cor)), width);
 									}
 								}
 							}
@@ -1057,7 +1057,7 @@ namespace EVRALIX.Common.ViewLayers
 									break;
 								case "multipolygon":
 									float[][][][] values4 = Newtonsoft.Json.JsonConvert.DeserializeObject<float[][][][]>(strValues);
-									if (values4 != null && values4.Length > 1)
+									if (values4 != null && values4.Length > 0)
 									{
 										for (int i = 0; i < values4.Length; i++)
 										{
@@ -1126,7 +1126,7 @@ namespace EVRALIX.Common.ViewLayers
 										break;
 									case "multipolygon":
 										float[][][][] values4 = Newtonsoft.Json.JsonConvert.DeserializeObject<float[][][][]>(strValues);
-										if (values4 != null && values4.Length > 1)
+										if (values4 != null && values4.Length > 0)
 										{
 											for (int i = 0; i < values4.Length; i++)
 											{
@@ -1721,7 +1721,7 @@ namespace EVRALIX.Common.ViewLayers
 								{
 									// A part boundary flushes the points gathered so far as their
 									// own polyline before the new part starts.
-									if (countPar < NumParts && j == parts[countPar])
+									if (countPar < NumParts - 1 && j == parts[countPar + 1])
 									{
 										if (temppolyline.PointCount > 0)
 										{
@@ -1832,9 +1832,10 @@ namespace EVRALIX.Common.ViewLayers
 								}
 
 								int count = 0;
+								PointList.Clear();
 								for (int j = 0; j < NumFeatures; j++)
 								{
-									if (count < NumParts && j == parts[count] && temppolyline.PointCount > 0)
+									if (count < NumParts - 1 && j == parts[count + 1] && temppolyline.PointCount > 0)
 									{
 										if (m_label_list != null && m_label_list.Count > 0 && m_objects.Count < m_label_list.Count)
 										{
@@ -1858,6 +1859,7 @@ namespace EVRALIX.Common.ViewLayers
 									z = 0.0;
 									onePoint = new Point3D(x, y, z);
 									temppolyline.Add(onePoint);
+									PointList.Add(onePoint);
 
 									if (count < NumParts && NumParts == 1 && j == NumFeatures - 1)
 									{
@@ -1909,12 +1911,10 @@ namespace EVRALIX.Common.ViewLayers
 											count++;
 											temppolyline = new Polyline3D();
 										}
-										// Z values are applied by point index within the current
-										// polyline. Indexes beyond its point count are read but
-										// dropped.
+										// Z values are applied by point index within the record.
 										z = br.ReadDouble();
-										if (j < temppolyline.Points.Count)
-											temppolyline.Points[j].Z = z;
+										if (j < PointList.Count)
+											PointList[j].Z = z;
 										if (count < NumParts && NumParts == 1 && j == NumFeatures - 1)
 										{
 											if (temppolyline.PointCount > 0)
@@ -2442,13 +2442,12 @@ namespace EVRALIX.Common.ViewLayers
 						}
 					}
 				}
+				result = true;
 			}
 			catch (Exception exception)
 			{
 				CommonLib.ShowReadWriteFileError(filename, exception);
 			}
-
-			result = true;
 			return result;
 		}
 
@@ -2490,13 +2489,12 @@ namespace EVRALIX.Common.ViewLayers
 					outputFile.Write(KeyHoleWriter.Footer());
 				}
 #pragma warning restore CS0618 // Type or member is obsolete
+				result = true;
 			}
 			catch (Exception exception)
 			{
 				CommonLib.ShowReadWriteFileError(filename, exception);
 			}
-
-			result = true;
 			return result;
 		}
 
@@ -3075,8 +3073,10 @@ namespace EVRALIX.Common.ViewLayers
 						}
                     }
                 }
-                catch (Exception)
+                catch (Exception exception)
                 {
+                    ErrorHelpers.Instance.GenericErrorHandler(exception);
+                    return;
                 }
             }
 
@@ -3317,7 +3317,7 @@ namespace EVRALIX.Common.ViewLayers
 
 		public override void SelectByPolyline(SystemHelpers.Selection selection, Point3D[] polyline)
 		{
-			foreach (Polyline3D line in m_objects)
+			foreach (Polyline3D line in m_objects.OfType<Polyline3D>())
 			{
 				for (int i = 0; i < polyline.Length - 1; i++)
 				{
@@ -3569,7 +3569,7 @@ namespace EVRALIX.Common.ViewLayers
 		{
 			int numLine = Objects.Count;
 
-			writer.Write(numLine);
+			writer.Write(Objects.OfType<Polyline3D>().Count());
 			for (int i = 0; i < numLine; i++)
 			{
 				int numPoint, j;

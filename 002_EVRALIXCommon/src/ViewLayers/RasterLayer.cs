@@ -97,12 +97,13 @@ namespace EVRALIX.Common.ViewLayers
                     }
                     catch (Exception ex)
                     {
-
+                        ErrorHelpers.Instance.GenericErrorHandler(ex);
+                        return;
                     }
                 }
             }
-            // The base class is updated even when reprojection was skipped or threw. In that case
-            // m_trans may still be in the old system.
+            // The base class is updated when reprojection was skipped or succeeded. A failure is
+            // reported above and keeps the old system.
             base.SetCoordSys(coordSys, update);
         }
         public Vector2 TexCoord(float x, float y)

@@ -180,9 +180,11 @@ namespace EVRALIX.Common.ViewLayers
                 }
                 catch (Exception e)
                 {
-                    // If the transform throws, points converted before the failure keep their new
-                    // coordinates, and the base still receives the new system.
+                    // If the transform throws, the failure is reported and the layer keeps its
+                    // old system.
                     Console.WriteLine("[Projection] Coordinate conversion failed in scatter layer: " + e.Message);
+                    ErrorHelpers.Instance.GenericErrorHandler(e);
+                    return;
                 }
             }
             base.SetCoordSys(coordSys, update);

@@ -79,8 +79,7 @@ namespace EVRALIX.Common.ViewLayers
 
         /// <summary>
         /// With update set, existing collections are reprojected from the old system to the new
-        /// one. A transform failure is swallowed, and the new system is still assigned by the base
-        /// call.
+        /// one. A transform failure is reported, and the layer keeps its old system.
         /// </summary>
         public override void SetCoordSys(ProjNet.CoordinateSystems.CoordinateSystem coordSys, bool update = false)
         {
@@ -97,9 +96,10 @@ namespace EVRALIX.Common.ViewLayers
                         col.ChangeCoordSys(trans);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                    // nothing have to be done here
+                    ErrorHelpers.Instance.GenericErrorHandler(ex);
+                    return;
                 }
             }
             base.SetCoordSys(coordSys, update);

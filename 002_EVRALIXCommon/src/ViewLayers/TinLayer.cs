@@ -78,9 +78,9 @@ namespace EVRALIX.Common.ViewLayers
             if (coordSys == _coordSys) return;
             if(_coordSys != null && update)
             {
-                // Any failure while reprojecting is swallowed, and the base still records the new
-                // system. A failure partway through can leave the mesh and the point list in
-                // different systems.
+                // A failure while reprojecting is reported and the layer keeps its old system. A
+                // failure partway through can leave the mesh and the point list in different
+                // systems.
                 try
                 {
                     ICoordinateTransformation trans = Cartography.GetCoordTrans(_coordSys, coordSys);
@@ -91,7 +91,7 @@ namespace EVRALIX.Common.ViewLayers
                     }
 
                 }
-                catch(Exception) { }
+                catch(Exception ex) { ErrorHelpers.Instance.GenericErrorHandler(ex); return; }
             }
             base.SetCoordSys(coordSys, update);
         }
