@@ -45,8 +45,7 @@ public class PhotoImage
                 byte[] jpgThumbnail = exifReader.GetJpegThumbnailBytes();
                 // Thumbnail stays null when the file has no embedded JPEG thumbnail.
                 if (jpgThumbnail != null)
-                    using (MemoryStream ms = new MemoryStream(jpgThumbnail))
-                        Thumbnail = Image.FromStream(ms);
+                    Thumbnail = Image.FromStream(new MemoryStream(jpgThumbnail));
 
                 exifReader.GetTagValue(ExifTags.DateTimeDigitized, out DateTime? dateCreated);
                 Time = dateCreated;
