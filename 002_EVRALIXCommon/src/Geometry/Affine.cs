@@ -374,7 +374,7 @@ namespace EVRALIX.Common.Geometry
                     text = reader.ReadLine();
                     // A missing or unparsable line sets that coefficient to 0. A file with fewer
                     // than six lines reads null for the rest, which also gives 0.
-                    double.TryParse(text, out m_trans[i]);
+                    double.TryParse(text, out m_trans[i == 1 ? 2 : (i == 2 ? 1 : i)]);
                 }
             }
         }
@@ -384,9 +384,9 @@ namespace EVRALIX.Common.Geometry
             var sw = new StreamWriter(FileName);
             for (int i = 0; i < 6; i++)
             {
-                // Writes one value per line in array order, matching what ReadFileWorld reads. The
-                // format uses the current culture.
-                sw.WriteLine("{0}", m_trans[i]);
+                // Writes one value per line in world-file order A, D, B, E, C, F, matching what
+                // ReadFileWorld reads. The format uses the current culture.
+                sw.WriteLine("{0}", m_trans[i == 1 ? 2 : (i == 2 ? 1 : i)]);
             }
             sw.Close();
 

@@ -426,7 +426,8 @@ namespace EVRALIX.Common.Mapping
           for (int i = 0; i < image.Affine.Coefficients.Length && !(sr.EndOfStream); i++)
           {
             string s = sr.ReadLine();
-            image.Affine.Coefficients[i] = Utilities.ParseDblSafe(s.Trim(), image.Affine.Coefficients[i]);
+            int k = i == 1 ? 2 : (i == 2 ? 1 : i);    // file order A, D, B, E, C, F
+            image.Affine.Coefficients[k] = Utilities.ParseDblSafe(s.Trim(), image.Affine.Coefficients[k]);
           }
         }
       }

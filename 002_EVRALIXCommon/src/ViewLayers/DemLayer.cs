@@ -2188,7 +2188,7 @@ namespace EVRALIX.Common.ViewLayers
 
 			string trans = "";
 			for (int i = 0; i < 6; i++)
-				trans += m_trans[i].ToString() + ",";
+				trans += m_trans[i].ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
 			fo.WriteLine("Transformation={0}", trans.Substring(0, trans.Length - 1));
 		}
 
@@ -2217,7 +2217,7 @@ namespace EVRALIX.Common.ViewLayers
 			{
 				for (int i = 0; i < 6; i++)
 				{
-					m_trans[i] = Utilities.ParseDblSafe(tokens[i], m_trans[i]);
+					if (double.TryParse(tokens[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double v)) m_trans[i] = v;
 				}
 			}
 			if (m_useOverlay)

@@ -191,12 +191,12 @@ namespace EVRALIX.Common.ViewLayers
                     {
                         int i = 0;
                         // The world file lists six numbers one per line: A, D, B, E, C, F. Here
-                        // they are stored in that order as m_trans[0..5]. ImageToWorld then uses x
+                        // they are stored as A, B, D, E, C, F in m_trans[0..5]. ImageToWorld then uses x
                         // = [0]*col + [1]*row + [4] and y = [2]*col + [3]*row + [5].
                         for (; i < 6 && !fi.EndOfStream; i++)
                         {
                             str = fi.ReadLine();
-                            m_trans[i] = Utilities.ParseFltSafe(str, 0, "");
+                            m_trans[i == 1 ? 2 : (i == 2 ? 1 : i)] = Utilities.ParseFltSafe(str, 0, "");
                         }
                         // Fewer than six lines gives false, but the values already read stay in
                         // m_trans.
@@ -397,8 +397,8 @@ namespace EVRALIX.Common.ViewLayers
             for (int i = 0; i < 4; i++)
             {
                 ImageToWorld(imagex[i], imagey[i], out worldx, out worldy);
-                // UTM_2_Geo returns latitude first into utmY and longitude into utmX, so each
-                // coordinate line below is written as longitude,latitude, as KML requires.
+                // UTM_2_Geo returns longitude into utmY and latitude into utmX, so each
+                // coordinate line below is written as utmY,utmX: longitude,latitude, as KML requires.
                 p.UTM_2_Geo(worldx, worldy, out utmY[i], out utmX[i]);
             }
             try
@@ -411,15 +411,15 @@ namespace EVRALIX.Common.ViewLayers
                     fo.WriteLine("<GroundOverlay>");
                     fo.WriteLine("\t<name>" + Name + "</name>");
                     fo.WriteLine("\t<Icon>");
-                    // The href is the world file name taken from m_fileName.
-                    fo.WriteLine("\t\t<href>" + Path.GetFileName(m_fileName) + "</href>");
+                    // The href is the image file name taken from m_bmpfile.
+                    fo.WriteLine("\t\t<href>" + Path.GetFileName(m_bmpfile) + "</href>");
                     fo.WriteLine("\t\t<viewBoundScale>0.75</viewBoundScale>");
                     fo.WriteLine("\t</Icon>");
                     fo.WriteLine("<gx:LatLonQuad>");
                     fo.WriteLine("    <coordinates>");
                     for (int i = 0; i < 4; i++)
                     {
-                        fo.WriteLine("     {0},{1}", utmY[i], utmX[i]);
+                        fo.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "     {0},{1}", utmY[i], utmX[i]));
                     }
                     fo.WriteLine("     </coordinates>");
                     fo.WriteLine("  </gx:LatLonQuad>");
@@ -824,10 +824,10 @@ namespace EVRALIX.Common.ViewLayers
             fi.WriteString(Section, "Height", m_height.ToString());
             fi.WriteString(Section, "Elevation", m_level.ToString());
             string s = "";
-            for (int i = 0; i < 6; i++) s += m_trans[i].ToString() + ",";
+            for (int i = 0; i < 6; i++) s += m_trans[i].ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
             // Six values joined with commas; the trailing comma is trimmed. Values are written
-            // with the current culture, so a comma decimal separator would break the split on
-            // reading.
+            // with the invariant culture, so the decimal separator never clashes with the split
+            // on reading.
             fi.WriteString(Section, "Transformation", s.Substring(0, s.Length - 1));
 
             fi.Flush();
@@ -855,7 +855,7 @@ namespace EVRALIX.Common.ViewLayers
             {
                 for (int i = 0; i < 6; i++)
                 {
-                    m_trans[i] = Utilities.ParseDblSafe(strs[i], 0, "");
+                    double.TryParse(strs[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out m_trans[i]);
                 }
             }
 
@@ -876,7 +876,7 @@ namespace EVRALIX.Common.ViewLayers
             fo.WriteLine("WorldFile={0}", m_fileName);
           
             string s = "";
-            for (int i = 0; i < 6; i++) s += m_trans[i].ToString() + ",";
+            for (int i = 0; i < 6; i++) s += m_trans[i].ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
             fo.WriteLine("Transformation={0}", s.Substring(0, s.Length - 1));
         }
         //
@@ -915,7 +915,7 @@ namespace EVRALIX.Common.ViewLayers
                 {
                     // An unparsable part keeps its current value here, while ReadSection sets it
                     // to 0 instead.
-                    m_trans[i] = Utilities.ParseDblSafe(strs[i], m_trans[i], "");
+                    if (double.TryParse(strs[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double v)) m_trans[i] = v;
                 }
             }
             base.ReadIniFile(fi, Section);

@@ -202,14 +202,15 @@ namespace EVRALIX.Common.Geometry
 
 
         /// <summary>
-        /// Writes t0..t5 one per line in array order, formatted with the current culture.
+        /// Writes t0, t2, t1, t3, t4, t5 one per line (world-file order A, D, B, E, C, F),
+        /// formatted with the current culture.
         /// </summary>
         public void SaveFileWorld(String FileName)
         {
             System.IO.StreamWriter World = new System.IO.StreamWriter(FileName);
 
             for (int c = 0; c < 6; c++)
-                World.WriteLine("{0}", m_trans[c]);
+                World.WriteLine("{0}", m_trans[c == 1 ? 2 : (c == 2 ? 1 : c)]);
 
             World.Close();
         }
