@@ -1292,11 +1292,11 @@ namespace EVRALIX.Common.ViewLayers
         public override void SaveData(BinaryWriter writer, bool saveSetting)
         {
             // write objects
-            int n = Objects.Count;
+            int n = Objects.OfType<Point3D>().Count();
             // The count comes first, so LoadData knows how many point records to read before the
             // optional settings.
             writer.Write(n);
-            for (int i = 0; i < n; i++)
+            for (int i = 0; i < Objects.Count; i++)
             {
                 if (Objects[i] is Point3D)
                 {
