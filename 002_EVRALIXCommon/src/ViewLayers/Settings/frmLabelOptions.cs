@@ -104,6 +104,7 @@ namespace EVRALIX.Common.ViewLayers.Settings
                         // passed in.
                         if (lbl != null && lbl.Position.X == m_label.Position.X && lbl.Position.Y == m_label.Position.Y)
                         {
+                            m_label = lbl;
                             lstLabels.SelectedIndex = i;
                             prevSelectedIndex = i;
                             break;
@@ -238,11 +239,11 @@ namespace EVRALIX.Common.ViewLayers.Settings
                 return;
             }
 
-            // Any index outside 0..Count, including -1 when nothing is selected, falls back to 0.
-            int index = (lstLabels.SelectedIndex >= 0 && lstLabels.SelectedIndex <= m_list.Count
+            // Any index outside the list, including -1 when nothing is selected, falls back to 0.
+            int index = (lstLabels.SelectedIndex >= 0 && lstLabels.SelectedIndex < m_list.Count
                 ? lstLabels.SelectedIndex : 0);
 
-            if (m_list[index] != null)
+            if (index < m_list.Count && m_list[index] != null)
             {
                 m_IsLoading = true;
                 ShowValues();
@@ -265,7 +266,7 @@ namespace EVRALIX.Common.ViewLayers.Settings
         private void btnFont_Click(object sender, EventArgs e)
         {
             FontDialog fDialog = new FontDialog();
-            if (m_label != null)
+            if (m_label != null && m_label.Style != null)
                 fDialog.Font = m_label.Style.Font;
 
             if (fDialog.ShowDialog(this) == DialogResult.OK)
