@@ -2,6 +2,7 @@ using EVRALIX.Common.SystemHelpers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 
@@ -139,15 +140,24 @@ namespace EVRALIX.Common.ViewLayers.Settings
             if (dlg.ShowDialog() == DialogResult.OK)
             {
                 // read the json file 
-                _layer.Objects.Clear();
-                // The layer is cleared before the file is read, so a read or parse failure leaves
-                // it with no photos.
+                // The layer is cleared only after the file is read and parsed, so a read or parse
+                // failure leaves its photos in place.
                 string filename = dlg.FileName;
-                string json = File.ReadAllText(filename);
+                JArray array;
+                try
+                {
+                    string json = File.ReadAllText(filename);
 
-                // The root must be a JSON array. An empty array leaves the layer empty, because it
-                // was cleared above.
-                JArray array = JArray.Parse(json);
+                    // The root must be a JSON array. An empty array leaves the layer empty, because
+                    // it is cleared below.
+                    array = JArray.Parse(json);
+                }
+                catch (Exception ex)
+                {
+                    DialogService.Show(ex.Message);
+                    return;
+                }
+                _layer.Objects.Clear();
                 for (int i = 0; i < array.Count; i++)
                 {
                     // Every array element must be a JSON object. Any other token throws
@@ -188,6 +198,9 @@ namespace EVRALIX.Common.ViewLayers.Settings
                         _layer.Add(photo);
                     }
                 }
+                _photo = null;
+                panel2.Invalidate();
+                lstPhoto.DataSource = new BindingSource(_layer.Objects, null);
             }
         }
 
@@ -221,11 +234,11 @@ namespace EVRALIX.Common.ViewLayers.Settings
                         }
                         if (photo.Longitude != null)
                         {
-                            writer.WriteLine("\"longitude\": {0},", photo.Longitude.Value);
+                            writer.WriteLine("\"longitude\": {0},", photo.Longitude.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         if (photo.Latitude != null)
                         {
-                            writer.WriteLine("\"latitude\": {0},", photo.Latitude.Value);
+                            writer.WriteLine("\"latitude\": {0},", photo.Latitude.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         if (photo.Marker != null)
                         {
