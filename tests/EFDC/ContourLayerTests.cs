@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using EVRALIX.Visualization.Contouring;
 using EVRALIX.Common.Enums;
@@ -57,6 +58,28 @@ namespace EVRALIX.Tests.EFDC
                 Assert.That(above, Is.Not.Empty);
                 Assert.That(above, Is.EqualTo(below));
             }
+        }
+
+        [Test]
+        public void SpikeSettingsSurviveTheIniFileWriter()
+        {
+            // A contour's spike removal settings saved through the IniFile writer come back
+            // when the section is read again.
+            var saved = new EE_Contour(new ContourCell[0], 0f, 1f)
+            { RemoveContourSpikes = true, SpikeWindow = 40, SpikeRatio = 3f, SpikeChordMaxPx = 12f, SpikeMinPathPx = 6f };
+            var read = new EE_Contour(new ContourCell[0], 0f, 1f);
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".ini");
+            try
+            {
+                using (var fi = new EVRALIX.Common.SystemHelpers.IniFile(path))
+                    ContourIniSerializer.WriteIniFile(fi, "Layer_Contour", saved, new ContourStyle());
+                using (var fi = new EVRALIX.Common.SystemHelpers.IniFile(path))
+                    ContourIniSerializer.ReadIniFile(fi, "Layer_Contour", read, new ContourStyle());
+            }
+            finally { File.Delete(path); }
+
+            Assert.That((read.RemoveContourSpikes, read.SpikeWindow, read.SpikeRatio, read.SpikeChordMaxPx, read.SpikeMinPathPx),
+                Is.EqualTo((true, 40, 3f, 12f, 6f)));
         }
 
         static List<(double x, double y)> Points(EE_Contour contour, float level)
