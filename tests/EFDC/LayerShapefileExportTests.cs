@@ -61,5 +61,32 @@ namespace EVRALIX.Tests.EFDC
             }
             finally { Directory.Delete(folder, true); }
         }
+
+        [Test]
+        public void ValuesWithoutAParameterNameAreWrittenUnderValue()
+        {
+            // A layer without a parameter passes no value name or abbreviation down.
+            int n = 3, m = 2;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            float[] values = grid.Cells.Select(c => 0.5f + c.ID).ToArray();
+
+            string folder = Path.Combine(Path.GetTempPath(), "efdc-t9-shp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string file = Path.Combine(folder, "cells.shp");
+                LayerShapefileExporter.WriteCells(file, grid, values, null, null);
+
+                var features = Shapefile.ReadAllFeatures(file);
+                Assert.That(features.Length, Is.EqualTo(grid.LC));
+                for (int k = 0; k < grid.LC; k++)
+                    Assert.That(Convert.ToDouble(features[k].Attributes["Value"]), Is.EqualTo(values[k]).Within(1e-6));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
     }
 }
