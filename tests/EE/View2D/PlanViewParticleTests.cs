@@ -157,6 +157,23 @@ namespace EVRALIX.Tests.EE
         }
 
         [Test]
+        public void UsedRangeOfGroupOneKeepsTheParticlesOfGroupOne()
+        {
+            // Coloured by group with "used range" clipping and the range 1 to 1: the three
+            // drifters of group 1 stay drawn at day 2.
+            Model model = m_main.ActiveModel;
+            var lpt = (LPTLayer)ViewLayerBinding.Bind2DH(model, new FieldRequest { ParameterId = Parameters.PCount },
+                new TimeRef(1.0, 1), null, m_view.LayerManager.Count + 1);
+            m_view.AddLayer(lpt);
+            lpt.LayerOption = (int)LPTColorBy.byGrp;
+            lpt.IsClipRange = true;
+            lpt.ColorRamp.IsAuto = false;
+            lpt.ColorRamp.SetLimits(1, 1);
+            m_view.UpdateTime(false, model.JsonInputData.RunControl.Timing.BaseDate.AddDays(2), false);
+            Assert.That(Draw(m_view).marks.Count, Is.EqualTo(3));
+        }
+
+        [Test]
         public void PropertiesOpenTheParticleOptions()
         {
             LayerSettingsEditor.Register(new WinFormsLayerSettingsEditor());
