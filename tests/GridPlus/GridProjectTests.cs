@@ -133,6 +133,47 @@ namespace EVRALIX.Tests.GridPlus
             }
         }
 
+        // Four splines as above, but the right one doubles back across the bottom one, (105.85,21.06)
+        // (105.85,20.99) (105.83,21.02): no grid is made, and the user is told that two splines cross
+        // more than once.
+        [Test]
+        public void SplinesCrossingTwiceAreReported()
+        {
+            var saved = EVRALIX.Common.SystemHelpers.DialogService.Impl;
+            var shown = new Ok();
+            EVRALIX.Common.SystemHelpers.DialogService.Impl = shown;
+            try
+            {
+                using (var frm = Window())
+                {
+                    Invoke(frm, "CreateNewSplineLayerClick");
+                    var splines = Layers(frm).OfType<SplineLayer>().Single();
+                    foreach (var line in new[] { new[] { (105.79, 21.00), (105.825, 21.00), (105.86, 21.00) },
+                                                 new[] { (105.79, 21.05), (105.825, 21.05), (105.86, 21.05) },
+                                                 new[] { (105.80, 20.99), (105.80, 21.025), (105.80, 21.06) },
+                                                 new[] { (105.85, 21.06), (105.85, 20.99), (105.83, 21.02) } })
+                        splines.AddSpline(line.Select(p => new Point3D(p.Item1, p.Item2)).ToList());
+
+                    ConfirmWhenUp<frmFactors>();
+                    Invoke(frm, "GenerateCurvilinearGrid_Click");
+
+                    Assert.That(Layers(frm).OfType<CurvilinearGrid>(), Is.Empty);
+                    Assert.That(shown.Text, Does.Contain("intersect each other more than one time"));
+                }
+            }
+            finally
+            {
+                EVRALIX.Common.SystemHelpers.DialogService.Impl = saved;
+            }
+        }
+
+        class Ok : EVRALIX.Common.SystemHelpers.IDialogService
+        {
+            public string Text;
+            public EVRALIX.Common.SystemHelpers.MsgResult Show(string text, string caption, EVRALIX.Common.SystemHelpers.MsgButtons buttons,
+                EVRALIX.Common.SystemHelpers.MsgIcon icon, object owner = null) { Text = text; return EVRALIX.Common.SystemHelpers.MsgResult.Ok; }
+        }
+
         // OK on the first dialog of type T to come up (the timer runs in the dialog's own loop).
         private static void ConfirmWhenUp<T>() where T : Form
         {
