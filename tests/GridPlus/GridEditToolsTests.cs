@@ -220,6 +220,21 @@ namespace EVRALIX.Tests.GridPlus
             Assert.That(new[] { spline.Controls[2].X, line.Points[1].X, line.Points[1].Y }, Is.EqualTo(new[] { 1300.0, 1300.0, 2300.0 }).Within(2.0));
         }
 
+        // Polyline > Break Polyline picked at the last node of a drawn line: there is nothing to
+        // break off, and the line stays as drawn.
+        [Test]
+        public void BreakingAPolylineAtItsLastNodeLeavesItWhole()
+        {
+            Select(m_g1);
+            Tool("btnPolyline");
+            Click(MouseButtons.Left, 900, 2300);
+            Click(MouseButtons.Right, 1300, 2300);
+            var layer = Layers().OfType<OverlayLayer>().Single();
+            Select(layer);
+            Call("BreakPolyline_Click", new ToolStripMenuItem { Tag = layer.Objects.OfType<Polyline3D>().Single().Points[1] }, EventArgs.Empty);
+            Assert.That(layer.Objects.OfType<Polyline3D>().Single().Points.Count, Is.EqualTo(2));
+        }
+
         // Zoom to Rectangle: a drag from (1000,2000) to (1200,2160) zooms the view to that box.
         [Test]
         public void ZoomToRectangleZoomsToTheDraggedBox()
