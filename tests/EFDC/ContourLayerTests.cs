@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using EVRALIX.Visualization.Contouring;
 using EVRALIX.Common.Enums;
+using EVRALIX.Common.Graphics;
+using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EFDC;
 using NUnit.Framework;
 
@@ -80,6 +83,30 @@ namespace EVRALIX.Tests.EFDC
 
             Assert.That((read.RemoveContourSpikes, read.SpikeWindow, read.SpikeRatio, read.SpikeChordMaxPx, read.SpikeMinPathPx),
                 Is.EqualTo((true, 40, 3f, 12f, 6f)));
+        }
+
+        [Test]
+        public void ContourRampSavedInAMapFileIsReadBack()
+        {
+            // EE_Surface writes its contour's ramp into the map's ini file through ContourRampSync
+            // and reads it back from there when the map is opened.
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".ini");
+            try
+            {
+                var ramp = new ColorRamp();
+                ramp.Name = "Estuary";
+                ramp.SetColors(new[] { Color.Navy, Color.White, Color.DarkRed }, new[] { 0f, 0.25f, 1f });
+                using (var fi = new IniFile(path))
+                    ContourRampSync.WriteIniFile(fi, "Surface_Contour", ramp);
+
+                ColorRamp back;
+                using (var fi = new IniFile(path))
+                    back = ContourRampSync.ReadIniFile(fi, "Surface_Contour", null);
+                Assert.That(back, Is.Not.Null);
+                Assert.That(back.Name, Is.EqualTo("Estuary"));
+                Assert.That(back.ColorBlend.Positions, Is.EqualTo(new[] { 0f, 0.25f, 1f }));
+            }
+            finally { if (File.Exists(path)) File.Delete(path); }
         }
 
         static List<(double x, double y)> Points(EE_Contour contour, float level)
