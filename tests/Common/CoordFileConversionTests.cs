@@ -56,5 +56,41 @@ namespace EVRALIX.Tests.Common
                 File.Delete(fout);
             }
         }
+
+        [Test]
+        public void ASecondConvertWritesTheSamePoints()
+        {
+            string fin = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xyz"), fout = fin + ".utm.xyz";
+            File.WriteAllText(fin, "-77.0 38.9 1.0\n-75.5 40.25 2.0\n");
+            IDialogService saved = DialogService.Impl;
+            DialogService.Impl = new Ok();
+            try
+            {
+                using (var f = new frmCoordConvertFile(18))
+                {
+                    T Get<T>(string name) => (T)typeof(frmCoordConvertFile).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+                    foreach (var cbx in new[] { Get<System.Windows.Forms.ComboBox>("cbxCoordSysIn"), Get<System.Windows.Forms.ComboBox>("cbxCoordSysOut") })
+                        cbx.SelectedIndex = cbx.Items.Cast<object>().ToList().FindIndex(o => o.ToString().Contains("WGS") && o.ToString().Contains("84"));
+                    Get<System.Windows.Forms.RadioButton>("rdbDegIn").Checked = true;
+                    Get<System.Windows.Forms.RadioButton>("rdbMeterOut").Checked = true;
+                    var layer = new OverlayLayer();
+                    layer.ReadFromFile(fin, false);
+                    typeof(frmCoordConvertFile).GetField("m_layer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(f, layer);
+                    Get<System.Windows.Forms.TextBox>("txtFileOut").Text = fout;
+                    var convert = typeof(frmCoordConvertFile).GetMethod("btnConvert_Click", BindingFlags.Instance | BindingFlags.NonPublic);
+
+                    convert.Invoke(f, new object[] { null, System.EventArgs.Empty });
+                    string first = File.ReadAllText(fout);
+                    convert.Invoke(f, new object[] { null, System.EventArgs.Empty });
+                    Assert.That(File.ReadAllText(fout), Is.EqualTo(first));
+                }
+            }
+            finally
+            {
+                DialogService.Impl = saved;
+                File.Delete(fin);
+                File.Delete(fout);
+            }
+        }
     }
 }
