@@ -47,5 +47,16 @@ namespace EVRALIX.Tests.Common
             Assert.That(Convert(1, "g/cm²/s", "g/m²/day"), Is.EqualTo(8.64e8).Within(1e-3));
             Assert.That(Convert(1000, "μg Chl-a/m²", "mg Chl-a/m²"), Is.EqualTo(1).Within(1e-12));
         }
+
+        [Test]
+        public void AreaVolumeDayAndPercentFactorsConvertCorrectly()
+        {
+            // 1 ft² is 0.09290304 m², and a US gallon is 231 in³ (about 3.785 L).
+            Assert.That(Convert(1, "W/ft²", "W/m²"), Is.EqualTo(10.7639).Within(1e-4));
+            Assert.That(Convert(1, "lb/gal", "kg/m³"), Is.EqualTo(119.826).Within(1e-3));
+            Assert.That(Convert(24, "BTU/ft²/day", "BTU/ft²/hr"), Is.EqualTo(1).Within(1e-12));
+            Assert.That(Convert(50, "%", "-"), Is.EqualTo(0.5).Within(1e-12));
+            Assert.That(Convert(1000, "g C/m²", "kg C/m²"), Is.EqualTo(1).Within(1e-12));
+        }
     }
 }
