@@ -21,5 +21,17 @@ namespace EVRALIX.Tests.EE
             // last it holds the last value (8 at day 2).
             Assert.That(inflow.Values, Is.EqualTo(new[] { 8f, 11f, 14f, 17f, 22f }).Within(1e-5));
         }
+
+        // Times within 30 s of each other are one time of the merged grid.
+        [Test]
+        public void TimesSecondsApartAreOneTimeOnTheMergedGrid()
+        {
+            var inflow = new TimeSeries(new[] { 0.0, 1.0, 2.0 }, new[] { 10f, 20f, 30f });
+            var outflow = new TimeSeries(new[] { 1.0 + 10.0 / 86400, 2.0 + 10.0 / 86400 }, new[] { 4f, 8f });
+
+            inflow.Add(outflow, -1);
+
+            Assert.That(inflow.Times, Is.EqualTo(new[] { 0.0, 1.0, 2.0 }));
+        }
     }
 }
