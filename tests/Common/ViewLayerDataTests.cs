@@ -1,0 +1,93 @@
+using System.IO;
+using System.Linq;
+using EVRALIX.Common.DataFormats;
+using EVRALIX.Common.Geometry;
+using EVRALIX.Common.ViewLayers;
+using NUnit.Framework;
+
+namespace EVRALIX.Tests.Common
+{
+    // Map layers saved into a project (SaveData/LoadData) and read from their data files.
+    [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
+    public class ViewLayerDataTests
+    {
+        static BinaryReader RoundTrip(Layer layer)
+        {
+            var ms = new MemoryStream();
+            layer.SaveData(new BinaryWriter(ms), true);
+            ms.Position = 0;
+            return new BinaryReader(ms);
+        }
+
+        [Test]
+        public void OverlayWithALoosePointKeepsItsLineAndName()
+        {
+            var layer = new OverlayLayer { Name = "Boundary" };
+            var line = new Polyline3D();
+            line.Add(new Point3D(0, 0, 0));
+            line.Add(new Point3D(10, 5, 1));
+            layer.Add(line);
+            layer.Objects.Add(new Point3D(3, 4, 0));
+
+            var copy = new OverlayLayer();
+            copy.LoadData(RoundTrip(layer), true);
+
+            Assert.That(copy.Objects.OfType<Polyline3D>().Single().Points[1].X, Is.EqualTo(10));
+            Assert.That(copy.Name, Is.EqualTo("Boundary"));
+        }
+
+        [Test]
+        public void ScatterWithALineKeepsItsPointsAndName()
+        {
+            var layer = new ScatterLayer(null) { Name = "Soundings" };
+            layer.AddPoint(1, 2, 3);
+            layer.Objects.Add(new Polyline3D());
+            layer.AddPoint(4, 5, 6);
+
+            var copy = new ScatterLayer(null);
+            copy.LoadData(RoundTrip(layer), true);
+
+            Assert.That(copy.Objects.OfType<Point3D>().Select(p => p.Z), Is.EqualTo(new[] { 3.0, 6.0 }));
+            Assert.That(copy.Name, Is.EqualTo("Soundings"));
+        }
+
+        [Test]
+        public void TecplotZonesAfterABlankLineAreLoaded()
+        {
+            string plt = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".plt");
+            File.WriteAllText(plt, "TITLE=\"ADCP\"\nVARIABLES=\"X\",\"Y\",\"E\",\"N\"\n" +
+                                   "ZONE T=\"A\",I=2,J=1,F=POINT\n0 0 0.1 0.2\n1 1 0.1 0.2\n\n" +
+                                   "ZONE T=\"B\",I=1,J=1,F=POINT\n2 2 0.3 0.4\n");
+            try
+            {
+                var layer = new ADCPLayer(1);
+                layer.LoadTecPlot(plt);
+                Assert.That(layer.Objects.OfType<DeploymentData>().Select(d => d.Ensembles.Count), Is.EqualTo(new[] { 2, 1 }));
+            }
+            finally
+            {
+                File.Delete(plt);
+            }
+        }
+
+        [Test]
+        public void RotatedWorldFileMapsPixelsByItsTerms()
+        {
+            // World file lines are A, D, B, E, C, F: x = A*col + B*row + C, y = D*col + E*row + F.
+            string jgw = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".jgw");
+            File.WriteAllText(jgw, "2\n0.5\n-0.25\n-2\n100\n200\n");
+            try
+            {
+                var layer = new RasterLayer(null);
+                Assert.That(layer.LoadWorldFile(jgw), Is.True);
+                layer.ImageToWorld(1, 0, out double x1, out double y1);
+                layer.ImageToWorld(0, 1, out double x2, out double y2);
+                Assert.That(new[] { x1, y1, x2, y2 }, Is.EqualTo(new[] { 102, 200.5, 99.75, 198 }));
+            }
+            finally
+            {
+                File.Delete(jgw);
+            }
+        }
+    }
+}
