@@ -144,7 +144,9 @@ namespace EVRALIX.Common.Griding
 
         public static void SolveGrowthFactor(ref double S, double D, double L1, double L2, int N)
         {
-            double[] values = new double[5] { L1, L2, S, D, N };
+            // Newton starts above the root beyond 1 (there s^(N-2) < (1+L1/D)(1+L2/D)) and comes
+            // down to it, not to s = 1, a root for every input, nor to a root below 1.
+            double[] values = new double[5] { L1, L2, Math.Pow((1 + L1 / D) * (1 + L2 / D), 1.0 / (N - 2)), D, N };
             // Index 2 (the growth factor) is the unknown; S keeps its input value when the solver
             // result code is outside [0,100).
             int rs = Solver.NewtonRaphson(Function, DerivativeToGrowthFactor, ref values, 2, 1E-9, 50);
