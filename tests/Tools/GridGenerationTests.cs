@@ -201,5 +201,27 @@ namespace EVRALIX.Tests.Tools
             var grid = m_main.ActiveModel.Grid;
             Assert.That((grid.IC, grid.JC, grid.LC), Is.EqualTo((14, 9, 50)));
         }
+
+        [Test]
+        public void ExpandingGridGrowthFactorIsTheRootAboveOneAndTheGridGenerates()
+        {
+            NewModel(g =>
+            {
+                // 400 m left and 600 m right of the focal point, a first cell of 50 m and 10 cells: by hand s = 1.344.
+                Field<RadioButton>(g, "rdbExpanding").Checked = true;
+                foreach (var (box, text) in new[] { ("txtEX1", "1000"), ("txtEY1", "2000"), ("txtEX2", "2000"), ("txtEY2", "2600"), ("txtEX0", "1400"), ("txtEY0", "2300"),
+                                                    ("txtEMinDX", "50"), ("txtEMaxDX", "200"), ("txtEMinDY", "100"), ("txtEMaxDY", "100"), ("txtERA", "0"), ("txtENX", "10"), ("txtENY", "6") })
+                    Field<TextBox>(g, box).Text = text;
+                Click(g, "btnCalEFactor");
+                Assert.That(Field<TextBox>(g, "txtEXG").Text, Is.EqualTo("1.344"));
+                // Steps 50, 67.2, 90.3, 121.4, 163.1 to the left; then 200 (the maximum) to the right.
+                Click(g, "btnGenerate");
+                var grid = Field<RegularGrid>(g, "m_grid");
+                Assert.That(grid.NX, Is.EqualTo(11));
+                Assert.That(grid.X[0, 0], Is.EqualTo(907.955).Within(1e-3));
+                Assert.That(grid.X[11, 0], Is.EqualTo(2092.045).Within(1e-3));
+                Click(g, "btnCancel");
+            });
+        }
     }
 }
