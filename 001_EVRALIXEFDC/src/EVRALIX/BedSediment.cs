@@ -32,9 +32,10 @@ namespace EVRALIX
             var bedCore = LayerSettingsEditor.Current.EditBedCore(core, parent);
             if (bedCore != null)
             {
-                // Rewrites the label that carries the edited core's ID. CreateBedCore appends the
-                // new core's label just before calling here.
-                var label = layer.Labels.FirstOrDefault(item => item.ID == core.ID);
+                // Rewrites the label at the edited core's place in the list: labels are numbered by
+                // position, and core IDs (which BedCore.Equals compares) repeat across a file's count
+                // lines. CreateBedCore appends the new core's label just before calling here.
+                var label = layer.Labels[layer.Objects.FindIndex(item => ReferenceEquals(item, core))];
                 if (label != null)
                 {
                     label.Text = bedCore.ToString();
@@ -92,8 +93,8 @@ namespace EVRALIX
                 return;
             core.X = pt.X;
             core.Y = pt.Y;
-            // Labels are matched to cores by ID. First throws if no label carries this core's ID.
-            var label = layer.Labels.First(item => item.ID == core.ID);
+            // Labels are matched to cores by list position. Throws if no label is at the core's place.
+            var label = layer.Labels[layer.Objects.FindIndex(item => ReferenceEquals(item, core))];
             label.Position = new Point3D(core.X, core.Y, core.Z);
             layer.ReDraw();
         }
@@ -113,7 +114,7 @@ namespace EVRALIX
             core.Y = pt.Y;
             core.Z = level;
             // The core and its label are added before the edit dialog opens, because EditBedCore
-            // writes into the label with the core's ID. If the edit is cancelled, both are removed again.
+            // writes into the label at the core's place. If the edit is cancelled, both are removed again.
             layer.Objects.Add(core);
 
             var textLabel = new TextLabel(core.ToString(), core.X, core.Y, core.Z, count, 0);
@@ -135,10 +136,10 @@ namespace EVRALIX
         public static void DeleteBedCore(EE_BedCoreViewLayer layer, BedCore core)
         {
             if (layer == null || core == null) return;
+            var lbl = layer.Labels[layer.Objects.IndexOf(core)];
             layer.Objects.Remove(core);
-            // The label may be missing, and the core is removed regardless. Remaining cores keep
-            // their IDs.
-            var lbl = layer.Labels.ToList().Find(item => item.ID == core.ID);
+            // The label at the place Remove takes the core from may be missing, and the core is
+            // removed regardless. Remaining cores keep their IDs.
             if (lbl != null)
                 layer.Labels.Remove(lbl);
             layer.ReDraw();

@@ -28,8 +28,9 @@ namespace EVRALIX
       Utilities.SetControlCenter(parent, dlg);
       if (dlg.ShowDialog(parent) == DialogResult.OK)
       {
-        // Updates the label that carries the edited core's ID.
-        var label = ((Layer)layer).Labels.FirstOrDefault(item => item.ID == core.ID);
+        // Updates the label at the edited core's place in the list: labels are numbered by
+        // position, and core IDs (which BedCore.Equals compares) repeat across a file's count lines.
+        var label = ((Layer)layer).Labels[((List<Object>)((Layer)layer).Objects).FindIndex(item => ReferenceEquals(item, core))];
         if (label != null)
         {
           label.Text = dlg.Core.ToString();
@@ -89,9 +90,9 @@ namespace EVRALIX
       core.X = pt.X;
       core.Y = pt.Y;
 
-      // First throws when no label has this core's ID, so moving a core without a label fails
+      // Throws when no label is at this core's place, so moving a core without a label fails
       // after X and Y have already changed.
-      var label = ((Layer)layer).Labels.First(item => item.ID == core.ID);
+      var label = ((Layer)layer).Labels[((List<Object>)((Layer)layer).Objects).FindIndex(item => ReferenceEquals(item, core))];
       label.Position = new Point3D(core.X, core.Y, core.Z);
       ((Layer)layer).ReDraw();
     }
@@ -108,7 +109,7 @@ namespace EVRALIX
     {
 
       // The core and its label are added before the dialog opens because EditBedCore writes to the
-      // label with the core's ID; on cancel both are taken out again.
+      // label at the core's place; on cancel both are taken out again.
       int n = NextBedCoreId(layer);
       BedCore core1 = new BedCore(n);
       core1.X = pt.X;
@@ -134,9 +135,9 @@ namespace EVRALIX
       {
         return;
       }
+      // The label is the one at the place Remove takes the core from.
+      TextLabel label = ((Layer)layer).Labels[((List<Object>)((Layer)layer).Objects).IndexOf(core)];
       ((List<Object>)((Layer)layer).Objects).Remove(core);
-      // The label is found by ID, so duplicate IDs remove only the first matching label.
-      TextLabel label = ((Layer)layer).Labels.ToList().Find(item => item.ID == core.ID);
       if (label != null)
       {
         ((Layer)layer).Labels.Remove(label);
