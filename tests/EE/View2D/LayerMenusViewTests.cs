@@ -145,6 +145,30 @@ namespace EVRALIX.Tests.EE
         }
 
         [Test]
+        public void ANewBedCoreInAFileOfTwoCountLinesTakesItsOwnLabel()
+        {
+            // The reader numbers each count line's cores from 1: P1, P2, Q1, Q2 get IDs 1, 2, 1, 2.
+            string dat = Path.Combine(m_folder, "cores.dat");
+            File.WriteAllText(dat, "Cores\nDiscrete\nNorth 2\n1150 2150 0 0 P1\n1250 2150 0 0 P2\nSouth 2\n1150 2250 0 0 Q1\n1250 2250 0 0 Q2\nEND\n");
+            var bed = BedSediment.ReadSedimentBedCores(null, dat);
+            m_view.AddLayer(bed);
+            Field<ViewLayerPanel>(m_view, "layerControl1").SelectedLayer = bed;
+
+            m_view.HandleContextMenu(new Point3D(1450, 2250, 0), Point.Empty);
+            var menu = Field<ContextMenuStrip>(m_view, "m_menu");
+            menu.Close();
+            WhenUp(f => f is frmSedBedCores, f =>
+            {
+                SetRow(f, "Name", "New");
+                ((Button)f.AcceptButton).PerformClick();
+            });
+            Click(menu, "Create New Bed Core");
+
+            Assert.That(bed.Labels.Labels.Select(l => $"{l.Text} ({l.Position.X},{l.Position.Y})"),
+                Is.EqualTo(new[] { "P1 (1150,2150)", "P2 (1250,2150)", "Q1 (1150,2250)", "Q2 (1250,2250)", "New (1450,2250)" }));
+        }
+
+        [Test]
         public void CombineWithAddsTheCombinedLayer()
         {
             var bed = m_view.LayerManager.Layers.OfType<EE_Surface>().Single();
