@@ -32,6 +32,7 @@ namespace EVRALIX.Common.Geometry
     {
         public string Name = string.Empty;
         public Layer Parent;
+        public int Record = -1;
         protected PolylineType m_type;
         protected float[] m_X;
         protected float[] m_Y;

@@ -1633,6 +1633,7 @@ namespace EVRALIX.Common.ViewLayers
 			List<Point3D> PointList = new List<Point3D>();
 			int NumFeatures = 0;
 			int NumParts = 0;
+			int recIndex = 0;
 			int[] parts = null;
 			Point3D onePoint = new Point3D();
 			Polyline3D temppolyline = null;
@@ -1669,6 +1670,7 @@ namespace EVRALIX.Common.ViewLayers
 					do
 					{
 						temppolyline = new Polyline3D();
+						int firstObject = m_objects.Count;
 						// Each record header is two big-endian integers. The shape type after them
 						// is little-endian.
 						Bin2Long32bit(br);                   // Skip file position
@@ -1725,11 +1727,11 @@ namespace EVRALIX.Common.ViewLayers
 									{
 										if (temppolyline.PointCount > 0)
 										{
-											if (m_label_list != null && m_label_list.Count > 0 && m_objects.Count < m_label_list.Count)
+											if (m_label_list != null && m_label_list.Count > 0 && recIndex < m_label_list.Count)
 											{
 												// Polylines are named from the DBF label whose index
-												// matches the current object count.
-												temppolyline.Name = m_label_list[m_objects.Count].Text;
+												// matches the record they come from.
+												temppolyline.Name = m_label_list[recIndex].Text;
 											}
 											else
 											{
@@ -1756,9 +1758,9 @@ namespace EVRALIX.Common.ViewLayers
 									{
 										if (temppolyline.PointCount > 0)
 										{
-											if (m_label_list != null && m_label_list.Count > 0 && m_objects.Count < m_label_list.Count)
+											if (m_label_list != null && m_label_list.Count > 0 && recIndex < m_label_list.Count)
 											{
-												temppolyline.Name = m_label_list[m_objects.Count].Text;
+												temppolyline.Name = m_label_list[recIndex].Text;
 											}
 											else
 											{
@@ -1837,9 +1839,9 @@ namespace EVRALIX.Common.ViewLayers
 								{
 									if (count < NumParts - 1 && j == parts[count + 1] && temppolyline.PointCount > 0)
 									{
-										if (m_label_list != null && m_label_list.Count > 0 && m_objects.Count < m_label_list.Count)
+										if (m_label_list != null && m_label_list.Count > 0 && recIndex < m_label_list.Count)
 										{
-											temppolyline.Name = m_label_list[m_objects.Count].Text;
+											temppolyline.Name = m_label_list[recIndex].Text;
 										}
 										else
 										{
@@ -1865,9 +1867,9 @@ namespace EVRALIX.Common.ViewLayers
 									{
 										if (temppolyline.PointCount > 0)
 										{
-											if (m_label_list != null && m_label_list.Count > 0 && m_objects.Count < m_label_list.Count)
+											if (m_label_list != null && m_label_list.Count > 0 && recIndex < m_label_list.Count)
 											{
-												temppolyline.Name = m_label_list[m_objects.Count].Text;
+												temppolyline.Name = m_label_list[recIndex].Text;
 											}
 											else
 											{
@@ -1895,9 +1897,9 @@ namespace EVRALIX.Common.ViewLayers
 									{
 										if (count < NumParts && j == parts[count] && temppolyline.PointCount > 0)
 										{
-											if (m_label_list != null && m_label_list.Count > 0 && m_objects.Count < m_label_list.Count)
+											if (m_label_list != null && m_label_list.Count > 0 && recIndex < m_label_list.Count)
 											{
-												temppolyline.Name = m_label_list[m_objects.Count].Text;
+												temppolyline.Name = m_label_list[recIndex].Text;
 											}
 											else
 											{
@@ -1919,9 +1921,9 @@ namespace EVRALIX.Common.ViewLayers
 										{
 											if (temppolyline.PointCount > 0)
 											{
-												if (m_label_list != null && m_label_list.Count > 0 && m_objects.Count < m_label_list.Count)
+												if (m_label_list != null && m_label_list.Count > 0 && recIndex < m_label_list.Count)
 												{
-													temppolyline.Name = m_label_list[m_objects.Count].Text;
+													temppolyline.Name = m_label_list[recIndex].Text;
 												}
 												else
 												{
@@ -1949,9 +1951,9 @@ namespace EVRALIX.Common.ViewLayers
 								{
 									if (count < NumParts && j == parts[count] && temppolyline.PointCount > 0)
 									{
-										if (m_label_list != null && m_label_list.Count > 0 && m_objects.Count < m_label_list.Count)
+										if (m_label_list != null && m_label_list.Count > 0 && recIndex < m_label_list.Count)
 										{
-											temppolyline.Name = m_label_list[m_objects.Count].Text;
+											temppolyline.Name = m_label_list[recIndex].Text;
 										}
 										else
 										{
@@ -1975,9 +1977,9 @@ namespace EVRALIX.Common.ViewLayers
 									{
 										if (temppolyline.PointCount > 0)
 										{
-											if (m_label_list != null && m_label_list.Count > 0 && m_objects.Count < m_label_list.Count)
+											if (m_label_list != null && m_label_list.Count > 0 && recIndex < m_label_list.Count)
 											{
-												temppolyline.Name = m_label_list[m_objects.Count].Text;
+												temppolyline.Name = m_label_list[recIndex].Text;
 											}
 											else
 											{
@@ -2002,9 +2004,9 @@ namespace EVRALIX.Common.ViewLayers
 						// points or the last part of a multi-part shape.
 						if (temppolyline.PointCount > 0)
 						{
-							if (m_label_list != null && m_label_list.Count > 0 && m_objects.Count < m_label_list.Count)
+							if (m_label_list != null && m_label_list.Count > 0 && recIndex < m_label_list.Count)
 							{
-								temppolyline.Name = m_label_list[m_objects.Count].Text;
+								temppolyline.Name = m_label_list[recIndex].Text;
 							}
 							else
 							{
@@ -2016,6 +2018,9 @@ namespace EVRALIX.Common.ViewLayers
 							temppolyline.Parent = this;
 							this.Bounds.Check(temppolyline.Bounds);
 						}
+						for (int k = firstObject; k < m_objects.Count; k++)
+							((Polyline3D)m_objects[k]).Record = recIndex;
+						recIndex++;
 					} while (fs.Position < Filelength);
 					m_fileName = strFileName;
 				}

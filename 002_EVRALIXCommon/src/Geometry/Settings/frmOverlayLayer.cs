@@ -512,15 +512,16 @@ namespace EVRALIX.Common.Geometry.Settings
                 if (form.FieldIdx != null && form.FieldIdx.Length > 0 && this._layer.Objects != null)
                 {
                     int idxLabel = form.FieldIdx[0];
-                    // Rows are matched to objects by position. Rows past the last object are
-                    // skipped.
-                    for (int i = 0; i < dt.Rows.Count; i++)
+                    // Each line takes the row of the shapefile record it was read from; a line
+                    // read from no record takes the row at its position. Lines with no row are skipped.
+                    for (int i = 0; i < this._layer.Objects.Count; i++)
                     {
-                        if (i < this._layer.Objects.Count)
+                        Polyline3D obj = this._layer.Objects[i] as Polyline3D;
+                        int row = obj == null ? -1 : obj.Record < 0 ? i : obj.Record;
+                        if (row >= 0 && row < dt.Rows.Count)
                         {
-                            Polyline3D obj = this._layer.Objects[i] as Polyline3D;
                             // FieldIdx is one-based here, so 1 is subtracted to get the column.
-                            obj.Name = dt.Rows[i][idxLabel - 1].ToString();
+                            obj.Name = dt.Rows[row][idxLabel - 1].ToString();
                             // Any existing labels are replaced by a single label at the centroid
                             // showing the new name.
                             obj.Labels.Clear();
