@@ -13,7 +13,9 @@ using EVRALIX.Common.Griding;
 using EVRALIX.Common.ViewLayers;
 using EVRALIX.Common.ViewLayers.Settings;
 using EVRALIX.EFDC;
+using NetTopologySuite.Features;
 using NUnit.Framework;
+using Nts = NetTopologySuite.Geometries;
 
 namespace EVRALIX.Tests.EE
 {
@@ -146,6 +148,40 @@ namespace EVRALIX.Tests.EE
                 });
                 Click(f, "btnChangeFields");
                 Assert.That(layer.Objects.Cast<Polyline3D>().Select(l => l.Name), Is.EqualTo(names));
+            }
+        }
+
+        [Test]
+        public void EachLineOfAMultiPartShapefileTakesItsRecordsRow()
+        {
+            // parts.shp: Alpha of two parts, then Beta and Gamma, opened as the layer panel opens it.
+            var gf = new Nts.GeometryFactory();
+            Nts.LineString Line(double x, double y) => gf.CreateLineString(new[] { new Nts.Coordinate(x, y), new Nts.Coordinate(x + 5, y) });
+            Feature Record(string name, int id, params Nts.LineString[] parts) =>
+                new Feature(gf.CreateMultiLineString(parts), new AttributesTable { { "NAME", name }, { "ID", id } });
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName());
+            string shp = System.IO.Path.Combine(System.IO.Directory.CreateDirectory(folder).FullName, "parts.shp");
+            try
+            {
+                NetTopologySuite.IO.Esri.Shapefile.WriteAllFeatures(new[] {
+                    Record("Alpha", 1, Line(0, 0), Line(10, 5)), Record("Beta", 2, Line(20, 0)), Record("Gamma", 3, Line(30, 0)) }, shp);
+                var layer = new OverlayLayer { Type = LayerType.Shapefile };
+                layer.LoadFromFile(shp, true);
+                Assert.That(layer.Objects.Cast<Polyline3D>().Select(l => l.Name), Is.EqualTo(new[] { "Alpha", "Alpha", "Beta", "Gamma" }));
+
+                // Properties > Change fields, the ID field.
+                var f = Open(new frmOverlayLayer(layer));
+                WhenUp(x => x is frmShapeAttributes, x =>
+                {
+                    Field<CheckedListBox>(x, "lstFields").SetItemChecked(1, true);
+                    Field<Button>(x, "btnOK").PerformClick();
+                });
+                Click(f, "btnChangeFields");
+                Assert.That(layer.Objects.Cast<Polyline3D>().Select(l => l.Name), Is.EqualTo(new[] { "1", "1", "2", "3" }));
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
             }
         }
 
