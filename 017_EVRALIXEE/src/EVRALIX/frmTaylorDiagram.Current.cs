@@ -301,6 +301,9 @@ namespace EVRALIX
 					{
 						// A missing name falls back to "Series_n", where n is the 1-based key.
 						m_stats.Name[i] = inifile.ReadString(secName, string.Format("{0}", i+1), string.Format("Series_{0}", i+1));
+						// The file holds no symbols, so each point takes the next filled shape
+						// (Circle to Pentagram) for the legend to tell the points apart.
+						m_stats.Symbols[i] = new EVRALIX.Common.Geometry.SymbolObject((EVRALIX.Common.Geometry.SymbolStyle)(1 + i % 10), Color.Red);
 					}
 
 					secName = "Stats";
