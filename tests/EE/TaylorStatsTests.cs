@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using EVRALIX.Common.Numerical;
 using EVRALIX.Controls;
 using EVRALIX.EE;
@@ -41,6 +44,36 @@ namespace EVRALIX.Tests.EE
             Assert.That(stats.CRMSD[0], Is.EqualTo(0.0));
             Assert.That(stats.CRMSD[1], Is.EqualTo(stats.Stdev[0]).Within(1e-9));
             Assert.That(model.Correl, Is.EqualTo(1.0).Within(1e-9));
+        }
+
+        // A .taylor file written by the diagram's Export Data holds no point symbols; after Import
+        // Data the diagram still paints each point and the legend (semicircle layout, legend on).
+        [Test]
+        public void ImportDataOfAnExportedFilePaintsItsPointsAndLegend()
+        {
+            var stats = new TaylorStats(3);
+            stats.Name = new[] { "Obs", "Model A", "Model B" };
+            stats.Stdev = new[] { 20.0, 15.0, 30.0 };
+            stats.Correl = new[] { 1.0, -0.3, 0.8 };
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".taylor");
+            try
+            {
+                using (var writer = new frmTaylorDiagram(stats, null))
+                    writer.SaveData(file);
+
+                using (var frm = new frmTaylorDiagram())
+                using (var bmp = new Bitmap(800, 600))
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    frm.LoadData(file, true);
+                    var paint = typeof(frmTaylorDiagram).GetMethod("panel1_Paint", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Assert.DoesNotThrow(() => paint.Invoke(frm, new object[] { frm, new PaintEventArgs(g, new Rectangle(0, 0, 800, 600)) }));
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }
