@@ -1022,7 +1022,7 @@ namespace EVRALIX.EE
             if (model.Results.Times != null)
             {
                 JulianComparer ST1 = new JulianComparer();
-                times = times.Union(model.Results.Times, ST1).ToArray();
+                times = TimeComparer.Union(times, model.Results.Times, ST1);
             }
 
             int cnt = times.Length;
@@ -1174,7 +1174,7 @@ namespace EVRALIX.EE
 
                 // use union to add times
                 JulianComparer ST1 = new JulianComparer();
-                times = times.Union(tsr.Times, ST1).ToArray();
+                times = TimeComparer.Union(times, tsr.Times, ST1);
 
                 return tsr;
             }
@@ -1411,7 +1411,7 @@ namespace EVRALIX.EE
             if (model.Results.Times != null)
             {
                 JulianComparer ST1 = new JulianComparer();
-                times = times.Union(model.Results.Times, ST1).ToArray();
+                times = TimeComparer.Union(times, model.Results.Times, ST1);
             }
 
             int cnt = times.Length;
@@ -1958,7 +1958,7 @@ namespace EVRALIX.EE
             if (btimes != null)
             {
                 JulianComparer ST1 = new JulianComparer();
-                times = times.Union(btimes, ST1).ToArray();
+                times = TimeComparer.Union(times, btimes, ST1);
             }
 
             int cnt = times.Length;
@@ -2376,7 +2376,7 @@ namespace EVRALIX.EE
             if (btimes != null)
             {
                 JulianComparer ST1 = new JulianComparer();
-                times = times.Union(btimes, ST1).ToArray();
+                times = TimeComparer.Union(times, btimes, ST1);
             }
 
             int cnt = times.Length;
@@ -3036,7 +3036,7 @@ namespace EVRALIX.EE
                 for (int i = 0; i < arrays.Length; i++)
                 {
                     // Union keeps the values distinct under JulianComparer's equality.
-                    merged = merged.Union(arrays[i], ST1).ToList();
+                    merged = TimeComparer.Union(merged, arrays[i], ST1).ToList();
                 }
             }
 

@@ -316,13 +316,11 @@ namespace EVRALIX.EE
             if (model.Results.Times != null)
             {
                 Common.TimeSeries.JulianComparer comparer = new Common.TimeSeries.JulianComparer();
-                times = System.Linq.Enumerable.ToArray (System.Linq.Enumerable.Union (times, model.Results.Times, comparer));
+                times = Common.TimeSeries.TimeComparer.Union (times, model.Results.Times, comparer);
             }
 
             // The filter is inclusive. If begin is after end, the result is empty.
             var result = System.Linq.Enumerable.ToList (System.Linq.Enumerable.Where (times, t => t >= time1 && t <= time2));
-            // Sorting is needed because Union keeps the bounds first and appends the other times
-            // after them.
             result.Sort();
             return result.ToArray();
         }

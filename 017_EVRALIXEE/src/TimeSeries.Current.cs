@@ -165,7 +165,7 @@ namespace EVRALIX.EE
 			// The comparer treats near-equal Julian times as one. Both series are interpolated on
 			// the merged grid, and sign −1 subtracts.
 			var comparer = new EVRALIX.Common.TimeSeries.JulianComparer();
-			List<double> times = m_times.Union(sr.Times, comparer).ToList();
+			List<double> times = EVRALIX.Common.TimeSeries.TimeComparer.Union(m_times, sr.Times, comparer).ToList();
 			times.Sort();
 			int n = times.Count;
 			var values = new float[n];

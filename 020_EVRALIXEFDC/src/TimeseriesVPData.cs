@@ -570,7 +570,7 @@ namespace EVRALIX.EFDC
                 if (option == 1)
                 {
                     //Union
-                    X = valY.Union(valX, timeComparer).ToArray();
+                    X = TimeComparer.Union(valY, valX, timeComparer);
                 }
                 else
                 {

@@ -80,6 +80,22 @@ namespace EVRALIX.Common.TimeSeries
             return 0;
         }
         #endregion
+
+        /// <summary>
+        /// Union of two time lists under a tolerance comparer, as LINQ Union (a time within the
+        /// tolerance of one already taken is left out, first's times taken first), but sorted. The
+        /// sorted set finds such a time in log n steps, where Union with the constant hash compares
+        /// it with every time taken.
+        /// </summary>
+        public static T[] Union<T>(IEnumerable<T> first, IEnumerable<T> second, IComparer<T> comparer)
+        {
+            SortedSet<T> set = new SortedSet<T>(comparer);
+            set.UnionWith(first);
+            set.UnionWith(second);
+            T[] result = new T[set.Count];
+            set.CopyTo(result);
+            return result;
+        }
     }
 
 
