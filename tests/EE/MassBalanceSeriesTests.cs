@@ -1,3 +1,5 @@
+using System.Diagnostics;
+using System.Linq;
 using EVRALIX.EE;
 using NUnit.Framework;
 
@@ -32,6 +34,22 @@ namespace EVRALIX.Tests.EE
             inflow.Add(outflow, -1);
 
             Assert.That(inflow.Times, Is.EqualTo(new[] { 0.0, 1.0, 2.0 }));
+        }
+
+        // A year of 15-minute times merged with a year of hourly ones gives 35041 times, in well
+        // under a second: the merge does not compare each time with every other.
+        [Test]
+        public void AYearOfQuarterHourTimesMergesInUnderASecond()
+        {
+            double[] hourly = Enumerable.Range(0, 8760).Select(i => i / 24.0).ToArray();
+            double[] quarter = Enumerable.Range(0, 35040).Select(i => i / 96.0).ToArray();
+
+            var watch = Stopwatch.StartNew();
+            double[] merged = MassBalance.MergeTimes(new[] { hourly, quarter }, 0.0, 365.0);
+            watch.Stop();
+
+            Assert.That(merged.Length, Is.EqualTo(35041));
+            Assert.That(watch.ElapsedMilliseconds, Is.LessThan(1000));
         }
     }
 }
