@@ -259,7 +259,7 @@ namespace EVRALIX.Tests.EE
             {
                 Field<NumericUpDown>(f, "nudStep").Value = 10;
                 Field<NumericUpDown>(f, "nudTotal").Value = 360;
-                Field<TextBox>(f, "txtDelay").Text = "0.05";
+                Field<TextBox>(f, "txtDelay").Text = "0.5";
                 Field<RadioButton>(f, "chkOutputMP4").Checked = true;
                 Field<TextBox>(f, "txtFile").Text = Path.Combine(m_folder, "rotate.mp4");
                 f.AcceptButton.PerformClick();
@@ -270,7 +270,8 @@ namespace EVRALIX.Tests.EE
             m_shown.Answer = MsgResult.No;
             Escape();
             double yaw = camera.Yaw;
-            Pump(10);
+            // The next step comes half a second on; a loaded machine renders it later.
+            for (int i = 0; i < 250 && camera.Yaw == yaw; i++) Pump(1);
             Assert.That(camera.Yaw, Is.Not.EqualTo(yaw), "turning on after No");
 
             // Yes: stopped as a click stops it, its video asked of the encoder (none beside the runner).
