@@ -351,15 +351,23 @@ namespace EVRALIX.Common.ViewLayers
                 {
                     Polyline3D temp = (Polyline3D)m_objects[i];
                     tDist = 0;
+                    int bestIdx = -1;
+                    double bestD = double.MaxValue;
                     for (j = 0; j < k; j++)
                     {
-                        temp.FindNearest(x[j], y[j], out index, out d);
+                        temp.FindNearest(x[j], y[j], out int tIdx, out d);
                         tDist += d;
+                        if (d < bestD)
+                        {
+                            bestD = d;
+                            bestIdx = tIdx;
+                        }
                     }
                     if (minDist > tDist)
                     {
                         minDist = tDist;
                         poly = temp;
+                        index = bestIdx;
                     }
                 }
             }
@@ -2468,7 +2476,7 @@ namespace EVRALIX.Common.ViewLayers
 			GeographicCoordinateSystem coordsys = GeographicCoordinateSystem.WGS84;
 			// KML must be WGS84. A transformation is built only when the layer is not already
 			// geographic.
-			if (!(_coordSys is GeographicCoordinateSystem))
+			if (_coordSys != null && !(_coordSys is GeographicCoordinateSystem))
 			{
 				CoordinateTransformationFactory transFactory = new CoordinateTransformationFactory();
 				coordTrans = transFactory.CreateFromCoordinateSystems(this._coordSys, coordsys);
@@ -2513,7 +2521,7 @@ namespace EVRALIX.Common.ViewLayers
 
 			ICoordinateTransformation coordTrans = null;
 			GeographicCoordinateSystem coordsys = GeographicCoordinateSystem.WGS84;
-			if (!(_coordSys is GeographicCoordinateSystem))
+			if (_coordSys != null && !(_coordSys is GeographicCoordinateSystem))
 			{
 				CoordinateTransformationFactory transFactory = new CoordinateTransformationFactory();
 				coordTrans = transFactory.CreateFromCoordinateSystems(this._coordSys, coordsys);

@@ -512,11 +512,12 @@ namespace EVRALIX.Common.ViewLayers
             for (int i = 0; i < cnt; ++i)
             {
                 Spline spl = (Spline)m_objects[i];
-                spl.FindNearest(x, y, out index, out pIndx, out double dist);
+                spl.FindNearest(x, y, out int sIdx, out pIndx, out double dist);
                 if (minDist > dist)
                 {
                     minDist = dist;
                     result = spl;
+                    index = sIdx;
                 }
             }
             return result;
@@ -539,15 +540,23 @@ namespace EVRALIX.Common.ViewLayers
             {
                 Spline spl = (Spline)m_objects[i];
                 dist = 0;
+                int bestIdx = -1;
+                double bestDistJ = double.MaxValue;
                 for (int j = 0; j < cnt; ++j)
                 {
-                    spl.FindNearest(x[j], y[j], out index, out pIndx, out double distJ);
+                    spl.FindNearest(x[j], y[j], out int sIdx, out pIndx, out double distJ);
                     dist += distJ;
+                    if (distJ < bestDistJ)
+                    {
+                        bestDistJ = distJ;
+                        bestIdx = sIdx;
+                    }
                 }
                 if (minDist > dist)
                 {
                     minDist = dist;
                     result = spl;
+                    index = bestIdx;
                 }
             }
             return result;
@@ -1297,7 +1306,7 @@ namespace EVRALIX.Common.ViewLayers
             ICoordinateTransformation transFormat = null;
             GeographicCoordinateSystem coordSys = GeographicCoordinateSystem.WGS84;
 
-            if (!(_coordSys is GeographicCoordinateSystem))
+            if (_coordSys != null && !(_coordSys is GeographicCoordinateSystem))
             {
                 CoordinateTransformationFactory ctf = new CoordinateTransformationFactory();
                 transFormat = ctf.CreateFromCoordinateSystems(_coordSys, coordSys);
@@ -1335,7 +1344,7 @@ namespace EVRALIX.Common.ViewLayers
             ICoordinateTransformation transFormat = null;
             GeographicCoordinateSystem coordSys = GeographicCoordinateSystem.WGS84;
 
-            if (!(_coordSys is GeographicCoordinateSystem))
+            if (_coordSys != null && !(_coordSys is GeographicCoordinateSystem))
             {
                 CoordinateTransformationFactory ctf = new CoordinateTransformationFactory();
                 transFormat = ctf.CreateFromCoordinateSystems(_coordSys, coordSys);
