@@ -510,9 +510,9 @@ namespace EVRALIX.Common.ViewLayers
             fi.WritePoint3D(section, prefix + "Position", Position);
             fi.WritePointF(section, prefix + "Offset", Offset);
             fi.WriteDouble(section, prefix + "Angle", Angle);
-            // The style is written with the plain prefix, not prefix + "Style", so it does not
-            // match the keys ReadIniFile reads the style from.
-            Style?.WriteIniFile(fi, section, prefix);
+            // The style is written with prefix + "Style", matching the keys ReadIniFile reads the
+            // style from.
+            Style?.WriteIniFile(fi, section, prefix + "Style");
         }
 
         /// <summary>
