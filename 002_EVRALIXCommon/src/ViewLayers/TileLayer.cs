@@ -406,6 +406,7 @@ namespace EVRALIX.Common.ViewLayers
             if (e.Error == null && e.Tile != null)
             {
                 e.Tile.Image = TileToImage(e.Tile.Data);
+                if (e.Tile.Image == null) return;
 
                 _tileCache.Add(e.Tile.Info.Index, e.Tile);
                 _invalid = true;
@@ -464,9 +465,16 @@ namespace EVRALIX.Common.ViewLayers
         private static Image TileToImage(byte[] tile)
         {
             //  If you use dispose, you end up closing the pic. Do not dispose for now.
-            var stream = new MemoryStream(tile);
-            // Undecodable bytes make Image.FromStream throw here, on the UI thread.
-            return Image.FromStream(stream, false, false);
+            // Undecodable bytes yield null, and the tile is then dropped by the caller.
+            try
+            {
+                var stream = new MemoryStream(tile);
+                return Image.FromStream(stream, false, false);
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
         }
 
         public override ContextMenuStrip InitContexMenu()
