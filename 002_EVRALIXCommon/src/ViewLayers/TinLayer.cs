@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
+using System.Globalization;
 using MongoDB.Bson;
 using MongoDB.Bson.IO;
 using OpenTK.Graphics.OpenGL;
@@ -97,8 +98,8 @@ namespace EVRALIX.Common.ViewLayers
         }
 
         /// <summary>
-        /// Always replaces the mesh. Colour limits are set after Update3D, so vertex colours from
-        /// that pass use the old ramp limits until the next update.
+        /// Always replaces the mesh. Colour limits are set before Update3D, so vertex colours from
+        /// that pass use the new ramp limits.
         /// </summary>
         public void BuildTIN(object data = null, double tol = 1.0e-6)
         {
@@ -106,8 +107,8 @@ namespace EVRALIX.Common.ViewLayers
             m_mesh.CoordSys = _coordSys;
             m_mesh.BuildMesh(data, tol);
             GetFromMesh();
-            Update3D(m_viewer);
             m_colorramp.SetLimits((float)m_bounds.Min.Z, (float)m_bounds.Max.Z);
+            Update3D(m_viewer);
         }
 
         /// <summary>
@@ -347,7 +348,7 @@ namespace EVRALIX.Common.ViewLayers
 
         /// <summary>
         /// Writes JSON-like text. Each vertex and element is prefixed by its own index. Numbers use
-        /// the current culture, so a comma decimal separator would clash with the field separators.
+        /// the invariant culture, so the decimal separator never clashes with the field separators.
         /// </summary>
         public override void WriteToFile(String fileName, CoordinateSystem coordSys)
         {
@@ -364,7 +365,7 @@ namespace EVRALIX.Common.ViewLayers
                 {
                     Point3D p = m_points[i];
                     if (i > 0) writer.Write(",");
-                    writer.Write("[{0},{1},{2},{3}", i, p.X, p.Y, p.Z);
+                    writer.Write(string.Format(CultureInfo.InvariantCulture, "[{0},{1},{2},{3}", i, p.X, p.Y, p.Z));
                     writer.WriteLine("]");
                 }
                 writer.WriteLine("],");
@@ -386,8 +387,8 @@ namespace EVRALIX.Common.ViewLayers
         }
 
         /// <summary>
-        /// Settings are written before the mesh, but ReadData only reads the mesh. Any change to
-        /// this layout has to keep both sides in step.
+        /// Settings are written before the mesh, and ReadData reads them in the same order. Any
+        /// change to this layout has to keep both sides in step.
         /// </summary>
         public override void WriteData(IBsonWriter writer)
         {
@@ -398,10 +399,12 @@ namespace EVRALIX.Common.ViewLayers
 
         public override void ReadData(IBsonReader reader)
         {
+            m_zfactor = (float)reader.ReadDouble("zFactor");
+            m_datum = (float)reader.ReadDouble("datum");
             m_mesh.ReadData(reader);
             GetFromMesh();
-            Update3D(m_viewer);
             m_colorramp.SetLimits((float)m_bounds.Min.Z, (float)m_bounds.Max.Z);
+            Update3D(m_viewer);
         }
 
         /// <summary>
@@ -440,8 +443,8 @@ namespace EVRALIX.Common.ViewLayers
             }
 
             GetFromMesh();
-            Update3D(m_viewer);
             m_colorramp.SetLimits((float)m_bounds.Min.Z, (float)m_bounds.Max.Z);
+            Update3D(m_viewer);
         }
         #endregion
 
