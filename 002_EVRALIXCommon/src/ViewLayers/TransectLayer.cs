@@ -105,9 +105,9 @@ namespace EVRALIX.Common.ViewLayers
             {
                 GL.Enable(EnableCap.PointSmooth);
                 GL.PointSize(m_size);
-                // In single-colour mode this reads m_colorramp, so it assumes the ramp exists even
-                // though colorInterpolation allows for it being null.
-                if(!colorInterpolation) GL.Color4(m_colorramp.SingleColor);
+                // In single-colour mode this uses the ramp's single colour when a ramp exists,
+                // otherwise the line colour.
+                if(!colorInterpolation) GL.Color4(m_colorramp != null ? m_colorramp.SingleColor : m_line.Color);
                 GL.Begin(PrimitiveType.Points); 
                 for (int i = 0; i < m_objects.Count; i++) 
                 { 
@@ -152,7 +152,7 @@ namespace EVRALIX.Common.ViewLayers
             if (_coordSys == null || !_spatialRef) LoadProjectionFile(fileName);
             if(loaded)
             {
-                m_colorramp.SetLimits(m_bounds.Min.Z, m_bounds.Max.Z);
+                if (m_colorramp != null) m_colorramp.SetLimits(m_bounds.Min.Z, m_bounds.Max.Z);
                 if (m_isView3D) Update3D(m_viewer);
             }
         }
@@ -218,7 +218,7 @@ namespace EVRALIX.Common.ViewLayers
                             line = sr.ReadLine();
                             String[] parts = rx.Split(line.Trim());
 
-                            if(parts.Length > 1)
+                            if(parts[0].Length > 0)
                             {
                                 int nsec = Utilities.ParseInt(parts[0]);
                                 
