@@ -463,7 +463,7 @@ public sealed class Camera3D
     /// Near/far planes for <paramref name="sceneBounds"/> under the exaggerated view: the
     /// eight exaggerated box corners are measured along <see cref="Forward"/> from the eye.
     /// Far is the deepest corner plus 2 % of max(deepest, depth range); near is
-    /// min(<see cref="Distance"/> − exaggerated radius, deepest), kept at least
+    /// min(<see cref="Distance"/> − exaggerated radius, nearest corner depth), kept at least
     /// far / <see cref="MaxFarNearRatio"/>. When no corner lies in front of the eye, the
     /// planes fall back to <c>Distance·0.5</c> and <c>Distance·1.5</c>.
     /// </summary>
@@ -502,10 +502,10 @@ public sealed class Camera3D
         // far = 150 + 0.02·150 = 153. With the eye inside the box, say nearest −20 and farthest
         // 80, the range of 100 is used, giving 82.
         double far = farthest + (0.02 * Math.Max(farthest, farthest - nearest));
-        // This is the distance to the bounding sphere's surface, capped at farthest, so near stays
-        // below far. When the eye is inside the sphere it goes negative, and the floor below takes
-        // over.
-        double near = Math.Min(Distance - exaggeratedBounds.Radius, farthest);
+        // This is the distance to the bounding sphere's surface, capped at the nearest corner depth,
+        // so no corner in front of the eye lies before near. When the eye is inside the sphere it
+        // goes negative, and the floor below takes over.
+        double near = Math.Min(Distance - exaggeratedBounds.Radius, nearest);
         // Since far > 0 here, the floor keeps near positive and far/near ≤ 10000. For example, far
         // 10000 gives a minimum near of 1.
         double floor = far / MaxFarNearRatio;
