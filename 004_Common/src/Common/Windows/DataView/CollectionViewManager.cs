@@ -119,13 +119,10 @@ namespace Common.Windows.DataView
             }
 
             // The list control is chosen above, before this assignment triggers
-            // InitializeDataView. RefreshListBox treats a null CheckedItems as nothing checked,
-            // which is the state during this assignment.
-            Repository = repository;
+            // InitializeDataView. CheckedItems is set first, so RefreshListBox shows the passed
+            // items as checked during this assignment.
             CheckedItems = checkedItems;
-
-            if (ActiveItem != null)
-                OnAdd?.Invoke(ActiveItem);
+            Repository = repository;
         }
 
         /// <summary>
@@ -347,7 +344,7 @@ namespace Common.Windows.DataView
                 OnAdd?.Invoke(t);
             }
 
-            if (ActiveItem is not null)
+            if (defaultFlowLayoutPanel.Controls.Count < 1 && ActiveItem is not null)
             {
                 defaultFlowLayoutPanel.Controls.Add(ActiveItem.DataView.AsDynamic().CreateUI(Context));
             }
@@ -355,6 +352,7 @@ namespace Common.Windows.DataView
             // Subscribe to events
             if (ListControl != null)
             {
+                ListControl.SelectedValueChanged -= listBox1_SelectedValueChanged;
                 ListControl.SelectedValueChanged += listBox1_SelectedValueChanged;
             }
 
