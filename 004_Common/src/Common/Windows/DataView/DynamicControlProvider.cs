@@ -21,6 +21,7 @@ namespace Common.Windows.DataView
         private readonly HashSet<ControlInfo> _additionalControls = new();
         private List<ColumnStyle> _columnStyles = new();
         private List<ControlInfo>? _controlInfoList;
+        private int _nestingDepth;
         public readonly List<ControlFilter> ControlFilters;
         private Padding _padding;
         public int DeviceDpi { get; set; } = 96; // defaults to 96 but hopefully will be changed
@@ -49,9 +50,12 @@ namespace Common.Windows.DataView
                 ProcessMember(members[i], modelInstance, controlList, i);
             }
 
-            UpdateAdditionalControls(modelInstance);
+            if (_nestingDepth == 0)
+            {
+                UpdateAdditionalControls(modelInstance);
 
-            controlList.AddRange(_additionalControls);
+                controlList.AddRange(_additionalControls);
+            }
             controlList = controlList.OrderBy(c => c.Order).ToList();
 
             var groupedControls = GroupControls(controlList);
@@ -265,7 +269,18 @@ namespace Common.Windows.DataView
                 }
                 else
                 {
-                    var nestedControls = CreateControls(pi.GetValue(modelInstance));
+                    var nestedModel = pi.GetValue(modelInstance);
+                    if (nestedModel == null) return null;
+                    List<ControlInfo> nestedControls;
+                    _nestingDepth++;
+                    try
+                    {
+                        nestedControls = CreateControls(nestedModel);
+                    }
+                    finally
+                    {
+                        _nestingDepth--;
+                    }
                     return WrapControlsInTable(nestedControls);
                 }
             }
