@@ -716,9 +716,9 @@ namespace GridPlus
 
                             if (k == 0 && L == 0 && m == 0)
                             {
-                                done = true;
                                 if (update)
                                 {
+                                    done = true;
                                     node.X = double.NaN;
                                     node.Y = double.NaN;
                                 }
@@ -1141,11 +1141,14 @@ namespace GridPlus
                                 {
                                     off = j - indices[ss][1] + (n * fraction);
                                     var newPt = getPoint(spl, off);
-                                    // Unlike RefineI, a null point here leaves the slot null, with
-                                    // no placeholder node.
+                                    // As in RefineI, a null point here gets a placeholder node.
                                     if (newPt != null)
                                     {
                                         newNodes[i, location] = new GridNode(this) { X = newPt.X, Y = newPt.Y, Flag = 1, Active = nodeIn[i, j] != null && nodeIn[i, j].Active && i < nXin - 1 && j < nYin - 1 };
+                                    }
+                                    else
+                                    {
+                                        newNodes[i, location] = new GridNode(this) { Flag = 0, Active = false };
                                     }
                                 }
                                 else
