@@ -293,7 +293,7 @@ namespace GridPlus
                     }
                     // Inside the range every mc-th column is kept; outside, every column is kept.
                     if (i >= i1 && i < i2)
-                        i += mc;
+                        i = Math.Min(i + mc, i2);
                     else
                         i++;
                 }
@@ -317,7 +317,7 @@ namespace GridPlus
                         nodes[i, jj] = m_nodes[i, j];
                     }
                     if (j >= j1 && j < j2)
-                        j += nc;
+                        j = Math.Min(j + nc, j2);
                     else
                         j++;
                 }
