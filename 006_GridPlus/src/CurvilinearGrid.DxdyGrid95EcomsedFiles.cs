@@ -438,7 +438,9 @@ namespace GridPlus
                     } while (!merge);
 
                     bool isFirst = true;
-                    // m and n here hold the values of the last block read.
+                    // m and n here hold the node counts of the whole merged grid.
+                    m = NX;
+                    n = NY;
                     for (row = 0; row < n; row++)
                     {
                         for (col = 0; col < m; col++)
@@ -463,10 +465,6 @@ namespace GridPlus
                                 #endregion
                                 h = cur.X;
                                 z = cur.Y;
-                                if (ict != null && Cartography.IsCoordinatesValid(cur.X, cur.Y, coordSys))
-                                {
-                                    (h, z) = Cartography.Transform(ict, cur.X, cur.Y);
-                                }
                                 cur.X = h;
                                 cur.Y = z;
 
@@ -668,12 +666,12 @@ namespace GridPlus
                         }
                     }
 
-                    this.SetGridSize(m, n, false);
+                    this.SetGridSize(m + 1, n + 1, false);
 
-                    double[,] xx = new double[m, n];
-                    double[,] yy = new double[m, n];
+                    double[,] xx = new double[m + 1, n + 1];
+                    double[,] yy = new double[m + 1, n + 1];
                     double[,] dep = new double[m, n];
-                    int[,] cnt = new int[m, n];
+                    int[,] cnt = new int[m + 1, n + 1];
 
                     Array.Clear(xx, 0, m * n);
                     Array.Clear(yy, 0, m * n);
@@ -687,15 +685,15 @@ namespace GridPlus
 
                         parts = Regex.Split(strLine, "[\\s,]+");
                         // Standard rows need at least nine fields and sea-grid rows need IJC_C
-                        // fields. The first short row ends reading, and in that case no node gets
-                        // coordinates.
+                        // fields. The first short row ends reading, and the rows read so far
+                        // still give the nodes their coordinates.
                         if (parts.Length < 9 & IsSeaGrid == false)
                         {
-                            return;
+                            break;
                         }
                         else if (parts.Length < IJC_C && IsSeaGrid == true)
                         {
-                            return;
+                            break;
                         }
                         int.TryParse(parts[0], out bx);
                         int.TryParse(parts[1], out by2);
@@ -850,14 +848,14 @@ namespace GridPlus
                             // as dry.
                             DEP = (float.IsNaN(C.Depth)) ? -99999 : C.Depth;
 
-                            sw.Write(" {0,5:D} {1,5:D} {2,10:F2} {3,10:F2} {4,10:F3}", C.Col, C.Row, C.DX, C.DY, DEP, C.Angle);
+                            sw.Write(" {0,5:D} {1,5:D} {2,10:F2} {3,10:F2} {4,10:F3} {5,10:F3}", C.Col, C.Row, C.DX, C.DY, DEP, C.Angle);
                             if (IsSeaGrid)
                             {
-                                sw.WriteLine(" {0,10:F6} {1,10:F3} {0,10:F6} {1,10:F6}", y, 0, x, y);
+                                sw.WriteLine(" {0,10:F6} {1,10:F3} {2,10:F6} {3,10:F6}", y, 0, x, y);
                             }
                             else
                             {
-                                sw.WriteLine(" {0,10:F6} {1,10:F6}", y, x);
+                                sw.WriteLine(" {0,10:F6} {1,10:F6} {2,10:F3}", y, x, 0);
                             }
                         }
                     }
