@@ -416,6 +416,7 @@ namespace GridPlus
                                     }
                                 }
                                 reader.ReadEndArray();
+                                UpdateBounds();
                             }
                         }
                         break;
