@@ -139,14 +139,30 @@ namespace GridPlus
             // transform all data only up-dating coords
             if ((_coordSys != null) && update)
             {
+                int done = 0;
                 try
                 {
                     ICoordinateTransformation trans = Cartography.GetCoordTrans(_coordSys, coordSys);
                     for (int i = 0; i < m_NX; i++)
                         for (int j = 0; j < m_NY; j++)
+                        {
                             if (m_nodes[i, j] != null) m_nodes[i, j].ChangeCoordSys(trans);
+                            done++;
+                        }
                 }
-                catch (Exception) { }
+                catch (Exception)
+                {
+                    if (done > 0)
+                    {
+                        ICoordinateTransformation back = Cartography.GetCoordTrans(coordSys, _coordSys);
+                        for (int k = 0; k < done; k++)
+                        {
+                            GridNode nd = m_nodes[k / m_NY, k % m_NY];
+                            if (nd != null) nd.ChangeCoordSys(back);
+                        }
+                    }
+                    throw;
+                }
             }
             base.SetCoordSys(coordSys, update);
             // ISWGS84 is derived after the base call so it reflects the system just set; distance
