@@ -108,9 +108,8 @@ namespace GridPlus
                                     node.Z = double.NaN;
 
                                 // Depth is stored with the opposite sign of the file value, so the
-                                // file's Z is negated here. WriteFileCH3D writes node.Z back
-                                // without negating it again, so a file read and then written comes
-                                // back with the sign of every Z flipped.
+                                // file's Z is negated here. WriteFileCH3D negates node.Z again when
+                                // writing, so a file read and then written keeps the sign of Z.
                                 node.Z = -node.Z;
                                 node.Flag = (byte)(node.IsValid ? 1 : 0);
                             }
@@ -237,7 +236,7 @@ namespace GridPlus
                                     (x, y) = Cartography.Transform(ct, node.X, node.Y);
                             
                             cout.WriteLine(" {0,5:D} {1,5:D} {2,12:F3} {3,12:F3} {4,10:F3}",
-                                i + 1, j + 1, x, y, node.Z);
+                                i + 1, j + 1, x, y, -node.Z);
                         }
                     }
                 }
@@ -686,8 +685,8 @@ namespace GridPlus
             Action<int, int> FlashPointToMIF = (i, j) =>
             {
                 // A run of one point is dropped without being written, because a polyline needs at
-                // least two vertices. The buffer is cleared only when a line is written, so a lone
-                // point carries over into the next run.
+                // least two vertices. The buffer is cleared after every run, so a lone point does
+                // not carry over into the next run.
                 if (points.Count > 1)
                 {
                     mif.WriteLine("Pline {0}", points.Count);
@@ -697,8 +696,8 @@ namespace GridPlus
                     // A line along a row is written with M = 0 and a real N, and a column line
                     // with a real M and N = 0. This is because -1 + 1 = 0.
                     mid.WriteLine("{0},{1},{2}", ++line_id, i + 1, j + 1);
-                    points.Clear();
                 }
+                points.Clear();
             };
 
             // 处理 J 方向节点（按行）
