@@ -413,9 +413,9 @@ namespace EVRALIX
             if (m_layers == null) return;
             string s = "";
             // r is the running row box. Its Top moves down by one text height plus one gap for
-            // each layer, starting from 2. Layers drawn with a glyph or icon use r, while the
-            // Draw* helpers use y.
-            Rectangle r = new Rectangle(10, 2, 24, 19);
+            // each layer, starting below the title and time stamp. Layers drawn with a glyph or
+            // icon use r, while the Draw* helpers use y.
+            Rectangle r = new Rectangle(10, (int)y, 24, 19);
             Font f = m_fontText;
             for (int i = 0; i < m_layers.Count; i++)
             {
@@ -481,7 +481,6 @@ namespace EVRALIX
                     {
                         DrawScatter(g, brush, (ScatterLayer)obj, ref y);
                     }
-                    DrawScatter(g, brush, (ScatterLayer)lyr, ref y);
                 }
                 else if (lyr is DemLayer)
                 {
@@ -525,19 +524,6 @@ namespace EVRALIX
                     int dx = x1 + 3 * dy + 10;
                     Rectangle r3 = new Rectangle(dx, r.Top + (int)m_gap, (int)m_width, r.Height);
                     g.DrawString(s, f, new SolidBrush(Color.Black), r3);
-                }
-                else if (lyr != null)
-                {
-                    // The plain line sample uses the layer's own colour, width and dash style, and
-                    // is one row height long.
-                    Pen p = new Pen(lyr.LineStyle.Color, lyr.LineStyle.Width);
-                    p.DashStyle = lyr.LineStyle.DashStyle;
-                    x = r.Left + 2;
-                    y = (r.Top + r.Bottom) / 2;
-                    g.DrawLine(p, x, y, x + r.Height, y);
-                    int dx = (int)x + r.Height + 10;
-                    Rectangle r1 = new Rectangle(dx, r.Top + 2, (int)m_width, r.Height);
-                    g.DrawString(s, f, new SolidBrush(Color.Black), r1);
                 }
                 else if (lyr is CVL_Grid)
                 {
@@ -593,6 +579,19 @@ namespace EVRALIX
                 else if (lyr is MHKLayer)
                 {
                     DrawSymbol(g, brush, lyr as MHKLayer, ref y);
+                }
+                else if (lyr != null)
+                {
+                    // The plain line sample uses the layer's own colour, width and dash style, and
+                    // is one row height long.
+                    Pen p = new Pen(lyr.LineStyle.Color, lyr.LineStyle.Width);
+                    p.DashStyle = lyr.LineStyle.DashStyle;
+                    x = r.Left + 2;
+                    y = (r.Top + r.Bottom) / 2;
+                    g.DrawLine(p, x, y, x + r.Height, y);
+                    int dx = (int)x + r.Height + 10;
+                    Rectangle r1 = new Rectangle(dx, r.Top + 2, (int)m_width, r.Height);
+                    g.DrawString(s, f, new SolidBrush(Color.Black), r1);
                 }
             }
             //draw vertical scale
