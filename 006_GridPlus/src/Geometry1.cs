@@ -36,7 +36,7 @@ namespace GridPlus
             int s12 = on_left_side(z, z1, z2, eps);
             int s20 = on_left_side(z, z2, z0, eps);
             int s = s01 + s12 + s20;
-            if (s == 3) return true;
+            if (s == 3 || s == -3) return true;
             if (s01 < 0 || s12 < 0 || s20 < 0) return false;
             // At least one sign is positive and none is negative, so z lies on an edge or a vertex
             // within eps.
