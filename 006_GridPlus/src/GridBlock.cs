@@ -136,7 +136,7 @@ namespace GridPlus
                         if (node == null || !node.IsValid)
                         {
                             // The row at myJ1 failed, so the bound moves back to the last row that
-                            // passed. If the loop ends at -1 with no failure, myJ1 is left at -1.
+                            // passed. If the loop ends at -1 with no failure, myJ1 is clamped to 0 below.
                             myJ1++;
                             bInvalid = true;
                             break;
@@ -165,6 +165,8 @@ namespace GridPlus
                         break;
                     }
                 }
+                myJ1 = Math.Max(myJ1, 0);
+                myJ2 = Math.Min(myJ2, grid.NY - 1);
                 // A box is only reported if the growth yields at least two rows; otherwise the
                 // original single line is kept.
                 if (myJ2 > myJ1)
@@ -215,6 +217,8 @@ namespace GridPlus
                         break;
                     }
                 }
+                myI1 = Math.Max(myI1, 0);
+                myI2 = Math.Min(myI2, grid.NX - 1);
                 if (myI2 > myI1)
                 {
                     myType = 3;
@@ -262,9 +266,8 @@ namespace GridPlus
                 }
                 numj++;
             }
-            // If no row was usable, numj is 0, zinv becomes infinity and the zero sums turn to
-            // NaN.
-            double zinv = 1.0 / numj;
+            // If no row was usable, numj is 0 and the zero sums are kept as they are.
+            double zinv = numj > 0 ? 1.0 / numj : 0.0;
             for (int i = 0; i < M; i++)
             {
                 colfac[i] *= zinv;
@@ -297,7 +300,7 @@ namespace GridPlus
                 }
                 numi++;
             }
-            zinv = 1.0 / numi;
+            zinv = numi > 0 ? 1.0 / numi : 0.0;
             for (int j = 0; j < N; j++)
             {
                 rowfac[j] *= zinv;
@@ -628,6 +631,7 @@ namespace GridPlus
         {
             I1 = M - 1 - I1;
             I2 = M - 1 - I2;
+            Swap(ref I1, ref I2);
             if (ColFac != null)
             {
                 Array.Reverse(ColFac.Values);
@@ -637,6 +641,7 @@ namespace GridPlus
         {
             J1 = N - 1 - J1;
             J2 = N - 1 - J2;
+            Swap(ref J1, ref J2);
             if (RowFac != null)
             {
                 Array.Reverse(RowFac.Values);
