@@ -72,7 +72,7 @@ namespace GridPlus {
           if (grid.NodeActive(i, j)) {
             foreach (var grd in grids) {
               coordTrans = Cartography.GetCoordTrans(grid.CoordSys, grd.CoordSys);
-              if (Cartography.IsCoordinatesValid(grid.Nodes[i, j].X, grid.Nodes[i, j].Y, grd.CoordSys)) {
+              if (Cartography.IsCoordinatesValid(grid.Nodes[i, j].X, grid.Nodes[i, j].Y, grid.CoordSys)) {
                 (x, y) = Cartography.Transform(coordTrans, grid.Nodes[i, j].X, grid.Nodes[i, j].Y);
                 gnd = FindNode(grd, x, y, out double minDist1);
                 // FindNode returns squared distances, so comparisons stay consistent without
