@@ -366,7 +366,7 @@ namespace GridPlus
           if (Math.Abs(vt.Z) > 2.0)
           {
             Console.WriteLine("vertex {0} ({1:g15},{2:g15}): |beta| = {3:g15} > 2",i,vt.X,vt.Y, Math.Abs(vt.Z));
-            return;
+            throw new InvalidOperationException(string.Format("vertex {0}: |beta| = {1:g15} > 2", i, Math.Abs(vt.Z)));
           }
           ncorners++;
           sum += vt.Z;
@@ -377,14 +377,14 @@ namespace GridPlus
       if (ncorners < 3)
       {
         Console.WriteLine("less than 3 corners in the image region", ncorners);
-        return;
+        throw new InvalidOperationException("less than 3 corners in the image region");
       }
       // The corner markers must add up to 4 in absolute value, within EPS. Otherwise the method
-      // returns before ncorners, rzs and rvids are set.
+      // throws before ncorners, rzs and rvids are set.
       if (Math.Abs(Math.Abs(sum) - 4.0) > EPS)
       {
         Console.WriteLine("sum of beta_i = {0:g15} != 4", sum);
-        return;
+        throw new InvalidOperationException(string.Format("sum of beta_i = {0:g15} != 4", sum));
       }
       // Every Z is multiplied by sum/4. A marker sum of -4 gives fac = -1, which flips the sign of
       // every marker.
