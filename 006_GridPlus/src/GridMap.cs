@@ -367,7 +367,7 @@ namespace GridPlus
                         }
                     }
                 }
-                if(k2<i2)
+                if(k2>=0 && k2<i2)
                 {
                     for (int i = k2+1; i <= i2; i++)
                     {
@@ -417,7 +417,7 @@ namespace GridPlus
                         }
                     }
                 }
-                if (k2 < j2)
+                if (k2 >= 0 && k2 < j2)
                 {
                     for (int j = k2 + 1; j <= j2; j++)
                     {
