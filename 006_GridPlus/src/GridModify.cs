@@ -80,19 +80,29 @@ namespace GridPlus
         {
             // change the position of the grid point nearest to 'point'
             GridNode node = FINDPOINT(g, XP, YP);
-            if (node != null)
-            {
-                node.X = XP;
-                node.Y = YP;
-            }
-            else
+            if (node == null)
             {
                 return;
             }
+            if (blk.Count < 4)
+            {
+                node.X = XP;
+                node.Y = YP;
+                return;
+            }
+
+            GridData data = new GridData(g);
+            double[,] XH = GridData.CopyArray(data.XC);
+            double[,] YH = GridData.CopyArray(data.YC);
+            XH[node.I, node.J] = XP;
+            YH[node.I, node.J] = YP;
 
             // Called with IN and JN set to 1, the move spreads through the block along both
             // directions.
-            Modify(ref g, blk, node.I, node.J, NUMP, 1, 1, 1);
+            MODFLD(ref g, blk, ref XH, ref YH, data.XC, data.YC, data.MC, data.NC, g.NX, g.NY, node.I, node.J, NUMP, 1, 1, 1);
+
+            data.SetCoords(XH, YH);
+            data.SetGrid(ref g, 0, 0);
         }
 
         // delete a block
@@ -505,9 +515,11 @@ namespace GridPlus
                 // trims them.
                 data.XC[MP, NP] = double.NaN;
                 data.YC[MP, NP] = double.NaN;
-                if (MP == 1 || MP == MMAX || NP == 1 || NP == NMAX)
+                if (MP == 0 || MP == MMAX - 1 || NP == 0 || NP == NMAX - 1)
                 {
+                    data.SetGrid(ref g, 0, 0);
                     ADJUST(ref g);
+                    return;
                 }
             }
 
@@ -752,14 +764,23 @@ namespace GridPlus
             {
                 // Defined nodes are shifted so the first defined row and column become index 0.
                 // NUMS then recounts the used size.
-                for (int M = 0; M < MC - MFIRST; M++)
+                for (int M = 0; M < MC; M++)
                 {
-                    for (int N = 0; N < NC - NFIRST; N++)
+                    for (int N = 0; N < NC; N++)
                     {
-                        GridNode node = g.Nodes[M + MFIRST, N + NFIRST];
-                        data.XC[M, N] = node.X;
-                        data.YC[M, N] = node.Y;
-                        data.ZC[M, N] = node.Z;
+                        if (M + MFIRST < MC && N + NFIRST < NC)
+                        {
+                            GridNode node = g.Nodes[M + MFIRST, N + NFIRST];
+                            data.XC[M, N] = node.X;
+                            data.YC[M, N] = node.Y;
+                            data.ZC[M, N] = node.Z;
+                        }
+                        else
+                        {
+                            data.XC[M, N] = double.NaN;
+                            data.YC[M, N] = double.NaN;
+                            data.ZC[M, N] = double.NaN;
+                        }
                     }
                 }
 
