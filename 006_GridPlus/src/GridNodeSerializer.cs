@@ -9,6 +9,12 @@ public class GridNodeSerializer : SerializerBase<GridNode>
 
     public override GridNode Deserialize(BsonDeserializationContext context, BsonDeserializationArgs args)
     {
+        if (context.Reader.GetCurrentBsonType() == BsonType.Null)
+        {
+            context.Reader.ReadNull();
+            return null!;
+        }
+
         // The node starts empty; Read then fills it from the reader's current value.
         var gn = new GridNode(null);
         gn.Read(context.Reader);    
