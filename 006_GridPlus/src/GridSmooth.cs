@@ -86,7 +86,7 @@ namespace GridPlus
                                         else
                                         {
                                             double DQS = (TVS2 - TVS1) / 2.0;
-                                            double W = TC * CSMO * DQS / TVS2;
+                                            double W = TVS2 > 0.0 ? TC * CSMO * DQS / TVS2 : 0.0;
                                             X4 = XWK[I, J] + W * (XWK[I, J + 1] - d.XC[I, J]);
                                             Y4 = YWK[I, J] + W * (YWK[I, J + 1] - d.YC[I, J]);
                                         }
