@@ -135,7 +135,7 @@ namespace GridPlus
                                         SmoothFunction(blk, i, q, j, k, out DS, IS2, IS1);
                                         if (IS2 == 1) DSTRM = Math.Sign(i - j);
                                         else if (IS1 == 1) DSTRM = Math.Sign(q - k);
-                                        DXYB(aGrid.XC, aGrid.YC, aGrid.MC, aGrid.NC, i, q, IS1, IS2, out DE, g.ISWGS84, g.isGeo3D);
+                                        DXYB(aGrid.XC, aGrid.YC, aGrid.MC, aGrid.NC, i, q, IS2, IS1, out DE, g.ISWGS84, g.isGeo3D);
 
                                         // determine displacement based on distance to the grid point, DE, stream direction, and RFAC
                                         FR = RFAC * DSTRM * DS * JA * DE;
