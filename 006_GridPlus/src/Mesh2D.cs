@@ -545,6 +545,7 @@ namespace GridPlus
             catch (Exception ex)
             {
                 CommonLib.ShowReadWriteFileError(fileName, ex);
+                return;
             }
             // Create mesh.
             Reset();
@@ -673,11 +674,11 @@ namespace GridPlus
                     }
                     foreach (Cell cell in Cells)
                     {
-                        // Row and Col are 1-based, but they are used directly as indexes into the
+                        // Row and Col are 1-based, so they are made 0-based before indexing the
                         // depth grid. Each edge's EndNode gets the depth of one corner, and
                         // corners shared with nearby cells are written again with the same index.
-                        i = cell.Row;
-                        j = cell.Col;
+                        i = cell.Row - 1;
+                        j = cell.Col - 1;
                         cell.Edges[0].EndNode.Z = depths[i * (m_colcnt + 1) + (j + 1)];
                         cell.Edges[1].EndNode.Z = depths[(i + 1) * (m_colcnt + 1) + (j + 1)];
                         cell.Edges[2].EndNode.Z = depths[(i + 1) * (m_colcnt + 1) + j];
@@ -896,9 +897,10 @@ namespace GridPlus
             catch (Exception ex)
             {
                 CommonLib.ShowReadWriteFileError(fileName, ex);
+                return;
             }
-            // Cells are built after the file closes. When reading fails partway, unread triangles
-            // have zeros, and index -1 into Nodes throws outside the try.
+            // Cells are built after the file closes. When reading fails, the import stops after
+            // the error is shown.
             for (i = 0; i < total_cells; i++)
             {
                 cell = new Cell();
