@@ -215,9 +215,9 @@ namespace GridPlus
                         }
                     }
 
-                    // The comparison here is <=, while the branch above uses <. That puts spline
-                    // BIGSP into the Y count.
-                    if (L <= BIGSP) YSPMAX = Math.Max(YSPMAX, SP[L, 0]);
+                    // The comparison here matches the branch above, so spline BIGSP counts toward
+                    // the X count.
+                    if (L < BIGSP) YSPMAX = Math.Max(YSPMAX, SP[L, 0]);
                     else XSPMAX = Math.Max(XSPMAX, SP[L, 0]);
                 }
 
@@ -268,11 +268,11 @@ namespace GridPlus
                         }
                         int ierr = 0;
                         // A patch is interpolated only when all four of its sides had a node found
-                        // at index 2. Patches with a missing side stay NaN and inactive.
-                        if (double.IsNaN(X2[2])) ierr = 1;
-                        if (double.IsNaN(X3[2])) ierr = 1;
-                        if (double.IsNaN(X1[2])) ierr = 1;
-                        if (double.IsNaN(X4[2])) ierr = 1;
+                        // at index 1. Patches with a missing side stay NaN and inactive.
+                        if (double.IsNaN(X2[1])) ierr = 1;
+                        if (double.IsNaN(X3[1])) ierr = 1;
+                        if (double.IsNaN(X1[1])) ierr = 1;
+                        if (double.IsNaN(X4[1])) ierr = 1;
 
                         if (ierr == 0)
                         {
