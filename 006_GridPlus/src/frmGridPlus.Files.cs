@@ -113,9 +113,9 @@ namespace GridPlus
                         GridNode n = nodes[i];
                         sw.Write("{");
                         // NaN is not a legal JSON number, so a missing elevation is written as
-                        // -999. The numbers are formatted with the current culture, so a locale
-                        // that uses a comma as the decimal separator would produce invalid JSON.
-                        sw.Write(" \"i\": {0}, \"j\": {1}, \"c\": {2},\"x\": {3}, \"y\": {4}, \"z\": {5} ", n.I, n.J, n.Code, n.X, n.Y, double.IsNaN(n.Z)?-999:n.Z);
+                        // -999. The numbers are formatted with the invariant culture, so the
+                        // decimal separator is always a point.
+                        sw.Write(string.Format(System.Globalization.CultureInfo.InvariantCulture, " \"i\": {0}, \"j\": {1}, \"c\": {2},\"x\": {3}, \"y\": {4}, \"z\": {5} ", n.I, n.J, n.Code, n.X, n.Y, double.IsNaN(n.Z)?-999:n.Z));
                         sw.Write("}");
                         // A comma goes after every node except the last, because JSON rejects a
                         // trailing comma in an array.
