@@ -85,6 +85,7 @@ namespace GridPlus {
 
 					foreach (long lpos in Layers.Values)
 					{
+						reader.BaseStream.Position = lpos;
 						RecordHeader rh = Layer.LoadHeader(reader, true);
 
 						switch ((LayerType)rh.LayerType)
