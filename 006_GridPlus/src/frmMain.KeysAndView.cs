@@ -204,7 +204,6 @@ namespace GridPlus {
                             // Restores the dragged spline point from the copy taken when the drag
                             // started, then rebuilds the spline layer so its drawn curve follows
                             // the restored point.
-                            m_workingPoint.Assign(m_backup, true);
                             if (m_workingPoint != null) {
                                 EVRALIX.Common.ViewLayers.Layer layer = GetActiveLayer(true);
                                 m_workingPoint.Assign(m_backup, true);
@@ -594,8 +593,9 @@ namespace GridPlus {
 
         private void GotoPosition() {
             // The prompt starts at the current view centre, shown as "lat, lon" with six decimals,
-            // which is Y before X.
-            Point3D p = m_viewer.Bounds.Center;
+            // which is Y before X. The view is taken in WGS84 degrees, whatever the project's system.
+            ICoordinateTransformation toGeo = _coordSys == null ? null : Cartography.GetCoordTrans(m_viewer.CoordSys, GeographicCoordinateSystem.WGS84);
+            Point3D p = m_viewer.Bounds.Transform(toGeo).Center;
             double x = p.X;
             double y = p.Y;
             string str = string.Format("{0:F6}, {1:F6}", y, x);
@@ -609,14 +609,14 @@ namespace GridPlus {
                 if (lonlats.Length == 2 && double.TryParse(lonlats[0], out y) && y > -90 && y < 90 &&
                     double.TryParse(lonlats[1], out x) && x >= -180 && x <= 360) {
                     // The view is moved by the offset between the entered point and the old
-                    // centre, so the zoom level is kept. The centre is taken in viewer coordinates
-                    // while the offset is applied after converting back with _fromViewer.
+                    // centre, so the zoom level is kept. The centre and the offset are both taken
+                    // in WGS84 degrees.
                     double dxVal = x - p.X;
                     double dyVal = y - p.Y;
                     SaveView();
-                    Bounds newbounds = m_viewer.Bounds.Transform(_fromViewer);
+                    Bounds newbounds = m_viewer.Bounds.Transform(toGeo);
                     newbounds.Offset(dxVal, dyVal, 0);
-                    m_viewer.Bounds.Assign(newbounds.Transform(_toViewer));
+                    m_viewer.Bounds.Assign(newbounds.Transform(Cartography.GetInvCoordTrans(toGeo)));
                     m_viewer.SetView(glControl1.ClientRectangle, false);
                     UpdateView(true);
                     glControl1.Invalidate();
