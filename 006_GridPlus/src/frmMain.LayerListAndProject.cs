@@ -535,10 +535,16 @@ namespace GridPlus
 				var result = DialogService.Show(
 					"There are unsaved changes.\nDo you want to save project?",
 					Text, MessageBoxButtons.YesNoCancel);
-				// Both Yes and Cancel return without clearing; only No discards the current
-				// layers.
-				if (result == DialogResult.Yes || result == DialogResult.Cancel)
+				// Cancel returns without clearing; Yes saves the project first, and No discards
+				// the current layers.
+				if (result == DialogResult.Cancel)
 					return;
+				if (result == DialogResult.Yes)
+				{
+					saveProjectToolStripMenuItem_Click(sender, e);
+					if (m_layers.IsModified)
+						return;
+				}
 			}
 			m_layers.Clear();
 			AddDefaultLayers(false);
