@@ -72,10 +72,10 @@ namespace GridPlus
 
                 x = dx;
                 y = dy;
-                // This validity check uses the geographic system on values that are meant to be
-                // UTM metres. When it fails, x and y keep the metre values, and the shift becomes
-                // those metres minus the original degrees.
-                if(Cartography.IsCoordinatesValid(dx, dy, cs))
+                // This validity check uses the UTM system, since the values are UTM metres. When
+                // it fails, x and y keep the metre values, and the shift becomes those metres
+                // minus the original degrees.
+                if(Cartography.IsCoordinatesValid(dx, dy, utm))
                 {
                     var rt = Cartography.Transform(trans_r, dx, dy);
                     x = rt.Item1; y = rt.Item2;
