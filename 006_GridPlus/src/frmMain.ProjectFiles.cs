@@ -46,8 +46,7 @@ namespace GridPlus
             }
             else
             {
-                // Zone 0 makes the WGS84_UTM call below use zone 0 with the southern hemisphere,
-                // because m_UtmZone > 0 is false.
+                // Zone 0 means no UTM zone is set, so _toUtm below keeps its earlier value.
                 this.m_ISWGS84 = 2;
                 this.m_UtmZone = 0;
             }
@@ -59,10 +58,11 @@ namespace GridPlus
             // The hemisphere comes from the zone's sign: a positive zone gives the northern
             // projection, and zero or a negative zone gives the southern one.
             ProjNet.CoordinateSystems.ProjectedCoordinateSystem coordProjection = ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(this.m_UtmZone, this.m_UtmZone > 0);
-            // With a null system _toUtm and _fromUtm keep their previous values.
+            // With a null system _toUtm and _fromUtm keep their previous values; with zone 0
+            // _toUtm does.
             if (coordSys != null)
             {
-                _toUtm = factory.CreateFromCoordinateSystems(coordSys, (ProjNet.CoordinateSystems.CoordinateSystem)coordProjection);
+                if (this.m_UtmZone != 0) _toUtm = factory.CreateFromCoordinateSystems(coordSys, (ProjNet.CoordinateSystems.CoordinateSystem)coordProjection);
                 ProjNet.CoordinateSystems.GeographicCoordinateSystem cs = ProjNet.CoordinateSystems.GeographicCoordinateSystem.WGS84;
                 // _fromUtm is rebuilt only for flags 0 and 2. Despite its name it goes from
                 // coordSys to geographic WGS84, not from UTM. For a geographic system it keeps its

@@ -52,12 +52,15 @@ namespace GridPlus
                     break;
                 case 1:
                     _coordSys = WGS84;
-                    // Unlike mode 0, this branch does not check for zone 0, so WGS84_UTM is called
-                    // even when the zone is unset. The zone only feeds _toUtm; the grid itself
+                    // As in mode 0, a zero zone means no UTM zone is set, so _toUtm keeps its
+                    // earlier value. The zone only feeds _toUtm; the grid itself
                     // stays in geographic WGS84.
                     int zn = m_UtmZone;
-                    var utmCoordSys = ProjectedCoordinateSystem.WGS84_UTM(Math.Abs(zn), zn > 0);
-                    _toUtm = ctFact.CreateFromCoordinateSystems(_coordSys, utmCoordSys);
+                    if (zn != 0)
+                    {
+                        var utmCoordSys = ProjectedCoordinateSystem.WGS84_UTM(Math.Abs(zn), zn > 0);
+                        _toUtm = ctFact.CreateFromCoordinateSystems(_coordSys, utmCoordSys);
+                    }
                     break;
                 case 2:
                     _coordSys = coordSys;
