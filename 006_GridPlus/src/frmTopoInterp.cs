@@ -173,6 +173,7 @@ namespace GridPlus
             Cursor = Cursors.WaitCursor;
             btnInterp.Text = "Stop";
             btnOK.Enabled = false;
+            btnCancel.Enabled = false;
             double power;
             // A failed parse leaves 0. A zero maximum distance turns zoning off below.
             _ = double.TryParse(txtPower.Text, out power);
