@@ -229,7 +229,8 @@ public sealed class Camera2D : IViewport
         var rdx = cos * dxWorld + sin * dyWorld;
         var rdy = -sin * dxWorld + cos * dyWorld;
 
-        Pan(rdx, rdy);
+        // Undo the exaggeration so the content still follows the cursor.
+        Pan(rdx / _exaggerationX, rdy / _exaggerationY);
     }
 
     /// <summary>Zoom about a fixed world point: `factor` is the new view-size / old view-size (below 1 zooms in, above 1 zooms out).</summary>
