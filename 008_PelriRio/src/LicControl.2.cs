@@ -23,9 +23,10 @@ namespace PelriRio
 
         private void InitializeTextBoxes()
         {
-            // Width is already 286 from InitializeComponent, so each box is 286 / 6 = 47 px wide.
-            // The boxes sit 54 px apart (47 + 7), starting at x = 10.
-            int textBoxWidth = Width / 6;
+            // Width is already 286 from InitializeComponent; after 10 px margins on each side and
+            // five 7 px gaps, each box is (286 - 20 - 35) / 6 = 38 px wide.
+            // The boxes sit 45 px apart (38 + 7), starting at x = 10.
+            int textBoxWidth = (Width - 20 - 5 * 7) / 6;
             textboxes = new TextBox[6];
 
             // Create the TextBoxes and handle key presses
