@@ -382,6 +382,8 @@ public sealed class GraticuleLayer : MapLayer
         // collapses to absoluteMin.
         if (interval != 0)
         {
+            // Snapping to a whole multiple of the interval puts the grid on the origin.
+            absoluteMax = absoluteMin = Math.Floor(autoMin / interval) * interval;
             // Rounding to 9 places absorbs float noise, and the interval/1000 slack treats a bound
             // within a thousandth of an interval as reached.
             for (; Math.Round(absoluteMin, 9) - interval / 1000d > Math.Round(autoMin, 9); absoluteMin -= interval) { }
