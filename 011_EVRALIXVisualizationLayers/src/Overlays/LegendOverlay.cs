@@ -42,7 +42,7 @@ public sealed class LegendOverlay : Overlay
     public ITextRasterizer? TextMeasurer
     {
         get => _textMeasurer;
-        set { if (SetField(ref _textMeasurer, value)) Invalidate(); }
+        set { if (SetField(ref _textMeasurer, value)) { _laidOut = null; Invalidate(); } }
     }
 
     // The layout's columns are min text | ramp | max text | label: the ramp is a fixed-width swatch, min texts right-align against
@@ -573,7 +573,7 @@ public sealed class LegendOverlay : Overlay
             DrawGlyph(ctx, end, ox + endPos, oy + trailY, end.Radius);
         }
         DrawRowText(ctx, c, d.Label, ox + XTitle(c), oy + y);
-        y += c.Padding / 2 + m.LabelH;
+        y += c.Gap + m.LabelH;
     }
 
     // Text-only rows.
