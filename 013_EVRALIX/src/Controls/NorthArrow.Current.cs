@@ -525,6 +525,7 @@ namespace EVRALIX.Controls
                     float D4 = 0.204788f;
                     float D5 = 0.084045f;
                     float D6 = 0.545811f;
+                    angle *= f0;
 
                     // Style 12 is built from arcs and lines. Each point or arc box comes from the
                     // single-point Transform overloads.
