@@ -682,6 +682,7 @@ namespace EVRALIX.Controls
             y1 = 0.204788f;
             x1 = 0.084045f;
             y2 = 0.545811f;
+            angle *= c_d2r;
 
             g.DrawArc(pen, Transform(L, angle, p0, 0.1f, 0.5f, 0.1f), 180, 81);
             g.DrawArc(pen, Transform(L, angle, p0, 1, 1, 1), 156, 24);
