@@ -204,7 +204,7 @@ namespace EVRALIX.Controls
 
 			// The sample at the end index is not copied. For example, beg 3 and end 8 copy
 			// times[3] through times[7].
-			int n = end - beg;
+			int n = Math.Max(0, end - beg);
       m_angles = new float[n];
 			m_speeds = new float[n];
 			m_times = new double[n];
@@ -236,7 +236,7 @@ namespace EVRALIX.Controls
 			// finalTime is passed by ref to GetDataTS and may come back changed. The count must
 			// use the returned value. Example: startTime 10, finalTime 25 gives 15 samples,
 			// indexes 10 to 24.
-			int n = finalTime - startTime;
+			int n = Math.Max(0, finalTime - startTime);
 			m_times = new double[n];
 			m_speeds = new float[n];
 			m_angles = new float[n];
