@@ -219,6 +219,10 @@ namespace EVRALIX.Controls
             double d = m_distance;
             float v = (float)Utilities.Round(d, 0);
             float old = v;
+            if (old <= 0)
+            {
+                return;
+            }
 
             // Ask the user what he wants it to be
             InputBoxResult r = InputBox.Show(
@@ -228,15 +232,14 @@ namespace EVRALIX.Controls
             if (r.ReturnCode == DialogResult.OK)
             {
                 // Convert the string back into a value if valid
-                if (float.TryParse(r.Text, out float parsed))
+                if (float.TryParse(r.Text, out float parsed) && parsed > 0)
                 {
                     v = parsed;
                 }
             }
 
-            // The typed value is shown with the current unit label, although the prompt asks for
-            // meters.
-            m_text = $"{v} {m_units}";
+            // The typed value is in meters and is converted to the current unit for display.
+            m_text = $"{Math.Round(v * m_scale, 4)} {m_units}";
 
             // Remeasure it for the new value now
             m_size = TextRenderer.MeasureText(m_text, m_font);
