@@ -192,6 +192,7 @@ namespace EVRALIX.Controls
             if (SelCells == null) return;
             foreach (SelCell c in SelCells)
             {
+                if (!c.IsUsed) continue;
                 var cell = m_model.Grid.Cell(c.I, c.J);
                 lo.Add(cell);
             }
