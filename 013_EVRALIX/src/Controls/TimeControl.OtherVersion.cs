@@ -531,6 +531,7 @@ namespace EVRALIX.Controls
                 index = m_scroll.Minimum;
             if (index > m_scroll.Maximum)
                 index = m_scroll.Maximum;
+            m_scroll.Value = index;
             SetTimeIndex(index);
         }
         private void TimeChangedHandler(object sender, EventArgs e)
@@ -714,9 +715,10 @@ namespace EVRALIX.Controls
                     if (Utilities.isEscape)
                     {
                         // Escape pressed during SetTimeIndex steps back one frame, so the shown
-                        // time is the last fully handled one; when i is 0 this asks for index -1.
-                        m_scroll.Value = i-1;
-                        this.SetTimeIndex(i - 1);
+                        // time is the last fully handled one; at the first frame it stays there.
+                        int prev = Math.Max(i - 1, m_scroll.Minimum);
+                        m_scroll.Value = prev;
+                        this.SetTimeIndex(prev);
                         break;
                     }
                     // DoEvents lets Stop, Pause and Escape clicks run inside this loop, which is

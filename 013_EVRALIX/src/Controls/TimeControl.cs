@@ -606,7 +606,7 @@ namespace EVRALIX.Controls
                 index = m_scroll.Minimum;
             if (index > m_scroll.Maximum)
                 index = m_scroll.Maximum;
-           
+            m_scroll.Value = index;
             SetTimeIndex(index);
         }
         private void TimeChangedHandler(object sender, EventArgs e)
