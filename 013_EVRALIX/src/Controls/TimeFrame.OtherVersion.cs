@@ -665,6 +665,7 @@ namespace EVRALIX.Controls
             if (!this.Visible)
                 return;
 
+            m_bitmap?.Dispose();
             m_bitmap = new Bitmap(rect.Width, rect.Height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
             Graphics g = Graphics.FromImage(m_bitmap);
 
@@ -698,7 +699,10 @@ namespace EVRALIX.Controls
                     // The ATM case returns before drawing the title and border when no atmospheric
                     // series is assigned.
                     if (atmosphericDataSeries == null)
+                    {
+                        g.Dispose();
                         return;
+                    }
 
                     PointF pt2 = ToScreenTS((float)m_time, 0);
 
@@ -873,6 +877,7 @@ namespace EVRALIX.Controls
             {
                 g.DrawRectangle(Border, rect);
             }
+            g.Dispose();
         }
 
         /// <summary>
@@ -1021,13 +1026,17 @@ namespace EVRALIX.Controls
             }
         }
         /// <summary>
-        /// This overload saves only ID, font and scale, under the key "Index" rather than "ID".
+        /// This overload saves ID (also under the key "Index"), visibility, name, font, scale and frame type.
         /// </summary>
         public override void WriteIniFile(IniFile fi, string Section, string Prefix = "")
         {
             fi.WriteString(Section, "Index", m_id);
+            fi.WriteString(Section, "ID", m_id);
+            fi.WriteString(Section, "Visible", this.Visible.ToString());
+            fi.WriteString(Section, "Name", this.Name);
             fi.WriteFont(Section, "Font", m_font);
             fi.WriteDouble(Section, "Scale", m_TScale);
+            fi.WriteDouble(Section, "FrameType", (int)this.Type);
         }
         public override void ReadIniFile(IniFile fi, string Section, string Prefix = "")
         {

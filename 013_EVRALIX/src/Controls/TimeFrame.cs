@@ -989,9 +989,13 @@ namespace EVRALIX.Controls
         public override void WriteIniFile(IniFile fi, string Section, string Prefix = "")
         {
             fi.WriteString(Section, "Index", m_id);
+            fi.WriteString(Section, "ID", m_id);
+            fi.WriteString(Section, "Visible", Visible.ToString());
+            fi.WriteString(Section, "Name", Name);
 
             IniFileExtensions.WriteFont(fi, Section, "Font", m_font);
             fi.WriteDouble(Section, "Scale", m_TScale);
+            fi.WriteDouble(Section, "FrameType", (int)Type);
         }
 
         /// <summary>
