@@ -74,6 +74,8 @@ namespace EVRALIX
 
         private bool m_track_on;              // the cursor is currently inside this chart
         private bool m_overlay_only;          // next paint repaints the cached bitmap and redraws only the readout
+        private bool m_overlay_request;       // set while an overlay-only invalidation is being raised
+        private bool m_full_pending;          // a full redraw was asked for since the last paint
         private Point m_track_pos = Point.Empty;
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -598,11 +600,13 @@ namespace EVRALIX
             // The cached art is reused only when a hover-only repaint was asked for and the buffer
             // still matches the client size. After a resize everything is redrawn.
             bool overlayOnly = m_overlay_only
+                && !m_full_pending
                 && m_bitmap != null
                 && m_bitmap.Width == ClientSize.Width
                 && m_bitmap.Height == ClientSize.Height;
             // The flag is consumed here, so any other invalidation gets a full redraw.
             m_overlay_only = false;
+            m_full_pending = false;
 
             // This must come after overlayOnly is decided, because a resized buffer holds no art.
             EnsureDrawingBuffer(ClientSize.Width, ClientSize.Height);
@@ -631,6 +635,26 @@ namespace EVRALIX
             DrawTracking(e.Graphics);
         }
 
+        protected override void OnInvalidated(InvalidateEventArgs e)
+        {
+            if (!m_overlay_request)
+                m_full_pending = true;
+            base.OnInvalidated(e);
+        }
+
+        private void InvalidateOverlay()
+        {
+            m_overlay_request = true;
+            try
+            {
+                Invalidate();
+            }
+            finally
+            {
+                m_overlay_request = false;
+            }
+        }
+
         protected override void OnMouseLeave(EventArgs e)
         {
             // Hides the crosshair with an overlay-only repaint. No PointHovered event is raised
@@ -639,7 +663,7 @@ namespace EVRALIX
             {
                 m_track_on = false;
                 m_overlay_only = true;
-                Invalidate();
+                InvalidateOverlay();
             }
             base.OnMouseLeave(e);
         }
@@ -838,7 +862,7 @@ namespace EVRALIX
 
             // Only the readout changes, repaint the art-over-image fast path.
             m_overlay_only = true;
-            Invalidate();
+            InvalidateOverlay();
         }
 
         /// <summary>Finds the visible data point nearest to a screen point within a small pick radius.</summary>
@@ -916,7 +940,8 @@ namespace EVRALIX
                         continue;
                     // hint restarts at 0 for every series, since indices are per series.
                     int hint = 0;
-                    double value = series.Interpolate_Array(cursor.X, ref hint, false);
+                    ChartAxis xAx = (series.XDockType == DockStyle.Bottom) ? BottomAxis : TopAxis;
+                    double value = series.Interpolate_Array(DataCoords(xAx, null, m_track_pos).X, ref hint, false);
                     // A series that yields NaN at this X is left out of the list.
                     if (double.IsNaN(value))
                         continue;
@@ -1032,7 +1057,7 @@ namespace EVRALIX
         public virtual void UpdateIniFile(string section, bool isSection = true)
         {
             
-            CommonLib.SaveSettingSession(section, "Format", 1.1.ToString());
+            CommonLib.SaveSettingSession(section, "Format", "1.1");
             CommonLib.SaveSettingSession(section, "Width", cWidth.ToString());
             CommonLib.SaveSettingSession(section, "Height", cHeight.ToString());
             CommonLib.SaveSettingSession(section, "Padding.Top", m_pad_top.ToString());
