@@ -239,8 +239,8 @@ namespace EVRALIX
 			double wid = 0, hei = 0;
 			if (xAxis != null) x = xAxis.Transformation.Forward(profile.Left);
 			if (yAxis != null) y = yAxis.Transformation.Forward(profile.Top);
-			if (xAxis != null) wid = xAxis.Transformation.Forward(profile.Width);
-			if (yAxis != null) hei = yAxis.Transformation.Forward(profile.Height);
+			if (xAxis != null) wid = xAxis.Transformation.Forward(profile.Left + profile.Width) - x;
+			if (yAxis != null) hei = yAxis.Transformation.Forward(profile.Top + profile.Height) - y;
 			RectangleF rc = new RectangleF((float)x, (float)y, (float)wid, (float)hei);
 			return rc;
 		}
@@ -518,7 +518,7 @@ namespace EVRALIX
                 // Horizontal markers use the X axis span, and all others use the Y axis span.
                 if (Markers[m_imarker].Horizontal)
                 {
-                    val = (dPt.Y - PrimaryXAxis().MinVal) / (PrimaryXAxis().MaxVal - PrimaryXAxis().MinVal) * 100;
+                    val = (dPt.X - PrimaryXAxis().MinVal) / (PrimaryXAxis().MaxVal - PrimaryXAxis().MinVal) * 100;
 	                Markers[m_imarker].SymbolLoc = val;
                 }
                 else
@@ -571,7 +571,7 @@ namespace EVRALIX
 		{
 			// The format is always written as 1.1, which makes ReadIniFile use the ReadIniFile11
 			// readers.
-			CommonLib.SaveSettingSession(section, "Format", (1.1).ToString());
+			CommonLib.SaveSettingSession(section, "Format", "1.1");
 			CommonLib.SaveSettingSession(section, "Width", cWidth.ToString());
 			CommonLib.SaveSettingSession(section, "Height", cHeight.ToString());
 			CommonLib.SaveSettingSession(section, "Padding.Top", m_pad_top.ToString());
@@ -597,15 +597,15 @@ namespace EVRALIX
             if (TopAxis.Visible) TopAxis.UpdateIniFile11(String.Format("[{0}]", section + ".TopAxis"));
 
             int k = 0;
-			// The stored count includes hidden series, but sections are numbered consecutively
-			// over visible ones only. For example, if series 2 is hidden, series 3 is written as
-			// Series_2.
+			// The stored count includes hidden series, and sections are numbered by position over
+			// all of them, though only visible ones are written. For example, if series 2 is
+			// hidden, series 3 is written as Series_3.
 			CommonLib.SaveSettingSession(section, "Series", ChartSeries.Count.ToString());
 			foreach (ChartSeries series in ChartSeries)
 			{
+				k++;
 				if (series.Visible)
 				{
-						k++;
 						series.UpdateIniFile11(String.Format("[{0}]", section + ".Series_" + k.ToString()));
 				}
 			}
@@ -613,9 +613,9 @@ namespace EVRALIX
 			CommonLib.SaveSettingSession(section, "Markers", Markers.Count.ToString());
 			foreach (ChartMarker marker in Markers)
 			{
+				k++;
 				if (marker.Visible)
 				{
-					k++;
 					marker.UpdateIniFile11(String.Format("[{0}]", section + ".Marker_" + k.ToString()));
 				}
 			}
@@ -623,9 +623,9 @@ namespace EVRALIX
             CommonLib.SaveSettingSession(section, "Comments", Comments.Count.ToString());
             foreach (Comments comment in Comments)
             {
+                k++;
                 if (comment.Visible)
                 {
-                    k++;
                     comment.UpdateIniFile11(String.Format("[{0}]", section + ".Comments_" + k.ToString()));
                 }
             }
@@ -635,7 +635,7 @@ namespace EVRALIX
 			fo.WriteLine("[{0}]", section);
 			// This matches UpdateIniFile: the same keys and numbering, written straight to a
 			// stream.
-			fo.WriteLine("Format={0}", (1.1));
+			fo.WriteLine("Format={0}", "1.1");
 			fo.WriteLine("Width={0}", cWidth);
 			fo.WriteLine("Height={0}", cHeight);
 			IniFile.WriteColor(fo, "BgColor={0}", BackgroundColor);
@@ -684,9 +684,9 @@ namespace EVRALIX
 			fo.WriteLine("Series={0}", ChartSeries.Count);
 			foreach (ChartSeries series in ChartSeries)
 			{
+				k++;
 				if (series.Visible)
 				{
-						k++;
 						fo.WriteLine("[{0}]", section + ".Series_" + k.ToString());
 						series.WriteIniFile11(fo);
 				}
@@ -695,9 +695,9 @@ namespace EVRALIX
 			fo.WriteLine("Markers={0}", Markers.Count);
 			foreach (ChartMarker marker in Markers)
 			{
+				k++;
 				if (marker.Visible)
 				{
-					k++;
 					fo.WriteLine("[{0}]", section + ".Marker_" + k.ToString());
 					marker.WriteIniFile11(fo);
 				}
@@ -706,9 +706,9 @@ namespace EVRALIX
             fo.WriteLine("Comments={0}", Comments.Count);
             foreach (Comments comment in Comments)
             {
+                k++;
                 if (comment.Visible)
                 {
-                    k++;
                     fo.WriteLine("[{0}]", section + ".Comments_" + k.ToString());
                     comment.WriteIniFile11(fo);
                 }
@@ -736,7 +736,7 @@ namespace EVRALIX
 			this.Size = new Size(w, h);
 			string section1 = section;
 			BackgroundColor = fi.ReadColor(section, "BgColor", "ffffff");
-			// With no Box entry the pen falls back to null.
+			// With no Box entry ReadPen gives a black pen of width 1.
 			m_box = fi.ReadPen(section, "Box", null);
 			m_pad_top = (float)fi.ReadDouble(section, "Padding.Top", 4);
 			m_pad_left = (float)fi.ReadDouble(section, "Padding.Left", 4);

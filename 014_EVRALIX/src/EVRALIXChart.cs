@@ -413,9 +413,9 @@ namespace EVRALIX
             if (yAxis != null)
                 y = yAxis.Transformation.Forward(profile.Top);
             if (xAxis != null)
-                width = xAxis.Transformation.Forward(profile.Width);
+                width = xAxis.Transformation.Forward(profile.Left + profile.Width) - x;
             if (yAxis != null)
-                height = yAxis.Transformation.Forward(profile.Height);
+                height = yAxis.Transformation.Forward(profile.Top + profile.Height) - y;
             return new RectangleF((float)x, (float)y, (float)width, (float)height);
         }
 
@@ -1088,14 +1088,14 @@ namespace EVRALIX
                 TopAxis.UpdateIniFile11("[" + section + ".TopAxis" + "]");
 
             int count = 0;
-            // The stored count is the total, but only visible items get a section, numbered from 1
-            // in visible order.
+            // The stored count is the total; only visible items get a section, numbered from 1 by
+            // position in the list, as ReadIniFile matches them.
             CommonLib.SaveSettingSession(section, "Series", this.ChartSeries.Count.ToString());
             foreach (ChartSeries cs in ChartSeries)
             {
+                count++;
                 if (cs.Visible)
                 {
-                    count++;
                     cs.UpdateIniFile11("[" + section + ".Series_" + count.ToString() + "]");
                 }
             }
@@ -1104,9 +1104,9 @@ namespace EVRALIX
             CommonLib.SaveSettingSession(section, "Markers", this.Markers.Count.ToString());
             foreach (ChartMarker cs in Markers)
             {
+                count++;
                 if (cs.Visible)
                 {
-                    count++;
                     cs.UpdateIniFile11("[" + section + ".Marker_" + count.ToString() + "]");
                 }
             }
@@ -1115,9 +1115,9 @@ namespace EVRALIX
             CommonLib.SaveSettingSession(section, "Comments", this.Comments.Count.ToString());
             foreach (Comments cs in this.Comments)
             {
+                count++;
                 if (cs.Visible)
                 {
-                    count++;
                     cs.UpdateIniFile11("[" + section + ".Comments_" + count.ToString() + "]");
                 }
             }
@@ -1193,11 +1193,10 @@ namespace EVRALIX
             fo.WriteLine("Series={0}", ChartSeries.Count);
             foreach (ChartSeries cs in ChartSeries)
             {
+                // Numbering counts every series, so a hidden second series leaves Series_2 out.
+                count++;
                 if (cs.Visible)
                 {
-
-                    // Numbering counts visible series only, so Series_2 is the second visible one.
-                    count++;
                     fo.WriteLine("[{0}]", section + ".Series_" + count.ToString()); ;
                     cs.WriteIniFile11(fo);
                 }
@@ -1208,9 +1207,9 @@ namespace EVRALIX
             fo.WriteLine("Markers={0}", Markers.Count);
             foreach (ChartMarker cs in Markers)
             {
+                count++;
                 if (cs.Visible)
                 {
-                    count++;
                     fo.WriteLine("[{0}]", section + ".Marker_" + count.ToString());
                     cs.WriteIniFile11(fo);
                 }
@@ -1221,9 +1220,9 @@ namespace EVRALIX
             fo.WriteLine("Comments={0}", this.Comments.Count);
             foreach (Comments cs in this.Comments)
             {
+                count++;
                 if (cs.Visible)
                 {
-                    count++;
                     fo.WriteLine("[{0}]", section + ".Comments_" + count.ToString());
                     cs.WriteIniFile11(fo);
                 }
