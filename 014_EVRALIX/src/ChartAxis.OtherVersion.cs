@@ -722,9 +722,9 @@ namespace EVRALIX
         m_title.Text = axis.Title.Text;
       }
 
-      UpdateTicks();
-
       Inprogress = false;
+
+      UpdateTicks();
 
     }
 
@@ -1605,6 +1605,9 @@ namespace EVRALIX
         else
         if (DateAxis.TicksMajor == DateTickType.MinTick)
           date0 = date0.AddMinutes(interval);
+        else
+        if (DateAxis.TicksMajor == DateTickType.SecondTick)
+          date0 = date0.AddSeconds(interval);
 
         dvalues.Add(date0);
       }
@@ -2040,16 +2043,16 @@ namespace EVRALIX
           {
             case DockStyle.Left:
               if (m_parent.ShowGrid && ShowGridLine && ShowMinorGridLine)
-                g.DrawLine(m_minor_pen, x, r.Left, x, r.Right);
+                g.DrawLine(m_minor_pen, r.Left, x, r.Right, x);
               else
-                g.DrawLine(m_tick_pen, x, r.Left, x, r.Left + m_tick_length / 2);
+                g.DrawLine(m_tick_pen, r.Left, x, r.Left + m_tick_length / 2, x);
               break;
 
             case DockStyle.Right:
               if (m_parent.ShowGrid && ShowGridLine && ShowMinorGridLine)
-                g.DrawLine(m_minor_pen, x, r.Right, x, r.Left);
+                g.DrawLine(m_minor_pen, r.Right, x, r.Left, x);
               else
-                g.DrawLine(m_tick_pen, x, r.Right, x, r.Right - m_tick_length / 2);
+                g.DrawLine(m_tick_pen, r.Right, x, r.Right - m_tick_length / 2, x);
               break;
 
             case DockStyle.Bottom:

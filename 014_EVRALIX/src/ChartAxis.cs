@@ -1081,6 +1081,8 @@ namespace EVRALIX
                     start = start.AddHours(interval);
                 else if (this.DateAxis.TicksMajor == DateTickType.MinTick)
                     start = start.AddMinutes(interval);
+                else if (this.DateAxis.TicksMajor == DateTickType.SecondTick)
+                    start = start.AddSeconds(interval);
                 if (start.ToOADate() - m_parent.DateBase.ToOADate() >= lowest)
                     dt.Add(start);
             }
