@@ -1323,7 +1323,7 @@ namespace EVRALIX
           return false; // No decimal point, so no trailing zeros to trim
 
         // Check if the label ends with a zero
-        return label.EndsWith("0");
+        return label.IndexOf('E') < 0 && label.IndexOf('e') < 0 && label.EndsWith("0");
       });
 
       if (!allHaveTrailingZeros)

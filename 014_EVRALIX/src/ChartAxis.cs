@@ -399,8 +399,8 @@ namespace EVRALIX
                 m_title.SetProperties(axis.Title, true, false);
                 m_title.Text = axis.Title.Text;
             }
-            UpdateTicks();
             Inprogress = false;
+            UpdateTicks();
         }
         public void UpdateAxis()
         {
@@ -912,7 +912,7 @@ namespace EVRALIX
                 // leaves both unchanged.
                 if (string.IsNullOrEmpty(label)) return false;
                 int decimalPointIndex = label.IndexOf('.');
-                return decimalPointIndex >= 0 && label.EndsWith("0");
+                return decimalPointIndex >= 0 && label.IndexOf('E') < 0 && label.IndexOf('e') < 0 && label.EndsWith("0");
             });
 
             if (!allHaveTrailingZeros)
@@ -1454,12 +1454,12 @@ namespace EVRALIX
                     switch (m_type)
                     {
                         case DockStyle.Left:
-                            if (m_parent.ShowGrid && ShowMinorGridLine) g.DrawLine(m_minor_pen, point, r.Left, point, r.Right);
-                            else g.DrawLine(m_tick_pen, point, r.Left, point, r.Left + m_tick_length / 2);
+                            if (m_parent.ShowGrid && ShowMinorGridLine) g.DrawLine(m_minor_pen, r.Left, point, r.Right, point);
+                            else g.DrawLine(m_tick_pen, r.Left, point, r.Left + m_tick_length / 2, point);
                             break;
                         case DockStyle.Right:
-                            if (m_parent.ShowGrid && ShowMinorGridLine) g.DrawLine(m_minor_pen, point, r.Right, point, r.Left);
-                            else g.DrawLine(m_tick_pen, point, r.Right, point, r.Right - m_tick_length / 2);
+                            if (m_parent.ShowGrid && ShowMinorGridLine) g.DrawLine(m_minor_pen, r.Right, point, r.Left, point);
+                            else g.DrawLine(m_tick_pen, r.Right, point, r.Right - m_tick_length / 2, point);
                             break;
                         case DockStyle.Bottom:
                             if (m_parent.ShowGrid && ShowMinorGridLine) g.DrawLine(m_minor_pen, point, r.Bottom, point, r.Top);
