@@ -272,7 +272,7 @@ namespace EVRALIX
             if (this.Parent.ChartType == EVRALIXChart.CHARTTYPE.LINE || this.Parent.ChartType == EVRALIXChart.CHARTTYPE.XY)
             {
                 // When the subheading is shown, the entries move down by its height plus a gap.
-                this.m_subtitle.SetBounds(this.m_rect.Left + this.m_padding, y1 + m_subtitle.TextHeight + this.m_gap, this.m_rect.Right + this.m_padding / 4f, this.m_rect.Top + this.m_padding / 4f + this.m_subtitle.TextHeight);
+                this.m_subtitle.SetBounds(this.m_rect.Left + this.m_padding, y1, this.m_rect.Right + this.m_padding / 4f, y1 + this.m_subtitle.TextHeight);
                 this.m_subtitle.Draw(g, reverse);
                 y1 += m_subtitle.TextHeight + this.m_gap;
             }
@@ -453,7 +453,7 @@ namespace EVRALIX
             // UpdateIniFile. It does not read the subheading or the header, time and text fonts.
             m_visible = fi.ReadBoolean(section, prefix + ".Visible", true);
             m_title.ReadIniFile(fi, section, prefix + ".Title", LoadData);
-            m_border = fi.ReadPen(section, prefix + ".Border", null);
+            m_border = fi.ReadPen(section, prefix + ".Border", null) ?? m_border;
             m_colcnt = fi.ReadInteger(section, prefix + ".ColCount", 1);
             m_height = (float)fi.ReadDouble(section, prefix + ".Height", 20);
             m_line_length = (float)fi.ReadDouble(section, prefix + ".LineLength", 50);
