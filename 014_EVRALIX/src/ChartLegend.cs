@@ -373,9 +373,9 @@ namespace EVRALIX
             if (Parent.ChartType == 3 || Parent.ChartType == 1)
             {
                 m_subtitle.SetBounds(m_rect.Left + m_padding,
-                                     xo + m_subtitle.TextHeight + m_gap,
+                                     xo,
                                      m_rect.Right + m_padding / 4,
-                                     m_rect.Top + m_padding / 4 + m_subtitle.TextHeight);
+                                     xo + m_subtitle.TextHeight);
                 m_subtitle.Draw(g, reverse);
                 // The series list starts below the subtitle when it is shown, in line with the
                 // height added for it in UpdateSize.
@@ -535,7 +535,7 @@ namespace EVRALIX
         }
 
         /// <summary>
-        /// Tries the Border key first, then Boder, and gives null when neither key is present.
+        /// Tries the Border key first, then Boder, and gives a black 1-pixel pen when neither key is present.
         /// </summary>
         private static Pen ReadBorder(IniFile fi, string section, String prefix)
         {
