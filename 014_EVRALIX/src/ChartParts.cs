@@ -567,7 +567,7 @@ public class Comments
     {
         fo.WriteColor(prefix + ".Textcolor={0}", TextColor);
         fo.WriteLine(prefix + ".Visible={0}", Visible);
-        fo.WriteLine(prefix + ".Text={0}", Text);
+        fo.WriteLine(prefix + ".Text={0}", (Text ?? "").Replace("\r", "").Replace("\n", "\\n"));
         fo.WriteColor(prefix + ".Bgcolor={0}", BgColor);
         fo.WriteFont(prefix + ".Font", m_font);
         fo.WriteLine(prefix + ".useBGTitle={0}", FillBG);
@@ -577,7 +577,7 @@ public class Comments
     public void ReadIniFile(IniFile fi, string section, string prefix)
     {
         Visible = fi.ReadBoolean(section, prefix + ".Visible", false);
-        Text = fi.ReadString(section, prefix + ".Text", "None");
+        Text = fi.ReadString(section, prefix + ".Text", "None").Replace("\\n", Environment.NewLine);
 
         TextColor = fi.ReadColor(section, prefix + ".Textcolor", "ff000000");
         BgColor = fi.ReadColor(section, prefix + ".Bgcolor", "ff000000");
@@ -598,7 +598,7 @@ public class Comments
     {
         IniFileExtensions.UpdateColor(section, "Textcolor", TextColor);
         CommonLib.SaveSettingSession(section, "Visible", Visible.ToString());
-        CommonLib.SaveSettingSession(section, "Text", Text);
+        CommonLib.SaveSettingSession(section, "Text", (Text ?? "").Replace("\r", "").Replace("\n", "\\n"));
         IniFileExtensions.UpdateColor(section, "Bgcolor", BgColor);
         IniFileExtensions.UpdateFont(section, "Font", m_font);
         CommonLib.SaveSettingSession(section, "useBGTitle", FillBG.ToString());
@@ -609,7 +609,7 @@ public class Comments
     {
         fo.WriteColor("Textcolor={0}", TextColor);
         fo.WriteLine("Visible={0}", Visible);
-        fo.WriteLine("Text={0}", Text);
+        fo.WriteLine("Text={0}", (Text ?? "").Replace("\r", "").Replace("\n", "\\n"));
         fo.WriteColor("Bgcolor={0}", BgColor);
         fo.WriteFont("Font", m_font);
         fo.WriteLine("useBGTitle={0}", FillBG);
@@ -626,7 +626,7 @@ public class Comments
         if (stringLists.Count > 0)
         {
             Visible = fi.ReadBoolean(_section, "Visible", false);
-            Text = fi.ReadString(_section, "Text", "None");
+            Text = fi.ReadString(_section, "Text", "None").Replace("\\n", Environment.NewLine);
 
             TextColor = fi.ReadColor(_section, "Textcolor", "ff000000");
             BgColor = fi.ReadColor(_section, "Bgcolor", "ff000000");

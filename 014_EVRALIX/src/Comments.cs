@@ -131,7 +131,7 @@ namespace EVRALIX
         {
             IniFile.WriteColor(fo, prefix + ".Textcolor={0}", TextColor);
             fo.WriteLine(prefix + ".Visible={0}", Visible);
-            fo.WriteLine(prefix + ".Text={0}", Text);
+            fo.WriteLine(prefix + ".Text={0}", (Text ?? "").Replace("\r", "").Replace("\n", "\\n"));
             IniFile.WriteColor(fo, prefix + ".Bgcolor={0}", BgColor);
             IniFile.WriteFont(fo, prefix + ".Font", m_font);
             fo.WriteLine(prefix + ".useBGTitle={0}", FillBG);
@@ -142,7 +142,7 @@ namespace EVRALIX
         {
             IniFile.UpdateColor(section, prefix + ".Textcolor", TextColor);
             CommonLib.SaveSettingSession(section, prefix + ".Visible", Visible.ToString());
-            CommonLib.SaveSettingSession(section, prefix + ".Text", Text);
+            CommonLib.SaveSettingSession(section, prefix + ".Text", (Text ?? "").Replace("\r", "").Replace("\n", "\\n"));
             IniFile.UpdateColor(section, prefix + ".Bgcolor", BgColor);
             IniFile.UpdateFont(section, prefix + ".Font", m_font);
             CommonLib.SaveSettingSession(section, prefix + ".useBGTitle", FillBG.ToString());
@@ -156,7 +156,7 @@ namespace EVRALIX
         public void ReadIniFile(IniFile fi, string section, string prefix)
         {
             Visible = fi.ReadBoolean(section, prefix + ".Visible", false);
-            Text = fi.ReadString(section, prefix + ".Text", "None");
+            Text = fi.ReadString(section, prefix + ".Text", "None").Replace("\\n", Environment.NewLine);
             TextColor = fi.ReadColor(section, prefix + ".Textcolor", "ff000000");
             BgColor = fi.ReadColor(section, prefix + ".Bgcolor", "ff000000");
             m_font = fi.ReadFont(section, prefix + ".Font");
@@ -168,7 +168,7 @@ namespace EVRALIX
         {
             IniFile.UpdateColor(section, "Textcolor", TextColor);
             CommonLib.SaveSettingSession(section, "Visible", Visible.ToString());
-            CommonLib.SaveSettingSession(section, "Text", Text);
+            CommonLib.SaveSettingSession(section, "Text", (Text ?? "").Replace("\r", "").Replace("\n", "\\n"));
             IniFile.UpdateColor(section, "Bgcolor", BgColor);
             IniFile.UpdateFont(section, "Font", m_font);
             CommonLib.SaveSettingSession(section, "useBGTitle", FillBG.ToString());
@@ -179,7 +179,7 @@ namespace EVRALIX
         {
             IniFile.WriteColor(fo, "Textcolor={0}", TextColor);
             fo.WriteLine("Visible={0}", Visible);
-            fo.WriteLine("Text={0}", Text);
+            fo.WriteLine("Text={0}", (Text ?? "").Replace("\r", "").Replace("\n", "\\n"));
             IniFile.WriteColor(fo, "Bgcolor={0}", BgColor);
             IniFile.WriteFont(fo, "Font", m_font);
             fo.WriteLine("useBGTitle={0}", FillBG);
@@ -199,7 +199,7 @@ namespace EVRALIX
             if(ret.Count > 0)
             {
                 Visible = fi.ReadBoolean(Section, "Visible", false);
-                Text = fi.ReadString(Section, "Text", "None");
+                Text = fi.ReadString(Section, "Text", "None").Replace("\\n", Environment.NewLine);
                 TextColor = fi.ReadColor(Section, "Textcolor", "ff000000");
                 BgColor = fi.ReadColor(Section, "Bgcolor", "ff000000");
                 m_font = fi.ReadFont(Section, "Font");
