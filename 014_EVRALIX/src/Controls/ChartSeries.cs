@@ -484,7 +484,7 @@ namespace EVRALIX.Controls
                                     // symidx is the next point index to get a symbol; with
                                     // skipping on, a symbol is drawn every SkipPoints points
                                     // (SkipPoints 3 marks 0, 3, 6, ...).
-                                    if (i == symidx)
+                                    if (i >= symidx)
                                     {
                                         if (i < m_points.Count)
                                         {
@@ -653,7 +653,7 @@ namespace EVRALIX.Controls
                         break;
                     }
                 }
-                if (i >= nData) //out of range
+                if (i >= nData - 1) //out of range
                 {
                     if (XVal > m_points[nData - 1].X)   //extrapolate forward
                     {
@@ -681,12 +681,12 @@ namespace EVRALIX.Controls
                     dSlope = m_points[i].X - m_points[i - 1].X;
                     if ((XVal > m_points[i].X) && ((dSlope) != 0.0))
                     {
-                        dCoef = (m_points[i].X - XVal) / dSlope;
+                        dCoef = (XVal - m_points[i].X) / dSlope;
                         Y = m_points[i].Y + (m_points[i].Y - m_points[i - 1].Y) * dCoef;
                         break;
                     }
                 }
-                if (i > nData)//out of range
+                if (i >= nData)//out of range
                 {
                     Y = Utilities.Interpolate_Linear(XVal, m_points[nData - 1].X, m_points[nData - 1].Y, m_points[nData - 2].X, m_points[nData - 2].Y);
                     i = nData;
