@@ -84,6 +84,7 @@ namespace EVRALIX.Common.Numerics
         {
             int n, j;
             int iLowerCutPoint = 0;
+            int iQuartPt = 0;
             double[] UpperArray = null;
             List<double> XList = new List<double>(XArray);
 
@@ -97,7 +98,7 @@ namespace EVRALIX.Common.Numerics
                 return;
 
             Stats[2] = Stat_MedianS(XArray, nPts, ref iLowerCutPoint, false);
-            Stats[1] = Stat_MedianS(XArray, iLowerCutPoint, ref iLowerCutPoint, false);
+            Stats[1] = Stat_MedianS(XArray, iLowerCutPoint, ref iQuartPt, false);
             Stats[0] = XArray[0];
             Stats[4] = XArray[nPts - 1];
             ArrayResize.Resize1D(ref UpperArray, (nPts - iLowerCutPoint + 1));
@@ -172,24 +173,24 @@ namespace EVRALIX.Common.Numerics
 
             double Wval, Yin;
             int i, jj, j;
-            double[] wts = new double[2 * nUD];
+            double[] wts = new double[2 * nUD + 1];
             double[] TempSeries;
 
-            wts[0] = 1.0;
+            wts[nUD] = 1.0;
             Wval = (sWeight - 1.0) / 2.0;
             if (nUD == 1)
             {
-                wts[nUD * 2 - 1] = Wval / nUD;
-                wts[0] = wts[nUD];
+                wts[nUD * 2] = Wval / nUD;
+                wts[0] = wts[nUD * 2];
             }
             else
             {
-                wts[nUD * 2 - 1] = Wval / nUD;
-                wts[0] = wts[nUD];
+                wts[nUD * 2] = Wval / nUD;
+                wts[0] = wts[nUD * 2];
                 for (j = 2 * nUD - 1; j > nUD; j--)
                 {
-                    wts[j + nUD] = wts[j + 1] + Wval / nUD;
-                    wts[j - nUD] = wts[j + nUD];
+                    wts[j] = wts[j + 1] + Wval / nUD;
+                    wts[2 * nUD - j] = wts[j];
                 }
             }
 
@@ -204,10 +205,11 @@ namespace EVRALIX.Common.Numerics
             for (i = 2 * nUD + 1; i < nNpts - nUD; i++)
             {
                 Yin = 0.0;
-                jj = nUD;
-                for (j = i - nUD; j < i + nUD; j++)
+                jj = 0;
+                for (j = i - nUD; j <= i + nUD; j++)
                 {
                     Yin += wts[jj] * TempSeries[j];
+                    jj++;
                 }
                 inData[i] = (float)(Yin / sWeight);
             }
