@@ -106,11 +106,12 @@ namespace EVRALIX.Common.SystemHelpers
                         bResult = true;
 
                         // Shifts the tokens after the year down so the time token sits at
-                        // values[1]. The stale tail is never read.
+                        // values[1]. The stale tail is dropped.
                         for (int i = 3; i < values.Length; i++)
                         {
                             values[i - 2] = values[i];//get the time
                         }
+                        Array.Resize(ref values, values.Length - 2);
                     }
                 }
 
