@@ -404,7 +404,7 @@ namespace EVRALIX.Common.SystemHelpers
         /// </summary>
         public bool ReadBoolean(string Section, string Key, bool Default)
         {
-            string Result = ReadString(Section, Key, "");
+            string Result = ReadString(Section, Key, "").Trim();
 
             if (string.IsNullOrEmpty(Result))
             {
