@@ -62,6 +62,12 @@ namespace EVRALIX.Common.SystemHelpers
             // For an open generic interface, look for any constructed version of it
             if (targetInterface.IsGenericTypeDefinition)
             {
+                if (TypeToCheckInto.IsGenericType &&
+                    TypeToCheckInto.GetGenericTypeDefinition() == targetInterface)
+                {
+                    return true;
+                }
+
                 // Check if any of the interfaces implemented by TypeToCheckInto
                 // is a constructed generic type from the target generic interface.
                 foreach (Type implementedInterface in TypeToCheckInto.GetInterfaces())
