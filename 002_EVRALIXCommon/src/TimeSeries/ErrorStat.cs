@@ -35,6 +35,8 @@ public class ErrorStat {
   /// Array with predicted values
   /// </summary>
   protected List<double> m_cmp = new();
+  // Sums of x, y, x² and y² over the paired values only
+  private double[ ] m_paired = new double[ 4 ];
 
   /// <summary>
   /// Retrieve stats by index
@@ -305,6 +307,7 @@ public class ErrorStat {
     SetDefaultFlags( ref m_flags );
     m_obs.Clear( );
     m_cmp.Clear( );
+    Array.Clear( m_paired, 0, m_paired.Length );
     m_stats[ 0 ] = double.MaxValue;
     m_stats[ 5 ] = double.MaxValue;
     m_stats[ 6 ] = double.MaxValue;
@@ -382,6 +385,7 @@ public class ErrorStat {
       m_stats[ ShowStats + 11 ] += cmp * cmp;
       m_stats[ ShowStats + 10 ] += obs * obs;
       m_stats[ ShowStats + 12 ] += obs * cmp;
+      m_paired[ 0 ] += obs; m_paired[ 1 ] += cmp; m_paired[ 2 ] += obs * obs; m_paired[ 3 ] += cmp * cmp;
       m_stats[ ShowStats + 14 ] += er * er;
       m_stats[ ShowStats + 15 ] += er2;
       if( m_stats[ 0 ] > time ) m_stats[ 0 ] = time;
@@ -501,6 +505,7 @@ public class ErrorStat {
     // bounds are not merged.
     if( stats != null && stats.N > 0 ) {
       m_stats[ 2 ] += stats.N;
+      for( int k = 0; k < m_paired.Length; k++ ) m_paired[ k ] += stats.m_paired[ k ];
       m_stats[ ShowStats + 13 ] += stats.SumE;
       m_stats[ ShowStats + 12 ] += stats.SumXY;
       m_stats[ ShowStats + 14 ] += stats.SumE2;
@@ -589,8 +594,8 @@ public class ErrorStat {
         m_stats[ 1 ] = timeEnd;
         return;
       }
-      double sx = m_stats[ ShowStats + 8 ], sy = m_stats[ ShowStats + 9 ],
-        sx2 = m_stats[ ShowStats + 10 ], sy2 = m_stats[ ShowStats + 11 ], sxy = m_stats[ ShowStats + 12 ],
+      double sx = m_paired[ 0 ], sy = m_paired[ 1 ],
+        sx2 = m_paired[ 2 ], sy2 = m_paired[ 3 ], sxy = m_stats[ ShowStats + 12 ],
         se = m_stats[ ShowStats + 13 ], se2 = m_stats[ ShowStats + 14 ], sae = m_stats[ ShowStats + 15 ],
         minx = m_stats[ 5 ], maxx = m_stats[ 7 ];
       // The max(...,0) clamps guard against tiny negative results from floating-point cancellation
@@ -637,7 +642,7 @@ public class ErrorStat {
       }
       double COE = 1 - sae / AVG3X;
       double IOA = 1 - sae / (AVG3X + AVG3Y);
-      double R = Math.Sqrt( r );
+      double R = nsxy < 0 ? -Math.Sqrt( r ) : Math.Sqrt( r );
       // Centered RMSE from the two standard deviations and R; for identical series the term under
       // the root is zero.
       double sigma = Math.Sqrt( bot2 * bot2 + top2 * top2 - 2 * R * bot2 * top2 );

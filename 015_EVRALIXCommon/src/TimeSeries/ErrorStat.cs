@@ -44,6 +44,9 @@ namespace EVRALIX.Common.TimeSeries
         /// </summary>
         protected List<double> m_cmp = new List<double>();
 
+        // Sums of x, y, x² and y² over the paired values only
+        private double[] m_paired = new double[4];
+
         #endregion
 
         #region properties
@@ -181,6 +184,7 @@ namespace EVRALIX.Common.TimeSeries
             SetDefaultFlags(ref m_flags);
             m_obs.Clear();
             m_cmp.Clear();
+            Array.Clear(m_paired, 0, m_paired.Length);
 
             // Minimums start at double.MaxValue and maximums at double.MinValue, the most negative
             // double, so the first value added always replaces them.
@@ -274,6 +278,11 @@ namespace EVRALIX.Common.TimeSeries
             m_stats[36] += obs;
             m_stats[37] += cmp;
             m_stats[41] += error;
+
+            m_paired[0] += obs;
+            m_paired[1] += cmp;
+            m_paired[2] += obs * obs;
+            m_paired[3] += cmp * cmp;
 
             m_stats[39] += cmp * cmp;
             m_stats[38] += obs * obs;
@@ -374,6 +383,8 @@ namespace EVRALIX.Common.TimeSeries
                 return;
 
             m_stats[2] += stats.N;
+            for (int k = 0; k < m_paired.Length; k++)
+                m_paired[k] += stats.m_paired[k];
             m_stats[41] += stats.SumE;
             m_stats[40] += stats.SumXY;
 
@@ -496,10 +507,10 @@ namespace EVRALIX.Common.TimeSeries
                 }
 
 
-                double sumX = m_stats[36];
-                double sumY = m_stats[37];
-                double sumXX = m_stats[38];
-                double sumYY = m_stats[39];
+                double sumX = m_paired[0];
+                double sumY = m_paired[1];
+                double sumXX = m_paired[2];
+                double sumYY = m_paired[3];
                 double sumXY = m_stats[40];
                 double sumE = m_stats[41];
                 double sumE2 = m_stats[42];
@@ -630,9 +641,9 @@ namespace EVRALIX.Common.TimeSeries
                 #region Taylor Diagram
 
                 // r is the squared correlation, stored in slot 24; a zero numX or numY makes it
-                // NaN or infinite. Its square root is never negative, so slot 25 holds the size of
-                // the correlation without its sign.
-                double Rxy = Math.Sqrt(r);
+                // NaN or infinite. Its square root takes the sign of the covariance, so slot 25
+                // holds the signed correlation.
+                double Rxy = numXY < 0 ? -Math.Sqrt(r) : Math.Sqrt(r);
 
                 // Centered RMSE from the two spreads and the correlation: E'² = σx² + σy² −
                 // 2·R·σx·σy.
