@@ -437,6 +437,8 @@ namespace EVRALIX.EE
                             if (m_textwidth < fWidth) m_textwidth = fWidth;
 
                             if (itemWidth[2] < sf.Width) itemWidth[2] = sf.Width;
+                            // The reference arrow is drawn m_Length long, not m_line_length.
+                            if ((int)layer.Parameter.ID == 701 && profile.VelProfile != null && itemWidth[2] < sf.Width + m_Length - m_line_length) itemWidth[2] = sf.Width + m_Length - m_line_length;
 
 
                         }
@@ -620,12 +622,12 @@ namespace EVRALIX.EE
                     }
                     else
                     {
-                        right1 = (int)((c + 1) * (itemWidth[0] + itemWidth[1] + itemWidth[2] + m_line_length + 2 * m_gap) + m_colcnt * m_padding + m_padding);
+                        right1 = (int)((c + 1) * (itemWidth[0] + itemWidth[1] + itemWidth[2] + m_line_length + 4 * m_gap + m_padding));
                     }
 
                     // Column c is taken to start after c full column widths plus the padding. When
                     // the point is outside every column, iCol stays 0 and inCol is false.
-                    inCol = (pt.X >= (c * (itemWidth[0] + itemWidth[1] + itemWidth[2] + m_line_length + 2 * m_gap) + (m_colcnt - 1) * m_padding + m_padding)) && (pt.X <= right1);
+                    inCol = (pt.X >= (c * (itemWidth[0] + itemWidth[1] + itemWidth[2] + m_line_length + 4 * m_gap + m_padding) + m_padding)) && (pt.X <= right1);
                     if (inCol)
                     {
                         iCol = c; break;
@@ -649,7 +651,7 @@ namespace EVRALIX.EE
                 {
                     iPno++;
                     var layer = profile.ViewLayer as EFDC_Layer;
-                    if (layer != null && layer.IsVisible && layer.IsLegendOn)
+                    if (layer != null && layer.IsVisible && layer.IsLegendOn && layer.Parameter != null)
                     {
                         m_seriescnt++;
                         int invcnt = 0;
@@ -660,21 +662,22 @@ namespace EVRALIX.EE
                             m_seriescnt += invcnt;
                         }
 
-                        // Maps the running entry count to a 1-based cell, row-major: with 2
-                        // columns, the 3rd entry falls in column 1, row 2.
-                        int curCol = (m_seriescnt - 1) % m_colcnt + 1;
-                        int curRow = (int)(Math.Ceiling((double)m_seriescnt / (double)m_colcnt));
+                        // Maps the running entry count to a 1-based cell, column-major as drawn:
+                        // with 2 rows, the 3rd entry falls in column 2, row 1.
+                        int curCol = (int)(Math.Ceiling((double)m_seriescnt / (double)m_rowcnt));
+                        int curRow = (m_seriescnt - 1) % m_rowcnt + 1;
 
                         if (invcnt > 0)
                         {
                             // For a profile spanning several rows, its first and last cells bound
                             // the range checked against the hit cell. The first occupied entry is
                             // m_seriescnt - invcnt.
-                            int lr0 = (m_seriescnt - invcnt) / m_colcnt;
-                            int lc0 = (int)(Math.Ceiling((double)(m_seriescnt - invcnt) / (double)m_rowcnt));
+                            int lr0 = (m_seriescnt - invcnt - 1) % m_rowcnt;
+                            int lc0 = (m_seriescnt - invcnt - 1) / m_rowcnt;
+                            int hit = iCol * m_rowcnt + iRow;
 
 
-                            if ((inCol == true && inRow == true) == false || (lr0 < iRow && curCol < iRow) || (lc0 < iCol && curRow < iCol))
+                            if ((inCol == true && inRow == true) == false || hit < lc0 * m_rowcnt + lr0 || hit > (curCol - 1) * m_rowcnt + curRow - 1)
                             {
                                 continue;
                             }
@@ -761,7 +764,7 @@ namespace EVRALIX.EE
             foreach (ChartProfile profile in this.Parent.Profiles)
             {
                 layer = profile.ViewLayer as EFDC_Layer;
-                prm = layer.Parameter;
+                prm = layer != null ? layer.Parameter : null;
 
                 var bColorMap = profile.IsShowContour && profile.Contour != null && profile.Contour.FillColor && profile.ColorBar != null && profile.ColorBar.Visible;
 
@@ -861,6 +864,7 @@ namespace EVRALIX.EE
             foreach (ChartProfile profile in Parent.Profiles)
             {
                 layer = profile.ViewLayer as EFDC_Layer;
+                if (layer == null) continue;
                 layerOption = new LayerOptions(layer);
                 prm = layer.Parameter;
                 bool bColorMap = profile.IsShowContour && profile.Contour != null && profile.Contour.FillColor && profile.ColorBar != null && profile.ColorBar.Visible;
@@ -995,10 +999,10 @@ namespace EVRALIX.EE
                                 {
                                     if (pLptLayer.LayerOption == 5 && !pLptLayer.DrifterGroup[i].IsVisible)
                                     {
-                                        // A hidden drifter group gives back its slot so the next
-                                        // visible one takes this row. j only advances between
-                                        // groups, because the outer j++ covers the last one.
-                                        j--;
+                                        // A hidden drifter group takes no slot. When it is the
+                                        // last group, the slot already reserved is given back,
+                                        // because the outer j++ covers the last one.
+                                        if (i == dcnt - 1) j--;
                                         continue;
                                     }
 
@@ -1245,11 +1249,11 @@ namespace EVRALIX.EE
                         else if (layer.Parameter != null && (int)layer.Parameter.ID == 701 && profile.VelProfile != null)
                         {
                             left = beg - m_gap;
-                            // The reference arrow is drawn m_line_length long. Its meaning depends
+                            // The reference arrow is drawn m_Length long. Its meaning depends
                             // on that length, which is the one used for the measured label text.
-                            profile.VelProfile.DrawArrow(g, new PointF(left, x + sf.Height / 2), new PointF(left + m_line_length, x + sf.Height / 2));
+                            profile.VelProfile.DrawArrow(g, new PointF(left, x + sf.Height / 2), new PointF(left + m_Length, x + sf.Height / 2));
                             sf = g.MeasureString(parmName, m_font);
-                            left += m_line_length + m_gap;
+                            left += m_Length + m_gap;
                             g.DrawString(parmName, m_font, brush, left, x);
                             x += sf.Height + m_gap;
                         }
@@ -1475,7 +1479,7 @@ namespace EVRALIX.EE
 
             g.DrawRectangle(Border, m_rect.Left, m_rect.Top, m_rect.Width, m_rect.Height);
 
-            float left, top = 0;
+            float left, top = m_rect.Top;
             string sMin, sMax;
             SizeF sf;
 
@@ -1484,7 +1488,7 @@ namespace EVRALIX.EE
                 sf = g.MeasureString(this.SubTitle.Text, this.SubTitle.Font);
 
                 // The subtitle is centred on the legend width, allowing for the padding.
-                left = (m_rect.Width - sf.Width - m_padding) / 2;
+                left = m_rect.Left + (m_rect.Width - sf.Width - m_padding) / 2;
                 top += m_padding / 2;
 
                 g.DrawString(this.SubTitle.Text, this.SubTitle.Font, brush, left, top);
@@ -1496,7 +1500,7 @@ namespace EVRALIX.EE
             sMin = srs.Contour.sMin.ToString(srs.Contour.LabelFormat);
             sMax = srs.Contour.sMax.ToString(srs.Contour.LabelFormat);
 
-            left = m_padding;
+            left = m_rect.Left + m_padding;
             g.DrawString(sMin, m_font, brush, left, top);
             sf = g.MeasureString(sMin, m_font);
 
