@@ -27,9 +27,9 @@ namespace EVRALIX.EE
     {
         protected override void OnPaint(PaintEventArgs e)
         {
-            // The bitmap is rebuilt only when the width changes and both sides are positive, so a
-            // change in height alone reuses the old bitmap and its old height.
-            if (m_bitmap == null || (m_bitmap.Width != this.Size.Width && this.Size.Width > 0 && this.Size.Height > 0))
+            // The bitmap is rebuilt only when the width or height changes and both sides are
+            // positive.
+            if (m_bitmap == null || ((m_bitmap.Width != this.Size.Width || m_bitmap.Height != this.Size.Height) && this.Size.Width > 0 && this.Size.Height > 0))
             {
                 m_bitmap = new Bitmap(this.Size.Width, this.Size.Height);
             }
@@ -1185,9 +1185,8 @@ namespace EVRALIX.EE
             fo.WriteLine("ShowSubTitle={0}", this.SubTitle.Visible);
             //Format of the graph ini start from 1.1
             fo.WriteLine("Format={0}", "1.1");
-            // Duplicate paths are removed before writing, but SeriesIdx is still indexed by
-            // position, so after a duplicate is dropped the SeriesIdx entries no longer line up
-            // with the FilePath entries.
+            // Duplicate paths are removed before writing, and each SeriesIdx entry is taken from
+            // the first position of its path in FilePaths.
             List<string> list = FilePaths.Distinct<string>().ToList();
 
             if (list != null)
@@ -1196,9 +1195,9 @@ namespace EVRALIX.EE
                 for (cIndx = 0; cIndx < list.Count; cIndx++)
                 {
                     fo.WriteLine("FilePath_{0}={1}", cIndx + 1, list[cIndx]);
-                    if (SeriesIdx != null && cIndx < SeriesIdx.Count)
+                    if (SeriesIdx != null && FilePaths.IndexOf(list[cIndx]) < SeriesIdx.Count)
                     {
-                        fo.WriteLine("SeriesIdx{0}={1}", cIndx + 1, SeriesIdx[cIndx]);
+                        fo.WriteLine("SeriesIdx{0}={1}", cIndx + 1, SeriesIdx[FilePaths.IndexOf(list[cIndx])]);
                     }
                 }
             }
@@ -1319,8 +1318,8 @@ namespace EVRALIX.EE
                 CommonLib.SaveSettingSession(section, "ShowSubTitle", this.SubTitle.Visible.ToString());
                 //Format of the graph ini start from 1.1
                 CommonLib.SaveSettingSession(section, "Format", "1.1".ToString());
-                // Same de-duplication as WriteIniFile; SeriesIdx entries are matched by position
-                // to the distinct list, not to the original FilePaths.
+                // Same de-duplication as WriteIniFile; SeriesIdx entries are taken from the first
+                // position of each path in the original FilePaths.
                 List<String> list = FilePaths.Distinct<String>().ToList();
                 if (list != null)
                 {
@@ -1328,9 +1327,9 @@ namespace EVRALIX.EE
                     for (cIndx = 0; cIndx < list.Count; cIndx++)
                     {
                         CommonLib.SaveSettingSession(section, String.Format("FilePath_{0}", cIndx + 1), (list[cIndx].ToString()));
-                        if (SeriesIdx != null && cIndx < SeriesIdx.Count)
+                        if (SeriesIdx != null && FilePaths.IndexOf(list[cIndx]) < SeriesIdx.Count)
                         {
-                            CommonLib.SaveSettingSession(section, String.Format("SeriesIdx{0}", cIndx + 1), (SeriesIdx[cIndx].ToString()));
+                            CommonLib.SaveSettingSession(section, String.Format("SeriesIdx{0}", cIndx + 1), (SeriesIdx[FilePaths.IndexOf(list[cIndx])].ToString()));
                         }
                     }
                 }
@@ -1640,10 +1639,10 @@ namespace EVRALIX.EE
                 for (int i = 0; i < this.m_profiles.Count; i++)
                 {
 
-                    // Unlike the first pass, this pass does not null-check layer, so every
-                    // profile's ViewLayer must be an EFDC_Layer by the time this loop runs.
+                    // As in the first pass, profiles whose ViewLayer is not an EFDC_Layer are
+                    // skipped.
                     layer = (this.m_profiles[i].ViewLayer is EFDC_Layer) ? (EFDC_Layer)this.m_profiles[i].ViewLayer : null;
-                    isBottom = layer.IsVisible && layer.Parameter != null &&
+                    isBottom = layer != null && layer.IsVisible && layer.Parameter != null &&
                         (layer.Parameter.ID == Parameters.Grid || layer.Parameter.ID == Parameters.WDEPTHSW ||
                         layer.Parameter.ID == Parameters.WATERDEPTH_L ||
                         layer.Parameter.ID == Parameters.HLL ||
