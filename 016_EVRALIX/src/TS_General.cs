@@ -50,16 +50,15 @@ namespace EVRALIX
                         tSer[(int)idx] = tempr;
                         tSer[(int)(idx + 1L)] = tempi;
                     }
+                    m = nData / 2;
+                    while (m >= 2L && other > m)
+                    {
+                        other -= m;
+                        m /= 2L;
+                    }
+                    other += m;
                     idx += 2L;
                 }
-                m = nData / 2;
-                do
-                {
-                    other -= m;
-                    m /= 2L;
-                }
-                while (m >= 2L && other > m);
-                other += m;
 
                 //FFT butterfly transformation
                 mMax = 2L;
@@ -93,13 +92,13 @@ namespace EVRALIX
                             tSer[(int)(idx + 1L)] = tSer[(int)(idx + 1L)] + tempi;
                             idx += step;
                         }
+                        // Rotates (wr, wi) by theta for the next m. wtemp keeps the old wr because the
+                        // wi update needs it.
+                        wtemp = wr;
+                        wr = wr * wpr - wi * wpi + wr;
+                        wi = wi * wpr + wtemp * wpi + wi;
                         m += 2L;
                     }
-                    // Rotates (wr, wi) by theta for the next m. wtemp keeps the old wr because the
-                    // wi update needs it.
-                    wtemp = wr;
-                    wr = wr * wpr - wi * wpi + wr;
-                    wi = wi * wpr + wtemp * wpi + wi;
                     mMax = step;
                 }
                 while (nData > mMax);
@@ -116,13 +115,13 @@ namespace EVRALIX
             n = 1L;
             checked
             {
-                // n is the smallest power of two, starting from 2, with 2n >= NT. For NT=10, n
-                // goes 2, 4, 8 and stops at 8 because 16 >= 10.
+                // n is the smallest power of two, starting from 2, with n >= NT. For NT=10, n
+                // goes 2, 4, 8, 16 and stops at 16 because 16 >= 10.
                 do
                 {
                     n += n;
                 }
-                while (2L * n < NT);
+                while (n < NT);
                 int cutIndex;
                 long idx;
                 // freqStep is the spacing between frequency bins in Hz when dt is in seconds.
@@ -196,7 +195,7 @@ namespace EVRALIX
                 {
                     n += n;
                 }
-                while (2L * n < NT);
+                while (n < NT);
                 int cutIndex;
                 long idx;
                 double freqStep = 1.0 / (n * dt);
@@ -227,9 +226,6 @@ namespace EVRALIX
                     idx++;
                 }
 
-                //Perform inverse FFT
-                FFT_FOUR1(ZPASS, n, -1L);
-
                 idx = 1L;
                 while (idx <= 2 * cutIndex)
                 {
@@ -242,11 +238,13 @@ namespace EVRALIX
                     ZPASS[(int)idx] = 0.0;
                     idx++;
                 }
+
+                //Perform inverse FFT
                 FFT_FOUR1(ZPASS, n, -1L);
                 idx = 1L;
-                while (idx < NT)
+                while (idx <= NT)
                 {
-                    ZPASS[(int)idx] = 0.0;
+                    ZPASS[(int)idx] = ZPASS[(int)(2L * idx - 1L)] / n;
                     idx++;
                 }
                 idx = NT + 1;
@@ -292,11 +290,11 @@ namespace EVRALIX
                 // The second half is the series in reverse order. This makes the signal's end meet
                 // its start, so the periodic assumption of the FFT does not see a jump at the
                 // wrap.
-                source = nPoints;
-                idx = nPoints + 1;
-                while (idx <= 2 * nPoints)
+                source = nPoints - 1;
+                idx = nPoints;
+                while (idx < 2 * nPoints)
                 {
-                    work[(int)idx] = YVal[(int)source];
+                    work[(int)idx] = (YVal[(int)source] == invalid) ? work[(int)(idx - 1L)] : YVal[(int)source];
                     source -= 1L;
                     idx += 1L;
                 }
@@ -307,7 +305,7 @@ namespace EVRALIX
                 nCount = nTotal;
                 mean = 0.0;
                 idx = 1L;
-                while (idx <= nCount)
+                while (idx < nCount)
                 {
                     mean += work[(int)idx];
                     idx += 1L;
@@ -315,11 +313,11 @@ namespace EVRALIX
                 // Subtracting the mean keeps the large zero-frequency term out of the transform.
                 mean /= nCount;
                 centered = new double[nTotal];
-                // Sized at 4*nPoints so that it can hold the 2n interleaved slots that the filter
+                // Sized at 8*nPoints so that it can hold the 2n interleaved slots that the filter
                 // routines use.
-                filtered = new double[2L * nTotal];
+                filtered = new double[4L * nTotal];
                 idx = 1L;
-                while (idx <= nCount)
+                while (idx < nCount)
                 {
                     centered[(int)idx] = work[(int)idx] - mean;
                     idx += 1L;
@@ -333,7 +331,7 @@ namespace EVRALIX
                     FFT_FILTHI(centered, filtered, nTotal, nCount, dt, fPass, nPow);
                 }
                 idx = 1L;
-                while (idx <= nPoints)
+                while (idx < nPoints)
                 {
                     YVal[(int)idx] = filtered[(int)idx];
                     idx += 1L;
@@ -397,22 +395,22 @@ namespace EVRALIX
             checked
             {
                 long idx;
-                for (idx = 0; idx < nInput; idx++)
+                for (idx = 1; idx < nInput; idx++)
                 {
                     diffs[(int)idx] = arrInput[(int)idx] - arrInput[(int)(idx - 1L)];
                 }
-                MergeSort(diffs, 0, nInput);
-                current = diffs[0];
+                MergeSort(diffs, 1, nInput - 1);
+                current = diffs[1];
                 long runCount = 1L;
                 long maxCount = 0L;
                 idx = 2L;
-                while (idx < nInput)
+                while (idx <= nInput)
                 {
-                    if (diffs[(int)idx] == current)
+                    if (idx < nInput && diffs[(int)idx] == current)
                     {
                         runCount += 1L;
                     }
-                    if (idx == nInput)
+                    else
                     {
                         if (runCount > maxCount)
                         {
@@ -420,7 +418,7 @@ namespace EVRALIX
                             result = diffs[(int)(idx - 1L)];
                         }
                         runCount = 1L;
-                        current = diffs[(int)idx];
+                        current = diffs[(int)Math.Min(idx, nInput - 1L)];
                     }
                     idx += 1L;
                 }
@@ -458,16 +456,17 @@ namespace EVRALIX
                 double t = times[0];
                 double value = 0.0;
                 int count = series.Points.Count;
+                List<DataPoint> original = new List<DataPoint>(points);
                 points.Clear();
-                int idx = 0;
+                int idx = 1;
                 while (idx < count)
                 {
                     do
                     {
                         double t0 = times[idx - 1];
-                        double y0 = (series.Points[idx - 1].Y == -999.0) ? mean : series.Points[idx - 1].Y;
+                        double y0 = (original[idx - 1].Y == -999.0) ? mean : original[idx - 1].Y;
                         double t1 = times[idx];
-                        double y1 = (series.Points[idx].Y == -999.0) ? mean : series.Points[idx].Y;
+                        double y1 = (original[idx].Y == -999.0) ? mean : original[idx].Y;
                         // Coincident times would make the slope divide by zero, so the sample
                         // value is used directly.
                         if (t == t1 || t1 - t0 == 0.0)
@@ -518,16 +517,19 @@ namespace EVRALIX
             float peakHours;
             double timeStep = 0.0;
             double[] values = new double[series.Points.Count];
+            double[] times = new double[series.Points.Count];
             checked
             {
                 for (int i = 0; i < series.Points.Count; i++)
                 {
                     values[i] = series.Points[i].Y;
+                    times[i] = series.Points[i].X;
                 }
                 if (series.Points.Count < 2)
                 {
                     return;
                 }
+                timeStep = GetTimeStep(times, series.Points.Count);
                 filter_PreProcess(series, timeStep);
                 // Converts the step from days to seconds and the period from hours to seconds,
                 // which are the units FFT_Filter_2 expects.
@@ -729,7 +731,8 @@ namespace EVRALIX
                 ReadCalLayout(fi, Section, "CalVP", CalVP);
                 ReadCalLayout(fi, Section, "CalHF", CalHF);
                 ReadCalLayout(fi, Section, "CalFX", CalFX);
-                ReadCalLayout(fi, Section, "CalCR", CalCRP);
+                ReadCalLayout(fi, Section, "CalCRP", CalCRP);
+                ReadCalLayout(fi, Section, "CalCR", CalCR);
             }
         }
 
@@ -742,7 +745,7 @@ namespace EVRALIX
             {
                 if (layoutCount > 0)
                 {
-                    CalTS = new List<EFDCChart>();
+                    CalTS.Clear();
                     for (int i = 0; i < layoutCount; i++)
                     {
                         EFDCChart chart = new EFDCChart();
@@ -765,7 +768,7 @@ namespace EVRALIX
             {
                 if (layoutCount > 0)
                 {
-                    CalTS = new List<MultiChart>();
+                    CalTS.Clear();
                     for (int i = 0; i < layoutCount; i++)
                     {
                         MultiChart multiChart = new MultiChart();
