@@ -237,7 +237,7 @@ namespace EVRALIX
                 {
                     if (values == null)
                         continue;
-                    if (indexCell >= cells.Count)
+                    if (indexCell + 1 >= cells.Count)
                         continue;
 
                     indexCell++;
@@ -436,7 +436,7 @@ namespace EVRALIX
             bool useRamp = prof.ColorRamp != null &&
                           prof.ColorRamp.Count > 1 &&
                           prof.VelProfile.UseRamp == true;
-            if (!useRamp)
+            if (useRamp)
             {
                 clr = prof.ColorRamp.Interpolate(0);
             }
@@ -700,8 +700,8 @@ namespace EVRALIX
             m_skip_i = fi.ReadInteger(Section, Prefix+"SkipI", m_skip_i);
             m_skip_j = fi.ReadInteger(Section, Prefix+"SkipJ", m_skip_j);
 
-            // LineStyle falls back to null, not the current pen, when the key is missing.
-            LineStyle = fi.ReadPen(Section, Prefix+"LineStyle", null);
+            // LineStyle falls back to the current pen when the key is missing.
+            LineStyle = fi.ReadPen(Section, Prefix+"LineStyle", LineStyle);
             isReverseDir = fi.ReadBoolean(Section, Prefix + "isReverseDir", isReverseDir);
             VerExaggeration = (float)fi.ReadDouble(Section, Prefix + "VerExaggeation", VerExaggeration);
         }
