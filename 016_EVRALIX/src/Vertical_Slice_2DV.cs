@@ -119,8 +119,8 @@ namespace EVRALIX
 
         /// <summary>
         /// Builds one polyline around the whole section. It walks up the first column's left edge,
-        /// across the top of each column's first box, down the last column's right edge and back
-        /// along the bottom of each column's last box. A column with no boxes adds two (-999, -999)
+        /// across the top of each column's last box, down the last column's right edge and back
+        /// along the bottom of each column's first box. A column with no boxes adds two (-999, -999)
         /// points so the drawing breaks there rather than joining across it.
         /// </summary>
         public static void GetOutlines(Model model, ChartProfile chartprof)
@@ -147,9 +147,9 @@ namespace EVRALIX
                 if (ut1 != null && ut1.Boxs.Count > 0)
                 {
                     RectangleD ss1;
-                    ss1 = ut1.Boxs[0];
-                    chartprof.OutLine.Add(new DataPoint(ss1.Left, ss1.Top));
-                    chartprof.OutLine.Add(new DataPoint(ss1.Left + ss1.Width, ss1.Top));
+                    ss1 = ut1.Boxs[ut1.Boxs.Count - 1];
+                    chartprof.OutLine.Add(new DataPoint(ss1.Left, ss1.Top + ss1.Height));
+                    chartprof.OutLine.Add(new DataPoint(ss1.Left + ss1.Width, ss1.Top + ss1.Height));
                 }
                 else
                 {
@@ -186,9 +186,9 @@ namespace EVRALIX
                 if (ut1 != null && ut1.Boxs.Count > 0)
                 {
                     RectangleD ut3;
-                    ut3 = ut1.Boxs[ut1.Boxs.Count - 1];
-                    chartprof.OutLine.Add(new DataPoint(ut3.Left + ut3.Width, ut3.Top + ut3.Height));
-                    chartprof.OutLine.Add(new DataPoint(ut3.Left, ut3.Top + ut3.Height));
+                    ut3 = ut1.Boxs[0];
+                    chartprof.OutLine.Add(new DataPoint(ut3.Left + ut3.Width, ut3.Top));
+                    chartprof.OutLine.Add(new DataPoint(ut3.Left, ut3.Top));
 
                 }
                 else
@@ -273,9 +273,9 @@ namespace EVRALIX
             if (Toplayer != null) 
                 toplayer = Toplayer[index];
 
-            // The layer count is read before LayerOption is clamped to 1..KB, so Ypt is sized from
-            // the unclamped value.
-            maxlayers = ((EFDC_Layer)chartprof.ViewLayer).LayerOption;
+            // Ypt is sized for at least KB layers, whatever LayerOption holds before it is clamped
+            // to 1..KB.
+            maxlayers = Math.Max(((EFDC_Layer)chartprof.ViewLayer).LayerOption, model.KB);
 
             lth = 0;
             if (((EFDC_Layer)chartprof.ViewLayer).LayerOption < 1)              // 0 to KB
@@ -421,7 +421,7 @@ namespace EVRALIX
                     foreach (CellProfile p in chartprof.CellProfiles)
                     {
                         if (Utilities.AskToESC("Loading Data"))
-                            break;
+                            return;
 
                         if (p.cell != null)
                             p.visible = true;
