@@ -1119,7 +1119,7 @@ namespace EVRALIX
             else if (TimeSpan < 366)
             {
                 m_axis.DateAxis.TicksMajor = DateTickType.Weekly;
-                m_axis.DateAxis.FormatDateTime = "mmm-yy";
+                m_axis.DateAxis.FormatDateTime = "MMM-yy";
             }
             else if (TimeSpan < 2 * 366)
             {
