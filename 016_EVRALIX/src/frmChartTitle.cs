@@ -57,7 +57,8 @@ namespace EVRALIX
                 chkFixedFrame.Checked = m_title.ShowFrame;
 
                 txtTitle.Text = m_title.Text;
-                txtTitle.Font = new Font(m_title.Font.Name, 8, m_title.Font.Style);
+                if (m_title.Font != null)
+                    txtTitle.Font = new Font(m_title.Font.Name, 8, m_title.Font.Style);
                 txtTitle.ForeColor = m_title.Color;
 
                 // This writes to the caller's title object as the dialog opens, so an unfilled
