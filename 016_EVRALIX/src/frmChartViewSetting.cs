@@ -147,6 +147,11 @@ namespace EVRALIX
         {
             grpLegend.Visible = true;
             m_legend = legend;
+            if (m_legend != null)
+            {
+                chkLegendShow.Checked = m_legend.Visible;
+                chkLegendTimeShow.Checked = m_legend.SubTitle.Visible;
+            }
             Text = "2DV View Setting";
             Height = grpLegend.Top + grpLegend.Height + 50;
            
@@ -209,7 +214,7 @@ namespace EVRALIX
         private void btnMainFont_Click(object sender, EventArgs e)
         {
             FontDialog dlg = new FontDialog();
-            dlg.Font = txtMainTitle.Font;
+            dlg.Font = m_maintfont;
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
                 // Keeps the 8 pt preview and stores the full dialog font for OK.
@@ -221,7 +226,7 @@ namespace EVRALIX
         private void btnSubFont_Click(object sender, EventArgs e)
         {
             FontDialog dlg = new FontDialog();
-            dlg.Font = txtSubTitle.Font;
+            dlg.Font = m_subtfont;
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
                 txtSubTitle.Font = new System.Drawing.Font(dlg.Font.Name, 8.0f, dlg.Font.Style);
@@ -238,14 +243,12 @@ namespace EVRALIX
             m_maintitle.Text = txtMainTitle.Text;
             m_maintitle.Font = m_maintfont;
             m_maintitle.Color = mainTitleColorBox.Color;
-            // The back colour comes from the preview box, so an unfilled title is written back as
-            // white.
-            m_maintitle.BgColor = txtMainTitle.BackColor;
+            // The back colour is kept from the working copy, so the preview colour is not written
+            // back.
 
             m_subtitle.Text = txtSubTitle.Text;
             m_subtitle.Font = m_subtfont;
             m_subtitle.Color = subTitleColorBox.Color;
-            m_subtitle.BgColor = txtSubTitle.BackColor;
 
 
             m_subtitle.Visible = chkSubTitleShow.Checked;
