@@ -123,11 +123,11 @@ namespace EVRALIX
                     {
                         serie.Parent.LeftAxis.nSeries++;
                     }
-                    if (serie.Visible && serie.YDockType == DockStyle.Top)
+                    if (serie.Visible && serie.XDockType == DockStyle.Top)
                     {
                         serie.Parent.TopAxis.nSeries++;
                     }
-                    if (serie.Visible && serie.YDockType == DockStyle.Bottom)
+                    if (serie.Visible && serie.XDockType == DockStyle.Bottom)
                     {
                         serie.Parent.BottomAxis.nSeries++;
                     }
@@ -516,8 +516,8 @@ namespace EVRALIX
                     }
                 }
             }
-            // Leaves handlers suppressed after applying.
-            this.bloading = true;
+            // Leaves handlers enabled after applying.
+            this.bloading = false;
         }
         /// <summary>
         /// Cancel changes
