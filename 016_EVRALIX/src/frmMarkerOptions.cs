@@ -201,7 +201,7 @@ namespace EVRALIX
 						txtValue.Text = m_dsichart.PrimaryXAxis().ModelUnits.ConvertTo(m_marker.Value, m_dsichart.PrimaryXAxis().DisplayUnits).ToString(format);
 					}
 				}
-                bloading = false;
+                txtValue.Modified = false;
                 chkVisible.Checked = m_marker.Visible;
                 
 				rdbXValue.Checked = !m_marker.Horizontal;
@@ -210,11 +210,10 @@ namespace EVRALIX
 				chkShowSymbol.Checked = m_marker.ShowSymbol;
 				chkShowLine.Checked = m_marker.ShowLine;
 				chkShowTitle.Checked = m_marker.ShowTitle;
-		        bloading = true;
                 txtSymLoc.Text = m_marker.SymbolLoc.ToString(format);
-                bloading = false;
 
 				chkUseBgTitle.Checked = m_marker.useBGTitle;
+                bloading = false;
 
 				this.panel1.Invalidate();
 				this.panel2.Invalidate();
@@ -657,8 +656,11 @@ namespace EVRALIX
 			if( chkUseBgTitle.Checked )
 			{
 				btnBgColor.Visible = true;
-				m_marker = m_markers[imarker];
-				txtTitle.BackColor = System.Drawing.Color.FromArgb(255, m_marker.Bgcolor);
+				if (imarker < m_markers.Count)
+				{
+					m_marker = m_markers[imarker];
+					txtTitle.BackColor = System.Drawing.Color.FromArgb(255, m_marker.Bgcolor);
+				}
 			}
 			else
 			{
@@ -887,7 +889,7 @@ namespace EVRALIX
         /// </summary>
         private void btnLineStyle_Click(object sender, System.EventArgs e)
         {
-            if ( this.bloading )
+            if ( this.bloading || lstMarkers.SelectedIndices.Count == 0 )
                 return;
 
             m_marker = m_markers[lstMarkers.SelectedIndices[0]];
@@ -972,7 +974,7 @@ namespace EVRALIX
 		private void txtValue_Leave(object sender, System.EventArgs e)
 		{
 			double x=0;
-			if( this.bloading )
+			if( this.bloading || !txtValue.Modified )
 				return;
 
 			if ( m_marker != null )
