@@ -156,9 +156,9 @@ namespace EVRALIX
                     }
                     else
                     {
-                        // This loop runs over Groups.Count, so CalTS must hold at least as many
-                        // entries as Groups.
-                        for (int j = 0; j < Groups.Count; j++)
+                        // This loop runs over the stations that have an entry in CalTS, which may
+                        // hold fewer entries than Groups.
+                        for (int j = 0; j < Groups.Count && j < CalTS.Count; j++)
                         {
                             CalTS[j].Series.Clear();
                             nSeries = EEChart1.Series.Count;
@@ -188,6 +188,7 @@ namespace EVRALIX
         public override void btnSetting_Click(object sender, EventArgs e)
         {
             base.btnSetting_Click(sender, e);
+            if (GroupIdx < 0 || GroupIdx >= CalTS.Count) return;
 
             // After the base settings dialog, the current station's layout is rebuilt from the
             // chart so the changes persist when moving between stations.
@@ -365,8 +366,8 @@ namespace EVRALIX
             }            
             m_CalTSInterval.Set_Properties(EEChart1, true, Calitype == ComparisonType.Flow, true, false, true);
             m_CalTSInterval.IsSettingLoaded = true;
-            // With nSeries 3, "next" advances only while SeriesIdx is 0, 1 or 2.
-            if (SeriesIdx < nSeries)
+            // With nSeries 3, "next" advances only while SeriesIdx is 0 or 1.
+            if (SeriesIdx < nSeries - 1)
             {
                 SeriesIdx++;
                 if (OnPlotNext != null)
@@ -387,9 +388,9 @@ namespace EVRALIX
         }                
         public void UpdateCurPage(int seriesIdx)
         {
-            // The argument replaces SeriesIdx as well as the displayed text.
-            this.SeriesIdx = seriesIdx;
-            this.txtCurPage.Text = this.SeriesIdx.ToString();
+            // The argument is the one-based page shown in the text; SeriesIdx takes the zero-based index.
+            this.SeriesIdx = seriesIdx - 1;
+            this.txtCurPage.Text = seriesIdx.ToString();
         }
         public override void txtCurPage_Leave(object sender, EventArgs e)
         {
