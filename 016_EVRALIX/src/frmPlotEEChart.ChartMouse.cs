@@ -187,7 +187,8 @@ namespace EVRALIX
                 if ((MouseButtons.Left == e.Button) || (MouseButtons.Right == e.Button))
                 {
                     Graphics g = this.EEChart1.CreateGraphics();
-                    Pen p = new Pen(new SolidBrush(Color.Black));
+                    SolidBrush b = new SolidBrush(Color.Black);
+                    Pen p = new Pen(b);
                     m_current = e.Location;
 
                     this.Cursor = Cursors.Cross;
@@ -200,6 +201,9 @@ namespace EVRALIX
                     EEChart1.DrawMode = m_draw;
                     this.EEChart1.Invalidate();
                     this.picLegend.Invalidate();
+                    p.Dispose();
+                    b.Dispose();
+                    g.Dispose();
                 }
             }
             if ((m_view_changed == true) || (m_draw != DrawMode.None))

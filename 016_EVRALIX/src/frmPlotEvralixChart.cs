@@ -482,7 +482,8 @@ namespace EVRALIX
                     if ((e.Button == MouseButtons.Left) || (e.Button == MouseButtons.Right))
                     {
                         Graphics g = evralixChart1.CreateGraphics();
-                        Pen p = new Pen(new SolidBrush(Color.Black));
+                        SolidBrush b = new SolidBrush(Color.Black);
+                        Pen p = new Pen(b);
                         m_current = e.Location;
                         Cursor = Cursors.Cross;
                         m_draw = DrawMode.LineSquare;
@@ -490,6 +491,9 @@ namespace EVRALIX
                         evralixChart1.LastRec = new RectangleF((int)prevCoord.X, (int)prevCoord.Y, (int)currCoord.X - (int)prevCoord.X, (int)currCoord.Y - (int)prevCoord.Y);
                         evralixChart1.DrawMode = m_draw;
                         evralixChart1.Invalidate();
+                        p.Dispose();
+                        b.Dispose();
+                        g.Dispose();
                     }
                 }
             }
