@@ -109,6 +109,7 @@ namespace EVRALIX
                     while (!fi.EndOfStream)
                     {
                         //Consume all comment lines, and then read header
+                        bool lineRead = string.IsNullOrEmpty(strBuff) || EVRALIX.Common.Utilities.Comments.Contains(strBuff[0]);
                         while ((string.IsNullOrEmpty(strBuff) || EVRALIX.Common.Utilities.Comments.Contains(strBuff[0])) && !fi.EndOfStream)
                         {
                             // Trimming lets an indented comment character or "$" prefix still
@@ -151,6 +152,9 @@ namespace EVRALIX
                             // Runs of spaces, tabs and commas count as one separator, so "1.0,
                             // 2.0" splits into two tokens.
                             strSplit = Regex.Split(strBuff.Trim(), @"[\s,]+");
+                            bool isDataLine = !(string.IsNullOrEmpty(strBuff) || EVRALIX.Common.Utilities.Comments.Contains(strBuff[0]));
+                            bool keepTitle = isDataLine && Lser.Points.Count == 0;
+                            string prevTitle = Lser.Title;
                             // A header line closes the series filled from earlier free rows.
                             // Because each header line starts a new series, only the title from
                             // the last header line before the rows survives.
@@ -186,6 +190,14 @@ namespace EVRALIX
                                 if (yaxis.Title.Text == "Y1")
                                 {
                                     yaxis.Title.Text = ytitle.Trim();
+                                }
+                            }
+                            else if (isDataLine)
+                            {
+                                // A data row keeps the title of the empty series it continues.
+                                if (keepTitle)
+                                {
+                                    Lser.Title = prevTitle;
                                 }
                             }
                             else if (strSplit.Length > 1)
@@ -235,7 +247,7 @@ namespace EVRALIX
                             strBuff = "";
                         }
 
-                        if (!fi.EndOfStream)
+                        if (!lineRead && !fi.EndOfStream)
                         {
                             strBuff = fi.ReadLine().Trim();
                         }
@@ -520,6 +532,7 @@ namespace EVRALIX
                 while (!fi.EndOfStream)
                 {
                     //Consume all comment lines, and then read header
+                    bool lineRead = string.IsNullOrEmpty(strData) || EVRALIX.Common.Utilities.Comments.Contains(strData[0]);
                     while ((string.IsNullOrEmpty(strData) || EVRALIX.Common.Utilities.Comments.Contains(strData[0])) && !fi.EndOfStream)
                     {
                         strData = fi.ReadLine().Trim();
@@ -584,7 +597,7 @@ namespace EVRALIX
                             readData = true;
                         }
 
-                        if ((strData != null) && hasDataColumns)
+                        if (!string.IsNullOrEmpty(strData) && EVRALIX.Common.Utilities.Comments.Contains(strData[0]) && hasDataColumns)
                         {
                             strSplit = Regex.Split(strData.Trim(), @"[\s,]+");
                             if (strSplit != null && strSplit.Length > 1)
@@ -601,7 +614,7 @@ namespace EVRALIX
                     }
                     
                     serIdx += 1;
-                    if (!fi.EndOfStream)
+                    if (!lineRead && !fi.EndOfStream)
                     {
                         strData = fi.ReadLine().Trim();
                     }
