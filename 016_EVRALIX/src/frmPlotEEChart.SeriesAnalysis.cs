@@ -63,7 +63,7 @@ namespace EVRALIX
                             {
                                 // On a date axis, X is days since the model base date and is
                                 // written as calendar text. Otherwise the raw X is written.
-                                if (EEChart1.PrimaryXAxis().AxisType == TransformationType.Date)
+                                if (EEChart1.PrimaryXAxis().AxisType == TransformationType.Date && m_model != null)
                                 {
                                     w.WriteLine("{0}\t{1}", m_model.Timing.DateBase.AddDays(p.X).ToString(strFormat), p.Y);
                                 }
@@ -681,6 +681,8 @@ namespace EVRALIX
 
                     for (i = 0; i < s.Points.Count; i++)
                     {
+                        if (s.Points[i].Y == s.InvalidFlag)
+                            continue;
                         XVals.Add(s.Points[i].X);
                         YVals.Add(s.Points[i].Y);
                     }
@@ -817,6 +819,8 @@ namespace EVRALIX
                             return;
 
                     }
+                    else if (OddAxis == 0 && EvenAxis > 0)
+                        axis_id = 1;
                 }
                 else
                     axis_id = 0;
