@@ -104,14 +104,14 @@ namespace EVRALIX
                 {
                     // Points must be sorted by ascending X, because this forward scan and the
                     // block loop below both rely on it. If every point lies before the axis
-                    // minimum, this returns from the whole method, so later series are skipped and
-                    // nothing is copied to the clipboard.
+                    // minimum, the scan stops at the end of the points and this series gets no
+                    // boxes.
                     while (series.Points[counter].X < xaxis.MinVal)
                     {
                         counter++;
                         if (counter >= series.Points.Count)
                         {
-                            return;
+                            break;
                         }
                     }
                 }
