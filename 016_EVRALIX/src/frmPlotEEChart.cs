@@ -267,9 +267,9 @@ namespace EVRALIX
                 string sec, content;
                 foreach (var t in TimeFrames)
                 {
-                    // Old frames are removed from the form before the list is cleared. Otherwise
+                    // Old frames are removed from the chart (or form) they sit on before the list is cleared. Otherwise
                     // they would stay on screen with no entry left to update them.
-                    this.Controls.Remove(t);
+                    t.Parent?.Controls.Remove(t);
                 }
                 TimeFrames.Clear();
 
@@ -374,11 +374,11 @@ namespace EVRALIX
                                             // only when QWRSR cannot hold the index. If neither
                                             // can, AssignData is not called, so the frame keeps
                                             // whatever data its constructor gave it.
-                                            if (t.PrimaryId != -1 && t.PrimaryId - 1 < m_model.QWRSR.Count && m_model.QWRSR.Count > 0)
+                                            if (t.PrimaryId > 0 && t.PrimaryId - 1 < m_model.QWRSR.Count && m_model.QWRSR.Count > 0)
                                             {
                                                 tf.AssignData(m_model.QWRSR[t.PrimaryId - 1]);
                                             }
-                                            else if (t.PrimaryId != -1 && t.PrimaryId - 1 < m_model.QSER.Count && m_model.QSER.Count > 0)
+                                            else if (t.PrimaryId > 0 && t.PrimaryId - 1 < m_model.QSER.Count && m_model.QSER.Count > 0)
                                             {
                                                 tf.AssignData(m_model.QSER[t.PrimaryId - 1]);
                                             }
@@ -425,7 +425,9 @@ namespace EVRALIX
             }
             catch (Exception ex)
             {
-
+                DialogService.Show(ex.Message, this.Text);
+                if (TimeFrames != null)
+                    UpdateTimeFrames(true);
             }
         }
 
