@@ -424,9 +424,9 @@ namespace EVRALIX
 
             var xAxis = evralixChart1.PrimaryXAxis();
             var yAxis = evralixChart1.PrimaryYAxis();
-            // m_prev is set only on mouse down and is re-projected through the current view on
-            // every move. During a pan, each move shifts the view by the data distance between the
-            // press pixel and the cursor as seen in that view.
+            // m_prev is set on mouse down and is re-projected through the current view on every
+            // move. During a pan, each move shifts the view by the data distance between the
+            // previous cursor pixel and the cursor as seen in that view, then m_prev advances.
             var prevCoord = evralixChart1.DataCoords(xAxis, yAxis, m_prev);
             var currCoord = evralixChart1.DataCoords(xAxis, yAxis, e.Location);
 
@@ -474,6 +474,7 @@ namespace EVRALIX
                 }
 
                 evralixChart1.Invalidate();
+                m_prev = e.Location;
             }
             else
             {
@@ -1418,10 +1419,17 @@ namespace EVRALIX
                                 break;
                             case ".jpg":
                             case ".jpeg":
+                                icbm.Save(sfd.FileName, ImageFormat.Jpeg);
+                                break;
                             case ".bmp":
+                                icbm.Save(sfd.FileName, ImageFormat.Bmp);
+                                break;
                             case ".gif":
+                                icbm.Save(sfd.FileName, ImageFormat.Gif);
+                                break;
                             case ".tif":
                             case ".tiff":
+                                icbm.Save(sfd.FileName, ImageFormat.Tiff);
                                 break;
                         }
                     }
@@ -1927,7 +1935,7 @@ namespace EVRALIX
 
         /// <summary>
         /// Removes and disposes the boxes currently in the content panel, matched to notes by
-        /// index. Boxes beyond the current note count are not touched.
+        /// index. Boxes beyond the current note count are removed as well.
         /// </summary>
         protected void removeControl()
         {
@@ -1936,9 +1944,9 @@ namespace EVRALIX
                 return;
             }
 
-            for (int i = 0; i < evralixChart1.Comments.Count; i++)
+            for (int i = 0; i < picComments.Count; i++)
             {
-                Comments cmt = evralixChart1.Comments[i];
+                Comments? cmt = i < evralixChart1.Comments.Count ? evralixChart1.Comments[i] : null;
 
                 if (picComments != null && picComments.Count > 0 && i < picComments.Count)
                 {
@@ -1992,7 +2000,7 @@ namespace EVRALIX
                         // chart centre. For example, with cWidth 800 and cHeight 400 it goes to
                         // (400, 200).
                         if (evralixChart1.Comments[i].Location.X - picLegend.Width >= evralixChart1.cWidth ||
-                            evralixChart1.Comments[i].Location.X - picLegend.Height >= evralixChart1.cHeight ||
+                            evralixChart1.Comments[i].Location.Y - picLegend.Height >= evralixChart1.cHeight ||
                             evralixChart1.Comments[i].Location.X < 0 || evralixChart1.Comments[i].Location.Y < 0)
                         {
                             evralixChart1.Comments[i].Location = new Point(evralixChart1.cWidth / 2, evralixChart1.cHeight / 2);
@@ -2787,6 +2795,7 @@ namespace EVRALIX
             btnShowGrid.Name = "btnShowGrid";
             btnShowGrid.Size = new Size(24, 24);
             btnShowGrid.Text = "Show Grid Line";
+            btnShowGrid.Click += new EventHandler(btnShowGrid_Click);
             // 
             // btnAxisFonts
             // 
@@ -2806,6 +2815,7 @@ namespace EVRALIX
             btnUseLastEditAxisforAll.Size = new Size(213, 22);
             btnUseLastEditAxisforAll.Tag = "30";
             btnUseLastEditAxisforAll.Text = "Use Last Edited Axis for All";
+            btnUseLastEditAxisforAll.Click += new EventHandler(btnAxisFonts_Click);
             // 
             // btnIncreaseAxisFonts
             // 
@@ -2813,6 +2823,7 @@ namespace EVRALIX
             btnIncreaseAxisFonts.Size = new Size(213, 22);
             btnIncreaseAxisFonts.Tag = "31";
             btnIncreaseAxisFonts.Text = "Increase Axis Fonts";
+            btnIncreaseAxisFonts.Click += new EventHandler(btnIncreaseAxisFonts_Click);
             // 
             // btndecreaseAxisFonts
             // 
@@ -2820,6 +2831,7 @@ namespace EVRALIX
             btndecreaseAxisFonts.Size = new Size(213, 22);
             btndecreaseAxisFonts.Tag = "32";
             btndecreaseAxisFonts.Text = "Decrease Axis Fonts";
+            btndecreaseAxisFonts.Click += new EventHandler(btndecreaseAxisFonts_Click);
             // 
             // btnincreaseLegendFonts
             // 
@@ -2827,6 +2839,7 @@ namespace EVRALIX
             btnincreaseLegendFonts.Size = new Size(213, 22);
             btnincreaseLegendFonts.Tag = "33";
             btnincreaseLegendFonts.Text = "Increase Legend Fonts";
+            btnincreaseLegendFonts.Click += new EventHandler(btnincreaseLegendFonts_Click);
             // 
             // btndecreaseLegendFonts
             // 
@@ -2834,6 +2847,7 @@ namespace EVRALIX
             btndecreaseLegendFonts.Size = new Size(213, 22);
             btndecreaseLegendFonts.Tag = "34";
             btndecreaseLegendFonts.Text = "Decrease Legend Fonts";
+            btndecreaseLegendFonts.Click += new EventHandler(btndecreaseLegendFonts_Click);
             // 
             // btnSetting
             // 
