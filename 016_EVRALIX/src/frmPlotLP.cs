@@ -534,7 +534,7 @@ namespace EVRALIX
                             // The series goes on the right axis if its parameter or its unit
                             // differs from the reference profile. A matching series in a mixed
                             // chart keeps whatever Y axis it already had.
-                            if (param != layer.Parameter || unit_yAxis.Abbr != unit_viewLayer.Abbr)
+                            if (param != layer.Parameter || (unit_yAxis != null && unit_viewLayer_first != null && unit_yAxis.Abbr != unit_viewLayer_first.Abbr))
                             {
                                 es.YDockType = DockStyle.Right;
                                 es.YAxis = new ChartAxis(chart, DockStyle.Right, true, lyrDesc);
@@ -560,12 +560,12 @@ namespace EVRALIX
                         // and then takes the grid X parameter as its quantity.
                         Units[] eSeriesUnits = new Units[] { new UnitLengthMeter(), new UnitLengthMeter() };
                         eSeriesUnits[0].GetUnits(unit_option[0]);
-                        eSeriesUnits[1].GetUnits(unit_option[1]);
+                        eSeriesUnits[1].GetUnits(unit_option[unit_option.Length > 1 ? 1 : 0]);
                         es.YAxis.Units = eSeriesUnits;
                         es.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Distance");
                         Units[] XAxisUnits = new Units[] { new UnitLengthMeter(), new UnitLengthMeter() };
                         XAxisUnits[0].GetUnits(unit_option[0]);
-                        XAxisUnits[1].GetUnits(unit_option[1]);
+                        XAxisUnits[1].GetUnits(unit_option[unit_option.Length > 1 ? 1 : 0]);
                         es.XAxis.Units = XAxisUnits;
 
                         es.XQuantity = model.GetParameter(EVRALIX.Common.Enums.Parameters.PX);
