@@ -418,8 +418,8 @@ namespace EVRALIX
         }
 
         /// <summary>
-        /// Loads an axis into the axis tab. Text boxes show limits in display units formatted with
-        /// the axis number format, and the title and label fonts are shown at size 8.
+        /// Loads an axis into the axis tab. Text boxes show limits in display units at full
+        /// precision (g11), and the title and label fonts are shown at size 8.
         /// </summary>
         private void Axis2Form(ChartAxis axis)
         {
@@ -459,8 +459,8 @@ namespace EVRALIX
                 axis.Units = new Units[] { new UnitTimeDay(), new UnitTimeDay() };
             }
             this.btnUnitConvert.Visible = (axis.AxisType != TransformationType.DateTime);
-            txtAxisMin.Text = (axis.ModelUnits != null) ? axis.ModelUnits.ConvertTo(axis.MinVal, axis.DisplayUnits).ToString(axis.Format) : axis.MinVal.ToString(axis.Format);
-            txtAxisMax.Text = (axis.ModelUnits != null) ? axis.ModelUnits.ConvertTo(axis.MaxVal, axis.DisplayUnits).ToString(axis.Format) : axis.MaxVal.ToString(axis.Format);
+            txtAxisMin.Text = (axis.ModelUnits != null) ? axis.ModelUnits.ConvertTo(axis.MinVal, axis.DisplayUnits).ToString("g11") : axis.MinVal.ToString("g11");
+            txtAxisMax.Text = (axis.ModelUnits != null) ? axis.ModelUnits.ConvertTo(axis.MaxVal, axis.DisplayUnits).ToString("g11") : axis.MaxVal.ToString("g11");
             txtAxisMajor.Text = (axis.MajorInterval).ToString(axis.Format);
             txtAxisMinor.Text = (axis.MinorInterval).ToString(axis.Format);
             cbxAxisType.SelectedIndex = (int)axis.AxisType;
@@ -811,13 +811,13 @@ namespace EVRALIX
                 {
                     if (m_axis.ModelUnits != null)
                     {
-                        txtAxisMin.Text = m_axis.ModelUnits.ConvertTo(m_axis.MinVal, m_axis.DisplayUnits).ToString(m_axis.Format);
-                        txtAxisMax.Text = m_axis.ModelUnits.ConvertTo(m_axis.MaxVal, m_axis.DisplayUnits).ToString(m_axis.Format);
+                        txtAxisMin.Text = m_axis.ModelUnits.ConvertTo(m_axis.MinVal, m_axis.DisplayUnits).ToString("g11");
+                        txtAxisMax.Text = m_axis.ModelUnits.ConvertTo(m_axis.MaxVal, m_axis.DisplayUnits).ToString("g11");
                     }
                     else
                     {
-                        txtAxisMin.Text = m_axis.MinVal.ToString(m_axis.Format);
-                        txtAxisMax.Text = m_axis.MaxVal.ToString(m_axis.Format);
+                        txtAxisMin.Text = m_axis.MinVal.ToString("g11");
+                        txtAxisMax.Text = m_axis.MaxVal.ToString("g11");
                     }
                     txtAxisMin.Enabled = true;
                     txtAxisMax.Enabled = true;

@@ -850,8 +850,8 @@ namespace EVRALIX
             }
             else
             {
-                txtAxisMin.Text = ToDisplayUnits(minBase).ToString(m_axis.Format);
-                txtAxisMax.Text = ToDisplayUnits(maxBase).ToString(m_axis.Format);
+                txtAxisMin.Text = ToDisplayUnits(minBase).ToString("g11");
+                txtAxisMax.Text = ToDisplayUnits(maxBase).ToString("g11");
 
                 // Turning the auto scale on clears the origin. An empty origin is NaN on the axis.
                 if (auto)
