@@ -113,10 +113,11 @@ namespace EVRALIX.EE
             {
                 // mpiexec command with -n processes and per-process env overrides
                 string processFolder = Path.GetDirectoryName(executable);
-                // Only the file name of mpiExePath is used, and it is looked up in the
-                // executable's folder. C:\x\mpiexec.exe with D:\bin\efdc.exe gives
-                // D:\bin\mpiexec.exe.
-                string mpiexecCmd = string.Format("\"{0}\" -n {1}", Path.Combine(processFolder, Path.GetFileName(mpiExePath)), MpiProcesses);
+                // A full mpiExePath is used as given, so mpiexec may live in a folder other than
+                // the executable's: C:\x\mpiexec.exe with D:\bin\efdc.exe gives C:\x\mpiexec.exe.
+                // A bare file name, such as the default mpiexec.exe, is looked up in the
+                // executable's folder: D:\bin\mpiexec.exe.
+                string mpiexecCmd = string.Format("\"{0}\" -n {1}", Path.Combine(processFolder, mpiExePath), MpiProcesses);
 
                 // Add per-process OMP placement for multi-thread
                 if (OmpThreads > 1)

@@ -30,8 +30,8 @@ public partial class frmRun : Form
     public static string EFDC_EXE = @"efdc*.exe";
 
     /// <summary>
-    /// Only the file name of this value is used when the batch script is built. mpiexec is always
-    /// looked up in the folder of the EFDC+ executable.
+    /// A full path is used as given when the batch script is built. A bare file name, such as this
+    /// default, is looked up in the folder of the EFDC+ executable.
     /// </summary>
     public static string INTEL_MPI_EXE = @"mpiexec.exe";
     private Model m_model;
@@ -462,7 +462,7 @@ public partial class frmRun : Form
                     var batPath = Path.GetDirectoryName(exePath);
                     // For example, 4 domains gives "...\mpiexec.exe" -n 4, followed by the EFDC+
                     // path and -NT<n>.
-                    var cmd1 = $"\"{Path.Combine(batPath, Path.GetFileName(INTEL_MPI_EXE))}\" -n {numDmn}";
+                    var cmd1 = $"\"{Path.Combine(batPath, INTEL_MPI_EXE)}\" -n {numDmn}";
                     var mpiFabric = "shm";
 
                     // OpenMP pinning options are added only when each domain runs more than one
