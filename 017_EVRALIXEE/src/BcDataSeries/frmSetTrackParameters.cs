@@ -984,10 +984,9 @@ namespace EVRALIX.EE.BcDataSeries
         private void cbxShips_SelectedIndexChanged(object sender, EventArgs e)
         {
             int iShip = 0;
-            // Reacts only while the combo has focus. Selections made in code, by the radio
-            // handlers or SearchByName, therefore do not update the track count or track number
-            // here.
-            if (cbxShips.Focused)
+            // Reacts while the combo has focus, or in specific-track mode, so selections made in
+            // code there (such as by SearchByName) also update the track count and track number.
+            if (cbxShips.Focused || rdbSpecificTrack.Checked)
             {
                 iShip = cbxShips.SelectedIndex;
                 if (iShip < 0) { return; }
