@@ -759,8 +759,9 @@ namespace EVRALIX.EE
     private Bitmap GetBitmap(Size? size, int dpi = 300, bool border = false)
     {
       // Export the image
-      var controlCapture = new ControlsCapture(glControl1);
-      Bitmap image = controlCapture.Capture(size);
+      Bitmap image;
+      using (var controlCapture = new ControlsCapture(glControl1))
+        image = controlCapture.Capture(size);
       // Only the DPI metadata changes; the pixel size stays as captured.
       image.SetResolution(dpi, dpi);
 
