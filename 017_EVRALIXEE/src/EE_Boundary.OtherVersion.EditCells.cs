@@ -438,7 +438,7 @@ namespace EVRALIX.EE
             {
                 // ICSER is a 1-based series number. Zero or a value beyond the model's series
                 // count means the boundary uses a constant, which the else branch plots instead.
-                if (group.Cells[0].ICSER[iSER.SAL] > 0 && group.Cells[0].ICSER[iSER.SAL] <= model.NCSER[iSER.SAL])
+                if (group.Cells.Count > 0 && group.Cells[0].ICSER[iSER.SAL] > 0 && group.Cells[0].ICSER[iSER.SAL] <= model.NCSER[iSER.SAL])
                 {
                     if (group.Cells.Count > 0 && group.Cells[0].ICSER[iSER.SAL] > 0)
                     {
