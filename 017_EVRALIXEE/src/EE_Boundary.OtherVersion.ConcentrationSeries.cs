@@ -263,7 +263,8 @@ namespace EVRALIX.EE
 						{
 							if (cser.Values[n, k] != -999f && isLayers[k] && cnt < 1)
 							{
-								value = ser.InvalidFlag;
+								value = cser.Values[n, k];
+								cnt++;
 							}
 						}
 					}
@@ -302,7 +303,7 @@ namespace EVRALIX.EE
 				XAxis = new EVRALIX.ChartAxis(chart, System.Windows.Forms.DockStyle.Bottom, true, "Time", new Units[] { new UnitTimeDay(), new UnitTimeDay() })
 			};
 			EFDC.Parameter.Parameter par = model.GetParameter(Parameters.TSS);
-			ser.YAxis = new EVRALIX.ChartAxis(chart, System.Windows.Forms.DockStyle.Right, true, par == null ? title : par.Name, par.Units);
+			ser.YAxis = new EVRALIX.ChartAxis(chart, System.Windows.Forms.DockStyle.Right, true, par == null ? title : par.Name, par?.Units);
 			ser.YQuantity = par;
 			double t1 = 0, t2 = 0;
 			double value = 0;
@@ -413,7 +414,8 @@ namespace EVRALIX.EE
 							{
 								if (cser.Values[i, n, k] != -999f && isLayers[k] && cnt < 1)
 								{
-									value = ser.InvalidFlag;
+									value = cser.Values[i, n, k];
+									cnt++;
 								}
 							}
 						}

@@ -434,7 +434,10 @@ namespace EVRALIX.EE
                             for (int k = 0; k < kc; k++)
                             {
                                 if (cser.Values[i, j, k] != (float)-999 && isLayers[k] && iLayer < 1)
-                                    y = tser.InvalidFlag;
+                                {
+                                    y = cser.Values[i, j, k];
+                                    iLayer++;
+                                }
                             }
                         }
 
@@ -1824,7 +1827,8 @@ namespace EVRALIX.EE
                         {
                             if (cser.Values[n, k] != -999f && isLayers[k] && cnt < 1)
                             {
-                                value = ser.InvalidFlag;
+                                value = cser.Values[n, k];
+                                cnt++;
                             }
                         }
                     }
@@ -1863,7 +1867,7 @@ namespace EVRALIX.EE
                 XAxis = new EVRALIX.ChartAxis(chart, System.Windows.Forms.DockStyle.Bottom, true, "Time", new Units[] { new UnitTimeDay(), new UnitTimeDay() })
             };
             EFDC.Parameter.Parameter par = model.GetParameter(Parameters.TSS);
-            ser.YAxis = new EVRALIX.ChartAxis(chart, System.Windows.Forms.DockStyle.Right, true, par == null ? title : par.Name, par.Units);
+            ser.YAxis = new EVRALIX.ChartAxis(chart, System.Windows.Forms.DockStyle.Right, true, par == null ? title : par.Name, par?.Units);
             ser.YQuantity = par;
             double t1 = 0, t2 = 0;
             double value = 0;
