@@ -142,8 +142,8 @@ namespace EVRALIX.EE
                 }
                 else //We have an actual flow series. (With the limits listed above)
                 {
-                    // Reads qs, the primary table, even though colTag came from another cell. qs
-                    // is null when PrimaryId is zero.
+                    // Reads the table named by colTag, from the cell whose table has the most rows.
+                    qs = model.QSER[colTag];
                     for (int i = 0; i < qs.Times.Length; i++)
                     {
                         if (EFDC_DataSeries.TimeValidInRange(qs.Times, i, qs.RowCnt, mint, maxt))
@@ -173,8 +173,8 @@ namespace EVRALIX.EE
                             {
                                 foreach (BcJetPlumeCell cell in group.Cells)
                                 {
-                                    // Both grid indices use IQJP.
-                                    Cell RQSER_cell = model.Grid.Cell(cell.IQJP, cell.IQJP);
+                                    // The grid indices are IQJP and JQJP.
+                                    Cell RQSER_cell = model.Grid.Cell(cell.IQJP, cell.JQJP);
                                     for (int k = model.IsEFDC_GVC ? RQSER_cell.KL - 1 : 0; k < model.Grid.KC; k++)
                                     {
                                         v += qs.Values[i, k];
@@ -241,22 +241,20 @@ namespace EVRALIX.EE
                     foreach (BoundaryCell cell in group.Cells)
                     {
                         colTag = ((BcFlowCell)cell).IQSERQ - 1;
-                        // A colTag of zero fails this test, so the first QSER table is skipped
-                        // when merging times. It is also skipped when it repeats the previous
-                        // cell's table.
-                        if (colTag > 0 && Convert.ToInt32(colTag) <= model.NQSER && colTag != lastTag)
+                        // A table is skipped when it repeats the previous cell's table.
+                        if (colTag >= 0 && Convert.ToInt32(colTag) <= model.NQSER && colTag != lastTag)
                         {
                             lastTag = colTag;
                             for (int j = 0; j < model.QSER[colTag].Times.Length; j++)
                             {
                                 if (model.QSER[colTag].Times[j] >= fTime1)
                                 {
-                                    // ij is never incremented, so the first later time found in
-                                    // each table replaces val. The smaller-time branch is never
-                                    // reached.
+                                    // The first table with a later time sets val. Later tables
+                                    // replace it only with a smaller time.
                                     if (ij == 0)
                                     {
                                         val = model.QSER[colTag].Times[j];
+                                        ij++;
                                         break;
                                     }
                                     else if (val > model.QSER[colTag].Times[j])
@@ -270,23 +268,22 @@ namespace EVRALIX.EE
                         }
                     }
                     Times.Add(val);
-                    // The cursor moves from the entry at jk, not from the value just added. Each
-                    // pass therefore steps one entry behind the list.
-                    fTime1 = Times[jk] + 0.0000001;
+                    // The cursor moves just past the value just added.
+                    fTime1 = val + 0.0000001;
                     // If the cursor did not move, no cell has a later time. The last entry was not
-                    // a new time, so jk steps back and only the distinct times are plotted.
+                    // a new time, so it is removed and only the distinct times are plotted.
                     if (fTime1 == fTime2)
                     {
-                        jk--;
+                        Times.RemoveAt(jk + 1);
                         break;
                     }
                     jk++;
                     fTime2 = fTime1;
                 } while (fTime1 < maxt);
 
-                // Only the first jk times are plotted. Each point is a total flow over the group
+                // The times up to index jk are plotted. Each point is a total flow over the group
                 // from GetBC_Flow at that time.
-                for (int j = 0; j < jk; j++)
+                for (int j = 0; j <= jk; j++)
                 {
                     v = (float)BoundaryLayer.GetBC_Flow(model, group, Times[j], ref c, 0, -999);
 
@@ -378,6 +375,14 @@ namespace EVRALIX.EE
             error = "";
             isLayers = new bool[model.Grid.KC];
             maxTableIndex = 0;
+            for (int i = 0; i < (group.Cells?.Count ?? 0); i++)
+            {
+                if (((BcWRCell)group.Cells[i]).NQW_RQ > 0)
+                {
+                    maxTableIndex = i;
+                    break;
+                }
+            }
             string name = "";
             int datatype = 0;
 
