@@ -138,7 +138,7 @@ namespace EVRALIX.EE
                     // the loop it reflects the total over all cells.
                     isPlotFlow = (q_discharge_total > 0);
 
-                    EFDC.Cell cell = model.Grid.Cell(jetCell.IQJP, jetCell.IQJP);
+                    EFDC.Cell cell = model.Grid.Cell(jetCell.IQJP, jetCell.JQJP);
 
                     // With the generalized vertical coordinate, layers start at the cell's own
                     // bottom layer KL, which is 1-based, so the index is KL minus one. Otherwise
@@ -161,6 +161,7 @@ namespace EVRALIX.EE
                 }
                 else
                 {
+                    if (dsQser == null) dsQser = model.QSER[NQSERJP];
                     if (dsQser != null)
                     {
 
@@ -178,7 +179,7 @@ namespace EVRALIX.EE
 
                                 foreach (BoundaryConditions.BcJetPlumeCell jetCell in group.Cells)
                                 {
-                                    EFDC.Cell cell = model.Grid.Cell(jetCell.IQJP, jetCell.IQJP);
+                                    EFDC.Cell cell = model.Grid.Cell(jetCell.IQJP, jetCell.JQJP);
 
                                     append1 = (float)EFDC.BoundaryLayer.RQSMUL(group, cell);
 
@@ -221,10 +222,10 @@ namespace EVRALIX.EE
                     foreach (BoundaryConditions.BoundaryCell cellx in group.Cells)
                     {
                         NQSERJP = (cellx as BoundaryConditions.BcJetPlumeCell).NQSERJP - 1;
-                        // Index zero is excluded here, while the first loop accepted it. Repeating
+                        // Index zero is accepted here, as in the first loop. Repeating
                         // the previous index skips the search, so timeq1 keeps the last value
                         // found.
-                        if ((NQSERJP > 0) && (NQSERJP <= model.NQSER) && (NQSERJP != NQSERJP_prv))
+                        if ((NQSERJP >= 0) && (NQSERJP <= model.NQSER) && (NQSERJP != NQSERJP_prv))
                         {
                             
                             NQSERJP_prv = NQSERJP;
@@ -240,17 +241,16 @@ namespace EVRALIX.EE
                     }
                     myTimes.Add(timeq1);
 
+                    IG++;
                     time = myTimes[IG] + 1e-07;
                     // When the next search time equals the one before it, no later sample was
-                    // found and the list has stopped growing. IG is stepped back one so the
-                    // repeated final time is not plotted twice.
+                    // found and the list has stopped growing. IG then indexes the repeated final
+                    // time, which the plot loop below leaves out.
                     if (time == TLx)
                     {
-                        IG--;
                         break;
                     }
 
-                    IG++;
                     TLx = time;
                 } while (time < TH);
 
@@ -281,25 +281,26 @@ namespace EVRALIX.EE
                 NQSERJP = (group.Cells[maxRowIndex] as BoundaryConditions.BcJetPlumeCell).NQWRSERJP - 1;
                 if (NQSERJP >= 0)
                 {
-                    for (I = 1; I < dsQser.ColCnt; I++)
+                    var dsWr = model.QWRSR[NQSERJP];
+                    for (I = 1; I < dsWr.ColCnt; I++)
                     {
                         EFDCSeries S = new EFDCSeries(chart);
                         S.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time", new Units[] { new UnitTimeDay(), new UnitTimeDay() });
                         S.YAxis = new ChartAxis(chart, DockStyle.Left, true, "Flow", new Units[] { new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond() });
-                        S.Title = string.Format("{0}, {1} ({2})", dsQser.Columns[I], dsQser.Name, dsQser.Units[I]);
+                        S.Title = string.Format("{0}, {1} ({2})", dsWr.Columns[I], dsWr.Name, dsWr.Units[I]);
 
                         for (int K = 0; K < model.QWRSR[NQSERJP].Times.Length; K++)
                         {
-                            if (((duration < 0.1) && (dsQser.Times[K] >= TL) 
-                                && (dsQser.Times[K] <= TH)) || duration >= 0.1)
+                            if (((duration < 0.1) && (dsWr.Times[K] >= TL) 
+                                && (dsWr.Times[K] <= TH)) || duration >= 0.1)
                             {
                                 
                                 foreach (BoundaryConditions.BcWRCell cWr in group.Cells)
                                 {
-                                    for (int k = 1; k < dsQser.ColCnt; k++) f = dsQser.Values[K, k] ;
+                                    f = (float)dsWr.Values[K, I];
                                 }
                                 if (f > 0) isPlotFlow = true;
-                                S.Add(dsQser.Times[K], f);
+                                S.Add(dsWr.Times[K], f);
                             }
                         }
                         chart.Add(S);
@@ -394,13 +395,13 @@ namespace EVRALIX.EE
             TLA.YAxis = new ChartAxis(chart, DockStyle.Left, true, q_Label, defaultUnits);
             TLA.YQuantity = model.GetParameter(Parameters.HP);
 
-            BoundaryConditions.BcLevelCell bwGroup = (BoundaryConditions.BcLevelCell)group.Cells[0];
+            BoundaryConditions.BcLevelCell bwGroup = (group.Cells.Count > 0) ? (BoundaryConditions.BcLevelCell)group.Cells[0] : null;
 
-            TLA.Title = "Stage @ i,j=" + bwGroup.IBBC.ToString() + "," + bwGroup.JBBC.ToString();
+            if (bwGroup != null) TLA.Title = "Stage @ i,j=" + bwGroup.IBBC.ToString() + "," + bwGroup.JBBC.ToString();
             // The harmonic index is overwritten from the first cell's NPFOR, and this happens
-            // after datCols was already read from the earlier SecondaryId. That means group.Cells
-            // must be non-empty before this point.
-            group.SecondaryId = bwGroup.NPFOR;
+            // after datCols was already read from the earlier SecondaryId. It is skipped when
+            // group.Cells is empty.
+            if (bwGroup != null) group.SecondaryId = bwGroup.NPFOR;
 
             if ((group.PrimaryId > 0) || (group.SecondaryId > 0))
             {
@@ -592,7 +593,7 @@ namespace EVRALIX.EE
 
                     var h_params = model.GetParameter(Parameters.HP2);
                     Units[] h_Units = (h_params != null) ? h_params.Units : (new Units[] { new UnitLengthMeter(), new UnitLengthFoot() });
-                    SB.YAxis = new ChartAxis(chart, DockStyle.Left, true, h_params.Name, h_Units);
+                    SB.YAxis = new ChartAxis(chart, DockStyle.Left, true, (h_params != null) ? h_params.Name : EVRALIX.Common.Utilities.GetDescription<Parameters>(Parameters.HP2), h_Units);
                     SB.YQuantity = h_params;
                     SB.Title = string.Concat("Head Control/Weir, Group ID: ", grp.Name);
 

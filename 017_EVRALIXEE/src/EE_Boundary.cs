@@ -1017,8 +1017,8 @@ namespace EVRALIX.EE
 
         /// <summary>
         /// Q is a water-level series from PSER and H a harmonic series from HARSER, both addressed
-        /// by 1-based ids. The title reads Cells[0], so the group needs at least one cell. All
-        /// layers count as used for open boundaries.
+        /// by 1-based ids. The title reads Cells[0] and is left unset for a group with no cells.
+        /// All layers count as used for open boundaries.
         /// </summary>
         static bool GetBC_OpenSeries(Model model, EFDCChart chart, OpenBcGroup group, bool isTSS, ref double T1,
             ref double T2)
@@ -1057,8 +1057,8 @@ namespace EVRALIX.EE
             tser.YAxis = new ChartAxis(chart, DockStyle.Left, true, Parameters.WSE.GetDescription(),
                 model.GetParameter(Parameters.WSE)?.Units ?? [new UnitLengthMeter(), new UnitLengthFoot()]);
             tser.YQuantity = model.GetParameter(Parameters.WSE);
-            BcLevelCell cell = group.Cells[0];
-            tser.Title = $"Stage @ i,j={cell.Options.column_idx},{cell.Options.row_idx}";
+            BcLevelCell cell = group.Cells.Count > 0 ? group.Cells[0] : null;
+            if (cell != null) tser.Title = $"Stage @ i,j={cell.Options.column_idx},{cell.Options.row_idx}";
             if (group.PrimaryId > 0 || group.SecondaryId > 0)
             {
                 if (group.Cells.Count > 0)
@@ -1226,7 +1226,7 @@ namespace EVRALIX.EE
                     tser.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, flowDesc, flowUnits);
                     tser.XQuantity = flowParam;
                     Parameter headParam = model.GetParameter(Parameters.TotalHead);
-                    tser.YAxis = new ChartAxis(chart, DockStyle.Left, true, headParam.Name,
+                    tser.YAxis = new ChartAxis(chart, DockStyle.Left, true, headParam?.Name ?? Parameters.TotalHead.GetDescription(),
                         headParam?.Units ?? [new UnitLengthMeter(), new UnitLengthFoot()]);
                     tser.YQuantity = headParam;
                     tser.Title = $"Head Control/Weir, Group ID: {grp.Options.Name}";
