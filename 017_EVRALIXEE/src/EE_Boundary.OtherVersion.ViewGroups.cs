@@ -395,9 +395,9 @@ namespace EVRALIX.EE
                 return;
             }
 
-            // Unlike the single-group overload, Times is not checked for null before the loop
-            // below reads its length.
-            if (!model.Results.IsOutputBcReady)
+            // As in the single-group overload, Times is checked for null before the loop below
+            // reads its length.
+            if (!model.Results.IsOutputBcReady || model.Results.Times == null)
             {
                 return;
             }
@@ -525,11 +525,11 @@ namespace EVRALIX.EE
         /// </summary>
         public static void DeleteBcCell(BoundaryGroup grp, BoundaryCell bccell, Cell cell)
         {
-            // Removing the last cell deletes the whole group by cell location, without a prompt,
+            // Removing the last cell deletes the whole given group, without a prompt,
             // and then refreshes the boundary data.
             if (grp.Cells.Count == 1)
             {
-                DeleteBcGroup(grp.Model, cell, true);
+                DeleteBcGroup(grp.Model, grp, true);
                 EE_BoundaryDataEdit.UpdateBC(grp.Model);
             }
             else

@@ -1532,7 +1532,7 @@ namespace EVRALIX.EE
             // boundary groups are skipped.
             if (!ValidateModelTiming(model))
                 return;
-            if (model.Results.IsOutputBcReady == false)
+            if (model.Results.IsOutputBcReady == false || model.Results.Times == null)
                 return;
 
             var bc = model.Results.OutputBC;
@@ -1565,7 +1565,7 @@ namespace EVRALIX.EE
         {
             if (!ValidateModelTiming(model))
                 return;
-            if (model.Results.IsOutputBcReady == false)
+            if (model.Results.IsOutputBcReady == false || model.Results.Times == null)
                 return;
 
             var bc = model.Results.OutputBC;
