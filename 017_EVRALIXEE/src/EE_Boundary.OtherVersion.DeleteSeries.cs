@@ -36,7 +36,7 @@ namespace EVRALIX.EE
                     qserBool[cell.IQSERQ-1] = true;
             }
 
-            for (int i= 0 ; i< m_model.NQSER ; i++)
+            for (int i= m_model.NQSER - 1 ; i>= 0 ; i--)
             {
                 if (qserBool[i])
                 {
@@ -66,7 +66,7 @@ namespace EVRALIX.EE
                     qserBool[cell.NQSERJP-1] = true;
             }
 
-            for (int i = 0; i < m_model.NQSER; i++)
+            for (int i = m_model.NQSER - 1; i >= 0; i--)
             {
                 if (qserBool[i])
                 {
@@ -94,7 +94,7 @@ namespace EVRALIX.EE
                     qWRserBool[cell.NQWRSERJP-1] = true;
             }
 
-            for (int i = 0; i < m_model.QWRSR.Count; i++)
+            for (int i = m_model.QWRSR.Count - 1; i >= 0; i--)
             {
                 if (qWRserBool[i])
                 {
@@ -120,7 +120,7 @@ namespace EVRALIX.EE
                     pserBool[cell.NPSER[0]-1] = true;
             }
 
-            for (int i = 0; i < m_model.NPSER; i++)
+            for (int i = m_model.NPSER - 1; i >= 0; i--)
             {
                 if (pserBool[i])
                 {
@@ -149,7 +149,7 @@ namespace EVRALIX.EE
                 }
             }
 
-            for (int i = 0; i < m_model.NPSER; i++)
+            for (int i = m_model.NPSER - 1; i >= 0; i--)
             {
                 if (pserBool[i])
                 {
@@ -295,8 +295,8 @@ namespace EVRALIX.EE
         }
         /// <summary>
         /// Renumbers the concentration reference for one constituent in a group. The ICSER slot is
-        /// chosen by the numeric value of the constituent type. The loop stops at the first cell
-        /// whose reference is positive, so at most one cell per group changes.
+        /// chosen by the numeric value of the constituent type. Every cell whose reference is
+        /// positive is renumbered.
         /// </summary>
         public static void DeleteEachSerieTypeInGroup(Model m_model, BoundaryGroup grp, ConstituentType type,
             int seriesid)
@@ -311,12 +311,12 @@ namespace EVRALIX.EE
                     if (cell.ICSER[icser] == (seriesid + 1))
                     {
                         cell.ICSER[icser] = 0;
-                        break;
+                        continue;
                     }
 
                     if (cell.ICSER[icser] > (seriesid + 1))
                         cell.ICSER[icser]--;
-                    break;
+                    continue;
                 }
             }
         }
@@ -489,7 +489,7 @@ namespace EVRALIX.EE
                     harserBool[cell.NPFOR - 1] = true;
             }
 
-            for (int i = 0; i < m_model.HARSER.Count; i++)
+            for (int i = m_model.HARSER.Count - 1; i >= 0; i--)
             {
                 if (harserBool[i])
                 {
