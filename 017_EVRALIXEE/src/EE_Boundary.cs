@@ -130,7 +130,7 @@ namespace EVRALIX.EE
                 }
             }
 
-            if (model.TracerModule.Enabled && model.TracerModule != null)
+            if (model.TracerModule != null && model.TracerModule.Enabled)
             {
                 if (model.TracerModule.DataSeries != null)
                 {
@@ -312,12 +312,12 @@ namespace EVRALIX.EE
             }
 
             ProcessSeries(model.IsSalinityOn, SeriesKey.Salinity,
-                model.SaltModule.ControlData.NumberOfTimeSeries,
+                model.SaltModule?.ControlData.NumberOfTimeSeries ?? 0,
                 model.SSER,
                 s => s.Times, ref T1, ref T2);
 
             ProcessSeries(model.IsTemperatureOn, SeriesKey.Temperature,
-                model.TempModule.ControlData.NumberOfTimeSeries,
+                model.TempModule?.ControlData.NumberOfTimeSeries ?? 0,
                 model.TSER,
                 s => s.Times, ref T1, ref T2);
 
@@ -564,9 +564,13 @@ namespace EVRALIX.EE
             int iTime = 0;
             do
             {
-                nextTime = group.GetTimeRecord(model, tStart);
+                nextTime = group.GetTimeRecord(model, time);
+                // GetTimeRecord gives 0 when no series has a later record; the loop then ends at
+                // tEnd, which is not plotted.
+                if (nextTime < time)
+                    nextTime = tEnd;
                 times.Add(nextTime);
-                time = times[iTime] + 1.0E-07;
+                time = nextTime + 1.0E-07;
                 if (time == prevTime)
                 {
                     iTime--;
@@ -958,22 +962,23 @@ namespace EVRALIX.EE
                 seriesId = group.Cells[maxIndex].Group.Options.WRSeriesId - 1;
                 if (seriesId >= 0)
                 {
-                    for (int irc = 1; irc < Q.ColCnt; irc++)
+                    var wr = model.QWRSR[seriesId];
+                    for (int irc = 1; irc < wr.ColCnt; irc++)
                     {
                         tser = new EFDCSeries(chart);
                         tser.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, "Time", new UnitTimeDay(),
                             new UnitTimeDay());
                         tser.YAxis = new ChartAxis(chart, DockStyle.Left, true, "Flow",
                             new UnitFlowCubicMeterPerSecond(), new UnitFlowCubicFootPerSecond());
-                        tser.Title = $"{Q.Columns[irc]}, {Q.Name} ({Q.Units[irc]})";
-                        for (i = 0; i < model.QWRSR[seriesId].Times.Length; i++)
+                        tser.Title = $"{wr.Columns[irc]}, {wr.Name} ({wr.Units[irc]})";
+                        for (i = 0; i < wr.Times.Length; i++)
                         {
-                            if (numRaw < 0.1 && Q.Times[i] >= tStart && Q.Times[i] <= tEnd || numRaw >= 0.1)
+                            if (numRaw < 0.1 && wr.Times[i] >= tStart && wr.Times[i] <= tEnd || numRaw >= 0.1)
                             {
-                                dVal = group.GetFlowValue(model, Q, i);
+                                dVal = wr.Values[i, irc];
                                 if (dVal > 0)
                                     isShow = true;
-                                tser.Add(Q.Times[i], (float)dVal);
+                                tser.Add(wr.Times[i], (float)dVal);
                             }
                         }
 
@@ -1255,21 +1260,7 @@ namespace EVRALIX.EE
                         {
                             H += times;
                             Q2 = grp.GetBCGrp_HS_Flow(model, H);
-                            if (TimeValidInRange(prevQ, Q2, tstart, tend))
-                            {
-                                if (Q2 < tstart)
-                                {
-                                    tser.Add(tstart, H);
-                                }
-                                else if (Q2 > tend)
-                                {
-                                    tser.Add(tend, H);
-                                }
-                                else
-                                {
-                                    tser.Add(Q2, H);
-                                }
-                            }
+                            tser.Add(Q2, H);
 
                             prevQ = Q2;
                         }
@@ -1285,27 +1276,24 @@ namespace EVRALIX.EE
                         // 2.1 give levels 1.0, 1.1, …, 2.1.
                         for (j = 0; j < 12; j++)
                         {
+                            if (j > 0)
+                            {
+                                chart.Add(tser);
+                                tser = new EFDCSeries(chart);
+                                tser.XAxis = new ChartAxis(chart, DockStyle.Bottom, true, flowDesc, flowUnits);
+                                tser.XQuantity = flowParam;
+                                tser.YAxis = new ChartAxis(chart, DockStyle.Left, true, headParam?.Name ?? Parameters.TotalHead.GetDescription(),
+                                    headParam?.Units ?? [new UnitLengthMeter(), new UnitLengthFoot()]);
+                                tser.YQuantity = headParam;
+                            }
+
                             tser.Title = string.Format("DN: {0,6:F3}", DN);
                             H = QMIN - times;
                             for (i = 0; i < 100; i++)
                             {
                                 H += times;
                                 double qVal = grp.GetBCGrp_HS_Flow(model, H, DN);
-                                if (TimeValidInRange(prevQ, qVal, tstart, tend))
-                                {
-                                    if (qVal < tstart)
-                                    {
-                                        tser.Add(tstart, H);
-                                    }
-                                    else if (qVal > tend)
-                                    {
-                                        tser.Add(tend, H);
-                                    }
-                                    else
-                                    {
-                                        tser.Add(qVal, H);
-                                    }
-                                }
+                                tser.Add(qVal, H);
 
                                 prevQ = qVal;
                             }
