@@ -911,10 +911,10 @@ namespace EVRALIX.EE
             int newRows = 0;
             int i;
             int curRow = 1;
-            // rowCnt starts at 1, so the first write lands in slot 2 and slot 1 stays empty. Once
-            // row 0 in slot 0 is counted, rowCnt then equals the number of kept rows. In the
-            // example the slots hold rows 0, -, 2, 3, 4 and rowCnt ends at 4.
-            int rowCnt = 1;
+            // rowCnt starts at 0 and marks the last written slot, so the first write lands in
+            // slot 1. It is raised by one at the end to equal the number of kept rows. In the
+            // example the slots hold rows 0, 2, 3, 4 and rowCnt ends at 4.
+            int rowCnt = 0;
             bool FillRow = false;
 
             // Number of layers, taken from the second dimension of Values.
@@ -1001,6 +1001,7 @@ namespace EVRALIX.EE
             // After we have set all of the values in the array to keep we need to
             // repopulate the series struct with just the single value array.
             //
+            rowCnt = rowCnt + 1;
             delPoints = series.Times.Length - rowCnt;
             // The new arrays hold exactly rowCnt rows. The copy below skips slots still marked
             // double.MinValue.
@@ -1066,7 +1067,7 @@ namespace EVRALIX.EE
 
             curRow = 0;
             // rowCnt restarts at 0 here, so the first kept row after row 0 goes to slot 1. This
-            // differs from the single-class version, where slot 1 is left empty.
+            // matches the single-class version.
             rowCnt = 0;
             FillRow = false;
             while (curRow < series.Times.Length - 1)
@@ -1127,9 +1128,10 @@ namespace EVRALIX.EE
                 }
             }
             // if needed add last value to retained array.
-            if (breakpointSeries.Times[rowCnt] <= series.Times[series.Times.Length - 1])
+            if (breakpointSeries.Times[rowCnt] < series.Times[series.Times.Length - 1])
             {
-                // The test above is <=, so the last row is appended even when it was already kept.
+                // Reached only when the series ended inside a flat run, so the end time of the
+                // series is not lost.
                 curRow = series.Times.Length - 1;
                 rowCnt = rowCnt + 1;
                 breakpointSeries.Times[rowCnt] = series.Times[curRow];
@@ -1145,6 +1147,7 @@ namespace EVRALIX.EE
             // After we have set all of the values in the array to keep we need to
             // repopulate the series struct with just the single value array.
             //
+            rowCnt = rowCnt + 1;
             delPoints = series.Times.Length - rowCnt;
             ds.Times = new double[rowCnt];
             ds.Values = new float[classCount, rowCnt, newRows];
