@@ -333,11 +333,11 @@ public partial class EE_Calibration
       EVRALIX.EE.EE_Calibration.UpdateLayoutTSfromfile(form, model, EVRALIX.EE.EE_Calibration.GroupsIdx, EVRALIX.EE.EE_Calibration.ChartTS, str2, m_diag);
     }
     // A reload clears both loaded flags so everything is read again. Without a reload,
-    // IsDataLoaded is set to the current IsModelLoaded value.
+    // each station keeps its flags.
     foreach (Station station in model.CalTS)
     {
       station.IsModelLoaded = !isReload && station.IsModelLoaded;
-      station.IsDataLoaded = !isReload && station.IsModelLoaded;
+      station.IsDataLoaded = !isReload && station.IsDataLoaded;
     }
     List<Station> list = model.CalTS.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
     calib.CalibrationLoadModel(ViewLayerFactory.Source, model, list, EVRALIX.EE.EE_Calibration.Calitype, model.Calibration.TBegin, model.Calibration.TEnd, false);
@@ -434,7 +434,7 @@ public partial class EE_Calibration
       station.IsModelLoaded = !isReload && station.IsModelLoaded;
       // Same reload rule as for the correlation plots: a reload forces model and data to load
       // again.
-      station.IsDataLoaded = !isReload && station.IsModelLoaded;
+      station.IsDataLoaded = !isReload && station.IsDataLoaded;
     }
     List<Station> list = model.CalHF.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
     calib.CalibrationLoadModel(ViewLayerFactory.Source, model, list, EVRALIX.EE.EE_Calibration.Calitype, calib.TBegin, calib.TEnd, false);

@@ -87,10 +87,9 @@ namespace EVRALIX.EE
             foreach (Station sta in model.CalFlux)
             {
                 // Reload clears the loaded flags so CalibrationLoadModel reads model results
-                // again; without reload each station keeps its flags. IsDataLoaded is set from
-                // IsModelLoaded, not from its own earlier value, so both flags end up equal.
+                // again; without reload each station keeps its flags.
                 sta.IsModelLoaded = isReload ? false : sta.IsModelLoaded;
-                sta.IsDataLoaded = isReload ? false : sta.IsModelLoaded;
+                sta.IsDataLoaded = isReload ? false : sta.IsDataLoaded;
             }
             List<Station> calibDataCalStns = model.CalFlux.Where(s => s.IsUsed).ToList();
             calibration.CalibrationLoadModel(ViewLayerFactory.Source, model, calibDataCalStns, ComparisonType.FX, model.Calibration.TBegin, model.Calibration.TEnd);
@@ -267,7 +266,7 @@ namespace EVRALIX.EE
             foreach (Station sta in model.CalTrack)
             {
                 sta.IsModelLoaded = isReload ? false : sta.IsModelLoaded;
-                sta.IsDataLoaded = isReload ? false : sta.IsModelLoaded;
+                sta.IsDataLoaded = isReload ? false : sta.IsDataLoaded;
             }
             Chart.Comments.Clear();
             List<Station> Stns = model.CalTrack.Where(s => s.IsUsed).ToList();
@@ -420,7 +419,7 @@ namespace EVRALIX.EE
             foreach (Station sta in model.CalTrack)
             {
                 sta.IsModelLoaded = isReload ? false : sta.IsModelLoaded;
-                sta.IsDataLoaded = isReload ? false : sta.IsModelLoaded;
+                sta.IsDataLoaded = isReload ? false : sta.IsDataLoaded;
             }
             List<Station> Stns = model.CalTrack.Where(s => s.IsUsed).ToList();
             calibration.CalibrationLoadModel(ViewLayerFactory.Source, model, Stns, ComparisonType.CR, model.Calibration.TBegin, model.Calibration.TEnd);
@@ -518,7 +517,7 @@ namespace EVRALIX.EE
             foreach (Station sta in model.CalVP)
             {
                 sta.IsModelLoaded = isReload ? false : sta.IsModelLoaded;
-                sta.IsDataLoaded = isReload ? false : sta.IsModelLoaded;
+                sta.IsDataLoaded = isReload ? false : sta.IsDataLoaded;
             }
             Utilities.isEscape = false;
 

@@ -791,9 +791,9 @@ namespace EVRALIX.EE
             foreach (var sta in model.CalTS)
             {
                 // With isReload both loaded flags are cleared, so model results and data are read
-                // again. Otherwise the data flag follows the model flag.
+                // again. Otherwise each station keeps its flags.
                 sta.IsModelLoaded = !isReload && sta.IsModelLoaded; //reload result or check if station is loaded
-                sta.IsDataLoaded = !isReload && sta.IsModelLoaded;
+                sta.IsDataLoaded = !isReload && sta.IsDataLoaded;
             }
 
             var ALL = model.CalTS.Where(s => s.IsUsed).ToList();

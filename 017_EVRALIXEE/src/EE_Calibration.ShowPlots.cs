@@ -525,7 +525,7 @@ namespace EVRALIX.EE
                 // When ReloadResult is true, both loaded flags are cleared so results are read
                 // again.
                 stn.IsModelLoaded = calib.ReloadResult == true ? false : stn.IsModelLoaded;
-                stn.IsDataLoaded = calib.ReloadResult == true ? false : stn.IsModelLoaded;
+                stn.IsDataLoaded = calib.ReloadResult == true ? false : stn.IsDataLoaded;
             }
             // Outside the calibration view menu, idx is ignored and every used station is plotted.
             if (!model.isCalViewMenu)

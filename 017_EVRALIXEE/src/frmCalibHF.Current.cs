@@ -518,9 +518,9 @@ namespace EVRALIX.EE
             foreach (Station stn in m_CalHF)
             {
                 // With Reload checked both flags are cleared, which forces the series to load
-                // again. When it is unchecked, IsDataLoaded takes the value of IsModelLoaded.
+                // again. When it is unchecked, each station keeps its flags.
                 stn.IsModelLoaded = (chkReLoad.Checked) ? false : stn.IsModelLoaded;
-                stn.IsDataLoaded = (chkReLoad.Checked) ? false : stn.IsModelLoaded;
+                stn.IsDataLoaded = (chkReLoad.Checked) ? false : stn.IsDataLoaded;
             }
             m_calibration.ModelLabel = txtModelLabel.Text;
             m_calibration.DataLabel = txtDataLabel.Text;

@@ -419,7 +419,7 @@ namespace EVRALIX.EE
         // With Reload checked the loaded flags are cleared, so the next plot reads model output
         // from disk again.
         cal.IsModelLoaded = (!chkReLoad.Checked && cal.IsModelLoaded);
-        cal.IsDataLoaded = (!chkReLoad.Checked && cal.IsModelLoaded);
+        cal.IsDataLoaded = (!chkReLoad.Checked && cal.IsDataLoaded);
       }
 
       m_calibration.ModelLabel = txtModelLabel.Text;

@@ -756,7 +756,7 @@ namespace EVRALIX.EE
             {
                 // With Reload ticked, both loaded flags are cleared so the data are read again.
                 s.IsModelLoaded = chkReLoad.Checked ? false : s.IsModelLoaded;
-                s.IsDataLoaded = chkReLoad.Checked ? false : s.IsModelLoaded;
+                s.IsDataLoaded = chkReLoad.Checked ? false : s.IsDataLoaded;
             }
 
             if (!m_model.isCalViewMenu)

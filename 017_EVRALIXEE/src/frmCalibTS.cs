@@ -556,7 +556,7 @@ namespace EVRALIX.EE
             foreach (var ts in m_CalTS)
             {
                 ts.IsModelLoaded = !chkReLoad.Checked && ts.IsModelLoaded;
-                ts.IsDataLoaded = !chkReLoad.Checked && ts.IsModelLoaded;
+                ts.IsDataLoaded = !chkReLoad.Checked && ts.IsDataLoaded;
             }
 
             if (m_model.isCalViewMenu==false)

@@ -402,7 +402,7 @@ namespace EVRALIX.EE
                 // When Reload Model Output is checked, both loaded flags are cleared, so the next
                 // plot or report reads model output and data from disk again.
                 item.IsModelLoaded = !chkReLoad.Checked && item.IsModelLoaded;
-                item.IsDataLoaded = !chkReLoad.Checked && item.IsModelLoaded;
+                item.IsDataLoaded = !chkReLoad.Checked && item.IsDataLoaded;
             }
             // btnReport_Click clears isCalViewMenu before calling this, so that path always takes
             // the first branch and collects every station checked under Use.
