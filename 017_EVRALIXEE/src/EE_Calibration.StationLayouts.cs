@@ -487,11 +487,11 @@ namespace EVRALIX.EE
                 frm.OnPlotPrevPage += PlotCruiseProfiles;
                 frm.OncurPage += PlotCruiseProfiles;
                 frm.OncurStation += PlotCruiseProfiles;
-                frm.OnLayout += OnApply;
+                frm.OnLayout += UpdateLayout;
                 frm.OnPlotSave += OnSaveLayout;
                 frm.OnPlotLoad += OnLoadLayout;
                 frm.OnSize += OnSize;
-                frm.OnApply += OnApply;
+                frm.OnApply += OnApplyProfile;
             }
             PlotCruiseProfiles(frm, e);
             if (isEvent)

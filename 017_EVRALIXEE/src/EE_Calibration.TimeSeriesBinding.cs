@@ -49,13 +49,13 @@ namespace EVRALIX.EE
                     form.OncurPage += PlotCruiseProfiles;
                     form.OncurStation += PlotCruiseProfiles;
 
-                    form.OnLayout += OnApply;
+                    form.OnLayout += UpdateLayout;
                     form.OnPlotSave += OnSaveLayout;
                     form.OnPlotLoad += OnLoadLayout;
                     form.OnSize += OnSize;
                     form.OnClose += OnClose;
                     form.OnReset += OnReset;
-                    form.OnApply += OnApply;
+                    form.OnApply += OnApplyProfile;
                 }
                 PlotCruiseProfiles(form, e);
 
