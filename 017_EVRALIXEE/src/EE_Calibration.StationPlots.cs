@@ -73,6 +73,11 @@ namespace EVRALIX.EE
 			calibration.CalibrationLoadModel(ViewLayerFactory.Source, m_model, Stations, plot.Calitype, calibration.TBegin, calibration.TEnd, calibration.UseExistingModelExtraction);
 
 			List<Station> stns = GetStations(n, nG);
+			if (stns == null)
+			{
+				if (Parent != null) Parent.Cursor = Cursors.Default;
+				return;
+			}
 			float absDur = calibration.Duration;
 			int nSteps = 0;
 			if (Calitype == ComparisonType.FX)
