@@ -514,7 +514,8 @@ namespace EVRALIX.EE
                     }
                     yAxis.Title.Text = "Elevation";
                     xAxis.Title.Text = parName;
-                    xAxis.UnitSystem = stn.Parameter.UnitSystem;
+                    if (stn.Parameter != null)
+                        xAxis.UnitSystem = stn.Parameter.UnitSystem;
                     bath = stn.Parameter;
                     if (xAxis.Units != null && uu != null)
                     {
@@ -538,7 +539,7 @@ namespace EVRALIX.EE
                     // With no model profile, observed depths are turned into elevations from the
                     // bed elevation of the station's I,J cell, or from 0 if that cell is missing.
                     // For example, a bed elevation of 10 and a depth of 2 give 8.
-                    if (stn.VPResult == null || (stn.VPResult != null && stn.VPResult.pfDatas != null && stn.VPResult.pfDatas.Count == 0))
+                    if (stn.VPResult == null || stn.VPResult.pfDatas == null || stn.VPResult.pfDatas.Count == 0)
                     {
                         Cell cel = model.Grid.Cell(stn.I, stn.J);
                         bth = cel != null ? cel.BELV : 0;

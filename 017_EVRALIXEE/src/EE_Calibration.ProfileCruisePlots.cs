@@ -170,7 +170,8 @@ namespace EVRALIX.EE
 					leftAxis.Title.Text = "Elevation";
 					
 					bottomAxis.Title.Text = strParameter;
-					bottomAxis.UnitSystem = stn.Parameter.UnitSystem;
+					if (stn.Parameter != null)
+						bottomAxis.UnitSystem = stn.Parameter.UnitSystem;
 					p = stn.Parameter;
 					if (bottomAxis.Units != null && units != null)
 					{
@@ -201,7 +202,7 @@ namespace EVRALIX.EE
 					//Draw data profiles
 					// Model read out should be after data read out since data defines output time					
 					model.Results.TimeIndex(stn.VPData.Times[i]);
-					if (stn.VPResult == null || (stn.VPResult != null && stn.VPResult.pfDatas != null && stn.VPResult.pfDatas.Count == 0))
+					if (stn.VPResult == null || stn.VPResult.pfDatas == null || stn.VPResult.pfDatas.Count == 0)
 					{
 						// With no model profile, the reference level is the bed elevation of the
 						// station cell I,J, or 0 if that cell is absent.
