@@ -123,7 +123,7 @@ namespace EVRALIX.EE
 
 				OutputWC outputWC = model.Results.OutputWC;
 				
-				bool isWcOpen = outputWC.IsOpened;
+				bool isWcOpen = outputWC != null && outputWC.IsOpened;
 				if(!isWcOpen && outputWC != null)
 					outputWC.Open();
 
@@ -577,9 +577,10 @@ namespace EVRALIX.EE
 					view3D.SetTime( model.JsonInputData.RunControl.Timing.BaseDate.AddDays(sp.Time));
 					string fPath = Path.Combine(FilePaths[2],FileEE.AddPlotSuffix(sp.Name + ".png"));	
 					view3D.AutoExport(fPath);
-					view3D.Close();
+					view3D.Hide();
 				}
 			}
+			view3D.Close();
 			IODiagnostic.Instance.SetText("");
 		}
 		/// <summary>
