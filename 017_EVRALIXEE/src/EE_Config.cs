@@ -136,6 +136,9 @@ namespace EVRALIX.EE
         /// </summary>
         public void Read_EE_HarmonicInfoSetting(IniFile fi)
         {
+            if (m_model.HARSER == null) //old models does not have thres objects
+                return;
+
             foreach (HarmonicDataSeries hser in m_model.HARSER)
             {
                 
@@ -1840,7 +1843,7 @@ namespace EVRALIX.EE
                     fo.WriteLine("SWAN_Path_LOC=");
                     fo.WriteLine("SWAN_Path_TBL=");
                     fo.WriteLine("SWAN_GridOpts=0");
-                    fo.WriteLine("nTracers=0");
+                    fo.WriteLine("nTracers={0}", m_model.nTracers);
                     fo.WriteLine("nTSCalib={0}", m_model.CalTS.Count);
                     fo.WriteLine("nCRCalib={0}", m_model.CalTrack.Count);
                     fo.WriteLine("nVPCalib={0}", m_model.CalVP.Count);
@@ -2131,17 +2134,19 @@ namespace EVRALIX.EE
                     if (!string.IsNullOrEmpty(levelinner.Name) && !string.IsNullOrWhiteSpace(levelinner.Name))
                         continue;
 
-                    foreach (BcFlowCell cell in level.Cells)
+                    foreach (BcFlowCell cellinner in levelinner.Cells)
                     {
-                        foreach (BcFlowCell cellinner in levelinner.Cells)
+                        bool found = false;
+                        foreach (BcFlowCell cell in level.Cells)
                         {
                             // A cell is added only when the outer group has no cell at those
-                            // coordinates. A cell can be added once for each outer cell that lacks
-                            // it.
+                            // coordinates. Each inner cell is added at most once.
                             var res = ((BoundaryCell)cell).FindBcCell(cellinner.IPS, cellinner.JPS);
-                            if (res == null)
-                                lstAdd.Add(cellinner);
+                            if (res != null)
+                                found = true;
                         }
+                        if (!found)
+                            lstAdd.Add(cellinner);
                     }
                     bys[j] = true;
                 }
@@ -2183,16 +2188,19 @@ namespace EVRALIX.EE
                     if (!string.IsNullOrEmpty(levelinner.Name) && !string.IsNullOrWhiteSpace(levelinner.Name))
                         continue;
 
-                    foreach (BcStructCell cell in level.Cells)
+                    foreach (BcStructCell cellinner in levelinner.Cells)
                     {
-                        foreach (BcStructCell cellinner in levelinner.Cells)
+                        bool found = false;
+                        foreach (BcStructCell cell in level.Cells)
                         {
                             var res = ((BoundaryCell)cell).FindBcCell(cellinner.IQCTLU, cellinner.JQCTLU);
-                            // A cell counts as new if either its upstream or its downstream cell
-                            // is missing from the outer group.
-                            if (res == null || ((BoundaryCell)cell).FindBcCell(cellinner.IQCTLD, cellinner.JQCTLD) == null)
-                                lstAdd.Add(cellinner);
+                            // A cell counts as new unless an outer cell has both its upstream and
+                            // its downstream cell. Each inner cell is added at most once.
+                            if (res != null && ((BoundaryCell)cell).FindBcCell(cellinner.IQCTLD, cellinner.JQCTLD) != null)
+                                found = true;
                         }
+                        if (!found)
+                            lstAdd.Add(cellinner);
                     }
                     bys[j] = true;
 
@@ -2237,14 +2245,17 @@ namespace EVRALIX.EE
                     if (!string.IsNullOrEmpty(levelinner.Name) && !string.IsNullOrWhiteSpace(levelinner.Name))
                         continue;
 
-                    foreach (BcLevelCell bceleOuter in levelouter.Cells)
+                    foreach (BcLevelCell bceleInner in levelinner.Cells)
                     {
-                        foreach (BcLevelCell bceleInner in levelinner.Cells)
+                        bool found = false;
+                        foreach (BcLevelCell bceleOuter in levelouter.Cells)
                         {
                             var res = ((BoundaryCell)bceleOuter).FindBcCell(bceleInner.IBBC, bceleInner.JBBC);
-                            if (res == null)
-                                lstAdd.Add(bceleInner);
+                            if (res != null)
+                                found = true;
                         }
+                        if (!found)
+                            lstAdd.Add(bceleInner);
                     }
                     bys[j] = true;
                 }
@@ -2280,16 +2291,18 @@ namespace EVRALIX.EE
                     if (!string.IsNullOrEmpty(levelinner.Name) && !string.IsNullOrWhiteSpace(levelinner.Name))
                         continue;
 
-                    foreach (BcWRCell cell in level.Cells)
+                    foreach (BcWRCell cellinner in levelinner.Cells)
                     {
-                        foreach (BcWRCell cellinner in levelinner.Cells)
+                        bool found = false;
+                        foreach (BcWRCell cell in level.Cells)
                         {
                             var res = ((BoundaryCell)cell).FindBcCell(cellinner.IWRU, cellinner.JWRU);
-                            // Same either-end rule as structures, using the withdrawal and return
-                            // cells.
-                            if (res == null || ((BoundaryCell)cell).FindBcCell(cellinner.IWRD, cellinner.JWRD) == null)
-                                lstAdd.Add(cellinner);
+                            // Same rule as structures, using the withdrawal and return cells.
+                            if (res != null && ((BoundaryCell)cell).FindBcCell(cellinner.IWRD, cellinner.JWRD) != null)
+                                found = true;
                         }
+                        if (!found)
+                            lstAdd.Add(cellinner);
                     }
                     bys[j] = true;
                 }
@@ -2325,14 +2338,17 @@ namespace EVRALIX.EE
                     if (!string.IsNullOrEmpty(levelinner.Name) && !string.IsNullOrWhiteSpace(levelinner.Name))
                         continue;
 
-                    foreach (BcJetPlumeCell cell in level.Cells)
+                    foreach (BcJetPlumeCell cellinner in levelinner.Cells)
                     {
-                        foreach (BcJetPlumeCell cellinner in levelinner.Cells)
+                        bool found = false;
+                        foreach (BcJetPlumeCell cell in level.Cells)
                         {
                             var res = ((BoundaryCell)cell).FindBcCell(cellinner.IUPJP, cellinner.JUPJP);
-                            if (res == null)
-                                lstAdd.Add(cellinner);
+                            if (res != null)
+                                found = true;
                         }
+                        if (!found)
+                            lstAdd.Add(cellinner);
                     }
                     bys[j] = true;
                 }

@@ -138,6 +138,11 @@ namespace EVRALIX.EFDC
                 return;
             }
 
+			if (m_model.HARSER == null)
+			{
+				return;
+			}
+
 			foreach (HarmonicDataSeries har in m_model.HARSER)
 			{
 				string key = har.ID.ToString();
