@@ -197,9 +197,10 @@ namespace EVRALIX.EFDC
                 if (disableContourSettings) chkShowContour.Checked = false;
             }
 
-            // This line runs outside the null check, so it and the contour code below dereference
+            // These lines run outside the null check, so they and the contour code below dereference
             // m_profile directly.
             rdbColorRamp.Checked = !m_profile.isSingleColor;
+            rdbOneColor.Checked = m_profile.isSingleColor;
 
             // Build contour if ShowContour is checked but Contour hasn't been generated yet
             if (chkShowContour.Checked && m_profile.Contour == null)

@@ -192,6 +192,7 @@ namespace EVRALIX.EFDC
             }
 
             rdbColorRamp.Checked = !m_profile.isSingleColor;
+            rdbOneColor.Checked = m_profile.isSingleColor;
 
             // The contour is built only on demand. The buttons below stay hidden until one exists.
             if (chkShowContour.Checked && m_profile.Contour == null)
