@@ -83,7 +83,7 @@ namespace EVRALIX
 		private void cbxLayer_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			Model model = (Model)cbxLayer.SelectedItem;
-			((ListControl)cbxType).SelectedIndex = 1;
+			((ListControl)cbxType).SelectedIndex = 0;
 			cbxType.Enabled = false;
 		}
 
@@ -184,8 +184,13 @@ namespace EVRALIX
 			int nNeighbor = (int)nudSectors.Value;
 			double Power = 3;
 			// When the text does not parse, TryParse sets Power to 0 rather than keeping the
-			// default of 3.
-			double.TryParse(txtPower.Text, out Power);
+			// default of 3, so the run stops here.
+			if (!double.TryParse(txtPower.Text, out Power) || Power <= 0)
+			{
+				DialogService.Show("The power must be greater than zero", "Interpolation", MessageBoxButtons.OK);
+				this.Cursor = oldCursor;
+				return;
+			}
 			int nXQuad = 1, nYQuad = 1;
 
 			if (chkUseZone.Checked)
