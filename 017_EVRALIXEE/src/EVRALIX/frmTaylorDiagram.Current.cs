@@ -185,7 +185,7 @@ namespace EVRALIX
 			System.Windows.Forms.SaveFileDialog ofd = new SaveFileDialog();
 			ofd.Filter = "Taylor Diagram|*.taylor|All files|*.*";
 
-			if (ofd.ShowDialog() == DialogResult.OK)
+			if (m_stats != null && ofd.ShowDialog() == DialogResult.OK)
 			{
 				this.SaveData(ofd.FileName);
 			}
@@ -250,7 +250,7 @@ namespace EVRALIX
 				{
 					// Each stats line holds four comma-separated values in the order mean, stdev,
 					// correlation, CRMSD, which LoadData reads back by position.
-					sw.WriteLine("{0}={1},{2},{3},{4}", i+1, m_stats.Mean[i], m_stats.Stdev[i], m_stats.Correl[i], m_stats.CRMSD[i]);
+					sw.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}={1},{2},{3},{4}", i+1, m_stats.Mean[i], m_stats.Stdev[i], m_stats.Correl[i], m_stats.CRMSD[i]));
 				}
 				sw.WriteLine();
 
