@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using EVRALIX.Common;
 using EVRALIX.Common.Numerics;
@@ -196,7 +197,7 @@ namespace EVRALIX
         {
             SaveFileDialog saveFileDialog1 = new SaveFileDialog();
             saveFileDialog1.Filter = "Taylor Diagram|*.taylor|All files|*.*";
-            if (saveFileDialog1.ShowDialog() == DialogResult.OK)
+            if (m_stats != null && saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
                 SaveData(saveFileDialog1.FileName);
             }
@@ -262,7 +263,7 @@ namespace EVRALIX
                 {
                     // The field order Mean, Stdev, Correl, CRMSD must match the parse order in
                     // LoadData.
-                    writer.WriteLine("{0}={1},{2},{3},{4}", i + 1, m_stats.Mean[i], m_stats.Stdev[i], m_stats.Correl[i], m_stats.CRMSD[i]);
+                    writer.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}={1},{2},{3},{4}", i + 1, m_stats.Mean[i], m_stats.Stdev[i], m_stats.Correl[i], m_stats.CRMSD[i]));
                 }
 
                 writer.WriteLine();
