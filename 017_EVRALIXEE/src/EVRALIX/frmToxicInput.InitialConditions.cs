@@ -90,7 +90,7 @@ namespace EVRALIX
             // The selection is saved before the DataSource is cleared, because clearing it resets
             // SelectedIndex. Setting it to null first makes the combo rebind to the new list
             // object.
-            this.iTox = this.cbxToxic.SelectedIndex;
+            this.iTox = Math.Min(this.cbxToxic.SelectedIndex, this.m_NTOX - 1);
             cbxToxic.DataSource = null;
             this.cbxToxic.DataSource = _mEntities.ClassList;
             this.cbxToxic.SelectedIndex = this.iTox;
@@ -461,7 +461,7 @@ namespace EVRALIX
 
             if (tc.Partitioning.ISTOC == 0 || tc.Partitioning.ISTOC == 3 || tc.Partitioning.ISTOC == 2)
             {
-                for (int i = 0; i < m_NSED; ++i)
+                for (int i = 0; i < m_NSXD; ++i)
                 {
 
                     if (float.TryParse(this.dgvToxic_0.Rows[0].Cells[i + 1].Value.ToString(), out val))
