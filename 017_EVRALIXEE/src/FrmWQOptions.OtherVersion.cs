@@ -408,7 +408,7 @@ namespace EVRALIX.EE
             }
             if (wq.Classes != null)
             {
-                for (var i = 0; i < wq.Classes.Count && i < wq.Classes.Count; i++)
+                for (var i = 0; i < wq.Classes.Count && i < m_model.WQModule.Classes.Count; i++)
                 {
                     if (m_model.WQModule.Classes[i].ISTRWQ != wq.Classes[i].ISTRWQ)
                     {
@@ -423,7 +423,7 @@ namespace EVRALIX.EE
             }
             if (zooph != null && m_model.IsZooplanktonOn)
             {
-                for (var i = 0; i < zooph.Classes.Count && i < zooph.Classes.Count; i++)
+                for (var i = 0; i < zooph.Classes.Count && i < m_model.ZoopModule.Classes.Count; i++)
                 {
                     if (m_model.ZoopModule.Classes[i].IsActive != (zooph.Classes[i]).IsActive)
                     {
@@ -457,7 +457,7 @@ namespace EVRALIX.EE
             }
             if (wq.Classes != null)
             {
-                for (var i = 0; i < wq.Classes.Count && i < wq.Classes.Count; i++)
+                for (var i = 0; i < wq.Classes.Count && i < m_model.WQModule.Classes.Count; i++)
                 {
                     m_model.WQModule.Classes[i].ISTRWQ = wq.Classes[i].ISTRWQ;
                     m_model.WQModule.Classes[i].IsActive = wq.Classes[i].IsActive;
@@ -466,7 +466,7 @@ namespace EVRALIX.EE
             // Zooplankton flags are copied only when zooplankton is enabled in the model.
             if (zooph != null && m_model.IsZooplanktonOn)
             {
-                for (var i = 0; i < zooph.Classes.Count && i < zooph.Classes.Count; i++)
+                for (var i = 0; i < zooph.Classes.Count && i < m_model.ZoopModule.Classes.Count; i++)
                 {
                     m_model.ZoopModule.Classes[i].IsActive = zooph.Classes[i].IsActive;
                 }
@@ -587,7 +587,7 @@ namespace EVRALIX.EE
             // Zeroing is stored (value 2) only when diagnostics are also checked. A lone "zero"
             // tick is saved as 0.
             var idxWQNC = chkOutputNegativeConc.Checked ? 1 : 0;
-            m_model.WQModule.IWQNC = (chkOutputNegativeConc.Checked && cbxZeroNegativeConcenstration.Checked)
+            wq.IWQNC = (chkOutputNegativeConc.Checked && cbxZeroNegativeConcenstration.Checked)
                 ? 2
                 : idxWQNC;
 
@@ -601,9 +601,9 @@ namespace EVRALIX.EE
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // The save work runs only when the OK button itself has focus. Otherwise DialogResult
+            // The save work runs whenever a model is set. Otherwise DialogResult
             // still closes the form through the designer setting, without copying data.
-            if (btnOK.Focused)
+            if (m_model != null)
             {
                 if (m_model != null)
                 {
@@ -764,12 +764,12 @@ namespace EVRALIX.EE
                     if (wc != null)
                     {
                         // Each concentration series gets one column per layer, with uniform weight
-                        // 1. Weights are allocated only if missing, so an existing array is reused
-                        // at its current length.
+                        // 1. Weights are allocated if missing or shorter than the layer count;
+                        // otherwise the existing array is reused.
                         wc.ColCnt = m_model.Grid.KC;
                         wc.IsWeighting = true;
                         wc.IWQPSL = 2;
-                        if (wc.Weights == null)
+                        if (wc.Weights == null || wc.Weights.Length < wc.ColCnt)
                         {
                             wc.Weights = new double[wc.ColCnt];
                         }
@@ -871,6 +871,9 @@ namespace EVRALIX.EE
                             InputWQ3DWC.ReadFromFile(m_model, Path.GetDirectoryName(f.FileName),
                                 Path.GetFileName(f.FileName), null, true);
                         }
+                        wq.GetDataFrom(m_model.WQModule);
+                        phyto.GetDataFrom(m_model.PhytoModule);
+                        zooph.GetDataFrom(m_model.ZoopModule);
                         // After reloading, WQ transport is switched on. Point sources, time
                         // series, zones and series counts are reset to a single-zone, no-series
                         // state.
@@ -916,6 +919,7 @@ namespace EVRALIX.EE
                             wq.ResizeNWQVArrays(wq.NWQV, val, val2, 0);
                         }
 
+                        SetControls(m_model);
                         FolderSettings.SetWorkingFolder(Path.GetDirectoryName(f.FileName));
                     }
                 }
@@ -1181,7 +1185,7 @@ namespace EVRALIX.EE
                 wq.CWQSR.AddRange(CWQSR);
                 // IsWQ102 was changed only to steer the read, so the model's own flag is restored
                 // from the value saved before the import.
-                m_model.WQModule.IsWQ102 = wqIs102;
+                wq.IsWQ102 = wqIs102;
                 txtWQTimeSerieNumConc.Text = wq.CWQSR.Count.ToString();
                 Cursor.Current = Cursors.Default;
                 refreshMainMenu = true;

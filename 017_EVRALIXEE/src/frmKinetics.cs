@@ -530,8 +530,8 @@ namespace EVRALIX.EE
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // Nothing is saved unless validation passes and the OK button itself holds focus.
-            if (this.ValidateKinetics() && btnOK.Focused)
+            // Nothing is saved unless validation passes, however OK is pressed (click, mnemonic).
+            if (this.ValidateKinetics())
             {
                 if (this.m_model != null)
                 {

@@ -454,13 +454,12 @@ namespace EVRALIX.EE
         #endregion NUTRIENT EVENT HANDLERS
 
         /// <summary>
-        /// Runs the apply step only when the OK button itself has focus. The designer also sets
-        /// btnOK.DialogResult to OK, so any click on it still closes the dialog with OK, whether or
-        /// not this block ran.
+        /// Runs the apply step however OK is pressed (click, mnemonic). The designer also sets
+        /// btnOK.DialogResult to OK, so the dialog closes with OK.
         /// </summary>
         private void btnOK_Click(object sender, EventArgs e)
         {
-            if (btnOK.Focused)
+            if (m_model != null)
             {
                 #region WQ Controls, Phyto, & ZOOP 
                 if (m_model != null)

@@ -423,9 +423,9 @@ namespace EVRALIX.EE
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // The body runs only while OK has focus. The designer also gives this button
-            // DialogResult.OK, so the dialog closes with OK whether or not the body ran.
-            if (btnOK.Focused)
+            // The body runs however OK is pressed (click, mnemonic). The designer also gives this
+            // button DialogResult.OK, so the dialog closes with OK.
+            if (m_model != null)
             {
                 if (m_model != null)
                 {

@@ -14,10 +14,6 @@ public partial class frmWQ : EVRALIX.Common.frmBase
     if (ValidateData() == false)
       return;
 
-    // Check to make sure this was initiated by a button click.
-    if (btnOK.Focused == false)
-      return;
-
     // The control values must be pulled into the local structures before anything below copies
     // them into the model. Otherwise the model would get the values from before editing.
     GetControls();      // Update local structures

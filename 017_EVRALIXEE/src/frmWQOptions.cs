@@ -439,7 +439,7 @@ namespace EVRALIX.EE
             // Eutrophcation
             if (wq.Classes != null)
             {
-                for (int i = 0; i < wq.Classes.Count && i < wq.Classes.Count; i++)
+                for (int i = 0; i < wq.Classes.Count && i < m_model.WQModule.Classes.Count; i++)
                 {
                     if (m_model.WQModule.Classes[i].ISTRWQ != wq.Classes[i].ISTRWQ)
                     {
@@ -456,7 +456,7 @@ namespace EVRALIX.EE
             // Zooplankton
             if (zooph != null && m_model.IsZooplanktonOn)
             {
-                for (int i = 0; i < zooph.Classes.Count && i < zooph.Classes.Count; i++)
+                for (int i = 0; i < zooph.Classes.Count && i < m_model.WQModule.SubModules.Zoop.Classes.Count; i++)
                 {
                     if (m_model.WQModule.SubModules.Zoop.Classes[i].IsActive != zooph.Classes[i].IsActive)
                     {
@@ -494,7 +494,7 @@ namespace EVRALIX.EE
             // build eutro
             if (wq.Classes != null)
             {
-                for (int i = 0; i < wq.Classes.Count && i < wq.Classes.Count; i++)
+                for (int i = 0; i < wq.Classes.Count && i < m_model.WQModule.Classes.Count; i++)
                 {
                     m_model.WQModule.Classes[i].ISTRWQ = wq.Classes[i].ISTRWQ;
                     m_model.WQModule.Classes[i].IsActive = wq.Classes[i].IsActive;
@@ -504,7 +504,7 @@ namespace EVRALIX.EE
             // build zooplankton
             if (zooph != null && m_model.IsZooplanktonOn)
             {
-                for (int i = 0; i < zooph.Classes.Count && i < zooph.Classes.Count; i++)
+                for (int i = 0; i < zooph.Classes.Count && i < m_model.WQModule.SubModules.Zoop.Classes.Count; i++)
                 {
                     m_model.WQModule.SubModules.Zoop.Classes[i].IsActive = zooph.Classes[i].IsActive;
                 }
@@ -561,9 +561,9 @@ namespace EVRALIX.EE
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // Changes are applied only when the button holds focus; the form still closes with OK
+            // Changes are applied however OK is pressed (click, mnemonic); the form closes with OK
             // because btnOK.DialogResult is OK.
-            if (this.btnOK.Focused) ApplyChanges(sender);
+            if (m_model != null) ApplyChanges(sender);
         }
 
         /// <summary>
@@ -699,7 +699,7 @@ namespace EVRALIX.EE
                         // e.g. KC = 5 gives five weights of 1.
                         wqcsr.ColCnt = m_model.Grid.KC;
                         wqcsr.IsWeighting = true;
-                        if (wqcsr.Weights == null)
+                        if (wqcsr.Weights == null || wqcsr.Weights.Length < wqcsr.ColCnt)
                             wqcsr.Weights = new double[wqcsr.ColCnt];
 
                         for (int kz = 0; kz < wqcsr.ColCnt; kz++)
@@ -798,6 +798,9 @@ namespace EVRALIX.EE
                         }
 
                         m_model.WQModule.ControlData.IsActive = true;
+                        wq.GetDataFrom(m_model.WQModule);
+                        phyto.GetDataFrom(m_model.WQModule.SubModules.Phyto);
+                        zooph.GetDataFrom(m_model.WQModule.SubModules.Zoop);
 
                         // After a load the working copy is reset to one zone, no point or time
                         // series, and no negative-concentration or restart output.
@@ -842,6 +845,7 @@ namespace EVRALIX.EE
                             wq.Resize(ResizeKind.UpdateWqv, wq.NWQV, phytoCount, zoopCount);
                         }
 
+                        SetControls(m_model);
                         // The working folder is updated only after a successful read; an exception
                         // skips this and is shown in a message box.
                         FolderSettings.SetWorkingFolder(Path.GetDirectoryName(ofd.FileName));
@@ -939,8 +943,8 @@ namespace EVRALIX.EE
                 var tDir = Path.GetDirectoryName(dlg.FileName);
 
                 List<ConcentrationDataSeries> search = new List<ConcentrationDataSeries>();
-                // The model's IsWQ102 flag is saved here and restored after the read, so the
-                // file-name check below affects only the working copy.
+                // The model's IsWQ102 flag is saved here and put back on the working copy after
+                // the read, so the file-name check below steers only the read.
                 var tempIsWQ102 = m_model.WQModule.IsWQ102;
 
                 string fn = Path.GetFileName(dlg.FileName);
@@ -979,7 +983,7 @@ namespace EVRALIX.EE
                 }
 
                 this.wq.CWQSR.AddRange(search);
-                m_model.WQModule.IsWQ102 = tempIsWQ102;
+                wq.IsWQ102 = tempIsWQ102;
 
                 txtWQTimeSerieNum.Text = this.wq.CWQSR.Count.ToString();
 

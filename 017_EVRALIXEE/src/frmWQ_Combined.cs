@@ -190,8 +190,8 @@ namespace EVRALIX.EE
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // The transfer runs only when validation passes and the OK button itself has focus.
-            if (ValidateData() && btnOK.Focused)
+            // The transfer runs when validation passes, however OK is pressed (click, mnemonic).
+            if (ValidateData())
             {
                 // Transfer information to appropriate variables, etc...
                 GetControls();
