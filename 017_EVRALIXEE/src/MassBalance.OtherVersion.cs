@@ -96,7 +96,7 @@ namespace EVRALIX.EE
 					break;
 				case Parameters.SND:    // non-cohesive sediment
 					parName = "Non-cohesive Sediment";
-					className = ( model.SedimentModule != null && model.SedimentModule.Classes != null && clsId < model.NSND && clsId - 1 + model.NSED < model.SedimentModule.Classes.Count ) ? model.SedimentModule.Classes[clsId - 1 + model.NSED].Name : "";
+					className = ( model.SedimentModule != null && model.SedimentModule.Classes != null && clsId > 0 && clsId <= model.NSND && clsId - 1 + model.NSED < model.SedimentModule.Classes.Count ) ? model.SedimentModule.Classes[clsId - 1 + model.NSED].Name : "";
 					break;
 				case Parameters.TOX:    // toxics
 					parName = "Chemical Fate and Transport";
@@ -253,8 +253,8 @@ namespace EVRALIX.EE
 			isWCOpened = !( output is OutputWC );
 			// These flags record which outputs were already open, so that only the outputs opened
 			// here are closed at the end.
-			isWCOpened = isWCOpened && model.IsIceOn && model.Results.IsOutputWCReady
-				&& model.Results.OutputWS.IsOpened;
+			isWCOpened = !isWCOpened || model.Results.OutputWC != null;
+			isWCOpened = isWCOpened && model.Results.OutputWC.IsOpened;
 			if ( model.Results.OutputWC != null && !isWCOpened )
 				model.Results.OutputWC.Open ( false );
 			bool isWSOpened = false;
@@ -461,7 +461,7 @@ namespace EVRALIX.EE
 			if ( gwm != null )
 				gwm.CreateChartSeries( "Groundwater", time1, time2, convLoading, true, chart, DockStyle.Right );
 
-			Report.WriteTableRow( report, "Groundwater", StringFrm(strFormat, -groundWater * conv, unitName), false );
+			Report.WriteTableRow( report, "Groundwater", StringFrm(strFormat, -groundWater, unitName), false );
 
 			// Close the output that are open by this function.
 			//
@@ -493,8 +493,8 @@ namespace EVRALIX.EE
 
 			if ( parId == Parameters.flow )
 			{
-				Report.WriteTableRow( report, "Rainfall", StringFrm(strFormat, rainfall * conv, unitName), false );
-				Report.WriteTableRow( report, "Evaporation", StringFrm(strFormat, -evaporation * conv, unitName), false );
+				Report.WriteTableRow( report, "Rainfall", StringFrm(strFormat, rainfall, unitName), false );
+				Report.WriteTableRow( report, "Evaporation", StringFrm(strFormat, -evaporation, unitName), false );
 			}
 			// The percentage is shown only when the initial mass is positive, which avoids
 			// dividing by zero.
@@ -534,7 +534,7 @@ namespace EVRALIX.EE
 				case Parameters.sal:    // salinity
 				case Parameters.tem:    // temperature
 					conv = ( parId == Parameters.sal ) ? 0.001 : 1;
-					switch (unitOpts)
+					switch ( parId == Parameters.sal ? unitOpts : 0 )
 					{
 						case 0:
 							conv *= 1;
@@ -549,7 +549,7 @@ namespace EVRALIX.EE
 					break;
 				case Parameters.TOX:    // toxics
 					conv = 1.0E-9;
-					break;
+					goto case Parameters.SND;
 				case Parameters.dye:    // dye
 				case Parameters.TSED:    // all sediment
 				case Parameters.SED:    // cohesive sediment
@@ -850,7 +850,7 @@ namespace EVRALIX.EE
 					}
 					// NaN samples in values are turned into 0 before the load is added, so the
 					// first boundary starts the sum from zero.
-					if(!double.IsNaN(vol1) || vol1 != 0)
+					if(!double.IsNaN(vol1) && vol1 != 0)
 						values[i] = ( float.IsNaN ( values[ i ] ) ? 0 : values[ i ] ) + (float)vol1;
 				}
 			}
@@ -1185,7 +1185,6 @@ namespace EVRALIX.EE
 									clsId = (int)parId;
 									if ( trSer != null && c != null )
 									{
-										trCnt++;
 										for ( int i = 0; i < len; i++ )
 										{
 											if ( i < trSer[ 0 ].Length )
@@ -1291,26 +1290,25 @@ namespace EVRALIX.EE
 			double flux = 0;
 			if ( size > 1 )
 			{// compute flow differences
-				// Rows ib..size-1 are filled. When ib is above 0, v is indexed by the absolute
-				// row, so it must have at least size rows.
-				for ( int i = ib; i < size; i++ )
+				// Rows ib..ie are filled, stored in v and values from index 0.
+				for ( int i = ib; i <= ie; i++ )
 				{
 					flux = MassBalance.GetBC_Flux ( model, bc, par, clsId, times[ i ], i );
 					for ( int k = 0; k < KC; k++ )
-						v[ i, k ] = (float)flux* model.Grid.DZCK(l, k, 1);
-					if ( !double.IsNaN ( flux ) || flux != 0 )
-						values[ i ] = ( float.IsNaN ( values[ i ] ) ? 0 : values[ i ] ) + (float)flux;
+						v[ i - ib, k ] = (float)flux* model.Grid.DZCK(l, k, 1);
+					if ( !double.IsNaN ( flux ) && flux != 0 )
+						values[ i - ib ] = ( float.IsNaN ( values[ i - ib ] ) ? 0 : values[ i - ib ] ) + (float)flux;
 				}
 				src.Values = v;
 			}
 			else
 			{
-				for ( int i = ib; i < size; i++ )
+				for ( int i = ib; i <= ie; i++ )
 				{
 					flux = GetBC_Flux ( model, bc, par, clsId, times[ i ], i );
-					v[ i, 0 ] = (float)flux;
-					if ( !double.IsNaN ( flux ) || flux != 0 )
-						values[ i ] = ( float.IsNaN ( values[ i ] ) ? 0 : values[ i ] ) + (float)flux;
+					v[ i - ib, 0 ] = (float)flux;
+					if ( !double.IsNaN ( flux ) && flux != 0 )
+						values[ i - ib ] = ( float.IsNaN ( values[ i - ib ] ) ? 0 : values[ i - ib ] ) + (float)flux;
 				}
 				src.Values = v;
 			}
@@ -1974,10 +1972,10 @@ namespace EVRALIX.EE
 								if ( isflow && NQCTL + k < parArray.Length )
 									vol1 = downstr[i][k][kk] * parArray[NQCTL + k][kk];
 								else
-									vol1 = upstr[i][k][kk];
+									vol1 = downstr[i][k][kk];
 								woutp[ i ] += vol1;
+								vol3 += vol1;
 							}
-							vol3 += vol1;
 						}
 						q[i] += ( vol2 - vol3 );
 					}
@@ -2144,6 +2142,7 @@ namespace EVRALIX.EE
 					double v4 = 0d;
 					for ( int j = 0; j < CLC; j++ )
 					{
+						v4 = 0d;
 						if ( v22 != null )
 							v4 += v22[ 0 ][ j ][ 0 ];
 						if ( v12 != null )
@@ -2152,8 +2151,7 @@ namespace EVRALIX.EE
 							v4 += v11[ 0 ][ j ][ 0 ];
 						Cell c = model.Grid.Cells[ j ];
 						float area = c.DX * c.DY;
-						// v4 accumulates across cells without being reset, so each cell's
-						// trapezoid uses the running sum up to that cell. prevSeep keeps that
+						// v4 holds this cell's value for the trapezoid. prevSeep keeps that
 						// value for the next time.
 						vol += area * ( prevSeep[ j ] + v4 ) / 2d * timeunit;
 						prevSeep[ j ] = v4;
@@ -2305,8 +2303,8 @@ namespace EVRALIX.EE
 								val2 += m * ( r1[ 0 ][ j1 ][ 0 ] + tempR[ 0 ][ j1 ][ 0 ] ) / 2d * dt / 1000d;
 						}
 					}
-					rain.Values[i] = (float)val1;
-					evap.Values[i] = (float)val2;
+					rain.Values[i] = (float)val2;
+					evap.Values[i] = (float)val1;
 				}
 			}
 		}
@@ -2447,9 +2445,9 @@ namespace EVRALIX.EE
 				for ( int j = 0; j < bcg.Cells.Count; j++ ) 
 				{
 					BcFlowCell bcl = (BcFlowCell)bcg.Cells[j];
-                    // The constant part of the flow is multiplied by the span in days, while the
-                    // series part is in seconds. The two terms are added as they stand.
-                    vol = bcl.QSSE * (time2 - time1);
+                    // The constant part of the flow is multiplied by the span in seconds, so it
+                    // matches the series part, which is also in seconds.
+                    vol = bcl.QSSE * Utilities.SECONDS_PER_DAY * (time2 - time1);
 					if ( bcl.IQSERQ > 0 )
 						vol += bcl.QSFACTOR * flowVol[bcl.IQSERQ - 1];
 					boundaryFlow += vol;

@@ -130,7 +130,7 @@ namespace EVRALIX.EE
                     partName = "Non-cohesive Sediment";
                     // Non-cohesive classes sit after the NSED cohesive ones in the shared sediment
                     // class list. Example: NSED 3 and clsId 2 read entry 4.
-                    className = (model.SedimentModule?.Classes != null && clsId < model.NSND && clsId - 1 + model.NSED < model.SedimentModule.Classes.Count) ? model.SedimentModule.Classes[clsId - 1 + model.NSED].Name : "";
+                    className = (model.SedimentModule?.Classes != null && clsId > 0 && clsId <= model.NSND && clsId - 1 + model.NSED < model.SedimentModule.Classes.Count) ? model.SedimentModule.Classes[clsId - 1 + model.NSED].Name : "";
                     break;
                 case Parameters.TOX:
                     partName = "Chemical Fate and Transport";
@@ -354,7 +354,7 @@ namespace EVRALIX.EE
             var wcWasOpen = false;
 
             wcWasOpen = !(bc is OutputWC);
-            wcWasOpen = wcWasOpen && ((model.IsIceOn && model.Results.IsOutputWCReady && model.Results.OutputWS.IsOpened));
+            wcWasOpen = (!wcWasOpen || model.Results.OutputWC != null) && model.Results.OutputWC.IsOpened;
             if (model.Results.OutputWC != null && !wcWasOpen)
                 model.Results.OutputWC.Open();
 
@@ -864,10 +864,10 @@ namespace EVRALIX.EE
                 case Parameters.Salinity:
                 case Parameters.Temperature:
                     // Salinity starts at 1e-3 and temperature at 1, then each step from tons to
-                    // grams multiplies by 1e3. Salinity gives 1e-3, 1 or 1000, and temperature
-                    // gives 1, 1e3 or 1e6.
+                    // grams multiplies by 1e3. Salinity gives 1e-3, 1 or 1000, and temperature,
+                    // reported in m³×°C, stays 1.
                     conv = parId == Parameters.Salinity ? 1e-3 : 1; // (psu|deg)-m3/sec
-                    switch (unitOpts)
+                    switch (parId == Parameters.Salinity ? unitOpts : 0)
                     {
                         case 0: // ton-m3/sec
                             conv *= 1;
@@ -881,10 +881,9 @@ namespace EVRALIX.EE
                     }
                     return conv;
                 case Parameters.TOX: // Chemical Fate and Transport
-                    // This stays 1e-9 whatever unitOpts is; only the report label follows the unit
-                    // choice.
+                    // This starts at 1e-9 and follows the unit choice like the group below.
                     conv = 1e-9; // mg-m3/sec => kg/sec
-                    return conv;
+                    goto case Parameters.COH;
                 case Parameters.COH: // Cohesive sediment
                 case Parameters.NCO: // Non cohesive sediment
                 case Parameters.TRC: // Tracers
@@ -1384,7 +1383,7 @@ namespace EVRALIX.EE
                         }
                     }
 
-                    if (!Double.IsNaN(val) || val != 0.0)
+                    if (!Double.IsNaN(val) && val != 0.0)
                     {
                         // Entries are summed across calls, so every cell and series adds onto the
                         // same values array. A NaN entry is treated as 0 before adding.
@@ -2007,21 +2006,21 @@ namespace EVRALIX.EE
 
             if (cnt > 1)
             {
-                for (int i = ib; i < cnt; i++)
+                for (int i = ib; i <= ie; i++)
                 {
-                    value = GetBC_Flux(model, bc, par, clsId, times[i], i);
+                    value = GetBC_Flux(model, bc, par, clsId, times[i - ib], i);
                     for (int k = 0; k < KC; k++)
                     {
                         // With several rows, the cell flux is spread over the layers by DZCK. A
                         // single row keeps the whole flux in layer 0.
-                        allValues[i, k] = (float)(value) * model.Grid.DZCK(l, k);
+                        allValues[i - ib, k] = (float)(value) * model.Grid.DZCK(l, k);
                     }
 
-                    if (!Double.IsNaN(value) || value != 0.0)
+                    if (!Double.IsNaN(value) && value != 0.0)
                     {
                         // Each cell's flux is added onto values, with NaN counted as 0, so all
                         // cells of a face share one series.
-                        values[i] = (float.IsNaN(values[i]) ? 0 : values[i]) + (float) value;
+                        values[i - ib] = (float.IsNaN(values[i - ib]) ? 0 : values[i - ib]) + (float) value;
                     }
                 }
 
@@ -2029,14 +2028,14 @@ namespace EVRALIX.EE
             }
             else
             {
-                for (int i = ib; i < cnt; i++)
+                for (int i = ib; i <= ie; i++)
                 {
-                    value = GetBC_Flux(model, bc, par, clsId, times[i], i);
-                    allValues[i, 0] = (float)(value);
+                    value = GetBC_Flux(model, bc, par, clsId, times[i - ib], i);
+                    allValues[i - ib, 0] = (float)(value);
 
-                    if (!Double.IsNaN(value) || value != 0.0)
+                    if (!Double.IsNaN(value) && value != 0.0)
                     {
-                        values[i] = (float.IsNaN(values[i]) ? 0 : values[i]) + (float) value;
+                        values[i - ib] = (float.IsNaN(values[i - ib]) ? 0 : values[i - ib]) + (float) value;
                     }
                 }
 
@@ -2769,6 +2768,7 @@ namespace EVRALIX.EE
                     double QGW_1 = 0;
                     for (int l = 0; l < LCM; l++)
                     {
+                        QGW_1 = 0;
                         if (vseep != null)
                             QGW_1 += (double) vseep[0][l][0];
                         if (vbase != null)
