@@ -132,7 +132,7 @@ namespace EVRALIX.EE
 				case Parameters.DIN:
 				case Parameters.TIN:
 				case Parameters.TIP:
-					var cls = model.WQModule.Classes[0];
+					var cls = model.WQModule?.Classes[0];
 					var title2 = parId.GetDescription();
 					sw.WriteLine("<h2>Water Quality: {0} {1}</h2>", title2, sUnit);
 					factor = 1E-6;
@@ -323,7 +323,7 @@ namespace EVRALIX.EE
 								break;
 							case Parameters.TSE:
 								// Heat
-								cell_volume = Integrate(model, qser, model.TSER, cell.ICSER[2], classId, time, time2, QSFACTOR, conc, conc, Twid, KC, false, 1, DZCK, (int)bc.Type);
+								cell_volume = Integrate(model, qser, model.TSER, cell.ICSER[2], classId, time, time2, QSFACTOR, conc, conc, Twid, KC, false, 86400, DZCK, (int)bc.Type);
 								break;
 							case Parameters.DYE:
 								// Dye

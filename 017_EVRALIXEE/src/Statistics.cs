@@ -175,7 +175,7 @@ namespace EVRALIX.EE
                 case 1724: //19. POPAR
                 case 1725: //20. PONAR
                 case 1726: //21. DSAR
-                    var ec = model.WQModule.Classes[0];
+                    var ec = model.WQModule?.Classes[0];
                     string parName2 = EnumHelper.GetDescription(parId);
                     sw.WriteLine("<h2>Eutrophication: {0} {1}</h2>", parName2, unit);
                     conv = 1.0 / 1.0E6;
@@ -398,9 +398,7 @@ namespace EVRALIX.EE
                                 totLoading = Integrate(model, qser, model.SSER, map[SeriesKey.Salinity], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
                                 break;
                             case 1002: // Temperature
-                                // Temperature passes 1.0 instead of 86400, so its integral is not
-                                // multiplied by seconds per day.
-                                totLoading = Integrate(model, qser, model.TSER, map[SeriesKey.Temperature], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 1.0, DZCK, (int)cw.Type);
+                                totLoading = Integrate(model, qser, model.TSER, map[SeriesKey.Temperature], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
                                 break;
                             case 1003: // Tracer
                                 totLoading = Integrate(model, qser, model.TracerModule.DataSeries, map[SeriesKey.Tracer], clsId, beginTime, endTime, flowFrac, topC, topC, klz, KL, false, 86400d, DZCK, (int)cw.Type);
