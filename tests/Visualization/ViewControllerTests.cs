@@ -55,6 +55,24 @@ namespace EVRALIX.Tests.Visualization
             Assert.That(redraws, Is.EqualTo(1));
         }
 
+        // The plan view's east/north exaggeration (2 and 3 here) must not make panning outrun the cursor.
+        [Test]
+        public void DraggingUnderExaggerationKeepsTheGrabbedPointUnderTheCursor()
+        {
+            var (control, _, camera) = View();
+            camera.ExaggerationX = 2;
+            camera.ExaggerationY = 3;
+            var grabbed = camera.ScreenToWorld(new Vector2d(100, 100));
+
+            control.Mouse(MouseButtons.Left, "down", 100, 100);
+            control.Mouse(MouseButtons.Left, "move", 140, 80);
+            control.Mouse(MouseButtons.Left, "up", 140, 80);
+
+            var under = camera.ScreenToWorld(new Vector2d(140, 80));
+            Assert.That(under.X, Is.EqualTo(grabbed.X).Within(1e-9));
+            Assert.That(under.Y, Is.EqualTo(grabbed.Y).Within(1e-9));
+        }
+
         [Test]
         public void OneWheelNotchZoomsInTowardsTheCursor()
         {
