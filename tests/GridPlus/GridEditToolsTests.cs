@@ -220,6 +220,18 @@ namespace EVRALIX.Tests.GridPlus
             Assert.That(new[] { spline.Controls[2].X, line.Points[1].X, line.Points[1].Y }, Is.EqualTo(new[] { 1300.0, 1300.0, 2300.0 }).Within(2.0));
         }
 
+        // Export to KML of a drawn spline layer (the project has no coordinate system): the .kml is
+        // written with the spline's points as they are.
+        [Test]
+        public void DrawnSplineExportsToKmlWithoutACoordinateSystem()
+        {
+            var spline = DrawSpline();
+            string kml = Path.Combine(m_dir, "s.kml");
+            Menu("exportToKMLToolStripMenuItem_Click", kml);
+            Assert.That(File.ReadAllText(kml), Does.Contain(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                "{0:F6},{1:F6},0", spline.Controls[0].X, spline.Controls[0].Y)));
+        }
+
         // Polyline > Break Polyline picked at the last node of a drawn line: there is nothing to
         // break off, and the line stays as drawn.
         [Test]
