@@ -40,6 +40,22 @@ namespace EVRALIX.Tests.Visualization
             Assert.That(Vector3d.Cross(toSide, ray.Direction).Length, Is.LessThan(1e-6 * toSide.Length));
         }
 
+        [Test]
+        public void SceneNearestTheEyeIsNotCutAwayWhenTheTargetIsOffCentre()
+        {
+            // A 100 m cube with the target on its far face: the eye, 150 m along +X, sees the
+            // near face 50 m ahead, and that face must lie on or behind the near plane.
+            var camera = new Camera3D(800, 600)
+            {
+                Target = new Vector3d(0, 50, 50),
+                Exaggeration = new Vector3d(1, 1, 1),
+                Distance = 150,
+                SceneBounds = new Bounds3d(0, 0, 0, 100, 100, 100),
+            };
+            var clip = Vector4d.TransformRow(new Vector4d(100, 50, 50, 1), camera.WorldViewProjection);
+            Assert.That(clip.Z / clip.W, Is.GreaterThanOrEqualTo(-1 - 1e-9));
+        }
+
         private static void AssertClose(Vector3d actual, Vector3d expected)
             => Assert.That((actual - expected).Length, Is.LessThan(1e-9), $"{actual} is not {expected}");
     }
