@@ -261,6 +261,29 @@ namespace EVRALIX.Tests.GridPlus
             Assert.That(Math.Min(b.SizeX - 200, b.SizeY - 160), Is.EqualTo(0).Within(2.0));
         }
 
+        // Import Grid (ECOMSED Grid Files) of a file of 2 x 2 cells of 100 m at 30 N, 90 W, then Export
+        // Grid (ECOMSED) and Import Grid of what it wrote: both grids have the 3 x 3 cell corners.
+        [Test]
+        public void EcomsedGridComesBackFromItsExport()
+        {
+            double dy = 100 / 111000.0, dx = dy / Math.Cos(Math.PI / 6);
+            string inp = Path.Combine(m_dir, "e1.txt"), outp = Path.Combine(m_dir, "e2.txt");
+            File.WriteAllLines(inp, new[] { "grid", "Vertical Segmentation", "     2", " 0.000", "-1.000", "Horizontal Segmentation", "     2     2" }
+                .Concat(from i in new[] { 1, 2 } from j in new[] { 1, 2 }
+                        select FormattableString.Invariant($" {i} {j} 100.00 100.00 5.000 0.000 {30 + (j - 0.5) * dy:F6} {-90 + (i - 0.5) * dx:F6} 0.000")));
+            Menu("importCVLGridToolStripMenuItem1_Click", inp, 5);
+            var e1 = Layers().OfType<CurvilinearGrid>().Single(g => g.Name == "e1");
+            Answer(outp, 5);
+            e1.ExportGrid(null, EventArgs.Empty);
+            Menu("importCVLGridToolStripMenuItem1_Click", outp, 5);
+            var e2 = Layers().OfType<CurvilinearGrid>().Single(g => g.Name == "e2");
+            foreach (var g in new[] { e1, e2 })
+            {
+                Assert.That((g.NX, g.NY), Is.EqualTo((3, 3)));
+                Assert.That(new[] { g.Node(2, 2).X, g.Node(2, 2).Y }, Is.EqualTo(new[] { -90 + 2 * dx, 30 + 2 * dy }).Within(2e-5));
+            }
+        }
+
         // Splines > Draw a New Spline: left clicks at (900,1900), (1100,1900), a right click at (1300,1900).
         private Spline DrawSpline()
         {
@@ -302,17 +325,23 @@ namespace EVRALIX.Tests.GridPlus
             return null;
         }
 
-        // The handler, with its file dialog (Mono's) answered with path.
-        private void Menu(string handler, string path)
+        // The handler, with its file dialog (Mono's) answered with path (and the filter entry, 1-based, where given).
+        private void Menu(string handler, string path, int filter = 0)
+        {
+            Answer(path, filter);
+            Call(handler, null, EventArgs.Empty);
+        }
+
+        private static void Answer(string path, int filter = 0)
         {
             WhenUp("DialogForm", f =>
             {
                 var dlg = f.GetType().GetField("owner", Any).GetValue(f);
+                if (filter > 0) ((ComboBox)typeof(FileDialog).GetField("fileTypeComboBox", Any).GetValue(dlg)).SelectedIndex = filter - 1;
                 ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dlg)).Text = path;
                 ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dlg)).PerformClick();
                 return true;
             });
-            Call(handler, null, EventArgs.Empty);
         }
 
         private static void ConfirmWhenUp<T>() where T : Form =>
