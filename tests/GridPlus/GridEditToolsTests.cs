@@ -284,6 +284,18 @@ namespace EVRALIX.Tests.GridPlus
             }
         }
 
+        // Export Grid (CH3D) of g1 with its nodes at elevation -5: the file gives them 5 deep, the
+        // depth that Import Grid (CH3D) turns back into elevation -5.
+        [Test]
+        public void Ch3dExportWritesDepths()
+        {
+            string outp = Path.Combine(m_dir, "c.grd");
+            foreach (var n in m_g1.Nodes) n.Z = -5;
+            Answer(outp, 8);
+            m_g1.ExportGrid(null, EventArgs.Empty);
+            Assert.That(File.ReadLines(outp).Skip(2).Select(l => l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)[4]), Is.EqualTo(Enumerable.Repeat("5.000", 9)));
+        }
+
         // Splines > Draw a New Spline: left clicks at (900,1900), (1100,1900), a right click at (1300,1900).
         private Spline DrawSpline()
         {
