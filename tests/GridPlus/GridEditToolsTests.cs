@@ -296,6 +296,28 @@ namespace EVRALIX.Tests.GridPlus
             Assert.That(File.ReadLines(outp).Skip(2).Select(l => l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)[4]), Is.EqualTo(Enumerable.Repeat("5.000", 9)));
         }
 
+        // Grid block > Coarsen, factor 3 in I, on columns 0 to 10 of a grid of 15 x 2 nodes 100 m
+        // apart: columns 0, 3, 6, 9 and 10 stay of the range, and all those after it.
+        [Test]
+        public void CoarsenKeepsEveryColumnAfterTheBlock()
+        {
+            string grd = Path.Combine(m_dir, "g2.grd");
+            string row = string.Join(" ", Enumerable.Range(0, 15).Select(i => 3000 + 100 * i));
+            File.WriteAllLines(grd, new[] { "Coordinate System = Cartesian", "      15       2", " 0 0 0", " ETA=    1  " + row, " ETA=    2  " + row,
+                " ETA=    1  " + string.Join(" ", Enumerable.Repeat(2000, 15)), " ETA=    2  " + string.Join(" ", Enumerable.Repeat(2080, 15)) });
+            WhenUp("frmProjection", f => { f.Close(); return true; });
+            Call("LoadGridFromFile", grd, ".grd");
+            var g2 = Layers().OfType<CurvilinearGrid>().Single(g => g.Name == "g2");
+            Select(g2);
+            var block = new GridBlock(g2);
+            block.Update(g2.Node(0, 0), true);
+            block.Update(g2.Node(10, 1));
+            typeof(frmMain).GetField("m_selectedObject", Any).SetValue(m_frm, block);
+            WhenUp("frmFactors", f => { ((NumericUpDown)Field(f, "nudM")).Value = 3; ((NumericUpDown)Field(f, "nudN")).Value = 1; ((Button)f.AcceptButton).PerformClick(); return true; });
+            Call("CoarsenGridBlock_Click", null, EventArgs.Empty);
+            Assert.That(Enumerable.Range(0, g2.NX).Select(i => g2.Node(i, 1)?.X), Is.EqualTo(new double?[] { 3000, 3300, 3600, 3900, 4000, 4100, 4200, 4300, 4400 }));
+        }
+
         // Splines > Draw a New Spline: left clicks at (900,1900), (1100,1900), a right click at (1300,1900).
         private Spline DrawSpline()
         {
