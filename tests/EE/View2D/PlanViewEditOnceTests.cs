@@ -284,5 +284,22 @@ namespace EVRALIX.Tests.EE
 
             Assert.That(m_view.Selection.AsGridCells(), Does.Contain(Cell(7, 3)).And.Not.Contain(Cell(3, 3)));
         }
+
+        [Test]
+        public void AnUncheckedRowOfTheSelectedCellsPanelIsLeftOutOnApply()
+        {
+            foreach (Cell c in m_main.ActiveModel.Grid.Cells.Where(c => c != null && c.Col >= 6)) m_view.Selection.Add(c);
+            m_view.ShowSelectedCells(true);
+            var panel = (EVRALIX.Controls.SelectedCells)Field("objSelecteCells");
+            var grid = panel.DataGridView;
+            ((ToolStripItem)Field("btn2DHInvertSelection")).PerformClick();
+            Application.DoEvents();
+
+            // The first row, (3,3), unticked in the Use column.
+            grid.Rows[0].Cells["colUse"].Value = false;
+            ((Button)typeof(EVRALIX.Controls.SelectedCells).GetField("btnUpdate", Any).GetValue(panel)).PerformClick();
+
+            Assert.That(m_view.Selection.AsGridCells(), Does.Not.Contain(Cell(3, 3)).And.Contain(Cell(4, 3)));
+        }
     }
 }
