@@ -28,5 +28,20 @@ namespace EVRALIX.Tests.Controls
                 Assert.That(control.Value, Is.EqualTo(baseDate));
             }
         }
+
+        [Test]
+        public void TheSliderFollowsAStep()
+        {
+            var times = new TimeArray(null, new[] { 0.0, 0.25, 0.5, 0.75, 1.0 }, new DateTime(2020, 1, 1), 0);
+            using (var control = new TimeControl())
+            {
+                control.SetTimeArray(this, times, 0);
+
+                control.Go(3);
+
+                var slider = (System.Windows.Forms.HScrollBar)typeof(TimeControl).GetField("m_scroll", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(control);
+                Assert.That(slider.Value, Is.EqualTo(3));
+            }
+        }
     }
 }
