@@ -41,6 +41,25 @@ namespace EVRALIX.Tests.Chart
             }
         }
 
+        // 2e-10 to 7e-10: every label is in exponent form ending in E-010.
+        [Test]
+        public void TinyValuesAreLabelledAtTheirOwnSize()
+        {
+            using (var chart = new EVRALIXChart())
+            {
+                var s = new ChartSeries(chart);
+                for (int i = 0; i <= 10; i++)
+                    s.Add(i, 1e-10 * (2 + 0.5 * i));
+                chart.Add(s);
+
+                ChartAxis axis = chart.LeftAxis;
+                Assert.That(axis.TickLabels.Length, Is.GreaterThan(1));
+                for (int i = 0; i < axis.TickLabels.Length; i++)
+                    Assert.That(double.Parse(axis.TickLabels[i], System.Globalization.CultureInfo.InvariantCulture),
+                        Is.EqualTo(axis.TickValues[i]).Within(1e-12), axis.TickLabels[i]);
+            }
+        }
+
         // True when a pixel within 2 px of the data point's screen position has the given colour.
         private static bool Near(Bitmap bmp, EVRALIXChart chart, double x, double y, Color color)
         {
