@@ -73,7 +73,7 @@ namespace EVRALIX.Common.Numerics
                     invalidGaps[0, nGaps] = (i > 0) ? inX[i - 1] : double.NegativeInfinity;
                     invalidGaps[1, nGaps] = (i < nPts - 1) ? inX[i + 1] : double.PositiveInfinity;
                     newGap = false;
-                    if (nGaps >= 999)
+                    if (nGaps >= 998)
                         return invalidGaps;
                 }
                 else
