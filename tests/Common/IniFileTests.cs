@@ -40,5 +40,13 @@ namespace EVRALIX.Tests.Common
             Assert.That(new IniFile(m_path).ReadString("Settings", "Model", ""), Is.EqualTo("b"));
             Assert.That(File.ReadAllText(m_path).Split('=').Length, Is.EqualTo(2));
         }
+
+        // A hand-edited settings file with a space after the equals sign reads its true values as true.
+        [Test]
+        public void ATrueValueAfterASpaceReadsAsTrue()
+        {
+            File.WriteAllText(m_path, "[Grid]\nShowGrid= True\n");
+            Assert.That(new IniFile(m_path).ReadBoolean("Grid", "ShowGrid", false), Is.True);
+        }
     }
 }
