@@ -110,6 +110,20 @@ namespace EVRALIX.Tests.Chart
         }
 
         [Test]
+        public void OkKeepsAManualAxisRangeFinerThanTheLabelFormat()
+        {
+            var axis = m_chart.LeftAxis;
+            axis.AutoScale = false;
+            axis.MinVal = -5;
+            axis.MaxVal = 2.004;
+            axis.Format = "#0.00";
+            var f = Open(new frmChartOptions(m_chart));
+            Field<Button>(f, "btnOK").PerformClick();
+
+            Assert.That(new[] { axis.MinVal, axis.MaxVal }, Is.EqualTo(new[] { -5, 2.004 }).Within(1e-9));
+        }
+
+        [Test]
         public void DisplayUnitsShowTheAxisInFeet()
         {
             var f = Open(new frmChartOptions(m_chart));
