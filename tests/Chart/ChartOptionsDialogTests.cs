@@ -157,6 +157,18 @@ namespace EVRALIX.Tests.Chart
         }
 
         [Test]
+        public void ViewSettingsKeepTheTitleSizeWhenTheFontDialogIsConfirmed()
+        {
+            m_chart.MainTitle.Font = new Font(m_chart.MainTitle.Font.Name, 16, FontStyle.Bold);
+            var f = Open(new frmChartViewSetting(m_chart, m_chart.MainTitle, m_chart.SubTitle, m_chart.Legend));
+            WhenUp(g => Get(g, "owner") is FontDialog, g => Field<Button>(Get(g, "owner"), "okButton").PerformClick());
+            Call(f, "btnMainFont_Click");
+            Field<Button>(f, "btnOK").PerformClick();
+
+            Assert.That(m_chart.MainTitle.Font.Size, Is.EqualTo(16));
+        }
+
+        [Test]
         public void ViewSettingsWriteTheLegendFontOnlyOnOk()
         {
             float size = m_chart.Legend.Font.Size;
