@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Enums;
 using EVRALIX.Common.SystemHelpers;
+using EVRALIX.Data.InputDataModels.BoundaryConditions.PointSourceBoundary;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
@@ -158,6 +159,36 @@ namespace EVRALIX.Tests.EE
         }
         FlowDataSeries FlowA() => Rows(new FlowDataSeries(2, 1), "Inflow A", new[] { 0, 2.0, 2 }, new[] { 0.5, 4.0, 4 }, new[] { 1, 1.0, 1 });
         WindDataSeries WindA() => Rows(new WindDataSeries(1), "Wind A", new[] { 0, 5.0, 90 }, new[] { 0.5, 7.0, 180 }, new[] { 1, 3.0, 270 });
+
+        // A point source group whose two cells take two flow series, plotted as the group's Plot
+        // entry plots it (EE_Boundary.View_BCGroups) over a 1-day run: the group's flow at every
+        // record of either series before the run's end.
+        [Test]
+        public void PointSourceGroupOfTwoFlowSeriesIsDrawnAtEveryRecord()
+        {
+            var timing = model.JsonInputData.RunControl.Timing;
+            timing.RefTimePeriod = 86400;
+            timing.NumberRefPeriods = 1;
+            model.QSER.Add(FlowA());
+            model.QSER.Add(Rows(new FlowDataSeries(2, 2), "Inflow B", new[] { 0, 1.0, 1 }, new[] { 0.25, 3.0, 3 }, new[] { 0.75, 5.0, 5 }, new[] { 1, 1.0, 1 }));
+            model.JsonInputData.boundary_conditions.psbc.NumberOfTimeSeries = 2;
+            var group = new PointSourceBcGroup(model, 1) { Name = "Two inflows" };
+            foreach (var (c, id) in model.Grid.Cells.Where(c => c != null).Take(2).Select((c, i) => (c, i + 1)))
+            {
+                // Sigma layers, as the model's reader gives every cell.
+                c.DZC = model.Grid.ControlData.GridVertical.GlobalDzc;
+                var bc = new BcPtSrcCell(model, new PointSourceBoundaryCell(c.Col, c.Row), group);
+                bc.Options.FlowSeriesId = id;
+                bc.Options.FlowFraction = 1;
+                group.Cells.Add(bc);
+            }
+            model.BoundaryConditionRepository.BcGroupPointSource.Add(group);
+
+            var before = Application.OpenForms.OfType<frmPlotTS>().ToList();
+            EE_Boundary.View_BCGroups(null, model, group, false);
+            var flow = Application.OpenForms.OfType<frmPlotTS>().Except(before).Single().EFDC_Chart.Series[0];
+            Assert.That(flow.Points.Select(p => (double)p.X), Is.EqualTo(new[] { 0, 0.25, 0.5, 0.75 }).Within(1e-6));
+        }
 
         [Test]
         public void EveryLayerAndSpeedAndDirectionDrawOneLinePerLayerOrColumn()
