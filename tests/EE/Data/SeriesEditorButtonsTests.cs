@@ -125,6 +125,19 @@ namespace EVRALIX.Tests.EE.Data
             }
         }
 
+        // Breakpoints of a level series whose every record differs from the one before.
+        [Test]
+        public void BreakpointsOfASeriesWhoseRecordsAllDifferKeepEveryRecord()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            EditL2(model, (f, g) =>
+            {
+                using (When<frmEnterVal>(d => d.AcceptButton.PerformClick()))
+                    Click(f, "btnBreakpointSeries_Click");
+            });
+            Assert.That(Dump(model.PSER[1]), Is.EqualTo("L2: (0,3) (1,4) (2,5)"));
+        }
+
         [Test]
         public void TheRowMenuEditsTheSeriesRecords()
         {
