@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.Data.InputDataModels.Propwash;
 using EVRALIX.EE;
+using EVRALIX.EE.BcDataSeries;
 using EVRALIX.EFDC;
 using NUnit.Framework;
 
@@ -96,6 +97,37 @@ namespace EVRALIX.Tests.EE
             Assert.That(ship.Tracks.Count, Is.EqualTo(1));
             Assert.That(ship.Tracks[0].track.Count, Is.EqualTo(2));
             Assert.That(ship.Tracks[0].track[1].x, Is.EqualTo(150.0));
+        }
+
+        // Set Track Parameters (frmSetTrackParameters), Specific Track: track 2 of a two-track ship
+        // is chosen, a one-track ship is then found by name, and Fill runs on the found ship's track.
+        [Test]
+        public void FillOnAShipFoundByNameTakesATrackOfThatShip()
+        {
+            var ships = OneShipOneTrack();
+            ships[0].Tracks.Add(ships[0].Tracks[0]);
+            ships[0].ShipInfoData.name = "ALPHA";
+            var bravo = OneShipOneTrack()[0];
+            bravo.ShipInfoData.name = "BRAVO";
+            ships.Add(bravo);
+            var saved = DialogService.Impl;
+            DialogService.Impl = new AnswerYes();
+            try
+            {
+                using (var frm = new frmSetTrackParameters(null, ships))
+                {
+                    frm.Show();
+                    ((RadioButton)frm.Controls.Find("rdbSpecificTrack", true)[0]).Checked = true;
+                    ((NumericUpDown)frm.Controls.Find("nudTrack", true)[0]).Value = 2;
+                    frm.Controls.Find("txtFindShipByName", true)[0].Text = "bravo";
+                    foreach (var handler in new[] { "btnSearchShip_Click", "btnTrackFill_Click" })
+                        typeof(frmSetTrackParameters).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(frm, new object[] { frm, EventArgs.Empty });
+                    Assert.That(((NumericUpDown)frm.Controls.Find("nudTrack", true)[0]).Value, Is.EqualTo(1));
+                    frm.Close();
+                }
+            }
+            finally { DialogService.Impl = saved; }
         }
     }
 }
