@@ -61,5 +61,22 @@ namespace EVRALIX.Tests.EE
             }
             finally { Directory.Delete(folder, true); }
         }
+
+        // Eutrophication > General Options: the reaeration constant changed and OK pressed by its
+        // mnemonic (Alt+O) while the box still has the focus: the model takes the new value.
+        [Test]
+        public void GeneralOptionsOkByItsMnemonicKeepsTheEdit()
+        {
+            Model model = SmallModel();
+            using (var frm = new frmWQOptions(model, null))
+            {
+                frm.Show();
+                Find(frm, "txtKRO").Text = "3.5";
+                Find(frm, "txtKRO").Focus();
+                frm.GetType().GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(frm, new object[] { Find(frm, "btnOK"), EventArgs.Empty });
+            }
+            Assert.That(model.WQModule.KRO, Is.EqualTo(3.5f));
+        }
     }
 }
