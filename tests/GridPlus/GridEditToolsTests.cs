@@ -22,6 +22,7 @@ namespace EVRALIX.Tests.GridPlus
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
         class Ok : IDialogService { public MsgResult Show(string t, string c, MsgButtons b, MsgIcon i, object o = null) => MsgResult.Ok; }
+        class Yes : IDialogService { public MsgResult Show(string t, string c, MsgButtons b, MsgIcon i, object o = null) => MsgResult.Yes; }
         string m_dir;
         frmMain m_frm;
         CurvilinearGrid m_g1;
@@ -316,6 +317,21 @@ namespace EVRALIX.Tests.GridPlus
             WhenUp("frmFactors", f => { ((NumericUpDown)Field(f, "nudM")).Value = 3; ((NumericUpDown)Field(f, "nudN")).Value = 1; ((Button)f.AcceptButton).PerformClick(); return true; });
             Call("CoarsenGridBlock_Click", null, EventArgs.Empty);
             Assert.That(Enumerable.Range(0, g2.NX).Select(i => g2.Node(i, 1)?.X), Is.EqualTo(new double?[] { 3000, 3300, 3600, 3900, 4000, 4100, 4200, 4300, 4400 }));
+        }
+
+        // New Project with a drawn spline unsaved, Yes to "save project?", the save dialog
+        // answered: the project is saved with the grid and the spline, then a new one is started.
+        [Test]
+        public void NewProjectSavesTheProjectWhenAnsweredYes()
+        {
+            DrawSpline();
+            DialogService.Impl = new Yes();
+            string gpp = Path.Combine(m_dir, "p.gpp");
+            Menu("newProjectToolStripMenuItem_Click", gpp);
+            Assert.That(Layers().OfType<CurvilinearGrid>(), Is.Empty);
+            DialogService.Impl = new Ok();
+            Menu("openProjectToolStripMenuItem_Click", gpp);
+            Assert.That(Layers().Layers.OfType<Layer>().Select(l => l.Name), Is.SupersetOf(new[] { "g1", "Spline 1" }));
         }
 
         // Splines > Draw a New Spline: left clicks at (900,1900), (1100,1900), a right click at (1300,1900).
