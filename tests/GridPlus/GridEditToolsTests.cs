@@ -334,6 +334,26 @@ namespace EVRALIX.Tests.GridPlus
             Assert.That(Layers().Layers.OfType<Layer>().Select(l => l.Name), Is.SupersetOf(new[] { "g1", "Spline 1" }));
         }
 
+        // Go to Position (Ctrl+G) in a UTM 17N project, 36.1, -81 entered: the view is centred on
+        // that latitude and longitude.
+        [Test]
+        public void GoToPositionInAUtmProjectCentresTheViewOnTheEnteredPoint()
+        {
+            var utm = ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(17, true);
+            m_frm.SetCoordSys(utm);
+            View(495000, 3995000, 505000, 4005000);
+            WhenUp("Form", f =>
+            {
+                f.Controls.OfType<TextBox>().Single().Text = "36.1, -81";
+                ((Button)f.AcceptButton).PerformClick();
+                return true;
+            });
+            Call("GotoPosition");
+            var c = ((Viewer)Get("m_viewer")).Bounds.Transform((ProjNet.CoordinateSystems.Transformations.ICoordinateTransformation)Get("_fromViewer")).Center;
+            var (x, y) = Cartography.Transform(Cartography.GetCoordTrans(ProjNet.CoordinateSystems.GeographicCoordinateSystem.WGS84, utm), -81, 36.1);
+            Assert.That(new[] { c.X, c.Y }, Is.EqualTo(new[] { x, y }).Within(50.0));
+        }
+
         // Splines > Draw a New Spline: left clicks at (900,1900), (1100,1900), a right click at (1300,1900).
         private Spline DrawSpline()
         {
