@@ -331,7 +331,7 @@ namespace EVRALIX.Tests.GridPlus
             Assert.That(Layers().OfType<CurvilinearGrid>(), Is.Empty);
             DialogService.Impl = new Ok();
             Menu("openProjectToolStripMenuItem_Click", gpp);
-            Assert.That(Layers().Layers.OfType<Layer>().Select(l => l.Name), Is.SupersetOf(new[] { "g1", "Spline 1" }));
+            Assert.That((Layers().OfType<CurvilinearGrid>().Count(g => g.Name == "g1"), Layers().OfType<SplineLayer>().Count()), Is.EqualTo((1, 1)));
         }
 
         // Go to Position (Ctrl+G) in a UTM 17N project, 36.1, -81 entered: the view is centred on
