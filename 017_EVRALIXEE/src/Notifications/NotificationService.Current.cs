@@ -158,7 +158,7 @@ namespace EVRALIX.EE.Notifications
                 if (genuinelyNew.Count > 0)
                     NewNotificationsArrived?.Invoke(this, new NewNotificationsEventArgs(genuinelyNew));
             }
-            catch (OperationCanceledException)
+            catch (OperationCanceledException) when (ct.IsCancellationRequested)
             {
                 throw; // surfaces in the loop's cancellation handling
             }
