@@ -94,10 +94,10 @@ namespace EVRALIX.EE.Notifications
                     _items.Select(i => i.Id),
                     StringComparer.OrdinalIgnoreCase);
 
-                // A notification already banked whose id arrives again but still future-dated
-                // (stored clock skew or publish-time delay) is brand new: forget the id so it
+                // A notification already banked that was still future-dated at the last fetch
+                // (stored clock skew or publish-time delay) was never reported: forget the id so it
                 // qualifies as genuinely new once its publish time passes.
-                foreach (var i in _items.Where(i => i.PublishAtUtc > nowUtc))
+                foreach (var i in _items.Where(i => i.PublishAtUtc > (LastFetchUtc ?? nowUtc)))
                     knownIds.Remove(i.Id);
 
                 // Only active, undismissed, previously unknown items are reported, so future-dated
