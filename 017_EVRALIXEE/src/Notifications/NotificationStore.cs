@@ -94,7 +94,8 @@ namespace EVRALIX.EE.Notifications
                 // stored at a 09:00 fetch with PublishAtUtc 10:00, the item is returned at an
                 // 11:00 fetch if IsActive holds. At a 12:00 fetch its publish time is past, so it
                 // counts as known.
-                foreach (var wasPending in _items.Where(i => i.PublishAtUtc > nowUtc))
+                var prevFetchUtc = LastFetchUtc ?? nowUtc;
+                foreach (var wasPending in _items.Where(i => i.PublishAtUtc > prevFetchUtc))
                     knownIds.Remove(wasPending.Id);
 
                 // Dismissed items are never reported, even when newly active.
