@@ -236,12 +236,13 @@ namespace EVRALIX.EE
         {
             try
             {
-                CommonLib.CreateDirectory(string.Concat(strPath, "\\", txtFolderName.Text));
+                if (!CommonLib.CreateDirectory(string.Concat(strPath, "\\", txtFolderName.Text))) return;
             }
             catch (Exception ex)
             {
                 // A failure is reported to the user and does not propagate.
                 DialogService.Show(ex.Message);
+                return;
             }
 
             this.DialogResult = DialogResult.OK;
