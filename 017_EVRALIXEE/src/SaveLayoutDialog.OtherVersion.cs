@@ -707,7 +707,10 @@ namespace EVRALIX.EE
                 }
                 // Only the extension changes; the folder and base name of the current path are
                 // kept.
-                txtPath.Text = Path.Combine(Path.GetDirectoryName(txtPath.Text), Path.GetFileNameWithoutExtension(txtPath.Text) + newExtn);
+                if (!string.IsNullOrEmpty(txtPath.Text))
+                {
+                    txtPath.Text = Path.Combine(Path.GetDirectoryName(txtPath.Text), Path.GetFileNameWithoutExtension(txtPath.Text) + newExtn);
+                }
             }
         }
 
