@@ -68,9 +68,13 @@ internal static class StationLayoutStyle
         scratch.SetSetting(station, 1, true);
         scratch.MainTitle.TextUserSet = false;
         scratch.SubTitle.TextUserSet = false;
-        var chart = scratch.ListCharts[0];
-        foreach (var series in chart.Series) { series.StationName = null; }   // series are the station itself
-        foreach (var axis in ProfileAxes(chart)) { axis.HoldFittedRange(); }  // settings only
+        // With no profile charts there are no series or axes to prepare.
+        if (scratch.ListCharts is { Count: > 0 })
+        {
+            var chart = scratch.ListCharts[0];
+            foreach (var series in chart.Series) { series.StationName = null; }   // series are the station itself
+            foreach (var axis in ProfileAxes(chart)) { axis.HoldFittedRange(); }  // settings only
+        }
         return scratch;
     }
 
