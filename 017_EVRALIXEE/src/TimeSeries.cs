@@ -48,7 +48,7 @@ namespace EVRALIX.EE
             if (m_times == null || m_times.Length == 0 || m_values == null || m_values.Length == 0)
                 return double.NaN;
             int l = 0;
-            int h = m_count;
+            int h = m_count - 1;
             // With fewer than two points there is nothing to interpolate between, so the single
             // stored value is returned for any time.
             if (h == l || m_count < 2) return m_values[l];
@@ -99,8 +99,7 @@ namespace EVRALIX.EE
                 }
                 else
                 {
-                    // The default conv of 86400 treats times as days and scales them to seconds.
-                    sum += m_values[i] * conv;
+                    // Points outside the window and the first point add nothing to the sum.
                 }
             }
             return sum;
