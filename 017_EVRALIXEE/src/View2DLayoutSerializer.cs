@@ -361,6 +361,11 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
         }
         catch (Exception e)
         {
+            if (Host.Layers != null)
+            {
+                Host.Layers.LoadingLayout = false;
+            }
+
             Host.Window.Cursor = Cursors.Default;
             DialogService.Show("Failed to load setting file. " + e.Message);
         }
@@ -823,12 +828,27 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
                 var t = new TimeRef(days, timeIndex);
 
                 var data = ViewLayerBinding.Bind2DH(m1, req, t, null, layer.ID);
-                var data2 = ViewLayerBinding.Bind2DH(m2, req, t, null, layer.ID);
+                if (data != null)
+                {
+                    var data2 = ViewLayerBinding.Bind2DH(m2, req, t, null, layer.ID);
 
-                layer.BaseLayer = (EE_Vector2D)data;
-                layer.SecondaryLayer = (EE_Vector2D)data2;
-                layer.AssignData();
+                    layer.BaseLayer = (EE_Vector2D)data;
+                    layer.SecondaryLayer = (EE_Vector2D)data2;
+                    layer.AssignData();
+                }
+                else
+                {
+                    layer = null;
+                }
             }
+            else
+            {
+                layer = null;
+            }
+        }
+        else
+        {
+            layer = null;
         }
 
         if (layer != null)
@@ -1305,7 +1325,7 @@ public sealed class View2DLayoutSerializer : ViewLayoutSerializer<IView2DLayoutH
         if (Host.CellInfoLabel.Visible)
         {
             var selectcellid = fi.ReadInteger(section, "SelectCell.ID", -1);
-            if (selectcellid != -1)
+            if (selectcellid >= 1 && Host.Selection != null && selectcellid <= Host.Model.Grid.Cells.Count)
             {
                 Host.Selection.Clear();
                 // The saved ID is 1-based, matching the grid cell ID written as SelectCell.ID. The
