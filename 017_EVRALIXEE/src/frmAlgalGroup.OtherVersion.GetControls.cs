@@ -591,7 +591,7 @@ namespace EVRALIX.EE
             GetControls();
 
             // Ensure the edited data is updated
-            if (tmp_classes != null && (int)nudAlgaeIndex.Value > 0 && (int)nudAlgaeIndex.Value < tmp_classes.Count) {
+            if (tmp_classes != null && (int)nudAlgaeIndex.Value > 0 && (int)nudAlgaeIndex.Value <= tmp_classes.Count) {
                 // The numeric index is 1-based: a value of 1 writes slot 0 of tmp_classes.
                 tmp_classes[(int)nudAlgaeIndex.Value - 1] = m_grp;
             }
