@@ -59,6 +59,8 @@ public class frmAnimateBlanking : frmBase
             // applied when saving.
             chkOutputAVI.Checked = m_options.ToAVI && !string.IsNullOrEmpty(m_options.VideoOptions.FileName);
             chkOutputMP4.Checked = m_options.ToMP4 && !string.IsNullOrEmpty(m_options.VideoOptions.FileName);
+            btnBrowse.Enabled = chkOutputAVI.Checked || chkOutputMP4.Checked;
+            txtFile.Enabled = chkOutputAVI.Checked || chkOutputMP4.Checked;
             // Delay is stored in milliseconds but shown in seconds, for example 250 becomes
             // "0.250".
             txtDelay.Text = string.Format("{0:F3}", (0.001 * m_options.Delay));
