@@ -73,7 +73,8 @@ namespace EVRALIX.EE
         {
             EVRALIX.Common.SystemHelpers.FormSettings.LoadSettings(this);
 
-            SetControls(m_model);
+            if (m_model != null)
+                SetControls(m_model);
             CommonLib.SetStatusBarSize(panel4, statusStrip, FontHeight);
 
             // Remember which form the diagnostics were linked to, so it can be restored on close.
