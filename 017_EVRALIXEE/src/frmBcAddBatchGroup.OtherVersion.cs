@@ -151,14 +151,14 @@ namespace EVRALIX.EE
                         {
                             List<Cell> cells = new List<Cell>();
                             Point3D[] pnts = (o as Polyline3D).ToArray();
-                            // A cell is added once for every vertex that falls inside it. Three
-                            // vertices in one cell give three boundary cells for that cell.
+                            // A cell is added once if any vertex falls inside it, however many
+                            // vertices it holds.
                             // Inactive cells are never added. A line that crosses cells between
                             // its vertices, without a vertex inside them, does not pick those
                             // cells up.
                             foreach (Cell cell in m_model.Grid.Cells)
                                 foreach (Point3D pnt in pnts)
-                                    if (cell.Contains(pnt.X, pnt.Y, false) && cell.IsActive) 
+                                    if (cell.Contains(pnt.X, pnt.Y, false) && cell.IsActive && !cells.Contains(cell)) 
                                         cells.Add(cell);
                             
                             // The switch is on the combo index, so each case label subtracts one
