@@ -135,6 +135,7 @@ public class frmBcAddGroup : frmBase
         m_cells = cells;
         this.m_type = type;
         m_layer = lyr;
+        cbxBoundaryType.SelectedIndex = (int)type - 1;
     }
 
     /// <summary>The currently selected boundary type.</summary>
@@ -181,7 +182,7 @@ public class frmBcAddGroup : frmBase
                         {
                             var bc = new BcPtSrcCell(m_model);
                             // The new group is added to the repository only after this loop.
-                            bc.ID = m_model.BoundaryConditionRepository.GetMaxCellIDInGroupByType<BcPtSrcCell>(m_model.BoundaryConditionRepository.BcGroupPointSource) + 1;
+                            bc.ID = m_model.BoundaryConditionRepository.GetMaxCellIDInGroupByType<BcPtSrcCell>(m_model.BoundaryConditionRepository.BcGroupPointSource) + ptgroup.Cells.Count + 1;
                             // Only negative results are reset: a maximum of -5 gives -4, which
                             // becomes 1, while a result of 0 stays 0.
                             if (bc.ID < 0) bc.ID = 1;
@@ -227,7 +228,7 @@ public class frmBcAddGroup : frmBase
                         if (m_model.Grid.Cell(ht.Col, ht.Row) != null)
                         {
                             var bc = new BcStructCell(m_model);
-                            bc.ID = m_model.BoundaryConditionRepository.GetMaxCellIDInGroupByType<BcStructCell>(m_model.BoundaryConditionRepository.BcGroupStruct) + 1;
+                            bc.ID = m_model.BoundaryConditionRepository.GetMaxCellIDInGroupByType<BcStructCell>(m_model.BoundaryConditionRepository.BcGroupStruct) + stgroup.Cells.Count + 1;
                             if (bc.ID < 0) bc.ID = 1;
                             bc.Type = type;
                             bc.Group = stgroup;
@@ -265,7 +266,7 @@ public class frmBcAddGroup : frmBase
                         if (m_model.Grid.Cell(ht.Col, ht.Row) != null)
                         {
                             var bc = new BcLevelCell(m_model);
-                            bc.ID = m_model.BoundaryConditionRepository.GetMaxCellIDInGroupByType<BcLevelCell>(m_model.BoundaryConditionRepository.BcGroupLevel) + 1;
+                            bc.ID = m_model.BoundaryConditionRepository.GetMaxCellIDInGroupByType<BcLevelCell>(m_model.BoundaryConditionRepository.BcGroupLevel) + lvlgroup.Cells.Count + 1;
                             if (bc.ID < 0) bc.ID = 1;
                             bc.Type = type;
                             bc.Group = lvlgroup;
@@ -302,7 +303,7 @@ public class frmBcAddGroup : frmBase
                         if (m_model.Grid.Cell(ht.Col, ht.Row) != null)
                         {
                             var bc = new BcWRPair(m_model);
-                            bc.ID = m_model.BoundaryConditionRepository.GetMaxCellIDInGroupByType<BcWRPair>(m_model.BoundaryConditionRepository.BcGroupWR) + 1;
+                            bc.ID = m_model.BoundaryConditionRepository.GetMaxCellIDInGroupByType<BcWRPair>(m_model.BoundaryConditionRepository.BcGroupWR) + wrgroup.Cells.Count + 1;
                             if (bc.ID < 0) bc.ID = 1;
                             bc.Type = type;
                             bc.Group = wrgroup;
@@ -341,7 +342,7 @@ public class frmBcAddGroup : frmBase
                         if (m_model.Grid.Cell(ht.Col, ht.Row) != null)
                         {
                             var bc = new BcJetPlumeCell(m_model);
-                            bc.ID = m_model.BoundaryConditionRepository.GetMaxCellIDInGroupByType<BcJetPlumeCell>(m_model.BoundaryConditionRepository.BcGroupJet) + 1;
+                            bc.ID = m_model.BoundaryConditionRepository.GetMaxCellIDInGroupByType<BcJetPlumeCell>(m_model.BoundaryConditionRepository.BcGroupJet) + jpgroup.Cells.Count + 1;
                             if (bc.ID < 0) bc.ID = 1;
 
                             // New jet/plume cells start at layer 1 for both the discharge and the
