@@ -214,7 +214,7 @@ namespace EVRALIX.EE
                                 // With no primary series, flow and jet/plume cells show their
                                 // constant discharge. Structure cells leave the previous text in
                                 // place.
-                                if (ndx <= 0)
+                                if (ndx < 0)
                                 {
                                     if (curBcGroup.Cells[0].Type == BoundaryType.Jet_Plume)
                                     {
@@ -954,7 +954,7 @@ namespace EVRALIX.EE
                     _bcFlagFlow[((BcFlowCell)cell).IQSERQ - 1] = true;
                 }
             }
-            for (int i = 0; i < m_model.NQSER; i++)
+            for (int i = m_model.NQSER - 1; i >= 0; i--)
             {
                 if (_bcFlagFlow[i] == true)
                 {
@@ -986,7 +986,7 @@ namespace EVRALIX.EE
                 }
             }
 
-            for (int i = 0; i < m_model.NQSER; i++)
+            for (int i = m_model.NQSER - 1; i >= 0; i--)
             {
                 if (_bcFlagFlow[i] == true)
                 {
@@ -1016,7 +1016,7 @@ namespace EVRALIX.EE
                     _bcFlagFlow[((BcJetPlumeCell)cell).NQWRSERJP - 1] = true;
                 }
             }
-            for (int i = 0; i < m_model.QWRSR.Count; i++)
+            for (int i = m_model.QWRSR.Count - 1; i >= 0; i--)
             {
                 if (_bcFlagFlow[i] == true)
                 {
@@ -1044,7 +1044,7 @@ namespace EVRALIX.EE
                     _bcFlagFlow[((BcLevelCell)cell).NPSER[0] - 1] = true;
                 }
             }
-            for (int i = 0; i < m_model.NPSER; i++)
+            for (int i = m_model.NPSER - 1; i >= 0; i--)
             {
                 if (_bcFlagFlow[i] == true)
                 {
@@ -1070,7 +1070,7 @@ namespace EVRALIX.EE
                     _bcFlagFlow[((BcLevelCell)cell).NPSER[1] - 1] = true;
                 }
             }
-            for (int i = 0; i < m_model.NPSER; i++)
+            for (int i = m_model.NPSER - 1; i >= 0; i--)
             {
                 if (_bcFlagFlow[i] == true)
                 {
@@ -1096,7 +1096,7 @@ namespace EVRALIX.EE
                     _bcFlagFlow[((BcLevelCell)cell).NPFOR - 1] = true;
                 }
             }
-            for (int i = 0; i < m_model.HARSER.Count; i++)
+            for (int i = m_model.HARSER.Count - 1; i >= 0; i--)
             {
                 if (_bcFlagFlow[i] == true)
                 {
@@ -1213,16 +1213,16 @@ namespace EVRALIX.EE
                     if (cell.ICSER[_iseries] == seriesid + 1)
                     {
                         cell.ICSER[_iseries] = 0;
-                        break;
+                        continue;
                     }
                     else if (cell.ICSER[_iseries] > seriesid + 1)
                     {
                         cell.ICSER[_iseries]--;
-                        break;
+                        continue;
                     }
                     else 
                     {
-                        break;
+                        continue;
                     }
                 }
             }
@@ -1515,7 +1515,7 @@ namespace EVRALIX.EE
             if (DialogService.Show("Are you sure you want to redistribute the flows to uniform flow by layer for the selected BC Groups?", "Boundary Conditions", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 BoundaryGroup curBcGroup = (BoundaryGroup)lbxBcGroups.SelectedItem;
-                if (curBcGroup != null && curBcGroup.Type == BoundaryType.Flow)
+                if (curBcGroup != null && curBcGroup.Type == BoundaryType.Flow && ((BcFlowCell)curBcGroup.Cells[0]).IQSERQ > 0)
                 {
                     // The series is taken from the first cell's IQSERQ. IQSERQ is 1-based, so 1
                     // means QSER[0].
