@@ -269,6 +269,7 @@ namespace EVRALIX.EE
                     this.hsbCell.Value = cellNo;
 
                     this.hsbCell.ValueChanged += new EventHandler(hsbCell_ValueChanged);
+                    UpdateCell();
                     this.m_cell = this.m_group.Cells[cellNo - 1];
                     ShowBoundaryCell();
                 }
