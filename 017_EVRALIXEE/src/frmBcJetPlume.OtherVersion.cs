@@ -123,7 +123,7 @@ namespace EVRALIX.EE
             else if (model != null)
             {
                 this.m_model = model;
-                this.m_group = model.BcGroupFlow.Count > 0 ? model.BcGroupFlow[0] : null;
+                this.m_group = model.BcGroupJet.Count > 0 ? model.BcGroupJet[0] : null;
 
                 this.m_cell = this.m_group != null && this.m_group.Cells.Count > 0 ? (BcJetPlumeCell)(this.m_group.Cells[0]) : null;
             }
@@ -1063,11 +1063,11 @@ namespace EVRALIX.EE
         /// <param name="e">The event argument.</param>
         private void btnCellAdd_Click(object sender, EventArgs e)
         {
-            // UpdateCell reads the K box, so it already sees "1" when saving the cell being left.
-            this.txtUP_K.Text = "1";
             // The outgoing cell must be saved first, because ResetCellData sets m_cell to null and
             // clears the boxes.
             UpdateCell();
+            // The K box starts at "1" for the new cell.
+            this.txtUP_K.Text = "1";
 
             ResetCellData();
             this.txtCellCount.Text = string.Format("{0}", this.m_group.Cells.Count + 1);
@@ -1131,7 +1131,7 @@ namespace EVRALIX.EE
 
                     this.hsbCell.ValueChanged -= hsbCell_ValueChanged;
                     this.hsbCell.Minimum = 1;
-                    this.hsbCell.Maximum = m_group.Cells.Count - 1;
+                    this.hsbCell.Maximum = m_group.Cells.Count;
                     this.txtCellCount.Text = m_group.Cells.Count.ToString();
                     this.hsbCell.ValueChanged += hsbCell_ValueChanged;
                     ShowBoundaryCell();
@@ -1637,8 +1637,9 @@ namespace EVRALIX.EE
                 // 1.
                 if (sn > 0 && sn <= m_group.Cells.Count)
                 {
-                    // The handler is detached here, so the cell being left is not passed through
-                    // UpdateCell before switching.
+                    // The cell being left is saved first. The handler is then detached, so it is
+                    // not passed through UpdateCell a second time.
+                    UpdateCell();
                     this.hsbCell.ValueChanged -= hsbCell_ValueChanged;
                     this.hsbCell.Value = sn;
                     this.hsbCell.ValueChanged += hsbCell_ValueChanged;
