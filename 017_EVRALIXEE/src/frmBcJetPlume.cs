@@ -229,7 +229,7 @@ namespace EVRALIX.EE
             BindData(model, group, cell);
 
             //Store a backup of m_group; for restore if group or series name conflict are resolved by modifying group or series name.
-            bakGroup = m_group.Clone() as JetPlumeBcGroup;
+            bakGroup = m_group != null ? m_group.Clone() as JetPlumeBcGroup : null;
 
         }
 
@@ -267,12 +267,11 @@ namespace EVRALIX.EE
                 }
             }
 
-            if (m_model != null)
+            if (m_model != null && m_group != null)
             {
                 txtFlowSeriesCount.Text = m_model.JsonInputData.boundary_conditions.psbc.NumberOfTimeSeries.ToString();
                 txtGroupCount.Text = string.Format("{0}", m_model.BoundaryConditionRepository.BcGroupJet.Count);
                 txtWRSeriesCount.Text = m_model.QWRSR.Count.ToString();
-                // This assumes a group was resolved whenever a model was.
                 txtGroupName.Text = m_group.Name;
 
                 BindJetPlumeType();
@@ -288,8 +287,8 @@ namespace EVRALIX.EE
                     dgvVariable.Columns[1].Width = 180;
                 }
 
-                // With a cell the grids bind to the cell's group. Without one they bind to the
-                // group argument, not to m_group.
+                // With a cell the grids bind to the cell's group. Without one they bind to
+                // m_group.
                 if (m_cell != null)
                 {
                     EE_BoundaryDataEdit.BindDataVaryingConcentration(m_model, dgvVariable, m_cell.Group.Options.SeriesIndices);
@@ -297,8 +296,8 @@ namespace EVRALIX.EE
                 }
                 else
                 {
-                    EE_BoundaryDataEdit.BindDataVaryingConcentration(m_model, dgvVariable, group.Options.SeriesIndices);
-                    EE_BoundaryDataEdit.BindConstantConcentration(m_model, (int)group.Type, group.Options, dgvConst, false);
+                    EE_BoundaryDataEdit.BindDataVaryingConcentration(m_model, dgvVariable, m_group.Options.SeriesIndices);
+                    EE_BoundaryDataEdit.BindConstantConcentration(m_model, (int)m_group.Type, m_group.Options, dgvConst, false);
                 }
 
                 // ShowBoundaryCell runs SetHSBCellValue before the scroll range below is set, so
