@@ -244,13 +244,13 @@ namespace EVRALIX.EE
                 return;
             }
             int idx = -1;
-            int.TryParse(txtUsCol.Text, out idx);
+            int.TryParse(txtUsRow.Text, out idx);
             if (idx == -1)
             {
                 isValidData = false;
                 return;
             }
-            if (idx <= 0 || idx > m_model.Grid.IC)
+            if (idx <= 0 || idx > m_model.Grid.JC)
             {
                 isValidData = false;
                 return;
@@ -361,13 +361,13 @@ namespace EVRALIX.EE
                 return;
             }
             int idx = -1;
-            int.TryParse(txtDsCol.Text, out idx);
+            int.TryParse(txtDsRow.Text, out idx);
             if (idx == -1)
             {
                 isValidData = false;
                 return;
             }
-            if (idx <= 0 || idx > m_model.Grid.IC)
+            if (idx <= 0 || idx > m_model.Grid.JC)
             {
                 isValidData = false;
                 return;
