@@ -46,9 +46,9 @@ namespace EVRALIX.EE
         #endregion
 
         /// <summary>
-        /// Starts true, and the Leave handlers only ever set it to false. While it is false,
-        /// btnOK_Click writes nothing back to the group, but the OK button's DialogResult still
-        /// closes the dialog.
+        /// Starts true, and the Leave handlers only ever set it to false. btnOK_Click sets it to true
+        /// and runs the row handlers again. While it is false, btnOK_Click writes nothing back to
+        /// the group and keeps the dialog open.
         /// </summary>
         protected bool isValidData = true;
 
@@ -137,6 +137,18 @@ namespace EVRALIX.EE
 
         private void btnOK_Click(object sender, EventArgs e)
         {
+            isValidData = true;
+            txtUsRow_Leave(sender, e);
+            if (m_controlType == ControlType.Difference)
+                txtDsRow_Leave(sender, e);
+            if (!isValidData)
+            {
+                errorProvider1.SetError(btnOK, "The cell location does not match a grid cell.");
+                DialogResult = DialogResult.None;
+                return;
+            }
+            errorProvider1.SetError(btnOK, "");
+
             if (isValidData && m_group != null)
             {
                 // The text is stored as typed in the boxes, so a Leave handler must already have
@@ -270,6 +282,11 @@ namespace EVRALIX.EE
                         errorProvider1.SetError(txtUsCol, "");
                         errorProvider1.SetError(txtUsRow, "");
                     }
+                    else
+                    {
+                        errorProvider1.SetError(txtUsRow, "No grid cell at this column and row.");
+                        isValidData = false;
+                    }
                 }
                 else
                 {
@@ -379,6 +396,11 @@ namespace EVRALIX.EE
                         errorProvider1.SetError(txtDsIdx, "");
                         errorProvider1.SetError(txtDsCol, "");
                         errorProvider1.SetError(txtDsRow, "");
+                    }
+                    else
+                    {
+                        errorProvider1.SetError(txtDsRow, "No grid cell at this column and row.");
+                        isValidData = false;
                     }
                 }
                 else
