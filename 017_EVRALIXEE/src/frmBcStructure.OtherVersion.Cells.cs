@@ -318,7 +318,7 @@ public partial class frmBcStructure : frmBase
 		{
 			// The match needs both name and type, because equations of different types can share a
 			// name. A miss stores 0; a hit stores the 1-based position in HYDSTR.
-			int num = this.m_model.HYDSTR.FindIndex(item => item.Name.Equals(this.cbxTable.Text) && item.TYPE == (int)itemFlowControlType.Key);
+			int num = this.m_model.HYDSTR.FindIndex(item => item.Name.Trim().Equals(this.cbxTable.Text) && item.TYPE == (int)itemFlowControlType.Key);
 			this.m_cell.NQCTLQ = num == -1 ? 0 : num + 1;
 		}
 		return true;
