@@ -199,6 +199,11 @@ namespace EVRALIX.EE
             UpdateTimeCTLAndControl();
 
             // Update current cell
+            if (!CheckValidData())
+            {
+                this.DialogResult = DialogResult.None;
+                return;
+            }
             UpdateCell();
 
             // Update group name
@@ -442,7 +447,7 @@ namespace EVRALIX.EE
             {
                 // Stored as a 1-based position in the full HYDSTR list, or 0 when no structure
                 // matches exactly. Example: a match at index 4 stores 5.
-                int resultIndex = m_model.HYDSTR.FindIndex(item => item.ControlData != null && item.ControlData.StructureType == (int)type && string.Equals(item.ControlData.Name, cbxTable.Text, StringComparison.Ordinal));
+                int resultIndex = m_model.HYDSTR.FindIndex(item => item.ControlData != null && item.ControlData.StructureType == (int)type && string.Equals(item.ControlData.Name?.Trim() ?? string.Empty, cbxTable.Text, StringComparison.Ordinal));
                 m_cell.Options.TableControlId = resultIndex == -1 ? 0 : (resultIndex + 1);
 
                 // Update ds
