@@ -21,7 +21,9 @@ namespace EVRALIX.EE
         /// </summary>
         private void btnApplyAll_Click(object sender, EventArgs e)
 		{
-			var itemFlowControlType = (KeyValuePair<EVRALIX.EFDC.BoundaryConditions.FlowControlType, string>)cbxFlowControlType.SelectedItem;
+			var itemFlowControlType = new KeyValuePair<EVRALIX.EFDC.BoundaryConditions.FlowControlType, string>(FlowControlType.ABGate, "");
+			if (cbxFlowControlType.SelectedItem != null)
+				itemFlowControlType = (KeyValuePair<EVRALIX.EFDC.BoundaryConditions.FlowControlType, string>)cbxFlowControlType.SelectedItem;
 
             foreach (var cell in m_group.Cells)
 			{
@@ -30,7 +32,7 @@ namespace EVRALIX.EE
 
 				// Relies on the combo items being in the same order as the FlowControlType values,
 				// so that the selected index can be compared with the enum value.
-				if (cbxFlowControlType.SelectedIndex <= (int)FlowControlType.Eair)
+				if (cbxFlowControlType.SelectedIndex <= (int)FlowControlType.Eair || cbxFlowControlType.SelectedIndex == (int)FlowControlType.Sparrow)
 				{
                     if (m_model.FLOWTABLE != null)
                     {
