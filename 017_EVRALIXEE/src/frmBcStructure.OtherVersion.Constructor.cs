@@ -580,7 +580,7 @@ namespace EVRALIX.EE
                     }
                 }
 
-                if (m_cell != null && Utilities.IsBetween(m_cell.Control.Idx, 0, m_model.QCTRULES.Count))
+                if (m_cell != null && list != null && Utilities.IsBetween(m_cell.Control.Idx, 0, list.Count))
                 {
                     this.cbxTimeControlRules.SelectedIndexChanged -= new EventHandler(cbxTimeCTL_SelectedIndexChanged);
                     cbxTimeControlRules.SelectedIndex = m_cell.Control.Idx;
