@@ -301,6 +301,8 @@ namespace EVRALIX.EE
             {
                 return;
             }
+            hsbCell.Maximum = Math.Max(0, m_group.Cells.Count);
+            hsbCell.Minimum = m_group.Cells.Count > 0 ? 1 : 0;
             for (int i = 0; i < m_group.Cells.Count; i++)
             {
                 var c = m_group.Cells[i];
