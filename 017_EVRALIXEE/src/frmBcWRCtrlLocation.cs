@@ -117,6 +117,7 @@ namespace EVRALIX.EE
         {
             if (false == isValidData)
             {
+                this.DialogResult = System.Windows.Forms.DialogResult.None;
                 return;
             }
         }
@@ -148,6 +149,8 @@ namespace EVRALIX.EE
                         // For example, "007" becomes "7".
                         txtUsIdx.Text = (c.ID + 1).ToString();
                         txtUsDepth.Text = c.Depth.ToString("F3");
+                        txtUsWSEL.Text = string.Format("{0:F3}", (c.BELV + c.Depth));
+                        isValidData = true;
                         txtUsBottom.Text = c.BELV.ToString("F3");
 
                         errorProvider1.SetError(txtUsIdx, "");
@@ -190,6 +193,8 @@ namespace EVRALIX.EE
 
                         txtUsIdx.Text = (c.ID + 1).ToString();
                         txtUsDepth.Text = c.Depth.ToString("F3");
+                        txtUsWSEL.Text = string.Format("{0:F3}", (c.BELV + c.Depth));
+                        isValidData = true;
                         txtUsBottom.Text = c.BELV.ToString("F3");
 
                         errorProvider1.SetError(txtUsIdx, "");
@@ -228,6 +233,8 @@ namespace EVRALIX.EE
 
                         txtUsIdx.Text = (c.ID + 1).ToString();
                         txtUsDepth.Text = c.Depth.ToString("F3");
+                        txtUsWSEL.Text = string.Format("{0:F3}", (c.BELV + c.Depth));
+                        isValidData = true;
                         txtUsBottom.Text = c.BELV.ToString("F3");
 
                         errorProvider1.SetError(txtUsIdx, "");
@@ -268,6 +275,8 @@ namespace EVRALIX.EE
 
                         txtDsIdx.Text = (c.ID + 1).ToString();
                         txtDsDepth.Text = c.Depth.ToString("F3");
+                        txtDsWSEL.Text = string.Format("{0:F3}", (c.BELV + c.Depth));
+                        isValidData = true;
                         txtDsBottom.Text = c.BELV.ToString("F3");
 
                         errorProvider1.SetError(txtDsIdx, "");
@@ -309,6 +318,8 @@ namespace EVRALIX.EE
 
                         txtDsIdx.Text = (c.ID + 1).ToString();
                         txtDsDepth.Text = c.Depth.ToString("F3");
+                        txtDsWSEL.Text = string.Format("{0:F3}", (c.BELV + c.Depth));
+                        isValidData = true;
                         txtDsBottom.Text = c.BELV.ToString("F3");
 
                         errorProvider1.SetError(txtDsIdx, "");
@@ -345,6 +356,8 @@ namespace EVRALIX.EE
 
                         txtDsIdx.Text = (c.ID + 1).ToString();
                         txtDsDepth.Text = c.Depth.ToString("F3");
+                        txtDsWSEL.Text = string.Format("{0:F3}", (c.BELV + c.Depth));
+                        isValidData = true;
                         txtDsBottom.Text = c.BELV.ToString("F3");
 
                         errorProvider1.SetError(txtDsIdx, "");
