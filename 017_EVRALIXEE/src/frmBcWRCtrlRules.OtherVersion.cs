@@ -111,6 +111,7 @@ namespace EVRALIX.EE
                 nudRuleIndex.Value = cbxDataRules.SelectedIndex + 1;
                 m_ready = true;
                 BindTrigger();
+                prevQCRuleIndex = cbxDataRules.SelectedIndex;
             }
             else
             {
@@ -202,9 +203,14 @@ namespace EVRALIX.EE
                     {
                         cell.Control.Idx = 0;
                     }
+                    else if (cell.Control.Idx > cbxDataRules.SelectedIndex + 1)
+                    {
+                        cell.Control.Idx--;
+                    }
                 }
             }
             
+            prevQCRuleIndex = -1;
             // After a delete, the last remaining rule is selected, or nothing when the list is
             // empty.
             BindQCRule(controlRules.Count - 1);
@@ -216,7 +222,7 @@ namespace EVRALIX.EE
             if (e.KeyCode == Keys.Enter)
             {
                 int intResult = 0;
-                if (int.TryParse(txtTriggerCount.Text, out intResult))
+                if (int.TryParse(txtTriggerCount.Text, out intResult) && intResult >= 0)
                 {
                     errorProviderBCWR.SetError(txtTriggerCount, "");
                     // Resizes the grid's working list only; the rule is updated from the grid on
