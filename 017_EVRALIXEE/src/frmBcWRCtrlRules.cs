@@ -49,6 +49,7 @@ namespace EVRALIX.EE
             // so Cancel discards them.
             this.controlRules = DeepCopyByExpressionTrees.DeepClone(m_model.QCTRULES, null);
             this.BindQCRule(idxControlRule);
+            this.prevQCRuleIndex = cbxDataRules.SelectedIndex;
 
         }
         private void BindTrigger()
@@ -198,6 +199,12 @@ namespace EVRALIX.EE
                     {
                         cell.Group.Options.TimeControl.Index = 0;
                        
+                    }
+                    else if (cell.Group.Options.TimeControl.Index > idx + 1)
+                    {
+                        cell.Group.Options.TimeControl.Index--;
+                        // The index is the group's, shared by its cells, so it is lowered once.
+                        break;
                     }
                 }
             }
