@@ -97,11 +97,12 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// Appends without clearing, so each call adds the flow and withdrawal-return group names
-        /// again; the stored Z index counts flow groups first.
+        /// Clears the list, then adds the flow and withdrawal-return group names; the stored Z
+        /// index counts flow groups first.
         /// </summary>
         private void BindBCGroups()
         {
+            cbxBCGroups.Items.Clear();
             foreach (var bc in m_model.BcGroupFlow)
             {
                 cbxBCGroups.Items.Add(bc.Name);
@@ -442,8 +443,8 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// Works out K (and sometimes Z) from the selected group and layer option. -999 stays in K
-        /// only when the group is Sediment, as no branch sets it then.
+        /// Works out K (and sometimes Z) from the selected group and layer option. -999 is only the
+        /// starting value; every branch below replaces it.
         /// </summary>
         private void GetLayerIdx()
         {
@@ -467,7 +468,7 @@ namespace EVRALIX.EE
                 layeropts = (int)option == (int)EVRALIX.EFDC.BedOption.UserLayer ? (int)nudLayer.Value : (int)option;
 
             }
-            else if (grp != EVRALIX.EFDC.Group.Sediment)
+            else
             {
                 // For diagenesis and sediment flux, K holds the index picked in cbxSedSD for the
                 // listed quantities and 0 for all others.
@@ -838,9 +839,9 @@ namespace EVRALIX.EE
                 case EFDC.Parameters.TOX_TOTSED:
                 case EFDC.Parameters.TOXICS_BED:
                     chkTotalClasses.Checked = ClassIdx == 0;
-                    // Unlike the other cases, there is no upper bound check, so an index beyond
-                    // cbxClass's items throws.
-                    if (ClassIdx > 0)
+                    // As in the other cases, an index beyond cbxClass's items leaves the current
+                    // selection.
+                    if (ClassIdx > 0 && ClassIdx <= cbxClass.Items.Count)
                     {
                         cbxClass.SelectedIndex = ClassIdx - 1;
                     }
@@ -893,7 +894,7 @@ namespace EVRALIX.EE
             txtGroup.Text = m_station.GrpID.ToString();
             // Output is dropped from the group list in flux mode, so the group is selected only
             // when it is in the list.
-            if (m_calitype != EVRALIX.EFDC.ComparisonType.EFDC_Time_Variable_Flux && m_station.Parameter.Group != EFDC.Group.Output)
+            if (m_calitype != EVRALIX.EFDC.ComparisonType.EFDC_Time_Variable_Flux || m_station.Parameter.Group != EFDC.Group.Output)
             {
                 cbxGroups.SelectedValue = m_station.Parameter.Group;
             }
@@ -1094,9 +1095,12 @@ namespace EVRALIX.EE
                         lblLayer.Visible = true;
                         lblLayer.Text = "Boundary:";
 
-                        // Z is used as a boundary index here, so a non-integral or out-of-range Z
-                        // gives a wrong or invalid index.
-                        cbxBCGroups.SelectedIndex = (int)m_station.Z;
+                        // Z holds a boundary index only for a boundary station, and only an index
+                        // within the list is selected.
+                        if (m_station.K == -4 && m_station.Z >= 0 && m_station.Z < cbxBCGroups.Items.Count)
+                        {
+                            cbxBCGroups.SelectedIndex = (int)m_station.Z;
+                        }
                     }
                 }
                 else if (this.cbxLayerOpt.SelectedValue is EVRALIX.EFDC.BedOption)
