@@ -491,6 +491,10 @@ namespace EVRALIX.EE
                     // Specify stores the spinner value (1 to KC); the other options store their
                     // enum value.
                     iLyr = opt == WCOption.Specify ? (int)nudLayer.Value : (int)opt;
+                    if (cbxLayerOpt.Visible && cbxLayerOpt.SelectedValue is BedOption bedOpt)
+                    {
+                        iLyr = bedOpt == BedOption.Specify ? (int)nudLayer.Value : (int)bedOpt;
+                    }
 
                     // Z holds the depth or elevation for those two options. For the boundary
                     // option it holds the boundary list index set below, which is why that option
@@ -1269,14 +1273,14 @@ namespace EVRALIX.EE
                                     ? m_station.SubOpt
                                     : 0;
                             }
-                            if (m_model.ChemFate.ClassCount > 0 && m_model.ChemFate != null)
+                            if (m_model.ChemFate != null && m_model.ChemFate.ClassCount > 0)
                             {
                                 cbxClass.DataSource = m_model.ChemFate.Classes.ClassList;
                             }
                         }
                         else if (parId == Parameters.Tracer)
                         {
-                            if (m_model.TracerModule.ClassCount > 0 && m_model.TracerModule != null)
+                            if (m_model.TracerModule != null && m_model.TracerModule.ClassCount > 0)
                             {
                                 cbxClass.DataSource = m_model.TracerModule.Classes.ClassList;
                             }
