@@ -223,6 +223,7 @@ namespace EVRALIX.EE
                         // below. nCRCalib under [General] is the key Export writes.
                         m_CalTrack = new BindingList<Station>(EE_Calibration.Read_EE_Calib(m_model, fi, "General", "nCRCalib", ComparisonType.EECruiseCalib));
                         m_calibration.CalTrackStationFile = fi.ReadString("General", "CalTrackStation", "");
+                        txtCruiseStation.Text = m_calibration.CalTrackStationFile;
 
                         EVRALIX.Common.SystemHelpers.FolderSettings.SetWorkingFolder(System.IO.Path.GetDirectoryName(ofd.FileName));
                         BindingdgvData(this.m_CalTrack);
@@ -252,6 +253,8 @@ namespace EVRALIX.EE
                 {
                     try
                     {
+                        dgvData.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                        dvgData2Stations(ref m_CalTrack);
                         using (StreamWriter sw = new StreamWriter(sfd.FileName))
                         {
                             sw.WriteLine("[{0}]", "General");
@@ -505,8 +508,8 @@ namespace EVRALIX.EE
         }
         private void dgvData_KeyUp(object sender, KeyEventArgs e)
         {
-            int c = dgvData.CurrentCell.ColumnIndex;
-            int r = dgvData.CurrentCell.RowIndex;
+            int c = dgvData.CurrentCell?.ColumnIndex ?? -1;
+            int r = dgvData.CurrentCell?.RowIndex ?? -1;
             string s = "";
             // Cells in the first column are not echoed to the status bar. Other cells become the
             // default search text for Ctrl+F and Ctrl+H.
@@ -688,7 +691,7 @@ namespace EVRALIX.EE
                 bool changedInDialog = m_paramsSetInDialog.TryGetValue(stations[i], out paramSetInDialog)
                     && paramSetInDialog == stations[i].ViewParID;
                 if (!changedInDialog)
-                    EE_Calibration.GetParams(m_model, stations[i], ComparisonType.EETSCalib, stations[i].ViewParID, false);
+                    EE_Calibration.GetParams(m_model, stations[i], ComparisonType.EECruiseCalib, stations[i].ViewParID, false);
             }
             m_calibration.ReloadResult = chkReLoad.Checked;
 
