@@ -672,11 +672,11 @@ namespace EVRALIX.EE
                                 && dgvData.Rows[i].Cells[j].Value.ToString().IndexOf(dlg.strFind) >= 0)
                             {
                                 strValueTemp = dgvData.Rows[i].Cells[j].Value.ToString();
+                                dgvData.Rows[i].Cells[j].Value = strValueTemp.Replace(dlg.strFind, dlg.strReplace);
                                 if (!dlg.replaceAll)
                                 {
                                     break;
                                 }
-                                dgvData.Rows[i].Cells[j].Value = strValueTemp.Replace(dlg.strFind, dlg.strReplace);
                             }
                         }
                     }
@@ -860,6 +860,8 @@ namespace EVRALIX.EE
                     charts = new List<MultiChart>();
 
                 MultiChart mtchart = new MultiChart();
+                if (charts.Count == 0)
+                    charts.Add(mtchart);
 
                 idx = frmPlot.GroupIdx;
                 // A group index outside the range of the stored charts falls back to the first
