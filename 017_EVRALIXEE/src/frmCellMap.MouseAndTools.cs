@@ -148,10 +148,12 @@ namespace EVRALIX.EE
 		}
 		private void Legacy2DMouseUp(object sender, MouseEventArgs e)
 		{
+			bool changed = m_view_changed;
 			m_view_changed = false;
 			// Zooms to the rectangle from the press point to the release point, converted into
 			// viewer space.
-			if (m_active_mode == MouseMode.Zoom || m_temp_mode == MouseMode.Zoom)
+			if ((m_active_mode == MouseMode.Zoom || m_temp_mode == MouseMode.Zoom) && changed &&
+				m_prev.X != m_current.X && m_prev.Y != m_current.Y)
             {
 				EVRALIX.Bounds temp = new Bounds(m_prev, m_current);
 				m_viewer.Bounds.Assign(temp.Transform(m_view.ToViewer));
@@ -296,6 +298,7 @@ namespace EVRALIX.EE
 				case Keys.B:
 					if (e.Alt)
                     {
+						btnSelectBlock.Checked = !btnSelectBlock.Checked;
 						btnZoomIn_Click(btnSelectBlock, e);
 						e.Handled = true;
 					}
