@@ -209,7 +209,7 @@ private readonly Pen m_selectionPen = new Pen(Color.Red, 2f);
                                        (m_model.JsonInputData.CoordinateSystems.Horizontal.Option == EVRALIX.Common.Mapping.CoordSysOpt.UTM));
                     if (m_model.JsonInputData.CoordinateSystems.Horizontal.Option == EVRALIX.Common.Mapping.CoordSysOpt.UTM) {
                         int zone = m_model.Grid.UtmZone;
-                        var utmCoord = ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(zone,
+                        var utmCoord = ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(Math.Abs(zone),
                                        (zone > 0) ? true : false);
                         var transform = new ProjNet.CoordinateSystems.Transformations.CoordinateTransformationFactory();
                         _toUtm = transform.CreateFromCoordinateSystems(_coordSys, utmCoord);
