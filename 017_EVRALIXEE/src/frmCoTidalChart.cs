@@ -313,7 +313,7 @@ namespace EVRALIX.EE
             if (plots && m_tides.Count > 0)
             {
                 Compute();
-                ViewOutput();
+                if (m_ready) ViewOutput();
             }
             Cursor = Cursors.Default;
         }
