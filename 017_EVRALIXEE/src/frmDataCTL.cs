@@ -332,6 +332,8 @@ namespace EVRALIX.EE {
                 r.Cells[j - 1].Value = Convert.ToInt32(series.Values[i, 3].ToString()) - 1;
             }
 
+            dtOriginalSeries = DataGrid.GetDataTableFromDGV(dgvData);
+
             for (i = 0; i < dgvData.ColumnCount; i++) {
                 dgvData.Columns[i].Width = i == 0 ? 100 : i == dgvData.ColumnCount - 1 ? 110 : 80;
                 dgvData.Columns[i].SortMode = DataGridViewColumnSortMode.NotSortable;
@@ -1184,7 +1186,8 @@ namespace EVRALIX.EE {
                     .Equals(DialogResult.Yes)) {
                     for (int i = 0; i < dgvData.Rows.Count; i++) {
                         for (int j = 0; j < dgvData.ColumnCount; j++) {
-                            if (dgvData.Rows[i].Cells[j].Value != null) {
+                            if (dgvData.Rows[i].Cells[j].Value != null && dtOriginalSeries != null &&
+                                i < dtOriginalSeries.Rows.Count && j < dtOriginalSeries.Columns.Count) {
                                 dgvData.Rows[i].Cells[j].Value = dtOriginalSeries.Rows[i][j].ToString();
                             }
                         }
@@ -1508,7 +1511,7 @@ namespace EVRALIX.EE {
         private void dgvColumns_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
             // This will prompt the user to enter the custom format.  
-            if (e.ColumnIndex == 2)
+            if (e.ColumnIndex == 2 && e.RowIndex >= 0)
             {
                 var frmNumFmt = new Common.frmNumFormat((string)dgvColumns.Rows[e.RowIndex].Cells[e.ColumnIndex].Value);
 
@@ -1538,6 +1541,8 @@ namespace EVRALIX.EE {
                     DataTable dt = (DataTable)dgvData.DataSource;
                     if (dt != null) {
                         dt.Clear();
+                    } else {
+                        dgvData.Rows.Clear();
                     }
                 }
 
