@@ -321,6 +321,10 @@ namespace EVRALIX.EE {
             // Pending grid edits are stored into the series before the rows shift.
             GetData(m_active);
 
+            if (dgvData.CurrentRow == null || dgvData.CurrentCell == null) {
+                return;
+            }
+
             // The row and column are captured before the insert because rebinding the DataSource
             // resets the current cell.
             selectedRowIdx = dgvData.CurrentRow.Index;
@@ -375,6 +379,10 @@ namespace EVRALIX.EE {
 
         private void btnInsert_Click(object sender, EventArgs e) {
             GetData(m_active);
+
+            if (dgvData.CurrentRow == null || dgvData.CurrentCell == null) {
+                return;
+            }
 
             selectedRowIdx = dgvData.CurrentRow.Index;
 
