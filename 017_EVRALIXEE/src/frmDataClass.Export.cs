@@ -276,7 +276,8 @@ namespace EVRALIX.EE
                     PhytoplanktonModule phytomodule = m_model.PhytoModule;
                     ZooplanktonModule zoopmodule = m_model.ZoopModule;
 
-                    m_model.NALGAE = phytomodule.NALGAE;
+                    if (phytomodule != null)
+                        m_model.NALGAE = phytomodule.NALGAE;
                     icount = 0;
                     if (phytomodule != null)
                     {
