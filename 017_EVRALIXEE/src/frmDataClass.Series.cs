@@ -215,7 +215,8 @@ namespace EVRALIX.EE
                     return;
             }
             frmImportData f = new frmImportData(m_model, m_type, m_data, m_active, DataSeriesAction.ImportData);
-            f.classCount = m_active.ClassCnt;
+            if (m_active != null)
+                f.classCount = m_active.ClassCnt;
             f.classId = m_class;
             Utilities.SetControlCenter(this, f);
             if (f.ShowDialog(this) == DialogResult.OK)
@@ -313,6 +314,12 @@ namespace EVRALIX.EE
             }
             if (Series == null)
                 Series = new bool[m_data.Count];
+            else if (Series.Length != m_data.Count)
+            {
+                bool[] resized = new bool[m_data.Count];
+                Array.Copy(Series, resized, Math.Min(Series.Length, resized.Length));
+                Series = resized;
+            }
 
             frmViewSeriesOptions f = new frmViewSeriesOptions(m_model, true, m_type);
             f.numberOfColumnsInImportFile = m_active.ColCnt;
