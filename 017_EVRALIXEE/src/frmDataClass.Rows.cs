@@ -51,9 +51,9 @@ namespace EVRALIX.EE
                 }
                 else
                 {
-                    // At or above the size limit no clone is made: the source object itself is
-                    // returned, so the "_Copy" rename below changes the original series' name too.
-                    cseries = series;
+                    // At or above the size limit no clone is made: the new series only takes the
+                    // source series' name before the "_Copy" suffix is added below.
+                    cseries.Name = series.Name;
                 }
 
                 cseries.Name = cseries.Name + "_Copy";
@@ -131,10 +131,9 @@ namespace EVRALIX.EE
                         }
                         else
                         {
-                            // The "as" cast yields null if the active series is not a
-                            // WaterQualityDataSeries, and the next line would then throw inside
-                            // the try; the catch repeats the same cast.
-                            wseries = m_active as WaterQualityDataSeries;
+                            // At or above the size limit the data is not cloned; the new series
+                            // only takes the active series' name.
+                            wseries.Name = m_active.Name;
                         }
 
                         wseries.Name = wseries.Name + "_Copy";
@@ -180,12 +179,13 @@ namespace EVRALIX.EE
                     m_par = m_model.GetParameter(Parameters.DERS);
                     break;
 
-                // No copy is made for these two types, so m_active itself is appended to m_data
-                // again.
+                // These two types are copied the same way as the other concentration series.
                 case DataSeriesType.Cohesive_Sediment:
+                    series = CopyCSeries(m_active);
                     break;
 
                 case DataSeriesType.Optional:
+                    series = CopyCSeries(m_active);
                     m_par = m_model.GetParameter(Parameters.DOS);
                     break;
             }
