@@ -191,6 +191,7 @@ namespace EVRALIX.EE
             }
 
             cbxDataSeries.DataSource = m_data;
+            nudSeriesIndex.Maximum = m_data.Count;
             if (m_data.Count > 0)
             {
                 cbxDataSeries.SelectedItem = m_active;
@@ -227,8 +228,8 @@ namespace EVRALIX.EE
                 btnExport.Enabled = false;
             }
 
-            // Setting Maximum after Value is assigned relies on NumericUpDown clamping. When the
-            // list is empty, both are 0.
+            // Maximum is set before Value is assigned, because NumericUpDown rejects values above
+            // it. When the list is empty, both are 0.
             nudSeriesIndex.Maximum = m_data.Count;
             txtSeriesCount.Text = m_data.Count.ToString();
 
@@ -580,14 +581,13 @@ namespace EVRALIX.EE
                                         {
                                             series.Values[c, i, j] = (float)m_table.Rows[i][j + 1];
                                         }
-                                        else if (current >= 0)
+                                        else if (current >= 0 && iRow > 1)
                                         {
                                             if (current == 0)
                                             {
-                                                // This reads row current + 1, so a class edited
-                                                // while the series holds a single row reads past the
-                                                // time dimension. The exception is caught below and
-                                                // the remaining rows are not stored.
+                                                // This reads row current + 1, which exists because
+                                                // a series holding a single row has no neighbours
+                                                // and is not interpolated.
                                                 series.Values[c, current, j] = series.Values[c, (current + 1), j];
                                             }
                                             else if (current == iRow - 1)
