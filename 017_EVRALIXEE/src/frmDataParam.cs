@@ -378,8 +378,9 @@ namespace EVRALIX.EE
         private void btnOK_Click(object sender, EventArgs e)
         {
             SaveDataSeries();
-            // This runs whenever a model was given, whichever view filled the grid.
-            GetParamIce();
+            // This runs only when the grid shows ice settings, which leaves m_series null.
+            if (m_series == null)
+                GetParamIce();
         }
 
         private void SaveDataSeries()
