@@ -423,9 +423,13 @@ namespace EVRALIX.EE
             
             // Refresh Data Series Combo box, to update DataGrid and Chart with User Change.
             Cursor.Current = Cursors.WaitCursor;
+            GetParameters(m_series);
             // Re-selecting the same name makes the grid and header show the series again.
             cbxDataSeries.SelectedValue = m_series.Name;
+            ShowValues(m_series);
             Cursor.Current = Cursors.Default;
+            this.DialogResult = DialogResult.OK;
+            this.Close();
         }
 
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
