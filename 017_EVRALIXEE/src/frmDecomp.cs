@@ -33,8 +33,8 @@ namespace EVRALIX.EE
             if (m_decomp == null)
                 return;
 
-            // The total shown is derived as NH times NV, not read from ND.
-            var domains = m_decomp.NH * m_decomp.NV;
+            // The total shown is the stored active-domain count ND.
+            var domains = m_decomp.ND;
             this.nudDomains.Value = domains;
 
             this.nudNX.Value = m_decomp.NH;
