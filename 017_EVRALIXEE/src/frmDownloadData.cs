@@ -127,7 +127,7 @@ namespace EVRALIX.EE
       else
       {
         // With no settings file, a default-constructed dataset is offered instead.
-        m_datasets.Add(new OnlineDataSet());
+        m_datasets = new() { new OnlineDataSet() };
         cbxDataset.DataSource = m_datasets;
       }
     }
@@ -349,7 +349,7 @@ namespace EVRALIX.EE
           }
         }
 
-        var keys = dates.Keys.ToList();
+        var keys = dates.Keys.OrderBy(t => t).ToList();
         // With fewer than two rows the series is left as it was.
         if (keys.Count > 1)
         {
@@ -480,7 +480,7 @@ namespace EVRALIX.EE
           }
         }
 
-        var keys = dates.Keys.ToList();
+        var keys = dates.Keys.OrderBy(t => t).ToList();
         if (keys.Count > 1)
         {
           ser!.RowCnt = keys.Count;
