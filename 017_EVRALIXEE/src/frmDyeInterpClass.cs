@@ -167,8 +167,8 @@ namespace EVRALIX.EE
 
                 if (fileOpen.ShowDialog(this) == DialogResult.OK) {
                     foreach (string fileName in fileOpen.FileNames) {
-                        // Profile files are kept as path strings. InterpolateProfile casts every
-                        // m_data entry to string. Scatter files are kept as an OverlayLayer in
+                        // Profile files are kept as path strings. InterpolateProfile reads the
+                        // string entries of m_data. Scatter files are kept as an OverlayLayer in
                         // m_data and as a FileItem in m_files, and IDW reads m_files.
                         if (rdbProfile.Checked)
                             m_data.Add(fileName);
@@ -223,12 +223,13 @@ namespace EVRALIX.EE
         private void btnDelPoint_Click(object sender, EventArgs e)
         {
             // Removal goes from the last selected index down, so earlier removals do not shift
-            // indices that are still to be removed. Each index is removed from both m_data and
-            // m_files.
+            // indices that are still to be removed. A scatter entry also removes its FileItem,
+            // found by counting the scatter entries before it, from m_files.
             for (int i = lstPoint.SelectedIndices.Count - 1; i >= 0; i--) {
                 int r = lstPoint.SelectedIndices[i];
+                if (m_data[r] is OverlayLayer)
+                    m_files.RemoveAt(m_data.Take(r).Count(d => d is OverlayLayer));
                 m_data.RemoveAt(r);
-                m_files.RemoveAt(r);
             }
             lstPoint.DataSource = null;
             lstPoint.DataSource = m_data;
@@ -548,8 +549,8 @@ namespace EVRALIX.EE
         public void InterpolateProfile(ref float[] Z)
         {
             VerticalProfileData vpData = new VerticalProfileData();
-            foreach (var data in m_data)
-                vpData.ReadFromFile((string)data);
+            foreach (var data in m_data.OfType<string>())
+                vpData.ReadFromFile(data);
 
             var polygons = rdbRegions.Checked ? m_polygons : null;
             var cells = GetCells(polygons);
@@ -579,6 +580,8 @@ namespace EVRALIX.EE
 
             for (int i = 0; i < m_lyrcnt; i++) {
                 for (int j = 0; j < m_celcnt; j++) {
+                    if (!cells[j])
+                        continue;
                     Z[j] = vpData.Interpolate(m_X[j], m_Y[j], i, m_power, m_neighbours);
                     // Group 2 keeps negative interpolated values. All other groups clamp them to
                     // zero.
