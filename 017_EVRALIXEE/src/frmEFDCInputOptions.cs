@@ -167,8 +167,8 @@ namespace EVRALIX.EE
                             if (gridOptions.Rows[i].Cells[j].Value != null)
                             {
                                 double nData1 = 0.0;
-                                double.TryParse(gridOptions.Rows[i].Cells[j].Value.ToString(), out nData1);
-                                if (nData1 == nData)
+                                bool bParsed = double.TryParse(gridOptions.Rows[i].Cells[j].Value.ToString(), out nData1);
+                                if (bParsed && nData1 == nData)
                                 {
                                     gridOptions.Rows[i].Cells[j].Value = frmSearch.strReplace;
                                     // Without "replace all", the break only leaves the current
