@@ -214,9 +214,9 @@ namespace EVRALIX.EE
             ShowFormats(series);
             ShowParameters(series);
 
-            // Snapshot of the freshly loaded table. Ctrl+U in the data grid copies cells back from
-            // it by the same row and column index, so it must be taken after ShowValues builds
-            // m_table and before any edit.
+            // Snapshot of the freshly loaded table. Ctrl+U in the data grid restores the table's
+            // rows from it, so it must be taken after ShowValues builds m_table and before any
+            // edit.
             dtOriginalSeries = this.m_table.Copy();
 
             tbxHeader.Text = EFDC_Data.HeaderText(m_model, series.Type, EVRALIX.EFDC.Constants.Enums.InputFormat.WASP);
@@ -826,7 +826,7 @@ namespace EVRALIX.EE
             }
             else if (tabControl1.SelectedIndex == 1)
             {
-                DataGrid.PasteFromClipboard(dgvColumns, m_params);
+                DataGrid.PasteFromClipboard(dgvColumns, DataGrid.GetDataTableFromDGV(dgvColumns));
             }
         }
 
@@ -891,7 +891,11 @@ namespace EVRALIX.EE
 
         private void CheckTimming(EFDCSeries series)
         {
-            EFDCSeries source = series;
+            EFDCSeries source = new EFDCSeries();
+            for (int i = 0; i < series.Points.Count; i++)
+            {
+                source.Add(series.Points[i].X, (double)series.Points[i].Y);
+            }
             double min = series.Xmin;
             double max = series.Xmax;
             double tBegin = m_model.Timing.TBEGIN;
@@ -1698,7 +1702,7 @@ namespace EVRALIX.EE
 
                     if (deletedDataCount < m_data.Count)
                     {
-                        for (int i = deletedDataCount; i < m_data.Count; i++)
+                        for (int i = m_data.Count; i > newMaxCount; i--)
                         {
                             EE_BoundaryDataEdit.UpdateBCCellSER(m_model, waterLayer, i - 1, 0);
                         }
@@ -2020,9 +2024,9 @@ namespace EVRALIX.EE
                 layers = Enumerable.Repeat(true, m_active.ColCnt).ToArray();
             }
 
-            if (Series == null)
+            if (Series == null || Series.Length != m_data.Count)
             {
-                Series = new bool[m_data.Count];
+                Array.Resize(ref Series, m_data.Count);
             }
             
             frmViewSeriesOptions f = new frmViewSeriesOptions(m_model, true, m_type);
@@ -2411,19 +2415,14 @@ namespace EVRALIX.EE
                 if (DialogService.Show(EVRALIX.EFDC.Constants.SeriesUndoResetConfirmation, EE_Config.ApplicationName(),
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question).Equals(DialogResult.Yes))
                 {
-                    // Only cells that hold a value are restored, using positions from the
-                    // snapshot. Rows inserted since loading must not go past the snapshot's row
-                    // count.
-                    for (int i = 0; i < dgvData.Rows.Count; i++)
+                    // The table's rows are replaced by the snapshot's rows, so rows inserted or
+                    // deleted since loading are undone as well.
+                    m_table.Clear();
+                    foreach (DataRow originalRow in dtOriginalSeries.Rows)
                     {
-                        for (int j = 0; j < dgvData.ColumnCount; j++)
-                        {
-                            if (dgvData.Rows[i].Cells[j].Value != null)
-                            {
-                                dgvData.Rows[i].Cells[j].Value = dtOriginalSeries.Rows[i][j].ToString();
-                            }
-                        }
+                        m_table.ImportRow(originalRow);
                     }
+                    txtTotal.Text = m_table.Rows.Count.ToString();
                 }
             }
             if (e.Control && e.KeyCode == Keys.F)
