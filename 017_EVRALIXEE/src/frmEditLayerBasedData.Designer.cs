@@ -914,7 +914,7 @@ namespace EVRALIX.EE
 			}
 			else if (tabControl1.SelectedIndex == 1)
 			{
-                EVRALIX.Common.SystemHelpers.DataGrid.PasteFromClipboard(dgvColumns, m_params);
+                EVRALIX.Common.SystemHelpers.DataGrid.PasteFromClipboard(dgvColumns, EVRALIX.Common.SystemHelpers.DataGrid.GetDataTableFromDGV(dgvColumns));
 
 
 				return;
@@ -1321,6 +1321,7 @@ namespace EVRALIX.EE
 					m_ready = false;
 					cbxDataSeries.DataSource = null;
 					Data.RemoveAt(m_index);
+					isSerialTotalOrNameChanged = true;
 					if (Data.Count > 0)
 					{
 						if (m_index >= Data.Count)
@@ -1554,7 +1555,7 @@ namespace EVRALIX.EE
                         bcID = 0;
                     }
                     if (remain_count < Data.Count)
-                        for (int i = remain_count; i < Data.Count; i++)
+                        for (int i = Data.Count; i > SerCount; i--)
                         {
                             EE_BoundaryDataEdit.UpdateBCCellSER(this.m_model, bcID, i - 1, 0);
                         }
@@ -1873,7 +1874,7 @@ namespace EVRALIX.EE
                 layers = new bool[m_active.ColCnt];
                 layers = Enumerable.ToArray(Enumerable.Repeat(true, m_active.ColCnt));
             }
-            if (Series == null)
+            if (Series == null || Series.Length != Data.Count)
             {
                 Series = new bool[Data.Count];
             }
