@@ -309,10 +309,11 @@ namespace EVRALIX.EE
         //Only grab the apps
         private void getWindowsRect()
         {
-            int mix = m_parent.Width;
-            int miy = m_parent.Height;
+            int mix = int.MaxValue;
+            int miy = int.MaxValue;
             int max = 0;
             int may = 0;
+            m_forms.Clear();
             foreach (DataGridViewRow dr in dataGridView1.Rows)
             {
                 if (Convert.ToBoolean((dr.Cells[1] as DataGridViewCheckBoxCell).Value) == true)
