@@ -47,8 +47,9 @@ namespace EVRALIX.EE
                     break;
                 case Parameters.SED:
                     // When NSED2 exceeds NSED the class list comes from the fast settling classes;
-                    // otherwise only the first NSED classes are offered. Unlike the other class
-                    // cases, this one does not check that SedimentModule is non-null.
+                    // otherwise only the first NSED classes are offered. Like the other class
+                    // cases, this one binds nothing when SedimentModule is null.
+                    if (m_model.SedimentModule == null) break;
                     if (m_model.NSED2 > m_model.NSED)
                     {
                         cbxClass.DataSource = m_model.SedimentModule.CohesiveClassesWithFastSettling;
