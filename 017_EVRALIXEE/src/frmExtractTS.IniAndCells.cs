@@ -355,8 +355,7 @@ namespace EVRALIX.EE
             EVRALIX.EFDC_Layer ol = new EFDC_Layer(il, m_model);
             ol.ReadIniFile(fi, "Layer_" + (il + 1).ToString("D2"));
             // A composite entry is read twice: once as a plain layer to find its type, then as a
-            // CompositeLayer. Both are added, composite first, so the layer count grows by one for
-            // each composite.
+            // CompositeLayer. Only the CompositeLayer is added.
             if (ol.Type == Common.ViewLayers.LayerType.Composite)
             {
               EVRALIX.EFDC.CompositeLayer cl = new EFDC.CompositeLayer(il);
@@ -380,7 +379,6 @@ namespace EVRALIX.EE
               }
 
               m_layers.AddLayer(cl);
-              m_layers.AddLayer(ol);
             }
             else
             {
@@ -681,13 +679,16 @@ namespace EVRALIX.EE
 
             temp = temp.Trim();
 
-            // Values are separated by tabs or by runs of two spaces. Empty pieces are removed, so
-            // an empty field does not move the following values one column left.
-            string[] vals = temp.Split(new string[] { "  ", "\t" }, StringSplitOptions.RemoveEmptyEntries);
+            // Values are separated by tabs, or by runs of two spaces when the line has no tab. Empty
+            // fields between tabs are kept and skipped, so they do not move the following values.
+            string[] vals = temp.Contains("\t")
+              ? temp.Split('\t')
+              : temp.Split(new string[] { "  " }, StringSplitOptions.RemoveEmptyEntries);
 
             for (int j = 0; j < vals.GetLength(0); j++)
             {
               if (iCol1 + j >= dgv.ColumnCount) { break; }
+              if (vals[j].Trim() == "") { continue; }
 
               DataGridViewCell OneCell;
               // When whole rows are selected and row headers are visible, the paste moves one
@@ -782,8 +783,12 @@ namespace EVRALIX.EE
 
       // The top selected row's cell is duplicated just above itself. Only the lowest selected row
       // counts, however many rows are selected.
-      EVRALIX.EFDC.Cell C = m_listCells[MinRowIdx];
-      m_listCells.Insert(MinRowIdx++, C);
+      m_listCells = GetCells();
+      if (MinRowIdx >= SelCells.Count || !SelCells[MinRowIdx].IsUsed)
+        return;
+      int ListIdx = SelCells.Take(MinRowIdx).Count(x => x.IsUsed);
+      EVRALIX.EFDC.Cell C = m_listCells[ListIdx];
+      m_listCells.Insert(ListIdx, C);
 
       BindCelGrid();
     }
