@@ -98,12 +98,12 @@ namespace EVRALIX.EE
         {
             int formWidthBuffer = 0;
             int formWidthEndBuffer = 0;
-            foreach (DataGridViewCell dataGridViewCell in dgvCells.SelectedCells)
+            List<int> rowIndexes = dgvCells.SelectedCells.Cast<DataGridViewCell>()
+                .Where(c => c.Selected && c.RowIndex >= 0)
+                .Select(c => c.RowIndex).Distinct().OrderByDescending(i => i).ToList();
+            foreach (int rowIndex in rowIndexes)
             {
-                if (dataGridViewCell.Selected)
-                {
-                    dgvCells.Rows.RemoveAt(dataGridViewCell.RowIndex);
-                }
+                dgvCells.Rows.RemoveAt(rowIndex);
             }
 
             //redo the row numbers
@@ -328,7 +328,7 @@ namespace EVRALIX.EE
         /// </summary>
         private void AddCompareModels(int id, Parameters parId, EFDC_Layer layer)
         {
-            if(layer != null)
+            if(layer != null && !(layer is EE_Vector2D))
             {
                 EE_Surface bl = new EE_Surface(0);
                 EE_Surface sl = new EE_Surface(1);
@@ -406,7 +406,7 @@ namespace EVRALIX.EE
         /// </summary>
         private void GetCompareModels(Parameters parId, ref EFDC_Layer layer)
         {
-            if (layer != null)
+            if (layer != null && !(layer is EE_Vector2D))
             {
                 EE_Surface bl = new EE_Surface(0);
                 EE_Surface sl = new EE_Surface(1);
