@@ -103,8 +103,8 @@ namespace EVRALIX.EE
         {
             try
             {
-                m_field.Times = new double[TimeStepCount];
-                m_field.Data = new FieldData[TimeStepCount];
+                m_field.Times = new double[Math.Max(TimeStepCount, 0)];
+                m_field.Data = new FieldData[Math.Max(TimeStepCount, 0)];
                 double.TryParse(txtBegin.Text, out m_timeBegin);
                 double.TryParse(txtEnd.Text, out m_timeEnd);
                 double.TryParse(txtStep.Text, out m_timeStep);
@@ -127,7 +127,7 @@ namespace EVRALIX.EE
             {
                 for (int i = 0; i < 5; i++)
                 {
-                    m_field.listrow.Add(item.Cells[i].Value.ToString());
+                    m_field.listrow.Add(Convert.ToString(item.Cells[i].Value));
                 }
             }
         }
@@ -182,6 +182,9 @@ namespace EVRALIX.EE
             }
             catch (Exception ex)
             {
+                progressBar1.Visible = false;
+                btnGenerate.Visible = true;
+                Cursor = Cursors.Default;
                 _ = DialogService.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
