@@ -198,11 +198,16 @@ namespace EVRALIX.EE
                     DialogService.Show("Bad reference Surface/Bottom elevations.  Surface elevation must be greater than Bottom elevation.", EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
 				}
+				int KSig;
+				if( !int.TryParse( this.txtSigmaRegionKC.Text, out KSig ) )
+				{
+					KSig = this.m_model.HydroModule.KSIG;
+				}
 				this.m_model.HydroModule.ISETGVC = this.cbxGVCLayers.Checked? 0: 1;
 				// The layering is computed by the grid, not by the private SetGVCLayer on this
 				// form. ISETGVC is written just above so the grid sees the current checkbox state
 				// before OK is pressed.
-				this.m_model.Grid.SetGVCLayer( SRef, BRef, this.m_model.HydroModule.KSIG, this.m_model.HydroModule.ISETGVC, ref KMin, ref KMax );
+				this.m_model.Grid.SetGVCLayer( SRef, BRef, KSig, this.m_model.HydroModule.ISETGVC, ref KMin, ref KMax );
 				DialogService.Show(String.Format( "Reset the GVC Layering.  Min Layers: {0}, Max Layers: {1}", KMin, KMax), EE_Config.ApplicationName(), MessageBoxButtons.OK);
 			}
 		}
