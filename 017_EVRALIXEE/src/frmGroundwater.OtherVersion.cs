@@ -116,10 +116,9 @@ namespace EVRALIX.EE
 		private void btnOverlay_Click(object sender, System.EventArgs e)
 		{
             // The interpolation form is built from the model, so the model's option is set to the
-            // combo selection while it is open and put back afterwards. m_ISGWIT is set to the
-            // model's previous option before that, so results are kept only when that previous
-            // option was above 1.
-            m_ISGWIT = m_model.ISGWIT;
+            // combo selection while it is open and put back afterwards. Results are kept only
+            // when the selected option is above 1.
+            int prevISGWIT = m_model.ISGWIT;
             m_model.ISGWIT = cbxOptions.SelectedIndex;
             frmInterpGW_VEG ifrm = new frmInterpGW_VEG(m_model.Grid, m_values, m_model, -1, true, m_factor);
             ifrm.Text = string.Format("{0}: {1}", Constants.InterpolationFormTitle, "Groundwater ");
@@ -135,7 +134,7 @@ namespace EVRALIX.EE
             }
             // The model's option is restored here even on OK; it changes only when the main OK
             // button is pressed.
-            m_model.ISGWIT = m_ISGWIT;
+            m_model.ISGWIT = prevISGWIT;
         }
         private void cbxOptions_SelectedIndexChanged(object sender, System.EventArgs e)
         {
