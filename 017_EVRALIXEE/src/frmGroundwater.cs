@@ -55,6 +55,7 @@ namespace EVRALIX.EE
         private float BakRNPOR;
         private float BalRIFTRM;
         private int BakISPERC;
+        private System.Collections.Generic.List<GWSeepage> BakGWClasses;
         #endregion
 
         #region Constructors
@@ -315,6 +316,7 @@ namespace EVRALIX.EE
             BakDAGWZ = grwModule.DAGWZ;
             BakRNPOR = grwModule.RNPOR;
             BalRIFTRM = grwModule.RIFTRM;
+            BakGWClasses = grwModule.Classes?.DeepClone();
 
             BakISPERC = m_model.HydroModule.ControlData.WettingDrying.Percolation;
         }
@@ -334,6 +336,7 @@ namespace EVRALIX.EE
             grwModule.DAGWZ = BakDAGWZ;
             grwModule.RNPOR = BakRNPOR;
             grwModule.RIFTRM = BalRIFTRM;
+            grwModule.Classes = BakGWClasses;
 
             m_model.HydroModule.ControlData.WettingDrying.Percolation = BakISPERC;      
         }
