@@ -119,11 +119,11 @@ namespace EVRALIX.EE
             int num = 0;
             for (int i = 0; i < 5; i++)
             {
-                // The first loop counts the criteria rows in use. It stops at the first row that
-                // is missing, disabled or set to index 0, and its count sizes the array.
+                // The first loop counts the criteria rows in use. It skips any row that is
+                // missing, disabled or set to index 0, and its count sizes the array.
                 if (!(base.Controls.Find(string.Format("cbxCParam{0}", i + 1), true).FirstOrDefault() is ComboBox cbxCParam) || !cbxCParam.Enabled || cbxCParam.SelectedIndex == 0)
                 {
-                    break;
+                    continue;
                 }
 
                 num++;
@@ -131,9 +131,8 @@ namespace EVRALIX.EE
 
             Array.Resize(ref hab.HabitatCriteria, num);
             num = 0;
-            // The second loop uses continue where the first used break. If a row after a gap is
-            // filled in, num can reach the array length, and indexing HabitatCriteria[num++] would
-            // then go out of range.
+            // The second loop skips the same rows as the first, so indexing
+            // HabitatCriteria[num++] stays within the array length.
             for (int j = 0; j < 5; j++)
             {
                 if (!(base.Controls.Find(string.Format("cbxCParam{0}", j + 1), true).FirstOrDefault() is ComboBox cbxCParam2) || !cbxCParam2.Enabled || cbxCParam2.SelectedIndex == 0)
@@ -242,7 +241,7 @@ namespace EVRALIX.EE
             {
                 if (!(base.Controls.Find(string.Format("cbxHParam{0}", i + 1), true).FirstOrDefault() is ComboBox cbxHParam) || !cbxHParam.Enabled || cbxHParam.SelectedIndex == 0)
                 {
-                    break;
+                    continue;
                 }
 
                 num++;
@@ -507,7 +506,7 @@ namespace EVRALIX.EE
                         }
                         else if (hSCType.Layer > 0)
                         {
-                            layerThickness = m_model.Grid.DZCK(k, hSCType.Layer - 1);
+                            layerThickness = m_model.Grid.DZCK(list[k], hSCType.Layer - 1);
                         }
                     }
 
@@ -582,13 +581,12 @@ namespace EVRALIX.EE
                     sw.WriteLine($"{TotArea}");
                     sw.WriteLine($"{HabCnt}");
                     sw.WriteLine($"{HabStart} {HabEnd}");
+                    int startIdx = m_model.Results.FindTime(m_times, HabStart, 1.0);
                     for (int i = 0; i < HabCnt; i++)
                     {
-                        // Rows are written with m_times[i], which counts from index 0 of the
-                        // result times. The series values are stored from the start index num
-                        // onward, so a start index above zero writes each value next to an earlier
-                        // time than the one it was computed at.
-                        sw.WriteLine(" {0} {1} {2} {3} {4}", m_times[i], SaveVal[i], TotHSC[i], VolumeTotal[i], AreaTotal[i]);
+                        // Rows are written with m_times[i + startIdx], so each value sits next to
+                        // the time it was computed at, counted from the habitat start index.
+                        sw.WriteLine(" {0} {1} {2} {3} {4}", m_times[i + startIdx], SaveVal[i], TotHSC[i], VolumeTotal[i], AreaTotal[i]);
                     }
                 }
             }
