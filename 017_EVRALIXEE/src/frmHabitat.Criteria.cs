@@ -138,10 +138,10 @@ namespace EVRALIX.EE
                     m_hab.HSCSettings = SaveDlg.FileName;
                     try
                     {
-                        // The writer is opened before SaveHabitatSCriteria reads the form, so the
-                        // file is created even if reading stops early.
-                        using var writer = new StreamWriter(SaveDlg.FileName);
+                        // The form is read before the writer is opened, so the existing file is
+                        // kept if reading stops early.
                         SaveHabitatSCriteria();
+                        using var writer = new StreamWriter(SaveDlg.FileName);
                         m_hab.WriteHabitatSCriteria(writer);
                     }
                     catch (Exception exp)
@@ -452,12 +452,12 @@ namespace EVRALIX.EE
             int siteCount = 0;
             ComboBox ParamCbx;
 
-            // Counts the leading slots that are enabled and have a non-zero selection. The count
-            // stops at the first empty slot, and the array is sized to that count.
+            // Counts the slots that are enabled and have a non-zero selection. Empty slots are
+            // skipped, and the array is sized to that count.
             for (int j = 0; j < 5; j++)
             {
                 ParamCbx = Controls.Find($"cbxCParam{j + 1}", true).FirstOrDefault() as ComboBox;
-                if (!ParamCbx.Enabled || ParamCbx.SelectedIndex == 0) { break; }
+                if (!ParamCbx.Enabled || ParamCbx.SelectedIndex == 0) { continue; }
                 siteCount++;
             }
 
@@ -583,7 +583,7 @@ namespace EVRALIX.EE
             for (int j = 0; j < 5; j++)
             {
                 ParamCbx = Controls.Find($"cbxHParam{j + 1}", true).FirstOrDefault() as ComboBox;
-                if (!ParamCbx.Enabled || ParamCbx.SelectedIndex == 0) {break;}
+                if (!ParamCbx.Enabled || ParamCbx.SelectedIndex == 0) {continue;}
                 siteCount++;
             }
 
