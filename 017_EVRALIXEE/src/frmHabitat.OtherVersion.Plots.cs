@@ -701,9 +701,9 @@ namespace EVRALIX.EE
                                 if (AddPoints)
                                 {
                                     // When the first half had data, the two halves are summed only
-                                    // while exactly two points have been emitted so far. For any
-                                    // other count bVal is left as the first-half value alone.
-                                    if (ts.Data.Count == 2)
+                                    // if the second half also had data. Otherwise bVal is left as
+                                    // the first-half value alone.
+                                    if (jN == 2)
                                     {
                                         bVal += aVal;
                                     }
@@ -711,8 +711,9 @@ namespace EVRALIX.EE
                                 else
                                 {
                                     // Without first-half data only the second-half value is used,
-                                    // so jN of 2 then divides a single value by two.
+                                    // and jN is set to 1 so that single value is not halved.
                                     bVal = aVal;
+                                    jN = 1;
                                 }
                             }
                             // For mode 0 this is a plain mean of the day's valid samples. For
@@ -729,14 +730,12 @@ namespace EVRALIX.EE
                         // Each daily value is stamped at mid-day. For example, day 12 is plotted
                         // at 12.5.
                         tCurTime = jbegin + 0.5f;
-                        // The loop runs at least once, so jbegin advances by exactly one day per
-                        // bucket. If the data skips several days, jbegin does not jump to the new
-                        // day, and later samples keep opening further buckets until jbegin catches
-                        // up.
+                        // The loop runs at least once and advances jbegin to the day of the
+                        // current sample, so skipped days open no further buckets.
                         do
                         {
                             jbegin++;
-                        } while (jbegin < (int)tCurTime);
+                        } while (jbegin < (int)XVal[iC][idx]);
                         jN = 0;
                         bVal = Initialize_CurVal(comboSel);
                         aVal = bVal;
@@ -799,14 +798,24 @@ namespace EVRALIX.EE
                     }
                 }
                 // The final day never meets a change of day inside the loop, so it is flushed
-                // here. Here aVal is always added in modes 3 and 4, which differs from the
-                // mid-loop rule.
+                // here. Modes 3 and 4 merge the two halves by the same rule as in the loop.
                 if (jN > 0)
                 {
                     jTS++;
                     if (comboSel > 2)
                     {
-                        bVal += aVal;
+                        if (AddPoints)
+                        {
+                            if (jN == 2)
+                            {
+                                bVal += aVal;
+                            }
+                        }
+                        else
+                        {
+                            bVal = aVal;
+                            jN = 1;
+                        }
                     }
                     tVal = (double)bVal / (double)jN;
                     tCurTime = jbegin + 0.5f;
