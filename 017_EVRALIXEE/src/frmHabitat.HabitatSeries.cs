@@ -152,7 +152,7 @@ namespace EVRALIX.EE
                         }
                         else if (TempHSC.Layer > 0)
                         {
-                            maxz = m_model.Grid.DZCK(j, TempHSC.Layer - 1, 1);
+                            maxz = m_model.Grid.DZCK(List[j], TempHSC.Layer - 1, 1);
                         }
                     }
 
