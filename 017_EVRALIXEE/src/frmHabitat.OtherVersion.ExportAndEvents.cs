@@ -89,21 +89,21 @@ namespace EVRALIX.EE
                         sw1.WriteLine($"Date");
                         if (nc > 0)
                         {
-                            // Every cell column repeats the series in Davgs[0], because the index
-                            // used is 0 and not c.
+                            // Time stamps come from the first series; each cell column holds the
+                            // series of its own cell.
                             for (int step = 0; step < Davgs[0].Data.Count; step++)
                             {
                                 sw1.Write("\t{0}", Davgs[0].Data[step].X);
                                 for (int c = 0; c < nc; c++)
                                 {
-                                    if (step < Davgs[0].Data.Count)
+                                    if (step < Davgs[c].Data.Count)
                                     {
-                                        sw1.Write("\t{0}", Davgs[0].Data[step].Y);
+                                        sw1.Write("\t{0}", Davgs[c].Data[step].Y);
                                     }
                                     else
                                     {
-                                        // Not reachable, since step is always below the count
-                                        // checked here.
+                                        // Written when this cell's series is shorter than the
+                                        // first series.
                                         sw1.Write("\t{0}", -999);
                                     }
                                 }
@@ -280,10 +280,9 @@ namespace EVRALIX.EE
                         // mid-day was seen, the later-half value replaces sum2.
                         if (habFunction > 2)
                         {
-                            // This adds the later-half value to sum2 only when exactly two days
-                            // are already in the output and an earlier-half point was seen in the
-                            // day being closed.
-                            if (bLPts && OutSeries.Data.Count == 2)
+                            // This adds the later-half value to sum2 when points from both halves
+                            // were seen in the day being closed.
+                            if (bLPts && m2 == 2)
                             {
                                 sum2 += sum_cr;
                             }
@@ -696,11 +695,9 @@ namespace EVRALIX.EE
                                         double.TryParse(sv2[2], out YVal[iLoop][i]);
                                         double.TryParse(sv2[3], out ZVal[iLoop][i]);
                                         HabIdxTotal[i] = ZVal[iLoop][i];
-                                        // These are indexed by iLoop, which is 0 here, so every
-                                        // row overwrites element 0 and only the last row's area
-                                        // and volume remain.
-                                        double.TryParse(sv2[4], out AreaTotal[iLoop]);
-                                        double.TryParse(sv2[5], out VolumeTotal[iLoop]);
+                                        // Area and volume are stored per time row.
+                                        double.TryParse(sv2[4], out AreaTotal[i]);
+                                        double.TryParse(sv2[5], out VolumeTotal[i]);
                                     }
                                 }
                                 else
@@ -731,7 +728,7 @@ namespace EVRALIX.EE
                             // reached only if Results.Times itself is null.
                             if (m_times == null)
                             {
-                                ArrayResize.Resize1D(ref HabIdxTotal, HabCnt);
+                                ArrayResize.Resize1D(ref m_times, HabCnt);
                                 for (int i = 0; i < HabCnt; i++)
                                 {
                                     m_times[i] = XVal[0][i];
