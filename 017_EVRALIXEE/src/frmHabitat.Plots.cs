@@ -294,12 +294,15 @@ namespace EVRALIX.EE
                             // second-half extreme replaces dat.
                             if (itype > 2)//Multi day
                             {
-                                if (Toggle && tsD.Data.Count == 2)
+                                if (Toggle && day_cnt == 2)
                                 {
                                     dat += datmax;
                                 }
                                 else if (!Toggle)
+                                {
                                     dat = datmax;
+                                    day_cnt = 1;
+                                }
                             }
                             dy = dat / day_cnt;
                         }
@@ -381,7 +384,13 @@ namespace EVRALIX.EE
                         // Types 3 and 4 close the last day as the mean of the two half-day
                         // extremes. With a first-half max of 4 and a second-half max of 6, day_cnt
                         // is 2 and the result is (4 + 6) / 2 = 5.
-                        dat += datmax;
+                        if (Toggle && day_cnt == 2)
+                            dat += datmax;
+                        else if (!Toggle)
+                        {
+                            dat = datmax;
+                            day_cnt = 1;
+                        }
                     }
                     dy = dat / day_cnt;
                     dx = m + 0.5;
@@ -614,12 +623,15 @@ namespace EVRALIX.EE
                     {
                         if (itype > 2)//Multi day
                         {
-                            if (Toggle && tsD.Data.Count == 2)
+                            if (Toggle && day_cnt == 2)
                             {
                                 dat += datmax;
                             }
                             else if (!Toggle)
+                            {
                                 dat = datmax;
+                                day_cnt = 1;
+                            }
                         }
                         dy = dat / day_cnt;
                     }
@@ -684,7 +696,13 @@ namespace EVRALIX.EE
             {
                 if (itype > 2)
                 {
-                    dat += datmax;
+                    if (Toggle && day_cnt == 2)
+                        dat += datmax;
+                    else if (!Toggle)
+                    {
+                        dat = datmax;
+                        day_cnt = 1;
+                    }
                 }
                 dy = dat / day_cnt;
                 dx = m + 0.5;
