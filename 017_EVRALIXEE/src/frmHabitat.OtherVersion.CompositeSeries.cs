@@ -55,6 +55,7 @@ namespace EVRALIX.EE
             // n counts the output steps from the start time up to, but not including, the end
             // time.
             int n = m_model.Results.FindTime(m_times, HabEnd, 1.0) - startIndex;
+            if (n < 0) return;
             float[][][] HabValueAll = new float[n][][];
 
 
@@ -128,6 +129,7 @@ namespace EVRALIX.EE
                     VolumeTotal[k] = 0.0;
 
                     TotHSC[k] = 0.0;
+                    HabIdxTotal[k] = 0.0;
 
                     farea = 0.0;
 
@@ -305,12 +307,13 @@ namespace EVRALIX.EE
                         if (ii==0)
                         {
                             writer.WriteLine(string.Format("Cell_Avg"));
+                            int startIndex = m_model.Results.FindTime(m_times, HabStart, 1.0);
                             for (int jj = 0; jj < HabCnt; jj++)
                             {
 
-                                // The time column is read from the start of m_times, not offset by
-                                // the start index used in the analysis loop.
-                                writer.WriteLine($" {m_times[jj]} {YVal[ii][jj]} {HabIdxTotal[jj]} {VolumeTotal[jj]} {AreaTotal[jj]}");
+                                // The time column is read from m_times offset by the start index
+                                // used in the analysis loop.
+                                writer.WriteLine($" {m_times[jj + startIndex]} {YVal[ii][jj]} {HabIdxTotal[jj]} {VolumeTotal[jj]} {AreaTotal[jj]}");
 
                             }
 
