@@ -389,7 +389,7 @@ namespace EVRALIX.EE
 			// the habitat file inputs back off.
 			EnableHSCHabitatFile();
 
-			if (m_selectedTabItem == MainMenuItems.CriticalLimitsTimeSeries)
+			if (m_selectedTabItem == MainMenuItems.CriticalLimitsTimeSeries || m_selectedTabItem == MainMenuItems.HabitatAnalysis)
 			{
 				HCLControls();
 			}
@@ -502,11 +502,10 @@ namespace EVRALIX.EE
 				PhytoplanktonModule phyto = m_model.PhytoModule;
 				ZooplanktonModule zoop = m_model.ZoopModule;
 
-				// This reads phyto.NALGAE before the null check below, so a null PhytoModule fails
-				// here and not at that check.
-				m_model.NALGAE = phyto.NALGAE;
+				// phyto.NALGAE is read only when a PhytoModule exists.
 				if (phyto != null)
 				{
+					m_model.NALGAE = phyto.NALGAE;
 					for (int i = 0; i < phyto.Classes.Count; i++)
 					{
 						string sTmp = phyto.Classes[i].Name;
