@@ -343,7 +343,7 @@ namespace EVRALIX.EE
 				cbxCSeries1.Enabled = (HMod.HabitatAnalysis == 0) || cbxCSeries1.Enabled;
 			}
 			EnableHSCHabitatFile();
-			if (m_selectedTabItem == MainMenuItems.CriticalLimitsTimeSeries)
+			if (m_selectedTabItem == MainMenuItems.CriticalLimitsTimeSeries || m_selectedTabItem == MainMenuItems.HabitatAnalysis)
 				HCLControls();
 			else
 				HSCControls();
