@@ -308,10 +308,6 @@ namespace EVRALIX.EE
         private bool ValidateData()
         {
             bool isValid = true;
-            // With no structures in the model there is nothing to save, so validation passes
-            // without looking at the fields.
-            if (m_model.HYDSTR.Count == 0)
-                return isValid;
             switch (cbxStrType.SelectedIndex)
             {
                 case (int)HydraulicStrType.Culvert: //Culvert
@@ -346,29 +342,29 @@ namespace EVRALIX.EE
                     return false;
                 }
 
-            // This switch assigns isValid again, so the shape checks decide the result and the
-            // structure checks above only mark their fields.
+            // This switch combines the shape checks with the structure checks above, so both
+            // decide the result.
             switch (cbxXsShape.SelectedIndex)
             {
                 case (int)CrossSectionType.CIRCLE: // circle
                 case (int)CrossSectionType.SEMICIR: // semi-circle
-                    isValid = validateWidth();
+                    isValid &= validateWidth();
                     break;
                 case (int)CrossSectionType.ELLIPSE: // ellipse
                 case (int)CrossSectionType.SEMIELLIPSE: // s-ellipse
-                    isValid = validateWidth() & validateHeight();
+                    isValid &= validateWidth() & validateHeight();
                     break;
                 case (int)CrossSectionType.RECT: // rectangle
-                    isValid = validateWidth() & validateHeight();
+                    isValid &= validateWidth() & validateHeight();
                     break;
                 case (int)CrossSectionType.VNOTCH: // V-notch
-                    isValid = validateHeight() & validateAngle();
+                    isValid &= validateHeight() & validateAngle();
                     break;
                 case (int)CrossSectionType.TRAPEZOID: // trapezoid
-                    isValid = validateHeight() & validateWidth() & validateAngle();
+                    isValid &= validateHeight() & validateWidth() & validateAngle();
                     break;
                 case (int)CrossSectionType.PARABOLAHORZ: // parabolic
-                    isValid = validateHeight() & validateWidth();
+                    isValid &= validateHeight() & validateWidth();
                     break;
             }
 
