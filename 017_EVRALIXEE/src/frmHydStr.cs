@@ -387,16 +387,11 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// Runs the checks that fit the selected structure type and shape. When the model holds no
-        /// structures, nothing is checked and the result is true.
+        /// Runs the checks that fit the selected structure type and shape.
         /// </summary>
         bool ValidateData()
         {
             bool returnvalue = true;
-            if (m_model.HYDSTR.Count == 0)
-            {
-                return returnvalue;
-            }
 
 
             switch (cbxStrType.SelectedIndex)
@@ -992,8 +987,7 @@ namespace EVRALIX.EE
                 // Saves the edits in the current structure before switching to another one.
                 this.GetControls();
 
-                m_str = m_model.HYDSTR[cbxDataSeries.SelectedIndex];
-                if (m_model.HYDSTR.Count > 0 && cbxDataSeries.SelectedIndex < m_model.HYDSTR.Count)
+                if (m_model.HYDSTR.Count > 0 && cbxDataSeries.SelectedIndex >= 0 && cbxDataSeries.SelectedIndex < m_model.HYDSTR.Count)
                 {
                     m_str = m_model.HYDSTR[cbxDataSeries.SelectedIndex];
 
