@@ -310,11 +310,11 @@ namespace EVRALIX.EE
 
     private void SetControlGeneral()
     {
-      // Closure.Option 0 means no GOTM closure. It is raised to 1 so that the combo index Option -
-      // 1 below is never -1. This write goes straight to the model rather than through
-      // GetControls.
-      if (this.m_hyd.ControlData.Turbulence.Vertical.Closure.Option < 1)
-        this.m_hyd.ControlData.Turbulence.Vertical.Closure.Option = 1;
+      // Closure.Option 0 means no GOTM closure. A local copy is raised to 1 so that the combo index
+      // closureOption - 1 below is never -1. The model keeps its value until GetControls.
+      int closureOption = this.m_hyd.ControlData.Turbulence.Vertical.Closure.Option;
+      if (closureOption < 1)
+        closureOption = 1;
       this.chkCustomMod.Checked = this.m_hyd.ControlData.Turbulence.Vertical.Closure.GOTM.Custom == 1;
       if (this.chkCustomMod.Checked)
       {
@@ -329,7 +329,7 @@ namespace EVRALIX.EE
       // Changing this index raises cbxClosureModel_SelectedIndexChanged, which overwrites the
       // length scale and TKE combos with the preset and may rebuild m_hyd.GOTM. The custom values
       // above are read from GOTM before that happens.
-      this.cbxClosureModel.SelectedIndex = this.m_hyd.ControlData.Turbulence.Vertical.Closure.Option - 1;
+      this.cbxClosureModel.SelectedIndex = closureOption - 1;
     }
 
     private void GetControlGeneral()
@@ -841,16 +841,16 @@ namespace EVRALIX.EE
       if (frmOptionView.ShowDialog((IWin32Window) this) != DialogResult.OK)
         return;
       index = 0;
-      // FindIndex gives the 0-based list position, or -1 when the text matches no entry, and no
-      // offset is added. The lambda reads index when FindIndex runs, so each call must come before
+      // FindIndex gives the 0-based list position, or -1 when the text matches no entry, and 1 is
+      // added to store the 1-based method. The lambda reads index when FindIndex runs, so each call must come before
       // the following ++index.
-      this.m_hyd.GOTM.scnd_method = options1.FindIndex((Predicate<string>) (option => option == EVRALIX.EE_General.GenOpts.Def[index]));
+      this.m_hyd.GOTM.scnd_method = options1.FindIndex((Predicate<string>) (option => option == EVRALIX.EE_General.GenOpts.Def[index])) + 1;
       ++index;
-      this.m_hyd.GOTM.kb_method = options2.FindIndex((Predicate<string>) (option => option == EVRALIX.EE_General.GenOpts.Def[index]));
+      this.m_hyd.GOTM.kb_method = options2.FindIndex((Predicate<string>) (option => option == EVRALIX.EE_General.GenOpts.Def[index])) + 1;
       ++index;
-      this.m_hyd.GOTM.epsb_method = options3.FindIndex((Predicate<string>) (option => option == EVRALIX.EE_General.GenOpts.Def[index]));
+      this.m_hyd.GOTM.epsb_method = options3.FindIndex((Predicate<string>) (option => option == EVRALIX.EE_General.GenOpts.Def[index])) + 1;
       ++index;
-      this.m_hyd.GOTM.scnd_coeff = options4.FindIndex((Predicate<string>) (option => option == EVRALIX.EE_General.GenOpts.Def[index]));
+      this.m_hyd.GOTM.scnd_coeff = options4.FindIndex((Predicate<string>) (option => option == EVRALIX.EE_General.GenOpts.Def[index])) + 1;
       ++index;
       // Read-back uses the same row layout as the fill loop. For coefficient 2, cc[2] comes from
       // Def[6] and ct[2] from Def[12].
@@ -996,10 +996,10 @@ namespace EVRALIX.EE
         this.cbxTKEEq.SelectedIndex = 2;
       }
       // The rebuild is skipped only when customisation is stored as on and the stored
-      // Closure.Option already equals the selection, so loading a customised setup keeps its
+      // Closure.Option (0 read as 1) already equals the selection, so loading a customised setup keeps its
       // parameters. The length scale and TKE combos above are overwritten with the preset before
       // this test in every case.
-      if (this.m_hyd.ControlData.Turbulence.Vertical.Closure.GOTM.Custom != 0 && this.m_hyd.ControlData.Turbulence.Vertical.Closure.Option == this.cbxClosureModel.SelectedIndex + 1)
+      if (this.m_hyd.ControlData.Turbulence.Vertical.Closure.GOTM.Custom != 0 && Math.Max(this.m_hyd.ControlData.Turbulence.Vertical.Closure.Option, 1) == this.cbxClosureModel.SelectedIndex + 1)
         return;
       // Replaces m_hyd.GOTM with a new object built from the preset number (closure index + 1).
       // Values set on the old object through the parameter sub-dialogs no longer apply after this.
