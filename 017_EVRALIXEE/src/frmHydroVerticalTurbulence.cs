@@ -293,9 +293,10 @@ namespace EVRALIX.EE
         // General -------------------------------------------------------------
         private void SetControlGeneral()
         {
-            if (m_hyd.IGOTM < 1)
+            int igotm = m_hyd.IGOTM;
+            if (igotm < 1)
             {
-                m_hyd.IGOTM = 1;
+                igotm = 1;
             }
 
             if (m_hyd.CUSTOM == 1)
@@ -316,7 +317,7 @@ namespace EVRALIX.EE
             // Setting the preset fires cbxClosureModel_SelectedIndexChanged, which overwrites the
             // TKE and length-scale lists and may replace GOTM with preset defaults when not
             // customised.
-            cbxClosureModel.SelectedIndex = m_hyd.IGOTM - 1;
+            cbxClosureModel.SelectedIndex = igotm - 1;
         }
 
         /// <summary>
@@ -880,15 +881,15 @@ namespace EVRALIX.EE
             if (m_ofrm.ShowDialog(this) == DialogResult.OK)
             {
                 j = 0;
-                // These four values are stored as the plain list position, without the +1 used
-                // when preselecting, so reopening shifts each choice down by one entry.
-                m_hyd.GOTM.scnd_method = mytmp1.FindIndex(a => a == GenOpts.Def[j]);
+                // These four values are stored as list position + 1, matching the -1 used
+                // when preselecting.
+                m_hyd.GOTM.scnd_method = mytmp1.FindIndex(a => a == GenOpts.Def[j]) + 1;
                 j++;
-                m_hyd.GOTM.kb_method = mytmp2.FindIndex(a => a == GenOpts.Def[j]);
+                m_hyd.GOTM.kb_method = mytmp2.FindIndex(a => a == GenOpts.Def[j]) + 1;
                 j++;
-                m_hyd.GOTM.epsb_method = mytmp3.FindIndex(a => a == GenOpts.Def[j]);
+                m_hyd.GOTM.epsb_method = mytmp3.FindIndex(a => a == GenOpts.Def[j]) + 1;
                 j++;
-                m_hyd.GOTM.scnd_coeff = mytmp4.FindIndex(a => a == GenOpts.Def[j]);
+                m_hyd.GOTM.scnd_coeff = mytmp4.FindIndex(a => a == GenOpts.Def[j]) + 1;
                 j++;
 
                 for (int i = 0; i < 6; i++)
@@ -1057,7 +1058,7 @@ namespace EVRALIX.EE
             // GOTM is rebuilt with preset defaults unless customisation is on and the preset is
             // unchanged, so switching presets discards custom GOTM values.
             if ((m_hyd.CUSTOM == 0) ||
-                ((m_hyd.IGOTM - 1) != cbxClosureModel.SelectedIndex))
+                ((Math.Max(m_hyd.IGOTM, 1) - 1) != cbxClosureModel.SelectedIndex))
             {
                 m_hyd.GOTM = new GOTM(cbxClosureModel.SelectedIndex + 1);
             }
