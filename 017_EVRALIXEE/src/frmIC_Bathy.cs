@@ -161,7 +161,9 @@ namespace EVRALIX.EE
                 null))
             {
                 m_values = _values[0];
-                txtAvg.Text = string.Format("{0:F3}", m_values.Average());
+                float Avg = m_values.Average();
+                txtAvg.Text = string.Format("{0:F3}", Avg);
+                Bathymetry_QAQCCheck(Avg);
 
                 LimitedLogger.Log("Complete downloading bathymetry!");
             }
