@@ -275,6 +275,8 @@ namespace EVRALIX.EE
                 txtAvgLevel.Text = String.Format("{0:F3}", avg);
 
                 LimitedLogger.Log("Complete downloading water surface elevation!");
+
+                this.Elevation_QAQCCheck(this.AVGArrays(m_values_elev));
             }
         }
 
@@ -358,6 +360,8 @@ namespace EVRALIX.EE
                     txtAvgLevel.Text = String.Format("{0:F3}", m_values_elev.Average());
 
                     LimitedLogger.Log("Complete interpolating IC for water surface elevation!");
+
+                    this.Elevation_QAQCCheck(this.AVGArrays(m_values_elev));
 
                     message += "interpolated sucessfully from boundary data series\n";
                 }
