@@ -301,7 +301,7 @@ namespace EVRALIX.EE
                     float.TryParse(txtConstantPorosity.Text, out var p);
                     var porosity = chkOverridePor.Checked ? p : 0;
                     beds = ReadSedimentBedCores(Cartography.GetCoordSys(m_model.UTMZ, m_model.Grid.ISWGS84 == 1), txtDSM.Text, porosity);
-                    beds.Type = LayerType.Bed;
+                    if (beds != null) beds.Type = LayerType.Bed;
                 }
 
                 tx = $"*{@"X",19:F3} {@"Y",20:F3}        d{d50}\n";
@@ -455,6 +455,14 @@ namespace EVRALIX.EE
             if (!optSedInit0.Checked && !optSedInit1.Checked)
             {
                 DialogService.Show("Data type option not selected.");
+                return;
+            }
+
+            // The requested layer count may not exceed the bed's layer count m_KB.
+            if (!optSedInit0.Checked && int.TryParse(txtNumberOfInitialLayer.Text, out var initLayers) && initLayers > m_KB)
+            {
+                DialogService.Show("Bed layers > Maximum layer!  Try Again.");
+                txtNumberOfInitialLayer.Focus();
                 return;
             }
 
