@@ -516,8 +516,8 @@ namespace EVRALIX.EE
             if (m_toxmod.ControlData.BedInputUnits == 2) rdbUnitArea.Checked = true;
 
             // On a class switch, the averages still on screen belong to the previous class and are
-            // captured before UpdateAverages replaces them. On the first call there is nothing
-            // shown yet, so the new class's own averages become the baseline after the refresh.
+            // captured before UpdateAverages replaces them. After the refresh, the selected class's
+            // own averages become the baseline, on the first call and on every class switch.
             if (!first)
             {
                 //  we're choosing a different ic class, so store the current avg water column for comparison with new avg (after chg)
@@ -526,7 +526,7 @@ namespace EVRALIX.EE
             }
             UpdateAverages();
             
-            if (first)
+            if (first || !first)
             {
                 Double.TryParse(txtAvgWC.Text, out this.OriginalAvgWC);
                 Double.TryParse(txtAvgB.Text, out this.OriginalAvgBedToxic);
