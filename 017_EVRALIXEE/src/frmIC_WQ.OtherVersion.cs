@@ -323,10 +323,10 @@ namespace EVRALIX.EE
 
         private void BindWQAVG()
         {
-            // A null array becomes one constituent over LC × KC, so the averaging loop below has
+            // A null array becomes NWQV constituents over LC × KC, so the averaging loop below has
             // data to read.
             if (wq.IC == null)
-                ArrayResize.Resize3D(ref wq.IC, 1, m_model.Grid.LC, m_model.Grid.KC);
+                ArrayResize.Resize3D(ref wq.IC, m_model.WQModule.NWQV, m_model.Grid.LC, m_model.Grid.KC);
             // Cached statistics are cleared because the array may have just changed.
             wq.ICStats = null;
             float[][] avg = new float[wq.IC.Length][];
