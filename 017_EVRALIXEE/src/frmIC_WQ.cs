@@ -539,7 +539,7 @@ namespace EVRALIX.EE
             if (zooph != null)
             {
                 if (wq.IsWQ102)
-                    nWCs = 22;
+                    nWCs = 19;
                 else
                     nWCs = 19;
                 nWCs = nWCs + phyto.Classes.Count;
