@@ -96,8 +96,10 @@ namespace EVRALIX.EE
             colHullDepth = (int)nudHullDepth.Value;
             colDraft = (int)nudDraft.Value;
             coordSys = rdbGeo.Checked ? 1 : 0;
-            float.TryParse(txtSpeedCnv.Text, out convSpeed);
-            float.TryParse(txtDraftCnv.Text, out convDraft);
+            if (float.TryParse(txtSpeedCnv.Text, out float cnv))
+                convSpeed = cnv;
+            if (float.TryParse(txtDraftCnv.Text, out cnv))
+                convDraft = cnv;
             skipHeaders = (int)nudHeaders.Value;
         }
 
@@ -318,6 +320,12 @@ namespace EVRALIX.EE
             pbImport.Value = 0;
             pbImport.Visible = true;    //Progress bar tracks the file read position
             try { ImportShipTracks(); }   //Reads m_fileName with the column settings and fills m_ships
+            catch (Exception ex)
+            {
+                Cursor = Cursors.Default;
+                DialogService.Show("Error: " + ex.Message);
+                this.DialogResult = DialogResult.None;
+            }
             finally { pbImport.Visible = false; Cursor = Cursors.Default; }
         }
 
@@ -341,7 +349,12 @@ namespace EVRALIX.EE
             int status;
             long mmsi = 0;
             float f;
-            DateTime.TryParse(txtBaseDate.Text, out basedate);
+            if (!DateTime.TryParse(txtBaseDate.Text, out basedate))
+            {
+                DialogService.Show("The base date is not valid!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                this.DialogResult = DialogResult.None;
+                return;
+            }
             m_model.JsonInputData.RunControl.Timing.BaseDate = basedate;
             double timeshift;
             double.TryParse(txtTimeShift.Text, out timeshift);
@@ -356,6 +369,7 @@ namespace EVRALIX.EE
             // Clearing empties the whole ship list, so every MMSI in the file starts a new ship
             // with a new track.
             bool clearTracks = chkClearTrack.Checked && !shipInfoOnly;  //Clearing tracks is skipped for ship information only imports
+            StreamReader reader = new StreamReader(m_fileName);   //Opened before clearing, so a file that cannot be opened leaves the ships as they were
             if (clearTracks)
             {
                 foreach (var gc in m_ships)
@@ -372,7 +386,7 @@ namespace EVRALIX.EE
             int pbPercent = -1;
             HashSet<long> mmsiSet = new HashSet<long>();    //MMSIs seen while reading, used for the import summary
             ShowImportStatus("Reading " + Path.GetFileName(m_fileName) + "...");   //Shown in the import status label
-            using (StreamReader sr = new StreamReader(m_fileName))
+            using (StreamReader sr = reader)
             {
                 //Skip header lines
                 for (int rec = 0; rec < skipHeaders; rec++)
