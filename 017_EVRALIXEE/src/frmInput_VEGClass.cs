@@ -51,6 +51,9 @@ namespace EVRALIX.EE
                 {
                     // Cleared first so the read fills an empty list rather than adding to the
                     // current classes.
+                    var modelClasses = m_model.HydroModule.VegClasses;
+                    try
+                    {
                     m_model.HydroModule.VegClasses = new List<Vegetation>();
                     // Only the folder of the chosen file is used; the file read is always
                     // "vege.inp" there.
@@ -64,6 +67,11 @@ namespace EVRALIX.EE
 
                     // Replaces the working copy, so unsaved grid edits are dropped.
                     this.VGClasses = DeepCopyByExpressionTrees.DeepClone(m_model.HydroModule.VegClasses);
+                    }
+                    finally
+                    {
+                        m_model.HydroModule.VegClasses = modelClasses;
+                    }
                     this.txtnClasses.Text = VGClasses.Count.ToString();
 
                     this.SetGrid();
