@@ -262,8 +262,8 @@ namespace EVRALIX.EE
                     return;
                 }
 
-                // In profile mode only the paths are stored, because InterpolateProfile reads each
-                // entry of m_data as a string. In the other modes m_data and m_files grow
+                // In profile mode only the paths are stored, because InterpolateProfile reads the
+                // string entries of m_data. In the other modes m_data and m_files grow
                 // together, so one index points to the same file in both lists.
                 foreach (var file in openFileDialog.FileNames)
                 {
@@ -832,8 +832,11 @@ namespace EVRALIX.EE
             // Every profile file is read into one shared VerticalProfileData.
             foreach (object obj in m_data)
             {
-                string path = (string)obj;
-                vpd.ReadFromFile(path);
+                // Entries added outside profile mode are overlay layers, not paths, and are skipped.
+                if (obj is string path)
+                {
+                    vpd.ReadFromFile(path);
+                }
             }
 
             List<OverlayLayer> polygons = rdbRegions.Checked ? m_polygons : null;
