@@ -832,7 +832,7 @@ namespace EVRALIX.EE
             VerticalProfileData data = new VerticalProfileData();
 
             //read all files
-            foreach (string file in m_data)
+            foreach (string file in m_data.OfType<string>())
             {
                 data.ReadFromFile(file);
             }
