@@ -273,7 +273,7 @@ namespace EVRALIX.EE
             {
                 // Float to int truncates; the values written are whole class ids, so nothing is
                 // lost.
-                m_Z[ii] = (int)temp[ii];
+                if (ii < m_Z.Length) m_Z[ii] = (int)temp[ii];
             }
 
             btnSave.Enabled = true;
