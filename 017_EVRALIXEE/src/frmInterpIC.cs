@@ -122,8 +122,8 @@ namespace EVRALIX.EE
             m_ic_interp = chkInterp.Checked;
             m_data_save = chkSave.Checked;
 
-            // On unparseable text TryParse sets m_power to 0 rather than keeping the previous
-            // value. Parsing and the ToString in SetControls both use the current culture, so the
+            // With interpolation on, btnOK_Click lets only parseable text through. With it off,
+            // unparseable text sets the unused m_power to 0. Parsing and the ToString in SetControls both use the current culture, so the
             // displayed value parses back.
             double.TryParse(this.txtPower.Text, out m_power);
             m_neighbours = (int)this.nudNeighbors.Value;
@@ -138,6 +138,14 @@ namespace EVRALIX.EE
         /// </summary>
         private void btnOK_Click(object sender, System.EventArgs e)
         {
+            double power;
+            if (chkInterp.Checked && !double.TryParse(this.txtPower.Text, out power))
+            {
+                EVRALIX.Common.SystemHelpers.DialogService.Show("Inverse Distance Power must be a number.");
+                this.DialogResult = DialogResult.None;
+                this.txtPower.Focus();
+                return;
+            }
             GetControls();
         }
 
