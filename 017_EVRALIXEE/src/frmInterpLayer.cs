@@ -353,6 +353,7 @@ namespace EVRALIX.EE
             for (int j = lstPoint.SelectedIndices.Count - 1; j >= 0; j--)
             {
                 int i = lstPoint.SelectedIndices[j];
+                if (this.m_data[i] is OverlayLayer) this.m_files.RemoveAt(this.m_data.Take(i).Count(d => d is OverlayLayer));
                 this.m_data.RemoveAt(i);
             }
 
@@ -384,9 +385,9 @@ namespace EVRALIX.EE
             // the starting value of each cell.
             int lyr = this.rdbAllLayer.Checked ? 0 : (int)this.nudLayer.Value - 1;
 
-            float[] Z = new float[this.m_grid.LC];
+            float[] Z = this.m_grid == null ? null : new float[this.m_grid.LC];
 
-            if (m_Z == null)
+            if (m_Z == null || Z == null)
             {
                 this.Cursor = Cursors.Default;
                 return;
@@ -712,7 +713,7 @@ namespace EVRALIX.EE
 
             foreach (object item in this.m_data)
             {
-                data.ReadFromFile((string)item);
+                if (item is string) data.ReadFromFile((string)item);
             }
 
             List<OverlayLayer> polygons = this.rdbRegions.Checked ? this.m_polygons : null;
