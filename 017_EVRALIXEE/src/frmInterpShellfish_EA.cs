@@ -148,6 +148,8 @@ namespace EVRALIX.EE {
             m_X = X;
             m_Y = Y;
             m_Z_origin = Z;
+            m_celcnt = Z.Length;
+            m_lyrcnt = Z.Length > 0 ? Z[0].Length : 0;
             m_Z = new float[Z.Length][];
             for (int i = 0; i < Z.Length; i++) {
                 m_Z[i] = new float[Z[i].Length];
@@ -192,7 +194,7 @@ namespace EVRALIX.EE {
                 if (dlg.ShowDialog(this) != DialogResult.OK) return;
                 foreach (string path in dlg.FileNames) {
                     // In profile mode only the path is kept, and the file is read later in
-                    // InterpolateProfile, which casts each entry to string. Other modes load the
+                    // InterpolateProfile, which reads the path entries. Other modes load the
                     // layer now and also record the file in m_files, which the XYZ interpolation
                     // uses.
                     if (rdbProfile.Checked) {
@@ -242,7 +244,8 @@ namespace EVRALIX.EE {
             // stay valid.
             for (int i = lstPoint.SelectedIndices.Count - 1; i >= 0; i--) {
                 int index = lstPoint.SelectedIndices[i];
-                // Only m_data is trimmed here; m_files keeps its entries.
+                // m_files holds one entry per loaded layer, in the same order as those layers in m_data.
+                if (m_data[index] is OverlayLayer) m_files.RemoveAt(m_data.Take(index).Count(d => d is OverlayLayer));
                 m_data.RemoveAt(index);
             }
             lstPoint.DataSource = null;
@@ -265,9 +268,11 @@ namespace EVRALIX.EE {
             float Z;
             // If the text does not parse, Z stays 0.
             float.TryParse(txtLevel.Text, out Z);
-            // With "all layers", layer 0 is read as the source column. The result is then written
-            // to every layer below, so every layer ends up with layer 0's result.
+            // With "all layers", each layer in turn is read as the source column and written back
+            // to itself. Profiles fill every layer in one pass.
             int iChosen = rdbAllLayer.Checked ? 0 : (int)nudLayer.Value - 1;
+            int iLast = rdbAllLayer.Checked && !rdbProfile.Checked ? m_lyrcnt - 1 : iChosen;
+            for (; iChosen <= iLast; iChosen++) {
             float[] cellZ = new float[m_celcnt];
             // cellZ is a single layer column for one pass of SetValues or InterpolateXYZ.
             for (int i = 0; i < m_celcnt; i++) cellZ[i] = m_Z[i][iChosen];
@@ -296,12 +301,8 @@ namespace EVRALIX.EE {
             // The copy-back makes the result visible in m_Z. Nothing reaches the caller until OK
             // makes m_Z the result.
             if (!rdbProfile.Checked) {
-                if (rdbAllLayer.Checked) {
-                    for (int i = 0; i < m_celcnt; i++)
-                        for (int iLyr = 0; iLyr < m_lyrcnt; iLyr++) m_Z[i][iLyr] = cellZ[i];
-                } else {
-                    for (int i = 0; i < m_celcnt; i++) m_Z[i][iChosen] = cellZ[i];
-                }
+                for (int i = 0; i < m_celcnt; i++) m_Z[i][iChosen] = cellZ[i];
+            }
             }
             btnSave.Enabled = true;
             this.Cursor = Cursors.Default;
@@ -397,8 +398,8 @@ namespace EVRALIX.EE {
             // An empty grid has nothing to fill.
             if (m_Z.Length == 0) return;
             VerticalProfileData profileData = new VerticalProfileData();
-            // Each entry is expected to be a path string, which is how profile mode fills m_data.
-            foreach (string path in m_data) {
+            // Only path string entries are read, which is how profile mode fills m_data.
+            foreach (string path in m_data.OfType<string>()) {
                 profileData.ReadFromFile(path);
             }
             List<OverlayLayer> regions = rdbRegions.Checked ? m_polygons : null;
@@ -430,9 +431,10 @@ namespace EVRALIX.EE {
             }
             profileData.PrepareUses();
             for (int i = 0; i < m_celcnt; i++) {
+                if (!isValid[i]) continue;
                 for (int j = 0; j < m_lyrcnt; j++) {
-                    // Every cell and every layer is filled from the profiles, whatever the region
-                    // choice. The region choice only affects which cells were linked above.
+                    // Every layer of each valid cell is filled from the profiles. The region
+                    // choice decides which cells are valid.
                     m_Z[i][j] = (float)profileData.Interpolate(m_X[i], m_Y[i], j, m_power, m_neighbours);
                 }
             }
