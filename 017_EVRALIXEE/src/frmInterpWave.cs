@@ -149,6 +149,7 @@ namespace EVRALIX.EE {
             for (int i = lstPoint.SelectedIndices.Count - 1; i >= 0; --i) {
                 int selIndex = lstPoint.SelectedIndices[i];
                 m_data.RemoveAt(selIndex);
+                m_files.RemoveAt(selIndex);
             }
 
             lstPoint.DataSource = null;
@@ -293,18 +294,24 @@ namespace EVRALIX.EE {
 
             var layers = rdbRegions.Checked ? m_polygons : null;
 
-            // Only case 0 interpolates from the data files by IDW. Cases 1 and 2 call the same
-            // constant setter that SetValues uses.
+            // Case 0 interpolates from the data files by IDW. Cases 1 and 2 interpolate into a
+            // copy and keep the higher or the lower value of each cell.
             switch (m_method) {
                 case 0:
                     // m_quads, m_neighbours and m_power are the values chosen in the More dialog.
                     result = global::Interpolations.Interpolate(m_grid, ref Z, m_files, layers, progressBar1, m_quads, m_neighbours, m_power);
                     break;
-                case 1:
-                    result = EVRALIX.Common.Numerical.Interpolation2D.SetValue(m_X, m_Y, ref Z, layers, progressBar1, level, 2);
+                case 1: {
+                        float[] dMax = (float[])Z.Clone();
+                        result = global::Interpolations.Interpolate(m_grid, ref dMax, m_files, layers, progressBar1, m_quads, m_neighbours, m_power);
+                        for (int i = 0; i < Z.Length; ++i) Z[i] = Math.Max(Z[i], dMax[i]);
+                    }
                     break;
-                case 2:
-                    result = EVRALIX.Common.Numerical.Interpolation2D.SetValue(m_X, m_Y, ref Z, layers, progressBar1, level, 1);
+                case 2: {
+                        float[] dMin = (float[])Z.Clone();
+                        result = global::Interpolations.Interpolate(m_grid, ref dMin, m_files, layers, progressBar1, m_quads, m_neighbours, m_power);
+                        for (int i = 0; i < Z.Length; ++i) Z[i] = Math.Min(Z[i], dMin[i]);
+                    }
                     break;
             }
 
