@@ -624,7 +624,8 @@ namespace EVRALIX.EE
 
                     m_model.PhytoModule = phyto;
                     m_model.ZoopModule = zooph;
-                    m_model.NZOOP = zooph.NZOOP;
+                    if (zooph != null)
+                        m_model.NZOOP = zooph.NZOOP;
 
                     // The arrays are resized to the final NWQV, NSMZ and NWQZ before GetDataFrom
                     // copies the module's data, so the later per-variable sizing uses the updated
@@ -643,6 +644,8 @@ namespace EVRALIX.EE
                     {
                         foreach (var cell in group.Cells)
                         {
+                            if (wq.psCells.Any(p => p.I == cell.IPS && p.J == cell.JPS))
+                                continue;
                             WQ_PointSource wps = new WQ_PointSource();
                             wps.I = cell.IPS;
                             wps.J = cell.JPS;
