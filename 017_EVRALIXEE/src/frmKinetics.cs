@@ -586,9 +586,11 @@ namespace EVRALIX.EE
                 foreach (var psGroup in this.m_model.BoundaryConditionRepository.BcGroupPointSource)
                 {
                     // One WQ_PointSource is appended to psCells per cell of every point-source
-                    // group. Its series index comes from the group's WQPsc key.
+                    // group that psCells does not list yet. Its series index comes from the
+                    // group's WQPsc key.
                     foreach (var cell in psGroup.Cells)
                     {
+                        if (this.wq.psCells.Exists(p => p.IPS == cell.Options.column_idx && p.JPS == cell.Options.row_idx)) continue;
                         var boundary = new EVRALIX.EFDC.BoundaryConditions.WaterQuality.WQ_PointSource();
                         boundary.IPS = cell.Options.column_idx;
                         boundary.JPS = cell.Options.row_idx;
@@ -1030,7 +1032,7 @@ namespace EVRALIX.EE
             // 
             // btnOK
             // 
-            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnOK.Location = new System.Drawing.Point(498, 421);
             this.btnOK.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
             this.btnOK.Name = "btnOK";
