@@ -595,9 +595,9 @@ namespace EVRALIX.EE
                                     string line = sr.ReadLine().Trim();
                                     string[] words = System.Text.RegularExpressions.Regex.Split(line, @"[\s,]+");
                                     if (words.Length == 0) continue;
-                                    // The first word is read as a 1-based number and reduced by 1
-                                    // for the lookup. Numbers that match no cell are dropped.
-                                    int ii = Convert.ToInt32(words[0]) - 1;
+                                    // The first word is read as the cell ID written by export, as
+                                    // is. Numbers that match no cell are dropped.
+                                    int ii = Convert.ToInt32(words[0]);
                                     EFDC.Cell c = m_model.Grid.Cell(ii);
                                     if (c != null)
                                         m_listCells.Add(c);
@@ -722,10 +722,10 @@ namespace EVRALIX.EE
             int a = 0, r = 0;
             r = m_listCells!=null? m_listCells.Count : 0;
 
-            // Text that does not parse gives 0. A count of 0 is ignored, so the list can never be
-            // emptied this way.
+            // Text that does not parse gives 0. A count of 0 or less is ignored, so the list can
+            // never be emptied this way.
             int.TryParse(txtCellCnt.Text, out r1);              // get number from txtBox
-            if (r1 == 0)
+            if (r1 <= 0)
                 return;
 
             if (m_listCells != null && r1 == r)
