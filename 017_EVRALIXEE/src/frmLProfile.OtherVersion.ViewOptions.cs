@@ -153,11 +153,11 @@ namespace EVRALIX.EE
                             tpHeight = GetHeightForm(grpLayer, ctrl, gap, 0);
                         }
 
-                        // In both branches the class panel stacks under ctrl, not under the layer
-                        // panel.
+                        // Outside a 2DV plot the class panel stacks under the layer panel,
+                        // otherwise under ctrl.
                         if (!is2DVPlot)
                         {
-                            tpHeight = GetHeightForm(grpClass, ctrl, gap, clHeight);
+                            tpHeight = GetHeightForm(grpClass, grpLayer, gap, clHeight);
                         }
                         
                         else
