@@ -240,7 +240,7 @@ namespace EVRALIX.EE
                 case Parameters.TSSBenthicStress:
                 case Parameters.SandMassBedSurface:
                     chkTotalClasses.Checked = layer.ClassOption == 0;
-                    if (layer.ClassOption > 0)
+                    if (layer.ClassOption > 0 && layer.ClassOption <= cbxClass.Items.Count)
                     {
                         cbxClass.SelectedIndex = layer.ClassOption - 1;
                     }
@@ -461,8 +461,8 @@ namespace EVRALIX.EE
                 // 3.
                 case Parameters.SandMassBedSurface: class_option = chkTotalClasses.Checked ? 0 : cbxClass.SelectedIndex + 1; break;
 
-                case Parameters.BODMass:
-                case Parameters.GotmWaterColumnBuoyancy: class_option = cbxClass.SelectedIndex + 1; break;
+                case Parameters.BODMass: class_option = cbxClass.SelectedIndex + 1; break;
+                case Parameters.GotmWaterColumnBuoyancy: class_option = chkTotalClasses.Checked ? 0 : cbxClass.SelectedIndex + 1; break;
                 case Parameters.OXYPB_CHL:
                 case Parameters.NO3PB_CHL:
                 case Parameters.CH4PB_CHL: class_option = cbxAlgClass.SelectedIndex + 1; break;
