@@ -184,7 +184,7 @@ namespace EVRALIX.EE
 		/// </summary>
 		private object AddCompareModels(int id, Parameters parId, EFDC_Layer layer)
 		{
-			if (layer != null)
+			if (layer != null && !(layer is EE_Vector2D))
 			{
 				EE_Surface layerrun1 = new EE_Surface(0);
 				EE_Surface layerrun2 = new EE_Surface(1);
@@ -250,7 +250,7 @@ namespace EVRALIX.EE
 		/// </summary>
 		private void UpdateCompareModels(Parameters parId, ref EFDC_Layer layer)
 		{
-			if (layer != null)
+			if (layer != null && !(layer is EE_Vector2D))
 			{
 				EE_Surface layerrun1 = new EE_Surface(0);
 				EE_Surface layerrun2 = new EE_Surface(1);
@@ -791,7 +791,7 @@ namespace EVRALIX.EE
 			{
 				idxes[i] = this.lstParam.SelectedIndices[i];
 			}
-			for (int i = 0; i < idxes.Length; i++)
+			for (int i = idxes.Length - 1; i >= 0; i--)
 			{
 				var cp = this.m_profiles[idxes[i]];
 				this.m_profiles.Remove(cp);
