@@ -215,8 +215,8 @@ namespace EVRALIX.EE
             {
                 using (var fo = new StreamWriter(fileName))
                 {
-                    // This standalone writer names series "<Section>.Layer_NN" and the count key
-                    // "Layers", while ReadIniFile reads "Layer_NN" and "nLayers".
+                    // This standalone writer names series "Layer_NN" and the count key
+                    // "nLayers", as ReadIniFile reads them.
                     fo.WriteLine("[" + Section + "]");
                     // The route is stored as a boolean plus an I/J letter; options 0 and 2 both
                     // write "J".
@@ -225,11 +225,11 @@ namespace EVRALIX.EE
                     fo.WriteLine("RC={0}", nudIJ.Value);
                     fo.WriteLine("IJ={0}", m_LPOpt == 1 ? "I" : "J");
 
-                    fo.WriteLine("Layers={0}", m_profiles.Count);
+                    fo.WriteLine("nLayers={0}", m_profiles.Count);
                     int j = 0;
                     foreach (var p in m_profiles)
                     {
-                        p.WriteIniFile(fo, Section + ".Layer_" + (j + 1).ToString("D2"));
+                        p.WriteIniFile(fo, "Layer_" + (j + 1).ToString("D2"));
                         j++;
                     }
                 }
