@@ -157,7 +157,7 @@ namespace EVRALIX.EE
             }
             else
             {
-                this.chkWC.Checked = true;
+                this.chkWC.Checked = false;
             }
 
             //bed layer
@@ -541,6 +541,8 @@ namespace EVRALIX.EE
             // Cleared before the choice below; only the None option sets it to 2.
             m_model.HydroModule.ISSSMMT = 0;
             if (rdbRCA.Checked)
+                m_model.HydroModule.ISWASP = 10;
+            else if (rdbcequalicm.Checked)
                 m_model.HydroModule.ISWASP = 99;
             else if (rdbWASP.Checked)
             {
