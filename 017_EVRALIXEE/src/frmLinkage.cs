@@ -191,7 +191,7 @@ namespace EVRALIX.EE
       }
       else
       {
-        chkWC.Checked = true;
+        chkWC.Checked = false;
       }
 
       txtBedLay_Interval.Text = m_model.JsonInputData.Linkages.Explorer.SedimentBedFrequency.ToString();
@@ -467,6 +467,8 @@ namespace EVRALIX.EE
       m_model.JsonInputData.Linkages.ResidualTransport.Frequency = 0;
       {
         if (rdbRCA.Checked)
+          m_model.JsonInputData.Linkages.Wasp.Option = 10;
+        else if (rdbcequalicm.Checked)
           m_model.JsonInputData.Linkages.Wasp.Option = 99;
         else if (rdbWASP.Checked)
         {
