@@ -85,7 +85,7 @@ namespace EVRALIX.EE
                             }
                             else
                             {
-                                fileName = m_model.WorkPath + fileInfo.Name + fileExtension;
+                                fileName = m_model.WorkPath + "\\" + System.IO.Path.GetFileNameWithoutExtension(fileInfo.Name) + fileExtension;
                             }
 
                             // File.Copy is called without overwrite and throws if the target
@@ -156,7 +156,7 @@ namespace EVRALIX.EE
                                 }
                                 else
                                 {
-                                    fileName = m_model.WorkPath + fileInfo.Name + fileExtension;
+                                    fileName = m_model.WorkPath + "\\" + System.IO.Path.GetFileNameWithoutExtension(fileInfo.Name) + fileExtension;
                                 }
 
                                 FileHelpers.DeleteFile(fileName);
@@ -215,7 +215,7 @@ namespace EVRALIX.EE
                                 }
                                 else
                                 {
-                                    fileName = m_model.WorkPath + fileInfo.Name + fileExtension;
+                                    fileName = m_model.WorkPath + "\\" + System.IO.Path.GetFileNameWithoutExtension(fileInfo.Name) + fileExtension;
                                 }
 
                                 FileHelpers.DeleteFile(fileName);
@@ -280,7 +280,7 @@ namespace EVRALIX.EE
                                     }
                                     else
                                     {
-                                        fileName = m_model.WorkPath + fileInfo.Name + fileExtension;
+                                        fileName = m_model.WorkPath + "\\" + System.IO.Path.GetFileNameWithoutExtension(fileInfo.Name) + fileExtension;
                                     }
 
                                     FileHelpers.DeleteFile(fileName);
@@ -379,7 +379,7 @@ namespace EVRALIX.EE
                                 }
                                 else
                                 {
-                                    fileName = m_model.WorkPath + fileInfo.Name + fileExtension;
+                                    fileName = m_model.WorkPath + "\\" + System.IO.Path.GetFileNameWithoutExtension(fileInfo.Name) + fileExtension;
                                     m_model.WQModule.IWQICI = 1;
                                 }
 
@@ -452,7 +452,7 @@ namespace EVRALIX.EE
                                     }
                                     else
                                     {
-                                        fileName = m_model.WorkPath + fileInfo.Name + fileExtension;
+                                        fileName = m_model.WorkPath + "\\" + System.IO.Path.GetFileNameWithoutExtension(fileInfo.Name) + fileExtension;
                                     }
 
                                     FileHelpers.DeleteFile(fileName);
@@ -518,7 +518,7 @@ namespace EVRALIX.EE
                                     }
                                     else
                                     {
-                                        fileName = m_model.WorkPath + fileInfo.Name + fileExtension;
+                                        fileName = m_model.WorkPath + "\\" + System.IO.Path.GetFileNameWithoutExtension(fileInfo.Name) + fileExtension;
                                     }
 
                                     FileHelpers.DeleteFile(fileName);
