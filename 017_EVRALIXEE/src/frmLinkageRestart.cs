@@ -289,7 +289,7 @@ namespace EVRALIX.EE
 
         c.Continuation = false;
         // The version is read from restart.inp in the work path.
-        c.Version = this.m_restart.GetVersion(Path.Combine(m_model.WorkPath, "restart.inp"));
+        c.Version = m_model.WorkPath == null ? 0 : this.m_restart.GetVersion(Path.Combine(m_model.WorkPath, "restart.inp"));
 
         m_model.WQModule!.IWQICI = 2; // Read from input files
       }
@@ -338,7 +338,7 @@ namespace EVRALIX.EE
 
     private void cbxRestartFiles_SelectedIndexChanged(object sender, System.EventArgs e)
     {
-      if (this.cbxRestartFiles.SelectedItem.ToString() != "None")
+      if (this.cbxRestartFiles.SelectedItem != null && this.cbxRestartFiles.SelectedItem.ToString() != "None")
       {
         var filename = Path.Combine(this.m_model.WorkPath, "#output\\", cbxRestartFiles.SelectedItem.ToString());
         this.txtRestartFileDate.Text = m_restart.GetLastDate(filename).ToString();
