@@ -110,7 +110,11 @@ namespace EVRALIX.EE
             // At most 32000 entries are kept; once full, the oldest entry is dropped before the
             // new one is added.
             if (_allItems.Count >= 32000)
+            {
                 _allItems.RemoveAt(0);
+                if (_countResetIndex > 0)
+                    _countResetIndex--;
+            }
             _allItems.Add(item);
 
             if (MatchesFilter(item))
