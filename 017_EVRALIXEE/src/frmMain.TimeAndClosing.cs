@@ -62,9 +62,9 @@ namespace EVRALIX.EE
                 }
             }
 
-            // The list is split on commas only, so each entry keeps any spaces written around it
-            // in the setting.
-            string[] InpFileSplit = InpFiles.Split(',');
+            // The list is split on commas, and the spaces written around each entry in the
+            // setting are trimmed.
+            string[] InpFileSplit = Array.ConvertAll(InpFiles.Split(','), s => s.Trim());
            
 
             if (InpFileSplit != null && InpFileSplit.Length > 0)
