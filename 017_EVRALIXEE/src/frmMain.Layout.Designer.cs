@@ -771,6 +771,7 @@ namespace EVRALIX.EE
             editWSERINPToolStripMenuItem.Size = new System.Drawing.Size(178, 22);
             editWSERINPToolStripMenuItem.Tag = "WSER.INP";
             editWSERINPToolStripMenuItem.Text = "Edit WSER.INP";
+            editWSERINPToolStripMenuItem.Click += editEFDCINPToolStripMenuItem_Click;
             // 
             // editWQ3DWCINPToolStripMenuItem
             // 
