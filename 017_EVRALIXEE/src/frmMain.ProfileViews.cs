@@ -533,9 +533,8 @@ namespace EVRALIX.EE
 
                 if (frmWiz.ShowDialog(this) == DialogResult.OK)
                 {
-                    // Count is never negative, so this only tests for null; an empty profile list
-                    // is also written to the chart.
-                    if (frmWiz.Profiles != null && frmWiz.Profiles.Count >= 0)
+                    // A null or empty profile list leaves the chart's profiles as they were.
+                    if (frmWiz.Profiles != null && frmWiz.Profiles.Count > 0)
                     {
                         frmPlot.IsChangedProfile = frmWiz.IsChangedProfile;
                         model.IJin = frmWiz.IJin;
