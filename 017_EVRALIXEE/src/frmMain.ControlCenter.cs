@@ -446,6 +446,7 @@ namespace EVRALIX.EE
                     if (idx <= 1)
                     {
                         btnPreviousInterval.Enabled = false;
+                        btnNextInterval.Enabled = idx < cnt;
                     }
                     txtCurInterval.Text = idx.ToString();
                     break;
@@ -462,6 +463,7 @@ namespace EVRALIX.EE
                     if (idx >= cnt)
                     {
                         btnNextInterval.Enabled = false;
+                        btnPreviousInterval.Enabled = idx > 1;
                     }
                     txtCurInterval.Text = idx.ToString();
                     break;
