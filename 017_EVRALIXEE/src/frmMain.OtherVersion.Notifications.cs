@@ -44,8 +44,8 @@ public partial class frmMain : Form
             };
             _bellHost.Items.Add(_notificationBell);
             pnlTop.Controls.Add(_bellHost);
-            // The host starts hidden, so the bell is placed and sized here but not displayed yet.
-            _bellHost.Visible = false;
+            // The host is shown, and the bell is placed and sized here.
+            _bellHost.Visible = true;
 
             PositionBellHost();
             pnlTop.Layout += (_, _) => PositionBellHost();
