@@ -499,25 +499,28 @@ namespace EVRALIX.EE
             {
                 // The map must cover the whole model run. The first block has to start at or
                 // before TBEGIN, and the last block has to end at or after TEND.
-                if (Utilities.ParseDblSafe(dgvMap.Rows[0].Cells[1].Value?.ToString() ?? "0", 0) > m_model.Timing.TBEGIN)
+                if (m_Map != null && Utilities.ParseDblSafe(dgvMap.Rows[0].Cells[1].Value?.ToString() ?? "0", 0) > m_model.Timing.TBEGIN)
                 {
                     SystemHelpers.DialogService.Show("First block time is > Start of model time.");
                     return;
                 }
-                else if (Utilities.ParseDblSafe(dgvMap.Rows[m_Map.TimeCount - 1].Cells[2].Value?.ToString() ?? "0", 0) < m_model.Timing.TEND)
+                else if (m_Map != null && Utilities.ParseDblSafe(dgvMap.Rows[m_Map.TimeCount - 1].Cells[2].Value?.ToString() ?? "0", 0) < m_model.Timing.TEND)
                 {
                     SystemHelpers.DialogService.Show("Last block time is < End of model time.");
                     return;
                 }
 
-                // Stations are written back before the map. An exception here is only logged, and
-                // the dialog still closes.
+                // Stations are written back before the map. An exception here is reported to the
+                // user.
                 BindGrid2Station(m_series);
-                BindGrid2Map();
+                if (m_Map != null)
+                    BindGrid2Map();
             }
             catch (Exception ee)
             {
                 Console.WriteLine(ee);
+                SystemHelpers.DialogService.Show("Unable to save the changes: " + ee.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
             //-- If no return, then exit properly
 
@@ -537,9 +540,9 @@ namespace EVRALIX.EE
                 }
                 else
                 {
-                    // When exactly one row is added beyond the stored wind map count, the new row
+                    // When exactly one row is added beyond the current map count, the new row
                     // is seeded as a zero-length block at the previous row's end time.
-                    if (ln == (m_model.WindModule.WindMap.TimeCount + 1))
+                    if (ln == (m_Map.TimeCount + 1))
                     {
                         m_Map.TimeCount = ln;
                         m_Map.Times[0, ln - 1] = m_Map.Times[1, ln - 2];
