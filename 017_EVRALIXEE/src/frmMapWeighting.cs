@@ -93,7 +93,7 @@ namespace EVRALIX.EE
 
             if (m_model.IsEFDC_GVC && type == 2)
             {
-                if (n == 1)
+                if (n > 1)
                 {
                     EVRALIX.Common.SystemHelpers.DialogService.Show("Does not support multiple ATM maps for GVC model.");
                     return;
@@ -105,13 +105,13 @@ namespace EVRALIX.EE
                 // The blocks must cover the whole run: the first block may not start after the
                 // model start time, and the last may not end before the model end time. An empty
                 // cell counts as 0.
-                if (EVRALIX.Common.Parse.ParseDblSafe(dgvMap.Rows[0].Cells[1].Value?.ToString() ?? "0", default) > m_model.JsonInputData.RunControl.Timing.StartTime)
+                if (m_Map != null && EVRALIX.Common.Parse.ParseDblSafe(dgvMap.Rows[0].Cells[1].Value?.ToString() ?? "0", default) > m_model.JsonInputData.RunControl.Timing.StartTime)
                 {
                     EVRALIX.Common.SystemHelpers.DialogService.Show("First block time is > Start of model time.");
                     return;
                 }
 
-                if (EVRALIX.Common.Parse.ParseDblSafe(dgvMap.Rows[m_Map.TimeCount - 1].Cells[2].Value?.ToString() ?? "0", default) < m_model.JsonInputData.RunControl.Timing.EndTime)
+                if (m_Map != null && EVRALIX.Common.Parse.ParseDblSafe(dgvMap.Rows[m_Map.TimeCount - 1].Cells[2].Value?.ToString() ?? "0", default) < m_model.JsonInputData.RunControl.Timing.EndTime)
                 {
                     EVRALIX.Common.SystemHelpers.DialogService.Show("Last block time is < End of model time.");
                     return;
@@ -241,7 +241,7 @@ namespace EVRALIX.EE
         /// </summary>
         private void BindGrid2Map()
         {
-            if (m_series == null) return;
+            if (m_series == null || m_Map == null) return;
             int lStationCount = m_series.Count();
             for (int nt = 0; nt < m_Map.TimeCount; nt++)
             {
@@ -317,10 +317,10 @@ namespace EVRALIX.EE
                     return;
                 }
                 
-                // When the count grows by exactly one over the stored wind map's count, the new
+                // When the count grows by exactly one over the current map's count, the new
                 // last block starts and ends at the previous block's end, so it begins with zero
                 // length. Any other count only resizes.
-                if(numOfMap == m_model.WindModule.WindMap.TimeCount + 1)
+                if(numOfMap == m_Map.TimeCount + 1)
                 {
                     m_Map.TimeCount = numOfMap;
                     m_Map.Times[0,numOfMap-1] = m_Map.Times[1,numOfMap-2];
@@ -544,6 +544,7 @@ namespace EVRALIX.EE
         {
             float power = 2;
             float.TryParse(txtPower.Text, out power);
+            if (m_Map == null) return;
 
             // The stations as typed are used, not only after OK.
             BindGrid2Station(m_series);
@@ -1077,8 +1078,8 @@ namespace EVRALIX.EE
             /// <summary>
             /// Records one block with a single interval from start to end and weight 1, then resets
             /// start and end to -999 so the next valid record opens a new run. Runs whose start
-            /// equals their end, such as a single valid record, are not recorded and leave start
-            /// and end unchanged.
+            /// equals their end, such as a single valid record, are not recorded but still reset
+            /// start and end.
             /// </summary>
             private void AddBlocks(int id, ref double start, ref double end)
             {
@@ -1093,9 +1094,9 @@ namespace EVRALIX.EE
                     block.EF = new float[1];
                     block.EF[0] = 1;
                     m_blocks.Add(block);
-                    start = -999;
-                    end = -999;
                 }
+                start = -999;
+                end = -999;
             }
             /// <summary>
             /// Turns the valid-data runs of every series into back-to-back time blocks with one
