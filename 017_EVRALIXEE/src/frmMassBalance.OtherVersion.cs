@@ -315,11 +315,11 @@ namespace EVRALIX.EE
         {
             if (m_model == null) return;
 
-            MassBalanceOption opt = PreComputeMassBalance();
-            if (opt == null) return;
-
             if (!is_computing && !m_bgw.IsBusy)
             {
+                MassBalanceOption opt = PreComputeMassBalance();
+                if (opt == null) return;
+
                 is_computing = true;
                 btnOK.Text = "Stop";
                 btnCancel.Enabled = false;
@@ -467,6 +467,11 @@ namespace EVRALIX.EE
                 m_frm.Visible = false;
                 m_model.AddObject(m_frm);
             }
+            else
+            {
+                m_frm = null;
+                m_chart = null;
+            }
 
             // For water quality, the chosen quantity's own ID replaces the group ID.
             if (parId == Parameters.WQ)
@@ -582,7 +587,7 @@ namespace EVRALIX.EE
             }
             else
             {
-                bool showPlot = this.chkPlotTS.Checked;
+                bool showPlot = m_frm != null;
                 string report = e.Result.ToString();
 
                 PostComputeMassBalance(report, showPlot);
