@@ -654,6 +654,8 @@ namespace EVRALIX.EE
             this.FileName = Path.Combine(this.m_model.AnalysisPath, "Mass_Balance.htm");
 
             // graphics plot options
+            this.m_frm = null;
+            this.m_chart = null;
             if (plot)
             {
                 // The plot form and chart are created hidden on the UI thread before the worker
@@ -818,7 +820,7 @@ namespace EVRALIX.EE
             }
             else // result
             {
-                bool showPlot = this.chkPlotTS.Checked;
+                bool showPlot = this.m_frm != null;
                 string timeseries = e.Result.ToString();
 
                 this.toolStripProgressBar1.Value = 100;
