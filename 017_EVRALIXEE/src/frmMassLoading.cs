@@ -381,8 +381,9 @@ namespace EVRALIX.EE
                 double t1 = m_model.JsonInputData.RunControl.Timing.StartTime;
                 double t2 = m_model.JsonInputData.RunControl.Timing.EndTime;
 
-                double.TryParse(txtTimeBegin.Text, out t1);
-                double.TryParse(txtTimeEnd.Text, out t2);
+                double v;
+                if (double.TryParse(txtTimeBegin.Text, out v)) t1 = v;
+                if (double.TryParse(txtTimeEnd.Text, out v)) t2 = v;
 
                 // The chart window is created hidden. It is registered with the model so the
                 // computation can draw into m_chart.
