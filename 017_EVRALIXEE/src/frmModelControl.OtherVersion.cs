@@ -617,7 +617,7 @@ namespace EVRALIX.EE
                         // new series' indices will start from.
                         wtr.nTSConc = wtr.CWQSR.Count;
                     }
-                    wtr.CWQSR.AddRange(cwqsr);
+                    (wtr.CWQSR ??= new List<WaterQualityDataSeries>()).AddRange(cwqsr);
                     wtr.isAppendSer = true;
                 }
 
@@ -692,7 +692,7 @@ namespace EVRALIX.EE
                         // appended series.
                         wtr.nTSML = wtr.PSLSR.Count;
                     }
-                    wtr.PSLSR.AddRange(pslsr);
+                    (wtr.PSLSR ??= new List<WaterQualityDataSeries>()).AddRange(pslsr);
                     wtr.isAppendSer = true;
                 }
 
