@@ -539,7 +539,6 @@ namespace EVRALIX.EE
                                 {
                                     MenuModules(selectedItem, pos);
                                 }
-                                MenuModules(selectedItem, pos);
                             }
                             break;
 
