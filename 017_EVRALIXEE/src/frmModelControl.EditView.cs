@@ -445,8 +445,6 @@ namespace EVRALIX.EE
                                 MenuModules(selectedItem, pos);
                             }
 
-                            MenuModules(selectedItem, pos);
-
                             break;
                         case MainMenuItems.WaveModule:
                             if (m_model.IsWaveOn == true)
