@@ -91,9 +91,9 @@ namespace EVRALIX.EE
                         // the old rows until it is reassigned below.
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).Times.Length; i++)
                         {
-                            // Rows before stime or after etime are copied in order. In the
-                            // example, original rows 0 and 4 land in new rows 0 and 1.
-                            if (i < stime || i > etime)
+                            // Rows whose time lies outside the start/stop window are copied in
+                            // order. In the example, original rows 0 and 4 land in new rows 0 and 1.
+                            if (!(((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < ((EFDC_DataSeries)m_model.WindModule.WSER[cnt]).ColCnt; l++)
                                 {
@@ -101,8 +101,7 @@ namespace EVRALIX.EE
                                 }
 
                                 // iCount stops at the last row of the new array, so the write
-                                // index never passes times.Count - 1. Any later kept rows write
-                                // into that last slot.
+                                // index never passes times.Count - 1.
                                 if (iCount < times.Count - 1)
                                 {
                                     iCount += 1;
@@ -132,7 +131,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < ((EFDC_DataSeries)m_model.AtmModule.ASER[cnt]).ColCnt; l++)
                                 {
@@ -168,7 +167,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.PSER[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.PSER[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.PSER[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < ((EFDC_DataSeries)m_model.PSER[cnt]).ColCnt; l++)
                                 {
@@ -204,7 +203,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.QSER[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.QSER[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.QSER[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < ((EFDC_DataSeries)m_model.QSER[cnt]).ColCnt; l++)
                                 {
@@ -240,7 +239,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.QWRSR[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.QWRSR[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.QWRSR[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < ((EFDC_DataSeries)m_model.QWRSR[cnt]).ColCnt; l++)
                                 {
@@ -276,7 +275,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.QCTLSER[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.QCTLSER[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.QCTLSER[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < ((EFDC_DataSeries)m_model.QCTLSER[cnt]).ColCnt; l++)
                                 {
@@ -312,7 +311,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.SSER[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.SSER[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.SSER[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < ((EFDC_DataSeries)m_model.SSER[cnt]).ColCnt; l++)
                                 {
@@ -348,7 +347,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.TSER[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.TSER[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.TSER[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < ((EFDC_DataSeries)m_model.TSER[cnt]).ColCnt; l++)
                                 {
@@ -384,7 +383,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < ((EFDC_DataSeries)m_model.IceModule.ISER[cnt]).ColCnt; l++)
                                 {
@@ -425,7 +424,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.DSER[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.DSER[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.DSER[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < m_model.DyeModule.NDYE; l++)
                                 {
@@ -473,7 +472,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.TXSER[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.TXSER[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.TXSER[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < m_model.ToxicModule.NTOX; l++)
                                 {
@@ -514,7 +513,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.SDSER[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.SDSER[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.SDSER[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < m_model.NSED; l++)
                                 {
@@ -555,7 +554,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.SNSER[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.SNSER[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.SNSER[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < m_model.NSND; l++)
                                 {
@@ -598,7 +597,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.WQModule.CWQSR[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.WQModule.CWQSR[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.WQModule.CWQSR[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < m_model.WQModule.NWQV; l++)
                                 {
@@ -640,7 +639,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.WQModule.PSLSRC[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.WQModule.PSLSRC[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.WQModule.PSLSRC[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < m_model.WQModule.NWQV; l++)
                                 {
@@ -681,7 +680,7 @@ namespace EVRALIX.EE
                         int iCount = 0;
                         for (int i = 0; i < ((EFDC_DataSeries)m_model.WQModule.PSLSR[cnt]).Times.Length; i++)
                         {
-                            if (i < stime || i > etime)
+                            if (!(((EFDC_DataSeries)m_model.WQModule.PSLSR[cnt]).Times[i] >= StartTime && ((EFDC_DataSeries)m_model.WQModule.PSLSR[cnt]).Times[i] <= EndTime))
                             {
                                 for (int l = 0; l < m_model.WQModule.NWQV; l++)
                                 {
