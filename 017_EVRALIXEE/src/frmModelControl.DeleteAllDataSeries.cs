@@ -78,9 +78,9 @@ namespace EVRALIX.EE
                         var iNew = 0;
                         for (var j = 0; j < m_model.WindModule.WSER[i].Times.Length; j++)
                         {
-                            // Rows before start_index or after end_index are copied in their
-                            // original order. The rows between them are dropped.
-                            if (j < start_index || j > end_index)
+                            // Rows whose time lies outside the window are copied in their
+                            // original order. The rows inside it are dropped.
+                            if (!(m_model.WindModule.WSER[i].Times[j] >= StartTime && m_model.WindModule.WSER[i].Times[j] <= EndTime))
                             {
                                 for (var k = 0; k < m_model.WindModule.WSER[i].ColCnt; k++)
                                     vals[iNew, k] = m_model.WindModule.WSER[i].Values[j, k];
@@ -116,7 +116,7 @@ namespace EVRALIX.EE
                         var iNew = 0;
                         for (var j = 0; j < m_model.AtmModule.ASER[i].Times.Length; j++)
                         {
-                            if (j < start_index || j > end_index)
+                            if (!(m_model.AtmModule.ASER[i].Times[j] >= StartTime && m_model.AtmModule.ASER[i].Times[j] <= EndTime))
                             {
                                 for (var k = 0; k < m_model.AtmModule.ASER[i].ColCnt; k++)
                                     vals[iNew, k] = m_model.AtmModule.ASER[i].Values[j, k];
@@ -144,7 +144,7 @@ namespace EVRALIX.EE
                         var iNew = 0;
                         for (var j = 0; j < m_model.PSER[i].Times.Length; j++)
                         {
-                            if (j < start_index || j > end_index)
+                            if (!(m_model.PSER[i].Times[j] >= StartTime && m_model.PSER[i].Times[j] <= EndTime))
                             {
                                 for (var k = 0; k < m_model.PSER[i].ColCnt; k++)
                                     vals[iNew, k] = m_model.PSER[i].Values[j, k];
@@ -172,7 +172,7 @@ namespace EVRALIX.EE
                         var iNew = 0;
                         for (var j = 0; j < m_model.QSER[i].Times.Length; j++)
                         {
-                            if (j < start_index || j > end_index)
+                            if (!(m_model.QSER[i].Times[j] >= StartTime && m_model.QSER[i].Times[j] <= EndTime))
                             {
                                 for (var k = 0; k < m_model.QSER[i].ColCnt; k++)
                                     vals[iNew, k] = m_model.QSER[i].Values[j, k];
@@ -199,7 +199,7 @@ namespace EVRALIX.EE
                         var iNew = 0;
                         for (var j = 0; j < m_model.QWRSR[i].Times.Length; j++)
                         {
-                            if (j < start_index || j > end_index)
+                            if (!(m_model.QWRSR[i].Times[j] >= StartTime && m_model.QWRSR[i].Times[j] <= EndTime))
                             {
                                 for (var k = 0; k < m_model.QWRSR[i].ColCnt; k++)
                                     vals[iNew, k] = m_model.QWRSR[i].Values[j, k];
@@ -226,7 +226,7 @@ namespace EVRALIX.EE
                         var iNew = 0;
                         for (var j = 0; j < m_model.QCTLSER[i].Times.Length; j++)
                         {
-                            if (j < start_index || j > end_index)
+                            if (!(m_model.QCTLSER[i].Times[j] >= StartTime && m_model.QCTLSER[i].Times[j] <= EndTime))
                             {
                                 for (var k = 0; k < m_model.QCTLSER[i].ColCnt; k++)
                                     vals[iNew, k] = m_model.QCTLSER[i].Values[j, k];
@@ -253,7 +253,7 @@ namespace EVRALIX.EE
                         var iNew = 0;
                         for (var j = 0; j < m_model.SSER[i].Times.Length; j++)
                         {
-                            if (j < start_index || j > end_index)
+                            if (!(m_model.SSER[i].Times[j] >= StartTime && m_model.SSER[i].Times[j] <= EndTime))
                             {
                                 for (var k = 0; k < m_model.SSER[i].ColCnt; k++)
                                     vals[iNew, k] = m_model.SSER[i].Values[j, k];
@@ -280,7 +280,7 @@ namespace EVRALIX.EE
                         var iNew = 0;
                         for (var j = 0; j < m_model.TSER[i].Times.Length; j++)
                         {
-                            if (j < start_index || j > end_index)
+                            if (!(m_model.TSER[i].Times[j] >= StartTime && m_model.TSER[i].Times[j] <= EndTime))
                             {
                                 for (var k = 0; k < m_model.TSER[i].ColCnt; k++)
                                     vals[iNew, k] = m_model.TSER[i].Values[j, k];
@@ -308,7 +308,7 @@ namespace EVRALIX.EE
                         var iNew = 0;
                         for (var j = 0; j < m_model.IceModule.ISER[i].Times.Length; j++)
                         {
-                            if (j < start_index || j > end_index)
+                            if (!(m_model.IceModule.ISER[i].Times[j] >= StartTime && m_model.IceModule.ISER[i].Times[j] <= EndTime))
                             {
                                 for (var k = 0; k < m_model.IceModule.ISER[i].ColCnt; k++)
                                     vals[iNew, k] = m_model.IceModule.ISER[i].Values[j, k];
@@ -339,7 +339,7 @@ namespace EVRALIX.EE
                         var iNew = 0;
                         for (var j = 0; j < m_model.TracerModule.DataSeries[i].Times.Length; j++)
                         {
-                            if (j < start_index || j > end_index)
+                            if (!(m_model.TracerModule.DataSeries[i].Times[j] >= StartTime && m_model.TracerModule.DataSeries[i].Times[j] <= EndTime))
                             {
                                 for (var k = 0; k < m_model.TracerModule.ClassCount; k++)
                                     for (var z = 0; z < m_model.Grid.KC; z++)
@@ -375,7 +375,7 @@ namespace EVRALIX.EE
                             var iNew = 0;
                             for (var j = 0; j < m_model.TXSER[i].Times.Length; j++)
                             {
-                                if (j < start_index || j > end_index)
+                                if (!(m_model.TXSER[i].Times[j] >= StartTime && m_model.TXSER[i].Times[j] <= EndTime))
                                 {
                                     for (var k = 0; k < m_model.ChemFate.ClassCount; k++)
                                         for (var z = 0; z < m_model.Grid.KC; z++)
@@ -409,7 +409,7 @@ namespace EVRALIX.EE
                             var iNew = 0;
                             for (var j = 0; j < m_model.SDSER[i].Times.Length; j++)
                             {
-                                if (j < start_index || j > end_index)
+                                if (!(m_model.SDSER[i].Times[j] >= StartTime && m_model.SDSER[i].Times[j] <= EndTime))
                                 {
                                     for (var k = 0; k < m_model.NSED; k++)
                                         for (var z = 0; z < m_model.Grid.KC; z++)
@@ -444,7 +444,7 @@ namespace EVRALIX.EE
                             var iNew = 0;
                             for (var j = 0; j < m_model.SNSER[i].Times.Length; j++)
                             {
-                                if (j < start_index || j > end_index)
+                                if (!(m_model.SNSER[i].Times[j] >= StartTime && m_model.SNSER[i].Times[j] <= EndTime))
                                 {
                                     for (var k = 0; k < m_model.NSND; k++)
                                         for (var z = 0; z < m_model.Grid.KC; z++)
@@ -478,7 +478,7 @@ namespace EVRALIX.EE
                         var iNew = 0;
                         for (var j = 0; j < m_model.WQModule.CWQSR[i].Times.Length; j++)
                         {
-                            if (j < start_index || j > end_index)
+                            if (!(m_model.WQModule.CWQSR[i].Times[j] >= StartTime && m_model.WQModule.CWQSR[i].Times[j] <= EndTime))
                             {
                                 for (var k = 0; k < m_model.WQModule.NWQV; k++)
                                     for (var z = 0; z < m_model.Grid.KC; z++)
@@ -510,7 +510,7 @@ namespace EVRALIX.EE
                         var iNew = 0;
                         for (var j = 0; j < m_model.WQModule.PSLSR[i].Times.Length; j++)
                         {
-                            if (j < start_index || j > end_index)
+                            if (!(m_model.WQModule.PSLSR[i].Times[j] >= StartTime && m_model.WQModule.PSLSR[i].Times[j] <= EndTime))
                             {
                                 for (var k = 0; k < m_model.WQModule.NWQV; k++)
                                     for (var z = 0; z < m_model.WQModule.PSLSR[i].ColCnt; z++)
