@@ -452,10 +452,10 @@ namespace EVRALIX.EE
                         tag_series = 8;
                         m_model.WQModule.PSLSR.RemoveAt(mlPos - 1);
                         break;
-                    case MainMenuItems.HarmonicData:
-                    // Harmonic and zooplankton tags both remove from HARSER, and NPFOR is reset to
-                    // its count.
                     case MainMenuItems.ZooplanktonData:
+                        break;
+                    // Harmonic tags remove from HARSER, and NPFOR is reset to its count.
+                    case MainMenuItems.HarmonicData:
                         tag_series = 12;
                         m_model.HARSER.RemoveAt(nTag - 1);
                         m_model.NPFOR = m_model.HARSER.Count;
