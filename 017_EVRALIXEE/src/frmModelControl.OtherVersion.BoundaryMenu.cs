@@ -325,6 +325,10 @@ namespace EVRALIX.EE
                     ret = m_model.QSER.Count;
                     break;
 
+                case MainMenuItems.GroundWaterData:
+                    ret = m_model.GWSER.Count;
+                    break;
+
                 case MainMenuItems.WithdrawalReturnData:
                     ret = m_model.QWRSR.Count;
                     break;
