@@ -589,7 +589,7 @@ namespace EVRALIX.EE
             switch ((MainMenuItems)bcMenu)
             {
                 case MainMenuItems.LevelBC:
-                    if (bcIndex > m_model.BoundaryConditionRepository.BcGroupLevel.Count)
+                    if (bcIndex < 1 || bcIndex > m_model.BoundaryConditionRepository.BcGroupLevel.Count)
                         break;
                     // Group 1 reads element 0. An index above Count breaks out before this point
                     // without viewing anything.
@@ -598,28 +598,28 @@ namespace EVRALIX.EE
                     break;
 
                 case MainMenuItems.PointSourceBC:
-                    if (bcIndex > m_model.BoundaryConditionRepository.BcGroupPointSource.Count)
+                    if (bcIndex < 1 || bcIndex > m_model.BoundaryConditionRepository.BcGroupPointSource.Count)
                         break;
                     PointSourceBcGroup pointSource = m_model.BoundaryConditionRepository.BcGroupPointSource[bcIndex - 1];
                     EE_Boundary.View_BCGroups(m_parent, m_model, pointSource, false);
                     break;
 
                 case MainMenuItems.WithdrawalReturnBC:
-                    if (bcIndex > m_model.BoundaryConditionRepository.BcGroupWR.Count)
+                    if (bcIndex < 1 || bcIndex > m_model.BoundaryConditionRepository.BcGroupWR.Count)
                         break;
                     WithdrawalReturnBcGroup WR = m_model.BoundaryConditionRepository.BcGroupWR[bcIndex - 1];
                     EE_Boundary.View_BCGroups(m_parent, m_model, WR, false);
                     break;
 
                 case MainMenuItems.StructureBC:
-                    if (bcIndex > m_model.BoundaryConditionRepository.BcGroupStruct.Count)
+                    if (bcIndex < 1 || bcIndex > m_model.BoundaryConditionRepository.BcGroupStruct.Count)
                         break;
                     StructureBcGroup structureGroup = m_model.BoundaryConditionRepository.BcGroupStruct[bcIndex - 1];
                     EE_Boundary.View_BCGroups(m_parent, m_model, structureGroup, false);
                     break;
 
                 case MainMenuItems.JetPlumeBC:
-                    if (bcIndex > m_model.BoundaryConditionRepository.BcGroupJet.Count)
+                    if (bcIndex < 1 || bcIndex > m_model.BoundaryConditionRepository.BcGroupJet.Count)
                         break;
                     JetPlumeBcGroup jetGroup = m_model.BoundaryConditionRepository.BcGroupJet[bcIndex - 1];
                     EE_Boundary.View_BCGroups(m_parent, m_model, jetGroup, false);
