@@ -290,7 +290,7 @@ namespace EVRALIX.EE
                     {
                         foreach (BcFlowCell bc_cell1 in bc_group1.Cells)
                         {
-                            if (bc_cell1.IQSERQ == iqseqq)
+                            if (bc_cell1.IQSERQ - 1 == iqseqq)
                             {
                                 if (bc_cell1 != null)
                                 {
