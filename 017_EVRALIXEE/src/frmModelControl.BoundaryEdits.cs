@@ -446,7 +446,7 @@ namespace EVRALIX.EE
             {
                 foreach (var ptCell in ptGroup.Cells)
                 {
-                    if (ptCell.Options.FlowSeriesId == firstTimeSeriesInGroup && ptCell != null)
+                    if (ptCell != null && ptCell.Options.FlowSeriesId - 1 == firstTimeSeriesInGroup)
                     {
                         var cell = m_model.Grid.Cell(ptCell.Options.column_idx, ptCell.Options.row_idx);
                         // numLayers ends as the smallest KL among the matching cells. Because the
