@@ -273,8 +273,11 @@ namespace EVRALIX.EE
             InitiateMenu();
             UpdateMenu();
 
-            // Requires m_parent to be a frmMain, since the cast throws otherwise.
-            m_model.Units = ((frmMain)m_parent).UnitSystem;
+            // Units come from the parent frmMain when there is one.
+            if (m_parent is frmMain mainForm)
+            {
+                m_model.Units = mainForm.UnitSystem;
+            }
             this.Text = string.Format("Model Control ({0})", m_model.RunID);
             Cursor.Current = Cursors.Default;
 
