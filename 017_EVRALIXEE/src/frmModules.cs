@@ -278,6 +278,11 @@ namespace EVRALIX.EE
             {
                 m_model.TracerModule.ReadInputDye(m_model.WorkPath, m_msg, m_model);
             }
+            if (chkDye.Checked != m_model.TracerModule.Enabled)
+            {
+                m_model.TracerModule.ControlData.Restart.InFlag = (chkDye.Checked) ? 1 : 0;
+                m_model.TracerModule.ControlData.Restart.OutFlag = (chkDye.Checked) ? 1 : 0;
+            }
             m_model.TracerModule.Enabled = chkDye.Checked;
             m_model.TracerModule.ControlData.IsActive = m_model.TracerModule.Enabled;
 
@@ -699,11 +704,7 @@ namespace EVRALIX.EE
 
         private void chkDye_CheckedChanged(object sender, EventArgs e)
         {
-            // This writes to the model immediately, so the tracer state and restart flags change
-            // even if the dialog is cancelled.
-            m_model.TracerModule.Enabled = chkDye.Checked;
-            m_model.TracerModule.ControlData.Restart.InFlag = (chkDye.Checked) ? 1 : 0;
-            m_model.TracerModule.ControlData.Restart.OutFlag = (chkDye.Checked) ? 1 : 0;
+            // The tracer state and restart flags are written to the model in GetControls.
         }
 
         private void chkToxics_CheckedChanged(object sender, EventArgs e)
