@@ -292,8 +292,9 @@ namespace EVRALIX.EE
             if (_oldestFirst) ordered.Reverse();
 
             _list.SuspendLayout();
-            // Clearing removes the old cards without disposing them. _lblEmpty is reused across
+            // The old cards are disposed before clearing. _lblEmpty is reused across
             // rebuilds and is only ever added alone.
+            DisposeCards();
             _list.Controls.Clear();
 
             if (ordered.Count == 0)
@@ -308,6 +309,22 @@ namespace EVRALIX.EE
             }
 
             _list.ResumeLayout();
+        }
+
+        private void DisposeCards()
+        {
+            foreach (Control card in _list.Controls.Cast<Control>().ToList())
+            {
+                if (card == _lblEmpty) continue;
+                List<Font> fonts = new List<Font>();
+                foreach (Control child in card.Controls)
+                {
+                    _toolTip.SetToolTip(child, null);
+                    if (!ReferenceEquals(child.Font, Font)) fonts.Add(child.Font);
+                }
+                card.Dispose();
+                foreach (Font f in fonts) f.Dispose();
+            }
         }
 
         private string EmptyStateText(bool dismissedView, bool searching)
