@@ -506,7 +506,7 @@ namespace EVRALIX.EE
 
                 m_model.PhytoModule = phyto;
                 m_model.ZoopModule = zooph;
-                m_model.NZOOP = zooph.NZOOP;
+                if (zooph != null) m_model.NZOOP = zooph.NZOOP;
 
                 // The WQ arrays are resized to the current NWQV, NSMZ and NWQZ before GetDataFrom
                 // copies wq into the model's module, so both hold arrays of matching sizes.
