@@ -480,6 +480,7 @@ namespace EVRALIX.EE
                 {
                     foreach (BcPtSrcCell cell in bcPointSourceGroup.Cells)
                     {
+                        if (wq.psCells.Exists(p => p.IPS == cell.Options.column_idx && p.JPS == cell.Options.row_idx)) continue;
                         WQ_PointSource psi = new WQ_PointSource();
                         psi.IPS = cell.Options.column_idx;
                         psi.JPS = cell.Options.row_idx;
