@@ -117,7 +117,7 @@ namespace EVRALIX.EE
                         break;
                     case 2:
                         f = pt => { return (pt.Rmw > 0) ?
-                            (float)(58.82 * Math.Log(3e6 * pt.Rmw)) : float.NaN; };
+                            (float)(58.82 * Math.Log(pt.Rmw / 3e-6)) : float.NaN; };
                         break;
                     case 3:
                         f = pt => { return (pt.Vmax > 0) ? 
@@ -153,7 +153,7 @@ namespace EVRALIX.EE
 
                                     // Note the quadratic in (Vmax + f0*Rmw) is subtracted straight
                                     // from Pinf, with no density factor.
-                                    return (float)(Pinf - Math.Pow(pt.Vmax + f0 * pt.Rmw, 2)); 
+                                    return (float)(Pinf - Math.Pow((pt.Vmax + f0 * pt.Rmw) / 5.61, 2)); 
                                 }
                                 else
                                 {
@@ -203,7 +203,7 @@ namespace EVRALIX.EE
                             // B is estimated from Pc here. The Holland B option instead uses 900
                             // in place of 800, so the two are not the same estimate.
                             double B = 2 - (pt.Pc - 800) / 160;
-                            return (float)((float)(Math.Sqrt(100 * B * (Pinf - pt.Pc) / rho_a * Math.Exp(1))));
+                            return (float)((float)(Math.Sqrt(100 * B * (Pinf - pt.Pc) / (rho_a * Math.Exp(1)))));
                         };
                         break;
                     case 2:
