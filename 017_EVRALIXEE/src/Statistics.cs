@@ -514,7 +514,7 @@ namespace EVRALIX.EE
         /// Returns the factor that turns integrated loading into report units. Volume gives 10⁶ m³;
         /// for example, 2.5E6 m³ becomes 2.5. Toxic is fixed at 1E-9 whatever the unit option.
         /// Salinity starts from 0.001 and temperature from 1. All other listed parameters start
-        /// from 1E-6. Unit options 1 and 2 then multiply by 1E3 or 1E6, so a tracer with option 1
+        /// from 1E-6. Unit options 1 and 2 then multiply all but temperature by 1E3 or 1E6, so a tracer with option 1
         /// gets 1E-3.
         /// </summary>
         private static double GetConversion(Parameters parId, int unitOpts)
@@ -530,7 +530,7 @@ namespace EVRALIX.EE
                 case 1002: // Temperature 
                     // A salinity report with unit option 2 gives 0.001 × 1E6 = 1000.
                     conv = (int)parId == 1001 ? 0.001 : 1.00;
-                    switch (unitOpts)
+                    switch ((int)parId == 1001 ? unitOpts : 0)
                     {
                         case 0:
                             conv *= 1.0;
