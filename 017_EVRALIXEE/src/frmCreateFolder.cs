@@ -35,13 +35,14 @@ namespace EVRALIX.EE
     {
       try
       {
-        // The folder name is used exactly as typed, without trimming. A failure is reported as a
-        // message box.
-        CommonLib.CreateDirectory(strPath + "\\" + txtFolderName.Text);
+        // The folder name is used exactly as typed, without trimming. A failure keeps the dialog
+        // open.
+        if (!CommonLib.CreateDirectory(strPath + "\\" + txtFolderName.Text)) return;
       }
       catch (Exception ex)
       {
         DialogService.Show(ex.Message);
+        return;
       }
 
       this.DialogResult = DialogResult.OK;
