@@ -436,7 +436,7 @@ namespace EVRALIX.EE
 
 		/// <summary>
 		/// Returns the multiplier from the accumulated amount to the reported unit. unitOpts 0, 1
-		/// and 2 scale it by 1, 1E3 and 1E6.
+		/// and 2 scale it by 1, 1E3 and 1E6, except for heat.
 		/// </summary>
 		static double GetConversion(Parameters parId, int unitOpts)
 		{
@@ -452,7 +452,7 @@ namespace EVRALIX.EE
 				case Parameters.TSE:
 					// Salinity, heat
 					factor = parId == Parameters.SSE ? 1E-3 : 1;
-					switch (unitOpts)
+					switch (parId == Parameters.SSE ? unitOpts : 0)
 					{
 						case 0:
 							factor *= 1;
