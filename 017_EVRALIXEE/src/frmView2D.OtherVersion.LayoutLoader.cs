@@ -88,8 +88,8 @@ namespace EVRALIX.EE
                     }
 
                     // LoadingLayout stays true while layers are rebuilt and is set back to false
-                    // only after the view, legend and time frames have been restored near the end
-                    // of a successful load.
+                    // after the view, legend and time frames have been restored near the end
+                    // of a successful load, or when the load fails.
                     m_layers.LoadingLayout = true;
                     m_layers.Clear();
                     m_background = null;
@@ -425,7 +425,7 @@ namespace EVRALIX.EE
                         // The saved cell ID is one-based, so cell ID n is found at Cells[n - 1];
                         // -1 means no cell was saved and the info label is hidden.
                         int id = fi.ReadInteger(section, "SelectCell.ID", -1);
-                        if (id != -1)
+                        if (id >= 1 && m_selection is not null && id <= m_model.Grid.Cells.Count)
                         {
                             m_selection.Clear(false);
                             EFDC.Cell aCell = m_model.Grid.Cells[id - 1];
@@ -454,6 +454,10 @@ namespace EVRALIX.EE
 
             catch (Exception ex)
             {
+                if (m_layers is not null)
+                {
+                    m_layers.LoadingLayout = false;
+                }
                 this.Cursor = Cursors.Default;
                 DialogService.Show("Failed to load setting file. " + ex.Message);
             }
@@ -531,8 +535,8 @@ namespace EVRALIX.EE
 
         }
         /// <summary>
-        /// Rebuilds a comparison vector layer from two models. Unlike the surface version, it is
-        /// added even when the paths or models are missing.
+        /// Rebuilds a comparison vector layer from two models. As in the surface version, it is
+        /// dropped when the paths, models or base layer are missing.
         /// </summary>
         void LoadIniCompositeVector(EVRALIX.Common.SystemHelpers.IniFile fi, string sectionLayer, EFDC.CompositeVector layer)
         {
@@ -552,14 +556,28 @@ namespace EVRALIX.EE
                     EFDC_Layer layer0 = null;
                     var opts = new LayerOptions(layer);
                     EFDC.EFDC_Layers.ChangeViewOptions(layer.ID, baseModel, layer.Parameter.ID, newdate, indx, ref layer0, opts, diag, false);
+                    if (layer0 is not null)
+                    {
+                        EFDC_Layer layer1 = null;
+                        EFDC.EFDC_Layers.ChangeViewOptions(layer.ID, secondModel, layer.Parameter.ID, newdate, indx, ref layer1, opts, diag, false);
 
-                    EFDC_Layer layer1 = null;
-                    EFDC.EFDC_Layers.ChangeViewOptions(layer.ID, secondModel, layer.Parameter.ID, newdate, indx, ref layer1, opts, diag, false);
-
-                    layer.BaseLayer = (EFDC.EE_Vector2D)layer0;
-                    layer.SecondaryLayer = (EFDC.EE_Vector2D)layer1;
-                    layer.AssignData();
+                        layer.BaseLayer = (EFDC.EE_Vector2D)layer0;
+                        layer.SecondaryLayer = (EFDC.EE_Vector2D)layer1;
+                        layer.AssignData();
+                    }
+                    else
+                    {
+                        layer = null;
+                    }
                 }
+                else
+                {
+                    layer = null;
+                }
+            }
+            else
+            {
+                layer = null;
             }
             if (layer is not null)
             {
