@@ -74,7 +74,7 @@ namespace EVRALIX.EE
 		{
 			double sum = 0, t1 = time1;
 			float c1 = 0;
-			// Index 0 and samples outside the window add value × conv directly. Inner window
+			// Index 0 and samples outside the window add nothing. Inner window
 			// points use the weights 1-4-1 over the span from the previous to the next sample,
 			// divided by 12. The last sample uses a trapezoid back to the previous window point.
 			for (int i = 0; i < m_count; i++)
@@ -87,8 +87,6 @@ namespace EVRALIX.EE
 					t1 = m_times[i];
 					c1 = m_values[i];
 				}
-				else
-					sum += m_values[i] * conv;
 			return sum;
 		}
 
