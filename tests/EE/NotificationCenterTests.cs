@@ -61,5 +61,35 @@ namespace EVRALIX.Tests.EE
             }
             finally { if (File.Exists(file)) File.Delete(file); }
         }
+
+        // A request that times out ends in a cancellation exception of its own (HttpClient's
+        // timeout); the service is not stopping, so the next fetch still comes.
+        private class TimingOutOnceProvider : INotificationProvider
+        {
+            private int _calls;
+            public Task<IReadOnlyList<NotificationItem>> FetchAsync(CancellationToken cancellationToken)
+            {
+                if (Interlocked.Increment(ref _calls) == 1) return Task.FromCanceled<IReadOnlyList<NotificationItem>>(new CancellationToken(true));
+                return Task.FromResult<IReadOnlyList<NotificationItem>>(new List<NotificationItem>());
+            }
+        }
+
+        [Test]
+        public void AFetchThatTimesOutIsFollowedByTheNextFetch()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "ee-notifications-" + Guid.NewGuid().ToString("N") + ".json");
+            try
+            {
+                using (var service = new NotificationService(new TimingOutOnceProvider(), new NotificationStore(file), "12.1", null, TimeSpan.Zero, TimeSpan.FromMilliseconds(200)))
+                {
+                    var fetched = new ManualResetEventSlim();
+                    service.NotificationsChanged += (s, e) => fetched.Set();
+                    service.Start();
+                    Assert.That(fetched.Wait(TimeSpan.FromSeconds(20)), Is.True, "the fetch after the timed-out one was made");
+                }
+            }
+            finally { if (File.Exists(file)) File.Delete(file); }
+        }
+
     }
 }
