@@ -91,5 +91,22 @@ namespace EVRALIX.Tests.EE
             finally { if (File.Exists(file)) File.Delete(file); }
         }
 
+        [Test]
+        public void AnItemFetchedBeforeItsPublishTimeIsNewOnceItIsOut()
+        {
+            // Fetched at 09:00 with publish time 10:00, the item is new at the 11:00 fetch, and
+            // known at the 12:00 one.
+            string file = Path.Combine(Path.GetTempPath(), "ee-notifications-" + Guid.NewGuid().ToString("N") + ".json");
+            try
+            {
+                var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
+                var feed = new[] { new NotificationItem { Id = "n1", Title = "Release 12.2", PublishAtUtc = day.AddHours(10) } };
+                var store = new NotificationStore(file);
+                Assert.That(store.Merge(feed, day.AddHours(9)), Is.Empty);
+                Assert.That(store.Merge(feed, day.AddHours(11)).Select(i => i.Id), Is.EqualTo(new[] { "n1" }));
+                Assert.That(store.Merge(feed, day.AddHours(12)), Is.Empty);
+            }
+            finally { if (File.Exists(file)) File.Delete(file); }
+        }
     }
 }
