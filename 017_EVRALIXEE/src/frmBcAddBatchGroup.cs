@@ -150,9 +150,8 @@ namespace EVRALIX.EE
                                 {
                                     // Only the vertices are tested, so a cell the line crosses
                                     // without a vertex inside it is left out. A cell is added once
-                                    // for each of its vertices, so cellMatch can list the same
-                                    // cell more than once.
-                                    if (cell.Contains(point.X, point.Y, false) && cell.IsActive)
+                                    // however many of the vertices it holds.
+                                    if (cell.Contains(point.X, point.Y, false) && cell.IsActive && !cellMatch.Contains(cell))
                                     {
                                         cellMatch.Add(cell);
                                     }
