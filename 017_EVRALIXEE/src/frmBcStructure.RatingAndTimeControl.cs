@@ -75,7 +75,7 @@ namespace EVRALIX.EE
             if (!IsRatingTableType(type.Value))
             {   //This is a hydraulic structure editor...Not a condition (Rating Table)
                 HydraulicStructure hydStructure = null;
-                structureIndex = m_model.HYDSTR.FindIndex(item => item.ControlData?.Name != null && item.ControlData.Name.Equals(this.cbxTable.Text));
+                structureIndex = m_model.HYDSTR.FindIndex(item => item.ControlData?.Name != null && item.ControlData.Name.Trim().Equals(this.cbxTable.Text));
                 if (m_model.HYDSTR.Count > 0 && structureIndex >= 0 && structureIndex < m_model.HYDSTR.Count)
                 {
                     hydStructure = m_model.HYDSTR[structureIndex];
@@ -487,7 +487,7 @@ namespace EVRALIX.EE
             }
             else
             {
-                int iStructure = m_model.HYDSTR.FindIndex(item => item.ControlData?.Name != null && item.ControlData.Name.Equals(cbxTable.Text) && item.ControlData.StructureType == (int)type);
+                int iStructure = m_model.HYDSTR.FindIndex(item => item.ControlData?.Name != null && item.ControlData.Name.Trim().Equals(cbxTable.Text) && item.ControlData.StructureType == (int)type);
                 // Structure ids are 1-based into HYDSTR, and 0 stands for no matching structure.
                 // The match also requires the structure type to equal the selected flow control
                 // type.
