@@ -47,7 +47,7 @@ namespace EVRALIX.EE
 				{
 					// Only the rule that matches both the name shown and the selected control type
 					// counts, so two rules with the same name but different types stay distinct.
-					int idx = m_model.HYDSTR.FindIndex(item => item.Name.Equals(cbxTable.Text) && item.TYPE == (int)itemFlowControlType.Key);
+					int idx = m_model.HYDSTR.FindIndex(item => item.Name.Trim().Equals(cbxTable.Text) && item.TYPE == (int)itemFlowControlType.Key);
 					// NQCTLQ holds a 1-based rule number, with 0 meaning no rule. For example, a
 					// match at HYDSTR[2] is stored as 3, and no match is stored as 0.
 					cell.NQCTLQ = idx == -1 ? 0 : idx + 1;
