@@ -369,7 +369,7 @@ namespace EVRALIX.EE
                 HydraulicStructure hyd = null;
                 // FindIndex returns -1 when no structure has the shown name, and the editor then
                 // opens with no structure selected.
-                idx = this.m_model.HYDSTR.FindIndex(item => item.Name.Equals(this.cbxTable.Text));
+                idx = this.m_model.HYDSTR.FindIndex(item => item.Name.Trim().Equals(this.cbxTable.Text));
                 if (m_model.HYDSTR.Count > 0 && idx >= 0 && idx < this.m_model.HYDSTR.Count)
                 {
                     hyd = this.m_model.HYDSTR[idx];
