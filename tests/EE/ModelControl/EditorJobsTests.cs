@@ -290,6 +290,31 @@ namespace EVRALIX.Tests.EE
             Assert.That((repo.BcGroupPointSource.Count, repo.BcGroupStruct.Count), Is.EqualTo((1, 0)));
         }
 
+        // New Multiple Groups, a line with two of its three vertices in one cell: that cell is in the group once.
+        [Test]
+        public void NewMultipleGroupsTakesACellOnceHoweverManyVerticesItHolds()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            string bln = Path.Combine(folder, "line.bln");
+            File.WriteAllText(bln, "3,1\n1150,2150\n1160,2160\n1250,2150\n");
+            using (var frm = new frmBcAddBatchGroup(model, MainMenuItems.Boundaries))
+            {
+                frm.CreateControl();
+                var cbx = Ctl<ComboBox>(frm, "cbxBoundaryType");
+                cbx.SelectedIndex = cbx.Items.Cast<object>().Select(cbx.GetItemText).ToList().IndexOf("Flow Boundary");
+                WhenUp("DialogForm", f =>
+                {
+                    var dlg = f.GetType().GetField("owner", Any).GetValue(f);
+                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dlg)).Text = bln;
+                    ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dlg)).PerformClick();
+                });
+                Click(frm, "btnOK_Click");
+            }
+            var cells = model.BoundaryConditionRepository.BcGroupPointSource.Single().Cells;
+            Assert.That(cells.Select(c => (c.Options.column_idx, c.Options.row_idx)).Distinct().Count(), Is.EqualTo(2));
+            Assert.That(cells.Count, Is.EqualTo(2));
+        }
+
         // Every GOTM setting the advanced dialog offers, changed and OK: it comes back after save and open.
         [Test]
         public void TheAdvancedGotmOptionsOfferOnlyWhatIsSaved()
