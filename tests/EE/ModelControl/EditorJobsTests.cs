@@ -139,6 +139,23 @@ namespace EVRALIX.Tests.EE
             Assert.That((group.Cells.Count, group.Options.ConstantFlow), Is.EqualTo((1, 9f)));
         }
 
+        // An edit to cell 1, then cell 2 typed in the cell number box and Enter: cell 1 keeps the edit.
+        [Test]
+        public void JumpingToAnotherCellByNumberKeepsTheEditOfTheCellLeft()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            JetPlumeBcGroup group = JetGroup(model, model.Grid.Cell(4, 4), model.Grid.Cell(5, 4));
+            using (var frm = new frmBcJetPlume(null, model, group, group.Cells[0]))
+            {
+                frm.CreateControl();
+                Ctl<TextBox>(frm, "txtDiameter").Text = "0.75";
+                Ctl<TextBox>(frm, "txtCellNum").Text = "2";
+                frm.GetType().GetMethod("txtCellNum_KeyDown", Any).Invoke(frm, new object[] { frm, new KeyEventArgs(Keys.Enter) });
+                Assert.That(Ctl<TextBox>(frm, "txtCellNum").Text, Is.EqualTo("2"));
+            }
+            Assert.That(group.Cells[0].Options.DiffuserPort.Diameter, Is.EqualTo(0.75f));
+        }
+
         // The outlet's layer (KQJP) is 1-based: 3 layers over 3 m from -5, an outlet at -3.5 is in layer 2.
         [Test]
         public void TheOutletsLayerIsCountedFromOne()
