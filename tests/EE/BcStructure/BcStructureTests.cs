@@ -132,5 +132,28 @@ namespace EVRALIX.Tests.EE
             Assert.That(answer.Told, Does.Contain(first.Options.Name));
             Assert.That(second.Options.Name, Is.EqualTo(secondName));
         }
+
+        // A weir equation whose stored name has spaces around it (the list shows it trimmed): OK
+        // keeps the cell on that equation.
+        [Test]
+        public void OkKeepsTheEquationWhoseNameHasSpacesAroundIt()
+        {
+            Model model = SmallModel();
+            StructureBcGroup group = AddStructure(model, 5, 3);
+            var weir = new HydraulicStructure(1);
+            weir.ControlData.Name = " Weir A ";
+            weir.ControlData.StructureType = (int)FlowControlType.Weir;
+            model.HYDSTR.Add(weir);
+            group.Options.Option = (int)FlowControlType.Weir;
+            group.Cells[0].Options.TableControlId = 1;
+
+            using (var frm = new frmBcStructure(null, model, group, group.Cells[0], false))
+            {
+                frm.CreateControl();
+                Ok(frm);
+                Assert.That(frm.DialogResult, Is.EqualTo(DialogResult.OK));
+            }
+            Assert.That(group.Cells[0].Options.TableControlId, Is.EqualTo(1));
+        }
     }
 }
