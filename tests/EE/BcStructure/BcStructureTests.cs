@@ -155,5 +155,25 @@ namespace EVRALIX.Tests.EE
             }
             Assert.That(group.Cells[0].Options.TableControlId, Is.EqualTo(1));
         }
+
+        // Edit Location: a column outside the grid, then corrected, and OK: the corrected cell is kept.
+        [Test]
+        public void ACorrectedControlLocationIsKeptOnOk()
+        {
+            Model model = SmallModel();
+            StructureBcGroup group = AddStructure(model, 5, 3);
+            using (var frm = new frmBcStrCtrlLocation(null, model, group, group.Cells[0], EVRALIX.EFDC.BoundaryConditions.ControlType.Upstream))
+            {
+                frm.CreateControl();
+                Find<TextBox>(frm, "txtUsRow").Text = "3";
+                Find<TextBox>(frm, "txtUsCol").Text = "99";
+                frm.GetType().GetMethod("txtUsCol_Leave", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(frm, new object[] { frm, EventArgs.Empty });
+                Find<TextBox>(frm, "txtUsCol").Text = "4";
+                Ok(frm);
+            }
+            var cell = group.Options.TimeControl.ReferenceCell;
+            Assert.That(new[] { cell.UpstreamColumn, cell.UpstreamRow }, Is.EqualTo(new[] { 4, 3 }));
+        }
     }
 }
