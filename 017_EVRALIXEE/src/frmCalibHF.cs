@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Xml.Linq;
+using System.Text.RegularExpressions;
 
 
 using EVRALIX.EFDC;
@@ -531,7 +532,7 @@ namespace EVRALIX.EE
         if (dlg.ShowDialog(m_parent) == DialogResult.OK)
         {
           double search = 0;
-          double.TryParse(dlg.strFind, out search);
+          bool isNumber = double.TryParse(dlg.strFind, out search);
           for (int i = 0; i < dgvData.Rows.Count; i++)
           {
             for (int j = 0; j < dgvData.ColumnCount; j++)
@@ -539,8 +540,9 @@ namespace EVRALIX.EE
               if (dgvData.Rows[i].Cells[j].Value != null)
               {
                 double result = 0;
-                double.TryParse(dgvData.Rows[i].Cells[j].Value.ToString(), out result);
-                if (result == search)
+                bool cellIsNumber = double.TryParse(dgvData.Rows[i].Cells[j].Value.ToString(), out result);
+                if (isNumber ? (cellIsNumber && result == search)
+                             : string.Equals(dgvData.Rows[i].Cells[j].Value.ToString(), dlg.strFind, StringComparison.OrdinalIgnoreCase))
                 {
                   isFound = true;
                   dgvData.Rows[i].Cells[j].Style.BackColor = Color.Black;
@@ -574,10 +576,11 @@ namespace EVRALIX.EE
             {
               if (dgvData.Rows[i].Cells[j].Value != null)
               {
-                get_sCell = dgvData.Rows[i].Cells[j].Value.ToString().ToLower();
+                string cellText = dgvData.Rows[i].Cells[j].Value.ToString();
+                get_sCell = cellText.ToLower();
                 if (get_sCell.Contains(sFind) && !string.IsNullOrEmpty(sFind))
                 {
-                  dgvData.Rows[i].Cells[j].Value = get_sCell.Replace(sFind, dlg.strReplace);
+                  dgvData.Rows[i].Cells[j].Value = Regex.Replace(cellText, Regex.Escape(sFind), m => dlg.strReplace, RegexOptions.IgnoreCase);
                   if (!dlg.replaceAll) break;
                 }
               }
