@@ -534,7 +534,7 @@ namespace EVRALIX.EE
                             + m_CalTS[i].FileExport;
                     }
                     if (File.Exists(datafile))
-                        break;
+                        continue;
 
                     // The image name is rebuilt with the CP prefix; FileExport keeps the TS name.
                     m_CalTS[i].Prefix = "CP";
