@@ -727,10 +727,10 @@ namespace EVRALIX.EE
                         filinam = FolderEE.CheckFolder(m_calibration.Calib_Paths[3], "", true) + m_CalTS[i].FileExport;
                     }
 
-                    // The first used station whose export file already exists ends the whole
-                    // method, so later stations keep their current names.
+                    // A used station whose export file already exists keeps its TS names; the
+                    // later stations are still named.
                     if (File.Exists(filinam))
-                        return;
+                        continue;
 
                     // When no extraction file exists, the image is renamed with the CP prefix.
                     m_CalTS[i].Prefix = "CP";
