@@ -615,14 +615,14 @@ namespace EVRALIX.EE
                             if (dgvData.Rows[i].Cells[j].Value != null && dgvData.Rows[i].Cells[j].Value.ToString().IndexOf(f.strFind) >= 0)
                             {
                                 strValue = dgvData.Rows[i].Cells[j].Value.ToString();
-                                if (f.replaceAll == false)
-                                {
-                                    break;
-                                }
 
                                 // Each replacement goes through CellValueChanged, so replaced rows
                                 // are validated again.
                                 dgvData.Rows[i].Cells[j].Value = strValue.Replace(f.strFind, f.strReplace);
+                                if (f.replaceAll == false)
+                                {
+                                    break;
+                                }
                             }
                         }
                     }
