@@ -823,6 +823,8 @@ namespace EVRALIX.EE
                 List<MultiChart> m_CalVPProfile = CalVP;
                 if (m_CalVPProfile == null) m_CalVPProfile = new List<MultiChart>();
                 MultiChart mtChart = new MultiChart();
+                if (m_CalVPProfile.Count == 0)
+                    m_CalVPProfile.Add(mtChart);
                 i = f.GroupIdx;
                 // A stored GroupIdx outside the chart list falls back to the first chart.
                 if (!MathHelpers.IsBetween(i, 0, m_CalVPProfile.Count - 1))
