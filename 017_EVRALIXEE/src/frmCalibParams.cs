@@ -791,14 +791,13 @@ namespace EVRALIX.EE
             label3.Visible = false;
             txtGroup.Text = m_station.GrpID.ToString();
 
-            if (m_calitype != EVRALIX.EFDC.ComparisonType.FX)
+            // Tracers are dropped from the group list only for flux comparisons, where a model
+            // without the default flux parameter leaves the station with none.
+            if (m_calitype != EVRALIX.EFDC.ComparisonType.FX || (m_station.Parameter != null && m_station.Parameter.Group != Group.Tracers))
             {
-                if (m_station.Parameter.Group != Group.Tracers)
-                {
-                    // Selecting the group rebinds cbxParameters, so the parameter can be selected
-                    // only after this.
-                    cbxGroups.SelectedValue = m_station.Parameter.Group;
-                }
+                // Selecting the group rebinds cbxParameters, so the parameter can be selected
+                // only after this.
+                cbxGroups.SelectedValue = m_station.Parameter.Group;
             }
 
             // Raises cbxParameters_SelectedIndexChanged, which builds the option panels and
