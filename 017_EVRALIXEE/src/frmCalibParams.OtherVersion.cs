@@ -501,6 +501,10 @@ namespace EVRALIX.EE
                     // WCOption values double as the K codes, so the enum value is stored directly
                     // unless a user layer is chosen.
                     layeropts = option == EVRALIX.EFDC.WCOption.UserLayer ? (int)nudLayer.Value : (int)option;
+                    if (cbxLayerOpt.Visible && cbxLayerOpt.SelectedValue is EVRALIX.EFDC.BedOption bedOpt)
+                    {
+                        layeropts = bedOpt == EVRALIX.EFDC.BedOption.UserLayer ? (int)nudLayer.Value : (int)bedOpt;
+                    }
                     //load fixed layer depth from fields..
                     float.TryParse(txtFixedDepth.Text, out fldepth);
                     // The fixed depth or elevation is stored only for those two options; the box
