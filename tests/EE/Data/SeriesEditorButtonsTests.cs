@@ -252,6 +252,26 @@ namespace EVRALIX.Tests.EE.Data
             finally { System.IO.Directory.Delete(folder, true); }
         }
 
+        // Ctrl+U (undo/reset, confirmed) in the control series editor after a height was typed over:
+        // the grid shows the series' height again.
+        [Test]
+        public void CtrlUInTheControlSeriesEditorRestoresTheShownValues()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.QCTLSER.Add(Series(new ControlDataSeries(1), "Gate A", 0, 1.5, 1, 2.5));
+            object height = null;
+            using (When<frmDataCTL>(f =>
+            {
+                var g = (DataGridView)Field(f, "dgvData");
+                g.Rows[0].Cells[1].Value = "9";
+                f.GetType().GetMethod("dgvData_KeyUp", Any).Invoke(f, new object[] { g, new KeyEventArgs(Keys.Control | Keys.U) });
+                height = g.Rows[0].Cells[1].Value;
+            }))
+                EE_BoundaryDataEdit.EditBoundaryDataSeriesCTL(null, model, ref model.QCTLSER, DataSeriesType.Control, 1, out bool _);
+            Assert.That(error, Is.Null);
+            Assert.That(height, Is.EqualTo("1.5"));
+        }
+
         // The same Paste on a new wind series (frmSeries_SingleClass, bound to a table): the
         // clipboard's trailing empty line leaves no record, so wser.inp gets the 3 rows.
         [Test]
