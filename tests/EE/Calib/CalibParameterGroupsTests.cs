@@ -43,5 +43,26 @@ namespace EVRALIX.Tests.EE.Calib
             }
             Assert.That(offered, Does.Contain(Parameters.TEMP).And.Contain(Parameters.SALINITY).And.Contain(Parameters.VELMAG));
         }
+
+        // Define Flux Comparison > a station measuring salinity: its dialog opens on the salinity
+        // parameter (its group picked), as a time series station's does.
+        [Test]
+        public void AFluxStationOpensOnItsOwnParameter()
+        {
+            Model model = EVRALIX.Tests.EE.ModuleSwitchTests.SmallModel();
+            IODiagnostic diag = null;
+            using (new frmModelControl(null, model, ref diag))
+            using (var modules = new frmModules(model))
+            {
+                ((CheckBox)modules.Controls.Find("chkSalinity", true)[0]).Checked = true;
+                modules.GetType().GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(modules, new object[] { modules, EventArgs.Empty });
+            }
+            var station = new Station(0) { Type = ComparisonType.FX, Parameter = model.GetParameter(Parameters.SALINITY) };
+            using (var frm = new frmCalibParams(model, station, ComparisonType.FX))
+            {
+                var par = (EVRALIX.EFDC.Parameter.Parameter)((ComboBox)frm.Controls.Find("cbxParameters", true)[0]).SelectedItem;
+                Assert.That(par?.ID, Is.EqualTo(station.Parameter.ID));
+            }
+        }
     }
 }
