@@ -71,6 +71,16 @@ namespace EVRALIX.Tests.EE
             Assert.That(m_map.Cursor, Is.Not.EqualTo(Cursors.Default));
         }
 
+        // Alt+B in the map turns the grid block selection tool on.
+        [Test]
+        public void AltBTurnsOnBlockSelection()
+        {
+            typeof(frmCellMap).GetMethod("glControl1_KeyDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(m_map, new object[] { Field("glControl1"), new KeyEventArgs(Keys.Alt | Keys.B) });
+            Assert.That(Field("m_active_mode"), Is.EqualTo(MouseMode.Block));
+            Assert.That(((ToolStripButton)Field("btnSelectBlock")).Checked, Is.True);
+        }
+
         [Test]
         public void ACellShowsItsBedElevation()
         {
