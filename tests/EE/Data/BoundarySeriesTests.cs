@@ -108,6 +108,42 @@ namespace EVRALIX.Tests.EE.Data
             Assert.That(repo.BcGroupPointSource[0].FindBcCell(5, 3), Is.Not.Null);
         }
 
+        // Series count lowered from 4 to 2 in the flow series editor: cells on a removed series
+        // lose it, cells on a kept series keep theirs.
+        [Test]
+        public void LoweringTheSeriesCountClearsOnlyTheCellsOfRemovedSeries()
+        {
+            Model model = SmallModel();
+            using (var frm = new frmBcAddGroup(model, new[] { model.Grid.Cell(4, 3) }, null, BoundaryType.PointSource))
+            {
+                frm.CreateControl();
+                Click(frm, "btnOK_Click");
+            }
+            var editor = new BoundaryEditor(null, null, () => { }, () => { });
+            editor.AddAdjacentBcCell(model, model.Grid.Cell(5, 3), null);
+            editor.AddAdjacentBcCell(model, model.Grid.Cell(4, 4), null);
+            var cells = model.BoundaryConditionRepository.BcGroupPointSource[0].Cells;
+            Assert.That(cells.Count, Is.EqualTo(3));
+            for (int i = 1; i <= 4; i++)
+                model.QSER.Add(new FlowDataSeries(model.Grid.KC, i, "G") { Name = "Q" + i });
+            cells[0].Options.FlowSeriesId = 1;
+            cells[1].Options.FlowSeriesId = 2;
+            cells[2].Options.FlowSeriesId = 4;
+
+            using (WhenShown<frmEditLayerBasedData>(f =>
+            {
+                f.Controls.Find("txtSeriesCount", true)[0].Text = "2";
+                Click(f, "txtSeriesCount_Leave");
+                Click(f, "btnOK_Click");
+            }))
+            {
+                EE_BoundaryDataEdit.EditBoundaryLayerDataSeries(null, model, ref model.QSER, DataSeriesType.Flow, 1, out bool changed);
+                Assert.That(changed, Is.True);
+            }
+            Assert.That(model.QSER.Count, Is.EqualTo(2));
+            Assert.That(cells.Select(c => c.Options.FlowSeriesId), Is.EqualTo(new[] { 1, 2, 0 }));
+        }
+
         [Test]
         public void AValueEditedInTheSeriesEditorIsKeptOnTheModel()
         {
