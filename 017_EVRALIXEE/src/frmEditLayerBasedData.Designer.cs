@@ -2417,17 +2417,16 @@ namespace EVRALIX.EE
                     EVRALIX.EFDC.EE_Config.ApplicationName(), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question)
                     .Equals(System.Windows.Forms.DialogResult.Yes))
                 {
-                    // undo all edit
-                    for (int i = 0; i < this.dgvData.Rows.Count; i++)
+                    // undo all edit: the snapshot's rows replace the table's rows. They are added
+                    // before the edited rows are removed, so the grid never empties and keeps its
+                    // new row.
+                    int edited = m_table.Rows.Count;
+                    foreach (System.Data.DataRow originalRow in dtOriginalSeries.Rows)
                     {
-                        for (int j = 0; j < this.dgvData.ColumnCount; j++)
-                        {
-                            if (this.dgvData.Rows[i].Cells[j].Value != null)
-                            {
-                                this.dgvData.Rows[i].Cells[j].Value = dtOriginalSeries.Rows[i][j].ToString();
-                            }
-                        }
+                        m_table.ImportRow(originalRow);
                     }
+                    while (edited-- > 0) m_table.Rows.RemoveAt(0);
+                    txtTotal.Text = m_table.Rows.Count.ToString();
                 }
             }
             if (e.Control && e.KeyCode == Keys.F) // CTRL+F
