@@ -144,6 +144,46 @@ namespace EVRALIX.Tests.EE.Data
             Assert.That(cells.Select(c => c.Options.FlowSeriesId), Is.EqualTo(new[] { 1, 2, 0 }));
         }
 
+        // Answers Yes to a Yes/No question and OK to any other message.
+        private sealed class YesDialogs : EVRALIX.Common.SystemHelpers.IDialogService
+        {
+            public EVRALIX.Common.SystemHelpers.MsgResult Show(string text, string caption, EVRALIX.Common.SystemHelpers.MsgButtons buttons,
+                EVRALIX.Common.SystemHelpers.MsgIcon icon, object owner = null) => buttons == EVRALIX.Common.SystemHelpers.MsgButtons.YesNo
+                    ? EVRALIX.Common.SystemHelpers.MsgResult.Yes : EVRALIX.Common.SystemHelpers.MsgResult.Ok;
+        }
+
+        // A row inserted in the flow series editor, then Ctrl+U (undo all edits) answered Yes:
+        // the rows as loaded come back.
+        [Test]
+        public void UndoAfterInsertingARowBringsBackTheLoadedRows()
+        {
+            Model model = SmallModel();
+            var q = new FlowDataSeries(model.Grid.KC, 1, "G") { Name = "Q1" };
+            q.RowCnt = 3;
+            for (int i = 0; i < 3; i++)
+            {
+                q.Times[i] = i;
+                for (int k = 0; k < model.Grid.KC; k++) q.Values[i, k] = i + 1;
+            }
+            model.QSER.Add(q);
+            EVRALIX.Common.SystemHelpers.DialogService.Impl = new YesDialogs();
+
+            using (var frm = new frmEditLayerBasedData(null, model, DataSeriesType.Flow))
+            {
+                frm.BindData(model.QSER, 0);
+                frm.CreateControl();
+                var grid = (DataGridView)frm.Controls.Find("dgvData", true)[0];
+                grid.CurrentCell = grid.Rows[1].Cells[0];
+                Click(frm, "btnInsert_Click");
+                Assert.That(grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow), Is.EqualTo(4));
+
+                frm.GetType().GetMethod("dgvData_KeyUp", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(frm, new object[] { grid, new KeyEventArgs(Keys.Control | Keys.U) });
+                var times = grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => Convert.ToDouble(r.Cells[0].Value));
+                Assert.That(times, Is.EqualTo(new[] { 0.0, 1.0, 2.0 }));
+            }
+        }
+
         [Test]
         public void AValueEditedInTheSeriesEditorIsKeptOnTheModel()
         {
