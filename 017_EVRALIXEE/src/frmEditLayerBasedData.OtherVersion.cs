@@ -1291,6 +1291,7 @@ namespace EVRALIX.EE
 
                     cbxDataSeries.DataSource = null;
                     m_data.RemoveAt(m_index);
+                    isSerialTotalOrNameChanged = true;
                     if (m_data.Count > 0)
         {
                         // After the last series is deleted, the selection moves to the new last
