@@ -113,6 +113,29 @@ namespace EVRALIX.Tests.EE
         }
 
         [Test]
+        public void AnInactivePartitionKeepsTheActiveDomainCountThroughApply()
+        {
+            // NW and NE switched off: 2 active domains of the 2 x 2 layout.
+            m_main.ActiveModel.Grid.Decomp.FlagList = "1, 1, 0, 0";
+            decimal shown = -1;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<frmDecomp>().FirstOrDefault(f => f.Visible);
+                if (dialog == null) return;
+                timer.Stop();
+                shown = ((NumericUpDown)dialog.Controls.Find("nudDomains", true)[0]).Value;
+                ((Button)dialog.Controls.Find("btnApply", true)[0]).PerformClick();
+                if (dialog.DialogResult == DialogResult.None) dialog.DialogResult = DialogResult.Cancel;
+            };
+            timer.Start();
+            using (timer)
+                Click("btnDecomp");
+            Assert.That(shown, Is.EqualTo(2));
+            Assert.That(m_main.ActiveModel.Grid.Decomp.ND, Is.EqualTo(2));
+        }
+
+        [Test]
         public void SavedDomainsListEachNeighbourOnceWithItsCellCount()
         {
             Click("btnSaveDecomp");
