@@ -184,6 +184,39 @@ namespace EVRALIX.Tests.EE.Data
             }
         }
 
+        // Download Data (frmDownloadData) merging downloaded levels into an open boundary's level
+        // series, one before its first time and one between its times: OK keeps the times in order.
+        [Test]
+        public void MergedDownloadedLevelsKeepTheSeriesTimesInOrder()
+        {
+            Model model = SmallModel();
+            var group = new OpenBcGroup(model, 1);
+            group.Cells.Add(new BcLevelCell(model, new EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary.OpenBoundaryCell(4, 3), BoundaryType.OpenBc, group));
+            group.Cells[0].Options.PrimaryId = 1;
+            model.BoundaryConditionRepository.BcGroupLevel.Add(group);
+            var wsel = new WSELDataSeries(1) { Name = "Tide" };
+            wsel.RowCnt = 2;
+            wsel.Times[0] = 1; wsel.Times[1] = 3;
+            wsel.Values[0, 0] = 0.5f; wsel.Values[1, 0] = 0.7f;
+            model.PSER.Add(wsel);
+            DateTime baseDate = model.JsonInputData.RunControl.Timing.BaseDate;
+
+            using (var frm = new frmDownloadData(model))
+            {
+                frm.CreateControl();
+                ((ComboBox)frm.Controls.Find("cbxType", true)[0]).SelectedIndex = 0;
+                ((RadioButton)frm.Controls.Find("rdbMerge", true)[0]).Checked = true;
+                // As a download for the group's one cell leaves them.
+                foreach (var (name, value) in new (string, object)[] { ("m_grp", group), ("m_ready", true),
+                    ("m_times", new[] { baseDate, baseDate.AddDays(2) }), ("m_results", new[] { new[] { 0.1f }, new[] { 0.2f } }) })
+                    typeof(frmDownloadData).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(frm, value);
+                Click(frm, "btnOK_Click");
+            }
+            Assert.That(model.PSER.Count, Is.EqualTo(1));
+            Assert.That(model.PSER[0].Times, Is.EqualTo(new[] { 0.0, 1.0, 2.0, 3.0 }));
+            Assert.That(model.PSER[0].Values[0, 0], Is.EqualTo(0.1f));
+        }
+
         [Test]
         public void AValueEditedInTheSeriesEditorIsKeptOnTheModel()
         {
