@@ -310,13 +310,13 @@ namespace EVRALIX.EE
                         {
                             dy = tsD.NoData;
                         }
-                        // (int)(m + 0.5) equals m, so this loop always advances m by exactly one
-                        // day, for any sign of m.
+                        // The loop runs at least once and advances m to the day of the current
+                        // sample, so days without samples open no buckets.
                         do
                         {
                             m++;
                         }
-                        while (m < (int)dx);
+                        while (m < (int)XVal[i][n]);
                         // Reset every accumulator before the current sample is counted, so it
                         // opens the new day and not the one just written.
                         day_cnt = 0;
@@ -643,7 +643,7 @@ namespace EVRALIX.EE
                     {
                         m++;
                     }
-                    while (m < (int)dx);
+                    while (m < (int)XVal[i][n]);
                     day_cnt = 0;
                     dat = Initialize_CurVal(itype);
                     datmax = dat;
