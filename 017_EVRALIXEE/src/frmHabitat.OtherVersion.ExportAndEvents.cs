@@ -291,12 +291,13 @@ namespace EVRALIX.EE
                                 if (!bLPts)
                                 {
                                     sum2 = sum_cr;
+                                    m2 = 1;
                                 }
                             }
                         }
                         // m2 is the point count for the mean, 1 for max or min, and 2 for
-                        // functions 3 and 4 when the last point of the day was at or after
-                        // mid-day, so that case divides the result by two.
+                        // functions 3 and 4 when both halves of the day had points, so that case
+                        // gives the mean of the two.
                         y2 = sum2 / m2;
                     }
                     else
@@ -311,7 +312,7 @@ namespace EVRALIX.EE
                     do
                     {
                         xStart++;
-                    } while (xStart < (int)x2);
+                    } while (xStart < (int)XVal[nSeries][i]);
                     m2 = 0;
                     // Each day restarts from the function's seed value, so a max or min never
                     // carries over from the day before.
@@ -372,11 +373,24 @@ namespace EVRALIX.EE
 
                 }
             }
-            // The last day is never closed inside the loop, so it is flushed here. Unlike the
-            // in-loop close, it is only written when it holds at least one valid point.
+            // The last day is never closed inside the loop, so it is flushed here with the same
+            // merge of the two halves. Unlike the in-loop close, it is only written when it holds
+            // at least one valid point.
             if (m2 > 0)
             {
                 nDays2++;
+                if (habFunction > 2)
+                {
+                    if (bLPts && m2 == 2)
+                    {
+                        sum2 += sum_cr;
+                    }
+                    else if (!bLPts)
+                    {
+                        sum2 = sum_cr;
+                        m2 = 1;
+                    }
+                }
                 y2 = sum2 / m2;
                 x2 = xStart + 0.5f;
 
