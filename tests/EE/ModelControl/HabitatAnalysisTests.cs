@@ -154,6 +154,27 @@ namespace EVRALIX.Tests.EE
             }
         }
 
+        // Twice Daily Max of loaded results at 1.25, 1.75 (day 1), 3.25, 3.75 (day 3, day 2 has
+        // none) and 4.75 (day 4, second half only): each day is the mean of its half-day maxima,
+        // (4 + 6) / 2 = 5 and (2 + 8) / 2 = 5, or the one half's maximum 10, at its own midday.
+        [Test]
+        public void TwiceDailyMaxAveragesTheHalfDayMaximaOfEachDay()
+        {
+            string load = Path.Combine(m_folder, "half.dat"), export = Path.Combine(m_folder, "half_ra.dat");
+            File.WriteAllText(load, "* half days\nhalf\n1\n5\n1.25 4.75\nAveraged\nCell_Avg\n 1.25 4 0 0 0\n 1.75 6 0 0 0\n 3.25 2 0 0 0\n 3.75 8 0 0 0\n 4.75 10 0 0 0\n");
+            using (var frm = CriticalLimits("1"))
+            {
+                FileDialogTakes(load);
+                Click(frm, "btnDataLoad_Click");
+                ((ComboBox)Find(frm, "cbxHabAvg")).SelectedIndex = 3;
+                Find(frm, "txtCritical").Text = "0";
+                FileDialogTakes(export);
+                Click(frm, "btnRunningAverage_Click");
+            }
+            var rows = File.ReadAllLines(export).SkipWhile(l => l != "Date").Skip(1).Select(l => l.Split(new[] { '\t' }, StringSplitOptions.RemoveEmptyEntries)).ToList();
+            Assert.That(rows.Select(r => (double.Parse(r[0]), double.Parse(r[1]))), Is.EqualTo(new[] { (1.5, 5.0), (3.5, 5.0), (4.5, 10.0) }));
+        }
+
         // View Cell of a column-4 cell with a 1-day running average: its daily means, 0 on day 1
         // (no habitat, depth 2), then its own depth 2 + 0.5 t x 4 on days 2 and 3.
         [Test]
