@@ -93,5 +93,41 @@ namespace EVRALIX.Tests.EE
                 Directory.Delete(folder, true);
             }
         }
+
+        // The same water depth and bed limits with the bed in the third row and the second row
+        // left Not Used: the empty row is skipped and the run gives the same habitat index.
+        [Test]
+        public void AnEmptyRowBetweenTwoCriteriaIsSkipped()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-habitat-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IDialogService saved = DialogService.Impl;
+            DialogService.Impl = new Answers();
+            try
+            {
+                using (frmMain main = ViewTestModel.Open(folder, 4))
+                using (var frm = new frmHabitat((Model)main.ActiveModel, MainMenuItems.CriticalLimitsTimeSeries))
+                {
+                    frm.Show();
+                    Func<string, Control> find = name => frm.Controls.Find(name, true)[0];
+                    ((ComboBox)find("cbxCParam1")).Text = "Water Depth";
+                    find("txtCMinimum1").Text = "3.2"; find("txtCMaximum1").Text = "5.2";
+                    ((ComboBox)find("cbxCParam3")).Text = "Bottom Elevation";
+                    find("txtCMinimum3").Text = "-6.8"; find("txtCMaximum3").Text = "-4.9";
+                    find("txtCStartDate").Text = "1"; find("txtCEndDate").Text = "4";
+                    find("txtCriteriaID").Text = "runGap";
+                    typeof(frmHabitat).GetMethod("btnCGenerateInitialTimeSeries_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, new object[] { frm, EventArgs.Empty });
+                    var rows = File.ReadAllLines(find("txtData").Text).SkipWhile(l => l != "Cell_Avg").Skip(1).TakeWhile(l => l.StartsWith(" "))
+                        .Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).Select(v => v[0] + " " + double.Parse(v[2]).ToString("0.###"));
+                    Assert.That(rows, Is.EqualTo(new[] { "1 0", "2 0.8", "3 0.2" }));
+                }
+            }
+            finally
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose();
+                DialogService.Impl = saved;
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }
