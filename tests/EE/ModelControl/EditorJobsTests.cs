@@ -263,6 +263,30 @@ namespace EVRALIX.Tests.EE
             }
         }
 
+        // Option 3's seepage classes set to 2 in their editor and OK'd, then the groundwater form
+        // closed without OK: the model keeps the classes it had.
+        [Test]
+        public void ClosingTheGroundwaterFormWithoutOKUndoesTheSeepageClasses()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.JsonInputData.boundary_conditions.TwoDBoundaries.Groundwater.Option = 3;
+            int count = model.GroundwaterModule.Classes.Count;
+            using (var frm = new frmGroundwater(null, null, model))
+            {
+                frm.Show();
+                WhenUp("frmInput_GWClass", f =>
+                {
+                    Ctl<TextBox>(f, "txtnClasses").Text = (count + 2).ToString();
+                    f.GetType().GetMethod("txtnClasses_KeyDown", Any).Invoke(f, new object[] { f, new KeyEventArgs(Keys.Enter) });
+                    Ctl<Button>(f, "btnOK").PerformClick();
+                });
+                Click(frm, "btnSeepage_Click");
+                Assert.That(model.GroundwaterModule.Classes.Count, Is.EqualTo(count + 2));
+                frm.Close();
+            }
+            Assert.That(model.GroundwaterModule.Classes.Count, Is.EqualTo(count));
+        }
+
         // Two wind stations typed at (1000, 2000) and (1500, 2300) on a new map, Generate before OK:
         // the cell at (1050, 2050) takes 265000 / 270000 of the first (inverse squared distance).
         [Test]
