@@ -898,8 +898,7 @@ namespace EVRALIX.EE
                 if (cbxDataSeries.Focused)
                 {
                     GetControls();
-                    m_str = m_model.HYDSTR[cbxDataSeries.SelectedIndex];
-                    if (m_model.HYDSTR.Count > 0 && cbxDataSeries.SelectedIndex < m_model.HYDSTR.Count)
+                    if (m_model.HYDSTR.Count > 0 && cbxDataSeries.SelectedIndex >= 0 && cbxDataSeries.SelectedIndex < m_model.HYDSTR.Count)
                         m_str = m_model.HYDSTR[cbxDataSeries.SelectedIndex];
 
                     // Rebinding the shape list resets its selection so SetControls can choose the
