@@ -370,9 +370,9 @@ namespace EVRALIX.EE
 
             if (zooph != null)
             {
-                // The zooplankton average index starts at 22 under IsWQ102 and at 19 otherwise,
-                // then moves past the algae groups. For example, 19 + 3 algae gives index 22.
-                wqOffset = wq.IsWQ102 ? 22 : 19;
+                // The zooplankton average index starts at 19, then moves past the algae groups.
+                // For example, 19 + 3 algae gives index 22.
+                wqOffset = 19;
                 wqOffset += phyto.NALGAE;
                 for (int n = 0; n < zooph.Classes.Count; n++)
                 {
