@@ -532,8 +532,8 @@ namespace EVRALIX.EE
 
         /// <summary>
         /// Replacement runs IDW on the scattered files, using the quadrant, neighbour and power
-        /// options. Maximum and minimum compare each cell against the constant level, not against
-        /// the file data.
+        /// options. Maximum and minimum interpolate into a copy and keep the higher or the lower
+        /// value of each cell.
         /// </summary>
         public List<int> InterpolateXYZ(ref float[] data, float level)
         {
@@ -549,10 +549,18 @@ namespace EVRALIX.EE
                     cnts = Interpolations.Interpolate(this.m_grid, ref data, this.m_files, polygons, progressBar1, this.m_quads, this.m_neighbours, this.m_power);
                     break;
                 case 1:
-                    cnts = Interpolation2D.SetValue(this.m_X, this.m_Y, ref data, polygons, progressBar1, level, 2);
+                    {
+                        float[] dMax = (float[])data.Clone();
+                        cnts = Interpolations.Interpolate(this.m_grid, ref dMax, this.m_files, polygons, progressBar1, this.m_quads, this.m_neighbours, this.m_power);
+                        for (int i = 0; i < data.Length; i++) data[i] = Math.Max(data[i], dMax[i]);
+                    }
                     break;
                 case 2:
-                    cnts = Interpolation2D.SetValue(this.m_X, this.m_Y, ref data, polygons, progressBar1, level, 1);
+                    {
+                        float[] dMin = (float[])data.Clone();
+                        cnts = Interpolations.Interpolate(this.m_grid, ref dMin, this.m_files, polygons, progressBar1, this.m_quads, this.m_neighbours, this.m_power);
+                        for (int i = 0; i < data.Length; i++) data[i] = Math.Min(data[i], dMin[i]);
+                    }
                     break;
             }
 
