@@ -779,18 +779,26 @@ namespace EVRALIX.EE
         {
             List<int> iSel = null;
             List<OverlayLayer> polygons = (rdbRegions.Checked) ? m_polygons : null;
-            // Only Replacement reads the scatter files. Maximum and Minimum call SetValue with the
-            // txtLevel constant, the same as in SetValues.
+            // Replacement reads the scatter files. Maximum and Minimum interpolate them into a copy
+            // and keep the higher or the lower value of each cell.
             switch (m_method)
             {
                 case 0://v[d] = ld; replace
                     iSel = global::Interpolations.Interpolate(m_grid, ref Z, m_files, polygons, progressBar1, m_quads, m_neighbours, m_power);
                     break;
                 case 1://if (ld > v[d]), max 
-                    iSel = EVRALIX.Common.Numerics.Interpolation2D.SetValue(m_X, m_Y, ref Z, polygons, progressBar1, level, 2);
+                    {
+                        float[] dMax = (float[])Z.Clone();
+                        iSel = global::Interpolations.Interpolate(m_grid, ref dMax, m_files, polygons, progressBar1, m_quads, m_neighbours, m_power);
+                        for (int i = 0; i < Z.Length; i++) Z[i] = Math.Max(Z[i], dMax[i]);
+                    }
                     break;
                 case 2://if (ld < v[d]), min
-                    iSel = EVRALIX.Common.Numerics.Interpolation2D.SetValue(m_X, m_Y, ref Z, polygons, progressBar1, level, 1);
+                    {
+                        float[] dMin = (float[])Z.Clone();
+                        iSel = global::Interpolations.Interpolate(m_grid, ref dMin, m_files, polygons, progressBar1, m_quads, m_neighbours, m_power);
+                        for (int i = 0; i < Z.Length; i++) Z[i] = Math.Min(Z[i], dMin[i]);
+                    }
                     break;
             }
 
@@ -873,6 +881,7 @@ namespace EVRALIX.EE
             {
                 for (int c2 = 0; c2 < m_celcnt; c2++)
                 {
+                    if (!inside[c2]) continue;   // only the cells inside the chosen regions are filled
                     Z[c2] = data.Interpolate(m_X[c2], m_Y[c2], l, m_power, m_neighbours);
                     // Negative results are floored at zero for every group except type 2.
                     if (m_type != 2 && Z[c2] < 0) Z[c2] = 0;
