@@ -744,8 +744,8 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// Only Replacement uses the scatter files and the IDW settings. Maximum and Minimum make
-        /// the same SetValue calls as the constant path, using the typed level.
+        /// Replacement uses the scatter files and the IDW settings. Maximum and Minimum interpolate
+        /// them into a copy and keep the higher or the lower value of each cell.
         /// </summary>
         public List<int> InterpolateXYZ(int layerId, Single level, ref Single[] Z)
         {
@@ -764,10 +764,18 @@ namespace EVRALIX.EE
                         m_power);
                     break;
                 case 1:
-                    indices = Interpolation2D.SetValue(m_X, m_Y, ref Z, polygons, progressBar1, level, 2);
+                    {
+                        Single[] dMax = (Single[])Z.Clone();
+                        indices = global::Interpolations.Interpolate(m_grid, ref dMax, m_files, polygons, progressBar1, m_quads, m_neighbours, m_power);
+                        for (int i = 0; i < Z.Length; i++) Z[i] = Math.Max(Z[i], dMax[i]);
+                    }
                     break;
                 case 2:
-                    indices = Interpolation2D.SetValue(m_X, m_Y, ref Z, polygons, progressBar1, level, 1);
+                    {
+                        Single[] dMin = (Single[])Z.Clone();
+                        indices = global::Interpolations.Interpolate(m_grid, ref dMin, m_files, polygons, progressBar1, m_quads, m_neighbours, m_power);
+                        for (int i = 0; i < Z.Length; i++) Z[i] = Math.Min(Z[i], dMin[i]);
+                    }
                     break;
                 default:
                     break;
@@ -875,6 +883,7 @@ namespace EVRALIX.EE
             {
                 for (int c = 0; c < m_celcnt; c++)
                 {
+                    if (!mask[c]) continue;   // only the cells inside the chosen regions are filled
                     Z[c] = vpd.Interpolate(m_X[c], m_Y[c], k, m_power, m_neighbours);
                     // Negative interpolated values are clamped to 0 for every group except m_type
                     // 2.
