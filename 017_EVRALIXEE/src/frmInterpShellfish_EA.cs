@@ -344,20 +344,26 @@ namespace EVRALIX.EE {
         public List<int> InterpolateXYZ(ref float[] data, float level) {
             List<int> idxList = null;
             List<OverlayLayer> regions = rdbRegions.Checked ? m_polygons : null;
-            // Only replace interpolates from the data files. Maximum and minimum compare against
-            // the constant level, not the file data.
+            // Replace interpolates from the data files. Maximum and minimum interpolate into a copy
+            // and keep the higher or the lower value of each cell.
             switch (m_method) {
                 case 0: // Replacement
                     idxList = Interpolations.Interpolate(m_grid, ref data, m_files, regions, 
                         progressBar1, m_quads, m_neighbours, m_power);
                     break;
-                case 1: // Maximum
-                    idxList = Interpolation2D.SetValue(
-                        m_X, m_Y, ref data, regions, progressBar1, level, 2);
+                case 1: { // Maximum
+                    float[] dMax = (float[])data.Clone();
+                    idxList = Interpolations.Interpolate(m_grid, ref dMax, m_files, regions, 
+                        progressBar1, m_quads, m_neighbours, m_power);
+                    for (int i = 0; i < data.Length; i++) data[i] = Math.Max(data[i], dMax[i]);
+                    }
                     break;
-                case 2: // Minimum
-                    idxList = Interpolation2D.SetValue(
-                        m_X, m_Y, ref data, regions, progressBar1, level, 1);
+                case 2: { // Minimum
+                    float[] dMin = (float[])data.Clone();
+                    idxList = Interpolations.Interpolate(m_grid, ref dMin, m_files, regions, 
+                        progressBar1, m_quads, m_neighbours, m_power);
+                    for (int i = 0; i < data.Length; i++) data[i] = Math.Min(data[i], dMin[i]);
+                    }
                     break;
             }
             return idxList;
