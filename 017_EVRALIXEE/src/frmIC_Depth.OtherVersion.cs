@@ -265,6 +265,8 @@ namespace EVRALIX.EE
                 this.txtAvgLevel.Text = string.Format("{0:F3}", m_values_elev.Average());
 
                 Console.WriteLine("Complete downloading water surface elevation!");
+
+                Elevation_QAQCCheck(AVGArrays(m_values_elev));
             }
         }
 
@@ -324,6 +326,7 @@ namespace EVRALIX.EE
                     this.txtAvgLevel.Text = string.Format("{0:F3}", m_values_elev.Average());
 
                     Console.WriteLine("Complete interpolating IC for water surface elevation!");
+                    Elevation_QAQCCheck(AVGArrays(m_values_elev));
                     res += "interpolated sucessfully from boundary data series\n";
                 }
 
