@@ -310,7 +310,7 @@ namespace EVRALIX.EE {
                     float pro = chkOverridePor.Checked ? porosity : 0;
 
                     cores = BedSediment.ReadSedimentBedCores(Cartography.GetCoordSys(m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone, m_model.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.UTM), txtDSM.Text, pro);
-                    cores.Type = EVRALIX.Common.ViewLayers.LayerType.BED_CORE;
+                    if (cores != null) cores.Type = EVRALIX.Common.ViewLayers.LayerType.BED_CORE;
                     
                 }
 
