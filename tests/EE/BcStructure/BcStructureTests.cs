@@ -175,5 +175,23 @@ namespace EVRALIX.Tests.EE
             var cell = group.Options.TimeControl.ReferenceCell;
             Assert.That(new[] { cell.UpstreamColumn, cell.UpstreamRow }, Is.EqualTo(new[] { 4, 3 }));
         }
+
+        // Input > Hydraulic Structure Equations on a model that has none yet: OK on a culvert whose
+        // length is 0 marks the box and adds no structure.
+        [Test]
+        public void TheFirstCulvertIsNotAddedWithALengthOfZero()
+        {
+            Model model = SmallModel();
+            using (var frm = new frmHydStr(model, FlowControlType.None, "", null, float.MinValue, float.MinValue))
+            {
+                Find<ComboBox>(frm, "cbxStrType").SelectedIndex = 0;
+                Find<TextBox>(frm, "txtName").Text = "Culvert 1";
+                Find<TextBox>(frm, "txtWidth").Text = "1";
+                Find<TextBox>(frm, "txtHeight").Text = "1";
+                Find<TextBox>(frm, "txtLength").Text = "0";
+                Ok(frm);
+            }
+            Assert.That(model.HYDSTR, Is.Empty);
+        }
     }
 }
