@@ -56,5 +56,39 @@ namespace EVRALIX.Tests.EE
                 File.Delete(file);
             }
         }
+
+        // A speed conversion box left empty keeps the factor taken from the header (knots).
+        [Test]
+        public void AnEmptySpeedFactorBoxKeepsTheHeadersFactor()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "ee-views-tracks-" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllLines(file, new[]
+            {
+                "MMSI,NAME,TIME,X,Y,SPEED KNOTS",
+                "111,Alpha,2024-01-01 06:00,50,60,8",
+            });
+            try
+            {
+                var model = new Model(DateTime.Today);
+                model.JsonInputData.RunControl.Timing.BaseDate = new DateTime(2024, 1, 1);
+
+                using (var frm = new frmImportPropWashTracks(model))
+                {
+                    const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+                    typeof(frmImportPropWashTracks).GetField("m_fileName", Private).SetValue(frm, file);
+                    typeof(frmImportPropWashTracks).GetMethod("Preview", Private).Invoke(frm, null);
+                    typeof(frmImportPropWashTracks).GetMethod("ShowValues", Private).Invoke(frm, null);
+                    frm.Controls.Find("txtSpeedCnv", true)[0].Text = "";
+                    typeof(frmImportPropWashTracks).GetMethod("btnOK_Click", Private).Invoke(frm, new object[] { frm, EventArgs.Empty });
+                }
+
+                var point = model.PropWash.Ships.Single().Tracks.Single().track.Single();
+                Assert.That(point.s, Is.EqualTo(8 * 0.5144445f).Within(1e-5));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }
