@@ -96,6 +96,19 @@ namespace EVRALIX.Tests.EE
         }
 
         [Test]
+        public void VerticalTurbulenceLooksAtTheGotmModeAndCancelsWithoutSwitchingToIt()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            Assert.That(model.HydroModule.ControlData.Turbulence.Vertical.Closure.Option, Is.EqualTo(0));
+            using (var frm = new frmHydroVerticalTurb(model))
+            {
+                Ctl<RadioButton>(frm, "rbnGeneral").Checked = true;
+                Click(frm, "btnCancel_Click");
+            }
+            Assert.That(model.HydroModule.ControlData.Turbulence.Vertical.Closure.Option, Is.EqualTo(0));
+        }
+
+        [Test]
         public void SedimentSettingsOpenWithTheModuleOn()
         {
             Model model = ModuleSwitchTests.SmallModel();
