@@ -522,6 +522,7 @@ namespace EVRALIX.EE
                     foreach (EVRALIX.EFDC.BoundaryConditions.BcFlowCell c in g.Cells)
                     {
                         #region WQ_PointSource
+                        if (wq.psCells.Exists(p => p.I == c.IPS && p.J == c.JPS)) continue;
                         WQ_PointSource pSrc = new WQ_PointSource();
 
                         pSrc.I = c.IPS;
