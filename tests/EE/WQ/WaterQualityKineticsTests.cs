@@ -1,9 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using EVRALIX.Data.InputDataModels.BoundaryConditions.PointSourceBoundary;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
+using EVRALIX.EFDC.BoundaryConditions;
+using EVRALIX.EFDC.BoundaryConditions.WaterQuality;
 using NUnit.Framework;
 
 namespace EVRALIX.Tests.EE
@@ -60,6 +64,26 @@ namespace EVRALIX.Tests.EE
                 Assert.That(loaded.WQModule.WQKDPT, Is.EqualTo(37.5f));
             }
             finally { Directory.Delete(folder, true); }
+        }
+
+        // Eutrophication > Kinetics opened and OK pressed twice on a model with one point source
+        // that carries a constant load: the model still lists that one point source, load kept.
+        [Test]
+        public void KineticsOkKeepsTheOnePointSourceAndItsLoad()
+        {
+            Model model = SmallModel();
+            Cell cell = model.Grid.Cells.First(c => c != null);
+            var group = new PointSourceBcGroup(model, 1) { Name = "Outfall" };
+            group.Cells.Add(new BcPtSrcCell(model, new PointSourceBoundaryCell(cell.Col, cell.Row), group));
+            model.BoundaryConditionRepository.BcGroupPointSource.Add(group);
+            var ps = new WQ_PointSource { IPS = cell.Col, JPS = cell.Row, ConWQ = new float[model.WQModule.NWQV] };
+            ps.ConWQ[0] = 5;
+            model.WQModule.psCells.Add(ps);
+            for (int n = 0; n < 2; n++)
+                using (var frm = new frmKinetics(model, null))
+                    frm.GetType().GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(frm, new object[] { Find(frm, "btnOK"), EventArgs.Empty });
+            Assert.That(model.WQModule.psCells.Select(p => p.ConWQ[0]), Is.EqualTo(new[] { 5f }));
         }
 
         // Eutrophication > General Options: the reaeration constant changed and OK pressed by its
