@@ -25,6 +25,21 @@ namespace EVRALIX.Tests.EE
             Assert.That(map.WScales, Is.EqualTo(new float[,] { { 1, 1, 0 }, { 0, 1, 1 } }));
         }
 
+        // A station with one valid record, then missing ones, then valid again from 15: its data
+        // span only 15-20, so it weighs nothing over 0-15.
+        [Test]
+        public void GenerateDoesNotWeightAStationOverItsMissingRecords()
+        {
+            var first = Series(0, new double[] { 0, 5, 10, 15, 20 }, new float[] { 1, -999, -999, 4, 5 });
+            var second = Series(1, new double[] { 0, 5, 10, 15, 20 }, new float[] { 1, 1, 1, 1, 1 });
+            var map = new frmMapWeighting.MapWeighting(2, 1, new double[2, 1], new float[2, 1]);
+
+            map.GenMap(new[] { first, second });
+
+            Assert.That(map.Times, Is.EqualTo(new double[,] { { 0, 15 }, { 15, 20 } }));
+            Assert.That(map.WScales, Is.EqualTo(new float[,] { { 0, 1 }, { 1, 1 } }));
+        }
+
         private static DataSeries Series(int id, double[] times, float[] values)
         {
             var ds = new DataSeries(id) { Times = times, Values = new float[values.Length, 1] };
