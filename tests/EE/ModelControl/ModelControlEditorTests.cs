@@ -150,6 +150,30 @@ namespace EVRALIX.Tests.EE
             Assert.That(model.JsonInputData.Linkages.Explorer.Arrays.Enable, Is.True);
         }
 
+        // Linkages: RCA chosen and OK pressed: the dialog opened again shows RCA.
+        [Test]
+        public void TheLinkagesRcaChoiceIsKept()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            using (var frm = new frmLinkage(model))
+            {
+                Ctl<RadioButton>(frm, "rdbRCA").Checked = true;
+                Click(frm, "btnOK_Click");
+            }
+            using (var frm = new frmLinkage(model))
+                Assert.That(Ctl<RadioButton>(frm, "rdbRCA").Checked, Is.True);
+        }
+
+        // Modules: dye ticked, then the dialog cancelled: the model's dye stays off.
+        [Test]
+        public void DyeTickedInACancelledModulesDialogStaysOff()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            using (var frm = new frmModules(model))
+                Ctl<CheckBox>(frm, "chkDye").Checked = true;
+            Assert.That(model.TracerModule.Enabled, Is.False);
+        }
+
         [Test]
         public void BiotaAddNewTakesAPresetFromTheShippedDefaults()
         {
