@@ -365,6 +365,18 @@ namespace EVRALIX.EE
             if (model.Results.OutputWS != null && !wsWasOpen)
                 model.Results.OutputWS.Open();
 
+            // Closes the outputs opened above before a cancelled run returns.
+            string Cancelled()
+            {
+                if (!bcWasOpen)
+                    bc.Close();
+                if (model.Results.OutputWC != null && !wcWasOpen)
+                    model.Results.OutputWC.Close();
+                if (model.Results.OutputWS != null && !wsWasOpen)
+                    model.Results.OutputWS.Close();
+                return cancelMessage;
+            }
+
             // The volume or mass sweep uses the unitsBoundary share, and ModelDomain reports one
             // step per sampled time.
             progress.Begin((int)parId == 707 ? "Compute model volume" : "Compute model mass", unitsBoundary);
@@ -372,7 +384,7 @@ namespace EVRALIX.EE
             // report is then replaced by the cancel message.
             TimeSeries Domain = ModelDomain(opt, progress);
             if (Domain == null)
-                return cancelMessage;
+                return Cancelled();
             Domain.CreateChartSeries("Water Column: " + partName, time1, time2, conv, false, chart, DockStyle.Left);
             // ModelDomain always samples time1 and time2 themselves, so these read sampled
             // storage. initCellMass also drives the percentages in the last two rows.
@@ -420,7 +432,7 @@ namespace EVRALIX.EE
             }
 
             if (progress.IsCancelled)
-                return cancelMessage;
+                return Cancelled();
 
             // The boundary-output result supplies its own inflow and outflow totals; on the other
             // path FlowBoundaries fills Vinout.
@@ -438,7 +450,7 @@ namespace EVRALIX.EE
                     ? null
                     : FlowBoundaries(model, parId, time1, time2, out Vinout, clsId, chart, progress);
                 if (progress.IsCancelled)
-                    return cancelMessage;
+                    return Cancelled();
                 sumOfAllFlowBC = flowBdCond == null ? 0 : flowBdCond.Integrate(time1, time2, index2);
             }
 
@@ -463,7 +475,7 @@ namespace EVRALIX.EE
             }
 
             if (progress.IsCancelled)
-                return cancelMessage;
+                return Cancelled();
 
             double BoundCond6;
             double BoundCond7;
@@ -480,7 +492,7 @@ namespace EVRALIX.EE
                 // the water-column output is not ready.
                 RainEvap(model, parId, time1, time2, out rain, out evap, progress);
                 if (progress.IsCancelled)
-                    return cancelMessage;
+                    return Cancelled();
                 BoundCond6 = rain == null ? 0 : rain.Integrate(time1, time2, index2);
                 BoundCond7 = evap == null ? 0 : evap.Integrate(time1, time2, index2);
                 if (rain != null)
@@ -548,7 +560,7 @@ namespace EVRALIX.EE
                 var bcWest = ResultFace(FaceType.West, unitsOpenWest);
                 var bcNorth = ResultFace(FaceType.North, unitsOpenNorth);
                 if (progress.IsCancelled)
-                    return cancelMessage;
+                    return Cancelled();
 
                 var boundOpenSouth = bcSouth != null ? bcSouth.Rates
                     : openbc.CellCount(FaceType.South) < 1 ? null
@@ -563,7 +575,7 @@ namespace EVRALIX.EE
                     : openbc.CellCount(FaceType.North) < 1 ? null
                     : OpenBoundaries(model, parId, time1, time2, clsId, chart, FaceType.North, progress);
                 if (progress.IsCancelled)
-                    return cancelMessage;
+                    return Cancelled();
 
                 // The South, East, West and North totals land in BoundCond through BoundCond4. A
                 // boundary-output total is already integrated and takes conv; a fallback series is
@@ -594,7 +606,7 @@ namespace EVRALIX.EE
                 BcOutMassBalance.Result bcHydro = model.JsonInputData.boundary_conditions.structurebc.CellCount < 1 ? null
                     : BcOutMassBalance.Compute(model, parId, clsId, model.BoundaryConditionRepository.BcGroupStruct, time1, time2, progress);
                 if (progress.IsCancelled)
-                    return cancelMessage;
+                    return Cancelled();
                 if (bcHydro != null)
                 {
                     boundHydroStructure = bcHydro.Rates;
@@ -663,7 +675,7 @@ namespace EVRALIX.EE
             // only the integration below.
             TimeSeries groundWaterMass = GroundWaterMass(model, parId, time1, time2, clsId, chart, progress);
             if (progress.IsCancelled)
-                return cancelMessage;
+                return Cancelled();
             if (groundWaterMass != null)
                 allTimes = MergeTimes(
                     new double[][] { allTimes, groundWaterMass.Times }, time1,
@@ -681,12 +693,12 @@ namespace EVRALIX.EE
             BcVolumeSeries dryWaste = (int)parId == 707 && model.Results.IsOutputBcReady
                 ? model.Results.OutputBC?.ReadDryWasteSeries(time1, time2, progress) : null;
             if (progress.IsCancelled)
-                return cancelMessage;
+                return Cancelled();
             hydroStructure2 = dryWaste == null ? 0 : dryWaste.Volume * nonModelLoss;
             BcVolumeSeries iceFlux = (int)parId == 707 && model.Results.IsOutputBcReady
                 ? model.Results.OutputBC?.ReadIceFluxSeries(time1, time2, progress) : null;
             if (progress.IsCancelled)
-                return cancelMessage;
+                return Cancelled();
             double iceHeat = iceFlux == null ? 0 : iceFlux.Volume * nonModelLoss;
 
             progress.Begin("Assemble mass balance report", unitsReport);
@@ -1898,7 +1910,6 @@ namespace EVRALIX.EE
                             clsId = (int) parId;
                             if (vals != null && cell != null)
                             {
-                                structureIndex += 1;
                                 for (int j = 0; j < allCellIds.Count; j++)
                                 {
                                     if (j < vals.Length)
@@ -2664,6 +2675,7 @@ namespace EVRALIX.EE
             // timeIndexes keep each groundwater series' read position across snapshots. Rows are
             // consumed in order and never reread.
             int[] timeIndexes = new int[model.GWSER.Count];
+            var GWSUM_AS = new float[model.GWSER.Count];
             double[] GWAVG = new double[LCM];
             // computing boundary conditions using full output reader without Results
             for (int i = 0; i < cnt; i++)
@@ -2677,7 +2689,6 @@ namespace EVRALIX.EE
                 {
                     // loop through the boundary groups
                     var GWAVG_AS = new float[model.GWSER.Count];
-                    var GWSUM_AS = new float[model.GWSER.Count];
                     int[] MCT_GW = new int[model.GWSER.Count];
 
                     for (int iSer = 0; iSer < model.GWSER.Count; iSer++)
