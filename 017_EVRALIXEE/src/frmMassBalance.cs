@@ -507,18 +507,18 @@ namespace EVRALIX.EE
                 return;
             }
 
-            // gather the task options
-            MassBalanceOption model_option = this.PreComputeMassBalance();
-
-            // no model option
-            if (model_option == null)
-            {
-                return;
-            }
-
             // execute
             if (!this.is_computing && !this.m_bgw.IsBusy)
             {
+                // gather the task options
+                MassBalanceOption model_option = this.PreComputeMassBalance();
+
+                // no model option
+                if (model_option == null)
+                {
+                    return;
+                }
+
                 // The same button starts and stops the run. Close is disabled while computing, and
                 // everything is restored in bgw_RunWorkerCompleted.
                 this.is_computing = true;
