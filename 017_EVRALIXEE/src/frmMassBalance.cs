@@ -638,8 +638,9 @@ namespace EVRALIX.EE
             double endTime = this.m_model.JsonInputData.RunControl.Timing.EndTime;
 
             // read from ui
-            double.TryParse(this.txtTimeBegin.Text, out beginTime);
-            double.TryParse(this.txtTimeEnd.Text, out endTime);
+            double v;
+            if (double.TryParse(this.txtTimeBegin.Text, out v)) beginTime = v;
+            if (double.TryParse(this.txtTimeEnd.Text, out v)) endTime = v;
 
             // other options
             bool plot = this.chkPlotTS.Checked;
