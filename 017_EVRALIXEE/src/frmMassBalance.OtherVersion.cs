@@ -437,10 +437,10 @@ namespace EVRALIX.EE
             double timeBegin = m_model.Timing.TBEGIN;
             double timeEnd = m_model.Timing.TEND;
 
-            // TryParse writes 0 to its out value when parsing fails, so text that is not a number
-            // becomes time 0, not the model time.
-            double.TryParse(this.txtTimeBegin.Text, out timeBegin);
-            double.TryParse(this.txtTimeEnd.Text, out timeEnd);
+            // Text that is not a number keeps the model time.
+            double v;
+            if (double.TryParse(this.txtTimeBegin.Text, out v)) timeBegin = v;
+            if (double.TryParse(this.txtTimeEnd.Text, out v)) timeEnd = v;
 
             bool showPlot = this.chkPlotTS.Checked;
             // The class number is one-based, as the spinner shows it.
