@@ -231,6 +231,10 @@ namespace EVRALIX.EE
                     numberOfSeries = m_model.QSER.Count;
                     break;
 
+                case MainMenuItems.GroundWaterData:
+                    numberOfSeries = m_model.GWSER.Count;
+                    break;
+
                 case MainMenuItems.WithdrawalReturnData:
                     numberOfSeries = m_model.QWRSR.Count;
                     break;
