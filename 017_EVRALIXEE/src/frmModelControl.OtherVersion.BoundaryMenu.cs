@@ -645,31 +645,31 @@ namespace EVRALIX.EE
 			switch ((MainMenuItems)itemType)
 			{
 				case MainMenuItems.LevelBC:
-					if (id <= m_model.BcGroupLevel.Count)
+					if (id >= 1 && id <= m_model.BcGroupLevel.Count)
 						group = m_model.BcGroupLevel[id - 1];
 
 					break;
 
 				case MainMenuItems.FlowBC:
-					if (id <= m_model.BcGroupFlow.Count)
+					if (id >= 1 && id <= m_model.BcGroupFlow.Count)
 						group = m_model.BcGroupFlow[id - 1];
 
 					break;
 
                 case MainMenuItems.WithdrawalReturnBC:
-                    if (id <= m_model.BcGroupWR.Count)
+                    if (id >= 1 && id <= m_model.BcGroupWR.Count)
                         group = m_model.BcGroupWR[id - 1];
 
                     break;
 
                 case MainMenuItems.StructureBC:
-                    if (id <= m_model.BcGroupStruct.Count)
+                    if (id >= 1 && id <= m_model.BcGroupStruct.Count)
                         group = m_model.BcGroupStruct[id - 1];
 
                     break;
 
                 case MainMenuItems.JetPlumeBC:
-                    if (id <= m_model.BcGroupJet.Count)
+                    if (id >= 1 && id <= m_model.BcGroupJet.Count)
                         group = m_model.BcGroupJet[id - 1];
 
                     break;
@@ -697,31 +697,31 @@ namespace EVRALIX.EE
 			switch ((MainMenuItems)itemType)
 			{
 				case MainMenuItems.LevelBC:
-					if (id <= m_model.BcGroupLevel.Count)
+					if (id >= 1 && id <= m_model.BcGroupLevel.Count)
 						group = m_model.BcGroupLevel[id - 1];
 
 					break;
 
 				case MainMenuItems.FlowBC:
-					if (id <= m_model.BcGroupFlow.Count)
+					if (id >= 1 && id <= m_model.BcGroupFlow.Count)
 						group = m_model.BcGroupFlow[id - 1];
 
 					break;
 
                 case MainMenuItems.WithdrawalReturnBC:
-                    if (id <= m_model.BcGroupWR.Count)
+                    if (id >= 1 && id <= m_model.BcGroupWR.Count)
                         group = m_model.BcGroupWR[id - 1];
 
                     break;
 
                 case MainMenuItems.StructureBC:
-                    if (id <= m_model.BcGroupStruct.Count)
+                    if (id >= 1 && id <= m_model.BcGroupStruct.Count)
                         group = m_model.BcGroupStruct[id - 1];
 
                     break;
 
                 case MainMenuItems.JetPlumeBC:
-                    if (id <= m_model.BcGroupJet.Count)
+                    if (id >= 1 && id <= m_model.BcGroupJet.Count)
                         group = m_model.BcGroupJet[id - 1];
 
                     break;
