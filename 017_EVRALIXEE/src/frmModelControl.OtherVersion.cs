@@ -414,8 +414,7 @@ namespace EVRALIX.EE
         #region Model I/O
         /// <summary>
         /// The order matters: ASCII inputs, then the EFDC.EE configuration and run log, then
-        /// harmonics and output, and finally the menu and units. The cast to frmMain requires a
-        /// parent form.
+        /// harmonics and output, and finally the menu and units.
         /// </summary>
         public void LoadModel(string folder, BackgroundWorker worker = null, DoWorkEventArgs e = null)
         {
@@ -432,8 +431,9 @@ namespace EVRALIX.EE
 
             InitiateMenu();
             UpdateMenu();
-            // The model takes the main form's unit system after loading.
-            this.m_model.Units = ((frmMain)(m_parent)).UnitSystem;
+            // The model takes the main form's unit system after loading, when there is one.
+            if (m_parent is frmMain mainForm)
+                this.m_model.Units = mainForm.UnitSystem;
             Text = $"Model Control ({ m_model.RunID})";
 
             System.Windows.Forms.Cursor.Current = Cursors.Default;
