@@ -418,5 +418,31 @@ namespace EVRALIX.Tests.EE
             frm.Close();
             Assert.That(model.JsonInputData.Linkages.Explorer.HighFrequency.Domain.Periods.Select(p => p.JDate), Is.EqualTo(new[] { 1.5, 2.25 }));
         }
+
+        // Delete Data Series on the forcing node, its Start/Stop left at the run's days 0.5 and 2.5
+        // (no record at either): a wind series of days 0 to 4 keeps days 0, 3 and 4 with their values.
+        [Test]
+        public void DeleteDataSeriesKeepsTheRecordsOutsideTheRunWithTheirValues()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            var timing = model.JsonInputData.RunControl.Timing;
+            timing.TimeConversion = 86400; timing.StartTime = 0.5; timing.RefTimePeriod = 86400; timing.NumberRefPeriods = 2;
+            var wind = new WindDataSeries(1) { Name = "Wind A", RowCnt = 5 };
+            for (int i = 0; i < 5; i++) { wind.Times[i] = i; wind.Values[i, 0] = 10 * i; wind.Values[i, 1] = 10 * i + 1; }
+            model.WindModule.WSER.Add(wind);
+            EVRALIX.Common.IODiagnostic diag = null;
+            using (var control = new frmModelControl(null, model, ref diag))
+            {
+                WhenUp("frmOptionView", f => Ctl<Button>(f, "btnOK").PerformClick());
+                control.MenuEditBCForcingData(MainMenuItems.ExternalForcings, System.Drawing.Point.Empty);
+                var menu = (ContextMenuStrip)typeof(frmModelControl).GetField("m_menu", Any).GetValue(control);
+                menu.Close();
+                menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Delete Data Series").PerformClick();
+            }
+            var kept = model.WindModule.WSER.Single();
+            Assert.That(kept.Times, Is.EqualTo(new[] { 0.0, 3, 4 }));
+            Assert.That(Enumerable.Range(0, 3).Select(r => (kept.Values[r, 0], kept.Values[r, 1])),
+                Is.EqualTo(new[] { (0f, 1f), (30f, 31f), (40f, 41f) }));
+        }
     }
 }
