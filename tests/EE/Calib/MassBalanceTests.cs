@@ -72,8 +72,8 @@ namespace EVRALIX.Tests.EE.Calib
         }
 
         // The balance of the constituent listed at index item, from day 0.5 to 1.5, as frmMassBalance
-        // prepares and computes it.
-        private static string Balance(Model model, int item, string name)
+        // prepares and computes it (stopped: with the form's Stop pressed before the worker's first step).
+        private static string Balance(Model model, int item, string name, bool stopped = false)
         {
             new ModelManager().Add(model);
             model.CheckOutput();
@@ -89,8 +89,9 @@ namespace EVRALIX.Tests.EE.Calib
                 var flags = BindingFlags.Instance | BindingFlags.NonPublic;
                 object opt = typeof(frmMassBalance).GetMethod("PreComputeMassBalance", flags).Invoke(frm, null);
                 var args = new DoWorkEventArgs(opt);
-                typeof(frmMassBalance).GetMethod("ComputeMassBalance", flags)
-                    .Invoke(frm, new object[] { new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true }, args });
+                var worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
+                if (stopped) worker.CancelAsync();
+                typeof(frmMassBalance).GetMethod("ComputeMassBalance", flags).Invoke(frm, new object[] { worker, args });
                 return (string)args.Result;
             }
         }
@@ -110,6 +111,20 @@ namespace EVRALIX.Tests.EE.Calib
             Assert.That(report, Does.Match(@"Initial Mass:.*0\.0800</b> 10⁶m³"));
             Assert.That(report, Does.Match(@"Final Mass:.*0\.1800</b> 10⁶m³"));
             Assert.That(report, Does.Match(@"Mass Change:.*0\.1000</b> 10⁶m³"));
+        }
+
+        // The water balance stopped before its first step: the report is the cancel message, and
+        // EE_WS.OUT, which the balance opened, is closed again.
+        [Test]
+        public void AStoppedBalanceClosesTheOutputItOpened()
+        {
+            var model = SmallModel((t, l) => 2f);
+            model.WorkPath = folder;
+
+            string report = Balance(model, 0, "Water", stopped: true);
+
+            Assert.That(report, Is.EqualTo("Computing Mass Balance has been cancelled"));
+            Assert.That(model.Results.OutputWS.IsOpened, Is.False);
         }
 
         // Salinity is balanced under the quantity the model registers for it (its part name and its
