@@ -69,6 +69,23 @@ namespace EVRALIX.Tests.EE
             Assert.That(SavedAndReopened(model).BoundaryConditionRepository.BcGroupLevel.Count, Is.EqualTo(1));
         }
 
+        // A saved model folder dropped on a model control opened without the main window: it loads.
+        [Test]
+        public void AModelFolderDroppedOnAControlWithoutTheMainWindowLoads()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.WorkPath = folder;
+            model.SaveASCII(folder, null, null);
+            var dropped = new Model(DateTime.Today);
+            EVRALIX.Common.IODiagnostic diag = null;
+            using (var control = new frmModelControl(null, dropped, ref diag))
+            {
+                var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { folder }), 0, 0, 0, DragDropEffects.All, DragDropEffects.All);
+                typeof(frmModelControl).GetMethod("frm_Model_DragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { control, drop });
+            }
+            Assert.That(dropped.Grid.LC, Is.EqualTo(model.Grid.LC));
+        }
+
         [Test]
         public void AGroundwaterSeriesKeepsItsValuesThroughSaveAndOpen()
         {
