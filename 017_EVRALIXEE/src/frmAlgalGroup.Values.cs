@@ -72,7 +72,7 @@ namespace EVRALIX.EE
                 return;
             }
 
-            if (TmpEntities != null && nudAlgaeIndex.Value > 0 && nudAlgaeIndex.Value < TmpEntities.Count)
+            if (TmpEntities != null && nudAlgaeIndex.Value > 0 && nudAlgaeIndex.Value <= TmpEntities.Count)
             {
                 TmpEntities[(int)nudAlgaeIndex.Value - 1] = m_grp;
             }
