@@ -165,12 +165,13 @@ namespace EVRALIX.EE
             m.WQModule.GetDataFrom(m_wq);
 
             m.WQModule.ControlData.NumberOfTimeSeries = m.WQModule.CWQSR.Count;
-            // One WQ_PointSource per cell of every point-source group. Its ConWQ is sized to NWQV
-            // so it has one slot per water-quality variable.
+            // One WQ_PointSource per cell of every point-source group that psCells does not list
+            // yet. Its ConWQ is sized to NWQV so it has one slot per water-quality variable.
             foreach (var ps_group in m.BoundaryConditionRepository.BcGroupPointSource)
             {
                 foreach (var boundaryCell in ps_group.Cells)
                 {
+                    if (m_wq.psCells.Exists(p => p.IPS == boundaryCell.Options.column_idx && p.JPS == boundaryCell.Options.row_idx)) continue;
                     var psCell = new WQ_PointSource
                     {
                         IPS = boundaryCell.Options.column_idx,
