@@ -931,6 +931,7 @@ namespace EVRALIX.EE
             this.txtSDPOC3.Name = "txtSDPOC3";
             this.txtSDPOC3.Size = new System.Drawing.Size(87, 23);
             this.txtSDPOC3.TabIndex = 15;
+            this.txtSDPOC3.TextChanged += new System.EventHandler(this.txtSDPOC3_TextChanged);
             // 
             // txtSDPOP2
             // 
