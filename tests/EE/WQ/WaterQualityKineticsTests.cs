@@ -86,6 +86,27 @@ namespace EVRALIX.Tests.EE
             Assert.That(model.WQModule.psCells.Select(p => p.ConWQ[0]), Is.EqualTo(new[] { 5f }));
         }
 
+        // The algal group editor opened on the model's modules and OK pressed twice on a model
+        // with one point source that carries a constant load: that one point source, load kept.
+        [Test]
+        public void AlgalGroupOkKeepsTheOnePointSourceAndItsLoad()
+        {
+            Model model = SmallModel();
+            Cell cell = model.Grid.Cells.First(c => c != null);
+            var group = new PointSourceBcGroup(model, 1) { Name = "Outfall" };
+            group.Cells.Add(new BcPtSrcCell(model, new PointSourceBoundaryCell(cell.Col, cell.Row), group));
+            model.BoundaryConditionRepository.BcGroupPointSource.Add(group);
+            var ps = new WQ_PointSource { IPS = cell.Col, JPS = cell.Row, ConWQ = new float[model.WQModule.NWQV] };
+            ps.ConWQ[0] = 5;
+            model.WQModule.psCells.Add(ps);
+            var sub = model.WQModule.SubModules;
+            for (int n = 0; n < 2; n++)
+                using (var frm = new frmAlgalGroup(model.WQModule, sub.Phyto, sub.Zoop))
+                    frm.GetType().GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(frm, new object[] { Find(frm, "btnOK"), EventArgs.Empty });
+            Assert.That(model.WQModule.psCells.Select(p => p.ConWQ[0]), Is.EqualTo(new[] { 5f }));
+        }
+
         // Eutrophication > General Options: the reaeration constant changed and OK pressed by its
         // mnemonic (Alt+O) while the box still has the focus: the model takes the new value.
         [Test]
