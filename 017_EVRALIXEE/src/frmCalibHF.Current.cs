@@ -10,6 +10,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DataGrid = EVRALIX.Common.SystemHelpers.DataGrid;
 
@@ -704,10 +705,9 @@ namespace EVRALIX.EE
                 if (fSh.ShowDialog(m_parent) == DialogResult.OK)
                 {
                     double valfind = 0;
-                    double.TryParse(fSh.strFind, out valfind);
-                    // Find compares numbers. Text that does not parse becomes 0, so a search for 0
-                    // matches every cell that is not numeric. Only the first match in each row is
-                    // marked.
+                    bool isNumber = double.TryParse(fSh.strFind, out valfind);
+                    // Find compares numbers when the search text is a number, else the cell text
+                    // (case ignored). Only the first match in each row is marked.
                     for (int i = 0; i < dgvData.Rows.Count; i++)
                     {
                         for (int j = 0; j < dgvData.ColumnCount; j++)
@@ -715,8 +715,9 @@ namespace EVRALIX.EE
                             if (dgvData.Rows[i].Cells[j].Value != null)
                             {
                                 double valCell = 0;
-                                double.TryParse(dgvData.Rows[i].Cells[j].Value.ToString(), out valCell);
-                                if (valCell == valfind)
+                                bool cellIsNumber = double.TryParse(dgvData.Rows[i].Cells[j].Value.ToString(), out valCell);
+                                if (isNumber ? (cellIsNumber && valCell == valfind)
+                                             : string.Equals(dgvData.Rows[i].Cells[j].Value.ToString(), fSh.strFind, StringComparison.OrdinalIgnoreCase))
                                 {
                                     isFind = true;
                                     dgvData.Rows[i].Cells[j].Style.BackColor = Color.Black;
@@ -740,8 +741,8 @@ namespace EVRALIX.EE
                 Utilities.SetControlCenter(this, fSh);
                 if (fSh.ShowDialog(this) == DialogResult.OK)
                 {
-                    // The match and the replacement both work on the lower-cased cell text, so a
-                    // replaced cell is lower-cased in full.
+                    // The match ignores case; only the matched text is replaced, the rest of the
+                    // cell keeps its case.
                     sFind = fSh.strFind.ToLower();
                     for (int i = 0; i < dgvData.Rows.Count; i++)
                     {
@@ -749,10 +750,11 @@ namespace EVRALIX.EE
                         {
                             if (dgvData.Rows[i].Cells[j].Value != null)
                             {
-                                s = dgvData.Rows[i].Cells[j].Value.ToString().ToLower();
+                                string cellText = dgvData.Rows[i].Cells[j].Value.ToString();
+                                s = cellText.ToLower();
                                 if (s.Contains(sFind) && !string.IsNullOrEmpty(sFind))
                                 {
-                                    dgvData.Rows[i].Cells[j].Value = s.Replace(sFind, fSh.strReplace);
+                                    dgvData.Rows[i].Cells[j].Value = Regex.Replace(cellText, Regex.Escape(sFind), m => fSh.strReplace, RegexOptions.IgnoreCase);
                                     // Without Replace All, only the first matching cell in each
                                     // row changes.
                                     if (!fSh.replaceAll) break;
