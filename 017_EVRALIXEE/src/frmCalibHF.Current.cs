@@ -639,7 +639,7 @@ namespace EVRALIX.EE
         /// </summary>
         private void dgvData_KeyUp(object sender, KeyEventArgs e)
         {
-            int iCol = dgvData.CurrentCell.ColumnIndex;
+            int iCol = dgvData.CurrentCell?.ColumnIndex ?? -1;
             if (iCol > 0 && iCol > 0)
             {
                 if (dgvData.CurrentCell.Value != null)
