@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Drawing;
 using System.ComponentModel;
+using System.Text.RegularExpressions;
 using EVRALIX.Common;
 using EVRALIX.EFDC;
 using EVRALIX.Common.Graphics;
@@ -242,6 +243,7 @@ namespace EVRALIX.EE
                     {
                         m_CalTrack = new BindingList<Station>(EE_Calibration.Read_EE_Calib(m_model, fi, "General", "nCRCalib", ComparisonType.CR));
                         m_calibration.CalTrackStationFile = fi.ReadString("General", "CalTrackStation", "");
+                        txtCruiseStation.Text = m_calibration.CalTrackStationFile;
                         FolderSettings.SetWorkingFolder(Path.GetDirectoryName(openFileDialog1.FileName));
                         BindingdgvData(m_CalTrack);
                         txtCount.Text = dgvData.RowCount.ToString();
@@ -269,6 +271,8 @@ namespace EVRALIX.EE
                 {
                     try
                     {
+                        dgvData.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                        dvgData2Stations(ref m_CalTrack);
                         using (StreamWriter fo = new StreamWriter(saveFileDialog1.FileName))
                         {
                             fo.WriteLine("[{0}]", "General");
@@ -498,8 +502,8 @@ namespace EVRALIX.EE
 
         private void dgvData_KeyUp(object sender, KeyEventArgs e)
         {
-            int c = dgvData.CurrentCell.ColumnIndex;
-            int r = dgvData.CurrentCell.RowIndex;
+            int c = dgvData.CurrentCell?.ColumnIndex ?? -1;
+            int r = dgvData.CurrentCell?.RowIndex ?? -1;
             string val = "";
             // Remembers the current cell's text, shown in the status bar and used to seed the
             // search and replace dialogs. Column 0 is skipped.
@@ -547,10 +551,9 @@ namespace EVRALIX.EE
                 if (dlgSearch.ShowDialog(m_parent) == DialogResult.OK)
                 {
                     double strD = 0;
-                    // The search compares numbers. Text that is not numeric parses to 0, so
-                    // searching for non-numeric text matches every cell that is also non-numeric
-                    // or holds 0.
-                    double.TryParse(dlgSearch.strFind, out strD);
+                    // The search compares numbers when the search text is a number, else the
+                    // cell text (case ignored).
+                    bool isNumber = double.TryParse(dlgSearch.strFind, out strD);
 
                     for (int i = 0; i < dgvData.Rows.Count; i++)
                     {
@@ -559,9 +562,10 @@ namespace EVRALIX.EE
                             if (dgvData.Rows[i].Cells[j].Value != null)
                             {
                                 double dgvDouble = 0;
-                                double.TryParse(dgvData.Rows[i].Cells[j].Value?.ToString() ?? "0", out dgvDouble);
+                                bool cellIsNumber = double.TryParse(dgvData.Rows[i].Cells[j].Value?.ToString() ?? "0", out dgvDouble);
 
-                                if (dgvDouble == strD)
+                                if (isNumber ? (cellIsNumber && dgvDouble == strD)
+                                             : string.Equals(dgvData.Rows[i].Cells[j].Value.ToString(), dlgSearch.strFind, StringComparison.OrdinalIgnoreCase))
                                 {
                                     found = true;
                                     dgvData.Rows[i].Cells[j].Style.BackColor = System.Drawing.Color.Black;
@@ -593,8 +597,8 @@ namespace EVRALIX.EE
                 EVRALIX.Common.Utilities.SetControlCenter(this, dlgSearch);
                 if (dlgSearch.ShowDialog(this) == DialogResult.OK)
                 {
-                    // Matching ignores case, but a replaced cell is written back in lower case,
-                    // not just the matched part.
+                    // Matching ignores case; only the matched part of a cell is replaced, the rest
+                    // keeps its case.
                     val = dlgSearch.strFind.ToLower();
                     if (!string.IsNullOrEmpty(val))
                     {
@@ -604,10 +608,11 @@ namespace EVRALIX.EE
                             {
                                 if (dgvData.Rows[i].Cells[j].Value != null)
                                 {
-                                    dgvStr = dgvData.Rows[i].Cells[j].Value.ToString().ToLower();
+                                    string cellText = dgvData.Rows[i].Cells[j].Value.ToString();
+                                    dgvStr = cellText.ToLower();
                                     if (dgvStr.Contains(val))
                                     {
-                                        dgvData.Rows[i].Cells[j].Value = dgvStr.Replace(val, dlgSearch.strReplace);
+                                        dgvData.Rows[i].Cells[j].Value = Regex.Replace(cellText, Regex.Escape(val), m => dlgSearch.strReplace, RegexOptions.IgnoreCase);
                                         // Without "replace all", only the first matching cell in
                                         // each row is changed. Later rows are still processed.
                                         if (dlgSearch.replaceAll == false)
