@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
+using System.Text.RegularExpressions;
 
 
 using EVRALIX.Common;
@@ -549,19 +550,20 @@ namespace EVRALIX.EE
                 if (frm.ShowDialog(m_parent) == DialogResult.OK)
                 {
 
-                    // The search text and each cell are compared as numbers, and text that does
-                    // not parse counts as 0. Highlights are not cleared between searches. Only the
-                    // first match in each row is marked.
+                    // A numeric search text is compared with each cell as a number, other text with
+                    // the cell text (case ignored). Highlights are not cleared between searches.
+                    // Only the first match in each row is marked.
                     double strn = 0,strn1=0;
-                    Double.TryParse(frm.strFind, out strn);
+                    bool isNumber = Double.TryParse(frm.strFind, out strn);
                     for (int i = 0; i < dgvData.Rows.Count; i++)
                     {
                         for (int j = 0; j < dgvData.ColumnCount; j++)
                         {
                             if (dgvData.Rows[i].Cells[j].Value != null)
                             {
-                                Double.TryParse(dgvData.Rows[i].Cells[j].Value?.ToString() ?? "0", out strn1);
-                                if (strn1 == strn)
+                                bool cellIsNumber = Double.TryParse(dgvData.Rows[i].Cells[j].Value?.ToString() ?? "0", out strn1);
+                                if (isNumber ? (cellIsNumber && strn1 == strn)
+                                             : String.Equals(dgvData.Rows[i].Cells[j].Value.ToString(), frm.strFind, StringComparison.OrdinalIgnoreCase))
                                 {
                                     isFound = true;
                                     dgvData.Rows[i].Cells[j].Style.BackColor = Color.Black;
@@ -587,9 +589,9 @@ namespace EVRALIX.EE
 
                 if (FindFrm.ShowDialog(this) == DialogResult.OK)
                 {
-                    // Matching ignores case. A replaced cell is written back entirely in lower
-                    // case, because strn1 was lowered before Replace. Without Replace All, only
-                    // the first matching cell in each row changes.
+                    // Matching ignores case; only the matched part of a cell is replaced, the rest
+                    // keeps its case. Without Replace All, only the first matching cell in each
+                    // row changes.
                     s = FindFrm.strFind.ToLower();
                     if (!String.IsNullOrEmpty(s))
                     {
@@ -599,10 +601,11 @@ namespace EVRALIX.EE
                             {
                                 if (dgvData.Rows[i].Cells[j].Value != null)
                                 {
-                                    strn1 = dgvData.Rows[i].Cells[j].Value.ToString().ToLower();
+                                    string cellText = dgvData.Rows[i].Cells[j].Value.ToString();
+                                    strn1 = cellText.ToLower();
                                     if (strn1.Contains(s))
                                     {
-                                        dgvData.Rows[i].Cells[j].Value = strn1.Replace(s, FindFrm.strReplace);
+                                        dgvData.Rows[i].Cells[j].Value = Regex.Replace(cellText, Regex.Escape(s), m => FindFrm.strReplace, RegexOptions.IgnoreCase);
                                         if (!FindFrm.replaceAll)
                                         {
                                             break;
