@@ -7,6 +7,7 @@ namespace EVRALIX.EE
     using System.Drawing;
     using System.IO;
     using System.Linq;
+    using System.Text.RegularExpressions;
     using System.Windows.Forms;
     using EVRALIX.Controls;
     using EVRALIX.EE.Properties;
@@ -1201,9 +1202,9 @@ namespace EVRALIX.EE
                 if (frm.ShowDialog(m_parent) == DialogResult.OK)
                 {
                     double val = 0;
-                    // Find compares numbers only. Text that is not a number is read as 0 on both
-                    // sides, so searching for text marks cells that hold 0 or text.
-                    double.TryParse(frm.strFind, out val);
+                    // Find compares numbers when the search text is a number, else the cell text
+                    // (case ignored).
+                    bool isNumber = double.TryParse(frm.strFind, out val);
                     for (int i1 = 0; i1 < dgvData.Rows.Count; i1++)
                     {
                         for (int j1 = 0; j1 < dgvData.ColumnCount; j1++)
@@ -1211,8 +1212,9 @@ namespace EVRALIX.EE
                             if (dgvData.Rows[i1].Cells[j1].Value != null)
                             {
                                 double val1 = 0;
-                                double.TryParse(dgvData.Rows[i1].Cells[j1].Value?.ToString() ?? "0", out val1);
-                                if (val1 == val)
+                                bool cellIsNumber = double.TryParse(dgvData.Rows[i1].Cells[j1].Value?.ToString() ?? "0", out val1);
+                                if (isNumber ? (cellIsNumber && val1 == val)
+                                             : String.Equals(dgvData.Rows[i1].Cells[j1].Value.ToString(), frm.strFind, StringComparison.OrdinalIgnoreCase))
                                 {
                                     found = true;
                                     dgvData.Rows[i1].Cells[j1].Style.BackColor = Color.Black;
@@ -1239,8 +1241,8 @@ namespace EVRALIX.EE
                 Utilities.SetControlCenter(this, frm);
                 if (frm.ShowDialog(this) == DialogResult.OK)
                 {
-                    // Replace works on lower-cased text, so a replaced cell is written back in
-                    // lower case.
+                    // Matching ignores case; only the matched part of a cell is replaced, the rest
+                    // keeps its case.
                     sFind = frm.strFind.ToLower();
                     if (!string.IsNullOrEmpty(sFind))
                     {
@@ -1250,10 +1252,11 @@ namespace EVRALIX.EE
                             {
                                 if (dgvData.Rows[i1].Cells[j1].Value != null)
                                 {
-                                    valStr = dgvData.Rows[i1].Cells[j1].Value.ToString().ToLower();
+                                    string cellText = dgvData.Rows[i1].Cells[j1].Value.ToString();
+                                    valStr = cellText.ToLower();
                                     if (valStr.Contains(sFind))
                                     {
-                                        dgvData.Rows[i1].Cells[j1].Value = valStr.Replace(sFind, frm.strReplace);
+                                        dgvData.Rows[i1].Cells[j1].Value = Regex.Replace(cellText, Regex.Escape(sFind), m => frm.strReplace, RegexOptions.IgnoreCase);
                                         if (!frm.replaceAll)
                                             break;
                                     }
