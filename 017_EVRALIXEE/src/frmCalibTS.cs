@@ -5,6 +5,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using EVRALIX.Common;
 using EVRALIX.Common.Graphics;
@@ -851,11 +852,10 @@ namespace EVRALIX.EE
                 EVRALIX.Common.Utilities.SetControlCenter(m_parent, f);
                 if (f.ShowDialog(m_parent) == System.Windows.Forms.DialogResult.OK)
                 {
-                    // Matching is numeric. double.TryParse gives 0 on failure, so any text search
-                    // matches cells that are not numbers or that hold 0. Only the first match in
-                    // each row is highlighted.
+                    // A numeric search text is matched as a number, other text against the cell
+                    // text (case ignored). Only the first match in each row is highlighted.
                     double findVal = 0;
-                    double.TryParse(f.strFind, out findVal);
+                    bool isNumber = double.TryParse(f.strFind, out findVal);
                     for (int i = 0; i < dgvData.Rows.Count; i++)
                     {
                         for (int j = 0; j < dgvData.ColumnCount; j++)
@@ -863,9 +863,10 @@ namespace EVRALIX.EE
                             if (dgvData.Rows[i].Cells[j].Value != null)
                             {
                                 double cellVal = 0;
-                                double.TryParse(dgvData.Rows[i].Cells[j].Value?.ToString() ?? "0",out cellVal);
+                                bool cellIsNumber = double.TryParse(dgvData.Rows[i].Cells[j].Value?.ToString() ?? "0",out cellVal);
 
-                                if (cellVal == findVal)
+                                if (isNumber ? (cellIsNumber && cellVal == findVal)
+                                             : string.Equals(dgvData.Rows[i].Cells[j].Value.ToString(), f.strFind, StringComparison.OrdinalIgnoreCase))
                                 {
                                     isFound = true;
                                     dgvData.Rows[i].Cells[j].Style.BackColor = System.Drawing.Color.Black;
@@ -897,13 +898,13 @@ namespace EVRALIX.EE
                             {
                                 if (dgvData.Rows[i].Cells[j].Value != null)
                                 {
-                                    // The replacement works on lower-cased text, so the whole cell
-                                    // is stored lower-cased. Station_A with a replaced by b
-                                    // becomes stbtion_b.
-                                    strTmp = dgvData.Rows[i].Cells[j].Value.ToString()?.ToLower() ?? string.Empty;
+                                    // Matching ignores case; only the matched text is replaced and
+                                    // the rest of the cell keeps its case.
+                                    string cellText = dgvData.Rows[i].Cells[j].Value.ToString() ?? string.Empty;
+                                    strTmp = cellText.ToLower();
                                     if (strTmp.Contains(sFind))
                                     {
-                                        dgvData.Rows[i].Cells[j].Value = strTmp.Replace(sFind, f.strReplace);
+                                        dgvData.Rows[i].Cells[j].Value = Regex.Replace(cellText, Regex.Escape(sFind), m => f.strReplace, RegexOptions.IgnoreCase);
                                         if (!f.replaceAll) break;
                                     }
                                 }
