@@ -598,8 +598,8 @@ namespace EVRALIX.EE
 
         private void dgvData_KeyUp(object sender, KeyEventArgs e)
         {
-            int cIdx = dgvData.CurrentCell.ColumnIndex;
-            int rIdx = dgvData.CurrentCell.RowIndex;
+            int cIdx = dgvData.CurrentCell?.ColumnIndex ?? -1;
+            int rIdx = dgvData.CurrentCell?.RowIndex ?? -1;
             string strValue = "";
             if (cIdx > 0 && cIdx > 0 && dgvData.CurrentCell.Value != null)
             {
