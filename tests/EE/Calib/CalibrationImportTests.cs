@@ -55,8 +55,8 @@ namespace EVRALIX.Tests.EE.Calib
             return file;
         }
 
-        // The form's Import with its file dialog (Mono's) answered with file.
-        private static void Import(Form frm, string file)
+        // The form's Import (or Export) with its file dialog (Mono's) answered with file.
+        private static void Import(Form frm, string file, string handler = "btnImport_Click")
         {
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
@@ -71,7 +71,7 @@ namespace EVRALIX.Tests.EE.Calib
             using (timer)
             {
                 timer.Start();
-                Invoke(frm, "btnImport_Click");
+                Invoke(frm, handler);
             }
         }
 
@@ -112,6 +112,39 @@ namespace EVRALIX.Tests.EE.Calib
             Assert.That(model.CalTS.Select(s => s.Name), Is.EqualTo(new[] { "TS keep me" }));
             Assert.That(model.CalHF.Select(s => s.Name), Is.EqualTo(new[] { "HF one", "HF two" }));
             Assert.That(model.CalHF.Select(s => s.IsUsed), Is.EqualTo(new[] { true, true }));
+        }
+
+        // Model Analysis > Cruise Track: an imported file's station location is what OK keeps.
+        [Test]
+        public void ACruiseTrackImportKeepsItsStationLocationFile()
+        {
+            Model model = EVRALIX.Tests.EE.ModuleSwitchTests.SmallModel();
+            string file = StationFile("CRCalib", "CR one");
+            File.WriteAllText(file, File.ReadAllText(file).Replace("[General]", "[General]\nCalTrackStation=" + Path.Combine(m_dir, "stations.dat")));
+            using (var frm = new frmCalibTrack(null, model))
+            {
+                frm.Show();
+                Import(frm, file);
+                Invoke(frm, "btnOK_Click");
+            }
+            Assert.That(model.Calibration.CalTrackStationFile, Is.EqualTo(Path.Combine(m_dir, "stations.dat")));
+        }
+
+        // A USGS tick made in the cruise track grid is in the file Export writes.
+        [Test]
+        public void ACruiseTrackExportWritesTheTicksOfTheGrid()
+        {
+            Model model = EVRALIX.Tests.EE.ModuleSwitchTests.SmallModel();
+            string exported = Path.Combine(m_dir, "out.EE");
+            using (var frm = new frmCalibTrack(null, model))
+            {
+                frm.Show();
+                Import(frm, StationFile("CRCalib", "CR one"));
+                var grid = (DataGridView)frm.Controls.Find("dgvData", true)[0];
+                grid.Rows[0].Cells["ColUSGS"].Value = true;
+                Import(frm, exported, "btnExport_Click");
+            }
+            Assert.That(File.ReadAllLines(exported), Does.Contain("USGSFormat=True"));
         }
 
         // Observations at the model's first and last output times are pairs of the correlation plot.
