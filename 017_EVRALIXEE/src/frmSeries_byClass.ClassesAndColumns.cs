@@ -40,6 +40,10 @@ namespace EVRALIX.EE
         {
             // Runs before any row is inserted, so the current grid contents are read back first.
             GetData(m_active);
+            if (dgvData.CurrentRow == null || dgvData.CurrentCell == null)
+            {
+                return;
+            }
             selectedRowIdx = dgvData.CurrentRow.Index;
             int selectedCell = dgvData.CurrentCell.ColumnIndex;
 
@@ -96,6 +100,10 @@ namespace EVRALIX.EE
         private void btnInsert_Click(object sender, EventArgs e)
         {
             GetData(m_active);
+            if (dgvData.CurrentRow == null || dgvData.CurrentCell == null)
+            {
+                return;
+            }
             selectedRowIdx = dgvData.CurrentRow.Index;
             int selectedCell = dgvData.CurrentCell.ColumnIndex;
 
