@@ -499,7 +499,10 @@ namespace EVRALIX.EE
 
             frmImportData f = new frmImportData(m_model, m_type, this.Data, m_active,
                 DataSeriesAction.Import);
-            f.classCount = m_active.ClassCnt;
+            if (m_active != null)
+            {
+                f.classCount = m_active.ClassCnt;
+            }
             f.classId = m_class;
             Utilities.SetControlCenter(m_parent, f);
             if (f.ShowDialog(m_parent) == DialogResult.OK)
@@ -657,9 +660,9 @@ namespace EVRALIX.EE
                 this.layers = Enumerable.Repeat(true, m_active.ColCnt).ToArray();
             }
 
-            if (Series == null)
+            if (Series == null || Series.Length != this.Data.Count)
             {
-                Series = new bool[this.Data.Count];
+                Array.Resize(ref Series, this.Data.Count);
             }
 
             frmViewSeriesOptions f = new frmViewSeriesOptions(m_model, true, m_type);
