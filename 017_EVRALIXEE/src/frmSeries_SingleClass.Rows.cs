@@ -241,14 +241,14 @@ namespace EVRALIX.EE
 
             if (layers == null)
             {
-                // On the first use every layer is shown. Series is sized to Data.Count only when
-                // it is first created.
+                // On the first use every layer is shown. Series is resized to Data.Count whenever
+                // the series count has changed.
                 layers = new bool[m_active.ColCnt];
                 layers = Enumerable.Repeat(true, m_active.ColCnt).ToArray();
             }
 
-            if (Series == null)
-                Series = new bool[Data.Count];
+            if (Series == null || Series.Length != Data.Count)
+                Array.Resize(ref Series, Data.Count);
 
             var tsFrm = new frmViewSeriesOptions(m_model, true, m_type)
             {
