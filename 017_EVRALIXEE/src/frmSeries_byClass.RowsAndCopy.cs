@@ -597,7 +597,7 @@ public partial class frmSeries_byClass : frmBase
             }
             else
             {
-                series2 = series;
+                series2.Name = series.Name;
             }
 
             series2.Name += "_Copy";
@@ -623,7 +623,7 @@ public partial class frmSeries_byClass : frmBase
             }
             else
             {
-                series2 = series;
+                series2.Name = series.Name;
             }
 
             series2.Name += "_Copy";
@@ -668,7 +668,7 @@ public partial class frmSeries_byClass : frmBase
                     }
                     else
                     {
-                        wqCopy = m_active;
+                        wqCopy.Name = m_active.Name;
                     }
 
                     wqCopy.Name = wqCopy.Name + "_Copy";
