@@ -172,9 +172,9 @@ public partial class frmSeries_byClass : frmBase
     }
 
     /// <summary>
-    /// Calls EE_BoundaryDataEdit.UpdateBCCellSER once per index from NumberOfDeleteItems up to
-    /// Data.Count - 1, passing each index minus one. For example, with 5 series and 2 to delete,
-    /// the calls receive 1, 2 and 3. When every series is deleted the calls receive 0 to Count - 2.
+    /// Calls EE_BoundaryDataEdit.UpdateBCCellSER once per removed series, from the last one down,
+    /// passing its zero-based index. For example, with 5 series and 2 to delete, the calls receive
+    /// 4 and 3. When every series is deleted the calls receive 0 to Count - 2.
     /// A count above Data.Count makes no call.
     /// </summary>
     private void UpdateBCCellSER(int NumberOfDeleteItems, int typeser)
@@ -186,7 +186,7 @@ public partial class frmSeries_byClass : frmBase
         {
             // when a series was removed
             //   note that NumberOfDeleteItems will has NOT been removed from the list yet
-            for (int ilmdel = NumberOfDeleteItems; ilmdel < Data.Count; ilmdel++)
+            for (int ilmdel = Data.Count; ilmdel > Data.Count - NumberOfDeleteItems; ilmdel--)
             {
                 EE_BoundaryDataEdit.UpdateBCCellSER(m_model, typeser, ilmdel - 1, ib);
             }
