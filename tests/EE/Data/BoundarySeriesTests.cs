@@ -144,6 +144,38 @@ namespace EVRALIX.Tests.EE.Data
             Assert.That(cells.Select(c => c.Options.FlowSeriesId), Is.EqualTo(new[] { 1, 2, 0 }));
         }
 
+        // Series count lowered from 4 to 2 in the dye series editor (frmSeries_byClass): groups on a
+        // removed series lose it, groups on a kept series keep theirs.
+        [Test]
+        public void LoweringTheDyeSeriesCountClearsOnlyTheGroupsOfRemovedSeries()
+        {
+            Model model = SmallModel();
+            model.TracerModule.Enabled = true;
+            model.TracerModule.ClassCount = 1;
+            for (int i = 1; i <= 4; i++)
+                model.TracerModule.DataSeries.Add(new ConcentrationDataSeries(DataSeriesType.Dye, model.Grid.KC, 1, i) { Name = "D" + i });
+            var groups = new[] { 1, 2, 4 }.Select((id, n) =>
+            {
+                var g = new PointSourceBcGroup(model, n + 1);
+                g.Options.SeriesIndices[EVRALIX.Common.Enums.SeriesKey.Tracer] = id;
+                model.BoundaryConditionRepository.BcGroupPointSource.Add(g);
+                return g;
+            }).ToList();
+
+            using (WhenShown<frmSeries_byClass>(f =>
+            {
+                f.Controls.Find("txtSeriesCount", true)[0].Text = "2";
+                Click(f, "txtSeriesCount_Leave");
+                Click(f, "btnOK_Click");
+            }))
+            {
+                EE_BoundaryDataEdit.EditBoundaryClassDataSeries(null, model, ref model.TracerModule.DataSeries, DataSeriesType.Dye, 1, out bool changed);
+                Assert.That(changed, Is.True);
+            }
+            Assert.That(model.TracerModule.DataSeries.Count, Is.EqualTo(2));
+            Assert.That(groups.Select(g => g.Options.SeriesIndices[EVRALIX.Common.Enums.SeriesKey.Tracer]), Is.EqualTo(new[] { 1, 2, 0 }));
+        }
+
         // Answers Yes to a Yes/No question and OK to any other message.
         private sealed class YesDialogs : EVRALIX.Common.SystemHelpers.IDialogService
         {
