@@ -206,6 +206,26 @@ namespace EVRALIX.Tests.EE.Data
             Assert.That(line, Does.StartWith("Dye, Dye A").And.EndWith(": (0,10) (0.5,20) (1,30) (1.5,40)"));
         }
 
+        // View Options of the tracer editor, closed, then Copy Series and View Options again: the
+        // options offer the copy, ticked as the current series.
+        [Test]
+        public void TheTracerEditorsViewOptionsOfferACopiedSeries()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            bool[] ticked = null;
+            EditDye(model, f =>
+            {
+                using (When<frmViewSeriesOptions>(d => { }))
+                    Click(f, "btnViewOptions_Click");
+                Click(f, "btnCopySeries_Click");
+                using (When<frmViewSeriesOptions>(d => ticked = d.isSeries))
+                    Click(f, "btnViewOptions_Click");
+            });
+            Assert.That(ticked, Is.Not.Null);
+            Assert.That(ticked.Length, Is.EqualTo(3));
+            Assert.That(ticked[2], Is.True);
+        }
+
         [Test]
         public void TheRatingTableEditorKeepsEveryRow()
         {
