@@ -512,7 +512,7 @@ namespace EVRALIX.EE
         {
             if (NumberOfDeleteItems < m_data.Count)
             {
-                for (int i = NumberOfDeleteItems; i < m_data.Count; i++)
+                for (int i = m_data.Count; i > m_data.Count - NumberOfDeleteItems; i--)
                 {
                     EE_BoundaryDataEdit.UpdateBCCellSER(m_model, typeser, i - 1, IWQPSL);
                 }
