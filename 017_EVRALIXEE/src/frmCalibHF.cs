@@ -503,8 +503,8 @@ namespace EVRALIX.EE
     }
     private void dgvData_KeyUp(object sender, KeyEventArgs e)
     {
-      int car = dgvData.CurrentCell.ColumnIndex;
-      int rar = dgvData.CurrentCell.RowIndex;
+      int car = dgvData.CurrentCell?.ColumnIndex ?? -1;
+      int rar = dgvData.CurrentCell?.RowIndex ?? -1;
 
       if (car > 0 && car > 0 && dgvData.CurrentCell.Value != null)
       {
