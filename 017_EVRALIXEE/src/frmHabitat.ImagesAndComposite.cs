@@ -208,7 +208,7 @@ namespace EVRALIX.EE
 
                             if (m_times == null)
                             {
-                                ArrayResize.Resize1D(ref HabIdxTotal, HabCnt);
+                                ArrayResize.Resize1D(ref m_times, HabCnt);
                                 for (int j = 0; j < HabCnt; j++)
                                     m_times[j] = XVal[0][j];
                             }
@@ -320,9 +320,10 @@ namespace EVRALIX.EE
 
             int t0 = m_model.Results.FindTime(m_times, HabStart, 1);
             // The step at HabEnd is excluded: a start index of 10 and an end index of 25 give 15
-            // steps, 10 to 24. A HabEnd before HabStart makes Count negative, and the allocation
-            // below throws.
+            // steps, 10 to 24. A HabEnd before HabStart makes Count negative, and the run stops
+            // here.
             int Count = m_model.Results.FindTime(m_times, HabEnd, 1) - t0;
+            if (Count < 0) return;
 
             multi_HSC_results = new float[Count][][];
 
