@@ -364,10 +364,12 @@ namespace EVRALIX.Controls
 
         private void deleteSelectedRowsToolStripMenuItem1_Click(object sender, EventArgs e)
         {           
-            foreach (System.Windows.Forms.DataGridViewCell c in dgvCells.SelectedCells)
+            List<int> rowIndexes = dgvCells.SelectedCells.Cast<System.Windows.Forms.DataGridViewCell>()
+                .Where(c => c.Selected && c.RowIndex >= 0)
+                .Select(c => c.RowIndex).Distinct().OrderByDescending(i => i).ToList();
+            foreach (int rowIndex in rowIndexes)
             {
-                if (c.Selected)
-                    dgvCells.Rows.RemoveAt(c.RowIndex);
+                dgvCells.Rows.RemoveAt(rowIndex);
             }
             // Deleting rows leaves gaps in the numbering, so every remaining row is renumbered
             // from 1 before the panel is resized to fit.
