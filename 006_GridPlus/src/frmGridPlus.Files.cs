@@ -606,7 +606,7 @@ namespace GridPlus
                     int utmZone = node.Grid.UtmZone;
                     // A positive zone selects the northern-hemisphere UTM system. Zero or a
                     // negative zone selects the southern one.
-                    ProjectedCoordinateSystem utm = ProjectedCoordinateSystem.WGS84_UTM(utmZone, (utmZone > 0));
+                    ProjectedCoordinateSystem utm = ProjectedCoordinateSystem.WGS84_UTM(Math.Abs(utmZone), (utmZone > 0));
                     // The UTM transform is rebuilt on every call and kept in _toUtm, so this
                     // display code also changes form state.
                     _toUtm = fact.CreateFromCoordinateSystems(node.Grid.CoordSys, utm);
