@@ -57,7 +57,7 @@ namespace GridPlus
             ProjNet.CoordinateSystems.Transformations.CoordinateTransformationFactory factory = new ProjNet.CoordinateSystems.Transformations.CoordinateTransformationFactory();
             // The hemisphere comes from the zone's sign: a positive zone gives the northern
             // projection, and zero or a negative zone gives the southern one.
-            ProjNet.CoordinateSystems.ProjectedCoordinateSystem coordProjection = ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(this.m_UtmZone, this.m_UtmZone > 0);
+            ProjNet.CoordinateSystems.ProjectedCoordinateSystem coordProjection = ProjNet.CoordinateSystems.ProjectedCoordinateSystem.WGS84_UTM(Math.Abs(this.m_UtmZone), this.m_UtmZone > 0);
             // With a null system _toUtm and _fromUtm keep their previous values; with zone 0
             // _toUtm does.
             if (coordSys != null)
