@@ -125,7 +125,7 @@ namespace EVRALIX.EE
                         break;
                     case 4:
                         f = pt => { return (pt.Vmax > 0 && pt.B > 0) ?
-                            (float)(Pinf - rho_a * pt.Vmax * pt.Vmax / (100 * Math.Exp(1) * pt.B)) : float.NaN; };
+                            (float)(Pinf - rho_a * Math.Exp(1) * pt.Vmax * pt.Vmax / (100 * pt.B)) : float.NaN; };
                         break;
                     case 5:
                         f = pt => { return (pt.Vmax > 0) ?
