@@ -407,14 +407,19 @@ namespace EVRALIX.EE
                     if (row >= dgv.RowCount || line.Length <= 0)
                         break;
 
-                    // Values are separated by tabs or by runs of two spaces. A single space does
-                    // not split a value.
-                    string[] values = line.Replace("\r", "").Trim().Split(new string[] { "  ", "\t" }, StringSplitOptions.RemoveEmptyEntries);
+                    // Values are separated by tabs, or by runs of two spaces when the line has no
+                    // tab. A single space does not split a value. Empty fields between tabs are
+                    // kept and skipped, so they do not move the following values.
+                    string[] values = line.Contains("\t")
+                        ? line.Replace("\r", "").Trim().Split('\t')
+                        : line.Replace("\r", "").Trim().Split(new string[] { "  " }, StringSplitOptions.RemoveEmptyEntries);
                     for (int ii = 0; ii < values.GetLength(0); ii++)
                     {
                         // Values beyond the last column are dropped.
                         if (col + ii >= dgv.ColumnCount)
                             break;
+                        if (values[ii].Trim() == "")
+                            continue;
 
                         DataGridViewCell cell;
                         // When whole rows are selected and row headers are shown, values go one
