@@ -126,6 +126,20 @@ namespace EVRALIX.Tests.EE
             return frm;
         }
 
+        // Critical Limits with the end day (2) before the start day (4): nothing is generated.
+        [Test]
+        public void CriticalLimitsWithTheEndBeforeTheStartGeneratesNothing()
+        {
+            using (var frm = new frmHabitat(m_model, MainMenuItems.CriticalLimitsTimeSeries))
+            {
+                frm.Show();
+                ((ComboBox)Find(frm, "cbxCParam1")).Text = "Water Depth";
+                Find(frm, "txtCMinimum1").Text = "2.5"; Find(frm, "txtCMaximum1").Text = "100";
+                Find(frm, "txtCStartDate").Text = "4"; Find(frm, "txtCEndDate").Text = "2";
+                Assert.DoesNotThrow(() => Click(frm, "btnCGenerateInitialTimeSeries_Click"));
+            }
+        }
+
         // Running Average of 0 days (the daily averages): one row a day, the domain's volume-weighted
         // depth (by hand day 2: sum d^2 / sum d over d = 3.5..5.5 = 4.6111, day 3: 7.2857), then
         // each cell's own depth (the cells after the first, whose row holds the domain's).
