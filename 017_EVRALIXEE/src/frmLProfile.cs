@@ -508,18 +508,21 @@ namespace EVRALIX.EE
                         break;
                     }
 
-                    // Values are split on tabs or double spaces only. A single space does not
-                    // separate, so "3 4" stays one value.
-                    string[] values = line.Replace("\r", "").Trim().Split(new string[]
-                    {
-                                "  ",
-                                "\t"
-                    }, StringSplitOptions.RemoveEmptyEntries);
+                    // Values are split on tabs, or on double spaces when the line has no tab. A
+                    // single space does not separate, so "3 4" stays one value. Empty fields between
+                    // tabs are kept and skipped, so they do not move the following values.
+                    string[] values = line.Contains("\t")
+                        ? line.Replace("\r", "").Trim().Split('\t')
+                        : line.Replace("\r", "").Trim().Split(new string[] { "  " }, StringSplitOptions.RemoveEmptyEntries);
                     for (int col = 0; col < values.GetLength(0); col++)
                     {
                         if (columnIndex + col >= dgv.ColumnCount)
                         {
                             break;
+                        }
+                        if (values[col].Trim() == "")
+                        {
+                            continue;
                         }
 
                         // When row headers are visible and whole rows are selected, values shift
