@@ -116,7 +116,11 @@ namespace EVRALIX.EE
                 // The item at the top wraps to the bottom. Setting the index to Count+1 after
                 // removal means it is inserted at Count, which is the end of the list.
                 if (Indices[i] < 1)
+                {
+                    for (int j = 0; j < Indices.Length; j++)
+                        if (j != i) Indices[j]--;
                     Indices[i] = m_ships.Count + 1;
+                }
                 m_ships.Insert(Indices[i] - 1, item);
                 Indices[i] = Indices[i] - 1;
             }
@@ -142,14 +146,18 @@ namespace EVRALIX.EE
             {
                 Indices[i] = lstShips.SelectedIndices[i];
             }
-            for (int i = 0; i < Indices.Length; i++)
+            for (int i = Indices.Length - 1; i >= 0; i--)
             {
                 var item = m_ships[Indices[i]];
                 m_ships.RemoveAt(Indices[i]);
                 // The item at the bottom wraps to the top. Setting the index to -1 means it is
                 // inserted at 0.
                 if (Indices[i] >= m_ships.Count)
+                {
+                    for (int j = 0; j < Indices.Length; j++)
+                        if (j != i) Indices[j]++;
                     Indices[i] = -1;
+                }
                 m_ships.Insert(Indices[i] + 1, item);
                 Indices[i] = Indices[i] + 1;
             }
@@ -481,9 +489,10 @@ namespace EVRALIX.EE
         private void btnAssign_Click(object sender, EventArgs e)
         {
             float value = 0;
+            double dValue = 0;
             // The value is parsed once and then applied to every selected ship. Invalid text
             // leaves all of them unchanged.
-            if (!Single.TryParse(txtDefaultValue.Text, out value))
+            if (!Double.TryParse(txtDefaultValue.Text, out dValue))
             {
                 DialogService.Show(
                     "Invalid numeric value \"" + txtDefaultValue.Text + "\"!",
@@ -495,6 +504,7 @@ namespace EVRALIX.EE
 
             // The field combo is 0-based and the cases are 1-based. Case 24, active_flag, exists
             // only here and cannot be used as a select criterion.
+            value = (float)dValue;
             int opt = cbxField.SelectedIndex + 1;
 
             switch (opt)
@@ -504,7 +514,7 @@ namespace EVRALIX.EE
                     // m_ships directly.
                     foreach (var item in lstShips.SelectedItems)
                     {
-                        (item as ShipInfo).mmsi = (long)(value);
+                        (item as ShipInfo).mmsi = (long)(dValue);
                     }
                     break;
                 case 2:
