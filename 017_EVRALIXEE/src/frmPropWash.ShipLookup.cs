@@ -190,7 +190,7 @@ namespace EVRALIX.EE
             {
                 case (1):
                     foreach (var item in lstShips.SelectedItems)
-                        (item as ShipInfo).ShipInfoData.mmsi = (long)value;
+                        (item as ShipInfo).ShipInfoData.mmsi = long.TryParse(txtDefaultValue.Text, out long mmsi) ? mmsi : (long)value;
                     break;
                 case (2):
                     foreach (var item in lstShips.SelectedItems)
