@@ -61,12 +61,13 @@ namespace EVRALIX.EE
             clientVesselFinder.DefaultRequestHeaders.UserAgent.Add(agent);
 
             // These locals carry database values between the lookup and the Vessel Finder
-            // comparison, and persist across ships until a database write resets them to zero.
+            // comparison, and are reset to zero at the start of each ship.
             float beam = 0.0f, length = 0.0f, gross_tonnage = 0.0f, deadweight_tonnage = 0.0f;
             bool updateEEMSDB = false;
             for (int i = 0, loopTo = m_ships.Count - 1; i <= loopTo; i++)
             {
                 EVRALIX.EFDC.ShipInfo ship = m_ships[i];
+                beam = 0.0f; length = 0.0f; gross_tonnage = 0.0f; deadweight_tonnage = 0.0f;
                 updateTotal = false;
                 update = false;
                 updateEVRALIXShip = false;
@@ -213,7 +214,7 @@ namespace EVRALIX.EE
                                         // copies the result onto the ship.
                                         if (!ValidShipData(ship.beam.GetValueOrDefault()))
                                         {
-                                            if (shipVesselFinder.beam != beam)
+                                            if (shipVesselFinder.beam.HasValue && shipVesselFinder.beam != beam)
                                             {
                                                 // The value taken from Vessel Finder becomes the
                                                 // running value for this field, and the document is
@@ -229,7 +230,7 @@ namespace EVRALIX.EE
 
                                         if (!ValidShipData(ship.length.GetValueOrDefault()))
                                         {
-                                            if (shipVesselFinder.length != length)
+                                            if (shipVesselFinder.length.HasValue && shipVesselFinder.length != length)
                                             {
                                                 length = shipVesselFinder.length.GetValueOrDefault();
                                                 ShipInfo["Length"] = ship.length;
@@ -241,7 +242,7 @@ namespace EVRALIX.EE
 
                                         if (!ValidShipData(ship.gross_tonnage.GetValueOrDefault()))
                                         {
-                                            if (shipVesselFinder.gross_tonnage != gross_tonnage)
+                                            if (shipVesselFinder.gross_tonnage.HasValue && shipVesselFinder.gross_tonnage != gross_tonnage)
                                             {
                                                 gross_tonnage = shipVesselFinder.gross_tonnage.GetValueOrDefault();
                                                 ShipInfo["GrossTonnage"] = ship.gross_tonnage;
@@ -253,7 +254,7 @@ namespace EVRALIX.EE
 
                                         if (!ValidShipData(ship.deadweight_tonnage.GetValueOrDefault()))
                                         {
-                                            if (shipVesselFinder.deadweight_tonnage != deadweight_tonnage)
+                                            if (shipVesselFinder.deadweight_tonnage.HasValue && shipVesselFinder.deadweight_tonnage != deadweight_tonnage)
                                             {
                                                 deadweight_tonnage = shipVesselFinder.deadweight_tonnage.GetValueOrDefault();
                                                 ShipInfo["DeadweightTonnage"] = ship.deadweight_tonnage;
@@ -286,6 +287,13 @@ namespace EVRALIX.EE
                                             deadweight_tonnage = 0.0f;
                                         }
                                     }
+                                    else
+                                    {
+                                        if (!ValidShipData(ship.beam.GetValueOrDefault()) && ValidShipData(beam)) ship.beam = beam;
+                                        if (!ValidShipData(ship.length.GetValueOrDefault()) && ValidShipData(length)) ship.length = length;
+                                        if (!ValidShipData(ship.gross_tonnage.GetValueOrDefault()) && ValidShipData(gross_tonnage)) ship.gross_tonnage = gross_tonnage;
+                                        if (!ValidShipData(ship.deadweight_tonnage.GetValueOrDefault()) && ValidShipData(deadweight_tonnage)) ship.deadweight_tonnage = deadweight_tonnage;
+                                    }
 
                                     // A ship is counted at most once in the total, no matter how
                                     // many sources filled something in; updateTotal guards each
@@ -304,10 +312,10 @@ namespace EVRALIX.EE
                             // If the Vessel Finder call or parse throws, the ship still receives
                             // whatever database values were read into the locals, or zero if none
                             // were.
-                            ship.beam = beam;
-                            ship.length = length;
-                            ship.gross_tonnage = gross_tonnage;
-                            ship.deadweight_tonnage = deadweight_tonnage;
+                            if (!ValidShipData(ship.beam.GetValueOrDefault())) ship.beam = beam;
+                            if (!ValidShipData(ship.length.GetValueOrDefault())) ship.length = length;
+                            if (!ValidShipData(ship.gross_tonnage.GetValueOrDefault())) ship.gross_tonnage = gross_tonnage;
+                            if (!ValidShipData(ship.deadweight_tonnage.GetValueOrDefault())) ship.deadweight_tonnage = deadweight_tonnage;
                         }
                     }
                 }
@@ -316,6 +324,8 @@ namespace EVRALIX.EE
                 if (downloadType == "Online" || downloadType == "Vessel Finder" || !updateEVRALIXShip)
                 {
                     string uri = "https://www.vesselfinder.com/api/pub/click/" + ship.mmsi.ToString();
+                    try
+                    {
                     using (HttpResponseMessage response = await clientVesselFinder.GetAsync(uri))
                     using (HttpContent content = response.Content)
                     {
@@ -398,9 +408,14 @@ namespace EVRALIX.EE
                             }
                         }
                     }
+                    }
+                    catch (Exception ex)
+                    {
+                        SentrySdk.CaptureException(ex);
+                    }
                 }
                 // Runs for "Online" or "MyShipTracking", or as a fallback when the database did
-                // not supply data; unlike the other sources it has no exception handling here.
+                // not supply data; only its download is guarded against exceptions here.
                 if (downloadType == "Online" || downloadType == "MyShipTracking" || !updateEVRALIXShip)
                 {
                     HtmlDocument document = new HtmlDocument();
@@ -410,7 +425,14 @@ namespace EVRALIX.EE
                         // A user agent header is sent because the site may reject requests without
                         // one.
                         webClient.Headers.Add(HttpRequestHeader.UserAgent, "AvoidError");
-                        html = webClient.DownloadString("https://www.myshiptracking.com/vessels/" + ship.mmsi.ToString());
+                        try
+                        {
+                            html = webClient.DownloadString("https://www.myshiptracking.com/vessels/" + ship.mmsi.ToString());
+                        }
+                        catch (Exception ex)
+                        {
+                            SentrySdk.CaptureException(ex);
+                        }
                     }
 
                     if (!string.IsNullOrEmpty(html))
