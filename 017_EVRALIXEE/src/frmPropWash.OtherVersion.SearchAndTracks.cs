@@ -57,7 +57,7 @@ namespace EVRALIX.EE
             var nodes = htmlDoc.DocumentNode.SelectNodes("//p[@class='writeup']");
             // Max power is only looked up when the stored value is not valid, so a power already
             // entered is never replaced by the web value.
-            if (nodes.Count > 0 && !ValidShipData(ship.max_power.GetValueOrDefault()))
+            if (nodes != null && nodes.Count > 0 && !ValidShipData(ship.max_power.GetValueOrDefault()))
             {
                 innerHtml = nodes[0].InnerHtml;
                 string[] lines = innerHtml.Split(new string[] { "<br>" }, StringSplitOptions.None);
@@ -88,7 +88,7 @@ namespace EVRALIX.EE
             nodes = htmlDoc.DocumentNode.SelectNodes("//div[@class='tugDetailsColumn']/ul/li");
             // Each list item holds one labelled field. The labels are tried in turn and stop at
             // the first that matches, so one item fills at most one ship field.
-            for (int j = 0; j < nodes.Count; j++)
+            for (int j = 0; nodes != null && j < nodes.Count; j++)
             {
                 innerHtml = nodes[j].InnerHtml;
                 txt = GetTugboatInfo(innerHtml, "Vessel Name</span>:");
@@ -807,8 +807,9 @@ namespace EVRALIX.EE
             if (DialogService.Show("Do you want to delete the current track?", EE_Config.ApplicationName(), MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 int index = lstPWShips.SelectedIndex;
-                // Deleting also makes the selected ship the current ship. An index of -1, when
-                // nothing is selected, would throw here.
+                // Deleting also makes the selected ship the current ship. Nothing is deleted
+                // when no ship is selected.
+                if (index < 0) return;
                 m_ship = m_ships[index];
 
                 if (m_ship != null)
