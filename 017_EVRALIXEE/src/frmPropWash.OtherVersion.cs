@@ -564,7 +564,7 @@ namespace EVRALIX.EE
             // 2.5.
             float rev = 0.000f;
             float.TryParse(this.txtMaxRevolution.Text, out rev);
-            this.m_ship.max_rps = rev /60;
+            this.m_ship.max_rps = rev == -999.0f ? -999.0f : rev /60;
             this.m_ship.GetShipField(ref this.m_ship.max_power, this.txtMaxHorsePower, 0.0f);
             this.m_ship.GetShipField(ref this.m_ship.max_draft, this.txtMaxDraught, 0.0f);
             this.m_ship.GetShipField(ref this.m_ship.min_draft, this.txtMinDraught, 0.0f);
