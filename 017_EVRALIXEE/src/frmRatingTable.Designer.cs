@@ -248,7 +248,7 @@ namespace EVRALIX.EE
     {
       this.m_series.ColCnt = this.m_series.RowCnt;
       this.m_series.HD = new float[this.m_series.RowCnt];
-      this.m_series.HD = this.m_series.HU;
+      Array.Copy(this.m_series.HU, this.m_series.HD, Math.Min(this.m_series.HU.Length, this.m_series.RowCnt));
       EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D<float>(ref this.m_series.QCTL, this.m_series.LyrCnt, this.m_series.RowCnt, this.m_series.ColCnt);
     }
 
@@ -631,7 +631,8 @@ namespace EVRALIX.EE
     {
       if (!this.cbxDataSeries.Focused)
         return;
-      this.GetFormats(this.m_data[this.cbxDataSeries.SelectedIndex]);
+      if (this.m_series != null)
+        this.GetFormats(this.m_series);
       this.ShowValues(this.m_data[this.cbxDataSeries.SelectedIndex]);
     }
 
@@ -767,8 +768,8 @@ namespace EVRALIX.EE
         (Units) new EVRALIX.Common.UnitConversion.UnitLengthMeter(),
         (Units) new EVRALIX.Common.UnitConversion.UnitLengthFoot()
       };
-      series.YAxis = new EVRALIX.ChartAxis((EVRALIX.EVRALIXChart) chart1, DockStyle.Left, true, parameter.Name, Units);
-      chart1.LeftAxis = new EVRALIX.ChartAxis((EVRALIX.EVRALIXChart) chart1, DockStyle.Left, true, parameter.Name, Units);
+      series.YAxis = new EVRALIX.ChartAxis((EVRALIX.EVRALIXChart) chart1, DockStyle.Left, true, parameter?.Name ?? EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription(EVRALIX.Common.Enums.Parameters.WaterElevation), Units);
+      chart1.LeftAxis = new EVRALIX.ChartAxis((EVRALIX.EVRALIXChart) chart1, DockStyle.Left, true, parameter?.Name ?? EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription(EVRALIX.Common.Enums.Parameters.WaterElevation), Units);
       series.YQuantity = parameter;
       series.YAxis.Title.Text = this.YTitle;
       if (this.m_series == null)
@@ -796,7 +797,7 @@ namespace EVRALIX.EE
               (Units) new EVRALIX.Common.UnitConversion.UnitLengthMeter(),
               (Units) new EVRALIX.Common.UnitConversion.UnitLengthFoot()
             };
-            series.YAxis = new EVRALIX.ChartAxis((EVRALIX.EVRALIXChart) chart1, DockStyle.Left, true, parameter.Name, Units);
+            series.YAxis = new EVRALIX.ChartAxis((EVRALIX.EVRALIXChart) chart1, DockStyle.Left, true, parameter?.Name ?? EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription(EVRALIX.Common.Enums.Parameters.WaterElevation), Units);
             series.YQuantity = parameter;
             series.YAxis.Title.Text = this.YTitle;
             series.Title = $"{this.m_series.Name}, DN: {(object) this.m_series.HU[index]}";
@@ -925,23 +926,31 @@ namespace EVRALIX.EE
           this.m_data.Insert(this.m_data.Count, this.m_series);
         }
         this.nudSeriesIndex.Maximum = (Decimal) this.m_data.Count;
-        this.BindToDataSeriesComboBox<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries>(this.m_data.DeepClone<List<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries>>(), this.m_series);
+        List<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries> LookupTableDataSeriesTemp = this.m_data.DeepClone<List<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries>>();
+        this.BindToDataSeriesComboBox<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries>(LookupTableDataSeriesTemp, LookupTableDataSeriesTemp[LookupTableDataSeriesTemp.Count - 1]);
         this.ShowFormats(this.m_series);
         this.BindGrid(this.chkAllLayer.Checked, (int) this.spnLayers.Value);
         this.ShowValues(this.m_series);
-        this.m_model.FLOWTABLE = this.m_data.DeepClone<List<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries>>();
+        this.m_model.FLOWTABLE = new List<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries>(this.m_data);
         this.isSerialTotalOrNameChanged = true;
       }
       else if (num < this.m_data.Count && DialogService.Show(string.Format(EVRALIX.EFDC.Constants.DoYouWantToDeleteAllSeries, (object) num), "EFDC+ Explorer " + this.m_model.ProjEEVer, MessageBoxButtons.OKCancel, MessageBoxIcon.Question).Equals((object) DialogResult.OK))
             {
                 int amount = this.m_data.Count - num;
+                int selected = this.m_data.IndexOf(this.m_series);
                 this.m_data.RemoveRange(num, amount);
-                this.BindToDataSeriesComboBox<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries>(this.m_data.DeepClone<List<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries>>(), this.m_series);
+                if (selected < 0 || selected >= num)
+                {
+                    selected = num - 1;
+                    this.m_series = null;
+                }
+                List<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries> LookupTableDataSeriesTemp = this.m_data.DeepClone<List<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries>>();
+                this.BindToDataSeriesComboBox<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries>(LookupTableDataSeriesTemp, selected >= 0 ? LookupTableDataSeriesTemp[selected] : null);
                 this.ShowFormats(this.m_series);
                 this.BindGrid(this.chkAllLayer.Checked, (int) this.spnLayers.Value);
                 this.ShowValues(this.m_series);
                 this.nudSeriesIndex.Maximum = (Decimal) num;
-                this.m_model.FLOWTABLE = this.m_data.DeepClone<List<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries>>();
+                this.m_model.FLOWTABLE = new List<EVRALIX.EFDC.BoundaryConditions.LookupTableDataSeries>(this.m_data);
                 this.isSerialTotalOrNameChanged = true;
             }
       e.SuppressKeyPress = true;
