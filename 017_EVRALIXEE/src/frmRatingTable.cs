@@ -118,6 +118,7 @@ namespace EVRALIX.EE
             // Cancel replaces the model's list with the snapshot as a whole. Every edit made in
             // the dialog, including added, removed or renamed series, is dropped this way.
             m_model.FLOWTABLE = tempFlowTable;
+            m_model.NQCTLT = m_model.FLOWTABLE.Count;
         }
         public void AddControls()
         {
@@ -359,9 +360,9 @@ namespace EVRALIX.EE
                 for (int j = 0; j < m_series.ColCnt; j++)
                 {
                     double qT = 0;
-                    // With layers present, each cell shows the sum over all layers. Example: 2
+                    // In all-layer mode, each cell shows the sum over all layers. Example: 2
                     // layers holding 1.5 and 2.0 show 3.5.
-                    if (m_series.LyrCnt > 0)
+                    if (chkAllLayer.Checked)
                     {
                         for (int k = 0; k < m_series.LyrCnt; k++)
                         {
@@ -545,6 +546,8 @@ namespace EVRALIX.EE
 
             if (series.InType < 2)
             {
+                ArrayResize.Resize1D(ref series.HU, series.RowCnt);
+                ArrayResize.Resize3D(ref series.QCTL, series.LyrCnt, series.RowCnt, Math.Max(series.ColCnt, 1));
                 for (int i = 0; i < dgvData.RowCount; i++)
                 {
                     var val = dgvData.Rows[i].Cells[0].Value;
@@ -587,7 +590,12 @@ namespace EVRALIX.EE
                         var val = dgvData.Rows[i].Cells[j].Value;
                         if (val != null && validLayerIndex && j < series.ColCnt && spnLayers.Value > 0)
                         {
-                            series.QCTL[layerIndex, i, j] = Utilities.ParseFltSafe(val.ToString(), series.QCTL[layerIndex, i, j]);
+                            // In all-layer mode the cell shows the sum over the layers: the other
+                            // layers keep their flows and the selected layer takes the rest.
+                            double others = 0;
+                            for (int k = 0; chkAllLayer.Checked && k < series.LyrCnt; k++)
+                                others += k == layerIndex ? 0 : series.QCTL[k, i, j];
+                            series.QCTL[layerIndex, i, j] = (float)(Utilities.ParseDblSafe(val.ToString(), series.QCTL[layerIndex, i, j] + others) - others);
                         }
                     }
                 }
@@ -724,7 +732,7 @@ namespace EVRALIX.EE
             // while the combo box is not focused does not trigger a reload.
             if (cbxDataSeries.Focused)
             {
-                GetFormats(m_data[cbxDataSeries.SelectedIndex]);
+                getData(m_series);
                 ShowValues(m_data[cbxDataSeries.SelectedIndex]);
             }
         }
@@ -869,8 +877,8 @@ namespace EVRALIX.EE
 
             param = m_model.GetParameter(Parameters.HEAD);
             Utu = param != null ? param.Units : new Units[] { new UnitLengthMeter(), new UnitLengthFoot() };
-            series.YAxis = new ChartAxis(chart1, DockStyle.Left, true, param.Name, Utu);
-            chart1.LeftAxis = new ChartAxis(chart1, DockStyle.Left, true, param.Name, Utu);
+            series.YAxis = new ChartAxis(chart1, DockStyle.Left, true, param?.Name ?? Utilities.GetDescription(Parameters.HEAD), Utu);
+            chart1.LeftAxis = new ChartAxis(chart1, DockStyle.Left, true, param?.Name ?? Utilities.GetDescription(Parameters.HEAD), Utu);
             series.YQuantity = param;
             series.YAxis.Title.Text = YTitle;
 
@@ -898,11 +906,11 @@ namespace EVRALIX.EE
 
                         param = m_model.GetParameter(Parameters.HEAD);
                         Utu = param != null ? param.Units : new Units[] { new UnitLengthMeter(), new UnitLengthFoot() };
-                        series.YAxis = new ChartAxis(chart1, DockStyle.Left, true, param.Name, Utu);
+                        series.YAxis = new ChartAxis(chart1, DockStyle.Left, true, param?.Name ?? Utilities.GetDescription(Parameters.HEAD), Utu);
                         series.YQuantity = param;
                         series.YAxis.Title.Text = YTitle;
 
-                        series.Title = $@"{m_series.Name}, DN: {m_series.HU[j]}";
+                        series.Title = $@"{m_series.Name}, DN: {m_series.HD[j]}";
                     }
 
                     // Inner loop always called
@@ -1013,6 +1021,7 @@ namespace EVRALIX.EE
             if (rdUSDS.Focused)
                 if (m_series != null)
                 {
+                    if (cbxDataSeries.SelectedIndex == -1) cbxDataSeries.SelectedIndex = 0;
                     getData(m_series);
                     // A series already in US/DS mode with no downstream heads cannot be shown, so
                     // the switch stops here.
@@ -1079,13 +1088,13 @@ namespace EVRALIX.EE
                     }
 
                     nudSeriesIndex.Maximum = m_data.Count;
-                    // The combo box gets a deep copy, and its rebind refills m_data from that
-                    // copy. The model then gets a further copy of m_data.
-                    BindToDataSeriesComboBox(SystemHelpers.DeepCopyByExpressionTrees.DeepClone(m_data), m_series);
+                    // The combo box gets a copy of the list, and its rebind refills m_data with the
+                    // same objects. The model then gets its own list of those objects.
+                    BindToDataSeriesComboBox(new List<LookupTableDataSeries>(m_data), m_series);
                     ShowFormats(m_series);
                     BindGrid(chkAllLayer.Checked, (int)spnLayers.Value);
                     ShowValues(m_series);
-                    m_model.FLOWTABLE = SystemHelpers.DeepCopyByExpressionTrees.DeepClone(m_data);
+                    m_model.FLOWTABLE = new List<LookupTableDataSeries>(m_data);
                     isSerialTotalOrNameChanged = true;
                 }
                 else if (iSeriesCount < m_data.Count)
@@ -1097,12 +1106,14 @@ namespace EVRALIX.EE
                         // 3 removes the last 2.
                         int quant = (m_data.Count) - iSeriesCount;
                         m_data.RemoveRange(iSeriesCount, quant);
-                        BindToDataSeriesComboBox(SystemHelpers.DeepCopyByExpressionTrees.DeepClone(m_data), m_series);
+                        if (!m_data.Contains(m_series))
+                            m_series = m_data.Count > 0 ? m_data[m_data.Count - 1] : null;
+                        BindToDataSeriesComboBox(new List<LookupTableDataSeries>(m_data), m_series);
                         ShowFormats(m_series);
                         BindGrid(chkAllLayer.Checked, (int)spnLayers.Value);
                         ShowValues(m_series);
                         nudSeriesIndex.Maximum = iSeriesCount;
-                        m_model.FLOWTABLE = SystemHelpers.DeepCopyByExpressionTrees.DeepClone(m_data);
+                        m_model.FLOWTABLE = new List<LookupTableDataSeries>(m_data);
                         isSerialTotalOrNameChanged = true;
                     }
                 }
