@@ -214,6 +214,7 @@ public class frmReportsOpts : frmBase
         // Handle filename
         if (filename == "")
         {
+            m_model = model;
             SetDefaultFileName(caliType);
         }
         else
@@ -466,6 +467,8 @@ public class frmReportsOpts : frmBase
         GetStationGroup(list, ref station_groups);
         GetStationClassesGroup(list, ref ClsIdx);
         ClsIdx.AddRange(listStructureIds);
+        // Structure groups follow the ordinary parameter groups.
+        int nGroups = list.Count;
 
         for (int i = 0; i < m_stations.Count; i++)
         {
@@ -476,7 +479,7 @@ public class frmReportsOpts : frmBase
                 {
                     list.Add(stn.Parameter.ID);
                     ClsIdx.Add(stn.ClsID);
-                    station_groups[i] = j;
+                    station_groups[i] = nGroups + j;
                     break;
                 }
             }
@@ -524,7 +527,7 @@ public class frmReportsOpts : frmBase
                 + "<th>" + heads[0] + "</th><th>" + heads[1] + "</th>");
             for (int col = 2; col < nStatic; col++) // Separate out the selected columns - Station to End Date are always included.
             {
-                if (ErrorFlags[col])
+                if (col < 5 || ErrorFlags[col])
                 {
                     sw.Write("<th>" + heads[col] + "</th>");
                 }
@@ -676,7 +679,7 @@ public class frmReportsOpts : frmBase
             sw.WriteLine("<tr><th>Parameter</th><th>" + heads[2] + "</th>");
             for (int col = 3; col < nStatic; col++)
             {
-                if (ErrorFlags[col])
+                if (col < 5 || ErrorFlags[col])
                 {
                     sw.Write("<th>" + heads[col] + "</th>");
                 }
@@ -1092,6 +1095,7 @@ public class frmReportsOpts : frmBase
         catch (Exception ex)
         {
             LimitedLogger.Log($"Failed to export file '{filename}': {ex.Message}");
+            throw;
         }
     }
 
