@@ -518,7 +518,7 @@ public partial class frmRun : Form
 
     /// <summary>
     /// Maps the parameter name to a fixed code 0..7, or -1 for no match. This code does not depend
-    /// on which modules are enabled. ShowLogType instead uses the list position, which can differ.
+    /// on which modules are enabled. ShowLogType also uses this code rather than the list position.
     /// </summary>
     private int GetDisplayParamIndex()
     {
@@ -762,6 +762,7 @@ public partial class frmRun : Form
 
         // Reset on every click so a block left by an earlier attempt does not carry over.
         m_SkipRun = 0;
+        string t_strDeletePath = null;
         if (m_model.WorkPath != null)
         {
             if (!GetDecomp())
@@ -811,7 +812,7 @@ public partial class frmRun : Form
                     if (m_model.Restart.ISRESTI <= 0 ||
                         m_model.Restart.ICONTINUE <= 0)
                     {
-                        DeleteOutputFiles(t_strOutPath);
+                        t_strDeletePath = t_strOutPath;
                     }
                 }
             }
@@ -849,6 +850,11 @@ public partial class frmRun : Form
         m_model.isAutoGen = chkAutoGen.Checked;
         if (m_SkipRun == 0)
         {
+            if (t_strDeletePath != null)
+            {
+                DeleteOutputFiles(t_strDeletePath);
+            }
+
             // 01/18/2019 - Check EFDC data if not checked
             if (!chkBypassQC.Checked)
             {
@@ -1176,7 +1182,7 @@ public partial class frmRun : Form
         //----- show.inp
         m_model.ICShow = Utilities.ParseInt(txtShowI.Text, m_model.ICShow);
         m_model.JCShow = Utilities.ParseInt(txtShowJ.Text, m_model.JCShow);
-        m_model.ISHPRT = long.Parse(txtInterval.Text);
+        m_model.ISHPRT = long.TryParse(txtInterval.Text, out var t_lInterval) ? t_lInterval : m_model.ISHPRT;
         m_model.Linkage.WriteShow(m_model.WorkPath, "show.inp");
 
         // Saved before launch so the same executable, threads and MPI choice come back next time.
@@ -1269,22 +1275,29 @@ public partial class frmRun : Form
             CreateNoWindow = true
         };
         tpEFDCRun.SelectedIndex = 3;
-        var p = Process.Start(startInfo);
+        var p = new Process { StartInfo = startInfo };
         var timeout = 10000; // Milliseconds
         var sbuilder = new StringBuilder();
         var txtResultLog = "";
         using (var outputWaitHandle = new AutoResetEvent(false))
         using (var errorWaitHandle = new AutoResetEvent(false))
-        using (var process = Process.Start(startInfo))
+        using (var process = p)
         {
             try
             {
                 process.OutputDataReceived += (sender, e) =>
                 {
-                    if (e.Data is not null && !string.IsNullOrEmpty(e.Data))
+                    if (e.Data is null)
                     {
-                        numOutputLines++;
-                        txtResultLog = Environment.NewLine + "[" + numOutputLines + "] - " + e.Data;
+                        outputWaitHandle.Set();
+                    }
+                    else if (!string.IsNullOrEmpty(e.Data))
+                    {
+                        lock (sbuilder)
+                        {
+                            numOutputLines++;
+                            sbuilder.Append(Environment.NewLine + "[" + numOutputLines + "] - " + e.Data);
+                        }
                     }
                 };
                 process.ErrorDataReceived += (sender, e) =>
@@ -1296,8 +1309,11 @@ public partial class frmRun : Form
                     }
                     else if (!string.IsNullOrEmpty(e.Data))
                     {
-                        numOutputLines++;
-                        txtResultLog = Environment.NewLine + "[" + numOutputLines + "] - " + e.Data;
+                        lock (sbuilder)
+                        {
+                            numOutputLines++;
+                            sbuilder.Append(Environment.NewLine + "[" + numOutputLines + "] - " + e.Data);
+                        }
                     }
                 };
 
@@ -1313,7 +1329,10 @@ public partial class frmRun : Form
                 {
                     DialogService.Show("Timed out");
                 }
-                results = sbuilder.ToString();
+                lock (sbuilder)
+                {
+                    results = sbuilder.ToString();
+                }
             }
             catch (Exception ex)
             {
@@ -1323,6 +1342,10 @@ public partial class frmRun : Form
             {
                 outputWaitHandle.WaitOne(timeout);
                 errorWaitHandle.WaitOne(timeout);
+                lock (sbuilder)
+                {
+                    results = sbuilder.ToString();
+                }
             }
         }
         return results;
@@ -1494,14 +1517,14 @@ public partial class frmRun : Form
     }
 
     /// <summary>
-    /// The code here uses the position in cbxParam, not the fixed code from GetDisplayParamIndex.
-    /// Positions 4 and up skip the 400 group, so position 4 with class index 0 gives 501. For
+    /// The code here uses the fixed code from GetDisplayParamIndex, not the position in cbxParam.
+    /// Codes 4 and up skip the 400 group, so code 4 with class index 0 gives 501. For
     /// non-GVC models, NSTYPE is updated immediately as the selection changes.
     /// </summary>
     private void ShowLogType()
     {
         var logType = 0;
-        var iParam = cbxParam.SelectedIndex;
+        var iParam = GetDisplayParamIndex();
         var iClass = cbxClass.SelectedIndex;
         if (iParam >= 3) // Dye/Tox/Sediment/WQ
         {
