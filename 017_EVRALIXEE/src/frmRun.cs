@@ -804,6 +804,7 @@ namespace EVRALIX.EE
            btnBrowse_Click(sender, e); 
 
          bool cancel = false;
+       string outputPathToClear = null;
        int cores;
        if (m_model.WorkPath != null)
        {
@@ -852,12 +853,13 @@ namespace EVRALIX.EE
              {
                 DialogService.Show( EVRALIX.EFDC.Constants.EFDCWillNotStart, EVRALIX.EFDC.EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Error );
                 tpEFDCRun.SelectedTab = tbGeneral;
+                Console.SetOut(originalConsoleOut);
                 return;
              }
 
              // Keep the old outputs when continuing from a restart.
              if (!(m_model.JsonInputData.RunControl.RestartOptions.Read && m_model.JsonInputData.RunControl.RestartOptions.Continuation) )
-                DeleteOutputFiles(OutputPath);
+                outputPathToClear = OutputPath;
           }
        }
 
@@ -867,6 +869,7 @@ namespace EVRALIX.EE
           DialogService.Show( "The Demo Mode only allows for 1 core. Contact EVRALIX (https://www.vendor.example) for an unrestricted license.", "EEMS", MessageBoxButtons.OK, MessageBoxIcon.Error );
           // Threads are reset to 1 and the click ends, so Run must be pressed again.
           nudOMP.Value = 1;
+          Console.SetOut(originalConsoleOut);
           return;
        }
        else
@@ -884,9 +887,15 @@ namespace EVRALIX.EE
        m_model.CheckAllTimeSeriesForTiming = chkAllTimeSeriesForTiming.Checked;
        m_model.isAutoGen = chkAutoGen.Checked;
 
+      if (cancel)
+         Console.SetOut(originalConsoleOut);
+
       // Run EFDC Executable
       if (cancel == false)
       {
+          if (outputPathToClear != null)
+             DeleteOutputFiles(outputPathToClear);
+
           // The user can bypass the model data check.
           if(!chkBypassQC.Checked)
          {
