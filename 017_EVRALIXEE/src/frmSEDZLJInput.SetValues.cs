@@ -520,7 +520,7 @@ namespace EVRALIX.EE
             for (int i = 0; i < m_KB; i++)
             {
                 dr = dtable.NewRow();
-                dr[0] = $"Layer {i + 1}";
+                dr[0] = $"Layer {m_KB - i}";
                 dtable.Rows.Add(dr);
             }
 
