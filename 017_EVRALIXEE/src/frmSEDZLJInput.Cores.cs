@@ -263,8 +263,8 @@ namespace EVRALIX.EE
             // Recompute wet densities
             for (int k = 0; k < m_KB; k++) {
                 var layer = core.Layers[k];
-                var poro = (layer.WetDensity - core.AvgGrainDensity) / (1.0 - core.AvgGrainDensity);
-                layer.WetDensity = (1.0 - poro) * core.AvgGrainDensity;
+                var poro = 1.0 - layer.DryDensity / core.AvgGrainDensity;
+                layer.WetDensity = layer.DryDensity + poro * core.WaterDens;
             }
 
             if (m_NSEDFLUME == 1) {
