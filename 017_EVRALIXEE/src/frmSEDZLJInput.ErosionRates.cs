@@ -30,8 +30,8 @@ namespace EVRALIX.EE
             //See  Note In ChangeKB() ... ResizeKB() is called only when k != oldKB
             if (k != m_model.KB)
             {
-                // Set before the confirmation so bindings see the new KB. On Cancel, m_model.KB
-                // and the arrays keep the old size while m_KB holds k.
+                // Set before the confirmation so bindings see the new KB. On Cancel, m_KB is set
+                // back to m_model.KB.
                 m_KB = k; //Allow forms data bind to KB during this process of checking if ok to save
 
                 //Asking to change KB 
@@ -40,6 +40,7 @@ namespace EVRALIX.EE
                     if (SystemHelpers.DialogService.Show(@"You have made a change in the number of sediment layers. Will need to reinitialize sediment bed!  Continue?", EE_Config.ApplicationName(), MessageBoxButtons.OKCancel) ==
                         DialogResult.Cancel)
                     {
+                        m_KB = m_model.KB;
                         return;
                     }
 
@@ -70,12 +71,18 @@ namespace EVRALIX.EE
             //See also Note in ResizeKB()
             if (k == m_KB) return; //No change
 
+            var oldKB = m_KB;
             ResizeKB(k);
+            if (m_model.KB != k)
+            {
+                txtKB.Text = m_KB.ToString();
+                return;
+            }
 
             // Core layer arrays are resized to k before the erosion grids are rebound.
             SedZLJModule.ResizeDataCores(m_Cores, m_zlj.INCORE, k, m_NSXD, m_ITBM);
 
-            if (k > m_KB)
+            if (k > oldKB)
             {
                 if (m_Cores != null)
                 {
@@ -88,12 +95,12 @@ namespace EVRALIX.EE
                             // Remaps the old layers onto the new count, aligned at the last index.
                             // With an old KB of 3 and a new k of 5, old layer 2 goes to row 4 and
                             // old layer 0 goes to row 2. Rows 0 and 1 keep the array default of 0.
-                            for (var i = 0; i < m_KB; i++)
+                            for (var i = 0; i < oldKB; i++)
                             {
                                 for (var j = 0; j < m_ITBM; j++)
                                 {
-                                    if (core.Layers[i]?.ErosionRates?.ErosionRate[j] != null && core.Layers[i]?.ErosionRates?.ErosionRate.Count > m_KB - i - 1)
-                                        ERate[k - i - 1, j] = (float)core.Layers[m_KB - i - 1]?.ErosionRates?.ErosionRate[j];
+                                    if (core.Layers[i]?.ErosionRates?.ErosionRate[j] != null && core.Layers[i]?.ErosionRates?.ErosionRate.Count > oldKB - i - 1)
+                                        ERate[k - i - 1, j] = (float)core.Layers[oldKB - i - 1]?.ErosionRates?.ErosionRate[j];
                                     else
                                         ERate[k - i - 1, j] = 0;
                                 }
@@ -572,6 +579,8 @@ namespace EVRALIX.EE
                                     }
                                 }
 
+                                if (lstngr.Count < lst.Count) lstngr.Add(0);
+
                                 n++;
                             }
                         }
@@ -609,10 +618,10 @@ namespace EVRALIX.EE
                                 {
                                     if (Geometry.InsidePolygon(cell.Xc, cell.Yc, lst[i]))
                                     {
-                                        // lstngr gets an entry only for a polygon whose name
-                                        // resolved, so this bound keeps the lookup inside lstngr.
+                                        // lstngr holds 0 for a polygon whose name did not
+                                        // resolve, so such a polygon is skipped.
                                         // The first polygon that contains the cell centre wins.
-                                        if (i < lstngr.Count)
+                                        if (lstngr[i] > 0)
                                         {
                                             LCORENO[j] = lstngr[i];
                                             break;
