@@ -92,6 +92,7 @@ namespace EVRALIX.EE
             // below.
             m_swan.Mode = rdbStation.Checked ? 0 : 1;
             m_swan.Dimention = rdb1D.Checked ? 0 : 1;
+            m_swan.IsAGROW = chkAGrow.Checked;
             m_swan.IsQuadruplet = chkQuad.Checked;
             m_swan.IsFriction = chkBotFriction.Checked;
             m_swan.IsCartesian = rdbCartesian.Checked;
