@@ -26,9 +26,9 @@ namespace EVRALIX.EE
                     DataModels.Sediment.CohesiveClass sedReh = _mCohesiveClasses[i];
 
                     gridSed0.Rows[2].Cells[i + 1].Value = m_sed.SSG[i].ToString("G5");
-                    // Example: SSG 2.65 gives (1 / 2.65) * 1E6 = 377358.49, shown as 377358 with
+                    // Example: SSG 2.65 gives 1 / 2.65E6 = 3.77358E-07 with
                     // G6.
-                    gridSed0.Rows[3].Cells[i + 1].Value = ((1.0 / m_sed.SSG[i]) * 1.0E6).ToString("G6");
+                    gridSed0.Rows[3].Cells[i + 1].Value = (1.0 / (m_sed.SSG[i] * 1.0E6)).ToString("G6");
 
                     gridSed0.Rows[14].Cells[i + 1].Value = sedReh.EffectiveDiameter.ToString();
 
