@@ -128,7 +128,9 @@ namespace EVRALIX.EE
                 if (newKb == 0 || (newNsed + newNsnd) == 0)
                 {
                     DialogService.Show("Please define at least one sediment bed layer and one sediment class.");
-                    return false;
+                    // Counts the model already holds (a bed just switched on has no layers yet) are
+                    // kept and the other settings saved; a change to zero is refused.
+                    return newKb == m_model.KB && newNsed == m_model.NSED && newNsnd == m_model.NSND;
                 }
             }
 
@@ -148,6 +150,9 @@ namespace EVRALIX.EE
             {
                 if (alert && DialogService.Show("You have made changes to the number of bed layers, cohesives, and/or non-cohesives. The system will attempt to reassign sediment boundary conditions and settings automatically. Do you wish to continue?", "Warning", MessageBoxButtons.YesNo) == DialogResult.No)
                 {
+                    m_KB = oldKB;
+                    m_NSED = oldNsed;
+                    m_NSND = oldNsnd;
                     return false;
                 }
 
@@ -172,7 +177,10 @@ namespace EVRALIX.EE
         #endregion
         private bool GetControls_MajorSetting(bool alert = true)
         {
-            ResizeModelArrays(alert);
+            if (!ResizeModelArrays(alert))
+            {
+                return false;
+            }
 
             // Consolidation settings at index 4 are switched on only with more than one bed layer
             // and ISPPH above zero.
