@@ -169,7 +169,7 @@ namespace EVRALIX.EE
             double sedtime = 0.0;
             double.TryParse(txtStartSedTran.Text, out sedtime);
             sed.SedtranStart = sedtime;
-            m_zlj.ISEDTIME = (long)((sed.SedtranStart - m_model.JsonInputData.RunControl.Timing.StartTime) / m_model.JsonInputData.RunControl.Timing.RefTimePeriod * m_model.JsonInputData.RunControl.Timing.NTSPTC * 8600);
+            m_zlj.ISEDTIME = (long)((sed.SedtranStart - m_model.JsonInputData.RunControl.Timing.StartTime) / m_model.JsonInputData.RunControl.Timing.RefTimePeriod * m_model.JsonInputData.RunControl.Timing.NTSPTC * 86400);
             m_zlj.ControlData.DepositionFraction = txtDepWCLimit.Text.ParseTo<float>();
             // Zero means 1; other values are clamped to the range 0 to 1. So 0 gives 1, 1.5 gives
             // 1 and -0.2 gives 0.
