@@ -252,7 +252,8 @@ namespace EVRALIX.EE
                 cbxClass.Items.Add(new ComboboxItem(string.Format("Class {0}", i + 1), i + 1));
             }
             //bind data 
-            cbxClass.SelectedIndex = 0;
+            if (cbxClass.Items.Count > 0)
+                cbxClass.SelectedIndex = 0;
 
         }
 
@@ -528,7 +529,8 @@ namespace EVRALIX.EE
                 return;
 
             float value = 1;
-            float.TryParse(txtValue.Text, out value);
+            if (!float.TryParse(txtValue.Text, out value))
+                return;
 
             ModifySelection(value, 0);
 
@@ -542,7 +544,8 @@ namespace EVRALIX.EE
                 return;
 
             float value = 1;
-            float.TryParse(txtValue.Text, out value);
+            if (!float.TryParse(txtValue.Text, out value) || value == 0)
+                return;
 
             // Dividing is done as multiplying by the reciprocal. For example, v = 4 scales every
             // value by 0.25.
@@ -976,11 +979,11 @@ namespace EVRALIX.EE
                                 }
                                 else if (grpClass.Enabled)
                                 {
-                                    // All classes touches slots i to i + 2, which matches the
-                                    // three G-Class entries put in the class list.
+                                    // All classes touches one slot per entry in the class list,
+                                    // starting at slot i.
                                     if (rdbAllClasses.Checked)
                                     {
-                                        for (int k = 0; k < 3; k++)
+                                        for (int k = 0; k < cbxClass.Items.Count; k++)
                                             m_model.WQModule.SD.SD[i + k][id][0] = m_model.WQModule.SD.SD[i + k][id][0] * scale + offset;
                                     }
                                     else
