@@ -473,7 +473,7 @@ namespace EVRALIX.EE
 			if (cbxParameter.SelectedItem == null || m_selection == null) return;
 
 			float value = 1;
-			if (!float.TryParse(txtValue.Text, out value)) value = 1;
+			if (!float.TryParse(txtValue.Text, out value) || value == 0) value = 1;
 			// Divide becomes multiplication by the reciprocal: dividing by 4 gives scale 0.25, so
 			// 8 becomes 2.
 			this.ModifySelection(1f/value, 0);
@@ -663,7 +663,7 @@ namespace EVRALIX.EE
                             if (ob is Cell)
                             {
                                 cell = (Cell)ob;
-                                cell.Rough = (int)(cell.Rough * scale + offset);
+                                cell.Rough = cell.Rough * scale + offset;
 
                             }
                         }
@@ -1059,7 +1059,7 @@ namespace EVRALIX.EE
                                 {
                                     if (rdbAllClasses.Checked)
                                     {
-                                        for (int i = 0; i < 3; i++)
+                                        for (int i = 0; i < cbxClass.Items.Count; i++)
                                         {
                                             m_model.WQModule.SubModules.SD.SD[indIC + i][cid][0] =
                                         m_model.WQModule.SubModules.SD.SD[indIC + i][cid][0] * scale + offset;
@@ -1539,6 +1539,11 @@ namespace EVRALIX.EE
             this.nudLayer.Name = "nudLayer";
             this.nudLayer.Size = new System.Drawing.Size(74, 23);
             this.nudLayer.TabIndex = 6;
+            this.nudLayer.Minimum = new decimal(new int[] {
+            1,
+            0,
+            0,
+            0});
             this.nudLayer.Value = new decimal(new int[] {
             1,
             0,
