@@ -90,10 +90,10 @@ namespace EVRALIX.EE
                     {
                         m_params.Rows.Add(new object[] { "Coefficient of Water-Ice Heat Exchange (W/m²/°C)", ic.Hwi.ToString() });
                         m_params.Rows.Add(new object[] { "Reflection Fraction of Solar Radiation (Albedo: 0 to 1)", ic.Albedo.ToString() });
-                        m_params.Rows.Add(new object[] { "Fraction of Incoming Solar Radiation Absorbed in Ice Surface (0 to 1)", im.BETAI.ToString() });
+                        m_params.Rows.Add(new object[] { "Fraction of Incoming Solar Radiation Absorbed in Ice Surface (0 to 1)", im?.BETAI.ToString() });
                         m_params.Rows.Add(new object[] { "Ice Light Extinction Coefficient (1/m)", ic.GammaI.ToString() });
                         m_params.Rows.Add(new object[] { "Minimum Ice Cover Thickness (m)", ic.IceThmn.ToString() });
-                        m_params.Rows.Add(new object[] { "Maximum Ice Cover Thickness (m)", im.ISICETHK.ToString() });
+                        m_params.Rows.Add(new object[] { "Maximum Ice Cover Thickness (m)", im?.ISICETHK.ToString() });
                         m_params.Rows.Add(new object[] { "Ice Density (kg/m³)", ic.Rhoi.ToString() });
                         m_params.Rows.Add(new object[] { "Frazil Ice Rise Velocity (m/s)", ic.RiseVel.ToString() });
                         m_params.Rows.Add(new object[] { "Ice Melt Factor (<1 to Reduce, >1 to Increase)", ic.MeltFactor.ToString() });
@@ -420,7 +420,10 @@ namespace EVRALIX.EE
                 {
                     DialogResult dialogResult = DialogService.Show("Do you want to delete all series data?", EE_Config.ApplicationName(), MessageBoxButtons.YesNo);
                     if (dialogResult == DialogResult.Yes)
-                        dgvData.Rows.Clear();
+                    {
+                        if (dgvData.DataSource != null && dgvData.DataSource == (object)m_table) m_table.Rows.Clear();
+                        else dgvData.Rows.Clear();
+                    }
                 }
                 txtTotal.Text = dgvData.Rows.Count.ToString();
             }
