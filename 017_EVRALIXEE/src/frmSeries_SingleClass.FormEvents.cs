@@ -82,10 +82,10 @@ namespace EVRALIX.EE
 
                 case DataSeriesType.Weather:
 
-
+                    m_active = m_active.Clone() as DataSeries;
                     break;
 
-                default:  break;
+                default: m_active = m_active.Clone() as DataSeries; break;
             }
 
             Data.Add(m_active);
