@@ -283,6 +283,7 @@ namespace EVRALIX.EE
 
             // Grid edits are saved into the current series before a new one replaces it.
             GetData(m_active);
+            ConcentrationDataSeries previous = m_active;
             // m_ready stays false while the combo is rebound and reselected. It is set back only
             // after the new series is shown.
             m_ready = false;
@@ -334,7 +335,7 @@ namespace EVRALIX.EE
                     break;
             }
             
-            if (m_active != null)
+            if (m_active != null && !ReferenceEquals(m_active, previous))
             {
                 // Mass-loading series are never weighted; all other new series are.
                 if (m_active.MassLoading)
@@ -371,6 +372,11 @@ namespace EVRALIX.EE
                 txtSeriesCount.Text = this.Data.Count.ToString();
                 m_ready = true;
                 isSerialTotalOrNameChanged = true;
+            }
+            else
+            {
+                m_index = cbxDataSeries.SelectedIndex;
+                m_ready = true;
             }
 
             btnImport.Enabled = true;
@@ -537,6 +543,7 @@ namespace EVRALIX.EE
         private void tsmiSmoothSeries_Click(object sender, EventArgs e)
         {
             SmoothDataClassSeries(m_parent, m_active, m_class);
+            ShowValues(m_active);
         }
 
         private void SmoothDataClassSeries(Form parent, ConcentrationDataSeries series, int clsIdx)
@@ -558,7 +565,7 @@ namespace EVRALIX.EE
                         array1[ii] = series.Values[clsIdx, ii, lyridx - 1];
                     }
 
-                    StatHelpers.Smooth_S(array1, series.Values.GetUpperBound(0) + 1, 1.5, 1);
+                    StatHelpers.Smooth_S(array1, series.RowCnt, 1.5, 1);
                     for (int ii = 0; ii < series.RowCnt; ii++)
                     {
                         series.Values[clsIdx, ii, lyridx - 1] = array1[ii];
@@ -576,7 +583,7 @@ namespace EVRALIX.EE
                             array1[ii] = series.Values[clsIdx, ii, jj];
                         }
 
-                        StatHelpers.Smooth_S(array1, series.Values.GetUpperBound(0) + 1, 1.5, 1);
+                        StatHelpers.Smooth_S(array1, series.RowCnt, 1.5, 1);
                         for (int ii = 0; ii < series.RowCnt; ii++)
                         {
                             series.Values[clsIdx, ii, jj] = array1[ii];
