@@ -707,6 +707,7 @@ public partial class frmSeries_byClass : frmBase
                 m_par = m_model.GetParameter(Parameters.TRACERNAME);
                 break;
             case DataSeriesType.BedChemTS:
+                copiedSeries = CopyCSeries(m_active);
                 m_par = m_model.GetParameter(Parameters.BEDCHEMNAME);
                 break;
             case DataSeriesType.WQRPLDTS:          
