@@ -296,6 +296,7 @@ namespace EVRALIX.EE
             if (this.Data.Count > 0)
             {
                 cbxDataSeries.SelectedItem = m_active;
+                nudSeriesIndex.Maximum = this.Data.Count;
                 nudSeriesIndex.Value = cbxDataSeries.SelectedIndex + 1;
                 ShowData(m_active);
 
@@ -369,11 +370,15 @@ namespace EVRALIX.EE
 
                 try
                 {
-                    // At or above MAX_TIME_SERIES_FILE_SIZE no clone is made. The blank series
-                    // built above is added in its place.
+                    // At or above MAX_TIME_SERIES_FILE_SIZE no clone is made. The source series
+                    // itself is added in its place.
                     if (fileSize < CommonLib.MAX_TIME_SERIES_FILE_SIZE)
                     {
                         nSeries = series.Clone() as ConcentrationDataSeries;
+                    }
+                    else
+                    {
+                        nSeries = series;
                     }
                 }
                 catch
@@ -639,7 +644,7 @@ namespace EVRALIX.EE
                 // follow from 19, and zooplankton classes follow after the phytoplankton classes.
                 int phytoStart = 19;            /* first Phyto class index */
                 int idxPhyto = m_class - phytoStart;
-                int iMaskNumClPhyto = phytoModule.Classes.Count - 1;
+                int iMaskNumClPhyto = (phytoModule?.Classes.Count ?? 0) - 1;
                 // Class 18 skips one extra enum value. For example, class 5 gives
                 // (Parameters)1709, while class 18 gives 1723 rather than 1722.
                 if (idxPhyto < 0)
@@ -662,9 +667,9 @@ namespace EVRALIX.EE
                 {
                     // With 3 phytoplankton classes, zooplankton starts at class 22, so class 23
                     // gives "Zoo_2" if that class is active.
-                    int zooStart = phytoStart + phytoModule.Classes.Count;
+                    int zooStart = phytoStart + (phytoModule?.Classes.Count ?? 0);
                     int idxZoo = m_class - zooStart;
-                    iMaskNumClPhyto = zooModule.Classes.Count - 1;
+                    iMaskNumClPhyto = (zooModule?.Classes.Count ?? 0) - 1;
 
                     if (zooModule is not null && m_class >= zooStart && MathHelpers.IsBetween(idxZoo, 0, iMaskNumClPhyto))
                     {
