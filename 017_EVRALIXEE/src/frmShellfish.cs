@@ -263,7 +263,7 @@ namespace EVRALIX.EE
                 // GetControls must run before CheckQC, because CheckQC reads the sums from m_shf
                 // and not from the text boxes.
                 GetControls();
-                btnOK.DialogResult = CheckQC() ? DialogResult.OK : DialogResult.None;
+                this.DialogResult = CheckQC() ? DialogResult.OK : DialogResult.None;
             }
 
             private void cbxFiltModel_SelectedIndexChanged(object sender, EventArgs e)
