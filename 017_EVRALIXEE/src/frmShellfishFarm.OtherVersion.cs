@@ -498,8 +498,7 @@ namespace EVRALIX.EE
 
             ArrayResize.Resize1D(ref m_module.Harvest.mid_days, m_module.NHR);
             // min_sizes is sized species by harvest here and indexed [species][harvest].
-            // BindHarvestTimeGrid reads it as [harvest][species], so the two layouts are read
-            // differently.
+            // BindHarvestTimeGrid reads it with the same [species][harvest] layout.
             ArrayResize.Resize2D(ref m_module.Harvest.min_sizes, m_NC, m_module.NHR);
 
             for (int i = 0; i < m_module.NHR; i++)
@@ -549,17 +548,17 @@ namespace EVRALIX.EE
 
         private void UpdateZone()
         {
-            // NsfZones is set from the grid, excluding the new-row placeholder, but the loop below
-            // walks Zones.Count. The two match only if no rows were added or removed in the grid.
+            // NsfZones is set from the grid, excluding the new-row placeholder, and the loop below
+            // walks that many rows, growing or trimming Zones to match.
             m_module.NsfZones = dgvZones.RowCount - 1;
 
             if (m_module.Zones != null)
             {
                 if (dgvZones.RowCount > 0)
                 {
-                    for (int i = 0; i < m_module.Zones.Count; i++)
+                    for (int i = 0; i < m_module.NsfZones; i++)
                     {
-                        ShellfishFarm zone = m_module.Zones[i];
+                        ShellfishFarm zone = i < m_module.Zones.Count ? m_module.Zones[i] : null;
                         // A missing zone is created with NSF so death_rate has one slot per
                         // species. It is stored back into the list at the end of the iteration.
                         if (zone == null) zone = new ShellfishFarm(m_module.NSF);
@@ -582,8 +581,10 @@ namespace EVRALIX.EE
                                 zone.death_rate[j] = fval;
                         }
 
-                        m_module.Zones[i] = zone;
+                        if (i < m_module.Zones.Count) m_module.Zones[i] = zone;
+                        else m_module.Zones.Add(zone);
                     }
+                    while (m_module.Zones.Count > m_module.NsfZones) m_module.Zones.RemoveAt(m_module.Zones.Count - 1);
                 }
             }
         }
@@ -733,13 +734,10 @@ namespace EVRALIX.EE
                 // resizing, so the loop stops at its end.
                 if (i >= m_module.Harvest.mid_days.Length) break;
                 dt.Rows[i][0] = m_module.Harvest.mid_days[i];
-                if (i < m_module.Harvest.min_sizes.Length)
+                for (int j = 0; j < m_NC; j++)
                 {
-                    for (int j = 0; j < m_NC; j++)
-                    {
-                        if (j >= m_module.Harvest.min_sizes[i].Length) break;
-                        dt.Rows[i][j + 1] = m_module.Harvest.min_sizes[i][j];
-                    }
+                    if (j >= m_module.Harvest.min_sizes.Length || i >= m_module.Harvest.min_sizes[j].Length) break;
+                    dt.Rows[i][j + 1] = m_module.Harvest.min_sizes[j][i];
                 }
             }
 
@@ -810,7 +808,7 @@ namespace EVRALIX.EE
             // The combo index minus 1 selects the species, matching the order built in
             // BindAssignOptions.
             if (index > 0)
-                caption = $"Initial Individuals for {m_module.Classes[index - 1].Name}";
+                caption = $"Initial Individuals for {m_Classes[index - 1].Name}";
 
             ShellfishCell sfc = null;
 
@@ -854,6 +852,11 @@ namespace EVRALIX.EE
                         else if (sfc.initial_conditions.individuals != null)
                             sfc.initial_conditions.individuals[index - 1] = values[i];
                     }
+
+                    m_module.NSFCELLS = m_module.Cells.Count;
+                    txtCells.Text = m_module.NSFCELLS.ToString();
+                    BindFarmPositionGrid();
+                    BindHarvestRateGrid();
                 }
 
                 DialogService.Show(caption + " of " + frm.Value + " has been applied successfully to " + frm.Count + " grid cells.",
@@ -980,7 +983,7 @@ namespace EVRALIX.EE
             if (dgv.Columns[e.ColumnIndex] is DataGridViewButtonColumn && e.RowIndex >= 0)
             {
                 int L = -1;
-                if (Int32.TryParse(dgv.Rows[e.RowIndex].Cells[1].Value.ToString(), out L))
+                if (Int32.TryParse(dgv.Rows[e.RowIndex].Cells[0].Value.ToString(), out L))
                 {
                     // Harvest arrays are saved from the grid first so the rate dialog sees the
                     // current harvest count and days.
