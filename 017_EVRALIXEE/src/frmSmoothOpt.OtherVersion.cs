@@ -421,6 +421,7 @@ namespace EVRALIX.EE
             if (weight < 0 || weight > 1)
             {
                 DialogService.Show("The weighting must be between 0 and 1!");
+                return;
             }
 
             // The designer sets nudPasses.Minimum to 1, so at least one pass runs.
@@ -834,7 +835,7 @@ namespace EVRALIX.EE
                             val = GetSmoothValue(cell, weight);
                             if (val != DATA_MISSING)
                             {
-                                cell.Rough = (int)val;
+                                cell.Rough = val;
                             }
                         }
                     }
@@ -1127,10 +1128,10 @@ namespace EVRALIX.EE
                             {
                                 if (rdbAllClasses.Checked)
                                 {
-                                    // All three G-class slots are smoothed. n_updated grows by up
-                                    // to three per cell here, so the message counts slot updates,
-                                    // not distinct cells.
-                                    for (int i = 0; i < 3; i++)
+                                    // Every class slot listed in cbxClass is smoothed. n_updated
+                                    // grows by up to one per class for each cell here, so the
+                                    // message counts slot updates, not distinct cells.
+                                    for (int i = 0; i < cbxClass.Items.Count; i++)
                                     {
                                         val = GetSmoothValue(m_model.WQModule.SD.SD[ind + i], 0, cell, weight);
                                         if (val != DATA_MISSING)
