@@ -432,6 +432,7 @@ namespace EVRALIX.EE
       if (weight < 0 || weight > 1)
       {
         DialogService.Show("The weighting must be between 0 and 1!");
+        return;
       }
 
       // nudPasses has a minimum of 1 in the designer.
@@ -792,7 +793,7 @@ namespace EVRALIX.EE
               newValue = GetSmoothValue(cl, weight);
               if (newValue != -999f)
               {
-                cl.Rough = (int)newValue;
+                cl.Rough = newValue;
               }
             }
           }
@@ -1083,9 +1084,9 @@ namespace EVRALIX.EE
               {
                 if (rdbAllClasses.Checked)
                 {
-                  // All classes means three blocks, matching the three G-Class entries. Here count
-                  // rises per block, so one cell can add up to 3.
-                  for (int i = 0; i < 3; i++)
+                  // All classes means one block per cbxClass entry, three for the G-Class entries.
+                  // Here count rises per block, so one cell can add up to 3.
+                  for (int i = 0; i < cbxClass.Items.Count; i++)
                   {
                     newValue = GetSmoothValue(m_model.WQModule.SubModules.SD.SD[shift + i], 0, cl, weight);
                     if (newValue != -999f)
