@@ -38,7 +38,8 @@ namespace EVRALIX.EE
         // controls
         private int m_index;
         /// <summary>
-        /// This is set by Add, Remove and Load and cleared after a calculation. OK uses it to
+        /// This is set on opening, by Add, Remove and Load, and by changing the base series or the
+        /// interpolation option, and cleared after a calculation. OK uses it to
         /// decide whether to recalculate.
         /// </summary>
         private bool m_data_changed;
@@ -89,6 +90,9 @@ namespace EVRALIX.EE
             m_stats = stats;
             m_series = series;
             m_index = index;
+            m_data_changed = true;
+            cbxSeries.SelectedIndexChanged += (s, a) => m_data_changed = true;
+            cbxInterp.CheckedChanged += (s, a) => m_data_changed = true;
 
             // load the data
             ShowValues();
