@@ -220,13 +220,13 @@ namespace EVRALIX.EE
 				GenOpts.Def[1] = m_model.IceModule.CDICE.ToString();
 			}
 			// For ice options above 2 with no user wind exponent set, the user wind function is
-			// seeded from the wind module before the dialog is shown. A non-positive third
+			// seeded from the wind module before the dialog is shown. A positive third
 			// coefficient selects the quadratic form (CFW = 2), otherwise the linear form (CFW =
 			// 1).
 			if (m_model.ISICE > 2 && m_model.IceModule.CFW <= 0.0)
 			{
 				m_model.IceModule.AFW = m_model.WindModule.WindFunc[0];
-				if (m_model.WindModule.WindFunc[2] <= 0.0)
+				if (m_model.WindModule.WindFunc[2] > 0.0)
 				{
 					m_model.IceModule.BFW = m_model.WindModule.WindFunc[2];
 					m_model.IceModule.CFW = 2.0;
@@ -235,6 +235,12 @@ namespace EVRALIX.EE
 				{
 					m_model.IceModule.BFW = m_model.WindModule.WindFunc[1];
 					m_model.IceModule.CFW = 1.0;
+				}
+				if (cboIceOption.SelectedIndex >= 3)
+				{
+					GenOpts.Def[12] = m_model.IceModule.AFW.ToString();
+					GenOpts.Def[13] = m_model.IceModule.BFW.ToString();
+					GenOpts.Def[14] = m_model.IceModule.CFW.ToString();
 				}
 			}
 			frmOptionView frmOptionView = new frmOptionView(null, false);
@@ -491,9 +497,9 @@ namespace EVRALIX.EE
 					m_model.ISBEDTEMI = 0;
 					break;
 				}
-				// TBedThk is indexed here without a null check. This method is reached only after
-				// the TBed or TBedThk map has been assigned through its button.
-				if (Math.Abs(atmModule.TBedThk[cell.ID - 1] - atmModule.TEMTHKO) > 0.001)
+				// TBedThk is checked for null, as only one of the TBed or TBedThk maps may have
+				// been assigned through its button.
+				if (atmModule.TBedThk != null && Math.Abs(atmModule.TBedThk[cell.ID - 1] - atmModule.TEMTHKO) > 0.001)
 				{
 					m_model.ISBEDTEMI = 0;
 					break;
@@ -522,7 +528,7 @@ namespace EVRALIX.EE
 				BakKeDOC = wQModule.KeDOC;
 				BakKeChl = wQModule.KeChl;
 				BakKePOC = wQModule.KePOC;
-				BakKeChle = wQModule.KePOC;
+				BakKeChle = wQModule.KeChle;
 			}
 			BakIsComputeSolRad = atmModule.IsComputeSolRad;
 			BakIEvap = atmModule.IEvap;
