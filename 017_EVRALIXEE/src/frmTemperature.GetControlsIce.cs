@@ -270,7 +270,9 @@ namespace EVRALIX.EE {
 
             // The module flag is set and quantities reactivated before IsIceOn is read below, so
             // IsIceOn reflects the option just picked.
-            m_model.IceModule.Enabled = cboIceOption.SelectedIndex != 0;
+            if (m_model.IceModule != null) {
+                m_model.IceModule.Enabled = cboIceOption.SelectedIndex != 0;
+            }
             m_model.Parameters.ActivateQuantities();
             if (m_model.IsIceOn)
             {
@@ -415,6 +417,7 @@ namespace EVRALIX.EE {
                     this.chkSpatiallyVaryTEM.Checked = true;
 
                     m_model.TempModule.IC[0] = f.Results;
+                    this.m_values = m_model.TempModule.IC[0];
 
                     m_model.TempModule.ICStats = null;
                     m_model.TempModule.ControlData.InitialConditions.Icflag = 1;
