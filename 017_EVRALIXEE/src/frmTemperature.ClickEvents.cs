@@ -112,9 +112,9 @@ namespace EVRALIX.EE
 			if (iceOptions.IceOption > 2 && iceOptions.Cfwi <= 0.0)
 			{
 				iceOptions.Afwi = m_model.TempModule.ControlData.EvaporativeLosses.WINDFA;
-				// A WINDFC of zero or below pairs Bfwi with WINDFC and exponent 2. Otherwise Bfwi
+				// A WINDFC above zero pairs Bfwi with WINDFC and exponent 2. Otherwise Bfwi
 				// takes WINDFB with exponent 1.
-				if (m_model.TempModule.ControlData.EvaporativeLosses.WINDFC <= 0)
+				if (m_model.TempModule.ControlData.EvaporativeLosses.WINDFC > 0)
 				{
 					iceOptions.Bfwi = m_model.TempModule.ControlData.EvaporativeLosses.WINDFC;
 					iceOptions.Cfwi = 2.0;
@@ -123,6 +123,13 @@ namespace EVRALIX.EE
 				{
 					iceOptions.Bfwi = m_model.TempModule.ControlData.EvaporativeLosses.WINDFB;
 					iceOptions.Cfwi = 1.0;
+				}
+
+				if (cboIceOption.SelectedIndex >= 3)
+				{
+					EVRALIX.EE_General.GenOpts.Def[12] = iceOptions.Afwi.ToString();
+					EVRALIX.EE_General.GenOpts.Def[13] = iceOptions.Bfwi.ToString();
+					EVRALIX.EE_General.GenOpts.Def[14] = iceOptions.Cfwi.ToString();
 				}
 			}
 
