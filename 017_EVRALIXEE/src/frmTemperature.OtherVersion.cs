@@ -453,7 +453,7 @@ namespace EVRALIX.EE
                     if (cbxHeat.SelectedIndex == 1)
                         float.TryParse(txtEvapHeatTransfer.Text, out module.REVC0);
 
-                    if (chkEvapVaryWindSpeed.Checked) module.REVC0 = -Math.Abs(module.REVC0);
+                    module.REVC0 = chkEvapVaryWindSpeed.Checked ? -Math.Abs(module.REVC0) : Math.Abs(module.REVC0);
 
                     float.TryParse(txtConvHeatTransfer.Text, out module.RCHC0);
 
@@ -598,9 +598,11 @@ namespace EVRALIX.EE
             // back afterwards, so opening the editor does not commit the ice option.
             int iceOption = m_model.ISICE;
             m_model.ISICE = cboIceOption.SelectedIndex;
-            // The editor's out flag overwrites the true set just above, so the flag ends up
-            // reporting whether the series changed.
-            EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(m_parent, this.m_model, ref m_model.IceModule.ISER, DataSeriesType.Ice, 0, out IsDataSeriesChangedOrIceEnabled);
+            // The editor's out flag is combined with the flag set just above, so an earlier
+            // ice state change is kept.
+            bool seriesChanged;
+            EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(m_parent, this.m_model, ref m_model.IceModule.ISER, DataSeriesType.Ice, 0, out seriesChanged);
+            this.IsDataSeriesChangedOrIceEnabled = this.IsDataSeriesChangedOrIceEnabled || seriesChanged;
             this.txtIceSerieCount.Text = m_model.IceModule.ISER.Count.ToString();
             this.btnIceWeighting.Enabled = (this.cboIceOption.SelectedIndex == 1) && (m_model.IsIceOn && m_model.IceModule != null && m_model.IceModule.ISER.Count > 1);
             m_model.ISICE = iceOption; // this is in case it changes with the time series
