@@ -141,7 +141,9 @@ namespace EVRALIX.EE
                 // The text box holds hours, so 24 becomes 86400 seconds. The time step conversion
                 // below depends on TREF already being in seconds.
                 m_model.Timing.TREF = m_model.Timing.TREF * 3600.0;                   // user input Hours, internally stored as seconds
-                int.TryParse(txtNTC.Text, out m_model.Timing.NTC);
+                double dNTC;
+                if (double.TryParse(txtNTC.Text, out dNTC))
+                    m_model.Timing.NTC = Convert.ToInt32(Math.Clamp(Math.Round(dNTC), Int32.MinValue, Int32.MaxValue));
 
                 double dTimeStep = 0;
                 double.TryParse(txtTimeStep.Text, out dTimeStep);
