@@ -248,11 +248,12 @@ namespace EVRALIX.EE
         private void GetCellInfo4Ship(SelectedObject sel)
         {
             // ship track polyline
-            if ((sel.Objects as object[])[0] is not Polyline3D line) return;
+            Polyline3D line = (sel.Objects as object[])[0] as Polyline3D;
             // ship
-            if ((sel.Objects as object[])[0] is not ShipInfo ship) return;
+            ShipInfo ship = (sel.Objects as object[])[0] as ShipInfo;
+            if (line == null && ship == null) return;
 
-            StringBuilder sb = new StringBuilder(ship.GetShipID());
+            StringBuilder sb = new StringBuilder(ship?.GetShipID());
             ShipTrack track = null;
             ShipTrackPoint p = null;
             int trackIdx = -1, trackPointIdx = -1;
