@@ -235,8 +235,11 @@ namespace EVRALIX.EE {
                 constant = 0;
             }
             else if (rdValue_Devide.Checked) {
-                // With a zero or unparsable value this gives an infinite factor, since float
-                // division by zero does not throw.
+                // A zero or unparsable value cannot be used as a divisor, so nothing is pasted.
+                if (constant == 0) {
+                    this.tsslStatus.Text = "Cannot divide by zero.";
+                    return;
+                }
                 multi = 1 / constant;
                 constant = 0;
             }
