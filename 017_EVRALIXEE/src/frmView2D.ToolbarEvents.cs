@@ -138,7 +138,7 @@ namespace EVRALIX.EE
                                     return false;
                                 }
                             }
-                            else if (el.Type == lyr.Type && el.Parameter.ID == lyr.Parameter.ID && el.LayerOption == lyr.LayerOption && (el.ClassOption == lyr.ClassOption || el.ClassOption == -99))
+                            else if (el.Type == lyr.Type && el.Parameter.ID == lyr.Parameter.ID && (int)el.Parameter.ID != 1317 && el.LayerOption == lyr.LayerOption && (el.ClassOption == lyr.ClassOption || el.ClassOption == -99))
                             {
                                 return false;
                             }
@@ -167,7 +167,7 @@ namespace EVRALIX.EE
                                     return false;
                                 }
                             }
-                            else if (el.Parameter.ID == lyr.Parameter.ID && el.LayerOption == lyr.LayerOption && (el.ClassOption == lyr.ClassOption || el.ClassOption == -99))
+                            else if (el.Parameter.ID == lyr.Parameter.ID && (int)el.Parameter.ID != 1317 && el.LayerOption == lyr.LayerOption && (el.ClassOption == lyr.ClassOption || el.ClassOption == -99))
                             {
                                 return false;
                             }
