@@ -404,8 +404,8 @@ namespace EVRALIX.EE
                     // loaded cells; the view is only invalidated below. Selection.Model is
                     // assigned before the load, so it stays set even if LoadSelection throws.
                     m_selection.OnChanged -= Selection_Changed;
-                    Selection.LoadSelection(dlg.FileName);
-                    m_selection.OnChanged += this.Selection_Changed;
+                    try { Selection.LoadSelection(dlg.FileName); }
+                    finally { m_selection.OnChanged += this.Selection_Changed; }
 
                     glControl1.Invalidate();
 
