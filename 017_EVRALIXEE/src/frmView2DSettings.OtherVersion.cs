@@ -112,15 +112,14 @@ namespace EVRALIX.EE
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
 			float ea, no, an;
-			// TryParse sets the out value to 0 when the text does not parse, so an empty or
-			// non-numeric entry is written to the viewer as a scale factor of 0 rather than
-			// keeping the previous value.
-			float.TryParse(txtEasting.Text, out ea);
-			float.TryParse(txtNorthing.Text, out no);
-			m_viewer.EastExaggeration = ea;
-			m_viewer.NorthExaggeration = no;
+			// A scale factor is only written when its text parses, so an empty or non-numeric
+			// entry keeps the previous value.
+			if (float.TryParse(txtEasting.Text, out ea))
+				m_viewer.EastExaggeration = ea;
+			if (float.TryParse(txtNorthing.Text, out no))
+				m_viewer.NorthExaggeration = no;
 
-			// As with the scale factors, unparseable rotation text becomes an angle of 0 degrees.
+			// Unparseable rotation text becomes an angle of 0 degrees.
 			float.TryParse(txtAngle.Text, out an);
 			m_viewer.Angle = an;
 
