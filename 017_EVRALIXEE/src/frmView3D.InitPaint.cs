@@ -316,7 +316,8 @@ namespace EVRALIX.EE
 				{
 					if (e.Alt == true)
 					{
-						FolderSettings.SetWorkingFolder(m_model.WorkPath);
+						if (m_model != null)
+							FolderSettings.SetWorkingFolder(m_model.WorkPath);
 						LayoutSettings.ShowDialog(this, m_model, "3D Layout (*.3dl)|*.3dl|All Files (*.*)|*.*", false);
 					}
 					break;
