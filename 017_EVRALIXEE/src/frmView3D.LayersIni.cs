@@ -185,7 +185,7 @@ namespace EVRALIX.EE
         /// <param name="model"></param>
         private void ViewModelGrid(Model model)
         {
-            // This constructor gets Count + 1, but ID is set to Count further down, unlike the
+            // This constructor gets Count + 1, and ID is set to Count + 1 further down, like the
             // other builders, which use Count + 1 for both.
             GridLayer gridLayer = new GridLayer(m_layers.Count + 1, model, true);
             gridLayer.ViewType = EVRALIX.EFDC.GridView.WaterColumn;
@@ -202,7 +202,7 @@ namespace EVRALIX.EE
             gridLayer.LayerOption = 0;
             gridLayer.FixedTime = false;
             gridLayer.TimeIdx = 0;
-            gridLayer.ID = m_layers.Count;
+            gridLayer.ID = m_layers.Count + 1;
             gridLayer.OnModifyData += new EventHandler(EditLayer_Click);
             gridLayer.OnViewExtent += new EventHandler<EventArgs>(Layer_ViewExtent);
             // The grid starts hidden and is shown from the layer control.
