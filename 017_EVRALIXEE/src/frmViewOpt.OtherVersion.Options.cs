@@ -106,6 +106,7 @@ namespace EVRALIX.EE
                             // the enum value is stored, and SedLayerIdxWC reads it back with the
                             // matching negative codes.
                             layIdx = wqopt == WCOption.Fixed_Layer ? (int)nudLayer.Value : (int)wqopt;
+                            float.TryParse(this.txtFixedDepth.Text, out depth);
                             break;
                         case Parameters.BED_TOXIC_CONC:
                             BedOption bedopt = GetSelectedBEDOption();
@@ -241,6 +242,7 @@ namespace EVRALIX.EE
             else if (layer.LayerOption == -6)
             {
                 this.cbxLayerOpt.SelectedValue = BedOption.Variable;
+                this.txtFixedDepth.Visible = true;
                 this.lblLayer.Visible = true;
                 this.lblLayer.Text = "Depth (m):";
                 this.txtFixedDepth.Text = layer.Level == null ? "" : layer.Level.ToString();
@@ -248,6 +250,7 @@ namespace EVRALIX.EE
             else if (layer.LayerOption == -8)
             {
                 this.cbxLayerOpt.SelectedValue = BedOption.Top20Pct;
+                this.txtFixedDepth.Visible = true;
                 this.lblLayer.Visible = true;
                 // Both 20-percent options reuse the depth box to hold a thickness.
                 this.lblLayer.Text = "Thickness (m):";
@@ -256,6 +259,7 @@ namespace EVRALIX.EE
             else if (layer.LayerOption == -7)
             {
                 this.cbxLayerOpt.SelectedValue = BedOption.Bottom20Pct;
+                this.txtFixedDepth.Visible = true;
                 this.lblLayer.Visible = true;
                 this.lblLayer.Text = "Thickness (m):";
                 this.txtFixedDepth.Text = layer.Level == null ? "" : layer.Level.ToString();
@@ -415,9 +419,9 @@ namespace EVRALIX.EE
                     chkTotalClasses.Checked = (layer.ClassOption == 0) ? true : false;
                     if (layer.ClassOption > 0)
                     {
-                        // Selection is made by value (the class key), matching the Key that
-                        // GetPhytoClassIdx returns.
-                        this.cbxAlgClass.SelectedValue = (layer.ClassOption - 1);
+                        // Selection is made by position, matching the combo index that
+                        // GetClassIdx stores.
+                        this.cbxAlgClass.SelectedIndex = (layer.ClassOption - 1);
                     }
 
 
@@ -459,7 +463,10 @@ namespace EVRALIX.EE
                     chkTotalClasses.Checked = (layer.ClassOption == -1) ? true : false;
                     // For ship parameters, LayerOption holds the diagenesis combo index that
                     // GetLayerIdx reads back.
-                    this.cbxDiagenesis.SelectedIndex = layer.LayerOption;
+                    if (layer.LayerOption >= -1 && layer.LayerOption < cbxDiagenesis.Items.Count)
+                    {
+                        this.cbxDiagenesis.SelectedIndex = layer.LayerOption;
+                    }
                     break;
                 case Parameters.SHIP_RUNNING:
                     if (layer.ClassOption >= 0 && layer.ClassOption < cbxClass.Items.Count)
