@@ -150,7 +150,6 @@ namespace EVRALIX.EE
                             if (lyr != null)
                             {
                                 layerOpt = lyr.LayerOption == -999 ? 0 : lyr.LayerOption;
-                                layerOpt = (int)lyr.LayerOption;
                             }
                         }
 
@@ -300,7 +299,7 @@ namespace EVRALIX.EE
                                 if (m_update)
                                 {
                                     ((Common.ViewLayers.Layer)lyr).OnModifyData += new EventHandler<EventArgs>(m_view3D.EditLayer_Click);
-                                    UpdateLayer(lyr, changeQuantity);
+                                    UpdateLayer(lyr, false);
                                 }
                                 else
                                 {
