@@ -606,7 +606,7 @@ namespace EVRALIX.EE
                             {
 
                                 selectedLayer.OnModifyData += m_view3D.EditLayer_Click;
-                                UpdateLayer(selectedLayer, redraw);
+                                UpdateLayer(selectedLayer, false);
                             }
                             else
                             {
