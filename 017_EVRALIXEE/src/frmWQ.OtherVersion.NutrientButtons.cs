@@ -24,7 +24,7 @@ public partial class frmWQ : EVRALIX.Common.frmBase
     wq.SD.GetDataFrom(SD);
 
     //ZooPhyt: Transfer Phy Variables                
-    phyto.Classes = m_phytoClasses;
+    if (phyto != null) phyto.Classes = m_phytoClasses;
 
     if (phyto != null && m_phytoClasses != null)
     {
@@ -64,8 +64,8 @@ public partial class frmWQ : EVRALIX.Common.frmBase
 
     m_model.PhytoModule = phyto;
     m_model.ZoopModule = zooph;
-    // zooph is read here without a null check.
-    m_model.NZOOP = zooph.NZOOP;
+    // zooph is read here only when it exists.
+    if (zooph != null) m_model.NZOOP = zooph.NZOOP;
 
     // Resize (if needed)
     wq.SD.ResizeISMTSArrays(wq.SD.ISMTS, wq.NTSSMV);
