@@ -334,7 +334,7 @@ namespace EVRALIX.EE
             Utilities.SetControlCenter(this, frm);
             if (frm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
             {
-                for (int c = 0; c < wq.Classes.Count; c++)
+                for (int c = 0; c < i; c++)
                 {
                     float.TryParse(GenOpts.Def[c], out wq.WQATM[c]);
                 }
@@ -402,7 +402,7 @@ namespace EVRALIX.EE
             Utilities.SetControlCenter(this, frm);
             if (frm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
             {
-                for (int c = 0; c < wq.Classes.Count; c++)
+                for (int c = 0; c < i; c++)
                 {
                     float.TryParse(GenOpts.Def[c], out wq.XDSL[c]);
                 }
