@@ -131,9 +131,9 @@ namespace EVRALIX.EE
         private void btnBoundaryConditions_West_Click(System.Object sender, System.EventArgs e)
         {
             // The option count is 19 fixed water-quality variables plus one per phytoplankton
-            // class plus NZOOP zooplankton. zooph is read here before any null check, unlike the
-            // loop further down.
-            int nOpts = 19 + ((m_phytoClasses != null) ? m_phytoClasses.Count : 0) + zooph.NZOOP;
+            // class plus NZOOP zooplankton. zooph is checked for null here, as in the loop further
+            // down.
+            int nOpts = 19 + ((m_phytoClasses != null) ? m_phytoClasses.Count : 0) + ((zooph != null) ? zooph.NZOOP : 0);
             EVRALIX.EE_General.GenOpts.Caption = "Constant Atmospheric Wet Deposition";
             EVRALIX.EE_General.GenOpts.nOpts = nOpts;
             EVRALIX.EE_General.GenOpts.Prompt = new string[EVRALIX.EE_General.GenOpts.nOpts];
@@ -192,7 +192,7 @@ namespace EVRALIX.EE
 
         private void btnBoundaryConditions_Dry_Click(System.Object sender, System.EventArgs e)
         {
-            int nOpts = 19 + ((m_phytoClasses != null) ? m_phytoClasses.Count : 0) + zooph.NZOOP;
+            int nOpts = 19 + ((m_phytoClasses != null) ? m_phytoClasses.Count : 0) + ((zooph != null) ? zooph.NZOOP : 0);
             EVRALIX.EE_General.GenOpts.Caption = "Constant Atmospheric Dry Deposition";
             EVRALIX.EE_General.GenOpts.nOpts = nOpts;
             EVRALIX.EE_General.GenOpts.Prompt = new string[EVRALIX.EE_General.GenOpts.nOpts];
@@ -259,8 +259,8 @@ namespace EVRALIX.EE
             // or zooplankton class count differs from the model. Otherwise the model's arrays are
             // left as they are.
             if (wq.NWQV != m_model.WQModule.NWQV || wq.IWQLVL != m_model.WQModule.IWQLVL
-                    || phyto.Classes.Count != m_model.PhytoModule.Classes.Count
-                    || zooph.Classes.Count != m_model.ZoopModule.Classes.Count)
+                    || (phyto != null && phyto.Classes.Count != m_model.PhytoModule.Classes.Count)
+                    || (zooph != null && zooph.Classes.Count != m_model.ZoopModule.Classes.Count))
             {
                 if (DialogService.Show("You have made a change in the number of water quality water column variables. Attempting to reassign water quality boundary conditions and settings!  Continue?", "", MessageBoxButtons.OKCancel) == DialogResult.Cancel)
                     return;
@@ -284,8 +284,10 @@ namespace EVRALIX.EE
                 }
                 m_model.PhytoModule = phyto;
                 m_model.ZoopModule = zooph;
-                m_model.NZOOP = zooph.NZOOP;
-                m_model.NALGAE = phyto.NALGAE;
+                if (zooph != null)
+                    m_model.NZOOP = zooph.NZOOP;
+                if (phyto != null)
+                    m_model.NALGAE = phyto.NALGAE;
                 num = phyto != null ? phyto.NALGAE : 0;
                 numZoo = zooph != null ? zooph.NZOOP : 0;
                 // The water-quality arrays are resized using the algae and zooplankton counts set
@@ -365,9 +367,9 @@ namespace EVRALIX.EE
             {
                 for (int n = 0; n < m_ZooClasses.Count; n++)
                 {
-                    // This guard tests the loop's own bound, so it is always true;
-                    // ZoopModule.Classes is indexed without a check of its own count.
-                    if (n < m_ZooClasses.Count)
+                    // Classes past the model's count are skipped, so ZoopModule.Classes is
+                    // indexed only within its own count.
+                    if (n < m_model.ZoopModule.Classes.Count)
                         m_model.ZoopModule.Classes[n].IsActive = m_ZooClasses[n].IsActive;
                 }
             }
@@ -412,7 +414,7 @@ namespace EVRALIX.EE
             // The first 19 prompt slots are reserved for water-quality variables even when
             // wq.Classes is shorter. In that case ni falls behind the reserved slots, and
             // zooplankton prompts land at ni while phytoplankton sits at the fixed offset.
-            EVRALIX.EE_General.GenOpts.nOpts = 19 + m_phytoClasses.Count + m_ZooClasses.Count;
+            EVRALIX.EE_General.GenOpts.nOpts = 19 + ((m_phytoClasses != null) ? m_phytoClasses.Count : 0) + m_ZooClasses.Count;
             EVRALIX.EE_General.GenOpts.Prompt = new string[EVRALIX.EE_General.GenOpts.nOpts];
             EVRALIX.EE_General.GenOpts.Def = new string[EVRALIX.EE_General.GenOpts.nOpts];
             EVRALIX.EE_General.GenOpts.DefToolTips = new string[EVRALIX.EE_General.GenOpts.nOpts];
@@ -459,7 +461,7 @@ namespace EVRALIX.EE
                         wq.Classes[n_].ISTRWQ = 1;
                     n += 1;
                 }
-                for (int n_ = 0; n_ < m_phytoClasses.Count; n_++)
+                for (int n_ = 0; n_ < ((m_phytoClasses != null) ? m_phytoClasses.Count : 0); n_++)
                 {
                     // n carries on from the water-quality entries, so phytoplankton flags are read
                     // from index wq.Classes.Count onward. Any value other than 1 makes the class
@@ -612,10 +614,9 @@ namespace EVRALIX.EE
                     {
                         for (int n = 0; n < wq.NWQV; n++)
                         {
-                            // Only layers below the cell's KL are counted, yet every pass writes
-                            // layer 0, so higher layers keep their old values.
+                            // Only layers below the cell's KL are reset, each at its own layer.
                             if (k < m_model.Grid.Cells[j].KL)
-                                wq.IC[n][j][0] = 0.0f;
+                                wq.IC[n][j][k] = 0.0f;
                         }
                     }
                 }
