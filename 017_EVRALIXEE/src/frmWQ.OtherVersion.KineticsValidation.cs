@@ -191,6 +191,8 @@ namespace EVRALIX.EE
         }
 
 
+        private bool m_seriesConverted;
+
         /// <summary>
         /// Switches point-source loading to concentration (IWQPSL 2) and clears the mass series
         /// count. Every variable's series count becomes the number of concentration series.
@@ -200,6 +202,7 @@ namespace EVRALIX.EE
             if (DialogService.Show("Currently the model is using MASS loadings for WQ.\nSwitch to Concentration?", EE_Config.ApplicationName(), MessageBoxButtons.YesNo) == DialogResult.Yes)
             {                
                 m_model.WQModule.IWQPSL = 2;
+                m_seriesConverted = true;
                 m_model.WQModule.NPSTMSR = 0;
                 for (int i = 0; i < wq.NWQV; i++)
                 {
@@ -235,6 +238,7 @@ namespace EVRALIX.EE
             if (DialogService.Show("Currently the model is using Concentration BC's for WQ.\nSwitch to MASS?", EE_Config.ApplicationName(), MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 m_model.WQModule.IWQPSL = 1;
+                m_seriesConverted = true;
 
                 for (int i = 0; i < wq.PSLSR.Count; i++)
                 {
@@ -281,8 +285,19 @@ namespace EVRALIX.EE
         /// </summary>
         private void cboBoundaryCondition_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (cboBoundaryCondition.Focused)
+            if (cboBoundaryCondition.Focused && cboBoundaryCondition.SelectedIndex != wq.IWQPSL)
+            {
+                m_seriesConverted = false;
                 ConvertSeries();
+                // Constant loads use no series, so only a time-variable choice needs the conversion.
+                if (!m_seriesConverted && cboBoundaryCondition.SelectedIndex != 0)
+                {
+                    cboBoundaryCondition.SelectedIndex = wq.IWQPSL;
+                    btnAppendSeries.Enabled = wq.IWQPSL == 2;
+                    btnOverrideSeries.Enabled = wq.IWQPSL == 2;
+                    return;
+                }
+            }
 
                 // The combo index is stored directly as IWQPSL, so the item order must stay 0, 1,
                 // 2 to match the loading types.
