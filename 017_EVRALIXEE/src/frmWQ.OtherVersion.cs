@@ -490,23 +490,24 @@ namespace EVRALIX.EE
                 if (zooph != null)
                 {
                     int zoopStartIndex = 19;
-                    // The zooplankton block starts after all algae classes counted by NALGAE, not
-                    // only the active ones.
+                    // The zooplankton IC0 block starts after all algae classes counted by NALGAE, not
+                    // only the active ones. The grid rows start after the active algae rows only.
                     zoopStartIndex += phyto.NALGAE;
+                    int zoopRowStart = 19 + k;
                     k = 0;
                     for (int i = 0; i < m_ZooClasses.Count; i++)
                     {
                         // This guard stops reading past the last grid row when fewer zooplankton
                         // rows were added than there are classes.
-                        if ((i + zoopStartIndex) < dgvWQ.RowCount) // index for dgvWQ row offset
+                        if ((k + zoopRowStart) < dgvWQ.RowCount) // index for dgvWQ row offset
                         {
                             if (m_ZooClasses[i].IsActive)
                             {
                                 ZooplanktonClass zooClass = m_ZooClasses[i];
                                 // As with the algae, k advances only for active classes. The row
-                                // is therefore k + zoopStartIndex, while IC0 uses the class
+                                // is therefore k + zoopRowStart, while IC0 uses the class
                                 // position i.
-                                zooClass.IC_Constant = Utilities.ParseFlt(dgvWQ.Rows[k + zoopStartIndex].Cells[1].Value.ToString(),
+                                zooClass.IC_Constant = Utilities.ParseFlt(dgvWQ.Rows[k + zoopRowStart].Cells[1].Value.ToString(),
                                                                           zooClass.IC_Constant);
                                 if ((i + 19 + phyto.NALGAE) < wq.IC0.Length) // index for wq.IC0 array
                                 {
