@@ -304,10 +304,10 @@ namespace EVRALIX.EE
             }
             if (this.zooph != null)
             {
-                // Zooplankton averages start after the algae block, at 22 for WQ102 setups and 19
-                // otherwise. For example, with WQ102 and 3 algae classes, zooplankton class 0
-                // reads AVG[25]. Algae averages always start at 19.
-                mphyto = wq.IsWQ102 ? 22 : 19;
+                // Zooplankton averages start right after the algae block, which starts at 19.
+                // For example, with 3 algae classes, zooplankton class 0 reads AVG[22].
+                // Algae averages always start at 19.
+                mphyto = 19;
                 mphyto += this.MPhytoEntities.Count;
                 for (int i = 0; i < this.MZooEntities.Count; i++)
                 {
