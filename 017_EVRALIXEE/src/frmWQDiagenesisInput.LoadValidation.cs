@@ -710,9 +710,12 @@ namespace  EVRALIX.EE
             if (e.KeyCode == Keys.Enter)
             {
                 int total = 0;
-                // When the text does not parse, total is 0, so the zone arrays are resized to zero
-                // length and the selector range drops to 0..0.
-                int.TryParse(txtDiagensisZoneTotal.Text, out total);
+                // When the text does not parse as a whole number, nothing is changed and the zone
+                // arrays keep their size.
+                if (!int.TryParse(txtDiagensisZoneTotal.Text, out total))
+                {
+                    return;
+                }
                 WQ.NSMZ = total;
                 // The arrays are resized before the selector range is changed, so any value the
                 // selector can hold indexes arrays that already exist.
@@ -727,6 +730,10 @@ namespace  EVRALIX.EE
                 {
                     nudDiagenesisZone.Minimum = 0; nudDiagenesisZone.Maximum = 0;
                 }
+                // The new range may have moved Value off the zone shown (Tag); the boxes then show
+                // the zone now selected, and Tag follows it and stays inside the arrays.
+                if (!nudDiagenesisZone.Value.Equals(nudDiagenesisZone.Tag)) setZone();
+                nudDiagenesisZone.Tag = nudDiagenesisZone.Value;
 
             }
         }
@@ -813,9 +820,13 @@ namespace  EVRALIX.EE
 
         private void getZone()
         {
-            // The index comes straight from the selector with no bounds check, so a selector value
-            // of 0 (when there are no zones) gives index -1 and throws.
+            // The index comes straight from the selector; a selector value of 0 (when there are
+            // no zones) gives index -1, and then there is nothing to save.
             int pos = (int)nudDiagenesisZone.Value - 1;
+            if (pos < 0)
+            {
+                return;
+            }
             float.TryParse(txtDST.Text, out SD.Hsed[pos]);
             float.TryParse(txtSBR.Text, out SD.W2[pos]);
             float.TryParse(txtDCP.Text, out SD.Dd[pos]);
