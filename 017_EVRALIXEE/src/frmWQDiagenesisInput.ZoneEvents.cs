@@ -17,6 +17,7 @@ namespace EVRALIX.EE
         {
             // The spinner counts zones from 1, so subtract 1 to get the array index.
             int currentZone = (int)this.nudDiagenesisZone.Value - 1;
+            if (currentZone < 0) return;
             if (this.SD.Hsed != null && currentZone < this.SD.Hsed.Length) this.txtDST.Text = this.SD.Hsed[currentZone].ToString();
             if (this.SD.W2 != null && currentZone < this.SD.W2.Length) this.txtSBR.Text = this.SD.W2[currentZone].ToString();
             if (this.SD.Dd != null && currentZone < this.SD.Dd.Length) this.txtDCP.Text = this.SD.Dd[currentZone].ToString();
@@ -31,6 +32,7 @@ namespace EVRALIX.EE
         private void btnRemoveZoo_Click(object sender, EventArgs e)
         {
             int zonesTotal = this.WQ.NSMZ;
+            if (zonesTotal <= 0) return;
             int currentZone = (int)this.nudDiagenesisZone.Value - 1;
             if (DialogService.Show(string.Format("Are you sure you want to delete Diagenesis Zone '{0}'", currentZone + 1), EE_Config.ApplicationName(), MessageBoxButtons.OKCancel, MessageBoxIcon.Question).Equals(DialogResult.OK))
             {
@@ -123,6 +125,10 @@ namespace EVRALIX.EE
                     // blocks and 5 zones give a 7 x 4 x 6 array.
                     ArrayResize.Resize3D(ref SD.WQC47, 7, SD.nBenTimes+1, WQ.NSMZ+1);
                 }
+                else
+                {
+                    this.txtZoneTotal.Text = this.previousZoneTotal.ToString();
+                }
             }
             else
             {
@@ -171,6 +177,10 @@ namespace EVRALIX.EE
                     Array.Resize(ref SD.BenTimes, curBenTimeTotal + 1);
                     ArrayResize.Resize3D(ref SD.WQC47, 7, SD.nBenTimes + 1 , WQ.NSMZ + 1);
                     nudCurrentBenTime.Maximum = SD.nBenTimes;
+                }
+                else
+                {
+                    this.txtBenTimeTotal.Text = this.previousBenTimeTotal.ToString();
                 }
             }
             else
