@@ -303,7 +303,13 @@ namespace EVRALIX.EE
         {
             // Block times are checked before ValidateData and GetControls. This keeps an
             // out-of-order time series from ever being copied into the model.
-            if (SD.BenTimes != null && !checkArrSortAscending(SD.BenTimes))
+            double[]? times = SD.BenTimes == null ? null : (double[])SD.BenTimes.Clone();
+            int shownBlock = (int)(nudCurrentBenTime.Value - 1);
+            if (times != null && shownBlock >= 0 && shownBlock < times.Length)
+            {
+                double.TryParse(txtBlockTime.Text, out times[shownBlock]);
+            }
+            if (times != null && !checkArrSortAscending(times))
             {
                 DialogService.Show(
                   "Bad Block Time!  Block times must increase from block to block.",
@@ -423,9 +429,9 @@ namespace EVRALIX.EE
             float.TryParse(txtSilica.Text, out SD.WQC47[3, block, zone]);
             float.TryParse(txtCOD.Text, out SD.WQC47[4, block, zone]);
             float.TryParse(txtSOD.Text, out SD.WQC47[5, block, zone]);
-            // STEMFAC is read here and read again below when the mode is 0. Both reads use the
-            // same text, so the result is the same either way.
-            float.TryParse(txtSODTC.Text, out WQ.STEMFAC);
+            // Flux entry 6 is read here. When the mode is 0 the same text is also read into
+            // STEMFAC below.
+            float.TryParse(txtSODTC.Text, out SD.WQC47[6, block, zone]);
             if (SD.BenTimes != null && block < SD.BenTimes.Length)
             {
                 double.TryParse(txtBlockTime.Text, out SD.BenTimes[block]);
