@@ -173,7 +173,7 @@ namespace EVRALIX.EE
                 wq.IWQPSL = 1;
             }
 
-            cboBoundaryCondition.SelectedIndex = wq.IWQPSL > 1 ? 1 : 0;
+            cboBoundaryCondition.SelectedIndex = wq.IWQPSL >= 1 ? 1 : 0;
 
         }
 
@@ -996,7 +996,8 @@ namespace EVRALIX.EE
 
         private void btnConvertConctoML_Click(object sender, EventArgs e)
         {
-            if (DialogService.Show("Convert Concentration to Mass Loading data series", EEConfig.ApplicationName(), wq.PSLSR?.Count < 1 ? MessageBoxButtons.OKCancel : MessageBoxButtons.YesNo) == DialogResult.Cancel)
+            var answer = DialogService.Show("Convert Concentration to Mass Loading data series", EEConfig.ApplicationName(), wq.PSLSR?.Count < 1 ? MessageBoxButtons.OKCancel : MessageBoxButtons.YesNo);
+            if (answer == DialogResult.Cancel || answer == DialogResult.No)
             {
                 return;
             }
