@@ -157,8 +157,8 @@ namespace EVRALIX.EE
             int iChangeSize = lblCCT.Size.Width - iOldSize;
             lblCCT.Location = new System.Drawing.Point(lblCCT.Location.X - iChangeSize, lblCCT.Location.Y);
 
-            // The shared text box shows the constant value here. Its text is not written back in
-            // getControls, so editing it does not change any stored value.
+            // The shared text box shows the constant value here. getControls reads it back into
+            // the field of whichever transport mode is checked.
             txtCCT.Text = RPEM.rJRPRSC.ToString();
             lblCCTUnit.Text = "(gC m²/d)";
 
@@ -333,11 +333,22 @@ namespace EVRALIX.EE
             // When no transport button is checked, iJRPRS keeps its previous value. The checks run
             // in order, so the last checked button would decide.
             if (rbxConstantRDLP.Checked)
+            {
                 RPEM.iJRPRS = 0;
+                float.TryParse(txtCCT.Text, out RPEM.rJRPRSC);
+            }
             if (rbxObserved.Checked)
+            {
                 RPEM.iJRPRS = 1;
+                float.TryParse(txtCCT.Text, out RPEM.rKRPORS);
+                float.TryParse(txtHSSolarRatio.Text, out RPEM.ROSR);
+            }
             if (rbLightDependent.Checked)
+            {
                 RPEM.iJRPRS = 2;
+                float.TryParse(txtCCT.Text, out RPEM.rKRPRS);
+                float.TryParse(txtHSSolarRatio.Text, out RPEM.rISSS);
+            }
             float.TryParse(txtNHSUFW.Text, out RPEM.rKHNRPS);
             float.TryParse(txtNHSUFB.Text, out RPEM.rKHNRPR);
             float.TryParse(txtPHSUFW.Text, out RPEM.rKHPRPS);
