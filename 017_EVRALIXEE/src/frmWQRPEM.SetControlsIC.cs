@@ -295,6 +295,7 @@ namespace EVRALIX.EE
                 if (this.m_polygons != null && this.m_polygons.Count > 0)
                 {
                     int count = 0;
+                    bool[] isStored = new bool[m_model.Grid.LC];
                     for (int n = 0; n < m_model.Grid.LC; n++)
                     {
                         // Unused slots are marked -1 so that, after the fill below, entries at
@@ -314,15 +315,16 @@ namespace EVRALIX.EE
                                     // Only the cell centre is tested, with z set to 0. A cell
                                     // whose centre lies outside the polygon is left out even if
                                     // part of the cell is inside.
-                                    if (PointInPolygon.CrossingsTest(new Point3D(m_model.Grid.Cells[n].Xc, m_model.Grid.Cells[n].Yc, 0), polyline3D.Points, false))
+                                    if (PointInPolygon.CrossingsTest(new Point3D(m_model.Grid.Cells[n].Xc, m_model.Grid.Cells[n].Yc, 0), polyline3D.Points, false)
+                                        && !isStored[n])
                                     {
+                                        isStored[n] = true;
                                         // Stores the zero-based cell index (ID - 1), the same
                                         // convention CheckRPEMIC uses when it calls Contains. For
                                         // example, the cell with ID 1 is stored as 0.
                                         RPEM.IRPEM[count] = m_model.Grid.Cells[n].ID - 1;
-                                        // Each hit is counted for each polygon that contains it. A
-                                        // cell inside two polygons is stored twice and adds 2 to
-                                        // count.
+                                        // Each cell is counted once, even when it lies inside
+                                        // more than one polygon.
                                         count++;
                                     }
                                 }
