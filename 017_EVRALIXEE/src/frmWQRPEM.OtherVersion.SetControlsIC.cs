@@ -313,7 +313,8 @@ namespace EVRALIX.EE
 									// inside the polyline. Only Polyline3D objects are tested, and
 									// other overlay objects are ignored.
 									if (PointInPolygon.CrossingsTest(new Point3D(m_model.Grid.Cells[it].Xc, m_model.Grid.Cells[it].Yc, 0.0),
-																	 thePolyline.Points, false) == true)
+																	 thePolyline.Points, false) == true
+										&& !RPEM.IRPEM.Take(count).Contains(m_model.Grid.Cells[it].ID - 1))
 									{
 										RPEM.IRPEM[count] = m_model.Grid.Cells[it].ID - 1; // change to 0 based
 										// count is both the next free slot in IRPEM and the final
