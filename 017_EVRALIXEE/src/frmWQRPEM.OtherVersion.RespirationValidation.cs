@@ -311,6 +311,7 @@ namespace EVRALIX.EE
 			float carbonbio = 0.0f;                    //Fraction of Bio in Active Metabolism - Carbon
 			float carbonstruct = 0.0f;                 //Fraction of Struct in Active Metabolism - Carbon
 			float creproduction = 0.0f;                //Fraction of Repro in Active Metabolism - Carbon
+			bool fieldsValid = true;
 
 			//Fraction of Bio in Active Metabolism - Carbon
 			if (!txtFCLrps.Text.Trim().Equals("") && !float.TryParse(txtFCLrps.Text, out carbonbio))
@@ -321,6 +322,7 @@ namespace EVRALIX.EE
 				tabControl1.SelectedIndex = 0;
 				errorProviderRPEM.SetError(txtFCLrps, "Value is invalid.");
 				txtFCLrps.Focus();
+				fieldsValid = false;
 			}
 			else
 			{
@@ -334,6 +336,7 @@ namespace EVRALIX.EE
 				tabControl1.SelectedIndex = 0;
 				errorProviderRPEM.SetError(txtFCRrps, "Value is invalid.");
 				txtFCRrps.Focus();
+				fieldsValid = false;
 			}
 			else
 			{
@@ -347,6 +350,7 @@ namespace EVRALIX.EE
 				tabControl1.SelectedIndex = 0;
 				errorProviderRPEM.SetError(txtFCDrps, "Value is invalid.");
 				txtFCDrps.Focus();
+				fieldsValid = false;
 			}
 			else
 			{
@@ -372,7 +376,7 @@ namespace EVRALIX.EE
 				errorProviderRPEM.SetError(txtFCrpsTotalCarbon, "");
 			}
 
-			return isValid;
+			return isValid && fieldsValid;
 		}
 
 		//ValidateRespirationNShoot()
