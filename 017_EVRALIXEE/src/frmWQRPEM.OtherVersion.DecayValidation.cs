@@ -360,11 +360,11 @@ namespace EVRALIX.EE
                 tabControlRPEM.SelectedIndex = 6;
                 tabControl1.SelectedIndex = 3;
 
-                errorProviderRPEM.SetError(this.txtFNILrpd, "Value is invalid! Total fraction not equal to 1.0");
-                this.txtFNILrpd.Focus();
+                errorProviderRPEM.SetError(this.txtFNLrpdTotal, "Value is invalid! Total fraction not equal to 1.0");
+                this.txtFNLrpdTotal.Focus();
                 return returnVal;
             }
-            errorProviderRPEM.SetError(this.txtFNILrpd, "");
+            errorProviderRPEM.SetError(this.txtFNLrpdTotal, "");
 
             return returnVal;
         }
