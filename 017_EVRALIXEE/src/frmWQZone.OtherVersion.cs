@@ -154,9 +154,9 @@ namespace EVRALIX.EE
 
 			int statusCount = 0;
 
-			// Polygon mode is chosen by whether any files are loaded, not by the grid option radio
+			// Polygon mode is chosen by the grid option radio
 			// buttons.
-			if (lstLine.Items.Count > 0)
+			if (rdbRegions.Checked)
 			{
 				if ((m_polygons != null) && (m_polygons.Count > 0))
 				{
