@@ -484,8 +484,8 @@ namespace EVRALIX.EE
         
 
 
-            // With no polygon files loaded, every cell from 0 to LC - 1 gets the zone.
-            if (lstLine.Items.Count > 0)
+            // With the all-grid-cells option, every cell from 0 to LC - 1 gets the zone.
+            if (rdbRegions.Checked)
             {
                 if (m_polygons != null && m_polygons.Count > 0)
                 {
