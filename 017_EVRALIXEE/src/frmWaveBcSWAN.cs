@@ -58,19 +58,19 @@ namespace EVRALIX.EE
             foreach (SwanBoundary bc in m_swan.Boundaries)
             {
                 SwanBoundary item = new SwanBoundary(m_model);
-                item.Distance = bc.Distance;
+                item.Distance = bc.Distance == null ? null : (double[])bc.Distance.Clone();
                 item.Name = bc.Name;
                 item.Hs = bc.Hs;
                 item.Tp = bc.Tp;
                 item.Dm = bc.Dm;
                 item.Dsp = bc.Dsp;
-                item.FileNames = bc.FileNames;
+                item.FileNames = bc.FileNames == null ? null : (string[])bc.FileNames.Clone();
                 item.M1 = bc.M1;
                 item.M2 = bc.M2;
                 item.N1 = bc.N1;
                 item.N2 = bc.N2;
                 item.Length = bc.Length;
-                item.Seq = bc.Seq;
+                item.Seq = bc.Seq == null ? null : (float[])bc.Seq.Clone();
                 item.NumPnts = bc.NumPnts;
                 item.Side = bc.Side;
                 item.Type = bc.Type;
@@ -319,16 +319,8 @@ namespace EVRALIX.EE
                                                          MessageBoxIcon.Question);
                 if (dlgRes.Equals(DialogResult.Yes))
                 {
-                    for (int i = 0; i < dgvTime.Rows.Count; i++)
-                    {
-                        DataGridViewRow row = dgvTime.Rows[i];
-                        if (row.Cells["File Name"].Value != null)
-                            row.Cells["File Name"].Value = m_model.CalTS[i].Name.ToString();
-                        if (row.Cells["Distance"].Value != null)
-                            row.Cells["Distance"].Value = m_model.CalTS[i].X.ToString();
-                        if (row.Cells["Sequence"].Value != null)
-                            row.Cells["Sequence"].Value = m_model.CalTS[i].Y.ToString();
-                    }
+                    // The grid is put back to the points last stored in the shown boundary.
+                    BindGrid(m_boundaries[m_grpId]);
                 }
 
             }
@@ -472,9 +464,10 @@ namespace EVRALIX.EE
                 newnum = Utilities.ParseInt(txtNLoc.Text, newnum, "");
                 if (newnum != m_boundaries[m_grpId].NumPnts)
                 {
-                        ArrayResize.Resize1D(ref m_boundaries[m_grpId].FileNames, oldnum);
-                        ArrayResize.Resize1D(ref m_boundaries[m_grpId].Seq, oldnum);
-                        ArrayResize.Resize1D(ref m_boundaries[m_grpId].Distance, oldnum);
+                        ArrayResize.Resize1D(ref m_boundaries[m_grpId].FileNames, newnum);
+                        ArrayResize.Resize1D(ref m_boundaries[m_grpId].Seq, newnum);
+                        ArrayResize.Resize1D(ref m_boundaries[m_grpId].Distance, newnum);
+                        m_boundaries[m_grpId].NumPnts = newnum;
                     
 
                     BindGrid(m_boundaries[m_grpId]);
