@@ -207,6 +207,8 @@ namespace EVRALIX.EE {
                     else {
                         DialogService.Show("Invalid Start Time or Stop Time!");
                         txtStart.Focus();
+                        DialogResult = DialogResult.None;
+                        return;
                     }
                     // TimeSkip and FrameRate are held to at least 1.
                     if (aviSetting.TimeSkip < 1)
@@ -228,11 +230,12 @@ namespace EVRALIX.EE {
             DialogResult = DialogResult.OK;
         }
         private void getWindowsRect() {
-            int w = m_parent.Width;
-            int h = m_parent.Height;
+            int w = int.MaxValue;
+            int h = int.MaxValue;
             int w2 = 0;
             int h2 = 0;
             Point p, p2;
+            m_forms.Clear();
             foreach (DataGridViewRow row in dataGridView1.Rows) {
                 // An unset checkbox cell holds null, and Convert.ToBoolean(null) gives false, so
                 // untouched rows are skipped.
@@ -259,8 +262,8 @@ namespace EVRALIX.EE {
                         (p, p2) = (f as frmPlotEEChart).GetExportPoints();
                     }
                     // This grows a bounding box over all checked windows: left/top take the
-                    // minimum and right/bottom the maximum. Left and top start at the parent's
-                    // size, and right and bottom start at 0.
+                    // minimum and right/bottom the maximum. Left and top start at the largest
+                    // int value, and right and bottom start at 0.
                     if (w > p.X)
                         w = p.X;
                     if (w2 < p2.X)
