@@ -132,12 +132,18 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// Only adds null slots until there is one per cell and never removes any. Shrinking the
-        /// grid leaves the extra slots, and their windows, in the list.
+        /// Adds null slots until there is one per cell. Shrinking the grid removes the extra
+        /// slots and returns their windows to the window list.
         /// </summary>
         private void PreviewItemsValidate()
         {
             int n = m_rowcnt * m_colcnt;
+            for (int i = m_items.Count - 1; i >= n; i--)
+            {
+                if (m_items[i] != null)
+                    lstWindows.Items.Add(m_items[i]);
+                m_items.RemoveAt(i);
+            }
             int rem = n - m_items.Count;
             for (int i = 0; i < rem; i++)
             {
@@ -255,18 +261,17 @@ namespace EVRALIX.EE
 
                     int w = m_items[i].Image.Width;
                     int h = m_items[i].Image.Height;
-                    // Shrinks an oversized thumbnail to fit the cell. For example, a 144 px wide
-                    // image in a 100 x 80 cell gets w = 100 and h = 144 * 80 / 100 = 115. The next
-                    // check then caps h at 80 and sets w = 115 * 100 / 80 = 143, which is clamped
-                    // no further.
+                    // Shrinks an oversized thumbnail to fit the cell, keeping its aspect ratio. For
+                    // example, a 144 x 108 image in a 100 x 80 cell gets w = 100 and
+                    // h = 108 * 100 / 144 = 75, which already fits the cell height.
                     if (w > width)
                     {
-                        h = w * height / width;
+                        h = h * width / w;
                         w = width;
                     }
                     if (h > height)
                     {
-                        w = h * width / height;
+                        w = w * height / h;
                         h = height;
                     }
                     int left = rect.Left + col * width + (width - w) / 2;
