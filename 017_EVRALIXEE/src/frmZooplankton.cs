@@ -142,15 +142,20 @@ namespace EVRALIX.EE
             // nudNum is 1-based, so index 1 maps to the first group.
             if (index > 0 && index <= _mEntities.Count)
             {           
+                var savedClasses = m_zoomodule.Classes;
+                m_zoomodule.Classes = _mEntities;
                 var frm = new frmZooplanktonGroup(m_wq, m_zoomodule, m_model.WQModule.SubModules.Phyto.Classes.Count);  
                 Utilities.SetControlCenter(this, frm);
                 if (frm.ShowDialog() == DialogResult.OK)
                 {
-                    // After the group editor returns OK, the working list becomes the module's own
-                    // list rather than a copy, and the grid is rebuilt from it.
+                    // The group editor works on the working list, which is taken back after OK
+                    // and the grid is rebuilt from it.
                     _mEntities = m_zoomodule.Classes;
+                    m_NC = _mEntities.Count;
+                    txtNC.Text = m_NC.ToString();
                     this.BindClassGrid();
                 }
+                m_zoomodule.Classes = savedClasses;
             }
         }
 
