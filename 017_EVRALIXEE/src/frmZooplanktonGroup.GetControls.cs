@@ -314,7 +314,7 @@ namespace EVRALIX.EE
             // Read back only after validation, so a rejected OK leaves m_grp as it was.
             GetControls();
             // nudZooIndex is 1-based; a value of 1 writes slot 0 of TmpEntities.
-            if (TmpEntities != null && nudZooIndex.Value > 0 && nudZooIndex.Value < TmpEntities.Count)
+            if (TmpEntities != null && nudZooIndex.Value > 0 && nudZooIndex.Value <= TmpEntities.Count)
                 TmpEntities[(int)nudZooIndex.Value - 1] = m_grp;
             // This assignment runs whatever the index check above decided, so the list is stored
             // even when no slot was replaced.
