@@ -139,6 +139,7 @@ namespace EVRALIX
 
       string msg = "";
       field.Data = new float[n];
+      for (int q = 0; q < n; q++) field.Data[q] = float.NaN;
       using (var wc = new WebClient())
       {
         try
@@ -290,7 +291,7 @@ namespace EVRALIX
                 "\nYou should pay attention to the beginning time and Time Zone";
               AutoClosingMessageBox.Show(msg, "No data found", 2000);
               Console.WriteLine("Warning: " + msg.Replace("\n", string.Empty));
-              k1 = -k1;
+              k1 = ~k1;
               if (k1 >= Time.Data.Length) return false;
             }
             if (k2 < 0)
@@ -299,7 +300,7 @@ namespace EVRALIX
                 "\nYou should pay attention to the ending time and Time Zone";
               AutoClosingMessageBox.Show(msg, "No data found", 2000);
               Console.WriteLine("Warning: " + msg.Replace("\n", string.Empty));
-              k2 = -k2;
+              k2 = ~k2;
               if (k2 >= Time.Data.Length) return false;
             }
             nk = k2 - k1 + 1;
@@ -372,6 +373,7 @@ namespace EVRALIX
                   if (ss.Length > ni)
                   {
                     datas[k][j] = new float[ni];
+                    for (int q = 0; q < ni; q++) datas[k][j][q] = float.NaN;
                     for (int ii = 0; ii < ni; ii++)
                     {
                       float val = float.NaN;
