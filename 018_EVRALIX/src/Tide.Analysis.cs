@@ -239,7 +239,17 @@ namespace EVRALIX
                 }
             }
 
-            GaussSolver(AM, ref H, 2 * m + 1);
+            if (!GaussSolver(AM, ref H, 2 * m + 1))
+            {
+                // The system could not be solved, so no datum or constituent values are known.
+                Z0 = double.NaN;
+                for (int i = 0; i < m; i++)
+                {
+                    tides[i].Amplitude = double.NaN;
+                    tides[i].Phase = double.NaN;
+                }
+                return;
+            }
 
             Z0 = H[2 * m];
 
