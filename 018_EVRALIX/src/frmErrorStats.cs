@@ -62,9 +62,10 @@ namespace EVRALIX
                 EVRALIX.Controls.ChartSeries data = (EVRALIX.Controls.ChartSeries)cbxData.SelectedItem;
                 EVRALIX.Controls.ChartSeries model = (EVRALIX.Controls.ChartSeries)cbxModel.SelectedItem;
                 System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.InvariantCulture;
-                // ParseExact throws if the edited text no longer matches the display format.
-                DateTime tstart = DateTime.ParseExact(txtBegin.Text, m_format, ci);
-                DateTime tstop = DateTime.ParseExact(txtEnd.Text, m_format, ci);
+                // Nothing is computed if the edited text no longer matches the display format.
+                DateTime tstart, tstop;
+                if (!DateTime.TryParseExact(txtBegin.Text, m_format, ci, System.Globalization.DateTimeStyles.None, out tstart) ||
+                    !DateTime.TryParseExact(txtEnd.Text, m_format, ci, System.Globalization.DateTimeStyles.None, out tstop)) return;
                 // Times are decimal days after the base date, rounded to six places (about 0.09
                 // s); noon on the base date gives 0.5.
                 double begin = Math.Round(tstart.Subtract(m_basedate).TotalDays, 6);
@@ -190,8 +191,9 @@ namespace EVRALIX
         private void btnBreaks_Click(object sender, EventArgs e)
         {
             System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.InvariantCulture;
-            DateTime tstart = DateTime.ParseExact(txtBegin.Text, m_format, ci);
-            DateTime tstop = DateTime.ParseExact(txtEnd.Text, m_format, ci);
+            DateTime tstart, tstop;
+            if (!DateTime.TryParseExact(txtBegin.Text, m_format, ci, System.Globalization.DateTimeStyles.None, out tstart) ||
+                !DateTime.TryParseExact(txtEnd.Text, m_format, ci, System.Globalization.DateTimeStyles.None, out tstop)) return;
             frmTimeBreaks frm = new frmTimeBreaks(tstart,tstop);
             Utilities.SetControlCenter(this, frm);
             frm.ShowDialog(this);
