@@ -126,6 +126,11 @@ namespace EVRALIX
             double x = 0.0;
             double y = 0.0;
             double z = 0.0;
+            m_poly.Clear();
+            m_MinX = double.MaxValue;
+            m_MaxX = double.MinValue;
+            m_MinY = double.MaxValue;
+            m_MaxY = double.MinValue;
             foreach (FileItem f in m_files)
             {
                 try
@@ -229,8 +234,8 @@ namespace EVRALIX
                 }
 
                 cc = Cartography.GetCoordSys(utmz);
-                // Files are read into point lists only when the projection dialog is shown and
-                // accepted.
+                // Files are read into point lists directly with the default projection, or when the
+                // projection dialog is shown and accepted.
                 if (!Projection.ProjectionDefault) // ask for project if needed
                 {
                     frmProjection frmProj = new frmProjection(cc, m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone, m_model.Grid.ISWGS84);
@@ -240,6 +245,10 @@ namespace EVRALIX
                         Cursor.Current = Cursors.WaitCursor;
                         UpdateFiles();
                     }
+                }
+                else
+                {
+                    UpdateFiles();
                 }
             }
             catch (Exception ex)
@@ -265,6 +274,7 @@ namespace EVRALIX
             lstPoint.DataSource = null;
             lstPoint.DataSource = m_files;
             lstPoint.Refresh();
+            UpdateFiles();
         }
 
         /// <summary>
