@@ -109,8 +109,7 @@ namespace EVRALIX
             // next to the designer columns bound by DataPropertyName.
             this.dgvTides.AutoGenerateColumns = false;
 
-            this.Width = 400;
-            this.Height = 370;
+            this.ClientSize = this.panel1.Size;
 
             this.panel4.Visible = false;
             this.panel3.Visible = false;
@@ -138,8 +137,8 @@ namespace EVRALIX
             this.lstContituents.DataSource = TideHarmonics.Tides;
 
 
-            // m_length is taken once here from the first selected series and stays 0 when there is
-            // none. Every CheckConstituent call measures against it.
+            // m_length is taken here from the first selected series and stays 0 when there is
+            // none, then follows the selected series. Every CheckConstituent call measures against it.
             this.m_data = (EFDCSeries)cbxSeries.SelectedItem;
             this.m_length = m_data == null ? 0 : this.m_data.TimeLength;
 
@@ -154,6 +153,7 @@ namespace EVRALIX
                 string df = StringConstants.FormatDateTime;
 
                 m_data = (EFDCSeries)this.cbxSeries.SelectedItem;
+                m_length = m_data.TimeLength;
                 txtBegin.Text = DateTime.FromOADate(m_data.Xmin).ToString(df);
                 txtEnd.Text = DateTime.FromOADate(m_data.Xmax).ToString(df);
                 txtCount.Text = m_data.Points.Count.ToString();
