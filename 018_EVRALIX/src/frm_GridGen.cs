@@ -104,16 +104,19 @@ namespace EVRALIX
 				// The angles and radii are recomputed for the moved origin before they are read
 				// back into the polar grid.
 				btnCalPStartA_Click(sender, e);
-				if (m_grid != null && m_grid is PolarGrid)
+				double a1, a2, da, r1, r2;
+				if (m_grid != null && m_grid is PolarGrid
+					&& double.TryParse(txtPSA.Text, out a1) && double.TryParse(txtPEA.Text, out a2)
+					&& double.TryParse(txtPDA.Text, out da) && double.TryParse(txtPMinR.Text, out r1)
+					&& double.TryParse(txtPMaxR.Text, out r2))
 				{
 					PolarGrid pgrid = m_grid as PolarGrid;
-					// These parse calls throw on empty or non-numeric text, unlike the TryParse
-					// calls elsewhere in this form.
-					pgrid.A1 = double.Parse(txtPSA.Text);
-					pgrid.A2 = double.Parse(txtPEA.Text);
-					pgrid.dA = double.Parse(txtPDA.Text);
-					pgrid.R1 = double.Parse(txtPMinR.Text);
-					pgrid.R2 = double.Parse(txtPMaxR.Text);
+					// The polar grid is updated only when all five fields parse as numbers.
+					pgrid.A1 = a1;
+					pgrid.A2 = a2;
+					pgrid.dA = da;
+					pgrid.R1 = r1;
+					pgrid.R2 = r2;
 					pgrid.GenerateGrid();
 					txtPNA.Text = pgrid.NX.ToString();
 					txtPNR.Text = pgrid.NY.ToString();
@@ -545,6 +548,7 @@ namespace EVRALIX
 			double ox, oy, r, a, deg;
 			deg = 180 / Math.PI;
 			Point3D cen = Geometry.GetPoint(txtPX0.Text, txtPY0.Text);
+			if (cen == null) { return; }
 			Point3D ctroid = m_polygons.Centroid;
 
 			double minA = -180;
