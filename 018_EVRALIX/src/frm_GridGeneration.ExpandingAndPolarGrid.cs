@@ -348,6 +348,8 @@ namespace EVRALIX
         {
             double dxx, dyy, dRR, nnaa, dFac = 180.0 / Math.PI;
             Point3D forcal = Geometry.GetPoint(txtPX0.Text, txtPY0.Text);
+            if (forcal == null)
+                return;
             Point3D orilcal = m_polygons.Centroid;
             double smalA = -180;
             if (orilcal != null)
@@ -359,7 +361,7 @@ namespace EVRALIX
             double minR = double.MaxValue;
             double maxR = 0;
             double smalAng = double.MaxValue;
-            double largAng = 0;
+            double largAng = double.MinValue;
             int count = 0;
             foreach (Polyline3D polyline in m_polygons.Objects)
             {
