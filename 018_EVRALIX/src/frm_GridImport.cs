@@ -59,6 +59,9 @@ namespace EVRALIX
         /// </summary>
         private List<Common.Griding.RegularGrid> m_grids = new List<Common.Griding.RegularGrid>();
 
+        // LXLY path picked with the second browse button, empty when none was picked.
+        private string m_lxlyFile = "";
+
         //NOTE: The following procedure is required by the Windows Form Designer
         //It can be modified using the Windows Form Designer.  
         //Do not modify it using the code editor.
@@ -362,7 +365,7 @@ namespace EVRALIX
 
                     // Written back so both boxes show the pair that was actually read.
                     txtFile1.Text = Path.Combine(folderName, file1);
-                    txtFile2.Text = Path.Combine(folderName, file2);
+                    txtFile2.Text = string.IsNullOrEmpty(m_lxlyFile) ? Path.Combine(folderName, file2) : m_lxlyFile;
                     grid.ImportFromDXDY(txtFile1.Text, txtFile2.Text);
                     break;
                 case "ECOMSED":
@@ -419,6 +422,7 @@ namespace EVRALIX
                 if (browseDialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
                 {
                     txtFile2.Text = browseDialog.FileName;
+                    m_lxlyFile = browseDialog.FileName;
                 }
             }
             catch (System.Exception ex)
@@ -473,6 +477,7 @@ namespace EVRALIX
             // Switching type clears both paths but keeps the grids already in m_grids.
             txtFile1.Text = "";
             txtFile2.Text = "";
+            m_lxlyFile = "";
             switch (cmbGrid.SelectedItem.ToString())
             {
                 case "Grid+":
@@ -530,11 +535,24 @@ namespace EVRALIX
 
         private void txtFile1_Leave(object sender, EventArgs e)
         {
-            // A typed path is read when focus leaves the box. Each such leave appends another
-            // grid, and read errors are not caught here.
-            if (Common.CommonLib.IsValidPath(txtFile1.Text, true))
+            // A typed path is read when focus leaves the box, once per edit. Read errors are
+            // shown as a message.
+            if (txtFile1.Modified && Common.CommonLib.IsValidPath(txtFile1.Text, true))
             {
-                AddGrid(txtFile1.Text);
+                try
+                {
+                    txtFile1.Modified = false;
+                    if (!chkMulti.Checked)
+                    {
+                        m_grids = new List<Common.Griding.RegularGrid>();
+                        m_fileNames = new List<string>();
+                    }
+                    AddGrid(txtFile1.Text);
+                }
+                catch (System.Exception ex)
+                {
+                    Common.SystemHelpers.DialogService.Show(ex.Message, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                }
             }
         }
     }
