@@ -65,6 +65,7 @@ namespace EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary
             {
                 NumberOfTimeSeries = this.NumberOfTimeSeries,
                 ElevationOffset = this.ElevationOffset,
+                NumHarmonicConstituents = this.NumHarmonicConstituents,
                 HarmonicSeries = this.HarmonicSeries?.Clone(),
                 ForcingType = this.ForcingType,
                 Constituents = this.Constituents?.Select(c => (HarmonicConstituent)c.Clone()).ToList()
