@@ -11,6 +11,7 @@ public class Distribution : IReadOnlyList<float>, IEnumerable<KeyValuePair<strin
     [JsonIgnore]
     public string Prefix { get; private set; }
 
+    [JsonProperty]
     public Dictionary<string, float> Fractions { get; private set; }
 
     [JsonIgnore]
@@ -36,6 +37,7 @@ public class Distribution : IReadOnlyList<float>, IEnumerable<KeyValuePair<strin
     }
 
     // Add a parameterless constructor
+    [JsonConstructor]
     private Distribution() { }
 
     // Non-code method to make a new instance of the same distribution
