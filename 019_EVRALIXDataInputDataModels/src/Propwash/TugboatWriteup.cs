@@ -47,7 +47,7 @@ public static class TugboatWriteup
   /// Splits after sentence punctuation followed by whitespace. The lookbehind keeps the punctuation
   /// with its sentence, and a decimal such as "1.5" is not split.
   /// </summary>
-  private static readonly Regex s_sentence = new(@"(?<=[.!?])\s+", RegexOptions.Compiled);
+  private static readonly Regex s_sentence = new(@"(?<=[.!?])(?<!\d\s*in\.)\s+", RegexOptions.IgnoreCase | RegexOptions.Compiled);
   private static readonly Regex s_history = new(@"\b(?:original(?:ly)?|formerly|previously)\b", RegexOptions.IgnoreCase | RegexOptions.Compiled);
   /// <summary>
   /// Openings that continue a sentence; Sentences gives such a sentence the historical verdict of
@@ -68,8 +68,8 @@ public static class TugboatWriteup
   /// <summary>
   /// The number must come within 40 characters before "z-drive" and no period between.
   /// </summary>
-  private static readonly Regex s_zDrives = new($@"\b({NumberWord})\b[^.]{{0,40}}?\bz[\s-]?drives?\b", RegexOptions.IgnoreCase | RegexOptions.Compiled);
-  private static readonly Regex s_poweredBy = new($@"\bpowered\s+by\s+({NumberWord})\b", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+  private static readonly Regex s_zDrives = new($@"\b({NumberWord})\b(?!,\d)[^.]{{0,40}}?\bz[\s-]?drives?\b", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+  private static readonly Regex s_poweredBy = new($@"\bpowered\s+by\s+({NumberWord})\b(?!,\d)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
   private static readonly Regex s_nozzle = new(@"\bkort[\s-]*nozzles?\b|\bducted\b", RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
   /// <summary>"2900 horsepower", "3,150 horse power" and a stated rating, "rated at 5780 horsepower"; a thruster's power is skipped.</summary>
