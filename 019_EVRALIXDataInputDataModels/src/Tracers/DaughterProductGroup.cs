@@ -87,6 +87,7 @@ namespace EVRALIX.Data.InputDataModels.Tracers
                 _names.Add("GSM");
                 Groups["GSM"] = new DaughterProductGroupItem();
             }
+            _names.CollectionChanged += OnNamesChanged;
         }
 
         public object Clone()
