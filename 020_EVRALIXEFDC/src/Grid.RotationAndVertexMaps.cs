@@ -509,9 +509,9 @@ public partial class Grid
 
                 // The same mask rules are applied again, so the levelling never crosses a masked
                 // face that the collection step stopped at.
-                if (
+                if (i > 0 && (
                     (sc == 1 && cell.MaskedWest)
-                        || (sr == 1 && cell.MaskedSouth))
+                        || (sr == 1 && cell.MaskedSouth)))
                 {
                     break;
                 }
@@ -1050,7 +1050,8 @@ public partial class Grid
             size = g.MeasureString(buf, font);
             g.DrawString(buf, font, Brushes.Red, (w - size.Width) / 2, (h - size.Height) / 2);
             GL.Color3(Color.Blue);
-            // A new texture is generated for every cell on each call.
+            // A new texture is generated for every cell on each call, replacing the previous one.
+            if (cell.TextureId != 0) GL.DeleteTexture(cell.TextureId);
             cell.TextureId = GL.GenTexture();
             GL.BindTexture(TextureTarget.Texture2D, cell.TextureId);
             GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int)All.Linear);
