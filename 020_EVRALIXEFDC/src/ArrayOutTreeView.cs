@@ -114,12 +114,11 @@ namespace EVRALIX.EFDC
             else
                 trvArrayOut.Nodes.Add(node);
 
-            // Once the control has a handle, the check is posted to the UI thread and applied
-            // after this method returns, so a caller setting Checked right away can be overwritten
-            // by the queued isChecked.
+            // Once the control has a handle, the check is applied on the UI thread before this
+            // method returns, so a caller setting Checked right away keeps its value.
             if (trvArrayOut.IsHandleCreated)
             {
-                trvArrayOut.BeginInvoke(new Action(() =>
+                trvArrayOut.Invoke(new Action(() =>
                 {
                     node.Checked = isChecked;
                     trvArrayOut.Refresh();
