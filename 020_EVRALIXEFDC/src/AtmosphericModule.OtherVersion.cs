@@ -96,11 +96,10 @@ namespace EVRALIX.EFDC
             m_model.Grid.UpdateCellArray<float>(ref PShade, 1);         // the cell shade map
             m_model.Grid.UpdateCellArray<float>(ref TBedThk, 1);        // bed temp thickeness default 1 meter
 
-            // Only the 2-row standard layout is resized. KBH-row GVC profiles are left unchanged
-            // here.
-            if (TBed != null && TBed.Length == 2)
+            // Every row is resized, both the 2-row standard layout and the KBH-row GVC profiles.
+            if (TBed != null)
             {
-                for (int n = 0; n < 2; n++) 
+                for (int n = 0; n < TBed.Length; n++) 
                     m_model.Grid.UpdateCellArray<float>(ref TBed[n], 0);
             }
             m_model.Grid.UpdateCellArray<float>(ref REVC, REVC0);
@@ -533,11 +532,17 @@ namespace EVRALIX.EFDC
             string strPath = Path.Combine(m_model.WorkPath, fileName.ToLower());
             if (!File.Exists(strPath)) return;
 
-            // Arrays are replaced with zeros, so cells missing from the file end up at 0, not at
-            // defaults.
+            // Arrays are replaced and filled with defaults, so cells missing from the file keep
+            // default values.
             REVC = new float[m_model.Grid.LC];
             RCHC = new float[m_model.Grid.LC];
             BACKE = new float[m_model.Grid.LC];
+            for (int n = 0; n < m_model.Grid.LC; n++)
+            {
+                REVC[n] = REVC0;
+                RCHC[n] = RCHC0;
+                BACKE[n] = SWRATNF;
+            }
             try             // Read data
             {
                 StreamReader sr = new StreamReader(new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
