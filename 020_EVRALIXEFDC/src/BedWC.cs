@@ -42,9 +42,8 @@ namespace EVRALIX.EFDC
         {
             float[] values=null;
             int snap = m_output.SnapShots;
-            // Index 0 and indices at or past the snapshot count return null. Note that index 0 is
-            // excluded even though it is in range.
-            if (m_output.IsOpened && timeIdx > 0 && timeIdx < snap)
+            // Negative indices and indices at or past the snapshot count return null.
+            if (m_output.IsOpened && timeIdx >= 0 && timeIdx < snap)
             {
                 if (m_output.HasSediment)
                 {
@@ -71,9 +70,18 @@ namespace EVRALIX.EFDC
                 }
                 else
                 {
-                    // Without sediment output the grid's own bottom elevation array is returned
-                    // directly rather than a copy, and cellIdx is ignored.
-                    return m_model.Grid.BottomElevation;
+                    // Without sediment output a copy of the grid's bottom elevations is returned,
+                    // limited to the requested cells when cellIdx is given.
+                    float[] bottom = m_model.Grid.BottomElevation;
+                    if (cellIdx == null)
+                    {
+                        return (float[])bottom.Clone();
+                    }
+                    values = new float[cellIdx.Length];
+                    for (int i = 0; i < cellIdx.Length; i++)
+                    {
+                        values[i] = bottom[cellIdx[i]];
+                    }
                 }
             }
             return values;
