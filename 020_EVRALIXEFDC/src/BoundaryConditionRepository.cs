@@ -192,7 +192,7 @@ namespace EVRALIX.EFDC
                 _model.SFLModule.UpdateCellIndices();
             }
 
-            if (_model.WQModule.SubModules.Zoop != null)
+            if (_model.WQModule?.SubModules?.Zoop != null)
             {
                 _model.WQModule.SubModules.Zoop.UpdateCellIndices();
             }
@@ -207,12 +207,12 @@ namespace EVRALIX.EFDC
                 _model.SedimentBed.UpdateCellIndices();
             }
 
-            if (_model.SedimentModule.SedOrg != null)
+            if (_model.SedimentModule?.SedOrg != null)
             {
                 _model.SedimentModule.SedOrg.UpdateCellIndices();
             }
 
-            if (_model.SedimentModule.SedZLJ != null)
+            if (_model.SedimentModule?.SedZLJ != null)
             {
                 _model.SedimentModule.SedZLJ.UpdateCellIndices();
             }
@@ -242,7 +242,7 @@ namespace EVRALIX.EFDC
                 _model.HabitatModule.UpdateCellIndices();
             }
 
-            if (_model.WQModule.SubModules.SD != null)
+            if (_model.WQModule?.SubModules?.SD != null)
             {
                 _model.WQModule.SubModules.SD.UpdateCellIndices();
             }
@@ -805,7 +805,7 @@ namespace EVRALIX.EFDC
                 Report.WriteTableRow(sw, "Temperature Data Series", _model.TSER.Count.ToString(), _model.TSER.Count > 0);
             }
 
-            if (_model.TracerModule.DataSeries != null)
+            if (_model.TracerModule?.DataSeries != null)
             {
                 Report.WriteTableRow(sw, "Tracer Data Series", _model.TracerModule.DataSeries.Count.ToString(), _model.TracerModule.DataSeries.Count > 0);
             }
@@ -858,7 +858,7 @@ namespace EVRALIX.EFDC
                 Report.WriteTableRow(sw, "Eutrophication Data Series", _model.WQModule.CWQSR.Count.ToString(), _model.WQModule.CWQSR.Count > 0);
             }
 
-            if (_model.WindModule.WSER != null)
+            if (_model.WindModule?.WSER != null)
             {
                 Report.WriteTableRow(sw, "Wind Data Series", _model.WindModule.WSER.Count.ToString(), _model.WindModule.WSER.Count > 0);
             }
