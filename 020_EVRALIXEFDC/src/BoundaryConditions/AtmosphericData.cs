@@ -170,6 +170,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             // Data is cleared before the file is checked, so a read that fails part-way leaves
             // only the series parsed so far.
             Data.Clear();
+            header.Clear();
 
 
             try
@@ -191,7 +192,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                                 // Version text is scaled by 1000 so later checks can compare whole
                                 // numbers, e.g. "7.301" becomes 7301 and "7.3" becomes 7300; a
                                 // value that fails to parse keeps the previous version.
-                                version = Utilities.ParseFltSafe(sv.Substring(index + 1).Trim().ToString(), version)   * 1000;
+                                version = Utilities.ParseFltSafe(sv.Substring(index + 1).Trim().ToString(), version / 1000)   * 1000;
                             }
                         }
                         else if (sv.Contains("EFDC_EVRALIX_VER"))
@@ -199,7 +200,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                             index = sv.IndexOf(":");
                             if (index > 0)
                             {
-                                version = Utilities.ParseFltSafe(sv.Substring(index + 1).Trim().ToString(), version) * 1000;
+                                version = Utilities.ParseFltSafe(sv.Substring(index + 1).Trim().ToString(), version / 1000) * 1000;
 
                             }
                         }
@@ -226,7 +227,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                             {
                                 // A "$ASER" line carries the version after "=" rather than ":",
                                 // with the same scaling by 1000.
-                                version = Utilities.ParseFltSafe(sv.Substring(index + 1).Trim().ToString(), version) * 1000;
+                                version = Utilities.ParseFltSafe(sv.Substring(index + 1).Trim().ToString(), version / 1000) * 1000;
                             }
 
                         }
@@ -372,8 +373,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         #region Obsolete
 
                         // Files at 7301 or later that are not GVC take the heat settings from
-                        // MiscData held before reading; older or unversioned files read an extra
-                        // line of ten heat-exchange values after the first series line only.
+                        // MiscData held before reading; older files read an extra line of ten
+                        // heat-exchange values after the first series line, unversioned files
+                        // after every series line.
                         if (version >= 7301 && !model.IsEFDC_GVC)
                         {
                             if (data != null) ameet.MiscData = data;
@@ -484,8 +486,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
             // The final header entry is the first non-comment line read by the header loop, so it
             // is removed here to keep only the comment block; this also runs after a read error,
-            // so header is expected to hold at least one line.
-            header.RemoveAt(header.Count - 1);  // Drop the first data line that was read along with the header
+            // when header may be empty.
+            if (header.Count > 0)
+                header.RemoveAt(header.Count - 1);  // Drop the first data line that was read along with the header
         }
 
         public static void WriteToFile(EFDC.Model model, List<AtmosphericDataSeries> series, String filePath, IODiagnostic diag, Constants.Enums.InputFormat format = Constants.Enums.InputFormat.EEMS10)
