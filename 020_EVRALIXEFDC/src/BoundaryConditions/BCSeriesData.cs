@@ -248,7 +248,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
             }
 
             //* remove the last added row
-            header_list.RemoveAt(header_list.Count - 1);
+            if (header_list.Count > 0)
+                header_list.RemoveAt(header_list.Count - 1);
             header[m_filename] = String.Join(Environment.NewLine, header_list.ToArray());
         }
 
@@ -304,8 +305,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
                                     {
                                         if (j + 1 < parts.Length)
                                         {
-                                            series.Values[ls, i, j] = Utilities.ParseFlt(parts[j + 1], series.Values[0, i, j]);
-                                            series.Values[ls, i, j] = (series.Values[0, i, j] + series.ValueOffset[0]) * series.ValueScale[0];
+                                            series.Values[ls, i, j] = Utilities.ParseFlt(parts[j + 1], series.Values[ls, i, j]);
+                                            series.Values[ls, i, j] = (series.Values[ls, i, j] + series.ValueOffset[0]) * series.ValueScale[0];
                                         }
                                     }
                                 }
