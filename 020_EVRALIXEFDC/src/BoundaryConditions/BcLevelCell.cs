@@ -31,6 +31,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
             Type = type;
             Group = group;
             Options = options;
+            m_col = options.column_idx;
+            m_row = options.row_idx;
         }
 
         /// <summary>
