@@ -797,13 +797,13 @@ namespace EVRALIX.EFDC.BoundaryConditions
         {       
             this.Type = cell.Type;
             this.Group = cell.Group;                     
-            // Unlike the structure copy, both branches put the clicked cell upstream. The first
-            // applies the upstream-minus-downstream offset and the second applies the reverse.
+            // As in the structure copy, the first branch puts the clicked cell downstream with the
+            // upstream cell at its original offset; the second puts the clicked cell upstream.
             if (cell.IWRD == col - 1 || cell.IWRD == col + 1 ||
                 cell.JWRD == row - 1 || cell.JWRD == row + 1)
             {
-                SetUpstreamCellIndices(model, col, row);
-                SetDownstreamCellIndices(model, col + (cell.IWRU - cell.IWRD), row + (cell.JWRU - cell.JWRD));
+                SetUpstreamCellIndices(model, col + (cell.IWRU - cell.IWRD), row + (cell.JWRU - cell.JWRD));
+                SetDownstreamCellIndices(model, col, row);
             }
             else
             {
