@@ -903,9 +903,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
         public override bool Equals(object obj)
         {
-            // Equality only holds against a Model with the same ID. Another BoundaryGroup is never
-            // equal to this one, even though the hash code depends on ID alone.
-            Model item = obj as Model;
+            // Equality holds against another BoundaryGroup with the same ID, matching the hash
+            // code, which depends on ID alone.
+            BoundaryGroup item = obj as BoundaryGroup;
             if (item == null)
             {
                 return false;
