@@ -763,11 +763,11 @@ namespace EVRALIX.EFDC.BoundaryConditions
         /// </summary>        
         public override bool Equals(object obj)
         {
-            if (!(obj is Model comp))
+            if (!(obj is BoundaryGroup<T> comp))
             {
                 return false;
             }
-            return Index.Equals(comp.ID);
+            return Index.Equals(comp.Index);
         }
 
         public override int GetHashCode()
