@@ -97,16 +97,15 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 // Resize the arrays to fit new size
                 EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref Values, m_ClsCnt, rows, m_ColCnt);
 
-                // Stays -1 when ValueScale had not been created, so on first allocation new
-                // entries keep the default zero rather than 1.
-                int sztemp1 = -1;
+                // Stays 0 when ValueScale had not been created, so on first allocation every
+                // entry is set to 1.
+                int sztemp1 = 0;
                 if (ValueScale != null)
                 {
                     sztemp1 = ValueScale.Length;
                 }
 
-                // Only classes added to an existing scale array get scale 1; new offsets stay at
-                // the default zero.
+                // Every newly added class gets scale 1; new offsets stay at the default zero.
                 EVRALIX.Common.SystemHelpers.ArrayResize.Resize1D(ref ValueScale, m_ClsCnt);
                 //set new values to 1
                 if (sztemp1 != -1 && sztemp1 < m_ClsCnt)
@@ -773,6 +772,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             catch (Exception ex)
             {
                 Console.WriteLine("Error " + ex.Message);
+                throw;
             }
         }
     }
