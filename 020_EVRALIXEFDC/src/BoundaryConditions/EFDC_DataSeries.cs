@@ -6,6 +6,7 @@ using EVRALIX.EFDC.Parameter;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using EVRALIX.Common.Enums;
@@ -512,7 +513,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     // and the offset and scale still apply to it.
                     for (int j = 0; j < m_ColCnt && j < datLine.Length - 1; j++)
                     {
-                        float.TryParse(datLine[j + 1], out fVal);  //Value
+                        float.TryParse(datLine[j + 1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fVal);  //Value
                         Values[i, j] = (float)((fVal + ValueOffset) * ValueScale);
                         if (i < 100)
                         {
@@ -696,14 +697,20 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 else
                 {
                     // A fixed format only grows past the column's stored precision when the
-                    // current format is fixed; otherwise the stored precision is used.
+                    // current format is fixed; otherwise the stored precision is used, or the
+                    // current fixed precision if that is larger.
+                    int curPrec = 0;
+                    if (format.ToUpper().IndexOf("F") >= 0)
+                    {
+                        int.TryParse(format.Substring(format.ToUpper().IndexOf("F") + 1), out curPrec);
+                    }
                     if (dotIdx > valPrec && format.ToUpper().IndexOf("F") >= 0 )
                     {
-                        format = string.Format("f{0}", dotIdx);
+                        format = string.Format("f{0}", Math.Max(dotIdx, curPrec));
                     }
                     else
                     {
-                        format = string.Format("f{0}", valPrec);
+                        format = string.Format("f{0}", Math.Max(valPrec, curPrec));
                     }
                 }
             }
@@ -727,9 +734,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
             {
                 if (fi.EndOfStream)
                 {
-                    // On early end of file, the row count drops to i − 1, which also discards the
-                    // last line that was read. Values and Times are not shrunk.
-                    m_RowCnt = i - 1;
+                    // On early end of file, the row count drops to i, the number of lines that
+                    // were read. Values and Times are not shrunk.
+                    m_RowCnt = i;
                     ShowReport(fi, i + 1);
                     break;
                 }
@@ -1116,6 +1123,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         // The value is sampled at the middle of the new layer. The running height
                         // y is the bottom of the layer.
                         val[i, k] = (float)RedistributeLayers.InterpolateVerticalProfile(oldY, oldX, y + 0.5f * newDZC[k], tol);
+                        if (IsWeighting)
+                            Weights[k] = 1;
                     }
 
                     //Check for the mass conservation
