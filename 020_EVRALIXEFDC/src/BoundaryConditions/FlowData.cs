@@ -271,7 +271,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
       catch (Exception) { Console.WriteLine("Error: Reading {0} for Series {1}", EFDC_Data.m_filename, n); }
       // The header loop also stored the first series line, the first non-comment line, so it is
       // dropped here and the list keeps only the comment block.
-      header.RemoveAt(header.Count-1);
+      if (header.Count > 0) { header.RemoveAt(header.Count-1); }
     }  // ReadFromFile
 
     /// <summary> Writes the FlowData to specified path </summary>
