@@ -132,7 +132,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
       }
       catch (Exception e) { CommonLib.ShowReadWriteFileError(m_filename, e); }
       // Removes that count line, which the header loop stored last.
-      header.RemoveAt(header.Count-1);
+      if (header.Count > 0) { header.RemoveAt(header.Count-1); }
     } // ReadFromFile
 
     /// <summary> Writes the GroundwaterData to specified path </summary>
