@@ -370,7 +370,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.HydraulicStructure
                         continue;
 
                     var cr = new ControlRules();
-                    for (i = 0; i < ityp; i++)
+                    for (i = 0; i < 6; i++)
                     {
                         cr.isType[i] = EVRALIX.Common.Parse.ParseInt(st[i + 2], cr.isType[i]);
                     }
