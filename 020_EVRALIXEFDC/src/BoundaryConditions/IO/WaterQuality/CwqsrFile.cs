@@ -202,7 +202,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.WaterQuality
 
                         bool resetStructure = ((data.Count <= count) || (wqalgsr && string.IsNullOrEmpty(cs.Name)));
 
-                        if (count == (itemCount + 1) && formats != null)
+                        if (count == itemCount && formats != null)
                         {
                             cs.SetFormats(formats);
                             cs.UpdateFormat = formats == null;
