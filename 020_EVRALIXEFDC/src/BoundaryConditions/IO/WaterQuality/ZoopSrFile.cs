@@ -40,7 +40,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.WaterQuality
                     // The index is padded to two digits: class 0 gives "wqzoosr01.inp" and class 9
                     // gives "wqzoosr10.inp".
                     var fileName = $"wqzoosr{m + 1:D2}.inp";
-                    ReadFromZooSrFile(data, type, layerCount, zoop.Classes.Count, workPath, fileName);
+                    ReadFromZooSrFile(data, type, layerCount, classCount, workPath, fileName);
                 }
             }
 
