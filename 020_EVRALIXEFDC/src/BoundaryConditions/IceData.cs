@@ -192,9 +192,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
                             if (!string.IsNullOrEmpty(HISER.TimeFormat))
                                 TimeFormat = "{0,14:" + HISER.TimeFormat + "}";
                             fo.Write(TimeFormat, HISER.Times[ii]);
-                            // Values are written with one decimal, so fractions such as 0.25 are
-                            // rounded when the file is saved.
-                            fo.WriteLine(" {0,9:F1}", HISER.Values[ii, 0]);
+                            // Values are written with their full stored precision.
+                            fo.WriteLine(" {0,9}", HISER.Values[ii, 0]);
                         }
                     }
                 }
@@ -286,6 +285,10 @@ namespace EVRALIX.EFDC.BoundaryConditions
                             }
 
 
+                            // Scale and offset are already applied to the stored times, so they
+                            // are reset to identity.
+                            series.TimeScale = 86400.0;
+                            series.TimeOffset = 0;
                             data.Add(series);
                             // Only the first series is kept; any later control lines in the file
                             // are ignored.
