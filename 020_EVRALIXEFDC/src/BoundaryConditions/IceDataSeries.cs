@@ -41,7 +41,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 fi.ReadDouble(Section, "Y_UTM", Station.Y.GetValueOrDefault()),
                 Station.UtmZone
             );
-            base.ReadIniFile(fi, Section);
+            base.ReadIniFile(fi, Section, TimeFormat, TimePrec);
         }
 
         public override object Clone()
