@@ -402,12 +402,12 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     {
 
                         var series = model.QSER[m];
-                        // Finds the first record whose time is at or after the requested time and
-                        // interpolates between it and the next record. The index found is carried
+                        // Finds the first record pair whose later time is at or after the requested
+                        // time and interpolates between the two records. The index found is carried
                         // on to the following cells as their starting point.
                         for (var n = startIdx; n < series.Times.Length - 1; n++)
                         {
-                            if (time <= series.Times[n])
+                            if (time <= series.Times[n + 1])
                             {
 
                                 // Only layers from the withdrawal cell's bottom layer KL up to
@@ -443,7 +443,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
                         for (var n = startIdx; n < wrQser.Times.Length - 1; n++)
                         {
-                            if (time <= wrQser.Times[n])
+                            if (time <= wrQser.Times[n + 1])
                             {
                                 for (m3 = k0; m3 < model.Grid.KC; m3++)
                                 {
@@ -465,6 +465,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 // every cell.
                 delSumqJet += c.Group.Options.ConstantFlow;
                 sumQin += delSumqJet;
+                m2++;
               }
             return sumQin;
         }
@@ -545,6 +546,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             do
             {
                 ks = 0;
+                krs = -1;
                 foreach (var c in Cells)
                 {
                     n = c.Group.Options.FlowSeriesId - 1;
@@ -559,6 +561,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                                 if (ks == 0)
                                 {
                                     tmin = model.QSER[n].Times[i];
+                                    ks = 1;
                                     break;
                                 }
                                 else if (tmin <= model.QSER[n].Times[i])
