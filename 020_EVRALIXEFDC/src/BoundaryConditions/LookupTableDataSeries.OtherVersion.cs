@@ -223,10 +223,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 {
                     strTemp = fi.ReadLine();
                     tokens = strTemp.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
-                    // The check needs more tokens than m_ColCnt, which is 1 for this type, so a
-                    // row of two tokens passes even when there are several layers and tokens[j +
-                    // 1] falls past the end.
-                    if (tokens.Length > m_ColCnt)
+                    // The check needs more tokens than m_LyrCnt, so the row holds the head and
+                    // one flow value per layer.
+                    if (tokens.Length > m_LyrCnt)
                     {
                         HU[i] = tokens[0].ParseFltSafe(HU[i]);
                         for (int j = 0; j < m_LyrCnt; j++)
@@ -366,6 +365,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 // with no downstream column loop.
                 strTemp = fi.ReadLine();
                 strTemp = fi.ReadLine();
+                if (HD == null) HD = new float[m_RowCnt];
                 tokens = strTemp.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                 if (tokens.Length >= m_LyrCnt)
                 {
