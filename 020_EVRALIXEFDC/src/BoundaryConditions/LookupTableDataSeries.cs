@@ -344,7 +344,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 {
                     buffer = fi.ReadLine();
                     Tokens = buffer.Split(SystemHelpers.StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
-                    if (Tokens.Length > m_ColCnt)
+                    if (Tokens.Length > m_LyrCnt)
                     {
                         HU[R] = Parse.ParseFltSafe(Tokens[0], HU[R]);
                         for (int K = 0; K < m_LyrCnt; K++)
@@ -511,6 +511,10 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 // total, stored in column 0 with HD indexed by row.
                 buffer = fi.ReadLine();
                 buffer = fi.ReadLine();
+                if (HD == null)
+                {
+                    HD = new float[m_RowCnt];
+                }
                 Tokens = buffer.Split(SystemHelpers.StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                 if (Tokens.Length >= m_LyrCnt)
                 {
