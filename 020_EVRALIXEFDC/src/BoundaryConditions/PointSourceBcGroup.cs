@@ -494,18 +494,19 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
             var totalFlow = 0.0d;
             var cnt = 0;
+            var startSeries = -1;
             foreach (var bCellObj in Cells)
             {
                 var q = 0.0d;
+                var cell = model.Grid.Cell(bCellObj.Options.column_idx, bCellObj.Options.row_idx);
+                for (var k = 0; k < model.Grid.KC; k++)
+                {
+                    Qk[cnt][k] = bCellObj.Options.ConstantFlowRate * cell.DZC[k];
+                }
+
                 if (bCellObj.Options.FlowSeriesId > 0)
                 {
-                    var cell = model.Grid.Cell(bCellObj.Options.column_idx, bCellObj.Options.row_idx);
                     var rqsmul = RQSMUL(cell, Options.FlowMultiplier);
-
-                    for (var k = 0; k < model.Grid.KC; k++)
-                    {
-                        Qk[cnt][k] = bCellObj.Options.ConstantFlowRate * cell.DZC[k];
-                    }
 
                     var qIndex = bCellObj.Options.FlowSeriesId - 1;
 
@@ -513,8 +514,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     {
                         var qser = model.QSER[qIndex];
                         // The search starts at startIdx, and startIdx is then carried into the
-                        // next cell, so later cells never look at records before the one the
-                        // previous cell matched.
+                        // next cell that uses the same series, so such cells never look at records
+                        // before the one the previous cell matched.
+                        if (startSeries >= 0 && startSeries != qIndex) startIdx = 0;
                         for (var i = startIdx; i < qser.Times.Length; i++)
                         {
                             if (time <= qser.Times[i])
@@ -535,6 +537,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                                 }
 
                                 startIdx = i;
+                                startSeries = qIndex;
                                 break;
                             }
                         }
@@ -581,10 +584,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         // time.
                         if (nSeriesCount != 0 && !(dt > times[n])) break;
                         dt = times[n];
+                        nSeriesCount += 1;
                         break;
                     }
-
-                    nSeriesCount += 1;
                 }
             }
 
@@ -758,11 +760,11 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     for (var rc = 0; rc < rcount; rc++)
                     {
                         flowData[i][rc] = 0.0d;
-                        if (bcCell.K == null || bcCell.K.Length < 1)
+                        if (bcCell.K != null && bcCell.K.Length >= 1)
                         {
-                            for (var l = 0; l < bcCell.K?.Length && bcCells < bcCell.K?.Length; l++)
+                            for (var l = 0; l < bcCell.K.Length; l++)
                             {
-                                K = bcCell.K[i];
+                                K = bcCell.K[l];
                                 if (K == 0)
                                 {
                                     for (var k = 0; k < model.Grid.KC; k++)
