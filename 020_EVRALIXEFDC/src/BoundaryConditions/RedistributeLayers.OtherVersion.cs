@@ -256,7 +256,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
         if (GetValidCell(cellIdx, id, out l))
         {
           // get max KL of these selected cells
-          if (newKL != null && maxKL > newKL[l])
+          if (newKL != null && newKL[l] > maxKL)
           {
             maxKL = newKL[l];
             maxklcell = c;
@@ -476,24 +476,24 @@ namespace EVRALIX.EFDC.BoundaryConditions
             // and at the final depth so interpolation never runs past the ends. For two old layers
             // of 0.5 the depths are 1, 0.75, 0.25, 0.
             dsum = 1f;
-            lastVal = IC[n][lc][LC - 1];
+            lastVal = IC[n][c][LC - 1];
             depths.Add(dsum);
             values.Add(lastVal);
 
             for (int k = LC - 1; k >= 0; k--)
             {
-              cmass = model.Grid.DZCK(lc, k);
+              cmass = model.Grid.DZCK(c, k);
               // Comparing with float.NaN by Equals is true for NaN, so layers whose thickness is
               // NaN add no sample and no mass.
               if ((!cmass.Equals(float.NaN)))
               {
                 dsum -= cmass / 2.0f;
                 depths.Add(dsum);
-                lastVal = IC[n][lc][k];
+                lastVal = IC[n][c][k];
                 values.Add(lastVal);
                 // masstot is the thickness-weighted sum of the old column, the target for the
                 // rescale below.
-                masstot += cmass * IC[n][lc][k];
+                masstot += cmass * IC[n][c][k];
 
                 dsum -= cmass / 2.0f;
               }
