@@ -235,7 +235,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 int id = c.ID - 1;
                 if (GetValidCell(cellIdx, id, out l))
                 {
-                    if (newKL != null && m > newKL[l])
+                    if (newKL != null && newKL[l] > m)
                     {
                         m = newKL[l];
                         maxcell = c;
@@ -331,10 +331,6 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 if (model.SFLModule != null && model.SFLModule.Classes != null)
                 {
                     RedistributeModuleIC(model, ref model.SFLModule.IC, model.SFLModule.Classes.Count, newKC, newKL, newDZC, cellDZC, cellIdx);
-                }
-                if (model.WQModule != null && model.WQModule.SubModules.Zoop != null && model.WQModule.SubModules.Zoop.Classes != null)
-                {
-                    RedistributeModuleIC(model, ref model.WQModule.SubModules.Zoop.IC, model.WQModule.SubModules.Zoop.Classes.Count, newKC, newKL, newDZC, cellDZC, cellIdx);
                 }
                 if (model.WQModule != null && model.WQModule.SubModules.Zoop != null && model.WQModule.SubModules.Zoop.Classes != null)
                 {
