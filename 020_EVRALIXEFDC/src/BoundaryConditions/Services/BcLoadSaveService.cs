@@ -72,7 +72,7 @@ public class BcLoadSaveService
         _model.HYDSTR.Clear();
         foreach (StructureRatingLookup record in bc.structurebc.RatingLookupTable)
         {
-            var structure = new HydraulicStructure(record.ID);
+            var structure = new HydraulicStructure(record?.ID ?? default);
             structure.ControlData = record;
             _model.HYDSTR.Add(structure);
         }
