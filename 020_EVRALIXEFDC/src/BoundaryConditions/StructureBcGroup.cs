@@ -458,7 +458,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 double d;
                 if (db != 0)
                 {
-                    d = tinf.HU[i] * tinf.TimeScale - tinf.TimeOffset;
+                    d = tinf.HU[Math.Min(i, tinf.RowCnt - 1)] * tinf.TimeScale - tinf.TimeOffset;
 
                     if (d < StartWL)
                     {
@@ -477,7 +477,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     // and only for tables with InType 2 or more.
                     if (Options.Option > -1 && Options.Option != 3 && c != null && model.FLOWTABLE[cell.Options.TableControlId - 1].InType >= 2)
                     {
-                        d = tinf.HD[i] * tinf.TimeScale - tinf.TimeOffset;
+                        d = tinf.HD[Math.Min(i, tinf.RowCnt - 1)] * tinf.TimeScale - tinf.TimeOffset;
                         if (d < StartWL2)
                         {
                             if (i > 1)
@@ -508,8 +508,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     hfm = false;
             }
 
-            // The head range is split into 99 steps, so 0 to 9.9 gives 0.1. Both outcomes return
-            // true, and only the message tells an empty or reversed range apart.
+            // The head range is split into 99 steps, so 0 to 9.9 gives 0.1. An empty or reversed
+            // range returns false with an error message.
             if (EndWL > StartWL)
             {
                 hfm = true;
@@ -517,7 +517,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 return (hfm, "");
             }
             {
-                hfm = true;
+                hfm = false;
                 return (hfm, "Error: Badly formatted Head Control BC: " + tinf.Name);
             }
         }
