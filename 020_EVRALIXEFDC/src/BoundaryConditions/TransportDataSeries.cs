@@ -311,7 +311,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             // Weighted single-column output is used only for concentration series. Mass-loading
             // series always write every layer.
             bool iw = (!m_massloading && IsWeighting);
-            int m = (IsWeighting ? 1 : 0);
+            int m = (iw ? 1 : 0);
             // Header fields: weighting flag, row count, time scale/offset, value scale/offset,
             // mass-loading flag, then the name after '!'.
             fo.WriteLine($"{m,4:D} {RowCnt,9:D} {TimeScale,9:F3} {TimeOffset,9:F4} {ValueScale,9:F4} {ValueOffset,9:F4} {(m_massloading ? 1 : 0)} ! {Name}");
