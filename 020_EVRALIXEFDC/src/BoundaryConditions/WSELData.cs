@@ -182,6 +182,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             string[] fmts = null;
 
             int currentLine = 0;
+            int headerLines = 0;
             bool PSerNew = false;
 
             try
@@ -198,6 +199,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     // A file with no lines makes ReadLine return null, and the Trim call then
                     // throws. That throw is caught below.
                     string tempLine = fi.ReadLine();
+                    headerLines++;
                     strData = tempLine.Trim();
                     // Only blank and comment lines are kept as header text. The loop ends on the
                     // first data line, which is the first series header.
@@ -218,6 +220,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 // DetermineType may read ahead one line from fi to decide the layout. strData
                 // itself still holds the first series header.
                 DetermineType(fi, out PSerNew, strData);
+                fi.BaseStream.Seek(0, SeekOrigin.Begin);
+                fi.DiscardBufferedData();
+                for (int ii = 0; ii < headerLines; ii++) { fi.ReadLine(); }
 
                 int idx = 0;
 
@@ -248,10 +253,10 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 // currentLine is never advanced, so this message always reports line 0.
                 Console.WriteLine("Error: Reading {0} at line {1}", m_filename, currentLine);
             }
-            // Removes the last captured header line. An empty list throws here, for example when
+            // Removes the last captured header line. An empty list is left as it is, for example when
             // the file is missing a header or the read failed early. This call sits outside the
             // try.
-            header.RemoveAt(header.Count - 1);
+            if (header.Count > 0) { header.RemoveAt(header.Count - 1); }
         }
 
         /// <summary>
