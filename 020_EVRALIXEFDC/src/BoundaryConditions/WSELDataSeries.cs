@@ -98,7 +98,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         length = InputUtilities.ParseDataLine(strData, out sa, out tmpName);
                         ValueScale = Parse.ParseFltSafe(sa[0], ValueScale);
                         ValueOffset = Parse.ParseFltSafe(sa[1], ValueOffset);
-                        float.TryParse(sa[2], out this.MiscData[1]);
+                        float.TryParse(sa[2], NumberStyles.Float, CultureInfo.InvariantCulture, out this.MiscData[1]);
                         ColCnt = 2;
                         Columns[0] = "Press(hi)";
                         Columns[1] = "Press(lo)";
