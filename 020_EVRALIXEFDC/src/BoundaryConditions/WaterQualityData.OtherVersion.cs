@@ -1207,7 +1207,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             List<BcFlowCell> fBCCells = new List<BcFlowCell>();
             int tmpNK = -1;
             int tmpIC = -1;
-            int I = 0;
+            int I = -1;
             bool SkipFlag = false;
             int ind = 1;
             int jj = 0;
@@ -1215,7 +1215,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             int[] indBuild_index = new int[model.BcGroupFlow.Count];
             for (int K = 0; K < wqModule.NPSTMSR; K++)
             {
-                while (I < wqModule.NWQPS)
+                while (I < wqModule.NWQPS - 1)
                 {
                     I++;
                     if (K == wqModule.psCells[I].N)
@@ -1272,13 +1272,12 @@ namespace EVRALIX.EFDC.BoundaryConditions
                                         else
                                         {
                                             wqModule.psCells[I].K = 0;
-                                        }
-                                        ratio[i][II] = 0;
-                                        //sums all layer fluxes at time t of all point sources at boundary i
-                                        for (int z = 0; z < model.Grid.KC; z++)
-                                        {
-                                            ratio[i][II] = ratio[i][II] + model.QSER[J].Values[II,
-                                              wqModule.psCells[I].K - 1];
+                                            ratio[i][II] = 0;
+                                            //sums all layer fluxes at time t of all point sources at boundary i
+                                            for (int z = 0; z < model.Grid.KC; z++)
+                                            {
+                                                ratio[i][II] = ratio[i][II] + model.QSER[J].Values[II, z];
+                                            }
                                         }
                                     }
                                 }
@@ -1712,8 +1711,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     for (J = 0; J < wqModule.NPSTMSR; J++)
                     {
                         WaterQualityDataSeries series = new WaterQualityDataSeries(SeriesML[J].ColCnt, wqModule.NWQV, J, wqModule.IWQPSL);
-                        series = SeriesML[J];
-                        series.Values = new float[1, wqModule.NWQV, series.RowCnt];
+                        series.CloneSeries(SeriesML[J]);
+                        series.Values = new float[wqModule.NWQV, series.RowCnt, 1];
                         for (III = 0; III < series.RowCnt; III++)
                         {
                             for (int JJ = 0; JJ < wqModule.NWQV; JJ++)
@@ -1792,10 +1791,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
                                     if (I == 0)
                                     {
                                         QTmp[III] = 0;
-                                        I = 0;
-                                        for (; I < model.Grid.KC; I++)
+                                        for (int L = 0; L < model.Grid.KC; L++)
                                         {
-                                            QTmp[III] = (QTmp[III] + model.QSER[n].Values[III, I] * ratio);
+                                            QTmp[III] = (QTmp[III] + model.QSER[n].Values[III, L] * ratio);
                                         }
                                     }
                                     else
@@ -1857,11 +1855,11 @@ namespace EVRALIX.EFDC.BoundaryConditions
                             float[][] tmpWQAvg = new float[wqModule.NWQV][];
                             double[] LocalTimes = new double[1];
                             // The output holds one row per WQPSL_Int window over the span. For
-                            // sTmin 0, eTmin 10 and an interval of 0.5, that is (10 − 0 + 1) / 0.5
-                            // = 22 rows. The +1 leaves room for the last window that starts at
-                            // eTmin.
-                            EVRALIX.Common.SystemHelpers.ArrayResize.Resize1D(ref LocalTimes, ((int)((eTmin - sTmin + 1) / wqModule.WQPSL_Int)));
-                            EVRALIX.Common.SystemHelpers.ArrayResize.Resize2D(ref tmpWQAvg, wqModule.NWQV, ((int)((eTmin - sTmin + 1) / wqModule.WQPSL_Int)));
+                            // sTmin 0, eTmin 10 and an interval of 0.5, that is (10 − 0) / 0.5 + 1
+                            // = 21 rows. One spare row covers rounding in the window steps, and
+                            // the times are trimmed to the rows filled.
+                            EVRALIX.Common.SystemHelpers.ArrayResize.Resize1D(ref LocalTimes, ((int)((eTmin - sTmin) / wqModule.WQPSL_Int)) + 2);
+                            EVRALIX.Common.SystemHelpers.ArrayResize.Resize2D(ref tmpWQAvg, wqModule.NWQV, ((int)((eTmin - sTmin) / wqModule.WQPSL_Int)) + 2);
                             III = 0;
                             // Each pass covers one window [cTmin, cTmax) and then advances all
                             // window bounds by one interval. Rows are filled in order, so III
@@ -1941,6 +1939,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                                 sTmin = sTmin + wqModule.WQPSL_Int;
                             }
 
+                            Array.Resize(ref LocalTimes, III);
                             series.Times = LocalTimes;
                             series.RowCnt = LocalTimes.Length;
                             for (int i = 0; i < series.RowCnt; i++)
@@ -2083,7 +2082,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                                             if (found) break;
                                         }
 
-                                        if (found && I.IsBetween(0, model.QSER.Count - 1))
+                                        if (found && I.IsBetween(1, model.QSER.Count))
                                         {
                                             // A matching point source reuses the earlier one's
                                             // series number N.
@@ -2845,7 +2844,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                             Profile_Construction.AssignProfCons(prfCon, newCon);
                             WQInfo.Add(newCon);
                         }
-                        bc.L = nSer;
+                        bc.L = n;
                     }
                     else
                     {
@@ -2915,9 +2914,10 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         // In the old format the first three files and those past index 19 hold
                         // algae. With algae classes present, they read from slot 19 + file index.
                         bool isAlgaeFile85 = format == InputFormat.EEMS85 && (cls < 3 || cls > 19);
+                        int fileOffset = algOffset;
                         if (isAlgaeFile85 && phytoModule != null && phytoModule.Classes != null && phytoModule.Classes.Count > 0)
                         {
-                            algOffset = 19 + cls;
+                            fileOffset = 19;
                         }
 
                         foreach (WaterQualityDataSeries series in data)
@@ -2932,7 +2932,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                                 // writing, so every row has exactly KC values.
                                 series.ColCnt = layerCount;
                                 int colCnt = series.ColCnt;
-                                int valueIndex = cls + algOffset;
+                                int valueIndex = cls + fileOffset;
                                 EFDC_Data.WriteSeriesHeader(fo, series);
                                 for (int row = 0; row < series.RowCnt; row++)
                                 {
@@ -3075,13 +3075,13 @@ namespace EVRALIX.EFDC.BoundaryConditions
                                                 sum /= count;
                                             }
                                         }
-                                        else if (cls < 18)
+                                        else if (cls < 22)
                                         {
                                             for (int k = 0; k < series.ColCnt; k++)
                                             {
                                                 if (Math.Abs(series.Weights[k]) > 1e-9)
                                                 {
-                                                    sum += series.Values[cls, row, k] / series.Weights[k];
+                                                    sum += series.Values[cls - 3, row, k] / series.Weights[k];
                                                     count++;
                                                 }
                                             }
@@ -3113,9 +3113,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
                                                     }
                                                 }
                                             }
-                                            else if (cls < 18)
+                                            else if (cls < 22)
                                             {
-                                                value = series.Values[cls, row, k];
+                                                value = series.Values[cls - 3, row, k];
                                             }
                                             fo.Write(" {0,9:" + series.Formats[k] + "}", value);
                                         }
