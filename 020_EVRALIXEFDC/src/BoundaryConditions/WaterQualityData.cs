@@ -450,7 +450,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             double ptime = qser.Times[0];
 
             i = 0;
-            while (ptime < wqser.Times[0] && i < qser.RowCnt)
+            while (ptime < wqser.Times[0] && i < qser.RowCnt - 1)
             {
                 i++;
                 ptime = qser.Times[i];
@@ -728,7 +728,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
                 // When PSLSR is empty this list stays empty, so CWQSR is replaced by an empty list
                 // and NPSTMSR becomes zero.
-                ConvertWQMassLoadingsDataSeriesBC(model, wqModule, toML, ref tempWQSERSource, wqModule.PSLSR);
+                if (!ConvertWQMassLoadingsDataSeriesBC(model, wqModule, toML, ref tempWQSERSource, wqModule.PSLSR) && wqModule.PSLSR.Count > 0)
+                    return;
                 // Pass-through entries here are the same objects as in PSLSR. Deep copying gives
                 // CWQSR its own instances before PSLSR is cleared.
                 CopyData(tempWQSERSource, ref wqModule.CWQSR);
