@@ -51,9 +51,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
             // old layer mean. Example: 4 layers of 2, 4, 6, 8 give 20 * 0.25 = 5 in every new
             // layer.
             var layPct = Type == DataSeriesType.Flow ? 1.0 / KKC : 1.0 / m_ColCnt;
-            // The NaN guard only matters when the factor is undefined. The zero-layer case cannot
+            // The guard only matters when the factor is undefined or infinite. The zero-layer case cannot
             // reach here, because of the early return.
-            if (double.IsNaN(layPct))
+            if (double.IsNaN(layPct) || double.IsInfinity(layPct))
             {
                 layPct = 1.0;
             }
