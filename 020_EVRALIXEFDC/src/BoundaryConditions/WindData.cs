@@ -263,9 +263,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
             filePath = CheckFilePath(filePath, "wser.inp");
             try
             {
-                // The file is written at the lower-cased path, which matters on case-sensitive
-                // file systems.
-                using (var fo = new StreamWriter(filePath.ToLower()))
+                // Only the file name is lower-cased; the folder is kept as given, which matters on
+                // case-sensitive file systems.
+                using (var fo = new StreamWriter(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
                 {
                     var str = FileHeader(model, format).TrimCRLF();
 
