@@ -270,9 +270,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
             // The GVC layout leaves out the WINDH column. This must match how ReadFromFile reads
             // the series header.
             if (IsEFDC_GVC)
-                fo.WriteLine("{0,14:F0} {1,9:F3} {2,9:F0} {3,9:F0} {4,9:F0} ! {5}", m_RowCnt, TimeScale, TimeOffset, WINDSCT, ISWDINT, Name);
+                fo.WriteLine("{0,14:F0} {1,9:F3} {2,9:F0} {3,9:F3} {4,9:F0} ! {5}", m_RowCnt, TimeScale, TimeOffset, WINDSCT, ISWDINT, Name);
             else
-                fo.WriteLine("{0,14:F0} {1,9:F3} {2,9:F0} {3,9:F0} {4,9:F0} {5,9:F2} ! {6}", m_RowCnt, TimeScale, TimeOffset, WINDSCT, ISWDINT, WIND_HEIGHT, Name);
+                fo.WriteLine("{0,14:F0} {1,9:F3} {2,9:F0} {3,9:F3} {4,9:F0} {5,9:F2} ! {6}", m_RowCnt, TimeScale, TimeOffset, WINDSCT, ISWDINT, WIND_HEIGHT, Name);
             for (var j = 0; j < RowCnt; j++)
             {
                 fo.Write(str, Times[j]);
