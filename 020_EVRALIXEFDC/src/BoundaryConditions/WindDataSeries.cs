@@ -274,7 +274,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             string time_format = JulianTimeFormat();
             // Field order is row count, TimeScale, TimeOffset, WINDSCT, ISWDINT, WIND_HEIGHT. Text
             // after "!" is the series name.
-            fo.WriteLine("{0,14:F0} {1,9:F3} {2,9:F0} {3,9:F0} {4,9:F0} {5,9:F2} ! {6}", m_RowCnt, TimeScale, TimeOffset, WINDSCT, ISWDINT, WIND_HEIGHT, Name);
+            fo.WriteLine("{0,14:F0} {1,9:F3} {2,9:F0} {3,9:F3} {4,9:F0} {5,9:F2} ! {6}", m_RowCnt, TimeScale, TimeOffset, WINDSCT, ISWDINT, WIND_HEIGHT, Name);
             for (int k = 0; k < RowCnt; k++)
             {
                 fo.Write(time_format, Times[k]);
