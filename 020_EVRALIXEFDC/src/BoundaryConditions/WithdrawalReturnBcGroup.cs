@@ -358,6 +358,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             QBCk2 = 0;
             int firstLayerIdx = 0; // first layer that has flow 
             int mIdx = 0;
+            int firstIdx = startIdx;
             Qk = null;
             ArrayResize.Resize2D(ref Qk, this.CellCnt(), model.Grid.KC);
 
@@ -385,9 +386,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 if (idx >= 0)
                 {
                     WithdrawlReturnDataSeries qwr = model.QWRSR[idx];
-                    for (int i = startIdx; i < qwr.Times.Length - 1; i++)
+                    for (int i = firstIdx; i < qwr.Times.Length - 1; i++)
                     {
-                        if (time <= qwr.Times[i])
+                        if (time <= qwr.Times[i + 1])
                         {
                             for (int k = firstLayerIdx; k < model.Grid.KC; k++)
                             {
@@ -408,6 +409,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 // The method returns the sum over all pairs.
                 flow2 = flow2 + pair.Options.ConstantFlow;
                 flow1 = flow1 + flow2;
+                mIdx++;
             }
             return flow1;
         }
