@@ -317,7 +317,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
         }
 
         /// <summary>
-        /// Column order is flow, salinity, temperature, dyes, SFL, sediments, sands, toxics, and
+        /// Column order is flow, salinity, temperature, dyes, SFL, toxics, sediments, sands, and
         /// then, when water quality is on, the WQ classes, phytoplankton and zooplankton. At least
         /// one dye column is always kept, even when NDYE = 0.
         /// </summary>
@@ -386,6 +386,17 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 Formats[k] = "F3";
             }
 
+            for (int i = 1; i <= model.NTOX; i++)
+            {
+                k++;
+                if (ncols < (k + 1))
+                {
+                    Columns[k] = "TOX" + string.Format("{0:D2}", i);
+                    Units[k] = "μg/L";
+                    Formats[k] = "0.000000e-0";
+                }
+            }
+
             for (int i = 1; i <= model.NSED; i++)
             {
                 k++;
@@ -405,16 +416,6 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     Columns[k] = "SND" + string.Format("{0:D2}", i);
                     Units[k] = "mg/L";
                     Formats[k] = "F3";
-                }
-            }
-            for (int i = 1; i <= model.NTOX; i++)
-            {
-                k++;
-                if (ncols < (k + 1))
-                {
-                    Columns[k] = "TOX" + string.Format("{0:D2}", i);
-                    Units[k] = "μg/L";
-                    Formats[k] = "0.000000e-0";
                 }
             }
             if (model.IsWaterQualityOn)
@@ -475,9 +476,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
             int size = model.NDYE > 0 ? model.NDYE : 1;
             using (StringWriter sw = new StringWriter())
             {
-                // The caption order puts TOX before SED and SND. ResizeArrays and WriteToFile put
-                // the toxics after the sediments, so the captions may not line up with the data
-                // columns.
+                // The caption order puts TOX before SED and SND, the same order used by
+                // ResizeArrays and WriteToFile.
                 sw.Write("*{0,13}{1,10}{2,10}{3,10}", "TIME", "FLOW", "SAL", "TEM");
                 for (int i = 1; i <= size; i++)
                     sw.Write("{0,10}", "DYE" + i.ToString());
@@ -725,10 +725,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     {
                         for (int j = 0; j < 19; j++)
                         {
-                            // These columns use the formats of the first columns, Formats[j], not
-                            // Formats[n]. The number formatting therefore follows flow, salinity
-                            // and temperature.
-                            fo.Write(" {0,9:" + Formats[j] + "}", Values[i, n]);
+                            // These columns use their own formats, Formats[n].
+                            fo.Write(" {0,9:" + Formats[n] + "}", Values[i, n]);
                             n++;
                         }
 
@@ -743,7 +741,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                                 // fewer fields than ColumnHeaders may list.
                                 if (phyto.Classes[j].IsActive)
                                 {
-                                    fo.Write(" {0,9:" + Formats[j] + "}", Values[i, n]);
+                                    fo.Write(" {0,9:" + Formats[n] + "}", Values[i, n]);
                                 }
 
                                 n++;
@@ -754,7 +752,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         {
                             for (int j = 0; j < zoop.NZOOP; j++)
                             {
-                                fo.Write(" {0,9:" + Formats[j] + "}", Values[i, n]);
+                                fo.Write(" {0,9:" + Formats[n] + "}", Values[i, n]);
                                 n++;
                             }
                         }
