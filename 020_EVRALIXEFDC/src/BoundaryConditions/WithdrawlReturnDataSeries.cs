@@ -305,23 +305,26 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
                     if (m_model.IsWaterQualityOn)
                     {
-                        // Exactly 19 water-quality columns are written here, whatever NWQV is.
-                        for (int k = 0; k < 19; k++)
+                        // One column per water-quality class, within the columns reserved by ResizeArrays.
+                        foreach (WaterQualityClass item in m_model.WQModule.Classes)
                         {
-                            fo.Write(" {0,9:" + Formats[j] + "}", Values[i, j]);
+                            if (j < Columns.Length)
+                            {
+                                fo.Write(" {0,9:" + Formats[j] + "}", Values[i, j]);
+                            }
                             j++;
                         }
 
                         PhytoplanktonModule phyto = m_model.WQModule.SubModules.Phyto;
                         ZooplanktonModule zoop = m_model.WQModule.SubModules.Zoop;
 
-                        if (phyto != null)
+                        if (phyto != null && !m_model.WQModule.IsWQ102)
                         {
                             for (int k = 0; k < phyto.Classes.Count; k++)
                             {
                                 // Inactive classes are not written, but j still advances so later
                                 // columns stay aligned with Values.
-                                if (phyto.Classes[k].IsActive)
+                                if (phyto.Classes[k].IsActive && j < Columns.Length)
                                 {
                                     fo.Write(" {0,9:" + Formats[j] + "}", Values[i, j]);
                                 }
@@ -332,7 +335,10 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         {
                             for (int k = 0; k < zoop.Classes.Count; k++)
                             {
-                                fo.Write(" {0,9:" + Formats[j] + "}", Values[i, j]);
+                                if (j < Columns.Length)
+                                {
+                                    fo.Write(" {0,9:" + Formats[j] + "}", Values[i, j]);
+                                }
                                 j++;
                             }
                         }
