@@ -79,13 +79,13 @@ namespace EVRALIX.EFDC.BoundaryConditions
             {
                 for (int clsid = 0; clsid < zpmodule.NZOOP; clsid++)
                 {
-                    // The check skips classes whose flag at NWQCSR[clsid + 19] is not positive,
-                    // unless import is set. The offset of 19 places the zooplankton entries after
+                    // The check skips classes whose flag at NWQCSR[clsid + 19 + NALGAE] is not positive,
+                    // unless import is set. The offset of 19 plus NALGAE places the zooplankton entries after
                     // the other constituents.
-                    if (import || (!import && wqmodule.NWQCSR[clsid + 19] > 0))
+                    if (import || (!import && wqmodule.NWQCSR[clsid + 19 + model.NALGAE] > 0))
                     {
                         m_filename = string.Format("wqzoosr{0:D2}.inp", clsid + 1);
-                        ReadFromZooSRFile(model, data, type, layerCount, zpmodule.NZOOP, workPath, diag, m_filename);
+                        ReadFromZooSRFile(model, data, type, layerCount, classCount, workPath, diag, m_filename);
                     }
                 }
             }
