@@ -512,9 +512,9 @@ namespace EVRALIX.EFDC
                         if (seriesIdx >= 0)
                         {
                             WithdrawlReturnDataSeries pser = model.QWRSR[seriesIdx];
-                            // The search stops one entry early so that i + 1 is valid. The
-                            // interval is taken from i to i + 1.
-                            for (int i = startIdx; i < pser.Times.Length - 1; i++)
+                            // The first entry at or after the target time ends the interval.
+                            // At i == 0 the first two points are used.
+                            for (int i = startIdx; i < pser.Times.Length; i++)
                             {
                                 if (time <= pser.Times[i])
                                 {
@@ -524,7 +524,8 @@ namespace EVRALIX.EFDC
                                         {
                                             // Withdrawal series carry a single column, so column 0
                                             // is used for the chosen layer.
-                                            retValue = Interpolation2D.Interpolate_Linear(time, pser.Times[i], pser.Values[i, 0], pser.Times[i + 1], pser.Values[i + 1, 0]);
+                                            if (i == 0) retValue = Interpolation2D.Interpolate_Linear(time, pser.Times[i], pser.Values[i, 0], pser.Times[i + 1], pser.Values[i + 1, 0]);
+                                            else retValue = Interpolation2D.Interpolate_Linear(time, pser.Times[i - 1], pser.Values[i - 1, 0], pser.Times[i], pser.Values[i, 0]);
                                             retValue *= dynMult;
                                             Q += retValue;
                                             Qk[bcIdx][k] += retValue;
@@ -539,6 +540,8 @@ namespace EVRALIX.EFDC
 
                         Q += cellData.QWRE;
                         Qtot += Q;
+
+                        bcIdx++;
                     }
                     break;
 
@@ -561,13 +564,14 @@ namespace EVRALIX.EFDC
                             if (seriesIdx >= 0 && seriesIdx <= model.NQSER) //use the jet/plume series
                             {
                                 FlowDataSeries pser = model.QSER[seriesIdx];
-                                for (int i = startIdx; i < pser.Times.Length - 1; i++)
+                                for (int i = startIdx; i < pser.Times.Length; i++)
                                 {
                                     if (time <= pser.Times[i])
                                     {
                                         for (int k = bottomLyr; k < model.Grid.KC; k++)
                                         {
-                                            retValue = Interpolation2D.Interpolate_Linear(time, pser.Times[i], pser.Values[i, k], pser.Times[i + 1], pser.Values[i + 1, k]);
+                                            if (i == 0) retValue = Interpolation2D.Interpolate_Linear(time, pser.Times[i], pser.Values[i, k], pser.Times[i + 1], pser.Values[i + 1, k]);
+                                            else retValue = Interpolation2D.Interpolate_Linear(time, pser.Times[i - 1], pser.Values[i - 1, k], pser.Times[i], pser.Values[i, k]);
                                             retValue *= qsDynMult;
                                             Q += retValue;
                                             Qk[bcIdx][k] += retValue;
@@ -587,9 +591,8 @@ namespace EVRALIX.EFDC
                                     pser = model.QWRSR[seriesIdx];
                                 }
 
-                                if (pser == null) return Qtot;
-
-                                for (int i = startIdx; i < pser.Times.Length - 1; i++)
+                                if (pser != null)
+                                for (int i = startIdx; i < pser.Times.Length; i++)
                                 {
                                     if (time <= pser.Times[i])
                                     {
@@ -598,7 +601,8 @@ namespace EVRALIX.EFDC
                                             // The single-column withdrawal value is added to every
                                             // layer from bottomLyr up, so the sum grows with the
                                             // layer count.
-                                            retValue = Interpolation2D.Interpolate_Linear(time, pser.Times[i], pser.Values[i, 0], pser.Times[i + 1], pser.Values[i + 1, 0]);
+                                            if (i == 0) retValue = Interpolation2D.Interpolate_Linear(time, pser.Times[i], pser.Values[i, 0], pser.Times[i + 1], pser.Values[i + 1, 0]);
+                                            else retValue = Interpolation2D.Interpolate_Linear(time, pser.Times[i - 1], pser.Values[i - 1, 0], pser.Times[i], pser.Values[i, 0]);
                                             retValue *= qsDynMult;
 
                                             Q += retValue;
@@ -615,6 +619,8 @@ namespace EVRALIX.EFDC
                         // QQJP is added once per cell after the series part.
                         Q += cellData.QQJP;
                         Qtot += Q;
+
+                        bcIdx++;
                     }
                     break;
             } // End Switch
@@ -701,8 +707,8 @@ namespace EVRALIX.EFDC
             Cell cell = model.Grid.Cell(bcCell.IQCTLU, bcCell.JQCTLU);
 
             if (bcGroup.FlowControlType == FlowControlType.FlowderivedfromUSEleWholeChannelRC
-                && bcGroup.FlowControlType == FlowControlType.FlowderivedfromUpstreamDepth
-                && bcGroup.FlowControlType == FlowControlType.FlowderivedfromUpstreamDepthwithLowChord)
+                || bcGroup.FlowControlType == FlowControlType.FlowderivedfromUpstreamDepth
+                || bcGroup.FlowControlType == FlowControlType.FlowderivedfromUpstreamDepthwithLowChord)
 
             {
                 Qh1 = head + model.FLOWTABLE[bcGroup.PrimaryId - 1].TimeOffset + bcCell.OFF_U;
