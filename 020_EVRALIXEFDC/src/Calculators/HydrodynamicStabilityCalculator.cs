@@ -134,7 +134,7 @@ namespace EVRALIX.EFDC.Calculators
                     waveSpeed = 2 * Math.Sqrt(Model.GSI * depth[ii]);
                     if(vx != null && vy != null)
                     {
-                        waveSpeed = waveSpeed + Math.Max(vx[ii], vy[ii]);
+                        waveSpeed = waveSpeed + Math.Max(Math.Abs(vx[ii]), Math.Abs(vy[ii]));
                     }
 
                     CFL[ii] = (float)(1 / (waveSpeed * Math.Sqrt(1 / (cell.DX * cell.DX) + 1 / (cell.DY * cell.DY))));
@@ -493,7 +493,7 @@ namespace EVRALIX.EFDC.Calculators
                     {
                         // For a single layer the vertical scale is depth times that layer's
                         // thickness fraction DZCK.
-                        densVariable = vel / Math.Sqrt(Model.GSI * depth[ii] * model.Grid.DZCK(cellId, KS) * (dens2 - dens1) / (dens1 + dens2)/2);
+                        densVariable = vel / Math.Sqrt(Model.GSI * depth[ii] * model.Grid.DZCK(cellId, KS) * (dens2 - dens1) / ((dens1 + dens2)/2));
                     }
                 }
 
@@ -555,6 +555,7 @@ namespace EVRALIX.EFDC.Calculators
                     {
                         dens = dens + HydrodynamicModule.Get_Water_Density(model, cellId, Temperature, Salinity, ks, tdsDensityFactor);
                     }
+                    dens = dens / (model.Grid.KC - cell.KL + 1);
 
                     // if we even have temperatures
                     if(Temperature != null)
@@ -648,8 +649,8 @@ namespace EVRALIX.EFDC.Calculators
             // If temperature is between 20° -100°C, formula for apparent viscosity uses a different coefficient.
             if (temp > 20)
             {
-                e = (1.3272 * (temp - 20) - 0.001053 * Math.Pow((temp - 20), 2)) / (temp + 105);;
-                DynamicViscosity = DynamicViscosity * Math.Pow(10, e);
+                e = (1.3272 * (20 - temp) - 0.001053 * Math.Pow((temp - 20), 2)) / (temp + 105);
+                DynamicViscosity = (Math.Pow(10, 1301 / 998.333 - 1.3022) / 1000) * Math.Pow(10, e);
             }
 
             return DynamicViscosity;
