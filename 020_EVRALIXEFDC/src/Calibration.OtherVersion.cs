@@ -1168,7 +1168,7 @@ namespace EVRALIX.EFDC {
                                                                         AvgVel = AvgVel + wqv[LL][indx][K];
                                                                     }
                                                                 }
-                                                                else if (cid > 0 && cid < par.Classes) {
+                                                                else if (cid >= 0 && cid < par.Classes) {
                                                                     AvgVel = wqv[cid][indx][K];
                                                                 }
                                                                 dconc = dconc + (float)(AvgVel * model.Grid.DZCK(cell.ID - 1, K));
@@ -1838,7 +1838,7 @@ namespace EVRALIX.EFDC {
 
                             if (N > 0) {
                                 // Passes when the maximum error does not exceed the check value.
-                                if (cvalue.ValueCheck > cvalue.Stats[29])
+                                if (cvalue.Stats[29] > cvalue.ValueCheck)
                                     w.Write("<td align=\"right\">Failed at value check:{0:F4}</td>", cvalue.ValueCheck);
                                 else
                                     w.Write("<td align=\"right\">Passed at value check:{0:F4}</td>", cvalue.ValueCheck);
