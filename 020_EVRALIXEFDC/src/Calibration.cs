@@ -244,7 +244,7 @@ namespace EVRALIX.EFDC
         {
             foreach (Station stn in stations)
             {
-                if (stn.IsUsed && stn.Type == CaliType)
+                if (stn.IsUsed && (CaliType == ComparisonType.CP ? stn.Type == ComparisonType.TS : stn.Type == CaliType))
                 {
                     if (stn.FileData != null) fileList.Add(stn.FileData);
                     if (CaliType == ComparisonType.HF)
@@ -734,6 +734,7 @@ namespace EVRALIX.EFDC
                                     total = TxB;
                                     TE = TxB - 1;
                                     hasTime = false;
+                                    Utilities.isEscape = true;
                                 }
 
                                 isUsed = CaliType == ComparisonType.CP ? stn.Type == ComparisonType.TS : stn.Type == CaliType;
@@ -803,7 +804,7 @@ namespace EVRALIX.EFDC
                 }
             }
             IODiagnostic.Instance.Done();
-            CloseOuputFiles(model, stations, CaliType);
+            CloseOuputFiles(model, stations, CaliType, !Utilities.isEscape);
         }
 
         /// <summary>
@@ -934,7 +935,7 @@ namespace EVRALIX.EFDC
                                 cListRead.Add(cd.West);
                             }
                             cPre = cd;
-                            break;
+                            continue;
                         }
                     }
                     cPre = cd;
