@@ -850,11 +850,27 @@ namespace EVRALIX.EFDC
 				//Compute averge angle
 				double invDx = 0.5 * DX;
 				double invDy = 0.5 * DY;
+				double xc = Xc, yc = Yc;
+				bool geo = IsGeographic;
+				var proj = new EVRALIX.Common.Mapping.Projection();
+				if (geo)
+				{
+					proj.Zone = EVRALIX.Common.Mapping.Projection.UtmZone(Xc, Yc);
+					proj.Geo_2_UTM(Xc, Yc, out xc, out yc);
+				}
 				ValueTuple<double, double>[] nodes = new ValueTuple<double, double>[4];
-				nodes[0] = new ValueTuple<double, double>(Xc - (invDx * cosa - invDy * sina), Yc - (invDx * sina + invDy * cosa));
-				nodes[1] = new ValueTuple<double, double>(Xc - (invDx * cosa + invDy * sina), Yc - (invDx * sina - invDy * cosa));
-				nodes[2] = new ValueTuple<double, double>(Xc + (invDx * cosa - invDy * sina), Yc + (invDx * sina + invDy * cosa));
-				nodes[3] = new ValueTuple<double, double>(Xc + (invDx * cosa + invDy * sina), Yc + (invDx * sina - invDy * cosa));
+				nodes[0] = new ValueTuple<double, double>(xc - (invDx * cosa - invDy * sina), yc - (invDx * sina + invDy * cosa));
+				nodes[1] = new ValueTuple<double, double>(xc - (invDx * cosa + invDy * sina), yc - (invDx * sina - invDy * cosa));
+				nodes[2] = new ValueTuple<double, double>(xc + (invDx * cosa - invDy * sina), yc + (invDx * sina + invDy * cosa));
+				nodes[3] = new ValueTuple<double, double>(xc + (invDx * cosa + invDy * sina), yc + (invDx * sina - invDy * cosa));
+				if (geo)
+				{
+					for (int i = 0; i < 4; i++)
+					{
+						proj.UTM_2_Geo(nodes[i].Item1, nodes[i].Item2, out double lon, out double lat);
+						nodes[i] = new ValueTuple<double, double>(lon, lat);
+					}
+				}
 
 				Nodes = nodes;
 			}
