@@ -63,6 +63,7 @@ namespace EVRALIX.EFDC {
 
             length_weight_factor = grp.length_weight_factor;
             length_weight_exponent = grp.length_weight_exponent;
+            density_ratio = grp.density_ratio;
             dry_meat_carbon = grp.dry_meat_carbon;
             dry_meat_caloric = grp.dry_meat_caloric;
             initial_conditions = grp.initial_conditions;
@@ -198,6 +199,7 @@ namespace EVRALIX.EFDC {
 
             this.length_weight_factor   = cls.length_weight_factor;
             this.length_weight_exponent = cls.length_weight_exponent;
+            this.density_ratio          = cls.density_ratio;
             this.dry_meat_carbon        = cls.dry_meat_carbon;
             this.dry_meat_caloric       = cls.dry_meat_caloric;
 
