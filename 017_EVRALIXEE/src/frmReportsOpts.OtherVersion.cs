@@ -84,6 +84,7 @@ namespace EVRALIX.EE
             try
             {
                 // Set the default filename
+                m_model = model;
                 if (filename == "")
                     SetDefaultFileName(caliType);
                 else
@@ -344,6 +345,8 @@ namespace EVRALIX.EE
             // lines up with list only once the loop below has added the matching discharge
             // entries.
             ClsIdx.AddRange(dischargeClsIDGroups);
+            // Discharge groups follow the parameter groups.
+            int nGroups = list.Count;
 
             // Assign group values
             for (int s = 0; s < m_stations.Count; s++)
@@ -351,16 +354,15 @@ namespace EVRALIX.EE
                 Station station = m_stations[s];
 
                 // Discharge stations are grouped by station class, not by parameter. Each matching
-                // station appends one more entry to list and ClsIdx. Its group index g counts from
-                // zero within dischargeClsIDGroups, so it can point at the same slot as a
-                // non-discharge parameter group.
+                // station appends one more entry to list and ClsIdx. Its group index is g past the
+                // parameter groups.
                 for (var g = 0; g < dischargeClsIDGroups.Count; g++)
                 {
                     if (station.Parameter != null && (station.Parameter.ID == Parameters.Discharge && station.ClsID == dischargeClsIDGroups[g]))
                     { 
                         list.Add(station.Parameter.ID);
                         ClsIdx.Add(station.ClsID);
-                        station_groups[s] = g;
+                        station_groups[s] = nGroups + g;
                         break;                    
                     }
                 }
@@ -409,7 +411,7 @@ namespace EVRALIX.EE
                 // Write the error code headers - from EVRALIX.Common.TimeSeries.ErrorStat
                 for (var e = 2; e < nStatic; e++)
                 {
-                    if (ErrorFlags[e])
+                    if (e < 5 || ErrorFlags[e])
                     {
                         sw.Write("<th>" + errortags[e] + "</th>");
                     }
@@ -561,7 +563,7 @@ namespace EVRALIX.EE
                 sw.WriteLine("<tr><th>Parameter</th><th># Pairs</th>");
                 for (var e = 3; e < nStatic; e++)
                 {
-                    if (ErrorFlags[e])
+                    if (e < 5 || ErrorFlags[e])
                         sw.Write("<th>" + errortags[e] + "</th>");
                 }
 
@@ -663,8 +665,7 @@ namespace EVRALIX.EE
             for (int ii = 3; ii < nStatic; ii++)
             {
                 // Indices 3 and 4 are always written whatever the flags say; the others only when
-                // flagged. The overall header loop starts at index 3 and honours every flag, so
-                // the column count depends on ErrorFlags[3] and ErrorFlags[4].
+                // flagged.
                 if (ii < 5 || ErrorFlags[ii])
                 {
                     if ((double.IsNaN(stat[ii]))
@@ -915,6 +916,7 @@ namespace EVRALIX.EE
             catch (Exception ex)
             {
                 Console.WriteLine("Failed to export file '" + filename + "': " + ex.Message);
+                throw;
             }
         }
         #endregion
