@@ -61,7 +61,11 @@ namespace EVRALIX.EE
       this.tempFlowTable = JsonConvert.DeserializeObject<List<LookupTableDataSeries>>(JsonConvert.SerializeObject((object) this.m_model.FLOWTABLE, settings), settings);
     }
 
-    private void RestoreData() => this.m_model.FLOWTABLE = this.tempFlowTable;
+    private void RestoreData()
+    {
+      this.m_model.FLOWTABLE = this.tempFlowTable;
+      this.m_model.JsonInputData.boundary_conditions.structurebc.RatingTables.NumberOfTables = this.m_model.FLOWTABLE?.Count ?? 0;
+    }
     #region Class members and constructor
 
     protected EVRALIX.Common.Enums.DataSeriesType m_type = EVRALIX.Common.Enums.DataSeriesType.RatingCurveData;
@@ -241,7 +245,7 @@ namespace EVRALIX.EE
       }
       this.dgvData.RowHeadersWidth = this.dgvData.Columns[0].Width;
       ApplyGridColumnStyles();
-      FillGridDataUpstreamDownstream();
+      FillGridDataUpstreamDownstream(iLayer);
     }
 
     private void InitializeSeriesData()
@@ -295,7 +299,7 @@ namespace EVRALIX.EE
       return "F4";
     }
 
-    private void FillGridDataUpstreamDownstream()
+    private void FillGridDataUpstreamDownstream(int iLayer)
     {
       if (this.m_series.HU == null)
         return;
@@ -313,7 +317,8 @@ namespace EVRALIX.EE
         {
           double num = 0.0;
           for (int index3 = 0; index3 < this.m_series.LyrCnt; ++index3)
-            num += (double) this.m_series.QCTL[index3, index1, index2];
+            if (this.chkAllLayer.Checked || index3 == iLayer - 1)
+              num += (double) this.m_series.QCTL[index3, index1, index2];
           this.dgvData.Rows[index1].Cells[index2].Value = (object) num;
         }
       }
@@ -518,7 +523,14 @@ namespace EVRALIX.EE
           {
             object cellValue = this.dgvData.Rows[row].Cells[column].Value;
             if (cellValue != null && isValidLayer && column < series.ColCnt && this.spnLayers.Value > (Decimal) 0)
-              series.QCTL[layerIndex, row, column] = EVRALIX.Common.Parse.ParseFltSafe(cellValue.ToString(), series.QCTL[layerIndex, row, column], "");
+            {
+              // In all-layer mode the cell shows the sum over the layers: the other layers keep
+              // their flows and the selected layer takes the rest.
+              double others = 0.0;
+              for (int layer = 0; this.chkAllLayer.Checked && layer < series.LyrCnt; ++layer)
+                others += layer == layerIndex ? 0.0 : (double) series.QCTL[layer, row, column];
+              series.QCTL[layerIndex, row, column] = (float) (EVRALIX.Common.Parse.ParseDblSafe(cellValue.ToString(), series.QCTL[layerIndex, row, column] + others, "") - others);
+            }
           }
         }
       }
@@ -631,6 +643,7 @@ namespace EVRALIX.EE
     {
       if (!this.cbxDataSeries.Focused)
         return;
+      this.getData(this.m_series);
       if (this.m_series != null)
         this.GetFormats(this.m_series);
       this.ShowValues(this.m_data[this.cbxDataSeries.SelectedIndex]);
@@ -800,7 +813,7 @@ namespace EVRALIX.EE
             series.YAxis = new EVRALIX.ChartAxis((EVRALIX.EVRALIXChart) chart1, DockStyle.Left, true, parameter?.Name ?? EVRALIX.Common.SystemHelpers.EnumHelper.GetDescription(EVRALIX.Common.Enums.Parameters.WaterElevation), Units);
             series.YQuantity = parameter;
             series.YAxis.Title.Text = this.YTitle;
-            series.Title = $"{this.m_series.Name}, DN: {(object) this.m_series.HU[index]}";
+            series.Title = $"{this.m_series.Name}, DN: {(object) this.m_series.HD[index]}";
           }
           for (int row = 0; row < this.m_series.RowCnt; ++row)
           {
@@ -883,6 +896,8 @@ namespace EVRALIX.EE
     {
       if (!this.rdUSDS.Focused || this.m_series == null)
         return;
+      if (this.cbxDataSeries.SelectedIndex == -1)
+        this.cbxDataSeries.SelectedIndex = 0;
       this.getData(this.m_series);
       if (this.m_series.InType > 1 && this.m_series.HD == null)
       {
