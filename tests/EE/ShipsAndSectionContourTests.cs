@@ -90,6 +90,30 @@ namespace EVRALIX.Tests.EE
             Assert.That(messages.Shown.Any(m => m.Contains("could not be reached")), Is.True);
         }
 
+        // Assign on the ship list: the MMSI field set to a nine-digit number on the selected ship
+        // keeps every digit.
+        [Test]
+        public void AssignSetsANineDigitMmsiExactly()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.PropWash = new PropWashModule(model);
+            model.PropWash.Ships.Add(Ship(model));
+            IDialogService saved = DialogService.Impl;
+            DialogService.Impl = new Recorder();
+            try
+            {
+                using (var frm = new frmPropWash(model, null))
+                {
+                    ((ComboBox)frm.GetType().GetField("cbxField", Any).GetValue(frm)).SelectedIndex = 0;
+                    ((TextBox)frm.GetType().GetField("txtDefaultValue", Any).GetValue(frm)).Text = "123456789";
+                    frm.GetType().GetMethod("btnAssign_Click", Any).Invoke(frm, new object[] { frm, EventArgs.Empty });
+                    var ships = (List<ShipInfo>)frm.GetType().GetField("m_ships", Any).GetValue(frm);
+                    Assert.That(ships[0].ShipInfoData.mmsi, Is.EqualTo(123456789L));
+                }
+            }
+            finally { DialogService.Impl = saved; }
+        }
+
         // Ship Properties of a ship with a 20-minute track: its name, MMSI, length and the track's end.
         [Test]
         public void ShipPropertiesShowTheShipsParticularsAndTrackTimes()
