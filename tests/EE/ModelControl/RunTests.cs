@@ -23,6 +23,52 @@ namespace EVRALIX.Tests.EE
             public EVRALIX.Common.SystemHelpers.MsgResult Show(string text, string caption, EVRALIX.Common.SystemHelpers.MsgButtons buttons, EVRALIX.Common.SystemHelpers.MsgIcon icon, object owner = null) => EVRALIX.Common.SystemHelpers.MsgResult.Ok;
         }
 
+        // Answers No to the all-cores warning and Yes to every other question.
+        class NoToAllCores : EVRALIX.Common.SystemHelpers.IDialogService
+        {
+            public EVRALIX.Common.SystemHelpers.MsgResult Show(string text, string caption, EVRALIX.Common.SystemHelpers.MsgButtons buttons, EVRALIX.Common.SystemHelpers.MsgIcon icon, object owner = null)
+                => text.Contains("all CPU cores") ? EVRALIX.Common.SystemHelpers.MsgResult.No : EVRALIX.Common.SystemHelpers.MsgResult.Yes;
+        }
+
+        // Run with Overwrite checked over an earlier run's output, then No at the all-cores warning:
+        // no run starts, and the earlier output is still there.
+        [Test]
+        public void ARunCancelledAtTheAllCoresWarningKeepsTheEarlierOutput()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-runno-" + Guid.NewGuid().ToString("N"));
+            string output = Path.Combine(folder, "#output");
+            Directory.CreateDirectory(output);
+            File.WriteAllText(Path.Combine(output, "EE_WS.OUT"), "");
+            File.WriteAllText(Path.Combine(output, "efdc.log"), "earlier run");
+            string exeBefore = frmRun.EFDC_EXE;
+            var dialogs = EVRALIX.Common.SystemHelpers.DialogService.Impl;
+            EVRALIX.Common.SystemHelpers.DialogService.Impl = new NoToAllCores();
+            TextWriter console = Console.Out;
+            try
+            {
+                Model model = ModuleSwitchTests.SmallModel();
+                model.WorkPath = folder;
+                using (var frm = new frmRun(model, null, null))
+                {
+                    frmRun.EFDC_EXE = Path.Combine(TestContext.CurrentContext.TestDirectory, "EFDCPlus.exe");
+                    const BindingFlags any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+                    typeof(frmRun).GetMethod("frm_Run_Load", any).Invoke(frm, new object[] { frm, EventArgs.Empty });
+                    ((System.Windows.Forms.CheckBox)typeof(frmRun).GetField("chkOverwrite", any).GetValue(frm)).Checked = true;
+                    ((System.Windows.Forms.TextBox)typeof(frmRun).GetField("txtMaxOMP", any).GetValue(frm)).Text = "1";
+                    ((System.Windows.Forms.NumericUpDown)typeof(frmRun).GetField("nudOMP", any).GetValue(frm)).Value = 1;
+                    typeof(frmRun).GetMethod("btnRun_Click", any).Invoke(frm, new object[] { frm, EventArgs.Empty });
+                }
+                Assert.That(File.Exists(Path.Combine(output, "efdc.log")), Is.True);
+            }
+            finally
+            {
+                Console.SetOut(console);
+                EVRALIX.Common.SystemHelpers.DialogService.Impl = dialogs;
+                frmRun.EFDC_EXE = exeBefore;
+                Directory.Delete(folder, true);
+            }
+        }
+
         [Test]
         public void TheRunWritesItsInputAndAScriptThatStartsTheSolverInTheModelFolder()
         {
