@@ -242,6 +242,27 @@ namespace EVRALIX.Tests.EE.Data
             Assert.That(model.FLOWTABLE[0].HU.Take(3), Is.EqualTo(new[] { 0f, 0.5f, 1f }));
         }
 
+        // A two-layer upstream/downstream table (1 and 2 in every cell) opened and closed with OK:
+        // the grid shows each cell's sum over the layers, and the flows stay as they were.
+        [Test]
+        public void TheRatingTableEditorKeepsTheLayerFlowsOfAnUpstreamDownstreamTable()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            var table = new LookupTableDataSeries(2, 1) { Name = "Gate", InType = 3, RowCnt = 2 };
+            for (int i = 0; i < 2; i++)
+            {
+                table.HU[i] = i; table.HD[i] = i;
+                for (int j = 0; j < 2; j++) { table.QCTL[0, i, j] = 1; table.QCTL[1, i, j] = 2; }
+            }
+            model.FLOWTABLE.Add(table);
+            object shown = null;
+            using (When<frmRatingTable>(f => { shown = ((DataGridView)Field(f, "dgvData")).Rows[0].Cells[0].Value; ((Button)Field(f, "btnOK")).PerformClick(); }))
+                EE_BoundaryDataEdit.EditBoundaryDataSeriesHydraulicStructure(null, model, ref model.FLOWTABLE, 1, out bool _);
+            Assert.That(error, Is.Null);
+            Assert.That(shown, Is.EqualTo(3.0));
+            Assert.That(model.FLOWTABLE[0].QCTL, Is.EqualTo(new float[,,] { { { 1, 1 }, { 1, 1 } }, { { 2, 2 }, { 2, 2 } } }));
+        }
+
         // Paste (the button) on a new series of the control series editor (frmDataCTL, whose grid is
         // unbound): the clipboard's 3 rows are entered and written to qctlser.inp.
         [Test]
