@@ -827,6 +827,7 @@ public partial class frmRun : Form
                 "EEMS",
                 MessageBoxButtons.OK, MessageBoxIcon.Error);
             nudOMP.Value = 1;
+            Console.SetOut(originalConsoleOut);
             return;
         }
 
