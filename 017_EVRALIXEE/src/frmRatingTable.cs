@@ -269,14 +269,13 @@ namespace EVRALIX.EE
         }
         /// <summary>
         /// A US/DS table built from an upstream-only series becomes square: one downstream column
-        /// per upstream row. HD is then assigned the same array object as HU, so the two share
-        /// storage until one of them is resized.
+        /// per upstream row. HD starts as a copy of the upstream heads.
         /// </summary>
         private void InitializeSeriesData()
         {
             m_series.ColCnt = m_series.RowCnt;
             m_series.HD = new float[m_series.RowCnt];
-            m_series.HD = m_series.HU;
+            Array.Copy(m_series.HU, m_series.HD, Math.Min(m_series.HU.Length, m_series.RowCnt));
             // QCTL is resized to layers × rows × columns, with columns now equal to rows.
             ArrayResize.Resize3D(ref m_series.QCTL, m_series.LyrCnt, m_series.RowCnt, m_series.ColCnt);
         }
