@@ -236,7 +236,7 @@ namespace EVRALIX.EE
 
 		/// <summary>
 		/// With a count of 3, this lists "Class 1".."Class 3" with values 1..3. A count of 0 leaves
-		/// the combo empty, and setting SelectedIndex = 0 on an empty combo throws.
+		/// the combo empty, with nothing selected.
 		/// </summary>
 		private void BindConcentrationClasses(int count)
 		{
@@ -247,7 +247,7 @@ namespace EVRALIX.EE
 			{
 				cbxClass.Items.Add(new ComboboxItem(string.Format("Class {0}", clsId + 1), clsId + 1));
 			}
-			cbxClass.SelectedIndex = 0;
+			if (cbxClass.Items.Count > 0) cbxClass.SelectedIndex = 0;
 		}
 
 		/// <summary>
