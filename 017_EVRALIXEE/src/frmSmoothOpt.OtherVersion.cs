@@ -258,7 +258,8 @@ namespace EVRALIX.EE
                 cbxClass.Items.Add(new ComboboxItem(string.Format("Class {0}", i + 1), i + 1));
             }
 
-            cbxClass.SelectedIndex = 0;
+            if (cbxClass.Items.Count > 0)
+                cbxClass.SelectedIndex = 0;
         }
 
         /// <summary>
