@@ -514,7 +514,7 @@ public class frmShellfishFarm : frmBase
         if (this.m_module.Zones != null && this.dgvZones.RowCount > 0)
         {
             // Loop through each row in the data grid
-            for (int i = 0; i < this.m_module.Zones.Count; i++)
+            for (int i = 0; i < this.dgvZones.RowCount - 1; i++)
             {
                 var zoneValue = this.m_module.Zones[i];
                 zoneValue = zoneValue ?? new ShellfishFarm(m_module.NSF);
@@ -546,6 +546,11 @@ public class frmShellfishFarm : frmBase
                 }
                 // Written back so that a zone created for a null slot above ends up in the list.
                 this.m_module.Zones[i] = zoneValue;
+            }
+            // Zones of rows deleted in the grid are dropped, also when there are no farm cells.
+            while (this.m_module.Zones.Count > this.dgvZones.RowCount - 1)
+            {
+                this.m_module.Zones.RemoveAt(this.m_module.Zones.Count - 1);
             }
         }
     }
