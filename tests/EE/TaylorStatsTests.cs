@@ -46,6 +46,31 @@ namespace EVRALIX.Tests.EE
             Assert.That(model.Correl, Is.EqualTo(1.0).Within(1e-9));
         }
 
+        // The same two series, OK pressed without Calculate: the statistics are computed all the
+        // same, so the diagram opened from the menu has its points.
+        [Test]
+        public void OkWithoutCalculateStillGivesTheStatistics()
+        {
+            var observed = new ChartSeries { Title = "Observed" };
+            var model = new ChartSeries { Title = "Model" };
+            double[] values = { 1.0, 3.0, 2.0, 5.0, 4.0, 6.0 };
+            for (int i = 0; i < values.Length; i++)
+            {
+                observed.Add(i, values[i]);
+                model.Add(i, 2 * values[i] + 1);
+            }
+            var stats = new TaylorStats();
+
+            using (var frm = new frmTaylorStats(stats, new List<ChartSeries> { observed, model }, 0))
+            {
+                typeof(frmTaylorStats).GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(frm, new object[] { frm, EventArgs.Empty });
+            }
+
+            Assert.That(stats.Name, Is.EqualTo(new[] { "Observed", "Model" }));
+            Assert.That(stats.Correl, Is.EqualTo(new[] { 1.0, 1.0 }).Within(1e-9));
+        }
+
         // A .taylor file written by the diagram's Export Data holds no point symbols; after Import
         // Data the diagram still paints each point and the legend (semicircle layout, legend on).
         [Test]
