@@ -124,6 +124,24 @@ namespace EVRALIX.Tests.EE
             Assert.That(loaded.SedimentModule.Classes.Select(c => c.EffectiveDiameter), Is.EqualTo(new[] { 20f, 200f }));
         }
 
+        // One core (Enter in the core count), its layer given a dry density of 1.325 g/cm3 (grains
+        // 2.65, water 1) in the SEDZLJ settings, OK: the bed's wet density from the core holds the
+        // pore water, 1.825 g/cm3.
+        [Test]
+        public void TheBedWetDensityFromACoreHoldsItsPoreWater()
+        {
+            Model model = ModelWith(1, "chkSediment");
+            using (var frm = new frmSEDZLJInput(null, model))
+            {
+                frm.Show();
+                Find<TextBox>(frm, "txtnSedCore").Text = "1";
+                Invoke(frm, "txtnSedCore_KeyDown", new KeyEventArgs(Keys.Enter));
+                foreach (DataGridViewRow row in Find<DataGridView>(frm, "dgvCore0").Rows) row.Cells[2].Value = "1.325";
+                Invoke(frm, "btnOK_Click");
+            }
+            Assert.That(model.SedimentModule.WetDensityIC.SelectMany(c => c), Is.All.EqualTo(1825f).Within(0.01f));
+        }
+
         // Chemical Fate > Add New, the new class's water IC 20 and bed IC 9 (per unit area)
         // assigned, OK: both are in toxw.inp / toxb.inp and come back.
         [Test]
