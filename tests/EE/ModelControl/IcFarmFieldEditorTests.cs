@@ -186,6 +186,19 @@ namespace EVRALIX.Tests.EE
             Assert.That(loaded.SFLModule.Zones.Select(z => string.Join(",", z.death_rate)), Is.EqualTo(new[] { "0.0034,0.02", "0.03,0.0034" }));
         }
 
+        // Two zones, the second row deleted in the zone grid (no farm cells yet), OK: one zone is
+        // left.
+        [Test]
+        public void AZoneRowDeletedInTheGridIsDropped()
+        {
+            Edit<frmShellfishFarm>(m_control, MainMenuItems.ShellfishFarmSettings, f =>
+            {
+                Enter(f, "txtNZones", "2");
+                Ctl<DataGridView>(f, "dgvZones").Rows.RemoveAt(1);
+            });
+            Assert.That(m_model.SFLModule.Zones.Count, Is.EqualTo(1));
+        }
+
         [Test]
         public void HarvestTimesShowAsEnteredAfterReopen()
         {
