@@ -712,6 +712,7 @@ public partial class frmSeries_byClass : frmBase
                 break;
             case DataSeriesType.WQRPLDTS:          
             default:               
+                copiedSeries = CopyCSeries(m_active);
                 break;
         }
 
