@@ -420,7 +420,7 @@ namespace EVRALIX.EE
 				BakKeDOC = wqModule.KeDOC;
 				BakKeChl = wqModule.KeChl;
 				BakKePOC = wqModule.KePOC;
-				BakKeChle = wqModule.KePOC;
+				BakKeChle = wqModule.KeChle;
 			}
 
 			BakIsComputeSolRad = m_model.AtmModule.ControlData.ComputeSolarRad;
