@@ -237,7 +237,11 @@ namespace EVRALIX.EE {
 
             m_model.TempModule.ControlData.Ice.IceOption = cboIceOption.SelectedIndex;
 
-            EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<IceDataSeries>(m_parent, m_model, ref m_model.IceModule.ISER, DataSeriesType.Ice, 0, out this.IsDataSeriesChangedOrIceEnabled);
+            // The editor's out flag is combined with the flag set above, so an earlier ice
+            // state change is kept.
+            bool seriesChanged;
+            EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle<IceDataSeries>(m_parent, m_model, ref m_model.IceModule.ISER, DataSeriesType.Ice, 0, out seriesChanged);
+            this.IsDataSeriesChangedOrIceEnabled = this.IsDataSeriesChangedOrIceEnabled || seriesChanged;
 
             txtIceSerieCount.Text = this.m_model.IceModule.ISER.Count.ToString();
             // Weighting needs more than one ice series.
