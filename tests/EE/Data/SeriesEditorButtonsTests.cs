@@ -99,6 +99,23 @@ namespace EVRALIX.Tests.EE.Data
             Assert.That(model.PSER.Select(Dump), Is.EqualTo(new[] { "L1: (0,1) (1,2)" }));
         }
 
+        // Delete with no cell selected, confirmed, in the level editor: every record of the series goes.
+        [Test]
+        public void DeleteWithNothingSelectedClearsTheLevelSeries()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.PSER.Add(Series(new WSELDataSeries(1), "L1", 0, 1, 1, 2));
+            using (When<frmSeries_SingleClass>(f =>
+            {
+                ((DataGridView)Field(f, "dgvData")).ClearSelection();
+                Click(f, "btnDelete_Click");
+                Click(f, "btnOK_Click");
+            }))
+                EE_BoundaryDataEdit.EditBoundaryDataSeriesSingle(null, model, ref model.PSER, DataSeriesType.Level, 1, out bool _);
+            Assert.That(error, Is.Null);
+            Assert.That(model.PSER.Select(Dump), Is.EqualTo(new[] { "L1: " }));
+        }
+
         [Test]
         public void MultiplyAfterASeriesSwitchChangesEveryRecord()
         {
