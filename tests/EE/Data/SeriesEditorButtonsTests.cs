@@ -243,6 +243,27 @@ namespace EVRALIX.Tests.EE.Data
             Assert.That(ticked[2], Is.True);
         }
 
+        // Copy Series in the dry deposition editor, then a value typed into the copy: the series
+        // copied keeps its own value.
+        [Test]
+        public void AValueTypedIntoACopiedDryDepositionSeriesLeavesTheFirstOne()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.ChemFate.ClassCount = 1;
+            var dry = new ConcentrationDataSeries(DataSeriesType.ToxDry, 1, 1, 1) { Name = "Dry A", RowCnt = 2 };
+            for (int i = 0; i < 2; i++) { dry.Times[i] = i; dry.Values[0, i, 0] = 1.5f + i; }
+            model.TXDRY.Add(dry);
+            using (When<frmSeries_byClass>(f =>
+            {
+                Click(f, "btnCopySeries_Click");
+                ((DataGridView)Field(f, "dgvData")).Rows[0].Cells[1].Value = 9f;
+                Click(f, "btnOK_Click");
+            }))
+                EE_BoundaryDataEdit.EditBoundaryClassDataSeries(null, model, ref model.TXDRY, DataSeriesType.ToxDry, 1, out bool _);
+            Assert.That(error, Is.Null);
+            Assert.That(model.TXDRY.Select(s => s.Values[0, 0, 0]), Is.EqualTo(new[] { 1.5f, 9f }));
+        }
+
         [Test]
         public void TheRatingTableEditorKeepsEveryRow()
         {
