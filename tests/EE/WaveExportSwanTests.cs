@@ -94,5 +94,25 @@ namespace EVRALIX.Tests.EE
             }
             finally { DialogService.Impl = saved; }
         }
+
+        // The boundary dialog the export dialog's Set BC opens (frmWaveBcSWAN): a point count of 3
+        // typed for a time-varying boundary of 2 points and Enter pressed, then OK.
+        [Test]
+        public void ANewPointCountOfABoundaryGivesThatManyPoints()
+        {
+            var model = SmallModel();
+            var swan = model.WaveModule.SwanModel;
+            swan.Boundaries = new System.Collections.Generic.List<SwanBoundary> { new SwanBoundary(model) { Name = "B1", Kind = 2 } };
+            const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic;
+            using (var frm = new frmWaveBcSWAN(model, swan))
+            {
+                ((TextBox)typeof(frmWaveBcSWAN).GetField("txtNLoc", Any).GetValue(frm)).Text = "3";
+                typeof(frmWaveBcSWAN).GetMethod("tbxnLoc_KeyDown", Any).Invoke(frm, new object[] { frm, new KeyEventArgs(Keys.Enter) });
+                Assert.That(((DataGridView)typeof(frmWaveBcSWAN).GetField("dgvTime", Any).GetValue(frm)).Rows.Count, Is.EqualTo(3));
+                typeof(frmWaveBcSWAN).GetMethod("btnOK_Click", Any).Invoke(frm, new object[] { frm, EventArgs.Empty });
+            }
+            Assert.That(swan.Boundaries[0].NumPnts, Is.EqualTo(3));
+            Assert.That(swan.Boundaries[0].FileNames.Length, Is.EqualTo(3));
+        }
     }
 }
