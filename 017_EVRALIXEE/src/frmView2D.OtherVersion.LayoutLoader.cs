@@ -188,13 +188,14 @@ namespace EVRALIX.EE
                                     }
                                     break;
                                 case LayerType.LabelFile:
+                                    numL = m_layers.Count;
                                     if (File.Exists(layer.FileName))
                                     {
                                         m_layers.LoadLabelFile(m_viewer, layer.FileName, _modelCoordSys, Layer_ViewExtent);
                                     }
-                                    // The last layer in the list is taken as the label layer,
-                                    // whether or not the label file existed and was loaded.
-                                    if (m_layers.Count > 0)
+                                    // The last layer in the list is taken as the label layer
+                                    // when loading the label file added a layer.
+                                    if (m_layers.Count > numL)
                                     {
                                         var lblLayer = m_layers[m_layers.Count - 1] as Layer;
                                         if (lblLayer is not null)
@@ -307,7 +308,7 @@ namespace EVRALIX.EE
                                             // _layer; the saved settings are then read onto that
                                             // new layer, not onto the temporary lyr.
                                             EFDC.EFDC_Layers.ChangeViewOptions(lyr.ID, lyr.Model, lyr.Parameter.ID, newTime, timeIdx, ref _layer, opts, diag, true, false);
-                                            _layer.ReadIniFile(fi, vw);
+                                            _layer?.ReadIniFile(fi, vw);
                                         }
 
                                         if (_layer is not null)
