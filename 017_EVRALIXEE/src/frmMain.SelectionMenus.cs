@@ -726,14 +726,13 @@ namespace EVRALIX.EE
                     {
                         if (!VPTS)
                         {
-                            // This clause adds conditions to the one after it. Anything it matches
-                            // the next check also matches, so it never changes the result on its
-                            // own.
+                            // For parameter 1317 the Level must also match, so the same parameter
+                            // can appear once per level.
                             if (lLyr.Type == lyr.Type && lLyr.Parameter.ID == lyr.Parameter.ID
                                 && (int)lLyr.Parameter.ID == 1317 && lLyr.LayerOption == lyr.LayerOption
                                 && lLyr.Level == lyr.Level && (lLyr.ClassOption == lyr.ClassOption || lLyr.ClassOption == -99))
                                 return false;
-                            if (lLyr.Type == lyr.Type && lLyr.Parameter.ID == lyr.Parameter.ID && lLyr.LayerOption == lyr.LayerOption
+                            if (lLyr.Type == lyr.Type && lLyr.Parameter.ID == lyr.Parameter.ID && (int)lLyr.Parameter.ID != 1317 && lLyr.LayerOption == lyr.LayerOption
                                 && (lLyr.ClassOption == lyr.ClassOption || lLyr.ClassOption == -99))
                                 return false;
 
@@ -758,7 +757,7 @@ namespace EVRALIX.EE
                                 && lLyr.Level == lyr.Level && lLyr.UseIce == lyr.UseIce
                                 && (lLyr.ClassOption == lyr.ClassOption || lLyr.ClassOption == -99))
                                 return false;
-                            if (lLyr.Parameter.ID == lyr.Parameter.ID && lLyr.LayerOption == lyr.LayerOption
+                            if (lLyr.Parameter.ID == lyr.Parameter.ID && (int)lLyr.Parameter.ID != 1317 && lLyr.LayerOption == lyr.LayerOption
                                 && (lLyr.ClassOption == lyr.ClassOption || lLyr.ClassOption == -99))
                                 return false;
 
