@@ -89,11 +89,11 @@ namespace EVRALIX.EE
         {
             var temp = 0F;
 
-            // A box that fails to parse gives 0 for that value, and 0 is applied.
-            float.TryParse(txtEasting.Text, out var eScale);
-            float.TryParse(txtNorthing.Text, out var nScale);
-            m_viewer.EastExaggeration  = eScale;
-            m_viewer.NorthExaggeration = nScale;
+            // A scale box that fails to parse keeps the viewer's previous value.
+            if (float.TryParse(txtEasting.Text, out var eScale))
+                m_viewer.EastExaggeration  = eScale;
+            if (float.TryParse(txtNorthing.Text, out var nScale))
+                m_viewer.NorthExaggeration = nScale;
 
             float.TryParse(txtAngle.Text, out temp);
 
