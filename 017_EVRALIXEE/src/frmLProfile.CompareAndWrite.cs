@@ -697,7 +697,8 @@ namespace EVRALIX.EE
                 catch
                 {
                     // Any failure resets the time to the first stored value.
-                    txtTime.Text = m_Times[0].ToString("F4");
+                    if (m_Times != null && m_Times.Length > 0)
+                        txtTime.Text = m_Times[0].ToString("F4");
                     scrollbarTime.Value = 0;
                 }
             }
