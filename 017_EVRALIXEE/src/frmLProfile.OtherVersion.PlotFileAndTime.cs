@@ -394,7 +394,8 @@ namespace EVRALIX.EE
                 catch
                 {
                     // Unparsable input, or any other failure, resets to the first output time.
-                    this.txtTime.Text = m_Times[0].ToString("F4");
+                    if (m_Times != null && m_Times.Length > 0)
+                        this.txtTime.Text = m_Times[0].ToString("F4");
                     this.scrollbarTime.Value = 0;
                 }
             }
