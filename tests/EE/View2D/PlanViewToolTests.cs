@@ -97,6 +97,20 @@ namespace EVRALIX.Tests.EE
         }
 
         [Test]
+        public void DividingByACopiedZeroLeavesTheBedLevelAsItWas()
+        {
+            EE_Surface bed = Bed;
+            bed.IsEditable = true;
+            ((TextBox)Field("txtCopyCell")).Text = "0";
+            ((RadioButton)Field("rdValue_Devide")).Checked = true;
+
+            m_view.PasteCellValue(new Point3D(1250, 2150, 0));
+
+            Assert.That(Cell(5, 4).BELV, Is.EqualTo(-6f));
+            Assert.That(bed.Data[Cell(5, 4).ID - 1], Is.EqualTo(-6f));
+        }
+
+        [Test]
         public void StatisticsGiveTheAreaOfTheSelectedCells()
         {
             var selection = new EE_Selection();
