@@ -127,5 +127,26 @@ namespace EVRALIX.Tests.EE
             using (var bmp = m_view.GetBitmap(new Size(400, 300)))
                 Assert.That(bmp.GetPixel(2, bmp.Height / 2).ToArgb(), Is.EqualTo(Color.LightYellow.ToArgb()));
         }
+
+        [Test]
+        public void AnEmptyScaleBoxOfViewSettingsKeepsTheScale()
+        {
+            const BindingFlags any = BindingFlags.Instance | BindingFlags.NonPublic;
+            var viewer = (EVRALIX.Common.OpenGL.Viewer)typeof(frmView2D).GetField("m_viewer", any).GetValue(m_view);
+            float east = viewer.EastExaggeration;
+            m_timer = new Timer { Interval = 100 };
+            m_timer.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.OfType<frmView2DSettings>().FirstOrDefault(x => x.Visible);
+                if (f == null) return;
+                m_timer.Stop();
+                ((TextBox)typeof(frmView2DSettings).GetField("txtEasting", any).GetValue(f)).Text = "";
+                ((Button)typeof(frmView2DSettings).GetField("btnOK", any).GetValue(f)).PerformClick();
+            };
+            m_timer.Start();
+            m_view.EditSetting();
+
+            Assert.That(viewer.EastExaggeration, Is.EqualTo(east));
+        }
     }
 }
