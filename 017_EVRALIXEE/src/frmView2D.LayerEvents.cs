@@ -265,7 +265,8 @@ public partial class frmView2D : frmBase, EVRALIX.Interfaces.IFormInputUpdater, 
             case System.Windows.Forms.Keys.K:                                   // <ALT>+<K>
                 if (e.Alt == true)
                 {
-                    EVRALIX.Common.SystemHelpers.FolderSettings.SetWorkingFolder(m_model.WorkPath);
+                    if (m_model != null)
+                        EVRALIX.Common.SystemHelpers.FolderSettings.SetWorkingFolder(m_model.WorkPath);
                     LayoutSettings.ShowDialog(this, this.m_model, "2D Layout (*.2dl)|*.2dl|All Files (*.*)|*.*", false);
                 }
                 break;
