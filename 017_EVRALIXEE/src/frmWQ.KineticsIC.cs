@@ -493,12 +493,15 @@ namespace EVRALIX.EE
             }
         }
 
+        private bool m_seriesConverted;
+
         private void SwithFromMassToConc()
         {
             string msgbox = string.Format("Currently the model is using MASS loadings for WQ.\nSwitch to Concentration?");
             if (DialogService.Show(msgbox, EE_Config.ApplicationName(), MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 m_model.WQModule.IWQPSL = 1;
+                m_seriesConverted = true;
                 m_model.WQModule.NPSTMSR = 0;
                 // Every WQ variable is pointed at the full set of concentration series.
                 for (int i = 0; i < wq.NWQV; i++)
@@ -526,6 +529,7 @@ namespace EVRALIX.EE
             if (DialogService.Show(msgbox, EE_Config.ApplicationName(), MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 m_model.WQModule.IWQPSL = 1;
+                m_seriesConverted = true;
                 for (int i = 0; i < wq.PSLSR.Count; i++)
                 {
                     ConcentrationDataSeries pds = wq.PSLSR[i];
@@ -561,9 +565,17 @@ namespace EVRALIX.EE
         {
             // Conversion prompts appear only for user changes. Programmatic changes during loading
             // leave the combo unfocused.
-            if (cboBoundaryCondition.Focused)
+            if (cboBoundaryCondition.Focused && cboBoundaryCondition.SelectedIndex != wq.IWQPSL)
+            {
+                m_seriesConverted = false;
                 ConvertSeries();
-            // IWQPSL follows the selected index even when the conversion prompt was declined.
+                // A declined conversion keeps the loading option; constant loads use no series.
+                if (!m_seriesConverted && cboBoundaryCondition.SelectedIndex != 0)
+                {
+                    cboBoundaryCondition.SelectedIndex = wq.IWQPSL;
+                    return;
+                }
+            }
             wq.IWQPSL = cboBoundaryCondition.SelectedIndex;
             txtWQTimeSerieNumML.Text = wq.PSLSR.Count.ToString();
             txtWQTimeSerieNumConc.Text = wq.CWQSR.Count.ToString();
