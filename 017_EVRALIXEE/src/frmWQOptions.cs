@@ -651,8 +651,17 @@ namespace EVRALIX.EE
 
         private void cboBoundaryCondition_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (cboBoundaryCondition.Focused)    // means user changed it
+            if (cboBoundaryCondition.Focused && cboBoundaryCondition.SelectedIndex != wq.IWQPSL)    // means user changed it
+            {
+                m_seriesConverted = false;
                 ConvertSeries();
+                // A declined conversion keeps the loading option; constant loads use no series.
+                if (!m_seriesConverted && cboBoundaryCondition.SelectedIndex != 0)
+                {
+                    cboBoundaryCondition.SelectedIndex = wq.IWQPSL;
+                    return;
+                }
+            }
 
             // Setting SelectedIndex from code also runs this handler, so IWQPSL always follows the
             // combo's index.
@@ -678,11 +687,14 @@ namespace EVRALIX.EE
             }
         }
 
+        private bool m_seriesConverted;
+
         private void SwithFromMassToConc()
         {
             if (DialogService.Show("Currently the model is using MASS loadings for WQ.\nSwitch to Concentration?", EEConfig.ApplicationName(), MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 m_model.WQModule.IWQPSL = 2;   // Concentrations are used in the eutrophication water quality
+                m_seriesConverted = true;
                 m_model.WQModule.NPSTMSR = 0;
                 // Every WQ variable is pointed at the full set of concentration series, e.g. 12
                 // series gives NWQCSR[i] = 12 for each i.
@@ -732,6 +744,7 @@ namespace EVRALIX.EE
             if (DialogService.Show("Currently the model is using Concentration BC's for WQ.\nSwitch to MASS?", EEConfig.ApplicationName(), MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 m_model.WQModule.IWQPSL = 1;   // Load are used in the eutrophication water quality
+                m_seriesConverted = true;
                 // Null entries in PSLSR are skipped; every other series is marked as a mass
                 // loading.
                 for (int i = 0; i < wq.PSLSR.Count; i++)
