@@ -72,24 +72,25 @@ namespace EVRALIX.EE
                     }
                 }
 
-                nVar = (MPhytoEntities != null) ? wqVars + MPhytoEntities.Count : wqVars;
+                // The grid holds rows for the active phyto classes only, so the zooplankton rows
+                // begin after 19 + that count.
+                int zooRow = wqVars + nVar;
 
                 if (zooph != null)
                 {
-                    // Zooplankton rows begin after 19 + phyto.Classes.Count. phyto.Classes still
-                    // holds the previous list here, because btnOK_Click replaces it only after
-                    // this method returns.
+                    // Zooplankton IC0 slots begin after 19 + phyto.Classes.Count. phyto.Classes
+                    // still holds the previous list here, because btnOK_Click replaces it only
+                    // after this method returns.
                     int v1 = wqVars;
                     v1 += phyto.Classes.Count;
                     nVar = 0;
                     for (int v = 0; v < MZooEntities.Count; v++)
                     {
-                        // The RowCount bound uses the full-list position v + v1, while the row
-                        // actually read is nVar + v1.
-                        if ((v + v1) < dgvWQ.RowCount && MZooEntities[v].IsActive)
+                        // The row read is nVar + zooRow, nVar counting the active classes only.
+                        if ((nVar + zooRow) < dgvWQ.RowCount && MZooEntities[v].IsActive)
                         {
                             var z1 = MZooEntities[v];
-                            z1.InitialConditions.IcConstant = EVRALIX.Common.Parse.ParseFlt(dgvWQ.Rows[nVar + v1].Cells[1].Value.ToString(), z1.InitialConditions.IcConstant);
+                            z1.InitialConditions.IcConstant = EVRALIX.Common.Parse.ParseFlt(dgvWQ.Rows[nVar + zooRow].Cells[1].Value.ToString(), z1.InitialConditions.IcConstant);
                             if ((v + wqVars + phyto.Classes.Count) < wq.IC0.Length)
                                 wq.IC0[v + v1] = z1.InitialConditions.IcConstant;
                             nVar++;
