@@ -93,7 +93,8 @@ namespace EVRALIX.EE
                 }
 
                 // Refresh the text boxes, because the selected index now holds the zone that
-                // followed the deleted one.
+                // followed the deleted one. Tag follows Value, which the new range may have moved.
+                nudDiagenesisZone.Tag = nudDiagenesisZone.Value;
                 this.setZone();
             }
         }
