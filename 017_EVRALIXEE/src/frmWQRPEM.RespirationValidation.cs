@@ -350,8 +350,8 @@ namespace EVRALIX.EE
 
         /// <summary>
         /// Checks that the three shoot carbon fractions (left, right, down) sum to 1 and writes the
-        /// sum into txtFCrpsTotalCarbon. The return value depends only on that sum. A field that
-        /// fails to parse is flagged, but it counts as 0 in the total.
+        /// sum into txtFCrpsTotalCarbon. A field that fails to parse is flagged and counts as 0 in
+        /// the total, and the check then fails even when the sum is 1.
         /// </summary>
         private bool ValidateRespirationCShoot()
         {
@@ -369,6 +369,7 @@ namespace EVRALIX.EE
             // TryParse also writes 0, so neither adds to the total.
             float valueRight = 0.0f;
             float valueDown = 0.0f;
+            bool fieldsValid = true;
 
             // float.TryParse uses the current culture here, so the decimal separator the user must
             // type follows the system settings.
@@ -380,6 +381,7 @@ namespace EVRALIX.EE
                 this.tabControl1.SelectedIndex = 0;
                 errorProviderRPEM.SetError(txtFCLrps, "Value is invalid.");
                 txtFCLrps.Focus();
+                fieldsValid = false;
             }
             else
             {
@@ -393,6 +395,7 @@ namespace EVRALIX.EE
                 this.tabControl1.SelectedIndex = 0;
                 errorProviderRPEM.SetError(txtFCRrps, "Value is invalid.");
                 txtFCRrps.Focus();
+                fieldsValid = false;
             }
             else
             {
@@ -406,6 +409,7 @@ namespace EVRALIX.EE
                 this.tabControl1.SelectedIndex = 0;
                 errorProviderRPEM.SetError(txtFCDrps, "Value is invalid.");
                 txtFCDrps.Focus();
+                fieldsValid = false;
             }
             else
             {
@@ -434,7 +438,7 @@ namespace EVRALIX.EE
                 errorProviderRPEM.SetError(txtFCrpsTotalCarbon, "");
             }
 
-            return IsValueCorrect;
+            return IsValueCorrect && fieldsValid;
 
         }
 
