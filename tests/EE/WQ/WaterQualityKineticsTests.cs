@@ -123,5 +123,21 @@ namespace EVRALIX.Tests.EE
             }
             Assert.That(model.WQModule.KRO, Is.EqualTo(3.5f));
         }
+
+        // Eutrophication > General Options opened on a model with time variable point source
+        // loads (IWQPSL 1) and OK pressed: the model keeps its time variable loads.
+        [Test]
+        public void GeneralOptionsOkKeepsTheTimeVariablePointSourceLoads()
+        {
+            Model model = SmallModel();
+            model.WQModule.IWQPSL = 1;
+            using (var frm = new frmWQOptions(model, null))
+            {
+                frm.Show();
+                frm.GetType().GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(frm, new object[] { Find(frm, "btnOK"), EventArgs.Empty });
+            }
+            Assert.That(model.WQModule.IWQPSL, Is.EqualTo(1));
+        }
     }
 }
