@@ -51,5 +51,32 @@ namespace EVRALIX.Tests.EE
             }
             Assert.That(model.WQModule.SubModules.SD.KH2Sd1, Is.EqualTo(0.33f));
         }
+
+        // Sediment diagenesis opened on a model with spatially varying benthic fluxes whose first
+        // block has the SOD temperature factor 1.08, while the WQ module's STEMFAC is 1.065, and
+        // OK pressed: STEMFAC stays 1.065 and the block keeps 1.08.
+        [Test]
+        public void OkKeepsTheSodTemperatureFactorApartFromTheBlockFactor()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            EVRALIX.Common.IODiagnostic diag = null;
+            using (new frmModelControl(null, model, ref diag))
+            using (var modules = new frmModules(model))
+            {
+                ((CheckBox)modules.Controls.Find("chkWaterQuality", true)[0]).Checked = true;
+                Invoke(modules, "btnOK_Click");
+            }
+            model.WQModule.IWQBEN = 2;
+            model.WQModule.STEMFAC = 1.065f;
+            model.WQModule.SubModules.SD.WQC47[6, 0, 0] = 1.08f;
+            var phyto = model.WQModule.SubModules.Phyto;
+            using (var frm = new frmWQDiagenesisInput(model, model.WQModule.SubModules.SD, model.WQModule, ref phyto))
+            {
+                Invoke(frm, "btnOK_Click");
+                Assert.That(frm.DialogResult, Is.EqualTo(DialogResult.OK));
+            }
+            Assert.That(model.WQModule.STEMFAC, Is.EqualTo(1.065f));
+            Assert.That(model.WQModule.SubModules.SD.WQC47[6, 0, 0], Is.EqualTo(1.08f));
+        }
     }
 }
