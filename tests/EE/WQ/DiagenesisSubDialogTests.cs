@@ -78,5 +78,52 @@ namespace EVRALIX.Tests.EE
             Assert.That(model.WQModule.STEMFAC, Is.EqualTo(1.065f));
             Assert.That(model.WQModule.SubModules.SD.WQC47[6, 0, 0], Is.EqualTo(1.08f));
         }
+
+        // Full diagenesis model with three zones of sediment thickness 1, 2 and 3, zone 3 shown:
+        // the zone total lowered to 2 by Enter and zone 1 then picked, zone 2 keeps 2.
+        [Test]
+        public void LoweringTheZoneTotalBelowTheShownZoneKeepsTheOtherZones()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            EVRALIX.Common.IODiagnostic diag = null;
+            using (new frmModelControl(null, model, ref diag))
+            using (var modules = new frmModules(model))
+            {
+                ((CheckBox)modules.Controls.Find("chkWaterQuality", true)[0]).Checked = true;
+                Invoke(modules, "btnOK_Click");
+            }
+            model.WQModule.IWQBEN = 1;
+            var phyto = model.WQModule.SubModules.Phyto;
+            using (var frm = new frmWQDiagenesisInput(model, model.WQModule.SubModules.SD, model.WQModule, ref phyto))
+            {
+                Func<string, object> field = n => frm.GetType().GetField(n, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(frm);
+                var total = (TextBox)field("txtDiagensisZoneTotal");
+                var zone = (NumericUpDown)field("nudDiagenesisZone");
+                var thickness = (TextBox)field("txtDST");
+                var sd = (SedimentDiagenesisModule)field("SD");
+                Action<string> enterTotal = t =>
+                {
+                    total.Focus();
+                    total.Text = t;
+                    frm.GetType().GetMethod("txtDiagensisZoneTotal_KeyDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(frm, new object[] { total, new KeyEventArgs(Keys.Enter) });
+                };
+                frm.Show();
+                var page = (TabPage)field("tabPageDiagZone");
+                ((TabControl)page.Parent).SelectedTab = page;
+                Application.DoEvents();
+                enterTotal("3");
+                zone.Focus();
+                thickness.Text = "1";
+                zone.Value = 2;
+                thickness.Text = "2";
+                zone.Value = 3;
+                thickness.Text = "3";
+                enterTotal("2");
+                zone.Focus();
+                zone.Value = 1;
+                Assert.That(sd.Hsed, Is.EqualTo(new[] { 1f, 2f }));
+            }
+        }
     }
 }
