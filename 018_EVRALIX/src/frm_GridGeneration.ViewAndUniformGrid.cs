@@ -638,16 +638,20 @@ namespace EVRALIX
                 txtPX0.Text = FormatCoordinate(p.X);
                 txtPY0.Text = FormatCoordinate(p.Y);
                 btnCalPStartA_Click(sender, e);
-                if (m_grid is PolarGrid)
+                double a1, a2, da, r1, r2;
+                if (m_grid is PolarGrid
+                    && double.TryParse(txtPSA.Text, out a1) && double.TryParse(txtPEA.Text, out a2)
+                    && double.TryParse(txtPDA.Text, out da) && double.TryParse(txtPMinR.Text, out r1)
+                    && double.TryParse(txtPMaxR.Text, out r2))
                 {
                     PolarGrid g = m_grid as PolarGrid;
-                    // These fields use double.Parse, so any non-numeric text throws here. They are
+                    // The polar grid is updated only when all five fields parse as numbers. They are
                     // read after btnCalPStartA_Click has run, so values it writes are included.
-                    g.A1 = double.Parse(txtPSA.Text);
-                    g.A2 = double.Parse(txtPEA.Text);
-                    g.dA = double.Parse(txtPDA.Text);
-                    g.R1 = double.Parse(txtPMinR.Text);
-                    g.R2 = double.Parse(txtPMaxR.Text);
+                    g.A1 = a1;
+                    g.A2 = a2;
+                    g.dA = da;
+                    g.R1 = r1;
+                    g.R2 = r2;
                     g.GenerateGrid();
                     txtPNA.Text = g.NX.ToString();
                     txtPNR.Text = g.NY.ToString();
