@@ -2717,7 +2717,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
                     fHasChanged = true;
                 }
 
-                if (sc == 1 && tgt.MaskedWest || sr == 1 && tgt.MaskedSouth)
+                if (i > 0 && (sc == 1 && tgt.MaskedWest || sr == 1 && tgt.MaskedSouth))
                     break;
 
                 if (tgt.BELV != zSrc)
