@@ -93,11 +93,11 @@ namespace EVRALIX.EFDC
             var node = new TreeNode() { Text = text, Tag = idx };
             if (root != null) { root.Nodes.Add(node); } else { trvArrayOut.Nodes.Add(node); }
 
-            // Once the tree has a handle, the check state is applied later through the UI message
-            // queue, after this method has returned. Before that it is set at once.
+            // Once the tree has a handle, the check state is applied on the UI thread before this
+            // method returns, so a caller setting Checked right away keeps its value.
             if (trvArrayOut.IsHandleCreated)
             {
-                trvArrayOut.BeginInvoke((MethodInvoker)(() =>
+                trvArrayOut.Invoke((MethodInvoker)(() =>
                 {
                     node.Checked = isChecked;
                     trvArrayOut.Refresh();
