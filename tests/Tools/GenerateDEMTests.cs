@@ -58,6 +58,48 @@ namespace EVRALIX.Tests.Tools
             }
         }
 
+        // btnAddPoint reads the files after each batch: a file added in an earlier batch must count
+        // once, so adding a survey and then a spot height gives the DEM of adding both together.
+        [Test]
+        public void FilesAddedInTwoBatchesGiveTheDemOfOneBatch()
+        {
+            string survey = Path.Combine(Path.GetTempPath(), "dem-" + Guid.NewGuid() + ".xyz");
+            string spot = Path.Combine(Path.GetTempPath(), "dem-" + Guid.NewGuid() + ".xyz");
+            string once = Path.ChangeExtension(survey, ".asc"), twice = Path.ChangeExtension(spot, ".asc");
+            try
+            {
+                using (var sw = new StreamWriter(survey))
+                    for (int j = 0; j <= 2; j++)
+                        for (int i = 0; i <= 3; i++)
+                            sw.WriteLine("{0} {1} {2}", 5000 + 300 * i, 8000 + 300 * j, i + 10 * j);
+                File.WriteAllText(spot, "5400 8150 100\n");
+
+                using (var frm = new DemForm())
+                {
+                    frm.AddFile(survey);
+                    frm.AddFile(spot);
+                    frm.UpdateFiles();
+                    frm.GenerateDEM();
+                    Assert.That(frm.WriteArcGIS(once), Is.True);
+                }
+                using (var frm = new DemForm())
+                {
+                    frm.AddFile(survey);
+                    frm.UpdateFiles();
+                    frm.AddFile(spot);
+                    frm.UpdateFiles();
+                    frm.GenerateDEM();
+                    Assert.That(frm.WriteArcGIS(twice), Is.True);
+                }
+
+                Assert.That(File.ReadAllLines(twice), Is.EqualTo(File.ReadAllLines(once)));
+            }
+            finally
+            {
+                foreach (var f in new[] { survey, spot, once, twice }) File.Delete(f);
+            }
+        }
+
         // Weights are d^-3: points at 1 and 2 with z 10 and 20 give (10 + 20 / 8) / (1 + 1 / 8) = 11.11;
         // a point carrying the missing code adds nothing.
         [Test]
