@@ -49,6 +49,28 @@ namespace EVRALIX.Tests.Tools
             }
         }
 
+        // A gauge whose every reading is lost (NaN) leaves nothing to fit: the datum and the
+        // constituents come back unknown rather than as a 0 m datum with zero amplitudes.
+        [Test]
+        public void ASeriesWithEveryReadingLostGivesNoHarmonics()
+        {
+            var tides = new List<Constituent>();
+            foreach (var name in Names) tides.Add(new Constituent(Id(name)));
+            var series = new ChartSeries();
+            var t0 = new DateTime(2021, 3, 1);
+            for (int j = 0; j < 48; j++)
+                series.Add(t0.AddHours(j).ToOADate(), double.NaN);
+
+            TidalAnalysis.ComputeHarmonics(tides, series, out double z0);
+
+            Assert.That(z0, Is.NaN);
+            foreach (var tide in tides)
+            {
+                Assert.That(tide.Amplitude, Is.NaN, tide.Name);
+                Assert.That(tide.Phase, Is.NaN, tide.Name);
+            }
+        }
+
         // M2 and S2 are 1.016 °/hr apart, so a record must last 180 / (24 * 1.016) = 7.38 days to
         // tell them apart.
         [Test]
