@@ -71,6 +71,21 @@ namespace EVRALIX.Tests.Tools
             }
         }
 
+        // The wizard opens on its first page with the Next and Cancel buttons inside the window.
+        [Test]
+        public void TheWizardsFirstPageShowsItsButtons()
+        {
+            using (var frm = new frmTidalAnalysis(new List<EVRALIX.EE.EFDCSeries>()))
+            {
+                foreach (var name in new[] { "btnNext1", "btnCancel1" })
+                {
+                    var button = frm.Controls.Find(name, true)[0];
+                    var bounds = frm.RectangleToClient(button.RectangleToScreen(button.ClientRectangle));
+                    Assert.That(frm.ClientRectangle.Contains(bounds), Is.True, name);
+                }
+            }
+        }
+
         // M2 and S2 are 1.016 °/hr apart, so a record must last 180 / (24 * 1.016) = 7.38 days to
         // tell them apart.
         [Test]
