@@ -140,7 +140,7 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
                         ichar = inputBuffer.IndexOf(":");
                         if (ichar > 0)
                         {
-                            ver = inputBuffer.Substring(ichar + 1).Trim().ToString().ParseFltSafe(ver) * 1000.0f;
+                            ver = inputBuffer.Substring(ichar + 1).Trim().ToString().ParseFltSafe(ver / 1000.0f) * 1000.0f;
                         }
                     }
                     else if (inputBuffer.Contains("EFDC_EVRALIX_VER"))
@@ -148,7 +148,7 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
                         ichar = inputBuffer.IndexOf(":");
                         if (ichar > 0)
                         {
-                            ver = inputBuffer.Substring(ichar + 1).Trim().ToString().ParseFltSafe(ver) * 1000.0f;
+                            ver = inputBuffer.Substring(ichar + 1).Trim().ToString().ParseFltSafe(ver / 1000.0f) * 1000.0f;
                         }
                     }
                     if (inputBuffer.Contains("EFDC_DS_LATITUDE"))
@@ -171,7 +171,7 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
                         ichar = inputBuffer.IndexOf("=");
                         if (ichar > 0)
                         {
-                            ver = (inputBuffer.Substring(ichar + 1).Trim().ToString().ParseFltSafe(ver) * 1000.0f);
+                            ver = (inputBuffer.Substring(ichar + 1).Trim().ToString().ParseFltSafe(ver / 1000.0f) * 1000.0f);
                         }
                     }
                     if (inputBuffer.StartsWith("*FORMAT"))
