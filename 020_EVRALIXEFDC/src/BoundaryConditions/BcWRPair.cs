@@ -82,18 +82,19 @@ namespace EVRALIX.EFDC.BoundaryConditions
         /// <param name="row"></param>
         public BcWRPair(Model model, WithdrawalReturnBcGroup group, BcWRPair cell, int col, int row) : this(model)
         {
-            // The new withdrawal cell goes at (col,row). If col or row lies next to the source's
-            // return cell, the offset is reversed. Source W(5,5) R(7,5) clicked at (6,9) gives
-            // return (4,9). Clicked at (10,10) it gives (12,10).
+            // As in the structure copy, if col or row lies next to the source's return cell, the
+            // new return cell goes at (col,row) with the withdrawal at the source's offset;
+            // otherwise the new withdrawal cell goes there. Source W(5,5) R(7,5) clicked at (6,9)
+            // gives W(4,9) R(6,9). Clicked at (10,10) it gives W(10,10) R(12,10).
             Type = cell.Type;
             Group = cell.Group;
             //wr boundary location link handling
             if (cell.Options.Return.column_idx == col - 1 || cell.Options.Return.column_idx == col + 1 ||
                 cell.Options.Return.row_idx == row - 1 || cell.Options.Return.row_idx == row + 1)
             {
-                SetUpstreamCellIndices(col, row);
-                SetDownstreamCellIndices(col + cell.Options.Withdrawal.column_idx - cell.Options.Return.column_idx,
+                SetUpstreamCellIndices(col + cell.Options.Withdrawal.column_idx - cell.Options.Return.column_idx,
                  row + cell.Options.Withdrawal.row_idx - cell.Options.Return.row_idx);
+                SetDownstreamCellIndices(col, row);
             }
             else
             {
