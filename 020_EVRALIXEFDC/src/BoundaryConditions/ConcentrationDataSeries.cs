@@ -131,12 +131,12 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 int rows = Math.Max(m_RowCnt, 1);
 
                 ArrayResize.Resize3D(ref Values, m_ClsCnt, rows, m_ColCnt);
-                int cur = -1;
+                int cur = 0;
                 if (ValueScale != null)
                     cur = ValueScale.Length;
                 ArrayResize.Resize1D(ref ValueScale, m_ClsCnt);
-                // Only the slots added beyond the previous length are set to a scale of 1. When
-                // ValueScale was null before, no entry is set here.
+                // The slots added beyond the previous length are set to a scale of 1, every slot
+                // when ValueScale was null before.
                 if (cur != -1 && cur < m_ClsCnt)
                 {
                     for (int y = cur; y < m_ClsCnt; y++)
@@ -1397,8 +1397,10 @@ namespace EVRALIX.EFDC.BoundaryConditions
             }
             catch (Exception ex)
             {
-                // Errors are only reported to the console, so the file may be left partly written.
+                // Errors are reported to the console and passed on, so the caller reports the
+                // partly written file.
                 Console.WriteLine("Error " + ex.Message);
+                throw;
             }
         }
         #endregion
