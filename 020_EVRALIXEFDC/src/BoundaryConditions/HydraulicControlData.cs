@@ -193,9 +193,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
             }
 
             // The last header entry is the first series header line, not part of the comment
-            // block, so it is dropped. If nothing was read, header is empty and this call throws
-            // outside the try block.
-            header.RemoveAt(header.Count - 1);
+            // block, so it is dropped. If nothing was read, header may be empty.
+            if (header.Count > 0)
+                header.RemoveAt(header.Count - 1);
         }
 
         /// <summary>
