@@ -262,7 +262,7 @@ public class ISerFile : DataFileBase
                         if (!string.IsNullOrEmpty(series.TimeFormat))
                             timeFormat = @"{0,14:" + series.TimeFormat + @"}";
                         writer.Write(timeFormat, series.Times[index]);
-                        writer.WriteLine(" {0,9:F1}", series.Values[index, 0]);
+                        writer.WriteLine(" {0,9}", series.Values[index, 0]);
                     }
                 }
             }
