@@ -169,6 +169,10 @@ public class IStatFile : DataFileBase
                         if (t.Values[i, 0] > 1.0f) t.Values[i, 0] = 1;
                     }
 
+                    // The times are already in days, so scale and offset are reset to identity
+                    // and a write and reread does not apply them twice.
+                    t.TimeScale = 86400.0;
+                    t.TimeOffset = 0;
                     data.Add(t);
                     break;
                 }
