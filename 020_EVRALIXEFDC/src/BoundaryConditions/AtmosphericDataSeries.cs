@@ -319,8 +319,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             this.Station = GeoreferencedCoordinate.FromFile(fi.ReadDouble(Section, "Longtitude", this.Station.Longitude.GetValueOrDefault()), fi.ReadDouble(Section, "Latitude", this.Station.Latitude.GetValueOrDefault()), 
                                                             fi.ReadDouble(Section, "X_UTM", this.Station.X.GetValueOrDefault()), fi.ReadDouble(Section, "Y_UTM", this.Station.Y.GetValueOrDefault()), this.Station.UtmZone);
 
-            // Always passes "F4" and 4, whatever TimeFormat and TimePrec were given.
-            base.ReadIniFile(fi, Section, "F4", 4);
+            base.ReadIniFile(fi, Section, TimeFormat, TimePrec);
 
         }
 
