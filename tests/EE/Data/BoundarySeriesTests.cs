@@ -249,6 +249,36 @@ namespace EVRALIX.Tests.EE.Data
             Assert.That(model.PSER[0].Values[0, 0], Is.EqualTo(0.1f));
         }
 
+        // Download Data replacing an open boundary's levels with one series per cell (Replace,
+        // Separated): the two-cell group gives way to two one-cell groups, each with its series.
+        [Test]
+        public void SeparatedDownloadedLevelsReplaceTheGroupByOneGroupPerCell()
+        {
+            Model model = SmallModel();
+            var group = new OpenBcGroup(model, 1);
+            foreach (int col in new[] { 4, 5 })
+                group.Cells.Add(new BcLevelCell(model, new EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary.OpenBoundaryCell(col, 3), BoundaryType.OpenBc, group));
+            model.BoundaryConditionRepository.BcGroupLevel.Add(group);
+            DateTime baseDate = model.JsonInputData.RunControl.Timing.BaseDate;
+
+            using (var frm = new frmDownloadData(model))
+            {
+                frm.CreateControl();
+                ((ComboBox)frm.Controls.Find("cbxType", true)[0]).SelectedIndex = 0;
+                ((RadioButton)frm.Controls.Find("rdbReplace", true)[0]).Checked = true;
+                ((CheckBox)frm.Controls.Find("chkSeparated", true)[0]).Checked = true;
+                // As a download for the group's two cells leaves them.
+                foreach (var (name, value) in new (string, object)[] { ("m_grp", group), ("m_ready", true),
+                    ("m_times", new[] { baseDate, baseDate.AddDays(1) }), ("m_results", new[] { new[] { 0.1f, 0.3f }, new[] { 0.2f, 0.4f } }) })
+                    typeof(frmDownloadData).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(frm, value);
+                Click(frm, "btnOK_Click");
+            }
+            var groups = model.BoundaryConditionRepository.BcGroupLevel;
+            Assert.That(groups.Any(g => ReferenceEquals(g, group)), Is.False);
+            Assert.That(groups.Count, Is.EqualTo(2));
+            Assert.That(model.PSER.Select(s => s.Values[1, 0]), Is.EqualTo(new[] { 0.2f, 0.4f }));
+        }
+
         [Test]
         public void AValueEditedInTheSeriesEditorIsKeptOnTheModel()
         {
