@@ -82,6 +82,55 @@ namespace EVRALIX.Tests.EE
             finally { Directory.Delete(folder, true); }
         }
 
+        class Ok : EVRALIX.Common.SystemHelpers.IDialogService
+        {
+            public EVRALIX.Common.SystemHelpers.MsgResult Show(string t, string c, EVRALIX.Common.SystemHelpers.MsgButtons b,
+                EVRALIX.Common.SystemHelpers.MsgIcon i, object o = null) => EVRALIX.Common.SystemHelpers.MsgResult.Ok;
+        }
+
+        // A zooplankton source file (wqzoosr01.inp) imported into a new series list, as the model
+        // control's import and the WQ mass/concentration conversion read it: its series comes in
+        // with the group's values in the zooplankton's class.
+        [Test]
+        public void ImportedZooplanktonSourceSeriesHoldTheGroupsValues()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-zoo-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var saved = EVRALIX.Common.SystemHelpers.DialogService.Impl;
+            EVRALIX.Common.SystemHelpers.DialogService.Impl = new Ok();
+            try
+            {
+                Model model = ModuleSwitchTests.SmallModel();
+                model.WorkPath = folder;
+                var wq = model.WQModule;
+                wq.Enabled = true;
+                wq.SubModules.Zoop.Enabled = true;
+                using (var frm = new frmZooplanktonGroup(wq, wq.SubModules.Zoop, wq.SubModules.Phyto.Classes.Count))
+                {
+                    Invoke(frm, "btnAddNew_Click");
+                    Invoke(frm, "btnOK_Click");
+                }
+                int kc = model.Grid.KC;
+                File.WriteAllLines(Path.Combine(folder, "wqzoosr01.inp"), new[]
+                {
+                    "*  wqzoosr01.inp - zooplankton source",
+                    "   0   2   86400   0   1   0   ! Z1",
+                    "   0 " + string.Join(" ", Enumerable.Repeat("1.5", kc)),
+                    "   1 " + string.Join(" ", Enumerable.Repeat("2.5", kc)),
+                });
+
+                var series = new System.Collections.Generic.List<EVRALIX.EFDC.BoundaryConditions.ConcentrationDataSeries>();
+                new EVRALIX.EFDC.BoundaryConditions.IO.WaterQuality.ZoopSrFile(model).ReadFromFile(series, EVRALIX.Common.Enums.DataSeriesType.WaterQuality, kc, wq.NWQV, folder, true);
+                Assert.That(series.Count, Is.EqualTo(1));
+                Assert.That(series[0].Values[wq.NWQV - 1, 1, 0], Is.EqualTo(2.5f));
+            }
+            finally
+            {
+                EVRALIX.Common.SystemHelpers.DialogService.Impl = saved;
+                Directory.Delete(folder, true);
+            }
+        }
+
         // Two zooplankton groups, then Biota > Add New (a Diatoms preset) and OK: every group grazes
         // both algae (the list Grazing > Modify shows) and the WQ input written holds ZOO2.
         [Test]
