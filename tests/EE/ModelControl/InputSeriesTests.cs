@@ -161,5 +161,17 @@ namespace EVRALIX.Tests.EE
             }
             Assert.That(SavedAndReopened().IceModule.ISER.Select(s => s.Name), Is.EqualTo(new[] { "Ice A", "Ice B" }));
         }
+
+        // An ice cover series with quarter fractions comes back with the fractions entered.
+        [Test]
+        public void IceCoverFractionsComeBackAsEntered()
+        {
+            model.TempModule.ControlData.Ice.IceOption = 1;
+            var ice = new IceDataSeries(1) { Name = "Ice A", RowCnt = 2 };
+            ice.Times[1] = 1; ice.Values[0, 0] = 0.25f; ice.Values[1, 0] = 0.75f;
+            model.IceModule.ISER.Add(ice);
+            var back = SavedAndReopened().IceModule.ISER.Single();
+            Assert.That(new[] { back.Values[0, 0], back.Values[1, 0] }, Is.EqualTo(new[] { 0.25f, 0.75f }));
+        }
     }
 }
