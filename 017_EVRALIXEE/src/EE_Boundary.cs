@@ -1246,6 +1246,7 @@ namespace EVRALIX.EE
                     if (!string.IsNullOrEmpty(err))
                     {
                         DialogService.Show(err);
+                        return false;
                     }
 
                     if (isError)
