@@ -631,7 +631,7 @@ namespace EVRALIX.EE
 
                         if (tq1 != 0)
                         {
-                            yt = datFlow.HU[I] * datFlow.TimeScale - datFlow.TimeOffset;
+                            yt = datFlow.HU[System.Math.Min(I, datFlow.RowCnt - 1)] * datFlow.TimeScale - datFlow.TimeOffset;
                             if (yt < tq1x)
                             {
                                 // Step back one row so the lower bound is the head just below the
@@ -646,7 +646,7 @@ namespace EVRALIX.EE
                             if ((int)grp.FlowControlType > -1 && grp.FlowControlType != BoundaryConditions.FlowControlType.Culvert
                                 && pC != null && model.FLOWTABLE[cell.PrimaryId - 1].InType >= 2 )
                             {
-                                yt = datFlow.HD[I] * datFlow.TimeScale - datFlow.TimeOffset;
+                                yt = datFlow.HD[System.Math.Min(I, datFlow.RowCnt - 1)] * datFlow.TimeScale - datFlow.TimeOffset;
                                 if (yt < dn2)
                                 {
                                     if (I > 1) I--;
