@@ -73,8 +73,8 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.Open
             using (var file = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             using (var fi = new StreamReader(file))
             {
-                // On return, strData holds the last line read, which the loop treats as the first
-                // series header.
+                // On return, strData holds the first series header, and the stream stands just
+                // after it.
                 DetermineType(fi, out var pSerNew, out strData, out var formats);
 
                 var nseq = 0;
@@ -136,10 +136,12 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.Open
             formats = null;
 
             pSerNew = true;
+            var lineCount = 0;
 
             do
             {
                 var strLine = fi.ReadLine();
+                lineCount++;
                 strData = strLine.Trim();
 
                 if (formats == null)
@@ -197,14 +199,17 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.Open
                 }
             }
 
-            // The old layout reads one more line. If the file ends here, pSerNew stays true.
+            // The old layout looks at one more line, which is then put back by re-reading the
+            // file up to the first series header. If the file ends here, pSerNew stays true.
             if (bOldFormat && !fi.EndOfStream)
             {
                 var strLine = fi.ReadLine();
-                strData = strLine.Trim();
+                fi.BaseStream.Seek(0, SeekOrigin.Begin);
+                fi.DiscardBufferedData();
+                for (var n = 0; n < lineCount; n++) fi.ReadLine();
 
                 //We should have RMUL ADDADJ ICHGQS PSERZDF INTPSER
-                rows = InputUtilities.ParseDataLine(strData, out lineData, out id, true);
+                rows = InputUtilities.ParseDataLine(strLine.Trim(), out lineData, out id, true);
 
                 if (rows > 0)
                 {
