@@ -123,7 +123,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
                     // The values after ADDADJ are optional. A missing PSERZDF leaves MiscData[0]
                     // unchanged, and a missing INTPSER leaves it at its default of 0.
-                    if (nValsRead > 6) { float.TryParse(vals[6], out series.MiscData[0]); }
+                    if (nValsRead > 6) { float.TryParse(vals[6], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out series.MiscData[0]); }
                     if (nValsRead > 7) { _ = int.TryParse(vals[7], out series.INTPSER); }
 
                     // ITYP 1 (high/low separated) takes a second header line. That line's scale
@@ -134,7 +134,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                         nValsRead = InputUtilities.ParseDataLine(strData, out vals, out trailer);
                         series.ValueScale = Common.Utilities.ParseFltSafe(vals[0], series.ValueScale);           //WSEL conversion to meters - multiplier
                         series.ValueOffset = Common.Utilities.ParseFltSafe(vals[1], series.ValueOffset);           //WSEL conversion to meters - offset
-                        float.TryParse(vals[2], out series.MiscData[1]);                            //Defined Datum
+                        float.TryParse(vals[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out series.MiscData[1]);                            //Defined Datum
                         series.ColCnt = 2;
                         series.Columns[0] = "Press(hi)";
                         series.Columns[1] = "Press(lo)";
