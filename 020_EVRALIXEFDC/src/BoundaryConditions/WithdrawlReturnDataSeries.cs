@@ -103,6 +103,17 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 Formats[NTR] = "F3";
             }
 
+            for (int i = 1; i <= model.ChemFate.ClassCount; i++)
+            {
+                NTR++;
+                if (OldColCnt < NTR + 1)
+                {
+                    Columns[NTR] = "TOX" + string.Format("{0:D2}", i);
+                    Units[NTR] = "μg/L";
+                    Formats[NTR] = "0.000000e-0";
+                }
+            }
+
             for (int i = 1; i <= model.NSED; i++)
             {
                 NTR++;
@@ -122,17 +133,6 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     Columns[NTR] = "SND" + string.Format("{0:D2}", i);
                     Units[NTR] = "mg/L";
                     Formats[NTR] = "F3";
-                }
-            }
-
-            for (int i = 1; i <= model.ChemFate.ClassCount; i++)
-            {
-                NTR++;
-                if (OldColCnt < NTR + 1)
-                {
-                    Columns[NTR] = "TOX" + string.Format("{0:D2}", i);
-                    Units[NTR] = "μg/L";
-                    Formats[NTR] = "0.000000e-0";
                 }
             }
 
