@@ -39,13 +39,14 @@ public class ShellfishClass : WaterColumnClass, IResizable
     }
     /// <summary>
     /// Takes the group's component objects by reference, so the class and the group share them and
-    /// an edit to one shows in the other. density_ratio keeps its default.
+    /// an edit to one shows in the other.
     /// </summary>
     public ShellfishClass(int id, ShellfishGroup grp) : this(id, 0)
     {
         this.Name = grp.name;
         this.length_weight_factor = grp.length_weight_factor;
         this.length_weight_exponent = grp.length_weight_exponent;
+        this.density_ratio = grp.density_ratio;
         this.dry_meat_carbon = grp.dry_meat_carbon;
         this.dry_meat_caloric = grp.dry_meat_caloric;
         this.InitialConditions.IcConstant = grp.initial_conditions;
