@@ -60,6 +60,7 @@ namespace EVRALIX.Data.InputDataModels.Shellfish
             this.name = cls.Name;
             this.length_weight_factor = cls.length_weight_factor;
             this.length_weight_exponent = cls.length_weight_exponent;
+            this.density_ratio = cls.density_ratio;
             this.dry_meat_carbon = cls.dry_meat_carbon;
             this.dry_meat_caloric = cls.dry_meat_caloric;
             this.stoichiometry = cls.stoichiometry;
