@@ -171,6 +171,17 @@ namespace EVRALIX.Tests.EE
             Assert.That(loaded.SFLModule.Classes.Select(c => c.InitialConditions.IcConstant), Is.EqualTo(new[] { 0.8f, 1.2f }));
         }
 
+        // A species' density ratio (a column of an older sfl.inp; no editor shows it) is kept by
+        // save and reopen.
+        [Test]
+        public void ASpeciesDensityRatioComesBack()
+        {
+            TwoSpecies();
+            m_model.SFLModule.Classes[1].density_ratio = 1.5f;
+            Model loaded = SaveAndReopen();
+            Assert.That(loaded.SFLModule.Classes.Select(c => c.density_ratio), Is.EqualTo(new[] { 1f, 1.5f }));
+        }
+
         [Test]
         public void TwoZonesHoldADeathRateForEachSpecies()
         {
