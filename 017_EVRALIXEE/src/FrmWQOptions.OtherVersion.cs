@@ -690,12 +690,18 @@ namespace EVRALIX.EE
         {
             // Focused is true only when the user picks an entry. The programmatic SelectedIndex
             // set in InititizeData therefore never triggers the conversion prompts.
-            if (cboBoundaryCondition.Focused)
+            if (cboBoundaryCondition.Focused && cboBoundaryCondition.SelectedIndex != wq.IWQPSL)
             {
+                m_seriesConverted = false;
                 ConvertSeries();
+                // A declined conversion keeps the loading option; constant loads use no series.
+                if (!m_seriesConverted && cboBoundaryCondition.SelectedIndex != 0)
+                {
+                    cboBoundaryCondition.SelectedIndex = wq.IWQPSL;
+                    return;
+                }
             }
 
-            // The mode is stored even when the user declines the conversion.
             wq.IWQPSL = cboBoundaryCondition.SelectedIndex;
 
             if (m_model.IsZooplanktonOn)
@@ -742,6 +748,8 @@ namespace EVRALIX.EE
             }
         }
 
+        private bool m_seriesConverted;
+
         private void SwithFromMassToConc()
         {
             var result = DialogService.Show(
@@ -752,6 +760,7 @@ namespace EVRALIX.EE
                 // Mass time-series count NPSTMSR is reset, since concentration mode does not use
                 // it.
                 m_model.WQModule.IWQPSL = 2;
+                m_seriesConverted = true;
                 m_model.WQModule.NPSTMSR = 0;
                 for (var i = 0; i < wq.NWQV; i++)
                 {
@@ -809,6 +818,7 @@ namespace EVRALIX.EE
             if (result == DialogResult.Yes)
             {
                 m_model.WQModule.IWQPSL = 1;
+                m_seriesConverted = true;
                 for (var i = 0; i < wq.PSLSR.Count; i++)
                 {
                     var wc = wq.PSLSR[i];
