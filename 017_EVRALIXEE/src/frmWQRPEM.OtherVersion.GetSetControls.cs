@@ -347,11 +347,22 @@ namespace EVRALIX.EE
 			// Shoot Transfer Rate
 
 			if (rbxConstantRDLP.Checked == true)
+			{
 				RPEM.iJRPRS = 0;
+				float.TryParse(txtCCT.Text, out RPEM.rJRPRSC);
+			}
 			if (rbxObserved.Checked == true)
+			{
 				RPEM.iJRPRS = 1;
+				float.TryParse(txtCCT.Text, out RPEM.rKRPORS);
+				float.TryParse(txtHSSolarRatio.Text, out RPEM.ROSR);
+			}
 			if (rbLightDependent.Checked == true)
+			{
 				RPEM.iJRPRS = 2;
+				float.TryParse(txtCCT.Text, out RPEM.rKRPRS);
+				float.TryParse(txtHSSolarRatio.Text, out RPEM.rISSS);
+			}
 
 			// Functions for Shoot Growth Rate
 			float.TryParse(txtNHSUFW.Text, out RPEM.rKHNRPS);
