@@ -177,9 +177,9 @@ namespace EVRALIX.EE
             EVRALIX.Common.Utilities.SetControlCenter(this, frm);
             if (frm.ShowDialog(this) == DialogResult.OK)
             {
-                // Only the first wq.Classes.Count entries are written back to WQATM. Phytoplankton
-                // and zooplankton rows are shown in the dialog but their edits are not stored.
-                for (int n = 0; n < wq.Classes.Count; n++)
+                // Every filled entry, water-quality, phytoplankton and zooplankton, is written
+                // back to WQATM.
+                for (int n = 0; n < nRec; n++)
                 {
                     float.TryParse(EVRALIX.EE_General.GenOpts.Def[n], out wq.WQATM[n]);
                 }
@@ -240,9 +240,8 @@ namespace EVRALIX.EE
             EVRALIX.Common.Utilities.SetControlCenter(this, frm);
             if (frm.ShowDialog(this) == DialogResult.OK)
             {
-                // As with wet deposition, only the water-quality class entries are written back to
-                // XDSL.
-                for (int n = 0; n < wq.Classes.Count; n++)
+                // As with wet deposition, every filled entry is written back to XDSL.
+                for (int n = 0; n < nRec; n++)
                 {
                     float.TryParse(EVRALIX.EE_General.GenOpts.Def[n], out wq.XDSL[n]);
                 }
