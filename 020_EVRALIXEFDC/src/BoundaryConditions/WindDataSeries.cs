@@ -303,7 +303,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 fi.ReadDouble(Section, "Latitude", Station.Latitude ?? 0.0f),
                 fi.ReadDouble(Section, "X_UTM", Station.X ?? 0.0f),
                 fi.ReadDouble(Section, "Y_UTM", Station.Y ?? 0.0f), Station.UtmZone);
-            base.ReadIniFile(fi, Section, "F4", 4);
+            base.ReadIniFile(fi, Section, TimeFormat, TimePrec);
         }
     }
 
