@@ -79,7 +79,7 @@ namespace EVRALIX.EFDC
             m_units = m_base.Units;
             // The grid check runs first. On a mismatch the user gets a message, and the previous
             // data and range are kept.
-            bool check = BuildCellMap();
+            bool check = m_second == null || BuildCellMap();
             if (!check)
             {
                 DialogService.Show("Not the same grid!");
