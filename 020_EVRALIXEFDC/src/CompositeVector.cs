@@ -22,13 +22,13 @@ namespace EVRALIX.EFDC
         public EE_Vector2D BaseLayer
         {
             get { return m_base; }
-            set { m_base = value; }
+            set { m_base = value; m_index = null; }
         }
         protected EE_Vector2D m_second = null;
         public EE_Vector2D SecondaryLayer
         {
             get { return m_second; }
-            set { m_second = value; }
+            set { m_second = value; m_index = null; }
         }
 
         public ComposeType Kind
@@ -47,7 +47,7 @@ namespace EVRALIX.EFDC
             get { return m_secondPath; }
         }
 
-        public bool SameGrid { get => m_samegrid; set => m_samegrid = value; }
+        public bool SameGrid { get => m_samegrid; set { m_samegrid = value; m_index = null; } }
 
         protected bool m_samegrid = true;
         protected string m_basePath = "";
@@ -136,6 +136,8 @@ namespace EVRALIX.EFDC
         /// <param name="secondary">Right side of Minus and Right operand for other operations</param>
         public void AssignData(EE_Vector2D primary, EE_Vector2D secondary)
         {
+            if (primary != m_base || secondary != m_second)
+                m_index = null;
             // Assign the parts
             m_base = primary;
             m_second = secondary;
@@ -150,7 +152,7 @@ namespace EVRALIX.EFDC
                 return;
             }
             // We need to fast access second data
-            if (m_index == null)
+            if (m_index == null || m_index.Length != m_base.Values.Length)
                 BuildCellMap();
             m_min = float.MaxValue;
             m_max = float.MinValue;
