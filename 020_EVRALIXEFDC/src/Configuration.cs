@@ -10,7 +10,7 @@ namespace EVRALIX.EFDC
     /// <summary>
     /// The defaults apply when the attribute is missing from the config file.
     /// </summary>
-    public class ValueFormat : ConfigurationSection
+    public class ValueFormat : ConfigurationElement
     {
         [ConfigurationProperty("time", DefaultValue = "F6", IsRequired = false)]
         public string Time
