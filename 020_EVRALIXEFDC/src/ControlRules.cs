@@ -118,7 +118,7 @@ namespace EVRALIX.EFDC
                         cur = stream.ReadLine();
                         // Only one comment line is skipped between the header and the table; a
                         // second comment line is read as the first table row.
-                        if (Utilities.Comments.Contains(cur[0]))
+                        if (string.IsNullOrEmpty(cur) || Utilities.Comments.Contains(cur[0]))
                         {
                             cur = stream.ReadLine();
                         }
@@ -131,6 +131,7 @@ namespace EVRALIX.EFDC
                             {
                                 cur = stream.ReadLine();
                             }
+                            if (cur == null) { break; }
                             data = cur.Split(SystemHelpers.StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
 
                             // A row needs nine fields or it is dropped without notice, so Trigger
