@@ -97,14 +97,14 @@ namespace EVRALIX.EFDC
         public List<CruiseStation> CRStation
         {
             get { return crStation; }
-            set { value = crStation; }
+            set { crStation = value; }
 
         }
 
         public List<CruiseData> CRData
         {
             get { return crData; }
-            set { value = crData; }
+            set { crData = value; }
 
         }
         #endregion
@@ -257,7 +257,7 @@ namespace EVRALIX.EFDC
                             }
                             // Rows without a value are dropped before station changes are
                             // detected.
-                            if (strField[ParStart].Trim() == "") continue;
+                            if (string.IsNullOrWhiteSpace(strField[ParStart])) continue;
                             if (stationId != tempId)
                             {
                                 stationId = Parse.ParseFltSafe(strField[0], stationId);
@@ -611,6 +611,8 @@ namespace EVRALIX.EFDC
 
                 List<Cell> cells = CellsIntersect(Xn1, Yn1, Xn, Yn);
                 if (cells == null) continue;
+                // Order the crossed cells along the segment, from the previous profile onwards.
+                cells = cells.OrderBy(c => (c.Xc - Xn1) * (Xn - Xn1) + (c.Yc - Yn1) * (Yn - Yn1)).ToList();
                 // Samples of both profiles are stacked, previous first, at their distances along the track, as interpolation input.
                 crTimes = new double[crData[i - 1].Z.Count + crData[i].Z.Count];
                 crZs = new double[crData[i - 1].Z.Count + crData[i].Z.Count];
