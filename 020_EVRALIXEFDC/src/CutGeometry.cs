@@ -123,7 +123,7 @@ namespace EVRALIX.EFDC
                     {
                         var n = Node(b, s);
                         return n.I == node.I && n.J == node.J;
-                    }))
+                    }) || OnSpan(b, node))
                 {
                     return true;
                 }
@@ -133,6 +133,15 @@ namespace EVRALIX.EFDC
         }
 
         private static readonly CutSide[] Sides = { CutSide.Low, CutSide.High };
+
+        private static bool OnSpan(CutSegment segment, IJ node)
+        {
+            var (lo, hi) = Extent(segment);
+            bool vertical = segment.Orientation == FaceOrientation.Vertical;
+            int along = vertical ? node.I : node.J;
+            int face = vertical ? node.J : node.I;
+            return face == Face(segment) && along >= lo && along <= hi + 1;
+        }
     }
 
     /// <summary>
