@@ -512,13 +512,16 @@ namespace EVRALIX.EFDC
             var Lc = Model.Grid.LC;
             for (int ns = 0; ns < Tracks.Count; ns++)
             {
-                // The Holland pressure profile reads m_Rmw, m_delP and m_coeffB, but only
-                // CycloneWindField loads them from the track point. This method uses whatever the
-                // last wind call for this track left behind, so the wind field for the same time
-                // has to be computed first.
+                // The Holland pressure profile reads m_Rmw, m_delP and m_coeffB, which are loaded
+                // here from the track point of this track before the parameter step runs.
                 var pt = Tracks[ns].Interpolate(time);
                 if (pt != null)
                 {
+                    m_delP = hc.AtmosphericPressure - pt.Pc;
+                    m_Rmw = pt.Rmw;
+                    m_coeffB = pt.B;
+                    m_Vfm = Math.Sqrt(pt.Vx * pt.Vx + pt.Vy * pt.Vy);
+
                     switch (hc.Option)
                     {
                         case 1:
@@ -649,7 +652,7 @@ namespace EVRALIX.EFDC
 
             // The steps are one hour apart. For example, a span of 10.0 to 12.5 days gives N = 60,
             // and the last step, 10 + 59/24 ≈ 12.458, is raised to 12.5.
-            int N = (int)((dtmax - dtmin) * 24.0);
+            int N = Math.Max(1, (int)((dtmax - dtmin) * 24.0));
             m_times = new double[N];
 
             for (int i = 0; i < N; i++)
@@ -854,7 +857,7 @@ namespace EVRALIX.EFDC
             var angle = m_deg2rad * (m_sgn * (90.0 + alpha) + th);
             // Dividing v by its absolute value reduces to the sign of v. The cosine term lies
             // between -1 and 1, so the factor ranges from 0 to 1.
-            var FF10 = 0.5 * (1.0 + Math.Cos(Math.PI / 2.0 - m_Vfa + m_sgn * m_deg2rad * hc.MaxAngle)) * v / Math.Abs(v); // J in Equation 15
+            var FF10 = 0.5 * (1.0 + Math.Cos(Math.PI / 2.0 - m_Vfa + m_sgn * m_deg2rad * hc.MaxAngle)) * (v != 0.0 ? v / Math.Abs(v) : 0.0); // J in Equation 15
             var uu2 = v + FF10 * m_Vfm;
             // The reduction factor is continuous in Vmax. It is 0.770 at 19.5, 0.660 at 45, and
             // 0.77 - 0.00431 * 10.5 ≈ 0.725 at 30.
@@ -906,7 +909,7 @@ namespace EVRALIX.EFDC
                 // xi runs from 0 at R1 to 1 at R2 across the blend zone between the inner and
                 // outer profiles.
                 var xi = (rd - m_R1) / (m_R2 - m_R1);
-                var psi = WeightingDeriv(xi);
+                var psi = WeightingFunc(xi);
                 v = speed1 * (1.0 - psi) + speed2 * psi;
             }
             if (v < 0.0) v = 0.0;
@@ -1060,11 +1063,11 @@ namespace EVRALIX.EFDC
             m_R2 = m_R1 + R1rat; // always 15.0 km for Rmw <= 20
             m_maxWind = 0.0;
 
-            // For example, this gives 11.5 degrees at 0.5, 22.5 at 1.1, and 25 from 1.2 on.
+            // For example, this gives 15 degrees at 0.5, 22.5 at 1.1, and 25 from 1.2 on.
             inflow_angle = (x) =>
             {
                 var alpha = 25.0;
-                if (x < 1.0) alpha = 10 + (1.0 + x);
+                if (x < 1.0) alpha = 10 * (1.0 + x);
                 else if (x < 1.2) alpha = 20.0 + 25.0 * (x - 1.0);
                 return alpha;
             };
