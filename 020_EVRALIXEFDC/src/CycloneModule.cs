@@ -104,6 +104,11 @@ namespace EVRALIX.EFDC
 			{
 				CycloneTrackPoint? pt = this.Tracks[t].Interpolate(time);
 				if (pt == null) continue;
+				this.m_delP = Pinf - pt.Pc;
+				m_Rmw = pt.Rmw;
+				m_coeffB = pt.B;
+				this.m_Vfm = Math.Sqrt(pt.Vx * pt.Vx + pt.Vy * pt.Vy);
+				this.m_Vfa = Math.Atan2(pt.Vy, pt.Vx);
 				switch (CycloneModel)
 				{
 					case 1:
@@ -197,7 +202,7 @@ namespace EVRALIX.EFDC
 			}
 
 			// Whole hours are truncated, so a span of 2.5 days gives 60 slots.
-			int nHours = (int)((t1 - t0) * 24.0);
+			int nHours = Math.Max(1, (int)((t1 - t0) * 24.0));
 			m_times = new double[nHours];
 			for (int i = 0; i < nHours; i++)
 				m_times[i] = t0 + i / 24.0f;
@@ -358,7 +363,7 @@ namespace EVRALIX.EFDC
 			double delta = this.inflow_angle(distance / this.m_Rmw);
 			double gamma = 90.0 - this.m_Vfa * 180.0 / Math.PI + ThetaMax;
 			double theta = this.m_deg2rad * (this.m_sgn * (90.0 + delta) + angle);
-			double Clag = 0.5 * (1.0 + Math.Cos(Math.PI / 2.0 - this.m_Vfa + this.m_sgn * this.m_deg2rad * ThetaMax)) * Vg / Math.Abs(Vg);
+			double Clag = 0.5 * (1.0 + Math.Cos(Math.PI / 2.0 - this.m_Vfa + this.m_sgn * this.m_deg2rad * ThetaMax)) * (Vg != 0.0 ? Vg / Math.Abs(Vg) : 0.0);
 
 			double Vgt = Vg + Clag * this.m_Vfm;
 			double alpha = 0.66;
@@ -400,7 +405,7 @@ namespace EVRALIX.EFDC
 			else
 			{
 				double xi = (distance - m_R1) / (m_R2 - m_R1);
-				double phi = WeightingDeriv(xi);
+				double phi = WeightingFunc(xi);
 				Vg = Vgn * (1.0 - phi) + Vgo * phi;
 			}
 
@@ -443,7 +448,7 @@ namespace EVRALIX.EFDC
 				m_delP = 1.0;
 			double tmp = (pt.Vmax - this.m_Vfm) / 0.9;
 			if (this.m_coeffB <= 0.0)
-				this.m_coeffB = Rhoa * Math.Exp(1.0) * tmp * tmp / this.m_delP;
+				this.m_coeffB = Rhoa * Math.Exp(1.0) * tmp * tmp / (100.0 * this.m_delP);
 			if (this.m_coeffB < 1.0)
 				this.m_coeffB = 1.0;
 			if (this.m_coeffB > 2.5)
@@ -518,7 +523,7 @@ namespace EVRALIX.EFDC
 			{
 				double angle = 25.0;
 				if (x < 1.0)
-					angle = 10.0 + (1.0 + x);
+					angle = 10.0 * (1.0 + x);
 				else if (x < 1.2)
 					angle = 20.0 + 25.0 * (x - 1.0);
 				return angle;
@@ -589,6 +594,18 @@ namespace EVRALIX.EFDC
 			if (jObj.ContainsKey("pinf"))
 			{
 				this.Pinf = Utilities.ParseFltSafe(((object)jObj["pinf"]).ToString(), this.Pinf, "");
+			}
+			if (jObj.ContainsKey("rhoa"))
+			{
+				this.Rhoa = Utilities.ParseFltSafe(((object)jObj["rhoa"]).ToString(), this.Rhoa, "");
+			}
+			if (jObj.ContainsKey("theta_max"))
+			{
+				this.ThetaMax = Utilities.ParseFltSafe(((object)jObj["theta_max"]).ToString(), this.ThetaMax, "");
+			}
+			if (jObj.ContainsKey("cyclone_model"))
+			{
+				this.CycloneModel = (int)Utilities.ParseFltSafe(((object)jObj["cyclone_model"]).ToString(), this.CycloneModel, "");
 			}
 			if (jObj.ContainsKey("base_date"))
 			{
