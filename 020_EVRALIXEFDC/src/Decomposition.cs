@@ -133,7 +133,7 @@ namespace EVRALIX.EFDC
             }
             set
             {
-                Flags = SetList(value);
+                Flags = SetList(value) ?? new List<int>();
 
                 // Only positive flags count: "1, 0, 2" gives ND 2.
                 ND = Flags.Where(v => v > 0).Count();
