@@ -70,6 +70,7 @@ namespace EVRALIX.EFDC
 
 		public EE_Config (Model model)
 		{
+            PriorProjects = new List<string>();
             m_model = model;
 		}
           
