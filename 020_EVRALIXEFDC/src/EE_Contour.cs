@@ -182,7 +182,7 @@ namespace EVRALIX.EFDC
             else
             {
                 // If no cell qualifies, m_Zmin and m_Zmax stay at MaxValue and MinValue, and
-                // UpdateLevels then receives that sentinel range.
+                // UpdateLevels is then skipped so Levels stays as it was.
                 m_Zmin = float.MaxValue;
                 m_Zmax = float.MinValue;
                 for (int n = 0; n < model.Grid.Cells.Count; n++)
@@ -209,7 +209,10 @@ namespace EVRALIX.EFDC
             }
 
             m_ZData = zdata;
-            UpdateLevels(m_Zmin, m_Zmax);
+            if (m_Zmin != float.MaxValue && m_Zmax != float.MinValue)
+            {
+                UpdateLevels(m_Zmin, m_Zmax);
+            }
 
             // regenerate graphics
             m_gl_id = -1;
@@ -251,6 +254,7 @@ namespace EVRALIX.EFDC
                 }
                 m_colorramp.SetLimits(Levels[0], Levels[levelCount - 1]);
                 m_colorramp.IsReverse = IsReverse;
+                m_label_list.Clear();
                 m_label_list.Style.Font = LabelFont;
 
                 if (!viewer.IsAnimate)
@@ -571,7 +575,7 @@ namespace EVRALIX.EFDC
         public bool IsMajor(float level)
         {
             float count = (level - Levels[0]) / MajorInc;
-            return (Math.Abs(count - (int)count) < 1e-4);
+            return (Math.Abs(count - Math.Round(count)) < 1e-4);
         }
 
         private void DrawLabels(Viewer viewer, ICoordinateTransformation trans)
@@ -990,7 +994,10 @@ namespace EVRALIX.EFDC
                     FillColors(g);
                 }
 
-                FindSegments();
+                if (ShowLines || LabelWithMajor || LabelWithMinor)
+                {
+                    FindSegments();
+                }
                 if (ShowLines)
                 {
                     DrawLines(g);
@@ -1026,8 +1033,8 @@ namespace EVRALIX.EFDC
                 {
                     label = Levels[i].ToString("F" + LabelPrec.ToString());
                 }
-                // With the color ramp on, this changes the shared pen's color, so the pen keeps
-                // the last level's color after drawing.
+                // With the color ramp on, a copy of the pen is colored, so the shared pen keeps
+                // its own color after drawing.
                 pen = m_minorline;
                 if (IsMajored)
                 {
@@ -1035,6 +1042,7 @@ namespace EVRALIX.EFDC
                 }
                 if (LinesUseColorRamp)
                 {
+                    pen = (Pen)pen.Clone();
                     pen.Color = m_colorramp.Interpolate(Levels[i]);
                 }
                 for (int j = 0; j < objList.Count; j++)
