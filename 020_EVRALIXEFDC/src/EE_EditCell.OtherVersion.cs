@@ -143,7 +143,7 @@ namespace EVRALIX.EFDC
                     // Toxics BED: unit kg/m2
                     case Parameters.Bed_Toxics:
                         if (layer.ClassOption == 0) // show all toxics' layer
-                            AddRowsBed(table, par, model.ToxicModule.ToxWCByCell(idx), KB, NTOX);
+                            AddRowsBed(table, par, Enumerable.Range(0, NTOX).Select(n => model.ToxicModule.BedToxicIC[n][idx]).ToArray(), KB, NTOX);
                         else
                             AddRowsBed(table, par, model.ToxicModule.BedToxicIC[layer.ClassOption - 1][idx], KB);
                         break;
@@ -151,9 +151,9 @@ namespace EVRALIX.EFDC
                     // WC:
                     case Parameters.Toxics:
                         if (layer.ClassOption == 0) // show all toxics' layer
-                            AddRowsBed(table, par, model.ToxicModule.ToxWCByCell(idx), KC, NTOX);
+                            AddRows(table, par, model.ToxicModule.ToxWCByCell(idx), KC, NTOX);
                         else
-                            AddRowsBed(table, par, model.ToxicModule.ToxWC[layer.ClassOption - 1][idx], KC);
+                            AddRows(table, par, model.ToxicModule.ToxWC[layer.ClassOption - 1][idx], KC);
                         break;
 
                     //
@@ -162,7 +162,7 @@ namespace EVRALIX.EFDC
                         if (layer.ClassOption == 0)
                             AddRows(table, par, sedimentModel.GetIC(idx), KC, NSXD);
                         else
-                            AddRows(table, par, sedimentModel.IC[layer.ClassOption - 1][idx], KC);
+                            AddRows(table, par, sedimentModel.IC[(par.ID == Parameters.SND ? model.NSED : 0) + layer.ClassOption - 1][idx], KC);
                         break;
 
                     case Parameters.SF_Mud:
@@ -1342,7 +1342,7 @@ namespace EVRALIX.EFDC
             int i = cell.ID - 1;
             int c = layer.ClassOption > 0 ? layer.ClassOption - 1 : 0;
 
-            if (layer.Parameter.ID == Parameters.SND) c = layer.Model.NSED + layer.ClassOption - 1;
+            if (layer.Parameter.ID == Parameters.SND) c = layer.Model.NSED + c;
             int k = layer.LayerOption > 0 ? layer.LayerOption - 1 : 0;
 
             float val = IC[c][i][k] * scale + offset;
@@ -1379,12 +1379,12 @@ namespace EVRALIX.EFDC
             float val;
 
             // In sediment-flume mode BindCell lists layers from the bottom up (layer 1 first), so
-            // this loop starts reading at the top layer index. The non-flume loop below reads in
-            // ascending layer order.
+            // this loop reads from layer 1 upward. The non-flume loop below reads in
+            // descending layer order.
             if (sedflume)
             {
-                // Reverse order
-                for (int kk = kb - 1; kk >= 0; kk--)
+                // Bottom to top
+                for (int kk = 0; kk < kb; kk++)
                 {
                     // This overload of ParseFltSafe takes no fallback value, so unparsable text
                     // gives whatever that overload returns.
@@ -1401,9 +1401,9 @@ namespace EVRALIX.EFDC
                 return;
             }
 
-            // Rows are read here from layer 1 upward, while BindCell shows non-flume bed layers
-            // from KB down to 1. Row order and layer index therefore run in opposite directions.
-            for (int k = 0; k < kb; k++)
+            // Rows are read here from layer KB down to 1, the same order in which BindCell shows
+            // non-flume bed layers.
+            for (int k = kb - 1; k >= 0; k--)
             {
                 val = Utilities.ParseFltSafe(table.Rows[m_LastRow + row + 1].Cells[1].Value.ToString());
                 IC[idx][k] = layer.Parameter.ValueInRange(val);
@@ -1421,7 +1421,7 @@ namespace EVRALIX.EFDC
             if (data == null) return;
             if (table.Rows.Count <= m_LastRow + 1) return;
 
-            // The class sums in results are computed but never copied into data.
+            // The class sums are kept in results.
             float[] results = new float[kb];
             int idx = cell.ID - 1;
             int row = 0;
@@ -1436,7 +1436,7 @@ namespace EVRALIX.EFDC
                     for (int kk = kb - 1; kk >= 0; kk--)
                     {
                         val = Utilities.ParseFltSafe(table.Rows[m_LastRow + row + 1].Cells[1].Value.ToString());
-                        IC[n][idx][kk] = layer.Parameter.ValueInRange(val);
+                        IC[n][idx][sedflume ? kb - 1 - kk : kk] = layer.Parameter.ValueInRange(val);
                         row++;
                     }
                 }
@@ -1451,17 +1451,22 @@ namespace EVRALIX.EFDC
                         results[kk] += IC[n][idx][kk];
                     }
                 }
+                data[idx] = VerticalAggregation.AggregationBedCell(0, layer.LayerOption, new[] { model.SedimentModule.TopLayerIC[idx] }, kb,
+                    new[] { model.SedimentModule.ThicknessIC[idx] }, new[] { results });
                 return;
             }
 
             // Single Class
             for (int kk = kb - 1; kk >= 0; kk--)
             {
+                int k = sedflume ? kb - 1 - kk : kk;
                 val = Utilities.ParseFltSafe(table.Rows[m_LastRow + row + 1].Cells[1].Value.ToString());
-                IC[layer.ClassOption - 1][idx][kk] = layer.Parameter.ValueInRange(val);
-                results[kk] = IC[layer.ClassOption - 1][idx][kk];
+                IC[layer.ClassOption - 1][idx][k] = layer.Parameter.ValueInRange(val);
+                results[k] = IC[layer.ClassOption - 1][idx][k];
                 row++;
             }
+            data[idx] = VerticalAggregation.AggregationBedCell(idx, layer.LayerOption, model.SedimentModule.TopLayerIC, kb,
+                model.SedimentModule.ThicknessIC, IC[cIdx]);
         }
 
         private void UpdateRowsBedMass(Model model, EE_Surface layer, Cell cell, DataGridView table, int kb, float[][][] IC, float[] data)
@@ -1472,14 +1477,16 @@ namespace EVRALIX.EFDC
             int row = 0;
             float val;
 
-            // Uses model.NSXD rather than the sediment-on count the caller passes elsewhere. Both
-            // branches read layers top-down.
-            for (int n = 0; n < model.NSXD; n++)
+            // Uses model.NSXD rather than the sediment-on count the caller passes elsewhere. The
+            // flume branch reads layers bottom-up, the other top-down.
+            int nFirst = layer.ClassOption > 0 ? layer.ClassOption - 1 : 0;
+            int nLast = layer.ClassOption > 0 ? layer.ClassOption : model.NSXD;
+            for (int n = nFirst; n < nLast; n++)
             {
                 if (sedflume)
                 {
                     // mass unit: kg
-                    for (int kk = kb - 1; kk >= 0; kk--)
+                    for (int kk = 0; kk < kb; kk++)
                     {
                         val = Utilities.ParseFltSafe(table.Rows[m_LastRow + row + 1].Cells[1].Value.ToString());
                         // The table shows mass multiplied by 0.001, so input is multiplied by 1000
@@ -1553,9 +1560,8 @@ namespace EVRALIX.EFDC
 
             for (int k = kl - 1; k >= 0; k--)
             {
-                // TryParse leaves val at 0 when the text is not an integer, so bad input becomes 0
-                // (then clamped) rather than keeping the old value.
-                int.TryParse(table.Rows[m_LastRow + row + 1].Cells[1].Value.ToString(), out val);
+                // The text is parsed as a float and truncated; unparsable input keeps the old value.
+                val = (int)Utilities.ParseFltSafe(table.Rows[m_LastRow + row + 1].Cells[1].Value.ToString(), IC[idx][k]);
                 IC[idx][k] = (int)layer.Parameter.ValueInRange(val);
                 results[k] = IC[idx][k];
                 row++;
@@ -1581,8 +1587,7 @@ namespace EVRALIX.EFDC
             int idx = cell.ID - 1;
             int row = 0;
             int cIdx = layer.ClassOption - 1;
-            // cIdx is computed, but the single-class branch below indexes with ClassOption-1, not
-            // this SND offset.
+            // For SND, cIdx carries the NSED offset used by the single-class branch below.
             if (layer.Parameter.ID == Parameters.SND) cIdx = model.NSED + layer.ClassOption - 1;
 
             float val;
@@ -1616,8 +1621,8 @@ namespace EVRALIX.EFDC
                 for (int k = kl - 1; k >= 0; k--)
                 {
                     val = Utilities.ParseFltSafe(table.Rows[m_LastRow + row + 1].Cells[1].Value.ToString());
-                    IC[layer.ClassOption - 1][idx][k] = layer.Parameter.ValueInRange(val);
-                    results[k] = IC[layer.ClassOption - 1][idx][k];
+                    IC[cIdx][idx][k] = layer.Parameter.ValueInRange(val);
+                    results[k] = IC[cIdx][idx][k];
                     row++;
                 }
             }
