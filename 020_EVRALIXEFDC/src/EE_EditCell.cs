@@ -171,11 +171,11 @@ public class EE_EditCell
                 case Parameters.Pch:
                     if (layer.ClassOption == 0)
                     {
-                        AddRowsBed(table, par, model.ChemFate.ToxWCByCell(cellIdx), nLayers, nToxClass);
+                        AddRows(table, par, model.ChemFate.ToxWCByCell(cellIdx), nLayers, nToxClass);
                     }
                     else
                     {
-                        AddRowsBed(table, par,  model.ChemFate.ICWater[layer.ClassOption - 1][cellIdx], nLayers, 1);
+                        AddRows(table, par,  model.ChemFate.ICWater[layer.ClassOption - 1][cellIdx], nLayers);
                     }
                     break;
                 case Parameters.Psas:
@@ -667,7 +667,7 @@ public class EE_EditCell
 
         if (sedflume)
         {
-            for (var k = kb - 1; k >= 0; k--)
+            for (var k = 0; k < kb; k++)
             {
                 // Sedimentation rows are read from m_LastRow + 1 onward, one per layer, with
                 // valIdx counting rows and k choosing the layer. The two branches walk k in
@@ -680,7 +680,7 @@ public class EE_EditCell
         }
         else
         {
-            for (var k = 0; k < kb; k++)
+            for (var k = kb - 1; k >= 0; k--)
             {
                 v = Parse.ParseFltSafe(table.Rows[m_LastRow + valIdx + 1].Cells[1].Value.ToString());
                 IC[cellIdx][k] = layer.Parameter.ValueInRange(v);
@@ -716,7 +716,7 @@ public class EE_EditCell
             {
                 for (var k = kb - 1; k >= 0; k--)
                 {
-                    v = Parse.ParseFltSafe(table.Rows[m_LastRow + k + 1].Cells[1].Value.ToString());
+                    v = Parse.ParseFltSafe(table.Rows[m_LastRow + n * kb + (sedflume ? k : kb - 1 - k) + 1].Cells[1].Value.ToString());
                     IC[n][cellIdx][k] = layer.Parameter.ValueInRange(v);
                     valIdx++;
                 }
@@ -734,12 +734,16 @@ public class EE_EditCell
         {
             for (var k = kb - 1; k >= 0; k--)
             {
-                v = Parse.ParseFltSafe(table.Rows[m_LastRow + k + 1].Cells[1].Value.ToString());
+                v = Parse.ParseFltSafe(table.Rows[m_LastRow + (sedflume ? k : kb - 1 - k) + 1].Cells[1].Value.ToString());
                 IC[layer.ClassOption - 1][cellIdx][k] = layer.Parameter.ValueInRange(v);
                 lay[k] = IC[layer.ClassOption - 1][cellIdx][k];
                 valIdx++;
             }
         }
+        //Re - Calculates the bed property amount in the cell 
+        var bedIC = new float[cellIdx + 1][];
+        bedIC[cellIdx] = lay;
+        data[cellIdx] = VerticalAggregation.AggregationBedCell(cellIdx, layer.LayerOption, model.SedimentModule.TopLayerIC, kb, model.SedimentModule.ThicknessIC, bedIC);
     }
     private void UpdateRowsBedMass(Model model, IFieldLayer layer, Cell cell, DataGridView table, int kb, float[][][] IC, float[] data)
     {
@@ -753,11 +757,13 @@ public class EE_EditCell
         float v;
         float cellValue;
 
-        for (var n = 0; n < model.NSXD; n++)
+        var firstClass = layer.ClassOption == 0 ? 0 : layer.ClassOption - 1;
+        var endClass = layer.ClassOption == 0 ? model.NSXD : layer.ClassOption;
+        for (var n = firstClass; n < endClass; n++)
         {
             if (sedflume)
             {
-                for (var k = kb - 1; k >= 0; k--)
+                for (var k = 0; k < kb; k++)
                 {
                     v = Parse.ParseFltSafe(table.Rows[m_LastRow + valIdx + 1].Cells[1].Value.ToString());
                     // The grid shows bed mass scaled by 0.001 (see the ratio in BindCell), so the
@@ -839,9 +845,9 @@ public class EE_EditCell
 
         for (var k = kl - 1; k >= 0; k--)
         {
-            // When parsing fails, int.TryParse sets v to 0, so unreadable text is stored as the
-            // range-clamped value of 0.
-            int.TryParse(table.Rows[m_LastRow + valIdx + 1].Cells[1].Value.ToString(), out v);
+            // Zone text is parsed as a number and rounded, and text that cannot be parsed keeps
+            // the current zone number before the range clamp.
+            v = (int)Math.Round(Parse.ParseFltSafe(table.Rows[m_LastRow + valIdx + 1].Cells[1].Value.ToString(), IC[cellIdx][k]));
             IC[cellIdx][k] = (int)layer.Parameter.ValueInRange(v);
 
             lay[k] = IC[cellIdx][k];
