@@ -1062,8 +1062,8 @@ namespace EVRALIX.EFDC
 
             // The element buffer is uploaded only while slot 2 is still zero. Once it is set,
             // later updates keep that buffer.
-            if (m_viewer != null && m_vbo[2] == 0 && m_viewer.VersionGL >= 1500) m_vbo[2] = Object3D.SetElementArrayBuffer(grid.VertexIndex, "Element array is not loaded correctly");
             m_indices = triangle.ToArray();
+            if (m_viewer != null && m_vbo[2] == 0 && m_viewer.VersionGL >= 1500) m_vbo[2] = Object3D.SetElementArrayBuffer(m_indices, "Element array is not loaded correctly");
             // Slot 0 holds the number of triangle indices to draw, not a buffer handle.
             m_vbo[0] = triangle.Count;
         }
