@@ -523,6 +523,7 @@ namespace EVRALIX.EFDC
                 // Each layer in tLayers adds one column group: the four components for the layer
                 // matching this ID, a single 0 for every other layer, so all rows carry the same
                 // column count.
+                if (tLayers != null)
                 foreach (EFDC_Layer tLayer in tLayers)
                 {
                     if (tLayer != null && this.ID == tLayer.ID)
@@ -587,11 +588,11 @@ namespace EVRALIX.EFDC
             {
                 GL.GenBuffers(1, out m_vbo[5]);
                 GL.BindBuffer(BufferTarget.ArrayBuffer, m_vbo[5]);
-                GL.BufferData(BufferTarget.ArrayBuffer, colors.Count * Vector3.SizeInBytes, colors.ToArray(), BufferUsageHint.StaticDraw);
+                GL.BufferData(BufferTarget.ArrayBuffer, colors.Count * Vector4.SizeInBytes, colors.ToArray(), BufferUsageHint.StaticDraw);
 
                 m_vao[5] = GL.GetAttribLocation(m_shader, "v_color");//location id
                 GL.EnableVertexAttribArray(m_vao[5]);
-                GL.VertexAttribPointer(m_vao[5], 3, VertexAttribPointerType.Float, false, 0, 0);
+                GL.VertexAttribPointer(m_vao[5], 3, VertexAttribPointerType.Float, false, Vector4.SizeInBytes, 0);
             }
 
 
@@ -599,8 +600,8 @@ namespace EVRALIX.EFDC
             GL.BindVertexArray(0);//done with the arrays
             GL.UseProgram(0);//unbind
 
-            // m_vbo[0] holds the vertex count and is used as the draw count and as the built flag.
-            m_vbo[0] = vertices.Count;
+            // m_vbo[0] holds the vertex count; it is used as the draw count (one point per pair) and as the built flag.
+            m_vbo[0] = vertices.Count / 2;
 
         }
 
