@@ -272,9 +272,9 @@ namespace EVRALIX.EFDC
 
                 if (timevary == 1)
                 {
-                    // First() throws when no scanned entry has this id, so the null check below
-                    // never sees a missing entry.
-                    EFDCArray efdcArray = m_list.Where(a => a.ID == id).First();
+                    // FirstOrDefault returns null when no scanned entry has this id, so the null
+                    // check below skips a missing entry.
+                    EFDCArray efdcArray = m_list.Where(a => a.ID == id).FirstOrDefault();
                     if (efdcArray != null)
                     {
                         //Read data from buffer1
