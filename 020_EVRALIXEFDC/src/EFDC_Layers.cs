@@ -603,7 +603,7 @@ namespace EVRALIX.EFDC
             // The range is inclusive; with begin 10 and end 19 there are 10 time steps.
             long nt = timeIdxEnd - timeIdxBegin + 1;
 
-            int[] cellList = new int[cells.Count];
+            int[] cellList = new int[nTS];
             if (cells != null)
             {
                 int i = 0;
@@ -643,7 +643,7 @@ namespace EVRALIX.EFDC
                 data = par.GetTimeSeriesValues(timeIdxBegin, ref timeIdxEnd, Request(par, lyrOpts, zLevel), cellList);
                 // Sediment diagenesis names depend on class and layer, so the layer name is
                 // refreshed after each read.
-                if (par.Group == Group.SedimentDiagenesis)
+                if (par.Group == Group.SedimentDiagenesis && layer != null)
                     layer.Name = (par as SedimentDiagenesis).NameWithLayer(lyrOpts.ClassOption, lyrOpts.LayerOption);
             }
 
@@ -786,6 +786,11 @@ namespace EVRALIX.EFDC
                     indxs[n] = cell.ID - 1;
                     n++;
                 }
+            }
+            else
+            {
+                for (n = 0; n < numCells; n++)
+                    indxs[n] = n;
             }
             Parameter.Parameter par = model.GetParameter(parId);
             if (par != null)
