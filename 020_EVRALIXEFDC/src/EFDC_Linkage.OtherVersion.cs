@@ -151,9 +151,6 @@ namespace EVRALIX.EFDC
                             {
                                 strings = Regex.Split(ls, @"[\s,]+");
                                 n = strings.Length;
-                                // All snapshot records are consumed on the first pass, so the
-                                // outer loop then only spins until the stream ends, since nothing
-                                // else advances the reader.
                                 if (nSnapshots >= 1 && n >= 1)
                                 {
                                     #region Read a block (snapshot)
@@ -188,6 +185,8 @@ namespace EVRALIX.EFDC
                                     }
                                     #endregion Read a block (snapshot)
                                 }
+                                else
+                                    break;
                             }
                             catch (Exception ex)
                             {
@@ -680,7 +679,7 @@ namespace EVRALIX.EFDC
                         writer.WriteLine(@"* ISUBSET  IJHFRE HFREDAYBG   HFREDUR   HFREMIN    NPNT");
                         // The ordinal is written from 1 in list order, not from the value that was
                         // read.
-                        writer.WriteLine(" {0,8:D} {1,7:D} {2,9:F} {3,9:F3} {4,9:F3} {5,7:D}", n, 0, subset.Julian, subset.Duration, subset.Interval, subset.Locations.Count);
+                        writer.WriteLine(" {0,8:D} {1,7:D} {2,9:F5} {3,9:F3} {4,9:F3} {5,7:D}", n, 0, subset.Julian, subset.Duration, subset.Interval, subset.Locations.Count);
                         if (fileFormat == Constants.Enums.InputFormat.EEMS85)
                         {
                             writer.WriteLine(@"*     I/X   J/Y");
