@@ -135,6 +135,8 @@ namespace EVRALIX.EFDC
                                         m_model.JsonInputData.Linkages.Explorer.HighFrequency.Domain.Periods.Add(snapshot);
                                     }
                                 }
+                            else
+                                break;
                         }
                         catch (Exception ex)
                         {
@@ -534,9 +536,8 @@ namespace EVRALIX.EFDC
                         sw.WriteLine("* ISUBSET  IJHFRE HFREDAYBG   HFREDUR   HFREMIN    NPNT");
                         // IJHFRE is always written as 0, so locations go out as cell-centre
                         // coordinates and ReadSubset maps them back through the coordinate lookup.
-                        // JDate uses "F" without a precision, which gives the culture's default
-                        // number of decimal digits.
-                        sw.WriteLine(" {0,8:D} {1,7:D} {2,9:F} {3,9:F3} {4,9:F3} {5,7:D}",
+                        // JDate is written with five decimal digits, as in the snapshots file.
+                        sw.WriteLine(" {0,8:D} {1,7:D} {2,9:F5} {3,9:F3} {4,9:F3} {5,7:D}",
                             iSub, 0, subSet.JDate, subSet.Duration, subSet.Interval, subSet.Cells?.Names.Count ?? 0);
                         sw.WriteLine("* Locations:");
                         sw.WriteLine("*     x           y");
