@@ -474,7 +474,10 @@ namespace EVRALIX.EFDC
             // model's series lists are left unchanged.
             double[] baseTimes = coarse.Results.Times;
             if (baseTimes == null)
+            {
                 coarse.Results.ReadTimes(false);
+                baseTimes = coarse.Results.Times;
+            }
             if (baseTimes == null || baseTimes.Length == 0)
             {
                 DialogService.Show("The coarse model has no output!");
@@ -655,7 +658,7 @@ namespace EVRALIX.EFDC
             var lstLevelSeries = new List<WSELDataSeries>();
             // Level cells continue numbering after the flow cells in the depth and water-quality
             // read lists. f is reused as the position in aws.
-            int f2 = f;
+            int f2 = indexWS.Length;
             f = 0;
             
             foreach (var bcLvl in fine.BoundaryConditionRepository.BcGroupLevel)
@@ -1414,7 +1417,10 @@ namespace EVRALIX.EFDC
 
             double[] baseTimes = coarse.Results.Times;
             if (baseTimes == null)
+            {
                 coarse.Results.ReadTimes(false);
+                baseTimes = coarse.Results.Times;
+            }
             if (baseTimes == null || baseTimes.Length == 0)
             {
                 DialogService.Show("The model has no output!");
@@ -1711,8 +1717,11 @@ namespace EVRALIX.EFDC
                             if (clsIdx >= 0 && clsIdx < par.Classes)
                                 fd = conc[k][clsIdx][pL][j];
                             else
+                            {
+                                fd = 0;
                                 for (L = 0; L < par.Classes; L++)
                                     fd += conc[k][L][pL][j];
+                            }
                         }
                         values[k] += flux * fd;
                     }
@@ -1983,7 +1992,7 @@ namespace EVRALIX.EFDC
                 }
             }
             float[][][] results = new float[2][][];
-            for (int j = 0; j < 2; j++) results[j] = new float[LC][];
+            for (int j = 0; j < 2; j++) results[j] = new float[model.Grid.LC][];
             for (int i = 0; i < LC; i++)
             {
                 int pL = cellIdx == null ? i : cellIdx[i];
@@ -2023,13 +2032,13 @@ namespace EVRALIX.EFDC
                     // A total depth of 1 gives each layer's fractional thickness, and the face
                     // depth above supplies the scale.
                     float deltaZ = model.Grid.DZCK(pL, j, 1.0f);
-                    float ct = conc == null ? 1 : conc[pL][j];
+                    float ct = conc == null ? 1 : conc[i][j];
 
                     // Grid-aligned face velocities are computed from the east/north components,
                     // then mapped back to east/north after scaling by face width, depth and
                     // concentration.
-                    float utmp = cell.CUE * velVec[0][pL][j] - cell.CVE * velVec[1][pL][j];
-                    float vtmp = -cell.CUN * velVec[0][pL][j] + cell.CVN * velVec[1][pL][j];
+                    float utmp = cell.CUE * velVec[0][i][j] - cell.CVE * velVec[1][i][j];
+                    float vtmp = -cell.CUN * velVec[0][i][j] + cell.CVN * velVec[1][i][j];
                     float flux = (utmp * dyu * voluX) * deltaZ * ct;
                     float flux2 = (vtmp * dxv * voluY) * deltaZ * ct;
                     results[0][pL][j] = cell.CUE * flux + cell.CVE * flux2;
