@@ -701,8 +701,8 @@ namespace EVRALIX.EFDC
             }
             if(model.IsLPTOn)
             {
-                // The drifter list is kept by reference, not cloned.
-                this.m_drifters = model.LPTModule.Drifters;
+                // The drifters are deep-cloned, as SetICDrifters moves them in place.
+                this.m_drifters = model.LPTModule.Drifters.DeepClone();
             }
             return true;
         }
