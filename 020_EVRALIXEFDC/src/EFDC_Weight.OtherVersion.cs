@@ -228,6 +228,9 @@ namespace EVRALIX.EFDC
                     // 1/400 = 0.0025. With scales of 1 these normalise to 0.8 and 0.2.
                     wt[iStn++] = Math.Pow(1.0 / (ds), m_Power);
                 }
+                // A station on the cell centre takes the whole cell.
+                if (wt.Any(w => double.IsInfinity(w)))
+                    for (iStn = 0; iStn < m_StnCnt; iStn++) wt[iStn] = double.IsInfinity(wt[iStn]) ? 1.0 : 0.0;
 
                 //have to compute for each time layer, since there could be difference adjusted scales
                 for (iTime = 0; iTime < m_TimeCnt; iTime++)
@@ -240,6 +243,10 @@ namespace EVRALIX.EFDC
                         {
                             wsc[iStn] = wt[iStn] * m_WScales[iStn, iTime];
                             wtot += wsc[iStn];
+                        }
+                        else
+                        {
+                            wsc[iStn] = 0;
                         }
                     }
                     // If no station contributes, all weights for the cell are set to zero instead
@@ -576,7 +583,7 @@ namespace EVRALIX.EFDC
                 ss = strData.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                 double d;
                 TimeCount = 0;
-                if (ss.Length <= m_StnCnt + 2 || !double.TryParse(ss[4], out d))
+                if (ss.Length <= m_StnCnt + 2 || !double.TryParse(ss[Math.Min(4, ss.Length - 1)], out d))
                 {
                     firstTimeLayer = true;
                     TimeCount = Utilities.ParseInt(ss[0].ToString(), TimeCount);
@@ -671,7 +678,7 @@ namespace EVRALIX.EFDC
             ss = strData.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
             double d;
             TimeCount = 0;
-            if (ss.Length <= m_StnCnt + 2 || !double.TryParse(ss[4],out d))
+            if (ss.Length <= m_StnCnt + 2 || !double.TryParse(ss[Math.Min(4, ss.Length - 1)],out d))
             {
                 firstTimeLayer = true;
                 TimeCount = Utilities.ParseInt(ss[0].ToString(), TimeCount);
