@@ -251,6 +251,9 @@ namespace EVRALIX.EFDC
                     // exactly on the cell centre gives d = 0 and an infinite factor.
                     dist[i++] = Math.Pow(1 / dd, m_Power);
                 }
+                // A station on the cell centre takes the whole cell.
+                if (dist.Any(d => double.IsInfinity(d)))
+                    for (i = 0; i < m_StnCnt; i++) dist[i] = double.IsInfinity(dist[i]) ? 1.0 : 0.0;
                 for (int j = 0; j < m_TimeCnt; j++)   // factor not sum to one, weights in mass balance are not sum to one
                 {
                     double total = 0.0;
@@ -263,6 +266,7 @@ namespace EVRALIX.EFDC
                             wt[i] = dist[i] * m_WScales[i, j];
                             total += wt[i];
                         }
+                        else wt[i] = 0.0;
                     }
                     if (total > 0)
                     {
@@ -549,7 +553,7 @@ namespace EVRALIX.EFDC
                 // as the map-count line; otherwise one map is assumed and this line is its first
                 // cell row. strs[4] is only reached when the line has more than m_StnCnt + 2
                 // fields.
-                if (strs.Length <= m_StnCnt + 2 || !double.TryParse(strs[4], out xv))
+                if (strs.Length <= m_StnCnt + 2 || (strs.Length > 4 && !double.TryParse(strs[4], out xv)))
                 {
                     mapEqualToTimeSeries = true;
                     TimeCount = Parse.ParseInt(strs[0].ToString(), TimeCount);
@@ -599,7 +603,7 @@ namespace EVRALIX.EFDC
                 strs = strData.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                 double xv = 0;
                 TimeCount = 0;
-                if (strs.Length <= m_StnCnt + 2 || !double.TryParse(strs[4], out xv))
+                if (strs.Length <= m_StnCnt + 2 || (strs.Length > 4 && !double.TryParse(strs[4], out xv)))
                 {
                     mapEqualToTimeSeries = true;
                     TimeCount = Parse.ParseInt(strs[0].ToString(), TimeCount);
@@ -702,7 +706,7 @@ namespace EVRALIX.EFDC
             strs = strData.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
 
             TimeCount = 0;
-            if (strs.Length <= m_StnCnt + 2 || !double.TryParse(strs[4], out xv))
+            if (strs.Length <= m_StnCnt + 2 || (strs.Length > 4 && !double.TryParse(strs[4], out xv)))
             {
                 mapEqualToTimeSeries = true;
                 TimeCount = Parse.ParseInt(strs[0].ToString(), TimeCount);
@@ -750,7 +754,7 @@ namespace EVRALIX.EFDC
                         strs = strData.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                         if (strs.Length > m_StnCnt + 1)
                         {
-                            if (model.IsEFDC_GVC)
+                            if (model.IsEFDC_GVC && strs.Length > m_StnCnt + 2)
                             {
                                 col = Parse.ParseInt(strs[1], col);
                                 row = Parse.ParseInt(strs[2], row);
