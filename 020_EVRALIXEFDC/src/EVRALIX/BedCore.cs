@@ -80,6 +80,9 @@ namespace EVRALIX
             m_D50 = coreIn.D50;
             Fractions = coreIn.Fractions.DeepClone();
             Trans = coreIn.Trans;
+            X = coreIn.X;
+            Y = coreIn.Y;
+            Z = coreIn.Z;
             m_layers = new List<EVRALIX.BedSample>();
           
             foreach (EVRALIX.BedSample layer in coreIn.Layers)
