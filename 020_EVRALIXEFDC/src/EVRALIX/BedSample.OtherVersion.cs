@@ -151,7 +151,7 @@ namespace EVRALIX
         {
             double fraction = 0;
             float s1, s2, a, b;
-            if (data == null)
+            if (data == null || data.Count == 0)
             {
                 return (float)0;
             }
