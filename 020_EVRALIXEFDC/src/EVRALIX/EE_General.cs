@@ -118,14 +118,15 @@ namespace EVRALIX
                     GenOpts.Def[2] = @"false";
                 }
                 List<List<string>> combolist = new List<List<string>>();
-                // lClasses is added and searched even when null, so the single-option branch
-                // throws on a null list after the dialog.
+                // lClasses is added even when null; it is only searched after the dialog when
+                // present.
                 combolist.Add(lClasses);
                 frmOptionView f = new frmOptionView(GenOpts, combolist, new int[]{0}, new int[] { idclass});
                 f.ShowDialog();
                 // Read before the cancel check, so idclass updates even on Cancel; FindIndex gives
                 // -1 if no class text matches.
-                idclass = lClasses.FindIndex(a => a == GenOpts.Def[0]);
+                if (lClasses != null)
+                    idclass = lClasses.FindIndex(a => a == GenOpts.Def[0]);
                 if (f.DialogResult == DialogResult.Cancel)
                     return;
 
