@@ -52,7 +52,7 @@ namespace EVRALIX
             int dc = c2 - c1;
             int dr = r2 - r1;
 
-            double max = (Math.Abs(dc) > Math.Abs(dr) ? Math.Abs(dc) : Math.Abs(dr));
+            double max = Math.Max(1, (Math.Abs(dc) > Math.Abs(dr) ? Math.Abs(dc) : Math.Abs(dr)));
 
             // The loop runs max+1 times, so both end cells are included. Grid.Cell takes the
             // column first, then the row.
@@ -300,8 +300,7 @@ namespace EVRALIX
                         // geometry.
                         if (path == m_model.WorkPath)
                         {
-                            // Loading replaces the current selection. Only the object list is
-                            // filled here; the cells' IsSelected flags are not changed.
+                            // Loading replaces the current selection.
                             m_objects.Clear();
                             while (!r.EndOfStream)
                             {
@@ -359,12 +358,12 @@ namespace EVRALIX
                                 if (!m_objects.Contains(cell))
                                 {
                                     foreach (List<Point3D>
-                                        points in cells)
+                                        quad in cells)
                                     {
                                         // A model cell is selected when its centroid lies inside
                                         // any saved cell quad. The break stops it being added once
                                         // per matching quad.
-                                        if (PointInPolygon.CrossingsTest(cell.Centroid, points, false))
+                                        if (PointInPolygon.CrossingsTest(cell.Centroid, quad, false))
                                         {
                                             m_objects.Add(cell);
                                             break;
@@ -374,6 +373,8 @@ namespace EVRALIX
                             }
                         }
                     }
+                    foreach (EFDC.Cell cell in m_model.Grid.Cells)
+                        cell.IsSelected = m_objects.Contains(cell);
                     Changed(null, null);
                 }
                 catch (Exception ex)
