@@ -78,8 +78,8 @@ namespace EVRALIX
             {
                 // Math.Round rounds midpoints to even. With cold 1, count 2 and i 1, the offset is
                 // 0.5, which rounds to 0.
-                int col = col1 + (int)(Math.Round(i * cold / count));
-                int row = row1 + (int)(Math.Round(i * rowd / count));
+                int col = col1 + (int)(Math.Round(i * cold / Math.Max(count, 1)));
+                int row = row1 + (int)(Math.Round(i * rowd / Math.Max(count, 1)));
 
                 Cell c = model.Grid.Cell(row, col);
                 
@@ -436,6 +436,8 @@ namespace EVRALIX
                             }
                         }
                     }
+                    foreach (Cell cell in m_model.Grid.Cells)
+                        cell.IsSelected = m_objects.Contains(cell);
                     // Raised even when no cell matched.
                     Changed(null, null);
                 }
