@@ -1048,7 +1048,7 @@ namespace EVRALIX
             }
 
 
-            if (contour == null && !showcontour)
+            if (contour == null || !showcontour)
             {
                 for (int k = 0; k < m_model.Grid.Cells.Count; k++)
                 {
