@@ -143,7 +143,7 @@ namespace EVRALIX
         /// <summary>
         /// Remove Westwise Partial Blocking Mask
         /// </summary>
-        [Description("Delete Partially Blocking South Mask")]
+        [Description("Delete Partially Blocking West Mask")]
         DeleteWestBlock = 28,
 
         /// <summary>
