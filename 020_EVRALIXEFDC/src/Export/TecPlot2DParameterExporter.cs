@@ -96,7 +96,7 @@ namespace EVRALIX.EFDC.Export
             // Build variable names string for Tecplot header
             // First parameter provides Z coordinate, remaining parameters are exported
             var paramNames = config.Parameters
-                .Select(p => GetParameterName(p))
+                .SelectMany(p => GetParameterName(p).Split(' '))
                 .ToArray();
             // Replaces the first parameter's own name with "Z" in the header. The guard avoids an
             // index error when no parameters are configured.
