@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using EVRALIX.EFDC.Abstractions;
@@ -431,7 +432,7 @@ namespace EVRALIX.EFDC.Export
             // ELEMENTS is the plotted-cell count, not the mesh cell count. F6 writes a time of
             // 7200 as 7200.000000.
             writer.WriteLine($"NODES={exportData.Nodes.Count}, ELEMENTS={exportData.Connectivity.CellCount}, " +
-                           $"DATAPACKING=POINT, SOLUTIONTIME={exportData.Time:F6}");
+                           $"DATAPACKING=POINT, SOLUTIONTIME={exportData.Time.ToString("F6", CultureInfo.InvariantCulture)}");
             writer.WriteLine($"ZONETYPE={_formatStrategy.ZoneType}{connectivityShare}{varShare}");
         }
 
@@ -451,14 +452,14 @@ namespace EVRALIX.EFDC.Export
             {
                 sb.Clear();
                 // Coordinates
-                sb.Append(nodes.X[i].ToString(COORD_FORMAT)).Append(' ')
-                  .Append(nodes.Y[i].ToString(COORD_FORMAT)).Append(' ')
-                  .Append(nodes.Z[i].ToString(COORD_FORMAT));
+                sb.Append(nodes.X[i].ToString(COORD_FORMAT, CultureInfo.InvariantCulture)).Append(' ')
+                  .Append(nodes.Y[i].ToString(COORD_FORMAT, CultureInfo.InvariantCulture)).Append(' ')
+                  .Append(nodes.Z[i].ToString(COORD_FORMAT, CultureInfo.InvariantCulture));
 
                 // Values for all parameters
                 for (int p = 0; p < paramCount; p++)
                 {
-                    sb.Append(' ').Append(exportData.NodeValues[p][i].ToString(DEFAULT_FORMAT));
+                    sb.Append(' ').Append(exportData.NodeValues[p][i].ToString(DEFAULT_FORMAT, CultureInfo.InvariantCulture));
                 }
 
                 writer.WriteLine(sb.ToString());
@@ -479,12 +480,12 @@ namespace EVRALIX.EFDC.Export
             {
                 sb.Clear();
                 // Only Z coordinate (X, Y shared from zone 1)
-                sb.Append(nodes.Z[i].ToString(COORD_FORMAT));
+                sb.Append(nodes.Z[i].ToString(COORD_FORMAT, CultureInfo.InvariantCulture));
 
                 // Values for all parameters
                 for (int p = 0; p < paramCount; p++)
                 {
-                    sb.Append(' ').Append(exportData.NodeValues[p][i].ToString(DEFAULT_FORMAT));
+                    sb.Append(' ').Append(exportData.NodeValues[p][i].ToString(DEFAULT_FORMAT, CultureInfo.InvariantCulture));
                 }
 
                 writer.WriteLine(sb.ToString());
