@@ -155,10 +155,10 @@ namespace EVRALIX.EFDC.Export
                     m_reporter.OnTimestepProcessing(timestepId, time);
                     TimestepData timestepData = RetrieveTimestepData(context, timestepId, time);
 
-                    // The first timestep keeps the elevations of the freshly built mesh. Only
-                    // later steps move the nodes, which avoids updating the first step twice.
-                    if (context.Config.UpdateElevations && !isFirstTimestep)
-                    { // Avoid double-update first timestep
+                    // Every timestep, the first included, moves the nodes to its own free
+                    // surface, since the export may start later than the initial state.
+                    if (context.Config.UpdateElevations)
+                    { // Update every timestep, the first included
                         // Update mesh node elevations with free surface changes
                         UpdateMeshElevations(context.Mesh, timestepData);
                     }
