@@ -141,8 +141,8 @@ namespace EVRALIX.EFDC.Export
                 var time = context.Times[timestepId];
 
                 // The steps run in a fixed order: read the data, move node elevations, transpose
-                // to [layer][cell], then interpolate and write. Elevations are not moved on the
-                // first timestep, so the first zone keeps the mesh's built elevations.
+                // to [layer][cell], then interpolate and write. Elevations are moved on every
+                // timestep, the first included.
                 try
                 {
                     m_reporter.OnTimestepProcessing(timestepId, time);
@@ -151,7 +151,7 @@ namespace EVRALIX.EFDC.Export
                     TimestepData timestepData = RetrieveTimestepData(context, timestepId, time);
 
                     // Phase 4.5: Update mesh 3D elevations from water depths (if needed)
-                    if (context.Config.UpdateElevations && !isFirstTimestep)
+                    if (context.Config.UpdateElevations)
                         UpdateMeshElevations(context.Mesh, timestepData);
 
                     // Phase 4.75: Transpose parameter values from [cell][layer] to [layer][cell] per parameter
