@@ -92,8 +92,8 @@ namespace EVRALIX.EFDC.Export
         /// </summary>
         private void ExportFirstTimestepFromExportData(TecplotExportData exportData, string filePath)
         {
-            // This writes zone 1. If a file is still open from an earlier run, its handle is
-            // replaced without being closed.
+            // This writes zone 1. If a file is still open from an earlier run, it is closed first.
+            CloseFile();
             try
             {
                 // Open binary file
@@ -112,8 +112,8 @@ namespace EVRALIX.EFDC.Export
 
                 // Create zone
                 int numVars = 3 + exportData.NodeValues.Length; // X, Y, Z + parameters
-                // Passed for the first zone too, where no earlier zone exists to share.
-                int shareZone = 1;
+                // The first zone has no earlier zone to share connectivity from.
+                int shareZone = 0;
 
                 // Determine zone type from format strategy
                 int zoneType;
