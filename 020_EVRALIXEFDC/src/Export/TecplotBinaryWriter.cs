@@ -132,6 +132,7 @@ namespace EVRALIX.EFDC.Export
         {
             // Any failure after FileOpen closes the handle and resets state, so a later append to
             // this path throws instead of writing into a half-built file.
+            CloseFile();
             try
             {
                 // Open SZL file for writing and KEEP IT OPEN for subsequent timesteps
