@@ -73,8 +73,11 @@ namespace EVRALIX.EFDC.Export
             Console.WriteLine($"Total timesteps exported: {result.TimestepsExported}");
             Console.WriteLine($"Output directory: {config.OutputPath}");
 
-            // The success message is shown without checking the result.
-            DialogService.Show("Export completed successfully.", "Export Finished");
+            // The success message is shown only for a successful result.
+            if (result.Success)
+            {
+                DialogService.Show("Export completed successfully.", "Export Finished");
+            }
         }
 
         /// <summary>
