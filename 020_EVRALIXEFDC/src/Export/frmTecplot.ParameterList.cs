@@ -389,10 +389,10 @@ namespace EVRALIX.EFDC.Export
          {
             indxs[i] = lstParam.SelectedIndices[i];
          }
-         // This walks selections in ascending order, so with two adjacent selections the lower one
-         // is moved first and the upper one then hops over it. The relative order of adjacent
-         // selected layers can change on a move down.
-         for (int i = 0; i < indxs.Length; i++)
+         // This walks selections in descending order, so with two adjacent selections the upper one
+         // is moved first and the lower one then follows it. Adjacent selected layers keep their
+         // relative order on a move down.
+         for (int i = indxs.Length - 1; i >= 0; i--)
          {
             var item = (EFDC_Layer)m_layers.Layers[indxs[i]];
             m_layers.RemoveAt(indxs[i]);
