@@ -39,8 +39,6 @@ public static class FieldRequestIni
     private const string KeyLowerClip = "LowerClipValue";
     private const string KeyUpperClip = "UpperClipValue";
 
-    // The read key keeps a trailing space after "AvgCells"; the written key has none.
-    private const string KeyAverageCellsRead = "AvgCells ";
     private const string KeyAverageCellsWrite = "AvgCells";
 
     /// <summary>
@@ -81,7 +79,7 @@ public static class FieldRequestIni
         {
             UseIce = fi.ReadBoolean(section, "UseIce", defaults.UseIce),
             OrthogonalityPositive = fi.ReadBoolean(section, "OrthogonalityPositive", defaults.OrthogonalityPositive),
-            AverageCells = fi.ReadBoolean(section, KeyAverageCellsRead, false),
+            AverageCells = fi.ReadBoolean(section, KeyAverageCellsWrite, false),
 
             IWindow = new IndexWindow(fi.ReadInteger(section, KeyI1, 0), fi.ReadInteger(section, KeyI2, NoClamp)),
             JWindow = new IndexWindow(fi.ReadInteger(section, KeyJ1, 0), fi.ReadInteger(section, KeyJ2, NoClamp)),
