@@ -124,6 +124,13 @@ namespace EVRALIX.EFDC.Fields
               for (int i = 0; i < Count; i++)
               {
                 line = sr.ReadLine();
+                if (line == null)
+                {
+                  Count = i;
+                  Array.Resize(ref Times, i);
+                  Array.Resize(ref Values, i);
+                  break;
+                }
                 split = line.Split(Common.SystemHelpers.StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                 // A ':' marks date-and-time records; otherwise the first field is days after
                 // BaseDate.
@@ -229,7 +236,7 @@ namespace EVRALIX.EFDC.Fields
           if (string.IsNullOrEmpty(items[idxF])) { Console.WriteLine("Warning - Field data file path is empty"); continue; }
           if (!File.Exists(items[idxF])) { Console.WriteLine("Warning - Can't find field data file at: " + items[idxF]); continue; }
 
-          DataSeries fd = new DataSeries(model, type, 1, 1);
+          DataSeries fd = new DataSeries(model, type, type == FieldDataType.Wind ? 2 : 1, 1);
           fd.X = Utilities.ParseFltSafe(items[idxX], fd.X);
           fd.Y = Utilities.ParseFltSafe(items[idxY], fd.Y);
           fd.Name = items[idxName];
@@ -259,7 +266,7 @@ namespace EVRALIX.EFDC.Fields
         // end is dropped.
         for (int row = 0; row <= list.Count - 5; row += 5)
         {
-          DataSeries fd = new DataSeries(model, type, 1, 1);
+          DataSeries fd = new DataSeries(model, type, type == FieldDataType.Wind ? 2 : 1, 1);
           fd.Name = list[row];
           fd.X = Utilities.ParseFltSafe(list[row + 1], fd.X);
           fd.Y = Utilities.ParseFltSafe(list[row + 2], fd.Y);
@@ -284,9 +291,9 @@ namespace EVRALIX.EFDC.Fields
       {
         using (StreamWriter sw = new StreamWriter(fileName.ToLower()))
         {
+          sw.WriteLine("X,Y,NC,NK,ID,PATH");
           foreach (DataSeries v in list)
           {
-            // Writes NC and NK, but the readers always create 1 by 1 series.
             sw.WriteLine("{0:F3},{1:F3},{2},{3},{4},{5}", v.X, v.Y, v.NC, v.NK, v.Name, v.DataFile);
           }
         }
