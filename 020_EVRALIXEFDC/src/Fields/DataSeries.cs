@@ -115,6 +115,13 @@ namespace EVRALIX.EFDC.Fields
                             for (int i = 0; i < Count; i++)
                             {
                                 line = sr.ReadLine();
+                                if (line == null)
+                                {
+                                    Count = i;
+                                    Array.Resize(ref Times, i);
+                                    Array.Resize(ref Values, i);
+                                    break;
+                                }
                                 fields = line.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                                 // Chck for date or time in first column
                                 if (line.IndexOf(":") > 0 && fields.Length > 2)
@@ -229,7 +236,7 @@ namespace EVRALIX.EFDC.Fields
                         LimitedLogger.Log("Warning - Can't find field data file at: " + fields[pathColIndex]);
                         continue;
                     }
-                    DataSeries data = new DataSeries(model, type, 1, 1);
+                    DataSeries data = new DataSeries(model, type, type == FieldDataType.Wind ? 2 : 1, 1);
                     data.X = Parse.ParseFltSafe(fields[xColIndex], data.X, "");
                     data.Y = Parse.ParseFltSafe(fields[yColIndex], data.Y, "");
                     data.Name = fields[idColIndex];
@@ -255,7 +262,7 @@ namespace EVRALIX.EFDC.Fields
                 // trailing incomplete group is ignored.
                 for (int i = 0; i <= list.Count - 5; i += 5)
                 {
-                    DataSeries data = new DataSeries(model, type, 1, 1);
+                    DataSeries data = new DataSeries(model, type, type == FieldDataType.Wind ? 2 : 1, 1);
                     data.Name = list[i];
                     data.X = Parse.ParseFltSafe(list[i + 1], data.X, "");
                     data.Y = Parse.ParseFltSafe(list[i + 2], data.Y, "");
@@ -280,6 +287,7 @@ namespace EVRALIX.EFDC.Fields
                 // The file name is lower-cased before the file is created.
                 using (var writer = new StreamWriter(Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileName(fileName).ToLower())))
                 {
+                    writer.WriteLine("X,Y,NC,NK,ID,PATH");
                     foreach (var data in list)
                         writer.WriteLine("{0:F3},{1:F3},{2},{3},{4},{5}", data.X, data.Y, data.NC, data.NK, data.Name, data.DataFile);
                 }
