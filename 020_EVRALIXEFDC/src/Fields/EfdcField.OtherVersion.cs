@@ -276,9 +276,9 @@ namespace EVRALIX.EFDC.Fields
                         else
                         {
                             if (Version == Version1)
-                                offset += (3 + NC * Data[n].NL * NK) * 4; // L, I, J, Layers
+                                offset += Data[n].NL * (3 + NC * NK) * 4; // L, I, J, Layers
                             else
-                                offset += (2 + NC * Data[n].NL * NK) * 4; // I, J, Layers
+                                offset += Data[n].NL * (2 + NC * NK) * 4; // I, J, Layers
                         }
                     }
                 }
@@ -303,14 +303,13 @@ namespace EVRALIX.EFDC.Fields
             if (Times == null || NT < 1 || time < Times[0] || time > Times[NT - 1])
                 return -1;
 
-            // The loop needs at least two times to form an interval. With NT == 1 no index is
-            // returned.
+            // The loop needs at least two times to form an interval.
             for (int n = 0; n < NT - 1; n++)
             {
                 if (time >= Times[n] && time <= Times[n + 1])
                     return n;
             }
-            return -1;
+            return time == Times[NT - 1] ? NT - 1 : -1;
         }
 
         /// <summary>
@@ -337,9 +336,9 @@ namespace EVRALIX.EFDC.Fields
                 else
                 {
                     if (Version == Version1)
-                        offset += 12 + (3 + NC * Data[n].NL * NK) * 4;
+                        offset += 12 + Data[n].NL * (3 + NC * NK) * 4;
                     else
-                        offset += 24 + (2 + NC * Data[n].NL * NK) * 4;
+                        offset += 24 + Data[n].NL * (2 + NC * NK) * 4;
                 }
             }
             if (Version == Version1)
@@ -481,6 +480,7 @@ namespace EVRALIX.EFDC.Fields
                 CurrentFileType = GetFieldTypeFromPath(InputFilePath);
                 if (CurrentFileType == FieldFileType.Binary && File.Exists(l_filePath))
                 {
+                    CurrentFilePath = l_filePath;
                     ReadBinaryTimes();
                 }
                 else if (CurrentFileType == FieldFileType.Ascii && File.Exists(l_filePath))
@@ -820,7 +820,7 @@ namespace EVRALIX.EFDC.Fields
         /// </summary>
         public async Task HandleBinaryOutput(string filePath, bool report = false)
         {
-            if (Data != null && Data.Length == NT && Times != null && Times.Length == NT)
+            if (Data != null && Data.Length == NT && Times != null && Times.Length == NT && Data.All(d => d != null && d.Values != null))
             {
                 WriteFileBinary(filePath, Version1);
                 CurrentFileType = FieldFileType.Binary;
@@ -973,7 +973,7 @@ namespace EVRALIX.EFDC.Fields
 
         /// <summary>
         /// Same rule as the binary handler, with one difference: the copy branch also requires the
-        /// target to already exist, and otherwise shows a warning.
+        /// source file to exist, and otherwise shows a warning.
         /// </summary>
         public async Task HandleAsciiOutput(string filePath, bool report = false)
         {
@@ -988,7 +988,7 @@ namespace EVRALIX.EFDC.Fields
             {
                 try
                 {
-                    if (File.Exists(filePath))
+                    if (File.Exists(CurrentFilePath))
                     {
                         if (CurrentFilePath.ToLower() != filePath.ToLower())
                         {
@@ -1041,7 +1041,7 @@ namespace EVRALIX.EFDC.Fields
                 fo.Write(id);
                 for (int n = 0; n < NT; n++)
                 {
-                    fo.Write(Times[n]);
+                    fo.Write(Times[n] * (3600 * 24) / TScale - TShift);
                     if (ITYPE == 0)
                     {
                         fo.Write(Data[n].NL);
@@ -1100,7 +1100,7 @@ namespace EVRALIX.EFDC.Fields
                 fo.Write(AsciiHeader());
                 for (int n = 0; n < NT; n++)
                 {
-                    fo.Write("{0:F6}", Times[n]);
+                    fo.Write("{0:F6}", Times[n] * (3600 * 24) / TScale - TShift);
                     if (ITYPE == 0)
                     {
                         if (version == Version1)
@@ -1513,7 +1513,7 @@ namespace EVRALIX.EFDC.Fields
             }
             CurrentFileType = FieldFileType.Ascii;
             CurrentFilePath = fileOut;
-            ReadBinaryTimes();
+            ReadFileASCII(fileOut);
         }
         public async Task ConvertBinary2ASCII(string fileInp, string fileOut, IProgress<int> progress = null)
         {
