@@ -455,7 +455,7 @@ namespace EVRALIX.EFDC.Fields
                 if (time >= Times[n] && time <= Times[n + 1])
                     return n;
             }
-            return -1;
+            return time == Times[NT - 1] ? NT - 1 : -1;
         }
 
         /// <summary>
@@ -635,6 +635,7 @@ namespace EVRALIX.EFDC.Fields
                     throw new ArgumentNullException("filePath");
 
                 InputFilePath = filePath;
+                CurrentFilePath = filePath;
                 CurrentFileType = GetFieldTypeFromPath(InputFilePath);
                 if (CurrentFileType == FieldFileType.Binary && File.Exists(filePath))
                     ReadBinaryTimes();
@@ -1013,7 +1014,8 @@ namespace EVRALIX.EFDC.Fields
         private bool IsDataFullyLoaded()
         {
             return Data != null && Data.Length == NT &&
-                   Times != null && Times.Length == NT;
+                   Times != null && Times.Length == NT &&
+                   Data.All(d => d != null && d.Values != null);
         }
 
         /// <summary>
@@ -1204,7 +1206,7 @@ namespace EVRALIX.EFDC.Fields
             {
                 try
                 {
-                    if (File.Exists(filePath))
+                    if (File.Exists(CurrentFilePath))
                     {
                         if (CurrentFilePath.ToLower() != filePath.ToLower())
                         {
@@ -1259,7 +1261,7 @@ namespace EVRALIX.EFDC.Fields
 
                 for (int n = 0; n < NT; n++)
                 {
-                    fo.Write(Times[n]);
+                    fo.Write(Times[n] * 86400.0 / TScale - TShift);
                     if (ITYPE == 0)
                     {
                         fo.Write(Data[n].NL);
@@ -1310,7 +1312,7 @@ namespace EVRALIX.EFDC.Fields
 
                 for (int n = 0; n < NT; n++)
                 {
-                    fo.Write("{0:F6}", Times[n]);
+                    fo.Write("{0:F6}", Times[n] * 86400.0 / TScale - TShift);
                     if (ITYPE == 0)
                     {
                         if (version == Version1)
@@ -1749,8 +1751,8 @@ namespace EVRALIX.EFDC.Fields
             CurrentFileType = FieldFileType.Ascii;
             CurrentFilePath = fileOut;
 
-            // reads just the times of the new file
-            ReadBinaryTimes();
+            // reads the new file
+            ReadFileASCII(fileOut);
         }
 
         public Task ConvertBinary2ASCII(string fileInp, string fileOut, IProgress<int> progress = null)
