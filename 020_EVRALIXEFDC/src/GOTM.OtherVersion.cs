@@ -344,6 +344,7 @@ namespace EVRALIX.EFDC
 
             gen_m = 1.0f;
             gen_n = -0.67f;
+            gen_p = 2.0f;
             cpsi1 = 1.0f;
             cpsi2 = 1.22f;
             cpsi3plus = 1.0f;
