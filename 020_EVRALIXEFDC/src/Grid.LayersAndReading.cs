@@ -396,8 +396,9 @@ namespace EVRALIX.EFDC
                         // relative to SRef-BRef, rounded. Example: KC=10, SB=20, DSB=5 gives KK=3
                         // and KL=8.
                         KK = (int)( dKL + 0.5 );
+                        if ( KK < 1 ) KK = 1;
                         c.KL = KC - KK + 1;
-                        // KK can be 0 for cells at or above SRef, which gives an infinite ZScale.
+                        // KK is kept at 1 or more, so cells near or above SRef still get one layer.
                         c.ZScale = (float)KC / (float)KK;
                     }
                     else numCellNoGVC++;
@@ -929,6 +930,7 @@ namespace EVRALIX.EFDC
                 for ( int n=0; n<4; n++ )
                 {
                     corners[i][n] = ( rect[0][n], rect[1][n] );
+                    c.Nodes[n] = corners[i][n];
                 }
             }
 
