@@ -179,11 +179,11 @@ namespace EVRALIX.EFDC
                         iiC = Utilities.ParseInt(widths[0], 0);
                         jjC = Utilities.ParseInt(widths[1], 0);
                         cell = Cell(iiC, jjC);
-                        // Coordinates here are shifted down by one, while the Cell(iiC, jjC)
-                        // lookup and ReadDxDy index the map without a shift. The value in ij is
+                        // Sub2Ind shifts the coordinates onto the zero-based map, as the
+                        // Cell(iiC, jjC) lookup does. The value in ij is
                         // then used as a 1-based position into Sheltering, which is why the
                         // subscript is ij - 1.
-                        ij = m_CellMap[iiC - 1, jjC - 1];
+                        ij = Sub2Ind(iiC, jjC);
 
                         if (cell != null)
                         {
