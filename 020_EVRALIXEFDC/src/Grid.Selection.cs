@@ -834,7 +834,7 @@ namespace EVRALIX.EFDC
                     {
                         side = 1;
                         remoteSide = 2;
-                        x1 = cell.DY;
+                        x1 = -cell.DY;
                         x2 = Math.PI / 2.0;
                     }
                 }
@@ -903,19 +903,20 @@ namespace EVRALIX.EFDC
                 }
             }
 
-            // This branch rebuilds newMap from m_CellMap, so a column resize made just above is
-            // dropped when col and row both need growing.
+            // This branch rebuilds newMap from the column-adjusted map, so a column resize made
+            // just above is kept when col and row both need growing.
+            int[,] colMap = newMap;
             if (row < 3)
             {
-                newMap = new int[m_ColCnt, m_RowCnt + 1];
+                newMap = new int[colMap.GetLength(0), m_RowCnt + 1];
 
                 for (j = 0; j < m_RowCnt; j++)
                 {
-                    for (i = 0; i < m_ColCnt; i++)
+                    for (i = 0; i < colMap.GetLength(0); i++)
                     {
-                        newMap[i, j + 1] = m_CellMap[i, j];
+                        newMap[i, j + 1] = colMap[i, j];
 
-                        nIndex = m_CellMap[i, j];
+                        nIndex = colMap[i, j];
                         if (nIndex > 0 && nIndex <= m_CelCnt)
                         {
                             cell = m_Cells[nIndex - 1];
@@ -926,13 +927,13 @@ namespace EVRALIX.EFDC
             }
             else if (row > m_RowCnt)
             {
-                newMap = new int[m_ColCnt, m_RowCnt + 1];
+                newMap = new int[colMap.GetLength(0), m_RowCnt + 1];
 
                 for (j = 0; j < m_RowCnt; j++)
                 {
-                    for (i = 0; i < m_ColCnt; i++)
+                    for (i = 0; i < colMap.GetLength(0); i++)
                     {
-                        newMap[i, j] = m_CellMap[i, j];
+                        newMap[i, j] = colMap[i, j];
                     }
                 }
             }
