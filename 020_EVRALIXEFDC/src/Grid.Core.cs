@@ -938,17 +938,17 @@ namespace EVRALIX.EFDC
                         cell.ID = cnt;
                         cell.Row = j + 1;
                         cell.Col = i + 1;
-                        // result ends up as the last cell found in the scan, not necessarily the
-                        // inserted one, and the new cell replaces it only when it comes later in
-                        // the scan.
-                        result = cell;
+                        // result keeps the inserted cell once it is found; until then it follows
+                        // the last cell found in the scan.
+                        if (newIndex < 0)
+                            result = cell;
                         cells.Add(cell);
                     }
-                    else if (col == i + 1 && row == j + 1)
+                    else if (col + colShift == i + 1 && row + rowShift == j + 1)
                     {
                         CellIndices.Add(-1);
                         m_CellMap[i, j] = ++cnt;
-                        Cell cell = new Cell(this, cnt, row, col, 5);
+                        Cell cell = new Cell(this, cnt, i + 1, j + 1, 5);
                         result = cell;
                         cells.Add(cell);
                         newIndex = cnt;
@@ -1174,9 +1174,9 @@ namespace EVRALIX.EFDC
                 if (z >= elev)
                     break;
             }
-            // The returned value is zero-based (k starts at KL - 1), while the early returns above
-            // give the one-based KL or KC.
-            return k;
+            // k is zero-based (it starts at KL - 1), so it is returned one-based like the early
+            // returns above.
+            return k < KC ? k + 1 : KC;
         }
 
         public double GetMaxDXDY()
