@@ -113,13 +113,15 @@ namespace EVRALIX.EFDC
                               blk.Contains(I1 - buffer, J1 - buffer, buffer) ||
                               blk.Contains(I2 + buffer, J1 - buffer, buffer) ||
                               blk.Contains(I2 + buffer, J2 + buffer, buffer) ||
-                              blk.Contains(I1 - buffer, J2 + buffer, buffer));
+                              blk.Contains(I1 - buffer, J2 + buffer, buffer) ||
+                              (blk.I1 - buffer <= I2 + buffer && I1 - buffer <= blk.I2 + buffer &&
+                               blk.J1 - buffer <= J2 + buffer && J1 - buffer <= blk.J2 + buffer));
 
             return intersect;
         }
 
         /// <summary>
-        /// The scan covers the whole bounding box and skips empty positions, so the result never
+        /// The scan covers the requested columns of the bounding box and skips empty positions, so the result never
         /// falls below J1.
         /// </summary>
         public int Top(int left, int right)
@@ -128,7 +130,7 @@ namespace EVRALIX.EFDC
 
             for (int j = J1; j <= J2; j++)
             {
-                for (int i = I1; i <= I2; i++)
+                for (int i = Math.Max(left, I1); i <= Math.Min(right, I2); i++)
                 {
                     Cell cell = m_grid.Cell(i, j);
                     if (cell != null && row < cell.Row)
@@ -318,7 +320,7 @@ namespace EVRALIX.EFDC
 
         public int GetHashCode(GridBlock pt)
         {
-            return new { pt.I1, pt.I2, pt.J1, pt.J2 }.GetHashCode();
+            return Math.Abs((pt.I2 - pt.I1) * (pt.J2 - pt.J1));
         }
     }
 }
