@@ -681,9 +681,9 @@ namespace EVRALIX.EFDC
                                         sw.Write(" {0,6:F2}", Model.WindModule.Sheltering[cellIdx]);
                                     }
 
-                                    // The Coriolis column is written only for a positive FCORC, so
-                                    // rows can differ in column count when ISCORV > 0.
-                                    if (Model.HydroModule.ISCORV > 0 && C.FCORC > 0f)
+                                    // The Coriolis column is written for every cell when
+                                    // ISCORV > 0, so all rows have the same column count.
+                                    if (Model.HydroModule.ISCORV > 0)
                                     {
                                         sw.Write(" {0,6:E3}", C.FCORC);
                                     }
@@ -725,7 +725,7 @@ namespace EVRALIX.EFDC
                                         sw.Write(" {0,10:F2}", Model.WindModule.Sheltering[cellIdx]);
                                     }
 
-                                    if (Model.HydroModule.ISCORV > 0 && Cell.FCORC > 0f)
+                                    if (Model.HydroModule.ISCORV > 0)
                                     {
                                         sw.Write(" {0,10:E3}", Cell.FCORC);
                                     }
