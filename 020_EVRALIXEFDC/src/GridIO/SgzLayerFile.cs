@@ -76,12 +76,12 @@ public class SgzLayerFile(Grid grid, Model model) : ModuleFileBase
                         if (cellElement.DZC == null)
                         {
                             cellElement.DZC = new float[grid.KC];
-                            Array.Clear(cellElement.DZC, 0, grid.KC);
                         }
+                        Array.Clear(cellElement.DZC, 0, grid.KC);
 
                         for (int L = n-1; L < grid.KC; L++)
                         {
-                            cellElement.DZC[L] += grid.ControlData.GridVertical.GlobalDzc[L] / zScale;
+                            cellElement.DZC[L] = grid.ControlData.GridVertical.GlobalDzc[L] / zScale;
                         }
                     }
                     
