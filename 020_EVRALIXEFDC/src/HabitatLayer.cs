@@ -208,14 +208,16 @@ public class HabitatLayer : EE_Surface, IDisposable
             m_ready = false;
             return;
         }
-        // Start values that make the range open if no -3 curve exists; with one, they are lowered
-        // and raised to that curve's X values.
+        // Start values that make the range open if no -3 curve exists; with one, they are replaced
+        // by that curve's X range.
         double num = double.MinValue;
         double num2 = double.MaxValue;
         for (int i = 0; i < m_model.HabitatModule.nHab; i++)
         {
             if (m_model.HabitatModule.HabHSC[i].iParam == -3)
             {
+                num = double.MaxValue;
+                num2 = double.MinValue;
                 for (int j = 0; j < m_model.HabitatModule.HabHSC[i].HSC.Data.Count; j++)
                 {
                     num = Math.Min(m_model.HabitatModule.HabHSC[i].HSC.Data[j].X, num);
@@ -312,8 +314,8 @@ public class HabitatLayer : EE_Surface, IDisposable
             if (m_model.HabitatModule.HabitatCriteria[i].iParam == -3)
             {
                 num = m_model.HabitatModule.HabitatCriteria[i].vMin;
-                // Both ends come from vMin, so the range is a single elevation.
-                num2 = m_model.HabitatModule.HabitatCriteria[i].vMin;
+                // The range runs from vMin to vMax.
+                num2 = m_model.HabitatModule.HabitatCriteria[i].vMax;
                 break;
             }
         }
@@ -376,7 +378,7 @@ public class HabitatLayer : EE_Surface, IDisposable
 
     /// <summary>
     /// Depth and water-quality limits: runs the Dur2 window, then Dur1, each reaching back from the
-    /// first time step.
+    /// current time step.
     /// </summary>
     public void GetData01()
     {
@@ -384,7 +386,7 @@ public class HabitatLayer : EE_Surface, IDisposable
         float num = 0f;
         bool flag = false;
         int num2 = 0;
-        int num3 = 0;
+        int num3 = TimeIdx;
         int num4 = 0;
         float[] waterDepth = Model.Results.GetWaterDepth(m_Time[TimeIdx], TimeIdx);
         int LM = 0;
@@ -459,7 +461,7 @@ public class HabitatLayer : EE_Surface, IDisposable
                 // suitable.
                 if (waterDepth[j] >= Model.HOFF)
                 {
-                    for (num2 = num4; num2 < num3; num2++)
+                    for (num2 = num4; num2 <= num3; num2++)
                     {
                         if (WDepth[num2 - num4][j] < (double)Critical.DepthMin || WDepth[num2 - num4][j] > (double)Critical.DepthMax)
                         {
@@ -468,9 +470,9 @@ public class HabitatLayer : EE_Surface, IDisposable
                     }
                     if (num2 > num3)
                     {
-                        for (num2 = num4; num2 < num3; num2++)
+                        for (num2 = num4; num2 <= num3; num2++)
                         {
-                            if (WCVal[num2 - num4][j] < (double)Critical.LevelMin || WDepth[num2 - num4][j] > (double)Critical.LevelMax)
+                            if (WCVal[num2 - num4][j] < (double)Critical.LevelMin || WCVal[num2 - num4][j] > (double)Critical.LevelMax)
                             {
                                 break;
                             }
@@ -592,7 +594,7 @@ public class HabitatLayer : EE_Surface, IDisposable
     }
 
     /// <summary>
-    /// Writes the option, then loads the limits from the same file rather than writing them.
+    /// Writes the option, then the limits.
     /// </summary>
     public override void WriteIniFile(IniFile fi, string Section)
     {
@@ -604,7 +606,7 @@ public class HabitatLayer : EE_Surface, IDisposable
         }
         if (Critical != null)
         {
-            Critical.ReadIniFile(fi, Section);
+            Critical.WriteIniFile(fi, Section);
         }
     }
 
