@@ -423,6 +423,7 @@ namespace EVRALIX.EFDC
         public float[][] HabitatCriteria_Series(double time, int timeIdx, float[] Depth, ref double[] HabIdx, ref double[] saveVal, ref int SaveHsc,ref float[] thicks ,int[] cellIdx = null)
         {
             int lc = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
+            int[] cells = cellIdx ?? Enumerable.Range(0, lc).ToArray();
             float fVal = 0;
             double dVal = 0;
             int[] iFlag = new int[lc];
@@ -437,7 +438,7 @@ namespace EVRALIX.EFDC
             }
             for (int n = 0; n < m_model.HabitatModule.nHab; n++)
             {
-                HabitatType hab = m_model.HabitatModule.HabitatCriteria[n];
+                HabitatType hab = n < m_model.HabitatModule.HabitatCriteria.Length ? m_model.HabitatModule.HabitatCriteria[n] : null;
                 LayerOptions lo = new LayerOptions();
                 if (hab == null || hab.Par == null)
                     continue;
@@ -454,7 +455,7 @@ namespace EVRALIX.EFDC
                     float[][] vals = hab.Par.GetVerticallyAggregatedValues(time, timeIdx, lo, cellIdx);
                     for (int k = 0; k < lc; k++)
                     {
-                        valueMatrix[n][k] = vals[0][cellIdx[k]];
+                        valueMatrix[n][k] = vals[0][cells[k]];
                         HElem[n][k] = valueMatrix[n][k];
                         if (hab.ShowValues || n == 0)
                         {
@@ -511,7 +512,7 @@ namespace EVRALIX.EFDC
                         }
                         else if (hab.Layer > 0)
                         {
-                            thicks[k] = m_model.Grid.DZCK(k, hab.Layer - 1);
+                            thicks[k] = m_model.Grid.DZCK(cells[k], hab.Layer - 1);
                         }
                     }
                     continue;
@@ -521,9 +522,9 @@ namespace EVRALIX.EFDC
 
                     float[][] vals = null;
                     vals = hab.Par.GetLayeredValues(time, timeIdx, lo, cellIdx);
-                    for (int k = 0; k < cellIdx.Length; ++k)
+                    for (int k = 0; k < lc; ++k)
                     {
-                        Cell c = m_model.Grid.Cells[cellIdx[k]];
+                        Cell c = m_model.Grid.Cells[cells[k]];
                         int KM, KX;
                         // The layer range is clipped below at the cell's bottom layer KL and above
                         // at KC. The loop excludes KX.
@@ -534,8 +535,8 @@ namespace EVRALIX.EFDC
                         float fsum = 0;
                         for (int kk = KM; kk < KX; ++kk)
                         {
-                            fsum += m_model.Grid.DZCK(cellIdx[k], kk);
-                            valueMatrix[n][k] += vals[k][kk] * m_model.Grid.DZCK(cellIdx[k], kk);
+                            fsum += m_model.Grid.DZCK(cells[k], kk);
+                            valueMatrix[n][k] += vals[k][kk] * m_model.Grid.DZCK(cells[k], kk);
                         }
                         // Thickness-weighted mean over the layers. For example, values 2 and 4
                         // over thicknesses 0.3 and 0.1 give (0.6+0.4)/0.4 = 2.5.
@@ -565,9 +566,9 @@ namespace EVRALIX.EFDC
                 {
                     float[][] vals = null;
                     vals = hab.Par.GetLayeredValues(time, timeIdx, lo, cellIdx);
-                    for (int k = 0; k < cellIdx.Length; ++k)
+                    for (int k = 0; k < lc; ++k)
                     {
-                        Cell c = m_model.Grid.Cells[cellIdx[k]];
+                        Cell c = m_model.Grid.Cells[cells[k]];
 
                         int KM, KX;
                         KM = hab.KMin < c.KL ? c.KL : hab.KMin;
@@ -578,20 +579,20 @@ namespace EVRALIX.EFDC
                         float fsum2 = 0f;
                         for (int kk = KM; kk < KX; ++kk)
                         {
-                            fsum2 += m_model.Grid.DZCK(cellIdx[k], kk);
+                            fsum2 += m_model.Grid.DZCK(cells[k], kk);
                             if (vals[k][kk].IsBetween(hab.vMin, hab.vMax))
                             {
-                                iFlag[k]++;
-                                valueMatrix[n][k] += m_model.Grid.DZCK(cellIdx[k], kk);
+                                valueMatrix[n][k] += m_model.Grid.DZCK(cells[k], kk);
                                 if (fsum == 0)
                                 {
+                                    iFlag[k]++;
                                     if (hab.ShowValues || n == 0)
                                     {
                                         SaveHsc = n;
                                         saveVal[k] = valueMatrix[n][k];
                                     }
                                 }
-                                fsum += m_model.Grid.DZCK(cellIdx[k], kk);
+                                fsum += m_model.Grid.DZCK(cells[k], kk);
                             }
                         }
                         if (fsum2 > 0f)
@@ -646,7 +647,7 @@ namespace EVRALIX.EFDC
 
             for (int n = 0; n < m_model.HabitatModule.nHab; n++)
             {
-                HSCType hab = m_model.HabitatModule.HabHSC[n];
+                HSCType hab = n < m_model.HabitatModule.HabHSC.Length ? m_model.HabitatModule.HabHSC[n] : null;
 
                 // The channel-index criterion (1000) has no model parameter and uses the ChanelIdx
                 // array instead.
