@@ -207,6 +207,7 @@ namespace EVRALIX.EFDC
             // The length follows the sections found; nHab is read separately from the Habitat
             // section.
             HabHSC = new HSCType[numCritSet];
+            if (nHab > numCritSet) nHab = numCritSet;
             for(int iHabCrit = 0; iHabCrit < numCritSet; iHabCrit++)
             {
                 string HabCrit = string.Format("Crit_{0}", iHabCrit + 1);
@@ -539,7 +540,7 @@ namespace EVRALIX.EFDC
                             {
                                 // Layer counts from 1 here, so layer L uses the DZCK of index L -
                                 // 1; Layer 0 uses a thickness of 1.
-                                thicks[i] = m_model.Grid.DZCK(i, criteria.Layer - 1, 1f);
+                                thicks[i] = m_model.Grid.DZCK(cellIdx == null ? i : cellIdx[i], criteria.Layer - 1, 1f);
                             }
                         }
                         continue;
@@ -977,6 +978,7 @@ namespace EVRALIX.EFDC
             }
 
             HabitatCriteria = new HabitatType[numHabitats];
+            if (nHab > numHabitats) nHab = numHabitats;
             for (int iHab = 0; iHab < numHabitats; iHab++)
             {
                 string HabCrit = string.Format("Crit_{0}", iHab + 1);
