@@ -286,9 +286,8 @@ namespace EVRALIX.EFDC
                         sq = 1.0 / (delt * Math.Sqrt(1.0f / (cel.DX * cel.DX) + 1.0f / (cel.DY * cel.DY)));
                         if (delt_min > sq) delt_min = sq;
                     }
-
-                    ++c;
                 }
+                ++c;
             }
             return delt_min;
         }
@@ -357,7 +356,7 @@ namespace EVRALIX.EFDC
                     delt = 2 * Math.Sqrt(Model.GSI * depth[c]);
 
                     if (vx != null && vy != null)
-                        delt += Math.Max(vx[c], vy[c]);
+                        delt += Math.Max(Math.Abs(vx[c]), Math.Abs(vy[c]));
 
                     vals[c] = (float)(1.0 / (delt * Math.Sqrt(1.0f / (cell.DX * cell.DX) + 1.0f / (cell.DY * cell.DY))));
                 }
@@ -522,6 +521,11 @@ namespace EVRALIX.EFDC
                             kMin = lyrOpt-1;
                             kMax = kMin;
                         }
+                        if (kMin < 1)
+                        {
+                            veloc[c] = float.NaN;
+                            continue;
+                        }
                         double sumRiAll = 0d;
                         for (int k = kMin; k <= kMax; k++)
                         {  
@@ -659,8 +663,8 @@ namespace EVRALIX.EFDC
                             else
                             {
                                 // Per-layer form: the layer thickness is h·DZCK, and Δρ is divided
-                                // by the sum of the two densities and then halved.
-                                gh = v / Math.Sqrt(Model.GSI * depth[c] * model.Grid.DZCK(c, krw, 1f) * (rhoBelw - rhoave) / (rhoave + rhoBelw) / 2.0);
+                                // by the mean of the two densities.
+                                gh = v / Math.Sqrt(Model.GSI * depth[c] * model.Grid.DZCK(c, krw, 1f) * (rhoBelw - rhoave) / ((rhoave + rhoBelw) / 2.0));
                             }
                         }
                         veloc[c] = (float)gh;
@@ -771,12 +775,12 @@ namespace EVRALIX.EFDC
             double ti1 = 1301 / (998.333 + 8.1855 * (temp - 20.0f) + 0.00585 * Math.Pow((temp - 20.0f), 2.0)) - 1.3022;
 
             fivgh = Math.Pow(10.0, ti1) / 1000.0;
-            // Above 20 °C a second correction factor is applied to the base value. At or below 20
+            // Above 20 °C a correction factor is applied to the value at 20 °C. At or below 20
             // °C the first expression alone is used.
             if (temp > 20.0)
             {
-                ti1 = (1.3272 * (temp - 20.0f) - 0.001053 * Math.Pow((temp - 20.0f), 2.0)) / (temp + 105f);
-                fivgh = fivgh * Math.Pow(10.0, ti1);
+                ti1 = (1.3272 * (20.0f - temp) - 0.001053 * Math.Pow((temp - 20.0f), 2.0)) / (temp + 105f);
+                fivgh = Math.Pow(10.0, 1301 / 998.333 - 1.3022) / 1000.0 * Math.Pow(10.0, ti1);
             }
             return fivgh;
         }
