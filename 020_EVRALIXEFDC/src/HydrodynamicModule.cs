@@ -327,10 +327,10 @@ namespace EVRALIX.EFDC
         {
             TurbulenceBackground hb = ControlData.Turbulence.Horizontal.Background;
             int LC = m_model.Grid.Cells.Count;
-            // Arrays are allocated only when null; existing arrays are reused as they are.
-            if (AHOMF == null)
+            // Arrays are allocated when null or when their size does not match the cell count.
+            if (AHOMF == null || AHOMF.Length != LC)
                 AHOMF = new float[LC];
-            if (MapAHO == null)
+            if (MapAHO == null || MapAHO.Length != LC)
                 MapAHO = new float[LC];
 
             for (int ic = 0; ic < LC; ++ic)
