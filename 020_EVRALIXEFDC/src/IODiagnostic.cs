@@ -47,7 +47,7 @@ namespace EVRALIX.EFDC
                 else
                     str += String.Format(", Loading Time: {0:F6} of {1:F6}", time, endtime);
                 this.Text = str;
-                this.MoveForward(idx);
+                this.MoveForward(idx - (long)this.value);
             }
         }
 
@@ -104,6 +104,8 @@ namespace EVRALIX.EFDC
         {
             this.value = 0;
             this.total = max;
+            this.m_errcnt = 0;
+            this.m_errmsg.Clear();
 
             if (this.m_ProgressBar == null)
                 return;
@@ -111,9 +113,6 @@ namespace EVRALIX.EFDC
             m_ProgressBar.PerformSafely(()=> { m_ProgressBar.Value = 0; });
             m_ProgressBar.PerformSafely(()=> { m_ProgressBar.Maximum = 100; });
             m_ProgressBar.PerformSafely(() => { m_ProgressBar.Visible = true; });
-
-            this.m_errcnt = 0;
-            this.m_errmsg.Clear();
         }
 
         public void AddError(string mesaage)
