@@ -124,6 +124,13 @@ namespace EVRALIX.EFDC
                     // series counts four times as much before normalising.
                     invDistMap[iser] = (float)Math.Pow(invDistMap[iser], InverseDistacePowerMap);
                 }
+                if (invDistMap.Any(float.IsPositiveInfinity))
+                {
+                    for (int iser = 0; iser < model.NISER; iser++)
+                    {
+                        invDistMap[iser] = float.IsPositiveInfinity(invDistMap[iser]) ? 1f : 0f;
+                    }
+                }
 
                 // The distance weights stay the same for every time slot; only the map weights
                 // change with time.
@@ -462,7 +469,7 @@ namespace EVRALIX.EFDC
                         // stored value finds no data.
                         if (time == ISER[iser].Times[nt])
                         {
-                            ICETHK[j] += (float)(1 / Math.Pow(IceDis[iser, j], 3) / sumDist * ISER[iser].Values[nt, 0]);
+                            ICETHK[j] += (float)((IceDis[iser, j] == 0 ? 1 : 1 / Math.Pow(IceDis[iser, j], 3) / sumDist) * ISER[iser].Values[nt, 0]);
                             IsDataFound = true;
                             break;
                         }
@@ -512,6 +519,10 @@ namespace EVRALIX.EFDC
                                 }
                             }
                         }
+                    }
+                    if (IsDataFound)
+                    {
+                        break;
                     }
                 }
 
