@@ -152,6 +152,11 @@ namespace EVRALIX.EFDC
                     w2[k1] = 1 / dist;
                     w2[k1] = (float) Math.Pow(w2[k1], InverseDistacePowerMap);
                 }
+                if (Array.Exists(w2, float.IsPositiveInfinity))
+                {
+                    for (int k1 = 0; k1 < w2.Length; k1++)
+                        w2[k1] = float.IsPositiveInfinity(w2[k1]) ? 1f : 0f;
+                }
 
                 for (var t = 0; t < TimeStepsCnt; t++)
                 {
@@ -254,7 +259,7 @@ namespace EVRALIX.EFDC
                             // Inverse-cube weighting normalised by GetDSum. With a single series
                             // the weight is 1, so a cell gets the station value wherever the time
                             // matches exactly.
-                            ice_con[i] += (float) ((1.0F / (Math.Pow(IceDis[n, i], 3)) / dSum) *
+                            ice_con[i] += (float) ((IceDis[n, i] == 0 ? 1.0 : 1.0F / (Math.Pow(IceDis[n, i], 3)) / dSum) *
                                                   ISER[n].Values[k, 0]);
                             isExist = true;
                             break;
@@ -286,7 +291,7 @@ namespace EVRALIX.EFDC
             for (var i = 0; i < m_model.Grid.LC; i++)
             {
                 isExist = false;
-                for (var t = 0; t < IceMap.TimeCount; t++)
+                for (var t = 0; t < Math.Min(IceMap.TimeCount, 1); t++)
                 {
                     for (var n = 0; n < m_model.TempModule.ControlData.Ice.NumberOfTimeSeries; n++)
                     {
