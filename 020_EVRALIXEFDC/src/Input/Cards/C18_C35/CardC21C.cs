@@ -75,10 +75,10 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                                 m.LegacyData.JUVDA[i] = EVRALIX.Common.Parse.ParseInt(data[1].ToString(), m.LegacyData.JUVDA[i], "");
                                 m.LegacyData.NUVSERA[i] = EVRALIX.Common.Parse.ParseInt(data[2].ToString(), m.LegacyData.NUVSERA[i], "");
                                 m.LegacyData.TSUVDA[i] = EVRALIX.Common.Parse.ParseDblSafe(data[3].ToString(), m.LegacyData.TSUVDA[i], "");
-                                m.LegacyData.FSUVDA[i] = EVRALIX.Common.Parse.ParseDblSafe(data[5].ToString(), m.LegacyData.FSUVDA[i], "");
-                                m.LegacyData.IWUVDA[i] = EVRALIX.Common.Parse.ParseInt(data[6].ToString(), m.LegacyData.IWUVDA[i], "");
-                                m.LegacyData.IRUVDA[i] = EVRALIX.Common.Parse.ParseInt(data[7].ToString(), m.LegacyData.IRUVDA[i], "");
-                                m.LegacyData.RRUVDA[i] = EVRALIX.Common.Parse.ParseDblSafe(data[8].ToString(), m.LegacyData.RRUVDA[i], "");
+                                m.LegacyData.FSUVDA[i] = EVRALIX.Common.Parse.ParseDblSafe(data[4].ToString(), m.LegacyData.FSUVDA[i], "");
+                                m.LegacyData.IWUVDA[i] = EVRALIX.Common.Parse.ParseInt(data[5].ToString(), m.LegacyData.IWUVDA[i], "");
+                                m.LegacyData.IRUVDA[i] = EVRALIX.Common.Parse.ParseInt(data[6].ToString(), m.LegacyData.IRUVDA[i], "");
+                                m.LegacyData.RRUVDA[i] = EVRALIX.Common.Parse.ParseDblSafe(data[7].ToString(), m.LegacyData.RRUVDA[i], "");
                             }
                             catch
                             {
