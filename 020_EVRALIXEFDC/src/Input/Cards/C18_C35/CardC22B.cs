@@ -62,7 +62,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                     // shorter lines keep the current setting.
                     if (dim > 5)
                     {
-                        int izoop = EVRALIX.Common.Parse.ParseInt(data[4], 0, "");
+                        int izoop = EVRALIX.Common.Parse.ParseInt(data[5], 0, "");
                         efdc.WQModule.SubModules.Zoop.Enabled = izoop > 0;
                     }
                 }
