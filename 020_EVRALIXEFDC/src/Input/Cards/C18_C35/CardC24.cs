@@ -58,7 +58,10 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
             outp.WriteLine("*  QSFACTOR: FRACTION OF TIME SERIES FLOW NQSERQ ASSIGNED TO THIS CELL");
             outp.WriteLine("*  GRPID:    ID NUMBER OF BOUNDARY GROUP");
             outp.WriteLine("*");
-            outp.WriteLine("C24     IQS     JQS        QSSE  NQSMUL   NQSMF  IQSERQ  ICSER1  ICSER2  ICSER3  ICSER4  ICSER5  ICSER6  ICSER7   QWIDTH    QSFACTOR    GRPID ! ID");
+            if (model.IsEFDC_GVC)
+                outp.WriteLine("C24     IQS     JQS        QSSE  NQSMUL   NQSMF  IQSERQ  ICSER1  ICSER2  ICSER3  ICSER4  ICSER5  ICSER6  ICSER7    QSFACTOR    GRPID ! ID");
+            else
+                outp.WriteLine("C24     IQS     JQS        QSSE  NQSMUL   NQSMF  IQSERQ  ICSER1  ICSER2  ICSER3  ICSER4  ICSER5  ICSER6  ICSER7   QWIDTH    QSFACTOR    GRPID ! ID");
 
             return outp.ToString();
         }
@@ -168,6 +171,10 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                             // 3. Find by Identical Parameters
                             else if (group == null)
                             {
+                                var rowFlowRate = Parse.ParseFltSafe(buff[2], psrc.Options.ConstantFlowRate);
+                                var rowMomentumOption = Parse.ParseInt(buff[4], psrc.Options.MomentumFluxOption);
+                                var rowMomentumFlux = hasMomentumFlux ? Parse.ParseFltSafe(buff[13], psrc.Options.MomentumFlux) : psrc.Options.MomentumFlux;
+                                var rowFlowFraction = Parse.ParseFltSafe(buff[hasMomentumFlux ? 14 : 13], psrc.Options.FlowFraction);
                                 foreach (var grp in m_DataModel.BoundaryConditionRepository.BcGroupPointSource)
                                 {
                                     // A group matches when any one of its cells has the same flow
@@ -177,13 +184,12 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                                     groupFound = false;
                                     foreach (var bcFlowCell in grp.Cells)
                                     {
-                                        if (bcFlowCell.Options.ConstantFlowRate == psrc.Options.ConstantFlowRate &&
-                                            bcFlowCell.Options.MomentumFluxOption == psrc.Options.MomentumFluxOption &&
-                                            bcFlowCell.Options.MomentumFlux == psrc.Options.MomentumFlux &&
-                                            bcFlowCell.Options.FlowFraction == psrc.Options.FlowFraction &&
+                                        if (bcFlowCell.Options.ConstantFlowRate == rowFlowRate &&
+                                            bcFlowCell.Options.MomentumFluxOption == rowMomentumOption &&
+                                            bcFlowCell.Options.MomentumFlux == rowMomentumFlux &&
+                                            bcFlowCell.Options.FlowFraction == rowFlowFraction &&
                                             CheckBcFlowCell(bcFlowCell) &&
-                                            (bcFlowCell.Group?.Options?.SeriesIndices?.All(kvp => psrc.Group?.Options?.SeriesIndices?.TryGetValue(kvp.Key, out int val) == true && kvp.Value == val)
-                                            ?? true))
+                                            SeriesMatch(m_DataModel, grp, buff))
                                         {
                                             groupFound = true;
                                             group = grp;
@@ -274,7 +280,8 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                             {
                                 group.Model = m_DataModel;
                                 psrc.Group = group;
-                                // Error code 3 marks a cell that is already in this group.
+                                // Error code 3 marks a cell that is already in this group; it is
+                                // not added again.
                                 if (group.Cells.Contains(psrc))
                                 {
                                     errorCount++;
@@ -283,7 +290,8 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                             }
 
                             // 7. Add to model data
-                            group.Cells.Add(psrc);
+                            if (!group.Cells.Contains(psrc))
+                                group.Cells.Add(psrc);
                             // Only a newly created group is added to the repository; a matched
                             // group is already there.
                             if (!groupFound)
@@ -378,6 +386,20 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                     outp.WriteLine(" {0,11:0.000000E+0} {1,8:D} ! {2}", psrc.Options.FlowFraction, bc.Index, bc.Options.Name);
                 }
             }
+        }
+
+        // True when the row's ICSER IDs equal the group's series IDs
+        private static bool SeriesMatch(Model model, PointSourceBcGroup grp, string[] buff)
+        {
+            for (int i = 0; i < IcserOrder.Length; i++)
+            {
+                int existing = 0;
+                grp.Options?.SeriesIndices?.TryGetValue(IcserOrder[i], out existing);
+                int val = Parse.ParseInt(buff[6 + i], 0);
+                if (val < 0 || val > GetNumberOfTimeSeries(model, IcserOrder[i])) val = 0;
+                if (val != existing) return false;
+            }
+            return true;
         }
 
         // Number of time series defined for the given constituent
