@@ -149,10 +149,10 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                     w.Write(intFmt, tcc.ShellfishLarvae); // SFL
 
                     // Write each toxic contaminant concentration
-                    if (m.ChemFate.ClassCount == tcc.Chemfate.Count)
+                    if (m.ChemFate.ClassCount > 0)
                         for (int i = 0; i < m.ChemFate.ClassCount; i++)
                         {
-                            w.Write(intFmt, tcc.Chemfate[i]);
+                            w.Write(intFmt, i < tcc.Chemfate.Count ? (object)tcc.Chemfate[i] : 0.0);
                         }
                     // GRPID and the name are not read back by this card.
                     w.WriteLine(" {0,9:D} ! {1}", bc.Index, bc.Options.Name); // GRPID
