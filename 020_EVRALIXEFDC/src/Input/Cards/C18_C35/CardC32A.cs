@@ -102,10 +102,10 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                             str.ControlData.StructureParams.UpstreamInvertElev = Parse.ParseFltSafe(parts[pn++], str.ControlData.StructureParams.UpstreamInvertElev);
                             str.ControlData.StructureParams.DownstreamInvertElev = Parse.ParseFltSafe(parts[pn++], str.ControlData.StructureParams.DownstreamInvertElev);
 
-                            // With the REVERSE column the base fields take 11 columns, so 15
-                            // entries means the base fields plus all four coefficients. Shorter
+                            // pn now counts the base columns read (11 with REVERSE, 10 without), so
+                            // pn + 4 entries means the base fields plus all four coefficients. Shorter
                             // lines keep the coefficients that HydraulicStructure starts with.
-                            if (entryCount >= 15)
+                            if (entryCount >= pn + 4)
                             {
                                 str.ControlData.StructureParams.HydraulicCoefficient[0] = Parse.ParseFltSafe(parts[pn++], str.ControlData.StructureParams.HydraulicCoefficient[0]);
                                 str.ControlData.StructureParams.HydraulicCoefficient[1] = Parse.ParseFltSafe(parts[pn++], str.ControlData.StructureParams.HydraulicCoefficient[1]);
