@@ -110,6 +110,8 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                             // A group whose name equals the section name takes precedence over
                             // both the pair's group and the GRPID lookup.
                             WithdrawalReturnBcGroup bcg = model.BoundaryConditionRepository.BcGroupWR.Find(g => g.Options.Name.Equals(sectionName));
+                            if (bcg != null && nqfound && bcCell.Group != bcg)
+                                bcCell.Group?.Cells.Remove(bcCell);
                             if (bcg != null)
                                 gr = bcg;
 
