@@ -268,7 +268,7 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
 					tc.CTE2 = (tc.CTE2 < 0.01 || tc.CTE2 > 10.0) ? 1.0 : tc.CTE2;				//TURBULENT CONSTANT (UNIVERSAL) - DISSIPATION (ERROR IF SET TO ZERO OR LESS IN MYSED)
 					tc.CTE3 = (tc.CTE3 < 0.01 || tc.CTE3 > 10.0) ? 1.8 : tc.CTE3;				//TURBULENT CONSTANT (UNIVERSAL) - BUOYANCY
 					tc.CTE4 = (tc.CTE4 < 0.01 || tc.CTE4 > 10.0) ? 1.33 : tc.CTE4;				//TURBULENT CONSTANT (UNIVERSAL)
-					tc.CTE5 = (tc.CTE5 < 0.01 || tc.CTE5 > 1.0) ? 1.25 : tc.CTE5;				//TURBULENT CONSTANT (UNIVERSAL)
+					tc.CTE5 = (tc.CTE5 < 0.01 || tc.CTE5 > 1.0) ? 0.25 : tc.CTE5;				//TURBULENT CONSTANT (UNIVERSAL)
 					tc.RIQMAX = (tc.RIQMAX < 0.01 || tc.RIQMAX > 10.0) ? 0.28 : tc.RIQMAX;		//Ri max
 					// QQMIN is kept only between 1E-10 and EPSILON6; anything outside becomes
 					// 1E-8.
