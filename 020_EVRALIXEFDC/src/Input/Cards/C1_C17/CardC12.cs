@@ -191,7 +191,7 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
                     {
                         if (model.HydroModule.ControlData.Turbulence.Horizontal.WallRoughness <= 0.0d)
                         {
-                            model.HydroModule.ControlData.Turbulence.Horizontal.WallRoughness = 0.0002d;
+                            model.HydroModule.ControlData.Turbulence.Horizontal.WallRoughness = 0.002d;
                         }
                     }
                 }
