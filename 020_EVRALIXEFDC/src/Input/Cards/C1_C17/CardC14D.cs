@@ -146,7 +146,7 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
 
         /// <summary>
         /// All eight columns are always written. When WindDrag.Option is not 4 this reads
-        /// model.Cyclone, so the module must exist at that point.
+        /// model.Cyclone, or the defaults of a new module when none exists.
         /// </summary>
         public override void Write(CardWriteContext ctx)
         {
@@ -172,10 +172,11 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
             }
             else
             {
-                writer.Write(strExpWidth, model.Cyclone.Km);
-                writer.Write(strExpWidth, model.Cyclone.Kf);
-                writer.Write(strExpWidth, model.Cyclone.Cswp);
-                writer.Write(strExpWidth, model.Cyclone.Nramps);
+                var cyclone = model.Cyclone ?? new CycloneModule(model);
+                writer.Write(strExpWidth, cyclone.Km);
+                writer.Write(strExpWidth, cyclone.Kf);
+                writer.Write(strExpWidth, cyclone.Cswp);
+                writer.Write(strExpWidth, cyclone.Nramps);
             }
             writer.WriteLine();
         }
