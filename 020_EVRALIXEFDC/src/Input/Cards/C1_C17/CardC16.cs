@@ -82,9 +82,10 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
             // the data row, so ctx.Index ends on the last line this card consumed.
             nl = InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out sArray, out cardName, true);
 
-            // With fewer than eight fields nothing is parsed. Every value keeps what it held
-            // before, error code 1 is logged and the card is not checked in.
-            if (nl >= 8)
+            // With fewer fields than the layout needs (eight with NPFORT, seven without) nothing is
+            // parsed. Every value keeps what it held before, error code 1 is logged and the card is
+            // not checked in.
+            if (nl >= (line.IndexOf("NPFORT") > 0 ? 8 : 7))
             {
                 try
                 {
@@ -158,10 +159,10 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
             // Counts come from the boundary groups, not from the LegacyData values Read stored. A
             // group with null GroupCells adds 0, and two groups of 3 and 5 cells on one face give
             // 8.
-            int NPBS = openBC.Groups.Where(g => g.Face == Common.Enums.FaceType.North).Sum(g => g.GroupCells?.Count ?? 0);
-            int NPBW = openBC.Groups.Where(g => g.Face == Common.Enums.FaceType.East).Sum(g => g.GroupCells?.Count ?? 0);
-            int NPBE = openBC.Groups.Where(g => g.Face == Common.Enums.FaceType.South).Sum(g => g.GroupCells?.Count ?? 0);
-            int NPBN = openBC.Groups.Where(g => g.Face == Common.Enums.FaceType.West).Sum(g => g.GroupCells?.Count ?? 0);
+            int NPBS = openBC.Groups.Where(g => g.Face == Common.Enums.FaceType.South).Sum(g => g.GroupCells?.Count ?? 0);
+            int NPBW = openBC.Groups.Where(g => g.Face == Common.Enums.FaceType.West).Sum(g => g.GroupCells?.Count ?? 0);
+            int NPBE = openBC.Groups.Where(g => g.Face == Common.Enums.FaceType.East).Sum(g => g.GroupCells?.Count ?? 0);
+            int NPBN = openBC.Groups.Where(g => g.Face == Common.Enums.FaceType.North).Sum(g => g.GroupCells?.Count ?? 0);
 
             // ### --- Write Variables
             sw.Write(MasterWrite.formatIndent + fmtInt, NPBS);
