@@ -103,7 +103,7 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
                     m.HydroModule.ControlData.SolutionMethod.TwoTimeLevel.DynamicStepping.MaxTimeStepSeconds = 3600;
                     if (lcnt >= 11)
                     {
-                        m.HydroModule.ControlData.SolutionMethod.TwoTimeLevel.DynamicStepping.MaxTimeStepSeconds = strArr[10].ParseTo(0);
+                        m.HydroModule.ControlData.SolutionMethod.TwoTimeLevel.DynamicStepping.MaxTimeStepSeconds = strArr[10].ParseDbl(m.HydroModule.ControlData.SolutionMethod.TwoTimeLevel.DynamicStepping.MaxTimeStepSeconds);
                     }
 
                     // A non-positive TCON becomes 86400, so TBEGIN is then read as days.
