@@ -302,7 +302,10 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
                     _m.JsonInputData.RunControl.DebugOptions.GlobalEnable = Parse.ParseInt(f[7], 0) > 0;
                     // Column 9 (ISBAL, f[8]) is skipped on read and always written as 0.
                     _m.JsonInputData.RunControl.RestartOptions.Continuation = Parse.ParseInt(f[9], 0) == 1;
-                    _m.JsonInputData.RunControl.RuntimeStatus.Enabled = Parse.ParseInt(f[10], 0) == 1;
+                    if (N > 10)
+                    {
+                        _m.JsonInputData.RunControl.RuntimeStatus.Enabled = Parse.ParseInt(f[10], 0) == 1;
+                    }
                     // EVRALIX runs always have runtime status enabled, whatever column 11 holds.
                     if (_m.IsEFDC_EVRALIX)
                     {
