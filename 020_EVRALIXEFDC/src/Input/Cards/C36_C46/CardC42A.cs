@@ -64,14 +64,16 @@ public class CardC42A : EfdcCard
                 NonCohesiveControl nonCohesive = m.SedimentModule.ControlData.SedOrg.NonCohesives;
                 for (int k = 0; k < m.NSND && m.NSED + k < m.SedimentModule.Classes.Count; k++)
                 {
-                    // The index moves onto the data line before the look-ahead below, so a break
-                    // leaves ctx.Index on that line without parsing it.
+                    // The index moves onto the next line before the check below; a break hands
+                    // that line back, so ctx.Index stays on the last data line.
                     ++ctx.Index;
-                    // The loop ends early when the line after this one contains "C43" anywhere but
-                    // its first character. This lets the block hold fewer lines than there are
-                    // classes.
-                    if (ctx.Lines[ctx.Index + 1].IndexOf("C43") > 0)
+                    // The loop ends early when this line contains "C43" anywhere but its first
+                    // character. This lets the block hold fewer lines than there are classes.
+                    if (ctx.Lines[ctx.Index].IndexOf("C43") > 0)
+                    {
+                        --ctx.Index;
                         break;
+                    }
                     n = InputUtilities.ParseDataLine(ctx.Lines[ctx.Index], out values, out comment);
                     // Ten fields are needed; with fewer, error type 1 is logged and the line is
                     // skipped.
@@ -109,10 +111,10 @@ public class CardC42A : EfdcCard
                 }
             }
         }
-        else if (m.IsSedimentOn)
+        else if (m.IsSedimentOn && m.SedimentModule.ControlData.SedOrg.NonCohesives.Classes.Count > 0)
         {
             // Single-line layout: the values go to the first class and are then copied to the
-            // others. At least one non-cohesive class must exist.
+            // others. Without a non-cohesive class no data line is read.
             NonCohesiveControl nonCohesive = m.SedimentModule.ControlData.SedOrg.NonCohesives;
             NonCohesiveClass nsndc = nonCohesive.Classes[0];
             n = InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out values, out comment);
@@ -145,15 +147,23 @@ public class CardC42A : EfdcCard
                 // Without IBEDLD, bed load is switched off and each constant sits one field
                 // earlier than in the branch above.
                 m.SedimentModule.ControlData.BedloadOption = 0;
-                nsndc.Bedload.SbdldA = Parse.ParseDblSafe(values[0], nsndc.Bedload.SbdldA);
-                nsndc.Bedload.SbdldB = Parse.ParseDblSafe(values[1], nsndc.Bedload.SbdldB);
-                nsndc.Bedload.SbdldG1 = Parse.ParseDblSafe(values[2], nsndc.Bedload.SbdldG1);
-                nsndc.Bedload.SbdldG2 = Parse.ParseDblSafe(values[3], nsndc.Bedload.SbdldG2);
-                nsndc.Bedload.SbdldG3 = Parse.ParseDblSafe(values[4], nsndc.Bedload.SbdldG3);
-                nsndc.Bedload.SbdldG4 = Parse.ParseDblSafe(values[5], nsndc.Bedload.SbdldG4);
-                nsndc.Bedload.Phi = Parse.ParseDblSafe(values[6], nsndc.Bedload.Phi);
-                nonCohesive.Bedload.FaceFluxOpt = Parse.ParseInt(values[8], nonCohesive.Bedload.FaceFluxOpt);
-                nonCohesive.Bedload.AdverseSlope = Parse.ParseDblSafe(values[9], nonCohesive.Bedload.AdverseSlope);
+                try
+                {
+                    nsndc.Bedload.SbdldA = Parse.ParseDblSafe(values[0], nsndc.Bedload.SbdldA);
+                    nsndc.Bedload.SbdldB = Parse.ParseDblSafe(values[1], nsndc.Bedload.SbdldB);
+                    nsndc.Bedload.SbdldG1 = Parse.ParseDblSafe(values[2], nsndc.Bedload.SbdldG1);
+                    nsndc.Bedload.SbdldG2 = Parse.ParseDblSafe(values[3], nsndc.Bedload.SbdldG2);
+                    nsndc.Bedload.SbdldG3 = Parse.ParseDblSafe(values[4], nsndc.Bedload.SbdldG3);
+                    nsndc.Bedload.SbdldG4 = Parse.ParseDblSafe(values[5], nsndc.Bedload.SbdldG4);
+                    nsndc.Bedload.Phi = Parse.ParseDblSafe(values[6], nsndc.Bedload.Phi);
+                    nonCohesive.Bedload.FaceFluxOpt = Parse.ParseInt(values[7], nonCohesive.Bedload.FaceFluxOpt);
+                    nonCohesive.Bedload.AdverseSlope = Parse.ParseDblSafe(values[8], nonCohesive.Bedload.AdverseSlope);
+                }
+                catch
+                {
+                    ++errorCount;
+                    InputMaster.AddToErrorLog(ctx.CardId, ctx.Index - 1, 2, "efdc.inp");
+                }
             }
 
             // Copies the first class's formula constants and phi to every class, index 0 included.
