@@ -73,8 +73,8 @@ namespace EVRALIX.EFDC.Input.Cards.C36_C46
               // This overwrites the name set by C43A, with a different default when the row has no
               // comment.
               constituent.Name = !string.IsNullOrWhiteSpace(comment) ? comment : $"Contaminant Kin {i + 1}";
-              constituent.UseBulkDecay = Parse.ParseBool(lineParts[1], constituent.UseBulkDecay);
-              constituent.UseBioDecay = Parse.ParseBool(lineParts[2], constituent.UseBioDecay);
+              constituent.UseBulkDecay = Parse.ParseBool(lineParts[1], Parse.ParseInt(lineParts[1], constituent.UseBulkDecay ? 1 : 0) > 0);
+              constituent.UseBioDecay = Parse.ParseBool(lineParts[2], Parse.ParseInt(lineParts[2], constituent.UseBioDecay ? 1 : 0) > 0);
               // KIN(3) doubles as the volatilization option. A value of 0 turns volatilization off
               // but leaves KL_Opt as it was, and a positive value is cast directly to
               // KineticOptions.
@@ -117,9 +117,9 @@ namespace EVRALIX.EFDC.Input.Cards.C36_C46
         {
           ChemFateClass ctl = ctCtrl.Classes[i];
           outStream.Write(MasterWrite.formatIndent + fInt, ctl.NTOXN);
-          outStream.Write(MasterWrite.formatIndent + fInt, ctl.UseBulkDecay);
-          outStream.Write(MasterWrite.formatIndent + fInt, ctl.UseBioDecay);
-          outStream.Write(MasterWrite.formatIndent + fInt, (int)ctl.Volatilization.KL_Opt);
+          outStream.Write(MasterWrite.formatIndent + fInt, ctl.UseBulkDecay ? 1 : 0);
+          outStream.Write(MasterWrite.formatIndent + fInt, ctl.UseBioDecay ? 1 : 0);
+          outStream.Write(MasterWrite.formatIndent + fInt, ctl.Volatilization.IsActive ? (int)ctl.Volatilization.KL_Opt : 0);
           outStream.Write(MasterWrite.formatIndent + fInt, 0);
           outStream.Write(MasterWrite.formatIndent + fInt, 0);
           outStream.Write(MasterWrite.formatIndent + fInt, 0);
