@@ -219,6 +219,8 @@ namespace EVRALIX.EFDC.Input.Cards.C36_C46
 						writer.Write(frmI, gi + 1);
 						writer.Write(frmI, tc.Partitioning.SedimentBased.WcOption);
 						writer.Write(frmD, tc.Partitioning.SedimentBased.Exponent[gi]);
+						if (fate.IsVarParW && tc.Partitioning.SedimentBased.WcCoefficient[gi] == 0) tc.Partitioning.SedimentBased.WcCoefficient[gi] = .000000001f;
+						if (fate.IsVarParB && tc.Partitioning.SedimentBased.BedCoefficient[gi] == 0) tc.Partitioning.SedimentBased.BedCoefficient[gi] = .000000001f;
 						writer.Write(frmD, ModSign * tc.Partitioning.SedimentBased.WcCoefficient[gi]);
 						writer.Write(frmD, ModSign2 * tc.Partitioning.SedimentBased.BedCoefficient[gi]);
 						writer.Write(" ! {0}", tc.Name);
