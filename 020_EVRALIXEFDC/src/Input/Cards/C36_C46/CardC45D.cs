@@ -39,9 +39,9 @@ namespace EVRALIX.EFDC.Input.Cards.C36_C46 {
             int warningCount = 0;
             string strLine = ctx.Lines[ctx.Index];
 
-            // With no toxic classes or NSXD of zero, no lines are consumed and the card is checked
+            // With no toxic classes, no lines are consumed and the card is checked
             // in.
-            if (Model.ChemFate.ClassCount * Model.NSXD > 0) {
+            if (Model.ChemFate.ClassCount > 0) {
                 for (int n1 = 0; n1 < Model.ChemFate.ClassCount; n1++) {
                     ChemFateClass classData = Model.ChemFate.Classes[n1];
 
