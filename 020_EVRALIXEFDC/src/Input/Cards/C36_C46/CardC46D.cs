@@ -143,9 +143,11 @@ namespace EVRALIX.EFDC.Input.Cards.C36_C46
                         }
                         else if (n > 11)
                             model.SedimentModule.ControlData.KeTss = Parse.ParseFltSafe(pstr[11], model.SedimentModule.ControlData.KeTss); // time invariant sediment light extinction
+                        // FSOLRADMIN follows the sediment extinction, so it is field 13 with WQKEB.
+                        var iMinFrac = card.ToUpper().Contains("WQKEB") ? 13 : 12;
                         if (card.ToUpper().Contains("FSOLRADMIN"))
-                            if (n > 12)
-                                model.TempModule.ControlData.SolarRadiation.MinFractionTop = Parse.ParseFltSafe(pstr[12], model.TempModule.ControlData.SolarRadiation.MinFractionTop);
+                            if (n > iMinFrac)
+                                model.TempModule.ControlData.SolarRadiation.MinFractionTop = Parse.ParseFltSafe(pstr[iMinFrac], model.TempModule.ControlData.SolarRadiation.MinFractionTop);
 
                         t = bedData.TEMTHKOCompat;
                     }
@@ -177,9 +179,9 @@ namespace EVRALIX.EFDC.Input.Cards.C36_C46
                             atmmModule.MiscData[l + 1] = Parse.ParseFltSafe(pstr[l], atmmModule.MiscData[l + 1]);
                     }
 
-                    // For TransportOption 4 and above without a WQKEB column, the sediment
+                    // For TransportOption 4 and above without a WQKEB or ISVHEAT column, the sediment
                     // extinction is taken from the slow coefficient SWRATNS.
-                    if (!card.ToUpper().Contains("WQKEB") && model.TempModule.ControlData.TransportOption >= 4)
+                    if (!card.ToUpper().Contains("WQKEB") && !card.ToUpper().Contains("ISVHEAT") && model.TempModule.ControlData.TransportOption >= 4)
                     // Water Quality version 1.0 or greater
                     {
                         // MiscData[4] and [5] are filled only by the copy loop of the layout
@@ -239,7 +241,7 @@ namespace EVRALIX.EFDC.Input.Cards.C36_C46
             var model = ctx.Model;
             var write = ctx.Writer;
 
-            if (model.AtmModule.Enabled)
+            if (model.AtmModule.Enabled || model.JsonInputData.Constituents.Volatilization.TemperatureOption > 0)
             {
                 var atmmModule = model.AtmModule;
                 var bedData = model.TempModule.ControlData.BedHeat;
