@@ -171,7 +171,7 @@ namespace EVRALIX.EFDC.Input.Cards
                             // line.
                             if (model.IsEFDC_GVC || model.IsEFDC_EVRALIX || model.GenEVRALIX == 3)
                             {
-                                if (tokens + 3 < strValues.Length)
+                                if (tokens + 2 < strValues.Length)
                                 {
                                     existCell.Options.TertiaryId = ParseInt(strValues[++tokens], existCell.Options.TertiaryId);
                                     existCell.Options.TangentialFactor = ParseFltSafe(strValues[++tokens], existCell.Options.TangentialFactor);
