@@ -134,7 +134,7 @@ namespace EVRALIX.EFDC
                     model.Restart.ISBAL = Global.Utilities.ParseInt(vs[8], model.Restart.ISBAL);
                     
                     model.Restart.ICONTINUE = Global.Utilities.ParseInt(vs[9], model.Restart.ICONTINUE);
-                    model.Restart.ISHOW = Global.Utilities.ParseInt(vs[10], model.Restart.ISHOW);
+                    if (count > 10)    {   model.Restart.ISHOW = Global.Utilities.ParseInt(vs[10], model.Restart.ISHOW);   }
                     // These overrides run after parsing, so the ISHOW in the file is replaced for
                     // these model types. EVRALIX always gets 1, and GVC gets 1 for any value
                     // above 2.
