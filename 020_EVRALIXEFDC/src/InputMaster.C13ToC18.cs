@@ -108,7 +108,7 @@ namespace EVRALIX.EFDC
 					model.HydroModule.CTE2 = (model.HydroModule.CTE2 < 0.01 || model.HydroModule.CTE2 > 10.0) ? 1.0 : model.HydroModule.CTE2;
 					model.HydroModule.CTE3 = (model.HydroModule.CTE3 < 0.01 || model.HydroModule.CTE3 > 10.0) ? 1.8 : model.HydroModule.CTE3;
 					model.HydroModule.CTE4 = (model.HydroModule.CTE4 < 0.01 || model.HydroModule.CTE4 > 10.0) ? 1.33 : model.HydroModule.CTE4;
-					model.HydroModule.CTE5 = (model.HydroModule.CTE5 < 0.01 || model.HydroModule.CTE5 > 1.0) ? 1.25 : model.HydroModule.CTE5;
+					model.HydroModule.CTE5 = (model.HydroModule.CTE5 < 0.01 || model.HydroModule.CTE5 > 1.0) ? 0.25 : model.HydroModule.CTE5;
 					model.HydroModule.RIQMAX = (model.HydroModule.RIQMAX < 0.01 || model.HydroModule.RIQMAX > 10.0) ? 0.28 : model.HydroModule.RIQMAX;
 					model.HydroModule.QQMIN = (model.HydroModule.QQMIN < 0.0000000001 || model.HydroModule.QQMIN > Constants.EPSILON6) ? 0.00000001 : model.HydroModule.QQMIN;
 					model.HydroModule.QQLMIN = (model.HydroModule.QQLMIN < 0.00000000000001 || model.HydroModule.QQLMIN > 0.0000000001) ? 0.000000000001 : model.HydroModule.QQLMIN;
@@ -258,7 +258,10 @@ namespace EVRALIX.EFDC
 						model.WaveModule.WVLCAL = Utilities.ParseInt(strArray[6], model.WaveModule.WVLCAL, "");                          //7
 						model.WaveModule.NTSWV = Utilities.ParseInt(strArray[7], model.WaveModule.NTSWV, "");                            //8
 						model.WaveModule.ISWCBL = Utilities.ParseInt(strArray[8], model.WaveModule.ISWCBL, "");
-						model.WaveModule.ISDZBR = Utilities.ParseInt(strArray[9], model.WaveModule.ISDZBR, "");
+						if (n > 9)
+						{
+							model.WaveModule.ISDZBR = Utilities.ParseInt(strArray[9], model.WaveModule.ISDZBR, "");
+						}
 						// The header naming ISWRSR marks the newer wave-card layout, which later
 						// code reads through bWaveNewF.
 						model.WaveModule.bWaveNewF = strLine.Contains("ISWRSR");
@@ -278,7 +281,7 @@ namespace EVRALIX.EFDC
 			string strLine = strLines[idx];
 			int n = InputUtilities.ParseDataLine(strLines[++idx], out strArray, out commentStr, true);
 			int errorType = 0;
-			if (n >= 13)
+			if (n >= 12)
 			{
 				try
 				{
@@ -500,7 +503,10 @@ namespace EVRALIX.EFDC
 									hSeries.Tides[i].PHA3 = Utilities.ParseDblSafe(strArray[3], hSeries.Tides[i].PHA3, "");
 									// Only the third line carries the fifth column PFX, the offset
 									// used later for boundary phases.
-									hSeries.Tides[i].PFX = Utilities.ParseDblSafe(strArray[4], hSeries.Tides[i].PFX, "");
+									if (nLenAdjust >= 5)
+									{
+										hSeries.Tides[i].PFX = Utilities.ParseDblSafe(strArray[4], hSeries.Tides[i].PFX, "");
+									}
 								}
 								else { errorType++; }
 							}
