@@ -185,14 +185,12 @@ namespace EVRALIX.EFDC
                                 model.JUVDA[i] = Utilities.ParseInt(strValues[1].ToString(), model.JUVDA[i]);
                                 model.NUVSERA[i] = Utilities.ParseInt(strValues[2].ToString(), model.NUVSERA[i]);
                                 model.TSUVDA[i] = Utilities.ParseDblSafe(strValues[3].ToString(), model.TSUVDA[i]);
-                                // Index 4 of the line is not read; the fields jump from index 3 to
-                                // index 5.
-                                model.FSUVDA[i] = Utilities.ParseDblSafe(strValues[5].ToString(), model.FSUVDA[i]);
-                                model.IWUVDA[i] = Utilities.ParseInt(strValues[6].ToString(), model.IWUVDA[i]);
-                                model.IRUVDA[i] = Utilities.ParseInt(strValues[7].ToString(), model.IRUVDA[i]);
-                                // Reads index 8 while the guard above only requires 8 values
-                                // (indices 0 to 7); index 4 is skipped and never stored.
-                                model.RRUVDA[i] = Utilities.ParseDblSafe(strValues[8].ToString(), model.RRUVDA[i]);
+                                // The fields are read in order from index 4 to index 7.
+                                model.FSUVDA[i] = Utilities.ParseDblSafe(strValues[4].ToString(), model.FSUVDA[i]);
+                                model.IWUVDA[i] = Utilities.ParseInt(strValues[5].ToString(), model.IWUVDA[i]);
+                                model.IRUVDA[i] = Utilities.ParseInt(strValues[6].ToString(), model.IRUVDA[i]);
+                                // The guard above requires 8 values (indices 0 to 7).
+                                model.RRUVDA[i] = Utilities.ParseDblSafe(strValues[7].ToString(), model.RRUVDA[i]);
                             }
                             catch
                             {
@@ -397,8 +395,8 @@ namespace EVRALIX.EFDC
                     if (llIndex > 5)
                     {
                         int nalgae = Utilities.ParseInt(strValues[3]);
-                        int izoop = Utilities.ParseInt(strValues[4]);
-                        int nzoop = Utilities.ParseInt(strValues[5]);
+                        int izoop = Utilities.ParseInt(strValues[5]);
+                        int nzoop = Utilities.ParseInt(strValues[4]);
 
                         model.IZOOP = izoop;
                         model.NZOOP = nzoop;
@@ -720,28 +718,27 @@ namespace EVRALIX.EFDC
                                     }
                                 }
 
+                                // A multiplier outside the range allowed is reset to 0: 0..3
+                                // for GVC, else 0..4 or 0..6 by project version.
                                 if (model.IsEFDC_GVC)
                                 {
-                                    // A multiplier outside 0..3 is reset to 0. The version
-                                    // branches below run only when the value is already within
-                                    // 0..3, so their wider limits never reset anything.
                                     if (cell0.NQSMUL > 3 || cell0.NQSMUL < 0)
                                     {
                                         cell0.NQSMUL = 0;
                                     }
-                                    else if (model.ProjVersion < Versions.V20190611)
+                                }
+                                else if (model.ProjVersion < Versions.V20190611)
+                                {
+                                    if (cell0.NQSMUL > 4 || cell0.NQSMUL < 0)
                                     {
-                                        if (cell0.NQSMUL > 4 || cell0.NQSMUL < 0)
-                                        {
-                                            cell0.NQSMUL = 0;
-                                        }
-                                        else if (model.ProjVersion < Versions.V20190628)
-                                        {
-                                            if (cell0.NQSMUL > 6 || cell0.NQSMUL < 0)
-                                            {
-                                                cell0.NQSMUL = 0;
-                                            }
-                                        }
+                                        cell0.NQSMUL = 0;
+                                    }
+                                }
+                                else if (model.ProjVersion < Versions.V20190628)
+                                {
+                                    if (cell0.NQSMUL > 6 || cell0.NQSMUL < 0)
+                                    {
+                                        cell0.NQSMUL = 0;
                                     }
                                 }
 
@@ -781,13 +778,16 @@ namespace EVRALIX.EFDC
                                     cell0.Group = grp0;
                                     cell0.GroupID = grp0.ID;
                                     // A reused cell found by name and position is already in the
-                                    // group, so it is logged as a duplicate and then added again.
+                                    // group, so it is logged as a duplicate and not added again.
                                     if (grp0.Cells.Contains(cell0))
                                     {
                                         errors += 1;
                                         InputMaster.AddToErrorLog(CardNo, nq + 1, 3, diag);
                                     }
-                                    grp0.Cells.Add(cell0);
+                                    else
+                                    {
+                                        grp0.Cells.Add(cell0);
+                                    }
                                 }
                                 // nq only advances on a parsed row. A failed row does not count,
                                 // so the loop reads one more line in its place.
