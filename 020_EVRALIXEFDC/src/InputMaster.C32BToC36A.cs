@@ -88,6 +88,11 @@ namespace EVRALIX.EFDC
                                     AddToErrorLog(CardNo, i + 1, 2, diag);
                                 }
                             }
+                            else
+                            {
+                                iErrCount++;
+                                AddToErrorLog(CardNo, i + 1, 1, diag);
+                            }
                         }
                         else
                         {
