@@ -38,11 +38,11 @@ namespace EVRALIX.EFDC
                     {
                         idx += 1;
                         {
-                            // A look-ahead on the next line stops the loop once card C43 starts,
+                            // A check on the current line stops the loop once card C43 starts,
                             // so a short C42A block with fewer rows than NSND sand classes never
-                            // reads into the following card. The check is made before this row is
-                            // parsed, which means the last row before the C43 header is skipped.
-                            if (strLines[idx + 1].IndexOf("C43") > 0) break;
+                            // reads into the following card. The header line is handed back so
+                            // that every row before it is still parsed.
+                            if (strLines[idx].IndexOf("C43") > 0) { idx -= 1; break; }
 
                             n = InputUtilities.ParseDataLine(strLines[idx], out strItems, out strTmp);
                             if (n >= 10)
@@ -81,7 +81,7 @@ namespace EVRALIX.EFDC
                     }
                 }
             }
-            else if (model.IsSedimentOn)
+            else if (model.IsSedimentOn && model.NSED < model.SedimentModule.Classes.Count)
             {
                 SedimentClass s = model.SedimentModule.Classes[model.NSED];
                 n = InputUtilities.ParseDataLine(strLines[++idx], out strItems, out strTmp);
@@ -114,6 +114,8 @@ namespace EVRALIX.EFDC
                 {
                     // The older layout has no bedload flag column, so IBEDLD is forced to 0 and
                     // that row alone can never switch on the bedload calculation below.
+                    try
+                    {
                     s.IBEDLD = 0;
                     s.SBDLDA = Common.Utilities.ParseDblSafe(strItems[0], s.SBDLDA);
                     s.SBDLDB = Common.Utilities.ParseDblSafe(strItems[1], s.SBDLDB);
@@ -124,6 +126,12 @@ namespace EVRALIX.EFDC
                     s.SBDLDP = Common.Utilities.ParseDblSafe(strItems[6], s.SBDLDP);
                     s.ISBLFUC = Common.Utilities.ParseInt(strItems[7], s.ISBLFUC);
                     s.BLBSNT = Common.Utilities.ParseDblSafe(strItems[8], s.BLBSNT);
+                    }
+                    catch
+                    {
+                        InpErr++;
+                        AddToErrorLog(CardNo, idx - 1, 2, diag);
+                    }
                 }
                 //copy the first to other classes
 
@@ -327,9 +335,8 @@ namespace EVRALIX.EFDC
                             // A nonzero volatilisation option is moved into tox.vol.KL_Opt and
                             // ITOXKIN[2] is reduced to a plain on flag of 1, so a value of 3 keeps
                             // its formulation choice while the kinetics array only records that
-                            // volatilisation is on. Card C43E later reads KL_Opt back from
-                            // ITOXKIN[2] as its default, so it sees 1 there, not the original
-                            // option.
+                            // volatilisation is on. Card C43E later keeps this KL_Opt as its
+                            // default while ITOXKIN[2] is on.
                             if (tox.ITOXKIN[2] > 0)
                             {
                                 tox.vol.KL_Opt = tox.ITOXKIN[2];
@@ -494,7 +501,7 @@ namespace EVRALIX.EFDC
                             int i0 = 0;
 
                             // add field for flag that triggers volatilization formulation to be used for toxic, was item 1
-                            tox.vol.KL_Opt = tox.ITOXKIN[2];  //default == off. set the default value to the same as toxic
+                            tox.vol.KL_Opt = tox.ITOXKIN[2] > 0 && tox.vol.KL_Opt > 0 ? tox.vol.KL_Opt : tox.ITOXKIN[2];  //default == off. set the default value to the same as toxic
                             // A seventh item means the line carries its own volatilisation option
                             // in column 1. i0 then shifts every later column right by one, so MW
                             // comes from item 2 instead of item 1, and six items keep the older
