@@ -110,6 +110,8 @@ namespace EVRALIX.EFDC
                         i = i + 2;
                     // This reads the raw line, not a trimmed one. IndexOf must be greater than
                     // zero to match, so a "PROJECT NAME:" at column 0 is not picked up.
+                    if (i >= lineCount)
+                        break;
                     line = lines[i];
 
                     if (string.IsNullOrEmpty(model.ProjectTitle))
