@@ -245,13 +245,14 @@ public partial class InputMaster
                                 bc.Group = bcGroup;
                                 bc.GroupID = bcGroup.ID;
 
-                                // In this branch, the ControlStructure is built but never assigned
+                                // In this branch, the ControlStructure is built and assigned
                                 // to bc.Control. C32A later reads bc.Control.Init, and that read
                                 // falls into its catch if Control is still null.
                                 ControlStructure structure = new ControlStructure();
                                 structure.Name = bcGroup.Name;
                                 structure.Init.State = 1;
                                 structure.Init.Units = 1;
+                                bc.Control = structure;
 
                                 // bc was created above, so a group can only already contain it if
                                 // equality is defined by value rather than by reference.
