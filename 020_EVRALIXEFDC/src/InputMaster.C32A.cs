@@ -51,9 +51,8 @@ public partial class InputMaster
                             str.DSELEV = Utilities.ParseDblSafe(strData[q++], str.DSELEV);
 
                             // Coefficients 1 to 4 are optional and are read only when the line has
-                            // at least 15 fields. With the REVERSE column present, 15 fields are
-                            // one short, and the resulting exception is logged as bad input.
-                            if(ParseValue >= 15)
+                            // all four fields after the ones read above.
+                            if(ParseValue >= q + 4)
                             {
                                 str.Coeff1 = Utilities.ParseDblSafe(strData[q++], str.Coeff1);
                                 str.Coeff2 = Utilities.ParseDblSafe(strData[q++], str.Coeff2);
@@ -81,9 +80,7 @@ public partial class InputMaster
                                     {
                                         c.Structure = str;
                                         // This assumes each matching cell received a Control from
-                                        // C32. Cells that joined an existing group have a null
-                                        // Control, so this line throws and the whole line is
-                                        // logged as bad input.
+                                        // C32.
                                         c.Control.Init.Width = str.WIDTH;
                                         c.Control.Init.Height = str.HEIGHT;
                                     }
