@@ -275,6 +275,7 @@ namespace EVRALIX.EFDC
 					model.Dummy.NIJSPV = new int[model.Dummy.ISECSPV];
 					model.Dummy.SECID = new double[model.Dummy.ISECSPV];
 					for (int k = 0; k < model.Dummy.ISECSPV; k++) {
+						if (k > 0) ilen = InputUtilities.ParseDataLine(strLines[++idx], out strValues, out msg);
 						model.Dummy.NIJSPV[k] = Utilities.ParseInt(strValues[1], model.Dummy.NIJSPV[k]);
 						model.Dummy.SECID[k] = Utilities.ParseDblSafe(strValues[2], model.Dummy.SECID[k]);
 					}
@@ -305,10 +306,12 @@ namespace EVRALIX.EFDC
 					// card.
 					model.Dummy.ISPV = new int[model.Dummy.ISECSPV][];
 					model.Dummy.JSPV = new int[model.Dummy.ISECSPV][];
+					int nRow = 0;
 					for (int k = 0; k < model.Dummy.ISECSPV; k++) {
 						model.Dummy.ISPV[k] = new int[model.Dummy.NIJSPV[k]];
 						model.Dummy.JSPV[k] = new int[model.Dummy.NIJSPV[k]];
 						for (int ij = 0; ij < model.Dummy.NIJSPV[k]; ij++) {
+							if (nRow++ > 0) ilen = InputUtilities.ParseDataLine(strLines[++idx], out strValues, out msg);
 							model.Dummy.ISPV[k][ij] = Utilities.ParseInt(strValues[1], model.Dummy.ISPV[k][ij]);
 							model.Dummy.JSPV[k][ij] = Utilities.ParseInt(strValues[2], model.Dummy.JSPV[k][ij]);
 						}
@@ -371,6 +374,7 @@ namespace EVRALIX.EFDC
 					model.Dummy.NIJVPV = new int[model.Dummy.ISECVPV];
 					model.Dummy.ANGVPV = new double[model.Dummy.ISECVPV];
 					for (int k = 0; k < model.Dummy.ISECVPV; k++) {
+						if (k > 0) ilen = InputUtilities.ParseDataLine(strLines[++idx], out strValues, out msg);
 						model.Dummy.NIJVPV[k] = Utilities.ParseInt(strValues[1], model.Dummy.NIJVPV[k]);
 						model.Dummy.ANGVPV[k] = Utilities.ParseDblSafe(strValues[2], model.Dummy.ANGVPV[k]);
 					}
@@ -401,10 +405,12 @@ namespace EVRALIX.EFDC
 					// card.
 					model.Dummy.IVPV = new int[model.Dummy.ISECVPV][];
 					model.Dummy.JVPV = new int[model.Dummy.ISECVPV][];
+					int nRow = 0;
 					for (int k = 0; k < model.Dummy.ISECVPV; k++) {
 						model.Dummy.IVPV[k] = new int[model.Dummy.NIJVPV[k]];
 						model.Dummy.JVPV[k] = new int[model.Dummy.NIJVPV[k]];
 						for (int ij = 0; ij < model.Dummy.NIJVPV[k]; ij++) {
+							if (nRow++ > 0) ilen = InputUtilities.ParseDataLine(strLines[++idx], out strValues, out msg);
 							model.Dummy.IVPV[k][ij] = Utilities.ParseInt(strValues[1], model.Dummy.IVPV[k][ij]);
 							model.Dummy.JVPV[k][ij] = Utilities.ParseInt(strValues[2], model.Dummy.JVPV[k][ij]);
 						}
