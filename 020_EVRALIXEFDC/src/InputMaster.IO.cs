@@ -119,14 +119,14 @@ namespace EVRALIX.EFDC
                                 a.KeTSS = Utilities.ParseFltSafe(tokens[11], a.KeTSS); // KeTSS
                             }
                         }
-                        // FSOLRADMIN also reads tokens[12], the same column used for KeTSS when
-                        // WQKEB is present. If both names appear in the header, MinFracSR and
-                        // KeTSS get the same value.
+                        // FSOLRADMIN follows KeTSS, so it is column 13 without WQKEB and column 14
+                        // when WQKEB is present.
                         if (str.ToUpper().Contains("FSOLRADMIN"))
                         {
-                            if (colCount > 12)
+                            int minFracIdx = str.ToUpper().Contains("WQKEB") ? 13 : 12;
+                            if (colCount > minFracIdx)
                             {
-                                a.MinFracSR = Utilities.ParseFltSafe(tokens[12], a.MinFracSR); 
+                                a.MinFracSR = Utilities.ParseFltSafe(tokens[minFracIdx], a.MinFracSR); 
                             }
                         }
                         temp = a.TEMTHKO;
