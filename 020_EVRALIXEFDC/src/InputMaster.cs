@@ -336,6 +336,7 @@ namespace EVRALIX.EFDC
                                     if (model.BoundaryConditionRepository.BcGroupLevel[j].Options.Name.Length == 0)
                                         model.BoundaryConditionRepository.BcGroupLevel[j].Options.Name = strID;
                                     group = model.BoundaryConditionRepository.BcGroupLevel[j];
+                                    isIDorName = false;
                                     break;
                                 }
 
@@ -913,14 +914,15 @@ namespace EVRALIX.EFDC
             if ((model.SedimentModule.SedOrg.Cohesives.ControlData.IsActive) || ((model.SedimentModule.SedOrg.NonCohesives.ControlData.IsActive) && model.KB > 0))
             {
                 // The bed porosity is reset to 0.4 only when sediments are on and the value is
-                // zero or negative. Both sediment groups are switched off when NSED is below 1.
+                // zero or negative. Each sediment group is switched off when its class count
+                // (NSED for cohesive, NSND for non-cohesive) is below 1.
                 if(model.IsSedimentOn && model.SedimentModule.ControlData.BedPorosity <= 0) 
                 {
                     LimitedLogger.Log("Bad default bed porosity!  Setting to 0.4");
                     model.SedimentModule.ControlData.BedPorosity = 0.4;
                     if (model.SedimentModule.ControlData.IsActive && (model.NSED < 1))  
                         model.SedimentModule.SedOrg.Cohesives.ControlData.IsActive = false;
-                    if (model.SedimentModule.ControlData.IsActive && (model.NSED < 1))
+                    if (model.SedimentModule.ControlData.IsActive && (model.NSND < 1))
                         model.SedimentModule.SedOrg.NonCohesives.ControlData.IsActive = false;                   
                 }
             }
