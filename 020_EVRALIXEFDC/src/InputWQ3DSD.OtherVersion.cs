@@ -159,7 +159,7 @@ namespace EVRALIX.EFDC
 				SD.ICSMTS = new int[SD.ISMTS, wq.NTSSMV];
 				for (int i = 0; i < SD.ISMTS; i++)
 				{
-					if (_buffer_len >= 3) {
+					if (_buffer_len >= 2 + wq.NTSSMV) {
 						SD.ISMTSI[i] = Utilities.ParseInt(_buffer_parts[0], SD.ISMTSI[i]);
 						SD.ISMTSJ[i] = Utilities.ParseInt(_buffer_parts[1], SD.ISMTSJ[i]);
 						for (int ii = 0; ii < wq.NTSSMV; ii++)
@@ -1697,18 +1697,21 @@ namespace EVRALIX.EFDC
             {
                 Newtonsoft.Json.Linq.JObject fromAlgae = Newtonsoft.Json.Linq.JObject.Parse(jsonObj["fraction_from_algae"].ToString());
 
-                // Row i of PON goes to phytoModule.Classes[i] by position. Rows past the class
-                // count are ignored, and only the first three values of a row are used.
+                // Row n of PON goes to the n-th active class in phytoModule.Classes. Rows past the
+                // active class count are ignored, and only the first three values of a row are used.
                 if(fromAlgae.ContainsKey("PON"))
                 {
                     Newtonsoft.Json.Linq.JArray PON = Newtonsoft.Json.Linq.JArray.Parse(fromAlgae["PON"].ToString());
+                    int row = -1;
                     for(int i=0; i<phytoModule.Classes.Count; i++)
                     {
+                        if (!phytoModule.Classes[i].IsActive) continue;
+                        row++;
                         // A row shorter than three values leaves the later G-class fractions of
                         // that class as they were.
-                        if(i<PON.Count)
+                        if(row<PON.Count)
                         {
-                            Newtonsoft.Json.Linq.JArray PON_int = Newtonsoft.Json.Linq.JArray.Parse(PON[i].ToString());
+                            Newtonsoft.Json.Linq.JArray PON_int = Newtonsoft.Json.Linq.JArray.Parse(PON[row].ToString());
                             if (PON_int.Count > 0)
                                 phytoModule.Classes[i].death.fraction_to_sediment_diagenesis.PON[0] = Utilities.ParseFlt(PON_int[0].ToString(), phytoModule.Classes[i].death.fraction_to_sediment_diagenesis.PON[0]);
                             if (PON_int.Count > 1)
@@ -1722,11 +1725,14 @@ namespace EVRALIX.EFDC
                 if (fromAlgae.ContainsKey("POP"))
                 {
                     Newtonsoft.Json.Linq.JArray POP = Newtonsoft.Json.Linq.JArray.Parse(fromAlgae["POP"].ToString());
+                    int row = -1;
                     for (int i = 0; i < phytoModule.Classes.Count; i++)
                     {
-                        if (i < POP.Count)
+                        if (!phytoModule.Classes[i].IsActive) continue;
+                        row++;
+                        if (row < POP.Count)
                         {
-                            Newtonsoft.Json.Linq.JArray POP_int = Newtonsoft.Json.Linq.JArray.Parse(POP[i].ToString());
+                            Newtonsoft.Json.Linq.JArray POP_int = Newtonsoft.Json.Linq.JArray.Parse(POP[row].ToString());
                             if (POP_int.Count > 0)
                                 phytoModule.Classes[i].death.fraction_to_sediment_diagenesis.POP[0] = Utilities.ParseFltSafe(POP_int[0].ToString(), phytoModule.Classes[i].death.fraction_to_sediment_diagenesis.POP[0]);
                             if (POP_int.Count > 1)
@@ -1740,11 +1746,14 @@ namespace EVRALIX.EFDC
                 if (fromAlgae.ContainsKey("POC"))
                 {
                     Newtonsoft.Json.Linq.JArray POC = Newtonsoft.Json.Linq.JArray.Parse(fromAlgae["POC"].ToString());
+                    int row = -1;
                     for (int i = 0; i < phytoModule.Classes.Count; i++)
                     {
-                        if (i < POC.Count)
+                        if (!phytoModule.Classes[i].IsActive) continue;
+                        row++;
+                        if (row < POC.Count)
                         {
-                            Newtonsoft.Json.Linq.JArray POC_int = Newtonsoft.Json.Linq.JArray.Parse(POC[i].ToString());
+                            Newtonsoft.Json.Linq.JArray POC_int = Newtonsoft.Json.Linq.JArray.Parse(POC[row].ToString());
                             if (POC_int.Count > 0)
                                 phytoModule.Classes[i].death.fraction_to_sediment_diagenesis.POC[0] = Utilities.ParseFltSafe(POC_int[0].ToString(), phytoModule.Classes[i].death.fraction_to_sediment_diagenesis.POC[0]);
                             if (POC_int.Count > 1)
@@ -2278,8 +2287,8 @@ namespace EVRALIX.EFDC
             using (StreamWriter fo = new StreamWriter(fileName))
             {
                 fo.WriteLine("{");
-                // Title must hold three entries, and each is placed between the quotes as it is.
-                fo.WriteLine("\"title\":[\"{0}\",\"{1}\",\"{2}\"],", wqsd.Title[0], wqsd.Title[1], wqsd.Title[2]);
+                // Title must hold three entries, and each is written as an escaped JSON string.
+                fo.WriteLine("\"title\":[{0},{1},{2}],", Newtonsoft.Json.JsonConvert.ToString(wqsd.Title[0]), Newtonsoft.Json.JsonConvert.ToString(wqsd.Title[1]), Newtonsoft.Json.JsonConvert.ToString(wqsd.Title[2]));
                 // Values are written with plain {0} formatting, so numbers use the current
                 // culture's default ToString form.
                 fo.WriteLine("\"initial_condition_option\":{0},", sd.iICI);
@@ -2293,12 +2302,15 @@ namespace EVRALIX.EFDC
 
                 fo.WriteLine("\"fraction_from_algae\":{");
                 fo.Write("\"PON\":[");
+                int nActive = 0;
+                foreach (PhytoplanktonClass pc in phytoModule.Classes)
+                    if (pc.IsActive) nActive++;
                 int cnt = 0;
                 string pattern = "[{0},{1},{2}],";
                 foreach (PhytoplanktonClass pc in phytoModule.Classes)
                 {
                     if (!pc.IsActive) continue;
-                    if (cnt == phytoModule.Classes.Count - 1) pattern = "[{0},{1},{2}]";
+                    if (cnt++ == nActive - 1) pattern = "[{0},{1},{2}]";
                     fo.WriteLine(pattern, pc.death.fraction_to_sediment_diagenesis.PON[0], pc.death.fraction_to_sediment_diagenesis.PON[1], pc.death.fraction_to_sediment_diagenesis.PON[2]);
                 }
                 fo.WriteLine("],");
@@ -2309,7 +2321,7 @@ namespace EVRALIX.EFDC
                 foreach (PhytoplanktonClass pc in phytoModule.Classes)
                 {
                     if (!pc.IsActive) continue;
-                    if (cnt == phytoModule.Classes.Count - 1) pattern = "[{0},{1},{2}]";
+                    if (cnt++ == nActive - 1) pattern = "[{0},{1},{2}]";
                     fo.WriteLine(pattern, pc.death.fraction_to_sediment_diagenesis.POP[0], pc.death.fraction_to_sediment_diagenesis.POP[1], pc.death.fraction_to_sediment_diagenesis.POP[2]);
                 }
                 fo.WriteLine("],");
@@ -2320,7 +2332,7 @@ namespace EVRALIX.EFDC
                 foreach (PhytoplanktonClass pc in phytoModule.Classes)
                 {
                     if (!pc.IsActive) continue;
-                    if (cnt == phytoModule.Classes.Count - 1) pattern = "[{0},{1},{2}]";
+                    if (cnt++ == nActive - 1) pattern = "[{0},{1},{2}]";
                     fo.WriteLine(pattern, pc.death.fraction_to_sediment_diagenesis.POC[0], pc.death.fraction_to_sediment_diagenesis.POC[1], pc.death.fraction_to_sediment_diagenesis.POC[2]);
                 }
                 fo.WriteLine("]");
