@@ -205,7 +205,7 @@ namespace EVRALIX.EFDC
                 {
                     // A location line holds I, J and then one 0/1 flag per NTSSMV variable. With
                     // NTSSMV = 3, a line needs five fields, e.g. "12 34 1 0 1".
-                    if (ub >= 3)
+                    if (ub >= 2 + wq.NTSSMV)
                     {
                         sd.ISMTSI[n] = Parse.ParseInt(pstrDelimiters[0], sd.ISMTSI[n], "");
                         sd.ISMTSJ[n] = Parse.ParseInt(pstrDelimiters[1], sd.ISMTSJ[n], "");
@@ -1799,8 +1799,8 @@ sd.IZ[n], sd.FNRP1[n], sd.FNRP2[n], sd.FNRP3[n], sd.FPRP1[n], sd.FPRP2[n], sd.FP
 
         /// <summary>
         /// Reads the algae-to-sediment routing fractions. The expected shape is {"PON":
-        /// [[f1,f2,f3], ...], "POP": [...], "POC": [...]}, with one inner array per phytoplankton
-        /// class. Entry i is applied to Classes[i]. Surplus entries are ignored, and classes
+        /// [[f1,f2,f3], ...], "POP": [...], "POC": [...]}, with one inner array per active
+        /// phytoplankton class, in class order. Surplus entries are ignored, and classes
         /// without an entry keep their values. An inner array shorter than three updates only its
         /// leading elements.
         /// </summary>
@@ -1814,11 +1814,13 @@ sd.IZ[n], sd.FNRP1[n], sd.FNRP2[n], sd.FNRP3[n], sd.FPRP1[n], sd.FPRP2[n], sd.FP
                 if (fromalgae.ContainsKey("PON"))
                 {
                     JArray jarr = JArray.Parse(fromalgae["PON"].ToString());
+                    int row = -1;
                     for (int i = 0; i < phyto.Classes.Count; i++)
                     {
-                        if (i < jarr.Count)
+                        if (!phyto.Classes[i].IsActive) continue;
+                        if (++row < jarr.Count)
                         {
-                            JArray jarr1 = JArray.Parse(jarr[i].ToString());
+                            JArray jarr1 = JArray.Parse(jarr[row].ToString());
                             if (jarr1.Count > 0)
                                 phyto.Classes[i].fraction_to_sediment_diagenesis.PON[0] = Parse.ParseFlt(jarr1[0].ToString(), phyto.Classes[i].fraction_to_sediment_diagenesis.PON[0]);
                             if (jarr1.Count > 1)
@@ -1832,11 +1834,13 @@ sd.IZ[n], sd.FNRP1[n], sd.FNRP2[n], sd.FNRP3[n], sd.FPRP1[n], sd.FPRP2[n], sd.FP
                 if (fromalgae.ContainsKey("POP"))
                 {
                     JArray jarr = JArray.Parse(fromalgae["POP"].ToString());
+                    int row = -1;
                     for (int i = 0; i < phyto.Classes.Count; i++)
                     {
-                        if (i < jarr.Count)
+                        if (!phyto.Classes[i].IsActive) continue;
+                        if (++row < jarr.Count)
                         {
-                            JArray jarr1 = JArray.Parse(jarr[i].ToString());
+                            JArray jarr1 = JArray.Parse(jarr[row].ToString());
                             if (jarr1.Count > 0)
                                 phyto.Classes[i].fraction_to_sediment_diagenesis.POP[0] = Parse.ParseFltSafe(jarr1[0].ToString(), phyto.Classes[i].fraction_to_sediment_diagenesis.POP[0], "");
                             if (jarr1.Count > 1)
@@ -1850,11 +1854,13 @@ sd.IZ[n], sd.FNRP1[n], sd.FNRP2[n], sd.FNRP3[n], sd.FPRP1[n], sd.FPRP2[n], sd.FP
                 if (fromalgae.ContainsKey("POC"))
                 {
                     JArray jarr = JArray.Parse(fromalgae["POC"].ToString());
+                    int row = -1;
                     for (int i = 0; i < phyto.Classes.Count; i++)
                     {
-                        if (i < jarr.Count)
+                        if (!phyto.Classes[i].IsActive) continue;
+                        if (++row < jarr.Count)
                         {
-                            JArray jarr1 = JArray.Parse(jarr[i].ToString());
+                            JArray jarr1 = JArray.Parse(jarr[row].ToString());
                             if (jarr1.Count > 0)
                                 phyto.Classes[i].fraction_to_sediment_diagenesis.POC[0] = Parse.ParseFltSafe(jarr1[0].ToString(), phyto.Classes[i].fraction_to_sediment_diagenesis.POC[0], "");
                             if (jarr1.Count > 1)
@@ -1875,14 +1881,14 @@ sd.IZ[n], sd.FNRP1[n], sd.FNRP2[n], sd.FNRP3[n], sd.FPRP1[n], sd.FPRP2[n], sd.FP
             fo.WriteLine("\"fraction_from_algae\":{");
             fo.Write("\"PON\":[");
             int n = 0;
+            int last = phyto.Classes.ToList().FindLastIndex(c => c.IsActive);
             string fmt = "[{0},{1},{2}],";
             foreach (var Phyto in phyto.Classes)
             {
                 if (Phyto.IsActive)
                 {
-                    // The trailing comma is dropped only for the entry of the class at the last
-                    // list index.
-                    if (n == phyto.Classes.Count - 1)
+                    // The trailing comma is dropped only for the entry of the last active class.
+                    if (n == last)
                     {
                         fmt = "[{0},{1},{2}]";
                     }
@@ -1901,7 +1907,7 @@ sd.IZ[n], sd.FNRP1[n], sd.FNRP2[n], sd.FNRP3[n], sd.FPRP1[n], sd.FPRP2[n], sd.FP
             {
                 if (Phyto.IsActive)
                 {
-                    if (n == phyto.Classes.Count - 1)
+                    if (n == last)
                     {
                         fmt = "[{0},{1},{2}]";
                     }
@@ -1920,7 +1926,7 @@ sd.IZ[n], sd.FNRP1[n], sd.FNRP2[n], sd.FNRP3[n], sd.FPRP1[n], sd.FPRP2[n], sd.FP
             {
                 if (Phyto.IsActive)
                 {
-                    if (n == phyto.Classes.Count - 1)
+                    if (n == last)
                     {
                         fmt = "[{0},{1},{2}]";
                     }
@@ -2304,7 +2310,7 @@ sd.IZ[n], sd.FNRP1[n], sd.FNRP2[n], sd.FNRP3[n], sd.FPRP1[n], sd.FPRP2[n], sd.FP
                 fo.WriteLine("{");
                 // Three titles are written here, so wq.Title must hold at least three entries. The
                 // card writer uses only the first two.
-                fo.WriteLine("\"title\":[\"{0}\",\"{1}\",\"{2}\"],", wq.Title[0], wq.Title[1], wq.Title[2]);
+                fo.WriteLine("\"title\":[{0},{1},{2}],", Newtonsoft.Json.JsonConvert.ToString(wq.Title[0]), Newtonsoft.Json.JsonConvert.ToString(wq.Title[1]), Newtonsoft.Json.JsonConvert.ToString(wq.Title[2]));
                 fo.WriteLine("\"initial_condition_option\":{0},", sd.iICI);
                 fo.WriteLine("\"number_of_spatial_zones\":{0},", sd.iSMZ);
                 fo.WriteLine("\"write_restart_option\":{0},", sd.iRST);
