@@ -551,9 +551,9 @@ namespace EVRALIX.EFDC {
                     }
             }
             ngroup++;
-            // NALGAE is always 4, even when fewer than four classes exist, because every ngroup++
-            // runs outside its if-block. A model with two classes still reports four groups.
-            phyto.NALGAE = ngroup;
+            // Every ngroup++ runs outside its if-block, so NALGAE is capped at the class count.
+            // A model with two classes reports two groups.
+            phyto.NALGAE = Math.Min(ngroup, phyto.Classes.Count);
         }
         #endregion
     }
