@@ -369,7 +369,6 @@ namespace EVRALIX.EFDC
                         PhytoNBTC.velocity_limitation_zone[6, Z] = 2f;
                     }
                 }
-                phyto.Classes.Add(PhytoNBTC);
             }
             NBTC++;
             //      4    4th  Macrophytes
@@ -479,7 +478,6 @@ namespace EVRALIX.EFDC
                         PhytoNBTC.velocity_limitation_zone[6, Z] = 2f;
                     }
                 }
-                phyto.Classes.Add(PhytoNBTC);
             }
             NBTC++;
         }
