@@ -656,15 +656,14 @@ namespace EVRALIX.EFDC
                     wqm.FNDPM /= (int)count;
                     wqm.FNIPM /= (int)count;
                     // This is the last step for macros. The shared AOCR and AONT sums are divided
-                    // only afterwards, and only if some non-macro class exists.
+                    // only afterwards.
                     wqm.IWQVLIM /= (int)count;
                 }
             }
 
             // count is reused to hold the class total of the three non-macro groups. If all three
-            // are empty, this block is skipped, and the shared fields AOCR, AONT and FCLP through
-            // FNIP keep the plain sums from the macro loop, or zero when there are no macros at
-            // all.
+            // are empty, this block is skipped; AOCR and AONT are then averaged over macros only,
+            // and FCLP through FNIP stay zero.
             count = cyanos.Count + diatoms.Count + greens.Count;
 
             if (count > 0)
@@ -694,6 +693,11 @@ namespace EVRALIX.EFDC
                 wqm.FNRP /= (int) count;
                 wqm.FNDP /= (int) count;
                 wqm.FNIP /= (int) count;
+            }
+            else if (macros.Count > 0)
+            {
+                wqm.AOCR /= (int) macros.Count;
+                wqm.AONT /= (int) macros.Count;
             }
         }
 		#endregion
