@@ -383,17 +383,6 @@ namespace EVRALIX.EFDC
           wq.TMp2 = wq.TMp2 / count;
           wq.KTG1p = wq.KTG1p / count;
           wq.KTG2p = wq.KTG2p / count;
-          wq.FCLP = wq.FCLP / count;
-          wq.FCRP = wq.FCRP / count;
-          wq.FCDP = wq.FCDP / count;
-          wq.FPLP = wq.FPLP / count;
-          wq.FPRP = wq.FPRP / count;
-          wq.FPDP = wq.FPDP / count;
-          wq.FPIP = wq.FPIP / count;
-          wq.FNLP = wq.FNLP / count;
-          wq.FNRP = wq.FNRP / count;
-          wq.FNDP = wq.FNDP / count;
-          wq.FNIP = wq.FNIP / count;
           wq.FSPP = wq.FSPP / count;
           wq.FSIP = wq.FSIP / count;
           sed.FNBd1 = sed.FNBd1 / count;
@@ -689,9 +678,9 @@ namespace EVRALIX.EFDC
       //CALCULATE OTHER WQ
       int totalAlgalGroups=cyano.Count+diatoms.Count+green.Count;
       // Despite its name, totalAlgalGroups counts classes in the first three groups, not groups.
-      // When it is zero, this whole block is skipped and the shared terms keep the values
+      // When it is zero, the shared predation fractions are not divided and keep the values
       // accumulated above.
-      if(totalAlgalGroups>0)
+      if(totalAlgalGroups+macro.Count>0)
       {
         // AOCR is averaged over every oxygen ratio added to it, not over classes. Each class in
         // the first three groups adds three values (its O2 to C ratio, its photosynthesis ratio
@@ -704,6 +693,9 @@ namespace EVRALIX.EFDC
         // over every grouped class. For example, 2 + 1 + 1 + 1 classes give a divisor of 5.
         wq.AONT = wq.AONT / (totalAlgalGroups+macro.Count);
         wq.Bmin = wq.Bmin / (totalAlgalGroups+macro.Count);
+      }
+      if(totalAlgalGroups>0)
+      {
         // The shared predation fractions (FCLP through FNIP) are fed only by the first three
         // groups, so their divisor leaves out macro.Count. Macroalgae predation fractions are kept
         // apart in FCLPM through FNIPM.
