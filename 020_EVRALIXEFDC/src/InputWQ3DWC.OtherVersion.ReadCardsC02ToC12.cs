@@ -400,7 +400,7 @@ public partial class InputWQ3DWC : IDisposable
 
                     // read first part of data into the matrix
                     int col = 0;
-                    for (int i = 2; i < data.Length; i++) { wq.WQTS_Ind[tsCells, col] = Utilities.ParseInt(data[i], wq.WQTS_Ind[tsCells, col]); col += 1; }
+                    for (int i = 2; i < data.Length; i++) { wq.WQTS_Ind[tsIndex - 1, col] = Utilities.ParseInt(data[i], wq.WQTS_Ind[tsIndex - 1, col]); col += 1; }
 
                     // read second line for more data
                     items = InputUtilities.ReadDataLine(fi, out data, out comment);
@@ -408,10 +408,11 @@ public partial class InputWQ3DWC : IDisposable
                     {
                         // Columns beyond NTSWQV are read past but not stored, so a long second
                         // line cannot overrun the row.
-                        if (col < wq.NTSWQV + 1) wq.WQTS_Ind[tsCells, col] = Utilities.ParseInt(data[i], wq.WQTS_Ind[tsCells, col]);
+                        if (col < wq.NTSWQV + 1) wq.WQTS_Ind[tsIndex - 1, col] = Utilities.ParseInt(data[i], wq.WQTS_Ind[tsIndex - 1, col]);
                         col += 1;
                     }
                 }
+                else InputUtilities.ReadDataLine(fi, out data, out comment);
             }
             // IWQTS is reduced to the number of cells that were found. For example, 5 requested
             // with 1 missing gives 4.
@@ -640,6 +641,8 @@ public partial class InputWQ3DWC : IDisposable
         {
             runningErrorTotal += 1; InputMaster.AddToErrorLog(cardNo, 1, 1, diag);
         }
+
+        if (runningErrorTotal == 0) InputMaster.AddToCheckin(cardNo);
     }
 
     /// <summary>Read PO4P/NH3N Partition Coefficient Temperature Multiplier card from the input file</summary>
