@@ -105,8 +105,8 @@ namespace EVRALIX.EFDC
             }
             for (int k = 0; k < Length; k++)
             {
-                // ntokens is never updated inside the loop, so every row is judged by the token
-                // count of the first row.
+                // ntokens is updated at the end of each pass, so every row is judged by its own
+                // token count.
                 if (ntokens >= wq.NWQV + 2)
                 {
                     // Read in 
@@ -141,7 +141,7 @@ namespace EVRALIX.EFDC
                 // The next line is read after every row, including the last one. That line is
                 // consumed here, so the following card starts reading after it.
                 s = fi.ReadLine();
-                InputUtilities.ParseDataLine(s, out tokens, out comment);
+                ntokens = InputUtilities.ParseDataLine(s, out tokens, out comment);
                 if(tokens == null)
                 {
                     break;
@@ -164,9 +164,9 @@ namespace EVRALIX.EFDC
             int I, J;
             bool cont = true;
 
-            // The whole read depends on the south count, whichever side is passed in. When it is
+            // The whole read depends on the count for the side passed in. When it is
             // zero, no lines are consumed and the card is checked in.
-            if (wq.NWQOBS > 0)
+            if ((type == BoundaryType.South ? wq.NWQOBS : type == BoundaryType.West ? wq.NWQOBW : type == BoundaryType.East ? wq.NWQOBE : wq.NWQOBN) > 0)
             {
                 do
                 {
@@ -757,7 +757,7 @@ namespace EVRALIX.EFDC
 
         /// <summary>
         /// Reads point-source loads. The first line gives the number of sources listed in the file
-        /// and NPSTMSR. Each source then takes three lines holding 6, 6 and 8 loads.
+        /// and NPSTMSR. Each source then takes three lines holding 6, 7 and 8 loads.
         /// </summary>
         public static void ReadCard_C48(ref WaterQualityModule wqModel, StreamReader fi, string cardNo, IODiagnostic diag)
         {
@@ -839,15 +839,20 @@ namespace EVRALIX.EFDC
                                     newCell.XPSL[k] = Utilities.ParseFltSafe(tokens[5 + k], newCell.XPSL[k]); /*get first WQV*/
                                 }
                             }
+                            else
+                            {
+                                check++;
+                                InputMaster.AddToErrorLog(cardNo, 1, 1, diag);
+                                break;
+                            }
 
                             ntokens = InputUtilities.ReadDataLine(fi, out tokens, out comment);
 
                             if (ntokens >= 7)
                             {
-                                for (k = 0; k < 6; k++)
+                                for (k = 0; k < 7; k++)
                                 {
-                                    // The second line fills indices 6 to 11, even though seven
-                                    // tokens are required.
+                                    // The second line fills indices 6 to 12.
                                     newCell.XPSL[k + 6] = Utilities.ParseFltSafe(tokens[k].ToString(), newCell.XPSL[k + 6]); /*get WQV from 7 to 12*/
                                 }
                             }
