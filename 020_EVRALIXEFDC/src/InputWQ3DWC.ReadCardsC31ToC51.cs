@@ -115,7 +115,7 @@ namespace EVRALIX.EFDC
                 // done one more line is still taken from the stream, and the next card reader
                 // never sees it.
                 str = fi.ReadLine();
-                InputUtilities.ParseDataLine(str, out words, out comment, true);
+                pieces = InputUtilities.ParseDataLine(str, out words, out comment, true);
 
                 if (words == null) break;
             }
@@ -130,7 +130,7 @@ namespace EVRALIX.EFDC
             int pieces, i, j;
             bool loop = true;
 
-            if (wq.NWQOBS > 0)
+            if ((face == FaceType.South ? wq.NWQOBS : face == FaceType.West ? wq.NWQOBW : face == FaceType.East ? wq.NWQOBE : wq.NWQOBN) > 0)
             {
                 do
                     str = fi.ReadLine();
@@ -613,11 +613,17 @@ namespace EVRALIX.EFDC
                                 for (k = 0; k < 6; k++)
                                     wqpsC.ConWQ[k] = EVRALIX.Common.Parse.ParseFltSafe(words[5 + k], wqpsC.ConWQ[k]);
                             }
+                            else
+                            {
+                                errorCnt++;
+                                InputMaster.AddToErrorLog(cardNo, 1, 1);
+                                break;
+                            }
 
                             pieces = InputUtilities.ReadDataLine(fi, out words, out comment);
                             if (pieces >= 7)
                             {
-                                for (k = 0; k < 6; k++)
+                                for (k = 0; k < 7; k++)
                                     wqpsC.ConWQ[k + 6] = EVRALIX.Common.Parse.ParseFltSafe(words[k], wqpsC.ConWQ[k + 6]);
                             }
 
