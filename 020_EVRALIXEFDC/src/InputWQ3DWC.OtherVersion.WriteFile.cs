@@ -34,8 +34,7 @@ namespace EVRALIX.EFDC
                 if (strParamName == "C01")
                 {
                     // The title is changed only when it has more than two entries. The loop below
-                    // still indexes Title[0] to Title[2], so a null title or one with fewer than
-                    // three lines throws there.
+                    // writes an empty line for any of Title[0] to Title[2] that is missing.
                     if (wq.Title != null && wq.Title.Length > 2)
                     {
                         // The project title is put in front only when it is not already there, so
@@ -45,7 +44,7 @@ namespace EVRALIX.EFDC
                         {
                             wq.Title[0] = model.ProjectTitle + ", " + wq.Title[0];
                         }
-                        else
+                        else if (String.IsNullOrEmpty(wq.Title[0]))
                         {
                             wq.Title[0] = model.ProjectTitle;
                         }
@@ -56,7 +55,7 @@ namespace EVRALIX.EFDC
                     }
                     for (int i = 0; i < 3; i++)
                     {
-                        outStream.WriteLine("'{0}'", wq.Title[i] ?? "");
+                        outStream.WriteLine("'{0}'", (wq.Title != null && i < wq.Title.Length ? wq.Title[i] : null) ?? "");
                     }
                 }
                 else if (strParamName == "C02")
@@ -117,6 +116,9 @@ namespace EVRALIX.EFDC
                 }
                 else if (strParamName == "C04")
                 {
+                    // LDMWQ is set to the grid's LC minus one before C04 is written, so the file
+                    // gets the current value.
+                    wq.LDMWQ = model.Grid.LC - 1;
                     outStream.Write(" {0,10:D} {1,7:D} {2,7:D} {3,7:D} {4,7:D}", wq.NWQZ, wq.IWQNC, model.Restart.ISRESTO, wq.NDMWQ, wq.LDMWQ);
                     if (model.IsEFDC_GVC)
                     {
@@ -130,10 +132,6 @@ namespace EVRALIX.EFDC
                         outStream.Write(" {0,7:F}", wq.WQHRAVG);
                     }
                     outStream.WriteLine(" {0,7:D} {1,8:D}", wq.NDLTAVG, wq.IDNOTRVA);
-                    // LDMWQ is overwritten only after C04 has already written its old value, so
-                    // the file gets the value held before this call. The new value, the grid's LC
-                    // minus one, is written only on a later call.
-                    wq.LDMWQ = model.Grid.LC - 1;
                 }
                 else if (strParamName == "C05")
                 {
@@ -449,9 +447,9 @@ namespace EVRALIX.EFDC
                 {
                     float[] a = new float[8];
                     // Phytoplankton settling velocities are used only when there are more than
-                    // three classes; otherwise those slots stay 0. PhytoplanktonModule is
-                    // dereferenced here with no null check, unlike on the other cards.
-                    if (phytoplanktonModule.Classes.Count > 3)
+                    // three classes; otherwise those slots stay 0. A missing phytoplankton
+                    // module also leaves those slots 0, as on the other cards.
+                    if (phytoplanktonModule != null && phytoplanktonModule.Classes.Count > 3)
                     {
                         for (int i = 0; i < 3; i++)
                         {
