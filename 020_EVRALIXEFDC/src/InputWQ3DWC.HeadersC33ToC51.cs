@@ -482,8 +482,8 @@ namespace EVRALIX.EFDC
                         // Algae IDs always come from the fixed positions 19 to 21. The Classes
                         // count only decides how many of them are printed; the remaining columns
                         // get 0. With two classes, IWQOB[19] and IWQOB[20] are printed and the
-                        // third column is 0. When Phyto or its Classes is null, the three algae
-                        // columns are left out of the line altogether.
+                        // third column is 0. When Phyto or its Classes is null, all three algae
+                        // columns are written as 0.
                         for (int j = 19; j < 22; j++)
                         {
                             if (j - 19 < model.WQModule.SubModules.Phyto.Classes.Count)
@@ -495,6 +495,10 @@ namespace EVRALIX.EFDC
                                 fo.Write("{0,3:G}", 0);
                             }
                         }
+                    }
+                    else
+                    {
+                        fo.Write("{0,3:G}{1,3:G}{2,3:G}", 0, 0, 0);
                     }
 
                     //then write the other parameters
