@@ -33,7 +33,7 @@ public partial class InputWQ3DWC : IDisposable
 
 		// These counts are taken before the file rebuilds the algae and zooplankton classes below.
 		// The active-constituent loops and the initial-condition offsets later in this method use
-		// these earlier counts, not the number of groups read from the file.
+		// the number of groups read from the file, not these earlier counts.
 		int NALGAE = AS?.NALGAE ?? 0;
 		int NZOOP = ZP?.NZOOP ?? 0;
 
@@ -114,7 +114,7 @@ public partial class InputWQ3DWC : IDisposable
 						WQM.Classes[i].ISTRWQ = Utilities.ParseInt(aStates[WQM.FixedParams[i]].ToString(), WQM.Classes[i].ISTRWQ);
 				}
 
-				for (var i = 0; i < NALGAE; i++)
+				for (var i = 0; i < AS.Classes.Count; i++)
 				{
 					// Keys are looked up case-sensitively, in the form "ALG1", "ALG2", and so on.
 					var algaeName = $"ALG{i + 1}";
@@ -122,7 +122,7 @@ public partial class InputWQ3DWC : IDisposable
 						AS.Classes[i].IsActive = Utilities.ParseInt(aStates[algaeName].ToString()) == 1;
 				}
 
-				for (var i = 0; i < NZOOP; i++)
+				for (var i = 0; i < ZP.Classes.Count; i++)
 				{
 					// Zooplankton keys here are expected as "Zoo1", "Zoo2", and so on, matched
 					// case-sensitively.
@@ -669,7 +669,7 @@ public partial class InputWQ3DWC : IDisposable
 				// Zooplankton initial conditions follow the algae. With NALGAE = 2, Zoo1 takes
 				// IC0[21].
 				for (var i = 0; i < ZP.Classes.Count && i < WQM.IC0.Length; i++)
-					ZP.Classes[i].IC_Constant = WQM.IC0[i + 19 + NALGAE];
+					ZP.Classes[i].IC_Constant = WQM.IC0[i + 19 + AS.NALGAE];
 			}
 
 			if (jsonObj.ContainsKey("dry_atmospheric_deposition"))
