@@ -66,7 +66,7 @@ namespace EVRALIX.EFDC
                         {
                             wq.Title[0] = model.ProjectTitle + ", " + wq.Title[0];
                         }
-                        else
+                        else if (string.IsNullOrEmpty(wq.Title[0]))
                         {
                             // An empty or null first title line becomes the project title alone.
                             wq.Title[0] = model.ProjectTitle;
@@ -79,10 +79,10 @@ namespace EVRALIX.EFDC
                     }
 
                     // Exactly three quoted title lines are always written, and null entries become
-                    // ''. This indexes Title[0..2] even when the fix-ups above were skipped.
+                    // ''. Missing entries are also written as '' when the fix-ups above were skipped.
                     for (int i = 0; i < 3; i++)
                     {
-                        fo.WriteLine("'{0}'", (wq.Title[i] != null) ? wq.Title[i] : "");
+                        fo.WriteLine("'{0}'", ((wq.Title != null) && (i < wq.Title.Length) && (wq.Title[i] != null)) ? wq.Title[i] : "");
                     }
 
                 }
@@ -143,14 +143,11 @@ namespace EVRALIX.EFDC
                 }
                 else if (name == "C04")
                 {
+                    wq.LDMWQ = model.Grid.LC - 1;
                     fo.Write(" {0,10:D} {1,7:D} {2,7:D} {3,7:D} {4,7:D}",
                         wq.NWQZ, wq.IWQNC, wq.IWQRST, wq.NDMWQ, wq.LDMWQ);
                     fo.Write(" {0,7:F}", wq.WQHRAVG);
                     fo.WriteLine(" {0,7:D} {1,8:D}", wq.NDLTAVG, wq.IDNOTRVA);
-                    // LDMWQ is reassigned only after the C04 line is written, so this call writes
-                    // the earlier value and the grid-based value (LC - 1) reaches the file on the
-                    // next write.
-                    wq.LDMWQ = model.Grid.LC - 1;
                 }
                 else if (name == "C05")
                 {
@@ -467,7 +464,7 @@ namespace EVRALIX.EFDC
                     // Settling velocities are taken from list positions 0 to 3, not by group, and
                     // only when there are more than three classes. With three or fewer, slots 0,
                     // 1, 2 and 6 stay 0.
-                    if (phytoplankton.Classes.Count > 3)
+                    if ((phytoplankton != null) && (phytoplankton.Classes != null) && (phytoplankton.Classes.Count > 3))
                     {
                         tmpval1[0] = phytoplankton.Classes[0].settling_velocity;
                         tmpval1[1] = phytoplankton.Classes[1].settling_velocity;
