@@ -27,10 +27,10 @@ namespace EVRALIX.EFDC
             const string CRLF = "\r\n"; //newline string
 
             int len = data.Length;
-            // Only active phytoplankton classes are counted; this count sizes the array and
-            // offsets the zooplankton slots in data, while nalgae bounds the loops, so the two can
+            // Only active phytoplankton classes are counted; this count helps size the array,
+            // while nalgae bounds the loops and offsets the zooplankton slots in data, so the two can
             // differ.
-            int nphyto = phyto.Classes != null ? phyto.Classes.Where(s => s.IsActive).ToList().Count : 0;
+            int nphyto = phyto?.Classes != null ? phyto.Classes.Where(s => s.IsActive).ToList().Count : 0;
 
             if (wq.IsWQ102)
             {
@@ -52,9 +52,9 @@ namespace EVRALIX.EFDC
             }
 
             // Allocate array with size based on new formula
-            int arraySize = nwqParams + nphyto + nzoop;
-            // Slots never filled stay null, and string.Join writes a null as an empty string, so a
-            // short data array or inactive classes give stray commas in the output.
+            int arraySize = nwqParams + Math.Max(nphyto, nalgae) + nzoop;
+            // Slots never filled stay null and are skipped when the items are joined, so a
+            // short data array or inactive classes leave no empty entries in the output.
             string[] items = new string[arraySize];
             int n = 0;
             int m = 0;
@@ -89,6 +89,7 @@ namespace EVRALIX.EFDC
                     // IDNOTRVA > 0, using the next ALG number.
                     items[m + nwqParams] = string.Format(CRLF + tabs + "\"ALG{0}\": {1}", m + 1, data[22]);
                 }
+                n = nwqParams + nalgae;
             }
             else
             {
@@ -108,7 +109,7 @@ namespace EVRALIX.EFDC
                             // The ALG number comes from n, so it follows the running write
                             // position rather than the class index; with 19 fixed params the first
                             // active class is ALG1.
-                            items[n] = string.Format(CRLF + tabs + "\"ALG{0}\": {1}", n - nwqParams + 1, data[n]);
+                            items[n] = string.Format(CRLF + tabs + "\"ALG{0}\": {1}", n - nwqParams + 1, data[i + nwqParams]);
                             n++;
                         }
                     }
@@ -120,17 +121,17 @@ namespace EVRALIX.EFDC
                 if (zoop.Classes != null && i < zoop.Classes.Count && zoop.Classes[i].IsActive)
                 {
                     // Added check to ensure the index n is within bounds
-                    if (i + nwqParams + nphyto < data.Length)
+                    if (i + nwqParams + nalgae < data.Length)
                     {
-                        // Zooplankton values start in data after the fixed params and the active
-                        // phyto count, e.g. 19 + 2 = slot 21 for ZOO1, while items keeps filling
+                        // Zooplankton values start in data after the fixed params and the algae
+                        // count, e.g. 19 + 2 = slot 21 for ZOO1, while items keeps filling
                         // from n.
-                        items[n] = string.Format(CRLF + tabs + "\"ZOO{0}\": {1}", i + 1, data[i + nwqParams + nphyto]);
+                        items[n] = string.Format(CRLF + tabs + "\"ZOO{0}\": {1}", i + 1, data[i + nwqParams + nalgae]);
                         n++;
                     }
                 }
             }
-            return string.Join(",", items);
+            return string.Join(",", items.Where(s => s != null));
         }
         /// <summary>
         /// Reads time-series flags by name into an array of 19 fixed params, then NALGAE algae,
@@ -283,8 +284,8 @@ namespace EVRALIX.EFDC
             // Flags, bottom and surface rows are all formatted with the constituent layout, so
             // their arrays must follow the same ordering as the values.
             string ts = GetWaterQualityConstituents(model, cell.IWQOB, tab5);
-            string bc = GetWaterQualityConstituents(model, cell.WQOBC[0], tab5);
-            string sc = GetWaterQualityConstituents(model, cell.WQOBC[1], tab5);
+            string bc = GetWaterQualityConstituents(model, cell.WQOBC[0] ?? GetWaterQualityConstituentValues(model, new JObject()), tab5);
+            string sc = GetWaterQualityConstituents(model, cell.WQOBC[1] ?? GetWaterQualityConstituentValues(model, new JObject()), tab5);
 
             StringWriter s = new StringWriter();
             s.WriteLine(CRLF + tab3 + "{");
