@@ -58,10 +58,11 @@ namespace EVRALIX.EFDC
         /// </summary>
         protected  ComposeType m_kind = ComposeType.Subtrahend;
         /// <summary>
-        /// Maps each primary cell index to a secondary data index. It is built once, on the first
-        /// AssignData while it is null, and reused after that.
+        /// Maps each primary cell index to a secondary data index. It is built on the first
+        /// AssignData and rebuilt when the operands or their data lengths change.
         /// </summary>
         protected int[] m_index = null;
+        private int m_mapSecondLength = -1;
 
 
         /// <summary>
@@ -173,6 +174,8 @@ namespace EVRALIX.EFDC
             // A missing operand or missing data leaves the previous result and range untouched.
             if (primary == null || secondary == null) return;
             if (primary.Data == null || secondary.Data == null) return;
+            bool remap = m_index == null || m_base != primary || m_second != secondary
+                || m_index.Length != primary.Data.Length || m_mapSecondLength != secondary.Data.Length;
             // Assign the parts
             m_base = primary;
             m_second = secondary;
@@ -187,8 +190,11 @@ namespace EVRALIX.EFDC
                 return;
             }
             // We need to fast access second data
-            if (m_index == null)
+            if (remap)
+            {
                 BuildCellMap();
+                m_mapSecondLength = secondary.Data.Length;
+            }
             // The range starts at the extremes so the first valid value sets both ends. If every
             // cell is NaN, min stays above max.
             m_min = float.MaxValue;
