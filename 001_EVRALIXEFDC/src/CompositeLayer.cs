@@ -34,6 +34,7 @@ namespace EVRALIX.EFDC
         /// otherwise, the index is the cell index of the second grid.
         /// </summary>
         protected int[] m_index;
+        private int m_mapSecondLength = -1;
 
         /// <summary>
         /// primary layer.
@@ -197,6 +198,8 @@ namespace EVRALIX.EFDC
             {
                 return;
             }
+            bool remap = m_index == null || m_base != primary || m_second != secondary
+                || m_index.Length != primary.Data.Length || m_mapSecondLength != secondary.Data.Length;
             // m_model must be the base model before BuildCellMap runs, because the map reads its
             // grid cells.
             m_base = primary;
@@ -212,11 +215,11 @@ namespace EVRALIX.EFDC
                 return;
             }
 
-            // The map is built once and reused on later calls until the base or secondary layer
-            // is replaced.
-            if (m_index == null)
+            // The map is rebuilt when the base or secondary layer or their data lengths change.
+            if (remap)
             {
                 BuildCellMap();
+                m_mapSecondLength = secondary.Data.Length;
             }
 
             // The range starts inverted so the first wet value sets both ends. If every cell is
