@@ -38,11 +38,11 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// primary layer.
         /// </summary>
-        public EE_Vector2D BaseLayer { get => m_base; set { m_base = value; } }
+        public EE_Vector2D BaseLayer { get => m_base; set { m_base = value; m_index = null; } }
         /// <summary>
         /// secondary layer.
         /// </summary>
-        public EE_Vector2D SecondaryLayer { get => m_second; set => m_second = value; }
+        public EE_Vector2D SecondaryLayer { get => m_second; set { m_second = value; m_index = null; } }
         /// <summary>
         /// composite way.
         /// </summary>
@@ -58,7 +58,7 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// if the two layers are in the same grid.
         /// </summary>
-        public bool SameGrid { get => m_samegrid; set => m_samegrid = value; }
+        public bool SameGrid { get => m_samegrid; set { m_samegrid = value; m_index = null; } }
 
         /// <summary>
         /// if the two layers are in the same grid.
@@ -164,6 +164,8 @@ namespace EVRALIX.EFDC
         public void AssignData(EE_Vector2D primary, EE_Vector2D secondary)
         {
             // Layers are assigned without null checks, so primary must not be null.
+            if (primary != m_base || secondary != m_second)
+                m_index = null;
             m_base = primary;
             m_second = secondary;
             this.m_model = m_base.Model;
@@ -177,9 +179,8 @@ namespace EVRALIX.EFDC
                 return;
             }
 
-            // The map is built once and reused on later calls, so it reflects the layers present
-            // at the first build.
-            if (m_index == null)
+            // The map is rebuilt when the layers or the base data length change.
+            if (m_index == null || m_index.Length != m_base.Values.Length)
             {
                 BuildCellMap();
             }
