@@ -381,7 +381,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.HydraulicStructure
                     s = sr.ReadLine();
                     // At most one comment line is skipped between the rule header and its first
                     // trigger.
-                    if (EVRALIX.Common.Parse.Comments.Contains(s[0]))
+                    if (string.IsNullOrEmpty(s) || EVRALIX.Common.Parse.Comments.Contains(s[0]))
                     {
                         s = sr.ReadLine();
                     }
@@ -394,6 +394,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.HydraulicStructure
                         {
                             s = sr.ReadLine();
                         }
+                        if (s == null) { break; }
                         st = s.Split(EVRALIX.Common.SystemHelpers.StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                         // A trigger line needs nine fields. A shorter line is still consumed but
                         // adds no trigger, so Trigger.Count can end below NTRIGGERS.
