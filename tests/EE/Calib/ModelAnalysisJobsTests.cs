@@ -216,5 +216,27 @@ namespace EVRALIX.Tests.EE.Calib
                 }
             });
         }
+
+        // View Cruise Profile Plots of the same track run east to west: the columns follow the track,
+        // the eastern cell at 0 m and the western one at 200 m, each standing on its own bed.
+        [Test]
+        public void ACruiseRunWestwardsPlacesItsColumnsAlongTheTrack()
+        {
+            string obs = Path.Combine(m_folder, "cruise.dat");
+            double y = m_cell.Yc;
+            File.WriteAllText(obs, $"* time x y z value\n2 1350 {y} 0.5 0.62\n2 1350 {y} 1.5 0.52\n2 1250 {y} 0.5 0.52\n2 1250 {y} 1.5 0.42\n2 1150 {y} 0.5 0.5\n2 1150 {y} 1.5 0.4\n");
+            m_model.CalTrack = new List<Station> { Stn(ComparisonType.CR, "Cruise one", "1302", obs) };
+            Func<double, double> bed = x => m_model.Grid.Cells.First(c => c != null && Math.Abs(c.Yc - y) < 1 && Math.Abs(c.Xc - x) < 1).BELV;
+
+            Window<frmPlotCalibVP>(() => CalibPlots.Calib_TSPlots(m_main, m_model, 0, ComparisonType.CR), plot =>
+            {
+                foreach (var nodes in plot.MTChart.ListCharts.Select(c => c.cruiseCells.SelectMany(k => k.Nodes).ToList()))
+                {
+                    var columns = nodes.GroupBy(n => Math.Round(n.Item1, 1)).OrderBy(g => g.Key).ToList();
+                    Assert.That(columns.Select(g => g.Key), Is.EqualTo(new[] { 0.0, 100.0, 200.0 }));
+                    Assert.That(columns.Select(g => (double)g.Min(n => n.Item2)), Is.EqualTo(new[] { bed(1350), bed(1250), bed(1150) }).Within(1e-4));
+                }
+            });
+        }
     }
 }
