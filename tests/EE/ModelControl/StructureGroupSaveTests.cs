@@ -46,5 +46,41 @@ namespace EVRALIX.Tests.EE
             }
             finally { Directory.Delete(folder, true); }
         }
+
+        class Quiet : IDialogService
+        {
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) => MsgResult.Ok;
+        }
+
+        // Opening a model whose qctrules.inp has a blank line after a rule's header: both rules
+        // come back with their trigger rows.
+        [Test]
+        public void OperationRulesWithABlankLineAfterAHeaderAreAllRead()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-rules-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            IDialogService saved = DialogService.Impl;
+            DialogService.Impl = new Quiet();
+            try
+            {
+                Model model = ModuleSwitchTests.SmallModel();
+                model.JsonInputData.boundary_conditions.structurebc.NumberOfRules = 2;
+                File.WriteAllText(Path.Combine(folder, "qctrules.inp"),
+                    "* qctrules.inp\n" +
+                    "         0         1         1         0         0         0         0         0 ! Gate A\n" +
+                    "\n" +
+                    "   1.000       1    1.00    2.00    0.00       0    0.00    0.10       0\n" +
+                    "         0         1         1         0         0         0         0         0 ! Gate B\n" +
+                    "*   LEVEL   STATE  HEIGHT   WIDTH    SILL   UNITS    FLOW    RATE     IDX\n" +
+                    "   2.000       1    1.50    2.00    0.00       0    0.00    0.10       0\n");
+                new EVRALIX.EFDC.BoundaryConditions.IO.HydraulicStructure.QctRulesFile(model).Read(folder);
+                Assert.That(model.QCTRULES.Select(r => r.Trigger.Single().Threshold), Is.EqualTo(new[] { 1f, 2f }));
+            }
+            finally
+            {
+                DialogService.Impl = saved;
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }
