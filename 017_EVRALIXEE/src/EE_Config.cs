@@ -47,12 +47,9 @@ namespace EVRALIX.EE
         {
             PriorProjects = new List<string>();
         }
-        /// <summary>
-        /// This constructor does not create PriorProjects, so code that calls Read_INI_Default on
-        /// this instance must assign that list first.
-        /// </summary>
         public EE_Config(Model model)
         {
+            PriorProjects = new List<string>();
             m_model = model;
         }
 
