@@ -133,6 +133,7 @@ namespace EVRALIX.EFDC
         /// </summary>
         public void ReDrawBG()
         {
+            if (this.m_glBG_id > 0) GL.DeleteLists(this.m_glBG_id, 1);
             this.m_glBG_id = -1;
         }
         public override void Draw(Viewer viewer)
@@ -142,7 +143,7 @@ namespace EVRALIX.EFDC
             // too, so both are rebuilt in the same frame.
             if (this.m_gl_id == -1)
             {
-                this.m_glBG_id = -1;
+                this.ReDrawBG();
             }
             // The background is drawn before the results so the results appear on top of it.
             this.Draw_BGDomain(viewer);
