@@ -170,7 +170,7 @@ namespace EVRALIX.EFDC
 			m_label_list.Clear();
 
 			//don't do anything if this is a 3D layer
-			if(m_isView3D)
+			if(m_isView3D || hz == null)
 			{ return; }
 
 			if(m_loc_map > 0 && m_loc != null)
@@ -269,6 +269,9 @@ namespace EVRALIX.EFDC
 		/// <param name="deltaY"></param>
 		public void BuildVelMap(double deltaX, double deltaY)
 		{
+			m_loc_file = "";
+			m_loc_deltaX = deltaX;
+			m_loc_deltaY = deltaY;
 			m_loc = CreateVelMapLayer(deltaX, deltaY);
 		}
 
@@ -316,10 +319,6 @@ namespace EVRALIX.EFDC
 		private OverlayLayer CreateVelMapLayer(double deltaX, double deltaY)
 		{
 			Cursor.Current = Cursors.WaitCursor;
-
-			m_loc_file = "";
-			m_loc_deltaX = deltaX;
-			m_loc_deltaY = deltaY;
 
 			OverlayLayer lay = new OverlayLayer();
 			var coordinateSystem = Cartography.GetCoordSys(m_model.UTMZ, m_model.Grid.ISWGS84 == 1);
@@ -549,7 +548,7 @@ namespace EVRALIX.EFDC
 				mag = Math.Sqrt(mag);
 				hz[i][0] = (float)mag;
 				if(values.Length > 2)
-				{ hz[i][3] = (float)values[2][i]; }
+				{ hz[i][3] = (float)(m_par == null ? values[2][i] : m_par.DisplayValue(values[2][i])); }
 
 				//record extreams
 				if(m_maxVal < mag)
@@ -707,6 +706,7 @@ namespace EVRALIX.EFDC
 					{
 						foreach(Point3D pt in (ob as Polyline3D).Points)
 						{
+							if(hz[i] == null) { i++; continue; }
 							float vx = hz[i][0], vy = hz[i][1];
 							float vz = hz[i][2];
 							if(useramp)
@@ -1052,8 +1052,8 @@ namespace EVRALIX.EFDC
 			header.AddColumn("VX", 'N', 10, 6);
 			header.AddColumn("VY", 'N', 10, 6);
 			header.AddColumn("VZ", 'N', 10, 6);
-			header.AddColumn("Magnitude", 'N', 6, 3);
-			header.AddColumn("Direction", 'N', 6, 3);
+			header.AddColumn("Magnitude", 'N', 10, 3);
+			header.AddColumn("Direction", 'N', 10, 3);
    			
             //write common header section
 			writer.Header = header;
