@@ -349,7 +349,7 @@ namespace EVRALIX.EFDC
             m_label_list.Clear();
             // The list is cleared before this return, so a 3D view ends up with no labels instead
             // of stale ones.
-            if (m_isView3D)
+            if (m_isView3D || ft == null)
             {
                 //can't handle labels when 3D until we find a better way to handle them
                 return;
@@ -456,6 +456,12 @@ namespace EVRALIX.EFDC
 
         public void BuildVelMap(double deltaX, double deltaY)
         {
+            //clear file name
+            m_loc_file = "";
+            // Building a spacing-based map clears the map file name and overwrites the stored
+            // spacing. WriteIniFile then saves these new values.
+            m_loc_deltaX = deltaX;
+            m_loc_deltaY = deltaY;
             m_loc = CreateVelMapLayer(deltaX, deltaY);
         }
 
@@ -500,12 +506,6 @@ namespace EVRALIX.EFDC
 
             //When the map option is checked and the cell selction is changed
             //the velocity map layer is rebuilt for the new selection, and this function is called.
-            //clear file name
-            m_loc_file = "";
-            // Building a spacing-based map clears the map file name and overwrites the stored
-            // spacing. WriteIniFile then saves these new values.
-            m_loc_deltaX = deltaX;
-            m_loc_deltaY = deltaY;
 
             OverlayLayer lay = new OverlayLayer();
 
@@ -580,8 +580,6 @@ namespace EVRALIX.EFDC
 
         public void ExportVelMap(double delX, double delY, string fileName)
         {
-            // This also goes through CreateVelMapLayer, so exporting overwrites the layer's stored
-            // DeltaX/DeltaY and clears MapFile, even though m_loc itself is not replaced.
             OverlayLayer lay = CreateVelMapLayer(delX, delY);
 
             var crs = Cartography.GetCoordSys(m_model.JsonInputData.CoordinateSystems.Horizontal.UtmZone, m_model.JsonInputData.CoordinateSystems.Horizontal.Option == CoordSysOpt.SphericalLatLon);
@@ -790,9 +788,9 @@ namespace EVRALIX.EFDC
                 ft[L][0] = (float)vel;
                 if (values.Length > 2)
                 {
-                    // The third component is copied without unit conversion, and it stays 0 when
-                    // only two arrays are given.
-                    ft[L][3] = (float)values[2][L];
+                    // The third component goes through DisplayValue like the other two, and it
+                    // stays 0 when only two arrays are given.
+                    ft[L][3] = m_par == null ? values[2][L] : m_par.DisplayValue(values[2][L]);
                 }
                 if (m_maxVal < vel) m_maxVal = (float)vel;
                 if (m_minVal > vel) m_minVal = (float)vel;
@@ -1556,8 +1554,8 @@ namespace EVRALIX.EFDC
             fh.AddColumn("VX", 'N', 10, 6);
             fh.AddColumn("VY", 'N', 10, 6);
             fh.AddColumn("VZ", 'N', 10, 6);
-            fh.AddColumn("Magnitude", 'N', 6, 3);
-            fh.AddColumn("Direction", 'N', 6, 3);
+            fh.AddColumn("Magnitude", 'N', 10, 3);
+            fh.AddColumn("Direction", 'N', 10, 3);
             sf.Header = fh;
 
             var feats = new List<NetTopologySuite.Features.Feature>();
