@@ -88,5 +88,41 @@ namespace EVRALIX.Tests.EFDC
             }
             finally { Directory.Delete(folder, true); }
         }
+
+        [Test]
+        public void AVelocityLayersBearingsOfAHundredDegreesAndMoreReadBackFromItsShapefile()
+        {
+            // 3 x 2 cells of 100 m; every cell flows at u 0.4, v -0.1 m/s: speed 0.412, bearing 104.036.
+            int n = 4, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            var model = new Model(DateTime.Today);
+            model.Grid = grid;
+            grid.Model = model;
+            grid.IsReady = true;
+            float[][] velocity = { Enumerable.Repeat(0.4f, grid.LC).ToArray(), Enumerable.Repeat(-0.1f, grid.LC).ToArray() };
+            var par = new EVRALIX.EFDC.Parameter.VelocityVector(model, Parameters.VelVec);
+            var layer = new EE_Vector2D(1, model, par, velocity, EVRALIX.EFDC.Parameter.View3DType.View2D);
+
+            string folder = Path.Combine(Path.GetTempPath(), "efdc-t9-shp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string file = Path.Combine(folder, "vectors.shp");
+                Assert.That(layer.ExportShapefile(file), Is.True);
+
+                var features = Shapefile.ReadAllFeatures(file);
+                Assert.That(features.Length, Is.EqualTo(grid.LC));
+                foreach (var feature in features)
+                {
+                    Assert.That(Convert.ToDouble(feature.Attributes["Magnitude"]), Is.EqualTo(0.412).Within(1e-3));
+                    Assert.That(Convert.ToDouble(feature.Attributes["Direction"]), Is.EqualTo(104.036).Within(1e-3));
+                }
+            }
+            finally { Directory.Delete(folder, true); }
+        }
     }
 }
