@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using EVRALIX.EFDC.Abstractions;
 using EFDC.Export.Strategies;
@@ -358,7 +359,7 @@ namespace EVRALIX.EFDC.Export
             // ELEMENTS is taken from the active-cell count in Connectivity, not the mesh cell
             // count. The node count covers all nodes.
             writer.WriteLine($"NODES={exportData.Nodes.Count}, ELEMENTS={exportData.Connectivity.CellCount}, " +
-                                 $"DATAPACKING=POINT, SOLUTIONTIME={exportData.Time:F6}");
+                                 $"DATAPACKING=POINT, SOLUTIONTIME={exportData.Time.ToString("F6", CultureInfo.InvariantCulture)}");
             writer.WriteLine($"ZONETYPE={_formatStrategy.ZoneType}{connectivityShareStr}{varSharingStr}");
         }
 
@@ -378,16 +379,16 @@ namespace EVRALIX.EFDC.Export
                 sb.Clear();
 
                 // X, Y, Z with fixed precision
-                sb.Append(exportData.Nodes.X[i].ToString(COORD_FORMAT))
+                sb.Append(exportData.Nodes.X[i].ToString(COORD_FORMAT, CultureInfo.InvariantCulture))
                   .Append(' ')
-                  .Append(exportData.Nodes.Y[i].ToString(COORD_FORMAT))
+                  .Append(exportData.Nodes.Y[i].ToString(COORD_FORMAT, CultureInfo.InvariantCulture))
                   .Append(' ')
-                  .Append(exportData.Nodes.Z[i].ToString(COORD_FORMAT));
+                  .Append(exportData.Nodes.Z[i].ToString(COORD_FORMAT, CultureInfo.InvariantCulture));
 
                 // Each parameter (using general format for data)
                 for (int paramIdx = 0; paramIdx < numParams; paramIdx++)
                 {
-                    sb.Append(' ').Append(exportData.NodeValues[paramIdx][i].ToString(DEFAULT_FORMAT));
+                    sb.Append(' ').Append(exportData.NodeValues[paramIdx][i].ToString(DEFAULT_FORMAT, CultureInfo.InvariantCulture));
                 }
 
                 writer.WriteLine(sb.ToString());
@@ -408,11 +409,11 @@ namespace EVRALIX.EFDC.Export
             for (int i = 0; i < nodeCount; i++)
             {
                 sb.Clear();
-                sb.Append(exportData.Nodes.Z[i].ToString(COORD_FORMAT));
+                sb.Append(exportData.Nodes.Z[i].ToString(COORD_FORMAT, CultureInfo.InvariantCulture));
 
                 for (int paramIdx = 0; paramIdx < numParams; paramIdx++)
                 {
-                    sb.Append(' ').Append(exportData.NodeValues[paramIdx][i].ToString(DEFAULT_FORMAT));
+                    sb.Append(' ').Append(exportData.NodeValues[paramIdx][i].ToString(DEFAULT_FORMAT, CultureInfo.InvariantCulture));
                 }
 
                 writer.WriteLine(sb.ToString());
