@@ -248,7 +248,7 @@ namespace EVRALIX.EFDC
         /// Type 1 is Mellor-Yamada, 2 k-epsilon, 3 k-omega and 4 generic. Any other value,
         /// including the 0 that Clone passes, runs no preset and leaves every field at its
         /// initializer value. A preset only overwrites the fields it names, and the rest keep the
-        /// baseline. For example, gen_p stays 3.0 except under k-omega, which sets it to -1.
+        /// baseline. For example, gen_p stays 3.0 except under k-omega (-1) and generic (2).
         /// </summary>
         public GOTM(int type)
         {
@@ -495,6 +495,7 @@ namespace EVRALIX.EFDC
             galp = 0.53F;
             gen_m = 1.0F;
             gen_n = (float)(-0.67);
+            gen_p = 2.0F;
             cpsi1 = 1.0F;
             cpsi2 = 1.22F;
             cpsi3plus = 1.0F;
