@@ -95,6 +95,28 @@ namespace EVRALIX.Tests.EFDC
             finally { Directory.Delete(folder, true); }
         }
 
+        // On a machine whose culture writes decimal commas (German), the file still holds points:
+        // Tecplot reads the columns by spaces and the numbers with a decimal point.
+        [Test]
+        public void ACommaCultureStillWritesDecimalPoints()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var writer = new TecplotAsciiWriter(new FeQuadrilateralFormatStrategy());
+                writer.ExportTimestep(Timestep("T1", 0.5, new[] { 1.5f, 1.5f, 1.5f, 1.5f, 1.5f, 1.5f }), _path, true);
+                writer.ExportTimestep(Timestep("T2", 1.5, new[] { 2.25f, 2.25f, 2.25f, 2.25f, 2.25f, 2.25f }), _path, false);
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+
+            var lines = File.ReadAllLines(_path);
+            Assert.That(lines[3], Is.EqualTo("NODES=6, ELEMENTS=2, DATAPACKING=POINT, SOLUTIONTIME=0.500000"));
+            Assert.That(lines[6], Is.EqualTo("10.0000 0.0000 -2.5000 1.5"));
+            Assert.That(lines[14], Is.EqualTo("NODES=6, ELEMENTS=2, DATAPACKING=POINT, SOLUTIONTIME=1.500000"));
+            Assert.That(lines[17], Is.EqualTo("-2.5000 2.25"));
+        }
+
         [Test]
         public void ALaterTimestepNeedsTheFirstOnDisk()
         {
