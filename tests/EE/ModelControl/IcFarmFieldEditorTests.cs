@@ -266,6 +266,23 @@ namespace EVRALIX.Tests.EE
             Assert.That((back.FileFlag, back.VScale), Is.EqualTo((2, 2.5f)));
         }
 
+        // A roughness field file of a single time (a field that does not vary), reopened with the
+        // model: asked at that time, the field gives its values.
+        [Test]
+        public void AFieldOfOneTimeGivesItsValuesAtThatTime()
+        {
+            int lc = m_model.Grid.LC;
+            m_model.Roughness = new EfdcField(m_model, FieldDataType.Roughness, FieldFileType.Binary)
+            {
+                NT = 1, Times = new[] { 0d },
+                Data = new[] { new FieldData(0, 0, 0) { NL = lc, Values = new[] { Enumerable.Range(0, lc).Select(l => new[] { 0.02f }).ToArray() } } }
+            };
+            m_model.Roughness.WriteToFile().Wait();
+            m_model.JsonInputData.boundary_conditions.TwoDBoundaries.TimeVaryingFields.BottomRoughness = 2;
+            EfdcField back = SaveAndReopen().Roughness;
+            Assert.That(back.GetData(0)?[0][0][0], Is.EqualTo(0.02f));
+        }
+
         // A shading field switched on with no field file yet (and no atmospheric series): after
         // reopen the model holds the field with the flag it was saved with.
         [Test]
