@@ -393,13 +393,15 @@ namespace EVRALIX.EFDC
 			// WaterLayer builds its own vertices per cell, so its indices count up from totVCount
 			// rather than from the shared node indices.
 			if (ViewType == GridView.WaterLayer) {
-				count = m_bottom.Length;
+				float[] bottoms = m_bottom ?? grid.Cells.Select(cl => cl.BELV).ToArray();
+				float[] depths = m_depth ?? grid.Cells.Select(cl => cl.Depth).ToArray();
+				count = bottoms.Length;
 				// Corner values are interpolated from per-cell bottom and top (bottom + depth).
 				// bot[id-1][m] and wsel[id-1][m] are corner m of the cell with that ID.
-				var bot = grid.GetCornerValues(m_bottom);
+				var bot = grid.GetCornerValues(bottoms);
 				float[] top = new float[count];
 				for (i = 0; i < count; i++) {
-					top[i] = m_bottom[i] + m_depth[i];
+					top[i] = bottoms[i] + depths[i];
 				}
 				var wsel = grid.GetCornerValues(top);
 				totVCount = 0;
@@ -431,7 +433,7 @@ namespace EVRALIX.EFDC
 							// kmax so that the top surface is included.
 							for (int l = k; l <= kmax; l++) {
 								if (l > k) {
-									hc += grid.DZCK(c, l - 1, 1);
+									hc += grid.DZCK(cell_idx, l - 1, 1);
 								}
 								if (l >= tn && l <= tk + 1) {
 									for (p = 0; p < 4; p++) {
@@ -460,12 +462,12 @@ namespace EVRALIX.EFDC
 							// at fraction hc and a bottom vertex at fraction bot1. Both are pushed
 							// as one index pair.
 							for (k = cell.KL - 1; k < kmax; k++) {
-								hc += grid.DZCK(c, k, 1);
+								hc += grid.DZCK(cell_idx, k, 1);
 								if (k >= tn && k <= tk) {
 									// bot1 is not updated on the top layer, so there it keeps the
 									// previous layer's bottom.
 									if (k < kmax - 1) {
-										bot1 = hc - grid.DZCK(c, k, 1);
+										bot1 = hc - grid.DZCK(cell_idx, k, 1);
 									}
 									for (int m = 0; m < 4; m++) {
 										j = cell.ID - 1;
@@ -550,7 +552,7 @@ namespace EVRALIX.EFDC
 							}
 
 							for (k = cell.KL - 1; k < kmax; k++) {
-								wsel1 += grid.DZCK(c, k, depth);
+								wsel1 += grid.DZCK(cell_idx, k, depth);
 								for (int m = 0; m < 4; m++) {
 									vert.Add(m_viewer.Forward((float)cell.Nodes[m].Item1, (float)cell.Nodes[m].Item2, wsel1, _toViewer));
 									idx[m + 4] = totVCount++;
@@ -684,9 +686,9 @@ namespace EVRALIX.EFDC
 										if (m_model.SedimentModule.IsSedZLJ) {
 											// bedTops is one-based here; a value of 0 is treated
 											// as layer 1.
-											var sed_k1 = bedTops[c] > 0 ? bedTops[c] - 1 : 0;
+											var sed_k1 = bedTops[cell_idx] > 0 ? bedTops[cell_idx] - 1 : 0;
 											for (k = sed_k1; k < m_model.KB; k++) {
-												val -= sedThicks[c][k];
+												val -= sedThicks[cell_idx][k];
 												for (p = 0; p < 4; p++) {
 													var idxp = indices[p];
 													vert.Add(m_viewer.Forward(
@@ -709,9 +711,9 @@ namespace EVRALIX.EFDC
 										} else {
 											// A top index above KB is clamped to the last bed
 											// layer.
-											var sed_k2 = bedTops[c] <= m_model.KB ? bedTops[c] - 1 : m_model.KB - 1;
+											var sed_k2 = bedTops[cell_idx] <= m_model.KB ? bedTops[cell_idx] - 1 : m_model.KB - 1;
 											for (k = sed_k2; k >= 0; k--) {
-												val -= sedThicks[c][k];
+												val -= sedThicks[cell_idx][k];
 												for (p = 0; p < 4; p++) {
 													var idxp = indices[p];
 													vert.Add(m_viewer.Forward(
@@ -773,7 +775,7 @@ namespace EVRALIX.EFDC
 										// Water layer rings use the undisturbed bed and surface
 										// and are limited to the m_k1..m_k2 range.
 										for (k = cell.KL; k < kmax; k++) {
-											hc += grid.DZCK(c, k - 1, 1);
+											hc += grid.DZCK(cell_idx, k - 1, 1);
 											if (k >= m_k1 && k <= m_k2) {
 												for (p = 0; p < 4; p++) {
 													int idxp = indices[p];
@@ -790,9 +792,9 @@ namespace EVRALIX.EFDC
 										}
 
 										if (m_model.SedimentModule.IsSedZLJ) {
-											var sed_k1 = bedTops[c] > 0 ? bedTops[c] - 1 : 0;
+											var sed_k1 = bedTops[cell_idx] > 0 ? bedTops[cell_idx] - 1 : 0;
 											for (k = sed_k1; k < m_model.KB; k++) {
-												val2 -= sedThicks[c][k];
+												val2 -= sedThicks[cell_idx][k];
 												for (p = 0; p < 4; p++) {
 													var idxp = indices[p];
 													vert.Add(m_viewer.Forward(
@@ -810,9 +812,9 @@ namespace EVRALIX.EFDC
 												}
 											}
 										} else {
-											var sed_k2 = bedTops[c] <= m_model.KB ? bedTops[c] - 1 : m_model.KB - 1;
+											var sed_k2 = bedTops[cell_idx] <= m_model.KB ? bedTops[cell_idx] - 1 : m_model.KB - 1;
 											for (k = sed_k2; k >= 0; k--) {
-												val2 -= sedThicks[c][k];
+												val2 -= sedThicks[cell_idx][k];
 												for (p = 0; p < 4; p++) {
 													int idxp = indices[p];
 													vert.Add(m_viewer.Forward(
@@ -860,9 +862,9 @@ namespace EVRALIX.EFDC
 										}
 
 										if (m_model.SedimentModule.IsSedZLJ) {
-											var sed_k1 = bedTops[c] > 0 ? bedTops[c] - 1 : 0;
+											var sed_k1 = bedTops[cell_idx] > 0 ? bedTops[cell_idx] - 1 : 0;
 											for (k = sed_k1; k < m_model.KB; k++) {
-												bedval -= sedThicks[c][k];
+												bedval -= sedThicks[cell_idx][k];
 												for (int m = 0; m < 4; m++) {
 													vert.Add(m_viewer.Forward((float)cell.Nodes[m].Item1, (float)cell.Nodes[m].Item2, bedval, _toViewer));
 													idx[m + 4] = totVCount++;
@@ -873,9 +875,9 @@ namespace EVRALIX.EFDC
 												}
 											}
 										} else {
-											var sed_k2 = bedTops[c] <= m_model.KB ? bedTops[c] - 1 : m_model.KB - 1;
+											var sed_k2 = bedTops[cell_idx] <= m_model.KB ? bedTops[cell_idx] - 1 : m_model.KB - 1;
 											for (k = sed_k2; k >= 0; k--) {
-												bedval -= sedThicks[c][k];
+												bedval -= sedThicks[cell_idx][k];
 												for (int m = 0; m < 4; m++) {
 													vert.Add(m_viewer.Forward((float)cell.Nodes[m].Item1, (float)cell.Nodes[m].Item2, bedval, _toViewer));
 													idx[m + 4] = totVCount++;
@@ -915,14 +917,14 @@ namespace EVRALIX.EFDC
 										}
 
 										if (m_model.SedimentModule.IsSedZLJ) {
-											var sed_k1 = bedTops[c] > 0 ? bedTops[c] - 1 : 0;
+											var sed_k1 = bedTops[cell_idx] > 0 ? bedTops[cell_idx] - 1 : 0;
 											for (k = sed_k1; k < m_model.KB; k++) {
-												bedval -= sedThicks[c][k];
+												bedval -= sedThicks[cell_idx][k];
 											}
 										} else {
-											var sed_k2 = bedTops[c] <= m_model.KB ? bedTops[c] - 1 : m_model.KB - 1;
+											var sed_k2 = bedTops[cell_idx] <= m_model.KB ? bedTops[cell_idx] - 1 : m_model.KB - 1;
 											for (k = sed_k2; k >= 0; k--) {
-												bedval -= sedThicks[c][k];
+												bedval -= sedThicks[cell_idx][k];
 											}
 										}
 
@@ -2589,7 +2591,7 @@ namespace EVRALIX.EFDC
 
 		/// <summary>
 		/// Writes the current 3D vertices converted back to model coordinates. Elements are read as
-		/// groups of five indices from m_indices and written one-based. The zone header and
+		/// index pairs from m_indices and written one-based. The zone header and
 		/// connectivity are written only when hskip is 1, so later slices add only points.
 		/// </summary>
 		public void ExportTecplotData3D(System.IO.StreamWriter fo, string zoneTitle, int hskip, bool init)
@@ -2604,13 +2606,13 @@ namespace EVRALIX.EFDC
 
 			List<Vector3> vert = new List<Vector3>();
 			// === element
-			int n1 = 5;
+			int n1 = 2;
 			int totalVCount = m_vertices.Length;
 			int totalECount = m_indices.Length / n1;
 
 			// for the 1st time slice only
 			if (hskip == 1) {
-				var elem_type = n1 == 4 ? "FEQUADRILATERAL" : "FEPOLYGON";
+				var elem_type = n1 == 4 ? "FEQUADRILATERAL" : n1 == 2 ? "FELINESEG" : "FEPOLYGON";
 				string zt = $"ZONE T={zoneTitle}, N={totalVCount}, E={totalECount}, DATAPACKING=POINT, ZONETYPE={elem_type}";
 				fo.WriteLine(zt);
 			}
