@@ -202,9 +202,8 @@ namespace EVRALIX.EFDC
             Vector3[] pt1 = new Vector3[vertCount], pt2 = new Vector3[vertCount];
 
             int i, j, i1, j1, i2, j2, k, kk, idx;
-            // When a cell list is given, m_depth, m_bottom and the bed thickness arrays are
-            // indexed by the loop position u, not by the cell id. They must therefore be in
-            // cell-list order.
+            // When a cell list is given, m_depth and m_bottom are indexed by the loop position u,
+            // not by the cell id. They must therefore be in cell-list order.
             int nid = cellList == null ? grid.Cells.Count : cellList.Length;
             float delz;
             int km = grid.KC;
@@ -372,7 +371,7 @@ namespace EVRALIX.EFDC
                     // starting from 0 at the bed. Example: two equal layers give 0, 0.5 and 1.
                     for (k = k0; k <= km; k++)
                     {
-                        if (k > k0) delo += grid.DZCK(u, k - 1, 1);
+                        if (k > k0) delo += grid.DZCK(id, k - 1, 1);
                         // Interface kMax+1 is the top of the last drawn layer, so it is included.
                         if (k >= k1 && k <= kMax + 1)
                         {
@@ -404,10 +403,10 @@ namespace EVRALIX.EFDC
                     // GetObjectAt reads.
                     for (k = k0; k < km; k++)
                     {
-                        delo += grid.DZCK(u, k, 1);
+                        delo += grid.DZCK(id, k, 1);
                         if (k >= k1 && k <= kMax)
                         {
-                            if (k < km - 1) delz2 = delo - grid.DZCK(u, k, 1);
+                            if (k < km - 1) delz2 = delo - grid.DZCK(id, k, 1);
 
                             // Bottom
                             for (int n = 0; n < 4; n++)
@@ -506,7 +505,7 @@ namespace EVRALIX.EFDC
                         // zpt climbs from the cell bottom by each layer's thickness for this
                         // cell's depth. Example: bottom -6, depth 6 and three equal layers give
                         // rings at -4, -2 and 0.
-                        zpt += grid.DZCK(u, kk, depth);
+                        zpt += grid.DZCK(id, kk, depth);
 
                         for (idx = 0; idx < 4; idx++)
                         {
@@ -658,10 +657,10 @@ namespace EVRALIX.EFDC
                                     // downward from bedTop - 1 to KB - 1. za is the offset below
                                     // the bed vertex. Example: thicknesses 0.2 and 0.3 give -0.2
                                     // and then -0.5.
-                                    int k2 = bedTop[u] > 0 ? bedTop[u] - 1 : 0;
+                                    int k2 = bedTop[id] > 0 ? bedTop[id] - 1 : 0;
                                     for (al = k2; al < m_model.KB; al++)
                                     {
-                                        za = za - bedThk[u][al];
+                                        za = za - bedThk[id][al];
                                         for (idx = 0; idx < 4; idx++)
                                         {
                                             int idxv = v[idx];
@@ -689,10 +688,10 @@ namespace EVRALIX.EFDC
                                     // The top layer index is min(bedTop, KB) - 1 and the loop
                                     // counts down to 0. Example: bedTop 5 and KB 3 give layers 2,
                                     // 1 and 0. A bedTop of 0 gives -1 and draws no layers.
-                                    int k2 = (bedTop[u] <= m_model.KB ? bedTop[u] : m_model.KB) - 1;
+                                    int k2 = (bedTop[id] <= m_model.KB ? bedTop[id] : m_model.KB) - 1;
                                     for (al = k2; al >= 0; al--)
                                     {
-                                        za = za - bedThk[u][al];
+                                        za = za - bedThk[id][al];
                                         for (idx = 0; idx < 4; idx++)
                                         {
                                             int idxv = v[idx];
@@ -763,7 +762,7 @@ namespace EVRALIX.EFDC
                                 // block above.
                                 for (k = cell.KL; k < vc; k++)
                                 {
-                                    delo += grid.DZCK(u, k - 1, 1);
+                                    delo += grid.DZCK(id, k - 1, 1);
                                     if (k >= i1 && k <= i2)
                                     {
                                         for (idx = 0; idx < 4; idx++)
@@ -784,10 +783,10 @@ namespace EVRALIX.EFDC
 
                                 if (m_model.SedimentModule.IsSedZLJ) // Water bottom
                                 {
-                                    int k2 = bedTop[u] > 0 ? bedTop[u] - 1 : 0;
+                                    int k2 = bedTop[id] > 0 ? bedTop[id] - 1 : 0;
                                     for (al = k2; al < m_model.KB; al++)
                                     {
-                                        za = za - bedThk[u][al];
+                                        za = za - bedThk[id][al];
 
                                         for (idx = 0; idx < 4; idx++)
                                         {
@@ -808,10 +807,10 @@ namespace EVRALIX.EFDC
 
                                 else
                                 {
-                                    int k2 = (bedTop[u] <= m_model.KB ? bedTop[u] : m_model.KB) - 1;
+                                    int k2 = (bedTop[id] <= m_model.KB ? bedTop[id] : m_model.KB) - 1;
                                     for (al = k2; al >= 0; al--)
                                     {
-                                        za = za - bedThk[u][al];
+                                        za = za - bedThk[id][al];
 
                                         for (idx = 0; idx < 4; idx++)
                                         {
@@ -870,10 +869,10 @@ namespace EVRALIX.EFDC
 
                                 if (m_model.SedimentModule.IsSedZLJ)
                                 {
-                                    int k2 = bedTop[u] > 0 ? bedTop[u] - 1 : 0;
+                                    int k2 = bedTop[id] > 0 ? bedTop[id] - 1 : 0;
                                     for (al = k2; al < m_model.KB; al++) // segment C
                                     {
-                                        za -= bedThk[u][al];
+                                        za -= bedThk[id][al];
 
                                         for (idx = 0; idx < 4; idx++)
                                         {
@@ -890,10 +889,10 @@ namespace EVRALIX.EFDC
                                 }
                                 else
                                 {
-                                    int k2 = (bedTop[u] <= m_model.KB ? bedTop[u] : m_model.KB) - 1;
+                                    int k2 = (bedTop[id] <= m_model.KB ? bedTop[id] : m_model.KB) - 1;
                                     for (al = k2; al >= 0; al--) // segment C
                                     {
-                                        za -= bedThk[u][al];
+                                        za -= bedThk[id][al];
 
                                         for (idx = 0; idx < 4; idx++)
                                         {
@@ -947,15 +946,15 @@ namespace EVRALIX.EFDC
                                 // there.
                                 if (m_model.SedimentModule.IsSedZLJ)
                                 {
-                                    int k2 = bedTop[u] > 0 ? bedTop[u] - 1 : 0;
+                                    int k2 = bedTop[id] > 0 ? bedTop[id] - 1 : 0;
                                     for (al = k2; al < m_model.KB; al++) // Water Profile (combined with discrete)
-                                        za -= bedThk[u][al];
+                                        za -= bedThk[id][al];
                                 }
                                 else
                                 {
-                                    int k2 = (bedTop[u] <= m_model.KB ? bedTop[u] : m_model.KB) - 1;
+                                    int k2 = (bedTop[id] <= m_model.KB ? bedTop[id] : m_model.KB) - 1;
                                     for (al = k2; al >= 0; al--) // Water Profile (combined with discrete)
-                                        za -= bedThk[u][al];
+                                        za -= bedThk[id][al];
                                 }
 
                                 for (idx = 0; idx < 4; idx++)
