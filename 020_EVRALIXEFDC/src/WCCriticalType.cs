@@ -51,6 +51,19 @@ public class WCCriticalType
         fo.WriteLine("CriticalType.TideLine={0}", TideLine);
     }
 
+    public void WriteIniFile(IniFile fi, string Section)
+    {
+        fi.WriteFloat(Section, "CriticalType.LevelMin", LevelMin);
+        fi.WriteFloat(Section, "CriticalType.LevelMax", LevelMax);
+        fi.WriteFloat(Section, "CriticalType.Dur1", Dur1);
+        fi.WriteFloat(Section, "CriticalType.Dur2", Dur2);
+        fi.WriteFloat(Section, "CriticalType.DepthMin", DepthMin);
+        fi.WriteFloat(Section, "CriticalType.DepthMax", DepthMax);
+        fi.WriteDateTime(Section, "CriticalType.dStart", dStart);
+        fi.WriteDateTime(Section, "CriticalType.dEnd", dEnd);
+        fi.WriteString(Section, "CriticalType.TideLine", TideLine);
+    }
+
     /// <summary>
     /// Missing keys fall back to zero, not to the field initialisers, and missing dates to the
     /// current time.
