@@ -59,6 +59,19 @@ namespace EVRALIX.EFDC
 
         }
 
+        public void WriteIniFile(IniFile fi, string Section)
+        {
+            fi.WriteFloat(Section, "CriticalType.LevelMin", LevelMin);
+            fi.WriteFloat(Section, "CriticalType.LevelMax", LevelMax);
+            fi.WriteFloat(Section, "CriticalType.Dur1", Dur1);
+            fi.WriteFloat(Section, "CriticalType.Dur2", Dur2);
+            fi.WriteFloat(Section, "CriticalType.DepthMin", DepthMin);
+            fi.WriteFloat(Section, "CriticalType.DepthMax", DepthMax);
+            fi.WriteDateTime(Section, "CriticalType.dStart", dStart);
+            fi.WriteDateTime(Section, "CriticalType.dEnd", dEnd);
+            fi.WriteString(Section, "CriticalType.TideLine", TideLine);
+        }
+
         /// <summary>
         /// Missing keys read as 0, not as the field initialisers (20, 40, 72, 1, 50). Missing dates
         /// read as the current time.
@@ -275,6 +288,8 @@ namespace EVRALIX.EFDC
             {
                 if (m_model.HabitatModule.HabHSC[i].iParam == -3)
                 {
+                    minHSC = double.MaxValue;
+                    maxHSC = double.MinValue;
                     for (int j = 0; j < m_model.HabitatModule.HabHSC[i].HSC.Data.Count; j++)
                     {
                         minHSC = Math.Min(m_model.HabitatModule.HabHSC[i].HSC.Data[j].X, minHSC);
@@ -394,7 +409,7 @@ namespace EVRALIX.EFDC
                 if (m_model.HabitatModule.HabitatCriteria[i].iParam == -3)
                 {
                     minHSC = m_model.HabitatModule.HabitatCriteria[i].vMin;
-                    maxHSC = m_model.HabitatModule.HabitatCriteria[i].vMin;
+                    maxHSC = m_model.HabitatModule.HabitatCriteria[i].vMax;
                     break;
                 }
             }
@@ -710,7 +725,7 @@ namespace EVRALIX.EFDC
                 Critical = new WCCriticalType();
             if (Critical != null)
             {
-                Critical.ReadIniFile(fi, Section);
+                Critical.WriteIniFile(fi, Section);
             }
 
         }
