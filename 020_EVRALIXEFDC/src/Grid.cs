@@ -1602,6 +1602,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
                     RAT *= this.KC;
                     var KVALUE = RAT + 0.5;
                     KLtmp    = (int)KVALUE;
+                    if (KLtmp < 1) KLtmp = 1;
                     cell.KL     = this.KC - KLtmp + 1;
                     cell.ZScale = (float)this.KC / (float)KLtmp;
                 }
