@@ -161,5 +161,25 @@ namespace EVRALIX.Tests.EE
             habitat.GetData();
             Assert.That(habitat.Data, Is.All.EqualTo(0f));
         }
+
+        [Test]
+        public void SuitabilityCurvesFromAnHscThatNamesMoreCriteriaThanItHolds()
+        {
+            Model model = m_main.ActiveModel;
+            double[] times = model.GetTimes(Parameters.WaterDepth, false);
+            var depth = ViewLayerBinding.Bind2DH(model, new FieldRequest { ParameterId = Parameters.WaterDepth },
+                new TimeRef(times[2], 2), null, m_view.LayerManager.Count + 1);
+            // Option 3 with an .hsc whose nHab (2) names more criteria than its one Crit section, a
+            // water-depth curve 0,0;4,1;8,0;20,0: at day 3 (5 to 9 m by column) columns 3 to 5 get
+            // 0.75, 0.5 and 0.25, the deeper ones no habitat.
+            string hsc = Path.Combine(m_folder, "w.hsc");
+            File.WriteAllText(hsc, "[Crit_1]\nDesc=Water Depth\niParam=0\nKMin=1\nKMax=1\nLayer=0\nnPoints=4\nHSC_X_1=0\nHSC_Y_1=0\nHSC_X_2=4\nHSC_Y_2=1\nHSC_X_3=8\nHSC_Y_3=0\nHSC_X_4=20\nHSC_Y_4=0\n" +
+                "[Habitat]\nHabitatRun=hsc\niHabitatAnalysis=1\nnHab=2\n");
+            var habitat = new HabitatLayer(depth.ID, depth) { Opt = 3, Critical = new WCCriticalType { TideLine = hsc } };
+            habitat.GetData();
+
+            var meets = model.Grid.Cells.Where(c => c != null).Select(c => c.Col == 3 ? 0.75f : c.Col == 4 ? 0.5f : c.Col == 5 ? 0.25f : float.NaN);
+            Assert.That(habitat.Data, Is.EqualTo(meets.ToArray()).Within(1e-5f));
+        }
     }
 }
