@@ -173,5 +173,27 @@ namespace EVRALIX.Tests.EE
             var back = SavedAndReopened().IceModule.ISER.Single();
             Assert.That(new[] { back.Values[0, 0], back.Values[1, 0] }, Is.EqualTo(new[] { 0.25f, 0.75f }));
         }
+
+        // Two ice series (0.4 and 0.6 m at day 1) shared half and half by a weight map of two
+        // periods (days 0-10 and 10-20): the ice thickness at day 1 is 0.5 m in every cell.
+        [Test]
+        public void IceThicknessOfTwoSeriesIsTheirMapWeightedSum()
+        {
+            model.TempModule.ControlData.Ice.IceOption = 1;
+            model.TempModule.ControlData.Ice.NumberOfTimeSeries = 2;
+            foreach (var v in new[] { 0.4f, 0.6f })
+            {
+                var ice = new IceDataSeries(model.IceModule.ISER.Count + 1) { Name = "Ice " + v, RowCnt = 1 };
+                ice.Times[0] = 1; ice.Values[0, 0] = v;
+                model.IceModule.ISER.Add(ice);
+            }
+            var map = model.IceModule.IceMap = new EFDC_Weight(model.Grid, model.Timing, 2, model.IceModule.ISER) { TimeCount = 2 };
+            map.Times = new double[,] { { 0, 10 }, { 10, 20 } };
+            for (int t = 0; t < 2; t++)
+                for (int s = 1; s <= 2; s++)
+                    for (int c = 0; c < model.Grid.LC; c++) map.Weights(t, s)[c] = 0.5f;
+            new EVRALIX.EFDC.Parameter.IceThickness(model).GetIceThickness(1);
+            Assert.That(model.IceModule.IceThickness, Is.All.EqualTo(0.5f).Within(1e-6f));
+        }
     }
 }
