@@ -4,6 +4,8 @@ using System.IO;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
 using EVRALIX.EFDC.Input.Cards;
+using EVRALIX.Common.Enums;
+using EVRALIX.Data.InputDataModels.BoundaryConditions.OpenBoundary;
 using NUnit.Framework;
 using static EVRALIX.EFDC.Constants.Enums;
 
@@ -64,6 +66,37 @@ namespace EVRALIX.Tests.EFDC
             Assert.That(control.InitialConditions.Height, Is.EqualTo(1.5f));
             Assert.That(control.InitialConditions.Width, Is.EqualTo(4f));
             Assert.That(control.InitialConditions.SillLevel, Is.EqualTo(-2f));
+        }
+
+        private static string WriteCard(EfdcCard card, Model model)
+        {
+            using (var writer = new StreamWriter(new MemoryStream()))
+            {
+                card.Write(new CardWriteContext { Model = model, Writer = writer, FileFormat = InputFormat.EEMS10 });
+                writer.Flush();
+                writer.BaseStream.Position = 0;
+                return new StreamReader(writer.BaseStream).ReadToEnd().TrimEnd();
+            }
+        }
+
+        [Test]
+        public void TheElevationBoundaryCellCountsAreWrittenUnderTheirOwnFaces()
+        {
+            var model = new Model(DateTime.Today);
+            var south = new OpenBoundaryGroup { Name = "south", Face = FaceType.South };
+            south.GroupCells.Add(new OpenBoundaryCell(3, 2));
+            south.GroupCells.Add(new OpenBoundaryCell(4, 2));
+            var west = new OpenBoundaryGroup { Name = "west", Face = FaceType.West };
+            west.GroupCells.Add(new OpenBoundaryCell(2, 5));
+            model.JsonInputData.boundary_conditions.openbc.Groups.Add(south);
+            model.JsonInputData.boundary_conditions.openbc.Groups.Add(west);
+
+            Assert.That(CardRegistry.TryGet("C16", out var card), Is.True);
+            var copy = new Model(DateTime.Today);
+            var lines = new List<string> { "C16    NPBS    NPBW    NPBE    NPBN   NPFOR  NPFORT   NPSER PDGINIT", WriteCard(card, model) };
+            card.Read(new CardReadContext { Model = copy, Lines = lines, Index = 0, CardId = "C16" });
+
+            Assert.That(new[] { copy.LegacyData.NPBS, copy.LegacyData.NPBW, copy.LegacyData.NPBE, copy.LegacyData.NPBN }, Is.EqualTo(new[] { 2, 1, 0, 0 }));
         }
     }
 }
