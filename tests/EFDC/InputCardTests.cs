@@ -98,5 +98,25 @@ namespace EVRALIX.Tests.EFDC
 
             Assert.That(new[] { copy.LegacyData.NPBS, copy.LegacyData.NPBW, copy.LegacyData.NPBE, copy.LegacyData.NPBN }, Is.EqualTo(new[] { 2, 1, 0, 0 }));
         }
+
+        [Test]
+        public void TheToxicKineticFlagsAreWrittenAsNumbersAndReadBack()
+        {
+            var model = new Model(DateTime.Today);
+            model.ChemFate.ClassCount = 1;
+            model.ChemFate.Classes[0].UseBulkDecay = true;
+
+            Assert.That(CardRegistry.TryGet("C43B", out var card), Is.True);
+            var line = WriteCard(card, model);
+            var fields = line.Split('!')[0].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.That(new[] { fields[1], fields[2] }, Is.EqualTo(new[] { "1", "0" }));
+
+            var copy = new Model(DateTime.Today);
+            copy.ChemFate.ClassCount = 1;
+            var lines = new List<string> { "C43B       NT       KIN(1)       KIN(2)       KIN(3)       KIN(4)       KIN(5)       KIN(6)     WCLIMIT ! ID", line };
+            card.Read(new CardReadContext { Model = copy, Lines = lines, Index = 0, CardId = "C43B" });
+            Assert.That(copy.ChemFate.Classes[0].UseBulkDecay, Is.True);
+            Assert.That(copy.ChemFate.Classes[0].UseBioDecay, Is.False);
+        }
     }
 }
