@@ -118,5 +118,21 @@ namespace EVRALIX.Tests.EFDC
             Assert.That(copy.ChemFate.Classes[0].UseBulkDecay, Is.True);
             Assert.That(copy.ChemFate.Classes[0].UseBioDecay, Is.False);
         }
+
+        [Test]
+        public void ThePocBedFractionLinesWrittenWithoutSedimentClassesAreReadBack()
+        {
+            var model = new Model(DateTime.Today);
+            model.ChemFate.ClassCount = 2;
+            Assert.That(model.NSXD, Is.EqualTo(0));
+
+            Assert.That(CardRegistry.TryGet("C45D", out var card), Is.True);
+            var lines = new List<string> { "C45D       NT ! ID (0 SEDS + 0 SNDS)" };
+            lines.AddRange(WriteCard(card, model).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries));
+            Assert.That(lines.Count, Is.EqualTo(3));
+            var readCtx = new CardReadContext { Model = model, Lines = lines, Index = 0, CardId = "C45D" };
+            card.Read(readCtx);
+            Assert.That(readCtx.Index, Is.EqualTo(2));
+        }
     }
 }
