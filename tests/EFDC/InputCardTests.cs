@@ -134,5 +134,23 @@ namespace EVRALIX.Tests.EFDC
             card.Read(readCtx);
             Assert.That(readCtx.Index, Is.EqualTo(2));
         }
+
+        [Test]
+        public void ADeckWithOnlySandClassesKeepsItsSandWhenTheBedPorosityIsReset()
+        {
+            // No cohesive class, one sand class, one bed layer and a default bed porosity of 0,
+            // as read from efdc.inp; the wrap-up after the cards then runs.
+            var model = new Model(DateTime.Today);
+            model.NSND = 1;
+            model.SedimentModule.SedOrg.NonCohesives.ControlData.IsActive = true;
+            model.KB = 1;
+            model.SedimentModule.ControlData.BedPorosity = 0;
+            model.HydroModule.ControlData.SolutionMethod.ExternalMode.Solver = 9;
+
+            InputMaster.Read_EFDC_WrapUp(ref model);
+
+            Assert.That(model.SedimentModule.ControlData.BedPorosity, Is.EqualTo(0.4));
+            Assert.That(model.SedimentModule.SedOrg.NonCohesives.ControlData.IsActive, Is.True);
+        }
     }
 }
