@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -124,6 +125,41 @@ namespace EVRALIX.Tests.EE
                 zone.Value = 1;
                 Assert.That(sd.Hsed, Is.EqualTo(new[] { 1f, 2f }));
             }
+        }
+
+        // Sediment diagenesis saved as JSON (the file the dialog's import reads) with the first
+        // algal class switched off and read back: each active class gets its own fractions.
+        [Test]
+        public void AlgalFractionsSavedAsJsonAreReadBackIntoTheirOwnClasses()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            EVRALIX.Common.IODiagnostic diag = null;
+            using (new frmModelControl(null, model, ref diag))
+            using (var modules = new frmModules(model))
+            {
+                ((CheckBox)modules.Controls.Find("chkWaterQuality", true)[0]).Checked = true;
+                Invoke(modules, "btnOK_Click");
+            }
+            var classes = model.WQModule.SubModules.Phyto.Classes;
+            while (classes.Count < 3)
+                classes.Add(new EVRALIX.Data.InputDataModels.Phytoplankton.PhytoplanktonClass(classes.Count + 1));
+            classes[0].IsActive = false;
+            for (int i = 0; i < classes.Count; i++)
+                classes[i].fraction_to_sediment_diagenesis.PON[0] = 0.1f * (i + 1);
+            string file = Path.Combine(Path.GetTempPath(), "ee-sd-" + Guid.NewGuid().ToString("N") + ".jnp");
+            try
+            {
+                InputWQ3DSD.WriteToFileJSON(model, file);
+                for (int i = 0; i < classes.Count; i++)
+                    classes[i].fraction_to_sediment_diagenesis.PON[0] = 0.5f;
+                InputWQ3DSD.ReadFromFileJSON(model, file);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+            for (int i = 1; i < classes.Count; i++)
+                Assert.That(classes[i].fraction_to_sediment_diagenesis.PON[0], Is.EqualTo(0.1f * (i + 1)));
         }
     }
 }
