@@ -455,7 +455,7 @@ namespace EVRALIX.EFDC
                         {
                             if (qq < wq.NTSWQV)
                             {
-                                wq.WQTS_Ind[i, qq] = Parse.ParseInt(vals[q], wq.WQTS_Ind[i, qq]);
+                                wq.WQTS_Ind[counter - 1, qq] = Parse.ParseInt(vals[q], wq.WQTS_Ind[counter - 1, qq]);
                             }
                             qq++;
                         }
@@ -464,10 +464,14 @@ namespace EVRALIX.EFDC
                         {
                             if (qq < wq.NTSWQV)
                             {
-                                wq.WQTS_Ind[i, qq] = Parse.ParseInt(vals[q], wq.WQTS_Ind[i, qq]);
+                                wq.WQTS_Ind[counter - 1, qq] = Parse.ParseInt(vals[q], wq.WQTS_Ind[counter - 1, qq]);
                             }
                             qq++;
                         }
+                    }
+                    else
+                    {
+                        InputUtilities.ReadDataLine(fi, out vals, out header);
                     }
                 }
                 // IWQTS now counts only the I, J pairs that matched a grid cell, so it equals
