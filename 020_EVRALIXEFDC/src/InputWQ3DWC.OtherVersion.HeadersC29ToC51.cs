@@ -520,9 +520,8 @@ namespace EVRALIX.EFDC
                     // change for one file format has to be made in both.
                     if(!model.IsEFDC_GVC)
                     {
-                        // The three leading columns are written only when a phytoplankton module
-                        // with a class list exists. Without one the row starts directly with
-                        // IWQOB[0..17], and it is three fields shorter.
+                        // The three leading columns come from a phytoplankton module with a class
+                        // list. Without one they are written as zeros.
                         if (model.PhytoModule != null && model.PhytoModule.Classes != null)
                         {                       
                             // ANOX, SU, SA first so phytos come later
@@ -546,6 +545,7 @@ namespace EVRALIX.EFDC
                                 }
                             }
                         }
+                        else fo.Write("{0,3:G}{1,3:G}{2,3:G}", 0, 0, 0);
                         // get everyone else
                         for (int m = 0; m < 18; m++)
                         {
@@ -579,6 +579,7 @@ namespace EVRALIX.EFDC
                                 }
                             }
                         }
+                        else fo.Write("{0,3:G}{1,3:G}{2,3:G}", 0, 0, 0);
                         // get everyone else
                         for (int m = 0; m < 18; m++)
                         {
