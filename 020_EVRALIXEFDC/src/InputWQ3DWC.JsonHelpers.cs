@@ -136,7 +136,7 @@ namespace EVRALIX.EFDC
 				}
 			}
 
-			int jsonLength = fixedParamCount + activePhytoCount + zoopCount;
+			int jsonLength = fixedParamCount + Math.Max(activePhytoCount, phytoCount) + zoopCount;
 			string[] outputJson = new string[jsonLength];
 			int outputCount = 0;
 			int jsonDataIndex = 0;
@@ -166,6 +166,7 @@ namespace EVRALIX.EFDC
 				{
 					outputJson[jsonDataIndex + fixedParamCount] = string.Format("{0}" + tabs + "\"{1}\": {2}", lineBreak, "ALG" + (jsonDataIndex + 1), data[22]);
 				}
+				outputCount = fixedParamCount + phytoCount;
 
 			}
 			else
@@ -176,32 +177,31 @@ namespace EVRALIX.EFDC
 					outputCount++;
 				}
 
-				// outputCount is both the output slot and the data index. Active algae are
-				// therefore read from consecutive data slots after the fixed block and numbered
-				// ALG1, ALG2 and on, skipping inactive classes.
+				// outputCount is the output slot. Active algae are read from their class slots
+				// after the fixed block and numbered ALG1, ALG2 and on, skipping inactive classes.
 				for (int i = 0; i < phytoCount && (i + fixedParamCount) < dataLength; i++)
 				{
 					if (wq.SubModules.Phyto?.Classes != null && i < wq.SubModules.Phyto.Classes.Count && wq.SubModules.Phyto.Classes[i].IsActive && outputCount < data.Length)
 					{
-						outputJson[outputCount] = string.Format("{0}" + tabs + "\"{1}\": {2}", lineBreak, "ALG" + (outputCount - fixedParamCount + 1), data[outputCount]);
+						outputJson[outputCount] = string.Format("{0}" + tabs + "\"{1}\": {2}", lineBreak, "ALG" + (outputCount - fixedParamCount + 1), data[i + fixedParamCount]);
 						outputCount++;
 					}
 				}
 			}
-			// Zooplankton values are read from data[19 + activePhytoCount + i]. The ZOO number
+			// Zooplankton values are read from data[19 + phytoCount + i]. The ZOO number
 			// keeps the class index + 1, so numbering skips inactive classes.
 			if (model.IsZooplanktonOn && wq.SubModules.Zoop?.Classes != null)
 			{
 				for (int i = 0; i < zoopCount && (i + fixedParamCount + phytoCount) < dataLength; i++)
 				{
-					if (i < wq.SubModules.Zoop.Classes.Count && wq.SubModules.Zoop.Classes[i].IsActive && (i + fixedParamCount + activePhytoCount) < data.Length)
+					if (i < wq.SubModules.Zoop.Classes.Count && wq.SubModules.Zoop.Classes[i].IsActive && (i + fixedParamCount + phytoCount) < data.Length)
 					{
-						outputJson[outputCount] = string.Format("{0}" + tabs + "\"{1}\": {2}", lineBreak, "ZOO" + (i + 1), data[i + fixedParamCount + activePhytoCount]);
+						outputJson[outputCount] = string.Format("{0}" + tabs + "\"{1}\": {2}", lineBreak, "ZOO" + (i + 1), data[i + fixedParamCount + phytoCount]);
 						outputCount++;
 					}
 				}
 			}
-			return string.Join(",", outputJson);
+			return string.Join(",", outputJson.Where(s => s != null));
 		}
 
 		/// <summary>
@@ -375,10 +375,10 @@ namespace EVRALIX.EFDC
 			string tabs6 = tabs3 + tabs3;
 
 			// Flags and both concentration sets go through the same layout, so they share key
-			// names. WQOBC[0] and WQOBC[1] must be set before writing.
+			// names. A missing WQOBC[0] or WQOBC[1] is written as zeros.
 			string allFlags = GetWaterQualityConstituents<int>(model, cell.IWQOB, tabs6);
-			string allBotConcs = GetWaterQualityConstituents<float>(model, cell.WQOBC[0], tabs6);
-			string allTopConcs = GetWaterQualityConstituents<float>(model, cell.WQOBC[1], tabs6);
+			string allBotConcs = GetWaterQualityConstituents<float>(model, cell.WQOBC[0] ?? GetWaterQualityConstituentValues(model, new JObject()), tabs6);
+			string allTopConcs = GetWaterQualityConstituents<float>(model, cell.WQOBC[1] ?? GetWaterQualityConstituentValues(model, new JObject()), tabs6);
 
 			StringWriter writer = new StringWriter();
 			writer.WriteLine(lineBreak + tabs4 + "{");
