@@ -425,9 +425,8 @@ namespace EVRALIX.EFDC
 
         /// <summary>
         /// Builds the constant initial conditions in the same order as the constituents: fixed
-        /// parameters first, then active algae, then active zooplankton, packed by cntr. The array
-        /// is sized for every class whether active or not. Entries past the last active class stay
-        /// 0f.
+        /// parameters first, then the algae, then the zooplankton, each class at its own slot. The
+        /// array is sized for every class whether active or not. Inactive classes stay 0f.
         /// </summary>
         private static float[] GetWQIC(Model model)
         {
@@ -441,7 +440,6 @@ namespace EVRALIX.EFDC
             // not it is switched on.
             int _numActivePhyto = (_modelPhyto != null) ? _modelPhyto.Classes.Count : 0;
             int _numActiveZoop = (_modelZoop != null) ? _modelZoop.Classes.Count : 0;
-            int cntr = 0;
             //number of water quality constituents
             int constituents = kConstituents + _numActivePhyto + _numActiveZoop;
             // Zooplankton classes are counted here even when zooplankton is off, so this array can
@@ -451,19 +449,13 @@ namespace EVRALIX.EFDC
             for (int i = 0; i < _modelWQ.FixedParams.Length; i++)
             {
                 WQIC[i] = _modelWQ.Classes[i].InitialConditions.IcConstant;
-                // cntr ends at FixedParams.Length, so the first active alga goes right after the
-                // fixed parameters whatever the index of its class.
-                cntr++;
             }
-            // i walks class indexes, not active positions. The write position comes from cntr
-            // alone.
             for (int i = 0; i < _numActivePhyto && (i + kConstituents) < constituents; i++)
             {
                 if (_modelPhyto.Classes is not null && i < _modelPhyto.Classes.Count)
                     if (_modelPhyto.Classes[i].IsActive)
                     {
-                        WQIC[cntr] = _modelPhyto.Classes[i].InitialConditions.IcConstant;
-                        cntr++;
+                        WQIC[i + kConstituents] = _modelPhyto.Classes[i].InitialConditions.IcConstant;
                     }
             }
             for (int i = 0; i < _numActiveZoop && (i + kConstituents + _numActivePhyto) < constituents; i++)
@@ -471,8 +463,7 @@ namespace EVRALIX.EFDC
                 if (_modelZoop.Classes is not null && i < _modelZoop.Classes.Count)
                     if (_modelZoop.Classes[i].IsActive)
                     {
-                        WQIC[cntr] = _modelZoop.Classes[i].InitialConditions.IcConstant;
-                        cntr++;
+                        WQIC[i + kConstituents + _numActivePhyto] = _modelZoop.Classes[i].InitialConditions.IcConstant;
                     }
             }
             return WQIC;
