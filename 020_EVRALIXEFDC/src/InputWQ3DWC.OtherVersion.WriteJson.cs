@@ -410,7 +410,7 @@ namespace EVRALIX.EFDC
 
         /// <summary>
         /// Builds the constant initial concentrations in constituent order: fixed parameters first,
-        /// then the active algae, then the active zooplankton. Slots never filled stay 0.
+        /// then the algae, then the zooplankton, each class at its own slot. Inactive classes stay 0.
         /// </summary>
         private static float[] GetWQIC(Model model)
         {
@@ -424,9 +424,6 @@ namespace EVRALIX.EFDC
             // the writer. For example, 4 algae and 2 zooplankton give 25 slots.
             int phytoCount = phyto != null ? phyto.NALGAE : 0;
             int zoopCount = zoop != null ? zoop.NZOOP : 0;
-            // j is the next free slot. Active entries are packed together with no gaps, so an
-            // inactive class does not leave a hole.
-            int j = 0;
 
             int constituents = WQ_CONSTITUENT_START_INDEX + phytoCount + zoopCount;
 
@@ -437,7 +434,6 @@ namespace EVRALIX.EFDC
             for (int index = 0; index < wq.FixedParams.Length; index++)
             {
                 ic_constants[index] = wq.Classes[index].IC_Constant;
-                j++;
             }
 
             for (int i = 0; i < phytoCount; i++)
@@ -452,10 +448,7 @@ namespace EVRALIX.EFDC
                         // than the list skips the extra positions instead of throwing.
                         if ((i < phyto.Classes.Count && phyto.Classes[i].IsActive))
                         {
-                            // Active algae are written at j, not at i + 19, so they pack together
-                            // after the fixed parameters.
-                            ic_constants[j] = phyto.Classes[i].IC_Constant;
-                            j++;
+                            ic_constants[i + WQ_CONSTITUENT_START_INDEX] = phyto.Classes[i].IC_Constant;
                         }
 
                     }
@@ -464,18 +457,16 @@ namespace EVRALIX.EFDC
 
             for (int z = 0; z < zoopCount; z++)
             {
-                // The zooplankton guard measures from the end of the algae block sized by NALGAE,
-                // while the write position is the packed counter j.
+                // The zooplankton block starts at the end of the algae block sized by NALGAE.
                 if ((z + (WQ_CONSTITUENT_START_INDEX + phytoCount)) < constituents)
                 {
                     if (zoop.Classes != null)
                     {
-                        // Inactive or missing zooplankton classes are skipped, and their trailing
-                        // slots stay 0.
+                        // Inactive or missing zooplankton classes are skipped, and their slots
+                        // stay 0.
                         if ((z < zoop.Classes.Count && zoop.Classes[z].IsActive))
                         {
-                            ic_constants[j] = zoop.Classes[z].IC_Constant;
-                            j++;
+                            ic_constants[z + WQ_CONSTITUENT_START_INDEX + phytoCount] = zoop.Classes[z].IC_Constant;
                         }
                     }
                 }
