@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using EVRALIX.Data.InputDataModels.BoundaryConditions.PointSourceBoundary;
+using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.BoundaryConditions;
@@ -62,6 +63,30 @@ namespace EVRALIX.Tests.EE
                 loaded.WorkPath = folder;
                 loaded.WQModule.ReadFromFiles(loaded, folder);
                 Assert.That(loaded.WQModule.WQKDPT, Is.EqualTo(37.5f));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
+
+        // Two algal groups, the first switched off, and a dry deposition load on the second: the
+        // WQ input written (wq_3dwc.jnp) gives ALG1, its one active alga, that load.
+        [Test]
+        public void AnActiveAlgaAfterAnInactiveOneIsWrittenWithItsOwnLoad()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-wq-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                Model model = SmallModel();
+                model.WorkPath = folder;
+                var phyto = model.WQModule.SubModules.Phyto;
+                phyto.Classes.Clear();
+                phyto.Classes.Add(new PhytoplanktonClass(1, 0) { IsActive = false });
+                phyto.Classes.Add(new PhytoplanktonClass(2, 0) { IsActive = true });
+                model.WQModule.XDSL = new float[21];
+                model.WQModule.XDSL[20] = 7.5f;
+                model.WQModule.WriteToFiles(model, folder, false);
+                var json = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(folder, "wq_3dwc.jnp")));
+                Assert.That((float)json["dry_atmospheric_deposition"]["ALG1"], Is.EqualTo(7.5f));
             }
             finally { Directory.Delete(folder, true); }
         }
