@@ -91,6 +91,40 @@ namespace EVRALIX.Tests.EE
             finally { Directory.Delete(folder, true); }
         }
 
+        // Two WQ time series cells in the legacy wq3dwc.inp, the first one not in the grid, read
+        // in: the model keeps the second cell, with its own output flags.
+        [Test]
+        public void ALegacyTimeSeriesCellOutsideTheGridLeavesTheNextCellWithItsFlags()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-wq-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                Model model = SmallModel();
+                model.WorkPath = folder;
+                var wq = model.WQModule;
+                var cells = model.Grid.Cells.Where(c => c != null).ToList();
+                wq.IWQTS = 2;
+                wq.NTSWQV = 13;
+                wq.WQTS_Cells = new System.Collections.Generic.List<Cell> { cells[0], cells[1] };
+                wq.WQTS_Ind = new int[2, 14];
+                wq.WQTS_Ind[1, 0] = 1;
+                string path = Path.Combine(folder, "wq3dwc.inp");
+                InputWQ3DWC.WriteToFile(model, path);
+                string text = File.ReadAllText(path);
+                string first = string.Format(" {0,5:D} {1,5:D}", cells[0].Col, cells[0].Row);
+                int at = text.IndexOf(first, text.IndexOf("C07"));
+                File.WriteAllText(path, text.Substring(0, at) + string.Format(" {0,5:D} {1,5:D}", 90, 90) + text.Substring(at + first.Length));
+
+                Model loaded = SmallModel();
+                loaded.WorkPath = folder;
+                loaded.WQModule.ReadFromFiles(loaded, folder);
+                Assert.That(loaded.WQModule.WQTS_Cells.Select(c => new[] { c.Col, c.Row }), Is.EqualTo(new[] { new[] { cells[1].Col, cells[1].Row } }));
+                Assert.That(loaded.WQModule.WQTS_Ind[0, 0], Is.EqualTo(1));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
+
         // Eutrophication > Kinetics opened and OK pressed twice on a model with one point source
         // that carries a constant load: the model still lists that one point source, load kept.
         [Test]
