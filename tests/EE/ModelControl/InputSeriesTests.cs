@@ -195,5 +195,21 @@ namespace EVRALIX.Tests.EE
             new EVRALIX.EFDC.Parameter.IceThickness(model).GetIceThickness(1);
             Assert.That(model.IceModule.IceThickness, Is.All.EqualTo(0.5f).Within(1e-6f));
         }
+
+        // One ice series (0.4 m at day 1) whose station sits on the centre of the first cell: every
+        // cell, that one too, gets 0.4 m.
+        [Test]
+        public void IceThicknessOfOneSeriesOnACellCentreIsItsValue()
+        {
+            model.TempModule.ControlData.Ice.IceOption = 1;
+            model.TempModule.ControlData.Ice.NumberOfTimeSeries = 1;
+            var cell = model.Grid.Cells[0];
+            var ice = new IceDataSeries(1) { Name = "Ice A", RowCnt = 1 };
+            ice.Times[0] = 1; ice.Values[0, 0] = 0.4f;
+            ice.Station = model.JsonInputData.CoordinateSystems.Horizontal.CoordinateAt(cell.Xc, cell.Yc);
+            model.IceModule.ISER.Add(ice);
+            new EVRALIX.EFDC.Parameter.IceThickness(model).GetIceThickness(1);
+            Assert.That(model.IceModule.IceThickness, Is.All.EqualTo(0.4f).Within(1e-6f));
+        }
     }
 }
