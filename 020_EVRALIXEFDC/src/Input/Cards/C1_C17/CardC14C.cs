@@ -58,9 +58,9 @@ namespace EVRALIX.EFDC.Input.Cards.C1_C17
             var numOfValues = InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out listOfValues, out comment);
             var errorCount = 0;
 
-            // All thirteen flags are required. A shorter line is logged with code 1 and leaves
-            // every flag unchanged.
-            if (numOfValues >= 13)
+            // The first twelve flags are required; ZLJER is optional. A shorter line is logged
+            // with code 1 and leaves every flag unchanged.
+            if (numOfValues >= 12)
             {
                 try
                 {
