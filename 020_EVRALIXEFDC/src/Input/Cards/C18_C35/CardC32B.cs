@@ -91,7 +91,7 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                         {
                             n = InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out strArray, out strSectionName);
                             // A line with fewer than 10 fields leaves the cell and its group
-                            // unchanged. It is not logged and does not block the check-in.
+                            // unchanged and is logged with code 1.
                             if (n >= 10)
                             {
                                 try
@@ -160,6 +160,11 @@ namespace EVRALIX.EFDC.Input.Cards.C18_C35
                                     // failed while being applied.
                                     InputMaster.AddToErrorLog(ctx.CardId, ncnt + 1, 2);
                                 }
+                            }
+                            else
+                            {
+                                err++;
+                                InputMaster.AddToErrorLog(ctx.CardId, ncnt + 1, 1);
                             }
                         }
                         else
