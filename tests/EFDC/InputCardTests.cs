@@ -136,6 +136,27 @@ namespace EVRALIX.Tests.EFDC
         }
 
         [Test]
+        public void TheBedLoadCardOfASedimentDeckWithoutSandClassesIsReadWithoutADataLine()
+        {
+            // Sediment on with one cohesive class and no sand class, in the single-line layout;
+            // the card then has no data line and the next card's header follows.
+            var model = new Model(DateTime.Today);
+            model.SedimentModule.Enabled = true;
+            model.NSED = 1;
+            Assert.That(model.IsSedimentOn, Is.True);
+            var lines = new List<string>
+            {
+                "C42A  IBEDLD  SBDLDA  SBDLDB SBDLDG1 SBDLDG2 SBDLDG3 SBDLDG4  SBDLDP ISBLFUC  BLBSNT",
+                "C43A       NT    ITXINT   ITXBDUT   TOXINTW   TOXINTB   ! ID",
+            };
+
+            Assert.That(CardRegistry.TryGet("C42A", out var card), Is.True);
+            var readCtx = new CardReadContext { Model = model, Lines = lines, Index = 0, CardId = "C42A" };
+            card.Read(readCtx);
+            Assert.That(readCtx.Index, Is.EqualTo(0));
+        }
+
+        [Test]
         public void ADeckWithOnlySandClassesKeepsItsSandWhenTheBedPorosityIsReset()
         {
             // No cohesive class, one sand class, one bed layer and a default bed porosity of 0,
