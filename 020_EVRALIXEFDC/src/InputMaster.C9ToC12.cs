@@ -514,14 +514,14 @@ namespace EVRALIX.EFDC
                     else
                     {
                         // For newer projects ISHDMF must be 0..4, and any other value becomes 0.
-                        // Modes 3 and 4 need a positive ZBRWALL and default it to 0.0002.
+                        // Modes 3 and 4 need a positive ZBRWALL and default it to 0.002.
                         if ((model.HydroModule.ISHDMF < 0) || (model.HydroModule.ISHDMF > 4))
                         {
                             model.HydroModule.ISHDMF = 0;
                         }
                         else if (model.HydroModule.ISHDMF > 2)
                         {
-                            if (model.HydroModule.ZBRWALL <= 0) { model.HydroModule.ZBRWALL = 0.0002; }
+                            if (model.HydroModule.ZBRWALL <= 0) { model.HydroModule.ZBRWALL = 0.002; }
                         }
                     }
                 }
