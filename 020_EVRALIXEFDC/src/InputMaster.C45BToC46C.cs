@@ -131,7 +131,7 @@ namespace EVRALIX.EFDC
             int dcount = 0;
             string str1 = strLines[idx];
 
-            if (model.NTOX * model.NSXD > 0)
+            if (model.NTOX > 0)
             {
                 for (int k = 0; k < model.NTOX; k++)
                 {
