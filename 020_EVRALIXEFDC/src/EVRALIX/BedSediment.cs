@@ -225,8 +225,10 @@ namespace EVRALIX
       {
         using (StreamReader inputStream = new StreamReader(new FileStream(strFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
         {
-          while ((sLine = inputStream.ReadLine()) != null)
+          bool reread = false;
+          while (reread || (sLine = inputStream.ReadLine()) != null)
           {
+            reread = false;
             if (sLine.Length > 3 && sLine.Substring(0, 4).ToUpper() == "POLY")
             {
               Polyline3D polyLine = new Polyline3D();
@@ -261,11 +263,16 @@ namespace EVRALIX
               Polylines.Add(polyLine);
               List<BedSample> layers = new List<BedSample>();
 
-              // The line after END must exist and contain a word; a DATA header is optional, and
-              // without it the polyline gets no layer set.
+              // The line after END, if any, must contain a word; a DATA header is optional, and
+              // without it the polyline gets no layer set and the line is read again.
               sLine = inputStream.ReadLine();
+              if (sLine == null)
+              {
+                break;
+              }
               words = sLine.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
               type = words[0].ToUpper();
+              reread = type != "DATA";
               if (type == "DATA")
               {
                 sLine = inputStream.ReadLine();
