@@ -227,8 +227,10 @@ namespace EVRALIX
             {
                 using (var file = new StreamReader(new FileStream(strFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                 {
-                    while ((line = file.ReadLine()) != null)
+                    var reread = false;
+                    while (reread || (line = file.ReadLine()) != null)
                     {
+                        reread = false;
                         // Blocks start with a line beginning POLY in any case. Other lines between
                         // blocks are skipped.
                         if (line.Length > 3 && line.Substring(0, 4).ToUpper() == "POLY") // Found polyline start
@@ -271,7 +273,10 @@ namespace EVRALIX
 
                             // read data description
                             line = file.ReadLine();
+                            if (line == null)
+                                break;
                             tokens = line.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
+                            reread = tokens[0].ToUpper() != "DATA";
                             if (tokens[0].ToUpper() == "DATA")
                             {
                                 // read sediment sizes
