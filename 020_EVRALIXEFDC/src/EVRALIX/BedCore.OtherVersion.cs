@@ -58,6 +58,9 @@ namespace EVRALIX
             // reference with the source core.
             Fractions = EVRALIX.Common.SystemHelpers.DeepCopyByExpressionTrees.DeepClone<float[,]>(coreIn.Fractions);
             Trans = coreIn.Trans; ;
+            X = coreIn.X;
+            Y = coreIn.Y;
+            Z = coreIn.Z;
             m_layers = new List<BedSample>();
             foreach (BedSample layer in coreIn.Layers)
             {
