@@ -1438,9 +1438,8 @@ namespace EVRALIX
                 EVRALIX.Common.FileFormats.KeyHoleWriter.CreateLineStyle(doc, eptStyle, Color.LightGray, 1);
                 EVRALIX.Common.FileFormats.KeyHoleWriter.CreatePolyStyle(doc, eptStyle, Color.Transparent, false, true);
             }
-            // Grid cells are written only when there is no contour and showcontour is false.
-            // Otherwise the contour branch runs, and contour must be non-null.
-            if (contour == null && (!showcontour))
+            // Grid cells are written unless a contour is given and showcontour is true.
+            if (contour == null || (!showcontour))
             {
                 for (int i = 0; i < m_model.Grid.Cells.Count; i++)
                 {
