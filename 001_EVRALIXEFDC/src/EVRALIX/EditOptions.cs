@@ -39,7 +39,7 @@ namespace EVRALIX
         [Description("Delete Completly Blocking West Mask")]DeleteWestMask = 25,
         [Description("Delete Completly Blocking South Mask")]                DeleteSouthMask = 26,
         [Description("Delete Both Completly Blocking West & South Masks")]  DeleteBothMasks = 27,
-        [Description("Delete Partially Blocking South Mask")]       DeleteWestBlock = 28,
+        [Description("Delete Partially Blocking West Mask")]        DeleteWestBlock = 28,
         [Description("Delete Partially Blocking South Mask")]       DeleteSouthBlock = 29,
         [Description("Delete Both Partially Blocking West & South Masks")]  DeleteBothBlocks = 30,
         // ===== Boundary conditions 31 =====
