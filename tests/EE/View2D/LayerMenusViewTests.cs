@@ -93,6 +93,30 @@ namespace EVRALIX.Tests.EE
         static void SetRow(Form f, string setting, string value) =>
             Field<DataGridView>(f, "dgvFields").Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[1].Value == setting).Cells[2].Value = value;
 
+        // Save Selection with cell 3 selected; then, with cell 7 selected instead, Load Selection and
+        // Invert Selection: the cells drawn as selected are the ones the inverted selection holds.
+        [Test]
+        public void ALoadedSelectionInvertsWithTheCellsItHolds()
+        {
+            var model = (Model)m_main.ActiveModel;
+            var selection = m_view.Selection;
+            selection.Model = model;
+            Cell saved = model.Grid.Cells[2], other = model.Grid.Cells[6];
+            selection.Add(saved);
+            saved.IsSelected = true;
+            string file = Path.Combine(m_folder, "one.sel");
+            selection.SaveSelection(file);
+            m_view.ClearSelection();
+            selection.Add(other);
+            other.IsSelected = true;
+
+            selection.LoadSelection(file);
+            m_view.InvertSelection();
+
+            Assert.That(model.Grid.Cells.Where(c => c.IsSelected), Is.EquivalentTo(selection.Objects.Cast<Cell>()));
+            Assert.That(saved.IsSelected, Is.False);
+        }
+
         [Test]
         public void GoToCellByLSelectsThatCell()
         {
