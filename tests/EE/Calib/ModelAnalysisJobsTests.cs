@@ -101,6 +101,24 @@ namespace EVRALIX.Tests.EE.Calib
             Assert.That(EVRALIX.EFDC.Parameter.Parameter.GetLocationHF(loaded.Grid.Cell(m_cell.Col, m_cell.Row), loaded, out int sub), Is.EqualTo(0));
         }
 
+        // An HF subset that begins at 01:30 on day 1 (1.0625), exported to subset.inp and imported
+        // again: it still begins then.
+        [Test]
+        public void AnHFSubsetKeepsItsBeginTimeThroughExportAndImport()
+        {
+            var subsets = m_model.JsonInputData.Linkages.Explorer.HighFrequency.TimeSeries.Subsets;
+            var subset = new TimeSeriesSubset { JDate = 1.0625, Duration = 48, Interval = 60 };
+            subset.Cells.X.Add(m_cell.Col); subset.Cells.Y.Add(m_cell.Row); subset.Cells.Names.Add("HFpt1");
+            subsets.Add(subset);
+            string file = Path.Combine(m_folder, "subset.inp");
+            m_model.Linkage.WriteSubset(file);
+            subsets.Clear();
+
+            m_model.Linkage.ReadSubset(file);
+
+            Assert.That(subsets.Single().JDate, Is.EqualTo(1.0625));
+        }
+
         // View Time-Series Plots with a second row whose data file was never given.
         [Test]
         public void TheTimeSeriesPlotOpensWithARowThatHasNoFile()
