@@ -307,6 +307,27 @@ namespace EVRALIX.Tests.EE
             Assert.That(model.WindModule.WindMap.Weights(0L, 1)[cell.ID - 1], Is.EqualTo(265000f / 270000f).Within(1e-5));
         }
 
+        // Two wind stations, the first typed on the centre of the cell at (1050, 2050), Generate:
+        // that cell takes all of its weight from the first.
+        [Test]
+        public void GenerateGivesACellOnAStationAllItsWeight()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            for (int i = 0; i < 2; i++)
+                model.WindModule.WSER.Add(new WindDataSeries(i + 1) { Name = "Wind " + i, Times = new double[] { 0, 2 }, RowCnt = 2 });
+            using (var frm = new frmMapWeighting(model, 1))
+            {
+                Click(frm, "frm_MapWeighting_Load");
+                var rows = Ctl<DataGridView>(frm, "dgvStations").Rows;
+                rows[0].Cells[4].Value = "1050"; rows[0].Cells[5].Value = "2050";
+                rows[1].Cells[4].Value = "1500"; rows[1].Cells[5].Value = "2300";
+                Click(frm, "btnGenerateWeightings_Click");
+            }
+            Cell cell = model.Grid.Cells.Single(c => Math.Abs(c.Xc - 1050) < 1 && Math.Abs(c.Yc - 2050) < 1);
+            Assert.That(model.WindModule.WindMap.Weights(0L, 1)[cell.ID - 1], Is.EqualTo(1f));
+            Assert.That(model.WindModule.WindMap.Weights(0L, 2)[cell.ID - 1], Is.EqualTo(0f));
+        }
+
         // New Multiple Groups, "Flow Boundary" chosen, a line over two cells: a flow group.
         [Test]
         public void NewMultipleGroupsMakesGroupsOfTheChosenType()
