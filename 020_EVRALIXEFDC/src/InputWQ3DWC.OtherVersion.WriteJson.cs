@@ -34,7 +34,7 @@ namespace EVRALIX.EFDC
             int phytoCount = phyto != null ? phyto.NALGAE : 0;
             int zoopCount = zoop != null ? zoop.Classes.Count : 0;
 
-            if (phyto.Classes != null)
+            if (phyto != null && phyto.Classes != null)
             {
                 // Only active algae classes are counted, so inactive groups take no slot in
                 // active_constituents and do not add to number_of_variables.
@@ -119,7 +119,7 @@ namespace EVRALIX.EFDC
                                                                       wq.Classes[index].ISTRWQ);
                     }
                 }
-                if (phyto.Classes != null)
+                if (phyto != null && phyto.Classes != null)
                 {
                     int n = 0;
 
@@ -137,7 +137,7 @@ namespace EVRALIX.EFDC
                     }
                 }
 
-                if (phyto.Classes != null)
+                if (zoop != null)
                 {
                     // Every zooplankton class gets an entry, active or not. The flag is 1 or 0 and
                     // the entries start right after the last algae slot.
@@ -189,7 +189,7 @@ namespace EVRALIX.EFDC
                 sw.WriteLine(blank2 + "\"chlorophyll_coefficient\": {0},", wq.KeChl);
                 sw.WriteLine(blank2 + "\"chlorophyll_exponent\": {0},", wq.KeChle);
                 sw.WriteLine(blank2 + "\"particular_organic_matter_coeff\": {0},", wq.KePOC);
-                sw.WriteLine(blank2 + "\"dissolved_organic_carbon_coeff\": {0},", wq.KeDOC);
+                sw.WriteLine(blank2 + "\"dissolved_organic_carbon_coeff\": {0}", wq.KeDOC);
                 sw.WriteLine(blank + "},");
                 sw.WriteLine(blank + "\"reaeration\": {");
                 sw.WriteLine(blank2 + "\"reaeration_option\": {0},", wq.IWQKA);
@@ -403,7 +403,7 @@ namespace EVRALIX.EFDC
                 sw.WriteLine(blank2 + "\"rpem\": {0},", model.NetCDFBase.Flags[46]);
                 sw.WriteLine(blank2 + "\"shellfish\": {0},", model.NetCDFBase.Flags[47]);
                 sw.WriteLine(blank2 + "\"sediment_fluxes\": {0}", model.NetCDFBase.Flags[49]);
-                sw.WriteLine(blank + "},");
+                sw.WriteLine(blank + "}");
                 sw.WriteLine("}");
             }          
         }
