@@ -31,7 +31,7 @@ namespace EVRALIX.EFDC
             int _numActiveZoop = ((model.IsZooplanktonOn && _modelZoop != null) ? _modelZoop.Classes.Count : 0);
 
             //only count active classes
-            if (_modelPhyto.Classes is not null)
+            if (_modelPhyto?.Classes is not null)
                 _numActivePhyto = _modelPhyto.Classes.Where(s => s.IsActive).ToList().Count;
 
             // WQ102 mode replaces the phytoplankton count with the first three WQ classes that
@@ -104,7 +104,7 @@ namespace EVRALIX.EFDC
                 }
             }
 
-            if (_modelPhyto.Classes is not null)
+            if (_modelPhyto?.Classes is not null)
             {
                 int i = 0;
                 foreach (var p in _modelPhyto.Classes)
@@ -417,7 +417,7 @@ namespace EVRALIX.EFDC
             sw.WriteLine(tab2x + @"""rpem"": " + model.NetCDFBase.Flags[46] + ",");
             sw.WriteLine(tab2x + @"""shellfish"": " + model.NetCDFBase.Flags[47] + ",");
             sw.WriteLine(tab2x + @"""sediment_fluxes"": " + model.NetCDFBase.Flags[49]);
-            sw.WriteLine(tab1x + "},");
+            sw.WriteLine(tab1x + "}");
 
             //end of file
             sw.WriteLine("}");
