@@ -201,11 +201,10 @@ public class Interpolations
             if (flags[i]) // Cell located inside polygon or no polygon provided
             {
                 double xc = grid.Cells[i].Xc, yc = grid.Cells[i].Yc;
-                // The bounding box check skips cells whose centre lies outside the data's extent
-                // before the full point loop.
-                if (xc >= xMin && xc <= xMax && yc >= yMin && yc <= yMax)
+                // Every data point is tested, since a point may lie in a cell whose centre is
+                // outside the data's extent.
                 {
-                    // Is in bounding box of the data!
+                    // Test each data point against this cell
                     for (int j = 0; j < pCount; j++)
                     {
                         // A point on a shared edge may count in more than one cell, depending on
@@ -510,13 +509,13 @@ public class Interpolations
                                 var strs = s1.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                                 for (int i = 0; i < strs.Length; i++)
                                 {
-                                    // Rows are counted upward from yMin while values arrive in
-                                    // file order. Each cell centre sits half a cell in from its
+                                    // Rows arrive in file order from the top row down to yMin.
+                                    // Each cell centre sits half a cell in from its
                                     // edge; col 2 with cellSize 10 gives x = xMin + 25.
                                     int row = (int)(lineIndex / ncols);
                                     int col = (int)(lineIndex % ncols);
                                     x = (float)(xMin + (col + 0.5) * cellSize);
-                                    y = (float)(yMin + (row + 0.5) * cellSize);
+                                    y = (float)(yMin + (nrows - 1 - row + 0.5) * cellSize);
                                     // If a token fails to parse, the previous value is used again
                                     // instead of skipping it.
                                     value = Utilities.ParseFltSafe(strs[i], value);
@@ -868,7 +867,7 @@ public class Interpolations
                                     int row = (int)(lineIndex / ncols);
                                     int col = (int)(lineIndex % ncols);
                                     x = (float)(xMin + (col + 0.5) * cellSize);
-                                    y = (float)(yMin + (row + 0.5) * cellSize);
+                                    y = (float)(yMin + (nrows - 1 - row + 0.5) * cellSize);
                                     value = Utilities.ParseFltSafe(strs[i], value);
                                     if (value != noValue)
                                     {
@@ -1154,11 +1153,10 @@ public class Interpolations
         foreach (var i in flags2)
         {
             double xc = grid.Cells[i].Xc, yc = grid.Cells[i].Yc;
-            // A cell whose centre lies outside the data's bounding box is skipped; a point near
-            // the edge of such a cell is then missed.
-            if (xc >= xMin && xc <= xMax && yc >= yMin && yc <= yMax)
+            // Every data point is tested, since a point may lie in a cell whose centre is
+            // outside the data's extent.
             {
-                // Is in bounding box of the data!
+                // Test each data point against this cell
                 for (int j = 0; j < pCount; j++)
                 {
                     // Every point is tested against every cell in the box, so the work grows as
