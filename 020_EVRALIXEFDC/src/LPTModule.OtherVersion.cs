@@ -521,6 +521,7 @@ namespace EVRALIX.EFDC
                                         {
                                             DrifterGroup[i].WS = Utilities.ParseFltSafe(str[1], 0);
                                             strTemp = FileReader.ReadLine();
+                                            dataEntries = InputUtilities.ParseDataLine(strTemp, out str, out ID, true);
                                         }
                                         else
                                         {
@@ -942,10 +943,10 @@ namespace EVRALIX.EFDC
 
             foreach (var tcell in m_model.Grid.Cells)
             {
+                countr = 0;
                 if (tcell.IsActive)
                 {
-                    countr = 0;
-                    if (TimeOption != 0)
+                    if (TimeOption != 0 && Drifters.Count > 0)
                     {
                         end = Drifters[0].L.Length;
                     }
@@ -956,7 +957,7 @@ namespace EVRALIX.EFDC
                         if (par.ID == Parameters.LPT_Count)
                         {
                             tDrifter = Drifters.Where(s => s.L[il] == (tcell.ID)).ToList();
-                            countr = tDrifter.Count;
+                            countr += tDrifter.Count;
                         }
                         else
                         {
