@@ -1,5 +1,6 @@
 using EVRALIX.Common.SystemHelpers;
 using System.IO;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
@@ -34,8 +35,8 @@ namespace EVRALIX.EFDC
         /// <summary>
         /// Turbine is shown by default, the support structure hidden.
         /// </summary>
-        public MHKObject Turbine = new MHKObject("E:\\Resources\\turbine.dae", true);
-        public MHKObject Support = new MHKObject("E:\\Resources\\turbine_support.dae", false);
+        public MHKObject Turbine = new MHKObject(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Resources", "turbine.dae"), true);
+        public MHKObject Support = new MHKObject(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Resources", "turbine_support.dae"), false);
 
         public MHKModule(Model model)
         {
@@ -305,10 +306,10 @@ namespace EVRALIX.EFDC
                 {
                     MHKDevice device = Devices[i];
                     // The ID follows "! " so ReadFromFile can split it off the numeric fields.
-                    sw.WriteLine("    {0,7} {1,7} {2,7} {3,7} {4,7} {5,7} {6,7} {7,7} {8,7} {9,7} {10,7} ! {11}", device.WIDTHMHK, device.WIDTHSUP, device.BOFFMHK, device.BOFFSUP, device.TOFFMHK, device.TOFFSUP, device.CTMHK, device.CDSUP, device.VMinCut, device.VMaxCut, device.DenMHK, device.ID);
+                    sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "    {0,7} {1,7} {2,7} {3,7} {4,7} {5,7} {6,7} {7,7} {8,7} {9,7} {10,7} ! {11}", device.WIDTHMHK, device.WIDTHSUP, device.BOFFMHK, device.BOFFSUP, device.TOFFMHK, device.TOFFSUP, device.CTMHK, device.CDSUP, device.VMinCut, device.VMaxCut, device.DenMHK, device.ID));
                 }
                 sw.WriteLine("* BETAMHK_P BETAMHK_D CE4MHK PBCOEF   [Turbulence coefficients that can be tuned for calibration (Rethore et al 2009; Katul et al 2004)]");
-                sw.WriteLine("    {0,7} {1,7} {2,7} {3,7}", BetaP, BetaD, CE4MHK, PBCoef);
+                sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "    {0,7} {1,7} {2,7} {3,7}", BetaP, BetaD, CE4MHK, PBCoef));
 
                 sw.WriteLine("****  END OF DATA  **************");
 
