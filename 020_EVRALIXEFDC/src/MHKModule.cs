@@ -50,8 +50,8 @@ namespace EVRALIX.EFDC
 
         //calculated values
         public List<MHKCell> Cells = new List<MHKCell>();
-        public MHKObject Turbine = new MHKObject(@"E:\Resources\turbine.dae");
-        public MHKObject Support = new MHKObject(@"E:\Resources\turbine_support.dae",false);
+        public MHKObject Turbine = new MHKObject(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "turbine.dae"));
+        public MHKObject Support = new MHKObject(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "turbine_support.dae"),false);
 
         public MHKModule(Model model)
         {
