@@ -57,9 +57,9 @@ public class MasterWrite
     public static string FormatExp(int length) => $" {{0,{length}:E1}}";
 
     /// <summary>
-    /// Despite its name, this overload emits the fixed-point F specifier, not E.
+    /// Scientific template with prec mantissa decimals, as the one-argument overload.
     /// </summary>
-    public static string FormatExp(int length, int prec) => $" {{0,{length}:F{prec}}}";
+    public static string FormatExp(int length, int prec) => $" {{0,{length}:E{prec}}}";
 
     /// <summary>
     /// General-format template whose significant digits are capped at 6. FormatExpG(9) gives "
@@ -294,10 +294,11 @@ public class MasterWrite
                 {
                     linkage.ILTS[j] = linkage.ILTS[j + 1];
                     linkage.JLTS[j] = linkage.JLTS[j + 1];
-                    // MTSC is not shifted with the other parallel arrays, yet C87 writes MTSC[i]
+                    // MTSC is shifted with the other parallel arrays, since C87 writes MTSC[i]
                     // alongside them.
                     linkage.NTSSSS[j] = linkage.NTSSSS[j + 1];
                     linkage.MTSP[j] = linkage.MTSP[j + 1];
+                    linkage.MTSC[j] = linkage.MTSC[j + 1];
                     linkage.MTSA[j] = linkage.MTSA[j + 1];
                     linkage.MTSUE[j] = linkage.MTSUE[j + 1];
                     linkage.MTSUT[j] = linkage.MTSUT[j + 1];
@@ -2347,7 +2348,6 @@ public class MasterWrite
                                     fo.Write(fmtInt, toxicClass.ITXPARWC[k]);
                                     if (model.IsEFDC_GVC)
                                     {
-                                        fo.Write(fmtValA, toxicClass.ITXPARWC[k]);
                                         fo.Write(fmtValA, toxicClass.TOXPARWC[k]);
                                         fo.Write(fmtValA, toxicClass.CONPARWC[k]);
                                         fo.Write(fmtValA, toxicClass.ITXPARBC[k]);
@@ -3088,8 +3088,8 @@ public class MasterWrite
                     {
                         for (var j = 0; j < model.Dummy.NIJVPV[i]; j++)
                         {
-                            fo.Write(formatIndent + fmtInt, model.Dummy.IVPV);
-                            fo.WriteLine(fmtInt, model.Dummy.JVPV);
+                            fo.Write(formatIndent + fmtInt, model.Dummy.IVPV[i][j]);
+                            fo.WriteLine(fmtInt, model.Dummy.JVPV[i][j]);
                         }
                     }
                 }
