@@ -29,7 +29,7 @@ public class MasterWrite
 
     public static string FormatExp(int length) => string.Format(" {{0,{0}:E1}}", length);
 
-    public static string FormatExp(int length, int prec) => string.Format(" {{0,{0}:F{1}}}", length, prec);
+    public static string FormatExp(int length, int prec) => string.Format(" {{0,{0}:E{1}}}", length, prec);
 
     /// <summary>
     /// The G precision is capped at 6 digits: length 10 gives " {0,10:G6}", while length 4 gives "
