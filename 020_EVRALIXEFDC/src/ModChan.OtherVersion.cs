@@ -119,9 +119,9 @@ namespace EVRALIX.EFDC
 
                         ChannelModifier chn = new ChannelModifier();
                         numDataItems = InputUtilities.ParseDataLine(lineRead, out arrDataLine, out comment);
-                        // A line with fewer than nine fields leaves the new ChannelModifier at its
+                        // A line with fewer than seven fields leaves the new ChannelModifier at its
                         // defaults, which then face the same bounds test below.
-                        if (numDataItems >= 9)
+                        if (numDataItems >= 7)
                         {
                             chn.MDCHTYP = Utilities.ParseInt(arrDataLine[0], chn.MDCHTYP);  /// Channel Type
                             chn.IMDCHH = Utilities.ParseInt(arrDataLine[1], chn.IMDCHH);
@@ -130,8 +130,11 @@ namespace EVRALIX.EFDC
                             chn.JMDCHU = Utilities.ParseInt(arrDataLine[4], chn.JMDCHU);
                             chn.IMDCHV = Utilities.ParseInt(arrDataLine[5], chn.IMDCHV);
                             chn.JMDCHV = Utilities.ParseInt(arrDataLine[6], chn.JMDCHV);
-                            chn.CHANLEN = Utilities.ParseFltSafe(arrDataLine[7], chn.CHANLEN);
-                            chn.PMDCH = Utilities.ParseFltSafe(arrDataLine[8], chn.PMDCH);
+                            if (numDataItems >= 9)
+                            {
+                                chn.CHANLEN = Utilities.ParseFltSafe(arrDataLine[7], chn.CHANLEN);
+                                chn.PMDCH = Utilities.ParseFltSafe(arrDataLine[8], chn.PMDCH);
+                            }
                         }
                         found = false;
                         // Host, and the U or V partner cell, must lie in 2..IC-1 and 2..JC-1, the
