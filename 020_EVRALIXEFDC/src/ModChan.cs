@@ -103,9 +103,10 @@ public class ModChan
                     line = reader.ReadLine();
                     var cl = new ChannelModifier();
                     int numvalues = InputUtilities.ParseDataLine(line, out values, out rdata);
-                    // A line with fewer than 9 values leaves the new link at its defaults, and the
-                    // range checks below then decide whether it is kept.
-                    if (numvalues >= 9)
+                    // A line with fewer than 7 values leaves the new link at its defaults, and the
+                    // range checks below then decide whether it is kept. The length and PMDCH
+                    // columns are read only when present.
+                    if (numvalues >= 7)
                     {
                         cl.MDCHTYP = Parse.ParseInt(values[0], cl.MDCHTYP);
                         cl.IMDCHH = Parse.ParseInt(values[1], cl.IMDCHH);
@@ -114,8 +115,11 @@ public class ModChan
                         cl.JMDCHU = Parse.ParseInt(values[4], cl.JMDCHU);
                         cl.IMDCHV = Parse.ParseInt(values[5], cl.IMDCHV);
                         cl.JMDCHV = Parse.ParseInt(values[6], cl.JMDCHV);
-                        cl.CHANLEN = Parse.ParseFltSafe(values[7], cl.CHANLEN);
-                        cl.PMDCH = Parse.ParseFltSafe(values[8], cl.PMDCH);
+                        if (numvalues >= 9)
+                        {
+                            cl.CHANLEN = Parse.ParseFltSafe(values[7], cl.CHANLEN);
+                            cl.PMDCH = Parse.ParseFltSafe(values[8], cl.PMDCH);
+                        }
                     }
 
                     isError = false;
@@ -193,7 +197,7 @@ public class ModChan
 
             foreach (var cl in SegChan)
             {
-                // Every type carries the length and PMDCH columns: the reader takes 9 values a line.
+                // Every type carries the length and PMDCH columns; the reader takes them from a 9-value line.
                     fo.WriteLine(
                         "  {0,7:D} {1,7:D} {2,7:D} {3,7:D} {4,7:D} {5,7:D} {6,7:D} {7,9:F5} {8,9:F3}",
                             cl.MDCHTYP,
