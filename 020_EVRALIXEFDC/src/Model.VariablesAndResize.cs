@@ -521,7 +521,7 @@ namespace EVRALIX.EFDC
                 WQModule.ResizeArrays();
             }
 
-            if (IsWaveOn  && WQModule.IC == null)
+            if (IsWaveOn  && WaveModule.WaveCells == null)
             {
                 WaveModule.ResizeArray(Grid.LC);
             }
