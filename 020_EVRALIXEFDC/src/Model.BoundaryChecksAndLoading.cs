@@ -80,7 +80,7 @@ namespace EVRALIX.EFDC {
                     // first hit the outer test passes for each later cell, so cellList.Count is
                     // what decides whether a given cell is reported.
                     errCt += CheckSGZLayersBCCell(aCellL.IBBC, aCellL.JBBC, sc, sr, out cellList);
-                    if (errCt > 0 && cellList != null) {
+                    if (errCt > 0 && cellList != null && cellList.Count > 0) {
                         Cell c = Grid.Cell(aCellL.IBBC, aCellL.JBBC);
                         reportStr = string.Format("Warning: Open BC [{0}] @Cell(L,I,J,KL)={1},{2},{3},{4}", bc.Name, c.ID + 1, c.Col, c.Row, c.KL);
                         if (cellList.Count > 0) {
