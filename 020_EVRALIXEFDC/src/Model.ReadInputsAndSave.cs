@@ -976,8 +976,8 @@ public partial class Model : IDisposable
 
         if (Cyclone != null && Cyclone.Tracks != null && Cyclone.Tracks.Count > 0)
         {
-            // The cyclone file goes to WorkPath rather than the save folder.
-            partner = Path.Combine(WorkPath, "cyclones.jnp");
+            // The cyclone file goes to the save folder.
+            partner = Path.Combine(folder, "cyclones.jnp");
             Cyclone.SaveToFile(partner);
         }
         #endregion
