@@ -622,9 +622,9 @@ namespace EVRALIX.EFDC
                     }
                     else if (c.KL != 1)
                     {
-                        // The division is on integers when KC and KL are ints, so it truncates;
-                        // for example, KC = 10 and KL = 4 give 10 / 7 = 1, not 1.43.
-                        c.ZScale = Grid.KC / (Grid.KC - c.KL + 1);
+                        // The division is done in floating point, so it keeps the fraction;
+                        // for example, KC = 10 and KL = 4 give 10 / 7 = 1.43.
+                        c.ZScale = (float)Grid.KC / (Grid.KC - c.KL + 1);
                         c.iGVC = 1;
                     }
                     else
