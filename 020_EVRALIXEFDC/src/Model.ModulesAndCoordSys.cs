@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using System.Text.Json.Serialization;
@@ -581,13 +582,15 @@ namespace EVRALIX.EFDC
                     // quality is switched on, so an existing module is brought back in step too.
                     WQModule.ResizeWQArrays(WQModule.NWQV, WQModule.NSMZ, WQModule.NWQZ);
                     WQModule.SD.ResizeISMTSArrays(WQModule.SD.ISMTS, WQModule.NTSSMV);
-                    // A water-quality point source is added for every flow boundary cell on each
-                    // switch-on, with no check against those already in psCells. XPSL gets two
-                    // slots more than the number of water-quality variables.
+                    // A water-quality point source is added for every flow boundary cell that is
+                    // not already in psCells. XPSL gets two slots more than the number of
+                    // water-quality variables.
                     foreach (BoundaryGroup group in BcGroupFlow)
                     {
                         foreach (BcFlowCell cell in group.Cells)
                         {
+                            if (WQModule.psCells.Any(p => p.I == cell.IPS && p.J == cell.JPS && p.N == cell.ICSER[8]))
+                                continue;
                             WQ_PointSource pointSource = new WQ_PointSource();
                             pointSource.I = cell.IPS;
                             pointSource.J = cell.JPS;
