@@ -26,6 +26,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -1606,7 +1607,7 @@ namespace EVRALIX.EFDC
 					// The version is the first number anywhere on the line; for example "... 12.3"
 					// gives 12.3.
 					Match m = Regex.Match(upper, @"(\d+\.?\d*)");
-					if (m.Success && float.TryParse(m.Value, out var version))
+					if (m.Success && float.TryParse(m.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var version))
 						return version;
 				}
 
@@ -2895,7 +2896,7 @@ namespace EVRALIX.EFDC
 			{
 				if(Cyclone.Tracks.Count > 0)
 				{
-					Cyclone.WriteToFiles(WorkPath);
+					Cyclone.WriteToFiles(folder);
 
 				}
 			}
