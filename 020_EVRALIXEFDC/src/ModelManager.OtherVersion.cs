@@ -309,7 +309,7 @@ namespace EVRALIX.EFDC
             object model = m_models[oldix];
             m_models.RemoveAt(oldix);
             // After RemoveAt, every item after oldix shifts down by one, so a forward move inserts
-            // at newix - 1. For example, with 5 items, moving index 1 to 3 inserts at 2. A move to
+            // at newix to land there. For example, with 5 items, moving index 1 to 3 inserts at 3. A move to
             // the last index always falls through to the Add branch.
             if (newix < oldix)
             {
@@ -317,7 +317,7 @@ namespace EVRALIX.EFDC
             }
             else if (newix < m_models.Count)
             {
-                m_models.Insert(newix - 1, model);
+                m_models.Insert(newix, model);
             }
             else
             {
