@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using EVRALIX.Common;
@@ -63,7 +64,7 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
 
                             // A value that does not parse throws. The catch below logs it and
                             // moves to the next line, so one bad line does not stop the read.
-                            float val = float.Parse(splitBuffer[2]);
+                            float val = float.Parse(splitBuffer[2], CultureInfo.InvariantCulture);
                             var cell = _model.Grid.Cell(i, j);
                             if (cell != null)
                             {
@@ -116,7 +117,7 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
                 if (id < _module.PShade.Length)
                 {
                     // Column then row, the same I, J order the reader passes to Grid.Cell.
-                    writer.WriteLine(" {0,5:D} {1,5:D} {2,10:F3}", cell.Col, cell.Row, _module.PShade[id]);
+                    writer.WriteLine(string.Format(CultureInfo.InvariantCulture, " {0,5:D} {1,5:D} {2,10:F3}", cell.Col, cell.Row, _module.PShade[id]));
                 }
             }
         }
