@@ -76,6 +76,7 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
                 catch (Exception ex)
                 {
                     LimitedLogger.Log($"Error when reading the file <{FileName}>. " + ex.Message);
+                    splitBuffer = Array.Empty<string>();
                 }
             }
         }
