@@ -74,7 +74,7 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
                                     {
                                         for (int l = 0; l < _model.KBH; l++)
                                         {
-                                            _module.TBed[l][activeCell.ID - 1] = splitBuffer[l].ParseFltSafe(_module.TBed[l][activeCell.ID - 1]);
+                                            _module.TBed[l][lcount] = splitBuffer[l].ParseFltSafe(_module.TBed[l][lcount]);
                                         }
                                     }
                                     else
@@ -145,12 +145,32 @@ namespace EVRALIX.EFDC.Modules.IO.Atmospheric
                 return;
             using (StreamWriter writer = new(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).ToLower())))
             {
-                // The writer always uses the non-GVC layout, with one temperature and one
-                // thickness per cell.
+                // EFDC_GVC models get a mode line and then I, J and KBH layer temperatures per
+                // cell. Other models get one temperature and one thickness per cell.
                 writer.WriteLine("C  {0} - BED TEMPERATURE DATA - Version: {1}", "temb.inp", EFDC_Data.Version);
                 writer.WriteLine("C  Project: " + _model.ProjectTitle);
                 writer.WriteLine("C");
                 writer.WriteLine("C      I    J    TEMB TBEDTHK");
+
+                if (_model.IsEFDC_GVC)
+                {
+                    writer.WriteLine("    1");
+                    for (int L = 0; L < _model.Grid.LC; L++)
+                    {
+                        Cell cell = _model.Grid.Cell(L + 1);
+                        if (cell != null && cell.IsActive)
+                        {
+                            writer.Write("    {0,4:D} {1,4:D}", cell.Col, cell.Row);
+                            for (int l = 0; l < _model.KBH; l++)
+                            {
+                                hHsf = _module.TBed != null && _module.TBed.Length > l && _module.TBed[l] != null && !float.IsNaN(_module.TBed[l][L]) ? _module.TBed[l][L] : 0.0f;
+                                writer.Write(" {0,7:F3}", hHsf);
+                            }
+                            writer.WriteLine();
+                        }
+                    }
+                    return;
+                }
 
                 // Cell IDs run from 1 to LC. Missing and inactive cells are left out.
                 for (int L = 0; L < _model.Grid.LC; L++)
