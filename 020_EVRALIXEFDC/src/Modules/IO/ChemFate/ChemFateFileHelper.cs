@@ -79,6 +79,7 @@ namespace EVRALIX.EFDC.Modules.IO.ChemFate
                     int ic = c;
                     int cstart = 0;
                     line = fi.ReadLine();
+                    if (line == null) break;
                     Tokens = line.Split(Common.SystemHelpers.StringConstants.Separators, System.StringSplitOptions.RemoveEmptyEntries);
 
                     if (intype == 1)
