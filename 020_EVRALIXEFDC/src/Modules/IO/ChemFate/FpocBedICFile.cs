@@ -103,6 +103,7 @@ namespace EVRALIX.EFDC.Modules.IO.ChemFate
                     do
                     {
                         string fileLine = fi.ReadLine();
+                        if (fileLine == null) { line = null; break; }
                         line = fileLine.Trim();
                         useHeader.Add(fileLine);
                     } while (!fi.EndOfStream && (string.IsNullOrEmpty(line) || Common.Parse.Comments.Contains(line[0])));
@@ -118,10 +119,10 @@ namespace EVRALIX.EFDC.Modules.IO.ChemFate
                     _module.intype = Common.Parse.ParseInt(Tokens[0]);
 
                     int ireadPOC = 0;
-                    // IREAD and KBINPUT are taken only when the control line has exactly three
+                    // IREAD and KBINPUT are taken only when the control line has at least three
                     // tokens; otherwise IREAD stays 0. If KBINPUT does not parse, the previous nKB
                     // is kept.
-                    if (Tokens.Length == 3)
+                    if (Tokens.Length >= 3)
                     {
                         ireadPOC = Common.Parse.ParseInt(Tokens[1], ireadPOC);
                         _module.nKB = Common.Parse.ParseInt(Tokens[2], _module.nKB);
@@ -232,8 +233,8 @@ namespace EVRALIX.EFDC.Modules.IO.ChemFate
                     for (int c = 0; c < _model.Grid.LC; c++)
                     {
                         Cell cell = _model.Grid.Cell(c + 1);
-                        // Only existing, active cells get a row, and L is written as cell.ID + 1.
-                        if (cell != null && cell.IsActive)
+                        // Every cell gets a row, so each block has LC rows, and L is written as cell.ID + 1.
+                        if (cell != null)
                         {
                             writer.Write(" {0,6:D} {1,5:D} {2,5:D}", cell.ID + 1, cell.Col, cell.Row);
                             // All KB layers are written, whatever IREAD the file was read with.
