@@ -95,7 +95,7 @@ namespace EVRALIX.EFDC.Modules.IO.ChemFate
                     do
                     {
                         string fileLine = fi.ReadLine();
-                        line = fileLine.Trim();
+                        line = fileLine?.Trim();
                         useHeader.Add(fileLine);
                     } while (!fi.EndOfStream && (string.IsNullOrEmpty(line) || Common.Parse.Comments.Contains(line[0])));
 
@@ -183,8 +183,8 @@ namespace EVRALIX.EFDC.Modules.IO.ChemFate
                     for (int c = 0; c < _model.Grid.LC; c++)
                     {
                         Cell cell = _model.Grid.Cell(c + 1);
-                        // Inactive cells get no row, and L is written as cell.ID + 1.
-                        if (cell.IsActive)
+                        // Every cell gets a row, so each block has LC rows, and L is written as cell.ID + 1.
+                        if (cell != null)
                         {
                             writer.Write("{0,7:D} {1,5:D} {2,5:D}", cell.ID + 1, cell.Col, cell.Row);
                             for (int l = 0; l < KC; l++)
