@@ -91,9 +91,10 @@ namespace EVRALIX.EFDC.Modules.IO.GenCon
                             float[] values = icData.Data.Values[i];
                             if (values == null || values.Length == 0)
                             {
-                                // A cell with no values still gets a row, holding a single 0.0000,
+                                // A cell with no values still gets a row, holding 0.0000 for each layer,
                                 // so the file has one row per cell up to MaxCells.
-                                writer.Write(0.ToString("F4"));
+                                int layers = icData.Data.Values.FirstOrDefault(v => v != null && v.Length > 0)?.Length ?? 1;
+                                writer.Write(string.Join("\t", Enumerable.Repeat(0.ToString("F4"), layers)));
                             }
                             else
                             {
