@@ -95,7 +95,7 @@ public class MapHmdFile : ModuleFileBase
         infile.WriteLine("C     LHMDF   IHMDF   JHMDF  (REPEATED NHMDF TIMES)");
         // The reader takes exactly this many lines after the count, so the count must equal the
         // number of flagged cells written below.
-        infile.WriteLine(" {0,5:D}", _module.nHMDCells);
+        infile.WriteLine(" {0,5:D}", _model.Grid.Cells.Count(c => _module.HMDCells[c.ID-1]));
 
         foreach (var c in _model.Grid.Cells)
         {
