@@ -71,17 +71,17 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
                 if (line11 != "")
                     array2 = Regex.Split(line11, "[\\s,]+");
 
-                if (array.Length >= 3 && array2 != null && int.TryParse(array2[0], out int result) && int.TryParse(array2[1], out int result2) && int.TryParse(array2[2], out int result3) && float.TryParse(array2[3], out float result4) && result > 0 && result < 2000)
+                if (array.Length >= 3 && array2 != null && array2.Length >= 4 && int.TryParse(array2[0], out int result) && int.TryParse(array2[1], out int result2) && int.TryParse(array2[2], out int result3) && float.TryParse(array2[3], out float result4) && result > 0 && result < 2000)
                     readOld = false;
 
                 if (readOld)
                 {
                     // Old-style header holds class count, open-water class, series count and
                     // velocity scale. A value that fails to parse is left at 0.
-                    int.TryParse(array[0], out num);
-                    int.TryParse(array[1], out var result5);
-                    int.TryParse(array[2], out var result6);
-                    float.TryParse(array[3], out var result7);
+                    int.TryParse(array.ElementAtOrDefault(0), out num);
+                    int.TryParse(array.ElementAtOrDefault(1), out var result5);
+                    int.TryParse(array.ElementAtOrDefault(2), out var result6);
+                    float.TryParse(array.ElementAtOrDefault(3), out var result7);
 
                     vegData.NumberOfClasses = num;
                     vegData.OpenWaterClass = result5;
@@ -104,11 +104,12 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
                         vc.Stem.Height = Parse.ParseFltSafe(array[4], vc.Stem.Height);
                         vc.FormFactor = Parse.ParseFltSafe(array[5], vc.FormFactor);
 
-                        // Rows with more than 9 tokens take the drag coefficient from column 8 and
-                        // the label from column 9 on. Shorter rows use columns 6 and 7. For
+                        // Rows with more than 9 tokens whose columns 7 and 8 are numeric take the
+                        // drag coefficient from column 8 and the label from column 9 on. Other
+                        // rows use columns 6 and 7. For
                         // example, an 8-token row gets DragCoeff from array[6] and its label from
                         // array[7].
-                        if (array.Length > 9)
+                        if (array.Length > 9 && float.TryParse(array[7], out _) && float.TryParse(array[8], out _))
                         {
                             vc.DragCoeff = Parse.ParseFltSafe(array[8], vc.DragCoeff);
                             vc.Label = string.Join(" ", array.Skip(9)).Trim();
