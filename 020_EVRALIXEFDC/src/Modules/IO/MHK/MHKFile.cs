@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using EVRALIX.Common;
@@ -98,17 +99,17 @@ public class MHKFile : ModuleFileBase
                             // Column order matches the writer: widths, bottom offsets and top
                             // offsets alternate device then support. A field that fails to parse
                             // keeps the type's default.
-                            if (float.TryParse(words[0], out floatValue)) mhkType.Device.Width = floatValue;
-                            if (float.TryParse(words[1], out floatValue)) mhkType.SupportStructure.Width = floatValue;
-                            if (float.TryParse(words[2], out floatValue)) mhkType.Device.BottomOffset = floatValue;
-                            if (float.TryParse(words[3], out floatValue)) mhkType.SupportStructure.BottomOffset = floatValue;
-                            if (float.TryParse(words[4], out floatValue)) mhkType.Device.TopOffset = floatValue;
-                            if (float.TryParse(words[5], out floatValue)) mhkType.SupportStructure.TopOffset = floatValue;
-                            if (float.TryParse(words[6], out floatValue)) mhkType.Device.ThrustCoeff = floatValue;
-                            if (float.TryParse(words[7], out floatValue)) mhkType.SupportStructure.DragCoeff = floatValue;
-                            if (float.TryParse(words[8], out floatValue)) mhkType.Device.CutInVelocity = floatValue;
-                            if (float.TryParse(words[9], out floatValue)) mhkType.Device.CutOutVelocity = floatValue;
-                            if (float.TryParse(words[10], out floatValue)) mhkType.Device.DevicesPerCell = floatValue;
+                            if (float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) mhkType.Device.Width = floatValue;
+                            if (float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) mhkType.SupportStructure.Width = floatValue;
+                            if (float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) mhkType.Device.BottomOffset = floatValue;
+                            if (float.TryParse(words[3], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) mhkType.SupportStructure.BottomOffset = floatValue;
+                            if (float.TryParse(words[4], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) mhkType.Device.TopOffset = floatValue;
+                            if (float.TryParse(words[5], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) mhkType.SupportStructure.TopOffset = floatValue;
+                            if (float.TryParse(words[6], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) mhkType.Device.ThrustCoeff = floatValue;
+                            if (float.TryParse(words[7], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) mhkType.SupportStructure.DragCoeff = floatValue;
+                            if (float.TryParse(words[8], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) mhkType.Device.CutInVelocity = floatValue;
+                            if (float.TryParse(words[9], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) mhkType.Device.CutOutVelocity = floatValue;
+                            if (float.TryParse(words[10], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) mhkType.Device.DevicesPerCell = floatValue;
                             data.DeviceTypes.Add(mhkType);
                         }
 
@@ -121,10 +122,10 @@ public class MHKFile : ModuleFileBase
                     words = Regex.Split(line.Trim(), @"[\s,]+");
                     if (words.Length > 3)
                     {
-                        if (float.TryParse(words[0], out floatValue)) data.TurbulenceCoefficients.BetaP = floatValue;
-                        if (float.TryParse(words[1], out floatValue)) data.TurbulenceCoefficients.BetaD = floatValue;
-                        if (float.TryParse(words[2], out floatValue)) data.TurbulenceCoefficients.Ce4 = floatValue;
-                        if (float.TryParse(words[3], out floatValue)) data.TurbulenceCoefficients.BlockageRatio = floatValue;
+                        if (float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) data.TurbulenceCoefficients.BetaP = floatValue;
+                        if (float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) data.TurbulenceCoefficients.BetaD = floatValue;
+                        if (float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) data.TurbulenceCoefficients.Ce4 = floatValue;
+                        if (float.TryParse(words[3], NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) data.TurbulenceCoefficients.BlockageRatio = floatValue;
                     }
                     // Anything after the turbulence line is ignored.
                     break;
@@ -179,7 +180,7 @@ public class MHKFile : ModuleFileBase
         {
             var mhk = md.DeviceTypes[i];
             // The name goes after "! " so the reader can split it off again.
-            sw.WriteLine("    {0,7} {1,7} {2,7} {3,7} {4,7} {5,7} {6,7} {7,7} {8,7} {9,7} {10,7} ! {11}",
+            sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "    {0,7} {1,7} {2,7} {3,7} {4,7} {5,7} {6,7} {7,7} {8,7} {9,7} {10,7} ! {11}",
                 mhk.Device.Width,
                 mhk.SupportStructure.Width,
                 mhk.Device.BottomOffset,
@@ -191,16 +192,16 @@ public class MHKFile : ModuleFileBase
                 mhk.Device.CutInVelocity,
                 mhk.Device.CutOutVelocity,
                 mhk.Device.DevicesPerCell,
-                mhk.Name);
+                mhk.Name));
         }
 
         // The reader skips exactly this one comment line before the coefficient values.
         sw.WriteLine("* BETAMHK_P BETAMHK_D CE4MHK PBCOEF   [Turbulence coefficients that can be tuned for calibration (Rethore et al 2009; Katul et al 2004)]");
-        sw.WriteLine("    {0,7} {1,7} {2,7} {3,7}",
+        sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "    {0,7} {1,7} {2,7} {3,7}",
             md.TurbulenceCoefficients.BetaP,
             md.TurbulenceCoefficients.BetaD,
             md.TurbulenceCoefficients.Ce4,
-            md.TurbulenceCoefficients.BlockageRatio);
+            md.TurbulenceCoefficients.BlockageRatio));
         sw.WriteLine("****  END OF DATA  **************");
     }
 
