@@ -3,6 +3,7 @@ using EVRALIX.Data;
 using EVRALIX.Data.InputDataModels.Propwash;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -66,18 +67,20 @@ namespace EVRALIX.EFDC.Modules.IO.PropWash
                     ShipTrack track = new ShipTrack();
                     ShipTrackPoint point = new ShipTrackPoint();
 
-                    // Only columns present in both header and row are used. The MMSI column must
-                    // come before IMO, SHIPNAME and VESSEL TYPE, which dereference ship. The first
+                    // Only columns present in both header and row are used. MMSI columns are
+                    // read first, since IMO, SHIPNAME and VESSEL TYPE dereference ship. The first
                     // matching prefix wins.
+                    for (int pass = 0; pass < 2 && (pass == 0 || ship != null); pass++)
                     for (int i = 0; i < header.Length && i < vals.Length; i++)
                     {
+                        if ((pass == 0) != header[i].StartsWith("MMSI")) continue;
                         if (header[i].StartsWith("MMSI") == true) 
                         {
                             long mmsi = 0;
                             // An unparseable MMSI stays 0, so all such rows join one ship with
                             // MMSI 0.
                             long.TryParse(vals[i], out mmsi);
-                            foreach (var s in _module.Ships) if (s.ShipInfoData.mmsi == mmsi) { ship = s; break; }
+                            foreach (var s in _module.Ships) if (s.ShipInfoData.mmsi == mmsi) { ship = s; track = s.Tracks[s.Tracks.Count - 1]; break; }
                             if (ship == null)
                             {
                                 ship = new ShipInfo(_model);
@@ -106,43 +109,44 @@ namespace EVRALIX.EFDC.Modules.IO.PropWash
                         }
                         else if (header[i].StartsWith("SPEED") == true)
                         {
-                            if (float.TryParse(vals[i], out val)) point.s = fKnotsToMetersPerSecond * val;
+                            if (float.TryParse(vals[i], NumberStyles.Float, CultureInfo.InvariantCulture, out val)) point.s = fKnotsToMetersPerSecond * val;
                         }
                         else if (header[i].StartsWith("LON") == true)
                         {
-                            if (float.TryParse(vals[i], out val)) point.Lng = val;
+                            if (float.TryParse(vals[i], NumberStyles.Float, CultureInfo.InvariantCulture, out val)) point.Lng = val;
                         }
                         else if (header[i].StartsWith("LAT") == true)
                         {
-                            if (float.TryParse(vals[i], out val)) point.Lat = val;
+                            if (float.TryParse(vals[i], NumberStyles.Float, CultureInfo.InvariantCulture, out val)) point.Lat = val;
                         }
                         else if (header[i].StartsWith("COURSE") == true)
                         {
-                            if (float.TryParse(vals[i], out val)) point.c = val;
+                            if (float.TryParse(vals[i], NumberStyles.Float, CultureInfo.InvariantCulture, out val)) point.c = val;
                         }
                         else if (header[i].StartsWith("HEADING") == true)
                         {
-                            if (float.TryParse(vals[i], out val)) point.h = val;
+                            if (float.TryParse(vals[i], NumberStyles.Float, CultureInfo.InvariantCulture, out val)) point.h = val;
                         }
                         else if (header[i].StartsWith("TIME") == true)
                         {
-                            // DateTime.TryParse and float.TryParse use the current culture's
-                            // formats.
+                            // DateTime.TryParse uses the current culture's formats; numbers use
+                            // the invariant culture.
                             if (DateTime.TryParse(vals[i], out date)) point.UTC = date;
                         }
                         else if (header[i].StartsWith("GT") == true)
                         {
-                            if (float.TryParse(vals[i], out val)) point.GT = val;
+                            if (float.TryParse(vals[i], NumberStyles.Float, CultureInfo.InvariantCulture, out val)) point.GT = val;
                         }
                         else if (header[i].StartsWith("DRAUGHT") == true || header[i].StartsWith("DRAFT") == true)
                         {
-                            if (float.TryParse(vals[i], out val)) point.d = fFeetToMeters * val;
+                            if (float.TryParse(vals[i], NumberStyles.Float, CultureInfo.InvariantCulture, out val)) point.d = fFeetToMeters * val;
                         }
                     }
                     // The point is added even when some fields failed to parse, leaving their
                     // defaults.
                     track.track.Add(point);
                     // ship is null here when the file has no MMSI column.
+                    if (ship == null) continue;
                     ship.GetShipTime();
                 }
             }
