@@ -364,6 +364,7 @@ namespace EVRALIX.EFDC.Modules.IO.SedZLJ
                                 _module.INCORE = _module.ControlData.NumberOfCores;
                                 break;
                             }
+                            continue;
                         }
 
                         // The first line with tokens gives the core count. The format stays 0
@@ -389,12 +390,6 @@ namespace EVRALIX.EFDC.Modules.IO.SedZLJ
                                 {
                                     if (lines.Length >= 3) tmpLocation++;
 
-                                    if (lines.Length > 2 && _module.CoreFieldFormat == 1)
-                                    {
-                                        _module.CoreFieldFormat = 2;
-                                        break;
-                                    }
-
                                     if (_module.CoreFieldFormat == 1 && lines.Length != 0
                                                                      && lines[lines.Length - 1].Length < 10)
                                     {
@@ -406,6 +401,12 @@ namespace EVRALIX.EFDC.Modules.IO.SedZLJ
                                             _module.CoreFieldFormat = (lines.Length == 3) ? 3 : 4;
                                             break;
                                         }
+                                    }
+
+                                    if (lines.Length > 2 && _module.CoreFieldFormat == 1)
+                                    {
+                                        _module.CoreFieldFormat = 2;
+                                        break;
                                     }
                                 }
                             }
