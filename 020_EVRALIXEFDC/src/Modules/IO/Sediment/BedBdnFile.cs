@@ -55,7 +55,7 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
             {
                 file = Parse.ParseFltSafe(tokens[0], file);
                 sfile = Parse.ParseInt(tokens[1], 0);
-                dkb = Parse.ParseInt(tokens[2], 0);
+                dkb = tokens.Length > 2 ? Parse.ParseInt(tokens[2], 0) : _model.KB;
                 if (dkb > _model.KB)
                 {
                     dkb = _model.KB;
@@ -86,7 +86,7 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
                     lstart = 3; // Skip the i & j.
                 }
 
-                for (k = 0; k < Math.Min(dkb, tokens.Length); k++)
+                for (k = 0; k < Math.Min(dkb, tokens.Length - lstart); k++)
                 {
                     wet = 0;
                     // An unparsable value stores 0.
