@@ -69,7 +69,7 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
                         return;
                     }
                     sfile = Parse.ParseInt(line[1], 0);
-                    dkb = Parse.ParseInt(line[2], 0);
+                    dkb = line.Length > 2 ? Parse.ParseInt(line[2], 0) : dkb;
                     if (dkb > _model.KB)
                     {
                         dkb = _model.KB;
@@ -99,7 +99,7 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
                             lstart = 3; // Skip the i & j.
                         }
 
-                        for (k = 0; k < Math.Min(dkb, line.Length); k++)
+                        for (k = 0; k < Math.Min(dkb, line.Length - lstart); k++)
                         {
                             dat = 0;
                             float.TryParse(line[k + lstart], out dat);
@@ -121,7 +121,7 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
                             else
                             {
                                 _sedModule.VoidRatioIC[lw][k] = dat;
-                                _sedModule.PorosityIC[lw][k] = 1.0f / (1.0f + dat);
+                                _sedModule.PorosityIC[lw][k] = dat / (1.0f + dat);
                             }
                         }
                     }
