@@ -91,10 +91,8 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
                         index = 2;
                     }
 
-                    buffLine = inUnit.ReadLine();
-                    splitLine = buffLine.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                     // An unreadable value stores 0.
-                    _model.SedimentModule.SedOrg.ConsolMap[k] = Parse.ParseFltSafe(splitLine[0], 0);
+                    _model.SedimentModule.SedOrg.ConsolMap[k] = Parse.ParseFltSafe(splitLine[index + 1], 0);
                 }
             }
         }
