@@ -82,10 +82,14 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
                                 }
                             }
 
-                            // LC data lines are read per class; if the file ends early, the
-                            // remaining cells keep their values.
+                            // Up to LC data lines are read per class; if the file ends early or the
+                            // next block begins, the remaining cells keep their values.
                             for (n = 0; n < _model.Grid.LC; n++)
                             {
+                                if (inUnit.Peek() >= 0 && Parse.Comments.Contains((char)inUnit.Peek()))
+                                {
+                                    break;
+                                }
                                 k = n;
                                 indStart++; 
                                 buffLine = inUnit.ReadLine();
