@@ -153,13 +153,14 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
                     }
                 }
                 // Open boundary rows follow the structure rows in the order East, South, West,
-                // North; East and South are written with 2, West and North with 1.
-                iSW = 2;
+                // North; East and West are written with 1, South and North with 2.
+                iSW = 1;
                 var openBC = openBoundaries;
                 if (openBC.CellCount(FaceType.East) > 0)
                 {
                     WriteLevelBcGroup(outUnit, FaceType.East, iSW, format);
                 }
+                iSW = 2;
                 if (openBC.CellCount(FaceType.South) > 0)
                 {
                     WriteLevelBcGroup(outUnit, FaceType.South, iSW, format);
@@ -169,6 +170,7 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
                 {
                     WriteLevelBcGroup(outUnit, FaceType.West, iSW, format);
                 }
+                iSW = 2;
                 if (openBC.CellCount(FaceType.North) > 0)
                 {
                     WriteLevelBcGroup(outUnit, FaceType.North, iSW, format);
