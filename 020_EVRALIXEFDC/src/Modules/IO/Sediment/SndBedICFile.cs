@@ -82,10 +82,11 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
                         if (KBRead > _model.KB) KBRead = _model.KB;
                     }
 
-                    // Exactly LC lines are consumed per class. Blank lines count as rows, and
-                    // lines past the end are skipped.
+                    // Up to LC lines are consumed per class; the next block's comment line ends
+                    // the class early. Blank lines count as rows, and lines past the end are skipped.
                     for (l = 0; l < _model.Grid.LC; l++)
                     {
+                        if (reader.Peek() >= 0 && Parse.Comments.Contains((char)reader.Peek())) break;
                         j = l;
                         lineCount++;
                         line = reader.ReadLine();
@@ -93,6 +94,7 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
 
                         parts = line.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                         start = 0;
+                        if (icflag == 1 && parts.Length < 3) continue;
                         if (icflag == 1)
                         {
                             i = Parse.ParseInt(parts[1]);
