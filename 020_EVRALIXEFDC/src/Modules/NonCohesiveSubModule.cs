@@ -60,8 +60,9 @@ namespace EVRALIX.EFDC.Modules
         {
             get => ControlData?.IsActive ?? false; set
             {
-                if (ControlData != null)
-                    ControlData.IsActive = value;
+                if (ControlData == null)
+                    return;
+                ControlData.IsActive = value;
 
                 // Enabling also sets both restart flags to 1; disabling sets them to 0.
                 if (value == true)
