@@ -727,13 +727,14 @@ namespace EVRALIX.EFDC.Modules
 
         /// <summary>
         /// AutoCorrect bed consolidation parameters.
-        /// Validates IBMECH range (0-1) and SEDVRDT range.
+        /// Validates IBMECH range (0-1, or 9) and SEDVRDT range.
         /// </summary>
         private static void AutoCorrectBedConsolidation(SedOrg orgdata)
         {
-            // Only 0 and 1 pass this check. Any other value, including 9 used for the
-            // consolidation map, is replaced by 1 and the user is told.
-            if (orgdata.BedConsolidation.IBMech < 0 || orgdata.BedConsolidation.IBMech > 1)
+            // Only 0, 1 and 9 (used for the consolidation map) pass this check. Any other value
+            // is replaced by 1 and the user is told.
+            if ((orgdata.BedConsolidation.IBMech < 0 || orgdata.BedConsolidation.IBMech > 1) &&
+                orgdata.BedConsolidation.IBMech != 9)
             {
                 DialogService.Show("Bed mechanics option is invalid. Setting to spatially/temporally varying.", "Model Setup QC");
                 orgdata.BedConsolidation.IBMech = 1;
