@@ -74,6 +74,8 @@ namespace EVRALIX.EFDC
                 AddNetCDFNode(grpNode, 5, "Rainfall", (m_model.TempModule.ControlData.EvaporativeLosses.Option > 0 || bc.TwoDBoundaries.TimeVaryingFields.Rainfall>0));
                 AddNetCDFNode(grpNode, 6, "Evaporation", (m_model.TempModule.ControlData.EvaporativeLosses.Option > 0 || bc.TwoDBoundaries.TimeVaryingFields.Evaporation > 0));
             }
+            else
+                ClearNetCDFFlags(2, 6);
 
 
             AddNetCDFNode(rootNode, 7, "Groundwater", (m_model.GroundwaterModule.ISGWIE>0|| m_model.JsonInputData.boundary_conditions.TwoDBoundaries.TimeVaryingFields.Groundwater>0));
@@ -88,6 +90,8 @@ namespace EVRALIX.EFDC
                 AddNetCDFNode(grpNode, 8, "Hydraulic Structures",(structbc.CellCount > 0));
                 AddNetCDFNode(grpNode, 9, "Withdrawal/Return", (wrbc.CellCount > 0));
             }
+            else
+                ClearNetCDFFlags(8, 9);
 
             AddNetCDFNode(rootNode, 11, "Lagrangian Particle Tracks", m_model.IsLPTOn);
 
@@ -99,6 +103,8 @@ namespace EVRALIX.EFDC
                 AddNetCDFNode(grpNode, 13, "Bed Temperature", (m_model.IsTemperatureOn && m_model.TempModule.ControlData.BedHeat.AllowToVary));
                 AddNetCDFNode(grpNode, 14, "Ice Thickness and Temperature", (m_model.IsTemperatureOn && m_model.IsIceOn));
             }
+            else
+                ClearNetCDFFlags(12, 14);
 
             AddNetCDFNode(rootNode, 15, "Salinity", m_model.IsSalinityOn);
             AddNetCDFNode(rootNode, 16, "Tracer and Water Age", (m_model.TracerModule.Enabled && m_model.TracerModule.ClassCount > 0));
@@ -106,8 +112,8 @@ namespace EVRALIX.EFDC
 
             //Add Sediments group
             var sed = m_model.SedimentModule;
-            // When a group is skipped, its children never reach AddNetCDFNode, so their flags keep
-            // their previous values instead of being cleared. For example, Bed Elevation is not
+            // When a group is skipped, its children never reach AddNetCDFNode, so the else branch
+            // clears their flags. For example, Bed Elevation is not
             // shown without a sediment module even if morphology is on.
             if (sed.SedZLJ.Enabled || sed.SedOrg.Cohesives.Enabled || sed.SedOrg.NonCohesives.Enabled)
             {
@@ -119,6 +125,8 @@ namespace EVRALIX.EFDC
                 AddNetCDFNode(grpNode, 21, "Bed Noncohesive Sediments", sed.SedOrg.NonCohesives.Enabled);
                 AddNetCDFNode(grpNode, 22, "Bed-load Transports", sed.SedOrg.NonCohesives.Enabled);
             }
+            else
+                ClearNetCDFFlags(17, 22);
 
             //Add Chemical Fate and Transport group
             if (m_model.ChemFate.Enabled)
@@ -127,6 +135,8 @@ namespace EVRALIX.EFDC
                 AddNetCDFNode(grpNode, 23, "In Water Column", m_model.ChemFate.Enabled);
                 AddNetCDFNode(grpNode, 24, "In Sediment Bed", m_model.ChemFate.Enabled);
             }
+            else
+                ClearNetCDFFlags(23, 24);
 
             //Add Eutrophication group
             if (m_model.IsWaterQualityOn)
@@ -145,12 +155,17 @@ namespace EVRALIX.EFDC
                     AddNetCDFNode(grpNode, i + 25, paramslist[i + 12].Desc, (wq.Classes[i + k].ISTRWQ > 0));
                 }
                 // These nodes go on the root, not the Eutrophication group, yet appear only when
-                // water quality is on. When it is off their flags are left untouched.
+                // water quality is on. When it is off their flags are cleared.
                 AddNetCDFNode(rootNode, 44, "Phytoplankton", (m_model.WQModule.SubModules.Phyto.Classes.Count>0));
                 AddNetCDFNode(rootNode, 45, "Zooplankton", m_model.IsZooplanktonOn);
                 AddNetCDFNode(rootNode, 46, "Rooted Plants and Epiphytes", (wq.ISRPEM>0));
                 AddNetCDFNode(rootNode, 47, "Shellfish Growth", m_model.IsShellfishFarmOn);
                 AddNetCDFNode(rootNode, 49, "Sediment Diagenesis", m_model.IsDiagenesisOn);
+            }
+            else
+            {
+                ClearNetCDFFlags(25, 47);
+                ClearNetCDFFlags(49, 49);
             }
 
 
@@ -174,6 +189,12 @@ namespace EVRALIX.EFDC
             root.Nodes.Add(childNode);
             return childNode;
 
+        }
+
+        private void ClearNetCDFFlags(int first, int last)
+        {
+            for (int i = first; i <= last; i++)
+                m_model.NetCDFBase.Flags[i] = 0;
         }
 
         private TreeNode AddNetCDFGroup(TreeNode root, string text, int idx)
