@@ -647,11 +647,11 @@ namespace EVRALIX.EFDC
           if (!DefineVariable(id, Vars[(int)NCIndex.SND], diag))  //SND
             return false;
 
-        // The flag read for each water-quality entry is its enum value plus 3. For example, WQ_CHC
-        // (18) reads Flags[21] and WQ_CHD (19) reads Flags[22]. The upper bound is exclusive, so
+        // The flag read for each water-quality entry is its enum value plus 4. For example, WQ_CHC
+        // (18) reads Flags[22] and WQ_CHD (19) reads Flags[23]. The upper bound is exclusive, so
         // WQ_MAC is never defined here.
         for (NCIndex i = NCIndex.WQ_CHC; i < NCIndex.WQ_MAC; i++)  // WQ
-          if (Flags[(int)i + 3] > 0)
+          if (Flags[(int)i + 4] > 0)
             if (!DefineVariable(id, Vars[(int)i], diag))
               return false;
 
@@ -1093,10 +1093,11 @@ namespace EVRALIX.EFDC
         diag.Reset(snapshots);
         for (int iT = iStart; iT <= iEnd;)
         {
-          // A cancel stops the loop between snapshots. Records already written stay in the file.
+          // A cancel stops the export between snapshots and returns false, so no further daily
+          // file is written. Records already written stay in the file.
           if (backgroundWorker.CancellationPending)
           {
-            iT--; break;
+            iT--; return false;
           }
 
           timeValue = m_model.Results.Times[iT];
@@ -1878,7 +1879,7 @@ namespace EVRALIX.EFDC
         }
 
         // SedZLJ
-        if (m_model.SedimentModule.IsSedZLJ)
+        if (m_model.SedimentModule.IsSedZLJ && (Flags[20] > 0 || Flags[21] > 0))
         {
 
           // Bedload flux
