@@ -1125,7 +1125,7 @@ namespace EVRALIX.EFDC
 					for (int l = 0; l < m_model.NSED; l++)
 						sedd[l] = (float)m_model.SedimentModule.Classes[l].SEDDIA;
 
-					if (!write_cell_1d(nc, nc.nc_seddia, sedd, "SEDDIA")) return false;
+					if (!check_err(NetCDFWrapper.PutVar(nc.id, nc.nc_seddia, new int[] { 0 }, new int[] { sedd.Length }, sedd), "Error SEDDIA")) return false;
 				}
 			}
 
@@ -1462,8 +1462,8 @@ namespace EVRALIX.EFDC
 		}
 
 		/// <summary>
-		/// Short rows leave trailing slots at zero, but i still advances only for written values. A
-		/// row shorter than nk therefore shifts the following cells.
+		/// Short rows leave trailing slots at zero. Each cell starts at its own offset j * nk, so a
+		/// row shorter than nk does not shift the following cells.
 		/// </summary>
 		private bool write_cell_2d(nc_dataset nc, int varid, float[][] array2d, int nk, string msg)
 		{
@@ -1475,6 +1475,7 @@ namespace EVRALIX.EFDC
 
 			for (int j = 0; j < cellcnt; j++)
 			{
+				i = j * nk;
 				for (int k = 0; k < nk && k < array2d[j].Length; k++)
 				{
 					da[i++] = array2d[j][k];
@@ -1686,10 +1687,10 @@ namespace EVRALIX.EFDC
 			{
 				if (backgroundWorker.CancellationPending)
 				{
-					// Cancellation leaves the loop and returns true, so the file is closed as
-					// successful with the remaining slots unwritten.
+					// Cancellation returns false, so the file is closed as unsuccessful with the
+					// remaining slots unwritten.
 					iTimeStep--;
-					break;
+					return false;
 				}
 
 				timeValue = m_model.Results.Times[iTimeStep];
@@ -1805,10 +1806,13 @@ namespace EVRALIX.EFDC
 			float[][][] par = null;
 			float[][] parr = null;
 
-			var bt = (BedSedimentTop)m_model.GetParameter(Parameters.Bed_Top);
-			var kbt = bt.GetBedTop(timeValue, iT);
-			// nc.idx[30] is the entry with id 31 (bed_top).
-			if (!write_cell_1d(nc, nc.idx[30], kbt, "KBT")) return false;
+			if (Flags[20] > 0 || Flags[21] > 0)
+			{
+				var bt = (BedSedimentTop)m_model.GetParameter(Parameters.Bed_Top);
+				var kbt = bt.GetBedTop(timeValue, iT);
+				// nc.idx[30] is the entry with id 31 (bed_top).
+				if (!write_cell_1d(nc, nc.idx[30], kbt, "KBT")) return false;
+			}
 
 			if (Flags[17] > 0) // SED
 			{
@@ -1891,7 +1895,7 @@ namespace EVRALIX.EFDC
 
 					var bd50 = (BedSedimentD50)m_model.GetParameter(Parameters.Bed_D50);
 					parr = bd50.GetVerticallyAggregatedValues(timeValue, iT, new LayerOptions());
-					if (par != null && par[0] != null) if (!write_cell_1d(nc, nc.idx[43], parr[0], "D50AVG")) return false;
+					if (parr != null && parr[0] != null) if (!write_cell_1d(nc, nc.idx[43], parr[0], "D50AVG")) return false;
 
 					var ero = (SedZLJErosionRate)m_model.GetParameter(Parameters.Bed_ErosionRate);
 
@@ -1933,7 +1937,7 @@ namespace EVRALIX.EFDC
 						par = m_model.Results.ReadSedZLJ(Parameters.Bed_LoadX, timeValue, iT);
 						if (par != null && !write_cell_3d(nc, nc.idx[47], par, 1, m_model.NSXDValid, "QSBDLDX")) return false;
 
-						par = m_model.Results.ReadSedZLJ(Parameters.Bed_LoadX, timeValue, iT);
+						par = m_model.Results.ReadSedZLJ(Parameters.Bed_LoadY, timeValue, iT);
 						if (par != null && !write_cell_3d(nc, nc.idx[48], par, 1, m_model.NSXDValid, "QSBDLDY")) return false;
 					}
 				}
@@ -2735,7 +2739,7 @@ namespace EVRALIX.EFDC
 				}
 			}
 
-			if (Flags[2] > 0) if (!WriteWave(timeValue, iT, diag)) return false;
+			if (Flags[1] > 0 && Flags[2] > 0) if (!WriteWave(timeValue, iT, diag)) return false;
 
 			if (Flags[15] > 0) // IS_TRANSPORT_SAL
 			{
@@ -2847,17 +2851,16 @@ namespace EVRALIX.EFDC
 				if (parr != null && !write_cell_1d(nc, nc.idx[55], parr[0], "ICETEMP")) return false;
 			}
 
-			// The return values of these writers are not checked, so a failure inside them does
-			// not stop the step.
-			WriteSediment(timeValue, iT, diag);
-			WriteWQ(timeValue, iT, diag);
-			WriteSedimentDiagenesis(timeValue, iT, diag);
-			WriteRPEM(timeValue, iT, diag);
-			WriteShellfish(timeValue, iT, diag);
-			WriteWithdrawalReturn(timeValue, iT, diag);
-			WriteWind(timeValue, iT, diag);
-			WriteAirPressure(timeValue, iT, diag);
-			WriteLPT(timeValue, iT, diag);
+			// A failure inside any of these writers stops the step.
+			if (!WriteSediment(timeValue, iT, diag)) return false;
+			if (!WriteWQ(timeValue, iT, diag)) return false;
+			if (!WriteSedimentDiagenesis(timeValue, iT, diag)) return false;
+			if (!WriteRPEM(timeValue, iT, diag)) return false;
+			if (!WriteShellfish(timeValue, iT, diag)) return false;
+			if (!WriteWithdrawalReturn(timeValue, iT, diag)) return false;
+			if (!WriteWind(timeValue, iT, diag)) return false;
+			if (!WriteAirPressure(timeValue, iT, diag)) return false;
+			if (!WriteLPT(timeValue, iT, diag)) return false;
 
 			// Written after the data so that a step which fails earlier leaves no time value.
 			if (!nc_write_val(nc, nc.nc_time, timeValue, "Time")) return false;
