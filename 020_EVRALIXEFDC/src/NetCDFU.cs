@@ -1229,7 +1229,7 @@ namespace EVRALIX.EFDC
                 float[] seddia = new float[m_model.NSED];
                 for (i = 0; i < m_model.NSED; i++)
                     seddia[i] = (float)m_model.SedimentModule.Classes[i].EffectiveDiameter;
-                if (!write_cell_1d(nc, nc.nc_seddia, seddia, "SEDDIA")) return false;
+                if (!check_err(NetCDFWrapper.PutVar(nc.id, nc.nc_seddia, new int[] { 0 }, new int[] { seddia.Length }, seddia), "Error SEDDIA")) return false;
             }
 
             return true;
@@ -1547,11 +1547,10 @@ namespace EVRALIX.EFDC
             int cellcnt = m_model.Grid.LC;
             float[] values = new float[cellcnt * nk];
 
-            int idx = 0;
             for (int iCell = 0; iCell < cellcnt; iCell++)
                 for (int i = 0; i < nk && i < array2d[iCell].Length; i++) // the array passed in may be less than nk (3d laynum).  Its okay to leave the defaul=0 rest of values
                 {
-                    values[idx++] = array2d[iCell][i];
+                    values[iCell * nk + i] = array2d[iCell][i];
                 }
 
             int[] st = new int[] { nc.time_idx, 0, 0 };
@@ -1746,12 +1745,12 @@ namespace EVRALIX.EFDC
             double timeValue;
             for (var iT = iStart; iT <= iEnd; iT += m_OutStep)
             {
-                // On cancellation the loop stops and the method still returns true, so the caller
-                // closes the file as complete with the snapshots written so far.
+                // On cancellation the method returns false, so the caller closes the file as
+                // incomplete and writes no further daily files.
                 if (backgroundWorker.CancellationPending)
                 {
                     iT--;
-                    break;
+                    return false;
                 }
                 timeValue = m_model.Results.Times[iT];
                 float[] depth = m_model.Results.GetWaterDepth(timeValue, iT, null);
@@ -1886,10 +1885,13 @@ namespace EVRALIX.EFDC
             float[][][] values = null;
             float[][] value2d = null;
 
-            BedSedimentTop top = (BedSedimentTop)m_model.GetParameter(Parameters.SEDBBL);
-            // The bed top index (id 31) is written whenever sediment is on.
-            int[] kbt = top.GetBedTop(timeValue, iT);
-            if (!write_cell_1d(nc, nc.idx[30], kbt, "KBT")) return false;
+            // The bed top index (id 31) is written when it is defined, under bed mass flag 20 or 21.
+            if (Flags[20] > 0 || Flags[21] > 0)
+            {
+                BedSedimentTop top = (BedSedimentTop)m_model.GetParameter(Parameters.SEDBBL);
+                int[] kbt = top.GetBedTop(timeValue, iT);
+                if (!write_cell_1d(nc, nc.idx[30], kbt, "KBT")) return false;
+            }
 
             if (Flags[17] > 0)
             {
@@ -1976,7 +1978,7 @@ namespace EVRALIX.EFDC
 
                     BedSedimentD50 sed50 = (BedSedimentD50)m_model.GetParameter(Parameters.D50AVG);
                     value2d = sed50.GetVerticallyAggregatedValues(timeValue, iT, new FieldRequest());
-                    if (values != null && values[0] != null)
+                    if (value2d != null && value2d[0] != null)
                         if (!write_cell_1d(nc, nc.idx[43], value2d[0], "D50AVG")) return false;
 
                     SedZLJErosionRate erosion = (SedZLJErosionRate)m_model.GetParameter(Parameters.BEDERR);
@@ -2833,7 +2835,7 @@ namespace EVRALIX.EFDC
             }
 
             // Waves
-            if (Flags[2] > 0)
+            if (Flags[1] > 0 && Flags[2] > 0)
             {
                 if (!WriteWave(timeValue, iT)) return false;
             }
@@ -2953,25 +2955,24 @@ namespace EVRALIX.EFDC
                 if (value2d != null && !write_cell_1d(nc, nc.idx[55], value2d[0], "ICETEMP")) return false;
             }
 
-            // The return values of these writers are not checked, so a false result from one still
-            // lets the remaining writers and the time value run.
-            WriteSediment(timeValue, iT);
+            // A false result from any of these writers stops the step.
+            if (!WriteSediment(timeValue, iT)) return false;
 
-            WriteWQ(timeValue, iT);
+            if (!WriteWQ(timeValue, iT)) return false;
 
-            WriteSedimentDiagenesis(timeValue, iT);
+            if (!WriteSedimentDiagenesis(timeValue, iT)) return false;
 
-            WriteRPEM(timeValue, iT);
+            if (!WriteRPEM(timeValue, iT)) return false;
 
-            WriteShellfish(timeValue, iT);
+            if (!WriteShellfish(timeValue, iT)) return false;
 
-            WriteWithdrawalReturn(timeValue, iT);
+            if (!WriteWithdrawalReturn(timeValue, iT)) return false;
 
-            WriteWind(timeValue, iT);
+            if (!WriteWind(timeValue, iT)) return false;
 
-            WriteAirPressure(timeValue, iT);
+            if (!WriteAirPressure(timeValue, iT)) return false;
 
-            WriteLPT(timeValue, iT);
+            if (!WriteLPT(timeValue, iT)) return false;
 
             // Because the time is written last, a snapshot that failed earlier has no time value
             // in its slot.
