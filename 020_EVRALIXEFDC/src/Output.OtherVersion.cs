@@ -373,9 +373,9 @@ namespace EVRALIX.EFDC
 				// read.
 				m_Stream.Position = tfirst + (count - 1) * m_BlockSize;
 				m_Times[count - 1] = m_Reader.ReadDouble();
-				// Unlike the single-precision path, there is no length check here, so wsTimes must
-				// be at least as long as this file's snapshot list.
-				if (wsTimes != null && Utilities.IsClose(m_Times[count - 1], wsTimes[wsTimes.Length - 1]))
+				// As in the single-precision path, the WS times are reused only when the snapshot
+				// counts match.
+				if (wsTimes != null && count == wsTimes.Length && Utilities.IsClose(m_Times[count - 1], wsTimes[wsTimes.Length - 1]))
 				{
 					GetTimesMatch(wsTimes);
 				}
@@ -867,7 +867,7 @@ namespace EVRALIX.EFDC
 						{
 							// Each cell is located by its index times a fixed cell stride, which
 							// assumes every cell has the same layer count.
-							st.Position = position + cellIdx[k] * layerCnt * 4;
+							st.Position = position + ((long)i * m_model.Grid.LC + cellIdx[k]) * layerCnt * 4;
 							byte[] buffer = rd.ReadBytes(layerCnt * 4);
 							cnt = 0;
 							for (int j = 0; j < layerCnt; j++)
@@ -1146,12 +1146,8 @@ namespace EVRALIX.EFDC
 					for (int j = 0; j < LC; j++)
 					{
 						int ix = (cellIdx == null) ? j : cellIdx[j];
-						// A negative index keeps the previous cell, and with no previous cell the
-						// entry is skipped, leaving zeros in results.
-						if (ix >= 0)
-						{
-							cell = m_model.Grid.Cells[ix];
-						}
+						// A negative index is skipped, leaving zeros in results.
+						cell = (ix >= 0) ? m_model.Grid.Cells[ix] : null;
 
 						if (cell != null)
 						{
@@ -1201,10 +1197,7 @@ namespace EVRALIX.EFDC
 						break;
 					}
 					int ix = (cellIdx == null) ? j : cellIdx[j];
-					if (ix >= 0)
-					{
-						cell = m_model.Grid.Cells[ix];
-					}
+					cell = (ix >= 0) ? m_model.Grid.Cells[ix] : null;
 					if (cell != null)
 					{
 						k0 = (isSGZ) ? cell.KL - 1 : 0;
@@ -1337,9 +1330,9 @@ namespace EVRALIX.EFDC
 			{
 				if(EVRALIX.Common.Utilities.AskToESC("Loading Data") || EVRALIX.Common.Utilities.isEscape)
                 {
-					// On escape the result is trimmed to i-1 rows, one fewer than the rows
-					// completed, while readCount holds the exact number.
-					cnt = i - 1;
+					// On escape the result is trimmed to the i rows completed, which readCount
+					// also holds.
+					cnt = i;
 					break;
                 }
 				int k = i + startTime;
