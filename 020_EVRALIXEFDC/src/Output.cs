@@ -687,7 +687,7 @@ namespace EVRALIX.EFDC
                     {
                         for (int i = 0; i < cellIdx.Length; i++)
                         {
-                            st.Position = position + (cellIdx[i] * M * 4);
+                            st.Position = position + ((long)m_model.Grid.LC * M * c * 4) + (cellIdx[i] * M * 4);
                             byte[] buffer = rd.ReadBytes(M * 4);
                             bufIdx = 0;
                             for (int k = 0; k < M; k++)
@@ -851,7 +851,8 @@ namespace EVRALIX.EFDC
                         k0New = M == m_KC ? m_model.Grid.Cells[i].KL - 1 : 0;
                         for (int k = k0New; k < M; k++)
                         {
-                            results![c][i][k] = testing ? BitConverter.ToInt32(buffer, bufIdx) : BitConverter.ToSingle(buffer, bufIdx);
+                            if (bufIdx < buffer.Length)
+                                results![c][i][k] = testing ? BitConverter.ToInt32(buffer, bufIdx) : BitConverter.ToSingle(buffer, bufIdx);
                             bufIdx += 4;
                         }
                     }
