@@ -295,16 +295,10 @@ namespace EVRALIX.EFDC
                         offset = dataOffset + m_LC * 4 + m_nBCs * 4 * m_KC;
                         if (m_NGWSER > 0 || m_ISGWIT != 0)
                         {
-                            // Here the groundwater block is sized per cell from its active layer
-                            // count, KC - KL + 1, not one float per cell. That size must match the
-                            // writer's layout, or every open-boundary read that follows is
-                            // shifted.
-                            int Last = 0;
-                            for (int L = 0; L < m_LC; L++)
-                            {
-                                Last = m_KC - m_model.Grid.Cells[L].KL + 1;
-                                offset += Last * 4;
-                            }
+                            // Here the groundwater block holds one float per cell. That size must
+                            // match the writer's layout, or every open-boundary read that follows
+                            // is shifted.
+                            offset += m_LC * 4;
                         }
                         // Open-boundary blocks are stored south, west, east, north, so each type
                         // skips the blocks before it. South needs no skip.
@@ -442,12 +436,7 @@ namespace EVRALIX.EFDC
                         offset = dataOffset + m_LC * 4 + m_nBCs * 4 * m_KC;
                         if (m_NGWSER > 0 || m_ISGWIT != 0)
                         {
-                            int Last = 0;
-                            for (int L = 0; L < m_LC; L++)
-                            {
-                                Last = m_KC - m_model.Grid.Cells[L].KL + 1;
-                                offset += Last * 4;
-                            }
+                            offset += m_LC * 4;
                         }
 
                         if (bcGroup.Type == BoundaryType.West)
@@ -620,12 +609,7 @@ namespace EVRALIX.EFDC
                         offset = dataOffset + 4 * m_LC + m_nBCs * 4 * KC;
                         if (m_NGWSER > 0 || m_ISGWIT != 0)
                         {
-                            int last = 0;
-                            for (int L = 0; L < m_LC; L++)
-                            {
-                                last = m_KC - m_model.Grid.Cells[L].KL + 1;
-                                offset += last * 4;
-                            }
+                            offset += m_LC * 4;
                         }
                     }
                     else
@@ -876,11 +860,13 @@ namespace EVRALIX.EFDC
                 // present.
                 m_BlockSize = (8 + m_LC * 4); //TIME + NORMAL DATA
                 m_BlockSize += m_nBCs * 4 * m_KC;
-                if (m_model.GroundwaterModule.GWSeries.Length != 0 && m_ISGWIT != 0)
+                m_NGWSER = m_model.GroundwaterModule.GWSeries.Length;
+                m_ISGWIT = m_model.ISGWIT;
+                if (m_NGWSER > 0 || m_ISGWIT != 0)
                     m_BlockSize += m_LC * 4;
             }
             else
-                m_BlockSize += m_LC * 4;
+                m_BlockSize = (8 + m_LC * 4); //TIME + NORMAL DATA
 
             // Each open-boundary type adds count*KC floats. For example, NPBS=2 with KC=5 adds 40
             // bytes.
@@ -1085,7 +1071,7 @@ namespace EVRALIX.EFDC
                 int k4 = 0;
                 for (; n3 < m_NPBS; n3++)
                 {
-                    int ij = m_LPBS[n3];
+                    int ij = m_LPBS?[n3] ?? 0;
                     QBCS[n3] = new float[m_KC];
                     for (int L = 0; L < m_KC; L++)
                     {
@@ -1103,7 +1089,7 @@ namespace EVRALIX.EFDC
                 int k5 = 0;
                 for (; n4 < m_NPBW; n4++)
                 {
-                    int ij = m_LPBW[n4];
+                    int ij = m_LPBW?[n4] ?? 0;
                     QBCW[n4] = new float[m_KC];
                     for (int L = 0; L < m_KC; L++)
                     {
@@ -1121,7 +1107,7 @@ namespace EVRALIX.EFDC
                 int k6 = 0;
                 for (; n5 < m_NPBE; n5++)
                 {
-                    int ij = m_LPBE[n5];
+                    int ij = m_LPBE?[n5] ?? 0;
                     QBCE[n5] = new float[m_KC];
                     for (int L = 0; L < m_KC; L++)
                     {
@@ -1139,7 +1125,7 @@ namespace EVRALIX.EFDC
                 int k7 = 0;
                 for (; n6 < m_NPBN; n6++)
                 {
-                    int ij = m_LPBN[n6];
+                    int ij = m_LPBN?[n6] ?? 0;
                     QBCN[n6] = new float[m_KC];
                     for (int L = 0; L < m_KC; L++)
                     {
@@ -1544,9 +1530,8 @@ namespace EVRALIX.EFDC
             int newSS = (id2 - id1) + 1;
             int id = 0;
 
-            // m_Times is replaced with an array sized to the selected range, and the loop below
-            // does not fill it.
-            m_Times = new double[newSS];
+            // m_Times is replaced with an array holding the times of the selected range.
+            m_Times = m_Times.Skip(id1).Take(newSS).ToArray();
             m_QSUME = new float[newSS][];
             if (m_KC > 1)
             {
