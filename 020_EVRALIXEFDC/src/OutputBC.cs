@@ -911,14 +911,16 @@ namespace EVRALIX.EFDC
                 m_BlockSize = 8 + m_LC * 4; // {Double Time, QSUME}
                 m_BlockSize += m_nBCs * 4 * m_KC;
 
-                if (m_model.GroundwaterModule.GWSeries.Length != 0 && m_ISGWIT != 0)
+                m_NGWSER = m_model.GroundwaterModule.GWSeries.Length;
+                m_ISGWIT = m_model.JsonInputData.boundary_conditions.TwoDBoundaries.Groundwater.Option;
+                if (m_NGWSER > 0 || m_ISGWIT != 0)
                 {
                     m_BlockSize += m_LC * 4;
                 }
             }
             else
             {
-                m_BlockSize += m_LC * 4;
+                m_BlockSize = 8 + m_LC * 4; // {Double Time, QSUME}
             }
 
             m_BlockSize += m_NPBS * m_KC * 4;
@@ -1392,7 +1394,7 @@ namespace EVRALIX.EFDC
                 // For structures k is at most KC, so only the first KC floats of each pair, the U
                 // record, are copied.
                 int stride  = isStructures ? 2 * m_KC : m_KC;                                   
-                bool wholeRecord = !L.HasQBC && !isOpenBoundary;                                
+                bool wholeRecord = !L.HasQBC && !isOpenBoundary && !isStructures;
                 // Only the prefix up to the last used slot is read. Example: slots {0, 3} on an
                 // open face with KC=2 give stride 2 and 8 floats, or 32 bytes. A whole-record read
                 // takes all LC floats.
@@ -1693,6 +1695,7 @@ namespace EVRALIX.EFDC
                 {
                     pos += 4 * m_LC;
                 }
+                pos += (m_NPBS + m_NPBW + m_NPBE + m_NPBN) * 4 * m_KC;
                 if (!this.Goto(pos + idx * size))
                 {
                     return;
@@ -1797,7 +1800,7 @@ namespace EVRALIX.EFDC
                 QBCS = new float[m_NPBS][];
                 for (int k = 0, j = 0; k < m_NPBS; k++)
                 {
-                    var idx = m_LPBS[k];
+                    var idx = m_LPBS?[k] ?? 0;
                     QBCS[k] = new float[m_KC];
                     for (int L = 0; L < m_KC; L++)
                     {
@@ -1813,7 +1816,7 @@ namespace EVRALIX.EFDC
                 QBCW = new float[m_NPBW][];
                 for (int k = 0, j = 0; k < m_NPBW; k++)
                 {
-                    var idx = m_LPBW[k];
+                    var idx = m_LPBW?[k] ?? 0;
                     QBCW[k] = new float[m_KC];
                     for (int L = 0; L < m_KC; L++)
                     {
@@ -1829,7 +1832,7 @@ namespace EVRALIX.EFDC
                 QBCE = new float[m_NPBE][];
                 for (int k = 0, j = 0; k < m_NPBE; k++)
                 {
-                    var idx = m_LPBE[k];
+                    var idx = m_LPBE?[k] ?? 0;
                     QBCE[k] = new float[m_KC];
                     for (int L = 0; L < m_KC; L++)
                     {
@@ -1845,7 +1848,7 @@ namespace EVRALIX.EFDC
                 QBCN = new float[m_NPBN][];
                 for (int k = 0, j = 0; k < m_NPBN; k++)
                 {
-                    var idx = m_LPBN[k];
+                    var idx = m_LPBN?[k] ?? 0;
                     QBCN[k] = new float[m_KC];
                     for (int L = 0; L < m_KC; L++)
                     {
@@ -2246,8 +2249,8 @@ namespace EVRALIX.EFDC
             int te = m_model.Results.FindTime(m_Times, T2);
             int ttl = te - tb + 1;
             int ns = 0;
-            // m_Times is replaced by an array of ttl entries.
-            m_Times = new double[ttl];
+            // m_Times is replaced with an array holding the times of the selected range.
+            m_Times = m_Times.Skip(tb).Take(ttl).ToArray();
             this.m_QSUME = new float[ttl][];
 
             if (this.m_KC > 1)
