@@ -332,9 +332,7 @@ namespace EVRALIX.EFDC
 
         public override float[][][] ReadData(Parameters parId, int timeIdx, int[] cellIdx = null)
         {
-            // SnapShots itself is accepted, so time indices are treated as running up to and
-            // including that count here.
-            if (timeIdx > SnapShots) return null;
+            if (timeIdx >= SnapShots) return null;
             if (cellIdx != null) return ReadCellData(parId, timeIdx, cellIdx);
             
             // A full field is re-read only when the requested snapshot differs from the buffered
@@ -542,9 +540,9 @@ namespace EVRALIX.EFDC
                             m_Mass[n][i][k] = BitConverter.ToSingle(m_Buffer, pos);
                             pos += 4;
 
-                            // Versions before 107 store each class fraction right after its mass;
-                            // newer ones derive it after all masses are read.
-                            if (m_ver < 107)
+                            // Version 106 stores each class fraction right after its mass; other
+                            // versions derive it after all masses are read.
+                            if (m_ver == 106)
                             {
                                 m_Fraction[n][i][k] = BitConverter.ToSingle(m_Buffer, pos);
                                 pos += 4;
@@ -559,7 +557,7 @@ namespace EVRALIX.EFDC
                             m_Mass[n + NSED][i][k] = BitConverter.ToSingle(m_Buffer, pos);
                             pos += 4;
 
-                            if (m_ver < 107)
+                            if (m_ver == 106)
                             {
                                 m_Fraction[n + NSED][i][k] = BitConverter.ToSingle(m_Buffer, pos);
                                 pos += 4;
@@ -579,7 +577,7 @@ namespace EVRALIX.EFDC
             }
 
             m_MassLayer = SediBed.GetAllClassesMass(m_Mass, cellIdx);
-            if (m_ver >= 107)
+            if (m_ver != 106)
             {
                 for (int i = 0; i < LC; i++)
                 {
@@ -1032,9 +1030,8 @@ namespace EVRALIX.EFDC
 
             OutputItem item = m_items[parId];
 
-            // Only snapshots 1 through SnapShots are read here; snapshot 0 falls to the error
-            // branch.
-            if (IsOpened && item != null && item.Active && timeIdx > 0 && timeIdx <= nSnaps)
+            // Only snapshots 0 through SnapShots-1 are read here.
+            if (IsOpened && item != null && item.Active && timeIdx >= 0 && timeIdx < nSnaps)
             {
                 float[][] vad = null;
                 Resize2D<float>(ref vad, m_model.Grid.LC, m_model.KB);
@@ -1062,10 +1059,10 @@ namespace EVRALIX.EFDC
                         m_Fraction = GetBedFrac(timeIdx, cellIdx);
                         // D50 needs the current thicknesses and fractions, so both are refreshed
                         // before the per-layer medians are summed into each layer.
-                        m_Thickness = ReadData(Parameters.Bed_Thick, timeIdx, cellIdx)[0];
+                        float[][] thick = ReadData(Parameters.Bed_Thick, timeIdx, cellIdx)[0];
                         for (int k = 0; k < m_model.KB; k++)
                         {
-                            baa = SediBed.GetBedD50(m_TopLayer, m_Thickness, m_Fraction, k);
+                            baa = SediBed.GetBedD50(m_TopLayer, thick, m_Fraction, k);
                             for (int i = 0; i < m_model.Grid.LC; i++)
                             {
                                 vad[i][k] += baa[i];
@@ -1074,7 +1071,7 @@ namespace EVRALIX.EFDC
                         break;
 
                     case Parameters.Bed_Thick:
-                        vad = GetSedimentBedOutByLayer(parId, timeIdx, timeValue, lyrIdx, clsIdx, cellIdx);
+                        vad = VerticalAggregation.AggregationBed(m_model, lyrIdx, dist, m_TopLayer, m_Thickness, ReadData(parId, timeIdx, cellIdx), cellIdx);
                         break;
 
                     case Parameters.Bottom_Elevation:
@@ -1083,15 +1080,14 @@ namespace EVRALIX.EFDC
                     case Parameters.Bed_LoadX:
                     case Parameters.Bed_LoadY:
                     case Parameters.Bed_Toxics:
-                        vad = GetSedimentBedOutByLayer(parId, timeIdx, timeValue, lyrIdx, clsIdx, cellIdx);
+                        vad = VerticalAggregation.AggregationBed(m_model, lyrIdx, dist, m_TopLayer, m_Thickness, ReadData(parId, timeIdx, cellIdx), cellIdx);
                         break;
                 }
                 return vad;
             }
             else
             {
-                // The message states the range 0 to SnapShots-1, while the read branch accepts 1
-                // to SnapShots.
+                // The message states the range 0 to SnapShots-1 that the read branch accepts.
                 if (timeIdx < 0 || timeIdx >= nSnaps)
                     ErrorMessage = string.Format("Invalid timeId {0}. That is outside {1}-{2}", timeIdx, 0, nSnaps - 1);
                 else if (item == null || !item.Active)
