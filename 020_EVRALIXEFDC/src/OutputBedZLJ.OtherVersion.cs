@@ -254,13 +254,13 @@ namespace EVRALIX.EFDC
             n = AddParam(Parameters.Bed_TAU, 1, 1, 1, 0, typeof(float), 1, n);
             n = AddParam(Parameters.Bed_D50, 1, 1, 1, 0, typeof(float), 1, n);
             n = AddParam(Parameters.Bed_ErosionRate, 1, 1, 1, 0, typeof(float), 1, n);
-            n = AddParam(Parameters.Bed_Top, 1, m_KB, 1, 0, typeof(int), 1, n);
-            n = AddParam(Parameters.Bed_Mass, 1, m_KB, 1, 0, typeof(float), 1, n);
-            n = AddParam(Parameters.Bed_DryDensity, 1, m_KB, 1, 0, typeof(float), 1, n);
-            n = AddParam(Parameters.Bed_Load, m_NSCM, 1, 1, 0, typeof(float), 1, n);
-            n = AddParam(Parameters.Bed_LoadX, m_NSCM, 1, 1, 0, typeof(float), 1, n);
-            n = AddParam(Parameters.Bed_LoadY, m_NSCM, 1, 1, 0, typeof(float), 1, n);
-            n = AddParam(Parameters.Bed_Frac, m_NSCM, m_KB, 1, 0, typeof(float), 1, n);
+            n = AddParam(Parameters.Bed_Top, 1, m_KB, 1, 0, typeof(int), m_KB, n);
+            n = AddParam(Parameters.Bed_Mass, 1, m_KB, 1, 0, typeof(float), m_KB, n);
+            n = AddParam(Parameters.Bed_DryDensity, 1, m_KB, 1, 0, typeof(float), m_KB, n);
+            n = AddParam(Parameters.Bed_Load, m_NSCM, 1, 1, 0, typeof(float), m_NSCM, n);
+            n = AddParam(Parameters.Bed_LoadX, m_NSCM, 1, 1, 0, typeof(float), m_NSCM, n);
+            n = AddParam(Parameters.Bed_LoadY, m_NSCM, 1, 1, 0, typeof(float), m_NSCM, n);
+            n = AddParam(Parameters.Bed_Frac, m_NSCM, m_KB, 1, 0, typeof(float), m_NSCM * m_KB, n);
 
             // The running offset returned by the last AddParam is taken as the size of one cell
             // record. The field block is then LC records long and the block adds the time prefix.
@@ -1722,9 +1722,9 @@ namespace EVRALIX.EFDC
             ReadBuffer(timeIdx);
             SedimentModule sedModule = m_model.SedimentModule;
 
-            // For version 100, this value already includes the LC factor, and it is then
-            // multiplied by the cell index again.
-            int blockSize = (m_LC * (3 + m_NSCM * (3 + m_KB) + m_KB * (3 + 0)) * sizeof(float));
+            // For version 100, this value is the size of one cell record, and it is then
+            // multiplied by the cell index.
+            int blockSize = ((3 + m_NSCM * (3 + m_KB) + m_KB * (3 + 0)) * sizeof(float));
             int k = 0;
             switch (parId)
             {
@@ -1868,10 +1868,10 @@ namespace EVRALIX.EFDC
                             {
                                 for (int j = 0; j < m_KB; j++)
                                 {
-                                    data[0][i][j] = 10000.0f * thiknessIc[i][j];
+                                    float layerMass = 10000.0f * thiknessIc[i][j];
                                     for (int m = 0; m < m_NSCM; m++)
                                     {
-                                        data[m][i][j] = data[0][i][j] > 0.000000001f ? fraction[m][i][j] * data[0][i][j] : 0;
+                                        data[m][i][j] = layerMass > 0.000000001f ? fraction[m][i][j] * layerMass : 0;
                                     }
                                 }
                             }
@@ -1894,7 +1894,7 @@ namespace EVRALIX.EFDC
                             {
                                 for (int j = 0; j < m_KB; j++)
                                 {
-                                    data[0][i][j] = BedWetDensity(1000.0f * dryDensity[i][j], SSG, WaterDensity);
+                                    data[0][i][j] = 1000.0f * BedWetDensity(dryDensity[i][j], BedPorosity(dryDensity[i][j], SSG), WaterDensity);
                                 }
                             }
                             return data;
@@ -2058,7 +2058,7 @@ namespace EVRALIX.EFDC
         {
             float[][][] data = null;
             byte mod = (byte)(timeIdx == 0 ? 0 : 1); // snapshot = 0,  dynamic = 1
-            if (timeIdx > SnapShots) return null;
+            if (mod == 1 && timeIdx >= SnapShots) return null;
             SedimentModule sedModule = m_model.SedimentModule;
             if (mod == 1)
             {
@@ -2315,7 +2315,7 @@ namespace EVRALIX.EFDC
             int lcs = (cellIdx == null) ? m_LC : cellIdx.Length;
             float[][][] data = null;
             long Offset = m_HeaderSize + timeIdx * m_BlockSize + m_FieldOffset;
-            int count = 0;
+            int count = 1;
             int count2 = 0;
             byte[] buffer;
             int k = 0;
@@ -2337,9 +2337,8 @@ namespace EVRALIX.EFDC
                     m_Stream.Position = (long)(m_HeaderSize + timeIdx * m_BlockSize + m_FieldOffset + l * blockSize);
                     if (parId == Parameters.Bed_TAU)
                     {
-                        // With count left at 0 this reads zero bytes, so the value comes from
-                        // whatever buffer ToSingle receives. The stream position only selects
-                        // where the read starts.
+                        // This reads one float. The stream position only selects where the read
+                        // starts.
                         buffer = m_Reader.ReadBytes(count * 4);
                         data[0][i][0] = BitConverter.ToSingle(buffer, k);
                     }
@@ -2364,6 +2363,7 @@ namespace EVRALIX.EFDC
                     for (int m = 0; m < m_NSCM; m++)
                     {
                         m_Stream.Position = (long)(m_HeaderSize + timeIdx * m_BlockSize + m_FieldOffset + l * blockSize);
+                        k = 0;
                         if (parId == Parameters.Bed_Load)
                         {
                             m_Stream.Position += m * (3 + m_KB) * 4 + 4 * 4;
@@ -2439,7 +2439,7 @@ namespace EVRALIX.EFDC
                             {
                                 for (int o = 0; o < m_NTOX; o++)
                                 {
-                                    k += sizeof(float) * (3 + o);
+                                    k = j * (3 + m_NTOX) * 4 + sizeof(float) * (3 + o);
                                     data[o][i][j] = BitConverter.ToSingle(buffer, k);
                                     k += sizeof(float);
                                 }
@@ -2451,7 +2451,7 @@ namespace EVRALIX.EFDC
                         m_Stream.Position += m_NSCM * (3 + m_KB) * 4;
                         // This skips the layer groups so the read can reach the trailing toxic
                         // loads of the cell record.
-                        m_Stream.Position += m_model.IsToxicsOn ? m_KB * (3 + m_NTOX) : m_KB * 3 + 4 * 4;
+                        m_Stream.Position += (m_model.IsToxicsOn ? m_KB * (3 + m_NTOX) : m_KB * 3) * 4 + 4 * 4;
                             count2 = m_NTOX;
                             buffer = m_Reader.ReadBytes(count2 * 4);
                             k = 0;
@@ -2774,8 +2774,8 @@ namespace EVRALIX.EFDC
             // Version 102 has no dry density, so wet density is null for it.
             if (m_ver != 102) dryDensity = ReadCellData(Parameters.Bed_DryDensity, timeIdx, cellIdx);
             if (m_ver == 102) return null;
-            // Version 100 derives dry density from mass and thickness, then applies the SSG and
-            // WaterDensity fields. Other versions use the core's sediment and water densities.
+            // Version 100 applies the SSG and WaterDensity fields to the stored dry density. Other
+            // versions use the core's sediment and water densities.
             if (m_ver == 100)
             {
                 float[][][] bedMass = null;
@@ -2787,8 +2787,8 @@ namespace EVRALIX.EFDC
                     {
                         for (int k = 0; k < 1; k++)
                         {
-                            float tempDryDenensity = BedDryDensity(bedMass[k][i][0], dryDensity[k][i][0]);
-                            res[k][i][0] = BedWetDensity(tempDryDenensity, SSG, WaterDensity);
+                            float tempDryDenensity = dryDensity[k][i][0];
+                            res[k][i][0] = 1000 * BedWetDensity(tempDryDenensity, BedPorosity(tempDryDenensity, SSG), WaterDensity);
                         }
                     }
                 }
