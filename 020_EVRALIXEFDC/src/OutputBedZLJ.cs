@@ -355,13 +355,13 @@ namespace EVRALIX.EFDC
             ndx = AddParam(Parameters.TauTotal, 1, 1, 1, 0, typeof(Single), 1, ndx);
             ndx = AddParam(Parameters.SedRescaleLayer, 1, 1, 1, 0, typeof(Single), 1, ndx);
             ndx = AddParam(Parameters.SedToTotal, 1, 1, 1, 0, typeof(Single), 1, ndx);
-            ndx = AddParam(Parameters.TopLayer, 1, m_KB, 1, 0, typeof(int), 1, ndx);
-            ndx = AddParam(Parameters.BedMass, 1, m_KB, 1, 0, typeof(Single), 1, ndx);
-            ndx = AddParam(Parameters.BedDryDensity, 1, m_KB, 1, 0, typeof(Single), 1, ndx);
-            ndx = AddParam(Parameters.SedBotConZ, m_NSCM, 1, 1, 0, typeof(Single), 1, ndx);
-            ndx = AddParam(Parameters.SedBedLoadX, m_NSCM, 1, 1, 0, typeof(Single), 1, ndx);
-            ndx = AddParam(Parameters.SedBedLoadY, m_NSCM, 1, 1, 0, typeof(Single), 1, ndx);
-            ndx = AddParam(Parameters.SedZFrac, m_NSCM, m_KB, 1, 0, typeof(Single), 1, ndx);
+            ndx = AddParam(Parameters.TopLayer, 1, m_KB, 1, 0, typeof(int), m_KB, ndx);
+            ndx = AddParam(Parameters.BedMass, 1, m_KB, 1, 0, typeof(Single), m_KB, ndx);
+            ndx = AddParam(Parameters.BedDryDensity, 1, m_KB, 1, 0, typeof(Single), m_KB, ndx);
+            ndx = AddParam(Parameters.SedBotConZ, m_NSCM, 1, 1, 0, typeof(Single), m_NSCM, ndx);
+            ndx = AddParam(Parameters.SedBedLoadX, m_NSCM, 1, 1, 0, typeof(Single), m_NSCM, ndx);
+            ndx = AddParam(Parameters.SedBedLoadY, m_NSCM, 1, 1, 0, typeof(Single), m_NSCM, ndx);
+            ndx = AddParam(Parameters.SedZFrac, m_NSCM, m_KB, 1, 0, typeof(Single), m_NSCM * m_KB, ndx);
             // Block size here is derived as the time prefix plus LC cell records, not read from
             // the file.
             m_CellSize = ndx;
@@ -1262,7 +1262,7 @@ namespace EVRALIX.EFDC
 
             // Cell offsets used below: TAU at 0, rescale at 4, erosion at 8, then (3 + KB) floats
             // per class, then 3 floats per layer.
-            int blockSize = m_LC * (3 + m_NSCM * (3 + m_KB) + m_KB * 3) * 4;
+            int blockSize = (3 + m_NSCM * (3 + m_KB) + m_KB * 3) * 4;
             int ndx = 0;
             switch (parId)
             {
@@ -1401,16 +1401,16 @@ namespace EVRALIX.EFDC
                                 }
                             }
 
-                            ArrayResize.Resize3D<float>(ref result, 1, m_LC, m_KB);
+                            ArrayResize.Resize3D<float>(ref result, m_NSCM, m_LC, m_KB);
                             for (int i = 0; i < m_LC; i++)
                             {
                                 for (int kbi = 0; kbi < m_KB; kbi++)
                                 {
                                     // Layer mass is 10000 times the stored value, so 2.0 gives
                                     // 20000. Layers at or below 1e-9 get zero class mass.
-                                    result[0][i][kbi] = 10000 * depths[i][kbi];
+                                    float layerMass = 10000 * depths[i][kbi];
                                     for (int nsc = 0; nsc < m_NSCM; nsc++)
-                                        result[nsc][i][kbi] = (result[0][i][kbi] > 1e-09) ? (mass[nsc][i][kbi] * result[0][i][kbi]) : 0;
+                                        result[nsc][i][kbi] = (layerMass > 1e-09) ? (mass[nsc][i][kbi] * layerMass) : 0;
                                 }
                             }
                             return result;
@@ -1430,7 +1430,7 @@ namespace EVRALIX.EFDC
                             {
                                 for (int kbi = 0; kbi < m_KB; kbi++)
                                 {
-                                    result[0][i][kbi] = BedWetDensity(1000 * sky[i][kbi], SSG, WaterDensity);
+                                    result[0][i][kbi] = 1000 * BedWetDensity(sky[i][kbi], BedPorosity(sky[i][kbi], SSG), WaterDensity);
                                 }
                             }
                             return result;
@@ -1586,8 +1586,7 @@ namespace EVRALIX.EFDC
             float[][][] ret_val = null;
             bool isInitial = timeIdx == 0;
 
-            // A step equal to SnapShots is still allowed; only larger ones return null.
-            if (timeIdx > SnapShots) return null;
+            if (!isInitial && timeIdx >= SnapShots) return null;
             // An unscanned reader can still answer the initial step.
             if ((m_IsScanned == false) && !isInitial) return null;
             SedimentModule sediment = m_model.SedimentModule;
@@ -2017,7 +2016,7 @@ namespace EVRALIX.EFDC
                     {
                         m_Stream.Position = m_HeaderSize + (long)(timeIdx * m_BlockSize) + m_FieldOffset + i * cellBuffer;
                         m_Stream.Position += m_NSCM * (3 + m_KB) * 4;
-                        m_Stream.Position += m_model.ChemFate.Enabled ? (m_KB * (3 + m_NTOX)) : (m_KB * 3) + 16;
+                        m_Stream.Position += (m_model.ChemFate.Enabled ? (m_KB * (3 + m_NTOX)) : (m_KB * 3)) * 4 + 16;
                         buffer = m_Reader.ReadBytes((int)m_NTOX*4);
                         ndx = 0;
                         for (int j = 0; j < m_NTOX; j++)
@@ -2392,8 +2391,8 @@ namespace EVRALIX.EFDC
                     {
                         for (int kbi = 0; kbi < 1; kbi++)
                         {
-                            float dif = BedDryDensity(th[kbi][icell][0], bp[kbi][icell][0]);
-                            ret_val[kbi][icell][0] = BedWetDensity(dif, SSG, WaterDensity);
+                            float dif = bp[kbi][icell][0];
+                            ret_val[kbi][icell][0] = 1000 * BedWetDensity(dif, BedPorosity(dif, SSG), WaterDensity);
                         }
                     }
                 }
