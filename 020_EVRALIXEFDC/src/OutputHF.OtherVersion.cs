@@ -88,7 +88,8 @@ namespace EVRALIX.EFDC
             if (Times == null | forced)
                 if (System.IO.File.Exists(m_FileName))
                 {
-                    if (!m_IsOpened) return null;
+                    // Before its first scan the block size is unknown, so the file must be open.
+                    if (!m_IsOpened && m_BlockSize <= 0) return null;
                     Times = ReadTimeDouble(diag);
                 }
                 else Times = null;
