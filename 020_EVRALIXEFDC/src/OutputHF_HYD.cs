@@ -149,11 +149,11 @@ namespace EVRALIX.EFDC
                 }
                 else
                 {
-                    // Starting at k0 = 1 skips the first layer of each component.
-                    position = GetData(position, 1, m_KC, 1, buffer, ref r, ref result, parId == Parameters.VelX);
-                    position = GetData(position, 1, m_KC, 1, buffer, ref r, ref result, parId == Parameters.VelY);
+                    // Starting at k0 = 0 reads every layer of each component.
+                    position = GetData(position, 0, m_KC, 1, buffer, ref r, ref result, parId == Parameters.VelX);
+                    position = GetData(position, 0, m_KC, 1, buffer, ref r, ref result, parId == Parameters.VelY);
                     if (m_Ver_VEL > 101)
-                        position = GetData(position, 1, m_KC, 1, buffer, ref r, ref result, parId == Parameters.VelZ);
+                        position = GetData(position, 0, m_KC, 1, buffer, ref r, ref result, parId == Parameters.VelZ);
                 }
             }
 
