@@ -155,7 +155,7 @@ namespace EVRALIX.EFDC
             int r = 0;
             // Per-point byte size after removing the 4-byte bed-top values; for a 500-byte field
             // and 5 points this is (500 - 20) / 5 = 96.
-            var pointSize = (m_FieldSize - nPts * 4) / nPts;
+            var pointSize = (m_FieldSize - (HasSediment ? nPts * 4 : 0)) / nPts;
 
             if (HasSediment)
             {
@@ -192,7 +192,7 @@ namespace EVRALIX.EFDC
                 position = GetData(position, 0, m_KC, 1, buffer, ref r, ref result, parId == Parameters.SFL, true);
 
             if (HasToxics)
-                position = GetData(position, 0, m_KC, m_NTOX, buffer, ref r, ref result, parId == Parameters.Bed_Toxics, true);
+                position = GetData(position, 0, m_KC, m_NTOX, buffer, ref r, ref result, parId == Parameters.Toxics, true);
 
             if (HasSediment)
             {
