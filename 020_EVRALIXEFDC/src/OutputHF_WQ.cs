@@ -115,12 +115,12 @@ namespace EVRALIX.EFDC
                 //It is assumed that all water quality output layers are on the water column from layer 1 to KC
                 //otherwise the file processing gets down right painful.
                 int nStart = 19;
-                // The first 19 variable flags map to WQV1 + j - 3; phytoplankton and zooplankton
+                // The first 19 variable flags map to WQV1 + j; phytoplankton and zooplankton
                 // groups follow.
                 for (var j = 0; j < nStart; j++)
                 {
                     if (m_IWQ[j] > 0)
-                        offset = AddParam(EFDC.Parameters.WQV1 + j - 3, 1, m_KC, 1, pcid++, typeof(float), 1, offset);
+                        offset = AddParam(EFDC.Parameters.WQV1 + j, 1, m_KC, 1, pcid++, typeof(float), 1, offset);
                 }
             }
 
