@@ -405,10 +405,10 @@ namespace EVRALIX.EFDC
                     diag.Text = "Reading output times...";
                 }
 
-                // Here a failed read is not caught, so an exception from a truncated file reaches
-                // the caller.
                 result.Add(m_model.Timing.TBEGIN);
                 // EFDC itself computes beginning time
+                try
+                {
                 do
                 {
                     m_Stream.Position = offset;
@@ -440,6 +440,10 @@ namespace EVRALIX.EFDC
                         offset += nLagParticles * 4;  // oil volume values
 
                 } while (offset < m_FileSize);
+                }
+                catch (EndOfStreamException)
+                {
+                }
 
                 m_Times = result.ToArray();
                 if (!opened)
@@ -701,9 +705,11 @@ namespace EVRALIX.EFDC
         public List<List<DrifterPosition>> ReadTSData(Parameters parId, int timeIdxBegin, ref int timeIdxEnd, out List<int> timeIdxs, IODiagnostic m_diag = null)
         {
             ReadTimes(false, m_diag);
+            timeIdxs = null;
+            if (Times == null)
+                return null;
             int timeLength = Times.Length;
             bool opened = IsOpened;
-            timeIdxs = null;
             if (!opened)
             {
                 Open(false);
@@ -743,23 +749,18 @@ namespace EVRALIX.EFDC
                         {
                             if (!Utilities.IsBetween(m, 0, m_driftersdata.Length - 1))
                             {
-                                // The cache is replaced by an array of nStep entries, which drops
-                                // earlier snapshots. Later m values can still fall outside it and
-                                // cause this reset again.
-                                m_driftersdata = new List<DrifterPosition>[nStep];
+                                // The cache is replaced by an array sized to Times, which drops
+                                // earlier snapshots.
+                                m_driftersdata = new List<DrifterPosition>[timeLength];
                             }
 
-                            // The check for the end of the available blocks runs only when
-                            // AskToESC returns true. On that path timeIdxEnd is cut back to the
-                            // last step that exists.
-                            if (Utilities.AskToESC("Loading Data"))
+                            // On escape or past the last stored block, timeIdxEnd is cut back to
+                            // the last step read.
+                            if (Utilities.AskToESC("Loading Data") || !Utilities.IsBetween(m, 0, m_positions.Count))
                             {
-                                if (!Utilities.IsBetween(m, 0, m_positions.Count - 1))
-                                {
-                                    nStep = j;
-                                    timeIdxEnd = m - 1;
-                                    break;
-                                }
+                                nStep = j;
+                                timeIdxEnd = m - 1;
+                                break;
                             }
 
                             if (m_diag != null)
@@ -783,7 +784,7 @@ namespace EVRALIX.EFDC
                                 else
                                 {
                                     drifters = m_model.LPTModule.Drifters.Count;
-                                    if (timeIdxEnd == 1) { m_Stream.Position = posM + drifters * 20; }
+                                    if (timepos == 1) { m_Stream.Position = posM + drifters * 20; }
                                     // Note: This skips past the first site of data written to EE_POS
                                 }
 
