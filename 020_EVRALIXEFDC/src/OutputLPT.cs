@@ -274,6 +274,8 @@ namespace EVRALIX.EFDC
                 IODiagnostic.Instance.SetText("Reading output times...");
                 times.Add(m_model.JsonInputData.RunControl.Timing.StartTime);
 
+                try
+                {
                 do
                 {
                     m_Stream.Position = pos;
@@ -300,6 +302,10 @@ namespace EVRALIX.EFDC
                     }
 
                 } while (pos < m_FileSize);
+                }
+                catch (EndOfStreamException)
+                {
+                }
 
                 m_Times = times.ToArray();
                 
@@ -506,6 +512,9 @@ namespace EVRALIX.EFDC
         public List<List<DrifterPosition>> ReadTSData(Parameters parId, int timeIdxBegin, ref int timeIdxEnd, out List<int> timeIdxs, IODiagnostic? m_diag = null)
         {            
             ReadTimes(false);
+            timeIdxs = null;
+            if (Times == null)
+                return null;
             int nTimes = Times.Length;
 
             bool isOpenedFlag = IsOpened;
@@ -545,10 +554,10 @@ namespace EVRALIX.EFDC
                         {
                             if (!((double)timeIdx).IsBetween(0, m_driftersdata!.Length - 1))
                             {
-                                m_driftersdata = new List<DrifterPosition>[blockSize];
+                                Array.Resize(ref m_driftersdata, Math.Max(nTimes, timeIdx + 1));
                             }
 
-                            if (Utilities.AskToESC("Loading Data") && !((double)timeIdx).IsBetween(0, m_positions.Count - 1)) // just punch out we reachd the limit.
+                            if (Utilities.AskToESC("Loading Data") || !((double)timeIdx).IsBetween(0, m_positions.Count)) // just punch out we reachd the limit.
                             {
                                 blockSize = i; // set the new blocksize to what we got
                                 timeIdxEnd = timeIdx - 1; // Time index - 1 since Times includes time 0.
@@ -572,7 +581,7 @@ namespace EVRALIX.EFDC
                                 else
                                 {
                                     nDrifters = m_model.LPTModule.Drifters.Count;  // no info available so use the number of drifters we have rather than the amount written.
-                                    if (timeIdxEnd == 1)  // Time 0 showed drifters==0 periodically indicating a badly formatted file. Time 1 is when they get placed.
+                                    if (posIdx == 1)  // Time 0 showed drifters==0 periodically indicating a badly formatted file. Time 1 is when they get placed.
                                     {
                                         m_Stream.Position = fieldPos + (nDrifters * 5 * 4);
                                     }
