@@ -318,18 +318,16 @@ namespace EVRALIX.EFDC
                 for (int j = 0; j < nC; j++)
                 {
                     int k = (cellIdx == null) ? j : cellIdx[j];
-                    // This condition (INITRPEM nonzero) is the reverse of the one in GetData084.
-                    IsReadable = m_INITRPEM != 0 || m_LMASK[k] == -1;
+                    IsReadable = m_INITRPEM == 0 || m_LMASK[k] == -1;
                     result[0][j][0] = float.NaN;
 
                     if (IsReadable)
                     {
                         offset = 0;
-                        m_Stream.Position = position;          // skip cell mask
+                        m_Stream.Position = position + (m_INITRPEM != 0 ? m_LRPEM[k] : k) * 4L;
                         byte[] sb = m_Reader.ReadBytes(4);     // Exactly one int-type value per location
                         result[0][j][0] = BitConverter.ToSingle(sb, offset);                        
                     }
-                    position += 4;
                 }
             }
             // always advance position
@@ -416,7 +414,7 @@ namespace EVRALIX.EFDC
             long posx = 0;
             for (int j = 0; j < nC; j++)
             {
-                int k = (cellIdx == null) ? j : cellIdx[j];
+                int k = (cellIdx == null || cellIdx.Length == 0) ? j : cellIdx[j];
                 // Only stored cells occupy slots, so the compacted index m_LRPEM is used to find a
                 // value rather than the grid index.
                 if (m_INITRPEM != 0)
@@ -455,7 +453,7 @@ namespace EVRALIX.EFDC
         public override float[][][] ReadData(Parameters parId, int timeIdx, int[] cellIdx = null)
         {
             // Requests past the number of snapshots return null before the file is touched.
-            if (timeIdx > this.SnapShots)
+            if (timeIdx >= this.SnapShots)
             {
                 return null;
             }
