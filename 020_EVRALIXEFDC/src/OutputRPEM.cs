@@ -254,16 +254,15 @@ namespace EVRALIX.EFDC
                 for (int l = 0; l < size; l++)
                 {
                     int idx = cellIdx == null ? l : cellIdx[l]; // use user's or the built in cell indexes.
-                    rpemLeToZero = m_INITRPEM != 0 || m_LMASK[idx] == -1;
+                    rpemLeToZero = m_INITRPEM == 0 || m_LMASK[idx] == -1;
                     result[0][l][0] = float.NaN;
                     if (rpemLeToZero) // don't read it if it's not in use.
                     {
                         bufIdx = 0;
-                        m_Stream.Position = position;
+                        m_Stream.Position = position + (m_INITRPEM != 0 ? m_LRPEM[idx] : idx) * 4L;
                         byte[] buffer = m_Reader.ReadBytes(4); // assume all floats
                         result[0][l][0] = BitConverter.ToSingle(buffer, bufIdx);
                     }
-                    position += 4L;
                 }
             }
             return position + (nLen * 4);
@@ -332,7 +331,7 @@ namespace EVRALIX.EFDC
             for (int l = 0; l < kc; l++)
             {
                 // if user requested a bunch o cell indexes then use those, else just use the builtin
-                int idx = cellIdx == null ? l : cellIdx[l]; // use user's or the built in cell indexes.
+                int idx = cellIdx == null || cellIdx.Length == 0 ? l : cellIdx[l]; // use user's or the built in cell indexes.
                 if (m_INITRPEM != 0)
                 {
                     pos = position + m_LRPEM[idx] * 4;
@@ -361,7 +360,7 @@ namespace EVRALIX.EFDC
 
         public override float[][][] ReadData(Parameters parId, int timeIdx, int[] cellIdx = null)
         {
-            if (timeIdx > SnapShots)
+            if (timeIdx >= SnapShots)
             {
                 return null;
             }
