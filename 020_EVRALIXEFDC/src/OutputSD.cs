@@ -353,13 +353,13 @@ namespace EVRALIX.EFDC
         }
 
         /// <summary>
-        /// Returns null when timeIdx is beyond SnapShots. Files from 8400 on are stored by
+        /// Returns null when timeIdx is not below SnapShots. Files from 8400 on are stored by
         /// parameter and go to the by-parameter readers. Older files are stored per cell record and
         /// go through ReadData083 or ReadData083_Cell. Cell indices passed in are zero-based.
         /// </summary>
         public override Single[][][] ReadData(Parameters parId, int timeIdx, Int32[] cellIdx = null)
         {
-            if (timeIdx > SnapShots) return null;
+            if (timeIdx >= SnapShots) return null;
             if (m_ver >= 13000) { if (cellIdx == null) return this.ReadDataWC_ByPar(parId, timeIdx, true); else return ReadCell_084(parId, timeIdx, cellIdx, true); }
             if (m_ver >= 8400) { if (cellIdx == null) return this.ReadDataWC_ByPar(parId, timeIdx, true); else return ReadCell_084(parId, timeIdx, cellIdx, true); }
             // Passing no mask makes ReadData083 fill every cell.
