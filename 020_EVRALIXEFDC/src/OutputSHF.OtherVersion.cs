@@ -170,7 +170,7 @@ namespace EVRALIX.EFDC
 
             OutputItem item = m_items[parId];
             int rt = SnapShots;
-            if (m_IsOpened == true && item != null && item.Active && timeIdx >= 0 && timeIdx <= rt)
+            if (m_IsOpened == true && item != null && item.Active && timeIdx >= 0 && timeIdx < rt)
             {
                 int nc = m_model.Grid.LC;
                 int nz = item.Layers;
@@ -184,12 +184,13 @@ namespace EVRALIX.EFDC
                 {
                     // Each class occupies an equal share of the item's bytes, so class c starts at
                     // Offset + c × (Size / Classes).
-                    long pos = voff + c * bytes;
+                    long pos = m_HeaderSize + (long)timeIdx * m_BlockSize + m_FieldOffset + voff + c * bytes;
                     // This walks every grid cell and advances pos by that cell's stored size,
                     // because a cell's position depends on all cells before it.
                     for (int i = 0; i < nc; i++)
                     {
                         Cell cell = m_model.Grid.Cells[i];
+                        if (m_FARMCELL[i] < 0) continue;
                         if (nz == m_model.Grid.KC)
                         {
                             nr = cell.KL - 1;
@@ -278,7 +279,7 @@ namespace EVRALIX.EFDC
                 {
                     nc = m_FARMIDX[i];
                     Cell cell = m_model.Grid.Cells[nc];
-                    nr = cell.KL - 1;
+                    nr = (nz == m_KC) ? cell.KL - 1 : 0;
                     for (int k = nr; k < nz; k++)
                     {
                         array[n][nc][k] = BitConverter.ToSingle(bytes, j);
@@ -294,8 +295,7 @@ namespace EVRALIX.EFDC
         public override float[][][] ReadData(Parameters parId, int timeIdx, int[] cellIdx = null)
         {
             float[][][] eEValues = null;
-            // timeIdx equal to SnapShots is still allowed through this check.
-            if (timeIdx > SnapShots)
+            if (timeIdx >= SnapShots)
             {
                 return null;
             }
