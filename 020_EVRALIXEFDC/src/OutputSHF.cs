@@ -194,7 +194,7 @@ namespace EVRALIX.EFDC
                 {
                     int j = m_FARMIDX[i];
                     var cell = m_model.Grid.Cells[j];
-                    k1 = cell.KL - 1;
+                    k1 = Math.Min(cell.KL - 1, dims2 - 1);
 
                     for (int k = k1; k < dims2; k++)
                     {
@@ -210,7 +210,7 @@ namespace EVRALIX.EFDC
         public override float[][][] ReadData(Parameters parId, int timeIdx, int[] cellIdx = null)
         {
             float[][][] data = null;
-            if (timeIdx > SnapShots) { return null; }
+            if (timeIdx >= SnapShots) { return null; }
             int len = cellIdx == null ? m_LC : cellIdx.Length;
             if (len == 0) { return null; }
 
