@@ -70,6 +70,7 @@ namespace EVRALIX.EFDC
             if (!File.Exists(m_FileName))
             {
                 m_FileName = Path.Combine(m_model.WorkPath, "#output\\VELVECH.OUT");
+                if (!File.Exists(fileName)) fileName = m_FileName;
             }
             if (!File.Exists(fileName))
             {
@@ -498,6 +499,7 @@ namespace EVRALIX.EFDC
             m_JC = m_Reader.ReadInt32();
             m_KC = m_Reader.ReadInt32();
             m_LC = m_Reader.ReadInt32();
+            ReadRSSBC();
 
             AddParam(Parameters.VelVec, 3, m_KC, 1, 0, typeof(float), 3 * m_KC);
             AddParam(Parameters.VelX, 1, m_KC, 3, 0, typeof(float), m_KC);
@@ -505,7 +507,7 @@ namespace EVRALIX.EFDC
             AddParam(Parameters.VelZ, 1, m_KC, 3, 2, typeof(float), m_KC, 8);
             m_LayerSize = 12;
             m_CellSize = m_KC * m_LayerSize;
-            m_HeaderSize = 20;
+            m_HeaderSize = 20 + ((int)m_LC + 3) * 4 * 4;
             m_FieldOffset = 12;
             m_TimeOffset = 4;
             m_TimeIsDouble = false;
@@ -617,7 +619,7 @@ namespace EVRALIX.EFDC
                 var kcnt = (m_KC - cell.KL + 1);
                 for (int k = ksrc; k < m_KC; k++)
                 {
-                    idx = off;
+                    idx = off + (k - ksrc) * 3 * 4;
                     for (var i = 0; i < 3; i++)
                     {
                         fieldData[i][l][k] = System.BitConverter.ToSingle(m_Buffer, idx);
@@ -723,7 +725,7 @@ namespace EVRALIX.EFDC
                     Uw = 0.5f * (RSSBCE[ir] * Ue + RSSBCW[ir] * Uw);
                     result[0][i][l] = (float) (cell.CUE * Uw + cell.CVE * Vs);
                     result[1][i][l] = (float) (cell.CUN * Uw + cell.CVN * Vs);
-                    result[2][i][l] = LL == -1 ? 0 : values[2][LL][l];
+                    result[2][i][l] = LL == -1 || values.Length < 3 ? 0 : values[2][LL][l];
                 }
             }
             catch (Exception ex)
@@ -780,7 +782,7 @@ namespace EVRALIX.EFDC
         {
             float[][][] values = null; ;
 
-            if (timeIdx > SnapShots)
+            if (timeIdx >= SnapShots)
             {
                 return null;
             }
@@ -815,7 +817,10 @@ namespace EVRALIX.EFDC
             /*
              * The velocities need to be rotated. The coefficients are on the output header.
              */
-            RotateDomainVelocities(values);
+            if (values != m_Vel)
+            {
+                RotateDomainVelocities(values);
+            }
 
             switch (parId)
             {
@@ -944,7 +949,7 @@ namespace EVRALIX.EFDC
             int fieldIdx;
             int NV = m_ver > 101 ? 3 : 2;
 
-            var cellcnt = cellIdx.Length;
+            var cellcnt = cellIdx == null ? m_LC : cellIdx.Length;
             float[][][] values = null;
             EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D<float>(ref values, NV, cellcnt, m_KC);
             long blockIdx = this.m_HeaderSize + timeIdx * this.m_BlockSize + m_FieldOffset;
@@ -999,7 +1004,7 @@ namespace EVRALIX.EFDC
         {
             var fullCellCnt = grd.LC;
             var kcMax = grd.KC;
-            var values = ReadData(Parameters.VelVec, timeIdx);
+            var values = ReadVelocities_UnRotated(Parameters.VelVec, timeIdx);
             
             float[][][] result = null;
             EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D<float>(ref result, 3, fullCellCnt, kcMax);
