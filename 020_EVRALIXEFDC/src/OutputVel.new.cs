@@ -47,6 +47,7 @@ namespace EVRALIX.EFDC
             {
                 // Falls back to the older output name when the default file is missing.
                 m_FileName = System.IO.Path.Combine(m_model.WorkPath, @"#output\VELVECH.OUT");
+                if (!File.Exists(fileName)) fileName = m_FileName;
             }
             if (!File.Exists(fileName)) return;
 
@@ -535,7 +536,7 @@ namespace EVRALIX.EFDC
 
                     result[0][i][k] = cell.CUE * u2 + cell.CVE * v2;
                     result[1][i][k] = cell.CUN * u2 + cell.CVN * v2;
-                    result[2][i][k] = (LL == -1) ? 0 : values[2][LL][k]; // no rotation needed for w
+                    result[2][i][k] = (LL == -1 || values.Length < 3) ? 0 : values[2][LL][k]; // no rotation needed for w
                 }
             }
             catch (Exception ex)
@@ -580,7 +581,8 @@ namespace EVRALIX.EFDC
 
             if (values == null) return null;
 
-            RotateDomainVelocities(values);
+            if (!ReferenceEquals(values, m_Vel))
+                RotateDomainVelocities(values);
 
             // Combined parameters get all three rotated components; U, V and W get one row each.
             // Any other parameter returns null.
@@ -747,7 +749,7 @@ namespace EVRALIX.EFDC
         {
             int LC = grd.LC;
             int KC = grd.KC;
-            float[][][] vels = ReadData(Parameters.VEL, timeIdx, null);
+            float[][][] vels = (timeIdx >= SnapShots) ? null : ReadVelocities_UnRotated(Parameters.VEL, timeIdx, Enumerable.Range(0, LC).ToArray());
             float[][][] results = null;
 
             ArrayResize.Resize3D(ref results, 3, LC, KC);
