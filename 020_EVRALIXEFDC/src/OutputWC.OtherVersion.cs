@@ -881,7 +881,7 @@ namespace EVRALIX.EFDC
 			if (HasDye)
 			{
 				//SAVE CDYE
-				size = AddParam(Parameters.Dye, m_NDYE, m_KC, 1, 0, typeof(float), m_Cell3D, size);
+				size = AddParam(Parameters.Dye, m_NDYE, m_KC, 1, 0, typeof(float), m_NDYE * m_Cell3D, size);
 			}
 
 			// Shellfish - Static load, can't change or add dyes after first output.
@@ -1215,6 +1215,10 @@ namespace EVRALIX.EFDC
 				{
 					Size = 8 + (m_LC * 8);  // BST and BSNDST for each cell
 				}
+				else
+				{
+					Size = 8 + (m_LC * 4);  // BST for each cell
+				}
 			}
 			else
 			{
@@ -1422,6 +1426,11 @@ namespace EVRALIX.EFDC
 				{
 					Size += (m_LC * NSND * 2 * 4);
 				}
+			}
+
+			if (m_model.GroundwaterModule != null && m_model.GroundwaterModule.ISGWIE > 0)
+			{
+				Size += m_LC * 4 * 4;
 			}
 
 			if (m_ver >= 7300)
@@ -2180,8 +2189,7 @@ namespace EVRALIX.EFDC
 		}
 		public override float[][][] ReadData(Parameters parId, int timeIdx, int[] cellIdx = null)
 		{
-			// A time index equal to SnapShots is still passed on. Only larger ones return null.
-			if (timeIdx > SnapShots)
+			if (timeIdx >= SnapShots)
 				return null;
 
 			// Cell Based Reads
@@ -2304,9 +2312,9 @@ namespace EVRALIX.EFDC
 				long cell, trueCell;
 				for (cell = 0; cell < nCells; cell++)
 				{
-					// When cells are given, the source arrays are indexed by the grid cell, while
-					// the result is packed in request order.
-					trueCell = cellIdx == null ? cell : cellIdx[cell];
+					// When cells are given, the source arrays and the result are both packed in
+					// request order.
+					trueCell = cell;
 					if (resSed != null)
 					{
 						for (int i = 0; i < NSED; i++)
@@ -2353,7 +2361,7 @@ namespace EVRALIX.EFDC
 					EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref res, NSED + NSND, nCells, 1);
 					for (cell = 0; cell < nCells; cell++)
 					{
-						trueCell = cellIdx == null ? cell : cellIdx[cell];
+						trueCell = cell;
 						if (resSed != null)
 						{
 							for (int i = 0; i < NSED; i++)
@@ -2422,11 +2430,11 @@ namespace EVRALIX.EFDC
 						break;
 
 					m_TopLayer = m_TopLayer ?? new int[m_LC];
-					// This loop covers all LC cells, so Val must hold every cell.
-					for (int c = 0; c < m_LC; c++)
+					// Val holds the requested cells in request order, and each is stored at its grid cell.
+					for (int c = 0; c < (cellIdx == null ? m_LC : cellIdx.Length); c++)
 					{
 						// These values are for 1 based on the arrays that were created.  Probably not the correct thing to do thought!!!
-						m_TopLayer[c] = (int)Val[0][c][0];
+						m_TopLayer[cellIdx == null ? c : cellIdx[c]] = (int)Val[0][c][0];
 					}
 					break;
 				case Parameters.Bed_Mass:
@@ -2749,7 +2757,7 @@ namespace EVRALIX.EFDC
 
 						// Groundwater values are skipped by moving the offset. They are never
 						// extracted here.
-						if (m_IsGWIE > 0)
+						if (m_model.GroundwaterModule != null && m_model.GroundwaterModule.ISGWIE > 0)
 						{
 							// HGW OR HPCGW TRANSPIRATION RATE M3/S   EVAPSW
 							writeOffset += 4;
@@ -2759,6 +2767,7 @@ namespace EVRALIX.EFDC
 							writeOffset += 4;
 							// EVAPGW - EVAPORATION RATE FROM GW TO WC  AGWELV
 							writeOffset += 4;
+							bufIndex += 16;
 						}
 					}
 
@@ -2921,7 +2930,7 @@ namespace EVRALIX.EFDC
 				if (m_IsWave >= 3)
 				{
 					size += 3;			// 6 is Wave Height, Wave Period and Direction and Wave Dissipation, Wave Sxx, Wave Syy, Wave Sxy
-					if (m_ver > 107)
+					if (m_ver > 107 && m_IsWave == 4)
 						size += 4;
 				}
 			}
@@ -3046,7 +3055,7 @@ namespace EVRALIX.EFDC
 					}
 				}
 
-				ScanOffset += nCells * 4;
+				ScanOffset += m_LC * 4;
 			}
             
             for (int l = 0; l < nCells; l++)
