@@ -1179,6 +1179,10 @@ namespace EVRALIX.EFDC
 				{
 					blockSize = 8 + (m_LC * 8);
 				}
+				else
+				{
+					blockSize = 8 + (m_LC * 4);
+				}
 			}
 			else
 			{
@@ -1368,6 +1372,11 @@ namespace EVRALIX.EFDC
                     // Two bedload values per noncohesive class per cell.
                     blockSize = blockSize + (this.m_LC * this.NSND * 2 * 4); //BDBLTAS
                 }
+            }
+
+            if (this.m_model.GroundwaterModule != null && this.m_model.GroundwaterModule.ISGWIE > 0)
+            {
+                blockSize = blockSize + (this.m_LC * 4 * 4);
             }
 
             if (this.m_ver >= 7300 && this.m_model.TempModule.ControlData.Ice.IceOption >= 3)
@@ -2638,11 +2647,12 @@ namespace EVRALIX.EFDC
                             }
                         }
 
-                        if (this.m_IsGWIE > 0)
+                        if (this.m_model.GroundwaterModule != null && this.m_model.GroundwaterModule.ISGWIE > 0)
                         {
                             // The four groundwater floats (16 bytes) are stepped over and not
                             // read.
                             fieldStart += 16;
+                            byteOffset += 16;
                         }
                     }
 
@@ -2947,7 +2957,7 @@ namespace EVRALIX.EFDC
                         this.GetCellData_083(ref fieldStart, ref this.m_Stream, ref this.m_Reader, 0, 1, 1, cells, i, ref output, parId == Parameters.ITNWCSED, false);
                     }
                 }
-                nextBlockStart = nextBlockStart + (cells * 4);
+                nextBlockStart = nextBlockStart + (m_LC * 4);
             }
 
 
