@@ -44,7 +44,9 @@ namespace EVRALIX.EFDC
             // If the default output name is missing, the alternate file name is tried.
             if (!File.Exists(m_FileName))
             {
-                m_FileName = System.IO.Path.Combine(m_model.WorkPath, @"#output\WQ_EE.OUT");
+                string altName = System.IO.Path.Combine(m_model.WorkPath, @"#output\WQ_EE.OUT");
+                if (fileName == m_FileName) { fileName = altName; }
+                m_FileName = altName;
             }
             // A missing file leaves the reader unopened. ReadData then falls back to initial
             // conditions.
@@ -157,6 +159,7 @@ namespace EVRALIX.EFDC
 
             m_IWQ = new int[m_NWQVAR];
             iWQSaved = new int[m_NWQVAR];
+            nWQSaved = 0;
             for (i = 0; i < m_NWQVAR; i++)
             {
                 iWQSaved[i] = -1;
@@ -795,7 +798,7 @@ namespace EVRALIX.EFDC
             {
                 // && binds tighter than ||, so this is true either for any biota entry when WQ_Bio
                 // is asked, or for a single constituent id match.
-                if (parId == Parameters.WQ_Bio && iWQSaved[n] >= 19 || (int)parId == (1704 + iWQSaved[n] + 1))
+                if (parId == Parameters.WQ_Bio && iWQSaved[n] >= 19 || (int)parId == (1704 + iWQSaved[n]))
                 {
                     bFound = true;
                     offset = n * m_Cell3D * 4;
@@ -907,7 +910,7 @@ namespace EVRALIX.EFDC
             float[][][] field = null;
             // Requests past the last snapshot return null without falling back to initial
             // conditions.
-            if (timeIdx > SnapShots) { return null; }
+            if (timeIdx >= SnapShots) { return null; }
             // Byte position of the field for this snapshot: header + timeIdx * record length +
             // time stamp.
             long position = m_HeaderSize + (long)timeIdx * (long)m_BlockSize + m_FieldOffset;
@@ -1268,7 +1271,7 @@ namespace EVRALIX.EFDC
                             }
                             else
                             {
-                                n0 += 4 * (kc - m_model.Grid.Cells[il].KL);
+                                n0 += 4 * (kc - m_model.Grid.Cells[il].KL + 1);
                             }
                         }
                     }
