@@ -45,7 +45,10 @@ namespace EVRALIX.EFDC
         public override void Open(string fileName, bool isScan = false)
         {
             if (!File.Exists(m_FileName))
+            {
                 m_FileName = Path.Combine(m_model.WorkPath, @"#output\WQ_EE.OUT");
+                if (!File.Exists(fileName)) fileName = m_FileName;
+            }
 
             if (!File.Exists(fileName))
                 return;
@@ -908,7 +911,7 @@ namespace EVRALIX.EFDC
 
             for (int i = 0; i < nWQSaved; i++)
             {
-                if ((parId == Parameters.PHYTO_DEN && iWQSaved[i] >= 19) || (int)parId == 1704 + iWQSaved[i] + 1)
+                if ((parId == Parameters.PHYTO_DEN && iWQSaved[i] >= 19) || (int)parId == 1704 + iWQSaved[i])
                 {
                     found = true;
                     offset = i * m_Cell3D * 4;
@@ -1020,7 +1023,7 @@ namespace EVRALIX.EFDC
         public override float[][][] ReadData(Parameters parId, int timeIdx, int[] cellIdx = null)
         {
             float[][][] result = null;
-            if (timeIdx > SnapShots)
+            if (timeIdx >= SnapShots)
                 return null;
 
             long position = m_HeaderSize + timeIdx * m_BlockSize + m_FieldOffset;
@@ -1267,7 +1270,7 @@ namespace EVRALIX.EFDC
                                 }
                             }
                             else
-                                shft += 4 * shft1;
+                                shft += 4 * (kc - m_model.Grid.Cells[l].KL + 1);
                         }
                     }
                 }
@@ -1291,7 +1294,7 @@ namespace EVRALIX.EFDC
                         }
                         else
                         {
-                            shft += 4 * shft1 * clsCnt;
+                            shft += 4 * (kc - m_model.Grid.Cells[l].KL + 1) * clsCnt;
                         }
                     }
                 }
