@@ -7,7 +7,7 @@ namespace EVRALIX.EFDC.Parameter
 
     /// <summary>
     /// Dry-bulb air temperature, read through the Atmospheric base. It is offered in Celsius or
-    /// Fahrenheit, with 0 as the lower valid bound.
+    /// Fahrenheit, with -273 (absolute zero, in Celsius) as the lower valid bound.
     /// </summary>
     public class AirTemperature : Atmospheric
     {
@@ -25,7 +25,7 @@ namespace EVRALIX.EFDC.Parameter
                     new UnitTemperatureFahrenheit()
             };
 
-            m_ValidMin = 0;
+            m_ValidMin = -273;
 
             ViewOpt = VIEW_TS | VIEW_2DH | VIEW_3D;
         }
