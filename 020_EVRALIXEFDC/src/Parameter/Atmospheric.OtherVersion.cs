@@ -174,7 +174,7 @@ namespace EVRALIX.EFDC.Parameter
             m_units = new Units[2];
             m_units[0] = new UnitTemperatureCelsius();
             m_units[1] = new UnitTemperatureFahrenheit();
-            m_ValidMin = 0;
+            m_ValidMin = -273.15f;
 
             ViewOpt = VIEW_TS | VIEW_2DH | VIEW_3D;
         }
