@@ -109,6 +109,7 @@ namespace EVRALIX.EFDC.Parameter
 
                 // Without an output file every step uses the model begin time.
                 time = m_out != null ? m_out.Times[n] : m_model.Timing.TBEGIN;
+                values = null;
                 var times = m_model.AtmModule.AtmMap.Times;
                 // A bad block table stops the series at the previous step.
                 if (times == null || times.GetLength(0) != 2 || times.GetLength(1) < 1)
@@ -126,7 +127,7 @@ namespace EVRALIX.EFDC.Parameter
                         break;
                     }
                 }
-                // values keeps the last match, so this only stops when no block has matched yet.
+                // A step whose time lies in no block ends the series at the previous step.
                 if (values == null)
                 {
                     nTime = j;
@@ -134,7 +135,7 @@ namespace EVRALIX.EFDC.Parameter
                     break;
                 }
 
-                for (int i = 0; i < m; i++) timeSeriesValues[i][j][0] = values[i];
+                for (int i = 0; i < m; i++) timeSeriesValues[i][j][0] = values[cellIdx == null ? i : cellIdx[i]];
 
                 if (m_diag != null) m_diag.UpdateText(nTime, j, time, tend);
             }
@@ -155,7 +156,7 @@ namespace EVRALIX.EFDC.Parameter
                     string workWin = StationId == 0 ? "Total Weight" : m_model.AtmModule.ASER[StationId - 1].Name;
                     var namePadding = "Atm Weight: " + workWin;
                     // The time span is added to the name only when the block has a real interval.
-                    if (m_model.AtmModule.AtmMap.Times[0, lyrOpts.BlockTimeId] != m_model.AtmModule.AtmMap.Times[1, lyrOpts.BlockTimeId])
+                    if (lyrOpts.BlockTimeId >= 0 && m_model.AtmModule.AtmMap.Times[0, lyrOpts.BlockTimeId] != m_model.AtmModule.AtmMap.Times[1, lyrOpts.BlockTimeId])
                         namePadding += $", Time {m_model.AtmModule.AtmMap.Times[0, lyrOpts.BlockTimeId]}-{m_model.AtmModule.AtmMap.Times[1, lyrOpts.BlockTimeId]} ";
                     layer.Name = namePadding;
                 }                
