@@ -111,6 +111,7 @@ namespace EVRALIX.EFDC.Parameter
                 // Without an output file, every step uses the run start time, so all rows fall in
                 // the same block.
                 time = m_out != null ? m_out.Times[colIdx] : m_model.JsonInputData.RunControl.Timing.StartTime;
+                vals = null;
 
                 // A missing or misshapen block table stops loading; NT and timeIdxEnd shrink to
                 // the rows already filled.
@@ -131,8 +132,7 @@ namespace EVRALIX.EFDC.Parameter
                         break;
                     }
                 }
-                // vals is declared outside the loop and keeps the previous step's weights when no
-                // block matches. It is null here only if no earlier step matched either.
+                // A step whose time lies in no block ends the series at the previous step.
                 if (vals == null)
                 {
                     NT = i;
@@ -141,7 +141,7 @@ namespace EVRALIX.EFDC.Parameter
                 }
                 for (int k = 0; k < L; k++)
                 {
-                    results[k][i][0] = vals[k];
+                    results[k][i][0] = vals[cellIdx == null ? k : cellIdx[k]];
                 }
                 IODiagnostic.Instance.UpdateProgress(NT, i, time, time_all);
             }
@@ -167,7 +167,7 @@ namespace EVRALIX.EFDC.Parameter
             var name = "Atm Weight: " + statName;
 
             // A time range is added to the name only when the block's start and end differ.
-            if (m_model.AtmModule.AtmMap.Times[0, request.BlockTimeId] != m_model.AtmModule.AtmMap.Times[1, request.BlockTimeId])
+            if (request.BlockTimeId >= 0 && m_model.AtmModule.AtmMap.Times[0, request.BlockTimeId] != m_model.AtmModule.AtmMap.Times[1, request.BlockTimeId])
             {
                 name += string.Format(", Time {0}-{1} ", m_model.AtmModule.AtmMap.Times[0, request.BlockTimeId], m_model.AtmModule.AtmMap.Times[1, request.BlockTimeId]);
             }
