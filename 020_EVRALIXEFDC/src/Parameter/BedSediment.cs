@@ -428,7 +428,13 @@ namespace EVRALIX.EFDC.Parameter
                 if (lyrOpts.LegacyLayerOption() == 0 || lyrOpts.LegacyLayerOption() == -5 || lyrOpts.LegacyLayerOption() == -6)
                 {
                     BedSedimentThickness thickVar = (BedSedimentThickness)m_model.GetParameter(Parameters.BEDTHICK);
-                    thickness = thickVar.GetCellValues(time, timeIdx, cellIdx)[0];
+                    thickness = thickVar.GetCellValues(time, timeIdx, cellIdx)?[0];
+                    if (thickness == null)
+                    {
+                        if (m_out != null && !wasOpened) m_out.Close();
+                        if (outWC != null && !wcOpened) outWC.Close();
+                        return null;
+                    }
                 }
 
                 // Time -1 makes GetCellValues use timeIdx as given.
@@ -670,9 +676,9 @@ namespace EVRALIX.EFDC.Parameter
 
         public override float[][][] GetIC(int[] cellIdx = null)
         {
-            // For the whole grid the stored initial thickness is returned unmasked and by
-            // reference. Only a cell subset gets the hard-bottom mask.
-            if (cellIdx == null) return new float[][][] { m_model.SedimentModule.ThicknessIC };
+            // For the whole grid a copy of the stored initial thickness is returned unmasked.
+            // Only a cell subset gets the hard-bottom mask.
+            if (cellIdx == null) return new float[][][] { m_model.SedimentModule.ThicknessIC?.Select(r => r?.ToArray()).ToArray() };
             int num = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             float[][][] values = null;
             ArrayResize.Resize3D<float>(ref values, m_NC, num, m_NK);
