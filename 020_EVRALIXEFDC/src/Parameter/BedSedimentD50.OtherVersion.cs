@@ -218,7 +218,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 BedSedimentThickness thickP = (BedSedimentThickness)m_model.GetParameter(Parameters.Bed_Thick);
                 float[][][] thickness = thickP.GetIC(cellIdx);
-                if (thickness == null) return null;
+                if (thickness == null || thickness.Length == 0) return null;
 
                 BedSedimentTop topP = (BedSedimentTop)m_model.GetParameter(Parameters.Bed_Top);
                 int[] topLayer = topP.GetIC_Cells(cellIdx);
@@ -230,8 +230,8 @@ namespace EVRALIX.EFDC.Parameter
 
                 for (int k = 0; k < m_NK; k++)
                 {
-                    // If the thickness result is empty, bedD50 is left at its value from the
-                    // previous layer, or null on the first layer.
+                    // An empty thickness result has already returned null above, so this
+                    // branch always computes bedD50 for the layer.
                     if (thickness.Length > 0)
                     {
                         bedD50 = Get_BedD50(timeIdx, (k + 1), topLayer,  fraction,  thickness[0], cellIdx);
