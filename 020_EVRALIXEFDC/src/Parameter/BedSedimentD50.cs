@@ -144,7 +144,28 @@ namespace EVRALIX.EFDC.Parameter
             // holds time 0.
             if (timeIdx <= 0 && !isDispersed)
             {
-                wValue[0] = Get_BedD50(timeIdx, lyrOpts.LegacyLayerOption(), sedModule.TopLayerIC, sedModule.FractionIC, sedModule.ThicknessIC, cellIdx);
+                int[] topIC = sedModule.TopLayerIC;
+                float[][][] fracIC = sedModule.FractionIC;
+                float[][] thickIC = sedModule.ThicknessIC;
+                // The initial arrays cover the full grid, so a cell subset is gathered by position.
+                if (cellIdx != null && cellIdx.Length > 0 && fracIC != null && thickIC != null)
+                {
+                    int[] subTop = topIC == null ? null : new int[NAL];
+                    float[][][] subFrac = new float[fracIC.Length][][];
+                    float[][] subThick = new float[NAL][];
+                    for (int M = 0; M < fracIC.Length; M++) subFrac[M] = new float[NAL][];
+                    for (int i = 0; i < NAL; i++)
+                    {
+                        int a = cellIdx[i];
+                        if (subTop != null) subTop[i] = topIC[a];
+                        for (int M = 0; M < fracIC.Length; M++) subFrac[M][i] = fracIC[M][a];
+                        subThick[i] = thickIC[a];
+                    }
+                    topIC = subTop;
+                    fracIC = subFrac;
+                    thickIC = subThick;
+                }
+                wValue[0] = Get_BedD50(timeIdx, lyrOpts.LegacyLayerOption(), topIC, fracIC, thickIC, cellIdx);
             }
             else
             {
@@ -199,7 +220,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 BedSedimentThickness bedThickness = (BedSedimentThickness)m_model.GetParameter(Parameters.BedSedimentPhysicsThickness);
                 float[][][] bedThicknessIC = bedThickness.GetIC(cellIdx);
-                if (bedThicknessIC == null)
+                if (bedThicknessIC == null || bedThicknessIC.Length == 0)
                 {
                     return null;
                 }
