@@ -60,6 +60,15 @@ namespace EVRALIX.EFDC.Parameter
             if ((timeIdx <= 0) || (m_out == null))
             {
                 data = m_model.SedimentModule.ThicknessIC;
+                if (cellIdx != null)
+                {
+                    float[][] fullData = data;
+                    data = new float[nCell][];
+                    for (int j = 0; j < nCell; j++)
+                    {
+                        data[j] = fullData[cellIdx[j]];
+                    }
+                }
             }
             else
             {
@@ -266,6 +275,14 @@ namespace EVRALIX.EFDC.Parameter
                 // step that is skipped.
                 time = ((times == null) ? m_model.Timing.TBEGIN : times[timeIdx]);
                 values = GetTotalFraction(time, timeIdx, lyrOpts.LayerOption, lyrOpts.ClassOption, lyrOpts.Level, cellIdx);
+                if (values == null)
+                {
+                    if ((m_out != null) && !isOpened)
+                    {
+                        m_out.Close();
+                    }
+                    return null;
+                }
                 BedSedimentTop mt = (BedSedimentTop)m_model.GetParameter(Parameters.Bed_Top);
                 int[] bedTop = mt.GetBedTop(time, timeIdx, cellIdx);
                 for (int icell = 0; icell < nCell; icell++)
