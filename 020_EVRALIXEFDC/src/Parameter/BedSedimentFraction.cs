@@ -133,7 +133,8 @@ namespace EVRALIX.EFDC.Parameter
                         pctFracTmp[il] = float.NaN;
                     }
                 }
-                values[i] = VerticalAggregation.GetFractionThickness(m_model.SedimentBed.NSEDFLUME, m_NK, thkValues[i], pctFracTmp, level);
+                long thkIdx = cellIdx != null && (timeIdx <= 0 || m_out == null) ? cellIdx[i] : i;
+                values[i] = VerticalAggregation.GetFractionThickness(m_model.SedimentBed.NSEDFLUME, m_NK, thkValues[thkIdx], pctFracTmp, level);
             }
             return values;
         }
@@ -268,6 +269,11 @@ namespace EVRALIX.EFDC.Parameter
                 dtime = xdates == null ? m_model.JsonInputData.RunControl.Timing.StartTime : xdates[i];
                 //aggregate vertically
                 tmpValue = GetTotalFraction(dtime, i, lyrOpts.LegacyLayerOption(), lyrOpts.ClassOption, lyrOpts.LegacyLevel(), cellIdx);
+                if (tmpValue == null)
+                {
+                    if (m_out != null && !opened) m_out.Close();
+                    return null;
+                }
 
                 // -- save values
                 // retrieve bed layer depth
