@@ -290,15 +290,15 @@ public class Biota : WaterQuality
 					}
 					else if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2 && (double)base.m_model.WQModule.CChld != 0.0)
 					{
-						// Per-area units use the top layer's thickness fraction DZC[0] for every
-						// layer. Example: value 1.2, CChld 0.06, depth 3, DZC[0] 0.25 gives 1.2 /
+						// Per-area units use each layer's own thickness fraction DZC[j]. Example:
+						// value 1.2, CChld 0.06, depth 3, DZC[j] 0.25 gives 1.2 /
 						// 0.06 * 0.75 = 15 mg Chla/m2.
-						float num3 = depth[i] * base.m_model.Grid.Cells[num2].DZC[0];
+						float num3 = depth[i] * base.m_model.Grid.Cells[num2].DZC[j];
 						array[1][i][j] = data[1][i][j] / base.m_model.WQModule.CChld * num3;
 					}
 					else if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 					{
-						float num4 = depth[i] * base.m_model.Grid.Cells[num2].DZC[0];
+						float num4 = depth[i] * base.m_model.Grid.Cells[num2].DZC[j];
 						array[1][i][j] = data[1][i][j] * num4;
 					}
 					else
@@ -314,12 +314,12 @@ public class Biota : WaterQuality
 					}
 					else if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2 && (double)base.m_model.WQModule.CChlg != 0.0)
 					{
-						float num5 = depth[i] * base.m_model.Grid.Cells[num2].DZC[0];
+						float num5 = depth[i] * base.m_model.Grid.Cells[num2].DZC[j];
 						array[2][i][j] = data[2][i][j] / base.m_model.WQModule.CChlg * num5;
 					}
 					else if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 					{
-						float num6 = depth[i] * base.m_model.Grid.Cells[num2].DZC[0];
+						float num6 = depth[i] * base.m_model.Grid.Cells[num2].DZC[j];
 						array[2][i][j] = data[2][i][j] * num6;
 					}
 					else
@@ -338,13 +338,13 @@ public class Biota : WaterQuality
 				}
 				if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2 && (double)base.m_model.WQModule.CChlm != 0.0)
 				{
-					float num7 = depth[i] * base.m_model.Grid.Cells[num2].DZC[0];
+					float num7 = depth[i] * base.m_model.Grid.Cells[num2].DZC[j];
 					array[3][i][j] = data[3][i][j] / base.m_model.WQModule.CChlm * num7;
 					continue;
 				}
 				if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 				{
-					float num8 = depth[i] * base.m_model.Grid.Cells[num2].DZC[0];
+					float num8 = depth[i] * base.m_model.Grid.Cells[num2].DZC[j];
 					array[3][i][j] = data[3][i][j] * num8;
 					continue;
 				}
@@ -468,7 +468,7 @@ public class Biota : WaterQuality
 		else
 		{
 			data = GetValuesHFOutput(time, timeIdx, nPts, iPt, outputHF, cell);
-			array = GetDataHF103(data, waterDepthHF, cell);
+			array = GetDataHF102(data, new float[1] { waterDepthHF }, cellList);
 		}
 		if (!isOpened)
 		{
@@ -494,12 +494,12 @@ public class Biota : WaterQuality
 				}
 				else if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2 && (double)base.m_model.WQModule.CChlc != 0.0)
 				{
-					float num3 = depth[num] * base.m_model.Grid.Cells[num2].DZC[0];
+					float num3 = depth[num] * base.m_model.Grid.Cells[num2].DZC[i];
 					array[0][i] = data[0][i] / base.m_model.WQModule.CChlc * num3;
 				}
 				else if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 				{
-					float num4 = depth[num] * base.m_model.Grid.Cells[num2].DZC[0];
+					float num4 = depth[num] * base.m_model.Grid.Cells[num2].DZC[i];
 					array[0][i] = data[0][i] * num4;
 				}
 				else
@@ -515,12 +515,12 @@ public class Biota : WaterQuality
 				}
 				else if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2 && (double)base.m_model.WQModule.CChld != 0.0)
 				{
-					float num5 = depth[num] * base.m_model.Grid.Cells[num2].DZC[0];
+					float num5 = depth[num] * base.m_model.Grid.Cells[num2].DZC[i];
 					array[1][i] = data[1][i] / base.m_model.WQModule.CChld * num5;
 				}
 				else if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 				{
-					float num6 = depth[num] * base.m_model.Grid.Cells[num2].DZC[0];
+					float num6 = depth[num] * base.m_model.Grid.Cells[num2].DZC[i];
 					array[1][i] = data[1][i] * num6;
 				}
 				else
@@ -539,13 +539,13 @@ public class Biota : WaterQuality
 			}
 			if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2 && (double)base.m_model.WQModule.CChlg != 0.0)
 			{
-				float num7 = depth[num] * base.m_model.Grid.Cells[num2].DZC[0];
+				float num7 = depth[num] * base.m_model.Grid.Cells[num2].DZC[i];
 				array[2][i] = data[2][i] / base.m_model.WQModule.CChlg * num7;
 				continue;
 			}
 			if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 			{
-				float num8 = depth[num] * base.m_model.Grid.Cells[num2].DZC[0];
+				float num8 = depth[num] * base.m_model.Grid.Cells[num2].DZC[i];
 				array[2][i] = data[2][i] * num8;
 				continue;
 			}
@@ -578,13 +578,13 @@ public class Biota : WaterQuality
 				}
 				else if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2 && (double)carbon_to_chla_ratio != 0.0)
 				{
-					float num = depth * cell.DZC[0];
+					float num = depth * cell.DZC[i];
 					array[j][i] = data[j][i] / carbon_to_chla_ratio * num;
 				}
 				else if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 				{
 					float carbon_to_biomass_ratio = base.m_model.PhytoModule.Classes[j].carbon_to_biomass_ratio;
-					float num2 = depth * cell.DZC[0];
+					float num2 = depth * cell.DZC[i];
 					array[j][i] = data[j][i] * num2 * carbon_to_biomass_ratio;
 				}
 				else if (data[j] != null)
