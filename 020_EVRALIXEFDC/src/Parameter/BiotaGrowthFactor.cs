@@ -151,13 +151,13 @@ namespace EVRALIX.EFDC.Parameter
 
                     WaterQuality.Set_SolarRad2(m_model, time);
 
-                    // BigTime is the whole-day part of the model time. When the time is past a day
-                    // boundary and BigTime is above zero, the stored light history shifts one
-                    // step, WQI1→WQI2→WQI3, before Is0 is blended.
+                    // BigTime is the whole-day part of the model time. When the time lies within one
+                    // output interval past a day boundary and BigTime is above zero, the stored
+                    // light history shifts one step, WQI1→WQI2→WQI3, before Is0 is blended.
                     int BigTime = (int)time;
-                    // The upper bound compares the day with time plus one output interval in days:
-                    // TREF divided by NPPPH, divided by 86400 seconds.
-                    bool IsNewTime1 = (time > BigTime) && BigTime < time + m_model.Timing.TREF / m_model.Linkage.NPPPH / 86400.0;
+                    // The time past the day must be under one output interval in days: TREF divided
+                    // by NPPPH, divided by 86400 seconds.
+                    bool IsNewTime1 = (time > BigTime) && time - BigTime < m_model.Timing.TREF / m_model.Linkage.NPPPH / 86400.0;
                     if (IsNewTime1 && BigTime > 0)
                     {
                         wqModule.WQI3 = wqModule.WQI2;
@@ -328,7 +328,7 @@ namespace EVRALIX.EFDC.Parameter
                     WaterQuality.Set_SolarRad2(m_model, time);
 
                     int BigTime = (int)time;
-                    bool IsNewTime1 = (time > BigTime) && BigTime < time + m_model.Timing.TREF / m_model.Linkage.NPPPH / 86400.0;
+                    bool IsNewTime1 = (time > BigTime) && time - BigTime < m_model.Timing.TREF / m_model.Linkage.NPPPH / 86400.0;
                     if (IsNewTime1 && BigTime > 0)
                     {
                         wqModule.WQI3 = wqModule.WQI2;
@@ -897,6 +897,7 @@ namespace EVRALIX.EFDC.Parameter
             Utilities.isEscape = false;
             BioOpt = (WQBioGrowthFactorOptions)lyrOpts.WQOption;
             int iCount = 0;
+            int iLast = -1;
             for (int i = 0; i < timesCount; i++)
             {
                 if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)
@@ -916,7 +917,7 @@ namespace EVRALIX.EFDC.Parameter
 
                     if (lyrOpts.LayerOption == -2 || lyrOpts.LayerOption == -3)
                     {
-                        values = outputHydHF.ReadDataHF(Parameters.WaterDepth, i, locCount, subsetIdx, cell);
+                        values = outputHydHF.ReadDataHF(Parameters.WaterDepth, i, locCount, locIdx, cell);
                         var depth = values != null ? values[0][0] : cell.Depth;
 
                         float BEV = 0;
@@ -933,6 +934,7 @@ namespace EVRALIX.EFDC.Parameter
                     }
 
                     iCount++;
+                    iLast = i;
                 }
 
                 if (m_diag != null && i < outputHF.Times.Length) m_diag.UpdateText(timesCount, i, outputHF.Times[i], m_model.Timing.TEND);
@@ -943,9 +945,9 @@ namespace EVRALIX.EFDC.Parameter
 
             if (outputHF.IsOpened) outputHF.Close();
             if (outputHydHF.IsOpened) outputHydHF.Close();
-            // The returned row count is one less than the number of matched snapshots, so a single
-            // match gives an empty result.
-            timesCount = iCount < 1 ? 0 : iCount - 1;
+            // Rows stay indexed by snapshot, so the rows end at the last matched snapshot, or
+            // none are kept when none matched.
+            timesCount = iCount < 1 ? 0 : iLast + 1;
             ArrayResize.Resize2D(ref vals, timesCount, 3);
 
             return vals;
