@@ -114,13 +114,12 @@ namespace EVRALIX.EFDC.Parameter
                                     // whole layer.
                                     depthThreshold += allvals[NC_K][i][j] > 0 ? (allvals[NC_K][i][j] / ppc.layerthreshold) * m_model.Grid.DZCK(celid, j, wsl) : 0;
                                 }
-                                // A running sum of zero or less becomes NaN, so a cell with no
-                                // vegetation shows as empty rather than 0 m. Because NaN absorbs
-                                // later additions, the value is NaN from then on.
-                                if (depthThreshold <= 0) depthThreshold = float.NaN;
+                                // A running sum of zero or less is written as NaN, so a cell with no
+                                // vegetation shows as empty rather than 0 m. The sum itself is kept,
+                                // so upper layers still add to it.
                                 // Written on every layer pass; the value left after the top layer
                                 // is the one returned.
-                                vals[0][i] = depthThreshold;
+                                vals[0][i] = depthThreshold > 0 ? depthThreshold : float.NaN;
                             }
                         }
                         return vals;
@@ -160,8 +159,7 @@ namespace EVRALIX.EFDC.Parameter
                                     {
                                         depthThreshold += allvals[i][j][k] > 0 ? (allvals[i][j][k] / ppc.layerthreshold) * m_model.Grid.DZCK(celid, k, wsl) : 0;
                                     }
-                                    if (depthThreshold <= 0) depthThreshold = float.NaN;
-                                    vals[i][j] = depthThreshold;
+                                    vals[i][j] = depthThreshold > 0 ? depthThreshold : float.NaN;
                                 }
                             }
                         }
@@ -378,11 +376,11 @@ namespace EVRALIX.EFDC.Parameter
                         {
                             if (!float.IsNaN(values[j][i]))
                             {
-                                vals[0][i] += values[j][i]; cnt += 1;
+                                vals[0][i] = (cnt == 0 ? 0 : vals[0][i]) + values[j][i]; cnt += 1;
                             }
                             else
                             {
-                                vals[0][i] = float.NaN;
+                                if (cnt == 0) vals[0][i] = float.NaN;
                             }
                         }
                     }
