@@ -106,9 +106,9 @@ namespace EVRALIX.EFDC.Parameter
                                     // values 0, 5, 2 give 2 layers.
                                     depthThreshold += allvals[NC_K][i][j] > 0 ? 1 : 0;
                                 }
-                                // A running count of zero becomes NaN, and NaN absorbs later
-                                // additions. A count is only kept when the scan never hits zero.
-                                if (depthThreshold <= 0) depthThreshold = float.NaN;
+                                // A count still zero after the top layer becomes NaN, so only
+                                // cells with no penetrated layer are blanked.
+                                if (depthThreshold <= 0 && j == m_model.Grid.KC - 1) depthThreshold = float.NaN;
                             }
                             // Unlike the height class, the value is stored once per cell, after
                             // all layers are scanned.
@@ -151,7 +151,7 @@ namespace EVRALIX.EFDC.Parameter
                                     {
                                         depthThreshold += allvals[i][j][k] > 0 ? 1 : 0;
                                     }
-                                    if (depthThreshold <= 0) depthThreshold = float.NaN;
+                                    if (depthThreshold <= 0 && k == m_model.Grid.KC - 1) depthThreshold = float.NaN;
                                 }
                                 vals[i][j] = depthThreshold;
                             }
