@@ -47,7 +47,7 @@ namespace EVRALIX.EFDC.Parameter
 
         public override float[][] GetLayeredValues(double time, int timeIdx, FieldData.FieldRequest lyrOpts, int[] cellIdx = null)
         {
-            float[] values = GetVerticallyAggregatedValues(time, timeIdx, lyrOpts, cellIdx)[0];
+            float[] values = GetVerticallyAggregatedValues(time, timeIdx, lyrOpts, cellIdx)?[0];
             if (values == null)
             {
                 return null;
