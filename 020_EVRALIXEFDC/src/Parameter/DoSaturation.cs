@@ -67,7 +67,7 @@ namespace EVRALIX.EFDC.Parameter
                     // The Chapra form is a polynomial in inverse absolute temperature.
                     double inverseKelvin = 1d / (tempCelsius + 273.15);
                     double lnS0 = ((((-8.621949e+11 * inverseKelvin + 1.24380000e+10) * inverseKelvin - 6.64230800e+07) * inverseKelvin + 1.57570100e+05) * inverseKelvin) - 1.39344110e+02;
-                    double saltCorrection = -chloridePpt * (((-2140.7 * inverseKelvin) + 10.754) * inverseKelvin + 1.767400e-02);
+                    double saltCorrection = -chloridePpt * (((2140.7 * inverseKelvin) - 10.754) * inverseKelvin + 1.767400e-02);
                     return elevationFactor * Math.Exp(lnS0 + saltCorrection);
                 }
                 case Formulation.Genet1974:
