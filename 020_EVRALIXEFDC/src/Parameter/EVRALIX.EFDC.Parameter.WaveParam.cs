@@ -265,7 +265,7 @@ namespace EVRALIX.EFDC.Parameter
                 {
                     idx = (cellIdx == null) ? ndx : cellIdx[ndx];
                     isinvalid = (float.IsNaN(paramData[0][ndx][0]) || float.IsNaN(depth[ndx]) || paramData[0][ndx][0] == -9 || paramData[0][ndx][0] == -99 || paramData[0][ndx][0] == -999);
-                    values[0][ndx][0] = (!(isWave(m_model, idx)) || float.IsNaN(depth[ndx]) || depth[ndx] <= m_model.HOFF || isinvalid) ? float.NaN : Convert(idx, depth[ndx], paramData[0][ndx][0]);
+                    values[0][ndx][0] = (!(isWave(m_model, idx)) || float.IsNaN(depth[ndx]) || depth[ndx] <= m_model.HOFF || isinvalid) ? float.NaN : ((m_out.Version >= 11700 && ID == Parameters.WavePeriod) ? paramData[0][ndx][0] : Convert(idx, depth[ndx], paramData[0][ndx][0]));
                 }
 
             }
@@ -498,8 +498,10 @@ namespace EVRALIX.EFDC.Parameter
         protected override float Convert(int cellIdx, float depth, float value)
         {
             // Solves for wave length from period and depth with the arguments 0.1, 300 and 0.001
-            // passed as given; the output value is passed to the solver unconverted.
-            return (float)WaveModule.WaveLength(0.1, 300, 0.001, value, depth);
+            // passed as given; output older than version 11700 holds angular frequency, which is
+            // turned into a period first.
+            float period = (m_out.Version >= 11700) ? value : ((value > 0) ? (float)(2 * Math.PI / value) : 0);
+            return (float)WaveModule.WaveLength(0.1, 300, 0.001, period, depth);
         }
 
         public override float[][] GetVerticallyAggregatedValues(double time, int timeIdx, LayerOptions lyrOpts, int[] cellIdx = null)
@@ -596,9 +598,9 @@ namespace EVRALIX.EFDC.Parameter
                 Parameter hsignif = m_model.GetParameter(Parameters.WaveHeight);
                 float[][][] hsignifData = hsignif.GetValues(time, timeIdx, cellIdx);
                 Parameter wvToDir = m_model.GetParameter(Parameters.WaveDirection);
-                // Both arrays are read from the height parameter, so the angle used below is the
-                // height value; wvToDir is fetched but its values are not used.
-                float[][][] wvToDirData = hsignif.GetValues(time, timeIdx, cellIdx);
+                // The direction record is read raw, as a grid-relative angle in radians, the same
+                // way GetLayeredData selects initial or output data.
+                float[][][] wvToDirData = (timeIdx == 0) ? wvToDir.GetIC(cellIdx) : m_out.ReadData(Parameters.WaveDirection, timeIdx, cellIdx);
                 for (int ndx = 0; ndx < LC; ndx++)
                 {
                     idx = (cellIdx == null) ? ndx : cellIdx[ndx];
@@ -664,7 +666,7 @@ namespace EVRALIX.EFDC.Parameter
                 Parameter hsignif = m_model.GetParameter(Parameters.WaveHeight);
                 float[][][] hsignifData = hsignif.GetValues(time, timeIdx, cellIdx);
                 Parameter wvToDir = m_model.GetParameter(Parameters.WaveDirection);
-                float[][][] wvToDirData = hsignif.GetValues(time, timeIdx, cellIdx);
+                float[][][] wvToDirData = (timeIdx == 0) ? wvToDir.GetIC(cellIdx) : m_out.ReadData(Parameters.WaveDirection, timeIdx, cellIdx);
                 for (int ndx = 0; ndx < LC; ndx++)
                 {
                     idx = (cellIdx == null) ? ndx : cellIdx[ndx];
@@ -792,8 +794,8 @@ namespace EVRALIX.EFDC.Parameter
     }
 
     /// <summary>
-    /// Radiation stress Sxy, hidden when ISWAVE is 1 or 3. A threshold of 0 in the aggregated
-    /// module path masks zero and negative values.
+    /// Radiation stress Sxy, hidden when ISWAVE is 1 or 3. The stored flag value -999 is passed
+    /// as the invalid threshold, since negative values are valid.
     /// </summary>
     public class WaveStressSxy : WaveParam
     {
@@ -831,7 +833,7 @@ namespace EVRALIX.EFDC.Parameter
         }
         public override float[][] GetVerticallyAggregatedValues(double time, int timeIdx, LayerOptions lyrOpts, int[] cellIdx = null)
         {
-            return GetVerticallyAggregatedData(ID, m_model.WaveModule.Sxy, time, timeIdx, 0, cellIdx);
+            return GetVerticallyAggregatedData(ID, m_model.WaveModule.Sxy, time, timeIdx, -999, cellIdx);
         }
 
         public override float[][][] GetValues(double time, int timeIdx, int[] cellIdx = null)
@@ -841,8 +843,8 @@ namespace EVRALIX.EFDC.Parameter
     }
 
     /// <summary>
-    /// Radiation stress Syy, hidden when ISWAVE is 1 or 3. As with Sxy, a threshold of 0 masks
-    /// non-positive values in the aggregated module path.
+    /// Radiation stress Syy, hidden when ISWAVE is 1 or 3. A threshold of 0 masks non-positive
+    /// values in the aggregated module path.
     /// </summary>
     public class WaveStressSyy : WaveParam
     {
