@@ -92,7 +92,7 @@ namespace EVRALIX.EFDC.Parameter
                     }
                     // Layer thickness is depth times the layer's fraction, e.g. depth 4 m with
                     // GlobalDzc 0.25 gives dz = 1 m.
-                    float dz = dep[i] * m_model.Grid.ControlData.GridVertical.GlobalDzc[k];
+                    float dz = depCel * m_model.Grid.ControlData.GridVertical.GlobalDzc[k];
 
                     // Each component crosses the face perpendicular to it. Example: DX = 100, DY =
                     // 50, dz = 2, aledv = 0.1, x = 0.3 gives 20 + 30 = 50. Absolute values make
@@ -109,12 +109,13 @@ namespace EVRALIX.EFDC.Parameter
         }
 
         /// <summary>
-        /// Column or single-layer discharge for every grid cell. Returns null when no water depth
+        /// Column or single-layer discharge for every grid cell, or for the cells in cellIdx in
+        /// that order. Returns null when no water depth
         /// is available, since depth scales every area.
         /// </summary>
         public override float[][] GetVerticallyAggregatedValues(double time, int timeIdx, FieldRequest lyrOpts, int[] cellIdx = null)
         {
-            int nCells = m_model.Grid.LC;
+            int nCells = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             float[] res = new float[nCells];
             float u = 0f, v = 0f, x = 0f, aledv = 0f, area = 0f;
 
@@ -294,7 +295,7 @@ namespace EVRALIX.EFDC.Parameter
                         }
                     }
                 }
-                IODiagnostic.Instance.UpdateProgress(timeLength, i, times[tDD], times[timeIdxEnd]);
+                IODiagnostic.Instance.UpdateProgress(timeLength, i, time, times == null ? m_model.JsonInputData.RunControl.Timing.EndTime : times[timeIdxEnd]);
             }
 
             if (m_out != null && !b)
@@ -371,9 +372,6 @@ namespace EVRALIX.EFDC.Parameter
                 dep = m_model.Results.GetWaterDepth(time, tDD, cellIdx);
                 var bcCells = BCGroup.GetBCCells(m_model);
                 valueTemp = GetCellValues(-1, tDD, bcCells);
-                value = new float[2][];
-                value[0] = new float[] { GetValue_Withdrawal(m_model, time, BCGroup, tDD, valueTemp[0]) };
-                value[1] = new float[] { GetValue_Withdrawal(m_model, time, BCGroup, tDD, valueTemp[1]) };
 
                 if (valueTemp == null)
                 {
@@ -381,6 +379,10 @@ namespace EVRALIX.EFDC.Parameter
                     timeIdxEnd = tDD - 1;
                     break;
                 }
+
+                value = new float[2][];
+                value[0] = new float[] { GetValue_Withdrawal(m_model, time, BCGroup, tDD, valueTemp[0]) };
+                value[1] = new float[] { GetValue_Withdrawal(m_model, time, BCGroup, tDD, valueTemp[1]) };
 
                 for (int j = 0; j < nCells; j++)
                 {
@@ -433,7 +435,7 @@ namespace EVRALIX.EFDC.Parameter
                         }
                     }
                 }
-                IODiagnostic.Instance.UpdateProgress(timeLength, i, times[tDD], times[timeIdxEnd]);
+                IODiagnostic.Instance.UpdateProgress(timeLength, i, time, times == null ? m_model.JsonInputData.RunControl.Timing.EndTime : times[timeIdxEnd]);
             }
 
             if (!b1)
@@ -507,6 +509,7 @@ namespace EVRALIX.EFDC.Parameter
             IODiagnostic.Instance.Reset(Length);
             Utilities.isEscape = false;
             int iCount = 0;
+            int iLast = -1;
 
             for (int i = 0; i < Length; i++)
             {
@@ -569,6 +572,7 @@ namespace EVRALIX.EFDC.Parameter
                     // NaN only when depth came from the file and the cell is at or below HOFF.
                     res[i][0] = water != null && depth <= m_model.HOFF ? float.NaN : area;
                     iCount++;
+                    iLast = i;
                 }
 
                 IODiagnostic.Instance.UpdateProgress(Length, i, outputHF.Times[i], m_model.JsonInputData.RunControl.Timing.EndTime);
@@ -580,7 +584,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 outputHF.Close();
             }
-            Length = iCount < 1 ? 0 : iCount - 1;
+            Length = iCount < 1 ? 0 : iLast + 1;
             ArrayResize.Resize2D<float>(ref res, Length, 3);
 
             return res;
