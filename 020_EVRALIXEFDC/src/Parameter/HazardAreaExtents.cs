@@ -36,7 +36,7 @@ namespace EVRALIX.EFDC.Parameter
                 arrMaxDepths[col] = float.NaN;
             // Every step from the first up to timeIdx is read, so the cost grows with the chosen
             // time.
-            for (int t = 0; t <= timeIdx; t++)
+            for (int t = 0; t <= timeIdx && t < times.Length; t++)
             {
                 float[] arrDepths = m_model.Results.GetWaterDepth(times[t], t, cellIdx, false);
                 for (int col = 0; col < Cnt; col++)
