@@ -293,9 +293,8 @@ namespace EVRALIX.EFDC.Parameter
                
                 }
                
-                // This dereferences times, so a null times array reaching this line with a
-                // diagnostic would fail.
-                if (m_diag != null) m_diag.UpdateText(nTimes, t, times[i], times[timeIdxEnd], true);
+                // Without stored times, the step time and the model end time are reported.
+                if (m_diag != null) m_diag.UpdateText(nTimes, t, time, times == null ? m_model.Timing.TEND : times[timeIdxEnd], true);
             }
             if (this.m_out != null && !m_outIsOpen) { this.m_out.Close(); }
             if (OUTWS != null && !OUTWSIsOpen) { OUTWS.Close(); }
@@ -425,7 +424,7 @@ namespace EVRALIX.EFDC.Parameter
 
                 }
            
-                if (m_diag != null) m_diag.UpdateText(nTimes, t, times[i], times[timeIdxEnd], true);
+                if (m_diag != null) m_diag.UpdateText(nTimes, t, time, times == null ? m_model.Timing.TEND : times[timeIdxEnd], true);
             }
 
             if (!m_outIsOpen) { m_out.Close(); }
@@ -477,6 +476,7 @@ namespace EVRALIX.EFDC.Parameter
 
             Utilities.isEscape = false;
             int c = 0;
+            int last = -1;
             for (int t = 0; t < iSize; t++)
             {
                 if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)
@@ -485,8 +485,8 @@ namespace EVRALIX.EFDC.Parameter
                     break;
                 }
 
-                // Only snapshots inside the window are computed, and c counts them. Because rows
-                // are indexed by t rather than c, the filled rows follow the snapshot positions.
+                // Only snapshots inside the window are computed, and c counts them. Rows are
+                // indexed by t, so they line up with the returned snapshot times.
                 if (Utilities.IsBetween(outputHF.Times[t], timeBegin, timeEnd))
                 {
                     float[][] values_WL = null;
@@ -535,6 +535,7 @@ namespace EVRALIX.EFDC.Parameter
                     fluxes[t][0] = values_WL != null && depth <= this.m_model.HOFF ? float.NaN : currentval;
 
                     c++;
+                    last = t;
 
                 }
 
@@ -544,9 +545,9 @@ namespace EVRALIX.EFDC.Parameter
             times = outputHF.Times;
             if (outputHF.IsOpened) { outputHF.Close(); }
 
-            // The array is trimmed to c-1 rows. For example, with 5 matching snapshots, 4 rows are
-            // kept, and with no matches the result is empty.
-            iSize = c < 1 ? 0 : c - 1;
+            // The array is trimmed after the last matching snapshot. For example, with snapshots
+            // 2 to 6 matching, 7 rows are kept, and with no matches the result is empty.
+            iSize = c < 1 ? 0 : last + 1;
 
             ArrayResize.Resize2D<float>(ref fluxes, iSize, 3);
 
