@@ -264,7 +264,7 @@ namespace EVRALIX.EFDC.Parameter
     }
 
     /// <summary>
-    /// Reynolds number per cell; the time series form below fills values only for dry cells.
+    /// Reynolds number per cell; the time series form below fills values only for wet cells.
     /// </summary>
     public class ReynoldsNumber : Parameter
     {
@@ -383,9 +383,9 @@ namespace EVRALIX.EFDC.Parameter
 
                     for (var il = 0; il < results[ic][t].Length; il++)
                     {
-                        // Only cells at or below the dry depth HOFF are written; wetter cells keep
+                        // Only cells above the dry depth HOFF are written; drier cells keep
                         // zero.
-                        if (waterDepth <= m_model.HOFF)
+                        if (waterDepth > m_model.HOFF)
                         {
                             results[ic][t][il] = s2[0][ic] ;
                         }
