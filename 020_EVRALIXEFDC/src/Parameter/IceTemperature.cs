@@ -91,12 +91,24 @@ namespace EVRALIX.EFDC.Parameter
             var trgt = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(1, nc);
             if (timeIdx == 0 || (m_model.TempModule.ControlData.Ice.IceOption < 3))
             {
-                GetIceThicknessandTemp(time);
+                var time_use = time;
+                // A negative time means only an index was given, as in IceThickness.
+                if (time < 0.0d)
+                {
+                    if (m_model.Results.Times == null)
+                        m_model.Results.ReadTimes();
+                    if (((m_model.Results.Times != null) && (m_model.Results.Times.Length > 0)) &&
+                    (EVRALIX.Common.Numerics.MathHelpers.IsBetween((double)timeIdx, 0.0d, (double)(m_model.Results.Times.Length - 1))))
+                        time_use = m_model.Results.Times[timeIdx];
+                }
+                GetIceThicknessandTemp(time_use);
                 float[] iceThickness = m_model.IceModule.IceThickness;
                 float[] iceTemp = m_model.IceModule.IceTemperature;
 
-                // The null and length checks run only for full-grid requests. With cellIdx set,
+                // The length check runs only for full-grid requests. With cellIdx set,
                 // iceTemp must already hold every grid cell that cellIdx refers to.
+                if (iceTemp == null || iceThickness == null)
+                    return null;
                 if (cellIdx == null)
                 {
                     if (iceTemp == null)
@@ -121,7 +133,7 @@ namespace EVRALIX.EFDC.Parameter
                 // stored for it.
                 var icethick = m_model.Results.ReadWaterColumn(Parameters.IceThickness, timeIdx, cellIdx);
                 var values = m_model.Results.ReadWaterColumn(ID, timeIdx, cellIdx);
-                if (values == null)
+                if (values == null || icethick == null)
                     return null;
                 for (int i = 0; i < nc; i++)
                 {
@@ -230,10 +242,20 @@ namespace EVRALIX.EFDC.Parameter
             var trgt = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(m_NC, nc, m_NK);
             if (timeIdx == 0 || (m_model.TempModule.ControlData.Ice.IceOption < 3))
             {
-                GetIceThicknessandTemp(time);
+                var time_use = time;
+                // A negative time means only an index was given, as in IceThickness.
+                if (time < 0.0d)
+                {
+                    if (m_model.Results.Times == null)
+                        m_model.Results.ReadTimes();
+                    if (((m_model.Results.Times != null) && (m_model.Results.Times.Length > 0)) &&
+                    (EVRALIX.Common.Numerics.MathHelpers.IsBetween((double)timeIdx, 0.0d, (double)(m_model.Results.Times.Length - 1))))
+                        time_use = m_model.Results.Times[timeIdx];
+                }
+                GetIceThicknessandTemp(time_use);
                 float[] iceThickness = m_model.IceModule.IceThickness;
                 float[] iceTemp = m_model.IceModule.IceTemperature;
-                if (iceTemp == null)
+                if (iceTemp == null || iceThickness == null)
                     return null;
                 for (int i = 0; i < nc; i++)
                 {
@@ -247,7 +269,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 var icethick = m_model.Results.ReadWaterColumn(Parameters.IceThickness, timeIdx, cellIdx);
                 var values = m_model.Results.ReadWaterColumn(ID, timeIdx, cellIdx);
-                if (values == null)
+                if (values == null || icethick == null)
                     return null;
                 for (int i = 0; i < nc; i++)
                 {
