@@ -282,7 +282,16 @@ namespace EVRALIX.EFDC.Parameter
             var trgt = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(m_NC, nc, m_NK);
             if (timeIdx == 0 || (m_model.TempModule.ControlData.Ice.IceOption < 3))
             {
-                GetIceThickness(time);
+                var time_use = time;
+                if (time < 0.0d)
+                {
+                    if (m_model.Results.Times == null)
+                        m_model.Results.ReadTimes();
+                    if (((m_model.Results.Times != null) && (m_model.Results.Times.Length > 0)) &&
+                    (EVRALIX.Common.Numerics.MathHelpers.IsBetween((double)timeIdx, 0.0d, (double)(m_model.Results.Times.Length - 1))))
+                        time_use = m_model.Results.Times[timeIdx];
+                }
+                GetIceThickness(time_use);
                 float[] iceThickness = m_model.IceModule.IceThickness;
                 if (iceThickness == null)
                     return null;
