@@ -102,6 +102,7 @@ namespace EVRALIX.EFDC.Parameter
                 // The block is chosen by time on every step, so a set BlockTimeIdex and the
                 // single-series shortcut do not apply here.
                 time = (m_out != null) ? m_out.Times[timeIdx] : m_model.JsonInputData.RunControl.Timing.StartTime;
+                results = null;
 
                 var times = m_model.IceModule.IceMap.Times;
                 if (times == null || times.GetLength(0) != 2 || times.GetLength(1) < 1)
@@ -129,7 +130,7 @@ namespace EVRALIX.EFDC.Parameter
                 }
 
                 for (int c = 0; c < nc; ++c)
-                    trgt[c][s][0] = results[c];
+                    trgt[c][s][0] = results[(cellIdx == null) ? c : cellIdx[c]];
 
 
                 EVRALIX.Common.IODiagnostic.Instance.UpdateProgress(len, s, time, endTime, true);
@@ -148,7 +149,7 @@ namespace EVRALIX.EFDC.Parameter
             string name = "Ice Weight: " + name1;
             // The time range is appended only when the block's start and end differ. For example,
             // start 5 and end 8 gives "Ice Weight: Total Weight, Time 5-8 ".
-            name += (m_model.IceModule.IceMap.Times[0, request.BlockTimeId] != m_model.IceModule.IceMap.Times[1, request.BlockTimeId]) ?
+            name += (request.BlockTimeId >= 0 && m_model.IceModule.IceMap.Times[0, request.BlockTimeId] != m_model.IceModule.IceMap.Times[1, request.BlockTimeId]) ?
                 $", Time {m_model.IceModule.IceMap.Times[0, request.BlockTimeId]}-{m_model.IceModule.IceMap.Times[1, request.BlockTimeId]} " : "";
             return base.Describe(request) with
             {
