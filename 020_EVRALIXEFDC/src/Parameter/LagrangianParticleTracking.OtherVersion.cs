@@ -104,7 +104,7 @@ public class LagrangianParticleTracking : Parameter
         {
             var _timeIdxBegin = 0;
             var _timeIdxEnd = 0;
-            _timeIdxEnd = timeOpt == 2 ? m_model.LPTModule.Times.Length - 1 : timeIdx;
+            _timeIdxEnd = timeOpt == 2 && m_model.LPTModule != null ? m_model.LPTModule.Times.Length - 1 : timeIdx;
 
             // TimeLen is in hours and LPT times are in days, so 12 hours becomes a window of 0.5
             // days.
@@ -398,7 +398,7 @@ public class LagrangianParticleTracking : Parameter
         layer.Group = Group;
         layer.FixedLayer = true;
         layer.Model = lyr.Model;
-        layer.LayerOption = lyrOpts.ClassOption;
+        layer.LayerOption = lyrOpts.LayerOption;
         layer.IsLegendOn = true;
         layer.Name = GetLayerName(lyr);
     }
@@ -582,9 +582,9 @@ public class LagrangianParticleTracking : Parameter
                                 }
                                 else if (ID == Parameters.LPT_Density)
                                 {
-                                    // Density is added once per particle, so a cell holding three
-                                    // particles of density 1025 shows 3075.
-                                    rtval[ic][t][0] += (float)m_model.LPTModule.DrifterGroup[tmpLPT].Density;
+                                    // The cell shows the group density, not a sum over its
+                                    // particles.
+                                    rtval[ic][t][0] = (float)m_model.LPTModule.DrifterGroup[tmpLPT].Density;
                                 }
                             }
                         }
@@ -616,10 +616,10 @@ public class LagrangianParticleTracking : Parameter
         var cellCount = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
         ArrayResize.Resize3D(ref rtval, cellCount, tmpt, 3);
 
-        var _timeIdxBegin = 0;
-        // The series always starts at index 0; for the entire track it runs to the last LPT time
-        // regardless of timeIdxEnd.
-        var _timeIdxEnd = lyrOpts.TimeOption == 2 ? m_model.LPTModule.Times.Length - 1 : timeIdxEnd;
+        var _timeIdxBegin = lyrOpts.TimeOption == 2 ? 0 : timeIdxBegin;
+        // The series starts at timeIdxBegin; for the entire track it runs from the first to the
+        // last LPT time regardless of timeIdxEnd.
+        var _timeIdxEnd = lyrOpts.TimeOption == 2 && m_model.LPTModule != null ? m_model.LPTModule.Times.Length - 1 : timeIdxEnd;
 
         if (_timeIdxBegin < 0)
         {
