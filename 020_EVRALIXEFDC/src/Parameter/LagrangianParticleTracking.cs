@@ -97,7 +97,7 @@ namespace EVRALIX.EFDC.Parameter
                 int stIdx = 0;
                 int etIdx = 0;
 
-                etIdx = timeOpt == 2 ? m_model.LPTModule!.Times.Length - 1 : timeIdx;
+                etIdx = timeOpt == 2 && m_model.LPTModule != null ? m_model.LPTModule!.Times.Length - 1 : timeIdx;
 
                 // TimeLen is in hours and is divided by 24 so it can be compared with differences
                 // of LPTModule.Times. For example, 6 hours becomes 0.25.
@@ -291,7 +291,7 @@ namespace EVRALIX.EFDC.Parameter
                                 var drifterAttributes = dvalues[t][drft];
                                 int drifterIdx = drifterAttributes.ID - 1;
                                 int drifterCellIdx = drifterAttributes.L[0] - 1;
-                                int drifterGroupIdx = m_model.LPTModule!.Drifters[drifterIdx].Group - 1;
+                                int drifterGroupIdx = drifterIdx >= 0 && drifterIdx < m_model.LPTModule!.Drifters.Count ? m_model.LPTModule!.Drifters[drifterIdx].Group - 1 : -1;
                                 if (cell.ID - 1 == drifterCellIdx && drifterIdx >= 0 && drifterIdx < m_model.LPTModule!.Drifters.Count &&
                                     drifterCellIdx > 0 && drifterCellIdx < cellCnt && (int)drifterAttributes.X[0] != 0 && (int)drifterAttributes.Y[0] != 0)
                                 {
@@ -325,10 +325,9 @@ namespace EVRALIX.EFDC.Parameter
 
                                     if (ID == EVRALIX.Common.Enums.Parameters.OilDensity)
                                     {
-                                        // The group density is added once per particle, so a cell
-                                        // holding three particles of one group shows three times
-                                        // that density.
-                                        ret[b][t][0] += (float)m_model.LPTModule!.DrifterGroup[drifterGroupIdx].Density;  // kg/m^3
+                                        // The cell shows the group density, not a sum over its
+                                        // particles.
+                                        ret[b][t][0] = (float)m_model.LPTModule!.DrifterGroup[drifterGroupIdx].Density;  // kg/m^3
                                     }
                                 }
 
@@ -366,10 +365,10 @@ namespace EVRALIX.EFDC.Parameter
             // This only sizes the array; it is replaced by the result of GetTSData below.
             EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref values, cellCnt, timeCnt, 3);
 
-            int timeStart = 0;
-            // Start is always 0, so the series runs from the first LPT output whatever
-            // timeIdxBegin is. The entire-track option extends the end to the last LPT time.
-            int timeEnd = lyrOpts.TimeOption == 2 ? m_model.LPTModule!.Times.Length - 1 : timeIdxEnd;
+            int timeStart = lyrOpts.TimeOption == 2 ? 0 : timeIdxBegin;
+            // The series starts at timeIdxBegin. The entire-track option runs from the first to
+            // the last LPT time.
+            int timeEnd = lyrOpts.TimeOption == 2 && m_model.LPTModule != null ? m_model.LPTModule!.Times.Length - 1 : timeIdxEnd;
 
             if (timeStart < 0)
                 timeStart = 0;
@@ -490,6 +489,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 if (parId == EVRALIX.Common.Enums.Parameters.DrifterCount)
                 {
+                    if (driftersData[t] != null)
                     for (int i = 0; i < driftersData[t].Count; i++)
                     {
                         k = driftersData[t][i].ID - 1;
@@ -571,7 +571,7 @@ namespace EVRALIX.EFDC.Parameter
 
                             if (parId == EVRALIX.Common.Enums.Parameters.OilDensity)
                             {
-                                values[li] += (float)model.LPTModule!.DrifterGroup[g].Density;  // kg/m^3
+                                values[li] = (float)model.LPTModule!.DrifterGroup[g].Density;  // kg/m^3
                             }
                         }
                     }
@@ -617,15 +617,15 @@ List<DrifterPosition>[] dvalues, EVRALIX.Common.Enums.Parameters parId, int[] ce
                             continue;
                         int cellid = dvalues[t][i].L[0] - 1;
                         int g = model.LPTModule!.Drifters[k].Group - 1;
-                        Cell cell = model.Grid.Cell(cellid);
+                        Cell cell = model.Grid.Cell(cellid + 1);
                         if (cellIdx == null)
                         {
-                            valid = (cell != null) && k > 0 && k < model.LPTModule!.Drifters.Count && cellid > 0 && cellid < cellCnt &&
+                            valid = (cell != null) && k > 0 && k < model.LPTModule!.Drifters.Count && cellid >= 0 && cellid < cellCnt &&
                                 dvalues[t][i].X[0] != 0 && dvalues[t][i].Y[0] != 0 && model.LPTModule!.DrifterGroup[g].OilSpill;
-                            li = cellid - 1;
+                            li = cellid;
                         }
                         else
-                            valid = ValidCell(cellid, cellIdx, out li) && (cell != null) && k > 0 && k < model.LPTModule!.Drifters.Count && cellid > 0 && cellid < cellCnt &&
+                            valid = ValidCell(cellid, cellIdx, out li) && (cell != null) && k > 0 && k < model.LPTModule!.Drifters.Count && cellid >= 0 && cellid < cellCnt &&
                                 dvalues[t][i].X[0] != 0 && dvalues[t][i].Y[0] != 0 && model.LPTModule!.DrifterGroup[g].OilSpill;
                         if (valid)
                         {
@@ -636,7 +636,7 @@ List<DrifterPosition>[] dvalues, EVRALIX.Common.Enums.Parameters parId, int[] ce
                             // Depth and BELV, not the per-time BotElv and Depth arrays filled by
                             // GetData. A cell keeps the layer of the last valid particle processed
                             // for it.
-                            Layerloc[li] = FindLayer(model, cellid, dvalues[t][i].Z[0], 0, BotElv, Depth, li);
+                            Layerloc[li] = FindLayer(model, cellid + 1, dvalues[t][i].Z[0], 0, BotElv, Depth, li);
                         }
                     }
                 }
@@ -803,7 +803,7 @@ List<DrifterPosition>[] dvalues, EVRALIX.Common.Enums.Parameters parId, int[] ce
 
                             if (parId == EVRALIX.Common.Enums.Parameters.OilDensity)
                             {
-                                values[li] += (float)model.LPTModule!.DrifterGroup[g].Density;  // kg/m^3
+                                values[li] = (float)model.LPTModule!.DrifterGroup[g].Density;  // kg/m^3
                             }
                         }
                         }
@@ -873,8 +873,8 @@ List<DrifterPosition>[] dvalues, EVRALIX.Common.Enums.Parameters parId, int[] ce
 
         public override float[][] GetVerticallyAggregatedValues(double time, int timeIdx, FieldRequest lyrOpts, int[] cellIdx = null)
         {
-            // cellIdx is not forwarded, so the result always covers all LC cells.
-            float[] values = GetValues(time, timeIdx, lyrOpts.TimeOption, lyrOpts.TimeLen);
+            // cellIdx is forwarded, so the result covers the requested cells, or all LC cells when null.
+            float[] values = GetValues(time, timeIdx, lyrOpts.TimeOption, lyrOpts.TimeLen, cellIdx);
             if (values != null)
                 return [values];
 
@@ -927,10 +927,10 @@ List<DrifterPosition>[] dvalues, EVRALIX.Common.Enums.Parameters parId, int[] ce
 
             EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref values, cellCnt, timeCnt, 3);
 
-            int timeStart = 0;
-            // Same window rule as the base class: start at the first LPT output, and end at the
-            // last LPT time for the entire track.
-            int timeEnd = lyrOpts.TimeOption == 2 ? m_model.LPTModule!.Times.Length - 1 : timeIdxEnd;
+            int timeStart = lyrOpts.TimeOption == 2 ? 0 : timeIdxBegin;
+            // Same window rule as the base class: start at timeIdxBegin, or run from the first to
+            // the last LPT time for the entire track.
+            int timeEnd = lyrOpts.TimeOption == 2 && m_model.LPTModule != null ? m_model.LPTModule!.Times.Length - 1 : timeIdxEnd;
 
             if (timeStart < 0)
                 timeStart = 0;
