@@ -51,7 +51,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 // Subdomain numbers start at 1 while the count array starts at 0, so subdomain 3
                 // reads cellCount[2].
-                var cellDomainIndex = (int)(mpiSubDomain[i] - 1) ;
+                var cellDomainIndex = (int)(mpiSubDomain[cellIdx == null ? i : cellIdx[i]] - 1) ;
                 countMPIActiveCell[i] = cellCount[cellDomainIndex] ;
             }
 
