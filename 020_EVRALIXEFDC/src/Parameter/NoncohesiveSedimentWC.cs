@@ -536,7 +536,7 @@ namespace EVRALIX.EFDC.Parameter
                 // each layer's share of the water column until the layers passed reach
                 // IrradianceDepth. Extinction is weighted by layer fraction, so sum_d is the total
                 // fraction covered and is nonzero whenever at least one layer is visited.
-                for (int k = m_model.Grid.KC - 1; k >= m_model.Grid.Cells[i].KL - 1; k--)
+                for (int k = m_model.Grid.KC - 1; k >= m_model.Grid.Cells[L].KL - 1; k--)
                 {
                     dz = m_model.Grid.ControlData.GridVertical.GlobalDzc[k];
                     dsecL += depth[i] * dz;
@@ -823,8 +823,8 @@ namespace EVRALIX.EFDC.Parameter
         /// </summary>
         public override int TimeIndex(double time, int timeIdx)
         {
-            // Returns -1 when the field has no times.
-            if (m_field.Times == null || m_field.Times.Length == 0) return -1;
+            // Returns -1 when there is no field or it has no times.
+            if (m_field == null || m_field.Times == null || m_field.Times.Length == 0) return -1;
 
             // The caller's index is kept when its time matches within the tolerance. Otherwise the
             // nearest stored time is searched for.
@@ -885,7 +885,7 @@ namespace EVRALIX.EFDC.Parameter
                         waterDepth = depth != null ? depth[r] : c.Depth;
                         bottomELV = bottomElv != null ? bottomElv[r] : c.BELV;
 
-                        res[i][r] = VerticalAggregation.AggregationWCbyCell(m_model, c, lyrOpts.LegacyLayerOption(), value[i][r], waterDepth, bottomELV, lyrOpts.LegacyLevel())[0];
+                        res[i][r] = VerticalAggregation.AggregationWCbyCell(m_model, c, lyrOpts.LegacyLayerOption(), value[i][rc], waterDepth, bottomELV, lyrOpts.LegacyLevel())[0];
                     }
                 }
             }
@@ -898,7 +898,7 @@ namespace EVRALIX.EFDC.Parameter
                     {
                         var L = cellIdx == null ? j : cellIdx[j];
                         Cell c = m_model.Grid.Cells[L];
-                        res[i][j] = value[i][j][0];
+                        res[i][j] = value[i][L][0];
                     }
                 }
             }
