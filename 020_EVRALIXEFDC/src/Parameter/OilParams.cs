@@ -74,6 +74,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 if (parId == Parameters.LPT_Count)  //number of particles
                 {
+                    if (driftersData[k] == null) continue;
                     for (int l = 0; l < driftersData[k].Count; l++)
                     {
                         ID = driftersData[k][l].ID - 1;
@@ -100,8 +101,7 @@ namespace EVRALIX.EFDC.Parameter
                 }
                 else
                 {
-                    // A null snapshot is skipped on this branch only; the count branch above would
-                    // throw on it.
+                    // A null snapshot is skipped, as in the count branch above.
                     if (driftersData[k] == null) continue;
                     for (int l = 0; l < driftersData[k].Count; l++)
                     {
@@ -138,7 +138,7 @@ namespace EVRALIX.EFDC.Parameter
                             else if (parId == Parameters.LPT_Volume_Thickness) vals[li] += (float)((Vol / A));
                             else if (parId == Parameters.LPT_Weight) vals[li] += (float)(model.LPTModule.DrifterGroup[grp].Density * Vol / A);
                             else if (parId == Parameters.LPT_Volume) vals[li] += Vol;  //Cubic Meter, U.S. Gallon
-                            else if (parId == Parameters.LPT_Density) vals[li] += (float)(model.LPTModule.DrifterGroup[grp].Density);
+                            else if (parId == Parameters.LPT_Density) vals[li] = (float)(model.LPTModule.DrifterGroup[grp].Density);
                         }
                     }
                 }
@@ -177,23 +177,22 @@ namespace EVRALIX.EFDC.Parameter
                         if (ID < 0) continue;
                         int L = dvalues[k][l].L[0] - 1;
                         int grp = model.LPTModule.Drifters[ID].Group - 1;
-                        // Unlike GetOilData, this passes L to Cell and uses L - 1 as the slot, so
-                        // indexing here is offset by one from GetOilData.
-                        Cell c = model.Grid.Cell(L);
+                        // As in GetOilData, the grid's Cell lookup takes L + 1 and the slot is L.
+                        Cell c = model.Grid.Cell(L + 1);
                         if (cellIdx == null)
                         {
-                            valid = c != null && ID > 0 && ID < model.LPTModule.Drifters.Count && L > 0 && L < lc && dvalues[k][l].X[0] != 0 && dvalues[k][l].Y[0] != 0 && model.LPTModule.DrifterGroup[grp].OilSpill;
-                            li = L - 1;
+                            valid = c != null && ID > 0 && ID < model.LPTModule.Drifters.Count && L >= 0 && L < lc && dvalues[k][l].X[0] != 0 && dvalues[k][l].Y[0] != 0 && model.LPTModule.DrifterGroup[grp].OilSpill;
+                            li = L;
                         }
                         else
-                            valid = ValidCell(L, cellIdx, out li) && c != null && ID > 0 && ID < model.LPTModule.Drifters.Count && L > 0 && L < lc && dvalues[k][l].X[0] != 0 && dvalues[k][l].Y[0] != 0 && model.LPTModule.DrifterGroup[grp].OilSpill;
+                            valid = ValidCell(L, cellIdx, out li) && c != null && ID > 0 && ID < model.LPTModule.Drifters.Count && L >= 0 && L < lc && dvalues[k][l].X[0] != 0 && dvalues[k][l].Y[0] != 0 && model.LPTModule.DrifterGroup[grp].OilSpill;
                         if (valid)
                         {
                             dCnt++;
                             // vals is an int array, so this NaN test never matches; the assignment
                             // on the next line sets the value on its own.
                             if (float.IsNaN(vals[li])) vals[li] = 0;
-                            vals[li] = FindLayer(model, L, dvalues[k][l].Z[0], 0, BotElv, Depth, li);
+                            vals[li] = FindLayer(model, L + 1, dvalues[k][l].Z[0], 0, BotElv, Depth, li);
                         }
                     }
                 }
@@ -346,7 +345,7 @@ namespace EVRALIX.EFDC.Parameter
                             else if (parId == Parameters.LPT_Volume_Thickness) vals[li] += (float)(Vol / A);
                             else if (parId == Parameters.LPT_Weight) vals[li] += (float)(model.LPTModule.DrifterGroup[grp].Density * Vol / A);
                             else if (parId == Parameters.LPT_Volume) vals[li] += Vol;  //Cubic Meter, U.S. Gallon
-                            else if (parId == Parameters.LPT_Density) vals[li] += (float)(model.LPTModule.DrifterGroup[grp].Density);
+                            else if (parId == Parameters.LPT_Density) vals[li] = (float)(model.LPTModule.DrifterGroup[grp].Density);
                         }
                     }
                 }
@@ -514,10 +513,10 @@ namespace EVRALIX.EFDC.Parameter
             int len = timeIdxEnd - timeIdxBegin + 1;
             int cLen = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D<float>(ref v, cLen, len, 3);
-            int tBegin = 0;
-            // Time option 2 reads the full time range of the tracking run. The start index is
-            // always 0, whatever timeIdxBegin is.
-            int tEnd = lyrOpts.TimeOption == 2 ? m_model.LPTModule.Times.Length - 1 : timeIdxEnd;
+            int tBegin = lyrOpts.TimeOption == 2 ? 0 : timeIdxBegin;
+            // Time option 2 reads the full time range of the tracking run. Other options start
+            // at timeIdxBegin.
+            int tEnd = lyrOpts.TimeOption == 2 && m_model.LPTModule != null ? m_model.LPTModule.Times.Length - 1 : timeIdxEnd;
             if (tBegin < 0) tBegin = 0;
             if (tBegin > tEnd) tBegin = tEnd;
             // The output file is closed afterwards only if this method opened it. A file that was
