@@ -675,10 +675,10 @@ namespace EVRALIX.EFDC.Parameter
             int nOutputCells = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             float[][] values = ArrayResize.New<float>(1, nOutputCells);
 
-            // Zone numbers come straight from WQSedZn by output position i. Time and layer options
-            // play no part.
+            // Zone numbers come straight from WQSedZn for the requested cell of output position i.
+            // Time and layer options play no part.
             for (int i = 0; i < nOutputCells; i++)
-                values[0][i] = m_model.WQModule.SubModules.SD.WQSedZn[i];
+                values[0][i] = m_model.WQModule.SubModules.SD.WQSedZn[cellIdx == null ? i : cellIdx[i]];
             return values;
         }
         
