@@ -36,14 +36,14 @@ namespace EVRALIX.EFDC.Parameter
             int LC = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             float[] x = new float[LC];
 
-            x = m_model.HydroModule.GetAHxMap(m_model.HydroModule.MapAHD);
+            float[] map = m_model.HydroModule.GetAHxMap(m_model.HydroModule.MapAHD);
 
             for (int i = 0; i < LC; i++)
             {
                 int cellID = cellIdx == null ? i : cellIdx[i];
                 // Cells for which isHMD is false show NaN, so only cells that isHMD accepts
                 // display a coefficient.
-                x[i] = m_model.HydroModule.isHMD(cellID) ? x[cellID] : float.NaN;
+                x[i] = m_model.HydroModule.isHMD(cellID) ? map[cellID] : float.NaN;
             }
 
             return [x];
@@ -101,12 +101,12 @@ namespace EVRALIX.EFDC.Parameter
             int LC = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             float[] x = new float[LC];
 
-            x = m_model.HydroModule.GetAHxMap(m_model.HydroModule.MapAHO);
+            float[] map = m_model.HydroModule.GetAHxMap(m_model.HydroModule.MapAHO);
 
             for (int i = 0; i < LC; i++)
             {
                 int cellID = cellIdx == null ? i : cellIdx[i];
-                x[i] = m_model.HydroModule.isHMD(cellID) ? x[cellID] : float.NaN;
+                x[i] = m_model.HydroModule.isHMD(cellID) ? map[cellID] : float.NaN;
             }
 
             return [x];
@@ -158,12 +158,12 @@ namespace EVRALIX.EFDC.Parameter
             int LC = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             float[] x = new float[LC];
 
-            x = m_model.HydroModule.GetAHxMap(m_model.HydroModule.AHOMF);
+            float[] map = m_model.HydroModule.GetAHxMap(m_model.HydroModule.AHOMF);
 
             for (int i = 0; i < LC; i++)
             {
                 int cellID = cellIdx == null ? i : cellIdx[i];
-                x[i] = m_model.HydroModule.isHMD(cellID) ? x[cellID] : float.NaN;
+                x[i] = m_model.HydroModule.isHMD(cellID) ? map[cellID] : float.NaN;
             }
 
             return [x];
@@ -508,7 +508,7 @@ namespace EVRALIX.EFDC.Parameter
                 }
             }
             else
-                return null;
+                sediments = null;
 
             // Calculate bed shear
             float[] wsel = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx, false, false);
@@ -729,6 +729,7 @@ namespace EVRALIX.EFDC.Parameter
             m_diag?.Reset(N_Output);
             Utilities.isEscape = false;
             int idx = 0;
+            double[] keptTimes = new double[N_Output];
             for (int i = 0; i < N_Output; i++)
             {                
                 if (Utilities.AskToESC("Loading Data") || Utilities.isEscape) { N_Output = i; break; }
@@ -738,6 +739,7 @@ namespace EVRALIX.EFDC.Parameter
                 if (EVRALIX.Common.Utilities.IsBetween(outputHF.Times[i], timeBegin, timeEnd)) //check time
                 {                    
 
+                    keptTimes[idx] = outputHF.Times[i];
                     wsel = outputHydHF.ReadDataHF(Parameters.WaterDepth, i, LC, proc, cell)[0][0];
                     wdep = outputHydHF.ReadDataHF(Parameters.WaterDepth, i, LC, proc, cell)[0][0];
 
@@ -787,11 +789,12 @@ namespace EVRALIX.EFDC.Parameter
                 m_diag?.UpdateText(N_Output, i, -1d, -1d, true);
             }
 
-            times = outputHF.Times;
+            Array.Resize(ref keptTimes, idx);
+            times = keptTimes;
             if (outputHF.IsOpened) outputHF.Close();
             if (outputHydHF.IsOpened) outputHydHF.Close();
             // The row count is trimmed to the number of kept snapshots before the final resize.
-            N_Output = idx < 1 ? 0 : idx - 1;
+            N_Output = idx;
             ArrayResize.Resize2D<float>(ref results, N_Output, N + 2);
             return results;
         }
