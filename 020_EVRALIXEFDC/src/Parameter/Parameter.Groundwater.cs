@@ -36,6 +36,8 @@ namespace EVRALIX.EFDC.Parameter
 
             int n = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             float[][][] data = m_model.Results.ReadWaterColumn(ID, timeIdx, cellIdx);
+            if (data == null)
+                return null;
             float[] aggrData = new float[n];
 
             // Only the first layer of each cell is used.
