@@ -40,6 +40,8 @@ namespace EVRALIX.EFDC.Parameter
 
             int n, c;
             float[][][] data = m_model.Results.OutputBC.ReadBCs(ID, timeIdx, cellIdx);
+            if (data == null)
+                return null;
             n = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             float[] aggData = new float[n];
             for (int i = 0; i < n; i++)
