@@ -405,7 +405,7 @@ namespace EVRALIX.EFDC.Parameter
 				{
 					// Layers are summed from the cell's lowest active layer KL (1-based) up to KC;
 					// layers below KL stay zero.
-					for (int k=m_model.Grid.Cells[j].KL-1; k < m_model.Grid.KC; k++)
+					for (int k=m_model.Grid.Cells[cellIdx == null ? j : cellIdx[j]].KL-1; k < m_model.Grid.KC; k++)
 					{
 						for (int c = 0; c < m; c++)
 						{
@@ -533,7 +533,7 @@ namespace EVRALIX.EFDC.Parameter
         public virtual float[][] GetLayeredValues(double time, int timeIdx, LayerOptions lyrOpts, int[] cellIdx = null)
 		{
 			// A class option above the class count returns null; 0 and -1 both fall through to the
-			// summed branch below, so -1 is not averaged here.
+			// branch below, which sums classes for 0 and averages them for -1.
 			if (lyrOpts.ClassOption > m_NC) { return null; }
 
 			timeIdx = GetTimeIdx(time, timeIdx);
@@ -566,6 +566,7 @@ namespace EVRALIX.EFDC.Parameter
 					for (int k = 0; k < m_NK; k++)
 					{
 						results[j][k] = 0;
+						int cValid = 0;
 						for (int c = 0; c < m_NC; c++)
 						{
 							// NaN classes are skipped, so a cell whose classes are all NaN reads
@@ -573,8 +574,10 @@ namespace EVRALIX.EFDC.Parameter
 							if (!Single.IsNaN(values[c][j][k]))
 							{
 								results[j][k] += values[c][j][k];
+								cValid++;
 							}
 						}
+						if (lyrOpts.ClassOption == -1 && cValid > 0) { results[j][k] /= cValid; }
 					}
 				}
 			}
@@ -865,6 +868,7 @@ namespace EVRALIX.EFDC.Parameter
 
 			// The hydrodynamic file must start closed; if it is already open both files are closed
 			// and null is returned.
+			if (outputHydHF == null) { outputHydHF = new OutputHF_HYD(m_model, FileName); }
 			Opened = outputHydHF.IsOpened;
 			if (!Opened) { outputHydHF.Open(FileName, true); }
 			else
@@ -884,6 +888,7 @@ namespace EVRALIX.EFDC.Parameter
 			if (m_diag != null) { m_diag.Reset(timesLen); }
 
 			int timesCounter = 0;
+			double[] keptTimes = new double[timesLen];
 			for (int i = 0; i < timesLen; i++)
 			{
 				// Only records inside [timeBegin, timeEnd] are aggregated; timesCounter packs them
@@ -899,30 +904,32 @@ namespace EVRALIX.EFDC.Parameter
 					float[][] waterDepthHF = waterDepthParameter.GetValuesHF(0, i, isub, nPts, iPt, outputHydHF, cell);
 					if (waterDepthHF == null) { timesLen = i; timeEnd = i-1; break; }	// Ran out of data, break out of loop
 
-					float[][] botElevHF = waterDepthParameter.GetValuesHF(0, i, isub, nPts, iPt, outputHydHF, cell);
-					if (waterDepthHF == null) { timesLen = i; timeEnd = i-1; break; }	// No data at end time
+					float botElevHF = m_model.Results.GetBottomElevatioHF(0, i, isub, nPts, iPt, outputHydHF, cell);
+					if (Single.IsNaN(botElevHF)) { timesLen = i; timeEnd = i-1; break; }	// No data at end time
 
 					// Get vertical agregated values as time series
 					hReferences[i] = GetValuesHF(0, i, isub, nPts, iPt, outputHF, cell);
 
-					if (ftmValues[i] == null) { timesLen = i; timeEnd = i-1; break; }	// No data at end time
+					if (hReferences[i] == null) { timesLen = i; timeEnd = i-1; break; }	// No data at end time
 
-                    ftmValues[timesCounter] = VerticalAggregation.AggregationByClass_HF(m_model, cell, lyrOpts.LayerOption, hReferences[i], waterDepthHF[0][0], botElevHF[0][0], lyrOpts.Level, lyrOpts.ClassOption, 1);
+                    ftmValues[timesCounter] = VerticalAggregation.AggregationByClass_HF(m_model, cell, lyrOpts.LayerOption, hReferences[i], waterDepthHF[0][0], botElevHF, lyrOpts.Level, lyrOpts.ClassOption, 1);
+                    keptTimes[timesCounter] = outputHF.Times[i];
                     timesCounter++;
 				}
 
 				if (m_diag != null) { m_diag.UpdateText(timesLen, i, -1, -1, true); }
 			}
 
-			// times returns every record in the file, not just those inside the time window.
-			times = outputHF.Times;
+			// times returns the records kept inside the time window.
+			Array.Resize(ref keptTimes, timesCounter);
+			times = keptTimes;
 
 			if (outputHF.IsOpened) { outputHF.Close(); }
 			if (outputHydHF.IsOpened) { outputHydHF.Close(); }
 
-            // The count is reduced by one before the resize, so the last packed row is dropped; no
+            // The array is cut to the packed rows; no
             // matches give an empty array.
-            timesLen = timesCounter < 1 ? 0 : timesCounter - 1;
+            timesLen = timesCounter < 1 ? 0 : timesCounter;
 			ArrayResize.Resize2D<float>(ref ftmValues, timesLen, 3);
 
 			return ftmValues;	// [currentTimeLen][3] or NULL => there is no data in range [T1, T2]
