@@ -235,12 +235,13 @@ namespace EVRALIX.EFDC.Parameter
 
             if (useTBed)
             {
-                // The fallback always covers the whole grid, even when a cell subset was
-                // requested.
-                Common.SystemHelpers.ArrayResize.Resize3D<float>(ref v, 1, this.m_model.Grid.LC, 1);
-                for (int row = 0; row < this.m_model.Grid.LC; row++)
+                // The fallback covers the requested cells, or the whole grid when no subset is
+                // given.
+                int LC = cellIdx == null ? this.m_model.Grid.LC : cellIdx.Length;
+                Common.SystemHelpers.ArrayResize.Resize3D<float>(ref v, 1, LC, 1);
+                for (int row = 0; row < LC; row++)
                 {
-                    v[0][row][0] = this.m_model.AtmModule.TBed[0][row];
+                    v[0][row][0] = this.m_model.AtmModule.TBed[0][cellIdx == null ? row : cellIdx[row]];
                 }
             }
 
@@ -273,9 +274,8 @@ namespace EVRALIX.EFDC.Parameter
             int LC = cellIdx == null ? this.m_model.Grid.LC : cellIdx.Length;
             float[][][] rs = Common.SystemHelpers.ArrayResize.New<float>(1, LC, 1);
 
-            // REVC is indexed by row, not by grid cell, so a cell subset takes the first entries
-            // rather than the listed cells.
-            for (int row = 0; row < LC; row++) { rs[0][row][0] = this.m_model.AtmModule.REVC[row]; }
+            // REVC is indexed by grid cell, so a cell subset takes the listed cells.
+            for (int row = 0; row < LC; row++) { rs[0][row][0] = this.m_model.AtmModule.REVC[cellIdx == null ? row : cellIdx[row]]; }
             return rs;
         }
     }
@@ -303,8 +303,8 @@ namespace EVRALIX.EFDC.Parameter
             int LC = cellIdx == null ? this.m_model.Grid.LC : cellIdx.Length;
             float[][][] rs = Common.SystemHelpers.ArrayResize.New<float>(1, LC, 1);
 
-            // As with REVC, RCHC is indexed by row position rather than by the listed cell.
-            for (int row = 0; row < LC; row++) { rs[0][row][0] = this.m_model.AtmModule.RCHC[row]; }
+            // As with REVC, RCHC is indexed by the listed cell rather than by row position.
+            for (int row = 0; row < LC; row++) { rs[0][row][0] = this.m_model.AtmModule.RCHC[cellIdx == null ? row : cellIdx[row]]; }
             return rs;
         }
     }
