@@ -55,8 +55,8 @@ namespace EVRALIX.EFDC.Parameter
         /// </summary>
         public override int TimeIndex(double time, int timeIdx)
         {
-            // m_field itself is not null-checked, so calling this on a field-less instance throws.
-            if (m_field.Times == null || m_field.Times.Length == 0) { return -1; }
+            // A field-less instance also returns -1.
+            if (m_field == null || m_field.Times == null || m_field.Times.Length == 0) { return -1; }
             if ((timeIdx >= 0) && (timeIdx < m_field.Times.Length) && (Math.Abs(m_field.Times[timeIdx] - time) <= this.m_model.Manager.TimeArray.Tolerance)) { return timeIdx; }
             return this.m_model.Results.FindTime(m_field.Times, time, this.m_model.Manager.TimeArray.Tolerance);
         }
@@ -87,7 +87,7 @@ namespace EVRALIX.EFDC.Parameter
                 float[] Depths = null;
                 float[] BELVs = null;
                 Depths = this.m_model.Results.GetWaterDepth(time, timeIdx, cellIdx);
-                BELVs = this.m_model.Results.GetWaterDepth(time, timeIdx, cellIdx);
+                BELVs = this.m_model.Results.GetBottomElevation(time, timeIdx, cellIdx);
                 for (int k = 0; k < this.m_NC; k++)
                 {
                     rs[k] = new float[LC];
@@ -96,10 +96,9 @@ namespace EVRALIX.EFDC.Parameter
                         row = cellIdx == null ? i : cellIdx[i];
                         Cell c = this.m_model.Grid.Cells[row];
                         depth = Depths == null ? (float)c.Depth : Depths[i];
-                        // When bed elevations are present, the first depth entry is used for every
-                        // cell.
-                        belv = BELVs == null ? (float)c.BELV : Depths[0];
-                        rs[k][i] = VerticalAggregation.ComputeVerticalAggregationByCell(this.m_model, c, lyrOpts.LayerOption, v[k][i], depth, belv, lyrOpts.Level)[0];
+                        // When bed elevations are present, the entry for this cell is used.
+                        belv = BELVs == null ? (float)c.BELV : BELVs[i];
+                        rs[k][i] = VerticalAggregation.ComputeVerticalAggregationByCell(this.m_model, c, lyrOpts.LayerOption, v[k][row], depth, belv, lyrOpts.Level)[0];
                     }
                 }
             }
@@ -112,9 +111,8 @@ namespace EVRALIX.EFDC.Parameter
                     {
                         row = cellIdx == null ? i : cellIdx[i];
                         Cell c = this.m_model.Grid.Cells[row];
-                        // Row i of the field data is read regardless of cell list, so field rows
-                        // must match the requested order.
-                        rs[k][i] = v[k][i][0];
+                        // The field data cover the full grid, so the cell's own row is read.
+                        rs[k][i] = v[k][row][0];
                     }
                 }
             }
