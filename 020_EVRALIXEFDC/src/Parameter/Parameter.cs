@@ -270,7 +270,7 @@ namespace EVRALIX.EFDC.Parameter
         /// </returns>
         public virtual Int32 TimeIndex(double time, Int32 timeIdx)
         {
-            if (m_out != null && m_out.Times == null)
+            if (m_out != null)
                 return m_out.TimeIndex(time, timeIdx);
             else
                 return -1;
@@ -566,7 +566,7 @@ namespace EVRALIX.EFDC.Parameter
 
 				// Accumulation runs from the cell's KL layer (1-based) up to KC; layers below KL
 				// are not summed.
-				for (int lyr = m_model.Grid.Cells[c].KL - 1; lyr < m_model.Grid.KC; lyr++)
+				for (int lyr = m_model.Grid.Cells[cellIdx == null ? c : cellIdx[c]].KL - 1; lyr < m_model.Grid.KC; lyr++)
 					for (int cls = 0; cls < klCount; cls++)
 						retVal[c][lyr] += values[cls][c][lyr];
 			}
@@ -709,8 +709,8 @@ namespace EVRALIX.EFDC.Parameter
             var values = GetValues(time, timeIdx, cellIdx);
 
             // Only a positive class option returns one class, and that slice is shared with the
-            // read buffer. Options 0 and -1 both produce the NaN-skipping sum over all classes
-            // below; no averaging happens here.
+            // read buffer. Option 0 gives the NaN-skipping sum over all classes below, and -1
+            // their average.
             if (lyrOpts.ClassOption > 0)
                 return values == null ? null : values[lyrOpts.ClassOption - 1];
 
@@ -739,9 +739,11 @@ namespace EVRALIX.EFDC.Parameter
                     for (int k = 0; k < m_NK; k++)
                     {
                         retVal[i][k] = 0f;
+                        int nValid = 0;
                         // return total value of all classes
                         for (int cls = 0; cls < m_NC; cls++)
-                            if (!float.IsNaN(values[cls][i][k])) retVal[i][k] += values[cls][i][k];
+                            if (!float.IsNaN(values[cls][i][k])) { retVal[i][k] += values[cls][i][k]; nValid++; }
+                        if (lyrOpts.ClassOption == -1 && nValid > 0) retVal[i][k] /= nValid;
                     }
                 }
 
@@ -1126,6 +1128,8 @@ namespace EVRALIX.EFDC.Parameter
             }
 
             // The hydrodynamic reader is opened here unless the caller opened it.
+            if (outputHydHF == null)
+                outputHydHF = new OutputHF_HYD(m_model, filenameHYDHF);
             bool alreadyOpenedHYD = outputHydHF.IsOpened;
             if (!alreadyOpenedHYD)
                 outputHydHF.Open(filenameHYDHF, true);
@@ -1136,6 +1140,7 @@ namespace EVRALIX.EFDC.Parameter
             Utilities.isEscape = false;
             IODiagnostic.Instance.Reset(size);
             int saveidx = 0;
+            double[] keptTimes = new double[size];
             for (int idx = 0; idx < size; idx++)
             {
                 // Only snapshots inside [timeBegin, timeEnd] are aggregated. They are stored
@@ -1159,14 +1164,7 @@ namespace EVRALIX.EFDC.Parameter
                         break;
                     }
 
-                        float[][] waterDepth = hydrodynamics.GetValuesHF(0, idx, subset, issCount, location, outputHydHF, cell);
-
-                    if (waterDepth == null)
-                    {
-                        size = idx;
-                        timeEnd = idx - 1;
-                        break;
-                    }
+                    float belv = m_model.Results.GetBottomElevatioHF(0, idx, subset, issCount, location, outputHydHF, cell);
 
                     hydValues[idx] = GetValuesHF(0, idx, subset, issCount, location, outputHF, cell);
                     if (hydValues[idx] == null)
@@ -1177,8 +1175,9 @@ namespace EVRALIX.EFDC.Parameter
                     }
 
                     retVal[saveidx] = VerticalAggregation.AggregationByClass_HF(m_model, cell, lyrOpts.LegacyLayerOption(), 
-                                                                                hydValues[idx], tmphydValues[0][0], waterDepth[0][0], 
+                                                                                hydValues[idx], tmphydValues[0][0], belv, 
                                                                                 lyrOpts.LegacyLevel(), lyrOpts.ClassOption);
+                    keptTimes[saveidx] = outputHF.Times[idx];
                     saveidx += 1;
 
 
@@ -1186,9 +1185,9 @@ namespace EVRALIX.EFDC.Parameter
                 IODiagnostic.Instance.UpdateProgress(size, idx, -1, -1);
             }
 
-            // The returned times cover every snapshot in the file, not just the rows that were
-            // kept.
-            times = outputHF.Times;
+            // The returned times are those of the kept rows.
+            Array.Resize(ref keptTimes, saveidx);
+            times = keptTimes;
 
             if (outputHF.IsOpened)
                 outputHF.Close();
@@ -1197,7 +1196,7 @@ namespace EVRALIX.EFDC.Parameter
                 outputHydHF.Close();
 
 			//this is idx of cell, not layer in this case (it worked as it is..)
-			int viewable_size = (saveidx < 1) ? 0 : saveidx - 1; // temporarily last value ignored
+			int viewable_size = saveidx;
             ArrayResize.Resize2D(ref retVal, viewable_size, 3);
             return retVal;
         }
