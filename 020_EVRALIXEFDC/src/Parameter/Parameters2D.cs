@@ -307,7 +307,7 @@ namespace EVRALIX.EFDC.Parameter
             float[] vSub = m_model.Grid.MPI_SubDomain();
             // Nothing is shown without a decomposition or subdomain raster, or when the raster is
             // shorter than the requested cell count. The length test keeps the loop below inside
-            // vSub.
+            // vSub when cellIdx is null.
             if (vDecomp == null || vSub == null || vSub.Length < nCells)
                 return null;
 
@@ -320,10 +320,11 @@ namespace EVRALIX.EFDC.Parameter
             for (int c = 0; c < nCells; c++)
             {
                 int vCount_;
+                int vCell = cellIdx == null ? c : cellIdx[c];
                 // NaN is tested before the cast because converting NaN to int gives an unspecified
                 // value in C#. Ids are truncated to int, and an id missing from the map also reads
                 // NaN.
-                vCount[c] = (!float.IsNaN(vSub[c]) && vCountById.TryGetValue((int)vSub[c], out vCount_))
+                vCount[c] = (!float.IsNaN(vSub[vCell]) && vCountById.TryGetValue((int)vSub[vCell], out vCount_))
                     ? vCount_
                     : float.NaN;
             }
