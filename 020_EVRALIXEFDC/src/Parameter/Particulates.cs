@@ -214,10 +214,13 @@ namespace EVRALIX.EFDC.Parameter
                 vals3 = GetWQIC(Parameters.WQ_LOC, cellList);
                 if (vals3 != null) data[1] = vals3[0][0];
                 vals3 = GetWQIC(Parameters.WQ_Bio, cellList);
-                // The Bio initial conditions keep their class dimension, [class][cell], so
-                // vals3[0] is taken as-is. That gives per-class layer arrays only when exactly one
-                // cell was requested.
-                if (vals3 != null) vals2 = vals3[0];
+                // The Bio initial conditions keep their class dimension, [class][cell], so the
+                // single requested cell is taken from each class to give per-class layer arrays.
+                if (vals3 != null)
+                {
+                    vals2 = new float[vals3.Length][];
+                    for (int i = 0; i < vals3.Length; i++) vals2[i] = vals3[i][0];
+                }
             }
 
             // One row across all layers. Rows above the cell's first active layer stay 0.
@@ -480,7 +483,11 @@ namespace EVRALIX.EFDC.Parameter
               vals3 = GetWQIC(Parameters.WQ_LON, cellList);
               if (vals3 != null) data[1] = vals3[0][0];
               vals3 = GetWQIC(Parameters.WQ_Bio, cellList);
-              if (vals3 != null) vals2 = vals3[0];
+              if (vals3 != null)
+              {
+                  vals2 = new float[vals3.Length][];
+                  for (int i = 0; i < vals3.Length; i++) vals2[i] = vals3[i][0];
+              }
           }
 
           vals1 = ArrayResize.New<float>(1, m_NK);
@@ -774,7 +781,11 @@ namespace EVRALIX.EFDC.Parameter
               vals3 = GetWQIC(Parameters.WQ_P4D, cellList);
               if (vals3 != null) data[2] = vals3[0][0];
               vals3 = GetWQIC(Parameters.WQ_Bio, cellList);
-              if (vals3 != null) vals2 = vals3[0];
+              if (vals3 != null)
+              {
+                  vals2 = new float[vals3.Length][];
+                  for (int i = 0; i < vals3.Length; i++) vals2[i] = vals3[i][0];
+              }
           }
 
           vals1 = ArrayResize.New<float>(1, m_NK);
