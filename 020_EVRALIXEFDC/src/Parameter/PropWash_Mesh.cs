@@ -119,7 +119,9 @@ namespace EVRALIX.EFDC.Parameter
         /// </summary>
         public ShipInfo GetShip(int clsOpt)
         {
-            var opts = m_model.PropWash.GetShipsWithOutputMesh();
+            var opts = m_model.PropWash?.GetShipsWithOutputMesh();
+            if (opts == null)
+                return null;
             int i = 0;
             foreach (var opt in opts)
             {
