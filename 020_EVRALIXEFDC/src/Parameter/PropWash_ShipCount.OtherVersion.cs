@@ -208,7 +208,7 @@ namespace EVRALIX.EFDC.Parameter
 			bool flag3 = true;
 
 			// For each ship
-			List<ShipInfo> ships = GetShips(shipIdx);
+			List<ShipInfo> ships = GetShips(shipIdx) ?? new List<ShipInfo>();
 			foreach (var ship in ships)
 			{
 				// For each track
@@ -394,7 +394,7 @@ namespace EVRALIX.EFDC.Parameter
 					List<ShipInfo> ship = GetShips(shipIdx);
 					// When shipIdx is out of range, GetShips returns null and is also passed to
 					// GetShipCount above.
-					layerName = $"Ship Position Count of {ship[0].name}";
+					layerName = $"Ship Position Count of {ship?[0].name}";
 				}
 				
 				// Parameter 0 means the criterion is unused; the first used one reads "by", later
