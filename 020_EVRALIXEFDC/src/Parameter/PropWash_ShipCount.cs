@@ -203,7 +203,7 @@ namespace EVRALIX.EFDC.Parameter
             bool check1 = true;
             bool check2 = true;
             bool check3 = true;
-            List<ShipInfo> list = GetShips(shipIdx);
+            List<ShipInfo> list = GetShips(shipIdx) ?? new List<ShipInfo>();
             foreach (ShipInfo shipInfo in list)
             {
                 foreach (EVRALIX.Data.InputDataModels.Propwash.ShipTrack track in shipInfo.Tracks)
@@ -301,7 +301,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 // Looked up again only to put the ship's name in the layer title.
                 List<ShipInfo> list = GetShips(shipOpt);
-                layerName = string.Format("Ship Position Count of {0}", list[0].ShipInfoData.name);
+                layerName = string.Format("Ship Position Count of {0}", list?[0].ShipInfoData.name);
             }
             // A criterion code of 0 is left out of the title. The first criterion used is joined
             // with " by" and later ones with " and", e.g. "Ship Position Count by Speed > 5 m/s
