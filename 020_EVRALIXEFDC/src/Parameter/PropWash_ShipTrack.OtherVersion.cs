@@ -138,9 +138,12 @@ namespace EVRALIX.EFDC.Parameter
                     if (classOption == -1)
                     {
                         // The shared gap is the largest gap of any ship, so the gap suits every
-                        // track shown; this throws when no ship is active.
-                        var maxGap = ships.Max(ship => shipLayer.GetMaxGap(ship));
-                        shipLayer.Gap = maxGap;
+                        // track shown; with no active ship the gap is left as it is.
+                        if (ships.Count > 0)
+                        {
+                            var maxGap = ships.Max(ship => shipLayer.GetMaxGap(ship));
+                            shipLayer.Gap = maxGap;
+                        }
                         foreach (var ittrship in ships)
                         {
                             layer.Labels.Add(new TextLabel(new Point3D(0, 0, 0), ittrship.ToString(), new LabelStyle()));
