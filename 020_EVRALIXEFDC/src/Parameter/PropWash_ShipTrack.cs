@@ -92,6 +92,8 @@ namespace EVRALIX.EFDC.Parameter
         /// </summary>
         public ShipInfo GetShip(int clsOpt)
         {
+            if (m_model.PropWash?.Ships == null)
+                return null;
             var opts = m_model.PropWash.Ships.Where(s => s.ShipInfoData.active_flag > 0).OrderBy(s => s.ToString()).ToList();
             int i = 0;
             foreach (var opt in opts)
