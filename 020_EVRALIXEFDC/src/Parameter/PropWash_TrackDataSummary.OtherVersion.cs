@@ -440,9 +440,9 @@ namespace EVRALIX.EFDC.Parameter
 						ShipTrackPoint spt1 = track.track[j];
 						ShipTrackPoint spt2 = track.track[j + 1];
 
-						// A zero start speed has no ratio and is set to 100; otherwise e.g. 5 to 6
-						// m/s gives 20.
-						sdiff[j] = spt1.s == 0 ? 100 : 100 * ((spt2.s - spt1.s) / spt1.s);
+						// A zero start speed has no ratio and is set to 100, or 0 when the end speed
+						// is also zero; otherwise e.g. 5 to 6 m/s gives 20.
+						sdiff[j] = spt1.s == 0 ? (spt2.s == 0 ? 0 : 100) : 100 * ((spt2.s - spt1.s) / spt1.s);
 					}
 					// Same end padding as cdiff so sdiff[j+1] is valid for the last segment.
 					sdiff[n - 1] = sdiff[n - 2];
@@ -518,7 +518,7 @@ namespace EVRALIX.EFDC.Parameter
 						ShipTrackPoint spt1 = track.track[j];
 						ShipTrackPoint spt2 = track.track[j + 1];
 
-						sdiff[j] = spt1.s == 0 ? 100 : 100 * ((spt2.s - spt1.s) / spt1.s);
+						sdiff[j] = spt1.s == 0 ? (spt2.s == 0 ? 0 : 100) : 100 * ((spt2.s - spt1.s) / spt1.s);
 					}
 					sdiff[n - 1] = sdiff[n - 2];
 
