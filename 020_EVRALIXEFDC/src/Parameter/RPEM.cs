@@ -32,12 +32,11 @@ namespace EVRALIX.EFDC.Parameter
             for (int clsIdx = 0; clsIdx < LC; clsIdx++)
             {
                 values[0][clsIdx][0] = float.NaN;
-                // This is a linear scan of IRPEM for every cell. IRPEM is compared with the loop
-                // position and not with the grid cell index, so with a cell subset a match depends
-                // on where the cell sits in the subset.
+                // This is a linear scan of IRPEM for every cell. IRPEM is compared with the grid
+                // cell index, so a cell subset matches the same cells as the full grid.
                 for (int i = 0; i < m_RPEM.IRPEM.Length; i++)
                 {
-                    if (clsIdx == m_RPEM.IRPEM[i])
+                    if ((cellIdx == null ? clsIdx : cellIdx[clsIdx]) == m_RPEM.IRPEM[i])
                     {
                         int idx = cellIdx == null ? clsIdx : cellIdx[clsIdx];
                         depth = m_model.Grid.Cells[idx].Depth;
@@ -100,7 +99,7 @@ namespace EVRALIX.EFDC.Parameter
                 values[0][clsIdx][0] = float.NaN;
                 for (int i = 0; i < m_RPEM.IRPEM.Length; i++)
                 {
-                    if (clsIdx == m_RPEM.IRPEM[i])
+                    if ((cellIdx == null ? clsIdx : cellIdx[clsIdx]) == m_RPEM.IRPEM[i])
                     {
                         int idx = cellIdx == null ? clsIdx : cellIdx[clsIdx];
                         depth = m_model.Grid.Cells[idx].Depth;
