@@ -55,8 +55,8 @@ namespace EVRALIX.EFDC.Parameter
 
 				for (int j = 0; j < m_RPEM.IRPEM.Length; j++)
 				{ 
-					// Compares IRPEM against the position i, not against the mapped cell id cidx.
-					if(i == m_RPEM.IRPEM[j])
+					// Compares IRPEM against the mapped cell id, not against the position i.
+					if(((cellIdx == null) ? i : cellIdx[i]) == m_RPEM.IRPEM[j])
 					{
 						int cidx = (cellIdx == null) ? i : cellIdx[i];
 						depth = m_model.Grid.Cells[cidx].Depth;
@@ -160,7 +160,7 @@ namespace EVRALIX.EFDC.Parameter
 
 				for (int j = 0; j < m_RPEM.IRPEM.Length; j++)
 				{ 
-					if(i == m_RPEM.IRPEM[j])
+					if(((cellIdx == null) ? i : cellIdx[i]) == m_RPEM.IRPEM[j])
 					{
 						int cidx = (cellIdx == null) ? i : cellIdx[i];
 						depth = m_model.Grid.Cells[cidx].Depth;
