@@ -36,7 +36,7 @@ namespace EVRALIX.EFDC.Parameter
         }
 
         /// <summary>
-        /// A position gets a value only if it is listed in IRPEM, its RP_Root entry is not -999,
+        /// A cell gets a value only if it is listed in IRPEM, its RP_Root entry is not -999,
         /// and its bed depth is no more than HRPEMIC. All others are NaN. With INITRPEM 0 the
         /// uniform RPRO replaces the per-cell value, but the -999 test still reads RP_Root.
         /// Example: RPRO 50 and HRPEMIC 2.0 give 50 at depth 1.2 and NaN at depth 3.0.
@@ -53,7 +53,7 @@ namespace EVRALIX.EFDC.Parameter
                 numArray![0][k][0] = float.NaN;
                 for (int j = 0; j < m_RPEM.IRPEM.Length; j++)
                 {
-                    if (k == m_RPEM.IRPEM[j])
+                    if ((cellIdx == null ? k : cellIdx[k]) == m_RPEM.IRPEM[j])
                     {
                         int cellID = cellIdx == null ? k : cellIdx[k];
                         depth = m_model.Grid.Cells[cellID].Depth;
@@ -163,7 +163,7 @@ namespace EVRALIX.EFDC.Parameter
                 numArray![0][k][0] = float.NaN;
                 for (int j = 0; j < m_RPEM!.IRPEM.Length; j++)
                 {
-                    if (k == m_RPEM.IRPEM[j])
+                    if ((cellIdx == null ? k : cellIdx[k]) == m_RPEM.IRPEM[j])
                     {
                         int cellID = cellIdx == null ? k : cellIdx[k];
                         depth = m_model.Grid.Cells[cellID].Depth;
@@ -220,7 +220,7 @@ namespace EVRALIX.EFDC.Parameter
                 numArray![0][k][0] = float.NaN;
                 for (int j = 0; j < m_RPEM!.IRPEM.Length; j++)
                 {
-                    if (k == m_RPEM.IRPEM[j])
+                    if ((cellIdx == null ? k : cellIdx[k]) == m_RPEM.IRPEM[j])
                     {
                         int cellID = cellIdx == null ? k : cellIdx[k];
                         depth = m_model.Grid.Cells[cellID].Depth;
@@ -276,7 +276,7 @@ namespace EVRALIX.EFDC.Parameter
                 numArray![0][k][0] = float.NaN;
                 for (int j = 0; j < m_RPEM!.IRPEM.Length; j++)
                 {
-                    if (k == m_RPEM.IRPEM[j])
+                    if ((cellIdx == null ? k : cellIdx[k]) == m_RPEM.IRPEM[j])
                     {
                         int cellID = cellIdx == null ? k : cellIdx[k];
                         depth = m_model.Grid.Cells[cellID].Depth;
