@@ -76,6 +76,8 @@ namespace EVRALIX.EFDC.Parameter
                     m_model.WQModule.SD.SD[m_posIC][cellIdx][0] = value;
                 else if (lyrOpt == 2)
                     m_model.WQModule.SD.SD[m_posIC + 1][cellIdx][0] = value;
+                else if (lyrOpt == 0 && m_NK == 3)
+                    m_model.WQModule.SD.SD[m_posIC + 2][cellIdx][0] = value;
                 else
                 {
                     m_model.WQModule.SD.SD[m_posIC][cellIdx][0] = value;
