@@ -34,9 +34,8 @@ namespace EVRALIX.EFDC.Parameter
 
             for (int i = 0; i < nCells; i++)
             {
-                // Zone values are indexed by position i, so a cell subset reads the first nCells
-                // zones and not the zones of the chosen cells.
-                newArr[0][i] = m_model.WQModule.SD.WQSedZn[i];
+                // Zone values are read at the chosen cell when a cell subset is given, else at position i.
+                newArr[0][i] = m_model.WQModule.SD.WQSedZn[cellIdx == null ? i : cellIdx[i]];
             }
 
             return newArr;
