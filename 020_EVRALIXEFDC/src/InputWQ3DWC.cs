@@ -751,6 +751,11 @@ namespace EVRALIX.EFDC
                 errors++;
                 InputMaster.AddToErrorLog(cardNo, 1, 1, "efdc.inp");
             }
+
+            if (errors == 0)
+            {
+                InputMaster.AddToCheckin(cardNo);
+            }
         }
         // Constants for Temperature Multipliers
         public static void ReadCard_C12(ref WaterQualityModule wq, StreamReader fi, string cardNo)
