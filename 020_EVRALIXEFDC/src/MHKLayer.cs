@@ -241,8 +241,8 @@ namespace EVRALIX.EFDC
                             if (lstInLstOpjSupport != null)
                             {
                                 scaleFactorSupport.Z = (float)((dev.TOFFSUP - dev.BOFFSUP) / (boundsSupport.Max.Z - boundsSupport.Min.Z));
-                                scaleFactorSupport.Y = scaleFactorSupport.X;
                                 scaleFactorSupport.X = (float)(dev.WIDTHSUP / (boundsSupport.Max.X - boundsSupport.Min.X));
+                                scaleFactorSupport.Y = scaleFactorSupport.X;
                             }
                             
                             // The average of these corner bed elevations is the base that all
