@@ -1954,6 +1954,7 @@ namespace EVRALIX.EFDC
                     if (!viewer.IsAnimate)
                     {
                         // Generate a list id, and define a list
+                        ReDrawBG();
                         m_glBG_id = GL.GenLists(1);
                         GL.NewList((int)m_glBG_id, ListMode.Compile);
                     }
@@ -3334,7 +3335,7 @@ namespace EVRALIX.EFDC
             GL.VertexPointer(3, VertexPointerType.Float, 0, m_vertices);
 
             //Draws the particle
-            GL.DrawArrays(type, 0, ParticleCount);
+            GL.DrawArrays(type, 0, m_vertices.Length);
 
             //Draws the trace of the particle
             if (m_indicesTrack != null && m_indicesTrack.Length > 0)
@@ -3342,9 +3343,8 @@ namespace EVRALIX.EFDC
                 GL.ColorPointer(4, ColorPointerType.Float, 0, m_colorsTrack);
                 GL.EnableClientState(ArrayCap.VertexArray);
                 GL.VertexPointer(3, VertexPointerType.Float, 0, m_verticesTrack);
-                // The track is drawn from the vertex array in storage order, not through the index
-                // pairs, using the index count as the vertex count.
-                GL.DrawArrays(PrimitiveType.Lines, 0, m_indicesTrack.Length);
+                // The track is drawn through the index pairs into the track vertex array.
+                GL.DrawElements(PrimitiveType.Lines, m_indicesTrack.Length, DrawElementsType.UnsignedInt, m_indicesTrack);
             }
 
             GL.DisableClientState(ArrayCap.VertexArray);
