@@ -481,6 +481,7 @@ namespace EVRALIX.EFDC
                                     {
                                         DrifterGroup[i].WS = Parse.ParseFltSafe(cells[1], 0);
                                         line = sr.ReadLine();
+                                        rs = InputUtilities.ParseDataLine(line, out cells, out defaultId, true);
                                     }
                                     else
                                     {
@@ -891,10 +892,10 @@ namespace EVRALIX.EFDC
             float val = 0;
             foreach (var tcell in m_model.Grid.Cells)
             {
+                val = 0;
                 if (tcell.IsActive)
                 {
-                    val = 0;
-                    if (TimeOption != 0)
+                    if (TimeOption != 0 && Drifters.Count > 0)
                         tl = Drifters[0].L.Length;
                     for (int i = 1; i < tl; i++) // First index for each wc particle is starting condition
                     {
@@ -904,7 +905,7 @@ namespace EVRALIX.EFDC
                             // deferred query captured in filterd would read whatever i held when
                             // it was later enumerated.
                             filterd = Drifters.Where(s => s.L[i] == tcell.ID).ToList();
-                            val = filterd.Count;
+                            val += filterd.Count;
                         }
                         else
                         {
