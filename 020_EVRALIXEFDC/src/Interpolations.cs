@@ -142,16 +142,6 @@ public class Interpolations
             return new List<int>();
         }
 
-        double minX = double.MaxValue, maxX = double.MinValue, minY = double.MaxValue, maxY = double.MinValue;
-        // The extent of all points lets cells whose centre lies outside it skip the scan over
-        // every point.
-        for (int i = 0; i < number_pts; i++)
-        {
-            if (xKopt[i] < minX) minX = xKopt[i];
-            if (xKopt[i] > maxX) maxX = xKopt[i];
-            if (yKopt[i] < minY) minY = yKopt[i];
-            if (yKopt[i] > maxY) maxY = yKopt[i];
-        }
         var x_data = xKopt.ToArray();
         var y_data = yKopt.ToArray();
         var z_data = zKopt.ToArray();
@@ -178,10 +168,6 @@ public class Interpolations
         {
             if (flags[i])
             {
-                double cellX = grid.Cells[i].Xc;
-                double cellY = grid.Cells[i].Yc;
-                // Pre-check bounding box of cell
-                if (cellX >= minX && cellX <= maxX && cellY >= minY && cellY <= maxY)
                     for (int pt = 0; pt < number_pts; pt++)
                         if (grid.Cells[i].Contains(x_data[pt], y_data[pt], false))
                         {
@@ -458,7 +444,7 @@ public class Interpolations
                                     int jj = (int)(ct / ncols);
                                     int ii = (int)(ct % ncols);
                                     double x = xllcorner + (ii + 0.5) * cellsize;       // cell x
-                                    double y = yllcorner + (jj + 0.5) * cellsize;       // cell y
+                                    double y = yllcorner + (nrows - 1 - jj + 0.5) * cellsize;       // cell y
                                     z = Parse.ParseFltSafe(parts[i], z, "");        // cell value
                                     // The value is compared exactly against the NODATA value as
                                     // parsed from the header.
@@ -812,7 +798,7 @@ public class Interpolations
                                     int jj = (int)(ct / ncols);
                                     int ii = (int)(ct % ncols);
                                     double x = xllcorner + (ii + 0.5) * cellsize;       // cell x
-                                    double y = yllcorner + (jj + 0.5) * cellsize;       // cell y
+                                    double y = yllcorner + (nrows - 1 - jj + 0.5) * cellsize;       // cell y
                                     z = Parse.ParseFltSafe(parts[i], z);        // cell value
                                     if (z != NODATA_value)
                                     {
@@ -1025,14 +1011,6 @@ public class Interpolations
             return cells_interpolated;
         }
 
-        double minX = double.MaxValue, maxX = double.MinValue, minY = double.MaxValue, maxY = double.MinValue;
-        for (int i = 0; i < number_pts; i++)
-        {
-            if (xKopt[i] < minX) minX = xKopt[i];
-            if (xKopt[i] > maxX) maxX = xKopt[i];
-            if (yKopt[i] < minY) minY = yKopt[i];
-            if (yKopt[i] > maxY) maxY = yKopt[i];
-        }
         var x_data = xKopt.ToArray();
         var y_data = yKopt.ToArray();
         var z_data = zKopt.ToArray();
@@ -1057,10 +1035,6 @@ public class Interpolations
         int all_counter = cells_interpolated.Count;
         foreach (var ic in cells_interpolated)
         {
-            double cellX = grid.Cells[ic].Xc;
-            double cellY = grid.Cells[ic].Yc;
-            // Pre-check bounding box of cell
-            if (cellX >= minX && cellX <= maxX && cellY >= minY && cellY <= maxY)
                 for (int pt = 0; pt < number_pts; pt++)
                     if (grid.Cells[ic].Contains(x_data[pt], y_data[pt], false))
                         sums[ic] = op(z_data[pt], sums[ic]);
