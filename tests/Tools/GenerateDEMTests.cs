@@ -100,6 +100,33 @@ namespace EVRALIX.Tests.Tools
             }
         }
 
+        // An ArcGIS grid as WriteArcGIS writes it (top row first) interpolated onto model cells of
+        // 100 m (Data > Interpolate, 017 frmInterp*): each cell takes the row whose centre it has.
+        [Test]
+        public void AnArcGisFileIsInterpolatedOntoTheModelCellsUnderItsRows()
+        {
+            string asc = Path.Combine(Path.GetTempPath(), "dem-" + Guid.NewGuid() + ".asc");
+            try
+            {
+                File.WriteAllText(asc, "NCOLS 1\nNROWS 2\nXLLCORNER 1000\nYLLCORNER 2000\nCELLSIZE 100\nNODATA_VALUE -999\n-1\n-2\n");
+                int n = 2, m = 3;
+                var x = new double[n, m]; var y = new double[n, m]; var zn = new double[n, m]; var code = new byte[n, m];
+                for (int i = 0; i < n; i++)
+                    for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; zn[i, j] = -5; code[i, j] = 5; }
+                var grid = new EVRALIX.EFDC.Grid(n + 4, m + 4, null);
+                grid.SetGridNodes(x, y, zn, code);
+                grid.CheckCellMap();
+                var z = new float[grid.LC];
+                global::Interpolations.Interpolate(grid, ref z, new System.Collections.Generic.List<FileItem> { new FileItem(asc) });
+
+                var byY = new System.Collections.Generic.SortedDictionary<double, float>();
+                for (int l = 0; l < grid.LC; l++) byY[grid.Cells[l].Yc] = z[l];
+                Assert.That(byY.Keys, Is.EqualTo(new[] { 2050.0, 2150.0 }));
+                Assert.That(byY.Values, Is.EqualTo(new[] { -2f, -1f }).Within(1e-3));
+            }
+            finally { File.Delete(asc); }
+        }
+
         // Weights are d^-3: points at 1 and 2 with z 10 and 20 give (10 + 20 / 8) / (1 + 1 / 8) = 11.11;
         // a point carrying the missing code adds nothing.
         [Test]
