@@ -112,6 +112,48 @@ namespace EVRALIX.Tests.EFDC
         }
 
         [Test]
+        public void AChannelLinkLineWithoutLengthAndPorosityIsRead()
+        {
+            // As ChannelModifiersOfBothTypesAreSavedAndComeBackAll, with the type-1 link's line cut to
+            // its seven integers, as modchan.inp files of earlier versions hold it.
+            int n = 6, m = 4;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            grid.CheckCellMap();
+            grid.CheckNeighbourConnections();
+            var model = new Model(DateTime.Today) { Grid = grid };
+            model.Grid.Model = model;
+            model.Grid.IsReady = true;
+            model.WindModule.InitWindSheltering();
+            model.Parameters.AddParameters();
+            model.Grid.ControlData.UseChannels = 1;
+            model.ModChan.SegChan.Add(new ChannelModifier { MDCHTYP = 1, IMDCHH = 3, JMDCHH = 3, IMDCHU = 5, JMDCHU = 3, CHANLEN = 200 });
+            model.ModChan.CM_nLinks = 1;
+
+            string folder = Path.Combine(Path.GetTempPath(), "efdc-modchan-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                model.WorkPath = folder;
+                model.SaveASCII(folder, null, null);
+                string file = Path.Combine(folder, "modchan.inp");
+                var lines = File.ReadAllLines(file);
+                lines[lines.Length - 1] = string.Join(" ", lines[lines.Length - 1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), 0, 7);
+                File.WriteAllLines(file, lines);
+
+                var loaded = new Model(DateTime.Today) { WorkPath = folder };
+                loaded.SetEFDC_Type();
+                loaded.LoadASCII(folder, null, null, true);
+                var links = loaded.ModChan.SegChan.ConvertAll(c => new[] { c.MDCHTYP, c.IMDCHH, c.JMDCHH, c.IMDCHU, c.JMDCHU, c.IMDCHV, c.JMDCHV });
+                Assert.That(links, Is.EqualTo(new[] { new[] { 1, 3, 3, 5, 3, 0, 0 } }));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
+
+        [Test]
         public void AChannelModifierAddedToAModelWithoutModchanIsSaved()
         {
             // 5 x 3 quad cells of 100 m (I = 3..7, J = 3..5), subgrid channels on (ISCHAN 1), no links.
