@@ -196,5 +196,39 @@ namespace EVRALIX.Tests.EFDC
             }
             finally { Directory.Delete(folder, true); }
         }
+
+        [Test]
+        public void SaveAsWritesTheCycloneTracksIntoTheNewFolder()
+        {
+            // 3 x 2 quad cells of 100 m with one cyclone track, loaded from one folder and saved to
+            // another, as frmMain's Save As does (WorkPath moves only after SaveASCII).
+            int n = 4, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 1000 + 100 * i; y[i, j] = 2000 + 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            grid.CheckCellMap();
+            grid.CheckNeighbourConnections();
+            var model = new Model(DateTime.Today) { Grid = grid };
+            model.Grid.Model = model;
+            model.Grid.IsReady = true;
+            model.WindModule.InitWindSheltering();
+            model.Parameters.AddParameters();
+            model.Cyclone.Tracks.Add(new CycloneTrack { ID = "T1", Name = "T1" });
+
+            string root = Path.Combine(Path.GetTempPath(), "efdc-cyclone-" + Guid.NewGuid().ToString("N"));
+            string oldFolder = Path.Combine(root, "run1"), newFolder = Path.Combine(root, "run2");
+            Directory.CreateDirectory(oldFolder);
+            Directory.CreateDirectory(newFolder);
+            try
+            {
+                model.WorkPath = oldFolder;
+                model.SaveASCII(newFolder, null, null);
+                Assert.That(File.Exists(Path.Combine(newFolder, "cyclones.jnp")), Is.True);
+                Assert.That(File.Exists(Path.Combine(oldFolder, "cyclones.jnp")), Is.False);
+            }
+            finally { Directory.Delete(root, true); }
+        }
     }
 }
