@@ -40,6 +40,8 @@ namespace EVRALIX.EFDC
 				AddNetCDFNode(sf, 5, "Rainfall", m_model.AtmModule.IEvap > 0 || m_model.RainfallFlag > 0);
 				AddNetCDFNode(sf, 6, "Evaporation", m_model.AtmModule.IEvap > 0 || m_model.EvaporationFlag > 0);
 			}
+			else
+				ClearNetCDFFlags(2, 6);
 
 			AddNetCDFNode(nc, 7, "Groundwater", m_model.GroundwaterModule.ISGWIE > 0 ||  m_model.SeepageFlag > 0);
 			if (m_model.NQCTL > 0 || m_model.NQWR > 0)
@@ -48,6 +50,8 @@ namespace EVRALIX.EFDC
 				AddNetCDFNode(hyd, 8, "Hydraulic Structures", m_model.NQCTL > 0);
 				AddNetCDFNode(hyd, 9, "Withdrawal/Return", m_model.NQWR > 0);
 			}
+			else
+				ClearNetCDFFlags(8, 9);
 
 			AddNetCDFNode(nc, 11, "Lagrangian Particle Tracks", m_model.IsLPTOn);
 
@@ -58,6 +62,8 @@ namespace EVRALIX.EFDC
 				AddNetCDFNode(thermal, 13, "Bed Temperature", m_model.IsTemperatureOn && m_model.AtmModule.TEMBO > 0f);
 				AddNetCDFNode(thermal, 14, "Ice Thickness and Temperature", m_model.IsTemperatureOn && m_model.IsIceOn);
 			}
+			else
+				ClearNetCDFFlags(12, 14);
 			AddNetCDFNode(nc, 15, "Salinity", m_model.IsSalinityOn);
 			AddNetCDFNode(nc, 16, "Dye and Water Age", m_model.IsDyeOn && m_model.DyeModule.NDYE > 0);
 			AddNetCDFNode(nc, 48, "Shellfish Larvae", m_model.IsShellfishOn);
@@ -72,6 +78,8 @@ namespace EVRALIX.EFDC
 				AddNetCDFNode(sed, 21, "Bed Noncohesive Sediments", m_model.IsNoncohesiveOn);
 				AddNetCDFNode(sed, 22, "Bed-load Transports", m_model.IsNoncohesiveOn);
 			}
+			else
+				ClearNetCDFFlags(17, 22);
 
 			if (m_model.IsToxicsOn)
 			{
@@ -79,6 +87,8 @@ namespace EVRALIX.EFDC
 				AddNetCDFNode(chem, 23, "In Water Column", m_model.IsToxicsOn);
 				AddNetCDFNode(chem, 24, "In Sediment Bed", m_model.IsToxicsOn);
 			}
+			else
+				ClearNetCDFFlags(23, 24);
 
 			if(m_model.IsWaterQualityOn)
 			{
@@ -104,6 +114,11 @@ namespace EVRALIX.EFDC
 				AddNetCDFNode(nc, 47, "Shellfish Growth", m_model.IsShellfishFarmOn);
 				AddNetCDFNode(nc, 49, "Sediment Diagenesis", m_model.IsDiagenesisOn);
 			}
+			else
+			{
+				ClearNetCDFFlags(25, 47);
+				ClearNetCDFFlags(49, 49);
+			}
 
 			trvNcOut.ExpandAll();
 		}
@@ -128,6 +143,12 @@ namespace EVRALIX.EFDC
 			root.Nodes.Add(node);
 
 			return node;
+		}
+
+		private void ClearNetCDFFlags(int first, int last)
+		{
+			for (int i = first; i <= last; i++)
+				m_model.NetCDFBase.Flags[i] = 0;
 		}
 
 		/// <summary>
