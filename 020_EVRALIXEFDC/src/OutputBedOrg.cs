@@ -298,7 +298,7 @@ namespace EVRALIX.EFDC
 
         public override float[][][] ReadData(Parameters parId, int timeIdx, int[] cellIdx = null)
         {
-            if (timeIdx > SnapShots) return null;
+            if (timeIdx >= SnapShots) return null;
 
             // A cell list switches to direct per-cell reads from the file. These bypass the cached
             // field arrays and do not update them.
@@ -503,9 +503,9 @@ namespace EVRALIX.EFDC
                         {
                             m_Mass[i][ic][il] = BitConverter.ToSingle(m_Buffer, pos);
                             pos += 4;
-                            // Before version 107 each class mass is followed by its stored
+                            // In version 106 each class mass is followed by its stored
                             // fraction.
-                            if (m_ver < 107)// this should not happen
+                            if (m_ver == 106)// this should not happen
                             {
                                 m_Fraction[i][ic][il] = BitConverter.ToSingle(m_Buffer, pos);
                                 pos += 4;
@@ -518,7 +518,7 @@ namespace EVRALIX.EFDC
                         {
                             m_Mass[i + m_NSED][ic][il] = BitConverter.ToSingle(m_Buffer, pos);
                             pos += 4;
-                            if (m_ver < 107)// this should not happen
+                            if (m_ver == 106)// this should not happen
                             {
                                 m_Fraction[i + m_NSED][ic][il] = BitConverter.ToSingle(m_Buffer, pos);
                                 pos += 4;
@@ -540,8 +540,8 @@ namespace EVRALIX.EFDC
             //Compute fractions by layer:
             m_MassLayer = sedimentBed.GetAllClassesMass(m_Mass, cellIdx, 0);
 
-            // From version 107 fractions are not stored and are derived from the masses.
-            if (m_ver >= 107)
+            // Except in version 106 fractions are not stored and are derived from the masses.
+            if (m_ver != 106)
             {
                 for (ic = 0; ic < m_LC; ic++)
                 {
