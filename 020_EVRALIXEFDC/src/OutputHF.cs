@@ -62,8 +62,8 @@ namespace EVRALIX.EFDC
         }
 
         /// <summary>
-        /// Rereads only when no times are cached or forced is set. If the file exists but is not
-        /// open, returns null and leaves Times as it was. A missing file clears Times.
+        /// Rereads only when no times are cached or forced is set. If the file exists but is neither
+        /// open nor scanned yet, returns null and leaves Times as it was. A missing file clears Times.
         /// </summary>
         public override double[] ReadTimes(bool forced = false)
         {
@@ -72,7 +72,7 @@ namespace EVRALIX.EFDC
                 if (File.Exists(m_FileName))
                 {
                     // first time reading file, file must be open
-                    if (!m_IsOpened) return null;
+                    if (!m_IsOpened && m_BlockSize <= 0) return null;
                     Times = ReadTimeDouble();
                 }
                 else
@@ -253,9 +253,9 @@ namespace EVRALIX.EFDC
             var buffer = m_Reader.ReadBytes((int)m_FieldSize);
             var bufIdx = 0;
             useGridMask = true;
-            // Per-point span with the four bytes per point of bed elevation removed; e.g. field
-            // 220 and 5 points give (220 - 20) / 5 = 40. nPts must be nonzero.
-            long bytePerVar = (m_FieldSize - (nPts * 4)) / nPts;
+            // Per-point span with the four bytes per point of bed elevation, if stored, removed;
+            // e.g. field 220 and 5 points give (220 - 20) / 5 = 40. nPts must be nonzero.
+            long bytePerVar = (m_FieldSize - (this.HasSediment ? nPts * 4 : 0)) / nPts;
 
             // Bed elevations of all points lead the field: skip the points before iPt, take one
             // float, then skip the rest.
@@ -301,7 +301,7 @@ namespace EVRALIX.EFDC
             if (this.HasToxics)
             {
                 position = this.GetData(position, 0, this.m_KC, m_NTOX, buffer, ref bufIdx, ref result,
-                        useGridMask && parId == Common.Enums.Parameters.BedToxic, true);
+                        useGridMask && parId == Common.Enums.Parameters.Toxic, true);
             }
             if (this.HasSediment)
             {
@@ -831,13 +831,13 @@ namespace EVRALIX.EFDC
                 }
                 else
                 {
-                    position = this.GetData(position, 1, this.m_KC, 1, buffer, ref bufIdx, ref result,
+                    position = this.GetData(position, 0, this.m_KC, 1, buffer, ref bufIdx, ref result,
                             useGridMask && parId == Common.Enums.Parameters.Velocity_U, false);
-                    position = this.GetData(position, 1, this.m_KC, 1, buffer, ref bufIdx, ref result,
+                    position = this.GetData(position, 0, this.m_KC, 1, buffer, ref bufIdx, ref result,
                             useGridMask && parId == Common.Enums.Parameters.Velocity_V, false);
                     if (m_Ver_VEL > 101)
                     {
-                        position = this.GetData(position, 1, this.m_KC, 1, buffer, ref bufIdx, ref result,
+                        position = this.GetData(position, 0, this.m_KC, 1, buffer, ref bufIdx, ref result,
                         useGridMask && parId == Common.Enums.Parameters.Velocity_W, false);
                     }
                 }
