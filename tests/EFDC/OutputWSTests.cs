@@ -52,5 +52,56 @@ namespace EVRALIX.Tests.EFDC
             }
             finally { File.Delete(file); }
         }
+
+        // EE_BC.OUT (version 8400) of a one-layer model with one south open-boundary cell and one
+        // hydraulic structure: per snapshot the time, QSUME for every cell, the open-face flow, then
+        // the structure's U and S flows. The structure flow is its U flow, not the face's.
+        [Test]
+        public void AnEE_BCStructureFlowIsReadPastTheOpenFaces()
+        {
+            int n = 3, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 100 * i; y[i, j] = 100 * j; code[i, j] = 5; }
+            var model = new Model(DateTime.Today);
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, null, code);
+            model.Grid = grid;
+            grid.Model = model;
+            int lc = grid.LC;
+
+            string file = Path.Combine(Path.GetTempPath(), "efdc-t7-EE_BC-" + Guid.NewGuid().ToString("N") + ".OUT");
+            int blockSize = 8 + 4 * lc + 4 + 8;
+            using (var w = new BinaryWriter(File.Create(file)))
+            {
+                w.Write(8400); w.Write(84); w.Write(blockSize); w.Write(grid.IC); w.Write(grid.JC); w.Write(1); w.Write(lc);
+                w.Write(0); w.Write(0); w.Write(0);                 // NBCS, NBCCELLS, NBCCELLLIST
+                w.Write(1); w.Write(0); w.Write(0); w.Write(0);     // NPBS, NPBW, NPBE, NPBN
+                w.Write(1); w.Write(0); w.Write(0); w.Write(0);     // NQCTL, NQWR, NQCTLSER, NQCTLRULES
+                w.Write(0); w.Write(0);                             // NGWSER, ISGWIT
+                w.Write(2);                                         // LPBS
+                for (int t = 0; t < 2; t++)
+                {
+                    w.Write(0.5 + t);
+                    for (int l = 0; l < lc; l++) w.Write(1f);
+                    w.Write(7f);                                    // south face flow
+                    w.Write(3f + t); w.Write(5f);                   // structure U and S flows
+                }
+            }
+            try
+            {
+                var bc = new OutputBC(model, file);
+                bc.Open(file, true);
+                double[] times = null;
+                float[,] values = null;
+                bc.ReadHydStrFlow(0, ref times, ref values);
+                bc.Close();
+
+                Assert.That(times, Is.EqualTo(new[] { 0.5, 1.5 }));
+                Assert.That(values[0, 0], Is.EqualTo(3f));
+                Assert.That(values[1, 0], Is.EqualTo(4f));
+            }
+            finally { File.Delete(file); }
+        }
     }
 }
