@@ -297,9 +297,7 @@ namespace EVRALIX.EFDC
 
         public override float[][][] ReadData(Parameters parId, int timeIdx, int[] cellIdx = null)
         {
-            // A time index equal to SnapShots passes this check; the per-cell path repeats the
-            // check with >=.
-            if (timeIdx > SnapShots) return null;
+            if (timeIdx >= SnapShots) return null;
             if (m_ver >= 8400)
             { 
                 if (cellIdx == null) return ReadDataWC_ByPar(parId, timeIdx);
