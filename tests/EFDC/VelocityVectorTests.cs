@@ -100,6 +100,19 @@ namespace EVRALIX.Tests.EFDC
         }
 
         [Test]
+        public void VelocityFieldOfTheWholeGridIsRotatedOnce()
+        {
+            // Next to the east edge: the face mean takes the east neighbour's own u (2), not that
+            // neighbour's face mean with the closed edge ((0 + 2) / 2).
+            Cell cell = _model.Grid.Cells.First(c => c != null && c.East != null && c.East.East == null && c.North != null && c.North.North != null);
+
+            float[][][] vel = _model.Results.OutputVel.GetVelocityField(_model.Grid, 1);
+
+            Assert.That(vel[0][cell.ID - 1][0], Is.EqualTo(2f).Within(1e-5));
+            Assert.That(vel[1][cell.ID - 1][0], Is.EqualTo(0.5f).Within(1e-5));
+        }
+
+        [Test]
         public void HighFrequencyVelocitiesAreReadBack()
         {
             // HFRE_HYD_001.OUT (version 100): one point, two snapshots of bed, depth and u, v, w.
