@@ -53,6 +53,46 @@ namespace EVRALIX.Tests.EFDC
             finally { File.Delete(file); }
         }
 
+        // EE_WQ.OUT version 8400 (header size, block size, IGRIDV, 3D cells, IC, JC, KC, KB, LC,
+        // NWQVAR and the saved flags; per snapshot the time as a double and one field per saved
+        // constituent) with ROC and LOC saved: a read of LOC gives the LOC field.
+        [Test]
+        public void AnEE_WQFileReadsTheRequestedConstituent()
+        {
+            int n = 3, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 100 * i; y[i, j] = 100 * j; code[i, j] = 5; }
+            var model = new Model(DateTime.Today);
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, null, code);
+            model.Grid = grid;
+            grid.Model = model;
+            int lc = grid.LC;
+
+            string file = Path.Combine(Path.GetTempPath(), "efdc-EE_WQ-" + Guid.NewGuid().ToString("N") + ".OUT");
+            int[] saved = { 0, 0, 0, 1, 1 };
+            using (var w = new BinaryWriter(File.Create(file)))
+            {
+                w.Write(8400); w.Write(44 + 4 * saved.Length); w.Write(8 + 2 * 4 * lc); w.Write(0); w.Write(lc);
+                w.Write(grid.IC); w.Write(grid.JC); w.Write(1); w.Write(1); w.Write(lc); w.Write(saved.Length);
+                foreach (int s in saved) w.Write(s);
+                w.Write(1.5);
+                for (int l = 0; l < lc; l++) w.Write(1f);
+                for (int l = 0; l < lc; l++) w.Write(2f);
+            }
+            try
+            {
+                var wq = new OutputWQ(model, file);
+                wq.Open(file, true);
+                float[][][] loc = wq.ReadData(Parameters.WQ_LOC, 0);
+                wq.Close();
+
+                Assert.That(loc[0][lc - 1][0], Is.EqualTo(2f));
+            }
+            finally { File.Delete(file); }
+        }
+
         // EE_BC.OUT (version 8400) of a one-layer model with one south open-boundary cell and one
         // hydraulic structure: per snapshot the time, QSUME for every cell, the open-face flow, then
         // the structure's U and S flows. The structure flow is its U flow, not the face's.
