@@ -394,7 +394,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             else
             {
                 data = GetValuesHFOutput(time, timeIdx, nPts, iPt, outputHF, cell);
-                results = GetDataHF103(data, depth, cell);
+                results = GetDataHF102(data, new float[] { depth }, cellList);
             }
             if (!openedHF)
             {
