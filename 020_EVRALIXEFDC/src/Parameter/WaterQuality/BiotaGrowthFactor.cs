@@ -153,7 +153,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 {
                     WqParamHelpers.Set_SolarRad2(m_model, time); // EFDC CEQUALW2
                     int currentTimeHR = (int)time;
-                    bool hourStep = time > currentTimeHR && currentTimeHR < time + m_model.JsonInputData.Linkages.Explorer.Interval / 1440d;
+                    bool hourStep = time > currentTimeHR && time - currentTimeHR < m_model.JsonInputData.Linkages.Explorer.Interval / 1440d;
                     if (hourStep && currentTimeHR > 0 )
                     {  // SHIFT FUTURE LIGHT/TIME PARAMETERS
                         WQM.WQI3 = WQM.WQI2;
@@ -326,11 +326,11 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 else if (WQM.IWQSUN == 2 && m_model.AtmModule.Enabled)
                 {
                     // With IWQSUN 2 and the atmosphere enabled, radiation is refreshed for this
-                    // time. Past the first whole hour the stored intensities shift one slot older
-                    // (WQI2 to WQI3, WQI1 to WQI2).
+                    // time. Within one output interval after each whole day past the first, the
+                    // stored intensities shift one slot older (WQI2 to WQI3, WQI1 to WQI2).
                     WqParamHelpers.Set_SolarRad2(m_model, time); // EFDC CEQUALW2
                     var currentTimeHR = (int)time;
-                    bool hourStep = time > currentTimeHR && currentTimeHR < time + m_model.JsonInputData.Linkages.Explorer.Interval / 1440d;
+                    bool hourStep = time > currentTimeHR && time - currentTimeHR < m_model.JsonInputData.Linkages.Explorer.Interval / 1440d;
                     if (hourStep && currentTimeHR > 0)
                     {  // SHIFT FUTURE LIGHT/TIME PARAMETERS
                         WQM.WQI3 = WQM.WQI2;
@@ -1148,6 +1148,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             Utilities.isEscape = false;//Escape away from Long Progress
             BioOpt = (WQBioGrowthFactorOptions)lyrOpts.WQOption;
             int xCnt = 0;  //time count
+            int xLast = -1;
 
             for (int i = 0; i < snapShots; i++)
             {
@@ -1173,7 +1174,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                     if (lyrOpts.LegacyLayerOption() == -2 || lyrOpts.LegacyLayerOption() == -3)
                     {
                         //Get the snap shot hydro data
-                        depth = outputHydHF.ReadDataHF(Parameters.HFHD, i, cellSize, rowIndex, cell);
+                        depth = outputHydHF.ReadDataHF(Parameters.HFHD, i, cellSize, index, cell);
                         float depth1 = depth != null ? depth[0][0] : cell.Depth;
                         float elevation = 0;
                         if (lyrOpts.LegacyLayerOption() == -3)
@@ -1194,6 +1195,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                             );
                     }
                     xCnt++;
+                    xLast = i;
                 }
                 // Progress is reported only while i indexes a stored time.
                 if (outputHF.Times !=null && i < outputHF.Times.Length)
@@ -1214,8 +1216,8 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 outputHydHF.Close();
             }
 
-            // One row fewer than the count kept, e.g. 5 snapshots in range leave 4 rows.
-            snapShots = xCnt < 1 ? 0 : xCnt - 1; //-1 adjust for (ts start at 0)
+            // Rows stay indexed by snapshot and end at the last one kept.
+            snapShots = xCnt < 1 ? 0 : xLast + 1;
             ArrayResize.Resize2D(ref data, snapShots, 3);
 
             return data;           
