@@ -110,10 +110,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                                     // 0.25 m. Values that are zero or negative add nothing.
                                     tmp += values[kk][i][k] > 0 ? (values[kk][i][k] / vclass.layerthreshold) * m_model.Grid.DZCK(c, k, d) : 0;
                                 }
-                                if (tmp <= 0) {
-                                    tmp = float.NaN;
-                                }
-                                vAvg[0][i] = tmp; // all class is 0th depending on class selection,
+                                vAvg[0][i] = tmp > 0 ? tmp : float.NaN; // all class is 0th depending on class selection,
                             }
                         }
                         return vAvg;
@@ -147,11 +144,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                                 {
                                     tmp += values[cc][i][k] > 0 ? (values[cc][i][k] / vclass.layerthreshold) * m_model.Grid.DZCK(c, k, d) : 0;
                                 }
-                                if (tmp <= 0)
-                                {
-                                    tmp = float.NaN;
-                                }
-                                vAvg[0][i] = tmp; //  class is 0th depending on class selection, also the total is 0th.
+                                vAvg[0][i] = tmp > 0 ? tmp : float.NaN; //  class is 0th depending on class selection, also the total is 0th.
                             }
                         }
                     }
@@ -373,12 +366,12 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                             {
                                 if (!float.IsNaN(values[j][i]))
                                 {
-                                    rvalues[0][i] += values[j][i];
+                                    rvalues[0][i] = (np == 0 ? 0 : rvalues[0][i]) + values[j][i];
                                     np++;
                                 }
                                 else
-                                { // if any plant class returns value NaN, the total is NaN
-                                    rvalues[0][i] = float.NaN;
+                                { // a NaN class leaves the total NaN only while no class has a value
+                                    if (np == 0) rvalues[0][i] = float.NaN;
                                 }
                             }
                         }
@@ -662,7 +655,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                                     // whatever its concentration.
                                     tmp += values[kk][i][k] > 0 ? 1:0;
                                 }
-                                if (tmp <= 0)
+                                if (tmp <= 0 && k == m_model.Grid.KC - 1)
                                 {
                                     tmp = float.NaN;
                                 }
@@ -700,7 +693,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                                 {
                                     tmp += values[cc][i][k] > 0 ? 1 : 0;
                                 }
-                                if (tmp <= 0)
+                                if (tmp <= 0 && k == m_model.Grid.KC - 1)
                                 {
                                     tmp = float.NaN;
                                 }
@@ -922,12 +915,12 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                             {
                                 if (!float.IsNaN(values[j][i]))
                                 {
-                                    rvalues[0][i] += values[j][i];
+                                    rvalues[0][i] = (np == 0 ? 0 : rvalues[0][i]) + values[j][i];
                                     np++;
                                 }
                                 else
-                                { // if any plant class returns value NaN, the total is NaN
-                                    rvalues[0][i] = float.NaN;
+                                { // a NaN class leaves the total NaN only while no class has a value
+                                    if (np == 0) rvalues[0][i] = float.NaN;
                                 }
                             }
                         }
