@@ -141,8 +141,8 @@ namespace EVRALIX.EFDC.Parameter {
 
 		/// <summary>
 		/// Layered counterpart of GetPlanViewData. The in-memory branch checks the no-data markers,
-		/// not the invalid threshold, and applies no depth test. The file branch always calls
-		/// Convert, with no version check.
+		/// not the invalid threshold, and applies no depth test. The file branch shows the period
+		/// as stored for output version 11700 or later, as GetPlanViewData does.
 		/// </summary>
 		public virtual float[][][] GetLayeredData(Parameters parId, float[][] data, double time,
 			int timeIdx, float invalid, int[] cellIdx = null) {
@@ -179,7 +179,7 @@ namespace EVRALIX.EFDC.Parameter {
 							|| vdata[0][j][0] == -9f || vdata[0][j][0] == -99
 							|| vdata[0][j][0] == -999;
 					data1[0][j][0] = (!isWave(m_model, ic) | float.IsNaN(depth[j]) | (depth[j] <= m_model.HOFF) 
-										| bl) ? float.NaN : Convert(ic, depth[j], vdata[0][j][0]);
+										| bl) ? float.NaN : ((m_out.Version >= 11700 && ID == Parameters.PER) ? vdata[0][j][0] : Convert(ic, depth[j], vdata[0][j][0]));
 				}
 			}
 			return data1;
@@ -389,8 +389,10 @@ namespace EVRALIX.EFDC.Parameter {
         }
 
         protected override float Convert(int cellIdx, float depth, float value) {
-            // Length is computed by WaveModule.WaveLength from the read value and the local depth.
-            return (float)WaveModule.WaveLength(0.1, 300, 0.001, value, depth);
+            // Length is computed by WaveModule.WaveLength from the period and the local depth;
+            // output older than version 11700 holds 2π/period, which is turned into a period first.
+            float period = (m_out.Version >= 11700) ? value : ((value > 0) ? (float)(2 * Math.PI / value) : 0);
+            return (float)WaveModule.WaveLength(0.1, 300, 0.001, period, depth);
         }
 
         public override float[][] GetVerticallyAggregatedValues(double time, int timeIdx,
