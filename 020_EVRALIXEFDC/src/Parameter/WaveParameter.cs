@@ -269,7 +269,7 @@ namespace EVRALIX.EFDC.Parameter
 
 		public override float[][] GetVerticallyAggregatedValues(double time, int timeIdx, FieldRequest lyrOpts, int[] cellIdx = null)
 		{
-			return GetPlanViewData(ID, m_model.WaveModule.Sxy, time, timeIdx, 0.0f, cellIdx);
+			return GetPlanViewData(ID, m_model.WaveModule.Sxy, time, timeIdx, -999, cellIdx);
 		}
 
 		public override float[][][] GetValues(double time, int timeIdx, int[] cellIdx = null)
