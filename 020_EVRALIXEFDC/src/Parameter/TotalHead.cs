@@ -150,7 +150,7 @@ namespace EVRALIX.EFDC.Parameter {
             int LC = (cellIdx == null) ? m_model.Grid.LC : cellIdx.Length;
             var data = new float[LC];
             for (int i = 0; i < LC; i++) data[i] = float.NaN;
-            for (int i = 0; i <= timeIdx; i++) {
+            for (int i = 0; i <= timeIdx && i < time1.Length; i++) {
                 float[] depth = m_model.Results.GetWaterDepth(time1[i], i, cellIdx);
                 for (int ic1 = 0; ic1 < LC; ic1++) {
                     if (depth[ic1] > m_model.HOFF) data[ic1] = 1;
