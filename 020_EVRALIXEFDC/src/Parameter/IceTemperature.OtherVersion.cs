@@ -103,6 +103,10 @@ namespace EVRALIX.EFDC.Parameter
                 GetIceThicknessandTemp(time);
                 var iceThicknesses = m_model.IceModule.IceThickness;
                 var temps = m_model.IceModule.IceTemperature;
+                if (temps == null || iceThicknesses == null)
+                {
+                    return null;
+                }
                 if (cellIdx == null)
                 {
                     // Without cellIdx the temperature array must cover the whole grid. With
@@ -125,11 +129,11 @@ namespace EVRALIX.EFDC.Parameter
             }
             else
             {
-                // The stored thickness is read to mask the temperature. Only the temperature read
-                // is checked for null.
+                // The stored thickness is read to mask the temperature. Either read missing gives
+                // null.
                 var icethicknes = m_model.Results.ReadWaterColumn(Parameters.IceThickness, timeIdx, cellIdx);
                 var wcs = m_model.Results.ReadWaterColumn(ID, timeIdx, cellIdx);
-                if (wcs == null)
+                if (wcs == null || icethicknes == null)
                 {
                     return null;
                 }
@@ -239,7 +243,7 @@ namespace EVRALIX.EFDC.Parameter
                 GetIceThicknessandTemp(time);
                 var iceThicknesses = m_model.IceModule.IceThickness;
                 var temps = m_model.IceModule.IceTemperature;
-                if (temps == null)
+                if (temps == null || iceThicknesses == null)
                 {
                     return null;
                 }
@@ -255,7 +259,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 var icethicknes = m_model.Results.ReadWaterColumn(Parameters.IceThickness, timeIdx, cellIdx);
                 var wcs = m_model.Results.ReadWaterColumn(ID, timeIdx, cellIdx);
-                if (wcs == null)
+                if (wcs == null || icethicknes == null)
                 {
                     return null;
                 }
