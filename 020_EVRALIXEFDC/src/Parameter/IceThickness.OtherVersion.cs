@@ -315,7 +315,16 @@ namespace EVRALIX.EFDC.Parameter
             var values = ArrayResize.New<float>(m_NC, length, m_NK);
             if (timeIdx == 0 || m_model.ISICE < 3)
             {
-                GetIceThickness(time);
+                double newTime = time;
+                if (time < 0)
+                {
+                    if (m_model.Results.Times == null) m_model.Results.ReadTimes();
+                    if (m_model.Results.Times != null && m_model.Results.Times.Length > 0 && timeIdx.IsBetween(0, m_model.Results.Times.Length - 1))
+                    {
+                        newTime = m_model.Results.Times[timeIdx];
+                    }
+                }
+                GetIceThickness(newTime);
                 var temps = m_model.IceModule.IceThickness;
 
                 if (temps == null)
