@@ -118,9 +118,10 @@ namespace EVRALIX.EFDC.Parameter
                     timeIdxEnd = timeStep - 1;
                     break;
                 }
-                // Each step's time selects its block. Weights are indexed by cellId, assuming a
-                // full-grid array.
+                // Each step's time selects its block. Weights are full-grid, so a cell subset
+                // is read at its grid cell index.
                 t = m_out != null ? m_out.Times[timeStep] : m_model.Timing.TBEGIN;
+                temp = null;
 
                 var times = m_model.IceModule.IceMap.Times;
                 if (times == null || times.GetLength(0) != 2 || times.GetLength(1) < 1)
@@ -140,8 +141,7 @@ namespace EVRALIX.EFDC.Parameter
                     }
                 }
 
-                // temp is not reset per step, so after one hit a later unmatched time reuses the
-                // previous weights.
+                // A step whose time lies in no block ends the series at the previous step.
                 if (temp == null)
                 {
                     N = timeId;
@@ -150,7 +150,7 @@ namespace EVRALIX.EFDC.Parameter
                 }
                 for (var cellId = 0; cellId < C; cellId++)
                 {
-                    values[cellId][timeId][0] = temp[cellId];
+                    values[cellId][timeId][0] = temp[cellIdx == null ? cellId : cellIdx[cellId]];
                 }
 
                 if (m_diag != null)
@@ -178,7 +178,7 @@ namespace EVRALIX.EFDC.Parameter
                     string temp = lyrOpts.StationId == 0 ? "Total Weight" : m_model.IceModule.ISER[lyrOpts.StationId - 1].Name;
                     string tempName = "Ice Weight: " + temp;
                     // The time range is added only for blocks whose start and end differ.
-                    if (m_model.IceModule.IceMap.Times[0, lyrOpts.BlockTimeId] != m_model.IceModule.IceMap.Times[1, lyrOpts.BlockTimeId])
+                    if (lyrOpts.BlockTimeId >= 0 && m_model.IceModule.IceMap.Times[0, lyrOpts.BlockTimeId] != m_model.IceModule.IceMap.Times[1, lyrOpts.BlockTimeId])
                     {
                         tempName = tempName +
                             string.Format(", Time {0}-{1} ",
