@@ -372,7 +372,7 @@ namespace EVRALIX.EFDC.Parameter
 			string name = (stationId == 0 ? "Total Weight" : m_model.WindModule.WSER[stationId - 1].Name);
 			string lyrName = "Wind Weight: " + name;
 			// The time range is added to the name only when the block's start and end differ.
-			if (m_model.WindModule.WindMap.Times[0, timeidx] != m_model.WindModule.WindMap.Times[1, timeidx])
+			if (timeidx >= 0 && m_model.WindModule.WindMap.Times[0, timeidx] != m_model.WindModule.WindMap.Times[1, timeidx])
 				lyrName += String.Format(", Time {0}-{1} ", m_model.WindModule.WindMap.Times[0, timeidx], m_model.WindModule.WindMap.Times[1, timeidx]);
 			// Copies the base description and replaces only Name.
 			return base.Describe(request) with { Name = lyrName };
