@@ -87,6 +87,16 @@ namespace EVRALIX.Tests.EFDC
         }
 
         [Test]
+        public void DischargeOfACellSubsetIsThatCellsDischarge()
+        {
+            int c = Inner.ID - 1;
+
+            float[] flow = _model.GetParameter(Parameters.QLOC).GetVerticallyAggregatedValues(-1, 1, new FieldRequest(), new[] { c })[0];
+
+            Assert.That(flow, Is.EqualTo(new[] { 750f }).Within(1e-3));
+        }
+
+        [Test]
         public void FroudeNumberAndDischargeAreComputedFromTheVelocityOutput()
         {
             int c = Inner.ID - 1;
