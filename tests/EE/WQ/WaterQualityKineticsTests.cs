@@ -198,5 +198,16 @@ namespace EVRALIX.Tests.EE
             }
             Assert.That(model.WQModule.IWQPSL, Is.EqualTo(1));
         }
+
+        // The Chapra (1997) DO saturation of sea water (salinity 35) at 20 deg C, at sea level:
+        // about 7.4 mg/L (fresh water 9.09 mg/L).
+        [Test]
+        public void ChapraSaturationOfSeaWaterIsAboutSevenPointFour()
+        {
+            double doSat = EVRALIX.EFDC.Parameter.DoSaturation.Compute(20f, 35f, 0f,
+                EVRALIX.EFDC.Parameter.DoSaturation.Formulation.Chapra1997, EVRALIX.EFDC.Parameter.DoSaturation.ElevationAdjustment.None);
+
+            Assert.That(doSat, Is.EqualTo(7.39).Within(0.05));
+        }
     }
 }
