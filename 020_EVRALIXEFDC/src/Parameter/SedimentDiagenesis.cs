@@ -66,8 +66,8 @@ namespace EVRALIX.EFDC.Parameter
             }
             else if ((m_NC == 1) && (m_NK > 1))
             {
-                // Layer option 1 or 2 writes one of the two consecutive slots. Any other option
-                // writes both.
+                // Layer option 1 or 2 writes one of the two consecutive slots. Option 0 of a
+                // three-option parameter writes the third slot; any other option writes both.
                 if (lyrOpt == 1)
                 {
                     m_model.WQModule.SubModules.SD.SD![m_posIC][cellIdx][0] = value;
@@ -75,6 +75,10 @@ namespace EVRALIX.EFDC.Parameter
                 else if (lyrOpt == 2)
                 {
                     m_model.WQModule.SubModules.SD.SD![m_posIC + 1][cellIdx][0] = value;
+                }
+                else if ((lyrOpt == 0) && (m_NK == 3))
+                {
+                    m_model.WQModule.SubModules.SD.SD![m_posIC + 2][cellIdx][0] = value;
                 }
                 else
                 {
