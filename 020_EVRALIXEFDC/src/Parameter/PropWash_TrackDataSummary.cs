@@ -428,8 +428,8 @@ namespace EVRALIX.EFDC.Parameter
                         ShipTrackPoint a = track.track[j];
                         ShipTrackPoint b = track.track[j + 1];
                         // For example, a.s = 4 and b.s = 5 give 100 × 1 / 4 = 25. When a.s is 0,
-                        // the value is set to 100 instead of dividing by zero.
-                        diff[j] = a.s == 0 ? 100 : 100 * ((b.s - a.s) / a.s);
+                        // the value is set to 100 instead of dividing by zero, or 0 when b.s is 0 too.
+                        diff[j] = a.s == 0 ? (b.s == 0 ? 0 : 100) : 100 * ((b.s - a.s) / a.s);
                     }
                     // The final point copies the last segment's value, as in the course-difference
                     // methods.
@@ -497,8 +497,8 @@ namespace EVRALIX.EFDC.Parameter
                         ShipTrackPoint a = track.track[j];
                         ShipTrackPoint b = track.track[j + 1];
                         // Uses the same percentage rule as GetMeanSpeedDiffFraction, including 100
-                        // when a.s is 0.
-                        diff[j] = a.s == 0 ? 100 : 100 * ((b.s - a.s) / a.s);
+                        // when a.s is 0 (0 when b.s is 0 too).
+                        diff[j] = a.s == 0 ? (b.s == 0 ? 0 : 100) : 100 * ((b.s - a.s) / a.s);
                     }
                     diff[p - 1] = diff[p - 2];
 
