@@ -161,5 +161,30 @@ namespace EVRALIX.Tests.EE
             for (int i = 1; i < classes.Count; i++)
                 Assert.That(classes[i].fraction_to_sediment_diagenesis.PON[0], Is.EqualTo(0.1f * (i + 1)));
         }
+
+        // Diagenesis model, a cell of dissolved silica edited with its particulate biogenic silica
+        // option (0) shown, and the zones read for that one cell: the edit lands in particulate
+        // silica alone, and the cell's own zone comes back.
+        [Test]
+        public void SilicaEditAndZoneReadGoToTheChosenCell()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            EVRALIX.Common.IODiagnostic diag = null;
+            using (new frmModelControl(null, model, ref diag))
+            using (var modules = new frmModules(model))
+            {
+                ((CheckBox)modules.Controls.Find("chkWaterQuality", true)[0]).Checked = true;
+                Invoke(modules, "btnOK_Click");
+            }
+            model.WQModule.IWQBEN = 1;
+            model.Parameters.AddParameters();
+            var sd = model.WQModule.SubModules.SD;
+            model.GetParameter(EVRALIX.Common.Enums.Parameters.SD_SM_SI).UpdateCellIC(7f, 0, 1, 0);
+            Assert.That(new[] { sd.SD[26][1][0], sd.SD[27][1][0], sd.SD[28][1][0] }, Is.EqualTo(new[] { 0f, 0f, 7f }));
+            sd.WQSedZn[2] = 3;
+            var zone = model.GetParameter(EVRALIX.Common.Enums.Parameters.SD_Zone)
+                .GetVerticallyAggregatedValues(0, 0, new EVRALIX.EFDC.FieldData.FieldRequest(), new[] { 2 });
+            Assert.That(zone[0][0], Is.EqualTo(3f));
+        }
     }
 }
