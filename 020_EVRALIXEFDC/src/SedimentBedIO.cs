@@ -187,11 +187,7 @@ namespace EVRALIX.EFDC
                         ii = 2;
                     }
 
-                    // Every cell takes two lines: a locator line and then a value line. Only the
-                    // first field of the value line is used.
-                    s = ds.ReadLine();
-                    ct = s.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
-                    IC[iii] = Utilities.ParseFltSafe(ct[0]);
+                    IC[iii] = Utilities.ParseFltSafe(ct[ii + 1]);
 
                 }
             } // try
@@ -298,7 +294,7 @@ namespace EVRALIX.EFDC
                     idx = Utilities.ParseInt(c[1]);
                     // The KBINPUT from the header is limited to the model's layer count, so layers
                     // beyond KB in the file are ignored.
-                    m_KB = Utilities.ParseInt(c[2]);
+                    m_KB = c.Length > 2 ? Utilities.ParseInt(c[2]) : m_model.KB;
                     if (m_KB > m_model.KB) 
                     { 
                         m_KB = m_model.KB; 
@@ -327,10 +323,8 @@ namespace EVRALIX.EFDC
                             ii = 3;
                         }
 
-                        // The layer count is limited by the number of fields on the line, not by
-                        // the fields left after the cell columns. With located rows, a short line
-                        // can index past the end and end up in the catch.
-                        for (k = 0; k < Math.Min(m_KB, c.Length); k++)
+                        // The layer count is limited by the fields left after the cell columns.
+                        for (k = 0; k < Math.Min(m_KB, c.Length - ii); k++)
                         {
                             v = 0;
                             float.TryParse(c[k + ii], out v);
@@ -353,9 +347,9 @@ namespace EVRALIX.EFDC
                                 else
                                 {
                                     // Void-ratio units: the value is the void ratio e and the
-                                    // stored porosity is 1/(1+e), so 1.5 gives 0.4.
+                                    // stored porosity is e/(1+e), so 1.5 gives 0.6.
                                     m_sed.VoidRatioIC[IC_index][k] = v;
-                                    IC[IC_index][k] = (1/(1 + v));
+                                    IC[IC_index][k] = (v/(1 + v));
                                 }
                             }
                             else if (fileName == "bedbdn.inp")
@@ -823,8 +817,8 @@ namespace EVRALIX.EFDC
                             }
                         }
 
-                        // All open-boundary cells are written with direction 2, whatever their
-                        // side of the grid.
+                        // South and north open-boundary cells are written with direction 2, east
+                        // and west ones with 1.
                         dir = 2;
                         if (m_model.NPBS > 0)
                         {
@@ -834,6 +828,7 @@ namespace EVRALIX.EFDC
                         {
                             WriteLevelBcGroup(fo, BoundaryType.North, dir);
                         }
+                        dir = 1;
                         if (m_model.NPBE > 0)
                         {
                             WriteLevelBcGroup(fo, BoundaryType.East, dir);
