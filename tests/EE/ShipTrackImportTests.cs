@@ -90,5 +90,34 @@ namespace EVRALIX.Tests.EE
                 File.Delete(file);
             }
         }
+
+        // The ship track CSV import (ShipTrackCsvFile, as the track layer's CSV import runs it): a
+        // vessel's rows all land in its one track.
+        [Test]
+        public void CsvRowsOfOneVesselAllLandInItsTrack()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "ee-views-tracks-" + Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllLines(file, new[]
+            {
+                "MMSI,LAT,LON,SPEED,TIME",
+                "111,47.5,-122.3,4.5,2024-01-01 06:00",
+                "111,47.6,-122.4,5.5,2024-01-01 07:00",
+                "111,47.7,-122.5,6.5,2024-01-01 08:00",
+            });
+            try
+            {
+                var model = new Model(DateTime.Today);
+                var module = new PropWashModule(model);
+                module.ImportCSV(file);
+
+                var track = module.Ships.Single().Tracks.Single().track;
+                Assert.That(track.Select(p => p.Lat), Is.EqualTo(new[] { 47.5, 47.6, 47.7 }).Within(1e-4));
+                Assert.That(track.Select(p => p.s), Is.EqualTo(new[] { 4.5, 5.5, 6.5 }).Within(1e-4));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }
