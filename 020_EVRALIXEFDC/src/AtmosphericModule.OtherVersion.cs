@@ -410,15 +410,15 @@ namespace EVRALIX.EFDC
                         sw.WriteLine("C  {0} - BED TEMPERATURE DATA - Version: {1}", "tempb.inp", EFDC_Data.Version);
                         sw.WriteLine("C  Project: " + m_model.ProjectTitle);
                         sw.WriteLine("C");
-                        sw.WriteLine("C      L    I    J   TEMB(1) ... TEMB(KBH) ");
+                        sw.WriteLine("C      I    J   TEMB(1) ... TEMB(KBH) ");
+                        sw.WriteLine("    1");
                         for (int k = 0; k < m_model.Grid.LC; k++)
                         {
                             // Cells are looked up by 1-based L, and inactive cells are left out of
                             // the output.
                             Cell c = m_model.Grid.Cell(k + 1);
                             if (c == null || !c.IsActive) continue;
-                            // Have to +1 because Efdc model is 1-based
-                            sw.Write("    {0,4:D} {1,4:D} {2,4:D}", c.ID + 1, c.Col, c.Row);
+                            sw.Write("    {0,4:D} {1,4:D}", c.Col, c.Row);
                             for (int i = 0; i < m_model.KBH; i++)
                                 sw.Write(" {0,7:F2}", TBed[i][k]);
                             sw.WriteLine();
