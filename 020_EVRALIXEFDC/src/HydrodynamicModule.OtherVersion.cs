@@ -1159,9 +1159,8 @@ namespace EVRALIX.EFDC
                     sw.WriteLine("C  L, I, J   =  L,I,J INDICES OF THE CELL TO BE USED");
                     sw.WriteLine("C");
                     sw.WriteLine("C     LHMDF   IHMDF   JHMDF  (REPEATED NHMDF TIMES)");
-                    // The reader trusts this count, so nHMDCells must equal the number of flagged
-                    // cells written below.
-                    sw.WriteLine(" {0,5:D}", nHMDCells);
+                    // The reader trusts this count, so it is the number of flagged cells written below.
+                    sw.WriteLine(" {0,5:D}", model.Grid.Cells.Count(c => HMDCells[c.ID - 1]));
                     foreach (Cell cell in model.Grid.Cells)
                     {
                         if (HMDCells[(cell.ID - 1)])
@@ -1234,7 +1233,7 @@ namespace EVRALIX.EFDC
                     // check for 4 values in the test line
                     // check that first value is int
                     // check that first value > 0 and < 2000
-                    if ((tk.Length >= 3) && (testValues != null) && int.TryParse(testValues[0], out idxn) &&
+                    if ((tk.Length >= 3) && (testValues != null) && testValues.Length >= 4 && int.TryParse(testValues[0], out idxn) &&
                      int.TryParse(testValues[1], out int tt) && int.TryParse(testValues[2], out tt) &&
                      float.TryParse(testValues[3], out float tf) && idxn > 0 && idxn < 2000)
                     {
@@ -1245,10 +1244,10 @@ namespace EVRALIX.EFDC
                     // and velocity scale. Classes are numbered from 1.
                     if (badValues)  // new free format for both EEMS 10 and 8.5
                     {
-                        NVEGTYP = int.TryParse(tk[0], out int tz) ? tz : 0;
-                        VegWater = int.TryParse(tk[1], out tz) ? tz : 0;
-                        nVegSeries = int.TryParse(tk[2], out tz) ? tz : 0;
-                        VegVelScale = float.TryParse(tk[3], out tf) ? tf : 0;
+                        NVEGTYP = int.TryParse(tk.ElementAtOrDefault(0), out int tz) ? tz : 0;
+                        VegWater = int.TryParse(tk.ElementAtOrDefault(1), out tz) ? tz : 0;
+                        nVegSeries = int.TryParse(tk.ElementAtOrDefault(2), out tz) ? tz : 0;
+                        VegVelScale = float.TryParse(tk.ElementAtOrDefault(3), out tf) ? tf : 0;
                         for (int n = 0; n < NVEGTYP; n++)
                         {
                             s = sr.ReadLine();
@@ -1263,9 +1262,9 @@ namespace EVRALIX.EFDC
                                 vg.Height = Utilities.ParseFltSafe(tk[4], vg.Height);
                                 vg.Alpha = Utilities.ParseFltSafe(tk[5], vg.Alpha);
 
-                                // More than nine tokens means the Beta1 and Beta2 columns are
-                                // present; otherwise SCVeg follows Alpha directly.
-                                if (tk.Length > 9)
+                                // More than nine tokens with numeric columns 7 and 8 means the Beta1
+                                // and Beta2 columns are present; otherwise SCVeg follows Alpha directly.
+                                if (tk.Length > 9 && float.TryParse(tk[7], out _) && float.TryParse(tk[8], out _))
                                 {
                                     vg.Beta1 = Utilities.ParseFltSafe(tk[6], vg.Beta1);
                                     vg.Beta2 = Utilities.ParseFltSafe(tk[7], vg.Beta2);
