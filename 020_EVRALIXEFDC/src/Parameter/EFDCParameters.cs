@@ -403,6 +403,8 @@ namespace EVRALIX.EFDC.Parameter
             // Get data
             int nactive = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             var bv = m_model.Results.ReadWaterColumn(ID, timeIdx, cellIdx);
+            if (bv == null)
+                return null;
             var d = new float[nactive];
             for (int j = 0; j < nactive; j++)
                 d[j] = bv[0][j][0];
@@ -652,6 +654,8 @@ namespace EVRALIX.EFDC.Parameter
             int i;
             int nactive = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             var bv = m_model.Results.OutputBC.ReadBCs(ID, timeIdx, cellIdx);
+            if (bv == null)
+                return null;
             var d = new float[nactive];
             for (int j = 0; j < nactive; j++)
             {
