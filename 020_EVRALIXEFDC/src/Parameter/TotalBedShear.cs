@@ -476,6 +476,7 @@ namespace EVRALIX.EFDC.Parameter
             float[][] salityArr, sediArr, tempArr;
 
             int aa = 0;
+            double[] keptTimes = new double[outFrameNum];
             for (int a = 0; a < outFrameNum; a++)
             {
                 if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)
@@ -527,20 +528,21 @@ namespace EVRALIX.EFDC.Parameter
                             vals[aa][0] = depthValN * GetWaterDensityHF(Salt, Temp,Sediment);
                         }
                     }
+                    keptTimes[aa] = outputHF.Times[a];
                     aa++;
                 }
                 IODiagnostic.Instance.UpdateProgress(outFrameNum, a);
             }
-            // times receives the whole file time table, not only the kept frames.
-            times = outputHF.Times;
+            // times receives the times of the kept frames.
+            Array.Resize(ref keptTimes, aa);
+            times = keptTimes;
             if (outputHF.IsOpened)
                 outputHF.Close();
             if (outputHydHF.IsOpened)
                 outputHydHF.Close();
 
-            // With aa kept frames the result is resized to aa-1 rows, so 5 frames give 4 rows and
-            // none gives 0.
-            outFrameNum = aa < 1 ? 0 : aa-1;            
+            // With aa kept frames the result is resized to aa rows.
+            outFrameNum = aa;            
             ArrayResize.Resize2D(ref vals, outFrameNum, N);
             return vals;
         } 
