@@ -53,6 +53,45 @@ namespace EVRALIX.Tests.EFDC
             finally { File.Delete(file); }
         }
 
+        [Test]
+        public void AParameterFindsTheSnapshotOfATimeOnceItsOutputTimesAreRead()
+        {
+            int n = 3, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 100 * i; y[i, j] = 100 * j; code[i, j] = 5; }
+            var model = new Model(DateTime.Today);
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, null, code);
+            model.Grid = grid;
+            grid.Model = model;
+            int lc = grid.LC;
+
+            string file = Path.Combine(Path.GetTempPath(), "efdc-t7-EE_WS-" + Guid.NewGuid().ToString("N") + ".OUT");
+            using (var w = new BinaryWriter(File.Create(file)))
+            {
+                w.Write(8400); w.Write(24); w.Write(20 + 4 * lc); w.Write(grid.IC); w.Write(grid.JC); w.Write(lc);
+                for (int t = 0; t < 3; t++)
+                {
+                    w.Write(0); w.Write(1.5 + t); w.Write(30f); w.Write(1);
+                    for (int l = 0; l < lc; l++) w.Write(2f + t);
+                }
+            }
+            try
+            {
+                var ws = new OutputWS(model, file);
+                model.Results.OutputWS = ws;
+                var level = new EVRALIX.EFDC.Parameter.WaterLevel(model, Parameters.ZW);
+                ws.Open(file, true);
+                ws.ReadTimes();
+                ws.Close();
+
+                Assert.That(level.TimeIndex(2.5, -1), Is.EqualTo(1));
+                Assert.That(level.TimeIndex(3.5, 0), Is.EqualTo(2));
+            }
+            finally { File.Delete(file); }
+        }
+
         // EE_WQ.OUT version 8400 (header size, block size, IGRIDV, 3D cells, IC, JC, KC, KB, LC,
         // NWQVAR and the saved flags; per snapshot the time as a double and one field per saved
         // constituent) with ROC and LOC saved: a read of LOC gives the LOC field.
