@@ -174,6 +174,21 @@ namespace EVRALIX.Tests.EE
         }
 
         [Test]
+        public void ThreeOilParticlesInOneCellShowTheirGroupsDensity()
+        {
+            // The group spills oil of 900 kg/m3 and its three particles start in the cell of x
+            // 1150: that cell shows 900 at the initial time, not the sum over its particles.
+            Model model = m_main.ActiveModel;
+            model.LPTModule.DrifterGroup[0].OilSpill = true;
+            model.LPTModule.DrifterGroup[0].Density = 900;
+            Cell cell = model.Grid.Cells.First(c => c != null && c.Contains(1150.0, 2150.0));
+            foreach (DrifterPosition d in model.LPTModule.Drifters) { d.X[0] = 1150; d.L[0] = cell.ID; }
+            var density = (EVRALIX.EFDC.Parameter.OilParams)model.GetParameter(Parameters.OilDensity);
+            float[] values = density.GetValues(0.0, 0, 0, 0f);
+            Assert.That(values[cell.ID - 1], Is.EqualTo(900f));
+        }
+
+        [Test]
         public void PropertiesOpenTheParticleOptions()
         {
             LayerSettingsEditor.Register(new WinFormsLayerSettingsEditor());
