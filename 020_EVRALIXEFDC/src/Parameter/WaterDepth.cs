@@ -450,6 +450,7 @@ namespace EVRALIX.EFDC.Parameter
                 m_diag.Reset(snapShots);
             Utilities.isEscape = false;
             int j = 0;
+            double[] keptTimes = new double[snapShots];
             for (int i = 0; i < snapShots; i++)
             {
                 if (Utilities.AskToESC(@"Loading Data") || Utilities.isEscape)
@@ -467,18 +468,19 @@ namespace EVRALIX.EFDC.Parameter
                         snapShots = i;
                         break;
                     }
+                    keptTimes[j] = outputHF.Times[i];
                     j++; // we want don't to assume that each time step in outputHF is within time range of timeBegin and timeEnd
                 }
                 if (m_diag != null)
                     m_diag.UpdateText(snapShots, i, outputHF.Times[i], m_model.Timing.TEND, true);
             }
-            times = outputHF.Times;
+            Array.Resize(ref keptTimes, j);
+            times = keptTimes;
             if (outputHF.IsOpened)
                 outputHF.Close();
 
-            // The count is j-1, so the last kept value is dropped and 0 or 1 kept values give an
-            // empty result.
-            snapShots = j < 1 ? 0 : j - 1; // shrink the results because we adjusted the size of outHF.Times already
+            // With j kept snapshots the result is resized to j rows.
+            snapShots = j;
 
             // Rows are resized to three columns; column 0 holds the depth.
             ArrayResize.Resize2D<float>(ref res, snapShots, 3);
