@@ -347,6 +347,7 @@ namespace EVRALIX.EFDC.Parameter
             IODiagnostic.Instance.Reset(nSnaps); 
             Utilities.isEscape = false;
             int ii = 0;
+            double[] keptTimes = new double[nSnaps];
             for (ti = 0; ti < nSnaps; ti++)
             {
                 if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)
@@ -364,18 +365,19 @@ namespace EVRALIX.EFDC.Parameter
                         nSnaps = ti;
                         break;
                     }
+                    keptTimes[ii] = outputHF.Times[ti];
                     ii++;
                 }
                 IODiagnostic.Instance.UpdateProgress(nSnaps, ti, outputHF.Times[ti], m_model.JsonInputData.RunControl.Timing.EndTime);
             }
-            // The caller gets the file's full time array, not just the times inside the window.
-            times = outputHF.Times;
+            // The caller gets the times of the kept rows.
+            Array.Resize(ref keptTimes, ii);
+            times = keptTimes;
             if (outputHF.IsOpened)
                 outputHF.Close();
 
-            // Five stored snapshots give 4 rows, and fewer than one gives 0. Each row is then
-            // widened to 3 columns.
-            nSnaps = ii < 1 ? 0 : ii - 1;
+            // Five stored snapshots give 5 rows. Each row is then widened to 3 columns.
+            nSnaps = ii;
             ArrayResize.Resize2D(ref values, nSnaps, 3);
             return values;
         }
