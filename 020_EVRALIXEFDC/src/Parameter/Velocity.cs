@@ -290,6 +290,7 @@ namespace EVRALIX.EFDC.Parameter
             Utilities.isEscape = false;
             double t1, t2 = this.m_model.JsonInputData.RunControl.Timing.EndTime;
             int j = 0;
+            double[] keptTimes = new double[nt];
             for (int i = 0; i < nt; i++)
             {
                 // Escape stops the loop, and nt shrinks to the snapshots visited.
@@ -316,14 +317,16 @@ namespace EVRALIX.EFDC.Parameter
                         values[j] = ValueAggregationHF(m_model.Grid, cell, lyrOpts.LegacyLayerOption(), velocity[i], lyrOpts.ClassOption, depth, eleva, lyrOpts.LegacyLevel());
                     }
                     else values[j] = ValueAggregationHF(m_model.Grid, cell, lyrOpts.LegacyLayerOption(), velocity[i], lyrOpts.ClassOption, 0, 0, lyrOpts.LegacyLevel()); //depth aggregation
+                    keptTimes[j] = outputHF.Times[i];
                     j++;
                 }
                 IODiagnostic.Instance.UpdateProgress(nt, i, outputHF.Times[i], t2, true);
             }
-            // times holds every snapshot time in the file, not only those inside the window.
-            times = outputHF.Times;
+            // times holds the times of the kept rows.
+            Array.Resize(ref keptTimes, j);
+            times = keptTimes;
             if (outputHF.IsOpened) outputHF.Close();
-            nt = j < 1 ? 0 : j - 1;
+            nt = j;
             ArrayResize.Resize2D<float>(ref values, nt, 3);
             return values;
         }
