@@ -417,6 +417,7 @@ namespace EVRALIX.EFDC.Parameter
             double tEnd = m_model.Timing.TEND;
 
             int indTime = 0;
+            double[] keptTimes = new double[nSteps];
 
             for (int i = 0; i < nSteps; i++)
             {
@@ -470,6 +471,7 @@ namespace EVRALIX.EFDC.Parameter
                     }
 
 
+                    keptTimes[indTime] = outputHF.Times[i];
                     indTime++;
 
                 }
@@ -482,18 +484,17 @@ namespace EVRALIX.EFDC.Parameter
 
             }
 
-            // The returned times are the full snapshot list, not just the packed subset that
-            // matches resValues.
-            times = outputHF.Times;
+            // The returned times are those of the packed rows of resValues.
+            Array.Resize(ref keptTimes, indTime);
+            times = keptTimes;
 
             if (outputHF.IsOpened)
             {
                 outputHF.Close();
             }
 
-            // For example, indTime=5 keeps 4 rows. The last packed step is dropped, and a single
-            // hit yields 0.
-            nSteps = (indTime < 1) ? 0 : indTime - 1;
+            // For example, indTime=5 keeps 5 rows.
+            nSteps = indTime;
 
             ArrayResize.Resize2D(ref resValues, nSteps, 3);
 
