@@ -331,6 +331,7 @@ namespace EVRALIX.EFDC.Parameter
             
             Utilities.isEscape = false;
             int cntr = 0;
+            double[] keptTimes = new double[NS];
             for (int i = 0; i < NS; i++)
             {
                 // Escape, or a missing depth, bed or value read, stops the loop at that snapshot.
@@ -375,17 +376,18 @@ namespace EVRALIX.EFDC.Parameter
                 values[cntr] = VerticalAggregation.AggregationByClass_HF(m_model, cell,
                     lyrOpts.LegacyLayerOption(), values0[cntr],d[0][0], b[0][0], lyrOpts.LegacyLevel(),
                     lyrOpts.ClassOption,1);
+                keptTimes[cntr] = outputHF.Times[i];
                 cntr++;
 
                 IODiagnostic.Instance.UpdateProgress(NS, i);
             }
 
-            // times receives every snapshot time in the file, not only the snapshots that were
-            // kept.
-            times = outputHF.Times;
+            // times receives the times of the snapshots that were kept.
+            Array.Resize(ref keptTimes, cntr);
+            times = keptTimes;
             if (outputHF.IsOpened) outputHF.Close();
             if (outputHydHF.IsOpened) outputHydHF.Close();
-            NS = cntr < 1 ? 0 : cntr-1;
+            NS = cntr;
             ArrayResize.Resize2D<float>(ref values, NS, 3);
           
             return values;
