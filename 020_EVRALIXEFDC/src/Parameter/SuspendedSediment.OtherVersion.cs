@@ -303,6 +303,7 @@ namespace EVRALIX.EFDC.Parameter
                 m_diag.Reset(TN2);
             Utilities.isEscape = false;
             int kk = 0;
+            double[] keptTimes = new double[TN2];
             for (int k = 0; k < TN2; k++)
             {
                 // Pressing escape stops the loop early; the rows already filled are kept.
@@ -342,6 +343,7 @@ namespace EVRALIX.EFDC.Parameter
                     // Only the first point and layer of DEP and BELV are used, taken as the values
                     // at this location.
                     results[kk] = VerticalAggregation.AggregationByClass_HF(m_model, cell, lyrOpts.LayerOption, TSSHF[kk], DEP[0][0], BELV[0][0], lyrOpts.Level, lyrOpts.ClassOption);
+                    keptTimes[kk] = outputHF.Times[k];
                     kk++;
                 }
 
@@ -349,9 +351,9 @@ namespace EVRALIX.EFDC.Parameter
                     m_diag.UpdateText(TN2, k);
             }
 
-            // The returned times are the full snapshot list from the file, not only the ones
-            // inside the window.
-            times = outputHF.Times;
+            // The returned times are those of the filled rows.
+            Array.Resize(ref keptTimes, kk);
+            times = keptTimes;
 
             // close the hfre_wc
             if(outputHF.IsOpened) 
@@ -359,8 +361,8 @@ namespace EVRALIX.EFDC.Parameter
             if(outputHydHF.IsOpened)
                 outputHydHF.Close();
 
-            // The trimmed length is computed from kk, the number of rows filled.
-            TN2 = kk < 1 ? 0 : kk - 1;
+            // The trimmed length is kk, the number of rows filled.
+            TN2 = kk;
             ArrayResize.Resize2D(ref results, TN2, 3);
             return results;
         }
