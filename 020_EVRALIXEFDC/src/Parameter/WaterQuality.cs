@@ -1226,6 +1226,7 @@ namespace EVRALIX.EFDC.Parameter
             }
             Utilities.isEscape = false;
             int count = 0;
+            int last = -1;
             for (int n = 0; n < ts_count; n++)
             {
                 if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)
@@ -1267,6 +1268,7 @@ namespace EVRALIX.EFDC.Parameter
                         values[n] = VerticalAggregation.ComputeVerticalAggregationByCell(m_model, cell, lyrOpts.LayerOption, valueLayer[0], 0f, 0f, lyrOpts.Level);
                     }
                     count++;
+                    last = n;
                 }
                 if (m_diag != null && n < outputHF.Times.Length)
                 {
@@ -1278,9 +1280,8 @@ namespace EVRALIX.EFDC.Parameter
             if (outputHF.IsOpened) outputHF.Close();
             if (outputHydHF.IsOpened) outputHydHF.Close();
 
-            // The final size is the count of in-window steps minus one; e.g. 10 matching snapshots
-            // keep rows 0 to 8, counted from snapshot 0 and not from the first in-window one.
-            ts_count = (count < 1) ? 0 : count - 1;
+            // Rows run from snapshot 0 to the last in-window one.
+            ts_count = (count < 1) ? 0 : last + 1;
             ArrayResize.Resize2D<float>(ref values, ts_count, 3);
 
             return values;
