@@ -1067,6 +1067,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             float[][] DEPTH = null;
             Utilities.isEscape = false;
             int cnt = 0;
+            int last = -1;
 
             for (int ii = 0; ii < printStepCount; ii++)
             {
@@ -1105,6 +1106,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                         values[ii] = VerticalAggregation.AggregationWCbyCell(m_model, cell, lyrOpts.LegacyLayerOption(), DATA[0], 0f, 0f, lyrOpts.LegacyLevel());
                     }
                     cnt += 1;
+                    last = ii;
                 }
                 if (ii < outputHF.Times.Length)
                 {
@@ -1126,9 +1128,9 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 outputHydHF.Close();
             }
 
-            // Rows are indexed by snapshot, so trimming keeps snapshots 0 to cnt − 2. With 5
-            // snapshots inside the window, 4 rows remain.
-            printStepCount = cnt < 1 ? 0 : cnt - 1;
+            // Rows are indexed by snapshot, so trimming keeps snapshots 0 to the last one inside
+            // the window.
+            printStepCount = cnt < 1 ? 0 : last + 1;
             ArrayResize.Resize2D<float>(ref values, printStepCount, 3);
             return values;
         }
