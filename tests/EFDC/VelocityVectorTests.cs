@@ -140,5 +140,26 @@ namespace EVRALIX.Tests.EFDC
 
             Assert.That(v.Select(r => r[0]), Is.EqualTo(new[] { 2.25f, 0.5f, 0f }));
         }
+
+        [Test]
+        public void HighFrequencySeriesKeepsEverySnapshotInTheWindowWithItsTime()
+        {
+            // The inner cell is the one point of HF subset 1; HFRE_HYD_001.OUT has snapshots at 0.25 and 0.5 with u 1.25, then 2.25.
+            var subset = new EVRALIX.Data.InputDataModels.Linkages.TimeSeriesSubset();
+            subset.Cells.X.Add(Inner.Col); subset.Cells.Y.Add(Inner.Row); subset.Cells.Names.Add("p1");
+            _model.JsonInputData.Linkages.Explorer.HighFrequency.TimeSeries.Subsets.Add(subset);
+            using (var w = new BinaryWriter(File.Create(Path.Combine(_folder, "#output", "HFRE_HYD_001.OUT"))))
+            {
+                w.Write(100); w.Write(16); w.Write(1); w.Write(1);
+                for (int t = 0; t < 2; t++) { w.Write(0.25 * (t + 1)); w.Write(-3f); w.Write(0.01f); w.Write(1.25f + t); w.Write(0.5f); w.Write(0f); }
+            }
+            double[] times = null;
+
+            float[][] v = _model.GetParameter(Parameters.VEL).GetTimeSeriesValuesHF(0.4, 1, ref times, 0f, new FieldRequest(), Inner, null, null);
+
+            // The window holds the second snapshot alone: one row, paired with its time.
+            Assert.That(v.Select(r => r[0]), Is.EqualTo(new[] { 2.25f }));
+            Assert.That(times, Is.EqualTo(new[] { 0.5 }));
+        }
     }
 }
