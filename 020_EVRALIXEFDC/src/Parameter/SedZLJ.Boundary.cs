@@ -187,16 +187,16 @@ namespace EVRALIX.EFDC.Parameter {
         }
       }
       else {
-        // At the start, values come from the first class of GetValues, padded the same way.
+        // At the start, values come from the requested class of GetValues, padded the same way.
         float[][][] cv = GetClassValues(uLyr, lyrOpts.ClassOption, cellIdx);
         for (int c = 0; c < CL; c++) {
           lyr[c] = new float[m_model.KB];
           for (int k = 0; k < m_model.KB; k++) {
             if (k < uLyr[0][c].Length) {
-              lyr[c][k] = uLyr[0][c][k];
+              lyr[c][k] = cv[0][c][k];
             }
             else {
-              lyr[c][k] = uLyr[0][c][uLyr[0][c].Length - 1];
+              lyr[c][k] = cv[0][c][cv[0][c].Length - 1];
             }
           }
         }
@@ -217,14 +217,15 @@ namespace EVRALIX.EFDC.Parameter {
     }
 
     /// <summary>
-    /// Core numbers come from LCORENO by position, 0 to the count minus one, at every time index.
+    /// Core numbers come from LCORENO at each requested cell, or every cell when none are given,
+    /// at every time index.
     /// The output file is not read.
     /// </summary>
     public override float[][] GetVerticallyAggregatedValues(double time, int timeIdx, FieldRequest lyrOpts, int[] cellIdx = null) {
       int LC = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
       float[][] agg = ArrayResize.New<float>(1, LC);
       for (int L = 0; L < LC; L++) {
-        agg[0][L] = m_model.SedimentModule.SedZLJ.LCORENO[L];
+        agg[0][L] = m_model.SedimentModule.SedZLJ.LCORENO[cellIdx == null ? L : cellIdx[L]];
       }
 
       return agg;
