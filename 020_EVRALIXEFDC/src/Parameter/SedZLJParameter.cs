@@ -221,13 +221,13 @@ namespace EVRALIX.EFDC.Parameter
                     values[i] = new float[m_model.KB];
                     for (int k = 0; k < m_model.KB; k++)
                     {
-                        if (k < arrs[0][i].Length)
+                        if (k < data1[0][i].Length)
                         {
-                            values[i][k] = arrs[0][i][k];
+                            values[i][k] = data1[0][i][k];
                         }
                         else
                         {
-                            values[i][k] = arrs[0][i][arrs[0][i].Length - 1];
+                            values[i][k] = data1[0][i][data1[0][i].Length - 1];
                         }
                     }
                 }
