@@ -67,7 +67,21 @@ namespace EVRALIX.EFDC.Parameter
                         // numbered from 1, hence ic+1.
                         parT = (Temperature)m_model.GetParameter(Parameters.Temperature);
 
-                        arrT = parT.GetValues(time, timeIdx, cellIdx);
+                        // Temperature is read at its own output step nearest the benthic time.
+                        int tIdx = timeIdx;
+                        double[] timesT = parT.GetTimes();
+                        if (timesT != null && timesT.Length > 0)
+                        {
+                            tIdx = 0;
+                            for (int k = 1; k < timesT.Length; k++)
+                            {
+                                if (Math.Abs(timesT[k] - time2) < Math.Abs(timesT[tIdx] - time2))
+                                {
+                                    tIdx = k;
+                                }
+                            }
+                        }
+                        arrT = parT.GetValues(time2, tIdx, cellIdx);
                         if (arrT != null)
                         {
                             for (int i = 0; i < nCells; i++)
