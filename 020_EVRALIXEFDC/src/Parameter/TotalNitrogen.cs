@@ -339,7 +339,11 @@ namespace EVRALIX.EFDC.Parameter
                 // Keeps all classes for the single cell, giving the same class-then-layer shape as
                 // the high-frequency biomass read.
                 if (values_all != null)
-                    values_bio = values_all[0];
+                {
+                    values_bio = new float[values_all.Length][];
+                    for (int i = 0; i < values_all.Length; i++)
+                        values_bio[i] = values_all[i] == null ? null : values_all[i][0];
+                }
             }
 
             ret = ArrayResize.New<Single>(1, m_NK);
