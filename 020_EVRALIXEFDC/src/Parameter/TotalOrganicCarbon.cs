@@ -263,7 +263,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 // Stamps the slot for this index with TBEGIN so the returned value is tied to the
                 // start time.
-                if (outputHF.Times != null && timeIdx < outputHF.Times.Length)
+                if (outputHF.Times != null && timeIdx >= 0 && timeIdx < outputHF.Times.Length)
                     outputHF.Times[timeIdx] = m_model.Timing.TBEGIN;
 
                 // Cell IDs are 1-based; initial-condition lookup is 0-based.
@@ -283,7 +283,11 @@ namespace EVRALIX.EFDC.Parameter
 
                 values_all = GetWQIC(Parameters.WQ_Bio, cellList);
                 if (values_all != null)
-                    values_bio = values_all[0];
+                {
+                    values_bio = new float[values_all.Length][];
+                    for (int i = 0; i < values_all.Length; i++)
+                        values_bio[i] = values_all[i] != null ? values_all[i][0] : null;
+                }
             }
 
             ret = ArrayResize.New<Single>(1, m_NK);
@@ -345,7 +349,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 // Records TBEGIN as the time of this index when the start value comes from initial
                 // conditions.
-                if (outputHF.Times != null && timeIdx < outputHF.Times.Length)
+                if (outputHF.Times != null && timeIdx >= 0 && timeIdx < outputHF.Times.Length)
                     outputHF.Times[timeIdx] = m_model.Timing.TBEGIN;
 
                 int[] cellList = new int[] { cell.ID-1};
