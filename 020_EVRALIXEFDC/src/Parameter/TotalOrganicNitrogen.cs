@@ -325,7 +325,7 @@ namespace EVRALIX.EFDC.Parameter
                 if (ICValues != null) fromValues[2] = ICValues[0][0];
 
                 ICValues = GetWQIC(Parameters.WQ_Bio, cellList);
-                if (ICValues != null) bioValues = ICValues[0];
+                if (ICValues != null) bioValues = Array.ConvertAll(ICValues, b => b[0]);
             }
 
             // One component by m_NK layers, zero-filled, so layers below KL - 1 read 0.
