@@ -86,12 +86,12 @@ namespace EVRALIX.EFDC.Parameter
                 values = m_out.ReadData(Parameters.WQ_DOP, timeIdx, cellList);
                 if (values != null) fromValues[2] = values[0];
 
-                // Slot 3 holds WQ_P4D, which drives the variable P:C factor and is also summed
+                // Slot 3 holds WQ_P4D, which drives the variable P:C factor and is not summed
                 // into the total.
                 values = m_out.ReadData(Parameters.WQ_P4D, timeIdx, cellList);
                 if (values != null) fromValues[3] = values[0];
 
-                ICValues = GetWQIC(Parameters.WQ_Bio, cellList);
+                ICValues = m_out.ReadData(Parameters.WQ_Bio, timeIdx, cellList);
             }
             else
             {
@@ -119,9 +119,9 @@ namespace EVRALIX.EFDC.Parameter
                 int cIdx = cellList == null ? c : cellList[c];
                 for (int k = m_model.Grid.Cells[cIdx].KL - 1; k < m_NK; k++)
                 {
-                    for (int f = 0; f < 4; f++)
+                    for (int f = 0; f < 3; f++)
                     {
-                        // Slots 0 to 3 are added as stored, with no unit factor.
+                        // Slots 0 to 2 are added as stored, with no unit factor.
                         if (fromValues[f] != null) values[0][c][k] += fromValues[f][c][k];
                     }
 
@@ -359,7 +359,11 @@ namespace EVRALIX.EFDC.Parameter
                 if (ICValues != null) fromValues[3] = ICValues[0][0];
 
                 ICValues = GetWQIC(Parameters.WQ_Bio, cellList);
-                if (ICValues != null) bioValues = ICValues[0];
+                if (ICValues != null)
+                {
+                    bioValues = new float[ICValues.Length][];
+                    for (int a = 0; a < ICValues.Length; a++) bioValues[a] = ICValues[a][0];
+                }
             }
 
             values = ArrayResize.New<float>(1, m_NK);
@@ -367,7 +371,7 @@ namespace EVRALIX.EFDC.Parameter
             // cell must not be null; the bottom layer comes from cell.KL.
             for (int k = cell.KL - 1; k < m_NK; k++)
             {
-                for (int f = 0; f < 4; f++)
+                for (int f = 0; f < 3; f++)
                 {
                     if (fromValues[f] != null) values[0][k] += fromValues[f][k];
                 }
