@@ -393,7 +393,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 int icnd = 1 + nsound;
                 // POC sorption scales with thickness because POCB is per bulk volume.
-                bconc = toxc.POCB[L][lyr] * toxc.Classes[clsIdx].TOXPARBC[0] * m_thickness[0][cellIdx][lyr];
+                bconc = toxc.POCB[L][lyr] * toxc.Classes[clsIdx].TOXPARBC[1] * m_thickness[0][cellIdx][lyr];
                 if (itxparbc[icnd - nsound] == 0)
                 {
                     srprb[icnd] = bconc;
@@ -446,13 +446,13 @@ namespace EVRALIX.EFDC.Parameter
                         }
                         return m_bedtoxic[clsIdx][cellIdx][lyr] * fract / totalPore;
 
-                    // The sorbed fraction sums every slot except index nsound+1, then continues to
-                    // the mass-based conversion after the switch.
+                    // The sorbed fraction sums every slot except the DOC slot at index nsound, then
+                    // continues to the mass-based conversion after the switch.
                     case 3: //Fraction Sorbed
                         fract = 0;
                         for (int icnd = 0; icnd < nch; icnd++)
                         {
-                            if (icnd != nsound + 1)
+                            if (icnd != nsound)
                             {
                                 fract += srprb[icnd];
                             }
@@ -577,8 +577,8 @@ namespace EVRALIX.EFDC.Parameter
                         for (int clsIdx = 0; clsIdx < m_model.NTOX; clsIdx++)
                         {
                             // The argument order differs from GetCellValues. Here the bed arrays
-                            // are indexed by cell and DOCB/POCB by loop position.
-                            values[clsIdx][m][lIdx] = (float)CalculateBedToxics(cIdx, m, lIdx + 1, clsIdx + 1, m_ToxOpt);
+                            // and DOCB/POCB are both indexed by cell.
+                            values[clsIdx][m][lIdx] = (float)CalculateBedToxics(cIdx, cIdx, lIdx + 1, clsIdx + 1, m_ToxOpt);
                         }
                     }
                 }
@@ -761,6 +761,10 @@ namespace EVRALIX.EFDC.Parameter
                 m_porosity = m_model.Results.OutputBedORG.ReadCellData(Parameters.Bed_Porosity, timeIdx, cellIdx);
 
             }
+            else
+            {
+                return null;
+            }
 
             for (int m = 0; m < length; m++)
             {
@@ -770,7 +774,7 @@ namespace EVRALIX.EFDC.Parameter
                     for (int clsIdx = 0; clsIdx < ntox; clsIdx++)
                     {
                         // m indexes the per-request bed arrays and cIdx indexes the module's DOCB
-                        // and POCB, which is why this order is reversed from GetValues.
+                        // and POCB.
                         values[clsIdx][m][lIdx] = (float)CalculateBedToxics(m, cIdx, lIdx + 1, clsIdx + 1, m_ToxOpt);
                     }
                 }
