@@ -663,6 +663,14 @@ namespace EVRALIX.EFDC.Parameter
                 m_thickness = m_model.Results.OutputBedORG.ReadCellData(Parameters.BedThickness, timeIdx, cellIdx);
                 m_porosity = m_model.Results.OutputBedORG.ReadCellData(Parameters.BedPorosity, timeIdx, cellIdx);
             }
+            else
+            {
+                m_bedtoxic = null;
+                m_mass = null;
+                m_thickness = null;
+                m_porosity = null;
+                return null;
+            }
 
             for (ij = 0; ij < lc; ij++)
             {
