@@ -45,6 +45,8 @@ namespace EVRALIX.EFDC.Parameter
 
             int NC = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             values = new float[NC];
+            if (lyrOpts.LayerOption < 1 || lyrOpts.LayerOption > m_model.NTOX || lyrOpts.ClassOption > m_model.NSED)
+                return new float[][] { values };
 
             for (int n = 0; n < NC; n++)
             {
