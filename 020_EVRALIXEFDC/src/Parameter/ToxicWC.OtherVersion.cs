@@ -95,7 +95,7 @@ namespace EVRALIX.EFDC.Parameter
                 FPOCWC[ns] = TM.Classes[C].FPOCWC[ns];
 
                 TOXPARW[ns] = TM.Classes[C].TOXPARW[ns];          // sediment partition factor
-                XPARSED[ns] = TM.TOXPARW[C][cellIdx][ns];         // calibrated sediment partition factor
+                XPARSED[ns] = TM.TOXPARW[C][L][ns];         // calibrated sediment partition factor
 
                 ITXPARW[ns] = TM.Classes[C].ITXPARW[ns];          // nonlinear isotherm flag
                 CONPARW[ns] = TM.Classes[C].CONPARW[ns];
@@ -108,7 +108,7 @@ namespace EVRALIX.EFDC.Parameter
                 FPOCWC[ns + k] = TM.Classes[C].FPOCWC[ns + j];
 
                 TOXPARW[ns + k] = TM.Classes[C].TOXPARW[ns + j];          // sediment partition factor
-                XPARSED[ns + k] = TM.TOXPARW[C][cellIdx][ns + j];         // calibrated sediment partition factor
+                XPARSED[ns + k] = TM.TOXPARW[C][L][ns + j];         // calibrated sediment partition factor
 
                 ITXPARW[ns + k] = TM.Classes[C].ITXPARW[ns + j];          // nonlinear isotherm flag
                 CONPARW[ns + k] = TM.Classes[C].CONPARW[ns + j];
@@ -159,7 +159,7 @@ namespace EVRALIX.EFDC.Parameter
                 sumC = 0; totPart = 0; POCsed = 0;
                 if (sedClassOpt > 0 && sedClassOpt < NS)
                 {
-                    POCsed = sxdWC[sedClassOpt][cellIdx][K] * FPOCSB[sedClassOpt];
+                    POCsed = FPOCSB[sedClassOpt];
                     return POCsed;
                 }
                 for (NP = 0; NP < NS; NP++)
@@ -196,7 +196,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 totPart = sxdWC[sedClassOpt][cellIdx][K];
                 POCsed = totPart * TM.Classes[C].FPOCWC[sedClassOpt];
-                if (TM.ISTPOCW < 2) TM.POCW[L][K] += (float)POCsed;
+                if (TM.ISTPOCW > 1) TM.POCW[L][K] += (float)POCsed;
                 // A negative class partition factor means the per-cell calibrated value XPARSED is
                 // used instead.
                 totTox = TOXPARW[sedClassOpt] < 0 ? XPARSED[sedClassOpt] : TOXPARW[sedClassOpt];
@@ -217,7 +217,7 @@ namespace EVRALIX.EFDC.Parameter
                 {
                     totPart = sxdWC[NP][cellIdx][K];
                     POCsed = totPart * FPOCWC[NP];
-                    if (TM.ISTPOCW < 2) TM.POCW[L][K] += (float)POCsed;
+                    if (TM.ISTPOCW > 1) TM.POCW[L][K] += (float)POCsed;
                     totTox = TOXPARW[NP] < 0 ? XPARSED[NP] : TOXPARW[NP];
                     if (ITXPARW[NP] == 0)
                         ctoxWC[NP] = POCsed * totTox;
@@ -233,11 +233,10 @@ namespace EVRALIX.EFDC.Parameter
             // DOC complexed contaminant concentration
             if (klsIdx == 1 || klsIdx == 2)
             {
-                totTox = TM.Classes[C].TOXPARW[0] < 0 ? TM.TOXPARW[C][cellIdx][0] : TM.Classes[C].TOXPARW[0];
-                // The DOC slot comes right after the sediment terms: index NS, or 0 when a single
-                // sediment class is chosen. That overwrites the only sediment slot, since M is
-                // then 1 plus the DOC and POC slots.
-                NP = sedClassOpt > 0 && sedClassOpt < NS ? 0 : NS;
+                totTox = TM.Classes[C].TOXPARW[0] < 0 ? TM.TOXPARW[C][L][0] : TM.Classes[C].TOXPARW[0];
+                // The DOC slot comes right after the sediment terms: index NS, or 1 when a single
+                // sediment class is chosen, since M is then 1 plus the DOC and POC slots.
+                NP = sedClassOpt > 0 && sedClassOpt < NS ? 1 : NS;
                 if (TM.Classes[C].ITXPARWC[0] == 0)
                     ctoxWC[NP] = TM.DOCW[L][K] * totTox;
                 else if (TM.Classes[C].ITXPARWC[0] == 1)  // Freudlich isotherm
@@ -251,15 +250,15 @@ namespace EVRALIX.EFDC.Parameter
             // POC complexed contaminant concentration
             if (klsIdx == 1)
             {
-                NP = sedClassOpt > 0 && sedClassOpt < NS ? 1 : NS + 1;
-                totTox = TM.Classes[C].TOXPARW[1] < 0 ? TM.TOXPARW[C][cellIdx][1] : TM.Classes[C].TOXPARW[1];
+                NP = sedClassOpt > 0 && sedClassOpt < NS ? 2 : NS + 1;
+                totTox = TM.Classes[C].TOXPARW[1] < 0 ? TM.TOXPARW[C][L][1] : TM.Classes[C].TOXPARW[1];
                 if (TM.Classes[C].ITXPARWC[1] == 0)
-                    ctoxWC[NP] = TM.DOCW[L][K] * totTox;
+                    ctoxWC[NP] = TM.POCW[L][K] * totTox;
                 else if (TM.Classes[C].ITXPARWC[1] == 1) // Freundlich isotherm
                 {
                     Km = TM.Classes[C].CONPARWC[1];
-                    alpha = TM.DOCW[L][K] > 0 ? Math.Pow(TM.DOCW[L][K], Km) : 1.0;
-                    ctoxWC[NP] = alpha * TM.DOCW[L][K] * totTox;
+                    alpha = TM.POCW[L][K] > 0 ? Math.Pow(TM.POCW[L][K], Km) : 1.0;
+                    ctoxWC[NP] = alpha * TM.POCW[L][K] * totTox;
                 }
             }
 
@@ -285,19 +284,19 @@ namespace EVRALIX.EFDC.Parameter
                 case 1:  // Dissolved fraction
                     frac = 1 / (1 + sumC); break;  // NOTE: sum of all fractions = (1 + sumC) / (1 + sumC) = 1
                 case 2:  // DOC Complexed concentration
-                    NP = sedClassOpt > 0 && sedClassOpt < NS ? 0 : NS;
+                    NP = sedClassOpt > 0 && sedClassOpt < NS ? 1 : NS;
                     frac = klsIdx == 1 || klsIdx == 2 ? ctoxWC[NP] : 0; break;
                 case 3:  // POC-bound concentration
                     frac = 0; NP = 0;
                     for (; NP < M; NP++)
                     {
-                        // Only the sediment slots (below NS) count as particle bound. The DOC and
-                        // POC slots are left out.
-                        if (NP < NS) frac += ctoxWC[NP];
+                        // Only the sediment slots (below NS, or slot 0 for a single sediment
+                        // class) count as particle bound. The DOC and POC slots are left out.
+                        if (NP < (sedClassOpt > 0 && sedClassOpt < NS ? 1 : NS)) frac += ctoxWC[NP];
                     }
                     break;
                 case 7:  // Dissolved + DOC complexed concentration
-                    NP = sedClassOpt > 0 && sedClassOpt < NS ? 0 : NS;
+                    NP = sedClassOpt > 0 && sedClassOpt < NS ? 1 : NS;
                     totTox = klsIdx == 1 || klsIdx == 2 ? ctoxWC[NP] : 0;
                     frac = 1 / (1 + sumC) + totTox; break;
             }
