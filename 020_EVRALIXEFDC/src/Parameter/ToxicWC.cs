@@ -487,7 +487,7 @@ namespace EVRALIX.EFDC.Parameter
                 // layout rather than the current model.
                 NSED = m_out.NSED;
                 NSND = m_out.NSND;
-                NSED2 = m_out.NSED2;
+                NSED2 = (m_out.Version >= 11300) ? m_out.NSED2 : NSED2;
                 // The NC value will accomodate all possible toxics since version 100 is in the model.ChemFate.KINTOX
 
                 // Version 11.30.?? starts writing NSED2
