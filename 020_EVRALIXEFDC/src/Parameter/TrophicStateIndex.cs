@@ -151,11 +151,12 @@ namespace EVRALIX.EFDC.Parameter {
 
         for ( var k = cell.KL - 1; k < m_NK; k++ ) {
         
-          // Any of the three group arrays left null because its read failed will throw here; the
-          // HF path checks each one for null.
-          sum = chlaArr[0][i][k] / (float) WQ.CChlc;     
-          sum += chlaArr[1][i][k] / (float) WQ.CChld;
-          sum += chlaArr[2][i][k] / (float) WQ.CChlg;
+          // Any of the three group arrays left null because its read failed counts as zero
+          // chlorophyll, as in the HF path.
+          sum = 0.0f;
+          if ( chlaArr[0] != null ) sum = chlaArr[0][i][k] / (float) WQ.CChlc;
+          if ( chlaArr[1] != null ) sum += chlaArr[1][i][k] / (float) WQ.CChld;
+          if ( chlaArr[2] != null ) sum += chlaArr[2][i][k] / (float) WQ.CChlg;
           
           if ( sum <= 1e-5 ) sum = 1e-5f;
           
@@ -191,7 +192,10 @@ namespace EVRALIX.EFDC.Parameter {
         // needs a non-null cell, despite the default parameter.
         int[] cellList = { cell.ID - 1 };
         float[][][] tempVal3d = GetWQIC ( Parameters.WQ_Bio, cellList );
-        if ( tempVal3d != null ) tempVal = tempVal3d[0];
+        if ( tempVal3d != null ) {
+          tempVal = new float[tempVal3d.Length][];
+          for ( int ss = 0; ss < tempVal3d.Length; ss++ ) tempVal[ss] = tempVal3d[ss][0];
+        }
       }
 
       WQValues = EVRALIX.Common.SystemHelpers.ArrayResize.New<float> ( m_NC, m_NK );
