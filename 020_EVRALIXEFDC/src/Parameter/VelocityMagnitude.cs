@@ -147,6 +147,11 @@ namespace EVRALIX.EFDC.Parameter
 
             float[] QX = new float[] { float.NaN, float.NaN, float.NaN };
 
+            if (lyrOpt == -5)
+            {
+                QX = new float[Q0.Length];
+            }
+
             for (int ii = 0; ii < Q0.Length; ii++)
             {
                 QX[ii] = (float)Math.Sqrt(Q0[ii] * Q0[ii] + Q1[ii] * Q1[ii]);
