@@ -94,9 +94,10 @@ namespace EVRALIX.EFDC.Parameter
             float[] Q2 = VerticalAggregation.ComputeVerticalAggregationByCell(m_model, cell, lyrOpt, values[2][cellIdx], depth, botElev, dist);
 
 
-            // The fixed three-slot result fails if the aggregation returns more than three values,
+            // The result has at least three slots and grows if the aggregation returns more values,
             // for example with option -5.
             float[] QX = new float[] { float.NaN, float.NaN, float.NaN };
+            if (Q0.Length > QX.Length) QX = new float[Q0.Length];
 
             for (int ii = 0; ii < Q0.Length; ii++)
             {
@@ -115,6 +116,7 @@ namespace EVRALIX.EFDC.Parameter
 
 
             float[] QX = new float[] { float.NaN, float.NaN, float.NaN };
+            if (Q0.Length > QX.Length) QX = new float[Q0.Length];
 
             for (int ii = 0; ii < Q0.Length; ii++)
             {
