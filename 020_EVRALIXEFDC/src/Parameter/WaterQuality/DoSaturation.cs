@@ -48,7 +48,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                     // Inverse absolute temperature. For example, 20 °C gives 1/293.15 ≈ 0.003411.
                     var tk = 1.0 / (t + 273.15);
                     var lgC = (((-8.621949e11 * tk + 1.2438e10) * tk - 6.642308e7) * tk + 157570.1) * tk - 139.34411;
-                    var lgS = -s * ((-2140.7 * tk + 10.754) * tk + 0.017674);
+                    var lgS = -s * ((2140.7 * tk - 10.754) * tk + 0.017674);
                     return elevGamma * Math.Exp(lgC + lgS);
                 }
                 case Formulation.Genet1974:
