@@ -251,7 +251,11 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 if (wqic != null) tmpVals[1] = wqic[0][0];
 
                 wqic = GetWQIC(Parameters.WQ_PHYTO_C, cellList);
-                if (wqic != null) phytoPOCWC = wqic[0];
+                if (wqic != null)
+                {
+                    phytoPOCWC = new float[wqic.Length][];
+                    for (int n = 0; n < wqic.Length; n++) phytoPOCWC[n] = wqic[n][0];
+                }
             }
 
             // Zero-filled, so layers below cell.KL-1 report 0.
