@@ -219,7 +219,11 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 if (wqic != null) tmpVals[1] = wqic[0][0];
 
                 wqic = GetWQIC(Parameters.WQ_PHYTO_C, cellList);
-                if (wqic != null) phytoPOCWC = wqic[0];
+                if (wqic != null)
+                {
+                    phytoPOCWC = new float[wqic.Length][];
+                    for (int j = 0; j < wqic.Length; j++) phytoPOCWC[j] = wqic[j][0];
+                }
             }
 
             float[][] vals = ArrayResize.New<float>(1, m_NK);
