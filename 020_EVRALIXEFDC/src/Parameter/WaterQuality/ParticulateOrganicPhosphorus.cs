@@ -77,8 +77,8 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 int id = cellList == null ? i : cellList[i];
                 for (int k = m_model.Grid.Cells[id].KL - 1; k < m_NK; ++k)
                 {
-                    // Adds every loaded slot, unscaled.
-                    for (int j = 0; j < 3; ++j)
+                    // Adds RPOP and LPOP, unscaled.
+                    for (int j = 0; j < 2; ++j)
                         if (arr[j] != null) v[0][i][k] += arr[j][i][k];
 
                     // The factor depends on this layer's PO4D, so it is recomputed per layer
@@ -208,14 +208,19 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 tmp = GetWQIC(Parameters.PO4D, cells);
                 if (tmp != null) arr[2] = tmp[0][0];
                 tmp = GetWQIC(Parameters.PPOP, cells);
-                if (tmp != null) phyto = tmp[0];
+                if (tmp != null)
+                {
+                    phyto = new float[tmp.Length][];
+                    for (int j = 0; j < tmp.Length; ++j)
+                        phyto[j] = tmp[j][0];
+                }
             }
 
             v = SystemHelpers.ArrayResize.New<float>(1, m_NK);
             // Layers below KL stay zero, as in the gridded version.
             for (int i = cell.KL - 1; i < m_NK; ++i)
             {
-                for (int j = 0; j < 3; ++j)
+                for (int j = 0; j < 2; ++j)
                     if (arr[j] != null)
                     v[0][i] += arr[j][i];
 
