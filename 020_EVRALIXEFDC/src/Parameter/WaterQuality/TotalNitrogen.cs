@@ -382,7 +382,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 if (myValues != null) values_out[4] = myValues[0][0];      //DON
 
                 myValues = GetWQIC(EVRALIX.Common.Enums.Parameters.PHYTO, nCells);
-                if (myValues != null) phyto = myValues[0];
+                if (myValues != null) phyto = myValues.Select(c => c?[0]).ToArray();
             }
 
             //result[0]   List of TN by axisCell
