@@ -209,7 +209,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             {
                 // The initial-conditions record is stamped with the run start time so its time
                 // axis matches the values returned.
-                if (outputHF.Times != null && timeIdx < outputHF.Times.Length)
+                if (outputHF.Times != null && timeIdx >= 0 && timeIdx < outputHF.Times.Length)
                     outputHF.Times[timeIdx] = m_model.JsonInputData.RunControl.Timing.StartTime;
 
                 // Access WQIC from the model
@@ -224,7 +224,12 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 vals = GetWQIC(EVRALIX.Common.Enums.Parameters.DOC, cl);
                 if (vals != null) conts[2] = vals[0][0];
                 vals = GetWQIC(EVRALIX.Common.Enums.Parameters.PHYCAR, cl);
-                if (vals != null) phyto_conts = vals[0];
+                if (vals != null)
+                {
+                    phyto_conts = new float[vals.Length][];
+                    for (int a = 0; a < vals.Length; a++)
+                        if (vals[a] != null) phyto_conts[a] = vals[a][0];
+                }
             }
 
             // One cell, so the result is 1 x m_NK, zero below KL.
@@ -277,7 +282,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             }
             else
             {
-                if (outputHF.Times != null && timeIdx < outputHF.Times.Length)
+                if (outputHF.Times != null && timeIdx >= 0 && timeIdx < outputHF.Times.Length)
                     outputHF.Times[timeIdx] = m_model.JsonInputData.RunControl.Timing.StartTime;
 
                 // Access WQIC from the model
