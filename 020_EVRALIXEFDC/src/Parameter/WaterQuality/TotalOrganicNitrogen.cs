@@ -224,7 +224,12 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 vals = GetWQIC(EVRALIX.Common.Enums.Parameters.DON, cl);
                 if (vals != null) conts[2] = vals[0][0];
                 vals = GetWQIC(EVRALIX.Common.Enums.Parameters.PHYCAR, cl);
-                if (vals != null) phyto_conts = vals[0];
+                if (vals != null)
+                {
+                    // One layer array per algae class for the single cell.
+                    phyto_conts = new float[vals.Length][];
+                    for (int a = 0; a < vals.Length; ++a) phyto_conts[a] = vals[a][0];
+                }
             }
 
             // One cell, so the result is 1 x m_NK, zero below KL.
