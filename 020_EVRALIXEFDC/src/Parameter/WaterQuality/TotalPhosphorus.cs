@@ -276,7 +276,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 varQueryWQIC = GetWQIC(EVRALIX.Common.Enums.Parameters.RPOM, cellList);
                 if (varQueryWQIC != null) data[3] = varQueryWQIC[0][0];
                 varQueryWQIC = GetWQIC(EVRALIX.Common.Enums.Parameters.AC, cellList);
-                if (varQueryWQIC != null) dataP = varQueryWQIC[0];
+                if (varQueryWQIC != null) dataP = Array.ConvertAll(varQueryWQIC, c => c[0]);
             }
             varQuery = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(1, m_NK);
             for (int k = cell.KL - 1; k < m_NK; k++)
