@@ -169,11 +169,15 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 {
                     // Legacy output has three fixed algal groups, each divided by its own
                     // carbon-to-chlorophyll ratio.
-                    chla = chlaAll[0][nCIdx][k] / (float)wq.CChlc;
+                    chla = 0.0f;
+                    if (chlaAll[0] != null)
+                        chla = chlaAll[0][nCIdx][k] / (float)wq.CChlc;
 
-                    chla += chlaAll[1][nCIdx][k] / (float)wq.CChld;
+                    if (chlaAll[1] != null)
+                        chla += chlaAll[1][nCIdx][k] / (float)wq.CChld;
 
-                    chla += chlaAll[2][nCIdx][k] / (float)wq.CChlg;
+                    if (chlaAll[2] != null)
+                        chla += chlaAll[2][nCIdx][k] / (float)wq.CChlg;
 
                     // Chla already scaled by extinction factor
                     if (chla <= 1E-5)
@@ -227,7 +231,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                 int[] ls = { cell.ID - 1 };
                 float[][][] rr = this.GetWQIC(Parameters.CHLA, ls);
                 if (rr != null)
-                    chlaAll = rr[0];
+                    chlaAll = rr.Select(c => c[0]).ToArray();
             }
 
             // The result has shape [1][m_NK] for the single cell, and layers below KL - 1 stay 0.
@@ -603,7 +607,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                             float a = 0.0f;
                             // NaN sediment values are skipped so that a gap in one class does not
                             // turn the whole layer total into NaN.
-                            for (int nC = 0; nC < m_NC; nC++)
+                            for (int nC = 0; nC < specl.Length; nC++)
                                 if (!float.IsNaN(specl[nC][k]))
                                     a += specl[nC][k];
 
@@ -655,7 +659,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
 
                         rrr = this.GetWQIC(Parameters.ALGAE, a1);
                         if (rrr != null)
-                            chla = rrr[0];
+                            chla = rrr.Select(c => c[0]).ToArray();
                     }
 
                     for (int k = cell.KL - 1; k < m_NK; k++)
@@ -691,7 +695,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                     for (int k = cell.KL - 1; k < m_NK; k++)
                     {
                         float a = 0.0f;
-                        for (int nC = 0; nC < m_NC; nC++)
+                        for (int nC = 0; nC < specl.Length; nC++)
                             if (!float.IsNaN(specl[nC][k]))
                                 a += specl[nC][k];
 
