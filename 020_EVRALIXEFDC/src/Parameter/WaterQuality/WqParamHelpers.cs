@@ -231,7 +231,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
             // weighted by the gap back to the previous record.
             for (; j < atmModule.ASER[0].Times.Length; ++j)
             {
-                if (atmModule.ASER[0].Times[j] >= iTimeDay &&
+                if (j > 0 && atmModule.ASER[0].Times[j] >= iTimeDay &&
                     atmModule.ASER[0].Times[j] < jTimeDay && atmModule.ASER[0].Values[j, 5] > .2)
                 {
                     delt = atmModule.ASER[0].Times[j] - atmModule.ASER[0].Times[j - 1];
