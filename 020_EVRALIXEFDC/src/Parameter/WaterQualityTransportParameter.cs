@@ -706,13 +706,12 @@ namespace EVRALIX.EFDC.Parameter {
                     results[3] = values3[0][0];
                 }
                 // The Bio initial conditions are reduced to one cell by taking the cell index 0 of
-                // each... with a single cell, values3[0] is the list of algae classes for the one
-                // cell.
+                // each algae class.
                 values3 = GetWQIC(Parameters.WQ_Bio, cellList);
                 if (values3 != null) {
                     // After this assignment, values2 is indexed by algae class and then layer, the
                     // same shape that the HF Bio read gives.
-                    values2 = values3[0];
+                    values2 = values3.Select(c => c[0]).ToArray();
                 }
             }
 
