@@ -28,6 +28,7 @@ namespace EVRALIX.EFDC.Parameter
       int NP = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
       float[] nwc = new float[NP];
       float[] depth = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx);
+      if (depth == null) return null;
       for (int p = 0; p < NP; p++)
       {
         c = cellIdx == null ? p : cellIdx[p];
