@@ -347,6 +347,7 @@ namespace EVRALIX.EFDC.Parameter
 			int i, cid, N = (cellIdx == null ? m_model.Grid.LC : cellIdx.Length);
 			float[] data = new float[N];
 			float[] depth = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx);
+			if (depth == null) return null;
 
 			for (i = 0; i < N; i++)
 			{
