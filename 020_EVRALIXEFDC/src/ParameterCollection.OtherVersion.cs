@@ -893,14 +893,14 @@ namespace EVRALIX.EFDC {
                 AddParameter(Parameters.Bed_Map, new Parameter.BedSedimentMap(m_model));
             isActive = m_model.IsSedimentOn;
             // sedbed_type stays 0 when sediment is off, because it is read from SedORG
-            // unconditionally only after this point. ShearTot and the grain-shear pair are then
+            // only when sediment is on. ShearTot and the grain-shear pair are then
             // chosen from that value.
             int sedbed_type = 0;
             if (!ActivateQuantity(Parameters.Bed_Top, isActive))
                 AddParameter(Parameters.Bed_Top, new Parameter.BedSedimentTop(m_model));
-            // The value is read even when sediment is off, unlike in AddParameters, which reads it
-            // only under IsSedimentOn.
-            sedbed_type = m_model.SedORG.ISBEDSTR;
+            // The value is read only under IsSedimentOn, as in AddParameters.
+            if (isActive)
+                sedbed_type = m_model.SedORG.ISBEDSTR;
             if (!ActivateQuantity(Parameters.Bed_Change, isActive))
                 AddParameter(Parameters.Bed_Change, new Parameter.BedSedimentChange(m_model));
             if (!ActivateQuantity(Parameters.Bed_Topography, isActive))
@@ -1075,9 +1075,8 @@ namespace EVRALIX.EFDC {
 
                 case Parameters.WQ_Bio_Height:
                 case Parameters.WQ_Bio_Layers:
-                    // This needs PhytoModule to be non-null whenever water quality is on, since it
-                    // is dereferenced without a check.
-                    bool hasBio = isActive && m_model.PhytoModule.Classes.Where(s => s.mobility_flag == 0).ToList().Count > 0;
+                    // A missing PhytoModule counts as having no fixed biota classes.
+                    bool hasBio = isActive && m_model.PhytoModule != null && m_model.PhytoModule.Classes.Where(s => s.mobility_flag == 0).ToList().Count > 0;
                     if (!ActivateQuantity(q.ID, hasAlgae && hasBio))
                         AddParameter(q.ID, q);
                     break;
@@ -1225,8 +1224,7 @@ namespace EVRALIX.EFDC {
             if (!ActivateQuantity(Parameters.ShadingField, isActive))
                 AddParameter(Parameters.ShadingField, new Parameter.AtmosphericShadingField(m_model));
 
-            // isActive is reused below by the SedZLJ erosion-rate entries, so reassigning it here
-            // changes their condition as well.
+            // isActive holds the ice flag for the snow and ice fields below.
             isActive = m_model.IsIceOn;
             if (!ActivateQuantity(Parameters.SnowDepthField, isActive && m_model.SnowFlag > 0))
                 AddParameter(Parameters.SnowDepthField, new Parameter.SnowDepthField(m_model));
@@ -1238,11 +1236,10 @@ namespace EVRALIX.EFDC {
                 AddParameter(Parameters.IceThicknessField, new Parameter.IceThicknessField(m_model));
 
             if (m_model.IsSedimentOn && (m_model.SedimentModule.IsSedZLJ)) {
-                // SedZLJ_A and SedZLJ_N are never added in this class, only toggled. isActive here
-                // still holds IsIceOn from the snow/ice block above, so these two also depend on
-                // ice being on.
-                ActivateQuantity(Parameters.SedZLJ_A, isActive && m_model.SedZLJ_ERateFlag > 0);
-                ActivateQuantity(Parameters.SedZLJ_N, isActive && m_model.SedZLJ_ERateFlag > 0);
+                // SedZLJ_A and SedZLJ_N are never added in this class, only toggled. They
+                // depend only on the erosion-rate flag.
+                ActivateQuantity(Parameters.SedZLJ_A, m_model.SedZLJ_ERateFlag > 0);
+                ActivateQuantity(Parameters.SedZLJ_N, m_model.SedZLJ_ERateFlag > 0);
             }
             isActive = m_model.Results.IsOutputArrayReady;
             if (!ActivateQuantity(Parameters.EFDCArrays, isActive))
