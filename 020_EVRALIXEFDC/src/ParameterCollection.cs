@@ -927,9 +927,10 @@ namespace EVRALIX.EFDC
             if (!ActivateQuantity(Parameters.SED, active))
                 AddParameter(Parameters.SED, new BedSedimentTop(m_model));
 
-            // sedBedStr is read from the sediment control data even when sediment is off.
-            // AddParameters reads it only with sediment on and uses 0 otherwise.
-            sedBedStr = (int)m_model.SedimentModule.ControlData.SedOrg.IsBedStr;
+            // sedBedStr is read from the sediment control data only with sediment on, and stays 0
+            // otherwise, as in AddParameters.
+            if (active)
+                sedBedStr = (int)m_model.SedimentModule.ControlData.SedOrg.IsBedStr;
 
             if (!ActivateQuantity(Parameters.ERBOTTOM, active))
                 AddParameter(Parameters.ERBOTTOM, new BedSedimentChange(m_model));
@@ -1326,13 +1327,12 @@ namespace EVRALIX.EFDC
             if (!ActivateQuantity(Parameters.IceThicknessField, active && timeVaryingFields.IceThickness > 0))
                 AddParameter(Parameters.IceThicknessField, new IceThicknessField(m_model));
 
-            // Both SEDZLJ fields are keyed on the SedzljErosionRate flag. active still holds
-            // IsIceOn from above, so ice must also be on. With no AddParameter fallback, absent
-            // ids stay absent.
+            // Both SEDZLJ fields are keyed on the SedzljErosionRate flag. With no AddParameter
+            // fallback, absent ids stay absent.
             if (m_model.IsSedimentOn && m_model.SedimentModule.IsSedZLJ)
             {
-                ActivateQuantity(Parameters.SEDZLJErosionRateField, active && timeVaryingFields.SedzljErosionRate > 0);
-                ActivateQuantity(Parameters.SEDZLJDepositionRateField, active && timeVaryingFields.SedzljErosionRate > 0);
+                ActivateQuantity(Parameters.SEDZLJErosionRateField, timeVaryingFields.SedzljErosionRate > 0);
+                ActivateQuantity(Parameters.SEDZLJDepositionRateField, timeVaryingFields.SedzljErosionRate > 0);
             }
 
             // ArrayResults follows array output readiness.
