@@ -634,7 +634,7 @@ namespace EVRALIX.EFDC
                 table.Rows[31][j + 1] = group[j].metabolism.fraction_of_silica.SA.ToString(); 
                 table.Rows[32][j + 1] = group[j].predation.predation_rate.ToString(); 
                 table.Rows[33][j + 1] = group[j].predation.fraction_of_carbon.RPOC.ToString(); 
-                table.Rows[34][j + 1] = group[j].predation.fraction_of_carbon.RPOC.ToString();
+                table.Rows[34][j + 1] = group[j].predation.fraction_of_carbon.LPOC.ToString();
                 table.Rows[35][j + 1] = group[j].predation.fraction_of_carbon.DOC.ToString();
                 table.Rows[36][j + 1] = group[j].predation.fraction_of_phosphorus.RPOP.ToString(); 
                 table.Rows[37][j + 1] = group[j].predation.fraction_of_phosphorus.LPOP.ToString(); 
@@ -831,6 +831,7 @@ namespace EVRALIX.EFDC
             counter = 0;
             foreach (WQ_PointSource ps in wqModule.psCells)
             {
+                ps.XPSL = new float[new_maxBC];
                 itmp = 0;
                 // Point-source loads follow the same shift by three, and the compacted algae
                 // columns are appended after the base values.
