@@ -277,10 +277,10 @@ namespace EVRALIX.EFDC
             float[,] aMesh = new float[num_axial_elems, num_radial_elems];
             float[,] bMesh = new float[num_axial_elems, num_radial_elems];
 
-            // The mesh dimensions from the model settings overwrite the ones read from the file;
-            // the local arrays above were already sized with the earlier values.
-            num_axial_elems = m_model.PropWash.mesh.num_axial_elems;
-            num_radial_elems = m_model.PropWash.mesh.num_radial_elems;
+            // The mesh length and width come from the model settings; the dimensions stay those of
+            // the snapshot data read from the file, which the local arrays above were sized with.
+            num_axial_elems = data.GetLength(1);
+            num_radial_elems = data.GetLength(2);
             mesh_length = m_model.PropWash.mesh.mesh_length;
             mesh_width = m_model.PropWash.mesh.mesh_width;
 
