@@ -382,8 +382,6 @@ namespace EVRALIX.EFDC
 			float[,] rx = new float[m_naxial, m_nradial];
 			float[,] ry = new float[m_naxial, m_nradial];
 
-			m_naxial = m_model.PropWash.ControlData.Mesh.NumAxialElems;
-			m_nradial = m_model.PropWash.ControlData.Mesh.NumRadialElems;
 			float meshLength = m_model.PropWash.ControlData.Mesh.Length;
 			float meshWidth = m_model.PropWash.ControlData.Mesh.Width;
 
