@@ -567,6 +567,7 @@ namespace EVRALIX.EFDC
                                 if (ship.mmsi == m)
                                 {
                                     shp = ship;
+                                    trk = ship.Tracks[0];
                                     break;
                                 }
                             }
