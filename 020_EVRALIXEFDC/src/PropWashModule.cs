@@ -22,6 +22,7 @@ public class PropWashModule : EVRALIX.Data.Components.ControlDataContainer<EVRAL
     public EVRALIX.Data.InputDataModels.Propwash.ShipTrackFile Data;
     public double[] MeshTimes;
     public bool isJson = true;
+    private bool projectOnImport;
 
     public PropWashModule(Model model)
     {
@@ -554,7 +555,10 @@ public class PropWashModule : EVRALIX.Data.Components.ControlDataContainer<EVRAL
                 if (ship != null)
                 {
                     ship.Tracks = trk.ship_tracks;
-                    SetupShip(ref ship);
+                    if (!projectOnImport)
+                    {
+                        SetupShip(ref ship);
+                    }
                     // power_source -999 means unknown, and it is inferred from the sign of p. A
                     // value in [-1,0) such as -0.8 becomes 0.8 with source 1. A value below -1
                     // such as -80 becomes -0.8 with source 0. When both kinds occur, the last one
@@ -589,6 +593,15 @@ public class PropWashModule : EVRALIX.Data.Components.ControlDataContainer<EVRAL
                         }
                     }
                     Ships.Add(ship);
+                }
+            }
+            if (projectOnImport)
+            {
+                ConvertTracks();
+                for (int k = 0; k < Ships.Count; k++)
+                {
+                    var setupShip = Ships[k];
+                    SetupShip(ref setupShip);
                 }
             }
             Data = trackData;
@@ -706,9 +719,17 @@ public class PropWashModule : EVRALIX.Data.Components.ControlDataContainer<EVRAL
 
     public void ReadFromFiles(string directory)
     {
-        ImportJSON(directory);
-        // Conversion runs after import, so the heading and speed that SetupShip fills in from x
-        // and y are based on the coordinates as stored in the file.
+        projectOnImport = true;
+        try
+        {
+            ImportJSON(directory);
+        }
+        finally
+        {
+            projectOnImport = false;
+        }
+        // Tracks are projected during import before SetupShip fills in heading and speed from x
+        // and y, so those values are based on the projected coordinates.
         ConvertTracks();
     }
 
