@@ -318,10 +318,10 @@ namespace EVRALIX.EFDC
           float noncohesives2 = 0;
           for (int k = 0; k < model.NSND; k++)
           {
-            if (k < grpBC.Cells[0].SED.GetLength(1))
+            if (k < grpBC.Cells[0].SND.GetLength(1))
             {
-              noncohesives1 += grpBC.Cells[0].SED[0, k];
-              noncohesives2 += grpBC.Cells[0].SED[1, k];
+              noncohesives1 += grpBC.Cells[0].SND[0, k];
+              noncohesives2 += grpBC.Cells[0].SND[1, k];
             }
           }
           
@@ -640,6 +640,7 @@ namespace EVRALIX.EFDC
               {
                 if (bcWR.Control.Type == 0)
                 {
+                  serWR = idx - 1;
                   if (idx - 1 < model.QWRSR.Count)
                     WriteTableRow(sw, "W/R Table (1st cell)", $"{model.QWRSR[idx - 1].Name}");
                 }
