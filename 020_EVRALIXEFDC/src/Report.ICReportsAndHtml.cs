@@ -275,11 +275,11 @@ namespace EVRALIX.EFDC
 
         /// <summary>
         /// Reports contaminant bed initial conditions per bed layer, both as mass per bed area and
-        /// as mass per sediment mass. SedimentModule is dereferenced without its own null check.
+        /// as mass per sediment mass. An empty report is returned when SedimentModule is absent.
         /// </summary>
         public static string ICReport_ToxicBed(Model model, bool isSeparated = true)
         {
-            if (model == null || model.ChemFate == null || model.SedimentModule.MassIC == null) return string.Empty;
+            if (model == null || model.ChemFate == null || model.SedimentModule == null || model.SedimentModule.MassIC == null) return string.Empty;
 
             SedimentModule sediment = model.SedimentModule;
             SedimentBed seder = model.SedimentBed;
