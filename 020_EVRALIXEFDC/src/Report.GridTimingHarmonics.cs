@@ -527,7 +527,7 @@ public static partial class Report
                         // For a positive RowCnt, Times.Length > RowCnt - 1 keeps Times[RowCnt - 1]
                         // in range. For example, RowCnt 5 needs at least 5 times so that the last
                         // one read is Times[4].
-                        if (item.Times != null && item.Times.Length > 0 && (item.RowCnt == 0 || item.Times.Length > item.RowCnt - 1))
+                        if (item.Times != null && item.Times.Length > 0 && (item.RowCnt > 0 && item.Times.Length > item.RowCnt - 1))
                         {
                             content.WriteLine("<tr><td>{0}</td><td>{1}</td><td>{2}</td><td class=\"lbl\">{3}</td><td class=\"lbl\">{4}</td><td class=\"lbl\">{5}</td><td class=\"lbl\">{6}</td></tr>",
                                 ++i, item.MassLoading ? "Mass Loading" : "Concentration", item.Name, item.RowCnt, item.Times[0], item.Times[item.RowCnt - 1], item.LayerTotal(double.MinValue, double.MaxValue).ToString("F6"));
@@ -544,7 +544,7 @@ public static partial class Report
                     // As above, null items write no row and do not consume a series number.
                     if (item != null)
                     {
-                        if (item.Times != null && item.Times.Length > 0 && (item.RowCnt == 0 || item.Times.Length > item.RowCnt - 1))
+                        if (item.Times != null && item.Times.Length > 0 && (item.RowCnt > 0 && item.Times.Length > item.RowCnt - 1))
                         {
                             if (name.Equals("Wind Data Series") || name.Equals("Atmospheric Data Series") || name.Equals("Eutrophication Data Series"))
                             {
