@@ -116,12 +116,12 @@ public static partial class Report
         {
             if (stn.ParID == -1 || stn.ParID == 0)
             {
-                if (stn.ParID == 0) //depth
+                if (stn.ParID == 0 && stn.Parameter != null) //depth
                     Param = $"Flow/Discharge{stn.Parameter.DisplayUnits.AsPrefix()}";
             }
         }
         // Returns the report with the table still open when the station has no parameter. This
-        // check comes after the 808 block above, which already reads stn.Parameter.DisplayUnits.
+        // check comes after the 808 block above, which reads stn.Parameter.DisplayUnits only when set.
         if (stn.Parameter == null) return sw.ToString();
         // ParID picks the label. Cases -1 and 0 leave the 808 flow label from above in place, and
         // a dye class outside 1..NDYE keeps the name from GetParamName.
@@ -204,7 +204,7 @@ public static partial class Report
 
         // Plots are looked up in the "#calib_plots" folder under the work path. An image is only
         // added to the report when its file exists.
-        FileImg = Path.Combine(model.WorkPath, "#calib_plots\\", stn.FileImage);
+        FileImg = Path.Combine(model.WorkPath, "#calib_plots\\", stn.FileImage ?? "");
         if (File.Exists(FileImg))
         {
             sw.WriteLine("<table>");
