@@ -460,7 +460,7 @@ public static partial class Report
 
         StringWriter wr = new StringWriter();
         WriteReportHeader(wr, series.Name, isSeparated);
-        if (series.Times is not null)
+        if (series.Times is not null && series.Times.Length > 0)
         {
             wr.WriteLine("<table>");
             wr.WriteLine("<tr><td>From Julian Day:</td><td>{0}</td></tr>", series.Times[0]);
