@@ -184,9 +184,9 @@ public static partial class Report
                     // consecutive over the rows shown.
                     if (item != null)
                     {
-                        // The RowCnt check keeps Times[RowCnt - 1] within the array. A RowCnt of 0
-                        // also passes this check and then reads Times[-1].
-                        if ((item.Times != null) && (item.Times.Length > 0) && (item.RowCnt - 1 < item.Times.Length))
+                        // The RowCnt checks keep Times[RowCnt - 1] within the array. A RowCnt of 0
+                        // takes the branch with blank days.
+                        if ((item.Times != null) && (item.Times.Length > 0) && (item.RowCnt > 0) && (item.RowCnt - 1 < item.Times.Length))
                         {
                             str.WriteLine("<tr><td>{0}</td><td>{1}</td><td class=\"lbl\">{2}</td><td class=\"lbl\">{3}</td><td class=\"lbl\">{4}</td><td class=\"lbl\">{5}</td></tr>",
                             ++idx, item.Name, item.RowCnt,
@@ -206,7 +206,7 @@ public static partial class Report
                 {
                     if (item != null)
                     {
-                        if ((item.Times != null) && (item.Times.Length > 0) && (item.RowCnt - 1 < item.Times.Length))
+                        if ((item.Times != null) && (item.Times.Length > 0) && (item.RowCnt > 0) && (item.RowCnt - 1 < item.Times.Length))
                         {
                             str.WriteLine("<tr><td>{0}</td><td>{1}</td><td class=\"lbl\">{2}</td><td class=\"lbl\">{3}</td><td class=\"lbl\">{4}</td></tr>",
                             ++idx, item.Name, item.RowCnt,
@@ -225,7 +225,7 @@ public static partial class Report
                 {
                     if (item != null)
                     {
-                        if ((item.Times != null) && (item.Times.Length > 0) && (item.RowCnt - 1 < item.Times.Length))
+                        if ((item.Times != null) && (item.Times.Length > 0) && (item.RowCnt > 0) && (item.RowCnt - 1 < item.Times.Length))
                         {
                             str.WriteLine("<tr><td>{0}</td><td>{1}</td><td class=\"lbl\">{2}</td><td class=\"lbl\">{3}</td><td class=\"lbl\">{4}</td><td class=\"lbl\">{5}</td></tr>",
                             ++idx, item.Name, item.RowCnt,
