@@ -201,7 +201,7 @@ namespace EVRALIX.EFDC
                             {
                                 table += string.Format(tr, i + 1, data[i].ToString(), module.Classes[i].InitialConditions.IcConstant, module.Classes[i].InitialConditions.IcConstant, module.Classes[i].InitialConditions.IcConstant);
                             }
-                            else if(i < stats.Length)
+                            else if(stats != null && i < stats.Length)
                             {
                                 table += string.Format(tr, i+1, data[i].ToString(), stats[i][0], stats[i][1], stats[i][2]);
                             }
@@ -855,7 +855,10 @@ namespace EVRALIX.EFDC
             WriteTableRow(sw, "Ice Computational Option", theIce);
 
             // The ice series count is printed whether or not ice is on.
-            WriteTableRow(sw, "Ice Time Series", model.TempModule.ControlData.Ice.NumberOfTimeSeries.ToString());
+            if (model.TempModule != null)
+            {
+                WriteTableRow(sw, "Ice Time Series", model.TempModule.ControlData.Ice.NumberOfTimeSeries.ToString());
+            }
 
             sw.WriteLine("</table>");
 
