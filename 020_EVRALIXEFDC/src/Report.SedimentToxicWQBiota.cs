@@ -133,7 +133,7 @@ namespace EVRALIX.EFDC
             {
                 // Cohesives report NSED when either the SEDZLJ or the original cohesive module is
                 // enabled. Otherwise they show N/A.
-                WriteTableRow(writer, "Number of Cohesives", (model.SedimentModule.SedZLJ.Enabled || model.SedimentModule.SedOrg.Cohesives.Enabled) ? model.NSED.ToString() : "N/A");
+                WriteTableRow(writer, "Number of Cohesives", ((model.SedimentModule.SedZLJ != null && model.SedimentModule.SedZLJ.Enabled) || model.SedimentModule.SedOrg.Cohesives.Enabled) ? model.NSED.ToString() : "N/A");
                 WriteTableRow(writer, "Number of Non-Cohesives", model.SedimentModule.SedOrg.NonCohesives.Enabled ? model.NSND.ToString() : "N/A");
             }
             WriteTableRow(writer, "Number of Sediment Bed Layers", model.KB.ToString());
@@ -428,9 +428,10 @@ namespace EVRALIX.EFDC
                     writer.WriteLine("<hr/><h2><b>Algae and Macrophytes</b></h2>");
                     writer.WriteLine("<table>");
                     writer.WriteLine("<tr><th>Class</th><th>Name</th><th>Units</th><th>Mobile</th><th>Active</th></tr>");
-                    for (var index = 0; index < phRecords; index++)
+                    for (var index = 0; index < model.WQModule.SubModules.Phyto.Classes.Count(); index++)
                     {
                         var record = model.WQModule.SubModules.Phyto.Classes[index];
+                        if (!record.IsActive) continue;
                         // Class numbers are one-based. The format arguments are rendered with the
                         // writer's culture.
                         writer.WriteLine("<tr><td>{0}</td><td>{1}</td><td>{2}</td><td>{3}</td><td>{4}</td></tr>",
