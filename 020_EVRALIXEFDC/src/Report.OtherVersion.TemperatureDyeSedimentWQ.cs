@@ -584,8 +584,9 @@ namespace EVRALIX.EFDC
                 writer.WriteLine("<hr/><h2><b>Algae and Macrophytes</b></h2>");
                 writer.WriteLine("<table>");
                 writer.WriteLine("<tr><th>Class</th><th>Name</th><th>Units</th><th>Mobile</th><th>Active</th></tr>");
-                for (int n = 0; n < algaeCount; n++) {
+                for (int n = 0; n < model.PhytoModule.Classes.Count; n++) {
                     var cls = model.PhytoModule.Classes[n];
+                    if (!cls.IsActive) continue;
                     // Classes are numbered from 1 in the report, so entry 0 is shown as class 1.
                     writer.WriteLine("<tr><td>{0}</td><td>{1}</td><td>{2}</td><td>{3}</td><td>{4}</td></tr>", n + 1, cls.Name, cls.Units.Abbr, cls.mobility_flag == 0 ? "No" : "Yes", cls.IsActive ? "Yes" : "No");
                 }
