@@ -725,11 +725,10 @@ namespace EVRALIX.EFDC
                 case Parameters.WQ_Zoo:
                     lyrName = VerticalAggregation.LayerName(lyrOpts.LayerOption, m_model.Grid.KC, lyrOpts.Level);
 
-                    // This overwrites ClassOption in the caller's LayerOptions, converting it from
-                    // 1-based to 0-based. A second call with the same object shifts it down again.
-                    // Class 1 and "total" both become 0 here, so both show as "Total Zooplankton".
-                    lyrOpts.ClassOption = lyrOpts.ClassOption > 0 ? lyrOpts.ClassOption - 1 : 0;
-                    if (lyrOpts.ClassOption == 0)
+                    // ClassOption 0 (or below) means the total of all classes. Any positive value
+                    // is a 1-based index into the zooplankton classes.
+                    int zoopClass = lyrOpts.ClassOption;
+                    if (zoopClass <= 0)
                     {
                         label = "Total Zooplankton";
                     }
@@ -739,11 +738,11 @@ namespace EVRALIX.EFDC
                         // The "Zooplankton: " prefix is added only when the class name does not
                         // already contain "zoopl", compared without regard to case. This avoids
                         // repeating the word.
-                        if (m_model.ZoopModule.Classes[lyrOpts.ClassOption].Name.ToLower().IndexOf("zoopl") == -1)
+                        if (m_model.ZoopModule.Classes[zoopClass - 1].Name.ToLower().IndexOf("zoopl") == -1)
                         {
                             label = "Zooplankton: ";
                         }
-                        label = label + m_model.ZoopModule.Classes[lyrOpts.ClassOption].Name + lyrName;
+                        label = label + m_model.ZoopModule.Classes[zoopClass - 1].Name + lyrName;
                     }
                     return label;
                 default:
