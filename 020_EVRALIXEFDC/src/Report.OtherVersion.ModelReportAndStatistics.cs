@@ -60,7 +60,7 @@ namespace EVRALIX.EFDC {
             case (int)EFDC_Par.SFL:
               if (s.ClsID == 0) { rs.Write("<td>TSS{0}</td>", s.Parameter.DisplayUnits.AsPrefix()); }
               else if (s.ClsID > 0 && s.ClsID <= model.NSED) { rs.Write("<td>Cohesive class {0}{1}</td>", s.ClsID, s.Parameter.DisplayUnits.AsPrefix()); } //cohesive
-              else if (s.ClsID > model.NSED && s.ClsID <= model.NSND) { rs.Write("<td>Non-cohesive class {0}{1}</td>", s.ClsID - model.NSED, s.Parameter.DisplayUnits.AsPrefix()); }//non-cohesive
+              else if (s.ClsID > model.NSED && s.ClsID <= model.NSED + model.NSND) { rs.Write("<td>Non-cohesive class {0}{1}</td>", s.ClsID - model.NSED, s.Parameter.DisplayUnits.AsPrefix()); }//non-cohesive
               else { rs.Write("<td>Sediment{0}</td>", s.Parameter.DisplayUnits.AsPrefix()); }
               break;
             case (int)EFDC_Par.Velocity:
@@ -434,7 +434,7 @@ namespace EVRALIX.EFDC {
         dzck = cnt == 0 ? 1.0f : model.Grid.DZCK(idx, cnt);
         Vx = Vel[0][idx];
         Vy = Vel[1][idx];
-        valid++;
+        if (!float.IsNaN(Vx) && !float.IsNaN(Vy)) { valid++; }
 
         Stats_VelocitiesByCell(model.Grid.Cells[idx], dzck, cnt * depth[idx], Vx, Vy, ref stats);
       }
