@@ -266,7 +266,7 @@ namespace EVRALIX.EFDC
       {
         if (stn.ParID == -1 || stn.ParID == 0)
         {
-          if (stn.ParID == 0) { paramName = $"Flow/Discharge{stn.Parameter.DisplayUnits.AsPrefix()}"; }
+          if (stn.ParID == 0 && stn.Parameter != null) { paramName = $"Flow/Discharge{stn.Parameter.DisplayUnits.AsPrefix()}"; }
         }
       }
 
