@@ -121,7 +121,7 @@ namespace EVRALIX.EFDC
         {
             // The whole fragment goes into one cell that spans both columns, so a nested report's
             // rows sit in their own table.
-            m_sw.WriteLine("<tr><td colspan=2>{0}</td></tr>", table);
+            m_sw.WriteLine("<tr><td colspan=2><table>{0}</table></td></tr>", table);
         }
 
         public void WriteReportFooter()
