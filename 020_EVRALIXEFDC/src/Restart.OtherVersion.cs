@@ -429,7 +429,7 @@ namespace EVRALIX.EFDC
                         // if ISRESTO(7) = 1
                         if (Nmk[6] > 0)
                         {
-                            for (int NS = 0; NS < sedCnt; NS++)
+                            for (int NS = 0; NS < totalSed; NS++)
                             {
                                 line_read = sr.ReadLine();
                                 arrDataLine = Regex.Split(line_read.Trim(), "[\\s,]+");
