@@ -957,6 +957,7 @@ namespace EVRALIX.EFDC {
             // Get Variable number of Layers
             float tsed0l = 0;
             bool isDry=false;
+            int coreFieldFormat = CF_Format;
             try {
                 using (StreamReader sr = new StreamReader(new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))) {
                     GetFormatErateSdf(sr, ref isDry);
@@ -1120,6 +1121,8 @@ namespace EVRALIX.EFDC {
                 }
             } catch (Exception e) {
                 CommonLib.ShowReadWriteFileError(fileName, e, true);
+            } finally {
+                CF_Format = coreFieldFormat;
             }
             // isDry is set only when a core header reads "DRY BULK DENSITY". Every other file gets
             // the conversion below, which is applied to all cores.
@@ -1130,8 +1133,9 @@ namespace EVRALIX.EFDC {
                         // example, WetDens 1.5 and SedDens 2.65 give densityValue
                         // (1.5-2.65)/(1-2.65) ≈ 0.697, and the stored value becomes (1-0.697)*2.65
                         // ≈ 0.803.
-                        float densityValue = (Cores[c].WetDens[k] - Cores[c].SedDens) / (1f - Cores[c].SedDens);
-                        Cores[c].WetDens[k] = (1f - densityValue) * Cores[c].SedDens;
+                        float densityValue = (Cores[c].DryDens[k] - Cores[c].SedDens) / (1f - Cores[c].SedDens);
+                        Cores[c].WetDens[k] = Cores[c].DryDens[k];
+                        Cores[c].DryDens[k] = (1f - densityValue) * Cores[c].SedDens;
                     }
                 }
             }
@@ -1251,7 +1255,6 @@ namespace EVRALIX.EFDC {
         private void WriteFileCoreFieldSdfSNL(string fileName) {
             if (LCORENO == null) return;
             try {
-                using (StreamWriter sw = new StreamWriter(fileName.ToLower())) {
                     // Validation
                     for (int i = 1; i <= m_model.Grid.IC; i++) {
                         for (int j = 1; j <= m_model.Grid.JC; j++) {
@@ -1261,11 +1264,12 @@ namespace EVRALIX.EFDC {
                                 // written in that format. The method then writes nothing.
                                 if (LCORENO != null && LCORENO[L] > 9) {
                                     Console.WriteLine("Warning: One or more SEDFlume core IDs are > 9.  SNL format cannot be used.");
-                                    sw.Close(); return;
+                                    return;
                                 }
                             }
                         }
                     }
+                using (StreamWriter sw = new StreamWriter(fileName.ToLower())) {
                     sw.WriteLine("{0,10}   ! Number of SEDFlume Cores", INCORE);
                     // Rows are written from top to bottom, with inactive cells written as 0 and a
                     // line break every 120 cells.
