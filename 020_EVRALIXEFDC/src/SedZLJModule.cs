@@ -838,7 +838,9 @@ namespace EVRALIX.EFDC
             }
             else
             {
-                SetSEDZLJ_EE_Bed(-1, false);
+                var restart = Files.OfType<SedZLJBedHotFile>().FirstOrDefault();
+                if (restart == null || !restart.ShouldRead)
+                    SetSEDZLJ_EE_Bed(-1, false);
                 bed.SetTopLayer(null);
             }
 
