@@ -475,13 +475,13 @@ namespace EVRALIX.EFDC
             int nSxd = m_model.NSXD;
             float thick = 0f;
 
-            // The same total is added once per class, so the result equals NSXD times mass / 1000
-            // / (WD - 1000 * por). When the denominator is zero, the result is 0.
+            // The result equals mass / 1000 / (WD - 1000 * por). When the denominator is zero, the
+            // result is 0.
             for (int nS = 0; nS < nSxd; nS++)
             {
                 if (WD - 1000.0f * por != 0)
                 {
-                    thick += mass / 1000.0f / (WD - 1000.0f * por);
+                    thick = mass / 1000.0f / (WD - 1000.0f * por);
                 }
             }
             return thick;
@@ -715,14 +715,13 @@ namespace EVRALIX.EFDC
                     }
 
                     bSetToSurface = false;
-                    // A near-zero porosity below layer 0 inherits porosity, void ratio and
-                    // fractions from layer k-1. Wet density is added to layer k-1's value, not
-                    // replaced by it.
+                    // A near-zero porosity below layer 0 inherits porosity, void ratio, wet
+                    // density and fractions from layer k-1.
                     if (m_sed.PorosityIC[l][k] <= 0.01f && k > 0)
                     {
                         m_sed.PorosityIC[l][k] = m_sed.PorosityIC[l][k - 1];
                         m_sed.VoidRatioIC[l][k] = m_sed.VoidRatioIC[l][k - 1];
-                        m_sed.WetDensityIC[l][k] += m_sed.WetDensityIC[l][k - 1];
+                        m_sed.WetDensityIC[l][k] = m_sed.WetDensityIC[l][k - 1];
                         bSetToSurface = true; // Set to true so FractionIC is also set below
                     }
 
@@ -904,8 +903,8 @@ namespace EVRALIX.EFDC
                         if (thk > 0.0f)
                         {
                             // These are thickness weights. Merging 0.3 with 0.1 gives weights of
-                            // 0.75 and 0.25, and properties are averaged with them. Mass is
-                            // averaged too, not summed.
+                            // 0.75 and 0.25, and properties are averaged with them. Masses are
+                            // summed.
                             double DENOM1 = m_sed.ThicknessIC[l][k1] / thk;
                             double DENOM2 = m_sed.ThicknessIC[l][k2] / thk;
 
@@ -917,7 +916,7 @@ namespace EVRALIX.EFDC
                             for (int ik = 0; ik < nSxd; ik++)
                             {
                                 m_sed.FractionIC[ik][l][k1] = (float)(m_sed.FractionIC[ik][l][k1] * DENOM1 + m_sed.FractionIC[ik][l][k2] * DENOM2);
-                                m_sed.MassIC[ik][l][k1] = (float)(m_sed.MassIC[ik][l][k1] * DENOM1 + m_sed.MassIC[ik][l][k2] * DENOM2);
+                                m_sed.MassIC[ik][l][k1] = m_sed.MassIC[ik][l][k1] + m_sed.MassIC[ik][l][k2];
                             }
                         }
                         else
@@ -1111,7 +1110,7 @@ namespace EVRALIX.EFDC
                     }
 
                     // Additional Alluvial conditions
-                    if ((k == m_model.KB) && (MODORG.ISNDAL == 2))
+                    if ((k == m_model.KB - 1) && (MODORG.ISNDAL == 2))
                     {
                         if (MODORG.IALSTUP == 1)
                         {
