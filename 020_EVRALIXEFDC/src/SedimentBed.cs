@@ -265,7 +265,7 @@ namespace EVRALIX.EFDC
 					for (int k = start; k < end; k++)
 					{
 						udmean = 0;
-						for (int l = 1; l < ns; l++)
+						for (int l = 0; l < ns; l++)
 							udmean += fraction[l][c][k] * diameter[l];
 
 						totalL += thickness[c][k];
@@ -460,7 +460,7 @@ namespace EVRALIX.EFDC
 			float thick = 0;
 			for (int s = 0; s < ns; s++)
 				if ((WD - 1000.0f * por) != 0f)
-					thick += mass / 1000.0f / (WD - 1000.0f * por);
+					thick = mass / 1000.0f / (WD - 1000.0f * por);
 			return thick;
 		}
 
@@ -668,7 +668,7 @@ namespace EVRALIX.EFDC
 						{
 							m_sed.PorosityIC[l][k] = m_sed.PorosityIC[l][k - 1];
 							m_sed.VoidRatioIC[l][k] = m_sed.VoidRatioIC[l][k - 1];
-							m_sed.WetDensityIC[l][k] += m_sed.WetDensityIC[l][k - 1];
+							m_sed.WetDensityIC[l][k] = m_sed.WetDensityIC[l][k - 1];
 							isSet = true;
 						}
 
