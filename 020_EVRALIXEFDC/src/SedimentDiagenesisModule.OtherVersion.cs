@@ -798,7 +798,7 @@ namespace EVRALIX.EFDC {
                         int IC = m_model.Grid.IC;
                         int JC = m_model.Grid.JC;
                         p = IC * JC;
-                        WQSedZn = new int[p];
+                        WQSedZn = Enumerable.Repeat(1, p).ToArray();
                         for (int p1 = 0; p1 < p; p1++)
                         {
                             if (streamReader.EndOfStream)
@@ -1269,9 +1269,9 @@ namespace EVRALIX.EFDC {
                 ThKP1 = sd.ThKP1; ThKP2 = sd.ThKP2; ThKP3 = sd.ThKP3;
                 ThKC1 = sd.ThKC1; ThKC2 = sd.ThKC2; ThKC3 = sd.ThKC3;
 
-                FNRP1 = sd.FNRP1; FNRP2 = sd.FNRP2; FNRP3 = sd.FNRP3;
-                FPRP1 = sd.FPRP1; FPRP2 = sd.FPRP2; FPRP3 = sd.FPRP3;
-                FCRP1 = sd.FCRP1; FCRP2 = sd.FCRP2; FCRP3 = sd.FCRP3;
+                FNRP1 = DeepCopyByExpressionTrees.DeepClone(sd.FNRP1); FNRP2 = DeepCopyByExpressionTrees.DeepClone(sd.FNRP2); FNRP3 = DeepCopyByExpressionTrees.DeepClone(sd.FNRP3);
+                FPRP1 = DeepCopyByExpressionTrees.DeepClone(sd.FPRP1); FPRP2 = DeepCopyByExpressionTrees.DeepClone(sd.FPRP2); FPRP3 = DeepCopyByExpressionTrees.DeepClone(sd.FPRP3);
+                FCRP1 = DeepCopyByExpressionTrees.DeepClone(sd.FCRP1); FCRP2 = DeepCopyByExpressionTrees.DeepClone(sd.FCRP2); FCRP3 = DeepCopyByExpressionTrees.DeepClone(sd.FCRP3);
 
                 iSMZ = sd.iSMZ;
                 iICI = sd.iICI;
