@@ -863,7 +863,7 @@ namespace EVRALIX.EFDC
             {
                 LimitedLogger.Log("Warning: File " + Path.GetFileName(fnameAndPath) + " does not exist!  Setting kinetics to spatially constant.");
                 // With no zone file, a single zone is used for the kinetics.
-                m_WQ.NWQZ = 1;
+                m_WQ.NSMZ = 1;
                 return;
             }
 
@@ -891,7 +891,7 @@ namespace EVRALIX.EFDC
                         // at end of file.
                         nc = m_model.Grid.IC * m_model.Grid.JC;
                         // Zones are stored by cell ID - 1, so cell IDs are 1-based.
-                        this.WQSedZn = new int[nc];
+                        this.WQSedZn = Enumerable.Repeat(1, (int)nc).ToArray();
                         for (int n = 0; n < nc; n++)
                         {
                             if (reader.EndOfStream) { break; }  //Return early if to reach EOF sooner
@@ -1162,7 +1162,7 @@ namespace EVRALIX.EFDC
                             // added at the run end time. It copies the last block, so lookups
                             // after the last entry still find data. Example: times 0 and 100 with
                             // run end 365 become 0, 100, 365, and nBenTimes goes from 2 to 3.
-                            if (BenTimes[nBenTimes - 1] < (float)m_model.JsonInputData.RunControl.Timing.EndTime)
+                            if (m_model.JsonInputData != null && BenTimes[nBenTimes - 1] < (float)m_model.JsonInputData.RunControl.Timing.EndTime)
                             {
                                 sProb_EFDC = sProb_EFDC + "Benthic Fluxes end before the end of the run.  Setting remaining time constant to end of run.";
                                 Array.Resize(ref BenTimes, this.nBenTimes + 1);
@@ -1417,7 +1417,7 @@ namespace EVRALIX.EFDC
                         int l;
                         // Reads at most LC data lines. Reaching end of file first triggers the
                         // warning below.
-                        for (l = 0; l < L && !reader.EndOfStream; l++)
+                        for (l = 0; l < L && value != null; l++)
                         {
                             LID = l;
                             if (!String.IsNullOrEmpty(value.Trim()))
