@@ -389,8 +389,7 @@ namespace EVRALIX.EFDC
                     for (int m = 0; m < nsxd; m++)
                     {
                         // The sort runs on log values. locIndex records the original class order,
-                        // but the limits are written in sorted position and not mapped back
-                        // through locIndex.
+                        // and the limits are mapped back through it.
                         locVal[m] = (float)Math.Log(classes[m].SEDDIA);
                         locIndex[m] = m;
                     }
@@ -420,20 +419,20 @@ namespace EVRALIX.EFDC
 
                         if (m < nsxd - 1)
                         {
-                            classMax[m] = (locVal[m] + locVal[m + 1]) / 2;
+                            classMax[locTemp] = (locVal[m] + locVal[m + 1]) / 2;
                             // When two classes have equal diameters, the midpoint equals the lower
                             // value. That class then takes the next class's limit so the two do
                             // not share a zero-width bin. This works only because the loop runs
-                            // from the top down, so classMax[m+1] is already set.
-                            if ((float)Math.Abs(classMax[m] - locVal[m]) < 0.000000001)
-                                classMax[m] = classMax[m + 1];
+                            // from the top down, so the next class's limit is already set.
+                            if ((float)Math.Abs(classMax[locTemp] - locVal[m]) < 0.000000001)
+                                classMax[locTemp] = classMax[locIndex[m + 1]];
                         }
                         else
                         {
                             // The top class is extended above its own log-diameter by half the gap
                             // to the class below. This needs nsxd > 1, which the enclosing branch
                             // guarantees.
-                            classMax[m] = locVal[m] + (locVal[m] - locVal[m - 1]) / 2;
+                            classMax[locTemp] = locVal[m] + (locVal[m] - locVal[m - 1]) / 2;
                         }
                     }
 
@@ -656,8 +655,8 @@ namespace EVRALIX.EFDC
                     }
 
 
-                    // With no flow sources, only the header and count are written.
-                    if (m_model.NQSIJ < 1)
+                    // With no flow sources and nothing counted, only the header and count are written.
+                    if (m_model.NQSIJ < 1 && m_model.NQCTL + m_model.NPBS + m_model.NPBE + m_model.NPBW + m_model.NPBN < 1)
                         return;
 
                     // Structures
