@@ -370,24 +370,25 @@ public class SedimentModule : ControlDataContainer<Sediments> {
                     }
                 }
                 int num3;
-                // Runs from the largest class down so that classMax[l + 1] is already set when
+                float[] temp3 = new float[nsxd];
+                // Runs from the largest class down so that temp3[l + 1] is already set when
                 // equal diameters copy it below.
                 for (int l = (nsxd - 1); l >= 0; l--) {
                     num3 = temp2[l];
                     if (l < (nsxd - 1)) {
-                        classMax[l] = ((temp1[l] + temp1[l + 1]) / 2.0f);
-                        if (Math.Abs((double)(classMax[l] - temp1[l])) < 1e-09) {
-                            classMax[l] = classMax[l + 1];
+                        temp3[l] = ((temp1[l] + temp1[l + 1]) / 2.0f);
+                        if (Math.Abs((double)(temp3[l] - temp1[l])) < 1e-09) {
+                            temp3[l] = temp3[l + 1];
                         }
                     }
                     else {
                         // The largest class extends half the previous log gap past its own
                         // diameter. With 10 and 40 this gives 40 * 2 = 80.
-                        classMax[l] = (temp1[l] + ((temp1[l] - temp1[l - 1]) / 2.0f));
+                        temp3[l] = (temp1[l] + ((temp1[l] - temp1[l - 1]) / 2.0f));
                     }
                 }
                 for (int j = 0; j < nsxd; j++) {
-                    classMax[j] = (float)Math.Exp(classMax[j]);
+                    classMax[temp2[j]] = (float)Math.Exp(temp3[j]);
                 }
             }
             else if (nsxd > 0) {
