@@ -869,8 +869,9 @@ namespace EVRALIX.EFDC
 								int tmp = 0;
 								int.TryParse(arrLine[2], out tmp);
 								// This goes through the NsfZones setter so the Zones list grows or
-								// shrinks to match. The setter does nothing while Zones is null,
-								// and C12 later replaces the list anyway.
+								// shrinks to match. An empty list is created first if Zones is
+								// null, and C12 later rebuilds the list.
+								if (Zones == null) Zones = new List<ShellfishFarm>();
 								this.NsfZones = tmp;
 								int.TryParse(arrLine[3], out m_NHR);
 								int.TryParse(arrLine[4], out ISHFMDL);
@@ -1147,8 +1148,9 @@ namespace EVRALIX.EFDC
 								// The zone list is rebuilt from scratch. A line with too few
 								// fields is reported and skipped, so Zones can end up shorter than
 								// the count set on C01.
+								int nZones = NsfZones;
 								Zones = new List<ShellfishFarm>();
-								for (int sf = 0; sf < NsfZones; sf++)
+								for (int sf = 0; sf < nZones; sf++)
 								{
 									int cnt = InputUtilities.ReadDataLine(reader, out arrLine, out code);
 									if (cnt > 3)
@@ -1447,13 +1449,14 @@ namespace EVRALIX.EFDC
 			try
 			{
 				string output = JsonConvert.SerializeObject(data, Formatting.Indented);
-				// The file name is lower-cased before writing. Any exception is swallowed, so a
-				// failed write leaves no trace.
+				// The file name is lower-cased before writing. Any exception is reported through
+				// the file error dialog.
 				File.WriteAllText(fileName.ToLower(), output);
 
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				CommonLib.ShowReadWriteFileError(fileName, ex, true);
 			}
 		}
 
@@ -1517,13 +1520,14 @@ namespace EVRALIX.EFDC
 			try
 			{
 				string output = JsonConvert.SerializeObject(data, Formatting.Indented);
-				// Same as the species file: the name is lower-cased, and write errors are silently
-				// dropped.
+				// Same as the species file: the name is lower-cased, and write errors are
+				// reported.
 				File.WriteAllText(fileName.ToLower(), output);
 
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				CommonLib.ShowReadWriteFileError(fileName, ex, true);
 			}
 		}
 
