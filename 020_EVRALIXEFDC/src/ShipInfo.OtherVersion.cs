@@ -299,7 +299,6 @@ namespace EVRALIX.EFDC
                     if (pts[i].t - timevalue > 0.000001)
                         break;
 
-                i--;
                 if (i > n - 1) i = n - 1;
                 // The index is clamped so that i - 1 and i form a valid pair. When the time equals
                 // the first point, the first segment is used.
@@ -739,9 +738,9 @@ namespace EVRALIX.EFDC
                 Parallel.ForEach(trk.track, pt =>
                 {
                     bool isInside = PointInPolygon.CrossingsTest(pt.x, pt.y, polygons, false);
-                    // With keepInside false, every point is marked invalid, because the test needs
-                    // both isInside and keepInside to be true.
-                    if (!(isInside && keepInside))
+                    // Points on the side that is not kept (inside or outside, as set by keepInside)
+                    // are marked invalid.
+                    if (isInside != keepInside)
                     {
                         pt.x = double.NaN;
                         pt.y = double.NaN;
