@@ -297,7 +297,7 @@ namespace EVRALIX.EFDC
             if (timevalue >= ship_points[0].t && timevalue <= ship_points[nc - 1].t)
             {
                 ind = 0;
-                // Leaves ind at the last point not later than timevalue, within 1e-6. The
+                // Leaves ind at the first point later than timevalue, by more than 1e-6. The
                 // interpolation uses that point and the one before it.
                 while (ind < nc)
                 {
@@ -305,7 +305,6 @@ namespace EVRALIX.EFDC
                         break;
                     ind++;
                 }
-                ind--;
 
                 // safety checking
                 if (ind > (nc - 1))
@@ -315,8 +314,8 @@ namespace EVRALIX.EFDC
                     ind = 1;
 
                 double denominat = ship_points[ind].t - ship_points[ind - 1].t;
-                double power = 0;
-                if (denominat >= 0)
+                double power = ship_points[ind].p;
+                if (denominat > 0)
                 {
                     power = ship_points[ind - 1].p + (ship_points[ind].p - ship_points[ind - 1].p)
                         * (timevalue - ship_points[ind - 1].t) / denominat;
@@ -586,7 +585,7 @@ namespace EVRALIX.EFDC
                 System.Threading.Tasks.Parallel.ForEach(trk.track, (pt) =>
                 {
                     var isInside = EVRALIX.Common.Geometry.PointInPolygon.CrossingsTest(pt.x, pt.y, polygons, false);
-                    if (!(isInside && keepInside)) // if the point is inside, and keepInside
+                    if (isInside != keepInside) // if the point is on the side that is not kept
                     {
                         pt.x = double.NaN;
                         pt.y = double.NaN;
@@ -872,12 +871,12 @@ namespace EVRALIX.EFDC
         public void WriteBinary(BinaryWriter writer)
         {
             writer.Write(ShipInfoData.mmsi);
-            writer.Write(ShipInfoData.IMO);
-            writer.Write(ShipInfoData.USCG);
-            writer.Write(ShipInfoData.name);
+            writer.Write(ShipInfoData.IMO ?? "");
+            writer.Write(ShipInfoData.USCG ?? "");
+            writer.Write(ShipInfoData.name ?? "");
             writer.Write(ShipInfoData.call_sign != null ? ShipInfoData.call_sign : "");
-            writer.Write(ShipInfoData.type);
-            writer.Write(ShipInfoData.year_built);
+            writer.Write(ShipInfoData.type ?? "");
+            writer.Write(ShipInfoData.year_built ?? "");
             writer.Write((ShipInfoData.length != null) ? (float)ShipInfoData.length : -999);
             writer.Write((ShipInfoData.beam != null) ? (float)ShipInfoData.beam : -999);
             writer.Write((ShipInfoData.hull_depth != null) ? (float)ShipInfoData.hull_depth : -999);
