@@ -48,9 +48,7 @@ namespace EVRALIX.EFDC
                 if (m_past_line != null)
                 {
                     m_past_line = value;
-                    // The new pen is only taken while the current pen is non-null; after
-                    // ReadIniFile leaves it null, assignments here are ignored and ships keep
-                    // their old style.
+                    // The new pen is only taken while the current pen is non-null.
                     foreach (ShipInfo ship in m_model.PropWash.Ships)
                     {
                         ship.StylePast = m_past_line;
@@ -217,7 +215,7 @@ namespace EVRALIX.EFDC
                           .Where(s => s.active_flag > 0)
                           .OrderBy(s => s.ToString())
                           .ToList();
-                if (shipss != null && shipss.Count > 0)
+                if (shipss != null && shipss.Count > 0 && shipss[0].Tracks.Count > 0 && shipss[0].Tracks[0].track.Count > 0)
                 {
                     // Jumps to the first point of the first track of the first active ship in name
                     // order.
@@ -227,7 +225,7 @@ namespace EVRALIX.EFDC
             else
             {
                 var ships = m_model.PropWash.GetShip(ClassOption);
-                if (ships != null && ships.Count > 0)
+                if (ships != null && ships.Count > 0 && ships[0].Tracks.Count > 0 && ships[0].Tracks[0].track.Count > 0)
                 {
                     time = ships[0].Tracks[0].track[0].t;
                 }
@@ -473,7 +471,7 @@ namespace EVRALIX.EFDC
                 // current time.
                 sx = sx / nc;
                 sy = sy / nc;
-                if (contain != null)
+                if (nc > 0)
                 {
                     // The viewer extent is captured once when focusing starts, so following frames
                     // re-centre on the ships while keeping the same view size.
@@ -818,7 +816,7 @@ namespace EVRALIX.EFDC
                 if (pos == null)
                 {
                     // A ship outside its time range is hit-tested at its first track point.
-                    pos = ship.Tracks[0].track.Count>0?ship.Tracks[0].track[0]: null;
+                    pos = ship.Tracks.Count > 0 && ship.Tracks[0].track.Count>0?ship.Tracks[0].track[0]: null;
                 }
 
                 // Vessel shapes can only be picked when they are shown, and a vessel hit wins over
@@ -914,14 +912,13 @@ namespace EVRALIX.EFDC
                 int pntId = found + 1;
                 var pt_minus = trk.track[found];
                 var pt_plus = trk.track[found + 1];
-                var newpt = InsertInterpolatedTrackPoint(trk, pt_minus, pt_plus, fraction, ref pntId);
-
                 string strName = string.Format("#{0} of {1}", (int)trkId + 1, ship.ToString());
                 if (m_UndoRedo != null)
                 {
-                    // The undo snapshot is saved after the point has already been inserted.
+                    // The undo snapshot is saved before the point is inserted.
                     m_UndoRedo.SaveUndoRedo(this, indices, (int)VmViewResTypes.ShipTrackPointInsert, strName);
                 }
+                var newpt = InsertInterpolatedTrackPoint(trk, pt_minus, pt_plus, fraction, ref pntId);
 
                 return newpt;
             }
@@ -1206,8 +1203,7 @@ namespace EVRALIX.EFDC
 
         public override void ReadIniFile(IniFile fi, string Section)
         {
-            // Missing entries give null pens, which also blocks later StylePast and StyleFuture
-            // assignments.
+            // Missing entries give ReadPen's new default pen (black, never null).
             m_past_line = fi.ReadPen(Section, "PastLine", null);
             m_future_line = fi.ReadPen(Section, "FutureLine", null);
             // The ini default of 15 minutes differs from the field default of 60.
