@@ -1982,11 +1982,13 @@ namespace EVRALIX.EFDC
 
                 while (!fi.EndOfStream)
                 {
-                    // Skips blank and comment lines while picking up header keys. The first data
-                    // line is then read by the ReadLine below, not by this loop.
+                    // Skips blank and comment lines while picking up header keys. A data line
+                    // reached by this loop is kept and processed below.
+                    bool isRead = false;
                     while (!fi.EndOfStream && (string.IsNullOrEmpty(strData) || Utilities.Comments.Contains(strData[0])))
                     {
                         strData = fi.ReadLine().Trim();
+                        isRead = true;
                         if (strData.StartsWith(TStr))
                         {
                             TStr2 = strData.Substring(TStr.Length, strData.Length - TStr.Length);
@@ -2026,7 +2028,8 @@ namespace EVRALIX.EFDC
                         }
                     }
 
-                    strData = fi.ReadLine();
+                    if (!isRead)
+                        strData = fi.ReadLine();
                     if (strData != null)
                     {
                         strData = strData.Trim();
@@ -2047,7 +2050,7 @@ namespace EVRALIX.EFDC
                             {
                                 sdate = strData.Substring(0, fmtLen);
                                 flag = DateTime.TryParseExact(sdate, timeFmt, System.Globalization.CultureInfo.InvariantCulture, 
-                                    System.Globalization.DateTimeStyles.None, out tmpDate) && double.TryParse(strData, out val);
+                                    System.Globalization.DateTimeStyles.None, out tmpDate);
                                 if (flag)
                                 {
                                     dt = tmpDate.Subtract(d).TotalDays;
@@ -2181,6 +2184,7 @@ namespace EVRALIX.EFDC
                                 // point. Every column is indexed with the first column's point
                                 // count.
                                 float[] val = new float[LData.Count];
+                                Result = new TimeSeriesData(baseDate);
                                 for (int k = 0; k < LData[0].Data.Count; k++)
                                 {
                                     for(int i = 0; i < LData.Count; i++)
