@@ -1596,7 +1596,7 @@ namespace EVRALIX.EFDC
                             if (((double)(int)VarID).IsBetween(2301, 2309))
                             {
 								ParID = 18;
-								ClsID = (int)VarID - 2301 + 50;
+								ClsID = (int)VarID - 2300 + 50;
 								found = true;
 							}
 						}
