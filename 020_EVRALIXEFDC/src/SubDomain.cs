@@ -64,19 +64,17 @@ namespace EVRALIX.EFDC
         }
 
         /// <summary>
-        /// Probe points sit one cell inside each corner, so blocks that only share an edge do not
-        /// intersect: for I 1..5 and I 5..9 the probes at 6 and 4 fall inside neither block.
+        /// Spans must overlap past a shared edge on both axes, so blocks that only share an edge do
+        /// not intersect: I 1..5 and I 5..9 meet only at 5. A span one cell wide overlaps where it lies.
         /// </summary>
         public bool Intersects(SubDomain d)
         {
-            return Contains(d.I1 + 1, d.J1 + 1) ||
-                   Contains(d.I2 - 1, d.J1 + 1) ||
-                   Contains(d.I2 - 1, d.J2 - 1) ||
-                   Contains(d.I1 + 1, d.J2 - 1) ||
-                   d.Contains(I1 + 1, J1 + 1) ||
-                   d.Contains(I2 - 1, J1 + 1) ||
-                   d.Contains(I2 - 1, J2 - 1) ||
-                   d.Contains(I1 + 1, J2 - 1);
+            return Overlaps(I1, I2, d.I1, d.I2) && Overlaps(J1, J2, d.J1, d.J2);
+        }
+
+        private static bool Overlaps(int a1, int a2, int b1, int b2)
+        {
+            return a1 == a2 || b1 == b2 ? a1 <= b2 && b1 <= a2 : a1 < b2 && b1 < a2;
         }
     }
 }
