@@ -321,42 +321,42 @@ namespace EVRALIX.EFDC
             GridLayer.CheckEmptyGridNodes(XYC, IC, JC, out M1, out N1, out M2, out N2);
 
             // Write grid file
-            diag.Text = string.Format("Writing '{0}'", FileGrid.ToUpper());
+            if (diag != null) diag.Text = string.Format("Writing '{0}'", FileGrid.ToUpper());
             WriteSwanGrid(model, XYC, M1, N1, M2, N2, Path.Combine(FilePath, FileGrid), diag);
 
             // Write bathymetry file
-            diag.Text = string.Format("Writing '{0}'", FileDepth.ToUpper());
+            if (diag != null) diag.Text = string.Format("Writing '{0}'", FileDepth.ToUpper());
             WriteSwanBottom(XYC, M1, N1, M2, N2, Path.Combine(FilePath, FileDepth), diag);
 
             // Write wind files
             if (Used[4])
             {
-                diag.Text = string.Format("Writing '{0}'", FileWinds.ToUpper());
+                if (diag != null) diag.Text = string.Format("Writing '{0}'", FileWinds.ToUpper());
                 WriteSwanWind(model, M1, N1, M2, N2, Path.Combine(FilePath, FileWinds), diag);
             }
 
             // Aquatic vegetation dragging coefs
             if (Used[9])
             {
-                diag.Text = string.Format("Writing '{0}'", FileVege.ToUpper());
+                if (diag != null) diag.Text = string.Format("Writing '{0}'", FileVege.ToUpper());
                 WriteSwanVegetation(model, M1, N1, M2, N2, Path.Combine(FilePath, FileVege), diag);
             }
 
             // Write times file
-            diag.Text = string.Format("Writing '{0}'", FileTimes.ToUpper());
+            if (diag != null) diag.Text = string.Format("Writing '{0}'", FileTimes.ToUpper());
             WriteSwanTime(model, Path.Combine(FilePath, FileTimes), diag);
 
             // Write Points file
-            diag.Text = string.Format("Writing '{0}'", FilePoints.ToUpper());
-            model.WaveModule.WriteSwanLOC(Path.Combine(FilePath, FilePoints), diag);
+            if (diag != null) diag.Text = string.Format("Writing '{0}'", FilePoints.ToUpper());
+            if (model.WaveModule != null) model.WaveModule.WriteSwanLOC(Path.Combine(FilePath, FilePoints), diag);
 
             // Write master input file
             if (Used[0])
             {
-                diag.Text = string.Format("Writing '{0}'", FileMaster.ToUpper());
+                if (diag != null) diag.Text = string.Format("Writing '{0}'", FileMaster.ToUpper());
                 fileName = Path.Combine(FilePath, FileMaster);
                 WriteSwanInput(model, M1, N1, M2, N2, fileName, diag);
-                diag.Text = "";
+                if (diag != null) diag.Text = "";
             }
 
             // Save Settings
@@ -468,14 +468,14 @@ namespace EVRALIX.EFDC
                             {
                                 // Boundary cell indices are moved so they count from the exported
                                 // window's origin (M1, N1). The clamp compares the moved index
-                                // with the absolute M2/N2. For example, with M1=2, M2=50 and
-                                // bc.M2=60, n2 becomes 58 and is then clamped to 50.
+                                // with the window spans M2-M1/N2-N1. For example, with M1=2,
+                                // M2=50 and bc.M2=60, n2 becomes 58 and is then clamped to 48.
                                 int n1 = bc.M1 - M1;
                                 int n2 = bc.M2 - M1;
-                                if (n2 > M2) n2 = M2;
+                                if (n2 > M2 - M1) n2 = M2 - M1;
                                 int n3 = bc.N1 - N1;
                                 int n4 = bc.N2 - N1;
-                                if (n4 > N2) n4 = N2;
+                                if (n4 > N2 - N1) n4 = N2 - N1;
 
                                 if (bc.Kind == 1)
                                 {
@@ -682,7 +682,7 @@ namespace EVRALIX.EFDC
                                             wind[i, j, 0] += vals[uu] * yy[0];
                                             wind[i, j, 1] += vals[uu] * yy[1];
                                         }
-                                        else
+                                        else if (c == null)
                                         {
                                             wind[i, j, 0] = 0f;
                                             wind[i, j, 1] = 0f;
