@@ -409,7 +409,7 @@ namespace EVRALIX.EFDC
 
             // Write Points to SWAN_LOC.INP
             IODiagnostic.Instance.SetText(string.Format("Writing '{0}'", FilePoints.ToUpper()), true);
-            model.WaveModule.WriteSwanLOC(Path.Combine(FilePath, FilePoints));
+            model.WaveModule?.WriteSwanLOC(Path.Combine(FilePath, FilePoints));
 
             // Write SWAN main input file.
             if (Used[0])
@@ -610,7 +610,7 @@ namespace EVRALIX.EFDC
                     // GenType 2 writes WESTH and 3 writes KOMEN, both without coefficients.
                     if (GenType == 0)
                     {
-                        model_type = "JASSEN"; c1 = this.cds1; c2 = this.delta;
+                        model_type = "JANSSEN"; c1 = this.cds1; c2 = this.delta;
                     }
                     if (GenType == 2) model_type = "WESTH";
                     if (GenType < 2)
@@ -815,7 +815,7 @@ namespace EVRALIX.EFDC
                                         values[m1, n1, 0] += x[cell.ID - 1] * wind[0];
                                         values[m1, n1, 1] += x[cell.ID - 1] * wind[1];
                                     }
-                                    else
+                                    else if (cell == null)
                                     {
                                         values[m1, n1, 0] = 0;
                                         values[m1, n1, 1] = 0;
