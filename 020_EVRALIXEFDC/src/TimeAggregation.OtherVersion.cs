@@ -133,7 +133,7 @@ namespace EVRALIX.EFDC
                     double dt = time - m_lasttime;
                     for (int i = 0; i < m_LC; i++)
                     {
-                        if (m_values[i] < data[i])
+                        if (!float.IsNaN(data[i]))
                         {
                             // Trapezoid rule: the mean of the current and previous values times
                             // the step, e.g. 2 and 4 over dt 0.5 give 1.5.
@@ -231,7 +231,7 @@ namespace EVRALIX.EFDC
                             {
                                 for (int i = 0; i < LC; i++)
                                 {
-                                    if (depth[i] > model.HOFF && values[c][i] < result[c][i])
+                                    if (depth[i] > model.HOFF && !float.IsNaN(result[c][i]))
                                     {
                                         values[c][i] += (float)(0.5 * (result[c][i] + lastValues[c][i]) * dt);
                                         count[c][i]++;
