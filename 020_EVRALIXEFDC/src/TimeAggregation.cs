@@ -157,7 +157,7 @@ namespace EVRALIX.EFDC
 						double dt = time - m_lasttime;
 						for (int L = 0; L < m_LC; L++)
 						{
-							if (m_values[L] < data[L])
+							if (!float.IsNaN(data[L]))
 							{
 								m_values[L] += (float)(0.5 * (data[L] + m_previous[L]) * dt);
 								m_previous[L] = data[L];
