@@ -254,10 +254,10 @@ namespace EVRALIX.EFDC
 
                 // The first point always seeds min and max, whatever values earlier, cleared
                 // series held.
-                if (m_min > v || Data.Count == 0)
+                if (m_min > v || Data.Count == 0 || double.IsNaN(m_min))
                     m_min = v;
 
-                if (m_max < v || Data.Count == 0)
+                if (m_max < v || Data.Count == 0 || double.IsNaN(m_max))
                     m_max = v;
             }
 
@@ -576,7 +576,7 @@ namespace EVRALIX.EFDC
         {
             int i;
             int idx0 = 0;
-            double t = time.ToOADate();
+            double t = time.Subtract(BaseDate).TotalDays;
             if (Data.Count < 2)
                 return Double.NaN;
 
@@ -733,7 +733,7 @@ namespace EVRALIX.EFDC
 
             // If the hint came from a longer series, it can point past the end of this one. In
             // that case the search restarts at 0.
-            if (iStart > count) iStart = 0; //If Start is out of bounds, restart from 0.
+            if (iStart >= count) iStart = 0; //If Start is out of bounds, restart from 0.
 
             // Without extrapolation, values outside the series are clamped to the nearest end
             // value. iTemp is then set to 1 or count, which are one-based positions.
@@ -1053,8 +1053,11 @@ namespace EVRALIX.EFDC
                         // are read as rows and the rest of the line becomes Name.
                         if (strItem.Length > 1)
                         {
-                            int.TryParse(strItem[0], out i);
-                            Name = string.Join(" ", strItem.Skip(1));
+                            double num;
+                            if (!double.TryParse(strItem[1], out num) && int.TryParse(strItem[0], out i))
+                                Name = string.Join(" ", strItem.Skip(1));
+                            else
+                                i = 0;
                         }
 
                         // i keeps its value from earlier lines, so it is not reset to 0 between
@@ -1409,7 +1412,8 @@ namespace EVRALIX.EFDC
             // Find the number of data columns
             nRank += second.Count - 1;
             // Rows for each model series are appended one after another, so one time can appear
-            // once per model. Each row holds the observation and that one model's value.
+            // once per model. Each row holds the observation and that one model's value in the
+            // model's own column, with the other columns left NaN.
             for (int k = 0; k < second.Count; k++)
             {
                 DateTime[] FirstTime = first.TimeValues();
@@ -1430,13 +1434,17 @@ namespace EVRALIX.EFDC
                     float[] v1 = first.Interpolation(time); ;
 
                     float[] v2 = second[k].Interpolation(intersectTime[i]);
-                    float[] v = new float[] { v1[indx1 - 1], v2[indx2 - 1] };
+                    float[] v = new float[nRank];
+                    for (int c = 0; c < nRank; c++)
+                        v[c] = float.NaN;
+                    v[0] = v1[indx1 - 1];
+                    v[k + 1] = v2[indx2 - 1];
                     lstData.Add(new DataPoint(time, v));
                 }
             }
 
-            ret = new TimeSeriesData(second[0].BaseDate);
-            ret.BaseDate = second[0].BaseDate;
+            ret = new TimeSeriesData(first.BaseDate);
+            ret.BaseDate = first.BaseDate;
             ret.NoData = second[0].NoData;
 
             ret.Data = lstData;
@@ -1466,18 +1474,19 @@ namespace EVRALIX.EFDC
             // An empty model series gives an empty result, not an error.
             for (int i = 0; i < Data.Data.Count && Model.Data.Count > 0;i++)
             {
+                double tm = Data.BaseDate.AddDays(Data.Data[i].X).Subtract(Model.BaseDate).TotalDays;
                 // Only observation times within the model's span are paired. A model value equal
                 // to NoData drops the row.
-                if (Data.Data[i].X.IsBetween(Model.Data[0].X, Model.Data[Model.Data.Count - 1].X))
+                if (tm.IsBetween(Model.Data[0].X, Model.Data[Model.Data.Count - 1].X))
                 {
                     // StartIndex carries the search hint between calls. It is negated after each
                     // call, as Interpolate_Array expects.
-                    dModel = Model.Interpolate_Array(Data.Data[i].X, ref StartIndex);
+                    dModel = Model.Interpolate_Array(tm, ref StartIndex);
                     StartIndex = -StartIndex;
                     if (dModel != Model.NoData)
                     {
                         float[] v = new float[] { Data.Data[i].Y, (float)dModel };
-                        lstData.Add(new DataPoint(Data.Data[i].X, v));
+                        lstData.Add(new DataPoint(tm, v));
                     }
                 }
             }
@@ -1515,14 +1524,19 @@ namespace EVRALIX.EFDC
                 {
                     // A single StartIndex hint is shared across all model series. When a series
                     // starts out of range, the bounds check in Interpolate_Array resets it.
-                    if (Data.Data[i].X.IsBetween(Model[j].Data[0].X, Model[j].Data[Model[j].Data.Count - 1].X))
+                    double tm = Data.BaseDate.AddDays(Data.Data[i].X).Subtract(Model[j].BaseDate).TotalDays;
+                    if (tm.IsBetween(Model[j].Data[0].X, Model[j].Data[Model[j].Data.Count - 1].X))
                     {
-                        dModel = Model[j].Interpolate_Array(Data.Data[i].X, ref StartIndex);
+                        dModel = Model[j].Interpolate_Array(tm, ref StartIndex);
                         StartIndex = -StartIndex;
                         if (dModel != Model[j].NoData)
                         {
-                            float[] v = new float[] { Data.Data[i].Y, (float)dModel };
-                            lstData.Add(new DataPoint(Data.Data[i].X, v));
+                            float[] v = new float[nRank];
+                            for (int c = 0; c < nRank; c++)
+                                v[c] = float.NaN;
+                            v[0] = Data.Data[i].Y;
+                            v[j + 1] = (float)dModel;
+                            lstData.Add(new DataPoint(Data.BaseDate.AddDays(Data.Data[i].X).Subtract(Model[0].BaseDate).TotalDays, v));
                         }
                     }
                 }
