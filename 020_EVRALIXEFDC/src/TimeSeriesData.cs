@@ -164,9 +164,9 @@ namespace EVRALIX.EFDC
                 // stored points.
                 v = value * this.Scale + Shift;
                 // m_min and m_max start as NaN, and comparisons with NaN are false, so the
-                // Data.Count == 0 test seeds them from the first point.
-                if (m_min > v || Data.Count == 0) m_min = v;
-                if (m_max < v || Data.Count == 0) m_max = v;
+                // Data.Count == 0 and NaN tests seed them from the first non-NaN value.
+                if (m_min > v || Data.Count == 0 || double.IsNaN(m_min)) m_min = v;
+                if (m_max < v || Data.Count == 0 || double.IsNaN(m_max)) m_max = v;
             } 
             // A NaN value is stored as NaN and leaves the min and max untouched.
             Data.Add(new DataPoint(t,v));
@@ -336,8 +336,8 @@ namespace EVRALIX.EFDC
                 data.Add(new DataPoint(time, value));
             }
 
-            newTimeSeries = new TimeSeriesData( second[0].BaseDate);
-            newTimeSeries.BaseDate = second[0].BaseDate;
+            newTimeSeries = new TimeSeriesData( first.BaseDate);
+            newTimeSeries.BaseDate = first.BaseDate;
             newTimeSeries.NoData = second[0].NoData;
             newTimeSeries.Data = data;
             newTimeSeries.Rank = rank;
@@ -345,7 +345,7 @@ namespace EVRALIX.EFDC
             strColNames[0] = "Data";
             for (int i = 0; i < second.Count; i++)
             {
-                strColNames[i + 1] = string.Format("Model({0})", second[i].Name);
+                strColNames[i + 1] = string.Format("Model({0})", second[i]?.Name);
             }
             newTimeSeries.Columns = strColNames;
             return newTimeSeries;
@@ -394,6 +394,7 @@ namespace EVRALIX.EFDC
             int rank = 2;
             if (Model == null || Model.Count < 1 || Model[0] == null) return null;
             rank = rank+Model.Count-1;
+            int[] hints = new int[Model.Count];
             List<DataPoint> data = new List<DataPoint>();
             for (int i = 0; i < Data.Data.Count  ; i++)
             {
@@ -403,8 +404,8 @@ namespace EVRALIX.EFDC
                 {
                     if (MathHelpers.IsBetween(Data.Data[i].X, Model[j].Data[0].X, Model[j].Data[Model[j].Data.Count - 1].X))
                     {
-                        val = Model[j].Interpolate_Array(Data.Data[i].X, ref index, false);
-                        index = -index;
+                        val = Model[j].Interpolate_Array(Data.Data[i].X, ref hints[j], false);
+                        hints[j] = -hints[j];
                         if (val != Model[j].NoData)
                         {
                             float[] d = new float[] { Data.Data[i].Y, (float)val };
