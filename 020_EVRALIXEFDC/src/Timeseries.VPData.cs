@@ -264,7 +264,7 @@ namespace EVRALIX.EFDC
                     if (dateTimes[l] > datetime)
                     {
                         int tmpidx = l - 1;
-                        if (tmpidx > 0)
+                        if (tmpidx >= 0)
                         {
                             //pick the closest datetime of the data resource
                             if (Math.Abs(dateTimes[l] - datetime) > Math.Abs(dateTimes[tmpidx] - datetime))
@@ -430,7 +430,7 @@ namespace EVRALIX.EFDC
                         if (Times[i] > obsTime)
                         { 
                             int tmpidx = i - 1;
-                            if (tmpidx > 0)
+                            if (tmpidx >= 0)
                             {
                                 //pick the closest datetime of the data resource
                                 if (Math.Abs(Times[i] - obsTime) > Math.Abs(Times[tmpidx] - obsTime))
