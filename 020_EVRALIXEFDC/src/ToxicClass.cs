@@ -115,8 +115,8 @@ namespace EVRALIX.EFDC
         }
         /// <summary>
         /// Copies the full setup of another contaminant class, including its ID, onto this one.
-        /// Most arrays are deep-cloned, but TOXPARWC and TOXPARBC end up referencing the source
-        /// arrays. Those later plain assignments override the clones made just above them.
+        /// The arrays are deep-cloned, so TOXPARWC and TOXPARBC do not reference the source
+        /// arrays.
         /// </summary>
         public  void UpdateClass( ToxicClass cls)
         {
@@ -143,8 +143,8 @@ namespace EVRALIX.EFDC
             ITXPARWC = DeepCopyByExpressionTrees.DeepClone<int[]>(cls.ITXPARWC, (Dictionary<object, object>)null);
             ITXPARB = DeepCopyByExpressionTrees.DeepClone<int[]>(cls.ITXPARB, (Dictionary<object, object>)null);
             CONPARB = DeepCopyByExpressionTrees.DeepClone<float[]>(cls.CONPARB, (Dictionary<object, object>)null);
-            TOXPARWC = cls.TOXPARWC;
-            TOXPARBC = cls.TOXPARBC;
+            TOXPARWC = DeepCopyByExpressionTrees.DeepClone<float[]>(cls.TOXPARWC, (Dictionary<object, object>)null);
+            TOXPARBC = DeepCopyByExpressionTrees.DeepClone<float[]>(cls.TOXPARBC, (Dictionary<object, object>)null);
 
             // Kinetic and volatilization settings are copied through the shared helper, so both
             // copy paths stay the same.
