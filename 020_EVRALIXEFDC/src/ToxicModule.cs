@@ -1697,10 +1697,10 @@ namespace EVRALIX.EFDC
                     Write_DOC_POC_IC(strPath, "pocb.inp", m_model.KB, this.POCB, prec, fileFormat);
                 if (this.ISTPOCB == 3 && this.checkISTOC(3))
                     WriteTOXB_IC(strPath, "fpocb.inp", this.m_model.NSND + this.m_model.NSED, m_model.KB, this.FPOCB, prec, fileFormat);
-                if (this.ISTDOCB == 4)
+                if (this.ISTPOCB == 4)
                 {
-                    Write_DOC_POC_IC(strPath, "focb.inp", m_model.KB, FOCB[1], prec, fileFormat);
-                    Write_DOC_POC_IC(strPath, "pseudo_focb.inp", m_model.Grid.KC, FOCB[2], prec);
+                    Write_DOC_POC_IC(strPath, "focb.inp", m_model.KB, FOCB[0], prec, fileFormat);
+                    Write_DOC_POC_IC(strPath, "pseudo_focb.inp", m_model.Grid.KC, FOCB[1], prec);
                 }
             }
 
