@@ -68,14 +68,14 @@ namespace EVRALIX.EFDC
                         kMin = cell.Col;
                         j1 = i;
                     }
-                    else if (kMax < cell.Col)
+                    if (kMax < cell.Col)
                         kMax = cell.Col;
                     if (jMin > cell.Row)
                     {
                         jMin = cell.Row;
                         i1 = i;
                     }
-                    else if (jMax < cell.Row)
+                    if (jMax < cell.Row)
                         jMax = cell.Row;
                     if (cell.South == null) { k[1] += 1; }
                     if (cell.East == null) { k[2] += 1; }
@@ -362,9 +362,10 @@ namespace EVRALIX.EFDC
                     for (int k = 0; k < pl.PointCount - 1; k++)
                     {
                         EVRALIX.Common.Geometry.Geometry.Intersect(m_line.Points[j], m_line.Points[j + 1], pl.Points[k], pl.Points[k + 1], out pt, out line1, out line2);
-                        // Both intersection parameters must lie in 0..1 so that the crossing falls
-                        // on the line leg and on the cell edge itself, not on their extensions.
-                        if (line1 >= 0 && line1 <= 1 && line2 >= 0 && line2 <= 1)
+                        // Both intersection parameters must lie in 0..1, the edge end excluded so a
+                        // shared corner counts once, so that the crossing falls on the line leg and
+                        // on the cell edge itself, not on their extensions.
+                        if (line1 >= 0 && line1 <= 1 && line2 >= 0 && line2 < 1 && cnt < 2)
                         {
                             // Crossing points take the cell bottom elevation as Z.
                             pt.Z = (double)cell.BELV;
@@ -466,7 +467,7 @@ namespace EVRALIX.EFDC
                     }
                     // A count that does not parse leaves cnt at 0, and no segment lines are read.
                     int.TryParse(line, out cnt);
-                    if (cnt > 0)
+                    for (int n = 0; n < cnt; n++)
                     {
                         line = sr.ReadLine();
                         // Fields may be separated by whitespace or commas. Seven fields are
@@ -897,11 +898,11 @@ namespace EVRALIX.EFDC
             {
                 if (progress != null) { progress.Report(100 * timeIdx / timeCnt); }
 
-                // On escape the result arrays are shortened to timeIdx - 1 entries and the loop
+                // On escape the result arrays are shortened to timeIdx entries and the loop
                 // stops.
                 if (EVRALIX.Common.Utilities.AskToESC("Loading Data") || EVRALIX.Common.Utilities.isEscape)
                 {
-                    timeCnt = timeIdx - 1;
+                    timeCnt = timeIdx;
                     EVRALIX.Common.SystemHelpers.ArrayResize.Resize1D(ref q, timeCnt);
                     EVRALIX.Common.SystemHelpers.ArrayResize.Resize1D(ref wse, timeCnt);
                     EVRALIX.Common.SystemHelpers.ArrayResize.Resize1D(ref c, timeCnt);
