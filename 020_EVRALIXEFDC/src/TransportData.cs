@@ -346,8 +346,8 @@ namespace EVRALIX.EFDC
                 nf = InputUtilities.ParseDataLine(cline, out flds, out eline, true);
 
                 // Rows need at least four fields because flds[1] to flds[3] are read; a shorter
-                // row throws and ends the read.
-                if (nf > 1)
+                // row is skipped.
+                if (nf > 3)
                 {
                   // Converts file time to days: (t + offset) × scale / 86400, e.g. (10 + 0) × 3600
                   // / 86400 ≈ 0.4167.
@@ -443,8 +443,8 @@ namespace EVRALIX.EFDC
       fo.WriteLine("{0,14} {1,9:F3} {2,9:F3}", RowCnt, TimeScale, TimeOffset);
       for (int i = 0; i < RowCnt; i++)
       {
-        // Writes the time and the three values on separate lines.
-        fo.WriteLine(timeformat, Times[i]);
+        // Writes the time and the three values on one line.
+        fo.Write(timeformat, Times[i] * 86400.0 / TimeScale - TimeOffset);
 
         fo.WriteLine(" {0,9:F3} {1,9:F4} {2,9:F4}", Values[i, 0], Values[i, 1], Values[i, 2]);
       }
