@@ -69,9 +69,9 @@ namespace EVRALIX.EFDC
             if (height <= up)
             {
                 newDepth = height / (up - bot);
-                // Below the first midpoint, the value blends data[L] with the layer above it. This
-                // needs at least two layers above KL - 1, or L + 1 goes out of range.
-                return data[L] + newDepth * (data[L + 1] - data[L]);
+                // Below the first midpoint, the value of data[L] is held, which matches the next
+                // band at that midpoint.
+                return data[L];
             }
             for (; L < grid.KC - 1; L++)
             {
@@ -706,7 +706,7 @@ namespace EVRALIX.EFDC
                 // sums whole layers above dep plus a proportional share of the layer dep falls in.
                 // Example: thicknesses 0.1 and 0.2 with values 5 and 8 at dep 0.2 give 5 + 0.5 * 8
                 // = 9.
-                if (dep < prof[0]) return float.NaN;
+                if (dep <= prof[0]) return dep / prof[0] * values[0];
 
                 float val = 0;
                 for (int k = 0; k < kb; k++)
@@ -717,8 +717,7 @@ namespace EVRALIX.EFDC
                     }
                     else
                     {
-                        // This assumes k > 0. That holds because dep < prof[0] already returned
-                        // NaN.
+                        // This assumes k > 0. That holds because dep <= prof[0] already returned.
                         var f = (dep - prof[k - 1]) / (prof[k] - prof[k - 1]);
                         val += f * values[k];
                         break;
@@ -853,8 +852,8 @@ namespace EVRALIX.EFDC
             int KB = data[0][0].Length;
             float[] col = new float[KB];
             float[][][] result = null;
-            // Each cell gets {value, min, max}. min and max start at 0 from allocation, so for
-            // all-positive data min stays 0.
+            // Each cell gets {value, min, max}. min takes the first valid layer's value, and max
+            // starts at 0 from allocation.
             ArrayResize.Resize3D(ref result, T, C, 3);
             for (int t = 0; t < T; t++)
             {
@@ -873,14 +872,16 @@ namespace EVRALIX.EFDC
                         case -5:
                         case 0: //depth avg
                             float dtop = 0;
+                            bool first = true;
                             for (int l = 0; l < KB; l++) if (!float.IsNaN(col[l]) && !float.IsNaN(thickness[c][l]))
                                 {
                                     dtop += thickness[c][l];
                                     // This accumulates into slot 0 without resetting it, which
                                     // relies on each [t][c] being written only once.
                                     result[t][c][0] += col[l] * thickness[c][l];
-                                    if (result[t][c][1] > col[l]) result[t][c][1] = col[l];
+                                    if (first || result[t][c][1] > col[l]) result[t][c][1] = col[l];
                                     if (result[t][c][2] < col[l]) result[t][c][2] = col[l];
+                                    first = false;
                                 }
                             if (dtop > 0)
                             {
@@ -915,7 +916,7 @@ namespace EVRALIX.EFDC
             float result = 0;
             float dtop = 0;
             // cls1 and cls2 are one-based class numbers indexing the first dimension. Option 0
-            // divides the running sum at each class step while dtop keeps growing across classes.
+            // adds each class's thickness-weighted average.
             for (int t = cls1; t <= cls2; t++)
             {
                 int idx = t - 1;
@@ -924,13 +925,14 @@ namespace EVRALIX.EFDC
                 else if (lyrOpt == -3) result += col.Sum();
                 else if (lyrOpt == 0)
                 {
+                    float sum = 0;
+                    dtop = 0;
                     for (int k = 0; k < kb; k++)
                     {
                         dtop += thickness[l][k];
-                        result += col[k] * thickness[l][k];
+                        sum += col[k] * thickness[l][k];
                     }
-                    if (dtop > 0) result /= dtop;
-                    else result = 0;
+                    if (dtop > 0) result += sum / dtop;
                 }
                 else if (lyrOpt == -2) result += col[topLayer[l] - 1];
             }
