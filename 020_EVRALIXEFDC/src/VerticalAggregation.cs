@@ -169,7 +169,7 @@ public static class VerticalAggregation
         if (height <= szzubt)
         {
             ieluk = height / (szzubt - ieluk);
-            return (float)(data[k] + ieluk * (float)(data[k + 1] - data[k]));
+            return data[k];
         }
 
         // Each step adds half of two adjacent layer thicknesses, so szzubt moves from the mid of
@@ -513,7 +513,7 @@ public static class VerticalAggregation
             // Bottom means the first active layer KL-1, not index 0.
             result[0] = values[kl];
         }
-        // Top
+        // All layers
         else if (lyrOpt == -5)
         {
             // Returns the caller's array itself rather than a three-element result.
@@ -1133,7 +1133,7 @@ public static class VerticalAggregation
         int clsCnt = data.Length;
         int LC = cellIdx == null ? model.Grid.LC : cellIdx.Length;
 
-        if (LC <= 0 && clsCnt <= 0) return null;
+        if (LC <= 0 || clsCnt <= 0) return null;
 
         int KB = data[0][0].Length;
         float[] cellValue = new float[KB];
@@ -1170,6 +1170,7 @@ public static class VerticalAggregation
                     case -5:
                     case 0:
                         float QQ = 0.0F;
+                        result[c][l][1] = result[c][l][2] = float.NaN;
                         for (int k = 0; k < KB; k++)
                         {
                             // Layers with NaN thickness are also left out of the average.
@@ -1178,10 +1179,10 @@ public static class VerticalAggregation
 
                             QQ += thickness[l][k];
                             result[c][l][0] += cellValue[k] * thickness[l][k];
-                            if (result[c][l][1] > cellValue[k])
+                            if (float.IsNaN(result[c][l][1]) || result[c][l][1] > cellValue[k])
                                 result[c][l][1] = cellValue[k];
 
-                            if (result[c][l][2] < cellValue[k])
+                            if (float.IsNaN(result[c][l][2]) || result[c][l][2] < cellValue[k])
                                 result[c][l][2] = cellValue[k];
                         }
 
@@ -1273,19 +1274,21 @@ public static class VerticalAggregation
             }
             else if (lyrOpt == 0)
             {
+                float clsSum = 0;
+                sumThick = 0;
                 for (int k = 0; k < kb; k++)
                 {
                     sumThick += thickness[l][k];
-                    avg += cellValue[k] * thickness[l][k];
+                    clsSum += cellValue[k] * thickness[l][k];
                 }
 
                 if (sumThick > 0)
                 {
-                    avg /= sumThick;
+                    avg += clsSum / sumThick;
                 }
                 else
                 {
-                    avg = 0.0F;
+                    avg += 0.0F;
                 }
             }
             else if (lyrOpt == -2)
@@ -1543,7 +1546,7 @@ public static class VerticalAggregation
         {
             var temp = AggregationWCbyCell(m_model, cell, layerIdx, data[cls], depth, bottom, level);
 
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 3 && i < temp.Length; i++)
             {
                 result[i] += temp[i];
             }
