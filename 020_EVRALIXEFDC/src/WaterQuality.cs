@@ -132,7 +132,7 @@ namespace EVRALIX.EFDC
 
                                 for (int l = 0; l < model.NSED; l++)
                                 {
-                                    TSS[i][j, k] += (float)v[j][l][i][k];
+                                    TSS[i][j, k] += (float)v[j][l][0][k];
                                 }
                             }
                         }
@@ -156,7 +156,7 @@ namespace EVRALIX.EFDC
 
                                 for (int l = 0; l < model.NSND; l++)
                                 {
-                                    TSS[i][j, k] += (float)v[j][l][i][k];
+                                    TSS[i][j, k] += (float)v[j][l][0][k];
                                 }
                             }
                         }
@@ -175,7 +175,7 @@ namespace EVRALIX.EFDC
                     {
                         for (int k = 0; k < kc; k++)
                         {
-                            temp[i][j, k] = (float)v[j][0][i][k];
+                            temp[i][j, k] = (float)v[j][0][0][k];
                         }
                     }
                 }
@@ -317,7 +317,7 @@ namespace EVRALIX.EFDC
             int t = 0;
             double sum = 0, l = 0, dt = 0;
 
-            for (; t < atm.ASER[0].Times.Length; t++)
+            for (; atm.ASER.Count > 0 && t < atm.ASER[0].Times.Length; t++)
             {
                 // Only daylight records (> 0.2) inside the window contribute.
                 if (atm.ASER[0].Times[t] >= Ti && atm.ASER[0].Times[t] < Tf && atm.ASER[0].Values[t, 5] > .2)
