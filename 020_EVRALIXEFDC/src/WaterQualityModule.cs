@@ -2203,7 +2203,7 @@ namespace EVRALIX.EFDC
 
             try
             {
-                using (StreamReader sr = new StreamReader(new FileStream(fPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                using (StreamReader sr = File.Exists(fPath) ? new StreamReader(new FileStream(fPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) : null)
                 {
                     try
                     {
