@@ -48,13 +48,15 @@ namespace EVRALIX.EFDC
                 WQIC = (float)model.WQModule.IC0[qIndex];
             }
 
-            if (bIC)
+            int qSaved = iWQS[qIndex];
+
+            if (bIC || qSaved < 0)
             {
                 return WQIC;
             }
 
             // Default path reads the stored output at that cell and layer.
-            return WQ[qIndex][icell][k];
+            return WQ[qSaved][icell][k];
         }
 
         /// <summary>
@@ -125,6 +127,7 @@ namespace EVRALIX.EFDC
                     else
                     {
                         localsecchidepth = waterdepth;
+                        nextbackE = localbackE;
 
                         // Reaching the bottom layer without a crossing takes the bottom layer's
                         // own estimate.
