@@ -226,7 +226,7 @@ namespace EVRALIX.EFDC
             double fl = DISRELATION(x1, tp, hd);
 
             // When both ends have the same sign there is no bracket. rootx is then overwritten on
-            // the lines below, so the search still runs from x1.
+            // the lines below, so the search still runs from the end chosen there.
             if (fl * f >= 0) rootx = (float)x2;
             // The search is oriented so that rootx always stays on the side where the residual is
             // <= 0. dx is signed so that rootx + dx moves toward the other end.
@@ -237,7 +237,7 @@ namespace EVRALIX.EFDC
             }
             else
             {
-                rootx = (float)x1;
+                rootx = (float)x2;
                 dx = x1 - x2;
             }
             // Each pass halves the step. With x1 = 0.1 and x2 = 20*max cell size, 40 halvings
@@ -531,9 +531,6 @@ namespace EVRALIX.EFDC
                             }
 
 
-                            // This reads and discards a line after every parsed line, so data is
-                            // taken only from every other non-comment line.
-                            mR = InputUtilities.ReadDataLine(reader, out op, out buf);
                         }
                         catch (Exception e)
                         {
@@ -820,13 +817,10 @@ namespace EVRALIX.EFDC
                             {
                                 Cell cell = this.m_model.Grid.Cell(m, n);
                                 // A position outside the active grid still holds a line in the
-                                // file, but skipping here does not read past it. Later cells then
-                                // shift onto the wrong line.
-                                if (cell == null) continue;
-
-                                i = cell.ID - 1;
-                                if (op != null && op.Length > 4)
+                                // file, so it is not parsed but its line is still read past below.
+                                if (cell != null && op != null && op.Length > 4)
                                 {
+                                    i = cell.ID - 1;
                                     this.WaveCells[i] = true;
                                     float.TryParse(op[0], out Height[b1][i]);
                                     float.TryParse(op[1], out Direction[b1][i]);
@@ -1299,8 +1293,8 @@ namespace EVRALIX.EFDC
                     fout.WriteLine("C **  WVDISP = Wave Energy Dissipation in (m/s)**3");
                     fout.WriteLine("C ** ");
 
-                    // The last block is not written, because the loop stops at nBlocks - 1.
-                    for (int mz = 0; mz < nBlocks - 1; mz++)
+                    // Every block is written in turn, from 0 to nBlocks - 1.
+                    for (int mz = 0; mz < nBlocks; mz++)
                     {
                         for (int m = 0; m < m_model.Grid.LC; m++)
                         {
