@@ -373,7 +373,6 @@ namespace EVRALIX.EFDC
                                 if (CVTWHA == 0) { CVTWHA = 1; }
                             }
 
-                            CVTWHA = Parse.ParseFltSafe(Datain[1], CVTWHA);
                             m_model.HydroModule.ControlData.Waves.Parameters.TimeRampup = Parse.ParseInt(Datain[4], m_model.HydroModule.ControlData.Waves.Parameters.TimeRampup);
                             m_model.HydroModule.ControlData.Waves.Parameters.Diagnostics = Parse.ParseInt(Datain[5], m_model.HydroModule.ControlData.Waves.Parameters.Diagnostics);
                         }
@@ -547,8 +546,6 @@ namespace EVRALIX.EFDC
                                     if (nBlocks % 500 == 0) { Resize(ResizeKind.CellNBlock, m_model.Grid.LC, nBlocks + 500); }
                                 }
                             }
-
-                            dataLINS = InputUtilities.ReadDataLine(fi, out Datain, out iTemp);
 
                         }
                         catch (Exception ex)
@@ -1176,7 +1173,11 @@ namespace EVRALIX.EFDC
                     fs.WriteLine("C **  WVDISP = Wave Energy Dissipation in (m/s)**3");
                     fs.WriteLine("C ** ");
 
-                    for (int n = 0; n < nBlocks - 1; n++)
+                    // Waves switched on without wave input leave the block arrays at the size they
+                    // had when the module was made; they are padded with zeros to the grid.
+                    if (nBlocks > 0 && (Height.Length < nBlocks || Height[nBlocks - 1].Length < m_model.Grid.LC))
+                        ResizeArrayBlock(m_model.Grid.LC, nBlocks);
+                    for (int n = 0; n < nBlocks; n++)
                     {
                         for (int m = 0; m < m_model.Grid.LC; m++)
                         {
