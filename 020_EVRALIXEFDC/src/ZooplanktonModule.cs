@@ -389,7 +389,7 @@ namespace EVRALIX.EFDC
 
         /// <summary>
         /// Serializes a ZooplanktonData snapshot built from the model. Any exception, for example a
-        /// locked file, is swallowed, so a failed write shows no message.
+        /// locked file, is reported through CommonLib.
         /// </summary>
         public void WriteZooplanktonJSON(Model model, string fileName)
         {
@@ -399,8 +399,9 @@ namespace EVRALIX.EFDC
                 string jsonString = JsonConvert.SerializeObject(data, Formatting.Indented);
                 File.WriteAllText(fileName, jsonString);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                CommonLib.ShowReadWriteFileError(fileName, ex, true);
                 return;
             }
 
@@ -521,9 +522,9 @@ namespace EVRALIX.EFDC
                     {
                         for (int k = 0; k < m_NC; k++)
                         {
-                            // Needs WQVZ to hold at least m_NC entries. WQVZ is set only by
+                            // Missing WQVZ entries are written as 0. WQVZ is set only by
                             // reading C11, so before that read it is null.
-                            sw.WriteLine("{0,4} {1,9}", k + 1, WQVZ[k]);
+                            sw.WriteLine("{0,4} {1,9}", k + 1, WQVZ != null && k < WQVZ.Length ? WQVZ[k] : 0f);
                         }
                     }
                     else if (strKey == "C12")
@@ -531,7 +532,7 @@ namespace EVRALIX.EFDC
                         // The empty first column keeps the values aligned under the header
                         // columns.
                         sw.WriteLine("{0,4} {1,9} {2,9}", "", source_load_option, number_point_sources);
-                        for (int n = 0; n < number_point_sources; n++)
+                        for (int n = 0; n < number_point_sources && n < point_sources.Count; n++)
                         {
                             PointSource ps = point_sources[n];
                             sw.Write("{0,4} {1,9} {2,9} {3,9} {4,9} {5,9}", "", ps.I, ps.J, ps.K, ps.NSR, ps.PSQ);
