@@ -51,8 +51,10 @@ namespace EVRALIX.EFDC
             InitializeComponent();
             m_model = model;
             m_layer = layer;
-            m_chan = chan;
             SetValues();
+            int idx = (m_model != null && chan != null) ? m_model.ModChan.SegChan.IndexOf(chan) : -1;
+            if (idx >= 0) lstObjects.SelectedIndex = idx;
+            else if (chan != null) m_chan = chan;
             SetSelection();
         }
         public void SetValues()
