@@ -97,7 +97,7 @@ namespace EVRALIX.EFDC
                 // LayerOption is zero based and nudTrack is one based. For example, LayerOption 2
                 // shows as track 3. Maximum here was set from the selected ship's track count by
                 // the selection handler.
-                if (Utilities.IsBetween(m_layer.LayerOption, 0, (int)nudTrack.Maximum))
+                if (Utilities.IsBetween(m_layer.LayerOption, 0, (int)nudTrack.Maximum - 1))
                 {
                     nudTrack.Value = m_layer.LayerOption + 1;
                 }
@@ -173,7 +173,7 @@ namespace EVRALIX.EFDC
                 }
                 else
                 {
-                    nudTrack.Value = 0;
+                    nudTrack.Value = nudTrack.Minimum;
                     nudTrack.Enabled = false;
                 }
 
