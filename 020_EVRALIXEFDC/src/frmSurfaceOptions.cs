@@ -244,7 +244,7 @@ namespace EVRALIX.EFDC {
                 m_layer.ColorRamp.Opacity = op;
 
                 var tolerance = Utilities.ParseFlt(txtTolerance.Text, m_layer.ColorRamp.Tolerance);
-                m_layer.ColorRamp.Tolerance = tolerance;
+                m_layer.ColorRamp.Tolerance = (float)(m_layer.Parameter.ModelUnits?.ConvertFrom(tolerance, m_layer.Parameter.DisplayUnits) ?? tolerance);
 
                 if (!chkUseRamp.Checked) {
                     m_layer.ColorRamp.Type = ColorFillStyle.SingleColor;
@@ -337,8 +337,8 @@ namespace EVRALIX.EFDC {
 
 
             if (chkAutoRange.Checked) {
-                txtMinVal.Text = m_layer.Min.ToString();
-                txtMaxVal.Text = m_layer.Max.ToString();
+                txtMinVal.Text = m_layer.Parameter.DisplayValue(m_layer.Min).ToString();
+                txtMaxVal.Text = m_layer.Parameter.DisplayValue(m_layer.Max).ToString();
 
                 // In 3D, auto-scale stays disabled even with automatic range on.
                 if (!m_layer.IsView3D) {
