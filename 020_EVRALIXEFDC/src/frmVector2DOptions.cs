@@ -113,6 +113,7 @@ namespace EVRALIX.EFDC
         {
             grpVelocityMagnitudeLabels.Visible = false;
             btnOK.Top = grpVelocityMagnitudeLabels.Top;
+            btnCancel.Top = grpVelocityMagnitudeLabels.Top;
             Height -= grpVelocityMagnitudeLabels.Height;
         }
         #endregion
