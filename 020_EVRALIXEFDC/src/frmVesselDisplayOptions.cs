@@ -144,6 +144,7 @@ namespace EVRALIX.EFDC
         {
             // The dialog edits a clone, so the layer's symbol changes only when the user confirms
             // with OK.
+            if (m_layer == null) return;
             SymbolObject pSym = m_layer.Symbol.Clone();
 
             frmSymbolOptions dlg = new frmSymbolOptions(pSym, false);
