@@ -211,6 +211,7 @@ namespace EVRALIX.EE
 			this.Text = "Groundwater";
 			this.HelpButtonClicked += new System.ComponentModel.CancelEventHandler(this.frmGroundwater_HelpButtonClicked);
 			this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.frmGroundwater_HelpRequested);
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmGroundwater_FormClosing);
 			this.groupBox11.ResumeLayout(false);
 			this.ResumeLayout(false);
 

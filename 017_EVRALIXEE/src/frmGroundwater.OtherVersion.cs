@@ -256,6 +256,13 @@ namespace EVRALIX.EE
 			RestoreData();
 		}
 
+		private void frmGroundwater_FormClosing(object sender, FormClosingEventArgs e)
+		{
+			// Closing by the title-bar button cancels too, so the constants dialog's edits are undone.
+			if (DialogResult != DialogResult.OK)
+				RestoreData();
+		}
+
 		private void frmGroundwater_HelpButtonClicked(object sender, CancelEventArgs e)
 		{
 			CommonLib.ShowHelp(this);
