@@ -795,7 +795,7 @@ public static class VerticalAggregation
             int LC = cellIdx == null ? model.Grid.LC : cellIdx.Length;
 
             // data[0][0] below requires at least one class and one cell.
-            if (LC <= 0 && clsCnt <= 0) return null;
+            if (LC <= 0 || clsCnt <= 0) return null;
 
             // The layer count comes from the first cell, and every cell must have at least that
             // many layers.
@@ -925,7 +925,7 @@ public static class VerticalAggregation
     /// Sums the values of every layer lying fully within the top `level` metres of bed, plus a
     /// linear share of the layer that straddles it. Example: thicknesses 0.1, 0.2, 0.3 (surface
     /// first), values 5, 6, 7 and level 0.2 give 5 + 0.5*6 = 8. A level thinner than the surface
-    /// layer gives NaN. A level deeper than the bed sums all layers.
+    /// layer gives its share of that layer. A level deeper than the bed sums all layers.
     /// </summary>
     private static float GetMassThickness(int NSEDFLUME, int kb, float[] thickness, float[] values, object level)
     {
@@ -949,9 +949,9 @@ public static class VerticalAggregation
                 }
             }
 
-            if (mass < cumulativeThickness[0])
+            if (mass <= cumulativeThickness[0])
             {
-                return float.NaN;
+                return mass / cumulativeThickness[0] * values[0];
             }
 
             float value = 0;
