@@ -614,9 +614,7 @@ namespace EVRALIX.EFDC
                 if (data == null) return null;
                 int T = data.Length;
                 int C = (cellIdx == null) ? model.Grid.LC : cellIdx.Length;
-                // This returns null only if both counts are at most zero. Having just one of them
-                // empty still reaches data[0][0].
-                if (C <= 0 && T <= 0) return null;
+                if (C <= 0 || T <= 0) return null;
                 int KB = data[0][0].Length;
                 // A single col buffer is reused for every cell. GetThickness may reverse it in
                 // place, which is harmless because it is refilled on every cell.
@@ -848,12 +846,11 @@ namespace EVRALIX.EFDC
             if (data == null) return null;
             int T = data.Length;
             int C = (cellIdx == null) ? model.Grid.LC : cellIdx.Length;
-            if (C <= 0 && T <= 0) return null;
+            if (C <= 0 || T <= 0) return null;
             int KB = data[0][0].Length;
             float[] col = new float[KB];
             float[][][] result = null;
-            // Each cell gets {value, min, max}. min takes the first valid layer's value, and max
-            // starts at 0 from allocation.
+            // Each cell gets {value, min, max}. min and max take the first valid layer's value.
             ArrayResize.Resize3D(ref result, T, C, 3);
             for (int t = 0; t < T; t++)
             {
@@ -880,7 +877,7 @@ namespace EVRALIX.EFDC
                                     // relies on each [t][c] being written only once.
                                     result[t][c][0] += col[l] * thickness[c][l];
                                     if (first || result[t][c][1] > col[l]) result[t][c][1] = col[l];
-                                    if (result[t][c][2] < col[l]) result[t][c][2] = col[l];
+                                    if (first || result[t][c][2] < col[l]) result[t][c][2] = col[l];
                                     first = false;
                                 }
                             if (dtop > 0)
