@@ -183,8 +183,8 @@ namespace EVRALIX.EFDC
                 v[i] = (float)(values[i] * this.Scale + Shift);
                 if (!float.IsNaN(v[i]))
                 {
-                    if (m_min > v[i] || Data.Count == 0) m_min = v[i];
-                    if (m_max < v[i] || Data.Count == 0) m_max = v[i];
+                    if (m_min > v[i] || Data.Count == 0 || double.IsNaN(m_min)) m_min = v[i];
+                    if (m_max < v[i] || Data.Count == 0 || double.IsNaN(m_max)) m_max = v[i];
                 }
             }
             Data.Add(new DataPoint(t, v));
