@@ -282,10 +282,10 @@ namespace EVRALIX.EFDC
                 v[k] = (float)(values[k] * Scale + Shift);
                 if (!float.IsNaN(v[k]))
                 {
-                    if (m_min > v[k] || Data.Count == 0)
+                    if (m_min > v[k] || Data.Count == 0 || double.IsNaN(m_min))
                         m_min = v[k];
 
-                    if (m_max < v[k] || Data.Count == 0)
+                    if (m_max < v[k] || Data.Count == 0 || double.IsNaN(m_max))
                         m_max = v[k];
                 }
             }
