@@ -157,5 +157,21 @@ namespace EVRALIX.Tests.EE.Calib
             var series = EE_Calibration.AddSeriesCP(new Station(0), new EVRALIX.EE.EFDCChart(), data, result, "cp");
             Assert.That(series.Points.Select(p => (p.X, (double)p.Y)), Is.EqualTo(Enumerable.Range(0, 5).Select(t => ((double)(1 + t), (double)(2 + t)))));
         }
+
+        // A flux station compared with two model series of different lengths exports one row per model.
+        [Test]
+        public void AFluxStationWithModelSeriesOfDifferentLengthsExportsItsComparison()
+        {
+            var data = new TimeSeriesData(DateTime.Today);
+            data.AddPoint(5, 1);
+            var longer = new TimeSeriesData(DateTime.Today);
+            for (int t = 0; t <= 5; t++) longer.AddPoint(t, 2);
+            var shorter = new TimeSeriesData(DateTime.Today);
+            foreach (int t in new[] { 0, 1, 2, 3, 10 }) shorter.AddPoint(t, 3);
+            var station = new Station(0) { Type = ComparisonType.FX, Data = data, FluxData = new System.Collections.Generic.List<TimeSeriesData> { longer, shorter } };
+            string file = Path.Combine(m_dir, "fx.dat");
+            station.ExportCalibrationTimeSeries(file);
+            Assert.That(File.ReadAllLines(file).Where(l => l.StartsWith("5\t")), Is.EqualTo(new[] { "5\t1\t2", "5\t1\t3" }));
+        }
     }
 }
