@@ -747,7 +747,9 @@ namespace EVRALIX.EFDC.Parameter
                     {
                         Temperature parTmp = (Temperature)m_model.GetParameter(Parameters.Temperature);
                         parTmp = (Temperature)m_model.GetParameter(Parameters.Temperature);
-                        values = parTmp.GetValues(time, timeIdx, cellIdx);
+                        // Looked up at the benthic time cTime: a series passes -1 as time,
+                        // and timeIdx counts benthic times, not temperature output steps.
+                        values = parTmp.GetValues(cTime, timeIdx, cellIdx);
                         if (values != null)
                         {
                             for (int i = 0; i < nOutputCells; i++)
