@@ -395,8 +395,8 @@ namespace EVRALIX.EFDC.Parameter
 
         /// <summary>
         /// Builds [cell][time][3] series for the given cells. timeIdxEnd is clamped to the
-        /// available times and lowered on cancel. Output files are closed only if this method
-        /// opened them.
+        /// available times and lowered on cancel, a missing step or an error. Output files are
+        /// closed only if this method opened them.
         /// </summary>
         public override float[][][] GetTimeSeriesValues(int timeIdxBegin, ref int timeIdxEnd,
             FieldRequest lyrOpts, int[] cellIdx)
@@ -404,7 +404,7 @@ namespace EVRALIX.EFDC.Parameter
             float[][][] result = null;
             int NC = cellIdx.Length;
 
-            int cidx, timeIdx;
+            int cidx, timeIdx = timeIdxBegin;
             float[][][] cs = new float[1][][];
 
             float[] d1 = null;
@@ -454,7 +454,7 @@ namespace EVRALIX.EFDC.Parameter
                     z1 = m_model.Results.GetBottomElevation(t1, timeIdx, cellIdx, false);
                     d1 = m_model.Results.GetWaterDepth(t1, timeIdx, cellIdx, false,false);
                     cs[0] = GetLayeredValues(-1, timeIdx, lyrOpts, cellIdx);
-                    if (cs == null)
+                    if (cs[0] == null)
                     {
                         timeIdxNum = i;
                         timeIdxEnd = timeIdx - 1;
@@ -490,6 +490,7 @@ namespace EVRALIX.EFDC.Parameter
             catch (Exception ex)
             {
                 string s = ex.Message;
+                timeIdxEnd = timeIdx - 1;
             }
 
             if (m_out != null && !opened) m_out.Close();
