@@ -377,7 +377,7 @@ namespace EVRALIX.EFDC.Parameter
             float[][][] results = null;
             int LC = cellIdx.Length;
 
-            int icell, k;
+            int icell, k = timeIdxBegin;
             float[][][] layeredResults = new float[1][][];
             float[] depths = null, belvs = null;
             float depth, belv;
@@ -464,8 +464,9 @@ namespace EVRALIX.EFDC.Parameter
             catch (Exception ex)
             {
                 // Any exception ends the loop; whatever rows were filled before it are returned,
-                // and the file handles are still closed below.
+                // timeIdxEnd ends before the failing step, and the file handles are still closed below.
                 var message = ex.Message;
+                timeIdxEnd = k - 1;
             }
 
             if (m_out != null && !isopen)
@@ -658,7 +659,7 @@ namespace EVRALIX.EFDC.Parameter
                 float[][][] temp = null;
                 if (m_out.Version == 110)
                 {
-                    temp = ReadAQModel(timeIdx, cellIdx);
+                    temp = ReadAQModel(timeIdx, cellIdx).Skip(m_model.NSED).ToArray();
                 }
                 else { temp = m_out.ReadData(Parameters.SND, timeIdx, cellIdx); }
 
@@ -892,9 +893,9 @@ namespace EVRALIX.EFDC.Parameter
             timeIdx = GetTimeIdx(time, timeIdx); 
             if (m_model.IsSedimentOn)
             {
-                // The TSS parameter object is cast here to BedSediment, while the aggregated
-                // method casts it to SuspendedSediment.
-                BedSediment sed = (BedSediment)m_model.GetParameter(Parameters.TSS);
+                // The TSS parameter object is cast here to SuspendedSediment, as in the aggregated
+                // method.
+                SuspendedSediment sed = (SuspendedSediment)m_model.GetParameter(Parameters.TSS);
                 SED = sed.GetLayeredValues(time, timeIdx, lyrOpts, cellIdx);
             }
             if (m_model.IsWaterQualityOn)
@@ -945,7 +946,7 @@ namespace EVRALIX.EFDC.Parameter
             if (m_model.AtmModule.BACKE == null) return null;
             var result = ArrayResize.New<float>(1, LC, 1);
             for(int i = 0; i < LC; i++)
-                result[0][i][0] = m_model.AtmModule.BACKE[i];
+                result[0][i][0] = m_model.AtmModule.BACKE[cellIdx == null ? i : cellIdx[i]];
             return result; 
         }
     }
@@ -1053,7 +1054,7 @@ namespace EVRALIX.EFDC.Parameter
             if (timeIdx == 0)
             {
                 for (int i = 0; i < LC; i++)
-                    result[0][i][0] = m_model.AtmModule.TBedThk[i];
+                    result[0][i][0] = m_model.AtmModule.TBedThk[cellIdx == null ? i : cellIdx[i]];
             }
             else
             {
@@ -1061,7 +1062,7 @@ namespace EVRALIX.EFDC.Parameter
                 // HOFF.
                 float[] depths = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx);
                 for (int i = 0; i < LC; i++)
-                    result[0][i][0] = depths[i] <= m_model.HOFF ? float.NaN : m_model.AtmModule.TBedThk[i];
+                    result[0][i][0] = depths[i] <= m_model.HOFF ? float.NaN : m_model.AtmModule.TBedThk[cellIdx == null ? i : cellIdx[i]];
             }
             return result;
         }
