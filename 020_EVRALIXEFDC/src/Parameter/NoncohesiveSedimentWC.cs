@@ -57,11 +57,11 @@ namespace EVRALIX.EFDC.Parameter
             {
                 float[][][] data = null;
 
-                // Output of version 110 is read through ReadAQModel; other versions use the
-                // generic reader.
+                // Output of version 110 is read through ReadAQModel, which puts the NSED cohesive
+                // classes first, so they are skipped; other versions use the generic reader.
                 if (m_out.Version == 110)
                 {
-                    data = ReadAQModel(timeIdx, cellIdx);
+                    data = ReadAQModel(timeIdx, cellIdx).Skip(m_model.NSED).ToArray();
                 }
                 else
                 {
