@@ -197,7 +197,7 @@ namespace EVRALIX.EFDC.Parameter
         }
 
         /// <summary>
-        /// A ClassOption above m_NC gives null, and so does a run with sediment off. ClassOption 0
+        /// A ClassOption above m_NC gives null. ClassOption 0
         /// gives per-cell rows of m_NK density-scaled values.
         /// </summary>
         public override float[][] GetLayeredValues(double time, int timeIdx, FieldRequest lyrOpts, int[] cellIdx = null)
@@ -249,10 +249,6 @@ namespace EVRALIX.EFDC.Parameter
                 {
                     sedimentData[i] = par.GetVerticallyAggregatedValues(time, timeIdx, nLayers, cellIdx)[0];
                 }
-            }
-            else
-            {
-                return null;
             }
             float[] waterDepth = m_model.Results.GetWaterDepth(time, timeIdx, cellIdx);
             if (waterDepth == null)
