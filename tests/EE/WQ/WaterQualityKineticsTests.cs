@@ -209,5 +209,19 @@ namespace EVRALIX.Tests.EE
 
             Assert.That(doSat, Is.EqualTo(7.39).Within(0.05));
         }
+
+        // The DO parameter the program shows (percent saturation) with the Chapra (1997)
+        // formulation chosen in the WQ options: sea water (salinity 35) at 20 deg C, at sea level,
+        // saturates at about 7.4 mg/L.
+        [Test]
+        public void DissolvedOxygenSaturationOfSeaWaterWithChapraIsAboutSevenPointFour()
+        {
+            Model model = SmallModel();
+            model.WQModule.IDOSFRM = 1;
+            model.WQModule.IDOSELE = 0;
+            var dox = new EVRALIX.EFDC.Parameter.WaterQuality.DissolvedOxygen(model);
+
+            Assert.That(dox.O2_Sat(20f, 35f, 0f), Is.EqualTo(7.39).Within(0.05));
+        }
     }
 }
