@@ -1572,15 +1572,15 @@ namespace EVRALIX.EFDC
             this.ThKC1 = sd.ThKC1;
             this.ThKC2 = sd.ThKC2;
             this.ThKC3 = sd.ThKC3;
-            this.FNRP1 = sd.FNRP1;
-            this.FNRP2 = sd.FNRP2;
-            this.FNRP3 = sd.FNRP3;
-            this.FPRP1 = sd.FPRP1;
-            this.FPRP2 = sd.FPRP2;
-            this.FPRP3 = sd.FPRP3;
-            this.FCRP1 = sd.FCRP1;
-            this.FCRP2 = sd.FCRP2;
-            this.FCRP3 = sd.FCRP3;
+            this.FNRP1 = DeepCopyByExpressionTrees.DeepClone(sd.FNRP1);
+            this.FNRP2 = DeepCopyByExpressionTrees.DeepClone(sd.FNRP2);
+            this.FNRP3 = DeepCopyByExpressionTrees.DeepClone(sd.FNRP3);
+            this.FPRP1 = DeepCopyByExpressionTrees.DeepClone(sd.FPRP1);
+            this.FPRP2 = DeepCopyByExpressionTrees.DeepClone(sd.FPRP2);
+            this.FPRP3 = DeepCopyByExpressionTrees.DeepClone(sd.FPRP3);
+            this.FCRP1 = DeepCopyByExpressionTrees.DeepClone(sd.FCRP1);
+            this.FCRP2 = DeepCopyByExpressionTrees.DeepClone(sd.FCRP2);
+            this.FCRP3 = DeepCopyByExpressionTrees.DeepClone(sd.FCRP3);
 
             this.iSMZ = sd.iSMZ;
             this.iICI = sd.iICI;
