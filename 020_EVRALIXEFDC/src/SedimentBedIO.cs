@@ -219,13 +219,13 @@ namespace EVRALIX.EFDC
                 {
                     s = ds.ReadLine().Trim();
                     iline++;
-                    // The loop stops at the first line that is not a comment. Because the loop
-                    // condition is iline == 11, in practice only one line is read.
+                    // The loop stops at the first line that is not a comment, or at the end of
+                    // the file.
                     if (ds.EndOfStream || (!string.IsNullOrEmpty(s) && !Utilities.Comments.Contains(s[0])))
                     {
                         break;
                     }
-                } while (iline == 11);
+                } while (!ds.EndOfStream);
 
                 ct = s.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
 
