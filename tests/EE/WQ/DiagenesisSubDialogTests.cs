@@ -186,5 +186,43 @@ namespace EVRALIX.Tests.EE
                 .GetVerticallyAggregatedValues(0, 0, new EVRALIX.EFDC.FieldData.FieldRequest(), new[] { 2 });
             Assert.That(zone[0][0], Is.EqualTo(3f));
         }
+
+        // Water quality model with spatially varying bed organic carbon, saved and loaded again:
+        // the last cell's RPOC and LPOC (the last line of wqbed_ici.inp) come back.
+        [Test]
+        public void BedOrganicCarbonOfTheLastCellIsReadBack()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ee-bedpoc-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                Model model = ModuleSwitchTests.SmallModel();
+                model.WorkPath = folder;
+                EVRALIX.Common.IODiagnostic diag = null;
+                using (new frmModelControl(null, model, ref diag))
+                using (var modules = new frmModules(model))
+                {
+                    ((CheckBox)modules.Controls.Find("chkWaterQuality", true)[0]).Checked = true;
+                    Invoke(modules, "btnOK_Click");
+                }
+                var organic = model.WQModule.SubModules.SD.benthicOrganic;
+                organic.initial_condition_option = 1;
+                int last = model.Grid.LC - 1;
+                organic.IC = new[] { new float[model.Grid.LC], new float[model.Grid.LC] };
+                organic.IC[0][last] = 4.5f;
+                organic.IC[1][last] = 1.25f;
+                model.SaveASCII(folder, null, null);
+
+                var loaded = new Model(DateTime.Today) { WorkPath = folder };
+                loaded.SetEFDC_Type();
+                loaded.LoadASCII(folder, null, null, true);
+                var ic = loaded.WQModule.SubModules.SD.benthicOrganic.IC;
+                Assert.That(new[] { ic[0][last], ic[1][last] }, Is.EqualTo(new[] { 4.5f, 1.25f }));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }
