@@ -778,7 +778,7 @@ namespace EVRALIX.EFDC {
             if (!File.Exists(path))
             {
                 Console.WriteLine("Warning: File " + Path.GetFileName(path) + " does not exist!  Setting kinetics to spatially constant.");
-                m_WQ.NWQZ = 1;
+                m_WQ.NSMZ = 1;
                 return;
             }
             int J1, J2;
