@@ -549,7 +549,7 @@ namespace EVRALIX.EFDC
             {
                 for (int j = 0; j < num_radial_elems; ++j)
                 {
-                    for (int k = 0; k < m_blocked[j]; ++k)
+                    for (int k = 0; k < data.GetLength(1); ++k)
                     {
                         if (!float.IsNaN(data[0, k, j]))
                         {
@@ -565,7 +565,7 @@ namespace EVRALIX.EFDC
                 GL.Color4(color);
                 for (int j = 0; j < num_radial_elems; ++j)
                 {
-                    for (int k = 0; k < m_blocked[j]; ++k)
+                    for (int k = 0; k < data.GetLength(1); ++k)
                     {
                         if (!float.IsNaN(data[0, k, j]))
                             m_viewer.Vertex(function(k, j).X, function(k, j).Y, function(k, j).Z, _toViewer);
@@ -703,7 +703,12 @@ namespace EVRALIX.EFDC
                 if (pt != null)
                 {
                     if (ship != null && ShowVessel)
-                        ship.Draw(m_viewer, _toViewer, pt, Color.Black, Color.Silver, 0);
+                    {
+                        if (isView3D)
+                            ship.Draw3D(m_viewer, _toViewer, m_model, pt, Color.Black, Color.Silver, GetElevation(pt));
+                        else
+                            ship.Draw(m_viewer, _toViewer, pt, Color.Black, Color.Silver, 0);
+                    }
                     if (ship != null && IsLabeled)
                         m_label_list[index].Position = new Point3D(pt.x, pt.y, 0);
                 }
@@ -786,8 +791,8 @@ namespace EVRALIX.EFDC
                 // vessels are written, with NaN entries skipped.
                 sw.WriteLine("*  X (m)\tY (m)\t {0} ({1})", GetParName(), GetParUnits());
                 for(int n = 0; n<m_data.Length;n++)
-                    for (int j = 0; j < num_axial_elems; ++j)
-                        for (int k = 0; k < num_radial_elems; ++k)
+                    for (int j = 0; m_data[n] != null && j < m_data[n].GetLength(1); ++j)
+                        for (int k = 0; k < m_data[n].GetLength(2); ++k)
                         {
                             if (!float.IsNaN(m_data[n][0, j, k]))
                                 sw.WriteLine("{0}\t{1}\t{2}", m_x0[n] + m_data[n][0, j, k], m_y0[n] + m_data[n][1, j, k], m_data[n][2, j, k]);
