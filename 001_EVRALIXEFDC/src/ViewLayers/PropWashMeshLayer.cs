@@ -662,8 +662,8 @@ namespace EVRALIX.EFDC.ViewLayers
                 for (int k = 0; k < m_data.Length; k++)
                 {
                     if (m_data[k] == null) continue;
-                    for (int i = 0; i < num_axial_elems; i++)
-                        for (int j = 0; j < num_radial_elems; j++)
+                    for (int i = 0; i < m_data[k].GetLength(1); i++)
+                        for (int j = 0; j < m_data[k].GetLength(2); j++)
                             if (!float.IsNaN(m_data[k][0, i, j]))
                                 fo.WriteLine("{0}\t{1}\t{2}", m_x0[k] + m_data[k][0, i, j], m_y0[k] + m_data[k][1, i, j], m_data[k][2, i, j]);
                 }

@@ -130,8 +130,8 @@ public sealed class PropWashMeshMapLayer : MapLayer
 
     /// <summary>
     /// Walks one mesh dataset, mirroring the native <c>RenderMeshPoints</c>. For each radial <c>R</c> (capped to the
-    /// data's third dimension, as native) and each cell <c>C</c> below that radial's blocked count (the inundation
-    /// mask), the cell-centre triad (<c>X0 + X, Y0 + Y, Z</c>) is mapped through <paramref name="toScene"/> unless
+    /// data's third dimension, as native) and each cell <c>C</c> of the data (cells past the inundation mask are
+    /// NaN), the cell-centre triad (<c>X0 + X, Y0 + Y, Z</c>) is mapped through <paramref name="toScene"/> unless
     /// its X is NaN. When the colour ramp is wanted the colour is resolved per cell by the SAME
     /// <see cref="ColorRamp.Interpolate"/> the GPU recolour path uses.
     /// </summary>
@@ -140,13 +140,13 @@ public sealed class PropWashMeshMapLayer : MapLayer
         List<Vector3d> pts, List<Color>? colors)
     {
         if (data is null || blocked is null) return;
-        // A radialCount larger than the data's third dimension is clipped. blocked needs at least
-        // that many entries, and each entry must not exceed data.GetLength(1).
+        // A radialCount larger than the data's third dimension is clipped.
         int count = Math.Min(radialCount, data.GetLength(2));
         for (int radial = 0; radial < count; radial++)
         {
-            // Honour the per-radial blocked (inundation) count exactly like the native RenderMeshPoints.
-            for (int cell = 0; cell < blocked[radial]; cell++)
+            // Cells past the snapshot's own blocked (inundation) count are NaN in its data; blocked
+            // holds the counts of the last snapshot only, so the walk runs over the data's own length.
+            for (int cell = 0; cell < data.GetLength(1); cell++)
             {
                 // Only X is tested for NaN. A cell with a finite X is drawn whatever its Y and Z
                 // hold.
