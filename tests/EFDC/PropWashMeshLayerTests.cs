@@ -37,5 +37,21 @@ namespace EVRALIX.Tests.EFDC
             }
             finally { File.Delete(file); }
         }
+
+        [Test]
+        public void TwoVesselsWithMeshesOfDifferentWidthsAreExportedWhole()
+        {
+            var layer = new PropWashMeshLayer(1, new Model(DateTime.Today)) { CheckDM = false };
+            layer.UpdateData(2, new[] { Mesh(1), Mesh(3) }, new[] { 1000, 3000 }, new[] { 2000, 4000 });
+
+            string file = Path.Combine(Path.GetTempPath(), "propwash-" + Guid.NewGuid().ToString("N") + ".xyz");
+            try
+            {
+                layer.ExportXYZ(file);
+                var values = File.ReadAllLines(file).Where(l => !l.StartsWith("*")).Select(l => double.Parse(l.Split('\t')[2]));
+                Assert.That(values, Is.EqualTo(new[] { 0.0, 100, 0, 1, 2, 100, 101, 102 }));
+            }
+            finally { File.Delete(file); }
+        }
     }
 }
