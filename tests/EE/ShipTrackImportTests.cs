@@ -119,5 +119,39 @@ namespace EVRALIX.Tests.EE
                 File.Delete(file);
             }
         }
+
+        // A model with a UTM zone whose propwash track file holds geographic degrees and no
+        // speeds: loading it (ReadFromFiles) derives each speed from the projected positions.
+        [Test]
+        public void SpeedsOfADegreeTrackAreDerivedInMetresOnLoad()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ee-propwash-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                var model = new Model(DateTime.Today);
+                model.UTMZ = 38;
+                var ship = new ShipInfo(model);
+                ship.ShipInfoData.mmsi = 111;
+                File.WriteAllText(Path.Combine(dir, "propwash_ships.jnp"),
+                    "{\"all_ships\":" + Newtonsoft.Json.JsonConvert.SerializeObject(new[] { ship }) + "}");
+                // Three fixes 10 s apart, 0.001 degree (about 80 to 110 m) from one to the next.
+                var track = new EVRALIX.Data.InputDataModels.Propwash.ShipTrack();
+                for (int i = 0; i < 3; i++)
+                    track.track.Add(new EVRALIX.Data.InputDataModels.Propwash.ShipTrackPoint { t = 1 + i * 10 / 86400.0, x = 45 + 0.001 * i, y = 45 });
+                var trackFile = new EVRALIX.Data.InputDataModels.Propwash.ShipTrackFile();
+                trackFile.all_ship_tracks.Add(new EVRALIX.Data.InputDataModels.Propwash.ShipTrackData { mmsi = 111, ship_tracks = { track } });
+                File.WriteAllText(Path.Combine(dir, "propwash_tracks.jnp"), Newtonsoft.Json.JsonConvert.SerializeObject(trackFile));
+
+                model.PropWash.ReadFromFiles(dir);
+
+                var points = model.PropWash.Ships.Single().Tracks.Single().track;
+                Assert.That(points[1].s, Is.InRange(7f, 12f));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }
