@@ -304,8 +304,8 @@ namespace EVRALIX.EFDC
                 // the first point, the first segment is used.
                 if (i < 1) i = 1;
                 double deltatime = pts[i].t - pts[i - 1].t;
-                double ssp = 0.0;
-                if (deltatime >= 0)
+                double ssp = pts[i].p;
+                if (deltatime > 0)
                 {
                     ssp = pts[i - 1].p + (pts[i].p - pts[i - 1].p) * (timevalue - pts[i - 1].t) / deltatime;
                 }
