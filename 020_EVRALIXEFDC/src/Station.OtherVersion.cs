@@ -1257,7 +1257,7 @@ namespace EVRALIX.EFDC
                         else if (model.IsFluxOn)
                         {
                             // Flux-model classes start at 51, so ClsID 51 gives 2301.
-                            // GetViewParametersCode reverses this with ClsID = VarID - 2301 + 50.
+                            // GetViewParametersCode reverses this with ClsID = VarID - 2300 + 50.
                             val = (Parameters)(2300 + ClsID - 50);
                         }
 
@@ -1875,7 +1875,7 @@ namespace EVRALIX.EFDC
                                 if (Utilities.IsBetween((int)VarID, 2301, 2309))
                                 {
                                     ParID = 18;
-                                    ClsID = (int)VarID - 2301 + 50;
+                                    ClsID = (int)VarID - 2300 + 50;
                                     foundParam = true;
                                 }
                             }
