@@ -561,16 +561,16 @@ namespace EVRALIX.EFDC
                             // window, so bc.M1 = 12 with M1 = 2 gives 10.
                             int m1 = bc.M1 - M1;
                             int m2 = bc.M2 - M1;
-                            if (m2 > M2)
+                            if (m2 > M2 - M1)
                             {
-                                m2 = M2;
+                                m2 = M2 - M1;
                             }
 
                             int n1 = bc.N1 - N1;
                             int n2 = bc.N2 - N1;
-                            if (n2 > N2)
+                            if (n2 > N2 - N1)
                             {
-                                n2 = N2;
+                                n2 = N2 - N1;
                             }
 
                             // Uniform or Constant
