@@ -295,7 +295,7 @@ namespace EVRALIX.EFDC
             }
             else
             {
-                rtsafe = (float)x1;
+                rtsafe = (float)x2;
                 dx = x1 - x2;
             }
 
