@@ -321,9 +321,6 @@ namespace EVRALIX.EFDC
                                     if (CVTWHA == 0) CVTWHA = 1.0F;
                                 }
 
-                                // The second column is read again on both branches. On the else
-                                // branch this replaces the value just parsed from op[0].
-                                CVTWHA = Utilities.ParseFltSafe(op[1], CVTWHA);
                                 NTSWV = Utilities.ParseInt(op[4], NTSWV);
                                 ISDZBR = Utilities.ParseInt(op[5], ISDZBR);
                             }
