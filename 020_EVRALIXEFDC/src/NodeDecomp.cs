@@ -115,12 +115,15 @@ namespace EVRALIX.EFDC {
         /// <param name="d"></param>
         /// <returns></returns>
         public bool Intersects(SubDomain d) {
-            // Each probe corner is pulled one cell inward, so rectangles that only share their
-            // outer row or column do not intersect. For example, I 1..10 and I 10..20 touch at
-            // column 10 but test false: 11 is not in the first and 9 is not in the second. The
-            // test also checks the reverse direction, so containment either way is caught.
-            return Contains(d.I1+1,d.J1+1)||Contains(d.I2-1,d.J1+1)||Contains(d.I2-1,d.J2-1)||Contains(d.I1+1,d.J2-1)||
-                   d.Contains(I1+1,J1+1)||d.Contains(I2-1,J1+1)||d.Contains(I2-1,J2-1)||d.Contains(I1+1,J2-1);
+            // The spans must overlap past a shared edge on both axes, so rectangles that only share
+            // their outer row or column do not intersect. For example, I 1..10 and I 10..20 touch
+            // at column 10 but test false. A span one cell wide overlaps where it lies, and blocks
+            // crossing like a plus sign intersect.
+            return Overlaps(I1,I2,d.I1,d.I2) && Overlaps(J1,J2,d.J1,d.J2);
+        }
+
+        private static bool Overlaps(int a1,int a2,int b1,int b2) {
+            return a1==a2 || b1==b2 ? a1<=b2 && b1<=a2 : a1<b2 && b1<a2;
         }
     }
 
