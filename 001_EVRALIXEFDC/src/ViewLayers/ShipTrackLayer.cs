@@ -942,11 +942,11 @@ namespace EVRALIX.EFDC.ViewLayers
                 int idx = ptIdx + 1; // where to put the new point in the list
                 ShipTrackPoint pt1 = trk.track[ptIdx];
                 ShipTrackPoint pt2 = trk.track[ptIdx + 1];
-                ShipTrackPoint newpoint = InsertInterpolatedTrackPoint(trk, pt1, pt2, fraction, ref idx);
 
-                // write undo record 
+                // write undo record before the list changes, so it holds the track without the new point
                 string undoDescr = $"#{trkId+1} of {ship.ToString()}";
                 if (m_UndoRedo != null) m_UndoRedo.SaveUndoRedo(this, indices, (int)EVRALIX.EditOptions.InsertSingleTrackPoint, undoDescr);
+                ShipTrackPoint newpoint = InsertInterpolatedTrackPoint(trk, pt1, pt2, fraction, ref idx);
                 
                 return newpoint;
             }
