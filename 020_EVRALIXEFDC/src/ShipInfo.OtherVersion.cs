@@ -1163,12 +1163,12 @@ namespace EVRALIX.EFDC
         {
             // Write information specific to this vessel
             writer.Write(mmsi);
-            writer.Write(IMO);
-            writer.Write(USCG);
-            writer.Write(name);
+            writer.Write(IMO ?? "");
+            writer.Write(USCG ?? "");
+            writer.Write(name ?? "");
             writer.Write((call_sign == null) ? "" : call_sign);
-            writer.Write(type);
-            writer.Write(year_built);
+            writer.Write(type ?? "");
+            writer.Write(year_built ?? "");
             writer.Write(length ?? Missing);
             writer.Write(beam ?? Missing);
             writer.Write(hull_depth ?? Missing);
