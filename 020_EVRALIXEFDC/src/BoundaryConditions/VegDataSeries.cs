@@ -56,7 +56,8 @@ namespace EVRALIX.EFDC.BoundaryConditions
             //Write series values
             for (int j = 0; j < RowCnt; j++)
             {
-                fo.Write(tFormat, Times[j]);
+                // Times are held in days; they are written back in the file's own scale and offset.
+                fo.Write(tFormat, Times[j] * 86400.0 / TimeScale - TimeOffset);
                 // The three columns use fixed F3/F4/F4 formats, not the per-column Formats.
                 fo.WriteLine($" {Values[j, 0],9:F3} {Values[j, 1],9:F4} {Values[j, 2],9:F4}");
             }
