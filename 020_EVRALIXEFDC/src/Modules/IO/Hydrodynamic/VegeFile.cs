@@ -310,7 +310,7 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
 
                                 strAll = sr.ReadLine();
                                 num = InputUtilities.ParseDataLine(strAll, out array, out strToParse);
-                                if (num > 1)
+                                if (num > 3)
                                 {
                                     // Converted to days: (t + offset) * scale / 86400. For
                                     // example, t = 3600, offset 0, scale 1 gives 0.041667 days.
