@@ -114,5 +114,28 @@ namespace EVRALIX.Tests.EE
             Assert.That(swan.Boundaries[0].NumPnts, Is.EqualTo(3));
             Assert.That(swan.Boundaries[0].FileNames.Length, Is.EqualTo(3));
         }
+
+        // Saving a model with waves writes wave.inp (Model.Save calls WriteWaves): a model with one
+        // wave block writes one data line per cell.
+        [Test]
+        public void WaveInpOfAOneBlockModelHoldsALinePerCell()
+        {
+            var model = ModuleSwitchTests.SmallModel();
+            var waves = model.WaveModule;
+            Assert.That(waves.nBlocks, Is.EqualTo(1));
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "wave_" + Guid.NewGuid().ToString("N") + ".inp");
+            IDialogService saved = DialogService.Impl;
+            DialogService.Impl = new Answer();
+            try
+            {
+                waves.WriteWaves(file);
+                int rows = 0;
+                foreach (var line in System.IO.File.ReadAllLines(file))
+                    if (line.Trim().Length > 0 && !line.StartsWith("C")) rows++;
+                Assert.That(rows, Is.EqualTo(model.Grid.Cells.Count));
+                Assert.That(rows, Is.GreaterThan(0));
+            }
+            finally { DialogService.Impl = saved; System.IO.File.Delete(file); }
+        }
     }
 }
