@@ -129,5 +129,20 @@ namespace EVRALIX.Tests.EE
             }
             finally { DialogService.Impl = saved; }
         }
+
+        // IsPowerOn interpolates the power between the points either side of the time asked;
+        // frmView3D flags the prop wash layer when it answers true (power 0). Power 4 at day 0
+        // falls to 0 at day 1 and stays 0 to day 2, so halfway between days 1 and 2 it is 0.
+        [Test]
+        public void PowerIsTakenFromThePointsEitherSideOfTheTime()
+        {
+            var ship = new ShipInfo(null);
+            var track = new ShipTrack();
+            track.track.Add(new ShipTrackPoint { t = 0.0, p = 4 });
+            track.track.Add(new ShipTrackPoint { t = 1.0, p = 0 });
+            track.track.Add(new ShipTrackPoint { t = 2.0, p = 0 });
+            ship.Tracks.Add(track);
+            Assert.That(ship.IsPowerOn(1.5), Is.True);
+        }
     }
 }
