@@ -512,7 +512,7 @@ namespace EVRALIX.EFDC
                         float c2 = stpm;
                         if (GenType == 0)
                         {
-                            th = "JASSEN";
+                            th = "JANSSEN";
                             c1 = cds1;
                             c2 = delta;
                         }
