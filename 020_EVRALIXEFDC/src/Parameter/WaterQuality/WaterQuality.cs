@@ -310,8 +310,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                     m_model.WQModule.IC[ID_ZOOP_START + j] = values[j];
                 }
             }
-
-            if (ID == EVRALIX.Common.Enums.Parameters.EutAlgae)
+            else if (ID == EVRALIX.Common.Enums.Parameters.EutAlgae)
             {
                 for (int j = 0; j < m_model.NALGAE; j++)
                 {
@@ -380,8 +379,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                     m_model.WQModule.IC[ID_ZOOP_START + j][cell_ID][lyrIdx] = value;
                 }
             }
-
-            if (ID == EVRALIX.Common.Enums.Parameters.EutAlgae)
+            else if (ID == EVRALIX.Common.Enums.Parameters.EutAlgae)
             {
                 for (int j = 0; j < m_model.NALGAE; j++)
                 {
@@ -1090,12 +1088,12 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                     // bottom elevation. Otherwise the stored cell values are used.
                     if (lyrOpts.LegacyLayerOption() == -2 || lyrOpts.LegacyLayerOption() == -3)
                     {
-                        DEPTH = outputHydHF.ReadDataHF(EVRALIX.Common.Enums.Parameters.WqWaterDepth, ii, nPts, id_hf, cell);
+                        DEPTH = outputHydHF.ReadDataHF(EVRALIX.Common.Enums.Parameters.WqWaterDepth, ii, nPts, ipt, cell);
                         float depth = DEPTH != null ? DEPTH[0][0] : cell.Depth;
                         float belv = 0;
                         if (lyrOpts.LegacyLayerOption() == -3)
                         {
-                            DEPTH = outputHydHF.ReadDataHF(EVRALIX.Common.Enums.Parameters.BottomElevation, ii, nPts, id_hf, cell);
+                            DEPTH = outputHydHF.ReadDataHF(EVRALIX.Common.Enums.Parameters.BottomElevation, ii, nPts, ipt, cell);
                             belv = DEPTH != null ? DEPTH[0][0] : cell.BELV;
                         }
                         values[ii] = VerticalAggregation.AggregationWCbyCell(m_model, cell, lyrOpts.LegacyLayerOption(), DATA[0], depth, belv, lyrOpts.LegacyLevel());
