@@ -144,7 +144,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                                 {
                                     tmp += values[cc][i][k] > 0 ? (values[cc][i][k] / vclass.layerthreshold) * m_model.Grid.DZCK(c, k, d) : 0;
                                 }
-                                vAvg[0][i] = tmp > 0 ? tmp : float.NaN; //  class is 0th depending on class selection, also the total is 0th.
+                                vAvg[cc][i] = tmp > 0 ? tmp : float.NaN; //  each class fills its own row; the total is formed below.
                             }
                         }
                     }
@@ -698,7 +698,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                                     tmp = float.NaN;
                                 }
                             }
-                            vAvg[0][i] = tmp;
+                            vAvg[cc][i] = tmp;
                         }
                     }
                 }
