@@ -841,9 +841,8 @@ namespace EVRALIX.EFDC.Parameter
         {
             this.m_clsOpt = lyrOpts.ClassOption;
             float[][] values = base.BuildLayer2DV(ref layer, time, timeIdx, lyrOpts, cellList);
-            // This runs even if the base build leaves layer null, so layer.WQOption would be read
-            // from a null layer.
-            this.UpdateLayer2DV(lyrOpts.ClassOption, lyrOpts.Level, layer.WQOption, layer.DOCutoff, ref layer);
+            // The layer is only updated when the base build returned one.
+            if (!(layer is null)) this.UpdateLayer2DV(lyrOpts.ClassOption, lyrOpts.Level, layer.WQOption, layer.DOCutoff, ref layer);
             return values;
         }
 
@@ -1248,14 +1247,14 @@ namespace EVRALIX.EFDC.Parameter
                     if (lyrOpts.LayerOption == (int)VerticalAggregationOption.DepthBelowWaterSurface || lyrOpts.LayerOption == (int)VerticalAggregationOption.BottomElevation)
                     {
                         // depth hydrof output in case depth not saved
-                        WSTemp = outputHydHF.ReadDataHF(Parameters.WaterDepth, n, nPts, subIdx, cell);
+                        WSTemp = outputHydHF.ReadDataHF(Parameters.WaterDepth, n, nPts, index, cell);
                         float depth = (WSTemp != null) ? WSTemp[0][0] : cell.Depth;
 
                         float belv = 0.0f;
 
                         if (lyrOpts.LayerOption == (int)VerticalAggregationOption.BottomElevation)
                         {
-                            BotEL = outputHydHF.ReadDataHF(Parameters.Bottom_Elevation, n, nPts, subIdx, cell);
+                            BotEL = outputHydHF.ReadDataHF(Parameters.Bottom_Elevation, n, nPts, index, cell);
                             belv = (BotEL != null) ? BotEL[0][0] : cell.BELV;
                         }
                         values[n] = VerticalAggregation.ComputeVerticalAggregationByCell(m_model, cell, lyrOpts.LayerOption, valueLayer[0], depth, belv, lyrOpts.Level);
