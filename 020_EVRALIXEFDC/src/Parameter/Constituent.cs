@@ -343,8 +343,8 @@ namespace EVRALIX.EFDC.Parameter
                 if (values3 != null) TPValues[3] = values3[0][0];
 
                 values3 = GetWQIC(Parameters.WQ_Bio, cellList);
-                // Keep every algae class for this cell; algaeValues[c][0] then holds class c.
-                if (values3 != null) algaeValues = values3[0];
+                // Keep every algae class for this cell; algaeValues[c] then holds class c.
+                if (values3 != null) algaeValues = values3.Select(v => v[0]).ToArray();
             }
 
             //calculate TP values
@@ -835,7 +835,7 @@ namespace EVRALIX.EFDC.Parameter
 
                     values2 = GetWQIC(Parameters.WQ_Bio, cellList);
                     // Every algae class for this cell is kept; algae[a] is class a.
-                    if (values2 != null) algae = values2[0];
+                    if (values2 != null) algae = values2.Select(v => v[0]).ToArray();
                 }
 
                 //calculate TSS values
