@@ -48,5 +48,31 @@ namespace EVRALIX.Tests.EE
             }
             finally { Directory.Delete(folder, true); }
         }
+
+        // Two attached (immobile) plant groups with initial biomass 2 and 3 in a cell 2 m deep: the
+        // canopy height of all attached plants (class option -1) is the sum of the groups' heights.
+        [Test]
+        public void CanopyHeightOfAllAttachedPlantsSumsEveryGroup()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            var phyto = model.WQModule.SubModules.Phyto;
+            phyto.Classes.Clear();
+            for (int i = 1; i <= 2; i++)
+                phyto.Classes.Add(new PhytoplanktonClass(i, 0) { mobility_flag = 0, layerthreshold = 1f });
+            model.WQModule.Enabled = true;
+            model.Grid.Cells[0].DZC = model.Grid.ControlData.GridVertical.GlobalDzc;
+            model.Grid.Cells[0].Depth = 2f;
+            model.WQModule.IWQICI = 0;
+            model.WQModule.IC0 = new float[23];
+            model.WQModule.IC0[0] = 2f;
+            model.WQModule.IC0[1] = 3f;
+            model.Parameters.AddParameters();
+            var height = model.GetParameter(EVRALIX.Common.Enums.Parameters.BiotaLength);
+            float[] Of(int option) => height.GetVerticallyAggregatedValues(0, 0,
+                new EVRALIX.EFDC.FieldData.FieldRequest { ClassOption = option }, new[] { 0 })[0];
+            float first = Of(1)[0], second = Of(2)[0];
+            Assert.That(first, Is.GreaterThan(0f));
+            Assert.That(Of(-1)[0], Is.EqualTo(first + second).Within(1e-4f));
+        }
     }
 }
