@@ -67,7 +67,7 @@ namespace EVRALIX.EFDC.Parameter
 			timeIdxEnd = (times != null ? Math.Min(timeIdxEnd, times.Length - 1) : timeIdxEnd);
 			int T = timeIdxEnd - timeIdxBegin + 1;
 			// An empty cellIdx still allocates one row for the station series.
-			int N = (cellIdx.Length < 1 ? 1 : cellIdx.Length);
+			int N = (cellIdx == null || cellIdx.Length < 1 ? 1 : cellIdx.Length);
 
 			ArrayResize.Resize3D(ref data, N, T, 1);
 			int i, T1;
@@ -160,7 +160,7 @@ namespace EVRALIX.EFDC.Parameter
 			double[] times = m_model.Results.Times;
 			timeIdxEnd = (times != null ? Math.Min(timeIdxEnd, times.Length - 1) : timeIdxEnd);
 			int T = timeIdxEnd - timeIdxBegin + 1;
-			int N = (cellIdx.Length < 1 ? 1 : cellIdx.Length);
+			int N = (cellIdx == null || cellIdx.Length < 1 ? 1 : cellIdx.Length);
 
 			ArrayResize.Resize3D(ref data, N, T, 1);
 			int i, T1;
@@ -227,7 +227,7 @@ namespace EVRALIX.EFDC.Parameter
 			double[] times = m_model.Results.Times;
 			timeIdxEnd = (times != null ? Math.Min(timeIdxEnd, times.Length - 1) : timeIdxEnd);
 			int T = timeIdxEnd - timeIdxBegin + 1;
-			int N = (cellIdx.Length < 1 ? 1 : cellIdx.Length);
+			int N = (cellIdx == null || cellIdx.Length < 1 ? 1 : cellIdx.Length);
 
 			ArrayResize.Resize3D(ref data, N, T, 1);
 			int i, T1;
@@ -371,7 +371,7 @@ namespace EVRALIX.EFDC.Parameter
 			// WSER[2].
 			string name = (stationId == 0 ? "Total Weight" : m_model.WindModule.WSER[stationId - 1].Name);
 			string lyrName = "Wind Weight: " + name;
-			// The time range is added to the name only when the block's start and end differ.
+			// The time range is added to the name only for a given block whose start and end differ.
 			if (timeidx >= 0 && m_model.WindModule.WindMap.Times[0, timeidx] != m_model.WindModule.WindMap.Times[1, timeidx])
 				lyrName += String.Format(", Time {0}-{1} ", m_model.WindModule.WindMap.Times[0, timeidx], m_model.WindModule.WindMap.Times[1, timeidx]);
 			// Copies the base description and replaces only Name.
