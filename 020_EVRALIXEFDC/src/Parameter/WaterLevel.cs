@@ -81,7 +81,7 @@ namespace EVRALIX.EFDC.Parameter
         {
             // The depth-averaged request makes wsZ the total depth per cell, with NaN for dry
             // cells.
-            var wsZ = GetVerticallyAggregatedValues(time, timeIdx, lyrOpts with { Vertical = VerticalMode.DepthAveraged }, cellIdx)[0];
+            var wsZ = GetVerticallyAggregatedValues(time, timeIdx, lyrOpts with { Vertical = VerticalMode.DepthAveraged }, cellIdx)?[0];
             if (wsZ == null)
                 return null;
             int iC;
@@ -160,7 +160,7 @@ namespace EVRALIX.EFDC.Parameter
                     if (!closeAfterReadOWC)
                         OWC.Open();
                 }
-                timeIdxEnd = timeIdxEnd >= times.Length ? times.Length - 1 : timeIdxEnd;
+                timeIdxEnd = times != null && timeIdxEnd >= times.Length ? times.Length - 1 : timeIdxEnd;
                 timen = times == null ? m_model.JsonInputData.RunControl.Timing.EndTime : times[timeIdxEnd];
                 int iTimeSteps = timeIdxEnd - timeIdxBegin + 1;
                 ArrayResize.Resize3D(ref values, cellIdx == null ? m_model.Grid.LC : cellIdx.Length, iTimeSteps, 1);
@@ -184,17 +184,17 @@ namespace EVRALIX.EFDC.Parameter
                     valuesi = m_model.Results.GetWaterDepth(-1, ti, cellIdx, useIce: lyrOpts.UseIce);
                     // After the depth is read, ti is replaced by the OutputWC index for the same
                     // time.
-                    ti = times == null ? 0 : OWC.TimeIndex(times[ti], ti);
+                    ti = times == null || OWC == null ? 0 : OWC.TimeIndex(times[ti], ti);
                     for (int ci = 0; ci < nCells; ci++)
                     {
                         iC = cellIdx == null ? ci : cellIdx[ci];
-                        values[ci][tii][0] = (valuesi[ci] > m_model.HOFF) ? valuesi[ci] : float.NaN;
-                        if (valuesi[ci] <= m_model.HOFF)
+                        values[ci][tii][0] = (valuesi != null && valuesi[ci] > m_model.HOFF) ? valuesi[ci] : float.NaN;
+                        if (valuesi == null || valuesi[ci] <= m_model.HOFF)
                             values[ci][tii][0] = float.NaN;
                         else
                             values[ci][tii][0] = valuesi[ci];
                     }
-                    timeb = times == null ? m_model.JsonInputData.RunControl.Timing.StartTime : times[ti];
+                    timeb = times == null ? m_model.JsonInputData.RunControl.Timing.StartTime : times[timeIdxBegin + tii];
                     IODiagnostic.Instance.UpdateProgress(iTimeSteps, tii, timeb, timen);
                 }
 
