@@ -88,7 +88,7 @@ namespace EVRALIX.EFDC.Parameter
         public override float[][][] GetCellValues(double time, int timeIdx, int[] cellIdx = null)
         {
             float[][][] values = null;
-            int n = cellIdx.Length;
+            int n = (cellIdx == null) ? m_model.Grid.LC : cellIdx.Length;
 
             timeIdx = GetTimeIdx(time, timeIdx);
 
@@ -598,10 +598,6 @@ namespace EVRALIX.EFDC.Parameter
 
                     values = GetCellValues(-1, timeIdx, bcCells);
 
-                    // Option -4 takes a withdrawal figure computed over the boundary-condition
-                    // cells. It is read before the null check below.
-                    float withdrawal = GetValue_Withdrawal(m_model, times[timeIdx], BCGroup, timeIdx, values[lyrOpts.ClassOption]);
-
                     if (values == null)
                     {
                         nTimes = j;
@@ -609,6 +605,10 @@ namespace EVRALIX.EFDC.Parameter
 
                         break;
                     }
+
+                    // Option -4 takes a withdrawal figure computed over the boundary-condition
+                    // cells. It is read after the null check above.
+                    float withdrawal = GetValue_Withdrawal(m_model, times[timeIdx], BCGroup, timeIdx, values[lyrOpts.ClassOption]);
 
                     for (int i = 0; i < nCells; i++)
                     {
