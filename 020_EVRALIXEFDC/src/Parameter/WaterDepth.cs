@@ -127,9 +127,9 @@ namespace EVRALIX.EFDC.Parameter
             // LayerOption is forced to 0 so that the aggregated call returns the total depth
             // whatever layer the caller picked.
             localLayer.LayerOption = 0; // Forcefully set layer option for compatibility with aggregated data function.
-            // The aggregated call can itself return null; only a null first row is handled after
-            // it.
-            float[] value = GetVerticallyAggregatedValues(time, timeIdx, localLayer, cellIdx)[0];
+            // The aggregated call can itself return null; that and a null first row are both
+            // handled after it.
+            float[] value = GetVerticallyAggregatedValues(time, timeIdx, localLayer, cellIdx)?[0];
             if (value == null)
                 return null;
             int ind, kfct;
@@ -220,7 +220,7 @@ namespace EVRALIX.EFDC.Parameter
                 if (outputWC != null && !isOpenedWC)
                     outputWC.Open(false);
 
-                timeIdxEnd = timeIdxEnd >= times.Length ? times.Length - 1 : timeIdxEnd;
+                timeIdxEnd = times != null && timeIdxEnd >= times.Length ? times.Length - 1 : timeIdxEnd;
                 endTime = times == null ? m_model.Timing.TEND : times[timeIdxEnd];
 
                 int timeseriesLen = timeIdxEnd - timeIdxBegin + 1;
@@ -246,17 +246,17 @@ namespace EVRALIX.EFDC.Parameter
                     }
 
                     waterDepth = m_model.Results.GetWaterDepth(-1, t, cellIdx, false, lyrOpts.UseIce);
-                    // t is remapped after the depth has been read, so the remapped index is not
-                    // used for that read.
-                    t = times == null ? 0 : outputWC.TimeIndex(times[t], t, m_diag);
+                    // The depth is read with the surface index t, since GetWaterDepth reads the
+                    // surface file; t is remapped to the water-column index only afterwards.
+                    t = times == null || outputWC == null ? 0 : outputWC.TimeIndex(times[t], t, m_diag);
 
                     for (int c = 0; c < LC; c++)
                     {
                         ind = cellIdx == null ? c : cellIdx[c];
                         // The if/else below sets the same value again, so the result is depth
                         // above HOFF or NaN.
-                        res[c][i][0] = waterDepth[c] > m_model.HOFF ? waterDepth[c] : float.NaN;
-                        if (waterDepth[c] <= m_model.HOFF)
+                        res[c][i][0] = waterDepth != null && waterDepth[c] > m_model.HOFF ? waterDepth[c] : float.NaN;
+                        if (waterDepth == null || waterDepth[c] <= m_model.HOFF)
                             res[c][i][0] = float.NaN;
                         else
                             res[c][i][0] = waterDepth[c];
@@ -302,7 +302,7 @@ namespace EVRALIX.EFDC.Parameter
                         res[c][i][0] = waterDepth != null && waterDepth[c] > m_model.HOFF ? waterDepth[c] : float.NaN;
                     }
                     if (m_diag != null)
-                        m_diag.UpdateText(timeseriesLen, i, begTime, times[timeIdxEnd], true);
+                        m_diag.UpdateText(timeseriesLen, i, begTime, times == null ? m_model.Timing.TEND : times[timeIdxEnd], true);
                 }
                 if (m_out != null && !isOpened)
                     m_out.Close();
@@ -553,13 +553,15 @@ namespace EVRALIX.EFDC.Parameter
         /// <param name="time">The simulation time at which to retrieve data.</param>
         /// <param name="timeIdx">The index of the time step to pull data from.</param>
         /// <param name="lyrOpts">The layer options for data retrieval, providing additional processing instructions.</param>
-        /// <param name="cellIdx">Optional array of cell indices; values are returned for all cells.</param>
+        /// <param name="cellIdx">Optional array of cell indices; values are returned for all cells when null.</param>
         /// <returns>A two-dimensional array containing water surface elevation values for each cell.</returns>
         public override float[][] GetVerticallyAggregatedValues(double time, int timeIdx, LayerOptions lyrOpts, int[] cellIdx = null)
         {
             timeIdx = GetTimeIdx(time, timeIdx);
-            // The whole grid is always returned; cellIdx is ignored here.
+            // Values are returned for the cells in cellIdx, or for the whole grid when it is null.
             float[] value = m_model.Results.GetWaterElevation(time, timeIdx, false, lyrOpts.UseIce); // surface
+            if (value != null && cellIdx != null)
+                value = cellIdx.Select(c => value[c]).ToArray();
             return new float[][] { value };
         }
 
@@ -624,9 +626,8 @@ namespace EVRALIX.EFDC.Parameter
                 float[] wse = new float[LC]; // Array to hold the computed water surface elevation for each cell
                 for (int i = 0; i < LC; i++)
                 {
-                    // Index i is used as the grid index when falling back to BELV, which matches
-                    // only when cellList is null.
-                    float bottomElevTS = belv != null ? belv[i] : m_model.Grid.Cells[i].BELV; // Bottom elevation at the cell
+                    // When falling back to BELV, i is mapped to its grid cell through cellList.
+                    float bottomElevTS = belv != null ? belv[i] : m_model.Grid.Cells[cellList == null ? i : cellList[i]].BELV; // Bottom elevation at the cell
                     // Elevation is bottom plus depth, for example 12.3 + 1.5 = 13.8; dry cells
                     // become NaN.
                     wse[i] = wc[i] > m_model.HOFF ? bottomElevTS + wc[i] : float.NaN; // Compute water surface elevation
@@ -732,9 +733,9 @@ namespace EVRALIX.EFDC.Parameter
                 for (int c = 0; c < LC; c++)
                 {
                     ind = cellIdx == null ? c : cellIdx[c];
-                    // belv must be non-null whenever the depth is valid; dry or missing cells give
-                    // NaN.
-                    res[c][i][0] = waterDepth != null && waterDepth[c] > m_model.HOFF ? belv[c] + waterDepth[c] : float.NaN;
+                    // Without bottom elevation results the grid BELV is used; dry or missing cells
+                    // give NaN.
+                    res[c][i][0] = waterDepth != null && waterDepth[c] > m_model.HOFF ? (belv != null ? belv[c] : m_model.Grid.Cells[ind].BELV) + waterDepth[c] : float.NaN;
                 }
                 if (m_diag != null)
                     m_diag.UpdateText(timeseriesLength, i, begTime, endTime, true);
