@@ -98,8 +98,8 @@ namespace EVRALIX.EFDC.Parameter
                 m_out.Open(false);
             }
 
-            // m_out is dereferenced here with no null check.
-            timeIdxEnd = m_out.Times != null ? Math.Min(timeIdxEnd, m_out.Times.Length - 1) : timeIdxEnd;
+            // Without an output file the end index is kept as given.
+            timeIdxEnd = m_out != null && m_out.Times != null ? Math.Min(timeIdxEnd, m_out.Times.Length - 1) : timeIdxEnd;
             int N = timeIdxEnd - timeIdxBegin + 1;
 
             ArrayResize.Resize3D(ref values, C, N, 1);
