@@ -35,9 +35,11 @@ namespace EVRALIX.EFDC.Parameter {
             FieldRequest lyrOpts, int[] cellIdx = null)
         {
             // Turns a requested time into a stored step. Elevation has no layers, so the result is
-            // a single array.
+            // a single array, for the cells in cellIdx or for the whole grid when it is null.
             timeIdx = GetTimeIdx(time, timeIdx);
             var depth = m_model.Results.GetWaterElevation(time, timeIdx, false, lyrOpts.UseIce);
+            if (depth != null && cellIdx != null)
+                depth = cellIdx.Select(c => depth[c]).ToArray();
             return new[] { depth };
         }
 
