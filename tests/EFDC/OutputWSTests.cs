@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using EVRALIX.EFDC;
 using EVRALIX.Common.Enums;
 using NUnit.Framework;
@@ -179,6 +181,56 @@ namespace EVRALIX.Tests.EFDC
                 Assert.That(times, Is.EqualTo(new[] { 0.5, 1.5 }));
                 Assert.That(values[0, 0], Is.EqualTo(3f));
                 Assert.That(values[1, 0], Is.EqualTo(4f));
+            }
+            finally { File.Delete(file); }
+        }
+
+        // Time series of water depth (EFDC_Layers.GetDataTS, as the time-series windows extract it)
+        // for a model with ice on whose run saved EE_WS.OUT but no EE_WC.OUT: one depth per
+        // snapshot.
+        [Test]
+        public void AnIceModelWithoutWaterColumnOutputGivesItsDepthSeries()
+        {
+            int n = 3, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 100 * i; y[i, j] = 100 * j; code[i, j] = 5; }
+            var model = new Model(DateTime.Today);
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, null, code);
+            model.Grid = grid;
+            grid.Model = model;
+            int lc = grid.LC;
+            model.TempModule.ControlData.Ice.IceOption = 1;
+
+            string file = Path.Combine(Path.GetTempPath(), "efdc-ice-EE_WS-" + Guid.NewGuid().ToString("N") + ".OUT");
+            using (var w = new BinaryWriter(File.Create(file)))
+            {
+                w.Write(8400); w.Write(24); w.Write(20 + 4 * lc); w.Write(grid.IC); w.Write(grid.JC); w.Write(lc);
+                for (int t = 0; t < 2; t++)
+                {
+                    w.Write(0); w.Write(1.5 + t); w.Write(30f); w.Write(1);
+                    for (int l = 0; l < lc; l++) w.Write(2f + t);
+                }
+            }
+            try
+            {
+                var ws = new OutputWS(model, file);
+                ws.Open(file, true);
+                ws.ReadTimes();
+                ws.Close();
+                model.Results.OutputWS = ws;
+                model.Results.IsOutputWSReady = true;
+                model.Results.ReadTimes(false);
+                model.Parameters.AddParameters();
+                var cell = grid.Cells.First(c => c != null);
+
+                int end = 1;
+                float[][][] data = EFDC_Layers.GetDataTS(new List<Cell> { cell }, model, Parameters.WaterDepth,
+                    model.Results.Times, 0, ref end, null, new LayerOptions());
+
+                Assert.That(end, Is.EqualTo(1));
+                Assert.That(data[0].Select(r => r[0]), Is.EqualTo(new[] { 2f, 3f }));
             }
             finally { File.Delete(file); }
         }
