@@ -547,8 +547,9 @@ namespace EVRALIX.EFDC.Parameter
         {
             float[] value1 = VerticalAggregation.AggregationWCbyCell(m_model, cell, lyrOpt, values[0], depth, botElev, dist);
             float[] value2 = VerticalAggregation.AggregationWCbyCell(m_model, cell, lyrOpt, values[1], depth, botElev, dist);
-            // VMagg has three slots, so value1 may hold at most three entries.
+            // Three NaN slots by default. Vertical integration resizes to one value per layer.
             float[] VMagg = new float[3] { float.NaN, float.NaN, float.NaN };
+            if (lyrOpt == (int)ViewLayerKind.VerticalIntegration) VMagg = new float[value1.Length];
             for (int i = 0; i < value1.Length; i++) VMagg[i] = (float)(Math.Sqrt(value1[i] * value1[i] + value2[i] * value2[i]));
             return VMagg;
         }
@@ -632,9 +633,9 @@ namespace EVRALIX.EFDC.Parameter
             float[] value1 = VerticalAggregation.AggregationWCbyCell(m_model, cell, lyrOpt, values[0][cellIdx], depth, botElev, dist);
             float[] value2 = VerticalAggregation.AggregationWCbyCell(m_model, cell, lyrOpt, values[1][cellIdx], depth, botElev, dist);
             float[] value3 = VerticalAggregation.AggregationWCbyCell(m_model, cell, lyrOpt, values[2][cellIdx], depth, botElev, dist);
-            // Three slots with no vertical-integration resize, so value1 may hold at most three
-            // entries.
+            // Three NaN slots by default. Vertical integration resizes to one value per layer.
             float[] VMagg = new float[3] { float.NaN, float.NaN, float.NaN };
+            if (lyrOpt == (int)ViewLayerKind.VerticalIntegration) VMagg = new float[value1.Length];
             for (int i = 0; i < value1.Length; i++) VMagg[i] = (float)(Math.Sqrt(value1[i] * value1[i] + value2[i] * value2[i] + value3[i] * value3[i]));
             return VMagg;
         }
@@ -646,6 +647,7 @@ namespace EVRALIX.EFDC.Parameter
             float[] value2 = VerticalAggregation.AggregationWCbyCell(m_model, cell, lyrOpt, values[1], depth, botElev, dist);
             float[] value3 = VerticalAggregation.AggregationWCbyCell(m_model, cell, lyrOpt, values[2], depth, botElev, dist);
             float[] VMagg = new float[3] { float.NaN, float.NaN, float.NaN };
+            if (lyrOpt == (int)ViewLayerKind.VerticalIntegration) VMagg = new float[value1.Length];
             for (int i = 0; i < value1.Length; i++) VMagg[i] = (float)(Math.Sqrt(value1[i] * value1[i] + value2[i] * value2[i] + value3[i] * value3[i]));
             return VMagg;
         }
@@ -739,6 +741,7 @@ namespace EVRALIX.EFDC.Parameter
             float[] value1 = VerticalAggregation.AggregationWCbyCell(m_model, cell, lyrOpt, values[0], depth, botElev, dist);
             float[] value2 = VerticalAggregation.AggregationWCbyCell(m_model, cell, lyrOpt, values[1], depth, botElev, dist);
             float[] VDagg = new float[3] { float.NaN, float.NaN, float.NaN };
+            if (lyrOpt == (int)ViewLayerKind.VerticalIntegration) VDagg = new float[value1.Length];
             for (int i = 0; i < value1.Length; i++) VDagg[i] = HeadingAngle(value1[i], value2[i]);
             return VDagg;
         }
