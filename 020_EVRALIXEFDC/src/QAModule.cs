@@ -82,7 +82,7 @@ namespace EVRALIX.EFDC
         #region Data check
 
         /// <summary>
-        /// Checks every non-time column of every series against [min, max]. With reset it asks the
+        /// Checks every value column of every series against [min, max]. With reset it asks the
         /// user and clamps on Yes; without it, it only logs. A null or empty list, and series with
         /// null Values, are skipped.
         /// </summary>
@@ -106,7 +106,7 @@ namespace EVRALIX.EFDC
                 {
                     for (var i = 0; i < series.RowCnt; i++)
                     {
-                        for (var j = 1; j < series.ColCnt; j++) // ignore the time column
+                        for (var j = 0; j < series.ColCnt; j++) // Values holds no time column (Times is separate)
                         {
                             if (series.Values[i, j] > gMax) gMax = series.Values[i, j];
                             if (series.Values[i, j] < gMin) gMin = series.Values[i, j];
