@@ -107,9 +107,9 @@ namespace EVRALIX.EFDC
                 {
                     for (int i = 0; i < series.RowCnt; i++)
                     {
-                        // Column 0 is skipped when scanning, since it is taken as the time column
-                        // and is not range-checked.
-                        for (int j = 1; j < series.ColCnt; j++)
+                        // Every column is scanned. Times are kept apart from Values, so column 0
+                        // is the first layer, not a time column.
+                        for (int j = 0; j < series.ColCnt; j++)
                         {
                             if (series.Values[i, j] > max1)
                             {
@@ -171,8 +171,7 @@ namespace EVRALIX.EFDC
                             {
                                 for (int i = 0; i < series.RowCnt; i++)
                                 {
-                                    // The reset loop starts at column 0, so the time column is
-                                    // clamped too, unlike the scan above.
+                                    // The reset loop starts at column 0, like the scan above.
                                     for (int j = 0; j < series.ColCnt; j++)
                                     {
                                         // Values are clamped to the range edge rather than
