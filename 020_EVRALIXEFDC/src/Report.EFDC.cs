@@ -306,7 +306,7 @@ namespace EVRALIX.EFDC
 
         case 6: // Sediment
           // Sediment class IDs are split into ranges: 0 is total suspended solids, 1..NSED are
-          // cohesive, and NSED+1..NSND are non-cohesive, renumbered from 1. For example, with NSED
+          // cohesive, and NSED+1..NSED+NSND are non-cohesive, renumbered from 1. For example, with NSED
           // = 2 and ClsID = 3 this gives "Non-cohesive class 1".
           if (stn.ClsID == 0)
           {
@@ -316,7 +316,7 @@ namespace EVRALIX.EFDC
           {
             paramName = $"Cohesive class {stn.ClsID}{stn.Parameter.DisplayUnits.AsPrefix()}";
           }
-          else if (stn.ClsID > model.NSED && stn.ClsID <= model.NSND)
+          else if (stn.ClsID > model.NSED && stn.ClsID <= model.NSED + model.NSND)
           {
             paramName = $"Non-cohesive class {stn.ClsID - model.NSED}{stn.Parameter.DisplayUnits.AsPrefix()}";
           }
@@ -387,7 +387,7 @@ namespace EVRALIX.EFDC
 
       // The primary plot is added only if its file exists under #calib_plots. A missing image
       // leaves the section with text only.
-      imgFile = Path.Combine(model.WorkPath, "#calib_plots\\", stn.FileImage);
+      imgFile = Path.Combine(model.WorkPath, "#calib_plots\\", stn.FileImage ?? "");
       if (File.Exists(imgFile))
       {
         sr.WriteLine("<table>");
