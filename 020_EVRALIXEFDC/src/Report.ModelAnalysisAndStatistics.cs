@@ -271,21 +271,18 @@ namespace EVRALIX.EFDC
 
                 case Common.Enums.Parameters.WQ_ZOO:
                     longLevelName = VerticalAggregation.LayerName(lyrOpts.LegacyLayerOption(), m_model.Grid.KC, lyrOpts.LegacyLevel());
-                    // `with` shifts ClassOption on a copy, so the caller's request is unchanged.
-                    // After the shift, option n > 1 reads Classes[n-1], and options 0 and 1 both
-                    // give the total.
-                    lyrOpts = lyrOpts with { ClassOption = lyrOpts.ClassOption > 0 ? lyrOpts.ClassOption - 1 : 0 };
-                    if (lyrOpts.ClassOption == 0) {
+                    // Option 0 (or below) gives the total, and option n > 0 reads Classes[n-1].
+                    if (lyrOpts.ClassOption <= 0) {
                         typeName = "Total Zooplankton";
                     }
                     else {
                         typeName = "";
                         // The "Zooplankton: " prefix is added only when the class name does not
                         // already contain "zoopl", ignoring case.
-                        if (m_model.WQModule.SubModules.Zoop.Classes[lyrOpts.ClassOption].Name.ToLower().IndexOf("zoopl") == -1) {
+                        if (m_model.WQModule.SubModules.Zoop.Classes[lyrOpts.ClassOption - 1].Name.ToLower().IndexOf("zoopl") == -1) {
                             typeName = "Zooplankton: ";
                         }
-                        typeName = typeName + m_model.WQModule.SubModules.Zoop.Classes[lyrOpts.ClassOption].Name + longLevelName;
+                        typeName = typeName + m_model.WQModule.SubModules.Zoop.Classes[lyrOpts.ClassOption - 1].Name + longLevelName;
                     }
                     return typeName;
 
@@ -389,7 +386,7 @@ namespace EVRALIX.EFDC
                         case 6:
                             if (stn.ClsID == 0) sw.Write("<td>TSS{0}</td>", stn.Parameter.DisplayUnits.AsPrefix());
                             else if ((stn.ClsID > 0) && (stn.ClsID <= model.NSED)) sw.Write("<td>Cohesive class {0}{1}</td>", stn.ClsID, stn.Parameter.DisplayUnits.AsPrefix());
-                            else if ((stn.ClsID > model.NSED) && (stn.ClsID <= model.NSND)) sw.Write("<td>Non-cohesive class {0}{1}</td>", stn.ClsID - model.NSED, stn.Parameter.DisplayUnits.AsPrefix());
+                            else if ((stn.ClsID > model.NSED) && (stn.ClsID <= model.NSED + model.NSND)) sw.Write("<td>Non-cohesive class {0}{1}</td>", stn.ClsID - model.NSED, stn.Parameter.DisplayUnits.AsPrefix());
                             else sw.Write("<td>Sediment{0}</td>", stn.Parameter.DisplayUnits.AsPrefix());
                             break;
                         case 10:
