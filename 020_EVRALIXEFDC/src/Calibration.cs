@@ -2205,19 +2205,17 @@ namespace EVRALIX.EFDC
                 {
                     //Special process for Zoop.
                     str1 = VerticalAggregation.LayerName(lyrOpts.LegacyLayerOption(), m_model.Grid.KC, lyrOpts.LegacyLevel());
-                    // The zooplankton option is shifted down by one, with 0 meaning the total.
-                    // 'with' makes a copy, so the options object passed in is left untouched.
-                    lyrOpts = lyrOpts with { ClassOption = lyrOpts.ClassOption > 0 ? lyrOpts.ClassOption - 1 : 0 };
-                    if (lyrOpts.ClassOption == 0)
+                    // Option 0 (or below) means the total, and option n > 0 reads Classes[n-1].
+                    if (lyrOpts.ClassOption <= 0)
                         str = "Total Zooplankton";
                     else
                     {
                         str = "";
                         // The "Zooplankton : " prefix is added only when the class name does not
                         // already contain "zoopl", ignoring case.
-                        if (m_model.WQModule.SubModules.Zoop.Classes[lyrOpts.ClassOption].Name.ToLower().IndexOf("zoopl") == -1)
+                        if (m_model.WQModule.SubModules.Zoop.Classes[lyrOpts.ClassOption - 1].Name.ToLower().IndexOf("zoopl") == -1)
                             str = "Zooplankton : ";
-                        str += (m_model.WQModule.SubModules.Zoop.Classes[lyrOpts.ClassOption].Name + str1);
+                        str += (m_model.WQModule.SubModules.Zoop.Classes[lyrOpts.ClassOption - 1].Name + str1);
                     }
                     return str;
                 }
