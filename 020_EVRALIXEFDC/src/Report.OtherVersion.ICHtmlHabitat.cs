@@ -249,9 +249,8 @@ namespace EVRALIX.EFDC
         }
         public static string ICReport_ToxicBed(Model model, bool isSeparated = true)
         {
-            // SedimentModule is dereferenced without its own null check, so this report needs a
-            // sediment module whenever a toxic module exists.
-            if (model is null || model.ToxicModule is null || model.SedimentModule.MassIC == null)
+            // An empty report is returned when SedimentModule is absent.
+            if (model is null || model.ToxicModule is null || model.SedimentModule is null || model.SedimentModule.MassIC == null)
                 return string.Empty;
             var s = model.SedimentModule;
             var bd = model.SedimentBed;
