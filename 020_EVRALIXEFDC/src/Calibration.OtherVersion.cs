@@ -1967,17 +1967,15 @@ namespace EVRALIX.EFDC {
                     return BiotaGrowthFactor.GetLyrName(m_model, lyrOpts, isLegend, !isLegend);
                 case Parameters.WQ_Zoo:
                     lName = VerticalAggregation.LayerName(lyrOpts.LayerOption, m_model.Grid.KC, lyrOpts.Level);
-                    // Class option 1 maps to total and higher options to class option-1, so both 0
-                    // and 1 give the total.
-                    lyrOpts.ClassOption = lyrOpts.ClassOption > 0 ? lyrOpts.ClassOption - 1 : 0;
-                    if (lyrOpts.ClassOption == 0)
+                    // Class option 0 (or below) gives the total, and option n > 0 reads Classes[n-1].
+                    if (lyrOpts.ClassOption <= 0)
                         parName = "Total Zooplankton";
                     else {
                         parName = "";
 
-                        if (m_model.ZoopModule.Classes[lyrOpts.ClassOption].Name.ToLower().IndexOf("zoopl") == -1)
+                        if (m_model.ZoopModule.Classes[lyrOpts.ClassOption - 1].Name.ToLower().IndexOf("zoopl") == -1)
                             parName = "Zooplankton : ";
-                        parName += m_model.ZoopModule.Classes[lyrOpts.ClassOption].Name + lName;
+                        parName += m_model.ZoopModule.Classes[lyrOpts.ClassOption - 1].Name + lName;
                     }
                     return parName;
                 default:
