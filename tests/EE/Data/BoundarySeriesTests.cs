@@ -349,5 +349,45 @@ namespace EVRALIX.Tests.EE.Data
             }
             Assert.That(rows, Is.EqualTo(2));
         }
+
+        // Records every message and answers Yes to a Yes/No question, OK to any other.
+        private sealed class RecordingDialogs : EVRALIX.Common.SystemHelpers.IDialogService
+        {
+            public readonly List<string> Texts = new List<string>();
+            public EVRALIX.Common.SystemHelpers.MsgResult Show(string text, string caption, EVRALIX.Common.SystemHelpers.MsgButtons buttons,
+                EVRALIX.Common.SystemHelpers.MsgIcon icon, object owner = null)
+            {
+                Texts.Add(text);
+                return buttons == EVRALIX.Common.SystemHelpers.MsgButtons.YesNo
+                    ? EVRALIX.Common.SystemHelpers.MsgResult.Yes : EVRALIX.Common.SystemHelpers.MsgResult.Ok;
+            }
+        }
+
+        // OK in the temperature series editor on a series whose first layer holds 150 degrees:
+        // the range check (0 to 100) reports it and offers the reset.
+        [Test]
+        public void AnOutOfRangeTemperatureInTheFirstLayerIsReported()
+        {
+            Model model = SmallModel();
+            var t = new TransportDataSeries(DataSeriesType.Temperature, model.Grid.KC, 1) { Name = "T1" };
+            t.RowCnt = 2;
+            for (int i = 0; i < 2; i++)
+            {
+                t.Times[i] = i;
+                for (int k = 0; k < model.Grid.KC; k++) t.Values[i, k] = 20;
+            }
+            t.Values[1, 0] = 150;
+            model.TSER.Add(t);
+            var dialogs = new RecordingDialogs();
+            EVRALIX.Common.SystemHelpers.DialogService.Impl = dialogs;
+
+            using (var frm = new frmEditLayerBasedData(null, model, DataSeriesType.Temperature))
+            {
+                frm.BindData(model.TSER, 0);
+                frm.CreateControl();
+                Click(frm, "btnOK_Click");
+            }
+            Assert.That(dialogs.Texts, Has.Some.Contains("invalid values in the following series: T1"));
+        }
     }
 }
