@@ -104,8 +104,9 @@ namespace EVRALIX.EFDC;
 
         public void InsertSubTable(string table)
         {
-            // The sub-table is placed in a single row spanning both columns of the outer table.
-            m_sw.WriteLine("<tr><td colspan=2>{0}</td></tr>", table);
+            // The sub-table's rows are placed in their own table, in a single row spanning both
+            // columns of the outer table.
+            m_sw.WriteLine("<tr><td colspan=2><table>{0}</table></td></tr>", table);
         }
 
         public void WriteReportFooter()
