@@ -632,7 +632,7 @@ namespace EVRALIX.EFDC
                                 module.Classes[i].IC_Constant,
                                 module.Classes[i].IC_Constant);
                         }
-                        else if (i < stats.Length)
+                        else if (stats != null && i < stats.Length)
                         {
                             tkb += string.Format(FMT_ROW, i + 1, data[i].ToString(), stats[i][0], stats[i][1], stats[i][2]);
                         }
@@ -677,7 +677,7 @@ namespace EVRALIX.EFDC
                                     module.Classes[i].IC_Constant,
                                     module.Classes[i].IC_Constant);
                             }
-                            else if (i < stats.Length)
+                            else if (stats != null && i < stats.Length)
                             {
                                 tkb += string.Format(FMT_ROW, i + 1, data[i].ToString(), stats[i][0], stats[i][1], stats[i][2]);
                             }
