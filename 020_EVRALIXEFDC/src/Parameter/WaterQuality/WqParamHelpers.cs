@@ -378,6 +378,7 @@ namespace EVRALIX.EFDC.Parameter.WaterQuality
                     }
 
                     secc = totDepth;
+                    k_ext_save = k_ext;
 
                     // When the last layer is reached without a hit, that layer's estimate is used.
                     if (k == 0) // secchi depth larger than water depth
