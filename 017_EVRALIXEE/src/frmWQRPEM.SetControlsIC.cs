@@ -189,20 +189,20 @@ namespace EVRALIX.EE
         private void CheckRPEMIC()
         {
             //Check RP_Shoot in case that RP_Shoot for RPEM cells is overwritted
-            int n1;
+            int cellIndex;
             for (int n = 0; n < this.m_model.Grid.LC; n++)
             {
                 // Cell IDs are one-based and the RPEM arrays are zero-based, so the ID is shifted
                 // down by one before lookup.
-                n1 = this.m_model.Grid.Cells[n].ID - 1;
-                if (RPEM.IRPEM.Contains(n1) == false)
+                cellIndex = this.m_model.Grid.Cells[n].ID - 1;
+                if (RPEM.IRPEM.Contains(cellIndex) == false)
                 {
                     // -999 marks a cell outside the RPEM selection. All four arrays are set
                     // together so no biomass is left behind in cells that take no part.
-                    RPEM.RP_Shoot[n1] = -999;
-                    RPEM.RP_Root[n1] = -999;
-                    RPEM.RP_Epiphyte[n1] = -999;
-                    RPEM.RP_Detritus[n1] = -999;
+                    RPEM.RP_Shoot[cellIndex] = -999;
+                    RPEM.RP_Root[cellIndex] = -999;
+                    RPEM.RP_Epiphyte[cellIndex] = -999;
+                    RPEM.RP_Detritus[cellIndex] = -999;
                 }
             }
         }
