@@ -436,31 +436,31 @@ namespace EVRALIX.EE
 
             TmpEntities = TmpEntities ?? new EntityRepository<PhytoplanktonClass>();
 
-            int tmpInt = TmpEntities.Count;
+            int classCount = TmpEntities.Count;
             // Each removal drops the last class and its column in every zooplankton grazing list,
             // keeping the list indexes aligned. For example, going from 3 to 2 removes class index
-            // 2, grazing index 2, then tmp_wq entry 20, because tmpInt is 2 by then and 2 - 1 + 19
+            // 2, grazing index 2, then tmp_wq entry 20, because classCount is 2 by then and 2 - 1 + 19
             // = 20.
-            while (tmpInt > cnt)
+            while (classCount > cnt)
             {
-                TmpEntities.RemoveAt(tmpInt - 1);
+                TmpEntities.RemoveAt(classCount - 1);
                 if (m_zoo != null && m_zoo.Classes != null)
                 {
                     foreach (var group in m_zoo.Classes)
                     {
-                        group.grazing.utilization_of_algae.RemoveAt(tmpInt - 1);
+                        group.grazing.utilization_of_algae.RemoveAt(classCount - 1);
                     }
                 }
-                tmpInt--;
-                tmp_wq.RemoveAt(tmpInt - 1 + 19);
+                classCount--;
+                tmp_wq.RemoveAt(classCount - 1 + 19);
             }
 
             // New classes are numbered after the existing ones. Growing from 2 to 4 adds "Algae 3"
             // and "Algae 4".
-            while (tmpInt < cnt)
+            while (classCount < cnt)
             {
-                tmpInt++;
-                TmpEntities.Add(new PhytoplanktonClass(tmpInt, tmp_wq.NWQZ) { Name = $"Algae {tmpInt}" });
+                classCount++;
+                TmpEntities.Add(new PhytoplanktonClass(classCount, tmp_wq.NWQZ) { Name = $"Algae {classCount}" });
             }
 
             var tmp_activeitem = cbxAlgae.SelectedIndex;
