@@ -48,7 +48,7 @@ namespace EVRALIX.EE
 					// idx removes entry idx + 19. Deleting the first group (idx 0) removes entry
 					// 19. The two lists stay aligned only if every add and remove keeps this
 					// offset.
-					tmp_wq.RemoveAt(idx + 19);
+					tmp_wq.RemoveAt(idx + WaterQualityModule.FIXEDPARAMS);
 					// Clearing DataSource first forces the combo box to rebind, because the same
 					// list instance is assigned again.
 					cbxAlgae.DataSource   = null;
