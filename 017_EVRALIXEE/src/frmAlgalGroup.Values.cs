@@ -452,7 +452,7 @@ namespace EVRALIX.EE
                     }
                 }
                 classCount--;
-                tmp_wq.RemoveAt(classCount - 1 + 19);
+                tmp_wq.RemoveAt(classCount - 1 + WaterQualityModule.FIXEDPARAMS);
             }
 
             // New classes are numbered after the existing ones. Growing from 2 to 4 adds "Algae 3"
