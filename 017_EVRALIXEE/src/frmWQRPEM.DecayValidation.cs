@@ -87,8 +87,8 @@ namespace EVRALIX.EE
             // The sum is taken in float, so entries such as 0.1, 0.2, 0.3 and 0.4 can land a few
             // 1e-8 away from 1.0. The 1e-6 tolerance passed here keeps such rounding from being
             // reported as an error.
-            bool b = Utilities.IsClose(1.0e0, fNLeLrpe + fNReLrpe + fNDeLrpe + fNIeLrpe, 1.0e-6);
-            if (!b)
+            bool valid = Utilities.IsClose(1.0e0, fNLeLrpe + fNReLrpe + fNDeLrpe + fNIeLrpe, 1.0e-6);
+            if (!valid)
             {
                 // The total check runs after the field checks. Its Focus call therefore wins, and
                 // the caret ends on the total box even if a field was also flagged.
@@ -96,14 +96,14 @@ namespace EVRALIX.EE
                 tabControl1.SelectedIndex = 2;
                 errorProviderRPEM.SetError(this.txtFNLrpeTotal, "Value is invalid! Total fraction not equal to 1.0");
                 this.txtFNLrpeTotal.Focus();
-                return b;
+                return valid;
             }
             else
             {
                 errorProviderRPEM.SetError(this.txtFNLrpeTotal, "");
             }
 
-            return b;
+            return valid;
         }
 
         /// <summary>
@@ -173,21 +173,21 @@ namespace EVRALIX.EE
             this.txtFPLrpeTotal.Text = string.Format("{0}", fPLeLrpe + fPReLrpe + fPDeLrpe + fPIeLrpe);
             // The tolerance is 1e-6 in absolute terms. A typed total of 0.9999 is rejected, while
             // float rounding noise is accepted.
-            bool b = Utilities.IsClose(1.0e0, fPLeLrpe + fPReLrpe + fPDeLrpe + fPIeLrpe, 1.0e-6);
-            if (!b)
+            bool valid = Utilities.IsClose(1.0e0, fPLeLrpe + fPReLrpe + fPDeLrpe + fPIeLrpe, 1.0e-6);
+            if (!valid)
             {
                 tabControlRPEM.SelectedIndex = 6;
                 tabControl1.SelectedIndex = 2;
                 errorProviderRPEM.SetError(this.txtFPLrpeTotal, "Value is invalid! Total fraction not equal to 1.0");
                 this.txtFPLrpeTotal.Focus();
-                return b;
+                return valid;
             }
             else
             {
                 errorProviderRPEM.SetError(this.txtFPLrpeTotal, "");
             }
 
-            return b;
+            return valid;
         }
 
         #endregion
@@ -249,21 +249,21 @@ namespace EVRALIX.EE
             this.txtFCLrpdTotal.Text = string.Format("{0}", fCLrpd + fCReLrpe + fCDrpd);
             // Each check is independent, so one split failing does not affect the result of
             // another.
-            bool b = Utilities.IsClose(1.0e0, fCLrpd + fCReLrpe + fCDrpd, 1.0e-6);
-            if (!b)
+            bool valid = Utilities.IsClose(1.0e0, fCLrpd + fCReLrpe + fCDrpd, 1.0e-6);
+            if (!valid)
             {
                 tabControlRPEM.SelectedIndex = 6;
                 tabControl1.SelectedIndex = 3;
                 errorProviderRPEM.SetError(this.txtFCLrpdTotal, "Value is invalid! Total fraction not equal to 1.0");
                 this.txtFCLrpdTotal.Focus();
-                return b;
+                return valid;
             }
             else
             {
                 errorProviderRPEM.SetError(this.txtFCLrpdTotal, "");
             }
 
-            return b;
+            return valid;
         }
 
         /// <summary>
@@ -330,21 +330,21 @@ namespace EVRALIX.EE
             // The total box is both a display and the anchor for the sum error. Its text is
             // replaced on every call.
             this.txtFNLrpdTotal.Text = string.Format("{0}", fNLeLrpd + fNReLrpd + fNDeLrpd + fNIeLrpd);
-            bool b = Utilities.IsClose(1.0e0, fNLeLrpd + fNReLrpd + fNDeLrpd + fNIeLrpd, 1.0e-6);
-            if (!b)
+            bool valid = Utilities.IsClose(1.0e0, fNLeLrpd + fNReLrpd + fNDeLrpd + fNIeLrpd, 1.0e-6);
+            if (!valid)
             {
                 tabControlRPEM.SelectedIndex = 6;
                 tabControl1.SelectedIndex = 3;
                 errorProviderRPEM.SetError(this.txtFNLrpdTotal, "Value is invalid! Total fraction not equal to 1.0");
                 this.txtFNLrpdTotal.Focus();
-                return b;
+                return valid;
             }
             else
             {
                 errorProviderRPEM.SetError(this.txtFNLrpdTotal, "");
             }
 
-            return b;
+            return valid;
         }
 
         /// <summary>
@@ -411,21 +411,21 @@ namespace EVRALIX.EE
             // This is shown with the default format, so a float such as 0.99999994 can appear in
             // full.
             this.txtFPLrpdTotal.Text = string.Format("{0}", fPLeLrpd + fPReLrpd + fPDeLrpd + fPIeLrpd);
-            bool b = Utilities.IsClose(1.0e0, fPLeLrpd + fPReLrpd + fPDeLrpd + fPIeLrpd, 1.0e-6);
-            if (!b)
+            bool valid = Utilities.IsClose(1.0e0, fPLeLrpd + fPReLrpd + fPDeLrpd + fPIeLrpd, 1.0e-6);
+            if (!valid)
             {
                 tabControlRPEM.SelectedIndex = 6;
                 tabControl1.SelectedIndex = 3;
                 errorProviderRPEM.SetError(this.txtFPLrpdTotal, "Value is invalid! Total fraction not equal to 1.0");
                 this.txtFPLrpdTotal.Focus();
-                return b;
+                return valid;
             }
             else
             {
                 errorProviderRPEM.SetError(this.txtFPLrpdTotal, "");
             }
 
-            return b;
+            return valid;
         }
 
         #endregion
@@ -481,21 +481,21 @@ namespace EVRALIX.EE
             // The value tested on the next line is the same expression, so display and check
             // cannot disagree.
             this.txtGclassTotal.Text = string.Format("{0}", fRPG1rpr + fRPG2rpr + fRPG3rpr);
-            bool b = Utilities.IsClose(1.0e0, fRPG1rpr + fRPG2rpr + fRPG3rpr, 1.0e-6);
-            if (!b)
+            bool valid = Utilities.IsClose(1.0e0, fRPG1rpr + fRPG2rpr + fRPG3rpr, 1.0e-6);
+            if (!valid)
             {
                 tabControlRPEM.SelectedIndex = 6;
                 tabControl1.SelectedIndex = 4;
                 errorProviderRPEM.SetError(this.txtGclassTotal, "Value is invalid! Total fraction not equal to 1.0");
                 this.txtGclassTotal.Focus();
-                return b;
+                return valid;
             }
             else
             {
                 errorProviderRPEM.SetError(this.txtGclassTotal, "");
             }
 
-            return b;
+            return valid;
         }
         #endregion
 
