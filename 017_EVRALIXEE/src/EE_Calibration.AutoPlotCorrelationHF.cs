@@ -35,13 +35,13 @@ public partial class EE_Calibration
     int stnIdx;
     EE_Calibration.CheckFolderAutoGen(isGen, FilePaths);
     List<Station> stationList = new List<Station>();
-    for (int index1 = i1; index1 < i2; ++index1)
+    for (int groupIndex = i1; groupIndex < i2; ++groupIndex)
     {
       if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)
         break;
       // Group ids are 1-based and a non-positive id falls back to group 1. For example, GroupsIdx
       // 3 gives stnIdx 2, which matches GrpID 3 and names the layout TimeSeries_3.
-      stnIdx = GroupsIdx[index1] > 0 ? GroupsIdx[index1] - 1 : 0;
+      stnIdx = GroupsIdx[groupIndex] > 0 ? GroupsIdx[groupIndex] - 1 : 0;
       // When all used stations share a single group id, every used station goes on one chart and
       // the group filter is ignored.
       if (Stations.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).Select<Station, int>((Func<Station, int>) (s => s.GrpID)).Distinct<int>().ToList<int>().Count > 1)
@@ -53,7 +53,7 @@ public partial class EE_Calibration
       if (stationList == null || stationList.Count == 0)
         return;
       string fileExport = FilePaths[1] + stationList[0].FileExport;
-      int num = 0;
+      int plotCount = 0;
       // With splitting on, a record is cut into windows of calb.Duration, counting both observed
       // data and model results. For example, a span of 10 with a Duration of 3 gives ceil(3.33) =
       // 4 plots.
@@ -61,22 +61,22 @@ public partial class EE_Calibration
       {
         foreach (Station station in stationList)
         {
-          double num1 = 0.0;
+          double span = 0.0;
           if (station.Data != null && station.Data.Data.Count > 0)
-            num1 = station.Data.Data[station.Data.Data.Count - 1].X - station.Data.Data[0].X;
-          num = (int) Math.Ceiling(num1 / calb.Duration);
+            span = station.Data.Data[station.Data.Data.Count - 1].X - station.Data.Data[0].X;
+          plotCount = (int) Math.Ceiling(span / calb.Duration);
           if (station.Result != null && station.Result.Data.Count > 0)
-            num1 = station.Result.Data[station.Result.Data.Count - 1].X - station.Result.Data[0].X;
-          num = Math.Max(num, (int) Math.Ceiling(num1 / calb.Duration));
+            span = station.Result.Data[station.Result.Data.Count - 1].X - station.Result.Data[0].X;
+          plotCount = Math.Max(plotCount, (int) Math.Ceiling(span / calb.Duration));
         }
       }
       else
-        num = 1;
+        plotCount = 1;
       // Each pass draws one split window, passed in as a 1-based number.
-      for (int index2 = 0; index2 < num; ++index2)
+      for (int splitIndex = 0; splitIndex < plotCount; ++splitIndex)
       {
         int countSplits = 0;
-        EVRALIX.EE.EE_Calibration.PlottingStationTS(m_model, stationList, form.Calitype, chart, index1, ref fileExport, diag, out countSplits, calb.isSplit, calb.Duration, index2 + 1, false, calb.UseExistingModelExtraction);
+        EVRALIX.EE.EE_Calibration.PlottingStationTS(m_model, stationList, form.Calitype, chart, groupIndex, ref fileExport, diag, out countSplits, calb.isSplit, calb.Duration, splitIndex + 1, false, calb.UseExistingModelExtraction);
         // A prior extraction file marks the first station as loaded from export. If nothing could
         // be plotted, that station is switched off, so the statistics filter on IsUsed leaves it
         // out.
@@ -89,21 +89,21 @@ public partial class EE_Calibration
             stationList[0].IsLoadExported = false;
           }
         }
-        string str1 = string.Format("{0}_{1}", (object) "TimeSeries", (object) (stnIdx + 1));
-        string str2 = "";
+        string layoutName = string.Format("{0}_{1}", (object) "TimeSeries", (object) (stnIdx + 1));
+        string layoutPath = "";
         // A layout file set in the calibration settings (slot 3 here) is used when it exists.
         // Otherwise the default layout in the image folder is used.
         if (calb.isUseLayout)
         {
-          str2 = Path.Combine(FilePaths[0], "CalHF_Layout.chf");
+          layoutPath = Path.Combine(FilePaths[0], "CalHF_Layout.chf");
           string path = calb.LayoutFile[3];
-          str2 = File.Exists(path) ? path : str2;
+          layoutPath = File.Exists(path) ? path : layoutPath;
         }
         ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VP, false, false);
-        EVRALIX.EE.EE_Calibration.UpdateLayoutTS(form, m_model, chart, EVRALIX.EE.EE_Calibration.ChartTS, str2, str1, index1, diag, false);
+        EVRALIX.EE.EE_Calibration.UpdateLayoutTS(form, m_model, chart, EVRALIX.EE.EE_Calibration.ChartTS, layoutPath, layoutName, groupIndex, diag, false);
         // Axes are reapplied only when a saved layout was loaded for this chart index. The bounds
         // check guards against groups that have no ChartTS entry.
-        if (index1 < EE_Calibration.ChartTS.Count && EE_Calibration.ChartTS[index1].IsSettingLoaded)
+        if (groupIndex < EE_Calibration.ChartTS.Count && EE_Calibration.ChartTS[groupIndex].IsSettingLoaded)
         {
           ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VP, false, false);
           ((frmPlotEEChart) form).UpdateSeriesAxis();
@@ -119,7 +119,7 @@ public partial class EE_Calibration
           if (diag != null)
             diag.Prefix = calb.isShowtype ? Utilities.GetDescription(ComparisonType.HF) + ": " : "";
           if (diag != null)
-            diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Plot: {2}", (object) (index1 + 1), (object) GroupsIdx.Count, (object) fileExport));
+            diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Plot: {2}", (object) (groupIndex + 1), (object) GroupsIdx.Count, (object) fileExport));
           ((frmPlotEEChart) form).ExportImage(Path.Combine(FilePaths[0], fileExport), false, false);
         }
         if (isGen[1])
@@ -127,11 +127,11 @@ public partial class EE_Calibration
           if (isGen[5])
           {
             FolderEE.CheckFolder(FilePaths[1], "", true);
-            for (int index3 = 0; index3 < stationList.Count; ++index3)
+            for (int stationIndex = 0; stationIndex < stationList.Count; ++stationIndex)
             {
-              Station station = stationList[index3];
+              Station station = stationList[stationIndex];
               fileExport = Path.ChangeExtension(station.FileImage, ".dat");
-              diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (index2 + 1), (object) stationList.Count, (object) fileExport));
+              diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (splitIndex + 1), (object) stationList.Count, (object) fileExport));
               station.ExportCalibrationTimeSeries(Path.Combine(FilePaths[1], fileExport));
             }
           }
@@ -142,7 +142,7 @@ public partial class EE_Calibration
             fileExport = Path.GetFileNameWithoutExtension(fileExport) + ".dat";
             ((frmPlotEEChart) form).ExportToFile(Path.Combine(FilePaths[1], fileExport));
             if (diag != null)
-              diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (index1 + 1), (object) GroupsIdx.Count, (object) fileExport));
+              diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (groupIndex + 1), (object) GroupsIdx.Count, (object) fileExport));
           }
         }
       }
@@ -150,8 +150,8 @@ public partial class EE_Calibration
     if (!isGen[3])
       return;
     // A FileOpt of 1 gives an HTML report; any other value gives plain text.
-    string str = FileOpt == 1 ? ".htm" : ".txt";
-    string fname = "calibHF_stats" + str;
+    string extension = FileOpt == 1 ? ".htm" : ".txt";
+    string fname = "calibHF_stats" + extension;
     m_model.isCalViewMenu = false;
     // The statistics use every used station in CalHF, not just the groups from i1 to i2.
     stationList = m_model.CalHF.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
@@ -183,7 +183,7 @@ public partial class EE_Calibration
   {
     int stnIdx;
     EE_Calibration.CheckFolderAutoGen(isGen, FilePaths);
-    List<Station> stationList1 = new List<Station>();
+    List<Station> stationList = new List<Station>();
     for (int index = i1; index < i2; ++index)
     {
       if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)
@@ -192,39 +192,39 @@ public partial class EE_Calibration
       // so it is compared to GrpID unchanged.
       stnIdx = GroupsIdx[index] > 0 ? GroupsIdx[index] : 1;
       if (Stations.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).Select<Station, int>((Func<Station, int>) (s => s.GrpID)).Distinct<int>().ToList<int>().Count > 1)
-        stationList1 = Stations.Where<Station>((Func<Station, bool>) (s => s.IsUsed && s.GrpID == stnIdx)).ToList<Station>();
+        stationList = Stations.Where<Station>((Func<Station, bool>) (s => s.IsUsed && s.GrpID == stnIdx)).ToList<Station>();
       else
-        stationList1 = Stations.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
-      if (stationList1 == null || stationList1.Count == 0)
+        stationList = Stations.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
+      if (stationList == null || stationList.Count == 0)
         return;
-      string fileExport = FilePaths[1] + stationList1[0].FileExport;
+      string fileExport = FilePaths[1] + stationList[0].FileExport;
       // PlottingStationTS hands back countSplits through its out parameter, so the loop bound can
       // change after each pass.
-      int countSplits = calb.isSplit ? EVRALIX.EE.EE_Calibration.GetNumberOfSteps(stationList1, calb.Duration) : 1;
+      int countSplits = calb.isSplit ? EVRALIX.EE.EE_Calibration.GetNumberOfSteps(stationList, calb.Duration) : 1;
       for (int i = 0; i < countSplits; ++i)
       {
-        EVRALIX.EE.EE_Calibration.PlottingStationTS(m_model, stationList1, ComparisonType.TS, chart, index, ref fileExport, diag, out countSplits, calb.isSplit, calb.Duration, i + 1, false, false);
+        EVRALIX.EE.EE_Calibration.PlottingStationTS(m_model, stationList, ComparisonType.TS, chart, index, ref fileExport, diag, out countSplits, calb.isSplit, calb.Duration, i + 1, false, false);
         // If the extraction file exists but the chart has no series, the first station is switched
         // off. This drops it from the statistics list built further down.
         if (calb.UseExistingModelExtraction && File.Exists(fileExport))
         {
-          stationList1[0].IsLoadExported = true;
+          stationList[0].IsLoadExported = true;
           if (chart.Series.Count < 1)
           {
-            stationList1[0].IsUsed = false;
-            stationList1[0].IsLoadExported = false;
+            stationList[0].IsUsed = false;
+            stationList[0].IsLoadExported = false;
           }
         }
-        string str1 = string.Format("{0}_{1}", (object) "TimeSeries", (object) stnIdx);
-        string str2 = "";
+        string layoutName = string.Format("{0}_{1}", (object) "TimeSeries", (object) stnIdx);
+        string layoutPath = "";
         if (calb.isUseLayout)
         {
-          str2 = Path.Combine(FilePaths[0], "CalTS_Layout.cts");
+          layoutPath = Path.Combine(FilePaths[0], "CalTS_Layout.cts");
           string path = calb.LayoutFile[0];
-          str2 = File.Exists(path) ? path : str2;
+          layoutPath = File.Exists(path) ? path : layoutPath;
         }
         ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VP, false, false);
-        EVRALIX.EE.EE_Calibration.UpdateLayoutTS(form, m_model, chart, TS_General.CalTS, str2, str1, index, diag, false);
+        EVRALIX.EE.EE_Calibration.UpdateLayoutTS(form, m_model, chart, TS_General.CalTS, layoutPath, layoutName, index, diag, false);
         if (index < TS_General.CalTS.Count && TS_General.CalTS[index].IsSettingLoaded)
         {
           ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VP, false, false);
@@ -248,12 +248,12 @@ public partial class EE_Calibration
           if (isGen[5])
           {
             FolderEE.CheckFolder(FilePaths[1], "", true);
-            for (int index2 = 0; index2 < stationList1.Count; ++index2)
+            for (int stationIndex = 0; stationIndex < stationList.Count; ++stationIndex)
             {
-              Station station = stationList1[index2];
+              Station station = stationList[stationIndex];
               fileExport = Path.ChangeExtension(station.FileImage, ".dat");
               if (diag != null)
-                diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (i + 1), (object) stationList1.Count, (object) fileExport));
+                diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (i + 1), (object) stationList.Count, (object) fileExport));
               station.ExportCalibrationTimeSeries(Path.Combine(FilePaths[1], fileExport));
             }
           }
@@ -269,13 +269,13 @@ public partial class EE_Calibration
     }
     if (!isGen[3])
       return;
-    string str = FileOpt == 1 ? ".htm" : ".txt";
-    string fname = "calibTS_stats" + str;
+    string extension = FileOpt == 1 ? ".htm" : ".txt";
+    string fname = "calibTS_stats" + extension;
     m_model.isCalViewMenu = false;
     // The statistics cover every used station in CalTS, whatever range of groups was plotted.
-    stationList1 = m_model.CalTS.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
-    calb.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, stationList1, ComparisonType.TS, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
-    new frmReportsOpts(m_model, stationList1, ComparisonType.TS, Path.Combine(FilePaths[2], fname), Errors);
+    stationList = m_model.CalTS.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
+    calb.CalibrationStatistics_TS(ViewLayerFactory.Source, m_model, stationList, ComparisonType.TS, false, 0, m_model.Calibration.TBegin, m_model.Calibration.TEnd);
+    new frmReportsOpts(m_model, stationList, ComparisonType.TS, Path.Combine(FilePaths[2], fname), Errors);
     if (diag == null)
       return;
     diag.SetText(diag.Prefix + string.Format("Exported Error Statistics: {0}", (object) fname));
@@ -313,24 +313,24 @@ public partial class EE_Calibration
     form.LayoutFile = "CalCP_Layout.ccp";
     form.Calitype = ComparisonType.TS;
     form.LayoutFilter = "CalCP_Layout (*.ccp)|*.ccp";
-    EFDCChart eefdcChart1 = form.EFDC_Chart;
-    eefdcChart1.UpdateSize = false;
+    EFDCChart chart = form.EFDC_Chart;
+    chart.UpdateSize = false;
     m_diag.SetText("Generating Correlation Plot Comparison...");
     ColorChart colorChart = new ColorChart(false);
     string layoutFile;
     calib.isShowtype = showType;
     calib.UseExistingModelExtraction = isGen[2];
-    string str1 = "";
+    string layoutName = "";
     int stnIdx = 0;
     EVRALIX.EE.EE_Calibration.InitCalChart(model, calib, EVRALIX.EE.EE_Calibration.Calitype, TSGroup, form, parent, out layoutFile);
     // A layout file set in the calibration settings (slot 1) takes priority. Otherwise the default
     // is read from FilePaths[4] before plotting starts.
     if (calib.isUseLayout)
     {
-      string str2 = Path.Combine(FilePaths[4], "CalCP_Layout.ccp");
+      string layoutPath = Path.Combine(FilePaths[4], "CalCP_Layout.ccp");
       string path = calib.LayoutFile[1];
-      str2 = File.Exists(path) ? path : str2;
-      EVRALIX.EE.EE_Calibration.UpdateLayoutTSfromfile(form, model, EVRALIX.EE.EE_Calibration.GroupsIdx, EVRALIX.EE.EE_Calibration.ChartTS, str2, m_diag);
+      layoutPath = File.Exists(path) ? path : layoutPath;
+      EVRALIX.EE.EE_Calibration.UpdateLayoutTSfromfile(form, model, EVRALIX.EE.EE_Calibration.GroupsIdx, EVRALIX.EE.EE_Calibration.ChartTS, layoutPath, m_diag);
     }
     // A reload clears both loaded flags so everything is read again. Without a reload,
     // each station keeps its flags.
@@ -358,20 +358,20 @@ public partial class EE_Calibration
         return;
       // layoutFile is passed by ref and comes back as the image name used for the export further
       // down.
-      EVRALIX.EE.EE_Calibration.PlottingStationCP(model, TSStations, eefdcChart1, index, ref layoutFile, m_diag);
-      str1 = string.Format("{0}_{1}", (object) "TimeSeries", (object) (stnIdx + 1));
+      EVRALIX.EE.EE_Calibration.PlottingStationCP(model, TSStations, chart, index, ref layoutFile, m_diag);
+      layoutName = string.Format("{0}_{1}", (object) "TimeSeries", (object) (stnIdx + 1));
       string path = "";
       if (calib.isUseLayout)
       {
         path = Path.Combine(FilePaths[0], "CalCP_Layout.ccp");
-        string str3 = calib.LayoutFile[1];
-        path = File.Exists(str3) ? str3 : path;
+        string settingsPath = calib.LayoutFile[1];
+        path = File.Exists(settingsPath) ? settingsPath : path;
       }
       ((frmPlotEEChart) form).UpdateAxis(true, false, false);
-      EVRALIX.EE.EE_Calibration.UpdateLayoutTS(form, model, eefdcChart1, EVRALIX.EE.EE_Calibration.ChartTS, path, str1, index, m_diag, false);
+      EVRALIX.EE.EE_Calibration.UpdateLayoutTS(form, model, chart, EVRALIX.EE.EE_Calibration.ChartTS, path, layoutName, index, m_diag, false);
       ((frmPlotEEChart) form).RemovePicComments();
       ((frmPlotEEChart) form).UpdateSize((EFDCChart) null);
-      ((System.Windows.Forms.Control) eefdcChart1).Invalidate();
+      ((System.Windows.Forms.Control) chart).Invalidate();
       ((frmPlotEEChart) form).InitPicComments();
       ((frmPlotEEChart) form).UpdateSeriesAxis();
       if (isGen[0])
@@ -412,8 +412,8 @@ public partial class EE_Calibration
     form.LayoutFile = "CalHF_Layout.chf";
     form.Calitype = ComparisonType.HF;
     form.LayoutFilter = "CalHF_Layout (*.chf)|*.chf";
-    EFDCChart eefdcChart1 = form.EFDC_Chart;
-    eefdcChart1.UpdateSize = false;
+    EFDCChart chart = form.EFDC_Chart;
+    chart.UpdateSize = false;
     diag.SetText("Generating Time Series Comparison...");
     calib.isShowtype = showType;
     calib.UseExistingModelExtraction = isGen[2];
@@ -442,7 +442,7 @@ public partial class EE_Calibration
     EVRALIX.EE.EE_Calibration.ApplytoLayout(form);
     form.ShowPage = true;
     ((frmPlotEEChart) form).OnSize += new EventHandler(EVRALIX.EE.EE_Calibration.OnSize);
-    EVRALIX.EE.EE_Calibration.ProcessCalibHFData(calib, model, EVRALIX.EE.EE_Calibration.GroupsIdx, list, isGen, FilePaths, Errors, FileOpt, form, eefdcChart1, diag, 0, EVRALIX.EE.EE_Calibration.GroupsIdx.Count);
+    EVRALIX.EE.EE_Calibration.ProcessCalibHFData(calib, model, EVRALIX.EE.EE_Calibration.GroupsIdx, list, isGen, FilePaths, Errors, FileOpt, form, chart, diag, 0, EVRALIX.EE.EE_Calibration.GroupsIdx.Count);
     diag.Done();
   }
 
