@@ -99,20 +99,20 @@ public partial class EE_Calibration
           string path = calb.LayoutFile[3];
           layoutPath = File.Exists(path) ? path : layoutPath;
         }
-        ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VP, false, false);
+        form.UpdateAxis(Calitype != ComparisonType.VP, false, false);
         EVRALIX.EE.EE_Calibration.UpdateLayoutTS(form, m_model, chart, EVRALIX.EE.EE_Calibration.ChartTS, layoutPath, layoutName, groupIndex, diag, false);
         // Axes are reapplied only when a saved layout was loaded for this chart index. The bounds
         // check guards against groups that have no ChartTS entry.
         if (groupIndex < EE_Calibration.ChartTS.Count && EE_Calibration.ChartTS[groupIndex].IsSettingLoaded)
         {
-          ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VP, false, false);
-          ((frmPlotEEChart) form).UpdateSeriesAxis();
+          form.UpdateAxis(Calitype != ComparisonType.VP, false, false);
+          form.UpdateSeriesAxis();
         }
         // The picture comments are rebuilt so they match the chart after the layout update.
         if (form.Calitype == ComparisonType.HF)
         {
-          ((frmPlotEEChart) form).RemovePicComments();
-          ((frmPlotEEChart) form).InitPicComments();
+          form.RemovePicComments();
+          form.InitPicComments();
         }
         if (isGen[0])
         {
@@ -120,7 +120,7 @@ public partial class EE_Calibration
             diag.Prefix = calb.isShowtype ? Utilities.GetDescription(ComparisonType.HF) + ": " : "";
           if (diag != null)
             diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Plot: {2}", (object) (groupIndex + 1), (object) GroupsIdx.Count, (object) fileExport));
-          ((frmPlotEEChart) form).ExportImage(Path.Combine(FilePaths[0], fileExport), false, false);
+          form.ExportImage(Path.Combine(FilePaths[0], fileExport), false, false);
         }
         if (isGen[1])
         {
@@ -140,7 +140,7 @@ public partial class EE_Calibration
             // The data file keeps the plot's base name with a .dat extension and overwrites
             // fileExport for later passes.
             fileExport = Path.GetFileNameWithoutExtension(fileExport) + ".dat";
-            ((frmPlotEEChart) form).ExportToFile(Path.Combine(FilePaths[1], fileExport));
+            form.ExportToFile(Path.Combine(FilePaths[1], fileExport));
             if (diag != null)
               diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (groupIndex + 1), (object) GroupsIdx.Count, (object) fileExport));
           }
@@ -223,17 +223,17 @@ public partial class EE_Calibration
           string path = calb.LayoutFile[0];
           layoutPath = File.Exists(path) ? path : layoutPath;
         }
-        ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VP, false, false);
+        form.UpdateAxis(Calitype != ComparisonType.VP, false, false);
         EVRALIX.EE.EE_Calibration.UpdateLayoutTS(form, m_model, chart, TS_General.CalTS, layoutPath, layoutName, index, diag, false);
         if (index < TS_General.CalTS.Count && TS_General.CalTS[index].IsSettingLoaded)
         {
-          ((frmPlotEEChart) form).UpdateAxis(Calitype != ComparisonType.VP, false, false);
-          ((frmPlotEEChart) form).UpdateSeriesAxis();
+          form.UpdateAxis(Calitype != ComparisonType.VP, false, false);
+          form.UpdateSeriesAxis();
         }
         if (form.Calitype == ComparisonType.HF)
         {
-          ((frmPlotEEChart) form).RemovePicComments();
-          ((frmPlotEEChart) form).InitPicComments();
+          form.RemovePicComments();
+          form.InitPicComments();
         }
         if (isGen[0])
         {
@@ -241,7 +241,7 @@ public partial class EE_Calibration
             diag.Prefix = calb.isShowtype ? Utilities.GetDescription(ComparisonType.TS) + ": " : "";
           if (diag != null)
             diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Plot: {2}", (object) (index + 1), (object) GroupsIdx.Count, (object) fileExport));
-          ((frmPlotEEChart) form).ExportImage(Path.Combine(FilePaths[0], fileExport), false, false);
+          form.ExportImage(Path.Combine(FilePaths[0], fileExport), false, false);
         }
         if (isGen[1])
         {
@@ -260,7 +260,7 @@ public partial class EE_Calibration
           else
           {
             fileExport = Path.GetFileNameWithoutExtension(fileExport) + ".dat";
-            ((frmPlotEEChart) form).ExportToFile(Path.Combine(FilePaths[1], fileExport));
+            form.ExportToFile(Path.Combine(FilePaths[1], fileExport));
             if (diag != null)
               diag.SetText(diag.Prefix + string.Format("Station ({0}/{1}): Exported Data: {2}", (object) (index + 1), (object) GroupsIdx.Count, (object) fileExport));
           }
@@ -309,7 +309,7 @@ public partial class EE_Calibration
     EVRALIX.EE.EE_Calibration.GroupsIdx = TSGroup;
     if (EVRALIX.EE.EE_Calibration.GroupsIdx.Count < 1)
       return;
-    frmPlotCalibTS form = new frmPlotCalibTS(parent, model, model.Manager, (IODiagnostic) null);
+    frmPlotCalibTS form = new frmPlotCalibTS(parent, model, model.Manager, null);
     form.LayoutFile = "CalCP_Layout.ccp";
     form.Calitype = ComparisonType.TS;
     form.LayoutFilter = "CalCP_Layout (*.ccp)|*.ccp";
@@ -367,16 +367,16 @@ public partial class EE_Calibration
         string settingsPath = calib.LayoutFile[1];
         path = File.Exists(settingsPath) ? settingsPath : path;
       }
-      ((frmPlotEEChart) form).UpdateAxis(true, false, false);
+      form.UpdateAxis(true, false, false);
       EVRALIX.EE.EE_Calibration.UpdateLayoutTS(form, model, chart, EVRALIX.EE.EE_Calibration.ChartTS, path, layoutName, index, m_diag, false);
-      ((frmPlotEEChart) form).RemovePicComments();
-      ((frmPlotEEChart) form).UpdateSize((EFDCChart) null);
-      ((System.Windows.Forms.Control) chart).Invalidate();
-      ((frmPlotEEChart) form).InitPicComments();
-      ((frmPlotEEChart) form).UpdateSeriesAxis();
+      form.RemovePicComments();
+      form.UpdateSize(null);
+      chart.Invalidate();
+      form.InitPicComments();
+      form.UpdateSeriesAxis();
       if (isGen[0])
       {
-        ((frmPlotEEChart) form).ExportImage(Path.Combine(FilePaths[0], layoutFile), false, false);
+        form.ExportImage(Path.Combine(FilePaths[0], layoutFile), false, false);
         m_diag.SetText(string.Format("Exported Plot: {0}", (object) layoutFile));
       }
     }
@@ -408,7 +408,7 @@ public partial class EE_Calibration
     EVRALIX.EE.EE_Calibration.GroupsIdx = TSGroup;
     if (EVRALIX.EE.EE_Calibration.GroupsIdx.Count < 1)
       return;
-    frmPlotCalibTS form = new frmPlotCalibTS(parent, model, model.Manager, (IODiagnostic) null);
+    frmPlotCalibTS form = new frmPlotCalibTS(parent, model, model.Manager, null);
     form.LayoutFile = "CalHF_Layout.chf";
     form.Calitype = ComparisonType.HF;
     form.LayoutFilter = "CalHF_Layout (*.chf)|*.chf";
@@ -441,7 +441,7 @@ public partial class EE_Calibration
     // The layout and page view are set up before processing so the exported images use them.
     EVRALIX.EE.EE_Calibration.ApplytoLayout(form);
     form.ShowPage = true;
-    ((frmPlotEEChart) form).OnSize += new EventHandler(EVRALIX.EE.EE_Calibration.OnSize);
+    form.OnSize += new EventHandler(EVRALIX.EE.EE_Calibration.OnSize);
     EVRALIX.EE.EE_Calibration.ProcessCalibHFData(calib, model, EVRALIX.EE.EE_Calibration.GroupsIdx, list, isGen, FilePaths, Errors, FileOpt, form, chart, diag, 0, EVRALIX.EE.EE_Calibration.GroupsIdx.Count);
     diag.Done();
   }
