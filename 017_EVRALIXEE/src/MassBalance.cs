@@ -209,9 +209,9 @@ namespace EVRALIX.EE
 
             timesInfo = partName;
 
-            // index is 86400, the seconds in a day, except for the one parameter id tested here,
-            // where it is 1. It reaches the results only through index2.
-            double index = (int)parId == 1002 ? 1 : 86400; //to convert the rates from everything to metric ton/day (1 day == 86400 sec) except for temperature
+            // dayFactor is 86400, the seconds in a day, except for the one parameter id tested here,
+            // where it is 1. It reaches the results only through rateScale.
+            double dayFactor = (int)parId == 1002 ? 1 : 86400; //to convert the rates from everything to metric ton/day (1 day == 86400 sec) except for temperature
             // From here on conv is the factor from GetConversion. It scales the storage series,
             // the cumulative error and every already-integrated total.
             conv = GetConversion(parId, unitOpts);
@@ -392,10 +392,10 @@ namespace EVRALIX.EE
             double finalCellMass = Domain.Interpolate(time2) * conv;
             double deltaCellMass = finalCellMass - initCellMass;
 
-            double index2 = 1e-6; //convert mass loading rates to metric ton/day (1 day == 86400 sec) except for temperature
-            // index2 is the scale passed to Integrate and CreateChartSeries for every rate series.
+            double rateScale = 1e-6; //convert mass loading rates to metric ton/day (1 day == 86400 sec) except for temperature
+            // rateScale is the scale passed to Integrate and CreateChartSeries for every rate series.
             // For water it is 86400 × 1e-6 = 0.0864; with conv 1e-3 it would be 86.4.
-            index2 = index * conv;
+            rateScale = dayFactor * conv;
 
             // allErrors starts from the storage series at Domain's times. Every flux term below is
             // added onto it with a sign, and Cumulate must come after the last of them.
@@ -415,7 +415,7 @@ namespace EVRALIX.EE
             double hydroStructure2 = 0;
             // nonModelLoss scales totals that are already integrated over the window, such as
             // BcOutMassBalance Total and InOut or BcVolumeSeries Volume, so they take only conv.
-            // Rate series integrated here take index2 instead, which also carries the per-day
+            // Rate series integrated here take rateScale instead, which also carries the per-day
             // factor.
             double nonModelLoss = conv;
             double[] Vinout = new double[2];
@@ -451,12 +451,12 @@ namespace EVRALIX.EE
                     : FlowBoundaries(model, parId, time1, time2, out Vinout, clsId, chart, progress);
                 if (progress.IsCancelled)
                     return Cancelled();
-                sumOfAllFlowBC = flowBdCond == null ? 0 : flowBdCond.Integrate(time1, time2, index2);
+                sumOfAllFlowBC = flowBdCond == null ? 0 : flowBdCond.Integrate(time1, time2, rateScale);
             }
 
             // visualize boundary condition rates
             if (flowBdCond != null)
-                flowBdCond.CreateChartSeries("Mass Loading: Flow", time1, time2, index2, true, chart, DockStyle.Right);
+                flowBdCond.CreateChartSeries("Mass Loading: Flow", time1, time2, rateScale, true, chart, DockStyle.Right);
 
 
             // rainfall / evaporation loading
@@ -493,12 +493,12 @@ namespace EVRALIX.EE
                 RainEvap(model, parId, time1, time2, out rain, out evap, progress);
                 if (progress.IsCancelled)
                     return Cancelled();
-                BoundCond6 = rain == null ? 0 : rain.Integrate(time1, time2, index2);
-                BoundCond7 = evap == null ? 0 : evap.Integrate(time1, time2, index2);
+                BoundCond6 = rain == null ? 0 : rain.Integrate(time1, time2, rateScale);
+                BoundCond7 = evap == null ? 0 : evap.Integrate(time1, time2, rateScale);
                 if (rain != null)
-                    rain.CreateChartSeries("Rainfall", time1, time2, index2, true, chart, DockStyle.Right);
+                    rain.CreateChartSeries("Rainfall", time1, time2, rateScale, true, chart, DockStyle.Right);
                 if (evap != null)
-                    evap.CreateChartSeries("Evaporation", time1, time2, index2, true, chart, DockStyle.Right);
+                    evap.CreateChartSeries("Evaporation", time1, time2, rateScale, true, chart, DockStyle.Right);
             }
 
             // output mass balance report
@@ -579,23 +579,23 @@ namespace EVRALIX.EE
 
                 // The South, East, West and North totals land in BoundCond through BoundCond4. A
                 // boundary-output total is already integrated and takes conv; a fallback series is
-                // integrated with index2.
+                // integrated with rateScale.
                 BoundCond = bcSouth != null ? (bcSouth.Total * nonModelLoss)
-                    : boundOpenSouth == null ? 0 : boundOpenSouth.Integrate(time1, time2, index2);
+                    : boundOpenSouth == null ? 0 : boundOpenSouth.Integrate(time1, time2, rateScale);
                 if (boundOpenSouth != null)
-                    boundOpenSouth.CreateChartSeries("Mass Loading: Open South", time1, time2, index2, true, chart, DockStyle.Right);
+                    boundOpenSouth.CreateChartSeries("Mass Loading: Open South", time1, time2, rateScale, true, chart, DockStyle.Right);
                 BoundCond2 = bcEast != null ? (bcEast.Total * nonModelLoss)
-                    : boundOpenEast == null ? 0 : boundOpenEast.Integrate(time1, time2, index2);
+                    : boundOpenEast == null ? 0 : boundOpenEast.Integrate(time1, time2, rateScale);
                 if (boundOpenEast != null)
-                    boundOpenEast.CreateChartSeries("Mass Loading: Open East", time1, time2, index2, true, chart, DockStyle.Right);
+                    boundOpenEast.CreateChartSeries("Mass Loading: Open East", time1, time2, rateScale, true, chart, DockStyle.Right);
                 BoundCond3 = bcWest != null ? (bcWest.Total * nonModelLoss)
-                    : boundOpenWest == null ? 0 : boundOpenWest.Integrate(time1, time2, index2);
+                    : boundOpenWest == null ? 0 : boundOpenWest.Integrate(time1, time2, rateScale);
                 if (boundOpenWest != null)
-                    boundOpenWest.CreateChartSeries("Mass Loading: Open West", time1, time2, index2, true, chart, DockStyle.Right);
+                    boundOpenWest.CreateChartSeries("Mass Loading: Open West", time1, time2, rateScale, true, chart, DockStyle.Right);
                 BoundCond4 = bcNorth != null ? (bcNorth.Total * nonModelLoss)
-                    : boundOpenNorth == null ? 0 : boundOpenNorth.Integrate(time1, time2, index2);
+                    : boundOpenNorth == null ? 0 : boundOpenNorth.Integrate(time1, time2, rateScale);
                 if (boundOpenNorth != null)
-                    boundOpenNorth.CreateChartSeries("Mass Loading: Open North", time1, time2, index2, true, chart, DockStyle.Right);
+                    boundOpenNorth.CreateChartSeries("Mass Loading: Open North", time1, time2, rateScale, true, chart, DockStyle.Right);
 
                 // get the hydraulic structures boundary conditions
                 TimeSeries boundHydroStructure = null;
@@ -616,7 +616,7 @@ namespace EVRALIX.EE
                 }
 
                 if (boundHydroStructure != null)
-                    boundHydroStructure.CreateChartSeries("Hydraulic Structures", time1, time2, index2, true, chart, DockStyle.Right);
+                    boundHydroStructure.CreateChartSeries("Hydraulic Structures", time1, time2, rateScale, true, chart, DockStyle.Right);
 
                 // get the groundwater boundary conditions
                 TimeSeries bcGwm = null;
@@ -681,9 +681,9 @@ namespace EVRALIX.EE
                     new double[][] { allTimes, groundWaterMass.Times }, time1,
                     time2);
 
-            BoundCond5 = groundWaterMass == null ? 0 : groundWaterMass.Integrate(time1, time2, index2);
+            BoundCond5 = groundWaterMass == null ? 0 : groundWaterMass.Integrate(time1, time2, rateScale);
             if (groundWaterMass != null)
-                groundWaterMass.CreateChartSeries("Groundwater", time1, time2, index2, true, chart, DockStyle.Right);
+                groundWaterMass.CreateChartSeries("Groundwater", time1, time2, rateScale, true, chart, DockStyle.Right);
             // The groundwater, evaporation and dry cell loss rows print the negated total, which
             // is the sign each carries in totOfRates.
             Report.WriteTableRow(sw, "Groundwater", StringFrm(rowFormat, -BoundCond5, unitName));
