@@ -227,10 +227,10 @@ namespace EVRALIX.EE
             // least that many entries.
             for (int i = 0; i < nClasses; i++)
             {
-                String str = string.Format("Class_{0}_ID", i + 1);
-                classes[i].Name = fi.ReadString(Section, str, "");
-                String str1 = string.Format("Class_{0}_Desc", i + 1);
-                classes[i].Desc = fi.ReadString(Section, str1, "");
+                String idKey = string.Format("Class_{0}_ID", i + 1);
+                classes[i].Name = fi.ReadString(Section, idKey, "");
+                String descKey = string.Format("Class_{0}_Desc", i + 1);
+                classes[i].Desc = fi.ReadString(Section, descKey, "");
             }
 
 
@@ -1928,18 +1928,18 @@ namespace EVRALIX.EE
             try
             {
 
-                string text2 = "";
+                string entry = "";
 
-                string text3 = string.Concat(System.Linq.Enumerable.Repeat<string>("*", 100));
-                text2 += string.Format("<br/><b>Save As</b> for Run Title: <b>{0}</b>   at  <b>{1}</b><br/><b>From</b>: {2}<br/><b>To</b>: {3}<br/>", new object[]
+                string separator = string.Concat(System.Linq.Enumerable.Repeat<string>("*", 100));
+                entry += string.Format("<br/><b>Save As</b> for Run Title: <b>{0}</b>   at  <b>{1}</b><br/><b>From</b>: {2}<br/><b>To</b>: {3}<br/>", new object[]
                 {
                     this.m_model.Title,
                     System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
                     this.m_model.WorkPath,
                     savePath,
                 });
-                text2 = text2 + "<br/>" + text3 + "<br/>";
-                Run_Log = text2 + Run_Log;
+                entry = entry + "<br/>" + separator + "<br/>";
+                Run_Log = entry + Run_Log;
                 this.WriteEFDC_Log(savePath);
             }
 
