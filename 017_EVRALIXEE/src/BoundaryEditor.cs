@@ -629,8 +629,8 @@ namespace EVRALIX.EE
                         _refreshBathymetry();
                     return ok2;
                 case BoundaryType.WithdrawalReturn:
-                    var bcr0 = bcr.BcGroupWR[bcr.BcGroupWR.Count - 1];
-                    var frmBcWR1 = new frmBcWR(parent!, model!, bcr0, (BcWRPair)bcCell, true);
+                    var bcWR = bcr.BcGroupWR[bcr.BcGroupWR.Count - 1];
+                    var frmBcWR1 = new frmBcWR(parent!, model!, bcWR, (BcWRPair)bcCell, true);
                     EVRALIX.Common.Utilities.SetControlCenter(parent, frmBcWR1);
                     frmBcWR1.OnShowCell += _showCell;
                     return frmBcWR1.ShowDialog(parent) == System.Windows.Forms.DialogResult.OK;
