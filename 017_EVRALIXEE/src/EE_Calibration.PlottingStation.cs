@@ -442,32 +442,32 @@ namespace EVRALIX.EE
                     }
                     else
                     {
-                        string name3 = station.Name;
+                        string seriesName = station.Name;
                         // Special K values pick the label: 0 depth average, -4 flow weighted, -2
                         // fixed depth, -3 fixed elevation. Any other K is printed as a layer
                         // number.
                         if (station.K == 0)
                         {
-                            name3 += string.Format(" - {0}{1}, {2}", m_model.Calibration.ModelLabel, extra, "Depth Avg");
+                            seriesName += string.Format(" - {0}{1}, {2}", m_model.Calibration.ModelLabel, extra, "Depth Avg");
                         }
                         else if (station.K == -4)
                         {
-                            name3 += string.Format(" - {0}{1}, {2}", m_model.Calibration.ModelLabel, extra, "Flow Weighted");
+                            seriesName += string.Format(" - {0}{1}, {2}", m_model.Calibration.ModelLabel, extra, "Flow Weighted");
                         }
                         else if (station.K == -2)
                         {
-                            name3 += string.Format(" - {0}{1}, {2}", m_model.Calibration.ModelLabel, extra, "Fixed Depth");
+                            seriesName += string.Format(" - {0}{1}, {2}", m_model.Calibration.ModelLabel, extra, "Fixed Depth");
                         }
                         else if (station.K == -3)
                         {
-                            name3 += string.Format(" - {0}{1}, {2}", m_model.Calibration.ModelLabel, extra, "Fixed Elevation");
+                            seriesName += string.Format(" - {0}{1}, {2}", m_model.Calibration.ModelLabel, extra, "Fixed Elevation");
                         }
                         else
                         {
-                            name3 += string.Format(" - {0}{1}, Layer {2}", m_model.Calibration.ModelLabel, extra, station.K);
+                            seriesName += string.Format(" - {0}{1}, Layer {2}", m_model.Calibration.ModelLabel, extra, station.K);
                         }
 
-                        AddSeries(station, chart, station.Result, name3, extra, station.Parameter);
+                        AddSeries(station, chart, station.Result, seriesName, extra, station.Parameter);
                         if (chart.Series.Count > 0)
                         {
                             chart.Series[chart.Series.Count - 1].LineStyle.Color = System.Drawing.Color.Blue;
@@ -476,9 +476,9 @@ namespace EVRALIX.EE
                 }
                 else
                 {
-                    string name2 = station.Name;
-                    name2 += string.Format(" - {0}{1}", m_model.Calibration.ModelLabel, extra);
-                    AddSeries(station, chart, station.Result, name2, extra, station.Parameter);
+                    string seriesName = station.Name;
+                    seriesName += string.Format(" - {0}{1}", m_model.Calibration.ModelLabel, extra);
+                    AddSeries(station, chart, station.Result, seriesName, extra, station.Parameter);
                     if (chart.Series.Count > 0)
                     {
                         chart.Series[chart.Series.Count - 1].LineStyle.Color = System.Drawing.Color.Blue;
