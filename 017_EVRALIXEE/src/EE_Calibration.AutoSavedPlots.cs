@@ -496,16 +496,16 @@ namespace EVRALIX.EE
                     // section "TimeSeries_0".
                     j = (i >= GrIdx.Count) ? 0 : GrIdx[i];
                     string Selection = $"{Section}_{j}";
-                    var items2 = setting.ReadSection(Selection);
+                    var items = setting.ReadSection(Selection);
                     // With no per-group section, the chart falls back to the shared "TimeSeries"
                     // section. The test for that is whether a "TimeSeries.Legend" section exists.
-                    if (items2.Count <= 0)
+                    if (items.Count <= 0)
                     {
                         Selection = Section;
-                        items2 = setting.ReadSection(Section + ".Legend");
+                        items = setting.ReadSection(Section + ".Legend");
                     }
                     EFDCChart chart = calLay[i];
-                    if (items2.Count > 0)
+                    if (items.Count > 0)
                     {
                         diag.SetText(@"Load layout setting for " + Selection);
                         Application.DoEvents();
