@@ -211,58 +211,58 @@ namespace EVRALIX.EE
             switch (type)
             {
                 case Common.Enums.DataSeriesType.Wind: //wind
-                    dataTimeFilePath = (string)"wser.inp";
+                    dataTimeFilePath = "wser.inp";
                     break;
                 case Common.Enums.DataSeriesType.Atmospheric: //atm
-                    dataTimeFilePath = (string)"aser.inp";
+                    dataTimeFilePath = "aser.inp";
                     break;
                 case Common.Enums.DataSeriesType.Level: //open
-                    dataTimeFilePath = (string)"pser.inp";
+                    dataTimeFilePath = "pser.inp";
                     break;
                 case Common.Enums.DataSeriesType.WithdrawReturn:
-                    dataTimeFilePath = (string)"qwrs.inp";
+                    dataTimeFilePath = "qwrs.inp";
                     break;
                 case Common.Enums.DataSeriesType.Structure:
-                    dataTimeFilePath = (string)"qctl.inp";
+                    dataTimeFilePath = "qctl.inp";
                     break;
                 case Common.Enums.DataSeriesType.Flow:
-                    dataTimeFilePath = (string)"qser.inp";
+                    dataTimeFilePath = "qser.inp";
                     break;
                 case Common.Enums.DataSeriesType.Cohesive:
-                    dataTimeFilePath = (string)"sdser.inp";
+                    dataTimeFilePath = "sdser.inp";
                     break;
                 case Common.Enums.DataSeriesType.NonCohesive:
-                    dataTimeFilePath = (string)"snser.inp";
+                    dataTimeFilePath = "snser.inp";
                     break;
                 case Common.Enums.DataSeriesType.Dye:
-                    dataTimeFilePath = (string)"dser.inp";
+                    dataTimeFilePath = "dser.inp";
                     break;
                 case Common.Enums.DataSeriesType.GroundWater:
-                    dataTimeFilePath = (string)"gwser.inp";
+                    dataTimeFilePath = "gwser.inp";
                     break;
                 case Common.Enums.DataSeriesType.Ice:
-                    dataTimeFilePath = (string)"iser.inp";
+                    dataTimeFilePath = "iser.inp";
                     break;
                 case Common.Enums.DataSeriesType.Salinity:
-                    dataTimeFilePath = (string)"sser.inp";
+                    dataTimeFilePath = "sser.inp";
                     break;
                 case Common.Enums.DataSeriesType.Control:
-                    dataTimeFilePath = (string)"qctlser.inp";
+                    dataTimeFilePath = "qctlser.inp";
                     break;
                 case Common.Enums.DataSeriesType.Temp:
-                    dataTimeFilePath = (string)"tser.inp";
+                    dataTimeFilePath = "tser.inp";
                     break;
                 case Common.Enums.DataSeriesType.Toxics:
-                    dataTimeFilePath = (string)"txser.inp";
+                    dataTimeFilePath = "txser.inp";
                     break;
                 case Common.Enums.DataSeriesType.ToxDry:
-                    dataTimeFilePath = (string)"txdry.inp";
+                    dataTimeFilePath = "txdry.inp";
                     break;
                 case Common.Enums.DataSeriesType.ToxWet:
-                    dataTimeFilePath = (string)"txwet.inp";
+                    dataTimeFilePath = "txwet.inp";
                     break;
                 case Common.Enums.DataSeriesType.Vegetation:
-                    dataTimeFilePath = (string)"vegser.inp";
+                    dataTimeFilePath = "vegser.inp";
                     break;
             }
             // A null WorkPath gives 0 for every type.
