@@ -438,7 +438,7 @@ namespace EVRALIX.EE
             Write_EE_File(fo, model.CalTS, kc, "TSCalib", ComparisonType.TS);
             if (format == Constants.Enums.InputFormat.EEMS85)
             {
-                // In the Universum format the time-series list is written a second time under the
+                // In the EEMS85 format the time-series list is written a second time under the
                 // CPCalib keyword.
                 Write_EE_File(fo, model.CalTS, kc, "CPCalib", ComparisonType.CR);
             }
