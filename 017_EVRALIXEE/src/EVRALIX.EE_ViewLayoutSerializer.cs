@@ -127,8 +127,8 @@ namespace EVRALIX.EE
             {
                 // A count of 0 returns early and leaves the existing frames on screen. Any other
                 // count removes and clears them before reloading.
-                int num = fi.ReadInteger(Section, "TimeFrameCount", 0);
-                if (num == 0)
+                int frameCount = fi.ReadInteger(Section, "TimeFrameCount", 0);
+                if (frameCount == 0)
                 {
                     return;
                 }
@@ -139,13 +139,13 @@ namespace EVRALIX.EE
                 Host.TimeFrames.Clear();
 
                 EFDC.Model model = Host.Model;
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < frameCount; i++)
                 {
                     TimeFrame timeFrame = new TimeFrame(model, 0f);
                     // Subsections are 1-based: i = 0 reads "Section.TimeFrame_1", matching
                     // WriteTimeFrames.
-                    string str = string.Format("TimeFrame_{0}", i + 1);
-                    string sect = Section + "." + str;
+                    string subsection = string.Format("TimeFrame_{0}", i + 1);
+                    string sect = Section + "." + subsection;
                     timeFrame.ReadIniFile(fi, sect, "");
 
                     // A SourceID of -1 leaves the frame unbound, but it still gets its placement
