@@ -1104,7 +1104,7 @@ namespace EVRALIX.EE
                     else
                         v = 48;
 
-                    float t = (float)(1f / v);
+                    float t = 1f / v;
                     if (t < 0)
                         DialogService.Show(CanNotGenerateTideSeries);
                     else
