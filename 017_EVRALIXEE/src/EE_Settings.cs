@@ -51,7 +51,7 @@ namespace EVRALIX.EE
             {
                 fi.WriteString(section, String.Format("Line{0}", n + 1), Company[n].ToString());
             }
-            fi.WriteString(section, "UseLogo", UseLogo.ToString().ToString());
+            fi.WriteString(section, "UseLogo", UseLogo.ToString());
             fi.WriteString(section, "LogoWidth", LogoWidth.ToString());
         }
 
@@ -68,7 +68,7 @@ namespace EVRALIX.EE
          private void WriteProjection(StreamWriter fo, string section = "Projection")
         {
             fo.WriteLine("[{0}]", section);
-            fo.WriteLine("ProjectionDefault={0}",Projection.ProjectionDefault.ToString().ToString());
+            fo.WriteLine("ProjectionDefault={0}",Projection.ProjectionDefault.ToString());
         }
         private void WriteDateAxisDefaults(IniFile fi, string section)
         {
