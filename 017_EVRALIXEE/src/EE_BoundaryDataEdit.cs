@@ -190,8 +190,7 @@ namespace EVRALIX.EE
                 FileInfo fi = new FileInfo(FilePath);
                 // Integer division on a long truncates to whole mebibytes. For example, 3,500,000
                 // bytes gives 3417 and then 3. Any file under 1,048,576 bytes reports 0.
-                var d = fi.Length / 1024 / 1024;
-                return d;
+                return fi.Length / 1024 / 1024;
             }
             // A missing file counts as 0.
             return 0;
