@@ -211,7 +211,7 @@ namespace EVRALIX.EE
 
             // dayFactor is 86400, the seconds in a day, except for the one parameter id tested here,
             // where it is 1. It reaches the results only through rateScale.
-            double dayFactor = (int)parId == 1002 ? 1 : 86400; //to convert the rates from everything to metric ton/day (1 day == 86400 sec) except for temperature
+            double dayFactor = parId == Parameters.Temperature ? 1 : 86400; //to convert the rates from everything to metric ton/day (1 day == 86400 sec) except for temperature
             // From here on conv is the factor from GetConversion. It scales the storage series,
             // the cumulative error and every already-integrated total.
             conv = GetConversion(parId, unitOpts);
