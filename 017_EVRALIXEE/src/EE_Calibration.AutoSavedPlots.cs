@@ -45,7 +45,7 @@ namespace EVRALIX.EE
                 }
             axis.Title.Text = Calibration.GetParName(model, stn);
             // This parameter id gets a fixed axis title.
-            if (stn.Parameter != null && (int)stn.Parameter.ID == 1767)
+            if (stn.Parameter != null && stn.Parameter.ID == Parameters.WQ_Growth_Factor)
             {
                 axis.Title.Text = "Growth Factor";
             }
