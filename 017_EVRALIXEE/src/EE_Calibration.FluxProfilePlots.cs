@@ -298,7 +298,7 @@ namespace EVRALIX.EE
                 if (stn.Parameter != null)
                 {
                     // Parameter ID 1767 gets a fixed axis label in place of the generated one.
-                    if ((int)stn.Parameter.ID == 1767)
+                    if (stn.Parameter.ID == Parameters.WQ_Growth_Factor)
                         unit = "Growth Factor";
                 }
 
@@ -427,7 +427,7 @@ namespace EVRALIX.EE
             parName = Calibration.GetParName(model, stn, true);
             if (stn.Parameter != null)
             {
-                if ((int)stn.Parameter.ID == 1767)
+                if (stn.Parameter.ID == Parameters.WQ_Growth_Factor)
                     parName = "Growth Factor";
             }
             #region Find cell
