@@ -404,7 +404,6 @@ namespace EVRALIX.EE
                 // still passed on as ClassId.
                 int classId = (int)nudClass.Value;
 
-                // fix for EEGUI-513
                 if (parId == Parameters.WaterQuality)
                 {
                     // For eutrophication the selected item is a quantity, not a class, so its ID
