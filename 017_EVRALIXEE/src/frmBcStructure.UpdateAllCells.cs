@@ -34,29 +34,29 @@ public partial class frmBcStructure : frmBase
         double hcTlua = txtHCTLUA.Text.ParseTo(0.0);
         double hcTlda = txtHCTLDA.Text.ParseTo(0.0);
         double aqctl = txtAccel.Text.ParseTo(0.0);
-        int num = cbxTimeControlRules.SelectedIndex;
+        int ruleIndex = cbxTimeControlRules.SelectedIndex;
         m_group.Options.Option = (int)type;
-        bool flag = IsRatingTableType(type);
+        bool ratingTableType = IsRatingTableType(type);
         LookupTableDataSeries flowTable = null;
-        if (flag && m_model.FLOWTABLE != null && m_model.FLOWTABLE.Count > 0 && num > 0 && num <= m_model.FLOWTABLE.Count)
+        if (ratingTableType && m_model.FLOWTABLE != null && m_model.FLOWTABLE.Count > 0 && ruleIndex > 0 && ruleIndex <= m_model.FLOWTABLE.Count)
         {
             // The first rule entry stands for no table, so entry N maps to FLOWTABLE[N - 1]. An
             // index outside the list leaves flowTable null and DataIndex unchanged.
-            flowTable = m_model.FLOWTABLE[num - 1];
-            m_group.Options.TimeControl.DataIndex = num;
+            flowTable = m_model.FLOWTABLE[ruleIndex - 1];
+            m_group.Options.TimeControl.DataIndex = ruleIndex;
         }
-        int num2 = 0;
-        if (!flag)
+        int tableControlId = 0;
+        if (!ratingTableType)
         {
-            int num3 = m_model.HYDSTR.FindIndex((HydraulicStructure item) => ((ControlDataContainer<StructureRatingLookup>)item).ControlData?.Name != null && ((ControlDataContainer<StructureRatingLookup>)item).ControlData.Name.Equals(cbxTimeControlRules.Text) && ((ControlDataContainer<StructureRatingLookup>)item).ControlData.StructureType == (int)type);
+            int structIndex = m_model.HYDSTR.FindIndex((HydraulicStructure item) => ((ControlDataContainer<StructureRatingLookup>)item).ControlData?.Name != null && ((ControlDataContainer<StructureRatingLookup>)item).ControlData.Name.Equals(cbxTimeControlRules.Text) && ((ControlDataContainer<StructureRatingLookup>)item).ControlData.StructureType == (int)type);
             // Ids are one-based: a match at position 2 gives 3, and no match gives 0.
-            num2 = num3 == -1 ? 0 : (num3 + 1);
+            tableControlId = structIndex == -1 ? 0 : (structIndex + 1);
         }
         foreach (BcStructCell cell in ((BoundaryGroup<BcStructCell>)Group).Cells)
         {
             cell.Options.LowChord.Elevation = lowChordElevation;
             cell.Options.LowChord.MinNumberTimestepAbove = minimumNumberTimeStep;
-            if (flag)
+            if (ratingTableType)
             {
                 if (flowTable != null)
                 {
@@ -72,7 +72,7 @@ public partial class frmBcStructure : frmBase
             else
             {
                 cell.Options.DischargeDistributionFactor = qctlmu;
-                cell.Options.TableControlId = num2;
+                cell.Options.TableControlId = tableControlId;
             }
         }
         DialogService.Show(string.Format(Constants.Change_N_Cells, ((BoundaryGroup<BcStructCell>)Group).Cells.Count), EE_Config.ApplicationName());
