@@ -48,7 +48,7 @@ public partial class frmBcStructure : frmBase
         int tableControlId = 0;
         if (!ratingTableType)
         {
-            int structIndex = m_model.HYDSTR.FindIndex((HydraulicStructure item) => ((ControlDataContainer<StructureRatingLookup>)item).ControlData?.Name != null && ((ControlDataContainer<StructureRatingLookup>)item).ControlData.Name.Equals(cbxTimeControlRules.Text) && ((ControlDataContainer<StructureRatingLookup>)item).ControlData.StructureType == (int)type);
+            int structIndex = m_model.HYDSTR.FindIndex((HydraulicStructure item) => item.ControlData?.Name != null && item.ControlData.Name.Equals(cbxTimeControlRules.Text) && item.ControlData.StructureType == (int)type);
             // Ids are one-based: a match at position 2 gives 3, and no match gives 0.
             tableControlId = structIndex == -1 ? 0 : (structIndex + 1);
         }
