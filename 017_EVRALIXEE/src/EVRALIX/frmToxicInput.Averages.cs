@@ -561,19 +561,19 @@ namespace EVRALIX
 
         /// <summary>
         /// Copies the checked sorption option to every class. If no sorption radio button is
-        /// checked, num2 stays 0 and every class gets ISTOC 0.
+        /// checked, sorption stays 0 and every class gets ISTOC 0.
         /// </summary>
         private void btnAll_Click(object sender, EventArgs e)
         {
             var result = 0;
-            var num1 = 0;
-            var num2 = 0;
+            var bedSpec = 0;
+            var sorption = 0;
             int.TryParse(this.tbxnToxics.Text, out result);
             foreach (Control control in this.grbBedSpec.Controls)
             {
                 if (control is RadioButton radioButton && radioButton.Checked)
                 {
-                    num1 = Parse.ParseInt(radioButton.Tag.ToString(), num1, "");
+                    bedSpec = Parse.ParseInt(radioButton.Tag.ToString(), bedSpec, "");
                     break;
                 }
             }
@@ -582,7 +582,7 @@ namespace EVRALIX
             {
                 if (control is RadioButton radioButton && radioButton.Checked)
                 {
-                    num2 = Parse.ParseInt(radioButton.Tag.ToString(), num2, "");
+                    sorption = Parse.ParseInt(radioButton.Tag.ToString(), sorption, "");
                     break;
                 }
             }
@@ -590,7 +590,7 @@ namespace EVRALIX
             // result is reused here as the loop index.
             result = 0;
             while (result < _mEntities.Count)
-                this._mEntities[result++].Partitioning.ISTOC = num2;
+                this._mEntities[result++].Partitioning.ISTOC = sorption;
         }
 
     }
