@@ -523,25 +523,25 @@ public class frmShellfishFarm : frmBase
                 // Type, depth and death rates are overwritten only when their cell parses, so a
                 // blank or bad cell keeps the zone's current value. The name is always taken as
                 // typed.
-                int num;
+                int zoneType;
                 // Get the zone type from the index of 1 and parse it as an integer
-                if (int.TryParse(this.dgvZones.Rows[i].Cells[1].Value.ToString(), out num))
+                if (int.TryParse(this.dgvZones.Rows[i].Cells[1].Value.ToString(), out zoneType))
                 {
-                    zoneValue.Type = num;
+                    zoneValue.Type = zoneType;
                 }
-                float num2;
+                float cellValue;
                 // Get the installed depth from the index of 2 and parse it as a float
-                if (float.TryParse(this.dgvZones.Rows[i].Cells[2].Value.ToString(), out num2))
+                if (float.TryParse(this.dgvZones.Rows[i].Cells[2].Value.ToString(), out cellValue))
                 {
-                    zoneValue.installed_depth = num2;
+                    zoneValue.installed_depth = cellValue;
                 }
                 // Loop through each shellfish class in the module
                 for (int j = 0; j < this.m_module.NSF; j++)
                 {
                     // Get the death rate value from the index of j + 3 and parse it as a float
-                    if (float.TryParse(this.dgvZones.Rows[i].Cells[j + 3].Value.ToString(), out num2))
+                    if (float.TryParse(this.dgvZones.Rows[i].Cells[j + 3].Value.ToString(), out cellValue))
                     {
-                        zoneValue.death_rate[j] = num2;
+                        zoneValue.death_rate[j] = cellValue;
                     }
                 }
                 // Written back so that a zone created for a null slot above ends up in the list.
