@@ -557,18 +557,18 @@ namespace EVRALIX.EE
             if (f.ShowDialog(parent) == DialogResult.OK)
             {
                 int lyridx = f.lyr;
-                float[] array1 = new float[series.RowCnt];
+                float[] layerValues = new float[series.RowCnt];
                 if (lyridx != -1)
                 {
                     for (int ii = 0; ii < series.RowCnt; ii++)
                     {
-                        array1[ii] = series.Values[clsIdx, ii, lyridx - 1];
+                        layerValues[ii] = series.Values[clsIdx, ii, lyridx - 1];
                     }
 
-                    StatHelpers.Smooth_S(array1, series.RowCnt, 1.5, 1);
+                    StatHelpers.Smooth_S(layerValues, series.RowCnt, 1.5, 1);
                     for (int ii = 0; ii < series.RowCnt; ii++)
                     {
-                        series.Values[clsIdx, ii, lyridx - 1] = array1[ii];
+                        series.Values[clsIdx, ii, lyridx - 1] = layerValues[ii];
                     }
                 }
                 else
@@ -577,16 +577,16 @@ namespace EVRALIX.EE
                     {
                         // Each layer is copied into a fresh array, smoothed, and written back.
                         // Only class clsIdx is changed.
-                        array1 = new float[series.RowCnt];
+                        layerValues = new float[series.RowCnt];
                         for (int ii = 0; ii < series.RowCnt; ii++)
                         {
-                            array1[ii] = series.Values[clsIdx, ii, jj];
+                            layerValues[ii] = series.Values[clsIdx, ii, jj];
                         }
 
-                        StatHelpers.Smooth_S(array1, series.RowCnt, 1.5, 1);
+                        StatHelpers.Smooth_S(layerValues, series.RowCnt, 1.5, 1);
                         for (int ii = 0; ii < series.RowCnt; ii++)
                         {
-                            series.Values[clsIdx, ii, jj] = array1[ii];
+                            series.Values[clsIdx, ii, jj] = layerValues[ii];
                         }
                     }
                 }
