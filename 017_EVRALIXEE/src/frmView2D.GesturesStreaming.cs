@@ -153,13 +153,13 @@ namespace EVRALIX.EE
 						any = handled = true;
 						break;
 					}
-					if (item is not EVRALIX.Common.Geometry.Polyline3D obj5)
+					if (item is not EVRALIX.Common.Geometry.Polyline3D trackLine)
 						continue;
-					obj5.IsSelected = !obj5.IsSelected;
+					trackLine.IsSelected = !trackLine.IsSelected;
 					m_controller.Selection.Apply(new[] { earlyHit },
 						Visualization.Query.SelectionChange.Replace);
 					objEditCell.Visible = true;
-					obj5.Properties(objEditCell, obj5);
+					trackLine.Properties(objEditCell, trackLine);
 					glControl1.Invalidate();
 					any = handled = true;
 					break;
