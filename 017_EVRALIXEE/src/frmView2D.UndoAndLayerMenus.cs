@@ -366,7 +366,7 @@ namespace EVRALIX.EE
             if (obj is Cell)
             {
                 Cell cell = (Cell)obj;
-                var obj1 = layer.GetElementAtCell(cell.Col, cell.Row);
+                var bcElement = layer.GetElementAtCell(cell.Col, cell.Row);
 
                 // A new group can be added from any cell while the layer is editable, whether or
                 // not a boundary element is present.
@@ -375,7 +375,7 @@ namespace EVRALIX.EE
                     AddContextMenuItem("Add New Boundary Group", EditOptions.AddBcGroup, cell, pt);
                 }
 
-                if (obj1 == null)
+                if (bcElement == null)
                 {
                     // not boundary cell
                     if (layer.IsEditable)
@@ -386,16 +386,16 @@ namespace EVRALIX.EE
 
                         // Checks all eight neighbours, including diagonals. Joining an adjacent
                         // group is offered if any neighbour holds a boundary element.
-                        var obj11 = layer.GetElementAtCell(cell.Col + 1, cell.Row);
-                        var obj12 = layer.GetElementAtCell(cell.Col - 1, cell.Row);
-                        var obj13 = layer.GetElementAtCell(cell.Col, cell.Row + 1);
-                        var obj14 = layer.GetElementAtCell(cell.Col, cell.Row - 1);
-                        var obj15 = layer.GetElementAtCell(cell.Col + 1, cell.Row + 1);
-                        var obj16 = layer.GetElementAtCell(cell.Col - 1, cell.Row + 1);
-                        var obj17 = layer.GetElementAtCell(cell.Col + 1, cell.Row - 1);
-                        var obj18 = layer.GetElementAtCell(cell.Col - 1, cell.Row - 1);
-                        if (obj11 != null || obj12 != null || obj13 != null || obj14 != null
-                            || obj15 != null || obj16 != null || obj17 != null || obj18 != null)
+                        var bcE = layer.GetElementAtCell(cell.Col + 1, cell.Row);
+                        var bcW = layer.GetElementAtCell(cell.Col - 1, cell.Row);
+                        var bcN = layer.GetElementAtCell(cell.Col, cell.Row + 1);
+                        var bcS = layer.GetElementAtCell(cell.Col, cell.Row - 1);
+                        var bcNE = layer.GetElementAtCell(cell.Col + 1, cell.Row + 1);
+                        var bcNW = layer.GetElementAtCell(cell.Col - 1, cell.Row + 1);
+                        var bcSE = layer.GetElementAtCell(cell.Col + 1, cell.Row - 1);
+                        var bcSW = layer.GetElementAtCell(cell.Col - 1, cell.Row - 1);
+                        if (bcE != null || bcW != null || bcN != null || bcS != null
+                            || bcNE != null || bcNW != null || bcSE != null || bcSW != null)
                         {
                             AddContextMenuItem("Add Cell to Adjacent Boundary Group", EditOptions.AddBcCellAdjacent, cell, pt);
                         }
@@ -414,40 +414,40 @@ namespace EVRALIX.EE
                     bool showLookup = true;
                     // For withdrawal/return cells the group view is offered only under time-series
                     // control. Other boundary types always show it.
-                    if (obj1 is BcWRPair wrCell)
+                    if (bcElement is BcWRPair wrCell)
                         showLookup = wrCell.Options.FlowSeriesId > 0;
                     if (showLookup)
                         AddContextMenuItem("View Boundary Group", EditOptions.ViewBcGroup, cell, pt);
 
-                    if (m_model.IsSedimentOn && !(obj1 is BcStructCell)) // SGC structures don't have sediment
+                    if (m_model.IsSedimentOn && !(bcElement is BcStructCell)) // SGC structures don't have sediment
                     {
                         AddContextMenuItem("View Boundary Group TSS", EditOptions.ViewTSSBcGroup, cell, pt);
                     }
-                    if (obj1 is BcLevelCell)
+                    if (bcElement is BcLevelCell)
                     {
-                        BcLevelCell bc = (BcLevelCell)obj1;
+                        BcLevelCell bc = (BcLevelCell)bcElement;
                         if (bc.Model.Results.IsOutputBcReady)
                         { // isferc.out loaded
                             AddContextMenuItem("View Open Boundary Cell Flow", EditOptions.ViewBcCellFlow, cell, pt);
                             AddContextMenuItem("View Open Boundary Group Flow", EditOptions.ViewBcGroupFlow, cell, pt);
                         }
                     }
-                    else if (obj1 is BcPtSrcCell)
+                    else if (bcElement is BcPtSrcCell)
                     {
-                        BcPtSrcCell bc = (BcPtSrcCell)obj1;
+                        BcPtSrcCell bc = (BcPtSrcCell)bcElement;
                     }
-                    else if (obj1 is BcWRPair)
+                    else if (bcElement is BcWRPair)
                     {
-                        BcWRPair bc = (BcWRPair)obj1;
+                        BcWRPair bc = (BcWRPair)bcElement;
                         if (bc.Model.Results.IsOutputBcReady)
                         { // isferc.out loaded
                             AddContextMenuItem("View Withdrawal/Return Cell Flow", EditOptions.ViewBcCellFlow, cell, pt);
                             AddContextMenuItem("View Withdrawal/Return Group Flow", EditOptions.ViewBcGroupFlow, cell, pt);
                         }
                     }
-                    else if (obj1 is BcStructCell)
+                    else if (bcElement is BcStructCell)
                     {
-                        BcStructCell bc = (BcStructCell)obj1;
+                        BcStructCell bc = (BcStructCell)bcElement;
                         // A structure lookup table is offered only when the cell refers to one.
                         if (bc.Options.TableControlId > 0)
                         {
@@ -469,9 +469,9 @@ namespace EVRALIX.EE
                             }
                         }
                     }
-                    else if (obj1 is BcJetPlumeCell)
+                    else if (bcElement is BcJetPlumeCell)
                     {
-                        BcJetPlumeCell bc = (BcJetPlumeCell)obj1;
+                        BcJetPlumeCell bc = (BcJetPlumeCell)bcElement;
                         if (bc.Model.Results.IsOutputBcReady)
                         { // isferc.out loaded
                             AddContextMenuItem("View Jet/Plume Cell Flow", EditOptions.ViewBcCellFlow, cell, pt);
@@ -480,7 +480,7 @@ namespace EVRALIX.EE
                     }
                     // The tidal data download needs a level boundary cell and a non-empty
                     // selection.
-                    if (obj1 is BcLevelCell && m_selection.Objects.Count > 0) {
+                    if (bcElement is BcLevelCell && m_selection.Objects.Count > 0) {
                         AddContextMenuItem("Download Online Data for Tidal Level", EditOptions.DownloadOnlineDataForTidalLevel, cell, pt);
                     }
                 }
