@@ -211,11 +211,11 @@ public partial class frmBcStructure : frmBase
 		int result;
 		// Upstream or downstream is taken as given only when its index, row and column all parse.
 		// If neither side is complete, nothing on the cell is saved.
-		bool flag1 = int.TryParse(this.txtUsIdx.Text, out result) && int.TryParse(this.txtUsRow.Text, out result) &&
+		bool upstreamCellIndicesSet = int.TryParse(this.txtUsIdx.Text, out result) && int.TryParse(this.txtUsRow.Text, out result) &&
 		             int.TryParse(this.txtUsCol.Text, out result);
-		bool flag2 = int.TryParse(this.txtDsIdx.Text, out result) && int.TryParse(this.txtDsRow.Text, out result) &&
+		bool downstreamCellIndicesSet = int.TryParse(this.txtDsIdx.Text, out result) && int.TryParse(this.txtDsRow.Text, out result) &&
 		             int.TryParse(this.txtDsCol.Text, out result);
-		if (!flag1 && !flag2)
+		if (!upstreamCellIndicesSet && !downstreamCellIndicesSet)
 			return false;
 		int usRow = 0;
 		int usCol = 0;
