@@ -169,16 +169,16 @@ namespace EVRALIX.EE
                     {
                         // Layer encodes the mode. -2 is a "a-b" range, -1 is an "a:b" range, 0
                         // means all layers from 1 to KC, and a positive value is a single layer.
-                        string[] array = textBox.Text.Split('-');
-                        int.TryParse(array[0], out critical.KMin);
-                        int.TryParse(array[1], out critical.KMax);
+                        string[] range = textBox.Text.Split('-');
+                        int.TryParse(range[0], out critical.KMin);
+                        int.TryParse(range[1], out critical.KMax);
                         critical.Layer = -2;
                     }
                     else
                     {
-                        string[] array2 = textBox.Text.Split(':');
-                        int.TryParse(array2[0], out critical.KMin);
-                        int.TryParse(array2[1], out critical.KMax);
+                        string[] range = textBox.Text.Split(':');
+                        int.TryParse(range[0], out critical.KMin);
+                        int.TryParse(range[1], out critical.KMax);
                         critical.Layer = -1;
                     }
 
@@ -268,23 +268,23 @@ namespace EVRALIX.EE
                 UpdateHSCTypeParam(hSCType);
                 hab.UpdateParam(hSCType);
 
-                string[] array = (base.Controls.Find(string.Format("txtSuitabilityCurve{0}", j + 1), true).FirstOrDefault() as TextBox).Text.Split(';');
+                string[] curve = (base.Controls.Find(string.Format("txtSuitabilityCurve{0}", j + 1), true).FirstOrDefault() as TextBox).Text.Split(';');
                 hSCType.HSC = new TimeSeriesData(m_model.Timing.DateBase);
                 double val = 0.0;
                 double val2 = 0.0;
                 // Each ";" entry is split into an "x,y" pair. A missing or unparsable part keeps
                 // the value from the previous entry, because val and val2 are declared outside the
                 // loop.
-                for (int k = 0; k < array.Length; k++)
+                for (int k = 0; k < curve.Length; k++)
                 {
-                    string[] array2 = array[k].Split(',');
-                    if (array2.Length != 0)
+                    string[] point = curve[k].Split(',');
+                    if (point.Length != 0)
                     {
-                        double.TryParse(array2[0], out val);
+                        double.TryParse(point[0], out val);
                     }
-                    if (array2.Length > 1)
+                    if (point.Length > 1)
                     {
-                        double.TryParse(array2[1], out val2);
+                        double.TryParse(point[1], out val2);
                     }
                     hSCType.HSC.AddPoint(val, val2);
                 }
@@ -314,9 +314,9 @@ namespace EVRALIX.EE
                     }
                     else
                     {
-                        string[] array2 = textBox.Text.Split(':');
-                        int.TryParse(array2[0], out hSCType.KMin);
-                        int.TryParse(array2[1], out hSCType.KMax);
+                        string[] range = textBox.Text.Split(':');
+                        int.TryParse(range[0], out hSCType.KMin);
+                        int.TryParse(range[1], out hSCType.KMax);
                         hSCType.Layer = -1;
                     }
 
@@ -354,23 +354,23 @@ namespace EVRALIX.EE
                 }
             }
 
-            string[] array3 = txtTvsQ.Text.Split(';');
+            string[] tvsq = txtTvsQ.Text.Split(';');
             // The T-vs-Q series is replaced only when the box has text. Entries with fewer than
             // two comma parts are skipped.
             if (txtTvsQ.Text != "")
             {
                 hab.TVSQ = new TimeSeriesData(m_model.Timing.DateBase);
-                for (int l = 0; l < array3.Length; l++)
+                for (int l = 0; l < tvsq.Length; l++)
                 {
-                    if (array3[l] != null)
+                    if (tvsq[l] != null)
                     {
-                        string[] array4 = array3[l].Split(',');
-                        if (array4.Length < 2)
+                        string[] point = tvsq[l].Split(',');
+                        if (point.Length < 2)
                         {
                             continue;
                         }
-                        double.TryParse(array4[0], out var val3);
-                        double.TryParse(array4[1], out var val4);
+                        double.TryParse(point[0], out var val3);
+                        double.TryParse(point[1], out var val4);
                         hab.TVSQ.AddPoint(val3, val4);
                     }
                 }
@@ -412,29 +412,29 @@ namespace EVRALIX.EE
 
             HabStart = Utilities.ParseDblSafe(txtHStartDate.Text, HabStart);
             HabEnd = Utilities.ParseDblSafe(txtHEndDate.Text, HabEnd);
-            int num = m_model.Results.FindTime(m_times, HabStart, 1.0);
-            // num2 is the number of output steps, with both ends included. If the start time is
-            // found at index 40 and the end time at index 49, then num2 = 49 - 40 + 1 = 10.
-            int num2 = m_model.Results.FindTime(m_times, HabEnd, 1.0) - num + 1;
+            int firstStep = m_model.Results.FindTime(m_times, HabStart, 1.0);
+            // stepCount is the number of output steps, with both ends included. If the start time is
+            // found at index 40 and the end time at index 49, then stepCount = 49 - 40 + 1 = 10.
+            int stepCount = m_model.Results.FindTime(m_times, HabEnd, 1.0) - firstStep + 1;
             
-            var hscMap = new float[num2][][];
+            var hscMap = new float[stepCount][][];
 
             // The result arrays are fields resized to the window length, so they can be read after
             // this method returns. The ones that hold sums are zeroed for each step inside the
             // loop.
-            Array.Resize(ref SaveVal, num2);
-            Array.Resize(ref AreaTotal, num2);
-            Array.Resize(ref VolumeTotal, num2);
-            Array.Resize(ref TotVol, num2);
-            Array.Resize(ref TotHSC, num2);
+            Array.Resize(ref SaveVal, stepCount);
+            Array.Resize(ref AreaTotal, stepCount);
+            Array.Resize(ref VolumeTotal, stepCount);
+            Array.Resize(ref TotVol, stepCount);
+            Array.Resize(ref TotHSC, stepCount);
             float layerThickness = 1f;
-            double num3 = 0.0;
-            double num4 = -999.0;
+            double totArea = 0.0;
+            double railValue = -999.0;
             isavehsc = 0;
-            double num5 = 0.0;
-            double num6 = 0.0;
-            double num7 = 0.0;
-            double[] array = new double[LC];
+            double area = 0.0;
+            double vol = 0.0;
+            double composite = 0.0;
+            double[] idxs = new double[LC];
             // This confirmation runs after all the arrays have been resized, so cancelling leaves
             // them at the new length.
             if (DialogService.Show($"Found {list.Count} cells for habitat analysis.  Proceed?", "Generate series", MessageBoxButtons.OKCancel) == DialogResult.Cancel)
@@ -443,7 +443,7 @@ namespace EVRALIX.EE
             }
 
             m_diag.Text = "Processing Data...";
-            toolStripProgressBar1.Maximum = num2;
+            toolStripProgressBar1.Maximum = stepCount;
             toolStripProgressBar1.Value = 0;
             m_model.HabitatModule.LoadChanelIdx(txtHabitatFile1.Text, ref ChanelIdx);
             // The output workspace is opened before the time loop and closed after it. Any
@@ -452,39 +452,39 @@ namespace EVRALIX.EE
             outWS.Open(false);
             Utilities.isEscape = false;
 
-            for (int j = 0; j < num2; j++)
+            for (int j = 0; j < stepCount; j++)
             {
                 toolStripProgressBar1.Increment(1);
-                int num8 = j + num;
-                // Inside the loop, j counts output rows from zero, while num8 = j + num is the
+                int timeIdx = j + firstStep;
+                // Inside the loop, j counts output rows from zero, while timeIdx = j + firstStep is the
                 // absolute index into m_times. For example, a start index of 40 and j = 3 read
                 // m_times[43].
-                m_diag.Text = $"Working Time: {m_times[num8]:F3}";
+                m_diag.Text = $"Working Time: {m_times[timeIdx]:F3}";
                 if (Utilities.AskToESC("Loading Data") || Utilities.isEscape)
                 {
-                    // On escape, num2 is cut to the number of finished steps, and every result
+                    // On escape, stepCount is cut to the number of finished steps, and every result
                     // array is shrunk to match. HabCnt therefore never counts rows that were not
                     // computed, and the export loop stays within the arrays.
-                    num2 = j;
-                    Array.Resize(ref SaveVal, num2);
-                    Array.Resize(ref AreaTotal, num2);
-                    Array.Resize(ref VolumeTotal, num2);
-                    Array.Resize(ref TotVol, num2);
-                    Array.Resize(ref TotHSC, num2);
+                    stepCount = j;
+                    Array.Resize(ref SaveVal, stepCount);
+                    Array.Resize(ref AreaTotal, stepCount);
+                    Array.Resize(ref VolumeTotal, stepCount);
+                    Array.Resize(ref TotVol, stepCount);
+                    Array.Resize(ref TotHSC, stepCount);
                     break;
                 }
 
-                float[] waterDepth = m_model.Results.GetWaterDepth(m_times[num8], num8, list.ToArray());
-                hscMap[j] = m_model.HabitatModule.HSC_Series(m_times[num8], num8, waterDepth, ref HabIdx, ref ChanelIdx, ref array, ref isavehsc, list.ToArray());
+                float[] waterDepth = m_model.Results.GetWaterDepth(m_times[timeIdx], timeIdx, list.ToArray());
+                hscMap[j] = m_model.HabitatModule.HSC_Series(m_times[timeIdx], timeIdx, waterDepth, ref HabIdx, ref ChanelIdx, ref idxs, ref isavehsc, list.ToArray());
                 SaveVal[j] = 0.0;
                 TotVol[j] = 0.0;
                 AreaTotal[j] = 0.0;
                 VolumeTotal[j] = 0.0;
                 TotHSC[j] = 0.0;
-                num3 = 0.0;
+                totArea = 0.0;
                 for (int k = 0; k < LC; k++)
                 {
-                    num7 = 1.0;
+                    composite = 1.0;
                     for (int l = 0; l < m_hab.nHab; l++)
                     {
                         HSCType hSCType = m_hab.HabHSC[l];
@@ -494,7 +494,7 @@ namespace EVRALIX.EE
                             // for the cell. A criterion with no map, or a NaN value, leaves the
                             // product unchanged instead of zeroing it. With suitabilities 0.8 and
                             // 0.5 the cell scores 0.4.
-                            num7 *= hscMap[j][l][k];
+                            composite *= hscMap[j][l][k];
                         }
 
                         // layerThickness is overwritten on each pass, so only the last criterion's
@@ -511,23 +511,23 @@ namespace EVRALIX.EE
                     }
 
                     var cell = m_model.Grid.Cells[list[k]];
-                    num5 = cell.DX * cell.DY;
-                    num6 = num5 * (double)waterDepth[k] * (double)layerThickness;
-                    // num3 is reset at every time step, so after the loop it holds the subset's
+                    area = cell.DX * cell.DY;
+                    vol = area * (double)waterDepth[k] * (double)layerThickness;
+                    // totArea is reset at every time step, so after the loop it holds the subset's
                     // total area for the last step only. That value is what is exported as the
                     // total area.
-                    num3 += num5;
-                    AreaTotal[j] += num5 * num7;
-                    TotVol[j] += num6;
-                    VolumeTotal[j] += num6 * num7;
-                    if (!double.IsNaN(array[k]))
+                    totArea += area;
+                    AreaTotal[j] += area * composite;
+                    TotVol[j] += vol;
+                    VolumeTotal[j] += vol * composite;
+                    if (!double.IsNaN(idxs[k]))
                     {
-                        SaveVal[j] += array[k] * num6;
+                        SaveVal[j] += idxs[k] * vol;
                     }
                 }
 
                 // SaveVal becomes a volume-weighted average of the per-cell values. If there is no
-                // volume, num4 (-999) is stored as a no-data marker, so the division never runs
+                // volume, railValue (-999) is stored as a no-data marker, so the division never runs
                 // with zero.
                 if (TotVol[j] > 0.0)
                 {
@@ -535,27 +535,27 @@ namespace EVRALIX.EE
                 }
                 else
                 {
-                    SaveVal[j] = num4;
+                    SaveVal[j] = railValue;
                 }
 
-                if (num3 > 0.0)
+                if (totArea > 0.0)
                 {
                     // TotHSC is the area-weighted mean suitability. For example, an area of 200
                     // with product 0.5 plus an area of 300 with product 1.0 gives (100 + 300) /
                     // 500 = 0.8.
-                    TotHSC[j] = AreaTotal[j] / num3;
+                    TotHSC[j] = AreaTotal[j] / totArea;
                 }
                 else
                 {
-                    TotHSC[j] = num4;
+                    TotHSC[j] = railValue;
                 }
             }
 
             outWS.Close();
             m_diag.Text = "Done";
-            toolStripProgressBar1.Value = num2;
-            HabCnt = num2;
-            ExportHabHSCtoFile(num3);
+            toolStripProgressBar1.Value = stepCount;
+            HabCnt = stepCount;
+            ExportHabHSCtoFile(totArea);
             grpHSecondaryProcessing.Visible = true;
         }
 
