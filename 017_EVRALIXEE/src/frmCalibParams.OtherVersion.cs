@@ -291,7 +291,7 @@ namespace EVRALIX.EE
                         // chosen in cbxAlgClass.
                         if (chkTolPhyto.Checked == false && chkTolAttached.Checked == true)
                         {
-                            ClassIdx = (int)-1;//Attached.
+                            ClassIdx = -1;//Attached.
                         }
                         else if (chkTolPhyto.Checked == true && chkTolAttached.Checked == false)
                         {
