@@ -160,7 +160,7 @@ namespace EVRALIX.EE
                         Utilities.ParseBool(m_datatable.Rows[i][0]?.ToString(), false, "");
                         // Overrides the reloaded check value with true; the parsed result above is
                         // discarded.
-                        dgvColumns.Rows[i].Cells[0].Value = (bool)true;
+                        dgvColumns.Rows[i].Cells[0].Value = true;
                     }
                 }
                 Control oControl = new CheckBox();
