@@ -248,7 +248,7 @@ namespace EVRALIX.EE
             // A failed parse leaves fval at 0, which skips averaging and exports the daily values
             // as they are.
             float.TryParse(txtCritical.Text, out fval);
-            if (fval < (float)0)
+            if (fval < 0)
             {
                 DialogService.Show("Number of days for the running average must be >=0");
                 return;
