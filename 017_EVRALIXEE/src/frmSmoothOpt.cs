@@ -389,7 +389,7 @@ namespace EVRALIX.EE
           grpClass.Enabled = false;
           grpLayer.Enabled = true;
           // Diagenesis layer values span two blocks, so only layers 1 and 2 can be chosen.
-          nudLayer.Maximum = (decimal)2;
+          nudLayer.Maximum = 2;
           break;
 
         case Parameters.SD_WQBFNO3:
