@@ -25,7 +25,7 @@ namespace EVRALIX
             NTOX = 0;
 
             //Check to make sure # of scalars is valid
-            if (!DataValid.NumericTextValid(errSed, tbxnToxics, "The number of Chemical Fate and Transport is invalid.", null, -1, 0f, (float)100))
+            if (!DataValid.NumericTextValid(errSed, tbxnToxics, "The number of Chemical Fate and Transport is invalid.", null, -1, 0f, 100))
                 return;
 
             NTOX = tbxnToxics.Text.ParseTo<int>(0);
