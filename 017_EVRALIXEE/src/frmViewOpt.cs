@@ -1068,7 +1068,7 @@ namespace EVRALIX.EE
         private int GetClassIdx()
         {
             if (m_par.ID == Parameters.EFDCArrays)
-            { return (int)cbxParameters.SelectedIndex; }
+            { return cbxParameters.SelectedIndex; }
             return ucParamOpts.GetClassIndex(m_par);
         }
         /// <summary>
