@@ -227,7 +227,7 @@ public partial class frmBcStructure : frmBase
 				usRow = Utilities.ParseInt(this.txtUsCol.Text, 0);
 			else
 			{
-				int num = (int)DialogService.Show(Constants.InvalidNumericValue, EE_Config.ApplicationName());
+				DialogService.Show(Constants.InvalidNumericValue, EE_Config.ApplicationName());
 				this.txtUsIdx.Focus();
 				return false;
 			}
@@ -239,7 +239,7 @@ public partial class frmBcStructure : frmBase
 				usCol = Utilities.ParseInt(this.txtUsRow.Text, 0);
 			else
 			{
-				int num = (int)DialogService.Show(Constants.InvalidNumericValue, EE_Config.ApplicationName());
+				DialogService.Show(Constants.InvalidNumericValue, EE_Config.ApplicationName());
 				this.txtUsIdx.Focus();
 				return false;
 			}
@@ -251,7 +251,7 @@ public partial class frmBcStructure : frmBase
 				dsRow = Utilities.ParseInt(this.txtDsCol.Text, 0);
 			else
 			{
-				int num = (int)DialogService.Show(Constants.InvalidNumericValue, EE_Config.ApplicationName());
+				DialogService.Show(Constants.InvalidNumericValue, EE_Config.ApplicationName());
 				this.txtDsIdx.Focus();
 				return false;
 			}
@@ -263,7 +263,7 @@ public partial class frmBcStructure : frmBase
 				dsCol = Utilities.ParseInt(this.txtDsRow.Text, 0);
 			else
 			{
-				int num = (int)DialogService.Show(Constants.InvalidNumericValue, EE_Config.ApplicationName());
+				DialogService.Show(Constants.InvalidNumericValue, EE_Config.ApplicationName());
 				this.txtDsIdx.Focus();
 				return false;
 			}
