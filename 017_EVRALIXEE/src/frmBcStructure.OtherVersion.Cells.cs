@@ -37,13 +37,13 @@ public partial class frmBcStructure : frmBase
 				}
 			}
 			// NQCTLQ is 1-based into HYDSTR. If the name is missing from the filtered list,
-			// FindIndex gives -1 and num + 1 = 0 selects the "none" entry.
+			// FindIndex gives -1 and index + 1 = 0 selects the "none" entry.
 			if ((this.m_cell != null) && (this.m_model.HYDSTR.Count > 0) && this.m_cell.NQCTLQ.IsBetween(1, this.m_model.HYDSTR.Count))
 			{
 				string equationName = this.m_model.HYDSTR[this.m_cell.NQCTLQ - 1].Name;
-				int num = list.FindIndex(item => item.Text.Equals(equationName.Trim()));
-				if (num + 1 < this.cbxTable.Items.Count)
-					this.cbxTable.SelectedIndex = num + 1;
+				int index = list.FindIndex(item => item.Text.Equals(equationName.Trim()));
+				if (index + 1 < this.cbxTable.Items.Count)
+					this.cbxTable.SelectedIndex = index + 1;
 			}
 			else
 				this.cbxTable.SelectedIndex = 0;
@@ -318,8 +318,8 @@ public partial class frmBcStructure : frmBase
 		{
 			// The match needs both name and type, because equations of different types can share a
 			// name. A miss stores 0; a hit stores the 1-based position in HYDSTR.
-			int num = this.m_model.HYDSTR.FindIndex(item => item.Name.Trim().Equals(this.cbxTable.Text) && item.TYPE == (int)itemFlowControlType.Key);
-			this.m_cell.NQCTLQ = num == -1 ? 0 : num + 1;
+			int resultIndex = this.m_model.HYDSTR.FindIndex(item => item.Name.Trim().Equals(this.cbxTable.Text) && item.TYPE == (int)itemFlowControlType.Key);
+			this.m_cell.NQCTLQ = resultIndex == -1 ? 0 : resultIndex + 1;
 		}
 		return true;
 	}
@@ -361,8 +361,8 @@ public partial class frmBcStructure : frmBase
 		this.txtCellNum.Text = $"{this.m_group.Cells.Count}";
 		// This spreads the downstream share evenly over the cells. For example, 4 cells give 0.25
 		// for the new cell.
-		float num = 1f / (float)this.m_group.Cells.Count;
-		this.txtHCTLDA.Text = num.ToString();
+		float share = 1f / (float)this.m_group.Cells.Count;
+		this.txtHCTLDA.Text = share.ToString();
 		this.txtUsIdx.Focus();
 	}
 
