@@ -106,7 +106,7 @@ public partial class frmExtractTS : frmBase
 
     /// <summary>
     /// Shows only the option groups the chosen parameter needs and stacks them from top to bottom.
-    /// num is the running top edge: it starts one gap below grpGroup, each GetHeightForm call
+    /// nextTop is the running top edge: it starts one gap below grpGroup, each GetHeightForm call
     /// places a group and moves it on, and the form height is worked out from it at the end.
     /// </summary>
     private void DisplayViewOption(Parameters parId)
@@ -138,7 +138,7 @@ public partial class frmExtractTS : frmBase
         grbSeries.Left = gap;
         cbxToxOpt.Visible = false;
         lblToxOpt.Visible = false;
-        int num = grpGroup.Top + grpGroup.Height + gap;
+        int nextTop = grpGroup.Top + grpGroup.Height + gap;
         // The layer count is reset to the grid's KC for each parameter; ARRAYS later lowers it to
         // that array's own layer count.
         nudLayer.Maximum = m_model.Grid.KC;
@@ -157,7 +157,7 @@ public partial class frmExtractTS : frmBase
         case Parameters.ICET:
             if (!isVPPlot && m_model.IsIceOn)
             {
-                num = GetHeightForm(grpIceOption, grpGroup, gap, 0);
+                nextTop = GetHeightForm(grpIceOption, grpGroup, gap, 0);
             }
             break;
         case Parameters.WSER:
@@ -167,7 +167,7 @@ public partial class frmExtractTS : frmBase
             cbxSeries.DataSource = new BindingSource(m_model.WindModule.WSER, null);
             if (!isVPPlot)
             {
-                num = GetHeightForm(grbSeries, grpGroup, gap);
+                nextTop = GetHeightForm(grbSeries, grpGroup, gap);
                 cbxSeriesParams.Items.Clear();
                 // This reads the series at the combo's current SelectedIndex right after binding;
                 // an empty WSER list leaves nothing valid at that index.
@@ -185,7 +185,7 @@ public partial class frmExtractTS : frmBase
             {
                 cbxSeries.DataSource = null;
                 cbxSeries.DataSource = new BindingSource(m_model.AtmModule.ASER, null);
-                num = GetHeightForm(grbSeries, grpGroup, gap);
+                nextTop = GetHeightForm(grbSeries, grpGroup, gap);
                 cbxSeriesParams.Items.Clear();
                 AtmosphericDataSeries atmosphericDataSeries = m_model.AtmModule.ASER[cbxSeries.SelectedIndex];
                 for (int j = 0; j < atmosphericDataSeries.Columns.Length; j++)
@@ -201,7 +201,7 @@ public partial class frmExtractTS : frmBase
         case Parameters.BOT:
             if (!isVPPlot)
             {
-                num = GetHeightForm(grpLayer, grpGroup, gap);
+                nextTop = GetHeightForm(grpLayer, grpGroup, gap);
             }
             BindViewOption(parId);
             break;
@@ -211,14 +211,14 @@ public partial class frmExtractTS : frmBase
             ResizeControlGrpClass(showTox: false);
             if (!isVPPlot)
             {
-                num = GetHeightForm(grpLayer, grpGroup, gap);
+                nextTop = GetHeightForm(grpLayer, grpGroup, gap);
                 // For time series the class group sits under the layer group. Vertical profiles
                 // cover every layer, so there the class group goes straight under grpGroup.
-                num = GetHeightForm(grpClass, grpLayer, gap);
+                nextTop = GetHeightForm(grpClass, grpLayer, gap);
             }
             else
             {
-                num = GetHeightForm(grpClass, grpGroup, gap);
+                nextTop = GetHeightForm(grpClass, grpGroup, gap);
             }
             BindViewOption(parId);
             break;
@@ -228,12 +228,12 @@ public partial class frmExtractTS : frmBase
             ResizeControlGrpClass(showTox: true);
             if (!isVPPlot)
             {
-                num = GetHeightForm(grpLayer, grpGroup, gap);
-                num = GetHeightForm(grpClass, grpLayer, gap);
+                nextTop = GetHeightForm(grpLayer, grpGroup, gap);
+                nextTop = GetHeightForm(grpClass, grpLayer, gap);
             }
             else
             {
-                num = GetHeightForm(grpClass, grpGroup, gap);
+                nextTop = GetHeightForm(grpClass, grpGroup, gap);
             }
             BindViewOption(parId);
             break;
@@ -242,22 +242,22 @@ public partial class frmExtractTS : frmBase
             BindViewOption(parId);
             if (!isVPPlot)
             {
-                num = GetHeightForm(grpLayer, grpGroup, gap);
+                nextTop = GetHeightForm(grpLayer, grpGroup, gap);
             }
             ResizeControlGrpClass(showTox: false);
             if (!isVPPlot)
             {
-                num = GetHeightForm(grpClass, grpLayer, gap);
+                nextTop = GetHeightForm(grpClass, grpLayer, gap);
             }
             else
             {
-                num = GetHeightForm(grpClass, grpGroup, gap);
+                nextTop = GetHeightForm(grpClass, grpGroup, gap);
             }
             break;
         case Parameters.HS:
             if (!isVPPlot)
             {
-                num = GetHeightForm(grpLayer, grpGroup, gap);
+                nextTop = GetHeightForm(grpLayer, grpGroup, gap);
             }
             BindViewOption(parId);
             break;
@@ -268,28 +268,28 @@ public partial class frmExtractTS : frmBase
             ResizeControlGrpClass(showTox: false);
             if (!isVPPlot)
             {
-                num = GetHeightForm(grpLayer, grpGroup, gap);
+                nextTop = GetHeightForm(grpLayer, grpGroup, gap);
                 // AGE has no class choice, so only the layer group is shown for it.
                 if (parId != Parameters.AGE)
                 {
-                    num = GetHeightForm(grpClass, grpLayer, gap);
+                    nextTop = GetHeightForm(grpClass, grpLayer, gap);
                 }
             }
             else if (parId != Parameters.AGE)
             {
-                num = GetHeightForm(grpClass, grpGroup, gap);
+                nextTop = GetHeightForm(grpClass, grpGroup, gap);
             }
             break;
         case Parameters.ExtinctionCoeff:
             if (!isVPPlot)
             {
-                num = GetHeightForm(grpLayer, grpGroup, gap);
+                nextTop = GetHeightForm(grpLayer, grpGroup, gap);
             }
             break;
         case Parameters.IrradWater:
             // The irradiance-depth box is shown for both plot types and starts from the model's
             // stored depth.
-            num = GetHeightForm(grpIrrad, grpGroup, gap);
+            nextTop = GetHeightForm(grpIrrad, grpGroup, gap);
             txtIrradianceDepth.Text = m_model.IrradianceDepth.ToString();
             break;
         case Parameters.DO:
@@ -320,15 +320,15 @@ public partial class frmExtractTS : frmBase
             }
             if (!isVPPlot)
             {
-                num = GetHeightForm(grpLayer, grpGroup, gap);
+                nextTop = GetHeightForm(grpLayer, grpGroup, gap);
                 if (parId == Parameters.DO)
                 {
-                    num = GetHeightForm(grpDO, grpLayer, gap);
+                    nextTop = GetHeightForm(grpDO, grpLayer, gap);
                 }
             }
             else if (parId == Parameters.DO)
             {
-                num = GetHeightForm(grpDO, grpGroup, gap);
+                nextTop = GetHeightForm(grpDO, grpGroup, gap);
             }
             break;
         case Parameters.FCB1:
@@ -340,11 +340,11 @@ public partial class frmExtractTS : frmBase
         case Parameters.WQ_Bio_Density:
             BindViewOption(parId);
             BindWQOpt(m_layer);
-            num = GetHeightForm(grpBioOptions, grpGroup, gap);
+            nextTop = GetHeightForm(grpBioOptions, grpGroup, gap);
             // MACRO gets no layer choice.
             if (!isVPPlot && parameter.ID != Parameters.WQ_Bio_Density)
             {
-                num = GetHeightForm(grpLayer, grpBioOptions, gap);
+                nextTop = GetHeightForm(grpLayer, grpBioOptions, gap);
             }
             break;
         case Parameters.BFLX:
@@ -358,14 +358,14 @@ public partial class frmExtractTS : frmBase
         case Parameters.BFSO4:
         case Parameters.BFHS:
             BindViewOption(parId);
-            num = GetHeightForm(grpBioOptions, grpGroup, gap);
+            nextTop = GetHeightForm(grpBioOptions, grpGroup, gap);
             break;
         case Parameters.SED:
         case Parameters.SND:
             BindViewOption(parId);
             ResizeControlGrpClass(showTox: false);
-            num = GetHeightForm(grpClass, grpGroup, gap);
-            num = GetHeightForm(grpLayer, grpClass, gap);
+            nextTop = GetHeightForm(grpClass, grpGroup, gap);
+            nextTop = GetHeightForm(grpLayer, grpClass, gap);
             break;
         case Parameters.SEDB:
         case Parameters.SEDB1:
@@ -397,7 +397,7 @@ public partial class frmExtractTS : frmBase
             cbxSedSD.Items.Add("G-Class 3");
             groupDiagenesis.Visible = true;
             cbxSedSD.SelectedIndex = 0;
-            num = GetHeightForm(groupDiagenesis, grpGroup, gap);
+            nextTop = GetHeightForm(groupDiagenesis, grpGroup, gap);
             break;
         case Parameters.ZOOPREF1:
         case Parameters.ZOOPREF2:
@@ -412,7 +412,7 @@ public partial class frmExtractTS : frmBase
             cbxSedSD.Items.Add("G-Class 3");
             groupDiagenesis.Visible = true;
             cbxSedSD.SelectedIndex = 0;
-            num = GetHeightForm(groupDiagenesis, grpGroup, gap);
+            nextTop = GetHeightForm(groupDiagenesis, grpGroup, gap);
             break;
         case Parameters.SD_SM_SI:
             lblSedSD.Text = "Layer:";
@@ -422,7 +422,7 @@ public partial class frmExtractTS : frmBase
             cbxSedSD.Items.Add("Layer 2");
             groupDiagenesis.Visible = true;
             cbxSedSD.SelectedIndex = 0;
-            num = GetHeightForm(groupDiagenesis, grpGroup, gap);
+            nextTop = GetHeightForm(groupDiagenesis, grpGroup, gap);
             break;
         case Parameters.JDSAT:
             lblSedSD.Text = "Layer:";
@@ -432,7 +432,7 @@ public partial class frmExtractTS : frmBase
             cbxSedSD.Items.Add("Layer 2");
             groupDiagenesis.Visible = true;
             cbxSedSD.SelectedIndex = 0;
-            num = GetHeightForm(groupDiagenesis, grpGroup, gap);
+            nextTop = GetHeightForm(groupDiagenesis, grpGroup, gap);
             break;
         case Parameters.PSed:
             lblSedSD.Text = "Layer:";
@@ -442,7 +442,7 @@ public partial class frmExtractTS : frmBase
             cbxSedSD.Items.Add("Layer 2");
             groupDiagenesis.Visible = true;
             cbxSedSD.SelectedIndex = 0;
-            num = GetHeightForm(groupDiagenesis, grpGroup, gap);
+            nextTop = GetHeightForm(groupDiagenesis, grpGroup, gap);
             break;
         case Parameters.R15N:
         case Parameters.R15NH4:
@@ -454,7 +454,7 @@ public partial class frmExtractTS : frmBase
             cbxSedSD.Items.Add("Layer 2");
             groupDiagenesis.Visible = true;
             cbxSedSD.SelectedIndex = 0;
-            num = GetHeightForm(groupDiagenesis, grpGroup, gap);
+            nextTop = GetHeightForm(groupDiagenesis, grpGroup, gap);
             break;
         case Parameters.SD_SM_SOD:
             lblSedSD.Text = "Oxygen Option:";
@@ -464,7 +464,7 @@ public partial class frmExtractTS : frmBase
             cbxSedSD.Items.Add("N Only");
             groupDiagenesis.Visible = true;
             cbxSedSD.SelectedIndex = 0;
-            num = GetHeightForm(groupDiagenesis, grpGroup, gap);
+            nextTop = GetHeightForm(groupDiagenesis, grpGroup, gap);
             break;
         case Parameters.BEDLOAD:
         case Parameters.EROSION:
@@ -473,17 +473,17 @@ public partial class frmExtractTS : frmBase
             // one layer or class, and the binding is skipped when it has neither.
             if (parameter.Layers > 1)
             {
-                num = GetHeightForm(grpLayer, grpGroup, gap);
+                nextTop = GetHeightForm(grpLayer, grpGroup, gap);
                 if (parameter.Classes > 1)
                 {
                     ResizeControlGrpClass(showTox: false);
-                    num = GetHeightForm(grpClass, grpLayer, gap);
+                    nextTop = GetHeightForm(grpClass, grpLayer, gap);
                 }
             }
             else if (parameter.Classes > 1)
             {
                 ResizeControlGrpClass(showTox: false);
-                num = GetHeightForm(grpClass, grpGroup, gap);
+                nextTop = GetHeightForm(grpClass, grpGroup, gap);
             }
             if (parameter.Layers > 1 || parameter.Classes > 1)
             {
@@ -501,7 +501,7 @@ public partial class frmExtractTS : frmBase
                 // The layer group is shown only when the array has more than one layer.
                 if (!isVPPlot && nudLayer.Maximum > decimal.One)
                 {
-                    num = GetHeightForm(grpLayer, grpGroup, gap);
+                    nextTop = GetHeightForm(grpLayer, grpGroup, gap);
                 }
             }
             break;
@@ -550,35 +550,35 @@ public partial class frmExtractTS : frmBase
         case Parameters.ASYM:
             break;
         }
-        bool flag = CheckIncludedIce(parameter.Group);
+        bool hasIce = CheckIncludedIce(parameter.Group);
         // The ice option is placed here only for vertical profiles. For time series the ice
         // parameters place it themselves in the switch above.
-        if (isVPPlot && flag)
+        if (isVPPlot && hasIce)
         {
             grpIceOption.Visible = true;
-            grpIceOption.Top = num;
-            num = grpIceOption.Top + grpIceOption.Height + gap;
+            grpIceOption.Top = nextTop;
+            nextTop = grpIceOption.Top + grpIceOption.Height + gap;
         }
         // Cell averaging applies only to time series, and the water-surface/bed-elevation box only
-        // to vertical profiles. num moves past the checkbox even while it is hidden.
+        // to vertical profiles. nextTop moves past the checkbox even while it is hidden.
         chkAvgCells.Visible = !isVPPlot;
-        chkAvgCells.Top = num;
-        num += chkAvgCells.Height + gap;
+        chkAvgCells.Top = nextTop;
+        nextTop += chkAvgCells.Height + gap;
         chkAddWS_BLEV.Visible = isVPPlot;
         if (isVPPlot)
         {
-            chkAddWS_BLEV.Top = num;
-            num += chkAddWS_BLEV.Height + gap;
+            chkAddWS_BLEV.Top = nextTop;
+            nextTop += chkAddWS_BLEV.Height + gap;
         }
-        btnUpdate.Top = num;
+        btnUpdate.Top = nextTop;
         grpParams.Height = btnUpdate.Top + btnUpdate.Height + gap;
         // The form must reach whichever is lower, the parameter panel or the cell list, plus one
         // gap.
-        num = Math.Max(grpParams.Top + grpParams.Height, grpList.Top + grpList.Height) + gap;
+        nextTop = Math.Max(grpParams.Top + grpParams.Height, grpList.Top + grpList.Height) + gap;
         // titleHeight is the non-client part of the window (border and caption), so the client
-        // area comes out as num plus panel2.
+        // area comes out as nextTop plus panel2.
         titleHeight = base.Height - base.ClientRectangle.Height;
-        base.Height = titleHeight + num + panel2.Height;
+        base.Height = titleHeight + nextTop + panel2.Height;
     }
 
     private void btnOK_Click(object sender, EventArgs e)
