@@ -506,8 +506,8 @@ namespace EVRALIX.EE
 
             this.txtCellNum.Text = string.Format("{0}", m_group.Cells.Count);
             // Default value is 1 divided by the cell count. Example: 4 cells give 0.25.
-            var num = 1.0F / m_group.Cells.Count;
-            txtHCTLDA.Text = num.ToString();
+            var share = 1.0F / m_group.Cells.Count;
+            txtHCTLDA.Text = share.ToString();
 
             txtUsIdx.Focus();
         }
