@@ -401,24 +401,24 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
             // instead, and the manager's time array text only if that is empty.
             if (times == null || times.Length == 0)
             {
-                text = ((object)timeControl1)?.ToString();
+                text = timeControl1?.ToString();
                 if (!string.IsNullOrEmpty(text))
                 {
                     return text;
                 }
-                return ((object)m_manager.TimeArray).ToString();
+                return m_manager.TimeArray.ToString();
             }
 
             DateTime[] array = TimeArray.ToDateTime(times, m_model.JsonInputData.RunControl.Timing.BaseDate);
 
             if (array == null || array.Length == 0)
             {
-                text = ((object)timeControl1)?.ToString();
+                text = timeControl1?.ToString();
                 if (!string.IsNullOrEmpty(text))
                 {
                     return text;
                 }
-                return ((object)m_manager.TimeArray).ToString();
+                return m_manager.TimeArray.ToString();
             }
 
             DateTime time;
@@ -435,7 +435,7 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
             }
             else
             {
-                return ((object)timeControl1).ToString();
+                return timeControl1.ToString();
             }
             TimeArray timeArray = timeControl1.TimeArray;
             if (timeArray.IsJulian)
@@ -449,13 +449,13 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
             return time.ToString(timeArray.Format);
         }
 
-        text = ((object)timeControl1)?.ToString();
+        text = timeControl1?.ToString();
         
         if (!string.IsNullOrEmpty(text))
         {
             return text;
         }
-        return ((object)m_manager.TimeArray).ToString();
+        return m_manager.TimeArray.ToString();
     }
 
     private void Active_Mode()
