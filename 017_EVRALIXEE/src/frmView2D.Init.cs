@@ -443,8 +443,8 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
                 // Julian display is days since the time array's base date, rounded to Precision
                 // decimals. For example, 2 days 6 hours after the base with Precision 2 gives
                 // "2.25".
-                double num = time.Subtract(timeArray.BaseDate).TotalDays;
-                return num.ToString("F" + timeArray.Precision);
+                double days = time.Subtract(timeArray.BaseDate).TotalDays;
+                return days.ToString("F" + timeArray.Precision);
             }
             return time.ToString(timeArray.Format);
         }
