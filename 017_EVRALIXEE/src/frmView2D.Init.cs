@@ -460,7 +460,6 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
 
     private void Active_Mode()
     {
-        bool flag = true;
         MouseMode mouseMode = ActiveMode;
 
         // The measure button is checked or cleared on every call, apart from the switch below.
@@ -469,7 +468,7 @@ public partial class frmView2D : frmBase, IFormInputUpdater, IView2DLayoutHost, 
         switch (mouseMode)
         {
             case MouseMode.Pan:
-                btn2DHPan.Checked = flag;
+                btn2DHPan.Checked = true;
                 break;
             case MouseMode.DrawPolyline:
                 // Each drop-down button is cleared first, then shows the checked child and takes
