@@ -272,13 +272,13 @@ public class frmShellfishFarm : frmBase
         // It changes the number of shellfish classes and updates the UI accordingly
 
         // Check if the key pressed is the enter key and the text box value is a valid integer
-        int num;
+        int speciesCount;
         // Only Enter commits. Text that doesn't parse, zero, negative or unchanged counts are
         // ignored.
-        if (e.KeyCode == Keys.Enter && int.TryParse(this.txtNC.Text, out num))
+        if (e.KeyCode == Keys.Enter && int.TryParse(this.txtNC.Text, out speciesCount))
         {
             // Check if the number of shellfish classes has changed
-            if (num != m_NC && num > 0)
+            if (speciesCount != m_NC && speciesCount > 0)
             {
                 // Ask the user if they want to proceed with the change
                 // If the user cancels, reset the text box value to the previous one
@@ -291,13 +291,13 @@ public class frmShellfishFarm : frmBase
                 }
                 // The limit is checked after the confirmation. A count above 100 leaves the typed
                 // text in place and changes nothing.
-                if (num > 100)
+                if (speciesCount > 100)
                 {
                     EVRALIX.Common.SystemHelpers.DialogService.Show( "Number of Shellfish Species must not exceed 100", EVRALIX.EFDC.EE_Config.ApplicationName(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return;
                 }
                 // Update the shellfish classes array
-                this.m_NC = num;
+                this.m_NC = speciesCount;
                 _mEntities = _mEntities ?? new EntityRepository<ShellfishClass>();
                 // Species are trimmed from the end, then appended, so existing species keep their
                 // data. Going from 3 to 5 adds ids 4 and 5 named "Species 4" and "Species 5".
@@ -322,7 +322,7 @@ public class frmShellfishFarm : frmBase
                 this.BindFarmPositionGrid();
                 this.BindHarvestTimeGrid();
                 this.BindHarvestRateGrid();
-                // num is at least 1 here and nudNum's Minimum is 1, so the spinner ends up within
+                // speciesCount is at least 1 here and nudNum's Minimum is 1, so the spinner ends up within
                 // 1 to m_NC.
                 if (this.nudNum.Value > this.m_NC)
                 {
@@ -803,7 +803,7 @@ public class frmShellfishFarm : frmBase
         if (frmAssignCells.ShowDialog() == DialogResult.OK)
         {
             // Get the values from the form
-            bool flag = frmAssignCells.IsOverwrite;
+            bool overwrite = frmAssignCells.IsOverwrite;
             // Values holds one entry per grid cell in Grid.Cells order, and NaN marks a cell that
             // gets no value. A null array or a length other than the grid cell count changes no
             // cell.
@@ -812,7 +812,7 @@ public class frmShellfishFarm : frmBase
             if (v != null && v.Length == j)
             {
                 // Clear the existing cells if overwrite is checked
-                if (flag)
+                if (overwrite)
                 {
                     // With overwrite, every shellfish cell is dropped first. Afterwards only grid
                     // cells with a non-NaN value remain, whichever option is selected.
@@ -928,12 +928,12 @@ public class frmShellfishFarm : frmBase
     private void btnEdit_Click(object sender, EventArgs e)
     {
         // Get the shellfish number from the nudNum control
-        int num = (int)this.nudNum.Value;
+        int speciesNum = (int)this.nudNum.Value;
         // Check if the shellfish number is valid
-        if (num > 0 && num <= _mEntities.Count)
+        if (speciesNum > 0 && speciesNum <= _mEntities.Count)
         {
             // Create a new frmShellfish form with the shellfish data at the index
-            frmShellfish frmShellfish = new frmShellfish(m_model, _mEntities[num - 1]);
+            frmShellfish frmShellfish = new frmShellfish(m_model, _mEntities[speciesNum - 1]);
             // Set the control center of the form to the parent
             Utilities.SetControlCenter(this, frmShellfish);
             // Show the form as a dialog and get the result
@@ -950,28 +950,28 @@ public class frmShellfishFarm : frmBase
 
     private void txtNZones_KeyDown(object sender, KeyEventArgs e)
     {
-        int m_NUM;
+        int zoneCount;
         // Check if the key pressed is the enter key
-        if (e.KeyCode == Keys.Enter && int.TryParse(txtNZones.Text, out m_NUM))
+        if (e.KeyCode == Keys.Enter && int.TryParse(txtNZones.Text, out zoneCount))
         {
             // Set the number of zones in the module to the parsed value
-            m_module.NsfZones = m_NUM;
+            m_module.NsfZones = zoneCount;
             // Create a new array of shellfish farm objects for the zones
             m_module.Zones = m_module.Zones ?? new List<ShellfishFarm>();
             // Zones are trimmed from the end and new ones appended, so existing zones keep their
             // data. Going from 2 to 4 adds "Farm Group 3" and "Farm Group 4", and 0 empties the
             // list.
-            for (int i = m_module.Zones.Count; i > m_NUM; i--)
+            for (int i = m_module.Zones.Count; i > zoneCount; i--)
             {
                 m_module.Zones.RemoveAt(i - 1);
             }
-            for (int i = m_module.Zones.Count; i < m_NUM; i++)
+            for (int i = m_module.Zones.Count; i < zoneCount; i++)
             {
                 m_module.Zones.Add(new ShellfishFarm(m_module.NSF) { Name = string.Format("Farm Group {0}", i + 1) });
 
             }
             this.BindZoneGrid();
-            this.dgvZones.Enabled = m_NUM > 0;
+            this.dgvZones.Enabled = zoneCount > 0;
         }
     }
 
