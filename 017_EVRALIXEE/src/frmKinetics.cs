@@ -365,22 +365,22 @@ namespace EVRALIX.EE
                 // is active constituents plus active phyto classes plus every zoo class, active or
                 // not. Example: 5 active constituents, 2 of 3 phyto active and 2 zoo classes give
                 // 9.
-                int num = 0;
+                int activeCount = 0;
                 for (int i = 0; i < wq.Classes.Count; i++)
                 {
                     if (wq.Classes != null)
                     {
                         if (wq.Classes[i].ISTRWQ > 0)
                         {
-                            num++;
+                            activeCount++;
                             wq.Classes[i].ISTRWQ = 1;
                         }
                         else wq.Classes[i].ISTRWQ = 0;
                     }
                 }
-                if (phyto.Classes != null) foreach (var phytoClass in phyto.Classes) num += phytoClass.IsActive ? 1 : 0;
-                if (zooph != null) num += zooph.Classes.Count;
-                this.txtKineticOption_Simulate.Text = num.ToString();
+                if (phyto.Classes != null) foreach (var phytoClass in phyto.Classes) activeCount += phytoClass.IsActive ? 1 : 0;
+                if (zooph != null) activeCount += zooph.Classes.Count;
+                this.txtKineticOption_Simulate.Text = activeCount.ToString();
             }
         }
 
