@@ -448,7 +448,7 @@ public partial class frmSeries_byClass : frmBase
         EE_General.GenOpts.Def        = new string[EE_General.GenOpts.nOpts];
         EE_General.GenOpts.DefToolTips = new string[EE_General.GenOpts.nOpts];
         EE_General.GenOpts.Prompt[0]  = "Number Of Rows:";
-        int num = 0;
+        int rowCount = 0;
         frmOptionView control = new frmOptionView(null, false)
         {
             DataGridNoHeader = true
@@ -457,8 +457,8 @@ public partial class frmSeries_byClass : frmBase
         if (control.ShowDialog(this) == DialogResult.OK)
         {
             // A value that does not parse gives 0, so no rows are inserted.
-            int.TryParse(EE_General.GenOpts.Def[0], out num);
-            for (int i = 0; i < num; i++)
+            int.TryParse(EE_General.GenOpts.Def[0], out rowCount);
+            for (int i = 0; i < rowCount; i++)
             {
                 btnInsert_Click(null, null);
             }
