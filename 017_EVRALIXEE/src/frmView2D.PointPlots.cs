@@ -58,31 +58,31 @@ namespace EVRALIX.EE
                 }
                 // Step back one point after deleting. Example: deleting point index 3 of 5 leaves
                 // 4 points and selects index 2.
-                int num = sel.Indices[2];
+                int pointIdx = sel.Indices[2];
                 if (sel.Indices[2] > 0)
                 {
                     sel.Indices[2]--;
-                    num = sel.Indices[2];
-                    if (shipTrack.track.Count > 0 && Common.Utilities.IsBetween((double)num, 0.0, (double)(shipTrack.track.Count - 1)))
+                    pointIdx = sel.Indices[2];
+                    if (shipTrack.track.Count > 0 && Common.Utilities.IsBetween((double)pointIdx, 0.0, (double)(shipTrack.track.Count - 1)))
                     {
-                        sel.Objects[2] = shipTrack.track[num];
-                        shipTrackPoint = shipTrack.track[num];
+                        sel.Objects[2] = shipTrack.track[pointIdx];
+                        shipTrackPoint = shipTrack.track[pointIdx];
                     }
                     else
                     {
                         shipTrackPoint = shipTrack.track[0];
-                        num = 0;
+                        pointIdx = 0;
                     }
                 }
                 else if (shipTrack.track.Count > 0)
                 {
                     shipTrackPoint = shipTrack.track[0];
-                    num = 0;
+                    pointIdx = 0;
                 }
 
                 if (shipTrack.track.Count > 0 && shipTrackPoint != null)
                 {
-                    sel = new Common.SystemHelpers.SelectedObject(Common.SystemHelpers.ObjectType.Cell, lyr, shipInfo, sel.Indices[0], shipTrack, sel.Indices[1], shipTrackPoint, num, 0.0, shipTrackPoint.x, shipTrackPoint.y);
+                    sel = new Common.SystemHelpers.SelectedObject(Common.SystemHelpers.ObjectType.Cell, lyr, shipInfo, sel.Indices[0], shipTrack, sel.Indices[1], shipTrackPoint, pointIdx, 0.0, shipTrackPoint.x, shipTrackPoint.y);
                     this.m_selection.Clear(false);
                     this.m_selection.Add(sel);
                 }
