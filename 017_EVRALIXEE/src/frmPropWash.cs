@@ -369,8 +369,8 @@ namespace EVRALIX.EE
                     Record = tempShipTrack.track[0];
                     txtTrackBegin.Text = Record.t.ToString("f6");
                     // the end track
-                    var num = numTrack - 1;
-                    Record = tempShipTrack.track[num];
+                    var lastIndex = numTrack - 1;
+                    Record = tempShipTrack.track[lastIndex];
                     txtTrackEnd.Text = Record.t.ToString("f6");
                 }
                 else
