@@ -549,11 +549,11 @@ namespace EVRALIX.EE
                 Utilities.SetControlCenter(m_parent, f);
                 if (f.ShowDialog(m_parent) == DialogResult.OK)
                 {
-                    double num = 0;
+                    double findVal = 0;
                     // Matching is numeric. The search text and each cell are both parsed, with
                     // unparsable text read as 0. The break only ends the current row, so the first
                     // match in each row is highlighted.
-                    double.TryParse(f.strFind, out num);
+                    double.TryParse(f.strFind, out findVal);
                     for (int i = 0; i < dgvData.Rows.Count; i++)
                         for (int j = 0; j < dgvData.ColumnCount; j++)
                         {
@@ -561,7 +561,7 @@ namespace EVRALIX.EE
                             {
                                 double cnum = 0;
                                 double.TryParse(dgvData.Rows[i].Cells[j].Value.ToString(), out cnum);
-                                if (cnum == num)
+                                if (cnum == findVal)
                                 {
                                     iffind = true;
                                     dgvData.Rows[i].Cells[j].Style.BackColor = Color.Black;
