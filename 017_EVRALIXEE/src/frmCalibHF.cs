@@ -623,14 +623,14 @@ namespace EVRALIX.EE
 
     private void dgvData_DataError(object sender, DataGridViewDataErrorEventArgs e)
     {
-      float num;
+      float parsed;
       // These indices follow the designer column order (X, Y, Layer, H, Param, Filter, Group), so
       // non-numeric text is refused only there; Name, Data File and Use are not checked.
       // Reordering columns means updating this list.
       int[] numarray = new int[] { 1, 2, 3, 4, 5, 7, 8 };
       if ((!float.TryParse(
         dgvData.Rows[e.RowIndex].Cells[e.ColumnIndex].EditedFormattedValue.ToString(),
-                          out num)) && numarray.Contains(e.ColumnIndex))
+                          out parsed)) && numarray.Contains(e.ColumnIndex))
       {
         DialogService.Show(Constants.ValueIsInvalid, EE_Config.ApplicationName(), MessageBoxButtons.OK,
                         MessageBoxIcon.Exclamation);
