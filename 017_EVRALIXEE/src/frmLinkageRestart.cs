@@ -218,17 +218,17 @@ namespace EVRALIX.EE
 
     private void GetValues()
     {
-      int num = 0;
+      int interval = 0;
       var jid = m_model.JsonInputData;
       var c = jid.RunControl.RestartOptions;
-      // This parses the control's text rather than its Value; if parsing fails, num stays 0 and is
+      // This parses the control's text rather than its Value; if parsing fails, interval stays 0 and is
       // treated as "no interval".
-      int.TryParse(this.numOutputInterval.Text, out num);
+      int.TryParse(this.numOutputInterval.Text, out interval);
 
       // The previous write state must be read from the options before c.Write and c.WriteEnd are
       // overwritten below, or a switch on or off would go undetected.
       var wasUsing = c.Write > 0 || c.WriteEnd;
-      var isUsing = num > 0 || this.chkWriteEnd.Checked;
+      var isUsing = interval > 0 || this.chkWriteEnd.Checked;
       if (wasUsing != isUsing)
       {
         // If turning on or off, invalidate and let WQModel reset as needed upon RunEFDC.
@@ -246,10 +246,10 @@ namespace EVRALIX.EE
       }
 
       c.WriteEnd = this.chkWriteEnd.Checked;
-      c.Write = num > 0 ? num : 0;
+      c.Write = interval > 0 ? interval : 0;
       // Writing is enabled but there is no interval and no end-of-run write, so the interval is
       // forced to 1 so that something is still written.
-      if (chkUseRestart.Checked && num == 0 && !this.chkWriteEnd.Checked)
+      if (chkUseRestart.Checked && interval == 0 && !this.chkWriteEnd.Checked)
       {
         IODiagnostic.Instance.SetText(
           "You have selected to write restart files but have not selected the output frequency.\n\n" +
