@@ -430,18 +430,18 @@ namespace EVRALIX.EE {
             if (isprocessing) return;
             isprocessing = true;
             if (Calendar2Julian) {
-                DateTime num = m_model.Timing.DateBase;
-                if (DateTime.TryParse(txtCalendar.Text, out num)) {
+                DateTime date = m_model.Timing.DateBase;
+                if (DateTime.TryParse(txtCalendar.Text, out date)) {
                     // The day offset is relative to the model's base date. For example, with a
                     // base of 2000-01-01 00:00, "2000-01-02 12:00" gives 1.5.
-                    txtJulian.Text = (num - m_model.Timing.DateBase).TotalDays.ToString();
+                    txtJulian.Text = (date - m_model.Timing.DateBase).TotalDays.ToString();
                 }
             }
             else {
-                double num = 0;
-                if (double.TryParse(txtJulian.Text, out num)) {
+                double days = 0;
+                if (double.TryParse(txtJulian.Text, out days)) {
                     // The day text that doesn't parse leaves the calendar box unchanged.
-                    txtCalendar.Text = m_model.Timing.DateBase.AddDays(num).ToString(StringConstants.FormatDateTime);
+                    txtCalendar.Text = m_model.Timing.DateBase.AddDays(days).ToString(StringConstants.FormatDateTime);
                 }
             }
             isprocessing = false;
