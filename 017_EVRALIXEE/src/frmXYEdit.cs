@@ -442,17 +442,17 @@ namespace EVRALIX.EE
             // Only rows with both cells filled are taken. A cell that does not parse keeps the
             // default coordinate rather than dropping the row.
             m_data = new List<Point3D>();
-            double num;
+            double parsed;
             for (int i = 0; i < dgvData.RowCount; i++)
             {
                 if (dgvData.Rows[i].Cells[0].Value != null && dgvData.Rows[i].Cells[1].Value != null)
                 {
                     Point3D p = new Point3D();
-                    if (double.TryParse(dgvData.Rows[i].Cells[0].Value.ToString(), out num))
+                    if (double.TryParse(dgvData.Rows[i].Cells[0].Value.ToString(), out parsed))
                     {
                         p.X = Utilities.ParseDblSafe(dgvData.Rows[i].Cells[0].Value.ToString(), p.X);
                     }
-                    if (double.TryParse(dgvData.Rows[i].Cells[1].Value.ToString(), out num))
+                    if (double.TryParse(dgvData.Rows[i].Cells[1].Value.ToString(), out parsed))
                     {
                         p.Y = Utilities.ParseDblSafe(dgvData.Rows[i].Cells[1].Value.ToString(), p.Y);
                     }
@@ -469,7 +469,7 @@ namespace EVRALIX.EE
             if (m_data == null || m_data.Count == 0)
                 return;
 
-            double num;
+            double parsed;
             // All points except the last are written with a trailing ';'. The last one is appended
             // without it, so two points give "0,1;2,3".
             for (int i = 0; i < m_data.Count-1; i++)
@@ -478,11 +478,11 @@ namespace EVRALIX.EE
                 // m_data must stay in the same order.
                 if (dgvData.Rows[i].Cells[0].Value != null && dgvData.Rows[i].Cells[1].Value != null)
                 {
-                    if (double.TryParse(dgvData.Rows[i].Cells[0].Value.ToString(), out num))
+                    if (double.TryParse(dgvData.Rows[i].Cells[0].Value.ToString(), out parsed))
                     {
                         m_data[i].X = Utilities.ParseDblSafe(dgvData.Rows[i].Cells[0].Value.ToString(), m_data[i].X);
                     }
-                    if (double.TryParse(dgvData.Rows[i].Cells[1].Value.ToString(), out num))
+                    if (double.TryParse(dgvData.Rows[i].Cells[1].Value.ToString(), out parsed))
                     {
                         m_data[i].Y = Utilities.ParseDblSafe(dgvData.Rows[i].Cells[1].Value.ToString(), m_data[i].Y);
                     }
