@@ -149,7 +149,6 @@ namespace EVRALIX.EE
 
     private void chkSeparated_CheckedChanged(object sender, EventArgs e)
     {
-      bool flag = chkSeparated.Checked;
     }
 
     private void btnGetTime_Click(object sender, EventArgs e)
