@@ -182,9 +182,9 @@ namespace EVRALIX.EE
             }
 
             //check if other Classes using spatial varying initial condition
-            for (int num = 1; num < Classes.Count; num++)
+            for (int i = 1; i < Classes.Count; i++)
             {
-                Classes[num].InitialConditionsWater.Icflag = Classes[0].InitialConditionsWater.Icflag;
+                Classes[i].InitialConditionsWater.Icflag = Classes[0].InitialConditionsWater.Icflag;
             }
 
             //check if water column IC has changed, if so disable the restart and restart options
