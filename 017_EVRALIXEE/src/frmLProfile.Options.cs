@@ -252,8 +252,8 @@ namespace EVRALIX.EE
 		public void ReadIniFile(EVRALIX.Common.SystemHelpers.IniFile fi, string Section)
 		{
 			int j1 = 0, j2;
-			bool flag = fi.ReadBoolean(Section, "UserLine", false);
-			m_LPOpt = flag ? 0 : 1;
+			bool userLine = fi.ReadBoolean(Section, "UserLine", false);
+			m_LPOpt = userLine ? 0 : 1;
 
 			m_drapefile = EVRALIX.LayoutPaths.ResolveReferencedFile(fi.ReadString(Section, "Polyline", ""), fi.FileName, m_model);
 			IJin = fi.ReadInteger(Section, "RC", 1);
