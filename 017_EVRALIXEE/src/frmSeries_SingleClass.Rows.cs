@@ -43,7 +43,7 @@ namespace EVRALIX.EE
             if (e.Control && e.KeyCode == Keys.F)
             {
                 var frm = new frmDataSearch();
-                var flag = false;
+                var found = false;
                 Utilities.SetControlCenter(m_parent, frm);
                 if (frm.ShowDialog(m_parent) == DialogResult.OK)
                 {
@@ -61,7 +61,7 @@ namespace EVRALIX.EE
                                 double.TryParse(dgvData.Rows[i].Cells[j].Value?.ToString() ?? "0", out sval);
                                 if (sval == val)
                                 {
-                                    flag = true;
+                                    found = true;
                                     dgvData.Rows[i].Cells[j].Style.BackColor = Color.Black;
                                     dgvData.Rows[i].Cells[j].Style.ForeColor = Color.White;
                                     // This break leaves only the column loop. At most the first
@@ -71,7 +71,7 @@ namespace EVRALIX.EE
                                 }
                             }
 
-                    if (!flag)
+                    if (!found)
                         DialogService.Show(Constants.StringNotFound, EE_Config.ApplicationName());
                 }
             }
