@@ -190,29 +190,29 @@ namespace EVRALIX.EE
             /// </summary>
             private bool CheckQC()
             {
-                bool flag = true;
+                bool isValid = true;
                 string msg = "";
                 // The limit is slightly above 1 so float rounding in totals such as 0.1 + 0.2 +
                 // 0.7 does not raise a false error. A total of exactly 1 is accepted.
                 double tol = 1.000001;
                 if (m_shf.excretion.fraction_of_carbon.Sum() + m_shf.excretion.fraction_of_silica.Sum() > tol)
                 {
-                    flag = false;
+                    isValid = false;
                     msg += "The total fractions of carbon and silica in shellfish excretion must not exceed 1.";
                 }
                 if (m_shf.excretion.fraction_of_phosphorus.Sum() + m_shf.excretion.fraction_of_nitrogen.Sum() > tol)
                 {
-                    flag = false;
+                    isValid = false;
                     msg += (string.IsNullOrEmpty(msg) ? "" : "\r\n") + "The total fractions of phosphorus and nitrogen in shellfish excretion must not exceed 1.";
                 }
                 if (m_shf.mortality.dead_shellfish.Sum() > tol)
                 {
-                    flag = false;
+                    isValid = false;
                     msg += (string.IsNullOrEmpty(msg) ? "" : "\r\n") + "The total fractions of carbon in dead shellfish must not exceed 1.";
                 }
                 // The message is shown only when a check failed. Answering No leaves the values
                 // unchanged and the method still returns false.
-                if (!flag && DialogService.Show(msg + "\nDo you want to fix it by re-scaling to 1?", "Error", MessageBoxButtons.YesNo, MessageBoxIcon.Error) == DialogResult.Yes)
+                if (!isValid && DialogService.Show(msg + "\nDo you want to fix it by re-scaling to 1?", "Error", MessageBoxButtons.YesNo, MessageBoxIcon.Error) == DialogResult.Yes)
                 {
                     float sum = m_shf.excretion.fraction_of_carbon.Sum() + m_shf.excretion.fraction_of_silica.Sum();
                     // The rescale tests against 1, not against tol, so a total that passed the
@@ -256,7 +256,7 @@ namespace EVRALIX.EE
                     // before pressing OK again.
                     SetControls();
                 }
-                return flag;
+                return isValid;
             }
             private void btnOK_Click(object sender, EventArgs e)
             {
