@@ -272,8 +272,8 @@ namespace EVRALIX
             {
                 if (control is RadioButton radioButton && radioButton.Tag != null)
                 {
-                    int num = Parse.ParseInt(radioButton.Tag.ToString(), m_toxClass.Partitioning.ISTOC, "");
-                    if (m_toxClass.Partitioning.ISTOC == num)
+                    int istoc = Parse.ParseInt(radioButton.Tag.ToString(), m_toxClass.Partitioning.ISTOC, "");
+                    if (m_toxClass.Partitioning.ISTOC == istoc)
                     {
                         radioButton.Checked = true;
                         break;
