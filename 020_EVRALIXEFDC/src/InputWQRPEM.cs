@@ -73,8 +73,8 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             // Skips the remaining header lines of the card. The prefix test is case-sensitive and
             // runs on the untrimmed line. A lowercase marker, a marker after leading spaces or a
@@ -85,10 +85,10 @@ namespace EVRALIX.EFDC
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // At least eight fields are needed for the required values. A shorter line is logged,
             // and every C1 field keeps its old value.
-            if (num2 > 7)
+            if (fieldCount > 7)
             {
                 // If a parse throws, fields already assigned keep their new values and the rest
                 // keep their old ones. The card is then logged and not checked in.
@@ -106,7 +106,7 @@ namespace EVRALIX.EFDC
                     // The three porewater concentrations are read only when all three are present,
                     // which means 11 or more fields. With 9 or 10 fields they keep their prior
                     // values, and so does every field after the eleventh.
-                    if (num2 > 10)
+                    if (fieldCount > 10)
                     {
                         subModules.SMNH4 = EVRALIX.Common.Parse.ParseFltSafe(strArray[8], subModules.SMNH4, "");
                         subModules.SMNO3 = EVRALIX.Common.Parse.ParseFltSafe(strArray[9], subModules.SMNO3, "");
@@ -115,17 +115,17 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
             }
             // Only a card read without any logged error reaches AddToCheckin.
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -141,17 +141,17 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // All eight ratios are required. Extra fields are ignored, and a short line leaves
             // every ratio unchanged.
-            if (num2 > 7)
+            if (fieldCount > 7)
             {
                 try
                 {
@@ -167,16 +167,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -191,17 +191,17 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Eight fields are required. FPRPR and FRPSD are fractions according to the header,
             // but no range is enforced here.
-            if (num2 > 7)
+            if (fieldCount > 7)
             {
                 try
                 {
@@ -217,16 +217,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -241,17 +241,17 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray = null;
-            string line1 = "";
-            int num1 = 0;
-            string line2 = "";
+            string comment = "";
+            int errorCount = 0;
+            string line = "";
             do
             {
-                line2 = fi.ReadLine();
-            } while (!fi.EndOfStream && (line2.StartsWith("C") || line2.StartsWith("E") || (line2.StartsWith("!") || line2.StartsWith("*")) || (line2.StartsWith("$") || line2.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line2, out strArray, out line1, true);
+                line = fi.ReadLine();
+            } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Three fields are required, so a line holding only RMRPR and rLRPR leaves all three
             // unchanged.
-            if (num2 > 2)
+            if (fieldCount > 2)
             {
                 try
                 {
@@ -262,16 +262,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -287,17 +287,17 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Six fields are required, the option plus all five parameters, even though each form
             // uses only some of them.
-            if (num2 > 5)
+            if (fieldCount > 5)
             {
                 try
                 {
@@ -311,16 +311,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -335,16 +335,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Five fields are required, the switch plus the four rates.
-            if (num2 > 4)
+            if (fieldCount > 4)
             {
                 try
                 {
@@ -357,16 +357,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -381,16 +381,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Six fields are required. All values are floats.
-            if (num2 > 5)
+            if (fieldCount > 5)
             {
                 try
                 {
@@ -404,16 +404,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -429,17 +429,17 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Eight fields are required, the four shoot values followed by the four epiphyte
             // values.
-            if (num2 > 7)
+            if (fieldCount > 7)
             {
                 try
                 {
@@ -455,16 +455,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -479,16 +479,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Six fields are required.
-            if (num2 > 5)
+            if (fieldCount > 5)
             {
                 try
                 {
@@ -502,16 +502,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -526,16 +526,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Three fields are required.
-            if (num2 > 2)
+            if (fieldCount > 2)
             {
                 try
                 {
@@ -546,16 +546,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -570,16 +570,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Eight fields are required.
-            if (num2 > 7)
+            if (fieldCount > 7)
             {
                 try
                 {
@@ -595,16 +595,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -619,16 +619,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Four fields are required.
-            if (num2 > 3)
+            if (fieldCount > 3)
             {
                 try
                 {
@@ -640,16 +640,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -664,16 +664,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Six fields are required, both triples in full.
-            if (num2 > 5)
+            if (fieldCount > 5)
             {
                 try
                 {
@@ -687,16 +687,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
