@@ -711,16 +711,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Six fields are required.
-            if (num2 > 5)
+            if (fieldCount > 5)
             {
                 try
                 {
@@ -734,16 +734,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -758,16 +758,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Six fields are required.
-            if (num2 > 5)
+            if (fieldCount > 5)
             {
                 try
                 {
@@ -781,16 +781,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -805,16 +805,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Three fields are required.
-            if (num2 > 2)
+            if (fieldCount > 2)
             {
                 try
                 {
@@ -825,16 +825,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -850,16 +850,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Eight fields are required, both groups in full.
-            if (num2 > 7)
+            if (fieldCount > 7)
             {
                 try
                 {
@@ -875,16 +875,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -899,16 +899,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Eight fields are required.
-            if (num2 > 7)
+            if (fieldCount > 7)
             {
                 try
                 {
@@ -924,16 +924,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -947,16 +947,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Eight fields are required.
-            if (num2 > 7)
+            if (fieldCount > 7)
             {
                 try
                 {
@@ -972,16 +972,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -996,16 +996,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Four fields are required.
-            if (num2 > 3)
+            if (fieldCount > 3)
             {
                 try
                 {
@@ -1017,16 +1017,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -1042,16 +1042,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Eight fields are required.
-            if (num2 > 7)
+            if (fieldCount > 7)
             {
                 try
                 {
@@ -1067,16 +1067,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -1090,16 +1090,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Eight fields are required.
-            if (num2 > 7)
+            if (fieldCount > 7)
             {
                 try
                 {
@@ -1115,16 +1115,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -1138,16 +1138,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Eight fields are required.
-            if (num2 > 7)
+            if (fieldCount > 7)
             {
                 try
                 {
@@ -1163,16 +1163,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -1187,16 +1187,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Four fields are required.
-            if (num2 > 3)
+            if (fieldCount > 3)
             {
                 try
                 {
@@ -1208,16 +1208,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -1232,16 +1232,16 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             do
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && (line.StartsWith("C") || line.StartsWith("E") || (line.StartsWith("!") || line.StartsWith("*")) || (line.StartsWith("$") || line.StartsWith("#"))));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Three fields are required.
-            if (num2 > 2)
+            if (fieldCount > 2)
             {
                 try
                 {
@@ -1252,16 +1252,16 @@ namespace EVRALIX.EFDC
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -1276,8 +1276,8 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray;
-            string str = "";
-            int num1 = 0;
+            string comment = "";
+            int errorCount = 0;
             string line = "";
             // Unlike the other cards, this skip uses IsCommentLine. Blank lines, lowercase markers
             // and markers after leading spaces are skipped here instead of being taken as the data
@@ -1286,10 +1286,10 @@ namespace EVRALIX.EFDC
             {
                 line = fi.ReadLine();
             } while (!fi.EndOfStream && InputWQRPEM.IsCommentLine(line));
-            int num2 = InputUtilities.ParseDataLine(line, out strArray, out str, true);
+            int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
             // Five values are enough. NRPEMEE, the sixth, is read only when present and otherwise
             // keeps its prior value.
-            if (num2 >= 5)
+            if (fieldCount >= 5)
             {
                 try
                 {
@@ -1299,21 +1299,21 @@ namespace EVRALIX.EFDC
                     subModules.ISRPEMTIME = EVRALIX.Common.Parse.ParseInt(strArray[2], subModules.ISRPEMTIME, "");
                     subModules.ISRPEMTIFR = EVRALIX.Common.Parse.ParseInt(strArray[3], subModules.ISRPEMTIFR, "");
                     subModules.ISRPEMTILC = EVRALIX.Common.Parse.ParseInt(strArray[4], subModules.ISRPEMTILC, "");
-                    if (num2 > 5)
+                    if (fieldCount > 5)
                         subModules.NRPEMEE = EVRALIX.Common.Parse.ParseInt(strArray[5], subModules.NRPEMEE, "");
                 }
                 catch
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, 1, 2, "efdc.inp");
                 }
             }
             else
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 1, 1, "efdc.inp");
             }
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
@@ -1329,9 +1329,9 @@ namespace EVRALIX.EFDC
           string CardNo)
         {
             string[] strArray = null;
-            string line1 = "";
-            int num1 = 0;
-            string line2 = "";
+            string comment = "";
+            int errorCount = 0;
+            string line = "";
             try
             {
                 RPEMModule subModules = wq.SubModules.RPEM;
@@ -1349,16 +1349,16 @@ namespace EVRALIX.EFDC
                 {
                     // ReadLine returns null at end of file. The null-conditional Trim keeps that
                     // from throwing, and the null line is then skipped as blank.
-                    line2 = fi.ReadLine()?.Trim();
+                    line = fi.ReadLine()?.Trim();
                     // Blank lines and comment lines, tested without regard to case, are skipped
                     // without using up a location slot.
-                    if (!string.IsNullOrWhiteSpace(line2) && !InputWQRPEM.IsCommentLine(line2))
+                    if (!string.IsNullOrWhiteSpace(line) && !InputWQRPEM.IsCommentLine(line))
                     {
-                        int num2 = InputUtilities.ParseDataLine(line2, out strArray, out line1, true);
+                        int fieldCount = InputUtilities.ParseDataLine(line, out strArray, out comment, true);
                         // Fields after the second are ignored. A line with fewer than two fields
                         // is logged under its 1-based slot number and skipped without advancing
                         // the slot, so the next data line fills the same slot.
-                        if (num2 >= 2)
+                        if (fieldCount >= 2)
                         {
                             subModules.IRPEMTS[index] = EVRALIX.Common.Parse.ParseInt(strArray[0], 0, "");
                             subModules.JRPEMTS[index] = EVRALIX.Common.Parse.ParseInt(strArray[1], 0, "");
@@ -1366,7 +1366,7 @@ namespace EVRALIX.EFDC
                         }
                         else
                         {
-                            ++num1;
+                            ++errorCount;
                             InputMaster.AddToErrorLog(CardNo, index + 1, 1, "efdc.inp");
                         }
                     }
@@ -1376,17 +1376,17 @@ namespace EVRALIX.EFDC
                 // Unfilled slots keep the 0 the new arrays started with.
                 if (index < iSrpemtilc)
                 {
-                    ++num1;
+                    ++errorCount;
                     InputMaster.AddToErrorLog(CardNo, index + 1, 1, "efdc.inp");
                 }
             }
             catch
             {
-                ++num1;
+                ++errorCount;
                 InputMaster.AddToErrorLog(CardNo, 0, 2, "efdc.inp");
             }
             // The card is checked in only when no slot line and no count shortfall was logged.
-            if (num1 != 0)
+            if (errorCount != 0)
                 return;
             InputWQRPEM.AddToCheckin(CardNo);
         }
