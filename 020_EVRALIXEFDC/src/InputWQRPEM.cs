@@ -1442,9 +1442,9 @@ namespace EVRALIX.EFDC
             else
             {
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Reading " + fileName);
-                string str2 = "";
-                string str3;
-                int num1 = 0;
+                string line = "";
+                string cardToken;
+                int hashC1Count = 0;
                 try
                 {
                     // FileShare.ReadWrite lets the file be opened for reading while another
@@ -1458,17 +1458,17 @@ namespace EVRALIX.EFDC
                         // the later values win.
                         while (!streamReader.EndOfStream)
                         {
-                            str2 = streamReader.ReadLine();
+                            line = streamReader.ReadLine();
                             // Any line starting with "#C1", in any case, counts here. The counter
                             // is local to this call, so the console notice prints at most once per
                             // file. The leading '#' is removed so the rest of the line is read
                             // like an ordinary card title.
-                            if (str2.ToUpper().StartsWith("#C1"))
+                            if (line.ToUpper().StartsWith("#C1"))
                             {
-                                ++num1;
-                                if (num1 == 1)
+                                ++hashC1Count;
+                                if (hashC1Count == 1)
                                     Console.WriteLine("Importing vEFDC and converting to EFDC+");
-                                str2 = str2.Substring(1);
+                                line = line.Substring(1);
                             }
                             // Dispatch happens on the first line that carries a card token. In
                             // files written by WriteToFile that is the card's title line, such as
@@ -1478,76 +1478,76 @@ namespace EVRALIX.EFDC
                             // its title line and the run title after it fall through and are
                             // ignored. Lines with no known token are passed over as well,
                             // including any line a reader leaves unread.
-                            string str4 = str2.Trim();
+                            string trimmed = line.Trim();
                             // The pattern is not anchored, so it finds the first "C", digits and
                             // optional letters or digits followed by whitespace anywhere in the
                             // trimmed line, in either case. The trailing whitespace is required: a
                             // line that is only "C5" after trimming gives no match, while "C5 Root
                             // To Shoot..." gives "C5 ". Every header title puts text after its
                             // card token, which is what lets it dispatch.
-                            Match match = Regex.Match(str4, "(C[0-9]+[0-9A-Z]*)\\s+", RegexOptions.IgnoreCase);
+                            Match match = Regex.Match(trimmed, "(C[0-9]+[0-9A-Z]*)\\s+", RegexOptions.IgnoreCase);
                             // Trimming drops the whitespace the pattern captured. The tests below
                             // compare the whole token, so "C10" and "C12" never reach the C1
                             // reader.
-                            str3 = match.Success ? match.Value.Trim() : string.Empty;
+                            cardToken = match.Success ? match.Value.Trim() : string.Empty;
                             // A line starting with "--" is discarded together with the line after
                             // it, unread. This test wins over any card token on the same line, and
                             // the following line is never checked for a token.
-                            if (str4.StartsWith("--"))
-                                str2 = streamReader.ReadLine();
-                            else if (str3 == "C1")
+                            if (trimmed.StartsWith("--"))
+                                line = streamReader.ReadLine();
+                            else if (cardToken == "C1")
                                 InputWQRPEM.ReadCard_C01(ref waterQualityModule, streamReader, "C1");
-                            else if (str3 == "C2")
+                            else if (cardToken == "C2")
                                 InputWQRPEM.ReadCard_C02(ref waterQualityModule, streamReader, "C2");
-                            else if (str3 == "C3")
+                            else if (cardToken == "C3")
                                 InputWQRPEM.ReadCard_C03(ref waterQualityModule, streamReader, "C3");
-                            else if (str3 == "C4")
+                            else if (cardToken == "C4")
                                 InputWQRPEM.ReadCard_C04(ref waterQualityModule, streamReader, "C4");
-                            else if (str3 == "C5")
+                            else if (cardToken == "C5")
                                 InputWQRPEM.ReadCard_C05(ref waterQualityModule, streamReader, "C5");
-                            else if (str3 == "C6")
+                            else if (cardToken == "C6")
                                 InputWQRPEM.ReadCard_C06(ref waterQualityModule, streamReader, "C6");
-                            else if (str3 == "C7")
+                            else if (cardToken == "C7")
                                 InputWQRPEM.ReadCard_C07(ref waterQualityModule, streamReader, "C7");
-                            else if (str3 == "C8")
+                            else if (cardToken == "C8")
                                 InputWQRPEM.ReadCard_C08(ref waterQualityModule, streamReader, "C8");
-                            else if (str3 == "C9")
+                            else if (cardToken == "C9")
                                 InputWQRPEM.ReadCard_C09(ref waterQualityModule, streamReader, "C9");
-                            else if (str3 == "C10")
+                            else if (cardToken == "C10")
                                 InputWQRPEM.ReadCard_C10(ref waterQualityModule, streamReader, "C10");
-                            else if (str3 == "C11")
+                            else if (cardToken == "C11")
                                 InputWQRPEM.ReadCard_C11(ref waterQualityModule, streamReader, "C11");
-                            else if (str3 == "C12")
+                            else if (cardToken == "C12")
                                 InputWQRPEM.ReadCard_C12(ref waterQualityModule, streamReader, "C12");
-                            else if (str3 == "C13")
+                            else if (cardToken == "C13")
                                 InputWQRPEM.ReadCard_C13(ref waterQualityModule, streamReader, "C13");
-                            else if (str3 == "C14")
+                            else if (cardToken == "C14")
                                 InputWQRPEM.ReadCard_C14(ref waterQualityModule, streamReader, "C14");
-                            else if (str3 == "C15")
+                            else if (cardToken == "C15")
                                 InputWQRPEM.ReadCard_C15(ref waterQualityModule, streamReader, "C15");
-                            else if (str3 == "C16")
+                            else if (cardToken == "C16")
                                 InputWQRPEM.ReadCard_C16(ref waterQualityModule, streamReader, "C16");
-                            else if (str3 == "C17")
+                            else if (cardToken == "C17")
                                 InputWQRPEM.ReadCard_C17(ref waterQualityModule, streamReader, "C17");
-                            else if (str3 == "C18")
+                            else if (cardToken == "C18")
                                 InputWQRPEM.ReadCard_C18(ref waterQualityModule, streamReader, "C18");
-                            else if (str3 == "C19")
+                            else if (cardToken == "C19")
                                 InputWQRPEM.ReadCard_C19(ref waterQualityModule, streamReader, "C19");
-                            else if (str3 == "C20")
+                            else if (cardToken == "C20")
                                 InputWQRPEM.ReadCard_C20(ref waterQualityModule, streamReader, "C20");
-                            else if (str3 == "C21")
+                            else if (cardToken == "C21")
                                 InputWQRPEM.ReadCard_C21(ref waterQualityModule, streamReader, "C21");
-                            else if (str3 == "C22")
+                            else if (cardToken == "C22")
                                 InputWQRPEM.ReadCard_C22(ref waterQualityModule, streamReader, "C22");
-                            else if (str3 == "C23")
+                            else if (cardToken == "C23")
                                 InputWQRPEM.ReadCard_C23(ref waterQualityModule, streamReader, "C23");
-                            else if (str3 == "C24")
+                            else if (cardToken == "C24")
                                 InputWQRPEM.ReadCard_C24(ref waterQualityModule, streamReader, "C24");
-                            else if (str3 == "C25")
+                            else if (cardToken == "C25")
                                 InputWQRPEM.ReadCard_C25(ref waterQualityModule, streamReader, "C25");
-                            else if (str3 == "C26")
+                            else if (cardToken == "C26")
                                 InputWQRPEM.ReadCard_C26(ref waterQualityModule, streamReader, "C26");
-                            else if (str3 == "C27")
+                            else if (cardToken == "C27")
                                 InputWQRPEM.ReadCard_C27(ref waterQualityModule, streamReader, "C27");
                         }
                     }
