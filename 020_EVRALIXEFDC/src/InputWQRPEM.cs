@@ -1591,82 +1591,82 @@ namespace EVRALIX.EFDC
             // Each group of fractions is summed in float and must land within 0.0001 of 1. For
             // example, 0.2 + 0.3 + 0.5 passes, while 0.33 + 0.33 + 0.33 = 0.99 warns. Float
             // rounding of three fractions is around 1e-7, well inside the tolerance.
-            float num1 = wqModule.SubModules.RPEM.FCRrps + wqModule.SubModules.RPEM.FCLrps + wqModule.SubModules.RPEM.FCDrps;
-            if (num1 < 0.9999 || num1 > 1.0001)
+            float sumFCrps = wqModule.SubModules.RPEM.FCRrps + wqModule.SubModules.RPEM.FCLrps + wqModule.SubModules.RPEM.FCDrps;
+            if (sumFCrps < 0.9999 || sumFCrps > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C13  ERROR!  Sum of FCRrps + FCLrps + FCDrps should = 1.0");
             // The non-respired triple is a separate partition and is checked on its own. A card
             // passes only if both of its triples sum to 1.
-            float num2 = wqModule.SubModules.RPEM.FCRLrps + wqModule.SubModules.RPEM.FCLLrps + wqModule.SubModules.RPEM.FCDLrps;
-            if (num2 < 0.9999 || num2 > 1.0001)
+            float sumFCLrps = wqModule.SubModules.RPEM.FCRLrps + wqModule.SubModules.RPEM.FCLLrps + wqModule.SubModules.RPEM.FCDLrps;
+            if (sumFCLrps < 0.9999 || sumFCLrps > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C13  ERROR!  Sum of FCRLrps + FCLLrps + FCDLrps should = 1.0");
-            float num3 = wqModule.SubModules.RPEM.FCRrpr + wqModule.SubModules.RPEM.FCLrpr + wqModule.SubModules.RPEM.FCDrpr;
-            if (num3 < 0.9999 || num3 > 1.0001)
+            float sumFCrpr = wqModule.SubModules.RPEM.FCRrpr + wqModule.SubModules.RPEM.FCLrpr + wqModule.SubModules.RPEM.FCDrpr;
+            if (sumFCrpr < 0.9999 || sumFCrpr > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C14  ERROR!  Sum of FCRrpr + FCLrpr + FCDrpr should = 1.0");
-            float num4 = wqModule.SubModules.RPEM.FCRLrpr + wqModule.SubModules.RPEM.FCLLrpr + wqModule.SubModules.RPEM.FCDLrpr;
-            if (num4 < 0.9999 || num4 > 1.0001)
+            float sumFCLrpr = wqModule.SubModules.RPEM.FCRLrpr + wqModule.SubModules.RPEM.FCLLrpr + wqModule.SubModules.RPEM.FCDLrpr;
+            if (sumFCLrpr < 0.9999 || sumFCLrpr > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C14  ERROR!  Sum of FCRLrpr + FCLLrpr + FCDLrpr should = 1.0");
-            float num5 = wqModule.SubModules.RPEM.FCRrpe + wqModule.SubModules.RPEM.FCLrpe + wqModule.SubModules.RPEM.FCDrpe;
-            if (num5 < 0.9999 || num5 > 1.0001)
+            float sumFCrpe = wqModule.SubModules.RPEM.FCRrpe + wqModule.SubModules.RPEM.FCLrpe + wqModule.SubModules.RPEM.FCDrpe;
+            if (sumFCrpe < 0.9999 || sumFCrpe > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C15  ERROR!  Sum of FCRrpe + FCLrpe + FCDrpe should = 1.0");
-            float num6 = wqModule.SubModules.RPEM.FCRLrpe + wqModule.SubModules.RPEM.FCLLrpe + wqModule.SubModules.RPEM.FCDLrpe;
-            if (num6 < 0.9999 || num6 > 1.0001)
+            float sumFCLrpe = wqModule.SubModules.RPEM.FCRLrpe + wqModule.SubModules.RPEM.FCLLrpe + wqModule.SubModules.RPEM.FCDLrpe;
+            if (sumFCLrpe < 0.9999 || sumFCLrpe > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C15  ERROR!  Sum of FCRLrpe + FCLLrpe + FCDLrpe should = 1.0");
-            float num7 = wqModule.SubModules.RPEM.FCRLrpd + wqModule.SubModules.RPEM.FCLLrpd + wqModule.SubModules.RPEM.FCDLrpd;
-            if (num7 < 0.9999 || num7 > 1.0001)
+            float sumFCLrpd = wqModule.SubModules.RPEM.FCRLrpd + wqModule.SubModules.RPEM.FCLLrpd + wqModule.SubModules.RPEM.FCDLrpd;
+            if (sumFCLrpd < 0.9999 || sumFCLrpd > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C16  ERROR!  Sum of FCRLrpd + FCLLrpd + FCDLrpd should = 1.0");
             // Phosphorus groups have four parts, and the fourth, FPI…, is the inorganic share. For
             // example, 0.1 + 0.2 + 0.3 + 0.4 passes, while leaving FPIrps at 0 with the other
             // three summing to 0.6 warns.
-            float num8 = wqModule.SubModules.RPEM.FPRrps + wqModule.SubModules.RPEM.FPLrps + wqModule.SubModules.RPEM.FPDrps + wqModule.SubModules.RPEM.FPIrps;
-            if (num8 < 0.9999 || num8 > 1.0001)
+            float sumFPrps = wqModule.SubModules.RPEM.FPRrps + wqModule.SubModules.RPEM.FPLrps + wqModule.SubModules.RPEM.FPDrps + wqModule.SubModules.RPEM.FPIrps;
+            if (sumFPrps < 0.9999 || sumFPrps > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C17  ERROR!  Sum of FPRrps + FPLrps + FPDrps + FPIrps should = 1.0");
-            float num9 = wqModule.SubModules.RPEM.FPRLrps + wqModule.SubModules.RPEM.FPLLrps + wqModule.SubModules.RPEM.FPDLrps + wqModule.SubModules.RPEM.FPILrps;
-            if (num9 < 0.9999 || num9 > 1.0001)
+            float sumFPLrps = wqModule.SubModules.RPEM.FPRLrps + wqModule.SubModules.RPEM.FPLLrps + wqModule.SubModules.RPEM.FPDLrps + wqModule.SubModules.RPEM.FPILrps;
+            if (sumFPLrps < 0.9999 || sumFPLrps > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C17  ERROR!  Sum of FPRLrps + FPLLrps + FPDLrps + FPILrps should = 1.0");
-            float num10 = wqModule.SubModules.RPEM.FPRrpr + wqModule.SubModules.RPEM.FPLrpr + wqModule.SubModules.RPEM.FPDrpr + wqModule.SubModules.RPEM.FPIrpr;
-            if (num10 < 0.9999 || num10 > 1.0001)
+            float sumFPrpr = wqModule.SubModules.RPEM.FPRrpr + wqModule.SubModules.RPEM.FPLrpr + wqModule.SubModules.RPEM.FPDrpr + wqModule.SubModules.RPEM.FPIrpr;
+            if (sumFPrpr < 0.9999 || sumFPrpr > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C18  ERROR!  Sum of FPRrpr + FPLrpr + FPDrpr + FPIrpr should = 1.0");
-            float num11 = wqModule.SubModules.RPEM.FPRLrpr + wqModule.SubModules.RPEM.FPLLrpr + wqModule.SubModules.RPEM.FPDLrpr + wqModule.SubModules.RPEM.FPILrpr;
-            if (num11 < 0.9999 || num11 > 1.0001)
+            float sumFPLrpr = wqModule.SubModules.RPEM.FPRLrpr + wqModule.SubModules.RPEM.FPLLrpr + wqModule.SubModules.RPEM.FPDLrpr + wqModule.SubModules.RPEM.FPILrpr;
+            if (sumFPLrpr < 0.9999 || sumFPLrpr > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C18  ERROR!  Sum of FPRLrpr + FPLLrpr + FPDLrpr + FPILrpr should = 1.0");
-            float num12 = wqModule.SubModules.RPEM.FPRLrpr + wqModule.SubModules.RPEM.FPLLrpr + wqModule.SubModules.RPEM.FPDLrpr + wqModule.SubModules.RPEM.FPILrpr;
-            if (num12 < 0.9999 || num12 > 1.0001)
+            float sumFPLrprAgain = wqModule.SubModules.RPEM.FPRLrpr + wqModule.SubModules.RPEM.FPLLrpr + wqModule.SubModules.RPEM.FPDLrpr + wqModule.SubModules.RPEM.FPILrpr;
+            if (sumFPLrprAgain < 0.9999 || sumFPLrprAgain > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C18  ERROR!  Sum of FPRLrpr + FPLLrpr + FPDLrpr + FPILrpr should = 1.0");
-            float num13 = wqModule.SubModules.RPEM.FPRrpe + wqModule.SubModules.RPEM.FPLrpe + wqModule.SubModules.RPEM.FPDrpe + wqModule.SubModules.RPEM.FPIrpe;
-            if (num13 < 0.9999 || num13 > 1.0001)
+            float sumFPrpe = wqModule.SubModules.RPEM.FPRrpe + wqModule.SubModules.RPEM.FPLrpe + wqModule.SubModules.RPEM.FPDrpe + wqModule.SubModules.RPEM.FPIrpe;
+            if (sumFPrpe < 0.9999 || sumFPrpe > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C19  ERROR!  Sum of FPRrpe + FPLrpe + FPDrpe + FPIrpe should = 1.0");
-            float num14 = wqModule.SubModules.RPEM.FPRLrpe + wqModule.SubModules.RPEM.FPLLrpe + wqModule.SubModules.RPEM.FPDLrpe + wqModule.SubModules.RPEM.FPILrpe;
-            if (num14 < 0.9999 || num14 > 1.0001)
+            float sumFPLrpe = wqModule.SubModules.RPEM.FPRLrpe + wqModule.SubModules.RPEM.FPLLrpe + wqModule.SubModules.RPEM.FPDLrpe + wqModule.SubModules.RPEM.FPILrpe;
+            if (sumFPLrpe < 0.9999 || sumFPLrpe > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C19  ERROR!  Sum of FPRLrpe + FPLLrpe + FPDLrpe + FPILrpe should = 1.0");
-            float num15 = wqModule.SubModules.RPEM.FPRLrpd + wqModule.SubModules.RPEM.FPLLrpd + wqModule.SubModules.RPEM.FPDLrpd + wqModule.SubModules.RPEM.FPILrpd;
-            if (num15 < 0.9999 || num15 > 1.0001)
+            float sumFPLrpd = wqModule.SubModules.RPEM.FPRLrpd + wqModule.SubModules.RPEM.FPLLrpd + wqModule.SubModules.RPEM.FPDLrpd + wqModule.SubModules.RPEM.FPILrpd;
+            if (sumFPLrpd < 0.9999 || sumFPLrpd > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C20  ERROR!  Sum of FPRLrpd + FPLLrpd + FPDLrpd + FPILrpd should = 1.0");
             // Nitrogen groups likewise include the inorganic share FNI… as their fourth part.
-            float num16 = wqModule.SubModules.RPEM.FNRrps + wqModule.SubModules.RPEM.FNLrps + wqModule.SubModules.RPEM.FNDrps + wqModule.SubModules.RPEM.FNIrps;
-            if (num16 < 0.9999 || num16 > 1.0001)
+            float sumFNrps = wqModule.SubModules.RPEM.FNRrps + wqModule.SubModules.RPEM.FNLrps + wqModule.SubModules.RPEM.FNDrps + wqModule.SubModules.RPEM.FNIrps;
+            if (sumFNrps < 0.9999 || sumFNrps > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C21  ERROR!  Sum of FNRrps + FNLrps + FNDrps + FNIrps should = 1.0");
-            float num17 = wqModule.SubModules.RPEM.FNRLrps + wqModule.SubModules.RPEM.FNLLrps + wqModule.SubModules.RPEM.FNDLrps + wqModule.SubModules.RPEM.FNILrps;
-            if (num17 < 0.9999 || num17 > 1.0001)
+            float sumFNLrps = wqModule.SubModules.RPEM.FNRLrps + wqModule.SubModules.RPEM.FNLLrps + wqModule.SubModules.RPEM.FNDLrps + wqModule.SubModules.RPEM.FNILrps;
+            if (sumFNLrps < 0.9999 || sumFNLrps > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C21  ERROR!  Sum of FNRLrps + FNLLrps + FNDLrps + FNILrps should = 1.0");
-            float num18 = wqModule.SubModules.RPEM.FNRrpr + wqModule.SubModules.RPEM.FNLrpr + wqModule.SubModules.RPEM.FNDrpr + wqModule.SubModules.RPEM.FNIrpr;
-            if (num18 < 0.9999 || num18 > 1.0001)
+            float sumFNrpr = wqModule.SubModules.RPEM.FNRrpr + wqModule.SubModules.RPEM.FNLrpr + wqModule.SubModules.RPEM.FNDrpr + wqModule.SubModules.RPEM.FNIrpr;
+            if (sumFNrpr < 0.9999 || sumFNrpr > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C22  ERROR!  Sum of FNRrpr + FNLrpr + FNDrpr + FNIrpr should = 1.0");
-            float num19 = wqModule.SubModules.RPEM.FNRLrpr + wqModule.SubModules.RPEM.FNLLrpr + wqModule.SubModules.RPEM.FNDLrpr + wqModule.SubModules.RPEM.FNILrpr;
-            if (num19 < 0.9999 || num19 > 1.0001)
+            float sumFNLrpr = wqModule.SubModules.RPEM.FNRLrpr + wqModule.SubModules.RPEM.FNLLrpr + wqModule.SubModules.RPEM.FNDLrpr + wqModule.SubModules.RPEM.FNILrpr;
+            if (sumFNLrpr < 0.9999 || sumFNLrpr > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C22  ERROR!  Sum of FNRLrpr + FNLLrpr + FNDLrpr + FNILrpr should = 1.0");
-            float num20 = wqModule.SubModules.RPEM.FNRrpe + wqModule.SubModules.RPEM.FNLrpe + wqModule.SubModules.RPEM.FNDrpe + wqModule.SubModules.RPEM.FNIrpe;
-            if (num20 < 0.9999 || num20 > 1.0001)
+            float sumFNrpe = wqModule.SubModules.RPEM.FNRrpe + wqModule.SubModules.RPEM.FNLrpe + wqModule.SubModules.RPEM.FNDrpe + wqModule.SubModules.RPEM.FNIrpe;
+            if (sumFNrpe < 0.9999 || sumFNrpe > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C23  ERROR!  Sum of FNRrpe + FNLrpe + FNDrpe + FNIrpe should = 1.0");
-            float num21 = wqModule.SubModules.RPEM.FNRLrpe + wqModule.SubModules.RPEM.FNLLrpe + wqModule.SubModules.RPEM.FNDLrpe + wqModule.SubModules.RPEM.FNILrpe;
-            if (num21 < 0.9999 || num21 > 1.0001)
+            float sumFNLrpe = wqModule.SubModules.RPEM.FNRLrpe + wqModule.SubModules.RPEM.FNLLrpe + wqModule.SubModules.RPEM.FNDLrpe + wqModule.SubModules.RPEM.FNILrpe;
+            if (sumFNLrpe < 0.9999 || sumFNLrpe > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C23  ERROR!  Sum of FNRLrpe + FNLLrpe + FNDLrpe + FNILrpe should = 1.0");
-            float num22 = wqModule.SubModules.RPEM.FNRLrpd + wqModule.SubModules.RPEM.FNLLrpd + wqModule.SubModules.RPEM.FNDLrpd + wqModule.SubModules.RPEM.FNILrpd;
-            if (num22 < 0.9999 || num22 > 1.0001)
+            float sumFNLrpd = wqModule.SubModules.RPEM.FNRLrpd + wqModule.SubModules.RPEM.FNLLrpd + wqModule.SubModules.RPEM.FNDLrpd + wqModule.SubModules.RPEM.FNILrpd;
+            if (sumFNLrpd < 0.9999 || sumFNLrpd > 1.0001)
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C24  ERROR!  Sum of FNRLrpd + FNLLrpd + FNDLrpd + FNILrpd should = 1.0");
             // The C25 check is turned into an early return, so the last warning is reached only
             // when FRPRRPG1 + FRPRRPG2 + FRPRRPG3 falls outside 0.9999 to 1.0001.
-            float num23 = wqModule.SubModules.RPEM.FRPRRPG1 + wqModule.SubModules.RPEM.FRPRRPG2 + wqModule.SubModules.RPEM.FRPRRPG3;
-            if (num23 >= 0.9999 && num23 <= 1.0001)
+            float sumFRPRRPG = wqModule.SubModules.RPEM.FRPRRPG1 + wqModule.SubModules.RPEM.FRPRRPG2 + wqModule.SubModules.RPEM.FRPRRPG3;
+            if (sumFRPRRPG >= 0.9999 && sumFRPRRPG <= 1.0001)
                 return;
             EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Warning: C25  ERROR!  Sum of FRPRRPG1 + FRPRRPG2 + FRPRRPG3 should = 1.0");
         }
