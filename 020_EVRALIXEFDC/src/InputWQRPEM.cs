@@ -1734,7 +1734,7 @@ namespace EVRALIX.EFDC
                 }
                 // This message names fileName even when one of the fallback files was opened.
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Reading " + fileName);
-                string line1 = "";
+                string firstLine = "";
                 try
                 {
                     StreamReader streamReader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
@@ -1744,27 +1744,27 @@ namespace EVRALIX.EFDC
                         // reported as a mismatch below and ends up with the number of valid rows.
                         rpem.nRPEMCells = 0;
                         string[] data;
-                        string line2;
+                        string comment;
                         do
                         {
                             // Skips empty lines and lines whose first character, after trimming,
                             // is in Parse.Comments.
-                            line1 = streamReader.ReadLine().Trim();
+                            firstLine = streamReader.ReadLine().Trim();
                         }
-                        while (!streamReader.EndOfStream && (string.IsNullOrEmpty(line1) || EVRALIX.Common.Parse.Comments.Contains<char>(line1[0])));
+                        while (!streamReader.EndOfStream && (string.IsNullOrEmpty(firstLine) || EVRALIX.Common.Parse.Comments.Contains<char>(firstLine[0])));
                         int index = 0;
                         // The first non-comment line is consumed here, whatever it holds. If it is
                         // a single token, it is taken as NDATA. Anything else leaves the count at
                         // 0, so cell rows have to start on the line after this one.
-                        data = line1.Split(EVRALIX.Common.SystemHelpers.StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
+                        data = firstLine.Split(EVRALIX.Common.SystemHelpers.StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                         if (data != null && data.Length == 1)
                             rpem.nRPEMCells = EVRALIX.Common.Parse.ParseInt(data[0], rpem.nRPEMCells, "");
-                        // line1 does not change inside the loop and holds the first non-comment
+                        // firstLine does not change inside the loop and holds the first non-comment
                         // line throughout, so reading continues until end of file. ReadDataLine
                         // supplies each row.
-                        while (!streamReader.EndOfStream && !string.IsNullOrWhiteSpace(line1))
+                        while (!streamReader.EndOfStream && !string.IsNullOrWhiteSpace(firstLine))
                         {
-                            InputUtilities.ReadDataLine(streamReader, out data, out line2);
+                            InputUtilities.ReadDataLine(streamReader, out data, out comment);
                             // A row needs at least six fields: I, J, then shoot, root, epiphyte
                             // and detritus biomass. Shorter rows are skipped without using a slot,
                             // and extra fields are ignored.
@@ -1830,7 +1830,7 @@ namespace EVRALIX.EFDC
                     }
                 }
                 EVRALIX.Common.SystemHelpers.LimitedLogger.Log("Reading " + fileName);
-                string line1 = "";
+                string firstLine = "";
                 try
                 {
                     StreamReader streamReader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
@@ -1840,19 +1840,19 @@ namespace EVRALIX.EFDC
                         // nRPEMCells at 0.
                         rpem.nRPEMCells = 0;
                         string[] data;
-                        string line2;
+                        string comment;
                         // The first non-comment line is read and discarded. In files that
                         // WriteToICFile writes with INITRPEM = 2, that line holds the start time.
                         // This format has no count line.
                         do
                         {
-                            line1 = streamReader.ReadLine().Trim();
+                            firstLine = streamReader.ReadLine().Trim();
                         }
-                        while (!streamReader.EndOfStream && (string.IsNullOrEmpty(line1) || EVRALIX.Common.Parse.Comments.Contains<char>(line1[0])));
+                        while (!streamReader.EndOfStream && (string.IsNullOrEmpty(firstLine) || EVRALIX.Common.Parse.Comments.Contains<char>(firstLine[0])));
                         int index = 0;
-                        while (!streamReader.EndOfStream && !string.IsNullOrWhiteSpace(line1))
+                        while (!streamReader.EndOfStream && !string.IsNullOrWhiteSpace(firstLine))
                         {
-                            InputUtilities.ReadDataLine(streamReader, out data, out line2);
+                            InputUtilities.ReadDataLine(streamReader, out data, out comment);
                             // A row needs at least five fields: the cell number, then shoot, root,
                             // epiphyte and detritus biomass.
                             if (data != null && data.Length >= 5)
