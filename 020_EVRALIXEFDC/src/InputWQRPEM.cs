@@ -2630,174 +2630,174 @@ namespace EVRALIX.EFDC
                 return;
             WaterQualityModule wqModule = model.WQModule;
             RPEMModule subModules = wqModule.SubModules.RPEM;
-            string str = File.ReadAllText(fileName);
-            JObject jobject1 = JObject.Parse(str);
-            jobject1.ContainsKey("title");
-            EVRALIX.Common.FileFormats.JSON.ToInt(jobject1, "initial_condition_option", ref subModules.INITRPEM);
-            EVRALIX.Common.FileFormats.JSON.ToInt(jobject1, "water_column_nutrient_linkage", ref subModules.IRPEMWC);
-            EVRALIX.Common.FileFormats.JSON.ToInt(jobject1, "sediment_diagenesis_nutrient_linkage", ref subModules.IRPEMSD);
-            if (jobject1.ContainsKey("initial_carbon_biomass"))
+            string jsonText = File.ReadAllText(fileName);
+            JObject root = JObject.Parse(jsonText);
+            root.ContainsKey("title");
+            EVRALIX.Common.FileFormats.JSON.ToInt(root, "initial_condition_option", ref subModules.INITRPEM);
+            EVRALIX.Common.FileFormats.JSON.ToInt(root, "water_column_nutrient_linkage", ref subModules.IRPEMWC);
+            EVRALIX.Common.FileFormats.JSON.ToInt(root, "sediment_diagenesis_nutrient_linkage", ref subModules.IRPEMSD);
+            if (root.ContainsKey("initial_carbon_biomass"))
             {
                 // Each nested value is parsed again from its own text into a new JObject. A value
                 // under this key that is not a JSON object makes that parse throw.
-                JObject jobject2 = JObject.Parse(jobject1["initial_carbon_biomass"].ToString());
-                EVRALIX.Common.FileFormats.JSON.ToFlt(jobject2, "shoot", ref subModules.RPSO);
-                EVRALIX.Common.FileFormats.JSON.ToFlt(jobject2, "root", ref subModules.RPRO);
-                EVRALIX.Common.FileFormats.JSON.ToFlt(jobject2, "epiphyte", ref subModules.RPEO);
-                EVRALIX.Common.FileFormats.JSON.ToFlt(jobject2, "detritus", ref subModules.RPDO);
+                JObject initialBiomass = JObject.Parse(root["initial_carbon_biomass"].ToString());
+                EVRALIX.Common.FileFormats.JSON.ToFlt(initialBiomass, "shoot", ref subModules.RPSO);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(initialBiomass, "root", ref subModules.RPRO);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(initialBiomass, "epiphyte", ref subModules.RPEO);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(initialBiomass, "detritus", ref subModules.RPDO);
             }
-            if (jobject1.ContainsKey("const_bed_porewater_concentration"))
+            if (root.ContainsKey("const_bed_porewater_concentration"))
             {
-                JObject jobject3 = JObject.Parse(jobject1["const_bed_porewater_concentration"].ToString());
-                EVRALIX.Common.FileFormats.JSON.ToFlt(jobject3, "ammonia", ref subModules.SMNH4);
-                EVRALIX.Common.FileFormats.JSON.ToFlt(jobject3, "nitrate", ref subModules.SMNO3);
-                EVRALIX.Common.FileFormats.JSON.ToFlt(jobject3, "phosphate", ref subModules.SMPO4);
+                JObject porewater = JObject.Parse(root["const_bed_porewater_concentration"].ToString());
+                EVRALIX.Common.FileFormats.JSON.ToFlt(porewater, "ammonia", ref subModules.SMNH4);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(porewater, "nitrate", ref subModules.SMNO3);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(porewater, "phosphate", ref subModules.SMPO4);
             }
             // Key names mirror the ones WriteToFileJSON emits, so a key renamed in one method has
             // to be renamed in the other.
-            if (jobject1.ContainsKey("rooted_plant"))
+            if (root.ContainsKey("rooted_plant"))
             {
-                JObject jobject4 = JObject.Parse(jobject1["rooted_plant"].ToString());
-                EVRALIX.Common.FileFormats.JSON.ToFlt(jobject4, "average_shoot_height_above_bed", ref subModules.HRPS);
-                if (jobject4.ContainsKey("stoichiometric_ratios"))
+                JObject plant = JObject.Parse(root["rooted_plant"].ToString());
+                EVRALIX.Common.FileFormats.JSON.ToFlt(plant, "average_shoot_height_above_bed", ref subModules.HRPS);
+                if (plant.ContainsKey("stoichiometric_ratios"))
                 {
-                    JObject jobject5 = JObject.Parse(jobject4["stoichiometric_ratios"].ToString());
-                    if (jobject5.ContainsKey("root"))
+                    JObject plantRatios = JObject.Parse(plant["stoichiometric_ratios"].ToString());
+                    if (plantRatios.ContainsKey("root"))
                     {
-                        JObject jobject6 = JObject.Parse(jobject5["root"].ToString());
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject6, "nitrogen_to_carbon", ref subModules.RPRNC);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject6, "phosphorus_to_carbon", ref subModules.RPRPC);
+                        JObject rootRatios = JObject.Parse(plantRatios["root"].ToString());
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(rootRatios, "nitrogen_to_carbon", ref subModules.RPRNC);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(rootRatios, "phosphorus_to_carbon", ref subModules.RPRPC);
                     }
-                    if (jobject5.ContainsKey("shoot"))
+                    if (plantRatios.ContainsKey("shoot"))
                     {
-                        JObject jobject7 = JObject.Parse(jobject5["shoot"].ToString());
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject7, "oxygen_to_carbon", ref subModules.RPSOC);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject7, "nitrogen_to_carbon", ref subModules.RPSNC);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject7, "phosphorus_to_carbon", ref subModules.RPSPC);
+                        JObject shootRatios = JObject.Parse(plantRatios["shoot"].ToString());
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(shootRatios, "oxygen_to_carbon", ref subModules.RPSOC);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(shootRatios, "nitrogen_to_carbon", ref subModules.RPSNC);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(shootRatios, "phosphorus_to_carbon", ref subModules.RPSPC);
                     }
                 }
-                if (jobject4.ContainsKey("respiration"))
+                if (plant.ContainsKey("respiration"))
                 {
-                    JObject jobject8 = JObject.Parse(jobject4["respiration"].ToString());
-                    if (jobject8.ContainsKey("root"))
+                    JObject plantRespiration = JObject.Parse(plant["respiration"].ToString());
+                    if (plantRespiration.ContainsKey("root"))
                     {
-                        JObject jobject9 = JObject.Parse(jobject8["root"].ToString());
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject9, "max_respiration_rate", ref subModules.RMRPR);
+                        JObject rootRespiration = JObject.Parse(plantRespiration["root"].ToString());
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(rootRespiration, "max_respiration_rate", ref subModules.RMRPR);
                         // In the written file this block is "temperature_effects", holding the
                         // suboptimal and superoptimal temperatures and their effects. The ref
                         // arguments follow that order: lower limit, upper limit, lower
                         // coefficient, upper coefficient.
-                        JSON.ReadTemperatureEffects(jobject9, ref subModules.TR1RPR, ref subModules.TR2RPR, ref subModules.rKTR1RPR, ref subModules.rKTR2RPR);
+                        JSON.ReadTemperatureEffects(rootRespiration, ref subModules.TR1RPR, ref subModules.TR2RPR, ref subModules.rKTR1RPR, ref subModules.rKTR2RPR);
                     }
-                    if (jobject8.ContainsKey("shoot"))
+                    if (plantRespiration.ContainsKey("shoot"))
                     {
-                        JObject jobject10 = JObject.Parse(jobject8["shoot"].ToString());
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject10, "max_respiration_rate", ref subModules.RMRPS);
-                        JSON.ReadTemperatureEffects(jobject10, ref subModules.TR1RPS, ref subModules.TR2RPS, ref subModules.rKTR1RPS, ref subModules.rKTR2RPS);
+                        JObject shootRespiration = JObject.Parse(plantRespiration["shoot"].ToString());
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(shootRespiration, "max_respiration_rate", ref subModules.RMRPS);
+                        JSON.ReadTemperatureEffects(shootRespiration, ref subModules.TR1RPS, ref subModules.TR2RPS, ref subModules.rKTR1RPS, ref subModules.rKTR2RPS);
                     }
                 }
-                if (jobject4.ContainsKey("excretion"))
+                if (plant.ContainsKey("excretion"))
                 {
-                    JObject jobject11 = JObject.Parse(jobject4["excretion"].ToString());
-                    if (jobject11.ContainsKey("root"))
+                    JObject plantExcretion = JObject.Parse(plant["excretion"].ToString());
+                    if (plantExcretion.ContainsKey("root"))
                     {
-                        JObject jobject12 = JObject.Parse(jobject11["root"].ToString());
+                        JObject rootExcretion = JObject.Parse(plantExcretion["root"].ToString());
                         // On the written side, excretion holds fraction_of_carbon (RPOC, LPOC,
                         // DOC), fraction_of_phosphorus (RPOP, LPOP, DOP, PO4) and
                         // fraction_of_nitrogen (RPON, LPON, DON, NH4). The ref arguments run
                         // refractory, labile, dissolved, then inorganic.
-                        JSON.ReadCarbonFractions(jobject12, ref subModules.FCRrpr, ref subModules.FCLrpr, ref subModules.FCDrpr);
-                        JSON.ReadPhosphorusFractions(jobject12, ref subModules.FPRrpr, ref subModules.FPLrpr, ref subModules.FPDrpr, ref subModules.FPIrpr);
-                        JSON.ReadNitrogenFractions(jobject12, ref subModules.FNRrpr, ref subModules.FNLrpr, ref subModules.FNDrpr, ref subModules.FNIrpr);
+                        JSON.ReadCarbonFractions(rootExcretion, ref subModules.FCRrpr, ref subModules.FCLrpr, ref subModules.FCDrpr);
+                        JSON.ReadPhosphorusFractions(rootExcretion, ref subModules.FPRrpr, ref subModules.FPLrpr, ref subModules.FPDrpr, ref subModules.FPIrpr);
+                        JSON.ReadNitrogenFractions(rootExcretion, ref subModules.FNRrpr, ref subModules.FNLrpr, ref subModules.FNDrpr, ref subModules.FNIrpr);
                     }
-                    if (jobject11.ContainsKey("shoot"))
+                    if (plantExcretion.ContainsKey("shoot"))
                     {
-                        JObject jobject13 = JObject.Parse(jobject11["shoot"].ToString());
-                        JSON.ReadCarbonFractions(jobject13, ref subModules.FCRrps, ref subModules.FCLrps, ref subModules.FCDrps);
-                        JSON.ReadPhosphorusFractions(jobject13, ref subModules.FPRrps, ref subModules.FPLrps, ref subModules.FPDrps, ref subModules.FPIrps);
-                        JSON.ReadNitrogenFractions(jobject13, ref subModules.FNRrps, ref subModules.FNLrps, ref subModules.FNDrps, ref subModules.FNIrps);
+                        JObject shootExcretion = JObject.Parse(plantExcretion["shoot"].ToString());
+                        JSON.ReadCarbonFractions(shootExcretion, ref subModules.FCRrps, ref subModules.FCLrps, ref subModules.FCDrps);
+                        JSON.ReadPhosphorusFractions(shootExcretion, ref subModules.FPRrps, ref subModules.FPLrps, ref subModules.FPDrps, ref subModules.FPIrps);
+                        JSON.ReadNitrogenFractions(shootExcretion, ref subModules.FNRrps, ref subModules.FNLrps, ref subModules.FNDrps, ref subModules.FNIrps);
                     }
                 }
-                if (jobject4.ContainsKey("growth"))
+                if (plant.ContainsKey("growth"))
                 {
-                    JObject jobject14 = JObject.Parse(jobject4["growth"].ToString());
-                    EVRALIX.Common.FileFormats.JSON.ToFlt(jobject14, "max_rooted_depth", ref subModules.HRPEMIC);
-                    EVRALIX.Common.FileFormats.JSON.ToFlt(jobject14, "optimum_water_depth_for_growth", ref subModules.HOPT);
-                    EVRALIX.Common.FileFormats.JSON.ToFlt(jobject14, "max_SSW_for_optimum_growth", ref subModules.rISSOM);
-                    if (jobject14.ContainsKey("root_to_shoot_carbon_transport"))
+                    JObject plantGrowth = JObject.Parse(plant["growth"].ToString());
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(plantGrowth, "max_rooted_depth", ref subModules.HRPEMIC);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(plantGrowth, "optimum_water_depth_for_growth", ref subModules.HOPT);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(plantGrowth, "max_SSW_for_optimum_growth", ref subModules.rISSOM);
+                    if (plantGrowth.ContainsKey("root_to_shoot_carbon_transport"))
                     {
-                        JObject jobject15 = JObject.Parse(jobject14["root_to_shoot_carbon_transport"].ToString());
+                        JObject transport = JObject.Parse(plantGrowth["root_to_shoot_carbon_transport"].ToString());
                         // transport_option is the integer iJRPRS, the same switch as the first
                         // field of card C5.
-                        EVRALIX.Common.FileFormats.JSON.ToInt(jobject15, "transport_option", ref subModules.iJRPRS);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject15, "const_positive_carbon_transport", ref subModules.rJRPRSC);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject15, "transfer_rate_ratio", ref subModules.rKRPORS);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject15, "observed_ratio", ref subModules.ROSR);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject15, "light_dependent_transfer_rate", ref subModules.rKRPRS);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject15, "half_sat_solar_ratio_at_surface", ref subModules.rISSS);
+                        EVRALIX.Common.FileFormats.JSON.ToInt(transport, "transport_option", ref subModules.iJRPRS);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(transport, "const_positive_carbon_transport", ref subModules.rJRPRSC);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(transport, "transfer_rate_ratio", ref subModules.rKRPORS);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(transport, "observed_ratio", ref subModules.ROSR);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(transport, "light_dependent_transfer_rate", ref subModules.rKRPRS);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(transport, "half_sat_solar_ratio_at_surface", ref subModules.rISSS);
                     }
-                    if (jobject14.ContainsKey("root"))
+                    if (plantGrowth.ContainsKey("root"))
                     {
-                        JObject jobject16 = JObject.Parse(jobject14["root"].ToString());
-                        if (jobject16.ContainsKey("nutrient_limits"))
+                        JObject rootGrowth = JObject.Parse(plantGrowth["root"].ToString());
+                        if (rootGrowth.ContainsKey("nutrient_limits"))
                         {
-                            JObject jobject17 = JObject.Parse(jobject16["nutrient_limits"].ToString());
-                            EVRALIX.Common.FileFormats.JSON.ToFlt(jobject17, "half_sat_const_for_nitrogen_uptake_from_bed", ref subModules.rKHNRPR);
-                            EVRALIX.Common.FileFormats.JSON.ToFlt(jobject17, "half_sat_const_for_phosphorus_uptake_from_bed", ref subModules.rKHPRPR);
+                            JObject rootLimits = JObject.Parse(rootGrowth["nutrient_limits"].ToString());
+                            EVRALIX.Common.FileFormats.JSON.ToFlt(rootLimits, "half_sat_const_for_nitrogen_uptake_from_bed", ref subModules.rKHNRPR);
+                            EVRALIX.Common.FileFormats.JSON.ToFlt(rootLimits, "half_sat_const_for_phosphorus_uptake_from_bed", ref subModules.rKHPRPR);
                         }
                     }
-                    if (jobject14.ContainsKey("shoot"))
+                    if (plantGrowth.ContainsKey("shoot"))
                     {
-                        JObject jobject18 = JObject.Parse(jobject14["shoot"].ToString());
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject18, "max_growth_rate", ref subModules.PMRPS);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject18, "fraction_of_production_transferred_to_roots", ref subModules.FPRPR);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject18, "half_sat_nitrogen_preference", ref subModules.rKHNPRPS);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject18, "self_shading", ref subModules.rKSH);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject18, "half_sat_const_for_irradiance", ref subModules.rKHI);
-                        if (jobject18.ContainsKey("nutrient_limits"))
+                        JObject shootGrowth = JObject.Parse(plantGrowth["shoot"].ToString());
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(shootGrowth, "max_growth_rate", ref subModules.PMRPS);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(shootGrowth, "fraction_of_production_transferred_to_roots", ref subModules.FPRPR);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(shootGrowth, "half_sat_nitrogen_preference", ref subModules.rKHNPRPS);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(shootGrowth, "self_shading", ref subModules.rKSH);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(shootGrowth, "half_sat_const_for_irradiance", ref subModules.rKHI);
+                        if (shootGrowth.ContainsKey("nutrient_limits"))
                         {
-                            JObject jobject19 = JObject.Parse(jobject18["nutrient_limits"].ToString());
-                            EVRALIX.Common.FileFormats.JSON.ToFlt(jobject19, "half_sat_const_for_nitrogen_uptake_from_water", ref subModules.rKHNRPS);
-                            EVRALIX.Common.FileFormats.JSON.ToFlt(jobject19, "half_sat_const_for_phosphorus_uptake_from_water", ref subModules.rKHPRPS);
+                            JObject shootLimits = JObject.Parse(shootGrowth["nutrient_limits"].ToString());
+                            EVRALIX.Common.FileFormats.JSON.ToFlt(shootLimits, "half_sat_const_for_nitrogen_uptake_from_water", ref subModules.rKHNRPS);
+                            EVRALIX.Common.FileFormats.JSON.ToFlt(shootLimits, "half_sat_const_for_phosphorus_uptake_from_water", ref subModules.rKHPRPS);
                         }
-                        JSON.ReadTemperatureEffects(jobject18, ref subModules.TP1RPS, ref subModules.TP2RPS, ref subModules.rKTP1RPS, ref subModules.rKTP2RPS);
+                        JSON.ReadTemperatureEffects(shootGrowth, ref subModules.TP1RPS, ref subModules.TP2RPS, ref subModules.rKTP1RPS, ref subModules.rKTP2RPS);
                     }
                 }
-                if (jobject4.ContainsKey("non_respiration_loss"))
+                if (plant.ContainsKey("non_respiration_loss"))
                 {
-                    JObject jobject20 = JObject.Parse(jobject4["non_respiration_loss"].ToString());
-                    if (jobject20.ContainsKey("root"))
+                    JObject plantLoss = JObject.Parse(plant["non_respiration_loss"].ToString());
+                    if (plantLoss.ContainsKey("root"))
                     {
-                        JObject jobject21 = JObject.Parse(jobject20["root"].ToString());
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject21, "loss_rate", ref subModules.rLRPR);
-                        JSON.ReadCarbonFractions(jobject21, ref subModules.FCRLrpr, ref subModules.FCLLrpr, ref subModules.FCDLrpr);
-                        JSON.ReadPhosphorusFractions(jobject21, ref subModules.FPRLrpr, ref subModules.FPLLrpr, ref subModules.FPDLrpr, ref subModules.FPILrpr);
-                        JSON.ReadNitrogenFractions(jobject21, ref subModules.FNRLrpr, ref subModules.FNLLrpr, ref subModules.FNDLrpr, ref subModules.FNILrpr);
+                        JObject rootLoss = JObject.Parse(plantLoss["root"].ToString());
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(rootLoss, "loss_rate", ref subModules.rLRPR);
+                        JSON.ReadCarbonFractions(rootLoss, ref subModules.FCRLrpr, ref subModules.FCLLrpr, ref subModules.FCDLrpr);
+                        JSON.ReadPhosphorusFractions(rootLoss, ref subModules.FPRLrpr, ref subModules.FPLLrpr, ref subModules.FPDLrpr, ref subModules.FPILrpr);
+                        JSON.ReadNitrogenFractions(rootLoss, ref subModules.FNRLrpr, ref subModules.FNLLrpr, ref subModules.FNDLrpr, ref subModules.FNILrpr);
                     }
-                    if (jobject20.ContainsKey("shoot"))
+                    if (plantLoss.ContainsKey("shoot"))
                     {
-                        JObject jobject22 = JObject.Parse(jobject20["shoot"].ToString());
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject22, "loss_rate", ref subModules.rLRPS);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject22, "fraction_to_detritus", ref subModules.FRPSD);
-                        JSON.ReadCarbonFractions(jobject22, ref subModules.FCRLrps, ref subModules.FCLLrps, ref subModules.FCDLrps);
-                        JSON.ReadPhosphorusFractions(jobject22, ref subModules.FPRLrps, ref subModules.FPLLrps, ref subModules.FPDLrps, ref subModules.FPILrps);
-                        JSON.ReadNitrogenFractions(jobject22, ref subModules.FNRLrps, ref subModules.FNLLrps, ref subModules.FNDLrps, ref subModules.FNILrps);
+                        JObject shootLoss = JObject.Parse(plantLoss["shoot"].ToString());
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(shootLoss, "loss_rate", ref subModules.rLRPS);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(shootLoss, "fraction_to_detritus", ref subModules.FRPSD);
+                        JSON.ReadCarbonFractions(shootLoss, ref subModules.FCRLrps, ref subModules.FCLLrps, ref subModules.FCDLrps);
+                        JSON.ReadPhosphorusFractions(shootLoss, ref subModules.FPRLrps, ref subModules.FPLLrps, ref subModules.FPDLrps, ref subModules.FPILrps);
+                        JSON.ReadNitrogenFractions(shootLoss, ref subModules.FNRLrps, ref subModules.FNLLrps, ref subModules.FNDLrps, ref subModules.FNILrps);
                     }
-                    if (jobject20.ContainsKey("detritus"))
+                    if (plantLoss.ContainsKey("detritus"))
                     {
-                        JObject jobject23 = JObject.Parse(jobject20["detritus"].ToString());
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject23, "loss_rate_at_bottom", ref subModules.rLRPD);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject23, "fraction_to_detritus", ref subModules.FRPSD);
-                        JSON.ReadCarbonFractions(jobject23, ref subModules.FCRLrpd, ref subModules.FCLLrpd, ref subModules.FCDLrpd);
-                        JSON.ReadPhosphorusFractions(jobject23, ref subModules.FPRLrpd, ref subModules.FPLLrpd, ref subModules.FPDLrpd, ref subModules.FPILrpd);
-                        JSON.ReadNitrogenFractions(jobject23, ref subModules.FNRLrpd, ref subModules.FNLLrpd, ref subModules.FNDLrpd, ref subModules.FNILrpd);
+                        JObject detritusLoss = JObject.Parse(plantLoss["detritus"].ToString());
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(detritusLoss, "loss_rate_at_bottom", ref subModules.rLRPD);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(detritusLoss, "fraction_to_detritus", ref subModules.FRPSD);
+                        JSON.ReadCarbonFractions(detritusLoss, ref subModules.FCRLrpd, ref subModules.FCLLrpd, ref subModules.FCDLrpd);
+                        JSON.ReadPhosphorusFractions(detritusLoss, ref subModules.FPRLrpd, ref subModules.FPLLrpd, ref subModules.FPDLrpd, ref subModules.FPILrpd);
+                        JSON.ReadNitrogenFractions(detritusLoss, ref subModules.FNRLrpd, ref subModules.FNLLrpd, ref subModules.FNDLrpd, ref subModules.FNILrpd);
                     }
                 }
-                if (jobject4.ContainsKey("transfer_of_root_generated_RPOM_to_sediment"))
+                if (plant.ContainsKey("transfer_of_root_generated_RPOM_to_sediment"))
                 {
                     // The array holds FRPRRPG1, FRPRRPG2 and FRPRRPG3 in that order. A shorter
                     // array sets only the leading ones, and entries after the third are ignored.
-                    JArray jarray = JArray.Parse(jobject4["transfer_of_root_generated_RPOM_to_sediment"].ToString());
+                    JArray jarray = JArray.Parse(plant["transfer_of_root_generated_RPOM_to_sediment"].ToString());
                     if (jarray.Count > 0)
                         subModules.FRPRRPG1 = EVRALIX.Common.Parse.ParseFltSafe(jarray[0].ToString(), subModules.FRPRRPG1, "");
                     if (jarray.Count > 1)
@@ -2806,57 +2806,57 @@ namespace EVRALIX.EFDC
                         subModules.FRPRRPG3 = EVRALIX.Common.Parse.ParseFltSafe(jarray[2].ToString(), subModules.FRPRRPG3, "");
                 }
             }
-            if (jobject1.ContainsKey("epiphyte"))
+            if (root.ContainsKey("epiphyte"))
             {
-                JObject jobject24 = JObject.Parse(jobject1["epiphyte"].ToString());
-                if (jobject24.ContainsKey("stoichiometric_ratios"))
+                JObject epiphyte = JObject.Parse(root["epiphyte"].ToString());
+                if (epiphyte.ContainsKey("stoichiometric_ratios"))
                 {
-                    JObject jobject25 = JObject.Parse(jobject24["stoichiometric_ratios"].ToString());
-                    EVRALIX.Common.FileFormats.JSON.ToFlt(jobject25, "oxygen_to_carbon", ref subModules.RPEOC);
-                    EVRALIX.Common.FileFormats.JSON.ToFlt(jobject25, "nitrogen_to_carbon", ref subModules.RPENC);
-                    EVRALIX.Common.FileFormats.JSON.ToFlt(jobject25, "phosphorus_to_carbon", ref subModules.RPEPC);
-                    EVRALIX.Common.FileFormats.JSON.ToFlt(jobject25, "carbon_to_chlorophyll_ratio", ref subModules.CChlRPE);
+                    JObject epiphyteRatios = JObject.Parse(epiphyte["stoichiometric_ratios"].ToString());
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(epiphyteRatios, "oxygen_to_carbon", ref subModules.RPEOC);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(epiphyteRatios, "nitrogen_to_carbon", ref subModules.RPENC);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(epiphyteRatios, "phosphorus_to_carbon", ref subModules.RPEPC);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(epiphyteRatios, "carbon_to_chlorophyll_ratio", ref subModules.CChlRPE);
                 }
-                if (jobject24.ContainsKey("respiration"))
+                if (epiphyte.ContainsKey("respiration"))
                 {
-                    JObject jobject26 = JObject.Parse(jobject24["respiration"].ToString());
-                    EVRALIX.Common.FileFormats.JSON.ToFlt(jobject26, "max_respiration_rate", ref subModules.RMRPE);
-                    JSON.ReadTemperatureEffects(jobject26, ref subModules.TR1RPE, ref subModules.TR2RPE, ref subModules.rKTR1RPE, ref subModules.rKTR2RPE);
+                    JObject epiphyteRespiration = JObject.Parse(epiphyte["respiration"].ToString());
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(epiphyteRespiration, "max_respiration_rate", ref subModules.RMRPE);
+                    JSON.ReadTemperatureEffects(epiphyteRespiration, ref subModules.TR1RPE, ref subModules.TR2RPE, ref subModules.rKTR1RPE, ref subModules.rKTR2RPE);
                 }
-                if (jobject24.ContainsKey("excretion"))
+                if (epiphyte.ContainsKey("excretion"))
                 {
-                    JObject jobject27 = JObject.Parse(jobject24["excretion"].ToString());
-                    JSON.ReadCarbonFractions(jobject27, ref subModules.FCRrpe, ref subModules.FCLrpe, ref subModules.FCDrpe);
-                    JSON.ReadPhosphorusFractions(jobject27, ref subModules.FPRrpe, ref subModules.FPLrpe, ref subModules.FPDrpe, ref subModules.FPIrpe);
-                    JSON.ReadNitrogenFractions(jobject27, ref subModules.FNRrpe, ref subModules.FNLrpe, ref subModules.FNDrpe, ref subModules.FNIrpe);
+                    JObject epiphyteExcretion = JObject.Parse(epiphyte["excretion"].ToString());
+                    JSON.ReadCarbonFractions(epiphyteExcretion, ref subModules.FCRrpe, ref subModules.FCLrpe, ref subModules.FCDrpe);
+                    JSON.ReadPhosphorusFractions(epiphyteExcretion, ref subModules.FPRrpe, ref subModules.FPLrpe, ref subModules.FPDrpe, ref subModules.FPIrpe);
+                    JSON.ReadNitrogenFractions(epiphyteExcretion, ref subModules.FNRrpe, ref subModules.FNLrpe, ref subModules.FNDrpe, ref subModules.FNIrpe);
                 }
-                if (jobject24.ContainsKey("growth"))
+                if (epiphyte.ContainsKey("growth"))
                 {
-                    JObject jobject28 = JObject.Parse(jobject24["growth"].ToString());
-                    EVRALIX.Common.FileFormats.JSON.ToInt(jobject28, "growing_option", ref subModules.IRPEME);
-                    EVRALIX.Common.FileFormats.JSON.ToFlt(jobject28, "max_growth_rate", ref subModules.PMRPE);
-                    EVRALIX.Common.FileFormats.JSON.ToFlt(jobject28, "half_sat_nitrogen_preference", ref subModules.rKHNPRPE);
-                    EVRALIX.Common.FileFormats.JSON.ToFlt(jobject28, "max_SSW_for_optimum_growth", ref subModules.rISSOEM);
-                    EVRALIX.Common.FileFormats.JSON.ToFlt(jobject28, "light_extinction_coef_for_chlorophyll", ref subModules.rKeRPE);
-                    if (jobject28.ContainsKey("nutrient_limits"))
+                    JObject epiphyteGrowth = JObject.Parse(epiphyte["growth"].ToString());
+                    EVRALIX.Common.FileFormats.JSON.ToInt(epiphyteGrowth, "growing_option", ref subModules.IRPEME);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(epiphyteGrowth, "max_growth_rate", ref subModules.PMRPE);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(epiphyteGrowth, "half_sat_nitrogen_preference", ref subModules.rKHNPRPE);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(epiphyteGrowth, "max_SSW_for_optimum_growth", ref subModules.rISSOEM);
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(epiphyteGrowth, "light_extinction_coef_for_chlorophyll", ref subModules.rKeRPE);
+                    if (epiphyteGrowth.ContainsKey("nutrient_limits"))
                     {
-                        JObject jobject29 = JObject.Parse(jobject28["nutrient_limits"].ToString());
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject29, "half_sat_const_for_nitrogen_uptake", ref subModules.rKHNRPE);
-                        EVRALIX.Common.FileFormats.JSON.ToFlt(jobject29, "half_sat_const_for_phosphorus_uptake", ref subModules.rKHPRPE);
+                        JObject epiphyteLimits = JObject.Parse(epiphyteGrowth["nutrient_limits"].ToString());
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(epiphyteLimits, "half_sat_const_for_nitrogen_uptake", ref subModules.rKHNRPE);
+                        EVRALIX.Common.FileFormats.JSON.ToFlt(epiphyteLimits, "half_sat_const_for_phosphorus_uptake", ref subModules.rKHPRPE);
                     }
-                    JSON.ReadTemperatureEffects(jobject28, ref subModules.TP1RPE, ref subModules.TP2RPE, ref subModules.rKTP1RPE, ref subModules.rKTP2RPE);
+                    JSON.ReadTemperatureEffects(epiphyteGrowth, ref subModules.TP1RPE, ref subModules.TP2RPE, ref subModules.rKTP1RPE, ref subModules.rKTP2RPE);
                 }
-                if (jobject24.ContainsKey("non_respiration_loss"))
+                if (epiphyte.ContainsKey("non_respiration_loss"))
                 {
-                    JObject jobject30 = JObject.Parse(jobject24["non_respiration_loss"].ToString());
-                    EVRALIX.Common.FileFormats.JSON.ToFlt(jobject30, "loss_rate", ref subModules.rLRPE);
-                    JSON.ReadCarbonFractions(jobject30, ref subModules.FCRLrpe, ref subModules.FCLLrpe, ref subModules.FCDLrpe);
-                    JSON.ReadPhosphorusFractions(jobject30, ref subModules.FPRLrpe, ref subModules.FPLLrpe, ref subModules.FPDLrpe, ref subModules.FPILrpe);
-                    JSON.ReadNitrogenFractions(jobject30, ref subModules.FNRLrpe, ref subModules.FNLLrpe, ref subModules.FNDLrpe, ref subModules.FNILrpe);
+                    JObject epiphyteLoss = JObject.Parse(epiphyte["non_respiration_loss"].ToString());
+                    EVRALIX.Common.FileFormats.JSON.ToFlt(epiphyteLoss, "loss_rate", ref subModules.rLRPE);
+                    JSON.ReadCarbonFractions(epiphyteLoss, ref subModules.FCRLrpe, ref subModules.FCLLrpe, ref subModules.FCDLrpe);
+                    JSON.ReadPhosphorusFractions(epiphyteLoss, ref subModules.FPRLrpe, ref subModules.FPLLrpe, ref subModules.FPDLrpe, ref subModules.FPILrpe);
+                    JSON.ReadNitrogenFractions(epiphyteLoss, ref subModules.FNRLrpe, ref subModules.FNLLrpe, ref subModules.FNDLrpe, ref subModules.FNILrpe);
                 }
-                if (jobject24.ContainsKey("transfer_of_root_generated_RPOM_to_sediment"))
+                if (epiphyte.ContainsKey("transfer_of_root_generated_RPOM_to_sediment"))
                 {
-                    JArray jarray = JArray.Parse(jobject24["transfer_of_root_generated_RPOM_to_sediment"].ToString());
+                    JArray jarray = JArray.Parse(epiphyte["transfer_of_root_generated_RPOM_to_sediment"].ToString());
                     if (jarray.Count > 0)
                         subModules.FRPRRPG1 = EVRALIX.Common.Parse.ParseFltSafe(jarray[0].ToString(), subModules.FRPRRPG1, "");
                     if (jarray.Count > 1)
@@ -2865,51 +2865,51 @@ namespace EVRALIX.EFDC
                         subModules.FRPRRPG3 = EVRALIX.Common.Parse.ParseFltSafe(jarray[2].ToString(), subModules.FRPRRPG3, "");
                 }
             }
-            if (jobject1.ContainsKey("salinity_toxicity"))
+            if (root.ContainsKey("salinity_toxicity"))
             {
-                JObject jobject31 = JObject.Parse(jobject1["salinity_toxicity"].ToString());
-                EVRALIX.Common.FileFormats.JSON.ToInt(jobject31, "salinity_effect_option", ref subModules.iSTOXRPE);
-                EVRALIX.Common.FileFormats.JSON.ToFlt(jobject31, "STOXS", ref subModules.STOXS);
-                EVRALIX.Common.FileFormats.JSON.ToFlt(jobject31, "STOXE", ref subModules.STOXE);
+                JObject salinityToxicity = JObject.Parse(root["salinity_toxicity"].ToString());
+                EVRALIX.Common.FileFormats.JSON.ToInt(salinityToxicity, "salinity_effect_option", ref subModules.iSTOXRPE);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(salinityToxicity, "STOXS", ref subModules.STOXS);
+                EVRALIX.Common.FileFormats.JSON.ToFlt(salinityToxicity, "STOXE", ref subModules.STOXE);
             }
             // Each early return below ends the whole method, so any new section has to be read
             // before these returns.
-            if (!jobject1.ContainsKey("output"))
+            if (!root.ContainsKey("output"))
                 return;
-            JObject jobject32 = JObject.Parse(jobject1["output"].ToString());
-            EVRALIX.Common.FileFormats.JSON.ToInt(jobject32, "number_of_EE_WC_writes", ref subModules.NRPEMEE);
-            if (jobject32.ContainsKey("spatial_output"))
+            JObject output = JObject.Parse(root["output"].ToString());
+            EVRALIX.Common.FileFormats.JSON.ToInt(output, "number_of_EE_WC_writes", ref subModules.NRPEMEE);
+            if (output.ContainsKey("spatial_output"))
             {
-                JObject jobject33 = JObject.Parse(jobject32["spatial_output"].ToString());
-                EVRALIX.Common.FileFormats.JSON.ToInt(jobject33, "output_option", ref subModules.ISRPEMSPAC);
-                EVRALIX.Common.FileFormats.JSON.ToInt(jobject33, "output_frequency", ref subModules.ISRPEMSPFR);
+                JObject spatialOutput = JObject.Parse(output["spatial_output"].ToString());
+                EVRALIX.Common.FileFormats.JSON.ToInt(spatialOutput, "output_option", ref subModules.ISRPEMSPAC);
+                EVRALIX.Common.FileFormats.JSON.ToInt(spatialOutput, "output_frequency", ref subModules.ISRPEMSPFR);
             }
-            if (!jobject32.ContainsKey("time_series_output"))
+            if (!output.ContainsKey("time_series_output"))
                 return;
-            JObject jobject34 = JObject.Parse(jobject32["time_series_output"].ToString());
-            EVRALIX.Common.FileFormats.JSON.ToInt(jobject34, "output_option", ref subModules.ISRPEMTIME);
-            EVRALIX.Common.FileFormats.JSON.ToInt(jobject34, "output_frequency", ref subModules.ISRPEMTIFR);
+            JObject timeSeriesOutput = JObject.Parse(output["time_series_output"].ToString());
+            EVRALIX.Common.FileFormats.JSON.ToInt(timeSeriesOutput, "output_option", ref subModules.ISRPEMTIME);
+            EVRALIX.Common.FileFormats.JSON.ToInt(timeSeriesOutput, "output_frequency", ref subModules.ISRPEMTIFR);
             // number_of_locations is read before the resize below, which sizes the arrays from it.
-            EVRALIX.Common.FileFormats.JSON.ToInt(jobject34, "number_of_locations", ref subModules.ISRPEMTILC);
+            EVRALIX.Common.FileFormats.JSON.ToInt(timeSeriesOutput, "number_of_locations", ref subModules.ISRPEMTILC);
             // The location arrays are resized only when output_locations is present.
-            if (!jobject34.ContainsKey("output_locations"))
+            if (!timeSeriesOutput.ContainsKey("output_locations"))
                 return;
             // The arrays are sized to ISRPEMTILC, whether that value came from this file or was
             // already held.
             EVRALIX.Common.SystemHelpers.ArrayResize.Resize1D(ref subModules.IRPEMTS, subModules.ISRPEMTILC);
             EVRALIX.Common.SystemHelpers.ArrayResize.Resize1D(ref subModules.JRPEMTS, subModules.ISRPEMTILC);
-            JArray jarray1 = JArray.Parse(jobject34["output_locations"].ToString());
+            JArray locations = JArray.Parse(timeSeriesOutput["output_locations"].ToString());
             // The loop is bounded by both the count and the array length. Extra pairs are ignored,
             // and slots after the last given pair keep what Resize1D left in them.
-            for (int index = 0; index < subModules.ISRPEMTILC && index < jarray1.Count; ++index)
+            for (int index = 0; index < subModules.ISRPEMTILC && index < locations.Count; ++index)
             {
-                JArray jarray2 = JArray.Parse(jarray1[index].ToString());
+                JArray location = JArray.Parse(locations[index].ToString());
                 // Each location is an [I, J] pair. An entry with fewer than two elements leaves
                 // its slot unchanged, and an entry that is not an array makes JArray.Parse throw.
-                if (jarray2.Count > 1)
+                if (location.Count > 1)
                 {
-                    subModules.IRPEMTS[index] = EVRALIX.Common.Parse.ParseInt(jarray2[0].ToString(), subModules.IRPEMTS[index], "");
-                    subModules.JRPEMTS[index] = EVRALIX.Common.Parse.ParseInt(jarray2[1].ToString(), subModules.JRPEMTS[index], "");
+                    subModules.IRPEMTS[index] = EVRALIX.Common.Parse.ParseInt(location[0].ToString(), subModules.IRPEMTS[index], "");
+                    subModules.JRPEMTS[index] = EVRALIX.Common.Parse.ParseInt(location[1].ToString(), subModules.JRPEMTS[index], "");
                 }
             }
         }
