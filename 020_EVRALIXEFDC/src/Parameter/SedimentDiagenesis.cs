@@ -160,13 +160,13 @@ namespace EVRALIX.EFDC.Parameter
         {
             timeIdx = GetTimeIdx(time, timeIdx);
             int cellNum = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
-            float[][][]? numArray1 = GetValues(time, timeIdx, cellIdx);
-            if (numArray1 == null)
+            float[][][]? classValues = GetValues(time, timeIdx, cellIdx);
+            if (classValues == null)
             {
                 return null;
             }
 
-            float[]? numArray2 = new float[cellNum];
+            float[]? cellValues = new float[cellNum];
             // Also sets the name that Describe reports, so that name follows the last query.
             GetLayerName(lyrOpts.ClassOption, lyrOpts.LegacyLayerOption());
             if (lyrOpts.ClassOption == 0)
@@ -175,7 +175,7 @@ namespace EVRALIX.EFDC.Parameter
                 {
                     for (int i = 0; i < m_NC; ++i)
                     {
-                        numArray2[k] += numArray1[i][k][0];
+                        cellValues[k] += classValues[i][k][0];
                     }
                 }
             }
@@ -184,10 +184,10 @@ namespace EVRALIX.EFDC.Parameter
                 int i = lyrOpts.ClassOption > 0 ? lyrOpts.ClassOption - 1 : 0;
                 for (int k = 0; k < cellNum; ++k)
                 {
-                    numArray2[k] = numArray1[i][k][0];
+                    cellValues[k] = classValues[i][k][0];
                 }
             }
-            return [numArray2];
+            return [cellValues];
         }
 
         public override FieldDescription Describe(FieldRequest request)
@@ -206,18 +206,18 @@ namespace EVRALIX.EFDC.Parameter
             {
                 return null;
             }
-            float[][][]? numArray1 = null;
+            float[][][]? series = null;
             double[]? times = m_model.GetTimes(ID);
             // Limits the end index to the last time available for this parameter.
             timeIdxEnd = times != null ? Math.Min(timeIdxEnd, times.Length - 1) : timeIdxEnd;
-            int num1 = timeIdxEnd - timeIdxBegin + 1;
+            int timeCount = timeIdxEnd - timeIdxBegin + 1;
             int cellNum = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             int timeIndex;
-            float[][]? numArray2 = null;
+            float[][]? slice = null;
             timeIdxEnd = times != null ? Math.Min(timeIdxEnd, times.Length - 1) : timeIdxEnd;
             double tsta = times == null ? m_model.JsonInputData.RunControl.Timing.StartTime : times[timeIdxBegin];
             double tend = times == null ? m_model.JsonInputData.RunControl.Timing.EndTime : times[timeIdxEnd];
-            ArrayResize.Resize3D(ref numArray1, cellNum, num1, 1);
+            ArrayResize.Resize3D(ref series, cellNum, timeCount, 1);
             // The output is opened only if it was closed, and closed again only in that case, so a
             // handle the caller already opened stays open.
             bool oflag = m_out != null && m_out.IsOpened;
@@ -225,25 +225,25 @@ namespace EVRALIX.EFDC.Parameter
             {
                 m_out.Open();
             }
-            Common.IODiagnostic.Instance.Reset(num1);
+            Common.IODiagnostic.Instance.Reset(timeCount);
             Common.Utilities.isEscape = false;
-            for (int j = 0; j < num1; ++j)
+            for (int j = 0; j < timeCount; ++j)
             {
                 timeIndex = timeIdxBegin + j;
                 if (Common.Utilities.AskToESC("Loading Data") || Common.Utilities.isEscape)
                 {
                     // On cancel or a missing time slice, loading stops and timeIdxEnd becomes the
                     // last index actually loaded. Columns after that hold no loaded data.
-                    num1 = j;
+                    timeCount = j;
                     timeIdxEnd = timeIndex - 1;
                     break;
                 }
                 else
                 {
-                    numArray2 = GetVerticallyAggregatedValues(-1.0, timeIndex, lyrOpts, cellIdx);
-                    if (numArray2 == null)
+                    slice = GetVerticallyAggregatedValues(-1.0, timeIndex, lyrOpts, cellIdx);
+                    if (slice == null)
                     {
-                        num1 = j;
+                        timeCount = j;
                         timeIdxEnd = timeIndex - 1;
                         break;
                     }
@@ -251,9 +251,9 @@ namespace EVRALIX.EFDC.Parameter
                     {
                         for (int k = 0; k < cellNum; ++k)
                         {
-                            numArray1[k][j][0] = numArray2[0][k];
+                            series[k][j][0] = slice[0][k];
                         }
-                        Common.IODiagnostic.Instance.UpdateProgress(num1, j, tsta, tend, true);
+                        Common.IODiagnostic.Instance.UpdateProgress(timeCount, j, tsta, tend, true);
                     }
                 }
             }
@@ -261,7 +261,7 @@ namespace EVRALIX.EFDC.Parameter
             {
                 m_out.Close();
             }
-            return numArray1;
+            return series;
         }
 
         /// <summary>
