@@ -152,14 +152,14 @@ namespace EVRALIX.EFDC.Parameter
 
             float[] dep = null;
             float[] bLev = null;
-            bool flag = false;
-            bool flag3 = false;
+            bool outOpened = false;
+            bool wsOpened = false;
 
             OutputWS wsOut = m_model.Results.OutputWS;
             if (m_out != null)
             {
-                flag = m_out.IsOpened;
-                if (!flag)
+                outOpened = m_out.IsOpened;
+                if (!outOpened)
                 {
                     m_out.Open();
                 }
@@ -167,9 +167,9 @@ namespace EVRALIX.EFDC.Parameter
 
             if (wsOut != null)
             {
-                flag3 = wsOut.IsOpened;
+                wsOpened = wsOut.IsOpened;
             }
-            if (!flag3 && wsOut != null)
+            if (!wsOpened && wsOut != null)
             {
                 wsOut.Open();
             }
@@ -274,11 +274,11 @@ namespace EVRALIX.EFDC.Parameter
                 IODiagnostic.Instance.UpdateProgress(timeLength, i, time, eTime);
             }
 
-            if (m_out != null && !flag)
+            if (m_out != null && !outOpened)
             {
                 m_out.Close();
             }
-            if (!flag3 && wsOut != null)
+            if (!wsOpened && wsOut != null)
             {
                 wsOut.Close();
             }
