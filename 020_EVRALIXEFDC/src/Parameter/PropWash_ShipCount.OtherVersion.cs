@@ -203,9 +203,9 @@ namespace EVRALIX.EFDC.Parameter
 			int[] count = new int[LC];
 			Array.Clear(count, 0, LC);
 
-			bool flag1 = true;
-			bool flag2 = true;
-			bool flag3 = true;
+			bool check1 = true;
+			bool check2 = true;
+			bool check3 = true;
 
 			// For each ship
 			List<ShipInfo> ships = GetShips(shipIdx) ?? new List<ShipInfo>();
@@ -240,11 +240,11 @@ namespace EVRALIX.EFDC.Parameter
 							spt2 = track.track[j + 1];
 						}
 
-						flag1 = PropWashModel.CheckCriteria(spt1, spt2, param1, criteria1, opt1);
-						flag2 = PropWashModel.CheckCriteria(spt1, spt2, param2, criteria2, opt2);
-						flag3 = PropWashModel.CheckCriteria(spt1, spt2, param3, criteria3, opt3);
+						check1 = PropWashModel.CheckCriteria(spt1, spt2, param1, criteria1, opt1);
+						check2 = PropWashModel.CheckCriteria(spt1, spt2, param2, criteria2, opt2);
+						check3 = PropWashModel.CheckCriteria(spt1, spt2, param3, criteria3, opt3);
 
-						if(flag1 && flag2 && flag3)
+						if(check1 && check2 && check3)
 						{ 
 							// check if there is any overlapping between track and cell
 							for (int i = 0; i < LC; i++)
@@ -288,9 +288,9 @@ namespace EVRALIX.EFDC.Parameter
 			int[] count = new int[LC];
 			Array.Clear(count, 0, LC);
 
-			bool flag1 = true;
-			bool flag2 = true;
-			bool flag3 = true;
+			bool check1 = true;
+			bool check2 = true;
+			bool check3 = true;
 
 			// For each ship
 			List<ShipInfo> ships = GetShips(shipIdx);
@@ -322,11 +322,11 @@ namespace EVRALIX.EFDC.Parameter
 							spt2 = track.track[j + 1];
 						}
 
-						flag1 = PropWashModel.CheckCriteria(spt1, spt2, param1, criteria1, opt1);
-						flag2 = PropWashModel.CheckCriteria(spt1, spt2, param2, criteria2, opt2);
-						flag3 = PropWashModel.CheckCriteria(spt1, spt2, param3, criteria3, opt3);
+						check1 = PropWashModel.CheckCriteria(spt1, spt2, param1, criteria1, opt1);
+						check2 = PropWashModel.CheckCriteria(spt1, spt2, param2, criteria2, opt2);
+						check3 = PropWashModel.CheckCriteria(spt1, spt2, param3, criteria3, opt3);
 
-						if(flag1 && flag2 && flag3)
+						if(check1 && check2 && check3)
 						{ 
 							// check if there is any overlapping between track and cell
 							for (int i = 0; i < LC; i++)
