@@ -82,24 +82,24 @@ public class Biota : WaterQuality
 	/// </summary>
 	public static string GetLyrName(Model model, LayerOptions lyrOpts, bool isLegend = false, bool uselyr = false)
 	{
-		string text = "";
-		string text2 = (isLegend ? "" : "Biota: Concentration: ");
-		string text3 = (uselyr ? VerticalAggregation.LayerName(lyrOpts.LayerOption, model.Grid.KC, lyrOpts.Level) : "");
-		int num = ((lyrOpts.ClassOption > 0) ? (lyrOpts.ClassOption - 1) : 0);
+		string name = "";
+		string prefix = (isLegend ? "" : "Biota: Concentration: ");
+		string layerName = (uselyr ? VerticalAggregation.LayerName(lyrOpts.LayerOption, model.Grid.KC, lyrOpts.Level) : "");
+		int classIndex = ((lyrOpts.ClassOption > 0) ? (lyrOpts.ClassOption - 1) : 0);
 		if (lyrOpts.ClassOption == 0)
 		{
-			text = text2 + "Total Phytoplankton";
+			name = prefix + "Total Phytoplankton";
 		}
 		else if (lyrOpts.ClassOption == -1)
 		{
-			text = text2 + "Total Attached";
+			name = prefix + "Total Attached";
 		}
-		else if (num < model.PhytoModule.Classes.Count)
+		else if (classIndex < model.PhytoModule.Classes.Count)
 		{
-			text = text2;
-			text += model.PhytoModule.Classes[num].Name;
+			name = prefix;
+			name += model.PhytoModule.Classes[classIndex].Name;
 		}
-		return text + text3;
+		return name + layerName;
 	}
 
 	/// <summary>
@@ -179,29 +179,29 @@ public class Biota : WaterQuality
 			{
 				return null;
 			}
-			int num = cellList?.Length ?? base.m_model.Grid.LC;
+			int cellCount = cellList?.Length ?? base.m_model.Grid.LC;
 			_ = 0f;
 			float[][] array = new float[base.m_NC][];
 			if (lyrOpts.ClassOption > 0)
 			{
-				int num2 = lyrOpts.ClassOption - 1;
-				_ = base.m_model.PhytoModule.Classes[num2];
+				int classIndex = lyrOpts.ClassOption - 1;
+				_ = base.m_model.PhytoModule.Classes[classIndex];
 				array = new float[1][];
-				array[0] = new float[num];
-				for (int i = 0; i < num; i++)
+				array[0] = new float[cellCount];
+				for (int i = 0; i < cellCount; i++)
 				{
-					int num3 = ((cellList == null) ? i : cellList[i]);
-					Cell cell = base.m_model.Grid.Cells[num3];
-					float num4 = ((evelList != null) ? evelList[i] : cell.Depth);
+					int cellId = ((cellList == null) ? i : cellList[i]);
+					Cell cell = base.m_model.Grid.Cells[cellId];
+					float cellDepth = ((evelList != null) ? evelList[i] : cell.Depth);
 					float evel = ((bottomElevation != null) ? bottomElevation[i] : cell.BELV);
 					_ = 0f;
 					if (base.m_NK == 1)
 					{
-						array[0][i] = ((evelList != null && evelList[i] <= base.m_model.HOFF) ? float.NaN : values[num2][i][0]);
+						array[0][i] = ((evelList != null && evelList[i] <= base.m_model.HOFF) ? float.NaN : values[classIndex][i][0]);
 					}
 					else
 					{
-						array[0][i] = ((evelList != null && evelList[i] <= base.m_model.HOFF) ? float.NaN : VerticalAggregation.ComputeVerticalAggregationByCell(base.m_model, cell, lyrOpts.LayerOption, values[num2][i], num4, evel, lyrOpts.Level)[0]);
+						array[0][i] = ((evelList != null && evelList[i] <= base.m_model.HOFF) ? float.NaN : VerticalAggregation.ComputeVerticalAggregationByCell(base.m_model, cell, lyrOpts.LayerOption, values[classIndex][i], cellDepth, evel, lyrOpts.Level)[0]);
 					}
 				}
 				return array;
@@ -209,14 +209,14 @@ public class Biota : WaterQuality
 			array = new float[base.m_NC][];
 			for (int j = 0; j < base.m_NC; j++)
 			{
-				array[j] = new float[num];
+				array[j] = new float[cellCount];
 				PhytoplanktonClass phytoplanktonClass = base.m_model.PhytoModule.Classes[j];
-				for (int k = 0; k < num; k++)
+				for (int k = 0; k < cellCount; k++)
 				{
-					int num5 = ((cellList == null) ? k : cellList[k]);
-					Cell cell2 = base.m_model.Grid.Cells[num5];
-					float num6 = ((evelList != null) ? evelList[k] : cell2.Depth);
-					float evel2 = ((bottomElevation != null) ? bottomElevation[k] : cell2.BELV);
+					int cellId = ((cellList == null) ? k : cellList[k]);
+					Cell cell = base.m_model.Grid.Cells[cellId];
+					float cellDepth = ((evelList != null) ? evelList[k] : cell.Depth);
+					float evel = ((bottomElevation != null) ? bottomElevation[k] : cell.BELV);
 					_ = 0f;
 					if (base.m_NK == 1)
 					{
@@ -224,7 +224,7 @@ public class Biota : WaterQuality
 					}
 					else
 					{
-						array[j][k] = ((evelList != null && evelList[k] <= base.m_model.HOFF) ? float.NaN : VerticalAggregation.ComputeVerticalAggregationByCell(base.m_model, cell2, lyrOpts.LayerOption, values[j][k], num6, evel2, lyrOpts.Level)[0]);
+						array[j][k] = ((evelList != null && evelList[k] <= base.m_model.HOFF) ? float.NaN : VerticalAggregation.ComputeVerticalAggregationByCell(base.m_model, cell, lyrOpts.LayerOption, values[j][k], cellDepth, evel, lyrOpts.Level)[0]);
 					}
 				}
 			}
@@ -257,14 +257,14 @@ public class Biota : WaterQuality
 	/// </summary>
 	public virtual float[][][] GetData102(float[][][] data, float[] depth, int[] cellList = null)
 	{
-		int num = cellList?.Length ?? base.m_model.Grid.LC;
+		int cellCount = cellList?.Length ?? base.m_model.Grid.LC;
 		_ = base.m_model.WQModule;
 		float[][][] array = null;
-		array = EVRALIX.Common.SystemHelpers.ArrayResize.New(4, num, base.m_NK);
-		for (int i = 0; i < num; i++)
+		array = EVRALIX.Common.SystemHelpers.ArrayResize.New(4, cellCount, base.m_NK);
+		for (int i = 0; i < cellCount; i++)
 		{
-			int num2 = ((cellList == null) ? i : cellList[i]);
-			for (int j = base.m_model.Grid.Cells[num2].KL - 1; j < base.m_NK; j++)
+			int cellId = ((cellList == null) ? i : cellList[i]);
+			for (int j = base.m_model.Grid.Cells[cellId].KL - 1; j < base.m_NK; j++)
 			{
 				// Group 0 supports only ug Chla/L and mg C/L. Every other unit yields NaN for it.
 				if (data.Length != 0 && data[0] != null)
@@ -293,13 +293,13 @@ public class Biota : WaterQuality
 						// Per-area units use each layer's own thickness fraction DZC[j]. Example:
 						// value 1.2, CChld 0.06, depth 3, DZC[j] 0.25 gives 1.2 /
 						// 0.06 * 0.75 = 15 mg Chla/m2.
-						float num3 = depth[i] * base.m_model.Grid.Cells[num2].DZC[j];
-						array[1][i][j] = data[1][i][j] / base.m_model.WQModule.CChld * num3;
+						float thickness = depth[i] * base.m_model.Grid.Cells[cellId].DZC[j];
+						array[1][i][j] = data[1][i][j] / base.m_model.WQModule.CChld * thickness;
 					}
 					else if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 					{
-						float num4 = depth[i] * base.m_model.Grid.Cells[num2].DZC[j];
-						array[1][i][j] = data[1][i][j] * num4;
+						float thickness = depth[i] * base.m_model.Grid.Cells[cellId].DZC[j];
+						array[1][i][j] = data[1][i][j] * thickness;
 					}
 					else
 					{
@@ -314,13 +314,13 @@ public class Biota : WaterQuality
 					}
 					else if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2 && (double)base.m_model.WQModule.CChlg != 0.0)
 					{
-						float num5 = depth[i] * base.m_model.Grid.Cells[num2].DZC[j];
-						array[2][i][j] = data[2][i][j] / base.m_model.WQModule.CChlg * num5;
+						float thickness = depth[i] * base.m_model.Grid.Cells[cellId].DZC[j];
+						array[2][i][j] = data[2][i][j] / base.m_model.WQModule.CChlg * thickness;
 					}
 					else if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 					{
-						float num6 = depth[i] * base.m_model.Grid.Cells[num2].DZC[j];
-						array[2][i][j] = data[2][i][j] * num6;
+						float thickness = depth[i] * base.m_model.Grid.Cells[cellId].DZC[j];
+						array[2][i][j] = data[2][i][j] * thickness;
 					}
 					else
 					{
@@ -338,14 +338,14 @@ public class Biota : WaterQuality
 				}
 				if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2 && (double)base.m_model.WQModule.CChlm != 0.0)
 				{
-					float num7 = depth[i] * base.m_model.Grid.Cells[num2].DZC[j];
-					array[3][i][j] = data[3][i][j] / base.m_model.WQModule.CChlm * num7;
+					float thickness = depth[i] * base.m_model.Grid.Cells[cellId].DZC[j];
+					array[3][i][j] = data[3][i][j] / base.m_model.WQModule.CChlm * thickness;
 					continue;
 				}
 				if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 				{
-					float num8 = depth[i] * base.m_model.Grid.Cells[num2].DZC[j];
-					array[3][i][j] = data[3][i][j] * num8;
+					float thickness = depth[i] * base.m_model.Grid.Cells[cellId].DZC[j];
+					array[3][i][j] = data[3][i][j] * thickness;
 					continue;
 				}
 				array[3][i][j] = data[3][i][j];
@@ -364,13 +364,13 @@ public class Biota : WaterQuality
 		{
 			return null;
 		}
-		int num = cellList?.Length ?? base.m_model.Grid.LC;
+		int cellCount = cellList?.Length ?? base.m_model.Grid.LC;
 		_ = base.m_model.WQModule;
 		float[][][] array = null;
-		array = EVRALIX.Common.SystemHelpers.ArrayResize.New(base.m_model.NALGAE, num, base.m_NK);
-		for (int i = 0; i < num; i++)
+		array = EVRALIX.Common.SystemHelpers.ArrayResize.New(base.m_model.NALGAE, cellCount, base.m_NK);
+		for (int i = 0; i < cellCount; i++)
 		{
-			int num2 = ((cellList == null) ? i : cellList[i]);
+			int cellId = ((cellList == null) ? i : cellList[i]);
 			for (int j = 0; j < base.m_model.NALGAE; j++)
 			{
 				float carbon_to_chla_ratio = base.m_model.PhytoModule.Classes[j].carbon_to_chla_ratio;
@@ -380,30 +380,30 @@ public class Biota : WaterQuality
 				// C/m2. Dividing that by a ratio of 40 gives 0.25 for chlorophyll.
 				if (ID == Parameters.WQ_Bio_Density)
 				{
-					float num3 = 0f;
-					for (int k = base.m_model.Grid.Cells[num2].KL - 1; k < base.m_model.Grid.KC; k++)
+					float columnSum = 0f;
+					for (int k = base.m_model.Grid.Cells[cellId].KL - 1; k < base.m_model.Grid.KC; k++)
 					{
-						num3 += data[j][i][k];
+						columnSum += data[j][i][k];
 					}
-					int num4 = base.m_model.Grid.Cells[num2].KL - 1;
-					float num5 = depth[i] * base.m_model.Grid.Cells[num2].DZC[num4];
+					int bottomLayer = base.m_model.Grid.Cells[cellId].KL - 1;
+					float thickness = depth[i] * base.m_model.Grid.Cells[cellId].DZC[bottomLayer];
 					if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2)
 					{
-						array[j][i][0] = num3 / carbon_to_chla_ratio * num5;
+						array[j][i][0] = columnSum / carbon_to_chla_ratio * thickness;
 					}
 					else if (UnitOption == WQBioUnitOptions.g_C_Per_m2)
 					{
-						array[j][i][0] = num3 * num5;
+						array[j][i][0] = columnSum * thickness;
 					}
 					else if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 					{
 						_ = base.m_model.PhytoModule.Classes[j].carbon_to_biomass_ratio;
-						array[j][i][0] = num3 * num5 * base.m_model.PhytoModule.Classes[j].carbon_to_biomass_ratio;
+						array[j][i][0] = columnSum * thickness * base.m_model.PhytoModule.Classes[j].carbon_to_biomass_ratio;
 					}
 					// Density with a per-volume unit leaves layer 0 at zero.
 					continue;
 				}
-				for (int l = base.m_model.Grid.Cells[num2].KL - 1; l < base.m_NK; l++)
+				for (int l = base.m_model.Grid.Cells[cellId].KL - 1; l < base.m_NK; l++)
 				{
 					if (UnitOption == WQBioUnitOptions.ug_Chla_Per_L && (double)carbon_to_chla_ratio != 0.0)
 					{
@@ -482,9 +482,9 @@ public class Biota : WaterQuality
 		_ = base.m_model.WQModule;
 		float[][] array = null;
 		array = EVRALIX.Common.SystemHelpers.ArrayResize.New(3, base.m_NK);
-		int num = 0;
-		int num2 = ((cellList == null) ? 0 : cellList[0]);
-		for (int i = base.m_model.Grid.Cells[num2].KL - 1; i < base.m_NK; i++)
+		int cellPos = 0;
+		int cellId = ((cellList == null) ? 0 : cellList[0]);
+		for (int i = base.m_model.Grid.Cells[cellId].KL - 1; i < base.m_NK; i++)
 		{
 			if (data.Length != 0 && data[0] != null)
 			{
@@ -494,13 +494,13 @@ public class Biota : WaterQuality
 				}
 				else if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2 && (double)base.m_model.WQModule.CChlc != 0.0)
 				{
-					float num3 = depth[num] * base.m_model.Grid.Cells[num2].DZC[i];
-					array[0][i] = data[0][i] / base.m_model.WQModule.CChlc * num3;
+					float thickness = depth[cellPos] * base.m_model.Grid.Cells[cellId].DZC[i];
+					array[0][i] = data[0][i] / base.m_model.WQModule.CChlc * thickness;
 				}
 				else if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 				{
-					float num4 = depth[num] * base.m_model.Grid.Cells[num2].DZC[i];
-					array[0][i] = data[0][i] * num4;
+					float thickness = depth[cellPos] * base.m_model.Grid.Cells[cellId].DZC[i];
+					array[0][i] = data[0][i] * thickness;
 				}
 				else
 				{
@@ -515,13 +515,13 @@ public class Biota : WaterQuality
 				}
 				else if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2 && (double)base.m_model.WQModule.CChld != 0.0)
 				{
-					float num5 = depth[num] * base.m_model.Grid.Cells[num2].DZC[i];
-					array[1][i] = data[1][i] / base.m_model.WQModule.CChld * num5;
+					float thickness = depth[cellPos] * base.m_model.Grid.Cells[cellId].DZC[i];
+					array[1][i] = data[1][i] / base.m_model.WQModule.CChld * thickness;
 				}
 				else if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 				{
-					float num6 = depth[num] * base.m_model.Grid.Cells[num2].DZC[i];
-					array[1][i] = data[1][i] * num6;
+					float thickness = depth[cellPos] * base.m_model.Grid.Cells[cellId].DZC[i];
+					array[1][i] = data[1][i] * thickness;
 				}
 				else
 				{
@@ -539,14 +539,14 @@ public class Biota : WaterQuality
 			}
 			if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2 && (double)base.m_model.WQModule.CChlg != 0.0)
 			{
-				float num7 = depth[num] * base.m_model.Grid.Cells[num2].DZC[i];
-				array[2][i] = data[2][i] / base.m_model.WQModule.CChlg * num7;
+				float thickness = depth[cellPos] * base.m_model.Grid.Cells[cellId].DZC[i];
+				array[2][i] = data[2][i] / base.m_model.WQModule.CChlg * thickness;
 				continue;
 			}
 			if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 			{
-				float num8 = depth[num] * base.m_model.Grid.Cells[num2].DZC[i];
-				array[2][i] = data[2][i] * num8;
+				float thickness = depth[cellPos] * base.m_model.Grid.Cells[cellId].DZC[i];
+				array[2][i] = data[2][i] * thickness;
 				continue;
 			}
 			array[2][i] = data[2][i];
@@ -578,14 +578,14 @@ public class Biota : WaterQuality
 				}
 				else if (UnitOption == WQBioUnitOptions.mg_Chla_Per_m2 && (double)carbon_to_chla_ratio != 0.0)
 				{
-					float num = depth * cell.DZC[i];
-					array[j][i] = data[j][i] / carbon_to_chla_ratio * num;
+					float thickness = depth * cell.DZC[i];
+					array[j][i] = data[j][i] / carbon_to_chla_ratio * thickness;
 				}
 				else if (UnitOption == WQBioUnitOptions.g_Biomass_Per_m2)
 				{
 					float carbon_to_biomass_ratio = base.m_model.PhytoModule.Classes[j].carbon_to_biomass_ratio;
-					float num2 = depth * cell.DZC[i];
-					array[j][i] = data[j][i] * num2 * carbon_to_biomass_ratio;
+					float thickness = depth * cell.DZC[i];
+					array[j][i] = data[j][i] * thickness * carbon_to_biomass_ratio;
 				}
 				else if (data[j] != null)
 				{
@@ -604,25 +604,25 @@ public class Biota : WaterQuality
 	{
 		_ = base.m_model.WQModule;
 		float[][] array = null;
-		float[][][] array2 = null;
+		float[][][] icValues = null;
 		float[][] result = null;
 		savewq = IndexWQSaved((timeIdx != 0) ? 1 : 0);
-		int[] array3 = new int[1] { cell.ID - 1 };
+		int[] icCells = new int[1] { cell.ID - 1 };
 		if (timeIdx > 0 || (time > base.m_model.Timing.TBEGIN && timeIdx >= 0))
 		{
 			array = outputHF.ReadDataHF(ID, timeIdx, nPts, iPt, cell);
 		}
 		else
 		{
-			array2 = GetWQIC(ID, array3);
-			if (array2 != null && array2.Length != 0)
+			icValues = GetWQIC(ID, icCells);
+			if (icValues != null && icValues.Length != 0)
 			{
-				array = new float[array2.Length][];
-				for (int i = 0; i < array2.Length; i++)
+				array = new float[icValues.Length][];
+				for (int i = 0; i < icValues.Length; i++)
 				{
-					if (array2[i].Length != 0)
+					if (icValues[i].Length != 0)
 					{
-						array[i] = array2[i][0];
+						array[i] = icValues[i][0];
 					}
 				}
 			}
@@ -697,16 +697,16 @@ public class Biota : WaterQuality
 		{
 			return null;
 		}
-		int num = cellList?.Length ?? base.m_model.Grid.LC;
+		int cellCount = cellList?.Length ?? base.m_model.Grid.LC;
 		_ = values.Length;
-		float[][] array = EVRALIX.Common.SystemHelpers.ArrayResize.New(1, num);
+		float[][] array = EVRALIX.Common.SystemHelpers.ArrayResize.New(1, cellCount);
 		if (clsOpt > 0)
 		{
 			array[0] = values[clsOpt - 1];
 		}
 		else if (clsOpt == 0)
 		{
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < cellCount; i++)
 			{
 				array[0][i] = 0f;
 				for (int j = 0; j < base.m_NC; j++)
@@ -730,7 +730,7 @@ public class Biota : WaterQuality
 		}
 		else if (clsOpt == -1)
 		{
-			for (int k = 0; k < num; k++)
+			for (int k = 0; k < cellCount; k++)
 			{
 				array[0][k] = 0f;
 				for (int l = 0; l < base.m_NC; l++)
@@ -765,17 +765,17 @@ public class Biota : WaterQuality
 		}
 		// Remembers the requested class option on the instance.
 		m_clsOpt = clsOpt;
-		int num = cellList?.Length ?? base.m_model.Grid.LC;
-		float[][][] array = EVRALIX.Common.SystemHelpers.ArrayResize.New(1, num, base.m_NK);
+		int cellCount = cellList?.Length ?? base.m_model.Grid.LC;
+		float[][][] array = EVRALIX.Common.SystemHelpers.ArrayResize.New(1, cellCount, base.m_NK);
 		Cell cell = null;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < cellCount; i++)
 		{
 			_ = (cellList == null) ? i : cellList[i];
 			cell = base.m_model.Grid.Cells[(cellList == null) ? i : cellList[i]];
 			// With a single layer, index 0 is always filled. Otherwise only the active layers from
 			// KL-1 upward are filled.
-			int num2 = ((base.m_NK == 1) ? 0 : (cell.KL - 1));
-			for (int j = num2; j < base.m_NK; j++)
+			int firstLayer = ((base.m_NK == 1) ? 0 : (cell.KL - 1));
+			for (int j = firstLayer; j < base.m_NK; j++)
 			{
 				array[0][i][j] = 0f;
 				if (clsOpt > 0 && clsOpt <= values.Length)
@@ -820,10 +820,10 @@ public class Biota : WaterQuality
 		float[][][] array = null;
 		double[] times = base.m_model.GetTimes(ID);
 		timeIdxEnd = ((times == null) ? timeIdxEnd : Math.Min(timeIdxEnd, times.Length - 1));
-		int num = timeIdxEnd - timeIdxBegin + 1;
-		int num2 = cellList.Length;
+		int timeCount = timeIdxEnd - timeIdxBegin + 1;
+		int cellCount = cellList.Length;
 		float[][][] values = new float[1][][];
-		EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref array, num2, num, 3);
+		EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref array, cellCount, timeCount, 3);
 		// Output files are opened only if closed, and only those opened here are closed at the
 		// end.
 		bool isOutOpened = base.m_out != null && base.m_out.IsOpened;
@@ -832,66 +832,66 @@ public class Biota : WaterQuality
 			base.m_out.Open(false);
 		}
 		OutputWS outputWS = base.m_model.Results.OutputWS;
-		bool flag = outputWS != null && outputWS.IsOpened;
-		if (outputWS != null && !flag)
+		bool wsOpened = outputWS != null && outputWS.IsOpened;
+		if (outputWS != null && !wsOpened)
 		{
 			outputWS.Open(false);
 		}
 		EVRALIX.Common.Utilities.isEscape = false;
 		if (m_diag != null)
 		{
-			m_diag.Reset(num);
+			m_diag.Reset(timeCount);
 		}
 		if (times != null)
 		{
 			timeIdxEnd = ((timeIdxEnd >= times.Length) ? (times.Length - 1) : timeIdxEnd);
 		}
 		double tEnd = ((times != null) ? times[timeIdxEnd] : base.m_model.Timing.TEND);
-		bool flag2 = false;
-		for (int i = 0; i < num; i++)
+		bool savewqLoaded = false;
+		for (int i = 0; i < timeCount; i++)
 		{
-			int num3 = timeIdxBegin + i;
+			int timeIndex = timeIdxBegin + i;
 			if (EVRALIX.Common.Utilities.AskToESC("Loading Data") || EVRALIX.Common.Utilities.isEscape)
 			{
-				num = i;
-				timeIdxEnd = num3 - 1;
+				timeCount = i;
+				timeIdxEnd = timeIndex - 1;
 				break;
 			}
-			double num4 = ((times != null) ? times[num3] : base.m_model.Timing.TBEGIN);
+			double time = ((times != null) ? times[timeIndex] : base.m_model.Timing.TBEGIN);
 			// The saved-WQ index is loaded once, on the first step that needs it.
-			if (savewq == null && !flag2)
+			if (savewq == null && !savewqLoaded)
 			{
-				savewq = IndexWQSaved((num3 != 0) ? 1 : 0);
-				flag2 = num3 > 0;
+				savewq = IndexWQSaved((timeIndex != 0) ? 1 : 0);
+				savewqLoaded = timeIndex > 0;
 			}
-			float[] evelList = base.m_model.Results.GetWaterDepth(num4, num3, cellList);
-			float[] array2 = null;
+			float[] evelList = base.m_model.Results.GetWaterDepth(time, timeIndex, cellList);
+			float[] bottomElevation = null;
 			if (lyrOpts.LayerOption == -3)
 			{
-				array2 = base.m_model.Results.GetBottomElevation(num4, num3, cellList);
+				bottomElevation = base.m_model.Results.GetBottomElevation(time, timeIndex, cellList);
 			}
 			// Layer option -4 fills every cell with the boundary group's withdrawal value instead
 			// of per-cell values.
 			if (lyrOpts.LayerOption == -4)
 			{
 				int[] bCCells = GetBCCells(base.m_model, BCGroup);
-				float[][] layeredValues = GetLayeredValues(num4, num3, lyrOpts, bCCells);
-				float value_Withdrawal = GetValue_Withdrawal(base.m_model, num4, BCGroup, num3, layeredValues);
+				float[][] layeredValues = GetLayeredValues(time, timeIndex, lyrOpts, bCCells);
+				float value_Withdrawal = GetValue_Withdrawal(base.m_model, time, BCGroup, timeIndex, layeredValues);
 				if (layeredValues == null)
 				{
-					num = i;
-					timeIdxEnd = num3 - 1;
+					timeCount = i;
+					timeIdxEnd = timeIndex - 1;
 					break;
 				}
-				for (int j = 0; j < num2; j++)
+				for (int j = 0; j < cellCount; j++)
 				{
-					int num5 = ((cellList == null) ? j : cellList[j]);
-					Cell cell = base.m_model.Grid.Cells[num5];
-					float num6 = ((evelList != null) ? evelList[j] : cell.Depth);
+					int cellId = ((cellList == null) ? j : cellList[j]);
+					Cell cell = base.m_model.Grid.Cells[cellId];
+					float cellDepth = ((evelList != null) ? evelList[j] : cell.Depth);
 					array[j][i][0] = value_Withdrawal;
 					for (int k = 0; k < array[j][i].Length; k++)
 					{
-						if (num6 <= base.m_model.HOFF)
+						if (cellDepth <= base.m_model.HOFF)
 						{
 							array[j][i][k] = float.NaN;
 						}
@@ -900,18 +900,18 @@ public class Biota : WaterQuality
 			}
 			else
 			{
-				values[0] = GetLayeredValues(num4, num3, lyrOpts, cellList);
+				values[0] = GetLayeredValues(time, timeIndex, lyrOpts, cellList);
 				if (values[0] == null)
 				{
-					num = i;
-					timeIdxEnd = num3 - 1;
+					timeCount = i;
+					timeIdxEnd = timeIndex - 1;
 					break;
 				}
-				for (int l = 0; l < num2; l++)
+				for (int l = 0; l < cellCount; l++)
 				{
-					int num7 = ((cellList == null) ? l : cellList[l]);
-					Cell cell2 = base.m_model.Grid.Cells[num7];
-					float num8 = ((evelList != null) ? evelList[l] : cell2.Depth);
+					int cellId = ((cellList == null) ? l : cellList[l]);
+					Cell cell = base.m_model.Grid.Cells[cellId];
+					float cellDepth = ((evelList != null) ? evelList[l] : cell.Depth);
 					// Density values are already per area in layer 0, so they are not aggregated
 					// vertically again.
 					if (ID == Parameters.WQ_Bio_Density)
@@ -920,25 +920,25 @@ public class Biota : WaterQuality
 					}
 					else
 					{
-						float evel = ((array2 != null) ? array2[l] : cell2.BELV);
-						array[l][i] = VerticalAggregation.ComputeVerticalAggregationByCell(base.m_model, cell2, lyrOpts.LayerOption, values[0][l], num8, evel, lyrOpts.Level);
+						float evel = ((bottomElevation != null) ? bottomElevation[l] : cell.BELV);
+						array[l][i] = VerticalAggregation.ComputeVerticalAggregationByCell(base.m_model, cell, lyrOpts.LayerOption, values[0][l], cellDepth, evel, lyrOpts.Level);
 					}
 					for (int m = 0; m < array[l][i].Length; m++)
 					{
-						if (num8 <= base.m_model.HOFF)
+						if (cellDepth <= base.m_model.HOFF)
 						{
 							array[l][i][m] = float.NaN;
 						}
 					}
 				}
 			}
-			m_diag?.UpdateText(num, i, num4, tEnd, true);
+			m_diag?.UpdateText(timeCount, i, time, tEnd, true);
 		}
 		if (base.m_out != null && !isOutOpened)
 		{
 			base.m_out.Close();
 		}
-		if (outputWS != null && !flag)
+		if (outputWS != null && !wsOpened)
 		{
 			outputWS.Close();
 		}
