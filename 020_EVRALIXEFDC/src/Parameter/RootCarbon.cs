@@ -103,14 +103,14 @@ namespace EVRALIX.EFDC.Parameter
             float depth;
             int cellNum = cellIdx == null ? m_model.Grid.LC : cellIdx.Length;
             float[][]? numArray = new float[m_NC][];
-            for (int index3 = 0; index3 < m_NC; index3++)
+            for (int i = 0; i < m_NC; i++)
             {
-                numArray[index3] = new float[cellNum];
+                numArray[i] = new float[cellNum];
                 for (int k = 0; k < cellNum; ++k)
                 {
                     cid = cellIdx == null ? k : cellIdx[k];
                     Cell cell = m_model.Grid.Cells[cid];
-                    numArray[index3][k] = (m_model.WQModule!.SubModules.RPEM!.INITRPEM != 0) || (rDepth != null && rDepth[k] < m_model.WQModule.SubModules.RPEM.HRPEMIC) ? arCache[index3][k][0] : float.NaN;
+                    numArray[i][k] = (m_model.WQModule!.SubModules.RPEM!.INITRPEM != 0) || (rDepth != null && rDepth[k] < m_model.WQModule.SubModules.RPEM.HRPEMIC) ? arCache[i][k][0] : float.NaN;
                 }
             }
             return numArray;
