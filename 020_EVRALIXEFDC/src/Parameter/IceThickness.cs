@@ -82,7 +82,7 @@ namespace EVRALIX.EFDC.Parameter
                 return null;
 
             timeIdx = GetTimeIdx(time, timeIdx);
-            int nc = (int)((cellIdx == null) ? m_model.Grid.LC : cellIdx.Length);
+            int nc = (cellIdx == null) ? m_model.Grid.LC : cellIdx.Length;
 
 
             int vi;
@@ -109,7 +109,7 @@ namespace EVRALIX.EFDC.Parameter
 
                     for (int i = 0; i < nc; i++)
                     {
-                        vi = (cellIdx == null) ? (int)i : (int)(cellIdx[i]);
+                        vi = (cellIdx == null) ? i : cellIdx[i];
                         // Depth is indexed by request position i and thickness by grid cell vi. A
                         // cell at or below HOFF depth shows NaN. The IceThmn cutoff applies only
                         // for IceOption 3 and above, which this branch reaches only at time index
@@ -141,7 +141,7 @@ namespace EVRALIX.EFDC.Parameter
         public float[][] GetPlanViewIceValues(double time, int timeIdx, FieldRequest lyrOpts, float[] depth, int[] cellIdx = null)
         {
             timeIdx = GetTimeIdx(time, timeIdx);
-            int nc = (int)((cellIdx == null) ? m_model.Grid.LC : cellIdx.Length);
+            int nc = (cellIdx == null) ? m_model.Grid.LC : cellIdx.Length;
             int vi;
             var thkice = new float[nc];
 
@@ -162,7 +162,7 @@ namespace EVRALIX.EFDC.Parameter
                 {
                     for (int i = 0; i < nc; i++)
                     {
-                        vi = (cellIdx == null) ? (int)i : (int)(cellIdx[i]);
+                        vi = (cellIdx == null) ? i : cellIdx[i];
                         thkice[i] = (depth[i] <= m_model.HOFF ||
                                  ((m_model.TempModule.ControlData.Ice.IceOption >= 3) && (iceThickness[vi] < m_model.TempModule.ControlData.Ice.IceThmn))) ? float.NaN : iceThickness[vi];
                     }
@@ -193,7 +193,7 @@ namespace EVRALIX.EFDC.Parameter
         public override float[][][] GetTimeSeriesValues(int timeIdxBegin, ref int timeIdxEnd, FieldRequest lyrOpts, int[] cellIdx)
         {
             float[][][] trgt = null;
-            int nc = (int)((cellIdx == null) ? m_model.Grid.LC : cellIdx.Length);
+            int nc = (cellIdx == null) ? m_model.Grid.LC : cellIdx.Length;
             int timeIdx;
             float[][] results = null;
 
@@ -215,8 +215,8 @@ namespace EVRALIX.EFDC.Parameter
 
             var Times = m_model.GetTimes(ID);
             if (Times != null)
-                timeIdxEnd = Math.Min(timeIdxEnd, (int)((int)Times.Length - 1));
-            int len = (int)(timeIdxEnd - timeIdxBegin + 1);
+                timeIdxEnd = Math.Min(timeIdxEnd, Times.Length - 1);
+            int len = timeIdxEnd - timeIdxBegin + 1;
             EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref trgt, nc, len, 1);
             double time = (Times == null) ? m_model.JsonInputData.RunControl.Timing.StartTime : Times[timeIdxBegin];
             double endTime = (Times == null) ? m_model.JsonInputData.RunControl.Timing.EndTime : Times[timeIdxEnd];
@@ -228,21 +228,21 @@ namespace EVRALIX.EFDC.Parameter
             // completed. Later slots in trgt are left unfilled.
             for (int s = 0; s < len; ++s)
             {
-                timeIdx = (int)(timeIdxBegin + s);
+                timeIdx = timeIdxBegin + s;
                 if (EVRALIX.Common.Utilities.AskToESC("Loading Data") || EVRALIX.Common.Utilities.isEscape)
                 {
                     len = s;
-                    timeIdxEnd = (int)(timeIdx - 1);
+                    timeIdxEnd = timeIdx - 1;
                     break;
                 }
 
                 // Without stored times every step uses the run start time.
                 time = (Times == null) ? m_model.JsonInputData.RunControl.Timing.StartTime : Times[timeIdx];
-                results = GetVerticallyAggregatedValues(time, (int)timeIdx, lyrOpts, cellIdx);
+                results = GetVerticallyAggregatedValues(time, timeIdx, lyrOpts, cellIdx);
                 if (results == null)
                 {
                     len = s;
-                    timeIdxEnd = (int)(timeIdx - 1);
+                    timeIdxEnd = timeIdx - 1;
                     break;
                 }
 
@@ -276,7 +276,7 @@ namespace EVRALIX.EFDC.Parameter
                 return null;
 
             timeIdx = GetTimeIdx(time, timeIdx);
-            int nc = (int)((cellIdx == null) ? m_model.Grid.LC : cellIdx.Length);
+            int nc = (cellIdx == null) ? m_model.Grid.LC : cellIdx.Length;
 
             int vi;
             var trgt = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(m_NC, nc, m_NK);
@@ -298,7 +298,7 @@ namespace EVRALIX.EFDC.Parameter
 
                 for (int i = 0; i < nc; i++)
                 {
-                    vi = (cellIdx == null) ? (int)i : (int)(cellIdx[i]);
+                    vi = (cellIdx == null) ? i : cellIdx[i];
                     trgt[0][i][0] = (depth[i] <= m_model.HOFF ||
                              ((m_model.TempModule.ControlData.Ice.IceOption >= 3) && (iceThickness[vi] < m_model.TempModule.ControlData.Ice.IceThmn))) ? float.NaN : iceThickness[vi];
                 }
