@@ -84,7 +84,7 @@ namespace EVRALIX.EFDC.Parameter
                 return null;
 
             timeIdx = GetTimeIdx(time, timeIdx);
-            int nc = (int)((cellIdx == null) ? m_model.Grid.LC : cellIdx.Length);
+            int nc = (cellIdx == null) ? m_model.Grid.LC : cellIdx.Length;
 
 
             int vi;
@@ -118,7 +118,7 @@ namespace EVRALIX.EFDC.Parameter
                 }
                 for (int i = 0; i < nc; i++)
                 {
-                    vi = (cellIdx == null) ? (int)i : (int)(cellIdx[i]);
+                    vi = (cellIdx == null) ? i : cellIdx[i];
                     // Here the IceThmn cutoff applies for every option, unlike in IceThickness. A
                     // dry cell, a NaN thickness or thin ice gives NaN temperature.
                     trgt[0][i] = (depth[i] <= m_model.HOFF ||
@@ -154,7 +154,7 @@ namespace EVRALIX.EFDC.Parameter
         public override float[][][] GetTimeSeriesValues(int timeIdxBegin, ref int timeIdxEnd, FieldRequest lyrOpts, int[] cellIdx)
         {
             float[][][] trgt = null;
-            int nc = (int)((cellIdx == null) ? m_model.Grid.LC : cellIdx.Length);
+            int nc = (cellIdx == null) ? m_model.Grid.LC : cellIdx.Length;
             int timeIdx;
             float[][] results = null;
 
@@ -176,8 +176,8 @@ namespace EVRALIX.EFDC.Parameter
 
             var Times = m_model.GetTimes(ID);
             if (Times != null)
-                timeIdxEnd = Math.Min(timeIdxEnd, (int)((int)Times.Length - 1));
-            int len = (int)(timeIdxEnd - timeIdxBegin + 1);
+                timeIdxEnd = Math.Min(timeIdxEnd, Times.Length - 1);
+            int len = timeIdxEnd - timeIdxBegin + 1;
             EVRALIX.Common.SystemHelpers.ArrayResize.Resize3D(ref trgt, nc, len, 1);
             double time = (Times == null) ? m_model.JsonInputData.RunControl.Timing.StartTime : Times[timeIdxBegin];
             double endTime = (Times == null) ? m_model.JsonInputData.RunControl.Timing.EndTime : Times[timeIdxEnd];
@@ -189,20 +189,20 @@ namespace EVRALIX.EFDC.Parameter
             // steps.
             for (int s = 0; s < len; ++s)
             {
-                timeIdx = (int)(timeIdxBegin + s);
+                timeIdx = timeIdxBegin + s;
                 if (EVRALIX.Common.Utilities.AskToESC("Loading Data") || EVRALIX.Common.Utilities.isEscape)
                 {
                     len = s;
-                    timeIdxEnd = (int)(timeIdx - 1);
+                    timeIdxEnd = timeIdx - 1;
                     break;
                 }
 
                 time = (Times == null) ? m_model.JsonInputData.RunControl.Timing.StartTime : Times[timeIdx];
-                results = GetVerticallyAggregatedValues(time, (int)timeIdx, lyrOpts, cellIdx);
+                results = GetVerticallyAggregatedValues(time, timeIdx, lyrOpts, cellIdx);
                 if (results == null)
                 {
                     len = s;
-                    timeIdxEnd = (int)(timeIdx - 1);
+                    timeIdxEnd = timeIdx - 1;
                     break;
                 }
 
@@ -236,7 +236,7 @@ namespace EVRALIX.EFDC.Parameter
                 return null;
 
             timeIdx = GetTimeIdx(time, timeIdx);
-            int nc = (int)((cellIdx == null) ? m_model.Grid.LC : cellIdx.Length);
+            int nc = (cellIdx == null) ? m_model.Grid.LC : cellIdx.Length;
 
             int vi;
             var trgt = EVRALIX.Common.SystemHelpers.ArrayResize.New<float>(m_NC, nc, m_NK);
@@ -259,7 +259,7 @@ namespace EVRALIX.EFDC.Parameter
                     return null;
                 for (int i = 0; i < nc; i++)
                 {
-                    vi = (cellIdx == null) ? (int)i : (int)(cellIdx[i]);
+                    vi = (cellIdx == null) ? i : cellIdx[i];
                     trgt[0][i][0] = (depth[i] <= m_model.HOFF ||
                                  float.IsNaN(iceThickness[vi]) ||
                                  (iceThickness[vi] < m_model.TempModule.ControlData.Ice.IceThmn)) ? float.NaN : iceTemp[vi];
