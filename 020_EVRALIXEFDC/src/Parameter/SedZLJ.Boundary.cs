@@ -104,8 +104,8 @@ namespace EVRALIX.EFDC.Parameter {
 
       // Without stored times, start and end fall back to the run timing and only feed the progress
       // display.
-      double t = times == null ? m_model.JsonInputData.RunControl.Timing.StartTime : (double)times[timeIdxBegin];
-      double endtime = times == null ? m_model.JsonInputData.RunControl.Timing.EndTime : (double)times[timeIdxEnd];
+      double t = times == null ? m_model.JsonInputData.RunControl.Timing.StartTime : times[timeIdxBegin];
+      double endtime = times == null ? m_model.JsonInputData.RunControl.Timing.EndTime : times[timeIdxEnd];
 
       IODiagnostic.Instance.Reset(timeIdxLen);
       // Clears any earlier cancel so it does not end this load at once.
@@ -120,7 +120,7 @@ namespace EVRALIX.EFDC.Parameter {
           timeIdxEnd = c-1;
           break;
         }
-        t = times == null ? m_model.JsonInputData.RunControl.Timing.StartTime : (double)times[c];
+        t = times == null ? m_model.JsonInputData.RunControl.Timing.StartTime : times[c];
         agg = GetVerticallyAggregatedValues(-1, c, lyrOpts, cellIdx);
         if (agg== null) {
           timeIdxLen = j;
