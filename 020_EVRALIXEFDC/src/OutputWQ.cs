@@ -82,10 +82,10 @@ namespace EVRALIX.EFDC
                 {
                     LimitedLogger.Log("Warning: Invalid EE_WQ file: KC does not match!");
                     Close();
-                    m_IsScanned = false;// #3459 Check if output file matches grid
+                    m_IsScanned = false;// Check if output file matches grid
                 }
 
-                // #3459 Check if output file matches grid
+                // Check if output file matches grid
                 if (m_IsScanned && !HeaderMatchesGrid("EE_WQ.OUT"))
                     m_IsScanned = false;
             }
