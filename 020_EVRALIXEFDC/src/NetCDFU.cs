@@ -103,7 +103,7 @@ namespace EVRALIX.EFDC
             // the current file's dimensions are defined. The arguments after units are: data_type
             // (1 marks integer-valued quantities), dim_type (layout code, see def_var), layer
             // dimension id and component dimension id.
-            List<nc_var> l = new List<nc_var>();    //#ref DT.625 added sediment water interface variables
+            List<nc_var> l = new List<nc_var>();    // added sediment water interface variables
             l.Clear();
             // dim_type 3: one value per cell per snapshot, no layer or component.
             l.Add(new nc_var(1, "BELV", "m", 0, THREE, 0, 0, "Bottom elevation"));
@@ -135,7 +135,7 @@ namespace EVRALIX.EFDC
             l.Add(new nc_var(25, "evaporation", "mm/s", 0, 3, 0, 0, "Evaporation"));
             l.Add(new nc_var(26, "rainfall", "mm/day", 0, 3, 0, 0, "Rainfall"));
             // dim_type 6: the component (dye class) comes before cell and layer.
-            l.Add(new nc_var(27, "dye", "mg/L", 0, 6, nc.kc_dim, nc.dye_dim, "Tracer")); //#ref DT.1856 Fixed the number of the dye variable on the Variable Type..
+            l.Add(new nc_var(27, "dye", "mg/L", 0, 6, nc.kc_dim, nc.dye_dim, "Tracer")); // Fixed the number of the dye variable on the Variable Type..
             l.Add(new nc_var(28, "shellfish_larvae", "mg/L", 0, 4, nc.kc_dim, 0, "Shellfish larvae"));
             l.Add(new nc_var(29, "toxics", "ug/L", 0, 6, nc.kc_dim, nc.tox_dim, "Toxics"));
             // Bed variables use kb_dim as their layer dimension in place of the water layers.
@@ -147,8 +147,8 @@ namespace EVRALIX.EFDC
             // dim_type 5: per class and cell, with no layer dimension.
             l.Add(new nc_var(35, "bed_top_mass_cohesive", "g/m2", 0, 5, 0, nc.sed_dim, "Bed mass cohesive (Top Layer)"));
             l.Add(new nc_var(36, "bed_top_mass_noncohesive", "g/m2", 0, 5, 0, nc.snd_dim, "Bed mass non-cohesive (Top Layer)"));
-            l.Add(new nc_var(37, "cohesive_sediment", "mg/L", 0, 6, nc.kc_dim, nc.sed_dim2, "Cohesive sediment"));//#ref DT.1856 Added the number of the cohesive sediment on the Variable Type.
-            l.Add(new nc_var(38, "noncohesive_sediment", "mg/L", 0, 6, nc.kc_dim, nc.snd_dim, "Non-cohesive sediment"));//#ref DT.1856 Added the number of the noncohesive sediment on the Variable Type.
+            l.Add(new nc_var(37, "cohesive_sediment", "mg/L", 0, 6, nc.kc_dim, nc.sed_dim2, "Cohesive sediment"));// Added the number of the cohesive sediment on the Variable Type.
+            l.Add(new nc_var(38, "noncohesive_sediment", "mg/L", 0, 6, nc.kc_dim, nc.snd_dim, "Non-cohesive sediment"));// Added the number of the noncohesive sediment on the Variable Type.
             l.Add(new nc_var(39, "active_layer", "-", 1, 4, nc.kb_dim, 0, "Active layer"));                    //#new: added ZLJ sediment variables
             l.Add(new nc_var(40, "bed_tau", "dynes/cm2", 0, 3, 0, 0, "Shear stress"));
             l.Add(new nc_var(41, "bed_mass", "g/m2", 0, 6, nc.kb_dim, nc.sxd_dim, "Sediment mass"));
@@ -200,8 +200,8 @@ namespace EVRALIX.EFDC
             l.Add(new nc_var(73, "TAM", "mg/L", 0, 4, nc.kc_dim, 0, "Total active metal"));
             l.Add(new nc_var(74, "FCB", "MPN/100ml", 0, 4, nc.kc_dim, 0, "Fecal coliform bacteria"));
             l.Add(new nc_var(75, "CO2", "mg/L", 0, 4, nc.kc_dim, 0, "Carbon dioxide"));
-            l.Add(new nc_var(76, "ALG", "mgC/L", 0, 6, nc.kc_dim, nc.nalg_dim, "Phytoplankton"));             //#ref DT.1856 Added the number of the algal group on the Variable Type.
-            l.Add(new nc_var(77, "ZOO", "mgC/L", 0, 6, nc.kc_dim, nc.nzoo_dim, "Zooplankton"));               //#ref DT.1856 Added the number of the zooplankton group on the Variable Type.
+            l.Add(new nc_var(76, "ALG", "mgC/L", 0, 6, nc.kc_dim, nc.nalg_dim, "Phytoplankton"));             // Added the number of the algal group on the Variable Type.
+            l.Add(new nc_var(77, "ZOO", "mgC/L", 0, 6, nc.kc_dim, nc.nzoo_dim, "Zooplankton"));               // Added the number of the zooplankton group on the Variable Type.
             l.Add(new nc_var(78, "SMPON1", "g/m3", 0, 3, 0, 0, "Particulate organic nitrogen in G-class 1"));//#new: added sediment layers for water quality
             l.Add(new nc_var(79, "SMPON2", "g/m3", 0, 3, 0, 0, "Particulate organic nitrogen in G-class 2"));
             l.Add(new nc_var(80, "SMPON3", "g/m3", 0, 3, 0, 0, "Particulate organic nitrogen in G-class 3"));
@@ -246,44 +246,44 @@ namespace EVRALIX.EFDC
             l.Add(new nc_var(119, "WQRPE", "gC/m2", 0, 3, 0, 0, "Epiphyte carbon"));
             l.Add(new nc_var(120, "WQRPD", "gC/m2", 0, 3, 0, 0, "Detritus carbon"));
             // dim_type 8: per structure and layer, with no cell dimension.
-            l.Add(new nc_var(121, "HS_IN", "m3/s", 0, 8, nc.kc_dim, nc.nqctl_dim, "Control structure inflow"));//#ref DT.1856 Added the number of the Hydraulic Structures on the Variable Type.
-            l.Add(new nc_var(122, "HS_OUT", "m3/s", 0, 8, nc.kc_dim, nc.nqctl_dim, "Control structure outflow"));//#ref DT.1856 Added the number of the Hydraulic Structures on the Variable Type.
+            l.Add(new nc_var(121, "HS_IN", "m3/s", 0, 8, nc.kc_dim, nc.nqctl_dim, "Control structure inflow"));// Added the number of the Hydraulic Structures on the Variable Type.
+            l.Add(new nc_var(122, "HS_OUT", "m3/s", 0, 8, nc.kc_dim, nc.nqctl_dim, "Control structure outflow"));// Added the number of the Hydraulic Structures on the Variable Type.
             // dim_type 7: one value per structure per snapshot.
-            l.Add(new nc_var(123, "HS_STATE", "-", 1, 7, 0, nc.nqctl_dim, "Hydraulic structure operation state"));//#ref DT.1856 Added the number of the Hydraulic Structures on the Variable Type.
-            l.Add(new nc_var(124, "HS_UNITS", "-", 1, 7, 0, nc.nqctl_dim, "Hydraulic structure operation units"));//#ref DT.1856 Added the number of the Hydraulic Structures on the Variable Type.
-            l.Add(new nc_var(125, "HS_CURVE", "-", 1, 7, 0, nc.nqctl_dim, "Hydraulic structure operation rating curve"));//#ref DT.1856 Added the number of the Hydraulic Structures on the Variable Type.
-            l.Add(new nc_var(126, "HS_FLOW", "m3/s", 0, 7, 0, nc.nqctl_dim, "Hydraulic structure flow"));    //#ref DT.1856 Added the number of the Hydraulic Structures on the Variable Type.
-            l.Add(new nc_var(127, "HS_HEIGHT", "m", 0, 7, 0, nc.nqctl_dim, "Hydraulic structure opening height"));//#ref DT.1856 Added the number of the Hydraulic Structures on the Variable Type.
-            l.Add(new nc_var(128, "HS_WIDTH", "m", 0, 7, 0, nc.nqctl_dim, "Hydraulic structure opening width"));//#ref DT.1856 Added the number of the Hydraulic Structures on the Variable Type.
-            l.Add(new nc_var(129, "HS_SILL", "m", 0, 7, 0, nc.nqctl_dim, "Hydraulic structure sill"));      //#ref DT.1856 Added the number of the Hydraulic Structures on the Variable Type.
-            l.Add(new nc_var(130, "WR_STATE", "-", 1, 7, 0, nc.NQWR_Dim, "Withdrawal/return operation state"));//#ref DT.1856 Added the number of the Withdrawl/Return on the Variable Type.
-            l.Add(new nc_var(131, "WR_FLOW", "m3/s", 0, 7, 0, nc.NQWR_Dim, "Withdrawal/return flow"));      //#ref DT.1856 Added the number of the Withdrawl/Return on the Variable Type.
-            l.Add(new nc_var(132, "SF_WCK", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish carbon weight per grid cell layer"));//#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(133, "SF_WIN", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish carbon weight per individual"));//#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(134, "SF_LIK", "mm", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish length"));        //#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(135, "SF_NIK", "#", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish individuals per layer per grid cell"));//#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(136, "SF_DIK", "#", 0, 6, nc.kc_dim, nc.nshf_dim, "Number of death shellfish individuals"));//#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(137, "SF_HIK", "#", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish harvested individuals"));//#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(138, "SF_HWK", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish harvested weight"));//#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(139, "SF_NPK", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish net production"));//#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(140, "SF_PRK", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish reproductive tissue production"));//#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(141, "SF_CRBK", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish cumulative reproductive biomass"));//#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(142, "SF_SPNK", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish spawn"));        //#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(143, "SF_WDC", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish dry meat weight per grid cell"));//#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(144, "SF_NIC", "#", 0, 5, 0, nc.nshf_dim, "Shellfish individuals per grid cell"));//#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(145, "SF_FR", "L/#/hour", 0, 5, 0, nc.nshf_dim, "Shellfish filtration rate")); //#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(146, "SF_BMG", "1/day", 0, 5, 0, nc.nshf_dim, "Shellfish basal metabolic rate"));//#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(147, "SF_RESP", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish respiration"));         //#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(148, "SF_GRAZ", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish ingestion"));           //#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(149, "SF_DEAT", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish Death"));               //#ref DT.1856 Added the number of the Shellfish on the Variable Type.
-            l.Add(new nc_var(150, "SF_FECA", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish feces"));               //#ref DT.1856 Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(123, "HS_STATE", "-", 1, 7, 0, nc.nqctl_dim, "Hydraulic structure operation state"));// Added the number of the Hydraulic Structures on the Variable Type.
+            l.Add(new nc_var(124, "HS_UNITS", "-", 1, 7, 0, nc.nqctl_dim, "Hydraulic structure operation units"));// Added the number of the Hydraulic Structures on the Variable Type.
+            l.Add(new nc_var(125, "HS_CURVE", "-", 1, 7, 0, nc.nqctl_dim, "Hydraulic structure operation rating curve"));// Added the number of the Hydraulic Structures on the Variable Type.
+            l.Add(new nc_var(126, "HS_FLOW", "m3/s", 0, 7, 0, nc.nqctl_dim, "Hydraulic structure flow"));    // Added the number of the Hydraulic Structures on the Variable Type.
+            l.Add(new nc_var(127, "HS_HEIGHT", "m", 0, 7, 0, nc.nqctl_dim, "Hydraulic structure opening height"));// Added the number of the Hydraulic Structures on the Variable Type.
+            l.Add(new nc_var(128, "HS_WIDTH", "m", 0, 7, 0, nc.nqctl_dim, "Hydraulic structure opening width"));// Added the number of the Hydraulic Structures on the Variable Type.
+            l.Add(new nc_var(129, "HS_SILL", "m", 0, 7, 0, nc.nqctl_dim, "Hydraulic structure sill"));      // Added the number of the Hydraulic Structures on the Variable Type.
+            l.Add(new nc_var(130, "WR_STATE", "-", 1, 7, 0, nc.NQWR_Dim, "Withdrawal/return operation state"));// Added the number of the Withdrawl/Return on the Variable Type.
+            l.Add(new nc_var(131, "WR_FLOW", "m3/s", 0, 7, 0, nc.NQWR_Dim, "Withdrawal/return flow"));      // Added the number of the Withdrawl/Return on the Variable Type.
+            l.Add(new nc_var(132, "SF_WCK", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish carbon weight per grid cell layer"));// Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(133, "SF_WIN", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish carbon weight per individual"));// Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(134, "SF_LIK", "mm", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish length"));        // Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(135, "SF_NIK", "#", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish individuals per layer per grid cell"));// Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(136, "SF_DIK", "#", 0, 6, nc.kc_dim, nc.nshf_dim, "Number of death shellfish individuals"));// Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(137, "SF_HIK", "#", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish harvested individuals"));// Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(138, "SF_HWK", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish harvested weight"));// Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(139, "SF_NPK", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish net production"));// Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(140, "SF_PRK", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish reproductive tissue production"));// Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(141, "SF_CRBK", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish cumulative reproductive biomass"));// Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(142, "SF_SPNK", "gC", 0, 6, nc.kc_dim, nc.nshf_dim, "Shellfish spawn"));        // Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(143, "SF_WDC", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish dry meat weight per grid cell"));// Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(144, "SF_NIC", "#", 0, 5, 0, nc.nshf_dim, "Shellfish individuals per grid cell"));// Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(145, "SF_FR", "L/#/hour", 0, 5, 0, nc.nshf_dim, "Shellfish filtration rate")); // Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(146, "SF_BMG", "1/day", 0, 5, 0, nc.nshf_dim, "Shellfish basal metabolic rate"));// Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(147, "SF_RESP", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish respiration"));         // Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(148, "SF_GRAZ", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish ingestion"));           // Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(149, "SF_DEAT", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish Death"));               // Added the number of the Shellfish on the Variable Type.
+            l.Add(new nc_var(150, "SF_FECA", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish feces"));               // Added the number of the Shellfish on the Variable Type.
             l.Add(new nc_var(151, "SF_URIN", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish urine"));
             l.Add(new nc_var(152, "SF_RPOC", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish RPOC"));
             l.Add(new nc_var(153, "SF_LPOC", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish LPOC"));
             l.Add(new nc_var(154, "SF_DOC", "gC", 0, 5, 0, nc.nshf_dim, "Shellfish DOC"));
             // Per drifter, through lpt_dim. DefineVars only defines that dimension when a drifter
             // list exists.
-            l.Add(new nc_var(155, "MOC", "kg", 0, 5, 0, nc.lpt_dim, "Oil Mass"));                              //#ref DT.1856 Added the variable of the Oil.
+            l.Add(new nc_var(155, "MOC", "kg", 0, 5, 0, nc.lpt_dim, "Oil Mass"));                              // Added the variable of the Oil.
             // Must remain id NC_VAR_CNT. def_time_vars defines it through that constant and
             // WriteAirPressure writes through idx[155].
             l.Add(new nc_var(156, "air_pressure", "hPa", 0, 3, 0, 0, "Barometric pressure"));                  //#new: added air pressure
@@ -465,10 +465,10 @@ namespace EVRALIX.EFDC
             // Wave and current shear need Flags[1]. Wave height, direction and period also need
             // wave option 3 or higher, and dissipation and the radiation stresses need option 4
             // exactly. WriteWave gates the last four on the same option 4.
-            if (Flags[1] > 0)//3D total bed shear stress //#ref DT.1856
+            if (Flags[1] > 0)//3D total bed shear stress
             {
-                if (!def_var(nc, ncvar, 12)) return false;  // CYCWVELBP               // 12 Waves shear //#ref DT.610
-                if (!def_var(nc, ncvar, 11)) return false;  // CBCZQ                   //#ref DT.1856 /* Wave model bottom current */
+                if (!def_var(nc, ncvar, 12)) return false;  // CYCWVELBP               // 12 Waves shear
+                if (!def_var(nc, ncvar, 11)) return false;  // CBCZQ                   /* Wave model bottom current */
                 if (m_model.HydroModule.ControlData.Waves.Option >= 3)
                 {
                     for (idtmp = 15; idtmp <= 17; idtmp++)     //Wave Height, Direction,Period
@@ -592,7 +592,7 @@ namespace EVRALIX.EFDC
                 }
             }
 
-            #region Water Quality //#ref DT.382
+            #region Water Quality
             // Water Quality
             for (idtmp = 57; idtmp <= 74; idtmp++)
             {
@@ -701,7 +701,6 @@ namespace EVRALIX.EFDC
             return true;
         }
 
-        //ref DT.1856
         /// <summary>
         /// old code try to define the variables
         /// </summary>
@@ -726,7 +725,7 @@ namespace EVRALIX.EFDC
             status = NetCDFWrapper.nc_def_dim(nc.id, "NODE", (IntPtr)nc.nodecnt, out nc.node_dim);
             // The length is the number of cells in the list. The writers use Grid.LC as their cell
             // count, so LC must not exceed this length.
-            status = NetCDFWrapper.nc_def_dim(nc.id, "CELL", (IntPtr)nc.cellcnt, out nc.cell_dim);         //ref DT.1904 Diferentiate this from the current active cells
+            status = NetCDFWrapper.nc_def_dim(nc.id, "CELL", (IntPtr)nc.cellcnt, out nc.cell_dim);         // Diferentiate this from the current active cells
             // Four corners per quadrilateral cell, used by nv, CUV and RSSBC.
             status = NetCDFWrapper.nc_def_dim(nc.id, "FOUR", (IntPtr)(4), out nc.cnr_dim);                           //Define corners
             status = NetCDFWrapper.nc_def_dim(nc.id, "LCM", (IntPtr)(compcnt - 1), out nc.lcm_dim);                  //Max cell plus boundary
@@ -938,7 +937,7 @@ namespace EVRALIX.EFDC
                 // writes the volume under the same test.
                 if (m_model.LPTModule.IsOil())
                 {
-                    //ref DT.1856 modified an IF condition.
+                    // modified an IF condition.
                     if (!def_var(nc, ncvar, 155)) return false;
                     //DVOL
                     status = NetCDFWrapper.nc_def_var(nc.id, "trk_vol", NcType.NC_FLOAT, dimarray.Length, dimarray, out nc.nc_lpt[3]);
@@ -2840,7 +2839,7 @@ namespace EVRALIX.EFDC
                 if (!WriteWave(timeValue, iT)) return false;
             }
 
-            // Physical field variables //#ref DT.1856 condition checked and included
+            // Physical field variables, condition checked and included
             // Salinity  // Temperature  // BED TEMP  // EVAPORATION  // RAINFALL  //DYE  
             if (Flags[15] > 0)  //SALINITY
             {
@@ -2923,7 +2922,7 @@ namespace EVRALIX.EFDC
                 value3d = TOXB.GetValues(timeValue, iT);
                 if (!write_bed_3d(nc, nc.idx[29], value3d, m_model.KB, m_model.ChemFate.ClassCount, "TOXB")) return false;
             }
-            // Groundwater Variables //#ref DT.1856 condition checked and included
+            // Groundwater Variables, condition checked and included
             if (m_model.GroundwaterModule.ISGWIE > 0)
             {
                 // Groundwater output follows ISGWIE here, while its definition follows Flags[7].
@@ -2944,7 +2943,7 @@ namespace EVRALIX.EFDC
                 if (!write_cell_1d(nc, nc.idx[53], value3d, "AGWELV")) return false;
             }
 
-            // Ice Variables //#ref DT.1856 condition checked and included
+            // Ice Variables, condition checked and included
             if (Flags[14] > 0)
             {
                 IceThickness ict = (IceThickness)m_model.GetParameter(Parameters.ICETHICK);
