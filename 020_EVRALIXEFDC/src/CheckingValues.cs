@@ -86,44 +86,44 @@ namespace EVRALIX.EFDC
             int Length = Math.Min(this.BaseData.Length, this.BaseTimes.Length) - 1;
             if (Length < 1) return null;
 
-            int num3;
+            int mid;
             double dT;
             double ft = 1.0;
             // For example, 30 minutes becomes 30 / 1440 = 0.0208 days.
             double tol = TimeTol / 1440f; // Convert from minutes to days
-            int num4 = 0;
-            int num2 = Length;
+            int lo = 0;
+            int hi = Length;
 
-            if ((time < (this.BaseTimes[num4] - tol)) || (time > (this.BaseTimes[num2] + tol)))
+            if ((time < (this.BaseTimes[lo] - tol)) || (time > (this.BaseTimes[hi] + tol)))
             {
                 return null;
             }
-            // Bisection relies on BaseTimes ascending and ends with num4 and num2 adjacent, around
+            // Bisection relies on BaseTimes ascending and ends with lo and hi adjacent, around
             // the requested time.
-            while (num2 - num4 > 1)
+            while (hi - lo > 1)
             {
-                num3 = (int)Math.Floor((double)((num4 + num2) / 2.0));
-                if (time >= this.BaseTimes[num3])
+                mid = (int)Math.Floor((double)((lo + hi) / 2.0));
+                if (time >= this.BaseTimes[mid])
                 {
-                    num4 = num3;
+                    lo = mid;
                 }
                 else
                 {
-                    num2 = num3;
+                    hi = mid;
                 }
             }
-            dT = this.BaseTimes[num2] - this.BaseTimes[num4];
+            dT = this.BaseTimes[hi] - this.BaseTimes[lo];
             int count = this.BaseData[0].Length;
             float[] CT_vol1_WQS;
             // Within tolerance of a sample, that stored row itself is returned, not a new array.
-            if (Math.Abs(time - this.BaseTimes[num4]) <= tol) return this.BaseData[num4];
-            else if (Math.Abs(time - this.BaseTimes[num2]) <= tol) return this.BaseData[num2];
+            if (Math.Abs(time - this.BaseTimes[lo]) <= tol) return this.BaseData[lo];
+            else if (Math.Abs(time - this.BaseTimes[hi]) <= tol) return this.BaseData[hi];
             else if (Math.Abs(dT) <= tol)
             {
                 CT_vol1_WQS = new float[count];
                 for (int n = 0; n < count; n++)
                 {
-                    CT_vol1_WQS[n] = (float)(0.5 * (this.BaseData[num4][n] + this.BaseData[num2][n]));
+                    CT_vol1_WQS[n] = (float)(0.5 * (this.BaseData[lo][n] + this.BaseData[hi][n]));
                 }
                 return CT_vol1_WQS;
             }
@@ -133,11 +133,11 @@ namespace EVRALIX.EFDC
                 {
                     // For example, samples at 1.0 and 2.0 with values 10 and 20, queried at 1.25,
                     // give ft = 0.25 and a result of 12.5.
-                    ft = (time - BaseTimes[num4]) / dT;
+                    ft = (time - BaseTimes[lo]) / dT;
                     CT_vol1_WQS = new float[count];
                     for (int n = 0; n < count; n++)
                     {
-                        CT_vol1_WQS[n] = (float)(this.BaseData[num4][n] + ft * (this.BaseData[num2][n] - this.BaseData[num4][n]));
+                        CT_vol1_WQS[n] = (float)(this.BaseData[lo][n] + ft * (this.BaseData[hi][n] - this.BaseData[lo][n]));
                     }
                     return CT_vol1_WQS;
 
