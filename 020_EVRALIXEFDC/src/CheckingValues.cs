@@ -102,7 +102,7 @@ namespace EVRALIX.EFDC
             // the requested time.
             while (hi - lo > 1)
             {
-                mid = (int)Math.Floor((double)((lo + hi) / 2.0));
+                mid = (int)Math.Floor((lo + hi) / 2.0);
                 if (time >= this.BaseTimes[mid])
                 {
                     lo = mid;
