@@ -24,7 +24,7 @@ namespace EVRALIX.EFDC {
         /// the grid.
         /// </summary>
         private int CheckSGZLayersBCCell(int c, int r, int sc, int sr, out List<Cell> badCell, int n = 2) {
-            int num = 0;
+            int badCount = 0;
             List<Cell> checkCell = new List<Cell>();
             badCell = new List<Cell>();
             Cell currentCell = Grid.Cell(c, r);
@@ -38,7 +38,7 @@ namespace EVRALIX.EFDC {
                         if ((sc == 1 && neighborCell.MaskedWest) || (sr == 1 && neighborCell.MaskedSouth)) break;
                         if (neighborCell.KL != currentCell.KL) {
                             badCell.Add(neighborCell);
-                            num++;
+                            badCount++;
                         }
                         // Moving toward -I or -J, the neighbour's west or south face is its far
                         // side. The neighbour is compared first, and the mask only stops the walk
@@ -47,7 +47,7 @@ namespace EVRALIX.EFDC {
                     }
                 }
             }
-            return num;
+            return badCount;
         }
 
         /// <summary>
@@ -85,16 +85,16 @@ namespace EVRALIX.EFDC {
                         reportStr = string.Format("Warning: Open BC [{0}] @Cell(L,I,J,KL)={1},{2},{3},{4}", bc.Name, c.ID + 1, c.Col, c.Row, c.KL);
                         if (cellList.Count > 0) {
                             reportStr += string.Format(", adjacent cells @Cell(L,I,J,KL):");
-                            int num = 0;
+                            int idx = 0;
                             foreach (Cell cx in cellList) {
                                 // The last neighbour in the list ends with a period, the others
                                 // with a semicolon.
-                                if (num == cellList.Count - 1) {
+                                if (idx == cellList.Count - 1) {
                                     reportStr += string.Format(" {0},{1},{2},{3}.", cx.ID + 1, cx.Col, cx.Row, cx.KL);
                                 } else {
                                     reportStr += string.Format(" {0},{1},{2},{3};", cx.ID + 1, cx.Col, cx.Row, cx.KL);
                                 }
-                                num++;
+                                idx++;
                             }
                             msgList.Add(reportStr);
                             checkResult = CheckEFDCDataResult.WARNING;
@@ -425,10 +425,10 @@ namespace EVRALIX.EFDC {
                 // The QA range for temperature series is 0 to 100, with the lower limit lowered to
                 // -5 when salinity is also simulated.
                 if (QACheck) {
-                    float num = 0f;
-                    float num2 = 100f;
-                    if (IsSalinityOn) num = -5f;
-                    QAModule.DataseriesRanges<EVRALIX.EFDC.BoundaryConditions.TransportDataSeries>(this, this.TSER, "tser.inp", num, num2, false);
+                    float ymin = 0f;
+                    float ymax = 100f;
+                    if (IsSalinityOn) ymin = -5f;
+                    QAModule.DataseriesRanges<EVRALIX.EFDC.BoundaryConditions.TransportDataSeries>(this, this.TSER, "tser.inp", ymin, ymax, false);
                 }
             }
             if (IsDyeOn) {
