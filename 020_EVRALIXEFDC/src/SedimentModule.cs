@@ -360,12 +360,12 @@ public class SedimentModule : ControlDataContainer<Sediments> {
                 for (int l = 0; l < nsxd - 1; l++) {
                     for (int m = l + 1; m < nsxd; m++) {
                         if (temp1[m] < temp1[l]) {
-                            float num1 = temp1[l];
+                            float swapLog = temp1[l];
                             temp1[l] = temp1[m];
-                            temp1[m] = num1;
-                            int num2 = temp2[l];
+                            temp1[m] = swapLog;
+                            int swapIndex = temp2[l];
                             temp2[l] = temp2[m];
-                            temp2[m] = num2;
+                            temp2[m] = swapIndex;
                         }
                     }
                 }
