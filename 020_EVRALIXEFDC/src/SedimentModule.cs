@@ -369,12 +369,10 @@ public class SedimentModule : ControlDataContainer<Sediments> {
                         }
                     }
                 }
-                int num3;
                 float[] temp3 = new float[nsxd];
                 // Runs from the largest class down so that temp3[l + 1] is already set when
                 // equal diameters copy it below.
                 for (int l = (nsxd - 1); l >= 0; l--) {
-                    num3 = temp2[l];
                     if (l < (nsxd - 1)) {
                         temp3[l] = ((temp1[l] + temp1[l + 1]) / 2.0f);
                         if (Math.Abs((double)(temp3[l] - temp1[l])) < 1e-09) {
