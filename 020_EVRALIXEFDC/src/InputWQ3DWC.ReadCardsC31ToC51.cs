@@ -687,7 +687,7 @@ namespace EVRALIX.EFDC
             string[] words;
 
             string comment = "";
-            int num1, i;
+            int pieces, i;
             int cnt = 0;
             string str = "";
 
@@ -695,10 +695,10 @@ namespace EVRALIX.EFDC
                 str = fi.ReadLine();
             while (!fi.EndOfStream && (str.StartsWith("C") || str.StartsWith("E") || str.StartsWith("!")  || str.StartsWith("*") || str.StartsWith("$")  || str.StartsWith("#")));
 
-            num1 = InputUtilities.ParseDataLine(str, out words, out comment, true);
+            pieces = InputUtilities.ParseDataLine(str, out words, out comment, true);
             wqModel.XDSL = new float[23];
 
-            if (num1 >= 7)
+            if (pieces >= 7)
             {
                 try
                 {
@@ -718,8 +718,8 @@ namespace EVRALIX.EFDC
                 cnt++;
                 InputMaster.AddToErrorLog(cardNo, 1, 1);
             }
-            num1 = InputUtilities.ReadDataLine(fi, out words, out comment);
-            if (num1 >= 7)
+            pieces = InputUtilities.ReadDataLine(fi, out words, out comment);
+            if (pieces >= 7)
             {
                 try
                 {
@@ -738,8 +738,8 @@ namespace EVRALIX.EFDC
                 cnt++;
                 InputMaster.AddToErrorLog(cardNo, 1, 1);
             }
-            num1 = InputUtilities.ReadDataLine(fi, out words, out comment);
-            if (num1 >= 8)
+            pieces = InputUtilities.ReadDataLine(fi, out words, out comment);
+            if (pieces >= 8)
             {
                 try
                 {
@@ -770,7 +770,7 @@ namespace EVRALIX.EFDC
             string[] words;
 
             string comment = "";
-            int num1, i;
+            int pieces, i;
             int cnt = 0;
             string str = "";
 
@@ -778,10 +778,10 @@ namespace EVRALIX.EFDC
                 str = fi.ReadLine();
             while (!fi.EndOfStream && (str.StartsWith("C") || str.StartsWith("E") || str.StartsWith("!")  || str.StartsWith("*") || str.StartsWith("$")  || str.StartsWith("#")));
 
-            num1 = InputUtilities.ParseDataLine(str, out words, out comment, true);
+            pieces = InputUtilities.ParseDataLine(str, out words, out comment, true);
             wqModel.WQATM = new float[23];
 
-            if (num1 >= 6)
+            if (pieces >= 6)
             {
                 try
                 {
@@ -799,8 +799,8 @@ namespace EVRALIX.EFDC
                 cnt++;
                 InputMaster.AddToErrorLog(cardNo, 1, 1);
             }
-            num1 = InputUtilities.ReadDataLine(fi, out words, out comment);
-            if (num1 >= 7)
+            pieces = InputUtilities.ReadDataLine(fi, out words, out comment);
+            if (pieces >= 7)
             {
                 try
                 {
@@ -818,8 +818,8 @@ namespace EVRALIX.EFDC
                 cnt++;
                 InputMaster.AddToErrorLog(cardNo, 1, 1);
             }
-            num1 = InputUtilities.ReadDataLine(fi, out words, out comment);
-            if (num1 >= 8)
+            pieces = InputUtilities.ReadDataLine(fi, out words, out comment);
+            if (pieces >= 8)
             {
                 try
                 {
