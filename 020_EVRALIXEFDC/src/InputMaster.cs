@@ -1242,18 +1242,18 @@ namespace EVRALIX.EFDC
                 // The card id is the first C-token in the line. The match includes trailing
                 // whitespace, which is why the value is trimmed.
                 Match matched = Regex.Match(wline, @"(C[0-9]+[0-9A-Z]*)\s+");
-                string num1 = matched.Success ? matched.Value.Trim() : string.Empty;
+                string cardId = matched.Success ? matched.Value.Trim() : string.Empty;
 
-                if (num1 == "C1" || num1 == "C2" || num1 == "C2A" || num1 == "C3" || num1 == "C4" || num1 == "C5" || num1 == "C7" || num1 == "C8" || num1 == "C10" || num1 == "C11" || num1 == "C11A")
+                if (cardId == "C1" || cardId == "C2" || cardId == "C2A" || cardId == "C3" || cardId == "C4" || cardId == "C5" || cardId == "C7" || cardId == "C8" || cardId == "C10" || cardId == "C11" || cardId == "C11A")
                 {
-                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(num1, out var card))
+                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(cardId, out var card))
                     {
                         var readCtx = new EVRALIX.EFDC.Input.Cards.CardReadContext
                         {
                             Model = model,
                             Lines = otherFuture,
                             Index = nwavnt,
-                            CardId = num1
+                            CardId = cardId
                         };
                         card.Read(readCtx);
                         // Each reader moves Index past the lines it consumed, so those lines are
@@ -1261,50 +1261,50 @@ namespace EVRALIX.EFDC
                         nwavnt = readCtx.Index;
                     }
                 }
-                else if (num1 == "C1A")
+                else if (cardId == "C1A")
                 {
                     // C1A is read only for GVC decks, GenEVRALIX 3, or TT decks that the pre-scan
                     // marked as new.
-                    if ((model.IsEFDC_GVC || model.GenEVRALIX == 3 || model.IsEFDC_TT && preScanCtx.IsNewEFDC_TT) && EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(num1, out var card))
+                    if ((model.IsEFDC_GVC || model.GenEVRALIX == 3 || model.IsEFDC_TT && preScanCtx.IsNewEFDC_TT) && EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(cardId, out var card))
                         {
                         var readCtx = new EVRALIX.EFDC.Input.Cards.CardReadContext
                         {
                             Model = model,
                             Lines = otherFuture,
                             Index = nwavnt,
-                            CardId = num1
+                            CardId = cardId
                         };
                         card.Read(readCtx);
                         nwavnt = readCtx.Index;
                     }
                 }
-                else if (num1 == "C6" || num1 == "C6ISTRAN")
+                else if (cardId == "C6" || cardId == "C6ISTRAN")
                 {
                     // "C6ISTRAN" uses the C6 reader but keeps its own CardId, so the reader can
                     // tell the two layouts apart.
-                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(num1 == "C6ISTRAN" ? "C6" : num1, out var card))
+                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(cardId == "C6ISTRAN" ? "C6" : cardId, out var card))
                     {
                         var readCtx = new EVRALIX.EFDC.Input.Cards.CardReadContext
                         {
                             Model = model,
                             Lines = otherFuture,
                             Index = nwavnt,
-                            CardId = num1
+                            CardId = cardId
                         };
                         card.Read(readCtx);
                         nwavnt = readCtx.Index;
                     }
                 }
-                else if (num1 == "C9" || num1 == "C9A")
+                else if (cardId == "C9" || cardId == "C9A")
                 {
-                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(num1, out var card))
+                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(cardId, out var card))
                     {
                         var readCtx = new EVRALIX.EFDC.Input.Cards.CardReadContext
                         {
                             Model = model,
                             Lines = otherFuture,
                             Index = nwavnt,
-                            CardId = num1,
+                            CardId = cardId,
                             Flag = flag
                         };
                         card.Read(readCtx);
@@ -1313,37 +1313,37 @@ namespace EVRALIX.EFDC
                         flag = readCtx.Flag;
                     }
                 }
-                else if (num1 == "C11B")
+                else if (cardId == "C11B")
                 {
                     // A C11B header that names both ISCORTBCD and FSCORTBC clears the new-TT flag
                     // before C11B and later cards are read.
                     if (preScanCtx.IsNewEFDC_TT && wline.StartsWith("C11B") && wline.IndexOf("ISCORTBCD") > 0 && wline.IndexOf("FSCORTBC") > 0)
                         preScanCtx.IsNewEFDC_TT = false;
-                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(num1, out var card))
+                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(cardId, out var card))
                     {
                         var readCtx = new EVRALIX.EFDC.Input.Cards.CardReadContext
                         {
                             Model = model,
                             Lines = otherFuture,
                             Index = nwavnt,
-                            CardId = num1
+                            CardId = cardId
                         };
                         card.Read(readCtx);
                         nwavnt = readCtx.Index;
                     }
                 }
-                else if (num1 == "C12" || num1 == "C12A" || num1 == "C12B" || num1 == "C13" ||
-                         num1 == "C14" || num1 == "C14A" || num1 == "C14B" || num1 == "C14C" || num1 == "C14D" ||
-                         num1 == "C15" || num1 == "C16" || num1 == "C17")
+                else if (cardId == "C12" || cardId == "C12A" || cardId == "C12B" || cardId == "C13" ||
+                         cardId == "C14" || cardId == "C14A" || cardId == "C14B" || cardId == "C14C" || cardId == "C14D" ||
+                         cardId == "C15" || cardId == "C16" || cardId == "C17")
                 {
-                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(num1, out var card))
+                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(cardId, out var card))
                     {
                         var readCtx = new EVRALIX.EFDC.Input.Cards.CardReadContext
                         {
                             Model = model,
                             Lines = otherFuture,
                             Index = nwavnt,
-                            CardId = num1,
+                            CardId = cardId,
                             IsNewFormat = preScanCtx.IsNewEFDC_EVRALIX,
                             IsVisMud = preScanCtx.IsVisMud
                         };
@@ -1351,19 +1351,19 @@ namespace EVRALIX.EFDC
                         nwavnt = readCtx.Index;
                     }
                 }
-                else if (num1 == "C18" || num1 == "C19" || num1 == "C20" || num1 == "C21" || num1 == "C21A" ||
-                         num1 == "C21B" || num1 == "C21C" || num1 == "C22" || num1 == "C22B" || num1 == "C23" || num1 == "C24" || num1 == "C25" ||
-                         num1 == "C26" || num1 == "C27" || num1 == "C28" || num1 == "C29" || num1 == "C30" || num1 == "C31" || num1 == "C32" || num1 == "C32A" || num1 == "C32B" ||
-                         num1 == "C33" || num1 == "C33A" || num1 == "C34" || num1 == "C35")
+                else if (cardId == "C18" || cardId == "C19" || cardId == "C20" || cardId == "C21" || cardId == "C21A" ||
+                         cardId == "C21B" || cardId == "C21C" || cardId == "C22" || cardId == "C22B" || cardId == "C23" || cardId == "C24" || cardId == "C25" ||
+                         cardId == "C26" || cardId == "C27" || cardId == "C28" || cardId == "C29" || cardId == "C30" || cardId == "C31" || cardId == "C32" || cardId == "C32A" || cardId == "C32B" ||
+                         cardId == "C33" || cardId == "C33A" || cardId == "C34" || cardId == "C35")
                 {
-                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(num1, out var card))
+                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(cardId, out var card))
                     {
                         var readCtx = new EVRALIX.EFDC.Input.Cards.CardReadContext
                         {
                             Model = model,
                             Lines = otherFuture,
                             Index = nwavnt,
-                            CardId = num1
+                            CardId = cardId
                         };
                         card.Read(readCtx);
                         nwavnt = readCtx.Index;
@@ -1371,7 +1371,7 @@ namespace EVRALIX.EFDC
 
                     // After C35, NQWR is recomputed as the total number of withdrawal/return cells
                     // across all groups.
-                    if (num1 == "C35")
+                    if (cardId == "C35")
                     {
                         int c = 0;
                         foreach (BoundaryConditions.WithdrawalReturnBcGroup g in model.BoundaryConditionRepository.BcGroupWR)
@@ -1383,14 +1383,14 @@ namespace EVRALIX.EFDC
                 }
                 else
                 {
-                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(num1, out var card))
+                    if (EVRALIX.EFDC.Input.Cards.CardRegistry.TryGet(cardId, out var card))
                     {
                         var readCtx = new EVRALIX.EFDC.Input.Cards.CardReadContext
                         {
                             Model = model,
                             Lines = otherFuture,
                             Index = nwavnt,
-                            CardId = num1
+                            CardId = cardId
                         };
                         if (card.ShouldRead(readCtx))
                         {
@@ -1400,7 +1400,7 @@ namespace EVRALIX.EFDC
 
                         // The wrap-up runs after C46 whenever a C46 reader exists, even if
                         // ShouldRead skipped it.
-                        if (num1 == "C46")
+                        if (cardId == "C46")
                             Read_EFDC_WrapUp(ref model);
                     }
                 }
@@ -1409,7 +1409,7 @@ namespace EVRALIX.EFDC
                 if (FuncCancel == true)
                 {
                     string ErrorStg;
-                    ErrorStg = "Reading efdc.inp stopped at card " + num1 +
+                    ErrorStg = "Reading efdc.inp stopped at card " + cardId +
                                     ": the deck does not describe a usable model (see the log). The cards after it were not read.";
                     IODiagnostic.Instance.AddError(ErrorStg);
                     LimitedLogger.Log(ErrorStg);
