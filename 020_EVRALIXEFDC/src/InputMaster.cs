@@ -1180,16 +1180,16 @@ namespace EVRALIX.EFDC
                     {
                         EVRALIX.EFDC.Input.Cards.CardHelpers.hasNQCMINS = hasNQCMINS = true;
                     }
-                    Match m = Regex.Match(wline.Trim(), @"^(C[1-9][0-9A-Z]*)\s+");
-                    Match m_ = Regex.Match(wline.Trim(), @"^(#C[1-9][0-9A-Z]*)\s+");
-                    Match m__ = null;
+                    Match labelMatch = Regex.Match(wline.Trim(), @"^(C[1-9][0-9A-Z]*)\s+");
+                    Match hashLabelMatch = Regex.Match(wline.Trim(), @"^(#C[1-9][0-9A-Z]*)\s+");
+                    Match prevLabelMatch = null;
                     if (idx > 0)
-                        m__ = Regex.Match(strLines[idx - 1].Trim(), @"^(C[1-9][0-9A-Z]*)\s+");
+                        prevLabelMatch = Regex.Match(strLines[idx - 1].Trim(), @"^(C[1-9][0-9A-Z]*)\s+");
                     // A card label on a header line whose previous line is not itself a card label
                     // has two cases. If no separator follows it, the deck has no separator blocks,
                     // and the line plus the following lines are collected. Otherwise the separator
                     // is skipped.
-                    if ((m.Success || m_.Success) && m__ != null && m__.Success == false)
+                    if ((labelMatch.Success || hashLabelMatch.Success) && prevLabelMatch != null && prevLabelMatch.Success == false)
                     {
                         if (idx < (Count - 1))   
                         {
