@@ -210,18 +210,18 @@ public class HabitatLayer : EE_Surface, IDisposable
         }
         // Start values that make the range open if no -3 curve exists; with one, they are replaced
         // by that curve's X range.
-        double num = double.MinValue;
-        double num2 = double.MaxValue;
+        double elevMin = double.MinValue;
+        double elevMax = double.MaxValue;
         for (int i = 0; i < m_model.HabitatModule.nHab; i++)
         {
             if (m_model.HabitatModule.HabHSC[i].iParam == -3)
             {
-                num = double.MaxValue;
-                num2 = double.MinValue;
+                elevMin = double.MaxValue;
+                elevMax = double.MinValue;
                 for (int j = 0; j < m_model.HabitatModule.HabHSC[i].HSC.Data.Count; j++)
                 {
-                    num = Math.Min(m_model.HabitatModule.HabHSC[i].HSC.Data[j].X, num);
-                    num2 = Math.Max(m_model.HabitatModule.HabHSC[i].HSC.Data[j].X, num2);
+                    elevMin = Math.Min(m_model.HabitatModule.HabHSC[i].HSC.Data[j].X, elevMin);
+                    elevMax = Math.Max(m_model.HabitatModule.HabHSC[i].HSC.Data[j].X, elevMax);
                 }
                 break;
             }
@@ -232,23 +232,23 @@ public class HabitatLayer : EE_Surface, IDisposable
         double[] vssl = null;
         double[] tMAX = null;
         float[] tmax_CELL = null;
-        int num3 = 0;
+        int isavehsc = 0;
         vssl = new double[lC];
         hy = new float[lC];
         m_min = float.MaxValue;
         m_max = float.MinValue;
-        float[][] array = m_model.HabitatModule.HSC_Series(m_Time[TimeIdx], TimeIdx, waterDepth, ref tMAX, ref tmax_CELL, ref vssl, ref num3);
+        float[][] hscMap = m_model.HabitatModule.HSC_Series(m_Time[TimeIdx], TimeIdx, waterDepth, ref tMAX, ref tmax_CELL, ref vssl, ref isavehsc);
         for (int k = 0; k < lC; k++)
         {
-            if (bottomElevation[k] >= num && bottomElevation[k] <= num2)
+            if (bottomElevation[k] >= elevMin && bottomElevation[k] <= elevMax)
             {
-                float num4 = 1f;
+                float product = 1f;
                 for (int l = 0; l < m_model.HabitatModule.nHab; l++)
                 {
-                    num4 *= array[l][k];
+                    product *= hscMap[l][k];
                 }
                 // A product of zero or less marks the cell unsuitable, drawn as NaN.
-                hy[k] = ((num4 > 0f) ? num4 : float.NaN);
+                hy[k] = ((product > 0f) ? product : float.NaN);
                 if (!float.IsNaN(hy[k]))
                 {
                     if (m_min > hy[k])
@@ -307,15 +307,15 @@ public class HabitatLayer : EE_Surface, IDisposable
             m_ready = false;
             return;
         }
-        double num = double.MinValue;
-        double num2 = double.MaxValue;
+        double elevMin = double.MinValue;
+        double elevMax = double.MaxValue;
         for (int i = 0; i < m_model.HabitatModule.nHab; i++)
         {
             if (m_model.HabitatModule.HabitatCriteria[i].iParam == -3)
             {
-                num = m_model.HabitatModule.HabitatCriteria[i].vMin;
+                elevMin = m_model.HabitatModule.HabitatCriteria[i].vMin;
                 // The range runs from vMin to vMax.
-                num2 = m_model.HabitatModule.HabitatCriteria[i].vMax;
+                elevMax = m_model.HabitatModule.HabitatCriteria[i].vMax;
                 break;
             }
         }
@@ -325,14 +325,14 @@ public class HabitatLayer : EE_Surface, IDisposable
         double[] vssl = null;
         double[] tMAX = null;
         float[] tmax_CELL = null;
-        int num3 = 0;
+        int isavehsc = 0;
         vssl = new double[lC];
-        float[] array = new float[lC];
+        float[] thicks = new float[lC];
         hy = new float[lC];
-        float[][] array2 = m_model.HabitatModule.HabitatCriteria_Series(m_Time[TimeIdx], TimeIdx, waterDepth, ref tMAX, ref vssl, ref num3, ref array);
+        float[][] array2 = m_model.HabitatModule.HabitatCriteria_Series(m_Time[TimeIdx], TimeIdx, waterDepth, ref tMAX, ref vssl, ref isavehsc, ref thicks);
         for (int j = 0; j < lC; j++)
         {
-            if (bottomElevation[j] >= num && bottomElevation[j] <= num2)
+            if (bottomElevation[j] >= elevMin && bottomElevation[j] <= elevMax)
             {
                 hy[j] = ((tMAX[j] > 0.0) ? 1f : float.NaN);
                 if (!float.IsNaN(hy[j]))
@@ -383,103 +383,103 @@ public class HabitatLayer : EE_Surface, IDisposable
     public void GetData01()
     {
         int lC = Model.Grid.LC;
-        float num = 0f;
-        bool flag = false;
-        int num2 = 0;
-        int num3 = TimeIdx;
-        int num4 = 0;
+        float dur = 0f;
+        bool windowFails = false;
+        int step = 0;
+        int endStep = TimeIdx;
+        int startStep = 0;
         float[] waterDepth = Model.Results.GetWaterDepth(m_Time[TimeIdx], TimeIdx);
         int LM = 0;
         float[][] WDepth = null;
         float[][] WCVal = null;
         for (int i = 0; i < 2; i++)
         {
-            flag = false;
+            windowFails = false;
             // Dur2 goes first; with Dur2 zero, cells failing the Dur1 window become NaN.
-            num = ((i == 0) ? Critical.Dur2 : Critical.Dur1);
-            if (num <= 0f)
+            dur = ((i == 0) ? Critical.Dur2 : Critical.Dur1);
+            if (dur <= 0f)
             {
                 continue;
             }
-            num2 = num3;
+            step = endStep;
             // Steps back while the window start, Dur hours before the current time, is still
-            // earlier than the step; reaching the first step sets flag.
-            while (m_Time[num3] - (double)(num / 24f) < m_Time[num2])
+            // earlier than the step; reaching the first step sets windowFails.
+            while (m_Time[endStep] - (double)(dur / 24f) < m_Time[step])
             {
-                num2--;
-                if (num2 < 1)
+                step--;
+                if (step < 1)
                 {
-                    num2 = 0;
-                    flag = true;
+                    step = 0;
+                    windowFails = true;
                     break;
                 }
             }
-            num4 = num2;
+            startStep = step;
             // Arrays are rebuilt only when the window needs more steps than they hold.
-            if (num3 - num4 + 1 > LM)
+            if (endStep - startStep + 1 > LM)
             {
-                BuildWCList(num4, num3, flag, ref LM, ref WDepth, ref WCVal);
+                BuildWCList(startStep, endStep, windowFails, ref LM, ref WDepth, ref WCVal);
             }
             if (File.Exists(Critical.TideLine))
             {
                 List<int> list = ReadTideline(Critical.TideLine);
                 if (list != null)
                 {
-                    flag = false;
-                    num2 = num4;
+                    windowFails = false;
+                    step = startStep;
                     // Looks at most one day past the window start.
-                    while (num2 < num3 + 1 && m_Time[num2] <= m_Time[num4] + 1.0)
+                    while (step < endStep + 1 && m_Time[step] <= m_Time[startStep] + 1.0)
                     {
-                        int num5;
-                        for (num5 = 0; num5 < list.Count; num5++)
+                        int n;
+                        for (n = 0; n < list.Count; n++)
                         {
-                            int index = list[num5];
-                            if (WDepth[num2 - num4][index] < (double)Critical.DepthMin)
+                            int index = list[n];
+                            if (WDepth[step - startStep][index] < (double)Critical.DepthMin)
                             {
                                 break;
                             }
                         }
-                        if (num5 > list.Count)
+                        if (n > list.Count)
                         {
-                            flag = true;
+                            windowFails = true;
                             break;
                         }
-                        num2++;
+                        step++;
                     }
                 }
             }
             else
             {
-                flag = true;
+                windowFails = true;
             }
             // Each pass replaces hy, so only the last pass that runs sets the shown values.
             hy = new float[lC];
             for (int j = 0; j < lC; j++)
             {
-                num2 = -1;
+                step = -1;
                 // Cells shallower than the model dry depth keep the -1 marker and are never
                 // suitable.
                 if (waterDepth[j] >= Model.HOFF)
                 {
-                    for (num2 = num4; num2 <= num3; num2++)
+                    for (step = startStep; step <= endStep; step++)
                     {
-                        if (WDepth[num2 - num4][j] < (double)Critical.DepthMin || WDepth[num2 - num4][j] > (double)Critical.DepthMax)
+                        if (WDepth[step - startStep][j] < (double)Critical.DepthMin || WDepth[step - startStep][j] > (double)Critical.DepthMax)
                         {
                             break;
                         }
                     }
-                    if (num2 > num3)
+                    if (step > endStep)
                     {
-                        for (num2 = num4; num2 <= num3; num2++)
+                        for (step = startStep; step <= endStep; step++)
                         {
-                            if (WCVal[num2 - num4][j] < (double)Critical.LevelMin || WCVal[num2 - num4][j] > (double)Critical.LevelMax)
+                            if (WCVal[step - startStep][j] < (double)Critical.LevelMin || WCVal[step - startStep][j] > (double)Critical.LevelMax)
                             {
                                 break;
                             }
                         }
                     }
                 }
-                if (num2 > num3)
+                if (step > endStep)
                 {
                     hy[j] = 1f;
                 }
