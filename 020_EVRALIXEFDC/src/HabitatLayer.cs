@@ -329,7 +329,7 @@ public class HabitatLayer : EE_Surface, IDisposable
         vssl = new double[lC];
         float[] thicks = new float[lC];
         hy = new float[lC];
-        float[][] array2 = m_model.HabitatModule.HabitatCriteria_Series(m_Time[TimeIdx], TimeIdx, waterDepth, ref tMAX, ref vssl, ref isavehsc, ref thicks);
+        m_model.HabitatModule.HabitatCriteria_Series(m_Time[TimeIdx], TimeIdx, waterDepth, ref tMAX, ref vssl, ref isavehsc, ref thicks);
         for (int j = 0; j < lC; j++)
         {
             if (bottomElevation[j] >= elevMin && bottomElevation[j] <= elevMax)
