@@ -111,8 +111,8 @@ public class HabitatLayer : EE_Surface, IDisposable
     public override bool ExportShapefile(string fileName, float[] data)
     {
         int lC = m_model.Grid.Cells.Count;
-        bool flag = data != null && data.Length >= lC;
-        string text = "";
+        bool hasData = data != null && data.Length >= lC;
+        string fieldName = "";
         List<IFeature> list = new List<IFeature>();
         GeometryFactory geoFact = new GeometryFactory();
         ShapefileDataWriter shapefileDataWriter = new ShapefileDataWriter(fileName, geoFact);
@@ -120,13 +120,13 @@ public class HabitatLayer : EE_Surface, IDisposable
         header.AddColumn("L", 'N', 6, 0);
         header.AddColumn("I", 'N', 6, 0);
         header.AddColumn("J", 'N', 6, 0);
-        if (flag)
+        if (hasData)
         {
             // dBase field names are limited to 10 characters, so a long layer name is replaced by
             // the parameter abbreviation and then cut to 10.
-            text = ((base.Name.Length > 10 && !string.IsNullOrEmpty(m_par.Abbr)) ? m_par.Abbr : base.Name);
-            text = ((text.Length > 10) ? text.Substring(0, 10) : text);
-            header.AddColumn(text, 'N', 15, 9);
+            fieldName = ((base.Name.Length > 10 && !string.IsNullOrEmpty(m_par.Abbr)) ? m_par.Abbr : base.Name);
+            fieldName = ((fieldName.Length > 10) ? fieldName.Substring(0, 10) : fieldName);
+            header.AddColumn(fieldName, 'N', 15, 9);
         }
         shapefileDataWriter.Header = header;
         for (int i = 0; i < lC; i++)
@@ -137,23 +137,23 @@ public class HabitatLayer : EE_Surface, IDisposable
                 continue;
             }
             List<Point3D> points = cell.GetPoints(true);
-            NetTopologySuite.Geometries.Coordinate[] array = new CoordinateZ[points.Count];
+            NetTopologySuite.Geometries.Coordinate[] coords = new CoordinateZ[points.Count];
             for (int j = 0; j < points.Count; j++)
             {
-                array[j] = new CoordinateZ(points[j].X, points[j].Y, points[j].Z);
+                coords[j] = new CoordinateZ(points[j].X, points[j].Y, points[j].Z);
             }
-            Geometry geometry = geoFact.CreatePolygon(array);
+            Geometry geometry = geoFact.CreatePolygon(coords);
             AttributesTable attributesTable = new AttributesTable();
             // Cell IDs are zero-based; L is written one-based.
             attributesTable.Add("L", cell.ID + 1);
             attributesTable.Add("I", cell.Col);
             attributesTable.Add("J", cell.Row);
             Feature feature = new Feature(geometry, attributesTable);
-            if (flag)
+            if (hasData)
             {
                 // Data is indexed by the cell's position in the list, including inactive ones; NaN
                 // is written as an empty value.
-                feature.Attributes.Add(text, float.IsNaN(data[i]) ? ((object)null) : ((object)data[i]));
+                feature.Attributes.Add(fieldName, float.IsNaN(data[i]) ? ((object)null) : ((object)data[i]));
             }
             list.Add(feature);
         }
