@@ -556,7 +556,7 @@ public class HabitatLayer : EE_Surface, IDisposable
     /// <summary>
     /// Sizes both arrays to LM rows, one per step from iV to iTime, by cell count.
     /// </summary>
-    private void BuildWCList(int iV, int iTime, bool flag, ref int LM, ref float[][] WDepth, ref float[][] WCVal)
+    private void BuildWCList(int iV, int iTime, bool windowFails, ref int LM, ref float[][] WDepth, ref float[][] WCVal)
     {
         int lC = Model.Grid.LC;
         LM = iTime - iV + 1;
@@ -565,9 +565,9 @@ public class HabitatLayer : EE_Surface, IDisposable
         LayerOptions opt = new LayerOptions(this);
         for (int i = iV; i < iTime + 1; i++)
         {
-            // With flag set, every value is put below LevelMin so the quality test fails, and
+            // With windowFails set, every value is put below LevelMin so the quality test fails, and
             // depth rows are not loaded.
-            if (flag)
+            if (windowFails)
             {
                 for (int j = 0; j < lC; j++)
                 {
