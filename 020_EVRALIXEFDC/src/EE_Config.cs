@@ -208,17 +208,17 @@ namespace EVRALIX.EFDC
             String Section = "Seepage";
             
             List<GWSeepage> classes = m_model.GroundwaterModule.Classes;
-            int num = fi.ReadInteger(Section, "NumberGWClasses", 0);
+            int nClasses = fi.ReadInteger(Section, "NumberGWClasses", 0);
             if (classes == null || classes.Count == 0)
             {
                 classes = new List<GWSeepage>();
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < nClasses; i++)
                 {
                     classes.Add(new GWSeepage(i));
                 }
 
             }
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < nClasses; i++)
             {
                 String key;
                 key = String.Format("Class_{0}_ID", i+1);
