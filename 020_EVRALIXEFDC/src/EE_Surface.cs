@@ -270,7 +270,7 @@ namespace EVRALIX.EFDC
             var hd = m_model.Results.GetWaterDepth(Time, TimeIdx);
             if (hd == null) return;
             double x, y;
-            int num = 0;
+            int cellCount = 0;
 
             // Both the depth array and the data must exist, or the color range is left unchanged.
             if (hy == null) return;
@@ -293,19 +293,19 @@ namespace EVRALIX.EFDC
                     {
                         if (m_minView > hy[id]) m_minView = hy[id];
                         if (m_maxView < hy[id]) m_maxView = hy[id];
-                        num++;
+                        cellCount++;
                     }
                     else if (hd[id] > m_model.HOFF)
                     {
                         if (m_minView > hy[id]) m_minView = hy[id];
                         if (m_maxView < hy[id]) m_maxView = hy[id];
-                        num++;
+                        cellCount++;
                     }                    
                 }
             }
             // The ramp limits change only when at least one cell qualifies. Otherwise the view
             // range falls back to the full data range, and the ramp is not touched.
-            if (num > 0)
+            if (cellCount > 0)
             {
                 m_colorramp.SetLimits(m_minView, m_maxView);
                 ClearDisplayList();
