@@ -571,7 +571,7 @@ namespace EVRALIX.EFDC
 			{ return false; }
 
 			//count the number of layers with points
-			int num = 0;
+			int pointCount = 0;
 			foreach(Object ob in m_loc.Objects)
 			{
 				if(ob is Polyline3D)
@@ -579,10 +579,10 @@ namespace EVRALIX.EFDC
 					// The row count must equal the total points across all polylines, because
 					// drawing, labelling and export walk the same points in the same order with
 					// one shared index.
-					num += (ob as Polyline3D).PointCount;
+					pointCount += (ob as Polyline3D).PointCount;
 				}
 			}
-			if(num == 0)
+			if(pointCount == 0)
 			{ return false; }
 
 			//set up data
@@ -610,7 +610,7 @@ namespace EVRALIX.EFDC
 			// over the grid surface.
 			max += 10F;
 			
-			hz = new float[num][];
+			hz = new float[pointCount][];
 			m_maxVal = float.MinValue;
 			m_minVal = float.MaxValue;
 			int ind = 0;
