@@ -638,9 +638,9 @@ namespace EVRALIX.EFDC
 
 							//record extreams
 							if(m_maxVal < mag)
-							{  m_maxVal = (float)mag; }
+							{  m_maxVal = mag; }
 							if(m_minVal > mag)
-							{  m_minVal = (float)mag; }
+							{  m_minVal = mag; }
 						}
 						// The index moves on for every point, valid or not, to stay in step with
 						// the point order.
