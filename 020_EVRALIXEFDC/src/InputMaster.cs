@@ -376,41 +376,41 @@ namespace EVRALIX.EFDC
         /// <returns></returns>
         static int GetNumberOfTimeSeries(Model model, int key)
         {
-            int num;
+            int nSeries;
             switch (key)
             {
                 // Keys 1 to 8 follow the order of the series indices in the concentration tables.
                 // Any other key gives 0 series.
                 case 1:
-                    num = model.SaltModule.ControlData.NumberOfTimeSeries;
+                    nSeries = model.SaltModule.ControlData.NumberOfTimeSeries;
                     break;
                 case 2:
-                    num = model.TempModule.ControlData.NumberOfTimeSeries;
+                    nSeries = model.TempModule.ControlData.NumberOfTimeSeries;
                     break;
                 case 3:
-                    num = model.TracerModule.ControlData.NumberOfTimeSeries;
+                    nSeries = model.TracerModule.ControlData.NumberOfTimeSeries;
                     break;
                 case 4:
-                    num = model.SFLModule.ControlData.NumberOfTimeSeries;
+                    nSeries = model.SFLModule.ControlData.NumberOfTimeSeries;
                     break;
                 case 5:
-                    num = model.ChemFate.ControlData.NumberOfTimeSeries;
+                    nSeries = model.ChemFate.ControlData.NumberOfTimeSeries;
                     break;
                 case 6:
-                    num = model.SedimentModule.ControlData.SedOrg.Cohesives.NumberOfTimeSeries;
+                    nSeries = model.SedimentModule.ControlData.SedOrg.Cohesives.NumberOfTimeSeries;
                     break;
                 case 7:
-                    num = model.SedimentModule.ControlData.SedOrg.NonCohesives.NumberOfTimeSeries;
+                    nSeries = model.SedimentModule.ControlData.SedOrg.NonCohesives.NumberOfTimeSeries;
                     break;
                 case 8:
-                    num = model.WQModule.ControlData.NumberOfTimeSeries;
+                    nSeries = model.WQModule.ControlData.NumberOfTimeSeries;
                     break;
                 default:
-                    num = 0;
+                    nSeries = 0;
                     break;
             }
 
-            return num;
+            return nSeries;
         }
 
         /// <summary>
