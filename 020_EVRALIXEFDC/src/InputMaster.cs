@@ -989,7 +989,7 @@ namespace EVRALIX.EFDC
             model.IsEFDC_GVC = false;
             model.GenEVRALIX = 0;
             bool firstLine = true;
-            bool flag = false;
+            bool noKcColumn = false;
 
             List<string> otherFuture = new List<string>();
             hasLowerChord = false;
@@ -1305,12 +1305,12 @@ namespace EVRALIX.EFDC
                             Lines = otherFuture,
                             Index = nwavnt,
                             CardId = cardId,
-                            Flag = flag
+                            Flag = noKcColumn
                         };
                         card.Read(readCtx);
                         nwavnt = readCtx.Index;
                         // Flag is carried from C9 into C9A through this local.
-                        flag = readCtx.Flag;
+                        noKcColumn = readCtx.Flag;
                     }
                 }
                 else if (cardId == "C11B")
