@@ -186,11 +186,11 @@ namespace EVRALIX.EFDC
                     if (!WaveModule.bWaveNewF) { 
                         fileList.Add("wavebl.inp");  //WPARM
                         if (WaveModule.IFWAVE == 0) {
-                            int num = 0;
+                            int fileNo = 0;
                             // Wave files are numbered WV001.INP, WV002.INP and so on; the loop
                             // stops at the first number for which Add returns false, so a gap in
                             // the numbering ends the count there.
-                            while (fileList.Add("WV" + $"{(++num):000}" + ".INP"))
+                            while (fileList.Add("WV" + $"{(++fileNo):000}" + ".INP"))
                                 ;
                         }
                     }
