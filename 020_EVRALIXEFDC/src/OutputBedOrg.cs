@@ -185,7 +185,7 @@ namespace EVRALIX.EFDC
             //Read in the number of cohesive and non-cohesive sediment classes
             m_NSED = m_Reader.ReadInt32();
             m_NSND = m_Reader.ReadInt32();
-            int num = m_NSED + m_NSND;
+            int nClasses = m_NSED + m_NSND;
 
             // Before 108, KB and KC follow the class counts instead of leading the header.
             if (m_ver < 108)
@@ -206,8 +206,8 @@ namespace EVRALIX.EFDC
             }
 
             //Read in the sediment diameters
-            m_SedDia = new float[num];
-            for (int i = 0; i < num; i++)
+            m_SedDia = new float[nClasses];
+            for (int i = 0; i < nClasses; i++)
             {
                 m_SedDia[i] = m_Reader.ReadSingle();
                 m_SedDia[i] = 1000000 * m_SedDia[i];	// convert from m to um
