@@ -156,13 +156,13 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
     {
         get
         {
-            var num = 0;
+            var count = 0;
             foreach (var c in m_Cells)
                 if (c != null)
                     if (c.BLDRAFTU + c.BLSILLU + c.BLDRAFTV + c.BLSILLV != 0)
-                        num++;
+                        count++;
 
-            return num;
+            return count;
         }
     }
 
@@ -3045,7 +3045,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
         var       ncol = ControlData.GridHorizontal.NumberOfColumns + 1; // number of columns and row for nodes/vertices
         var       nrow = ControlData.GridHorizontal.NumberOfRows    + 1;
         int[,]    count = new int[ncol, nrow];
-        int[,]    num   = new int[ncol, nrow];
+        int[,]    wetCount = new int[ncol, nrow];
         List<Vector3> beds  = new();
         List<Vector3> wsels = new();
 
@@ -3055,7 +3055,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
             VertexMap[j, i] = -1;
 
         Array.Clear(count, 0, ncol * nrow);
-        Array.Clear(num, 0, ncol * nrow);
+        Array.Clear(wetCount, 0, ncol * nrow);
         VertexCount = 0;
         for (p = 0; p < m_Cells.Count; p++)
         {
@@ -3100,7 +3100,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
 
                     a = new Vector3((float)cell.Nodes[n].Item1, (float)cell.Nodes[n].Item2, bottomP);
                     b = new Vector3((float)cell.Nodes[n].Item1, (float)cell.Nodes[n].Item2, surfaceP);
-                    // A dry cell adds a zero surface vector and is left out of num, so it does not
+                    // A dry cell adds a zero surface vector and is left out of wetCount, so it does not
                     // pull the shared surface toward zero.
                     if (hdry == 1) b = new Vector3(0f, 0f, 0f);
                     if (count[j + mlist, i + klist] == 0)
@@ -3118,7 +3118,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
 
                     count[j + mlist, i + klist] += 1;
                     if (hdry == 0)
-                        num[j + mlist, i + klist] += 1;
+                        wetCount[j + mlist, i + klist] += 1;
                 }
             }
         }
@@ -3130,7 +3130,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
             {
                 w          = VertexMap[j, i];
                 beds[w]  /= count[j, i];
-                wsels[w] /= num[j, i];
+                wsels[w] /= wetCount[j, i];
             }
 
         // Transform to a static arrays
@@ -4265,7 +4265,7 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
         {
             float vertex1I   = 0, vertex1J   = 0, vertex2I   = 0, vertex2J   = 0;
             var   blk = Blocks[i];
-            int num;
+            int nConn;
             for (var j = 0; j < blk.NS.Count; j++)
             {
                 var connection = blk.NS[j];
@@ -4304,13 +4304,13 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
                 }
             }
 
-            num = blk.NS.Count + blk.EW.Count;
-            if (num > 0)
+            nConn = blk.NS.Count + blk.EW.Count;
+            if (nConn > 0)
             {
-                vertex1I     = (int)(vertex1I / num + 0.5);
-                vertex1J = (int)(vertex1J / num + 0.5);
-                vertex2I     = (int)(vertex2I / num + 0.5);
-                vertex2J = (int)(vertex2J / num + 0.5);
+                vertex1I     = (int)(vertex1I / nConn + 0.5);
+                vertex1J = (int)(vertex1J / nConn + 0.5);
+                vertex2I     = (int)(vertex2I / nConn + 0.5);
+                vertex2J = (int)(vertex2J / nConn + 0.5);
                 var dx    = (int)(vertex2I - vertex1I);
                 var dy    = (int)(vertex2J - vertex1J);
                 var minX  = blk.I1 - 2;
@@ -4496,20 +4496,20 @@ public class Grid : ControlDataContainer<GridSettings>, ICellMap, IGridCellLocat
         height = maxRow - minRow + 1;
         newMap = new int[width, height];
         Array.Clear(newMap, 0, width * height);
-        var num = 0;
+        var newId = 0;
         for (var j = 0; j < ControlData.GridHorizontal.NumberOfRows; j++)
         for (var i = 0; i < ControlData.GridHorizontal.NumberOfColumns; i++)
         {
             l = m_CellMap[i, j];
             if (l > 0 && l <= ControlData.GridHorizontal.ActiveCellsCount)
             {
-                num++;
+                newId++;
                 var cell = m_Cells[l - 1];
-                cell.ID     =  num;
+                cell.ID     =  newId;
                 // Example: minRow = 3 moves a cell in row 5 to row 3.
                 cell.Row    -= minRow - 1;
                 cell.Col = cell.Col - minCol + 1;
-                newMap[cell.Col - 1, cell.Row - 1] = num;
+                newMap[cell.Col - 1, cell.Row - 1] = newId;
                 cells.Add(cell);
                 remap.Add(l - 1);
             }
