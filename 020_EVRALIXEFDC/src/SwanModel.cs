@@ -491,20 +491,20 @@ namespace EVRALIX.EFDC
                 swo.WriteLine("{0}", name);
 
                 // Piece together model parameters
-                int num = 0;
+                int wetCells = 0;
                 float level = 0f;
                 foreach (var c in model.Grid.Cells)
                 {
                     if (c != null && c.Depth > model.HOFF)
                     {
-                        num++;
+                        wetCells++;
                         level += c.BELV + c.Depth;
                     }
                 }
 
-                if (num > 0)
+                if (wetCells > 0)
                 {
-                    level /= num;
+                    level /= wetCells;
                 }
 
                 if (IsCartesian)
@@ -1288,7 +1288,7 @@ namespace EVRALIX.EFDC
             // Read flags
             string fl = fi.ReadString(section, "Flags", "");
             string[] txs = fl.Split(',');
-            int num;
+            int nBoundaries;
             // Flags are applied only when at least 10 entries are present; otherwise Used keeps
             // the values set from the model. Only the text "1" counts as true.
             if (txs.Length >= 10)
@@ -1299,11 +1299,11 @@ namespace EVRALIX.EFDC
                 }
             }
 
-            num = fi.ReadInteger(section, "Boundaries", 0);
+            nBoundaries = fi.ReadInteger(section, "Boundaries", 0);
             // Stored boundaries replace the current list entirely, so a count of 0 leaves the list
             // empty.
             Boundaries.Clear();
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < nBoundaries; i++)
             {
                 SwanBoundary bc = new(m_model);
                 string name = string.Format("Bc{0:D3}", i + 1);
