@@ -983,8 +983,8 @@ namespace EVRALIX.EFDC
             }
 
             // In WQ102, IC keeps two states beyond NWQV.
-            int num = IsWQ102 ? (NWQV + 2) : (NWQV);
-            ArrayResize.Resize3D(ref IC, num, m_model.Grid.LC, KC);
+            int nStates = IsWQ102 ? (NWQV + 2) : (NWQV);
+            ArrayResize.Resize3D(ref IC, nStates, m_model.Grid.LC, KC);
 
             // This also resets all zones to 1 and clears bcCells.
             Init_WCArrays();
