@@ -1022,12 +1022,12 @@ namespace EVRALIX.EFDC
             return IC[param][cellIdx];
         }
 
-        private void ShowWQ3DWCError(double num, StringWriter builder, string str, bool isReadFile)
+        private void ShowWQ3DWCError(double deviation, StringWriter builder, string str, bool isReadFile)
         {
             // The tolerance is 0.0001. Example: 0.35 + 0.55 + 0.1 = 1.0 gives 0 and passes, while
             // a sum of 0.9998 fails. During file reading the message goes to the log; otherwise it
             // is collected for one dialog.
-            if (num > 0.0001)
+            if (deviation > 0.0001)
             {
                 if (isReadFile) { LimitedLogger.Log("Error: " + str); }
                 else { builder.WriteLine(str); }
