@@ -739,9 +739,9 @@ namespace EVRALIX.EFDC {
             return r;
         }
 
-		private void ShowWQBenError(double num, StringWriter builder, string str, bool isReadFile)
+		private void ShowWQBenError(double sum, StringWriter builder, string str, bool isReadFile)
 		{
-			if (num < 0.9999 || num > 1.0001)
+			if (sum < 0.9999 || sum > 1.0001)
 				if (isReadFile)
 					Console.WriteLine("Error: " + str);
 				else

@@ -809,12 +809,12 @@ namespace EVRALIX.EFDC
             return data;
         }
 
-        private void ShowWQBenError(double num, StringWriter builder, string str, bool isReadFile)
+        private void ShowWQBenError(double sum, StringWriter builder, string str, bool isReadFile)
         {
             // Accepts sums within 0.0001 of 1 to allow for float rounding. Example: 0.65 + 0.25 +
             // 0.1 passes. When reading a file the message is logged; otherwise it is collected in
             // builder.
-            if (num < 0.9999 || num > 1.0001)
+            if (sum < 0.9999 || sum > 1.0001)
             {
                 if (isReadFile)
                 {
