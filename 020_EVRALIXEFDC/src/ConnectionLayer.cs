@@ -905,22 +905,22 @@ namespace EVRALIX.EFDC
                             case 2: target = _cell.East; break;
                             case 3: target = _cell.West; break;
                         }
-                        bool flag = false;
+                        bool targetFree = false;
                         if (target == null)
                         {
-                            flag = true;
+                            targetFree = true;
                         }
                         else if (target != null)
                         {
                             if (target.Code == -9) target.IsActive = false;
                             if (!target.IsActive)
                             {
-                                flag = true;
+                                targetFree = true;
                             }
                         }
 
                         // tempList stops two source cells from being connected to the same target.
-                        if (flag && !IsCellInList(_cell, tempList) && !IsConnected(cells[with_1], _cell)
+                        if (targetFree && !IsCellInList(_cell, tempList) && !IsConnected(cells[with_1], _cell)
                             && PointInPolygon.CrossingsTest(_cell.Centroid, pts, false))
                         {
                             double dist = Distance(cells[with_1], _cell);
