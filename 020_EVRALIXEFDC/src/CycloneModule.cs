@@ -564,14 +564,14 @@ namespace EVRALIX.EFDC
 
 		public void ActiveParameters()
 		{
-			bool flag = this.Model.IsCycloneOn;
+			bool isOn = this.Model.IsCycloneOn;
 			var copy = this.Model.Parameters;
 
-			if (!copy.ActivateQuantity(Parameters.CycloneTrack, flag, float.NaN, float.NaN))
+			if (!copy.ActivateQuantity(Parameters.CycloneTrack, isOn, float.NaN, float.NaN))
 				copy.AddParameter(Parameters.CycloneTrack, new Parameter.CycloneTrack(this.Model));
-			if (!copy.ActivateQuantity(Parameters.CyclonePressure, flag, float.NaN, float.NaN))
+			if (!copy.ActivateQuantity(Parameters.CyclonePressure, isOn, float.NaN, float.NaN))
 				copy.AddParameter(Parameters.CyclonePressure, new Parameter.CyclonePressure(this.Model));
-			if (!copy.ActivateQuantity(Parameters.CycloneWind, flag, float.NaN, float.NaN))
+			if (!copy.ActivateQuantity(Parameters.CycloneWind, isOn, float.NaN, float.NaN))
 				copy.AddParameter(Parameters.CycloneWind, new Parameter.CycloneWind(this.Model));
 		}
 
