@@ -700,10 +700,10 @@ namespace EVRALIX.EFDC
                         return false;
                     }
                     data.Open(name, false);
-                    bool flag = (data.IsBdldBc > 0);
+                    bool hasBedloadBc = (data.IsBdldBc > 0);
                     data.Close();
 
-                    return flag;
+                    return hasBedloadBc;
                 }
             }
             return false;
