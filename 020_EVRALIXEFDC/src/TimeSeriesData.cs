@@ -1262,7 +1262,7 @@ namespace EVRALIX.EFDC
            
             int len = timeValues.Length;
             if (len < 2) return false;
-            bool flag = true;
+            bool timeOk = true;
             double time = 0;
             float[] values = null;
             // With $TimeFormat, the first format-length characters of the line are parsed as the
@@ -1272,8 +1272,8 @@ namespace EVRALIX.EFDC
                 strTime = strData.Substring(0, intFormat);
                 strData = strData.Substring(intFormat).Trim();
                 timeValues = System.Text.RegularExpressions.Regex.Split(strData, @"[\s,]+");
-                flag = DateTime.TryParseExact(strTime, timeFmt, CultureInfo.InvariantCulture, DateTimeStyles.None, out currentdate);
-                if (flag) 
+                timeOk = DateTime.TryParseExact(strTime, timeFmt, CultureInfo.InvariantCulture, DateTimeStyles.None, out currentdate);
+                if (timeOk) 
                     time = (currentdate).Subtract(BaseDate).TotalDays ;
                 values = getValues(timeValues, 0);
             }    
@@ -1283,30 +1283,30 @@ namespace EVRALIX.EFDC
                 // parse with the current culture.
                 if (timeValues[1].Length <6) timeValues[1] += ":00" ;
                 strTime = string.Join(" ", timeValues.Take(2));
-                flag = DateTime.TryParse(strTime, out currentdate);
-                if (flag) 
+                timeOk = DateTime.TryParse(strTime, out currentdate);
+                if (timeOk) 
                     time = (currentdate).Subtract(BaseDate).TotalDays;
                 values = getValues(timeValues, 2);
             }
             else if (timeValues[0].IndexOf('/') > 0 ||  timeValues[0].IndexOf('-') != timeValues[0].LastIndexOf('-') ) 
             {
-                flag = DateTime.TryParse(timeValues[0],  out currentdate);
-                if (flag) 
+                timeOk = DateTime.TryParse(timeValues[0],  out currentdate);
+                if (timeOk) 
                     time = (currentdate).Subtract(BaseDate).TotalDays ;
                 values = getValues(timeValues, 1);
             }
             else if( len > 1 )
             {
-                flag = double.TryParse(timeValues[0], out time);
+                timeOk = double.TryParse(timeValues[0], out time);
                 // Numeric times are offsets from the file's base date, moved to this BaseDate. For
                 // example, a file base 1 day later turns 2.5 into 3.5.
-                if (flag)
+                if (timeOk)
                     time += fileBase.Subtract(this.BaseDate).TotalDays;
                 values = getValues(timeValues, 1);
             }
 
             // An unparsable time adds nothing but returns true, so reading continues.
-            if (flag)
+            if (timeOk)
             {
                 if (Station.InTimeWindow(time, timeBegin, timeEnd))
                 {
