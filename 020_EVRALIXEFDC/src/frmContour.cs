@@ -394,11 +394,11 @@ namespace EVRALIX.EFDC
             {
                 if (minorInc != 0)
                 {
-                    int num = (int)(majorInc / minorInc);
+                    int ratio = (int)(majorInc / minorInc);
                     // The major interval must be a whole multiple of the minor one. With 10 and
                     // 2.5 the ratio is 4, so both are kept. With 10 and 3 the minor interval
                     // becomes 10.
-                    if ((float)num != majorInc / minorInc)
+                    if ((float)ratio != majorInc / minorInc)
                         minorInc = majorInc;
                 }
 
