@@ -580,12 +580,12 @@ namespace EVRALIX.EFDC
             WriteTableRow(sw, "Number of Farming Zones", set.NsfZones.ToString(), true);
 
             WriteTableCategoryRow(sw, "Harvest Times");
-            var num = set.Harvest.mid_days != null ?
+            var harvestCount = set.Harvest.mid_days != null ?
                 set.Harvest.mid_days.Count(val => val > 0) : 0;
 
-            if (num > 0)
+            if (harvestCount > 0)
             {
-                WriteTableRow(sw, "Number of Harvests", num.ToString(), true);
+                WriteTableRow(sw, "Number of Harvests", harvestCount.ToString(), true);
             }
             else
             {
