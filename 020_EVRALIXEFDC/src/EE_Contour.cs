@@ -118,7 +118,7 @@ namespace EVRALIX.EFDC
         public List<ContourRegion> CRegions = new List<ContourRegion>();
         protected LabelList m_label_list = new LabelList();
         protected Pen m_minorline = new Pen(Color.Black, (float)0.5);
-        protected Pen m_majorline = new Pen(Color.Black, (float)2);
+        protected Pen m_majorline = new Pen(Color.Black, 2);
         protected float[] m_X = new float[4];
         protected float[] m_Y = new float[4];
         public List<object>[] Segments;
