@@ -48,13 +48,13 @@ namespace EVRALIX.EFDC.Export
         /// <exception cref="InvalidOperationException">Thrown when model validation fails.</exception>
         public ExportResult Export(ParameterExportConfiguration config)
         {
-            // Phase 1: Validation
+            // Validation
             ValidateExportPrerequisites(config);
 
-            // Phase 2: Initialization
+            // Initialization
             ExportContext context = InitializeExport(config);
 
-            // Phase 3-5: Pipeline execution
+            // Pipeline execution
             return ExecutePipeline(context);
         }
 
@@ -147,20 +147,20 @@ namespace EVRALIX.EFDC.Export
                 {
                     m_reporter.OnTimestepProcessing(timestepId, time);
 
-                    // Phase 4: Retrieve timestep data
+                    // Retrieve timestep data
                     TimestepData timestepData = RetrieveTimestepData(context, timestepId, time);
 
-                    // Phase 4.5: Update mesh 3D elevations from water depths (if needed)
+                    // Update mesh 3D elevations from water depths (if needed)
                     if (context.Config.UpdateElevations)
                         UpdateMeshElevations(context.Mesh, timestepData);
 
-                    // Phase 4.75: Transpose parameter values from [cell][layer] to [layer][cell] per parameter
+                    // Transpose parameter values from [cell][layer] to [layer][cell] per parameter
                     timestepData.ParameterValues = TransposeParameterValues(timestepData);
                     // The writer uses this flag to choose between opening a new file and appending
                     // a zone.
                     timestepData.IsFirstTimestep = isFirstTimestep;
 
-                    // Phase 5: Interpolate and prepare data for export
+                    // Interpolate and prepare data for export
                     ExportTimestep(context, timestepData);
 
                     resultBuilder.RecordSuccess(timestepId, time);
