@@ -41,8 +41,8 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
             bool readOld = true;
             string strAll = "";
             string line11 = "";
-            DateTime now = new DateTime(2012, 3, 1);
-            int num = 0;
+            DateTime cutoff = new DateTime(2012, 3, 1);
+            int classCount = 0;
             string directoryName = Path.GetDirectoryName(filePath);
 
             var vegData = _module.ControlData.Vegetation;
@@ -52,79 +52,79 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
 
             using (var sr = new StreamReader(new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
             {
-                int num2 = 0;
-                string[] array;
-                string[] array2 = null;
+                int lineCount = 0;
+                string[] fields;
+                string[] line11Fields = null;
 
                 do
                 {
                     // Counts every line, blank and comment lines included, so line11 is set only
                     // if the scan reaches the eleventh line before finding the first data line.
-                    num2++;
+                    lineCount++;
                     strAll = sr.ReadLine().Trim();
-                    if (num2 == 11)
+                    if (lineCount == 11)
                         line11 = strAll;
                 }
                 while (!sr.EndOfStream && (string.IsNullOrEmpty(strAll) || Parse.Comments.Contains(strAll[0])));
 
-                array = strAll.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
+                fields = strAll.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                 if (line11 != "")
-                    array2 = Regex.Split(line11, "[\\s,]+");
+                    line11Fields = Regex.Split(line11, "[\\s,]+");
 
-                if (array.Length >= 3 && array2 != null && array2.Length >= 4 && int.TryParse(array2[0], out int result) && int.TryParse(array2[1], out int result2) && int.TryParse(array2[2], out int result3) && float.TryParse(array2[3], out float result4) && result > 0 && result < 2000)
+                if (fields.Length >= 3 && line11Fields != null && line11Fields.Length >= 4 && int.TryParse(line11Fields[0], out int firstValue) && int.TryParse(line11Fields[1], out _) && int.TryParse(line11Fields[2], out _) && float.TryParse(line11Fields[3], out _) && firstValue > 0 && firstValue < 2000)
                     readOld = false;
 
                 if (readOld)
                 {
                     // Old-style header holds class count, open-water class, series count and
                     // velocity scale. A value that fails to parse is left at 0.
-                    int.TryParse(array.ElementAtOrDefault(0), out num);
-                    int.TryParse(array.ElementAtOrDefault(1), out var result5);
-                    int.TryParse(array.ElementAtOrDefault(2), out var result6);
-                    float.TryParse(array.ElementAtOrDefault(3), out var result7);
+                    int.TryParse(fields.ElementAtOrDefault(0), out classCount);
+                    int.TryParse(fields.ElementAtOrDefault(1), out var openWaterClass);
+                    int.TryParse(fields.ElementAtOrDefault(2), out var seriesCount);
+                    float.TryParse(fields.ElementAtOrDefault(3), out var maxVelocity);
 
-                    vegData.NumberOfClasses = num;
-                    vegData.OpenWaterClass = result5;
-                    vegData.NumberOfTimeSeries = result6;
-                    vegData.MaxVelocity = result7;
+                    vegData.NumberOfClasses = classCount;
+                    vegData.OpenWaterClass = openWaterClass;
+                    vegData.NumberOfTimeSeries = seriesCount;
+                    vegData.MaxVelocity = maxVelocity;
 
-                    for (int j = 0; j < num; j++)
+                    for (int j = 0; j < classCount; j++)
                     {
                         strAll = sr.ReadLine();
-                        array = strAll.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
+                        fields = strAll.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                         // A short row is skipped but j still advances, so later classes keep their
                         // 1-based number (j + 1) and the numbering shows a gap.
-                        if (array.Length < 8)
+                        if (fields.Length < 8)
                             continue;
 
                         VegetationClass vc = new VegetationClass(j + 1);
-                        vc.SeriesId = Parse.ParseInt(array[1], vc.SeriesId);
-                        vc.Stem.Density = Parse.ParseFltSafe(array[2], vc.Stem.Density);
-                        vc.Stem.Diameter = Parse.ParseFltSafe(array[3], vc.Stem.Diameter);
-                        vc.Stem.Height = Parse.ParseFltSafe(array[4], vc.Stem.Height);
-                        vc.FormFactor = Parse.ParseFltSafe(array[5], vc.FormFactor);
+                        vc.SeriesId = Parse.ParseInt(fields[1], vc.SeriesId);
+                        vc.Stem.Density = Parse.ParseFltSafe(fields[2], vc.Stem.Density);
+                        vc.Stem.Diameter = Parse.ParseFltSafe(fields[3], vc.Stem.Diameter);
+                        vc.Stem.Height = Parse.ParseFltSafe(fields[4], vc.Stem.Height);
+                        vc.FormFactor = Parse.ParseFltSafe(fields[5], vc.FormFactor);
 
                         // Rows with more than 9 tokens whose columns 7 and 8 are numeric take the
                         // drag coefficient from column 8 and the label from column 9 on. Other
                         // rows use columns 6 and 7. For
-                        // example, an 8-token row gets DragCoeff from array[6] and its label from
-                        // array[7].
-                        if (array.Length > 9 && float.TryParse(array[7], out _) && float.TryParse(array[8], out _))
+                        // example, an 8-token row gets DragCoeff from fields[6] and its label from
+                        // fields[7].
+                        if (fields.Length > 9 && float.TryParse(fields[7], out _) && float.TryParse(fields[8], out _))
                         {
-                            vc.DragCoeff = Parse.ParseFltSafe(array[8], vc.DragCoeff);
-                            vc.Label = string.Join(" ", array.Skip(9)).Trim();
+                            vc.DragCoeff = Parse.ParseFltSafe(fields[8], vc.DragCoeff);
+                            vc.Label = string.Join(" ", fields.Skip(9)).Trim();
                         }
                         else
                         {
-                            vc.DragCoeff = Parse.ParseFltSafe(array[6], vc.DragCoeff);
-                            vc.Label = string.Join(" ", array.Skip(7)).Trim();
+                            vc.DragCoeff = Parse.ParseFltSafe(fields[6], vc.DragCoeff);
+                            vc.Label = string.Join(" ", fields.Skip(7)).Trim();
                         }
 
                         vegData.Classes.Add(vc);
 
-                        // Projects saved before the cutoff date in 'now' have their density
+                        // Projects saved before the date in 'cutoff' have their density
                         // divided by _model.Grid.KC. Files from EFDC_GVC are left unchanged.
-                        if (_model.ProjVersion < now && !_model.IsEFDC_GVC)
+                        if (_model.ProjVersion < cutoff && !_model.IsEFDC_GVC)
                             vc.Stem.Density /= _model.Grid.KC;  // Plant density is now m-2 of bottom area, rather than a volumetric number
 
                         // Any class with density <= 0 becomes the open-water class, and a later
@@ -143,30 +143,30 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
                 else
                 {
                     // NewStyle file
-                    if (array.Length >= 2 && int.TryParse(array[0], out num) && int.TryParse(array[1], out var result8) && float.TryParse(array[2], out var result9))
+                    if (fields.Length >= 2 && int.TryParse(fields[0], out classCount) && int.TryParse(fields[1], out var openWaterClass) && float.TryParse(fields[2], out var maxVelocity))
                     {
-                        vegData.NumberOfClasses = num;
-                        vegData.OpenWaterClass = result8;
-                        vegData.MaxVelocity = result9;
+                        vegData.NumberOfClasses = classCount;
+                        vegData.OpenWaterClass = openWaterClass;
+                        vegData.MaxVelocity = maxVelocity;
 
-                        for (int k = 0; k < num; k++)
+                        for (int k = 0; k < classCount; k++)
                         {
                             strAll = sr.ReadLine();
-                            array = strAll.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
+                            fields = strAll.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                             // New-style rows need at least 9 tokens, and the drag coefficient is
                             // always taken from column 8.
-                            if (array.Length >= 9)
+                            if (fields.Length >= 9)
                             {
                                 // Class numbers here start at 0, while old-style rows start at 1.
                                 VegetationClass vc = new VegetationClass(k);
-                                vc.SeriesId = Parse.ParseInt(array[1], vc.SeriesId);
-                                vc.Stem.Density = Parse.ParseFlt(array[2], vc.Stem.Density);
-                                vc.Stem.Diameter = Parse.ParseFlt(array[3], vc.Stem.Diameter);
-                                vc.Stem.Height = Parse.ParseFlt(array[4], vc.Stem.Height);
-                                vc.FormFactor = Parse.ParseFlt(array[5], vc.FormFactor);
-                                vc.DragCoeff = Parse.ParseFlt(array[8], vc.DragCoeff);
+                                vc.SeriesId = Parse.ParseInt(fields[1], vc.SeriesId);
+                                vc.Stem.Density = Parse.ParseFlt(fields[2], vc.Stem.Density);
+                                vc.Stem.Diameter = Parse.ParseFlt(fields[3], vc.Stem.Diameter);
+                                vc.Stem.Height = Parse.ParseFlt(fields[4], vc.Stem.Height);
+                                vc.FormFactor = Parse.ParseFlt(fields[5], vc.FormFactor);
+                                vc.DragCoeff = Parse.ParseFlt(fields[8], vc.DragCoeff);
 
-                                if (_model.ProjVersion < now && !_model.IsEFDC_GVC)
+                                if (_model.ProjVersion < cutoff && !_model.IsEFDC_GVC)
                                     vc.Stem.Density /= _model.Grid.KC; // Plant density is now m-2 of bottom area, rather than a volumetric number
 
                                 vegData.Classes.Add(vc);
@@ -177,7 +177,7 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
             }
 
             // Uses the class count from the header, not the number of classes actually added.
-            ResetInvalidCellClasses(num, vegData.OpenWaterClass);
+            ResetInvalidCellClasses(classCount, vegData.OpenWaterClass);
         }
 
         /// <summary>
@@ -253,8 +253,8 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
         /// </summary>
         private static void ReadVegser(List<VegDataSeries> data, string filePath)
         {
-            int num;
-            int num2 = 0;
+            int fieldCount;
+            int seriesId = 0;
             filePath = DataFileBase.CheckFilePath(filePath, "vegser.inp", null);
 
             if (!File.Exists(filePath))
@@ -262,8 +262,8 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
 
             LimitedLogger.Log("Reading vegser.inp");
 
-            string[] array;
-            string[] array2 = null;
+            string[] fields;
+            string[] formats = null;
             string strToParse;
             string strAll = "";
 
@@ -275,8 +275,8 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
                     {
                         strAll = sr.ReadLine().Trim();
                         // The format markers are taken from the first line of the file only.
-                        if (array2 == null)
-                            array2 = EFDC_Data.GetFormat(strAll);
+                        if (formats == null)
+                            formats = EFDC_Data.GetFormat(strAll);
                     }
                     while (!sr.EndOfStream && (string.IsNullOrEmpty(strAll) || Parse.Comments.Contains(strAll[0])));
 
@@ -287,18 +287,18 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
                     {
                         // Counts each header line visited, including skipped ones, and gives the
                         // series its id.
-                        num2++;
-                        num = InputUtilities.ParseDataLine(strAll, out array, out strToParse);
+                        seriesId++;
+                        fieldCount = InputUtilities.ParseDataLine(strAll, out fields, out strToParse);
 
                         // A series header needs row count, time scale and time offset. Any text
                         // after them becomes the name.
-                        if (num >= 3)
+                        if (fieldCount >= 3)
                         {
-                            VegDataSeries seriesData = new VegDataSeries(num2);
-                            seriesData.SetFormats(array2);
-                            seriesData.RowCnt = Parse.ParseInt(array[0], seriesData.RowCnt);
-                            seriesData.TimeScale = Parse.ParseDblSafe(array[1], seriesData.TimeScale);
-                            seriesData.TimeOffset = Parse.ParseDblSafe(array[2], seriesData.TimeOffset);
+                            VegDataSeries seriesData = new VegDataSeries(seriesId);
+                            seriesData.SetFormats(formats);
+                            seriesData.RowCnt = Parse.ParseInt(fields[0], seriesData.RowCnt);
+                            seriesData.TimeScale = Parse.ParseDblSafe(fields[1], seriesData.TimeScale);
+                            seriesData.TimeOffset = Parse.ParseDblSafe(fields[2], seriesData.TimeOffset);
                             if (!string.IsNullOrWhiteSpace(strToParse))
                                 seriesData.Name = strToParse;
 
@@ -309,15 +309,15 @@ namespace EVRALIX.EFDC.Modules.IO.Hydrodynamic
                                     break;
 
                                 strAll = sr.ReadLine();
-                                num = InputUtilities.ParseDataLine(strAll, out array, out strToParse);
-                                if (num > 3)
+                                fieldCount = InputUtilities.ParseDataLine(strAll, out fields, out strToParse);
+                                if (fieldCount > 3)
                                 {
                                     // Converted to days: (t + offset) * scale / 86400. For
                                     // example, t = 3600, offset 0, scale 1 gives 0.041667 days.
-                                    seriesData.Times[k] = (Parse.ParseDblSafe(array[0], seriesData.Times[k]) + seriesData.TimeOffset) * seriesData.TimeScale / 86400.0;
-                                    seriesData.Values[k, 0] = Parse.ParseFltSafe(array[1], seriesData.Values[k, 0]);
-                                    seriesData.Values[k, 1] = Parse.ParseFltSafe(array[2], seriesData.Values[k, 1]);
-                                    seriesData.Values[k, 2] = Parse.ParseFltSafe(array[3], seriesData.Values[k, 2]);
+                                    seriesData.Times[k] = (Parse.ParseDblSafe(fields[0], seriesData.Times[k]) + seriesData.TimeOffset) * seriesData.TimeScale / 86400.0;
+                                    seriesData.Values[k, 0] = Parse.ParseFltSafe(fields[1], seriesData.Values[k, 0]);
+                                    seriesData.Values[k, 1] = Parse.ParseFltSafe(fields[2], seriesData.Values[k, 1]);
+                                    seriesData.Values[k, 2] = Parse.ParseFltSafe(fields[3], seriesData.Values[k, 2]);
                                 }
                             }
 
