@@ -191,9 +191,9 @@ namespace EVRALIX
             if (string.IsNullOrEmpty(time))
                 return;
 
-            Double num = 0;
+            Double timeValue = 0;
 
-            if (Double.TryParse(time, out num))
+            if (Double.TryParse(time, out timeValue))
                 m_time = String.Format(" Time: {0} ", time);
             else
                 m_time = String.Format(" {0} ", time);
@@ -657,15 +657,15 @@ namespace EVRALIX
             }
             else
             {
-                var num = 1;
+                var rowCount = 1;
 
                 // Only option 5 lists drifter groups. Invisible groups are skipped, so they add
                 // neither height nor width.
                 if (lyr.LayerOption == 5)
-                    num = lyr.DrifterGroup.Count;
+                    rowCount = lyr.DrifterGroup.Count;
 
                 title = "";
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < rowCount; i++)
                 {
                     if (lyr.LayerOption == 5 && lyr.DrifterGroup[i].IsVisible == false)
                         continue;
@@ -838,9 +838,9 @@ namespace EVRALIX
                 return;
 
             // Nutrient-limitation parameters label the ends "N" and "P" instead of numbers.
-            bool flag = (param.ID == EFDC.Parameters.WQ_LimNPC || param.ID == EFDC.Parameters.WQ_LimNPD || param.ID == EFDC.Parameters.WQ_LimNPG);
+            bool isNutrientLimit = (param.ID == EFDC.Parameters.WQ_LimNPC || param.ID == EFDC.Parameters.WQ_LimNPD || param.ID == EFDC.Parameters.WQ_LimNPG);
 
-            if (flag)
+            if (isNutrientLimit)
             {
                 minText = "N";
                 maxText = "P";
@@ -1303,10 +1303,10 @@ namespace EVRALIX
                 // used.
                 if (lyr.LayerOption == 4 && lyr.UseTimeRelease)
                 {
-                    int num = lyr.DrifterGroup.Count;
+                    int groupCount = lyr.DrifterGroup.Count;
                     title = "";
 
-                    for (int i = 0; i < num; i++)
+                    for (int i = 0; i < groupCount; i++)
                     {
                         if (!ramp.IsAuto)
                         {
@@ -1433,13 +1433,13 @@ namespace EVRALIX
                 maxText = ramp.MinValue.ToString(format);
 
                 size = g.MeasureString(minText, m_fontText);
-                int num2 = 1;
+                int rowCount = 1;
                 if (lyr.LayerOption == 5)
-                    num2 = lyr.DrifterGroup.Count;
+                    rowCount = lyr.DrifterGroup.Count;
 
                 title = "";
 
-                for (int i = 0; i < num2; i++)
+                for (int i = 0; i < rowCount; i++)
                 {
                     if (lyr.LayerOption != 5 || lyr.DrifterGroup[i].IsVisible)
                     {
@@ -1451,37 +1451,37 @@ namespace EVRALIX
 
                         if (lyr.ShowIP)
                         {
-                            SymbolObject symbol1 = new SymbolObject();
-                            symbol1.GetProperties(lyr.DrifterGroup[i].SymbolIC);
+                            SymbolObject icSymbol = new SymbolObject();
+                            icSymbol.GetProperties(lyr.DrifterGroup[i].SymbolIC);
                             // Symbols are drawn at a fixed size of 12 so every group's sample fits
                             // the row. NoSymStyle turns each symbol into an empty circle outlined
                             // in its fill colour.
-                            symbol1.Size = 12;
+                            icSymbol.Size = 12;
                             if (lyr.NoSymStyle)
                             {
-                                symbol1.Style = SymbolStyle.EmptyCircle;
-                                symbol1.Outline.Color = symbol1.FillColor;
+                                icSymbol.Style = SymbolStyle.EmptyCircle;
+                                icSymbol.Outline.Color = icSymbol.FillColor;
                             }
 
                             if (lyr.DrifterGroup[i].SymbolIC.Style != SymbolStyle.Unknown)
-                                symbol1.DrawGDI(g, (float)x + (2 * m_gap), (float)y + size.Height / 2);
+                                icSymbol.DrawGDI(g, (float)x + (2 * m_gap), (float)y + size.Height / 2);
                         }
 
-                        var symbol2 = new SymbolObject();
-                        symbol2.GetProperties(lyr.DrifterGroup[i].Symbol);
-                        symbol2.Size = 12;
+                        var symbol = new SymbolObject();
+                        symbol.GetProperties(lyr.DrifterGroup[i].Symbol);
+                        symbol.Size = 12;
                         if (lyr.NoSymStyle)
                         {
-                            symbol2.Style = SymbolStyle.EmptyCircle;
-                            symbol2.Outline.Color = symbol2.FillColor;
+                            symbol.Style = SymbolStyle.EmptyCircle;
+                            symbol.Outline.Color = symbol.FillColor;
                         }
                         // With a track, the current-position symbol sits at the end of the line.
                         // Without a track, it is centred in the ramp column.
                         if (lyr.DrifterGroup[i].Symbol.Style != SymbolStyle.Unknown)
                             if (lyr.TimeOption != 0)
-                                symbol2.DrawGDI(g, (float)x + m_colorrangeWidth, (float)y + size.Height / 2);
+                                symbol.DrawGDI(g, (float)x + m_colorrangeWidth, (float)y + size.Height / 2);
                             else
-                                symbol2.DrawGDI(g, (float)x + m_colorrangeWidth / 2, (float)y + size.Height / 2);
+                                symbol.DrawGDI(g, (float)x + m_colorrangeWidth / 2, (float)y + size.Height / 2);
 
                         if (lyr.LayerOption == 5)
                         {
@@ -1986,9 +1986,9 @@ namespace EVRALIX
             if (param == null)
                 return;
 
-            bool flag = (param.ID == EFDC.Parameters.WQ_LimNPC || param.ID == EFDC.Parameters.WQ_LimNPD || param.ID == EFDC.Parameters.WQ_LimNPG);
+            bool isNutrientLimit = (param.ID == EFDC.Parameters.WQ_LimNPC || param.ID == EFDC.Parameters.WQ_LimNPD || param.ID == EFDC.Parameters.WQ_LimNPG);
 
-            if (flag)
+            if (isNutrientLimit)
             {
                 minText = "N";
                 maxText = "P";
