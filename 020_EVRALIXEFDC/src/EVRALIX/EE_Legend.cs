@@ -340,7 +340,7 @@ namespace EVRALIX
                             // The ADCP label is the speed that a one-inch arrow represents. For
                             // example, a width of 96 and a Scale of 48 give "2.0000 (m/s)". A
                             // Scale below 1e-9 shows 1, which avoids dividing by zero.
-                            float scale = adcpLayer.Scale < 0.000000001d ? 1 : m_colorrangeWidth / (float)(adcpLayer.Scale);
+                            float scale = adcpLayer.Scale < 0.000000001d ? 1 : m_colorrangeWidth / adcpLayer.Scale;
                             var value = scale.ToString("F4") + " (m/s)";
                             UpdateSize4Title(graphics, adcpLayer, value, adcpLayer.Name);
                         }
@@ -1464,7 +1464,7 @@ namespace EVRALIX
                             }
 
                             if (lyr.DrifterGroup[i].SymbolIC.Style != SymbolStyle.Unknown)
-                                icSymbol.DrawGDI(g, (float)x + (2 * m_gap), (float)y + size.Height / 2);
+                                icSymbol.DrawGDI(g, x + (2 * m_gap), y + size.Height / 2);
                         }
 
                         var symbol = new SymbolObject();
@@ -1479,9 +1479,9 @@ namespace EVRALIX
                         // Without a track, it is centred in the ramp column.
                         if (lyr.DrifterGroup[i].Symbol.Style != SymbolStyle.Unknown)
                             if (lyr.TimeOption != 0)
-                                symbol.DrawGDI(g, (float)x + m_colorrangeWidth, (float)y + size.Height / 2);
+                                symbol.DrawGDI(g, x + m_colorrangeWidth, y + size.Height / 2);
                             else
-                                symbol.DrawGDI(g, (float)x + m_colorrangeWidth / 2, (float)y + size.Height / 2);
+                                symbol.DrawGDI(g, x + m_colorrangeWidth / 2, y + size.Height / 2);
 
                         if (lyr.LayerOption == 5)
                         {
@@ -1767,7 +1767,7 @@ namespace EVRALIX
             lyr.DrawArrow(g, point1, point2);
 
             // The same one-inch speed rule as in sizing, formatted with the layer's label format.
-            float scale = lyr.Scale < 0.000000001d ? 1 : m_colorrangeWidth / (float)(lyr.Scale);
+            float scale = lyr.Scale < 0.000000001d ? 1 : m_colorrangeWidth / lyr.Scale;
             var value = scale.ToString(lyr.LabelFormat) + " (m/s)";
             size = g.MeasureString(value, m_fontText);
             x = m_padding + itemWidth[0] + m_gap + m_colorrangeWidth + m_gap;
@@ -2181,8 +2181,8 @@ namespace EVRALIX
                         IsLegendOn = sedlyr.IsLegendOn;
                         if (IsVisible && IsLegendOn)
                         {
-                            min = (float)sedlyr.ColorRamp.MinValue;
-                            max = (float)sedlyr.ColorRamp.MaxValue;
+                            min = sedlyr.ColorRamp.MinValue;
+                            max = sedlyr.ColorRamp.MaxValue;
                             name = sedlyr.Name;
                         }
                     }
