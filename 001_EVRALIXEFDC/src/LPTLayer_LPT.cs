@@ -635,8 +635,8 @@ namespace EVRALIX.EFDC
                 }
             }
 
-            object obj2 = base.GetGridCellAtPoint(point, tolerance);
-            if (obj2 != null) return obj2;
+            object cell = base.GetGridCellAtPoint(point, tolerance);
+            if (cell != null) return cell;
 
             return null;
         }
