@@ -108,13 +108,13 @@ namespace EVRALIX.EFDC.BoundaryConditions
         series.Name = line.Trim();
       }
 
-      int val13 = 0;
-      int val14 = 0;
+      int inType = 0;
+      int rowCount = 0;
 
       // A field that fails to parse keeps the series' current value; InType and MQSER need integer
       // text.
-      if (cnt > 0 && int.TryParse(values[0], out val13)) { series.InType = val13; }           // InType
-      if (cnt > 1 && int.TryParse(values[1], out val14)) { series.RowCnt = val14; }           // MQSER - RowCnt
+      if (cnt > 0 && int.TryParse(values[0], out inType)) { series.InType = inType; }           // InType
+      if (cnt > 1 && int.TryParse(values[1], out rowCount)) { series.RowCnt = rowCount; }           // MQSER - RowCnt
       if (cnt > 2)                                        { series.TimeScale = Common.Utilities.ParseDbl(values[2], series.TimeScale); }   // TCQSER - TimeScale
       if (cnt > 3)                                        { series.TimeOffset = Common.Utilities.ParseDbl(values[3], series.TimeOffset); }   // TAQSER - TimeOffset
       if (cnt > 4)                                        { series.ValueScale = Common.Utilities.ParseFlt(values[4], series.ValueScale); }   // RMULADJ - ValueScale
