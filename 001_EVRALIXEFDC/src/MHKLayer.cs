@@ -130,10 +130,10 @@ namespace EVRALIX.EFDC
       if (!System.IO.File.Exists(m_model.MHK.Turbine.FileName))
         return;
 
-      List<object> list = new List<object>();
-      List<object> list1 = new List<object>();
-      Bounds boundsObject = new Bounds();
-      Bounds boundsObject1 = new Bounds();
+      List<object> turbineParts = new List<object>();
+      List<object> supportParts = new List<object>();
+      Bounds turbineBounds = new Bounds();
+      Bounds supportBounds = new Bounds();
       
       {
         double x = 0;
@@ -144,18 +144,18 @@ namespace EVRALIX.EFDC
         Point3D modelCentroid = new Point3D(x, y, Viewer.Bounds.Centroid.Z);
 
         // Objects is replaced only when the turbine model loads and at least one MHK cell exists.
-        if (ColladaModel.LoadColladaFile(m_model.MHK.Turbine.FileName, list, modelCentroid, boundsObject, Viewer, true) && m_model.MHK.Cells != null && m_model.MHK.Cells.Count > 0)
+        if (ColladaModel.LoadColladaFile(m_model.MHK.Turbine.FileName, turbineParts, modelCentroid, turbineBounds, Viewer, true) && m_model.MHK.Cells != null && m_model.MHK.Cells.Count > 0)
         {
           Objects = new List<object>();
-          var tempObj = list;
-          List<object> tempObj1 = null;
+          var tempObj = turbineParts;
+          List<object> support = null;
           // The support structure is optional; if it is hidden, its file is missing or it loads
           // empty, only turbines are placed.
           if (m_model.MHK.Support.IsShow && File.Exists(m_model.MHK.Support.FileName))
           {
-            if (ColladaModel.LoadColladaFile(m_model.MHK.Support.FileName, list1, modelCentroid, boundsObject1, Viewer, true))
-              if (list1 != null && list1.Count > 0)
-                tempObj1 = list1;
+            if (ColladaModel.LoadColladaFile(m_model.MHK.Support.FileName, supportParts, modelCentroid, supportBounds, Viewer, true))
+              if (supportParts != null && supportParts.Count > 0)
+                support = supportParts;
           }
           // Unit scale keeps the model at its authored size; AddObject multiplies it by the
           // settings scale factor.
@@ -168,8 +168,8 @@ namespace EVRALIX.EFDC
               Point3D pos = cell.Center(true , 0);
               AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, pos);
 
-              if (tempObj1 != null)
-                AddObject(tempObj1, scaleFactorTurbine, m_model.MHK.Support.Settings, pos);
+              if (support != null)
+                AddObject(support, scaleFactorTurbine, m_model.MHK.Support.Settings, pos);
             }
           }
         }
@@ -210,11 +210,11 @@ namespace EVRALIX.EFDC
       Point3D trPos = new Point3D();
       double z = 0d;
       float devicePerCell = 0;
-      Bounds boundsObject = new Bounds();
-      Bounds boundsObject1 = new Bounds();
+      Bounds turbineBounds = new Bounds();
+      Bounds supportBounds = new Bounds();
 
-      List<object> list = new List<object>();
-      List<object> list1 = new List<object>();
+      List<object> turbineParts = new List<object>();
+      List<object> supportParts = new List<object>();
 
       int devicePerCellCount = 0;
       int turbineCounter = 0;
@@ -235,19 +235,19 @@ namespace EVRALIX.EFDC
       Point3D modelCentroid = new Point3D(x, y, Viewer.Bounds.Centroid.Z);
       if (File.Exists(m_model.MHK.Turbine.FileName))
       {
-        if (EVRALIX.Common.FileFormats.ColladaModel.LoadColladaFile(m_model.MHK.Turbine.FileName, list, modelCentroid, boundsObject, Viewer, true))
+        if (EVRALIX.Common.FileFormats.ColladaModel.LoadColladaFile(m_model.MHK.Turbine.FileName, turbineParts, modelCentroid, turbineBounds, Viewer, true))
         {          
           //to get model dimensions
-          if (m_model.MHK.Cells != null && m_model.MHK.Cells.Count > 0 && list != null && list.Count > 0)
+          if (m_model.MHK.Cells != null && m_model.MHK.Cells.Count > 0 && turbineParts != null && turbineParts.Count > 0)
           {
             Objects = new List<object>();
-            var tempObj = list;
-            List<object> tempObj1 = null;
+            var tempObj = turbineParts;
+            List<object> support = null;
             if (m_model.MHK.Support.IsShow && File.Exists(m_model.MHK.Support.FileName))
             {
-              if (ColladaModel.LoadColladaFile(m_model.MHK.Support.FileName, list1, modelCentroid, boundsObject1, Viewer, true))
-                if (list1 != null && list1.Count > 0)
-                  tempObj1 = list1;
+              if (ColladaModel.LoadColladaFile(m_model.MHK.Support.FileName, supportParts, modelCentroid, supportBounds, Viewer, true))
+                if (supportParts != null && supportParts.Count > 0)
+                  support = supportParts;
             }
 
             MarineHydrokineticDeviceType mhk = null;
@@ -262,15 +262,15 @@ namespace EVRALIX.EFDC
                 // Scales the model to the device type's size. Example: Width 20 over a model X
                 // extent of 4 gives 5 for X and Y; TopOffset 15 minus BottomOffset 5 over a Z
                 // extent of 2 gives 5 for Z. A zero model extent gives no usable scale.
-                scaleFactorTurbine.X = (float)((mhk.Device.Width) / (boundsObject.Max.X - boundsObject.Min.X));
+                scaleFactorTurbine.X = (float)((mhk.Device.Width) / (turbineBounds.Max.X - turbineBounds.Min.X));
                 scaleFactorTurbine.Y = scaleFactorTurbine.X;
-                scaleFactorTurbine.Z = (float)((mhk.Device.TopOffset - mhk.Device.BottomOffset) / (boundsObject.Max.Z - boundsObject.Min.Z));
-                if (tempObj1 != null)
+                scaleFactorTurbine.Z = (float)((mhk.Device.TopOffset - mhk.Device.BottomOffset) / (turbineBounds.Max.Z - turbineBounds.Min.Z));
+                if (support != null)
                 {
                   // Computed only when a support model was loaded; otherwise scaleFactorSupport is
                   // never passed to AddObject.
-                  scaleFactorSupport.Z = (float)((mhk.SupportStructure.TopOffset - mhk.SupportStructure.BottomOffset) / (boundsObject1.Max.Z - boundsObject1.Min.Z));
-                  scaleFactorSupport.X = (float)((mhk.SupportStructure.Width) / (boundsObject1.Max.X - boundsObject1.Min.X));
+                  scaleFactorSupport.Z = (float)((mhk.SupportStructure.TopOffset - mhk.SupportStructure.BottomOffset) / (supportBounds.Max.Z - supportBounds.Min.Z));
+                  scaleFactorSupport.X = (float)((mhk.SupportStructure.Width) / (supportBounds.Max.X - supportBounds.Min.X));
                   scaleFactorSupport.Y = scaleFactorSupport.X;
                 }
 
@@ -300,10 +300,10 @@ namespace EVRALIX.EFDC
                       devicePerCellCount++;
                       AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, new Point3D(trPos.X, trPos.Y, pos.Z));
 
-                      if (tempObj1 != null)
+                      if (support != null)
                       {
                         pos.Z = trPos.Z / turbineCounter + mhk.SupportStructure.BottomOffset;
-                        AddObject(tempObj1, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(trPos.X, trPos.Y, pos.Z));
+                        AddObject(support, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(trPos.X, trPos.Y, pos.Z));
                       }
 
                       // Accumulators reset so the next group starts from the following cell.
@@ -346,8 +346,8 @@ namespace EVRALIX.EFDC
                       {
                         AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, pos);
 
-                        if (tempObj1 != null)
-                          AddObject(tempObj1, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(pos.X, pos.Y, supportPos.Z));
+                        if (support != null)
+                          AddObject(support, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(pos.X, pos.Y, supportPos.Z));
                       }
                       else if (i > 1)
                       {
@@ -384,8 +384,8 @@ namespace EVRALIX.EFDC
                             }
                           }
                           AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, pos);
-                          if (tempObj1 != null)
-                            AddObject(tempObj1, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(pos.X, pos.Y, supportPos.Z));
+                          if (support != null)
+                            AddObject(support, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(pos.X, pos.Y, supportPos.Z));
                         }
                         else
                         {
@@ -419,8 +419,8 @@ namespace EVRALIX.EFDC
                           }
                           AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, new Point3D(supportPos.X, supportPos.Y, pos.Z));
 
-                          if (tempObj1 != null)
-                            AddObject(tempObj1, scaleFactorSupport, m_model.MHK.Support.Settings, supportPos);
+                          if (support != null)
+                            AddObject(support, scaleFactorSupport, m_model.MHK.Support.Settings, supportPos);
                         }
                       }
                     }
@@ -442,10 +442,10 @@ namespace EVRALIX.EFDC
                 devicePerCellCount++;
                 AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, new Point3D(trPos.X, trPos.Y, pos.Z));
 
-                if (tempObj1 != null)
+                if (support != null)
                 {
                   pos.Z = trPos.Z / turbineCounter + mhk1.SupportStructure.BottomOffset;
-                  AddObject(tempObj1, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(trPos.X, trPos.Y, pos.Z));
+                  AddObject(support, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(trPos.X, trPos.Y, pos.Z));
                 }
               }
             }
