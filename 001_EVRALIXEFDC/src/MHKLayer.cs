@@ -147,7 +147,6 @@ namespace EVRALIX.EFDC
         if (ColladaModel.LoadColladaFile(m_model.MHK.Turbine.FileName, turbineParts, modelCentroid, turbineBounds, Viewer, true) && m_model.MHK.Cells != null && m_model.MHK.Cells.Count > 0)
         {
           Objects = new List<object>();
-          var tempObj = turbineParts;
           List<object> support = null;
           // The support structure is optional; if it is hidden, its file is missing or it loads
           // empty, only turbines are placed.
@@ -166,7 +165,7 @@ namespace EVRALIX.EFDC
             if (cell != null)
             {
               Point3D pos = cell.Center(true , 0);
-              AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, pos);
+              AddObject(turbineParts, scaleFactorTurbine, m_model.MHK.Turbine.Settings, pos);
 
               if (support != null)
                 AddObject(support, scaleFactorTurbine, m_model.MHK.Support.Settings, pos);
@@ -241,7 +240,6 @@ namespace EVRALIX.EFDC
           if (m_model.MHK.Cells != null && m_model.MHK.Cells.Count > 0 && turbineParts != null && turbineParts.Count > 0)
           {
             Objects = new List<object>();
-            var tempObj = turbineParts;
             List<object> support = null;
             if (m_model.MHK.Support.IsShow && File.Exists(m_model.MHK.Support.FileName))
             {
@@ -298,7 +296,7 @@ namespace EVRALIX.EFDC
                       // -20.
                       pos.Z = trPos.Z / turbineCounter + (mhk.Device.BottomOffset + ((mhk.Device.TopOffset - mhk.Device.BottomOffset) / 2));
                       devicePerCellCount++;
-                      AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, new Point3D(trPos.X, trPos.Y, pos.Z));
+                      AddObject(turbineParts, scaleFactorTurbine, m_model.MHK.Turbine.Settings, new Point3D(trPos.X, trPos.Y, pos.Z));
 
                       if (support != null)
                       {
@@ -344,7 +342,7 @@ namespace EVRALIX.EFDC
                       devicePerCellCount++;
                       if (i == 1)
                       {
-                        AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, pos);
+                        AddObject(turbineParts, scaleFactorTurbine, m_model.MHK.Turbine.Settings, pos);
 
                         if (support != null)
                           AddObject(support, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(pos.X, pos.Y, supportPos.Z));
@@ -383,7 +381,7 @@ namespace EVRALIX.EFDC
                               pos.Y = (float)(cell.Yc - cell.DY / 2 + (mhk.Device.Width * sgn[1] / 2));
                             }
                           }
-                          AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, pos);
+                          AddObject(turbineParts, scaleFactorTurbine, m_model.MHK.Turbine.Settings, pos);
                           if (support != null)
                             AddObject(support, scaleFactorSupport, m_model.MHK.Support.Settings, new Point3D(pos.X, pos.Y, supportPos.Z));
                         }
@@ -417,7 +415,7 @@ namespace EVRALIX.EFDC
                             // inside it.
                             supportPos.Y = (float)(cell.Yc - cell.DY / 2 + (mhk.Device.Width * sgn[1] / 2));
                           }
-                          AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, new Point3D(supportPos.X, supportPos.Y, pos.Z));
+                          AddObject(turbineParts, scaleFactorTurbine, m_model.MHK.Turbine.Settings, new Point3D(supportPos.X, supportPos.Y, pos.Z));
 
                           if (support != null)
                             AddObject(support, scaleFactorSupport, m_model.MHK.Support.Settings, supportPos);
@@ -440,7 +438,7 @@ namespace EVRALIX.EFDC
                 trPos.Y = trPos.Y / turbineCounter;
                 pos.Z = trPos.Z / turbineCounter + mhk1.Device.BottomOffset + ((mhk.Device.TopOffset - mhk.Device.BottomOffset) / 2);
                 devicePerCellCount++;
-                AddObject(tempObj, scaleFactorTurbine, m_model.MHK.Turbine.Settings, new Point3D(trPos.X, trPos.Y, pos.Z));
+                AddObject(turbineParts, scaleFactorTurbine, m_model.MHK.Turbine.Settings, new Point3D(trPos.X, trPos.Y, pos.Z));
 
                 if (support != null)
                 {
