@@ -78,11 +78,11 @@ namespace EVRALIX.EFDC
             // no labels.
             if (m_objects == null)
                 return;
-            for (int index1 = 0; index1 < m_objects.Count; ++index1)
+            for (int i = 0; i < m_objects.Count; ++i)
             {
                 // Here each entry of the objects list must itself be a List of BedCore, or the
                 // cast throws. Numbering runs on across the sublists.
-                List<BedCore> objects = (List<BedCore>)m_objects[index1];
+                List<BedCore> objects = (List<BedCore>)m_objects[i];
                 foreach (BedCore bedcore in objects)
                 {
                     bedcore.ShowID = m_ShowID;
