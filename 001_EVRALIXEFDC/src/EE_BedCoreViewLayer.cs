@@ -61,7 +61,7 @@ namespace EVRALIX.EFDC
             foreach (BedCore bedcore in m_objects)
             {
                 bedcore.ShowID = m_ShowID;
-                TextLabel label = new TextLabel(bedcore.ToString(), bedcore.X, bedcore.Y, bedcore.Z, (int)(index + 1), 0f);
+                TextLabel label = new TextLabel(bedcore.ToString(), bedcore.X, bedcore.Y, bedcore.Z, index + 1, 0f);
                 if (index < _label_list.Count)
                     label.UpdateProperties(_label_list[index], true);
                 m_label_list.Add(label);
@@ -86,7 +86,7 @@ namespace EVRALIX.EFDC
                 foreach (BedCore bedcore in objects)
                 {
                     bedcore.ShowID = m_ShowID;
-                    TextLabel label = new TextLabel(bedcore.ToString(), bedcore.X, bedcore.Y, bedcore.Z, (int)(index + 1), 0f);
+                    TextLabel label = new TextLabel(bedcore.ToString(), bedcore.X, bedcore.Y, bedcore.Z, index + 1, 0f);
                     if (index < _label_list.Count)
                         label.UpdateProperties(_label_list[index], true);
                     m_label_list.Add(label);
