@@ -32,9 +32,9 @@ namespace EVRALIX.EFDC.Modules.IO.Groundwater
             List<string> lineData = new List<string>();
             _module.header["gwmap.inp"] = string.Empty;
 
-            string[] array;
+            string[] fields;
             string strAll = "";
-            int num;
+            int i;
 
             using (var sr = new StreamReader(new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
             {
@@ -55,19 +55,19 @@ namespace EVRALIX.EFDC.Modules.IO.Groundwater
 
                 // The first pass sees the count line. It has fewer than 4 tokens and is passed
                 // over. A null line (end of file) stops reading without error.
-                for (num = 0; num < _model.Grid.LC; num++)
+                for (i = 0; i < _model.Grid.LC; i++)
                 {
                     if (strAll != null)
                     {
-                        array = strAll.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
-                        if (array.Length > 3)
+                        fields = strAll.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
+                        if (fields.Length > 3)
                         {
                             // Rows whose I,J do not match a grid cell are ignored.
-                            Cell cell = _model.Grid.Cell(Parse.ParseInt(array[0], 0), Parse.ParseInt(array[1], 0));
+                            Cell cell = _model.Grid.Cell(Parse.ParseInt(fields[0], 0), Parse.ParseInt(fields[1], 0));
                             if (cell != null)
                             {
-                                _module.GWSeries[cell.ID - 1] = Parse.ParseInt(array[2], 0);
-                                _module.GWFactor[cell.ID - 1] = Parse.ParseFltSafe(array[3], 0);
+                                _module.GWSeries[cell.ID - 1] = Parse.ParseInt(fields[2], 0);
+                                _module.GWFactor[cell.ID - 1] = Parse.ParseFltSafe(fields[3], 0);
                             }
                         }
                         strAll = sr.ReadLine();
