@@ -35,7 +35,7 @@ namespace EVRALIX.EFDC.Modules.IO.Groundwater
             _module.header["gwseep.inp"] = string.Empty;
 
             int ntSeep = 0;
-            string[] array;
+            string[] fields;
 
             string strAll = "";
 
@@ -49,22 +49,22 @@ namespace EVRALIX.EFDC.Modules.IO.Groundwater
                 }
                 while (!sr.EndOfStream && (string.IsNullOrEmpty(strAll) || Parse.Comments.Contains(strAll[0])));
 
-                array = strAll.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
+                fields = strAll.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                 // The first data token is the class count. If it does not parse, no classes are
                 // read.
-                if (int.TryParse(array[0], out ntSeep))
+                if (int.TryParse(fields[0], out ntSeep))
                 {
                     for (int j = 0; j < ntSeep; j++)
                     {
                         strAll = sr.ReadLine();
-                        array = strAll.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
+                        fields = strAll.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                         // Class numbers start at 0, but the writer numbers rows from 1. The first
                         // token of each row is not read.
                         GWSeepage seep = new GWSeepage(j);
                         // An empty line keeps the default seepage.
-                        if (array.Length != 0)
+                        if (fields.Length != 0)
                         {
-                            seep.Seepage = Parse.ParseFltSafe(array[1], seep.Seepage);
+                            seep.Seepage = Parse.ParseFltSafe(fields[1], seep.Seepage);
                         }
 
                         _module.Classes.Add(seep);
