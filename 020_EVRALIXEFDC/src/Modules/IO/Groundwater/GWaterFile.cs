@@ -27,7 +27,7 @@ namespace EVRALIX.EFDC.Modules.IO.Groundwater
 
         protected override void ReadCore(string filePath)
         {
-            string[] array;
+            string[] fields;
             string strAll = "";
 
             using (var sr = new StreamReader(new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
@@ -40,10 +40,10 @@ namespace EVRALIX.EFDC.Modules.IO.Groundwater
 
                 // The first data line holds ISGWIE in its first token. Commas and whitespace both
                 // separate values.
-                array = Regex.Split(strAll, "[\\s,]+");
-                if (array != null && array.Length != 0)
+                fields = Regex.Split(strAll, "[\\s,]+");
+                if (fields != null && fields.Length != 0)
                 {
-                    _module.ISGWIE = Parse.ParseInt(array[0], _module.ISGWIE);
+                    _module.ISGWIE = Parse.ParseInt(fields[0], _module.ISGWIE);
                 }
 
                 if (_module.ISGWIE >= 1)
@@ -51,12 +51,12 @@ namespace EVRALIX.EFDC.Modules.IO.Groundwater
                     // Needs at least three values. With fewer, the previous DAGWZ, RNPOR and
                     // RIFTRM are kept.
                     strAll = sr.ReadLine().Trim();
-                    array = Regex.Split(strAll, "[\\s,]+");
-                    if (array.Length > 2)
+                    fields = Regex.Split(strAll, "[\\s,]+");
+                    if (fields.Length > 2)
                     {
-                        _module.DAGWZ = Parse.ParseFltSafe(array[0], _module.DAGWZ);
-                        _module.RNPOR = Parse.ParseFltSafe(array[1], _module.RNPOR);
-                        _module.RIFTRM = Parse.ParseFltSafe(array[2], _module.RIFTRM);
+                        _module.DAGWZ = Parse.ParseFltSafe(fields[0], _module.DAGWZ);
+                        _module.RNPOR = Parse.ParseFltSafe(fields[1], _module.RNPOR);
+                        _module.RIFTRM = Parse.ParseFltSafe(fields[2], _module.RIFTRM);
                     }
                 }
                 else
