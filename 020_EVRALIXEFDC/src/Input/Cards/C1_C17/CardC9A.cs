@@ -58,28 +58,28 @@ public class CardC9A : EfdcCard
         Grid               gridControl      = model.Grid;
         HydrodynamicModule hydrodynamics    = model.HydroModule;
         string        cardId     = ctx.CardId;
-        bool          flag       = ctx.Flag;
-        if (flag)
+        bool          kcFromC9A  = ctx.Flag;
+        if (kcFromC9A)
         {
             string oldLine = ctx.Lines[ctx.Index];
             // The pre-increment moves the index from the header onto the data line, so the caller
             // resumes after the data.
-            int    num     = InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out string[] array, out _, true);
-            int    nErrors = 0;
-            if (num >= 6)
+            int    fieldCount = InputUtilities.ParseDataLine(ctx.Lines[++ctx.Index], out string[] fields, out _, true);
+            int    nErrors    = 0;
+            if (fieldCount >= 6)
             {
                 try
                 {
-                    gridControl.KC = Parse.ParseInt(array[0], gridControl.KC);
+                    gridControl.KC = Parse.ParseInt(fields[0], gridControl.KC);
                     // Layer thicknesses are reset to uniform as soon as KC is known. This happens
                     // before the other fields are parsed, so a later parse failure still leaves
                     // DZC consistent with KC.
                     gridControl.SetUniformDZC(gridControl.KC);
-                    hydrodynamics.KSIG     = Parse.ParseInt(array[1], hydrodynamics.KSIG);
-                    hydrodynamics.ISETGVC  = Parse.ParseInt(array[2], hydrodynamics.ISETGVC);
-                    hydrodynamics.SELVREF  = Parse.ParseDblSafe(array[3], hydrodynamics.SELVREF);
-                    hydrodynamics.BELVREF  = Parse.ParseDblSafe(array[4], hydrodynamics.BELVREF);
-                    hydrodynamics.ISGVCCK  = Parse.ParseInt(array[5], hydrodynamics.ISGVCCK);
+                    hydrodynamics.KSIG     = Parse.ParseInt(fields[1], hydrodynamics.KSIG);
+                    hydrodynamics.ISETGVC  = Parse.ParseInt(fields[2], hydrodynamics.ISETGVC);
+                    hydrodynamics.SELVREF  = Parse.ParseDblSafe(fields[3], hydrodynamics.SELVREF);
+                    hydrodynamics.BELVREF  = Parse.ParseDblSafe(fields[4], hydrodynamics.BELVREF);
+                    hydrodynamics.ISGVCCK  = Parse.ParseInt(fields[5], hydrodynamics.ISGVCCK);
                     // KSIG is kept within 1..KC. For example, with KC = 5, a KSIG of 0 or 7
                     // becomes 5.
                     if (hydrodynamics.KSIG < 1 || hydrodynamics.KSIG > gridControl.KC) { hydrodynamics.KSIG = gridControl.KC; }
@@ -136,10 +136,10 @@ public class CardC9A : EfdcCard
         writer.Write(fmtInt, grid.KC);
         width = 8;
         fmtInt = MasterWrite.FormatInt(width);
-        string text = MasterWrite.FormatExpG(width);
+        string fmtExp = MasterWrite.FormatExpG(width);
         writer.Write(fmtInt, 0);
-        writer.Write(text,    0.0);
-        writer.Write(text,    0.0);
+        writer.Write(fmtExp, 0.0);
+        writer.Write(fmtExp, 0.0);
         writer.Write(fmtInt, 0);
         writer.WriteLine();
     }
