@@ -31,7 +31,7 @@ public class MHKFile : ModuleFileBase
         String line;
         string[] words;
         int intValue;
-        int flag = 0;
+        int blockCount = 0;
         float floatValue;
         var data = _module.ControlData;
 
@@ -44,11 +44,11 @@ public class MHKFile : ModuleFileBase
             {
                 line = sr.ReadLine();
                 // Lines starting with C, * or ! are comments. The first other line is the control
-                // line. The flag together with the break below means only one block is ever
+                // line. The count together with the break below means only one block is ever
                 // parsed.
-                if (!line.StartsWith("C") && !line.StartsWith("*") && !line.StartsWith("!") && flag == 0)
+                if (!line.StartsWith("C") && !line.StartsWith("*") && !line.StartsWith("!") && blockCount == 0)
                 {
-                    flag++;
+                    blockCount++;
                     // Fields may be separated by spaces, tabs or commas, and runs of these count
                     // as one separator.
                     words = Regex.Split(line.Trim(), @"[\s,]+");
