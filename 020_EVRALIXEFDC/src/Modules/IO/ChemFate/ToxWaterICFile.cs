@@ -42,7 +42,7 @@ public class ToxWaterICFile : ModuleFileBase
             // Splits on any run of spaces or commas. The first field is ISALTYP, where 1 means
             // each cell line starts with L, I, J.
             var sections = Regex.Split(line.Trim(), @"[\s,]+");
-            var num = sections.Length >= 1 ? Parse.ParseInt(sections[0]) : 0;
+            var isaltyp = sections.Length >= 1 ? Parse.ParseInt(sections[0]) : 0;
 
             for (var l = 0; l < cellsCount && !reader.EndOfStream; l++)
             {
@@ -56,7 +56,7 @@ public class ToxWaterICFile : ModuleFileBase
                     if (sections.Length >= kc)
                     {
                         var field = 0;
-                        if (num == 1)
+                        if (isaltyp == 1)
                         {
                             var col = Parse.ParseInt(sections[1]);
                             var row = Parse.ParseInt(sections[2]);
