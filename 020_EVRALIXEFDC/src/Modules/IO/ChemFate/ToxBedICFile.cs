@@ -74,9 +74,9 @@ public class ToxBedICFile : ModuleFileBase
             if (s is not null)
             {
                 var sections = s.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
-                var num = 0;
+                var isaltyp = 0;
                 // ISALTYP, where 1 means each cell line starts with L, I, J.
-                if (sections.Length >= 1) num = Parse.ParseInt(sections[0], num);
+                if (sections.Length >= 1) isaltyp = Parse.ParseInt(sections[0], isaltyp);
 
                 var kInput = 0;
                 // KBINPUT is capped at KB. When the field is absent, all KB layers are read.
@@ -97,7 +97,7 @@ public class ToxBedICFile : ModuleFileBase
                     if (s is null) break;
                     sections = s.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
 
-                    if (num == 1)
+                    if (isaltyp == 1)
                     {
                         var cell = _model.Grid.Cell(Parse.ParseInt(sections[1]), Parse.ParseInt(sections[2]));
                         // If I, J match no cell, the value goes to the line's position instead.
