@@ -422,18 +422,18 @@ namespace EVRALIX.EFDC.BoundaryConditions
                             }
                         }
                     }
-                    for (int num = 0; num < wqModule.NWQV; num++)
+                    for (int v = 0; v < wqModule.NWQV; v++)
                     {
-                        WQAvg[num] /= nexmax;
+                        WQAvg[v] /= nexmax;
                     }
                 }
                 else if (MathHelpers.IsBetween(nex1, 0, wqser.RowCnt - 1))
                 {
-                    for (int num = 0; num < wqModule.NWQV; num++)
+                    for (int v = 0; v < wqModule.NWQV; v++)
                     {
                         for (int i = 0; i < wqser.ColCnt; i++)
                         {
-                            WQAvg[num] = WQAvg[num] + wqser.Values[num, nex1, i];
+                            WQAvg[v] = WQAvg[v] + wqser.Values[v, nex1, i];
                         }
                     }
                 }
