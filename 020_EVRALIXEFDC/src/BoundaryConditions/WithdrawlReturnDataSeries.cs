@@ -148,21 +148,21 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 int offset = wqm.IsWQ102 ? 0 : -3;
                 foreach (WaterQualityClass item in wqm.Classes)
                 {
-                    int num = (int)item.ParID - ((int)Parameters.WQ_CHC - 9);
+                    int parmIdx = (int)item.ParID - ((int)Parameters.WQ_CHC - 9);
                     //fix issue with DOCS being between DOCR and DOCC
                     // (in the current codes WQ_MAC stands between WQ_FCB and WQ_CO2)
                     if (item.ParID == Parameters.WQ_CO2)
                     {
-                        num -= 1;
+                        parmIdx -= 1;
                     }
                     NTR++;
                     // Classes past the reserved columns are skipped rather than indexing beyond
                     // the array.
                     if (OldColCnt < NTR + 1 && NTR < Columns.Length)
                     {
-                        Columns[NTR] = parms[num + offset].Name;
+                        Columns[NTR] = parms[parmIdx + offset].Name;
                         Formats[NTR] = "F3";
-                        Units[NTR] = parms[num + offset].Units;
+                        Units[NTR] = parms[parmIdx + offset].Units;
                     }
                 }
 
