@@ -43,11 +43,11 @@ namespace EVRALIX.EFDC.BoundaryConditions
                     header.Clear();
                     do
                     {
-                        string text = fi.ReadLine();
-                        textLine = text.Trim();
+                        string rawLine = fi.ReadLine();
+                        textLine = rawLine.Trim();
                         // The raw line is kept so the header can be written back unchanged; the
                         // last entry is the first data line and is dropped after reading.
-                        header.Add(text);
+                        header.Add(rawLine);
                         if (format == null)
                             format = GetFormat(textLine);
                     } while (!fi.EndOfStream && (string.IsNullOrEmpty(textLine) || EVRALIX.Common.Utilities.Comments.Contains(textLine[0])));
