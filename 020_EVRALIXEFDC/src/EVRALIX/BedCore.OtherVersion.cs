@@ -129,14 +129,14 @@ namespace EVRALIX
                         // times specific gravity, scaled by 1/1000. Example: porosity 0.4,
                         // SpecGrav 2.65 gives (0.4e6 + 0.6 * 2.65e6) / 1000 = 1990.
                         layer.BulkDen = (layer.Porosity * 1e6f + (1f - layer.Porosity) * gs) / 1000f;
-                        var num = Common.Utilities.ParseInt(parts[3]);
+                        var nPts = Common.Utilities.ParseInt(parts[3]);
 
                         int k = 0;
-                        while (k < num)
+                        while (k < nPts)
                         {
                             ln = fi.ReadLine();
                             parts = ln.Split(Common.SystemHelpers.StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
-                            for (int j = 0; j < parts.Length && k < num; k++, j++)
+                            for (int j = 0; j < parts.Length && k < nPts; k++, j++)
                             {
                                 SamplePoint sp = new SamplePoint();
                                 sp.Diameter = (float)Common.Utilities.ParseFltSafe(parts[j], sp.Diameter);
@@ -144,11 +144,11 @@ namespace EVRALIX
                             }
                         }
                         k = 0;
-                        while (k < num)
+                        while (k < nPts)
                         {
                             ln = fi.ReadLine();
                             parts = ln.Split(Common.SystemHelpers.StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
-                            for (int j = 0; j < parts.Length && k < num; k++, j++)
+                            for (int j = 0; j < parts.Length && k < nPts; k++, j++)
                             {
                                 SamplePoint sp = layer.Data[k];
                                 sp.Passing = (float)Common.Utilities.ParseFltSafe(parts[j], sp.Passing);
@@ -259,18 +259,18 @@ namespace EVRALIX
                             }
                             else
                             {
-                                var num = Common.Utilities.ParseInt(parts[3]);
+                                var nPts = Common.Utilities.ParseInt(parts[3]);
                                 int k = 0;
-                                while (k < num)
+                                while (k < nPts)
                                 {
                                     ln = fi.ReadLine();
                                     if (string.IsNullOrEmpty(ln))
                                         return;
                                     parts = ln.Split(Common.SystemHelpers.StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                                     // A row may hold fewer or more values than needed. Reading
-                                    // goes on over further lines until num diameters are read, and
+                                    // goes on over further lines until nPts diameters are read, and
                                     // extra values on the last line are ignored.
-                                    for (int j = 0; j < parts.Length && k < num; k++, j++)
+                                    for (int j = 0; j < parts.Length && k < nPts; k++, j++)
                                     {
                                         SamplePoint sp = new SamplePoint();
                                         sp.Diameter = (float)Common.Utilities.ParseFltSafe(parts[j], sp.Diameter);
@@ -278,7 +278,7 @@ namespace EVRALIX
                                     }
                                 }
                                 k = 0;
-                                while (k < num)
+                                while (k < nPts)
                                 {
                                     ln = fi.ReadLine();
                                     if (string.IsNullOrEmpty(ln))
@@ -286,7 +286,7 @@ namespace EVRALIX
                                     parts = ln.Split(Common.SystemHelpers.StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                                     // Passing values go into the points made in the diameter pass,
                                     // in the same order, so this pass must come after it.
-                                    for (int j = 0; j < parts.Length && k < num; k++, j++)
+                                    for (int j = 0; j < parts.Length && k < nPts; k++, j++)
                                     {
                                         SamplePoint sp = layer.Data[k];
                                         sp.Passing = (float)Common.Utilities.ParseFltSafe(parts[j], sp.Passing);
