@@ -1109,15 +1109,15 @@ namespace EVRALIX.EFDC.Fields
                             fo.WriteLine(" {0} {1} {2} {3}", NL, Data[n].ITOPT, Data[n].IUPDATE, Data[n].IDIST);
                         for (int nc = 0; nc < NC; nc++)
                         {
-                            int num = 0;
+                            int cntr = 0;
                             for (int cell = 0; cell < NL; cell++)
                                 for (int lay = 0; lay < NK; lay++)
                                 {
                                     fo.Write("{0:0.00000e+0} ", Data[n].Values[nc][cell][lay]);
-                                    if (++num % 10 == 0)
+                                    if (++cntr % 10 == 0)
                                         fo.WriteLine();
                                 }
-                            if (num % 10 > 0)
+                            if (cntr % 10 > 0)
                                 fo.WriteLine();
                         }
                     }
@@ -1138,7 +1138,7 @@ namespace EVRALIX.EFDC.Fields
                             else
                                 fo.Write("{0} {1}", c.Col, c.Row);
 
-                            int num = 0;
+                            int cntr = 0;
                             for (int nc = 0; nc < NC; nc++)
                                 for (int lay = 0; lay < NK; lay++)
                                 {
@@ -1146,10 +1146,10 @@ namespace EVRALIX.EFDC.Fields
                                         fo.Write(" {0:0.00000e+0}", Data[n].Values[nc][cellIdx][lay]);
                                     else
                                         fo.Write(" {0}", NODATA);
-                                    if (++num % 10 == 0)
+                                    if (++cntr % 10 == 0)
                                         fo.WriteLine();
                                 }
-                            if (num % 10 > 0)
+                            if (cntr % 10 > 0)
                                 fo.WriteLine();
                         }
                     }
@@ -1493,16 +1493,16 @@ namespace EVRALIX.EFDC.Fields
                                 }
                                 else
                                     fo.WriteLine("{0} {1}", i, j);
-                                int num = 0;
+                                int cntr = 0;
                                 for (nc = 0; nc < NC; nc++)
                                     for (int lay = 0; lay < NK; lay++)
                                     {
                                         data = fi.ReadSingle();
                                         fo.Write("{0:0.00000e+0} ", !float.IsNaN(data) ? data : NODATA);
-                                        if (++num % 10 == 0)
+                                        if (++cntr % 10 == 0)
                                             fo.WriteLine();
                                     }
-                                if (num % 10 > 0)
+                                if (cntr % 10 > 0)
                                     fo.WriteLine();
                             }
                         }
