@@ -661,10 +661,10 @@ namespace EVRALIX.EFDC.Fields
                     }
                     if (oldlen > 15)
                     {
-                        int b0 = Utilities.ParseInt(lstr[13], 0, "");
-                        int b1 = Utilities.ParseInt(lstr[14], 0, "");
-                        int b2 = Utilities.ParseInt(lstr[15], 0, "");
-                        BaseDate = new DateTime(b0, b1, b2);
+                        int yy = Utilities.ParseInt(lstr[13], 0, "");
+                        int mm = Utilities.ParseInt(lstr[14], 0, "");
+                        int dd = Utilities.ParseInt(lstr[15], 0, "");
+                        BaseDate = new DateTime(yy, mm, dd);
                     }
 
                     // Unlike the binary path, a cell-count mismatch here stops reading for both
@@ -1286,10 +1286,10 @@ namespace EVRALIX.EFDC.Fields
                         VShift = oldlen > 12 ? Utilities.ParseFltSafe(lstr[12], VShift, "") : 0f;
                         if (oldlen > 15)
                         {
-                            int b0 = Utilities.ParseInt(lstr[13], 0, "");
-                            int b1 = Utilities.ParseInt(lstr[14], 0, "");
-                            int b2 = Utilities.ParseInt(lstr[15], 0, "");
-                            BaseDate = new DateTime(b0, b1, b2);
+                            int yy = Utilities.ParseInt(lstr[13], 0, "");
+                            int mm = Utilities.ParseInt(lstr[14], 0, "");
+                            int dd = Utilities.ParseInt(lstr[15], 0, "");
+                            BaseDate = new DateTime(yy, mm, dd);
                         }
 
                         if (NC < 1) NC = 1;
