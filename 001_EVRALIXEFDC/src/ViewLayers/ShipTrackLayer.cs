@@ -470,10 +470,10 @@ namespace EVRALIX.EFDC.ViewLayers
 			float elevation = 0.0f;
 			if (m_model == null || m_elevation == null) return elevation;
 
-			int num = m_model.Grid.LC;
-			if (m_elevation.Length == num)
+			int cellCount = m_model.Grid.LC;
+			if (m_elevation.Length == cellCount)
 			{
-				for (int idx = 0; idx < num; idx++)
+				for (int idx = 0; idx < cellCount; idx++)
 				{
 					if (m_model.Grid.Cells[idx].Contains((double)pt.x, (double)pt.y))
 					{
