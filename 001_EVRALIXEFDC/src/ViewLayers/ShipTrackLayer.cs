@@ -475,7 +475,7 @@ namespace EVRALIX.EFDC.ViewLayers
 			{
 				for (int idx = 0; idx < cellCount; idx++)
 				{
-					if (m_model.Grid.Cells[idx].Contains((double)pt.x, (double)pt.y))
+					if (m_model.Grid.Cells[idx].Contains(pt.x, pt.y))
 					{
 						return m_elevation[idx];
 					}
