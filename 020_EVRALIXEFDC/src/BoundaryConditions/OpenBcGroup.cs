@@ -655,7 +655,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
             
             // The fallback window is in days. For example, StartTime 10, NumberRefPeriods 48 and
             // RefTimePeriod 3600 give 48 * 3600 / 86400 = 2, so 10 to 12.
-            runningTime = Model.JsonInputData.RunControl.Timing.NumberRefPeriods * Model.JsonInputData.RunControl.Timing.RefTimePeriod / (double)86400.0;
+            runningTime = Model.JsonInputData.RunControl.Timing.NumberRefPeriods * Model.JsonInputData.RunControl.Timing.RefTimePeriod / 86400.0;
             T1_CSER = Model.JsonInputData.RunControl.Timing.StartTime;
             T2_CSER = Model.JsonInputData.RunControl.Timing.StartTime + runningTime;
 
