@@ -685,7 +685,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
                             // Value scale and offset are left as identity, and times are scaled by
                             // 86400 seconds per day.
                             newser.ValueOffset[0] = 0.0f;
-                            newser.TimeScale = (double)86400;
+                            newser.TimeScale = 86400;
                             newser.TimeOffset = 0.0f;
                             SeriesConc.Add(newser);
                         }
