@@ -153,7 +153,7 @@ namespace EVRALIX
             float s1, s2, a, b;
             if (data == null || data.Count == 0)
             {
-                return (float)0;
+                return 0;
             }
             if (size < data[0].Diameter)
             {
