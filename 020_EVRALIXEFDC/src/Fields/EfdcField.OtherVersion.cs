@@ -198,16 +198,16 @@ namespace EVRALIX.EFDC.Fields
                     VShift = 0;
                     isOkay = false;
                 }
-                int ng0 = fi.ReadInt32();
-                int ng1 = fi.ReadInt32();
-                int ng2 = fi.ReadInt32();
-                int ng3 = fi.ReadInt32();
-                int ng4 = fi.ReadInt32();
-                int ng5 = fi.ReadInt32();
+                int yy = fi.ReadInt32();
+                int mm = fi.ReadInt32();
+                int dd = fi.ReadInt32();
+                int reserved1 = fi.ReadInt32();
+                int reserved2 = fi.ReadInt32();
+                int reserved3 = fi.ReadInt32();
                 try
                 {
                     // Only year, month and day are used. The remaining three words are reserved.
-                    BaseDate = new DateTime(ng0, ng1, ng2);
+                    BaseDate = new DateTime(yy, mm, dd);
                 }
                 catch
                 {
