@@ -32,8 +32,7 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
         public List<PointSourceBoundaryCell> GetGroupCells()
         {
-            var cells = Cells.Select(c => c.Options).ToList();
-            return cells;
+            return Cells.Select(c => c.Options).ToList();
         }
 
         public PointSourceBcGroup(Model model, int idx) : base(model, idx)
