@@ -88,8 +88,7 @@ namespace EVRALIX.EFDC.Export
         {
 
             // Returns every class and ignores ClassId; returns null when Parameter is null.
-            var allClassValues = Parameter?.GetVerticallyAggregatedValues(time, timestep, layerOptions);
-            return allClassValues;
+            return Parameter?.GetVerticallyAggregatedValues(time, timestep, layerOptions);
         }
 
         /// <summary>
