@@ -752,8 +752,7 @@ namespace EVRALIX.EFDC
             // 4.
             int col = (int)Math.Round(pt.X);
             int row = (int)Math.Round(pt.Y);
-            Cell cell = m_grd.Cell(col, row);
-            return cell;
+            return m_grd.Cell(col, row);
         }
 
         /// <summary>
