@@ -887,9 +887,9 @@ namespace EVRALIX.EFDC
                             ft[k][3] = valz;
 
                             if (m_maxVal < vl)
-                                m_maxVal = (float)vl;
+                                m_maxVal = vl;
                             if (m_minVal > vl)
-                                m_minVal = (float)vl;
+                                m_minVal = vl;
                         }
                         // k advances even when interpolation returns NaN. That leaves ft[k] null
                         // for the unusable point, so every later point keeps its own slot.
