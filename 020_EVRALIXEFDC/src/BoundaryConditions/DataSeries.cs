@@ -1167,9 +1167,9 @@ namespace EVRALIX.EFDC.BoundaryConditions
 
                 //scale back to preserve total, weighted if needed only for flow series
                 if (Type == DataSeriesType.TimeSeriesOfUniformFlowsWithSpecifiedFlowPattern)
-                    totalnewForFlux = (totalnew == 0) ? 0 : (float)(total / totalnew);
+                    totalnewForFlux = (totalnew == 0) ? 0 : total / totalnew;
                 else
-                    totalnewForFlux = (totalnewload == 0) ? 0 : (float)(totalold / totalnewload);
+                    totalnewForFlux = (totalnewload == 0) ? 0 : totalold / totalnewload;
                 // Flow-pattern series keep the sum of layer values; all other types keep the
                 // thickness-weighted sum. In the example above totalold is 3 and the new load is 1
                 // × 3, so the factor is 1. A zero new total gives factor 0 and clears the row.
