@@ -74,7 +74,7 @@ namespace EVRALIX.EFDC.BoundaryConditions.Open
 
             // TimeStep is in minutes: 15 gives 1440 / 15 = 96 steps per day. A step that does not
             // divide 1440 is truncated.
-            int n = (int)(1440 / (double)TimeStep);
+            int n = (int)(1440 / TimeStep);
             // Partial days round up: Duration 2.5 gives 3, matching the loop below, which runs t =
             // 0, 1, 2.
             int m = (int)Math.Ceiling(Duration);
