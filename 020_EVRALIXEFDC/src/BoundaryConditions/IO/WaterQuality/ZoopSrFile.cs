@@ -190,54 +190,54 @@ namespace EVRALIX.EFDC.BoundaryConditions.IO.WaterQuality
                         // entries.
                         for (var m = 0; m < _model.WQModule.CWQSR.Count; m++)
                         {
-                            var item1 = data[m];
+                            var series = data[m];
 
-                            if (item1 == null || item1.Name == "")
+                            if (series == null || series.Name == "")
                             {
                                 continue;
                             }
 
-                            item1.CheckWeighting(false, n);
-                            item1.WriteSeriesHeader(fname, format);
+                            series.CheckWeighting(false, n);
+                            series.WriteSeriesHeader(fname, format);
 
-                            for (var k = 0; k < item1.RowCnt; k++)
+                            for (var k = 0; k < series.RowCnt; k++)
                             {
-                                if (!string.IsNullOrEmpty(item1.TimeFormat))
+                                if (!string.IsNullOrEmpty(series.TimeFormat))
                                 {
-                                    strFormat = "{0,14:" + item1.TimeFormat + "}";
+                                    strFormat = "{0,14:" + series.TimeFormat + "}";
                                 }
 
-                                fname.Write(strFormat, item1.Times[k]);
+                                fname.Write(strFormat, series.Times[k]);
 
                                 // Weighted series write one value per row: the mean of
                                 // value/weight over the non-zero weights. For weights 0.5 and 0.5
                                 // with values 2 and 4, this gives (4 + 8) / 2 = 6. If every weight
                                 // is zero, the result is 0/0, which is NaN.
-                                if (item1.IsWeighting)
+                                if (series.IsWeighting)
                                 {
                                     double value = 0;
                                     double weight = 0;
                                     double weightCount = 0;
 
-                                    for (var j = 0; j < item1.ColCnt; j++)
+                                    for (var j = 0; j < series.ColCnt; j++)
                                     {
                                         // Weights within 1e-9 of zero are skipped so they are
                                         // never divided by.
-                                        if (Math.Abs(item1.Weights[j]) > 1e-9)
+                                        if (Math.Abs(series.Weights[j]) > 1e-9)
                                         {
-                                            value += item1.Values[n + classOffsert, k, j] / item1.Weights[j];
-                                            weight += item1.Weights[j];
+                                            value += series.Values[n + classOffsert, k, j] / series.Weights[j];
+                                            weight += series.Weights[j];
                                             weightCount++;
                                         }
                                     }
 
-                                    fname.Write(" {0,9:" + item1.Formats[0] + "}", value / weightCount);
+                                    fname.Write(" {0,9:" + series.Formats[0] + "}", value / weightCount);
                                 }
                                 else
                                 {
-                                    for (var j = 0; j < item1.ColCnt; j++)
+                                    for (var j = 0; j < series.ColCnt; j++)
                                     {
-                                        fname.Write(" {0,9:" + item1.Formats[j] + "}", item1.Values[n + classOffsert, k, j]);
+                                        fname.Write(" {0,9:" + series.Formats[j] + "}", series.Values[n + classOffsert, k, j]);
                                     }
                                 }
 
