@@ -21,14 +21,14 @@ namespace EVRALIX.EFDC.BoundaryConditions
         /// </summary>
         private void InitASer()
         {
-            string s1;
+            string humidityColumn;
 
             if (m_IRELH == 0)
             {
-                s1 = "Wet Bulb Temperature";
+                humidityColumn = "Wet Bulb Temperature";
                 Columns = new string[] { "Atmospheric Pressure",
                                  "Dry Bulb Temperature",
-                                 s1,
+                                 humidityColumn,
                                  "Rainfall",
                                  "Evaporation",
                                  "Solar Radiation",
@@ -55,10 +55,10 @@ namespace EVRALIX.EFDC.BoundaryConditions
             }
             else
             {
-                s1 = "Relative Humidity";
+                humidityColumn = "Relative Humidity";
                 Columns = new string[] { "Atmospheric Pressure",
                                  "Dry Bulb Temperature",
-                                 s1,
+                                 humidityColumn,
                                  "Rainfall",
                                  "Evaporation",
                                  "Solar Radiation",
