@@ -41,7 +41,7 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
             float dat;
             float file = 0;
             int dkb;
-            string s9 = "";
+            string trimmed = "";
             using (StreamReader fi = new StreamReader(new FileStream(filePath,
                 FileMode.Open,
                 FileAccess.Read,
@@ -53,11 +53,11 @@ namespace EVRALIX.EFDC.Modules.IO.Sediment
                 do
                 {
                     s = fi.ReadLine();
-                    s9 = s.Trim();
+                    trimmed = s.Trim();
                 }
-                while (!fi.EndOfStream && (string.IsNullOrEmpty(s9) || Parse.Comments.Contains(s9[0])));
+                while (!fi.EndOfStream && (string.IsNullOrEmpty(trimmed) || Parse.Comments.Contains(trimmed[0])));
 
-                line = s9.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
+                line = trimmed.Split(StringConstants.Separators, StringSplitOptions.RemoveEmptyEntries);
                 dkb = _model.KB;
                 if (line.Length >= 2)
                 {
