@@ -494,10 +494,10 @@ namespace EVRALIX.EFDC.Input.Cards
                             if (cell != null)
                             {
                                 // Column order is salinity, temperature, tracers, shellfish
-                                // larvae, then chemfate, and index1 walks the columns in that
+                                // larvae, then chemfate, and col walks the columns in that
                                 // order. Each value falls back to the current one when it does not
                                 // parse.
-                                int index1 = 0;
+                                int col = 0;
 
                                 // At least one tracer column is read even when no tracer classes
                                 // are configured.
@@ -509,22 +509,22 @@ namespace EVRALIX.EFDC.Input.Cards
 
 
                                 //SAL/TEMP
-                                concentrations.Salinity = ParseFltSafe(strValues[index1++], concentrations.Salinity);
-                                concentrations.Temperature = ParseFltSafe(strValues[index1++], concentrations.Temperature);
+                                concentrations.Salinity = ParseFltSafe(strValues[col++], concentrations.Salinity);
+                                concentrations.Temperature = ParseFltSafe(strValues[col++], concentrations.Temperature);
 
                                 //TRACER GROUPS
                                 for (int j = 0; j < enumInt; j++)
                                 {
-                                    concentrations.Tracers[j] = ParseFltSafe(strValues[index1++], concentrations.Tracers[j]);
+                                    concentrations.Tracers[j] = ParseFltSafe(strValues[col++], concentrations.Tracers[j]);
                                 }
 
                                 //SFL
-                                concentrations.ShellfishLarvae = ParseFltSafe(strValues[index1++], concentrations.ShellfishLarvae);
+                                concentrations.ShellfishLarvae = ParseFltSafe(strValues[col++], concentrations.ShellfishLarvae);
 
                                 //CHEMFATE
                                 for (int j = 0; j < model.ChemFate.ClassCount; j++)
                                 {
-                                    concentrations.Chemfate[j] = ParseFltSafe(strValues[index1++], concentrations.Chemfate[j]);
+                                    concentrations.Chemfate[j] = ParseFltSafe(strValues[col++], concentrations.Chemfate[j]);
                                 }
                             }
                             else
