@@ -80,36 +80,36 @@ namespace EVRALIX.EFDC.BoundaryConditions
             Report.WriteTableRow(sw, "Boundary Orientation", Common.SystemHelpers.EnumHelper.GetDescription(Type), true);
 
             //...boundary options
-            string str1;
+            string description;
             // FlowMultiplier holds the boundary option code. 0 and any unlisted value read as
             // "Elevation Specified, Zero Tangential".
             switch (Options.FlowMultiplier)
             {
                 case 1:
-                    str1 = "Radiation Separation, Incoming Wave, Zero Tangential";
+                    description = "Radiation Separation, Incoming Wave, Zero Tangential";
                     break;
 
                 case 2:
-                    str1 = "Radiation Separation, Incoming Wave, Free Tangential";
+                    description = "Radiation Separation, Incoming Wave, Free Tangential";
                     break;
 
                 case 3:
-                    str1 = "Elevation Specified, Free Tangential";
+                    description = "Elevation Specified, Free Tangential";
                     break;
 
                 case 4:
-                    str1 = "Radiation Separation, Anti-Reflection, Zero Tangential";
+                    description = "Radiation Separation, Anti-Reflection, Zero Tangential";
                     break;
 
                 case 5:
-                    str1 = "Radiation Separation, Anti-Reflection, Free Tangential";
+                    description = "Radiation Separation, Anti-Reflection, Free Tangential";
                     break;
                 default:
-                    str1 = "Elevation Specified, Zero Tangential";
+                    description = "Elevation Specified, Zero Tangential";
                     break;
             }
 
-            Report.WriteTableRow(sw, "Boundary Type", str1, true);
+            Report.WriteTableRow(sw, "Boundary Type", description, true);
 
             //...Residual Flow Offset Method
             if (Options.FlowMultiplier == 4 || Options.FlowMultiplier == 5)
@@ -119,19 +119,19 @@ namespace EVRALIX.EFDC.BoundaryConditions
                 switch (Options.ResidualFlowMethod)
                 {
                     case 0:
-                        str1 = "No Offset for Residual Flows";
+                        description = "No Offset for Residual Flows";
                         break;
 
                     case 1:
-                        str1 = "Residual Flows Based on Sum of All non-OBC Inflows";
+                        description = "Residual Flows Based on Sum of All non-OBC Inflows";
                         break;
 
                     default:
-                        str1 = "Residual Flows Based on Running Average Over Reference Period";
+                        description = "Residual Flows Based on Running Average Over Reference Period";
                         break;
                 }
 
-                Report.WriteTableRow(sw, "Residual Flow Offset Method", str1, true);
+                Report.WriteTableRow(sw, "Residual Flow Offset Method", description, true);
             }
         }
 
