@@ -17,7 +17,7 @@ public static class VesselTypeDisplay
     public static IReadOnlyDictionary<string, string> Names => s_names;
 
     /// <summary>
-    /// The name a stored vessel type is shown as in the app (#17): <see cref="NoType"/> when
+    /// The name a stored vessel type is shown as in the app: <see cref="NoType"/> when
     /// blank, the name <see cref="Names"/> carries for a known spelling, and the type itself
     /// otherwise.
     /// </summary>
@@ -35,7 +35,7 @@ public static class VesselTypeDisplay
     }
 
     // The same spelling may be written with varying whitespace, also inside brackets;
-    // the key collapses it so that each variant resolves alike (#57).
+    // the key collapses it so that each variant resolves alike.
     private static string Key(string type) => Regex.Replace(type, @"\s+", " ")
         .Replace("[ ", "[").Replace(" ]", "]");
 
@@ -78,7 +78,7 @@ public static class VesselTypeDisplay
 
     /// <summary>
     /// The note that tells what a type is stored as, or null for a type the editor shows
-    /// as itself (#17).
+    /// as itself.
     /// </summary>
     public static string StoredNote(string type)
     {
