@@ -137,7 +137,7 @@ public class VesselTypeCatalog
 
     /// <summary>
     /// True when a type says nothing at all - the placeholders a quantised AIS feed puts in
-    /// ais_type, and legacy hand-made values. A blank type is not one of these. (#17)
+    /// ais_type, and legacy hand-made values. A blank type is not one of these.
     /// </summary>
     public static bool IsPlaceholderType(string type) =>
         type is not null && s_placeholderTypes.Contains(type.Trim(), StringComparer.OrdinalIgnoreCase);
