@@ -68,8 +68,7 @@ public class frmHorizontal_Coordinate_Converter : Form
 		var num4 = (value - 6000.0 * num3) / 100.0;
 		// Degrees are padded to 3 places because longitude can reach 180, and the hemisphere
 		// letter replaces the sign. Zero counts as E. Example: -105.51 gives "105°30'36.00"W".
-		string text = $"{num2,3:F0}°{num3:00}'{num4:00.00}\"{((num >= 0) ? 'E' : 'W')}";
-		return text;
+		return $"{num2,3:F0}°{num3:00}'{num4:00.00}\"{((num >= 0) ? 'E' : 'W')}";
 	}
 
 	private string Latitude2Text(double value)
@@ -81,8 +80,7 @@ public class frmHorizontal_Coordinate_Converter : Form
 		value -= 360000.0 * num2;
 		var num3 = Math.Floor(value / 6000.0);
 		var num4 = (value - 6000.0 * num3) / 100.0;
-		string text = $"{num2,2:F0}°{num3:00}'{num4:00.00}\"{((num >= 0) ? 'N' : 'S')}";
-		return text;
+		return $"{num2,2:F0}°{num3:00}'{num4:00.00}\"{((num >= 0) ? 'N' : 'S')}";
 	}
 
 	private void txtLonInSetValue(string value)
