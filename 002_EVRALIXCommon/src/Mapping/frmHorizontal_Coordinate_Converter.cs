@@ -58,29 +58,29 @@ public class frmHorizontal_Coordinate_Converter : Form
 
 	private string Longitude2Text(double value)
 	{
-		var num = value >= 0.0 ? 1 : -1;
+		var sign = value >= 0.0 ? 1 : -1;
 		// Counted in whole hundredths of a second, as shown, so that seconds rounding up to 60
 		// carry into the minutes (10.75 reads 10°45'00.00", not 10°44'60.00").
 		value = Math.Round(Math.Abs(value) * 360000.0);
-		var num2 = Math.Floor(value / 360000.0);
-		value -= 360000.0 * num2;
-		var num3 = Math.Floor(value / 6000.0);
-		var num4 = (value - 6000.0 * num3) / 100.0;
+		var degrees = Math.Floor(value / 360000.0);
+		value -= 360000.0 * degrees;
+		var minutes = Math.Floor(value / 6000.0);
+		var seconds = (value - 6000.0 * minutes) / 100.0;
 		// Degrees are padded to 3 places because longitude can reach 180, and the hemisphere
 		// letter replaces the sign. Zero counts as E. Example: -105.51 gives "105°30'36.00"W".
-		return $"{num2,3:F0}°{num3:00}'{num4:00.00}\"{((num >= 0) ? 'E' : 'W')}";
+		return $"{degrees,3:F0}°{minutes:00}'{seconds:00.00}\"{((sign >= 0) ? 'E' : 'W')}";
 	}
 
 	private string Latitude2Text(double value)
 	{
-		var num = value >= 0.0 ? 1 : -1;
+		var sign = value >= 0.0 ? 1 : -1;
 		// In whole hundredths of a second, as Longitude2Text.
 		value = Math.Round(Math.Abs(value) * 360000.0);
-		var num2 = Math.Floor(value / 360000.0);
-		value -= 360000.0 * num2;
-		var num3 = Math.Floor(value / 6000.0);
-		var num4 = (value - 6000.0 * num3) / 100.0;
-		return $"{num2,2:F0}°{num3:00}'{num4:00.00}\"{((num >= 0) ? 'N' : 'S')}";
+		var degrees = Math.Floor(value / 360000.0);
+		value -= 360000.0 * degrees;
+		var minutes = Math.Floor(value / 6000.0);
+		var seconds = (value - 6000.0 * minutes) / 100.0;
+		return $"{degrees,2:F0}°{minutes:00}'{seconds:00.00}\"{((sign >= 0) ? 'N' : 'S')}";
 	}
 
 	private void txtLonInSetValue(string value)
@@ -104,8 +104,8 @@ public class frmHorizontal_Coordinate_Converter : Form
 		// Tag 0, 1 and 2 stand for degree, metre and foot. This handler is shared by all three
 		// input buttons and does not test Checked, so it also runs for the button that is losing
 		// its check.
-		var num = Convert.ToInt16(((RadioButton)sender).Tag);
-		switch (num)
+		var unit = Convert.ToInt16(((RadioButton)sender).Tag);
+		switch (unit)
 		{
 			default:
 				return;
@@ -146,8 +146,8 @@ public class frmHorizontal_Coordinate_Converter : Form
 
 	private void rdbDegOut_CheckedChanged(object sender, EventArgs e)
 	{
-		var num = Convert.ToInt16(((RadioButton)sender).Tag);
-		switch (num)
+		var unit = Convert.ToInt16(((RadioButton)sender).Tag);
+		switch (unit)
 		{
 			default:
 				return;
@@ -186,15 +186,15 @@ public class frmHorizontal_Coordinate_Converter : Form
 		{
 			return;
 		}
-		var num = cbxZoneIn.SelectedIndex + 1;
-		double num2 = Projection.CentralMeridian(num);
+		var zone = cbxZoneIn.SelectedIndex + 1;
+		double meridian = Projection.CentralMeridian(zone);
 		// Changing the zone overwrites any central meridian typed by hand.
-		txtMeridianIn.Text = num2.ToString();
+		txtMeridianIn.Text = meridian.ToString();
 		// Copies the input zone to the output list; that list's handler then fills the output
 		// meridian.
-		if (num <= cbxZoneOut.Items.Count)
+		if (zone <= cbxZoneOut.Items.Count)
 		{
-			cbxZoneOut.SelectedIndex = num - 1;
+			cbxZoneOut.SelectedIndex = zone - 1;
 		}
 	}
 
@@ -204,9 +204,9 @@ public class frmHorizontal_Coordinate_Converter : Form
 		{
 			return;
 		}
-		var num = cbxZoneOut.SelectedIndex + 1;
-		double num2 = Projection.CentralMeridian(num);
-		txtMeridianOut.Text = num2.ToString();
+		var zone = cbxZoneOut.SelectedIndex + 1;
+		double meridian = Projection.CentralMeridian(zone);
+		txtMeridianOut.Text = meridian.ToString();
 	}
 
 	private void txtXIn_TextChanged(object sender, EventArgs e)
@@ -215,15 +215,15 @@ public class frmHorizontal_Coordinate_Converter : Form
 		{
 			return;
 		}
-		var num = 0.0;
-		num = Dms2Degrees(txtXIn.Text);
-		txtLonIn.Text = Degrees2Dms(num);
+		var lon = 0.0;
+		lon = Dms2Degrees(txtXIn.Text);
+		txtLonIn.Text = Degrees2Dms(lon);
 		// Latitude is passed as 0, so the zone follows from longitude only. Selecting it sets the
 		// input meridian and the output zone.
-		var num2 = Projection.UtmZone(num, 0.0);
-		if (num2 > 0 && num2 < 61)
+		var zone = Projection.UtmZone(lon, 0.0);
+		if (zone > 0 && zone < 61)
 		{
-			cbxZoneIn.SelectedIndex = num2 - 1;
+			cbxZoneIn.SelectedIndex = zone - 1;
 		}
 	}
 
@@ -237,9 +237,9 @@ public class frmHorizontal_Coordinate_Converter : Form
 		{
 			return;
 		}
-		var num = 0.0;
-		num = Dms2Degrees(txtYin.Text);
-		txtLatIn.Text = Degrees2Dms(num);
+		var lat = 0.0;
+		lat = Dms2Degrees(txtYin.Text);
+		txtLatIn.Text = Degrees2Dms(lat);
 	}
 
 	private void txtLatIn_TextChanged(object sender, EventArgs e)
@@ -334,72 +334,72 @@ public class frmHorizontal_Coordinate_Converter : Form
 		{
 			return result;
 		}
-		string[] array = new string[4];
-		var num = 0;
-		array[num] = "";
+		string[] fields = new string[4];
+		var field = 0;
+		fields[field] = "";
 		for (var i = 0; i < text.Length; i++)
 		{
-			var num2 = (int)text[i];
+			var code = (int)text[i];
 			// Character codes 48–57 are the digits, and 43–46 are '+', ',', '-' and '.'.
-			if ((num2 > 47 && num2 < 58) || (num2 > 42 && num2 < 47))
+			if ((code > 47 && code < 58) || (code > 42 && code < 47))
 			{
-				array[num] += text[i];
+				fields[field] += text[i];
 			}
-			else if (!string.IsNullOrEmpty(array[num]))
+			else if (!string.IsNullOrEmpty(fields[field]))
 			{
-				num++;
+				field++;
 				// Clamping keeps the index inside the array, so any fourth or later run is
 				// appended to slot 3, which is never read.
-				if (num > 3)
+				if (field > 3)
 				{
-					num = 3;
+					field = 3;
 				}
-				array[num] = "";
+				fields[field] = "";
 			}
 		}
-		var array2 = new double[3];
+		var values = new double[3];
 		for (var j = 0; j < 3; j++)
 		{
-			if (string.IsNullOrEmpty(array[j]))
+			if (string.IsNullOrEmpty(fields[j]))
 			{
-				array[j] = "0";
+				fields[j] = "0";
 			}
 			// A comma typed as the decimal mark is rewritten to a dot before parsing. A field that
 			// still fails to parse counts as 0.
-			array[j] = array[j].Replace(',', '.');
-			if (!double.TryParse(array[j], NumberStyles.Float, CultureInfo.InvariantCulture, out array2[j]))
+			fields[j] = fields[j].Replace(',', '.');
+			if (!double.TryParse(fields[j], NumberStyles.Float, CultureInfo.InvariantCulture, out values[j]))
 			{
-				array2[j] = 0.0;
+				values[j] = 0.0;
 			}
 		}
-		var num3 = 1.0;
+		var sign = 1.0;
 		// Only the degrees field carries the sign; minutes and seconds are added to its absolute
 		// value. Example: "-105 30" gives -105.5.
-		if (array2[0] < 0.0)
+		if (values[0] < 0.0)
 		{
-			num3 = -1.0;
-			array2[0] = 0.0 - array2[0];
+			sign = -1.0;
+			values[0] = 0.0 - values[0];
 		}
-		return num3 * (array2[0] + (array2[1] + array2[2] / 60.0) / 60.0);
+		return sign * (values[0] + (values[1] + values[2] / 60.0) / 60.0);
 	}
 
 	private string Degrees2Dms(double value)
 	{
-		var text = "{0:###0}°{1:00}'{2:00.00}\"";
-		var text2 = "";
+		var format = "{0:###0}°{1:00}'{2:00.00}\"";
+		var sign = "";
 		if (value < 0.0)
 		{
-			text2 = "-";
+			sign = "-";
 			value = 0.0 - value;
 		}
 		// In whole hundredths of a second, as Longitude2Text, so that seconds rounding up to 60
 		// carry into the minutes. Example: 105.51 gives "105°30'36.00"".
 		value = Math.Round(value * 360000.0);
-		var num = (int)(value / 360000.0);
-		value -= 360000.0 * num;
-		var num2 = (int)(value / 6000.0);
-		var num3 = (value - 6000.0 * num2) / 100.0;
-		return text2 + string.Format(text, num, num2, num3);
+		var degrees = (int)(value / 360000.0);
+		value -= 360000.0 * degrees;
+		var minutes = (int)(value / 6000.0);
+		var seconds = (value - 6000.0 * minutes) / 100.0;
+		return sign + string.Format(format, degrees, minutes, seconds);
 	}
 
 	private void lblXIn_Click(object sender, EventArgs e)
