@@ -60,51 +60,51 @@ namespace EVRALIX.Common.Mapping
         {
             // Reads the control points as rows of [pixelX, pixelY, worldX, worldY]; the corner
             // fallback below builds rows in the same layout.
-            int num = m_trans.Count;
-            double[,] array = m_trans.Data;
-            if (num == 0)
+            int count = m_trans.Count;
+            double[,] points = m_trans.Data;
+            if (count == 0)
             {
                 // 未加载控制点，使用图像四角坐标
-                num = 4;
+                count = 4;
                 // With no control points, the four image corners become the points, mapped through
                 // the affine transform, e.g. a 100x50 image gives pixel corners (0,0), (100,0),
                 // (100,50), (0,50).
-                array = new double[num, 4];
-                array[0, 0] = 0; array[0, 1] = 0;
-                array[1, 0] = m_width; array[1, 1] = 0;
-                array[2, 0] = m_width; array[2, 1] = m_height;
-                array[3, 0] = 0; array[3, 1] = m_height;
-                array[0, 2] = m_trans.XCoord(0, 0);
-                array[0, 3] = m_trans.YCoord(0, 0);
-                array[1, 2] = m_trans.XCoord(m_width, 0);
-                array[1, 3] = m_trans.YCoord(m_width, 0);
-                array[2, 2] = m_trans.XCoord(m_width, m_height);
-                array[2, 3] = m_trans.YCoord(m_width, m_height);
-                array[3, 2] = m_trans.XCoord(0, m_height);
-                array[3, 3] = m_trans.YCoord(0, m_height);
+                points = new double[count, 4];
+                points[0, 0] = 0; points[0, 1] = 0;
+                points[1, 0] = m_width; points[1, 1] = 0;
+                points[2, 0] = m_width; points[2, 1] = m_height;
+                points[3, 0] = 0; points[3, 1] = m_height;
+                points[0, 2] = m_trans.XCoord(0, 0);
+                points[0, 3] = m_trans.YCoord(0, 0);
+                points[1, 2] = m_trans.XCoord(m_width, 0);
+                points[1, 3] = m_trans.YCoord(m_width, 0);
+                points[2, 2] = m_trans.XCoord(m_width, m_height);
+                points[2, 3] = m_trans.YCoord(m_width, m_height);
+                points[3, 2] = m_trans.XCoord(0, m_height);
+                points[3, 3] = m_trans.YCoord(0, m_height);
             }
-            double x, y, num2;
-            double num0 = 0.0;
-            int num2a = 0;
-            int num2b = 0;
+            double x, y, dist2;
+            double maxDist2 = 0.0;
+            int ref1 = 0;
+            int ref2 = 0;
             // Picks the pair of points farthest apart in pixel space as the two reference points.
             // Comparing squared distances is enough, so no square root is taken.
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < count; i++)
             {
-                for (int j = i + 1; j < num; j++)
+                for (int j = i + 1; j < count; j++)
                 {
-                    x = array[i, 0] - array[j, 0];
-                    y = array[i, 1] - array[j, 1];
-                    num2 = Math.Abs(x * x + y * y);
+                    x = points[i, 0] - points[j, 0];
+                    y = points[i, 1] - points[j, 1];
+                    dist2 = Math.Abs(x * x + y * y);
 
                     // The strict comparison keeps the first pair found on ties. If every point
                     // coincides, or there is only one point, both indices stay 0, so both
                     // reference points are the same row.
-                    if (num0 < num2)
+                    if (maxDist2 < dist2)
                     {
-                        num0 = num2;
-                        num2a = i;
-                        num2b = j;
+                        maxDist2 = dist2;
+                        ref1 = i;
+                        ref2 = j;
                     }
                 }
             }
@@ -118,21 +118,21 @@ namespace EVRALIX.Common.Mapping
             fo.WriteLine("LR_Y={0}", m_trans.YCoord(m_width, m_height));
             fo.WriteLine("UL_X={0}", m_trans.XCoord(0, 0));
             fo.WriteLine("UL_Y={0}", m_trans.YCoord(0, 0));
-            fo.WriteLine("pPt1X={0}", array[num2a, 0]);
-            fo.WriteLine("pPt1Y={0}", array[num2a, 1]);
-            fo.WriteLine("pPt2X={0}", array[num2b, 0]);
-            fo.WriteLine("pPt2Y={0}", array[num2b, 1]);
-            fo.WriteLine("wPt1X={0}", array[num2a, 2]);
-            fo.WriteLine("wPt1Y={0}", array[num2a, 3]);
-            fo.WriteLine("wPt2X={0}", array[num2b, 2]);
-            fo.WriteLine("wPt2Y={0}", array[num2b, 3]);
+            fo.WriteLine("pPt1X={0}", points[ref1, 0]);
+            fo.WriteLine("pPt1Y={0}", points[ref1, 1]);
+            fo.WriteLine("pPt2X={0}", points[ref2, 0]);
+            fo.WriteLine("pPt2Y={0}", points[ref2, 1]);
+            fo.WriteLine("wPt1X={0}", points[ref1, 2]);
+            fo.WriteLine("wPt1Y={0}", points[ref1, 3]);
+            fo.WriteLine("wPt2X={0}", points[ref2, 2]);
+            fo.WriteLine("wPt2Y={0}", points[ref2, 3]);
             fo.WriteLine("pWid={0}", m_width);
             fo.WriteLine("pHei={0}", m_height);
-            fo.WriteLine("Count={0}", num);
-            for (int i = 0; i < num; i++)
+            fo.WriteLine("Count={0}", count);
+            for (int i = 0; i < count; i++)
             {
                 // Point numbering in the file starts at 1.
-                fo.WriteLine("Point{0}={1},{2},{3},{4}", i + 1, array[i, 0], array[i, 1], array[i, 2], array[i, 3]);
+                fo.WriteLine("Point{0}={1},{2},{3},{4}", i + 1, points[i, 0], points[i, 1], points[i, 2], points[i, 3]);
             }
         }
         /// <summary>
