@@ -10,7 +10,7 @@ namespace EVRALIX.Common.Numerical
         /// </summary>
         public static float Interpolate(float[] x, float[] y, float xval, bool extra)
         {
-            int num = 0;
+            int seg = 0;
             int n = x.Length;
             if (xval < x[0] && !extra)
             {
@@ -22,27 +22,27 @@ namespace EVRALIX.Common.Numerical
             }
             else
             {
-                num = xval < x[0] ? 0 : n - 2;
+                seg = xval < x[0] ? 0 : n - 2;
                 for (int i = 0; i < n - 1; i++)
                 {
                     if (xval >= x[i] && xval <= x[i + 1])
                     {
-                        num = i;
+                        seg = i;
                         break;
                     }
                 }
-                float num2 = x[num + 1] - x[num];
-                float num3;
-                if (Math.Abs(num2) > 1E-09)
+                float dx = x[seg + 1] - x[seg];
+                float frac;
+                if (Math.Abs(dx) > 1E-09)
                 {
-                    num3 = (xval - x[num]) / num2;
+                    frac = (xval - x[seg]) / dx;
                 }
                 else
                 {
                     // Coincident x values average the two y values.
-                    num3 = 0.5f;
+                    frac = 0.5f;
                 }
-                return y[num] + num3 * (y[num + 1] - y[num]);
+                return y[seg] + frac * (y[seg + 1] - y[seg]);
             }
         }
     }
