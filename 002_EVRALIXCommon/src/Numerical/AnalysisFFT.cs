@@ -89,15 +89,15 @@ namespace EVRALIX.Common.Numerical
             int i_n, k, j;
             double tr, ti, ts, m;
             byte stage;
-            int c, l3, l2, l1, num2 = numPoints;
+            int c, l3, l2, l1, stride = numPoints;
 
             int s = 1;
 
-            // Each stage doubles the butterfly span s; num2 is the stride into the twiddle table,
-            // so index i_n*num2 is the angle 2*pi*i_n/s.
+            // Each stage doubles the butterfly span s; stride is the step into the twiddle table,
+            // so index i_n*stride is the angle 2*pi*i_n/s.
             for (stage = 1; stage <= numBits; stage++)
             {
-                num2 >>= 1;
+                stride >>= 1;
                 c = s;
                 s <<= 1;
                 l3 = c - 1;
@@ -117,7 +117,7 @@ namespace EVRALIX.Common.Numerical
 
                 for (i_n = 1; i_n < l1; i_n++)
                 {
-                    k = i_n * num2;
+                    k = i_n * stride;
                     tr = m_tabCos[k];
                     ts = m_tabSin[k];
                     for (int i = i_n; i < numPoints; i += s)
@@ -150,7 +150,7 @@ namespace EVRALIX.Common.Numerical
 
                 for (i_n = l1 + 1; i_n < l2; i_n++)
                 {
-                    k = i_n * num2;
+                    k = i_n * stride;
                     tr = m_tabCos[k];
                     ts = m_tabSin[k];
                     for (int i = i_n; i < numPoints; i += s)
@@ -182,7 +182,7 @@ namespace EVRALIX.Common.Numerical
 
                 for (i_n = l2 + 1; i_n < c - l1; i_n++)
                 {
-                    k = i_n * num2;
+                    k = i_n * stride;
                     tr = m_tabCos[k];
                     ts = m_tabSin[k];
                     for (int i = i_n; i < numPoints; i += s)
@@ -214,7 +214,7 @@ namespace EVRALIX.Common.Numerical
 
                 for (i_n = (c - l1) + 1; i_n <= l3; i_n++)
                 {
-                    k = i_n * num2;
+                    k = i_n * stride;
                     tr = m_tabCos[k];
                     ts = m_tabSin[k];
                     for (int i = i_n; i < numPoints; i += s)
