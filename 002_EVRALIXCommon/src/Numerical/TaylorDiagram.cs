@@ -394,9 +394,9 @@ namespace EVRALIX.Common.Numerical
                 float y = (float)(centerZ - sy * Math.Sin(t2));
                 stats.Symbols[i].DrawGDI(g, x, y);
             }
-            string text1 = "Observation";
-            SizeF size2 = g.MeasureString(text1, numberFont);
-            g.DrawString(text1, numberFont, Brushes.Black, x0 + d, y0 - d - size2.Height);
+            string label = "Observation";
+            SizeF labelSize = g.MeasureString(label, numberFont);
+            g.DrawString(label, numberFont, Brushes.Black, x0 + d, y0 - d - labelSize.Height);
 
             //标准差标题
             numberFont = settings.TitleFont;
