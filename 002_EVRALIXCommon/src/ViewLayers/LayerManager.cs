@@ -1037,11 +1037,11 @@ public class LayerManager : IEnumerable<object>
 			if (obj is Polyline3D)
 			{
 				Point3D[] polyline = (obj as Polyline3D).ToArray ();
-				foreach (object obj2 in m_layers)
+				foreach (object entry in m_layers)
 				{
-					if (obj2 is Layer)
+					if (entry is Layer)
 					{
-						Layer layer = (Layer)obj2;
+						Layer layer = (Layer)entry;
 						if (layer.IsSelectable)
 							layer.SelectByPolygon (selection, polyline);
 					}
@@ -1063,11 +1063,11 @@ public class LayerManager : IEnumerable<object>
 			if (obj is Polyline3D)
 			{
 				Point3D[] polyline = (obj as Polyline3D).ToArray ();
-				foreach (object obj2 in m_layers)
+				foreach (object entry in m_layers)
 				{
-					if (obj2 is Layer)
+					if (entry is Layer)
 					{
-						Layer layer = (Layer)obj2;
+						Layer layer = (Layer)entry;
 						if (layer.IsSelectable)
 							layer.SelectByPolyline (selection, polyline);
 					}
