@@ -95,7 +95,7 @@ public static class VesselTypeDisplay
     public static string Edited(string stored, string text)
     {
         // Text left at the name the stored type is shown as keeps the stored type.
-        var text2 = text?.Trim() ?? "";
-        return string.Equals(text2, Name(stored), StringComparison.Ordinal) ? stored : text?.Trim();
+        var trimmed = text?.Trim() ?? "";
+        return string.Equals(trimmed, Name(stored), StringComparison.Ordinal) ? stored : text?.Trim();
     }
 }
