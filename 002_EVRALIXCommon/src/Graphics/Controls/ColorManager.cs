@@ -165,17 +165,17 @@ namespace EVRALIX.Common.Graphics.Controls
                 // back into range. Example: (255, 0, 128) gives -30.1 + 360 = 329.9 degrees, so H
                 // is 0.916.
                 if (c.G < c.B)
-                    hsl.H = ((double)(360.0 + (qdelta * (c.G - c.B)))) / 360.0;
+                    hsl.H = (360.0 + (qdelta * (c.G - c.B))) / 360.0;
                 else
-                    hsl.H = ((double)(qdelta * (c.G - c.B))) / 360.0;
+                    hsl.H = (qdelta * (c.G - c.B)) / 360.0;
             }
             else if (max == c.G)
             {
-                hsl.H = ((double)(120.0 + (qdelta * (c.B - c.R)))) / 360.0;
+                hsl.H = (120.0 + (qdelta * (c.B - c.R))) / 360.0;
             }
             else if (max == c.B)
             {
-                hsl.H = ((double)((240.0 + (qdelta * (c.R - c.G))))) / 360.0;
+                hsl.H = (240.0 + (qdelta * (c.R - c.G))) / 360.0;
             }
             else
             {
