@@ -45,7 +45,7 @@ namespace EVRALIX.Common.OpenGL
     /// </summary>
     public static float GlobalAmbient
     {
-      get { return (float)(100 * m_global_ambient[0]); }
+      get { return 100 * m_global_ambient[0]; }
       set
       {
         double d = 0.01 * value;
@@ -59,7 +59,7 @@ namespace EVRALIX.Common.OpenGL
 
     public static float Ambient
     {
-      get { return (float)(100 * m_ambient[0]); }
+      get { return 100 * m_ambient[0]; }
       set
       {
         double d = 0.01 * value;
@@ -73,7 +73,7 @@ namespace EVRALIX.Common.OpenGL
 
     public static float Diffuse
     {
-      get { return (float)(100 * m_diffuse[0]); }
+      get { return 100 * m_diffuse[0]; }
       set
       {
         double d = 0.01 * value;
@@ -86,7 +86,7 @@ namespace EVRALIX.Common.OpenGL
     }
     public static float Specular
     {
-      get { return (float)(100 * m_specular[0]); }
+      get { return 100 * m_specular[0]; }
       set
       {
         double d = 0.01 * value;
