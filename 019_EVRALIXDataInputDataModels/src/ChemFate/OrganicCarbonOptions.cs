@@ -37,7 +37,7 @@ namespace EVRALIX.Data.InputDataModels.ChemFate
         /// includes the two spatial fraction sets, which are not saved to JSON. The copy then
         /// shares no settings objects with this one.
         /// </summary>
-        public OrganicCarbonOptions DeepClone() => (OrganicCarbonOptions)(this with
+        public OrganicCarbonOptions DeepClone() => this with
         {
             DocWater = (InitialConditionsBase)DocWater.Clone(),
             PocWater = (FractionPOC)PocWater.Clone(),
@@ -45,6 +45,6 @@ namespace EVRALIX.Data.InputDataModels.ChemFate
             PocBed = (FractionPOC)PocBed.Clone(),
             SpatialFractionalPOCWater = (SpatialFractionPOC)SpatialFractionalPOCWater.Clone(),
             SpatialFractionalPOCBed = (SpatialFractionPOC)SpatialFractionalPOCBed.Clone(),
-        });
+        };
     }
 }
