@@ -9,7 +9,7 @@ namespace EVRALIX.Data.InputDataModels.Stoichiometry
     {
         public float nitrogen_to_carbon_ratio { get; set; } = (float)0.18;
         public float phosphorus_to_carbon_ratio { get; set; } = (float)0.011;
-        public float silica_to_carbon_ratio { get; set; } = (float)0;
+        public float silica_to_carbon_ratio { get; set; } = 0;
     }
 
     public record Stoichiometry
