@@ -134,7 +134,7 @@ namespace EVRALIX
                                     // First however work out whether there are too
                                     // many gridlines
 
-                                    if (NUMPX > (int)(NMAX / 2))
+                                    if (NUMPX > NMAX / 2)
                                     {
                                         return -7;
                                     }
@@ -182,7 +182,7 @@ namespace EVRALIX
                             {
                                 // If more than one intersection then there are too many points
                                 // on a spline, need to reconstruct
-                                if (NUMPX > (int)(NMAX / 2))
+                                if (NUMPX > NMAX / 2)
                                 {
                                     return -8;
                                 }
@@ -830,7 +830,7 @@ namespace EVRALIX
         {
             double SW, SWD;
 
-            for (int J = 0; J < (int)(NUMPJ / 2); J++)
+            for (int J = 0; J < NUMPJ / 2; J++)
             {
                 int JC = NUMPJ - J - 1;
                 SW = X[JN, J];
