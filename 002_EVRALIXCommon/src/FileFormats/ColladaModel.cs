@@ -196,7 +196,7 @@ namespace EVRALIX.Common.FileFormats
             // The asset unit gives metres per file unit and scales every position. For example,
             // with unit 0.01 a coordinate of 250 becomes 2.5. When the file has no unit element,
             // the scale is 1.
-            var unit = cmodel.asset.unit != null ? (double)cmodel.asset.unit.meter : 1.0;
+            var unit = cmodel.asset.unit != null ? cmodel.asset.unit.meter : 1.0;
 
             // get library geometries and iterate through them
             foreach (object libobj in cmodel.Items)
@@ -953,7 +953,7 @@ namespace EVRALIX.Common.FileFormats
                             instance_material[] m1 = ins_material.Where(s => s.target == "#" + m.id).ToArray();
                             if (m1.Length > 0)
                             {
-                                _eft = (instance_effect)m.instance_effect;
+                                _eft = m.instance_effect;
                                 return _eft;
                             }
                         }
@@ -982,7 +982,7 @@ namespace EVRALIX.Common.FileFormats
                         {
                             if (ins_material.target == "#" + m.id)
                             {
-                                _eft = (instance_effect)m.instance_effect;
+                                _eft = m.instance_effect;
                                 return _eft;
                             }
                         }
