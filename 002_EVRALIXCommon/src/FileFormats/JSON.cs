@@ -60,7 +60,7 @@ public class InlineObjectJsonConverter : Newtonsoft.Json.JsonConverter {
       var propertyValue = property.ValueProvider.GetValue(value);
 
 
-      CustomAttributes.FormatPrecisionAttribute attribute = (CustomAttributes.FormatPrecisionAttribute)property.AttributeProvider.GetAttributes(true).
+      CustomAttributes.FormatPrecisionAttribute attribute = property.AttributeProvider.GetAttributes(true).
         OfType<CustomAttributes.FormatPrecisionAttribute>().
         FirstOrDefault();
 
