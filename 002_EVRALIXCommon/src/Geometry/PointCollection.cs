@@ -158,8 +158,8 @@ namespace EVRALIX.Common.Geometry
         {
             for (int i = 0; i < m_points.Count - 1; i++)
             {
-                if (vertex.NearSegment(((Point3D)m_points[i]),
-                                        ((Point3D)m_points[i + 1]),
+                if (vertex.NearSegment(m_points[i],
+                                        m_points[i + 1],
                                         eps))
                 {
                     InsertPoint(i + 1, vertex);
@@ -187,8 +187,8 @@ namespace EVRALIX.Common.Geometry
         {
             for (int i = 0; i < m_points.Count - 1; i++)
             {
-                if (vertex.NearSegment(((Point3D)m_points[i]),
-                                        ((Point3D)m_points[i + 1]), eps))
+                if (vertex.NearSegment(m_points[i],
+                                        m_points[i + 1], eps))
                 {
                     return i;
                 }
@@ -211,7 +211,7 @@ namespace EVRALIX.Common.Geometry
         {
             for (int i = 0; i < m_points.Count; i++)
             {
-                if (((Point3D)m_points[i]).NearPoint(vertex, eps))
+                if (m_points[i].NearPoint(vertex, eps))
                 {
                     RemoveAt(i);
                     return i;
