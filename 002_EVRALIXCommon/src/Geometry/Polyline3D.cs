@@ -863,7 +863,7 @@ namespace EVRALIX.Common.Geometry
                         {
                             // The spline is sampled m_refines times per point, endpoint included,
                             // so 5 points with 20 refines give 101 vertices.
-                            int refines = (int)(m_refines * m_points.Count);
+                            int refines = m_refines * m_points.Count;
                             GL.Begin(PrimitiveType.LineStrip);
                             for (i = 0; i <= refines; i++)
                             {
@@ -1020,7 +1020,7 @@ namespace EVRALIX.Common.Geometry
             var pts = new List<Vector3d>();
             if (m_type == PolylineType.Spline && m_spline_ready && m_points.Count > 2)
             {
-                int refines = (int)(m_refines * m_points.Count);
+                int refines = m_refines * m_points.Count;
                 for (int i = 0; i <= refines; i++)
                 {
                     Point3D p = this.BSplineVertex((float)i / refines);
@@ -1044,7 +1044,7 @@ namespace EVRALIX.Common.Geometry
                 GL.Begin(PrimitiveType.LineStrip);
                 if (m_type == PolylineType.Spline && m_spline_ready && m_points.Count > 2)
                 {
-                    int refines = (int)(m_refines * m_points.Count);
+                    int refines = m_refines * m_points.Count;
                     for (int i = 0; i <= refines; i++)
                     {
                         point = this.BSplineVertex((float)i / refines);
@@ -1072,7 +1072,7 @@ namespace EVRALIX.Common.Geometry
                 Point3D point = null;
                 if (m_type == PolylineType.Spline && m_spline_ready && m_points.Count > 2)
                 {
-                    int refines = (int)(m_refines * m_points.Count);
+                    int refines = m_refines * m_points.Count;
                     GL.Begin(PrimitiveType.LineStrip);
                     for (int i = 0; i <= refines; i++)
                     {
@@ -1196,7 +1196,7 @@ namespace EVRALIX.Common.Geometry
             {
                 // A spline is sampled at m_refines samples per point, so 5 points with 20 refines
                 // give 100 vertices over factor 0 to 0.99.
-                count = (int)(m_refines * m_points.Count);
+                count = m_refines * m_points.Count;
                 m_vertices = new Vector3[m_closed ? count + 1 : count];
                 m_indices = new int[m_closed ? count + 1 : count];
                 for (int i = 0; i < count; i++)
@@ -1847,11 +1847,11 @@ namespace EVRALIX.Common.Geometry
             {
                 // A split on or next to an existing vertex reuses that vertex, so no second node
                 // is placed at the same spot.
-                if (pt.IsClose(m_points[(int)n_idx], tol) || Math.Abs(delta) < 1e-6)
+                if (pt.IsClose(m_points[n_idx], tol) || Math.Abs(delta) < 1e-6)
                 {
                     // should update the split point to the point pt to avoid the two nodes 
                     // from being placed at the same locations.
-                    pt = m_points[(int)n_idx];
+                    pt = m_points[n_idx];
                     added = false;
                 }
                 Polyline3D childPoly = new Polyline3D();
