@@ -1139,7 +1139,7 @@ namespace EVRALIX.Common.Graphics
             {
                 // A fresh ColorBlend starts with all colors and positions at their defaults. Stops
                 // that are missing or malformed keep those defaults.
-                int opacity = (int)(m_opacity & 0xFF) << 24;
+                int opacity = (m_opacity & 0xFF) << 24;
 
                 m_blend = new ColorBlend(count);
 
@@ -1181,8 +1181,8 @@ namespace EVRALIX.Common.Graphics
             m_visible = cormp.IsVisible;
             m_reverse = cormp.IsReverse;
             m_auto = cormp.IsAuto;
-            m_min = (float)(cormp.MinValue);
-            m_max = (float)(cormp.MaxValue);
+            m_min = cormp.MinValue;
+            m_max = cormp.MaxValue;
             m_scale = cormp.m_scale;
             m_offset = cormp.m_offset;
             m_blend = cormp.ColorBlend;
@@ -1256,7 +1256,7 @@ namespace EVRALIX.Common.Graphics
             float l_pos;
 
             // The stored point colors are 24-bit, so the ramp opacity is put into their top byte.
-            int l_opacity = (int)(m_opacity & 0xFF) << 24;
+            int l_opacity = (m_opacity & 0xFF) << 24;
             float l_l = 1.0f / (lc - 1);
             // The blend is sized from the count attribute. The number of "point" children must not
             // exceed it, or the index runs past the arrays.
@@ -1273,7 +1273,7 @@ namespace EVRALIX.Common.Graphics
                         l_color = Utilities.ParseHex(lAttr["c"].Value, l_color);
                         float.TryParse(lAttr["v"].Value, out l_pos);
                         m_blend.Colors[l_point_ind] = Color.FromArgb(l_opacity | l_color);
-                        m_blend.Positions[l_point_ind] = (float)l_pos;
+                        m_blend.Positions[l_point_ind] = l_pos;
                         l_point_ind++;
                     }
                 }
