@@ -294,7 +294,7 @@ namespace EVRALIX.Common.Graphics
 		public void DrawLine(System.Drawing.Graphics g, Point3D pt1, Point3D pt2, Pen pen = null)
 		{
 			if (pt1 == null || pt2 == null) return;
-			if (pen == null) pen = (Pen)Pens.Black;
+			if (pen == null) pen = Pens.Black;
 			PointF xy1 = ToScreen(pt1);
 			PointF xy2 = ToScreen(pt2);
 			g.DrawLine(pen, xy1, xy2);
@@ -304,7 +304,7 @@ namespace EVRALIX.Common.Graphics
 		{
 			// Fewer than two points give no segment to draw, so nothing is drawn.
 			if (line.Points.Count < 2) return;
-			if (pen == null) pen = (Pen)Pens.Black;
+			if (pen == null) pen = Pens.Black;
 			PointF pt_prev = ToScreen(line.Points[0]);
 			PointF pt_new;
 			for (int i = 1; i < line.Points.Count; i++)
@@ -321,7 +321,7 @@ namespace EVRALIX.Common.Graphics
 			// by 270, so start 0 points up in GDI+ coordinates, and they sweep clockwise by
 			// end-start.
 			radius *= m_Scale;
-			if (pen == null) pen = (Pen)Pens.Black;
+			if (pen == null) pen = Pens.Black;
 			PointF p = ToScreen(pt);
 			float x = (p.X - radius);
 			float y = (p.Y - radius);
@@ -335,7 +335,7 @@ namespace EVRALIX.Common.Graphics
 		/// </summary>
 		public void DrawRectangle(System.Drawing.Graphics g, Point3D pt, float w, float h, Pen pen=null)
 		{
-			if (pen == null) pen = (Pen)Pens.Black;
+			if (pen == null) pen = Pens.Black;
 			PointF p = ToScreen(pt);
 			float x = p.X - w / 2;
 			float y = p.Y - h / 2;
@@ -344,7 +344,7 @@ namespace EVRALIX.Common.Graphics
 
 		public void DrawEllipse(System.Drawing.Graphics g, Point3D pt, float w, float h, Pen pen = null)
 		{
-			if (pen == null) pen = (Pen)Pens.Black;
+			if (pen == null) pen = Pens.Black;
 			PointF p = ToScreen(pt);
 			float x = p.X - w / 2;
 			float y = p.Y - h / 2;
@@ -352,7 +352,7 @@ namespace EVRALIX.Common.Graphics
 		}
         public void DrawLayer(System.Drawing.Graphics g, Layer layer, Pen pen=null)
         {
-			if (pen == null) pen = (Pen)Pens.Black;
+			if (pen == null) pen = Pens.Black;
             // Every object in the layer is cast to Polyline3D, so any other object type throws
             // InvalidCastException.
             foreach (Polyline3D poly in layer.Objects)
