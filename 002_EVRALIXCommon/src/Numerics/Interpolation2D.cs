@@ -142,7 +142,7 @@ namespace EVRALIX.Common.Numerics
                             }
                             nb_i[m] = j;
                             nb_dst[m] = dcur;
-                            nb_vl[m] = (float)Z[j];
+                            nb_vl[m] = Z[j];
                             break;
                         }
                     }
