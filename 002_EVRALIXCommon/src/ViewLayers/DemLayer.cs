@@ -830,8 +830,8 @@ namespace EVRALIX.Common.ViewLayers
 			bool isGeographic = (CoordSys.WKT == GeographicCoordinateSystem.WGS84.WKT);
 			Projection prj = (isGeographic ? new Projection() { Zone = Projection.UtmZone(m_Xmin, m_Ymin) } : null);
 			float[][] n = new float[4][];
-			int MX = (int)(m_NX / m_stepX); // scale NX based on step
-			int MY = (int)(m_NY / m_stepY);
+			int MX = m_NX / m_stepX; // scale NX based on step
+			int MY = m_NY / m_stepY;
 			GL.Begin(PrimitiveType.Triangles);
 			for (i = 0; i < MY - 1; i++)
 			{
@@ -1195,7 +1195,7 @@ namespace EVRALIX.Common.ViewLayers
 					i = m_NY - 1 - i;
 				x = (float)(m_Xmin + j * DX);
 				y = (float)(m_Ymin + i * DY);
-				z = (float)m_data[i, j];
+				z = m_data[i, j];
 				index = i * m_NX + j;
 				d = d0;
 
@@ -1564,7 +1564,7 @@ namespace EVRALIX.Common.ViewLayers
 							if (n < 0) { n += 65536; }
 							if (n > 0)
 							{
-								m_data[i, j] = (float)(m_Zmin + (m_Zmax - m_Zmin) * (n - 1f) / 65534f);
+								m_data[i, j] = m_Zmin + (m_Zmax - m_Zmin) * (n - 1f) / 65534f;
 							}
 							else
 							{
@@ -1637,9 +1637,9 @@ namespace EVRALIX.Common.ViewLayers
 				using (StreamReader reader = new StreamReader(new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
 				{
 					line = reader.ReadLine();
-					m_NX = (int)Utilities.ParseInt(line.Substring(6), m_NX);
+					m_NX = Utilities.ParseInt(line.Substring(6), m_NX);
 					line = reader.ReadLine();
-					m_NY = (int)Utilities.ParseInt(line.Substring(6), m_NY);
+					m_NY = Utilities.ParseInt(line.Substring(6), m_NY);
 					line = reader.ReadLine();
 					m_Xmin = Utilities.ParseDblSafe(line.Substring(10), m_Xmin);
 					line = reader.ReadLine();
@@ -1748,8 +1748,8 @@ namespace EVRALIX.Common.ViewLayers
 					string[] tokens = Regex.Split(line.Trim(), @"[\s,]+");
 					if (tokens.Length > 1)
 					{
-						m_NX = (int)Utilities.ParseInt(tokens[0], m_NX);
-						m_NY = (int)Utilities.ParseInt(tokens[1], m_NY);
+						m_NX = Utilities.ParseInt(tokens[0], m_NX);
+						m_NY = Utilities.ParseInt(tokens[1], m_NY);
 					}
 
 					line = file.ReadLine();             //x-min - x-max
@@ -1944,7 +1944,7 @@ namespace EVRALIX.Common.ViewLayers
 						{
 							m_data[i, j] = (float)reader.ReadDouble();
 							if (m_data[i, j] >= overlayValue)
-								m_data[i, j] = (float)m_nodata;
+								m_data[i, j] = m_nodata;
 						}
 					}
 				}
@@ -2020,7 +2020,7 @@ namespace EVRALIX.Common.ViewLayers
 					}
 
 					tokens = line.Trim().Split(delimiterChars);
-					m_NX = (int)Utilities.ParseInt(tokens[0], m_NX);
+					m_NX = Utilities.ParseInt(tokens[0], m_NX);
 					rowValues = new float[m_NX];
 					m_Xmin = double.MaxValue;
 					m_Xmax = double.MinValue;
@@ -2030,7 +2030,7 @@ namespace EVRALIX.Common.ViewLayers
 						rowValues[j] = Utilities.ParseFlt(line, rowValues[j]);
 					}
 					tokens = reader.ReadLine().Trim().Split(delimiterChars);
-					m_NY = (int)Utilities.ParseInt(tokens[0], m_NY);
+					m_NY = Utilities.ParseInt(tokens[0], m_NY);
 					colValues = new float[m_NY];
 
 					m_Ymin = double.MaxValue;
@@ -2041,7 +2041,7 @@ namespace EVRALIX.Common.ViewLayers
 						colValues[i] = Utilities.ParseFlt(line, colValues[i]);
 					}
 					tokens = reader.ReadLine().Trim().Split(delimiterChars);
-					int NN = (int)Utilities.ParseInt(tokens[0], 0);
+					int NN = Utilities.ParseInt(tokens[0], 0);
 
 					m_data = new float[m_NY, m_NX];
 					m_Zmin = float.MaxValue;
