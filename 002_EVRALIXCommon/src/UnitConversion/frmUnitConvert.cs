@@ -48,7 +48,7 @@ namespace EVRALIX.Common.UnitConversion
         private void frm_UnitConversion_Load(object sender, EventArgs e)
         {
             // build list of valid conversion types
-            int[] categories = (int[])Enum.GetValues(typeof(UnitCategory)).Cast<int>().Where(v => v > 0 && v < 16).ToArray();
+            int[] categories = Enum.GetValues(typeof(UnitCategory)).Cast<int>().Where(v => v > 0 && v < 16).ToArray();
             List<UnitCategory> lstCategory = new List<UnitCategory>();
             foreach (int i in categories)
             {
