@@ -7,7 +7,7 @@ namespace EVRALIX.Common.UnitConversion
             m_Name = "Angle";
         }
         public UnitAngle(int id, string name, string abbr, double scale, double offset)
-            : base(UnitCategory.Angle, (int)id, name, abbr, scale, offset)
+            : base(UnitCategory.Angle, id, name, abbr, scale, offset)
         {
         }
     }
