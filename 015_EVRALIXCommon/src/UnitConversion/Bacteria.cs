@@ -7,7 +7,7 @@ namespace EVRALIX.Common.UnitConversion
             m_Name = "Bacteria";
         }
         public UnitBacteria(int id, string name, string abbr, double scale, double offset)
-            : base(UnitCategory.Bacteria, (int)id, name, abbr, scale, offset)
+            : base(UnitCategory.Bacteria, id, name, abbr, scale, offset)
         {
         }
     }
