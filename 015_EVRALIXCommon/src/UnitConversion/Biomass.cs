@@ -12,7 +12,7 @@ namespace EVRALIX.Common.UnitConversion
         }
 
         public UnitBiomass(int id, string name, string abbr, double scale, double offset)
-            : base(UnitCategory.Biomass, (int)id, name, abbr, scale, offset)
+            : base(UnitCategory.Biomass, id, name, abbr, scale, offset)
         {
         }
     }
