@@ -11,7 +11,7 @@ namespace EVRALIX.Common.UnitConversion
             m_Name = "Chlorophyll";
         }
         public UnitChlorophyll(int id, string name, string abbr, double scale, double offset)
-            : base(UnitCategory.Chlorophyll, (int)id, name, abbr, scale, offset)
+            : base(UnitCategory.Chlorophyll, id, name, abbr, scale, offset)
         {
         }
     }
