@@ -10,7 +10,7 @@ namespace EVRALIX.Common.UnitConversion
             m_Name = "Energy";
         }
         public UnitEnergy(int id, string name, string abbr, double scale, double offset)
-            : base(UnitCategory.Energy, (int)id, name, abbr, scale, offset)
+            : base(UnitCategory.Energy, id, name, abbr, scale, offset)
         {
         }
     }
