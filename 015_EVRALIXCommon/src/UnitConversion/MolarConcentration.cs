@@ -7,7 +7,7 @@ namespace EVRALIX.Common.UnitConversion
             m_Name = "Molar Concentration";
         }
         public UnitMolarConcentration(int id, string name, string abbr, double scale, double offset)
-            : base(UnitCategory.MolarConc, (int)id, name, abbr, scale, offset)
+            : base(UnitCategory.MolarConc, id, name, abbr, scale, offset)
         {
         }
     }
