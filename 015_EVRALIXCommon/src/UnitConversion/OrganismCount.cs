@@ -11,7 +11,7 @@ namespace EVRALIX.Common.UnitConversion
             m_Name = "Organism Count";
         }
         public UnitOrganismCount(int id, string name, string abbr, double scale, double offset)
-            : base(UnitCategory.OrganismCount, (int)id, name, abbr, scale, offset)
+            : base(UnitCategory.OrganismCount, id, name, abbr, scale, offset)
         {
         }
     }
