@@ -15,7 +15,7 @@ namespace EVRALIX.Common.UnitConversion
             m_Name = "Power";
         }
         public UnitPower(int id, string name, string abbr, double scale, double offset)
-            : base(UnitCategory.Power, (int)id, name, abbr, scale, offset)
+            : base(UnitCategory.Power, id, name, abbr, scale, offset)
         { }
     }
     public class UnitPowerWatt : UnitPower
