@@ -7,7 +7,7 @@ namespace EVRALIX.Common.UnitConversion
             m_Name = "Radiation";
         }
         public UnitRadiation(int id, string name, string abbr, double scale, double offset)
-            : base(UnitCategory.Radiation, (int)id, name, abbr, scale, offset)
+            : base(UnitCategory.Radiation, id, name, abbr, scale, offset)
         {
         }
     }
