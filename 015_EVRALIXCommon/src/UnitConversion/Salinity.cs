@@ -7,7 +7,7 @@ namespace EVRALIX.Common.UnitConversion
             m_Name = "Salinity";
         }
         public UnitSalinity(int id, string name, string abbr, double scale, double offset)
-            : base(UnitCategory.Salinity, (int)id, name, abbr, scale, offset)
+            : base(UnitCategory.Salinity, id, name, abbr, scale, offset)
         {
         }
     }
