@@ -22,8 +22,7 @@ namespace EVRALIX.Common.Graphics
         public Color NextColor()
         {
             // The upper bound of Next is exclusive, so the index always stays within the array.
-            Color color = Color.FromName(proInfos[rand.Next(0, proInfos.Length)].Name);
-            return color;
+            return Color.FromName(proInfos[rand.Next(0, proInfos.Length)].Name);
         }
     }
 }
