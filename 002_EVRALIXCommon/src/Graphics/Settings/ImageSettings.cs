@@ -274,8 +274,7 @@ namespace EVRALIX.Common.Graphics.Settings
             var pt2 = new Point(pt.X + ctl.Width, pt.Y + ctl.Height);
             var w2 = pt2.X - pt.X;
             var h2 = pt2.Y - pt.Y;
-            var Bounds = new Rectangle(pt.X, pt.Y, w2, h2);
-            return Bounds;
+            return new Rectangle(pt.X, pt.Y, w2, h2);
 
         }
         public virtual void SaveSetting(string prefix ="Animation.")
