@@ -603,8 +603,7 @@ namespace EVRALIX.Common.ViewLayers
                 {
                     int ind = (int)value;
                     double fract = value - ind;
-                    SelectedObject a = new SelectedObject(ObjectType.Spline, this, spline, i, spline.Controls[ind], ind, fract);
-                    return a;
+                    return new SelectedObject(ObjectType.Spline, this, spline, i, spline.Controls[ind], ind, fract);
                 }
             }
             return null;
@@ -687,8 +686,7 @@ namespace EVRALIX.Common.ViewLayers
             obj = GetSplineCollectionAt(point, tolerance);
             if (obj != null)
             {
-                SelectedObject so = new SelectedObject(ObjectType.SplineCollection, this, obj, 0, 0, double.NaN);
-                return so;
+                return new SelectedObject(ObjectType.SplineCollection, this, obj, 0, 0, double.NaN);
             }
             return obj;
         }
