@@ -387,8 +387,7 @@ namespace EVRALIX.Common.ViewLayers
 
         public override string GetInfo()
         {
-            string str = string.Format("Overlay Layer:\nNumber of objects: {0}", m_objects.Count);
-            return str;
+            return string.Format("Overlay Layer:\nNumber of objects: {0}", m_objects.Count);
         }
 
 		/************************
@@ -1293,8 +1292,7 @@ namespace EVRALIX.Common.ViewLayers
 		{
 			//100+4*ibuf
 			ibuf = ibuf + 4;
-			int retvalue = reader.ReadInt32();
-			return retvalue;
+			return reader.ReadInt32();
 		}
 
 		/// <summary>
@@ -3400,8 +3398,7 @@ namespace EVRALIX.Common.ViewLayers
 						// from node 3 to node 4.
 						int oldId = (int)index;
 						double tempIndex = index - oldId;
-						SelectedObject so = new SelectedObject(ObjectType.Polyline, this, cell, i, cell.Points[oldId], oldId, tempIndex);
-						return so;
+						return new SelectedObject(ObjectType.Polyline, this, cell, i, cell.Points[oldId], oldId, tempIndex);
 					}
 				}
 			}
