@@ -432,8 +432,7 @@ namespace EVRALIX.Common.SystemHelpers
                 }
             }
 
-            Rectangle rect = new Rectangle(v2, v3, v4, v5);
-            return rect;
+            return new Rectangle(v2, v3, v4, v5);
         }
 
         /// <summary>
