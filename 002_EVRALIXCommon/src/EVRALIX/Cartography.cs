@@ -280,8 +280,7 @@ namespace EVRALIX
         {
             // The bounds are inclusive. coordinates[0] is x and coordinates[1] is y, so the array
             // needs at least two elements.
-            bool flag = (coordinates[0] >= envelope.MinX) && (coordinates[0] <= envelope.MaxX) && (coordinates[1] >= envelope.MinY) && (coordinates[1] <= envelope.MaxY);
-            return flag;
+            return (coordinates[0] >= envelope.MinX) && (coordinates[0] <= envelope.MaxX) && (coordinates[1] >= envelope.MinY) && (coordinates[1] <= envelope.MaxY);
         }
 
         // 判断坐标范围是否在坐标系统有效区域
