@@ -153,15 +153,13 @@ namespace EVRALIX.Common.Geometry
     public Bitmap Bitmap()
     {
       var brush = new SolidBrush(m_fillcolor);
-      Bitmap bmp = SymbolShape.Bitmap(m_outline, brush, m_style, m_size);
-      return bmp;
+      return SymbolShape.Bitmap(m_outline, brush, m_style, m_size);
     }
 
     public int SymbolTexture()
     {
       var brush = new SolidBrush(m_fillcolor);
-      int st = SymbolShape.GenerateSymbolTexture(m_outline, brush, m_style, m_size);
-      return st;
+      return SymbolShape.GenerateSymbolTexture(m_outline, brush, m_style, m_size);
     }
 
     #region --- Bson ---
