@@ -927,8 +927,7 @@ namespace EVRALIX.Common.OpenGL
 
             this.ScreenToWorld(Xp, Yp, depth, out Xw, out Yw, out Zw);
 
-            Point3D pp = this.Backward(Xw, Yw, 0, trans);
-            return pp;
+            return this.Backward(Xw, Yw, 0, trans);
         }
 
         /// <summary>
