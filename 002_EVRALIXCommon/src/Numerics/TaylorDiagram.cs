@@ -262,10 +262,10 @@ namespace EVRALIX.Common.Numerics
                 {
                     g.DrawArc(stdPN, cx - radTmp, cy - radTmp, 2 * radTmp, 2 * radTmp, -90, 90);
                 }
-                string str5 = String.Format("{0}", dist);
-                SizeF disSize = g.MeasureString(str5, ft);
-                g.DrawString(str5, ft, Brushes.Black, cx - eps - disSize.Width, cy - radTmp - disSize.Height / 2);  //垂向标记               
-                g.DrawString(str5, ft, Brushes.Black, cx + radTmp - disSize.Width / 2, cy + eps);  //水平标记               
+                string distText = String.Format("{0}", dist);
+                SizeF disSize = g.MeasureString(distText, ft);
+                g.DrawString(distText, ft, Brushes.Black, cx - eps - disSize.Width, cy - radTmp - disSize.Height / 2);  //垂向标记               
+                g.DrawString(distText, ft, Brushes.Black, cx + radTmp - disSize.Width / 2, cy + eps);  //水平标记               
                 // These maxima move the axis titles clear of the tick labels.
                 if (maxStdLenth < disSize.Width)
                 {
@@ -305,14 +305,14 @@ namespace EVRALIX.Common.Numerics
                 if (crmsd > 0)
                 {
                     g.DrawArc(crmsdPN, centx - vk, centy - vk, 2 * vk, 2 * vk, -180, 180);
-                    string str1 = String.Format("{0}", crmsd);
-                    SizeF crmsdSize = g.MeasureString(str1, ft);
+                    string crmsdText = String.Format("{0}", crmsd);
+                    SizeF crmsdSize = g.MeasureString(crmsdText, ft);
 
                     deltax = centx - (float)((vk + eps) * cs);
                     deltay = centy - (float)((vk + eps) * sn);
                     g.TranslateTransform(deltax, deltay);
                     g.RotateTransform(-(float)(r1));
-                    g.DrawString(str1, ft, solidBrush, -crmsdSize.Width / 2, -crmsdSize.Height);
+                    g.DrawString(crmsdText, ft, solidBrush, -crmsdSize.Width / 2, -crmsdSize.Height);
                     g.ResetTransform();
                 }
                 crmsd += intv;
@@ -509,10 +509,10 @@ namespace EVRALIX.Common.Numerics
                 {
                     g.DrawArc(stdPN, cx - radTmp, cy - radTmp, 2 * radTmp, 2 * radTmp, -180, 180);
                 }
-                string str5 = String.Format("{0}", dist);
-                SizeF disSize = g.MeasureString(str5, ft);
-                g.DrawString(str5, ft, Brushes.Black, cx + radTmp - disSize.Width / 2, cy + eps);
-                g.DrawString(str5, ft, Brushes.Black, cx - radTmp - disSize.Width / 2, cy + eps);
+                string distText = String.Format("{0}", dist);
+                SizeF disSize = g.MeasureString(distText, ft);
+                g.DrawString(distText, ft, Brushes.Black, cx + radTmp - disSize.Width / 2, cy + eps);
+                g.DrawString(distText, ft, Brushes.Black, cx - radTmp - disSize.Width / 2, cy + eps);
                 if (maxStdLenth < disSize.Width)
                 {
                     maxStdLenth = disSize.Width;
@@ -547,14 +547,14 @@ namespace EVRALIX.Common.Numerics
                 if (crmsd > 0)
                 {
                     g.DrawArc(crmsdPN, centx - vk, centy - vk, 2 * vk, 2 * vk, -180, 180);
-                    string str1 = String.Format("{0}", crmsd);
-                    SizeF crmsdSize = g.MeasureString(str1, ft);
+                    string crmsdText = String.Format("{0}", crmsd);
+                    SizeF crmsdSize = g.MeasureString(crmsdText, ft);
 
                     deltax = centx - (float)((vk + eps) * cs);
                     deltay = centy - (float)((vk + eps) * sn);
                     g.TranslateTransform(deltax, deltay);
                     g.RotateTransform(-(float)(r1));
-                    g.DrawString(str1, ft, solidBrush, -crmsdSize.Width / 2, -crmsdSize.Height);
+                    g.DrawString(crmsdText, ft, solidBrush, -crmsdSize.Width / 2, -crmsdSize.Height);
                     g.ResetTransform();
                 }
             }
