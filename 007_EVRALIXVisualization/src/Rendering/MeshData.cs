@@ -9,7 +9,7 @@ namespace EVRALIX.Visualization.Rendering
 	/// per-vertex positions, optional one color per vertex, and optional per-vertex NORMALS in
 	/// the mesh's own unit-space (+z up, pre-exaggeration).
 	/// Optional per-vertex <see cref="TexCoords"/> plus a <see cref="Texture"/> enable draped-texture
-	/// geometry (P2-18); a texture always requires texture coordinates.
+	/// geometry; a texture always requires texture coordinates.
 	/// </summary>
 	public sealed class MeshData
 	{
