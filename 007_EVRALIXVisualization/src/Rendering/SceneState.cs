@@ -4,9 +4,9 @@ namespace EVRALIX.Visualization.Rendering
 {
 	/// <summary>
 	/// Every per-scene constant a backend needs to draw one frame — carried as an exact
-	/// snapshot, never re-derived (P1-5). Exaggeration is folded into <see cref="ModelView"/>
-	/// and also carried as a positive diagonal <see cref="Exaggeration"/> (default one,
-	/// ADR-0019). Backends install these via <see cref="IRenderContext.BeginScene"/>;
+	/// snapshot, never re-derived. Exaggeration is folded into <see cref="ModelView"/>
+	/// and also carried as a positive diagonal <see cref="Exaggeration"/> (default one).
+	/// Backends install these via <see cref="IRenderContext.BeginScene"/>;
 	/// backends without scene support draw unconstrained.
 	/// </summary>
 	public readonly record struct SceneState
@@ -30,19 +30,19 @@ namespace EVRALIX.Visualization.Rendering
 		public SceneState(Matrix4d modelView, Matrix4d projection, Vector3d anchor, LightSettings light)
 			: this(modelView, projection, anchor, light, Vector3d.One) { }
 
-		/// <summary>OpenGL object→eye matrix (P1-5 / ADR-0006), exaggeration folded in.</summary>
+		/// <summary>OpenGL object→eye matrix, exaggeration folded in.</summary>
 		public Matrix4d ModelView { get; }
 
 		/// <summary>OpenGL clip-from-view matrix; identity on GDI (flat contract).</summary>
 		public Matrix4d Projection { get; }
 
-		/// <summary>The scene-stable render origin the view and projection translations are relative to (ADR-0016).</summary>
+		/// <summary>The scene-stable render origin the view and projection translations are relative to.</summary>
 		public Vector3d Anchor { get; }
 
 		/// <summary>The shading intent, with its direction in unit-space (see <see cref="LightDirectionForModelView"/>).</summary>
 		public LightSettings Light { get; }
 
-		/// <summary>The scale on X/Y/Z folded into <see cref="ModelView"/> (ADR-0019).</summary>
+		/// <summary>The scale on X/Y/Z folded into <see cref="ModelView"/>.</summary>
 		public Vector3d Exaggeration { get; }
 
 		/// <summary>
