@@ -55,7 +55,7 @@ namespace EVRALIX.Visualization.Rendering
 		/// <summary>
 		/// Compose <paramref name="worldTransform"/> over the current world→view transform until the
 		/// returned scope is disposed. Rotate/translate preserve stroke/point
-		/// sizes (§4.1.4: the GPU path is model-matrix concatenation); layer-normalized unit spaces
+		/// sizes (the GPU path is model-matrix concatenation); layer-normalized unit spaces
 		/// supply this matrix.
 		/// </summary>
 		IDisposable PushTransform(in Matrix4d worldTransform);
@@ -111,7 +111,7 @@ namespace EVRALIX.Visualization.Rendering
 		}
 
 		/// <summary>
-		/// Draw text AND report where the backend placed it, for hit-testing (§4.1.5).
+		/// Draw text AND report where the backend placed it, for hit-testing.
 		/// <see cref="DrawText"/> is unchanged. The returned quad is something the backend WAS
 		/// KNOWN to place — null when it can't know (the universal default).
 		/// </summary>
