@@ -6,7 +6,7 @@ namespace EVRALIX.Visualization.Rendering
 {
 	/// <summary>
 	/// An identity (1:1) viewport used as the overlay pass's surface under
-	/// <see cref="MapScene"/> (§4.2.6): overlay code asks the SAME viewport for both
+	/// <see cref="MapScene"/>: overlay code asks the SAME viewport for both
 	/// <c>WidthPx</c> and <c>WorldToScreen</c>, so one identity instance serves both
 	/// roles. NOT the scene camera's mapping unless the camera is this same 1:1 viewport.
 	/// </summary>
