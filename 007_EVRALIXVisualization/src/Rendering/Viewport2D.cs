@@ -6,7 +6,7 @@ namespace EVRALIX.Visualization.Rendering
 {
 	/// <summary>
 	/// The 2-D top-down viewport: a uniform pixels-per-world scale that PRESERVES aspect
-	/// (rule §1.3a of the consolidation plan — the legacy stretch-to-fill bug) and a screen y-axis
+	/// (unlike the legacy stretch-to-fill) and a screen y-axis
 	/// that increases DOWNWARD (so world-north = up). Given a requested world extent and a pixel
 	/// size, the realized <see cref="WorldBounds"/> are the requested extent grown symmetrically on
 	/// one axis to match the pixel aspect, same center.
