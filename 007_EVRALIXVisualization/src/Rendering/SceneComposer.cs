@@ -19,7 +19,7 @@ namespace EVRALIX.Visualization.Rendering
 
 		/// <summary>
 		/// <paramref name="worldCache"/>, when non-null and a key is obtainable from
-		/// <see cref="MapScene.TryGetWorldKey"/>, lets a cooperating backend (ADR-0015) reuse the
+		/// <see cref="MapScene.TryGetWorldKey"/>, lets a cooperating backend reuse the
 		/// world pass: a warm hit draws the cached world image instead of walking the layers; a
 		/// miss renders the world pass into the cache when <c>Begin</c> accepts it and then ends
 		/// the capture, validated only when the pass completed. Without a cache or a key the world
