@@ -7,16 +7,16 @@ namespace EVRALIX.Visualization.Rendering
 {
 	/// <summary>
 	/// The map's content and state, minus any view: the layer stack, the overlay (decoration)
-	/// stack, the selection/highlight model, and the <b>one</b> camera (§4.2.9). An
+	/// stack, the selection/highlight model, and the <b>one</b> camera. An
 	/// <see cref="IViewport"/> is always an explicit render-time input: there are no per-view
-	/// binding APIs and no ownership graph (§4.1.7). World↔view mapping lives in the viewport
-	/// (§4.1.4); per-feature 2-D↔3-D projection lives in each <c>Layer</c> (P1-4 / ADR-0006).
+	/// binding APIs and no ownership graph. World↔view mapping lives in the viewport;
+	/// per-feature 2-D↔3-D projection lives in each <c>Layer</c>.
 	/// </summary>
 	public sealed class MapScene
 	{
 		private IViewport _camera;
 
-		/// <param name="camera">The single scene camera (§4.2.9) — required.</param>
+		/// <param name="camera">The single scene camera — required.</param>
 		/// <param name="layers">Optional pre-built stack; a new empty one otherwise.</param>
 		/// <param name="overlays">Optional pre-built overlay stack; a new empty one otherwise.</param>
 		/// <param name="selection">Optional pre-built selection model; a new empty one otherwise.</param>
@@ -34,7 +34,7 @@ namespace EVRALIX.Visualization.Rendering
 			Layers.CollectionChanged += OnWorldChanged;
 		}
 
-		/// <summary>The scene camera (the only camera, §4.2.9).</summary>
+		/// <summary>The scene camera (the only camera).</summary>
 		public IViewport Camera
 		{
 			get => _camera;
@@ -47,10 +47,10 @@ namespace EVRALIX.Visualization.Rendering
 
 		public OverlayCollection Overlays { get; }
 
-		/// <summary>Transient feature highlights (P1-13), shared by every surface.</summary>
+		/// <summary>Transient feature highlights, shared by every surface.</summary>
 		public SelectionModel Selection { get; }
 
-		/// <summary>Increments on every world mutation (§4.1.5).</summary>
+		/// <summary>Increments on every world mutation.</summary>
 		public int WorldVersion { get; private set; }
 
 		/// <summary>
@@ -60,7 +60,7 @@ namespace EVRALIX.Visualization.Rendering
 
 		/// <summary>
 		/// Invalidate the shared world without changing the camera:
-		/// bumps <see cref="WorldVersion"/> (the cross-surface world-cache key) only (§4.2.6).
+		/// bumps <see cref="WorldVersion"/> (the cross-surface world-cache key) only.
 		/// </summary>
 		public void InvalidateWorld() => WorldVersion++;
 
