@@ -6,7 +6,7 @@ using EVRALIX.Visualization.Geometry;
 namespace EVRALIX.Visualization.Rendering
 {
 	/// <summary>
-	/// The per-frame scalar-field caching protocol (P2-14 + P2-25): owns the expensive
+	/// The per-frame scalar-field caching protocol: owns the expensive
 	/// triangulation product (unlit geometry + normals) and reuses it while the geometry version
 	/// (<see cref="IMeshSource.GeometryVersion"/>), the frame transform, and — for sources whose
 	/// geometry depends on color — the color map are unchanged; then applies THIS frame's color
