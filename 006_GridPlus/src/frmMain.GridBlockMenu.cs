@@ -170,34 +170,34 @@ namespace GridPlus
             }
             // The last used factors are kept in GridRefine and offered again, with anything below
             // 1 raised to 1 so the dialog never starts at zero or a negative value.
-            int num = global::GridPlus.GridRefine.MFAC;
-            int num2 = global::GridPlus.GridRefine.NFAC;
-            if (num < 1) {
-                num = 1;
+            int mFactor = global::GridPlus.GridRefine.MFAC;
+            int nFactor = global::GridPlus.GridRefine.NFAC;
+            if (mFactor < 1) {
+                mFactor = 1;
             }
-            if (num2 < 1) {
-                num2 = 1;
+            if (nFactor < 1) {
+                nFactor = 1;
             }
-            global::EVRALIX.Common.Geometry.GridFactor mFac = new global::EVRALIX.Common.Geometry.GridFactor(num);
-            global::EVRALIX.Common.Geometry.GridFactor nFac = new global::EVRALIX.Common.Geometry.GridFactor(num2);
+            global::EVRALIX.Common.Geometry.GridFactor mFac = new global::EVRALIX.Common.Geometry.GridFactor(mFactor);
+            global::EVRALIX.Common.Geometry.GridFactor nFac = new global::EVRALIX.Common.Geometry.GridFactor(nFactor);
             global::GridPlus.frmFactors frmFactors = new global::GridPlus.frmFactors(mFac, nFac, "Grid Block Refinement", "Refinement", "Refinement Factor:", iType, false);
             global::EVRALIX.Common.Utilities.SetControlCenter(this, frmFactors);
             if (frmFactors.ShowDialog(this) == global::System.Windows.Forms.DialogResult.OK) {
                 // The dialog edits the GridFactor objects in place. A factor of n is read as Count
                 // - 1, so Count 3 gives a factor of 2.
-                num = ((mFac != null) ? (mFac.Count - 1) : 0);
-                num2 = ((nFac != null) ? (nFac.Count - 1) : 0);
+                mFactor = ((mFac != null) ? (mFac.Count - 1) : 0);
+                nFactor = ((nFac != null) ? (nFac.Count - 1) : 0);
                 // Nothing changes unless both factors are at least 1. Cancel or an empty factor
                 // list leaves the grid and the remembered factors as they were.
-                if (num > 0 && num2 > 0) {
+                if (mFactor > 0 && nFactor > 0) {
                     Cursor = global::System.Windows.Forms.Cursors.WaitCursor;
                     // The chosen factors are stored back so the next refine or coarsen dialog
                     // starts with them.
-                    global::GridPlus.GridRefine.MFAC = num;
-                    global::GridPlus.GridRefine.NFAC = num2;
+                    global::GridPlus.GridRefine.MFAC = mFactor;
+                    global::GridPlus.GridRefine.NFAC = nFactor;
                     // The block is passed too, so the refine can use its type; it is null when
                     // nothing is selected.
-                    curvilinearGrid.Refine(i, j, iMax, jMax, num, num2, gridBlock);
+                    curvilinearGrid.Refine(i, j, iMax, jMax, mFactor, nFactor, gridBlock);
                     curvilinearGrid.IsModified = true;
                     curvilinearGrid.ReDraw();
                     glControl1.Invalidate();
@@ -243,15 +243,15 @@ namespace GridPlus
             if (frmFactors.ShowDialog(this) == global::System.Windows.Forms.DialogResult.OK) {
                 // As in refine, Count - 1 is the factor, and both must be positive before the grid
                 // is changed.
-                int num = ((mFac != null) ? (mFac.Count - 1) : 0);
-                int num2 = ((nFac != null) ? (nFac.Count - 1) : 0);
-                if (num > 0 && num2 > 0) {
+                int mFactor = ((mFac != null) ? (mFac.Count - 1) : 0);
+                int nFactor = ((nFac != null) ? (nFac.Count - 1) : 0);
+                if (mFactor > 0 && nFactor > 0) {
                     Cursor = global::System.Windows.Forms.Cursors.WaitCursor;
                     // Coarsen and refine share the remembered MFAC/NFAC, so each one sets the next
                     // default for both.
-                    global::GridPlus.GridRefine.MFAC = num;
-                    global::GridPlus.GridRefine.NFAC = num2;
-                    curvilinearGrid.Coarsen(i, j, iMax, jMax, num, num2, gridBlock);
+                    global::GridPlus.GridRefine.MFAC = mFactor;
+                    global::GridPlus.GridRefine.NFAC = nFactor;
+                    curvilinearGrid.Coarsen(i, j, iMax, jMax, mFactor, nFactor, gridBlock);
                     curvilinearGrid.IsModified = true;
                     curvilinearGrid.ReDraw();
                     glControl1.Invalidate();
@@ -568,17 +568,17 @@ namespace GridPlus
             }
             // Tag is read with Convert.ToInt16, so it must hold a value that fits in a short, or
             // this throws.
-            int num = global::System.Convert.ToInt16(((global::System.Windows.Forms.ToolStripItem)(sender as global::System.Windows.Forms.ToolStripMenuItem)).Tag);
+            int propertyType = global::System.Convert.ToInt16(((global::System.Windows.Forms.ToolStripItem)(sender as global::System.Windows.Forms.ToolStripMenuItem)).Tag);
             foreach (object item in (global::System.Windows.Forms.Layout.ArrangedElementCollection)mnuShowGridProperties.DropDownItems) {
                 if (item is global::System.Windows.Forms.ToolStripMenuItem) {
                     global::System.Windows.Forms.ToolStripMenuItem toolStripMenuItem = (global::System.Windows.Forms.ToolStripMenuItem)item;
-                    int num2 = global::System.Convert.ToInt16(toolStripMenuItem.Tag);
-                    toolStripMenuItem.Checked = num2 == num;
+                    int itemValue = global::System.Convert.ToInt16(toolStripMenuItem.Tag);
+                    toolStripMenuItem.Checked = itemValue == propertyType;
                 }
             }
             global::EVRALIX.Common.ViewLayers.Layer activeLayer = GetActiveLayer(isGraphicsLoaded: true);
             if (activeLayer is global::GridPlus.CurvilinearGrid) {
-                ((global::GridPlus.CurvilinearGrid)activeLayer).PropertyType = (global::GridPlus.GridProperties)num;
+                ((global::GridPlus.CurvilinearGrid)activeLayer).PropertyType = (global::GridPlus.GridProperties)propertyType;
                 // The grid is passed as sender because SetGridProperties_Click casts sender to
                 // CurvilinearGrid.
                 SetGridProperties_Click((object)((global::GridPlus.CurvilinearGrid)activeLayer), e);
@@ -609,18 +609,18 @@ namespace GridPlus
             if (!(sender is global::System.Windows.Forms.ToolStripMenuItem)) {
                 return;
             }
-            int num = global::System.Convert.ToInt16(((global::System.Windows.Forms.ToolStripItem)(sender as global::System.Windows.Forms.ToolStripMenuItem)).Tag);
+            int labelType = global::System.Convert.ToInt16(((global::System.Windows.Forms.ToolStripItem)(sender as global::System.Windows.Forms.ToolStripMenuItem)).Tag);
             foreach (object item in (global::System.Windows.Forms.Layout.ArrangedElementCollection)mnuShowGridLabels.DropDownItems) {
                 if (item is global::System.Windows.Forms.ToolStripMenuItem) {
                     global::System.Windows.Forms.ToolStripMenuItem toolStripMenuItem = (global::System.Windows.Forms.ToolStripMenuItem)item;
-                    int num2 = global::System.Convert.ToInt16(toolStripMenuItem.Tag);
-                    toolStripMenuItem.Checked = num2 == num;
+                    int itemValue = global::System.Convert.ToInt16(toolStripMenuItem.Tag);
+                    toolStripMenuItem.Checked = itemValue == labelType;
                 }
             }
             global::EVRALIX.Common.ViewLayers.Layer activeLayer = GetActiveLayer(isGraphicsLoaded: true);
             if (activeLayer is global::GridPlus.CurvilinearGrid) {
                 global::GridPlus.CurvilinearGrid curvilinearGrid = (global::GridPlus.CurvilinearGrid)activeLayer;
-                curvilinearGrid.LabelType = (global::GridPlus.GridLabels)num;
+                curvilinearGrid.LabelType = (global::GridPlus.GridLabels)labelType;
                 curvilinearGrid.RedrawLabels();
                 curvilinearGrid.ReDraw();
                 glControl1.Invalidate();
@@ -684,11 +684,11 @@ namespace GridPlus
                 m_colorbars.Add(colorBar);
                 grid.ColorBar = colorBar;
             }
-            int num = (int)grid.PropertyType;
+            int propertyType = (int)grid.PropertyType;
             colorBar.Title = grid.Name;
             colorBar.ColorRamp = grid.ColorRamp;
-            colorBar.Visible = num > 0;
-            switch ((global::GridPlus.GridProperties)num) {
+            colorBar.Visible = propertyType > 0;
+            switch ((global::GridPlus.GridProperties)propertyType) {
                 case global::GridPlus.GridProperties.Orthogonal:
                     // The {0:F2} in Text is a placeholder for the mean, so it must stay there.
                     colorBar.Text = "Orthogonal Deviation, Mean: {0:F2} (°)";
