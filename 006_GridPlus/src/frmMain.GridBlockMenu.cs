@@ -491,11 +491,11 @@ namespace GridPlus
             global::System.Collections.Generic.List<global::GridPlus.CurvilinearGrid> list = new global::System.Collections.Generic.List<global::GridPlus.CurvilinearGrid>();
             using (global::System.Collections.Generic.IEnumerator<object> enumerator = m_layers.GetEnumerator()) {
                 while (enumerator.MoveNext()) {
-                    global::EVRALIX.Common.ViewLayers.Layer obj = (global::EVRALIX.Common.ViewLayers.Layer)enumerator.Current;
+                    global::EVRALIX.Common.ViewLayers.Layer layer = (global::EVRALIX.Common.ViewLayers.Layer)enumerator.Current;
                     // Candidates are the visible curvilinear grids other than the active one, so
                     // hidden grids are never merged.
-                    if (obj.IsVisible && obj is global::GridPlus.CurvilinearGrid && obj != curvilinearGrid) {
-                        list.Add((global::GridPlus.CurvilinearGrid)obj);
+                    if (layer.IsVisible && layer is global::GridPlus.CurvilinearGrid && layer != curvilinearGrid) {
+                        list.Add((global::GridPlus.CurvilinearGrid)layer);
                     }
                 }
             }
@@ -503,24 +503,24 @@ namespace GridPlus
             if (list.Count > 0) {
                 // Connect returns null when no candidate matches; the message that follows depends
                 // on the block type.
-                global::GridPlus.CurvilinearGrid curvilinearGrid2 = global::GridPlus.GridConnection.Connect(curvilinearGrid, list, gridBlock);
-                if (curvilinearGrid2 != null) {
+                global::GridPlus.CurvilinearGrid merged = global::GridPlus.GridConnection.Connect(curvilinearGrid, list, gridBlock);
+                if (merged != null) {
                     // The merged grid's flags are rebuilt before it is added, because it is a new
                     // grid made from two sources.
-                    curvilinearGrid2.UpdateFlags(true);
-                    curvilinearGrid2.Type = global::EVRALIX.Common.ViewLayers.LayerType.CurvilinearGrid;
+                    merged.UpdateFlags(true);
+                    merged.Type = global::EVRALIX.Common.ViewLayers.LayerType.CurvilinearGrid;
                     // Delegate.Combine adds to any handlers already on the merged grid instead of
                     // replacing them. ExtractGridBlock_Click uses += instead and does not attach
                     // ShowCellMap.
-                    curvilinearGrid2.OnShowProperties = (global::System.EventHandler)global::System.Delegate.Combine(curvilinearGrid2.OnShowProperties, new global::System.EventHandler(SetGridProperties_Click));
-                    curvilinearGrid2.ShowCellMap = (global::System.EventHandler)global::System.Delegate.Combine(curvilinearGrid2.ShowCellMap, new global::System.EventHandler(ShowCellMapClick));
-                    curvilinearGrid2.SetCoordSys(curvilinearGrid.CoordSys, false);
-                    m_layers.AddLayer(curvilinearGrid2, false, false);
-                    AddLayerHandlers(curvilinearGrid2);
+                    merged.OnShowProperties = (global::System.EventHandler)global::System.Delegate.Combine(merged.OnShowProperties, new global::System.EventHandler(SetGridProperties_Click));
+                    merged.ShowCellMap = (global::System.EventHandler)global::System.Delegate.Combine(merged.ShowCellMap, new global::System.EventHandler(ShowCellMapClick));
+                    merged.SetCoordSys(curvilinearGrid.CoordSys, false);
+                    m_layers.AddLayer(merged, false, false);
+                    AddLayerHandlers(merged);
                     UpdateLayers(null, null);
-                    SelectLayer(curvilinearGrid2);
+                    SelectLayer(merged);
                     glControl1.Invalidate();
-                    m_Undo.Save(curvilinearGrid2, global::GridPlus.ActionType.ConnectGrid);
+                    m_Undo.Save(merged, global::GridPlus.ActionType.ConnectGrid);
                     return;
                 }
                 // Type 2 failures mean the row and column counts differ, Type 1 failures mean the
