@@ -375,23 +375,23 @@ namespace GridPlus
                 j = gridBlock.J1;
                 iMax = gridBlock.I2;
                 jMax = gridBlock.J2;
-                global::GridPlus.CurvilinearGrid curvilinearGrid2 = curvilinearGrid.ExtractBlock(i, j, iMax, jMax);
+                global::GridPlus.CurvilinearGrid extracted = curvilinearGrid.ExtractBlock(i, j, iMax, jMax);
                 // GetLayerName fills the "_{0:D3}" pattern to give a unique name, for example
                 // Grid_001.
-                curvilinearGrid2.Name = m_layers.GetLayerName(curvilinearGrid.Name + "_{0:D3}");
-                curvilinearGrid2.Type = global::EVRALIX.Common.ViewLayers.LayerType.CurvilinearGrid;
+                extracted.Name = m_layers.GetLayerName(curvilinearGrid.Name + "_{0:D3}");
+                extracted.Type = global::EVRALIX.Common.ViewLayers.LayerType.CurvilinearGrid;
                 // A new layer does not get the properties handler on its own, so it is hooked up
                 // here to make property changes recolour it.
-                curvilinearGrid2.OnShowProperties += new global::System.EventHandler(SetGridProperties_Click);
+                extracted.OnShowProperties += new global::System.EventHandler(SetGridProperties_Click);
                 // The extract takes its source's coordinate system so it lines up on screen.
-                curvilinearGrid2.SetCoordSys(curvilinearGrid.CoordSys, false);
-                m_layers.AddLayer(curvilinearGrid2, false, false);
-                AddLayerHandlers(curvilinearGrid2);
+                extracted.SetCoordSys(curvilinearGrid.CoordSys, false);
+                m_layers.AddLayer(extracted, false, false);
+                AddLayerHandlers(extracted);
                 UpdateLayers(null, null);
-                SelectLayer(curvilinearGrid2);
+                SelectLayer(extracted);
                 glControl1.Invalidate();
                 // Undo is saved against the new layer, not the source grid.
-                m_Undo.Save(curvilinearGrid2, global::GridPlus.ActionType.ExtractGrid);
+                m_Undo.Save(extracted, global::GridPlus.ActionType.ExtractGrid);
             }
         }
 
