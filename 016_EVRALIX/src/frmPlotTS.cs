@@ -633,10 +633,10 @@ namespace EVRALIX
                         // point.
                         if (lcells.Count == data.Length && j < zdata.Length && j + timeBg < times.Length)
                         {
-                            double num1 = 0.0;
-                            double num2 = 0.0;
-                            double num3 = 0.0;
-                            int num4 = 0;
+                            double value = 0.0;
+                            double weightSum = 0.0;
+                            double weight = 0.0;
+                            int count = 0;
                             for (int index = 0; index < data.Length; ++index)
                             {
                                 if (isPlotAVGCell)
@@ -646,44 +646,44 @@ namespace EVRALIX
                                     // 200 at depths 2 and 1 both weigh 200, so values 4 and 10
                                     // average to 7. The weight is computed before the NaN check,
                                     // but it only enters the sums when the cell has a value.
-                                    num3 = (double)lcells[index].Area * (double)zdata[j][index];
+                                    weight = (double)lcells[index].Area * (double)zdata[j][index];
                                 }
                                 if (data[index] != null && j < data[index].Length && !Double.IsNaN(data[index][j][0]))
                                 {
                                     if (isPlotAVGCell)
                                     {
-                                        num1 += (double)data[index][j][0] * num3;
-                                        num2 += num3;
+                                        value += (double)data[index][j][0] * weight;
+                                        weightSum += weight;
                                     }
                                     else
                                     {
-                                        num1 += (double)data[index][j][0];
+                                        value += (double)data[index][j][0];
                                     }
-                                    ++num4;
+                                    ++count;
                                 }
                             }
-                            if (num4 > 0)
+                            if (count > 0)
                             {
                                 if (isPlotAVGCell)
                                 {
-                                    num1 /= num2;
+                                    value /= weightSum;
                                 }
                                 else
                                 {
-                                    num1 /= num4;
+                                    value /= count;
                                 }
                             }
                             // When no cell had a value at this step, the point becomes NaN and is
                             // added as the invalid flag, so a gap shows instead of a false zero.
-                            if (num1 == 0.0 && num4 == 0)
+                            if (value == 0.0 && count == 0)
                             {
-                                num1 = Double.NaN;
+                                value = Double.NaN;
                             }
                             if (timeBg + j < times.Length)
                             {
-                                if (!Double.IsNaN(num1))
+                                if (!Double.IsNaN(value))
                                 {
-                                    series.Add(times[timeBg + j], num1);
+                                    series.Add(times[timeBg + j], value);
                                 }
                                 else
                                 {
