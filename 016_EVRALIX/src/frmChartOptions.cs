@@ -859,17 +859,17 @@ namespace EVRALIX
         /// </summary>
         private bool ValidFormat(string format)
         {
-            double num = 0;
-            double num2 = 0;
-            int num3 = 0;
+            double zero = 0;
+            double parsed = 0;
+            int formatNumber = 0;
             try
             {
-                string text = num.ToString(format);
-                if (!double.TryParse(text, out num2))
+                string formatted = zero.ToString(format);
+                if (!double.TryParse(formatted, out parsed))
                 {
                     return false;
                 }
-                if (int.TryParse(format, out num3))
+                if (int.TryParse(format, out formatNumber))
                     return false;
             }
             catch (Exception)
