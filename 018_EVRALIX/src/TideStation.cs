@@ -71,9 +71,9 @@ namespace EVRALIX
             int step = (int)(60 * 24 / TimeStep);
             // One sample per step for each day plus a closing sample at the end, e.g. 48 per day
             // over 2 days gives 97 entries.
-            int num = (int)(step * Duration) + 1;        
-            times = new double[num];
-            values = new double[num];
+            int sampleCount = (int)(step * Duration) + 1;        
+            times = new double[sampleCount];
+            values = new double[sampleCount];
             for (int k = 0; k < Duration; k++)
             {
                 DateTime t = t0.AddDays(TimeStart + k);
@@ -82,8 +82,8 @@ namespace EVRALIX
                 UpdateTime(t);
                 // The inclusive bound writes step + 1 samples per day; the last one lands on index
                 // (k + 1) * step, which the next day overwrites with its own first sample at hour
-                // zero. A part day (Duration 1.5) stops at the closing sample num - 1.
-                for (int i = 0; i <= step && k * step + i < num; i++)
+                // zero. A part day (Duration 1.5) stops at the closing sample sampleCount - 1.
+                for (int i = 0; i <= step && k * step + i < sampleCount; i++)
                 {
                     int j = k * step + i;
                     // Times are in days from t0, offset by TimeStart; TimeStep / 1440 converts
