@@ -316,8 +316,8 @@ namespace EVRALIX
                 {
                     string text;
                     // Now try to get axis
-                    var text0 = client.DownloadString(url);
-                    var lines = text0.Split('\n');
+                    var response = client.DownloadString(url);
+                    var lines = response.Split('\n');
                     for (int i = 0; i < lines.Length; i++)
                     {
                         if (lines[i].StartsWith(Name))
