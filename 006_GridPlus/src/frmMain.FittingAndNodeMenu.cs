@@ -256,16 +256,16 @@ namespace GridPlus
             // Only nodes that yielded a grid-line spline take part, so lstNodes and lstSpl stay
             // index-aligned. Node types other than row or column leave both lists empty, and the
             // method then returns.
-            int num = lstSpl.Count;
-            if (num == 0)
+            int splineCount = lstSpl.Count;
+            if (splineCount == 0)
                 return;
 
             // Each grid line gets one extra control point added beyond each end, so a spline lying
             // slightly outside the short local segment can still intersect it.
-            for (int k = 0; k < num; k++)
+            for (int k = 0; k < splineCount; k++)
                 ExtendSpline(lstSpl[k]);
-            double[][] near = new double[num][];
-            double[][] inter = new double[num][];
+            double[][] near = new double[splineCount][];
+            double[][] inter = new double[splineCount][];
             double dist;
             double accumulateD;
             double minD = float.MaxValue;
@@ -281,7 +281,7 @@ namespace GridPlus
                         {
                             Spline spl = (Spline)obj;
                             accumulateD = 0;
-                            for (int i = 0; i < num; i++)
+                            for (int i = 0; i < splineCount; i++)
                             {
                                 inter[i] = spl.Intersect(lstSpl[i]);
                                 if (inter[i] != null)
@@ -297,7 +297,7 @@ namespace GridPlus
                                 // Intersections are copied out because inter is overwritten for
                                 // every candidate spline, while near must keep the best one found
                                 // so far.
-                                for(int j = 0; j < num; j++) 
+                                for(int j = 0; j < splineCount; j++) 
                                     near[j] = new double[] { inter[j][0], inter[j][1] };
                             }
                         }
@@ -308,7 +308,7 @@ namespace GridPlus
             {
                 // Nodes are moved only after every spline layer has been scanned, so each node
                 // lands on the crossing with the single spline that scored best overall.
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < splineCount; i++)
                     lstNodes[i].Assign(near[i][0], near[i][1]);
 
                 grid.IsModified = true;
