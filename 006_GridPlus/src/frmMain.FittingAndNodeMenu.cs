@@ -375,10 +375,10 @@ namespace GridPlus
             // to callers.
             if (lstNodes == null || lstNodes.Count < 2)
                 return null;
-            int num = lstNodes.Count;
-            double[] X = new double[num];
-            double[] Y = new double[num];
-            for (int m = 0; m < num; m++)
+            int nodeCount = lstNodes.Count;
+            double[] X = new double[nodeCount];
+            double[] Y = new double[nodeCount];
+            for (int m = 0; m < nodeCount; m++)
             {
                 X[m] = lstNodes[m].X;
                 Y[m] = lstNodes[m].Y;
