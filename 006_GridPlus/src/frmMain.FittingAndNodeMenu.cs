@@ -531,10 +531,10 @@ namespace GridPlus
             CurvilinearGrid grid = block.Grid;
             // The upper limits are passed one past the block end, while ExtendElevation receives
             // I2 and J2 as they are.
-            int num = GridInterp.InterpolateElevationI(grid, block.I1, block.J1, block.I2 + 1, block.J2 + 1);
+            int changed = GridInterp.InterpolateElevationI(grid, block.I1, block.J1, block.I2 + 1, block.J2 + 1);
             // m_bottomChanged is overwritten, not OR-ed, so a call that changes nothing clears the
             // flag even if an earlier edit had set it.
-            m_bottomChanged = num > 0;
+            m_bottomChanged = changed > 0;
             grid.ReDraw();
             glControl1.Invalidate();
         }
@@ -544,8 +544,8 @@ namespace GridPlus
                 return;
             GridBlock block = (GridBlock)m_selectedObject;
             CurvilinearGrid grid = block.Grid;
-            int num = GridInterp.InterpolateElevationJ(grid, block.I1, block.J1, block.I2 + 1, block.J2 + 1);
-            m_bottomChanged = num > 0;
+            int changed = GridInterp.InterpolateElevationJ(grid, block.I1, block.J1, block.I2 + 1, block.J2 + 1);
+            m_bottomChanged = changed > 0;
             grid.ReDraw();
             glControl1.Invalidate();
         }
@@ -555,8 +555,8 @@ namespace GridPlus
                 return;
             GridBlock block = (GridBlock)m_selectedObject;
             CurvilinearGrid grid = block.Grid;
-            int num = GridInterp.ExtendElevationI(grid, block.I1, block.J1, block.I2, block.J2);
-            m_bottomChanged = num > 0;
+            int changed = GridInterp.ExtendElevationI(grid, block.I1, block.J1, block.I2, block.J2);
+            m_bottomChanged = changed > 0;
             grid.ReDraw();
             glControl1.Invalidate();
         }
@@ -566,8 +566,8 @@ namespace GridPlus
                 return;
             GridBlock block = (GridBlock)m_selectedObject;
             CurvilinearGrid grid = block.Grid;
-            int num = GridInterp.ExtendElevationJ(grid, block.I1, block.J1, block.I2, block.J2);
-            m_bottomChanged = num > 0;
+            int changed = GridInterp.ExtendElevationJ(grid, block.I1, block.J1, block.I2, block.J2);
+            m_bottomChanged = changed > 0;
             grid.ReDraw();
             glControl1.Invalidate();
         }
