@@ -1183,13 +1183,13 @@ namespace GridPlus
 
         private Point3D InterpSplineDistance(Spline spl, double fraction)
         {
-            int num = spl.Count;
-            if(num < 2)
+            int pointCount = spl.Count;
+            if(pointCount < 2)
             {
                 return null;
             }
             double[] cumd = spl.Distance;
-            double totd = cumd[num - 1];
+            double totd = cumd[pointCount - 1];
 
             // This treats fraction as a share of the total length: 0 is the start and 1 is the
             // end.
