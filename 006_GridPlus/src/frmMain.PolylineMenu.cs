@@ -53,8 +53,8 @@ namespace GridPlus
             if (cs is GeographicCoordinateSystem) //lat lon
             {
                 Point3D origin = ((PointCollection)cp).Bounds.Center;
-                int num = Cartography.GetZone(origin.X, origin.Y);
-                var utm = ProjectedCoordinateSystem.WGS84_UTM(num, origin.Y > 0);
+                int zone = Cartography.GetZone(origin.X, origin.Y);
+                var utm = ProjectedCoordinateSystem.WGS84_UTM(zone, origin.Y > 0);
                 CoordinateTransformationFactory fac = new CoordinateTransformationFactory();
                 var trans = fac.CreateFromCoordinateSystems(cs, utm);
                 var trans_r = fac.CreateFromCoordinateSystems(utm, cs);
