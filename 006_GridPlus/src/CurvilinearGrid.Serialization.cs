@@ -166,8 +166,8 @@ namespace GridPlus
             {
                 throw new EndOfStreamException("Grid codes are incomplete.");
             }
-            byte[] array = reader.ReadBytes(count * 24);
-            if (array.Length < count * 24)
+            byte[] nodeBytes = reader.ReadBytes(count * 24);
+            if (nodeBytes.Length < count * 24)
             {
                 throw new EndOfStreamException("Grid nodes are incomplete.");
             }
@@ -190,9 +190,9 @@ namespace GridPlus
                             }
                             // Node l's X, Y and Z sit at byte offsets 24l, 24l+8 and 24l+16. For
                             // example, l = 2 starts at 48.
-                            node.X = BitConverter.ToDouble(array, 24 * l);
-                            node.Y = BitConverter.ToDouble(array, 24 * l + 8);
-                            node.Z = BitConverter.ToDouble(array, 24 * l + 16);
+                            node.X = BitConverter.ToDouble(nodeBytes, 24 * l);
+                            node.Y = BitConverter.ToDouble(nodeBytes, 24 * l + 8);
+                            node.Z = BitConverter.ToDouble(nodeBytes, 24 * l + 16);
                             node.Flag = (byte)(codes[index] / IJC_C);
                             node.Code = (byte)(codes[index] % IJC_C);
                             l++;
