@@ -606,14 +606,14 @@ namespace GridPlus
             for (int j = 0; j < m_NY - 1; j++)
                 for (int i = 0; i < m_NX - 1; i++)
                 {
-                    bool flag = true;
+                    bool allCorners = true;
                     for (int CellIndex = 0; CellIndex < 4; CellIndex++)
                     {
                         GridNode nd = m_nodes[i + di[CellIndex], j + dj[CellIndex]];
-                        if (nd == null || nd.IsNaN || nd.Flag == 0) { flag = false; break; }
+                        if (nd == null || nd.IsNaN || nd.Flag == 0) { allCorners = false; break; }
                     }
                     if (m_nodes[i, j] != null)
-                        m_nodes[i, j].Code = (byte)((flag) ? 5 : 0);
+                        m_nodes[i, j].Code = (byte)((allCorners) ? 5 : 0);
                 }
             // The names are swapped here: imax and jmax hold running minimums, and imin and jmin
             // hold running maximums.
@@ -625,28 +625,28 @@ namespace GridPlus
                     GridNode nd = m_nodes[i, j];
                     if (nd != null && !nd.IsNaN && nd.Flag > 0)
                     {
-                        bool flag = false;
+                        bool inActiveCell = false;
                         // A node is kept if it belongs to any active cell, that is, the cell it
                         // starts or one of the three cells to its lower left, below or to its
                         // left.
                         if (i > 0 && j > 0)
                         {
                             if (m_nodes[i - 1, j - 1] != null && m_nodes[i - 1, j - 1].Active)
-                                flag = true;
+                                inActiveCell = true;
                         }
                         if (i > 0)
                         {
                             if (m_nodes[i - 1, j] != null && m_nodes[i - 1, j].Active)
-                                flag = true;
+                                inActiveCell = true;
                         }
                         if (j > 0)
                         {
                             if (m_nodes[i, j - 1] != null && m_nodes[i, j - 1].Active)
-                                flag = true;
+                                inActiveCell = true;
                         }
                         if (m_nodes[i, j].Active)
-                            flag = true;
-                        if (flag)
+                            inActiveCell = true;
+                        if (inActiveCell)
                         {
                             if (imax > i) imax = i;
                             if (imin < i) imin = i;
