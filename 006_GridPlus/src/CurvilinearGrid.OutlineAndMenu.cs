@@ -606,7 +606,7 @@ namespace GridPlus
         {
             // Records whether any node fell inside. The selection's layer and type are claimed
             // only in that case.
-            bool flag = false;
+            bool anyInside = false;
             //loop through all the grid nodes
             for (int i = 0; i < m_NX; i++)
             {
@@ -620,14 +620,14 @@ namespace GridPlus
                         if (InsidePolygon(node.X, node.Y, polygon))
                         {
                             selection.Add(node);
-                            flag = true;
+                            anyInside = true;
                         }
                     }
                 }
             }
 
             //check if any grid nodes have been selected
-            if (flag)
+            if (anyInside)
             {
                 //update the selection layer properties
                 selection.Layer = this;
