@@ -353,7 +353,7 @@ namespace GridPlus
         /// <param name="value"></param>
         public static bool SaveString(string key, string value)
         {
-            bool flag = false;
+            bool saved = false;
 
             System.Configuration.Configuration config = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.PerUserRoamingAndLocal);
             System.Configuration.ExeConfigurationFileMap configFile = new System.Configuration.ExeConfigurationFileMap();
@@ -367,9 +367,9 @@ namespace GridPlus
             // Modified writes only changed settings. Failures surface as exceptions, so a true
             // result means the file was saved.
             userConfig.Save(System.Configuration.ConfigurationSaveMode.Modified);
-            flag = true;
+            saved = true;
 
-            return flag;
+            return saved;
         }
 
 
