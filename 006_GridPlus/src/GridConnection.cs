@@ -107,7 +107,7 @@ namespace GridPlus {
             (x, y) = Cartography.Transform(coordTrans, grid.Nodes[i, j].X, grid.Nodes[i, j].Y);
             gnd = FindNode(grd1, x, y, out double dist1);
             if (gnd != null) {
-              bool flag = true;
+              bool isNew = true;
               // Each existing grid node keeps only its closest local node, so duplicate matches on
               // overlapping projections collapse to one pair.
               for (int p = 0; p < grds.Count; p++) {
@@ -115,10 +115,10 @@ namespace GridPlus {
                   if (grds[p].Dist > dist1) {
                     grds[p].Update(i, j, gnd.I, gnd.J, dist1);
                   }
-                  flag = false;
+                  isNew = false;
                 }
               }
-              if (flag == true) {
+              if (isNew == true) {
                 grds.Add(new GridConnection(i, j, gnd.I, gnd.J, dist1));
               }
             }
