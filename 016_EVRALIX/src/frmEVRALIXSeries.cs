@@ -219,7 +219,7 @@ namespace EVRALIX
             if (bloading) { return; }
             // The index is the row in lbxSeries, which is bound to m_listseries, so the two always
             // share the same order.
-            m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndex];
+            m_series = m_listseries[lbxSeries.SelectedIndex];
             if (m_series != null)
             {
                 bloading = true;
@@ -280,7 +280,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 
                 nselected++;
 
@@ -492,7 +492,7 @@ namespace EVRALIX
             // that have not yet been moved, and adjacent selected rows keep their relative order.
             for (int i = 0; i < idx.Length; i++)
             {
-                m_series = (ChartSeries)m_listseries[idx[i]];
+                m_series = m_listseries[idx[i]];
                 m_listseries.Remove(m_series);
                 if (idx[i] < 1) { idx[i] = m_listseries.Count + 1; }
                 m_listseries.Insert(idx[i] - 1, m_series);
@@ -795,7 +795,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 if (m_series != null)
                 {
                     m_series.Visible = chkVisible.Checked;
@@ -809,7 +809,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 if (m_series != null)
                 {
                     m_series.ShowBar = chkShowBars.Checked;
@@ -823,7 +823,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 if (m_series != null)
                 {
                     m_series.XDockType = DockStyle.Top;
@@ -858,7 +858,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 if (m_series != null)
                 {
                     m_series.XDockType = DockStyle.Bottom;
@@ -891,7 +891,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 if (m_series != null)
                 {
                     m_series.XDockType = DockStyle.Left;
@@ -923,7 +923,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 if (m_series != null)
                 {
                     m_series.XDockType = DockStyle.Right;
@@ -957,7 +957,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 if (m_series != null)
                 {
                     float flag = -999;
@@ -977,7 +977,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 if (m_series != null)
                 {
                     m_series.Title = txtTitle.Text;
@@ -1040,7 +1040,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 if (m_series != null)
                 {
                     m_series.IsSkipSymb = chkSkipSymb.Checked;
@@ -1054,7 +1054,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 if (m_series != null)
                 {
                     m_series.SkipPoints = (int)nudSkipSymb.Value;
@@ -1073,7 +1073,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
 
                 if (m_series != null)
                 {
@@ -1088,7 +1088,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
 
                 if (m_series != null)
                 {
@@ -1103,7 +1103,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
 
                 if (m_series != null)
                 {
@@ -1118,7 +1118,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
 
                 if (m_series != null)
                 {
@@ -1133,7 +1133,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
 
                 if (m_series != null)
                 {
@@ -1219,7 +1219,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
 
                 if (m_series != null)
                 {
@@ -1241,7 +1241,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
 
                 if (m_series != null)
                 {
@@ -1258,7 +1258,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
 
                 if (m_series != null)
                 {
@@ -1335,7 +1335,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 if (m_series != null)
                 {
                     m_series.ShowLine = chkShowLine.Checked;
@@ -1349,7 +1349,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 if (m_series != null)
                 {
                     m_series.ShowSymbol = chkShowSymbols.Checked;
@@ -1374,7 +1374,7 @@ namespace EVRALIX
 
             for (int i = 0; i < lbxSeries.SelectedIndices.Count; i++)
             {
-                m_series = (ChartSeries)m_listseries[lbxSeries.SelectedIndices[i]];
+                m_series = m_listseries[lbxSeries.SelectedIndices[i]];
                 if (m_series != null)
                 {
                     m_series.isBoxW2 = chkBoxWhisker.Checked;
