@@ -706,14 +706,14 @@ namespace EVRALIX.Controls
         {
             stats = new EVRALIX.Common.TimeSeries.ErrorStat();
             if (sr == null) { return; }
-            int num = sr.Points.Count;
-            if (num < 1) { return; }
-            double[] flowSim = new double[num];
+            int pointCount = sr.Points.Count;
+            if (pointCount < 1) { return; }
+            double[] flowSim = new double[pointCount];
 
             double x, y, ysim, timeval, flowval;
             bool Missing;
             int k = -1;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < pointCount; i++)
             {
                 flowval = sr.Points[i].Y;
                 timeval = sr.Points[i].X;
