@@ -1115,8 +1115,8 @@ namespace EVRALIX
                     float yy = -999;
                     // Only text that parses as a number changes the flag, so partial input such as
                     // "-" leaves the previous flag in place.
-                    bool flag = Single.TryParse(this.tbxInvalid.Text, out yy);
-                    if (flag)
+                    bool parsed = Single.TryParse(this.tbxInvalid.Text, out yy);
+                    if (parsed)
                         m_series.InvalidFlag = yy;
                 }
             }
