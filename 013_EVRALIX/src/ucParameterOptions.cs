@@ -128,7 +128,7 @@ namespace EVRALIX
                 case Group.Atmospheric:
                 case Group.LPT:
                 case Group.EFDCArrays:
-                    Dictionary<WCOption, string> dictionary = new Dictionary<WCOption, string>
+                    Dictionary<WCOption, string> wcOptions = new Dictionary<WCOption, string>
                     {
                         { WCOption.DepthAveraged, EnumHelper.GetDescription(WCOption.DepthAveraged) },
                         { WCOption.SpecificLayer, EnumHelper.GetDescription(WCOption.SpecificLayer) },
@@ -136,24 +136,24 @@ namespace EVRALIX
                         { WCOption.FixedElevation, EnumHelper.GetDescription(WCOption.FixedElevation) },
                         { WCOption.BotLay, EnumHelper.GetDescription(WCOption.BotLay) }
                     };
-                    cbxLayerOpt.DataSource = new BindingSource(dictionary, null);
+                    cbxLayerOpt.DataSource = new BindingSource(wcOptions, null);
                     break;
                 case Group.SedimentBed:
-                    Dictionary<BedOption, string> dictionary3 = new Dictionary<BedOption, string>
+                    Dictionary<BedOption, string> bedOptions = new Dictionary<BedOption, string>
                     {
                         { BedOption.SpecificLayer, EnumHelper.GetDescription(BedOption.SpecificLayer) },
                         { BedOption.AllLays, EnumHelper.GetDescription(BedOption.AllLays) },
                         { BedOption.TopLay, EnumHelper.GetDescription(BedOption.TopLay) },
                     };
-                    cbxLayerOpt.DataSource = new BindingSource(dictionary3, null);
+                    cbxLayerOpt.DataSource = new BindingSource(bedOptions, null);
                     break;
                 case Group.Velocities:
-                    Dictionary<WCOption, string> dictionary4 = new Dictionary<WCOption, string>
+                    Dictionary<WCOption, string> velocityOptions = new Dictionary<WCOption, string>
                     {
                         { WCOption.DepthAveraged, EnumHelper.GetDescription(WCOption.DepthAveraged) },
                         { WCOption.SpecificLayer, EnumHelper.GetDescription(WCOption.SpecificLayer) }
                     };
-                    cbxLayerOpt.DataSource = new BindingSource(dictionary4, null);
+                    cbxLayerOpt.DataSource = new BindingSource(velocityOptions, null);
                     break;
             }
         }
