@@ -340,8 +340,8 @@ namespace GridPlus
                     double T = LL / (double)NFAC;
                     // XTA and YTA start as normalised arc-length positions on opposite sides,
                     // blended linearly across the patch.
-                    XTA[II, LL] = (double)(1 - T) * S3[II] + (double)T * S4[II];
-                    YTA[II, LL] = (double)(1 - S) * T1[LL] + (double)S * T2[LL];
+                    XTA[II, LL] = (1 - T) * S3[II] + T * S4[II];
+                    YTA[II, LL] = (1 - S) * T1[LL] + S * T2[LL];
                     /// END INITINTERPOLATING FUNCTIONS WITHOUT CORNERS TYPE 1
                 }
             /// CORRECT INTERPOLATING FUNCTIONS TO INCLUDE CORNERS TYPE 1
@@ -351,8 +351,8 @@ namespace GridPlus
                     // AL and AR are first the two blended total side lengths, then rescaled so
                     // they add to 1. B*AA + B*BA = (AA+BA)/(AA+BA) = 1, so the body formula below
                     // is a weighted mean of the two directional interpolations.
-                    AL[II, LL] = (double)(1 - YTA[II, LL]) * S3NX + (double)YTA[II, LL] * S4NX;
-                    AR[II, LL] = (double)(1 - XTA[II, LL]) * T1NY + (double)XTA[II, LL] * T2NY;
+                    AL[II, LL] = (1 - YTA[II, LL]) * S3NX + YTA[II, LL] * S4NX;
+                    AR[II, LL] = (1 - XTA[II, LL]) * T1NY + XTA[II, LL] * T2NY;
                     AA[II, LL] = AR[II, LL] / AL[II, LL];
                     BA[II, LL] = AL[II, LL] / AR[II, LL];
                     B = 1.0 / (AA[II, LL] + BA[II, LL]);
