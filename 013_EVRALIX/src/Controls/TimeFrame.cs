@@ -254,7 +254,7 @@ namespace EVRALIX.Controls
                         denom = 24;
                     else
                         denom = 48;
-                    float dt = (float)(1.0f / denom);
+                    float dt = 1.0f / denom;
                     // An empty or inverted span stops here, before any array is allocated, and
                     // m_XVal and m_YVal stay null.
                     if (dt < 0 || delt <= 0)
