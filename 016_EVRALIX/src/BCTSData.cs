@@ -882,7 +882,7 @@ namespace EVRALIX
                     {
                         NHPD = 48;
                     }
-                    float deltT = (float)(1.0f / NHPD);
+                    float deltT = 1.0f / NHPD;
                     if (deltT < 0)
                     {
                         DialogService.Show(Constants.CanNotGenerateTideSeries);
@@ -990,7 +990,7 @@ namespace EVRALIX
             {
                 NHPD = 48;
             }
-            float deltT = (float)(1.0f / NHPD);
+            float deltT = 1.0f / NHPD;
             if (deltT < 0)
             {
                 DialogService.Show(Constants.CanNotGenerateTideSeries);
