@@ -25,7 +25,7 @@ namespace EVRALIX
             int xx;
             int startMonth = 12;
             System.Collections.Generic.List<double> work_1D;
-            double t_next = (double)0;
+            double t_next = 0;
             double t_next_;
             double[] fiveNum = new double[5];
             bool hasData = false;
