@@ -149,7 +149,7 @@ namespace GridPlus
 
             // This is 2^(alpha+beta+1) Γ(alpha+1) Γ(beta+1) / Γ(alpha+beta+2). For alpha = beta =
             // 0 it is 2, the length of [-1, 1].
-            double a2b2c = Math.Pow((double)2, (abi + 1)) * dgamma(alpha + 1.0);
+            double a2b2c = Math.Pow(2, (abi + 1)) * dgamma(alpha + 1.0);
             a2b2c *= dgamma(beta + 1.0) / dgamma(abi + 2.0);
 
             a2b2 = beta * beta - alpha * alpha;
