@@ -970,7 +970,7 @@ namespace EVRALIX
                 x = m_padding + itemWidth[0] + m_gap;
                 SymbolObject symbol = new SymbolObject(lyr.Symbol.Style, lyr.Symbol.FillColor);
                 symbol.Outline.Color = lyr.Symbol.FillColor;
-                symbol.DrawGDI(g, x + m_colorrangeWidth / 2, (float)y + size.Height / 2);
+                symbol.DrawGDI(g, x + m_colorrangeWidth / 2, y + size.Height / 2);
             }
             x = m_padding + itemWidth[0] + m_gap + m_colorrangeWidth + m_gap + itemWidth[1] + m_gap;
             g.DrawString(lyr.Name, m_fontText, brush, x, y);
