@@ -776,10 +776,10 @@ namespace EVRALIX.Controls
             int iValue;
             string sValue = CommonLib.GetSetting( "Rose.Width", "" );
 
-            Width = ( int.TryParse( sValue, out iValue ) && iValue != 0 ) ? (int) iValue : width;
+            Width = ( int.TryParse( sValue, out iValue ) && iValue != 0 ) ? iValue : width;
 
             sValue = CommonLib.GetSetting( "Rose.Height", "" );
-            Height = ( int.TryParse( sValue, out iValue ) && iValue != 0 ) ? (int) iValue : height;
+            Height = ( int.TryParse( sValue, out iValue ) && iValue != 0 ) ? iValue : height;
 
         }
 
