@@ -703,7 +703,7 @@ namespace EVRALIX.Controls
 
       
       //Painting the white Concentric Rings
-      float dR = (float)m_radius / (m_pctcnt*m_inc); //Inc of branches don't include calm area
+      float dR = m_radius / (m_pctcnt*m_inc); //Inc of branches don't include calm area
       // Pixels per percent outside the calm circle; the outermost ring, at m_pctcnt times m_inc
       // percent, lands exactly at m_radius.
       float r;
