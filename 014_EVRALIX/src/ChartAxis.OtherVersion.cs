@@ -898,7 +898,7 @@ namespace EVRALIX
         else
           first_digit = 1;
 
-        x2 = ((int)(range / incX) + (int)first_digit) * incX + x1;
+        x2 = ((int)(range / incX) + first_digit) * incX + x1;
 
       }
 
@@ -975,7 +975,7 @@ namespace EVRALIX
           // Each tick value is 10 raised to the exponent. The label holds only the exponent,
           // because the drawing code writes "10" and then the exponent in a smaller font above it.
           TickValues[ctick] = Math.Pow(10, cnt);
-          TickLabels[ctick] = ((int)cnt).ToString();
+          TickLabels[ctick] = cnt.ToString();
           cnt += ssign;
         }
         // The limits are snapped to the outer ticks, so the plotted range always starts and ends
@@ -1093,7 +1093,7 @@ namespace EVRALIX
           m_auto_major = true;
           major = delta;
           m_auto_minor = true;
-          minor = (double)major / 2;
+          minor = major / 2;
         }
 
         else
@@ -1711,7 +1711,7 @@ namespace EVRALIX
       float ytemp = 0, yp = 0;
       int posdays = 0;
       SizeF size = g.MeasureString(text, m_font);
-      float gap = (float)m_gap * 2;
+      float gap = m_gap * 2;
       double xp;
       DateTime date0 = DateAxis.TickValues[0];
       Brush titleBrush = new SolidBrush(this.m_color);
@@ -1876,7 +1876,7 @@ namespace EVRALIX
 
       float ytemp = 0;
       SizeF size = g.MeasureString("", m_font);
-      float gap = (float)m_gap * 2;
+      float gap = m_gap * 2;
       double val, major;
       double tickvalue = 0;
       Brush titleBrush = new SolidBrush(this.m_color);
@@ -2076,7 +2076,7 @@ namespace EVRALIX
     {
       float xtemp;
       SizeF size;
-      float gap = (float)m_gap * 2;
+      float gap = m_gap * 2;
       double ftemp;
       Brush titleBrush = new SolidBrush(this.m_color);
       string text = "";
@@ -2230,7 +2230,7 @@ namespace EVRALIX
     {
       float xtemp;
       SizeF size;
-      float gap = (float)m_gap * 2;
+      float gap = m_gap * 2;
       Brush titleBrush = new SolidBrush(this.m_color);
 
       int ntick = TickValues != null ? TickValues.Length : 0;
@@ -2309,7 +2309,7 @@ namespace EVRALIX
       float xtemp;
       SizeF size;
       string text = "";
-      float gap = (float)m_gap * 2;
+      float gap = m_gap * 2;
       double ftemp;
       Brush titleBrush = new SolidBrush(this.m_color);
       float xtemp2 = 0;
@@ -2477,7 +2477,7 @@ namespace EVRALIX
       SizeF size;
       // The bottom axis uses two more pixels of gap than the other sides, which keeps labels clear
       // of the tick marks.
-      float gap = (float)m_gap * 2 + 2;
+      float gap = m_gap * 2 + 2;
       double val, major, minor;
       Brush titleBrush = new SolidBrush(this.m_color);
       SetLine(new PointF(r.Left, r.Bottom), new PointF(r.Right, r.Bottom));
@@ -2569,7 +2569,7 @@ namespace EVRALIX
     {
       float xtemp;
       SizeF size;
-      float gap = (float)m_gap * 2;
+      float gap = m_gap * 2;
       double ftemp;
       Brush titleBrush = new SolidBrush(this.m_color);
 
