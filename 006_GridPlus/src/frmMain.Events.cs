@@ -68,9 +68,7 @@ namespace GridPlus
             Assembly resourceassembly = Assembly.GetExecutingAssembly();
              string fileResource = "GridPlus.Resources." + name;
 
-            System.IO.Stream manifestResourceStream = resourceassembly.GetManifestResourceStream(fileResource);
-
-            return manifestResourceStream;
+            return resourceassembly.GetManifestResourceStream(fileResource);
 
         }
         
