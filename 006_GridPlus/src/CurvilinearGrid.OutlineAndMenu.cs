@@ -586,8 +586,7 @@ namespace GridPlus
                             // A cell hit returns a SelectedObject keyed by its lower-left node,
                             // while a node hit returns the GridNode itself. Callers must handle
                             // both types, or null.
-                            SelectedObject obj = new SelectedObject(ObjectType.Cell, this, quad[0], 0);
-                            return obj;
+                            return new SelectedObject(ObjectType.Cell, this, quad[0], 0);
                         }
                     }
                 }
