@@ -626,8 +626,7 @@ namespace GridPlus
 							pts[k] = new Point3D(i + (xsgn[k] * dx), j + (ysgn[k] * dy), 0);
 						if (Geometry.InsidePolygon(pt, pts))
 						{
-							SelectedObject obj = new SelectedObject(ObjectType.Node, m_grd, m_grd.Nodes[i, j], 0);
-							return obj;
+							return new SelectedObject(ObjectType.Node, m_grd, m_grd.Nodes[i, j], 0);
 						}
 					}
 				}
