@@ -1962,7 +1962,7 @@ namespace EVRALIX.Common.Enums
         BODS = 7110,
         POBS = 7111,
         // The names the time series, calibration and parameter windows of 017 (frmExtractTS, frmCalibParams,
-        // EE_Calibration, EEPlots.Cal) give a quantity and nothing else declares: those with a label name a
+        // EE_Calibration) give a quantity and nothing else declares: those with a label name a
         // quantity above and stand as other names of it, the rest take codes 7200 on.
         [Description("Chlorophyll a")] Chlorophyll = WQ_Chla,
         [Description("Dye")] DYEC = Dye,
