@@ -204,7 +204,9 @@ namespace EVRALIX.EFDC
         /// </summary>
         public override void WriteIniFile(IniFile fi, string Section)
         {
+            fi.WriteColor(Section, "BGColor", BGColor);
             fi.WriteBoolean(Section, "showDomain_outline", this.showDomain_outline);
+            fi.WritePen(Section, "DomainOutLine", this.DomainOutLine);
             fi.WriteBoolean(Section, "UseTolerance", this.UseTolerance);
             fi.WriteDouble(Section, "ToleraceWid", this.ToleraceWid);
             base.WriteIniFile(fi, Section);

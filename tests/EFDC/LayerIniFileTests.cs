@@ -44,5 +44,38 @@ namespace EVRALIX.Tests.EFDC
             Assert.That(read.Format, Is.EqualTo("F1"));
             Assert.That(read.FixedTime, Is.True);
         }
+
+        [Test]
+        public void OilBackdropAndOutlineSurviveTheIniFileWriter()
+        {
+            int n = 4, m = 3;
+            var x = new double[n, m]; var y = new double[n, m]; var z = new double[n, m]; var code = new byte[n, m];
+            for (int i = 0; i < n; i++)
+                for (int j = 0; j < m; j++) { x[i, j] = 100 * i; y[i, j] = 100 * j; z[i, j] = -5; code[i, j] = 5; }
+            var grid = new Grid(n + 4, m + 4, null);
+            grid.SetGridNodes(x, y, z, code);
+            var model = new Model(DateTime.Today);
+            model.Grid = grid;
+            grid.Model = model;
+            grid.IsReady = true;
+            model.Parameters.AddParameters();
+
+            var par = model.GetParameter(Parameters.BottomElevation);
+            var saved = new EE_Surface_Oil(1, model, par, new float[grid.Cells.Count], false)
+            { BGColor = System.Drawing.Color.Red, DomainOutLine = new System.Drawing.Pen(System.Drawing.Color.Blue, 3) };
+            var read = new EE_Surface_Oil(2, model, par, new float[grid.Cells.Count], false);
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".ini");
+            try
+            {
+                using (var fi = new IniFile(path))
+                    saved.WriteIniFile(fi, "Layer_01");
+                using (var fi = new IniFile(path))
+                    read.ReadIniFile(fi, "Layer_01");
+            }
+            finally { File.Delete(path); }
+
+            Assert.That(read.BGColor.ToArgb(), Is.EqualTo(System.Drawing.Color.Red.ToArgb()));
+            Assert.That((read.DomainOutLine.Color.ToArgb(), read.DomainOutLine.Width), Is.EqualTo((System.Drawing.Color.Blue.ToArgb(), 3f)));
+        }
     }
 }
