@@ -172,6 +172,7 @@ namespace EVRALIX.EFDC
                 // The checkbox is shown only for the S_ORTHOR_VEL parameter, but its value is
                 // written back for every layer.
                 chkOrthorPositive.Visible = m_layer.Parameter.ID == Common.Enums.Parameters.S_ORTHOR_VEL;
+                btnRangeFromRun.Visible = CanRangeFromRun();
 
                 // If I don't Have a Light I want  to disable it.
                 if (!Light.LightOn)
