@@ -25,15 +25,15 @@ namespace EVRALIX.Common
         
 
         /// <summary>
-        /// The context object is serialized to JSON for the breadcrumb. Only SerializationException
-        /// is swallowed, so any other serializer exception escapes before the capture runs.
+        /// The context object is serialized to JSON for the breadcrumb. A context the serializer
+        /// cannot write (a reference cycle or an unsupported type) is left out and the capture still runs.
         /// </summary>
         public void GenericErrorHandler (Exception ex, object context, string category) {
             try {
                 string contextStr = JsonSerializer.Serialize(context);
                 SentrySdk.AddBreadcrumb(contextStr, category);
             }
-            catch (System.Runtime.Serialization.SerializationException) {
+            catch (Exception e) when (e is System.Runtime.Serialization.SerializationException || e is JsonException || e is NotSupportedException) {
                 // Do nothing
             }
             // Capture runs after the breadcrumb so the breadcrumb is attached to this event.
