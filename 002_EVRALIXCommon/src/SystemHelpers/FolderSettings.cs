@@ -189,8 +189,6 @@ namespace EVRALIX.Common.SystemHelpers
             }
             else
                 WorkingFolderByGroup.Add(command, defaultPath);
-            // The plot setter below has no matching save, so only this path is kept after a
-            // restart.
             CommonLib.SaveSetting(command, defaultPath);
         }
 
@@ -220,8 +218,9 @@ namespace EVRALIX.Common.SystemHelpers
 
 
         /// <summary>
-        /// This updates the in-memory map only, and it shares that map and key format with the
-        /// non-plot methods, so the two can overwrite each other's entries.
+        /// This updates the in-memory map and saves the path in the [FilePath] section that
+        /// GetPlotWorkingFolderByGroup reads. It shares that map and key format with the non-plot
+        /// methods, so the two can overwrite each other's in-memory entries.
         /// </summary>
         public static void SetPlotWorkingFolderByGroup(string ModelHash, int grpID, string defaultPath)
         {
@@ -232,6 +231,7 @@ namespace EVRALIX.Common.SystemHelpers
             }
             else
                 WorkingFolderByGroup.Add(command, defaultPath);
+            AppSettings.SaveLayoutSetting(command, defaultPath);
         }
     }
 }
