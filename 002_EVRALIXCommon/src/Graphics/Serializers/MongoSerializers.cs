@@ -84,7 +84,7 @@ namespace EVRALIX.Common.Graphics.Serializers
         /// <summary>
         /// Read the font from BSON.
         /// </summary>
-        public static void ReadFont(this Font font, IBsonReader reader)
+        public static Font ReadFont(this Font font, IBsonReader reader)
         {
             // The font's current values are the defaults, so any field that is missing from the
             // document keeps them.
@@ -123,8 +123,8 @@ namespace EVRALIX.Common.Graphics.Serializers
             reader.ReadEndDocument();
 
             // A Font cannot be changed once created, so a new one is built from the name, size and
-            // style that were collected.
-            font = new Font(name, size, style);
+            // style that were collected and returned for the caller to keep.
+            return new Font(name, size, style);
         }
         public static void WriteSizeF(this SizeF size, IBsonWriter writer, string name)
         {
@@ -139,7 +139,7 @@ namespace EVRALIX.Common.Graphics.Serializers
         /// <summary>
         /// Read the size from BSON.
         /// </summary>
-        public static void ReadSizeF(this SizeF size, IBsonReader reader)
+        public static void ReadSizeF(this ref SizeF size, IBsonReader reader)
         {
             reader.ReadStartArray();
             size.Width = (float)reader.ReadDouble();
@@ -158,7 +158,7 @@ namespace EVRALIX.Common.Graphics.Serializers
         /// <summary>
         /// Read the point from BSON.
         /// </summary>
-        public static void ReadPointF(this PointF pt, IBsonReader reader)
+        public static void ReadPointF(this ref PointF pt, IBsonReader reader)
         {
             reader.ReadStartArray();
             pt.X = (float)reader.ReadDouble();
