@@ -37,5 +37,22 @@ namespace EVRALIX.Tests.Common
             Assert.That(tri.EdgeCount, Is.EqualTo(8));
             Assert.That(tri.PointTriangleCount[centre], Is.EqualTo(4));
         }
+
+        // A profile segment across a rhombus whose Delaunay diagonal joins (5,3) and (5,-3) crosses
+        // that one edge only, and the section keeps the crossing between its two ends.
+        [Test]
+        public void ProfileKeepsTheOnlyEdgeCrossingOfASegment()
+        {
+            var mesh = new TriangleMesh();
+            mesh.BuildMesh(new List<object> { new Point3D(0, 0, 1), new Point3D(10, 0, 1), new Point3D(5, 3, 1), new Point3D(5, -3, 1) });
+            var line = new Polyline3D();
+            line.Add(new Point3D(4, 0));
+            line.Add(new Point3D(6, 0));
+
+            var profile = mesh.GetProfile(line, null);
+
+            Assert.That(profile.PointCount, Is.EqualTo(3));
+            Assert.That(profile.Points[1].X, Is.EqualTo(5).Within(1e-9));
+        }
     }
 }

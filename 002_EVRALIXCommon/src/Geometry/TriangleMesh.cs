@@ -515,7 +515,7 @@ namespace EVRALIX.Common.Geometry
                         pts.Add(new Point3D(xx, yy, pnt.Z));
                     }
                 }
-                if (pts.Count > 1)
+                if (pts.Count > 0)
                 {
                     // Crossings are ordered along the segment's dominant axis in the direction of
                     // travel. This uses their output coordinates, after the transformation.
