@@ -101,9 +101,9 @@ namespace EVRALIX.Common.Graphics.Controls
             }
             catch { }
 
-            // FromArgb(int) reads the top byte as alpha, so six hex digits give alpha 0 and a
-            // fully transparent colour.
-            ChangePenColor(System.Drawing.Color.FromArgb(i));
+            // FromArgb(int) reads the top byte as alpha, so six hex digits give alpha 0; the colour
+            // is made opaque, as the text box takes no transparent colour.
+            ChangePenColor(System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(i)));
         }
 
 
