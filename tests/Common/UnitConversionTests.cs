@@ -58,5 +58,13 @@ namespace EVRALIX.Tests.Common
             Assert.That(Convert(50, "%", "-"), Is.EqualTo(0.5).Within(1e-12));
             Assert.That(Convert(1000, "g C/m²", "kg C/m²"), Is.EqualTo(1).Within(1e-12));
         }
+
+        [Test]
+        public void EachWeightUnitIsFoundAgainByItsId()
+        {
+            // A saved unit is restored through Units.GetUnits(id).
+            foreach (Units unit in ReflectionHelper.GetEnumerableOfType<UnitWeight>())
+                Assert.That(Units.GetUnits(unit.ID).Scale, Is.EqualTo(unit.Scale), unit.Name);
+        }
     }
 }

@@ -41,10 +41,10 @@ namespace EVRALIX.Common.UnitConversion
     public class UnitWeightMilKilogram : UnitWeight
     {
         /// <summary>
-        /// Id 1204 is shared by tonne, 10⁶ kg and metric ton, though 10⁶ kg is a thousand times
-        /// larger.
+        /// Id 1204 is shared by tonne and metric ton, which have the same scale; 10⁶ kg, a thousand
+        /// times larger, has its own id.
         /// </summary>
-        public UnitWeightMilKilogram() : base(1204, "millions kilogram", "10⁶kg", 1E6, 0) { }
+        public UnitWeightMilKilogram() : base(1205, "millions kilogram", "10⁶kg", 1E6, 0) { }
     }
 
     public class UnitWeightMetricTon : UnitWeight
