@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using EVRALIX.Common.DataFormats;
 using EVRALIX.Common.Geometry;
+using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.ViewLayers;
 using NUnit.Framework;
 
@@ -49,6 +50,27 @@ namespace EVRALIX.Tests.Common
 
             Assert.That(copy.Objects.OfType<Point3D>().Select(p => p.Z), Is.EqualTo(new[] { 3.0, 6.0 }));
             Assert.That(copy.Name, Is.EqualTo("Soundings"));
+        }
+
+        [Test]
+        public void LayerListSkipsTheRecordOfALayerNoLongerListed()
+        {
+            var viewer = new Viewer();
+            var gone = new ScatterLayer(viewer) { Name = "Gone" };
+            var kept = new ScatterLayer(viewer) { Name = "Kept" };
+            var saved = new LayerManager(viewer);
+            saved.AddLayer(gone, false);
+            saved.AddLayer(kept, false);
+            var ms = new MemoryStream();
+            saved.SaveData(new BinaryWriter(ms));
+            ms.Position = 0;
+
+            var layers = new LayerManager(viewer);
+            layers.AddLayer(kept, false);
+            kept.Name = "Renamed";
+            layers.LoadData(new BinaryReader(ms), false);
+
+            Assert.That(kept.Name, Is.EqualTo("Kept"));
         }
 
         [Test]

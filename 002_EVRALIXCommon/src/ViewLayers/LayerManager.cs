@@ -939,10 +939,12 @@ public class LayerManager : IEnumerable<object>
 					break;
 				}
 			}
+			bool visible = reader.ReadBoolean ();
+			string name = reader.ReadString ();
 			if (layer != null)
 			{
-				layer.IsVisible = reader.ReadBoolean ();
-				layer.Name = reader.ReadString ();
+				layer.IsVisible = visible;
+				layer.Name = name;
 			}
 		}
 	}
