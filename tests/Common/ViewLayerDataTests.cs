@@ -1,10 +1,14 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using EVRALIX.Common.DataFormats;
 using EVRALIX.Common.Geometry;
 using EVRALIX.Common.OpenGL;
 using EVRALIX.Common.ViewLayers;
 using NUnit.Framework;
+using OpenTK.Mathematics;
+using GLControl = OpenTK.WinForms.GLControl;
 
 namespace EVRALIX.Tests.Common
 {
@@ -71,6 +75,27 @@ namespace EVRALIX.Tests.Common
             layers.LoadData(new BinaryReader(ms), false);
 
             Assert.That(kept.Name, Is.EqualTo("Kept"));
+        }
+
+        [Test]
+        public void SteppedDemTakesItsColoursFromTheSampledCells()
+        {
+            using (var form = new Form())
+            using (var gl = new GLControl { Dock = DockStyle.Fill })
+            {
+                form.Controls.Add(gl);
+                form.Show();
+                gl.MakeCurrent();
+                var viewer = new Viewer();
+                var dem = new DemLayer(viewer);
+                dem.SetData(4, 4, 1, 1, 0, 0, Enumerable.Range(0, 16).Select(v => (float)v).ToArray(), -999);
+                dem.StepX = 2;
+                dem.StepY = 2;
+                dem.Draw(viewer);
+                var colors = (Vector4[])typeof(Layer).GetField("m_colors", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dem);
+                // Vertex (1, 1) of the 2 x 2 sample sits on cell (2, 2).
+                Assert.That(colors[3], Is.EqualTo(Layer.Color2Vector4(dem.GetColor(dem.GetData(2, 2)))));
+            }
         }
 
         [Test]

@@ -977,7 +977,7 @@ namespace EVRALIX.Common.ViewLayers
 				{
 					int index = i * MX + j;
 					float[] v = VertexCoords(i * m_stepY, j * m_stepX, prj, isGeographic);
-					value = m_useSink && m_sink != null && !float.IsNaN(m_sink[i, j]) ? m_sink[i, j] : m_data[i, j];
+					value = m_useSink && m_sink != null && !float.IsNaN(m_sink[i * m_stepY, j * m_stepX]) ? m_sink[i * m_stepY, j * m_stepX] : m_data[i * m_stepY, j * m_stepX];
 
 					if (value == m_nodata || float.IsNaN(value))
 						value = float.NaN;
@@ -1004,7 +1004,7 @@ namespace EVRALIX.Common.ViewLayers
 					for (int j = 0; j < MX - 1; j++)
 					{
 						int fi = 6 * (i * (MX - 1) + j); //face index
-						if (Math.Abs(m_data[i + 1, j + 1] - m_data[i, j]) > Math.Abs(m_data[i + 1, j] - m_data[i, j + 1]))
+						if (Math.Abs(m_data[(i + 1) * m_stepY, (j + 1) * m_stepX] - m_data[i * m_stepY, j * m_stepX]) > Math.Abs(m_data[(i + 1) * m_stepY, j * m_stepX] - m_data[i * m_stepY, (j + 1) * m_stepX]))
 						{
 							if (m_flipY)
 							{
