@@ -391,6 +391,7 @@ namespace GridPlus
                     var ic = m_NX - 1 - i;
                     // flip or update the grid node column index
                     nodes[i, j] = m_nodes[ic, j];
+                    if (nodes[i, j] == null) continue;
                     // update the node i values
                     nodes[i, j].I = i;
                     // update the node j values
@@ -428,6 +429,7 @@ namespace GridPlus
                     var jc = m_NY - 1 - j;
                     // flip or update the grid node row index
                     nodes[i, j] = m_nodes[i, jc];
+                    if (nodes[i, j] == null) continue;
                     // update the node i values
                     nodes[i, j].I = i;
                     // update the node j values

@@ -319,6 +319,18 @@ namespace EVRALIX.Tests.GridPlus
             Assert.That(Enumerable.Range(0, g2.NX).Select(i => g2.Node(i, 1)?.X), Is.EqualTo(new double?[] { 3000, 3300, 3600, 3900, 4000, 4100, 4200, 4300, 4400 }));
         }
 
+        // Flip I, then Flip J, on g1 with its node (0, 0) missing: the missing node moves to the
+        // mirrored corner and the others follow.
+        [Test]
+        public void FlipsMoveAMissingNodeToTheMirroredCorner()
+        {
+            m_g1.Nodes[0, 0] = null;
+            m_g1.FlipIIndices();
+            m_g1.FlipJIndices();
+            Assert.That(m_g1.Nodes[2, 2], Is.Null);
+            Assert.That((m_g1.Nodes[0, 0].X, m_g1.Nodes[0, 0].Y), Is.EqualTo((1200.0, 2160.0)));
+        }
+
         // New Project with a drawn spline unsaved, Yes to "save project?", the save dialog
         // answered: the project is saved with the grid and the spline, then a new one is started.
         [Test]
