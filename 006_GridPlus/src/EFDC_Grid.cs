@@ -1157,13 +1157,13 @@ namespace GridPlus
         }
 
         /// <summary>
-        /// Only a layer with no model and no cell map builds a new cell map from its nodes. It then
+        /// Only a layer with no model and an empty map builds a new cell map from its nodes. It then
         /// writes cell.inp before the base class writes the remaining files. In every case the cell
         /// corners are first updated from the nodes.
         /// </summary>
         public override void WriteToFileEFDC(string fileName, CoordinateSystem coordSys)
         {
-            if (m_model == null && m_map == null)
+            if (m_model == null && m_map.Count == 0)
             {
                 // The map is padded by 2 on each side so the two-deep border ring of code 9 always
                 // fits.
@@ -1280,7 +1280,7 @@ namespace GridPlus
 
         /// <summary>
         /// The cell count comes from the model's cells if there are any, otherwise from the
-        /// file-read map. Only when neither exists are the nodes with codes 1 to 8 counted.
+        /// file-read map. Only when neither has cells are the nodes with codes 1 to 8 counted.
         /// </summary>
         public override string GetInfo()
         {
@@ -1291,7 +1291,7 @@ namespace GridPlus
             }
             else
             {
-                if (m_map != null)
+                if (m_map.Count > 0)
                     n = m_map.Count;
                 else
                 {

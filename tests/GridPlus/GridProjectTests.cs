@@ -106,6 +106,29 @@ namespace EVRALIX.Tests.GridPlus
             }
         }
 
+        // An EFDC grid layer with no model and no cells read, its 3 x 3 nodes set 100 m apart,
+        // exported to EFDC: cell.inp is written too, its map holding the 4 cells as wet (5).
+        [Test]
+        public void AnEfdcGridMadeFromNodesWritesItsCellMap()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "efdc-" + Guid.NewGuid());
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var grid = new EFDC_Grid(null);
+                grid.SetGridSize(3, 3, true);
+                foreach (var n in grid.Nodes) { n.X = 1000 + 100 * n.I; n.Y = 2000 + 100 * n.J; n.Flag = 1; }
+                grid.WriteToFileEFDC(Path.Combine(folder, "Select Folder"), null);
+                string cellInp = Path.Combine(folder, "cell.inp");
+                Assert.That(File.Exists(cellInp), Is.True);
+                Assert.That(File.ReadLines(cellInp).Skip(4).Sum(l => l.Substring(5).Count(c => c == '5')), Is.EqualTo(4));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
         // Create Grid from Splines: four straight splines crossing in a 0.05 x 0.05 degree square,
         // drawn in a new spline layer, give a curvilinear grid (the Grid Points dialog confirmed as
         // it opens) whose corner nodes are the splines' four crossings.
