@@ -126,11 +126,12 @@ namespace GridPlus
             GridOrtho.GetSplineDev2(d.XC, ref XIC2, ref XJC2, MC, NC, PMAX, QMAX);
             GridOrtho.GetSplineDev2(d.YC, ref YIC2, ref YJC2, MC, NC, PMAX, QMAX);
 
-            // When both factors are 1, XR and YR stay at their default zeros and are copied into
-            // the grid as they are.
+            // When both factors are 1, XR and YR take the grid's own coordinates, so the grid is
+            // written back as it is.
             if (MFAC != 1 || NFAC != 1)
                 XYSPLN(d, ref XR, ref YR, ref ZR, XIC2, YIC2, XJC2, YJC2, XRH, YRH, PMAX, QMAX, NMAX2,
                       M1, N1, M2, N2, MC, NC, MFAC, NFAC);
+            else { XR = d.XC; YR = d.YC; }
 
             // Only X and Y are written back. ZR is filled with NaN by XYSPLN but is not copied.
             GridSmooth.UpdateArray(XR, ref d.XC, PMAX, QMAX);

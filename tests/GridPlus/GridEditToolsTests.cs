@@ -331,6 +331,15 @@ namespace EVRALIX.Tests.GridPlus
             Assert.That((m_g1.Nodes[0, 0].X, m_g1.Nodes[0, 0].Y), Is.EqualTo((1200.0, 2160.0)));
         }
 
+        // Refine of the whole of g1 by 1 each way: the grid keeps its size and its nodes.
+        [Test]
+        public void RefineByOneKeepsTheNodes()
+        {
+            CurvilinearGrid g = m_g1;
+            Assert.That(GridRefine.Refine(ref g, null, 1, 1), Is.EqualTo(0));
+            Assert.That((g.NX, g.NY, g.Nodes[2, 1].X, g.Nodes[2, 1].Y), Is.EqualTo((3, 3, 1200.0, 2080.0)));
+        }
+
         // New Project with a drawn spline unsaved, Yes to "save project?", the save dialog
         // answered: the project is saved with the grid and the spline, then a new one is started.
         [Test]
