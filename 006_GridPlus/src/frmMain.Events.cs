@@ -515,12 +515,9 @@ namespace GridPlus
             spline.SetCoordSys(this._coordSys, false);
             spline.Name = Path.GetFileNameWithoutExtension(fileName);
             bool success = spline.ImportFileLDB(fileName);
-            // The spline layer has already imported its lines from the file; m_points holds
-            // whatever nodes were being drawn when the drop happened and is added as one more
-            // spline.
+            // The spline layer has already imported its lines from the file.
             if (success && (spline.Objects.Count > 0))
             {
-                spline.AddSpline(m_points);
                 spline.LineStyle.Color = System.Drawing.Color.LightGreen;
 
                 if (!Projection.ProjectionDefault && !spline.IsSpatialRef)

@@ -101,6 +101,19 @@ namespace EVRALIX.Tests.GridPlus
             Assert.That(Layers().OfType<OverlayLayer>().Single(l => l.GetType() == typeof(OverlayLayer)).Objects.Count, Is.EqualTo(2));
         }
 
+        // A spline file dropped on the view while a line is being drawn becomes a layer holding
+        // only the file's one spline.
+        [Test]
+        public void DroppedSplineFileHoldsOnlyItsSplines()
+        {
+            string spl = Path.Combine(m_dir, "s.spl");
+            File.WriteAllLines(spl, new[] { "S1", "2 2", "900 1900", "1300 2300" });
+            ((System.Collections.Generic.List<Point3D>)Get("m_points")).AddRange(new[] { new Point3D(1000, 2000, 0), new Point3D(1100, 2100, 0) });
+            ClosePrompts();
+            m_frm.LoadLayerFromFile(spl);
+            Assert.That(Layers().OfType<SplineLayer>().Single(l => l.Name == "s").Objects.Count, Is.EqualTo(1));
+        }
+
         // Regular Grid in a UTM 17S project, the view centred at (500000, 6000000): made in zone
         // 17 south around that point.
         [Test]
