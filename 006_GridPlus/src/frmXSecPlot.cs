@@ -128,15 +128,18 @@ public partial class frmXSecPlot : System.Windows.Forms.Form
                 }
 
                 s.Add(dist, pt.Z);
-                // These are reset for every series before being seeded from the first point. A NaN
-                // first Z leaves the sentinels in place until a later point replaces them.
-                this.minZ = double.MaxValue;
-                this.maxZ = double.MinValue;
+                // These are reset before the first plotted series and widened by every point of
+                // every series. A NaN Z leaves them as they are.
+                if (this.evralixChart1.ChartSeries.Count == 0)
+                {
+                    this.minZ = double.MaxValue;
+                    this.maxZ = double.MinValue;
+                }
 
                 if (!double.IsNaN(pt.Z))
                 {
-                    minZ = pt.Z;
-                    maxZ = pt.Z;
+                    if (minZ > pt.Z) minZ = pt.Z;
+                    if (maxZ < pt.Z) maxZ = pt.Z;
                 }
 
                 for (int j = 1; j < m_xsec[i].PointCount; j++)
@@ -194,9 +197,8 @@ public partial class frmXSecPlot : System.Windows.Forms.Form
         evralixChart1.MainTitle.Text = n == 1 ? m_xsec[0].Name : "Cross-section Profiles";
         evralixChart1.SubTitle.Visible = false;
 
-        // The nice-number range is applied only when the last plotted series had distinct Z
-        // values. minZ and maxZ are reset for each series, so earlier sections do not widen this
-        // range.
+        // The nice-number range is applied only when the plotted series had distinct Z values.
+        // minZ and maxZ span every section, so the range covers all of them.
         if (minZ < maxZ)
         {
             double ticks = 0, minInt = 0;

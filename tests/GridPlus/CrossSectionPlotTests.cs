@@ -33,5 +33,24 @@ namespace EVRALIX.Tests.GridPlus
                 Assert.That(chart.MainTitle.Text, Is.EqualTo("Section A"));
             }
         }
+
+        // Two sections, one from -2 to -5 m and one from -20 to -30 m: the elevation axis spans both.
+        [Test]
+        public void ElevationAxisSpansEverySection()
+        {
+            var a = new Polyline3D { Name = "A" };
+            a.Add(105.00, 0.00, -2.0);
+            a.Add(105.01, 0.00, -5.0);
+            var b = new Polyline3D { Name = "B" };
+            b.Add(105.00, 0.01, -20.0);
+            b.Add(105.01, 0.01, -30.0);
+
+            using (var frm = new frmXSecPlot(null, new[] { a, b }, new Point3D(105.0, 0.5)))
+            {
+                var chart = (EVRALIXChart)typeof(frmXSecPlot)
+                    .GetField("evralixChart1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
+                Assert.That((chart.LeftAxis.MinVal <= -30.0, chart.LeftAxis.MaxVal >= -2.0), Is.EqualTo((true, true)));
+            }
+        }
     }
 }
