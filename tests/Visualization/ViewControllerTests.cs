@@ -86,5 +86,17 @@ namespace EVRALIX.Tests.Visualization
             Assert.That(after.Y, Is.EqualTo(before.Y).Within(1e-9));
             Assert.That(camera.ViewBox.Width, Is.EqualTo(100 * controller.Navigation.WheelZoomFactor).Within(1e-9));
         }
+
+        [Test]
+        public void PanningAViewportOfTheSameSizeChangesTheSceneKey()
+        {
+            var scene = new MapScene(new Viewport2D(new Bounds2d(0, 0, 100, 100), 200, 200));
+            scene.TryGetWorldKey(out var before);
+
+            scene.Camera = new Viewport2D(new Bounds2d(50, 0, 150, 100), 200, 200);
+            scene.TryGetWorldKey(out var after);
+
+            Assert.That(after, Is.Not.EqualTo(before));
+        }
     }
 }

@@ -24,7 +24,7 @@ public readonly record struct CameraKey(
 {
     /// <summary>
     /// Build a key from a viewport. A <see cref="Camera2D"/> supplies its own key; any other
-    /// <see cref="IViewport"/> falls back to its size only, with no rotation and an
+    /// <see cref="IViewport"/> falls back to its world bounds and size, with no rotation and an
     /// exaggeration of one.
     /// </summary>
     public static CameraKey For(IViewport view)
@@ -32,10 +32,10 @@ public readonly record struct CameraKey(
         // Rejects null before the type test, so a null view never reaches the size fallback.
         if (view is null) throw new ArgumentNullException(nameof(view));
 
-        // The fallback leaves the view box at its default. Any two non-camera viewports of the
-        // same pixel size therefore give equal keys, whatever they show.
+        // The fallback takes the view box from the world bounds, so two non-camera viewports of
+        // the same pixel size give equal keys only when they show the same window.
         return view is Camera2D camera
             ? camera.Key()
-            : new CameraKey(default, view.WidthPx, view.HeightPx, 0d, 1d, 1d);
+            : new CameraKey(view.WorldBounds, view.WidthPx, view.HeightPx, 0d, 1d, 1d);
     }
 }
