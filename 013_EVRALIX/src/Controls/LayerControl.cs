@@ -345,10 +345,10 @@ namespace EVRALIX.Controls
 
 
 			// toggle for single view
-			if (m_single_view)
+			if (m_single_view && item is Layer)
 			{
 				// In single-view mode a click shows only the clicked layer. With no row under the
-				// pointer, the current selection is used.
+				// pointer, the current selection is used; with none, the general menu opens.
 				foreach (Layer layer in m_layers)
 				{
 					layer.IsVisible = false;
