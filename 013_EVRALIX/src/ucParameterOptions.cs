@@ -539,6 +539,8 @@ namespace EVRALIX
             grpBioOptions.Visible = false;
             grpIceOption.Visible = false;
             grpIrrad.Visible = false;
+            grpDO.Visible = false;
+            grbSeries.Visible = false;
 
             nudLayer.Minimum = 1;
             // Kept at 1 or more because a Maximum below Minimum would drag Minimum down with it.

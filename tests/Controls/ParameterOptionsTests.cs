@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using EVRALIX.EFDC;
 using EVRALIX.EFDC.Parameter;
 using NUnit.Framework;
@@ -30,6 +31,26 @@ namespace EVRALIX.Tests.Controls
 
                 Assert.That(layer, Is.EqualTo(-7));
                 Assert.That(level, Is.EqualTo(0.25f));
+                form.Close();
+            }
+        }
+
+        [Test]
+        public void TheArrayLayerPanelHidesTheOxygenGroupOfTheParameterBefore()
+        {
+            var model = new Model(DateTime.Today);
+            using (var form = new Form())
+            {
+                var options = new ucParameterOptions { Model = model };
+                form.Controls.Add(options);
+                form.Show();
+                options.DisplayForParameter(new EVRALIX.EFDC.Parameter.WaterQuality.DissolvedOxygen(model));
+                var grpDO = (Control)typeof(ucParameterOptions).GetField("grpDO", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(options);
+                Assume.That(grpDO.Visible, Is.True);
+
+                options.DisplayForParameter(new EFDCArrays(model), 1);
+
+                Assert.That(grpDO.Visible, Is.False);
                 form.Close();
             }
         }
