@@ -88,9 +88,7 @@ namespace EVRALIX
         public void Draw(Graphics g, RectangleF r, int m_layerSected, ChartProfile parent)
         {
             RectangleF rec;
-            // Loop uses the field j as its counter, so every Draw call overwrites the stored j and
-            // leaves it at -1.
-            for (j = Boxs.Count - 1; j >= 0; j--)
+            for (int j = Boxs.Count - 1; j >= 0; j--)
             {
                 rec = parent.Tranform(Boxs[j]);
                 // Only the box whose index equals the selected layer gets the 2-pixel black

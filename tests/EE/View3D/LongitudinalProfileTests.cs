@@ -55,5 +55,18 @@ namespace EVRALIX.Tests.EE
                 Assert.That(model.IJin, Is.EqualTo(column));
             }
         }
+
+        // Drawing a column of the section on the chart leaves its cell's row as it was.
+        [Test]
+        public void DrawingAColumnKeepsItsCellRow()
+        {
+            var chart = new EFDCChart();
+            var column = new CellProfile { i = 4, j = 3 };
+            column.Boxs.Add(new RectangleD(0, -5, 100, 1));
+            using (var bmp = new System.Drawing.Bitmap(100, 100))
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+                column.Draw(g, new System.Drawing.RectangleF(0, 0, 100, 100), 0, new ChartProfile(chart, 0, null));
+            Assert.That(column.j, Is.EqualTo(3));
+        }
     }
 }
