@@ -99,6 +99,15 @@ namespace EVRALIX.Tests.Common
         }
 
         [Test]
+        public void UpperCutoffAppliesWithNoLowerCutoff()
+        {
+            var dem = new DemLayer(new Viewer());
+            dem.SetData(2, 2, 1, 1, 0, 0, new float[] { 1, 2, 3, 4 }, -999);
+            dem.CutoffHeight(float.NaN, 3);
+            Assert.That(Enumerable.Range(0, 4).Count(k => float.IsNaN(dem.GetData(k))), Is.EqualTo(2));
+        }
+
+        [Test]
         public void TecplotZonesAfterABlankLineAreLoaded()
         {
             string plt = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".plt");

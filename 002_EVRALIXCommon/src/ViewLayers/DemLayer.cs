@@ -180,7 +180,7 @@ namespace EVRALIX.Common.ViewLayers
 				{
 					if (below != m_nodata && !float.IsNaN(below) && m_data[i, j] <= below)
 						m_data[i, j] = float.NaN;
-					if (above != m_nodata && !float.IsNaN(below) && m_data[i, j] >= above)
+					if (above != m_nodata && !float.IsNaN(above) && m_data[i, j] >= above)
 						m_data[i, j] = float.NaN;
 					if (m_Zmin > m_data[i, j])
 						m_Zmin = m_data[i, j];
