@@ -191,8 +191,7 @@ namespace EVRALIX.EE
             double tprev = t[0];
             double qprev = q_values[0];
 
-            // Here UpdateIndex is used as a zero-based index, while GetBoundaryGroups reads it
-            // one-based.
+            // UpdateIndex is a zero-based index into QSER here, as in GetBoundaryGroups.
             UpdateSeries = UpdateSeries ?? model.QSER[UpdateIndex];
             if (UpdateSeries != null)
             {
@@ -337,10 +336,10 @@ namespace EVRALIX.EE
 
         public void GetBoundaryGroups(EVRALIX.EFDC.Model model)
         {
-            // UpdateIndex is read here as a one-based index into QSER.
-            if (UpdateIndex > 0 && UpdateIndex <= model.QSER.Count)
+            // UpdateIndex is read here as a zero-based index into QSER.
+            if (UpdateIndex >= 0 && UpdateIndex < model.QSER.Count)
             {
-                UpdateSeries = model.QSER[UpdateIndex - 1];
+                UpdateSeries = model.QSER[UpdateIndex];
             }
 
             int nb = model.BcGroupFlow.Count;
@@ -362,7 +361,7 @@ namespace EVRALIX.EE
                 )
                 {
                   FlowDataSeries series = model.QSER[cell.IQSERQ - 1];
-                  if (UpdateIndex == cell.IQSERQ) //Track the update series
+                  if (UpdateIndex + 1 == cell.IQSERQ) //Track the update series
                   {
                     UpdateSeries = series;
                   }
