@@ -187,7 +187,8 @@ namespace EVRALIX.EE
             // Now we have computed the net flow change at each interval for this BalanceRegion object and we are ready to store the results in the model's QSER objects.
             // Only the updateSeries will be updated.
             volume = 0;
-            // Reading the first point here fails when no step produced a result.
+            // No step produced a result, e.g. the level record does not cover the window.
+            if (t.Count == 0) return -5;
             double tprev = t[0];
             double qprev = q_values[0];
 
@@ -255,10 +256,8 @@ namespace EVRALIX.EE
                     //Find all the active cell areas
                     foreach (EVRALIX.EFDC.Cell cell in model.Grid.Cells)
                     {
-                        // This sums every active cell in the grid, not just those inside the
-                        // polygon, and repeats for each polyline, so several polylines multiply
-                        // the area.
-                        if (cell.IsActive)
+                        // Only active cells inside this polygon add to the region area.
+                        if (cell.IsActive && polyline.Contains(cell.Centroid, false))
                             area += cell.DX * cell.DY;
                     }
 
