@@ -540,13 +540,13 @@ namespace EVRALIX
                     Time = OrgTime - EFDC_Chart.DateBase.ToOADate();
                     int j = 0;
                     // Points are consumed in X order through the shared index j, so each series
-                    // must be sorted by X. If every point lies before the axis minimum, the method
-                    // returns without showing the report.
+                    // must be sorted by X. If every point lies before the axis minimum, the scan
+                    // stops at the end of the points and this series gets no rows.
                     while (f.Points[j].X < xAxis.MinVal)
                     {
                         j++;
                         if (j >= f.Points.Count)
-                            return;
+                            break;
                     }
 
                     sw.WriteLine(string.Format("<html>\r\n<header>\r\n<title>Block Statistics for: {0}</title>", f.Title));

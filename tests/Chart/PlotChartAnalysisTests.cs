@@ -1,16 +1,18 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using NUnit.Framework;
+using Timer = System.Windows.Forms.Timer;
 
 namespace EVRALIX.Tests.Chart
 {
     /// <summary>
     /// A time-series plot's own analysis views and axis update (frmPlotEEChart): the CDF view, the
-    /// box-whisker blocks and UpdateAxis keeping the Y axes when told to.
+    /// box-whisker blocks, the block statistics report and UpdateAxis keeping the Y axes when told to.
     /// </summary>
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class PlotChartAnalysisTests
@@ -71,6 +73,45 @@ namespace EVRALIX.Tests.Chart
 
                 Assert.That(inRange.isBoxW, Is.True);
                 Assert.That(inRange.BoxPos?.Length, Is.EqualTo(2));
+            }
+        }
+
+        [Test]
+        public void ASeriesWhollyBeforeTheAxisStillLetsTheStatisticsReportShow()
+        {
+            using (var plot = new frmPlotTS(null, new Model(DateTime.Today)))
+            {
+                AddSeries(plot, 1, 2, 3);
+                var inRange = AddSeries(plot);
+                inRange.Title = "In range";
+                for (int i = 10; i <= 20; i++)
+                    inRange.Add(i, i);
+                var x = plot.EFDC_Chart.BottomAxis;
+                x.AutoScale = false;
+                x.MinVal = 10;
+                x.MaxVal = 20;
+                // Answers the period prompt with '5' (days), then reads and closes the report.
+                string report = null;
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (o, e) =>
+                {
+                    var f = Application.OpenForms.Cast<Form>().FirstOrDefault(w => w.Visible && w.Modal);
+                    if (f is EVRALIX.Controls.frmReport)
+                    {
+                        report = (string)f.GetType().GetField("htmlString", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+                        f.Close();
+                    }
+                    else if (f != null && f.Controls.OfType<TextBox>().Any())
+                    {
+                        f.Controls.OfType<TextBox>().First().Text = "5";
+                        f.AcceptButton.PerformClick();
+                    }
+                };
+                timer.Start();
+                plot.StatisticsLines();
+                timer.Dispose();
+
+                Assert.That(report ?? "", Does.Contain("Block Statistics for: In range"));
             }
         }
 
