@@ -439,8 +439,8 @@ namespace EVRALIX.EE
             int classCount = TmpEntities.Count;
             // Each removal drops the last class and its column in every zooplankton grazing list,
             // keeping the list indexes aligned. For example, going from 3 to 2 removes class index
-            // 2, grazing index 2, then tmp_wq entry 20, because classCount is 2 by then and 2 - 1 + 19
-            // = 20.
+            // 2, grazing index 2, then tmp_wq entry 21, because classCount is 2 by then and 2 + 19
+            // = 21.
             while (classCount > cnt)
             {
                 TmpEntities.RemoveAt(classCount - 1);
@@ -452,7 +452,7 @@ namespace EVRALIX.EE
                     }
                 }
                 classCount--;
-                tmp_wq.RemoveAt(classCount - 1 + WaterQualityModule.FIXEDPARAMS);
+                tmp_wq.RemoveAt(classCount + WaterQualityModule.FIXEDPARAMS);
             }
 
             // New classes are numbered after the existing ones. Growing from 2 to 4 adds "Algae 3"

@@ -2,9 +2,11 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using EVRALIX.Common.Enums;
 using EVRALIX.Data.InputDataModels.Phytoplankton;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
+using EVRALIX.EFDC.BoundaryConditions;
 using NUnit.Framework;
 
 namespace EVRALIX.Tests.EE
@@ -47,6 +49,32 @@ namespace EVRALIX.Tests.EE
                 Assert.That(loaded.WQModule.SubModules.Phyto.Classes[0].winter_bloom_flag, Is.EqualTo(1));
             }
             finally { Directory.Delete(folder, true); }
+        }
+
+        // Three groups in a water-quality series (concentrations 1, 2 and 3), the count lowered to
+        // 2: the two groups kept still hold 1 and 2 in it.
+        [Test]
+        public void LoweringTheGroupCountKeepsTheKeptGroupsSeries()
+        {
+            var model = new Model(DateTime.Today);
+            var wq = model.WQModule;
+            var phyto = wq.SubModules.Phyto;
+            phyto.Classes.Clear();
+            for (int i = 1; i <= 3; i++)
+                phyto.Classes.Add(new PhytoplanktonClass(i, 0) { Name = "Algae " + i });
+            int first = WaterQualityModule.FIXEDPARAMS;
+            var series = new ConcentrationDataSeries(DataSeriesType.WaterQuality, 1, first + 3, 1) { Name = "WQ 1", RowCnt = 1 };
+            for (int i = 0; i < 3; i++)
+                series.Values[first + i, 0, 0] = i + 1;
+            wq.CWQSR.Add(series);
+            using (var frm = new frmAlgalGroup(wq, phyto, wq.SubModules.Zoop))
+            {
+                Find(frm, "txtAlgaeCount").Text = "2";
+                frm.GetType().GetMethod("txtAlgaeCount_Leave", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(frm, new object[] { frm, EventArgs.Empty });
+                var tmp = (WaterQualityModule)frm.GetType().GetField("tmp_wq", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm);
+                Assert.That(new[] { tmp.CWQSR[0].Values[first, 0, 0], tmp.CWQSR[0].Values[first + 1, 0, 0] }, Is.EqualTo(new[] { 1f, 2f }));
+            }
         }
 
         // Two attached (immobile) plant groups with initial biomass 2 and 3 in a cell 2 m deep: the
