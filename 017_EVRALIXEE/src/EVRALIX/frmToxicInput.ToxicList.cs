@@ -353,8 +353,8 @@ namespace EVRALIX
                         if (iTox < _mEntities.Count)
                             _mEntities.RemoveAt(iTox);
                         // Selection returns to the first contaminant after a delete, since the old
-                        // index may no longer exist.
-                        selClassIndex = 0;
+                        // index may no longer exist; with none left nothing is selected.
+                        selClassIndex = m_NTOX > 0 ? 0 : -1;
                         break;
                     }
                 default:
@@ -405,9 +405,9 @@ namespace EVRALIX
             cbxToxic.DataSource = _mEntities.ClassList;
             cbxToxic.SelectedIndex = selClassIndex;
             tbxnToxics.Text = m_NTOX.ToString();
-            // selClassIndex must be a valid index here. After deleting the only contaminant the
-            // list is empty, and this index is out of range.
-            m_toxClass = _mEntities[selClassIndex];
+            // After deleting the only contaminant the list is empty, selClassIndex is -1 and no
+            // class is current.
+            m_toxClass = selClassIndex >= 0 ? _mEntities[selClassIndex] : null;
         }
 
         private void tbxnToxics_KeyDown(object sender, KeyEventArgs e)

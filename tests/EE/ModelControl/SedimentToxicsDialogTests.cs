@@ -128,6 +128,20 @@ namespace EVRALIX.Tests.EE
             Assert.That(loaded.ChemFate.ICBed[0][loaded.Grid.LC - 1], Is.EqualTo(new[] { 7f, 7f, 7f }));
         }
 
+        // Chemical Fate: the model's only contaminant deleted: the list is left empty, the count 0.
+        [Test]
+        public void DeletingTheOnlyContaminantLeavesAnEmptyList()
+        {
+            Model model = ModelWith(0, "chkSediment", "chkToxics");
+            using (var tox = new frmToxicInput(null, null, model))
+            {
+                Assert.That(Find<ComboBox>(tox, "cbxToxic").Items.Count, Is.EqualTo(1));
+                Invoke(tox, "btnToxDelete_Click");
+                Assert.That(Find<ComboBox>(tox, "cbxToxic").Items.Count, Is.EqualTo(0));
+                Assert.That(Find<TextBox>(tox, "tbxnToxics").Text, Is.EqualTo("0"));
+            }
+        }
+
         // Bed Initial Conditions: a polygon file added, selected and removed leaves an empty list.
         [Test]
         public void RemovingTheLastPolygonFileLeavesAnEmptyList()
