@@ -31,9 +31,9 @@ namespace EVRALIX.EE.Hydrodynamics
         {
             m_model = model;
             isTwoTime = model.HydroModule.IS2TIM == 1;
-            // Stored as an absolute value, so the sign of ISDRY is dropped before any option is
-            // loaded; btnOK_Click writes isDry back unchanged.
-            isDry = Math.Abs(m_model.HydroModule.ISDRY);
+            // A GVC model keeps the sign of ISDRY (its combo lists the cell-masking -11 and -99);
+            // otherwise it is stored as an absolute value. btnOK_Click writes isDry back unchanged.
+            isDry = m_model.IsEFDC_GVC ? m_model.HydroModule.ISDRY : Math.Abs(m_model.HydroModule.ISDRY);
             InitializeComponent();
             chkResetFlag.Enabled = false;//GVC forces resetting of SUB/SVB
             if (m_model.HydroModule.ITERHPM != 0)
@@ -137,9 +137,8 @@ namespace EVRALIX.EE.Hydrodynamics
                 cbxGvcWetDry.Items.RemoveAt(cbxGvcWetDry.Items.Count - 1);
                 cbxGvcWetDry.Items.RemoveAt(cbxGvcWetDry.Items.Count - 1);
             }
-            // The sign of isDry is only seen here: the constructor stored Math.Abs(ISDRY), so a
-            // stored -11 or -99 arrives as 11 or 99 and selects the unmasked entry, not the
-            // cell-masking one.
+            // The sign of isDry is only seen here: the constructor kept the sign of ISDRY for a
+            // GVC model, so a stored -11 or -99 selects the cell-masking entry.
             if (isDry is > 1 and < 99)
             {
                 cbxGvcWetDry.SelectedIndex = 1;

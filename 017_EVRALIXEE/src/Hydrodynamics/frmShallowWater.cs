@@ -39,8 +39,8 @@ namespace EVRALIX.EE.Hydrodynamics
             m_model = model;
             isTwoTime = model.HydroModule.ControlData.SolutionMethod.Option == 1;
 
-            // Any negative stored option is read as its magnitude, and OK writes back the
-            // non-negative value.
+            // Any negative stored option is read as its magnitude. OK writes back the non-negative
+            // value, but a GVC model whose option is left at that magnitude keeps its stored sign.
             isDry = Math.Abs(m_model.HydroModule.ControlData.WettingDrying.Option);
 
             InitializeComponent();
@@ -92,7 +92,8 @@ namespace EVRALIX.EE.Hydrodynamics
                     this.m_model.HydroModule.ControlData.WettingDrying.ResetFaces = 1;
             }
 
-            m_model.HydroModule.ControlData.WettingDrying.Option = isDry;
+            m_model.HydroModule.ControlData.WettingDrying.Option = m_model.IsEFDC_GVC && isDry == Math.Abs(m_model.HydroModule.ControlData.WettingDrying.Option)
+                ? m_model.HydroModule.ControlData.WettingDrying.Option : isDry;
 
             // HOFF follows Option, so it has to be set after Option is written. Example: option 11
             // with dry depth 0.05 gives HOFF 0.05, and option 0 gives 0.

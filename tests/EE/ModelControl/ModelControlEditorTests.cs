@@ -125,6 +125,22 @@ namespace EVRALIX.Tests.EE
             Assert.That(model.HydroModule.ControlData.Turbulence.Vertical.Closure.Option, Is.EqualTo(0));
         }
 
+        // Wetting and drying on a GVC model saved with -11 (cell masking), OK without a change:
+        // the model keeps -11.
+        [Test]
+        public void WetDryOkKeepsTheCellMaskingOptionOfAGvcModel()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.IsEFDC_GVC = true;
+            model.HydroModule.ControlData.WettingDrying.Option = -11;
+            using (var frm = new EVRALIX.EE.Hydrodynamics.frmShallowWater(model))
+            {
+                Click(frm, "frmShallowWater_Load");
+                Click(frm, "btnOK_Click");
+            }
+            Assert.That(model.HydroModule.ControlData.WettingDrying.Option, Is.EqualTo(-11));
+        }
+
         [Test]
         public void SedimentSettingsOpenWithTheModuleOn()
         {
