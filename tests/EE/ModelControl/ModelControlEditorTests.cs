@@ -141,6 +141,21 @@ namespace EVRALIX.Tests.EE
             Assert.That(model.HydroModule.ControlData.WettingDrying.Option, Is.EqualTo(-11));
         }
 
+        // Pre-defined Wind Drag, the first formula listed (Francis, 1951): the upper drag
+        // coefficient is 3.25e-3, not the lower one times the upper speed.
+        [Test]
+        public void TheFirstWindDragFormulaHasAnUpperCoefficientOfItsOrder()
+        {
+            using (var frm = new EVRALIX.EE.Hydrodynamics.frmWindDrag())
+            {
+                var formula = Ctl<ComboBox>(frm, "cbxDragForm");
+                formula.SelectedIndex = 1;
+                formula.SelectedIndex = 0;
+                Assert.That(formula.SelectedItem, Is.EqualTo("Francis (1951)"));
+                Assert.That(frm.Values, Is.EqualTo(new[] { 1, 25, 0.0013, 0.00325 }));
+            }
+        }
+
         [Test]
         public void SedimentSettingsOpenWithTheModuleOn()
         {
