@@ -25,7 +25,7 @@ namespace EVRALIX.EE.Hydrodynamics
         System.Collections.Generic.Dictionary<string, double[]> m_formulae =
             new System.Collections.Generic.Dictionary<string, double[]>
             {
-                { "Francis (1951)",                new double[] {1, 25, 0.0013, 0.00325}},
+                { "Francis (1951)",                new double[] {1, 25, 0.0013, 0.0013}},
                 { "Sheppard (1958)",               new double[] {1, 20, 0.000914, 0.00308}},
                 { "Wilson (1960)",                 new double[] {2.8, 20, 0.0011, 0.0026}},
                 { "Deacon and Webb (1962)",        new double[] {1, 14, 0.00107, 0.00198}},

@@ -152,7 +152,7 @@ namespace EVRALIX.Tests.EE
                 formula.SelectedIndex = 1;
                 formula.SelectedIndex = 0;
                 Assert.That(formula.SelectedItem, Is.EqualTo("Francis (1951)"));
-                Assert.That(frm.Values, Is.EqualTo(new[] { 1, 25, 0.0013, 0.00325 }));
+                Assert.That(frm.Values, Is.EqualTo(new[] { 1, 25, 0.0013, 0.0013 }));
             }
         }
 
