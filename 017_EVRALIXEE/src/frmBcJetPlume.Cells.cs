@@ -371,7 +371,7 @@ namespace EVRALIX.EE
             m_group.Options.StopPlumeGrouthOption = cbxEntraimentStop.SelectedIndex;
             m_group.Options.MaximumNumberOfElements = Parse.ParseInt(txtElement.Text, m_group.Options.MaximumNumberOfElements);
             m_group.Options.EntrainmentCriteria.MaximumNumberOfIterations = Parse.ParseInt(txtIteration.Text, m_group.Options.EntrainmentCriteria.MaximumNumberOfIterations);
-            m_group.Options.DianosticsOption = 0;
+            m_group.Options.DianosticsOption = cbxDiagnostics.SelectedIndex;
             m_group.Options.Type = cbxControlType.SelectedIndex;
 
             // cbxControlType must hold KeyValuePair<JetPlumeType, string> items and have one

@@ -156,6 +156,23 @@ namespace EVRALIX.Tests.EE
             Assert.That(group.Cells[0].Options.DiffuserPort.Diameter, Is.EqualTo(0.75f));
         }
 
+        // "Save Plume Growth Details" picked in the diagnostics list and OK: the group keeps that choice.
+        [Test]
+        public void OkKeepsTheDiagnosticsOptionPicked()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            JetPlumeBcGroup group = JetGroup(model, model.Grid.Cell(5, 4));
+            using (var frm = new frmBcJetPlume(null, model, group, group.Cells[0]))
+            {
+                frm.CreateControl();
+                Ctl<TextBox>(frm, "txtUP_Col").Text = "4";
+                Ctl<TextBox>(frm, "txtUP_Row").Text = "4";
+                Ctl<ComboBox>(frm, "cbxDiagnostics").SelectedIndex = 2;
+                Click(frm, "btnOK_Click");
+            }
+            Assert.That(group.Options.DianosticsOption, Is.EqualTo(2));
+        }
+
         // The outlet's layer (KQJP) is 1-based: 3 layers over 3 m from -5, an outlet at -3.5 is in layer 2.
         [Test]
         public void TheOutletsLayerIsCountedFromOne()
