@@ -245,7 +245,7 @@ namespace EVRALIX.EE
                                         var pt = new BcJetPlumeCell(m_model);
                                         pt.Type = BoundaryType.JetPlume;
                                         pt.Group = jetgroup;
-                                        pt.SetUpstreamCellIndices(cell.Col, cell.Row);
+                                        pt.SetDownstreamCellIndices(cell.Col, cell.Row);
                                         jetgroup.Cells.Add(pt);
                                     }
                                     m_model.BoundaryConditionRepository.BcGroupJet.Add(jetgroup);

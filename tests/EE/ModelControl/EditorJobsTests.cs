@@ -394,6 +394,31 @@ namespace EVRALIX.Tests.EE
             Assert.That(cells.Count, Is.EqualTo(2));
         }
 
+        // New Multiple Groups, "Jet/Plume Boundary" chosen, a line over two cells: the jets discharge in those cells.
+        [Test]
+        public void NewMultipleJetGroupsDischargeInTheCellsOfTheLine()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            string bln = Path.Combine(folder, "line.bln");
+            File.WriteAllText(bln, "2,1\n1150,2150\n1250,2150\n");
+            using (var frm = new frmBcAddBatchGroup(model, MainMenuItems.Boundaries))
+            {
+                frm.CreateControl();
+                var cbx = Ctl<ComboBox>(frm, "cbxBoundaryType");
+                cbx.SelectedIndex = cbx.Items.Cast<object>().Select(cbx.GetItemText).ToList().IndexOf("Jet/Plume Boundary");
+                WhenUp("DialogForm", f =>
+                {
+                    var dlg = f.GetType().GetField("owner", Any).GetValue(f);
+                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dlg)).Text = bln;
+                    ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dlg)).PerformClick();
+                });
+                Click(frm, "btnOK_Click");
+            }
+            var cells = model.BoundaryConditionRepository.BcGroupJet.Single().Cells;
+            var line = new[] { 1150.0, 1250.0 }.Select(x => model.Grid.Cells.Single(c => c.Contains(x, 2150, false)));
+            Assert.That(cells.Select(c => (c.Options.column_idx, c.Options.row_idx)), Is.EquivalentTo(line.Select(c => (c.Col, c.Row))));
+        }
+
         // Every GOTM setting the advanced dialog offers, changed and OK: it comes back after save and open.
         [Test]
         public void TheAdvancedGotmOptionsOfferOnlyWhatIsSaved()
