@@ -225,7 +225,7 @@ namespace EVRALIX.EE
                         for (int n = 0; n < basicWqvCount; n++)
                         {
                             if (n + 3 < lst.Count)
-                                EE_BoundaryDataEdit.AddConstants(dgvConst, $"{lst[n + 3]}", top.Eutrophication[n], bot.Eutrophication[n], ConstituentType.WQ, n + 3);
+                                EE_BoundaryDataEdit.AddConstants(dgvConst, $"{lst[n + 3]}", top.Eutrophication[n], bot.Eutrophication[n], ConstituentType.WQ, n);
                         }
                         // last 3
                         for (int n = 0; n < 3; n++)
