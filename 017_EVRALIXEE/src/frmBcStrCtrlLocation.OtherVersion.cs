@@ -118,14 +118,25 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// The OK button's DialogResult closes the form whether or not this handler writes
-        /// anything. Once isValidData is false, or Control is null, the references stay as they
-        /// were.
+        /// The boxes are checked again here, so an earlier slip that was corrected does not block
+        /// the save. While they do not match a grid cell the dialog stays open. With Control null
+        /// the references stay as they were.
         /// </summary>
         private void btnOK_Click(object sender, System.EventArgs e)
         {
+            isValidData = true;
+            txtUsCol_Leave(sender, e);
+            txtUsRow_Leave(sender, e);
+            if (m_controlType == ControlType.DepthDiffDsUs)
+            {
+                txtDsCol_Leave(sender, e);
+                txtDsRow_Leave(sender, e);
+            }
             if (isValidData == false)
+            {
+                DialogResult = DialogResult.None;
                 return;
+            }
             if (m_cell.Control == null)
                 return;
 
