@@ -348,7 +348,6 @@ namespace EVRALIX.EE {
             }
 
             // Update the rule metadata
-            m_model.JsonInputData.boundary_conditions.structurebc.NumberOfRules = controlRules.Count;
             // The checkboxes only toggle column visibility. Their state is stored in the rule
             // here.
             controlRules[qcRuleIndex].isType[0] = chkHeight.Checked ? 1 : 0;
@@ -383,6 +382,7 @@ namespace EVRALIX.EE {
             // rules. The model sees nothing until this point.
             updateTrigger(cbxQCTRules.SelectedIndex);
             m_model.QCTRULES = controlRules;
+            m_model.JsonInputData.boundary_conditions.structurebc.NumberOfRules = controlRules.Count;
             
             // The caller reads this index after OK. It is -1 when no rule is selected.
             idxControlRule = cbxQCTRules.SelectedIndex;

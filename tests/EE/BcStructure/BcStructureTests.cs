@@ -176,6 +176,34 @@ namespace EVRALIX.Tests.EE
             Assert.That(new[] { cell.UpstreamColumn, cell.UpstreamRow }, Is.EqualTo(new[] { 4, 3 }));
         }
 
+        // Control Rules with two rules: the shown rule deleted, a trigger's level edited, then
+        // Cancel: the model keeps its two rules and its count of them.
+        [Test]
+        public void CancelAfterDeletingARuleKeepsTheModelsRuleCount()
+        {
+            Model model = SmallModel();
+            foreach (var name in new[] { "Rule_1", "Rule_2" })
+            {
+                var rule = new ControlRules { Name = name };
+                rule.Trigger.Add(new OperationData { Threshold = 1, Rate = 1 });
+                model.QCTRULES.Add(rule);
+            }
+            var structures = model.JsonInputData.boundary_conditions.structurebc;
+            structures.NumberOfRules = 2;
+            using (var frm = new frmBcStrCtrlRules(null, model, 0))
+            {
+                frm.CreateControl();
+                frm.GetType().GetMethod("btnDelete_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(frm, new object[] { frm, EventArgs.Empty });
+                var grid = Find<DataGridView>(frm, "dgvData");
+                grid.Rows[0].Cells[0].Value = 2f;
+                frm.GetType().GetMethod("dgvData_CellValueChanged", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(frm, new object[] { grid, new DataGridViewCellEventArgs(0, 0) });
+            }
+            Assert.That(model.QCTRULES.Count, Is.EqualTo(2));
+            Assert.That(structures.NumberOfRules, Is.EqualTo(2));
+        }
+
         // Input > Hydraulic Structure Equations on a model that has none yet: OK on a culvert whose
         // length is 0 marks the box and adds no structure.
         [Test]
