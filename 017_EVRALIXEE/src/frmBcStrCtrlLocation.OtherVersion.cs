@@ -119,7 +119,7 @@ namespace EVRALIX.EE
 
         /// <summary>
         /// The boxes are checked again here, so an earlier slip that was corrected does not block
-        /// the save. While they do not match a grid cell the dialog stays open. With Control null
+        /// the save. While one is empty or outside the grid the dialog stays open. With Control null
         /// the references stay as they were.
         /// </summary>
         private void btnOK_Click(object sender, System.EventArgs e)
