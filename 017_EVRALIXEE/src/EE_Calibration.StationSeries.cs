@@ -315,7 +315,8 @@ namespace EVRALIX.EE
 
             for (int i = 0; i < data.Data.Count; i++)
             {
-                values = data.Data[i].Values;
+                // A scaled copy is made so the station's own data is never multiplied in place.
+                values = isMult == true ? (float[])data.Data[i].Values.Clone() : data.Data[i].Values;
                    
                 if (isSplit == true && data.Data[i].X > (step * dur) + data.Data[0].X)
                     break;
