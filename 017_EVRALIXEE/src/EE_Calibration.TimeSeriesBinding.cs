@@ -101,7 +101,7 @@ namespace EVRALIX.EE
                     {
                         // Entries are 1-based positions in m_CalTS. A station added here is marked
                         // IsUsed, which GetStations filters on.
-                        if (GroupsIdx[i] >= 0 && GroupsIdx[i] <= m_CalTS.Count)
+                        if (GroupsIdx[i] > 0 && GroupsIdx[i] <= m_CalTS.Count)
                         {
                             m_CalTS[GroupsIdx[i]-1].IsUsed = true;
                             Stations.Add(m_CalTS[GroupsIdx[i] - 1]);
