@@ -356,7 +356,7 @@ namespace EVRALIX.EE
                         // 30 gives Ceiling(1.5) = 2. The result span can raise the count. With no
                         // points in either series np stays 0, and the plot loop below does not run
                         // for this group.
-                        np = (int)Math.Ceiling(totalDuration / calb.Duration);
+                        np = Math.Max(np, (int)Math.Ceiling(totalDuration / calb.Duration));
 
                         if (st.Result != null && st.Result.Data.Count > 0)
                             totalDuration = st.Result.Data[st.Result.Data.Count - 1].X - st.Result.Data[0].X;
@@ -592,9 +592,8 @@ namespace EVRALIX.EE
                 if (s.Data?.Data?.Count > 0)
                 {
                     totalDuration = s.Data.Data.Last().X - s.Data.Data.First().X;
-                    // Each station's data span replaces the running count, and its result span is
-                    // then compared against that count with Math.Max.
-                    numPlots = (int)Math.Ceiling(totalDuration / duration);
+                    // The count is the largest over every station's data and result spans.
+                    numPlots = Math.Max(numPlots, (int)Math.Ceiling(totalDuration / duration));
                 }
 
                 if (s.Result?.Data?.Count > 0)
