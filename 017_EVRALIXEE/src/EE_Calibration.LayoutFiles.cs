@@ -499,7 +499,7 @@ namespace EVRALIX.EE
                 int np = calb.isSplit ? GetNumberOfSteps(stns, calb.Duration) : 1;
                 for (int p = 0; p < np; p++)
                 {
-                    PlottingStationTS(m_model, stns, ComparisonType.TS, chart, i, ref sFilename, out np, calb.isSplit, calb.Duration, p + 1, false, false);
+                    PlottingStationTS(m_model, stns, ComparisonType.TS, chart, i, ref sFilename, out _, calb.isSplit, calb.Duration, p + 1, false, false);
                     if (calb.UseExistingModelExtraction && File.Exists(sFilename))
                     {
                         stns[0].IsLoadExported = true;
