@@ -43,7 +43,7 @@ namespace EVRALIX.EE
 
             frmPlotCalibTS parTS    = new frmPlotCalibTS(parent, model, model.Manager);
             parTS.LayoutFile        = "CalCP_Layout.ccp";                                   // CRP File Name
-            parTS.Calitype          = ComparisonType.TS;
+            parTS.Calitype          = ComparisonType.CP;
             parTS.LayoutFilter      = "CalCP_Layout (*.ccp)|*.ccp";
             var chart               = parTS.EFDC_Chart;
             chart.UpdateSize        = false;

@@ -74,5 +74,17 @@ namespace EVRALIX.Tests.EE.Calib
 
             Assert.That(Directory.GetFiles(paths[0], "*.png").Length, Is.EqualTo(7));
         }
+
+        // Correlation plots: the plot window they are drawn in is a correlation plot window.
+        [Test]
+        public void CorrelationPlotsAreDrawnInACorrelationPlotWindow()
+        {
+            m_model.CalTS = new List<Station> { Gauge("Gauge A", 1.5, 2.5) };
+            string[] paths = Enumerable.Range(0, 5).Select(i => Path.Combine(m_folder, "out" + i)).ToArray();
+
+            EE_Calibration.GenAutoPlot_CP(m_main, m_model, new[] { true, false, false, false, false, false }, paths, new bool[20], true, 0);
+
+            Assert.That(((frmPlotCalibTS)IODiagnostic.Instance.CurrentForm).Calitype, Is.EqualTo(ComparisonType.CP));
+        }
     }
 }
