@@ -273,9 +273,9 @@ namespace EVRALIX.EE
 					if (stn.Result != null && stn.Result.Data.Count > 0)
 						durTmp = stn.Result.Data[stn.Result.Data.Count - 1].X - stn.Result.Data[0].X;
 					nsteps = Math.Max(nsteps, (int)Math.Ceiling(durTmp / dur));
-					// This return leaves the whole method, so later stations and the generated
-					// titles are skipped for this step.
-					if (step > nsteps || step < 1) return; // This split is not necessary for data member
+					// A step past this station's own sections skips only this station, so later
+					// stations and the generated titles still come.
+					if (step > nsteps || step < 1) continue; // This split is not necessary for data member
 				}
 				seriesLabel = stn.Name;
 				if (!string.IsNullOrEmpty(m_model.Calibration.ModelLabel) || !string.IsNullOrEmpty(className))

@@ -75,6 +75,23 @@ namespace EVRALIX.Tests.EE.Calib
             Assert.That(Directory.GetFiles(paths[0], "*.png").Length, Is.EqualTo(7));
         }
 
+        // A split window past the first gauge's own data (1 day) and the run's results (4 days)
+        // but within the second gauge's (7 days) still draws the second gauge.
+        [Test]
+        public void ASplitWindowPastTheFirstGaugeStillDrawsTheNextGauge()
+        {
+            var stns = new List<Station> { Gauge("Short", 2, 3), Gauge("Long", 1, 2, 3, 4, 5, 6, 7, 8) };
+            m_model.CalTS = stns;
+            m_model.Calibration.isEntireDataSeries = true;
+            m_model.Calibration.CalibrationLoadModel(ViewLayerFactory.Source, m_model, stns, ComparisonType.TS, m_model.Calibration.TBegin, m_model.Calibration.TEnd, false);
+            var form = new frmPlotCalibTS(m_main, m_model, m_model.Manager);
+            string file = "";
+
+            EE_Calibration.PlottingStationTS(m_model, stns, ComparisonType.TS, form.EFDC_Chart, 0, ref file, out _, true, 1, 6);
+
+            Assert.That(form.EFDC_Chart.Series.Select(s => s.StationName), Has.Member("Long"));
+        }
+
         // Correlation plots: the plot window they are drawn in is a correlation plot window.
         [Test]
         public void CorrelationPlotsAreDrawnInACorrelationPlotWindow()
