@@ -64,7 +64,7 @@ public partial class EE_Calibration
           double span = 0.0;
           if (station.Data != null && station.Data.Data.Count > 0)
             span = station.Data.Data[station.Data.Data.Count - 1].X - station.Data.Data[0].X;
-          plotCount = (int) Math.Ceiling(span / calb.Duration);
+          plotCount = Math.Max(plotCount, (int) Math.Ceiling(span / calb.Duration));
           if (station.Result != null && station.Result.Data.Count > 0)
             span = station.Result.Data[station.Result.Data.Count - 1].X - station.Result.Data[0].X;
           plotCount = Math.Max(plotCount, (int) Math.Ceiling(span / calb.Duration));
@@ -198,12 +198,11 @@ public partial class EE_Calibration
       if (stationList == null || stationList.Count == 0)
         return;
       string fileExport = FilePaths[1] + stationList[0].FileExport;
-      // PlottingStationTS hands back countSplits through its out parameter, so the loop bound can
-      // change after each pass.
+      // The loop bound is the group's count; PlottingStationTS's own count for a station is not kept.
       int countSplits = calb.isSplit ? EVRALIX.EE.EE_Calibration.GetNumberOfSteps(stationList, calb.Duration) : 1;
       for (int i = 0; i < countSplits; ++i)
       {
-        EVRALIX.EE.EE_Calibration.PlottingStationTS(m_model, stationList, ComparisonType.TS, chart, index, ref fileExport, diag, out countSplits, calb.isSplit, calb.Duration, i + 1, false, false);
+        EVRALIX.EE.EE_Calibration.PlottingStationTS(m_model, stationList, ComparisonType.TS, chart, index, ref fileExport, diag, out _, calb.isSplit, calb.Duration, i + 1, false, false);
         // If the extraction file exists but the chart has no series, the first station is switched
         // off. This drops it from the statistics list built further down.
         if (calb.UseExistingModelExtraction && File.Exists(fileExport))
@@ -296,7 +295,7 @@ public partial class EE_Calibration
     IODiagnostic m_diag,
     bool showType = false)
   {
-    EVRALIX.EE.EE_Calibration.Calitype = ComparisonType.HF;
+    EVRALIX.EE.EE_Calibration.Calitype = ComparisonType.CP;
     EVRALIX.EE.EE_Calibration.m_model = model;
     List<Station> TSStations = model.CalTS.Where<Station>((Func<Station, bool>) (s => s.IsUsed)).ToList<Station>();
     // If there are no used stations or no groups, nothing is created, including the form.
@@ -311,7 +310,7 @@ public partial class EE_Calibration
       return;
     frmPlotCalibTS form = new frmPlotCalibTS(parent, model, model.Manager, null);
     form.LayoutFile = "CalCP_Layout.ccp";
-    form.Calitype = ComparisonType.TS;
+    form.Calitype = ComparisonType.CP;
     form.LayoutFilter = "CalCP_Layout (*.ccp)|*.ccp";
     EFDCChart chart = form.EFDC_Chart;
     chart.UpdateSize = false;
