@@ -87,6 +87,11 @@ public partial class frmBcStructure : frmBase
 			// The current cell is saved first, so its values are included when the group fields
 			// are written and UpdateBC runs.
 			this.UpdateTimeCTLAndControl();
+			if (!this.CheckValidData())
+			{
+				this.DialogResult = DialogResult.None;
+				return;
+			}
 			this.UpdateCell();
 			this.m_group.Name = this.txtGroupName.Text;
 			this.m_group.UseDefaultMasks = this.chkStd_Masks.Checked;
