@@ -156,6 +156,21 @@ namespace EVRALIX.Tests.EE
             Assert.That(group.Cells[0].Options.TableControlId, Is.EqualTo(1));
         }
 
+        // A row typed as "3a", then OK: the dialog stays open for the row to be corrected.
+        [Test]
+        public void OkWithARowThatIsNotANumberKeepsTheDialogOpen()
+        {
+            Model model = SmallModel();
+            StructureBcGroup group = AddStructure(model, 5, 3);
+            using (var frm = new frmBcStructure(null, model, group, group.Cells[0], false))
+            {
+                frm.CreateControl();
+                Find<TextBox>(frm, "txtUsRow").Text = "3a";
+                Ok(frm);
+                Assert.That(frm.DialogResult, Is.EqualTo(DialogResult.None));
+            }
+        }
+
         // Edit Location: a column outside the grid, then corrected, and OK: the corrected cell is kept.
         [Test]
         public void ACorrectedControlLocationIsKeptOnOk()
@@ -202,6 +217,27 @@ namespace EVRALIX.Tests.EE
             }
             Assert.That(model.QCTRULES.Count, Is.EqualTo(2));
             Assert.That(structures.NumberOfRules, Is.EqualTo(2));
+        }
+
+        // Withdrawal/return control rules opened on the second of two rules, the first picked, then
+        // OK: the first rule keeps its own trigger level.
+        [Test]
+        public void PickingTheFirstRuleKeepsItsTriggerWhenOpenedOnTheSecond()
+        {
+            Model model = SmallModel();
+            foreach (var level in new[] { 1f, 2f })
+            {
+                var rule = new ControlRules { Name = "Rule_" + level };
+                rule.Trigger.Add(new OperationData { Threshold = level });
+                model.QCTRULES.Add(rule);
+            }
+            using (var frm = new frmBcWRCtrlRules(null, model, null, null, 0, 1, EVRALIX.EFDC.BoundaryConditions.WRControlType.Upstream))
+            {
+                frm.CreateControl();
+                Find<ComboBox>(frm, "cbxDataRules").SelectedIndex = 0;
+                Ok(frm);
+            }
+            Assert.That(model.QCTRULES[0].Trigger[0].Threshold, Is.EqualTo(1f));
         }
 
         // Input > Hydraulic Structure Equations on a model that has none yet: OK on a culvert whose
