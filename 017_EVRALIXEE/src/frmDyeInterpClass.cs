@@ -665,8 +665,9 @@ namespace EVRALIX.EE
 
         private void cbxClass_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Only group 5 syncs the bed-unit radio buttons to the module's BedInputUnits setting.
-            if (m_type == 5)
+            // Only group 5 syncs the bed-unit radio buttons to the module's BedInputUnits setting,
+            // and only with a module, which this form's constructor does not give.
+            if (m_type == 5 && m_toxmod != null)
             {
                 _ = m_Classes[cbxClass.SelectedIndex];
                 if(m_toxmod.ControlData.BedInputUnits == 0)

@@ -675,7 +675,7 @@ namespace EVRALIX.EE
             // chosen) before the conversion, so ConvertSLayTox sees the unit picked on screen.
             // indices, the class and the layer are passed so it can act on the same cells and
             // slice that were just written.
-            if (m_type == 5)// process toxics
+            if (m_type == 5 && m_toxmod != null)// process toxics (the general constructor's group 5 has no module)
             {
                 if (m_clsId < 0)
                 {
@@ -985,7 +985,7 @@ namespace EVRALIX.EE
         /// </summary>
         private void cbxClass_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (m_type == 5)
+            if (m_type == 5 && m_Classes != null)
             {
                 EFDC.ToxicClass tmpclass = m_Classes[cbxClass.SelectedIndex];
                 if (tmpclass.ITXBDUT == 0) rdbUnitVolume.Checked = true;

@@ -135,8 +135,8 @@ namespace EVRALIX.EE
         }
 
         /// <summary>
-        /// iGrp becomes m_type. Type 2 keeps negative profile values, and type 5 turns on the
-        /// bed-mass unit handling.
+        /// iGrp becomes m_type. Type 2 keeps negative profile values. Type 5 turns on the
+        /// bed-mass unit handling only with the module the contaminant constructor gives.
         /// </summary>
         public frmInterpClass(EVRALIX.EFDC.Grid grid, float[][][] Z, List<T> list, int clsId, int iGrp, bool DefaultAllClasses = false, bool AllowChangeClass = true)
             : this()
@@ -717,8 +717,9 @@ namespace EVRALIX.EE
             // BedInputUnits sits on the module's ControlData, not on a class, so both branches set
             // the same field from the checked radio. ConvertSLayTox then gets the cell list (null
             // for all cells), the class id (-1 for all), lid and this dialog's own data (m_Z), which
-            // holds the values typed and any class made with Add New.
-            if (m_type == 5)
+            // holds the values typed and any class made with Add New. The general constructor's
+            // group 5 has no module, so nothing is converted.
+            if (m_type == 5 && m_toxmod != null)
             {
                 if (m_clsId < 0)
                 {
@@ -1658,7 +1659,8 @@ namespace EVRALIX.EE
 
         private void cbxClass_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (m_type == 5)
+            // The general constructor's group 5 has no module to sync from.
+            if (m_type == 5 && m_toxmod != null)
             {
                 ChemFateClass cls = m_Classes[cbxClass.SelectedIndex];
                 if (m_toxmod.ControlData.BedInputUnits == 0)
