@@ -208,7 +208,7 @@ namespace EVRALIX.EE {
 
                 if (dgvColumns.RowCount > 0 && dgvColumns.ColumnCount > 0) {
                     for (int j = 0; j < dgvColumns.RowCount; j++) {
-                        avgW[j] = Utilities.ParseDblSafe(dgvData.Rows[j].Cells[0].Value?.ToString() ?? "0", 0);
+                        avgW[j] = Utilities.ParseDblSafe(dgvColumns.Rows[j].Cells[3].Value?.ToString() ?? "0", 0);
                     }
                 }
                 else {
