@@ -709,9 +709,10 @@ namespace EVRALIX.EE
                                         double.TryParse(sv2[2], out YVal[iLoop][i]);
                                         double.TryParse(sv2[3], out ZVal[iLoop][i]);
                                         HabIdxTotal[i] = ZVal[iLoop][i];
-                                        // Area and volume are stored per time row.
-                                        double.TryParse(sv2[4], out AreaTotal[i]);
-                                        double.TryParse(sv2[5], out VolumeTotal[i]);
+                                        // Volume and area are stored per time row, in the
+                                        // order the export writes them.
+                                        double.TryParse(sv2[4], out VolumeTotal[i]);
+                                        double.TryParse(sv2[5], out AreaTotal[i]);
                                     }
                                 }
                                 else
