@@ -167,9 +167,12 @@ namespace EVRALIX.EE
                 {
                     FolderSettings.SetWorkingFolder(Path.GetDirectoryName(sd.FileName));
 
-                    // Writes from the model's own module, not from GWClasses, so grid edits in
-                    // this dialog are not part of this export.
+                    // Writes the grid's classes; the model keeps its own until OK.
+                    this.GetGrid();
+                    var modelClasses = m_model.GroundwaterModule.Classes;
+                    m_model.GroundwaterModule.Classes = this.GWClasses;
                     m_model.GroundwaterModule.Write_GWSEEP(m_model, sd.FileName);
+                    m_model.GroundwaterModule.Classes = modelClasses;
                 }
             }
             catch (Exception ex)

@@ -193,6 +193,10 @@ namespace EVRALIX.EE
                 {
                     FolderSettings.SetWorkingFolder(Path.GetDirectoryName(dlg.FileName));
 
+                    // The file is written from the grid's classes; the model keeps its own until OK.
+                    GetGrid();
+                    List<GWSeepage> modelClasses = this.m_model.GroundwaterModule.Classes;
+                    this.m_model.GroundwaterModule.Classes = GWClasses;
                     foreach (IModuleFile file in this.m_model.GroundwaterModule.Files)
                     {
                         if (file.FileName == "gwseep.inp")
@@ -202,6 +206,7 @@ namespace EVRALIX.EE
                             file.Write(Path.GetDirectoryName(dlg.FileName));
                         }
                     }
+                    this.m_model.GroundwaterModule.Classes = modelClasses;
                 }
             }
             catch (Exception ex)

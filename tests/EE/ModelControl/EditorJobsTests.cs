@@ -304,6 +304,35 @@ namespace EVRALIX.Tests.EE
             Assert.That(model.GroundwaterModule.Classes.Count, Is.EqualTo(count));
         }
 
+        // Option 3's seepage classes set to 2 in their editor, seepages 0.001 and -0.002 typed,
+        // Special Save: gwseep.inp holds those two, and the model keeps the classes it had.
+        [Test]
+        public void SpecialSaveWritesTheSeepageClassesOfTheGrid()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.JsonInputData.boundary_conditions.TwoDBoundaries.Groundwater.Option = 3;
+            int count = model.GroundwaterModule.Classes.Count;
+            using (var frm = new frmInput_GWClass(model))
+            {
+                frm.Show();
+                Ctl<TextBox>(frm, "txtnClasses").Text = "2";
+                frm.GetType().GetMethod("txtnClasses_KeyDown", Any).Invoke(frm, new object[] { frm, new KeyEventArgs(Keys.Enter) });
+                var grid = Ctl<DataGridView>(frm, "dgvGWSeaPage");
+                grid[1, 2].Value = "0.001"; grid[2, 2].Value = "-0.002";
+                WhenUp("DialogForm", f =>
+                {
+                    var dlg = f.GetType().GetField("owner", Any).GetValue(f);
+                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dlg)).Text = Path.Combine(folder, "gwseep.inp");
+                    ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dlg)).PerformClick();
+                });
+                Click(frm, "btnSave_Click");
+            }
+            var rows = File.ReadLines(Path.Combine(folder, "gwseep.inp")).Where(l => !l.StartsWith("C"))
+                .Select(l => l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
+            Assert.That(rows.Select(r => float.Parse(r.Last())), Is.EqualTo(new[] { 2f, 0.001f, -0.002f }));
+            Assert.That(model.GroundwaterModule.Classes.Count, Is.EqualTo(count));
+        }
+
         // Two wind stations typed at (1000, 2000) and (1500, 2300) on a new map, Generate before OK:
         // the cell at (1050, 2050) takes 265000 / 270000 of the first (inverse squared distance).
         [Test]
