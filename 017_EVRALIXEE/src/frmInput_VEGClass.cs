@@ -183,8 +183,8 @@ namespace EVRALIX.EE
             }
         }
         /// <summary>
-        /// Resizes VGClasses to the count typed in the box and rebuilds the grid. Text that does
-        /// not parse counts as 0 and removes every class.
+        /// Reads the grid into VGClasses, resizes it to the count typed in the box and rebuilds the
+        /// grid. Text that does not parse counts as 0 and removes every class.
         /// </summary>
         void ChangeVGCClasses()
         {
@@ -194,6 +194,10 @@ namespace EVRALIX.EE
             {
                 this.VGClasses = new List<Vegetation>();
             }
+            // The model's open-water class is set only by OK or Export.
+            var vegWater = m_model.HydroModule.VegWater;
+            this.GetGrid();
+            m_model.HydroModule.VegWater = vegWater;
             if (gwsp >= 0 && gwsp > this.VGClasses.Count)
             {
                 var vlc = gwsp - this.VGClasses.Count;
@@ -247,8 +251,8 @@ namespace EVRALIX.EE
         private void btnOK_Click(object sender, EventArgs e)
         {
             int temp = 0;
-            // A count typed but not confirmed with Enter is applied first. The resize rebuilds the
-            // grid, so edits typed in the grid before the count changed are lost.
+            // A count typed but not confirmed with Enter is applied first. The grid is read before
+            // the resize rebuilds it, so edits typed in the grid before the count changed are kept.
             if (int.TryParse(this.txtnClasses.Text, out temp) && temp != this.VGClasses.Count) //then change the grid
             {
                 this.ChangeVGCClasses();
