@@ -622,6 +622,8 @@ namespace EVRALIX.EE
                     rdbUseI.Checked = true;
                 else if (m_LPOpt == 2)
                     rdbUseJ.Checked = true;
+                else if (m_LPOpt == 3)
+                    rdbSelectedCells.Checked = true;
                 SetIJControl(m_IJin);
             }
             BindlistParams();

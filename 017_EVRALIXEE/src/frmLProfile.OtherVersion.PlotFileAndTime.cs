@@ -301,7 +301,7 @@ namespace EVRALIX.EE
         private void Update2Form(List<ChartProfile> m_profiles)
         {
             // Option 0 is a user polyline; 1 and 2 pick a grid row or column whose index comes
-            // from m_IJin.
+            // from m_IJin; 3 the selected cells.
             if (m_LPOpt == 0)
             {
                 rdbFile.Checked = true;
@@ -315,6 +315,8 @@ namespace EVRALIX.EE
                     rdbUseI.Checked = true;
                 else if (m_LPOpt == 2)
                     rdbUseJ.Checked = true;
+                else if (m_LPOpt == 3)
+                    rdbSelectedCells.Checked = true;
                 // NumericUpDown throws if m_IJin lies outside its Minimum..Maximum range.
                 nudIJ.Value = m_IJin;
             }

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
+using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using NUnit.Framework;
@@ -53,6 +56,52 @@ namespace EVRALIX.Tests.EE
                 Assert.That(section.Select(cp => cp.RM), Is.EqualTo(new[] { 50.0, 150.0 }).Within(1e-6));
                 Assert.That(model.LPOpt, Is.EqualTo(1));
                 Assert.That(model.IJin, Is.EqualTo(column));
+            }
+        }
+
+        class Ok : IDialogService { public MsgResult Show(string t, string c, MsgButtons b, MsgIcon i, object o = null) => MsgResult.Ok; }
+
+        // A plot on the selected cells, its dialog switched to a fixed I, then a layout opened
+        // without its settings: the dialog shows the plot's line again, the selected cells.
+        [Test]
+        public void OpeningALayoutShowsTheSelectedCellsLineOfThePlot()
+        {
+            Model model = ModuleSwitchTests.SmallModel();
+            model.LPOpt = 3;
+            var manager = new ModelManager();
+            manager.Add(model);
+            string lpl = Path.Combine(Path.GetTempPath(), "ee-lp-" + Guid.NewGuid().ToString("N") + ".lpl");
+            File.WriteAllText(lpl, "[LProfile]\nUserLine=False\nRC=1\nIJ=I\nnLayers=0\n");
+            IDialogService saved = DialogService.Impl;
+            DialogService.Impl = new Ok();
+            try
+            {
+                using (var plot = new frmPlotLP(null, model, manager))
+                using (var frm = new frmLProfile(model, manager, model.LPLayers, 0, plot, false, null))
+                {
+                    RadioButton Radio(string name) => (RadioButton)frm.Controls.Find(name, true)[0];
+                    Radio("rdbUseI").Checked = true;
+                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    timer.Tick += (s, e) =>
+                    {
+                        var dlg = Application.OpenForms.OfType<LoadLayoutDialog>().FirstOrDefault(d => d.Visible);
+                        if (dlg == null) return;
+                        timer.Stop();
+                        ((CheckBox)dlg.Controls.Find("chkLoadSettings", true)[0]).Checked = false;
+                        dlg.Controls.Find("txtPath", true)[0].Text = lpl;
+                        ((Button)dlg.AcceptButton).PerformClick();
+                    };
+                    timer.Start();
+                    frm.GetType().GetMethod("openToolStripMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(frm, new object[] { frm, EventArgs.Empty });
+                    timer.Dispose();
+                    Assert.That(Radio("rdbSelectedCells").Checked, Is.True);
+                }
+            }
+            finally
+            {
+                DialogService.Impl = saved;
+                File.Delete(lpl);
             }
         }
 
