@@ -545,12 +545,15 @@ namespace EVRALIX.EE
 
         private void nudSubset_ValueChanged(object sender, EventArgs e)
         {
-            // Lowering nudSubset.Maximum (Delete, or a smaller count in txtnSubset) can leave
-            // m_index past the end of the list. It is pulled back to the last subset, or to -1
-            // when the list is empty, before anything is saved.
+            // m_index is -1 or past the end of the list when the shown subset was removed (Delete,
+            // or a smaller count in txtnSubset). The grid and text fields still hold that removed
+            // subset, so they are not saved into another one: the selected subset, or none when
+            // the list is empty, is loaded in their place first.
             if (!Common.Numerics.MathHelpers.IsBetween(m_index, 0, m_subsets.Count - 1))
             {
-                m_index = m_subsets.Count - 1;
+                m_index = (int)nudSubset.Value - 1;
+                ShowValues();
+                m_table = Common.Numerics.MathHelpers.IsBetween(m_index, 0, m_subsets.Count - 1) ? CellsToTable(m_subsets[m_index].Cells) : null;
             }
             if ((m_index < m_subsets.Count) && (m_index >= 0))
             {
@@ -592,9 +595,13 @@ namespace EVRALIX.EE
             if (m_subsets.Count > 0)
             {
                 if ((int)nudSubset.Value > 0) m_subsets.RemoveAt((int)nudSubset.Value - 1);
+                // The shown subset is gone, so the grid no longer belongs to m_index.
+                m_index = -1;
                 nudSubset.Maximum--;
             }
             nudSubset.Value = m_subsets.Count;
+            // When Value did not change, ValueChanged has not run to load the selected subset.
+            if (m_index < 0) nudSubset_ValueChanged(sender, e);
             nudSubset.Minimum = (m_subsets.Count > 0) ? 1 : 0;
             txtnSubset.Text = m_subsets.Count.ToString();
         }

@@ -29,6 +29,25 @@ namespace EVRALIX.Tests.EE.Calib
                 Assert.That(frm.Controls.Find("dgvData", true), Is.Not.Empty);
         }
 
+        // Model > Linkage > high-frequency time-series subsets (frmHiFreqSubset): of three subsets the
+        // second is shown and deleted, then OK; the third keeps its own duration and location.
+        [Test]
+        public void DeletingTheShownSubsetLeavesTheNextOneAsItWas()
+        {
+            Model model = EVRALIX.Tests.EE.ModuleSwitchTests.SmallModel();
+            var timeSeries = model.JsonInputData.Linkages.Explorer.HighFrequency.TimeSeries;
+            for (int k = 1; k <= 3; k++)
+                timeSeries.Subsets.Add(new EVRALIX.Data.InputDataModels.Linkages.TimeSeriesSubset { Duration = 10 * k, Cells = new EVRALIX.Data.InputDataModels.Linkages.Cells { X = { 1 + k }, Y = { 2 }, Names = { "P" + k } } });
+            using (var frm = new frmHiFreqSubset(null, model))
+            {
+                frm.Show();
+                ((System.Windows.Forms.NumericUpDown)frm.Controls.Find("nudSubset", true)[0]).Value = 2;
+                Call(frm, "btnDel_Click", frm, EventArgs.Empty);
+                Call(frm, "btnOK_Click", frm, EventArgs.Empty);
+            }
+            Assert.That(timeSeries.Subsets.ConvertAll(s => s.Duration + " " + s.Cells.Names[0]), Is.EqualTo(new[] { "10 P1", "30 P3" }));
+        }
+
         [Test]
         public void AFirstVerticalProfileStationIsSavedWithTheModelAndComesBack()
         {
