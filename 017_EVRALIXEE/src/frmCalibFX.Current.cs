@@ -685,29 +685,30 @@ namespace EVRALIX.EE
                         MessageBoxIcon.Question).Equals(DialogResult.Yes))
                 {
                     // Resets go by column names, so only columns whose Name matches are reset. The
-                    // values are read from m_CalFlux at the same row index.
-                    for (int i = 0; i < dgvData.Rows.Count; i++)
+                    // values are read from m_model.CalFlux, the list of the last OK, at the same row
+                    // index; rows past its end (stations added since) are left as they are.
+                    for (int i = 0; i < dgvData.Rows.Count && i < m_model.CalFlux.Count; i++)
                     {
-                        if (dgvData.Rows[i].Cells["Name"].Value != null)
-                            dgvData.Rows[i].Cells["Name"].Value = m_CalFlux[i].Name.ToString();
+                        if (dgvData.Rows[i].Cells["ColID"].Value != null)
+                            dgvData.Rows[i].Cells["ColID"].Value = m_model.CalFlux[i].Name;
 
-                        if (dgvData.Rows[i].Cells["FXline"].Value != null)
-                            dgvData.Rows[i].Cells["FXline"].Value = m_CalFlux[i].X.ToString();
+                        if (dgvData.Rows[i].Cells["ColFXLine"].Value != null)
+                            dgvData.Rows[i].Cells["ColFXLine"].Value = m_model.CalFlux[i].FXLine;
 
-                        if (dgvData.Rows[i].Cells["Z"].Value != null)
-                            dgvData.Rows[i].Cells["Z"].Value = m_CalFlux[i].Y.ToString();
+                        if (dgvData.Rows[i].Cells["ColMult"].Value != null)
+                            dgvData.Rows[i].Cells["ColMult"].Value = m_model.CalFlux[i].Z;
 
-                        if (dgvData.Rows[i].Cells["RAvg"].Value != null)
-                            dgvData.Rows[i].Cells["RAvg"].Value = m_CalFlux[i].Y.ToString();
+                        if (dgvData.Rows[i].Cells["ColFilter"].Value != null)
+                            dgvData.Rows[i].Cells["ColFilter"].Value = m_model.CalFlux[i].Ravg;
 
-                        if (dgvData.Rows[i].Cells["FileName"].Value != null)
-                            dgvData.Rows[i].Cells["FileName"].Value = m_CalFlux[i].FileData.ToString();
+                        if (dgvData.Rows[i].Cells["ColFile"].Value != null)
+                            dgvData.Rows[i].Cells["ColFile"].Value = m_model.CalFlux[i].FileData;
 
-                        if (dgvData.Rows[i].Cells["Param"].Value != null)
-                            dgvData.Rows[i].Cells["Param"].Value = m_CalFlux[i].FileData.ToString();
+                        if (dgvData.Rows[i].Cells["ColPar"].Value != null)
+                            dgvData.Rows[i].Cells["ColPar"].Value = m_model.CalFlux[i].ViewParID;
 
-                        if (dgvData.Rows[i].Cells["Use"].Value != null)
-                            dgvData.Rows[i].Cells["Use"].Value = m_CalFlux[i].IsUsed.ToString();
+                        if (dgvData.Rows[i].Cells["ColUse"].Value != null)
+                            dgvData.Rows[i].Cells["ColUse"].Value = m_model.CalFlux[i].IsUsed.ToString();
                     }
                 }
             }

@@ -1167,27 +1167,28 @@ namespace EVRALIX.EE
                 var dialogResult = DialogService.Show(@"Are you sure you want to undo/reset to the last update?", EE_Config.ApplicationName(), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (dialogResult.Equals(DialogResult.Yes))
                 { // yes
-                    // The grid rows are matched to m_model.CalTS by position.
-                    for (i = 0; i < dgvData.Rows.Count; i++)
+                    // The grid rows are matched to m_model.CalTS by position. Rows past the end of
+                    // that list (stations added since) are left as they are.
+                    for (i = 0; i < dgvData.Rows.Count && i < m_model.CalTS.Count; i++)
                     {
-                        if (dgvData.Rows[i].Cells["Name"].Value != null)
-                            dgvData.Rows[i].Cells["Name"].Value = m_model.CalTS[i].Name.ToString();
-                        if (dgvData.Rows[i].Cells["X"].Value != null)
-                            dgvData.Rows[i].Cells["X"].Value = m_model.CalTS[i].X.ToString();
-                        if (dgvData.Rows[i].Cells["Y"].Value != null)
-                            dgvData.Rows[i].Cells["Y"].Value = m_model.CalTS[i].Y.ToString();
-                        if (dgvData.Rows[i].Cells["K"].Value != null)
-                            dgvData.Rows[i].Cells["K"].Value = m_model.CalTS[i].K.ToString();
-                        if (dgvData.Rows[i].Cells["Depth"].Value != null)
-                            dgvData.Rows[i].Cells["Depth"].Value = m_model.CalTS[i].Depth.ToString();
-                        if (dgvData.Rows[i].Cells["FileName"].Value != null)
-                            dgvData.Rows[i].Cells["FileName"].Value = m_model.CalTS[i].FileData.ToString();
-                        if (dgvData.Rows[i].Cells["Param"].Value != null)
-                            dgvData.Rows[i].Cells["Param"].Value = m_model.CalTS[i].FileData.ToString();
-                        if (dgvData.Rows[i].Cells["Filter"].Value != null)
-                            dgvData.Rows[i].Cells["Filter"].Value = m_model.CalTS[i].FileData.ToString();
-                        if (dgvData.Rows[i].Cells["Grp"].Value != null)
-                            dgvData.Rows[i].Cells["Grp"].Value = m_model.CalTS[i].FileData.ToString();
+                        if (dgvData.Rows[i].Cells["ColID"].Value != null)
+                            dgvData.Rows[i].Cells["ColID"].Value = m_model.CalTS[i].Name;
+                        if (dgvData.Rows[i].Cells["ColX"].Value != null)
+                            dgvData.Rows[i].Cells["ColX"].Value = m_model.CalTS[i].X;
+                        if (dgvData.Rows[i].Cells["ColY"].Value != null)
+                            dgvData.Rows[i].Cells["ColY"].Value = m_model.CalTS[i].Y;
+                        if (dgvData.Rows[i].Cells["ColK"].Value != null)
+                            dgvData.Rows[i].Cells["ColK"].Value = m_model.CalTS[i].K;
+                        if (dgvData.Rows[i].Cells["ColZ"].Value != null)
+                            dgvData.Rows[i].Cells["ColZ"].Value = m_model.CalTS[i].Z;
+                        if (dgvData.Rows[i].Cells["ColFile"].Value != null)
+                            dgvData.Rows[i].Cells["ColFile"].Value = m_model.CalTS[i].FileData;
+                        if (dgvData.Rows[i].Cells["ColPar"].Value != null)
+                            dgvData.Rows[i].Cells["ColPar"].Value = m_model.CalTS[i].ViewParID;
+                        if (dgvData.Rows[i].Cells["ColFilter"].Value != null)
+                            dgvData.Rows[i].Cells["ColFilter"].Value = m_model.CalTS[i].Ravg;
+                        if (dgvData.Rows[i].Cells["ColGroup"].Value != null)
+                            dgvData.Rows[i].Cells["ColGroup"].Value = m_model.CalTS[i].GrpID;
                     }
                 }
             }

@@ -76,5 +76,54 @@ namespace EVRALIX.Tests.EE.Calib
             }
             Assert.That(model.CalTS.Select(s => s.IsUsed), Is.EqualTo(new[] { true, true, true }));
         }
+
+        class Yes : IDialogService
+        {
+            public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) => MsgResult.Yes;
+        }
+
+        // Ctrl+U in the grid, confirmed: the station edited since the last OK gets back its
+        // parameter, filter, group and data file.
+        [Test]
+        public void CtrlUPutsBackTheStationOfTheLastOK()
+        {
+            var model = (Model)m_main.ActiveModel;
+            Cell cell = model.Grid.Cells.First(c => c != null && c.East != null && c.North != null);
+            model.CalTS.Add(new Station(0) { Type = ComparisonType.TS, Name = "Level A", X = cell.Xc, Y = cell.Yc, ViewParID = "1301", Ravg = 2, GrpID = 3, FileData = "a.dat" });
+            using (var frm = new frmCalibTS(m_main, model))
+            {
+                frm.Show();
+                var grid = (DataGridView)frm.Controls.Find("dgvData", true)[0];
+                var stations = (BindingList<Station>)typeof(frmCalibTS).GetField("m_CalTS", Any).GetValue(frm);
+                (stations[0].ViewParID, stations[0].Ravg, stations[0].GrpID, stations[0].FileData) = ("1302", 5, 4, "b.dat");
+                grid.Refresh();
+                grid.CurrentCell = grid.Rows[0].Cells["ColPar"];
+                DialogService.Impl = new Yes();
+                typeof(frmCalibTS).GetMethod("dgvData_KeyUp", Any).Invoke(frm, new object[] { grid, new KeyEventArgs(Keys.Control | Keys.U) });
+
+                Assert.That((stations[0].ViewParID, stations[0].Ravg, stations[0].GrpID, stations[0].FileData), Is.EqualTo(("1301", 2f, 3, "a.dat")));
+            }
+        }
+
+        // The same on Transect Flux (frmCalibFX): parameter, multiplier and data file come back.
+        [Test]
+        public void TransectCtrlUPutsBackTheStationOfTheLastOK()
+        {
+            var model = (Model)m_main.ActiveModel;
+            model.CalFlux.Add(new Station(0) { Type = ComparisonType.FX, Name = "FX A", ViewParID = "1702", Z = 1, FileData = "a.dat" });
+            using (var frm = new frmCalibFX(m_main, model))
+            {
+                frm.Show();
+                var grid = (DataGridView)frm.Controls.Find("dgvData", true)[0];
+                var stations = (BindingList<Station>)typeof(frmCalibFX).GetField("m_CalFlux", Any).GetValue(frm);
+                (stations[0].ViewParID, stations[0].Z, stations[0].FileData) = ("1301", 2, "b.dat");
+                grid.Refresh();
+                grid.CurrentCell = grid.Rows[0].Cells["ColPar"];
+                DialogService.Impl = new Yes();
+                typeof(frmCalibFX).GetMethod("dgvData_KeyUp", Any).Invoke(frm, new object[] { grid, new KeyEventArgs(Keys.Control | Keys.U) });
+
+                Assert.That((stations[0].ViewParID, stations[0].Z, stations[0].FileData), Is.EqualTo(("1702", 1d, "a.dat")));
+            }
+        }
     }
 }
