@@ -325,7 +325,7 @@ namespace EVRALIX.EE
                     rows.Add(dgvCell.RowIndex);
                 }
 
-                if (iRow < 0)
+                if (iRow <= 0)
                 {
                     iRow = dgvCell.RowIndex;
                 }

@@ -77,6 +77,26 @@ namespace EVRALIX.Tests.EE.Calib
             Assert.That(model.CalTS.Select(s => s.IsUsed), Is.EqualTo(new[] { true, true, true }));
         }
 
+        // Transect Flux (frmCalibFX): four flux stations, Insert on the fourth row copies that one.
+        [Test]
+        public void TransectInsertCopiesTheSelectedRow()
+        {
+            var model = (Model)m_main.ActiveModel;
+            using (var frm = new frmCalibFX(m_main, model))
+            {
+                frm.Show();
+                var grid = (DataGridView)frm.Controls.Find("dgvData", true)[0];
+                var stations = (BindingList<Station>)typeof(frmCalibFX).GetField("m_CalFlux", Any).GetValue(frm);
+                for (int i = 0; i < 4; i++) Call(frm, "btnInsert_Click");
+                for (int i = 0; i < 4; i++) stations[i].Name = "FX " + i;
+                grid.ClearSelection();
+                grid.Rows[3].Cells[0].Selected = true;
+                Call(frm, "btnInsert_Click");
+
+                Assert.That(stations.Select(s => s.Name), Is.EqualTo(new[] { "FX 0", "FX 1", "FX 2", "FX 3", "FX 3" }));
+            }
+        }
+
         class Yes : IDialogService
         {
             public MsgResult Show(string text, string caption, MsgButtons buttons, MsgIcon icon, object owner = null) => MsgResult.Yes;
