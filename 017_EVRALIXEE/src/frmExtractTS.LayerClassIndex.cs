@@ -355,6 +355,7 @@ namespace EVRALIX.EE
                         cbxAlgClass.SelectedValue = (ClassIdx - 1);
                     break;
 
+                case Parameters.Dye:
                 case Parameters.WQ_Zoo:
                     if (par.ID == Parameters.Dye)
                     {
