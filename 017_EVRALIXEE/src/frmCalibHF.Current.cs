@@ -653,45 +653,45 @@ namespace EVRALIX.EE
                 DialogResult ss = DialogService.Show("Are you sure you want to undo/reset to the last update?", EE_Config.ApplicationName(), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (ss.Equals(DialogResult.Yes))
                 {
-                    // Undo copies values from m_model.CalHF by row index, so it relies on the grid
-                    // having no more rows than that list.
-                    for (int i = 0; i < dgvData.Rows.Count; i++)
+                    // Undo copies values from m_model.CalHF by row index. Rows past the end of that
+                    // list (stations added since) are left as they are.
+                    for (int i = 0; i < dgvData.Rows.Count && i < m_model.CalHF.Count; i++)
                     {
-                        if (dgvData.Rows[i].Cells["Name"].Value != null)
+                        if (dgvData.Rows[i].Cells["ColID"].Value != null)
                         {
-                            dgvData.Rows[i].Cells["Name"].Value = m_model.CalHF[i].Name.ToString();
+                            dgvData.Rows[i].Cells["ColID"].Value = m_model.CalHF[i].Name;
                         }
-                        if (dgvData.Rows[i].Cells["X"].Value != null)
+                        if (dgvData.Rows[i].Cells["ColX"].Value != null)
                         {
-                            dgvData.Rows[i].Cells["X"].Value = m_model.CalHF[i].X.ToString();
+                            dgvData.Rows[i].Cells["ColX"].Value = m_model.CalHF[i].X;
                         }
-                        if (dgvData.Rows[i].Cells["Y"].Value != null)
+                        if (dgvData.Rows[i].Cells["ColY"].Value != null)
                         {
-                            dgvData.Rows[i].Cells["Y"].Value = m_model.CalHF[i].Y.ToString();
+                            dgvData.Rows[i].Cells["ColY"].Value = m_model.CalHF[i].Y;
                         }
-                        if (dgvData.Rows[i].Cells["K"].Value != null)
+                        if (dgvData.Rows[i].Cells["ColK"].Value != null)
                         {
-                            dgvData.Rows[i].Cells["K"].Value = m_model.CalHF[i].K.ToString();
+                            dgvData.Rows[i].Cells["ColK"].Value = m_model.CalHF[i].K;
                         }
-                        if (dgvData.Rows[i].Cells["Depth"].Value != null)
+                        if (dgvData.Rows[i].Cells["ColZ"].Value != null)
                         {
-                            dgvData.Rows[i].Cells["Depth"].Value = m_model.CalHF[i].Depth.ToString();
+                            dgvData.Rows[i].Cells["ColZ"].Value = m_model.CalHF[i].Z;
                         }
-                        if (dgvData.Rows[i].Cells["FileName"].Value != null)
+                        if (dgvData.Rows[i].Cells["ColFile"].Value != null)
                         {
-                            dgvData.Rows[i].Cells["FileName"].Value = m_model.CalHF[i].FileData.ToString();
+                            dgvData.Rows[i].Cells["ColFile"].Value = m_model.CalHF[i].FileData;
                         }
-                        if (dgvData.Rows[i].Cells["Param"].Value != null)
+                        if (dgvData.Rows[i].Cells["ColPar"].Value != null)
                         {
-                            dgvData.Rows[i].Cells["Param"].Value = m_model.CalHF[i].FileData.ToString();
+                            dgvData.Rows[i].Cells["ColPar"].Value = m_model.CalHF[i].ViewParID;
                         }
-                        if (dgvData.Rows[i].Cells["Filter"].Value != null)
+                        if (dgvData.Rows[i].Cells["ColFilter"].Value != null)
                         {
-                            dgvData.Rows[i].Cells["Filter"].Value = m_model.CalHF[i].FileData.ToString();
+                            dgvData.Rows[i].Cells["ColFilter"].Value = m_model.CalHF[i].Ravg;
                         }
-                        if (dgvData.Rows[i].Cells["Grp"].Value != null)
+                        if (dgvData.Rows[i].Cells["ColGroup"].Value != null)
                         {
-                            dgvData.Rows[i].Cells["Grp"].Value = m_model.CalHF[i].FileData.ToString();
+                            dgvData.Rows[i].Cells["ColGroup"].Value = m_model.CalHF[i].GrpID;
                         }
                     }
                 }

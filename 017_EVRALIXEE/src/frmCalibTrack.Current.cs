@@ -514,28 +514,28 @@ namespace EVRALIX.EE
             }
 
             // Ctrl+U restores each row from m_model.CalTrack, which holds the state from when the
-            // dialog opened or from the last OK. This assumes the grid has no more rows than that
-            // list.
+            // dialog opened or from the last OK. Rows past the end of that list (stations added
+            // since) are left as they are.
             if (e.Control && e.KeyCode == Keys.U)
             {
                 System.Windows.Forms.DialogResult drResult =
                 DialogService.Show("Are you sure you want to undo/reset to the last update?", EE_Config.ApplicationName(), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (drResult.Equals(System.Windows.Forms.DialogResult.Yes))
                 {
-                    for (int i = 0; i < dgvData.Rows.Count; i++)
+                    for (int i = 0; i < dgvData.Rows.Count && i < m_model.CalTrack.Count; i++)
                     {
-                        if (dgvData.Rows[i].Cells["Name"].Value != null)
-                        { dgvData.Rows[i].Cells["Name"].Value = m_model.CalTrack[i].Name.ToString(); }
+                        if (dgvData.Rows[i].Cells["ColID"].Value != null)
+                        { dgvData.Rows[i].Cells["ColID"].Value = m_model.CalTrack[i].Name; }
                         if (dgvData.Rows[i].Cells["ColUSGS"].Value != null)
                         { dgvData.Rows[i].Cells["ColUSGS"].Value = m_model.CalTrack[i].isCruiseUSGS.ToString(); }
                         if (dgvData.Rows[i].Cells["ColAverage"].Value != null)
                         { dgvData.Rows[i].Cells["ColAverage"].Value = m_model.CalTrack[i].isCruiseAverage.ToString(); }
-                        if (dgvData.Rows[i].Cells["Info"].Value != null)
-                        { dgvData.Rows[i].Cells["Info"].Value = m_model.CalTrack[i].Info.ToString(); }
-                        if (dgvData.Rows[i].Cells["FileName"].Value != null)
-                        { dgvData.Rows[i].Cells["FileName"].Value = m_model.CalTrack[i].FileData.ToString(); }
-                        if (dgvData.Rows[i].Cells["Param"].Value != null)
-                        { dgvData.Rows[i].Cells["Param"].Value = m_model.CalTrack[i].Params; }
+                        if (dgvData.Rows[i].Cells["ColDate"].Value != null)
+                        { dgvData.Rows[i].Cells["ColDate"].Value = m_model.CalTrack[i].Info; }
+                        if (dgvData.Rows[i].Cells["ColFile"].Value != null)
+                        { dgvData.Rows[i].Cells["ColFile"].Value = m_model.CalTrack[i].FileData; }
+                        if (dgvData.Rows[i].Cells["ColPar"].Value != null)
+                        { dgvData.Rows[i].Cells["ColPar"].Value = m_model.CalTrack[i].ViewParID; }
                         if (dgvData.Rows[i].Cells["ColUse"].Value != null)
                         { dgvData.Rows[i].Cells["ColUse"].Value = m_model.CalTrack[i].IsUsed.ToString(); }
                     }

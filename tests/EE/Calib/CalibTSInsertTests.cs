@@ -145,5 +145,48 @@ namespace EVRALIX.Tests.EE.Calib
                 Assert.That((stations[0].ViewParID, stations[0].Z, stations[0].FileData), Is.EqualTo(("1702", 1d, "a.dat")));
             }
         }
+
+        // The same on High Frequency (frmCalibHF): parameter, filter, group and data file come back.
+        [Test]
+        public void HighFrequencyCtrlUPutsBackTheStationOfTheLastOK()
+        {
+            var model = (Model)m_main.ActiveModel;
+            Cell cell = model.Grid.Cells.First(c => c != null && c.East != null && c.North != null);
+            model.CalHF.Add(new Station(0) { Type = ComparisonType.TS, Name = "HF A", X = cell.Xc, Y = cell.Yc, ViewParID = "1301", Ravg = 2, GrpID = 3, FileData = "a.dat" });
+            using (var frm = new frmCalibHF(m_main, model))
+            {
+                frm.Show();
+                var grid = (DataGridView)frm.Controls.Find("dgvData", true)[0];
+                var stations = frm.m_CalHF;
+                (stations[0].ViewParID, stations[0].Ravg, stations[0].GrpID, stations[0].FileData) = ("1302", 5, 4, "b.dat");
+                grid.Refresh();
+                grid.CurrentCell = grid.Rows[0].Cells["ColPar"];
+                DialogService.Impl = new Yes();
+                typeof(frmCalibHF).GetMethod("dgvData_KeyUp", Any).Invoke(frm, new object[] { grid, new KeyEventArgs(Keys.Control | Keys.U) });
+
+                Assert.That((stations[0].ViewParID, stations[0].Ravg, stations[0].GrpID, stations[0].FileData), Is.EqualTo(("1301", 2f, 3, "a.dat")));
+            }
+        }
+
+        // The same on Cruise Tracks (frmCalibTrack): name, date, parameter and data file come back.
+        [Test]
+        public void CruiseTrackCtrlUPutsBackTheStationOfTheLastOK()
+        {
+            var model = (Model)m_main.ActiveModel;
+            model.CalTrack.Add(new Station(0) { Type = ComparisonType.CR, Name = "Cruise A", Info = "2026-01-01 12:00:00", ViewParID = "1702", FileData = "a.dat" });
+            using (var frm = new frmCalibTrack(m_main, model))
+            {
+                frm.Show();
+                var grid = (DataGridView)frm.Controls.Find("dgvData", true)[0];
+                var stations = (BindingList<Station>)typeof(frmCalibTrack).GetField("m_CalTrack", Any).GetValue(frm);
+                (stations[0].Name, stations[0].Info, stations[0].ViewParID, stations[0].FileData) = ("Cruise B", "2026-01-02 12:00:00", "1301", "b.dat");
+                grid.Refresh();
+                grid.CurrentCell = grid.Rows[0].Cells["ColPar"];
+                DialogService.Impl = new Yes();
+                typeof(frmCalibTrack).GetMethod("dgvData_KeyUp", Any).Invoke(frm, new object[] { grid, new KeyEventArgs(Keys.Control | Keys.U) });
+
+                Assert.That((stations[0].Name, stations[0].Info, stations[0].ViewParID, stations[0].FileData), Is.EqualTo(("Cruise A", "2026-01-01 12:00:00", "1702", "a.dat")));
+            }
+        }
     }
 }
