@@ -479,7 +479,13 @@ namespace EVRALIX.EE
 
                 if (f.ShowDialog(this) == DialogResult.OK)
                 {
+                    // ReadSubset appends to the model's list: it is pointed at this dialog's list
+                    // for the read, so the import is shown here and reaches the model only on OK.
+                    var timeSeries = m_model.JsonInputData.Linkages.Explorer.HighFrequency.TimeSeries;
+                    var modelSubsets = timeSeries.Subsets;
+                    timeSeries.Subsets = m_subsets;
                     m_model.Linkage.ReadSubset(f.FileName);
+                    timeSeries.Subsets = modelSubsets;
                     SystemHelpers.FolderSettings.SetWorkingFolder(Path.GetDirectoryName(f.FileName));
                 }
 
@@ -517,7 +523,14 @@ namespace EVRALIX.EE
                 if (saveFileDialog1.ShowDialog(this) == DialogResult.OK)
                 {
                     // The file is written with InputFormat.JSON whatever extension is chosen.
+                    // WriteSubset writes the model's list: it is pointed at this dialog's list, with
+                    // the shown subset flushed into it, for the write.
+                    GetValues();
+                    var timeSeries = m_model.JsonInputData.Linkages.Explorer.HighFrequency.TimeSeries;
+                    var modelSubsets = timeSeries.Subsets;
+                    timeSeries.Subsets = m_subsets;
                     m_model.Linkage.WriteSubset(saveFileDialog1.FileName);
+                    timeSeries.Subsets = modelSubsets;
                     SystemHelpers.FolderSettings.SetWorkingFolder(Path.GetDirectoryName(saveFileDialog1.FileName));
                 }
             }

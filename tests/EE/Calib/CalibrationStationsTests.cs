@@ -1,11 +1,14 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using EVRALIX.Common.SystemHelpers;
 using EVRALIX.EE;
 using EVRALIX.EFDC;
 using NUnit.Framework;
+using Timer = System.Windows.Forms.Timer;
 
 namespace EVRALIX.Tests.EE.Calib
 {
@@ -46,6 +49,37 @@ namespace EVRALIX.Tests.EE.Calib
                 Call(frm, "btnOK_Click", frm, EventArgs.Empty);
             }
             Assert.That(timeSeries.Subsets.ConvertAll(s => s.Duration + " " + s.Cells.Names[0]), Is.EqualTo(new[] { "10 P1", "30 P3" }));
+        }
+
+        // The same dialog: Import of a subset file (answered in Mono's file dialog), then OK; the
+        // model holds the imported subset.
+        [Test]
+        public void AnImportedSubsetIsKeptOnOK()
+        {
+            Model model = EVRALIX.Tests.EE.ModuleSwitchTests.SmallModel();
+            string file = Path.Combine(Path.GetTempPath(), "ee-hfsub-" + Guid.NewGuid().ToString("N") + ".inp");
+            File.WriteAllLines(file, new[] { "* NSUBSET", "1", "* ISUBSET IJHFRE HFREDAYBG HFREDUR HFREMIN NPNT", "1 0 2.5 12 30 1", "1150 2050 Gauge" });
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var d = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm" && f.Visible);
+                if (d == null) return;
+                timer.Stop();
+                var dlg = d.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(d);
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg)).Text = file;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg)).PerformClick();
+            };
+            using (timer)
+            using (var frm = new frmHiFreqSubset(null, model))
+            {
+                frm.Show();
+                timer.Start();
+                Call(frm, "btnImport_Click", frm, EventArgs.Empty);
+                Call(frm, "btnOK_Click", frm, EventArgs.Empty);
+            }
+            File.Delete(file);
+            var subsets = model.JsonInputData.Linkages.Explorer.HighFrequency.TimeSeries.Subsets;
+            Assert.That(subsets.ConvertAll(s => s.JDate + " " + s.Duration + " " + s.Interval + " " + string.Join(",", s.Cells.Names)), Is.EqualTo(new[] { "2.5 12 30 Gauge" }));
         }
 
         [Test]
